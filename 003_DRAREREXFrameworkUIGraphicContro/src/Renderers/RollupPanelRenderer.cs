@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.Utility;
+namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers;
+public class RollupPanelRenderer : GraphicControlRenderer, IRollupPanelRenderer, IGraphicControlRenderer, IDisposable
+{
+	private const int ROW_SEPARATOR_PADDING = 2;
+
+	/// <summary>
+	/// Draws each separator at its natural size, left-aligned in the cell and centred vertically.
+	/// </summary>
+	public void DrawColumnSeparators(string separatorImage, IList<Rectangle> cellBounds)
+	{
+		if (cellBounds == null || !cellBounds.Any())
+		{
+			return;
+		}
+		// Not cached, so the texture is handed to AddDisposable once drawing is done.
+		ITexture texture = CreateTextureFromResource(separatorImage, findAlpha: false, isCached: false);
+		cellBounds.ForEach(delegate(Rectangle cellBound)
+		{
+			int x = cellBound.X;
+			// Centring offset; a 20 px cell with an 8 px image at Y 100 gives 100 + (20 - 8) / 2 =
+			// 106. Integer division rounds the offset down.
+			int num = cellBound.Y + (cellBound.Height - texture.OriginalImageSize.Height) / 2;
+			RectangleF rectangle = new RectangleF(x, num, texture.OriginalImageSize.Width, texture.OriginalImageSize.Height);
+			texture.Draw(rectangle);
+		});
+		AddDisposable(texture);
+	}
+
+	public void DrawRowSeparators(string separatorImage, Rectangle bounds, IEnumerable<Rectangle> cellBounds)
+	{
+		if (cellBounds == null || !cellBounds.Any())
+		{
+			return;
+		}
+		// Expiring texture, so this method does not dispose it.
+		ITexture texture = CreateExpiringTextureFromResource(separatorImage, findAlpha: false);
+		// Skips cells whose top plus one separator height reaches the panel height, so no
+		// separator is drawn past the bottom edge.
+		cellBounds.Where((Rectangle cellBound) => cellBound.Y + texture.TextureSize.Height < bounds.Height).ForEach(delegate(Rectangle cellBound)
+		{
+			// Placed just above the cell top, inset by ROW_SEPARATOR_PADDING on both sides, so
+			// width is bounds.Width - 2 * 2.
+			texture.Draw(new RectangleF(2f, (float)cellBound.Y - (float)texture.TextureSize.Height, bounds.Width - 4, texture.TextureSize.Height));
+		});
+	}
+}

@@ -1,0 +1,23 @@
+using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
+using garvito.ngp.BusinessLayer;
+
+namespace DRAREREX.BusinessLayer.Utility
+{
+	/// <summary>
+	/// Extension helpers that check operator access to microphones.
+	/// </summary>
+	public static class MicrophoneExtensions
+	{
+		/// <summary>
+		/// A null microphone counts as unavailable rather than raising an error; otherwise the
+		/// check goes by the microphone's name.
+		/// </summary>
+		public static bool CheckAvailability(this IMicrophone microphone, MicrophoneAccess microphoneAccess)
+		{
+			if (microphone == null)
+				return false;
+
+			return SecurityPermissionChecker.CheckEntityAccess(microphone.Name, microphoneAccess);
+		}
+	}
+}

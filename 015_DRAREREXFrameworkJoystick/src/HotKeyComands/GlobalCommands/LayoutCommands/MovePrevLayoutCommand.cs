@@ -1,0 +1,12 @@
+using DRAREREX.Framework.UI.LocalizableResources;
+
+namespace DRAREREX.Framework.Joystick.HotKeyComands.GlobalCommands.LayoutCommands
+{
+    /// <summary>
+    /// Base defaults: single press, editable, no description.
+    /// </summary>
+    public class MovePrevLayoutCommand: GlobalHotKeyCommand
+    {
+        public override string LocalizedName => StringResources.HotKeyCommand_MovePrevLayoutCommand;
+    }
+}

@@ -1,0 +1,12 @@
+using DRAREREX.Framework.UI.LocalizableResources;
+
+namespace DRAREREX.Framework.Joystick.HotKeyComands.GlobalCommands.LayoutCommands
+{
+    /// <summary>
+    /// Fires once per press with no repeat while held.
+    /// </summary>
+    public class NavigateCamUp: GlobalHotKeyCommand
+    {
+        public override string LocalizedName => StringResources.HotKeyCommand_NavigateCamUp;
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Disposables;
+using System.Threading;
+using System.Threading.Tasks;
+using Norvivio.Bl.Domain;
+using Norvivio.Bl.Domain.DomainService;
+using Grpc.Core;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.DeadlineService;
+using DRAREREX.Framework.BaseUtils.Extensions;
+
+namespace DRAREREX.BusinessLayer.NblServices
+{
+	/// <summary>
+	/// Reads only the first message of a server stream; the iterator is its own enumerable and
+	/// yields at most one batch.
+	/// </summary>
+	public class BatchGetAcfaComponentsIterator : IAsyncEnumerable<IEnumerable<AcfaComponent>>, IAsyncEnumerator<IEnumerable<AcfaComponent>>
+	{
+		private readonly IRootContainer _root;
+		private readonly BatchGetAcfaComponentsRequest _request;
+		private readonly DomainServiceClient _client;
+		private AsyncServerStreamingCall<BatchGetAcfaComponentsResponse> _stream;
+		private CompositeDisposable _cleanup;
+		private BatchGetAcfaComponentsResponse _response;
+
+		public BatchGetAcfaComponentsIterator(IRootContainer root, BatchGetAcfaComponentsRequest request)
+		{
+			_root = root;
+			_request = request;
+			_client = new DomainServiceClient(root.Connection.CallInvoker);
+			// Disposing the iterator also disposes the stream call, whichever one MoveNext has
+			// opened.
+			_cleanup = new CompositeDisposable
+			{
+				Disposable.Create(() => _stream?.Dispose())
+			};
+		}
+
+		public IEnumerable<AcfaComponent> Current
+		{
+			get
+			{
+				// Returns a fresh copy, and an empty list before the first message or when Items
+				// is null.
+				var items = new List<AcfaComponent>();
+				if (_response?.Items != null)
+					items.AddRange(_response.Items);
+				return items;
+			}
+		}
+
+		public async Task<bool> MoveNext(CancellationToken token)
+		{
+			// Once one response has been stored, every later call returns false, so further stream
+			// messages are never read.
+			if (_cleanup.IsDisposed || _response != null)
+				return false;
+			try
+			{
+				if (_response == null)
+					_stream = _client.BatchGetAcfaComponents(_request, deadline: _root.DeadlineService.Deadline(_client), cancellationToken: token);
+				var next = await _stream.ResponseStream.MoveNext(token).ConfigureAwait(false);
+				if (next)
+					_response = _stream.ResponseStream.Current;
+				return next;
+			}
+			catch (RpcException e)
+			{
+				switch (e.Status.StatusCode)
+				{
+					// Cancellation ends the sequence as false; other status codes are rethrown.
+					case StatusCode.Cancelled:
+						return false;
+					default:
+						throw;
+				}
+			}
+		}
+
+		public IAsyncEnumerator<IEnumerable<AcfaComponent>> GetEnumerator()
+		{
+			return this;
+		}
+
+		public void Dispose()
+		{
+			_cleanup.Dispose();
+		}
+	}
+}

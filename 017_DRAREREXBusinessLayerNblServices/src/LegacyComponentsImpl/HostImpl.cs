@@ -1,0 +1,149 @@
+using System;
+using Norvivio.Bl.Domain;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
+{
+    /// <summary>
+    /// Host node view built from a HostStatus snapshot; the time zone and remote file system are
+    /// fetched lazily and cached for the object's lifetime.
+    /// </summary>
+    public class HostImpl : IHost
+    {
+        #region Fields
+
+        TimeSpan? _timeZone;
+        Contracts.Services.INodeRemoteFileSystem _remoteFileSystem;
+
+        readonly IRootContainer _root;
+
+        #endregion
+
+        #region Init
+
+        public HostImpl(Norvivio.Bl.Events.HostStatus hostInfo, IRootContainer root)
+        {
+            HostStatus = hostInfo;
+            DomainName = root.DomainName;
+            _root = root;
+        }
+
+        #endregion
+
+        #region IHost Members
+
+        public Norvivio.Bl.Events.HostStatus HostStatus { get; set; }
+
+        public PlatformInfo PlatformInfo { get; set; }
+
+        public Contracts.Services.INodeRemoteFileSystem RemoteFileSystem
+        {
+            get
+            {
+                // ReSharper disable once InvertIf
+                if (_remoteFileSystem == null)
+                {
+                    // Created on first access and reused; Dispose releases it only if it was ever
+                    // created.
+                    _remoteFileSystem = new NodeRemoteFileSystem(_root, Name);
+                }
+
+                return _remoteFileSystem;
+            }
+        }
+
+        public string DomainName { get; }
+        public TimeSpan TimeZone
+        {
+            get
+            {
+                return getTimeZone();
+            }
+        }
+
+        #endregion
+
+        #region ILegacyComponent Members
+
+        public string DisplayName
+        {
+            get
+            {
+                // Whitespace-only display names count as absent, so the node name is shown
+                // instead.
+                if (!String.IsNullOrWhiteSpace(HostStatus.NodeDisplayName))
+                {
+                    return HostStatus.NodeDisplayName;
+                }
+                else
+                {
+                    return HostStatus.NodeName;
+                }
+            }
+        }
+        public DisplayId DisplayId
+        {
+            get
+            {
+                return DisplayName;
+            }
+        }
+        public string Name
+        {
+            get
+            {
+                return HostStatus.NodeName;
+            }
+        }
+
+        public string DisplayIdWithName
+        {
+            get
+            {
+                return DisplayName;
+            }
+        }
+
+        #endregion
+
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+            _remoteFileSystem?.Dispose();
+        }
+
+        #endregion
+
+        public bool IsComponentOwner(string accessPoint)
+        {
+            // The trailing slash keeps host "a" from claiming access points of host "ab". Throws
+            // if accessPoint is null.
+            return accessPoint.StartsWith("hosts/" + Name + "/");
+        }
+
+        #region Implementation
+
+        /// <summary>
+        /// The first call makes a blocking gRPC request; later calls return the cached value, so a
+        /// zone change on the server is not seen.
+        /// </summary>
+        TimeSpan getTimeZone()
+        {
+            if (_timeZone.HasValue)
+            {
+                return _timeZone.Value;
+            }
+
+            GetHostTimeZoneResponse res = 
+                _root.Grpc.Execute((DomainService.DomainServiceClient client) => client.GetHostTimeZone(new GetHostTimeZoneRequest(),deadline: _root.DeadlineService.Deadline(client)));
+            // The server reports the offset in minutes, e.g. 180 becomes a TimeSpan of 3 hours.
+            _timeZone = TimeSpan.FromMinutes(res.TimeZone);
+            return _timeZone.Value;
+        }
+
+        #endregion
+    }
+}

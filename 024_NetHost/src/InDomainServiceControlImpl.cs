@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using garvito.ngp.Application;
+using garvito.ru.InfraServer;
+using garvito.ru.Lifecycle;
+using garvito.ru.Lifecycle.ServiceControl_package;
+
+namespace NetHost {
+    public class InDomainServiceControlImpl : BaseCorbaService, ServiceControl {
+        private String assemblePath;
+        private String applicationName;
+        private String applicationInstanceId;
+        private String configuration;
+        private bool started;
+
+        private IContainer theRootContainer;
+        private IContainerNamed theServiceContainer;
+        private InDomainLicenseChecker theLicChecker;
+        private IApplicationFactory factory;
+
+        internal InDomainServiceControlImpl(
+            IContainer theRootContainer, 
+            string sModuleName, 
+            string sServiceType, 
+            string sObjectID, 
+            string sConfig) {
+            this.theRootContainer = theRootContainer;
+            theServiceContainer = (IContainerNamed)theRootContainer.CreateContainer(
+                sServiceType + '.' + sObjectID, true);
+
+            this.assemblePath = sModuleName;
+            applicationName = sServiceType;
+            applicationInstanceId = sObjectID;
+            configuration = sConfig;
+
+            theServiceContainer.Add("ServiceControl", this);
+        }
+
+        public override void Dispose() {
+            _Stop();
+            theRootContainer.Remove(theServiceContainer);
+
+            base.Dispose();
+        }
+
+        #region ServiceControl Members
+
+        public EStatus GetStatus() {
+            return started ? EStatus.RUNNING : EStatus.STOPPED;
+        }
+
+        public void Start() {
+            if (started) {
+                return;
+            }
+
+            lock (this) {
+                Object config;
+
+                try {
+                    if (factory == null) {
+                        //Not already loaded, get factory
+                        bool isLicensed = false;
+                        factory = GetFactory(assemblePath, applicationName, ref isLicensed);
+
+                        if (isLicensed) {
+                            LicenseService lic = (LicenseService)theRootContainer.FindExternalObject("LicenseService/Server");
+                            if (lic == null)
+                                throw new ApplicationException("License service is not available");
+
+                            theLicChecker = new InDomainLicenseChecker(applicationName, 1, lic, this);
+                            theLicChecker.Start();
+                        }
+                    }
+
+                    config = CorbaUtils.LoadConfig(theRootContainer,
+                                    applicationName + '.' + applicationInstanceId,
+                                    factory.ConfigurationType);
+                }
+                catch (Exception ex) {
+                    if (theLicChecker != null)
+                        theLicChecker.Stop();
+
+                    throw new NotStarted { Reason = ex.Message };
+                }
+
+                try {
+                    started = factory.CreateApplication(theServiceContainer, applicationInstanceId, config);
+                } catch (Exception ex) {
+                    if (theLicChecker != null)
+                        theLicChecker.Stop();
+
+                    if (ex is XBadConfiguration)
+                        throw;
+
+                    XBadConfiguration xc = new XBadConfiguration();
+                    if (ex is BadConfigurationException) {
+                        xc.eReason = EXReason.EX_BAD_CONFIGURATION;
+                    } else {
+                        xc.eReason = EXReason.EX_INTERNAL_ERROR;
+                    }
+                    xc.sExplanation = ex.Message;
+                    throw xc;
+                }
+            }
+            return;
+        }
+
+        public void _Stop() {
+            lock (this) {
+                if (theLicChecker != null)
+                    theLicChecker.Stop();
+
+                if (started) {
+                    factory.DestroyApplication(applicationInstanceId);
+                    started = false;
+                }
+            }
+        }
+
+        private class AsmInfo {
+            public Assembly assembly;
+            public Dictionary<String, IApplicationFactory> applications;
+        }
+        
+        private static Dictionary<String, AsmInfo> assemblies = new Dictionary<String, AsmInfo>();
+        private static IApplicationFactory GetFactory(String assemblyPath, String applicationName, ref bool isLicensed) {
+            AsmInfo asmInfo;
+
+            lock (assemblies) {
+                if (assemblies.ContainsKey(assemblyPath)) {
+                    asmInfo = assemblies[assemblyPath];
+                } else {
+                    asmInfo = new AsmInfo();
+                    asmInfo.assembly = Assembly.LoadFrom(assemblyPath);
+                    asmInfo.applications = new Dictionary<string, IApplicationFactory>();
+                    assemblies.Add(assemblyPath, asmInfo);
+                }
+            }
+
+            IApplicationFactory factory;
+
+            lock (asmInfo) {
+                if (asmInfo.applications.ContainsKey(applicationName)) {
+                    factory = asmInfo.applications[applicationName];
+                } else {
+                    factory = ApplicationFactoryUtils.CreateFactory(asmInfo.assembly, applicationName, ref isLicensed);
+                    asmInfo.applications.Add(applicationName, factory);
+                }
+                return factory;
+            }
+        }
+        #endregion
+    }
+}

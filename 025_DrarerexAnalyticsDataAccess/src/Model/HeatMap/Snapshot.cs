@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Drarerex.Analytics.DataAccess.Model.HeatMap
+{
+    /// <summary>
+    /// Detector background image, stored in its own table and keyed one-to-one with the detector.
+    /// </summary>
+    public class Snapshot
+    {
+        [Column("id")]
+        [Key]
+        public Int32 Id { get; set; }
+
+        [Column("snapshot")]
+        public virtual Byte[] Data { get; set; }
+    }
+}

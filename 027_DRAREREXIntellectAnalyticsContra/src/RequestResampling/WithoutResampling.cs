@@ -1,0 +1,6 @@
+namespace DRAREREX.Intellect.Analytics.Contract.RequestResampling
+{
+    public class WithoutResampling : Resampling
+    {
+    }
+}

@@ -1,0 +1,174 @@
+using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using DRAREREX.Framework.Utility;
+using System;
+
+namespace DRAREREX.BusinessLayer.Configuration
+{
+  /// <summary>
+  /// Client-side copy of a password policy with conversion to and from the protobuf message.
+  /// </summary>
+  public class PasswordPolicySettings : IPasswordPolicySettings, IEquatable<IPasswordPolicySettings>
+  {
+    /// <summary>
+    /// Reference instance built by the parameterless constructor; IsDefault compares against it by
+    /// value, so every numeric field zero and complexity Default counts as default.
+    /// </summary>
+    private static readonly PasswordPolicySettings Default = new PasswordPolicySettings();
+
+    private PasswordPolicySettings() { }
+
+    protected PasswordPolicySettings(PasswordPolicySettings other)
+    {
+      PolicyId = other.PolicyId;
+      PolicyName = other.PolicyName;
+      MaximumPasswordAgeDays = other.MaximumPasswordAgeDays;
+      MinimumPasswordLength = other.MinimumPasswordLength;
+      PasswordHistoryCount = other.PasswordHistoryCount;
+      MaximumFailedLogonAttempts = other.MaximumFailedLogonAttempts;
+      AccountLockoutDurationMinutes = other.AccountLockoutDurationMinutes;
+      PasswordMustMeetComplexityRequirements = other.PasswordMustMeetComplexityRequirements;
+      ForbidMultipleUserSessions = other.ForbidMultipleUserSessions;
+      AllowRememberMeFeature = other.AllowRememberMeFeature;
+    }
+
+    /// <summary>
+    /// Narrows protobuf numeric fields to int by explicit cast.
+    /// </summary>
+    protected PasswordPolicySettings(Norvivio.Bl.Security.PasswordPolicy passwordPolicyConfig)
+    {
+      PolicyId = passwordPolicyConfig.Guid;
+      PolicyName = passwordPolicyConfig.PolicyName;
+      MaximumPasswordAgeDays = (int)passwordPolicyConfig.MaximumPasswordAgeDays;
+      MinimumPasswordLength = (int)passwordPolicyConfig.MinimumPasswordLength;
+      PasswordHistoryCount = (int)passwordPolicyConfig.PasswordHistoryCount;
+      MaximumFailedLogonAttempts = (int)passwordPolicyConfig.MaximumFailedLogonAttempts;
+      AccountLockoutDurationMinutes = (int)passwordPolicyConfig.AccountLockoutDurationMinutes;
+
+      // When the enum field is Unspecified, the older boolean flag decides: true maps to value 1
+      // and false to 0 of PasswordComplexityRequirements.
+      if (passwordPolicyConfig.ComplexityRequirements == Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Unspecified)
+        PasswordMustMeetComplexityRequirements = (PasswordComplexityRequirements)Convert.ToInt32(passwordPolicyConfig.PasswordMustMeetComplexityRequirements);
+      else
+      {
+        PasswordComplexityRequirements pcr;
+        switch (passwordPolicyConfig.ComplexityRequirements) {
+          case Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.OnlyLetters: pcr = PasswordComplexityRequirements.LettersOnly; break;
+          case Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Unrestricted: pcr = PasswordComplexityRequirements.Unrestricted; break;
+          // Any enum value not mapped explicitly becomes Default.
+          default: pcr = PasswordComplexityRequirements.Default; break;
+        }
+        PasswordMustMeetComplexityRequirements = pcr;
+      }
+
+      ForbidMultipleUserSessions = passwordPolicyConfig.ForbidMultipleUserSessions;
+      // A missing optional value is read as false.
+      AllowRememberMeFeature = passwordPolicyConfig.AllowRememberMeFeature ?? false;
+    }
+
+    public string PolicyId { get; set; }
+
+    public string PolicyName { get; set; }
+
+    public bool IsDefault { get { return this.Equals(Default); } }
+
+    public bool IsPasswordRestrictionEnabled
+    {
+      // Example: length 0 with Default complexity means no restriction; length 8 or LettersOnly
+      // turns it on.
+      get { return MinimumPasswordLength > 0 || PasswordMustMeetComplexityRequirements != PasswordComplexityRequirements.Default; }
+    }
+
+    public bool IsUserNameRestrictionEnabled
+    {
+      get { return PasswordMustMeetComplexityRequirements == PasswordComplexityRequirements.LettersOnly; }
+    }
+
+    public int MaximumPasswordAgeDays { get; set; }
+
+    public int MinimumPasswordLength { get; set; }
+
+    public int PasswordHistoryCount { get; set; }
+
+    public int MaximumFailedLogonAttempts { get; set; }
+
+    public PasswordComplexityRequirements PasswordMustMeetComplexityRequirements { get; set; }
+
+    public int ResetFailedLogonAttempsCountAfterMinutes { get; set; }
+
+    public int AccountLockoutDurationMinutes { get; set; }
+
+    public bool ForbidMultipleUserSessions { get; set; }
+
+    public bool AllowRememberMeFeature { get; set; }
+
+    /// <summary>
+    /// Writes both the enum and the boolean flag, the flag being true only for LettersOnly, so
+    /// readers of either field agree.
+    /// </summary>
+    public Norvivio.Bl.Security.PasswordPolicy ToPasswordPolicy()
+    {
+      Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements ecr;
+      switch (PasswordMustMeetComplexityRequirements)
+      {
+        case PasswordComplexityRequirements.LettersOnly: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.OnlyLetters; break;
+        case PasswordComplexityRequirements.Unrestricted: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Unrestricted;  break;
+        default: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Default; break;
+      }
+      return new Norvivio.Bl.Security.PasswordPolicy()
+      {
+        Guid = PolicyId,
+        PolicyName = PolicyName,
+        MaximumPasswordAgeDays = MaximumPasswordAgeDays,
+        MinimumPasswordLength = MinimumPasswordLength,
+        PasswordHistoryCount = PasswordHistoryCount,
+        MaximumFailedLogonAttempts = MaximumFailedLogonAttempts,
+        AccountLockoutDurationMinutes = AccountLockoutDurationMinutes,
+        PasswordMustMeetComplexityRequirements = PasswordMustMeetComplexityRequirements == PasswordComplexityRequirements.LettersOnly,
+        ComplexityRequirements = ecr,
+        ForbidMultipleUserSessions = ForbidMultipleUserSessions,
+        AllowRememberMeFeature = AllowRememberMeFeature
+      };
+    }
+
+    /// <summary>
+    /// Value equality over the numeric limits and complexity only; PolicyId, PolicyName,
+    /// ForbidMultipleUserSessions and AllowRememberMeFeature are not compared, so two named
+    /// policies with equal limits are equal.
+    /// </summary>
+    public bool Equals(IPasswordPolicySettings other)
+    {
+      if (other == null) return false;
+      if (this == other) return true;
+      return
+        this.MaximumPasswordAgeDays == other.MaximumPasswordAgeDays &&
+        this.MinimumPasswordLength == other.MinimumPasswordLength &&
+        this.PasswordHistoryCount == other.PasswordHistoryCount &&
+        this.MaximumFailedLogonAttempts == other.MaximumFailedLogonAttempts &&
+        this.PasswordMustMeetComplexityRequirements == other.PasswordMustMeetComplexityRequirements &&
+        this.ResetFailedLogonAttempsCountAfterMinutes == other.ResetFailedLogonAttempsCountAfterMinutes &&
+        this.AccountLockoutDurationMinutes == other.AccountLockoutDurationMinutes;
+    }
+    public override bool Equals(object obj)
+    {
+      if (obj == null) return false;
+      if (this == obj) return true;
+      var other = obj as IPasswordPolicySettings;
+      return other != null && this.Equals(other);
+    }
+
+    /// <summary>
+    /// Hashes exactly the fields Equals compares, keeping equal objects with equal hashes.
+    /// </summary>
+    public override int GetHashCode() { 
+      return HashCodeUtility.GetHashForObjects(
+        this.MaximumPasswordAgeDays,
+        this.MinimumPasswordLength,
+        this.PasswordHistoryCount,
+        this.MaximumFailedLogonAttempts,
+        this.PasswordMustMeetComplexityRequirements,
+        this.ResetFailedLogonAttempsCountAfterMinutes,
+        this.AccountLockoutDurationMinutes
+      );
+    }
+  }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Model.Configuration.Contracts.Interfaces;
+using DRAREREX.BusinessLayer.Utility.General;
+using DRAREREX.BusinessLayer.Utility.ServiceRegistry;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.System.Map.Contracts.Entities;
+using DRAREREX.System.Map.Contracts.Commands;
+using DRAREREX.System.Map.AxiomRenderFramework.Entities;
+using DRAREREX.System.Map.AxiomRenderFramework.Entities.IpDeviceEquipment;
+using DRAREREX.BusinessLayer.Contracts.MapGuard;
+using Axiom.Core;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
+using DRAREREX.BusinessLayer.Model.Map;
+
+namespace DRAREREX.System.Map.AxiomRenderFramework
+{
+	internal class CounterAddingDragDropStrategy : AddMarkerEntityDragDropStrategy<CounterMarkerEntity>
+	{
+		public CounterAddingDragDropStrategy(ControllableMapViewController controller)
+			: base(controller)
+		{
+		}
+
+		/// <summary>
+		/// Drag data is expected to be a CounterConfig. One component is returned, with its Guid
+		/// and an empty name.
+		/// </summary>
+		protected override IEnumerable<(string guid,  string name)> GetComponents(DragEventArgs e)
+		{
+			return new (string, string)[] {
+				((e.Data as Norvivio.Bl.Logic.CounterConfig).Guid, "")
+			};
+		}
+
+		/// <summary>
+		/// The marker takes its domain from the same dragged CounterConfig.
+		/// </summary>
+		protected override Marker CreateMarker(string сomponentName, string parentComponentName, DragEventArgs e)
+		{
+			return new CounterMarker(сomponentName, (e.Data as Norvivio.Bl.Logic.CounterConfig).Domain);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
+{
+	/// <summary>
+	/// Two license checks for one access point and its arguments. The second returns the outcome as
+	/// a bool.
+	/// </summary>
+	public interface ILicenseRestrictionCheckerInternal
+	{
+		void CheckFeatureRestriction( string accessPoint, IEnumerable<object> restrictionArgs );
+
+		bool CheckFeatureRestrictionExSafe( string accessPoint, IEnumerable<object> restrictionArgs );
+	}
+}

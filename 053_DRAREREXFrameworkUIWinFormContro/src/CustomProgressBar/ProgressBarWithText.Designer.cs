@@ -1,0 +1,42 @@
+namespace DRAREREX.Framework.UI.WinFormControls.CustomProgressBar
+{
+  partial class ProgressBarWithText
+  {
+    /// <summary>
+    /// Required designer variable.
+    /// </summary>
+    private System.ComponentModel.IContainer components;
+
+    /// <summary>
+    /// Clean up any resources being used.
+    /// </summary>
+    /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing && components != null)
+      {
+        components.Dispose();
+      }
+      base.Dispose(disposing);
+    }
+
+    #region Component Designer generated code
+
+    /// <summary>
+    /// Required method for Designer support - do not modify
+    /// the contents of this method with the code editor.
+    /// </summary>
+    private void InitializeComponent()
+    {
+      this.SuspendLayout();
+      // 
+      // ProgressBarWithText
+      // 
+      this.Name = "ProgressBarWithText";
+      this.Size = new System.Drawing.Size(150, 29);
+      this.ResumeLayout(false);
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.WinFormControls.CustomScrollBar;
+using DRAREREX.Framework.UI.WinFormControls.CustomScrollBar.CustomScrollBarController;
+using DRAREREX.Framework.UI.WinFormControls.ThemeManagement;
+
+namespace DRAREREX.Framework.UI.WinFormControls.PanelControls
+{
+
+
+    public class NonFlickerTableLayoutPanelWithCustomScrollBar : NonFlickerTableLayoutPanel
+    {
+        private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<NonFlickerTableLayoutPanelWithCustomScrollBar>();
+        private NonFlickerTableLayoutPanelCustomScrollBarController _scrollhelper;
+
+        #region IDisposable members
+
+        private System.ComponentModel.IContainer components;
+        private CustomScrollBar.CustomScrollBar _vertical;
+
+        #endregion
+
+        public NonFlickerTableLayoutPanelWithCustomScrollBar()
+        {
+        }
+
+        /// <summary>
+        /// The scroll bar is added to the parent rather than to this panel. Setting it to this
+        /// panel's child index places it in front of the panel in z-order and pushes the panel back
+        /// one place.
+        /// </summary>
+        private void parent_Changed(object sender, EventArgs e)
+        {
+            // With no parent there is nothing to attach the bar to.
+            if (Parent == null) return;
+
+            Parent.ControlAdded += parent_Updated;
+            Parent.ControlRemoved += parent_Updated;
+
+            Parent.Controls.Add(_vertical);
+            Parent.Controls.SetChildIndex(_vertical, Parent.Controls.GetChildIndex(this));
+
+            _vertical.Height = Parent.Height;
+            _scrollhelper = new NonFlickerTableLayoutPanelCustomScrollBarController(_vertical, this, true);
+        }
+
+        /// <summary>
+        /// Keeps the bar as tall as the parent whenever the parent gains or loses a child.
+        /// </summary>
+        private void parent_Updated(object sender, EventArgs e)
+        {
+            _vertical.Height = Parent.Height;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            _vertical = new CustomScrollBar.CustomScrollBar();
+            this.SuspendLayout();            
+            _vertical.LargeChange = 10;
+            _vertical.Location = new System.Drawing.Point(0, 0);
+            _vertical.Minimum = 0;
+            _vertical.MouseWheelBarPartitions = 10;
+            _vertical.Name = "_vertical";
+            _vertical.BarOrientation = Orientation.Vertical;
+            _vertical.TabIndex = 0;
+            _vertical.Visible = false;
+            this.ResumeLayout(false);
+            this.ResumeLayout(false);
+
+        }
+    }
+}

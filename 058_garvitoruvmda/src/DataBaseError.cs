@@ -1,0 +1,35 @@
+namespace garvito.ru.vmda
+{
+	/// <summary>
+	/// User exception carried over IIOP; sMessage is its only wire field.
+	/// </summary>
+	[System.Serializable()]
+	[Ch.Elca.Iiop.Idl.RepositoryIDAttribute("IDL:garvito.ru/vmda/DataBaseError:1.0")]
+	[Ch.Elca.Iiop.Idl.ExplicitSerializationOrdered()]
+	public class DataBaseError : Ch.Elca.Iiop.AbstractUserException, Ch.Elca.Iiop.Idl.IIdlEntity
+	{
+		
+		[Ch.Elca.Iiop.Idl.StringValueAttribute()]
+		[Ch.Elca.Iiop.Idl.WideCharAttribute(false)]
+		[Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNr(0)]
+		public string sMessage;
+		
+	    public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+	    {
+		    base.GetObjectData(info, context);
+		    // This key must match the one read in the serialization constructor, or
+		    // deserialization fails.
+		    info.AddValue("sMessage", this.sMessage, typeof(string));
+	    }
+
+	    protected DataBaseError(System.Runtime.Serialization.SerializationInfo info,
+					 System.Runtime.Serialization.StreamingContext context) : base(info, context)
+	    {
+		    this.sMessage = (string) info.GetValue("sMessage", typeof(string));
+	    }
+
+	    public DataBaseError()
+	    {
+	    }
+	}
+}

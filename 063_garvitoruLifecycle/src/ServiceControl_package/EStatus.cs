@@ -1,0 +1,12 @@
+// PLEASE DO NOT EDIT
+//
+using System;
+using Ch.Elca.Iiop;
+using Ch.Elca.Iiop.Idl;
+
+namespace garvito.ru.Lifecycle.ServiceControl_package {
+[Serializable()]
+[IdlEnum()]
+[RepositoryID("IDL:garvito.ru/Lifecycle/ServiceControl/EStatus:1.0")]
+public enum EStatus {ESRunning, ESStopped, ESStarting, ESStopping, ESLicenseFailed} ; // enum
+} // namespace garvito.ru.Lifecycle.ServiceControl_package

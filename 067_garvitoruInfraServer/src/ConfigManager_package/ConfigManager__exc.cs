@@ -1,0 +1,4 @@
+using Ch.Elca.Iiop.Idl;
+
+namespace garvito.ru.InfraServer.ConfigManager_package {
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+{
+    /// <summary>
+    /// Запрос на поиск трека штрих-кода.
+    /// </summary>
+    public interface IBarcodeRequest : ITrackRequest
+    {
+        /// <summary>
+        /// Параметры поиска трека штрих-кода.
+        /// </summary>
+        BarcodeQueryParams Query { get; }
+
+        /// <summary>
+        /// Интервал точности поиска трека.
+        /// </summary>
+        TimeSpan Precision { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+{
+    /// <summary>
+    /// Запрос на поиск трека лица.
+    /// </summary>
+    public interface IFaceRequest : ITrackRequest
+    {
+        /// <summary>
+        /// Параметры поиска трека лица.
+        /// </summary>
+        FaceQueryParams Query { get; }
+
+        /// <summary>
+        /// Интервал точности поиска трека.
+        /// </summary>
+        TimeSpan Precision { get; }
+    }
+}

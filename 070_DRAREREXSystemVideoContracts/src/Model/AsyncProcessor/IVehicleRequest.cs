@@ -1,0 +1,32 @@
+using System;
+
+namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+{
+    /// <summary>
+    /// Запрос на поиск трека ТС.
+    /// </summary>
+    public interface IVehicleRequest : ITrackRequest
+    {
+        /// <summary>
+        /// Входит ли поиск по ГРЗ.
+        /// </summary>
+        bool IsLPR { get; }
+
+        /// <summary>
+        /// Текст по которому произоисходит поиск по ГРЗ.
+        /// <example>LPRText='%12345'</example>
+        /// <example>LPRText='%123%45'</example>
+        /// </summary>
+        string LPRText { get; }
+
+        /// <summary>
+        /// Имя подсистемы поиска ТС.
+        /// </summary>
+        string DetectorTypeName { get; }
+
+        /// <summary>
+        /// Интервал точности поиска трека.
+        /// </summary>
+        TimeSpan Precision { get; }
+    }
+}

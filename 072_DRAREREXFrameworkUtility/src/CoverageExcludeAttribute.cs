@@ -1,0 +1,9 @@
+using System;
+
+namespace DRAREREX.Framework.Utility
+{
+	/// <summary>Класс для исключения кода из кода покрытия тестами.</summary>
+	public class CoverageExcludeAttribute : Attribute
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace GuiClient
+{
+    enum ExecManagerOperation
+    {
+        Start,
+        Stop,
+        Restart
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
+{
+    /// <summary>
+    /// Request carrying blip query parameters for one track, time range and camera; all state lives
+    /// in the generic base.
+    /// </summary>
+    public class BlipRequest : AbstractQueryRequest<BlipQueryParams>, IBlipRequest
+    {
+        public BlipRequest(Guid trackId, BlipQueryParams query, TimeRange range, ICameraAdapter camera)
+            : base(trackId, query, range, camera)
+        {
+        }
+    }
+}

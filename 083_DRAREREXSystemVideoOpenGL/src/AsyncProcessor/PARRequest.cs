@@ -1,0 +1,19 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
+{
+    /// <summary>
+    /// Request carrying person attribute query parameters for one track, time range and camera.
+    /// </summary>
+    public class PARRequest : AbstractQueryRequest<PARQueryParams>, IPARRequest
+    {
+        public PARRequest(Guid trackId, PARQueryParams query, TimeRange range, ICameraAdapter camera)
+            : base(trackId, query, range, camera)
+        {
+        }
+    }
+}

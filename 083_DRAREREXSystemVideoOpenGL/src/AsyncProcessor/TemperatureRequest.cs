@@ -1,0 +1,19 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
+{
+    /// <summary>
+    /// Carries temperature query parameters to the base request with no extra state, so camera,
+    /// track and time range handling all stay in the base class.
+    /// </summary>
+    public class TemperatureRequest : AbstractQueryRequest<TemperatureQueryParams>, ITemperatureRequest
+    {
+        public TemperatureRequest(Guid trackId, TemperatureQueryParams query, TimeRange range, ICameraAdapter camera) : base(trackId, query, range, camera)
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
+{
+    /// <summary>
+    /// Request carrying vehicle query parameters for one track, time range and camera.
+    /// </summary>
+    public class VehicleRequest : AbstractQueryRequest<VehicleQueryParams>, IVehicleRequest
+    {
+        public VehicleRequest(Guid trackId, VehicleQueryParams query, TimeRange range, ICameraAdapter camera)
+            : base(trackId, query, range, camera)
+        {
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using Norvivio.Bl.Bookmarks;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.UI.Contracts.Archive.Data;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
+using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility;
+using DRAREREX.System.Video.Contracts.Model;
+
+namespace DRAREREX.System.Video.OpenGL
+{
+    /// <summary>
+    /// Combines the search filter with the operator's event-type flags; an alert must pass both.
+    /// </summary>
+    public class TrackDataFilter : ITrackDataFilter
+    {
+        public static ITrackDataFilter Default { get; }
+
+        static TrackDataFilter()
+        {
+            Default = new DefaultTrackDataFilter();
+        }
+
+        public TrackDataFilter()
+        {
+            // All bits set means every event type is allowed, which ShowAll checks for.
+            UserEventFilter = (EventFilter) int.MaxValue;
+            SearchFilter = Default;
+        }
+
+        public bool ShowAll => SearchFilter.ShowAll && (int) UserEventFilter == int.MaxValue;
+
+        /// <summary>
+        /// Zero flags hide all alerts regardless of the search filter.
+        /// </summary>
+        public bool ShowAlerts => SearchFilter.ShowAlerts && (int)UserEventFilter != 0;
+
+        public bool ShowDetectorEvents => SearchFilter.ShowDetectorEvents;
+
+        public bool ShowFragments => SearchFilter.ShowFragments;
+
+        public bool ShouldDetectorEventBeDisplayed(ITimelineTrackDetectorTriggeringData data)
+        {
+            return SearchFilter.ShouldDetectorEventBeDisplayed(data);
+        }
+
+        public bool ShouldFragmentPositionBeDisplayed(SeekPosition? position = null)
+        {
+            return SearchFilter.ShouldFragmentPositionBeDisplayed(position);
+        }
+
+        public bool ShouldAlertEventBeDisplayed(ITimelineTrackAlertEventData alertEventData)
+        {
+            // Search filter goes first, so its guard and exclusions apply before the flags here.
+            if (!SearchFilter.ShouldAlertEventBeDisplayed(alertEventData))
+                return false;
+
+            Guard.ArgumentNotNull(alertEventData, nameof(alertEventData));
+
+            if (alertEventData.SegmentType == SegmentType.TriggerStart ||
+                alertEventData.SegmentType == SegmentType.TriggerStop ||
+                alertEventData.AlertFlag == null)
+            {
+                Guard.LogAndAssert(alertEventData.AlertFlag == null, "Archive record fragment shouldn't contain flag data.");
+                // Unlike the search filter, plain record fragments are kept here once the search
+                // filter let them through.
+                return true;
+            }
+
+            // A bookmark match is enough on its own; otherwise both the flag type and the segment
+            // type must be enabled.
+            return isSearchByBookmarkApplicable(UserEventFilter, alertEventData) ||
+                   (IsAlertFlagTypeApplicable(UserEventFilter, alertEventData) && IsSegmentTypeApplicable(UserEventFilter, alertEventData.SegmentType));
+        }
+
+        public EventFilter UserEventFilter { get; set; }
+
+        public ITrackDataFilter SearchFilter { get; set; }
+
+        /// <summary>
+        /// Unknown segment types throw rather than default to visible.
+        /// </summary>
+        public static bool IsSegmentTypeApplicable(EventFilter filter, SegmentType segmentType)
+        {
+            var applicable = true;
+            switch (segmentType)
+            {
+                case SegmentType.ArchiveFragmentStart:
+                    applicable = filter.IsSet(EventFilter.ArchiveFragmentStart);
+                    break;
+                case SegmentType.ArchiveFragmentEnd:
+                    applicable = filter.IsSet(EventFilter.ArchiveFragmentEnd);
+                    break;
+                case SegmentType.DetectorEventTriggeringStart:
+                    applicable = filter.IsSet(EventFilter.TriggerStart);
+                    break;
+                case SegmentType.DetectorEventTriggeringEnd:
+                    applicable = filter.IsSet(EventFilter.TriggerStop);
+                    break;
+                // Normal archive and position segments are never shown as events.
+                case SegmentType.NormalArchive:
+                case SegmentType.ArchivePosition:
+                    applicable = false;
+                    break;
+                case SegmentType.ArchiveNoVideo:
+                    applicable = true;
+                    break;
+                default:
+                    Guard.ThrowValueNotSupported(segmentType, nameof(Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType));
+                    break;
+            }
+
+            return applicable;
+        }
+
+        /// <summary>
+        /// Expects AlertFlag to be non-null; unknown flag types throw.
+        /// </summary>
+        public static bool IsAlertFlagTypeApplicable(EventFilter filter, ITimelineTrackAlertEventData alertEventData)
+        {
+            var applicable = true;
+            switch (alertEventData.AlertFlag.Type)
+            {
+                // Trigger flags are always hidden whatever the filter says.
+                case FlagType.ManualTriggerEvent:
+                case FlagType.AutoTriggerEvent:
+                    applicable = false;
+                    break;
+                case FlagType.Normal:
+                    applicable = filter.IsSet(EventFilter.Alert);
+                    break;
+                case FlagType.Stop:
+                    applicable = filter.IsSet(EventFilter.Stop);
+                    break;
+                case FlagType.Start:
+                    applicable = filter.IsSet(EventFilter.Start);
+                    break;
+                case FlagType.Info:
+                    applicable = filter.IsSet(EventFilter.Info);
+                    break;
+                case FlagType.GeneralEventReceived:
+                // Aggregate, exit and stay flags have no filter bit and are always shown.
+                case FlagType.UserEventReceived:
+                case FlagType.AggregateHuman:
+                case FlagType.AggregateBicycle:
+                case FlagType.AggregateMotorcycle:
+                case FlagType.AggregateCar:
+                case FlagType.AggregateBus:
+                case FlagType.AggregateTruck:
+                case FlagType.Exit:
+                case FlagType.LongStay:
+                    applicable = true;
+                    break;
+                default:
+                    Guard.ThrowValueNotSupported(alertEventData.AlertFlag.Type, nameof(FlagType));
+                    break;
+            }
+
+            return applicable;
+        }
+
+        /// <summary>
+        /// Without the Bookmark flag, a bookmark still counts if it has an area on this camera.
+        /// </summary>
+        private static bool isSearchByBookmarkApplicable(EventFilter filter, ITimelineTrackAlertEventData alertEventData)
+        {
+            if (alertEventData.Bookmark.IsEmpty())
+                return false;
+
+            if (filter.IsSet(EventFilter.Bookmark))
+                return true;
+
+            var area = alertEventData.Bookmark?.GetAreaType(alertEventData.Camera);
+            return area != Bookmark.AreaType.None;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DRAREREX.Framework.Contracts
+{
+    /// <summary>
+    /// Lets a command report whether it may run now.
+    /// </summary>
+    public interface ICommandConstraint
+    {
+        bool CanExecute { get; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+
+namespace DRAREREX.Application.LicenseTool.Contracts
+{
+    /// <summary>
+    /// Exposes the wizard's current state and its view; disposing it releases both.
+    /// </summary>
+    public interface IWizardController : IDisposable
+    {
+        IState State { get; }
+        IWizardView View { get; }
+	}
+}

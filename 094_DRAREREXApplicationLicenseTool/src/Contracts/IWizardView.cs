@@ -1,0 +1,14 @@
+using System;
+
+namespace DRAREREX.Application.LicenseTool.Contracts {
+    /// <summary>
+    /// Wizard shell; raising navigation events, it shows whichever IPage is assigned.
+    /// </summary>
+    public interface IWizardView {
+        event EventHandler NextPageRequested;
+        event EventHandler PreviousPageRequested;
+        event EventHandler FinalPageClosing;
+
+        IPage Page { get; set; }
+    }
+}

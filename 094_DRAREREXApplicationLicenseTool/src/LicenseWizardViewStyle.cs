@@ -1,0 +1,41 @@
+using System;
+using System.Drawing;
+
+namespace DRAREREX.Application.LicenseTool
+{
+    /// <summary>
+    /// LicenseWizardViewStyle class.
+    /// </summary>
+    [Serializable]
+    public class LicenseWizardViewStyle
+    {
+        #region properties
+
+        /// <summary>
+        /// Description fore color property.
+        /// </summary>
+        public Color DescriptionForeColor { get; set; }
+
+        /// <summary>
+        /// License type fore color property.
+        /// </summary>
+        public Color LicenseTypeForeColor { get; set; }
+
+        /// <summary>
+        /// Header font property.
+        /// </summary>
+        public Font HeadeFont { get; set; }
+
+        /// <summary>
+        /// SubHeader font property.
+        /// </summary>
+        public Font SubHeaderFont { get; set; }
+
+        /// <summary>
+        /// Tick image property.
+        /// </summary>
+        public string TickImage { get; set; }
+
+        #endregion        
+    }
+}

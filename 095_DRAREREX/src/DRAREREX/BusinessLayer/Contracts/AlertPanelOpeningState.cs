@@ -1,0 +1,12 @@
+namespace DRAREREX.BusinessLayer.Contracts {
+
+    /// <summary>
+    /// Hidden is zero, so a default value leaves the panel hidden.
+    /// </summary>
+    public enum AlertPanelOpeningState
+    {
+        Hidden = 0,
+        Middle,
+        FullScreen
+    }
+}

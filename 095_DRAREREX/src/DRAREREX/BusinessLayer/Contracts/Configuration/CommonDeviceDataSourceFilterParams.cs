@@ -1,0 +1,11 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration
+{
+    public class CommonDeviceDataSourceFilterParams
+    {
+        /// <summary>
+        /// A page holds 25 entries unless the caller sets another size.
+        /// </summary>
+        public int PageSize { get; set; } = 25;
+        public string NodeName { get; set; }
+    }
+}

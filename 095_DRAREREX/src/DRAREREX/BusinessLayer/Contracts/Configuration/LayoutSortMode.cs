@@ -1,0 +1,18 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration
+{
+    /// <summary>
+    /// Server-based layouts view sorting mode
+    /// </summary>
+    public enum LayoutSortMode
+    {
+        /// <summary>
+        /// This mode is the regular sorting mode.
+        /// </summary>
+        Custom,
+
+        /// <summary>
+        /// This mode means sorting by names of the server-based layouts.
+        /// </summary>
+        ByName
+    }
+}

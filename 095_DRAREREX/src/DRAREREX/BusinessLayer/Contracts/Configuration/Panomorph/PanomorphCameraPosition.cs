@@ -1,0 +1,28 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
+{
+    using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+
+    /// <summary>
+    /// Enumeration of panomorph camera position.
+    /// </summary>
+    public enum PanomorphCameraPosition
+    {
+        /// <summary>
+        /// Wall position
+        /// </summary>
+        [LocalizableDisplayName("Panomorph_CameraPosition_Wall")]
+        Wall = 0, 
+
+        /// <summary>
+        /// Ceiling position
+        /// </summary>
+        [LocalizableDisplayName("Panomorph_CameraPosition_Ceiling")]
+        Ceiling = 1, 
+
+        /// <summary>
+        /// Ground position
+        /// </summary>
+        [LocalizableDisplayName("Panomorph_CameraPosition_Ground")]
+        Ground = 2
+    }
+}

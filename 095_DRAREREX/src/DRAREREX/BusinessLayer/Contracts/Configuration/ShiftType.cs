@@ -1,0 +1,16 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration
+{
+    using System;
+
+    /// <summary>
+    /// Defines available shift type.
+    /// </summary>
+    [Serializable]
+    public enum ShiftType
+    {
+        /// <summary>
+        /// Day/night shift
+        /// </summary>
+        DayNight
+    }
+}

@@ -1,0 +1,26 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration
+{
+    /// <summary>
+    /// Defines the video frame window closing options.
+    /// </summary>
+    public enum VideoFrameButtonDockStyle
+    {
+        /// <summary>
+        /// The video frame window is docked in the upper right corner 
+        /// of the region specified by its parent window.
+        /// </summary>
+        OnSide,
+
+        /// <summary>
+        /// The video frame window is docked into the upper right corner 
+        /// of the view area of the video window  specified by its parent window.
+        /// </summary>
+        Inside,
+
+        /// <summary>
+        /// The video frame window is docked in the upper right corner 
+        /// of the entire screen surface.
+        /// </summary>
+        Outside,
+    }
+}

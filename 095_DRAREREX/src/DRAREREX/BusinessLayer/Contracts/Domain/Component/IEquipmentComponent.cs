@@ -1,0 +1,26 @@
+namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
+/// <summary>
+/// A component that belongs to a parent device. ParentComponentName tells which kind of holder owns
+/// it.
+/// </summary>
+public interface IEquipmentComponent : IBaseComponent, IActivatedComponent
+{
+  /// <summary>
+  /// Gets the name of the parent component.
+  /// Possible typevalues:
+  ///  VideoCaptureDevice,
+  ///  MultiSensorCamera,
+  ///  Vmda,
+  ///  Server,
+  ///  VideoContentAnalytics,
+  ///  SecurityConsole,
+  ///  SpeedDome,
+  ///  VideoInput,
+  ///  AudioDetector,
+  ///  HwDetector,
+  ///  Multisensor,
+  ///  NetworkStorage.
+  /// </summary>
+  string ParentComponentName { get; }
+}

@@ -1,0 +1,43 @@
+using Norvivio.Bl.Events;
+using DRAREREX.BusinessLayer.Contracts.Services;
+using System;
+
+namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
+/// <summary>
+/// A host node with a domain, an online status and a remote file system.
+/// </summary>
+public interface IHost : IFriendlyNamedComponent
+{
+  /// <summary>
+  /// Returns the domain name that the component belongs to.
+  /// </summary>
+  string DomainName { get; }
+
+  /// <summary>
+  /// Returns true when the specified access point belongs to this component.
+  /// </summary>
+  /// <param name="accessPoint"></param>
+  /// <returns></returns>
+  bool IsComponentOwner(string accessPoint);
+
+  /// <summary>
+  /// Shows whether host is online or down.
+  /// </summary>
+  HostStatus HostStatus { get; set; }
+
+  /// <summary>
+  /// Remote file system of this node.
+  /// </summary>
+  INodeRemoteFileSystem RemoteFileSystem { get; }
+
+  /// <summary>
+  /// Platform details of the host. The setter lets it be filled in after the host is created.
+  /// </summary>
+  PlatformInfo PlatformInfo { get; set; }
+ 
+  /// <summary>
+  /// Time zone of the host as an offset, so host-local times can be converted.
+  /// </summary>
+  TimeSpan TimeZone { get; }
+}

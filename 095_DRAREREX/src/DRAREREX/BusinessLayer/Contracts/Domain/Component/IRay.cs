@@ -1,0 +1,20 @@
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+
+namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
+/// <summary>
+/// An infrared ray component whose state can be matched against detector events.
+/// </summary>
+public interface IRay : IEquipmentComponent, IState
+{
+  /// <summary>
+  /// Check if object is an initiator of the event
+  /// </summary>
+  /// <param name="detectorEventArgs">Event</param>
+  bool IsInitiatorOfEvent(DetectorEventArgs detectorEventArgs);
+
+  /// <summary>
+  /// Get current state
+  /// </summary>
+  bool GetCurrentState();
+}

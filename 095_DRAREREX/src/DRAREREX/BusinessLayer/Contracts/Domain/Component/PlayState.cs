@@ -1,0 +1,14 @@
+namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
+/// <summary>
+/// Defines PTZ play mode
+/// </summary>
+public enum PlayState
+{
+  /// <summary>
+  /// Play without video data, play with video data, or no play.
+  /// </summary>
+  WithoutVideoData,
+  WithVideoData,
+  None
+}

@@ -1,0 +1,36 @@
+using System.Drawing;
+
+#nullable enable
+
+namespace DRAREREX.BusinessLayer.Contracts.Export;
+
+/// <summary>
+/// Fisheye dewarp settings for export. Pan, Tilt and the view angles shape the view cut from the
+/// fisheye image.
+/// </summary>
+public struct FisheyeInfo
+{
+  public RectangleF FisheyePlace;
+  public float FOV;
+  public float ViewAngle;
+  public float Pan;
+  public float Tilt;
+  public int Width;
+  public int Height;
+  public ECameraPlace CameraPlace;
+  public string? CameraLens;
+  public EFisheyeDisplay DisplayMode;
+
+  /// <summary>
+  /// Mounting position of the fisheye camera.
+  /// </summary>
+  public enum ECameraPlace
+  {
+    CEILING, WALL, GROUND
+  }
+
+  public enum EFisheyeDisplay
+  {
+    PTZ, PERIMETER
+  }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace DRAREREX.BusinessLayer.Contracts
+{
+	/// <summary>
+	/// Check IsTypeSupported before calling Build for a given criterion type.
+	/// </summary>
+	public interface ICriterionBuilder
+	{
+		bool IsTypeSupported(Type criterionType);
+
+		ICriterion Build();
+
+		ICriterion Build(IEnumerable<IParameter> parameters);
+	}
+}

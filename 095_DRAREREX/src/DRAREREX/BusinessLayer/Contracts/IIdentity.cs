@@ -1,0 +1,10 @@
+namespace DRAREREX.BusinessLayer.Contracts
+{
+	/// <summary>
+	/// Named identity; only the name is exposed.
+	/// </summary>
+	public interface IIdentity
+	{
+		string Name { get; }
+	}
+}

@@ -1,0 +1,39 @@
+using System.Collections.ObjectModel;
+using DRAREREX.BusinessLayer.Contracts.Configurator;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
+namespace DRAREREX.BusinessLayer.Contracts
+{
+    /// <summary>
+    /// Overloads are chosen by the argument's static type at compile time. An object typed only as
+    /// INamedComponent goes to the INamedComponent overload, even if it also implements a more
+    /// specific interface.
+    /// </summary>
+    public interface IObjectNamingService
+    {
+        string GetDisplayNameOrDefault(UnitType type, string displayName);
+
+        string GetDisplayNameOrDefault(ComponentType type, string displayName);
+
+        string GetDefaultName(ComponentType type);
+
+        /// <summary>
+        /// Read-only view, so callers cannot change the default names through it.
+        /// </summary>
+        ReadOnlyDictionary<UnitType, string> DefaultUnitDisplayNames { get; }
+
+        string GetDisplayName(IMicrophone mic);
+
+        string GetDisplayName(IRay sensor);
+
+        string GetDisplayName(IRelay relay);
+
+        string GetDisplayName(IArchive archive);
+
+        string GetDisplayName(IDetector detector);
+
+        string GetDisplayName(INamedComponent namedComponent);
+    }
+}

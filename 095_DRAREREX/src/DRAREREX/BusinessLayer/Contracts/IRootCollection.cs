@@ -1,0 +1,21 @@
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.BusinessLayer.Contracts
+{
+    /// <summary>
+    /// Root containers, one per domain.
+    /// </summary>
+    public interface IRootCollection : IBaseRootCollection<IRootContainer>
+    {
+        bool IsMultiDomain { get; }
+
+        IExtendedObservableList<IRootContainer> Roots { get; }
+
+        IRootContainer GetRoot(string domainName);
+
+        /// <summary>
+        /// Connects the other domains only when the multi-domain case applies.
+        /// </summary>
+        void ConnectMultiDomainIfNeeded();
+    }
+}

@@ -1,0 +1,33 @@
+namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
+{
+    /// <summary>
+    /// Crossing direction of a line.
+    /// </summary>
+    public enum LineDirection
+    {
+        /// <summary>
+        /// Left vs Right
+        /// </summary>
+        Bidirectional,
+        /// <summary>
+        /// Counted one way only.
+        /// </summary>
+        Left,
+        /// <summary>
+        /// Counted the other way only.
+        /// </summary>
+        Right,
+        /// <summary>
+        /// Top vs Bottom
+        /// </summary>
+        Vertical,
+        /// <summary>
+        /// Used only by web cells.
+        /// </summary>
+        Segment,    //for web cell
+        /// <summary>
+        /// Used only by web cells.
+        /// </summary>
+        Vector      //for web cell
+    }
+}

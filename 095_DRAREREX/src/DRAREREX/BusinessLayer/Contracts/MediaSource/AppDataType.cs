@@ -1,0 +1,12 @@
+namespace DRAREREX.BusinessLayer.Contracts.MediaSource
+{
+    /// <summary>
+    /// Has no Unknown member, so its values sit one lower than the same names in VmdaSourceType.
+    /// </summary>
+    public enum AppDataType
+    {
+        Vmda,
+        HumanBone,
+        Mask
+    }
+}

@@ -1,0 +1,7 @@
+namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
+{
+    public interface IDataCollector
+    {
+        void Load(IAppDataReader reader);
+    }
+}

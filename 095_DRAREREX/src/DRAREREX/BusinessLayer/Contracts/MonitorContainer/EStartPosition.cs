@@ -1,0 +1,16 @@
+namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer
+{
+    /// <summary>
+    /// Values are explicit because they are passed as numbers to native code; they must not be
+    /// renumbered.
+    /// </summary>
+    public enum EStartPosition
+    {
+        AtKeyFrame = 0,
+        Exactly = 1,
+        OneFrameBack = 2,
+        NearestKeyFrame = 3,
+        AtKeyFrameOrAtEos = 4,
+        Strict = 5
+    }
+}

@@ -1,0 +1,16 @@
+namespace DRAREREX.BusinessLayer.Contracts
+{
+    /// <summary>
+    /// Values are explicit and non-contiguous; keep them as they are, since they are numbers rather
+    /// than ordinal positions.
+    /// </summary>
+    public enum ProductType
+    {
+        PtUnknown = 0,
+        PtObvetixNextPro = 10,
+        PtObvetixNextStart = 11,
+        PtObvetixNextFree = 12,
+        PtObvetixNextEnterprise = 13,
+        PtObvetixNextUnified = 15
+    }
+}

@@ -1,0 +1,16 @@
+namespace DRAREREX.BusinessLayer.Contracts
+{
+    /// <summary>
+    /// Undefined is the default value; the rest pick which searcher handles a query.
+    /// </summary>
+    public enum SearcherType
+    {
+        Undefined,
+        LPR,
+        Face,
+        DetectorType,
+        DetectorTypeEventInfo,
+        Detector,
+        DetectorEventInfo
+    }
+}

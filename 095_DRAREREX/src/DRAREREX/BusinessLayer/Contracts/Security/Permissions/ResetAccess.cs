@@ -1,0 +1,18 @@
+using System;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+
+namespace DRAREREX.BusinessLayer.Contracts.Security.Permissions
+{
+  /// <summary>
+  /// A picker value. Unselected, -1, means no choice was made and has an empty label. Unspecified,
+  /// 0, resets to inherited.
+  /// </summary>
+  [Serializable]
+  public enum ResetAccess
+  {
+  [LocalizableDisplayName("")]
+    Unselected = -1,
+    [LocalizableDisplayName("PermissionConfigurationDialog_AccessInherited")]
+    Unspecified = 0,
+  }
+}

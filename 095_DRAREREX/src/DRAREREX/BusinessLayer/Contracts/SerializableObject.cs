@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.BusinessLayer.Contracts
+{
+    /// <summary>
+    /// Base for types serialized by hand through ISerializable; derived types write their own
+    /// fields and a version number.
+    /// </summary>
+    [Serializable]
+    public abstract class SerializableObject : ISerializable
+    {
+        protected SerializableObject()
+        {
+        }
+
+        protected SerializableObject(SerializationInfo info, StreamingContext context)
+        {
+            Guard.ArgumentNotNull(info, "info");
+        }
+
+        /// <summary>
+        /// Versions must match exactly, so data written by an older or newer version throws instead
+        /// of loading.
+        /// </summary>
+        protected void CheckVersionCompatibility(int deserializedVersion, int currentVersion)
+        {
+            if (currentVersion != deserializedVersion)
+            {
+                throw new InvalidOperationException(string.Format("[{0}]: The current serialization version '{1}' is not compatible with the version '{2}' of deserialized object data.", new object[]{GetType().Name, currentVersion, deserializedVersion}));
+            }
+        }
+
+        public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            Guard.ArgumentNotNull(info, "info");
+        }
+    }
+}

@@ -1,0 +1,178 @@
+namespace Norvivio.Bl.Events
+{
+    /// <summary>
+    /// These numbers are the wire format shared by clients and services. A member may be renamed,
+    /// but changing or reusing a number makes older peers read a different event type. Members are
+    /// not kept in numeric order, so find the highest number before adding one; it is currently 80.
+    /// </summary>
+    public enum EEventType
+    {
+        /// <summary>
+        /// Zero is the proto3 default, so an event whose type field is unset or omitted reads as
+        /// Unspecified, which names no event type.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("EEventType_UNSPECIFIED")]
+        Unspecified = 0,
+        /// <summary>
+        /// The OriginalName strings are the schema names that Google.Protobuf JSON output uses.
+        /// Editing one changes the JSON text without changing the binary encoding.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DetectorEvent")]
+        EtDetectorEvent = 1,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_StateControlStateChangeEvent")]
+        EtStateControlStateChangeEvent = 2,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CameraChangedEvent")]
+        EtCameraChangedEvent = 3,
+        /// <summary>
+        /// This sits next to the camera entry even though its number is 53. Order in this list
+        /// carries no meaning; only the number does.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CommonDeviceChangedEvent")]
+        EtCommonDeviceChangedEvent = 53,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_IpDeviceStateChangedEvent")]
+        EtIpDeviceStateChangedEvent = 4,
+        /// <summary>
+        /// Number 5 stays declared so messages carrying it still parse to a named member. Giving it
+        /// a new meaning would make events from older senders read as that new type.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DEPRECATED_FEEL_FREE_TO_USE")]
+        EtDeprecatedFeelFreeToUse = 5,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ArchiveReplicationProgressEvent")]
+        EtArchiveReplicationProgressEvent = 6,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_LayoutsChangedEvent")]
+        EtLayoutsChangedEvent = 7,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_MapsChangedEvent")]
+        EtMapsChangedEvent = 8,
+        /// <summary>
+        /// Listed between 8 and 9 even though its number is 43, because numbers are not assigned by
+        /// position.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_MapProviderChangedEvent")]
+        EtMapProviderChangedEvent = 43,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_MacroEvent")]
+        EtMacroEvent = 9,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_StorageVolumeHealth")]
+        EtStorageVolumeHealth = 10,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_StorageRecordState")]
+        EtStorageRecordState = 11,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_NotificationExternal")]
+        EtNotificationExternal = 12,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_PTZEvent")]
+        EtPtzevent = 13,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Bookmark")]
+        EtBookmark = 14,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Alert")]
+        EtAlert = 15,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_AlertState")]
+        EtAlertState = 16,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CloudBindingChanged")]
+        EtCloudBindingChanged = 17,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_HostStatusChangedEvent")]
+        EtHostStatusChangedEvent = 18,
+        /// <summary>
+        /// Number 50 is listed beside host status rather than in numeric order.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_InternalHostStatus")]
+        EtInternalHostStatus = 50,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_GroupMembershipChangedEvent")]
+        EtGroupMembershipChangedEvent = 19,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ExternalMacroEvent")]
+        EtExternalMacroEvent = 20,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CameraArmStateEvent")]
+        EtCameraArmStateEvent = 21,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ObjectActivatedEvent")]
+        EtObjectActivatedEvent = 22,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ControlPanelStateEvent")]
+        EtControlPanelStateEvent = 23,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_SItemStatus")]
+        EtSitemStatus = 24,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_LoosingVmdaData")]
+        EtLoosingVmdaData = 25,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ACFAEvent")]
+        EtAcfaevent = 26,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ServiceLifeEvent")]
+        EtServiceLifeEvent = 27,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_TextEvent")]
+        EtTextEvent = 28,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_HidEvent")]
+        EtHidEvent = 29,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_IntegrityEvent")]
+        EtIntegrityEvent = 30,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ReplicationStateEvent")]
+        EtReplicationStateEvent = 31,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ReplicationProgressEvent")]
+        EtReplicationProgressEvent = 32,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Audit")]
+        EtAudit = 33,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_SensorSignalLevelChanged")]
+        EtSensorSignalLevelChanged = 34,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_TimeSyncEvent")]
+        EtTimeSyncEvent = 35,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CounterEvent")]
+        EtCounterEvent = 36,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_VideowallStatusEvent")]
+        EtVideowallStatusEvent = 37,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_VideowallControlDataEvent")]
+        EtVideowallControlDataEvent = 38,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_VideowallChangeEvent")]
+        EtVideowallChangeEvent = 39,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_GlobalTrackProfileChangedEvent")]
+        EtGlobalTrackProfileChangedEvent = 40,
+        /// <summary>
+        /// Number 41 is not defined. A received 41 still parses but matches no member, and C# keeps
+        /// it as the raw integer value.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DiagnosticActionEvent")]
+        EtDiagnosticActionEvent = 42,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ConfigChangedEvent")]
+        EtConfigChangedEvent = 44,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ConfigLinkageChangedEvent")]
+        EtConfigLinkageChangedEvent = 45,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_SystemError")]
+        EtSystemError = 46,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_AcfaComponentChangedEvent")]
+        EtAcfaComponentChangedEvent = 47,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_LicenseServiceEvent")]
+        EtLicenseServiceEvent = 48,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ComponentChangedEvent")]
+        EtComponentChangedEvent = 49,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_RRListChangedEvent")]
+        EtRrlistChangedEvent = 51,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ArchiveChangedEvent")]
+        EtArchiveChangedEvent = 52,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_UserLockedEvent")]
+        EtUserLockedEvent = 54,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ExportEvent")]
+        EtExportEvent = 55,
+        /// <summary>
+        /// Numbers jump from 55 to 60 here, and later from 63 to 70 and from 77 to 80. Values in
+        /// those gaps decode the same way as 41.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DataStorageSettingsChanged")]
+        EtDataStorageSettingsChanged = 60,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ExportSettingsChanged")]
+        EtExportSettingsChanged = 61,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_BookmarkSettingsChanged")]
+        EtBookmarkSettingsChanged = 62,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_GDPRSettingsChanged")]
+        EtGdprsettingsChanged = 63,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_TimeZoneEvent")]
+        EtTimeZoneEvent = 70,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CpuOverloadedEvent")]
+        EtCpuOverloadedEvent = 71,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_MacroConfigEvent")]
+        EtMacroConfigEvent = 72,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CounterConfigEvent")]
+        EtCounterConfigEvent = 73,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_BookmarkChangedEvent")]
+        EtBookmarkChangedEvent = 74,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_LDAPSynchronizationStateChangedEvent")]
+        EtLdapsynchronizationStateChangedEvent = 75,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ArpAgentStateChangedEvent")]
+        EtArpAgentStateChangedEvent = 76,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_WatermarkActivePresetChangedEvent")]
+        EtWatermarkActivePresetChangedEvent = 77,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_SharedConfigChangedEvent")]
+        EtSharedConfigChangedEvent = 80,
+    }
+}

@@ -1,0 +1,393 @@
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace Norvivio.Bl.Security
+{
+    /// <summary>
+    ///*
+    ///Состояние запрета для общих функций клиентских Web приложений или настольного клиента и сервера
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EFeatureAccess {
+      /// <summary>
+      ///Запретить все
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_FORBID_ALL")] FeatureAccessForbidAll = 0,
+      /// <summary>
+      ///Настройка устройств
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_DEVICES_SETUP")] FeatureAccessDevicesSetup = 1,
+      /// <summary>
+      ///Настройка архивов
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ARCHIVES_SETUP")] FeatureAccessArchivesSetup = 2,
+      /// <summary>
+      ///Настройка детекторов
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_DETECTORS_SETUP")] FeatureAccessDetectorsSetup = 3,
+      /// <summary>
+      ///Настройка прав
+      /// </summary>
+      [global::System.Obsolete]
+      [pbr::OriginalName("FEATURE_ACCESS_USERS_RIGHTS_SETUP")] FeatureAccessUsersRightsSetup = 4,
+      /// <summary>
+      ///Изменения раскладок
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS")] FeatureAccessChangingLayouts = 5,
+      /// <summary>
+      ///Экспорт
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_EXPORT")] FeatureAccessExport = 6,
+      /// <summary>
+      ///Вкладка раскладок
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_LAYOUTS_TAB")] FeatureAccessLayoutsTab = 7,
+      /// <summary>
+      ///Настройки системы
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_SETTINGS_SETUP")] FeatureAccessSettingsSetup = 8,
+      /// <summary>
+      ///Разрешить кнопку Min/Max
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_MINMAX_BUTTON_ALLOWED")] FeatureAccessMinmaxButtonAllowed = 9,
+      /// <summary>
+      ///Разрешить системный журнал
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL")] FeatureAccessSystemJournal = 10,
+      /// <summary>
+      ///Управление доменом
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_DOMAIN_MANAGING_OPS")] FeatureAccessDomainManagingOps = 11,
+      /// <summary>
+      ///Добавить камеру в раскладку в мониторинге
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ADD_CAMERA_TO_LAYOUT_IN_MONITORING")] FeatureAccessAddCameraToLayoutInMonitoring = 12,
+      /// <summary>
+      ///Разрешительный поиск для роли "Проверяющие"
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_SEARCH")] FeatureAccessSearch = 13,
+      /// <summary>
+      ///Разрешить редактирование пресетов PTZ, добавление и изменение адаптера внешней геометрии
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_EDIT_PTZ_PRESETS")] FeatureAccessEditPtzPresets = 14,
+      /// <summary>
+      ///Разрешить программирование
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_PROGRAMMING_SETUP")] FeatureAccessProgrammingSetup = 15,
+      /// <summary>
+      ///Веб-вход
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_WEB_UI_LOGIN")] FeatureAccessWebUiLogin = 16,
+      /// <summary>
+      ///Разрешить кнопку меню камеры
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_BUTTON_MENU_CAMERA")] FeatureAccessAllowButtonMenuCamera = 18,
+      /// <summary>
+      ///Разрешить показ надписей
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_TITLES")] FeatureAccessAllowShowTitles = 19,
+      /// <summary>
+      ///Показывать сообщения об ошибках
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_SHOW_ERROR_MESSAGES")] FeatureAccessShowErrorMessages = 20,
+      /// <summary>
+      ///Роль группы охраны
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_IS_GUARD_ROLE")] FeatureAccessIsGuardRole = 21,
+      /// <summary>
+      ///Право на удаление из архива
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_DELETE_RECORDS")] FeatureAccessAllowDeleteRecords = 22,
+      /// <summary>
+      ///Право на просмотр защищённого архива
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE")] FeatureAccessAllowShowPrivacyVideoInArchive = 23,
+      /// <summary>
+      ///Разрешение показа лиц в Live
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_FACES_IN_LIVE")] FeatureAccessAllowShowFacesInLive = 24,
+      /// <summary>
+      ///Разрешить несанкционированный экспорт
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_UNPROTECTED_EXPORT")] FeatureAccessAllowUnprotectedExport = 25,
+      /// <summary>
+      ///Распознавание фейсов в реальном времени
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_REALTIME_RECOGNITION_SETUP")] FeatureAccessRealtimeRecognitionSetup = 26,
+      /// <summary>
+      ///Доступ к конфиденциальным закладкам
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_CONFIDENTIAL_BOOKMARKS")] FeatureAccessConfidentialBookmarks = 27,
+      /// <summary>
+      ///Групповая панель
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_GROUP_PANEL")] FeatureAccessGroupPanel = 28,
+      /// <summary>
+      ///Панель объектов событий, Панель поиска камер по объекту
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_OBJECT_PANEL_AND_CAMERA_SEARCH_PANEL")] FeatureAccessObjectPanelAndCameraSearchPanel = 29,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для объектов, задействованных в клиентских Web приложениях
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum ECameraAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_UNSPECIFIED")] CameraAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_FORBID")] CameraAccessForbid = 10,
+      /// <summary>
+      ///Только архив
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_ONLY_ARCHIVE")] CameraAccessOnlyArchive = 15,
+      /// <summary>
+      ///Мониторинг с защищёнными видео фрагментами
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_MONITORING_ON_PROTECTION")] CameraAccessMonitoringOnProtection = 20,
+      /// <summary>
+      ///Мониторинг
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_MONITORING")] CameraAccessMonitoring = 30,
+      /// <summary>
+      ///Архив
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_ARCHIVE")] CameraAccessArchive = 40,
+      /// <summary>
+      ///Мониторинг, архив, управление
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_MONITORING_ARCHIVE_MANAGE")] CameraAccessMonitoringArchiveManage = 50,
+      /// <summary>
+      ///Мониторинг, архив, управление, экспорт, запись звука, физическое удаление
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_FULL")] CameraAccessFull = 60,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к детекторам объектов
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EAcfaAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("ACFA_ACCESS_UNSPECIFIED")] AcfaAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("ACFA_ACCESS_FORBID")] AcfaAccessForbid = 10,
+      /// <summary>
+      ///Просмотр детектора в мониторинге и архиве
+      /// </summary>
+      [pbr::OriginalName("ACFA_ACCESS_VIEW")] AcfaAccessView = 20,
+      /// <summary>
+      ///Просмотр детектора, отключение и включение детектора на клиенте
+      /// </summary>
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE")] AcfaAccessViewManage = 30,
+      /// <summary>
+      ///Полный доступ к детектору
+      /// </summary>
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE")] AcfaAccessViewManageConfigure = 40,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к макросам
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EMacrosAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("MACROS_ACCESS_UNSPECIFIED")] MacrosAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("MACROS_ACCESS_FORBID")] MacrosAccessForbid = 10,
+      /// <summary>
+      ///Полный доступ
+      /// </summary>
+      [pbr::OriginalName("MACROS_ACCESS_FULL")] MacrosAccessFull = 1000,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к тревожным сообщениям
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EAlertAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("ALERT_ACCESS_UNSPECIFIED")] AlertAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("ALERT_ACCESS_FORBID")] AlertAccessForbid = 10,
+      /// <summary>
+      ///Просмотр в списке тревог без обработки
+      /// </summary>
+      [pbr::OriginalName("ALERT_ACCESS_VIEW_ONLY")] AlertAccessViewOnly = 20,
+      /// <summary>
+      ///Полный доступ
+      /// </summary>
+      [pbr::OriginalName("ALERT_ACCESS_FULL")] AlertAccessFull = 30,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к картам
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EMapAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("MAP_ACCESS_UNSPECIFIED")] MapAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("MAP_ACCESS_FORBID")] MapAccessForbid = 10,
+      /// <summary>
+      ///Только просмотр
+      /// </summary>
+      [pbr::OriginalName("MAP_ACCESS_VIEW_ONLY")] MapAccessViewOnly = 20,
+      /// <summary>
+      ///Просмотр и установка границ видимости в мониторинге
+      /// </summary>
+      [pbr::OriginalName("MAP_ACCESS_VIEW_SCALE")] MapAccessViewScale = 30,
+      /// <summary>
+      ///Полный доступ
+      /// </summary>
+      [pbr::OriginalName("MAP_ACCESS_FULL")] MapAccessFull = 40,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к функционалу работы с закладками
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EBookmarkAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("BOOKMARK_ACCESS_UNSPECIFIED")] BookmarkAccessUnspecified = 0,
+      /// <summary>
+      ///Нет доступа
+      /// </summary>
+      [pbr::OriginalName("BOOKMARK_ACCESS_NO")] BookmarkAccessNo = 10,
+      /// <summary>
+      ///Создание
+      /// </summary>
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE")] BookmarkAccessCreate = 20,
+      /// <summary>
+      ///Создание и защита
+      /// </summary>
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT")] BookmarkAccessCreateProtect = 30,
+      /// <summary>
+      ///Создание, защита, редактирование и удаление
+      /// </summary>
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT_EDIT_DELETE")] BookmarkAccessCreateProtectEditDelete = 40,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к функционалу работы с архивом
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EArchiveAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("ARCHIVE_ACCESS_UNSPECIFIED")] ArchiveAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("ARCHIVE_ACCESS_FORBID")] ArchiveAccessForbid = 10,
+      /// <summary>
+      ///Полный доступ
+      /// </summary>
+      [pbr::OriginalName("ARCHIVE_ACCESS_FULL")] ArchiveAccessFull = 20,
+    }
+
+    /// <summary>
+    ///*
+    ///Состояние для доступа к микрофону PTZ устройств
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EMicrophoneAccess {
+      /// <summary>
+      ///Состояние неопределенности
+      /// </summary>
+      [pbr::OriginalName("MICROPHONE_ACCESS_UNSPECIFIED")] MicrophoneAccessUnspecified = 0,
+      /// <summary>
+      ///Запрещено
+      /// </summary>
+      [pbr::OriginalName("MICROPHONE_ACCESS_FORBID")] MicrophoneAccessForbid = 10,
+      /// <summary>
+      ///Только монитоинг
+      /// </summary>
+      [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING")] MicrophoneAccessMonitoring = 20,
+      /// <summary>
+      ///Мониторинг и запись
+      /// </summary>
+      [pbr::OriginalName("MICROPHONE_ACCESS_FULL")] MicrophoneAccessFull = 30,
+    }
+
+    /// <summary>
+    ///*
+    ///Результат отключения второго фактора
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EDisableTFAResult {
+      /// <summary>
+      ///Результат получен
+      /// </summary>
+      [pbr::OriginalName("DTR_OK")] DtrOk = 0,
+      /// <summary>
+      ///Второй фактор для этого пользователя не активирован
+      /// </summary>
+      [pbr::OriginalName("DTR_TFA_NOT_ENABLED")] DtrTfaNotEnabled = 1,
+      /// <summary>
+      ///Несоответствие типов второго фактора с запрошенным на отключение
+      /// </summary>
+      [pbr::OriginalName("DTR_TFA_TYPE_MISMATCH")] DtrTfaTypeMismatch = 2,
+      /// <summary>
+      ///Код второго фактора задан неверно
+      /// </summary>
+      [pbr::OriginalName("DTR_WRONG_CODE")] DtrWrongCode = 3,
+      /// <summary>
+      ///Ошибка в исполнении
+      /// </summary>
+      [pbr::OriginalName("DTR_FAILURE")] DtrFailure = 4,
+    }
+
+    /// <summary>
+    ///*
+    ///Результат принудительного включения второго фактора
+    /// namespace: Norvivio.Bl.Security
+    /// </summary>
+    public enum EEnableTFAResult {
+      /// <summary>
+      ///Результат получен
+      /// </summary>
+      [pbr::OriginalName("ETR_OK")] EtrOk = 0,
+      /// <summary>
+      ///Второй фактор уже активирован
+      /// </summary>
+      [pbr::OriginalName("ETR_ALREADY_ENABLED")] EtrAlreadyEnabled = 1,
+      /// <summary>
+      ///Пользователь не существует
+      /// </summary>
+      [pbr::OriginalName("ETR_USER_NOT_EXIST")] EtrUserNotExist = 2,
+      /// <summary>
+      ///Ошибка в исполнении
+      /// </summary>
+      [pbr::OriginalName("ETR_FAILURE")] EtrFailure = 3,
+    }
+}

@@ -1,0 +1,16 @@
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace Norvivio.Bl.Security {
+
+  /// <summary>
+  /// Values step by ten; the protobuf zero value is unspecified, so an unset field never reads as
+  /// forbid.
+  /// </summary>
+  public enum EPluginAccess {
+    [pbr::OriginalName("PLUGIN_ACCESS_UNSPECIFIED")] PluginAccessUnspecified = 0,
+    [pbr::OriginalName("PLUGIN_ACCESS_FORBID")] PluginAccessForbid = 10,
+    [pbr::OriginalName("PLUGIN_ACCESS_READ")] PluginAccessRead = 20,
+    [pbr::OriginalName("PLUGIN_ACCESS_WRITE")] PluginAccessWrite = 30,
+  }
+
+}

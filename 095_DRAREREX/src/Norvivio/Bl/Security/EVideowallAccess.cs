@@ -1,0 +1,14 @@
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace Norvivio.Bl.Security {
+
+  /// <summary>
+  /// Zero is the protobuf default, so an unset field reads as unspecified rather than forbid.
+  /// </summary>
+  public enum EVideowallAccess {
+    [pbr::OriginalName("VIDEOWALL_ACCESS_UNSPECIFIED")] VideowallAccessUnspecified = 0,
+    [pbr::OriginalName("VIDEOWALL_ACCESS_FORBID")] VideowallAccessForbid = 10,
+    [pbr::OriginalName("VIDEOWALL_ACCESS_FULL")] VideowallAccessFull = 20,
+  }
+
+}

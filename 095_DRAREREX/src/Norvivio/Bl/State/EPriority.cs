@@ -1,0 +1,14 @@
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace Norvivio.Bl.State {
+
+  /// <summary>
+  /// Zero is the default state, so an unset protobuf field reads as the default state.
+  /// </summary>
+  public enum EPriority {
+    [pbr::OriginalName("PRIORITY_DEFAULT_STATE")] PriorityDefaultState = 0,
+    [pbr::OriginalName("PRIORITY_DAEMON")] PriorityDaemon = 1,
+    [pbr::OriginalName("PRIORITY_USER")] PriorityUser = 2,
+  }
+
+}

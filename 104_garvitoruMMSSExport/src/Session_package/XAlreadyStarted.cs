@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.Serialization;
+using Ch.Elca.Iiop;
+using Ch.Elca.Iiop.Idl;
+
+namespace garvito.ru.MMSS.Export.Session_package{
+  /// <summary>
+  /// Has no fields, so the repository ID alone identifies it to the client. Session.Start declares
+  /// it.
+  /// </summary>
+  [Serializable]
+  [Ch.Elca.Iiop.Idl.ExplicitSerializationOrdered()]
+  [Ch.Elca.Iiop.Idl.RepositoryIDAttribute("IDL:garvito.ru/MMSS/Export/Session/XAlreadyStarted:1.0")]
+
+  public class XAlreadyStarted : AbstractUserException, Ch.Elca.Iiop.Idl.IIdlEntity {
+    public override void GetObjectData(SerializationInfo info, StreamingContext context) {
+      base.GetObjectData(info, context);
+    }
+
+    /// <summary>
+    /// The deserialization constructor that .NET serialization needs for an ISerializable
+    /// exception.
+    /// </summary>
+    protected XAlreadyStarted(SerializationInfo info, StreamingContext context) : base(info, context) { }
+
+    public XAlreadyStarted(){
+    }
+  }
+}

@@ -1,0 +1,23 @@
+using System;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+
+namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
+{
+    /// <summary>
+    /// Property-grid entry whose value is an archive file type fixed at construction.
+    /// </summary>
+    public class PartitionTypePropertyDescriptor : ValuePropertyDescriptor
+    {
+        public PartitionTypePropertyDescriptor(string name, ArchiveFileType archiveFileType, Attribute[] attributes)
+            : base(name, archiveFileType, attributes)
+        {
+        }
+
+        public ArchiveFileType FileType
+        {
+            // The value does not depend on a component, so null is passed.
+            get { return (ArchiveFileType)GetValue(null); }
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
+using DRAREREX.System.Common;
+using DRAREREX.System.Contracts;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
+{
+  /// <summary>
+  /// Builds the line primitive for detector lines, choosing the dash style from the line's
+  /// direction flags.
+  /// </summary>
+  public class DetectorLinePrimitiveBuilder : AbstractPrimitiveBuilder<IPolyline>, IGraphicPrimitiveBuilder<ILinePrimitive>
+  {
+    public DetectorLinePrimitiveBuilder(
+      IPolyline polyline,
+      IGraphicControlsFactory factory,
+      IVideoFrameDrawingArea drawingArea,
+      IPrimitiveViewStyle style,
+      bool isReadOnly)
+      : base(polyline, factory, drawingArea, style, isReadOnly)
+    {
+    }
+
+    public ILinePrimitive Build()
+    {
+      // Null points become an empty list so the factory always receives a list.
+      IList<PointF> points = this.BusinessObject.Points ?? (IList<PointF>) new List<PointF>();
+      LineDirection lineDirectionBy = DetectorLinePrimitiveBuilder.getLineDirectionBy(this.BusinessObject.NormalDirection, this.BusinessObject.IsVertical, this.BusinessObject.IsSegment);
+      return this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, points, lineDirectionBy, this.Style) as ILinePrimitive;
+    }
+
+    public ILinePrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, (IList<PointF>) new List<PointF>(), LineDirection.RegularLine, this.Style) as ILinePrimitive;
+
+    /// <summary>
+    /// Vertical wins over segment, and both win over the normal direction; e.g. a vertical forward
+    /// line is drawn DashDot, not DashLine.
+    /// </summary>
+    private static LineDirection getLineDirectionBy(
+      NormalDirection normalDirection,
+      bool isVertical,
+      bool isSegment)
+    {
+      // Undefined is logged but still drawn as a regular line rather than rejected.
+      if (normalDirection == NormalDirection.Undefined)
+        Log.Debug("[DetectorSettingsAdapter]: Polyline has uninitialized normalDirection property.");
+      if (isVertical)
+        return LineDirection.DashDot;
+      if (isSegment)
+        return LineDirection.DashDotDot;
+      switch (normalDirection)
+      {
+        case NormalDirection.Undefined:
+        case NormalDirection.BidirectionalCrossing:
+          return LineDirection.RegularLine;
+        case NormalDirection.ForwardDirection:
+          return LineDirection.DashLine;
+        case NormalDirection.ReverseDirection:
+          return LineDirection.ShortDashLine;
+        default:
+          // Unknown enum values are reported through Guard; the return below is reached only if
+          // that call returns.
+          Guard.ThrowValueNotSupported<NormalDirection>(normalDirection, "NormalDirection");
+          break;
+      }
+      return LineDirection.RegularLine;
+    }
+  }
+}

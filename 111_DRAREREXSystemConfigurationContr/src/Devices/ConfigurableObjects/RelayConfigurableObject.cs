@@ -1,0 +1,25 @@
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+using DRAREREX.Framework.UI.Utility;
+using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using DRAREREX.System.Configuration.Contracts.Devices.Descriptors;
+using Drarerex.Ngp.BusinessLayer.Configuration;
+using garvito.ngp.BusinessLayer;
+
+namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
+{
+	/// <summary>
+	/// Relay attached to a camera; its descriptor exposes the camera property so the relay can be
+	/// moved.
+	/// </summary>
+	public class RelayConfigurableObject : ComponentConfigurableObject<IRelay>
+	{
+		public RelayConfigurableObject(IRelay relay, IDeviceComponent parentCamera) : base(relay, DisplayableObjectType.RelaySetup, parentCamera)
+		{
+		}
+
+		protected override IBaseObjectDescriptor CreateDescriptor(IDeviceComponent parentCamera)
+		{
+			return new CameraPropertyNeededTypeDescriptor(ComponentSettings, parentCamera);
+		}
+	}
+}

@@ -1,0 +1,78 @@
+namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
+{
+    using global::System;
+    using global::System.Reactive.Linq;
+
+    using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+    using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
+    using DRAREREX.Framework.Utility;
+    using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
+
+    using DynamicData.Binding;
+
+    /// <summary>
+    /// Grid controller for an access-control device; keeps dialog commands in step with edit rights
+    /// and show mode.
+    /// </summary>
+    public class AcfaDeviceController : GridSupportedController
+    {
+        readonly AcfaDeviceConfigurableObject _configurableObject;
+
+        public AcfaDeviceController(IRootConfigurableObject rootConfigurableObject, IDeviceConfigurationDialog view, IDisplayableObject selectedObject, IGridControl control)
+            : base(rootConfigurableObject, view, selectedObject, control)
+        {
+            _configurableObject = (AcfaDeviceConfigurableObject)SelectedConfigurableObject;
+        }
+
+        public override void Start()
+        {
+            base.Start();
+
+            SetStreamSettingsCheckBoxVisible(false);
+
+            // Reapplies command state whenever IsEditAllowed changes, on the main thread because
+            // it touches the view; disposed with Cleanup.
+            this.Cleanup.Add(
+                _configurableObject.WhenPropertyChanged(c => c.IsEditAllowed)
+                    .ObserveOnMain()
+                    .Subscribe(_ => ProcessDeviceSelection()));
+        }
+
+        protected IDeviceConfigurationDialog View
+        {
+            get { return (IDeviceConfigurationDialog)base.View; }
+        }
+
+        protected override void ProcessDeviceSelection()
+        {
+            switch (View.ShowMode)
+            {
+                // Reset stays enabled even without edit rights; only removal depends on
+                // IsEditAllowed.
+                case ConfigurationDialogShowMode.Normal:
+                {
+                    View.SetObjectResetEnabled(true);
+                    View.SetObjectRemoveEnabled(_configurableObject.IsEditAllowed);
+                }
+                    break;
+
+                // When embedded, add, cut and paste are enabled only directly under a unit, while
+                // copy is always enabled; edit rights are not consulted here.
+                case ConfigurationDialogShowMode.Embedded:
+                {
+                    // Assumes the selected object has a parent.
+                    bool parentIsUnitType = SelectedConfigurableObject.Parent.Type == DisplayableObjectType.Unit;
+                    var updateCommandsAvailabilityParameter = new CommandAvailabilityParameterObject
+                    {
+                        IsAddGroupButtonEnabled = parentIsUnitType,
+                        IsCopyGroupButtonEnabled = true,
+                        IsCutGroupButtonEnabled = parentIsUnitType,
+                        IsPastGroupButtonEnabled = parentIsUnitType,
+                    };
+                    View.UpdateCommandAvailability(updateCommandsAvailabilityParameter);
+                }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace DRAREREX.Application.BackupTool.Contracts
+{
+    using System;
+
+    /// <summary>
+    /// The State interface.
+    /// </summary>
+    public interface IState : IDisposable
+    {
+        /// <summary>
+        /// Gets the reference to the page.
+        /// </summary>
+        DRAREREX.Framework.UI.WinFormControls.BackupTool.Contracts.IPage Page { get; }
+
+        /// <summary>
+        /// Gets the description.
+        /// </summary>
+        string Description { get; }
+
+        /// <summary>
+        /// The get next state.
+        /// </summary>
+        /// <returns>
+        /// The <see cref="IState"/>.
+        /// </returns>
+        IState GetNextState();
+
+        /// <summary>
+        /// The get previous state.
+        /// </summary>
+        /// <returns>
+        /// The <see cref="IState"/>.
+        /// </returns>
+        IState GetPreviousState();
+
+        /// <summary>
+        /// The process final page closing.
+        /// </summary>
+        void ProcessFinalPageClosing();
+    }
+}

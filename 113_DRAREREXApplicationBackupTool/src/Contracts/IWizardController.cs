@@ -1,0 +1,21 @@
+namespace DRAREREX.Application.BackupTool.Contracts
+{
+    using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+    using System;
+
+    /// <summary>
+    /// Disposable holder of the current wizard state and its view.
+    /// </summary>
+    internal interface IWizardController : IDisposable
+    {
+        IState State
+        {
+            get;
+        }
+
+        IWizardView View
+        {
+            get;
+        }
+    }
+}

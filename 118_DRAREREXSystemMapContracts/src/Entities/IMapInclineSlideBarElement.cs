@@ -1,0 +1,10 @@
+namespace DRAREREX.System.Map.Contracts.Entities
+{
+    /// <summary>
+    /// The material can be swapped after creation.
+    /// </summary>
+    public interface IMapInclineSlideBarElement : ISprite, IMouseSupport, IFadeable
+    {
+        void SetMaterial(string materialName);
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.ComponentModel;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
+using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Contracts;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.Logging;
+using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using garvito.ngp.BusinessLayer;
+
+namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatusInfo
+{
+    public class GetCameraStatusInfoCommand : ICommand
+    {
+        /// <summary>
+        /// Unused in the code shown here.
+        /// </summary>
+        private const int REQUEST_BAD_QUALITY_DETECTOR_PERIOD_SEC = 30;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GetCameraStatusInfoCommand"/> class.
+        /// </summary>        
+        /// <param name="camera">The target camera.</param>
+        public GetCameraStatusInfoCommand(ICamera camera, bool collectFullData)
+        {
+            Camera = Guard.ArgumentNotNull(camera, "camera");
+            _collectFullData = collectFullData;
+            _blProvider = ServiceLocator.GetInstance<IBusinessLayerProvider>();
+        }
+
+        /// <summary>
+        /// Gets the target camera.
+        /// </summary>                
+        public ICamera Camera { get; private set; }
+
+        /// <summary>
+        /// Occurs when camera status data is collected.
+        /// </summary>        
+        public event DataEventHandler<ICameraStatusInfo> Completed;
+
+        private void onCompleted(ICameraStatusInfo statusInfo)
+        {
+            DataEventHandler<ICameraStatusInfo> handler = Completed;
+            if (handler != null)
+            {
+                var si = ServiceLocator.GetInstance<ISynchronizeInvoke>();
+                if (si.SyncMarshalToUIThreadIfRequired<ICameraStatusInfo>(onCompleted, statusInfo))
+                {
+                    return;
+                }
+                handler.Invoke(this, new DataEventArgs<ICameraStatusInfo>(statusInfo));
+            }
+        }
+
+        /// <summary>
+        /// Executes the command synchronously.
+        /// </summary>
+        public void Execute()
+        {
+            onCompleted(getStatusInfo(Camera));
+        }
+
+        /// <summary>
+        /// Executes the command synchronously.
+        /// </summary>
+        public ICameraStatusInfo ExecuteSync()
+        {
+            // Returns the result without raising Completed, so a caller can gather many cameras in
+            // one pass.
+            return getStatusInfo(Camera);
+        }
+
+        private ICameraStatusInfo getStatusInfo(ICamera camera)
+        {
+            // If an exception is thrown, whatever fields were filled before it are returned as
+            // they are, not a fresh empty result.
+            ICameraStatusInfo statusInfo = CameraStatusInfo.Empty;
+
+            try
+            {
+                statusInfo.IsRealData = true;
+                statusInfo.Camera = camera;
+                statusInfo.CameraAdapter = _blProvider.GetCameraAdapter(camera);
+
+                var objectNamingService = ServiceLocator.GetInstance<IObjectNamingService>();
+                statusInfo.CameraName = objectNamingService.GetDisplayName(camera);
+                // A camera counts as alive only when it is both connected and activated; FPS is
+                // read only for alive cameras.
+                statusInfo.IsAlive = camera.IsConnected() && camera.IsActivated;
+
+                if (statusInfo.IsAlive)
+                {
+                    if (statusInfo.CameraAdapter.ArchiveVideoChannel != null)
+                    {
+                        statusInfo.ActualArchiveFPS = camera.ArchiveVideoChannel.GetStatistic().FPS;
+                    }
+                }
+
+                // Maximum FPS and archive depth are read even for cameras that are not alive.
+                statusInfo.MaxArchiveFPS = camera.GetMaxArchiveFPS();
+
+                // Stays 0 when the camera has no archives, and the deepest archive wins. Example:
+                // depths 3 and 7 give 7.
+                long maxArchiveDepth = 0;
+                foreach (IArchive archive in camera.Archives)
+                {
+                    long recBytesRate = 0,recSizeBytes = 0, archiveDepth = 0;
+                    archive.GetCameraRecordRateAndSize(ref recBytesRate, ref recSizeBytes, camera, statusInfo.CameraAdapter.ArchiveVideoChannel, statusInfo.CameraAdapter.GetAvailableDetectorTrackingSources());
+                    ArchiveExtensions.GetDepthTextPresentation(recBytesRate, recSizeBytes, out archiveDepth);
+                    if (archiveDepth > maxArchiveDepth)
+                    {
+                        maxArchiveDepth = archiveDepth;
+                    }
+                }
+                statusInfo.MaxArchiveDepth = maxArchiveDepth;
+
+                // Detector flags and archive presence are filled only on the first collection for
+                // a camera.
+                if (_collectFullData)
+                {
+                    statusInfo.RarelyChangedData.IsDegradationDetectorEnabled =
+                        camera.IsDetectorActivated("QualityDegradation");
+                    statusInfo.RarelyChangedData.IsMovingDetectorEnabled =
+                        camera.IsDetectorActivated("MotionDetection");
+                    statusInfo.RarelyChangedData.IsReplaceDetectorEnabled =
+                        camera.IsDetectorActivated("SceneChange");
+                    statusInfo.RarelyChangedData.HasArchive = statusInfo.CameraAdapter.CameraHasDefaultArchive;
+                }
+            }
+            catch (Exception ex)
+            {
+                Guard.RegisterException(ex, "[GetCameraStatusInfoCommand] getStatusInfo : an error occurred in attempt to get camera status info.");
+            }
+            return statusInfo;
+        }
+
+        private readonly bool _collectFullData;
+        private readonly IBusinessLayerProvider _blProvider;
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button
+{
+    /// <summary>
+    /// Состояния кнопки
+    /// </summary>
+    [Flags]
+    public enum ButtonState
+    {
+        /// <summary>
+        /// Кнопка находится в нормальном состоянии
+        /// </summary>
+        Normal = 0,
+
+        /// <summary>
+        /// Кнопка находится в состои наведения курсора мыши
+        /// </summary>
+        Hovered = 0x01,
+
+        /// <summary>
+        /// Кнопка нажата
+        /// </summary>
+        Pressed = 0x02,
+
+        /// <summary>
+        /// Кнопка отмечена
+        /// </summary>
+        Checked = 0x04,
+
+        /// <summary>
+        /// Клавиатурный фокус ввода находится на кнопке
+        /// </summary>
+        Focused = 0x08
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Drawing;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Contracts.Utility.Layout;
+using DRAREREX.Framework.Utility.CustomUIA;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DropDownButton
+{
+	/// <summary>
+    /// Defines the menu Drop down direction.
+    /// </summary>
+    public enum MenuDropDirection
+    {
+        /// <summary>
+        /// Up right corner.
+        /// </summary>
+        UpRightCorner = 0,
+
+        /// <summary>
+        /// Down left corner.
+        /// </summary>
+        DownLeftCorner,
+
+        /// <summary>
+        /// Up left corner.
+        /// </summary>
+        UpLeftCorner,
+
+        /// <summary>
+        /// Down right corner.
+        /// </summary>
+        DownRightCorner,
+    }
+
+	/// <summary>
+	/// Presents button with style <see cref="SimpleButtonStyle"/> that allow show/hide <see cref="ContextMenu.ContextMenu"/>.
+	/// NOTE : Using <see cref="IUIAProviderSupport.SupportedPattern"/> you can set one of "InvokePattern", "ButtonPattern" or "GridItemPattern" patterns.
+	/// NOTE : Using <see cref="IUIAProviderSupport.UIAProviderLocation"/> you can define if provider is container (<see cref="ControlUtility.UIAProviderLocation.CONTAINER"/>) or not (<see cref="ControlUtility.UIAProviderLocation.CONTAINED"/>)
+	/// </summary>
+	public interface IDropDownButton : ISimpleButton, IUIAProviderSupport, IUIAObjectGuidSupport, IUIAHelpTextSupport
+	{
+		/// <summary>
+		/// Represents menu Dropdown direction.
+		/// </summary>
+        MenuDropDirection MenuDropDirection { get; set; }
+
+		/// <summary>
+		/// Represents drop down menu offset.
+		/// </summary>
+		Point DropDownOffset { get; set; }
+
+		/// <summary>
+		/// Represents drop down menu <see cref="ContextMenu.ContextMenu"/>.
+		/// </summary>
+		IContextMenu DropDownMenu { get; set; }
+
+		/// <summary>
+		/// Shows/hide drop down menu.
+		/// </summary>
+		void ShowOrHideMenu();
+
+		/// <summary>
+		/// Occurs when the menu drop down is preparing to show.
+		/// </summary>
+		event EventHandler MenuShowing;
+	}
+}

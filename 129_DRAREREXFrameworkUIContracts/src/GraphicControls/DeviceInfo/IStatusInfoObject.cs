@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo
+{
+    /// <summary>
+    /// Status levels ordered from Unknown and Disabled up through Green, Yellow and Red.
+    /// </summary>
+    public enum StatusSeverity
+    {
+        Unknown,
+        Disabled,
+        Green,
+        Yellow,
+        Red
+    }
+    public interface IStatusInfoObject
+    {
+        string DisplayName { get; }
+        /// <summary>
+        /// Tooltip lines as caption and value pairs; ToolTipInfo holds the single text form.
+        /// </summary>
+        List<KeyValuePair<string, string>> ToolTipInfos { get; }
+        string ToolTipInfo { get; }
+        IEnumerable<object> FullTextViewInfo { get; }
+        IEnumerable<string> Title { get; }
+        bool IsAlive { get; }
+        bool IsLoading { get; }
+        bool Disabled { get; }
+        StatusSeverity CommonStateSeverity { get; }
+    }
+}

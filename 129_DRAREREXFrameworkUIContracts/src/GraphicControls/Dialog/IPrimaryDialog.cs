@@ -1,0 +1,12 @@
+using DRAREREX.Framework.UI.Utility;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog
+{
+    public interface IPrimaryDialog : IBaseContextDialog
+    {
+        /// <summary>
+        /// Secondary dialog most recently opened from this dialog.
+        /// </summary>
+        ESecondaryDialog LastSecondaryDialog { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Drawing;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls
+{
+	public interface IControlSelectionStyle
+	{
+		Color BorderColor { get; set; }
+
+		int BorderWidth { get; set; }
+	}
+}

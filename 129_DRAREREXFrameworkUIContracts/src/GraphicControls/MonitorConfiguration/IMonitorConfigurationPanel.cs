@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration
+{
+    /// <summary>
+    /// Draws the monitors in the configuration and reports clicks and close requests for a
+    /// particular Monitor.
+    /// </summary>
+    public interface IMonitorConfigurationPanel : IGraphicControl
+    {
+        event Utility.DataEventHandler<Monitor> MonitorClicked;
+        event Utility.DataEventHandler<Monitor> MonitorCloseRequested;
+
+        void SetMonitorConfiguration(IList<Monitor> configuration, float aspectRation);
+    }
+}

@@ -1,0 +1,112 @@
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
+{
+    /// <summary>
+    /// Поддерживаемый набор панелей в боковом тулбаре 
+    /// </summary>
+    public enum SidePanelsType
+    {
+        /// <summary>
+        /// Панель для архива
+        /// </summary>
+        ArchivePanel,
+
+        /// <summary>
+        /// Панель для телеметрии
+        /// </summary>
+        TelemetryPanel,
+
+        /// <summary>
+        /// Панель для информации по объектам
+        /// </summary>
+        ObjectTreePanel,
+
+        /// <summary>
+        /// Панель для StoryBoard
+        /// </summary>
+        StoryBoard,
+
+        /// <summary>
+        /// Панель для событий
+        /// </summary>
+        EventBoard
+    }
+    /// <summary>
+    /// Side toolbar holding at most one panel per SidePanelsType. A panel type must be added with
+    /// AddPanel before ShowPanel or EnablePanel is called for it, otherwise those calls throw
+    /// InvalidOperationException.
+    /// </summary>
+    public interface ISideToolbar : IWidget
+    {
+        /// <summary>
+        /// Панель добавлена в боковой тулбар
+        /// </summary>
+        /// <param name="panelType">тип панели</param>
+        /// <returns>результат проверки</returns>
+        bool IsPanelAdded(SidePanelsType panelType);
+        /// <summary>
+        /// Панель в данный момент отображается
+        /// </summary>
+        /// <param name="panelType">тип панели</param>
+        /// <returns>результат проверки</returns>
+        bool IsPanelVisible(SidePanelsType panelType);
+        /// <summary>
+        /// Панель доступна для отображения
+        /// </summary>
+        /// <param name="panelType">тип панели</param>
+        /// <returns>результат проверки</returns>
+        bool IsPanelEnabled(SidePanelsType panelType);
+        /// <summary>
+        /// Хотя бы одна из панелей отображается
+        /// </summary>
+        /// <returns>результат проверки</returns>
+        bool IsAnyPanelVisible();
+        /// <summary>
+        /// Ширина текущей панели
+        /// </summary>
+        int CurrentPanelWidth { get; }
+
+        /// <summary>
+        /// Отобразить панель заданного типа.<br/>
+        /// Если панель не добавлена, то будет сгенерировано System.InvalidOperationException
+        /// </summary>
+        /// <param name="panelType">тип панели</param>
+        void ShowPanel(SidePanelsType panelType);
+        /// <summary>
+        /// Скрыть тулбар
+        /// </summary>
+        void Hide();
+
+        /// <summary>
+        /// Убирает доступность панели заданного типа(кнопка недоступна, если даже она была нажата ранее, будет скрыта при следующем нажатии)<br/>
+        /// Если панель не добавлена, будет сгенерировано System.InvalidOperationException
+        /// </summary>
+        /// <param name="panelType">тип панели</param>
+        /// <param name="isEnable">доступность</param>
+        void EnablePanel(SidePanelsType panelType, bool isEnable);
+        /// <summary>
+        /// Отобразить информацию о блокировании управления PTZ
+        /// </summary>
+        /// <param name="enable">включить\выключить</param>
+        /// <param name="text">текст информации</param>
+        void ShowPTZBlockingInfo(bool enable, string text);
+
+        /// <summary>
+        /// Добавить панель
+        /// </summary>
+        /// <param name="panelType">тип панели</param>
+        /// <param name="panel">панель</param>
+        void AddPanel(SidePanelsType panelType, IGraphicControl panel);
+
+        /// <summary>
+        /// Вызывается при отображении панели
+        /// </summary>
+        event DataEventHandler<SidePanelsType> PanelShow;
+        /// <summary>
+        /// Вызывается при скрытии панели
+        /// </summary>
+        event DataEventHandler<SidePanelsType> PanelHide;
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
+{
+    /// <summary>
+    /// Flags enum: every value is a distinct power of two, so tabs can be combined. For example,
+    /// Devices | Options equals 17. Any new tab must use the next free bit, which is 128.
+    /// </summary>
+    [Flags]
+    public enum ConfigurationTabs
+    {
+        /// <summary>
+        /// Zero is not defined, so an empty combination has no named value.
+        /// </summary>
+        Devices = 1,
+        Archives = 2,
+        Detectors = 4,
+        Permissions = 8,
+        Options = 16,
+        SystemJournal = 32,
+        Programming = 64
+    }
+}

@@ -1,0 +1,32 @@
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
+{
+    /// <summary>
+    /// Kinds of segment a track can hold; SegmentTypeUI below is a separate, smaller set of six
+    /// values.
+    /// </summary>
+    public enum SegmentType
+    {
+        WithoutArchiveRecord,
+        WithArchiveRecord,
+        CreatedByOperator,
+        CreatedByVideoDetector,
+        CreatedByAudioDetector,
+        CreatedBySensor,
+        CreatedByExtendedSearch,
+        Bookmark,
+        BookmarkWithProtection
+    }
+
+    /// <summary>
+    /// Display categories for segments, kept apart from SegmentType.
+    /// </summary>
+    public enum SegmentTypeUI
+    {
+        WithoutArchive,
+        Archive,
+        DetectorTriggering,
+        Alert,
+        Bookmark,
+        BookmarkWithProtection
+    }
+}

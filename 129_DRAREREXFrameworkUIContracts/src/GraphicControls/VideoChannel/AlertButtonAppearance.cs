@@ -1,0 +1,13 @@
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
+{
+    /// <summary>
+    /// The trailing comments record the numeric values 0 to 3, so keep this order.
+    /// </summary>
+    public enum AlertButtonAppearance
+    {
+        NotDisplayable, //0
+        Normal,//1
+        Animated,//2
+        Disabled//3
+    }
+}

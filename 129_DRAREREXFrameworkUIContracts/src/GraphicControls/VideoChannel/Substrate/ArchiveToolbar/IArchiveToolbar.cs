@@ -1,0 +1,28 @@
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Horizontal;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
+using DRAREREX.Framework.UI.Contracts.LogicalObjectProperties;
+using DRAREREX.Framework.UI.Contracts.ToolTipManagement.Helpers;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate.ArchiveToolbar
+{
+    /// <summary>
+    /// Archive toolbar that switches between the timeline and the time compressor.
+    /// </summary>
+    public interface IArchiveToolbar : IWidget, ILayoutableContainer
+    {
+        bool IsTimeCompressorActive { get; }
+        bool IsTimelineActive { get; }
+        IHorizontalTimeline Timeline { get; set; }
+
+        /// <summary>
+        /// Set the time compressor control here before calling OpenTimeCompressor.
+        /// </summary>
+        void SetTimeCompressorControl(ITimeCompressorView timeCompressor);
+
+        void OpenTimeline();
+
+        void OpenTimeCompressor();
+        
+    }
+}

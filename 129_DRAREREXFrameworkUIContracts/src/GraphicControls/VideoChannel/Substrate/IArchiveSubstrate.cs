@@ -1,0 +1,47 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.EquipmentMonitor;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate
+{
+    /// <summary>
+    /// How the alert processing panel is shown in archive mode, or whether it is shown at all.
+    /// </summary>
+    public enum AlertProcessingPanelAppearance
+    {
+        NotDisplayable,
+        AlertReview,
+        AlertWatching
+    }
+
+    /// <summary>
+    /// Toolbar substrate for archive mode, with time compressor controls and alert details.
+    /// </summary>
+    public interface IArchiveSubstrate : IBaseCustomSubstrate
+    {
+        event EventHandler GotoCurrentAlertRequested;
+        
+        #region
+
+        ISimpleButton TimeCompressorButton { get; }
+
+        ISimpleButton TimeCompressorExitButton { get; }
+
+        ISubstrateBottomToolbar RollbackBottomToolbar { get; }
+
+        void SetAlertInitiatorInfo(string text);
+
+        /// <summary>
+        /// Takes the secured zone rather than a time value.
+        /// </summary>
+        void SetAlertTime(ISecuredZoneProxy securedZone);
+
+        /// <summary>
+        /// Adds an extra control to the bottom of this substrate.
+        /// </summary>
+        void AddCustomContainers(IGraphicControl bottomControl);
+
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using Norvivio.Bl.Events.AlertState.Types;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.Utility;
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate
+{
+    /// <summary>
+    /// Bottom toolbar for alert handling; resolving an alert carries a severity, while escalating
+    /// one carries no data.
+    /// </summary>
+    public interface ISubstrateBottomToolbar : IWidget
+    {
+        event DataEventHandler<ESeverity> AlertResolved;
+        event EventHandler AlertEscalated;
+
+        /// <summary>
+        /// Returns an int count.
+        /// </summary>
+        int UpdateBottomToolbarCollection();
+        void Populate();
+        void SetConstraints();
+    }
+}

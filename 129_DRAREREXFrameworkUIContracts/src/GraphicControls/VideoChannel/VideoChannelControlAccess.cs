@@ -1,0 +1,37 @@
+using System;
+
+
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
+{   
+    /// <summary>
+    /// Bitmask of rights. For example, LiveVideoTab|ArchiveTab = 0x03 gives both tabs and nothing
+    /// else.
+    /// </summary>
+    [Flags]
+    public enum VideoChannelControlAccess
+    {
+        /// <summary>
+        /// Zero means no bit is set, so every flag check fails.
+        /// </summary>
+        NoAccess                = 0x00,     // Нет прав доступа
+        LiveVideoTab            = 0x01,     // Доступ к прямому видео
+        ArchiveTab              = 0x02,     // Доступ к архиву
+        VisualEffectsMenuItem   = 0x08,     // Доступ к меню "Визуальные эффекты"
+        DigitalZoomMenuItem     = 0x10,     // Доступ к меню "Цифровой зум"
+        ProtectionOnOffMenuItem = 0x20,     // Доступ к меню "Включить/выключить защиту"
+        ExportToScreenshotMenuItem = 0x40,  // Доступ к меню "ЭкспортВСкриншот"
+        ExportToAviMenuItem     = 0x80,     // Доступ к меню "ЭкспортВФильм"
+        ZoomButton              = 0x100,   // Доступ к меню "Цифровой зум"
+        OnlyView                = 0x200,    // Только видеть видео в канале
+        SearchTab               = 0x0400,   // Доступ к поиску
+        OnlyViewOnArm           = 0x0800,    // видеть видео в канале только в состоянии "На охране"
+        AllowMenuButton         = 0x1000,    // Доступ к меню "Меню канала"
+        CommentButton           = 0x2000,    // Доступ к кнопке "Добавить комментарий"
+        Replication             = 0x4000,    // Доступ к кнопке "Репликация"
+        RemoveButton            = 0x8000,
+        /// <summary>
+        /// All 16 low bits are set, so FullAccess passes every flag check above.
+        /// </summary>
+        FullAccess              = 0xFFFF    // Полный доступ
+    }
+}

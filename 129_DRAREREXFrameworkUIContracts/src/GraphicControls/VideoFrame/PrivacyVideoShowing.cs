@@ -1,0 +1,18 @@
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
+{
+    public enum PrivacyVideoShowing
+    {
+        /// <summary>
+        /// Окно не отображается вовсе
+        /// </summary>
+        Hide,
+        /// <summary>
+        /// Окно отображается, но его содержимое заменяется чёрными прямоугольниками в ROIs
+        /// </summary>
+        Blackout,
+        /// <summary>
+        /// Полное отображение содержимого окна без изменений
+        /// </summary>
+        Show,
+    };
+}

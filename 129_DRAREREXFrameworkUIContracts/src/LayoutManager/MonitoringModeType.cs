@@ -1,0 +1,32 @@
+using System;
+
+namespace DRAREREX.Framework.UI.Contracts.LayoutManager
+{
+    /// <summary>
+    /// Типы состояний приложения в монитор-вью.
+    /// </summary>
+    [Flags]
+    public enum MonitoringModeType
+    {
+        /// <summary>
+        /// Normal is 0, so HasFlag(Normal) is always true; compare with == to test for it.
+        /// </summary>
+        Normal = 0x000,
+        LayoutEditing = 0x001,
+        ImmersionNormal = 0x002,
+        /// <summary>
+        /// 0x003 is ImmersionNormal | LayoutEditing.
+        /// </summary>
+        ImmersionEditing = 0x003,
+        Searching = 0x004,
+        /// <summary>
+        /// 0x006 is ImmersionNormal | Searching.
+        /// </summary>
+        ImmersionSearching = 0x006,
+        /// <summary>
+        /// 0x009 is LayoutEditing plus the bit 0x008, which has no name of its own, so
+        /// HasFlag(LayoutEditing) is also true for CellFixing.
+        /// </summary>
+        CellFixing = 0x009
+    }
+}

@@ -1,0 +1,13 @@
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
+{
+    /// <summary>
+    /// How the tree shows an object while edits are pending. Adding and Removing mark changes that
+    /// have not been applied yet.
+    /// </summary>
+    public enum ConfigurableObjectState
+    {
+        Removing,
+        Adding,
+        Normal
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
+{
+    /// <summary>
+    /// Selects whether the configuration dialog lists devices or folders.
+    /// </summary>
+    public enum ConfigurationDialogShowMode
+    {
+        Devices,
+        Folders
+    }
+}

@@ -1,0 +1,9 @@
+using garvito.ngp.BusinessLayer;
+
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules
+{
+    public interface IRelayRule
+    {
+        IRelay Relay { get; }
+    }
+}

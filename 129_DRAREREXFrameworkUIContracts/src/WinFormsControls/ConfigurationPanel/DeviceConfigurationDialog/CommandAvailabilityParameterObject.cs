@@ -1,0 +1,22 @@
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog
+{
+	public struct CommandAvailabilityParameterObject
+	{
+		/// <summary>
+		/// Equal to default(CommandAvailabilityParameterObject). As a readonly struct field it is
+		/// copied on use, and its members cannot be set in place.
+		/// </summary>
+		public static readonly CommandAvailabilityParameterObject AllDisabled = new CommandAvailabilityParameterObject
+		{
+			IsAddGroupButtonEnabled = false,
+			IsCutGroupButtonEnabled = false,
+			IsCopyGroupButtonEnabled  = false,
+			IsPastGroupButtonEnabled  = false,
+		};
+	
+		public bool IsAddGroupButtonEnabled { get; set; }
+		public bool IsCutGroupButtonEnabled { get; set; }
+		public bool IsCopyGroupButtonEnabled  { get; set; }	
+		public bool IsPastGroupButtonEnabled  { get; set; }	
+	}
+}

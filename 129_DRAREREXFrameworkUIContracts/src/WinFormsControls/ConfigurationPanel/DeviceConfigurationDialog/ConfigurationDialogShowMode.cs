@@ -1,0 +1,18 @@
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog
+{
+    /// <summary>
+    /// Представляет области классификации элементов в диалоге конфигурации устройств.
+    /// </summary>
+    public enum ConfigurationDialogShowMode
+    {
+        /// <summary>
+        /// Область устройств.
+        /// </summary>
+        Devices = 0,
+
+        /// <summary>
+        /// Область папок устройств.
+        /// </summary>
+        Folders,
+    }
+}

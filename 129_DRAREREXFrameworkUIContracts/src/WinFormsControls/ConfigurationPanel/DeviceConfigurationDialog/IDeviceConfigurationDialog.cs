@@ -1,0 +1,79 @@
+using System;
+using System.Drawing;
+
+using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDevicesView;
+
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog
+{
+    /// <summary>
+    /// Main device dialog, with one control for each kind of device.
+    /// </summary>
+    public interface IDeviceConfigurationDialog : ICommonConfigurationDialog, IDragDropControl
+    {
+        event Utility.DataEventHandler<object> AddHostToDomainRequest;
+
+        event EventHandler SwitchToDeviceViewRequested;
+
+        event EventHandler SwitchToFolderViewRequested;
+
+        event Utility.DataEventHandler<PasteCameraGroupEventArgs> PasteGroupRequested;
+
+        /// <summary>
+        /// Spelling kept as declared; callers use this exact name.
+        /// </summary>
+        IDiscoveredIpDeviceManager DiscoveredIpDevisesManager { get; }
+
+        IVideoPreview VideoPreview { get; }
+
+        IDeviceConfigurationDialogStyle Style { get; }
+
+        /// <summary>
+        /// Base style shared by all configuration dialogs; Style adds device-specific items.
+        /// </summary>
+        IConfigurationDialogStyle BaseStyle { get; }
+
+        IUIControlsFactory ControlsFactory { get; }
+
+        ConfigurationDialogShowMode ShowMode { get; }
+
+        bool MultiSelect { get; set; }
+
+        IMicrophoneControl MicrophoneControl { get; }
+
+        ITestButtonControl TestButtonControl { get; }
+
+        IIoDeviceChannelControl IoDeviceChannelControl { get; }
+        
+        ITelemetryControl TelemetryControl { get; }
+
+        INotifierControl NotifierControl { get; }
+
+        ICameraControl CameraControl { get; }
+
+        ISensorControl SensorControl { get; }
+
+        IHostControl HostControl { get; }
+
+        /// <summary>
+        /// Typed as object, so callers must cast it before use.
+        /// </summary>
+        Object DomainControl { get; }
+
+        IUnattachedHostControl UnattachedHostControl { get; }
+
+        ITextEventSourceControl TextEventSourceControl { get; }
+
+        IGridControl GridControl { get; }
+
+        Bitmap HostIcon { get; }
+
+        Bitmap LicenseFeatureTypeIcon { get; }
+
+        Bitmap LicenseFeatureTypeErrorIcon { get; }
+
+        void SetApplyButtonText(String text);
+
+        void SetDeviceFolderSwitcherEnabled(bool enabled);
+    }
+}

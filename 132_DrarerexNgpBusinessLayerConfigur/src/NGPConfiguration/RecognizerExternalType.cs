@@ -1,0 +1,10 @@
+namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
+{
+    /// <summary>
+    /// The numeric value may be persisted, so keep existing numbers when adding members.
+    /// </summary>
+    public enum RecognizerExternalType
+    {
+        FaceCubePlus = 0
+    }
+}

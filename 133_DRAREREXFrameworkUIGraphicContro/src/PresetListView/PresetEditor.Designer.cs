@@ -1,0 +1,81 @@
+using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls;
+using DRAREREX.Framework.Utility;using System;
+using DRAREREX.Framework.BaseUtils;
+using System.Drawing;
+using System.ComponentModel;
+
+namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
+{
+    public partial class PresetEditor
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this._presetNameTextBox = new System.Windows.Forms.TextBox();
+            this._presetIdTextBox = new System.Windows.Forms.TextBox();
+            this.SuspendLayout();
+            // 
+            // _presetNameTextBox
+            // 
+            this._presetNameTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                        | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right));
+            this._presetNameTextBox.Location = new System.Drawing.Point(31, 0);
+            this._presetNameTextBox.Multiline = true;
+            this._presetNameTextBox.Name = "_presetNameTextBox";
+            this._presetNameTextBox.Size = new System.Drawing.Size(107, 20);
+            this._presetNameTextBox.TabIndex = 1;
+            // 
+            // _presetIdTextBox
+            // 
+            this._presetIdTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                        | System.Windows.Forms.AnchorStyles.Left)));
+            this._presetIdTextBox.Location = new System.Drawing.Point(0, 0);
+            this._presetIdTextBox.Multiline = true;
+            this._presetIdTextBox.Name = "_presetIdTextBox";
+            this._presetIdTextBox.Size = new System.Drawing.Size(30, 20);
+            this._presetIdTextBox.TabIndex = 2;
+            this._presetIdTextBox.TextAlign = HorizontalAlignment.Center;
+            // 
+            // PresetEditor
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.BackColor = System.Drawing.Color.Transparent;
+            this.Controls.Add(_presetIdTextBox);
+            this.Controls.Add(this._presetNameTextBox);
+            this.Name = "PresetEditor";
+            this.Size = new System.Drawing.Size(138, 20);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+        #endregion
+
+        private System.Windows.Forms.TextBox _presetNameTextBox;
+        private System.Windows.Forms.TextBox _presetIdTextBox;
+    }
+}

@@ -1,0 +1,23 @@
+namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
+{
+    using System.Runtime.Serialization;
+
+    using DRAREREX.Framework.Utility;
+
+    [System.Serializable]
+    public abstract class SerializableGuiActionRuleData : SerializableObject
+    {
+        protected SerializableGuiActionRuleData()
+        {
+        }
+        protected SerializableGuiActionRuleData(SerializationInfo info, StreamingContext context)
+            : base(info, context, VersionCheck.Minimum)
+        {
+        }
+
+        public string Serialize()
+        {
+            return SerializeHelper.SerializeToString(this);
+        }
+    }
+}

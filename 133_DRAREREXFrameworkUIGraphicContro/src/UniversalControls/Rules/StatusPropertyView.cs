@@ -1,0 +1,13 @@
+namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
+{
+    /// <summary>
+    /// Property view with no content of its own.
+    /// </summary>
+    class StatusPropertyView : BaseRulePropertyView
+    {
+        public StatusPropertyView()
+        {
+        }
+
+    }
+}

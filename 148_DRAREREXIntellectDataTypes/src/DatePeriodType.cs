@@ -1,0 +1,124 @@
+using System;
+
+namespace DRAREREX.Intellect.DataTypes
+{
+    /// <summary>
+    /// Each period kind takes its own bit so sets of kinds can be combined and tested with masks.
+    /// </summary>
+    [Flags]
+    public enum DatePeriodType
+    {
+        /// <summary>
+        /// Не определено.
+        /// </summary>
+        NotDefined =                    0x200000, //2097152
+
+        /// <summary>
+        /// Период определяемый пользователем.
+        /// </summary>
+        UserDefinedPeriod =                  0x1, //1
+        /// <summary>
+        /// Период, на N минут предшествующий настоящему моменту.
+        /// </summary>
+        UserDefinedPeriod3 =            0x800000, //8388608
+
+        /// <summary>
+        /// Текущий час.
+        /// </summary>
+        CurrentHour =                   0x40000, //262144
+        /// <summary>
+        /// Period from N hours ago to current time.
+        /// </summary>
+        NHoursAgo =                     0x80000, //524288
+        /// <summary>
+        /// Period from N minutes ago to current time.
+        /// </summary>
+        NMinutesAgo =                  0x400000, //4194304
+        /// <summary>
+        /// Текущий день.
+        /// </summary>
+        CurrentDay =                         0x2, //2
+        /// <summary>
+        /// Текущая неделя.
+        /// </summary>
+        CurrentWeek =                        0x4, //4
+        /// <summary>
+        /// Текущий месяц.
+        /// </summary>
+        CurrentMonth =                       0x8, //8
+        /// <summary>
+        /// Текущий год.
+        /// </summary>
+        CurrentYear =                       0x10, //16
+        /// <summary>
+        /// Текущая дата и время.
+        /// </summary>
+        CurrentDateAndTime =                0x20, //32
+
+        /// <summary>
+        /// Прошедший час.
+        /// </summary>
+        LastHour =                     0x100000, //1048576
+        /// <summary>
+        /// Прошедший день.
+        /// </summary>
+        LastDay =                           0x40, //64
+        /// <summary>
+        /// Прошедшая неделя.
+        /// </summary>
+        LastWeek =                          0x80, //128
+        /// <summary>
+        /// Прошедший месяц.
+        /// </summary>
+        LastMonth =                        0x100, //256
+        /// <summary>
+        /// Прошедший год.
+        /// </summary>
+        LastYear =                         0x200, //512
+
+        /// <summary>
+        /// Period from N days ago to current day.
+        /// </summary>
+        NDaysAgo =                         0x400, //1024
+        /// <summary>
+        /// Конкретный день.
+        /// </summary>
+        SpecificDay =                      0x800, //2048
+        /// <summary>
+        /// Конкретный месяц.
+        /// </summary>
+        SpecificMonth =                   0x1000, //4096
+        /// <summary>
+        /// Конкретный год.
+        /// </summary>
+        SpecificYear =                    0x2000, //8192
+        /// <summary>
+        /// Конкретные дата и время.
+        /// </summary>
+        SpecificDateAndTime =             0x4000, //16384
+        /// <summary>
+        /// Конкретная неделя.
+        /// </summary>
+        SpecificWeek =                    0x8000, //32768
+
+        /// <summary>
+        /// 65536 is 0x10000 and 131072 is 0x20000, the bits right after SpecificWeek.
+        /// </summary>
+        UserDefinedPeriodWithTime =      65536, // период с временем
+        UserDefinedPeriodOnlyTime =      131072, // период только по времени
+
+        /// <summary>
+        /// The Any* members are masks; test with (value &amp; mask) != 0 rather than equality.
+        /// </summary>
+        AnyMonths = LastMonth | SpecificMonth | CurrentMonth,
+        AnyDays = LastDay | SpecificDay | CurrentDay | NDaysAgo,
+        AnyWeeks = LastWeek | SpecificWeek | CurrentWeek,
+        AnyYears = LastYear | CurrentYear | SpecificYear,
+        AnyDateAndTimes = CurrentDateAndTime | SpecificDateAndTime,
+        /// <summary>
+        /// Any leaves out NotDefined, UserDefinedPeriod3, NDaysAgo, SpecificWeek and
+        /// UserDefinedPeriodOnlyTime, so these bits fail a test against it.
+        /// </summary>
+        Any = UserDefinedPeriod | CurrentHour | NHoursAgo | NMinutesAgo | LastHour | UserDefinedPeriodWithTime | AnyMonths | AnyWeeks | AnyYears | AnyDateAndTimes | CurrentDay | LastDay | SpecificDay
+    }
+}

@@ -1,0 +1,15 @@
+namespace DRAREREX.Intellect.DataTypes
+{
+    /// <summary>
+    /// Указывает - что возвращать
+    /// </summary>
+    public enum HowReturnDataEnum
+    {
+        /// <summary>
+        /// All is 3, the numeric union of the other two values.
+        /// </summary>
+        OnlyChildren = 1,
+        OnlyParent = 2,
+        All = 3,
+    }
+}

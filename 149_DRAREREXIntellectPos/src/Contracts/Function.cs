@@ -1,0 +1,12 @@
+namespace DRAREREX.Intellect.Pos.Contracts
+{
+    /// <summary>
+    /// A function number with its name.
+    /// </summary>
+    public class Function
+    {
+        public int FunctionNumber { get; set; }
+
+        public string FunctionName { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace DRAREREX.Intellect.Pos.Models
+{
+    /// <summary>
+    /// Cancellations counted per check, with the cashier and the sum.
+    /// </summary>
+    public class CancelProductBySumm
+    {
+        public int CheckId { get; set; }
+        public int CountCancel { get; set; }
+        public string CashierName { get; set; }
+        public string CashierNumber { get; set; }
+        public double Summ { get; set; }
+    }
+}

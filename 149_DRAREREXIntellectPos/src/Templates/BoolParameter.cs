@@ -1,0 +1,9 @@
+namespace DRAREREX.Intellect.Pos.Templates
+{
+    /// <summary>
+    /// Binds exactly like InputParameter; it declares no members of its own.
+    /// </summary>
+    class BoolParameter : InputParameter
+    {
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Web.Mvc;
+using DRAREREX.Intellect.AccessManager;
+using DRAREREX.Intellect.WorkTimeManagement;
+using DRAREREX.Utility;
+using DRAREREX.Reporting.Plugin.Templating;
+using DRAREREX.Reporting.Plugin;
+using DRAREREX.Intellect.DataTypes.TableModels;
+using DRAREREX.Localization;
+
+namespace DRAREREX.Reporting.URV
+{
+    public class BaseSettingsController : Controller
+    {
+        public Department[] Departments;
+
+        protected SectionReport sectionReport = SectionReport.AM;
+
+        public BaseSettingsController(SectionReport type)
+            : base()
+        {
+            sectionReport = type;
+            Departments = DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().GetDepartments().ToArray();
+        }
+
+        [HttpGet]
+        public ActionResult GetDepartmentsForUser(string username)
+        {
+            List<int> list;
+            if (sectionReport == SectionReport.AM)
+            {
+                list = DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().GetAvailableAMDepartmentsIds(username);
+            }
+            else {
+                list = DRAREREX.Intellect.WorkTimeManagement.WorkTimeStorageNew.GetInstance().GetAvailableWTDepartmentsIds(username).ToList();
+            }
+
+            return Json(getTree(list), JsonRequestBehavior.AllowGet);
+        }
+
+        public ActionResult SaveDepartmentsForUser(string username, string[] departments)
+        {
+            if (username == "rs" || username == "anonymous")
+            {
+                return Json(new { success = SharpShooterMultiLanguage.GetInstance().GetString("Shared", "Error:1") });
+            }
+            if (departments != null && departments.Any())
+            {
+                if (sectionReport == SectionReport.AM)
+                { 
+                    DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().SaveAMDepartmentsForUser(username, departments.Distinct().Select(s => s.Replace("DEP:", "")).ToArray());
+                }
+                else {
+                    DRAREREX.Intellect.WorkTimeManagement.WorkTimeStorageNew.GetInstance().SaveWTDepartmentsForUser(username, departments.Distinct().Select(s => s.Replace("DEP:", "")).ToArray());
+                }
+            }
+
+            return Json(true);
+        }
+
+        public IEnumerable<SelectTreeItem2> getTree(List<int> selected)
+        {
+            return Departments.Where(d => String.IsNullOrEmpty(d.Owner_id)).Select(d =>
+                    new SelectTreeItem2
+                    {
+                        id = "DEP:" + d.Id,
+                        text = d.Name,
+                        type = "folder",
+                        state = new Dictionary<string, bool> { { "selected", selected.Contains(d.Id) } },
+                        children = getChailds(d.Id, selected)
+                    });
+        }
+        protected List<SelectTreeItem2> getChailds(int depId, List<int> selected)
+        {
+            return Departments.Where(d => d.Owner_id == depId.ToString()).Select(d =>
+                new SelectTreeItem2
+                {
+                    id = "DEP:" + d.Id,
+                    text = d.Name,
+                    type = "folder",
+                    state = new Dictionary<string, bool> { { "selected", selected.Contains(d.Id) } },
+                    children = getChailds(d.Id, selected)
+                }
+                ).ToList();
+        }
+    }
+}

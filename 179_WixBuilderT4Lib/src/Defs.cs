@@ -1,0 +1,3 @@
+namespace WixBuilderT4Lib
+{
+}

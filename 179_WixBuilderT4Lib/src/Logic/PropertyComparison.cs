@@ -1,0 +1,8 @@
+namespace WixBuilderT4Lib.Logic
+{
+    public enum PropertyComparison
+    {
+        Eq,
+        NotEq,
+    }
+}
