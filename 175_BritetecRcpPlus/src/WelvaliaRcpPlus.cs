@@ -1,7 +1,6 @@
 using System.Net.Sockets;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using RCP;
 
 namespace Britetec.RcpPlus {
 	/// <summary>
