@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Linq;
 
@@ -50,22 +51,38 @@ namespace WixBuilderT4Lib.Logic
         }
 
         /// <summary>
-        /// The split is flat, so a nested operator whose own operands contain commas is cut at
-        /// those commas and is not parsed as one operand.
+        /// Splits at the commas outside parentheses only, so "F(a),OR(F(b),F(c))" gives "F(a)" and
+        /// "OR(F(b),F(c))".
         /// </summary>
         private static LogicOperator[] ParseOperandsList(string operandsStr)
         {
-            return operandsStr.Split(OperatorsDelimiter)
-                              .Select(LogicOperatorFactory.FromString)
-                              .ToArray();
+            var operands = new List<string>();
+            int depth = 0, start = 0;
+            for (int i = 0; i < operandsStr.Length; i++)
+            {
+                if (operandsStr[i] == '(')
+                    depth++;
+                else if (operandsStr[i] == ')')
+                    depth--;
+                else if (operandsStr[i] == OperatorsDelimiter && depth == 0)
+                {
+                    operands.Add(operandsStr.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            operands.Add(operandsStr.Substring(start));
+
+            return operands.Select(LogicOperatorFactory.FromString)
+                           .ToArray();
         }
 
         private const char OperatorsDelimiter = ',';
 
         /// <summary>
-        /// Operands are greedy up to the last ')', so "AND(F(a),F(b))" gives "F(a),F(b)".
+        /// Operands run up to the last ')', so "AND(F(a),F(b))" gives "F(a),F(b)"; spaces before that
+        /// ')' are left out.
         /// </summary>
-        static readonly Regex OperatorRegex = new Regex("^\\s*(?<Name>\\w+)\\s*\\(\\s*(?<Operands>.+)\\s*\\)\\s*$",
+        static readonly Regex OperatorRegex = new Regex("^\\s*(?<Name>\\w+)\\s*\\(\\s*(?<Operands>.+?)\\s*\\)\\s*$",
                                                         RegexOptions.Compiled);
     }
 }

@@ -9,7 +9,7 @@ using WixBuilderT4Lib.BuildProperties;
 
 namespace WixBuilderT4Lib.WixSources
 {
-    public class Helpers
+    public static class Helpers
     {
         private const string NameNestingElementsSeparator = ".";
 
@@ -150,7 +150,7 @@ namespace WixBuilderT4Lib.WixSources
             }
         }
 
-        public static string GetAbsSourcePath(WixFile file, PropertiesContext propertiesContext)
+        public static string GetAbsSourcePath(this WixFile file, PropertiesContext propertiesContext)
         {
             // Variables are expanded before the rooted check, since a variable may supply an
             // absolute path.
@@ -168,7 +168,7 @@ namespace WixBuilderT4Lib.WixSources
             }
         }
 
-        public static string ProcessWixVariables(string str, PropertiesContext propertiesContext)
+        public static string ProcessWixVariables(this string str, PropertiesContext propertiesContext)
         {
             return ExpandVariables(str);
 

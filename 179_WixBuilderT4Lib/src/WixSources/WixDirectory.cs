@@ -50,7 +50,7 @@ namespace WixBuilderT4Lib.WixSources
         /// </summary>
         public string Name => Helpers.SplitPath(_relativePath).LastOrDefault();
         public string PrefixlessId
-            => Id != DirIdFullPrefix ? Id.Substring(DirIdFullPrefix.Length) : string.Empty;
+            => Id.StartsWith(DirIdFullPrefix) ? Id.Substring(DirIdFullPrefix.Length) : Id;
 
         public XElement ToWxsFileDirectoryRef(XElement fileComponentNode)
         {

@@ -46,9 +46,7 @@ namespace WixBuilderT4Lib.WixSources
     {
       if (string.IsNullOrEmpty(elem.Name.NamespaceName))
       {
-        // Concatenating the namespace URI with the local name relies on XName parsing the result
-        // as an expanded name.
-        elem.Name = DefaultNamespace.Value + elem.Name.LocalName;
+        elem.Name = (XNamespace) DefaultNamespace.Value + elem.Name.LocalName;
       }
 
       foreach (var child in elem.Elements())
