@@ -603,16 +603,16 @@ namespace omg.org.CosTrading.Lookup_package {
         /// The only member, at position 0, is the Policy the exception reports.
         /// </summary>
         [ExplicitSerializationOrderNr(0)]
-        public omg.org.CosTrading.Lookup_package.Policy the_policy;
+        public omg.org.CosTrading.Policy the_policy;
 
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
             base.GetObjectData(info, context);
-            info.AddValue("the_policy", this.the_policy, typeof(omg.org.CosTrading.Lookup_package.Policy));
+            info.AddValue("the_policy", this.the_policy, typeof(omg.org.CosTrading.Policy));
         }
         
         protected PolicyTypeMismatch(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : 
                 base(info, context) {
-            this.the_policy = ((omg.org.CosTrading.Lookup_package.Policy)(info.GetValue("the_policy", typeof(omg.org.CosTrading.Lookup_package.Policy))));
+            this.the_policy = ((omg.org.CosTrading.Policy)(info.GetValue("the_policy", typeof(omg.org.CosTrading.Policy))));
         }
         
         public PolicyTypeMismatch() {
@@ -625,16 +625,16 @@ namespace omg.org.CosTrading.Lookup_package {
     public class InvalidPolicyValue : Ch.Elca.Iiop.AbstractUserException, Ch.Elca.Iiop.Idl.IIdlEntity {
 
         [ExplicitSerializationOrderNr(0)]
-        public omg.org.CosTrading.Lookup_package.Policy the_policy;
+        public omg.org.CosTrading.Policy the_policy;
 
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) {
             base.GetObjectData(info, context);
-            info.AddValue("the_policy", this.the_policy, typeof(omg.org.CosTrading.Lookup_package.Policy));
+            info.AddValue("the_policy", this.the_policy, typeof(omg.org.CosTrading.Policy));
         }
         
         protected InvalidPolicyValue(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : 
                 base(info, context) {
-            this.the_policy = ((omg.org.CosTrading.Lookup_package.Policy)(info.GetValue("the_policy", typeof(omg.org.CosTrading.Lookup_package.Policy))));
+            this.the_policy = ((omg.org.CosTrading.Policy)(info.GetValue("the_policy", typeof(omg.org.CosTrading.Policy))));
         }
         
         public InvalidPolicyValue() {

@@ -9,6 +9,8 @@ using Ch.Elca.Iiop.Cdr;
 using Ch.Elca.Iiop;
 using Ch.Elca.Iiop.Services;
 using System.Runtime.Serialization;
+// InteropServices has an InterfaceTypeAttribute too; the interfaces below mean the IDL one.
+using InterfaceTypeAttribute = Ch.Elca.Iiop.Idl.InterfaceTypeAttribute;
 
 
 namespace omg.org.CosPropertyService {
