@@ -91,6 +91,7 @@ namespace DRAREREX.Framework.StatisticsServer
                 Task.Factory.StartNew(() =>
                 {
                     _server = new MetricServer("127.0.0.1", Port);
+                    Metrics.DefaultRegistry.AddBeforeCollectCallback(Stats.OnScrape);
                     _server.Start();
                 }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
             }

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Framework.Utility

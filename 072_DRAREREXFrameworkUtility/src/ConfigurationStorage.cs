@@ -10,16 +10,18 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DirectoryInfo = System.IO.DirectoryInfo;
 
-namespace DRAREREX.Framework.Utility
+namespace DRAREREX.Framework.UI.Utility
 {
     /// <summary>
     /// UserConifgurationStorage.
     /// </summary>
-    public sealed class ConfigurationStorage
+    public sealed partial class ConfigurationStorage : IConfigurationStorage, IDisposable
     {
         #region Constants
 
@@ -330,7 +332,8 @@ namespace DRAREREX.Framework.Utility
         /// corrupt, it is deleted and opened once more; a second failure propagates out of the
         /// constructor.
         /// </summary>
-        public ConfigurationStorage() 
+        /// <param name="monitorChanges">true rereads the settings whenever another process saves them, and raises ConfigurationChanged.</param>
+        public ConfigurationStorage(bool monitorChanges = false) 
         {
             // read configuration
             try
@@ -358,7 +361,7 @@ namespace DRAREREX.Framework.Utility
                 }
 
                 // Deleting the unreadable user file discards all of that user's saved values. The
-                // reopen below then starts from application defaults and reports HasFile as false.
+                // reopen below then starts from application defaults and reports IsFirstExecution as true.
                 if (!string.IsNullOrEmpty(filename) && File.Exists(filename))
                 {
                     File.Delete(filename);
@@ -372,7 +375,8 @@ namespace DRAREREX.Framework.Utility
             //При этом добавляем или убираем значения из хранилища в зависимости от их применимости к текущему продукту.
             //Это позволит сохранить идентичность интерфейсов в разных приложениях, в том числе их реалзациям
             //IApplicationStorage и ISettingsStorage.
-            IsFirstExecution = !_configuration.HasFile;
+            // HasFile is not used: Mono answers true for the user level before the user file exists.
+            IsFirstExecution = !File.Exists(_configuration.FilePath);
             // The section name must be resolved before the section is read. Upgrade and Save both
             // rely on this exact name to find and store the user values.
             _currentUserSectionName = getUserSectionName();
@@ -429,6 +433,11 @@ namespace DRAREREX.Framework.Utility
             AutoLogonTimeoutBetweenReconnects = getIntValue(AUTOLOGON_TIMEOUT_BETWEEN_RECONNECTS,
                                                  DEFAULT_AUTOLOGON_TIMEOUT_BETWEEN_RECONNECTS);
             AutoLogonNumberOfTries = getIntValue(AUTOLOGON_NUMBER_OF_TRIES, DEFAULT_AUTOLOGON_NUMBER_OF_TRIES);
+            readApplicationSettings();
+            if (monitorChanges)
+            {
+                startMonitoringChanges();
+            }
             // The retry budget is set last, so Save calls made during upgrade above see the field
             // as zero and write nothing.
             _lastsTriesToReloadConfig = TRIES_TO_RELOAD_CONFIG_FILE;
@@ -441,7 +450,7 @@ namespace DRAREREX.Framework.Utility
         /// <summary>
         /// Хост.
         /// </summary>
-        public string HostName { get; set; }
+        public HostName HostName { get; set; }
         /// <summary>
         /// Представление объекта элементов пользовательского интерфейса, параметры которых необходимо сохранить.
         /// </summary>
@@ -481,7 +490,7 @@ namespace DRAREREX.Framework.Utility
         /// <summary>
         /// Сохранять ли текущий кадр при переходе в режим архива.
         /// </summary>
-        public bool ExpotySnapshotOnFreeze { get; set; }
+        public bool ExportSnapshotOnFreeze { get; set; }
 
         #endregion Public methods
 
@@ -648,7 +657,7 @@ namespace DRAREREX.Framework.Utility
             // Assumes checkUserSectionAndSetFirstlyCreatedFlags has already added every key. A
             // missing key throws NullReferenceException here.
             UserName = _userSection.Settings[USER_NAME].Value;
-            HostName = _userSection.Settings[HOST_NAME].Value;
+            HostName = HostName.FromString(_userSection.Settings[HOST_NAME].Value);
             FormArangements = _userSection.Settings[FORM_ARRANGEMENTS].Value;
             AutoLogonHost = _userSection.Settings[HOST_VALUE_NAME].Value;
             AutoLogonLogin = CryptoHelper.DecodeFromBase64(_userSection.Settings[LOGIN_VALUE_NAME].Value);
@@ -668,7 +677,8 @@ namespace DRAREREX.Framework.Utility
             EntryPathToDirectoryOfExportingSnapshot = _userSection.Settings[ENTRY_PATH_TO_DIRECTORY_OF_EXPORTING_SNAPSHOT].Value;
             bool exportSnapshotOnFreeze;
             bool.TryParse(_userSection.Settings[EXPORT_SNAPSHOT_ON_FREEZE].Value, out exportSnapshotOnFreeze);
-            ExpotySnapshotOnFreeze = exportSnapshotOnFreeze;
+            ExportSnapshotOnFreeze = exportSnapshotOnFreeze;
+            refreshOtherUserSettings();
 		}
 
         /// <summary>
@@ -690,8 +700,9 @@ namespace DRAREREX.Framework.Utility
                 {
                     // After a successful save the file exists, so IsFirstExecution normally
                     // becomes false. The retry budget is then restored to 3.
-                    IsFirstExecution = !_configuration.HasFile;
+                    IsFirstExecution = !File.Exists(_configuration.FilePath);
                     _lastsTriesToReloadConfig = TRIES_TO_RELOAD_CONFIG_FILE;
+                    onConfigurationChanged();
                     return;
                 }
 
@@ -954,6 +965,8 @@ namespace DRAREREX.Framework.Utility
 
                 existentSection.Settings.Add(EXPORT_SNAPSHOT_ON_FREEZE, DEFAULT_EXPORT_SNAPSHOT_ON_FREEZE);
             }
+
+            addMissingOtherUserSettings(existentSection);
         }
 
         /// <summary>
@@ -1041,7 +1054,7 @@ namespace DRAREREX.Framework.Utility
             // Each key must already exist in the section; otherwise the indexer returns null and
             // this assignment throws.
             _userSection.Settings[USER_NAME].Value = UserName;
-            _userSection.Settings[HOST_NAME].Value = HostName;
+            _userSection.Settings[HOST_NAME].Value = HostName.ToString();
             _userSection.Settings[FORM_ARRANGEMENTS].Value = FormArangements;
             _userSection.Settings[HOST_VALUE_NAME].Value = AutoLogonHost;
             _userSection.Settings[LOGIN_VALUE_NAME].Value = CryptoHelper.EncodeStrginToBase64(AutoLogonLogin);
@@ -1051,7 +1064,8 @@ namespace DRAREREX.Framework.Utility
 			_userSection.Settings[FULL_SCREEN_ON_ADDITION].Value = UseFullScreenOnAdditionMonitors ? bool.TrueString : bool.FalseString;
             _userSection.Settings[ENTRY_PATH_TO_DIRECTORY_OF_EXPORTING_VIDEO].Value = EntryPathToDirectoryOfExportingVideo;
             _userSection.Settings[ENTRY_PATH_TO_DIRECTORY_OF_EXPORTING_SNAPSHOT].Value = EntryPathToDirectoryOfExportingSnapshot;
-            _userSection.Settings[EXPORT_SNAPSHOT_ON_FREEZE].Value = ExpotySnapshotOnFreeze ? bool.TrueString : bool.FalseString;
+            _userSection.Settings[EXPORT_SNAPSHOT_ON_FREEZE].Value = ExportSnapshotOnFreeze ? bool.TrueString : bool.FalseString;
+            setOtherUserSectionSettings();
 		}
 
         /// <summary>

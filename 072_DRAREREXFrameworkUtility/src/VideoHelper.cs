@@ -414,7 +414,7 @@ namespace DRAREREX.Framework.Utility
         /// Get the center point of the rectangle
         /// </summary>
         /// <param name="rectangle">Рectangle.</param>
-        public static PointF GetCenterPointOfRectangleF(RectangleF rectangle)
+        public static PointF GetCenterPointOfRectangleF(this RectangleF rectangle)
         {
             return new PointF((rectangle.X + (rectangle.Width / 2)), (rectangle.Y + (rectangle.Height / 2)));
         }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 
 namespace DRAREREX.Utility
 {

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-namespace DRAREREX.Utility
+namespace DRAREREX.Framework.Utility
 {
     /// <summary>
     /// Utility class for calculating a hash code.

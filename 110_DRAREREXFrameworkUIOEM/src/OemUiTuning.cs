@@ -1,4 +1,4 @@
-using DRAREREX.Framework.Utilities;
+using DRAREREX.Framework.Utility;
 using System;
 using System.Drawing;
 

@@ -6,7 +6,7 @@ namespace DRAREREX.Framework.BaseUtils.Logging
     {
         #region ToCorbaInt
 
-        public static int ToCorbaInt(LogLevel logLevel)
+        public static int ToCorbaInt(this LogLevel logLevel)
         {
             switch (logLevel)
             {

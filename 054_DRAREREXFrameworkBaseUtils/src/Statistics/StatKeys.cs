@@ -13,5 +13,7 @@ namespace DRAREREX.Framework.BaseUtils.Statistics
         public const string THREADS_COUNT = "threads_count";
 
         public const string THREAD_POOL = "tp_avail_threads_count";
+
+        public const string EventsCount = "events_count";
     }
 }

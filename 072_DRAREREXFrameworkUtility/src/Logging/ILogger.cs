@@ -61,6 +61,6 @@ namespace DRAREREX.Framework.Utility.Logging
         /// <summary>
         /// Текущий путь
         /// </summary>
-        string CurrentLogPath { get; }
+        string CurrentLogDirectory { get; }
     }
 }

@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.Utility.Logging
         static Log()
         {
             // The single logger for the whole process, created on first use of Log.
-            _logger = new Log4NetLogger();
+            _logger = Log4NetLogger.Instace;
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace DRAREREX.Framework.Utility.Logging
         /// <returns>Logging path</returns>
         public static string GetCurrentLogPath()
         {
-            return _logger.CurrentLogPath;
+            return _logger.CurrentLogDirectory;
         }
 
         /// <summary>

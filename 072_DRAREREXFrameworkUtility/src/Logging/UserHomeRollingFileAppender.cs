@@ -29,7 +29,7 @@ namespace DRAREREX.Framework.Utility.Logging
             RollOverRenameFiles(fileName);
         }
 
-        public static string LogsFolderPath => Path.Combine(GlobalConsts.GetAppDataFolderPath(), LOGS_FOLDER);
+        public static string LogsFolderPath => Path.Combine(UI.Utility.ConfigurationStorage.GetAppDataFolderPath(), LOGS_FOLDER);
 
         static string getAbsoluteLogFilePath(string value)
         {

@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.Utility.Portability
 {
     public class FileManagerWindows : IFileManager
     {
-        private readonly ILogger Log = Logging.Log.WithContext<FileManagerWindows>();
+        private readonly ILogger Log = BaseUtils.Logging.Log.WithContext<FileManagerWindows>();
 
         public void ShowInDirectory(string path)
         {

@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.Utility.Portability
 
         private const string GIO_OPEN_COMMAND = "open";
 
-        private static readonly ILogger Log = Logging.Log.WithContext(typeof(LinuxShell));
+        private static readonly ILogger Log = BaseUtils.Logging.Log.WithContext(typeof(LinuxShell));
         /// <summary>
         /// Caches each tool lookup, including failures, for the whole life of the process.
         /// </summary>

@@ -1,6 +1,7 @@
 using System;
+using DRAREREX.Utility.Logging;
 
-namespace DRAREREX.Utility.Logging
+namespace DRAREREX.Logging
 {
     /// <summary>
     /// Static entry point for application logging.

@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+
+namespace DRAREREX.Framework.BaseUtils
+{
+    /// <summary>
+    /// The constants that are used systemwide: the file names of the suite's programs.
+    /// </summary>
+    public static class GlobalConsts
+    {
+        public const string MainProgramFileName = "IntellectX.exe";
+        public const string OldMainProgramFileName = "ObvetixNext.exe";
+        public const string ConfiguratorProgramFileName = "Configurator.exe";
+        public const string BackupToolFileName = "BackupTool.exe";
+        public const string LicenseToolFileName = "LicenseTool.exe";
+        public const string LogRotateFileName = "LogRotate.exe";
+        public const string TrayToolFileName = "TrayTool.exe";
+        public const string CmdToolFileName = "CmdTool.exe";
+
+        /// <summary>
+        /// The watermark utility lies beside the running program.
+        /// </summary>
+        public static string GetWatermarkUtilityPath()
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "watermark.exe");
+        }
+    }
+}

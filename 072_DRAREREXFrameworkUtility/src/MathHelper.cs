@@ -1,0 +1,81 @@
+using System.Drawing;
+
+namespace DRAREREX.Framework.Utility
+{
+    /// <summary>
+    /// Comparisons of floating point values to a number of decimal digits, and small numeric helpers.
+    /// </summary>
+    public static class MathHelper
+    {
+        /// <summary>
+        /// Decimal digits compared when the caller gives none.
+        /// </summary>
+        private const int DEFAULT_DIGITS = 5;
+
+        /// <summary>
+        /// Equal when the values differ by less than one unit of the given decimal digit, e.g.
+        /// 0.1234561 and 0.1234569 with 6 digits.
+        /// </summary>
+        public static bool FloatEqual(float first, float second, int digits = DEFAULT_DIGITS)
+        {
+            return DoubleEqual(first, second, digits);
+        }
+
+        public static bool DoubleEqual(double first, double second, int digits = DEFAULT_DIGITS)
+        {
+            return Math.Abs(first - second) < Math.Pow(10, -digits);
+        }
+
+        /// <summary>
+        /// 0 for values equal to the given digits, else -1 or 1 as first is less or greater.
+        /// </summary>
+        public static int FloatCompare(double first, double second, int digits = DEFAULT_DIGITS)
+        {
+            return DoubleEqual(first, second, digits) ? 0 : first.CompareTo(second);
+        }
+
+        public static bool PointEqual(PointF first, PointF second)
+        {
+            return FloatEqual(first.X, second.X) && FloatEqual(first.Y, second.Y);
+        }
+
+        /// <summary>
+        /// The value moved into [min, max].
+        /// </summary>
+        public static T FitToInterval<T>(T value, T min, T max) where T : IComparable<T>
+        {
+            if (value.CompareTo(min) < 0)
+            {
+                return min;
+            }
+            return value.CompareTo(max) > 0 ? max : value;
+        }
+
+        public static T Max<T>(T first, T second) where T : IComparable<T>
+        {
+            return first.CompareTo(second) >= 0 ? first : second;
+        }
+
+        public static T Min<T>(T first, T second) where T : IComparable<T>
+        {
+            return first.CompareTo(second) <= 0 ? first : second;
+        }
+
+        public static void Swap<T>(ref T first, ref T second)
+        {
+            var temp = first;
+            first = second;
+            second = temp;
+        }
+
+        public static double ConvertDegreesToRadians(double degrees)
+        {
+            return degrees * Math.PI / 180;
+        }
+
+        public static double ConvertRadiansToDegrees(double radians)
+        {
+            return radians * 180 / Math.PI;
+        }
+    }
+}

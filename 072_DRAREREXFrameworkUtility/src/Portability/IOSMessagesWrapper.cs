@@ -1,0 +1,12 @@
+namespace DRAREREX.Framework.Utility.Portability
+{
+    /// <summary>
+    /// Window manager requests that differ between the platforms.
+    /// </summary>
+    public interface IOSMessagesWrapper
+    {
+        void EnableFullscreen(IntPtr formHandle);
+
+        void SetWindowClassHint(IntPtr formHandle, string className);
+    }
+}

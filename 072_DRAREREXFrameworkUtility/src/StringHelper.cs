@@ -1,0 +1,13 @@
+namespace DRAREREX.Framework.Utility
+{
+    public static class StringHelper
+    {
+        /// <summary>
+        /// Joins the strings with the separator; with skipEmpty, null and empty strings are left out.
+        /// </summary>
+        public static string Join(IEnumerable<string> values, string separator, bool skipEmpty = false)
+        {
+            return string.Join(separator, skipEmpty ? values.Where(value => !string.IsNullOrEmpty(value)) : values);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using DRAREREX.Framework.BaseUtils.Logging;
+using NUnit.Framework;
+
+namespace Base.Tests
+{
+    public class LogTests
+    {
+        [Test]
+        public void ProgramStartWritesLogFileThroughLog4Net()
+        {
+            // As the programs do: configure at Main, take a context logger, and (as the client's
+            // start-up does) reset the log before the first line of the run.
+            Log.ConfigureWithLogger(typeof(Log4NetLoggerFactoryAdapter));
+            ILogger contextLog = Log.WithContext(typeof(LogTests));
+            Log.Reset();
+            string marker = "started " + Guid.NewGuid();
+            contextLog.Info(marker);
+            string logFile = Log.GetCurrentLogFile();
+            Log.Shutdown();
+
+            Assert.That(File.ReadAllText(logFile), Does.Contain("INFO  LogTests - " + marker));
+        }
+    }
+}
