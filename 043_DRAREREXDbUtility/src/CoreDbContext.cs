@@ -14,6 +14,7 @@ using DRAREREX.Logging;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.Utility.Serialization;
 using RoleGroup = DRAREREX.DbUtility.Entities.RoleGroup;
+using Rule = DRAREREX.DbUtility.Entities.Rule;
 using Task = DRAREREX.DbUtility.Entities.Task;
 
 namespace DRAREREX.DbUtility
@@ -45,9 +46,8 @@ namespace DRAREREX.DbUtility
 
 		protected override void OnModelCreating(DbModelBuilder modelBuilder)
 		{
-			// Dropping this convention keeps EF from creating or checking the EdmMetadata table,
-			// so a database built by the upgrade scripts is used as it stands.
-			modelBuilder.Conventions.Remove<IncludeMetadataConvention>();
+			// EF 6 has no EdmMetadata table (nor the convention that made it), so a database built
+			// by the upgrade scripts is used as it stands.
 			base.OnModelCreating(modelBuilder);
 			modelBuilder.Entity<Rule>().Property((Rule p) => p.RuleId)
 				.HasDatabaseGeneratedOption(DatabaseGeneratedOption.Identity);

@@ -12,6 +12,7 @@ using DRAREREX.Localization;
 using DRAREREX.Logging;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Utility;
+using Rule = DRAREREX.DbUtility.Entities.Rule;
 
 namespace DRAREREX.DbUtility
 {

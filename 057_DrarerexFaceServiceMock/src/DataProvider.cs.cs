@@ -126,7 +126,7 @@ namespace Drarerex.FaceService.Mock
 				// выбираем заявки по условиям поиска
 				var query = _requestTasks.Where (r => r.IsMatch (filters));
 				// применяем сортировку
-				if (sort == null || sort.Order == SortOrder.Asc)
+				if (sort == null || sort.Order == SortOrder.Ascending)
 					query = query.OrderBy (r => r.GetOrderKey (sort));
 				else
 					query = query.OrderByDescending (r => r.GetOrderKey (sort));

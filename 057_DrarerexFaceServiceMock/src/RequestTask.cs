@@ -109,7 +109,7 @@ namespace Drarerex.FaceService.Mock
                 // while the state is still InProgress, so a cancel or completion ends the chain.
                 if (task._index >= task.Status.TotalFaces)
                 {
-                    task.Status.State = RequestState.Complete;
+                    task.Status.State = RequestState.Completed;
                 }
 
                 if (task.Status.State == RequestState.InProgress)
@@ -163,7 +163,7 @@ namespace Drarerex.FaceService.Mock
 
                 IOrderedEnumerable<SimilarFace> orderedDataSource;
 
-                if (sort.GroupOrder == SortOrder.Asc)
+                if (sort.GroupOrder == SortOrder.Ascending)
                 {
                     orderedDataSource = dataSource.OrderBy(f => f.Face.GetTime().Date);
                 }
@@ -172,7 +172,7 @@ namespace Drarerex.FaceService.Mock
                     orderedDataSource = dataSource.OrderByDescending(f => f.Face.GetTime().Date);
                 }
 
-                if (sort.FaceOrder == SortOrder.Asc)
+                if (sort.FaceOrder == SortOrder.Ascending)
                 {
                     dataSource = orderedDataSource.ThenBy(f => f.GetOrderKey(sort));
                 }
@@ -221,7 +221,7 @@ namespace Drarerex.FaceService.Mock
             lock (this)
             {
                 if(Status.State == RequestState.InProgress)
-                    Status.State = RequestState.Cancelled;
+                    Status.State = RequestState.Canceled;
             }
         }
 
@@ -304,7 +304,7 @@ namespace Drarerex.FaceService.Mock
                 {
                     return _request.StartTime;
                 }
-                else if (sort.Criteria == RequestSortCriteria.Bookmark)
+                else if (sort.Criteria == RequestSortCriteria.Comment)
                 {
                     return _request.Bookmark == null ? null : _request.Bookmark.Comment;
                 }

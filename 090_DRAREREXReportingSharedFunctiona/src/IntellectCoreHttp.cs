@@ -65,7 +65,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
             var req = new RestRequest(GET_READERS_URL, Method.POST);          
             req.RequestFormat = RestSharp.DataFormat.Json;
             // detail=true is sent both in the query string and in the JSON body.
-            req.AddParameter(new RestSharp.Parameter { Name = "detail", Type = ParameterType.QueryString, Value = "true" });
+            req.AddParameter(new RestSharp.Parameter("detail", "true", ParameterType.QueryString));
             req.AddJsonBody(new { detail = true });
             
             IntellectCoreResponce responce = null;

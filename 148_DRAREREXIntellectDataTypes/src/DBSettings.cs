@@ -16,10 +16,12 @@ namespace DRAREREX.Intellect.DataTypes
         public static string ReportSystemDB { get; set; }
         public static string Heatmap { get; set; }
         public static string TSDB { get; set; }
+        public static string PSIMDB { get; set; }
+        public static string DtDB { get; set; }
         
         /// <summary>
         /// A missing entry makes the indexer return null. The type initializer then throws, and
-        /// every later access to DBSettings fails, so all seven names must be configured.
+        /// every later access to DBSettings fails, so all nine names must be configured.
         /// </summary>
         static DBSettings()
         {
@@ -39,6 +41,10 @@ namespace DRAREREX.Intellect.DataTypes
             Heatmap = ConfigurationManager.ConnectionStrings["Heatmap"].ConnectionString
                   .Replace("Provider=SQLOLEDB.1;", "").Replace(";Provider=SQLOLEDB.1", "");
             TSDB = ConfigurationManager.ConnectionStrings["TSDB"].ConnectionString
+                  .Replace("Provider=SQLOLEDB.1;", "").Replace(";Provider=SQLOLEDB.1", "");
+            PSIMDB = ConfigurationManager.ConnectionStrings["PSIMDB"].ConnectionString
+                  .Replace("Provider=SQLOLEDB.1;", "").Replace(";Provider=SQLOLEDB.1", "");
+            DtDB = ConfigurationManager.ConnectionStrings["DtDB"].ConnectionString
                   .Replace("Provider=SQLOLEDB.1;", "").Replace(";Provider=SQLOLEDB.1", "");
         }
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Reflection;
 using DRAREREX.Intellect.DataTypes.Extensions;
 
@@ -9,6 +9,11 @@ namespace DRAREREX.Intellect.DataTypes
 {
     public class JqGridFilter
     {
+        /// <summary>
+        /// The rules call ToString() on the filtered field, which the dynamic LINQ parser allows only when asked.
+        /// </summary>
+        private static readonly ParsingConfig parsingConfig = new ParsingConfig { AllowEqualsAndToStringMethodsOnObject = true };
+
         /// <summary>
         /// Тип объединения условий (AND or OR)
         /// </summary>
@@ -77,103 +82,103 @@ namespace DRAREREX.Intellect.DataTypes
                     {
                         case "bw":
                             //SQLLike
-                            data=(data.Where(rule.field + " != null && " + rule.field + ".ToString().ToLower().StartsWith(@0)", rule.data.ToLower())).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, rule.field + " != null && " + rule.field + ".ToString().ToLower().StartsWith(@0)", rule.data.ToLower())).ToList();
                             break;
                         case "ew":
                             //SQLLike
-                            data=(data.Where(rule.field + " != null && " + rule.field + ".ToString().ToLower().EndsWith(@0)", rule.data.ToLower())).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, rule.field + " != null && " + rule.field + ".ToString().ToLower().EndsWith(@0)", rule.data.ToLower())).ToList();
                             break;
                         case "cn":
-                            data=(data.Where(rule.field + " != null && " + rule.field + ".ToString().ToLower().Contains(@0)", rule.data.ToLower())).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, rule.field + " != null && " + rule.field + ".ToString().ToLower().Contains(@0)", rule.data.ToLower())).ToList();
                             break;
                         case "bn":
                             //Not SQL Like
-                            data=(data.Where(rule.field + " != null && !" + rule.field + ".ToString().ToLower().StartsWith(@0)", rule.data.ToLower())).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, rule.field + " != null && !" + rule.field + ".ToString().ToLower().StartsWith(@0)", rule.data.ToLower())).ToList();
                             break;
                         case "en":
                             //Not SQL like
-                            data=(data.Where(rule.field + " != null && !" + rule.field + ".ToString().ToLower().EndsWith(@0)", rule.data.ToLower())).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, rule.field + " != null && !" + rule.field + ".ToString().ToLower().EndsWith(@0)", rule.data.ToLower())).ToList();
                             break;
                         case "nc":
                             //Not SQL like
-                            data=(data.Where(rule.field + " != null && !" + rule.field + ".ToString().ToLower().Contains(@0)", rule.data.ToLower())).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, rule.field + " != null && !" + rule.field + ".ToString().ToLower().Contains(@0)", rule.data.ToLower())).ToList();
                             break;
                         case "le":
                             if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType.IsNumeric())
                             {
-                                data = (data.Where(rule.field + ".HasValue && " + rule.field + ".Value <= @0", differenceDouble)).ToList();
+                                data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value <= @0", differenceDouble)).ToList();
                             }
                             else
                                 if (pinfo.PropertyType.IsNumeric())
                                 {
-                                    data = (data.Where(rule.field + " <= @0", differenceDouble)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " <= @0", differenceDouble)).ToList();
                                 }
                                 else
                                 {
-                                    data = (data.Where(rule.field + " <= @0", rule.data)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " <= @0", rule.data)).ToList();
                                 }
                             
                             break;
                         case "ge":
                             if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType.IsNumeric())
                             {
-                                data = (data.Where(rule.field + ".HasValue && " + rule.field + ".Value >= @0", differenceDouble)).ToList();
+                                data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value >= @0", differenceDouble)).ToList();
                             }
                             else
                                 if (pinfo.PropertyType.IsNumeric())
                                 {
-                                    data = (data.Where(rule.field + " >= @0", differenceDouble)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " >= @0", differenceDouble)).ToList();
                                 }
                                 else
                                 {
-                                    data = (data.Where(rule.field + " >= @0", rule.data)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " >= @0", rule.data)).ToList();
                                 }
 
                             break;
                         case "eq":
                             if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType.IsNumeric())
                             {
-                                data = (data.Where(rule.field + ".HasValue && " + rule.field + ".Value == @0", differenceDouble)).ToList();
+                                data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value == @0", differenceDouble)).ToList();
                             }
                             else
                                 if (pinfo.PropertyType.IsNumeric())
                                 {
-                                    data = (data.Where(rule.field + " == @0", differenceDouble)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " == @0", differenceDouble)).ToList();
                                 }
                                 else if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType == typeof(bool?))
                                 {
-                                    data = (data.Where(rule.field + ".HasValue && " + rule.field + ".Value == @0", bool.Parse(rule.data))).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value == @0", bool.Parse(rule.data))).ToList();
                                 }
                                 else
                                     if (pinfo.PropertyType == typeof(bool))
                                     {
-                                        data = (data.Where(rule.field + " == @0", bool.Parse(rule.data))).ToList();
+                                        data = (data.AsQueryable().Where(parsingConfig, rule.field + " == @0", bool.Parse(rule.data))).ToList();
                                     }
                                 else
                                 {
-                                    data = (data.Where(rule.field + " == @0", rule.data)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " == @0", rule.data)).ToList();
                                 }
                             break;
                         case "ne":
                             if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType.IsNumeric())
                             {
-                                data = (data.Where(rule.field + ".HasValue && " + rule.field + ".Value != @0", differenceDouble)).ToList();
+                                data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value != @0", differenceDouble)).ToList();
                             }
                             else
                                 if (pinfo.PropertyType.IsNumeric())
                                 {
-                                    data = (data.Where(rule.field + " != @0", differenceDouble)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " != @0", differenceDouble)).ToList();
                                 }
                                 else
                                 {
-                                    data = (data.Where(rule.field + " != @0", rule.data)).ToList();
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " != @0", rule.data)).ToList();
                                 }
                             break;
                         case "nu":
-                            data=(data.Where("string.IsNullOrEmpty(" + rule.field + ")")).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, "string.IsNullOrEmpty(" + rule.field + ")")).ToList();
                             break;
                         case "nn":
-                            data=(data.Where("!string.IsNullOrEmpty(" + rule.field + ")")).ToList();
+                            data=(data.AsQueryable().Where(parsingConfig, "!string.IsNullOrEmpty(" + rule.field + ")")).ToList();
                             break;
 
                         default:

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using Drarerex.Analytics.DataContract;
@@ -240,7 +240,7 @@ namespace Drarerex.Analytics.DataAccess.BL
         /// Each case builds its own lambda because EntityFunctions methods must appear directly in
         /// the expression to be translated to SQL.
         /// </summary>
-        public static IQueryable<IGrouping<int, ZoneSample>> GroupBy(this IQueryable<ZoneSample> samples, AveragingStepOptions options)
+        public static IQueryable<IGrouping<int?, ZoneSample>> GroupBy(this IQueryable<ZoneSample> samples, AveragingStepOptions options)
         {
             switch (options.DiffFunction)
             {

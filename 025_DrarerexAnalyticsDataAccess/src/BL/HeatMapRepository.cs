@@ -118,7 +118,7 @@ namespace Drarerex.Analytics.DataAccess.BL
                     .Select(sample => new AverageZoneSample
                     {
                         Value = Math.Round(sample.Value, MidpointRounding.AwayFromZero),
-                        Time = options.MakeTime(sample.StepIndex)
+                        Time = options.MakeTime(sample.StepIndex.Value)
                     })
                     .ToList();
                 

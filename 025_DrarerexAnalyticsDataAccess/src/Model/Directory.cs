@@ -2,6 +2,7 @@ using Drarerex.Analytics.DataAccess.Model.HeatMap;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using System.Data.SqlClient;
 

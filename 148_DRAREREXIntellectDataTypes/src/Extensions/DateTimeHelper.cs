@@ -85,7 +85,7 @@ namespace DRAREREX.Intellect.DataTypes.Extensions
         /// Orders Monday first and Sunday last, returning zero, a positive or a negative value like
         /// CompareTo.
         /// </summary>
-        public static int CompareDayOfWeek(DayOfWeek x, DayOfWeek y)
+        public static int CompareDayOfWeek(this DayOfWeek x, DayOfWeek y)
         {
             // monday is 1, sunday is 0
             // zero is highest value

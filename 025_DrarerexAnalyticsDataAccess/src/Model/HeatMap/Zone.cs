@@ -2,6 +2,7 @@ using Drarerex.Analytics.DataContract;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Drarerex.Analytics.DataAccess.Model.HeatMap
 {
