@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM.Properties;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Portability;
 using System.IO;
 using System.Linq;
 

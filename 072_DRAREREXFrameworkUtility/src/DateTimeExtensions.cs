@@ -20,5 +20,25 @@ namespace DRAREREX.Framework.Utility
         {
             return dateTime == default;
         }
+
+        private static readonly string[] TimestampFormats = { "yyyyMMddTHHmmss.FFFFFF", "yyyyMMddTHHmmss" };
+
+        /// <summary>
+        /// The UTC moment of a server timestamp ("20240301T140509.120000"); throws FormatException on other text.
+        /// </summary>
+        public static DateTime ParseTimestamp(this string timestamp)
+        {
+            return DateTime.ParseExact(timestamp, TimestampFormats, CultureInfo.InvariantCulture,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
+        }
+
+        /// <summary>
+        /// As ParseTimestamp, false for null or other text.
+        /// </summary>
+        public static bool TryParseTimestamp(this string timestamp, out DateTime time)
+        {
+            return DateTime.TryParseExact(timestamp, TimestampFormats, CultureInfo.InvariantCulture,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
+        }
     }
 }

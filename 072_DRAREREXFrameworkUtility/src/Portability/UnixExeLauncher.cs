@@ -14,6 +14,8 @@ namespace DRAREREX.Framework.Utility.Portability
 
         public string StandardError { get; internal set; }
 
+        public string StandardOutput { get; internal set; }
+
         /// <summary>
         /// The program did not end within the timeout and was killed; ExitCode is then meaningless.
         /// </summary>
@@ -77,6 +79,7 @@ namespace DRAREREX.Framework.Utility.Portability
             startInfo.RedirectStandardError = true;
 
             var standardError = new StringBuilder();
+            var standardOutput = new StringBuilder();
             using (var process = new Process { StartInfo = startInfo })
             {
                 process.ErrorDataReceived += (sender, e) =>
@@ -89,8 +92,17 @@ namespace DRAREREX.Framework.Utility.Portability
                         }
                     }
                 };
-                // The output is read and dropped, so a talkative program never blocks on a full pipe.
-                process.OutputDataReceived += (sender, e) => { };
+                // The output is read as it comes, so a talkative program never blocks on a full pipe.
+                process.OutputDataReceived += (sender, e) =>
+                {
+                    if (e.Data != null)
+                    {
+                        lock (standardOutput)
+                        {
+                            standardOutput.AppendLine(e.Data);
+                        }
+                    }
+                };
 
                 Log.Info($"Running '{startInfo.FileName} {startInfo.Arguments}'");
                 process.Start();
@@ -115,6 +127,10 @@ namespace DRAREREX.Framework.Utility.Portability
                 lock (standardError)
                 {
                     result.StandardError = standardError.ToString();
+                }
+                lock (standardOutput)
+                {
+                    result.StandardOutput = standardOutput.ToString();
                 }
                 return result;
             }
