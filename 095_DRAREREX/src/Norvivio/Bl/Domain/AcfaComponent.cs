@@ -235,10 +235,10 @@ namespace Norvivio.Bl.Domain {
     /// <summary>Field number for the "acfa_access" field.</summary>
     public const int AccessFieldNumber = 9;
     /// <summary>
-    /// EacfaAccessUndefined is the default. It is skipped on write and ignored by MergeFrom, so
+    /// AcfaAccessUnspecified is the default. It is skipped on write and ignored by MergeFrom, so
     /// merging can never reset Access to it.
     /// </summary>
-    private global::Norvivio.Bl.Security.EAcfaAccess access_ = global::Norvivio.Bl.Security.EAcfaAccess.EacfaAccessUndefined;
+    private global::Norvivio.Bl.Security.EAcfaAccess access_ = global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified;
     /// <summary>
     /// * Доступ к объектам прав в подсистеме
     /// </summary>
@@ -322,7 +322,7 @@ namespace Norvivio.Bl.Domain {
       // Null is skipped, while false and true are both hashed, matching Equals where null and
       // false differ.
       if (hasChildren_ != null) hash ^= HasChildren.GetHashCode();
-      if (Access != global::Norvivio.Bl.Security.EAcfaAccess.EacfaAccessUndefined) hash ^= Access.GetHashCode();
+      if (Access != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) hash ^= Access.GetHashCode();
       if (Type != EAcfaComponentType.Acfa) hash ^= Type.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -379,7 +379,7 @@ namespace Norvivio.Bl.Domain {
         output.WriteRawTag(66);
         output.WriteMessage(InternalType);
       }
-      if (Access != global::Norvivio.Bl.Security.EAcfaAccess.EacfaAccessUndefined) {
+      if (Access != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) {
         output.WriteRawTag(72);
         output.WriteEnum((int) Access);
       }
@@ -434,7 +434,7 @@ namespace Norvivio.Bl.Domain {
       if (hasChildren_ != null) {
         size += _single_hasChildren_codec.CalculateSizeWithTag(HasChildren);
       }
-      if (Access != global::Norvivio.Bl.Security.EAcfaAccess.EacfaAccessUndefined) {
+      if (Access != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Access);
       }
       if (Type != EAcfaComponentType.Acfa) {
@@ -495,7 +495,7 @@ namespace Norvivio.Bl.Domain {
           HasChildren = other.HasChildren;
         }
       }
-      if (other.Access != global::Norvivio.Bl.Security.EAcfaAccess.EacfaAccessUndefined) {
+      if (other.Access != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) {
         Access = other.Access;
       }
       if (other.Type != EAcfaComponentType.Acfa) {

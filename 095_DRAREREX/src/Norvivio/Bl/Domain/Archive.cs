@@ -120,7 +120,7 @@ namespace Norvivio.Bl.Domain {
 
     /// <summary>Field number for the "archive_access" field.</summary>
     public const int ArchiveAccessFieldNumber = 5;
-    private global::Norvivio.Bl.Security.EArchiveAccess archiveAccess_ = global::Norvivio.Bl.Security.EArchiveAccess.ARCHIVE_ACCESS_NONE;
+    private global::Norvivio.Bl.Security.EArchiveAccess archiveAccess_ = global::Norvivio.Bl.Security.EArchiveAccess.ArchiveAccessUnspecified;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public global::Norvivio.Bl.Security.EArchiveAccess ArchiveAccess {
       get { return archiveAccess_; }
@@ -167,7 +167,7 @@ namespace Norvivio.Bl.Domain {
 
     /// <summary>Field number for the "storage_type" field.</summary>
     public const int StorageTypeFieldNumber = 19;
-    private global::Norvivio.Bl.Domain.EStorageType storageType_ = global::Norvivio.Bl.Domain.EStorageType.ESTATIONARY;
+    private global::Norvivio.Bl.Domain.EStorageType storageType_ = global::Norvivio.Bl.Domain.EStorageType.StBlock;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
     public global::Norvivio.Bl.Domain.EStorageType StorageType {
       get { return storageType_; }
@@ -214,11 +214,11 @@ namespace Norvivio.Bl.Domain {
       if (DisplayName.Length != 0) hash ^= DisplayName.GetHashCode();
       if (DisplayId.Length != 0) hash ^= DisplayId.GetHashCode();
       if (IsEmbedded != false) hash ^= IsEmbedded.GetHashCode();
-      if (ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ARCHIVE_ACCESS_NONE) hash ^= ArchiveAccess.GetHashCode();
+      if (ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ArchiveAccessUnspecified) hash ^= ArchiveAccess.GetHashCode();
       hash ^= bindings_.GetHashCode();
       if (IsActivated != false) hash ^= IsActivated.GetHashCode();
       if (Enabled != false) hash ^= Enabled.GetHashCode();
-      if (StorageType != global::Norvivio.Bl.Domain.EStorageType.ESTATIONARY) hash ^= StorageType.GetHashCode();
+      if (StorageType != global::Norvivio.Bl.Domain.EStorageType.StBlock) hash ^= StorageType.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -259,7 +259,7 @@ namespace Norvivio.Bl.Domain {
         output.WriteRawTag(32);
         output.WriteBool(IsEmbedded);
       }
-      if (ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ARCHIVE_ACCESS_NONE) {
+      if (ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ArchiveAccessUnspecified) {
         output.WriteRawTag(40);
         output.WriteEnum((int) ArchiveAccess);
       }
@@ -279,7 +279,7 @@ namespace Norvivio.Bl.Domain {
         output.WriteRawTag(144, 1);
         output.WriteBool(Enabled);
       }
-      if (StorageType != global::Norvivio.Bl.Domain.EStorageType.ESTATIONARY) {
+      if (StorageType != global::Norvivio.Bl.Domain.EStorageType.StBlock) {
         output.WriteRawTag(152, 1);
         output.WriteEnum((int) StorageType);
       }
@@ -308,7 +308,7 @@ namespace Norvivio.Bl.Domain {
       if (IsEmbedded != false) {
         size += 1 + 1;
       }
-      if (ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ARCHIVE_ACCESS_NONE) {
+      if (ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ArchiveAccessUnspecified) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) ArchiveAccess);
       }
       size += bindings_.CalculateSize(_repeated_bindings_codec);
@@ -320,7 +320,7 @@ namespace Norvivio.Bl.Domain {
       if (Enabled != false) {
         size += 2 + 1;
       }
-      if (StorageType != global::Norvivio.Bl.Domain.EStorageType.ESTATIONARY) {
+      if (StorageType != global::Norvivio.Bl.Domain.EStorageType.StBlock) {
         size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) StorageType);
       }
       if (_unknownFields != null) {
@@ -336,7 +336,7 @@ namespace Norvivio.Bl.Domain {
         return;
       }
       // Only non-default values overwrite. A source holding an empty string, false,
-      // ARCHIVE_ACCESS_NONE or ESTATIONARY can never reset a field here.
+      // ArchiveAccessUnspecified or StBlock can never reset a field here.
       if (other.AccessPoint.Length != 0) {
         AccessPoint = other.AccessPoint;
       }
@@ -352,7 +352,7 @@ namespace Norvivio.Bl.Domain {
       if (other.IsEmbedded != false) {
         IsEmbedded = other.IsEmbedded;
       }
-      if (other.ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ARCHIVE_ACCESS_NONE) {
+      if (other.ArchiveAccess != global::Norvivio.Bl.Security.EArchiveAccess.ArchiveAccessUnspecified) {
         ArchiveAccess = other.ArchiveAccess;
       }
       // Bindings are appended, not replaced, so merging the same message twice duplicates every
@@ -364,7 +364,7 @@ namespace Norvivio.Bl.Domain {
       if (other.Enabled != false) {
         Enabled = other.Enabled;
       }
-      if (other.StorageType != global::Norvivio.Bl.Domain.EStorageType.ESTATIONARY) {
+      if (other.StorageType != global::Norvivio.Bl.Domain.EStorageType.StBlock) {
         StorageType = other.StorageType;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);

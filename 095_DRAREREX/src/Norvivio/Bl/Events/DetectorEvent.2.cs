@@ -259,7 +259,7 @@ namespace Norvivio.Bl.Events {
           if (MatchedEventTime.Length != 0) hash ^= MatchedEventTime.GetHashCode();
           if (Name.Length != 0) hash ^= Name.GetHashCode();
           if (Age != 0) hash ^= Age.GetHashCode();
-          if (Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.EgUndefined) hash ^= Gender.GetHashCode();
+          if (Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.Unknown) hash ^= Gender.GetHashCode();
           if (valueCase_ == ValueOneofCase.ListedFaceInfo) hash ^= ListedFaceInfo.GetHashCode();
           if (valueCase_ == ValueOneofCase.ListedPlateInfo) hash ^= ListedPlateInfo.GetHashCode();
           if (valueCase_ == ValueOneofCase.ListedObjectInfo) hash ^= ListedObjectInfo.GetHashCode();
@@ -324,7 +324,7 @@ namespace Norvivio.Bl.Events {
             output.WriteRawTag(88);
             output.WriteInt32(Age);
           }
-          if (Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.EgUndefined) {
+          if (Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.Unknown) {
             output.WriteRawTag(96);
             output.WriteEnum((int) Gender);
           }
@@ -378,7 +378,7 @@ namespace Norvivio.Bl.Events {
           if (Age != 0) {
             size += 1 + pb::CodedOutputStream.ComputeInt32Size(Age);
           }
-          if (Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.EgUndefined) {
+          if (Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.Unknown) {
             size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Gender);
           }
           if (valueCase_ == ValueOneofCase.ListedFaceInfo) {
@@ -429,7 +429,7 @@ namespace Norvivio.Bl.Events {
           if (other.Age != 0) {
             Age = other.Age;
           }
-          if (other.Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.EgUndefined) {
+          if (other.Gender != global::Norvivio.Bl.Events.DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.Unknown) {
             Gender = other.Gender;
           }
           // If both sides have the same member, the two are merged field by field. If they differ,

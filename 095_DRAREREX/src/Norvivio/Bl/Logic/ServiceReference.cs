@@ -25,7 +25,7 @@ namespace Norvivio.Bl.Logic {
             // Indexes the message types of the generated file descriptor. The position has to
             // match where TagList is declared in the schema, or reflection and JSON formatting get
             // the wrong type.
-            get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[47]; }
+            get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[14]; }
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -206,7 +206,7 @@ namespace Norvivio.Bl.Logic {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static Google.Protobuf.Reflection.MessageDescriptor Descriptor {
-            get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[48]; }
+            get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[15]; }
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -371,7 +371,7 @@ namespace Norvivio.Bl.Logic {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public static Google.Protobuf.Reflection.MessageDescriptor Descriptor {
-            get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[49]; }
+            get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[16]; }
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -18,7 +18,7 @@ namespace Norvivio.Bl.Media {
     public static pbr::MessageDescriptor Descriptor {
       // Index 9 is the position of this message among the top-level messages in the file
       // descriptor. It changes if messages are added or reordered there.
-      get { return global::Norvivio.Bl.Media.MediaServiceReflection.Descriptor.MessageTypes[9]; }
+      get { return global::Norvivio.Bl.Media.MediaServiceReflection.Descriptor.MessageTypes[5]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {

@@ -106,7 +106,7 @@ namespace Norvivio.Bl.Security {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) hash ^= Method.GetHashCode();
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) hash ^= Method.GetHashCode();
       // An empty key is the default and is left out of the hash, matching the wire form.
       if (CloudPublicKey.Length != 0) hash ^= CloudPublicKey.GetHashCode();
       if (_unknownFields != null) {
@@ -129,7 +129,7 @@ namespace Norvivio.Bl.Security {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         output.WriteRawTag(8);
         output.WriteEnum((int) Method);
       }
@@ -148,7 +148,7 @@ namespace Norvivio.Bl.Security {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Method);
       }
       if (CloudPublicKey.Length != 0) {
@@ -168,9 +168,9 @@ namespace Norvivio.Bl.Security {
       if (other == null) {
         return;
       }
-      // Neither Delete nor an empty key in the source overwrites the current value. Merging cannot
-      // clear the key or reset Method to Delete.
-      if (other.Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      // Neither MmKeepUnchanged nor an empty key in the source overwrites the current value. Merging cannot
+      // clear the key or reset Method to MmKeepUnchanged.
+      if (other.Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         Method = other.Method;
       }
       // If the source has a non-empty key, it replaces the current one completely; the strings are

@@ -57,7 +57,7 @@ namespace Norvivio.Bl.Security {
     /// <summary>Field number for the "method" field.</summary>
     public const int MethodFieldNumber = 1;
     /// <summary>
-    /// Defaults to Delete, which is also the value that is never serialized.
+    /// Defaults to MmKeepUnchanged, which is also the value that is never serialized.
     /// </summary>
     private global::Norvivio.Bl.Security.EModificationMethod method_;
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -109,8 +109,8 @@ namespace Norvivio.Bl.Security {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      // Delete is skipped here, as it is on the wire, so the hash follows the serialized state.
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) hash ^= Method.GetHashCode();
+      // MmKeepUnchanged is skipped here, as it is on the wire, so the hash follows the serialized state.
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) hash ^= Method.GetHashCode();
       hash ^= data_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -132,9 +132,9 @@ namespace Norvivio.Bl.Security {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      // Delete is the default and is not written. An empty payload is read back as Delete with no
+      // MmKeepUnchanged is the default and is not written. An empty payload is read back as MmKeepUnchanged with no
       // filters.
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         output.WriteRawTag(8);
         output.WriteEnum((int) Method);
       }
@@ -148,7 +148,7 @@ namespace Norvivio.Bl.Security {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         // Tag byte plus the enum varint. For example, a value of 2 gives 2 bytes. This must follow
         // the same skip rule as InternalWriteTo.
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Method);
@@ -166,8 +166,8 @@ namespace Norvivio.Bl.Security {
       if (other == null) {
         return;
       }
-      // A Delete in the source is treated as unset, so it never overwrites the current Method.
-      if (other.Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      // A MmKeepUnchanged in the source is treated as unset, so it never overwrites the current Method.
+      if (other.Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         Method = other.Method;
       }
       // Filters are appended, not replaced. Duplicates are kept.

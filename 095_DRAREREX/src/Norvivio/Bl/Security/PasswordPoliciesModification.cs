@@ -64,7 +64,7 @@ namespace Norvivio.Bl.Security {
     /// <summary>Field number for the "method" field.</summary>
     public const int MethodFieldNumber = 1;
     /// <summary>
-    /// Starts as Delete, the enum's default value. A new message therefore means Delete until
+    /// Starts as MmKeepUnchanged, the enum's default value. A new message therefore means MmKeepUnchanged until
     /// Method is set.
     /// </summary>
     private global::Norvivio.Bl.Security.EModificationMethod method_;
@@ -118,9 +118,9 @@ namespace Norvivio.Bl.Security {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public override int GetHashCode() {
       int hash = 1;
-      // Delete is the default value, so it adds nothing to the hash. This keeps the hash in step
-      // with the wire form, where Delete is not written.
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) hash ^= Method.GetHashCode();
+      // MmKeepUnchanged is the default value, so it adds nothing to the hash. This keeps the hash in step
+      // with the wire form, where MmKeepUnchanged is not written.
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) hash ^= Method.GetHashCode();
       hash ^= data_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -142,10 +142,10 @@ namespace Norvivio.Bl.Security {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      // In proto3 a default value is not written. A Delete method leaves no bytes on the wire, and
-      // the reader sees Delete because that is the default. If the enum's zero value changed, old
+      // In proto3 a default value is not written. A MmKeepUnchanged method leaves no bytes on the wire, and
+      // the reader sees MmKeepUnchanged because that is the default. If the enum's zero value changed, old
       // payloads would be read as a different method.
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         // Tag 8 is field 1 with wire type 0, a varint: (1 << 3) | 0.
         output.WriteRawTag(8);
         output.WriteEnum((int) Method);
@@ -160,9 +160,9 @@ namespace Norvivio.Bl.Security {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public int CalculateSize() {
       int size = 0;
-      if (Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      if (Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         // One byte for tag 8, plus the varint length of the enum value. For example, a value of 1
-        // gives 1 + 1 = 2 bytes. This must skip Delete exactly as InternalWriteTo does, or the
+        // gives 1 + 1 = 2 bytes. This must skip MmKeepUnchanged exactly as InternalWriteTo does, or the
         // computed size will not match the bytes written.
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Method);
       }
@@ -179,9 +179,9 @@ namespace Norvivio.Bl.Security {
       if (other == null) {
         return;
       }
-      // A Delete in the source cannot be told apart from "not set", so merging never resets Method
-      // to Delete. To apply a delete, set Method directly.
-      if (other.Method != global::Norvivio.Bl.Security.EModificationMethod.Delete) {
+      // A MmKeepUnchanged in the source cannot be told apart from "not set", so merging never resets Method
+      // to MmKeepUnchanged. To apply MmKeepUnchanged, set Method directly.
+      if (other.Method != global::Norvivio.Bl.Security.EModificationMethod.MmKeepUnchanged) {
         Method = other.Method;
       }
       // Policies are added after the existing ones; nothing is replaced or de-duplicated. Merging

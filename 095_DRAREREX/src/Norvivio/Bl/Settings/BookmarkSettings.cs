@@ -108,10 +108,10 @@ namespace Norvivio.Bl.Settings {
     /// <summary>Field number for the "retention_period_display_mode" field.</summary>
     public const int RetentionPeriodDisplayModeFieldNumber = 3;
     /// <summary>
-    /// Default is the enum's zero value; a field holding it is never written and is
+    /// Indefinitely is the enum's zero value; a field holding it is never written and is
     /// indistinguishable from an absent field after parsing.
     /// </summary>
-    private global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode retentionPeriodDisplayMode_ = global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Default;
+    private global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode retentionPeriodDisplayMode_ = global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Indefinitely;
     /// <summary>
     ///Displaying in UI
     /// </summary>
@@ -198,7 +198,7 @@ namespace Norvivio.Bl.Settings {
       // empty one, which matches Equals.
       if (bookmarkMaxDuration_ != null) hash ^= BookmarkMaxDuration.GetHashCode();
       if (MandatoryProtection != false) hash ^= MandatoryProtection.GetHashCode();
-      if (RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Default) hash ^= RetentionPeriodDisplayMode.GetHashCode();
+      if (RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Indefinitely) hash ^= RetentionPeriodDisplayMode.GetHashCode();
       if (retentionPeriod_ != null) hash ^= RetentionPeriod.GetHashCode();
       hash ^= bookmarkCategory_.GetHashCode();
       if (_unknownFields != null) {
@@ -235,7 +235,7 @@ namespace Norvivio.Bl.Settings {
         output.WriteRawTag(16);
         output.WriteBool(MandatoryProtection);
       }
-      if (RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Default) {
+      if (RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Indefinitely) {
         // Tag 24 is field 3 with varint type (3 << 3 | 0).
         output.WriteRawTag(24);
         output.WriteEnum((int) RetentionPeriodDisplayMode);
@@ -266,7 +266,7 @@ namespace Norvivio.Bl.Settings {
         // One byte for the tag plus one byte for the varint encoding of true.
         size += 1 + 1;
       }
-      if (RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Default) {
+      if (RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Indefinitely) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) RetentionPeriodDisplayMode);
       }
       if (retentionPeriod_ != null) {
@@ -300,7 +300,7 @@ namespace Norvivio.Bl.Settings {
       if (other.MandatoryProtection != false) {
         MandatoryProtection = other.MandatoryProtection;
       }
-      if (other.RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Default) {
+      if (other.RetentionPeriodDisplayMode != global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode.Indefinitely) {
         RetentionPeriodDisplayMode = other.RetentionPeriodDisplayMode;
       }
       if (other.retentionPeriod_ != null) {

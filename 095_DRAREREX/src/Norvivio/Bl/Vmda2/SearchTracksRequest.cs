@@ -24,7 +24,7 @@ namespace Norvivio.Bl.Vmda2 {
     public static pbr::MessageDescriptor Descriptor {
       // Index 7 must match this message's position in the VMDA2 file descriptor; reordering
       // messages in the proto shifts it.
-      get { return global::Norvivio.Bl.Vmda2.VMDA2Reflection.Descriptor.MessageTypes[7]; }
+      get { return global::Norvivio.Bl.Vmda2.VMDA2Reflection.Descriptor.MessageTypes[5]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]

@@ -23,7 +23,7 @@ namespace Norvivio.Bl.Vmda2 {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
     public static pbr::MessageDescriptor Descriptor {
       // Index 8 must match this message's position in the VMDA2 file descriptor.
-      get { return global::Norvivio.Bl.Vmda2.VMDA2Reflection.Descriptor.MessageTypes[8]; }
+      get { return global::Norvivio.Bl.Vmda2.VMDA2Reflection.Descriptor.MessageTypes[6]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
