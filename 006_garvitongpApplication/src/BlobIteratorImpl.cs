@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using omg.org.CosNaming;
 using garvito.ru.InfraServer;
+using BlobIterator_package = garvito.ru.InfraServer.BlobIterator_package;
 using Ch.Elca.Iiop;
 using Ch.Elca.Iiop.Idl;
 

@@ -81,6 +81,18 @@ namespace garvito.ngp.Application
             }
         }
 
+        /// <summary>
+        /// Client init from the naming service's corbaloc address, "iiop:1.2@host:port" (the version
+        /// and the "iiop:" prefix may be left out).
+        /// </summary>
+        public static IContainer InitializeNamingServiceContainer(string address)
+        {
+            string hostPort = address.StartsWith("iiop:") ? address.Substring("iiop:".Length) : address;
+            hostPort = hostPort.Substring(hostPort.IndexOf('@') + 1);
+            int colon = hostPort.LastIndexOf(':');
+            return InitCorbaClient(hostPort.Substring(0, colon), int.Parse(hostPort.Substring(colon + 1)));
+        }
+
         private static void Once()
         {
             // The charset override is applied once per AppDomain, not once per init.
@@ -209,7 +221,7 @@ namespace garvito.ngp.Application
             try
             {
                 ConfigManager configMan = (ConfigManager) cont.FindExternalObject("ConfigManagement/Manager");
-                ConfigRepository confRep = configMan.ConfigRepository;
+                garvito.ru.InfraServer._New.ConfigRepository confRep = configMan.ConfigRepository();
                 SIdSet idSet = new SIdSet();
                 // An id of -1 with an empty string is passed as the query for revision info about
                 // the current set.
@@ -218,12 +230,14 @@ namespace garvito.ngp.Application
                 SIdSet tmpId = confRep.Current;
                 r = confRep.GetRevisionInfo(tmpId, idSet);
                 SConfigPacket confTmp = confRep.GetConfig(ConvertName(name));
-                buf = BlobIteratorClient.ToBytes(confTmp.Main, out mime, out charset);
+                buf = confTmp.Main.Data;
+                mime = confTmp.Main.ContentType;
+                charset = confTmp.Main.Charset;
             }
             catch (Exception ex)
             {
                 XBadConfiguration ex2 = new XBadConfiguration();
-                ex2.eReason = (EXReason.eEXIO);
+                ex2.eReason = (EXReason.EXLoadFailure);
                 ex2.sExplanation = ex.Message;
                 throw ex2;
             }
@@ -285,7 +299,7 @@ namespace garvito.ngp.Application
                 catch (Exception ex)
                 {
                     XBadConfiguration ex2 = new XBadConfiguration();
-                    ex2.eReason = (EXReason.eEXFORMAT);
+                    ex2.eReason = (EXReason.EXBadConfigDocument);
                     ex2.sExplanation = ex.Message;
                     throw ex2;
                 }

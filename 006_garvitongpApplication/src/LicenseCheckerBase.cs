@@ -77,7 +77,8 @@ namespace garvito.ngp.Application
             {
                 // salt is passed by ref: the service replaces it with the value that
                 // CheckAuthentication then verifies.
-                m_info = m_licSvc.GetLease(m_appName, m_count, ref salt);
+                // A new lease: this node, no lease id yet, the application's type as the object type.
+                m_info = m_licSvc.GetLease(Environment.MachineName, string.Empty, m_appName, m_count, ref salt);
             }
             catch (Exception ex)
             {
@@ -101,7 +102,7 @@ namespace garvito.ngp.Application
             string methodName = "Release";
             LicenseFunctional.LS_ClientAuthBuilderAdd(authBuilder, methodName, (uint)methodName.Length);
             // Stop assumes Start succeeded; with no lease, m_info has no guid or ttl to send.
-            string guid = m_info.guid.ToString();
+            string guid = m_info.leaseId;
             LicenseFunctional.LS_ClientAuthBuilderAdd(authBuilder, guid, (uint)guid.Length);
             string ttl = m_info.ttl.ToString();
             LicenseFunctional.LS_ClientAuthBuilderAdd(authBuilder, ttl, (uint)ttl.Length);
@@ -125,7 +126,7 @@ namespace garvito.ngp.Application
                     throw new ApplicationException("Authentication is not available");
                 string methodName = "UpdateLease";
                 LicenseFunctional.LS_ClientAuthBuilderAdd(authBuilder, methodName, (uint)methodName.Length);
-                string guid = m_info.guid.ToString();
+                string guid = m_info.leaseId;
                 LicenseFunctional.LS_ClientAuthBuilderAdd(authBuilder, guid, (uint)guid.Length);
                 string ttl = m_info.ttl.ToString();
                 LicenseFunctional.LS_ClientAuthBuilderAdd(authBuilder, ttl, (uint)ttl.Length);
@@ -155,7 +156,7 @@ namespace garvito.ngp.Application
             // The verifier checks the method name together with the guid and ttl of the lease just
             // received.
             LicenseFunctional.LS_ServerAuthVerifierAdd(authVerifier, methodName, (uint)methodName.Length);
-            string guid = m_info.guid.ToString();
+            string guid = m_info.leaseId;
             LicenseFunctional.LS_ServerAuthVerifierAdd(authVerifier, guid, (uint)guid.Length);
             string ttl = m_info.ttl.ToString();
             LicenseFunctional.LS_ServerAuthVerifierAdd(authVerifier, ttl, (uint) ttl.Length);

@@ -2,7 +2,7 @@ namespace garvito.ru.Videowall {
 
 using System;
 using System.Runtime.Serialization;
-using System.Runtime.InteropServices;
+using System.Runtime.InteropServices;using InterfaceTypeAttribute = Ch.Elca.Iiop.Idl.InterfaceTypeAttribute;
 using Ch.Elca.Iiop.Idl;
 using Ch.Elca.Iiop;
 using garvito.ru.Notification;

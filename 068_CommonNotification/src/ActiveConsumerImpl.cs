@@ -6,6 +6,7 @@ using System.Threading;
 using garvito.ngp.Common.Logging;
 using System.Collections.Concurrent;
 using garvito.ngp.Common;
+using garvito.ngp.Application;
 using c_Timer = System.Threading.Timer;
 using Ch.Elca.Iiop.MessageHandling;
 using System.Runtime.Remoting;
@@ -280,7 +281,7 @@ namespace CommonNotification
         {
             // A unicast event with empty names. Its body is handed to onReceive through the same
             // serialized queue as supplier events.
-            _Event item = new _Event(EEventScope.eesUnicast, string.Empty, new[] { string.Empty }, e, false);
+            _Event item = new _Event(EEventScope.SCOPE_NODE, string.Empty, new[] { string.Empty }, e, false);
 
             HandleEvents(new[] { item });
         }
@@ -332,7 +333,7 @@ namespace CommonNotification
             ReceiveDelegate d = Receive;
             if (d != null)
             {
-                d(this, new List<_Event>(values.Values).ToArray());
+                d(this, values.Values.Select(e => e.Body).ToArray());
             }
 
             ReceiveCacheUpdateDelegate p = ReceiveCacheUpdate;
@@ -357,11 +358,11 @@ namespace CommonNotification
                 return;
             }
 
-            // Subscribers receive the whole batch, including the cacheable markers.
+            // Subscribers receive the bodies of the whole batch, including the cacheable markers.
             ReceiveDelegate d = Receive;
             if (d != null)
             {
-                d(this, input);
+                d(this, input.Select(e => e.Body).ToArray());
             }
 
             var cacheables = getCacheables(input);
@@ -540,11 +541,30 @@ namespace CommonNotification
     {
         private ActiveConsumerImpl _impl;
         private ActiveConsumerFactory _factory;
+        private bool _ownFactory;
         private Object _lockThis = new Object();
 
         internal ActiveConsumer(ActiveConsumerFactory factory)
         {
             _factory = factory;
+        }
+
+        /// <summary>
+        /// A consumer not made by a factory; it gets a factory of its own, bound to the container
+        /// given to Run, and disposes it with itself.
+        /// </summary>
+        public ActiveConsumer()
+        {
+        }
+
+        public void Run(IContainer container, string supplier)
+        {
+            if (_factory == null)
+            {
+                _factory = new ActiveConsumerFactory(container);
+                _ownFactory = true;
+            }
+            Run(supplier);
         }
 
         public void Run(string supplier)
@@ -594,7 +614,7 @@ namespace CommonNotification
         public event ReceiveCacheUpdateDelegate ReceiveCacheUpdate;
         public event EventHandler Reconnected;
 
-        private void onReceive(Object sender, _Event[] events)
+        private void onReceive(Object sender, object[] events)
         {
             ReceiveDelegate p = Receive;
             if (p != null)
@@ -645,6 +665,10 @@ namespace CommonNotification
         public void Dispose()
         {
             reset();
+            if (_ownFactory)
+            {
+                _factory.Dispose();
+            }
         }
     } // end of ActiveConsumer class
 

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Logging;
 using garvito.ru.Notification;
+using Guid = System.Guid;
 
 namespace CommonNotification
 {
@@ -75,5 +76,6 @@ namespace CommonNotification
 
 	public delegate void ReceiveCacheUpdateDelegate(Dictionary<string, _Event> cache);
 
-	public delegate void ReceiveDelegate(object sender, _Event[] events);
+	/// <summary>Receives the bodies of a batch of events.</summary>
+	public delegate void ReceiveDelegate(object sender, object[] events);
 }

@@ -1,5 +1,6 @@
 using System;
 using garvito.ngp.Common;
+using garvito.ngp.Application;
 using garvito.ngp.Common.Logging;
 using garvito.ru.Notification;
 
@@ -34,11 +35,12 @@ namespace CommonNotification
             });
         }
         
-        public void SendEvents(_Event[] events)
+        /// <summary>Sends the bodies as events (see Utility.MakeEvents).</summary>
+        public void SendEvents(params object[] events)
         {
             if (this._job != null)
             {
-                this._job.Enqueue(events);
+                this._job.Enqueue(Utility.MakeEvents(events));
                 return;
             }
 

@@ -1,9 +1,13 @@
 using System;
 using System.Threading;
 using garvito.ngp.Common;
+using garvito.ngp.Application;
 using garvito.ngp.Common.Logging;
 using garvito.ru.Notification;
 using garvito.ru.Notification.StateControl_package;
+using Guid = System.Guid;
+using DateTime = System.DateTime;
+using TimeSpan = System.TimeSpan;
 
 namespace CommonNotification
 {
@@ -72,9 +76,9 @@ namespace CommonNotification
 				Log.Info("Change default state for <{0}> to <{1}>", _uid, value);
 				_stateControl.ExecuteMethod(sc =>
 					{
-						// Always sent with EPriority.Internal, whatever priority this client was
+						// Always sent with EPriority.DEFAULT_STATE, whatever priority this client was
 						// built with.
-						var s = sc.SetState(_controllerId, EPriority.Internal, Convert(value));
+						var s = sc.SetState(_controllerId, EPriority.DEFAULT_STATE, Convert(value));
 						lock (_lockThis)
 						{
 							_currentState = s ? StateControlSwitch.On : StateControlSwitch.Off;
@@ -231,11 +235,11 @@ namespace CommonNotification
 			switch (src)
 			{
 				case StateControlSwitch.Neutral:
-					return EDirective.NoDirective;
+					return EDirective.NEUTRAL;
 				case StateControlSwitch.Off:
-					return EDirective.Off;
+					return EDirective.OFF;
 				case StateControlSwitch.On:
-					return EDirective.On;
+					return EDirective.ON;
 				default:
 					throw new ArgumentException();
 			}
@@ -245,11 +249,11 @@ namespace CommonNotification
 		{
 			switch (src)
 			{
-				case EDirective.NoDirective:
+				case EDirective.NEUTRAL:
 					return StateControlSwitch.Neutral;
-				case EDirective.Off:
+				case EDirective.OFF:
 					return StateControlSwitch.Off;
-				case EDirective.On:
+				case EDirective.ON:
 					return StateControlSwitch.On;
 				default:
 					throw new ArgumentException();

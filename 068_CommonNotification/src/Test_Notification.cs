@@ -1,6 +1,7 @@
 using System.Threading;
 using NUnit.Framework;
 using garvito.ngp.Common;
+using garvito.ngp.Application;
 using garvito.ru.Notification;
 
 namespace CommonNotification
@@ -46,7 +47,7 @@ namespace CommonNotification
 				Assert.IsNotNull(_received, s);
 				Assert.IsNotEmpty(_received, s);
 				// Only the first element of a batch is checked.
-				Assert.IsInstanceOfType(typeof(string), _received[0]);
+				Assert.IsInstanceOf(typeof(string), _received[0]);
 				Assert.AreEqual(_received[0], o, s);
 				_received = null;
 			}

@@ -25,5 +25,31 @@ namespace CommonNotification
             // other text throws FormatException.
             return TimeSpan.Parse(x.value);
         }
+
+        public static garvito.ru.Notification.TimeSpan Undescribe(TimeSpan x)
+        {
+            return new garvito.ru.Notification.TimeSpan(x.ToString());
+        }
+
+        /// <summary>The Notification DateTime carries a posix time string in UTC.</summary>
+        public static DateTime Describe(garvito.ru.Notification.DateTime x)
+        {
+            return garvito.ngp.Common.Utils.ParsePosixTime(x.value);
+        }
+
+        public static garvito.ru.Notification.DateTime Undescribe(DateTime x)
+        {
+            return new garvito.ru.Notification.DateTime(garvito.ngp.Common.Utils.ToPosixString(x.ToUniversalTime()));
+        }
+
+        public static Guid Describe(garvito.ru.Notification.Guid x)
+        {
+            return new Guid(x.value);
+        }
+
+        public static garvito.ru.Notification.Guid Undescribe(Guid x)
+        {
+            return new garvito.ru.Notification.Guid(x.ToByteArray());
+        }
     }
 }

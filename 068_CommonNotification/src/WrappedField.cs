@@ -59,7 +59,7 @@ namespace CommonNotification
 		{
 			get
 			{
-				return field.FieldType;
+				return this.field.FieldType;
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace CommonNotification
 
 		public override Type UnwrappedType {
 			get {
-				if (field == null) return typeof(int);
+				if (this.field == null) return typeof(int);
 				return base.UnwrappedType;
 			}
 		}

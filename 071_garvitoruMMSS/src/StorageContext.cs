@@ -52,14 +52,14 @@ namespace garvito.ru.MMSS
 
       [Ch.Elca.Iiop.Idl.FromIdlNameAttribute("GetSources")]
       [return: Ch.Elca.Iiop.Idl.IdlSequenceAttribute(0)]
-      garvito.ru.MMSS.Storage_package.StorageSource[] GetSources();
+      garvito.ru.MMSS.StorageSource[] GetSources();
 
 
       /// <summary>
       /// SourceID must also be exactly 16 bytes; the name is sent as a narrow, non-wide string.
       /// </summary>
       [Ch.Elca.Iiop.Idl.FromIdlNameAttribute("CreateSource")]
-      garvito.ru.MMSS.Storage_package.StorageSource CreateSource([Ch.Elca.Iiop.Idl.WideCharAttribute(false), Ch.Elca.Iiop.Idl.StringValueAttribute()]string SourceName, [Ch.Elca.Iiop.Idl.IdlArrayAttribute(0, 16)]byte[] SourceID);
+      garvito.ru.MMSS.StorageSource CreateSource([Ch.Elca.Iiop.Idl.WideCharAttribute(false), Ch.Elca.Iiop.Idl.StringValueAttribute()]string SourceName, [Ch.Elca.Iiop.Idl.IdlArrayAttribute(0, 16)]byte[] SourceID);
 
 
       /// <summary>

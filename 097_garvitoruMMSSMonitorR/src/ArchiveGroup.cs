@@ -1,6 +1,5 @@
 namespace garvito.ru.MMSS.MonitorR {
      using Ch.Elca.Iiop.Idl;
-     using garvito.ru.MMSS.HandlersR;
      
      
      /// <summary>
@@ -17,7 +16,7 @@ namespace garvito.ru.MMSS.MonitorR {
           [FromIdlNameAttribute("AddByStorageEP")]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XOutOfRange))]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XConnectFailed))]
-          void AddByStorageEP([IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.PortR.ConnectByStorageEP[] cs);
+          void AddByStorageEP([IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.ConnectByStorageEP[] cs);
           
           [FromIdlNameAttribute("IsReverse")]
           bool IsReverse();
@@ -46,6 +45,6 @@ namespace garvito.ru.MMSS.MonitorR {
           [FromIdlNameAttribute("ResetPlayback")]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XOutOfRange))]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XStorageEndpointNotExist))]
-          void ResetPlayback(int mode, [IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.PortR.PortEndpointSetting[] settings);
+          void ResetPlayback(int mode, [IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.PortEndpointSetting[] settings);
      }
 }

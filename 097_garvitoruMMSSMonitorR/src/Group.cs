@@ -7,7 +7,7 @@ namespace garvito.ru.MMSS.MonitorR {
      public interface Group : Ch.Elca.Iiop.Idl.IIdlEntity {
           
           [FromIdlNameAttribute("Parent")]
-          garvito.ru.MMSS.MonitorR.PortR.Monitor Parent {
+          garvito.ru.MMSS.MonitorR.Monitor Parent {
                // CORBA maps a read-only attribute to a _get_ operation, so this name must stay as
                // is for the getter to reach the server.
                [FromIdlNameAttribute("_get_Parent")]
@@ -17,7 +17,7 @@ namespace garvito.ru.MMSS.MonitorR {
           [FromIdlNameAttribute("AddByObjref")]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XOutOfRange))]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XConnectFailed))]
-          void AddByObjref([IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.PortR.ConnectByObjref[] cs);
+          void AddByObjref([IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.ConnectByObjref[] cs);
           
           /// <summary>
           /// The port is identified by an index, not by an object reference.

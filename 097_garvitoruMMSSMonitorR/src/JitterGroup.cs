@@ -13,6 +13,6 @@ namespace garvito.ru.MMSS.MonitorR {
           [FromIdlNameAttribute("AddByNsref")]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XOutOfRange))]
           [ThrowsIdlExceptionAttribute(typeof(garvito.ru.MMSS.MonitorR.XConnectFailed))]
-          void AddByNsref([IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.PortR.ConnectByNsref[] cs, bool preroll);
+          void AddByNsref([IdlSequenceAttribute(((long)(0)))] garvito.ru.MMSS.MonitorR.ConnectByNsref[] cs, bool preroll);
      }
 }

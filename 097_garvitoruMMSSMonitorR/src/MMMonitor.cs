@@ -260,9 +260,9 @@ namespace garvito.ru.MMSS.MonitorR {
     public string startTime;
     
     [ExplicitSerializationOrderNr(3)]
-    public garvito.ru.MMSS.MonitorR.EStartPosition startPos;
+    public garvito.ru.MMSS.EStartPosition startPos;
     
-    public PortEndpointSetting(int portIndex, int cookie, string startTime, garvito.ru.MMSS.MonitorR.EStartPosition startPos) {
+    public PortEndpointSetting(int portIndex, int cookie, string startTime, garvito.ru.MMSS.EStartPosition startPos) {
       this.portIndex = portIndex;
       this.cookie = cookie;
       this.startTime = startTime;

@@ -2,7 +2,7 @@ namespace garvito.ru.MMSS {
 
   using System;
   using Ch.Elca.Iiop.Idl;
-  using System.Runtime.InteropServices;
+  using System.Runtime.InteropServices;using InterfaceTypeAttribute = Ch.Elca.Iiop.Idl.InterfaceTypeAttribute;
   using System.Runtime.Serialization;
 
   #region Type AllocatorParams

@@ -266,7 +266,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
         {
             var repository = new DeviceInfoRepository();
 
-            string testRep = @"..\..\rep\SituationDetector.rep";
+            string testRep = "../../rep/SituationDetector.rep";
             using ( FileStream stream = File.OpenRead( testRep ) )
             {
                 try
@@ -288,11 +288,24 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
             }
         }
 
+        [Test]
+        public void GetDetectorTypeTest()
+        {
+            var repository = new DeviceInfoRepository();
+            using ( FileStream stream = File.OpenRead( "../../rep/SituationDetector.rep" ) )
+                repository.RegisterDeviceInfo( stream );
+
+            // No version picks the newest one registered; the detectorRef's maxCount is set on the detector itself.
+            Assert.AreEqual( 4, repository.GetDetectorType( "SituationDetector", null, "sceneChange" ).MaxCount );
+            Assert.IsNotNull( repository.GetDetectorType( "SituationDetector", new Version( "3.0.0" ), "sceneChange" ) );
+            Assert.Throws<NotFoundException>( () => repository.GetDetectorType( "SituationDetector", new Version( "3.0.1" ), "sceneChange" ) );
+        }
+
 		[Test]
 		public void ParseDetectorTest()
 		{
 			// arrange
-            string testRep = @"..\..\rep\SituationDetector.rep";
+            string testRep = "../../rep/SituationDetector.rep";
             PropertyCounter counter = new PropertyCounter();
             StupidRepParser rep = new StupidRepParser( testRep );
             using ( FileStream stream = File.OpenRead( testRep ) )
@@ -300,8 +313,6 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
                 // act
                 try
                 {
-                    // Detectors are only registered here, so the counter stays empty and unit type
-                    // counts are checked against zero.
                     countDetectors( stream, ref counter );
 
                     // Unit type counts must match exactly, since the counter stores 1 per key and
@@ -336,7 +347,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
         public void ParseDeviceTest()
         {
             // arrange
-            string testRep = @"..\..\rep\Ipint.Axis.rep";
+            string testRep = "../../rep/Ipint.Axis.rep";
             PropertyCounter counter = new PropertyCounter();
             StupidRepParser rep = new StupidRepParser( testRep );
             using ( FileStream stream = File.OpenRead( testRep ) )
@@ -385,6 +396,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
         {
             var repository = new DeviceInfoRepository();
             repository.RegisterDeviceInfo( stream );
+
+            foreach ( DetectorType detectorType in repository.DetectorTypes )
+                recalculateUnitTypeItems( detectorType, 0, ref counter );
         }
 
         private void countDevices( FileStream stream, ref PropertyCounter counter )
@@ -433,8 +447,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
                 return;
 
             // Every visit adds 1 to the property key, so one property name reached through several
-            // unit types is counted each time.
-            counter.Increment( PropertyCounter.Property_keyword + "." + p.Name );
+            // unit types is counted each time. The parser names a property "<unit id>/<id>"; the file
+            // gives the id alone.
+            counter.Increment( PropertyCounter.Property_keyword + "." + p.Name.Substring( p.Name.LastIndexOf( ParserImpl.PROPERTY_NAME_PARENT_UNIT_DELIMETR ) + 1 ) );
 
             if ( p.Values != null )
             {

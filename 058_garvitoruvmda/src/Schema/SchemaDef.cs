@@ -25,19 +25,19 @@ namespace garvito.ru.vmda.Schema {
         /// Only the exceptions listed here reach the client as typed IDL exceptions; AcquireImageID
         /// and SetName declare none.
         /// </summary>
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.InvalidIdentifier))]
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.DataBaseError))]
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.InvalidType))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.InvalidIdentifier))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.DataBaseError))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.InvalidType))]
         [Ch.Elca.Iiop.Idl.FromIdlNameAttribute("AcquireImageFunctionID")]
         int AcquireImageFunctionID([Ch.Elca.Iiop.Idl.StringValueAttribute()] [Ch.Elca.Iiop.Idl.WideCharAttribute(false)] string sFunctionName, int nImageID, garvito.ru.vmda.Schema.EIntegralFunction theIntegralFunction);
         
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.InvalidName))]
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.DataBaseError))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.InvalidName))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.DataBaseError))]
         [Ch.Elca.Iiop.Idl.FromIdlNameAttribute("AcquireObjectClassID")]
         int AcquireObjectClassID([Ch.Elca.Iiop.Idl.StringValueAttribute()] [Ch.Elca.Iiop.Idl.WideCharAttribute(false)] string sObjectClassName);
         
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.InvalidIdentifier))]
-        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.Schema.DataBaseError))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.InvalidIdentifier))]
+        [Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.vmda.DataBaseError))]
         [Ch.Elca.Iiop.Idl.FromIdlNameAttribute("AcquireObjectClassValueID")]
         int AcquireObjectClassValueID(int nObjectClassID, [Ch.Elca.Iiop.Idl.StringValueAttribute()] [Ch.Elca.Iiop.Idl.WideCharAttribute(false)] string sValueName, garvito.ru.vmda.Schema.EValueType theValueType, bool bIsVolatile);
         

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using InterfaceTypeAttribute = Ch.Elca.Iiop.Idl.InterfaceTypeAttribute;
 using Ch.Elca.Iiop;
 using Ch.Elca.Iiop.Services;
 using Ch.Elca.Iiop.Idl;

@@ -1,7 +1,6 @@
 namespace garvito.ru.MMSS.MonitorR.PortParams {
 	using System;
 	using Ch.Elca.Iiop.Idl;
-	using garvito.ru.MMSS.IDLBaseR;
 	/// <summary>
 	/// Enum values cross the wire by position, so new members go at the end only; reordering or
 	/// inserting shifts the meaning of every later value seen by the remote side.
@@ -47,10 +46,7 @@ namespace garvito.ru.MMSS.MonitorR {
 	using Ch.Elca.Iiop.Marshalling.Types;
 	using Ch.Elca.Iiop.Util;
 	using omg.org.CORBA;
-	using garvito.ru.MMSS.IDLBaseR;
-	using garvito.ru.MMSS.MediaTypeParamsR;
 	using garvito.ru.MMSS.MonitorR;
-	using garvito.ru.MMSS.StorageR;
 	[Ch.Elca.Iiop.Idl.RepositoryIDAttribute("IDL:garvito.ru/MMSS/MonitorR/LiveGroup:1.0")]
 	[Ch.Elca.Iiop.Idl.InterfaceTypeAttribute(Ch.Elca.Iiop.Idl.IdlTypeInterface.ConcreteInterface)]
 	public interface LiveGroup : Group, Ch.Elca.Iiop.Idl.IIdlEntity {

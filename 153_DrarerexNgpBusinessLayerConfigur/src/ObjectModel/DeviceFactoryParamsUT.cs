@@ -11,7 +11,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest.ObjectMode
         private IpintImpl.ObjectModel.DeviceFactoryParams _factoryParams;
         private PropertyDescriptor _displayNameProperty;
 
-        [TestFixtureSetUp]
+        [OneTimeSetUp]
         public void FixtureSetUp()
         {
             // The repository manager is built once for the fixture, before any DeviceFactoryParams

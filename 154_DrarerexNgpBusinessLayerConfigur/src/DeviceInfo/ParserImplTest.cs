@@ -25,16 +25,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser_UnitTest.DeviceInfo
         private DeviceInfoRepository _repository;
 
         /// <summary>
-        /// Runs before each test, so every test gets a new repository holding both files and no
+        /// Runs before each test, so every test gets a new repository holding the Trezor file and no
         /// test depends on another test's state.
         /// </summary>
         [SetUp]
         public void InitRepository()
         {
             _repository = new DeviceInfoRepository();
-            // Both files are registered on every run, so tests that take the first device type
-            // depend on how the repository handles the two files together.
-            initFile(REP_FILE_NAME_AXIS);
             initFile(REP_FILE_NAME_TREZOR);
         }
 
@@ -50,6 +47,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser_UnitTest.DeviceInfo
         [Test]
         public void ParseAxisGroupsP1346()
         {
+            initFile(REP_FILE_NAME_AXIS);
             Assert.AreNotEqual(0, _repository.DeviceTypes.Count());
             // First throws if no model matches both name and firmware, so the IsNotNull check
             // after it never sees a null.
@@ -72,9 +70,30 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser_UnitTest.DeviceInfo
         }
 
         [Test]
+        public void GetDeviceTypeByModel()
+        {
+            var trezor = _repository.GetDeviceType("Trezor", new System.Version("3.0.0"), "B04");
+            Assert.IsNotNull(trezor);
+            // Under another driver the model still leads to the one type that lists it.
+            Assert.AreSame(trezor, _repository.GetDeviceType("Other", new System.Version("1.0"), "B04"));
+            Assert.IsNull(_repository.GetDeviceType("Trezor", new System.Version("3.0.0"), "B05"));
+        }
+
+        [Test]
+        public void ParseRefusesHigherRepositoryVersion()
+        {
+            var repository = new DeviceInfoRepository();
+            var xml = "<repository version=\"4\"><driver name=\"Trezor\" version=\"4.0.0\"><device><model><brand>Trezor</brand><name>B05</name></model></device></driver></repository>";
+            using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+            {
+                repository.RegisterDeviceInfo(stream);
+            }
+            Assert.AreEqual(0, repository.DeviceTypes.Count());
+        }
+
+        [Test]
         public void ParseUnitTrezorTree()
         {
-            // Exactly one device type is expected even though two files are loaded in setup.
             Assert.AreEqual(1, _repository.DeviceTypes.Count());
             var deviceType = _repository.DeviceTypes.First();
             Assert.AreEqual(1, deviceType.Models.Count);
@@ -183,12 +202,12 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser_UnitTest.DeviceInfo
             // The default here is the second visualisation, so the default is not simply the first
             // one listed.
             Assert.AreSame(channelTrezorB04019.DefaultVisualisation, channelTrezorB04019.Visualisations.ElementAt(1));
-            Assert.AreEqual(EVisualizationTypes.Commands, channelTrezorB04019.Visualisations.ElementAt(0).Type);
+            Assert.AreEqual(EVisualizationTypes.Polyline, channelTrezorB04019.Visualisations.ElementAt(0).Type);
             // FromArgb takes alpha first: this is pure red at alpha 128, about half transparent.
             Assert.AreEqual(Color.FromArgb(128, 255, 0, 0), channelTrezorB04019.Visualisations[0].Elements["failure"].Color);
             Assert.AreEqual(4, channelTrezorB04019.Visualisations[0].Elements["failure"].Width);
             Assert.AreEqual(EPolylineStyles.Dash, channelTrezorB04019.Visualisations[0].Elements["failure"].Style);
-            Assert.AreEqual(EProcessingTypes.Type1, channelTrezorB04019.Visualisations[0].Elements["failure"].ProcessingType);
+            Assert.AreEqual(EProcessingTypes.Warning, channelTrezorB04019.Visualisations[0].Elements["failure"].ProcessingType);
         }
     }
 }

@@ -20,9 +20,11 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser_UnitTest.DynamicLocali
             using (var fs = File.OpenRead(Path.GetFullPath(RU_LOCALIZATION_FILENAME)))
             {
                 DynamicLocalizationParser parser = new DynamicLocalizationParser();
-                // The Boolean result of TryParse is not checked, so a failed parse shows up only
-                // as the driver assertions below failing.
+                // A file in another language than the one expected is refused.
                 parser.TryParse(fs, "en", out dynamicLocalizationEntity);
+                Assert.IsNull(dynamicLocalizationEntity, "A file in another language must be refused");
+                fs.Position = 0;
+                parser.TryParse(fs, "ru", out dynamicLocalizationEntity);
             }
 
             Assert.AreEqual("Axis", dynamicLocalizationEntity.Driver.Name, "Wrong driver name");
