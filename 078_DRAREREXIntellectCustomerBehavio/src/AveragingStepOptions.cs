@@ -43,30 +43,30 @@ namespace DRAREREX.Intellect.CustomerBehavior.Models
     {
       switch (step)
       {
-        case AveragingStep.Step15Min:
+        case AveragingStep.FifteenMinutes:
           return new AveragingStepOptions(15, true, DiffFunction.UseDiffMinutes, FirstYear);
 
-        case AveragingStep.Step30Min:
+        case AveragingStep.ThirtyMinutes:
           return new AveragingStepOptions(30, true, DiffFunction.UseDiffMinutes, FirstYear);
         
-        case AveragingStep.Step1Hour:
+        case AveragingStep.OneHour:
           return new AveragingStepOptions(1, true, DiffFunction.UseDiffHours, FirstYear);
 
-        case AveragingStep.Step3Hours:
+        case AveragingStep.ThreeHour:
           return new AveragingStepOptions(3, true, DiffFunction.UseDiffHours, FirstYear);
 
-        case AveragingStep.Step6Hours:
+        case AveragingStep.SixHour:
           return new AveragingStepOptions(6, true, DiffFunction.UseDiffHours, FirstYear);
 
-        case AveragingStep.Step1Day:
+        case AveragingStep.OneDay:
           return new AveragingStepOptions(1, false, DiffFunction.UseDiffDays, FirstYear);
 
-        case AveragingStep.Step1Week:
+        case AveragingStep.OneWeek:
           // Week slots are seven whole days from FirstMonday, so index 2 starts fourteen days
           // after it.
           return new AveragingStepOptions(7, false, DiffFunction.UseDiffDays, FirstMonday);
 
-        case AveragingStep.Step1Month:
+        case AveragingStep.OneMonth:
           return new AveragingStepOptions(1, false, DiffFunction.UseDiffMonth, FirstYear);
 
         default:

@@ -1,6 +1,5 @@
 using DRAREREX.Intellect.DataTypes.Enums;
 using DRAREREX.Intellect.DataTypes.Extensions;
-using DRAREREX.Intellect.DataTypes.Interfaces.DataContracts;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using DRAREREX.Intellect.DataTypes.Extensions;
-using DRAREREX.Intellect.DataTypes.Interfaces.DataContracts;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using System;
 using System.Linq;

@@ -5,10 +5,13 @@ using System.Linq.Expressions;
 using System.Data.SqlClient;
 using DRAREREX.Intellect.Analytics.Contract;
 using DRAREREX.Intellect.Analytics.Contract.Utils;
+using RequestCriteria = DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
+using RequestResampling = DRAREREX.Intellect.Analytics.Contract.RequestResampling;
+using LinqKit;
 
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Logging;
-using DRAREREX.Intellect.DataTypes.Extensions;
+using DRAREREX.Intellect.Analytics.Contract.Mock;
 using System.Collections.Concurrent;
 using System.Data.Objects.SqlClient;
 

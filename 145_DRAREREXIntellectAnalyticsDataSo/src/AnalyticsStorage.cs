@@ -11,9 +11,10 @@ namespace DRAREREX.Intellect.Analytics.DataSource
     using DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
     using DRAREREX.Intellect.Analytics.Contract.RequestResampling;
     using DRAREREX.Intellect.Analytics.Contract.Utils;
-    using DRAREREX.Intellect.DataTypes.Extensions;
+    using DRAREREX.Intellect.Analytics.Contract.Mock;
     using DRAREREX.Logging;
     using DRAREREX.Reporting.Utility;
+    using LinqKit;
 
     /// <summary>
     /// This class is used to fetch statistical data from Intellect storage.
@@ -659,7 +660,7 @@ WHERE
                         new SqlParameter("sourceId", (object)sourceId ?? DBNull.Value)).ToList();
                     foreach (var cam in cameras)
                     {
-                        cam.Ip = DRAREREX.Reporting.Plugin.Helpers.IntellectCamera.GetIntellectCameraIpAddress(cam.Id, "");
+                        cam.Ip = DRAREREX.Reporting.Plugin.Helpers.IntellectCamera.GetIntellectCameraIpAddress2(cam.Id, "");
                     }
 
                     return cameras.ToList();

@@ -6,7 +6,8 @@ namespace DRAREREX.Intellect.Analytics.DataSource
   using DRAREREX.Intellect.Analytics.Contract.Utils;
   using DRAREREX.Logging;
   using DRAREREX.Reporting.Utility;
-  using DRAREREX.Intellect.DataTypes.Extensions;
+  using LinqKit;
+  using DRAREREX.Intellect.Analytics.Contract.Mock;
 
   using System;
   using System.Collections.Generic;

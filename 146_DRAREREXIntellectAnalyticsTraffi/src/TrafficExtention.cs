@@ -8,6 +8,7 @@ namespace DRAREREX.Intellect.Analytics.Traffic
     using DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
     using DRAREREX.Intellect.Analytics.Contract.RequestResampling;
     using DRAREREX.Intellect.DataTypes;
+    using TimeRange = DRAREREX.Intellect.Analytics.Contract.RequestCriteria.TimeRange;
 
     /// <summary>
     /// Представляет класс расширений реализующих специфическую логию для доступа к информации о трафике

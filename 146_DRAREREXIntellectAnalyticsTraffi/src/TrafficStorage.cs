@@ -8,6 +8,7 @@ namespace DRAREREX.Intellect.Analytics.Traffic
     using DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
     using DRAREREX.Intellect.Analytics.Contract.Utils;
     using DRAREREX.Intellect.DataTypes;
+    using TimeRange = DRAREREX.Intellect.Analytics.Contract.RequestCriteria.TimeRange;
     using DRAREREX.Intellect.Analytics.Contract.RequestResampling;
     using DRAREREX.Reporting.Utility;
 

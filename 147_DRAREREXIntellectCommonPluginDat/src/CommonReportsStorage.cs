@@ -1255,7 +1255,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
             using (var db = new DRAREREX_DBContext(DBSettings.IntellectDB))
             {
                 string query = @"
-                    SELECT 1
+                    SELECT TOP 1
                            [id],
                            [name], 
                            [patronymic], 

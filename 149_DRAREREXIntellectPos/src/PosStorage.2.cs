@@ -140,7 +140,7 @@ namespace DRAREREX.Intellect.Pos
             }
         }
 
-        public List<PosEvent> GetPosEventsList(string cashierNumList, string posNumList, string operatorNumList, string functionNumber, DateTime from, DateTime to, Guid? statusFilter)
+        public List<PosEvent> GetPosEventsList(string cashierNumList, string posNumList, string operatorNumList, string functionNumber, DateTime from, DateTime to, Guid? statusFilter = null)
         {
             using (var cfg = new DRAREREX_DBContext(_posDBConnectionString))
             {

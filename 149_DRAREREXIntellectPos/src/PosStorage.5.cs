@@ -185,7 +185,7 @@ namespace DRAREREX.Intellect.Pos
                 System.Data.DataRow rowCashier = dtCashier.NewRow();
                 rowCashier[0] = ca.Id;
                 rowCashier[1] = ca.Name;
-                rowCashier[2] = ca.RecruitDate;
+                rowCashier[2] = ca.Hired;
                 dtCashier.Rows.Add(rowCashier);
             });
             dsNew.Tables.Add(dtCashier);

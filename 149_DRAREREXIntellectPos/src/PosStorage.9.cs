@@ -6,28 +6,19 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Diagnostics;
 
-using DRAREREX.Intellect.Pos.Master.Contracts;
 
 using DRAREREX.Reporting.Plugin;
-using DRAREREX.Intellect.Core.Js;
-using DRAREREX.Reporting.Plugin.Store;
-using DRAREREX.Reporting.Plugin.Extensions;
 using DRAREREX.Logging;
 
 using DRAREREX.Intellect.DataTypes;
 using System.Linq.Expressions;
-using DRAREREX.Intellect.Pos.TypeLoader;
-using DRAREREX.Intellect.Pos.Masters;
-using DRAREREX.Intellect.Pos.Master.Objects;
 
-using DRAREREX.Intellect.ServiceLocation;
 using DRAREREX.Intellect.Pos.Contracts;
 using DRAREREX.Intellect.Pos.Models;
 using DRAREREX.Intellect.Pos.Types;
-using DRAREREX.Intellect.Identity;
 using MoreLinq;
 
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 
 using DRAREREX.Intellect.Pos.Templates;
 

@@ -10,7 +10,7 @@ using DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex;
 using DRAREREX.Intellect.TrafficDetectorDataSource.Data.TrafficDB;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using Detectors = DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex.Detectors;
 
 namespace DRAREREX.Intellect.TrafficDetectorDataSource
@@ -359,11 +359,11 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource
                 {
                     var classes = TransportClasses(d.classification);
                     var vehClass = classes.FirstOrDefault(c => c.Name == vehicle) ?? new DTSVehicleClass { SizeTo = 0 };
-                    // Thresholds on SizeTo: below 6 is Small, below 12 is Medium, otherwise Large.
-                    // For example, SizeTo 5.9 gives Small, 6 gives Medium and 12 gives Large. A
+                    // Thresholds on SizeTo: below 6 is Small, below 12 is Middle, otherwise Large.
+                    // For example, SizeTo 5.9 gives Small, 6 gives Middle and 12 gives Large. A
                     // class name not found in the classification falls back to SizeTo 0 and so to
                     // Small.
-                    return vehClass.SizeTo < 6 ? VehicleSize.Small : vehClass.SizeTo < 12 ? VehicleSize.Medium : VehicleSize.Large;
+                    return vehClass.SizeTo < 6 ? VehicleSize.Small : vehClass.SizeTo < 12 ? VehicleSize.Middle : VehicleSize.Large;
                 }
             }
             return VehicleSize.Small;

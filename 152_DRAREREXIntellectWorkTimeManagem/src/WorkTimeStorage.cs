@@ -12,7 +12,6 @@ using System.Web;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Intellect.WorkTimeManagement.Data.MSSQL;
-using DRAREREX.Intellect.WorkTimeManagement.Data.MSSQL.Scripts;
 using DRAREREX.Intellect.WorkTimeManagement.Models;
 using DRAREREX.Intellect.WorkTimeManagement.ReportTemplates;
 using DRAREREX.Logging;

@@ -9,7 +9,6 @@ namespace DRAREREX.Intellect.WorkTimeManagement
 
     using DRAREREX.Intellect.CommonPluginDataSource.Common;
     using DRAREREX.Intellect.DataTypes;
-    using DRAREREX.Intellect.DataTypes.Entity;
     using DRAREREX.Intellect.DataTypes.TableModels;
     using DRAREREX.Intellect.WorkTimeManagement.Models;
     using DRAREREX.Localization;

@@ -10,7 +10,7 @@ namespace DRAREREX.Intellect.DataTypes.Extensions
         /// Reference members end up shared, members that exist only on a derived type are not
         /// copied, and read-only properties are skipped.
         /// </summary>
-        public static void CopyAll<T>(T source, T target)
+        public static void CopyAll<T>(this T source, T target)
         {
             Type objType = typeof(T);
 

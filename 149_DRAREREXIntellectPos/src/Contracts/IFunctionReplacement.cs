@@ -1,4 +1,3 @@
-using DRAREREX.Intellect.Core.TranslationManager;
 
 namespace DRAREREX.Intellect.Pos.Contracts
 {

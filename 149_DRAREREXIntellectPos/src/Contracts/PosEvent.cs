@@ -47,5 +47,9 @@ namespace DRAREREX.Intellect.Pos.Contracts
         /// </summary>
         public double? ElapsedSeconds { get; set; }
         public string Comment { get; set; }
+        /// <summary>
+        /// Read by the cancelled-product reports, which take only the events where it is 0.
+        /// </summary>
+        public int is_auto { get; set; }
     }
 }

@@ -23,7 +23,7 @@ namespace DRAREREX.Intellect.Pos.Templates
             // An empty set is logged and returned unchanged, with no tables added.
             if (dataSet.Tables.Count <= 0)
             {
-                DRAREREX.Utility.Logging.Log.Error("[EventsByCashierTemplate]: Cannot prepare data. The dataset is empty.");
+                DRAREREX.Logging.Log.Error("[EventsByCashierTemplate]: Cannot prepare data. The dataset is empty.");
                 return dataSet;
             }
 

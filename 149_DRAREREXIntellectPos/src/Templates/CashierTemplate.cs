@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DRAREREX.Intellect.DataTypes.Constraints;
 using DRAREREX.Intellect.Pos.Properties;
 using DRAREREX.Logging;
 

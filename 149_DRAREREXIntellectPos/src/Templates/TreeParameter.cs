@@ -1,7 +1,5 @@
 using System;
 using System.Data.Common;
-using DRAREREX.Reporting.Plugin;
-using DRAREREX.Reporting.Plugin.Types;
 
 namespace DRAREREX.Intellect.Pos.Templates
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
-using DRAREREX.Reporting.SharedFunctionality.ReportTemplates;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
 {

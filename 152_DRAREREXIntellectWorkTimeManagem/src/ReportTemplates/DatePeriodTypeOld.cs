@@ -1,7 +1,6 @@
 using System;
 using DRAREREX.Intellect.WorkTimeManagement.Properties;
 using DRAREREX.Localization;
-using DRAREREX.Reporting.SharedFunctionality.Entities;
 using System.Xml.Serialization;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using DRAREREX.Reporting.SharedFunctionality.ReportTemplates;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
 {

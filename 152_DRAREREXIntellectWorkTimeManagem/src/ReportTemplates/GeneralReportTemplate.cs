@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DRAREREX.Reporting.SharedFunctionality.ReportTemplates;
 using System.Data.Common;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Common;
 using System.Linq;
-using DRAREREX.Reporting.SharedFunctionality.ReportTemplates;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
 {

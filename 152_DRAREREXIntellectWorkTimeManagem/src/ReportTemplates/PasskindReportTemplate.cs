@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using DRAREREX.Reporting.SharedFunctionality.ReportTemplates;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using DRAREREX.Reporting.SharedFunctionality.ReportTemplates;
 using System.Data.Common;
 
 namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates

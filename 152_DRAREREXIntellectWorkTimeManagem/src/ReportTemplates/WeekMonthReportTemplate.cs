@@ -159,6 +159,27 @@ namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
             }
         }
 
+        /// <summary>
+        /// Puts each person's department name beside the person, in a DepartmentName column; a
+        /// person whose department is not listed gets an empty name.
+        /// </summary>
+        private static void addDepartmentNames(ref DataTable personTable, Dictionary<string, string> departmentNames)
+        {
+            if (!personTable.Columns.Contains("DepartmentName"))
+            {
+                personTable.Columns.Add("DepartmentName", typeof(string));
+            }
+
+            foreach (DataRow row in personTable.Rows)
+            {
+                string departmentName;
+                string departmentId = row["DepartmentId"] as string;
+                row["DepartmentName"] = departmentId != null && departmentNames.TryGetValue(departmentId, out departmentName)
+                                            ? departmentName
+                                            : string.Empty;
+            }
+        }
+
         private static void addNewDepartments(
             DataTable table,
             string key,

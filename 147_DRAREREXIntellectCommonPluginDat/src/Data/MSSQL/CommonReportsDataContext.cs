@@ -3,7 +3,6 @@ using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.Reflection;
 using DRAREREX.Intellect.CommonPluginDataSource.Common;
-using DRAREREX.Intellect.CommonPluginDataSource.Utility;
 
 namespace DRAREREX.Intellect.CommonPluginDataSource.Data.MSSQL
 {

@@ -88,7 +88,7 @@ namespace DRAREREX.Intellect.Pos.Data.MsSql
 					{
 						// Whitespace-only pieces, such as text before the first GO or after the
 						// last one, are not sent to the server.
-						Log.Debug("skip empty");
+						DRAREREX.Logging.Log.Debug("skip empty");
 						continue;
 					}
 
@@ -100,8 +100,8 @@ namespace DRAREREX.Intellect.Pos.Data.MsSql
 			}
 			catch (Exception ex)
 			{
-				Log.Error(ex, "Updates POS database with script {0} failed.", scriptName);
-				Log.Error("Error SQL:\n{0}", sqlCommand);
+				DRAREREX.Logging.Log.Error(ex, "Updates POS database with script {0} failed.", scriptName);
+				DRAREREX.Logging.Log.Error("Error SQL:\n{0}", sqlCommand);
 
 				// Failure is reported as false instead of an exception, and UpdateDatabase then
 				// skips every later step.
@@ -219,7 +219,7 @@ namespace DRAREREX.Intellect.Pos.Data.MsSql
 			}
 			catch (Exception ex)
 			{
-				Log.Error(ex, "POS updateFunctionDB failed");
+				DRAREREX.Logging.Log.Error(ex, "POS updateFunctionDB failed");
 				return false;
 			}
 
@@ -247,7 +247,7 @@ namespace DRAREREX.Intellect.Pos.Data.MsSql
 				{
 					// Logs which resource name was tried, then rethrows so updateDatabase reports
 					// the failure as false.
-					Log.Error(ex, "Error retrieving from Resources. Tried '" + resourceName + "'\r\n");
+					DRAREREX.Logging.Log.Error(ex, "Error retrieving from Resources. Tried '" + resourceName + "'\r\n");
 					throw;
 				}
 			}

@@ -21,7 +21,7 @@ namespace DRAREREX.Intellect.Auto
     /// Single entry point for the reporting module's database reads and writes. Every method opens
     /// and disposes its own context, so the object holds no connection state between calls.
     /// </summary>
-    public class TrafficStorage
+    public partial class TrafficStorage
     {
         private static TrafficStorage _instance;
 

@@ -10,6 +10,8 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.DataTypes.Extensions;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using DRAREREX.Intellect.PeopleCounter.Models;
+using DRAREREX.Intellect.AccessManager.Models;
+using DRAREREX.Intellect.Analytics.Contract;
 using DRAREREX.Logging;
 using DRAREREX.Intellect.PeopleCounter.classes;
 

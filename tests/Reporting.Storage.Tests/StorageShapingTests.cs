@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using DRAREREX.Intellect.Analytics.Traffic;
+using DRAREREX.Intellect.Auto.Models;
+using DRAREREX.Intellect.CustomerBehavior.Models;
+using DRAREREX.Intellect.DataTypes;
+using DRAREREX.Intellect.Pos.Templates;
+using DRAREREX.Intellect.QueueLength.Models;
+using DRAREREX.Intellect.TrafficDetectorDataSource;
+using DRAREREX.Intellect.WorkTimeManagement.ReportTemplates;
+using NUnit.Framework;
+using TimeRange = DRAREREX.Intellect.Analytics.Contract.RequestCriteria.TimeRange;
+
+namespace Reporting.Storage.Tests
+{
+    /// <summary>
+    /// The parts of the report storages that work on rows already read: averaging steps, time
+    /// lines, pivots and parsing of stored values.
+    /// </summary>
+    [TestFixture]
+    public class StorageShapingTests
+    {
+        [Test]
+        public void CustomerBehaviorZoneSamplesFallIntoTheirHourAndWeekSteps()
+        {
+            var samples = new List<ZoneSample>
+            {
+                new ZoneSample { DateTime = new DateTime(2020, 3, 4, 10, 5, 0), Value = "4" },
+                new ZoneSample { DateTime = new DateTime(2020, 3, 4, 10, 50, 0), Value = "6" },
+                new ZoneSample { DateTime = new DateTime(2020, 3, 4, 11, 10, 0), Value = "3" }
+            };
+
+            var hour = AveragingStepOptions.Create(AveragingStep.OneHour);
+            var hours = samples.GroupBy(hour)
+                .ToDictionary(g => hour.MakeTime(Math.Abs(g.Key)), g => g.Average(s => int.Parse(s.Value)));
+            Assert.That(hours[new DateTime(2020, 3, 4, 10, 0, 0)], Is.EqualTo(5));
+            Assert.That(hours[new DateTime(2020, 3, 4, 11, 0, 0)], Is.EqualTo(3));
+
+            // A week step starts on the Monday before the Wednesday samples.
+            var week = AveragingStepOptions.Create(AveragingStep.OneWeek);
+            Assert.That(samples.GroupBy(week).Select(g => week.MakeTime(Math.Abs(g.Key))),
+                Is.EqualTo(new[] { new DateTime(2020, 3, 2) }));
+            Assert.Throws<ArgumentException>(() => AveragingStepOptions.Create(AveragingStep.ThreeDays));
+        }
+
+        [Test]
+        public void QueueLengthAverageIsRoundedUpPerMinuteOfItsPeriod()
+        {
+            var data = new QueueLengthData { TimeStart = new TimeSpan(9, 5, 0), TimeEnd = new TimeSpan(9, 15, 0), LengthQueue = 25 };
+            Assert.That(data.AverageCount, Is.EqualTo(3));
+            Assert.That(data.PeriodTime, Is.EqualTo("09:05 - 09:15"));
+
+            // An empty period counts as one minute.
+            data.TimeEnd = data.TimeStart;
+            Assert.That(data.AverageCount, Is.EqualTo(25));
+        }
+
+        [Test]
+        public void AutoVehicleTypeDataIsReadWithInvariantDecimalsAndBadCountsAsZero()
+        {
+            var byType = new TrafficDataByVehicleType(XElement.Parse("<VehicleTypeData Name=\"Truck\" AverageSpeed=\"54.5\" Count=\"n/a\" />"));
+            Assert.That(byType.AutoTransport, Is.EqualTo("Truck"));
+            Assert.That(byType.AverageSpeed, Is.EqualTo(54.5));
+            Assert.That(byType.Count, Is.EqualTo(0));
+        }
+
+        [Test]
+        public void TrafficSamplesAreSnappedToTheTimelineAndGapsGetDefaults()
+        {
+            var from = new DateTime(2020, 3, 4, 10, 0, 0);
+            var samples = new[]
+            {
+                new TrafficSample { DateTime = from.AddMinutes(30), Count = 5, Speed = 40 },
+                new TrafficSample { DateTime = from.AddMinutes(45), Count = 7, Speed = 20 }
+            };
+
+            var line = samples.SnapToTimeline(new TimeRange { From = from, To = from.AddHours(1) }, TimeSpan.FromMinutes(30)).ToList();
+
+            // The sample between two points of the line is dropped.
+            Assert.That(line.Select(s => s.DateTime), Is.EqualTo(new[] { from, from.AddMinutes(30), from.AddHours(1) }));
+            Assert.That(line.Select(s => s.Count), Is.EqualTo(new[] { 0d, 5d, 0d }));
+            Assert.That(line.Select(s => s.Speed), Is.EqualTo(new[] { TrafficSample.DefaultSpeed, 40d, TrafficSample.DefaultSpeed }));
+        }
+
+        [Test]
+        public void TrafficDetectorClassificationIsDecodedIntoSizeBounds()
+        {
+            var storage = new DRAREREX.Intellect.TrafficDetectorDataSource.Storage("Data Source=dt", 30, "Data Source=ts", "Data Source=intellect", "Provider=SQLOLEDB.1;Data Source=lprex");
+            string xml = "<Classification><Categories><Category><Name>Car</Name><From>0</From><To>5.5</To></Category>"
+                         + "<Category><Name>Bus</Name><From>5.5</From><To>12</To></Category></Categories></Classification>";
+
+            var classes = storage.TransportClasses(Convert.ToBase64String(Encoding.Unicode.GetBytes(xml)));
+            Assert.That(classes.Select(c => c.Name), Is.EqualTo(new[] { "Car", "Bus" }));
+            Assert.That(classes.Select(c => c.SizeTo), Is.EqualTo(new[] { 5.5, 12 }));
+
+            // Text that is no classification gives no classes.
+            Assert.That(storage.TransportClasses(Convert.ToBase64String(Encoding.Unicode.GetBytes("<Classification>"))), Is.Empty);
+        }
+
+        [Test]
+        public void WorkTimeWeekReportTablesAreNamedRelatedAndGetDepartmentNames()
+        {
+            var data = new DataSet();
+            var persons = data.Tables.Add("Table");
+            persons.Columns.Add("PersonID", typeof(string));
+            persons.Columns.Add("department_id", typeof(string));
+            persons.Rows.Add("p1", "d1");
+            var departments = data.Tables.Add("Table1");
+            departments.Columns.Add("department_id", typeof(string));
+            departments.Columns.Add("department_name", typeof(string));
+            departments.Rows.Add("d1", "Sales");
+            var days = data.Tables.Add("Table2");
+            days.Columns.Add("PersonID", typeof(string));
+            days.Rows.Add("p1");
+
+            var prepared = new WeekMonthReportTemplate(Guid.Empty, "week").PrepareData(data);
+
+            Assert.That(prepared.Tables.Cast<DataTable>().Select(t => t.TableName), Is.EqualTo(new[] { "Person", "Department", "Data1" }));
+            Assert.That(prepared.Tables["Person"].Rows[0]["DepartmentName"], Is.EqualTo("Sales"));
+            Assert.That(prepared.Tables["Data1"].Rows[0].GetParentRow("Person2Data1")["PersonID"], Is.EqualTo("p1"));
+        }
+
+        [Test]
+        public void PosCashierReportPivotsCountsIntoOneColumnPerCashier()
+        {
+            var data = new DataSet();
+            var counts = data.Tables.Add("Table");
+            counts.Columns.Add("FunctionNumber", typeof(int));
+            counts.Columns.Add("FunctionName", typeof(string));
+            counts.Columns.Add("CashierNumber", typeof(string));
+            counts.Columns.Add("Count", typeof(int));
+            counts.Rows.Add(7, "Cancel", "01", 2);
+            counts.Rows.Add(7, "Cancel", "02", 5);
+            var totals = data.Tables.Add("Table1");
+            totals.Columns.Add("FunctionNumber", typeof(int));
+            totals.Columns.Add("FunctionName", typeof(string));
+            totals.Columns.Add("Total", typeof(int));
+            totals.Rows.Add(7, "Cancel", 7);
+            totals.Rows.Add(9, "Discount", 0);
+            var cashiers = data.Tables.Add("Table2");
+            cashiers.Columns.Add("CashierNumber", typeof(string));
+            cashiers.Rows.Add("01");
+            cashiers.Rows.Add("02");
+
+            var prepared = new CashierTemplate("cashiers").PrepareData(data);
+
+            Assert.That(prepared.Tables.Contains("Data"), Is.False);
+            var pivot = prepared.Tables["CashierTable"];
+            Assert.That(pivot.Rows[0].ItemArray, Is.EqualTo(new object[] { 7, "Cancel", 7, "2", "5" }));
+            Assert.That(pivot.Rows[1]["01"], Is.EqualTo(DBNull.Value));
+        }
+    }
+}
