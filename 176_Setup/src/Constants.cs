@@ -58,6 +58,12 @@ namespace Setup
         public static readonly string ObsoleteProductName = "LanriNix";
         public static readonly string OneProductName = "ObvetixOne";
         public static readonly string XProductName = "IntellectX";
+        /// <summary>
+        /// The product this setup installs, and the other one it may find installed beside it (under
+        /// ProductUninstallNextRegKey); both fill the {0} of display names and messages.
+        /// </summary>
+        public static readonly string obvetix = "Zoobla";
+        public static readonly string obvetixNext = "ObvetixNext";
 
         public static readonly string InstallLogFilePath = Path.Combine(TEMP_DIR, "Zoobla install.log");
         public static readonly string UnInstallLogFilePath = Path.Combine(TEMP_DIR, "Zoobla uninstall.log");
@@ -97,7 +103,7 @@ namespace Setup
         public static readonly string MutexName = "ZooblaDRAREREXSetupExeRunOnce_{CD0DC218-A26C-4BD9-9313-0B8C39CD1147}";
 
         public enum InstallResult { Succsess = 0, Failure = 1 };
-        public enum InstallStatus { Installed = 0, Absent = 1, Oldversion = 2, Newerversion = 3, Nodistr = 4, Reinstall = 5, Noinfo = 6, Incompatible = 7 };
+        public enum InstallStatus { Installed = 0, Absent = 1, Oldversion = 2, Newerversion = 3, Nodistr = 4, Reinstall = 5, Noinfo = 6, Incompatible = 7, PrerequisitesInvalid = 8 };
         public enum UpgradeVersionType { None = 0, Major = 1, Minor = 2, Build = 3, Revision = 4 };
         
         public const string ProductCurrentVer = "4.0.0";

@@ -43,7 +43,7 @@ namespace Setup
             // X64.
             Program.MainWorkingTable.SetIsToInstallById(Program.MsiBaseProduct.Id, true, true);
             Program.MainWorkingTable.SetIsToInstallById(Program.IpDriverPackX86.Id, true, true);
-            if (Program.CurrentPlatform == SetupOSInfo.Platform.X64)
+            if (Program.CurrentPlatform == SetupOSInfo.Platform.amd64)
                 Program.MainWorkingTable.SetIsToInstallById(Program.IpDriverPackX64.Id, true, true);
 
             Program.MainWorkingTable.RepairComponents(null);

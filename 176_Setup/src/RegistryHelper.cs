@@ -1,7 +1,7 @@
 using DRAREREX.Framework.BaseUtils.Logging;
 using Microsoft.Win32;
 
-namespace Setup
+namespace Setup.Helpers
 {
     class RegistryHelper
     {
@@ -57,6 +57,38 @@ namespace Setup
             }
 
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Writes a value in the hive and view given, creating the key when it is missing. A failure is
+        /// only logged.
+        /// </summary>
+        public static void SetRegValue(string regKeyName, string regKeyValueName, object value, SetupOSInfo.Platform platform, RegistryHive hive, RegistryValueKind valueKind)
+        {
+            try
+            {
+                using (RegistryKey regKey = RegistryKey.OpenBaseKey(hive, GetRegistryView(platform)).CreateSubKey(regKeyName))
+                    regKey.SetValue(regKeyValueName, value, valueKind);
+            }
+            catch
+            {
+                Log.Warn(string.Format("Can't write registry value {0}\\{1}.", regKeyName, regKeyValueName));
+            }
+        }
+
+        /// <summary>
+        /// Deletes the key with all its subkeys; a missing key is no error. A failure is only logged.
+        /// </summary>
+        public static void DeleteRegSubkey(string regKeyName, SetupOSInfo.Platform platform, RegistryHive hive)
+        {
+            try
+            {
+                RegistryKey.OpenBaseKey(hive, GetRegistryView(platform)).DeleteSubKeyTree(regKeyName, false);
+            }
+            catch
+            {
+                Log.Warn(string.Format("Can't delete registry key {0}.", regKeyName));
+            }
         }
 
         /// <summary>

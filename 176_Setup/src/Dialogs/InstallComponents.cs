@@ -329,7 +329,7 @@ namespace Setup.Dialogs
         /// stays responsive. installProc must marshal any access to the dialog onto the UI thread.
         /// EndInvoke rethrows any exception from the worker.
         /// </summary>
-        private string ShowWaitDialog(InstallProcessDelegate installProc)
+        internal static string ShowWaitDialog(InstallProcessDelegate installProc)
         {
             using (WaitDialog dialog = new WaitDialog())
             {

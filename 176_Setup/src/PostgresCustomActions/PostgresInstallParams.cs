@@ -6,6 +6,12 @@ using System.IO;
 
 namespace PostgresCustomActions
 {
+    /// <summary>
+    /// What the registry tells of a Postgres service: registered with its folder and settings, not there,
+    /// or unreadable.
+    /// </summary>
+    public enum PostgresInstallStatus { Installed, Absent, Error }
+
     public struct PostgreServicesParams
     {
         public string Dir { get; set; }

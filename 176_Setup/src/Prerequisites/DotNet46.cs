@@ -1,5 +1,6 @@
 using System.IO;
 using Microsoft.Win32;
+using Setup.Helpers;
 
 namespace Setup.Prerequisites
 {	

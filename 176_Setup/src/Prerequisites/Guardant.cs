@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Configurator.Properties;
+using Setup.Properties;
 
 namespace Setup.Prerequisites
 {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
+using Setup.Helpers;
 
 namespace Setup.Prerequisites
 {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils.Logging;
 using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
+using Setup.Helpers;
 
 namespace Setup.Prerequisites
 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Setup.Helpers;
 
 namespace Setup.Prerequisites
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Security.Principal;
 using System.ServiceProcess;
 using System.Windows.Forms;
-using Configurator.Properties;
+using Setup.Properties;
 using Microsoft.Win32;
 using DRAREREX.Framework.BaseUtils.Logging;
 
@@ -39,6 +39,11 @@ namespace Setup.Prerequisites
         public static string PgAdminBdUser = "postgres"; //3.1 Server-service
         public static string PgAdminBdPassword = "PG_ADMIN_PASSWORD_PLACEHOLDER";
         public static Version InstallingPostgresVersion = new Version("10.8.0");
+
+        /// <summary>
+        /// The server folder: the existing server's, as IsInstalled found it, or the one Install picked.
+        /// </summary>
+        public string PostgrePath { get { return _postgrePath; } }
 
         public string Id
         {
@@ -180,7 +185,7 @@ namespace Setup.Prerequisites
                                 return InstallingPostgresVersion < installedPostgresVersion ? Constants.InstallStatus.Newerversion : Constants.InstallStatus.Installed;
                             }
                         }
-                        else if (DRAREREX.Framework.BaseUtils.WindowsRegistry.RegistryHelper.IsRegKeyExists(InstallingPostgresRegKey, "DisplayVersion",
+                        else if (Helpers.RegistryHelper.IsRegKeyExists(InstallingPostgresRegKey, "DisplayVersion",
                                                                                              SetupOSInfo.Platform.all))
                         {
                             return Constants.InstallStatus.Installed;
@@ -223,7 +228,7 @@ namespace Setup.Prerequisites
             if (!string.IsNullOrEmpty(_installedPostgresServiceName))
             {
                 //Old full postgres version upgrade
-                isDasHaveOldPostgres = DumpPreviousDatabase(_installedPostgresServiceName, DRAREREX.Framework.BaseUtils.WindowsRegistry.RegistryHelper.GetRegistryView(Program.CurrentPlatform),
+                isDasHaveOldPostgres = DumpPreviousDatabase(_installedPostgresServiceName, Helpers.RegistryHelper.GetRegistryView(Program.CurrentPlatform),
                                                          false);
                 if (!isDasHaveOldPostgres)
                 {

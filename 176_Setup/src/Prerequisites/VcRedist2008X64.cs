@@ -1,6 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
-using Configurator.Properties;
+using Setup.Properties;
 
 
 namespace Setup.Prerequisites

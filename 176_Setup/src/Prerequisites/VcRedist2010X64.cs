@@ -1,6 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
-using Configurator.Properties;
+using Setup.Properties;
 
 
 namespace Setup.Prerequisites
@@ -46,7 +46,7 @@ namespace Setup.Prerequisites
         public Constants.InstallStatus IsInstalled(string pathToExe)
         {
             const string check10Path = @"SOFTWARE\Microsoft\VisualStudio\10.0\VC\VCRedist\x64";
-            string version = DRAREREX.Framework.BaseUtils.WindowsRegistry.RegistryHelper.GetRegStringValue(check10Path, "Version", SetupOSInfo.Platform.x86);
+            string version = Helpers.RegistryHelper.GetRegStringValue(check10Path, "Version", SetupOSInfo.Platform.x86);
 
             if (string.IsNullOrEmpty(version))
             {
