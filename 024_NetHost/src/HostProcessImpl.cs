@@ -18,6 +18,7 @@ namespace NetHost {
 
     public class HostProcessImpl : BaseCorbaService, HostProcess {
         Dictionary<String, BaseCorbaService> applications = new Dictionary<string, BaseCorbaService>();
+        Dictionary<String, long> revisions = new Dictionary<string, long>();
         bool incapsulated;
 
 		private IContainer theRootContainer;
@@ -128,6 +129,59 @@ namespace NetHost {
         }
 
         #endregion
+
+        /// <summary>The logLevel is that of the service log; the .NET host has no TAO log of its own.</summary>
+        public void TraversalChangeLogLevel(int logLevel, int taoLevel) {
+            Utils.Log("TraversalChangeLogLevel({0}, {1})", logLevel, taoLevel);
+            Utils.ChangeLogLevel((Utils.ELogLevel)logLevel);
+        }
+
+        public void DropLogsAndReopenLogChannels() {
+            ReopenLogChannels();
+        }
+
+        /// <summary>One status per hosted service, with the revision of the last state applied to it.</summary>
+        public SActualStatus[] GetActualStatuses() {
+            lock (this) {
+                List<SActualStatus> statuses = new List<SActualStatus>();
+                foreach (KeyValuePair<String, BaseCorbaService> application in applications) {
+                    long revision;
+                    revisions.TryGetValue(application.Key, out revision);
+                    statuses.Add(new SActualStatus(application.Key, ((ServiceControl)application.Value).GetStatus(), revision, revision, 0));
+                }
+                return statuses.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Brings each service to its desired state: activated and started, activated and stopped, or
+        /// deactivated. A failure of one service is logged and the others are still handled.
+        /// </summary>
+        public void UpdateStates(SDesiredState[] diff) {
+            foreach (SDesiredState state in diff) {
+                String id = state.ServiceType + '.' + state.ObjectID;
+                try {
+                    if (state.State == EDState.EDDeactivated) {
+                        if (applications.ContainsKey(id)) {
+                            DeactivateService(state.ServiceType, state.ObjectID);
+                        }
+                    } else {
+                        ServiceControl sc = ActivateService(state.ModuleName, state.ServiceType, state.ObjectID, state.sConfig);
+                        if (state.State == EDState.EDStopped || state.RestartIsRequired) {
+                            sc._Stop();
+                        }
+                        if (state.State == EDState.EDStarted) {
+                            sc.Start();
+                        }
+                    }
+                } catch (Exception ex) {
+                    Utils.Log(ex, "Service {0} not brought to state {1}", id, state.State);
+                }
+                lock (this) {
+                    revisions[id] = state.Revision;
+                }
+            }
+        }
 
         public void ReopenLogChannels() {
             Utils.Log("Reopen Logs");

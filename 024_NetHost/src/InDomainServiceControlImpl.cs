@@ -5,6 +5,7 @@ using garvito.ngp.Application;
 using garvito.ru.InfraServer;
 using garvito.ru.Lifecycle;
 using garvito.ru.Lifecycle.ServiceControl_package;
+using EStatus = garvito.ru.Lifecycle.ServiceControl_package.EStatus;
 
 namespace NetHost {
     public class InDomainServiceControlImpl : BaseCorbaService, ServiceControl {
@@ -13,6 +14,7 @@ namespace NetHost {
         private String applicationInstanceId;
         private String configuration;
         private bool started;
+        private bool isLicensed;
 
         private IContainer theRootContainer;
         private IContainerNamed theServiceContainer;
@@ -47,7 +49,7 @@ namespace NetHost {
         #region ServiceControl Members
 
         public EStatus GetStatus() {
-            return started ? EStatus.RUNNING : EStatus.STOPPED;
+            return started ? EStatus.ESRunning : EStatus.ESStopped;
         }
 
         public void Start() {
@@ -61,17 +63,17 @@ namespace NetHost {
                 try {
                     if (factory == null) {
                         //Not already loaded, get factory
-                        bool isLicensed = false;
                         factory = GetFactory(assemblePath, applicationName, ref isLicensed);
+                    }
 
-                        if (isLicensed) {
-                            LicenseService lic = (LicenseService)theRootContainer.FindExternalObject("LicenseService/Server");
-                            if (lic == null)
-                                throw new ApplicationException("License service is not available");
+                    // Every start of a licensed service takes a lease, not only the one that loaded the factory.
+                    if (isLicensed) {
+                        LicenseService lic = (LicenseService)theRootContainer.FindExternalObject("LicenseService/Server");
+                        if (lic == null)
+                            throw new ApplicationException("License service is not available");
 
-                            theLicChecker = new InDomainLicenseChecker(applicationName, 1, lic, this);
-                            theLicChecker.Start();
-                        }
+                        theLicChecker = new InDomainLicenseChecker(applicationName, 1, lic, this);
+                        theLicChecker.Start();
                     }
 
                     config = CorbaUtils.LoadConfig(theRootContainer,
@@ -96,15 +98,25 @@ namespace NetHost {
 
                     XBadConfiguration xc = new XBadConfiguration();
                     if (ex is BadConfigurationException) {
-                        xc.eReason = EXReason.EX_BAD_CONFIGURATION;
+                        xc.eReason = EXReason.EXBadConfigDocument;
                     } else {
-                        xc.eReason = EXReason.EX_INTERNAL_ERROR;
+                        xc.eReason = EXReason.EXBadEnvironment;
                     }
                     xc.sExplanation = ex.Message;
                     throw xc;
                 }
             }
             return;
+        }
+
+        public bool IsLicensed() {
+            return isLicensed;
+        }
+
+        /// <summary>Acts as a lost lease does: the licence checker stops the service.</summary>
+        public void utest_SetLicenseFailed() {
+            if (theLicChecker != null)
+                theLicChecker.DoStop();
         }
 
         public void _Stop() {
@@ -122,6 +134,7 @@ namespace NetHost {
         private class AsmInfo {
             public Assembly assembly;
             public Dictionary<String, IApplicationFactory> applications;
+            public Dictionary<String, bool> licensed = new Dictionary<String, bool>();
         }
         
         private static Dictionary<String, AsmInfo> assemblies = new Dictionary<String, AsmInfo>();
@@ -144,9 +157,11 @@ namespace NetHost {
             lock (asmInfo) {
                 if (asmInfo.applications.ContainsKey(applicationName)) {
                     factory = asmInfo.applications[applicationName];
+                    isLicensed = asmInfo.licensed[applicationName];
                 } else {
                     factory = ApplicationFactoryUtils.CreateFactory(asmInfo.assembly, applicationName, ref isLicensed);
                     asmInfo.applications.Add(applicationName, factory);
+                    asmInfo.licensed.Add(applicationName, isLicensed);
                 }
                 return factory;
             }

@@ -14,7 +14,7 @@ namespace NetHost {
             Assembly asm;
 
             try {
-                asm = Assembly.ReflectionOnlyLoadFrom(path);
+                asm = Assembly.LoadFrom(path);
             }
             catch (Exception ex) {
                 Console.WriteLine(ex.ToString());

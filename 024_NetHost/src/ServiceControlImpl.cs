@@ -58,7 +58,7 @@ namespace NetHost {
         #region ServiceControl Members
 
         public EStatus GetStatus() {
-            return appDomain == null ? EStatus.STOPPED : EStatus.RUNNING;
+            return appDomain == null ? EStatus.ESStopped : EStatus.ESRunning;
         }
 
         private AutoResetEvent init_event;
@@ -108,9 +108,9 @@ namespace NetHost {
                     }
                     XBadConfiguration x = new XBadConfiguration();
                     if (exc is BadConfigurationException) {
-                        x.eReason = EXReason.EX_BAD_CONFIGURATION;
+                        x.eReason = EXReason.EXBadConfigDocument;
                     } else {
-                        x.eReason = EXReason.EX_INTERNAL_ERROR;
+                        x.eReason = EXReason.EXBadEnvironment;
                     }
                     x.sExplanation = exc.Message;
                     throw x;
@@ -160,6 +160,19 @@ namespace NetHost {
                     }
                 }
             }
+        }
+
+        /// <summary>The lease is taken in the service's domain; whether one is needed is read from its factory.</summary>
+        public bool IsLicensed() {
+            bool isLicensed = false;
+            ApplicationFactoryUtils.CreateFactory(Assembly.LoadFrom(assemblePath), applicationName, ref isLicensed);
+            return isLicensed;
+        }
+
+        /// <summary>Acts as a lost lease does in the service's domain: the exit event stops the service.</summary>
+        public void utest_SetLicenseFailed() {
+            if (IsLicensed())
+                _Stop();
         }
 
         public void ReopenLogChannels() {

@@ -1,5 +1,4 @@
 using garvito.ngp.Common;
-using garvito.ngp.Container;
 using garvito.ngp.Application;
 using Ch.Elca.Iiop;
 
@@ -25,9 +24,9 @@ namespace NotificationManager {
 		/// <summary>
 		/// Send notification event
 		/// </summary>
-		public void PutEvents(object[] events) {
+		public void PutEvents(garvito.ru.Notification._Event[] events) {
 			foreach ( var it in events )
-				notifier.CallNotify(it);
+				notifier.CallNotify(it.Body);
 		}
 
 		public void Destroy ()

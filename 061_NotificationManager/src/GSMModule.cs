@@ -10,6 +10,7 @@ namespace NotificationManager {
     using garvito.ru.Notification;
     using garvito.ru.NotificationService;
     using CommonNotification;
+    using DateTime = System.DateTime;
 
     public class GSMModule: BaseNotifier<SMS>, garvito.ru.NotificationService.GSMModule
     {
@@ -547,7 +548,7 @@ namespace NotificationManager {
         /// </summary>
         public GSMModuleState State {
             get {
-                GSMModuleState state = new GSMModuleState(-1, -1, RegistrationState.Unknown, "None");
+                GSMModuleState state = new GSMModuleState(-1, -1, RegistrationState.RS_Unknown, "None");
                 lock (_portLock) {
                     if (!port.IsOpen) {
                         return state;
@@ -575,22 +576,22 @@ namespace NotificationManager {
                         if (fields.Length > 1) {
                             switch (fields[1]) {
                             case "0":
-                                state.Registration = RegistrationState.NotRegisteredNotSearching;
+                                state.Registration = RegistrationState.RS_NotRegistered;
                                 break;
                             case "1":
-                                state.Registration = RegistrationState.RegisteredOnInternalNetwork;
+                                state.Registration = RegistrationState.RS_RegisteredHome;
                                 break;
                             case "2":
-                                state.Registration = RegistrationState.NotRegisteredSearching;
+                                state.Registration = RegistrationState.RS_Searching;
                                 break;
                             case "3":
-                                state.Registration = RegistrationState.RegisteringDenied;
+                                state.Registration = RegistrationState.RS_Denied;
                                 break;
                             case "5":
-                                state.Registration = RegistrationState.RegisteredOnExternalNetwork;
+                                state.Registration = RegistrationState.RS_RegisteredRoaming;
                                 break;
                             default:
-                                state.Registration = RegistrationState.Unknown;
+                                state.Registration = RegistrationState.RS_Unknown;
                                 break;
                             }
                         }

@@ -4,7 +4,6 @@ using System.Net.Mail;
 using System.Text;
 using System.Security.Cryptography.X509Certificates;
 using garvito.ngp.Common;
-using garvito.ngp.Container;
 using garvito.ngp.Application;
 using Ch.Elca.Iiop;
 using garvito.ru.NotificationService;
@@ -39,6 +38,7 @@ namespace NotificationManager {
 
 				client = new SmtpClient ();
 				client.Host = configuration.sHost;
+				client.Port = configuration.nPort;
 				client.EnableSsl = configuration.bUseSSL;
 				client.DeliveryMethod = SmtpDeliveryMethod.Network;
 				client.Credentials = new NetworkCredential(configuration.sUser, configuration.sPassword);

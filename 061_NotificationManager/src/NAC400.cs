@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using garvito.ngp.Common;
 using garvito.ngp.Application;
-using garvito.ngp.FollowMe;
 using garvito.ru.NotificationService;
 using CommonNotification;
 using System.IO.Ports;
@@ -35,6 +34,7 @@ namespace NotificationManager {
 			}
 			timer = new Timer((x) => DoCheckPort());
 			timer.Change(200, 200);
+			supplier = new DynamicSupplier();
 			theAppContainer.Add("EventSupplier", supplier);
 		}
 
@@ -102,7 +102,7 @@ namespace NotificationManager {
 								if ( Controllers[i] == controler )
 									id = ControllerNames[i];
 							}
-							var msg = new ACS(id, time, identification, identification == "BUTTON" ? AcceptCode.GO : AcceptCode.UNDEFINED);
+							var msg = new ACS(id, time, identification, identification == "BUTTON" ? AcceptCode.AC_Accepted : AcceptCode.AC_Unknown);
 							Utils.Log("Message from #{0}: \"{1}\" at {2}", controler, identification, DateTime.Now);
 							cmd = String.Format("\x06GO{0:D2}G", controler);
 							port.Write(cmd);
@@ -138,7 +138,7 @@ namespace NotificationManager {
 			var time = new garvito.ru.Notification.DateTime(Utils.ToPosixString(DateTime.Now));
 			string cmd;
 			lock (port) {
-				cmd = String.Format("\x06{1}{0:D2}G", controller, theMessage.TheAcceptCode == AcceptCode.GO ? "DO" : (theMessage.TheAcceptCode == AcceptCode.NG ? "NG" : "GO"));
+				cmd = String.Format("\x06{1}{0:D2}G", controller, theMessage.TheAcceptCode == AcceptCode.AC_Accepted ? "DO" : (theMessage.TheAcceptCode == AcceptCode.AC_Declined ? "NG" : "GO"));
 				port.Write(cmd);
 				port.ReadLine();
 			}

@@ -7,6 +7,8 @@ namespace NotificationManager {
     using garvito.ru.Notification;
     using garvito.ru.NotificationService;
     using StateControl_package = garvito.ru.Notification.StateControl_package;
+    using DateTime = System.DateTime;
+    using TimeSpan = System.TimeSpan;
 
     public class Switch: BaseNotifier<SwitchDirective, SwitchDirectiveRevoke>
     {
@@ -24,9 +26,9 @@ namespace NotificationManager {
                 try
                 {
                     var svc = (garvito.ru.Notification.StateControl)theAppContainer.FindExternalObject(configuration.SwitchServices[i]);
-                    // At start-up every switched service gets the same AllowLoad directive that a
+                    // At start-up every switched service gets the same NEUTRAL directive that a
                     // revoke sends.
-                    svc.SetState(objectId, StateControl_package.EPriority.Compulsory, StateControl_package.EDirective.AllowLoad);
+                    svc.SetState(objectId, StateControl_package.EPriority.USER, StateControl_package.EDirective.NEUTRAL);
                 }
                 catch(Exception ex)
                 {
@@ -53,9 +55,9 @@ namespace NotificationManager {
                         // The service is looked up again on each directive. A failure for one key
                         // is logged and the remaining keys are still handled.
                         var svc = (garvito.ru.Notification.StateControl)theAppContainer.FindExternalObject(svcName);
-                        svc.SetState(objectId, StateControl_package.EPriority.Compulsory,
-                            theMessage.IsAllowed ? StateControl_package.EDirective.AllowProcessing
-                            : StateControl_package.EDirective.Forbidden);
+                        svc.SetState(objectId, StateControl_package.EPriority.USER,
+                            theMessage.IsAllowed ? StateControl_package.EDirective.ON
+                            : StateControl_package.EDirective.OFF);
                     }
                     catch(Exception ex)
                     {
@@ -74,7 +76,7 @@ namespace NotificationManager {
                     try
                     {
                         var svc = (garvito.ru.Notification.StateControl)theAppContainer.FindExternalObject(svcName);
-                        svc.SetState(objectId, StateControl_package.EPriority.Compulsory, StateControl_package.EDirective.AllowLoad);
+                        svc.SetState(objectId, StateControl_package.EPriority.USER, StateControl_package.EDirective.NEUTRAL);
                     }
                     catch (Exception ex)
                     {

@@ -72,6 +72,15 @@ namespace garvito.ngp.Common
             }
         }
 
+        /// <summary>Changes the threshold of the service log.</summary>
+        public static void ChangeLogLevel(ELogLevel level)
+        {
+            lock (_logLock)
+            {
+                _logLevel = level;
+            }
+        }
+
         public static void ShutdownLogger()
         {
             lock (_logLock)

@@ -109,7 +109,7 @@ namespace SNMP {
 			if ( hostInfo.AddressList.Length > 0 )
 				data = hostInfo.AddressList[0].GetAddressBytes();
 			else
-				IPAddress.Parse( host ).GetAddressBytes();
+				data = IPAddress.Parse( host ).GetAddressBytes();
 		}
 
 		public override byte[] octVal {	get {return data; } }
@@ -215,7 +215,10 @@ namespace SNMP {
 			IPHostEntry hostInfo = Dns.GetHostEntry ( host );
 			IPAddress address = Array.Find ( hostInfo.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork ) ?? hostInfo.AddressList[0];
 			IPEndPoint endpoint = new IPEndPoint ( address, port );
-			byte[] buffer = packet.octVal;
+			// The message is the whole sequence, its tag and length included.
+			MemoryStream message = new MemoryStream();
+			packet.Serialize(message);
+			byte[] buffer = message.ToArray();
 			socket.SendTo(buffer, buffer.Length, SocketFlags.None, endpoint);
 			socket.Close();
 		}
