@@ -93,7 +93,7 @@ namespace DRAREREX.Application.LogRotate
 		private void AddServiceToContainer(ServiceCfg serviceCfg)
 		{
 			ELogLevel servicelogLevel = LogRotateUtils.GetServiceLogLevel(serviceCfg, true);
-			this._container.AddProperty<ELogLevel>(serviceCfg.ProgrammaticName, serviceCfg.DisplayName, servicelogLevel, servicelogLevel == ELogLevel.Off);
+			this._container.AddProperty<ELogLevel>(serviceCfg.ProgrammaticName, serviceCfg.DisplayName, servicelogLevel, servicelogLevel == ELogLevel.None);
 		}
 
 		

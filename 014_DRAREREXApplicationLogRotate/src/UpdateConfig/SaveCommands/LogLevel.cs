@@ -20,14 +20,14 @@ namespace DRAREREX.Application.LogRotate.UpdateConfig.SaveCommands
         }
 
         /// <summary>
-        /// Unknown and Off are never written. A config whose level can't be read counts as changed.
+        /// Unknown and None are never written. A config whose level can't be read counts as changed.
         /// </summary>
         public override bool ShallActionBeCalled
         {
             get
             {
                 return _newLogLevel != ELogLevel.Unknown && 
-                    _newLogLevel != ELogLevel.Off && 
+                    _newLogLevel != ELogLevel.None && 
                     ServiceCfg.config.Any(isLogLevelChanged);
             }
         }
