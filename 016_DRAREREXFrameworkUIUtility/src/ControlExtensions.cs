@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using DRAREREX.Framework.Utility.Linq;
 using DRAREREX.Framework.Utility.Portability;
 using System.ComponentModel;
 

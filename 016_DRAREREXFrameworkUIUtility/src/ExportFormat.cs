@@ -1,5 +1,6 @@
 using System.Linq;
 using DRAREREX.Framework.Utility;
+using garvito.ru.MMSS.Export;
 
 namespace DRAREREX.Framework.UI.Utility
 {

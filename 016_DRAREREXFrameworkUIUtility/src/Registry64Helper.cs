@@ -4,6 +4,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
+using DRAREREX.Framework.BaseUtils.WindowsRegistry;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Utility

@@ -38,6 +38,14 @@ namespace DRAREREX.Framework.UI.Utility
         }
 
         /// <summary>
+        /// As AsyncMarshalToUIThreadIfRequired(action), passing argument to the action.
+        /// </summary>
+        public static void AsyncMarshalToUIThreadIfRequired<T>(this ISynchronizeInvoke syncInvoke, Action<T> action, T argument)
+        {
+            invokeIfRequired(syncInvoke, action, new object[] { argument }, false);
+        }
+
+        /// <summary>
         /// Выполняет переданные действия из потока, который обслуживает управляющий элемент, в разделе ссоздания которого находится исполняемый код.
         /// </summary>
         /// <param name="syncInvoke">Управляющий элемент, с которым синхронизируется выполнение (задаёт, из потока какого управляющего элемента будет происходить вызов).</param>

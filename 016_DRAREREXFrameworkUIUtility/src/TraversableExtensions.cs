@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.Utility
         /// Depth-first pre-order with an explicit stack rather than recursion, parent first. The
         /// last child is popped first, so siblings come out in reverse order.
         /// </summary>
-        public static IEnumerable<T> Traverse<T>(T parent, System.Func<T, IEnumerable<T>> getChildren)
+        public static IEnumerable<T> Traverse<T>(this T parent, System.Func<T, IEnumerable<T>> getChildren)
             where T : class
         {
             yield return parent;

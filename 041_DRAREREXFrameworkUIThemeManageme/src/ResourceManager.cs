@@ -14,6 +14,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using BitmapWrapper = DRAREREX.Framework.UI.Component.BitmapWrapper;
 
 namespace DRAREREX.Framework.UI.ThemeManagement
 {

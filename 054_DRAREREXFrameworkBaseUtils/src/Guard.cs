@@ -44,7 +44,7 @@ namespace DRAREREX.Framework.BaseUtils
             }
         }
 
-        public static T ArgumentNotNull<T>(T argumentValue, string argumentName)
+        public static T ArgumentNotNull<T>(this T argumentValue, string argumentName)
             where T : class
         {
             if (argumentValue == null)
@@ -58,7 +58,7 @@ namespace DRAREREX.Framework.BaseUtils
         /// <summary>
         /// Strings count as IEnumerable, so an empty string fails here too.
         /// </summary>
-        public static T ArgumentNotNullOrEmpty<T>(T argumentValue, string argumentName)
+        public static T ArgumentNotNullOrEmpty<T>(this T argumentValue, string argumentName)
             where T : class, IEnumerable
         {
             ArgumentNotNull(argumentValue, argumentName);

@@ -59,7 +59,7 @@ namespace DRAREREX.Framework.Utility
 
         #region Events
 
-        public static void Call(EventHandler handler, object sender)
+        public static void Call(this EventHandler handler, object sender)
         {
             handler?.Invoke(sender, EventArgs.Empty);
         }
@@ -69,12 +69,12 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, EventArgs.Empty);
         }
 
-        public static void Call(EventHandler handler, object sender, EventArgs e)
+        public static void Call(this EventHandler handler, object sender, EventArgs e)
         {
             handler?.Invoke(sender, e);
         }
 
-        public static void Call<TArgs>(EventHandler<TArgs> handler, object sender, TArgs e)
+        public static void Call<TArgs>(this EventHandler<TArgs> handler, object sender, TArgs e)
         {
             handler?.Invoke(sender, e);
         }
@@ -84,7 +84,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, e);
         }
 
-        public static void Call<TData>(DataEventHandler<TData> handler, object sender, TData data)
+        public static void Call<TData>(this DataEventHandler<TData> handler, object sender, TData data)
         {
             handler?.Invoke(sender, new DataEventArgs<TData>(data));
         }
@@ -94,7 +94,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, new DataEventArgs<TData>(data));
         }
 
-        public static void Call<TKey, TValue>(KeyValueDataEventHandler<TKey, TValue> handler, object sender, TKey key, TValue value)
+        public static void Call<TKey, TValue>(this KeyValueDataEventHandler<TKey, TValue> handler, object sender, TKey key, TValue value)
         {
             handler?.Invoke(sender, new KeyValueDataEventArgs<TKey, TValue>(key, value));
         }
@@ -104,7 +104,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, new KeyValueDataEventArgs<TKey, TValue>(key, value));
         }
 
-        public static void Call(PropertyChangedEventHandler handler, object sender, string propertyName)
+        public static void Call(this PropertyChangedEventHandler handler, object sender, string propertyName)
         {
             handler?.Invoke(sender, new PropertyChangedEventArgs(propertyName));
         }

@@ -5,6 +5,14 @@ namespace DRAREREX.Framework.Utility
     public static class DateTimeExtensions
     {
         /// <summary>
+        /// The UTC moment a count of milliseconds since 1970-01-01 00:00 UTC stands for.
+        /// </summary>
+        public static DateTime FromUnixTimeMilliseconds(this double milliseconds)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(milliseconds);
+        }
+
+        /// <summary>
         /// The moment to the millisecond, culture-independent, for logs and debug texts,
         /// e.g. "2024-03-01 14:05:09.120".
         /// </summary>

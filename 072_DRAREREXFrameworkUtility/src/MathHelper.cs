@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.Utility
         /// Equal when the values differ by less than one unit of the given decimal digit, e.g.
         /// 0.1234561 and 0.1234569 with 6 digits.
         /// </summary>
-        public static bool FloatEqual(float first, float second, int digits = DEFAULT_DIGITS)
+        public static bool FloatEqual(this float first, float second, int digits = DEFAULT_DIGITS)
         {
             return DoubleEqual(first, second, digits);
         }
@@ -42,13 +42,21 @@ namespace DRAREREX.Framework.Utility
         /// <summary>
         /// The value moved into [min, max].
         /// </summary>
-        public static T FitToInterval<T>(T value, T min, T max) where T : IComparable<T>
+        public static T FitToInterval<T>(this T value, T min, T max) where T : IComparable<T>
         {
             if (value.CompareTo(min) < 0)
             {
                 return min;
             }
             return value.CompareTo(max) > 0 ? max : value;
+        }
+
+        /// <summary>
+        /// The nearest whole number, halves rounded up: 10.5 gives 11, 10.49 gives 10.
+        /// </summary>
+        public static int Round(this double value)
+        {
+            return (int)Math.Floor(value + 0.5);
         }
 
         public static T Max<T>(T first, T second) where T : IComparable<T>

@@ -6,7 +6,7 @@ namespace DRAREREX.Intellect.DataTypes
     /// Each period kind takes its own bit so sets of kinds can be combined and tested with masks.
     /// </summary>
     [Flags]
-    public enum DatePeriodType
+    public enum DatePeriodType : long
     {
         /// <summary>
         /// Не определено.
@@ -106,6 +106,30 @@ namespace DRAREREX.Intellect.DataTypes
         /// </summary>
         UserDefinedPeriodWithTime =      65536, // период с временем
         UserDefinedPeriodOnlyTime =      131072, // период только по времени
+
+        /// <summary>
+        /// Suffix of the two time fields of a time range editor ("From_Time_TwoPart", "To_Time_TwoPart").
+        /// </summary>
+        TwoPart =                     0x1000000,
+        /// <summary>
+        /// Suffix of the time field of a more-or-less time editor ("OnlyTime_Time").
+        /// </summary>
+        Time =                        0x2000000,
+
+        /// <summary>
+        /// Lengths of a charted period, grouped by ReportBase.GetTypeInterval into hour, day and month axes.
+        /// </summary>
+        Fifteeen =                    0x4000000,
+        Halfhour =                    0x8000000,
+        Hour =                       0x10000000,
+        Four =                       0x20000000,
+        Eight =                      0x40000000,
+        Day =                        0x80000000,
+        Shift =                     0x100000000,
+        Week =                      0x200000000,
+        Month =                     0x400000000,
+        Quarter =                   0x800000000,
+        Year =                     0x1000000000,
 
         /// <summary>
         /// The Any* members are masks; test with (value &amp; mask) != 0 rather than equality.

@@ -12,6 +12,10 @@ namespace DRAREREX.Intellect.DataTypes
         /// <summary>
         /// Общие плагины
         /// </summary>
-        Common = 5
+        Common = 5,
+        /// <summary>
+        /// Section a person-tree report starts with until it is given its own.
+        /// </summary>
+        StateAnalytics = 6
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Web.Mvc;
-using DRAREREX.Reporting.Utility.Files;
 using DRAREREX.Reporting.SharedFunctionality;
 using DRAREREX.Utility;
-using DRAREREX.Reporting.Utility.Logging;
 using DRAREREX.Localization;
 using System.ComponentModel.DataAnnotations;
 using System.Data.SqlClient;

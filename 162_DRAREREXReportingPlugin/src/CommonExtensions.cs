@@ -46,6 +46,11 @@ namespace DRAREREX.Reporting.Plugin
             return descriptionAttribute.Description;
         }
 
+        public static T GetAttribute<T>(this MemberInfo memberInfo) where T : Attribute
+        {
+            return Attribute.GetCustomAttribute(memberInfo, typeof(T)) as T;
+        }
+
         public static IEnumerable<T> Process<T>(this IEnumerable<T> self, Action<T> action)
         {
             return self.Select(item => {

@@ -1,6 +1,6 @@
 using System;
 using System.Web.Mvc;
-using Microsoft.Practices.Unity;
+using Unity;
 using DRAREREX.Intellect.DataTypes;
 
 namespace DRAREREX.Reporting.Plugin
@@ -33,7 +33,7 @@ namespace DRAREREX.Reporting.Plugin
 
             // The default model binder must already be a ReportModelBinderProvider before areas
             // are registered.
-            var binderProvider = ModelBinders.Binders.DefaultBinder as ReportModelBinderProvider;
+            var binderProvider = System.Web.Mvc.ModelBinders.Binders.DefaultBinder as ReportModelBinderProvider;
             if(binderProvider == null)
             { 
                 Guard.ThrowException<InvalidOperationException>("A report model binder provider (ReportModelBinderProvider) is required."); 

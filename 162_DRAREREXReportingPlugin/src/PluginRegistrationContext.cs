@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using System.Web.Routing;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace DRAREREX.Reporting.Plugin
 {

@@ -21,6 +21,8 @@ using System.Web.UI.DataVisualization.Charting;
 using DRAREREX.Intellect.DataTypes;
 using System.Globalization;
 using System.Data;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using ReflectionUtility = DRAREREX.Reporting.Utility.ReflectionUtility;
 namespace DRAREREX.Reporting.Plugin
 {
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DRAREREX.Reporting.BaseTemplating;
 using System.Web.Mvc;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using System.Linq.Expressions;
@@ -10,12 +9,10 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Localization;
 using DRAREREX.Utility;
 using DRAREREX.Reporting.SharedFunctionality;
-using DRAREREX.Reporting.Plugin.ViewModels;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Plugin.Attributes;
 using System.Web;
-using DRAREREX.Reporting.Plugin.ValidationAttributes;
 using System.ComponentModel.DataAnnotations;
 
 namespace DRAREREX.Reporting.Plugin
@@ -33,7 +30,7 @@ namespace DRAREREX.Reporting.Plugin
         protected static int TotalPersons { get; set;}
         protected string browserName { get; set; }
         [LocalizedDisplayName("PersonsOrDepartments")]
-        [TreeView(DEPARTMENTS_VIEWDATA_KEY, IsRequired = true, LoadOnDemand = true, LoadOnDemandMethod = "GetChildDepartmentOrPersons", SearchMethod = "FindPersons", HowReturnData = HowReturnDataEnum.TreeIDsOrParams, WarningMassage="Messages,WarningMessage", MethodGetDataForSheduler="GetTree", TextKeySearchPlaceholder="FindPersonPlaceholder", TextKeySearchNotFound="PersonNotFound")]
+        [TreeView(DEPARTMENTS_VIEWDATA_KEY, IsRequired = true, LoadOnDemand = true, LoadOnDemandMethod = "GetChildDepartmentOrPersons", SearchMethod = "FindPersons", HowReturnData = HowReturnDataEnum.All, WarningMassage="Messages,WarningMessage", MethodGetDataForSheduler="GetTree", TextKeySearchPlaceholder="FindPersonPlaceholder", TextKeySearchNotFound="PersonNotFound")]
         public virtual IEnumerable<string> PersonsOrDepartments { get; set; }
 
         protected PluginType sectionReport = PluginType.StateAnalytics;
@@ -83,7 +80,7 @@ namespace DRAREREX.Reporting.Plugin
         }
         protected override IEnumerable<IReportFormat> GetAvailableFormats()
         {
-            return new Intellect.DataTypes.ReportFormat[] { Intellect.DataTypes.ReportFormat.Xlsx, Intellect.DataTypes.ReportFormat.Pdf };
+            return new ReportFormat[] { ReportFormat.Xlsx, ReportFormat.Pdf };
         }
 
         protected string getFileName(string reportName)

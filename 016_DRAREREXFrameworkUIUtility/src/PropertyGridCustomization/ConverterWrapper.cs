@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.Utility.PropertyGridOrderAttribute;
 
 namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 {

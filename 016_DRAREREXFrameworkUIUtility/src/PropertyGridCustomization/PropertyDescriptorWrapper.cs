@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
@@ -381,6 +382,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
             onObjectPropertyChanged(component);
         }
         
+        /// <summary>
+        /// Announces the current editing status again, e.g. after it was restored directly.
+        /// </summary>
+        public void ChangedValueEditingStatusUpdated()
+        {
+            onEditingStatusChanged();
+        }
+
         /// <summary>
         /// Sets property into modified state.
         /// </summary>

@@ -9,6 +9,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
     using System.Globalization;
     using Drarerex.Ngp.BusinessLayer.Configuration;
     using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
+    using DeviceInfo = Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 
 	/// <summary>
 	/// Represents a type converter for the Settings class.

@@ -44,6 +44,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         }
 
         /// <summary>
+        /// A property of the value's own type (object for a null value).
+        /// </summary>
+        public ValuePropertyDescriptor(string name, object value, Attribute[] attributes)
+            : this(name, value, value?.GetType() ?? typeof(object), attributes)
+        {
+        }
+
+        /// <summary>
         /// Protected constructor
         /// </summary>
         /// <param name="name"></param>

@@ -1,4 +1,5 @@
 using System;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 

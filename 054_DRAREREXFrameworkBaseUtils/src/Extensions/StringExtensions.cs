@@ -164,5 +164,19 @@ namespace DRAREREX.Framework.BaseUtils.Extensions
 
             return b;
         }
+
+        /// <summary>
+        /// Splits at each occurrence of the separator; empty pieces are kept unless
+        /// removeEmptyEntries is set.
+        /// </summary>
+        public static string[] SplitBySeparator(this string value, string separator, bool removeEmptyEntries = false)
+        {
+            return value.SplitBySeparator(new[] { separator }, removeEmptyEntries);
+        }
+
+        public static string[] SplitBySeparator(this string value, string[] separators, bool removeEmptyEntries = false)
+        {
+            return value.Split(separators, removeEmptyEntries ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
+        }
     }
 }

@@ -40,6 +40,11 @@ namespace DRAREREX.Framework.BaseUtils.WindowsRegistry
         public static readonly string[] GuardantVendorSpecidifcKeys = { GUARDANT_REGKEY.SubPath };
 
         /// <summary>
+        /// True on a 64-bit Windows, where 32-bit programs see a redirected registry view.
+        /// </summary>
+        public static bool Is64BitSystem => Environment.Is64BitOperatingSystem;
+
+        /// <summary>
         /// The command-line options of the NGP host service, for example
         /// "--ngp-node-name=srv01 --ngp-port-base=20109".
         /// </summary>

@@ -1,7 +1,6 @@
 using System.Configuration;
 using System.Web.Configuration;
 using DRAREREX.Reporting.Plugin.Code;
-using PerpetuumSoft.Knowledge;
 
 namespace DRAREREX.Reporting.Plugin.Code
 {

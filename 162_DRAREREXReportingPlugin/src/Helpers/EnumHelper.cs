@@ -10,7 +10,7 @@ namespace DRAREREX.Reporting.Plugin.Helpers
         /// Returns null when the value is not one named member, e.g. a combined flags value, or has
         /// no single DisplayAttribute.
         /// </summary>
-        public static string GetDescriptionOfEnum(Enum value)
+        public static string GetDescriptionOfEnum(this Enum value)
         {
             MemberInfo[] memInfo = value.GetType().GetMember(value.ToString());
 

@@ -53,7 +53,7 @@ namespace DRAREREX.Reporting.Plugin.Helpers
             var request = new RestRequest(url, Method.GET);
             request.RequestFormat = DataFormat.Json;
             // Both endpoints receive the text under the same "command" query parameter.
-            request.AddParameter(new Parameter { Name = "command", Type = ParameterType.QueryString, Value = content });
+            request.AddParameter(new Parameter("command", content, ParameterType.QueryString));
             // RestSharp's Execute reports transport failures in the response instead of throwing,
             // so callers never see a failure.
             var response = client.Execute(request);

@@ -106,7 +106,7 @@ namespace DRAREREX.Reporting.Plugin.ModelBinders
                 case DatePeriodType.UserDefinedPeriodWithTime:
                     activeFunc = bindUserDefinedPeriodWithTime;
                     break;
-                case DatePeriodType.UserDefinedPeriodWithTime3:
+                case DatePeriodType.UserDefinedPeriod3:
                     activeFunc = bindUserDefinedPeriod3;
                     break;
                 case DatePeriodType.NDaysAgo:

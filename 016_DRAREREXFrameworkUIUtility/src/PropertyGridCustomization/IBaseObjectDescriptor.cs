@@ -1,0 +1,45 @@
+using System;
+using System.ComponentModel;
+
+namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
+{
+    /// <summary>
+    /// An object as the property grid edits it: its properties, the object they belong to, and
+    /// whether it is unchanged, changed or invalid.
+    /// </summary>
+    public interface IBaseObjectDescriptor : ICustomTypeDescriptor, ISupportEditingStatus, INotifyPropertyChanged, IDisposable
+    {
+        /// <summary>
+        /// The object whose properties are shown.
+        /// </summary>
+        object WrappedObject { get; }
+
+        /// <summary>
+        /// True while the object is being created and does not exist yet.
+        /// </summary>
+        bool IsCreating { get; }
+
+        /// <summary>
+        /// True once the object is marked for removal.
+        /// </summary>
+        bool IsRemoving { get; set; }
+
+        /// <summary>
+        /// Raised after a property of the object (or of a nested descriptor) changed.
+        /// </summary>
+        event EventHandler<ObjectPropertyChangedEventArgs> ObjectPropertyChanged;
+
+        /// <summary>
+        /// Emits when the set of properties changed.
+        /// </summary>
+        IObservable<System.Reactive.Unit> Updated { get; }
+
+        /// <summary>
+        /// Shows another object of the same kind, keeping the editing state of the properties it
+        /// shares with the one shown before.
+        /// </summary>
+        void Update(object wrappedObject);
+
+        void Extend(params IObjectDescriptorExtender[] extenders);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
+{
+    /// <summary>
+    /// A control hosted in an editor form that sees the result before the form closes; returning
+    /// DialogResult.None keeps the form open.
+    /// </summary>
+    public interface IDialogResultObserver
+    {
+        DialogResult ProcessDialogResult(DialogResult dialogResult);
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace DRAREREX.Reporting.Plugin
+{
+    /// <summary>
+    /// A reporting plug-in: the reports it offers, creating them by type, and writing a report's
+    /// settings to a stream and reading them back.
+    /// </summary>
+    public interface IPlugin
+    {
+        IEnumerable<IReportDescriptor> ReportDescriptors { get; }
+
+        bool ContainsReport(Type type);
+
+        IReport CreateReport(Type type);
+
+        void Serialize(Stream stream, IReport report);
+
+        IReport Deserialize(Stream stream);
+    }
+}
