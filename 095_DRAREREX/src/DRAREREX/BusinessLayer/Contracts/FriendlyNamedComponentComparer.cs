@@ -1,4 +1,5 @@
 #pragma block-scoped-namespace
+using DRAREREX.BusinessLayer.Contracts.Domain;
 namespace DRAREREX.BusinessLayer.Contracts
 {
     using System;

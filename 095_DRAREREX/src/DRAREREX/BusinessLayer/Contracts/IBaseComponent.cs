@@ -1,5 +1,5 @@
-using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
-using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using System;
 
 namespace DRAREREX.BusinessLayer.Contracts

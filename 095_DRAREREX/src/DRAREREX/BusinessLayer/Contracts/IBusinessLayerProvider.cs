@@ -13,6 +13,7 @@ using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DynamicData;
+using IExportUserSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IExportUserSettings;
 
 namespace DRAREREX.BusinessLayer.Contracts;
 

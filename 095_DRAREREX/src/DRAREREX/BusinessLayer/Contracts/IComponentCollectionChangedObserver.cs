@@ -2,6 +2,8 @@ using System.ComponentModel;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 using Drarerex.Ngp.BusinessLayer.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using IComponent = garvito.ngp.BusinessLayer.IComponent;
 
 namespace DRAREREX.BusinessLayer.Contracts
 {

@@ -1,5 +1,6 @@
 using garvito.ngp.BusinessLayer;
 using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.BusinessLayer.Contracts
 {

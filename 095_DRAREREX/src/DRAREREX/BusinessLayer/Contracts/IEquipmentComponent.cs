@@ -1,4 +1,4 @@
-using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.BusinessLayer.Contracts
 {

@@ -8,6 +8,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.Save;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.Utility;
+using EquipmentInfo = DRAREREX.BusinessLayer.Contracts.LogicalObjects.EquipmentInfo;
 
 namespace DRAREREX.BusinessLayer.Contracts
 {

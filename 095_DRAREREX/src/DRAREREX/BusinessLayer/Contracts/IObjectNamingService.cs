@@ -3,6 +3,7 @@ using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Contracts
 {

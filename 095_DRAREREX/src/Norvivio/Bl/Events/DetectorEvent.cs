@@ -138,7 +138,7 @@ public sealed partial class DetectorEvent : pb::IMessage<DetectorEvent>
                         .ToList()
                 });
                 // Headlights status is converted by enum name, so a value whose name has no match
-                // in the target enum falls back to Unknown instead of failing.
+                // in the target enum falls back to Undefined instead of failing.
                 detailList.Add(
                     new DetectorEventDetails.EVehicleInfo(
                         new DetectorEvent.Types.AutoRecognitionResultEx.Types.VehicleClass()
@@ -173,7 +173,7 @@ public sealed partial class DetectorEvent : pb::IMessage<DetectorEvent>
                                 detail.AutoRecognitionResult.HeadlightsStatus.ToString(),
                                 out DetectorEvent.Types.AutoRecognitionResult.Types.EHeadlightsStatus value)
                             ? value
-                            : DetectorEvent.Types.AutoRecognitionResult.Types.EHeadlightsStatus.Unknown
+                            : DetectorEvent.Types.AutoRecognitionResult.Types.EHeadlightsStatus.Undefined
                         },
                         detail.AutoRecognitionResult.VehicleSpeedKmph == 0d
                             ? null

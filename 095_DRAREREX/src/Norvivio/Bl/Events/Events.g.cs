@@ -2636,10 +2636,6 @@ namespace Norvivio.Bl.Events {
   {
     private static readonly pb::MessageParser<DetectorEvent> _parser = new pb::MessageParser<DetectorEvent>(() => new DetectorEvent());
 
-    private pb::UnknownFieldSet _unknownFields;
-
-    public static pb::MessageParser<DetectorEvent> Parser { get { return _parser; } }
-
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[9]; }
@@ -2682,10 +2678,6 @@ namespace Norvivio.Bl.Events {
       return new DetectorEvent(this);
     }
 
-
-    /// <summary>Field number for the "guid" field.</summary>
-    public const int GuidFieldNumber = 1;
-
     private string guid_ = "";
 
     public string Guid {
@@ -2694,10 +2686,6 @@ namespace Norvivio.Bl.Events {
         guid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
-
-
-    /// <summary>Field number for the "timestamp" field.</summary>
-    public const int TimestampFieldNumber = 2;
 
     private string timestamp_ = "";
 
@@ -2708,22 +2696,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
-
-    /// <summary>Field number for the "state" field.</summary>
-    public const int StateFieldNumber = 3;
-
-    private global::Norvivio.Bl.Events.DetectorEvent.Types.AlertState state_ = global::Norvivio.Bl.Events.DetectorEvent.Types.AlertState.Happened;
-
     public global::Norvivio.Bl.Events.DetectorEvent.Types.AlertState State {
       get { return state_; }
       set {
         state_ = value;
       }
     }
-
-
-    /// <summary>Field number for the "origin_deprecated" field.</summary>
-    public const int OriginDeprecatedFieldNumber = 4;
 
     private string originDeprecated_ = "";
 
@@ -2734,22 +2712,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
-
-    /// <summary>Field number for the "origin_ext" field.</summary>
-    public const int OriginExtFieldNumber = 10;
-
-    private global::Norvivio.Bl.Events.ComponentRef originExt_;
-
     public global::Norvivio.Bl.Events.ComponentRef OriginExt {
       get { return originExt_; }
       set {
         originExt_ = value;
       }
     }
-
-
-    /// <summary>Field number for the "offline_analytics_source" field.</summary>
-    public const int OfflineAnalyticsSourceFieldNumber = 16;
 
     private string offlineAnalyticsSource_ = "";
 
@@ -2760,10 +2728,6 @@ namespace Norvivio.Bl.Events {
       }
     }
 
-
-    /// <summary>Field number for the "detector_deprecated" field.</summary>
-    public const int DetectorDeprecatedFieldNumber = 5;
-
     private string detectorDeprecated_ = "";
 
     public string DetectorDeprecated {
@@ -2773,12 +2737,6 @@ namespace Norvivio.Bl.Events {
       }
     }
 
-
-    /// <summary>Field number for the "detector_ext" field.</summary>
-    public const int DetectorExtFieldNumber = 11;
-
-    private global::Norvivio.Bl.Events.ComponentRef detectorExt_;
-
     public global::Norvivio.Bl.Events.ComponentRef DetectorExt {
       get { return detectorExt_; }
       set {
@@ -2786,22 +2744,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
-
-    /// <summary>Field number for the "node_info" field.</summary>
-    public const int NodeInfoFieldNumber = 12;
-
-    private global::Norvivio.Bl.Events.NodeRef nodeInfo_;
-
     public global::Norvivio.Bl.Events.NodeRef NodeInfo {
       get { return nodeInfo_; }
       set {
         nodeInfo_ = value;
       }
     }
-
-
-    /// <summary>Field number for the "event_type" field.</summary>
-    public const int EventTypeFieldNumber = 6;
 
     private string eventType_ = "";
 
@@ -2812,10 +2760,6 @@ namespace Norvivio.Bl.Events {
       }
     }
 
-
-    /// <summary>Field number for the "multi_phase_id" field.</summary>
-    public const int MultiPhaseIdFieldNumber = 8;
-
     private string multiPhaseId_ = "";
 
     public string MultiPhaseId {
@@ -2824,10 +2768,6 @@ namespace Norvivio.Bl.Events {
         multiPhaseId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
-
-
-    /// <summary>Field number for the "detectors_group" field.</summary>
-    public const int DetectorsGroupFieldNumber = 9;
 
     private static readonly pb::FieldCodec<global::Norvivio.Bl.Events.EDetectorsGroup> _repeated_detectorsGroup_codec
         = pb::FieldCodec.ForEnum(74, x => (int) x, x => (global::Norvivio.Bl.Events.EDetectorsGroup) x);
@@ -2838,10 +2778,6 @@ namespace Norvivio.Bl.Events {
       get { return detectorsGroup_; }
     }
 
-
-    /// <summary>Field number for the "details" field.</summary>
-    public const int DetailsFieldNumber = 7;
-
     private static readonly pb::FieldCodec<global::Norvivio.Bl.Events.DetectorEvent.Types.Details> _repeated_details_codec
         = pb::FieldCodec.ForMessage(58, global::Norvivio.Bl.Events.DetectorEvent.Types.Details.Parser);
 
@@ -2850,12 +2786,6 @@ namespace Norvivio.Bl.Events {
     public pbc::RepeatedField<global::Norvivio.Bl.Events.DetectorEvent.Types.Details> Details {
       get { return details_; }
     }
-
-
-    /// <summary>Field number for the "data" field.</summary>
-    public const int DataFieldNumber = 20;
-
-    private global::Google.Protobuf.WellKnownTypes.Struct data_;
 
     public global::Google.Protobuf.WellKnownTypes.Struct Data {
       get { return data_; }
@@ -14513,514 +14443,6 @@ namespace Norvivio.Bl.Events {
       public enum EAccess {
         [pbr::OriginalName("PUBLIC")] Public = 0,
         [pbr::OriginalName("CONFIDENTIAL")] Confidential = 1,
-      }
-
-    }
-
-  }
-
-  public sealed partial class AlertState : pb::IMessage<AlertState>
-      , pb::IBufferMessage
-  {
-    private static readonly pb::MessageParser<AlertState> _parser = new pb::MessageParser<AlertState>(() => new AlertState());
-    private pb::UnknownFieldSet _unknownFields;
-    public static pb::MessageParser<AlertState> Parser { get { return _parser; } }
-
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[32]; }
-    }
-
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    public AlertState() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    public AlertState(AlertState other) : this() {
-      guid_ = other.guid_;
-      timestamp_ = other.timestamp_;
-      nodeInfo_ = other.nodeInfo_ != null ? other.nodeInfo_.Clone() : null;
-      camera_ = other.camera_ != null ? other.camera_.Clone() : null;
-      alertId_ = other.alertId_;
-      offset_ = other.offset_;
-      state_ = other.state_;
-      severity_ = other.severity_;
-      reviewerType_ = other.reviewerType_;
-      reviewer_ = other.reviewer_;
-      priority_ = other.priority_;
-      userRoles_ = other.userRoles_.Clone();
-      escalateComment_ = other.escalateComment_;
-      bookmark_ = other.bookmark_ != null ? other.bookmark_.Clone() : null;
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    public AlertState Clone() {
-      return new AlertState(this);
-    }
-
-    /// <summary>Field number for the "guid" field.</summary>
-    public const int GuidFieldNumber = 1;
-    private string guid_ = "";
-    public string Guid {
-      get { return guid_; }
-      set {
-        guid_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "timestamp" field.</summary>
-    public const int TimestampFieldNumber = 2;
-    private string timestamp_ = "";
-    public string Timestamp {
-      get { return timestamp_; }
-      set {
-        timestamp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "node_info" field.</summary>
-    public const int NodeInfoFieldNumber = 3;
-    private global::Norvivio.Bl.Events.NodeRef nodeInfo_;
-    public global::Norvivio.Bl.Events.NodeRef NodeInfo {
-      get { return nodeInfo_; }
-      set {
-        nodeInfo_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "camera" field.</summary>
-    public const int CameraFieldNumber = 11;
-    private global::Norvivio.Bl.Events.ComponentRef camera_;
-    public global::Norvivio.Bl.Events.ComponentRef Camera {
-      get { return camera_; }
-      set {
-        camera_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "alert_id" field.</summary>
-    public const int AlertIdFieldNumber = 17;
-    private string alertId_ = "";
-    public string AlertId {
-      get { return alertId_; }
-      set {
-        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "offset" field.</summary>
-    public const int OffsetFieldNumber = 18;
-    private string offset_ = "";
-    public string Offset {
-      get { return offset_; }
-      set {
-        offset_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "state" field.</summary>
-    public const int StateFieldNumber = 21;
-    private global::Norvivio.Bl.Events.AlertState.Types.EState state_ = global::Norvivio.Bl.Events.AlertState.Types.EState.StNone;
-    public global::Norvivio.Bl.Events.AlertState.Types.EState State {
-      get { return state_; }
-      set {
-        state_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "severity" field.</summary>
-    public const int SeverityFieldNumber = 22;
-    private global::Norvivio.Bl.Events.AlertState.Types.ESeverity severity_ = global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified;
-    public global::Norvivio.Bl.Events.AlertState.Types.ESeverity Severity {
-      get { return severity_; }
-      set {
-        severity_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "reviewer_type" field.</summary>
-    public const int ReviewerTypeFieldNumber = 23;
-    private global::Norvivio.Bl.Events.AlertState.Types.EReviewerType reviewerType_ = global::Norvivio.Bl.Events.AlertState.Types.EReviewerType.RtSystem;
-    public global::Norvivio.Bl.Events.AlertState.Types.EReviewerType ReviewerType {
-      get { return reviewerType_; }
-      set {
-        reviewerType_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "reviewer" field.</summary>
-    public const int ReviewerFieldNumber = 24;
-    private string reviewer_ = "";
-    public string Reviewer {
-      get { return reviewer_; }
-      set {
-        reviewer_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "priority" field.</summary>
-    public const int PriorityFieldNumber = 25;
-    private global::Norvivio.Bl.Events.EAlertPriority priority_ = global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified;
-    public global::Norvivio.Bl.Events.EAlertPriority Priority {
-      get { return priority_; }
-      set {
-        priority_ = value;
-      }
-    }
-
-    /// <summary>Field number for the "user_roles" field.</summary>
-    public const int UserRolesFieldNumber = 26;
-    private static readonly pb::FieldCodec<string> _repeated_userRoles_codec
-        = pb::FieldCodec.ForString(210);
-    private readonly pbc::RepeatedField<string> userRoles_ = new pbc::RepeatedField<string>();
-    public pbc::RepeatedField<string> UserRoles {
-      get { return userRoles_; }
-    }
-
-    /// <summary>Field number for the "escalate_comment" field.</summary>
-    public const int EscalateCommentFieldNumber = 27;
-    private string escalateComment_ = "";
-    public string EscalateComment {
-      get { return escalateComment_; }
-      set {
-        escalateComment_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
-    /// <summary>Field number for the "bookmark" field.</summary>
-    public const int BookmarkFieldNumber = 31;
-    private global::Norvivio.Bl.Events.Bookmark bookmark_;
-    public global::Norvivio.Bl.Events.Bookmark Bookmark {
-      get { return bookmark_; }
-      set {
-        bookmark_ = value;
-      }
-    }
-
-    public override bool Equals(object other) {
-      return Equals(other as AlertState);
-    }
-
-    public bool Equals(AlertState other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if (Guid != other.Guid) return false;
-      if (Timestamp != other.Timestamp) return false;
-      if (!object.Equals(NodeInfo, other.NodeInfo)) return false;
-      if (!object.Equals(Camera, other.Camera)) return false;
-      if (AlertId != other.AlertId) return false;
-      if (Offset != other.Offset) return false;
-      if (State != other.State) return false;
-      if (Severity != other.Severity) return false;
-      if (ReviewerType != other.ReviewerType) return false;
-      if (Reviewer != other.Reviewer) return false;
-      if (Priority != other.Priority) return false;
-      if(!userRoles_.Equals(other.userRoles_)) return false;
-      if (EscalateComment != other.EscalateComment) return false;
-      if (!object.Equals(Bookmark, other.Bookmark)) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    public override int GetHashCode() {
-      int hash = 1;
-      if (Guid.Length != 0) hash ^= Guid.GetHashCode();
-      if (Timestamp.Length != 0) hash ^= Timestamp.GetHashCode();
-      if (nodeInfo_ != null) hash ^= NodeInfo.GetHashCode();
-      if (camera_ != null) hash ^= Camera.GetHashCode();
-      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
-      if (Offset.Length != 0) hash ^= Offset.GetHashCode();
-      if (State != global::Norvivio.Bl.Events.AlertState.Types.EState.StNone) hash ^= State.GetHashCode();
-      if (Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) hash ^= Severity.GetHashCode();
-      if (ReviewerType != global::Norvivio.Bl.Events.AlertState.Types.EReviewerType.RtSystem) hash ^= ReviewerType.GetHashCode();
-      if (Reviewer.Length != 0) hash ^= Reviewer.GetHashCode();
-      if (Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) hash ^= Priority.GetHashCode();
-      hash ^= userRoles_.GetHashCode();
-      if (EscalateComment.Length != 0) hash ^= EscalateComment.GetHashCode();
-      if (bookmark_ != null) hash ^= Bookmark.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    public void WriteTo(pb::CodedOutputStream output) {
-      output.WriteRawMessage(this);
-    }
-
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (Guid.Length != 0) {
-        output.WriteRawTag(10);
-        output.WriteString(Guid);
-      }
-      if (Timestamp.Length != 0) {
-        output.WriteRawTag(18);
-        output.WriteString(Timestamp);
-      }
-      if (nodeInfo_ != null) {
-        output.WriteRawTag(26);
-        output.WriteMessage(NodeInfo);
-      }
-      if (camera_ != null) {
-        output.WriteRawTag(90);
-        output.WriteMessage(Camera);
-      }
-      if (AlertId.Length != 0) {
-        output.WriteRawTag(138, 1);
-        output.WriteString(AlertId);
-      }
-      if (Offset.Length != 0) {
-        output.WriteRawTag(146, 1);
-        output.WriteString(Offset);
-      }
-      if (State != global::Norvivio.Bl.Events.AlertState.Types.EState.StNone) {
-        output.WriteRawTag(168, 1);
-        output.WriteEnum((int) State);
-      }
-      if (Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) {
-        output.WriteRawTag(176, 1);
-        output.WriteEnum((int) Severity);
-      }
-      if (ReviewerType != global::Norvivio.Bl.Events.AlertState.Types.EReviewerType.RtSystem) {
-        output.WriteRawTag(184, 1);
-        output.WriteEnum((int) ReviewerType);
-      }
-      if (Reviewer.Length != 0) {
-        output.WriteRawTag(194, 1);
-        output.WriteString(Reviewer);
-      }
-      if (Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) {
-        output.WriteRawTag(200, 1);
-        output.WriteEnum((int) Priority);
-      }
-      userRoles_.WriteTo(ref output, _repeated_userRoles_codec);
-      if (EscalateComment.Length != 0) {
-        output.WriteRawTag(218, 1);
-        output.WriteString(EscalateComment);
-      }
-      if (bookmark_ != null) {
-        output.WriteRawTag(250, 1);
-        output.WriteMessage(Bookmark);
-      }
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-
-    public int CalculateSize() {
-      int size = 0;
-      if (Guid.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Guid);
-      }
-      if (Timestamp.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(Timestamp);
-      }
-      if (nodeInfo_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(NodeInfo);
-      }
-      if (camera_ != null) {
-        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Camera);
-      }
-      if (AlertId.Length != 0) {
-        size += 2 + pb::CodedOutputStream.ComputeStringSize(AlertId);
-      }
-      if (Offset.Length != 0) {
-        size += 2 + pb::CodedOutputStream.ComputeStringSize(Offset);
-      }
-      if (State != global::Norvivio.Bl.Events.AlertState.Types.EState.StNone) {
-        size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) State);
-      }
-      if (Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) {
-        size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) Severity);
-      }
-      if (ReviewerType != global::Norvivio.Bl.Events.AlertState.Types.EReviewerType.RtSystem) {
-        size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) ReviewerType);
-      }
-      if (Reviewer.Length != 0) {
-        size += 2 + pb::CodedOutputStream.ComputeStringSize(Reviewer);
-      }
-      if (Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) {
-        size += 2 + pb::CodedOutputStream.ComputeEnumSize((int) Priority);
-      }
-      size += userRoles_.CalculateSize(_repeated_userRoles_codec);
-      if (EscalateComment.Length != 0) {
-        size += 2 + pb::CodedOutputStream.ComputeStringSize(EscalateComment);
-      }
-      if (bookmark_ != null) {
-        size += 2 + pb::CodedOutputStream.ComputeMessageSize(Bookmark);
-      }
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    public void MergeFrom(AlertState other) {
-      if (other == null) {
-        return;
-      }
-      if (other.Guid.Length != 0) {
-        Guid = other.Guid;
-      }
-      if (other.Timestamp.Length != 0) {
-        Timestamp = other.Timestamp;
-      }
-      if (other.nodeInfo_ != null) {
-        if (nodeInfo_ == null) {
-          NodeInfo = new global::Norvivio.Bl.Events.NodeRef();
-        }
-        NodeInfo.MergeFrom(other.NodeInfo);
-      }
-      if (other.camera_ != null) {
-        if (camera_ == null) {
-          Camera = new global::Norvivio.Bl.Events.ComponentRef();
-        }
-        Camera.MergeFrom(other.Camera);
-      }
-      if (other.AlertId.Length != 0) {
-        AlertId = other.AlertId;
-      }
-      if (other.Offset.Length != 0) {
-        Offset = other.Offset;
-      }
-      if (other.State != global::Norvivio.Bl.Events.AlertState.Types.EState.StNone) {
-        State = other.State;
-      }
-      if (other.Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) {
-        Severity = other.Severity;
-      }
-      if (other.ReviewerType != global::Norvivio.Bl.Events.AlertState.Types.EReviewerType.RtSystem) {
-        ReviewerType = other.ReviewerType;
-      }
-      if (other.Reviewer.Length != 0) {
-        Reviewer = other.Reviewer;
-      }
-      if (other.Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) {
-        Priority = other.Priority;
-      }
-      userRoles_.Add(other.userRoles_);
-      if (other.EscalateComment.Length != 0) {
-        EscalateComment = other.EscalateComment;
-      }
-      if (other.bookmark_ != null) {
-        if (bookmark_ == null) {
-          Bookmark = new global::Norvivio.Bl.Events.Bookmark();
-        }
-        Bookmark.MergeFrom(other.Bookmark);
-      }
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    public void MergeFrom(pb::CodedInputStream input) {
-      input.ReadRawMessage(this);
-    }
-
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-        switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10: {
-            Guid = input.ReadString();
-            break;
-          }
-          case 18: {
-            Timestamp = input.ReadString();
-            break;
-          }
-          case 26: {
-            if (nodeInfo_ == null) {
-              NodeInfo = new global::Norvivio.Bl.Events.NodeRef();
-            }
-            input.ReadMessage(NodeInfo);
-            break;
-          }
-          case 90: {
-            if (camera_ == null) {
-              Camera = new global::Norvivio.Bl.Events.ComponentRef();
-            }
-            input.ReadMessage(Camera);
-            break;
-          }
-          case 138: {
-            AlertId = input.ReadString();
-            break;
-          }
-          case 146: {
-            Offset = input.ReadString();
-            break;
-          }
-          case 168: {
-            State = (global::Norvivio.Bl.Events.AlertState.Types.EState) input.ReadEnum();
-            break;
-          }
-          case 176: {
-            Severity = (global::Norvivio.Bl.Events.AlertState.Types.ESeverity) input.ReadEnum();
-            break;
-          }
-          case 184: {
-            ReviewerType = (global::Norvivio.Bl.Events.AlertState.Types.EReviewerType) input.ReadEnum();
-            break;
-          }
-          case 194: {
-            Reviewer = input.ReadString();
-            break;
-          }
-          case 200: {
-            Priority = (global::Norvivio.Bl.Events.EAlertPriority) input.ReadEnum();
-            break;
-          }
-          case 210: {
-            userRoles_.AddEntriesFrom(ref input, _repeated_userRoles_codec);
-            break;
-          }
-          case 218: {
-            EscalateComment = input.ReadString();
-            break;
-          }
-          case 250: {
-            if (bookmark_ == null) {
-              Bookmark = new global::Norvivio.Bl.Events.Bookmark();
-            }
-            input.ReadMessage(Bookmark);
-            break;
-          }
-        }
-      }
-    }
-    /// <summary>Container for nested types declared in the AlertState message type.</summary>
-    public static partial class Types {
-      public enum EState {
-        [pbr::OriginalName("ST_NONE")] StNone = 0,
-        [pbr::OriginalName("ST_WANT_REACTION")] StWantReaction = 1,
-        [pbr::OriginalName("ST_WANT_PROCESSING")] StWantProcessing = 2,
-        [pbr::OriginalName("ST_CLOSED")] StClosed = 3,
-      }
-
-      public enum ESeverity {
-        [pbr::OriginalName("SV_UNCLASSIFIED")] SvUnclassified = 0,
-        [pbr::OriginalName("SV_FALSE")] SvFalse = 1,
-        [pbr::OriginalName("SV_NOTICE")] SvNotice = 2,
-        [pbr::OriginalName("SV_WARNING")] SvWarning = 3,
-        [pbr::OriginalName("SV_ALARM")] SvAlarm = 4,
-      }
-
-      public enum EReviewerType {
-        [pbr::OriginalName("RT_SYSTEM")] RtSystem = 0,
-        [pbr::OriginalName("RT_USER")] RtUser = 1,
       }
 
     }

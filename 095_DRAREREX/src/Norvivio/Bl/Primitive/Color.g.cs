@@ -18,12 +18,14 @@ namespace Norvivio.Bl.Primitive {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CiJheHhvbnNvZnQvYmwvcHJpbWl0aXZlL0NvbG9yLnByb3RvEhZheHhvbnNv",
-            "ZnQuYmwucHJpbWl0aXZlIj8KBUNvbG9yEgwKAXIYASABKA1SAXISDAoBZxgC",
-            "IAEoDVIBZxIMCgFiGAMgASgNUgFiEgwKAWEYBCABKA1SAWFiBnByb3RvMw=="));
+            "ZnQuYmwucHJpbWl0aXZlGh5nb29nbGUvcHJvdG9idWYvd3JhcHBlcnMucHJv",
+            "dG8idgoFQ29sb3ISEAoDcmVkGAEgASgCUgNyZWQSFAoFZ3JlZW4YAiABKAJS",
+            "BWdyZWVuEhIKBGJsdWUYAyABKAJSBGJsdWUSMQoFYWxwaGEYBCABKAsyGy5n",
+            "b29nbGUucHJvdG9idWYuRmxvYXRWYWx1ZVIFYWxwaGFiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { },
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Primitive.Color), global::Norvivio.Bl.Primitive.Color.Parser, new[]{ "R", "G", "B", "A" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Primitive.Color), global::Norvivio.Bl.Primitive.Color.Parser, new[]{ "Red", "Green", "Blue", "Alpha" }, null, null, null, null)
           }));
     }
 
@@ -33,78 +35,103 @@ namespace Norvivio.Bl.Primitive {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<Color> _parser = new pb::MessageParser<Color>(() => new Color());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<Color> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Primitive.ColorReflection.Descriptor.MessageTypes[0]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public Color() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
 
+
     public Color(Color other) : this() {
-      r_ = other.r_;
-      g_ = other.g_;
-      b_ = other.b_;
-      a_ = other.a_;
+      red_ = other.red_;
+      green_ = other.green_;
+      blue_ = other.blue_;
+      Alpha = other.Alpha;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
+
 
     public Color Clone() {
       return new Color(this);
     }
 
-    /// <summary>Field number for the "r" field.</summary>
-    public const int RFieldNumber = 1;
-    private uint r_;
-    public uint R {
-      get { return r_; }
+
+    /// <summary>Field number for the "red" field.</summary>
+    public const int RedFieldNumber = 1;
+
+    private float red_;
+
+    public float Red {
+      get { return red_; }
       set {
-        r_ = value;
+        red_ = value;
       }
     }
 
-    /// <summary>Field number for the "g" field.</summary>
-    public const int GFieldNumber = 2;
-    private uint g_;
-    public uint G {
-      get { return g_; }
+
+    /// <summary>Field number for the "green" field.</summary>
+    public const int GreenFieldNumber = 2;
+
+    private float green_;
+
+    public float Green {
+      get { return green_; }
       set {
-        g_ = value;
+        green_ = value;
       }
     }
 
-    /// <summary>Field number for the "b" field.</summary>
-    public const int BFieldNumber = 3;
-    private uint b_;
-    public uint B {
-      get { return b_; }
+
+    /// <summary>Field number for the "blue" field.</summary>
+    public const int BlueFieldNumber = 3;
+
+    private float blue_;
+
+    public float Blue {
+      get { return blue_; }
       set {
-        b_ = value;
+        blue_ = value;
       }
     }
 
-    /// <summary>Field number for the "a" field.</summary>
-    public const int AFieldNumber = 4;
-    private uint a_;
-    public uint A {
-      get { return a_; }
+
+    /// <summary>Field number for the "alpha" field.</summary>
+    public const int AlphaFieldNumber = 4;
+
+    private static readonly pb::FieldCodec<float?> _single_alpha_codec = pb::FieldCodec.ForStructWrapper<float>(34);
+
+    private float? alpha_;
+
+    public float? Alpha {
+      get { return alpha_; }
       set {
-        a_ = value;
+        alpha_ = value;
       }
     }
+
+
 
     public override bool Equals(object other) {
       return Equals(other as Color);
     }
+
 
     public bool Equals(Color other) {
       if (ReferenceEquals(other, null)) {
@@ -113,68 +140,72 @@ namespace Norvivio.Bl.Primitive {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (R != other.R) return false;
-      if (G != other.G) return false;
-      if (B != other.B) return false;
-      if (A != other.A) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Red, other.Red)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Green, other.Green)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.Equals(Blue, other.Blue)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseNullableSingleEqualityComparer.Equals(Alpha, other.Alpha)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
-      if (R != 0) hash ^= R.GetHashCode();
-      if (G != 0) hash ^= G.GetHashCode();
-      if (B != 0) hash ^= B.GetHashCode();
-      if (A != 0) hash ^= A.GetHashCode();
+      if (Red != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Red);
+      if (Green != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Green);
+      if (Blue != 0F) hash ^= pbc::ProtobufEqualityComparers.BitwiseSingleEqualityComparer.GetHashCode(Blue);
+      if (alpha_ != null) hash ^= pbc::ProtobufEqualityComparers.BitwiseNullableSingleEqualityComparer.GetHashCode(Alpha);
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
+
 
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
 
+
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (R != 0) {
-        output.WriteRawTag(8);
-        output.WriteUInt32(R);
+      if (Red != 0F) {
+        output.WriteRawTag(13);
+        output.WriteFloat(Red);
       }
-      if (G != 0) {
-        output.WriteRawTag(16);
-        output.WriteUInt32(G);
+      if (Green != 0F) {
+        output.WriteRawTag(21);
+        output.WriteFloat(Green);
       }
-      if (B != 0) {
-        output.WriteRawTag(24);
-        output.WriteUInt32(B);
+      if (Blue != 0F) {
+        output.WriteRawTag(29);
+        output.WriteFloat(Blue);
       }
-      if (A != 0) {
-        output.WriteRawTag(32);
-        output.WriteUInt32(A);
+      if (alpha_ != null) {
+        _single_alpha_codec.WriteTagAndValue(ref output, Alpha);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
-      if (R != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(R);
+      if (Red != 0F) {
+        size += 1 + 4;
       }
-      if (G != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(G);
+      if (Green != 0F) {
+        size += 1 + 4;
       }
-      if (B != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(B);
+      if (Blue != 0F) {
+        size += 1 + 4;
       }
-      if (A != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeUInt32Size(A);
+      if (alpha_ != null) {
+        size += _single_alpha_codec.CalculateSizeWithTag(Alpha);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -182,28 +213,33 @@ namespace Norvivio.Bl.Primitive {
       return size;
     }
 
+
     public void MergeFrom(Color other) {
       if (other == null) {
         return;
       }
-      if (other.R != 0) {
-        R = other.R;
+      if (other.Red != 0F) {
+        Red = other.Red;
       }
-      if (other.G != 0) {
-        G = other.G;
+      if (other.Green != 0F) {
+        Green = other.Green;
       }
-      if (other.B != 0) {
-        B = other.B;
+      if (other.Blue != 0F) {
+        Blue = other.Blue;
       }
-      if (other.A != 0) {
-        A = other.A;
+      if (other.alpha_ != null) {
+        if (alpha_ == null || other.Alpha != 0F) {
+          Alpha = other.Alpha;
+        }
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -212,25 +248,27 @@ namespace Norvivio.Bl.Primitive {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 8: {
-            R = input.ReadUInt32();
+          case 13: {
+            Red = input.ReadFloat();
             break;
           }
-          case 16: {
-            G = input.ReadUInt32();
+          case 21: {
+            Green = input.ReadFloat();
             break;
           }
-          case 24: {
-            B = input.ReadUInt32();
+          case 29: {
+            Blue = input.ReadFloat();
             break;
           }
-          case 32: {
-            A = input.ReadUInt32();
+          case 34: {
+            float? value = _single_alpha_codec.Read(ref input);
+            if (alpha_ == null || value != 0F) {
+              Alpha = value;
+            }
             break;
           }
         }
       }
     }
-
   }
 }

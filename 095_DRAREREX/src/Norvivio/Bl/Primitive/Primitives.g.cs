@@ -10,22 +10,29 @@ namespace Norvivio.Bl.Primitive {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<Point> _parser = new pb::MessageParser<Point>(() => new Point());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<Point> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Primitive.PrimitivesReflection.Descriptor.MessageTypes[0]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public Point() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public Point(Point other) : this() {
       x_ = other.x_;
@@ -33,13 +40,17 @@ namespace Norvivio.Bl.Primitive {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public Point Clone() {
       return new Point(this);
     }
 
+
     /// <summary>Field number for the "x" field.</summary>
     public const int XFieldNumber = 1;
+
     private double x_;
+
     public double X {
       get { return x_; }
       set {
@@ -47,9 +58,12 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     /// <summary>Field number for the "y" field.</summary>
     public const int YFieldNumber = 2;
+
     private double y_;
+
     public double Y {
       get { return y_; }
       set {
@@ -57,9 +71,11 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as Point);
     }
+
 
     public bool Equals(Point other) {
       if (ReferenceEquals(other, null)) {
@@ -73,6 +89,7 @@ namespace Norvivio.Bl.Primitive {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (X != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(X);
@@ -83,13 +100,16 @@ namespace Norvivio.Bl.Primitive {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (X != 0D) {
@@ -105,6 +125,7 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (X != 0D) {
@@ -119,6 +140,7 @@ namespace Norvivio.Bl.Primitive {
       return size;
     }
 
+
     public void MergeFrom(Point other) {
       if (other == null) {
         return;
@@ -132,9 +154,11 @@ namespace Norvivio.Bl.Primitive {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -154,7 +178,6 @@ namespace Norvivio.Bl.Primitive {
         }
       }
     }
-
   }
 
   public sealed partial class Circle : pb::IMessage<Circle>
@@ -434,22 +457,29 @@ namespace Norvivio.Bl.Primitive {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<Rectangle> _parser = new pb::MessageParser<Rectangle>(() => new Rectangle());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<Rectangle> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Primitive.PrimitivesReflection.Descriptor.MessageTypes[3]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public Rectangle() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public Rectangle(Rectangle other) : this() {
       x_ = other.x_;
@@ -460,13 +490,17 @@ namespace Norvivio.Bl.Primitive {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public Rectangle Clone() {
       return new Rectangle(this);
     }
 
+
     /// <summary>Field number for the "x" field.</summary>
     public const int XFieldNumber = 1;
+
     private double x_;
+
     public double X {
       get { return x_; }
       set {
@@ -474,9 +508,12 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     /// <summary>Field number for the "y" field.</summary>
     public const int YFieldNumber = 2;
+
     private double y_;
+
     public double Y {
       get { return y_; }
       set {
@@ -484,9 +521,12 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     /// <summary>Field number for the "w" field.</summary>
     public const int WFieldNumber = 3;
+
     private double w_;
+
     public double W {
       get { return w_; }
       set {
@@ -494,9 +534,12 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     /// <summary>Field number for the "h" field.</summary>
     public const int HFieldNumber = 4;
+
     private double h_;
+
     public double H {
       get { return h_; }
       set {
@@ -504,9 +547,12 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     /// <summary>Field number for the "index" field.</summary>
     public const int IndexFieldNumber = 5;
+
     private int index_;
+
     public int Index {
       get { return index_; }
       set {
@@ -514,9 +560,11 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as Rectangle);
     }
+
 
     public bool Equals(Rectangle other) {
       if (ReferenceEquals(other, null)) {
@@ -533,6 +581,7 @@ namespace Norvivio.Bl.Primitive {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (X != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(X);
@@ -546,13 +595,16 @@ namespace Norvivio.Bl.Primitive {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (X != 0D) {
@@ -580,6 +632,7 @@ namespace Norvivio.Bl.Primitive {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (X != 0D) {
@@ -603,6 +656,7 @@ namespace Norvivio.Bl.Primitive {
       return size;
     }
 
+
     public void MergeFrom(Rectangle other) {
       if (other == null) {
         return;
@@ -625,9 +679,11 @@ namespace Norvivio.Bl.Primitive {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -659,7 +715,6 @@ namespace Norvivio.Bl.Primitive {
         }
       }
     }
-
   }
 
   public sealed partial class Ellipse : pb::IMessage<Ellipse>

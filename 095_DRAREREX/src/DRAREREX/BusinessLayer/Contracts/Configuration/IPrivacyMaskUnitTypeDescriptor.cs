@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.Contracts.Configuration
 {
     using Norvivio.Bl.Primitive;
-    using Norvivio.Bl.Primitive.PrivacyMask.Types;
+    using static Norvivio.Bl.Primitive.PrivacyMask.Types;
 
     /// <summary>
     /// Define privacy mask descriptor.

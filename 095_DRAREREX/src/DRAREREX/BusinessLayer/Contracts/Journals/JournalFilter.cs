@@ -10,6 +10,7 @@ using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
 using Google.Protobuf.Reflection;
 using Norvivio.Bl.Mmexport;
+using EEventType = Norvivio.Bl.Events.EEventType;
 
 
 namespace DRAREREX.BusinessLayer.Contracts.Journals

@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using System.Collections.Generic;
+using garvito.ngp.BusinessLayer;
 
 #nullable enable
 

@@ -4,6 +4,7 @@ using DRAREREX.Framework.Utility;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using Color = System.Drawing.Color;
 
 #nullable enable
 

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using DRAREREX.Framework.Utility;
 using Norvivio.Bl.Security;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 

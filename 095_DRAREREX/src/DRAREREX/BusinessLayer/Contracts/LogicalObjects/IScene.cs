@@ -2,6 +2,7 @@ using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts;
 using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 {

@@ -8,6 +8,14 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
     {
         Any,
         SpecificRoles,
-        NotShare
+        NotShare,
+
+        // The names other versions of the map code use for the same kinds.
+        Public = Any,
+        ByRole = SpecificRoles,
+        SharedKindRoles = SpecificRoles,
+        Private = NotShare,
+        SharedKindNone = NotShare,
+        PrivateForCurrentUser = NotShare
     }
 }

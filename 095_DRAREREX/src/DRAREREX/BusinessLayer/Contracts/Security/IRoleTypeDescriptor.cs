@@ -96,8 +96,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         [UpdateSourceTrigger(EUpdateSourceTrigger.PropertyChanged)]
         [TypeConverter(typeof(SerializableValuePairTypeConverter))]
         [ValueList(typeof(AccessValuePair), MemberName = nameof(AccessValuePair.Permissions), MemberType = typeof(TelemetryPriority))]
-        [DefaultValue(ETelemetryPriority.TelemetryPriorityUnspecified)]
-        ETelemetryPriority DefaultTelemetryPriority { get; set; }
+        [DefaultValue(Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityUnspecified)]
+        Norvivio.Bl.Security.ETelemetryPriority DefaultTelemetryPriority { get; set; }
 
         [LocalizableDisplayName("PermissionConfigurationDialog_DefaultPluginAccess")]
         [Description("PermissionConfigurationDialog_DefaultPluginAccess")]

@@ -23,12 +23,12 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
         /// <summary>
         /// List visualizations for acfa components and caches visualizations for latter access
         /// </summary>
-        Task<IDictionary<AcfaComponent, IEnumerable<Visualization>>> ListVisualizationsAsync(IEnumerable<AcfaComponent> components, CancellationToken token);
+        Task<IDictionary<AcfaComponent, IEnumerable<Norvivio.Bl.Acfa.Visualization>>> ListVisualizationsAsync(IEnumerable<AcfaComponent> components, CancellationToken token);
 
         /// <summary>
         /// List visualizations for acfa component and caches visualizations for latter access
         /// </summary>
-        Task<IEnumerable<Visualization>> ListVisualizationsAsync(AcfaComponent component, CancellationToken token);
+        Task<IEnumerable<Norvivio.Bl.Acfa.Visualization>> ListVisualizationsAsync(AcfaComponent component, CancellationToken token);
 
         /// <summary>
         /// List states for acfa component and caches visualizations for latter access

@@ -12,6 +12,7 @@ using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 using ComponentType = DRAREREX.BusinessLayer.Contracts.Domain.Component.ComponentType;
 
 namespace DRAREREX.BusinessLayer.Contracts.Services

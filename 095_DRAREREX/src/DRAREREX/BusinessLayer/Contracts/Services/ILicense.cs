@@ -7,6 +7,7 @@ using LicenseServiceStatus = Norvivio.Bl.License.LicenseServiceStatus;
 using Constraints = Norvivio.Bl.License.Constraints;
 using static Norvivio.Bl.Events.LicenseServiceEvent.Types;
 using ValueOneofCase = Norvivio.Bl.Events.LicenseServiceEvent.ValueOneofCase;
+using Status = Norvivio.Bl.Events.LicenseServiceEvent.Types.Status;
 
 namespace DRAREREX.BusinessLayer.Contracts.Services
 {

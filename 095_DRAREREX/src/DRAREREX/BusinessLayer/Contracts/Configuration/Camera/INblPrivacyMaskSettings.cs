@@ -1,6 +1,6 @@
 namespace DRAREREX.BusinessLayer.Contracts.Configuration.Camera
 {
-    using Norvivio.Bl.Settings.GDPRSettings.Types;
+    using static Norvivio.Bl.Settings.GDPRSettings.Types;
 
     /// <summary>
     /// Defines settings contract for new privacy mask applying feature.

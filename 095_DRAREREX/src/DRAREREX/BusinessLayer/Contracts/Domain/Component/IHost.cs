@@ -1,8 +1,10 @@
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using System;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
-namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
+namespace garvito.ngp.BusinessLayer;
 
 /// <summary>
 /// A host node with a domain, an online status and a remote file system.

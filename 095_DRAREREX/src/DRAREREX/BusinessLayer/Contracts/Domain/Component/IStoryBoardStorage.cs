@@ -1,5 +1,6 @@
 using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 

@@ -1,7 +1,7 @@
 using System;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
-using Norvivio.Bl.Events.Alert.Types;
+using static Norvivio.Bl.Events.Alert.Types;
 using Norvivio.Bl.Layout;
 using Newtonsoft.Json;
 

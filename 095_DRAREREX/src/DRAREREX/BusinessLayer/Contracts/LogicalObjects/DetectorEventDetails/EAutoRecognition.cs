@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Norvivio.Bl.Events.DetectorEvent.Types;
+using static Norvivio.Bl.Events.DetectorEvent.Types;
 using garvito.ngp.BusinessLayer.DetectorEventDetails;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.DetectorEventDetails

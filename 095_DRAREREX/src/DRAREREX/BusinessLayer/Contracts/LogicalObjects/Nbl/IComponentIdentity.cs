@@ -1,7 +1,7 @@
 using DRAREREX.Framework.Utility;
 using System;
 
-namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl
+namespace DRAREREX.BusinessLayer.Contracts.Domain.Component
 {
     /// <summary>
     /// Component identity.

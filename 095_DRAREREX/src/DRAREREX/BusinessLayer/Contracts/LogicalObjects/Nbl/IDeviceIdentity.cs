@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl
 {
     /// <summary>

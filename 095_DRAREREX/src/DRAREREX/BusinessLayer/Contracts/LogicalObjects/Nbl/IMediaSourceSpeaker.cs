@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl.Domain;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl
 {

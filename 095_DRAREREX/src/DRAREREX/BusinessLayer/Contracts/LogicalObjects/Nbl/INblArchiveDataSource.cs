@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using garvito.ngp.BusinessLayer.Archive;
 using Norvivio.Bl.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl
 {

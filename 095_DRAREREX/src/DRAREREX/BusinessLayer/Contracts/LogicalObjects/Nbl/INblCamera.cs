@@ -12,6 +12,8 @@ using Norvivio.Bl.Security;
 using System.Threading.Tasks;
 using Norvivio.Bl.Primitive;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl
 {

@@ -1,0 +1,14 @@
+namespace DRAREREX.BusinessLayer.Contracts.Domain.Archive
+{
+    /// <summary>
+    /// State of the binding of a source to an archive.
+    /// </summary>
+    public enum ArchiveState
+    {
+        Disabled,
+        Enabled,
+        Activating,
+        NotFound,
+        NoConnection,
+    }
+}

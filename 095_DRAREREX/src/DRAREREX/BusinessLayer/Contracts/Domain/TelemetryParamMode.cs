@@ -1,0 +1,19 @@
+namespace DRAREREX.BusinessLayer.Contracts.Domain
+{
+    /// <summary>
+    /// How a telemetry command gives its value: as a position, as a step from the current one, as a
+    /// speed vector, or left to the device. The short names are those other callers use.
+    /// </summary>
+    public enum TelemetryParamMode
+    {
+        UnknownMode,
+        AbsoluteMode,
+        RelMode,
+        VecMode,
+        Automatic,
+        Absolute = AbsoluteMode,
+        Relative = RelMode,
+        Continuous = VecMode,
+        Auto = Automatic,
+    }
+}

@@ -1,0 +1,15 @@
+namespace DRAREREX.BusinessLayer.Contracts.Map
+{
+    /// <summary>
+    /// Format of a map image or tile: raw tile data, a bitmap (BMP is the name the image resources
+    /// use for it) or a vector drawing; Unknown when a file could not be recognized.
+    /// </summary>
+    public enum ImageType
+    {
+        Unknown,
+        Data,
+        Bitmap,
+        BMP = Bitmap,
+        Svg,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Norvivio.Bl.Primitive
+{
+    /// <summary>
+    /// The rectangle message (left, top, width and height) seen as a desktop rectangle.
+    /// </summary>
+    public sealed partial class Rectangle
+    {
+        /// <summary>
+        /// A rectangle without area, such as a message whose sizes were never set.
+        /// </summary>
+        public bool IsEmpty => W <= 0 || H <= 0;
+    }
+}

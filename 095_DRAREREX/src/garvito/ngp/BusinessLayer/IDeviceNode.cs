@@ -1,0 +1,9 @@
+namespace garvito.ngp.BusinessLayer
+{
+    /// <summary>
+    /// A device of the domain that is not a camera (an access-control or GPS device and the like).
+    /// </summary>
+    public interface IDeviceNode : IComponent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace garvito.ngp.BusinessLayer
+{
+    /// <summary>
+    /// A notifier of a host that sends mail or SMS messages.
+    /// </summary>
+    public interface INotifier : IComponent
+    {
+    }
+}
