@@ -82,7 +82,7 @@ namespace ManagementConsole {
 		public void Update(string domainName, string hostName, EHostState hostState) {
 			TreeNode oldHostNode = NodesManager.FindHostNode(hostName);
 			if (oldHostNode != null) {
-				if (hostState == EHostState.Stopped) {
+				if (hostState == EHostState.HOST_STOPPED) {
 					// Both checks can fire, so Reset may run twice for the same domain.
 					NodesManager.Reset(domainName);
 				}
@@ -147,7 +147,7 @@ namespace ManagementConsole {
 		public void Update(string hostName, EHostState hostState) {
 			TreeNode oldHostNode = NodesManager.FindHostNode(hostName);
 			if (oldHostNode != null) {
-				if (hostState == EHostState.Stopped) {
+				if (hostState == EHostState.HOST_STOPPED) {
 					NodesManager.RemoveHostNode(oldHostNode);
 				} else {
 					HostNodeExistsState st = new HostNodeExistsState(NodesManager);
@@ -155,7 +155,7 @@ namespace ManagementConsole {
 				}
 			} else {
 				// create new host node under free hosts node (with empty domain name)
-				if (hostState != EHostState.Stopped) {
+				if (hostState != EHostState.HOST_STOPPED) {
 					HostNodeNotExistsState st = new HostNodeNotExistsState(NodesManager);
 					st.Update("", hostName, hostState);
 				}
@@ -211,15 +211,15 @@ namespace ManagementConsole {
 		/// </summary>
 		public void Update(TreeNode hostNode, EHostState hostState) {
 			switch (hostState) {
-			case EHostState.Starting:
+			case EHostState.HOST_STARTED:
 				NodesManager.ShowStartedHostNode(hostNode);
 				break;
-			case EHostState.Stopped:
-			case EHostState.Stopping:
+			case EHostState.HOST_STOPPED:
+			case EHostState.HOST_CRASHED:
 				NodesManager.ShowStoppedHostNode(hostNode);
 				break;
-			case EHostState.Unlicensed:
-			case EHostState.VersionMismatch:
+			case EHostState.HOST_FORBIDDEN:
+			case EHostState.HOST_ALIEN:
 				NodesManager.ShowAlienHostNode(hostNode);
 				break;
 			}

@@ -392,7 +392,8 @@ namespace ManagementConsole
                         domainNode.Nodes.Clear();
                 }
             }
-            theTreeView.Nodes.Remove(hostNode);
+            // The host sits under its domain node, so it is removed from there.
+            hostNode.Remove();
             if (domainNode.Nodes.Count == 0)
                 theTreeView.Nodes.Remove(domainNode);
         }
@@ -686,7 +687,8 @@ namespace ManagementConsole
 
         private void RemoveObject(TreeNode node)
         {
-            theTreeView.Nodes.Remove(node);
+            // The object sits under its host node, so it is removed from there.
+            node.Remove();
         }
 
         /// <summary>
@@ -756,7 +758,8 @@ namespace ManagementConsole
         {
             lock( rolesDomainNode )
             {
-                rolesDomainNode.Nodes.Remove(node);
+                // The object sits under its role node, so it is removed from there.
+                node.Remove();
             }
         }
 
@@ -976,11 +979,11 @@ namespace ManagementConsole
                 // создаем тикет
                 Ticket[] tickets = new Ticket[1];
                 // The domain is read from the console's own host, not from the host being added.
-                tickets[0].DomainName = GetHostDomainName(m_hostName);
-                tickets[0].HostName = hostName;
-                tickets[0].Ior = "";
-                tickets[0].Type = ETicketType.E_TICKET_CREATE_HOST;
-                tickets[0].TimeCreation = Utils.ToPosixString(DateTime.UtcNow);
+                tickets[0].Domain = GetHostDomainName(m_hostName);
+                tickets[0].Node = hostName;
+                tickets[0].Endpoints = "";
+                tickets[0].Type = ETicketType.E_ADDING;
+                tickets[0].Timestamp = Utils.ToPosixString(DateTime.UtcNow);
                 try
                 {
                     // Добавляем хост в домен
@@ -1079,11 +1082,11 @@ namespace ManagementConsole
                 Ticket[] tickets = new Ticket[1];
 
 
-                tickets[0].DomainName = DomainName;
-                tickets[0].HostName = hostName;
-                tickets[0].Ior = "";
-                tickets[0].Type = ETicketType.E_TICKET_REMOVE_HOST;
-                tickets[0].TimeCreation = Utils.ToPosixString(DateTime.UtcNow);
+                tickets[0].Domain = DomainName;
+                tickets[0].Node = hostName;
+                tickets[0].Endpoints = "";
+                tickets[0].Type = ETicketType.E_REMOVING;
+                tickets[0].Timestamp = Utils.ToPosixString(DateTime.UtcNow);
 
                 HostAgent theHost = this.GetDomainHost();
                 if (theHost != null)
@@ -1163,7 +1166,7 @@ namespace ManagementConsole
 
                     // ищем, нет ли такого объекта уже в хосте
                     TreeNode[] find_node_res = hostNode.Nodes.Find(obj.uid, false);
-                    // An E_OBJECT_CREATED event may already have added this node, so an existing
+                    // An S_Added event may already have added this node, so an existing
                     // one is selected instead of adding a duplicate.
                     if (find_node_res.Length == 0)
                     {
@@ -1203,10 +1206,10 @@ namespace ManagementConsole
 
         #region Helpers
         /// <summary>
-        /// Host- and role-typed names are system objects, handled by OnSystemEvents. A user-typed
-        /// name with an empty ObjectType is the role itself; other user names are objects inside a
-        /// role, and both of these go to OnGuiEvents. Anything else is logged and returned as
-        /// unknown, which both handlers ignore.
+        /// Objects of a host ("hosts/h/T.i") are system objects, handled by OnSystemEvents. A role
+        /// name with an empty ObjectType ("roles/r") is the role itself; objects inside a role
+        /// ("roles/r/T.i") are user objects, and both of these go to OnGuiEvents. Anything else is
+        /// logged and returned as unknown, which both handlers ignore.
         /// </summary>
         private EventProviderType ResolveEventProvider(string name)
         {
@@ -1214,10 +1217,10 @@ namespace ManagementConsole
             ENameType type = objName.NameType;
             switch( type )
             {
-                case ENameType.E_NAME_TYPE_HOST:
-                case ENameType.E_NAME_TYPE_ROLE:
+                case ENameType.NameTypeObject:
                     return EventProviderType.E_EVENT_SYSTEM_OBJECT;
-                case ENameType.E_NAME_TYPE_USER:
+                case ENameType.NameTypeRole:
+                case ENameType.NameTypeUser:
                     if (objName.ObjectType.Length == 0)
                         return EventProviderType.E_EVENT_ROLE;
                     else
@@ -1259,9 +1262,9 @@ namespace ManagementConsole
 
                 switch (st.Status)
                 {
-                    case EStatus.E_OBJECT_CREATED:
+                    case EStatus.S_Added:
                         {
-                            // CREATED only adds a missing node, so a repeated event leaves the
+                            // S_Added only adds a missing node, so a repeated event leaves the
                             // tree unchanged.
                             TreeNode[] find_res = hostNode.Nodes.Find(uid, false);
                             if (find_res.Length == 0)
@@ -1273,7 +1276,7 @@ namespace ManagementConsole
                             break;
                         }
 
-                    case EStatus.E_OBJECT_DELETED:
+                    case EStatus.S_Removed:
                         {
                             // Searches the whole tree, not just this host, and removes only the
                             // first match.
@@ -1286,12 +1289,12 @@ namespace ManagementConsole
                             break;
                         }
 
-                    case EStatus.E_OBJECT_UNMOUNTED:
-                    case EStatus.E_OBJECT_MOUNTED:
-                    case EStatus.E_OBJECT_UNDEFINED:
+                    case EStatus.S_Stopped:
+                    case EStatus.S_Started:
+                    case EStatus.S_Abended:
                         {
                             // A status change for an object not yet shown creates its node first,
-                            // so status events do not depend on a prior CREATED.
+                            // so status events do not depend on a prior S_Added.
                             TreeNode objNode = null;
                             TreeNode[] find_node_res = hostNode.Nodes.Find(uid, false);
                             if (find_node_res.Length == 0)
@@ -1306,12 +1309,12 @@ namespace ManagementConsole
                             // update object status status
                             IObjectInfo info = (objNode.Tag as IObjectInfo);
                             // The status is stored on the IObjectInfo in the Tag, which
-                            // objectContextMenu_Opening reads to enable Start or Stop. UNMOUNTED
-                            // and UNDEFINED both lead to StopService below.
+                            // objectContextMenu_Opening reads to enable Start or Stop. S_Stopped
+                            // and S_Abended both lead to StopService below.
                             info.status = st.Status;
                             objNode.ImageKey = objNode.SelectedImageKey = manager.GetImageKey(info.type, info.status);
                             // Try to start/stop object in manager (if it is created)
-                            if (st.Status == EStatus.E_OBJECT_MOUNTED)
+                            if (st.Status == EStatus.S_Started)
                                 manager.StartService(uid);
                             else
                                 manager.StopService(uid);
@@ -1325,7 +1328,7 @@ namespace ManagementConsole
         {
             switch (st.Status)
             {
-                case EStatus.E_OBJECT_CREATED:
+                case EStatus.S_Added:
                     {
                         // ObjectParent is the role name. In this block objNode holds the role node
                         // and roleNode the new object node. A role missing from the tree is
@@ -1356,7 +1359,7 @@ namespace ManagementConsole
                         break;
                     }
 
-                case EStatus.E_OBJECT_DELETED:
+                case EStatus.S_Removed:
                     {
                         lock( rolesDomainNode )
                         {
@@ -1364,7 +1367,8 @@ namespace ManagementConsole
                             // role; only the first match is removed.
                             TreeNode[] find_res = rolesDomainNode.Nodes.Find(uid, true);
                             if(find_res.Length > 0)
-                                rolesDomainNode.Nodes.Remove(find_res[0]);
+                                // The object sits under its role node, so it is removed from there.
+                                find_res[0].Remove();
                         }
                         break;
                     }
@@ -1378,7 +1382,7 @@ namespace ManagementConsole
             string roleName = objName.ObjectParent;
             switch (st.Status)
             {
-                case EStatus.E_OBJECT_CREATED:
+                case EStatus.S_Added:
                     {
                         lock( rolesDomainNode )
                         {
@@ -1393,7 +1397,7 @@ namespace ManagementConsole
                         break;
                     }
 
-                case EStatus.E_OBJECT_DELETED:
+                case EStatus.S_Removed:
                     {
                         lock( rolesDomainNode )
                         {
@@ -1420,25 +1424,25 @@ namespace ManagementConsole
 
             switch( obj.status )
             {
-                case EStatus.E_OBJECT_MOUNTED:
+                case EStatus.S_Started:
                     miStart.Enabled = startWithDepItem.Enabled = false;
                     miStop.Enabled = stopWithDepItem.Enabled = true;
                     break;
 
-                case EStatus.E_OBJECT_UNMOUNTED:
+                case EStatus.S_Stopped:
                     miStart.Enabled = startWithDepItem.Enabled = true;
                     miStop.Enabled = stopWithDepItem.Enabled = false;
                     break;
 
-                case EStatus.E_OBJECT_UNDEFINED:
+                case EStatus.S_Abended:
                     miStart.Enabled = startWithDepItem.Enabled = true;
                     miStop.Enabled = stopWithDepItem.Enabled = false;
                     break;
-                case EStatus.E_OBJECT_DELETED:
+                case EStatus.S_Removed:
                     miStart.Enabled = startWithDepItem.Enabled = false;
                     miStop.Enabled = stopWithDepItem.Enabled = false;
                     break;
-                case EStatus.E_OBJECT_CREATED:
+                case EStatus.S_Added:
                     miStart.Enabled = startWithDepItem.Enabled = true;
                     miStop.Enabled = stopWithDepItem.Enabled = false;
                     break;
@@ -1511,7 +1515,7 @@ namespace ManagementConsole
                                     try
                                     {
                                         // Domain Name is actually set on HOST
-                                        manager.HostAgent.GetDomain().SetName(textBox.Text);
+                                        manager.HostAgent.GetDomain().SetFriendlyName(textBox.Text);
                                         Reset(textBox.Text);
                                     }
                                     catch (Exception ex)
@@ -1627,7 +1631,7 @@ namespace ManagementConsole
 
         /// <summary>
         /// Only nodes whose Tag is IObjectInfo can be deleted. The node is not removed here; it
-        /// goes when the E_OBJECT_DELETED event reaches UpdateSystemObject.
+        /// goes when the S_Removed event reaches UpdateSystemObject.
         /// </summary>
         private void DeleteObject(TreeNode tn)
         {
@@ -1724,7 +1728,7 @@ namespace ManagementConsole
 
             try
             {
-                // The new role node goes under the single roles root. A later role CREATED event
+                // The new role node goes under the single roles root. A later role S_Added event
                 // finds it by name and adds nothing.
                 manager.CreateRole(dlg.RoleName);
                 TreeNode tn = CreateRoleNode(dlg.RoleName);

@@ -154,6 +154,10 @@ namespace garvito.ru.InfraServer {
     [ThrowsIdlException(typeof(garvito.ru.InfraServer.Dictionary_package.InvalidInfo))]
     [ThrowsIdlException(typeof(garvito.ru.InfraServer.InvalidName))]
     garvito.ru.InfraServer.DictionaryBase_package.ActivationInfo GetActivationInfo([IdlSequence(0L)]omg.org.CosNaming.NameComponent[] theLocalName);
+
+    [FromIdlName("DescribeOfferTypes")]
+    [return: IdlSequence(0L)]
+    garvito.ru.InfraServer.Dictionary_package.OfferTypeInfo[] DescribeOfferTypes();
   }
 
 

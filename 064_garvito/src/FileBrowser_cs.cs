@@ -382,6 +382,10 @@ namespace garvito.ru{
             [global::Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.InfraServer.PermissionError))]
             [global::Ch.Elca.Iiop.Idl.FromIdlNameAttribute("isRawPartition")]
             bool isRawPartition();
+            [global::Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.InfraServer.PermissionError))]
+            [global::Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.InfraServer.OutOfSpace))]
+            [global::Ch.Elca.Iiop.Idl.FromIdlNameAttribute("putData")]
+            void putData(garvito.ru.InfraServer.BlobIterator data);
         }
         /// <summary>
         /// Base interface for File and Folder. Its operations are inherited through the IDL
@@ -483,6 +487,11 @@ namespace garvito.ru{
             [global::Ch.Elca.Iiop.Idl.FromIdlNameAttribute("isMountPoint")]
             [global::Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.InfraServer.PermissionError))]
             bool isMountPoint();
+            [global::Ch.Elca.Iiop.Idl.FromIdlNameAttribute("hasRawContent")]
+            bool hasRawContent();
+            [global::Ch.Elca.Iiop.Idl.ThrowsIdlExceptionAttribute(typeof(garvito.ru.InfraServer.PermissionError))]
+            [global::Ch.Elca.Iiop.Idl.FromIdlNameAttribute("getRawContent")]
+            garvito.ru.InfraServer.File getRawContent();
         }
     }
 }

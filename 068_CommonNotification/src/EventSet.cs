@@ -178,13 +178,14 @@ namespace CommonNotification
             }
         }
 
-        public bool Expand(garvito.ru.Notification._Event[] events)
+        /// <summary>Takes the bodies of the events, as ActiveConsumer hands them on (see ReceiveDelegate).</summary>
+        public bool Expand(object[] events)
         {
             TypeCode[] zTypeCodes = new TypeCode[events.Length];
 
             for (int i = 0; i < events.Length; i++)
             {
-                zTypeCodes[i] = orb.create_tc_for(events[i].Body);
+                zTypeCodes[i] = orb.create_tc_for(events[i]);
             }
 
             return this.Expand(zTypeCodes);

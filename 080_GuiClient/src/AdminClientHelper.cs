@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using ConfiguratorInterface;
 using garvito.ngp.Common;
+using garvito.ngp.Application;
 using garvito.ngp.Common.Logging;
 using garvito.ngp.Component;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using ConfigRepository = garvito.ru.InfraServer._New.ConfigRepository;
 using omg.org.CosNaming;
-using Attribute = garvito.ru.InfraServer._New.Attribute;
 using System.Runtime.Remoting;
 
 namespace GuiClient
@@ -16,12 +17,12 @@ namespace GuiClient
     /// Per-node admin facade: resolves the node's config repository, execution manager, trading and
     /// offers through the root container and routes changes into the shared transaction.
     /// </summary>
-    public class AdminClientHelper : IAdminClientHelper
+    public partial class AdminClientHelper : IAdminClientHelper
     {
         private readonly IContainer _rootContainer;
         private string _node;
         private readonly object _configManagersGuard = new object();
-        private readonly IContainer _configContainer;
+        private readonly IContainerTrans _configContainer;
         private ExecutionManagerHelper _executionManager;
         private Robust<HostAgent> _hostAgent;
         private Robust<ConfigRepository> _configRepository;
@@ -110,7 +111,7 @@ namespace GuiClient
             }
         }
 
-        public IContainer ConfigContainer
+        public IContainerTrans ConfigContainer
         {
             get { return _configContainer; }
         }

@@ -30,7 +30,7 @@ namespace GuiClient
             _configManager = new garvito.ngp.Common.Robust<garvito.ru.InfraServer.ConfigManager>(() => container.RootNamingContext.resolve_str(managerStr) as garvito.ru.InfraServer.ConfigManager);
             // The repository wrapper is created once here; if this call does not run the delegate,
             // _configRepoNew stays null.
-            _configManager.ExecuteMethod(manager => { _configRepoNew = new ConfigRepoNew(container, manager.ConfigRepository); });
+            _configManager.ExecuteMethod(manager => { _configRepoNew = new ConfigRepoNew(container, manager.ConfigRepository()); });
         }
 
         /// <summary>
@@ -53,16 +53,31 @@ namespace GuiClient
         /// <summary>
         /// Получить репозиторий
         /// </summary>
-        public garvito.ru.InfraServer._New.ConfigRepository ConfigRepository
+        public garvito.ru.InfraServer._New.ConfigRepository ConfigRepository()
         {
-            get
-            {
-                garvito.ru.InfraServer._New.ConfigRepository result = null;
-                // Each access calls the remote manager again; result stays null if the delegate is
-                // not run.
-                _configManager.ExecuteMethod(manager => { result = manager.ConfigRepository; });
-                return result;
-            }
+            garvito.ru.InfraServer._New.ConfigRepository result = null;
+            // Each call calls the remote manager again; result stays null if the delegate is
+            // not run.
+            _configManager.ExecuteMethod(manager => { result = manager.ConfigRepository(); });
+            return result;
+        }
+
+        /// <summary>
+        /// Резервная копия конфигурации сервера
+        /// </summary>
+        public garvito.ru.InfraServer.BlobIterator Backup()
+        {
+            garvito.ru.InfraServer.BlobIterator result = null;
+            _configManager.ExecuteMethod(manager => { result = manager.Backup(); }, e => { throw e; });
+            return result;
+        }
+
+        /// <summary>
+        /// Восстановить конфигурацию сервера из резервной копии
+        /// </summary>
+        public void Restore(garvito.ru.InfraServer.BlobIterator it)
+        {
+            _configManager.ExecuteMethod(manager => manager.Restore(it), e => { throw e; });
         }
     }
 }

@@ -64,7 +64,7 @@ namespace GuiClient
                                                   var manager = namingContext.resolve_str(path) as ConfigManager;
                                                   _New.ConfigRepository rslt = null;
                                                   if (null != manager)
-                                                      rslt = manager.ConfigRepository;
+                                                      rslt = manager.ConfigRepository();
                                                   return rslt;
                                               });
         }
@@ -72,9 +72,11 @@ namespace GuiClient
         private Robust<_New.ConfigRepository> LookupRepoFor(NameComponent[] name)
         {
             var key = ObjectName.Parse(name);
-            // Relative names have no host part and always go to the default repository registered
-            // under the empty key.
-            if (key.NameType == ENameType.ComponentRelative || key.NameType == ENameType.AccessPointRelative)
+            // Relative names and the objects of a role have no host part and always go to the
+            // default repository registered under the empty key (a role's wrapper holds that role's
+            // repository there).
+            if (key.NameType == ENameType.ComponentRelative || key.NameType == ENameType.AccessPointRelative ||
+                key.NameType == ENameType.NameTypeUser)
                 return _peers[""];
             Robust<_New.ConfigRepository> peer;
             // A repository for a new parent host is created on first use and cached. The
@@ -124,9 +126,8 @@ namespace GuiClient
             var diff = makeConfigPacket(name, configIterator, metaConfig, offers, metaOffers);
             Robust<_New.ConfigRepository> theRepo;
 
-            // The commit carries BaseRevision read from repo.Current; when another client commits
-            // first the store throws XCurrentStateChanged and the whole step is retried with a
-            // fresh revision. The packet is built once, outside the loop.
+            // When another client commits first the store throws XCurrentStateChanged and the whole
+            // step is retried. The packet is built once, outside the loop.
             while (true) // for XCurrentStateChanged
                 try
                 {
@@ -134,16 +135,15 @@ namespace GuiClient
                     theRepo.ExecuteMethod(delegate(_New.ConfigRepository repo)
                                           {
                                               var cs = default(SChangeSet);
-                                              cs.BaseRevision = repo.Current;
                                               cs.Created = new SConfigPacket[0]; // создаваться нечему
                                               // With no metaConfig nothing is put in Modified or
                                               // Removed; the members stay null in the default
                                               // struct and the commit is sent that way.
                                               if (metaConfig != null)
                                               {
-                                                  // A Deferred startup type sends the packet as a
+                                                  // A deleted (ST_DELETED) startup type sends the packet as a
                                                   // removal rather than a modification.
-                                                  if (metaConfig.Value.eStartupType == StartupType.Deferred)
+                                                  if (metaConfig.Value.eStartupType == StartupType.ST_DELETED)
                                                   {
                                                       cs.Modified = new SConfigPacket[0];
                                                       cs.Removed = new[] {diff};
@@ -204,7 +204,6 @@ namespace GuiClient
                     theRepo.ExecuteMethod(delegate(_New.ConfigRepository repo)
                                           {
                                               SChangeSet cs;
-                                              cs.BaseRevision = repo.Current;
                                               cs.Created = new[] {diff}; // создаётся!!!
                                               cs.Modified = new SConfigPacket[0];
                                               cs.Removed = new SConfigPacket[0];
@@ -322,7 +321,6 @@ namespace GuiClient
                                               var diff = ConfigPacket.Empty();
                                               diff.ServiceName = name;
                                               SChangeSet cs;
-                                              cs.BaseRevision = repo.Current;
                                               cs.Created = new SConfigPacket[0]; // создаваться нечему
                                               cs.Modified = new SConfigPacket[0]; // модифицироваться нечему
                                               cs.Removed = new[] {diff};
@@ -422,7 +420,7 @@ namespace GuiClient
                 // The whole blob is read in one call, from offset 0 to the length reported by
                 // GetInfo.
                 using (var stream = new MemoryStream(itr.GetContent(0, length)))
-                    config = BoostConfig.Deserialize(stream, configType);
+                    config = (BoostConfig)BoostConfig.Deserialize(stream, configType);
 
                 if (itr != null)
                 {
@@ -491,7 +489,7 @@ namespace GuiClient
             if (null != configIterator)
             {
                 packet.Mask |= 1;
-                packet.Main = configIterator;
+                packet.Main = ConfigPacket.ToMain(configIterator);
             }
             if (metaConfig.HasValue)
             {
@@ -524,7 +522,7 @@ namespace GuiClient
 
         private BlobIterator extractMainConfig(SConfigPacket packet)
             {
-                var config = (packet.Mask & 1) != 0 ? packet.Main : null;
+                var config = (packet.Mask & 1) != 0 ? ConfigPacket.ToBlobIterator(packet.Main) : null;
                 return config;
             }
 
@@ -572,7 +570,7 @@ namespace GuiClient
                 var packet = new SConfigPacket();
                 
                 theRepo.ExecuteMethod(
-                    repo => repo.GetConfigPart(name, mask, string.Empty),
+                    repo => repo.GetConfigPart(name, mask),
                     configPacket => { packet = configPacket; },
                     e =>
                     {

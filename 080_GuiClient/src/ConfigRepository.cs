@@ -6,8 +6,8 @@ using garvito.ngp.Common;
 using garvito.ngp.Common.Logging;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using ConfigRepository = garvito.ru.InfraServer._New.ConfigRepository;
 using omg.org.CosNaming;
-using Attribute = garvito.ru.InfraServer._New.Attribute;
 
 
 namespace GuiClient
@@ -121,11 +121,11 @@ namespace GuiClient
         }
 
         /// <summary>
-        /// Always reports FINISHED, with no call to the inner repository, whatever the commit id.
+        /// Always reports ECAS_Success, with no call to the inner repository, whatever the commit id.
         /// </summary>
         public ECommitAsyncState CommitAsyncIsFinished(string commitId)
         {
-            return ECommitAsyncState.FINISHED;
+            return ECommitAsyncState.ECAS_Success;
         }
     }
 

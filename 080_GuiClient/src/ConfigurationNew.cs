@@ -33,7 +33,7 @@ namespace GuiClient
 				ConfigManager cm = namingContext.resolve_str(mgrName) as ConfigManager;
 				ConfigRepository repo = null;
 				if (cm != null)
-					repo = cm.ConfigRepository;
+					repo = cm.ConfigRepository();
 				return repo;
 			});
 		}
@@ -67,7 +67,7 @@ namespace GuiClient
         			else
         				throw new Failure();
         		});
-        	theConfigDocument = configPacket.Main;
+        	theConfigDocument = ConfigPacket.ToBlobIterator(configPacket.Main);
             theRevisionInfo = new RevisionInfo(0, string.Empty);
         }
 
@@ -88,7 +88,7 @@ namespace GuiClient
 			_repo.ExecuteMethod(
 				delegate(ConfigRepository repo)
 				{
-					configPacket = repo.GetConfigPart(_nameLocal, 2, string.Empty);
+					configPacket = repo.GetConfigPart(_nameLocal, 2);
 				},
 				delegate (Exception e)
 				{
@@ -122,11 +122,10 @@ namespace GuiClient
         			_repo.ExecuteMethod(
         				method = delegate(ConfigRepository repo)
         				{
-							SIdSet baseRevision = repo.Current;
 							SConfigPacket configPacket = ConfigPacket.Empty();
 							configPacket.Mask = 3;
 							configPacket.ServiceName = _nameLocal;
-							configPacket.Main = configDocument;
+							configPacket.Main = ConfigPacket.ToMain(configDocument);
 							Converter.Convert(metaConfig, ref configPacket.Meta);
 							if (offers != null)
 							{
@@ -134,7 +133,6 @@ namespace GuiClient
 								Converter.Convert(offers, ref configPacket.Offers);
 							}
 							SChangeSet cs;
-							cs.BaseRevision = baseRevision;
 							cs.Created = new SConfigPacket[0];
 							if (metaConfig.eStartupType == StartupType.ST_DELETED)
 							{
@@ -158,7 +156,7 @@ namespace GuiClient
 						});
 					break;
 				}
-				catch (ConfigRepository_package.XCurrentStateChanged)
+				catch (garvito.ru.InfraServer._New.ConfigRepository_package.XCurrentStateChanged)
 				{
 				}
 				catch

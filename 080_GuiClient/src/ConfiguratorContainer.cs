@@ -12,7 +12,6 @@ using garvito.ngp.Application;
 using garvito.ngp.Common;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer.Configuration_package;
-using garvito.ru.GuiRepository;
 
 using System.Xml.Serialization;
 using System.IO;
@@ -24,7 +23,7 @@ namespace GuiClient
 	{
 		private static XmlSerializer _xmlSerializer = new XmlSerializer(typeof(MetaConfig));
 
-		private IContainer components;
+		private System.ComponentModel.IContainer components;
 
 		private ManagerImpl _manager;
 		private IConfigurator _configurator;
@@ -293,9 +292,9 @@ namespace GuiClient
 		{
 			switch (_metaConfig.eStartupType)
 			{
-				case StartupType.EST_Automatic: comboStartupType.SelectedIndex = comboStartupType.Items.IndexOf("Automatic"); break;
-				case StartupType.EST_Manual: comboStartupType.SelectedIndex = comboStartupType.Items.IndexOf("Manual"); break;
-				case StartupType.EST_Disabled: comboStartupType.SelectedIndex = comboStartupType.Items.IndexOf("Disabled"); break;
+				case StartupType.ST_AUTOMATIC: comboStartupType.SelectedIndex = comboStartupType.Items.IndexOf("Automatic"); break;
+				case StartupType.ST_MANUAL: comboStartupType.SelectedIndex = comboStartupType.Items.IndexOf("Manual"); break;
+				case StartupType.ST_DISABLED: comboStartupType.SelectedIndex = comboStartupType.Items.IndexOf("Disabled"); break;
 			}
 
 			editLauncherID.Text = _metaConfig.sLauncherID;
@@ -397,9 +396,9 @@ namespace GuiClient
 			
 			// The combo item text is matched to the enum. If nothing is selected, the stored
 			// startup type is kept.
-			if (comboStartupType.SelectedIndex == comboStartupType.Items.IndexOf("Automatic")) _metaConfig.eStartupType = StartupType.EST_Automatic;
-			else if (comboStartupType.SelectedIndex == comboStartupType.Items.IndexOf("Manual")) _metaConfig.eStartupType = StartupType.EST_Manual;
-			else if (comboStartupType.SelectedIndex == comboStartupType.Items.IndexOf("Disabled")) _metaConfig.eStartupType = StartupType.EST_Disabled;
+			if (comboStartupType.SelectedIndex == comboStartupType.Items.IndexOf("Automatic")) _metaConfig.eStartupType = StartupType.ST_AUTOMATIC;
+			else if (comboStartupType.SelectedIndex == comboStartupType.Items.IndexOf("Manual")) _metaConfig.eStartupType = StartupType.ST_MANUAL;
+			else if (comboStartupType.SelectedIndex == comboStartupType.Items.IndexOf("Disabled")) _metaConfig.eStartupType = StartupType.ST_DISABLED;
 
 			_metaConfig.name.ShortForm = ShortFormat;
 			_metaConfig.name.LongForm = LongFormat;

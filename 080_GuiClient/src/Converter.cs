@@ -22,11 +22,11 @@ namespace GuiClient
 			rhs.Dependencies = lhs.theDependencies;
 			switch (lhs.eStartupType)
 			{
-				case StartupType.STARTUP_AUTOMATIC: rhs.StartupType = EStartupType.STARTUP_AUTOMATIC; break;
-				case StartupType.STARTUP_MANUAL: rhs.StartupType = EStartupType.STARTUP_MANUAL; break;
+				case StartupType.ST_AUTOMATIC: rhs.StartupType = EStartupType.START_AUTO; break;
+				case StartupType.ST_MANUAL: rhs.StartupType = EStartupType.START_MANUAL; break;
 				// Any value other than automatic or manual, including ones added later, becomes
 				// disabled.
-				default: rhs.StartupType = EStartupType.STARTUP_DISABLED; break;
+				default: rhs.StartupType = EStartupType.START_DISABLED; break;
 			}
 			rhs.FriendlyName.ShortForm = lhs.name.ShortForm;
 			rhs.FriendlyName.LongForm = lhs.name.LongForm;
@@ -59,9 +59,9 @@ namespace GuiClient
 			rhs.theDependencies = lhs.Dependencies;
 			switch (lhs.StartupType)
 			{
-				case EStartupType.STARTUP_AUTOMATIC: rhs.eStartupType = StartupType.STARTUP_AUTOMATIC; break;
-				case EStartupType.STARTUP_MANUAL: rhs.eStartupType = StartupType.STARTUP_MANUAL; break;
-				default: rhs.eStartupType = StartupType.STARTUP_DISABLED; break;
+				case EStartupType.START_AUTO: rhs.eStartupType = StartupType.ST_AUTOMATIC; break;
+				case EStartupType.START_MANUAL: rhs.eStartupType = StartupType.ST_MANUAL; break;
+				default: rhs.eStartupType = StartupType.ST_DISABLED; break;
 			}
 			rhs.name.LongForm = lhs.FriendlyName.LongForm;
 			rhs.name.ShortForm = lhs.FriendlyName.ShortForm;

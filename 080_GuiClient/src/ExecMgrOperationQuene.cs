@@ -37,7 +37,7 @@ namespace GuiClient
         /// </summary>
         public bool TryGetServiceStatus(string name, out ServiceStatus status)
         {
-            status = ServiceStatus.unknown;
+            status = ServiceStatus.SS_UNKNOWN;
             List<ExecManagerOperation> operations;
             if (!_servicesStatus.TryGetValue(name, out operations))
             {
@@ -48,7 +48,7 @@ namespace GuiClient
             {
                 return false;
             }
-            status = res.LastOrDefault() == ExecManagerOperation.Start ? ServiceStatus.started : ServiceStatus.stoped;
+            status = res.LastOrDefault() == ExecManagerOperation.Start ? ServiceStatus.SS_STARTED : ServiceStatus.SS_STOPPED;
             return true;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using ConfiguratorInterface;
 using garvito.ngp.Common;
+using garvito.ngp.Application;
 using garvito.ngp.Common.Logging;
 using garvito.ru.InfraServer;
 using omg.org.CosNaming;

@@ -141,16 +141,16 @@ namespace GuiClient
 		private void CreateEvent(string role, List<NameComponent[]> rolesComponentNames, ref List<object> events)
 		{
 			ObjectName roleObjectName = new ObjectName(ENameType.NAME_TYPE_ROLE, "", role);
-			SItemStatus roleStatus;
+			SItemStatus roleStatus = new SItemStatus();
 			roleStatus.ItemName = roleObjectName.ToString();
-			roleStatus.Status = EStatus.STATUS_SUCCESS;
+			roleStatus.Status = EStatus.S_Added;
 			events.Add(roleStatus);
 
-			SItemStatus status;
+			SItemStatus status = new SItemStatus();
 			foreach (NameComponent[] rolesComponentNames_elem in rolesComponentNames)
 			{
 				status.ItemName = CorbaHelpers.CosNameToString(rolesComponentNames_elem);
-				status.Status = EStatus.STATUS_SUCCESS;
+				status.Status = EStatus.S_Added;
 				events.Add(status);
 			}
 		}

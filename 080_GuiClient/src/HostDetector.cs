@@ -222,15 +222,17 @@ namespace GuiClient
         {
             // отправляем пакет по портам
             Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            // A single-byte request is broadcast to both ports; replies arrive on LISTEN_PORT.
+            // A single-byte request is sent to both ports of the HostDetectorAddress setting (the
+            // broadcast address unless a setting names one host); replies arrive on LISTEN_PORT.
             byte[] sendBytes = { 3 };
             sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
             // Send errors are ignored so that Start still succeeds without a usable broadcast
             // route.
             try
             {
-                sock.SendTo(sendBytes, new IPEndPoint(IPAddress.Broadcast, 20002));
-                sock.SendTo(sendBytes, new IPEndPoint(IPAddress.Broadcast, 20003));
+                IPAddress address = IPAddress.Parse(Properties.Settings.Default.HostDetectorAddress);
+                sock.SendTo(sendBytes, new IPEndPoint(address, 20002));
+                sock.SendTo(sendBytes, new IPEndPoint(address, 20003));
             }
             catch { }
         }

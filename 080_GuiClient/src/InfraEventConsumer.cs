@@ -104,7 +104,7 @@ namespace GuiClient
 			this._domain.ExecuteMethod(
 				(domain) =>
 				{
-					statusEvent = domain.EnumerateHostStatuses(false);
+					statusEvent = domain.EnumerateHostStatuses(false, false);
 				},
 				(e) =>
 				{
@@ -182,13 +182,10 @@ namespace GuiClient
 					string hostName = hostStatus.HostName;
 					switch (hostStatus.State)
 					{
-						case EHostState.HOSTSTATE_RUNNING_RETRIEVING_STATUS:
-						case EHostState.HOSTSTATE_RUNNING_ACTIVE:
-						case EHostState.HOSTSTATE_RUNNING_SHUTTING_DOWN:
-						case EHostState.HOSTSTATE_RUNNING_STARTING_UP:
-							// A running local host means all per-host fallbacks are dropped and
-							// the GUI subscription is rebuilt. A running remote host drops only
-							// its own fallback.
+						case EHostState.HOST_STOPPED:
+						case EHostState.HOST_CRASHED:
+							// A host that no longer runs loses its HostConsumer; for the local
+							// host all of them are dropped and the GUI subscription is rebuilt.
 							if (this.IsLocalhost(hostName))
 							{
 								this.DisposeAll();
@@ -199,10 +196,10 @@ namespace GuiClient
 								this.Dispose(hostName);
 							}
 							break;
-						// A host that stops responding gets a fresh HostConsumer, which replaces
-						// and disposes any earlier one. It is built outside the lock because its
-						// constructor makes remote calls.
-						case EHostState.HOSTSTATE_NORESPONSE:
+						// A running host gets a fresh HostConsumer (its objects' configurations,
+						// statuses and events), which replaces and disposes any earlier one. It is
+						// built outside the lock because its constructor makes remote calls.
+						case EHostState.HOST_STARTED:
 							HostConsumer newHostConsumer = new HostConsumer(this._container, hostName, this._systemEventsDelegate);
 							HostConsumer oldHostConsumer = null;
 							lock (_lockThis)
@@ -285,17 +282,17 @@ namespace GuiClient
 				global::garvito.ru.InfraServer.ConfigManager guiConfigProxy =
 					(global::garvito.ru.InfraServer.ConfigManager)_container.FindExternalObject("hosts/" + this._hostName + "/ConfigManagement/Manager");
 
-				NameComponent[][] names = guiConfigProxy.ConfigRepository.GetAllNames();
+				NameComponent[][] names = guiConfigProxy.ConfigRepository().GetAllNames();
 				List<object> outEvents = new List<object>();
 				NameComponent ncHost = new NameComponent("hosts", "");
 				NameComponent ncHostName = new NameComponent(this._hostName, "");
 				for (int i = 0; i < names.Length; i++)
 				{
-					SItemStatus status;
+					SItemStatus status = new SItemStatus();
 					// Each name is built as hosts/<host>/<first component of the repository name>,
 					// with only element 0 used.
 					status.ItemName = CorbaHelpers.CosNameToString(new NameComponent[] { ncHost, ncHostName, names[i][0] });
-					status.Status = EStatus.STATUS_SUCCESS;
+					status.Status = EStatus.S_Added;
 					outEvents.Add(status);
 				}
 

@@ -13,13 +13,13 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using garvito.ru.InfraServer;
-using CorbaException = omg.org.CORBA.SystemException;
+using CorbaException = omg.org.CORBA.AbstractCORBASystemException;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using omg.org.CosNotification;
 using System.Text;
 using garvito.ru.InfraServer.DictionaryBase_package;
-using omg.org.CosNaming.NamingContextPackage;
+using omg.org.CosNaming.NamingContext_package;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace GuiClient
@@ -160,9 +160,9 @@ namespace GuiClient
             string s = GetImageKey(Id);
             switch (status)
             {
-                case EStatus.E_STATUS_RUNNING:
+                case EStatus.S_Started:
                     return  s+ ".STARTED";
-                case EStatus.E_STATUS_STOPPED:
+                case EStatus.S_Stopped:
                     return  s+ ".STOPED";
                 default:
                     return s;
@@ -262,8 +262,8 @@ namespace GuiClient
                 {
                     ObjectName on = ObjectName.Parse(name);
 
-                    m_helper.SharedDbManager.ExecuteMethod(
-                        (manager) => manager.Dictionary.GetHumanReadableName(on.ObjectType, m_helper.LocalLanguage),
+                    m_helper.Dictionary.ExecuteMethod(
+                        (dictionary) => dictionary.GetHumanReadableName(on.ObjectType, m_helper.LocalLanguage),
                         (humanName) =>
                         {
                             res.Add(new ObjectInfo(string.Format("{0} [{1}]", humanName, on.ObjectId), on.ToString(), name[name.Length - 1].id, null, m_helper.Trading));
@@ -322,7 +322,7 @@ namespace GuiClient
             {
                 try
                 {
-                    packages = SharedDbManager.Dictionary.GetPackages(lang);
+                    m_helper.Dictionary.ExecuteMethod((dictionary) => { packages = dictionary.GetPackages(lang); }, (e) => { throw e; });
                     lock (_lockThis)
                     {
                         // Another thread stored its list while this one was fetching. Its list is
@@ -396,10 +396,10 @@ namespace GuiClient
             {
                 ObjectName on = ObjectName.Parse(name);
 
-                m_helper.SharedDbManager.ExecuteMethod(
-                    (manager) =>
+                m_helper.Dictionary.ExecuteMethod(
+                    (dictionary) =>
                     {
-                        string humanName = manager.Dictionary.GetHumanReadableName(on.ObjectType, m_helper.LocalLanguage);
+                        string humanName = dictionary.GetHumanReadableName(on.ObjectType, m_helper.LocalLanguage);
                         result.Add(new ObjectInfo(
                             string.Format("{0} [{1}]", humanName, on.ObjectId),
                             string.Format("roles/{0}/{1}", role, CorbaHelpers.CosNameToString(name)),
@@ -500,7 +500,7 @@ namespace GuiClient
                 if (t == null) return null;
                 ConstructorInfo cInfo = t.GetConstructor(new Type[0]);
                 ConfiguratorInterface.IUserObjectFactory factory = cInfo.Invoke(new object[0]) as ConfiguratorInterface.IUserObjectFactory;
-                string humanReadableName = SharedDbManager.Dictionary.GetHumanReadableName(objName.ObjectType, m_helper.LocalLanguage);
+                string humanReadableName = m_helper.GetHumanReadableName(objName);
                 ConfiguratorInterface.IUserObject result = factory.CreateUserObject(this, stream, objectName);
                 return result;
             }
@@ -888,8 +888,8 @@ namespace GuiClient
 
         public garvito.ru.InfraServer.ServiceStatus GetObjectStatus(NameComponent[] name)
         {
-            // SS_BROKEN is returned when the execution manager call does not complete.
-            garvito.ru.InfraServer.ServiceStatus result = garvito.ru.InfraServer.ServiceStatus.SS_BROKEN;
+            // SS_UNKNOWN is returned when the execution manager call does not complete.
+            garvito.ru.InfraServer.ServiceStatus result = garvito.ru.InfraServer.ServiceStatus.SS_UNKNOWN;
             m_helper.ExecManager.ExecuteMethod((manager) =>
             {
                 result = manager.GetStatus(name);
@@ -930,9 +930,8 @@ namespace GuiClient
         }
 
         /// <summary>
-        /// A soft remove: object and host configurations are first stopped together with their
-        /// dependencies. The document is then written back unchanged with startup type
-        /// SOFT_REMOVED, so the configuration still exists.
+        /// Object and host configurations are first stopped together with their
+        /// dependencies. The document is then written back unchanged with startup type ST_DELETED, which removes it.
         /// </summary>
         public void DeleteObject(NameComponent[] name)
         {
@@ -946,7 +945,7 @@ namespace GuiClient
             RevisionInfo info;
             config.GetConfigDocument(out iter, out info);
             MetaConfig metaConf = config.GetMetaConfigByRevision(info);
-            metaConf.eStartupType = StartupType.SOFT_REMOVED;
+            metaConf.eStartupType = StartupType.ST_DELETED;
             // The revision read above is passed back, so the write applies to that revision.
             config.PutConfigDocument(iter, metaConf, null, ref info);
         }

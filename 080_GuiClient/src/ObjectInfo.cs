@@ -53,7 +53,7 @@ namespace GuiClient
 			this.Name = name;
 			this.Type = type;
 			this.Uid = uid;
-			this.Status = EStatus.STATUS_SUCCESS;
+			this.Status = EStatus.S_Added;
 			this.offerType = offerType;
 			this.trading = trading;
 		}

@@ -8,6 +8,7 @@ using garvito.ngp.Common;
 using System.Linq;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using ConfigRepository = garvito.ru.InfraServer._New.ConfigRepository;
 
 namespace GuiClient
 {
@@ -192,7 +193,7 @@ namespace GuiClient
 			_configRepository = configRepository;
 			_hostName = host;
 			_dictionary = dictionary;
-			_nameConverter = new RelativeNamesConverter(null, _hostName);
+			_nameConverter = new RelativeNamesConverter(new ObjectName(ENameType.NameTypeHost, string.Empty, _hostName));
 		}
 
 		/// <summary>

@@ -12,9 +12,13 @@ namespace GuiClient
     using omg.org.CORBA;
 
     using garvito.ngp.Common;
+
+    using garvito.ngp.Application;
     using garvito.ngp.Common.Logging;
+    using DRAREREX.Framework.Utility;
     using garvito.ru.InfraServer;
     using garvito.ru.InfraServer._New;
+    using ConfigRepository = garvito.ru.InfraServer._New.ConfigRepository;
 
     /// <summary>
     /// Holds one editing session. Begin opens it, the TryAdd methods buffer host changes, shared
@@ -319,7 +323,7 @@ namespace GuiClient
 
         public bool TryGetServiceStatus(string name, out ServiceStatus status)
         {
-            status = ServiceStatus.STATUS_NOT_ACTIVATED;
+            status = ServiceStatus.SS_UNKNOWN;
 
             lock (_stateGuard)
             {
@@ -478,28 +482,28 @@ namespace GuiClient
 
                             string message = string.Empty;
 
-                            ECommitAsyncState commitFinished = ECommitAsyncState.COE_COMMIT_IN_PROGERESS;
+                            ECommitAsyncState commitFinished = ECommitAsyncState.ECAS_Processing;
 
                             // The first poll waits 1.5 s and every later poll waits 3 s. This loop
                             // has no overall deadline and ends only when the repository reports a
-                            // state other than COE_COMMIT_IN_PROGERESS.
+                            // state other than ECAS_Processing.
                             int sleepTime = 1500;
-                            while (commitFinished == ECommitAsyncState.COE_COMMIT_IN_PROGERESS)
+                            while (commitFinished == ECommitAsyncState.ECAS_Processing)
                             {
                                 commitFinished = repo.CommitAsyncIsFinished(commitHandle);
                                 switch (commitFinished)
                                 {
-                                    case ECommitAsyncState.COE_COMMIT_IN_PROGERESS:
+                                    case ECommitAsyncState.ECAS_Processing:
                                         Thread.Sleep(sleepTime);
                                         sleepTime = 3000;
                                         break;
 
-                                    case ECommitAsyncState.COE_COMMIT_OK:
+                                    case ECommitAsyncState.ECAS_Success:
                                         // Inside a switch within a while loop, continue goes back
                                         // to the while condition. The new state is no longer
-                                        // COE_COMMIT_IN_PROGERESS, so polling ends.
+                                        // ECAS_Processing, so polling ends.
                                         continue;
-                                    case ECommitAsyncState.COE_COMMIT_WAIT_TIMEOUT:
+                                    case ECommitAsyncState.ECAS_Retry:
                                         continue;
 
                                     default:
@@ -507,11 +511,11 @@ namespace GuiClient
                                         commitFinished.ToString());
                                         Log.Error(message);
 
-                                        // COE_BAD_CONFIG raises ApplicationException and every
+                                        // ECAS_InconsistentChangeSet raises ApplicationException and every
                                         // other failure state raises InvalidOperationException.
                                         // Either one leaves the retry loop, so only the timeout
                                         // state gets another attempt.
-                                        if (commitFinished == ECommitAsyncState.COE_BAD_CONFIG)
+                                        if (commitFinished == ECommitAsyncState.ECAS_InconsistentChangeSet)
                                         {
                                             throw new ApplicationException(message);
                                         }
@@ -520,10 +524,10 @@ namespace GuiClient
                                 }
                             }
 
-                            // Only COE_COMMIT_OK completes the chunk. COE_COMMIT_WAIT_TIMEOUT
+                            // Only ECAS_Success completes the chunk. ECAS_Retry
                             // leaves the loop with isComplete false, so the outer loop submits the
                             // same chunk again.
-                            isComplete = commitFinished == ECommitAsyncState.COE_COMMIT_OK;
+                            isComplete = commitFinished == ECommitAsyncState.ECAS_Success;
                         },
                         (e) =>
                         {
@@ -539,7 +543,7 @@ namespace GuiClient
 
                 // isComplete keeps its value from the previous chunk. The flag is not reset at the
                 // start of each chunk, so after one success a later chunk whose attempts all end
-                // in COE_COMMIT_WAIT_TIMEOUT does not reach this throw.
+                // in ECAS_Retry does not reach this throw.
                 if (!isComplete)
                 {
                     throw new InvalidOperationException("Max attempt count reached! Can't commit changes.");

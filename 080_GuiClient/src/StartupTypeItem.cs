@@ -30,9 +30,9 @@ namespace GuiClient
 		{
 			ArrayList result = new ArrayList()
 			{
-				new StartupTypeItem("Automatic", StartupType.STARTUP_AUTOMATIC),
-				new StartupTypeItem("Manual", StartupType.STARTUP_MANUAL),
-				new StartupTypeItem("Disabled", StartupType.STARTUP_DISABLED)
+				new StartupTypeItem("Automatic", StartupType.ST_AUTOMATIC),
+				new StartupTypeItem("Manual", StartupType.ST_MANUAL),
+				new StartupTypeItem("Disabled", StartupType.ST_DISABLED)
 			};
 			return result;
 		}

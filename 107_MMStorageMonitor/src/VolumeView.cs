@@ -54,7 +54,8 @@ namespace MMStorageMonitor
             // One row is added to the integer quotient. For example, 100 blocks gives 100 / 64 + 1
             // = 2 rows, so the height is 16 px.
             imgSize.Height = (nBlocks / nBlockInRow + 1) * blockSize.Height;
-            bmp = new Bitmap(imgSize.Width, imgSize.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            // 32 bpp: Mono's libgdiplus shows a 24 bpp bitmap as it was before later drawing into it.
+            bmp = new Bitmap(imgSize.Width, imgSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
             gra = Graphics.FromImage(bmp);
             // Cells that are never set keep this background.
             gra.FillRectangle(new SolidBrush(Color.LightGray), 0, 0, imgSize.Width, imgSize.Height);

@@ -52,8 +52,13 @@ namespace garvito.ngp.Common
         private readonly string _host;
 
         public RelativeNamesConverter(string objectName)
+            : this(ObjectName.Parse(objectName))
         {
-            _host = ObjectName.Parse(objectName).ObjectParent;
+        }
+
+        public RelativeNamesConverter(ObjectName objectName)
+        {
+            _host = objectName.ObjectParent;
         }
 
         public string Qualify(string name)
@@ -64,6 +69,16 @@ namespace garvito.ngp.Common
         public string Unqualify(string name)
         {
             return NamesConverter.Unqualify(name);
+        }
+
+        public string[] Qualify(string[] names)
+        {
+            return Array.ConvertAll(names, Qualify);
+        }
+
+        public string[] Unqualify(string[] names)
+        {
+            return Array.ConvertAll(names, Unqualify);
         }
     }
 }

@@ -206,6 +206,16 @@ namespace garvito.ngp.Common
                                   parent, objectTypeAndId[0], objectTypeAndId[1], accessPoint);
         }
 
+        /// <summary>Reads a name given by its components (see CorbaHelpers.CosNameToString).</summary>
+        public static ObjectName Parse(NameComponent[] name)
+        {
+            if (name == null)
+            {
+                throw new ArgumentNullException("name");
+            }
+            return Parse(CorbaHelpers.CosNameToString(name));
+        }
+
         private static string[] SplitTypeDotId(string segment)
         {
             int dot = segment.IndexOf('.');

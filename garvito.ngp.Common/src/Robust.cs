@@ -68,6 +68,25 @@ namespace garvito.ngp.Common
             }
         }
 
+        /// <summary>
+        /// Calls method as ExecuteMethod does and hands its result to onSuccess; onSuccess runs once, after the
+        /// call that succeeded.
+        /// </summary>
+        public void ExecuteMethod<TResult>(Func<T, TResult> method, Action<TResult> onSuccess, Action<Exception> onError)
+        {
+            bool succeeded = false;
+            TResult result = default(TResult);
+            ExecuteMethod(obj =>
+            {
+                result = method(obj);
+                succeeded = true;
+            }, onError);
+            if (succeeded)
+            {
+                onSuccess(result);
+            }
+        }
+
         private static void HandleError(Exception e, Action<Exception> onError)
         {
             if (onError == null)

@@ -48,5 +48,15 @@ namespace GuiClient.Properties {
                 this["Language"] = value;
             }
         }
+        
+        /// <summary>Where HostDetector sends its request for hosts: the broadcast address, or one host.</summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("255.255.255.255")]
+        public string HostDetectorAddress {
+            get {
+                return ((string)(this["HostDetectorAddress"]));
+            }
+        }
     }
 }

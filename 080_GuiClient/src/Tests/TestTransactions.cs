@@ -19,7 +19,7 @@ namespace GuiClient.Tests
 
             ServiceStatus status;
             Assert.IsTrue(quene.TryGetServiceStatus("TestService", out status));
-            Assert.AreEqual(status, ServiceStatus.started);
+            Assert.AreEqual(status, ServiceStatus.SS_STARTED);
         }
 
         [Test]

@@ -27,7 +27,6 @@ namespace ConfiguratorInterface
 
 	} 
 
-	public delegate void ConfigChangedEventHandler(object sender, ConfigChangedEventArgs e);
 
 	#region ConfiguratorFactoryAttribute
 	/// <summary>

@@ -185,7 +185,7 @@ namespace ConfiguratorInterface
                 try
                 {
                     // Substring(4) drops the first four characters of the enum name. For example,
-                    // "fsp_ReadAndWrite" is shown as "ReadAndWrite".
+                    // "FSP_Both" is shown as "Both".
                     item.ToolTipText = isRoot ? "Root" : ((isRaw ? "Drive\r\n" : "Folder\r\n") + path + "\r\nPermissions: "
                         + folder.getPermissions().ToString().Substring(4) + (isRaw ? ("\r\nRaw access: " + folder.getRawContent().getPermissions().ToString().Substring(4)) : ""));
                 }catch
@@ -243,10 +243,10 @@ namespace ConfiguratorInterface
 
                 _currentPermissions = _folder.getPermissions();
 
-                // Creating, pasting and dropping are enabled only for fsp_Write or
-                // fsp_ReadAndWrite on the current folder.
+                // Creating, pasting and dropping are enabled only for FSP_Write or
+                // FSP_Both on the current folder.
                 newFileToolStripMenuItem.Enabled = newFolderToolStripMenuItem.Enabled = toolStripTextBoxNewFile.Enabled = toolStripTextBoxNewFolder.Enabled =
-                    pasteToolStripMenuItem.Enabled = _currentPermissions == FSPermissions.fsp_Write || _currentPermissions == FSPermissions.fsp_ReadAndWrite;
+                    pasteToolStripMenuItem.Enabled = _currentPermissions == FSPermissions.FSP_Write || _currentPermissions == FSPermissions.FSP_Both;
             }
         }
 
@@ -365,7 +365,7 @@ namespace ConfiguratorInterface
                 case Keys.F2:
                     // Renaming by F2 needs write access, label editing and exactly one selected
                     // item.
-                    if (_currentPermissions == FSPermissions.fsp_Write || _currentPermissions == FSPermissions.fsp_ReadAndWrite)
+                    if (_currentPermissions == FSPermissions.FSP_Write || _currentPermissions == FSPermissions.FSP_Both)
                         if (listViewFolderContent.LabelEdit && listViewFolderContent.SelectedItems.Count == 1)
                             listViewFolderContent.SelectedItems[0].BeginEdit();
                     break;
@@ -397,7 +397,7 @@ namespace ConfiguratorInterface
         {
             if (listViewFolderContent.LabelEdit)
             {
-                if (_currentPermissions == FSPermissions.fsp_Write || _currentPermissions == FSPermissions.fsp_ReadAndWrite)
+                if (_currentPermissions == FSPermissions.FSP_Write || _currentPermissions == FSPermissions.FSP_Both)
                 {
                     int cnt = listViewFolderContent.SelectedItems.Count;
                     if (cnt == 0)
@@ -585,7 +585,7 @@ namespace ConfiguratorInterface
         {
             if(e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                if (_currentPermissions == FSPermissions.fsp_ReadAndWrite || _currentPermissions == FSPermissions.fsp_Write)
+                if (_currentPermissions == FSPermissions.FSP_Both || _currentPermissions == FSPermissions.FSP_Write)
                 {
                     e.Effect = DragDropEffects.Copy;
                     return;
@@ -910,11 +910,11 @@ namespace ConfiguratorInterface
         private void listViewFolderContent_MouseUp(object sender, MouseEventArgs e)
         {
             // With nothing selected, this shows the folder menu. With one item selected, it shows
-            // the file menu only if that item's permissions are not fsp_None. With several
+            // the file menu only if that item's permissions are not FSP_None. With several
             // selected, only Remove is offered, and only with write access to the current folder.
             if (e.Button == System.Windows.Forms.MouseButtons.Right)
             {
-                bool wa = _currentPermissions == FSPermissions.fsp_Write || _currentPermissions == FSPermissions.fsp_ReadAndWrite;
+                bool wa = _currentPermissions == FSPermissions.FSP_Write || _currentPermissions == FSPermissions.FSP_Both;
 
                 if (listViewFolderContent.SelectedItems.Count == 0)
                 {
@@ -925,7 +925,7 @@ namespace ConfiguratorInterface
                     object fso = listViewFolderContent.SelectedItems[0].Tag;
                     FSPermissions fsp = ((FileSystemObject)fso).getPermissions();
 
-                    if (fsp != FSPermissions.fsp_None)
+                    if (fsp != FSPermissions.FSP_None)
                     {
                         if (omg.org.CORBA.OrbServices.GetSingleton().is_a(fso, typeof(File)))
                         {
@@ -933,8 +933,8 @@ namespace ConfiguratorInterface
                             openToolStripMenuItem.Enabled = true;
                             // Rename and remove need write access to the current folder and a
                             // writable item. Resize only needs the item itself to be writable.
-                            renameToolStripMenuItem.Enabled = removeToolStripMenuItem.Enabled = wa && !(fsp == FSPermissions.fsp_Read);
-                            resizeToolStripMenuItem.Enabled = toolStripTextBoxSize.Enabled = !(fsp == FSPermissions.fsp_Read);
+                            renameToolStripMenuItem.Enabled = removeToolStripMenuItem.Enabled = wa && !(fsp == FSPermissions.FSP_Read);
+                            resizeToolStripMenuItem.Enabled = toolStripTextBoxSize.Enabled = !(fsp == FSPermissions.FSP_Read);
 
                             long fileSize = file.getSize();
                             string textSize;
@@ -958,7 +958,7 @@ namespace ConfiguratorInterface
                         else if (wa)
                         {
                             resizeToolStripMenuItem.Enabled = toolStripTextBoxSize.Enabled = openToolStripMenuItem.Enabled = false;
-                            renameToolStripMenuItem.Enabled = removeToolStripMenuItem.Enabled = !(fsp == FSPermissions.fsp_Read);
+                            renameToolStripMenuItem.Enabled = removeToolStripMenuItem.Enabled = !(fsp == FSPermissions.FSP_Read);
                         }
                         else
                         {

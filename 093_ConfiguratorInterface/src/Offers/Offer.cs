@@ -1,5 +1,4 @@
 using omg.org.CosTrading;
-using Dispenser;
 using garvito.ngp.Common.Serialization;
 
 namespace Offers

@@ -60,6 +60,11 @@ namespace garvito.ngp.Common.Logging
             if (_log.IsInfoEnabled) _log.Info(Format(format, args));
         }
 
+        public static void Info(Exception exception, string format, params object[] args)
+        {
+            if (_log.IsInfoEnabled) _log.Info(Format(format, args), exception);
+        }
+
         public static void Warn(string format, params object[] args)
         {
             if (_log.IsWarnEnabled) _log.Warn(Format(format, args));

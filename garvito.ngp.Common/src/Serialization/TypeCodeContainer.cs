@@ -46,7 +46,8 @@ namespace garvito.ngp.Common.Serialization
             set
             {
                 List<TypeCode> typeCodes = new List<TypeCode>();
-                foreach (string id in value)
+                // Mono's XmlSerializer sets null for a list with no <type> element.
+                foreach (string id in value ?? new string[0])
                 {
                     typeCodes.Add(OrbServices.GetSingleton().create_tc_for_type(FindType(id)));
                 }

@@ -18,6 +18,10 @@ namespace omg.org.CosNaming {
 
         public NameComponent(string id) : this(id, "") {
         }
+
+        /// <summary>An empty name component, as XML serialization makes it before it sets the fields.</summary>
+        public NameComponent() : this("", "") {
+        }
     }
 
     public enum BindingType {
