@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.Utility
             return DoubleEqual(first, second, digits);
         }
 
-        public static bool DoubleEqual(double first, double second, int digits = DEFAULT_DIGITS)
+        public static bool DoubleEqual(this double first, double second, int digits = DEFAULT_DIGITS)
         {
             return Math.Abs(first - second) < Math.Pow(10, -digits);
         }
@@ -34,7 +34,7 @@ namespace DRAREREX.Framework.Utility
             return DoubleEqual(first, second, digits) ? 0 : first.CompareTo(second);
         }
 
-        public static bool PointEqual(PointF first, PointF second)
+        public static bool PointEqual(this PointF first, PointF second)
         {
             return FloatEqual(first.X, second.X) && FloatEqual(first.Y, second.Y);
         }

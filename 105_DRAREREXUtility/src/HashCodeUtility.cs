@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.Utility
         /// Hashes internal object order-dependent.
         /// Works for enumerable objects and simple objects as well.
         /// </summary>
-        public static int Hash(int seed, object obj)
+        public static int Hash(this int seed, object obj)
         {
             if (obj == null)
             {

@@ -1,3 +1,5 @@
+using System.Runtime.Serialization;
+
 namespace DRAREREX.Framework.Utility.Resources
 {
     /// <summary>
@@ -25,7 +27,7 @@ namespace DRAREREX.Framework.Utility.Resources
         {
             info.Version = SERIALIZATION_VERSION;
             // The version entry is written before the resource list.
-            info.Serialize(SerializableObject.GetVersionEntry(GetType()), ref info.Version, null);
+            info.Serialize(GetVersionEntry(GetType()), ref info.Version, null);
             info.Serialize(ENTRY_RESOURCES, ref _resources);
         }
 

@@ -32,7 +32,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 			_middlePercent = MIN_MIDDLE_PERCENT_VALUE;
             _controlCountInLine = 1;
             _alertPanelFilter = AlertPanelEventFilter.All;
-            _alertPanelState = AlertPanelState.Stopped;
+            _alertPanelState = AlertPanelState.ArchiveAlert;
 		}
  
 		/// <summary>
@@ -64,7 +64,7 @@ namespace DRAREREX.BusinessLayer.Contracts
         {
             MiddlePercent = (float)panelState.MiddlePercent;
             OpeningState = (AlertPanelOpeningState)panelState.OpeningState;
-            AlertPanelState = panelState.PanelState;
+            AlertPanelState = (AlertPanelState)panelState.PanelState;
             ControlCountInLine = panelState.ControlCountInLine;
             AlertPanelEventFilter = (AlertPanelEventFilter)panelState.EventFilterMask;
         }

@@ -3,6 +3,7 @@ using System.Reactive;
 using System.Threading;
 using System.Threading.Tasks;
 using Grpc.Core;
+using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Contracts
@@ -16,6 +17,16 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// Gets the API wrapper.
         /// </summary>
         CallInvoker CallInvoker { get; }
+
+        /// <summary>
+        /// Gets the invoker that runs calls over the connection's pool of channels.
+        /// </summary>
+        IGrpcInvoker Invoker { get; }
+
+        /// <summary>
+        /// Gets the state of the connection's general channel.
+        /// </summary>
+        IObservable<GrpcChannelState> GrpcState { get; }
 
         /// <summary>
         /// Gets the cloud metadata.

@@ -3,6 +3,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.Common;
 using System;
 
 namespace DRAREREX.BusinessLayer.Contracts

@@ -28,7 +28,7 @@ public sealed class MapMeta : pb::IMessage<MapMeta>
         // Any map implementing IGeoMap is a geo map, and every other map is reported as graphic.
         type_ = other is DRAREREX.BusinessLayer.Contracts.Map.IGeoMap
             ? EMapType.MapTypeGeo
-            : EMapType.MapTypeGraphic;
+            : EMapType.MapTypeRaster;
     }
 
     [global::System.Diagnostics.DebuggerNonUserCode]

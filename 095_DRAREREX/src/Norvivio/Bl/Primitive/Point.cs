@@ -10,5 +10,10 @@ namespace Norvivio.Bl.Primitive
             X = point.X;
             Y = point.Y;
         }
+
+        public static explicit operator System.Drawing.PointF(Point point)
+        {
+            return new System.Drawing.PointF((float)point.X, (float)point.Y);
+        }
     }
 }

@@ -15,6 +15,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         BlockNonAdminUsers = 2,
         StopNonVitalServices = 3,
     }
+}
+
+namespace DRAREREX.BusinessLayer.Contracts.Configuration.Settings
+{
     /// <summary>
     /// Password policy extended with integrity response and IP filtering; Clone gives a copy to
     /// edit without touching the original.

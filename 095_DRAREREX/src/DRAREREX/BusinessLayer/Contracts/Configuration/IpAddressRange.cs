@@ -6,7 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
 
-using DRAREREX.Framework.BaseUtils.DependencyInjection;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Contracts.Configuration

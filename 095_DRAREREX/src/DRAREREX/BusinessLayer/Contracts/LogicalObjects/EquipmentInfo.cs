@@ -73,7 +73,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 
             if (relaysPositions != null)
             {
-                RelaysPositions = relaysPositions.Positions.Select(p => new Pair<string, PointF>(p.ComponentAp, new PointF(p.Position.X, p.Position.Y))).ToList();
+                RelaysPositions = relaysPositions.Positions.Select(p => new Pair<string, PointF>(p.ComponentAp, new PointF((float)p.Position.X, (float)p.Position.Y))).ToList();
                 IsRelaysVisible = relaysPositions.Visible;
             }
 
@@ -96,7 +96,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
                         {
                             // A link with a label is built from the whole message entry. Without a
                             // label, only its position is kept.
-                            var link = p.Label != null ? new LinkInfo(p, false) : new LinkInfo(new PointF(p.Position.X, p.Position.Y), false);
+                            var link = p.Label != null ? new LinkInfo(p, false) : new LinkInfo(new PointF((float)p.Position.X, (float)p.Position.Y), false);
                             return new Pair<string, LinkInfo>(p.ComponentAp, link);
                         }).ToList();
                 IsLinksVisible = linksPositions.Visible;

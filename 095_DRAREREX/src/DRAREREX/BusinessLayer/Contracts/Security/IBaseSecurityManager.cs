@@ -2,7 +2,6 @@ using Norvivio.Bl.Auth;
 using Norvivio.Bl.Security;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
-using DRAREREX.BusinessLayer.Contracts.Server;
 using DRAREREX.Framework.Utility;
 using System;
 using System.Collections.Generic;

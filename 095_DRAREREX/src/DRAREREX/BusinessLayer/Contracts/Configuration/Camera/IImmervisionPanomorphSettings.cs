@@ -3,7 +3,6 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Camera
     using System.Collections.Generic;
     using DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph;
 
-    using Norvivio.Bl.Camera;
     using Norvivio.Bl.Primitive;
 
     /// <summary>

@@ -1,0 +1,25 @@
+using System;
+
+namespace DRAREREX.BusinessLayer.Contracts.DeadlineService
+{
+    /// <summary>
+    /// Gives the deadline of a server call from the client (service) making it and the kind of call.
+    /// </summary>
+    public interface IDeadlineService
+    {
+        /// <summary>
+        /// The UTC moment by which the call must end.
+        /// </summary>
+        DateTime Deadline(object client, EServiceOpertions operation = EServiceOpertions.Default);
+
+        /// <summary>
+        /// The UTC moment timeout from now.
+        /// </summary>
+        DateTime Deadline(TimeSpan timeout);
+
+        /// <summary>
+        /// The time the call may take, in seconds.
+        /// </summary>
+        int Timeout(object client, EServiceOpertions operation = EServiceOpertions.Default);
+    }
+}
