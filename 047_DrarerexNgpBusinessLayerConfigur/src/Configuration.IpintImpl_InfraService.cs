@@ -119,7 +119,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 				status = InfraService.Convert(st.Status);
 				// Unknown is never stored, so an unrecognised state never hides the last known one
 				// and a later lookup asks the manager again.
-				if ((status != ServiceStatus.Unknown)) {
+				if ((status != ServiceStatus.SS_UNKNOWN)) {
 					this._statuses[st.ItemName] = status;
 				}
 			}
@@ -128,7 +128,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 		private void Cache(ObjectName service, ServiceStatus status)
 		{
 			lock (this._lockThis) {
-				if ((status != ServiceStatus.Unknown)) {
+				if ((status != ServiceStatus.SS_UNKNOWN)) {
 					this._statuses[service.ReplaceAccessPoint(string.Empty).ToString()] = status;
 				}
 			}
@@ -136,15 +136,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 		
 		private static ServiceStatus Convert(garvito.ru.InfraServer.EStatus st)
 		{
-			// Only RESTING and RUNNING map to a definite status; every other state becomes
+			// Only S_Stopped and S_Started map to a definite status; every other state becomes
 			// Unknown.
 			switch (st) {
-				case garvito.ru.InfraServer.EStatus.RESTING:
-					return ServiceStatus.Off;
-				case garvito.ru.InfraServer.EStatus.RUNNING:
-					return ServiceStatus.Up;
+				case garvito.ru.InfraServer.EStatus.S_Stopped:
+					return ServiceStatus.SS_STOPPED;
+				case garvito.ru.InfraServer.EStatus.S_Started:
+					return ServiceStatus.SS_STARTED;
 				default:
-					return ServiceStatus.Unknown;
+					return ServiceStatus.SS_UNKNOWN;
 			}
 		}
 		
@@ -153,7 +153,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 			ServiceStatus result;
 			// Stays Unknown when the remote call does not run the delegate, and Unknown is then
 			// not cached.
-			result = ServiceStatus.Unknown;
+			result = ServiceStatus.SS_UNKNOWN;
 			name = name.ReplaceAccessPoint(string.Empty);
 			this._execManager.ExecuteMethod(delegate(ExecutionManager  manager) {
 				result = manager.GetStatus(name.ToCosName());

@@ -176,22 +176,22 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
                 // or Mp4 is shown as EXE.
                 switch (_config.VideoFileFormat)
                 {
-                    case (int)EOutputFormat.Mkv: return VideoFileFormatEnum.MKV;
-                    case (int)EOutputFormat.Avi: return VideoFileFormatEnum.AVI;
-                    case (int)EOutputFormat.Mp4: return VideoFileFormatEnum.MP4;
+                    case (int)EOutputFormat.OF_MKV: return VideoFileFormatEnum.MKV;
+                    case (int)EOutputFormat.OF_AVI: return VideoFileFormatEnum.AVI;
+                    case (int)EOutputFormat.OF_MP4: return VideoFileFormatEnum.MP4;
                     default: return VideoFileFormatEnum.EXE;
                 }
             }
             set
             {
-                // EXE and any enum value not listed are stored as EOutputFormat.Exe.
+                // EXE and any enum value not listed are stored as EOutputFormat.OF_EXE.
                 var format = value == VideoFileFormatEnum.MP4
-                    ? EOutputFormat.Mp4
+                    ? EOutputFormat.OF_MP4
                     : (value == VideoFileFormatEnum.AVI
-                        ? EOutputFormat.Avi
+                        ? EOutputFormat.OF_AVI
                         : (value == VideoFileFormatEnum.MKV
-                            ? EOutputFormat.Mkv
-                            : EOutputFormat.Exe));
+                            ? EOutputFormat.OF_MKV
+                            : EOutputFormat.OF_EXE));
                 if (_config.VideoFileFormat != (int)format)
                 {
                     _config.VideoFileFormat = (int)format;
@@ -216,12 +216,12 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         public ImageFileFormatEnum ImageFileFormat
         {
             // Anything other than Jpeg, including unknown values, is shown as PDF.
-            get { return _config.ImageFileFormat == (int)EOutputFormat.Jpeg ? ImageFileFormatEnum.JPG : ImageFileFormatEnum.PDF; }
+            get { return _config.ImageFileFormat == (int)EOutputFormat.OF_JPG ? ImageFileFormatEnum.JPG : ImageFileFormatEnum.PDF; }
             set
             {
                 var format = value == ImageFileFormatEnum.JPG
-                    ? EOutputFormat.Jpeg
-                    : EOutputFormat.Pdf;
+                    ? EOutputFormat.OF_JPG
+                    : EOutputFormat.OF_PDF;
                 if (_config.ImageFileFormat != (int)format)
                 {
                     _config.ImageFileFormat = (int)format;

@@ -12,6 +12,7 @@ using garvito.ngp.Common.Config;
 using garvito.ngp.Common.Logging;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using ConfigRepository = garvito.ru.InfraServer._New.ConfigRepository;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 {

@@ -295,7 +295,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         {
             DrarerexParam drarerexParam = new DrarerexParam(parameter._type, parameter.Value);
 
-            if (parameter.Type == DetectorParams.typeEnum.Boolean)
+            if (parameter.Type == DetectorParams.typeEnum.BOOL)
             {
                 // Boolean values arrive as "True" or "False" and are sent as "1" or "0"; any other
                 // text becomes "0".
@@ -362,7 +362,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 
             meta.Dependencies = getDependencies();
             // The startup type carries Enabled, and parseMeta reads it back the same way.
-            meta.StartupType = Enabled ? EStartupType.Automatic : EStartupType.Manual;
+            meta.StartupType = Enabled ? EStartupType.START_AUTO : EStartupType.START_MANUAL;
             meta.FriendlyName.ShortForm = DisplayNameShort ?? APP_SHORT_FRIENDLY_NAME_FORMAT;
             meta.FriendlyName.LongForm = BuildFriendlyName(_objectName.ObjectId, DisplayName,
                 APP_SHORT_FRIENDLY_NAME_FORMAT);
@@ -432,7 +432,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
             DisplayNameShort = meta.FriendlyName.ShortForm != APP_SHORT_FRIENDLY_NAME_FORMAT
                 ? meta.FriendlyName.ShortForm
                 : shortForm;
-            Enabled = meta.StartupType == EStartupType.Automatic;
+            Enabled = meta.StartupType == EStartupType.START_AUTO;
             // Setting Enabled from loaded data must not count as a user change, otherwise the next
             // Save would start or stop the service.
             _isEnabledChanged = false;

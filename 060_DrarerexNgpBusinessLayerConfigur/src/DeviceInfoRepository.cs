@@ -110,7 +110,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser
         public DetectorType GetDetectorType(string driverName, Version ver, string name)
         {
             DetectorType type = null;
-            var key = new DetectorTypeKey(driverName, ver, name);
+            var key = new DetectorTypeKey(driverName, ver ?? MAX_VERSION, name);
 
             lock (_lockDetectors)
             {

@@ -36,7 +36,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
             var h = new Holder();
             // The parameter name must match the MetaParameter name on the holder for Deserialize
             // to reach BoolValue.
-            var holderParameters = new BoostVector<DetectorParams>(new DetectorParams("BoolValue", DetectorParams.typeEnum.Bool, true, false));
+            var holderParameters = new BoostVector<DetectorParams>(new DetectorParams("BoolValue", DetectorParams.typeEnum.BOOL, true, false));
             MetaParametersSerializer.Deserialize(holderParameters, h);
             Assert.AreEqual(true, h.BoolValue);
         }

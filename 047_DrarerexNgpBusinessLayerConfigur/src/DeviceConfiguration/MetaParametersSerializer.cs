@@ -97,13 +97,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.DeviceConfiguration
         {
             switch (value)
             {
-                case DetectorParams.typeEnum.Bool:
+                case DetectorParams.typeEnum.BOOL:
                     return typeof(bool);
-                case DetectorParams.typeEnum.Int:
+                case DetectorParams.typeEnum.INT:
                     return typeof(int);
-                case DetectorParams.typeEnum.Double:
+                case DetectorParams.typeEnum.DOUBLE:
                     return typeof(double);
-                case DetectorParams.typeEnum.String:
+                case DetectorParams.typeEnum.STRING:
                     return typeof(string);
             }
             return null;

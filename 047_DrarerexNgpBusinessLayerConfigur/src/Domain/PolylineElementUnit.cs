@@ -19,7 +19,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
     internal class PolylineElementUnit : VisualElementBaseUnit, IPolyline
     {
         private List<PointF> _points = new List<PointF>();
-        private NormalDirection _normalDirection = NormalDirection.FromNone;
+        private NormalDirection _normalDirection = NormalDirection.None;
 
         public PolylineElementUnit(NgpApplicationUnit p, VisualElementType unitType)
             : base(p, unitType)
@@ -50,14 +50,14 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
             // direction.
             if (pointsData.Length == 0 || pointsData[0].Length == 0)
             {
-                NormalDirection = NormalDirection.FromNone;
+                NormalDirection = NormalDirection.None;
                 Points = new PointF[0];
                 return;
             }
 
             try
             {
-                NormalDirection direction = NormalDirection.FromNone;
+                NormalDirection direction = NormalDirection.None;
                 string shortedDirectionString = pointsData[0];
                 string[] names = Enum.GetNames(typeof(NormalDirection));
                 // Only the flag's first letter is matched against the first letter of each
@@ -84,7 +84,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
             }
             catch
             {
-                NormalDirection = NormalDirection.FromNone;
+                NormalDirection = NormalDirection.None;
                 Points = new PointF[0];
             }
         }

@@ -193,15 +193,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
             var firstZoneDirection = this.FirstZone.NormalDirection;
             var secondZoneDirection = this.SecondZone.NormalDirection;
             // Only None/None, Left/Right and Right/Left are accepted; any other pair throws.
-            if (firstZoneDirection == NormalDirection.FromNone && secondZoneDirection == NormalDirection.FromNone)
+            if (firstZoneDirection == NormalDirection.None && secondZoneDirection == NormalDirection.None)
             {
                 this.IsDirectionFromFirstZone = null;
             }
-            else if (firstZoneDirection == NormalDirection.FromLeft && secondZoneDirection == NormalDirection.FromRight)
+            else if (firstZoneDirection == NormalDirection.Left && secondZoneDirection == NormalDirection.Right)
             {
                 this.IsDirectionFromFirstZone = true;
             }
-            else if (firstZoneDirection == NormalDirection.FromRight && secondZoneDirection == NormalDirection.FromLeft)
+            else if (firstZoneDirection == NormalDirection.Right && secondZoneDirection == NormalDirection.Left)
             {
                 this.IsDirectionFromFirstZone = false;
             }
@@ -229,16 +229,16 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
                 // change events and so mark this element Dirty.
                 if (!this._isDirectionFromFirstZone.HasValue)
                 {
-                    this.FirstZone.NormalDirection = NormalDirection.FromNone;
-                    this.SecondZone.NormalDirection = NormalDirection.FromNone;
+                    this.FirstZone.NormalDirection = NormalDirection.None;
+                    this.SecondZone.NormalDirection = NormalDirection.None;
                 } else if (this._isDirectionFromFirstZone.Value) {
-                    this.FirstZone.NormalDirection = NormalDirection.FromLeft;
-                    this.SecondZone.NormalDirection = NormalDirection.FromRight;
+                    this.FirstZone.NormalDirection = NormalDirection.Left;
+                    this.SecondZone.NormalDirection = NormalDirection.Right;
                 }
                 else
                 {
-                    this.FirstZone.NormalDirection = NormalDirection.FromRight;
-                    this.SecondZone.NormalDirection = NormalDirection.FromLeft;
+                    this.FirstZone.NormalDirection = NormalDirection.Right;
+                    this.SecondZone.NormalDirection = NormalDirection.Left;
                 }
                 // Example: "LFC 0.1,0.1 0.2,0.2-RC 0.5,0.5 0.6,0.6".
                 return firstZone.State + '-' + secondZone.State;

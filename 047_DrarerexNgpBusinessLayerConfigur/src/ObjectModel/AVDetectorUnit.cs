@@ -7,6 +7,7 @@ using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using ConfiguratorInterface;
 using garvito.ru.InfraServer._New;
+using SLicensedFeature = garvito.ru.InfraServer.SLicensedFeature;
 using omg.org.CosTrading;
 using garvito.ngp.Component;
 using System.Linq;

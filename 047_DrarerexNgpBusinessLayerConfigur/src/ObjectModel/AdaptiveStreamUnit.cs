@@ -151,6 +151,11 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 			_config = data != null ? (MMSS_CONF_GUI.EncoderConfig)data : new MMSS_CONF_GUI.EncoderConfig();
 		}
 
+		protected override string GetEventChannel()
+		{
+			return String.Empty;
+		}
+
 		internal override void SavingStarted(ref BoostConfig data)
 		{
 			data = _config;

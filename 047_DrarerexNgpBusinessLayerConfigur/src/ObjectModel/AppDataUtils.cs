@@ -7,17 +7,17 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 	/// <exclude/>
 	public class AppDataUtils
 	{
-		public static AppDataType GetInputAppDataType( DeviceInfo.DetectorType.InputType inputType )
+		public static AppDataType GetInputAppDataType( Parser.DeviceInfo.DetectorType.InputType inputType )
 		{
 			switch ( inputType )
 			{
-				case DeviceInfo.DetectorType.InputType.VmdaVmdc:
+				case Parser.DeviceInfo.DetectorType.InputType.VmdaVmdc:
 					return AppDataType.Vmda;
-				case DeviceInfo.DetectorType.InputType.HumanBone:
+				case Parser.DeviceInfo.DetectorType.InputType.HumanBone:
 					return AppDataType.HumanBone;
-				case DeviceInfo.DetectorType.InputType.FlirSource:
+				case Parser.DeviceInfo.DetectorType.InputType.FlirSource:
 					return AppDataType.TemperatureMatrix;
-				case DeviceInfo.DetectorType.InputType.DepthMask:
+				case Parser.DeviceInfo.DetectorType.InputType.DepthMask:
 					return AppDataType.DepthMask;
 				default:
 					throw new ArgumentOutOfRangeException( "inputType", inputType, "Unknown input type" );

@@ -20,6 +20,7 @@ using garvito.ngp.Component;
 using System.Linq;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using SLicensedFeature = garvito.ru.InfraServer.SLicensedFeature;
 using ConfiguratorInterface;
 
 
@@ -195,6 +196,11 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         protected virtual string parentDetector()
         {
             return null;
+        }
+
+        protected override IEnumerable<SOffer> getOffers()
+        {
+            return OfferBase.ConvertToOffers(MakeOffers(), _objectName);
         }
 
         private ServiceOffer[] MakeOffers()
@@ -883,7 +889,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             if (accessPoints4MasksProps.Any())
             {
-                eps.Add(new TypedEndpoint(AppDataType.MASK, NamesConverter.Qualify(accessPoints4MasksProps.First())));
+                eps.Add(new TypedEndpoint(AppDataType.Mask, NamesConverter.Qualify(accessPoints4MasksProps.First())));
             }
 
             var vmdaOffers =
@@ -900,7 +906,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             if (accessPoints4VmdaProps.Any())
             {
-                eps.Add(new TypedEndpoint(AppDataType.VMDA, NamesConverter.Qualify(accessPoints4VmdaProps.First())));
+                eps.Add(new TypedEndpoint(AppDataType.Vmda, NamesConverter.Qualify(accessPoints4VmdaProps.First())));
             }
 
             var humanBoneOffers =
@@ -917,7 +923,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             if (accessPoints4HumanBoneProps.Any())
             {
-                eps.Add(new TypedEndpoint(AppDataType.HUMAN_BONE, NamesConverter.Qualify(accessPoints4HumanBoneProps.First())));
+                eps.Add(new TypedEndpoint(AppDataType.HumanBone, NamesConverter.Qualify(accessPoints4HumanBoneProps.First())));
             }
 
             var temperatureMatrixOffers =
@@ -934,7 +940,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             if (accessPoints4TemperatureMatrixProps.Any())
             {
-                eps.Add(new TypedEndpoint(AppDataType.TEMPERATURE_MATRIX, NamesConverter.Qualify(accessPoints4TemperatureMatrixProps.First())));
+                eps.Add(new TypedEndpoint(AppDataType.TemperatureMatrix, NamesConverter.Qualify(accessPoints4TemperatureMatrixProps.First())));
             }
 
             var depthMaskOffers =
@@ -951,7 +957,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             if (accessPoints4DepthMaskProps.Any())
             {
-                eps.Add(new TypedEndpoint(AppDataType.DEPTH_MASK, NamesConverter.Qualify(accessPoints4DepthMaskProps.First())));
+                eps.Add(new TypedEndpoint(AppDataType.DepthMask, NamesConverter.Qualify(accessPoints4DepthMaskProps.First())));
             }
 
             return eps.ToArray();

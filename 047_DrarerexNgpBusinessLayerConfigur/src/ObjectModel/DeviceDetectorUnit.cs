@@ -10,7 +10,7 @@ using ConfiguratorInterface;
 using Newtonsoft.Json;
 
 using UnitType = Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo.UnitType;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 {

@@ -30,6 +30,8 @@ using garvito.ngp.Common.WpfControls.Forms;
 using garvito.ru.Equipment.Observer_package;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using EStartupType = garvito.ru.InfraServer._New.EStartupType;
+using SLicensedFeature = garvito.ru.InfraServer.SLicensedFeature;
 using Component = garvito.ngp.Component;
 
 #endregion
@@ -1482,7 +1484,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         {
             // A device is enabled only when its startup type is Automatic; any other startup type
             // disables it.
-            Enabled = metaConfig.StartupType == EStartupType.Automatic;
+            Enabled = metaConfig.StartupType == EStartupType.START_AUTO;
 
             updateVideoPropsFromOffers(offers);
             _data = toLatestConfig(data);
@@ -2059,7 +2061,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 {
                     RayConfig rayConfig =
                         new RayConfig(ray.Id, ray.Enabled,
-                            ray.NormalState == ECircuitState.Closed);
+                            ray.NormalState == ECircuitState.GroundedCircuit);
                     Log.Debug("Save ray {0}", rayConfig.id);
                     rayConfigs.Add(rayConfig);
                 }
@@ -2072,7 +2074,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 {
                     RelayConfig relayConfig =
                         new RelayConfig(relay.Id, relay.Enabled,
-                            relay.NormalState == ECircuitState.Closed);
+                            relay.NormalState == ECircuitState.GroundedCircuit);
                     Log.Debug("Save relay {0}", relayConfig.id);
                     relayConfigs.Add(relayConfig);
                 }
@@ -2195,8 +2197,8 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             foreach (EmbeddedStorageUnit storage in EmbeddedStorages)
             {
                 List<DetectorParams> metaParams = new List<DetectorParams>(2);
-                metaParams.Add(new DetectorParams("cacheDepth", DetectorParams.typeEnum.vtInt, storage.CacheDepthDays, false));
-                metaParams.Add(new DetectorParams("cacheUpdatePeriod", DetectorParams.typeEnum.vtInt,
+                metaParams.Add(new DetectorParams("cacheDepth", DetectorParams.typeEnum.INT, storage.CacheDepthDays, false));
+                metaParams.Add(new DetectorParams("cacheUpdatePeriod", DetectorParams.typeEnum.INT,
                     storage.CacheUpdatePeriodSeconds, false));
 
                 EmbeddedStorageConfig storageConfig =
@@ -2460,7 +2462,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                             Log.Debug("Load ray {0}:{1} dynamic properties. Enabled: {2}", ioDevConfig.id, rayConf.id,
                                 rayConf.Enabled);
                             ray.Enabled = rayConf.Enabled;
-                            ray.NormalState = rayConf.NormalState ? ECircuitState.Closed : ECircuitState.Opened;
+                            ray.NormalState = rayConf.NormalState ? ECircuitState.GroundedCircuit : ECircuitState.OpenCircuit;
                         }
                         else
                         {
@@ -2476,7 +2478,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                             Log.Debug("Load relay {0}:{1} dynamic properties. Enabled: {2}", ioDevConfig.id,
                                 rellayConf.id, rellayConf.Enabled);
                             relay.Enabled = rellayConf.Enabled;
-                            relay.NormalState = rellayConf.NormalState ? ECircuitState.Closed : ECircuitState.Opened;
+                            relay.NormalState = rellayConf.NormalState ? ECircuitState.GroundedCircuit : ECircuitState.OpenCircuit;
                         }
                         else
                         {
@@ -2697,7 +2699,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             List<_Property> dynamicProps = new List<_Property>();
             ExtractParams("Device", _data.deviceParams.Data, ref dynamicProps);
-            ExtractParam("Device", new DetectorParams("blockingConfiguration", DetectorParams.typeEnum.vtBool,
+            ExtractParam("Device", new DetectorParams("blockingConfiguration", DetectorParams.typeEnum.BOOL,
                 _data.BlockingConfiguration, false), ref dynamicProps);
             //Add video channel and analytics params
             foreach (VideoChannelConfig videoChannel in _data.videoChannels.Data)
@@ -2714,7 +2716,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     Log.Debug("Applying dynamic parameters rem-detector {0}", removedDetector);
                     ExtractParam(
                         string.Format(ANALYTICS_GROUP_PREFIX_FORMAT, videoChannel.Id, removedDetector),
-                        new DetectorParams("enabled", DetectorParams.typeEnum.vtBool, false, false),
+                        new DetectorParams("enabled", DetectorParams.typeEnum.BOOL, false, false),
                         ref dynamicProps);
                 }
 
@@ -2772,7 +2774,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                         streamGrp, videoStreaming.publicParams.Data, ref dynamicProps, videoStreaming.Enabled);
 
                     ExtractParam(
-                        streamGrp, new DetectorParams("id", DetectorParams.typeEnum.vtInt, videoStreaming.Id, false), ref dynamicProps);
+                        streamGrp, new DetectorParams("id", DetectorParams.typeEnum.INT, videoStreaming.Id, false), ref dynamicProps);
                 }
             }
 
@@ -2793,13 +2795,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     telemetryConfig.Enabled);
                 ExtractParams(grpPath, telemetryConfig.metaParams.Data, ref dynamicProps);
                 ExtractParam(grpPath,
-                    new DetectorParams("patrolTimeout", DetectorParams.typeEnum.vtInt,
+                    new DetectorParams("patrolTimeout", DetectorParams.typeEnum.INT,
                         telemetryConfig.patrolTimeout, false), ref dynamicProps);
                 ExtractParam(grpPath,
-                    new DetectorParams("defaultEnablePatrol", DetectorParams.typeEnum.vtInt,
+                    new DetectorParams("defaultEnablePatrol", DetectorParams.typeEnum.INT,
                         telemetryConfig.defaultEnablePatrol, false), ref dynamicProps);
                 ExtractParam(grpPath,
-                    new DetectorParams("savePresetsOnDevice", DetectorParams.typeEnum.vtInt,
+                    new DetectorParams("savePresetsOnDevice", DetectorParams.typeEnum.INT,
                         telemetryConfig.savePresetsOnDevice, false), ref dynamicProps);
             }
             //Add speaker params
@@ -2830,7 +2832,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     var ioRayGrp = "IORay." + ioDeviceConfig.id.ToString() + ":" + ray.id.ToString();
                     ExtractEnabledParam(ioRayGrp, ref dynamicProps, ray.Enabled);
                     ExtractParam(ioRayGrp,
-                        new DetectorParams("normalState", DetectorParams.typeEnum.vtInt, ray.normalState, false),
+                        new DetectorParams("normalState", DetectorParams.typeEnum.INT, ray.normalState, false),
                         ref dynamicProps);
                 }
 
@@ -2840,7 +2842,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     var irelayGrp = "IORelay." + ioDeviceConfig.id.ToString() + ":" + irelay.id.ToString();
                     ExtractEnabledParam(irelayGrp, ref dynamicProps, irelay.Enabled);
                     ExtractParam(irelayGrp,
-                        new DetectorParams("normalState", DetectorParams.typeEnum.vtInt, irelay.normalState, false),
+                        new DetectorParams("normalState", DetectorParams.typeEnum.INT, irelay.normalState, false),
                         ref dynamicProps);
                 }
             }
@@ -2856,10 +2858,10 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 ExtractParams(string.Format("TextEvent.{0}", textEventConfig.Id.ToString()),
                     textEventConfig.metaParams.Data, ref dynamicProps);
                 ExtractParam(string.Format("TextEvent.{0}", textEventConfig.Id.ToString()),
-                    new DetectorParams("sampleDuration", DetectorParams.typeEnum.vtInt,
+                    new DetectorParams("sampleDuration", DetectorParams.typeEnum.INT,
                         textEventConfig.sampleDuration, false), ref dynamicProps);
                 ExtractParam(string.Format("TextEvent.{0}", textEventConfig.Id.ToString()),
-                    new DetectorParams("sampleOffset", DetectorParams.typeEnum.vtInt, textEventConfig.sampleOffset,
+                    new DetectorParams("sampleOffset", DetectorParams.typeEnum.INT, textEventConfig.sampleOffset,
                         false), ref dynamicProps);
             }
 
@@ -2883,7 +2885,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
                 if (node.Enabled)
                 {
-                    ExtractParam(group, new DetectorParams("ownerDeviceNode", DetectorParams.typeEnum.vtString,
+                    ExtractParam(group, new DetectorParams("ownerDeviceNode", DetectorParams.typeEnum.STRING,
                         parentUid, false), ref dynamicProps);
                 }
 

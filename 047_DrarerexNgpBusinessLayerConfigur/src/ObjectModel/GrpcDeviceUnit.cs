@@ -142,7 +142,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     {
                         switch (pp.Type)
                         {
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.boolType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.BOOL:
                                 // Indexing the typed field throws if the stored setting lacks it,
                                 // and Parse throws if the parameter value is not in the form the
                                 // type expects; both propagate to the caller.
@@ -152,21 +152,21 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                                     changed.Add(setting);
                                 }
                                 break;
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.doubleType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.DOUBLE:
                                 if (setting["valueDouble"].Value<double>() != double.Parse(pp.Value))
                                 {
                                     setting["valueDouble"] = double.Parse(pp.Value);
                                     changed.Add(setting);
                                 }
                                 break;
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.intType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.INT:
                                 if (setting["valueInt32"].Value<int>() != int.Parse(pp.Value))
                                 {
                                     setting["valueInt32"] = int.Parse(pp.Value);
                                     changed.Add(setting);
                                 }
                                 break;
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.stringType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.STRING:
                                 // Strings are compared ordinally, so a change in case alone counts
                                 // as a change.
                                 if (setting["valueString"].Value<string>() != pp.Value)
@@ -456,7 +456,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             }
             foreach (var setting in settings)
             {
-                DetectorParams param = new DetectorParams(String.Empty, DetectorParams.typeEnum.stringType, string.Empty, true);
+                DetectorParams param = new DetectorParams(String.Empty, DetectorParams.typeEnum.STRING, string.Empty, true);
 
                 JToken id = setting.SelectToken("id");
                 if (id != null)
@@ -470,24 +470,24 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 JToken valueBool = setting.SelectToken("valueBool");
                 if (valueString != null)
                 {
-                    param.Type = DetectorParams.typeEnum.stringType;
+                    param.Type = DetectorParams.typeEnum.STRING;
                     param.Value = valueString.Value<string>();
                 }
                 else if (valueInt != null)
                 {
-                    param.Type = DetectorParams.typeEnum.intType;
+                    param.Type = DetectorParams.typeEnum.INT;
                     // The value is kept in its text form and converted back to the typed value
                     // when compared in compareAndApplySettings.
                     param.Value = valueInt.Value<string>();
                 }
                 else if (valueDouble != null)
                 {
-                    param.Type = DetectorParams.typeEnum.doubleType;
+                    param.Type = DetectorParams.typeEnum.DOUBLE;
                     param.Value = valueDouble.Value<string>();
                 }
                 else if (valueBool != null)
                 {
-                    param.Type = DetectorParams.typeEnum.boolType;
+                    param.Type = DetectorParams.typeEnum.BOOL;
                     param.Value = valueBool.Value<string>();
                 }
 
@@ -529,18 +529,18 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     {
                         switch (pp.Type)
                         {
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.boolType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.BOOL:
                                 // Properties are added to the shared DeviceNodeType, so each
                                 // config of that type adds its parameters to the same type again.
                                 curType.AddProperty(craeteProperty(pp, typeof(bool)));
                                 break;
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.doubleType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.DOUBLE:
                                 curType.AddProperty(craeteProperty(pp, typeof(double)));
                                 break;
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.intType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.INT:
                                 curType.AddProperty(craeteProperty(pp, typeof(int)));
                                 break;
-                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.stringType:
+                            case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.STRING:
                                 curType.AddProperty(craeteProperty(pp, typeof(string)));
                                 break;
                             default:

@@ -8,7 +8,7 @@ using garvito.ngp.Common;
 using garvito.ngp.Common.Config;
 using garvito.ru.InfraServer._New;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using NotificationConfigurators;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel

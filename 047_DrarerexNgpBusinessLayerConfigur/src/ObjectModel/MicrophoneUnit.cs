@@ -2,7 +2,7 @@ using System.ComponentModel;
 using ConfiguratorInterface;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using garvito.ngp.Common;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
@@ -16,7 +16,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// Fails fast on a null application through ArgumentNotNull before the base constructor can
         /// use it.
         /// </summary>
-        public MicrophoneUnit(NgpApplicationUnit ngpApplication, DeviceInfo.UnitType unitType) 
+        public MicrophoneUnit(NgpApplicationUnit ngpApplication, Parser.DeviceInfo.UnitType unitType) 
             : base(ngpApplication.ArgumentNotNull("ngpApplication"), unitType)
         {
             // The unit index becomes the id, so the offer name below stays "audio:" plus this

@@ -1,4 +1,4 @@
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 using ConfiguratorInterface;
 using garvito.ngp.Common.Config;

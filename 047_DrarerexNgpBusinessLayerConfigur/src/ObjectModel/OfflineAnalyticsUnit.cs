@@ -1,6 +1,6 @@
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Methods;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 using ConfiguratorInterface;

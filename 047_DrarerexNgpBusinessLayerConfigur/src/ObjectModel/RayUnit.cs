@@ -1,7 +1,7 @@
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using ConfiguratorInterface;
 using garvito.ru.InfraServer._New;
 using System.ComponentModel;

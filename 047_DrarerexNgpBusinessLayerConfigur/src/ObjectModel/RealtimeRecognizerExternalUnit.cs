@@ -1,6 +1,6 @@
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Methods;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 using ConfiguratorInterface;
 using garvito.ngp.Common.Config;
@@ -8,6 +8,7 @@ using omg.org.CORBA;
 using omg.org.CosTrading;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using SLicensedFeature = garvito.ru.InfraServer.SLicensedFeature;
 using garvito.ru.InfraServer.StructuredConfig;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using System.Linq;
 using ConfiguratorInterface;
 
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 
 using omg.org.CORBA;
@@ -17,6 +17,7 @@ using garvito.ngp.Common.Config;
 using garvito.ngp.Common.Logging;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
+using SLicensedFeature = garvito.ru.InfraServer.SLicensedFeature;
 using garvito.ru.InfraServer.StructuredConfig;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel

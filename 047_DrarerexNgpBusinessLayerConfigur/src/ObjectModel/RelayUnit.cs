@@ -4,7 +4,7 @@ using ConfiguratorInterface;
 
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 
 using garvito.ngp.Common;
 

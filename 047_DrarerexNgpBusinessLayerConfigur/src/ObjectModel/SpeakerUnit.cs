@@ -4,7 +4,7 @@ using System.ComponentModel;
 using ConfiguratorInterface;
 
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 
 using garvito.ngp.Common;

@@ -1,4 +1,4 @@
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 
 using garvito.ngp.Common.Logging;

@@ -4,7 +4,7 @@ using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using garvito.ngp.Common;
 using System.Collections.Generic;
 using System.Linq;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using System.ComponentModel;
 using ConfiguratorInterface;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.DeviceConfiguration;

@@ -7,7 +7,7 @@ using System.Linq;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.DeviceConfiguration;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
 using garvito.ngp.Common;
 using ConfiguratorInterface;
@@ -40,7 +40,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// The enabled flag is written straight to base.Enabled so construction does not run the
         /// licence check in the Enabled setter.
         /// </summary>
-        internal TextEventSourceUnit(NgpApplicationUnit ngpApplication, DeviceInfo.UnitType unitType, bool enabled)
+        internal TextEventSourceUnit(NgpApplicationUnit ngpApplication, Parser.DeviceInfo.UnitType unitType, bool enabled)
             : base(ngpApplication.ArgumentNotNull("ngpApplication"), unitType)
         {
             base.Enabled = enabled;

@@ -127,7 +127,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
       return isADisabledStreamName(name) || !_videoStreamings.TryGetValue(name, out ret) ? null : ret;
     }
 
-    protected override IDictionary<string, IEnumerable<Attribute>> GetAdditionalAttributes(DeviceInfo.UnitType unitType)
+    protected override IDictionary<string, IEnumerable<Attribute>> GetAdditionalAttributes(Parser.DeviceInfo.UnitType unitType)
     {
       var adds = base.GetAdditionalAttributes(unitType);
 
@@ -228,7 +228,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
     private VideoStreaming createFakeStreaming()
     {
-      return new VideoStreaming(this, new DeviceInfo.UnitType(BaseUnitType.Driver, "videoStreaming", null, BaseUnitType.LocalizationKey, -1), false, null);      
+      return new VideoStreaming(this, new Parser.DeviceInfo.UnitType(BaseUnitType.Driver, "videoStreaming", null, BaseUnitType.LocalizationKey, -1), false, null);      
     }
 
     private bool equalsDefaultValue<T>(T value)
@@ -765,7 +765,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             return;
         }
 
-        var streamingsProperty = new DeviceInfo.EnumeratedUnitProperty("videoStreaming", typeof(string));
+        var streamingsProperty = new Parser.DeviceInfo.EnumeratedUnitProperty("videoStreaming", typeof(string));
 
         for (int i = 0; i < StreamingCount; i++)
         {
@@ -948,7 +948,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             var list = new List<IUnitCollectionItemFactory>();
             foreach (var dt in videoSourceType.Detectors.Values)
             {
-                list.Add(new DeviceDetectorFactory(this, (DeviceInfo.DetectorType)dt.DependentUnitType));
+                list.Add(new DeviceDetectorFactory(this, (Parser.DeviceInfo.DetectorType)dt.DependentUnitType));
             }
             _detectorCollection.SupportedTypes = list;
         }

@@ -58,6 +58,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Domain
     [Flags]
     public enum NormalDirection
     {
+        None = 0x00,
         /// <summary>
         /// Right and Left combined give Bidirectional (0x03), so test with HasFlag or masks rather
         /// than equality.

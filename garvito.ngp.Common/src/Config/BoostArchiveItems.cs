@@ -28,10 +28,10 @@ namespace garvito.ngp.Common.Config
             }
         }
 
-        public static void WriteHeader(XmlWriter writer, int count)
+        public static void WriteHeader(XmlWriter writer, int count, string itemVersion = "0")
         {
             writer.WriteElementString("count", count.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            writer.WriteElementString("item_version", "0");
+            writer.WriteElementString("item_version", itemVersion);
         }
 
         public static void WriteValue(XmlWriter writer, string elementName, Type type, object value)

@@ -32,6 +32,16 @@ namespace garvito.ngp.Common.Config
             get { return _data.Length; }
         }
 
+        /// <summary>The archive's &lt;count&gt;: the number of items; setting it resizes Data, new items taking their default.</summary>
+        public int count
+        {
+            get { return _data.Length; }
+            set { Array.Resize(ref _data, value); }
+        }
+
+        /// <summary>The archive's &lt;item_version&gt;, the class version of the items (first entry).</summary>
+        public string[] version = new string[] { "0" };
+
         public void Add(T item)
         {
             T[] data = new T[_data.Length + 1];
@@ -57,7 +67,7 @@ namespace garvito.ngp.Common.Config
 
         void IXmlSerializable.WriteXml(XmlWriter writer)
         {
-            BoostArchiveItems.WriteHeader(writer, _data.Length);
+            BoostArchiveItems.WriteHeader(writer, _data.Length, version[0]);
             foreach (T item in _data)
             {
                 BoostArchiveItems.WriteValue(writer, "item", typeof(T), item);
