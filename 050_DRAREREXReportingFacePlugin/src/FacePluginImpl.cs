@@ -9,7 +9,7 @@ using DRAREREX.Reporting.Plugin.Security;
 using DRAREREX.Reporting.FacePlugin.Settings;
 using DRAREREX.Reporting.Plugin.Settings;
 using DRAREREX.Utility;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using System.Collections.Generic;
 using System.IO;
 using DRAREREX.Reporting.FacePlugin.Models;

@@ -140,7 +140,7 @@ namespace NETWORK_CONF
 		{
 			// Multicast has no row of its own in the combo, so the stored multicast value is shown
 			// as UDP with the Multicast box ticked.
-			if ( config.transport == ENetworkTransport.EUDP_MULTICAST.ToString() )
+			if ( config.transport == ENetworkTransport.EMULTICAST.ToString() )
 			{
 				cTransport.SelectedValue = ENetworkTransport.EUDP.ToString();
 				cMulticast.Checked = true;
@@ -160,7 +160,7 @@ namespace NETWORK_CONF
 			// UDP is chosen.
 			if ( cMulticast.Checked )
 			{
-				config.transport = ENetworkTransport.EUDP_MULTICAST.ToString();
+				config.transport = ENetworkTransport.EMULTICAST.ToString();
 			}
 			else
 			{

@@ -48,5 +48,52 @@ namespace DRAREREX.Framework.Utility
             return DateTime.TryParseExact(timestamp, TimestampFormats, CultureInfo.InvariantCulture,
                 DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time);
         }
+
+        /// <summary>
+        /// The server's posix time text of the moment, as ParseTimestamp reads it back ("20240301T140509.120000").
+        /// </summary>
+        public static string ToPosixString(this DateTime time)
+        {
+            return time.ToString("yyyyMMdd'T'HHmmss.ffffff", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The UTC moment of a posix time text; the same reading as ParseTimestamp.
+        /// </summary>
+        public static DateTime ParsePosixTime(this string posixTime)
+        {
+            return posixTime.ParseTimestamp();
+        }
+
+        /// <summary>
+        /// The moment in UTC as posix time text, for the time fields of the server's requests.
+        /// </summary>
+        public static string ToUtcTimestamp(this DateTime time)
+        {
+            return time.ToUniversalTime().ToPosixString();
+        }
+
+        private static readonly DateTime PosixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        private static readonly ulong MaxTimestampQword = (ulong)(DateTime.MaxValue - PosixEpoch).Ticks / 10;
+
+        /// <summary>
+        /// The UTC moment of a native timestamp: microseconds since 1970-01-01 00:00 UTC, the precision of the
+        /// posix time text. 0 stands for DateTime.MinValue, a count past DateTime.MaxValue for DateTime.MaxValue.
+        /// </summary>
+        public static DateTime FromTimestampQword(this ulong timestamp)
+        {
+            if (timestamp == 0)
+                return DateTime.MinValue;
+            return timestamp >= MaxTimestampQword ? DateTime.MaxValue : PosixEpoch.AddTicks((long)timestamp * 10);
+        }
+
+        /// <summary>
+        /// The native timestamp of a moment (see FromTimestampQword); moments up to 1970-01-01 00:00 UTC give 0.
+        /// </summary>
+        public static ulong ToTimestampQword(this DateTime time)
+        {
+            var utc = time.ToUniversalTime();
+            return utc <= PosixEpoch ? 0 : (ulong)(utc - PosixEpoch).Ticks / 10;
+        }
     }
 }

@@ -51,9 +51,13 @@ namespace DRAREREX.Framework.Utility
             {
                 return streamingInfo;
             }
+            // No enclosing object hands a data version down here: an object that keeps no version
+            // of its own writes and reads every entry it knows (types that version themselves set
+            // Version in Serialize).
             return new StreamingInfo
             {
                 IsSaving = isSaving,
+                Version = int.MaxValue,
                 Info = new RuntimeSerializationInfo(info)
             };
         }

@@ -15,6 +15,9 @@ namespace RELAY_CONFIGURATOR
 		{
 			this.UID = UID;
 			InitializeComponent();
+			// Mono's BindingSource drops a data member that its source (a binding source still initialising) cannot
+			// show yet, so the grid's one is set again once both are initialised.
+			relayDataTableBindingSource1.DataMember = "relayDataTable";
 
 			// Each StateControl gets one unchecked row with empty caption and tooltip;
 			// ConfigToWindow overlays saved values.

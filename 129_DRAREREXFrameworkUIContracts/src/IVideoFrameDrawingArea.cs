@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 
-using Norvivio.Bl.Layout.VideoParameters.Types;
+using static Norvivio.Bl.Layout.VideoParameters.Types;
 
 namespace DRAREREX.Framework.UI.Contracts
 {

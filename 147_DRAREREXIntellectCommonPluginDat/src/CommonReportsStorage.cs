@@ -32,12 +32,12 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
         public CommonReportsStorage(string connectionString)
         {
             Guard.ArgumentNotNull(connectionString, "connectionString");
-            // The string is parsed as OLE DB syntax first so that the Provider keyword can be
-            // cleared, because SqlConnectionStringBuilder rejects Provider as an unsupported
+            // The string is parsed first so that the Provider keyword can be
+            // removed, because SqlConnectionStringBuilder rejects Provider as an unsupported
             // keyword. Other keywords that SqlClient does not know still make the constructor
             // throw.
-            var bd = new System.Data.OleDb.OleDbConnectionStringBuilder(connectionString);
-            bd.Provider = String.Empty;
+            var bd = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionString };
+            bd.Remove("Provider");
             var bd2 = new SqlConnectionStringBuilder(bd.ConnectionString);
             _connectionString = bd2.ConnectionString;
         }

@@ -132,10 +132,36 @@ namespace DRAREREX.Intellect.DataTypes
         Year =                     0x1000000000,
 
         /// <summary>
+        /// Further period choices of the report plug-ins (quarters, parts of a month, counted days, the work-time
+        /// accounting interval, the traffic reports' spans); DateTimePeriod takes their bounds as set.
+        /// </summary>
+        CurrentQuarter =           0x2000000000,
+        PreviousQuarter =          0x4000000000,
+        Pentad =                   0x8000000000,
+        Decade =                  0x10000000000,
+        HalfMonth =               0x20000000000,
+        AdjacentMonths =          0x40000000000,
+        CurrentMeasurementInterval = 0x80000000000,
+        PreviousMeasurementInterval = 0x100000000000,
+        CollectStatistics =      0x200000000000,
+        ThreeDays =              0x400000000000,
+        EightDays =              0x800000000000,
+        TwentyDays =            0x1000000000000,
+        Twice2Hours =           0x2000000000000,
+        Last30days =            0x4000000000000,
+        Next10Days =            0x8000000000000,
+        Next30Days =           0x10000000000000,
+        StartOfTwoWeeks =      0x20000000000000,
+
+        /// <summary>
         /// The Any* members are masks; test with (value &amp; mask) != 0 rather than equality.
         /// </summary>
         AnyMonths = LastMonth | SpecificMonth | CurrentMonth,
         AnyDays = LastDay | SpecificDay | CurrentDay | NDaysAgo,
+        /// <summary>
+        /// Every day choice, the coming ones included.
+        /// </summary>
+        AllDays = AnyDays | Next10Days | Next30Days,
         AnyWeeks = LastWeek | SpecificWeek | CurrentWeek,
         AnyYears = LastYear | CurrentYear | SpecificYear,
         AnyDateAndTimes = CurrentDateAndTime | SpecificDateAndTime,

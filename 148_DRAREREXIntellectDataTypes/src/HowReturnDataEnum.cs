@@ -11,5 +11,9 @@ namespace DRAREREX.Intellect.DataTypes
         OnlyChildren = 1,
         OnlyParent = 2,
         All = 3,
+        /// <summary>
+        /// The ids of the chosen nodes, of whatever kind (a tree of departments and persons gives "DEP:n" and person ids).
+        /// </summary>
+        OnlyId = 4,
     }
 }

@@ -319,5 +319,98 @@ WHERE
                 }
             }
         }
+
+        /// <summary>
+        /// Occupancy events of the chosen counters, counted per counter in buckets of one step (second, minute,
+        /// hour or day) laid from the start of the period.
+        /// </summary>
+        public List<QueueLengthData> GetQueueLengthReportData(DateTime from, DateTime to, IEnumerable<string> sourceIds, StepType stepType)
+        {
+            return getStepData(from, to, sourceIds, stepType, 1, null);
+        }
+
+        /// <summary>
+        /// As GetQueueLengthReportData, with buckets of interval steps.
+        /// </summary>
+        public List<QueueLengthData> GetAverageQueueLengthReportData(DateTime from, DateTime to, IEnumerable<string> sourceIds, StepType step, int interval)
+        {
+            return getStepData(from, to, sourceIds, step, interval, null);
+        }
+
+        /// <summary>
+        /// As GetAverageQueueLengthReportData, counting only events whose value (user_param_double) is above
+        /// threshold.
+        /// </summary>
+        public List<QueueLengthData> GetQueueLengthLimitOverflowReportData(DateTime from, DateTime to, IEnumerable<string> sourceIds, StepType step, int interval, int threshold)
+        {
+            return getStepData(from, to, sourceIds, step, interval, threshold);
+        }
+
+        private List<QueueLengthData> getStepData(DateTime from, DateTime to, IEnumerable<string> sourceIds, StepType step, int interval, int? threshold)
+        {
+            var ids = sourceIds == null ? new List<string>() : sourceIds.ToList();
+            // No chosen counter, no rows.
+            if (ids.Count == 0)
+            {
+                return new List<QueueLengthData>();
+            }
+
+            int stepSeconds = step == StepType.Second ? 1 : step == StepType.Hour ? 3600 : step == StepType.Day ? 86400 : 60;
+            int bucketSeconds = stepSeconds * Math.Max(1, interval);
+
+            var parameters = new List<SqlParameter>
+            {
+                new SqlParameter("@from", from),
+                new SqlParameter("@to", to),
+                new SqlParameter("@bucket", bucketSeconds)
+            };
+            var idNames = new List<string>();
+            for (int i = 0; i < ids.Count; i++)
+            {
+                idNames.Add("@id" + i);
+                parameters.Add(new SqlParameter("@id" + i, (object)ids[i] ?? DBNull.Value));
+            }
+            string thresholdCondition = string.Empty;
+            if (threshold.HasValue)
+            {
+                thresholdCondition = "and dt.user_param_double > @threshold";
+                parameters.Add(new SqlParameter("@threshold", threshold.Value));
+            }
+
+            using (var dbContext = new DRAREREX_DBContext(DBSettings.PSIMDB))
+            {
+                try
+                {
+                    var data = dbContext.Database.SqlQuery<QueueLengthData>(String.Format(@"select
+                                                    cast(b.start as date) as Date,
+                                                    cast(b.start as time) as Time,
+                                                    Count(*) AS LengthQueue,
+                                                    b.objid as ObjId,
+                                                    oc.name as DetectorName
+                                                    from (select dt.objid, DATEADD(second, (DATEDIFF(second, @from, dt.[date]) / @bucket) * @bucket, @from) as start
+                                                          from PROTOCOL dt
+                                                          where dt.objtype = 'OCCUPANCY_COUNTER' and
+                                                          dt.[date] >= @from and dt.[date] <= @to {0} and
+                                                          dt.objid in ({1})) b
+                                                    inner join OBJ_OCCUPANCY_COUNTER oc on oc.id = b.objid
+                                                    GROUP BY b.start, b.objid, oc.name
+                                                    ORDER BY Date, Time", thresholdCondition, string.Join(", ", idNames)),
+                        parameters.Cast<object>().ToArray()).ToList();
+
+                    foreach (var item in data)
+                    {
+                        item.Minutes = bucketSeconds / 60;
+                        item.TimeStart = item.Time;
+                        item.TimeEnd = item.Time.Add(TimeSpan.FromSeconds(bucketSeconds));
+                    }
+                    return data;
+                }
+                catch (SqlException e)
+                {
+                    Log.Error(e, "getStepData({0}, {1}) - failed.", from, to);
+                    return new List<QueueLengthData>();
+                }
+            }
+        }
     }
 }

@@ -610,8 +610,9 @@ namespace DRAREREX.Intellect.WorkTimeManagement
         {
             Guard.ArgumentNotNull(connectionString, "connectionString");
 
-            var connBuilder = new OleDbConnectionStringBuilder(connectionString);
-            connBuilder.Provider = string.Empty;
+            // A plain builder drops the OLE DB Provider keyword (Mono has no OleDbConnectionStringBuilder).
+            var connBuilder = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionString };
+            connBuilder.Remove("Provider");
 
             var sqlConnBuilder = new SqlConnectionStringBuilder(connBuilder.ConnectionString);
             _connectionString = sqlConnBuilder.ConnectionString;

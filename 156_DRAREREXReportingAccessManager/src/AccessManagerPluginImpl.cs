@@ -107,9 +107,9 @@ namespace DRAREREX.Reporting.AccessManager
             }
 
             // The settings pages are added whatever the user's report rights are.
-            rootPages.Add(new Page("ManageUsers", "AccessManager", "ManageUsers", "~/AccessManager/Settings/ManageUsers", PageType.Grid));
-            rootPages.Add(new Page("ManageReports", "AccessManager", "ManageReports", "~/AccessManager/Settings/ManageReports", PageType.Grid));
-            rootPages.Add(new Page("ConfigurationSettings", "AccessManager", "ConfigurationSettings", "~/AccessManager/Settings/ConfigurationSettings", PageType.Grid));
+            rootPages.Add(new Page("ManageUsers", "AccessManager", "ManageUsers", "~/AccessManager/Settings/ManageUsers", PageType.Settings));
+            rootPages.Add(new Page("ManageReports", "AccessManager", "ManageReports", "~/AccessManager/Settings/ManageReports", PageType.Settings));
+            rootPages.Add(new Page("ConfigurationSettings", "AccessManager", "ConfigurationSettings", "~/AccessManager/Settings/ConfigurationSettings", PageType.Settings));
 
             // ChildPages holds the permitted reports in a fixed order, then the three settings
             // pages.

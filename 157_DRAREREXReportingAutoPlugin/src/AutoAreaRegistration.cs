@@ -2,7 +2,6 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.SharedFunctionality;
 using System;
 using System.Web;
-using DRAREREX.Reporting.Plugin.CustomActionResult;
 
 namespace DRAREREX.Reporting.AutoPlugin
 {

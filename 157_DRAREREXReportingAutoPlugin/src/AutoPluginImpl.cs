@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using DRAREREX.Reporting.AutoPlugin.Models;
-using DRAREREX.Reporting.AutoPlugin.Properties;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Licensing;
@@ -102,8 +101,8 @@ namespace DRAREREX.Reporting.AutoPlugin
 
             // The settings and report-management pages are added for every user, whatever reports
             // they are granted.
-            pages.Add(new Page("ManageSettings", "Auto", "Settings", "~/Auto/Settings/Settings", PageType.Void));
-            pages.Add(new Page("ManageReports", "Pos", "ManageReports", "~/Auto/Settings/ManageReports", PageType.Void));
+            pages.Add(new Page("ManageSettings", "Auto", "Settings", "~/Auto/Settings/Settings", PageType.Settings));
+            pages.Add(new Page("ManageReports", "Pos", "ManageReports", "~/Auto/Settings/ManageReports", PageType.Settings));
 
             _rootPage = new Page("Auto", "Menu", "AutoReports", "~/Auto/Home/Index")
             {

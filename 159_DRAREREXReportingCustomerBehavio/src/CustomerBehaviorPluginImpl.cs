@@ -59,8 +59,8 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin
 
             // The settings pages are added for every user; access to them is enforced by
             // SettingsController.
-            pages.Add(new DRAREREX.Reporting.Plugin.Page("Index", "CustomerBehavior", "CustomerBehaviorSettings", "~/CustomerBehavior/Settings/Index", PageType.Page));
-            pages.Add(new DRAREREX.Reporting.Plugin.Page("ManageReports", "Pos", "ManageReports", "~/CustomerBehavior/Settings/ManageReports", PageType.Page));
+            pages.Add(new DRAREREX.Reporting.Plugin.Page("Index", "CustomerBehavior", "CustomerBehaviorSettings", "~/CustomerBehavior/Settings/Index", PageType.Settings));
+            pages.Add(new DRAREREX.Reporting.Plugin.Page("ManageReports", "Pos", "ManageReports", "~/CustomerBehavior/Settings/ManageReports", PageType.Settings));
 
             _rootPage = new DRAREREX.Reporting.Plugin.Page("CustomerBehavior", "Menu", "CustomerBehaviorReports", "~/CustomerBehavior/Home/Index")
             {

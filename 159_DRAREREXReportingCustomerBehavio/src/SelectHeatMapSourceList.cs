@@ -5,7 +5,7 @@ using Drarerex.Analytics.DataAccess.Model.HeatMap;
 using DRAREREX.Reporting.CustomerBehaviorPlugin.Models.Helpers;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Templating;
-using Microsoft.Practices.Unity.Utility;
+using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.CustomerBehaviorPlugin
 {

@@ -15,6 +15,6 @@ namespace DRAREREX.Reporting.Plugin
     /// </summary>
     public interface IChildNamedObject : INamedObject
     {
-        INamedObject Parent { get; }
+        INamedObject Parent { get; set; }
     }
 }

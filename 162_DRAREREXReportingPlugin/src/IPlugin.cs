@@ -10,6 +10,22 @@ namespace DRAREREX.Reporting.Plugin
     /// </summary>
     public interface IPlugin
     {
+        string Name { get; }
+
+        IPageDescriptor RootPage { get; }
+
+        IEnumerable<string> AllowRoles { get; }
+
+        IEnumerable<Security.IPluginRole> Roles { get; }
+
+        bool IsAvialible();
+
+        Type ConfigurationType { get; }
+
+        void Apply(Settings.PluginConfiguration configuration);
+
+        void RefreshPlugin();
+
         IEnumerable<IReportDescriptor> ReportDescriptors { get; }
 
         bool ContainsReport(Type type);

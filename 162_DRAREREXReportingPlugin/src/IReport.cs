@@ -11,5 +11,11 @@ namespace DRAREREX.Reporting.Plugin
         IReportFormat Format { get; }
 
         object AdditionalViewData { get; }
+
+        bool IsMultiFilesReport { get; }
+
+        void Generate(System.IO.Stream stream, IReportFormat reportFormat, System.DateTime generateDate);
+
+        System.Collections.Generic.IEnumerable<string> GenerateMultipleFiles(IReportFormat reportFormat, System.DateTime generateDate, string filePathPrefix);
     }
 }

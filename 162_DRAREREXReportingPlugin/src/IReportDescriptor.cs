@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace DRAREREX.Reporting.Plugin
 {
@@ -15,5 +16,9 @@ namespace DRAREREX.Reporting.Plugin
         Type ReportType { get; }
 
         Guid Guid { get; }
+
+        IEnumerable<string> AllowRoles { get; }
+
+        bool IsSheduler { get; }
     }
 }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
+using DRAREREX.Reporting.Plugin.Security;
+using DRAREREX.Reporting.Plugin.Settings;
+using DRAREREX.Intellect.DataTypes;
 
 namespace DRAREREX.Reporting.Plugin
 {
@@ -13,11 +16,86 @@ namespace DRAREREX.Reporting.Plugin
     /// </summary>
     public abstract class PluginBase : IPlugin
     {
-        public abstract IEnumerable<IReportDescriptor> ReportDescriptors { get; }
+        /// <summary>
+        /// The plug-in is known by the name of its root page (its area), or by its type's name when it has none.
+        /// </summary>
+        public string Name
+        {
+            get { return RootPage != null ? RootPage.Name : GetType().Name; }
+        }
 
-        public abstract bool ContainsReport(Type type);
+        /// <summary>
+        /// The plug-in's menu tree; none by default.
+        /// </summary>
+        public virtual IPageDescriptor RootPage
+        {
+            get { return null; }
+        }
 
-        public abstract IReport CreateReport(Type type);
+        /// <summary>
+        /// The roles whose users see the plug-in; none by default.
+        /// </summary>
+        public virtual IEnumerable<string> AllowRoles
+        {
+            get { return new string[0]; }
+        }
+
+        /// <summary>
+        /// The roles the plug-in brings, to be created for the site; none by default.
+        /// </summary>
+        public virtual IEnumerable<IPluginRole> Roles
+        {
+            get { return new IPluginRole[0]; }
+        }
+
+        /// <summary>
+        /// A plug-in with no reports of its own (only pages) keeps these defaults.
+        /// </summary>
+        public virtual IEnumerable<IReportDescriptor> ReportDescriptors
+        {
+            get { return new IReportDescriptor[0]; }
+        }
+
+        public virtual bool ContainsReport(Type type)
+        {
+            return false;
+        }
+
+        public virtual IReport CreateReport(Type type)
+        {
+            Guard.ThrowValueNotSupported(type, "type");
+            return null;
+        }
+
+        /// <summary>
+        /// The type of the plug-in's saved settings; none by default.
+        /// </summary>
+        public virtual Type ConfigurationType
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Puts saved settings of ConfigurationType in force; nothing to do by default.
+        /// </summary>
+        public virtual void Apply(PluginConfiguration configuration)
+        {
+        }
+
+        /// <summary>
+        /// Rebuilds what depends on the current user (pages, reports); nothing by default.
+        /// </summary>
+        public virtual void RefreshPlugin()
+        {
+        }
+
+        /// <summary>
+        /// Whether the plug-in's menu is shown at all; always by default.
+        /// </summary>
+        public virtual bool IsAvialible()
+        {
+            return true;
+        }
 
         public void Serialize(Stream stream, IReport report)
         {

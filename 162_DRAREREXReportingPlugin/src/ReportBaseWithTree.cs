@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Localization;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.SharedFunctionality;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;

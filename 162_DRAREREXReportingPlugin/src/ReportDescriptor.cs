@@ -27,6 +27,7 @@ namespace DRAREREX.Reporting.Plugin
                        ? new Guid(GetReportMetadataAttribute(report).Guid)
                        : Guid.Empty;
             IsSheduler = !GetReportMetadataAttribute(report).NoSheduler;
+            ResourceType = GetReportMetadataAttribute(report).ResourceType;
         }
 
         public string Name { get; set; }

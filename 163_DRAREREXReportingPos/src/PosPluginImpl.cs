@@ -6,7 +6,6 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.Pos;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Contracts;
 using DRAREREX.Reporting.Plugin.Licensing;
 using DRAREREX.Reporting.Plugin.Security;
 using DRAREREX.Reporting.Pos.Models;

@@ -9,7 +9,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer
 	using System.Web.Routing;
 
 	using DRAREREX.Reporting.WebUI.ReportViewerResources;
-	using Microsoft.Practices.Unity;
+	using Unity;
 	using DRAREREX.Intellect.DataTypes;
 	using DRAREREX.Reporting.Plugin;
 	using DRAREREX.Reporting.Plugin.Licensing;
@@ -36,7 +36,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer
 		/// <param name="unityContainer">Unity container</param>
 		public ControllerFactory(IUnityContainer unityContainer)
 		{
-			_unityContainer = unityContainer.ArgumentNotNull("unityContainer");
+			_unityContainer = Guard.ArgumentNotNull(unityContainer, "unityContainer");
 		}
 
 		#endregion

@@ -10,7 +10,6 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Licensing;
 using DRAREREX.Reporting.Plugin.Security;
-using DRAREREX.Reporting.WorkTime.BaseClasses;
 using DRAREREX.Reporting.WorkTime.Content;
 using DRAREREX.Reporting.WorkTime.Models;
 using DRAREREX.Reporting.WorkTime.Models.Reports;
@@ -299,14 +298,14 @@ namespace DRAREREX.Reporting.WorkTime
 		    // reports, so they end the menu.
 		    pages.Add(new Page("ManageUsers", "Worktime", "ManageUsers",
 		                       "~/Worktime/Settings/ManageUsers",
-		                       PageType.RoutedLinkJump));
+		                       PageType.Settings));
 		    pages.Add(new Page("ManageReports", "Worktime", "ManageReports",
-		                       "~/Worktime/Settings/ManageReports", PageType.RoutedLinkJump));
+		                       "~/Worktime/Settings/ManageReports", PageType.Settings));
 
             if (zoneReportsFlag)
             {
                 pages.Add(new Page("ManageReports", "Worktime", "ManageZoneExternalRegions",
-                                   "~/Worktime/Settings/ManageZoneExternalRegions", PageType.RoutedLinkJump));
+                                   "~/Worktime/Settings/ManageZoneExternalRegions", PageType.Settings));
             }
 	        
             // The child pages keep the order of the checks above, which sets the menu order.

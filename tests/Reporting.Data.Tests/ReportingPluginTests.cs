@@ -42,6 +42,9 @@ namespace Reporting.Data.Tests
             public string Name { get { return "ZoneReport"; } }
             public IReportFormat Format { get { return ReportFormat.Pdf; } }
             public object AdditionalViewData { get { return null; } }
+            public bool IsMultiFilesReport { get { return false; } }
+            public void Generate(System.IO.Stream stream, IReportFormat reportFormat, DateTime generateDate) { }
+            public IEnumerable<string> GenerateMultipleFiles(IReportFormat reportFormat, DateTime generateDate, string filePathPrefix) { return new string[0]; }
 
             public void GetObjectData(SerializationInfo info, StreamingContext context)
             {

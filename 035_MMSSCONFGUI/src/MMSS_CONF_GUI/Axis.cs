@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ConfiguratorInterface;
 using System.Collections;
-using garvito.ngp.wsdl;
 using garvito.ru.Discovery;
-using MMSS.deviceConfig;
 
 namespace MMSS_CONF_GUI
 {

@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Config;
+using MetaParameter = DETECTOR_CONFIGURATOR.DetectorParams;
 
 namespace MMSTORAGE_CONFIGURATOR
 {
@@ -159,7 +160,7 @@ namespace MMSTORAGE_CONFIGURATOR
 		/// side effect it rewrites Storage.Contexts and Storage.Replications in place, keeping only
 		/// sources that resolved and dropping contexts or replications left with none.
 		/// </summary>
-		internal void FillOffers(IList<ConfiguratorInterface.ServiceOffer> offers, IList<string> dependencies, string uid, ConfiguratorInterface.IManager theManager, string friendlyName)
+		internal void FillOffers(IList<ConfiguratorInterface.OfferBase> offers, IList<string> dependencies, string uid, ConfiguratorInterface.IManager theManager, string friendlyName)
 		{
 			RelativeNamesConverter cvt = new RelativeNamesConverter( uid );
 

@@ -6,7 +6,6 @@ using ConfiguratorInterface;
 using garvito.ngp.Common.Config;
 using omg.org.CosTrading;
 using EventTools;
-using Offers = DevicesConfiguratorOffers;
 using RelayConfiguratorTool;
 using SAA7134_MMSS;
 

@@ -5,6 +5,9 @@ namespace DRAREREX.Reporting.FacePlugin.Caching
     using Drarerex.FaceService.Contract.Options;
     using DRAREREX.Reporting.FacePlugin.Contract;
     using DRAREREX.Reporting.FacePlugin.Models.Api;
+    using FaceSortOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceSortOptions;
+    using FaceFilterOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceFilterOptions;
+    using RequestSortOptions = DRAREREX.Reporting.FacePlugin.Contract.RequestSortOptions;
 
     /// <summary>
     /// Local cache of requests, faces and photos. Entries are keyed by request, server, sort and

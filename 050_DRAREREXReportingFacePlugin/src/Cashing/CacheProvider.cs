@@ -1,20 +1,23 @@
 using System.Linq;
 using System.Collections.Generic;
 using DRAREREX.Reporting.FacePlugin.Caching;
-using DRAREREX.Reporting.FacePlugin.Caching.ExportService;
 using DRAREREX.Reporting.FacePlugin.Models.Api;
 using Drarerex.FaceService.Contract.Options;
 using DRAREREX.Reporting.FacePlugin.Contract;
 using System;
 using System.Text.RegularExpressions;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using System.Data.Linq;
 using System.Data.SqlClient;
 using DRAREREX.Utility;
+using DRAREREX.Framework.Utility;
 using System.Data.SqlTypes;
-using DRAREREX.Utility.Extensions;
 using System.Reflection;
 using System.IO;
+using FaceSortOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceSortOptions;
+using FaceFilterOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceFilterOptions;
+using RequestSortOptions = DRAREREX.Reporting.FacePlugin.Contract.RequestSortOptions;
+using SortOrder = DRAREREX.Reporting.FacePlugin.Models.Api.SortOrder;
 
 namespace DRAREREX.Reporting.FacePlugin.Cashing
 {
@@ -26,7 +29,7 @@ namespace DRAREREX.Reporting.FacePlugin.Cashing
         {
             // The connection string is checked once here, and every method opens its own
             // short-lived data context with it.
-            _connectionString = connectionString.ArgumentNotNullOrEmpty("connectionString");
+            _connectionString = Guard.ArgumentNotNullOrEmpty(connectionString, "connectionString");
         }
 
         public void UpdateDatabase()

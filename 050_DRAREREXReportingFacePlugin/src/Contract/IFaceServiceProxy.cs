@@ -4,13 +4,14 @@ namespace DRAREREX.Reporting.FacePlugin.Contract
     using Drarerex.FaceService.Contract; 
     using Drarerex.FaceService.Contract.Options; 
     using DRAREREX.Reporting.FacePlugin.Models.Api; 
+    using RequestPage = DRAREREX.Reporting.FacePlugin.Models.Api.RequestPage;
 
     /// <summary>
     /// Client for a single face server. It combines reading, running and editing requests with
     /// connection events.
     /// </summary>
     public interface IFaceServiceProxy :
-        IFaceProvider, IRequestExecutor, IRequestEditor
+        IFaceProvider, IRequestExecutor, IRequestEditor, IDisposable
     { 
         /// <summary> 
         /// Происходит при потере соединения 

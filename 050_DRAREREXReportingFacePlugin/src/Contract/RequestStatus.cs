@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.Utility;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Reporting.FacePlugin.Contract
 {

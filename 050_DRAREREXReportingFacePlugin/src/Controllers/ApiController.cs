@@ -10,7 +10,7 @@ using DRAREREX.Reporting.FacePlugin.Models.Helpers;
 using DRAREREX.Reporting.FacePlugin.Models.Reports;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using SortOrder = DRAREREX.Reporting.FacePlugin.Models.Api.SortOrder;
 using System.Configuration;
 
@@ -95,7 +95,7 @@ namespace DRAREREX.Reporting.FacePlugin.Controllers
                 var result = new ApiResult<UploadInfo>
                 {
                     Success = false,
-                    Message = ReportPlugin.Resources.UploadPhotoUrlFailureDescription
+                    Message = Resources.UploadPhotoUrlFailureDescription
                 };
                 return new FileUploadJsonResult { Data = result, JsonRequestBehavior = JsonRequestBehavior.DenyGet };
             }
@@ -476,7 +476,7 @@ namespace DRAREREX.Reporting.FacePlugin.Controllers
                                  {
                                      Success = true,
                                      Data = _impl.GetRequests(pageIndex, pageSize, sortOrder, sortCriteria,
-                                     searchText, from, to, options ?? GetRequestOptions.None)
+                                     searchText, from, to, options ?? GetRequestOptions.Nothing)
                                  };
                 return Json(result);
             }

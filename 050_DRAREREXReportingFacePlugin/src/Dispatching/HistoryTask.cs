@@ -1,8 +1,10 @@
 using DRAREREX.Reporting.FacePlugin.Contract;
 using DRAREREX.Utility;
+using DRAREREX.Framework.Utility;
 using Drarerex.FaceService.Contract.Options;
 using System;
 using System.Threading;
+using RequestSortOptions = DRAREREX.Reporting.FacePlugin.Contract.RequestSortOptions;
 
 namespace DRAREREX.Reporting.FacePlugin.Dispatching
 {

@@ -4,6 +4,9 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
     using DRAREREX.Reporting.FacePlugin.Contract; 
     using DRAREREX.Reporting.FacePlugin.Models.Api; 
     using Drarerex.FaceService.Contract.Options;
+    using FaceSortOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceSortOptions;
+    using FaceFilterOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceFilterOptions;
+    using RequestSortOptions = DRAREREX.Reporting.FacePlugin.Contract.RequestSortOptions;
 
     /// <summary> 
     /// Маршрутизирует получение информации об запросах

@@ -6,11 +6,10 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
     using System.Threading;
 
     using Contract;
-    using DRAREREX.Utility.Logging;
+    using DRAREREX.Logging;
     using DRAREREX.Utility;
     using Caching;
     using Models.Api;
-    using Utility.Pagination;
 
     /// <summary>
     /// Loads face photos into the cache in the background, with at most one worker per server, and

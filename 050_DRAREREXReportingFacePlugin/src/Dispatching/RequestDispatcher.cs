@@ -9,12 +9,15 @@ using DRAREREX.Reporting.FacePlugin.Contract;
 using DRAREREX.Reporting.FacePlugin.Contract.Exceptions;
 using DRAREREX.Reporting.FacePlugin.Models.Api;
 using DRAREREX.Utility;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using Drarerex.FaceService.Contract.Options;
 using Face = DRAREREX.Reporting.FacePlugin.Models.Api.Face;
 using RequestState = DRAREREX.Reporting.FacePlugin.Contract.RequestState;
 using RequestStatus = DRAREREX.Reporting.FacePlugin.Contract.RequestStatus;
 using Drarerex.FaceService.Contract.FaceExceptions;
+using FaceSortOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceSortOptions;
+using FaceFilterOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceFilterOptions;
+using RequestSortOptions = DRAREREX.Reporting.FacePlugin.Contract.RequestSortOptions;
 
 namespace DRAREREX.Reporting.FacePlugin.Dispatching
 {

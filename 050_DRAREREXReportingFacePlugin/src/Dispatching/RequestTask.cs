@@ -6,6 +6,7 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
     using DRAREREX.Reporting.FacePlugin.Contract;
     using DRAREREX.Reporting.FacePlugin.Models.Api;
     using DRAREREX.Utility;
+    using DRAREREX.Framework.Utility;
 
     [DebuggerDisplay("Task:{RequestId} - {Service.Name} - {PageIndex}")]
     internal class RequestTask : IEquatable<RequestTask>

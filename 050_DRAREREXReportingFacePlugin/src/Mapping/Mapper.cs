@@ -8,7 +8,7 @@ using Drarerex.FaceService.Contract.Options;
 using Drarerex.FaceService.Contract.Requests;
 using Drarerex.FaceService.Utils;
 using DRAREREX.Reporting.FacePlugin.Models.Api;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using FaceMetadata = Drarerex.FaceService.Contract.FaceMetadata;
 using RequestCriteria = Drarerex.FaceService.Contract.RequestCriteria;
 using RequestSortOptions = Drarerex.FaceService.Contract.Options.RequestSortOptions;
@@ -34,7 +34,7 @@ namespace DRAREREX.Reporting.FacePlugin.Mapping
         /// </summary>
         public static MetadataTypes[] GetRequredMetadata()
         {
-            return new[] {MetadataTypes.FaceSearchProtocol, MetadataTypes.FaceCategory, MetadataTypes.FacePhoto, MetadataTypes.Similarity};
+            return new[] {MetadataTypes.Protocol, MetadataTypes.Category, MetadataTypes.FacePhoto, MetadataTypes.Similarity};
         }
 
         /// <summary>

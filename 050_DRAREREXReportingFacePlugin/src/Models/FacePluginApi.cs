@@ -17,7 +17,7 @@ using DRAREREX.Reporting.FacePlugin.Models.Helpers;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Utility;
 
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using Drarerex.FaceService.Contract;
 using Drarerex.FaceService.Contract.Options;
 using Drarerex.FaceService.Contract.RequestFilters;
@@ -27,6 +27,15 @@ using Resources = DRAREREX.Reporting.FacePlugin.Resources;
 using Camera = DRAREREX.Reporting.FacePlugin.Models.Api.Camera;
 using ProtocolRequest = DRAREREX.Reporting.FacePlugin.Models.Api.ProtocolRequest;
 using Server = DRAREREX.Reporting.FacePlugin.Models.Api.Server;
+using FaceSortOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceSortOptions;
+using FaceFilterOptions = DRAREREX.Reporting.FacePlugin.Contract.FaceFilterOptions;
+using RequestSortOptions = DRAREREX.Reporting.FacePlugin.Contract.RequestSortOptions;
+using SortOrder = DRAREREX.Reporting.FacePlugin.Models.Api.SortOrder;
+using RequestPage = DRAREREX.Reporting.FacePlugin.Models.Api.RequestPage;
+using FaceSortCriteria = DRAREREX.Reporting.FacePlugin.Contract.FaceSortCriteria;
+using RequestSortCriteria = DRAREREX.Reporting.FacePlugin.Contract.RequestSortCriteria;
+using RequestStatus = DRAREREX.Reporting.FacePlugin.Contract.RequestStatus;
+using RequestState = DRAREREX.Reporting.FacePlugin.Contract.RequestState;
 
 namespace DRAREREX.Reporting.FacePlugin.Models
 {
@@ -76,7 +85,7 @@ namespace DRAREREX.Reporting.FacePlugin.Models
         public UploadInfo UploadPhoto(Stream file)
         {
             var id = Guid.NewGuid();
-            _dispatcher.AddPhoto(new FacePhoto { Uid = id, Image = file.ReadAllBytes() });
+            _dispatcher.AddPhoto(new FacePhoto { Uid = id, Image = StreamHelper.ReadAllBytes(file) });
             var info = new UploadInfo { PhotoId = id };
 
             return info;
@@ -312,6 +321,18 @@ namespace DRAREREX.Reporting.FacePlugin.Models
         {
             var res = Mapper.GetRequestSort();
             return res;
+        }
+
+        public RequestFilterCriteriaList GetRequestFilterCriterias()
+        {
+            // Every request filter criterion with its localized name, looked up under the key
+            // "RerquestFilterCriteria_" + name, as the resources spell it.
+            return new RequestFilterCriteriaList
+            {
+                Criteria = Enum.GetNames(typeof(RequestFilterCriteria))
+                    .Select(n => new LocalizedConstParam { Name = n, LocalizedName = Resources.ResourceManager.GetString("RerquestFilterCriteria_" + n) })
+                    .ToArray()
+            };
         }
 
         public RequestPage GetRequests(int pageIndex, int pageSize, SortOrder sortOrder, string sortCriteria, string searchText, DateTime? from, DateTime? to, GetRequestOptions options)

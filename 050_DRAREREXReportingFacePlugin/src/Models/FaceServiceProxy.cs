@@ -4,7 +4,7 @@ using System.Linq;
 using System.ServiceModel;
 using DRAREREX.Reporting.FacePlugin.Contract;
 using Drarerex.FaceService.Contract;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using DRAREREX.Reporting.FacePlugin.Contract.Exceptions;
 using Drarerex.FaceService.Contract.FaceExceptions;
 using DRAREREX.Reporting.FacePlugin.Mapping;

@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using Drarerex.FaceService.Contract;
 using DRAREREX.Reporting.FacePlugin.Contract;
 using Drarerex.FaceService.Mock;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 using DRAREREX.Reporting.FacePlugin.Mapping;
 using Drarerex.FaceService.Contract.FaceMetadata;
 using DRAREREX.Reporting.FacePlugin.Models.Api;
 using FacePhoto = DRAREREX.Reporting.FacePlugin.Contract.FacePhoto;
 using RequestStatus = DRAREREX.Reporting.FacePlugin.Contract.RequestStatus;
 using RequestPage = DRAREREX.Reporting.FacePlugin.Models.Api.RequestPage;
+using Face = Drarerex.FaceService.Contract.Face;
 
 namespace DRAREREX.Reporting.FacePlugin.Models
 {
@@ -120,6 +121,11 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 		#endregion
 
 		public bool IsAlive { get { return true; } }
+
+		public void Dispose()
+		{
+			Disposing(this, EventArgs.Empty);
+		}
 
 		public RequestPage GetRequests(int pageIndex, int pageSize, RequestSortOptions sort, Drarerex.FaceService.Contract.Options.RequestFilterOptions filter)
 		{

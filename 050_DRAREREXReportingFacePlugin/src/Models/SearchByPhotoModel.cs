@@ -12,6 +12,8 @@ using DRAREREX.Reporting.Utility;
 using Api = DRAREREX.Reporting.FacePlugin.Models.Api;
 using SortOrder = DRAREREX.Reporting.FacePlugin.Models.Api.SortOrder;
 using DRAREREX.Reporting.Plugin;
+using DateTimePeriod = DRAREREX.Intellect.DataTypes.DateTimePeriod;
+using DatePeriodType = DRAREREX.Intellect.DataTypes.DatePeriodType;
 using System.Web.Mvc;
 #endregion
 
@@ -45,7 +47,7 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 			// Starts as this week, which is also the first entry in the available periods.
 			Period = new DateTimePeriod
 					{
-						CurrentPeriodType = DatePeriodType.ThisWeek
+						CurrentPeriodType = DatePeriodType.CurrentWeek
 					};
 
 			AvailableCameras = cameras;
@@ -54,7 +56,7 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 			// Создаем период поиска "Всё время"
 			var allPeriod = new DateTimePeriod
 								{
-									CurrentPeriodType = DatePeriodType.Custom,
+									CurrentPeriodType = DatePeriodType.UserDefinedPeriod,
 								};
 
 			// Read the clock once so both ends of the "all time" range share one instant. The
@@ -110,10 +112,10 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 			// Собираем словарь с параметрами, доступными для поиска
 			var availablePeriods = new[]
 									{
-										new DateTimePeriod { CurrentPeriodType = DatePeriodType.ThisWeek },
+										new DateTimePeriod { CurrentPeriodType = DatePeriodType.CurrentWeek },
 										new DateTimePeriod { CurrentPeriodType = DatePeriodType.LastWeek },
-										new DateTimePeriod { CurrentPeriodType = DatePeriodType.Yesterday },
-										new DateTimePeriod { CurrentPeriodType = DatePeriodType.Today },
+										new DateTimePeriod { CurrentPeriodType = DatePeriodType.LastDay },
+										new DateTimePeriod { CurrentPeriodType = DatePeriodType.CurrentDay },
 										allPeriod
 									};
 

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using garvito.ngp.Application.Common;
-
 using ConfiguratorInterface;
 
 namespace NotificationConfigurator

@@ -37,7 +37,7 @@ namespace NotificationConfigurators
         /// <summary>
         /// Adds one e-mail module offer named displayName; dependencies is not read.
         /// </summary>
-        public void FillOffers( IList<ServiceOffer> offers, IList<string> dependencies, string displayName )
+        public void FillOffers( IList<OfferBase> offers, IList<string> dependencies, string displayName )
         {
             Offers.EMailModule newModule = new Offers.EMailModule();
             newModule.friendly_name = displayName;

@@ -21,7 +21,7 @@ namespace NotificationConfigurators
         /// <summary>
         /// Adds exactly one GSM module offer per call; dependencies is not read here.
         /// </summary>
-        public void FillOffers( IList<ConfiguratorInterface.ServiceOffer> offers, IList<string> dependencies, string displayName )
+        public void FillOffers( IList<ConfiguratorInterface.OfferBase> offers, IList<string> dependencies, string displayName )
         {
             Offers.GSMModule newModule = new Offers.GSMModule();
             newModule.friendly_name = displayName;

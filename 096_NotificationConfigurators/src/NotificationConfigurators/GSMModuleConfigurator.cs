@@ -52,7 +52,7 @@ namespace NotificationConfigurators
             toText.Text = configuration.To;
         }
 
-        protected override GSMModuleConfig WindowToConfig(IList<string> dependencies, IList<ServiceOffer> offers,
+        protected override GSMModuleConfig WindowToConfig(IList<string> dependencies, IList<OfferBase> offers,
                                                           Dictionary<string, int> licensedFeatures)
         {
             // A new config is built on every call, so only what the controls hold is saved.

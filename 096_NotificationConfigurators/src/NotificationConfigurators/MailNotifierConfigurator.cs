@@ -89,7 +89,7 @@ namespace NotificationConfigurators
             Recipients.Text = configuration.Recipients;
         }
 
-        protected override EMailModuleConfig WindowToConfig(IList<string> dependencies, IList<ServiceOffer> offers,
+        protected override EMailModuleConfig WindowToConfig(IList<string> dependencies, IList<OfferBase> offers,
                                                             Dictionary<string, int> licensedFeatures)
         {
             var config = new EMailModuleConfig();

@@ -80,7 +80,7 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         /// Можно задавать -1, в случае, когда второй параметр имеет значение Normal.</param>
         /// <param name="viewMode">Задает режим отображения Layout.</param>
         /// <param name="modifierType">Тип модификатора, задающего возможность изменения отображения Layout.</param>
-        void SwitchMonitoringMode(int channelIndex, MonitorViewMode viewMode, ModifierType modifierType = ModifierType.None);
+        void SwitchMonitoringMode(int channelIndex, MonitorViewMode viewMode, ModifierType modifierType = ModifierType.NAN);
 
         /// <summary>Задает индекс выбранной (в случае одноканального вида) ячейки.</summary>
         void SetSelectedIndex(Int32 channelIndex);

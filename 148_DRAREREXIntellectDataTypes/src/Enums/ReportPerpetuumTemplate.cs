@@ -5,7 +5,7 @@ namespace DRAREREX.Intellect.DataTypes.Enums
         /// <summary>
         /// Choice between two report layouts.
         /// </summary>
-        View1 = 1,
-        View2 = 2,
+        Full = 1,
+        Compact = 2,
     }
 }

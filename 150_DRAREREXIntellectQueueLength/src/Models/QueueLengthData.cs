@@ -18,6 +18,14 @@ namespace DRAREREX.Intellect.QueueLength.Models
         public int Minutes { get; set; }
 
         /// <summary>
+        /// Start of the row's time range as one date and time (Date plus TimeStart).
+        /// </summary>
+        public DateTime DateStart
+        {
+            get { return Date.Add(TimeStart); }
+        }
+
+        /// <summary>
         /// Период времени
         /// </summary>
         public String PeriodTime

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Plugin.Contracts;
 using DRAREREX.Reporting.AccessManager.Models.Reports;
 
 namespace DRAREREX.Reporting.AccessManager.Code
 {
-    using Resources;
 
     /// <summary>
     /// Класс используемый для построения дерева департаментов и персон

@@ -22,7 +22,6 @@ using DRAREREX.Reporting.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using PerpetuumSoft.Reporting.Web;
 using PremierDictionary = System.Collections.Generic.Dictionary<string, object>;
 
 namespace DRAREREX.Reporting.AccessManager.Controllers
@@ -270,7 +269,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
             {
                 report.setSimpleExportExcel();
             }
-            report.Period.CurrentPeriodType = DatePeriodType.None;
+            report.Period.CurrentPeriodType = DatePeriodType.NotDefined;
             var stream = new MemoryStream();
             report.Generate(stream, format == "Excel" ? ReportFormat.Xlsx : ReportFormat.Pdf, DateTime.Now);
 
@@ -292,7 +291,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
             report.ShowFirstPass = showFirstPass;
             report.ShowLastPass = showLastPass;
             report.Sorts = (WhereAreWalkingPerson.SortsE)sorts;
-            report.Period.CurrentPeriodType = DatePeriodType.None;
+            report.Period.CurrentPeriodType = DatePeriodType.NotDefined;
             var stream = new MemoryStream();
 
             var f = ReportFormat.Pdf;

@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Web;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.Extensions;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Reporting.AccessManager.Code;
 using DRAREREX.Reporting.Plugin;
@@ -17,6 +16,8 @@ using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
+using DRAREREX.Framework.BaseUtils;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.AccessManager.Models
 {

@@ -11,8 +11,6 @@ using System.Web.Script.Serialization;
 using System.Web.UI;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
-using PerpetuumSoft.Reporting.Rendering;
-using PerpetuumSoft.Reporting.Web;
 using DRAREREX.Intellect.Auto;
 using DRAREREX.Intellect.Auto.Models;
 using DRAREREX.Intellect.CommonPluginDataSource;

@@ -2,6 +2,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Intellect.Analytics.Contract;
 using DRAREREX.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {

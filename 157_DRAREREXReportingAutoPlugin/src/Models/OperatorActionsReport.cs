@@ -7,14 +7,12 @@ using DRAREREX.Logging;
 using DRAREREX.Reporting.AutoPlugin.Classes;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Classes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using PerpetuumSoft.Reporting;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using PerpetuumSoft.Reporting.Export.Excel;
 using DRAREREX.Utility;
 using System;
 using System.Collections.Generic;
@@ -23,6 +21,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Web.Mvc;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 using TrafficData = System.Collections.Generic.List<DRAREREX.Intellect.Auto.Models.OperatorLogData>;
 
 namespace DRAREREX.Reporting.AutoPlugin.Models
@@ -83,7 +82,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         {
             _storage = storage;
 
-            Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.PreviousDay };
+            Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.LastDay };
             Period.MaxCountDays = 31;
 
             _operators = _storage.GetIntellectUsers();
@@ -151,7 +150,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // form's drop-down lists will not find their data.
             data.Add(ACTION_VIEWDATA_KEY, getActionssList());
             data.Add(OPERATORS_VIEWDATA_KEY, getOperatorsList());
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodGroups.Date);
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.AnyDays);
         }
 
         protected override IEnumerable<IReportFormat> GetAvailableFormats()
@@ -218,8 +217,8 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             IDictionary<string, object> dataDictionary = new Dictionary<string, object>
             {
                 {"MainData", trafficData},
-                {"NoData", new p<bool, string>((trafficData.Count() == 0), T("Shared", "NoData"))},
-                {"VersionData", new u<string>(GetProductVersion())},
+                {"NoData", Tuple.Create((trafficData.Count() == 0), T("Shared", "NoData"))},
+                {"VersionData", new XmlData<string>(GetProductVersion())},
                 {
                 "Parameters", new TemplateParameters()
                 {
@@ -312,38 +311,38 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
                 var localizer = SharpShooterMultiLanguage.GetInstance();
 
-                excel.AddNewRow();
+                excel.OpenRow();
                 // The title and the period line use styles 12 and 13 and span 9 cells. The column
                 // headers use style 9 with one cell each.
-                excel.AddHeaderCell(localizer.GetString("Menu", REPORT_NAME), 9, 12);
-                excel.AddNewRow();
+                excel.AddHeaderCell(localizer.GetString("Menu", REPORT_NAME), 12, 9);
+                excel.OpenRow();
                 excel.AddCell(localizer.GetString("Shared", "Period")
                     + " " + String.Format(localizer.GetString("Shared", "Period2"), from.ToString(DateTimeFormat.DateAndTime), to.ToString(DateTimeFormat.DateAndTime)),
-                    9, 13);
-                excel.AddNewRow();
+                    13, 9);
+                excel.OpenRow();
                 // Two consecutive new rows leave an empty row between the period line and the
                 // column headers.
-                excel.AddNewRow();
-                excel.AddHeaderCell(localizer.GetString("Shared", "Date"), 1, 9);
-                excel.AddHeaderCell(localizer.GetString("Shared", "Time"), 1, 9);
-                excel.AddHeaderCell(localizer.GetString("GridColumn", "Operator"), 1, 9);
-                excel.AddHeaderCell(localizer.GetString("GridColumn", "Computer"), 1, 9);
-                excel.AddHeaderCell(localizer.GetString("GridColumn", "FunctionName"), 1, 9);
-                excel.AddHeaderCell(localizer.GetString("GridColumn", "RecognizerNumber"), 1, 9);
-                excel.AddHeaderCell(localizer.GetString("GridColumn", "IntervalRequestedData"), 1, 9);
+                excel.OpenRow();
+                excel.AddHeaderCell(localizer.GetString("Shared", "Date"), 9, 1);
+                excel.AddHeaderCell(localizer.GetString("Shared", "Time"), 9, 1);
+                excel.AddHeaderCell(localizer.GetString("GridColumn", "Operator"), 9, 1);
+                excel.AddHeaderCell(localizer.GetString("GridColumn", "Computer"), 9, 1);
+                excel.AddHeaderCell(localizer.GetString("GridColumn", "FunctionName"), 9, 1);
+                excel.AddHeaderCell(localizer.GetString("GridColumn", "RecognizerNumber"), 9, 1);
+                excel.AddHeaderCell(localizer.GetString("GridColumn", "IntervalRequestedData"), 9, 1);
                 
                 uint colorStyle = 11;
                 foreach (var trafficRecord in trafficData)
                 {
-                    excel.AddNewRow();
-                    excel.AddCell(trafficRecord.Date.ToString(DateTimeFormat.Date), 1, colorStyle);
-                    excel.AddCell(trafficRecord.Date.ToString("HH:mm:ss"), 1, colorStyle);
-                    excel.AddCell(trafficRecord.UserName, 1, colorStyle);
-                    excel.AddCell(trafficRecord.ComputerName, 1, colorStyle);
+                    excel.OpenRow();
+                    excel.AddCell(trafficRecord.Date.ToString(DateTimeFormat.Date), colorStyle, 1);
+                    excel.AddCell(trafficRecord.Date.ToString("HH:mm:ss"), colorStyle, 1);
+                    excel.AddCell(trafficRecord.UserName, colorStyle, 1);
+                    excel.AddCell(trafficRecord.ComputerName, colorStyle, 1);
                     // When an action has no display name, its raw code is shown instead.
-                    excel.AddCell(trafficRecord.ActionDisplayName ?? trafficRecord.Action, 1, colorStyle);
-                    excel.AddCell(trafficRecord.PlateNumber, 1, colorStyle);
-                    excel.AddCell(trafficRecord.Parameters, 1, colorStyle);
+                    excel.AddCell(trafficRecord.ActionDisplayName ?? trafficRecord.Action, colorStyle, 1);
+                    excel.AddCell(trafficRecord.PlateNumber, colorStyle, 1);
+                    excel.AddCell(trafficRecord.Parameters, colorStyle, 1);
                     //chagne color
                     colorStyle = colorStyle == 11 ? 10u : 11u;
                 }

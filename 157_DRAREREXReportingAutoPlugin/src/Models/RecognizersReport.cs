@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Reflection;
 using System.Runtime.Caching;
 using System.Runtime.Serialization;
@@ -16,6 +16,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Utility;
 
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
@@ -41,7 +42,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             _storage = TrafficStorage.GetInstance();
             Period = new DateTimePeriod()
             {
-                CurrentPeriodType = DatePeriodType.SpecificPeriod
+                CurrentPeriodType = DatePeriodType.UserDefinedPeriod
             };
             Period.MaxCountDays = 31;
             Recognizers = _storage.GetRecognizers().Select(r => r.Id).ToList();
@@ -60,7 +61,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         public string FindNumber { get; set; }
 
         [PropertyEditor(ViewDataKey = "AvailablePeriodTypes")]
-        [Display(Name = "Period", ResourceType = typeof(DRAREREX.Localization.Resources), Order = 10000)]
+        [Display(Name = "Period", ResourceType = typeof(Resources), Order = 10000)]
         public DateTimePeriod Period { get; set; }
 
         #endregion
@@ -108,7 +109,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             data.Add("FindNum", FindNumber);
             data.Add(RECOGNIZERS_VIEWDATA_KEY, getRecognizersValues());
             // Flags are OR-ed together, so the editor offers each of these period types.
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.SpecificPeriod |DatePeriodType.Hour | DatePeriodType.Day | DatePeriodType.LastHour | DatePeriodType.Last24Hours | DatePeriodType.Month );
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.UserDefinedPeriod |DatePeriodType.Hour | DatePeriodType.Day | DatePeriodType.LastHour | DatePeriodType.NHoursAgo | DatePeriodType.Month );
         }
 
         /// <summary>
@@ -138,7 +139,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             }
 
             total = data.Count;
-            return data
+            return data.AsQueryable()
                 .OrderBy(getOrdering(sidx, sord))
                 .Skip((page - 1) * rows)
                 .Take(rows)
@@ -170,7 +171,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             {
                 sidx = "Date";
             }
-            return data.OrderBy(getOrdering(sidx, sord)).ToList();
+            return data.AsQueryable().OrderBy(getOrdering(sidx, sord)).ToList();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using DRAREREX.Utility.Settings;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
     using System;
@@ -24,12 +25,12 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
     using DRAREREX.Reporting.Plugin.Templating;
     using DRAREREX.Reporting.Utility;
     using DRAREREX.Utility;
-    using DRAREREX.Utility.Settings;
 
     using Microsoft.Win32;
 
     using PerpetuumSoft.Reporting.Components;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
     [Serializable]
     [ReportMetadata(Name = REPORT_NAME, Guid = "FB6C5971-5C80-4AC1-9A2C-B899951E34C7")]
     [AllowRole(Name = "AutoOperator")]

@@ -5,30 +5,27 @@ using System.Linq;
 using System.Runtime.Caching;
 using System.Runtime.Serialization;
 using DRAREREX.Intellect.Auto;
-using DRAREREX.Intellect.Auto.Database;
 using DRAREREX.Intellect.Auto.Models;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Localization;
 using DRAREREX.Logging;
 using DRAREREX.Reporting.AutoPlugin.Classes;
-using DRAREREX.Reporting.Database;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Reporting.Utility.Data;
-using DRAREREX.Reporting.Utility.Strategy;
 using DRAREREX.Utility;
-using DRAREREX.Utility.Settings;
 using Microsoft.Win32;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
 using PerpetuumSoft.Reporting.Export;
 using PerpetuumSoft.Reporting.Export.Pdf;
-using PerpetuumSoft.Reporting.Export.Text;
 
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using DRAREREX.Utility.Settings;
+using DRAREREX.Reporting.Plugin.Templating;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
     /// <summary>

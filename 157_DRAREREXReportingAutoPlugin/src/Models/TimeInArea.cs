@@ -5,11 +5,12 @@ using System.Runtime.Serialization;
 using System.Web.Mvc;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Configuration;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 using DRAREREX.Intellect.Analytics.Contract;
+using DRAREREX.Intellect.DataTypes;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
@@ -39,7 +40,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         /// default set in the constructor, must stay in this set.
         /// </summary>
         protected const DatePeriodType AVAILABLE_PERIOD_TYPES =
-            DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.Month | DatePeriodType.Quarter | DatePeriodType.Calendar;
+            DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.Month | DatePeriodType.Quarter | DatePeriodType.SpecificDay;
         private const string AREAS_DICTIONARY_VIEWDATA_KEY = "AreasDictionary";
         private const string TimeSearchType_VIEWDATA_KEY = "TimeSearchTypeDropDownPossibleValues";
         private const string SortOrder_VIEWDATA_KEY = "SortOrderDropDownPossibleValues";

@@ -17,7 +17,6 @@ using DRAREREX.Intellect.Auto;
 using DRAREREX.Intellect.Auto.Models;
 using DRAREREX.Reporting.AutoPlugin.Classes;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Reporting.AutoPlugin.Properties;
 using DRAREREX.Reporting.Utility;
 using System.Globalization;
 using System.IO;
@@ -165,7 +164,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			data.Add(SOURCEDESCRIPTOR_POSSIBLEVALUES_VIEWDATA_KEY, new SelectList(getSourceDescriptorValues(), "Id", "Name", SourceDescriptor));
 		    // These flags restrict the period editor to the listed choices. The constructor also
 		    // caps a period at 31 days.
-		    data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY , (DatePeriodType)DatePeriodType.BetweenDates | DatePeriodType.YesterDay | DatePeriodType.Month | DatePeriodType.Day | DatePeriodType.Week);  
+		    data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY , (DatePeriodType)DatePeriodType.UserDefinedPeriod | DatePeriodType.LastDay | DatePeriodType.Month | DatePeriodType.Day | DatePeriodType.Week);  
 		}
 
 		protected List<TrafficViolations> getReportData(DateTime generateDate)

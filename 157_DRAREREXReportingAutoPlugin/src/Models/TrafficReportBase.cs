@@ -6,12 +6,12 @@ using System.Runtime.Serialization;
 using System.Web;
 using System.Web.Mvc;
 using DRAREREX.Intellect.Analytics.Contract;
-using DRAREREX.Reporting.AutoPlugin.Properties;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
 using PerpetuumSoft.Reporting.Components;
+using DRAREREX.Reporting.Utility;
 
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
@@ -68,7 +68,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             ChartViewDensity = true;
             ChartViewOccupancy = true;
 
-            _sourceDescriptorsDictionary = _storage.GetSourceDescriptors();
+            _sourceDescriptorsDictionary = _storage.GetSourceDescriptors(null);
         }
 
         protected TrafficReportBase(SerializationInfo info, StreamingContext context)
@@ -78,7 +78,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // exactly one IAnalyticsStorage; Single throws when there are none or more than one.
             var container = (List<object>)context.Context;
             _storage = (IAnalyticsStorage)container.Single(c => c is IAnalyticsStorage);
-            _sourceDescriptorsDictionary = _storage.GetSourceDescriptors();
+            _sourceDescriptorsDictionary = _storage.GetSourceDescriptors(null);
 
             // Every GetValue below throws if the key is missing, so reports saved before a field
             // existed cannot be restored.

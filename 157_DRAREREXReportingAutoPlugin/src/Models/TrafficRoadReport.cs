@@ -2,16 +2,13 @@ using DRAREREX.Intellect.Auto;
 using DRAREREX.Intellect.Auto.Models;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Localization;
-using DRAREREX.Reporting.AutoPlugin.Localization;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Reporting.Plugin.Models;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using MoreLinq;
-using PerpetuumSoft.Reporting.Shapes;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -21,9 +18,12 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Web.Mvc;
-using System.Web.UI.DataVisualization.Charting;
 using DRAREREX.Utility;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using System.Web.UI.DataVisualization.Charting;
+using PerpetuumSoft.Reporting.Components;
+using DRAREREX.Reporting.AutoPlugin.Classes;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
     [Serializable]
@@ -53,7 +53,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             var lcZone = SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME);
             Period = new DateTimePeriod
                          {
-                             CurrentPeriodType = DatePeriodType.Today
+                             CurrentPeriodType = DatePeriodType.CurrentDay
                          };
             // Limits the selectable period to 31 days.
             Period.MaxCountDays = 31;
@@ -105,11 +105,11 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // The allowed period choices are passed as one bitwise OR of flags. The nullable cast
             // fixes the boxed type the period editor reads from view data.
             data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY,
-                (DatePeriodType?)(DatePeriodType.Custom |
+                (DatePeriodType?)(DatePeriodType.UserDefinedPeriod |
                 DatePeriodType.EightDays | DatePeriodType.Hour |
                     DatePeriodType.NDaysAgo |
-                    DatePeriodType.Today | DatePeriodType.TwentyDays |
-                    DatePeriodType.TwentyFourHours | DatePeriodType.Twice2Hours | DatePeriodType.Twice30Minutes
+                    DatePeriodType.CurrentDay | DatePeriodType.TwentyDays |
+                    DatePeriodType.NHoursAgo | DatePeriodType.Twice2Hours | DatePeriodType.Halfhour
                 ));
         }
 
@@ -159,7 +159,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                     dataPeriod = 86400;
                 }
             }
-            else if (DatePeriodType.Custom == Period.CurrentPeriodType)
+            else if (DatePeriodType.UserDefinedPeriod == Period.CurrentPeriodType)
             {
                 // TimeSpan.Days counts whole days only. A span of 5 days 23 hours gives 5 and
                 // still gets the 6-hour step of 21600.
@@ -204,7 +204,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
                 foreach (var item in summaryStatistic)
                 {
-                    // With no violation, the series plots vehicle counts. With TypeViolation.Count
+                    // With no violation, the series plots vehicle counts. With TypeViolation.AverageSpeed
                     // it plots average speed. Any other value adds no points, which leaves the
                     // series empty.
                     if (!violation.HasValue)
@@ -213,7 +213,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
                     }
                     else
-                        if (violation.Value == TypeViolation.Count)
+                        if (violation.Value == TypeViolation.AverageSpeed)
                         {
                             series.Points.Add(createPoint(item.DateTime, item.AverageSpeed));
                         }
@@ -295,6 +295,26 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             return new[] { ReportFormat.Xlsx, ReportFormat.Pdf };
         }
 
+        /// <summary>
+        /// The report rendered from its template, with the data, the product version and the period, as the other
+        /// traffic reports hand them to their templates.
+        /// </summary>
+        public IReportSource GetReportSource(DateTime generateDate)
+        {
+            var dataSources = new Dictionary<string, object>
+            {
+                { "MainData", getReportData(generateDate) },
+                { "VersionData", new XmlData<string>(GetProductVersion()) },
+                { "Parameters", new TemplateParameters { StartDate = Period.GetFrom(generateDate), EndDate = Period.GetTo(generateDate) } }
+            };
+            using (var renderer = new ReportDocumentRenderer())
+            {
+                var reportSource = renderer.RenderDocument(getTemplateContent(TEMPLATE_FILE_PATH), dataSources);
+                reportSource.Document.Name = DisplayName.Replace('/', '-');
+                return reportSource;
+            }
+        }
+
         public override void Generate(Stream stream, IReportFormat reportFormat, DateTime generateDate)
         {
             // Only "pdf" goes through the report document and exporter. Every other format, which
@@ -327,12 +347,12 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                 creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME), 9, 12);
                 creator.CloseRow();
                 creator.OpenRow();
-                creator.AddCell(string.Format(DRAREREX.Reporting.AutoPlugin.Localization.Resources.DateIntervalFromTo,
+                creator.AddCell(string.Format(Resources.DateIntervalFromTo,
                      start.ToString(DRAREREX.Reporting.Plugin.Code.DateTimeFormat.DateAndTime),
                         end.ToString(DRAREREX.Reporting.Plugin.Code.DateTimeFormat.DateAndTime)), 9, 13);
                 creator.CloseRow();
                 creator.OpenRow();
-                creator.AddCell(string.Format("{0}: {1}", DRAREREX.Reporting.AutoPlugin.Localization.Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault(s => s.IntellectDeviceID.ToString() == SourceDescriptor).name), 9, 13);
+                creator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault(s => s.IntellectDeviceID.ToString() == SourceDescriptor).name), 9, 13);
                 creator.CloseRow();
                 creator.OpenRow();
                 creator.CloseRow();

@@ -28,8 +28,9 @@ using ReportDocumentRenderer = DRAREREX.Reporting.Utility.ReportDocumentRenderer
 
 using TemplateParameters = DRAREREX.Reporting.AutoPlugin.Classes.TemplateParameters;
 
-using Resources = DRAREREX.Reporting.AutoPlugin.New.Resources;
+using Resources = DRAREREX.Reporting.AutoPlugin.Resources;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
 	[Serializable]
@@ -86,7 +87,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             _sourceDescriptorsDictionary = _trafficDetectorDataSource.GetTrafficDetectors();
 
             // A new report defaults to the current day up to the current time.
-            Period = new DateTimePeriod() { CurrentPeriodType = DatePeriodType.CurrentDayUpToCurrentTime };
+            Period = new DateTimePeriod() { CurrentPeriodType = DatePeriodType.CurrentDay };
 		}
 
         protected TrafficStatisticsReport(SerializationInfo info, StreamingContext context)
@@ -149,7 +150,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             base.InitializeAdditionalViewData(data);
             data.Add(LINES_POSSIBLEVALUES_VIEWDATA_KEY, (Func<string, IEnumerable<SelectTreeItem2>>)getLanesValues);
             data.Add(SOURCEDESCRIPTOR_POSSIBLEVALUES_VIEWDATA_KEY, new SelectList(getSourceDescriptorValues(), "Id", "Name", SourceDescriptor));
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DateTimePeriod.IntervalSelectionOptions);
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.Any);
         }
 
         private DataTable prepareTable()

@@ -9,7 +9,6 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.SharedFunctionality.Classes;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 using MoreLinq;
@@ -22,6 +21,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Web.Mvc;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 using System.Web.UI.DataVisualization.Charting;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {

@@ -22,6 +22,7 @@ using PerpetuumSoft.Reporting;
 using PerpetuumSoft.Reporting.Components;
 using DRAREREX.Reporting.Plugin.Code;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
     [Serializable]
@@ -64,7 +65,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             _sourceDescriptorsDictionary = _trafficDetectorDataSource.GetTrafficDetectors(); 
             _lanesDictionary = _trafficDetectorDataSource.GetLanes();
 
-            Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.Today };
+            Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.CurrentDay };
         }
 
         /// <summary>

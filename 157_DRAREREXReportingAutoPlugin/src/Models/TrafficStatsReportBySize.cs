@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using DRAREREX.Intellect.TrafficDetectorDataSource;
 using DRAREREX.Intellect.TrafficDetectorDataSource.Contract;
-using DRAREREX.Reporting.AutoPlugin.Properties;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
@@ -89,7 +88,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             data.Add("VisibleDataValues", getVisibleDataValues());
             data.Add(LINES_POSSIBLEVALUES_VIEWDATA_KEY, getLanesValues());
             data.Add("AvailablePeriodTypes", DatePeriodType.Day | DatePeriodType.Week |
-            DatePeriodType.Month | DatePeriodType.Quarter | DatePeriodType.Year | DatePeriodType.Custom);
+            DatePeriodType.Month | DatePeriodType.Quarter | DatePeriodType.Year | DatePeriodType.UserDefinedPeriod);
         }
 
         protected override Request newRequest(DateTime generateDate)

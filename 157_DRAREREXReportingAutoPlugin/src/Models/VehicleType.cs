@@ -87,9 +87,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                 case EG.Bus:
                     return typeof(VehicleType).GetProperty("Bus").getDisplayName();
 
-                // This class borrows the TrailersAndRoadtrains label, so the names differ on
-                // purpose.
-                case EG.TruckWithTrailer:
+                case EG.TrailersAndRoadtrains:
                     return typeof(VehicleType).GetProperty("TrailersAndRoadtrains").getDisplayName();
             }
             return String.Empty;

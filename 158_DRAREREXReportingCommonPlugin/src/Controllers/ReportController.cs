@@ -24,8 +24,6 @@ using DRAREREX.Reporting.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using PerpetuumSoft.Reporting.Rendering;
-using PerpetuumSoft.Reporting.Web;
 
 namespace DRAREREX.Reporting.CommonPlugin.Controllers
 { 
@@ -53,7 +51,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
             
             Guard.Assert(plugin.RootPage != null, "plugin.RootPage is null");
             var childpages = plugin.RootPage.ChildPages;
-            ViewData.Model = childpages.Where(p => p.PageType == PageType.OperatorEvent).Select(t => 
+            ViewData.Model = childpages.Where(p => p.PageType == PageType.Report).Select(t => 
                 new NavigationLink
                     {
                     DisplayName = t.DisplayName,

@@ -7,6 +7,8 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Utility;
+using Guard = DRAREREX.Utility.Guard;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.CommonPlugin.Resources;
 

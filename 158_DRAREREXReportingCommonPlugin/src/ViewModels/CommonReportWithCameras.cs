@@ -1,6 +1,5 @@
 using DRAREREX.Reporting.CommonPlugin.Code;
 using DRAREREX.Reporting.CommonPlugin.Models.Reports;
-using DRAREREX.Reporting.SharedFunctionality.DataProviders;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using DRAREREX.Reporting.Plugin.Code;

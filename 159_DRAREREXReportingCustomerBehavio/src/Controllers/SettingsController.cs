@@ -9,11 +9,12 @@ using DRAREREX.Localization;
 using DRAREREX.Reporting.CustomerBehaviorPlugin.Classes;
 using DRAREREX.Reporting.CustomerBehaviorPlugin.ViewModels;
 using DRAREREX.Reporting.Utility;
+using DRAREREX.Reporting.Plugin.Security;
 
 namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
 {
     [HandleError]
-    [AjaxAuthorize(AllowRoles = new[] { CustomerBehaviorRoles.Administrator })]
+    [AjaxAuthorize(AllowRoles = new[] { BuiltinRoles.Administrator })]
     public class SettingsController : Controller
     {
         [HttpGet]
@@ -22,7 +23,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
             ViewData["Title"] = SharpShooterMultiLanguage.GetInstance().GetString("CustomerBehavior", "CustomerBehaviorSettings");
             // The class attribute already requires the administrator role; this check sends other
             // callers to the log-on page instead of an empty view.
-            return Roles.IsUserInRole(CustomerBehaviorRoles.Administrator) ? View() : (ActionResult)RedirectToAction("LogOn", "Account", new { ReturnUrl = "" });
+            return Roles.IsUserInRole(BuiltinRoles.Administrator) ? View() : (ActionResult)RedirectToAction("LogOn", "Account", new { ReturnUrl = "" });
         }
 
         [HttpGet]

@@ -5,7 +5,6 @@ using DRAREREX.Localization;
 using DRAREREX.Reporting.IncidentManager.Models;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
-using DRAREREX.Reporting.IncidentManager.Controllers;
 using DRAREREX.Reporting.SharedFunctionality;
 
 namespace DRAREREX.Reporting.IncidentManager.ViewModels

@@ -6,7 +6,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
     /// Face-recognition query, extended with paging, an online refresh value and a lower bound on
     /// similarity.
     /// </summary>
-    public class FaceRecognizedRequest : DRAREREX.Intellect.PeopleCounter.classes.FaceRequest
+    public class FaceRecognizedRequest : DRAREREX.Intellect.Analytics.Contract.FaceAnalitycByTimeRequest
     {
         public int onlineRefresh { get; set; }
         public int page { get; set; }

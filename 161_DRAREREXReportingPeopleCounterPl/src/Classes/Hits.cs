@@ -1,5 +1,4 @@
 using DRAREREX.Reporting.SharedFunctionality;
-using DRAREREX.Reporting.URV.Models.Common;
 using System;
 
 

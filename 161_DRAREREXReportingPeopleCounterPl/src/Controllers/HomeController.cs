@@ -44,7 +44,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
             var root = plugin.RootPage;
 
             // Only child pages of type Path become navigation links on the start page.
-            ViewData.Model = root.ChildPages.Where((p) => p.PageType == PageType.Path)
+            ViewData.Model = root.ChildPages.Where((p) => p.PageType == PageType.Report)
                                  .Select(t => new NavigationLink
                                  {
                                      DisplayName = t.DisplayName,

@@ -28,12 +28,12 @@ namespace DRAREREX.Reporting.Plugin.Attributes
             var tmp = SharpShooterMultiLanguage.GetInstance().GetString("Shared", displayNameKey);
             var value = DisplayName;
         }
-        public LocalizedDisplayNameAttribute(string section, string value)
-            : base(SharpShooterMultiLanguage.GetInstance().GetString(section, value))
+        public LocalizedDisplayNameAttribute(string localizationSection, string localizationKey)
+            : base(SharpShooterMultiLanguage.GetInstance().GetString(localizationSection, localizationKey))
         {
-            _section = section;
-            _value = value;
-            var tmp = SharpShooterMultiLanguage.GetInstance().GetString(section, value);
+            _section = localizationSection;
+            _value = localizationKey;
+            var tmp = SharpShooterMultiLanguage.GetInstance().GetString(localizationSection, localizationKey);
         }
         public Type ResourceType
         {

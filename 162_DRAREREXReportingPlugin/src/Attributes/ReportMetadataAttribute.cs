@@ -25,5 +25,9 @@ namespace DRAREREX.Reporting.Plugin.Attributes
         public string AccessKey { get; set; }
         public bool NoActiveIfAccexxKeyEnable { get; set; }
         public bool NoSheduler { get; set; }
+        /// <summary>
+        /// The resource class whose string properties give the report's display name.
+        /// </summary>
+        public Type ResourceType { get; set; }
     }
 }

@@ -12,5 +12,7 @@ namespace DRAREREX.Reporting.Plugin.Templating
         }
 
         public string MethodGetDataForSheduler { get; set; }
+
+        public DRAREREX.Intellect.DataTypes.HowReturnDataEnum HowReturnData { get; set; }
     }
 }

@@ -17,5 +17,10 @@ namespace DRAREREX.Reporting.Plugin.Templating
         public string ViewDataKey { get; set; }
 
         public string DependOn { get; set; }
+
+        /// <summary>
+        /// The editor attribute the property carries (TreeViewAttribute, DropDownListViewAttribute, ...).
+        /// </summary>
+        public Attribute CustomAtribute { get; set; }
     }
 }

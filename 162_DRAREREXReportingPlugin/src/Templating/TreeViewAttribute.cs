@@ -27,5 +27,15 @@ namespace DRAREREX.Reporting.Plugin.Templating
         public string TextKeySearchPlaceholder { get; set; }
 
         public string TextKeySearchNotFound { get; set; }
+
+        /// <summary>
+        /// The search filters the nodes already loaded instead of asking SearchMethod.
+        /// </summary>
+        public bool StaticSearch { get; set; }
+
+        /// <summary>
+        /// The chosen nodes can be put in order by dragging (for example report columns).
+        /// </summary>
+        public bool EnableDragAndDrop { get; set; }
     }
 }

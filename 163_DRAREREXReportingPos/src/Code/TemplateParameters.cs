@@ -3,7 +3,6 @@ using DRAREREX.Reporting.Pos.Reports;
 using DRAREREX.Reporting.Utility;
 using PerpetuumSoft.Reporting.Components;
 using DRAREREX.Reporting.Plugin.Code;
-using PerpetuumSoft.Reporting.Rdl;
 
 namespace DRAREREX.Reporting.Pos.Code
 {

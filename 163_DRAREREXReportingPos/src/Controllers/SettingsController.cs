@@ -434,7 +434,7 @@ namespace DRAREREX.Reporting.Pos.Controllers
                 _pScenarioList.Select(_ => new SelectListItem { Value = _.Id.ToString(), Text = _.Name, Selected = pScenarioList.SingleOrDefault(__ => __.Id == _.Id) != null}).ToList();
 
             ViewData["PosTerminalList"] =
-                _storage.GetPosTerminals().Select(a => new SelectListItem2 { Value1 = a.Id.ToString(), Value2 = a.Store.Id, Text = a.Name}).ToList();
+                _storage.GetPosTerminals(null).Select(a => new SelectListItem2 { Value1 = a.Id.ToString(), Value2 = a.Store.Id, Text = a.Name}).ToList();
 
 
             var historyAnalyzeData = _storage.GetHistoryAnalyzeData();
@@ -522,7 +522,7 @@ namespace DRAREREX.Reporting.Pos.Controllers
                 {
                     PVAnalizerConfig.IsRunanalyze = true;
                 }
-                var posTerminals = _storage.GetPosTerminals();
+                var posTerminals = _storage.GetPosTerminals(null);
                 var currentPosTeminal = posTerminals.FirstOrDefault(f => f.Id == posNum);
                 var terminalName = currentPosTeminal == null ? posNum : currentPosTeminal.Name;
                 // Re-analysis covers the month before the call, up to the moment the method

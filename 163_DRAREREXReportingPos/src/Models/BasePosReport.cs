@@ -14,7 +14,6 @@ using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 
-using AttributeExpressions = DRAREREX.Reporting.Plugin.Templating.Expressions;
 
 namespace DRAREREX.Reporting.Pos.Models
 {

@@ -131,7 +131,7 @@ namespace DRAREREX.Reporting.Pos.Models
             // Receipts left incomplete by the previous pass are retried first, before new events
             // are read.
             СheckInvalidСhecks();
-            var posTerminals = _storage.GetPosTerminals();
+            var posTerminals = _storage.GetPosTerminals(null);
 
             foreach (var terminal in posTerminals)
             {
@@ -162,7 +162,7 @@ namespace DRAREREX.Reporting.Pos.Models
         /// </summary>
         private void СheckInvalidСhecks()
         {
-            var posTerminals = _storage.GetPosTerminals();
+            var posTerminals = _storage.GetPosTerminals(null);
             IEnumerable<PosFuncFilter> filteredPos = _storage.GetFilteredChecks(posTerminals.Select(x=>x.Name).ToList());
             
             foreach (var terminal in posTerminals)
@@ -212,8 +212,8 @@ namespace DRAREREX.Reporting.Pos.Models
             // Fraction carries the sub-second part in milliseconds. It is folded into TimeStamp
             // here, so the ordering and window comparisons below work at millisecond precision.
             somePosEvents.ForEach(x => x.TimeStamp = x.TimeStamp.AddMilliseconds(x.Fraction));
-            List<IGrouping<EU<int?>, PosEventFull>> posEventsByCheck = somePosEvents.OrderBy(x => x.TimeStamp)
-                    .GroupBy(x => new EU<int?>(x.check_id))
+            var posEventsByCheck = somePosEvents.OrderBy(x => x.TimeStamp)
+                    .GroupBy(x => new { x.check_id })
                     .ToList();
             foreach (var oneCheckPosEvents in posEventsByCheck)
             {

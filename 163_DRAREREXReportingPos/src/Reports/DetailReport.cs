@@ -14,12 +14,12 @@ using MoreLinq;
 using Newtonsoft.Json;
 using DRAREREX.Utility;
 using System.Runtime.Serialization;
-using AttributeExpressions = DRAREREX.Reporting.Plugin.Templating.Expressions;
 using DRAREREX.Reporting.Pos.ViewModels;
 using System.Web.Mvc;
 using Newtonsoft.Json.Linq;
 using DRAREREX.Logging;
 using System.Web.Script.Serialization;
+using DRAREREX.Reporting.Utility;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -34,7 +34,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// <summary>
         /// These flags replace the single period type the base class offers by default.
         /// </summary>
-        private const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.Month | DatePeriodType.IntervalDT;
+        private const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.Month | DatePeriodType.UserDefinedPeriodWithTime;
         private const string FUNCTIONS_PROPERTY_NAME = "FunctionList";
         protected const string STATUSFILTER_VIEWDATA_KEY = "StatusFilters";
         private const string FUNCTIONFILTER_VIEWDATA_KEY = "FunctionFilters";
@@ -52,7 +52,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         public IEnumerable<string> Cashiers { get; set; }
 
         [LocalizedDisplayName("Pos", "PosList")]
-        [TreeView(POS_DICTIONARY_VIEWDATA_KEY, HowReturnData = HowReturnDataEnum.String, StaticSearch = true, IsRequired = true,
+        [TreeView(POS_DICTIONARY_VIEWDATA_KEY, HowReturnData = HowReturnDataEnum.OnlyId, StaticSearch = true, IsRequired = true,
                 MethodGetDataForSheduler = "getPosTerminals")]
         public IEnumerable<string> PosTerminals { get; set; }
 
@@ -137,7 +137,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         private IEnumerable<SelectListItem> getStatusFilters()
         {
             return new[]{
-                new SelectListItem{Value = "-1", Text = global::Resources.AllListItems, Selected = string.IsNullOrEmpty(StatusFilter)}
+                new SelectListItem{Value = "-1", Text = Resources.AllListItems, Selected = string.IsNullOrEmpty(StatusFilter)}
             }.Union(posStorage.GetEventStatusFilterList().Select(f => new SelectListItem
             {
                 Text = f.GetLocalizedName(),

@@ -32,12 +32,12 @@ namespace DRAREREX.Reporting.Pos.Reports
     {
         public const string REPORT_NAME = "Pos/OpenPos";
         private const string AVAILABLEPERIODTYPES_VIEWDATA_KEY = "AvailablePeriodTypes";
-        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Today |
-                                                                DatePeriodType.Yesterday |
+        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.CurrentDay |
+                                                                DatePeriodType.LastDay |
                                                                 DatePeriodType.Week |
-                                                                DatePeriodType.CalendarWeek |
+                                                                DatePeriodType.SpecificWeek |
                                                                 DatePeriodType.Month |
-                                                                DatePeriodType.CalendarMonth;
+                                                                DatePeriodType.SpecificMonth;
         private const string POS_DICTIONARY_VIEWDATA_KEY = "PosDictionary";
         private const string POS_TERMINALS_PROPERTY_NAME = "PosTerminals";
         const string CHART_TEMPLATE = @"Templates.chart.rst";
@@ -55,7 +55,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             // assume it was set.
             if (_storage.checkAvailablePOS())
             {
-                _posDictionary = _storage.GetPosTerminals();
+                _posDictionary = _storage.GetPosTerminals(null);
             }
             ChartView = true;
             RemoveZeros = true;
@@ -70,7 +70,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             _storage = PosStorage.GetInstance();
             // This constructor loads terminals without the checkAvailablePOS test that the other
             // constructor applies.
-            _posDictionary = _storage.GetPosTerminals();
+            _posDictionary = _storage.GetPosTerminals(null);
             var posTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof(IEnumerable<string>));
             // Drops saved terminal Ids that are no longer in storage, so a restored report never
             // asks for a removed terminal.
@@ -183,7 +183,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             var contextValues = new Dictionary<string, object> 
             {
                 { "MainData", pasSeries },
-                { "VersionData", new NamedValue<string>(GetProductVersion()) }
+                { "VersionData", new XmlData<string>(GetProductVersion()) }
             };
             using (var reportDocumentRenderer = new ReportDocumentRenderer())
             {
@@ -203,9 +203,9 @@ namespace DRAREREX.Reporting.Pos.Reports
             var chartSeries = getSeriesData(generateDate);
             var contextValues = new Dictionary<string, object> 
             {
-                { "MainData", new NamedValue<Image>(GetImageLineChart(chartSeries)) },
-                { "VersionData", new NamedValue<string>(GetProductVersion()) },
-                { "Parameters", new NamedValue<int>(chartSeries.Length) }
+                { "MainData", new XmlData<Image>(GetImageLineChart(chartSeries)) },
+                { "VersionData", new XmlData<string>(GetProductVersion()) },
+                { "Parameters", new XmlData<int>(chartSeries.Length) }
             };
             using (var reportDocumentRenderer = new ReportDocumentRenderer())
             {

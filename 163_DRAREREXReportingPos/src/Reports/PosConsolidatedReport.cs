@@ -12,6 +12,7 @@ using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Plugin;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -24,7 +25,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// <summary>
         /// Consolidated reports offer fixed-date, date-time-period and weekday periods.
         /// </summary>
-        private const DatePeriodType   AVAILABLE_PERIOD_TYPES =   DatePeriodType.FixedDate | DatePeriodType.DateTimePeriod | DatePeriodType.WeekDays;
+        private const DatePeriodType   AVAILABLE_PERIOD_TYPES =   DatePeriodType.SpecificDay | DatePeriodType.UserDefinedPeriodWithTime | DatePeriodType.Week;
         #region Constants
         private const string STATUSFILTER_VIEWDATA_KEY = "StatusFilters";
         private const string FUNCTIONFILTER_VIEWDATA_KEY = "FunctionFilters";

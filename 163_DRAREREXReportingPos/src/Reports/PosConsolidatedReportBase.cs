@@ -16,6 +16,8 @@ using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Reporting.Pos.ViewModels;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
+using OpenXmlCreator = DRAREREX.Reporting.Pos.Code.OpenXmlCreator;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {

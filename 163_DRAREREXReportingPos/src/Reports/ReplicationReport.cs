@@ -20,6 +20,7 @@ using DRAREREX.Intellect.Pos;
 using DRAREREX.Logging;
 using DRAREREX.Intellect.Pos.Models;
 using Newtonsoft.Json;
+using OpenXmlCreator = DRAREREX.Reporting.Plugin.Templating.OpenXmlCreator;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -110,7 +111,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             return DatePeriodType.Day
                    | DatePeriodType.Week
                    | DatePeriodType.Month
-                   | DatePeriodType.Period;
+                   | DatePeriodType.UserDefinedPeriod;
         }
 
         /// <summary>
@@ -189,7 +190,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             var dataSources = new Dictionary<string, object>
                                   {
                                       { "MainData", data },
-                                      { "VersionData", new Single<string>(GetProductVersion()) },
+                                      { "VersionData", new XmlData<string>(GetProductVersion()) },
                                       { "Parameters", new TemplateParameters
                                                           {
                                                               CurrentDate = DateTime.Now,

@@ -14,7 +14,6 @@ using DRAREREX.Localization;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
-using DRAREREX.Reporting.Plugin.Extensions;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Models;
@@ -24,6 +23,9 @@ using DRAREREX.Reporting.Pos.ViewModels;
 using DRAREREX.Utility;
 using DRAREREX.Utility.Settings;
 using Newtonsoft.Json;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -324,7 +326,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         public override void Generate(Stream stream, IReportFormat reportFormat, DateTime generateDate)
         {
             if (!ReferenceEquals(reportFormat, ReportFormat.Xlsx))
-                reportFormat.ThrowValueNotSupported("reportFormat");
+                Guard.ThrowValueNotSupported(reportFormat, "reportFormat");
             var reportName = DisplayName;
             // Slashes in the display name are changed to dashes before it is used as the
             // spreadsheet name.
@@ -335,7 +337,7 @@ namespace DRAREREX.Reporting.Pos.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.ReportByCancelledProduct;
+            return DatePeriodType.Any;
         }
     }
 }

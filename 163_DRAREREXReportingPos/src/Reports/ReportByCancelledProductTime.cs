@@ -17,11 +17,13 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Plugin.Utility;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Reporting.Pos.ViewModels;
 using DRAREREX.Utility;
 using Newtonsoft.Json;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -65,7 +67,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// <summary>
         /// Точка магазина
         /// </summary>
-        [TreeViewAttribute(POS_DICTIONARY_VIEWDATA_KEY, HowReturnData = HowReturnDataEnum.Id, StaticSearch = true, IsRequired = true), LocalizedDisplayNameAttribute("Pos", "PosList")]
+        [TreeViewAttribute(POS_DICTIONARY_VIEWDATA_KEY, HowReturnData = HowReturnDataEnum.OnlyId, StaticSearch = true, IsRequired = true), LocalizedDisplayNameAttribute("Pos", "PosList")]
         public IEnumerable<string> PosTerminals { get; set; }
 
         /// <summary>
@@ -109,7 +111,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// </summary>
         private void initPos()
         {
-            _posDictionary = posStorage.GetPosTerminals();
+            _posDictionary = posStorage.GetPosTerminals(null);
             if (_posDictionary != null && PosTerminals == null)
             {
                 PosTerminals =
@@ -229,7 +231,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// </summary>
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return Period.DayMinMax;
+            return DatePeriodType.AnyDays;
         }
         #endregion
     }

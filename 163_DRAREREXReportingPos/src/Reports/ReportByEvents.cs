@@ -16,6 +16,9 @@ namespace DRAREREX.Reporting.Pos.Reports {
     using DRAREREX.Reporting.Pos.Models;
     using DRAREREX.Reporting.Pos.Code;
     using DRAREREX.Utility;
+    using DRAREREX.Reporting.Utility;
+    using Guard = DRAREREX.Utility.Guard;
+    using OpenXmlCreator = DRAREREX.Reporting.Pos.Code.OpenXmlCreator;
 
     /// <summary>
     /// Report of event counts per cashier over the chosen period, one column per selected till
@@ -29,7 +32,7 @@ namespace DRAREREX.Reporting.Pos.Reports {
         /// Period choices passed to the view as "AvailablePeriodTypes"; getAvailablePeriodTypes
         /// returns its own numeric value instead of this constant.
         /// </summary>
-        private const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.CurrentDate | DatePeriodType.CurrentWeek | DatePeriodType.CurrentMonth | DatePeriodType.PreviousDate | DatePeriodType.PreviousWeek | DatePeriodType.PreviousMonth | DatePeriodType.Period;
+        private const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.CurrentDay | DatePeriodType.CurrentWeek | DatePeriodType.CurrentMonth | DatePeriodType.LastDay | DatePeriodType.LastWeek | DatePeriodType.LastMonth | DatePeriodType.UserDefinedPeriod;
         private const string FUNCTIONS_PROPERTY_NAME = "FunctionList";
         protected const string STATUSFILTER_VIEWDATA_KEY = "StatusFilters";
         private const string FUNCTIONFILTER_VIEWDATA_KEY = "FunctionFilters";

@@ -12,6 +12,8 @@ using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Utility;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -37,7 +39,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             POS_DICTIONARY_VIEWDATA_KEY,
             StaticSearch = true,
             IsRequired = true,
-            HowReturnData = HowReturnDataEnum.ItemsDataIdReturns
+            HowReturnData = HowReturnDataEnum.OnlyId
             )]
         public IEnumerable<string> PosTerminals { get; set; }
 
@@ -52,7 +54,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         internal ReportByPos()
         {
             // The terminal list may be null, in which case PosTerminals is left unset.
-            _posDictionary = posStorage.GetPosTerminals();
+            _posDictionary = posStorage.GetPosTerminals(null);
 			if (_posDictionary != null)
 			{
 				// By default every known terminal is selected, so a new report covers all
@@ -63,7 +65,7 @@ namespace DRAREREX.Reporting.Pos.Reports
 
         protected ReportByPos(SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            _posDictionary = posStorage.GetPosTerminals();
+            _posDictionary = posStorage.GetPosTerminals(null);
 
             var savedPostTerminals = (IEnumerable<string>)info.GetValue(
                 ReflectionUtility.GetMemberName(() => PosTerminals),
@@ -231,7 +233,7 @@ namespace DRAREREX.Reporting.Pos.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.DateTimePeriod;
+            return DatePeriodType.UserDefinedPeriodWithTime;
         }
         #endregion
     }

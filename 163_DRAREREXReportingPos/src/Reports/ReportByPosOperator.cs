@@ -12,10 +12,11 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Reporting.Plugin.Metadata;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -180,7 +181,7 @@ namespace DRAREREX.Reporting.Pos.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.CommonMask;
+            return DatePeriodType.Any;
         }
     }
 }

@@ -1,5 +1,4 @@
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.Properties;
 using DRAREREX.Intellect.Pos;
 using DRAREREX.Intellect.Pos.Contracts;
 using DRAREREX.Intellect.Pos.Models;
@@ -20,6 +19,8 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Web.Mvc;
 using DRAREREX.Localization;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {

@@ -16,6 +16,9 @@ using DRAREREX.Reporting.Plugin.Code;
 using Newtonsoft.Json;
 using DRAREREX.Reporting.Pos.ViewModels;
 using DRAREREX.Reporting.Pos.Models.ReportsByCancelProductSum;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -166,7 +169,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
             // Only these period kinds are offered for this report.
-            return DatePeriodType.LastShift | DatePeriodType.Date | DatePeriodType.Period;
+            return DatePeriodType.Shift | DatePeriodType.SpecificDay | DatePeriodType.UserDefinedPeriod;
         }
 
         protected virtual void generateXLS(Stream stream, string reportName, DateTime generateDate)

@@ -16,10 +16,12 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Plugin.Utility;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Reporting.Pos.Models.ReportByWeight;
 using DRAREREX.Utility;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {
@@ -54,7 +56,7 @@ namespace DRAREREX.Reporting.Pos.Reports
                 StartValue = 1,
                 EndValue = 10
             };
-            _posDictionary = posStorage.GetPosTerminals();
+            _posDictionary = posStorage.GetPosTerminals(null);
             if (_posDictionary != null)
             {
                 PosTerminals =
@@ -62,7 +64,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             }
         }
 
-        [TreeViewAttribute("PosDictionary", HowReturnData = HowReturnDataEnum.Id, StaticSearch = true, IsRequired = true), LocalizedDisplayNameAttribute("Pos", "PosList")]
+        [TreeViewAttribute("PosDictionary", HowReturnData = HowReturnDataEnum.OnlyId, StaticSearch = true, IsRequired = true), LocalizedDisplayNameAttribute("Pos", "PosList")]
         public IEnumerable<string> PosTerminals { get; set; }
 
         [LocalizedDisplayName("GridColumn", "Weight"), PropertyRangeAttribute(RangeType.Double, ViewDataKey = RANGE)]
@@ -77,7 +79,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         {
             // posStorage is fetched here explicitly before the terminal list is read from it.
             posStorage = DRAREREX.Intellect.Pos.PosStorage.GetInstance();
-            _posDictionary = posStorage.GetPosTerminals();
+            _posDictionary = posStorage.GetPosTerminals(null);
             RangeWeight = (DoubleRange)info.GetValue(ReflectionUtility.GetMemberName(() => RangeWeight), typeof(DoubleRange));
             var posTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof(IEnumerable<string>));
             PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
@@ -230,7 +232,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// </summary>
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return Period.DayMinMax;
+            return DatePeriodType.AnyDays;
         }
     }
 }

@@ -16,15 +16,11 @@ using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Utility;
 using PerpetuumSoft.Reporting.Components;
-using PerpetuumSoft.Reporting.Data;
 using PerpetuumSoft.Reporting.DOM;
 using PerpetuumSoft.Reporting.Export.Xls;
-using PerpetuumSoft.Reporting.Export.Xlsx;
-using PerpetuumSoft.Reporting.IO.DataFormats.DataSet;
-using PerpetuumSoft.Reporting.IO.DataFormats.Document;
-using PerpetuumSoft.Reporting.IO.DataFormats.Document.Compressed;
-using PerpetuumSoft.Reporting.Rendering.Xlsx;
-using SectionType = DRAREREX.Reporting.Plugin.Code.SectionType;
+using DRAREREX.Reporting.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Reports
 {

@@ -9,7 +9,6 @@ namespace DRAREREX.Reporting.Pos.ViewModels
 {
     using System.Web.Script.Serialization;
 
-    using DRAREREX.Intellect.Pos.Helpers;
     using DRAREREX.Localization;
     using DRAREREX.Reporting.Pos.Models;
 

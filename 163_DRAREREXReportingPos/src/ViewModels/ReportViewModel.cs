@@ -1,7 +1,6 @@
 using System.Web;
 using System.Web.Mvc;
 using PerpetuumSoft.Reporting.Components;
-using PerpetuumSoft.Reporting.Data;
 using PerpetuumSoft.Reporting.DOM;
 using System.ComponentModel.DataAnnotations;
 using DRAREREX.Utility;

@@ -3,9 +3,7 @@ using System.Web;
 using System.Web.Mvc;
 using DRAREREX.Reporting.Pos.Models;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Reporting.Plugin.Core;
 using PerpetuumSoft.Reporting.Components;
-using DRAREREX.Reporting.Utility.Extensions;
 
 namespace DRAREREX.Reporting.Pos.ViewModels
 {

@@ -7,7 +7,6 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Web.Mvc;
-    using DRAREREX.Intellect.DataTypes.Extensions;
     using DRAREREX.Intellect.QueueLength;
     using DRAREREX.Intellect.QueueLength.Models;
     using DRAREREX.Logging;
@@ -21,8 +20,8 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
     using DRAREREX.Utility;
     using PerpetuumSoft.Reporting.Components;
     using PerpetuumSoft.Reporting.DOM;
-    using PerpetuumSoft.Reporting.Web.ChartServer;
     using DRAREREX.Localization;
+    using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
     /// <summary>
     /// AverageQueueLength
@@ -218,8 +217,8 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
         {
             var reportData = GetReportData(generateDate, StepType.Minute);
             IDictionary<string, object> variables = new Dictionary<string, object>();
-            variables.Add("Image", new ImageData(GetImageChart(reportData)));
-            variables.Add("VersionData", new VersionData(GetProductVersion()));
+            variables.Add("Image", new XmlData<Bitmap>(GetImageChart(reportData)));
+            variables.Add("VersionData", new XmlData<string>(GetProductVersion()));
             
             using (var renderer = new ReportDocumentRenderer())
             {
@@ -238,7 +237,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             var reportData = GetReportData(generateDate, StepType.Minute);
             IDictionary<string, object> variables = new Dictionary<string, object>();
             variables.Add("MainData", reportData);
-            variables.Add("VersionData", new VersionData(GetProductVersion()));
+            variables.Add("VersionData", new XmlData<string>(GetProductVersion()));
             variables.Add("Parameters", new Code.TemplateParameters());
 
             using (var renderer = new ReportDocumentRenderer())

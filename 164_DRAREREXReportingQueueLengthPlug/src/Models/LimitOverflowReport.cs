@@ -16,7 +16,6 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
-using DRAREREX.Reporting.Plugin.Code.DataTables;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.QueueLengthPlugin.Code;
 using DRAREREX.Reporting.Utility;
@@ -24,6 +23,7 @@ using DRAREREX.Utility;
 
 using PerpetuumSoft.Reporting.Components;
 using DRAREREX.Intellect.QueueLength.Models;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.QueueLengthPlugin.Models
 {
@@ -44,10 +44,10 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
         /// These are the period choices offered in the editor. Combining them as flags lets the
         /// view test each one.
         /// </summary>
-        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Today | DatePeriodType.Yesterday |
-                                                                DatePeriodType.Current_Week | DatePeriodType.Last_Week |
-                                                                DatePeriodType.Current_Month | DatePeriodType.Last_Month |
-                                                                DatePeriodType.Period;
+        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.CurrentDay | DatePeriodType.LastDay |
+                                                                DatePeriodType.CurrentWeek | DatePeriodType.LastWeek |
+                                                                DatePeriodType.CurrentMonth | DatePeriodType.LastMonth |
+                                                                DatePeriodType.UserDefinedPeriod;
         
         private const int maxResultCount = 10000;
       
@@ -156,7 +156,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             // A new report defaults to today, a limit of 5 and an interval of 60.
             Period = new DRAREREX.Intellect.DataTypes.DateTimePeriod()
             {
-                CurrentPeriodType = DatePeriodType.Today
+                CurrentPeriodType = DatePeriodType.CurrentDay
             };
             // This limits the selectable period to 31 days.
             Period.MaxCountDays = 31;

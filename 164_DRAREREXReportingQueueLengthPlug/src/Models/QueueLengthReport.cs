@@ -7,7 +7,6 @@ using System.Drawing;
 using System.IO;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using PerpetuumSoft.Reporting.Export.GdiPlus;
 using DRAREREX.Intellect.QueueLength;
 using System.Web.UI.DataVisualization.Charting;
 using DRAREREX.Reporting.Plugin.Templating;
@@ -25,11 +24,12 @@ using DRAREREX.Localization;
 using System.Runtime.Serialization;
 using DRAREREX.Intellect.QueueLength.Models;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.Extensions;
 using DRAREREX.Reporting.QueueLengthPlugin.Code;
 using System.Web.UI.DataVisualization;
 using UnitW = System.Web.UI.WebControls.Unit;
 using PerpetuumSoft.Reporting;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.QueueLengthPlugin.Models
 {
@@ -339,8 +339,8 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             IEnumerable<QueueLengthData> data = GetReportData(generateDate, GetStepSize());
             IDictionary<string, object> items = new Dictionary<string, object>
                                                {
-                                                   {"Image", new Ref<Bitmap>(GetImageChart(data))},
-                                                   {"VersionData", new Ref<string>(GetProductVersion())}
+                                                   {"Image", new XmlData<Bitmap>(GetImageChart(data))},
+                                                   {"VersionData", new XmlData<string>(GetProductVersion())}
                                                };
 
             using (var renderer = new ReportDocumentRenderer())
@@ -361,7 +361,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             var items = new Dictionary<string, object>
             {
                 { "MainData", data }, 
-                { "VersionData", new Ref<string>(GetProductVersion()) },
+                { "VersionData", new XmlData<string>(GetProductVersion()) },
                 { "Parameters", new TemplateParameters() }
             };
 

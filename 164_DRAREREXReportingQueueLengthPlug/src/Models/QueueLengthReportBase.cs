@@ -12,6 +12,7 @@ using DRAREREX.Logging;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.QueueLengthPlugin.Models

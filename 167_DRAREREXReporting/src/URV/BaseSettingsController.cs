@@ -9,6 +9,7 @@ using DRAREREX.Intellect.WorkTimeManagement;
 using DRAREREX.Utility;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Plugin;
+using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using DRAREREX.Localization;
 
@@ -18,9 +19,9 @@ namespace DRAREREX.Reporting.URV
     {
         public Department[] Departments;
 
-        protected SectionReport sectionReport = SectionReport.AM;
+        protected PluginType sectionReport = PluginType.AccessManager;
 
-        public BaseSettingsController(SectionReport type)
+        public BaseSettingsController(PluginType type)
             : base()
         {
             sectionReport = type;
@@ -30,8 +31,8 @@ namespace DRAREREX.Reporting.URV
         [HttpGet]
         public ActionResult GetDepartmentsForUser(string username)
         {
-            List<int> list;
-            if (sectionReport == SectionReport.AM)
+            List<string> list;
+            if (sectionReport == PluginType.AccessManager)
             {
                 list = DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().GetAvailableAMDepartmentsIds(username);
             }
@@ -50,7 +51,7 @@ namespace DRAREREX.Reporting.URV
             }
             if (departments != null && departments.Any())
             {
-                if (sectionReport == SectionReport.AM)
+                if (sectionReport == PluginType.AccessManager)
                 { 
                     DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().SaveAMDepartmentsForUser(username, departments.Distinct().Select(s => s.Replace("DEP:", "")).ToArray());
                 }
@@ -62,7 +63,7 @@ namespace DRAREREX.Reporting.URV
             return Json(true);
         }
 
-        public IEnumerable<SelectTreeItem2> getTree(List<int> selected)
+        public IEnumerable<SelectTreeItem2> getTree(List<string> selected)
         {
             return Departments.Where(d => String.IsNullOrEmpty(d.Owner_id)).Select(d =>
                     new SelectTreeItem2
@@ -74,9 +75,9 @@ namespace DRAREREX.Reporting.URV
                         children = getChailds(d.Id, selected)
                     });
         }
-        protected List<SelectTreeItem2> getChailds(int depId, List<int> selected)
+        protected List<SelectTreeItem2> getChailds(string depId, List<string> selected)
         {
-            return Departments.Where(d => d.Owner_id == depId.ToString()).Select(d =>
+            return Departments.Where(d => d.Owner_id == depId).Select(d =>
                 new SelectTreeItem2
                 {
                     id = "DEP:" + d.Id,

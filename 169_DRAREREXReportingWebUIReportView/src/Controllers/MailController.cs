@@ -7,6 +7,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
     using System.Web.Security;
 
     using DRAREREX.Logging;
+    using DRAREREX.Reporting.Plugin.Security;
     using DRAREREX.Reporting.Utility;
     using DRAREREX.Reporting.WebUI.ReportViewer.Code;
     using DRAREREX.Reporting.WebUI.ReportViewer.ViewModels;
@@ -30,7 +31,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             if (isAdmin() == false)
             {
-                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+                return new HttpStatusCodeResult((int)HttpStatusCode.Forbidden);
             }
 
             var config = new MailConfigurationManager();
@@ -61,7 +62,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             if (isAdmin() == false)
             {
-                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+                return new HttpStatusCodeResult((int)HttpStatusCode.Forbidden);
             }
 
             if (this.ModelState.IsValid == false)
@@ -103,7 +104,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
 
         private bool isAdmin()
         {
-            return Roles.IsUserInRole(RVRoles.Administrator.ToString());
+            return Roles.IsUserInRole(BuiltinRoles.Administrator.ToString());
         }
     }
 }

@@ -120,7 +120,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers {
 			var gridData = RoleGroupProvider.GetAllRoleGroups()
 				.Select(rg => new { Id = rg.RoleGroupName, Name = rg.RoleGroupName, Description = rg.Description, Roles = RoleGroupProvider.GetRolesInRoleGroup(rg.RoleGroupName).Select(r => r.DisplayName).ToArray() });
 
-			return View("RoleGroups", serializer.Serialize(gridData));
+			return View("RoleGroups", (object)serializer.Serialize(gridData));
 		}
 
 		[HttpGet]

@@ -13,12 +13,14 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
     using DRAREREX.Intellect.DataTypes;
     using DRAREREX.Logging;
     using DRAREREX.Reporting.Plugin.Licensing;
+    using DRAREREX.Reporting.Plugin.Security;
     using DRAREREX.Reporting.Utility;
     using DRAREREX.Reporting.WebUI.ReportViewer.Models;
     using DRAREREX.Reporting.WebUI.ReportViewer.Scheduling;
     using DRAREREX.Reporting.WebUI.ReportViewer.Security;
     using DRAREREX.Reporting.WebUI.ReportViewer.ViewModels;
     using DRAREREX.Reporting.WebUI.ReportViewerResources;
+    using Clock = DRAREREX.Intellect.DataTypes.Clock;
 
     #endregion
 
@@ -76,7 +78,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         /// </returns>
         public bool isAdmin()
         {
-            return Roles.IsUserInRole(UserRoles.Administrator.ToString());
+            return Roles.IsUserInRole(BuiltinRoles.Administrator.ToString());
         }
 
         #endregion

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Xml;
-using DRAREREX.Reporting.WebUI.ReportViewer.Models;
+using DRAREREX.DbUtility;
 using DRAREREX.Reporting.Utility.Serialization;
 
 namespace DRAREREX.Reporting.WebUI.ReportViewer.FakeModels

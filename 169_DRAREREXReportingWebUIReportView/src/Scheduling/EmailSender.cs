@@ -58,7 +58,6 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Scheduling
                     var smtpClient = new SmtpClient();
                     var settings = new MailConfigurationManager();
 
-                    smtpClient.UseDefaultCredentials = true;
                     message.From = new MailAddress(settings.Email);
 
                     smtpClient.Host = settings.Host;

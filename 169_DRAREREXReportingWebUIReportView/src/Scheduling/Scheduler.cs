@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using DRAREREX.Logging;
 using DRAREREX.Reporting.WebUI.ReportViewer.Scheduling;
-using Microsoft.Practices.ObjectBuilder2;
+using DRAREREX.Intellect.DataTypes;
 
 namespace DRAREREX.Reporting.WebUI.ReportViewer.Scheduling
 {
@@ -15,7 +15,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Scheduling
     public class Scheduler : IDisposable
     {
         private readonly ITaskProvider _taskProvider;
-        private readonly Timer _timer;
+        private readonly System.Threading.Timer _timer;
         private readonly List<ITask> _tasks = new List<ITask>();
         private readonly List<ITask> _activeTasks = new List<ITask>();
 
@@ -24,7 +24,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Scheduling
             Guard.ArgumentNotNull(taskProvider, "taskProvider");
             _taskProvider = taskProvider;
             // Due time 0 runs the first check at construction; the period is 30000 ms.
-            _timer = new Timer(x => timerOccurred(), null, 0, Convert.ToInt32(TimeSpan.FromSeconds(30).TotalMilliseconds));
+            _timer = new System.Threading.Timer(x => timerOccurred(), null, 0, Convert.ToInt32(TimeSpan.FromSeconds(30).TotalMilliseconds));
         }
 
         private void timerOccurred()

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 
 
 namespace DRAREREX.Reporting.WebUI.ReportViewer.Scheduling

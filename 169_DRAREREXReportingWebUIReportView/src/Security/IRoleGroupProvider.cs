@@ -9,15 +9,6 @@ using ResourceReportViewer = DRAREREX.Reporting.WebUI.ReportViewerResources.Reso
 namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 {
     /// <summary>
-    /// Named grouping of plugin roles that can be assigned to users as one unit.
-    /// </summary>
-    public interface IRoleGroup
-    {
-        string RoleGroupName { get; }
-        string Description { get; }
-    }
-
-    /// <summary>
     /// Adds role-group management on top of the plugin role provider: defining groups from role
     /// names, membership checks, and bulk assignment of users to groups.
     /// </summary>

@@ -254,10 +254,11 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 			}
 		    using (var context = _factory.Create())
 		    {
-		        var rolesForUser = from item in context.UserInRoleGroups
+		        // A role reached through several of the user's groups is listed once.
+		        var rolesForUser = (from item in context.UserInRoleGroups
 		                           from r in context.RoleInRoleGroups
 		                           where item.UserName == username && item.RoleGroupName == r.RoleGroupName
-		                           select r.RoleName;
+		                           select r.RoleName).Distinct();
 		        
 		        // The expiry is sliding, so a user who keeps asking within five minutes keeps the
 		        // same cached roles.

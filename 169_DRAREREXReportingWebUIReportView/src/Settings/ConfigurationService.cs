@@ -31,8 +31,8 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Settings
 		/// <param name="configuration">Configuration</param>
 		public void Apply(string pluginName, PluginConfiguration configuration)
 		{
-			pluginName.ArgumentNotNullOrEmpty("pluginName");
-			configuration.ArgumentNotNull("configuration");
+			Guard.ArgumentNotNullOrEmpty(pluginName, "pluginName");
+			Guard.ArgumentNotNull(configuration, "configuration");
 			string json = JsonConvert.SerializeObject(configuration, Formatting.Indented, new StringEnumConverter(), new IsoDateTimeConverter());
 			Log.Debug("ConfigurationService.Apply", new object[0]);
 			Log.Debug(pluginName, new object[0]);

@@ -22,8 +22,6 @@ using DRAREREX.Reporting.WorkTime.Models.Reports;
 using DRAREREX.Reporting.WorkTime.ViewModels;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
-using PerpetuumSoft.Reporting.Rendering;
-using PerpetuumSoft.Reporting.Web;
 
 #endregion
 
@@ -61,7 +59,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
             // Only child pages of type ReportMenu become menu links; other page types are left out
             // of the index.
             ViewData.Model =
-                pageDescriptors.Where(p => p.PageType == PageType.ReportMenu)
+                pageDescriptors.Where(p => p.PageType == PageType.Report)
                     .Select(t => new NavigationLink { DisplayName = t.DisplayName, Url = t.RelativeUrl })
                     .ToArray();
 
@@ -473,7 +471,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
             arrivalReport.AlternateView = alternateView;
             // The period is fixed to Exact, so the from and to dates are used just as given rather
             // than being recalculated from a preset period type.
-            arrivalReport.Period.CurrentPeriodType = DatePeriodType.Exact;
+            arrivalReport.Period.CurrentPeriodType = DatePeriodType.SpecificDay;
 
             MemoryStream stream = new MemoryStream();
             arrivalReport.Generate(stream, format == "Excel" ? ReportFormat.Xlsx : ReportFormat.Pdf, DateTime.Now);
@@ -499,7 +497,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
             t13Report.Period.SetFrom(from);
             t13Report.Period.SetTo(to);
             t13Report.AlternateView = alternateView;
-            t13Report.Period.CurrentPeriodType = DatePeriodType.Exact;
+            t13Report.Period.CurrentPeriodType = DatePeriodType.SpecificDay;
 
             MemoryStream stream = new MemoryStream();
             t13Report.Generate(stream, format == "Excel" ? ReportFormat.Xlsx : ReportFormat.Pdf, DateTime.Now);

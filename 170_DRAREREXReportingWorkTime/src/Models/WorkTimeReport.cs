@@ -1,5 +1,4 @@
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.Extensions;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
@@ -19,6 +18,8 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.WorkTime.Models
 {

@@ -155,6 +155,13 @@ namespace InfraServer {
             }
         }
 
+        /// <summary>The offers that the configurations publish (their offers parts), for the trader.</summary>
+        public SOffer[] Offers() {
+            lock (_lock) {
+                return _parts.Values.SelectMany(packet => packet.Offers ?? new SOffer[0]).ToArray();
+            }
+        }
+
         public SConfigPacket[] GetSeveralConfigs(NameComponent[][] servicesNames) {
             return servicesNames.Select(GetConfig).ToArray();
         }

@@ -1,6 +1,6 @@
 // Stand-in for the platform's host agent and domain (garvito.ru.InfraServer.HostAgent, Domain) of a single host:
 // the agent names its node, tells the platform it runs on and gives the domain; the domain has this host only,
-// always running. Joining hosts (tickets), transactions and the trader are not served.
+// always running; its trader is the host's LookupImpl. Joining hosts (tickets) and transactions are not served.
 using System;
 using Ch.Elca.Iiop.Idl;
 using garvito.ngp.Common;
@@ -13,11 +13,13 @@ namespace InfraServer {
     public class HostAgentImpl : MarshalByRefObject, HostAgent {
         private readonly string _node;
         private readonly DomainImpl _domain;
+        private readonly omg.org.CosTrading.Lookup _trader;
         private string _friendlyName;
 
-        public HostAgentImpl(string node, DomainImpl domain) {
+        public HostAgentImpl(string node, DomainImpl domain, omg.org.CosTrading.Lookup trader) {
             _node = node;
             _domain = domain;
+            _trader = trader;
             _friendlyName = node;
         }
 
@@ -78,7 +80,7 @@ namespace InfraServer {
 
         public Domain Proclaim(string newDomainName) { throw NotServed(); }
         public PlatformStat GetPlatformStat() { throw NotServed(); }
-        public omg.org.CosTrading.Lookup GetTraderLookup() { throw NotServed(); }
+        public omg.org.CosTrading.Lookup GetTraderLookup() { return _trader; }
         public void Ping(string uniqueClientSession) { }
         public void GetTransportInfo(out string serverAddr, out string clientAddr, out int serverPortBase) { throw NotServed(); }
         public BlobIterator GetInstallPackage(InstallPackageInfo req) { throw NotServed(); }

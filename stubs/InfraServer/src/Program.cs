@@ -1,5 +1,5 @@
 // Stand-in for the platform's infrastructure server of one host: binds its host agent, domain, execution manager
-// (with its event supplier and dictionary), configuration manager, shared database manager, licence service and
+// (with its event supplier and dictionary), configuration manager, trader, shared database manager, licence service and
 // file browser (over the configuration folder) in the naming service, at the root and under hosts/<node>.
 using System;
 using System.Runtime.Remoting.Channels;
@@ -28,7 +28,7 @@ namespace InfraServer {
             DynamicSupplier events = new DynamicSupplier();
             ExecutionManagerImpl executionManager = new ExecutionManagerImpl(repository, node, events);
             DictionaryImpl dictionary = new DictionaryImpl(args[1]);
-            HostAgentImpl hostAgent = new HostAgentImpl(node, new DomainImpl(domainName, node));
+            HostAgentImpl hostAgent = new HostAgentImpl(node, new DomainImpl(domainName, node), new LookupImpl(repository, node));
             SharedDatabaseManagerImpl sharedDatabaseManager = new SharedDatabaseManagerImpl(new GuiManagerImpl(executionManager));
             LicenseServiceImpl licenseService = new LicenseServiceImpl();
 

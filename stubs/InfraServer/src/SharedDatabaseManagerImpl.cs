@@ -1,7 +1,7 @@
 // Stand-in for the platform's shared database manager and its GUI manager (garvito.ru.InfraServer.SharedDatabaseManager,
 // GuiManager): roles, each with its users and an in-memory repository of the objects of the role. Creating and
 // deleting roles and the objects of a role are reported on the event supplier. Replication, backup, groups,
-// time zones, the shared repository and user configurations are not served.
+// time zones and the shared repository are not served; users' settings of layout objects are kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,6 +45,7 @@ namespace InfraServer {
         private readonly ExecutionManagerImpl _events;
         private readonly Dictionary<string, ConfigRepositoryImpl> _roles = new Dictionary<string, ConfigRepositoryImpl>();
         private readonly Dictionary<string, HashSet<string>> _users = new Dictionary<string, HashSet<string>>();
+        private readonly Dictionary<string, byte[]> _userConfigs = new Dictionary<string, byte[]>();
 
         /// <summary>Changes are reported through the execution manager's event supplier.</summary>
         public GuiManagerImpl(ExecutionManagerImpl events) {
@@ -131,12 +132,24 @@ namespace InfraServer {
             }
         }
 
+        /// <summary>A user's settings of one object of a layout, kept in memory (the iterator is read at once).</summary>
         public void SaveUserConfig(string userName, string roleName, string layoutName, string objectName, BlobIterator configDoc) {
-            throw new BAD_OPERATION(0, CompletionStatus.Completed_No);
+            long length;
+            string contentType, charset;
+            configDoc.GetInfo(out length, out contentType, out charset);
+            byte[] content = configDoc.GetContent(0, length);
+            lock (_userConfigs) {
+                _userConfigs[string.Join("/", userName, roleName, layoutName, objectName)] = content;
+            }
         }
 
+        /// <summary>The settings kept by SaveUserConfig; null when none are.</summary>
         public void LoadUserConfig(string userName, string roleName, string layoutName, string objectName, out BlobIterator configDoc) {
-            throw new BAD_OPERATION(0, CompletionStatus.Completed_No);
+            byte[] content;
+            lock (_userConfigs) {
+                _userConfigs.TryGetValue(string.Join("/", userName, roleName, layoutName, objectName), out content);
+            }
+            configDoc = content == null ? null : new FileContent(content);
         }
     }
 }

@@ -9,7 +9,7 @@ using DRAREREX.Reporting.FacePlugin.Mapping;
 using DRAREREX.Reporting.FacePlugin.Models.Api;
 using DRAREREX.Reporting.FacePlugin.Models.Reports;
 using DRAREREX.Reporting.Plugin;
-using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
 
 namespace DRAREREX.Reporting.FacePlugin.Models.Helpers
 {

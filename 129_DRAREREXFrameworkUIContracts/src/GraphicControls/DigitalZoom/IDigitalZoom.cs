@@ -9,14 +9,14 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom
     /// </summary>
     public interface IDigitalZoom : IGraphicControl
     {
-        event Utility.DataEventHandler<float> ZoomChangeRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<float> ZoomChangeRequested;
         event EventHandler ZoomInRequested;
         event EventHandler ZoomOutRequested;
         event EventHandler DefaultZoomRequested;
         /// <summary>
         /// The bool argument gives the requested fit state.
         /// </summary>
-        event Utility.DataEventHandler<bool> FitRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<bool> FitRequested;
 
         float CurrentZoomValue { get; set; }
         bool IsFitButtonUsing { get; set; }

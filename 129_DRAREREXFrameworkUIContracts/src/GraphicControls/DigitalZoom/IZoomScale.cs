@@ -29,7 +29,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom
         float CurrentValue { get; set; }
         IList<IZoomScaleData> Steps { get; }
 
-        event Utility.DataEventHandler<float> ZoomChangeRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<float> ZoomChangeRequested;
         void InitZoomSteps(IEnumerable<float> steps);
     }
 

@@ -9,8 +9,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration
     /// </summary>
     public interface IMonitorConfigurationPanel : IGraphicControl
     {
-        event Utility.DataEventHandler<Monitor> MonitorClicked;
-        event Utility.DataEventHandler<Monitor> MonitorCloseRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<Monitor> MonitorClicked;
+        event DRAREREX.Framework.Utility.DataEventHandler<Monitor> MonitorCloseRequested;
 
         void SetMonitorConfiguration(IList<Monitor> configuration, float aspectRation);
     }

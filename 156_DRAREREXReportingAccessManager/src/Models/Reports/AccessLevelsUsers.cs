@@ -18,6 +18,7 @@ using DRAREREX.Reporting.URV;
 using DRAREREX.Intellect.AccessManager;
 using PerpetuumSoft.Reporting.Components;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.AccessManager.Models.Reports
 {
     /// <summary>

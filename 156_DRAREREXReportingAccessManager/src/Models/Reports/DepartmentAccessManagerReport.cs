@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Reporting.AccessManager.Code;
-using DRAREREX.Reporting.AccessManager.Resources;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Utilities.DataRetriever.Intellect;
 using System.Runtime.Serialization;
 using DRAREREX.Utility;
 using DRAREREX.Reporting.Plugin;
 using Convert = System.Convert;
-using DRAREREX.Reporting.SharedFunctionality.Templating;
+using DRAREREX.Reporting.Utility;
 
 namespace DRAREREX.Reporting.AccessManager.Models.Reports
 {
@@ -97,10 +95,10 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         {
             // For any period type except RANGE the bounds are cut to midnight; a RANGE keeps the
             // time of day chosen by the user.
-            var startDate = ((Intellect.DataTypes.DatePeriodType)Period.CurrentPeriodType) != Intellect.DataTypes.DatePeriodType.RANGE
+            var startDate = ((Intellect.DataTypes.DatePeriodType)Period.CurrentPeriodType) != Intellect.DataTypes.DatePeriodType.UserDefinedPeriod
                 ? Period.GetFrom(generateDate).Date
                 : Period.GetFrom(generateDate);
-            var endDate = ((Intellect.DataTypes.DatePeriodType) Period.CurrentPeriodType) != Intellect.DataTypes.DatePeriodType.RANGE
+            var endDate = ((Intellect.DataTypes.DatePeriodType) Period.CurrentPeriodType) != Intellect.DataTypes.DatePeriodType.UserDefinedPeriod
                 ? Period.GetTo(generateDate).Date
                 : Period.GetTo(generateDate);
 

@@ -1,18 +1,13 @@
 using DRAREREX.Intellect.AccessManager;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.Commands.AccessManagerCommand;
-using DRAREREX.Intellect.DataTypes.Commands.CommonPluginDataSourceCommand;
-using DRAREREX.Intellect.DataTypes.Extensions;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using DRAREREX.Localization;
 using DRAREREX.Reporting.AccessManager.ViewModels;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
-using DRAREREX.Reporting.BaseURV.Provider;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Cache;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Reporting.Plugin.ReportDocument;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using PerpetuumSoft.Reporting.Components;
@@ -50,14 +45,14 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         bool _isSimpleExportExcel = false;
 
-        [Templating.PropertyEditor(TemplateName = "Int32Parameter", ViewDataKey = "hours")]
+        [PropertyEditor(TemplateName = "Int32Parameter", ViewDataKey = "hours")]
         [LocalizedDisplayName(REPORT_NAME, "Nhours")]
         public int Nhours { get; set; }
 
         /// <summary>
         /// <see cref="Templating.ReportPropertyEditorAttribute"/>
         /// </summary>
-        [Templating.PropertyEditor(TemplateName = "BooleanWithInt32", ViewDataKey = "AlternativeView")]
+        [PropertyEditor(TemplateName = "BooleanWithInt32", ViewDataKey = "AlternativeView")]
         [LocalizedDisplayName("AlternateView")]
         public Plugin.BooleanWithInt32 AlternateView { get; set; }
 
@@ -348,10 +343,10 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                 {"PersonData", data},
                 {"FistAndLastPassData", fleordata},
                 {"FistAndLastPassData2", fleordata2},
-                {"VersionData", new VersionData<string>(GetProductVersion())},
+                {"VersionData", new XmlData<string>(GetProductVersion())},
                 {
                     "Days",
-                    new Pair<List<DateTime>, int>(days, Math.Min(AlternateView.IntValue, days.Count))
+                    Tuple.Create(days, Math.Min(AlternateView.IntValue, days.Count))
                 },
                 {
                     "Parameters",
@@ -380,9 +375,9 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.Day | DatePeriodType.WorkWeek | DatePeriodType.Week |
-                                       DatePeriodType.Month | DatePeriodType.IntervalDays |
-                                       DatePeriodType.IntervalMonths;
+            return DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.Week |
+                                       DatePeriodType.Month | DatePeriodType.UserDefinedPeriod |
+                                       DatePeriodType.UserDefinedPeriod;
         }
 
         public override void Generate(Stream stream, Plugin.IReportFormat reportFormat, DateTime generateDate)

@@ -6,12 +6,10 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
     using System.Xml.Serialization;
     using DRAREREX.Intellect.WorkTimeManagement.Contracts;
     using DRAREREX.Reporting.AccessManager.Code;
-using DRAREREX.Reporting.AccessManager.Resources;
     using DRAREREX.Reporting.Plugin;
     using DRAREREX.Reporting.Plugin.Attributes;
     using DRAREREX.Reporting.Plugin.Helpers;
     using DRAREREX.Reporting.Plugin.Templating;
-    using DRAREREX.Reporting.Plugin.Utils;
     using DRAREREX.Utility;
     using System.Runtime.Serialization;
     /// <summary>
@@ -70,7 +68,7 @@ using DRAREREX.Reporting.AccessManager.Resources;
             base.InitializeAdditionalViewData(data);
             // Limits the period picker to a single date. GetReportData uses only the start of the
             // period.
-            data.Add("AvailablePeriodTypes", (DatePeriodType?)DatePeriodType.Date);
+            data.Add("AvailablePeriodTypes", (DatePeriodType?)DatePeriodType.SpecificDay);
         }
 
         internal override DataSet GetReportData(DateTime generateDate, out TemplateParameters parameters, out string filePathResourceName)

@@ -61,8 +61,8 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
-            HowLongAgo = info.GetValue<int>(() => HowLongAgo);
-            IgnoreLockedUsers = info.GetValue<bool>(() => IgnoreLockedUsers);
+            HowLongAgo = (int)info.GetValue(ReflectionUtility.GetMemberName(() => HowLongAgo), typeof(int));
+            IgnoreLockedUsers = (bool)info.GetValue(ReflectionUtility.GetMemberName(() => IgnoreLockedUsers), typeof(bool));
         }
 
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo si,
@@ -70,8 +70,8 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         {
             base.GetObjectData(si, context);
 
-            si.AddValue(() => HowLongAgo);
-            si.AddValue(() => IgnoreLockedUsers);
+            si.AddValue(ReflectionUtility.GetMemberName(() => HowLongAgo), HowLongAgo);
+            si.AddValue(ReflectionUtility.GetMemberName(() => IgnoreLockedUsers), IgnoreLockedUsers);
         }
 
         /// <summary>
@@ -186,8 +186,8 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
             var repModel = new Dictionary<string, object>
             {
-                {"PersonData", new Data<List<NoCommeEmployees>, int>(data, HowLongAgo)},
-                {"VersionData", new Data<string>(GetProductVersion())},
+                {"PersonData", Tuple.Create(data, HowLongAgo)},
+                {"VersionData", new XmlData<string>(GetProductVersion())},
                 {"Parameters", new TemplateParameters       {CurrentDate = DateTime.Now,
                                                             StartDate = from,
                                                             EndDate = to,

@@ -24,6 +24,7 @@ using System.Runtime.Serialization;
 using System.Web.Mvc;
 using DRAREREX.Utility;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.AccessManager.Models.Reports
 {
     /// <summary>
@@ -68,14 +69,14 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         {
             _storage = (IWorkTimeStorage)context.Context;
             _typePasskind = _storage.GetTypePasskind();
-            TypePasskind = info.GetValue<IEnumerable<string>>(() => TypePasskind);
+            TypePasskind = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => TypePasskind), typeof(IEnumerable<string>));
         }
 
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
             base.GetObjectData(si, context);
 
-            si.AddValue(() => TypePasskind);
+            si.AddValue(ReflectionUtility.GetMemberName(() => TypePasskind), TypePasskind);
         }
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data)
@@ -93,17 +94,17 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.PreviousDay |
-                    DatePeriodType.VisualDay |
-                    DatePeriodType.PreviousWeek |
+            return DatePeriodType.LastDay |
+                    DatePeriodType.CurrentDay |
+                    DatePeriodType.LastWeek |
                     DatePeriodType.CurrentWeek |
-                    DatePeriodType.PreviousMonth |
+                    DatePeriodType.LastMonth |
                     DatePeriodType.CurrentMonth |
                     DatePeriodType.PreviousQuarter |
                     DatePeriodType.CurrentQuarter |
-                    DatePeriodType.PreviousYear |
+                    DatePeriodType.LastYear |
                     DatePeriodType.CurrentYear |
-                    DatePeriodType.Custom;
+                    DatePeriodType.UserDefinedPeriod;
         }
 
         public PasskindViewModel GetReport(DateTime generateDate)
@@ -157,7 +158,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             var repModel = new Dictionary<string, object>
             {
                 {"MainData", data},
-                {"VersionData", new Data<string>(GetProductVersion())},
+                {"VersionData", new XmlData<string>(GetProductVersion())},
                 {"Parameters", new TemplateParameters       {CurrentDate = generateDate,
                                                             StartDate = startDate,
                                                             EndDate = endDate,

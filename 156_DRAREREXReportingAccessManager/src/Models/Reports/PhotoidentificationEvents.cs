@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
-using DRAREREX.Reporting.AccessManager.Resources;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
@@ -16,6 +15,7 @@ using PerpetuumSoft.Reporting.Components;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
 using DRAREREX.Intellect.WorkTimeManagement.Models;
 using DRAREREX.Reporting.Plugin.Helpers;
+using DRAREREX.Reporting.Plugin;
 
 namespace DRAREREX.Reporting.AccessManager.Models.Reports
 {
@@ -244,8 +244,8 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         {
             // Offers only these period kinds; Period.GetFrom and GetTo give the bounds for the
             // chosen one.
-            return DatePeriodType.DayDate | DatePeriodType.PeriodDate | DatePeriodType.WeekDate | DatePeriodType.MonthDate |
-                   DatePeriodType.MonthYearDate | DatePeriodType.YearDate;
+            return DatePeriodType.SpecificDay | DatePeriodType.UserDefinedPeriod | DatePeriodType.SpecificWeek | DatePeriodType.SpecificMonth |
+                   DatePeriodType.SpecificMonth | DatePeriodType.SpecificYear;
         }
 
         protected List<int> getColumnWidth()

@@ -5,7 +5,6 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
   using System.Linq;
   using System.Runtime.Serialization;
   using Intellect.AccessManager;
-  using Intellect.AccessManager.Extensions;
   using Intellect.AccessManager.Models;
   using Intellect.DataTypes;
   using Intellect.WorkTimeManagement.Contracts;
@@ -16,7 +15,6 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
   using Plugin.Helpers;
   using Plugin.Templating;
   using Utility;
-  using Properties;
   using DocumentFormat.OpenXml;
   using PerpetuumSoft.Reporting.Components;
 
@@ -96,7 +94,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             base.InitializeAdditionalViewData(data);
 
             // Only the Custom period type is offered in the period editor.
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, (DatePeriodType?)DatePeriodType.Custom);            
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, (DatePeriodType?)DatePeriodType.UserDefinedPeriod);            
             // These keys match the ViewDataKey values on the status checkboxes, which bind the
             // current state to them.
             data.Add("LockedUser", LockedUsers);

@@ -35,29 +35,29 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         protected IEnumerable<PointPassAndAccessLevels> _readers;
         protected IEnumerable<IAccessLevels> _access;
 
-        [Templating.TreeView("ReadersList", IsRequired = true, StaticSearch = true,
-            HowReturnData = HowReturnDataEnum.DataEventOnlySelected)]
+        [TreeView("ReadersList", IsRequired = true, StaticSearch = true,
+            HowReturnData = HowReturnDataEnum.OnlyId)]
         [LocalizedDisplayName("Readers_String")]
         public IEnumerable<string> ReadersTree { get; set; }
 
-        [Templating.TreeView("AccessList", IsRequired = true)]
+        [TreeView("AccessList", IsRequired = true)]
         [LocalizedDisplayName("Access_String")]
         public IEnumerable<string> Access { get; set; }
 
         [LocalizedDisplayName("AccessManager/UsersOfAccessLevels", "NotShowExpired")]
-        [Templating.PropertyEditor(TemplateName = "Boolean", ViewDataKey = "NotShowExpiredLevel")]
+        [PropertyEditor(TemplateName = "Boolean", ViewDataKey = "NotShowExpiredLevel")]
         public bool NotShowExpired { get; set; }
         
-        [Templating.TreeView("ColumnsList", IsRequired = true, MaxCountSelectItem = 5,
+        [TreeView("ColumnsList", IsRequired = true, MaxCountSelectItem = 5,
             EnableDragAndDrop = true)]
         [LocalizedDisplayName("SelectColumns")]
         public IEnumerable<string> Columns { get; set; }
 
         [LocalizedDisplayName("Shared", "SelectGroupField")]
-        [Templating.DropDownListView(ViewDataKey = "SelectGroupField")]
+        [DropDownListView(ViewDataKey = "SelectGroupField")]
         public string GroupField { get; set; }
         
-        public UsersOfAccessLevels(IWorkTimeStorage storage) : base(PluginType.IntellectReport, "IE")
+        public UsersOfAccessLevels(IWorkTimeStorage storage) : base(PluginType.AccessManager, "IE")
         {
             _storage = storage;
             // Readers must be loaded before the tree view data is built, because
@@ -81,12 +81,12 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
           GetFillParameters();
 
-          this.ReadersTree = (IEnumerable<string>)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => ReadersTree), typeof(IEnumerable<string>));
-          this.Access = (IEnumerable<string>)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Access), typeof(IEnumerable<string>));
-          this.Columns = (IEnumerable<string>)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Columns), typeof(IEnumerable<string>));
+          this.ReadersTree = (IEnumerable<string>)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => ReadersTree), typeof(IEnumerable<string>));
+          this.Access = (IEnumerable<string>)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Access), typeof(IEnumerable<string>));
+          this.Columns = (IEnumerable<string>)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Columns), typeof(IEnumerable<string>));
 
-          this.GroupField = (string)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => GroupField), typeof(string));
-          this.NotShowExpired = (bool)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => NotShowExpired), typeof(bool));
+          this.GroupField = (string)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => GroupField), typeof(string));
+          this.NotShowExpired = (bool)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => NotShowExpired), typeof(bool));
           // GetFillParameters runs twice in this constructor; the second call repeats the reader
           // filtering after the saved fields are restored.
           GetFillParameters();
@@ -107,11 +107,11 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo si, System.Runtime.Serialization.StreamingContext context)
         {
           base.GetObjectData(si, context);
-            si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => ReadersTree), ReadersTree);
-            si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Columns), Columns);
-            si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Access), Access);
-            si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => GroupField), GroupField);
-            si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => NotShowExpired), NotShowExpired);
+            si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => ReadersTree), ReadersTree);
+            si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Columns), Columns);
+            si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Access), Access);
+            si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => GroupField), GroupField);
+            si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => NotShowExpired), NotShowExpired);
         }
 
 
@@ -179,7 +179,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             _readers = PersonsAndDepartments.GetInstance().AllPointPassWithLevelAccess;
         }
 
-        protected override void InitializeAdditionalViewData( DRAREREX.Reporting.Plugin.Templating.AdditionalViewData data )
+        protected override void InitializeAdditionalViewData( DRAREREX.Reporting.Plugin.AdditionalViewData data )
         {
             base.InitializeAdditionalViewData(data);
             data.Add(READERS_VIEWDATA_KEY, this.getAvailableReaders());
@@ -523,15 +523,15 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                 case "Patronymic":
                     return new Column { Name = name, Width = 300d, Format = null };
                 case "CardCreatedDate":
-                    return new Column { Name = name, Width = 300d, Format = Code.DateTimeFormat.Date };
+                    return new Column { Name = name, Width = 300d, Format = DateTimeFormat.Date };
                 case "CardExpiryDate":
-                    return new Column { Name = name, Width = 300d, Format = Code.DateTimeFormat.Date };
+                    return new Column { Name = name, Width = 300d, Format = DateTimeFormat.Date };
                 case "LevelAccess":
                     return new Column { Name = name, Width = 450d, Format = null };
                 case "CardBeginDate":
                     // The card start date is read through the person property "Begin", while
                     // DisplayName keeps the header text keyed under "CardBeginDate".
-                    return new Column { Name = "Begin", DisplayName = name, Width = 300d, Format = Code.DateTimeFormat.Date };
+                    return new Column { Name = "Begin", DisplayName = name, Width = 300d, Format = DateTimeFormat.Date };
                 default:
                     return new Column { Name = name, Width = 400d, Format = null };
             }

@@ -30,6 +30,7 @@ using DRAREREX.Localization;
 using DRAREREX.Reporting.AccessManager.ViewModels;
 using DRAREREX.Logging;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.AccessManager.Models.Reports
 {
     [ReportMetadata(Name = "AccessManager/WhereAreWalkingPerson", Guid = "14BD2EA3-3B49-4376-B1B6-30F3C251C416")]
@@ -103,7 +104,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         }
 
         [LocalizedDisplayName("Readers_String", ResourceType = typeof(Resources))]
-        [TreeView(READERS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.ID, StaticSearch = true, MethodGetDataForSheduler = "getAvailableReaders")]
+        [TreeView(READERS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.OnlyId, StaticSearch = true, MethodGetDataForSheduler = "getAvailableReaders")]
         public IEnumerable<string> Readers
         {
             get;
@@ -179,7 +180,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.Day | DatePeriodType.WeekCalendar | DatePeriodType.Month | DatePeriodType.YearCalendar | DatePeriodType.Period;
+            return DatePeriodType.Day | DatePeriodType.SpecificWeek | DatePeriodType.Month | DatePeriodType.SpecificYear | DatePeriodType.UserDefinedPeriod;
         }
 
         private void GetFillParameters()

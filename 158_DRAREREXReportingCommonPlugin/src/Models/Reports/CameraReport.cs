@@ -21,7 +21,6 @@ using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using PerpetuumSoft.Reporting.Export.PdfDocument;
 
 namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 {
@@ -64,7 +63,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             si.AddValue(ReflectionUtility.GetMemberName(() => Period), Period);
         }
 
-        [TreeView(CAMERA_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.List), LocalizedDisplayName("CameraList")]
+        [TreeView(CAMERA_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.OnlyId), LocalizedDisplayName("CameraList")]
         public IEnumerable<string> CameraList { get; set; }
 
         [PropertyEditor(ViewDataKey = AVAILABLEPERIODTYPES_VIEWDATA_KEY), LocalizedDisplayName("Period")]
@@ -74,7 +73,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         {
             base.InitializeAdditionalViewData(data);
             data.Add(CAMERA_VIEWDATA_KEY, getCameraList());
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.CustomDate);
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.SpecificDateAndTime);
         }
 
         protected IEnumerable<SelectTreeItem2> getCameraList()
@@ -103,7 +102,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 item.CameraName = _cameras.Single(s => s.Id == cam).Name;
 
                 var webURL = string.Format("{0}/web2/secure/video/image.jpg?cam.id={1}&height=300&width=400", VideoPlayerSettings.Host + ":" + VideoPlayerSettings.Port, cam);
-                if (Period.CurrentPeriodType == DatePeriodType.OneDay)
+                if (Period.CurrentPeriodType == DatePeriodType.SpecificDateAndTime)
                 {
                     webURL = string.Format("{0}/web2/secure/video/action.do?video_in=CAM:{1}&command=arc.frame&time={2}&version=4.10.0.0&sessionid=111111111",
                                                  VideoPlayerSettings.Host + ":" + VideoPlayerSettings.Port, cam, Period.GetFrom(generateDate).ToString("s"));

@@ -53,12 +53,12 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 			chartArea.AxisY.Title = Resources.Resources.Count;
 			chartArea.AxisX.Title = Resources.Resources.GridColumnDate;
 			chartArea.AxisX.Maximum = endDate.ToOADate();
-			chartArea.AxisX.LabelStyle.Format = step == AveragingStep.Hour
+			chartArea.AxisX.LabelStyle.Format = step == AveragingStep.OneHour
 												? DateTimeFormat.Timepicker
 												: DateTimeFormat.DayAndMonth;
 
-			chartArea.AxisX.Interval = step == AveragingStep.Day ? 3 : 1;
-			chartArea.AxisX.IntervalType = step == AveragingStep.Hour
+			chartArea.AxisX.Interval = step == AveragingStep.OneDay ? 3 : 1;
+			chartArea.AxisX.IntervalType = step == AveragingStep.OneHour
 											? DateTimeIntervalType.Hours
 											: DateTimeIntervalType.Days;
 

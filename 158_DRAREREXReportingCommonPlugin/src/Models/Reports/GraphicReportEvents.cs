@@ -47,7 +47,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
        
         #region Properties
         [TreeView("ObjectEventsTree",
-            LoadOnDemand = true, LoadOnDemandMethod = "GetObjectsChildren", HowReturnData = HowReturnDataEnum.ToServer, MethodGetDataForSheduler = "GetListSelectedObjects", 
+            LoadOnDemand = true, LoadOnDemandMethod = "GetObjectsChildren", HowReturnData = HowReturnDataEnum.OnlyId, MethodGetDataForSheduler = "GetListSelectedObjects", 
             TextKeySearchPlaceholder = "SearchByObjects", TextKeySearchNotFound = "ObjectsNotFound", SearchMethod = "FindObjects")]
         [LocalizedDisplayName("Events", ResourceType = typeof(Resources.Resources))]
         public IEnumerable<string> Objects { get; set; }

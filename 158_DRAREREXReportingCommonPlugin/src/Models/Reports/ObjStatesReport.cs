@@ -24,13 +24,12 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Reporting.CommonPlugin.Code;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Classes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Plugin.Templating.ComponentModelExtenders;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.SharedFunctionality;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 #endregion
 
 namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
@@ -73,7 +72,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             // A new report defaults to a one-minute period type, and that is also the only period
             // type offered in the view data.
             Period = new DateTimePeriod();
-            Period.CurrentPeriodType = DatePeriodType.OneMinute;
+            Period.CurrentPeriodType = DatePeriodType.NMinutesAgo;
         }
 
         protected ObjStatesReport(SerializationInfo info, StreamingContext context)
@@ -129,7 +128,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             // The type list is built here only when a selection already exists. Otherwise it stays
             // null and the tree loads through GetObjectsChildren with "#".
             data.Add(OBJECTS_VIEWDATA_KEY, Objects != null ? getAvailableObjects() : null);
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.OneMinute);
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.NMinutesAgo);
             data.Add("GetObjectsChildren", new Func<string, IEnumerable<SelectTreeItem2>>(GetObjectsChildren));
             data.Add("FindObjects", new Func<string, IEnumerable<SelectTreeItem2>>(FindObjects));
         }
@@ -438,16 +437,16 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             // the header, then one row per record.
             using (OpenXmlCreator xls = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance(null).GetString("GridColumn", "Data"), getColumnWidth()))
             {
-                xls.AddNewRow();
+                xls.OpenRow();
                 xls.AddHeaderCell(SharpShooterMultiLanguage.GetInstance(null).GetString("Menu", REPORT_NAME), 6, 12);
-                xls.AddNewRow();
+                xls.OpenRow();
 
                 xls.AddCell(SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "Period") + " "
                             + string.Format(SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "Period2")
                             , periodFrom.ToString(DateTimeFormat.DateAndTime)
                             , periodTo.ToString(DateTimeFormat.DateAndTime)), 6, 13);                
-                xls.AddNewRow();
-                xls.AddNewRow();
+                xls.OpenRow();
+                xls.OpenRow();
                 
                 xls.AddHeaderCell(SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "ObjId"), 1, 9);
                 xls.AddHeaderCell(SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "ObjectType"), 1, 9);
@@ -459,7 +458,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 uint textHeight = 11;
                 foreach (var m in mainData)
                 {
-                    xls.AddNewRow();
+                    xls.OpenRow();
                     xls.AddCell(m.objid,1, textHeight);
                     xls.AddCell(m.objtype, 1, textHeight);
                     xls.AddCell(m.objname, 1, textHeight);

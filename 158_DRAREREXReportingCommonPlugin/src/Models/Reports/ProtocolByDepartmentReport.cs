@@ -15,7 +15,6 @@ using DRAREREX.Reporting.CommonPlugin.Code;
 using DRAREREX.Reporting.CommonPlugin.ViewModels;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Classes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
@@ -25,6 +24,7 @@ using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
 using MoreLinq;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 {
     /// <summary>
@@ -51,7 +51,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         /// </summary>
         /// <param name="storage">Хранилище данных с которым работает библиотека</param>
         public ProtocolByDepartmentReport(IStorage storage)
-            : base(PluginType.Report, "IE")
+            : base(PluginType.Common, "IE")
         {
             // Set in both constructors, because deserialization runs only the protected
             // constructor and never this one.
@@ -119,7 +119,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 
 
         [LocalizedDisplayName("Events", ResourceType = typeof(Resources.Resources))]
-        [CommonReportObjectListView(ViewDataKey = OBJECT_EVENTS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.OptionGroup, MethodGetDataForSheduler = "GetEventsTree")]
+        [CommonReportObjectListView(ViewDataKey = OBJECT_EVENTS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.OnlyId, MethodGetDataForSheduler = "GetEventsTree")]
         public String Events { get; set; }
 
         [LocalizedDisplayName(localizationSection: "CommonReports/ProtocolReport", localizationKey: "ReportWithTheScreen")]
@@ -159,7 +159,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             data.Add("GetFirstDependantsFunction", "GetObject");
             data.Add("GetSecondDependantsFunction", "GetEventsByType");
             data.Add(OBJECT_CAM, _storage.GetObjectsByType("Cam").Select(s => new SelectListItem { Value = s.Id, Text = s.Name, Selected = CamId == s.Id }));
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.CURRENT_TODAY | DatePeriodType.PREVIOUS_YESTERDAY | DatePeriodType.TODAY_PERIOD | DatePeriodType.YESTERDAY_PERIOD | DatePeriodType.CALENDAR);
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.CurrentDay | DatePeriodType.LastDay | DatePeriodType.UserDefinedPeriod);
             // Values 0, 1 and 2 are the Filter codes passed to the storage query: no filter,
             // equals, contains.
             data.Add(FILTER, new SelectListItem[] { 
@@ -419,12 +419,12 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 
             using (OpenXmlCreator package = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance().GetString("GridColumn", "Data"), getColumnWidth()))
             {
-                package.AddNewRow();
+                package.OpenRow();
                 package.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME), 9, 12);
-                package.AddNewRow();
+                package.OpenRow();
                 package.AddCell(SharpShooterMultiLanguage.GetInstance().GetString("Shared", "Period") + " " + string.Format(SharpShooterMultiLanguage.GetInstance().GetString("Shared", "Period2"), startTime.ToString(DateTimeFormat.DateAndTime), finishTime.ToString(DateTimeFormat.DateAndTime)), 9, 13);
-                package.AddNewRow();
-                package.AddNewRow();
+                package.OpenRow();
+                package.OpenRow();
                 package.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("Shared", "SourceDescriptor"), 1, 9);
                 package.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("Shared", "ObjectType"), 1, 9);
                 package.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("Shared", "Event"), 1, 9);
@@ -439,7 +439,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 int styleIndex = 11;
                 foreach (ProtocolByDepartmentEventGrid var in data)
                 {
-                    package.AddNewRow();
+                    package.OpenRow();
                     package.AddCell(var.Source, 1, (uint)styleIndex);
                     package.AddCell(var.ObjTypeName, 1, (uint)styleIndex);
                     package.AddCell(var.Event, 1, (uint)styleIndex);

@@ -9,6 +9,7 @@ using System.Web.Mvc;
 
 using DRAREREX.Intellect.CommonPluginDataSource.Common;
 using DRAREREX.Intellect.CommonPluginDataSource.Contracts;
+using ProtocolEventGrid = DRAREREX.Intellect.CommonPluginDataSource.Contracts.ProtocolEventGrid;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Localization;
 using DRAREREX.Logging;
@@ -16,7 +17,6 @@ using DRAREREX.Reporting.CommonPlugin.Code;
 using DRAREREX.Reporting.CommonPlugin.ViewModels;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Classes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
@@ -25,6 +25,7 @@ using MoreLinq;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 {
     /// <summary>
@@ -134,7 +135,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         [LocalizedDisplayName("Period", ResourceType = typeof(Resources.Resources))]
         public DateTimePeriod Period { get; set; }
 
-        [CommonReportObjectListView(ViewDataKey = OBJECT_EVENTS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.GetAll, MethodGetDataForSheduler = "GetEventsTree")]
+        [CommonReportObjectListView(ViewDataKey = OBJECT_EVENTS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.All, MethodGetDataForSheduler = "GetEventsTree")]
         [LocalizedDisplayName("Events", ResourceType = typeof(Resources.Resources))]
         public string Events { get; set; }
 
@@ -450,14 +451,14 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             var data = GetReportData(generateDate);
             using (OpenXmlCreator excelBuilder = new OpenXmlCreator(stream, Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("GridColumn", "Data"), getColumnWidth()))
             {
-                excelBuilder.AddNewRow();
+                excelBuilder.OpenRow();
                 // The title and period cells span 8 columns, matching the eight data columns and
                 // the eight widths in getColumnWidth.
                 excelBuilder.AddHeaderCell(Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("Menu", REPORT_NAME), 8, 12u);
-                excelBuilder.AddNewRow();
+                excelBuilder.OpenRow();
                 excelBuilder.AddCell(Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "Period") + " " + string.Format(Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "Period2"), start.ToString(DateTimeFormat.DateAndTime), end.ToString(DateTimeFormat.DateAndTime)), 8, 13u);
-                excelBuilder.AddNewRow();
-                excelBuilder.AddNewRow();//Caption
+                excelBuilder.OpenRow();
+                excelBuilder.OpenRow();//Caption
                 excelBuilder.AddHeaderCell(Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "SourceDescriptor"), 1, 9u);
                 excelBuilder.AddHeaderCell(Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "ObjectType"), 1, 9u);
                 excelBuilder.AddHeaderCell(Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "Event"), 1, 9u);
@@ -469,7 +470,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 uint st = 11u;
                 foreach (var ev in data)
                 {
-                    excelBuilder.AddNewRow();
+                    excelBuilder.OpenRow();
                     excelBuilder.AddCell(ev.Source, 1, st);
                     excelBuilder.AddCell(ev.ObjTypeName, 1, st);
                     excelBuilder.AddCell(ev.Event, 1, st);

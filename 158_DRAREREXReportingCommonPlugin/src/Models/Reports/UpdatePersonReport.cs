@@ -11,11 +11,9 @@ using DRAREREX.Reporting.CommonPlugin.Code;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
-using DRAREREX.Reporting.Plugin.Exceptions;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.SharedFunctionality;
-using DRAREREX.Reporting.SharedFunctionality.Code;
 using Newtonsoft.Json;
 using DRAREREX.Reporting.Utility;
 using System.IO;
@@ -29,6 +27,7 @@ using PerpetuumSoft.Reporting.DOM;
 using ObjectName = DRAREREX.Reporting.CommonPlugin.Resources.Resources;
 using DRAREREX.Reporting.CommonPlugin.Resources;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 {
     [Serializable]
@@ -78,7 +77,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         }
 
         [Display(Name = "Operators_id", ResourceType = typeof(Resources.Resources))]
-        [DRAREREX.Reporting.Plugin.Templating.TreeView(OPERATORS_VIEWDATA_KEY, IsRequired = true, StaticSearch = true, HowReturnData = HowReturnDataEnum.Linear)]
+        [DRAREREX.Reporting.Plugin.Templating.TreeView(OPERATORS_VIEWDATA_KEY, IsRequired = true, StaticSearch = true, HowReturnData = HowReturnDataEnum.OnlyId)]
         public IEnumerable<string> Operators { get; set; }
 
 

@@ -17,7 +17,6 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.CommonPlugin.Code;
-using DRAREREX.Reporting.CommonPlugin.Models.Filters;
 using DRAREREX.Reporting.CommonPlugin.Resources;
 using DRAREREX.Reporting.Utility;
 using Newtonsoft.Json;
@@ -28,6 +27,7 @@ using DRAREREX.Intellect.CommonPluginDataSource.Common;
 using DRAREREX.Utility;
 using TemplateParameters = DRAREREX.Reporting.CommonPlugin.Code.TemplateParameters;
 
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 {
     /// <summary>
@@ -48,7 +48,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         /// Список операторов для отчета
         /// </summary>
         [TreeView(OPERATORS_VIEWDATA_KEY, IsRequired = true, StaticSearch = true,
-            HowReturnData = HowReturnDataEnum.Browsing)]
+            HowReturnData = HowReturnDataEnum.OnlyId)]
         [Display(ResourceType = typeof(Resources.Resources), Name = "Operators_id")]
         public IEnumerable<string> Operators { get; set; }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Drarerex.Analytics.DataAccess.Model;
 using Drarerex.Analytics.DataAccess.Model.HeatMap;
 using DRAREREX.Intellect.DataTypes;
+using Source = Drarerex.Analytics.DataAccess.Model.Source;
 
 namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models.Helpers
 {

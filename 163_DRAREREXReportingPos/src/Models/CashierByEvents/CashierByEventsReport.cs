@@ -24,12 +24,12 @@ namespace DRAREREX.Reporting.Pos.Models.CashierByEvents
         public const string REPORT_NAME = "Pos/cashier-by-events";
         private const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Hour |
                                                               DatePeriodType.Day |
-                                                              DatePeriodType.Yesterday |
+                                                              DatePeriodType.LastDay |
                                                               DatePeriodType.Week |
-                                                              DatePeriodType.PreviousWeek |
+                                                              DatePeriodType.LastWeek |
                                                               DatePeriodType.Month |
-                                                              DatePeriodType.PreviousMonth |
-                                                              DatePeriodType.Range |
+                                                              DatePeriodType.LastMonth |
+                                                              DatePeriodType.UserDefinedPeriod |
                                                               DatePeriodType.LastHour |
                                                               DatePeriodType.LastDay |
                                                               DatePeriodType.Last30days;

@@ -9,7 +9,6 @@ using DRAREREX.Localization;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Code;
-using DRAREREX.Reporting.Pos.Extensions;
 using DRAREREX.Reporting.Pos.ViewModels;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;

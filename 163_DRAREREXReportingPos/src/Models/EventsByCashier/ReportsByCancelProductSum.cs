@@ -12,7 +12,6 @@ using DRAREREX.Reporting.Plugin.Resources;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.Models.EventsByCashier;
 using DRAREREX.Reporting.Pos.ViewModels;
-using DRAREREX.Reporting.Pos.Resources;
 using DRAREREX.Utility;
 using MoreLinq;
 using Newtonsoft.Json;

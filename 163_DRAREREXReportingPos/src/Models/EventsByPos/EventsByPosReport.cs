@@ -7,7 +7,6 @@ using System.Security.Permissions;
 using DRAREREX.Intellect.Pos.Contracts;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Pos.Models.Common;
 using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.Pos.Models.EventsByPos

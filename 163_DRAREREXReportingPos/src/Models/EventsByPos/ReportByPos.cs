@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.Pos.Contracts;
-using DRAREREX.Reporting.Pos.Utility;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
@@ -41,7 +40,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
 		{
 			// A new report starts with every terminal selected. If storage returns null,
 			// PosTerminals stays null.
-			_posDictionary = storage.GetPosTerminals();
+			_posDictionary = storage.GetPosTerminals(null);
 
 			if (_posDictionary != null)
 			{
@@ -54,7 +53,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
 		{
 			// GetObjectData does not write the terminal list, so it is loaded again before the
 			// saved selection is checked against it.
-			_posDictionary = gi.GetPosTerminals();
+			_posDictionary = gi.GetPosTerminals(null);
 			IEnumerable<string> posTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof (IEnumerable<string>));
 			// Ids of terminals that no longer exist are dropped, and duplicates are removed.
 			PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();

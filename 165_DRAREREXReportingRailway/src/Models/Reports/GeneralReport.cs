@@ -22,11 +22,11 @@ using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.RailWay.Code;
 using DRAREREX.Reporting.SharedFunctionality;
-using DRAREREX.Reporting.URV.Models;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 #endregion
 
@@ -55,10 +55,10 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
         /// Region stays null.
         /// </summary>
         public GeneralReport(IWorkTimeStorage storage)
-            : base(PluginType.Report, "IE")
+            : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
-            sectionReport = PluginType.Report;
+            sectionReport = PluginType.WorkTime;
             _regions = _storage.GetRegions();
             Region = _regions.Any() ? _regions.First().Id : null;
         }
@@ -160,11 +160,11 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
             return DatePeriodType.Day |
-            DatePeriodType.AnotherDate |
-            DatePeriodType.StartOfWeek|
-            DatePeriodType.StartOfMonth |
-            DatePeriodType.StartOfYear|
-            DatePeriodType.Yesterday;
+            DatePeriodType.SpecificDay |
+            DatePeriodType.CurrentWeek|
+            DatePeriodType.CurrentMonth |
+            DatePeriodType.CurrentYear|
+            DatePeriodType.LastDay;
         }
 
         private List<int> _getColumnWidth()
@@ -240,7 +240,7 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
         private IEnumerable<PointPassAndAccessLevels> _readers;
 
         public DirectionReport(IWorkTimeStorage storage)
-            : base(PluginType.Report, "IE")
+            : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
             GetFillParameters();
@@ -274,7 +274,7 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
         public bool Enlarged { get; set; }
 
         [LocalizedDisplayName("Readers_String", ResourceType = typeof(Resources))]
-        [TreeView(READERS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.Array)]
+        [TreeView(READERS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.OnlyId)]
         public IEnumerable<string> Readers { get; set; }
 
         private void GetFillParameters()
@@ -342,8 +342,8 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
         {
             // Except for an explicit time range, the period is cut to whole days, so 14:30 on a
             // given day becomes midnight of that day; an explicit time range keeps its times.
-            var current = Period.CurrentPeriodType != DatePeriodType.AnotherTimeRange ? Period.GetFrom(generateDate).Date : Period.GetFrom(generateDate);
-            var newTo = Period.CurrentPeriodType != DatePeriodType.AnotherTimeRange ? Period.GetTo(generateDate).Date : Period.GetTo(generateDate);
+            var current = Period.CurrentPeriodType != DatePeriodType.UserDefinedPeriodWithTime ? Period.GetFrom(generateDate).Date : Period.GetFrom(generateDate);
+            var newTo = Period.CurrentPeriodType != DatePeriodType.UserDefinedPeriodWithTime ? Period.GetTo(generateDate).Date : Period.GetTo(generateDate);
 
             parameters = new TemplateParameters()
             {
@@ -356,14 +356,14 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
             return DatePeriodType.Day |
-                    DatePeriodType.StartOfWeek |
+                    DatePeriodType.CurrentWeek |
                     DatePeriodType.StartOfTwoWeeks |
-                    DatePeriodType.StartOfMonth |
-                    DatePeriodType.StartOfYear|
-                    DatePeriodType.Yesterday|
-                    DatePeriodType.StartOfLastMonth|
-                    DatePeriodType.StartOfLastWeek|
-                    DatePeriodType.AnotherTimeRange;
+                    DatePeriodType.CurrentMonth |
+                    DatePeriodType.CurrentYear|
+                    DatePeriodType.LastDay|
+                    DatePeriodType.LastMonth|
+                    DatePeriodType.LastWeek|
+                    DatePeriodType.UserDefinedPeriodWithTime;
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
                                  : LocalizationHelper.GetTemplateContent(TEMPLATE1);
             using (var renderer = new ReportDocumentRenderer())
             {
-                var res = renderer.RenderDocument(LocalizationHelper.GetTemplateContent(content), param);
+                var res = renderer.RenderDocument(content, param);
 
                 string name = SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME);
                 // If the menu name has no translation, the document keeps the name given by the
@@ -484,7 +484,7 @@ namespace DRAREREX.Reporting.Railway.Models.Reports
             else
             {
                 // Readers is required by the form, and ToList here needs it to be set.
-                generateReportXlsxTable(stream, GetListSelectedDepartment(), Readers.ToList(), current, newTo);
+                generateReportXlsxTable(stream, GetListSelectedPersons(), Readers.ToList(), current, newTo);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Helpers;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using DRAREREX.Intellect.WorkTimeManagement;
@@ -19,6 +18,8 @@ using PerpetuumSoft.Reporting.Components;
 using System.Runtime.Serialization;
 using DRAREREX.Utility;
 using Newtonsoft.Json;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using DRAREREX.Localization;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -105,7 +106,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             return DatePeriodType.Day |
                     DatePeriodType.Week |
                     DatePeriodType.Month |
-                    DatePeriodType.SelectPeriod;
+                    DatePeriodType.UserDefinedPeriod;
         }
 
         public IReportSource GetReportSource(DateTime generateDate)
@@ -184,7 +185,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         public void generateReportXlsxTable(Stream stream, List<string> ids, DateTime from, DateTime to)
         {
             var data = WorkTimeStorageNew.GetInstance().GetReportByInAndOutData(ids.ToArray(), from, to, UniquePass);
-            var users = PD.GetPersons(PluginType.SecurityAccess).Where(q => data.Select(s => s.PersonID).Contains(q.Id));
+            var users = PD.GetPersons(PluginType.WorkTime).Where(q => data.Select(s => s.PersonID).Contains(q.Id));
             using (var oxml = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance().GetString("GridColumn", "Data"), getColumnWidth()))
             {
                 oxml.OpenRow();

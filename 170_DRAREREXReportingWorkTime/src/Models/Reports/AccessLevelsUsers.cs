@@ -5,7 +5,7 @@ using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Worktime.Code;
+using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Reporting.WorkTime.Models.Reports;
 using DRAREREX.Utility;
 
@@ -79,7 +79,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         {
             // Only the current day is offered for this report; the flags below in other reports
             // combine several period types with bitwise OR.
-            return DatePeriodType.Today;
+            return DatePeriodType.CurrentDay;
         }
 
         /// <summary>

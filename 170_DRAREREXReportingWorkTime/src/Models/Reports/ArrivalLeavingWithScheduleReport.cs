@@ -24,6 +24,7 @@ using System.Xml.Serialization;
 using DRAREREX.Reporting.Plugin.Helpers;
 
 using Newtonsoft.Json;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 
 
@@ -109,7 +110,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         #region Overrides
 
-        protected override void InitializeAdditionalViewData(DRAREREX.Reporting.Plugin.Templating.AdditionalViewData data)
+        protected override void InitializeAdditionalViewData(DRAREREX.Reporting.Plugin.AdditionalViewData data)
         {
             base.InitializeAdditionalViewData(data);
 
@@ -198,7 +199,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.Range | DatePeriodType.Today | DatePeriodType.Yesterday | DatePeriodType.Month;
+            return DatePeriodType.UserDefinedPeriod | DatePeriodType.CurrentDay | DatePeriodType.LastDay | DatePeriodType.Month;
         }
 
         /// <summary>

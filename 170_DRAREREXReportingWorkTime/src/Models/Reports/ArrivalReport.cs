@@ -6,20 +6,15 @@ using System.Linq;
 using System.IO;
 using System.Runtime.Serialization;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.Extensions;
-using DRAREREX.Intellect.DataTypes.ExchangeTulip;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using DRAREREX.Intellect.WorkTimeManagement;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Intellect.WorkTimeManagement.Models;
 using DRAREREX.Localization;
-using DRAREREX.Reporting.Common.Interfaces;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
-using DRAREREX.Reporting.Plugin.Docx;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Reporting.Plugin.OpenXml;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
 using DRAREREX.Reporting.Utility;
@@ -27,7 +22,7 @@ using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Reporting.WorkTime.ViewModels;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using DRAREREX.Reporting.Plugin.Reporting;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
@@ -53,20 +48,20 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         public bool AlternateView { get; set; }
 
         public ArrivalReport(IWorkTimeStorage storage)
-            : base(PluginType.Worktime, "IE")
+            : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
-            sectionReport = PluginType.Worktime;
+            sectionReport = PluginType.WorkTime;
         }
 
         protected ArrivalReport(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            sectionReport = PluginType.Worktime;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
             Latecomers = info.GetBoolean("WithLate");//with late
             AlternateView = info.GetBoolean("AlternateViews");
-            sectionReport = PluginType.Worktime;
+            sectionReport = PluginType.WorkTime;
         }
 
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
@@ -100,7 +95,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             // Only persons that have at least one protocol record in the range are kept, so a
             // person with no records gets no weeks at all.
             List<PersonData> personsList =
-                ReportBase.PD.GetPersons(PluginType.Worktime).Where(x => protocolData.Any(s => s.PersonId == x.Id)).ToList();
+                ReportBase.PD.GetPersons(PluginType.WorkTime).Where(x => protocolData.Any(s => s.PersonId == x.Id)).ToList();
 
             List<WorkWeek> weekList = new List<WorkWeek>();
      
@@ -213,7 +208,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
 
             List<PersonData> personsList =
-                ReportBase.PD.GetPersons(PluginType.Worktime).Where(x => protocolData.Any(s => s.PersonId == x.Id.ToString())).ToList();
+                ReportBase.PD.GetPersons(PluginType.WorkTime).Where(x => protocolData.Any(s => s.PersonId == x.Id.ToString())).ToList();
             personsList = personsList.OrderBy(o => o.FullName).ToList();
 
             List<WorkDay> fullData = new List<WorkDay>();
@@ -309,7 +304,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             {
                 // The cast relies on data being the List<WorkWeek> built above, which holds only
                 // when AlternateView is off.
-                parameters.Add("PersonData", ReportBase.PD.GetPersons(PluginType.Worktime).Where(x => ((List<WorkWeek>)data).Any(s => s.PersonId == x.Id)).ToList());
+                parameters.Add("PersonData", ReportBase.PD.GetPersons(PluginType.WorkTime).Where(x => ((List<WorkWeek>)data).Any(s => s.PersonId == x.Id)).ToList());
             }
 
             // AlternateView selects the weekly or monthly template. Otherwise Latecomers selects
@@ -352,8 +347,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.Year | DatePeriodType.Year_Month | DatePeriodType.Day | DatePeriodType.Shift |
-                   DatePeriodType.Period;
+            return DatePeriodType.Year | DatePeriodType.SpecificMonth | DatePeriodType.Day | DatePeriodType.Shift |
+                   DatePeriodType.UserDefinedPeriod;
         }
 
         /// <summary>
@@ -407,7 +402,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         public void generateReportXlsxTable(Stream stream, List<string> personsIds, DateTime from, DateTime to)
         {
             List<WorkDay> days = _getReportData2(from, to, GetListSelectedPersons());
-            var sortedPerson = ReportBase.PD.GetPersons(PluginType.Worktime).Where(x => days.Any(s => s.PersonId == x.Id.ToString())).ToList();
+            var sortedPerson = ReportBase.PD.GetPersons(PluginType.WorkTime).Where(x => days.Any(s => s.PersonId == x.Id.ToString())).ToList();
            sortedPerson = sortedPerson.OrderBy(o => o.FullName).ToList();
 
            string departmentName = "";

@@ -9,7 +9,6 @@ using System.Web.Mvc;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.WorkTimeManagement;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
-using DRAREREX.Intellect.WorkTimeManagement.Logic;
 using DRAREREX.Intellect.WorkTimeManagement.Models;
 using DRAREREX.Localization;
 using DRAREREX.Logging;
@@ -19,7 +18,6 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.URV.Models;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.WebUI.ReportViewerResources;
 using DRAREREX.Reporting.WorkTime.Code;
@@ -30,8 +28,8 @@ using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.Export.Pdf;
 using PerpetuumSoft.Reporting.Export.Xls;
-using PerpetuumSoft.Reporting.Utils;
-using Resources = DRAREREX.Reporting.WorkTime.Models.Resources;
+using Resources = DRAREREX.Reporting.WorkTime.Resources;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -351,7 +349,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 		{
 			// The allowed period types are combined as flags, and all of them fit in the seven-day
 			// limit.
-			return DatePeriodType.CurrentDay | DatePeriodType.Yesterday | DatePeriodType.ThisWeek | DatePeriodType.LastWeek;
+			return DatePeriodType.CurrentDay | DatePeriodType.LastDay | DatePeriodType.CurrentWeek | DatePeriodType.LastWeek;
 		}
 
         /// <summary>
@@ -394,7 +392,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 				doc.CloseRow();
 
 				doc.OpenRow();
-				doc.AddCell(string.Format(DRAREREX.Reporting.WorkTime.Models.Resources.DateIntervalFromTo, from.ToString(DateTimeFormat.Date), to.ToString(DateTimeFormat.Date)), (uint) 13, (uint) countRow + 3);
+				doc.AddCell(string.Format(DRAREREX.Reporting.WorkTime.Resources.DateIntervalFromTo, from.ToString(DateTimeFormat.Date), to.ToString(DateTimeFormat.Date)), (uint) 13, (uint) countRow + 3);
 				doc.CloseRow();
 
                 // название региона

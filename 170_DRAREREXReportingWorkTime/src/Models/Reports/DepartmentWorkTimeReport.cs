@@ -17,6 +17,7 @@ using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.Plugin;
+using DepartmentsTreeBuilder = DRAREREX.Reporting.Plugin.DepartmentsTreeBuilder;
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
     /// <summary>
@@ -53,7 +54,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// Tree selections arrive as plain ids or as "prefix:id" strings; the methods below treat
         /// anything with a colon as a department and expand it.
         /// </summary>
-        [TreeView(DEPARTMENTS_VIEWDATA_KEY, IsRequired = true, LoadOnDemand = true, LoadOnDemandMethod = "GetChildDepartment", HowReturnData = HowReturnDataEnum.Pairs, MethodGetDataForSheduler = "GetTree")]
+        [TreeView(DEPARTMENTS_VIEWDATA_KEY, IsRequired = true, LoadOnDemand = true, LoadOnDemandMethod = "GetChildDepartment", HowReturnData = HowReturnDataEnum.OnlyId, MethodGetDataForSheduler = "GetTree")]
         [LocalizedDisplayName("departments_persons_id", ResourceType = typeof(Resources))]
         public IEnumerable<string> Persons
         {
@@ -172,7 +173,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         protected virtual DatePeriodType getAvailablePeriodTypes()
         {
-            return DatePeriodType.Month | DatePeriodType.PreviousMonth | DatePeriodType.Week | DatePeriodType.PreviousWeek | DatePeriodType.Day | DatePeriodType.PreviousDay | DatePeriodType.SpecifiedPeriod;
+            return DatePeriodType.Month | DatePeriodType.LastMonth | DatePeriodType.Week | DatePeriodType.LastWeek | DatePeriodType.Day | DatePeriodType.LastDay | DatePeriodType.UserDefinedPeriod;
         }
 
     }

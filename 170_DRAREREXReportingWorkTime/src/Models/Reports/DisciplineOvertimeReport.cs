@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Collections.Generic;
 
-using DRAREREX.Configuraton;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
@@ -27,6 +26,8 @@ using Newtonsoft.Json;
 using System.Data;
 
 using System.Web;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using DRAREREX.Reporting.Plugin.Templating;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -56,9 +57,9 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         #region Constructors
 
-        public DisciplineOvertimeReport(IWorkTimeStorage storage) : base(PluginType.InquiryEditionStandard, "IE")
+        public DisciplineOvertimeReport(IWorkTimeStorage storage) : base(PluginType.WorkTime, "IE")
         {
-            sectionReport = PluginType.InquiryEditionStandard;
+            sectionReport = PluginType.WorkTime;
             _storage = storage;
         }
 
@@ -69,7 +70,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected DisciplineOvertimeReport(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            sectionReport = PluginType.InquiryEditionStandard;
+            sectionReport = PluginType.WorkTime;
             // The storage is not serialized with the report; it must be supplied as the
             // StreamingContext's Context, otherwise the restored report has no storage and fails
             // on the first data query.
@@ -167,8 +168,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
             // Flags combined into one value; only these period types are offered for this report.
-            return DatePeriodType.CurrentWeek | DatePeriodType.CurrentMonth | DatePeriodType.PreviousWeek 
-                | DatePeriodType.PreviousMonth | DatePeriodType.TheSpecifiedPeriod;
+            return DatePeriodType.CurrentWeek | DatePeriodType.CurrentMonth | DatePeriodType.LastWeek 
+                | DatePeriodType.LastMonth | DatePeriodType.UserDefinedPeriod;
         }
 
         public override void Generate(Stream stream, IReportFormat reportFormat, DateTime generateDate)

@@ -16,6 +16,8 @@ using DRAREREX.Reporting.Plugin.Helpers;
 using PerpetuumSoft.Reporting.Components;
 using static DRAREREX.Reporting.Plugin.OperationsDateTime;
 using DRAREREX.Reporting.SharedFunctionality;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using DRAREREX.Reporting.Plugin.Templating;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -33,7 +35,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         private IWorkTimeStorage _storage;
 
-        public DocumentsReport(IWorkTimeStorage storage) : base(PluginType.Many, "IE")
+        public DocumentsReport(IWorkTimeStorage storage) : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
         }
@@ -45,7 +47,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         protected DocumentsReport(SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            sectionReport = PluginType.Many;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
         }
 
@@ -103,12 +105,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         {
             return DatePeriodType.LastDay |
                     DatePeriodType.LastMonth |
-                    DatePeriodType.ThisDay |
-                    DatePeriodType.ThisMonth |
-                    DatePeriodType.Yesterday |
+                    DatePeriodType.CurrentDay |
+                    DatePeriodType.CurrentMonth |
+                    DatePeriodType.LastDay |
                     DatePeriodType.CurrentMeasurementInterval |
                     DatePeriodType.PreviousMeasurementInterval |
-                    DatePeriodType.Custom;
+                    DatePeriodType.UserDefinedPeriod;
         }
 
         /// <summary>

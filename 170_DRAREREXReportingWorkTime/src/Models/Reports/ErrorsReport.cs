@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
 using PerpetuumSoft.Reporting.Export;
-using PerpetuumSoft.Reporting.Export.Web;
 using Newtonsoft.Json;
 
 using DRAREREX.Intellect.DataTypes;
@@ -18,18 +17,15 @@ using DRAREREX.Localization;
 
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.ViewInfo;
-using DRAREREX.Reporting.Plugin.Code.Operation;
-using DRAREREX.Reporting.Plugin.Code.Operation.Operations;
 
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Reporting.Plugin.Interfaces;
-using DRAREREX.Reporting.WorkTime.Properties;
 
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using DRAREREX.Reporting.Plugin.Templating;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -47,9 +43,9 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         private IWorkTimeStorage _storage;
 
         public ErrorsReport(IWorkTimeStorage storage)
-            : base(PluginType.WorkTimeManagement, "IE")
+            : base(PluginType.WorkTime, "IE")
         {
-            sectionReport = PluginType.WorkTimeManagement;
+            sectionReport = PluginType.WorkTime;
             _storage = storage;
         }
 
@@ -60,7 +56,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected ErrorsReport(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
-            sectionReport = PluginType.WorkTimeManagement;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
         }
 
@@ -106,7 +102,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             var templateData = new Dictionary<string, object>
             {
                 {"MainData", dataSet},
-                {"VersionData", new NameValuePair<string>(GetProductVersion())},
+                {"VersionData", new XmlData<string>(GetProductVersion())},
                 {"Parameters", new TemplateParameters
                     {
                         CurrentDate = DateTime.Now,
@@ -138,7 +134,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.Month | DatePeriodType.Week | DatePeriodType.Day | DatePeriodType.SpecifiedPeriod;
+            return DatePeriodType.Month | DatePeriodType.Week | DatePeriodType.Day | DatePeriodType.UserDefinedPeriod;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
-using DRAREREX.Reporting.Worktime.Code;
+using DRAREREX.Reporting.WorkTime.Code;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -105,8 +105,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
             // Today, yesterday, workday, day-and-night and shift are the only periods offered.
-            return DatePeriodType.Today | DatePeriodType.Yesterday |
-                   DatePeriodType.Workday | DatePeriodType.DayAndNight |
+            return DatePeriodType.CurrentDay | DatePeriodType.LastDay |
+                   DatePeriodType.Shift | DatePeriodType.Day |
                    DatePeriodType.Shift;
         }
 

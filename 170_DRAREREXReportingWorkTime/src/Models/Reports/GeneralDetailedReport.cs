@@ -16,15 +16,14 @@ using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.SharedFunctionality;
-using DRAREREX.Reporting.URV.Models.Reports;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.WorkTime.Code;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
-using DRAREREX.Reporting.WorkTime.Properties;
 using System.Runtime.Serialization;
 using System.Web.Mvc;
 using DRAREREX.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -76,7 +75,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 		#region Business Logic
 
 		public GeneralDetailedReport(IWorkTimeStorage storage)
-            : base(PluginType.SectionReport, "IE")
+            : base(PluginType.WorkTime, "IE")
 		{
             _storage = storage;
 			_regions = _storage.GetRegions();
@@ -92,23 +91,23 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 		protected GeneralDetailedReport(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-			sectionReport = PluginType.SectionReport;
+			sectionReport = PluginType.WorkTime;
             // The storage comes from the streaming context, so deserialization must be given an
             // IWorkTimeStorage as context or the following storage calls fail.
             _storage = (IWorkTimeStorage)context.Context;
 			// Values are read by member name, so they must match the names written in
 			// GetObjectData; renaming a property changes the key and breaks reading previously
 			// saved reports.
-			Compressed = (bool)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Compressed), typeof(bool));
+			Compressed = (bool)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Compressed), typeof(bool));
 			_regions = _storage.GetRegions();
-			Region = (IEnumerable<string>)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Region), typeof(IEnumerable<string>));
-			WorkSchedule = (string)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => WorkSchedule), typeof(string));
+			Region = (IEnumerable<string>)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Region), typeof(IEnumerable<string>));
+			WorkSchedule = (string)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => WorkSchedule), typeof(string));
 			_schedules = _storage.GetSchedules();
-			CommentUse = (bool)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => CommentUse), typeof(bool));
+			CommentUse = (bool)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => CommentUse), typeof(bool));
 		    PrintDepartmentsOnSeparateSheets =
-		        (bool)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => PrintDepartmentsOnSeparateSheets), typeof(bool));
+		        (bool)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => PrintDepartmentsOnSeparateSheets), typeof(bool));
 		    isOnlyDepartmentsTree = true;
-		    View = (ReportPerpetuumTemplate)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => View), typeof(ReportPerpetuumTemplate));
+		    View = (ReportPerpetuumTemplate)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => View), typeof(ReportPerpetuumTemplate));
 		}
 
 		/// <summary>
@@ -118,12 +117,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 		public override void GetObjectData(SerializationInfo si, StreamingContext context)
 		{
 			base.GetObjectData(si, context);
-			si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Region), Region);
-			si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Compressed), Compressed);
-			si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => CommentUse), CommentUse);
-		    si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => PrintDepartmentsOnSeparateSheets), PrintDepartmentsOnSeparateSheets);
-			si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => WorkSchedule), WorkSchedule);
-		    si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => View), View);
+			si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Region), Region);
+			si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Compressed), Compressed);
+			si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => CommentUse), CommentUse);
+		    si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => PrintDepartmentsOnSeparateSheets), PrintDepartmentsOnSeparateSheets);
+			si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => WorkSchedule), WorkSchedule);
+		    si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => View), View);
 		}
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data)
@@ -243,7 +242,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
 		{
-			return DatePeriodType.Day | DatePeriodType.RelativeDay;
+			return DatePeriodType.Day | DatePeriodType.NDaysAgo;
 		}
 
 		/// <summary>

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using System.Web;
 using System.Web.Mvc;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.Desktop;
 using DRAREREX.Intellect.WorkTimeManagement;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Localization;
@@ -20,13 +19,12 @@ using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.SharedFunctionality;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.WorkTime.Code;
-using DRAREREX.Reporting.WorkTime.Code.Django;
-using DRAREREX.Reporting.WorkTime.Code.Helpers;
 using DRAREREX.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using Resources = DRAREREX.Reporting.WorkTime.Code.Resources;
+using Resources = DRAREREX.Reporting.WorkTime.Resources;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -151,7 +149,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 					},
 					{
 						"VersionData",
-						new VersionData<string>(GetProductVersion())
+						new XmlData<string>(GetProductVersion())
 					},
                     {
                         "Parameters",
@@ -261,7 +259,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                     // Cell order must match the header order: date, zone, person, entry point,
                     // entry time, exit point, exit time.
                     creator.OpenRow();
-                    creator.AddCell(item.Day.ToString(DateTimeFormat.DateDefault), 2, 1);
+                    creator.AddCell(item.Day.ToString(DateTimeFormat.Date), 2, 1);
                     creator.AddCell(item.ZoneName, 2, 1);
                     creator.AddCell(item.Surname, 2, 1);
                     creator.AddCell(item.PassPointOnEnter, 2, 1);

@@ -18,12 +18,12 @@ using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.WorkTime.Code;
-using DRAREREX.Reporting.WorkTime.Code.Helpers;
 using DRAREREX.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
-using Resources = DRAREREX.Reporting.WorkTime.Code.Resources;
+using Resources = DRAREREX.Reporting.WorkTime.Resources;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -166,7 +166,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 			IDictionary<string, object> parameters = new Dictionary<string, object>
                 {
                     { "MainData", data },
-                    { "VersionData", new VersionData<string>(GetProductVersion()) },
+                    { "VersionData", new XmlData<string>(GetProductVersion()) },
                     { "Parameters", new TemplateParameters
 						{
 							CurrentDate = from, 
@@ -258,7 +258,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                     // Cell order must match the header order above: date, person, entry point,
                     // entry time, exit point, exit time.
                     creator.OpenRow();
-                    creator.AddCell(item.Day.ToString(DateTimeFormat.DateDefault), 2, 1);
+                    creator.AddCell(item.Day.ToString(DateTimeFormat.Date), 2, 1);
                     creator.AddCell(item.Surname, 2, 1);
                     creator.AddCell(item.PassPointOnEnter, 2, 1);
                     creator.AddCell(item.TimeIn.ToString(DateTimeFormat.Timepicker), 2, 1);

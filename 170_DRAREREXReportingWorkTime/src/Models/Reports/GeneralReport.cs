@@ -1,5 +1,4 @@
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Intellect.DataTypes.DBStructEntities;
 using DRAREREX.Intellect.WorkTimeManagement;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Localization;
@@ -23,6 +22,7 @@ using System.Web.Mvc;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Intellect.WorkTimeManagement.Models;
 using DRAREREX.Utility;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -47,10 +47,10 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
 		#endregion
 
-		public GeneralReport(IWorkTimeStorage storage) : base(PluginType.SectionReport, "IE")
+		public GeneralReport(IWorkTimeStorage storage) : base(PluginType.WorkTime, "IE")
 		{
 			_storage = storage;
-			sectionReport = PluginType.SectionReport;
+			sectionReport = PluginType.WorkTime;
 			_regions = _storage.GetRegions();
 			_schedules = _storage.GetSchedules();
 			isOnlyDepartmentsTree = true;
@@ -62,7 +62,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 		/// </summary>
 		protected GeneralReport(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
-			sectionReport = PluginType.SectionReport;
+			sectionReport = PluginType.WorkTime;
 			_storage = (IWorkTimeStorage)context.Context;
 			_regions = _storage.GetRegions();
 			// Each value is read under the same member name that GetObjectData writes, so renaming
@@ -221,7 +221,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
 		protected override DatePeriodType? getAvailablePeriodTypes()
 		{
-			return DatePeriodType.ThisDay | DatePeriodType.ThisWeek | DatePeriodType.ThisMonth;
+			return DatePeriodType.CurrentDay | DatePeriodType.CurrentWeek | DatePeriodType.CurrentMonth;
 		}
 
 		/// <summary>

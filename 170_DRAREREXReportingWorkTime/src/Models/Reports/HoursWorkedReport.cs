@@ -15,7 +15,7 @@ using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
 using DRAREREX.Reporting.WorkTime.Code;
 using PerpetuumSoft.Reporting.Components;
-using HorizontalAlignment = DRAREREX.Reporting.Plugin.Helpers.HorizontalAlignment;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -40,10 +40,10 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         [LocalizedDisplayName("truants_only", ResourceType = typeof(Resources))]
         public bool TruantsOnly { get; set; }
 
-        public HoursWorkedReport(IWorkTimeStorage storage) : base(PluginType.Many, "IE")
+        public HoursWorkedReport(IWorkTimeStorage storage) : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
-            sectionReport  = PluginType.Many;
+            sectionReport  = PluginType.WorkTime;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         protected HoursWorkedReport(SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            sectionReport = PluginType.Many;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
             TruantsOnly = info.GetBoolean("truants_only");
         }
@@ -143,12 +143,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         {
             return DatePeriodType.LastDay |
                    DatePeriodType.LastMonth |
-                   DatePeriodType.ThisDay |
-                   DatePeriodType.ThisMonth |
-                   DatePeriodType.Yesterday |
+                   DatePeriodType.CurrentDay |
+                   DatePeriodType.CurrentMonth |
+                   DatePeriodType.LastDay |
                    DatePeriodType.CurrentMeasurementInterval |
                    DatePeriodType.PreviousMeasurementInterval |
-                   DatePeriodType.Custom;
+                   DatePeriodType.UserDefinedPeriod;
         }
 
         #region xlsx-оформление отчета

@@ -7,25 +7,19 @@ using System.Collections.Generic;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
 using PerpetuumSoft.Reporting.Export;
-using PerpetuumSoft.Reporting.Export.Web;
 using Newtonsoft.Json;
 
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
-using DRAREREX.Intellect.WorkTimeManagement.Contracts.Extensions;
 using DRAREREX.Intellect.DataTypes.Extensions;
 using DRAREREX.Localization;
 
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.ViewInfo;
-using DRAREREX.Reporting.Plugin.Code.Operation;
-using DRAREREX.Reporting.Plugin.Code.Operation.Operations;
 
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Reporting.Plugin.Interfaces;
-using DRAREREX.Reporting.WorkTime.Properties;
+using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
@@ -47,17 +41,17 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         private IWorkTimeStorage _storage;
 
         public LateReport(IWorkTimeStorage storage)
-            : base(PluginType.WorkTimeManagement, "IE")
+            : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
-            this.sectionReport = PluginType.WorkTimeManagement;
+            this.sectionReport = PluginType.WorkTime;
         }
 
         // de-serialization constructor
         protected LateReport(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
-            sectionReport = PluginType.WorkTimeManagement;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
         }
 
@@ -121,7 +115,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.Month | DatePeriodType.Week | DatePeriodType.Day | DatePeriodType.SpecifiedPeriod;
+            return DatePeriodType.Month | DatePeriodType.Week | DatePeriodType.Day | DatePeriodType.UserDefinedPeriod;
         }
 
 

@@ -10,11 +10,9 @@ using DRAREREX.Reporting.BaseURV.Models.Reports;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
-using DRAREREX.Reporting.Plugin.Code.Extensions;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Reporting.WebUI.Models;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Reporting.WorkTime.ViewModels;
 using DRAREREX.Utility;
@@ -34,7 +32,9 @@ using System.Collections;
 using System.Web.Mvc;
 using System.Web.Script.Serialization;
 using Column = DRAREREX.Intellect.DataTypes.Column;
+using ReportPerpetuumTemplate = DRAREREX.Intellect.DataTypes.Enums.ReportPerpetuumTemplate;
 using System.Runtime.Serialization;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 	/// <summary>
@@ -59,7 +59,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 
 		// Фильтры в конфигуратори
 		[DRAREREX.Reporting.Plugin.Attributes.LocalizedDisplayNameAttribute("region_id", ResourceType = typeof(Resources))]
-		[DropDownListView(ViewDataKey = REGIONS_VIEWDATA_KEY, IsRequired = true, IsMultiSelect = true, MaxCountselect = 2, MethodGetDataForSheduler = "GetRegions")]
+		[DropDownListView(ViewDataKey = REGIONS_VIEWDATA_KEY, IsRequired = true, IsMultiSelect = true, MaxCountSelectItem = 2, MethodGetDataForSheduler = "GetRegions")]
 		public IEnumerable<string> Region { get; set; }
 
 		// Фильтры в конфигуратори
@@ -141,7 +141,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 		LocalizedDisplayName("SelectColumns")]
 		public IEnumerable<string> Columns { get; set; }
 
-		[DropDownListView(ViewDataKey = "SelectSortField", IsMultiSelect = true, MaxCountselect = 2, IsVisibleSelectAll = false, MethodGetDataForSheduler = "GetSortList"),
+		[DropDownListView(ViewDataKey = "SelectSortField", IsMultiSelect = true, MaxCountSelectItem = 2, IsVisibleSelectAll = false, MethodGetDataForSheduler = "GetSortList"),
 		LocalizedDisplayName("Shared", "SelectSortField")]
 		public IEnumerable<string> SortField { get; set; }
 
@@ -165,12 +165,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 		/// </summary>
 		string[] _columnsData = new string[] {"LineNumber", "Region", "HasCome", "HasLeft", "PassPointOnEnter","PassPointOnExit", "PresenceTime" };
 
-		public PresenceReportExtended(IWorkTimeStorage storage): base( PluginType.WorkTimeManagement, "IE") {
+		public PresenceReportExtended(IWorkTimeStorage storage): base( PluginType.WorkTime, "IE") {
 			_storage = storage;
-			_postions = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Post)).Select(s => s.Post).Distinct().ToList();
-			_courses = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Course)).Select(s => s.Course).Distinct().ToList();
-			_categories = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Category)).Select(s => s.Category).Distinct().ToList();
-			_specialties = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Specialty)).Select(s => s.Specialty).Distinct().ToList();
+			_postions = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Post)).Select(s => s.Post).Distinct().ToList();
+			_courses = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Course)).Select(s => s.Course).Distinct().ToList();
+			_categories = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Category)).Select(s => s.Category).Distinct().ToList();
+			_specialties = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Specialty)).Select(s => s.Specialty).Distinct().ToList();
 			_regions = _storage.GetRegions();
 			Region = null;
 			Post = null;
@@ -191,12 +191,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 		/// context.Context, and a context of any other type fails on the cast.
 		/// </summary>
 		protected PresenceReportExtended( SerializationInfo info, StreamingContext context ): base( info, context ) {
-			sectionReport = PluginType.WorkTimeManagement;
+			sectionReport = PluginType.WorkTime;
 			_storage = (IWorkTimeStorage) context.Context;
-			_postions = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Post)).Select(s => s.Post).Distinct().ToList();
-			_courses = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Course)).Select(s => s.Course).Distinct().ToList();
-			_categories = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Category)).Select(s => s.Category).Distinct().ToList();
-			_specialties = PD.GetPersons(PluginType.WorkTimeManagement).Where(q => !string.IsNullOrEmpty(q.Specialty)).Select(s => s.Specialty).Distinct().ToList();
+			_postions = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Post)).Select(s => s.Post).Distinct().ToList();
+			_courses = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Course)).Select(s => s.Course).Distinct().ToList();
+			_categories = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Category)).Select(s => s.Category).Distinct().ToList();
+			_specialties = PD.GetPersons(PluginType.WorkTime).Where(q => !string.IsNullOrEmpty(q.Specialty)).Select(s => s.Specialty).Distinct().ToList();
 			_regions = _storage.GetRegions();
 			Region = ( IEnumerable<string> ) info.GetValue(ReflectionUtility.GetMemberName(() => Region), typeof( IEnumerable<string> ) );
 			SortField = ( IEnumerable<string> ) info.GetValue(ReflectionUtility.GetMemberName(() => SortField), typeof( IEnumerable<string> ) );
@@ -433,7 +433,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 			// dereference it.
 			string intellectPath = ConfigurationManager.AppSettings["intellectPath"].ToString();
 			foreach (var item in data) {
-				var person = PD.GetPersons(PluginType.WorkTimeManagement).FirstOrDefault(s => s.Id == item.PersonID);
+				var person = PD.GetPersons(PluginType.WorkTime).FirstOrDefault(s => s.Id == item.PersonID);
 				var workSchedulesName = new List<string>();
 				if (person.Workschedules != null)
 				foreach (var cp in person.Workschedules) {
@@ -604,8 +604,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 
 		protected override DatePeriodType? getAvailablePeriodTypes()
 		{
-			return DatePeriodType.Day | DatePeriodType.Month | DatePeriodType.Week | DatePeriodType.Year | DatePeriodType.WeekSkipWeekends |
-				   DatePeriodType.CurrentAtGenerateDate | DatePeriodType.CollectStatistics;
+			return DatePeriodType.Day | DatePeriodType.Month | DatePeriodType.Week | DatePeriodType.Year | DatePeriodType.Week |
+				   DatePeriodType.CurrentDay | DatePeriodType.CollectStatistics;
 		}
 
 		/// <summary>

@@ -23,6 +23,7 @@ using System.IO;
 using DRAREREX.Logging;
 using System.Linq.Expressions;
 using DRAREREX.Localization;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -111,7 +112,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 		/// Конструктор без контекста сериализации.
         /// Вызывается при создании нового объекта.
 		/// </summary>
-		public PresenceTotalReport(IWorkTimeStorage storage) : base(SectionReport.TemplateUrv) 
+		public PresenceTotalReport(IWorkTimeStorage storage) : base(PluginType.WorkTime) 
 		{
 			// Storage.
 			_storage = storage;
@@ -146,9 +147,9 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         protected PresenceTotalReport(SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            // This path does not go through base(SectionReport.TemplateUrv), so the section is set
+            // This path does not go through base(PluginType.WorkTime), so the section is set
             // here to match the other constructor.
-            sectionReport = SectionReport.TemplateUrv;
+            sectionReport = PluginType.WorkTime;
 
             // The storage comes from the streaming context, so the caller must pass an
             // IWorkTimeStorage there. Any other object makes the cast throw, and a null context
@@ -327,7 +328,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             {
                 var reportSource = renderer.RenderDocument(serializedTemplate, additional);
                 // The document title is taken from the report name.
-                reportSource.Document.Name = getDocumentTitle(REPORT_NAME);
+                reportSource.Document.Name = getDocumentTitle();
 
                 return reportSource;
             }
@@ -341,7 +342,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
-            return DatePeriodType.DatePeriodType_Day_Week_Month_Period;
+            return (DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.Month | DatePeriodType.UserDefinedPeriod);
         }
 
         /// <summary>
@@ -398,7 +399,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         #endregion
 
 
-        public void generateReportXlsxTable(Stream stream, List<int> personsIds, DateTime from, DateTime to)
+        public void generateReportXlsxTable(Stream stream, List<string> personsIds, DateTime from, DateTime to)
 
         {
             DataSet dslist = _storage.GetPresenceTotalReportData(

@@ -16,6 +16,8 @@ using DRAREREX.Reporting.Plugin.Helpers;
 using PerpetuumSoft.Reporting.Components;
 using DRAREREX.Reporting.SharedFunctionality;
 using static DRAREREX.Reporting.Plugin.OperationsDateTime;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using DRAREREX.Reporting.Plugin.Templating;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -33,7 +35,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
         private IWorkTimeStorage _storage;
 
-        public RegViolationsReport(IWorkTimeStorage storage) : base(PluginType.Many, "IE")
+        public RegViolationsReport(IWorkTimeStorage storage) : base(PluginType.WorkTime, "IE")
         {
             _storage = storage;
         }
@@ -44,7 +46,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         protected RegViolationsReport(SerializationInfo info, StreamingContext context) : base(info, context)
         {
-            sectionReport = PluginType.Many;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
         }
 
@@ -122,12 +124,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         {
             return DatePeriodType.LastDay |
                     DatePeriodType.LastMonth |
-                    DatePeriodType.ThisDay |
-                    DatePeriodType.ThisMonth |
-                    DatePeriodType.Yesterday |
+                    DatePeriodType.CurrentDay |
+                    DatePeriodType.CurrentMonth |
+                    DatePeriodType.LastDay |
                     DatePeriodType.CurrentMeasurementInterval |
                     DatePeriodType.PreviousMeasurementInterval |
-                    DatePeriodType.Custom;
+                    DatePeriodType.UserDefinedPeriod;
         }
 
         public override void Generate(System.IO.Stream stream, IReportFormat reportFormat, DateTime generateDate)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using DRAREREX.Reporting.WorkTime.Resources;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
@@ -18,17 +17,13 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.URV.Code;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Reporting.WebUI.ReportViewerResources.Areas.ReportsRoute.ViewModel;
 using DRAREREX.Reporting.WorkTime.Code;
 using DRAREREX.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
 using PerpetuumSoft.Reporting.Export.Pdf;
-using PerpetuumSoft.Reporting.Rendering;
-using PerpetuumSoft.Reporting.Rendering.Export;
 
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
@@ -114,18 +109,18 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected List<PersonData> persons { get; set; }
 
         [DropDownListView(ViewDataKey = DEPARTMENTS_VIEWDATA_KEY, IsRequired = true, IsSearchable = true)]
-        [LocalizedDisplayName("department_id", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources.Resources))]
+        [LocalizedDisplayName("department_id", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources))]
         public string Department { get; set; }
 
         [DropDownListView(ViewDataKey = PERSONS_VIEWDATA_KEY, DependOn = "Department", IsMultiSelect = true, IsVisibleSelectAll = false)]
-        [LocalizedDisplayName("person_id", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources.Resources))]
+        [LocalizedDisplayName("person_id", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources))]
         public IEnumerable<string> Person { get; set; }
 
-        [LocalizedDisplayName("compressed_report", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources.Resources))]
+        [LocalizedDisplayName("compressed_report", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources))]
         [PropertyEditor(ViewDataKey = "Compress", TemplateName = "Boolean")]
         public bool Compressed { get; set; }
 
-        [LocalizedDisplayName("subtotal_visible", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources.Resources))]
+        [LocalizedDisplayName("subtotal_visible", ResourceType = typeof(global::DRAREREX.Reporting.WorkTime.Resources))]
         [PropertyEditor(ViewDataKey = "SubVisible", TemplateName = "Boolean")]
         public bool SubtotalVisible { get; set; }
 
@@ -198,7 +193,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                 ).ToList();
             // The "all" entry is added after the individual people and is selected when no person
             // was chosen, which matches the constructor leaving Person null.
-            list.Add(new SelectListItem { Value = "-1", Text = Resources.Resources.AllListItems, Selected = Person == null || (Person != null && Person.Contains("-1")) });
+            list.Add(new SelectListItem { Value = "-1", Text = Resources.AllListItems, Selected = Person == null || (Person != null && Person.Contains("-1")) });
             
             return list;
         }
@@ -246,7 +241,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected DatePeriodType getAvailablePeriodTypes()
         {
             // These flags are the period choices the editor offers.
-            return DatePeriodType.Custom | DatePeriodType.Day | DatePeriodType.Pentad | DatePeriodType.Decade | DatePeriodType.Week | DatePeriodType.HalfMonth | DatePeriodType.Month | DatePeriodType.AdjacentMonths | DatePeriodType.Year | DatePeriodType.Quarter;
+            return DatePeriodType.UserDefinedPeriod | DatePeriodType.Day | DatePeriodType.Pentad | DatePeriodType.Decade | DatePeriodType.Week | DatePeriodType.HalfMonth | DatePeriodType.Month | DatePeriodType.AdjacentMonths | DatePeriodType.Year | DatePeriodType.Quarter;
         }
 
         private List<int> _getColumnWidth()
@@ -291,7 +286,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                 using (var creator = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance().GetString("GridColumn", "Data"), _getColumnWidth()))
                 {
                     creator.OpenRow();
-                    creator.AddHeaderCell(Resources.Resources.department_id);
+                    creator.AddHeaderCell(Resources.department_id);
                     // The department name is read from column 5 of the first row, so every row is
                     // expected to belong to the one selected department.
                     creator.AddCell(dataSet.Tables["data"].Rows[0].ItemArray[5].ToString(), OpenXmlCreator.DefaultCellStyleIndex);
@@ -302,7 +297,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                     // when compressed and 10 otherwise, matching the 10 widths.
                     if (compressed)
                     {
-                        creator.AddHeaderCell(Resources.Resources.FullName);
+                        creator.AddHeaderCell(Resources.FullName);
                         creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("DRAREREX.Reporting.Worktime", "DateAndDayOfWeek"));
                         creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("DRAREREX.Reporting.Worktime", "WorkedHours"));
                         creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("DRAREREX.Reporting.Worktime", "BreachOfTimeLimitBalance"));
@@ -310,7 +305,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                     }
                     else
                     {
-                        creator.AddHeaderCell(Resources.Resources.FullName);
+                        creator.AddHeaderCell(Resources.FullName);
                         creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("DRAREREX.Reporting.Worktime", "DateAndDayOfWeek"));
                         creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("DRAREREX.Reporting.Worktime", "Arrival"));
                         creator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance().GetString("DRAREREX.Reporting.Worktime", "Leaving"));
@@ -396,7 +391,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             return 0;
         }
 
-        private int getStyleForWorkedHours(object timeWorked, object timeScheduled)
+        private uint getStyleForWorkedHours(object timeWorked, object timeScheduled)
         {
             // The cell is highlighted when worked time is below schedule, or when nothing was
             // worked on a day with a positive schedule. A day with no schedule is never

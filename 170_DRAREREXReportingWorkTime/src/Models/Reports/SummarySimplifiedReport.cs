@@ -12,31 +12,22 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.DataTypes.TableModels;
 using DRAREREX.Reporting;
 using DRAREREX.Reporting.Plugin;
-using DRAREREX.Reporting.Plugin.Code.Templating;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Reporting.URV.ReportViewer;
 using DRAREREX.Reporting.WorkTime.Code;
-using DRAREREX.Reporting.WorkTime.Code.ReportViewer;
 using DRAREREX.Localization;
 using DRAREREX.Intellect.WorkTimeManagement;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using DRAREREX.Intellect.WorkTimeManagement.Models;
-using DRAREREX.Intellect.WorkTimeManagement.Exceptions;
 using PerpetuumSoft.Reporting.DOM;
 using PerpetuumSoft.Reporting.Components;
-using DRAREREX.Reporting.Plugin.Forms;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.BaseURV.Models.Reports;
-using DRAREREX.Reporting.BaseURV.Forms;
-using DRAREREX.Reporting.BaseURV.Code;
-using DRAREREX.Reporting.BaseURV.Code.Templating;
-using ViewModels;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Export;
-using PerpetuumSoft.Reporting.Rendering;
+using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -65,9 +56,9 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         #region Constructors
 
         public SummarySimplifiedReport(IWorkTimeStorage storage)
-            : base(PluginType.WorkTimeManagement, "IE")
+            : base(PluginType.WorkTime, "IE")
         {
-            sectionReport = PluginType.WorkTimeManagement;
+            sectionReport = PluginType.WorkTime;
             _storage = storage;
         }
 
@@ -78,7 +69,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected SummarySimplifiedReport(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            sectionReport = PluginType.WorkTimeManagement;
+            sectionReport = PluginType.WorkTime;
             _storage = (IWorkTimeStorage)context.Context;
         }
 
@@ -157,7 +148,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                 DatePeriodType.Month |
                 DatePeriodType.Quarter |
                 DatePeriodType.Year |
-                DatePeriodType.DateInterval;
+                DatePeriodType.UserDefinedPeriod;
         }
 
         /// <summary>
@@ -228,15 +219,15 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                 foreach (var row in data)
                 {
                     writer.OpenRow();
-                    writer.AddCell(row.Day.ToDateString(), cellStyleId, 1);
+                    writer.AddCell(OperationsDateTime.ToDateString(row.Day), cellStyleId, 1);
                     writer.AddCell(row.Tabnum, cellStyleId, 1);
                     writer.AddCell(row.PersonName, cellStyleId, 1);
                     writer.AddCell(row.schedule_name, cellStyleId, 1);
-                    writer.AddCell(row.time_worked.ToTimeString(), cellStyleId, 1);
+                    writer.AddCell(OperationsDateTime.ToTimeString(row.time_worked), cellStyleId, 1);
                     writer.AddCell(getTime(row.StartTime, row.Day), cellStyleId, 1);
                     writer.AddCell(getTime(row.EndTime, row.Day), cellStyleId, 1);
-                    writer.AddCell(row.lateness.ToTimeString(), cellStyleId, 1);
-                    writer.AddCell(row.prematurely.ToTimeString(), cellStyleId, 1);
+                    writer.AddCell(OperationsDateTime.ToTimeString(row.lateness), cellStyleId, 1);
+                    writer.AddCell(OperationsDateTime.ToTimeString(row.prematurely), cellStyleId, 1);
                     writer.CloseRow();
                     // Alternates 11 and 10 to stripe data rows, so the first row is 11, the second
                     // 10, the third 11.

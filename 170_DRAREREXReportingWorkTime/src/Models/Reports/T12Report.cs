@@ -47,7 +47,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             : base(storage)
         {
             // Populate lists
-            _departments = PersonsAndDepartments.GetInstance().GetDepartments(PluginType.WorkTimeManagement).OrderBy(o => o.Name).ToList();
+            _departments = PersonsAndDepartments.GetInstance().GetDepartments(PluginType.WorkTime).OrderBy(o => o.Name).ToList();
 
             // Set initial property values
             Department = _departments.Any() ? _departments.First().Id : null;
@@ -61,10 +61,10 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             : base(info, context)
         {
             // Populate lists
-            _departments = PersonsAndDepartments.GetInstance().GetDepartments(PluginType.WorkTimeManagement).OrderBy(o => o.Name).ToList();
+            _departments = PersonsAndDepartments.GetInstance().GetDepartments(PluginType.WorkTime).OrderBy(o => o.Name).ToList();
 
             // Set property values from stream
-            Department = (string)info.GetValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Department), typeof(string));
+            Department = (string)info.GetValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Department), typeof(string));
 
             if (!_departments.Any(d => d.Id == Department))
                 Log.Warn("The T12Report.Department={0} not found in DB.", Department);
@@ -79,7 +79,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
             base.GetObjectData(si, context);
-            si.AddValue(DRAREREX.Utility.ReflectionUtility.GetMemberName(() => Department), Department);
+            si.AddValue(DRAREREX.Reporting.Utility.ReflectionUtility.GetMemberName(() => Department), Department);
         }
 
         #region Department property

@@ -9,7 +9,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
-using DRAREREX.Reporting.Worktime.Code;
+using DRAREREX.Reporting.WorkTime.Code;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -152,7 +152,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                 }, 
             });
             // Only the current day is offered as the period.
-            data.Add("AvailablePeriodTypes", DatePeriodType.Today);
+            data.Add("AvailablePeriodTypes", DatePeriodType.CurrentDay);
         }
             
         /// <summary>

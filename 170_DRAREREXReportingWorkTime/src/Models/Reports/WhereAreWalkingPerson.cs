@@ -9,7 +9,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
-using DRAREREX.Reporting.Worktime.Code;
+using DRAREREX.Reporting.WorkTime.Code;
 
 namespace DRAREREX.Reporting.WorkTime.Models.Reports
 {
@@ -119,8 +119,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected override DatePeriodType? getAvailablePeriodTypes()
         {
             // Five period types are offered as flags.
-            return DatePeriodType.Yesterday | DatePeriodType.Today |
-                    DatePeriodType.Shift | DatePeriodType.DayAndNight | DatePeriodType.Workday;
+            return DatePeriodType.LastDay | DatePeriodType.CurrentDay |
+                    DatePeriodType.Shift | DatePeriodType.Day | DatePeriodType.Shift;
         }
         
         /// <summary>

@@ -4,11 +4,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 {
     public interface ICameraControl : IGridWithPreview
     {
-        event Utility.DataEventHandler<bool> PauseButtonCheckedChanged;
+        event DRAREREX.Framework.Utility.DataEventHandler<bool> PauseButtonCheckedChanged;
 
-        event Utility.DataEventHandler<bool> PrivacyMaskButtonCheckedChanged;
+        event DRAREREX.Framework.Utility.DataEventHandler<bool> PrivacyMaskButtonCheckedChanged;
 
-        event Utility.DataEventHandler<bool> OverlayTextButtonCheckedChanged;
+        event DRAREREX.Framework.Utility.DataEventHandler<bool> OverlayTextButtonCheckedChanged;
         
         /// <summary>
         /// When forceUpdate is true the grid is refreshed even for the same descriptor.

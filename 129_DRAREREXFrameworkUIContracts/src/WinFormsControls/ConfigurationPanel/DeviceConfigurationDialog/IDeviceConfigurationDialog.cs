@@ -11,13 +11,13 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
     /// </summary>
     public interface IDeviceConfigurationDialog : ICommonConfigurationDialog, IDragDropControl
     {
-        event Utility.DataEventHandler<object> AddHostToDomainRequest;
+        event DRAREREX.Framework.Utility.DataEventHandler<object> AddHostToDomainRequest;
 
         event EventHandler SwitchToDeviceViewRequested;
 
         event EventHandler SwitchToFolderViewRequested;
 
-        event Utility.DataEventHandler<PasteCameraGroupEventArgs> PasteGroupRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<PasteCameraGroupEventArgs> PasteGroupRequested;
 
         /// <summary>
         /// Spelling kept as declared; callers use this exact name.

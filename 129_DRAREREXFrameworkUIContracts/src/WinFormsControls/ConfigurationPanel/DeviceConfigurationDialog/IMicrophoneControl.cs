@@ -2,9 +2,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 {
     public interface IMicrophoneControl : IGridWithPreview
     {
-        event Utility.DataEventHandler<bool> SoundPlaybackStatusChanged;
+        event DRAREREX.Framework.Utility.DataEventHandler<bool> SoundPlaybackStatusChanged;
 
-        event Utility.DataEventHandler<float> SoundPlaybackVolumeChanged;
+        event DRAREREX.Framework.Utility.DataEventHandler<float> SoundPlaybackVolumeChanged;
 
         bool IsSoundActive { get; set; }
 

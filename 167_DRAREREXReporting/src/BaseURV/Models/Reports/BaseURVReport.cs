@@ -9,7 +9,7 @@ using DRAREREX.Localization;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
-using DRAREREX.Reporting.Plugin.Templating.Editors;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.URV;
 using DRAREREX.Utility;
 
@@ -40,7 +40,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// <summary>
         /// Список id доступных подразделений пользователя 
         /// </summary>
-        protected List<Int32> departmentsIds { get; set; }
+        protected List<string> departmentsIds { get; set; }
 
         /// <summary>
         /// Список всех подразделений
@@ -62,7 +62,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// </summary>
         [LocalizedDisplayName("PersonsOrDepartments")]
         [TreeView(DEPARTMENTS_VIEWDATA_KEY, IsRequired = true, LoadOnDemand = true, LoadOnDemandMethod = "GetChildDepartmentOrPersons", HowReturnData = HowReturnDataEnum.OnlyId, MethodGetDataForSheduler = "GetTree")]
-        public IEnumerable<string> PersonsOrDepartments { get; set; }
+        public virtual IEnumerable<string> PersonsOrDepartments { get; set; }
 
         /// <summary>
         /// Период
@@ -77,11 +77,11 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
 
         #endregion
         
-        protected SectionReport sectionReport = SectionReport.AM;
+        protected PluginType sectionReport = PluginType.AccessManager;
 
         #region Constructor(s)
 
-        protected BaseURVReport(SectionReport type)
+        protected BaseURVReport(PluginType type, string browser = "IE")
         {
             Period = new DateTimePeriod();
             this.sectionReport = type;
@@ -98,7 +98,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
             // The serialized report does not store its section, so a deserialized report always
             // loads its department and person lists as AM; this must run before the selection
             // below is expanded.
-            this.sectionReport = SectionReport.AM;
+            this.sectionReport = PluginType.AccessManager;
             this.init();
             Period = (DateTimePeriod)info.GetValue(ReflectionUtility.GetMemberName<DateTimePeriod>(() => Period), typeof(DateTimePeriod));
             PersonsOrDepartments = (IEnumerable<string>) info.GetValue(ReflectionUtility.GetMemberName<IEnumerable<string>>(() => PersonsOrDepartments), typeof (IEnumerable<string>));
@@ -117,15 +117,15 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         {
             this.allDepartments = AccessManagerStorage.GetInstance().GetDepartments().ToList();
 
-            if (sectionReport == SectionReport.AM)
+            if (sectionReport == PluginType.AccessManager)
             {
                 this.departments = AccessManagerStorage.GetInstance().GetAvailableAMDepartments(null).ToList();
-                this.persons = AccessManagerStorage.GetInstance().GetAMPersons();
+                this.persons = PD.GetPersons(PluginType.AccessManager);
             }
             else
             {
                 this.departments = WorkTimeStorageNew.GetInstance().GetAvailableWTDepartments(null).ToList();
-                this.persons = WorkTimeStorageNew.GetInstance().GetWTPersons();
+                this.persons = PD.GetPersons(PluginType.WorkTime);
             }
 
             this.departmentsIds = departments.Select(s => s.Id).ToList();
@@ -159,23 +159,22 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// Возвращает список id отобранных персон
         /// </summary>
         /// <returns></returns>
-        protected List<Int32> GetListSelectedPersons()
+        protected List<string> GetListSelectedPersons()
         {
-            var person = new List<Int32>();
+            var person = new List<string>();
             foreach (var persDep in PersonsOrDepartments)
             {
-                // Entries are either "DEP:n" for a department or a bare person id; anything else
-                // makes int.Parse throw.
+                // Entries are either "DEP:n" for a department or a bare person id.
                 var data = persDep.Split(':');
                 if (data.Count() > 1)
                 {
                     // In a department-only tree this collects department ids rather than person
                     // ids, because GetChildPersonsOrDepartments switches on isOnlyDepartmentsTree.
-                    person.AddRange(GetChildPersonsOrDepartments((int.Parse(data[1]))));
+                    person.AddRange(GetChildPersonsOrDepartments(data[1]));
                 }
-                else if (!person.Contains(int.Parse(persDep)))
+                else if (!person.Contains(persDep))
                 {
-                    person.Add(int.Parse(persDep));
+                    person.Add(persDep);
                 }
             }
             // Persons added through a department are not de-duplicated against later entries.
@@ -187,9 +186,9 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// Возвращает список id отобранных dep
         /// </summary>
         /// <returns></returns>
-        public List<Int32> GetListSelectedDepartment()
+        public List<string> GetListSelectedDepartment()
         {
-            var depart = new List<Int32>();
+            var depart = new List<string>();
             foreach (var persDep in PersonsOrDepartments)
             {
                 var data = persDep.Split(':');
@@ -197,8 +196,8 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
                 {
                     // Also adds every ancestor of the chosen department, so the result holds the
                     // whole path to the root; bare person ids are ignored.
-                    depart.AddRange(GetChildPersonsOrDepartments((int.Parse(data[1]))));
-                    depart.AddRange(GetParentsDepartments(int.Parse(data[1])));
+                    depart.AddRange(GetChildPersonsOrDepartments(data[1]));
+                    depart.AddRange(GetParentsDepartments(data[1]));
                 }
             }
             return depart.Distinct().ToList();
@@ -212,7 +211,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
                 var dataSplit = persDep.Split(':');
                 if (dataSplit.Count() > 1)
                 {
-                    data.AddRange(GetChildPersonsAndDepartments(int.Parse(dataSplit[1])));
+                    data.AddRange(GetChildPersonsAndDepartments(dataSplit[1]));
                 }
                 else
                 {
@@ -222,18 +221,18 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
             return data.Distinct().ToList();
         }
 
-        private List<String> GetChildPersonsAndDepartments(int depId, List<String> result = null)
+        private List<String> GetChildPersonsAndDepartments(string depId, List<String> result = null)
         {
             if (result == null) result = new List<String>();
 
             //получим id персон
             result.AddRange(persons.Where(x => x.DepartmentId == depId)
-                                   .Select(s => s.Id.ToString()));
+                                   .Select(s => s.Id));
             //подразделение
             result.Add("DEP:" + depId);
 
             //получим id подразделений
-            var depIds = departments.Where(d => d.Owner_id == depId.ToString())
+            var depIds = departments.Where(d => d.Owner_id == depId)
                                     .Select(s => s.Id)
                                     .ToList();
             //запускаем рекурсию для подразделений 
@@ -251,9 +250,9 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// <param name="depId"></param>
         /// <param name="result"></param>
         /// <returns></returns>
-        protected List<Int32> GetChildPersonsOrDepartments(int depId, List<Int32> result = null)
+        protected List<string> GetChildPersonsOrDepartments(string depId, List<string> result = null)
         {
-            if (result == null) result = new List<Int32>();
+            if (result == null) result = new List<string>();
 
             //получим id персон
             if (!isOnlyDepartmentsTree)
@@ -267,7 +266,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
             }
 
             //получим id подразделений
-            var depIds = departments.Where(d => d.Owner_id == depId.ToString())
+            var depIds = departments.Where(d => d.Owner_id == depId)
                                     .Select(s => s.Id)
                                     .ToList();
             //запускаем рекурсию для подразделений 
@@ -284,16 +283,16 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// <param name="depId"></param>
         /// <param name="result"></param>
         /// <returns></returns>
-        protected List<Int32> GetParentsDepartments(int depId, List<Int32> result = null)
+        protected List<string> GetParentsDepartments(string depId, List<string> result = null)
         {
-            if (result == null) result = new List<Int32>();
+            if (result == null) result = new List<string>();
 
             //получим подразделение
             var dep = allDepartments.Where(d => d.Id == depId).SingleOrDefault();
             if (dep != null && !string.IsNullOrEmpty(dep.Owner_id))
             {
-                result.Add(int.Parse(dep.Owner_id));
-                GetParentsDepartments(int.Parse(dep.Owner_id), result);
+                result.Add(dep.Owner_id);
+                GetParentsDepartments(dep.Owner_id, result);
             }
             return result;
         }
@@ -304,17 +303,17 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// <param name="depIds"></param>
         /// <param name="result"></param>
         /// <returns></returns>
-        protected List<Int32> GetParentsByDepartments(List<Int32> depIds, List<Int32> result = null)
+        protected List<string> GetParentsByDepartments(List<string> depIds, List<string> result = null)
         {
-            if (result == null) result = new List<Int32>();
+            if (result == null) result = new List<string>();
             foreach (var id in depIds)
             {
                 //получим подразделение
                 var dep = allDepartments.Where(d => d.Id == id).SingleOrDefault();
-                if (dep != null && !string.IsNullOrEmpty(dep.Owner_id) && !depIds.Contains(int.Parse(dep.Owner_id)))
+                if (dep != null && !string.IsNullOrEmpty(dep.Owner_id) && !depIds.Contains(dep.Owner_id))
                 {
-                    result.Add(int.Parse(dep.Owner_id));
-                    GetParentsDepartments(int.Parse(dep.Owner_id), result);
+                    result.Add(dep.Owner_id);
+                    GetParentsDepartments(dep.Owner_id, result);
                 }
             }
             return result;
@@ -349,11 +348,11 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
             var data = type.Split(':');
             if (data.Length > 1)
             {
-                return getChailds(int.Parse(data[1])).ToList();
+                return getChailds(data[1]).ToList();
             }
             else
             {
-                return getChailds(int.Parse(type)).ToList();
+                return getChailds(type).ToList();
             }
         }
         
@@ -380,7 +379,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         {
             // Выбранные узлы
             var selectIds = PersonsOrDepartments != null ? PersonsOrDepartments.ToList() : null;
-            List<Int32> parents = new List<Int32>();
+            List<string> parents = new List<string>();
             //сформируем список родительских подразделений
             if (selectIds != null)
             {
@@ -389,11 +388,11 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
                     var data = item.Split(':');
                     if (data.Length > 1)
                     {
-                        parents.AddRange(GetParentsDepartments(int.Parse(data[1])));
+                        parents.AddRange(GetParentsDepartments(data[1]));
                     }
                     else
                     {
-                        var person = persons.FirstOrDefault(q => q.Id == int.Parse(item));
+                        var person = persons.FirstOrDefault(q => q.Id == item);
                         if (person != null)
                         {
                             //сотрудник выбран
@@ -424,12 +423,12 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// </summary>
         /// <param name="depId"></param>
         /// <returns></returns>
-        protected List<SelectTreeItem2> getChailds(int depId, List<Int32> parents = null, bool noChildren = true)
+        protected List<SelectTreeItem2> getChailds(string depId, List<string> parents = null, bool noChildren = true)
         {
             if (isOnlyDepartmentsTree)
             {
                 //отобразим только подразделения 
-                return departments.Where(d => d.Owner_id == depId.ToString())
+                return departments.Where(d => d.Owner_id == depId)
                                       .Select(d => new SelectTreeItem2
                                       {
                                           id = "DEP:" + d.Id,
@@ -442,7 +441,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
             }
             else
             {
-                return departments.Where(d => d.Owner_id == depId.ToString())
+                return departments.Where(d => d.Owner_id == depId)
                                       .Select(d => new SelectTreeItem2
                                       {
                                           id = "DEP:" + d.Id,
@@ -461,13 +460,13 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// </summary>
         /// <param name="depId"></param>
         /// <returns></returns>
-        protected IEnumerable<SelectTreeItem2> getPersonList(int depId)
+        protected IEnumerable<SelectTreeItem2> getPersonList(string depId)
         {
             return persons.Where(x => x.DepartmentId == depId)
                                   .OrderBy(o => o.Surname)
                                   .Select(s => new SelectTreeItem2
                                   {
-                                      id = s.Id.ToString(),
+                                      id = s.Id,
                                       text = string.Format("{0} {1} {2}", s.Surname, s.Name, s.Patronymic),
                                       type = "user",
                                       state = new Dictionary<string, bool> { { "selected", _isSelect(s.Id) } }
@@ -479,7 +478,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        private Boolean _isSelect(int id)
+        private Boolean _isSelect(string id)
         {
             if (PersonsOrDepartments != null)
             {
@@ -487,7 +486,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
                 {
                     // Department and person ids come from separate sets, so a person whose id
                     // equals a department id also marks that department as selected.
-                    return PersonsOrDepartments.Contains("DEP:" + id) || PersonsOrDepartments.Contains(id.ToString());
+                    return PersonsOrDepartments.Contains("DEP:" + id) || PersonsOrDepartments.Contains(id);
                 }
                 else
                 {
@@ -509,7 +508,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
         protected virtual DatePeriodType? getAvailablePeriodTypes()
         {
             // By default only monthly periods are offered; subclasses override this.
-            return DatePeriodType.Monthly;
+            return DatePeriodType.AnyMonths;
         }
     }
 }

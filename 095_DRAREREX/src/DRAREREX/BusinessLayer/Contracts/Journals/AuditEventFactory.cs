@@ -119,13 +119,13 @@ namespace DRAREREX.BusinessLayer.Contracts.Journals
 		}
 		public AuditEvent CreateAlertResolveEvent(AlertState.Types.ESeverity alert, string deviceName, string hostName)
 		{
-			// Alarm maps to As0 and Warning to As1. Any other severity, including ones added
-			// later, falls through to As2.
+			// Alarm maps to Dangerous and Warning to Suspicious. Any other severity, including ones
+			// added later, falls through to False.
 			return createEvent(alert == AlertState.Types.ESeverity.SvAlarm
-				? AuditEvent.Types.EAuditEventType.AeAlertResolvedAs0
+				? AuditEvent.Types.EAuditEventType.AeAlertDangerous
 				: alert == AlertState.Types.ESeverity.SvWarning
-					? AuditEvent.Types.EAuditEventType.AeAlertResolvedAs1
-					: AuditEvent.Types.EAuditEventType.AeAlertResolvedAs2,
+					? AuditEvent.Types.EAuditEventType.AeAlertSuspicious
+					: AuditEvent.Types.EAuditEventType.AeAlertFalse,
 				createParametersForDevice(deviceName, hostName));
 		}
 		public AuditEvent CreateAlertTakenEvent(string deviceName, string hostName)
@@ -311,10 +311,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Journals
 			{
 				parameters.Add(AuditEventFactory.AUTO_RULE, info.Rule);
 				operation = remove
-					? AuditEvent.Types.EAuditEventType.AeMacroForRuleRemove
+					? AuditEvent.Types.EAuditEventType.AeRuleRemove
 					: setting != null
-						? AuditEvent.Types.EAuditEventType.AeMacroForRuleSetup
-						: AuditEvent.Types.EAuditEventType.AeMacroForRuleAdd;
+						? AuditEvent.Types.EAuditEventType.AeRuleSetup
+						: AuditEvent.Types.EAuditEventType.AeRuleAdd;
 				if (!string.IsNullOrEmpty(info.Macro))
 				{
 					// Marks a rule-bound event as applying to a named macro rather than to a

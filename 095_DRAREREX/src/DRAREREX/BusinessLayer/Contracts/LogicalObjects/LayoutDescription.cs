@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using System.Collections.Generic;
 using Norvivio.Bl.Layout;
 

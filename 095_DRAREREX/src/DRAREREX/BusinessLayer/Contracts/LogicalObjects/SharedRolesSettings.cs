@@ -1,5 +1,6 @@
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using System;
 using System.Runtime.Serialization;
 

@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using Axiom.Math;
 using Norvivio.Bl.Maps;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.BusinessLayer.Contracts.Map
 {
@@ -101,8 +102,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
                     var value = info.TryGetValue<float?>(ENTRY_ZOOM_VALUE);
                     if (value.HasValue && MathHelper.FloatCompare(value.Value, 1) >= 0)
                     {
-                        var selectedMapType = MapProvider.Default.MapTypes.Values.First();
-                        var zoomLevel = selectedMapType.MaxZoom.Value - selectedMapType.MinZoom.Value;
+                        var selectedMapType = MapProviderDescriptor.Default;
+                        var zoomLevel = selectedMapType.MaxZoom - selectedMapType.MinZoom;
                         // Example: scale 2.5 with MinZoom 2 and MaxZoom 20 gives round(1.5 / 3 *
                         // 18) = 9.
                         Zoom = (int)Math.Round((value.Value - 1) / 3d * zoomLevel);

@@ -6,6 +6,7 @@ using System.Threading;
 
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer {
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.BaseUtils.Logging;
 
 namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer {

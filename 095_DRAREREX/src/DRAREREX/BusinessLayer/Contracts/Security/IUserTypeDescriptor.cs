@@ -21,7 +21,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         [Category("PropertyCategory_Main")]
         [ReadOnly(false)]
         [TypeConverter(typeof(SecurityObjectTypeConverter<ILdap>))]
-        [ValueList(typeof(Norvivio.Bl.Security.LDAPServer), MemberName = nameof(Norvivio.Bl.Security.LDAPServer.Domain), MemberType = typeof(string))]
+        [ValueList(typeof(Norvivio.Bl.Security.LDAPServer), MemberName = nameof(Norvivio.Bl.Security.LDAPServer.FriendlyName), MemberType = typeof(string))]
         ILdap Ldap { get; }
 
         /// <summary>

@@ -13,6 +13,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
         IEventChannel<Alert> Alert { get; }
         IEventChannel<AlertState> AlertStateChanged { get; }
         IEventChannel<HostStatus> HostStatus { get; }
+        IEventChannel<SItemStatus> ItemStatus { get; }
         IEventChannel<DetectorEvent> DetectorEvent { get; }
         IEventChannel<MapsChangedEvent> MapsChanged { get; }
         IEventChannel<MapProviderChangedEvent> MapProviderChanged { get; }
@@ -38,6 +39,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
         IEventChannel<ArchiveChangedEvent> ArchiveChangedEvent { get; }
         IEventChannel<Norvivio.Bl.Settings.ExportSettingsChanged> ExportSettingsChanged { get; }
         IEventChannel<Norvivio.Bl.Settings.BookmarkSettingsChanged> BookmarkSettingsChanged { get; }
+        IEventChannel<Norvivio.Bl.Settings.GDPRSettingsChanged> GDPRSettingsChanged { get; }
+        IEventChannel<Norvivio.Bl.Watermarks.WatermarkActivePresetChanged> WatermarkActivePresetChanged { get; }
         IEventChannel<BookmarkChangedEvent> BookmarkChanged { get; }
         IEventChannel<ArchiveReplicationProgressEvent> ArchiveReplicationProgressEvent { get; }
         IEventChannel<ArpAgentStateChangedEvent> ArpAgentStateChangedEvent { get; }

@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFra
         /// Event argument is the Type of criterion to add; its options come from ShowCriteriaList
         /// as Type and name pairs.
         /// </summary>
-        event Utility.DataEventHandler<Type> AddCriterionRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<Type> AddCriterionRequested;
         event EventHandler ShowCriterionListRequested;
         event EventHandler HeightChanged;
 

@@ -11,7 +11,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFra
     public interface ICriterionView : Widget.IWidget
     {
         event EventHandler RemoveRequested;
-        event Utility.DataEventHandler<Type> AddParameterRequested;
+        event DRAREREX.Framework.Utility.DataEventHandler<Type> AddParameterRequested;
         event EventHandler ShowParameterListRequested;
         event EventHandler HeightChanged;
 

@@ -20,8 +20,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component
         public ArmStateComponent(string accessPoint, bool armed)
         {
             AccessPoint = accessPoint;
-            // True maps to CsArmed; false maps to CsDisarm.
-            Update(armed ? CameraArmStateEvent.Types.ECameraArmState.CsArmed : CameraArmStateEvent.Types.ECameraArmState.CsDisarm);
+            // True maps to CsArm; false maps to CsDisarm.
+            Update(armed ? CameraArmStateEvent.Types.ECameraArmState.CsArm : CameraArmStateEvent.Types.ECameraArmState.CsDisarm);
         }
 
         public ArmStateComponent(string accessPoint, CameraArmStateEvent.Types.ECameraArmState state)

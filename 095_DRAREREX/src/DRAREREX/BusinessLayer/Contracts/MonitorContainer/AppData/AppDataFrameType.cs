@@ -6,6 +6,6 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.AppData
     public enum AppDataFrameType
     {
         KeyFrame,
-        DeltaFrame
+        Differential
     }
 }

@@ -21,7 +21,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
         {
             // A full frame replaces the whole set, while other frame types only add, overwrite or
             // remove entries on top of it.
-            if (reader.FrameType == EFrameType.FullFrame)
+            if (reader.FrameType == AppDataFrameType.KeyFrame)
                 Data.Clear();
 
             reader.FrameObjects.ForEach(Deserializer);

@@ -66,7 +66,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
         {
             var commonFormat = new TextFormat
             {
-                Position = new RectangleF(format.Position.X, format.Position.Y, format.Position.W, format.Position.H),
+                Position = new RectangleF((float)format.Position.X, (float)format.Position.Y, (float)format.Position.W, (float)format.Position.H),
                 Opacity = format.Opacity,
                 Color = getColor(format.Font.Color),
                 Font = GetFont(format.Font),

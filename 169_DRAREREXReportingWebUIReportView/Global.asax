@@ -1,0 +1,1 @@
+<%@ Application Inherits="DRAREREX.TALDEVO.WebApplication.Global" Language="C#" %>

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="System.Web.Mvc.ViewUserControl" %>
+<%= Html.Hidden("ReportType", Model.GetType().AssemblyQualifiedName) %>
+<%= Html.EditorForModel() %>

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using ConfiguratorInterface;
+using garvito.ngp.Common.Config;
+using garvito.ru.MMSS;
+using MMSTORAGE_CONFIGURATOR;
+using NETWORK_CONF;
+using NotificationConfigurators;
+using NUnit.Framework;
+
+namespace Configurators.Tests
+{
+    /// <summary>The network page of the MONITOR configurator: the transport it saves is one the media server knows.</summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class NetworkTransportTests
+    {
+        [TestCase("ETCP", null, "ETCP")]
+        [TestCase("EUDP", null, "EUDP")]
+        [TestCase("EMULTICAST", null, "EMULTICAST")]
+        [TestCase("EMULTICAST", "ETCP", "ETCP")]
+        public void SavedTransportIsATransportOfTheMediaServer(string stored, string chosen, string saved)
+        {
+            using (Form form = new Form())
+            {
+                NetworkControl control = new NetworkControl();
+                form.Controls.Add(control);
+                form.CreateControl();
+                control.LoadConfiguration(new NetworkConfiguration { transport = stored });
+                Assert.AreEqual(stored == "EMULTICAST", ((CheckBox)control.Controls.Find("cMulticast", true)[0]).Checked);
+                if (chosen != null)
+                    ((ComboBox)control.Controls.Find("cTransport", true)[0]).SelectedValue = chosen;
+                NetworkConfiguration result = new NetworkConfiguration();
+                control.SaveConfiguration(result);
+                Assert.AreEqual(saved, result.transport);
+                Assert.IsTrue(Enum.IsDefined(typeof(ENetworkTransport), result.transport));
+            }
+        }
+    }
+
+    /// <summary>How the storage configurator reads a volume file's header.</summary>
+    [TestFixture]
+    public class VolumeEstimateTests
+    {
+        private const long MiB = 1024 * 1024;
+
+        [TestCase(MiB / 2, 0xFFFF0005u, 1u << 20, (ushort)0, ExpectedResult = 0L)]
+        [TestCase(4 * MiB, 0x12345678u, 1u << 20, (ushort)0, ExpectedResult = 4 * MiB)]
+        [TestCase(4 * MiB, 0xFFFF0005u, 3000u, (ushort)0, ExpectedResult = 4 * MiB)]
+        [TestCase(4 * MiB, 0xFFFF0005u, 1u << 20, (ushort)0xFFF1, ExpectedResult = 0L)]
+        public long SmallForeignMisshapenOrChildVolumesGiveNoBlocks(long size, uint signature, uint blockSize, ushort copyTag)
+        {
+            return StorageUtils.EstimateVolumeStatistics(Volume(size, signature, blockSize, copyTag, 0)).blockSize;
+        }
+
+        [Test]
+        public void AVolumeIsCutIntoItsBlocks()
+        {
+            var statistics = StorageUtils.EstimateVolumeStatistics(Volume(4 * MiB, 0xFFFF0005u, 1u << 20, 0, 90));
+            Assert.AreEqual(5, statistics.nVersion);
+            Assert.AreEqual(4, statistics.blocksCount);
+            Assert.AreEqual(MiB - 8 * 1024, statistics.blockUserSize);
+            Assert.AreEqual((1024 - 8) * 1024 / 32, statistics.maxBlocksCount);
+            Assert.AreEqual("19700101T000130.000000", statistics.ptFormatTime);
+        }
+
+        private static Stream Volume(long size, uint signature, uint blockSize, ushort copyTag, uint startTime)
+        {
+            MemoryStream volume = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(volume);
+            writer.Write(signature);
+            writer.Write(0u);
+            writer.Write(blockSize);
+            writer.Write(new byte[8]);
+            writer.Write(copyTag);
+            writer.Write(new byte[26]);
+            writer.Write(0u);
+            writer.Write(startTime);
+            writer.Flush();
+            volume.SetLength(size);
+            volume.Position = 0;
+            return volume;
+        }
+    }
+
+    /// <summary>The mail notifier's settings as its configurator saves them.</summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class MailSettingsTests
+    {
+        [Test]
+        public void UnknownModeIsSavedAsSmtpAnySslAsOnAndRecipientsCommaSeparated()
+        {
+            MemoryStream stored = new MemoryStream();
+            new EMailModuleConfig { Mode = 5, Ssl = 2, Recipients = "a@x;b@y" }.Serialize(stored);
+            stored.Position = 0;
+            using (IConfigurator configurator = new MailNotifierConfigurator(null, "hosts/H/EMailModule.1"))
+            {
+                configurator.LoadConfiguration(stored);
+                MemoryStream saved = new MemoryStream();
+                string[] dependencies;
+                OfferBase[] offers;
+                Dictionary<string, int> features;
+                configurator.SaveConfiguration(saved, out dependencies, out offers, out features);
+                saved.Position = 0;
+                EMailModuleConfig result = BoostConfig.Deserialize<EMailModuleConfig>(saved);
+                Assert.AreEqual(0, result.Mode);
+                Assert.AreEqual(1, result.Ssl);
+                Assert.AreEqual("a@x,b@y", result.Recipients);
+                Assert.IsInstanceOf<Offers.EMailModule>(offers[0]);
+            }
+        }
+    }
+}
