@@ -1,5 +1,5 @@
 using System;
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -1,8 +1,10 @@
 using Drarerex.Ngp.BusinessLayer.Configuration;
 
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -1,4 +1,4 @@
-using Norvivio.Bl.Layout.VideoParameters.Types;
+using static Norvivio.Bl.Layout.VideoParameters.Types;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.BusinessLayer.Utility
@@ -9,11 +9,11 @@ namespace DRAREREX.BusinessLayer.Utility
         {
             switch (aspectRatioType)
             {
-                case EAspectRatioType.EAspectRatioType_AspectRatioFixed:
+                case EAspectRatioType.Ratio:
                     {
                         return StringResources.MenuItem_AspectRatio_KeepRatio;
                     }
-                case EAspectRatioType.EAspectRatioType_VideoFillsViewport:
+                case EAspectRatioType.Fill:
                     {
                         return StringResources.MenuItem_AspectRatio_Fill;
                     }

@@ -1,6 +1,9 @@
 using System.Linq;
 
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -1,6 +1,8 @@
 using System.Linq;
 
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -11,6 +11,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System.Reactive.Subjects;
 using System.IO;
 using System.Reactive.Linq;

@@ -5,6 +5,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 
 using garvito.ngp.BusinessLayer;
+using Norvivio.Bl.License;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -12,11 +12,11 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public static bool IsValid(this LicenseServiceStatus status)
         {
-            return status == LicenseServiceStatus.Ok ||
-                   status == LicenseServiceStatus.DemoActive ||
-                   status == LicenseServiceStatus.LicenseServiceDisabled ||
-                   status == LicenseServiceStatus.DemoInactive ||
-                   status == LicenseServiceStatus.Unknown;
+            return status == LicenseServiceStatus.LsOk ||
+                   status == LicenseServiceStatus.LsDemoActive ||
+                   status == LicenseServiceStatus.LsUnavailable ||
+                   status == LicenseServiceStatus.LsDemoInactive ||
+                   status == LicenseServiceStatus.LsUnknown;
         }
 
         /// <summary>
@@ -24,9 +24,9 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public static bool IsDemo(this LicenseServiceStatus status)
         {
-            return status == LicenseServiceStatus.DemoActive ||
-                   status == LicenseServiceStatus.DemoExpired ||
-                   status == LicenseServiceStatus.DemoInactive;
+            return status == LicenseServiceStatus.LsDemoActive ||
+                   status == LicenseServiceStatus.LsDemoExpired ||
+                   status == LicenseServiceStatus.LsDemoInactive;
         }
 
         /// <summary>
@@ -39,34 +39,34 @@ namespace DRAREREX.BusinessLayer.Utility
             string result = string.Empty;
             switch (status)
             {
-                case LicenseServiceStatus.Ok: // Лицензия получена и действительна
+                case LicenseServiceStatus.LsOk: // Лицензия получена и действительна
                     result = StringResources.HostTypeDescriptor_LicenseModeOk;
                     break;
-                case LicenseServiceStatus.DemoActive: // Демо-лицензия получена и действительна.
+                case LicenseServiceStatus.LsDemoActive: // Демо-лицензия получена и действительна.
                     result = StringResources.HostTypeDescriptor_LicenseModeDemoActive;
                     break;
-                case LicenseServiceStatus.DemoExpired: // Срок действия демо-лицензии истек.
+                case LicenseServiceStatus.LsDemoExpired: // Срок действия демо-лицензии истек.
                     result = StringResources.HostTypeDescriptor_LicenseModeDemoExpired;
                     break;
-                case LicenseServiceStatus.DemoInactive: // Действие демо-лицензии не начиналось (демо-лицензия не активирована).
+                case LicenseServiceStatus.LsDemoInactive: // Действие демо-лицензии не начиналось (демо-лицензия не активирована).
                     result = StringResources.HostTypeDescriptor_LicenseModeDemoInactive;
                     break;
-                case LicenseServiceStatus.Expired: // Срок действия полученной лицензии истек.
+                case LicenseServiceStatus.LsExpired: // Срок действия полученной лицензии истек.
                     result = StringResources.HostTypeDescriptor_LicenseModeExpired;
                     break;
-                case LicenseServiceStatus.InvalidKey: // Предоставлен неверный ключ. 
+                case LicenseServiceStatus.LsInvalidKey: // Предоставлен неверный ключ. 
                     result = StringResources.HostTypeDescriptor_LicenseModeInvalidKey;
                     break;
-                case LicenseServiceStatus.Unknown: // Неизвестная ошибка.
+                case LicenseServiceStatus.LsUnknown: // Неизвестная ошибка.
                     result = StringResources.HostTypeDescriptor_LicenseModeUnknown;
                     break;
-                case LicenseServiceStatus.NoKey: // Ключ не задан.
+                case LicenseServiceStatus.LsNoKey: // Ключ не задан.
                     result = StringResources.HostTypeDescriptor_LicenseModeNoKey;
                     break;
-                case LicenseServiceStatus.MismatchingKey: // Ключ не соответствует модели аппаратного сервера.
+                case LicenseServiceStatus.LsMismatchingKey: // Ключ не соответствует модели аппаратного сервера.
                     result = StringResources.HostTypeDescriptor_LicenseModeMismatchingKey;
                     break;
-                case LicenseServiceStatus.LicenseServiceDisabled: // Служба лицензирования недоступна.
+                case LicenseServiceStatus.LsUnavailable: // Служба лицензирования недоступна.
                     result = StringResources.HostTypeDescriptor_LicenseUnavailable;
                     break;
                 default:

@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.BaseUtils;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 
 namespace DRAREREX.BusinessLayer.Utility

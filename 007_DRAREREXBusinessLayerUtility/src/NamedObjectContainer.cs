@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Utility

@@ -134,20 +134,20 @@ public static class SecurityPermissionChecker
 
     public static EMapAccess GetMapAccess()
     {
-        // Access0000 is the fallback level for all the Get*Access methods below.
-        return getSecurityManager()?.GetMapAccess() ?? EMapAccess.Access0000;
+        // The unspecified (zero) level is the fallback for all the Get*Access methods below.
+        return getSecurityManager()?.GetMapAccess() ?? EMapAccess.MapAccessUnspecified;
     }
     public static EAlertAccess GetAlertAccess()
     {
-        return getSecurityManager()?.GetAlertAccess() ?? EAlertAccess.Access0000;
+        return getSecurityManager()?.GetAlertAccess() ?? EAlertAccess.AlertAccessUnspecified;
     }
     public static EUserRightsSetupAccess GetUserRightsSetupAccess()
     {
-        return getSecurityManager()?.GetUserRightsSetupAccess() ?? EUserRightsSetupAccess.Access0000;
+        return getSecurityManager()?.GetUserRightsSetupAccess() ?? EUserRightsSetupAccess.UserRightsSetupAccessUnspecified;
     }
     public static EBookmarkAccess GetBookmarkAccess()
     {
-        return getSecurityManager()?.GetBookmarkAccess() ?? EBookmarkAccess.Access0000;
+        return getSecurityManager()?.GetBookmarkAccess() ?? EBookmarkAccess.BookmarkAccessUnspecified;
     }
 
     public static bool CheckBookmarkAccess(EBookmarkAccess bookmarkAccess)

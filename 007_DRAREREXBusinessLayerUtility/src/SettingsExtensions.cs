@@ -6,6 +6,7 @@ using DRAREREX.Framework.BaseUtils;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using DRAREREX.Framework.BaseUtils.Logging;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.BusinessLayer.Utility
 {

@@ -233,7 +233,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             var options = context.Options.WithHeaders(headers);
             if (!options.Deadline.HasValue && withDeadline)
             {
-                options = options.WithDeadline(DeadlineService.DEFAULT_DEADLINE);
+                options = options.WithDeadline(DeadlineService.DefaultDeadline);
             }
 
             // A caller token that can be cancelled is kept, so the interceptor-wide _token does

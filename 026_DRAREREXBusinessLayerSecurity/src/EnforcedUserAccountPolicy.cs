@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.BaseUtils.Logging;

@@ -14,7 +14,7 @@ namespace DRAREREX.BusinessLayer.Security
 	/// name compare equal.
 	/// </summary>
 	[Serializable]
-	public sealed class Ldap : Framework.Utility.SerializableObject, ILdap, IEquatable<Ldap>
+	public sealed class Ldap : Contracts.SerializableObject, ILdap, IEquatable<Ldap>
 	{
 		/// <summary>
 		/// Ldap Name

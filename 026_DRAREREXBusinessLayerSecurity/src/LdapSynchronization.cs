@@ -1,4 +1,5 @@
 using Norvivio.Bl.Security;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;

@@ -62,7 +62,7 @@ namespace DRAREREX.BusinessLayer.Security
 
         #region Private methods
 
-        private IEnumerable<T> getOtherObjects(T securityObjectToValidate, Func<T, T, bool> predicate)
+        private IEnumerable<T> getOtherObjects(T securityObjectToValidate, System.Func<T, T, bool> predicate)
         {
             return _objects.Items.Where(other => predicate(other, securityObjectToValidate));
         }

@@ -4,19 +4,6 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
 namespace DRAREREX.BusinessLayer.Security
 {
-	public enum DeviceType
-	{
-		Camera,
-		Microphone,
-		Telemetry,
-		Sensor,
-		Relay,
-		Speaker,
-		Host,
-		Videowall,
-		Archive
-	}
-
 	/// <summary>
 	/// Order of values matters for saved data: they are stored by number, so new values belong at
 	/// the end.

@@ -42,7 +42,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.Trigger;
-using static DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Model
 {

@@ -7,7 +7,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
-using static DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Model
 {

@@ -29,6 +29,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Action = System.Action;
+using EquipmentInfo = DRAREREX.BusinessLayer.Contracts.LogicalObjects.EquipmentInfo;
 
 namespace DRAREREX.BusinessLayer.Model
 {
@@ -170,7 +171,7 @@ namespace DRAREREX.BusinessLayer.Model
         /// The cached search layout is reused only when it holds exactly the same cameras in the
         /// same order; in that case just the equipment of the first cell is refreshed.
         /// </summary>
-        public ILayout GetSearchLayout(IEnumerable<(ICameraAdapter camera, EquipmentInfo equipment)> camerasInfo, out bool recreated)
+        public ILayout GetSearchLayout(IEnumerable<(ICameraAdapter camera, EquipmentInfo info)> camerasInfo, out bool recreated)
         {
             if (_searchLayout != null)
             {

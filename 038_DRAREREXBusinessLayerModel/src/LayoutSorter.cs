@@ -4,6 +4,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Model

@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Linq;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
@@ -35,6 +37,8 @@ namespace DRAREREX.BusinessLayer.Model
         /// <summary>
         /// Executes operation
         /// </summary>
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
+
         public void Execute()
         {
             // Devices are updated one at a time. One device failing is recorded and skipped, so

@@ -1,6 +1,7 @@
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility;
 using System;

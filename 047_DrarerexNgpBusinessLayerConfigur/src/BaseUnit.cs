@@ -17,7 +17,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
     /// properties, for example in a property grid.
     /// </summary>
     [System.ComponentModel.TypeDescriptionProvider(typeof(ComponentModel.DynamicPropertiesTypeDescriptionProvider))]
-    public abstract class BaseUnit : IUnit, ISupportDynamicProperties
+    public abstract class BaseUnit : IUnit, ISupportDynamicProperties, IPersistent
     {
         public const string PROPERTY_NAME_DISPLAY_NAME = "DisplayName";
         public const string PROPERTY_NAME_DISPLAY_NAME_SHORT = "DisplayNameShort";
@@ -190,10 +190,10 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         /// </summary>
         public virtual string GetUid()
         {
-            ServiceOffer[] offers = this.GetOffers();
+            OfferBase[] offers = this.GetOffers();
             foreach (var offer in offers)
             {
-                return ServiceOffer.ConstructAccessPoint(offer, NgpApplication.GetUid());
+                return OfferBase.ConstructAccessPoint(offer, NgpApplication.GetUid());
             }
 
             return String.Empty;
@@ -687,7 +687,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
             }
         }
 
-        public virtual ServiceOffer[] GetOffers()
+        public virtual OfferBase[] GetOffers()
         {
             // GetUid calls this, so a unit that does not override it cannot produce a uid.
             throw new Exception("The method or operation is not implemented.");

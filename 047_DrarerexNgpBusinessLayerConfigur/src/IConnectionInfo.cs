@@ -1,4 +1,3 @@
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IO.Internal;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 

@@ -1,4 +1,3 @@
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IO.Internal;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 {

@@ -1,7 +1,6 @@
 using System;
 using garvito.ngp.Common;
 using omg.org.CosTrading;
-using garvito.ru.CommonNotification;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer.StructuredConfig;
 using garvito.ngp.Application;

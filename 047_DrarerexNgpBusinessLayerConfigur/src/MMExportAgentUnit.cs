@@ -25,7 +25,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         /// When isCreation is true, nothing is loaded and _config keeps its freshly constructed
         /// defaults.
         /// </summary>
-        public MMExportAgentUnit(string accessPoint, IAdminHelper adminHelper, bool isCreation = false)
+        public MMExportAgentUnit(string accessPoint, GuiClient.AdminClientHelper adminHelper, bool isCreation = false)
             : base(isCreation, accessPoint, adminHelper)
         {
             if (!isCreation)
@@ -569,7 +569,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         /// </summary>
         protected override IEnumerable<SOffer> getOffers()
         {
-            var offers = new List<ServiceOffer>();
+            var offers = new List<OfferBase>();
             offers.Add(new Offers.MultimediaExport());
             var serviceOfferArr = new SOffer[offers.Count];
             var apLessObjId = _objectName.ReplaceAccessPoint(string.Empty);

@@ -30,7 +30,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         private Robust<ConfigRepository> _sharedRepo;
         private bool _created;
 
-        public NTPServiceUnit(ConfiguratorInterface.IAdminClientHelper adminHelper, bool isCreation = false)
+        public NTPServiceUnit(GuiClient.AdminClientHelper adminHelper, bool isCreation = false)
             : base(isCreation, NTP.NTPServiceName, adminHelper)
         {
             _sharedRepo =
@@ -135,7 +135,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
                     setUptodateStatusRecursively(UptodateStatus.Loading);
                     SConfigPacket configPacket = ConfigPacket.Empty();
 
-                    configPacket = repository.GetConfigPart(ObjectName.Parse(NTP.NTPServiceName).ToCosName(), (uint)ConfigPartMask.Main);
+                    configPacket = repository.GetConfigPart(ObjectName.Parse(NTP.NTPServiceName).ToCosName(), (int)ConfigPartMask.Main);
                     _revision = configPacket.Version;
 
                     var mainConfig = JsonConvert.DeserializeObject<NTP>(Encoding.UTF8.GetString(configPacket.Main.Data));

@@ -16,6 +16,7 @@ using garvito.ru.InfraServer;
 using garvito.ru.InfraServer.ExecutionManager_package;
 using garvito.ru.InfraServer.StructuredConfig;
 using garvito.ru.InfraServer._New;
+using IContainer = garvito.ngp.Application.IContainer;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 {
@@ -35,7 +36,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         private readonly Robust<Configurable> _configurable;
         private readonly RelativeNamesConverter _cvt;
         private bool _isEnabledChanged;
-        private readonly ConfiguratorInterface.IAdminHelper _adminHelper;
+        private readonly GuiClient.AdminClientHelper _adminHelper;
         private readonly object _lockThis = new object();
         protected SPacketVersion _currRevision = new SPacketVersion(string.Empty);
         private bool _isRestartRequired = true;
@@ -44,7 +45,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 
         protected abstract IEnumerable<SOffer> getOffers();
 
-        protected ConfiguratorInterface.IAdminHelper AdminHelper { get { return _adminHelper; } }
+        protected GuiClient.AdminClientHelper AdminHelper { get { return _adminHelper; } }
         protected RelativeNamesConverter NamesConverter { get { return _cvt; } }
 
         /// <summary>
@@ -52,7 +53,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         /// point, for example "&lt;app&gt;/Configurable".
         /// </summary>
         protected NgpApplicationUnit(bool isCreationService, string accessPoint,
-            ConfiguratorInterface.IAdminHelper adminHelper, IContainer container) : this(isCreationService,
+            GuiClient.AdminClientHelper adminHelper, IContainer container) : this(isCreationService,
             accessPoint, adminHelper, new Robust<Configurable>(() =>
                 container.FindExternalObject(string.Format("{0}/Configurable",
                     ObjectName.Parse(accessPoint).FederalApplicationName)) as Configurable))
@@ -64,13 +65,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         /// doResetToDefaultProperties only log a warning and do nothing.
         /// </summary>
         protected NgpApplicationUnit(bool isCreationService, string accessPoint,
-            ConfiguratorInterface.IAdminHelper adminHelper) : this(isCreationService, accessPoint,
-            adminHelper, null)
+            GuiClient.AdminClientHelper adminHelper) : this(isCreationService, accessPoint,
+            adminHelper, (Robust<Configurable>)null)
         {
         }
 
         private NgpApplicationUnit(bool isCreationService, string accessPoint,
-            ConfiguratorInterface.IAdminHelper adminHelper, Robust<Configurable> configurable) : base(null, null)
+            GuiClient.AdminClientHelper adminHelper, Robust<Configurable> configurable) : base(null, null)
         {
             // accessPoint must be non-empty; the service name is the same object name with the
             // access point removed.
@@ -409,7 +410,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
                 // The version header is read first to choose the data type, so the stream is
                 // rewound before the full read.
                 mainconfigStream.Position = 0;
-                data = BoostConfig.Deserialize(mainconfigStream, dataType(type));
+                data = (BoostConfig)BoostConfig.Deserialize(mainconfigStream, dataType(type));
             }
             metaConfig = packet.Meta;
 
@@ -458,7 +459,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
                     AdminHelper.ConfigRepository.ExecuteMethod(repo =>
                     {
                         setUptodateStatusRecursively(UptodateStatus.Loading);
-                        SConfigPacket packet = repo.GetConfigPart(_serviceName.ToCosName(), (uint) ConfigPartMask.All);
+                        SConfigPacket packet = repo.GetConfigPart(_serviceName.ToCosName(), (int) ConfigPartMask.All);
                         BoostConfig data = null;
                         SMetaConfig meta = new SMetaConfig();
                         SOffer[] metaOffers = null;
@@ -604,8 +605,8 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
             packet.ServiceName = name.ToCosName();
             // The main part is always sent; the offers bits are added only when the lists are
             // non-empty.
-            packet.Mask = (uint)ConfigPartMask.NoSystem;
-            packet.Mask |= (uint)ConfigPartMask.Main;
+            packet.Mask = (int)ConfigPartMask.NoSystem;
+            packet.Mask |= (int)ConfigPartMask.Main;
             packet.Main = MakeMainConfig(data);
             packet.Version = _currRevision;
             packet.Meta = meta;
@@ -613,14 +614,14 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
         
             if (packet.MetaOffers.Length > 0)
             {
-                packet.Mask |= (uint)ConfigPartMask.MetaOffers;
+                packet.Mask |= (int)ConfigPartMask.MetaOffers;
             }
         
             packet.Offers = offers.ToArray();
         
             if (packet.Offers.Length > 0)
             {
-                packet.Mask |= (uint)ConfigPartMask.Offers;
+                packet.Mask |= (int)ConfigPartMask.Offers;
             }
             
             return packet;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
-using Drarerex.Ngp.BusinessLayer.Configuration.Parser.Exceptions;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel;
 using garvito.ngp.Common.Logging;
 using garvito.ngp.Common;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
-using ReflectionHelper = Drarerex.Ngp.BusinessLayer.Configuration.Parser.ReflectionHelper;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 {

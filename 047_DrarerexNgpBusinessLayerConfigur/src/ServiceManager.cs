@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using garvito.ngp.Common;
 
 using garvito.ngp.Application;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
@@ -136,24 +137,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
                     }
                 }
 
-                foreach (string file in Directory.GetFiles(path, LOCALIZATION_SEARCH_PATTERN, SearchOption.AllDirectories))
+                // The localization manager reads the culture subfolders of the pack itself.
+                try
                 {
-                    using (var fileStream = File.OpenRead(file))
-                    {
-                        try
-                        {
-                            if (DynamicLocalizationManager.Instance.LoadLocalization(fileStream))
-                            {
-                                LogBl.Debug("Localization file {0} parsed.", file);
-                            }
-                            continue;
-                        }
-                        catch (Exception e)
-                        {
-                            GuardBl.RegisterException(e, string.Format("Localization file {0} skipped.", file));
-                            continue;
-                        }
-                    }
+                    DynamicLocalizationManager.Instance.LoadLocalization(path);
+                    LogBl.Debug("Localization of {0} parsed.", path);
+                }
+                catch (Exception e)
+                {
+                    GuardBl.RegisterException(e, string.Format("Localization of {0} skipped.", path));
                 }
             }
             else

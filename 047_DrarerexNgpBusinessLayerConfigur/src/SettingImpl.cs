@@ -6,7 +6,6 @@ using System.ComponentModel.Design;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Logging;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
-using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DynamicProperties;
 using Wintellect.PowerCollections;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 

@@ -1040,6 +1040,12 @@ namespace DRAREREX.Framework.UI.LocalizableResources
             }
         }
         
+        public static string EventsFilterDialog_SelectAll {
+            get {
+                return ResourceManager.GetString("EventsFilterDialog_SelectAll", _resourceCulture);
+            }
+        }
+        
         public static string EventsFilterDialog_More {
             get {
                 return ResourceManager.GetString("EventsFilterDialog_More", _resourceCulture);

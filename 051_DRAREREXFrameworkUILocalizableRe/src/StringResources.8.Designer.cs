@@ -856,9 +856,21 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
             }
         }
         
+        public static string Global_DateFormat {
+            get {
+                return ResourceManager.GetString("Global_DateFormat", _resourceCulture);
+            }
+        }
+        
         public static string Global_Loading {
             get {
                 return ResourceManager.GetString("Global_Loading", _resourceCulture);
+            }
+        }
+        
+        public static string Global_TimeFormat {
+            get {
+                return ResourceManager.GetString("Global_TimeFormat", _resourceCulture);
             }
         }
         

@@ -137,12 +137,12 @@ namespace DRAREREX.Framework.UI.WinFormControls
     private Label _userNameLabel;
     private Label _passwordLabel;
     private Label _confirmationLabel;
-    private TextBox _currentPasswordTextBox;
-    private TextBox _userNameTextBox;
-    private TextBox _passwordTextBox;
-    private TextBox _confirmationTextBox;
-    private Button _okButton;
-    private Button _cancelButton;
+    private System.Windows.Forms.TextBox _currentPasswordTextBox;
+    private System.Windows.Forms.TextBox _userNameTextBox;
+    private System.Windows.Forms.TextBox _passwordTextBox;
+    private System.Windows.Forms.TextBox _confirmationTextBox;
+    private System.Windows.Forms.Button _okButton;
+    private System.Windows.Forms.Button _cancelButton;
     private Label _descriptionTextBox;
     private Panel _panel;
     private TableLayoutPanel _tableLayoutPanel;

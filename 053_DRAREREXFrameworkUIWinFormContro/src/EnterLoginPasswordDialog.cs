@@ -220,8 +220,8 @@ namespace DRAREREX.Framework.UI.WinFormControls {
         private Label _passwordLabel;
         private System.Windows.Forms.TextBox _userNameTextBox;
         private SmartTextBox _passwordTextBox;
-        private Button _okButton;
-        private Button _cancelButton;
+        private System.Windows.Forms.Button _okButton;
+        private System.Windows.Forms.Button _cancelButton;
         private Label _descriptionTextBox;
         private Panel _panel;
         private TableLayoutPanel _tableLayoutPanel;

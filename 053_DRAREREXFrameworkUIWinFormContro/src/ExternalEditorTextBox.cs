@@ -6,9 +6,9 @@ namespace DRAREREX.Framework.UI.WinFormControls
     /// <summary>
     /// TextBox control with additional button which opens external editor window with more space when clicked. 
     /// </summary>
-    public class ExternalEditorTextBox : TextBox
+    public class ExternalEditorTextBox : System.Windows.Forms.TextBox
     {
-        private readonly Button _showEditorButton;
+        private readonly System.Windows.Forms.Button _showEditorButton;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ExternalEditorTextBox" /> class.
@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         {
             // The ... button is docked to the right inside the text box and covers the last 25
             // pixels of it. TabStop is false, so Tab never moves focus onto the button.
-            _showEditorButton = new Button
+            _showEditorButton = new System.Windows.Forms.Button
                                     {
                                         Cursor = Cursors.Default,
                                         Size = new System.Drawing.Size(25, this.ClientSize.Height),

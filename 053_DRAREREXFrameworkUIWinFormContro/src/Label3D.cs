@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ColorProgressBar;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.WinFormControls.SelectionDrawer;
+using DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView;
 
 namespace DRAREREX.Framework.UI.WinFormControls
 {

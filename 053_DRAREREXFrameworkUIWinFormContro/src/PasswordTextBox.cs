@@ -4,7 +4,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.WinFormControls
 {
-  public class PasswordTextBox : TextBox
+  public class PasswordTextBox : System.Windows.Forms.TextBox
   {
     /// <summary>
     /// Replaces the default context menu, so the only item is Insert (paste) and there is no Copy
@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
       private void insertItem_Click(object sender, EventArgs e)
       {
-        var textBox = SourceControl as TextBox;
+        var textBox = SourceControl as System.Windows.Forms.TextBox;
         if (textBox != null)        
           textBox.Paste();        
       }

@@ -13,7 +13,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         private readonly ProxyServerSettings _proxySettings;
         private readonly IConfigurationStorage _configurationStorage;
         private IContainer components;
-        private Button _applyButton;
+        private System.Windows.Forms.Button _applyButton;
         private Label _proxyModeLabel;
         private RadioButton _noProxyRadioButton;
         private RadioButton _httpProxyRadioButton;
@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         private Label _passwordLabel;
         private System.Windows.Forms.TextBox _usernameTextBox;
         private TextBox.SmartTextBox _passwordTextBox;
-        private Button _cancelButton;
+        private System.Windows.Forms.Button _cancelButton;
 
         /// <summary>
         /// The settings read from storage here are the baseline that applyButton_Click compares

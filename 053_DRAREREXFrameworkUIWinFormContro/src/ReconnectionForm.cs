@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
     {
         private readonly Bitmap _overrideBackground;
         private System.ComponentModel.IContainer components;
-        private Button returnButton;
+        private System.Windows.Forms.Button returnButton;
         private Label titleLabel;
         private Label label1;
         private Label label2;
@@ -140,7 +140,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            returnButton = new Button();
+            returnButton = new System.Windows.Forms.Button();
             titleLabel = new HeaderLabel3D(components);
             label1 = new HeaderLabel3D(components);
             label2 = new HeaderLabel3D(components);

@@ -145,10 +145,10 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
         private IContainer components;
         private TableLayoutPanel _mainTable;
-        private Button _addFileButton;
-        private Button _removeFileButton;
-        private Button _okButton;
-        private Button _cancelButton;
+        private System.Windows.Forms.Button _addFileButton;
+        private System.Windows.Forms.Button _removeFileButton;
+        private System.Windows.Forms.Button _okButton;
+        private System.Windows.Forms.Button _cancelButton;
         private Label _filesCaptionLabel;
         private Label _propertiesCaptionLabel;
         private ListBox _fileListBox;

@@ -28,10 +28,10 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
         private IContainer components;
         private TableLayoutPanel _mainTable;
-        private Button _okButton;
-        private Button _cancelButton;
+        private System.Windows.Forms.Button _okButton;
+        private System.Windows.Forms.Button _cancelButton;
         private CheckedListBox _checkedListBox;
-        private TextBox _filterTextBox;
+        private System.Windows.Forms.TextBox _filterTextBox;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="RolesForNewUserEditorView" /> form.

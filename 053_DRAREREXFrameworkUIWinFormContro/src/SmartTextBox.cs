@@ -13,11 +13,11 @@ namespace DRAREREX.Framework.UI.WinFormControls
     /// mode. Password mode masks input, blocks copying, offers a paste-only menu, and can show an
     /// eye button to reveal the text for a limited time.
     /// </summary>
-    public class SmartTextBox : TextBox, ISmartTextBox, IPasswordTextBox
+    public class SmartTextBox : System.Windows.Forms.TextBox, ISmartTextBox, IPasswordTextBox
     {
         private const Keys COPY_KEYS = Keys.C | Keys.Control;
         private const int HIDE_PASSWORD_AFTER_MILLISECONDS = 30000;
-        private Button _showLettersButton;
+        private System.Windows.Forms.Button _showLettersButton;
         private Timer _hidePasswordTimer;
         private Font _normalFont;
         private Font _autoFont;

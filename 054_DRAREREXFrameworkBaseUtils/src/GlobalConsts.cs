@@ -18,6 +18,20 @@ namespace DRAREREX.Framework.BaseUtils
         public const string CmdToolFileName = "CmdTool.exe";
 
         /// <summary>
+        /// The characters that separate the keywords of a search text.
+        /// </summary>
+        public static readonly char[] KEYWORD_SEPARATORS = { ' ', '\t', '\r', '\n' };
+
+        /// <summary>
+        /// The Guid of a standard number (a predefined layout, ...): the number in its first field,
+        /// zeros elsewhere.
+        /// </summary>
+        public static Guid ToGuid(int value)
+        {
+            return new Guid(value, 0, 0, new byte[8]);
+        }
+
+        /// <summary>
         /// The watermark utility lies beside the running program.
         /// </summary>
         public static string GetWatermarkUtilityPath()

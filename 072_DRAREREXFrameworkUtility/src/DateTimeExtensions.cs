@@ -73,6 +73,22 @@ namespace DRAREREX.Framework.Utility
             return time.ToUniversalTime().ToPosixString();
         }
 
+        /// <summary>
+        /// The moment in UTC as posix time text to the millisecond ("20240301T140509.120"), as ParseTimestamp reads it back.
+        /// </summary>
+        public static string ToUtcTimestampMilliseconds(this DateTime time)
+        {
+            return time.ToUniversalTime().ToString("yyyyMMdd'T'HHmmss.fff", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The moment as the desktop shows it: short date and long time of the current culture ("G").
+        /// </summary>
+        public static string GetShortDateLongTimePreview(this DateTime time)
+        {
+            return time.ToString("G", CultureInfo.CurrentCulture);
+        }
+
         private static readonly DateTime PosixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         private static readonly ulong MaxTimestampQword = (ulong)(DateTime.MaxValue - PosixEpoch).Ticks / 10;
 

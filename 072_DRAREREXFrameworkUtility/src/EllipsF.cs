@@ -6,6 +6,10 @@ namespace DRAREREX.Framework.Utility
 	{
 		public static readonly EllipsF Empty = new EllipsF(PointF.Empty, 0, 0);
 
+		public EllipsF()
+		{
+		}
+
 		public EllipsF(PointF center, float xRadius, float yRadius)
 		{
 			Center = center;

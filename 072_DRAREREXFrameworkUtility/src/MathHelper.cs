@@ -34,9 +34,24 @@ namespace DRAREREX.Framework.Utility
             return DoubleEqual(first, second, digits) ? 0 : first.CompareTo(second);
         }
 
+        public static int FloatCompare(this float first, float second, int digits = DEFAULT_DIGITS)
+        {
+            return FloatCompare((double)first, second, digits);
+        }
+
         public static bool PointEqual(this PointF first, PointF second)
         {
             return FloatEqual(first.X, second.X) && FloatEqual(first.Y, second.Y);
+        }
+
+        /// <summary>
+        /// Near when neither coordinate differs by more than half the system drag rectangle, so a
+        /// press and a release this close still make a click, not a drag.
+        /// </summary>
+        public static bool IsPointsNear(Point first, Point second)
+        {
+            var dragSize = System.Windows.Forms.SystemInformation.DragSize;
+            return System.Math.Abs(first.X - second.X) <= dragSize.Width / 2 && System.Math.Abs(first.Y - second.Y) <= dragSize.Height / 2;
         }
 
         /// <summary>

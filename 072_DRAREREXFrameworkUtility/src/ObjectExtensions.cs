@@ -9,5 +9,22 @@ namespace DRAREREX.Framework.Utility
         {
             return values.Contains(value);
         }
+
+        /// <summary>
+        /// The value as T, or null when it is null or no T (the "as" cast written as a call).
+        /// </summary>
+        public static T As<T>(this object value) where T : class
+        {
+            return value as T;
+        }
+
+        /// <summary>
+        /// True, with the value as T, when it is a T; otherwise false, with null.
+        /// </summary>
+        public static bool TryCast<T>(this object value, out T result) where T : class
+        {
+            result = value as T;
+            return result != null;
+        }
     }
 }

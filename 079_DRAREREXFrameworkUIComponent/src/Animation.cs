@@ -22,6 +22,12 @@ namespace DRAREREX.Framework.UI.Component
 
         protected Animation(){}
 
+        public Animation(Func<T> getter, Action<T> setter)
+        {
+            _getter = getter;
+            _setter = setter;
+        }
+
         protected void Start(T endValue, TimeSpan duration)
         {
             // A running animation is retargeted in place; the timer handler is attached only when

@@ -72,7 +72,7 @@ namespace DRAREREX.Framework.UI.Component
         {
             // Number of frames between statistics log lines: Trace 1500, Debug 500, any other
             // level 1000.
-            _statisticBufferSignalCount = Log.CurrentLogLevel == LogLevel.Trace ? 1500 : (Log.CurrentLogLevel == LogLevel.Debug ? 500 : 1000);
+            _statisticBufferSignalCount = Log.CurrentLogLevel == LogLevel.TRACE ? 1500 : (Log.CurrentLogLevel == LogLevel.DEBUG ? 500 : 1000);
             startMessageLoop();
         }
 

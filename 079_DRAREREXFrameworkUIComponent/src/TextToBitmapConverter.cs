@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
-using DRAREREX.Framework.BaseUtils.Logging.Extensions;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Portability;
 
@@ -15,7 +14,7 @@ namespace DRAREREX.Framework.UI.Component
     public static class TextToBitmapConverter
     {
         /// <summary> SD204-9968 logger </summary>
-        private static readonly ILogger Log = Logging.Log.WithContext("TextToBitmapConverter");
+        private static readonly ILogger Log = BaseUtils.Logging.Log.WithContext("TextToBitmapConverter");
         /// <summary>
         /// Default bitmap will be return if there was en error while generation the texture
         /// </summary>

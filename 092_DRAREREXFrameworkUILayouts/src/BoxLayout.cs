@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.Layouts
         private bool isVertical{ get { return _orientation == Orientation.VERTICAL; } }
 
         private int mainDimension { get { return (int) _orientation;} }
-        private int otherDimension { get { return Geometry.Dimensions.Other(mainDimension); } }
+        private int otherDimension { get { return Dimensions.Other(mainDimension); } }
 
 
 

@@ -159,7 +159,7 @@ namespace DRAREREX.Framework.UI.Layouts
         protected bool ItemIsVisible(ILayoutItem item)
         {
             // Items that are not ILayoutableControl always count.
-            return ProcessInvisibleItems || !(item is ILayoutableControl) || ((ILayoutableControl)item).GetStateValue(ControlState.VISIBLE);
+            return ProcessInvisibleItems || !(item is ILayoutableControl) || ((ILayoutableControl)item).GetStateValue(ControlState.Visible);
         }
 
         protected double GetPaddingSum(int itemCount, int dimension)

@@ -20,11 +20,11 @@ namespace DRAREREX.Framework.UI.Layouts
             // Direction comes from Bounds, but the gap is measured on VisibleBounds, so the two
             // can disagree.
             var direction = GetControlsRelativeLocation(controlA, controlB);
-            if (direction == LinkDirection.Below)
+            if (direction == LinkDirection.Bottom)
             {
                 return getVerticalBounds(controlA, controlB);
             }
-            if (direction == LinkDirection.Up)
+            if (direction == LinkDirection.Top)
             {
                 return getVerticalBounds(controlB, controlA);
             }
@@ -43,8 +43,8 @@ namespace DRAREREX.Framework.UI.Layouts
         }
 
         /// <summary>
-        /// Order matters: vertical separation is tested first, so a diagonal pair counts as Below
-        /// or Up, never Left or Right.
+        /// Order matters: vertical separation is tested first, so a diagonal pair counts as Bottom
+        /// or Top, never Left or Right.
         /// </summary>
         private static LinkDirection GetControlsRelativeLocation(ISelectableControl controlA, ISelectableControl controlB)
         {
@@ -52,11 +52,11 @@ namespace DRAREREX.Framework.UI.Layouts
             // gap.
             if (controlA.Bounds.Bottom <= controlB.Bounds.Top)
             {
-                return LinkDirection.Below;
+                return LinkDirection.Bottom;
             }
             if (controlA.Bounds.Top >= controlB.Bounds.Bottom)
             {
-                return LinkDirection.Up;
+                return LinkDirection.Top;
             }
             if (controlA.Bounds.Left >= controlB.Bounds.Right)
             {
@@ -66,7 +66,7 @@ namespace DRAREREX.Framework.UI.Layouts
             {
                 return LinkDirection.Right;
             }
-            return LinkDirection.None;
+            return LinkDirection.Unknown;
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace DRAREREX.Framework.UI.Layouts
         /// bounds.Right, it wraps to bounds.Left on the next row. It returns false and leaves rect
         /// unchanged when that row would also pass bounds.Bottom.
         /// </summary>
-        public static Boolean MoveRect(RectangleF bounds, ref RectangleF rect)
+        public static Boolean MoveRect(this RectangleF bounds, ref RectangleF rect)
         {
             Boolean success = false;
             if (MathHelper.FloatCompare(rect.Right + rect.Width, bounds.Right,
@@ -119,7 +119,7 @@ namespace DRAREREX.Framework.UI.Layouts
             return success;
         }
 
-        public static Boolean RectangleEquals(RectangleF rect1, RectangleF rect2)
+        public static Boolean RectangleEquals(this RectangleF rect1, RectangleF rect2)
         {
             return MathHelper.FloatEqual(rect1.X, rect2.X, FLOAT_COMPARE_PRECISION)
                 && MathHelper.FloatEqual(rect1.Y, rect2.Y, FLOAT_COMPARE_PRECISION)
@@ -131,13 +131,13 @@ namespace DRAREREX.Framework.UI.Layouts
         /// A rectangle counts as empty unless both width and height are greater than zero at
         /// 3-decimal precision, so negative sizes count as empty.
         /// </summary>
-        public static Boolean IsRectangleEmpty(RectangleF rect)
+        public static Boolean IsRectangleEmpty(this RectangleF rect)
         {
             return !((MathHelper.FloatCompare(rect.Width, 0, FLOAT_COMPARE_PRECISION) > 0)
                 && (MathHelper.FloatCompare(rect.Height, 0, FLOAT_COMPARE_PRECISION) > 0));
         }
 
-        public static Boolean IsRectangleIntersectEmpty(RectangleF rect1, RectangleF rect2)
+        public static Boolean IsRectangleIntersectEmpty(this RectangleF rect1, RectangleF rect2)
         {
             return IsRectangleEmpty(RectangleF.Intersect(rect1, rect2));
         }

@@ -13,8 +13,8 @@ namespace DRAREREX.Framework.UI.Layouts
         /// <summary>
         /// All edges on each axis. Any two of them determine the rest.
         /// </summary>
-        private static readonly Edge[] ALL_HORIZONTAL = { Edge.X, Edge.Width, Edge.East, Edge.HorizontalCenter };
-        private static readonly Edge[] ALL_VERTICAL = { Edge.Y, Edge.Height, Edge.South, Edge.VerticalCenter };
+        private static readonly Edge[] ALL_HORIZONTAL = { Edge.West, Edge.Width, Edge.East, Edge.HorizontalCenter };
+        private static readonly Edge[] ALL_VERTICAL = { Edge.North, Edge.Height, Edge.South, Edge.VerticalCenter };
         private Spring _east;
         private Spring _height;
         private Spring _horizontalCenter;
@@ -66,7 +66,7 @@ namespace DRAREREX.Framework.UI.Layouts
             set
             {
                 _x = value;
-                pushConstraint(Edge.X, value, true);
+                pushConstraint(Edge.West, value, true);
             }
         }
 
@@ -95,7 +95,7 @@ namespace DRAREREX.Framework.UI.Layouts
             set
             {
                 _y = value;
-                pushConstraint(Edge.Y, value, false);
+                pushConstraint(Edge.North, value, false);
             }
         }
 
@@ -203,10 +203,10 @@ namespace DRAREREX.Framework.UI.Layouts
             // An unknown edge is ignored.
             switch (edge)
             {
-                case Edge.X:
+                case Edge.West:
                     X = spring;
                     break;
-                case Edge.Y:
+                case Edge.North:
                     Y = spring;
                     break;
                 case Edge.East:
@@ -234,9 +234,9 @@ namespace DRAREREX.Framework.UI.Layouts
         {
             switch (edge)
             {
-                case Edge.X:
+                case Edge.West:
                     return X;
-                case Edge.Y:
+                case Edge.North:
                     return Y;
                 case Edge.Width:
                     return Width;

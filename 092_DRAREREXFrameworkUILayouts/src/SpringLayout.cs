@@ -147,17 +147,17 @@ namespace DRAREREX.Framework.UI.Layouts
         {
             Guard.ArgumentNotNull(c1, nameof(c1));
             Guard.ArgumentNotNull(c2, nameof(c2));
-            // Edge e1 of c1 becomes edge e2 of c2 plus s; a pad of 8 with Left/Right puts c1's
+            // Edge e1 of c1 becomes edge e2 of c2 plus s; a pad of 8 with West/East puts c1's
             // left edge 8 right of c2's right edge.
             setConstraint(e1, c1, Spring.Sum(s, GetConstraint(e2, c2)));
         }
 
         public void Dock(ILayoutableControl child, ILayoutableControl parent)
         {
-            SetConstraint(Edge.Top, child, 0, Edge.Top, parent);
-            SetConstraint(Edge.Bottom, child, 0, Edge.Bottom, parent);
-            SetConstraint(Edge.Left, child, 0, Edge.Left, parent);
-            SetConstraint(Edge.Right, child, 0, Edge.Right, parent);
+            SetConstraint(Edge.North, child, 0, Edge.North, parent);
+            SetConstraint(Edge.South, child, 0, Edge.South, parent);
+            SetConstraint(Edge.West, child, 0, Edge.West, parent);
+            SetConstraint(Edge.East, child, 0, Edge.East, parent);
         }
 
         public void DiscardConstraints()
@@ -212,13 +212,13 @@ namespace DRAREREX.Framework.UI.Layouts
             {
                 applyDefaults(
                     constraints,
-                    Edge.Left, Spring.XLocation(control), 
+                    Edge.West, Spring.XLocation(control), 
                     Edge.Width, Spring.Width(control), constraints.HorizontalHistory);
             }
             if (constraints.VerticalHistory.Count < 2)
             {
                 applyDefaults(constraints,
-                    Edge.Top, Spring.YLocation(control),
+                    Edge.North, Spring.YLocation(control),
                     Edge.Height, Spring.Height(control), constraints.VerticalHistory);
             }
             return constraints;
@@ -286,8 +286,8 @@ namespace DRAREREX.Framework.UI.Layouts
             resetSpringValues(parent);
             setParentSpringValues(parent);
 
-            width = getLayoutDimension(parent, Edge.Right);
-            height = getLayoutDimension(parent, Edge.Bottom);
+            width = getLayoutDimension(parent, Edge.East);
+            height = getLayoutDimension(parent, Edge.South);
         }
 
         /// <summary>

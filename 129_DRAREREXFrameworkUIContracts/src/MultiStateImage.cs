@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
-using DRAREREX.Framework.Utility.MathHelpers;
 
 namespace DRAREREX.Framework.UI.Contracts
 {

@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.Contracts
         /// By default the layout is restored unzoomed with the bookmark list closed. The selected
         /// cell and active paging default to -1 when not supplied.
         /// </summary>
-        public PreviousLayoutData(ILayout layout, bool bookmarkListOpened = false, ZoomStep zoomStep = ZoomStep.Zero,
+        public PreviousLayoutData(ILayout layout, bool bookmarkListOpened = false, ZoomStep zoomStep = ZoomStep.ZoomZero,
             int layoutSelectedCell = -1, int layoutPagingActive = -1)
         {
             Layout = layout;

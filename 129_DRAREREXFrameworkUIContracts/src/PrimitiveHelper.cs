@@ -59,14 +59,14 @@ namespace DRAREREX.Framework.UI.Contracts
             return GetCorrectRectangle(new Rectangle(p1, new Size(p2.X - p1.X, p2.Y - p1.Y)));
         }
 
-        public static EllipseF GetRelativeEllipse(Ellipse ellipse, IVideoFrameDrawingArea drawingArea)
+        public static EllipsF GetRelativeEllipse(Ellipse ellipse, IVideoFrameDrawingArea drawingArea)
         {
             var bounds = GetRelativeRectangleByDrawingArea(ellipse.RectangleBounds, drawingArea);
             // Radii are half of the converted bounds.
-            return new EllipseF(VideoHelper.GetCenterPointOfRectangleF(bounds), bounds.Width / 2, bounds.Height / 2);
+            return new EllipsF(VideoHelper.GetCenterPointOfRectangleF(bounds), bounds.Width / 2, bounds.Height / 2);
         }
 
-        public static Ellipse GetAbsoluteEllipse(EllipseF ellipse, IVideoFrameDrawingArea drawingArea)
+        public static Ellipse GetAbsoluteEllipse(EllipsF ellipse, IVideoFrameDrawingArea drawingArea)
         {
             var bounds = GetAbsoluteRectangleByDrawingArea(ellipse.RectangleBounds, drawingArea);
             // Integer division applies, so a width of 7 gives an X radius of 3.

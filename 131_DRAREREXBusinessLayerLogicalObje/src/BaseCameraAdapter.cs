@@ -20,6 +20,7 @@ using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Contracts.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {

@@ -22,6 +22,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {

@@ -10,6 +10,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {

@@ -16,6 +16,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     using garvito.ngp.BusinessLayer;
     using garvito.ngp.BusinessLayer.Archive;
     using garvito.ngp.BusinessLayer.Impl.ArchiveImpl;
+    using DRAREREX.BusinessLayer.Contracts.Domain;
+    using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
     /// <summary>
     /// Vmda sources observer.

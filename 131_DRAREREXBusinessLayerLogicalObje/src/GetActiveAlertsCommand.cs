@@ -2,12 +2,15 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 {
     using System.Collections.Generic;
     using System.Linq;
+    using System.Threading;
+    using System.Threading.Tasks;
 
     using DRAREREX.Framework.BaseUtils.Logging;
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.Utility.Contracts;
 
     using garvito.ngp.BusinessLayer;
+    using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
     /// <summary>
     /// Builds proxies for the zone's current active alerts and reports them through
@@ -29,6 +32,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
        #endregion
        
        #region Public methods
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

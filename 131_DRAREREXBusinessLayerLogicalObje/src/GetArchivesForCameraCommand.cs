@@ -4,6 +4,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
+    using System.Threading;
+    using System.Threading.Tasks;
 
     using DRAREREX.BusinessLayer.Utility;
     using DRAREREX.Framework.BaseUtils;
@@ -15,6 +17,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
     using garvito.ngp.BusinessLayer;
     using garvito.ngp.BusinessLayer.Archive;
+    using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
     /// <summary>
     /// Collects the camera's archives other than replicas, its current archive state and its
@@ -75,6 +78,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
                 Guard.RegisterException(ex, "[GetArchivesForCameraCommand]:Execute finished with exception.");
             }
         }
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
         #endregion
     }
 }

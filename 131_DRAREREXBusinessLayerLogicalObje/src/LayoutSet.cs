@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Contracts;
 // ReSharper disable AnnotateCannotBeNullParameter
 
 namespace DRAREREX.BusinessLayer.LogicalObjects

@@ -5,6 +5,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 	using System.Runtime.Serialization;
 	using Contracts.LogicalObjects;
 	using Framework.Utility;
+	using DRAREREX.BusinessLayer.Contracts;
 
 	[Serializable]
 	public class MonitorVideoWallAssignment 

@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
@@ -22,6 +24,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 		}
 
 		public event DataEventHandler<Guid> AlertRaised;
+
+		public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
 		public void Execute()
 		{

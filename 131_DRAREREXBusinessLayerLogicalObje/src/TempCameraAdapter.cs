@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.Framework.UI.LocalizableResources;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {

@@ -233,7 +233,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		/// </summary>
 		public virtual void ValidateLayout()
 		{
-			SetStateValue(ControlState.LayoutIsDirty, false);
+			SetStateValue(ControlState.LayoutDirty, false);
 		}
 
 		public bool GetStateValue(ControlState flag)
@@ -278,7 +278,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		{
 			get
 			{
-				return GetStateValue(ControlState.LayoutIsDirty);
+				return GetStateValue(ControlState.LayoutDirty);
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
         private Size? _maximumSize;
         private Size? _minimumSize;
         private bool _isDirty;
-        private ImageLayoutType _imageLayout = ImageLayoutType.Strech;
+        private ImageLayoutType _imageLayout = ImageLayoutType.Stretch;
         private SerializationInfo _serializationInfo;
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
             string bottomLeft, string bottomCenter, string bottomRight)
         {
             _resizeDirection = resizeDirection;
-            _imageLayout = isImageTiled ? ImageLayoutType.Tile : ImageLayoutType.Strech;
+            _imageLayout = isImageTiled ? ImageLayoutType.Tile : ImageLayoutType.Stretch;
             _imageContainer = new CompositeImageContainer(
                 topLeft, topCenter, topRight,
                 middleLeft, middleCenter, middleRight,

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.DataContracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
@@ -91,8 +90,8 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		{
 			_renderer = renderer;
 			_layerFactory = layerFactory;
-			SetStateValue(ControlState.IsEnabled, value: true);
-			SetStateValue(ControlState.IsVisible, value: true);
+			SetStateValue(ControlState.Enabled, value: true);
+			SetStateValue(ControlState.Visible, value: true);
 			_isParentVisible = true;
 			ToolTipInfo = new ToolTipInfo();
 			SkinId = skinId;
@@ -265,7 +264,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		{
 			get
 			{
-				if (GetStateValue(ControlState.IsEnabled))
+				if (GetStateValue(ControlState.Enabled))
 				{
 					return ((IGraphicControl)Parent)?.IsEnabled ?? true;
 				}
@@ -277,7 +276,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 				// nothing, because the effective value is already false.
 				if (IsEnabled != value)
 				{
-					SetStateValue(ControlState.IsEnabled, value);
+					SetStateValue(ControlState.Enabled, value);
 					OnEnabledChanged();
 					Invalidate();
 				}
@@ -292,16 +291,16 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		{
 			get
 			{
-				return _isParentVisible && GetStateValue(ControlState.IsVisible) && !_permanentNotVisible;
+				return _isParentVisible && GetStateValue(ControlState.Visible) && !_permanentNotVisible;
 			}
 			set
 			{
-				if (value != GetStateValue(ControlState.IsVisible))
+				if (value != GetStateValue(ControlState.Visible))
 				{
 					InvalidateLayoutOfParent();
 					checkVisibilityChanged(delegate
 					{
-						SetStateValue(ControlState.IsVisible, value);
+						SetStateValue(ControlState.Visible, value);
 					});
 				}
 				// Also resynchronises the cached parent visibility on every set, even when the own
@@ -1093,7 +1092,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		public override void InvalidateLayout()
 		{
 			SetStateValue(ControlState.LayoutDirty, value: true);
-			if (GetStateValue(ControlState.IsVisible))
+			if (GetStateValue(ControlState.Visible))
 			{
 				if (_layer != null && RootPane is RootPane rootPane)
 				{
@@ -1124,12 +1123,12 @@ namespace DRAREREX.Framework.UI.GraphicControls
 			get
 			{
 				HelpText helpText = base.HelpText;
-				helpText.AddValue("SkinId", SkinId, translate: false);
-				helpText.AddValue("BackgroundImage", BackgroundImage, translate: false);
-				helpText.AddValue("BackgroundColor", BackgroundColor, translate: false);
-				helpText.AddValue("BackgroundAlpha", BackgroundAlpha, translate: false);
-				helpText.AddValue("IsEnabled", IsEnabled, translate: false);
-				helpText.AddValue("IsVisible", IsVisible, translate: false);
+				helpText.AddValue("SkinId", SkinId);
+				helpText.AddValue("BackgroundImage", BackgroundImage);
+				helpText.AddValue("BackgroundColor", BackgroundColor);
+				helpText.AddValue("BackgroundAlpha", BackgroundAlpha);
+				helpText.AddValue("IsEnabled", IsEnabled);
+				helpText.AddValue("IsVisible", IsVisible);
 				HelpText helpText2 = null;
 				if (CompositeBackgroundImage != null)
 				{
@@ -1140,12 +1139,12 @@ namespace DRAREREX.Framework.UI.GraphicControls
 					foreach (string text in names)
 					{
 						CompositeBackgroundImage.GetImageAt((ContentAlignment)Enum.Parse(typeof(ContentAlignment), text), out string image);
-						helpText2.AddValue(text, image, translate: false);
+						helpText2.AddValue(text, image);
 					}
 				}
-				helpText.AddValue("CompositeBackgroundImage", helpText2, translate: false);
-				helpText.AddValue("ToolTipText", ToolTipInfo.Text, translate: false);
-				helpText.AddValue("ToolTipTitle", ToolTipInfo.Title, translate: false);
+				helpText.AddValue("CompositeBackgroundImage", helpText2);
+				helpText.AddValue("ToolTipText", ToolTipInfo.Text);
+				helpText.AddValue("ToolTipTitle", ToolTipInfo.Title);
 				return helpText;
 			}
 		}
@@ -1334,7 +1333,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		/// </summary>
 		public virtual void OnParentEnabledChanged()
 		{
-			if (GetStateValue(ControlState.IsEnabled))
+			if (GetStateValue(ControlState.Enabled))
 			{
 				OnEnabledChanged();
 			}

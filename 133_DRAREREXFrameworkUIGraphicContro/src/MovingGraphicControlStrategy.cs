@@ -437,7 +437,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 			var ctrlCenter = ctrl.Location;
 			ctrlCenter.Offset(ctrl.Width / 2, ctrl.Height / 2);
 
-			var relPoint = _drawingArea.GetInputRelativeCoord(ctrlCenter, out var isValid, adjustToImageBounds: true, isQuadrantSpecific: false);
+			var relPoint = _drawingArea.GetInputRelativeCoord(ctrlCenter, out var isValid, fit: true);
 			if (isValid)
 			{
 				ctrl.RelativeLocation = relPoint;

@@ -400,7 +400,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
         private void setConstraints()
         {
-            _springLayout.DiscardContstraints();
+            _springLayout.DiscardConstraints();
 
             _springLayout.SetConstraint(Edge.Bottom, _viewButton, -Padding.Bottom, Edge.Bottom, this);
             _springLayout.SetConstraint(Edge.Right, _viewButton, 0, Edge.Right, this);

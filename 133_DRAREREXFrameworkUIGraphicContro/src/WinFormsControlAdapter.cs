@@ -20,7 +20,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
         where T : class, IWinFormsControl
     {
         private readonly T _adaptee;
-        private System.Windows.Forms.Control _peerContainer;
+        private global::System.Windows.Forms.Control _peerContainer;
         private readonly IList<IGraphicControl> _parents;
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
         {
             // Maps this control's origin into root coordinates, which are the peer container's
             // client coordinates.
-            _adaptee.Control.Location = ClientPointToRoot(System.Drawing.Point.Empty);
+            _adaptee.Control.Location = this.ClientPointToRoot(global::System.Drawing.Point.Empty);
         }
 
         protected override FragmentProvider UIAProviderFabric()

@@ -1,3 +1,6 @@
+using System.Threading;
+using System.Threading.Tasks;
+
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 
@@ -23,5 +26,11 @@ namespace DRAREREX.BusinessLayer.Utility.AsyncOperations
 		}
 
 		public abstract void Execute();
+
+		public Task ExecuteAsync(CancellationToken token = default)
+		{
+			Execute();
+			return Task.CompletedTask;
+		}
 	}
 }

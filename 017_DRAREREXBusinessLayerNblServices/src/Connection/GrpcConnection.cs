@@ -8,6 +8,7 @@ using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
 using Grpc.Core;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
@@ -38,6 +39,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 		private const string ENTRY_KEY_AUTHORITY = "X-Cloud-Authority";
 		private const string ENTRY_KEY_CONNKEY = "X-Cloud-Connkey";
 		private const string ENTRY_KEY_NBL = "X-Cloud-Nbl";
+		private const string ENTRY_KEY_ACCEPT_LANGUAGE = "accept-language";
 
 		private const string RENEW_SESSION_METHOD_NAME = "RenewSession";
 		private const string RENEW_SESSION2_METHOD_NAME = "RenewSession2";
@@ -48,7 +50,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 		private readonly Subject<GrpcChannelState> _grpcState = new Subject<GrpcChannelState>();
 
 		private GrpcChannelInterceptor _interceptor;
-		private IGrpcInvoker _grpcInvoker;
+		private GrpcInvoker _grpcInvoker;
 		private Metadata.Entry _authToken;
 		private CloudConnectionData _cloudConnectionData;
 
@@ -165,10 +167,25 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 						await DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<CloudConnectionHelper>()
 							.PopulateMetadataAsync(NodeName, Endpoint, _cloudConnectionData, metadata).ConfigureAwait(false);
 					}
+					else if (AuthToken != null)
+					{
+						metadata.Add(AuthToken);
+					}
 
+					if (isSupervisorProxyUsed)
+					{
+						metadata.Add(new Metadata.Entry(ENTRY_KEY_SUPERVISOR_PROXY, NodeName));
+					}
+
+					// Calls other than the authentication and renewal ones wait for a pending renewal.
+					if (!authUri.MethodName.In(RENEW_SESSION_METHOD_NAME, AUTH_METHOD_NAME, RENEW_SESSION2_METHOD_NAME) && RenewSessionTask != null)
+					{
+						await RenewSessionTask.ConfigureAwait(false);
+					}
 				});
 
-			_cleanup.Add(_interceptor = new GrpcChannelInterceptor(CancellationToken, CultureInfo.DefaultThreadCurrentUICulture.ToString()));
+			AcceptLanguage = new Metadata.Entry(ENTRY_KEY_ACCEPT_LANGUAGE, CultureInfo.DefaultThreadCurrentUICulture.ToString());
+			_cleanup.Add(_interceptor = new GrpcChannelInterceptor(CancellationToken, AcceptLanguage.Value));
 			_cleanup.Add(_cancellation);
 
 			if (isCloudConnection)
@@ -253,6 +270,37 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 		}
 
 		public IGrpcInvoker Invoker => _grpcInvoker;
+
+		/// <summary>
+		/// Invoker of one connected channel of the pool, for clients made on a CallInvoker.
+		/// </summary>
+		public CallInvoker CallInvoker => _grpcInvoker.CallInvoker;
+
+		public Metadata.Entry AcceptLanguage { get; private set; }
+
+		public IObservable<Unit> ConnectionFailed => GrpcState.Where(state => state == GrpcChannelState.Failure).Select(_ => Unit.Default);
+
+		public event EventHandler ConnectionReady;
+		public event EventHandler ConnectionIdle;
+
+		/// <summary>
+		/// Raises ConnectionReady when the general channel connects and ConnectionIdle when it
+		/// drops, until the connection is disposed.
+		/// </summary>
+		public void StartWatchDog()
+		{
+			_cleanup.Add(GrpcState.Subscribe(state =>
+			{
+				if (state == GrpcChannelState.Connected)
+				{
+					CallHelper.Call(this, ConnectionReady);
+				}
+				else if (state == GrpcChannelState.Disconnected)
+				{
+					CallHelper.Call(this, ConnectionIdle);
+				}
+			}));
+		}
 		
 		public void SetCloudConnectionData(CloudConnectionData cloudConnectionData)
 		{
@@ -316,7 +364,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 			Interlocked.Increment(ref _cloudIssueCount);
 			try
 			{
-				var isOnline = await DependencyInjector.ServiceLocator.GetInstance<CloudConnectionHelper>()
+				var isOnline = await DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<CloudConnectionHelper>()
 					.IsConnectionOnlineAsync(Endpoint, _cloudConnectionData).ConfigureAwait(false);
 				Log.Trace($"({NodeName}) connection status isOnline:{isOnline} for the cloud connection endpoint:{Endpoint}, domainId:{_cloudConnectionData.DomainId}, connKey:{_cloudConnectionData.CloudConnKey}");
 				if (isOnline)

@@ -161,11 +161,11 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
         _healthCheckHeaders = GrpcChannelInterceptor.GetIgnoreMultiAttemptsHeaderHeader();
 
         // The number of health-check iterations between statistics writes depends on the log
-        // level: 1 for None, 10 for Debug, 5 otherwise.
+        // level: 1 for OFF, 10 for DEBUG, 5 otherwise.
         _statisticBufferSignalCount = DRAREREX.Framework.BaseUtils.Logging.Log.GetCurrentLogLevel() switch
         {
-            LogLevel.None => 1,
-            LogLevel.Debug => 10,
+            LogLevel.OFF => 1,
+            LogLevel.DEBUG => 10,
             _ => 5
         };
 
@@ -715,6 +715,31 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
             Log.Error(exception, $"{_traceId} HealthCheck renew failed, channel={grpcChannel.Id}");
             onConnectionFailed();
         }
+    }
+
+    /// <summary>
+    /// Invoker of the next connected channel of the pool, for clients made on a CallInvoker
+    /// </summary>
+    public CallInvoker CallInvoker => getNextInvoker(GrpcChannelType.Any)?.Invoker;
+
+    /// <summary>
+    /// Выполнить проверку состояния соединения через сервис проверки состояния, или через метод
+    /// domain service, если сервер его не поддерживает
+    /// </summary>
+    private Task<HealthCheckResponse> executeHealthCheckAsync(GrpcChannel channel, int timeoutMs, CancellationToken token)
+    {
+        if (!_isHealthCheckSupported)
+        {
+            return executeHealthCheckObsoleteAsync(channel, timeoutMs, token);
+        }
+
+        return getClient<Health.HealthClient>(channel)
+            .CheckAsync(
+                new HealthCheckRequest(),
+                headers: _healthCheckHeaders,
+                deadline: DeadlineService.ManualDeadline(TimeSpan.FromMilliseconds(timeoutMs)),
+                cancellationToken: token)
+            .ResponseAsync;
     }
 
     /// <summary>

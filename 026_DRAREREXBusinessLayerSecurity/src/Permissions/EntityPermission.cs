@@ -35,6 +35,15 @@ namespace DRAREREX.BusinessLayer.Security.Permissions
 			return new EntityPermission(Entity, Access.Clone(), InheritedAccess?.Clone());
 		}
 
+		/// <summary>
+		/// A subset of a permission on the same entity whose access is not below this one.
+		/// </summary>
+		public bool IsSubsetOf(IPermission target)
+		{
+			Guard.ArgumentNotNull(target, nameof(target));
+			return target is IEntityPermission other && EntityName == other.EntityName && Access.IsSubsetOf(other.Access);
+		}
+
 		public bool Equals(IPermission other)
 		{
 			return other is IEntityPermission other1 && Equals(other1);

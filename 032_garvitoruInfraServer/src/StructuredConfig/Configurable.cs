@@ -31,5 +31,20 @@ namespace garvito.ru.InfraServer.StructuredConfig {
     [ThrowsIdlExceptionAttribute(typeof(Failure))]
     [FromIdlNameAttribute("Apply")]
     void Apply(ConfigurationEditor editor);
+    
+    /// <summary>
+    /// Applies the named parameters at once, without an editor; isMeta marks parameters of the meta
+    /// configuration.
+    /// </summary>
+    [ThrowsIdlExceptionAttribute(typeof(Failure))]
+    [FromIdlNameAttribute("ApplyProperties")]
+    void ApplyProperties([IdlSequenceAttribute(0L)] omg.org.CosTrading._Property[] props, bool isMeta);
+    
+    /// <summary>
+    /// Returns every parameter to its default value; result is the object's report of what it did.
+    /// </summary>
+    [ThrowsIdlExceptionAttribute(typeof(Failure))]
+    [FromIdlNameAttribute("ResetToDefaultProperties")]
+    void ResetToDefaultProperties([StringValueAttribute()] [WideCharAttribute(false)] out string result);
   }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
@@ -29,6 +31,8 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
 			Log.Info("[LoadCamerasCommand].[ctor] load cameras command created. IHost collection count = {0}, priority collection elements count = {1}", _hosts.Count(),
 			         _priorityServerAndCamerasToLoad == null ? 0 : _priorityServerAndCamerasToLoad.Count());
 		}
+
+		public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
 		public void Execute()
 		{

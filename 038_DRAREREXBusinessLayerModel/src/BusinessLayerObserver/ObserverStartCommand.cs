@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.Framework.Utility.Contracts;
 
 namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
@@ -22,5 +24,7 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
                 observer.Start();
             }
         }
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
    }
 }

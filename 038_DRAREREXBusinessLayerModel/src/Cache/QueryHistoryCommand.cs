@@ -1,6 +1,8 @@
 namespace DRAREREX.BusinessLayer.Model.Cache
 {
     using System;
+    using System.Threading;
+    using System.Threading.Tasks;
     using System.Collections.Generic;
     using System.Linq;
     using BusinessLayer.Contracts;
@@ -25,6 +27,8 @@ namespace DRAREREX.BusinessLayer.Model.Cache
         public TimeRange Range { get; private set; }
 
         public event DataEventHandler<IEnumerable<ISystemMessage>> CommandCompleted;
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -48,6 +50,8 @@ namespace DRAREREX.BusinessLayer.Model.Folder
         /// <summary>
         /// Executes this instance.
         /// </summary>
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
+
         public void Execute()
         {
             Log.Debug("[CacheUpdateCommand]: Command execution started.");

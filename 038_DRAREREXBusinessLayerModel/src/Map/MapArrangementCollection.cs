@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Model.Map

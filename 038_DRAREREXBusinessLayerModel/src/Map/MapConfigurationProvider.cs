@@ -6,7 +6,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
     using System.Threading.Tasks;
 
     using Norvivio.Bl.Maps;
-    using Norvivio.Bl.Maps.MapService;
+    using static Norvivio.Bl.Maps.MapService;
 
     using DynamicData.Kernel;
 
@@ -97,7 +97,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         private async Task<IMap[]> getMapsInternalAsync<T>(
             EViewMode viewMode,
             Func<ListMapsResponse, System.Collections.Generic.IList<T>> mapSelector,
-            Func<System.Collections.Generic.IList<T>, System.Threading.CancellationToken, Task<IMap[]>> transformMaps,
+            System.Func<System.Collections.Generic.IList<T>, System.Threading.CancellationToken, Task<IMap[]>> transformMaps,
             System.Threading.CancellationToken token)
         {
             try

@@ -33,7 +33,7 @@ namespace DRAREREX.BusinessLayer.Model.Save
         /// <summary>Logger object for this instance.</summary>
         protected ILogger Log
         {
-            get { return Logging.Log.WithContext(this); }
+            get { return Framework.BaseUtils.Logging.Log.WithContext(this); }
         }
 
         /// <summary>Get flag indicated that some error occurred while saving. </summary>

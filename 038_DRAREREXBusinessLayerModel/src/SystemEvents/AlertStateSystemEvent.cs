@@ -45,8 +45,8 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
                     break;
             }
             CameraId = tt.Camera;
-            // All alert state changes are journaled with the Alarm severity, whatever their state.
-            JournalSeverity = EJournalSeverity.Alarm;
+            // All alert state changes are journaled with the Alert severity, whatever their state.
+            JournalSeverity = EJournalSeverity.Alert;
         }
 
         protected override string GetTimestamp()

@@ -20,8 +20,8 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             InitiatorType = ConcreteEvent.InitiatorType;
             Initiator     = ConcreteEvent.Initiator;
             CameraId      = ConcreteEvent.Camera;
-            // Alerts are always journaled with the Alarm severity.
-            JournalSeverity = EJournalSeverity.Alarm;
+            // Alerts are always journaled with the Alert severity.
+            JournalSeverity = EJournalSeverity.Alert;
         }
 
         public Alert.Types.EInitiatorType InitiatorType { get; }

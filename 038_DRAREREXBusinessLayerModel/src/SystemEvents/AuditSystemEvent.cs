@@ -30,8 +30,8 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
         {
             _components = tt.Components.ToArray();
             _user = tt.User.Name;
-            // Audits are always journaled with the Other severity.
-            JournalSeverity = EJournalSeverity.Other;
+            // Audits are always journaled with the Audit severity.
+            JournalSeverity = EJournalSeverity.Audit;
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Threading;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using Norvivio.Bl.Primitive;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Primitive;
+using TimeRange = Norvivio.Bl.Primitive.TimeRange;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using DRAREREX.BusinessLayer.Contracts;

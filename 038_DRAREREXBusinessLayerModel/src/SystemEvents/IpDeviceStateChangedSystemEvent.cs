@@ -22,7 +22,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             this.State = this.tt.State;
 
             // Offline, Online, unauthorized access and the fan and temperature states, including
-            // their restored forms, are logged as Error; every other state keeps Information.
+            // their restored forms, are logged as Error; every other state keeps Info.
             switch (this.State)
             {
                 case IpDeviceStateChangedEvent.Types.State.Offline:
@@ -37,7 +37,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
                     this.JournalSeverity = EJournalSeverity.Error;
                     break;
                 default:
-                    this.JournalSeverity = EJournalSeverity.Information;
+                    this.JournalSeverity = EJournalSeverity.Info;
                     break;
 
             }

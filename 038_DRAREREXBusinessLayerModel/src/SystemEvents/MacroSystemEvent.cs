@@ -1,6 +1,7 @@
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using static Norvivio.Bl.Events.MacroEvent.Types;
+using EMacroInitiatorType = Norvivio.Bl.Events.MacroEvent.Types.EMacroInitiatorType;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents;
 

@@ -18,10 +18,10 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             Reason = tt.Reason;
             CameraId = tt.Camera;
             EventObject = tt.Telemetry;
-            // Only a failed move raises the severity to Warning; any other reason keeps the
+            // Only a failed move raises the severity to Error; any other reason keeps the
             // default severity.
             if (Reason == PTZEvent.Types.Reason.Fail)
-                JournalSeverity = EJournalSeverity.Warning;
+                JournalSeverity = EJournalSeverity.Error;
         }
 
         /// <summary> Причина перемещения камеры

@@ -22,14 +22,14 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             switch (State)
             {
                 // Whole-disk rotation and a missing or inactive archive both mean recording is at
-                // risk, so both are journaled as faults.
+                // risk, so both are journaled as errors.
                 case StorageVolumeHealth.Types.ESWHealthState.WholeHddRotation:
                 case StorageVolumeHealth.Types.ESWHealthState.ArchiveNotExistsOrNotActive:
-                    JournalSeverity = EJournalSeverity.Fault;
+                    JournalSeverity = EJournalSeverity.Error;
                     break;
-                // Active space management is reported as a warning rather than a fault.
+                // Active space management is journaled as an error too.
                 case StorageVolumeHealth.Types.ESWHealthState.SpaceManagementActive:
-                    JournalSeverity = EJournalSeverity.Warning;
+                    JournalSeverity = EJournalSeverity.Error;
                     break;
             }
         }

@@ -4,6 +4,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
     using System.Linq;
 
     using Norvivio.Bl.Events;
+    using EEventType = Norvivio.Bl.Events.EEventType;
 
     using Google.Protobuf;
 
@@ -44,7 +45,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             }
 
             this.Subjects = blEvent.Subjects.ToArray();
-            this.JournalSeverity = EJournalSeverity.Information;
+            this.JournalSeverity = EJournalSeverity.Info;
 
             // Every event starts with priority 1, and Priority has no setter, so this value is
             // never changed.

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Primitive;
+using TimeRange = Norvivio.Bl.Primitive.TimeRange;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.Framework.Utility;

@@ -5,7 +5,7 @@ using Norvivio.Bl.Events;
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {
 	/// <summary>
-	/// Every user lockout is logged as Critical.
+	/// Every user lockout is logged as Audit.
 	/// </summary>
 	public sealed class UserLockedSystemEvent : SystemEvent<UserLockedEvent>
 	{
@@ -16,7 +16,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 		{
 			_user = tt.Username;
 
-			JournalSeverity = EJournalSeverity.Critical;
+			JournalSeverity = EJournalSeverity.Audit;
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Norvivio.Bl.Domain;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Primitive;
+using TimeRange = Norvivio.Bl.Primitive.TimeRange;
 using DetectorEvent = Norvivio.Bl.Events.DetectorEvent;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;

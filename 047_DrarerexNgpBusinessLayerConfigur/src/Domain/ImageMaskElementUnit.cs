@@ -4,7 +4,6 @@ using Drarerex.Ngp.BusinessLayer.Configuration.DetectorPrimitives;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain.PropertyDescriptors;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
 {

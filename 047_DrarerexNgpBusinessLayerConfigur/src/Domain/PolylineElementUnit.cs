@@ -8,7 +8,6 @@ using System.Globalization;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain.PropertyDescriptors;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
 {

@@ -35,7 +35,7 @@ namespace NotificationConfigurators
 		/// Adds a single e-mail module offer carrying only the display name; dependencies are not
 		/// touched.
 		/// </summary>
-		public void FillOffers(IList<ServiceOffer> offers, IList<string> dependencies, string displayName)
+		public void FillOffers(IList<OfferBase> offers, IList<string> dependencies, string displayName)
 		{
 			Offers.EMailModule offer = new Offers.EMailModule();
 			offer.friendly_name = displayName;

@@ -18,7 +18,7 @@ namespace NotificationConfigurators
 		/// Publishes one GSM module offer named after the unit; the dependencies list is left
 		/// unchanged.
 		/// </summary>
-		public void FillOffers(IList<ServiceOffer> offers, IList<string> dependencies, string displayName)
+		public void FillOffers(IList<OfferBase> offers, IList<string> dependencies, string displayName)
 		{
 			Offers.GSMModule offer = new Offers.GSMModule();
 			offer.friendly_name = displayName;

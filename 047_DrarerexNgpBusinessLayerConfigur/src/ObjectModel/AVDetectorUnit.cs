@@ -80,7 +80,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// Subscribes to its own PropertyChanged so Source and DataSupplier stay mirrored and
         /// restart-relevant edits are flagged.
         /// </summary>
-        public AVDetectorUnit(IAdminHelper adminHelper, string accessPoint, CameraStreamEnum cameraStream, bool cameraStreamReadOnly
+        public AVDetectorUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, CameraStreamEnum cameraStream, bool cameraStreamReadOnly
 			, bool cameraStreamVisible, ILicenseRestrictionCheckerInternal licenseRestrictionChecker, TradingHelper trading, bool shouldVmdaWrite
             , bool enableRealtimeRecognition, bool enableRealtimeRecognitionFaceExternal, bool shouldMaskWrite, RealtimeRecognizerUnit rrUnit
             , string cameraName)
@@ -97,7 +97,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		}
 
 		public AVDetectorUnit(string mediaOrigin, string mediaSource, string accessPoint, string driverName, Version driverVersion, string typeName, string eventChannel
-			, IAdminHelper adminHelper, bool cameraStreamReadOnly, bool cameraStreamVisible, bool separateProcess, ILicenseRestrictionCheckerInternal licenseRestrictionChecker, TradingHelper trading)
+			, GuiClient.AdminClientHelper adminHelper, bool cameraStreamReadOnly, bool cameraStreamVisible, bool separateProcess, ILicenseRestrictionCheckerInternal licenseRestrictionChecker, TradingHelper trading)
 			: base(mediaOrigin, mediaSource, accessPoint, driverName, driverVersion, typeName, eventChannel, adminHelper, licenseRestrictionChecker, trading, "")
 		{
 			// When the stream is editable and the detector type takes local events, the stream

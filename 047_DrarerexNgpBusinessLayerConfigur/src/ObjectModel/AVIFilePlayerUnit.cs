@@ -7,7 +7,6 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     using ConfiguratorInterface;
     using MMSS_CONF_GUI;
     using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-    using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.Enums;
     using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
     using omg.org.CosTrading;
     using garvito.ngp.Common;
@@ -53,7 +52,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// in offer announcements.</param>
         /// <param name="eventChannel">Event channel of the notifier.</param>
         /// <param name="isCreation">True if the object is being created; otherwise it is loaded.</param>
-        public AVIFilePlayerUnit(IAdminHelper adminHelper, string stateControl, string linkedComponent,
+        public AVIFilePlayerUnit(GuiClient.AdminClientHelper adminHelper, string stateControl, string linkedComponent,
                                  string eventChannel, bool isCreation = false)
             : base(isCreation, ObjectName.Parse(stateControl).ReplaceAccessPoint(string.Empty).ToString(), adminHelper)
         {
@@ -192,7 +191,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         {
             var thisObjectName = ObjectName.Parse(GetUid()).ReplaceAccessPoint(string.Empty);
 
-            ServiceOffer endpointSrcOffer;
+            OfferBase endpointSrcOffer;
             // Any decode mode other than NotDecode advertises WAV output; NotDecode advertises
             // MPEG.
             if (_config.Decode != DecodeEnum.NotDecode)
@@ -207,7 +206,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             // The notifier offer always marks this player as a global notifier.
             const string isGlobalNotifier = "true";
 
-            ServiceOffer stateControlNotifierOffer =
+            OfferBase stateControlNotifierOffer =
                 new Offers.AudioNotifierStateControl(
                     string.Empty,
                     _linkedComponent,

@@ -16,7 +16,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		private MMSS_CONF_GUI.EncoderConfig _config = new MMSS_CONF_GUI.EncoderConfig();
 		private string _origin = String.Empty;
 
-		public AdaptiveStreamUnit(string accessPoint, string origin, string source, IAdminHelper adminHelper, bool isCreation = false)
+		public AdaptiveStreamUnit(string accessPoint, string origin, string source, GuiClient.AdminClientHelper adminHelper, bool isCreation = false)
 			: base(isCreation, accessPoint, adminHelper)
 		{
 			// The origin is stored as given here, while the Origin setter qualifies it; Load may
@@ -176,7 +176,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		/// </summary>
 		protected override IEnumerable<garvito.ru.InfraServer._New.SOffer> getOffers()
 		{
-			return new List<ServiceOffer>
+			return new List<OfferBase>
 			{
 				new Offers.VideoSource("video", true, _origin, _config.source), 
 			}.ConvertToOffers(_objectName.ReplaceAccessPoint(String.Empty));

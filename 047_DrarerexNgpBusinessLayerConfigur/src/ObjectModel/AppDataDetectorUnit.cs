@@ -21,13 +21,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// Passes false for the two trailing base flags, which AVDetectorUnit fills from
         /// shouldVmdaWrite and shouldMaskWrite.
         /// </summary>
-        public AppDataDetectorUnit(IAdminHelper adminHelper, string accessPoint, TradingHelper tradingHelper, ILicenseRestrictionCheckerInternal licenseRetrictionChecker)
+        public AppDataDetectorUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, TradingHelper tradingHelper, ILicenseRestrictionCheckerInternal licenseRetrictionChecker)
             : base(adminHelper, accessPoint, licenseRetrictionChecker, tradingHelper, false, false)
         {
         }
 
         public AppDataDetectorUnit(string mediaOrigin, string mediaSource, string accessPoint, string driverName, Version driverVersion, string typeName, string eventChannel, 
-            IAdminHelper adminHelper, TradingHelper tradingHelper, ILicenseRestrictionCheckerInternal licenseRestrictionChecker, string parentsSource)
+            GuiClient.AdminClientHelper adminHelper, TradingHelper tradingHelper, ILicenseRestrictionCheckerInternal licenseRestrictionChecker, string parentsSource)
 			: base(mediaOrigin, mediaSource, accessPoint, driverName, driverVersion, typeName, eventChannel, adminHelper,  licenseRestrictionChecker, tradingHelper, parentsSource) 
         {
 		}

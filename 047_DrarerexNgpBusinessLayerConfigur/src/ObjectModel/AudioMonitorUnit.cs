@@ -36,7 +36,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// All new objects depending from this one will be created for host specified in adminHelper.
         /// </param>
         /// <param name="accessPoint">Full AudioMonitor name.</param>
-        public AudioMonitorUnit(IAdminHelper adminHelper, string accessPoint)
+        public AudioMonitorUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint)
             : base(adminHelper, accessPoint, false)
         {
             // This constructor attaches to an existing object, so its parameters are loaded at
@@ -53,7 +53,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// <param name="accessPoint">Full AudioMonitor name.</param>
         /// <param name="source">Audio source.</param>
         /// <param name="playMode">Play mode.</param>
-        public AudioMonitorUnit(IAdminHelper adminHelper, string accessPoint, string source, string playMode)
+        public AudioMonitorUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, string source, string playMode)
             : base(adminHelper, accessPoint, true)
         {
             // A newly created monitor starts at full volume, 100, at the top of the allowed 0-100

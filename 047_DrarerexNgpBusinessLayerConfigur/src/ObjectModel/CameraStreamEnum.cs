@@ -1,6 +1,4 @@
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IO.Internal;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IO;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using ConfiguratorInterface;
-using InfraServer_cs;
 using garvito.ngp.Common;
-using garvito.ngp.Common.Boost;
 using garvito.ngp.Common.Config;
 using garvito.ru.InfraServer._New;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
@@ -19,7 +17,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     /// </summary>
     public abstract class DecoderUnit : NgpApplicationUnit
     {
-        protected abstract ServiceOffer SourceEndpointOffer { get; }
+        protected abstract OfferBase SourceEndpointOffer { get; }
 
         /// <summary>
         /// LoadFinished replaces this object and SavingStarted hands the same reference back, so
@@ -31,7 +29,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// </summary>
         protected string _origin = String.Empty;
 
-        protected DecoderUnit(IAdminHelper adminHelper, string accessPoint, bool isCreation = false)
+        protected DecoderUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, bool isCreation = false)
             : base(isCreation, accessPoint, adminHelper)
         {
         }
@@ -179,13 +177,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// The base gets isCreation = !load. Load runs only for existing units, and only after the
         /// base constructor has finished.
         /// </summary>
-        public VideoDecoderUnit(IAdminHelper adminHelper, string accessPoint, bool load = false)
+        public VideoDecoderUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, bool load = false)
             : base(adminHelper, accessPoint, !load)
         {
             if (load) { Load(); }
         }
 
-        protected override ServiceOffer SourceEndpointOffer
+        protected override OfferBase SourceEndpointOffer
         {
             // The video offer carries the raw source name. The audio offer below passes only the
             // origin.
@@ -196,13 +194,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     [NgpApplication("AudioDecoder", "APP_HOST.Decoder", typeof(MMSS_CONF_GUI.DecoderConfig))]
     public sealed class AudioDecoderUnit : DecoderUnit
     {
-        public AudioDecoderUnit(IAdminHelper adminHelper, string accessPoint, bool load = false)
+        public AudioDecoderUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, bool load = false)
             : base(adminHelper, accessPoint, !load)
         {
             if (load) { Load(); }
         }
 
-        protected override ServiceOffer SourceEndpointOffer
+        protected override OfferBase SourceEndpointOffer
         {
             get { return new Offers.AudioSource("audio/x-wav", false, _origin); }
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
-using Drarerex.NGP.Offers.Properties;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ComponentModel;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
@@ -9,10 +8,8 @@ using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using omg.org.CosNaming;
 using omg.org.CosTrading;
-using Offers = Drarerex.NGP.Offers;
 using System;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Utils;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Config;
 using garvito.ngp.Common.Logging;
@@ -78,7 +75,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         private string _guid = System.Guid.NewGuid().ToString();
         private readonly object _lockThis = new object();
 
-        protected Detector2BaseUnit(IAdminHelper adminHelper,
+        protected Detector2BaseUnit(GuiClient.AdminClientHelper adminHelper,
                                     string accessPoint,
                                     
                                     ILicenseRestrictionCheckerInternal licenseCheckerInternal,
@@ -203,11 +200,11 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             return OfferBase.ConvertToOffers(MakeOffers(), _objectName);
         }
 
-        private ServiceOffer[] MakeOffers()
+        private OfferBase[] MakeOffers()
         {
             var ds = NamesConverter.Unqualify(DataSupplier);
             var guid = GetUid();
-            var offers = new List<ServiceOffer>();
+            var offers = new List<OfferBase>();
 
             // Each event kind the detector raises publishes one data source. All of them share the
             // same access point "<uid>/EventSupplier" and differ only in name and mime type.

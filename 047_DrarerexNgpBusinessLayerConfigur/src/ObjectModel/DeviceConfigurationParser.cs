@@ -406,7 +406,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             codecProp.AddPropertyValue(codecPv);
             codecProp.Commite();
 
-            var fpsProp = new UnitProperty("fps", typeof(int), "fps", 30, isReadonly: true);
+            var fpsProp = new UnitProperty("fps", typeof(int), "fps", 30, isReadOnly: true);
             fpsProp.SetRange(new Range(30, 30));
 
             var resolutionProp = new EnumeratedUnitProperty("resolution", typeof(string));

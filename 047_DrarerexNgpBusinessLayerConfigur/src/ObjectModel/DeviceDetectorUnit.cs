@@ -239,31 +239,31 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		/// Each offer is tagged with this detector's uid, so its data can be traced back to the
 		/// detector.
 		/// </summary>
-		private ServiceOffer getMaskOffer(string dataSupplier)
+		private OfferBase getMaskOffer(string dataSupplier)
 		{
 			string accessPointAddress = String.Format("mask:{0}", AccessPointIdentifierSuffix);
 			return new ApplicationDataSource(accessPointAddress, dataSupplier, "application/mask", GetUid());
 		}
 
-		private ServiceOffer getVmdaOffer(string dataSupplier)
+		private OfferBase getVmdaOffer(string dataSupplier)
 		{
 			string accessPointAddress = String.Format("vmda:{0}", AccessPointIdentifierSuffix);
 			return new ApplicationDataSource(accessPointAddress, dataSupplier, "application/vmda", GetUid());
 		}
 
-		private ServiceOffer getHumanBoneOffer(string dataSupplier)
+		private OfferBase getHumanBoneOffer(string dataSupplier)
 		{
 			string accessPointAddress = String.Format("humanBone:{0}", AccessPointIdentifierSuffix);
 			return new ApplicationDataSource(accessPointAddress, dataSupplier, "application/humanBone", GetUid());
 		}
 
-		private ServiceOffer getTemperatureMatrixOffer(string dataSupplier)
+		private OfferBase getTemperatureMatrixOffer(string dataSupplier)
 		{
 			string accessPointAddress = String.Format("temperatureMatrix:{0}", AccessPointIdentifierSuffix);
 			return new ApplicationDataSource(accessPointAddress, dataSupplier, "application/temperatureMatrix", GetUid());
 		}
 
-		private ServiceOffer getDepthMaskOffer(string dataSupplier)
+		private OfferBase getDepthMaskOffer(string dataSupplier)
 		{
 			string accessPointAddress = String.Format("depthMask:{0}", AccessPointIdentifierSuffix);
 			return new ApplicationDataSource(accessPointAddress, dataSupplier, "application/depthMask", GetUid());
@@ -298,7 +298,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		/// </summary>
 		public override string GetUid()
 		{
-			return ServiceOffer.ConstructAccessPoint(new DetectorEventSupplier(AccessPointIdentifierSuffix, String.Empty, true), NgpApplication.GetUid());
+			return OfferBase.ConstructAccessPoint(new DetectorEventSupplier(AccessPointIdentifierSuffix, String.Empty, true), NgpApplication.GetUid());
 		}
 
 		[Browsable(false)]
@@ -394,27 +394,27 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 			if (_isTrackerDetector)
 			{
 				var offer = getVmdaOffer(String.Empty);
-				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.Vmda, ServiceOffer.ConstructAccessPoint(offer, NgpApplication.GetUid())));
+				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.Vmda, OfferBase.ConstructAccessPoint(offer, NgpApplication.GetUid())));
 			}
 			if (_isHumanBoneDetector)
 			{
 				var offer = getHumanBoneOffer(String.Empty);
-				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.HumanBone, ServiceOffer.ConstructAccessPoint(offer, NgpApplication.GetUid())));
+				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.HumanBone, OfferBase.ConstructAccessPoint(offer, NgpApplication.GetUid())));
 			}
 			if (IsMaskDetector)
 			{
 				var offer = getMaskOffer(String.Empty);
-				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.Mask, ServiceOffer.ConstructAccessPoint(offer, NgpApplication.GetUid())));
+				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.Mask, OfferBase.ConstructAccessPoint(offer, NgpApplication.GetUid())));
 			}
 			if (IsTemperatureMatrixDetector)
 			{
 				var offer = getTemperatureMatrixOffer(String.Empty);
-				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.TemperatureMatrix, ServiceOffer.ConstructAccessPoint(offer, NgpApplication.GetUid())));
+				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.TemperatureMatrix, OfferBase.ConstructAccessPoint(offer, NgpApplication.GetUid())));
 			}
 			if (IsDepthMaskDetector)
 			{
 				var offer = getDepthMaskOffer(String.Empty);
-				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.DepthMask, ServiceOffer.ConstructAccessPoint(offer, NgpApplication.GetUid())));
+				endpoints.Add(new TypedEndpoint(garvito.ngp.Common.AppDataType.DepthMask, OfferBase.ConstructAccessPoint(offer, NgpApplication.GetUid())));
 			}
 			return endpoints.ToArray();
 		}

@@ -3,11 +3,10 @@ using System.ComponentModel;
 using System.Linq;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ComponentModel;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DynamicLocalization;
-using Drarerex.Ngp.common;
 using garvito.ngp.Common;
 using ConfiguratorInterface;
 using NGPConfiguration = Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
@@ -287,15 +286,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// <summary>
         /// Pre-order: this node's offer first, then each child's subtree.
         /// </summary>
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
-            var result = new List<ServiceOffer>();
+            var result = new List<OfferBase>();
             result.Add(getOffer());
             result.AddRange(ChildNodes.SelectMany(n => n.GetOffers()));
             return result.ToArray();
         }
 
-        private ServiceOffer getOffer()
+        private OfferBase getOffer()
         {
             var so = new DeviceNode();
             so.friendly_name = DisplayName;
@@ -305,7 +304,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             so.parent_access_point =
                 parentDeviceNodeUnit != null ? parentDeviceNodeUnit.getOffer().access_point : string.Empty;
             so.id = string.Format("deviceNode.{0}", Uid);
-            so.access_point = ServiceOffer.ConstructAccessPoint(so, NgpApplication.GetUid());
+            so.access_point = OfferBase.ConstructAccessPoint(so, NgpApplication.GetUid());
             return so;
         }
 

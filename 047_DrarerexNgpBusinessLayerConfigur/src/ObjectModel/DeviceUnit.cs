@@ -10,23 +10,17 @@ using System.Text;
 using ConfiguratorInterface;
 using GuiClient;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ComponentModel;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Config;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.DeviceConfiguration;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
-using Drarerex.Ngp.BusinessLayer.Configuration.Parser.CosSupport;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using omg.org.CORBA;
 using omg.org.CosTrading;
-using omg.org.PropertyService;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Config;
-using garvito.ngp.Common.ConfigurationRepository;
 using garvito.ngp.Common.Logging;
-using garvito.ngp.Common.ObjectModel.Extensions;
-using garvito.ngp.Common.WpfControls.Forms;
 using garvito.ru.Equipment.Observer_package;
 using garvito.ru.InfraServer;
 using garvito.ru.InfraServer._New;
@@ -764,7 +758,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         #region Constructors
 
-        public DeviceUnit(string accessPoint, IAdminHelper adminHelper, TradingHelper tradingHelper,
+        public DeviceUnit(string accessPoint, GuiClient.AdminClientHelper adminHelper, TradingHelper tradingHelper,
             ILicenseRestrictionCheckerInternal licenseRestrictionChecker
             )
             : base(false, accessPoint, adminHelper, adminHelper.ConfigContainer)
@@ -792,7 +786,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             string password,
             string firmware,
             string eventChannel,
-            IAdminHelper adminHelper,
+            GuiClient.AdminClientHelper adminHelper,
             TradingHelper tradingHelper,
             ILicenseRestrictionCheckerInternal liceniseRestrictionChecker)
             : base(true, accessPoint, adminHelper, adminHelper.ConfigContainer)
@@ -1253,7 +1247,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         protected override IEnumerable<SOffer> getOffers()
         {
-            List<ServiceOffer> offers = new List<ServiceOffer>();
+            List<OfferBase> offers = new List<OfferBase>();
             foreach (VideoChannelUnit channel in VideoChannels)
             {
                 offers.AddRange(channel.GetOffers());

@@ -1,7 +1,5 @@
 using ConfiguratorInterface;
-using Drarerex.Ngp.BusinessLayer.Configuration.Shared.ObjectModel;
 using garvito.ngp.Common.Config;
-using Offers = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.ConfigurationOffers.Ip.Main;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 {
@@ -23,12 +21,12 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             _id = id;
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
             return new[] { getOffer() };
         }
 
-        private ServiceOffer getOffer()
+        private OfferBase getOffer()
         {
             var deviceNode = new Offers.DeviceNode();
             deviceNode.friendly_name = DisplayName;
@@ -38,7 +36,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             deviceNode.id = _isAcfa ? NgpApplication.GetUid() : $"discovered.{_id}";
             // For gRPC devices the access point is the bare application uid. Otherwise it is
             // constructed from the offer, which is why id must be set on the line above first.
-            deviceNode.access_point = _isAcfa ? NgpApplication.GetUid() : ServiceOffer.ConstructAccessPoint(deviceNode, NgpApplication.GetUid());
+            deviceNode.access_point = _isAcfa ? NgpApplication.GetUid() : OfferBase.ConstructAccessPoint(deviceNode, NgpApplication.GetUid());
             return deviceNode;
         }
     }

@@ -2,13 +2,10 @@ using System.ComponentModel;
 using System.Linq;
 using ConfiguratorInterface;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.ConfigurationOffers.GuiToMmss;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
-using Drarerex.Ngp.BusinessLayer.Configuration.Shared.ObjectModel;
 using garvito.ngp.Common;
 using System.Collections.Generic;
 
-using Offers = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.ConfigurationOffers.Ip.Sources;
 using garvito.ngp.Common.Logging;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
@@ -35,7 +32,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             _id = unitType.Index;
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
             // Only a DeviceUnit has channels and microphones. Any other parent yields no offers at
             // all, not even the multimedia storage offer.
@@ -43,10 +40,10 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             if (device == null)
             {
-                return new ServiceOffer[0];
+                return new OfferBase[0];
             }
 
-            List<ServiceOffer> offers = new List<ServiceOffer>();
+            List<OfferBase> offers = new List<OfferBase>();
 
             string storageAccessPoint = EmbeddedStorageAccesPoint();
            
@@ -86,7 +83,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     videoChannel.GetUid(),
                     "video/h264",
                     videoChannel.GetUid(), storageAccessPoint, string.Empty, string.Empty);
-                videoOffer.access_point = ServiceOffer.ConstructAccessPoint(videoOffer, NgpApplication.GetUid());
+                videoOffer.access_point = OfferBase.ConstructAccessPoint(videoOffer, NgpApplication.GetUid());
                 offers.Add(videoOffer);
 
                 //audio
@@ -100,7 +97,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                         microphone.GetUid(),
                         "application/audio",
                         microphone.GetUid(), storageAccessPoint, string.Empty, string.Empty);
-                    audioOffer.access_point = ServiceOffer.ConstructAccessPoint(audioOffer, NgpApplication.GetUid());
+                    audioOffer.access_point = OfferBase.ConstructAccessPoint(audioOffer, NgpApplication.GetUid());
                     offers.Add(audioOffer);
                 }
             }
@@ -117,7 +114,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// </summary>
         public override string GetUid()
         {
-            return ServiceOffer.ConstructAccessPoint(createMultimediaOffer(), NgpApplication.GetUid());
+            return OfferBase.ConstructAccessPoint(createMultimediaOffer(), NgpApplication.GetUid());
         }
 
         /// <summary>

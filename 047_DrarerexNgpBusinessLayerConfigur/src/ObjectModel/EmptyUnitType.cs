@@ -3,10 +3,8 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using garvito.ngp.Common;
 
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IntegrationEngine;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
-using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo.Genes;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel

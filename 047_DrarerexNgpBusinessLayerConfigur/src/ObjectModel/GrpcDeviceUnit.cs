@@ -9,7 +9,6 @@ using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.DeviceConfiguration;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Config;
-using garvito.ngp.Common.Json;
 using garvito.ru.InfraServer._New;
 using System.ComponentModel;
 
@@ -47,7 +46,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             set { Children.SetUnitCollection(value); }
         }
 
-        public GrpcDeviceUnit(string accessPoint, IAdminHelper adminHelper, TradingHelper tradingHelper,
+        public GrpcDeviceUnit(string accessPoint, GuiClient.AdminClientHelper adminHelper, TradingHelper tradingHelper,
             ILicenseRestrictionCheckerInternal licenseRestrictionChecker)
             : base(accessPoint, adminHelper, tradingHelper, licenseRestrictionChecker)
         {
@@ -57,7 +56,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         public GrpcDeviceUnit(string accessPoint, string driverName, Version version, string vendor, string model,
             string deviceDescription, string login, string password, string firmware,
-            string eventChannel, IAdminHelper adminHelper, TradingHelper tradingHelper,
+            string eventChannel, GuiClient.AdminClientHelper adminHelper, TradingHelper tradingHelper,
             ILicenseRestrictionCheckerInternal liceniseRestrictionChecker)
             : base(accessPoint, driverName, version, vendor, model, deviceDescription, login, password, firmware, eventChannel, adminHelper,
                 tradingHelper, liceniseRestrictionChecker)
@@ -79,7 +78,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         protected override IEnumerable<SOffer> getOffers()
         {
-            List<ServiceOffer> offers = new List<ServiceOffer>();
+            List<OfferBase> offers = new List<OfferBase>();
             foreach (var node in GrpcNodes)
             {
                 offers.AddRange(node.GetOffers());
@@ -251,7 +250,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     {
                         // Returning without setting isComplete makes the while loop call the
                         // repository again.
-                        if (e is ConfigRepository_package.XRetry) return;
+                        if (e is garvito.ru.InfraServer._New.ConfigRepository_package.XRetry) return;
                         isComplete = true;
                     });
             }

@@ -3,9 +3,8 @@ using System.ComponentModel;
 using System.Linq;
 using ConfiguratorInterface;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.Offers;
+using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
-using Drarerex.Ngp.common;
 using garvito.ngp.Common;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
@@ -45,15 +44,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             }
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
-            var result = new List<ServiceOffer>();
+            var result = new List<OfferBase>();
             result.Add(getOffer());
             result.AddRange(ChildNodes.SelectMany(n => n.GetOffers()));
             return result.ToArray();
         }
 
-        private ServiceOffer getOffer()
+        private OfferBase getOffer()
         {
             var so = new DeviceNode();
             // Falls back to the dotted id when no display name is set.

@@ -36,13 +36,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// </summary>
         private Dictionary<string, string> _modemFromPort = new Dictionary<string, string>();
         private Dictionary<string, string> _portFromModem = new Dictionary<string, string>();
-        private delegate void AsyncDiscoverModems(IAdminHelper admin);
+        private delegate void AsyncDiscoverModems(GuiClient.AdminClientHelper admin);
 
         /// <summary>
         /// Loads the stored config before building the port maps, so PortName can resolve the saved
         /// port as soon as the object exists.
         /// </summary>
-        public GsmNotifierUnit(Dictionary<string, string> gsmPorts, List<string> serialPorts, IAdminHelper adminHelper, string accessPoint, bool isCreation = false)
+        public GsmNotifierUnit(Dictionary<string, string> gsmPorts, List<string> serialPorts, GuiClient.AdminClientHelper adminHelper, string accessPoint, bool isCreation = false)
 			: base(adminHelper, accessPoint, isCreation)
         {
             if (!isCreation)
@@ -436,7 +436,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         protected override IEnumerable<SOffer> getOffers()
         {
-            var offers = new List<ServiceOffer>();
+            var offers = new List<OfferBase>();
             var certificateFiles = new List<string>();
             _config.FillOffers(offers, certificateFiles, DisplayNameLong);
 

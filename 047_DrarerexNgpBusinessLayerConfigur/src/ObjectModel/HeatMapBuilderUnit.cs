@@ -6,7 +6,6 @@ using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Config;
 using garvito.ru.InfraServer._New;
-using Offers = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.ConfigurationOffers.Ip.Monitoring;
 using ConfiguratorInterface;
 using MMSS_CONF_GUI;
 
@@ -23,7 +22,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         private ObservableCollection<KeyValuePair<string, MaskConfig>> _sources = new ObservableCollection<KeyValuePair<string, MaskConfig>>();
         private HeatMapConfig _config = new HeatMapConfig();
 
-        public HeatMapBuilderUnit(string accessPoint, TradingHelper tradingHelper, IAdminHelper adminHelper, bool isCreating = false)
+        public HeatMapBuilderUnit(string accessPoint, TradingHelper tradingHelper, GuiClient.AdminClientHelper adminHelper, bool isCreating = false)
             : base(isCreating, accessPoint, adminHelper)
         {
             _tradingHelper = tradingHelper;

@@ -20,7 +20,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     )]
     public sealed class HumanBoneDetectorUnit : Detector2BaseUnit
     {
-        public HumanBoneDetectorUnit(IAdminHelper adminHelper, string accessPoint, TradingHelper tradingHelper, ILicenseRestrictionCheckerInternal licenseRetrictionChecker)
+        public HumanBoneDetectorUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, TradingHelper tradingHelper, ILicenseRestrictionCheckerInternal licenseRetrictionChecker)
             : base(adminHelper, accessPoint, licenseRetrictionChecker, tradingHelper, false, false) { }
 
         public HumanBoneDetectorUnit
@@ -32,7 +32,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             Version driverVersion,
             string typeName,
             string eventChannel,
-            IAdminHelper      adminHelper,
+            GuiClient.AdminClientHelper      adminHelper,
             TradingHelper     tradingHelper,
             ILicenseRestrictionCheckerInternal licenseRestrictionChecker,
             string parentsSource

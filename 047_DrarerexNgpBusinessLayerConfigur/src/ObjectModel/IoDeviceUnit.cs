@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.Linq;
 using ConfiguratorInterface;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.Detectors;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Logging;
-using Offers = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel.ConfigurationOffers.Ip.Sensors;
 using garvito.ngp.Component;
 
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
@@ -48,9 +46,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         #region RelatedBaseUnit Members
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
-            var offers = new List<ServiceOffer>();
+            var offers = new List<OfferBase>();
 
             offers.Add(getOffer());
 
@@ -66,7 +64,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             return offers.ToArray();
         }
 
-        private ServiceOffer getOffer()
+        private OfferBase getOffer()
         {
             // The interface id uses the unit index, so offers are unique per device only while
             // indexes are unique.

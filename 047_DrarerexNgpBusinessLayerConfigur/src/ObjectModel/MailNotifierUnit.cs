@@ -21,7 +21,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// An existing module loads its stored configuration here. A newly created one keeps the
         /// defaults of a fresh EMailModuleConfig until it is saved.
         /// </summary>
-        public MailNotifierUnit(IAdminHelper adminHelper, string accessPoint, bool isCreation = false)
+        public MailNotifierUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, bool isCreation = false)
             : base(adminHelper, accessPoint, isCreation)
         {
             if (!isCreation)
@@ -340,7 +340,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// </summary>
         protected override IEnumerable<SOffer> getOffers()
         {
-            var offers = new List<ServiceOffer>();
+            var offers = new List<OfferBase>();
             var certificateFiles = new List<string>();
             _config.FillOffers(offers, certificateFiles, DisplayNameLong);
             

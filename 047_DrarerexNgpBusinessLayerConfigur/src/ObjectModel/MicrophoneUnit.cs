@@ -28,12 +28,12 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// Publishes exactly one audio source. Any codec other than "PCM", including the empty
         /// string returned when no "audioCodec" property exists, sets the third argument to true.
         /// </summary>
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
             AudioSource offer = new AudioSource(
                 string.Format("audio:{0}", Id), "application/audio", Codec != "PCM", string.Empty);
             offer.friendly_name = DisplayNameLong;
-            return new ServiceOffer[]{offer};
+            return new OfferBase[]{offer};
         }
 
         #region Закрытые методы

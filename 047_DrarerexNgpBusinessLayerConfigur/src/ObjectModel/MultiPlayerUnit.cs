@@ -14,7 +14,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     /// </summary>
     public sealed class MultiPlayerUnit : BaseUnit
     {
-        private readonly IAdminHelper _adminHelper;
+        private readonly GuiClient.AdminClientHelper _adminHelper;
         private readonly string _linkedComponent;
         private readonly string _eventChannel;
         private IList<garvito.ngp.Common.Lazy<AVIFilePlayerUnit>> _players = new List<garvito.ngp.Common.Lazy<AVIFilePlayerUnit>>();
@@ -23,7 +23,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// objects.
         /// </summary>
         private IList<garvito.ngp.Common.Lazy<AVIFilePlayerUnit>> _deletes = new List<garvito.ngp.Common.Lazy<AVIFilePlayerUnit>>();
-        public MultiPlayerUnit(IAdminHelper adminHelper, string linkedComponent, string eventChannel):
+        public MultiPlayerUnit(GuiClient.AdminClientHelper adminHelper, string linkedComponent, string eventChannel):
             base(null)
         {
             _adminHelper = adminHelper;

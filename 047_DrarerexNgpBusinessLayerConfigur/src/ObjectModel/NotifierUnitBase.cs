@@ -8,7 +8,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     /// </summary>
     public abstract class NotifierUnitBase : NgpApplicationUnit
     {
-        protected NotifierUnitBase(IAdminHelper adminHelper, string accessPoint, bool isCreation = false) 
+        protected NotifierUnitBase(GuiClient.AdminClientHelper adminHelper, string accessPoint, bool isCreation = false) 
 			: base(isCreation, accessPoint, adminHelper)
         {
         }

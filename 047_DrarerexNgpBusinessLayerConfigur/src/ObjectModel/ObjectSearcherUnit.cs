@@ -16,7 +16,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     public sealed class ObjectSearcherUnit : NgpApplicationUnit
     {
         private ObjectSearcherConfig _config = new ObjectSearcherConfig();
-        public ObjectSearcherUnit(string accessPoint, IAdminHelper adminHelper)
+        public ObjectSearcherUnit(string accessPoint, GuiClient.AdminClientHelper adminHelper)
           : base(false, accessPoint, adminHelper, adminHelper.ConfigContainer)
         {
             // Settings are loaded as soon as the unit is built, so a new instance always starts

@@ -1,5 +1,4 @@
 using garvito.ngp.Common;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Methods;
 using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Localization;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
@@ -8,7 +7,6 @@ using garvito.ngp.Common.Config;
 using omg.org.CosNaming;
 using omg.org.CosTrading;
 using garvito.ru.InfraServer._New;
-using garvito.ru.InfraServer._New.CORBAAdapters;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel;
 using System;
 using System.Collections.Generic;
@@ -26,7 +24,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
     {
         protected OfflineAnalyticsConfig _data = new OfflineAnalyticsConfig();
 
-        public OfflineAnalyticsUnit(IAdminHelper adminHelper, string accessPoint, bool isCreation = false)
+        public OfflineAnalyticsUnit(GuiClient.AdminClientHelper adminHelper, string accessPoint, bool isCreation = false)
             : base(isCreation, accessPoint, adminHelper)
         { }
 
@@ -117,14 +115,14 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         }
 
 
-        public List<ServiceOffer> Offers
+        public List<OfferBase> Offers
         {
             get
             {
                 // Source returns the qualified name, so it is unqualified again before being put
                 // into the offers.
                 var video_source = NamesConverter.Unqualify(Source);
-                List<ServiceOffer> offers = new List<ServiceOffer>();
+                List<OfferBase> offers = new List<OfferBase>();
                 foreach (LiveDetector detector in SettingsProviders)
                 {
                     // Dots become colons in offer names, so a detector "a.b" is published as

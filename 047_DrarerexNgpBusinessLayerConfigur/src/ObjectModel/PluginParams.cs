@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using garvito.ngp.Common;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Plugins.ViewModel.Properties;
 using System.Security.Cryptography;
 using System.Text;
 using System.ComponentModel;

@@ -28,7 +28,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             Id = id;
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
             // IoDevice 3 with ray Id 5 gives the offer id "ray3:5".
             var id = $"ray{IoDeviceId}:{Id}";
@@ -37,7 +37,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             offer.friendly_name = DisplayNameLong;
 
-            return new ServiceOffer[]
+            return new OfferBase[]
             {
                 offer
             };

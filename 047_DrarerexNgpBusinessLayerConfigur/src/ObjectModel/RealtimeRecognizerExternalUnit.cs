@@ -1,5 +1,4 @@
 using garvito.ngp.Common;
-using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Methods;
 using Offers;
 using Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 using ConfiguratorInterface;
@@ -27,7 +26,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         private RealtimeRecognizerExternalConfig _config = new RealtimeRecognizerExternalConfig();
         private List<string> _cameras = new List<string>();
 
-        public RealtimeRecognizerExternalUnit(string accessPoint, IAdminHelper adminHelper, bool isCreating = false)
+        public RealtimeRecognizerExternalUnit(string accessPoint, GuiClient.AdminClientHelper adminHelper, bool isCreating = false)
             : base(false, accessPoint, adminHelper, adminHelper.ConfigContainer)
         {
             // Existing units load their stored settings; a newly created one gets a fresh GUID as

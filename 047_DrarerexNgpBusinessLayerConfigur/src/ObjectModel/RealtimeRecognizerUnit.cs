@@ -57,7 +57,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         #region c-tors
 
-        public RealtimeRecognizerUnit(string accessPoint, IAdminHelper adminHelper) : base(false, accessPoint, adminHelper, adminHelper.ConfigContainer)
+        public RealtimeRecognizerUnit(string accessPoint, GuiClient.AdminClientHelper adminHelper) : base(false, accessPoint, adminHelper, adminHelper.ConfigContainer)
         {
             // Loading in the constructor fills the camera lists from stored configuration before
             // any Add or Remove call.

@@ -35,7 +35,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             Id = id;
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
             // The offer id combines device and relay, e.g. device 3 relay 1 gives "relay3:1".
             var id = string.Format(@"relay{0}:{1}", IoDeviceId, Id);
@@ -45,7 +45,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             var relayStateControl = new RelayStateControl(id, NormalState == ECircuitState.GroundedCircuit, ObjectName.Parse(NgpApplication.EventChannel).ReplaceAccessPoint("EventSupplier").ToString());
             relayStateControl.friendly_name = DisplayNameLong;
 
-            return new ServiceOffer[] { relayStateControl };
+            return new OfferBase[] { relayStateControl };
         }
 
         #region Public Properties

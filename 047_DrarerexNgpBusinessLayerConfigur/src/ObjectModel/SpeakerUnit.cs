@@ -30,9 +30,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             _id = unitType.Index;
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
-            return new ServiceOffer[0];
+            return new OfferBase[0];
         }
 
         public override string GetUid()

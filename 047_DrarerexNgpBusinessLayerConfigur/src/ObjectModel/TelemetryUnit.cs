@@ -440,9 +440,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             OnSaved();
         }
 
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
-            List<ServiceOffer> serviceOffers = new List<ServiceOffer>();
+            List<OfferBase> serviceOffers = new List<OfferBase>();
 
             // The offers are built in a fixed order: first the telemetry control, then the patrol
             // offer, whose access point is constructed from the telemetry offer. The tag-and-track
@@ -455,7 +455,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
             // For Id 5 the patrol offer id is "telemetry:5", and its event supplier is the
             // application's event channel with the access point replaced by "EventSupplier".
-            var telemetryPatrolOffer = new PtzTourStateControl("telemetry:" + Id.ToString(), EnablePatrol, ObjectName.Parse(NgpApplication.EventChannel).ReplaceAccessPoint("EventSupplier").ToString(), ServiceOffer.ConstructAccessPoint(telemetryOffer, NgpApplication.GetUid().ToString()));
+            var telemetryPatrolOffer = new PtzTourStateControl("telemetry:" + Id.ToString(), EnablePatrol, ObjectName.Parse(NgpApplication.EventChannel).ReplaceAccessPoint("EventSupplier").ToString(), OfferBase.ConstructAccessPoint(telemetryOffer, NgpApplication.GetUid().ToString()));
 
             serviceOffers.Add(telemetryOffer);
             serviceOffers.Add(telemetryPatrolOffer);

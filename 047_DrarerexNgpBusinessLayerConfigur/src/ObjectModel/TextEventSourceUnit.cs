@@ -192,9 +192,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// "textEvent:&lt;id&gt;:&lt;link id&gt;" bound to that link's source, and one
         /// TextEventSupplier named "TextEvent.&lt;id&gt;"; with no links there are two offers.
         /// </summary>
-        public override ServiceOffer[] GetOffers()
+        public override OfferBase[] GetOffers()
         {
-            var offers = new List<ServiceOffer>();
+            var offers = new List<OfferBase>();
             var resultOffer = new TextSource(OriginId, "application/textEvent", GetUid()) { friendly_name = DisplayNameLong };
             offers.Add(resultOffer);
 

@@ -190,9 +190,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
       return xVideoSource;
     }
 
-    public override ServiceOffer[] GetOffers()
+    public override OfferBase[] GetOffers()
     {
-      var list = new List<ServiceOffer>();
+      var list = new List<OfferBase>();
 
       EnumerateVideoStreamings((streamTypeId, vsi) => 
       {

@@ -40,7 +40,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         // When isCreating is false the stored config is loaded before the change handler is
         // attached, so filling _sources during load neither toggles Enabled nor marks the unit
         // dirty.
-        public VmdaDatabaseUnit(string accessPoint, TradingHelper tradingHelper, IAdminHelper adminHelper, bool isCreating = false)
+        public VmdaDatabaseUnit(string accessPoint, TradingHelper tradingHelper, GuiClient.AdminClientHelper adminHelper, bool isCreating = false)
             : base(isCreating, accessPoint, adminHelper)
         {
             _tradingHelper = tradingHelper;

@@ -20,7 +20,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         private readonly TradingHelper _tradingHelper;
         private HttpServerConfig _config = new HttpServerConfig();
 
-        public WebServerUnit(string accessPoint, TradingHelper tradingHelper, IAdminHelper adminHelper, bool isCreating = false)
+        public WebServerUnit(string accessPoint, TradingHelper tradingHelper, GuiClient.AdminClientHelper adminHelper, bool isCreating = false)
             : base(isCreating, accessPoint, adminHelper)
         {
             _tradingHelper = tradingHelper;

@@ -417,11 +417,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView
 
         private IContainer components;
         private Panel _controlContainer;
-        private Button _applyButton;
-        private Button _cancelButton;
+        private System.Windows.Forms.Button _applyButton;
+        private System.Windows.Forms.Button _cancelButton;
         private Panel _panelButtoms;
         private PictureBox _pictureTitle;
-        private Button _diskManagerButton;
+        private System.Windows.Forms.Button _diskManagerButton;
         private TableLayoutPanel _layoutPanelButton;
         private TableLayoutPanel _layoutPanelError;
         private Label3D _specialInfoLabel;

@@ -24,7 +24,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.BackupTool
     /// Hosts one IPage at a time in a fixed-size form. It never picks pages itself: it raises
     /// NextPageRequested, PreviousPageRequested or FinalPageClosing, and the handler assigns Page.
     /// </summary>
-    public class BackupWizardView : SyscommandInjectoredForm, IWizardView, IThemeable
+    public partial class BackupWizardView : SyscommandInjectoredForm, IWizardView, IThemeable
     {
         public const string WIN_FORM_APPEARANCE_SKIN_ID = "{4EEE7476-FB0A-4232-BBA1-641C7B39AE43}";
 

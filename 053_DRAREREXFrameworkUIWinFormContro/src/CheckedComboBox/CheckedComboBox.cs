@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.CheckedComboBox
             set { _dropdown.List.CheckOnClick = value; }
         }
 
-        public CustomCheckedListBox ListBox
+        public CustomComboBox.CustomCheckedListBox ListBox
         {
             get { return _dropdown.List; }
         }

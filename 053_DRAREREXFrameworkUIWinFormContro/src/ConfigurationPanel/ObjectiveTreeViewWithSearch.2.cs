@@ -20,9 +20,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
         private bool _ignoreSearchStringChangedEventRise;
         private readonly TaggedNodeDrawer _taggedNodeDrawer;
         private Panel _searchPanel;
-        private Button _buttonPreviousResult;
-        private Button _buttonNextResult;
-        private TextBox _textBoxSearchString;
+        private System.Windows.Forms.Button _buttonPreviousResult;
+        private System.Windows.Forms.Button _buttonNextResult;
+        private System.Windows.Forms.TextBox _textBoxSearchString;
         private Label _resultsLabel;
         private TableLayoutPanel _tableLayoutPanel;
 

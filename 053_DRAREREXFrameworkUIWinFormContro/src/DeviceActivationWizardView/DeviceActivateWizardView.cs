@@ -23,9 +23,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.DeviceActivationWizardView
 		private Font _headerInfoFont;
 		private SolidBrush _headerInfoBrush;
 		private IContainer components;
-		private Button _cancelButton;
-		private Button _applyButton;
-		private Button _searchButton;
+		private System.Windows.Forms.Button _cancelButton;
+		private System.Windows.Forms.Button _applyButton;
+		private System.Windows.Forms.Button _searchButton;
 		private Panel _panelButtons;
 		private TableLayoutPanel _layoutPanelButton;
 		private PictureBox _pictureTitle;

@@ -1,5 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.NumericControl
     /// TextBox that accepts only digits, plus one decimal separator when FractionLenght &gt; 0.
     /// Values are clamped into LegitimateValues, and clearing the text reports null.
     /// </summary>
-    public class InputNumberComponent : TextBox
+    public class InputNumberComponent : System.Windows.Forms.TextBox
     {
         private string _text;
         private readonly INumberControlContext _context;

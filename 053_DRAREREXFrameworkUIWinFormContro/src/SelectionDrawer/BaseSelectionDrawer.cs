@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ColorProgressBar;
 using DRAREREX.Framework.BaseUtils;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ColorProgressBar;
 
 namespace DRAREREX.Framework.UI.WinFormControls.SelectionDrawer

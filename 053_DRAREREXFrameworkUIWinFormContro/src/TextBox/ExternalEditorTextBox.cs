@@ -11,7 +11,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextBox
 	/// </summary>
 	public class ExternalEditorTextBox : System.Windows.Forms.TextBox
 	{
-		private readonly Button _showEditorButton;
+		private readonly System.Windows.Forms.Button _showEditorButton;
 		
 		
 		/// <summary>
@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextBox
 		/// </summary>
 		public ExternalEditorTextBox()
 		{
-			_showEditorButton = new Button()
+			_showEditorButton = new System.Windows.Forms.Button()
 				{
 					Cursor = Cursors.Default,
 					Size = new System.Drawing.Size(25, ClientSize.Height),

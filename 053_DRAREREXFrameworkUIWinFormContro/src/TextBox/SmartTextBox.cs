@@ -50,7 +50,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextBox
 		
 		#region private variables
 		
-		private Button _showLettersButton;
+		private System.Windows.Forms.Button _showLettersButton;
 		private Timer _hidePasswordTimer;
 		private Font _normalFont;
 		private Font _autoFont;

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextEditorControl
         private IContainer components;
         private TableLayoutPanel _substrateLayoutPanel;
         private PictureBox _pictureBox;
-        private TextBox _textBox;
+        private System.Windows.Forms.TextBox _textBox;
 
         public SearchTextBox()
         {
@@ -156,7 +156,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextEditorControl
             var resources = new ComponentResourceManager(typeof(SearchTextBox));
             _substrateLayoutPanel = new NonFlickerTableLayoutPanel(1);
             _pictureBox = new PictureBox();
-            _textBox = new TextBox();
+            _textBox = new System.Windows.Forms.TextBox();
             _substrateLayoutPanel.SuspendLayout();
             ((ISupportInitialize)_pictureBox).BeginInit();
             SuspendLayout();

@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextEditorControl
   /// TextBox exposed through ITextEditorControl; every member below forwards to the matching
   /// TextBox property.
   /// </summary>
-  public class TextEditorControl : TextBox, ITextEditorControl
+  public class TextEditorControl : System.Windows.Forms.TextBox, ITextEditorControl
   {
     #region Interface
 

@@ -20,7 +20,17 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
 			TargetList,
 			HumanBoneTargetList,
 			TemperatureMatrix,
-			DepthMask
+			DepthMask,
+			// The kinds IpintImpl (047) names: application data of another detector, a local event
+			// stream, and the video bands of a multi-sensor camera.
+			VmdaVmdc,
+			HumanBone,
+			FlirSource,
+			Normal,
+			UseLocalEvents,
+			VideoRGB,
+			VideoIR,
+			VideoThermo
 		}
 
 		private readonly Dictionary<string, UnitProperty> _visualElements = new Dictionary<string, UnitProperty>();

@@ -84,7 +84,7 @@ namespace DRAREREX.System.Video.Contracts.Model
         /// </summary>
         bool TryMoveToNextFragment();
         bool TryMoveToPreviousFragment();
-        void SetEventFilter(EventFilter eventFilter);
+        void SetEventFilter(BusinessLayer.Contracts.EventFilter eventFilter);
         void SetSearchFilter(ITrackDataFilter searchFilter);
         void UpdateContent(IEnumerable<int> viewportIdCollection);
 

@@ -13,7 +13,7 @@ namespace DRAREREX.System.Video.Contracts.Model
         /// <summary>
         /// Each track ties an archive to the alert it rolls back to.
         /// </summary>
-        void AddTrack(short trackId, BusinessLogic.IArchive archive, BusinessLogic.IAlert alert);
+        void AddTrack(short trackId, BusinessLogic.IArchive archive, DRAREREX.BusinessLayer.Contracts.LogicalObjects.IAlert alert);
         void RemoveTrack(short trackId);
         bool ContainsTrack(short trackId);
 

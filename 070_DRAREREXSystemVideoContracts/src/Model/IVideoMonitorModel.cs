@@ -74,13 +74,13 @@ namespace DRAREREX.System.Video.Contracts.Model
 
         
         /// <summary>
-        /// Connects by size and resolution, VeryHigh by default; the overload below takes full
+        /// Connects by size and resolution, High by default; the overload below takes full
         /// stream parameters instead.
         /// </summary>
         IVideoData ConnectToDisplayStream(
             int internalViewportId, 
             Size viewPort,
-            CameraStreamResolution streamResolution = CameraStreamResolution.VeryHigh,
+            CameraStreamResolution streamResolution = CameraStreamResolution.High,
             bool shouldSavePreviousFrameTexture = true);
 
         IVideoData ConnectToPreviewStream(

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.SmartPanel;
 using DRAREREX.Framework.UI.Layouts.Springs;
 using DRAREREX.Framework.Utility;

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.Keyboard;
 using DRAREREX.Framework.UI.Contracts.SmartPanel;

@@ -236,7 +236,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
 
         public void SwitchMonitoringMode(Int32 channelIndex,
 			MonitorViewMode viewMode,
-            ModifierType modifierType = ModifierType.None)
+            ModifierType modifierType = ModifierType.NAN)
         {
 			ViewMode = viewMode;
             var mode = createViewModeState(_startRelativeLayout, channelIndex, modifierType);
@@ -342,16 +342,16 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
             var siblingIndex = -1;
             switch (edge)
             {
-                case Edge.Top:
+                case Edge.North:
                     siblingIndex = currentLayoutCell.TopSiblingPosition;
                     break;
-                case Edge.Bottom:
+                case Edge.South:
                     siblingIndex = currentLayoutCell.BottomSiblingPosition;
                     break;
-                case Edge.Left:
+                case Edge.West:
                     siblingIndex = currentLayoutCell.LeftSiblingPosition;
                     break;
-                case Edge.Right:
+                case Edge.East:
                     siblingIndex = currentLayoutCell.RightSiblingPosition;
                     break;
                 default:
@@ -447,7 +447,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
 
         private AbstractMode createViewModeState(RectangleF[] startLayout,
 			Int32 zoomIndex,
-            ModifierType modifierType = ModifierType.None)
+            ModifierType modifierType = ModifierType.NAN)
         {
             if (ViewMode.IsSearching || ViewMode.IsImmersionSearching)
             {

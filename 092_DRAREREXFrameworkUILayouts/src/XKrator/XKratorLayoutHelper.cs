@@ -168,7 +168,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
 
                 // For each placed rectangle this cell still overlaps, it keeps either the part
                 // below that rectangle or the part to its right, whichever has the larger area.
-                grid.Values.Where(o => MathHelper.IntersectRect(o, cellRect)).ToList().ForEach(oo =>
+                grid.Values.Where(o => !LayoutUtils.IsRectangleIntersectEmpty(o, cellRect)).ToList().ForEach(oo =>
                 {
                     var right = cellRect.Right;
                     var bottom = cellRect.Bottom;

@@ -216,6 +216,19 @@ namespace ConfiguratorInterface
             return info;
         }
 
+        /// <summary>
+        /// Converts each offer as ConvertToOffer does, in order.
+        /// </summary>
+        public static SOffer[] ConvertToOffers(IEnumerable<OfferBase> offers, ObjectName objectName)
+        {
+            var result = new List<SOffer>();
+            foreach (OfferBase offer in offers)
+            {
+                result.Add(ConvertToOffer(offer, objectName));
+            }
+            return result.ToArray();
+        }
+
         #endregion
 
         #region Qualifying methods

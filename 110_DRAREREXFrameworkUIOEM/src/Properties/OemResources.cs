@@ -100,6 +100,26 @@ namespace DRAREREX.Framework.UI.OEM.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon.
+        /// </summary>
+        public static System.Drawing.Icon ConfiguratorAppIcon {
+            get {
+                object obj = ResourceManager.GetObject("ConfiguratorAppIcon", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        public static System.Drawing.Bitmap ConfiguratorLoginWindow {
+            get {
+                object obj = ResourceManager.GetObject("ConfiguratorLoginWindow", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         public static System.Drawing.Bitmap CrossedEye {

@@ -5,6 +5,8 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Contracts.Controllers
 {
+    using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
+
     public interface IDesktopLayoutController
     {
         bool IsDesktopLayoutAvailable { get; }

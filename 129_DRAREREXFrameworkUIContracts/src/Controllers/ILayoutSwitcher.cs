@@ -13,6 +13,8 @@ using System.Threading.Tasks;
 
 namespace DRAREREX.Framework.UI.Contracts.Controllers
 {
+    using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
+
     /// <summary>
     /// Contract for opening cameras, groups, layouts, maps, alarm reviews and archive searches on a
     /// monitor; each bool or Task&lt;bool&gt; result reports whether the request was carried out.

@@ -1,4 +1,4 @@
-using Norvivio.Bl.Bookmarks.Geometry.Types;
+using static Norvivio.Bl.Bookmarks.Geometry.Types;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.EditablePrimitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.StaticPrimitive;
@@ -50,10 +50,10 @@ namespace DRAREREX.Framework.UI.Contracts.Factories
         IEditableBookmarkPrimitive CreateEditableEllipseMaskBookmarkPrimitive(Ellipse ellipse,
             IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer, Ellipses nblEllipses = null);
 
-        IBookmarkPrimitive CreateEllipsePrimitive(IDictionary<DateTime, EllipseF> ellipses,
+        IBookmarkPrimitive CreateEllipsePrimitive(IDictionary<DateTime, EllipsF> ellipses,
             IVideoFrameDrawingArea drawingArea);
 
-        IBookmarkPrimitive CreateEllipseMaskPrimitive(IDictionary<DateTime, EllipseF> ellipses,
+        IBookmarkPrimitive CreateEllipseMaskPrimitive(IDictionary<DateTime, EllipsF> ellipses,
             IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer);
     }
 }

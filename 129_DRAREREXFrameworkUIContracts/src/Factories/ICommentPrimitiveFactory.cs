@@ -32,9 +32,9 @@ namespace DRAREREX.Framework.UI.Contracts.Factories
 
     ICommentPrimitive CreatePointPrimitive(PointF point, IVideoFrameDrawingArea drawingArea);
 
-    IEditableEllipseCommentPrimitive CreateEditableEllipseCommentPrimitive(Ellips ellips, IVideoFrameDrawingArea drawingArea);
+    IEditableEllipseCommentPrimitive CreateEditableEllipseCommentPrimitive(Ellipse ellips, IVideoFrameDrawingArea drawingArea);
 
-    IEditableCommentPrimitive CreateEditableEllipseMaskCommentPrimitive(Ellips ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer);
+    IEditableCommentPrimitive CreateEditableEllipseMaskCommentPrimitive(Ellipse ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer);
 
     ICommentPrimitive CreateEllipsePrimitive(IDictionary<DateTime, EllipsF> ellipses, IVideoFrameDrawingArea drawingArea);
 

@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Hotspot;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
+using Color = System.Drawing.Color;
 
 namespace DRAREREX.Framework.UI.Contracts.Factories
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms.VisualStyles;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 
@@ -8,7 +9,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
     /// <summary>
     /// Аргументы события запроса отображения всплывающей подсказки.
     /// </summary>
-    public class ToolTipRequestEventArgs : EventArgs
+    public partial class ToolTipRequestEventArgs : EventArgs
     {
         /// <summary>
         /// Создает новый объект с <see cref="Anchor"/> заданным по умолчанию.
@@ -16,11 +17,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
         public ToolTipRequestEventArgs()
         {
         }
-
-        /// <summary>
-        /// Текст подсказки.
-        /// </summary>
-        public string Text { get; set; }
 
         /// <summary>
          ///  Позиция всплывающей подсказки.
@@ -31,14 +27,14 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
         /// <summary>
         /// Горизонтальное выравнивание текста.
         /// </summary>
-        /// <value>Выравнивание текста по горизонтали. По умолчанию — <see cref="Framework.HorizontalAlign.Left"/>.</value>
+        /// <value>Выравнивание текста по горизонтали. По умолчанию — <see cref="HorizontalAlign.Left"/>.</value>
         public HorizontalAlign HorizontalAlign { get; set; } = HorizontalAlign.Left;
 
         /// <summary>
         /// Вертикальное выравнивание текста.
         /// </summary>
-        /// <value>Выравнивание текста по вертикали. По умолчанию — <see cref="VerticalAlign.Top"/>.</value>
-        public VerticalAlign VerticalAlign { get; set; } = VerticalAlign.Top;
+        /// <value>Выравнивание текста по вертикали. По умолчанию — <see cref="VerticalAlignment.Top"/>.</value>
+        public VerticalAlignment VerticalAlign { get; set; } = VerticalAlignment.Top;
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
 	/// <summary>
 	/// Event data that the tooltip is requested
 	/// </summary>
-	public class ToolTipRequestEventArgs: EventArgs
+	public partial class ToolTipRequestEventArgs: EventArgs
 	{
 		/// <summary>
 		/// Mouse location

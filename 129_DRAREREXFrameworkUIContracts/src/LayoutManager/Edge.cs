@@ -2,7 +2,7 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
 {
     /// <summary>
     /// Sides, centres and sizes of a rectangle, with North = 0 and the rest in order up to Height =
-    /// 7.
+    /// 7; Left, Top, Right and Bottom are other names of West, North, East and South.
     /// </summary>
     public enum Edge
     {
@@ -13,6 +13,10 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         HorizontalCenter,
         VerticalCenter,
         Width,
-        Height
+        Height,
+        Left = West,
+        Top = North,
+        Right = East,
+        Bottom = South
     }
 }

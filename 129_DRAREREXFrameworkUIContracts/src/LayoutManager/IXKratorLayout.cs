@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 
 namespace DRAREREX.Framework.UI.Contracts.LayoutManager

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts.Security;
-using DRAREREX.Framework.UI.Utility.Events;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls
 {

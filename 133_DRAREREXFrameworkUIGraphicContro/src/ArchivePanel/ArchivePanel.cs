@@ -278,7 +278,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel
 
 			// The order of these images is the index order that row image indices refer to, so
 			// entries must not be reordered.
-			_eventsView.ImageList = new System.Collections.Generic.List<Bitmap>
+			_eventsView.ImageList = new global::System.Collections.Generic.List<Bitmap>
 				{
 					Style.EventsViewAlarmImage,
 					Style.EventsViewWarningImage,
@@ -386,7 +386,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel
 
 			// Several tracks can share one camera. Their archive lists are merged under a single
 			// key, because adding a duplicate key to a Dictionary throws.
-			var dictionary = new System.Collections.Generic.Dictionary<ICameraAdapter, System.Collections.Generic.IEnumerable<BusinessLayer.Contracts.Domain.Archive.IArchiveDataSource>>();
+			var dictionary = new global::System.Collections.Generic.Dictionary<ICameraAdapter, global::System.Collections.Generic.IEnumerable<BusinessLayer.Contracts.Domain.Archive.IArchiveDataSource>>();
 			foreach (var track in Timeline.Tracks)
 			{
 				if (!dictionary.ContainsKey(track.Camera))

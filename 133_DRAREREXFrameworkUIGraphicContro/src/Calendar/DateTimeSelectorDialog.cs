@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Calendar
 {
-	using System;
-	using System.Linq;
-	using System.Windows.Forms;
+	using global::System;
+	using global::System.Linq;
+	using global::System.Windows.Forms;
 
 	using DRAREREX.Framework.Joystick.HotKeyComands.ArchCommands;
 	using DRAREREX.Framework.UI.Contracts.Factories;
@@ -163,11 +163,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
 			subscribeToGlobalEvents();
 		}
 
-		protected override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+		protected override global::System.Drawing.Size GetPreferredSize(global::System.Drawing.Size proposedSize)
 		{
 			var contentPanelPreferredSize = ContentPanelLayout.GetPreferredLayoutSize(ContentPanel) + ContentPanel.Padding.Size;
 			var captionHeight = CaptionBar.Size;
-			return new System.Drawing.Size(contentPanelPreferredSize.Width + 5, contentPanelPreferredSize.Height + captionHeight.Height + 5);
+			return new global::System.Drawing.Size(contentPanelPreferredSize.Width + 5, contentPanelPreferredSize.Height + captionHeight.Height + 5);
 		}
 
 		protected override void OnClosed(EventArgs args)

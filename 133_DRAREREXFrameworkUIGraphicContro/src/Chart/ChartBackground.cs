@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Chart
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using BaseUtils;
     using Contracts;
     using Contracts.Factories;

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Chart
 {
-    using System;
+    using global::System;
 
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Chart;
 

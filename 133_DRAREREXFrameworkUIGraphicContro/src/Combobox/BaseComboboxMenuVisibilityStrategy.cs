@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Combobox
 {
-    using System.Windows.Forms;
+    using global::System.Windows.Forms;
     using Contracts.GraphicControls;
     using Contracts.GraphicControls.Combobox;
     using Contracts.GraphicControls.Widget;
@@ -76,7 +76,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
             ComboboxMenu.IsVisible = isVisible && GetDropDownAllowed();
         }
 
-        private void ComboboxMenu_VisibleChanged(object sender, System.EventArgs e)
+        private void ComboboxMenu_VisibleChanged(object sender, global::System.EventArgs e)
         {
             if (ComboboxMenu.IsVisible)
             {
@@ -130,7 +130,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
             }
         }
 
-        private void realParentControl_VisibleChanged(object sender, System.EventArgs e)
+        private void realParentControl_VisibleChanged(object sender, global::System.EventArgs e)
         {
             if (!_realParentControl.IsVisible)
             {

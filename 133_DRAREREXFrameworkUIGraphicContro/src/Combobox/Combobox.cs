@@ -40,7 +40,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
         /// <summary>
         /// Occurs when the <see cref="Text"/> property value changes.
         /// </summary>
-        public event System.EventHandler TextChanged
+        public event global::System.EventHandler TextChanged
         {
             add { _textBox.TextChanged += value; }
             remove { _textBox.TextChanged -= value; }
@@ -154,7 +154,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
             base.Dispose();
         }
 
-        private void comboboxMenu_DropDownControlMouseClick(object sender, System.EventArgs e)
+        private void comboboxMenu_DropDownControlMouseClick(object sender, global::System.EventArgs e)
         {
             // Clicking the drop-down control moves focus to the text box.
             _textBox.RequestFocus();
@@ -169,7 +169,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
             onItemSelected(e.Data.Tag);
         }
 
-        private void sizeChanged(object sender, System.EventArgs e)
+        private void sizeChanged(object sender, global::System.EventArgs e)
         { 
             // The menu may be one pixel narrower than the combobox and at most 400 high. For
             // example, width 200 gives a 199 x 400 limit.

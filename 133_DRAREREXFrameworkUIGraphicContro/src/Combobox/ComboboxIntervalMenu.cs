@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
         /// <summary>
         /// Обновляет список элементов. Перерисовывает меню на сброшенной позиции.
         /// </summary>
-        public void UpdateItems(System.Collections.Generic.IDictionary<object, string> items, int topIndex, int bottomIndex)
+        public void UpdateItems(global::System.Collections.Generic.IDictionary<object, string> items, int topIndex, int bottomIndex)
         {
             // The items are replaced first so that Count reflects the new list before the interval
             // is clamped against it.

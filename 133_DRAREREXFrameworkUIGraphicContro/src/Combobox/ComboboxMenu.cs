@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Combobox
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts.Factories;
@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.Utility.DependencyInjector;
 
-    using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
+    using MouseEventArgs = global::System.Windows.Forms.MouseEventArgs;
 
     /// <summary>
     /// Drop-down list of ComboboxItems placed next to RelatedControl (or DropDownControl), with

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Combobox
 {
-    using System;
+    using global::System;
     using BaseUtils;
     using Contracts.GraphicControls.VideoChannel.ArchiveQueries;
     using Contracts.GraphicControls.Widget;

@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Combobox
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
     using Contracts;
     using Contracts.Factories;
     using Contracts.GraphicControls;

@@ -125,7 +125,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
             }
         }
 
-        private void button_Click(object sender, System.EventArgs e)
+        private void button_Click(object sender, global::System.EventArgs e)
         {
             if ((sender as IDesktopLayoutButton) == null)
             {

@@ -93,7 +93,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
         #region Private Event Handling
 
-        private void rollupPanel_DropDownButtonWidthChanged(object sender, System.EventArgs e)
+        private void rollupPanel_DropDownButtonWidthChanged(object sender, global::System.EventArgs e)
         {
             updateMinimumSize();
         }
@@ -109,8 +109,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
         #region Public Methods
 
-        public event System.EventHandler SelectedButtonChanged;
-        public event System.EventHandler Expanded;
+        public event global::System.EventHandler SelectedButtonChanged;
+        public event global::System.EventHandler Expanded;
 
         public void Insert(IDesktopLayout desktopLayout)
         {
@@ -282,7 +282,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
             }
         }
 
-        private void button_Click(object sender, System.EventArgs e)
+        private void button_Click(object sender, global::System.EventArgs e)
         {
             ISelectableButton button = sender as ISelectableButton;
             if (button == null)
@@ -349,10 +349,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
                 width += childMaxWidth + _rollupPanel.ScrollPanelPadding.Horizontal + _rollupPanel.Padding.Horizontal + _rollupPanel.DropDownButtonWidth;
             }
             // Height is kept, so only the width is constrained.
-            MinimumSize = new System.Drawing.Size(width, Height);
+            MinimumSize = new global::System.Drawing.Size(width, Height);
         }
 
-        private void rollupPanel_SkinApplied(object sender, System.EventArgs e)
+        private void rollupPanel_SkinApplied(object sender, global::System.EventArgs e)
         {
             if (_videoWallButton?.Parent != null)
             {
@@ -360,7 +360,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
             }
         }
 
-        private void button_StateChanged(object sender, System.EventArgs e)
+        private void button_StateChanged(object sender, global::System.EventArgs e)
         {
             selectButton((ISelectableButton)sender);
         }

@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
         /// </summary>
         private class MonitorGeometry
         {
-            public System.Drawing.RectangleF ControlBounds { get; private set; }
+            public global::System.Drawing.RectangleF ControlBounds { get; private set; }
 
             public IGraphicControl MonitorControl { get; private set; }
 

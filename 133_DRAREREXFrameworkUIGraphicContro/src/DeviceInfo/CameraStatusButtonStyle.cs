@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DeviceInfo
     /// <summary>
     /// Holds all styles for camera status button - all images have used in camera status button
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class CameraStatusButtonStyle : StatusButtonStyle, ICameraStatusButtonStyle
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DeviceInfo
     /// <summary>
     /// Holds style of host status button
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class HostStatusButtonStyle : StatusButtonStyle, IHostStatusButtonStyle
     {
         /// <summary>

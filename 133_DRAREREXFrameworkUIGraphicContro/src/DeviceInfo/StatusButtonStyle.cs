@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DeviceInfo
     /// <summary>
     /// Holds style of object status button
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class StatusButtonStyle : IStatusButtonStyle
     {
         /// <summary>

@@ -147,7 +147,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             // The resource holds literal backslash-n sequences, turned into real line breaks for
             // the multi-line label.
             _warningLabel.Text = StringResources.BookmarkDialog_AttentionRemoveMessage
-                .Replace(@"\n", System.Environment.NewLine);
+                .Replace(@"\n", global::System.Environment.NewLine);
         }
 
         protected override void UpdateConstraint()

@@ -104,7 +104,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             base.Dispose();
         }
 
-        private void selectAllButtonOnClick(object sender, System.EventArgs e)
+        private void selectAllButtonOnClick(object sender, global::System.EventArgs e)
         {
             var currentLayout = _businessLayerProvider.LayoutManager.CurrentLayout;
 

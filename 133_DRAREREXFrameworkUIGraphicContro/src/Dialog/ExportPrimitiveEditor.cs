@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         private readonly DRAREREX.Framework.UI.Contracts.Factories.IGraphicControlsFactory _factory;
         private readonly DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.IPrimitiveStyle _exportAreaPrimitiveStyle = new DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.PrimitiveStyle
             {
-                FirstColor = System.Drawing.Color.FromArgb(100, 0, 0, 0),
+                FirstColor = global::System.Drawing.Color.FromArgb(100, 0, 0, 0),
                 LineWidth = 2,
             };
         private IVideoFrameDrawingArea _drawingArea;

@@ -136,7 +136,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
         private void initConstraint()
         {
-            _springLayout.DiscardContstraints();
+            _springLayout.DiscardConstraints();
             _springLayout.SetConstraint(Edge.Left, _label, 0, Edge.Left, this);
             _springLayout.SetConstraint(Edge.Bottom, _label, 0, Edge.Bottom, this);
             _springLayout.SetConstraint(Edge.Left, _maskOrFill, 2, Edge.Right, _label);

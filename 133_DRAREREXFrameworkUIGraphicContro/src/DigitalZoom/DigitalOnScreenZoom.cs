@@ -337,7 +337,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
             // Trapping marks the event as handled by this control.
             e.Trapped = true;
             base.ProcessMouseMove( e );
-            if( e.Button == System.Windows.Forms.MouseButtons.Left )
+            if( e.Button == global::System.Windows.Forms.MouseButtons.Left )
             {
                 updateZoomValueByMousePosition( e );
             }

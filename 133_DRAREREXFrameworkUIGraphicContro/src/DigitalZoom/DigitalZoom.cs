@@ -128,7 +128,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
 			_fitButton.IsToggleOn = isToggle;
 		}
 
-		public void InitZoomSteps(System.Collections.Generic.IEnumerable<float> steps)
+		public void InitZoomSteps(global::System.Collections.Generic.IEnumerable<float> steps)
 		{
 			_zoomScale.InitZoomSteps(steps);
 		}
@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
 			_zoomDefault.IsEnabled = !isDefaultZoom;
 		}
 
-		public System.Collections.Generic.IList<IZoomScaleData> Steps
+		public global::System.Collections.Generic.IList<IZoomScaleData> Steps
 		{
 			get { return _zoomScale.Steps; }
 		}
@@ -181,7 +181,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
 		private void background_SkinApplied(object sender, EventArgs e)
 		{
 			// Only the width follows the background image, and the height is left to the parent.
-			Size = new System.Drawing.Size(ResourceManager.GetResourceSize(_background.Image).Width, Size.Height);
+			Size = new global::System.Drawing.Size(ResourceManager.GetResourceSize(_background.Image).Width, Size.Height);
 		}
 
 		private void fitButton_SkinApplied(object sender, EventArgs e)

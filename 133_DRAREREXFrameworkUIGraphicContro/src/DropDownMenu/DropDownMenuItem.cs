@@ -314,7 +314,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             return null;
         }
 
-        public System.Collections.Generic.IEnumerable<IMenuItem> GetItemsBy(string key)
+        public global::System.Collections.Generic.IEnumerable<IMenuItem> GetItemsBy(string key)
         {
             return new IMenuItem[0];
         }

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.EventFilterDialog
     /// </summary>
     public class EventFilterDialog : Dialog.Dialog, IEventFilterDialog
     {
-        private System.Windows.Forms.Padding _commandButtonMargin;
+        private global::System.Windows.Forms.Padding _commandButtonMargin;
         private IEventFilterView _eventFilterView = null;
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.EventFilterDialog
             get { return _eventFilterView.SelectedFilter; }
         }
 
-        public System.Windows.Forms.Padding CommandButtonMargin
+        public global::System.Windows.Forms.Padding CommandButtonMargin
         {
             get { return _commandButtonMargin; }
             set { _commandButtonMargin = value; }

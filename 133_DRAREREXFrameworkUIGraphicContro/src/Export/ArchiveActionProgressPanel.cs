@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Export
 {
-    using System;
+    using global::System;
     using LocalizableResources;
 
     using Contracts.Factories;

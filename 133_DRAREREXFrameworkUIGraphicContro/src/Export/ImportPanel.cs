@@ -196,10 +196,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Export
         /// </summary>
         private void setConstraints()
         {
-            _layout.DiscardContstraints();
+            _layout.DiscardConstraints();
 
-            _exportInfoLabel.Padding = new System.Windows.Forms.Padding(0, 0, 0, 1);
-            _messageCountLabel.Padding = new System.Windows.Forms.Padding(0, 0, 0, 1);
+            _exportInfoLabel.Padding = new global::System.Windows.Forms.Padding(0, 0, 0, 1);
+            _messageCountLabel.Padding = new global::System.Windows.Forms.Padding(0, 0, 0, 1);
 
             _layout.SetConstraint(Edge.Left, _leftIcon, 0, Edge.Left, this);
             _layout.SetConstraint(Edge.Bottom, _leftIcon, -1, Edge.Bottom, this);

@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Export
     using Contracts.LayoutManager;
 
     using LocalizableResources;
-    using System.Windows.Forms;
+    using global::System.Windows.Forms;
 
     public class ReplicationPanel : ArchiveActionProgressPanel, IReplicationPanel
     {

@@ -120,7 +120,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ImageBox
         /// <summary>
         /// No state is kept here; the renderer owns the collection.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<IDetectorTrackingObject> TrackingObjects
+        public global::System.Collections.Generic.IEnumerable<IDetectorTrackingObject> TrackingObjects
         {
             get => _renderer.TrackingObjects;
             set => _renderer.TrackingObjects = value;

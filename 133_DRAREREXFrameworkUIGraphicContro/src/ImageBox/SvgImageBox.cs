@@ -7,6 +7,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility.Dependency;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ImageBox
@@ -56,7 +57,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ImageBox
                     var uniqueKey = getUniqueKey(resourceName, size, color);
                     _currentBitmapWrapper = new BitmapWrapper(uniqueKey, bitmapWrapper.Bitmap); // We should not wrap existing BitmapWrapper, as it will be shared between widgets with this icon and may be disposed.
 
-                    var newTexture = TextureManager.CreateFromImage(_currentBitmapWrapper);
+                    var newTexture = TextureManager.CreateFromImage(_currentBitmapWrapper, false);
                     if (newTexture != null && !newTexture.IsEmpty)
                     {
                         // Name and color are remembered only after the texture succeeds, so a

@@ -191,7 +191,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Indicator
         box.Dispose();
       }
       _levelBoxCollection.Clear();
-      _layout.DiscardContstraints();
+      _layout.DiscardConstraints();
     }
 
     /// <summary>
@@ -224,7 +224,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Indicator
         _levelBoxCollection.Add(box);
       }
 
-      Size = new System.Drawing.Size(totalHeight, ResourceManager.GetResourceSize(_levelImageCollection[0]).Height);
+      Size = new global::System.Drawing.Size(totalHeight, ResourceManager.GetResourceSize(_levelImageCollection[0]).Height);
       setVisibilityOfLevelBoxes();
     }
 

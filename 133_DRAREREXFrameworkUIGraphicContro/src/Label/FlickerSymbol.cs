@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms.VisualStyles;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
-using DRAREREX.Framework.UI.GraphicControls.Label.Renderers;
 using DRAREREX.Framework.UI.Utility.Theme;
-using DRAREREX.Framework.UI.Utility.FontManagement;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Label
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using DRAREREX.Framework.BaseUtils;
@@ -10,9 +9,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.GraphicControls.Label.Renderers;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Utility.FontManagement;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DesignerAttributes = System.ComponentModel.DesignerSerializationVisibilityAttribute;
@@ -56,7 +53,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Label
             _renderer = Guard.ArgumentNotNull(renderer, nameof(renderer));
             _text = String.Empty;
             _visibleText = String.Empty;
-            RotateType = RotateType.None;
+            RotateType = RotateType.RotateNone;
         }
 
         #endregion Constructor

@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Label
         {
             // Defaults are a 10-point theme font in black, height fixed, width free, centred both
             // ways and cut with an ellipsis.
-            FontParams = new ThemeColoredFont(theme.GetNormalFont(10), Color.Black);
+            FontParams = new ThemeColoredFont(theme.GetNormalFont(10, FontStyle.Regular), Color.Black);
             IsFixedWidth = false;
             // With fixed height the label keeps at least its current client height, and grows only
             // when the text needs more.

@@ -486,7 +486,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
 
         #region grid calculation
 
-        private System.Drawing.RectangleF[] getNewGrid(ILayout layout)
+        private global::System.Drawing.RectangleF[] getNewGrid(ILayout layout)
         {
             // MapOnly layouts have no camera grid. The thumbnail receives a null grid.
             if (layout.MapViewMode == MapViewMode.MapOnly)

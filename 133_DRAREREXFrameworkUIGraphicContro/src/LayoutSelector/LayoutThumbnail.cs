@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
 {
-    using System;
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
 
     using Contracts;
     using Contracts.Factories;

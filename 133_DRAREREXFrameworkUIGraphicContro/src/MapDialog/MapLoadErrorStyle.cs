@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapDialog
 	/// <summary>
 	/// Serializable so skins can store the style.
 	/// </summary>
-	[System.Serializable]
+	[global::System.Serializable]
 	public class MapLoadErrorStyle : IMapLoadErrorStyle
 	{
 		/// <summary>

@@ -87,7 +87,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
         }
 
         // objs can be a collection of cameras
-        public void Build(System.Collections.IEnumerable objs, string filter, IItemCollection nodes, int level = 0)
+        public void Build(global::System.Collections.IEnumerable objs, string filter, IItemCollection nodes, int level = 0)
         {
             foreach (object obj in objs)
             {
@@ -159,7 +159,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
         {
             new TreeObjectDescription<Norvivio.Bl.Logic.CounterConfig>((o, ns) => o.Name),
             new TreeObjectDescription<IMacro>((o, ns) => o.Name),
-            new TreeObjectDescription<ItemDescription>((o, ns) => o.Text, o => o.Data as System.Collections.IEnumerable)
+            new TreeObjectDescription<ItemDescription>((o, ns) => o.Text, o => o.Data as global::System.Collections.IEnumerable)
                 .SetChildrenRequired(), // to avoid empty macro categories
             new TreeObjectDescription<IRootContainer>(
                 (r, ns) => r.DomainDisplayName,

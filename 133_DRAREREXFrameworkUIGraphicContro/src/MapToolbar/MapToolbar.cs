@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
 {
-    using System;
-    using System.Drawing;
-    using System.Linq;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Linq;
     using DRAREREX.BusinessLayer.Contracts.Map;
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts.Factories;

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.MonitorConfiguration
 {
-    using System.Collections.Generic;
-    using System.Drawing;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
 
     using DRAREREX.Framework.UI.Contracts;
     using DRAREREX.Framework.UI.Contracts.Factories;

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.NotificationPanel
 {
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts.Factories;

@@ -73,7 +73,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.NumberEditor
         private void setConstraints(SpringLayout layout)
         {
             // Clears any earlier constraints so this is the only set that applies.
-            layout.DiscardContstraints();
+            layout.DiscardConstraints();
             layout.SetConstraint(Edge.Left, _title, 0, Edge.Left, this);
             layout.SetConstraint(Edge.VerticalCenter, _title, 0, Edge.VerticalCenter, this);
             // The picker starts 5 pixels right of the title's right edge, so a longer title pushes

@@ -84,17 +84,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
                 // In preset mode each row's Tag must be a TelemetryPreset; the overload reads its
                 // Number and Name.
                 initializeEditControls(minPresetValue, maxPresetValue, Rows[SelectedItemIndex].Tag as TelemetryPreset);
-                _editControl.Location = new System.Drawing.Point(0, getRowTopY(SelectedItemIndex));
+                _editControl.Location = new global::System.Drawing.Point(0, getRowTopY(SelectedItemIndex));
             }
             if (ViewMode == PresetListViewMode.ListOfTours)
             {
                 initializeToursEditControls(Rows[SelectedItemIndex].Tag as string);
-                _editToursControl.Location = new System.Drawing.Point(0, getRowTopY(SelectedItemIndex));
+                _editToursControl.Location = new global::System.Drawing.Point(0, getRowTopY(SelectedItemIndex));
             }
             if (ViewMode == PresetListViewMode.Tour)
             {
                 initializeTourEditControls(Rows[SelectedItemIndex].Tag as string[]);
-                _editTourControl.Location = new System.Drawing.Point(0, getRowTopY(SelectedItemIndex));
+                _editTourControl.Location = new global::System.Drawing.Point(0, getRowTopY(SelectedItemIndex));
             }
         }
 
@@ -112,18 +112,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
             if (ViewMode == PresetListViewMode.ListOfPreset)
             {
                 initializeEditControls(minPresetValue, maxPresetValue, defaultPresetNumber, string.Empty);
-                _editControl.Location = new System.Drawing.Point(0, getRowTopY(Rows.Count));
+                _editControl.Location = new global::System.Drawing.Point(0, getRowTopY(Rows.Count));
             }
             if (ViewMode == PresetListViewMode.ListOfTours)
             {
                 initializeToursEditControls(string.Empty);
-                _editToursControl.Location = new System.Drawing.Point(0, getRowTopY(Rows.Count));
+                _editToursControl.Location = new global::System.Drawing.Point(0, getRowTopY(Rows.Count));
             }
             if (ViewMode == PresetListViewMode.Tour)
             {
                 // Empty preset name, time and speed, in TourBody order.
                 initializeTourEditControls(new[] { string.Empty, string.Empty, string.Empty });
-                _editTourControl.Location = new System.Drawing.Point(0, getRowTopY(Rows.Count));
+                _editTourControl.Location = new global::System.Drawing.Point(0, getRowTopY(Rows.Count));
             }
         }
 
@@ -204,7 +204,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
 
             _editPresetControl.Adaptee.PresetId = presetId.ToString();
             _editPresetControl.Adaptee.PresetName = presetName;
-            _editPresetControl.Size = new System.Drawing.Size(Width, RowHeight);
+            _editPresetControl.Size = new global::System.Drawing.Size(Width, RowHeight);
             _editPresetControl.IsVisible = true;
             // Setting PresetId above already ran validation through TextChanged, but against the
             // previous range (zeros on first use). Set the new range and then validate again.
@@ -237,7 +237,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
             }
 
             _editToursControl.Adaptee.TourName = tourName;
-            _editToursControl.Size = new System.Drawing.Size(Width, RowHeight);
+            _editToursControl.Size = new global::System.Drawing.Size(Width, RowHeight);
             _editToursControl.IsVisible = true;
 
             _globalEvents.GlobalMouseDown += globalEvent_GlobalMouseDown;
@@ -266,7 +266,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
             _editTourControl.Adaptee.PresetName = tour[0];
             _editTourControl.Adaptee.TourTime = tour[1];
             _editTourControl.Adaptee.TourSpeed = tour[2];
-            _editTourControl.Size = new System.Drawing.Size(Width, RowHeight);
+            _editTourControl.Size = new global::System.Drawing.Size(Width, RowHeight);
             _editTourControl.IsVisible = true;
 
             _globalEvents.GlobalMouseDown += globalEvent_GlobalMouseDown;

@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
 {
-    using System;
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
 
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -304,7 +304,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
             // A zero-height control collapses the slider regardless of the ratio computed above.
             if (height == 0)
             {
-                _slider.Size = new System.Drawing.Size(_slider.Width, 0);
+                _slider.Size = new global::System.Drawing.Size(_slider.Width, 0);
                 return;
             }
 
@@ -313,17 +313,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
             if (SliderMinimumHeight < height)
             {
                 newHeight = MathHelper.FitToInterval(newHeight, SliderMinimumHeight, (int)height);
-                _slider.Size = new System.Drawing.Size(_slider.Width, newHeight);
+                _slider.Size = new global::System.Drawing.Size(_slider.Width, newHeight);
             }
             else
             {
                 if (newHeight > height)
                 {
-                    _slider.Size = new System.Drawing.Size(_slider.Width, (int)height);
+                    _slider.Size = new global::System.Drawing.Size(_slider.Width, (int)height);
                 }
                 else
                 {
-                    _slider.Size = new System.Drawing.Size(_slider.Width, newHeight);
+                    _slider.Size = new global::System.Drawing.Size(_slider.Width, newHeight);
                 }
             }
         }

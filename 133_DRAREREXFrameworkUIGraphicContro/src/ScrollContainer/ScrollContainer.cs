@@ -195,12 +195,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollContainer
         /// Sizes the button to its normal background image, since the layout only pins its top,
         /// bottom and outer edge.
         /// </summary>
-        void RightButtonSkinApplied(object sender, System.EventArgs e)
+        void RightButtonSkinApplied(object sender, global::System.EventArgs e)
         {
             _rightButton.Size = ResourceManager.GetResourceSize(_rightButton.SimpleButtonStyle.NormalBackgroundImage);
         }
 
-        void LeftButtonSkinApplied(object sender, System.EventArgs e)
+        void LeftButtonSkinApplied(object sender, global::System.EventArgs e)
         {
             _leftButton.Size = ResourceManager.GetResourceSize(_leftButton.SimpleButtonStyle.NormalBackgroundImage);
         }
@@ -218,7 +218,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollContainer
 
         #region content
 
-        void content_SizeChanged(object sender, System.EventArgs e)
+        void content_SizeChanged(object sender, global::System.EventArgs e)
         {
             setScrollingButtonEnable();
         }

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
 {
-    using System;
-    using System.Linq;
+    using global::System;
+    using global::System.Linq;
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.UI.Contracts.Factories;
@@ -121,7 +121,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
             // set group paddings
             Padding = Style.GroupPadding;
             // remore all layout constraints
-            SpringLayout.DiscardContstraints();
+            SpringLayout.DiscardConstraints();
 
             IToggleButton previous = null;
 

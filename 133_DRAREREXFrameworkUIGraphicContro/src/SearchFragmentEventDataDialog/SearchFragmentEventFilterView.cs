@@ -165,7 +165,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog {
         /// of top edges.
         /// </summary>
         private void setConstraints() {
-            _springLayout.DiscardContstraints();
+            _springLayout.DiscardConstraints();
             setConstraintsTo(_eventInitiatorSelector, this);
             setConstraintsTo(_alertTypeSelector, _eventInitiatorSelector);
             setConstraintsTo(_otherFilterView, _alertTypeSelector);

@@ -8,8 +8,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.SideToolbar {
   using Contracts.GraphicControls.SideToolbar;
   using Layouts;
   using Contracts.LayoutManager;
-  using System;
-  using System.Drawing;
+  using global::System;
+  using global::System.Drawing;
 
   #endregion
   #region RightSideButtonsPanel

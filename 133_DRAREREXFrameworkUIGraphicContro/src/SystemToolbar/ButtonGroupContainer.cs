@@ -43,7 +43,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SystemToolbar
         public bool IsGroupImageVisible { set => _groupImage.IsVisible = value; }
         public Padding GroupImageMargin { get; set; }
 
-        protected override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+        protected override global::System.Drawing.Size GetPreferredSize(global::System.Drawing.Size proposedSize)
         {
             return _springLayout.GetPreferredLayoutSize(this);
         }

@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.SystemToolbar
 {
-    using System;
-    using System.Drawing;
-    using System.IO;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.IO;
+    using global::System.Windows.Forms;
     using BaseUtils.WindowsRegistry;
     using BusinessLayer.Contracts;
     using BusinessLayer.Utility;

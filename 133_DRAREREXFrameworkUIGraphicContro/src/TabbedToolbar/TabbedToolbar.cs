@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Drawing;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Drawing;
 
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;

@@ -213,7 +213,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 		{
 			// Only the height is forced; the width is kept as it is, so PanelHeight must be set
 			// before the skin is applied to take effect.
-			Size = new System.Drawing.Size(Width, PanelHeight);
+			Size = new global::System.Drawing.Size(Width, PanelHeight);
 
 			base.OnSkinApplied();
 		}

@@ -72,7 +72,7 @@ public class PointController
             y -= _pointButton.Height / 2;
         }
 
-        _pointButton.Location = new System.Drawing.Point(x, y);
+        _pointButton.Location = new global::System.Drawing.Point(x, y);
 
         updateRemoveButtonLocation();
     }
@@ -94,7 +94,7 @@ public class PointController
             int removeButtonY = _pointButton.Location.Y - Y_OFFSET_FOR_DELETE_HOTSPOT;
             removeButtonX = MathHelper.FitToInterval(removeButtonX, 0, _removeButton.Parent.Width - 1);
             removeButtonY = MathHelper.FitToInterval(removeButtonY, 0, _removeButton.Parent.Height - 1);
-            _removeButton.Location = new System.Drawing.Point(removeButtonX, removeButtonY);
+            _removeButton.Location = new global::System.Drawing.Point(removeButtonX, removeButtonY);
         }
     }
 

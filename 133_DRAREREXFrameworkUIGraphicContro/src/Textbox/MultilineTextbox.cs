@@ -70,7 +70,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             InsertStringToText(Environment.NewLine);
         }
 
-        protected override void UpdateCaretPositionOnClick(System.Windows.Forms.MouseEventArgs e, bool isStart)
+        protected override void UpdateCaretPositionOnClick(global::System.Windows.Forms.MouseEventArgs e, bool isStart)
         {
             // Row under the pointer, counted from the label top, which may be negative when the
             // text is scrolled up.

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Thumbnail
 {
-    using System;
+    using global::System;
 
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;

@@ -1,11 +1,11 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Timeline
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
-    using System.Text;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
+    using global::System.Text;
+    using global::System.Windows.Forms;
     using Contracts.GraphicControls;
     using Contracts.GraphicControls.Timeline;
     using Contracts.GraphicControls.Timeline.Archive;

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Timeline
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// TrackTitle reads only NormalBackgroundImage, SelectedBackgroundImage and TopTextPadding.

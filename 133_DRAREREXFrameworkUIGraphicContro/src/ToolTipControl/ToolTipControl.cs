@@ -304,7 +304,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ToolTipControl
             return TextureManager.MeasureText(
                        label.Text,
                        label.Style.FontParams.Font,
-                       System.Windows.Forms.TextFormatFlags.WordBreak,
+                       global::System.Windows.Forms.TextFormatFlags.WordBreak,
                        _maxSize.ToSize());
         }
     }

@@ -535,11 +535,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 					Size iconSize = IconImage.MinSize != Size.Empty ? IconImage.MinSize : new Size(Height, Height);
 					// Near or centre alignment on the first axis reserves icon width on the left;
 					// Far reserves it on the right.
-					if ((int) IconAlignment[0] == 0 || IconAlignment[0] == System.Drawing.StringAlignment.Center)
+					if ((int) IconAlignment[0] == 0 || IconAlignment[0] == global::System.Drawing.StringAlignment.Center)
 					{
 						return RectangleF.FromLTRB(rect.Left + iconSize.Width, rect.Top, rect.Right, rect.Bottom);
 					}
-					if (IconAlignment[0] == System.Drawing.StringAlignment.Far)
+					if (IconAlignment[0] == global::System.Drawing.StringAlignment.Far)
 					{
 						return RectangleF.FromLTRB(rect.Left, rect.Top, rect.Right - iconSize.Width, rect.Bottom);
 					}

@@ -21,8 +21,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
             // The minimum is at least 15x15 even when the icon is smaller. The maximum height is
             // pinned to the minimum, so a single-line box never grows taller than its icon row.
-            MinimumSize = new Size(System.Math.Max(IconImage.MinSize.Width, 15),
-                System.Math.Max(IconImage.MinSize.Height, 15));
+            MinimumSize = new Size(global::System.Math.Max(IconImage.MinSize.Width, 15),
+                global::System.Math.Max(IconImage.MinSize.Height, 15));
             MaximumSize = new Size(MaximumSize.Width, MinimumSize.Height);
 
             IsCheckable = true;

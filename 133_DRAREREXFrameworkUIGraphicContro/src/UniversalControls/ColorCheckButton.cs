@@ -98,7 +98,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             SetIconDirect(IsChecked ? _iconChecked : _iconUnchecked);
         }
 
-        private void coloredCheckedButton_CheckedChanged(object sender, System.EventArgs e)
+        private void coloredCheckedButton_CheckedChanged(object sender, global::System.EventArgs e)
         {
             updateIcon();
         }

@@ -105,7 +105,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                     // SourceCopy replaces pixels, alpha included, rather than blending over the
                     // previous colour. A 2-pixel border stays untouched: at 37x23 the fill is
                     // 33x19 at (2,2).
-                    graphics.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                    graphics.CompositingMode = global::System.Drawing.Drawing2D.CompositingMode.SourceCopy;
                     graphics.FillRectangle(_brush, new Rectangle(2, 2, _bitmap.Width - 4, _bitmap.Height - 4));
                     SetIconDirect(new Images.WidgetBitmap(_bitmap), Alignment.CENTER);
                 }

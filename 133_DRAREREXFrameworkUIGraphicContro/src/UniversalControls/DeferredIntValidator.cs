@@ -43,7 +43,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 		public override void SetValue(int component, ref object value, double newComponentValue)
 		{
 			// Clamps the rounded value into the component's range.
-			value = System.Math.Max(MathHelper.Round(Components[component].Min), System.Math.Min(MathHelper.Round(Components[component].Max), System.Convert.ToInt32(newComponentValue)));
+			value = global::System.Math.Max(MathHelper.Round(Components[component].Min), global::System.Math.Min(MathHelper.Round(Components[component].Max), global::System.Convert.ToInt32(newComponentValue)));
 		}
 	}
 }

@@ -5,8 +5,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 	/// </summary>
 	public interface IDragReceiver
 	{
-		ReceiveOptions GetReceiveOptions(System.Drawing.Point position);
+		ReceiveOptions GetReceiveOptions(global::System.Drawing.Point position);
 
-		void Receive(System.Drawing.Point position, GraphicControl source);
+		void Receive(global::System.Drawing.Point position, GraphicControl source);
 	}
 }

@@ -126,7 +126,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 }
                 if (itemDescription.IconColor != null)
                 {
-                    itemLine.SetIcon(new MultiStateImage(new System.Collections.Generic.List<Color> { itemDescription.IconColor.Value }), Alignment.LEFT);
+                    itemLine.SetIcon(new MultiStateImage(new global::System.Collections.Generic.List<Color> { itemDescription.IconColor.Value }), Alignment.LEFT);
                 }
                 itemLine.IsSelectable = itemDescription.IsSelectable;
             }

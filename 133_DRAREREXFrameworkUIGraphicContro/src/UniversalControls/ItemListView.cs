@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 		public void BeginUpdate()
 		{
-			System.Threading.Interlocked.Increment(ref _updateCount);
+			global::System.Threading.Interlocked.Increment(ref _updateCount);
 		}
 
 		public void EndUpdate()
@@ -121,7 +121,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			// Only the outermost EndUpdate raises ItemsChanged. Begin, Begin, End, End raises one
 			// event, on the second End. SelectionChanged suppressed during the batch is not
 			// replayed.
-			if (System.Threading.Interlocked.Decrement(ref _updateCount) == 0)
+			if (global::System.Threading.Interlocked.Decrement(ref _updateCount) == 0)
 				onItemsChanged();
 		}
 
@@ -387,7 +387,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			return Controls.Cast<IItem>().GetEnumerator();
 		}
 
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
 		{
 			return Controls.GetEnumerator();
 		}

@@ -55,14 +55,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         {
             // Relies on enum order: only the five letter categories (0 to 4) are at or below
             // OtherLetter, so every non-letter counts as neutral.
-            return char.GetUnicodeCategory(c) > System.Globalization.UnicodeCategory.OtherLetter;
+            return char.GetUnicodeCategory(c) > global::System.Globalization.UnicodeCategory.OtherLetter;
         }
 
         public static bool IsStickToNormalText(char c)
         {
             // Same as IsNeutral, except that decimal digits are not included.
-            return (char.GetUnicodeCategory(c) > System.Globalization.UnicodeCategory.OtherLetter) &&
-                   (char.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.DecimalDigitNumber);
+            return (char.GetUnicodeCategory(c) > global::System.Globalization.UnicodeCategory.OtherLetter) &&
+                   (char.GetUnicodeCategory(c) != global::System.Globalization.UnicodeCategory.DecimalDigitNumber);
         }
     }
 }

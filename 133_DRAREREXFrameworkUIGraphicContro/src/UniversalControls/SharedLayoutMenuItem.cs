@@ -136,8 +136,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			// Column width is the larger of the two preferred widths. With width 100 and padding
 			// 8, allow-edit sits at X+108 and the combo at X+216.
 			var allowEditWidth = Math.Max(Panel.PreferredSize.Width, AllowEditPanel.PreferredSize.Width);
-			ItemAllowEdit.Location = new System.Drawing.Point(ItemButton.Location.X + allowEditWidth + _xPadding, ItemButton.Location.Y);
-			ItemTZBox.Location = new System.Drawing.Point(ItemButton.Location.X + 2*allowEditWidth + 2* _xPadding, ItemButton.Location.Y);
+			ItemAllowEdit.Location = new global::System.Drawing.Point(ItemButton.Location.X + allowEditWidth + _xPadding, ItemButton.Location.Y);
+			ItemTZBox.Location = new global::System.Drawing.Point(ItemButton.Location.X + 2*allowEditWidth + 2* _xPadding, ItemButton.Location.Y);
 		}
 
 		public override bool AutoSize
@@ -156,12 +156,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			}
 		}
 
-		protected override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+		protected override global::System.Drawing.Size GetPreferredSize(global::System.Drawing.Size proposedSize)
 		{
 			var allowEditWidth = Math.Max(Panel.PreferredSize.Width, AllowEditPanel.PreferredSize.Width);
 			// Two columns plus the combo's width, with no padding counted. Widths 100 and 150 give
 			// 350.
-			return new System.Drawing.Size(2* allowEditWidth + ItemTZBox.PreferredSize.Width, Panel.PreferredSize.Height);
+			return new global::System.Drawing.Size(2* allowEditWidth + ItemTZBox.PreferredSize.Width, Panel.PreferredSize.Height);
 		}
 
 	}

@@ -24,7 +24,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			};
 		}
 
-		public event System.EventHandler ItemExpanded
+		public event global::System.EventHandler ItemExpanded
 		{
 			// Items must be the ItemTreeView made by CreatePopupMenu, or the cast throws.
 			add { ((ItemTreeView)Items).ItemExpanded += value; }

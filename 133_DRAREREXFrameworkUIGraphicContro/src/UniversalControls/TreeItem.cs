@@ -8,8 +8,8 @@ using DRAREREX.Framework.Utility;
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {
     using DRAREREX.Framework.UI.GraphicControls.Images;
-    using System.Drawing;
-    using System.Linq;
+    using global::System.Drawing;
+    using global::System.Linq;
 
     /// <summary>
     /// A list item that hosts its children in a nested ItemTreeView, shown below its own button and
@@ -61,11 +61,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 _editBox = new TextBox(true);
                 _editBox.KeyDown += (s, e) =>
                 {
-                    if (e.KeyCode == System.Windows.Forms.Keys.Return)
+                    if (e.KeyCode == global::System.Windows.Forms.Keys.Return)
                     {
                         EndEdit(true);
                     }
-                    else if (e.KeyCode == System.Windows.Forms.Keys.Escape)
+                    else if (e.KeyCode == global::System.Windows.Forms.Keys.Escape)
                     {
                         EndEdit(false);
                     }
@@ -159,14 +159,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             ChildItems.ItemCheckedChanged += CallCheckedChanged;
             ChildItems.ItemExpanded += callExpanded;
             // The 20 px left margin indents each level under its parent's expand button.
-            ChildItems.Margin = new System.Windows.Forms.Padding(20, 0, 0, 0);
+            ChildItems.Margin = new global::System.Windows.Forms.Padding(20, 0, 0, 0);
 
             var treeItemDescription = itemDescription as TreeItemDescription;
             _hasUnrealizedChildren = treeItemDescription?.HasUnrealizedChildren ?? false;
             ChildItems.IsVisible = _expandButton.IsChecked = treeItemDescription?.Expanded ?? false;
             _expandButton.IsCheckable = true;
             // Vertically centres the expand button on the item button row.
-            _expandButton.Margin = new System.Windows.Forms.Padding(2, (ItemButton.Height - _expandButton.Height) / 2, 2, 2);
+            _expandButton.Margin = new global::System.Windows.Forms.Padding(2, (ItemButton.Height - _expandButton.Height) / 2, 2, 2);
             _expandButton.CheckedChanged += onExpandChanged;
             SetItemButtonMargin();
 
@@ -219,7 +219,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         protected virtual void SetItemButtonMargin()
         {
-            ItemButton.Margin = new System.Windows.Forms.Padding(7 + _expandButton.Width , 0 , 0 , 0);
+            ItemButton.Margin = new global::System.Windows.Forms.Padding(7 + _expandButton.Width , 0 , 0 , 0);
         }
 
         protected override void CreateAreas(IGraphics graphics)
@@ -318,7 +318,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             _expandButton.IsVisible = value;
             if (value)
             {
-                _expandButton.Location = new System.Drawing.Point(2, (ItemButton.Height - _expandButton.Height) / 2 + 1);
+                _expandButton.Location = new global::System.Drawing.Point(2, (ItemButton.Height - _expandButton.Height) / 2 + 1);
             }
 
             // The areas are null until CreateAreas has run.
@@ -333,11 +333,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             }
         }
 
-        protected override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+        protected override global::System.Drawing.Size GetPreferredSize(global::System.Drawing.Size proposedSize)
         {
             // Adds the same indent used for the item button margin, so the expand button column is
             // counted in the width.
-            return Panel.PreferredSize + new System.Drawing.Size(7 + _expandButton.Width, 0);
+            return Panel.PreferredSize + new global::System.Drawing.Size(7 + _expandButton.Width, 0);
         }
 
         protected override IEnumerable<UniversalWidget> StyleReceivingControls

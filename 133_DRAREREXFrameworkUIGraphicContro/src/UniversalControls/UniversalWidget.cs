@@ -109,7 +109,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             if (Layout is Layout layout)
                 (layout as Separator)?.InvalidateLayout();
 
-            SetStateValue( ControlState.IsLayoutDirty, true );
+            SetStateValue( ControlState.LayoutDirty, true );
             InvalidateLayoutOfParent();
             Invalidate();
         }
@@ -337,7 +337,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             if ( Background != null )
                 Background.Bounds = BackgroundBounds;
 
-            SetStateValue( ControlState.IsLayoutDirty, false );
+            SetStateValue( ControlState.LayoutDirty, false );
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
-    using System;
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
     using Framework.BaseUtils;
     using Framework.UI.Contracts.GraphicControls.Button;
     using Framework.UI.Contracts.GraphicControls.VideoChannel;

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
     using Norvivio.Bl.Settings.GDPRSettings.Types;
     using Framework.BaseUtils;
     using Framework.UI.Contracts;

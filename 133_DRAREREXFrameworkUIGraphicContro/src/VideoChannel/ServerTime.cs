@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
-    using System;
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
     using Contracts.Factories;
     using Contracts.GraphicControls;
     using Contracts.GraphicControls.VideoChannel;

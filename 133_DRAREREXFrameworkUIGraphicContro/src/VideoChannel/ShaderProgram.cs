@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
-    using System;
-    using System.Text;
+    using global::System;
+    using global::System.Text;
     using OpenTK.Graphics.OpenGL;
 
     /// <summary>

@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
-    using System;
-    using System.Drawing;
-    using System.Linq;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Linq;
     using DRAREREX.Framework.UI.Contracts;
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
             _springLayout = new SpringLayout();
             Layout = _springLayout;
-            Padding = new System.Windows.Forms.Padding(_borderWidth);
+            Padding = new global::System.Windows.Forms.Padding(_borderWidth);
 
             _stitchedVideoView = factory.CreateStitchedVideoView(VideoStitching);
             Controls.Add(_stitchedVideoView);

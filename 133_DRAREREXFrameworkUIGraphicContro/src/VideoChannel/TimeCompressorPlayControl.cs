@@ -2,7 +2,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
     #region Using Directives
 
-    using System;
+    using global::System;
 
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;

@@ -2,8 +2,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
     #region Using Directives
 
-    using System;
-    using System.ComponentModel;
+    using global::System;
+    using global::System.ComponentModel;
 
     using DRAREREX.BusinessLayer.Contracts.Configuration;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
     public VideoZoomController(IVideoChannel channel)
     {
       if (channel == null)
-        throw new System.ArgumentNullException("channel");
+        throw new global::System.ArgumentNullException("channel");
       _channel = channel;
       _view = channel.View;
       _elements = channel.View.Elements.View;
@@ -140,17 +140,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
       }
     }
 
-    private void view_SelectedChanged(object sender, System.EventArgs e)
+    private void view_SelectedChanged(object sender, global::System.EventArgs e)
     {
       UpdateDigitalZoomAvailability();
     }
 
-    private void videoFrame_IsPanomorphChanged(object sender, System.EventArgs e)
+    private void videoFrame_IsPanomorphChanged(object sender, global::System.EventArgs e)
     {
       UpdateDigitalZoomAvailability();
     }
 
-    private void telemetryCapability_SupportedCapabilitiesChecked(object sender, System.EventArgs e)
+    private void telemetryCapability_SupportedCapabilitiesChecked(object sender, global::System.EventArgs e)
     {
       UpdateDigitalZoomAvailability();
     }

@@ -83,14 +83,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             _paddingAll = Padding.All;
         }
 
-        private void frame_MouseLeave(object sender, System.EventArgs e)
+        private void frame_MouseLeave(object sender, global::System.EventArgs e)
         {
             // Leaving the frame gives padding base plus one, for example base 3 gives 4.
             Padding = new Padding(_paddingAll + PADDING_DELTA);
             InvalidateLayout();
         }
 
-        private void frame_MouseEnter(object sender, System.EventArgs e)
+        private void frame_MouseEnter(object sender, global::System.EventArgs e)
         {
             // Hovering shrinks padding by one, so the frame grows one pixel per side; base 3 gives
             // 2.

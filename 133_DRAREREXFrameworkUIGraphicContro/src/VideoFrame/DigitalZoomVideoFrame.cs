@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             return drawingArea;
         }
 
-        private void panomorphWrapper_IsStartedChanged(object sender, System.EventArgs e)
+        private void panomorphWrapper_IsStartedChanged(object sender, global::System.EventArgs e)
         {
             ZoomStrategy.SetCurrentZoomStrategy(Panomorph.PanomorphWrapper.IsStarted);
         }

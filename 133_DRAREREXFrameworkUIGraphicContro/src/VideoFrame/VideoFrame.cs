@@ -909,7 +909,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
                 return;
             }
 
-            var buffer = new System.Text.StringBuilder();
+            var buffer = new global::System.Text.StringBuilder();
             buffer.AppendFormat("{0}: {1:##0.0} / {2:##0.0}", StringResources.VideoFrame_ClientServerFPS, statistics.ClientFps, statistics.ServerFps).AppendLine();
             buffer.AppendFormat("{0}", StringResources.VideoFrame_BitrateFormat(statistics.Bitrate)).AppendLine();
             buffer.AppendFormat("{0}: {1}x{2} / {3}x{4}", StringResources.VideoFrame_ClientServerFrameSize, statistics.ClientFrameSize.Width, statistics.ClientFrameSize.Height,

@@ -145,7 +145,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VisualFormSelector
             // parent's full width. Example: header 20, margin 4, group 60 and vertical padding 10
             // give a height of 94.
             int height = IsVisible ? GetControlsHeight() + Padding.Vertical : 0;
-            Size = new System.Drawing.Size(Parent.Width, height);
+            Size = new global::System.Drawing.Size(Parent.Width, height);
         }
 
 		/// <summary>

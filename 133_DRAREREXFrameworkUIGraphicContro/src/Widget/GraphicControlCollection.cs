@@ -29,14 +29,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Widget
             _innerList = new List<IGraphicControl>();
         }
 
-        private void owner_EnabledChanged(object sender, System.EventArgs e)
+        private void owner_EnabledChanged(object sender, global::System.EventArgs e)
         {
             // Only items whose parent is still the owner are updated. The list is copied first, so
             // handlers may change the collection safely.
             applyActionForChildren(_owner, c => c.OnParentEnabledChanged());
         }
 
-        private void owner_VisibleChanged(object sender, System.EventArgs e)
+        private void owner_VisibleChanged(object sender, global::System.EventArgs e)
         {
             applyActionForChildren(_owner, c => c.IsParentVisible = _owner.IsVisible);
         }

@@ -1,5 +1,3 @@
-using DRAREREX.Framework.UI.Boundaries.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.Events;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;

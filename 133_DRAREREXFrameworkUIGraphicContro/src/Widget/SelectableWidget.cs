@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using DRAREREX.Framework.UI.Contracts.Events;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
@@ -33,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Widget
 		/// </summary>
 		public virtual StatusBorder StatusBorder
 		{
-			get => StatusBorder.Undefined;
+			get => StatusBorder.None;
 			set { }
 		}
 

@@ -89,7 +89,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Widget
         {
             // Old constraints are dropped first so that calling AddControls again does not pile up
             // conflicting rules.
-            _layout.DiscardContstraints();
+            _layout.DiscardConstraints();
 
             _layout.SetConstraint(Edge.VerticalCenter, _splitterControl, 0, Edge.VerticalCenter, this);
             _layout.SetConstraint(Edge.HorizontalCenter, _splitterControl, 0, Edge.HorizontalCenter, this);

@@ -26,6 +26,10 @@ namespace garvito.ngp.Common.Config
         [XmlIgnore]
         public string version = "0";
 
+        /// <summary>Archive signature, written as the signature attribute of the archive element.</summary>
+        [XmlIgnore]
+        public string signature = "serialization::archive";
+
         internal static readonly XmlSerializerNamespaces NoNamespaces = CreateNoNamespaces();
 
         private static XmlSerializerNamespaces CreateNoNamespaces()
@@ -48,7 +52,7 @@ namespace garvito.ngp.Common.Config
             archive.AppendChild(archive.CreateXmlDeclaration("1.0", "UTF-8", "yes"));
             archive.AppendChild(archive.CreateDocumentType(ArchiveElement, null, null, null));
             XmlElement top = archive.CreateElement(ArchiveElement);
-            top.SetAttribute("signature", "serialization::archive");
+            top.SetAttribute("signature", signature);
             top.SetAttribute("version", "9");
             archive.AppendChild(top);
             XmlElement root = (XmlElement)archive.ImportNode(fields.DocumentElement, true);

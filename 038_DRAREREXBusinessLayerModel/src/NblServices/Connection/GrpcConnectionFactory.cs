@@ -13,7 +13,7 @@ using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
-using static DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Model.NblServices.Connection
 {

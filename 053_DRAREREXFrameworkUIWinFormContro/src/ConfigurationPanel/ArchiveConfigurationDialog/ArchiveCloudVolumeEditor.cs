@@ -27,7 +27,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         private readonly ConfigurationPropertyGrid _propertyGrid;
         private readonly PropertyValueStatusService _propertyValueStatusService;
         private readonly ImageButton _removeButton;
-        private readonly Button _testConnectionButton;
+        private readonly System.Windows.Forms.Button _testConnectionButton;
         private readonly Label _statusLabel;
         private readonly CheckBox _readOnlyCheckBox;
         private readonly CheckBox _shouldEncryptCheckBox;

@@ -58,7 +58,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// disposes the previous set, so rebinding never leaves stale subscriptions behind.
         /// </summary>
         private readonly SerialDisposable _cameraAndReplicasSubscription = new SerialDisposable();
-        private readonly Button _replicasToggleButton;
+        private readonly System.Windows.Forms.Button _replicasToggleButton;
         private Image _replicasToggleOff;
         private Image _replicasToggleOn;
         private readonly Panel _replicasHeaderPanel;

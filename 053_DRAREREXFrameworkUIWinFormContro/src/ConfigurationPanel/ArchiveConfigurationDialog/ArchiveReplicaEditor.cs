@@ -35,8 +35,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         private readonly TableLayoutPanel _mainPanel = new NonFlickerTableLayoutPanel();
         private readonly TableLayoutPanel _replicationSettingsPanel = new NonFlickerTableLayoutPanel();
         private readonly Control _replicaSourceIcon = new PictureBox();
-        private readonly Button _selectAll = new Button();
-        private readonly ListView _cameraList = new ListView();
+        private readonly System.Windows.Forms.Button _selectAll = new Button();
+        private readonly System.Windows.Forms.ListView _cameraList = new ListView();
         private readonly FriendlyNamedObjectComparer _comparer = new FriendlyNamedObjectComparer();
 
         private CompositeDisposable _cleanup;

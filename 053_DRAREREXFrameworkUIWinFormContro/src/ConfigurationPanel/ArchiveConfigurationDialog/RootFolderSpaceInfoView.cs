@@ -4,7 +4,7 @@ using System.Reactive.Linq;
 using System.Windows.Forms;
 using Norvivio.Bl.Config;
 using DynamicData.Binding;
-using DRAREREX.Framework.UI.Componet;
+using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -46,7 +46,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 		#region Controls
 
 		private readonly Label _statusLabel;
-    private readonly Button _actionButton;
+    private readonly System.Windows.Forms.Button _actionButton;
     private readonly ToolStripMenuItem _removeVolume;
     private readonly ToolStripMenuItem _formatVolume;
     private readonly ContextMenuStrip _actionContextMenu;

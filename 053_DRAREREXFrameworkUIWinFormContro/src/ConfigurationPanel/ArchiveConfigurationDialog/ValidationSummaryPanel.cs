@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Contracts.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.Framework.UI.Componet;
+using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.Utility.Portability;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog

@@ -66,8 +66,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         private HeaderLabel3D _watermarkSettingsLabel;
         private HeaderLabel3D _pdfLabel;
         private ComboBox _pdfLayoutCombobox;
-        private TextBox _watermarkPathTextBox;
-        private TextBox _pdfBackgroundPathTextBox;
+        private System.Windows.Forms.TextBox _watermarkPathTextBox;
+        private System.Windows.Forms.TextBox _pdfBackgroundPathTextBox;
         private NumericUpDown _watermarkOpacity;
         private NumericUpDown _watermarkBorderTop;
         private NumericUpDown _watermarkBorderBottom;

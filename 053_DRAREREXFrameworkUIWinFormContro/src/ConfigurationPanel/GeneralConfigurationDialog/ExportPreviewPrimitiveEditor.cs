@@ -20,13 +20,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
     /// </summary>
     public class ExportPreviewPrimitiveEditor : UniversalWidget
     {
-        private readonly Button border;
+        private readonly System.Windows.Forms.Button border;
 
         /// <summary>
         /// Index 0 is the picture, 1 the comment, 2 the timestamp. The constructor copies each
         /// index into Tag, and the handlers use Tag to find the matching entry in _rects.
         /// </summary>
-        private readonly Button[] _areas = new [] {new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true)};
+        private readonly System.Windows.Forms.Button[] _areas = new [] {new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true)};
         public RectangleF ImageArea
         {
             get => _rects[0];

@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         private ButtonStyleImageColumn _removeColumn;
         private NonFlickerTableLayoutPanel _addMapProviderPanel;
         private ComboBox _addMapProviderComboBox;
-        private Button _addMapProviderButton;
+        private System.Windows.Forms.Button _addMapProviderButton;
 
         public MapProviderListView()
         {

@@ -29,7 +29,7 @@ public class NTPSynchronizerEditor : BaseGeneralSettingsEditor
 
     private Label _synchronizeLabel;
 
-    private TextBox _serverUrlTextBox;
+    private System.Windows.Forms.TextBox _serverUrlTextBox;
 
     private CustomCheckBox _enabledСheckBox;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Norvivio.Bl.Settings.GDPRSettings.Types;
+using static Norvivio.Bl.Settings.GDPRSettings.Types;
 using Norvivio.Bl.Watermarks;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;

@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         private NonFlickerTableLayoutPanel _mainPanel;
         private HeaderLabel3D _exportingSnapshotCategoryLabel;
         private NonFlickerTableLayoutPanel _snapshotPathPanel;
-        private TextBox _outputPathTextBox;
+        private System.Windows.Forms.TextBox _outputPathTextBox;
         private Button.ThemeableButton _snapshotExportDirectoryButton;
         private HeaderLabel3D _formatSettingsCategoryLabel;
         private NonFlickerTableLayoutPanel _formatSettingsPanel;

@@ -604,7 +604,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
 		private DRAREREX.Framework.UI.WinFormControls.Button.ThemeableButton _btnExport;
 		private DRAREREX.Framework.UI.WinFormControls.Button.ThemeableButton _btnPrevious;
 		private DRAREREX.Framework.UI.WinFormControls.Button.ThemeableButton _btnNext;
-		private TextBox _txtSearchKeyword;
+		private System.Windows.Forms.TextBox _txtSearchKeyword;
 		private ComboBox _domainsComboBox;
 		private ComboBox _cmbUsersBox;
 		private CheckBox _cbToAddNewEventsIntoSearchResults;

@@ -47,11 +47,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
 
         private Label _lblFrom;
         private Label _lblTo;
-        private Button _btnSearch;
-        private Button _btnClearFilter;
+        private System.Windows.Forms.Button _btnSearch;
+        private System.Windows.Forms.Button _btnClearFilter;
         private GroupBox _grpFilterParameters;
 
-        private TextBox _txtSearchKeyword;
+        private System.Windows.Forms.TextBox _txtSearchKeyword;
         private DataGridView _dataView;
         private ComboBox _cmbSeverityType;
         private DataGridViewTextBoxColumn _dateTimeColumn;
@@ -59,11 +59,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
         private DataGridViewTextBoxColumn _severetyColumn;
         private DataGridViewTextBoxColumn _descriptionColumn;
         private Label _lblSearchKeyword;
-        private Button _btnExport;
+        private System.Windows.Forms.Button _btnExport;
         private Label _lblSeverity;
-        private Button _btnPrevious;
+        private System.Windows.Forms.Button _btnPrevious;
 
-        private Button _btnNext;
+        private System.Windows.Forms.Button _btnNext;
         private CheckBox _cbToAddNewEventsIntoSearchResults;
         private SystemJournalSwitcherColumn _switcherColumn;
         private Cursor _currentCursor;

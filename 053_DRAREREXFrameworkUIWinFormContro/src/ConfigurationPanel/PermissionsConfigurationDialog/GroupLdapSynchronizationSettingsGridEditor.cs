@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DRAREREX.Framework.Utility;
-using Norvivio.Bl.Security.LDAPServer.Types;
+using static Norvivio.Bl.Security.LDAPServer.Types;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.DataGridViewControls;
 

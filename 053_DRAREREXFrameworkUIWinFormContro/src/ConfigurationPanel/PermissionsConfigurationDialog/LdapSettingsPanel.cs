@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Norvivio.Bl.Security.LDAPServer;
+using static Norvivio.Bl.Security.LDAPServer;
 using Google.Protobuf.Collections;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.BaseUtils.Logging;

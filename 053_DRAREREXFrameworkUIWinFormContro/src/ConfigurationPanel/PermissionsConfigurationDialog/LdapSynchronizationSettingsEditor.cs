@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
-using Norvivio.Bl.Security.LDAPSynchronizationState.Types;
+using static Norvivio.Bl.Security.LDAPSynchronizationState.Types;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsConfigurationDialog

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers.DropDownButtonAppearance
 	/// </summary>
 	public class DropDownButtonDisplayAdapter : PickerDisplayAdapterBase
 	{
-		private readonly Button _dropDownButton;
+		private readonly System.Windows.Forms.Button _dropDownButton;
 		private readonly Control _displayControl;
 
 

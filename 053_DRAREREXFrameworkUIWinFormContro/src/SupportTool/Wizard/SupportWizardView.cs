@@ -8,7 +8,6 @@ using DRAREREX.Framework.UI.OEM.Properties;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.Wizard.Contracts;
 using DRAREREX.Framework.UI.WinFormControls.Button;
-using DRAREREX.Framework.UI.WinFormControls.ThemeManagement;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls.SupportTool.Wizard

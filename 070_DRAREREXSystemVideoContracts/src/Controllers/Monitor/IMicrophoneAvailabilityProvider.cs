@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
-using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Video.Contracts.Controllers.Monitor
 {

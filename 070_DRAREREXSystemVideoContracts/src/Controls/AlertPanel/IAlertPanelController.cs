@@ -1,4 +1,3 @@
-using DRAREREX.BusinessLayer.Contracts.Domain.ArchiveSource;
 using DRAREREX.System.Video.Contracts.Model;
 using Norvivio.Bl.Events;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;

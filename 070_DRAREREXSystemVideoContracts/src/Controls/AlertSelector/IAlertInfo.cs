@@ -5,7 +5,6 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;
 using Norvivio.Bl.Events;
-using DRAREREX.BusinessLayer.Contracts.EntityString;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 
 namespace DRAREREX.System.Video.Contracts.Controls.AlertSelector

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Contracts.Table;
 
 namespace DRAREREX.System.Video.Contracts.Controls.Boards
 {

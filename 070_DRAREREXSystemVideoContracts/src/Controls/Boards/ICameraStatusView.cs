@@ -2,7 +2,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.Table;
 
 namespace DRAREREX.System.Video.Contracts.Controls.Boards
 {

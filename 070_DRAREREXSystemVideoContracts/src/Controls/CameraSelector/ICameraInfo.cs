@@ -1,5 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 
 namespace DRAREREX.System.Video.Contracts.Controls.CameraSelector

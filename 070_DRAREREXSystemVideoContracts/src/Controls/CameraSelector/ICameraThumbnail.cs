@@ -4,7 +4,6 @@ using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Menu;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.Utility;

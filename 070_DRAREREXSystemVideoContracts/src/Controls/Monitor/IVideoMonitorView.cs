@@ -1,5 +1,5 @@
 using Norvivio.Bl.Bookmarks;
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -165,9 +165,9 @@ namespace DRAREREX.System.Video.Contracts.Controls.Monitor {
         void SwitchImmersion(bool isImmersionOn);
 
         /// <summary>
-        /// The modifier type defaults to None when searching is switched without one.
+        /// The modifier type defaults to NAN when searching is switched without one.
         /// </summary>
-        void SwitchSearching(bool isSearchingOn, BusinessLayer.Contracts.ModifierType modifierType = ModifierType.None);
+        void SwitchSearching(bool isSearchingOn, BusinessLayer.Contracts.ModifierType modifierType = ModifierType.NAN);
 
         /// <summary>
         /// With open set, the side buttons are shown in their opened state.

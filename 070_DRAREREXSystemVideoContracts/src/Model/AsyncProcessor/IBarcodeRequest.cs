@@ -1,4 +1,5 @@
 using System;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
 
 namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
 {

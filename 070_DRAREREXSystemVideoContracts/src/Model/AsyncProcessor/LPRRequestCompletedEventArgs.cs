@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 
 namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
 {

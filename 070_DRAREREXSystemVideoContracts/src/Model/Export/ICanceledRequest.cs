@@ -1,6 +1,6 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using garvito.ngp.BusinessLayer.Archive;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Video.Contracts.Model.Export
 {

@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator.Zoom
             {
                 // Recomputed on every read, and each read refreshes _layoutModificationRatio as a
                 // side effect.
-                return _layoutModifier.GetModifiedLayout(StartLayout, ZoomInIndex, ref _layoutModificationRatio);
+                return _layoutModifier.GetModifiedLayout(StartLayout, ZoomInIndex, out _layoutModificationRatio);
             }
         }
 
@@ -27,7 +27,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator.Zoom
             _layoutModifier = layoutModifierBuilder.CreateLayoutEditingZoomStepLayoutModifier();
             // Called before OnEndLayoutChanged so handlers see the ratio and end layout already
             // set.
-            EndLayout = _layoutModifier.GetModifiedLayout(startLayout, zoomInIndex, ref _layoutModificationRatio);
+            EndLayout = _layoutModifier.GetModifiedLayout(startLayout, zoomInIndex, out _layoutModificationRatio);
             OnEndLayoutChanged();
         }
 

@@ -2,7 +2,7 @@ using System;
 
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 using Norvivio.Bl.Bookmarks;
 
 namespace DRAREREX.Framework.UI.Contracts.Archive.Data

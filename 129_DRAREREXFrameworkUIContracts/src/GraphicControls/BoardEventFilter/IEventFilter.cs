@@ -3,6 +3,7 @@ using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using System;
 using System.Collections.Generic;
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter
 {

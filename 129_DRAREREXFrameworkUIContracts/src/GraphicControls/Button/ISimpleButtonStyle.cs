@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
-using DRAREREX.Framework.UI.Contracts.Utility;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -1,7 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.Utility.Layout;
 using DRAREREX.Framework.Utility.CustomUIA;
 using System;
 

@@ -1,4 +1,3 @@
-using DRAREREX.Framework.UI.Utility.Layout;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using System;

@@ -7,6 +7,8 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DesktopLayout
 {
+    using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
+
     /// <summary>
     /// Shows the monitors of a video wall desktop or of one desktop layout.
     /// </summary>

@@ -1,4 +1,5 @@
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Dialog;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog
 {

@@ -2,7 +2,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Groups
 {
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
-    using DRAREREX.Framework.UI.Contracts.GraphicControls.Panel;
     using DRAREREX.Framework.Utility;
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.LayoutSelector
 {
@@ -9,9 +10,19 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.LayoutSelector
         /// </summary>
         public Guid LayoutId { get; private set; }
 
+        /// <summary>
+        /// Cameras to show, given by their positions in the camera list.
+        /// </summary>
+        public NumberRange CameraRange { get; private set; }
+
         public ApplyLayoutArgs(Guid layoutId)
         {
             LayoutId = layoutId;
+        }
+
+        public ApplyLayoutArgs(Guid layoutId, NumberRange cameraRange) : this(layoutId)
+        {
+            CameraRange = cameraRange;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DRAREREX.BusinessLayer.Contracts.Autodetection;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl

@@ -3,7 +3,7 @@ using System.Drawing;
 using DRAREREX.Framework.Utility;
 
 using garvito.ngp.BusinessLayer;
-using DRAREREX.Framework.Utility.MathHelpers;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.TagNTrack
 {

@@ -4,6 +4,8 @@ using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
 {

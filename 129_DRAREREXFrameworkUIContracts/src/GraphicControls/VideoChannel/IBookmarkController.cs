@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         /// <summary>
         /// Occurs when bookmark export is requested.
         /// </summary>
-        event DataEventHandler<Bookmark> ExportRequested;
+        event DataEventHandler<Norvivio.Bl.Bookmarks.Bookmark> ExportRequested;
 
         /// <summary>
         /// Occurs when open bookmark list is requested.

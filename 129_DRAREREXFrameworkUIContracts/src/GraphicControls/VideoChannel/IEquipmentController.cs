@@ -1,4 +1,3 @@
-using DRAREREX.BusinessLayer.Contracts.Domain.Type;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
 {

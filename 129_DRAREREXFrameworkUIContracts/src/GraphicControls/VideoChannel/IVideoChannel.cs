@@ -5,7 +5,6 @@ using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
-using DRAREREX.BusinessLayer.Contracts.Domain.BusinessEvent;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;

@@ -4,7 +4,6 @@ using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Contracts.Security;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Video;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer.AppData;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;

@@ -7,8 +7,6 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
-using DRAREREX.BusinessLayer.Contracts.Replication;
-using DRAREREX.BusinessLayer.Contracts.Storage;
 using DRAREREX.BusinessLayer.Contracts.TimeCompressor;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;

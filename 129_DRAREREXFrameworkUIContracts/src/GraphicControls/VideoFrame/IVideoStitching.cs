@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using DRAREREX.BusinessLayer.Contracts.Domain.Constants.Video;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using OpenTK;
 

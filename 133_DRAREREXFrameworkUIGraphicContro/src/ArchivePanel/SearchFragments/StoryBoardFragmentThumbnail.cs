@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments
         public StoryBoardFragmentThumbnail(IUIControlsFactory factory, ICameraAdapter camera, TimeRange fragmentRange,
             IImageButtonRenderer renderer)
             : base("", factory, Guid.Empty, camera, Guid.Empty,
-                fragmentRange, null, false, System.Drawing.RectangleF.Empty, 
+                fragmentRange, null, false, global::System.Drawing.RectangleF.Empty, 
                 null, renderer, "")
         {
             _deleteButton = factory.CreateSimpleButton("{E0EB6D1A-7778-4560-81B3-F144414E2F97}");

@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.AnimatedButton
     /// A plain holder for the three looks that AlertButton switches between; it applies no rule of
     /// its own.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class AlertButtonStyle : IAlertButtonStyle
     {
         public ISimpleButtonStyle RecordStyle { get; set; }

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
         /// This is the interval between repeated position reports while the control is held.
         /// </summary>
         private readonly long CHANGE_POSITION_RECALL_PERIOD_MS = 500;
-        private readonly System.Diagnostics.Stopwatch _lastPositionChangeTimeWatch = System.Diagnostics.Stopwatch.StartNew();
+        private readonly global::System.Diagnostics.Stopwatch _lastPositionChangeTimeWatch = global::System.Diagnostics.Stopwatch.StartNew();
 
         /// <summary>
         /// Constructor
@@ -38,14 +38,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
         /// Method for updating control direction depending on current mouse location
         /// </summary>
         /// <param name="mouseLocation">Location od mouse pointer</param>
-        protected abstract void UpdateCurrentDirectionByMouseLocation(System.Drawing.Point mouseLocation);
+        protected abstract void UpdateCurrentDirectionByMouseLocation(global::System.Drawing.Point mouseLocation);
 
         /// <summary>
         /// Method for checking if PositionChange event shoud be raised.
         /// </summary>
         /// <param name="mouseLocation">Position of mouse pointer</param>
         /// <returns>True if change event should be risen. False otherwise</returns>
-        protected abstract bool CheckIfPositionChangeEventIsRequired(System.Drawing.Point mouseLocation);
+        protected abstract bool CheckIfPositionChangeEventIsRequired(global::System.Drawing.Point mouseLocation);
 
         /// <summary>
         /// Method for updating images responsible for button image depending on current control direction.

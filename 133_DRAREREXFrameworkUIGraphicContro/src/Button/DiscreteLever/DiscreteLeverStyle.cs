@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
     /// <summary>
     /// Style class, context for rendering Lever
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class DiscreteLeverStyle
     {
         /// <summary>

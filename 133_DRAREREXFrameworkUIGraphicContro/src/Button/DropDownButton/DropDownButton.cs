@@ -7,8 +7,8 @@ using BU = DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Button.DropDownButton
 {
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
     using Contracts.Factories;
     using Contracts.GraphicControls;
     using Contracts.GraphicControls.Button.DropDownButton;
@@ -167,7 +167,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DropDownButton
         /// <summary>
         /// Called when a MenuShowing should be handled
         /// </summary>
-        public event System.EventHandler MenuShowing;
+        public event global::System.EventHandler MenuShowing;
 
         /// <summary>
         /// The menu is anchored at the button's top-left corner plus the offset and grows upward.
@@ -235,7 +235,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DropDownButton
         /// The button's checked state mirrors the menu's visibility. Any visibility change detaches
         /// the resize handler, and ShowOrHideMenu attaches it again after every show.
         /// </summary>
-        private void dropDownMenu_VisibleChanged(object sender, System.EventArgs e)
+        private void dropDownMenu_VisibleChanged(object sender, global::System.EventArgs e)
         {
             SetCheck(_dropDownMenu.IsVisible);
             var rootPane = GetRootPane();
@@ -251,7 +251,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DropDownButton
         /// On resize, the menu is hidden instead of moved, because its position and maximum size
         /// were worked out for the old client size.
         /// </summary>
-        private void rootPane_ClientSizeChanged(object sender, System.EventArgs e)
+        private void rootPane_ClientSizeChanged(object sender, global::System.EventArgs e)
         {
             _dropDownMenu.Hide();
         }

@@ -61,7 +61,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.ShrinkButton
 			// while animation is active.
 			_shrinkedImageBox.IsVisible = false;
 			Controls.Add(_shrinkedImageBox);
-			_shrinkedImageBox.Location = new System.Drawing.Point();
+			_shrinkedImageBox.Location = new global::System.Drawing.Point();
 
 			_shrinkedImageBox.IsEnabled = false;
 
@@ -73,7 +73,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.ShrinkButton
 			_expandedImageBox = factory.CreateAnimatedImageBox(expandedAnimatedImageBoxSkinId);
 			_expandedImageBox.IsVisible = false;
 			Controls.Add(_expandedImageBox);
-			_expandedImageBox.Location = new System.Drawing.Point();
+			_expandedImageBox.Location = new global::System.Drawing.Point();
 
 			_expandedImageBox.IsEnabled = false;
 

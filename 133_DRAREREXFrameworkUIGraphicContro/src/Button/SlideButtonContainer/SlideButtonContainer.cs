@@ -19,9 +19,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer
         private readonly ISimpleButton _button;
         private readonly ISimpleButton _topButton;
         private readonly ISimpleButton _topButtonMin;
-        private System.Windows.Forms.VisualStyles.VerticalAlignment _alignment;
+        private global::System.Windows.Forms.VisualStyles.VerticalAlignment _alignment;
 
-        public System.Windows.Forms.VisualStyles.VerticalAlignment Alignment
+        public global::System.Windows.Forms.VisualStyles.VerticalAlignment Alignment
         {
             get { return _alignment; }
             set
@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer
                 if (_alignment == value)
                     return;
                 _alignment = value;
-                bool topA = (Alignment == System.Windows.Forms.VisualStyles.VerticalAlignment.Top);
+                bool topA = (Alignment == global::System.Windows.Forms.VisualStyles.VerticalAlignment.Top);
                 _button.IsVisible = _buttonMax.IsVisible = !topA;
                 _topButton.IsVisible = _topButtonMin.IsVisible = topA;
             }
@@ -89,7 +89,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer
             String topButtonSkinId,
             IGraphicControlsFactory factory,
             IGraphicControlRenderer renderer,
-            System.Windows.Forms.VisualStyles.VerticalAlignment alignment = System.Windows.Forms.VisualStyles.VerticalAlignment.Bottom)
+            global::System.Windows.Forms.VisualStyles.VerticalAlignment alignment = global::System.Windows.Forms.VisualStyles.VerticalAlignment.Bottom)
             : base(renderer, factory.LayerFactory)
         {
             ClippingState = true;

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 {
-    using System.Drawing;
+    using global::System.Drawing;
     using Contracts;
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.Utility.Geometry;
@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 
             var deltaW = shifts.Width * videoSize.Width;
             var deltaH = shifts.Height * videoSize.Height;
-            var distance = System.Math.Round(System.Math.Sqrt(deltaW * deltaW + deltaH * deltaH));
+            var distance = global::System.Math.Round(global::System.Math.Sqrt(deltaW * deltaW + deltaH * deltaH));
             return distance <= precision;
         }
 
@@ -71,7 +71,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
         {
             var x = first.X < second.X ? MathHelper.FitToInterval(point.X, first.X, second.X) : MathHelper.FitToInterval(point.X, second.X, first.X);
             var y = first.Y < second.Y ? MathHelper.FitToInterval(point.Y, first.Y, second.Y) : MathHelper.FitToInterval(point.Y, second.Y, first.Y);
-            return System.Math.Abs(x - point.X) <= precision && System.Math.Abs(y - point.Y) <= precision;
+            return global::System.Math.Abs(x - point.X) <= precision && global::System.Math.Abs(y - point.Y) <= precision;
         }
     }
 }

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 {
-    using System.Collections.Generic;
-    using System.Drawing;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
     using BaseUtils;
     using Contracts;
     using DRAREREX.Framework.Utility;

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Norvivio.Bl.Primitive;
     using BaseUtils.Logging;
     using DRAREREX.Framework.Utility.Geometry;

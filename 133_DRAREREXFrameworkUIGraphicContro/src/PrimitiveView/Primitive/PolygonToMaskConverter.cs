@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 {
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
     using Norvivio.Bl.Primitive;
     using BaseUtils.Logging;
     using DRAREREX.Framework.Utility.Geometry;

@@ -1,10 +1,10 @@
 namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
+    using global::System.Windows.Forms;
     using BaseUtils;
     using Contracts;
     using Contracts.Factories;

@@ -340,7 +340,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
             return value;
         }
 
-        private void controlButton_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void controlButton_MouseMove(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
             if (MouseMode == MouseMode.Drag)
             {
@@ -364,12 +364,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
             
         }
 
-        private void controlButton_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void controlButton_MouseUp(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
             MouseMode = MouseMode.Normal;
         }
 
-        private void controlButton_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void controlButton_MouseDown(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
             MouseMode = MouseMode.Drag;
         }

@@ -225,7 +225,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
         {
             base.ProcessMouseMove(e);
 
-            if (e.Button != System.Windows.Forms.MouseButtons.None && MouseMode == MouseMode.Drag)
+            if (e.Button != global::System.Windows.Forms.MouseButtons.None && MouseMode == MouseMode.Drag)
             {
                 // Positive when the mouse moves up; the same sign drives both panning and zooming.
                 var delta = LastMousePoint - e.Y;
@@ -236,10 +236,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 
                     switch (e.Button)
                     {
-                        case System.Windows.Forms.MouseButtons.Left:
+                        case global::System.Windows.Forms.MouseButtons.Left:
                             moveRange(shiftDelta);
                             break;
-                        case System.Windows.Forms.MouseButtons.Right:
+                        case global::System.Windows.Forms.MouseButtons.Right:
                             changeRangeScale(shiftDelta, getTimeForZoomAbout(LastMouseDownPoint));
                             break;
                     }

@@ -112,7 +112,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 
         #region Event handling
 
-        private void strategy_Activated(object sender, System.EventArgs e)
+        private void strategy_Activated(object sender, global::System.EventArgs e)
         {
             // A sender that is not a strategy becomes null here, and then every strategy is
             // deactivated.

@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Track
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using BusinessLayer.Contracts.Domain.Archive;
     using BusinessLayer.Contracts.LogicalObjects;
     using Contracts.Factories;

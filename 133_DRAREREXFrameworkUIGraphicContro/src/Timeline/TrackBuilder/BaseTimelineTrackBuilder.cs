@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts.Archive.Data;

@@ -167,7 +167,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 		public IVideoFrameDrawingArea DrawingArea { get; set; }
 
 		public bool ShowTime { get; set; }
-		public System.Drawing.Color Color { get; set; }
+		public global::System.Drawing.Color Color { get; set; }
 
 		bool _canUpdateOpacity = true;
 
@@ -212,8 +212,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 			using (var g = _drawingArea.GetGraphics(false)) {
 				// SourceCopy makes the transparent fill replace the old pixels instead of blending
 				// with them, so earlier frames leave no traces.
-				g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
-				g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(0, 0, 0, 0)), ClientRectangleF);
+				g.CompositingMode = global::System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+				g.FillRectangle(new global::System.Drawing.SolidBrush(global::System.Drawing.Color.FromArgb(0, 0, 0, 0)), ClientRectangleF);
 
 				if (EditMode) {
 					GuiHelper.Draw(_rectangle, g, bounds, BackColorOpacity);
@@ -460,13 +460,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 
 	class GuiHelper
 	{
-		public static void Draw(RectangleFigure figure, System.Drawing.Graphics g, Box bounds, Color color)
+		public static void Draw(RectangleFigure figure, global::System.Drawing.Graphics g, Box bounds, Color color)
 		{
-			var rectangle = (System.Drawing.Rectangle)(figure.State.Corrected * bounds);
+			var rectangle = (global::System.Drawing.Rectangle)(figure.State.Corrected * bounds);
 
-			g.FillRectangle(new System.Drawing.SolidBrush(color), rectangle);
+			g.FillRectangle(new global::System.Drawing.SolidBrush(color), rectangle);
 
-			var pen = new System.Drawing.Pen(System.Drawing.Color.Red, 3);
+			var pen = new global::System.Drawing.Pen(global::System.Drawing.Color.Red, 3);
 			g.DrawRectangle(pen, rectangle);
 			drawPoint(g, pen, rectangle.Left, rectangle.Top);
 			drawPoint(g, pen, rectangle.Right, rectangle.Top);
@@ -474,7 +474,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 			drawPoint(g, pen, rectangle.Right, rectangle.Bottom);
 		}
 
-		static void drawPoint(System.Drawing.Graphics g, System.Drawing.Pen pen, int x, int y)
+		static void drawPoint(global::System.Drawing.Graphics g, global::System.Drawing.Pen pen, int x, int y)
 		{
 			g.DrawRectangle(pen, x - 2, y - 2, 4, 4);
 		}

@@ -1,10 +1,10 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 {
 	using DRAREREX.Framework.Utility.Geometry;
-	using System;
-	using System.Collections.Generic;
-	using System.Drawing;
-	using System.Linq;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.Drawing;
+	using global::System.Linq;
 
 	/// <summary>
 	/// Rectangle given by two opposite corners, followed by RAY_COUNT unit direction vectors from

@@ -58,7 +58,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				return base.GetChildDataSource(view);
 		}
 
-		protected override async System.Threading.Tasks.Task OnModifiedChanged()
+		protected override async global::System.Threading.Tasks.Task OnModifiedChanged()
 		{
 			var oldComponent = Rule.Component;
 			Rule.Component = PropertyControls<AcfaComponentPropertyView>().First().Value?.FirstOrDefault();
@@ -88,7 +88,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			}
 		}
 
-		private async System.Threading.Tasks.Task updateOperationsAsync()
+		private async global::System.Threading.Tasks.Task updateOperationsAsync()
 		{
 			if (DataSourceObject == null || Rule == null)
 			{
@@ -99,7 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			{
 				// When there is no component, or no adapter for it, the action list is filled with
 				// an empty list.
-				var actionOperations = new System.Collections.Generic.List<IDeviceOperation>();
+				var actionOperations = new global::System.Collections.Generic.List<IDeviceOperation>();
 
 				if (!Rule.Component.IsNullOrEmpty())
 				{

@@ -107,7 +107,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 					// enabled flag adds its severity, and this overwrites any earlier selection in
 					// the view.
 					IAlertTimeoutSettings alertTimeoutSettings = Source.Root.ConfigurationManager.AlertTimeoutSettings;
-					var severityList = new System.Collections.Generic.List<Norvivio.Bl.Events.AlertState.Types.ESeverity>();
+					var severityList = new global::System.Collections.Generic.List<Norvivio.Bl.Events.AlertState.Types.ESeverity>();
 					if (alertTimeoutSettings.IsCommentRequiredForAlarmAlert)
 						severityList.Add(Norvivio.Bl.Events.AlertState.Types.ESeverity.Critical);
 					if (alertTimeoutSettings.IsCommentRequiredForFalseAlert)
@@ -169,9 +169,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			var alarmPriorityControl = PropertyControls<AlertPriorityPropertyView>().FirstOrDefault();
 			Rule.Priority = alarmPriorityControl?.Value ?? EAlertPriority.None;
 			var alarmUserRolesControl = PropertyControls<AlertUserRolesPropertyView>().FirstOrDefault();
-			Rule.UserRoles = alarmUserRolesControl?.Roles ?? new System.Collections.Generic.List<string>();
+			Rule.UserRoles = alarmUserRolesControl?.Roles ?? new global::System.Collections.Generic.List<string>();
 			var alertRequiredCommentControl = PropertyControls<AlertRequiredCommentPropertyView>().FirstOrDefault();
-			Rule.RequiredComment = alertRequiredCommentControl?.RequiredComment ?? new System.Collections.Generic.List<Norvivio.Bl.Events.AlertState.Types.ESeverity>();
+			Rule.RequiredComment = alertRequiredCommentControl?.RequiredComment ?? new global::System.Collections.Generic.List<Norvivio.Bl.Events.AlertState.Types.ESeverity>();
 			var alarmPendingMaxTimeSecondsControl = PropertyControls<AlertPendingMaxTimeSecondsPropertyView>().FirstOrDefault();
 			// Fractional seconds are truncated, so 90.7 s is stored as 90.
 			Rule.PendingMaxTimeSeconds = (int)(alarmPendingMaxTimeSecondsControl?.Value.TotalSeconds ?? 0.0);

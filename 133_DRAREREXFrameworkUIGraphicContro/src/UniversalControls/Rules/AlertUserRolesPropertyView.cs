@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             ComboBox.Items.MultiSelect = true;
         }
 
-        public System.Collections.Generic.List<string> Roles
+        public global::System.Collections.Generic.List<string> Roles
         {
             // Role ids that are null or empty are dropped from the result.
             get { return ComboBox.MultipleSelectedData.OfType<string>().Where(roleId => !roleId.IsNullOrEmpty()).ToList(); }
@@ -77,7 +77,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// </summary>
         public class RolesDataSource
         {
-            public System.Func<Task<System.Collections.Generic.IEnumerable<MacroComponentNamedValue<string>>>> SelectAsync;
+            public global::System.Func<Task<global::System.Collections.Generic.IEnumerable<MacroComponentNamedValue<string>>>> SelectAsync;
         }
 
     }

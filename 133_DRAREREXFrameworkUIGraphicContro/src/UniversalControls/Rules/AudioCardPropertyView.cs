@@ -51,7 +51,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			return Source.Name(obj);
 		}
 
-		protected async override System.Threading.Tasks.Task FillControls ()
+		protected async override global::System.Threading.Tasks.Task FillControls ()
 		{
 			await base.FillControls();
 			UpdateValidationState();

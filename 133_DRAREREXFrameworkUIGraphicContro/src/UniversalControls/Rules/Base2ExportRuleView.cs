@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
-    using System.Linq;
-    using System.Threading.Tasks;
+    using global::System.Linq;
+    using global::System.Threading.Tasks;
 
     using DRAREREX.Framework.UI.LocalizableResources;
 
@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
     public class Base2ExportRuleView<T> : BaseExportRuleView<T>, IMacroConditions
         where T : GuiExportRule
     {
-        public System.Collections.Generic.List<Norvivio.Bl.Logic.MacroCondition> Conditions => Rule.Conditions;
+        public global::System.Collections.Generic.List<Norvivio.Bl.Logic.MacroCondition> Conditions => Rule.Conditions;
 
         public string ConditionsString { set => Rule.ConditionsString = value; }
 

@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
       layout.Add(_duration, 2, 0);
 
       _timeoutOrConditionCheckBox.Text = "-" + LocalizableResources.StringResources.Rules_TimeoutOrCondition + "-";
-      _timeoutOrConditionCheckBox.Margin = new System.Windows.Forms.Padding(17, 0, 0, 0);
+      _timeoutOrConditionCheckBox.Margin = new global::System.Windows.Forms.Padding(17, 0, 0, 0);
       layout.Add(_timeoutOrConditionCheckBox, 2, 1);
       // The checkbox stays hidden until a condition exists, because choosing between timeout and
       // condition only makes sense when both can apply.

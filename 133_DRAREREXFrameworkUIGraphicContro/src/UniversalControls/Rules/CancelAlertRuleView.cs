@@ -58,7 +58,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         #endregion
 
-        public System.Collections.Generic.List<MacroCondition> Conditions
+        public global::System.Collections.Generic.List<MacroCondition> Conditions
         {
             get { return Rule.Conditions; }
         }

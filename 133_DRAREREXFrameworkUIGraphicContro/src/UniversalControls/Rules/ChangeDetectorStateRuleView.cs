@@ -77,7 +77,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			}
 		}
 
-		protected override async System.Threading.Tasks.Task OnModifiedChanged()
+		protected override async global::System.Threading.Tasks.Task OnModifiedChanged()
 		{
 			await base.OnModifiedChanged();
 			

@@ -24,12 +24,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			this.AddProperty<CheckRecordInArchiveNegativePropertyView>();
 		}
 
-		public System.Collections.Generic.List<GuiMacroRule> GetPositiveRules()
+		public global::System.Collections.Generic.List<GuiMacroRule> GetPositiveRules()
 		{
 			return Rule.SuccessRules;
 		}
 
-		public System.Collections.Generic.List<GuiMacroRule> GetNegativeRules()
+		public global::System.Collections.Generic.List<GuiMacroRule> GetNegativeRules()
 		{
 			return Rule.FailureRules;
 		}
@@ -151,7 +151,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 		public override string GetStatus()
 		{
-			return StringHelper.Join(new System.Collections.Generic.List<string>
+			return StringHelper.Join(new global::System.Collections.Generic.List<string>
 				{
 					this.PropertyControls<SingleCameraPropertyView>().First().GetStatus(),
 					this.PropertyControls<ArchivePropertyView>().First().GetStatus(),

@@ -26,12 +26,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			this.AddProperty<CheckRecordInArmNegativePropertyView>();
 		}
 
-		public System.Collections.Generic.List<GuiMacroRule> GetPositiveRules()
+		public global::System.Collections.Generic.List<GuiMacroRule> GetPositiveRules()
 		{
 			return Rule.SuccessRules;
 		}
 
-		public System.Collections.Generic.List<GuiMacroRule> GetNegativeRules()
+		public global::System.Collections.Generic.List<GuiMacroRule> GetNegativeRules()
 		{
 			return Rule.FailureRules;
 		}

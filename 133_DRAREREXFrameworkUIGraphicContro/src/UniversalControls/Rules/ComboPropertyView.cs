@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules {
 			var layout = new TableLayout() { Padding = LAYOUT_PADDING, ProcessInvisibleItems = true };
 			Label.AutoSize = false;
 			layout.Add(Label, 0, 0);
-			Label.MinimumSize = new System.Drawing.Size(100,0);
+			Label.MinimumSize = new global::System.Drawing.Size(100,0);
 			Label.Padding = new Padding(0, 3, 0, 0);
 			layout.Add(ValidationIcon, 1, 0);
 

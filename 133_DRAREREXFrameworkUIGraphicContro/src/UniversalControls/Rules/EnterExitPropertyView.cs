@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			Layout = boxLayout;
 		}
 
-		protected override async System.Threading.Tasks.Task FillControls()
+		protected override async global::System.Threading.Tasks.Task FillControls()
 		{
 			(Parameter.IsEnter ? _enterButton : _exitButton).IsChecked = true;
 		}

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
-    using System.Linq;
-    using System.Threading.Tasks;
+    using global::System.Linq;
+    using global::System.Threading.Tasks;
 
     using DRAREREX.Framework.UI.LocalizableResources;
 
@@ -82,7 +82,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// Removing a control resets the matching rule field, so a deleted parameter does not keep
         /// its last value in the rule.
         /// </summary>
-        protected override void OnRemoveParameter(object sender, System.EventArgs e)
+        protected override void OnRemoveParameter(object sender, global::System.EventArgs e)
         {
             base.OnRemoveParameter(sender, e);
 

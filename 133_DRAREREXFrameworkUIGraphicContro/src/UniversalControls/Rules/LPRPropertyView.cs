@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			var layout = new TableLayout();
 			layout.Add(new Label { Text = StringResources.ArchiveFragmentsSearch_BookmarksMode_EnterTextMessage }, 0, 0);
-			_text.Margin = new System.Windows.Forms.Padding(10, 2, 2, 2);
+			_text.Margin = new global::System.Windows.Forms.Padding(10, 2, 2, 2);
 
 			_text.TextChanged += (o, e) => RefillData();
 			layout.Add(_text, 0, 1, 2);

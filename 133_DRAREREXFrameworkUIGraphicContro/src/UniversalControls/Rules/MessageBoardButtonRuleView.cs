@@ -148,7 +148,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             }
         }
         
-        private void OnMacroValueChanged(object sender, System.EventArgs e)
+        private void OnMacroValueChanged(object sender, global::System.EventArgs e)
         {
             _pendingMacroValue = null;
         }

@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             get
             {
-                var messageBoardRulesParams = new MessageBoardRulesParams { Buttons = new System.Collections.Generic.List<MessageBoardButtonParams>() };
+                var messageBoardRulesParams = new MessageBoardRulesParams { Buttons = new global::System.Collections.Generic.List<MessageBoardButtonParams>() };
 
                 foreach (var widget in (Layout as Layout).Items)
                 {

@@ -27,8 +27,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             Label.AutoSize = false;
             table.Add(Label, 0, 0);
-            Label.MinimumSize = new System.Drawing.Size(100, 0);
-            Label.Padding = new System.Windows.Forms.Padding(0, 3, 0, 0);
+            Label.MinimumSize = new global::System.Drawing.Size(100, 0);
+            Label.Padding = new global::System.Windows.Forms.Padding(0, 3, 0, 0);
             table.Add(ValidationIcon, 1);
             table.Add(_box, 2);
             // Values outside 1 to 100 are restricted by the spin control when assigned in

@@ -60,7 +60,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     SetPropertyViewValue(command, ref Rule.Command);
                 });
             }
-            catch (System.OperationCanceledException)
+            catch (global::System.OperationCanceledException)
             {
                 return;
             }
@@ -85,7 +85,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 await command.UpdateItemsAsync();
             }
-            catch (System.OperationCanceledException)
+            catch (global::System.OperationCanceledException)
             {
                 return;
             }

@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 	/// Stores the localized caption, looked up once when the attribute is constructed, using the
 	/// culture current at that moment.
 	/// </summary>
-	public class CaptionAttribute : System.Attribute
+	public class CaptionAttribute : global::System.Attribute
 	{
 		private readonly string _caption;
 
@@ -18,9 +18,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			_caption = StringResources.ResourceManager.GetString(caption, StringResources.Culture);
 		}
 
-		public static string GetCaption( System.Type type )
+		public static string GetCaption( global::System.Type type )
 		{
-			var attribute = System.Attribute.GetCustomAttribute(type, typeof(CaptionAttribute), false) as CaptionAttribute;
+			var attribute = global::System.Attribute.GetCustomAttribute(type, typeof(CaptionAttribute), false) as CaptionAttribute;
 			// Types without the attribute get an empty caption; inherited attributes are not
 			// considered because inherit is false.
 			return attribute != null ? attribute._caption : string.Empty;
@@ -30,7 +30,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 	/// <summary>
 	/// Добавляется к свойствам объекта, которые будут использоваться как критерии поиска
 	/// </summary>
-	public class MetadataSearchAttribute : System.Attribute
+	public class MetadataSearchAttribute : global::System.Attribute
 	{
 	}
 }

@@ -83,7 +83,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// Removing the export agent also removes its dependent views, their property entries and
         /// the stored camera and archive.
         /// </summary>
-        protected override void OnRemoveParameter(object sender, System.EventArgs e)
+        protected override void OnRemoveParameter(object sender, global::System.EventArgs e)
         {
             base.OnRemoveParameter(sender, e);
 
@@ -106,7 +106,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             }
         }
 
-        protected override void OnAddParameter(object sender, System.EventArgs e)
+        protected override void OnAddParameter(object sender, global::System.EventArgs e)
         {
             base.OnAddParameter(sender, e);
 
@@ -114,7 +114,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             if (parameters == null)
                 return;
 
-            if (parameters.Data as System.Type == typeof(ExportAgentPropertyView))
+            if (parameters.Data as global::System.Type == typeof(ExportAgentPropertyView))
             {
                 addExportAgent();
                 SetValuesOfProperties();
@@ -122,7 +122,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 // rule's Span.
                 PropertyControls<DurationPropertyView>().First().Value = Rule.Span;
             }
-            if (parameters.Data as System.Type == typeof(AllInOnePushEventPropertyView))
+            if (parameters.Data as global::System.Type == typeof(AllInOnePushEventPropertyView))
             {
                 PropertyControls<AllInOnePushEventPropertyView>().First().Value = Rule.AllInOne;
             }
@@ -198,7 +198,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 // AllInOne stays true only if the box is checked and Camera has several entries, a
                 // GUID, or a non-empty first entry with fewer than two '/'.
-                Rule.AllInOne = (Rule.Camera?.Length > 1 || System.Guid.TryParse(Rule.Camera?.FirstOrDefault(), out _) ||
+                Rule.AllInOne = (Rule.Camera?.Length > 1 || global::System.Guid.TryParse(Rule.Camera?.FirstOrDefault(), out _) ||
                     !string.IsNullOrEmpty(Rule.Camera?.FirstOrDefault()) && Rule.Camera.First().Count(c => c == '/') < 2)
                     && PropertyControls<AllInOnePushEventPropertyView>().First().Value;
             }

@@ -81,7 +81,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Items = new List<TreeItemDescription>() { rootItem };
                 await base.FillControls().ConfigureAwait(true);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 // Failures are only logged, and the combo keeps its previous items.
                 Log.Error(ex, "fillControls");

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
-    using System;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Runtime.Serialization;
 
     using DRAREREX.Framework.Utility;
 

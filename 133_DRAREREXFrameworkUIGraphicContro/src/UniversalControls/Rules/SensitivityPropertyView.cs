@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
-    using System.Drawing;
-    using System.Threading.Tasks;
-    using System.Windows.Forms;
+    using global::System.Drawing;
+    using global::System.Threading.Tasks;
+    using global::System.Windows.Forms;
 
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.UI.Layouts;

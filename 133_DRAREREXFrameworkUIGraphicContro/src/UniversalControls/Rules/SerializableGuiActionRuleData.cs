@@ -1,10 +1,10 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
-    using System.Runtime.Serialization;
+    using global::System.Runtime.Serialization;
 
     using DRAREREX.Framework.Utility;
 
-    [System.Serializable]
+    [global::System.Serializable]
     public abstract class SerializableGuiActionRuleData : SerializableObject
     {
         protected SerializableGuiActionRuleData()

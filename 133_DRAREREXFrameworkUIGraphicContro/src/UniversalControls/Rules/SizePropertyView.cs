@@ -41,12 +41,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				layout.Add(_spins[i], 3, i);
 			}
 
-			layout.Padding = new System.Windows.Forms.Padding(4, 4, 0, 0);
+			layout.Padding = new global::System.Windows.Forms.Padding(4, 4, 0, 0);
 			
 			Layout = layout;
 		}
 
-		protected override async System.Threading.Tasks.Task FillControls()
+		protected override async global::System.Threading.Tasks.Task FillControls()
 		{
 			// Here the size is scaled to percent; for example, a width of 0.25 is shown as 25.
 			var vertex = new Vertex(Parameter.Rectangle.Size) * 100;

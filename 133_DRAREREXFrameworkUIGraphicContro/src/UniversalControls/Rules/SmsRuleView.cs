@@ -67,7 +67,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			}
 		}
 
-		protected override object GetChildDataSource(System.Type childType)
+		protected override object GetChildDataSource(global::System.Type childType)
 		{
 			if (Source != null && childType == typeof(ComponentPropertyView<INotifier>))
 			{

@@ -53,7 +53,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 await UpdateItemsAsync();
             }
-            catch (System.OperationCanceledException)
+            catch (global::System.OperationCanceledException)
             {
                 // If the reload is cancelled, the method returns without validating or changing
                 // the value.

@@ -62,7 +62,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             // view.
             await AudioSourceView.EnableNotAllowEmptyValueAsync(async () =>
             {
-                var audioSources = new System.Collections.Generic.List<ItemDescription>();
+                var audioSources = new global::System.Collections.Generic.List<ItemDescription>();
                 if (!Value.IsNullOrEmpty())
                 {
                     // When the speaker is not found, a single empty entry is added. Otherwise each
@@ -98,7 +98,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 {
                     await AudioSourceView.UpdateItemsAsync();
                 }
-                catch (System.OperationCanceledException)
+                catch (global::System.OperationCanceledException)
                 {
                     return;
                 }
@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 if (audioSources.Any(item => object.Equals(item.Data, oldValue)) == false)
                     AudioSourceView.Value = null;
 
-                if (!System.Object.Equals(AudioSourceView.Value, oldValue))
+                if (!global::System.Object.Equals(AudioSourceView.Value, oldValue))
                 {
                     AudioSourceView.IsModified = true;
                 }

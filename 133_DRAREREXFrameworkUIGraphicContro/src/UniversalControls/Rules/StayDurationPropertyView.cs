@@ -37,7 +37,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			Layout = layout;
 		}
 
-		protected override async System.Threading.Tasks.Task FillControls()
+		protected override async global::System.Threading.Tasks.Task FillControls()
 		{
 			_spin.Duration = Parameter.Duration;
 		}

@@ -105,7 +105,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             // form that matches the amount.
             var suffixes = new[] { "1", "2", "5" };
 
-            var parts = new System.Collections.Generic.List<string>();
+            var parts = new global::System.Collections.Generic.List<string>();
 
             for (var i = 0; i < amounts.Length; i++)
             {

@@ -25,8 +25,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             Label.AutoSize = false;
             layout.Add(Label, 0, 0);
-            Label.MinimumSize = new System.Drawing.Size(100, 0);
-            Label.Padding = new System.Windows.Forms.Padding(0, 3, 0, 0);
+            Label.MinimumSize = new global::System.Drawing.Size(100, 0);
+            Label.Padding = new global::System.Windows.Forms.Padding(0, 3, 0, 0);
 
             layout.Add(ValidationIcon, 1, 0);
 

@@ -35,7 +35,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			Layout = layout;
 		}
 
-		protected override async System.Threading.Tasks.Task FillControls()
+		protected override async global::System.Threading.Tasks.Task FillControls()
 		{
 			// For example, a distance of 0.3 between the points is shown as 30.
 			_spin.Value = MathHelper.Round((new Vertex(Parameter.BeginPoint) - Parameter.EndPoint).Length * 100.0);

@@ -1,10 +1,10 @@
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     using Norvivio.Bl.Domain;
 

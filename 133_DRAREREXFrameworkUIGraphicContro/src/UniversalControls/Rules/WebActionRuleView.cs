@@ -170,7 +170,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			var headers = new Dictionary<string, string>();
 			if(!string.IsNullOrEmpty(text))
 			{
-				foreach (string str in text.Split(new[] {"\r\n", "\r", "\n"}, System.StringSplitOptions.RemoveEmptyEntries )) 
+				foreach (string str in text.Split(new[] {"\r\n", "\r", "\n"}, global::System.StringSplitOptions.RemoveEmptyEntries )) 
 				{
 					string[] items = str.Split(new[] {HEADER_KEY_VALUE_SEPARATOR }, 2);
 					// A repeated header name, compared case-insensitively, keeps the first

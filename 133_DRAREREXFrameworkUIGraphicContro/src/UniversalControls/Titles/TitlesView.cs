@@ -221,7 +221,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 			
 			// SourceCopy together with a transparent fill erases the previous frame completely;
 			// blending onto it would leave the old pixels showing through.
-			graphics.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+			graphics.CompositingMode = global::System.Drawing.Drawing2D.CompositingMode.SourceCopy;
 			graphics.FillRectangle(new SolidBrush(Color.FromArgb(0, 0, 0, 0)), ClientRectangleF);
 
 			if (EditMode)

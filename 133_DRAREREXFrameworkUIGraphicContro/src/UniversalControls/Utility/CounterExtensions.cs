@@ -109,8 +109,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
         public string[] Values;
         public int Count;
         public string Caption;
-        public System.Drawing.Bitmap Image;
-        public System.Drawing.Bitmap Preview;
+        public global::System.Drawing.Bitmap Image;
+        public global::System.Drawing.Bitmap Preview;
         public bool IncorrectValue;
         /// <summary>
         /// The count is shown only above one or when the value is wrong, e.g. Count 3 gives

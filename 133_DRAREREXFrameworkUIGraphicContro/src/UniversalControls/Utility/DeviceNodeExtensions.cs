@@ -181,7 +181,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 
 					// The button hides the popup before running the action. The getters are read
 					// inside the action, after hiding.
-					Button button = new Button("Button.Color.grayBTN", false, false, false, true) { Text = LocalizableResources.StringResources.Global_Ok, FixedSize = new System.Drawing.Size(60,0) };
+					Button button = new Button("Button.Color.grayBTN", false, false, false, true) { Text = LocalizableResources.StringResources.Global_Ok, FixedSize = new global::System.Drawing.Size(60,0) };
 					button.Click += (o, e) =>
 					{
 						popup.HideWithParents();
@@ -248,7 +248,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 			}
 			else
 			{
-				TextBox box = new TextBox() { FixedSize = new System.Drawing.Size(size, 0), Text = OperationsParametersCache.GetValue(parameter) as string };
+				TextBox box = new TextBox() { FixedSize = new global::System.Drawing.Size(size, 0), Text = OperationsParametersCache.GetValue(parameter) as string };
 				return new Tuple<UniversalWidget, Func<object>>(box, () => OperationsParametersCache.SetValue(parameter, box.Text));
 			}
 		}

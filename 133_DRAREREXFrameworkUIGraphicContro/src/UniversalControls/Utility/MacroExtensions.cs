@@ -68,7 +68,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 		/// Continuous macros come first (false sorts before true), then by name. The cast throws if
 		/// any item is not a MacroConfig.
 		/// </summary>
-		public static System.Collections.Generic.IEnumerable<MacroConfig> Order(this System.Collections.Generic.IEnumerable<IMacro> macros)
+		public static global::System.Collections.Generic.IEnumerable<MacroConfig> Order(this global::System.Collections.Generic.IEnumerable<IMacro> macros)
 		=> macros.Cast<MacroConfig>().OrderBy(macro => !macro.Mode.IsContinious).ThenBy(macro => macro.Name);
 
 

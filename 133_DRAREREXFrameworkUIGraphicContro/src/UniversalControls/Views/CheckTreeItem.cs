@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views
             base.SetItemButtonMargin();
             if (Checkable)
             {
-                ItemButton.Margin = new System.Windows.Forms.Padding(ItemButton.Margin.Left + _checkButton.Width, 0, 0, 0);
+                ItemButton.Margin = new global::System.Windows.Forms.Padding(ItemButton.Margin.Left + _checkButton.Width, 0, 0, 0);
             }
         }
 

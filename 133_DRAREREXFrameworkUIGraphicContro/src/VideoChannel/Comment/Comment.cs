@@ -2,8 +2,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
 {
     #region Usings
 
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
         
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.StaticPrimitive;

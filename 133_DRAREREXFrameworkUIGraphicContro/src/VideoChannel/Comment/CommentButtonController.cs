@@ -1,11 +1,11 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
 {
-    using System;
-    using System.Linq;
-    using System.Reactive;
-    using System.Reactive.Disposables;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
+    using global::System;
+    using global::System.Linq;
+    using global::System.Reactive;
+    using global::System.Reactive.Disposables;
+    using global::System.Reactive.Linq;
+    using global::System.Reactive.Subjects;
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;

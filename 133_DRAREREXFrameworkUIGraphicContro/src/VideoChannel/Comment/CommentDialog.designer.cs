@@ -529,7 +529,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
 
         private void setConstraints()
         {
-            _layout.DiscardContstraints();
+            _layout.DiscardConstraints();
 
             _layout.SetConstraint(Edge.TOP, _runnerButton, 0, Edge.TOP, this);
             _layout.SetConstraint(Edge.TOP, Header, Style.TopHeaderOffset, Edge.TOP, this);

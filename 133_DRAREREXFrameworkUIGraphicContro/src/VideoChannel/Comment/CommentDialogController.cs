@@ -275,10 +275,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
                     createEditablePointPrimitive(e.Location);
                     break;
                 case CommentPrimitiveType.Ellipse:
-                    createEllipsPrimitive(new Ellips(e.Location, ELLIPS_X_RADIUS, ELLIPS_Y_RADIUS));
+                    createEllipsPrimitive(new Ellipse(e.Location, ELLIPS_X_RADIUS, ELLIPS_Y_RADIUS));
                     break;
                 case CommentPrimitiveType.EllipseMask:
-                    createEllipsMaskPrimitive(new Ellips(e.Location, ELLIPS_X_RADIUS, ELLIPS_Y_RADIUS));
+                    createEllipsMaskPrimitive(new Ellipse(e.Location, ELLIPS_X_RADIUS, ELLIPS_Y_RADIUS));
                     break;
                 case CommentPrimitiveType.Rectangle:
                     createRectanglePrimitive(new Rectangle(primitiveX, primitiveY, RECTANGLE_SIDE, RECTANGLE_SIDE));
@@ -725,12 +725,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             setPrimitive(_controlsFactory.CommentPrimitiveFactory.CreateEditableRectangleMaskPrimitive(rec, _editor.DrawingArea, MosaicRenderer));
         }
 
-        private void createEllipsPrimitive(Ellips ellips)
+        private void createEllipsPrimitive(Ellipse ellips)
         {
             setPrimitive(_controlsFactory.CommentPrimitiveFactory.CreateEditableEllipseCommentPrimitive(ellips, _editor.DrawingArea));
         }
 
-        private void createEllipsMaskPrimitive(Ellips ellips)
+        private void createEllipsMaskPrimitive(Ellipse ellips)
         {
             setPrimitive(_controlsFactory.CommentPrimitiveFactory.CreateEditableEllipseMaskCommentPrimitive(ellips, _editor.DrawingArea, MosaicRenderer));
         }
@@ -747,9 +747,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             return _dialog.ClientPointToParent(_dialog.PointPrimitiveButton.ClientPointToParent(primitiveMouseLocation));
         }
 
-        private Ellips getEllips(Point primitiveMouseLocation)
+        private Ellipse getEllips(Point primitiveMouseLocation)
         {
-            return new Ellips(
+            return new Ellipse(
                 _dialog.ClientPointToParent(_dialog.EllipsPrimitiveButton.ClientPointToParent(primitiveMouseLocation)),
                 ELLIPS_X_RADIUS, ELLIPS_Y_RADIUS);
         }

@@ -35,7 +35,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             _label = controlsFactory.CreateLabel(LABEL_SKIN_ID, true);
             // The text is formatted once, with the full date/time pattern of the thread's culture
             // at construction time; a later culture change does not reformat it.
-            _label.Text = position.ToString(System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.FullDateTimePattern);
+            _label.Text = position.ToString(global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.FullDateTimePattern);
             _label.IsEnabled = false;
             Controls.Add(_label);
 

@@ -1,13 +1,13 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 {
-	using System;
-	using System.Collections.Generic;
-	using System.Drawing;
-	using System.Linq;
-	using System.Reactive;
-	using System.Reactive.Disposables;
-	using System.Reactive.Linq;
-	using System.Reactive.Subjects;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.Drawing;
+	using global::System.Linq;
+	using global::System.Reactive;
+	using global::System.Reactive.Disposables;
+	using global::System.Reactive.Linq;
+	using global::System.Reactive.Subjects;
 
 	using Framework.BaseUtils;
 	using Framework.UI.Contracts.GraphicControls;

@@ -2,7 +2,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
 {
     #region Usings
 
-    using System;
+    using global::System;
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts;

@@ -13,7 +13,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate
         /// BorderColor and BorderWidth are not read here. The renderer receives this control and
         /// can read them.
         /// </summary>
-        public System.Drawing.Color BorderColor { get; set; }
+        public global::System.Drawing.Color BorderColor { get; set; }
 
         public int BorderWidth { get; set; }
 

@@ -120,7 +120,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate
             // margin. With four 30-pixel buttons and a margin of 4 that gives 4*(30+4)+4 = 140.
             // The height is left as it is.
             int width = Controls.Sum(control => control.Size.Width + _margin) + _margin;
-            Size = new System.Drawing.Size(width, Size.Height);
+            Size = new global::System.Drawing.Size(width, Size.Height);
         }
 
         /// <summary>

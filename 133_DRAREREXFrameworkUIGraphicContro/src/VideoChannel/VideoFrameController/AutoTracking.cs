@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                 _defaultZoomBounds = defaultZoomBounds.IsEmpty ? noZoomBounds : defaultZoomBounds;
         }
 
-        public RectangleF GetZoomAreaByDetectorTracking(System.Collections.Generic.ICollection<IDetectorTrackingObject> trackingObjects)
+        public RectangleF GetZoomAreaByDetectorTracking(global::System.Collections.Generic.ICollection<IDetectorTrackingObject> trackingObjects)
         {
             if (trackingObjects == null || !AutoTrackingEnabled)
                 return RectangleF.Empty;
@@ -127,7 +127,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                 (float)(obj.CurrentBottom - obj.CurrentTop));
         }
 
-        private RectangleF getDetectorTrackingBounds(System.Collections.Generic.ICollection<IDetectorTrackingObject> trackingObjects)
+        private RectangleF getDetectorTrackingBounds(global::System.Collections.Generic.ICollection<IDetectorTrackingObject> trackingObjects)
         {
             // Objects without a velocity or with an empty box are dropped before the union.
             return VideoDetectionHelper.GetMaxBoundsForObjects(trackingObjects

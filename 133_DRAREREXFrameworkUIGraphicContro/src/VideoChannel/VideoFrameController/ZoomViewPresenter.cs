@@ -27,7 +27,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         private IVideoChannel _channel;
         private bool _isLeftButtonPressed;
         private bool _isZoomDragButtonPressed;
-        private System.Drawing.Point _lastMouseLocation;
+        private global::System.Drawing.Point _lastMouseLocation;
         private readonly MouseSingleClickObserver _mouseSingleClickObserver;
 
         private bool _isZoomed;
@@ -43,13 +43,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             _mouseSingleClickObserver = new MouseSingleClickObserver();
         }
 
-        public event KeyValueDataEventHandler<double, System.Drawing.Point?> ZoomToNextOrPreviousStepRequested;
+        public event KeyValueDataEventHandler<double, global::System.Drawing.Point?> ZoomToNextOrPreviousStepRequested;
 
-        public event DataEventHandler<System.Drawing.RectangleF> AreaZoomRequested;
+        public event DataEventHandler<global::System.Drawing.RectangleF> AreaZoomRequested;
 
-        public event KeyValueDataEventHandler<System.Drawing.Point, System.Drawing.Point> MouseDragRequested;
+        public event KeyValueDataEventHandler<global::System.Drawing.Point, global::System.Drawing.Point> MouseDragRequested;
 
-        public event DataEventHandler<System.Drawing.Point> MoveToPointRequested;
+        public event DataEventHandler<global::System.Drawing.Point> MoveToPointRequested;
 
         public event EventHandler FramePrepareSceneExecuted;
 
@@ -176,7 +176,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             _mouseSingleClickObserver.Stop();
         }
 
-        private void mouseSingleClickObserver_MouseSingleClick(object sender, DataEventArgs<System.Drawing.Point> e)
+        private void mouseSingleClickObserver_MouseSingleClick(object sender, DataEventArgs<global::System.Drawing.Point> e)
         {
             if (IsZoomOperationsAvailable && !_elementsView.ExportMask.IsToggleOn)
             {
@@ -316,7 +316,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             }
         }
 
-        private System.Drawing.Point getAreaZoomViewPoint(IMouseSupport mouseEventSender, System.Drawing.Point location)
+        private global::System.Drawing.Point getAreaZoomViewPoint(IMouseSupport mouseEventSender, global::System.Drawing.Point location)
         {
             return mouseEventSender.ClientPointToClient(_elementsView.AreaZoomView, location);
         }
@@ -352,7 +352,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             float width = (float)zoomedArea.Width / _elementsView.AreaZoomView.ClientSize.Width;
             float height = (float)zoomedArea.Height / _elementsView.AreaZoomView.ClientSize.Height;
 
-            onAreaZoomRequested(new System.Drawing.RectangleF(x, y, width, height));
+            onAreaZoomRequested(new global::System.Drawing.RectangleF(x, y, width, height));
         }
 
         private void resetAreaZoomView()
@@ -384,7 +384,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         }
 
         private void onZoomToNextOrPreviousStepRequested(
-            bool toNextStep, System.Drawing.Point? mousePoint, double sensitivity = 1)
+            bool toNextStep, global::System.Drawing.Point? mousePoint, double sensitivity = 1)
         {
             resetAreaZoomView();
             // The step sign is encoded in the sensitivity. For example, zooming out with
@@ -392,18 +392,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             CallHelper.Call(this, ZoomToNextOrPreviousStepRequested, sensitivity * (toNextStep ? 1 : -1), mousePoint);
         }
 
-        private void onAreaZoomRequested(System.Drawing.RectangleF areaBounds)
+        private void onAreaZoomRequested(global::System.Drawing.RectangleF areaBounds)
         {
             resetAreaZoomView();
             CallHelper.Call(this, AreaZoomRequested, areaBounds);
         }
 
-        private void onMouseDragRequested(System.Drawing.Point newLocation, System.Drawing.Point oldLocation)
+        private void onMouseDragRequested(global::System.Drawing.Point newLocation, global::System.Drawing.Point oldLocation)
         {
             CallHelper.Call(this, MouseDragRequested, newLocation, oldLocation);
         }
 
-        private void onMoveToPointRequested(System.Drawing.Point point)
+        private void onMoveToPointRequested(global::System.Drawing.Point point)
         {
             resetAreaZoomView();
             CallHelper.Call(this, MoveToPointRequested, point);
@@ -469,9 +469,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                     // -2). Continuous mode scales the analog value by 12 and rounds, so (0.5,
                     // 0.25) gives (-6, 3). X is negated in both branches.
                     var point = dragData.IsDiscreteMode
-                        ? new System.Drawing.Point(DISCRETE_MOVE_STEP * (int)-dragData.Value.X,
+                        ? new global::System.Drawing.Point(DISCRETE_MOVE_STEP * (int)-dragData.Value.X,
                             DISCRETE_MOVE_STEP * (int)dragData.Value.Y)
-                        : new System.Drawing.Point(-(int)Math.Round(CONTINUOUS_MOVE_STEP * dragData.Value.X),
+                        : new global::System.Drawing.Point(-(int)Math.Round(CONTINUOUS_MOVE_STEP * dragData.Value.X),
                             (int)Math.Round(CONTINUOUS_MOVE_STEP * dragData.Value.Y));
 
                     // An empty point still gets through when not zoomed, so releasing the stick
@@ -488,7 +488,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         /// Every call disposes the previous timer first, so at most one repeating move is ever
         /// active. An empty point only stops movement.
         /// </summary>
-        private void continuousMove(System.Drawing.Point point)
+        private void continuousMove(global::System.Drawing.Point point)
         {
             _timer?.Dispose();
             _timer = null;
@@ -499,7 +499,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                 // handlers receive a constant per-tick offset rather than a mouse delta.
                 _timer = new Timer(o =>
                 {
-                    CallHelper.AsyncInvoke(() => onMouseDragRequested(point, new System.Drawing.Point()));
+                    CallHelper.AsyncInvoke(() => onMouseDragRequested(point, new global::System.Drawing.Point()));
                 }, null, 0, 10);
             }
         }

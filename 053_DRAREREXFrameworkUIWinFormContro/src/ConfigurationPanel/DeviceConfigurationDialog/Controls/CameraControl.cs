@@ -544,9 +544,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
         private ConfigurationPropertyGrid _streamPropertyGrid;
         private System.Windows.Forms.TableLayoutPanel _streamPropertiesPanel;
-        private Button _pauseButton;
-        private Button _privacyMaskButton;
-        private Button _overlayTextButton;
+        private System.Windows.Forms.Button _pauseButton;
+        private System.Windows.Forms.Button _privacyMaskButton;
+        private System.Windows.Forms.Button _overlayTextButton;
         private System.ComponentModel.IContainer components;
         private WidgetHolder _maskButtonsHolder;
     }

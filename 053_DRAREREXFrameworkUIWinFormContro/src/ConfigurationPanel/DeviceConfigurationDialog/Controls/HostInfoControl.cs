@@ -27,25 +27,25 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         
         private IContainer components;
         
-        private Button _createEmail;
+        private System.Windows.Forms.Button _createEmail;
         
-        private Button _createSms;
+        private System.Windows.Forms.Button _createSms;
 
-        private Button _createSpeaker;
+        private System.Windows.Forms.Button _createSpeaker;
 
-	    private Button _removeFromDomain;
+	    private System.Windows.Forms.Button _removeFromDomain;
 
-	    private Button _createExport;
+	    private System.Windows.Forms.Button _createExport;
 
         private TableLayoutPanel _buttonsPanel;
 
         private Label3D _serverVersionTitle;
-		private TextBox _serverVersionValue;
+		private System.Windows.Forms.TextBox _serverVersionValue;
 
-		private TextBox _driverPackValue;
+		private System.Windows.Forms.TextBox _driverPackValue;
 		private Label3D _driverPackTitle;
 
-		private TextBox _clientVersionValue;
+		private System.Windows.Forms.TextBox _clientVersionValue;
 		private Label3D _clientVersionTitle;
 
 		private Label3D _hostStatusValue;
@@ -53,7 +53,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 		private Label3D _hostStatusTitle;
 	    private Label3D _licenseStatusTitle;
 
-        private TextBox _serverNameValue;
+        private System.Windows.Forms.TextBox _serverNameValue;
         private Label3D _serverNameTitle;
 
         private TableLayoutPanel _tablePanel;
@@ -199,7 +199,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         /// Returns the text box itself rather than its text, so callers set and read the name
         /// through the control.
         /// </summary>
-        public TextBox ServerName
+        public System.Windows.Forms.TextBox ServerName
         {
             get { return _serverNameValue; }
         }

@@ -16,8 +16,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         #region IPDeviceTemplateControl Data
         private bool _isAutoDetectStarted;
         private IContainer components;
-        private Button _autoDetectButton;
-        private Button _autoDetectResetButton;
+        private System.Windows.Forms.Button _autoDetectButton;
+        private System.Windows.Forms.Button _autoDetectResetButton;
         #endregion //IPDeviceTemplateControl Data
 
         #region Constructor

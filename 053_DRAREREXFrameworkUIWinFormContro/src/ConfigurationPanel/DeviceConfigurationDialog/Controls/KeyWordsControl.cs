@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
    using DRAREREX.Framework.Utility;
 
    using Norvivio.Bl.Primitive;
-   using Norvivio.Bl.Primitive.KeyWords.Types;
+   using static Norvivio.Bl.Primitive.KeyWords.Types;
 
    using Color = System.Drawing.Color;
 

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
     {
         private IContainer components;
 
-        protected Button TestButton;
+        protected System.Windows.Forms.Button TestButton;
         protected Label ObjectTestingInfoLabel;
 
         public NotifierControl()

@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private Button _stopTestButton;
+        private System.Windows.Forms.Button _stopTestButton;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SpeakerControl"/> class.

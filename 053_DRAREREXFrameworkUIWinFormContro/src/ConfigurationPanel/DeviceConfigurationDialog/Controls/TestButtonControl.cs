@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
     public class TestButtonControl : GridWithPreview, ITestButtonControl
     {
         private IContainer components;
-        protected Button TestButton;
+        protected System.Windows.Forms.Button TestButton;
         private Label _objectTestingInfoLabel;
 
         public TestButtonControl()

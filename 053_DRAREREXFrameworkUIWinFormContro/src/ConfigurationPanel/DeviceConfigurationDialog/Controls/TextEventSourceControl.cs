@@ -1,4 +1,4 @@
-using Norvivio.Bl.Primitive.KeyWords.Types;
+using static Norvivio.Bl.Primitive.KeyWords.Types;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;

@@ -99,10 +99,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         private IContainer components;
         private ToolTip _toolTip;
         private ThemeableButton _addButton;
-        private TextBox _textHostName;
+        private System.Windows.Forms.TextBox _textHostName;
         private Label _labelHostName;
         private Label _labelError;
-        private TextBox _textIPAddress;
+        private System.Windows.Forms.TextBox _textIPAddress;
         private Label _labelIPAddress;
         private NumericUpDown _portNumber;
 

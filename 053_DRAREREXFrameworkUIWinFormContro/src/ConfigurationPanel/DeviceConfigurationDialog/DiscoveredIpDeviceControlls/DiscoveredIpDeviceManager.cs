@@ -588,7 +588,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         private UserControl _groupBoxCameras;
         private ArchiveError _archiveError;
         private FoundDeviceFilter _foundDeviceFilter;
-        private Button _searchButton;
+        private System.Windows.Forms.Button _searchButton;
         private ProgressBarWithText _progressBar;
         private NonFlickerPanel _progressPanel;
         private VirtualListView _discoveredDevicesListView;

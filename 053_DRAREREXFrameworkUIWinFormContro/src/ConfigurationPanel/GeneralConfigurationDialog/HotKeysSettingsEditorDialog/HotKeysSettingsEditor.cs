@@ -231,7 +231,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 		/// The grid's inline text box is not public, so it is reached by reflection on non-public
 		/// members whose names differ between the Mono and .NET implementations.
 		/// </summary>
-		private TextBox extractTextBoxFromGridItem( GridItem gridItem )
+		private System.Windows.Forms.TextBox extractTextBoxFromGridItem( GridItem gridItem )
 		{
 			if(PortabilityUtils.IsRunUnderUnix)
 			{
@@ -240,7 +240,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			return extractTextBoxFromDotNetGridItem( gridItem );
 		}
 
-		private TextBox extractTextBoxFromDotNetGridItem( GridItem gridItem )
+		private System.Windows.Forms.TextBox extractTextBoxFromDotNetGridItem( GridItem gridItem )
 		{
 			// Every step is null-conditional: if a member is absent, the result is null and no
 			// wrapper is created.
@@ -250,7 +250,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			return editControlPropertyInfo?.GetValue( editorService, null ) as TextBox;
 		}
 
-		private TextBox extractTextBoxFromMonoGridItem( GridItem gridItem )
+		private System.Windows.Forms.TextBox extractTextBoxFromMonoGridItem( GridItem gridItem )
 		{
 			// Falls back to the editing panel's grid when the item exposes no OwnerGrid or that
 			// grid has no active editor service.

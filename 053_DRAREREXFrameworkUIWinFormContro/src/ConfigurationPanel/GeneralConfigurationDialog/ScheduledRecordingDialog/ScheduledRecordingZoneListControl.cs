@@ -33,8 +33,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         private ButtonStyleImageColumn _removeColumn;
         private GroupBoxWithHeader _groupBox1;
         private NonFlickerTableLayoutPanel _addNewZonePanel;
-        private TextBox _newZoneTextBox;
-        private Button _addNewZoneButton;
+        private System.Windows.Forms.TextBox _newZoneTextBox;
+        private System.Windows.Forms.Button _addNewZoneButton;
 
         public event EventHandler<NewTimeZoneEventArgs> NewTimeZoneRequested;
 

@@ -47,7 +47,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         private DayOfWeekColumn _seventhDayColumn;
         private DataGridViewCheckBoxColumn _allDaysColumn;
         private ButtonStyleImageColumn _removeColumn;
-        private Button _addNewRangeButton;
+        private System.Windows.Forms.Button _addNewRangeButton;
 
         public TimeRangeViewControl()
         {

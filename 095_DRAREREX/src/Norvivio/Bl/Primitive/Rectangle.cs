@@ -9,5 +9,10 @@ namespace Norvivio.Bl.Primitive
         /// A rectangle without area, such as a message whose sizes were never set.
         /// </summary>
         public bool IsEmpty => W <= 0 || H <= 0;
+
+        public static explicit operator System.Drawing.RectangleF(Rectangle rectangle)
+        {
+            return new System.Drawing.RectangleF((float)rectangle.X, (float)rectangle.Y, (float)rectangle.W, (float)rectangle.H);
+        }
     }
 }

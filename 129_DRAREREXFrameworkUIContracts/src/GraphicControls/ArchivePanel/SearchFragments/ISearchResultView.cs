@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.ScrollPanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.Utility;

@@ -4,7 +4,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.Utility.Layout;
 using DRAREREX.Framework.Utility.CustomUIA;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DropDownButton

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.CustomGridControl;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;

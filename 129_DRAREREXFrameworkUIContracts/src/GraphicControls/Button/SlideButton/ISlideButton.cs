@@ -1,6 +1,5 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.SlideButtonContainer;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.Utility.Layout;
 using DRAREREX.Framework.Utility.CustomUIA;
 using System.Windows.Forms.VisualStyles;
 

@@ -2,7 +2,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.SlideButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.Utility.Layout;
 using DRAREREX.Framework.Utility.CustomUIA;
 using System;
 using System.Windows.Forms.VisualStyles;

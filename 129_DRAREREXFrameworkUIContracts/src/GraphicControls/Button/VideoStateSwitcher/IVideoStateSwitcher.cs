@@ -1,4 +1,3 @@
-using DRAREREX.Framework.UI.Contracts.Utility.Layout;
 using DRAREREX.Framework.Utility.CustomUIA;
 
 

@@ -1,6 +1,4 @@
 using System;
-using DRAREREX.Framework.UI.Contracts.LocalizableResources;
-using DRAREREX.Framework.UI.Contracts.Sound;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.EquipmentMonitor
 {

@@ -1,6 +1,5 @@
 using System.Drawing;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.Constants;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.EquipmentMonitor
 {

@@ -1,5 +1,5 @@
 using System;
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.Utility;
 

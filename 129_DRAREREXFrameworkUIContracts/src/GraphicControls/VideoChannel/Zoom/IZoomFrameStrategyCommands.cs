@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Collections.Generic;
-using DRAREREX.Framework.Interfaces;
 using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Zoom

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using DynamicData;
 
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.BaseUtils.Tasks;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;

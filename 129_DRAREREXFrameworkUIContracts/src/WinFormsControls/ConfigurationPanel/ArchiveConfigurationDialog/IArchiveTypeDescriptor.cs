@@ -8,20 +8,17 @@ using System.Threading;
 
 using DynamicData;
 
-using DRAREREX.Framework.Log;
 
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Cloud;
 
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Services;
 
-using DRAREREX.Framework.BaseUtils.Tasks;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.BaseUtils.Tasks;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
 using DRAREREX.BusinessLayer.Contracts.Configuration;

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using Norvivio.Bl.MetadataStorage;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog
 {

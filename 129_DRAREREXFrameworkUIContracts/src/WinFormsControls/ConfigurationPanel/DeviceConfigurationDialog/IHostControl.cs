@@ -9,7 +9,6 @@ using DRAREREX.Framework.BaseUtils.Logging;
 
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.Services;
-using DRAREREX.BusinessLayer.Contracts.Presets;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog
 {

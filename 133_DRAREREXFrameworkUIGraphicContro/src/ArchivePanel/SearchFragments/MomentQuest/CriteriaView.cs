@@ -185,7 +185,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         private void setConstraints()
         {
             // Old constraints are dropped first so only the visible child is anchored.
-            _layout.DiscardContstraints();
+            _layout.DiscardConstraints();
             if (_criterionView != null)
             {
                 _layout.SetConstraint(Edge.Top, _criterionView, 0, Edge.Top, this);

@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.MomentQuest
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
 
     using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView;
@@ -331,7 +331,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         {
             // Old constraints are discarded first, so views and the add button are never bound by
             // stale anchors.
-            _layout.DiscardContstraints();
+            _layout.DiscardConstraints();
 
             _layout.SetConstraint(
                 Edge.Top, _headerButton, 0,

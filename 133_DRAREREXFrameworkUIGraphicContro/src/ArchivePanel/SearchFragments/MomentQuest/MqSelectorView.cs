@@ -232,9 +232,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         /// <summary>
         /// A left click on the label toggles the checkbox, which raises the checkbox change event.
         /// </summary>
-        private void labelForCheckBox_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void labelForCheckBox_MouseClick(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
-            if (e.Button == System.Windows.Forms.MouseButtons.Left)
+            if (e.Button == global::System.Windows.Forms.MouseButtons.Left)
             {
                 _hideVideoChannelElementsCheckBox.IsToggleOn = !_hideVideoChannelElementsCheckBox.IsToggleOn;
             }

@@ -51,7 +51,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 				new ItemDescription(StringResources.SystemMessageParameter_TemperatureUnitKelvin, ETemperatureUnit.Unit_Kelvin));
 			_units.ItemSelected += units_ItemSelected;
 
-			layout.Padding = new System.Windows.Forms.Padding(4, 4, 0, 0);
+			layout.Padding = new global::System.Windows.Forms.Padding(4, 4, 0, 0);
 
 			Layout = layout;
 		}

@@ -60,7 +60,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
             var result = xDisplayId.CompareTo(yDisplayId);
             // Equal display ids fall back to an ordinal name comparison, so "a" and "B" order by
             // character code.
-            return result == 0 ? string.Compare(xDisplayName, yDisplayName, System.StringComparison.Ordinal) : result;
+            return result == 0 ? string.Compare(xDisplayName, yDisplayName, global::System.StringComparison.Ordinal) : result;
         }
 
         private int compareComponentIdentity(IComponentIdentity xComponent, IComponentIdentity yComponent)

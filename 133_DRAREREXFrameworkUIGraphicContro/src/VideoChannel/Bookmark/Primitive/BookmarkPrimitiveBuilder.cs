@@ -125,9 +125,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive
             return rectangles;
         }
 
-        public static IDictionary<DateTime, EllipseF> GetEllipses(Norvivio.Bl.Bookmarks.Geometry.Types.Ellipses nblEllipses)
+        public static IDictionary<DateTime, EllipsF> GetEllipses(Norvivio.Bl.Bookmarks.Geometry.Types.Ellipses nblEllipses)
         {
-            var ellipses = new Dictionary<DateTime, EllipseF>();
+            var ellipses = new Dictionary<DateTime, EllipsF>();
             if (nblEllipses?.Ellipses_ == null)
             {
                 return ellipses;

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive
 {
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
 
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
 

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor.Menu
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
 
     using DRAREREX.BusinessLayer.Contracts.Domain.Component;
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects;

@@ -47,7 +47,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		/// Key presses reach the toolbar's play control only while the overlay is visible; the
 		/// result is true if either handler took the key.
 		/// </summary>
-		public override bool ProcessKeyPressed(System.Windows.Forms.KeyPressEventArgs e)
+		public override bool ProcessKeyPressed(global::System.Windows.Forms.KeyPressEventArgs e)
 		{
 			bool res = base.ProcessKeyPressed(e);
 			if (IsVisible)
@@ -61,14 +61,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		/// <summary>
 		/// Reserves 24 px on each side, and 43 px at the bottom only while the toolbar is shown.
 		/// </summary>
-		public override System.Windows.Forms.Padding GetControlPadding()
+		public override global::System.Windows.Forms.Padding GetControlPadding()
 		{
 			int bottomToolbarOffset = 0;
 			if (IsBottomToolbarVisible())
 			{
 				bottomToolbarOffset = 43;
 			}
-			return this.DefaultPadding + new System.Windows.Forms.Padding(24, 0, 24, bottomToolbarOffset);
+			return this.DefaultPadding + new global::System.Windows.Forms.Padding(24, 0, 24, bottomToolbarOffset);
 		}
 
 		public void SetAlertInitiatorInfo(string text)
@@ -168,7 +168,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		/// </summary>
 		private void updateAlertInfoText()
 		{
-			var alertText = new System.Text.StringBuilder(_alertInitiator);
+			var alertText = new global::System.Text.StringBuilder(_alertInitiator);
 			if (!string.IsNullOrEmpty(_resolvingMessage))
 			{
 				if (alertText.Length > 0)

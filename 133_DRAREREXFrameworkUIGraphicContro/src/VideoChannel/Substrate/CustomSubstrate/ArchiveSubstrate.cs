@@ -1,10 +1,10 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSubstrate;
 
-using System;
-using System.Diagnostics.CodeAnalysis;
-using System.Drawing;
-using System.Linq;
-using System.Windows.Forms;
+using global::System;
+using global::System.Diagnostics.CodeAnalysis;
+using global::System.Drawing;
+using global::System.Linq;
+using global::System.Windows.Forms;
 
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;

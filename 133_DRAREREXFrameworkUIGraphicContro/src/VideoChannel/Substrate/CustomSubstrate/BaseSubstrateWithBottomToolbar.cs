@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 
         #region Event handlers
 
-        private void channel_SelectedArchiveChanged(object sender, DRAREREX.Framework.Utility.DataEventArgs<System.Collections.Generic.IEnumerable<IArchiveDataSource>> e)
+        private void channel_SelectedArchiveChanged(object sender, DRAREREX.Framework.Utility.DataEventArgs<global::System.Collections.Generic.IEnumerable<IArchiveDataSource>> e)
         {
             // The compressor tab is enabled only if at least one selected archive source is an
             // IArchive; an empty selection disables it.

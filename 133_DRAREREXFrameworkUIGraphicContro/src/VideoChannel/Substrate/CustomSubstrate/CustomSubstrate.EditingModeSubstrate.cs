@@ -117,10 +117,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
             return !mode.IsImmersionEditing && (mode.IsLayoutEditing || mode.IsCellFixing);
         }
        
-        public override System.Windows.Forms.Padding GetControlPadding()
+        public override global::System.Windows.Forms.Padding GetControlPadding()
         {
             // Inset on all sides by the same 16 units the fix buttons use.
-            return new System.Windows.Forms.Padding(FIX_BUTTONS_PADDING);
+            return new global::System.Windows.Forms.Padding(FIX_BUTTONS_PADDING);
         }
         public void SetFixButtonsVisibility(bool left, bool top, bool right, bool bottom)
         {
@@ -145,7 +145,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
         }
 
         private void globalEvents_GlobalMouseMove(object sender, GlobalMouseEventArgs e)
-        { SwapWindow.SetCheck(e.ControlWithMouse == SwapWindow && e.Button == System.Windows.Forms.MouseButtons.None); }
+        { SwapWindow.SetCheck(e.ControlWithMouse == SwapWindow && e.Button == global::System.Windows.Forms.MouseButtons.None); }
 
 
         private void createFixButtons()
@@ -206,7 +206,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
             }
         }
 
-        private void cellFixingButton_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void cellFixingButton_MouseUp(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
             var fixButton = sender as ISimpleButton;
 
@@ -216,7 +216,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
             }
         }
 
-        private void cellFixingButton_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void cellFixingButton_MouseMove(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
             var fixButton = sender as ISimpleButton;
 
@@ -258,7 +258,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 
         }
 
-        private void cellFixingButton_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void cellFixingButton_MouseDown(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
             // Cleared on every press so a drag from an earlier gesture cannot block the click of
             // this one.

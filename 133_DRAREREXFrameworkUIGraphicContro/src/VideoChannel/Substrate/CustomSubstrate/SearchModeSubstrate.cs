@@ -197,7 +197,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
             Controls.BringToFront(MinimizedVideoStateSwitcher);
         }
 
-        private void control_BoundsChanged(object sender, System.EventArgs e)
+        private void control_BoundsChanged(object sender, global::System.EventArgs e)
         {
             setControlsSize();
         }

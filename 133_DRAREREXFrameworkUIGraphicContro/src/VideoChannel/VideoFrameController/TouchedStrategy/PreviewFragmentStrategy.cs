@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             }
         }
 
-        private void nextButton_Click(object sender, System.EventArgs e)
+        private void nextButton_Click(object sender, global::System.EventArgs e)
         {
             if (processButtonMouseClick(MovingDirection.Right))
             {
@@ -169,9 +169,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         }
     
 
-        private void button_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void button_MouseUp(object sender, global::System.Windows.Forms.MouseEventArgs e)
         {
-            if (e.Button != System.Windows.Forms.MouseButtons.Left)
+            if (e.Button != global::System.Windows.Forms.MouseButtons.Left)
             {
                 return;
             }

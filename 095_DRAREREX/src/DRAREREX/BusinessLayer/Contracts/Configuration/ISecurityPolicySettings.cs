@@ -23,7 +23,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Settings
     /// Password policy extended with integrity response and IP filtering; Clone gives a copy to
     /// edit without touching the original.
     /// </summary>
-    public interface ISecurityPolicySettings : IPasswordPolicySettings, IEquatable<ISecurityPolicySettings>
+    public interface ISecurityPolicySettings : IPasswordPolicySettings, IWatermarkPresetSettings, IEquatable<ISecurityPolicySettings>
     {
         SystemIntegrityAccessLevel SystemIntegrityAccessLevel { get; set; }
 
@@ -39,6 +39,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Settings
         IEnumerable<IPFilter> GetTrustedIPFilters();
 
         bool Striped { get; }
+
+        IPrivacySettings PrivacySettings { get; set; }
+
+        Norvivio.Bl.Settings.GDPRSettings.Types.EPrivacyMaskType PrivacyMaskType { get; set; }
 
         ISecurityPolicySettings Clone();
     }

@@ -15,5 +15,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain
         Relative = RelMode,
         Continuous = VecMode,
         Auto = Automatic,
+        PanTiltSpeed = VecMode,
+        FocusSpeed = VecMode,
     }
 }

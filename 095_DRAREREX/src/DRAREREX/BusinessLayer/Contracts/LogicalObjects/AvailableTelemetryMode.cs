@@ -70,5 +70,15 @@ public enum AvailableTelemetryMode
   /// <summary>
   /// Tours
   /// </summary>
-  Tours = 2048
+  Tours = 2048,
+
+  /// <summary>
+  /// Pan and tilt, continuous or discrete.
+  /// </summary>
+  PanTilt = ContinuousJoystick | DiscreteJoystick,
+
+  /// <summary>
+  /// Focus, continuous or discrete.
+  /// </summary>
+  Focus = ContinuousFocusLever | DiscreteFocusLever
 }

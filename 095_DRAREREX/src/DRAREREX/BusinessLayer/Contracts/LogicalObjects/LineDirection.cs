@@ -28,6 +28,11 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         /// <summary>
         /// Used only by web cells.
         /// </summary>
-        Vector      //for web cell
+        Vector,     //for web cell
+
+        // Names other callers use for the first three.
+        Both = Bidirectional,
+        OneWay = Left,
+        ReverseWay = Right
     }
 }

@@ -1,8 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Horizontal;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.LogicalObjectProperties;
-using DRAREREX.Framework.UI.Contracts.ToolTipManagement.Helpers;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate.ArchiveToolbar
 {

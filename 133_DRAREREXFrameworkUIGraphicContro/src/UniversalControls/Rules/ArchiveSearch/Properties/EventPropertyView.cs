@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             RefillControls();
         }
 
-        protected override async System.Threading.Tasks.Task FillControls()
+        protected override async global::System.Threading.Tasks.Task FillControls()
         {
             // Without a channel no initiator tree can be built. The filter is still pushed so
             // Source.Filter reflects the current parameter.

@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
 
         private readonly IEllipseBookmarkPrimitiveRenderer _renderer;
 
-        private EllipseF _relativeEllipse;
+        private EllipsF _relativeEllipse;
         private Ellipse _ellipse;
         private readonly GeometryEllipses _primitivePoints;
 
@@ -53,7 +53,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
             if (nblEllipses != null)
             {
                 var absData = new Dictionary<DateTime, Ellipse>();
-                var relData = new Dictionary<DateTime, EllipseF>();
+                var relData = new Dictionary<DateTime, EllipsF>();
                 // Only the first ellipse per timestamp is kept; later duplicates are skipped so
                 // LoadData's Add calls cannot throw on a repeated key.
                 BookmarkPrimitiveBuilder.GetEllipses(nblEllipses).ForEach(p => {
@@ -101,7 +101,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
                 return;
             }
 
-            var relativeTrack = new Dictionary<DateTime, EllipseF>();
+            var relativeTrack = new Dictionary<DateTime, EllipsF>();
             BookmarkPrimitiveBuilder.GetEllipses(track.Ellipses).ForEach(e => {
                 if (!relativeTrack.ContainsKey(e.Key))
                 {
@@ -257,7 +257,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
         /// <summary>
         /// Returns a copy so the caller cannot modify the stored keyframes.
         /// </summary>
-        protected Dictionary<DateTime, EllipseF> GetRelativeEllipses()
+        protected Dictionary<DateTime, EllipsF> GetRelativeEllipses()
         {
             return _primitivePoints.RelativeKeyPoints.ToDictionary(
                 kvp => kvp.Key,

@@ -5,7 +5,7 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Editable
 {
-    public class GeometryEllipses : EditableGeometry<Ellipse, EllipseF>
+    public class GeometryEllipses : EditableGeometry<Ellipse, EllipsF>
     {
     }
 

@@ -73,7 +73,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
             throw new NotImplementedException();
         }
 
-        public virtual EllipseF GetEllipse(DateTime timePoint)
+        public virtual EllipsF GetEllipse(DateTime timePoint)
         {
             throw new NotImplementedException();
         }

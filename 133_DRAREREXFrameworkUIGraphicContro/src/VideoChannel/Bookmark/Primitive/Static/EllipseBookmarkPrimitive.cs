@@ -25,15 +25,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
         /// Relative ellipses keyed by time; the key set supplies the time points and Area
         /// serialises every entry.
         /// </summary>
-        private readonly IDictionary<DateTime, EllipseF> _relativeEllipses;
+        private readonly IDictionary<DateTime, EllipsF> _relativeEllipses;
         /// <summary>
         /// Ellipse chosen for the current time; Draw converts it to frame coordinates only while
         /// the primitive is invalidated.
         /// </summary>
-        private EllipseF _relativeEllipse = EllipseF.Empty;
+        private EllipsF _relativeEllipse = EllipsF.Empty;
         private Ellipse _ellipse;
 
-        public EllipseBookmarkPrimitive(IEllipseBookmarkPrimitiveRenderer renderer, IDictionary<DateTime, EllipseF> relativeEllipses, IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer = null)
+        public EllipseBookmarkPrimitive(IEllipseBookmarkPrimitiveRenderer renderer, IDictionary<DateTime, EllipsF> relativeEllipses, IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer = null)
             : base(drawingArea, renderer)
         {
             _renderer = Guard.ArgumentNotNull(renderer, "renderer");
@@ -69,7 +69,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
                 // The base time update writes into this field by reference, so it is reset to
                 // Empty here before IsEmpty is read.
                 if (_relativeEllipse == null)
-                    _relativeEllipse = EllipseF.Empty;
+                    _relativeEllipse = EllipsF.Empty;
                 _ellipse = _relativeEllipse.IsEmpty ? Ellipse.Empty : PrimitiveHelper.GetAbsoluteEllipse(_relativeEllipse, DrawingArea);
                 if (!_ellipse.IsEmpty)
                 {
@@ -93,11 +93,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
             return _relativeEllipses.Keys.ToArray();
         }
 
-        public override EllipseF GetEllipse(DateTime timePoint)
+        public override EllipsF GetEllipse(DateTime timePoint)
         {
             // A time with no exact entry gives Empty rather than a value from a nearby time.
             if (!_relativeEllipses.TryGetValue(timePoint, out var ellipse))
-                return EllipseF.Empty;
+                return EllipsF.Empty;
 
             return ellipse;
         }

@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
         /// The privacy mask renderer is required here, while the base class makes it optional and
         /// defaults it to null.
         /// </summary>
-        public EllipseMaskBookmarkPrimitive(IEllipseBookmarkPrimitiveRenderer renderer, IDictionary<DateTime, EllipseF> relativeEllipses, IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer)
+        public EllipseMaskBookmarkPrimitive(IEllipseBookmarkPrimitiveRenderer renderer, IDictionary<DateTime, EllipsF> relativeEllipses, IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer)
             : base(renderer, relativeEllipses, drawingArea, privacyMaskRenderer)
         {
 

@@ -1,9 +1,9 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.Editable
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts;

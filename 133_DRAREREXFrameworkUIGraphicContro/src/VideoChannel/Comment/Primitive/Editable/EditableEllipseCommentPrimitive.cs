@@ -30,14 +30,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 
         private readonly IEllipseCommentPrimitiveRenderer _renderer;
         protected EllipsF _relativeEllips;
-        protected Ellips _ellips;
+        protected Ellipse _ellips;
         private readonly EllipsPoints _primitivePoints = new EllipsPoints();
 
         /// <summary>
         /// The handles are created before EllipsToDraw is set, so the setter's SetVertexLocation
         /// finds all four and places them.
         /// </summary>
-        public EditableEllipseCommentPrimitive(IGraphicControlsFactory factory, IEllipseCommentPrimitiveRenderer renderer, Ellips ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer = null)
+        public EditableEllipseCommentPrimitive(IGraphicControlsFactory factory, IEllipseCommentPrimitiveRenderer renderer, Ellipse ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer = null)
             : base(factory, renderer, drawingArea, mosaicRenderer)
         {
             _renderer = Guard.ArgumentNotNull(renderer, "renderer");
@@ -81,21 +81,21 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
         /// </summary>
         public void SelectDataByTime(DateTime time)
         {
-            Ellips ellips = _primitivePoints.GetDataByTime(time);
+            Ellipse ellips = _primitivePoints.GetDataByTime(time);
             if (!ellips.RectangleBounds.IsEmpty)
             {
                 EllipsToDraw = ellips;
             }
         }
 
-        public Ellips EllipsToDraw
+        public Ellipse EllipsToDraw
         {
             get { return _ellips; }
             // An ellipse outside the drawing area is clamped only on first assignment; later
             // invalid edits are dropped so a drag cannot push the shape off the frame.
             set
             {
-                Ellips ellips = value;
+                Ellipse ellips = value;
                 if(!PrimitiveHelper.IsEllipseValidByDrawingArea(ellips, DrawingArea))
                 {
                     if (_ellips == null)
@@ -132,7 +132,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
             int x = _ellips.XRadius - deltaX;
             int y = _ellips.YRadius - deltaY;
 
-            EllipsToDraw = new Ellips(EllipsToDraw.Center, x, y);
+            EllipsToDraw = new Ellipse(EllipsToDraw.Center, x, y);
         }
 
         public override bool ContainsPoint(Point point)
@@ -147,7 +147,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 
             int x = _ellips.Center.X + deltaX;
             int y = _ellips.Center.Y + deltaY;
-            EllipsToDraw = new Ellips(new Point(x, y), _ellips.XRadius, _ellips.YRadius);
+            EllipsToDraw = new Ellipse(new Point(x, y), _ellips.XRadius, _ellips.YRadius);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
             int centerX = getCenterX(vertex, deltaX);
             int centerY = getCenterY(vertex, deltaY);
 
-            EllipsToDraw = new Ellips(new Point(centerX, centerY), xRadius, yRadius);
+            EllipsToDraw = new Ellipse(new Point(centerX, centerY), xRadius, yRadius);
         }
 
         /// <summary>

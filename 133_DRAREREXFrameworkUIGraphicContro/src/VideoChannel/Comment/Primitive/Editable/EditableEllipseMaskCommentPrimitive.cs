@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
     /// </summary>
     public class EditableEllipseMaskCommentPrimitive : EditableEllipseCommentPrimitive
     {
-        public EditableEllipseMaskCommentPrimitive(IGraphicControlsFactory factory, IEllipseCommentPrimitiveRenderer renderer, Ellips ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer)
+        public EditableEllipseMaskCommentPrimitive(IGraphicControlsFactory factory, IEllipseCommentPrimitiveRenderer renderer, Ellipse ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer)
             : base(factory, renderer, ellips, drawingArea, mosaicRenderer)
         {
         }

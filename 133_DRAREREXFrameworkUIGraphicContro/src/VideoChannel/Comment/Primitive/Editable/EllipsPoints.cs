@@ -6,7 +6,7 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.Editable
 {
-    public class EllipsPoints : PrimitivePoints<Ellips>
+    public class EllipsPoints : PrimitivePoints<Ellipse>
     {
         /// <summary>
         /// Fills the path between keyframes with roughly one ellipse per pixel of centre travel,
@@ -26,8 +26,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 			
 			foreach(DateTime nextTime in _absoluteCollection.Keys.Skip(1))
             {
-				Ellips firstEllips = _absoluteCollection[keyTime];
-				Ellips secondEllips = _absoluteCollection[nextTime];
+				Ellipse firstEllips = _absoluteCollection[keyTime];
+				Ellipse secondEllips = _absoluteCollection[nextTime];
                 // The distance is truncated to whole pixels, and it also sets the first step
                 // count.
                 long distance = (long)Math.Sqrt(Math.Pow(secondEllips.Center.X - firstEllips.Center.X, 2) + Math.Pow(secondEllips.Center.Y - firstEllips.Center.Y, 2));
@@ -73,7 +73,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                             double deltaY = i * substeep * Math.Abs(Math.Sin(angleInGraduses / 180.0 * Math.PI)) * Math.Sign((double)(secondEllips.Center.Y - firstEllips.Center.Y));
                             double deltaX = i * substeep * Math.Sin(angHeight / 180.0 * Math.PI) * Math.Sign((double)(secondEllips.Center.X - firstEllips.Center.X));
 
-                            Ellips ellips = new Ellips(new Point((int)(firstEllips.Center.X + deltaX), (int)(firstEllips.Center.Y + deltaY)),
+                            Ellipse ellips = new Ellipse(new Point((int)(firstEllips.Center.X + deltaX), (int)(firstEllips.Center.Y + deltaY)),
                                                         (int)(firstEllips.XRadius + deltaXRadius * i), (int)(firstEllips.YRadius + deltaYRadius * i));
                             _maskPath.Add(keyTime.AddTicks(i * deltaTime.Ticks), ellips);
                         }

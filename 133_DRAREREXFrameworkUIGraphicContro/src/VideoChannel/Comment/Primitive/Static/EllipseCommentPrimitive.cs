@@ -99,7 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.S
 		protected readonly IEllipseCommentPrimitiveRenderer Renderer;
 		protected readonly IMosaicRenderer MosaicRenderer;
 		protected EllipsF _relativeEllips;
-		protected Ellips _ellips;
+		protected Ellipse _ellips;
 		protected readonly IDictionary<DateTime, EllipsF> RelativeEllipses;
 	}
 }

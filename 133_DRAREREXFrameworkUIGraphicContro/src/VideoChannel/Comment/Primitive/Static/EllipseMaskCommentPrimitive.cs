@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.Static
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
 
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
     using DRAREREX.Framework.UI.Contracts;

@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.Static
 {
-    using System.Drawing;
+    using global::System.Drawing;
 
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
     using DRAREREX.Framework.BaseUtils;

@@ -1,8 +1,8 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.Static
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
 
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
     using DRAREREX.Framework.UI.Contracts;

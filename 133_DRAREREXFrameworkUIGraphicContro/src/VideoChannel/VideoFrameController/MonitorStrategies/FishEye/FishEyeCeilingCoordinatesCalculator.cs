@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.FishEye
 {
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
 
     /// <summary>
     /// Вычисляетор координат для стратегии "потолочная камера" у FishEye.

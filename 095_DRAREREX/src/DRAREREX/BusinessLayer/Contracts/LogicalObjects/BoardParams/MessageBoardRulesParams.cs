@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DRAREREX.Framework.Utility;
 using Font = System.Drawing.Font;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
 {
@@ -28,6 +29,19 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
                    Column == other.Column &&
                    IsCloseOnClick == other.IsCloseOnClick;
         }
+    }
+
+    /// <summary>
+    /// The picture a message board shows: its id on the server, the picture itself, whether it is
+    /// stretched to fit the board, and whether the editor has changed it.
+    /// </summary>
+    [Serializable]
+    public class MessageBoardImageParams
+    {
+        public Guid ImageId { get; set; }
+        public MemoryStream Image { get; set; }
+        public bool IsFit { get; set; }
+        public bool IsUpdated { get; set; }
     }
 
     [Serializable]

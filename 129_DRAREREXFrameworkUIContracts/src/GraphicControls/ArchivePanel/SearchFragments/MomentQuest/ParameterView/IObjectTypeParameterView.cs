@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.Framework.Utility;
+using Norvivio.Bl.Vmda;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView
 {

@@ -30,6 +30,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.
         /// </summary>
         PointF GetPoint(DateTime timePoint);
         RectangleF GetRectangle(DateTime timePoint);
-        EllipseF GetEllipse(DateTime timePoint);
+        EllipsF GetEllipse(DateTime timePoint);
     }
 }

@@ -13,6 +13,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.P
         /// <value>
         /// The ellips to draw.
         /// </value>
-        Ellips EllipsToDraw { get; set; }
+        Ellipse EllipsToDraw { get; set; }
     }
 }

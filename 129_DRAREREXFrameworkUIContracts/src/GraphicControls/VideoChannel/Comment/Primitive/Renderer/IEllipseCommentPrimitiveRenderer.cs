@@ -19,6 +19,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.P
         /// <param name="highlighting">if set to <c>true</c> [highlighting].</param>
         /// <param name="drawingArea"></param>
         /// <param name="mosaicRenderer"></param>
-        void Draw(IPrimitiveStyle style, Ellips ellips, Point arrowBegin, Point arrowEnd, byte alpha, bool highlighting, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer);
+        void Draw(IPrimitiveStyle style, Ellipse ellips, Point arrowBegin, Point arrowEnd, byte alpha, bool highlighting, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer);
     }
 }

@@ -8,17 +8,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         /// Converts pointer to array of structures of the specified length.
         /// Pointer points at another pointer.
         /// </summary>
-        public static T[] UnpackDblPtrToArray<T>(System.IntPtr pointer, int length)
+        public static T[] UnpackDblPtrToArray<T>(global::System.IntPtr pointer, int length)
         {
             // The pointer is first dereferenced once to get the address of the first element.
-            return UnpackPtrToArray<T>((System.IntPtr)Marshal.PtrToStructure(pointer, typeof (System.IntPtr)), length);
+            return UnpackPtrToArray<T>((global::System.IntPtr)Marshal.PtrToStructure(pointer, typeof (global::System.IntPtr)), length);
         }
 
         /// <summary>
         /// Converts pointer to array of structures of the specified length.
         /// Pointer points directly to mesh.
         /// </summary>
-        private static T[] UnpackPtrToArray<T>(System.IntPtr pointer, int length)
+        private static T[] UnpackPtrToArray<T>(global::System.IntPtr pointer, int length)
         {
             // Elements are read at a fixed stride of the marshalled size of T; length must not
             // exceed the native buffer or reads run past it.
@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             {
                 // Uses 64-bit arithmetic for the address; the offset i * elementSize is itself an
                 // int product.
-                var elPtr = new System.IntPtr(pointer.ToInt64() + i * elementSize);
+                var elPtr = new global::System.IntPtr(pointer.ToInt64() + i * elementSize);
                 result[i] = (T) Marshal.PtrToStructure(elPtr, typeof(T));
             }
             return result;

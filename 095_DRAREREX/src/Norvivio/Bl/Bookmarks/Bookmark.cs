@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.Utility;
+
+namespace Norvivio.Bl.Bookmarks
+{
+    /// <summary>
+    /// The bookmark message as the client reads it: its times in local time, and when its
+    /// protection runs out.
+    /// </summary>
+    public sealed partial class Bookmark
+    {
+        /// <summary>
+        /// When the bookmark was made (CreationTime).
+        /// </summary>
+        public Google.Protobuf.WellKnownTypes.Timestamp Created => CreationTime;
+
+        /// <summary>
+        /// Range in local time; TimeRange.Empty without a range.
+        /// </summary>
+        public TimeRange LocalTimeRange => Range?.BeginTime == null || Range.EndTime == null
+            ? TimeRange.Empty
+            : new TimeRange(Range.BeginTime.ToDateTime().ToLocalTime(), Range.EndTime.ToDateTime().ToLocalTime());
+
+        /// <summary>
+        /// The local moment the protection ends: the creation time cut to whole seconds plus the
+        /// whole seconds of StoragePeriod (as the bookmark dialog shows it); DateTime.MinValue
+        /// without a storage period or creation time.
+        /// </summary>
+        public DateTime ExpiresDate
+        {
+            get
+            {
+                if (StoragePeriod == null || CreationTime == null)
+                    return DateTime.MinValue;
+                var created = CreationTime.ToDateTime().ToLocalTime();
+                return created.AddTicks(-(created.Ticks % TimeSpan.TicksPerSecond)).AddSeconds(StoragePeriod.Seconds);
+            }
+        }
+
+        /// <summary>
+        /// Whole days left until ExpiresDate; null when it has none.
+        /// </summary>
+        public int? ExpiresDays => ExpiresDate == DateTime.MinValue ? (int?)null : (ExpiresDate - DateTime.Now).Days;
+
+        /// <summary>
+        /// Whether the bookmark was made on the camera (its access point is the camera's name).
+        /// </summary>
+        public bool IsMatch(ICameraAdapter camera)
+        {
+            return camera != null && CameraDescriptions != null
+                   && CameraDescriptions.Descriptions.Any(description => description.CameraAccessPoint == camera.Name);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Export
+{
+    /// <summary>
+    /// Progress panel of an archive replication.
+    /// </summary>
+    public interface IReplicationPanel : IArchiveActionProgressPanel
+    {
+    }
+}
