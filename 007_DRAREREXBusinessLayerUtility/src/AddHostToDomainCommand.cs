@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
@@ -47,7 +49,7 @@ namespace DRAREREX.BusinessLayer.Utility
         {
             // The invoker is fetched before the try block, so a failure inside it is not turned
             // into Executed(false).
-            var invoker = DependencyInjector.ServiceLocator.GetInstanceOrDefault<ISynchronizeInvoke>();
+            var invoker = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<ISynchronizeInvoke>();
 
             try
             {
@@ -64,6 +66,8 @@ namespace DRAREREX.BusinessLayer.Utility
                 invoker.AsyncMarshalToUIThreadIfRequired(() => Executed.Call(this, false));
             }
         }
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         #endregion
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 

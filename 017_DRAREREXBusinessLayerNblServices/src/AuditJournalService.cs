@@ -38,7 +38,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     {
       try
       {
-        await _root.Grpc.ExecuteAsync(client => client.InjectArchiveViewingEventAsync(
+        await _root.Grpc.ExecuteAsync<Norvivio.Bl.Audit.AuditEventInjector.AuditEventInjectorClient, Norvivio.Bl.Audit.AuditClientResponse>(client => client.InjectArchiveViewingEventAsync(
           new Norvivio.Bl.Audit.InjectArchiveViewingEventRequest
           {
             CameraAp = cameraName,
@@ -61,7 +61,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     {
       try
       {
-        await _root.Grpc.ExecuteAsync(client => client.InjectCameraViewingEventAsync(
+        await _root.Grpc.ExecuteAsync<Norvivio.Bl.Audit.AuditEventInjector.AuditEventInjectorClient, Norvivio.Bl.Audit.AuditClientResponse>(client => client.InjectCameraViewingEventAsync(
           new Norvivio.Bl.Audit.InjectCameraViewingEventRequest
           {
             CameraAp = cameraName
@@ -86,7 +86,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     {
       try
       {
-        await _root.Grpc.ExecuteAsync(client => client.InjectNgpJournalExportEventAsync(
+        await _root.Grpc.ExecuteAsync<Norvivio.Bl.Audit.AuditEventInjector.AuditEventInjectorClient, Norvivio.Bl.Audit.AuditClientResponse>(client => client.InjectNgpJournalExportEventAsync(
           new Norvivio.Bl.Audit.InjectNgpJournalExportEventRequest
           {
             Start = start.ToShortDateString(),

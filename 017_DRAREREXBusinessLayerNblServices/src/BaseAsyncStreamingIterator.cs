@@ -17,6 +17,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     {
         private AsyncServerStreamingCall<TResponse> _stream;
         private readonly CompositeDisposable _cleanup;
+        private CancellationToken _enumerationToken;
 
         protected BaseAsyncStreamingIterator(TRequest request)
         {
@@ -113,6 +114,27 @@ namespace DRAREREX.BusinessLayer.NblServices
             // opens.
             _stream?.Dispose();
             _stream = Call(token);
+        }
+
+        /// <summary>
+        /// The current form of the async enumeration over this iterator: the token is passed to every
+        /// MoveNext, and disposing the enumerator disposes the iterator.
+        /// </summary>
+        public IAsyncEnumerator<IReadOnlyList<T>> GetAsyncEnumerator(CancellationToken cancellationToken = default)
+        {
+            _enumerationToken = cancellationToken;
+            return this;
+        }
+
+        public ValueTask<bool> MoveNextAsync()
+        {
+            return new ValueTask<bool>(MoveNext(_enumerationToken));
+        }
+
+        public ValueTask DisposeAsync()
+        {
+            Dispose();
+            return default;
         }
 
         /// <summary>

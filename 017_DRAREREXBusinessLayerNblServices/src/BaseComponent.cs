@@ -7,12 +7,13 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.Common;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {
   public abstract class BaseComponent : IBaseComponent
   {
-    protected ILogger Log => Logging.Log.WithContext(this);
+    protected ILogger Log => Framework.BaseUtils.Logging.Log.WithContext(this);
     protected ObjectName QualifyObject { get; }
     private readonly CompositeDisposable _cleanup = new CompositeDisposable();
     private bool _isActivated;

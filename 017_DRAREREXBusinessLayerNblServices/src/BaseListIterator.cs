@@ -16,6 +16,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 	public abstract class BaseListIterator<TData, TRequest, TResponse> : IAsyncEnumerable<IReadOnlyList<TData>>, IAsyncEnumerator<IReadOnlyList<TData>>, ICancelable
 	{
 		private readonly ICancelable _cleanup;
+		private CancellationToken _enumerationToken;
 		protected readonly TRequest Request;
 		protected readonly Metadata Headers;
 		protected readonly IRootContainer Root;
@@ -71,6 +72,27 @@ namespace DRAREREX.BusinessLayer.NblServices
 		public void Dispose()
 		{
 			_cleanup.Dispose();
+		}
+
+		/// <summary>
+		/// The current form of the async enumeration over this iterator: the token is passed to every
+		/// MoveNext, and disposing the enumerator disposes the iterator.
+		/// </summary>
+		public IAsyncEnumerator<IReadOnlyList<TData>> GetAsyncEnumerator(CancellationToken cancellationToken = default)
+		{
+			_enumerationToken = cancellationToken;
+			return this;
+		}
+
+		public ValueTask<bool> MoveNextAsync()
+		{
+			return new ValueTask<bool>(MoveNext(_enumerationToken));
+		}
+
+		public ValueTask DisposeAsync()
+		{
+			Dispose();
+			return default;
 		}
 
 		public IAsyncEnumerator<IReadOnlyList<TData>> GetEnumerator()

@@ -31,7 +31,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 		{
 			// Each message wait is also bounded by the service timeout, independent of the token
 			// passed at construction.
-			var next = await Connection.WithTimeout(_stream.ResponseStream.MoveNext(), _root.DeadlineService.Timeout(_client)).ConfigureAwait(false);
+			var next = await Connection.GrpcConnection.WithTimeout(_stream.ResponseStream.MoveNext(), _root.DeadlineService.Timeout(_client)).ConfigureAwait(false);
 			if (next)
 				_resp = _stream.ResponseStream.Current;
 			return next;

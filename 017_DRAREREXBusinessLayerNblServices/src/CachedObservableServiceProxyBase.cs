@@ -1,4 +1,5 @@
 using DynamicData;
+using DynamicData.Kernel;
 using DRAREREX.Framework.BaseUtils.Logging;
 using System;
 using System.Reactive.Disposables;

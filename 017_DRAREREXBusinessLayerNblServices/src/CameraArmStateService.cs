@@ -1,5 +1,6 @@
 using Norvivio.Bl.Events;
 using DynamicData;
+using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;

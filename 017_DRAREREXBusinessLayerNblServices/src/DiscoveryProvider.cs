@@ -29,13 +29,13 @@ namespace DRAREREX.BusinessLayer.NblServices
             {
                 // The node request is stored before the call so a later progress stream asks for
                 // this node's progress.
-                await _root.Grpc.ExecuteAsync(client => client.DiscoverNodeAsync(_nodeDiscoveryRequest, default, default, token)).ConfigureAwait(false);
+                await _root.Grpc.ExecuteAsync<DiscoveryService.DiscoveryServiceClient, Empty>(client => client.DiscoverNodeAsync(_nodeDiscoveryRequest, default, default, token)).ConfigureAwait(false);
             }
             catch (RpcException ex) when (ex.StatusCode == StatusCode.NotFound)
             {
                 // For older servers
                 _nodeDiscoveryRequest = default;
-                await _root.Grpc.ExecuteAsync(client => client.DiscoverAsync(_emptyRequest, default, default, token)).ConfigureAwait(false);
+                await _root.Grpc.ExecuteAsync<DiscoveryService.DiscoveryServiceClient, Empty>(client => client.DiscoverAsync(_emptyRequest, default, default, token)).ConfigureAwait(false);
             }
         }
 
@@ -46,7 +46,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// </summary>
         public async Task<IEnumerable<DeviceDescription>> Probe(string connectionInfo, string brand, CancellationToken token)
         {
-            return (await _root.Grpc.ExecuteAsync(client => client.ProbeAsync(new ProbeRequest { Brand = brand, ConnectionInfo = connectionInfo }, default, default, token)).ConfigureAwait(false)).DeviceDescription;
+            return (await _root.Grpc.ExecuteAsync<DiscoveryService.DiscoveryServiceClient, ProbeResponse>(client => client.ProbeAsync(new ProbeRequest { Brand = brand, ConnectionInfo = connectionInfo }, default, default, token)).ConfigureAwait(false)).DeviceDescription;
         }
 
 
@@ -57,8 +57,8 @@ namespace DRAREREX.BusinessLayer.NblServices
         public IStreamCall<GetDiscoveryProgressResponse> GetNodeDiscoveryProgress(CancellationToken token, out GrpcChannelIdentity channelId)
         {
             return _nodeDiscoveryRequest == null
-                ? _root.Grpc.GetStreamingCall(grpc => grpc.Client.GetDiscoveryProgress(_emptyRequest, default, grpc.Deadline, token), _root.DeadlineService, token, out channelId)
-                : _root.Grpc.GetStreamingCall(grpc => grpc.Client.GetNodeDiscoveryProgress(_nodeDiscoveryRequest, default, grpc.Deadline, token), _root.DeadlineService, token, out channelId);
+                ? _root.Grpc.GetStreamingCall<DiscoveryService.DiscoveryServiceClient, GetDiscoveryProgressResponse>(grpc => grpc.Client.GetDiscoveryProgress(_emptyRequest, default, grpc.Deadline, token), _root.DeadlineService, token, out channelId)
+                : _root.Grpc.GetStreamingCall<DiscoveryService.DiscoveryServiceClient, GetDiscoveryProgressResponse>(grpc => grpc.Client.GetNodeDiscoveryProgress(_nodeDiscoveryRequest, default, grpc.Deadline, token), _root.DeadlineService, token, out channelId);
         }
     }
 }

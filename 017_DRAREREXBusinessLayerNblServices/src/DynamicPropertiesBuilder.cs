@@ -16,7 +16,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
   public class DynamicPropertiesBuilder : IDynamicPropertiesBuilder, IObjectDescriptorExtender
   {
-    private static readonly ILogger Log = Logging.Log.WithContext<DynamicPropertiesBuilder>();
+    private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<DynamicPropertiesBuilder>();
     private const int MAX_ATTEMPT_COUNT = 10;
     private const int ATTEMPT_DELAY_STEP_MS = 1000;
     private const int REQUEST_ATTEMPT_DELAY_STEP_MS = 500;

@@ -32,7 +32,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         {
             // Each read has its own timeout on top of the call deadline, so a stalled stream fails
             // instead of hanging.
-            var result = await Connection.WithTimeout(_stream.ResponseStream.MoveNext(),
+            var result = await Connection.GrpcConnection.WithTimeout(_stream.ResponseStream.MoveNext(),
                 _root.DeadlineService.Timeout(_client, DRAREREX.BusinessLayer.Contracts.DeadlineService.EServiceOpertions.Read),
                 default(CancellationToken));
             if (result)

@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     /// directory.
     /// </summary>
     private const string TEMP_PACKAGE_INSTALL_FOLDER_NAME = "235458A1-5F29-4B9B-9465-482546B59A08";
-    private static readonly ILogger Log = Logging.Log.WithContext<InstallationPackageProviderProxy>();
+    private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<InstallationPackageProviderProxy>();
     private readonly IRootContainer _root;
 
     public InstallationPackageProviderProxy(IRootContainer root)
@@ -29,12 +29,12 @@ namespace DRAREREX.BusinessLayer.NblServices
 
     public async Task<CheckPackageAvailabilityResponse> CheckPackageAvailabilityAsync(CancellationToken token = default)
     {
-      return await _root.Grpc.ExecuteAsync(
+      return await _root.Grpc.ExecuteAsync<InstallationPackageProvider.InstallationPackageProviderClient, CheckPackageAvailabilityResponse>(
         client => client.CheckPackageAvailabilityAsync(new CheckPackageAvailabilityRequest
         {
           System = PortabilityUtils.CurrentOs == OsEnum.Unix ? CheckPackageAvailabilityRequest.Types.OperationSystem.Linux : CheckPackageAvailabilityRequest.Types.OperationSystem.Windows,
           Machine = Environment.Is64BitProcess ? "x64 6" : "x32"
-        }, null, _root.DeadlineService.Deadline(client, DeadlineService.EServiceOpertions.Configuration))).ConfigureAwait(false);
+        }, null, _root.DeadlineService.Deadline(client, Contracts.DeadlineService.EServiceOpertions.Configuration))).ConfigureAwait(false);
     }
 
     public async Task<string> DownloadInstallerPackageAsync(CheckPackageAvailabilityResponse package, Action<int> progressAction, CancellationToken token = default)

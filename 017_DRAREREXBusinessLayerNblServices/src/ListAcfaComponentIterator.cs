@@ -40,7 +40,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
 		protected override Task<bool> ConnectionWithTimeout(Task<bool> task, CancellationToken token)
 		{
-			return Connection.WithTimeout(task, _root.DeadlineService.Timeout(_service), token);
+			return Connection.GrpcConnection.WithTimeout(task, _root.DeadlineService.Timeout(_service), token);
 		}
 
 		public override IReadOnlyList<AcfaComponent> Current

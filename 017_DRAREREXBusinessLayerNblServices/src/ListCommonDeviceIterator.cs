@@ -47,7 +47,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
 		protected override Task<bool> ConnectionWithTimeout(Task<bool> task, CancellationToken token)
 		{
-			return Connection.WithTimeout(task, _root.DeadlineService.Timeout(_service, EServiceOpertions.Read), token);
+			return Connection.GrpcConnection.WithTimeout(task, _root.DeadlineService.Timeout(_service, EServiceOpertions.Read), token);
 		}
 
 		/// <summary>

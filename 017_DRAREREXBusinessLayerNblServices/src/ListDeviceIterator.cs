@@ -42,7 +42,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         protected override Task<bool> ConnectionWithTimeout(Task<bool> task, CancellationToken token)
         {
-            return Connection.WithTimeout(task, _root.DeadlineService.Timeout(_service, DRAREREX.BusinessLayer.Contracts.DeadlineService.EServiceOpertions.Read),
+            return Connection.GrpcConnection.WithTimeout(task, _root.DeadlineService.Timeout(_service, DRAREREX.BusinessLayer.Contracts.DeadlineService.EServiceOpertions.Read),
                 token);
         }
 

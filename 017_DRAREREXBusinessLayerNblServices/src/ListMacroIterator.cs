@@ -42,7 +42,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 		/// </summary>
 		protected override Task<bool> ConnectionWithTimeout(Task<bool> task, CancellationToken token)
 		{
-			return Connection.WithTimeout(task, _root.DeadlineService.Timeout(_service), token);
+			return Connection.GrpcConnection.WithTimeout(task, _root.DeadlineService.Timeout(_service), token);
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts;
@@ -42,24 +43,24 @@ namespace DRAREREX.BusinessLayer.Security
         public string GetNodeAccessPoint(string nodeName) => "hosts/" + nodeName;
 
         /// <summary>
-        /// A device and a video channel both map to VideoCapturing. Any unit type not listed throws
+        /// A device and a video channel both map to Camera. Any unit type not listed throws
         /// ArgumentException.
         /// </summary>
         public DeviceType GetDeviceType(UnitType unitType)
         {
             if (unitType == UnitType.Node)
             {
-                return DeviceType.Node;
+                return DeviceType.Host;
             }
 
             if (unitType == UnitType.DeviceIpint || unitType == UnitType.VideoChannel)
             {
-                return DeviceType.VideoCapturing;
+                return DeviceType.Camera;
             }
 
             if (unitType == UnitType.Microphone)
             {
-                return DeviceType.AudioIn;
+                return DeviceType.Microphone;
             }
 
             if (unitType == UnitType.Archive)
@@ -69,7 +70,7 @@ namespace DRAREREX.BusinessLayer.Security
 
             if (unitType == UnitType.Telemetry)
             {
-                return DeviceType.PTZ;
+                return DeviceType.Telemetry;
             }
 
             if (unitType == UnitType.Domain)
@@ -77,7 +78,7 @@ namespace DRAREREX.BusinessLayer.Security
                 return DeviceType.Domain;
             }
 
-            if (unitType == UnitType.Acfa || unitType.In(UnitType.AcfaDevices))
+            if (unitType == UnitType.Acfa || UnitType.AcfaDevices.Contains(unitType))
             {
                 return DeviceType.Acfa;
             }

@@ -18,6 +18,7 @@ using Grpc.Core;
 using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.BusinessLayer.NblServices;

@@ -145,7 +145,7 @@ namespace DRAREREX.BusinessLayer.Configuration
 				}
 				else
 				{
-					ApplicationConfiguration.SaveNodeValue(path, value, saveSync, format: format);
+					ApplicationConfiguration.SaveNodeValue(path, value, saveSync, serializationFormat: format);
 				}
 			}
 			catch (Exception ex)

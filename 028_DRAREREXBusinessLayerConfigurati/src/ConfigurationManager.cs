@@ -10,7 +10,7 @@ using Norvivio.Bl.Logic;
 using Norvivio.Bl.Logic.LogicService;
 using Norvivio.Bl.Mmexport;
 using Norvivio.Bl.Settings;
-using Norvivio.Bl.Settings.DomainSettingsService;
+using static Norvivio.Bl.Settings.DomainSettingsService;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using DRAREREX.BusinessLayer.Contracts;

@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using garvito.ngp.BusinessLayer;
@@ -19,7 +21,7 @@ namespace DRAREREX.BusinessLayer.Configuration
         #endregion
 
         #region ICommand Members
-        void ICommand.Execute()
+        Task ICommand.ExecuteAsync(CancellationToken token)
         {
             // Starts null so the event has a defined value when retrieval fails.
             ISharedConfig sharedConfig = null;
@@ -33,6 +35,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                 // get null and the exception still propagates after the event.
                 onCompleted(sharedConfig);
             }
+            return Task.CompletedTask;
         }
         #endregion
 

@@ -1,6 +1,7 @@
 using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System.Runtime.InteropServices;
 
 namespace DRAREREX.BusinessLayer.Configuration

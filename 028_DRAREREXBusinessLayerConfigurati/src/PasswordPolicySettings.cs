@@ -1,4 +1,4 @@
-using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.Utility;
 using System;
 
@@ -11,11 +11,11 @@ namespace DRAREREX.BusinessLayer.Configuration
   {
     /// <summary>
     /// Reference instance built by the parameterless constructor; IsDefault compares against it by
-    /// value, so every numeric field zero and complexity Default counts as default.
+    /// value, so every numeric field zero and complexity None counts as default.
     /// </summary>
     private static readonly PasswordPolicySettings Default = new PasswordPolicySettings();
 
-    private PasswordPolicySettings() { }
+    protected PasswordPolicySettings() { }
 
     protected PasswordPolicySettings(PasswordPolicySettings other)
     {
@@ -44,18 +44,18 @@ namespace DRAREREX.BusinessLayer.Configuration
       MaximumFailedLogonAttempts = (int)passwordPolicyConfig.MaximumFailedLogonAttempts;
       AccountLockoutDurationMinutes = (int)passwordPolicyConfig.AccountLockoutDurationMinutes;
 
-      // When the enum field is Unspecified, the older boolean flag decides: true maps to value 1
-      // and false to 0 of PasswordComplexityRequirements.
-      if (passwordPolicyConfig.ComplexityRequirements == Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Unspecified)
+      // When the enum field is unspecified, the older boolean flag decides: true maps to value 1
+      // (UserNameAndPassword) and false to 0 (None) of PasswordComplexityRequirements.
+      if (passwordPolicyConfig.ComplexityRequirements == Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.ComplexityRequirementsUnspecified)
         PasswordMustMeetComplexityRequirements = (PasswordComplexityRequirements)Convert.ToInt32(passwordPolicyConfig.PasswordMustMeetComplexityRequirements);
       else
       {
         PasswordComplexityRequirements pcr;
         switch (passwordPolicyConfig.ComplexityRequirements) {
-          case Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.OnlyLetters: pcr = PasswordComplexityRequirements.LettersOnly; break;
-          case Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Unrestricted: pcr = PasswordComplexityRequirements.Unrestricted; break;
-          // Any enum value not mapped explicitly becomes Default.
-          default: pcr = PasswordComplexityRequirements.Default; break;
+          case Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.LoginAndPassword: pcr = PasswordComplexityRequirements.UserNameAndPassword; break;
+          case Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Password: pcr = PasswordComplexityRequirements.Password; break;
+          // Any enum value not mapped explicitly becomes None.
+          default: pcr = PasswordComplexityRequirements.None; break;
         }
         PasswordMustMeetComplexityRequirements = pcr;
       }
@@ -73,14 +73,14 @@ namespace DRAREREX.BusinessLayer.Configuration
 
     public bool IsPasswordRestrictionEnabled
     {
-      // Example: length 0 with Default complexity means no restriction; length 8 or LettersOnly
+      // Example: length 0 with None complexity means no restriction; length 8 or UserNameAndPassword
       // turns it on.
-      get { return MinimumPasswordLength > 0 || PasswordMustMeetComplexityRequirements != PasswordComplexityRequirements.Default; }
+      get { return MinimumPasswordLength > 0 || PasswordMustMeetComplexityRequirements != PasswordComplexityRequirements.None; }
     }
 
     public bool IsUserNameRestrictionEnabled
     {
-      get { return PasswordMustMeetComplexityRequirements == PasswordComplexityRequirements.LettersOnly; }
+      get { return PasswordMustMeetComplexityRequirements == PasswordComplexityRequirements.UserNameAndPassword; }
     }
 
     public int MaximumPasswordAgeDays { get; set; }
@@ -102,7 +102,16 @@ namespace DRAREREX.BusinessLayer.Configuration
     public bool AllowRememberMeFeature { get; set; }
 
     /// <summary>
-    /// Writes both the enum and the boolean flag, the flag being true only for LettersOnly, so
+    /// The password set at <paramref name="current"/> expires MaximumPasswordAgeDays later; an age
+    /// of zero means it never expires.
+    /// </summary>
+    public DateTime CalcPasswordExpirationTime(DateTime current)
+    {
+      return MaximumPasswordAgeDays > 0 ? current.AddDays(MaximumPasswordAgeDays) : DateTime.MaxValue;
+    }
+
+    /// <summary>
+    /// Writes both the enum and the boolean flag, the flag being true only for UserNameAndPassword, so
     /// readers of either field agree.
     /// </summary>
     public Norvivio.Bl.Security.PasswordPolicy ToPasswordPolicy()
@@ -110,9 +119,9 @@ namespace DRAREREX.BusinessLayer.Configuration
       Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements ecr;
       switch (PasswordMustMeetComplexityRequirements)
       {
-        case PasswordComplexityRequirements.LettersOnly: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.OnlyLetters; break;
-        case PasswordComplexityRequirements.Unrestricted: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Unrestricted;  break;
-        default: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Default; break;
+        case PasswordComplexityRequirements.UserNameAndPassword: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.LoginAndPassword; break;
+        case PasswordComplexityRequirements.Password: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.Password;  break;
+        default: ecr = Norvivio.Bl.Security.PasswordPolicy.Types.EComplexityRequirements.None; break;
       }
       return new Norvivio.Bl.Security.PasswordPolicy()
       {
@@ -123,7 +132,7 @@ namespace DRAREREX.BusinessLayer.Configuration
         PasswordHistoryCount = PasswordHistoryCount,
         MaximumFailedLogonAttempts = MaximumFailedLogonAttempts,
         AccountLockoutDurationMinutes = AccountLockoutDurationMinutes,
-        PasswordMustMeetComplexityRequirements = PasswordMustMeetComplexityRequirements == PasswordComplexityRequirements.LettersOnly,
+        PasswordMustMeetComplexityRequirements = PasswordMustMeetComplexityRequirements == PasswordComplexityRequirements.UserNameAndPassword,
         ComplexityRequirements = ecr,
         ForbidMultipleUserSessions = ForbidMultipleUserSessions,
         AllowRememberMeFeature = AllowRememberMeFeature

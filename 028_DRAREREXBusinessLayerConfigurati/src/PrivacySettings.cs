@@ -10,9 +10,9 @@ namespace DRAREREX.BusinessLayer.Configuration
         public EPrivacyMaskType PrivacyMaskType
         {
             get => _privacyMaskType;
-            // Unspecified is stored as Blur, so the property never reads Unspecified. Assigning
-            // Unspecified and then reading it gives Blur.
-            set => _privacyMaskType = value == EPrivacyMaskType.Unspecified ? EPrivacyMaskType.Blur : value;
+            // Unknown is stored as Blur, so the property never reads Unknown. Assigning
+            // Unknown and then reading it gives Blur.
+            set => _privacyMaskType = value == EPrivacyMaskType.Unknown ? EPrivacyMaskType.Blur : value;
         }
 
         public bool Equals(IPrivacySettings other)

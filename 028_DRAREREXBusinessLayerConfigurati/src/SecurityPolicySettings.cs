@@ -13,6 +13,10 @@ namespace DRAREREX.BusinessLayer.Configuration
     public IReadOnlyList<Norvivio.Bl.Watermarks.WatermarkPreset> AvailableWatermarkPresets { get; set; } = new List<Norvivio.Bl.Watermarks.WatermarkPreset>();
     private IPrivacySettings _privacySettings = new PrivacySettings();
 
+    public SecurityPolicySettings() { }
+
+    public SecurityPolicySettings(Norvivio.Bl.Security.PasswordPolicy passwordPolicy) : base(passwordPolicy) { }
+
     /// <summary>
     /// Copy constructor for Clone: IP filters, privacy settings and watermark presets get new
     /// instances rather than shared references.
@@ -21,6 +25,7 @@ namespace DRAREREX.BusinessLayer.Configuration
     {
       SystemIntegrityAccessLevel = other.SystemIntegrityAccessLevel;
       IpFilters = other.IpFilters?.Select(filter => new IpAddressRange(filter)).ToArray();
+      TrustedIpList = other.TrustedIpList?.Select(filter => new IpAddressRange(filter)).ToArray();
       PrivacySettings = other.PrivacySettings.Clone();
       ActiveWatermarkPresetId = other.ActiveWatermarkPresetId;
       // A null preset list becomes an empty list; null entries stay null.
@@ -34,6 +39,8 @@ namespace DRAREREX.BusinessLayer.Configuration
     public SystemIntegrityAccessLevel SystemIntegrityAccessLevel { get; set; }
 
     public IpAddressRange[] IpFilters { get; set; } = new IpAddressRange[0];
+
+    public IpAddressRange[] TrustedIpList { get; set; } = new IpAddressRange[0];
 
     public IPrivacySettings PrivacySettings
     {
@@ -55,6 +62,8 @@ namespace DRAREREX.BusinessLayer.Configuration
     public Boolean Striped { get; }
 
     public IEnumerable<Norvivio.Bl.Security.IPFilter> GetIPFilters() => getIpFilters(IpFilters);
+
+    public IEnumerable<Norvivio.Bl.Security.IPFilter> GetTrustedIPFilters() => getIpFilters(TrustedIpList);
 
     /// <summary>
     /// Yields lazily; a null range collection throws on enumeration.

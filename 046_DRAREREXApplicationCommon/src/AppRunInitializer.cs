@@ -24,7 +24,7 @@ namespace DRAREREX.Application.Common
         private static readonly ILogger ContextLog = Log.WithContext(typeof(AppRunInitializer));
         
         public static int DecorateRun<TAppEnv>(
-            Func<TAppEnv, ConfigurationStorage, int> runFunc,
+            global::System.Func<TAppEnv, ConfigurationStorage, int> runFunc,
             TAppEnv appEnvironment,
             ISystemMonitorController screenController,
             string programName)
@@ -140,7 +140,7 @@ namespace DRAREREX.Application.Common
                 string currentThemeFontName = themeFontName.GetValue();
                 // The size 1f is only a probe. The resolved FontName is what the system actually
                 // substitutes for the theme font.
-                string currentSystemFontName = new ThemeFont(themeFontName, 1f, null).FontName;
+                string currentSystemFontName = new ThemeFont(themeFontName, 1f, (ThemeFontRatio)null).FontName;
                 // The names are compared without regard to case, so a match that differs only in
                 // case does not cause a warning.
                 if (!string.Equals(currentThemeFontName, currentSystemFontName, StringComparison.OrdinalIgnoreCase))

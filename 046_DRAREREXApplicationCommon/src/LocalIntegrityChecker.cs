@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using Norvivio.Bl.Domain;
-using Norvivio.Bl.Events.IntegrityEvent.Types;
+using static Norvivio.Bl.Events.IntegrityEvent.Types;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.BaseUtils.WindowsRegistry;
 using DRAREREX.Framework.Utility;

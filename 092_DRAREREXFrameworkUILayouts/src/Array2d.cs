@@ -177,7 +177,7 @@ namespace DRAREREX.Framework.UI.Layouts
                     yield return _data[i, j];
         }
 
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
         }

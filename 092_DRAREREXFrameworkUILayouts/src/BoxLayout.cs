@@ -45,7 +45,7 @@ namespace DRAREREX.Framework.UI.Layouts
 
 
 
-        private void validateItemChain(System.Collections.Generic.IEnumerable<ILayoutItem> items, Box itemRect, double padding, int dimension)
+        private void validateItemChain(global::System.Collections.Generic.IEnumerable<ILayoutItem> items, Box itemRect, double padding, int dimension)
         {
             foreach (var item in items)
             {
@@ -90,7 +90,7 @@ namespace DRAREREX.Framework.UI.Layouts
         }
 
 
-        private double findTargetItemSize(SizeF size, System.Collections.Generic.IEnumerable<ILayoutItem> items)
+        private double findTargetItemSize(SizeF size, global::System.Collections.Generic.IEnumerable<ILayoutItem> items)
         {
             double sumSize = ((Vertex) size)[mainDimension] - getPaddingSum(items);
             var itemsData = items.Select(item => new RowData(GetMinCellSize(item)[mainDimension], GetMaxCellSize(item)[mainDimension])).ToList();
@@ -128,7 +128,7 @@ namespace DRAREREX.Framework.UI.Layouts
             get { return getSumSizes(GetPreferredCellSize); }
         }
 
-        private double getPaddingSum(System.Collections.Generic.IEnumerable<ILayoutItem> items)
+        private double getPaddingSum(global::System.Collections.Generic.IEnumerable<ILayoutItem> items)
         {
             return GetPaddingSum(items.Count(), mainDimension);
         }

@@ -223,7 +223,7 @@ namespace DRAREREX.Framework.UI.Layouts
                 {
                     // During layout editing every side keeps its border, whatever the links.
                     if (_videoMonitorView.MonitoringMode.IsLayoutEditing)
-                        channel.VideoFrame.Padding = new System.Windows.Forms.Padding(1, 1, 1, 1);
+                        channel.VideoFrame.Padding = new global::System.Windows.Forms.Padding(1, 1, 1, 1);
                     else
                     {
                         bool leftSpace = ((channel.Alignment & LinkedAlignment.Left) == LinkedAlignment.Left);
@@ -234,7 +234,7 @@ namespace DRAREREX.Framework.UI.Layouts
                         // Sides linked to a neighbour get no padding so adjacent pictures touch.
                         // Unlinked sides keep a 1 px border.
                         channel.VideoFrame.Padding =
-                            new System.Windows.Forms.Padding(!leftSpace ? 1 : 0, !topSpace ? 1 : 0,
+                            new global::System.Windows.Forms.Padding(!leftSpace ? 1 : 0, !topSpace ? 1 : 0,
                                                        !rightSpace ? 1 : 0, !bottomSpace ? 1 : 0);
                     }
                 }
@@ -687,7 +687,7 @@ namespace DRAREREX.Framework.UI.Layouts
             var comparedGrid = _activeLayout.GetCellAtPosition(cell2);
 
             if (cell == null || comparedGrid == null)
-                return LinkDirection.None;
+                return LinkDirection.Unknown;
 
             // Either cell's sibling pointer is enough. Directions are tested in the order left,
             // right, up, down, and the first match wins.
@@ -696,10 +696,10 @@ namespace DRAREREX.Framework.UI.Layouts
             if (cell.RightSiblingPosition == cell2 || comparedGrid.LeftSiblingPosition == cell1)
                 return LinkDirection.Right;
             if (cell.TopSiblingPosition == cell2 || comparedGrid.BottomSiblingPosition == cell1)
-                return LinkDirection.Up;
+                return LinkDirection.Top;
             if (cell.BottomSiblingPosition == cell2 || comparedGrid.TopSiblingPosition == cell1)
-                return LinkDirection.Down;
-            return LinkDirection.None;
+                return LinkDirection.Bottom;
+            return LinkDirection.Unknown;
         }
     }
 

@@ -10,6 +10,7 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using Norvivio.Bl.Archive;
 using Norvivio.Bl.Domain;
 using Norvivio.Bl.Events;
-using Norvivio.Bl.Medialog;
-using Norvivio.Bl.Plugin.Tag2Track;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
@@ -17,10 +15,10 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
-using DRAREREX.BusinessLayer.Contracts.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
+using ICamera = garvito.ngp.BusinessLayer.ICamera;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
@@ -31,7 +29,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     /// </summary>
     public abstract class BaseCameraAdapter : ICameraAdapter, IDisposable
     {
-        protected ILogger Log { get { return Logging.Log.WithContext(this); } }
+        protected ILogger Log { get { return Framework.BaseUtils.Logging.Log.WithContext(this); } }
 
         /// <summary>
         /// The empty flag is fixed at construction and cannot change later. The tracking object id
@@ -93,7 +91,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
         public abstract IEnumerable<IMicrophone> GetAvailableMicrophones(EMicrophoneAccess microphoneAccess, bool requireEnabled = true );
 
-        public abstract Task<(GetHistory2Response.Types.EResult result, IEnumerable<TimeRange> chunks)> QueryArchive2Async(
+        public abstract Task<(GetHistory2Response.Types.EResult, IEnumerable<TimeRange>)> QueryArchive2Async(
             IEnumerable<IArchiveDataSource> archives, GetHistory2Request.Types.EScanMode scanMode, TimeRange range,
             int limit, TimeSpan minGap, CancellationToken token );
 

@@ -10,7 +10,6 @@ using Norvivio.Bl.Events;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
-using DRAREREX.BusinessLayer.Contracts.Attributes;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
@@ -23,6 +22,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using garvito.ngp.BusinessLayer;
+using ICamera = garvito.ngp.BusinessLayer.ICamera;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
@@ -390,7 +390,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
       return !IsDisposed ? SecurityPermissionChecker.CheckMicrophonesAccess(requireEnabled ? Microphones.Where(m => m.Enabled) : Microphones, microphoneAccess) : Enumerable.Empty<IMicrophone>();
     }
 
-    public override async Task<(GetHistory2Response.Types.EResult Result, IEnumerable<TimeRange> TimeRanges)> QueryArchive2Async(
+    public override async Task<(GetHistory2Response.Types.EResult, IEnumerable<TimeRange>)> QueryArchive2Async(
       IEnumerable<IArchiveDataSource> archives,
       GetHistory2Request.Types.EScanMode scanMode,
       TimeRange range,

@@ -11,6 +11,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
+using ICamera = garvito.ngp.BusinessLayer.ICamera;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
@@ -27,7 +28,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         /// </summary>
         private const int UPDATE_STATUS_WAIT_MILLISECONDS = 500;
 
-        private static readonly ILogger Log = Logging.Log.WithContext<CameraArchivesStateObserver>();
+        private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<CameraArchivesStateObserver>();
 
         private readonly ICamera _camera;
 

@@ -10,6 +10,7 @@ using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects

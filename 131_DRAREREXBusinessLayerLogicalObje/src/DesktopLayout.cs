@@ -7,6 +7,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 	using System.Runtime.Serialization;
 	using Contracts.LogicalObjects;
 	using Framework.Utility;
+	using Framework.UI.Utility;
 
 	[Serializable]
 	public class DesktopLayout : IDesktopLayout, ISerializable

@@ -1,5 +1,4 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Domain.Device;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects

@@ -7,7 +7,6 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 	using Contracts;
 	using Contracts.ArchiveSearchQueryManager;
 	using Contracts.Domain.Component;
-	using Contracts.Domain.Device;
 	using Contracts.LogicalObjects;
     using Framework.BaseUtils;
     using Framework.BaseUtils.Extensions;

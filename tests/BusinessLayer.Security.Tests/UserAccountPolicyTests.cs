@@ -1,4 +1,4 @@
-using System;
+using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Security;
 using Norvivio.Bl.Security;
@@ -11,27 +11,16 @@ namespace BusinessLayer.Security.Tests
     /// </summary>
     public class UserAccountPolicyTests
     {
-        private sealed class Settings : IPasswordPolicySettings
+        private static SecurityPolicySettings Settings() => new SecurityPolicySettings
         {
-            public bool IsDefault => false;
-            public bool IsPasswordRestrictionEnabled => true;
-            public bool IsUserNameRestrictionEnabled => true;
-            public int MaximumPasswordAgeDays { get; set; }
-            public int MinimumPasswordLength { get; set; } = 8;
-            public int PasswordHistoryCount { get; set; }
-            public PasswordComplexityRequirements PasswordMustMeetComplexityRequirements { get; set; } = PasswordComplexityRequirements.Password;
-            public int MaximumFailedLogonAttempts { get; set; }
-            public int ResetFailedLogonAttempsCountAfterMinutes { get; set; }
-            public int AccountLockoutDurationMinutes { get; set; }
-            public DateTime CalcPasswordExpirationTime(DateTime current) => current;
-            public PasswordPolicy ToPasswordPolicy() => null;
-            public bool Equals(IPasswordPolicySettings other) => ReferenceEquals(this, other);
-        }
+            MinimumPasswordLength = 8,
+            PasswordMustMeetComplexityRequirements = PasswordComplexityRequirements.UserNameAndPassword
+        };
 
         [Test]
         public void ShortPasswordsNeedThreeRulesLongerOnesTwo()
         {
-            var policy = new EnforcedUserAccountPolicy(null, new Settings());
+            var policy = new EnforcedUserAccountPolicy(null, Settings());
 
             Assert.That(policy.ValidatePassword("Abcd1234", out _), Is.True, "8 chars: upper, lower, digits");
             Assert.That(policy.ValidatePassword("abcde1234", out var error), Is.False, "9 chars: lower, digits only");
@@ -43,11 +32,38 @@ namespace BusinessLayer.Security.Tests
         [Test]
         public void UserNamesNeedDigitsAndAreNotReserved()
         {
-            var policy = new EnforcedUserAccountPolicy(null, new Settings());
+            var policy = new EnforcedUserAccountPolicy(null, Settings());
 
             Assert.That(policy.ValidateUserName("user12", out _), Is.True);
             Assert.That(policy.ValidateUserName("user1", out _), Is.False, "one digit");
             Assert.That(policy.ValidateUserName("Administrator1", out _), Is.False, "reserved, whatever the case");
+        }
+    
+        [Test]
+        public void PasswordPolicyComesBackFromTheServerMessage()
+        {
+            var settings = new SecurityPolicySettings
+            {
+                PolicyId = "p1", PolicyName = "strict", MinimumPasswordLength = 10, MaximumPasswordAgeDays = 30,
+                PasswordHistoryCount = 5, MaximumFailedLogonAttempts = 3, AccountLockoutDurationMinutes = 15,
+                PasswordMustMeetComplexityRequirements = PasswordComplexityRequirements.Password, AllowRememberMeFeature = true
+            };
+
+            var restored = new SecurityPolicySettings(settings.ToPasswordPolicy());
+
+            Assert.That(restored, Is.EqualTo(settings));
+            Assert.That(restored.PasswordMustMeetComplexityRequirements, Is.EqualTo(PasswordComplexityRequirements.Password));
+            Assert.That(restored.PolicyName, Is.EqualTo("strict"));
+            Assert.That(restored.AllowRememberMeFeature, Is.True);
+        }
+
+        [Test]
+        public void OlderServersSendComplexityAsAFlag()
+        {
+            var settings = new SecurityPolicySettings(new PasswordPolicy { PasswordMustMeetComplexityRequirements = true });
+
+            Assert.That(settings.PasswordMustMeetComplexityRequirements, Is.EqualTo(PasswordComplexityRequirements.UserNameAndPassword));
+            Assert.That(settings.IsUserNameRestrictionEnabled, Is.True);
         }
     }
 }

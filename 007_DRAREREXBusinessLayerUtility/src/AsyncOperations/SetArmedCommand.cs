@@ -1,5 +1,6 @@
 using System;
 
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
 

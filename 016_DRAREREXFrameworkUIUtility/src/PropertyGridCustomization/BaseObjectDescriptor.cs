@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
     /// with, then ObjectPropertyChanged is raised. Changes to the property set are reported once
     /// through Updated, or once per BeginUpdate/EndUpdate pair.
     /// </summary>
-    public abstract class BaseObjectDescriptor : IBaseObjectDescriptor
+    public abstract partial class BaseObjectDescriptor : IBaseObjectDescriptor
     {
         private readonly List<PropertyDescriptorWrapper> _properties = new List<PropertyDescriptorWrapper>();
         private readonly List<ISupportEditingStatus> _editingStatusSources = new List<ISupportEditingStatus>();
@@ -389,6 +389,8 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         public virtual void Dispose()
         {
+            IsDisposed = true;
+            Cleanup.Dispose();
             foreach (var property in _properties.ToList())
             {
                 detach(property);

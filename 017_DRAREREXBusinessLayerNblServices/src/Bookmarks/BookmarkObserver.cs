@@ -14,6 +14,7 @@ using Norvivio.Bl.Events;
 using DynamicData;
 using DynamicData.Kernel;
 using Grpc.Core;
+using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
 
 namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
 {
@@ -76,7 +77,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         public event DataEventHandler<Bookmark> BookmarkUpdated;
         public event DataEventHandler<string> BookmarkRemoved;
         public bool IsBusy => _processor.IsBusy;
-        public event DataEventHandler<(Bookmark bookmark, ChangeAction action)> CrudError;
+        public event DataEventHandler<(Bookmark Bookmark, ChangeAction Action)> CrudError;
 
         /// <summary>
         /// Listeners hear of the add before the server is asked. If the server later returns a
@@ -108,7 +109,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         }
 
         /// <summary>
-        /// Raises no event beforehand. Only a failure is reported, through CrudError as an Update.
+        /// Raises no event beforehand. Only a failure is reported, through CrudError as ChangeAction.Changed.
         /// </summary>
         public void SetExportedTime(Bookmark bookmark, DateTime exportedTimeUtc)
         {
@@ -150,10 +151,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
                     onBookmarkCommandError(command.Bookmark, ChangeAction.Add);
                     break;
                 case UpdateBookmarkCommand command:
-                    onBookmarkCommandError(command.Bookmark, ChangeAction.Update);
+                    onBookmarkCommandError(command.Bookmark, ChangeAction.Changed);
                     break;
                 case SetExportedTimeBookmarkCommand command:
-                    onBookmarkCommandError(command.Bookmark, ChangeAction.Update);
+                    onBookmarkCommandError(command.Bookmark, ChangeAction.Changed);
                     break;
                 case RemoveBookmarkCommand command:
                     onBookmarkCommandError(command.Bookmark, ChangeAction.Remove);
@@ -195,7 +196,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         private async Task onBookmarksChangedAsync(IList<BookmarkChangedEvent> changes, IRootContainer root, CancellationToken token)
         {
             var completed = new HashSet<string>();
-            changes.Where(c => c.Action == BookmarkChangedEvent.Types.ChangeAction.Remove).ForEach(c =>
+            changes.Where(c => c.Action == BookmarkChangedEvent.Types.ChangeAction.Removed).ForEach(c =>
             {
                 // A duplicate id in the batch is skipped, and a listener that throws is logged so
                 // the other removals still go out.
@@ -215,7 +216,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
             if (token.IsCancellationRequested) return;
 
             var updateChanges = new List<BookmarkChangedEvent>();
-            changes.Where(c => c.Action == BookmarkChangedEvent.Types.ChangeAction.Add).ForEach(c =>
+            changes.Where(c => c.Action == BookmarkChangedEvent.Types.ChangeAction.Added).ForEach(c =>
             {
                 // An id already handled as a removal, or a repeated add, is not fetched again.
                 if (!completed.Add(c.Id)) return;
@@ -229,7 +230,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
             if (token.IsCancellationRequested) return;
 
             updateChanges.Clear();
-            changes.Where(c => c.Action == BookmarkChangedEvent.Types.ChangeAction.Update).ForEach(c =>
+            changes.Where(c => c.Action == BookmarkChangedEvent.Types.ChangeAction.Changed).ForEach(c =>
             {
                 if (!completed.Add(c.Id)) return;
                 updateChanges.Add(c);
@@ -253,15 +254,15 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
 
         private async Task updateBookmarkAsync(BookmarkChangedEvent changeEvent, IRootContainer root, CancellationToken token)
         {
-            // Removals never reach this point. The guard drops anything but Add and Update.
-            if (!changeEvent.Action.In(BookmarkChangedEvent.Types.ChangeAction.Update, BookmarkChangedEvent.Types.ChangeAction.Add)) return;
+            // Removals never reach this point. The guard drops anything but Added and Changed.
+            if (!changeEvent.Action.In(BookmarkChangedEvent.Types.ChangeAction.Changed, BookmarkChangedEvent.Types.ChangeAction.Added)) return;
             try
             {
                 var bookmark = await root.BookmarkService.GetBookmarkAsync(changeEvent.Id, token).ConfigureAwait(false);
                 // Null means the server no longer has the bookmark, has no bookmark service, or
                 // sent one with an empty id. The event is dropped with no notice.
                 if (bookmark == null) return;
-                if (changeEvent.Action == BookmarkChangedEvent.Types.ChangeAction.Add)
+                if (changeEvent.Action == BookmarkChangedEvent.Types.ChangeAction.Added)
                 {
                     onBookmarkAdded(bookmark);
                     return;

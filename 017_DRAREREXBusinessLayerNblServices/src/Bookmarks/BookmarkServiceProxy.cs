@@ -14,6 +14,7 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 
 using Google.Protobuf.WellKnownTypes;
+using TimeRange = DRAREREX.Framework.Utility.TimeRange;
 
 namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
 {
@@ -70,7 +71,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         {
             try
             {
-                var response = await _root.Grpc.ExecuteAsync(client => client.GetBookmarkAsync(
+                var response = await _root.Grpc.ExecuteAsync<BookmarkService.BookmarkServiceClient, GetBookmarkResponse>(client => client.GetBookmarkAsync(
                     new GetBookmarkRequest {Id = id,
                         Mode = new DisplayMode()
                         {
@@ -96,7 +97,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         {
             try
             {
-                var response = await _root.Grpc.ExecuteAsync(client => client.CreateBookmarkAsync(
+                var response = await _root.Grpc.ExecuteAsync<BookmarkService.BookmarkServiceClient, CreateBookmarkResponse>(client => client.CreateBookmarkAsync(
                     new CreateBookmarkRequest { Bookmark = bookmark },
                     deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.Add), cancellationToken: token)).ConfigureAwait(false);
                 return transform(response.Bookmark);
@@ -118,7 +119,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         {
             try
             {
-                var response = await _root.Grpc.ExecuteAsync(client => client.UpdateBookmarkAsync(
+                var response = await _root.Grpc.ExecuteAsync<BookmarkService.BookmarkServiceClient, UpdateBookmarkResponse>(client => client.UpdateBookmarkAsync(
                     new UpdateBookmarkRequest { Bookmark = bookmark },
                     deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.Update), cancellationToken: token)).ConfigureAwait(false);
                 return transform(response.Bookmark);
@@ -140,7 +141,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         {
             try
             {
-                await _root.Grpc.ExecuteAsync(client => client.DeleteBookmarkAsync(
+                await _root.Grpc.ExecuteAsync<BookmarkService.BookmarkServiceClient, DeleteBookmarkResponse>(client => client.DeleteBookmarkAsync(
                     new DeleteBookmarkRequest { Id = bookmark.Id },
                     deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.Update), cancellationToken: token)).ConfigureAwait(false);
                 return true;
@@ -162,7 +163,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         {
             try
             {
-                await _root.Grpc.ExecuteAsync(client => client.SetExportedTimeAsync(
+                await _root.Grpc.ExecuteAsync<BookmarkService.BookmarkServiceClient, SetExportedTimeResponse>(client => client.SetExportedTimeAsync(
                     new SetExportedTimeRequest
                     {
                         Id = bookmark.Id,
@@ -188,7 +189,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
         {
             try
             {
-                var response = await _root.Grpc.ExecuteAsync(client => client.RenderTrackAsync(
+                var response = await _root.Grpc.ExecuteAsync<BookmarkService.BookmarkServiceClient, RenderTrackResponse>(client => client.RenderTrackAsync(
                     new RenderTrackRequest { Bookmark = bookmark },
                     deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.List), cancellationToken: token)).ConfigureAwait(false);
                 // Unlike the other calls, the result is returned without transform. It gets no

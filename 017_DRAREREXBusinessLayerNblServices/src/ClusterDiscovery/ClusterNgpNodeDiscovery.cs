@@ -9,8 +9,8 @@ using Newtonsoft.Json;
 namespace DRAREREX.BusinessLayer.NblServices.ClusterDiscovery
 {
     /// <summary>
-    /// Asks a cluster for its nodes. The cluster address ("host[:port]", or a full http(s) URL)
-    /// answers GET /cluster/nodes with a JSON array of nodes, each with its name, its gRPC
+    /// Asks a cluster for its nodes. The cluster address ("host[:port]", port 20110 by default)
+    /// answers HTTP GET /cluster/nodes with a JSON array of nodes, each with its name, its gRPC
     /// endpoints ("nbl", "host:port" items) and its CORBA endpoints ("corba").
     /// </summary>
     public static class ClusterNgpNodeDiscovery
@@ -43,7 +43,6 @@ namespace DRAREREX.BusinessLayer.NblServices.ClusterDiscovery
             int port;
             ConnectionNode.TryParseIp(clusterAddress, DEFAULT_DISCOVERY_PORT, out port);
             return nodes
-                .Where(node => !string.IsNullOrEmpty(node.Name))
                 .Select(node => new ConnectionNode(clusterAddress, join(node.Nbl), port, node.Name, resolveClusterNodeUrl)
                 {
                     CorbaEndpoints = join(node.Corba)
@@ -64,9 +63,6 @@ namespace DRAREREX.BusinessLayer.NblServices.ClusterDiscovery
 
         private static Uri nodesUri(string clusterAddress)
         {
-            if (clusterAddress.Contains("://"))
-                return new Uri(new Uri(clusterAddress.TrimEnd('/') + "/"), NODES_PATH);
-
             int port;
             string host = ConnectionNode.TryParseIp(clusterAddress, DEFAULT_DISCOVERY_PORT, out port);
             return new UriBuilder(Uri.UriSchemeHttp, host, port, NODES_PATH).Uri;

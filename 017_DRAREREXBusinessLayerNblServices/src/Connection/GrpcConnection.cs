@@ -524,5 +524,30 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 
 			Log.Debug($"({NodeName}) Connection shut down.");
 		}
+
+		/// <summary>
+		/// The task's result, or TimeoutException when it takes longer than timeoutSeconds. Once
+		/// cancelled, returns default instead of throwing, even when the task already completed.
+		/// </summary>
+		public static async Task<T> WithTimeout<T>(Task<T> task, int timeoutSeconds, CancellationToken cancellationToken = default)
+		{
+			var delayTask = Task.Delay(timeoutSeconds * 1000, cancellationToken);
+			var completedTask = await Task.WhenAny(task, delayTask).ConfigureAwait(false);
+
+			if (cancellationToken.IsCancellationRequested)
+			{
+				return default;
+			}
+
+			if (completedTask == delayTask)
+			{
+				// Exceptions from the abandoned task are still logged, so they do not go
+				// unobserved.
+				CallHelper.AddTaskExceptionLogging(task);
+				throw new TimeoutException();
+			}
+
+			return await task.ConfigureAwait(false);
+		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
 {

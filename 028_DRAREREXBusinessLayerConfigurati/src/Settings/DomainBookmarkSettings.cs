@@ -31,7 +31,7 @@ namespace DRAREREX.BusinessLayer.Configuration.Settings
         public bool MandatoryProtection { get; set; }
 
         /// <inheritdoc />
-        public ERetentionPeriodDisplayMode RetentionPeriodType { get; set; } = ERetentionPeriodDisplayMode.Permanent;
+        public ERetentionPeriodDisplayMode RetentionPeriodType { get; set; } = ERetentionPeriodDisplayMode.Indefinitely;
 
         /// <inheritdoc />
         public int RetentionPeriod { get; set; } = DEFAULT_RETENTION_PERIOD;

@@ -1,5 +1,6 @@
 using DRAREREX.Framework.BaseUtils.Logging;
 using System;
+using CommandLine;
 using CL = CommandLine;
 using System.Collections.Generic;
 using System.Linq;

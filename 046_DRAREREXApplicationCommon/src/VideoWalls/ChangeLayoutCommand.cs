@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.Common.VideoWalls

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.Serialization;
 
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.Common.VideoWalls

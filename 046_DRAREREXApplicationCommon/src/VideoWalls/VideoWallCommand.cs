@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.Common.VideoWalls

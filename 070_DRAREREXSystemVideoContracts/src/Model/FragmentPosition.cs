@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 

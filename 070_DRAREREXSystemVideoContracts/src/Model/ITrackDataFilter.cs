@@ -1,4 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 using DRAREREX.Framework.UI.Contracts.Archive.Data;
 
 namespace DRAREREX.System.Video.Contracts.Model

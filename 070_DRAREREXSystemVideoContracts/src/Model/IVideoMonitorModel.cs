@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Video.Contracts.Model
 {

@@ -38,7 +38,7 @@ namespace DRAREREX.Framework.UI.Layouts.Springs
         /// </summary>
         public override int GetMaximumValue()
         {
-            return System.Math.Min(short.MaxValue, _control.MaximumSize.Width);
+            return global::System.Math.Min(short.MaxValue, _control.MaximumSize.Width);
         }
     }
 }

@@ -356,7 +356,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
                     break;
                 default:
 					// Any edge other than the four sides throws.
-					edge.ThrowValueNotSupported(nameof(edge));
+					Guard.ThrowValueNotSupported(edge, nameof(edge));
                     break;
             }
 
@@ -392,11 +392,11 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
 			}
 			// Position is the rounded Projection fraction of the container plus padding; e.g.
 			// width 1000, X 0.25, left padding 10 gives x 260.
-			var x = MathHelper.Round(originalContainerSize.Width * Projection.X, 0) + _mapPadding.Left;
-            var y = MathHelper.Round(originalContainerSize.Height * Projection.Y, 0) + _mapPadding.Top;
+			var x = MathHelper.Round(originalContainerSize.Width * Projection.X) + _mapPadding.Left;
+            var y = MathHelper.Round(originalContainerSize.Height * Projection.Y) + _mapPadding.Top;
             // Right and bottom padding reduce the size only and do not move the rectangle.
-            var width = MathHelper.Round(originalContainerSize.Width * Projection.Width, 0) - _mapPadding.Right;
-            var height = MathHelper.Round(originalContainerSize.Height * Projection.Height, 0) - _mapPadding.Bottom;
+            var width = MathHelper.Round(originalContainerSize.Width * Projection.Width) - _mapPadding.Right;
+            var height = MathHelper.Round(originalContainerSize.Height * Projection.Height) - _mapPadding.Bottom;
         
             return new Rectangle(x, y, width, height);
         }       

@@ -85,7 +85,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
         /// the shorter list is scanned again; j also steps back when k was before it, so it still
         /// points at the merged item.
         /// </summary>
-        private IList<RectangleF> getRectanglesByIndexesMerged(IList<int> indexes, System.Func<RectangleF, RectangleF, RectangleF> mergeFunc)
+        private IList<RectangleF> getRectanglesByIndexesMerged(IList<int> indexes, global::System.Func<RectangleF, RectangleF, RectangleF> mergeFunc)
         {
             List<RectangleF> resultList = indexes.Select(index => _sourceLayout[index]).ToList();
 

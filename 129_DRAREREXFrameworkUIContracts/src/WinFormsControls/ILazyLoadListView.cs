@@ -2,6 +2,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls
 {
     using System;
 
+    using BusinessLayer.Contracts;
     using BusinessLayer.Contracts.Configuration;
     using BusinessLayer.Contracts.Domain.Component;
     using Pickers;

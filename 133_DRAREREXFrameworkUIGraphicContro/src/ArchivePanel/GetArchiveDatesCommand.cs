@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
@@ -26,6 +28,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel
         /// Collects, for every camera and archive pair, the days on which recorded ranges fall, and
         /// reports them once through Completed on the UI thread.
         /// </summary>
+        public Task ExecuteAsync(CancellationToken token = default)
+        {
+            Execute();
+            return Task.CompletedTask;
+        }
+
         public void Execute()
         {
             var result = new List<DateTime>();

@@ -17,6 +17,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using CallHelper = DRAREREX.Framework.Utility.CallHelper;
 using CollectionExtensions = DRAREREX.Framework.Utility.CollectionExtensions;
+using ButtonState = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ButtonState;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
 {
@@ -85,7 +86,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
 
         private void init()
         {
-            _globalEvents = DependencyInjector.ServiceLocator.GetInstance<IGlobalEvents>();
+            _globalEvents = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IGlobalEvents>();
             _globalEvents.GlobalMouseMove += globalEvents_GlobalMouseMove;
         }
 
@@ -561,7 +562,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
             {
                 if (IsHovered)
                 {
-                    State &= ~ButtonState.HoveredFlag;
+                    State &= ~ButtonState.Hovered;
                 }
 
                 // The check clears only when the pointer is over another part of the parent menu,
@@ -573,7 +574,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
             }
             else if (!IsHovered)
             {
-                State |= ButtonState.HoveredFlag;
+                State |= ButtonState.Hovered;
             }
         }
 

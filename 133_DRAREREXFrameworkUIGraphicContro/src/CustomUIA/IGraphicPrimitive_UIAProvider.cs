@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using System.Drawing;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.Utility.CustomUIA;

@@ -6,7 +6,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.LocalizableResources;
 using System.Drawing;
 using System.Windows.Forms;

@@ -3,7 +3,7 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using System;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.Contracts.Joystick;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using System.Drawing;

@@ -102,7 +102,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             }
 
             Size backgroundMinimumSzie, userSpecificMinimumSize;
-            if ((State & ButtonState.Hover) == ButtonState.Hover)
+            if ((State & ButtonState.Hovered) == ButtonState.Hovered)
             {
                 backgroundMinimumSzie = _compositeBackgroundHover?.MinimumSize ?? Size.Empty;
                 userSpecificMinimumSize = HoverStateMinimumSize;
@@ -203,7 +203,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             {
                 if (IsHovered)
                 {
-                    State &= ~ButtonState.Hover;
+                    State &= ~ButtonState.Hovered;
                 }
                 // Only the move into a sibling inside the same parent closes the submenu; moving
                 // elsewhere keeps it checked.
@@ -216,7 +216,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             {
                 if (IsHovered == false)
                 {
-                    State |= ButtonState.Hover;
+                    State |= ButtonState.Hovered;
                 }
             }
         }

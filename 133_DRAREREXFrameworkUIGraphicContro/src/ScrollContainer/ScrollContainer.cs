@@ -248,18 +248,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollContainer
 
         private void setControlsConstraints()
         {
-            _layout.SetConstraint(Edge.LEFT, _leftButton, 0, Edge.LEFT, this);
-            _layout.SetConstraint(Edge.TOP, _leftButton, 0, Edge.TOP, this);
-            _layout.SetConstraint(Edge.BOTTOM, _leftButton, 0, Edge.BOTTOM, this);
-            _layout.SetConstraint(Edge.RIGHT, _rightButton, 0, Edge.RIGHT, this);
-            _layout.SetConstraint(Edge.TOP, _rightButton, 0, Edge.TOP, this);
-            _layout.SetConstraint(Edge.BOTTOM, _rightButton, 0, Edge.BOTTOM, this);
+            _layout.SetConstraint(Edge.Left, _leftButton, 0, Edge.Left, this);
+            _layout.SetConstraint(Edge.Top, _leftButton, 0, Edge.Top, this);
+            _layout.SetConstraint(Edge.Bottom, _leftButton, 0, Edge.Bottom, this);
+            _layout.SetConstraint(Edge.Right, _rightButton, 0, Edge.Right, this);
+            _layout.SetConstraint(Edge.Top, _rightButton, 0, Edge.Top, this);
+            _layout.SetConstraint(Edge.Bottom, _rightButton, 0, Edge.Bottom, this);
             
             // The content has no width constraint, so it keeps its own size and only its left edge
             // follows the spring.
-            _layout.SetConstraint(Edge.LEFT, _content, _contentSpring, Edge.RIGHT, _leftButton);
-            _layout.SetConstraint(Edge.TOP, _content, 0, Edge.TOP, this);
-            _layout.SetConstraint(Edge.BOTTOM, _content, 0, Edge.BOTTOM, this);
+            _layout.SetConstraint(Edge.Left, _content, _contentSpring, Edge.Right, _leftButton);
+            _layout.SetConstraint(Edge.Top, _content, 0, Edge.Top, this);
+            _layout.SetConstraint(Edge.Bottom, _content, 0, Edge.Bottom, this);
 
         }
 

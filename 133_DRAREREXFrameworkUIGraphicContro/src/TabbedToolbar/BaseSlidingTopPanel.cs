@@ -1,7 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Layouts;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.IconButton;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;

@@ -5,6 +5,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
     using global::System.Linq;
     using global::System.Drawing;
 
+    using DRAREREX.Framework.BaseUtils.Logging;
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.TabbedToolbar;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Textbox;
-using DRAREREX.Framework.UI.LocalizableResources.Constants;
 using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Textbox

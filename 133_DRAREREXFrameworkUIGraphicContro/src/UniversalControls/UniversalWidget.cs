@@ -10,10 +10,8 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.AppObject;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Images;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Contracts.Managers;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
@@ -272,7 +270,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         /// <summary>
         /// Client rectangle shrunk by Padding, plus the layout margin when a layout is set.
         /// </summary>
-        protected virtual RectangleF LayoutRect => ClientRectangleF.LayoutItemRect( Layout != null ? Layout.Margin + Padding : Padding );
+        protected virtual RectangleF LayoutRect => LayoutUtils.LayoutItemRect( ClientRectangleF, Layout != null ? Layout.Margin + Padding : Padding );
 
         public ILayoutItem Layout
         {
@@ -399,7 +397,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         private Rectangle getChildrenBounds()
         {
             return Controls
-                .Where( c => c.GetStateValue( ControlState.IsVisible ) )
+                .Where( c => c.GetStateValue( ControlState.Visible ) )
                 .Aggregate( Rectangle.Empty, ( rect, control ) => Rectangle.Union( rect, control.Bounds ) );
         }
 

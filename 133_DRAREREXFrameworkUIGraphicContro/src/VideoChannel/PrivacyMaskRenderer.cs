@@ -2,7 +2,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
     using global::System;
     using global::System.Drawing;
-    using Norvivio.Bl.Settings.GDPRSettings.Types;
+    using static Norvivio.Bl.Settings.GDPRSettings.Types;
     using Framework.BaseUtils;
     using Framework.UI.Contracts;
     using Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;

@@ -72,7 +72,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		/// <summary>
 		/// Request to switch to archive mode for this channel
 		/// </summary>
-		public event DataEventHandler<(global::System.Collections.Generic.IEnumerable<IArchiveDataSource> dataSources, ITrackParams trackParams, DateTime? pos)> ArchiveVideoRequested;
+		public event DataEventHandler<(global::System.Collections.Generic.IEnumerable<IArchiveDataSource>, ITrackParams, DateTime?)> ArchiveVideoRequested;
 
 		/// <summary>
 		/// Raised when state is changed

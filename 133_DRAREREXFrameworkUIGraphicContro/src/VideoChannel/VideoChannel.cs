@@ -10,6 +10,7 @@ using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Model;
+using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;

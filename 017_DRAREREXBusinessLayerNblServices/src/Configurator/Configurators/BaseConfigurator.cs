@@ -6,6 +6,7 @@ using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using garvito.ngp.Common;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,6 +4,8 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;
+using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
+using ICameraInfo = DRAREREX.System.Video.Contracts.Controls.CameraSelector.ICameraInfo;
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 

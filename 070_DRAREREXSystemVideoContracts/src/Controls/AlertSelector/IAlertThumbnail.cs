@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;
+using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
+using ICameraThumbnail = DRAREREX.System.Video.Contracts.Controls.CameraSelector.ICameraThumbnail;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;

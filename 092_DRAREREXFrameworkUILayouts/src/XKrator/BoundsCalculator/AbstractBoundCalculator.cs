@@ -19,10 +19,10 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator.BoundsCalculator
         {
             // Each edge is rounded, not the size, so cells next to each other share the same pixel
             // edge.
-            var left = (float)System.Math.Round(relativeBounds.X * ContainerBounds.Width + indent.Left);
-            var top = (float)System.Math.Round(relativeBounds.Y * ContainerBounds.Height + indent.Top);
-            var right = (float)System.Math.Round(relativeBounds.Right * ContainerBounds.Width - indent.Right);
-            var bottom = (float)System.Math.Round(relativeBounds.Bottom * ContainerBounds.Height - indent.Bottom);
+            var left = (float)global::System.Math.Round(relativeBounds.X * ContainerBounds.Width + indent.Left);
+            var top = (float)global::System.Math.Round(relativeBounds.Y * ContainerBounds.Height + indent.Top);
+            var right = (float)global::System.Math.Round(relativeBounds.Right * ContainerBounds.Width - indent.Right);
+            var bottom = (float)global::System.Math.Round(relativeBounds.Bottom * ContainerBounds.Height - indent.Bottom);
             return RectangleF.FromLTRB(left, top, right, bottom);
         }
 

@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator.BoundsCalculator
                 var h = boundsFList[selectedIndex].Height - SubstrateOffset.Vertical;
 
                 // The height is limited to the container height minus 65 px.
-                boundsFList[selectedIndex] = new RectangleF(x, y, w, System.Math.Min(h, containerBounds.Height - 65));
+                boundsFList[selectedIndex] = new RectangleF(x, y, w, global::System.Math.Min(h, containerBounds.Height - 65));
             }
 
             return boundsFList;

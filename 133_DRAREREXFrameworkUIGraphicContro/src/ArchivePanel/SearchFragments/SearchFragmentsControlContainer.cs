@@ -11,7 +11,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;

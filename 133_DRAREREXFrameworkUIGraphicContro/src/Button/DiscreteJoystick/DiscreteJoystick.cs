@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DiscreteJoystick;
@@ -59,7 +60,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
             : base(skinId, factory, renderer)
         {
             // Starts with no zone selected, so no position change is reported until a zone is hit.
-            _currentDirection = DiscreteJoystickDirection.Unknown;
+            _currentDirection = DiscreteJoystickDirection.None;
         }
 
         public DiscreteJoystickStyle Style { get; set; }
@@ -81,7 +82,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
 
         protected override void ResetCurrentDirection()
         {
-            setCurrentDirection(DiscreteJoystickDirection.Unknown);
+            setCurrentDirection(DiscreteJoystickDirection.None);
         }
 
         protected override void UpdateCurrentDirectionByMouseLocation(Point mouseLocation)
@@ -107,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
         /// </summary>
         protected override bool CheckIfPositionChangeEventIsRequired(Point mouseLocation)
         {
-            return (_currentDirection != DiscreteJoystickDirection.Unknown) && (_currentDirection == getDirection(mouseLocation));
+            return (_currentDirection != DiscreteJoystickDirection.None) && (_currentDirection == getDirection(mouseLocation));
         }
 
         protected override void OnPositionChangeRequested()
@@ -156,7 +157,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
                     SimpleButtonStyle.PressedBackgroundImage = Style.EastPressedImage;
                     SimpleButtonStyle.HoveredBackgroundImage = Style.EastHoveredImage;
                     break;
-                case DiscreteJoystickDirection.Unknown:
+                case DiscreteJoystickDirection.None:
                     SimpleButtonStyle.PressedBackgroundImage = SimpleButtonStyle.NormalBackgroundImage;
                     SimpleButtonStyle.HoveredBackgroundImage = SimpleButtonStyle.NormalBackgroundImage;
                     break;
@@ -174,7 +175,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
             // there.
             if (!ContainsPoint(ClientPointToParent(mouseLocation)))
             {
-                return DiscreteJoystickDirection.Unknown;
+                return DiscreteJoystickDirection.None;
             }
 
             // The first matching mask wins, so where masks overlap the order here decides: North
@@ -212,7 +213,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
                 return DiscreteJoystickDirection.East;
             }
 
-            return DiscreteJoystickDirection.Unknown;
+            return DiscreteJoystickDirection.None;
         }
 
         private void setCurrentDirection(DiscreteJoystickDirection direction)
@@ -269,7 +270,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
                     x = -1;
                     y = 1;
                     break;
-                case DiscreteJoystickDirection.Unknown:
+                case DiscreteJoystickDirection.None:
                     Log.Error(string.Format("Unexpected value of currentDirection: {0}.", currentDirection));
                     break;
                 default:
@@ -320,7 +321,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteJoystick
             {
                 return DiscreteJoystickDirection.South;
             }
-            return DiscreteJoystickDirection.Unknown;
+            return DiscreteJoystickDirection.None;
         }
     }
 }

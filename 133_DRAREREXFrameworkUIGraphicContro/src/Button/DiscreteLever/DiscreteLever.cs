@@ -1,5 +1,6 @@
 using System.Drawing;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
@@ -44,7 +45,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
             Layout = _layout;
             // The lever starts out neutral, so the first real direction set by setCurrentDirection
             // updates the images.
-            _currentDirection = DiscreteLeverDirection.NotApplicable;
+            _currentDirection = DiscreteLeverDirection.None;
         }
 
         /// <summary>
@@ -81,7 +82,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
             else
             {
                 State = ButtonState.Normal;
-                setCurrentDirection(DiscreteLeverDirection.NotApplicable);
+                setCurrentDirection(DiscreteLeverDirection.None);
             }
         }
         
@@ -106,7 +107,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
         /// <inheritdoc />
         protected override void ResetCurrentDirection()
         {
-            setCurrentDirection(DiscreteLeverDirection.NotApplicable);
+            setCurrentDirection(DiscreteLeverDirection.None);
         }
 
         /// <inheritdoc />
@@ -132,7 +133,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
         {
             // A change is due only while a half is active and the pointer is still over that same
             // half.
-            return _currentDirection != DiscreteLeverDirection.NotApplicable &&
+            return _currentDirection != DiscreteLeverDirection.None &&
                    _currentDirection == getDirection(mouseLocation);
         }
 
@@ -157,7 +158,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
                     this.SimpleButtonStyle.PressedBackgroundImage = Style.DownPressedImage;
                     this.SimpleButtonStyle.HoveredBackgroundImage = Style.DownHoveredImage;
                     break;
-                case DiscreteLeverDirection.NotApplicable:
+                case DiscreteLeverDirection.None:
                     // When neutral, the hover and press states reuse the normal image, so nothing
                     // lights up.
                     this.SimpleButtonStyle.PressedBackgroundImage = this.SimpleButtonStyle.NormalBackgroundImage;
@@ -173,7 +174,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
 
         private DiscreteLeverDirection getDirection(Point mouseLocation)
         {
-            var result = DiscreteLeverDirection.NotApplicable;
+            var result = DiscreteLeverDirection.None;
 
             // The hit test uses parent coordinates, but the masks are sampled with client
             // coordinates, matching pixel positions in the mask image. The Up mask is checked
@@ -190,7 +191,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
                 }
                 else
                 {
-                    result = DiscreteLeverDirection.NotApplicable;
+                    result = DiscreteLeverDirection.None;
                 }
             }
             return result;

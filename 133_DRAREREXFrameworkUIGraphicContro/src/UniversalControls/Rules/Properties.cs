@@ -1,6 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties.PropertyViews;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Norvivio.Bl.Rules;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;

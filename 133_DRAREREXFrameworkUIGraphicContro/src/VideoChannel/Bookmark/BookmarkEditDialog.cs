@@ -33,7 +33,7 @@ using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Bookmarks;
 using Norvivio.Bl.Settings;
 using Norvivio.Bl.Bookmarks;
-using Norvivio.Bl.Bookmarks.Geometry.Types;
+using static Norvivio.Bl.Bookmarks.Geometry.Types;
 
 using LabelStringResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;
 using ElementStringResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;

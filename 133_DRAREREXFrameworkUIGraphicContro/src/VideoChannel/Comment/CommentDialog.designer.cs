@@ -18,7 +18,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;

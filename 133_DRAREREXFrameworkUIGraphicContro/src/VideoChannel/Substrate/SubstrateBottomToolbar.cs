@@ -1,4 +1,4 @@
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 using DRAREREX.Framework.Joystick.HotKeyComands.AlertCommands;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;

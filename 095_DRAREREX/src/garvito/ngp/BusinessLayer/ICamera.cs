@@ -1,3 +1,5 @@
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
 namespace garvito.ngp.BusinessLayer
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface ICamera : IComponent
     {
+        IComponentIdentity Identity { get; }
     }
 }

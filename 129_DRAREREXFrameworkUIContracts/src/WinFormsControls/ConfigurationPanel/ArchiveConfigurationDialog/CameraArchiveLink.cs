@@ -1,3 +1,4 @@
+using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog

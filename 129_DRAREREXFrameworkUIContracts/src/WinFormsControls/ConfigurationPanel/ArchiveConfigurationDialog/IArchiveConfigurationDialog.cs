@@ -1,4 +1,4 @@
-using DRAREREX.Framework.UI.Contracts.GraphicControls.TreeViewControl;
+using DRAREREX.Framework.UI.Contracts.TreeViewControl;
 
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 

@@ -1,4 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog

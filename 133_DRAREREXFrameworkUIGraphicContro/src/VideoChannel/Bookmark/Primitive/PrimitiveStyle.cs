@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using DRAREREX.Framework.UI.Contracts.Serialization;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Norvivio.Bl.Layout.VideoParameters.Types;
+using static Norvivio.Bl.Layout.VideoParameters.Types;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;

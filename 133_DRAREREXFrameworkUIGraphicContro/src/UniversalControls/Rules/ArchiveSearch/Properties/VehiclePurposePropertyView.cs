@@ -1,5 +1,5 @@
 using System.Linq;
-using Norvivio.Bl.Events.DetectorEvent.Types;
+using static Norvivio.Bl.Events.DetectorEvent.Types;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.DetectorEventDetails;
 using DRAREREX.Framework.UI.LocalizableResources;

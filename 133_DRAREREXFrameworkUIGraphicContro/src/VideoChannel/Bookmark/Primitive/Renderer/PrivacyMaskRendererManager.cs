@@ -1,4 +1,4 @@
-using Norvivio.Bl.Settings.GDPRSettings.Types;
+using static Norvivio.Bl.Settings.GDPRSettings.Types;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;

@@ -4,6 +4,7 @@ using Norvivio.Bl.Primitive;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer.AppData;
 using DRAREREX.Framework.Utility;
+using Temperature = DRAREREX.BusinessLayer.Contracts.DetectorEventDetails.Temperature;
 
 namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
 {

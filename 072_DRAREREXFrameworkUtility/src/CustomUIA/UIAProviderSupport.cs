@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DRAREREX.Framework.Utility.CustomUIA;
 
-namespace DRAREREX.Framework.UI.GraphicControls.CustomUIA
+namespace DRAREREX.Framework.Utility.CustomUIA
 {
 	/// <summary>
 	/// Base for objects that UI Automation tells apart by an identifier of their own: each instance

@@ -1,4 +1,4 @@
-namespace DRAREREX.BusinessLayer.Contracts.Map
+namespace DRAREREX.Framework.UI.Utility
 {
     /// <summary>
     /// Format of a map image or tile: raw tile data, a bitmap (BMP is the name the image resources

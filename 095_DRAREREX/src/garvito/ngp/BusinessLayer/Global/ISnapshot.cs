@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+
+namespace garvito.ngp.BusinessLayer.Global
+{
+    /// <summary>
+    /// A read-only copy of the global objects of one kind, taken at one moment; disposed when read.
+    /// </summary>
+    public interface ISnapshot<T> : IDisposable
+    {
+        IEnumerable<T> Get();
+
+        /// <summary>
+        /// The objects included in parent.
+        /// </summary>
+        IEnumerable<T> Children(T parent);
+    }
+}

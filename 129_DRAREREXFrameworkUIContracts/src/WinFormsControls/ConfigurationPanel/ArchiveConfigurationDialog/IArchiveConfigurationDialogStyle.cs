@@ -1,0 +1,9 @@
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog
+{
+	/// <summary>
+	/// Style of the archive configuration dialog; it carries no settings of its own.
+	/// </summary>
+	public interface IArchiveConfigurationDialogStyle
+	{
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using DRAREREX.Framework.UI.Utility;
+
+namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ScheduledRecording
+{
+	/// <summary>
+	/// A recording interval of a schedule zone: its start time and length, repeated on the chosen
+	/// days of the week.
+	/// </summary>
+	public interface IScheduledRecordingInterval : ISupportEditingStatus
+	{
+		string Id { get; }
+
+		DateTime Start { get; set; }
+
+		TimeSpan Length { get; set; }
+
+		bool IsNew { get; }
+
+		bool IsDeleted { get; set; }
+
+		/// <summary>
+		/// The days not marked deleted, by id.
+		/// </summary>
+		IDictionary<string, DayOfWeek> Days { get; }
+
+		IDictionary<string, DayOfWeek> GetDays(Predicate<IScheduledRecordingDayOfWeek> predicate);
+
+		void AddDay(DayOfWeek dayToAdd);
+
+		void RemoveDay(DayOfWeek dayToRemove);
+	}
+}
