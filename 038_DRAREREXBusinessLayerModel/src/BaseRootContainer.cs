@@ -13,6 +13,7 @@ using DRAREREX.BusinessLayer.Contracts.DeadlineService;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices;
+using DRAREREX.BusinessLayer.Model.NblServices.Connection;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.UI.Utility;
 // ReSharper disable AnnotateCannotBeNullParameter
 
 namespace DRAREREX.BusinessLayer.LogicalObjects

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.DeviceActivateWizardModel;
+using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 
 namespace DRAREREX.Framework.UI.Contracts.LayoutManager
 {
@@ -6,7 +7,7 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
     /// A layoutable control that holds other layoutable controls and delegates their placement to
     /// Layout.
     /// </summary>
-    public interface ILayoutableContainer : ILayoutableControl
+    public interface ILayoutableContainer : IGraphicControl
     {
         IControlLayoutManager Layout { get; set; }
 

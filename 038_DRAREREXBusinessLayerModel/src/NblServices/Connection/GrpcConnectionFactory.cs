@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.Contracts.NblServices.Connection;
 using DRAREREX.BusinessLayer.NblServices.ClusterDiscovery;
 using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.Framework.BaseUtils.Logging;

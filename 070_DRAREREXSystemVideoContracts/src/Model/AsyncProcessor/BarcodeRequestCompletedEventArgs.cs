@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
 
 namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
 {

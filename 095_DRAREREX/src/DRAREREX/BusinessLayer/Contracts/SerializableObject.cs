@@ -34,9 +34,34 @@ namespace DRAREREX.BusinessLayer.Contracts
             }
         }
 
+        /// <summary>
+        /// Version read back from stored data by a derived type.
+        /// </summary>
+        protected int Version { get; set; }
+
+        /// <summary>
+        /// Current version of the derived type's data, written under GetVersionEntry.
+        /// </summary>
+        protected virtual int GetSerializationVersion()
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// Name of the entry that holds the version; by default one for each type.
+        /// </summary>
+        protected virtual string GetVersionEntry()
+        {
+            return SerializableObject2.GetVersionEntry(GetType());
+        }
+
+        /// <summary>
+        /// Writes the version; derived types call it before adding their own entries.
+        /// </summary>
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             Guard.ArgumentNotNull(info, "info");
+            info.AddValue(GetVersionEntry(), GetSerializationVersion());
         }
     }
 }

@@ -35,6 +35,20 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         /// <summary>
         /// Displays information about the equipment
         /// </summary>
-        EquipmentBoard
+        EquipmentBoard,
+        /// <summary>
+        /// Placeholder board that shows no content.
+        /// </summary>
+        Stub,
+        // Shorter names other callers use for the same boards.
+        Alarms = AlarmBoard,
+        Events = EventBoard,
+        Event = EventBoard,
+        Status = StatusBoard,
+        Messages = MessageBoard,
+        Message = MessageBoard,
+        Counter = CounterBoard,
+        Web = WebBoard,
+        Equipment = EquipmentBoard
     }
 }

@@ -19,7 +19,9 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         /// Retained so older settings still parse.
         /// </summary>
         [System.Obsolete("Gecko is deprecated, please use CEF instead.")]
-        Gecko
+        Gecko,
+        Edge,
+        Unspecified
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using DRAREREX.Framework.Utility;
 
-namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 {
     /// <summary>
     /// A temperature track search over TemperatureSpan, using a Precision interval like the other

@@ -1,7 +1,7 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
 
-namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 {
     /// <summary>
     /// Запрос на поиск трека ТС.

@@ -1,17 +1,17 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
 
-namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 {
     /// <summary>
-    /// Запрос на поиск трека штрих-кода.
+    /// Запрос на поиск трека лица.
     /// </summary>
-    public interface IBarcodeRequest : ITrackRequest
+    public interface IFaceRequest : ITrackRequest
     {
         /// <summary>
-        /// Параметры поиска трека штрих-кода.
+        /// Параметры поиска трека лица.
         /// </summary>
-        BarcodeQueryParams Query { get; }
+        FaceQueryParams Query { get; }
 
         /// <summary>
         /// Интервал точности поиска трека.

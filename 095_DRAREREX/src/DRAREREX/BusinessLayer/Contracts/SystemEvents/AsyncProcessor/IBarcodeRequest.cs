@@ -1,17 +1,17 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
 
-namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 {
     /// <summary>
-    /// Запрос на поиск трека лица.
+    /// Запрос на поиск трека штрих-кода.
     /// </summary>
-    public interface IFaceRequest : ITrackRequest
+    public interface IBarcodeRequest : ITrackRequest
     {
         /// <summary>
-        /// Параметры поиска трека лица.
+        /// Параметры поиска трека штрих-кода.
         /// </summary>
-        FaceQueryParams Query { get; }
+        BarcodeQueryParams Query { get; }
 
         /// <summary>
         /// Интервал точности поиска трека.

@@ -2,7 +2,7 @@ using System;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 
-namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
+namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 {
     /// <summary>
     /// Запрос на поиск трека для конкретной камеры.
