@@ -1,8 +1,10 @@
 using System.Drawing;
 using System.Drawing.Imaging;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using OpenTK.Graphics.OpenGL;
 
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
@@ -59,13 +61,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
             }
         }
 
-        public System.Drawing.Graphics GetGraphics()
+        public global::System.Drawing.Graphics GetGraphics()
         {
             // Callers draw into the returned bitmap, so the texture must be re-uploaded on the
             // next Draw.
             IsDirty = true;
             CheckBitmap();
-            return System.Drawing.Graphics.FromImage(Bitmap);
+            return global::System.Drawing.Graphics.FromImage(Bitmap);
         }
 
         public virtual void Dispose()

@@ -4,6 +4,7 @@ using System.Drawing;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Component;
 using System.Linq;

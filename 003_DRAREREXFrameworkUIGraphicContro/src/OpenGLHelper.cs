@@ -4,15 +4,13 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using DRAREREX.Framework.Utility.Geometry;
 using System.Diagnostics;
+using Boolean = System.Boolean;
 using System.Linq;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.Utility.FPMath;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
-using Axiom.Resources.Contracts;
 using System.Collections.Concurrent;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
@@ -35,12 +33,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 		#region Drawing figures
 		public static void EnableArbTextureTarget()
 		{
-			GL.Enable(EnableCap.TextureRectangleArb);
+			GL.Enable(EnableCap.TextureRectangle);
 		}
 
 		public static void DisableArbTextureTarget()
 		{
-			GL.Disable(EnableCap.TextureRectangleArb);
+			GL.Disable(EnableCap.TextureRectangle);
 		}
 
 

@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
     /// <summary>
     /// Represents OpenGL rendering environment.
     /// </summary>
-    public class RenderingContext : IRenderingContext
+    public class RenderingContext : IRenderingContext, ISynchronizeContext
     {
         private OpenTK.Graphics.IGraphicsContext _context;
         private readonly RenderingContext _mainContext;
@@ -87,7 +87,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
             // is already drawn.
             GL.AlphaFunc(AlphaFunction.Greater, 0.0f);
             GL.Enable(EnableCap.Blend);
-            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
             GL.Enable(EnableCap.Texture2D);
         }
 
@@ -173,7 +173,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
             GL.Enable(EnableCap.ScissorTest);
             GL.Enable(EnableCap.Blend);
 
-            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
             // Modulate multiplies texture colours by the current colour, so a vertex colour can
             // tint or fade a texture.
             GL.TexEnv(TextureEnvTarget.TextureEnv, TextureEnvParameter.TextureEnvMode, (int)TextureEnvMode.Modulate);
@@ -545,20 +545,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
                     gr.TextRenderingHint = Component.TextToBitmapConverterGDI.TextRenderingHint;
                     // SourceCopy writes text pixels, alpha included, without blending them over
                     // the cleared background.
-                    gr.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                    gr.CompositingMode = global::System.Drawing.Drawing2D.CompositingMode.SourceCopy;
 
                     // Text that does not fit is cut off with an ellipsis; single-line mode never
                     // wraps, and multi-line mode breaks at word boundaries.
-                    var flags = System.Windows.Forms.TextFormatFlags.EndEllipsis |
+                    var flags = global::System.Windows.Forms.TextFormatFlags.EndEllipsis |
                                 (_multiLine
-                                ? System.Windows.Forms.TextFormatFlags.WordBreak
-                                : System.Windows.Forms.TextFormatFlags.SingleLine);
+                                ? global::System.Windows.Forms.TextFormatFlags.WordBreak
+                                : global::System.Windows.Forms.TextFormatFlags.SingleLine);
 
                     // Near alignment adds no flag and relies on the default left alignment.
                     if (_alignment == StringAlignment.Far)
-                        flags |= System.Windows.Forms.TextFormatFlags.Right;
+                        flags |= global::System.Windows.Forms.TextFormatFlags.Right;
                     if (_alignment == StringAlignment.Center)
-                        flags |= System.Windows.Forms.TextFormatFlags.HorizontalCenter;
+                        flags |= global::System.Windows.Forms.TextFormatFlags.HorizontalCenter;
 
 
                     Component.TextToBitmapConverterGDI.DrawTextOnRect(

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 {
-    using System.Diagnostics;
-    using System.Threading;
+    using global::System.Diagnostics;
+    using global::System.Threading;
 
     using DRAREREX.BusinessLayer.Contracts.Domain.Component;
     using DRAREREX.Framework.UI.Contracts;

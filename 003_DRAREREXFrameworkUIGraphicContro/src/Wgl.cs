@@ -1,15 +1,15 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 {
-    using System;
-    using System.Runtime.InteropServices;
-    using System.Security;
+    using global::System;
+    using global::System.Runtime.InteropServices;
+    using global::System.Security;
 
 #pragma warning disable SA1121 // use built-in types
-    using int_ptr = System.IntPtr;
+    using int_ptr = global::System.IntPtr;
 #pragma warning restore SA1121
-    using func_size_t = System.UInt32;
-    using func_int = System.Int32;
-    using func_BOOL = System.Boolean;
+    using func_size_t = global::System.UInt32;
+    using func_int = global::System.Int32;
+    using func_BOOL = global::System.Boolean;
     using DRAREREX.Framework.Utility.Portability;
     using DRAREREX.Framework.BaseUtils.Logging;
 

@@ -50,7 +50,7 @@ namespace DRAREREX.System.Common
 		}
 
 		/// <summary>
-		/// Stored None maps to a two-way line; any value outside None, Left and Right throws rather
+		/// Stored Bidirectional maps to a two-way line; any value outside Bidirectional, Left and Right throws rather
 		/// than returning the default.
 		/// </summary>
 		protected static LineDirection GetLineDirection(Norvivio.Bl.Primitive.NormalDirection normalDirection)
@@ -58,8 +58,8 @@ namespace DRAREREX.System.Common
 			LineDirection lineDirection = default(LineDirection);
 			switch (normalDirection)
 			{
-				case Norvivio.Bl.Primitive.NormalDirection.None:
-					lineDirection = LineDirection.Double;
+				case Norvivio.Bl.Primitive.NormalDirection.Bidirectional:
+					lineDirection = LineDirection.Bidirectional;
 					break;
 				case Norvivio.Bl.Primitive.NormalDirection.Left:
 					lineDirection = LineDirection.Left;

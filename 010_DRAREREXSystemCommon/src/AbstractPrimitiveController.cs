@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -103,7 +104,7 @@ namespace DRAREREX.System.Common
 		}
 
 		/// <summary>
-		/// Any direction other than Left or Right, including Double, is stored as None, the inverse
+		/// Any direction other than Left or Right, including Bidirectional, is stored as Bidirectional, the inverse
 		/// of the builder's mapping.
 		/// </summary>
 		protected Norvivio.Bl.Primitive.NormalDirection GetNormalDirection(LineDirection direction)
@@ -115,7 +116,7 @@ namespace DRAREREX.System.Common
 				case LineDirection.Right:
 					return Norvivio.Bl.Primitive.NormalDirection.Right;
 				default:
-					return Norvivio.Bl.Primitive.NormalDirection.None;
+					return Norvivio.Bl.Primitive.NormalDirection.Bidirectional;
 			}
 		}
 
@@ -128,8 +129,8 @@ namespace DRAREREX.System.Common
 			if(points1.Length != points2.Length)
 				return false;
 			for(int i = 0; i < points1.Length; ++i)
-			    if(MathHelper.DoubleCompare(points1[i].X, points2[i].X, 5) != 0
-					|| MathHelper.DoubleCompare(points1[i].Y, points2[i].Y, 5) != 0)
+			    if(MathHelper.FloatCompare(points1[i].X, points2[i].X, 5) != 0
+					|| MathHelper.FloatCompare(points1[i].Y, points2[i].Y, 5) != 0)
 					return false;
 			return true;
 		}

@@ -1,4 +1,5 @@
 using DRAREREX.Framework.Joystick.Driver;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.Joystick

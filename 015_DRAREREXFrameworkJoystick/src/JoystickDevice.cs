@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Contracts.Joystick.ComponentState;
 

@@ -1,5 +1,6 @@
 using System.Collections.Specialized;
 using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.Joystick

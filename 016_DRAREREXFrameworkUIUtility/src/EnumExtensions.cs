@@ -1,3 +1,4 @@
+using System;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.Utility
@@ -11,6 +12,15 @@ namespace DRAREREX.Framework.UI.Utility
         public static string ToLocalizedString(string typeName, string value)
         {
             return StringResources.ResourceManager.GetString(typeName + "_" + value);
+        }
+
+        /// <summary>
+        /// The text of the resource named after the enum type and the member, e.g.
+        /// "VehicleColorType_Black"; the member name when there is no such resource.
+        /// </summary>
+        public static string EnumToLocalizedString(this Enum value)
+        {
+            return ToLocalizedString(value.GetType().Name, value.ToString()) ?? value.ToString();
         }
     }
 }

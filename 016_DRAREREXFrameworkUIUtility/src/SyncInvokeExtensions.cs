@@ -46,6 +46,50 @@ namespace DRAREREX.Framework.UI.Utility
         }
 
         /// <summary>
+        /// As AsyncMarshalToUIThreadIfRequired, but the action is never dropped: with no
+        /// synchronizer, or when it cannot take the call (e.g. its handle is gone), the action runs
+        /// on the calling thread.
+        /// </summary>
+        public static void AsyncMarshalToUIThreadIfRequiredCallActionAlways(this ISynchronizeInvoke syncInvoke, Action action)
+        {
+            invokeAlways(syncInvoke, action, new object[0]);
+        }
+
+        public static void AsyncMarshalToUIThreadIfRequiredCallActionAlways<T>(this ISynchronizeInvoke syncInvoke, Action<T> action, T argument)
+        {
+            invokeAlways(syncInvoke, action, new object[] { argument });
+        }
+
+        private static void invokeAlways(ISynchronizeInvoke syncInvoke, Delegate action, object[] args)
+        {
+            try
+            {
+                if (syncInvoke != null && syncInvoke.InvokeRequired)
+                {
+                    syncInvoke.BeginInvoke(new Action(() => runLogged(action, args)), new object[0]);
+                    return;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warn(ex, "The action could not be marshalled and runs on the calling thread.");
+            }
+            runLogged(action, args);
+        }
+
+        private static void runLogged(Delegate action, object[] args)
+        {
+            try
+            {
+                action.DynamicInvoke(args);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Error executing action.");
+            }
+        }
+
+        /// <summary>
         /// Выполняет переданные действия из потока, который обслуживает управляющий элемент, в разделе ссоздания которого находится исполняемый код.
         /// </summary>
         /// <param name="syncInvoke">Управляющий элемент, с которым синхронизируется выполнение (задаёт, из потока какого управляющего элемента будет происходить вызов).</param>

@@ -4,7 +4,9 @@ using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
 using JetBrains.Annotations;
 
 namespace DRAREREX.BusinessLayer.Configuration

@@ -5,7 +5,9 @@ using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using JetBrains.Annotations;
 
 namespace DRAREREX.BusinessLayer.Configuration

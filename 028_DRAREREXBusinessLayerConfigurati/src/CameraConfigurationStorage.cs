@@ -4,11 +4,13 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Configuration.SerializableObjects.Queries;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 
 namespace DRAREREX.BusinessLayer.Configuration

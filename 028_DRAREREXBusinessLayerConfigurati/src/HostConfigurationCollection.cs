@@ -7,7 +7,9 @@ using System.Runtime.Serialization;
 
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 
 
 namespace DRAREREX.BusinessLayer.Configuration

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 {
 	/// <summary>
@@ -8,8 +6,8 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
 	/// </summary>
 	public interface ILicenseRestrictionCheckerInternal
 	{
-		void CheckFeatureRestriction( string accessPoint, IEnumerable<object> restrictionArgs );
+		void CheckFeatureRestriction( string accessPoint, params object[] restrictionArgs );
 
-		bool CheckFeatureRestrictionExSafe( string accessPoint, IEnumerable<object> restrictionArgs );
+		bool CheckFeatureRestrictionExSafe( string accessPoint, params object[] restrictionArgs );
 	}
 }

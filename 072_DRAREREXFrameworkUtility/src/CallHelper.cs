@@ -64,7 +64,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, EventArgs.Empty);
         }
 
-        public static void Call(object sender, EventHandler handler)
+        public static void Call(this object sender, EventHandler handler)
         {
             handler?.Invoke(sender, EventArgs.Empty);
         }
@@ -79,7 +79,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, e);
         }
 
-        public static void Call<TArgs>(object sender, EventHandler<TArgs> handler, TArgs e)
+        public static void Call<TArgs>(this object sender, EventHandler<TArgs> handler, TArgs e)
         {
             handler?.Invoke(sender, e);
         }
@@ -89,7 +89,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, new DataEventArgs<TData>(data));
         }
 
-        public static void Call<TData>(object sender, DataEventHandler<TData> handler, TData data)
+        public static void Call<TData>(this object sender, DataEventHandler<TData> handler, TData data)
         {
             handler?.Invoke(sender, new DataEventArgs<TData>(data));
         }
@@ -99,7 +99,7 @@ namespace DRAREREX.Framework.Utility
             handler?.Invoke(sender, new KeyValueDataEventArgs<TKey, TValue>(key, value));
         }
 
-        public static void Call<TKey, TValue>(object sender, KeyValueDataEventHandler<TKey, TValue> handler, TKey key, TValue value)
+        public static void Call<TKey, TValue>(this object sender, KeyValueDataEventHandler<TKey, TValue> handler, TKey key, TValue value)
         {
             handler?.Invoke(sender, new KeyValueDataEventArgs<TKey, TValue>(key, value));
         }
@@ -112,12 +112,12 @@ namespace DRAREREX.Framework.Utility
         /// <summary>
         /// Raises the event on the thread pool; the raising thread does not wait for the handlers.
         /// </summary>
-        public static void AsyncCall(object sender, EventHandler handler)
+        public static void AsyncCall(this object sender, EventHandler handler)
         {
             AddTaskExceptionLogging(Task.Run(() => Call(handler, sender)));
         }
 
-        public static void AsyncCall<TData>(object sender, DataEventHandler<TData> handler, TData data)
+        public static void AsyncCall<TData>(this object sender, DataEventHandler<TData> handler, TData data)
         {
             AddTaskExceptionLogging(Task.Run(() => Call(handler, sender, data)));
         }
@@ -141,7 +141,7 @@ namespace DRAREREX.Framework.Utility
         /// Queues the action on the user interface thread, even when called from it, so it runs
         /// after the current message; with toUiThread false it is queued on the thread pool.
         /// </summary>
-        public static void AsyncInvoke(Action action, bool toUiThread = true)
+        public static void AsyncInvoke(this Action action, bool toUiThread = true)
         {
             if (toUiThread && UiSynchronizationContext != null)
             {
@@ -151,6 +151,15 @@ namespace DRAREREX.Framework.Utility
             {
                 AddTaskExceptionLogging(Task.Run(action));
             }
+        }
+
+        /// <summary>
+        /// Runs the action on the given scheduler unless cancelled before it starts; a failure is
+        /// logged and leaves the returned task faulted.
+        /// </summary>
+        public static Task AsyncInvoke(Action action, CancellationToken cancellationToken, TaskScheduler scheduler)
+        {
+            return AddTaskExceptionLogging(Task.Factory.StartNew(action, cancellationToken, TaskCreationOptions.None, scheduler));
         }
 
         public static void AsyncMarshalToUiIfRequired(Action action)

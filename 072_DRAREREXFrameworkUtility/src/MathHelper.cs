@@ -39,9 +39,9 @@ namespace DRAREREX.Framework.Utility
             return FloatCompare((double)first, second, digits);
         }
 
-        public static bool PointEqual(this PointF first, PointF second)
+        public static bool PointEqual(this PointF first, PointF second, int digits = DEFAULT_DIGITS)
         {
-            return FloatEqual(first.X, second.X) && FloatEqual(first.Y, second.Y);
+            return FloatEqual(first.X, second.X, digits) && FloatEqual(first.Y, second.Y, digits);
         }
 
         /// <summary>

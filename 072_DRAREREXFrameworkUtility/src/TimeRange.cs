@@ -106,6 +106,14 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
+        /// The range between two instants given in either order: the earlier one is its begin.
+        /// </summary>
+        public static TimeRange Normalized(DateTime first, DateTime second)
+        {
+            return first <= second ? new TimeRange(first, second) : new TimeRange(second, first);
+        }
+
+        /// <summary>
         /// Gets an empty time range whose begin and end values are <see cref="DateTime.MinValue"/>.
         /// </summary>
         public static TimeRange Empty

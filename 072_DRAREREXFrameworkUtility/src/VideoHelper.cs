@@ -419,6 +419,11 @@ namespace DRAREREX.Framework.Utility
             return new PointF((rectangle.X + (rectangle.Width / 2)), (rectangle.Y + (rectangle.Height / 2)));
         }
 
+        public static PointF GetCenter(this RectangleF rectangle)
+        {
+            return GetCenterPointOfRectangleF(rectangle);
+        }
+
         /// <summary>
         /// Get the center point of the rectangle
         /// </summary>

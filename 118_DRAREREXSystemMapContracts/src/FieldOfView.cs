@@ -3,7 +3,6 @@ namespace DRAREREX.System.Map.Contracts
 	using global::System;
 	using global::System.Drawing;
 	using Axiom.Math;
-	using Axiom.Math.Collections;
 	using DRAREREX.BusinessLayer.Contracts.Map;
 	using DRAREREX.Framework.Utility;
 

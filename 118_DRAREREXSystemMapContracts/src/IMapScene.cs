@@ -240,7 +240,7 @@ namespace DRAREREX.System.Map.Contracts
 
 		IMarkerEntity CreateEquipmentMarkerEntity(IMap map, IIpDeviceEquipmentMarker marker);
 
-		IDeviceNodeMarkerEntity CreateDeviceMarkerEntity(IMap map, IDeviceNodeMarker marker, IDevice device);
+		Entities.IpDeviceEquipment.IDeviceNodeMarkerEntity CreateDeviceMarkerEntity(IMap map, IDeviceNodeMarker marker, IDevice device);
 
 		ITransitionToLinkedMapMarkerEntity CreateTransitionToLinkedMapMarkerEntity(IMap map, ITransitionToLinkedMapMarker marker);
 	}

@@ -13,7 +13,6 @@ namespace DRAREREX.System.Map.Contracts
 	using Framework.UI.Contracts.GraphicControls.MapSearchDialog;
 	using Framework.UI.Contracts.GraphicControls.MapToolbar;
 	using Framework.UI.Contracts.Map;
-	using Framework.UI.Contracts.StateContainers;
 	using Framework.UI.Layouts.Springs;
 	using Framework.UI.Utility;
 

@@ -5,7 +5,6 @@ using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Panomorph;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using DRAREREX.Framework.Utility.Geometry;
 using Axiom.Math;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using DRAREREX.Framework.UI.Contracts.Graphics.Renderers.VideoFrame;
 using Axiom.Core;
 using Axiom.Math;
 

@@ -33,7 +33,17 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration
         /// </summary>
         MultiDescription = 0x08,
 
-        UncertainDescription = 0x10
+        UncertainDescription = 0x10,
+
+        /// <summary>
+        /// The creation status of a new unit's parameters: creation is enabled (the same value as Supported).
+        /// </summary>
+        Enabled = Supported,
+
+        /// <summary>
+        /// The creation status of a new unit's parameters: creation is disabled (the same value as NotSupported).
+        /// </summary>
+        Disabled = NotSupported
 
 
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace garvito.ngp.Common
@@ -7,5 +8,12 @@ namespace garvito.ngp.Common
     /// </summary>
     public class ObservableList<T> : ObservableCollection<T>
     {
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                Add(item);
+            }
+        }
     }
 }

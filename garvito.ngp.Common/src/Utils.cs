@@ -165,5 +165,24 @@ namespace garvito.ngp.Common
         {
             return MakeFourcc(c0, c1, c2, c3) == value;
         }
+
+        /// <summary>
+        /// The id part of an access point that ends in "name:id" ("hosts/H/DeviceIpint.1/ioDevice:2" gives "2"); the
+        /// whole text when it has no colon.
+        /// </summary>
+        public static string ComplexAccessPoint2Id(string accessPoint)
+        {
+            return accessPoint.Substring(accessPoint.LastIndexOf(':') + 1);
+        }
+
+        /// <summary>
+        /// Whether a device's embedded storages count as offline analytics. No vendor or driver is known to be
+        /// without it, so every device is taken as supporting it: its storages then go through the OfflineAnalytics
+        /// licence check.
+        /// </summary>
+        public static bool IsOfflineAnalyticsSupported(string vendor, string driverName)
+        {
+            return true;
+        }
     }
 }

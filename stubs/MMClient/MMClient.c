@@ -1,7 +1,8 @@
 /* Stand-in for the native media engine's client library MMClient.dll, for the calls with which 061's
    SnapshotProvider opens and closes its monitor container and with which garvito.ngp.mmss's MonitorContainer (for
-   116's monitor window) connects and disconnects the live sources of its views. There is no media engine here: the
-   container only keeps what it was opened with and which source each view shows. Built as libMMClient.so beside
+   116's monitor window) connects and disconnects the live sources of its views, and for the list of installed add-on
+   packs that 047's AddonPathHelper reads. There is no media engine here: the container only keeps what it was opened
+   with and which source each view shows, and no add-on pack is installed, so the add-on list is empty. Built as libMMClient.so beside
    NotificationManager.dll and MONITOR_UI.dll, where Mono looks for "MMClient.dll". */
 #include <stdlib.h>
 #include <string.h>
@@ -63,4 +64,34 @@ void Monitor_DestroyContainer(void *container)
         free(c->sponsorHost);
         free(c);
     }
+}
+
+/* One installed add-on pack: its key and folder, as null-terminated UTF-16 strings. */
+typedef struct
+{
+    unsigned short *key;
+    unsigned short *path;
+} AddonInfo;
+
+/* The list of the add-on packs installed with the engine: here an empty one (its count). */
+void *AddonHelper_CreateList(void)
+{
+    return calloc(1, sizeof(int));
+}
+
+int AddonHelper_GetCount(void *list)
+{
+    return list != NULL ? *(int *)list : 0;
+}
+
+/* No pack stands at any index of the empty list. */
+AddonInfo AddonHelper_GetAddon(void *list, int index)
+{
+    AddonInfo none = { NULL, NULL };
+    return none;
+}
+
+void AddonHelper_DestroyList(void *list)
+{
+    free(list);
 }

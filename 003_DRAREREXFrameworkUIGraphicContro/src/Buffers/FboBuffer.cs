@@ -110,7 +110,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Buffers
             }
 
             GL.Color4(1f, 1f, 1f, 1f);
-            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
             texture.Draw(bounds, true);
         }
 

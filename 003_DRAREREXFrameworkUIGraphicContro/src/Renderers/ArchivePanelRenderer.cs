@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 {
-    using System.Drawing;
+    using global::System.Drawing;
 
     using Contracts.GraphicControls.ArchivePanel;
 

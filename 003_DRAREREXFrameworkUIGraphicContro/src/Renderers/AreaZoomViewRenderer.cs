@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 {
     using Contracts.GraphicControls.AreaZoomView;
-    using System.Drawing;
+    using global::System.Drawing;
     using Framework.BaseUtils;
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 {
-    using System;
-    using System.Reactive.Disposables;
+    using global::System;
+    using global::System.Reactive.Disposables;
 
     using DRAREREX.Framework.BaseUtils.Logging;
     using DRAREREX.Framework.UI.Contracts;

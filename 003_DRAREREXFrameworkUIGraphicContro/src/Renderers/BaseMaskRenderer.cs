@@ -1,6 +1,6 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 {
-    using System;
+    using global::System;
 
     using DRAREREX.Framework.UI.Contracts;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;

@@ -1,7 +1,7 @@
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 {
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
 
     using Contracts.GraphicControls.Button.ImageButton;
     using Contracts.GraphicControls.DesktopLayout;

@@ -14,8 +14,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
     using Framework.BaseUtils;
     using Framework.Utility;
     using OpenTK.Graphics.OpenGL;
-    using System.Drawing;
-    using System.Linq;
+    using global::System.Drawing;
+    using global::System.Linq;
     using UI.Utility;
     using Utility;
 

@@ -17,16 +17,17 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
-using DRAREREX.Framework.UI.GraphicControls.DetectorObjectParameters;
-using DRAREREX.Framework.UI.Layouts.GraphicControls;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Utility.GraphicControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Geometry;
 
 using OpenTK.Graphics.OpenGL;
 
 using Color = System.Drawing.Color;
+using Camera = DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
+using DetectorEventDetails = DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using MediaSource = DRAREREX.BusinessLayer.Contracts.MediaSource;
+using Security = DRAREREX.BusinessLayer.Contracts.Security;
 using EVehicleClass = Norvivio.Bl.Events.DetectorEvent.Types.AutoRecognitionResult.Types.EVehicleClass;
 using Font = System.Drawing.Font;
 using Line = DRAREREX.Framework.Utility.Geometry.Line;

@@ -6,10 +6,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
     using DRAREREX.Framework.UI.Contracts.Map;
     using DRAREREX.Framework.Utility;
 
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
 
     /// <summary>
     /// Определяет класс, предоставляющий функционал для работы с рендерером картографического слоя.

@@ -7,7 +7,6 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.Utility;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.Theme;

@@ -6,7 +6,6 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.Utility;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
@@ -56,7 +55,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
             }
         }
 
-        public System.Collections.Generic.IEnumerable<IDetectorTrackingObject> TrackingObjects { get; set; }
+        public global::System.Collections.Generic.IEnumerable<IDetectorTrackingObject> TrackingObjects { get; set; }
 
         public IPrivacyMaskSettings PrivacyMaskSettings { get; set; }
         

@@ -6,7 +6,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
     using DRAREREX.Framework.UI.Layouts;
 
     using OpenTK.Graphics.OpenGL;
-    using System.Drawing;
+    using global::System.Drawing;
 
     /// <summary>Определяет класс, используемый для рисования превью картографического слоя.</summary>
     public class MapPreviewRenderer : GraphicControlRenderer, IMapPreviewRenderer

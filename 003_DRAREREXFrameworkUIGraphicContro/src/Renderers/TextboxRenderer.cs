@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Textbox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -33,7 +34,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
                 {
                     OpenTK.Graphics.OpenGL.GL.Color4(textbox.Style.SelectionColor);
                     // Each rectangle is filled as its own polygon in the selection colour.
-                    foreach (System.Drawing.Rectangle selectionBounds in textbox.GetSelectionBounds())
+                    foreach (global::System.Drawing.Rectangle selectionBounds in textbox.GetSelectionBounds())
                     {
                         OpenTK.Graphics.OpenGL.GL.Begin(OpenTK.Graphics.OpenGL.BeginMode.Polygon);
                         OpenTK.Graphics.OpenGL.GL.Vertex2(selectionBounds.Left, selectionBounds.Top);

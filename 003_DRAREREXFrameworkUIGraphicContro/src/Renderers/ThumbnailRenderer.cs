@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail;
 

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Xml.Linq;
 
 using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Joystick.Configuration;
 using DRAREREX.Framework.Utility.Logging; 

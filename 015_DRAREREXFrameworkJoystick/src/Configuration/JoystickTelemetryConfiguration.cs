@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.Joystick.Configuration

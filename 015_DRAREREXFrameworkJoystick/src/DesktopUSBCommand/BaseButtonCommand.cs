@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Joystic;
 using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.Joystick.DesktopUSBCommand

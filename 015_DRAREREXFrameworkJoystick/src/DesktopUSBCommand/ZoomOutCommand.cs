@@ -2,7 +2,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects; 
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Joystic; 
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.Framework.Contracts.CameraControl;
 using DRAREREX.Framework.Contracts.Joystick;
 
 namespace DRAREREX.Framework.Joystick.DesktopUSBCommand

@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.Joystick.Driver
 			_joysticks = roots.	Connect()
 								.SubscribeMany(root => {
 									var disposable = new SerialDisposable();
-									var joysticksChangedStream = root.DomainComponentCollections.ControlPanels.Connect().QueryWhenChanged(query => {
+									var joysticksChangedStream = root.DomainComponentCollections.ControlPanels.Connect().QueryWhenChanged().Subscribe(query => {
 										disposable.Disposable = root.NotificationService.ControlPanelStateEvent.Connect(query.Keys.AsArray()).Subscribe(joystickStateChanged);
 									});
 									return new CompositeDisposable(joysticksChangedStream,  disposable);

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Framework.Joystick.Driver

@@ -4,11 +4,13 @@ namespace DRAREREX.Framework.Joystick.Driver
 	using System.Collections.Generic;
 	using System.Diagnostics;
 	using System.Linq;
+	using System.Reactive.Subjects;
 	using System.Runtime.ExceptionServices;
 	using System.Runtime.InteropServices;
 	using System.Security;
 	using System.Windows.Forms;
 	using DRAREREX.BusinessLayer.Contracts;
+	using DynamicData;
 	using DRAREREX.Framework.BaseUtils;
 	using DRAREREX.Framework.BaseUtils.Logging;
 	using DRAREREX.Framework.Utility;
@@ -35,6 +37,8 @@ namespace DRAREREX.Framework.Joystick.Driver
 		private readonly Timer _timer;
 
 		private readonly INewDeviceService _newDeviceService;
+		private readonly SourceCache<IJoyCaps, string> _supportedDeviceCaps = new SourceCache<IJoyCaps, string>(caps => caps.ProductName);
+		private readonly Subject<JoyInfoEventArgs> _stateChanged = new Subject<JoyInfoEventArgs>();
 
 		#endregion Private Fields
 
@@ -122,6 +126,7 @@ namespace DRAREREX.Framework.Joystick.Driver
 			if (!CollectionHelper.CollectionEquals(_joysticks, joysticks))
 			{
 				_joysticks = joysticks;
+				_supportedDeviceCaps.Edit(update => update.Load(_joysticks.Values));
 				CallHelper.Call(this, CollectionChanged);
 			}
 		}
@@ -155,6 +160,7 @@ namespace DRAREREX.Framework.Joystick.Driver
 						var joyInfo = new JoyInfoEventArgs(joystick.Key.ToString(), axes, buttons);
 						Log.Debug("[JoystickDriverWindowsNative]: {0} updated state {1}", joystick.Key, joyInfo);
 						CallHelper.Call(this, OnStateChanged, joyInfo);
+						_stateChanged.OnNext(joyInfo);
 					}
 				}
 			}
@@ -222,6 +228,10 @@ namespace DRAREREX.Framework.Joystick.Driver
 			remove { }
 		}
 
+		public IObservableCache<IJoyCaps, string> SupportedDeviceCaps => _supportedDeviceCaps;
+
+		public IObservable<JoyInfoEventArgs> StateChanged => _stateChanged;
+
 		/// <summary>
 		/// Gets the supported device caps.
 		/// </summary>
@@ -254,6 +264,8 @@ namespace DRAREREX.Framework.Joystick.Driver
 			// Clearing empties the set, so GetSupportedDeviceCaps returns an empty dictionary
 			// after disposal.
 			_joysticks.Clear();
+			_supportedDeviceCaps.Dispose();
+			_stateChanged.OnCompleted();
 		}
 
 		#endregion IDisposable Implementation

@@ -41,13 +41,13 @@ namespace DRAREREX.Framework.Joystick.HkConfiguration
 
         private static string getConfigFilePathForDevice(string deviceName)
         {
-            return Path.Combine(Path.Combine(GlobalConsts.GetAppDataFolderPath(), CONFIG_FILES_FOLDER),
+            return Path.Combine(Path.Combine(UI.Utility.ConfigurationStorage.GetAppDataFolderPath(), CONFIG_FILES_FOLDER),
                 _filenamePattern.Replace(deviceName, "_") + CONFIG_FILE_EXTENSION);
         }
 
         private static void createConfigPath()
         {
-            Directory.CreateDirectory(Path.Combine(GlobalConsts.GetAppDataFolderPath(), CONFIG_FILES_FOLDER));
+            Directory.CreateDirectory(Path.Combine(UI.Utility.ConfigurationStorage.GetAppDataFolderPath(), CONFIG_FILES_FOLDER));
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace DRAREREX.Framework.Joystick.HkConfiguration
         private static Dictionary<IHotKeyCommand, IHotKeyCode> parseCommands(HotKeysSchema sh)
         {
             Dictionary<IHotKeyCommand, IHotKeyCode> commandsDictionary = new Dictionary<IHotKeyCommand, IHotKeyCode>();
-            HkCommandBuilder commandBuilder = DependencyInjector.ServiceLocator.GetInstance<HkCommandBuilder>();
+            HkCommandBuilder commandBuilder = Utility.DependencyInjector.ServiceLocator.GetInstance<HkCommandBuilder>();
             const string macroCommandName = nameof(MacroCommand);
 
             sh.Items.ForEach(device =>

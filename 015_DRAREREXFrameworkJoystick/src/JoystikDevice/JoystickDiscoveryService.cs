@@ -41,7 +41,7 @@ namespace DRAREREX.Framework.Joystick.JoystikDevice
             // The native Windows driver is added only when not running under Unix.
             if (!PortabilityUtils.IsRunUnderUnix)
             {
-                joystickDrivers.Add(new JoystickWindowsNativeDriver(newDeviceService));
+                joystickDrivers.Add(new JoystickDriverWindowsNative(newDeviceService));
             }
 
             _joysticks = joystickDrivers.

@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
         public override void Execute(ITelemetryServiceProxy telemetryService)
         {
             // Drives focus with the axis value computed by the base class from its parameters.
-            telemetryService.Focus(CommandValue);
+            telemetryService.FocusAsync(CommandValue);
         }
     }
 }

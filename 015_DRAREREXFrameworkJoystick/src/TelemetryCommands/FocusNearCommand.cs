@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
             // Pressed sends -1 toward near focus; release sends 0 so continuous focus movement
             // stops.
             double commandValue = (IsPressed) ? -1 : 0;           
-            telemetryService.Focus(AdjustAndNormalizeCommandValue(commandValue));
+            telemetryService.FocusAsync(AdjustAndNormalizeCommandValue(commandValue));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
 
         public override void Execute(ITelemetryServiceProxy telemetryService)
         {
-            telemetryService.Iris(CommandValue);
+            telemetryService.IrisAsync(CommandValue);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
         {
             // Sensitivity scales the 1.0. A sensitivity above 1 is clamped back to 1.
             var commandValue = IsPressed ? 1.0 : 0.0;
-            telemetryService.Iris(AdjustAndNormalizeCommandValue(commandValue)); 
+            telemetryService.IrisAsync(AdjustAndNormalizeCommandValue(commandValue)); 
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Specialized;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.Joystick.TelemetryCommands
@@ -48,7 +49,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
             double horizontalCommandValue = AdjustAndNormalizeCommandValue(_xAxisPosition);
             double verticalCommandValue = AdjustAndNormalizeCommandValue(_yAxisPosition);
 
-            telemetryService.Move(horizontalCommandValue, verticalCommandValue);
+            telemetryService.MoveAsync(horizontalCommandValue, verticalCommandValue);
         }
     }
 }

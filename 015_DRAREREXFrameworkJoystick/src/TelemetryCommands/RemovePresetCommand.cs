@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using DRAREREX.BusinessLayer.Contracts; 
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects; 
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.Framework.Contracts.CameraControl;
 using DRAREREX.Framework.Contracts.Joystick;
 
 namespace DRAREREX.Framework.Joystick.TelemetryCommands

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
         public override void Execute(ITelemetryServiceProxy telemetryService)
         {
             // The value is already scaled and clamped to -1..1.
-            telemetryService.Zoom(CommandValue);
+            telemetryService.ZoomAsync(CommandValue);
         }
     }
 }

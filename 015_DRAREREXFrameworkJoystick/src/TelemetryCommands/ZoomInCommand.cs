@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using DRAREREX.BusinessLayer.Contracts; 
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects; 
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.Framework.Contracts.CameraControl;
 using DRAREREX.Framework.Contracts.Joystick;
 
 namespace DRAREREX.Framework.Joystick.TelemetryCommands
@@ -28,7 +27,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
         {
             double zoomValue = IsPressed ? 1.0 : 0.0;
 
-            telemetryService.Zoom(AdjustAndNormalizeCommandValue(zoomValue));
+            telemetryService.ZoomAsync(AdjustAndNormalizeCommandValue(zoomValue));
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using DRAREREX.BusinessLayer.Contracts; 
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects; 
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.Framework.Contracts.CameraControl;
 using DRAREREX.Framework.Contracts.Joystick;
 
 namespace DRAREREX.Framework.Joystick.TelemetryCommands
@@ -29,7 +28,7 @@ namespace DRAREREX.Framework.Joystick.TelemetryCommands
             // -1 zooms out and 0 stops; the value is then scaled by the base class before sending.
             double zoomValue = IsPressed ? -1.0 : 0.0; 
 
-            telemetryService.Zoom(AdjustAndNormalizeCommandValue(zoomValue)); 
+            telemetryService.ZoomAsync(AdjustAndNormalizeCommandValue(zoomValue)); 
         }
     }
 }

@@ -3,7 +3,9 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
     using System;
     using System.Runtime.Serialization;
     using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+    using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.Utility;
+    using DRAREREX.Framework.UI.Utility;
 
     /// <summary>
     /// Specifies an alert timeout settings. 

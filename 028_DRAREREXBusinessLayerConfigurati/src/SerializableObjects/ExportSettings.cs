@@ -4,6 +4,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
     using System.IO;
     using System.Runtime.Serialization;
     using Contracts.Configuration.Settings;
+    using Contracts;
     using Framework.Utility;
 
     /// <summary>

@@ -7,6 +7,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.UI.Contracts.Controllers;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects

@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
 {

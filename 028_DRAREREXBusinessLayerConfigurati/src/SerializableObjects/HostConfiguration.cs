@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
 
 

@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using System;
 using System.Linq;
 
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
 using System.Runtime.Serialization;
 

@@ -2,7 +2,9 @@ using System;
 using System.Runtime.Serialization;
 
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
 {

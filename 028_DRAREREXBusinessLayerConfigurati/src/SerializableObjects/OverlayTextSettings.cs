@@ -5,7 +5,9 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
     using System.Drawing;
     using System.Runtime.Serialization;
     using Contracts.Configuration.Camera;
+    using Contracts;
     using Framework.Utility;
+    using Framework.UI.Utility;
 
     /// <summary>
     /// Represents settings of overlay text of camera.

@@ -3,6 +3,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
     using System;
     using System.Runtime.Serialization;
     using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+    using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.Utility;
 
     /// <summary>

@@ -6,8 +6,8 @@ using System.Security;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
-using DRAREREX.BusinessLayer.Configuration.SerializableObjects.SettingsVersioning;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using System.Globalization;
 

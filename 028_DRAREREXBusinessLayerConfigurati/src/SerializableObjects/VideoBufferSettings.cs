@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.Serialization;
 using System.Security;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 
 

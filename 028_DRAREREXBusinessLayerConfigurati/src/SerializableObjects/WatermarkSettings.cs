@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects

@@ -176,10 +176,10 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		/// </summary>
 		protected override IEnumerable<garvito.ru.InfraServer._New.SOffer> getOffers()
 		{
-			return new List<OfferBase>
+			return OfferBase.ConvertToOffers(new List<OfferBase>
 			{
 				new Offers.VideoSource("video", true, _origin, _config.source), 
-			}.ConvertToOffers(_objectName.ReplaceAccessPoint(String.Empty));
+			}, _objectName.ReplaceAccessPoint(String.Empty));
 		}
 
 		/// <summary>

@@ -112,7 +112,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         {
             // A single offer, rebuilt on each call from the current _origin and _data through the
             // subclass getter.
-            return new[] { SourceEndpointOffer.ConvertToOffer(_objectName) };
+            return new[] { OfferBase.ConvertToOffer(SourceEndpointOffer, _objectName) };
         }
 
         [Browsable(false)]
@@ -120,7 +120,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         {
             get
             {
-                return SourceEndpointOffer.ConstructAccessPoint(_objectName.ToString());
+                return OfferBase.ConstructAccessPoint(SourceEndpointOffer, _objectName.ToString());
             }
         }
 

@@ -97,6 +97,30 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             _dataSupplier = _data.Source;
         }
 
+        protected Detector2BaseUnit(string mediaOrigin, string mediaSource, string accessPoint, string driverName, Version driverVersion,
+                                    string typeName, string eventChannel, GuiClient.AdminClientHelper adminHelper,
+                                    ILicenseRestrictionCheckerInternal licenseCheckerInternal, TradingHelper trading, string parentsSource)
+            : base(true, accessPoint, adminHelper, adminHelper.ConfigContainer)
+        {
+            _trading = trading;
+            _licenseRestrictionChecker = licenseCheckerInternal;
+            VisualElements.CollectionChanged += visualElementsCollectionChanged;
+
+            // A new detector: the settings a loaded one reads from its config come from the arguments; customize
+            // needs the driver, version and detector name to find the type, and autoCreateVisualElements its factories.
+            _data.MediaOrigin = NamesConverter.Unqualify(mediaOrigin);
+            _data.Source = NamesConverter.Unqualify(mediaSource);
+            _data.Module = driverName;
+            _data.Version = driverVersion.ToString();
+            _data.Name = typeName;
+            _data.EventChannel = NamesConverter.Unqualify(eventChannel);
+            _data.AdditionalSource = parentsSource;
+            _dataSupplier = _data.Source;
+            customize();
+            autoCreateVisualElements();
+            SetDecimationPropertiesVisibility();
+        }
+
         private void SetDecimationPropertiesVisibility()
         {
             // показывать пропертя decimation только для детекторов типа Input

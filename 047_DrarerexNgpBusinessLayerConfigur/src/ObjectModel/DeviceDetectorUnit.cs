@@ -298,7 +298,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 		/// </summary>
 		public override string GetUid()
 		{
-			return OfferBase.ConstructAccessPoint(new DetectorEventSupplier(AccessPointIdentifierSuffix, String.Empty, true), NgpApplication.GetUid());
+			return OfferBase.ConstructAccessPoint(new DetectorEventSupplier(AccessPointIdentifierSuffix, String.Empty), NgpApplication.GetUid());
 		}
 
 		[Browsable(false)]

@@ -157,7 +157,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             {
                 var addressParam = DynamicPropertiesSerializeHelper.GetDetectorParams(this, BrowsableAttribute.Yes)
                     .FirstOrDefault(p => p.Name == ADDRESS_PROPERTY);
-                var pd = SafeTypeDescriptor.Find(this.GetDynamicProperties(), ADDRESS_PROPERTY);
+                var pd = SafeTypeDescriptor.Find(DynamicPropertiesTypeDescription.GetDynamicProperties(this), ADDRESS_PROPERTY);
                 if (addressParam != null && pd != null)
                 {
                     DynamicPropertiesSerializeHelper.SetValue(this, pd,

@@ -1800,7 +1800,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     {
                         ioConfigPropsToSend.Add(new _Property(
                             String.Format(META_OFFERS_CONFIG_CHANGED_FORMAT, ioConfig.id),
-                            new Any(new StructuredConfig.DrarerexParam(
+                            new Any(new garvito.ru.InfraServer.StructuredConfig.DrarerexParam(
                                 "bool",
                                 "1"))));
                     }

@@ -140,7 +140,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                         // type "application/x", and points at "<uid>/EventSupplier.a:b".
                         var data_source = new ApplicationDataSource(string.Format("{0}:{1}", differencer, short_app_name), video_source, string.Format("application/{0}", differencer), string.Format("{0}/EventSupplier.{1}", GetUid(), short_app_name));
                         data_source.origin = NamesConverter.Qualify(detector.ShortAppName) + string.Format("/SourceEndpoint.{0}", differencer);
-                        data_source.access_point = data_source.ConstructAccessPoint(_objectName.ToString());
+                        data_source.access_point = OfferBase.ConstructAccessPoint(data_source, _objectName.ToString());
                         // The magic field is set from the four characters 'F','R','E','E'.
                         data_source.magic = Utils.MakeFourcc('F', 'R', 'E', 'E');
                         offers.Add(data_source);

@@ -246,7 +246,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             // This reads VideoOrigins from the config, which is filled only when saving, so
             // cameras added since the last save are not sent. Three origins are sent as
             // "videoOrigins/source_0" to "videoOrigins/source_2".
-            foreach (string c in _config.Cfg.VideoOrigins._Data)
+            foreach (string c in _config.Cfg.VideoOrigins.Data)
             {
                 props.Add(new _Property(String.Format(VIDEO_ORIGINS_GROUP_FORMAT, index),
                     new Any(new DrarerexParam(@"string", c))));

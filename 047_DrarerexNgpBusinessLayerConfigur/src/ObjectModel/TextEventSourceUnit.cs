@@ -95,15 +95,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                     // throwing checker leaves Enabled unchanged because base.Enabled is set
                     // afterwards.
                     if (value)
-                        NgpApplication.LicenseRestrictionChecker.CheckFeatureRestriction(GetUid(), "TextChannel", 1);
+                        ((DeviceUnit)NgpApplication).LicenseRestrictionChecker.CheckFeatureRestriction(GetUid(), "TextChannel", 1);
                     else
-                        NgpApplication.LicenseRestrictionChecker.CheckFeatureRestriction(GetUid(), "TextChannel", -1);
+                        ((DeviceUnit)NgpApplication).LicenseRestrictionChecker.CheckFeatureRestriction(GetUid(), "TextChannel", -1);
 
                     base.Enabled = value;
                     var ngpApp = NgpApplication;
                     // The application stays enabled while any other text source or any non-text
                     // unit is still enabled.
-                    var isDigitalInputEnabled = NgpApplication.TextEventSources.Any(o => o.Id != Id && o.Enabled) ||  NgpApplication.AllUnitCollection.Any(o => !(o is TextEventSourceUnit) && o.Enabled);
+                    var isDigitalInputEnabled = ((DeviceUnit)NgpApplication).TextEventSources.Any(o => o.Id != Id && o.Enabled) ||  ((DeviceUnit)NgpApplication).AllUnitCollection.Any(o => !(o is TextEventSourceUnit) && o.Enabled);
                     // Turning this channel on always enables the application; turning it off
                     // disables the application only when nothing else is enabled.
                     ngpApp.Enabled = value ? value : isDigitalInputEnabled;

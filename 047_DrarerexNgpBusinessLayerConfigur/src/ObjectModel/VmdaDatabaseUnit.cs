@@ -191,7 +191,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 
         protected override IEnumerable<SOffer> getOffers()
         {
-            return new SOffer[] { (new Offers.VMDA_DB()).ConvertToOffer(_serviceName) };
+            return new SOffer[] { OfferBase.ConvertToOffer(new Offers.VMDA_DB(), _serviceName) };
         }
 
         #endregion Переопределения

@@ -4,6 +4,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest;
 using DRAREREX.System.MomentQuest.Contract.VideoChannel.Parameter;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 

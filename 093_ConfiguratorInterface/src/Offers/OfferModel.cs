@@ -120,6 +120,11 @@ namespace Offers
         /// </summary>
         [Property(Name = "codec", Mandatory = false)]
         public string codec;
+        /// <summary>
+        /// The channel's comment and its user-given id (as ServiceOffer's friendly_id)
+        /// </summary>
+        [Property(Mandatory = false, IsWideString = true)]
+        public string comment, friendly_id;
 
         #endregion
 
@@ -329,6 +334,12 @@ namespace Offers
     public class TextSource : MediaSource
     {
         /// <summary>
+        /// The object that takes this text stream (full object name)
+        /// </summary>
+        [Property(Name = "consumer", IsReference = true, Mandatory = false)]
+        public string Consumer;
+
+        /// <summary>
         /// Constructs a new instance of TextSource
         /// </summary>
         public TextSource()
@@ -412,6 +423,15 @@ namespace Offers
             this.magic = magic;
             data_supplier = dataSupplier;
         }
+
+        /// <summary>
+        /// Constructs a new instance of ApplicationDataSource whose data come from the given origin
+        /// </summary>
+        public ApplicationDataSource(string id, string dataSupplier, string mimetype, string origin)
+            : base(id, FriendlyNameFormatType.Extended, origin, mimetype)
+        {
+            data_supplier = dataSupplier;
+        }
     }
     #endregion
 
@@ -440,6 +460,18 @@ namespace Offers
         public TelemetryControl(string id)
             : base(id)
         { }
+
+        /// <summary>
+        /// The PTZ capabilities: flag bits per axis (1 continuous, 2 discrete, 4 direct, 8 one-push auto), speeds,
+        /// steps, direct-position ranges and the preset count
+        /// </summary>
+        [Property(Mandatory = false)]
+        public int supportsMoveFlags, supportsZoomFlags, supportsFocusFlags, supportsIrisFlags,
+            panSpeed, tiltSpeed, panStep, tiltStep, directPanMinPosition, directPanMaxPosition, directTiltMinPosition, directTiltMaxPosition,
+            zoomSpeed, zoomStep, directZoomMinPosition, directZoomMaxPosition, focusSpeed, focusStep, directFocusMinPosition, directFocusMaxPosition,
+            irisSpeed, irisStep, directIrisMinPosition, directIrisMaxPosition, maximumPresetCount;
+        [Property(Mandatory = false)]
+        public bool supportsPresetTour, supportsAreaZoom, supportsPointMove, discreteOverContinuous;
     }
 
     #endregion

@@ -1,6 +1,5 @@
 using System;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using Axiom.Drarerex;
 using Axiom.Math;
 
 namespace DRAREREX.System.Map.Contracts.Entities

@@ -7,5 +7,11 @@ namespace DRAREREX.Framework.UI.Contracts.Joystick
     {
         Down,
         None,
+        Single = 2,
+        RepeatWhilePressed = 4,
+        PressAndHold = 8,
+        Keyboard = 16,
+        PressedStateChanged = 32,
+        ValueChanged = 64,
     }
 }

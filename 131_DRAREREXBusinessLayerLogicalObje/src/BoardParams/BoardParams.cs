@@ -22,6 +22,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
 
         public bool HidePanel { get; set; }
 
+        public bool OpenLayoutFlag { get; set; }
+
         /// <summary>
         /// Base boards carry no event queries; the empty setter lets JSON deserialization assign
         /// the property without failing.

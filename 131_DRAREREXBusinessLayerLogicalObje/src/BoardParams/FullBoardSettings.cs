@@ -89,6 +89,11 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
                         };
                         break;
                 }
+
+                if (BoardParams != null)
+                {
+                    BoardParams.OpenLayoutFlag = @params.OpenLayoutOnEvent;
+                }
             }
 
             // Set even when Params is null, so the view state is always taken from the message.

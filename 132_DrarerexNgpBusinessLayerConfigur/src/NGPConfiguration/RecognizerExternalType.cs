@@ -5,6 +5,8 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
     /// </summary>
     public enum RecognizerExternalType
     {
-        FaceCubePlus = 0
+        FaceCubePlus = 0,
+        FaceRealtime = 1,
+        FaceCubePlus_v1 = 2
     }
 }

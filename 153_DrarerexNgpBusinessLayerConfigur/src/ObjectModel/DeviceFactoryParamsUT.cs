@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using DRAREREX.BusinessLayer.NGP;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
 using NUnit.Framework;
 
@@ -25,7 +25,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest.ObjectMode
             _factoryParams = new IpintImpl.ObjectModel.DeviceFactoryParams();
             // The descriptor wraps the same params object the tests change, so a later Status
             // change shows in the read-only state fetched here.
-            var usedSettings = new SettingsTypeDescriptor(new Settings(_factoryParams));
+            var usedSettings = SettingsTypeDescriptor.Create(new Settings(_factoryParams));
 
             _displayNameProperty = usedSettings.GetProperties()["DisplayName"];
             Assert.IsNotNull(_displayNameProperty);

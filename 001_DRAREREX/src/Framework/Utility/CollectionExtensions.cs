@@ -172,5 +172,32 @@ namespace DRAREREX.Framework.Utility
         {
             return collection.Concat(new T[] { value });
         }
+
+        /// <summary>
+        /// A sequence of the one item.
+        /// </summary>
+        public static IEnumerable<T> Yield<T>(this T item)
+        {
+            yield return item;
+        }
+
+        /// <summary>
+        /// The items from the last to the first, read by index as the loop goes.
+        /// </summary>
+        public static IEnumerable<T> CreateReverseIterator<T>(this IList<T> list)
+        {
+            for (var i = list.Count - 1; i >= 0; --i)
+            {
+                yield return list[i];
+            }
+        }
+
+        /// <summary>
+        /// HashCodeUtility.GetHashForObjects called on the array.
+        /// </summary>
+        public static int GetHashForObjects(this object[] args)
+        {
+            return HashCodeUtility.GetHashForObjects(args);
+        }
     }
 }

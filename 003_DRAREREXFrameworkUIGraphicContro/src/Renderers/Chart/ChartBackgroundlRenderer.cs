@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Chart;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Resources;
 using DRAREREX.Framework.Utility;
 using OpenTK.Graphics.OpenGL;
 

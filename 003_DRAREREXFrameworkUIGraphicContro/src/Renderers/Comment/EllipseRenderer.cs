@@ -1,5 +1,4 @@
 using System.Drawing;
-using DRAREREX.Framework.UI.GraphicControls.Convertors;
 using DRAREREX.Framework.Utility;
 using OpenTK.Graphics.OpenGL;
 using Point = System.Drawing.Point;
@@ -14,7 +13,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Comment
     {
         private int _glListId = -1;
 
-        public void Draw(Ellips ellips, ushort mask, Color firstColor, Color secondColor, int lineWidth, bool isMasked)
+        public void Draw(Ellipse ellips, ushort mask, Color firstColor, Color secondColor, int lineWidth, bool isMasked)
         {
             if (ellips == null)
                 return;

@@ -3,7 +3,6 @@ using System.Drawing;
 
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive.Interactive;
 
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPrimitive
 {

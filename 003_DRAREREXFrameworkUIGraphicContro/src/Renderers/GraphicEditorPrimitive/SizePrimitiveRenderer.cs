@@ -73,9 +73,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
                 return Rectangle.Empty;
             }
             
-            var left = System.Math.Min(first.X, second.X);
-            var right = System.Math.Max(first.X, second.X);
-            var bottom = System.Math.Max(first.Y, second.Y);
+            var left = global::System.Math.Min(first.X, second.X);
+            var right = global::System.Math.Max(first.X, second.X);
+            var bottom = global::System.Math.Max(first.Y, second.Y);
             // The label is centred horizontally and sits on the inside of the lower edge. For
             // example, a left edge at 100, a right edge at 200 and a width of 40 give x = 130.
             var x = left + ((right - left) / 2) - (textTexture.OriginalImageSize.Width / 2);

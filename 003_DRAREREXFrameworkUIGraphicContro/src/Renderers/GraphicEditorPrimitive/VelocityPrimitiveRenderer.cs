@@ -85,21 +85,21 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
         private static float calculateAngleRotate(Point first, Point second)
         {
             // The angle is in degrees, measured in screen coordinates where y grows downward.
-            return (float)(System.Math.Atan2(dy(first, second), 
-                dx(first, second)) * 180 / System.Math.PI);
+            return (float)(global::System.Math.Atan2(dy(first, second), 
+                dx(first, second)) * 180 / global::System.Math.PI);
         }
 
         private Rectangle calculateTextRect(Point first,  Point second)
         {
             // dist is half the segment length, so the label is placed at the midpoint and offset
             // perpendicular by the text height.
-            var dist = (float)System.Math.Sqrt(dx(first, second) * dx(first, second) + dy(first, second) * dy(first, second)) / 2;
+            var dist = (float)global::System.Math.Sqrt(dx(first, second) * dx(first, second) + dy(first, second) * dy(first, second)) / 2;
             
             var center = VideoHelper.GetPointAtLineSegmentPerpendicular(first, second, dist, 
                 textTexture.OriginalImageSize.Height);
 
-            return new Rectangle(new Point(System.Convert.ToInt32(center.X),
-                System.Convert.ToInt32(center.Y)),
+            return new Rectangle(new Point(global::System.Convert.ToInt32(center.X),
+                global::System.Convert.ToInt32(center.Y)),
                 textTexture.OriginalImageSize);
         }
 

@@ -118,20 +118,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.StatusButton
             // each band passed adds that edge's corner.
             if (degreeFillValue <= 45)
             {
-                coords.Add(new PointF((float)(0.5f + 0.5f * System.Math.Tan(MathHelper.ConvertDegreesToRadians(degree))), 0));
+                coords.Add(new PointF((float)(0.5f + 0.5f * global::System.Math.Tan(MathHelper.ConvertDegreesToRadians(degree))), 0));
             }
             if (degreeFillValue > 45)
             {
                 coords.Add(new PointF(1.0f, 0));
                 if (degreeFillValue <= 135)
                 {
-                    coords.Add(new PointF(1.0f, (float)(0.5f + 0.5f * System.Math.Tan(MathHelper.ConvertDegreesToRadians(degree - 90)))));
+                    coords.Add(new PointF(1.0f, (float)(0.5f + 0.5f * global::System.Math.Tan(MathHelper.ConvertDegreesToRadians(degree - 90)))));
                 }
             }
             if (degreeFillValue > 135)
             {
                 coords.Add(new PointF(1.0f, 1.0f));
-                coords.Add(new PointF((float)(0.5f + 0.5f * System.Math.Tan(MathHelper.ConvertDegreesToRadians(180 - degree))), 1.0f));
+                coords.Add(new PointF((float)(0.5f + 0.5f * global::System.Math.Tan(MathHelper.ConvertDegreesToRadians(180 - degree))), 1.0f));
             }
 
             return coords;
@@ -153,20 +153,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.StatusButton
             coords.Add(new PointF(0.5f, 1));
             if (degreeFillValue <= 225)
             {
-                coords.Add(new PointF((float)(0.5f - 0.5f * System.Math.Tan(MathHelper.ConvertDegreesToRadians(degreeFillValue - 180))), 1));
+                coords.Add(new PointF((float)(0.5f - 0.5f * global::System.Math.Tan(MathHelper.ConvertDegreesToRadians(degreeFillValue - 180))), 1));
             }
             if (degreeFillValue > 225)
             {
                 coords.Add(new PointF(0, 1));
                 if (degreeFillValue <= 315)
                 {
-                    coords.Add(new PointF(0, (float)(0.5f - 0.5f * System.Math.Tan(MathHelper.ConvertDegreesToRadians(degreeFillValue - 270)))));
+                    coords.Add(new PointF(0, (float)(0.5f - 0.5f * global::System.Math.Tan(MathHelper.ConvertDegreesToRadians(degreeFillValue - 270)))));
                 }
             }
             if (degreeFillValue > 315)
             {
                 coords.Add(new PointF(0, 0));
-                coords.Add(new PointF((float)(0.5f - 0.5f * System.Math.Tan(MathHelper.ConvertDegreesToRadians(360 - degreeFillValue))), 0));
+                coords.Add(new PointF((float)(0.5f - 0.5f * global::System.Math.Tan(MathHelper.ConvertDegreesToRadians(360 - degreeFillValue))), 0));
             }
 
             return coords;

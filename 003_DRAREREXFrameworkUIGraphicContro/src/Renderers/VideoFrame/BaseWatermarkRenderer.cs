@@ -5,7 +5,7 @@ using DRAREREX.BusinessLayer.Utility.Watermarks;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Renderer;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using OpenTK.Graphics.OpenGL;
@@ -99,7 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
 
             GL.PushMatrix();
             GL.Enable(EnableCap.Blend);
-            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
             OpenGLHelper.EnableTexture2D();
             GL.Color4(1f, 1f, 1f, 1f);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.MomentQuest.Model.Contract.Criterion.Parameters;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.BusinessLayer;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;

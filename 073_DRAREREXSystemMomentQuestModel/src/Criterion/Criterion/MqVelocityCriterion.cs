@@ -3,7 +3,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
-using DRAREREX.System.MomentQuest.Model.Contract.Criterion.Parameters;
 using DRAREREX.BusinessLayer.Contracts;
 
 namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion

@@ -6,6 +6,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
 {
     using global::System;
     using Framework.Utility;
+    using Framework.BaseUtils.Logging;
 
     /// <summary>
     /// Colour filter made of one or more hue, saturation and brightness range sets. Data written in

@@ -6,6 +6,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
     using global::System.Linq;
     using global::System.Runtime.Serialization;
     using Framework.Utility;
+    using Framework.UI.Utility;
 
     /// <summary>
     /// Movement direction filter given as angle sectors in degrees. Each pair is a start and end

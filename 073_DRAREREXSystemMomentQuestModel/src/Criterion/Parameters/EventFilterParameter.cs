@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.MomentQuest.Model.Interfaces;
 using DRAREREX.BusinessLayer.Contracts;
 
 namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters

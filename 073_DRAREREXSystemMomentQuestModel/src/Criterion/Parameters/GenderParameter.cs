@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 
 using DRAREREX.Framework.Utility;
 
-using DRAREREX.System.MomentQuest.Model.Interfaces;
 
 namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
 {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Norvivio.Bl.Vmda;
 using DRAREREX.Framework.Utility;
 
-using DRAREREX.System.MomentQuest.Model.Interfaces;
 
 namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
 {
@@ -17,8 +16,9 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
     {
         public ObjectTypeParameter()
         {
-            // The default object type applies only to new instances.
-            _objectType = Norvivio.Bl.Vmda.ObjectType.OT_Vmda;
+            // The default object type applies only to new instances: no particular type, so any
+            // tracked object matches.
+            _objectType = Norvivio.Bl.Vmda.ObjectType.Unspecified;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Norvivio.Bl.Vmda;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.System.Logging;
 using DRAREREX.System.MomentQuest.Contract.Criterion;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using DRAREREX.System.MomentQuest.Model.Criterion.QueryBuilders;

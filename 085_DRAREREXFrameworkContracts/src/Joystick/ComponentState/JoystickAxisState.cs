@@ -11,5 +11,7 @@ namespace DRAREREX.Framework.Contracts.Joystick.ComponentState
         public JoystickAxisState(int axisNumber, float position, bool isChanged)
             : base(axisNumber, position, isChanged)
         {}
+
+        public new float Value => (float)base.Value;
     }
 }

@@ -11,5 +11,7 @@ namespace DRAREREX.Framework.Contracts.Joystick.ComponentState
         public JoystickButtonState(int buttonNumber, bool isPressed, bool isChanged)
             : base(buttonNumber, isPressed, isChanged)
         { }
+
+        public new bool Value => (bool)base.Value;
     }
 }

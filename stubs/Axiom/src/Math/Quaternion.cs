@@ -21,6 +21,21 @@ namespace Axiom.Math
             this.z = z;
         }
 
+        /// <summary>
+        /// Rotates the vector: v + 2w(q x v) + 2 q x (q x v), q being the vector part.
+        /// </summary>
+        public static Vector3 operator *(Quaternion rotation, Vector3 vector)
+        {
+            double qx = rotation.x, qy = rotation.y, qz = rotation.z, qw = rotation.w;
+            double tx = 2 * (qy * vector.z - qz * vector.y);
+            double ty = 2 * (qz * vector.x - qx * vector.z);
+            double tz = 2 * (qx * vector.y - qy * vector.x);
+            return new Vector3(
+                new Real(vector.x + qw * tx + (qy * tz - qz * ty)),
+                new Real(vector.y + qw * ty + (qz * tx - qx * tz)),
+                new Real(vector.z + qw * tz + (qx * ty - qy * tx)));
+        }
+
         public bool Equals(Quaternion other) => w.Equals(other.w) && x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
 
         public override bool Equals(object obj) => obj is Quaternion other && Equals(other);

@@ -15,7 +15,7 @@ namespace Axiom.Math
 
         public static explicit operator Real(double value) => new Real(value);
 
-        public static explicit operator Real(float value) => new Real(value);
+        public static implicit operator Real(float value) => new Real(value);
 
         public static implicit operator Real(int value) => new Real(value);
 

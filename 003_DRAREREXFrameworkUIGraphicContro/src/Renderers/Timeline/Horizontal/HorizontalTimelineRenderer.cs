@@ -98,7 +98,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Horizo
 			}
 
 			DateTime @begin = firstSegment.Range.Begin;
-			return @begin.ToString(string.Format("d MMM {0}", System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern));
+			return @begin.ToString(string.Format("d MMM {0}", global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern));
 		}
 		
 		static void drawSelection(IHorizontalTimeline timeline)
@@ -359,8 +359,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Horizo
 			if (_textureWidthLongTimeWithDays == 0)
 			{
 				string longTimeWithDaysString = DateTime.MaxValue.ToString(
-					string.Format("{0} {1}", System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.MonthDayPattern,
-						System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern));
+					string.Format("{0} {1}", global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.MonthDayPattern,
+						global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern));
 				var longTimeWithDaysSize = MeasureText(longTimeWithDaysString, font, TextFormatFlags.Default);
 				_textureWidthLongTimeWithDays = longTimeWithDaysSize.Width;
 			}
@@ -389,7 +389,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Horizo
 				return range.End.GetLongTimePreview();
 			}
 
-		    return range.End.ToString(string.Format("d MMM {0}", System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern));
+		    return range.End.ToString(string.Format("d MMM {0}", global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern));
 		}
 
 		void loadWithoutArchiveHoles(IHorizontalTimeline timeline)

@@ -5,6 +5,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Rollback;
+using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Utility;
 using OpenTK.Graphics.OpenGL;
 

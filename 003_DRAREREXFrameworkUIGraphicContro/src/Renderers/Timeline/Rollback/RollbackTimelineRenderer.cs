@@ -3,6 +3,7 @@ using System.Drawing;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Rollback;
 using OpenTK.Graphics.OpenGL;
 

@@ -40,8 +40,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 			// The texture must be bound first, because TexParameter acts on the currently bound
 			// texture of that target.
 			texture.Bind();
-			var maxAnisotropy = GL.GetInteger(GetPName.MaxTextureMaxAnisotropyExt);
-			GL.TexParameter(texture.TextureTarget, TextureParameterName.TextureMaxAnisotropyExt, maxAnisotropy);
+			var maxAnisotropy = GL.GetInteger((GetPName)ExtTextureFilterAnisotropic.MaxTextureMaxAnisotropyExt);
+			GL.TexParameter(texture.TextureTarget, (TextureParameterName)ExtTextureFilterAnisotropic.TextureMaxAnisotropyExt, maxAnisotropy);
 		}
 
 		/// <summary>

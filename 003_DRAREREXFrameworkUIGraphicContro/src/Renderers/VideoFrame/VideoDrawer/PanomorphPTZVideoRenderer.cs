@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
         #region Overriden BasePanomorphModeVideoRenderer members
 
-        public override void RenderModel(System.Drawing.Rectangle videoRectangle)
+        public override void RenderModel(global::System.Drawing.Rectangle videoRectangle)
         {
             base.RenderModel(videoRectangle);
 

@@ -14,11 +14,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
 		#region Overriden BasePanomorphModeVideoRenderer members
 
-		public override void RenderModel(System.Drawing.Rectangle videoRectangle)
+		public override void RenderModel(global::System.Drawing.Rectangle videoRectangle)
 		{
 			base.RenderModel(videoRectangle);
 
-			System.Drawing.PointF pan = Wrapper.Dewarp.PanTilt;
+			global::System.Drawing.PointF pan = Wrapper.Dewarp.PanTilt;
 			double normalizedFov = Wrapper.Dewarp.RealFov * Wrapper.OutputVideoSize.Ratio();
 			// Rounded left and right image points
 			int startIndex = (int) Math.Floor((-pan.X - normalizedFov/2.0 + Math.PI/2.0)/Math.PI/2.0);

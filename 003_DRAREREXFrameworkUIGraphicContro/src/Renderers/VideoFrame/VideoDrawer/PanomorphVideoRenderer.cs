@@ -78,8 +78,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
             if (OpenGlCapabilitiesChecker.AnisotropicFilterSupported)
             {
-                var maxAnisotropy = GL.GetInteger(GetPName.MaxTextureMaxAnisotropy);
-                GL.TexParameter(texture.TextureTarget, TextureParameterName.TextureMaxAnisotropy, maxAnisotropy);
+                var maxAnisotropy = GL.GetInteger((GetPName)ExtTextureFilterAnisotropic.MaxTextureMaxAnisotropyExt);
+                GL.TexParameter(texture.TextureTarget, (TextureParameterName)ExtTextureFilterAnisotropic.TextureMaxAnisotropyExt, maxAnisotropy);
             }
 
             // The bottom-left corner is converted to root-pane coordinates and the Y axis flipped,

@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
             _shouldUpdateArrays = true;
         }
 
-        private void stitching_VertexDataUpdated(object sender, System.EventArgs e)
+        private void stitching_VertexDataUpdated(object sender, global::System.EventArgs e)
         {
             _shouldUpdateArrays = true;
         }
@@ -47,8 +47,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
             {
                 // Maximum anisotropy is applied every draw because the texture object may differ
                 // from frame to frame.
-                var maxAnisotropy = GL.GetInteger(GetPName.MaxTextureMaxAnisotropy);
-                GL.TexParameter(texture.TextureTarget, TextureParameterName.TextureMaxAnisotropy, maxAnisotropy);
+                var maxAnisotropy = GL.GetInteger((GetPName)ExtTextureFilterAnisotropic.MaxTextureMaxAnisotropyExt);
+                GL.TexParameter(texture.TextureTarget, (TextureParameterName)ExtTextureFilterAnisotropic.TextureMaxAnisotropyExt, maxAnisotropy);
             }
 
             if (texture.TextureTarget == TextureTarget.TextureRectangleArb)
@@ -94,12 +94,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
             // Vertex2D is two position floats then two texture floats, so texture coordinates
             // start at byte 8 (2 floats of 4 bytes).
-            GL.TexCoordPointer(2, TexCoordPointerType.Float, sizeof(Vertex2D), (System.IntPtr) 8);
+            GL.TexCoordPointer(2, TexCoordPointerType.Float, sizeof(Vertex2D), (global::System.IntPtr) 8);
             // Position pointer
-            GL.VertexPointer(2, VertexPointerType.Float, sizeof(Vertex2D), new System.IntPtr(0));
+            GL.VertexPointer(2, VertexPointerType.Float, sizeof(Vertex2D), new global::System.IntPtr(0));
             // The index count is read from the live mesh, so it has to match what was last
             // uploaded; a data update is not drawn until the next upload.
-            GL.DrawElements(PrimitiveType.TriangleStrip, Frame.StitchingModel.Mesh.Indices.Length, DrawElementsType.UnsignedInt, System.IntPtr.Zero);
+            GL.DrawElements(PrimitiveType.TriangleStrip, Frame.StitchingModel.Mesh.Indices.Length, DrawElementsType.UnsignedInt, global::System.IntPtr.Zero);
         }
 
         private unsafe void loadDrawArrays()
@@ -110,9 +110,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
             Vertex2D[] vertices = Frame.StitchingModel.Mesh.Vertices;
             int[] indices     = Frame.StitchingModel.Mesh.Indices;
-            GL.BufferData(BufferTarget.ArrayBuffer, (System.IntPtr) (vertices.Length * sizeof(Vertex2D)), vertices, BufferUsageHint.StaticDraw);
+            GL.BufferData(BufferTarget.ArrayBuffer, (global::System.IntPtr) (vertices.Length * sizeof(Vertex2D)), vertices, BufferUsageHint.StaticDraw);
             // Indices are uploaded as 32-bit values to match UnsignedInt in the draw call.
-            GL.BufferData(BufferTarget.ElementArrayBuffer, (System.IntPtr) (indices.Length * sizeof(uint)), indices, BufferUsageHint.StaticDraw);
+            GL.BufferData(BufferTarget.ElementArrayBuffer, (global::System.IntPtr) (indices.Length * sizeof(uint)), indices, BufferUsageHint.StaticDraw);
 
             _shouldUpdateArrays = false;
         }

@@ -6,7 +6,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.Common.Model;
 using DRAREREX.System.Contracts;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 

@@ -3,7 +3,6 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
-using DRAREREX.System.Common.Model;
 using DRAREREX.System.Contracts;
 using DRAREREX.System.MomentQuest.Contract.Controller;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;

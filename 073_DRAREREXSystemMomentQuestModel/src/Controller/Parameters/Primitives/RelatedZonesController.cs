@@ -2,7 +2,6 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
-using DRAREREX.System.Common.Model;
 using DRAREREX.System.Contracts;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 

@@ -12,6 +12,20 @@ namespace Norvivio.Bl.Bookmarks
     public sealed partial class Bookmark
     {
         /// <summary>
+        /// Name of the domain the bookmark was read from. It is not a field of the message, so a
+        /// copy made with the message's copy constructor takes it over by hand.
+        /// </summary>
+        public string Domain { get; set; }
+
+        /// <summary>
+        /// Marks the bookmark as read from the given domain.
+        /// </summary>
+        public void Update(string domain)
+        {
+            Domain = domain;
+        }
+
+        /// <summary>
         /// When the bookmark was made (CreationTime).
         /// </summary>
         public Google.Protobuf.WellKnownTypes.Timestamp Created => CreationTime;

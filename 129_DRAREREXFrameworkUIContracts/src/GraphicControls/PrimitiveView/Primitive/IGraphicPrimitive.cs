@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitiv
     /// <summary>
     /// Zone, line or mask drawn over video that the user can edit with the mouse.
     /// </summary>
-    public interface IGraphicPrimitive : DRAREREX.Framework.Utility.CustomUIA.IUIAProviderSupport
+    public interface IGraphicPrimitive : DRAREREX.Framework.Utility.CustomUIA.IUIAProviderSupport, IDisposable
     {
         string DisplayName { get; }
         /// <summary>

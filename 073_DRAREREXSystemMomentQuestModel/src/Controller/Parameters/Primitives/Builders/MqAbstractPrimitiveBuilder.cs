@@ -11,7 +11,7 @@ namespace DRAREREX.System.MomentQuest.Model.Controller.Parameters.Primitives.Bui
     /// </summary>
     public class MqAbstractPrimitiveBuilder<T> : AbstractPrimitiveBuilder<T> where T : class
     {
-        protected MqAbstractPrimitiveBuilder(T businessObject, IGraphicControlsFactory factory, IVideoFrameDrawingArea drawingArea, IPrimitiveViewStyle style) : base(businessObject, factory, drawingArea, "", style)
+        protected MqAbstractPrimitiveBuilder(T businessObject, IGraphicControlsFactory factory, IVideoFrameDrawingArea drawingArea, IPrimitiveViewStyle style) : base(businessObject, factory, drawingArea, "", style, false)
         {
         }
 

@@ -1,4 +1,5 @@
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using System.Drawing;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
@@ -14,8 +15,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
     {
         #region Export Settings
 
-        ExportSettings.EOutputFormat VideoFormat { get; set; }
-        ExportSettings.EOutputFormat SnapshotFormat { get; set; }
+        EOutputFormat VideoFormat { get; set; }
+        EOutputFormat SnapshotFormat { get; set; }
 
         /// <summary>
         /// Maximum size of each exported video file, in megabytes.
@@ -56,7 +57,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         RectangleF PDFSnapshotPosition { get; set; }
         Font PDFTextFont { get; set; }
         Color PDFTextColor { get; set; }
-        ExportSettings.EPdfLayout PDFLayout { get; set; }
+        EPdfLayout PDFLayout { get; set; }
 
         #endregion
 

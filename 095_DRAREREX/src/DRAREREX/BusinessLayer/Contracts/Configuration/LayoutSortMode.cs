@@ -13,6 +13,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// <summary>
         /// This mode means sorting by names of the server-based layouts.
         /// </summary>
-        ByName
+        ByName,
+
+        /// <summary>
+        /// Sorting by names, with the groups of a level (names split at '\') before its layouts.
+        /// </summary>
+        ByNameWithHierarchy
     }
 }

@@ -27,7 +27,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// <summary>
         /// Only the record's key and revision are taken; Value stays at default.
         /// </summary>
-        public StorageNode(garvito.ngp.BusinessLayer.SharedKeyValue.Record record)
+        public StorageNode(SharedStorage.Record record)
            : this(record.Key, record.Revision)
         {
         }

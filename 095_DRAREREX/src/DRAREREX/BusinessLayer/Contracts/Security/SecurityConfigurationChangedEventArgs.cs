@@ -8,6 +8,6 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
 	/// </summary>
 	public class SecurityConfigurationChangedEventArgs : EventArgs
     {
-        public SecurityChangeReason Reason { get; set; }
+        public SecurityChange Reason { get; set; }
     }
 }

@@ -13,6 +13,11 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         bool HidePanel { get; set; }
 
         /// <summary>
+        /// Opens the board's layout when an event the board shows comes in.
+        /// </summary>
+        bool OpenLayoutFlag { get; set; }
+
+        /// <summary>
         /// Event filters applied to the board.
         /// </summary>
         IEnumerable<EventFilterQuery> EventQueries { get; }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
-using Norvivio.Bl.Contracts.ExportProto;
 using Norvivio.Bl.Domain;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Mmexport;
@@ -14,6 +13,7 @@ using Norvivio.Bl.Primitive;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl
 {

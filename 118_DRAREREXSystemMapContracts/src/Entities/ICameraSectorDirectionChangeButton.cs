@@ -1,0 +1,9 @@
+namespace DRAREREX.System.Map.Contracts.Entities
+{
+    /// <summary>
+    /// Button dragged to turn a camera sector.
+    /// </summary>
+    public interface ICameraSectorDirectionChangeButton : ICameraSectorChangeButton
+    {
+    }
+}

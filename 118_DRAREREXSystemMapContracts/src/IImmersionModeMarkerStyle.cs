@@ -1,0 +1,9 @@
+namespace DRAREREX.System.Map.Contracts
+{
+    /// <summary>
+    /// Style of an immersion-mode marker.
+    /// </summary>
+    public interface IImmersionModeMarkerStyle : IMarkerEntityStyle
+    {
+    }
+}

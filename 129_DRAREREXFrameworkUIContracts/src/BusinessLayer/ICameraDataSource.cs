@@ -1,0 +1,9 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration
+{
+    /// <summary>
+    /// Filtered, paged stream of the cameras of the domain, as the camera pickers read it.
+    /// </summary>
+    public interface ICameraDataSource : IComponentDataSource
+    {
+    }
+}

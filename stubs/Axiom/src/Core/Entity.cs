@@ -1,0 +1,7 @@
+// Stand-in for Axiom.Core.Entity of the Axiom 3D engine: a mesh instance placed in a scene. Plain: no rendering here.
+namespace Axiom.Core
+{
+    public class Entity
+    {
+    }
+}

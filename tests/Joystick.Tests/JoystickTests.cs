@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Linq;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.Contracts.Joystick;
+using DRAREREX.Framework.Contracts.Joystick.ComponentState;
+using DRAREREX.Framework.Joystick;
+using DRAREREX.Framework.Joystick.Configuration;
+using DRAREREX.Framework.Joystick.HkConfiguration;
+using DRAREREX.Framework.Joystick.HotKeyComands;
+using DRAREREX.Framework.Joystick.HotKeyComands.LiveVideoCommands.Telemetry;
+using DRAREREX.Framework.Joystick.StandardJoystick;
+using DRAREREX.Framework.UI.Contracts.Joystick;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using Moq;
+using NUnit.Framework;
+
+namespace Joystick.Tests
+{
+    public class JoystickTests
+    {
+        [Test]
+        public void MappedAxesMoveTheCameraScaledAndClampedWhileAnUnchangedAxisSendsNothing()
+        {
+            var mapping = XDocument.Parse(
+                "<telemetryJoystickMapping>" +
+                "<command name='Move'><param name='XAxis' value='0'/><param name='YAxis' value='1'/><param name='Sensitivity' value='1.5'/></command>" +
+                "<command name='Zoom'><param name='Axis' value='2'/></command>" +
+                "</telemetryJoystickMapping>");
+            var configuration = new JoystickConfigurationParser().Parse(mapping);
+            var state = new JoystickState(0, new JoystickButtonState[0], new[]
+            {
+                new JoystickAxisState(0, 0.6f, true),
+                new JoystickAxisState(1, -0.8f, true),
+                new JoystickAxisState(2, 0.5f, false)
+            });
+            var proxy = new Mock<ITelemetryServiceProxy>();
+
+            foreach (var command in configuration.GetCommands(state))
+            {
+                command.SetParameters(state);
+                command.Execute(proxy.Object);
+            }
+
+            proxy.Verify(p => p.MoveAsync(It.Is<double>(x => Math.Abs(x - 0.9) < 1e-6), -1.0), Times.Once);
+            proxy.Verify(p => p.ZoomAsync(It.IsAny<double>()), Times.Never);
+        }
+
+        [Test]
+        public void HotKeySettingsComeBackFromTheirFile()
+        {
+            var builder = new HkCommandBuilder();
+            ServiceLocator.RegisterInstance(builder);
+            var path = Path.GetTempFileName();
+            try
+            {
+                var zoomIn = builder.GetInstance<DiscreteZoomIn>();
+                zoomIn.Sensitivity = 0.5;
+                var hotKeys = new Dictionary<IHotKeyCommand, IHotKeyCode>
+                {
+                    { zoomIn, new JoystickPressedKeyCode("A2+") },
+                    { new MacroCommand("m1", "Macro", "domain"), new JoystickPressedKeyCode("B3B1") }
+                };
+                HotKeysConfigurationParser.SaveConfiguration(new HotKeyDeviceInfo("Pad:1", "StandartJoystick", hotKeys), path);
+                zoomIn.Sensitivity = 2;
+
+                HotKeysConfigurationParser.LoadConfigurationFromFile(path, out var loaded, out var deviceTypeName);
+
+                Assert.That(deviceTypeName, Is.EqualTo("StandartJoystick"));
+                Assert.That(loaded[zoomIn].ToString(), Is.EqualTo("A2+"));
+                Assert.That(zoomIn.Sensitivity, Is.EqualTo(0.5));
+                Assert.That(loaded[new MacroCommand("m1", null, "domain")].ToString(), Is.EqualTo("B3B1"));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(builder);
+                File.Delete(path);
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Drawing;
+using System.Linq;
+using DRAREREX.System.MomentQuest.Model.Criterion.Builder;
+using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
+using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
+using NUnit.Framework;
+
+namespace MomentQuest.Tests
+{
+    /// <summary>
+    /// A saved or edited search works on a copy of its criterion, made through the criterion's
+    /// own serialization.
+    /// </summary>
+    public class CriterionCloneTests
+    {
+        [Test]
+        public void CloneOfMoveInZoneCriterionKeepsTheZoneAndIsSeparate()
+        {
+            var criterion = new MoveInZoneCriterionBuilder().Build();
+            var zone = criterion.Parameters.OfType<PolygonParameter>().Single();
+            zone.Vertices = new[] { new PointF(0.1f, 0.1f), new PointF(0.9f, 0.1f), new PointF(0.5f, 0.8f) };
+
+            var clone = criterion.Clone();
+
+            Assert.That(clone, Is.InstanceOf<MoveInZoneCriterion>());
+            var clonedZone = clone.Parameters.OfType<PolygonParameter>().Single();
+            Assert.That(clonedZone, Is.Not.SameAs(zone));
+            Assert.That(clonedZone.Vertices, Is.EqualTo(zone.Vertices));
+            Assert.That(clonedZone.Enabled && clonedZone.IsVisible, Is.True);
+            Assert.That(clone.Parameters.Select(p => p.GetType()), Is.EqualTo(criterion.Parameters.Select(p => p.GetType())));
+        }
+    }
+}
