@@ -46,6 +46,8 @@ namespace DRAREREX.Application.CmdTool
 
         public int StartMonitorIndex { get; }
 
+        public int RestApiPort { get; }
+
         public int AnimationTimerInterval { get; }
 
         /// <summary>

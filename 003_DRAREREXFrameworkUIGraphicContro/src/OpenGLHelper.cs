@@ -71,7 +71,38 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 
 			EnableTexture2D();
 		}
-		public static void DrawCircle(Single x, Single y, Single radius, Color color, Boolean fill)
+		/// <summary>
+		/// The part of the circle from startAngle through sweepAngle (radians, the direction of
+		/// DrawEllipse), with the ellipse's spacing of 50 vertices a full turn; filled as a sector.
+		/// </summary>
+		public static void DrawArc(Single x, Single y, Single radius, Single startAngle, Single sweepAngle, Color color, Boolean fill)
+		{
+			DisableTexture2D();
+			if (fill)
+			{
+				GL.Begin(PrimitiveType.TriangleFan);
+				SetColor4(color);
+				GL.Vertex2(x, y);
+			}
+			else
+			{
+				GL.Begin(PrimitiveType.LineStrip);
+				GL.Color3(color);
+			}
+
+			Int32 steps = Math.Max(1, (Int32)Math.Ceiling(Math.Abs(sweepAngle) * 50 / (2 * Math.PI)));
+			for (Int32 i = 0; i <= steps; i++)
+			{
+				float radian = startAngle + sweepAngle * i / steps;
+				GL.Vertex2(x + Math.Cos(radian) * radius, y + Math.Sin(radian) * radius);
+			}
+
+			GL.End();
+
+			EnableTexture2D();
+		}
+
+		public static void DrawCircle(Single x, Single y, Single radius, Color color, Boolean fill = true)
 		{
 			DrawEllipse(x, y, radius, radius, color, fill);
 		}
@@ -342,7 +373,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 		}
 
 		public static void DrawPerpendicularDashedArrow(UInt16 dashMask, Size drawingArea, PointF segmentBegin, PointF segmentEnd,
-			Color primaryColor, Color secondaryColor, Int32 lineWidth, float arrowDashLengthX, float arrowDashLenghtY)
+			Color primaryColor, Color secondaryColor, Int32 lineWidth, float arrowDashLengthX = ARROW_DASH_LENGTH_X, float arrowDashLenghtY = ARROW_DASH_LENGTH_Y)
 		{
 			PointF arrowStart;
 			PointF arrowEnd;
@@ -352,7 +383,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 		}
 
 		public static void DrawArrow(UInt16 dashMask, Size drawingAreaSize, PointF arrowStart, PointF arrowEnd,
-			Color primaryColor, Color secondaryColor, Int32 lineWidth, float arrowDashLengthX, float arrowDashLenghtY)
+			Color primaryColor, Color secondaryColor, Int32 lineWidth, float arrowDashLengthX = ARROW_DASH_LENGTH_X, float arrowDashLenghtY = ARROW_DASH_LENGTH_Y)
 		{
 			float drawingAreaWidth = drawingAreaSize.Width;
 			// Both barbs sit at the same distance along the shaft but on opposite sides, with the

@@ -19,6 +19,27 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
     /// </summary>
     public static class Wgl
     {
+        #region Constants
+
+        // Attribute names and values of the WGL_ARB_pixel_format, WGL_ARB_pbuffer and
+        // WGL_ARB_render_texture extensions (wglext.h), as PixelBuffer passes them.
+        public const int WGL_DRAW_TO_PBUFFER_ARB = 0x202D;
+        public const int WGL_ACCELERATION_ARB = 0x2003;
+        public const int WGL_SUPPORT_OPENGL_ARB = 0x2010;
+        public const int WGL_RED_BITS_ARB = 0x2015;
+        public const int WGL_GREEN_BITS_ARB = 0x2017;
+        public const int WGL_BLUE_BITS_ARB = 0x2019;
+        public const int WGL_ALPHA_BITS_ARB = 0x201B;
+        public const int WGL_FULL_ACCELERATION_ARB = 0x2027;
+        public const int WGL_PBUFFER_WIDTH_ARB = 0x2034;
+        public const int WGL_PBUFFER_HEIGHT_ARB = 0x2035;
+        public const int WGL_TEXTURE_FORMAT_ARB = 0x2072;
+        public const int WGL_TEXTURE_TARGET_ARB = 0x2073;
+        public const int WGL_TEXTURE_RGBA_ARB = 0x2076;
+        public const int WGL_TEXTURE_2D_ARB = 0x207A;
+
+        #endregion
+
         #region Public Methods and Operators
 
         [DllImport("opengl32.dll", EntryPoint = "wglDeleteContext", ExactSpelling = true)]

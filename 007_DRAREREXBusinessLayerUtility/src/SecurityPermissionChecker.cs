@@ -3,6 +3,7 @@ using System.Linq;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
@@ -66,11 +67,11 @@ public static class SecurityPermissionChecker
     {
         // Compares on the underlying integer values, so the access enum must stay ordered from
         // weaker to stronger rights.
-        return entity.IsNullOrEmpty() ? false : entity.Camera is { } camera && (int)camera.Access >= (int)access;
+        return entity.IsNullOrEmpty() ? false : entity.Camera is INblCamera camera && (int)camera.Access >= (int)access;
     }
     public static bool HasAnyCameraAccess(ICameraAdapter entity)
     {
-        return entity.IsNullOrEmpty() ? false : entity.Camera is { } camera && (int)camera.Access > 10;
+        return entity.IsNullOrEmpty() ? false : entity.Camera is INblCamera camera && (int)camera.Access > 10;
     }
 
 
@@ -168,7 +169,7 @@ public static class SecurityPermissionChecker
     public static bool CheckAccessAllowShowFaces()
     {
         // Either the feature right or the absence of a face restriction is enough to show faces.
-        return CheckFeatureAccessForMainDomain(EFeatureAccess.ShowFaceRecognitionPersonalData) ||
+        return CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessAllowShowFacesInLive) ||
                CheckAccessToFaceRecognitionPersonalData();
     }
 

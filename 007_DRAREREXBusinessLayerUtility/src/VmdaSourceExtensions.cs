@@ -37,7 +37,7 @@ public static class VmdaSourceExtensions
         // The right is read once per call, not per source. The Where filter is deferred until the
         // result is enumerated.
         var allowShowPrivacyVideo = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(
-            EFeatureAccess.ShowPrivacyVideo);
+            EFeatureAccess.FeatureAccessAllowShowPrivacyVideoInArchive);
 
         return sources.Where(s => shouldConnectVmdaSource(s, allowShowPrivacyVideo));
     }

@@ -24,5 +24,11 @@ namespace DRAREREX.Framework.UI.Utility
 				graphics.FillRectangle(brush, rect);
 			}
 		}
+
+		public static SystemDrawing.Point ToPoint(this SystemDrawing.PointF point)
+		{
+			// Rounding goes through MathHelper.Round rather than truncation.
+			return new SystemDrawing.Point(DRAREREX.Framework.Utility.MathHelper.Round(point.X), DRAREREX.Framework.Utility.MathHelper.Round(point.Y));
+		}
 	}
 }

@@ -355,11 +355,5 @@ namespace DRAREREX.Framework.UI.Utility
             projectionMatrix = new Matrix3((Real)projectionMatrx[0], (Real)projectionMatrx[1], (Real)projectionMatrx[2], (Real)projectionMatrx[3], (Real)projectionMatrx[4], (Real)projectionMatrx[5], (Real)projectionMatrx[6], (Real)projectionMatrx[7], (Real)projectionMatrx[8]);
             return calibrateError;
         }
-
-        public static Point ToPoint(this PointF point)
-        {
-            // Rounding goes through MathHelper.Round rather than truncation.
-            return new Point(MathHelper.Round(point.X), MathHelper.Round(point.Y));
-        }
     }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using DRAREREX.BusinessLayer.Contracts;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {

@@ -9,6 +9,7 @@ using DRAREREX.Framework.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {

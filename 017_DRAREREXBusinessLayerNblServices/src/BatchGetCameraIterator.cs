@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl.Domain;
-using Norvivio.Bl.Domain.DomainService;
+using static Norvivio.Bl.Domain.DomainService;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.DeadlineService;

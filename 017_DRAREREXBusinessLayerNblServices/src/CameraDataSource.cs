@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {
@@ -64,7 +65,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                                 if (!filterText.IsNullOrEmpty() && !camera.Identity.DisplayIdWithName.Contains(filterText))
                                     return false;
                                 if (_filterParams.WithVmdaOnly
-                                    && !camera.HasVmdaSourcesOfTypes(new[] {VmdaSourceType.Sdk}))
+                                    && !camera.HasVmdaSourcesOfTypes(new[] {VmdaSourceType.MDSDK}))
                                     return false;
                                 return predicate == null || predicate(camera);
                             });
@@ -120,7 +121,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                     {
                         // Only Delete actions are handled here; adds and updates arrive through
                         // the domain camera collection.
-                        if(cameraChangedEvent.Action == Norvivio.Bl.Events.CameraChangedEvent.Types.ChangeAction.Delete)
+                        if(cameraChangedEvent.Action == Norvivio.Bl.Events.CameraChangedEvent.Types.ChangeAction.Removed)
                             _sourceCache.RemoveKey(cameraChangedEvent.Id);
                     }),
 

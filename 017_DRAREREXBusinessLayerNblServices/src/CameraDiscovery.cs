@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// </summary>
         public static ListCameraIterator List(IRootContainer root, string filter = "", bool strippedInfo = false, int pageSize = 0, CancellationToken token = default)
         {
-            return List(root, System.Array.Empty<string>(), filter, strippedInfo, pageSize, token);
+            return List(root, global::System.Array.Empty<string>(), filter, strippedInfo, pageSize, token);
         }
 
         public static ListCameraIterator List(IRootContainer root, IEnumerable<string> nodes, string filter = "", bool strippedInfo = false, int pageSize = 0, CancellationToken token = default)

@@ -73,7 +73,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             request.Changed.Clear();
 
             var otherChanged = new Norvivio.Bl.Config.ChangeConfigRequest();
-            var changedIds = new System.Collections.Generic.HashSet<string>();
+            var changedIds = new global::System.Collections.Generic.HashSet<string>();
             // Only the first change per Uid goes into the main batch. Repeats for the same Uid are
             // sent in a later request, so they apply after the first one.
             foreach (var c in changed)
@@ -139,6 +139,6 @@ namespace DRAREREX.BusinessLayer.NblServices
         }
 
         //This result gives to await
-        public System.Runtime.CompilerServices.TaskAwaiter<bool> GetAwaiter() => _tcs.Task.GetAwaiter();
+        public global::System.Runtime.CompilerServices.TaskAwaiter<bool> GetAwaiter() => _tcs.Task.GetAwaiter();
     }
 }

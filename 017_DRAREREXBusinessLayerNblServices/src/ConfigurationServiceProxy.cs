@@ -285,7 +285,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                 notCreated.ForEach(_ => Log.WarnFormat("Created unit _{0} was found neither in cache nor in the configuration", _));
                 // Any id still unresolved fails the whole call, even when the other units were
                 // found.
-                throw new System.TimeoutException();
+                throw new global::System.TimeoutException();
             }
 
             return addedUnits.Values;

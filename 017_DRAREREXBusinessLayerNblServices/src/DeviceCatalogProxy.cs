@@ -1,5 +1,5 @@
 using Norvivio.Bl.Config;
-using Norvivio.Bl.Config.DevicesCatalog;
+using static Norvivio.Bl.Config.DevicesCatalog;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.NblServices.Iterators;
 using DRAREREX.Framework.Utility;
@@ -69,8 +69,8 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// gives false.
         /// </summary>
         public bool IsVirtualVendor(string vendor)
-            => string.Equals(vendor, "NorviVio", System.StringComparison.OrdinalIgnoreCase) ||
-               string.Equals(vendor, "Virtual", System.StringComparison.OrdinalIgnoreCase);
+            => string.Equals(vendor, "NorviVio", global::System.StringComparison.OrdinalIgnoreCase) ||
+               string.Equals(vendor, "Virtual", global::System.StringComparison.OrdinalIgnoreCase);
 
     }
 

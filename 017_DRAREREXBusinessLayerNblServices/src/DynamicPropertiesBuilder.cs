@@ -1,12 +1,12 @@
 namespace DRAREREX.BusinessLayer.NblServices
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Reactive.Disposables;
-  using System.Reactive.Linq;
-  using System.Reactive.Subjects;
-  using System.Threading;
-  using System.Threading.Tasks;
+  using global::System;
+  using global::System.Collections.Generic;
+  using global::System.Reactive.Disposables;
+  using global::System.Reactive.Linq;
+  using global::System.Reactive.Subjects;
+  using global::System.Threading;
+  using global::System.Threading.Tasks;
   using DRAREREX.BusinessLayer.Contracts;
   using DRAREREX.BusinessLayer.Contracts.Configuration;
   using DRAREREX.BusinessLayer.Contracts.Configurator;

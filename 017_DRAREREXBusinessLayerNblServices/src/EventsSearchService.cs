@@ -1,9 +1,10 @@
+using DRAREREX.BusinessLayer.Contracts.Connection;
 namespace DRAREREX.BusinessLayer.NblServices
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Drawing;
-  using System.Threading.Tasks;
+  using global::System;
+  using global::System.Collections.Generic;
+  using global::System.Drawing;
+  using global::System.Threading.Tasks;
   using Norvivio.Bl.Events;
   using DRAREREX.BusinessLayer.Contracts;
   using DRAREREX.BusinessLayer.Contracts.Domain.Component;
@@ -11,7 +12,7 @@ namespace DRAREREX.BusinessLayer.NblServices
   using DRAREREX.BusinessLayer.Utility;
   using DRAREREX.Framework.Utility;
   using Google.Protobuf;
-  using System.Reactive.Disposables;
+  using global::System.Reactive.Disposables;
 
   public class EventsSearchService : IEventsSearchService
   {

@@ -1,9 +1,9 @@
 namespace DRAREREX.BusinessLayer.NblServices
 {
-  using System;
-  using System.IO;
-  using System.Threading;
-  using System.Threading.Tasks;
+  using global::System;
+  using global::System.IO;
+  using global::System.Threading;
+  using global::System.Threading.Tasks;
   using Norvivio.Bl.Package;
   using DRAREREX.BusinessLayer.Contracts;
   using DRAREREX.BusinessLayer.Contracts.Connection;

@@ -1,6 +1,7 @@
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {

@@ -245,13 +245,13 @@ public class License : ILicense, IDisposable
 				createLicenseDocumentRequest.ChunkSizeKb = 64u;
 				return client.CreateLicenseDocument(createLicenseDocumentRequest, null, grpc.Deadline, _defaultCancellation.Token);
 			}, _root.DeadlineService, _defaultCancellation.Token, out var channelId);
-			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+			global::System.Text.StringBuilder stringBuilder = new global::System.Text.StringBuilder();
 			while (await _root.Grpc.MoveNext(channelId, call).ConfigureAwait(continueOnCapturedContext: false))
 			{
 				CreateLicenseDocumentResponse current = call.ResponseStream.Current;
 				// Each chunk is decoded on its own. A multibyte UTF-8 character split across
 				// chunks would not decode correctly.
-				stringBuilder.Append(System.Text.Encoding.UTF8.GetString(current.ChunkData.ToByteArray()));
+				stringBuilder.Append(global::System.Text.Encoding.UTF8.GetString(current.ChunkData.ToByteArray()));
 			}
 			return stringBuilder.ToString();
 		}

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl.Domain;
-using Norvivio.Bl.Domain.DomainService;
+using static Norvivio.Bl.Domain.DomainService;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.DeadlineService;

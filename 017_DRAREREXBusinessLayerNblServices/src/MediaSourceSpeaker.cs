@@ -200,12 +200,12 @@ namespace DRAREREX.BusinessLayer.NblServices
             private Contracts.Connection.GrpcChannelIdentity _channelId;
             private Task _readTask;
             private Task _keepAliveTask;
-            private readonly System.Reactive.Disposables.CompositeDisposable _keepAliveCancellation;
+            private readonly global::System.Reactive.Disposables.CompositeDisposable _keepAliveCancellation;
 
             public ServerAudioPlayer(MediaSourceSpeaker speaker)
             {
                 _speaker = speaker;
-                _keepAliveCancellation = new System.Reactive.Disposables.CompositeDisposable();
+                _keepAliveCancellation = new global::System.Reactive.Disposables.CompositeDisposable();
             }
 
             public async Task StartAsync(CancellationToken token)
@@ -263,7 +263,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                                 // reading stops instead.
                                 if (_keepAliveCancellation.IsDisposed) return;
 
-                                var keepAliveCancellation = new System.Reactive.Disposables.CancellationDisposable();
+                                var keepAliveCancellation = new global::System.Reactive.Disposables.CancellationDisposable();
                                 _keepAliveCancellation.Add(keepAliveCancellation);
                                 _keepAliveTask = keepAliveAsync(response.KeepaliveMs, keepAliveCancellation.Token);
                             }

@@ -17,7 +17,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 			_request = request;
 		}
 
-		protected override Grpc.Core.AsyncServerStreamingCall<ReadTextEventsResponse> CallAction(System.Threading.CancellationToken token)
+		protected override Grpc.Core.AsyncServerStreamingCall<ReadTextEventsResponse> CallAction(global::System.Threading.CancellationToken token)
 		{
 			// No deadline is passed, so only the token ends a long-running read.
 			return EventHistoryService.ReadTextEvents(_request, null, null, token);

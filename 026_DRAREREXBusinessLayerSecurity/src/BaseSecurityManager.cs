@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Norvivio.Bl.Alert;
 using Norvivio.Bl.Auth;
-using Norvivio.Bl.Bookmark;
 using Norvivio.Bl.Security;
 using DynamicData;
 using DynamicData.Kernel;
@@ -15,8 +13,6 @@ using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Observable;
-using DRAREREX.Framework.Utility.Reactive;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
@@ -82,7 +78,7 @@ namespace DRAREREX.BusinessLayer.Security
 			// as seconds (3 s).
 			_cleanUp.Add(_reloadConfigRequested.Select(
 							request => Observable.FromAsync(() => reloadConfigAsync(request))
-						).RetryWithBackOff((onError, failureCount) =>
+						).RetryWithBackOff<IObservable<Unit>, Exception>((onError, failureCount) =>
 						{
 							Log.Error(onError, "");
 							return TimeSpan.FromSeconds(MINIMAL_TOKEN_UPDATE_MINUTES);
@@ -371,9 +367,9 @@ namespace DRAREREX.BusinessLayer.Security
 					{
 						switch (status.Status)
 						{
-							case EStatus.Deleted:
-							case EStatus.Changed:
-							case EStatus.Added:
+							case EStatus.SRemoved:
+							case EStatus.SChanged:
+							case EStatus.SAdded:
 								_reloadConfigRequested.OnNext(new TaskCompletionSource<bool>());
 								break;
 						}
@@ -569,7 +565,7 @@ namespace DRAREREX.BusinessLayer.Security
 			// A depth of 0 means a role has no limit. Any such role makes the result 0, otherwise
 			// the largest depth wins: roles with 24 and 72 give 72, while roles with 24 and 0 give
 			// 0.
-			var hours = CurrentUser.Roles.Select(r => r.GlobalPermissions.ArchiveViewRestrictions?.DepthHours ?? 0ul);
+			var hours = CurrentUser.Roles.Select(r => r.GlobalPermissions.ArchiveViewRestrictions?.ArchiveDepthHours ?? 0ul);
 			if (hours.Any(h => h == 0))
 			{
 				return 0;

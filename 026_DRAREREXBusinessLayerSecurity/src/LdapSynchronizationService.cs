@@ -37,7 +37,7 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 // Uses the long-request deadline; both that deadline and cancellation end the call
                 // with an exception.
-                return await _root.Grpc.ExecuteAsync(client
+                return await _root.Grpc.ExecuteAsync((SecurityService.SecurityServiceClient client)
                     => client.GetLDAPSynchronizationAsync(
                         request,
                         deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.LongRequest),
@@ -63,7 +63,7 @@ namespace DRAREREX.BusinessLayer.Security
             try
             {
                 // Same deadline and error handling as the configuration query.
-                return await _root.Grpc.ExecuteAsync(client =>
+                return await _root.Grpc.ExecuteAsync((SecurityService.SecurityServiceClient client) =>
                     client.GetLDAPSynchronizationStateAsync(
                         request,
                         deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.LongRequest),
@@ -87,7 +87,7 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 // No cancellation token is passed, so only the deadline can end a stop request
                 // early.
-                await _root.Grpc.ExecuteAsync(client
+                await _root.Grpc.ExecuteAsync((SecurityService.SecurityServiceClient client)
                     => client.StopLDAPSynchronizationAsync(request,
                         deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.LongRequest)))
                 .ConfigureAwait(false);
@@ -108,7 +108,7 @@ namespace DRAREREX.BusinessLayer.Security
             try
             {
                 // Like stop, a start request is bounded only by the long-request deadline.
-                await _root.Grpc.ExecuteAsync(client
+                await _root.Grpc.ExecuteAsync((SecurityService.SecurityServiceClient client)
                         => client.StartLDAPSynchronizationAsync(request,
                             deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.LongRequest)))
                     .ConfigureAwait(false);

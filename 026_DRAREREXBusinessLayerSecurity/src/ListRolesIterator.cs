@@ -12,7 +12,7 @@ namespace DRAREREX.BusinessLayer.Security
     /// The paging loop lives in the base class. This type supplies the call and reads the token and
     /// roles from the response.
     /// </summary>
-    internal class ListRolesIterator : BaseListIterator<Role, ListRolesRequest, ListRolesResponse>
+    internal class ListRolesIterator : BaseListIterator<Norvivio.Bl.Security.Role, ListRolesRequest, ListRolesResponse>
     {
         public ListRolesIterator(IBaseRootContainer root, ListRolesRequest request, CancellationToken token)
         : base(root, request, token)
@@ -43,6 +43,6 @@ namespace DRAREREX.BusinessLayer.Security
         /// <summary>
         /// Only the current page. Null before the first page arrives.
         /// </summary>
-        public override IReadOnlyList<Role> Current => Response?.Roles;
+        public override IReadOnlyList<Norvivio.Bl.Security.Role> Current => Response?.Roles;
     }
 }

@@ -86,7 +86,7 @@ namespace DRAREREX.BusinessLayer.Security
 
         /// <summary>Получить коллекцию пользователей</summary>
         /// <value>Коллекция пользователей.</value>
-        public IReadOnlyList<User> Users => _response?.Users;
+        public IReadOnlyList<Norvivio.Bl.Security.User> Users => _response?.Users;
 
         /// <summary>
         /// Also cancels any request still running.

@@ -42,7 +42,7 @@ namespace DRAREREX.BusinessLayer.Security
         protected override string NextPageToken => Response?.NextPageToken ?? string.Empty;
         protected override Task<SearchLDAPResponse2> Call(CancellationToken token)
         {
-            return Root.Grpc.ExecuteAsync(client => client.SearchLDAP2Async(Request, null,
+            return Root.Grpc.ExecuteAsync((SecurityService.SecurityServiceClient client) => client.SearchLDAP2Async(Request, null,
                     Root.DeadlineService.Deadline(client), token)
                 );
         }

@@ -16,8 +16,6 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
-using DRAREREX.BusinessLayer.Contracts.Security.Rules.Settings;
-using DRAREREX.BusinessLayer.Contracts.Tasks;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.BusinessLayer.Security.Permissions;
@@ -31,6 +29,8 @@ using Norvivio.Bl.Settings;
 using DRAREREX.Framework.BaseUtils.Logging;
 using Norvivio.Bl.Watermarks;
 using EServiceOpertions = DRAREREX.BusinessLayer.Contracts.DeadlineService.EServiceOpertions;
+using ETelemetryPriority = Norvivio.Bl.Security.ETelemetryPriority;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Security
 {
@@ -185,7 +185,7 @@ namespace DRAREREX.BusinessLayer.Security
         {
             // A single role with unrestricted access makes the whole user unrestricted. A null
             // dictionary counts as restricted.
-            return permissions?.Values.Any(p => p.UnrestrictedAccess == EUnrestrictedAccess.Allow) ?? false;
+            return permissions?.Values.Any(p => p.UnrestrictedAccess == EUnrestrictedAccess.UnrestrictedAccessYes) ?? false;
         }
 
         public bool CheckAccess(EFeatureAccess featureAccess)
@@ -221,32 +221,32 @@ namespace DRAREREX.BusinessLayer.Security
         {
             return getAccess(
                 v => v.MapsAccess,
-                unrestrictedAccess: EMapAccess.Edit,
-                noAccess: EMapAccess.No);
+                unrestrictedAccess: EMapAccess.MapAccessFull,
+                noAccess: EMapAccess.MapAccessForbid);
         }
 
         public EAlertAccess GetAlertAccess()
         {
             return getAccess(
                 v => v.AlertAccess,
-                unrestrictedAccess: EAlertAccess.Edit,
-                noAccess: EAlertAccess.No);
+                unrestrictedAccess: EAlertAccess.AlertAccessFull,
+                noAccess: EAlertAccess.AlertAccessForbid);
         }
 
         public EUserRightsSetupAccess GetUserRightsSetupAccess()
         {
             return getAccess(
                 v => v.UserRightsSetupAccess,
-                unrestrictedAccess: EUserRightsSetupAccess.Edit,
-                noAccess: EUserRightsSetupAccess.No);
+                unrestrictedAccess: EUserRightsSetupAccess.UserRightsSetupAccessAll,
+                noAccess: EUserRightsSetupAccess.UserRightsSetupAccessNo);
         }
 
         public EBookmarkAccess GetBookmarkAccess()
         {
             return getAccess(
                 v => v.BookmarkAccess,
-                unrestrictedAccess: EBookmarkAccess.Add,
-                noAccess: EBookmarkAccess.No);
+                unrestrictedAccess: EBookmarkAccess.BookmarkAccessCreateProtectEditDelete,
+                noAccess: EBookmarkAccess.BookmarkAccessNo);
         }
 
         public bool CheckPluginAccess(string accessPoint, EPluginAccess access)
@@ -255,8 +255,8 @@ namespace DRAREREX.BusinessLayer.Security
                 return true;
             var grantedAccess = getAccess(
                 v => v.DefaultPluginAccess,
-                unrestrictedAccess: EPluginAccess.Full,
-                noAccess: EPluginAccess.Disabled);
+                unrestrictedAccess: EPluginAccess.PluginAccessWrite,
+                noAccess: EPluginAccess.PluginAccessForbid);
             // The integer comparison assumes that EPluginAccess values are ordered from least to
             // most access. The accessPoint argument does not take part in the check.
             var grantedLevel = (int)grantedAccess;
@@ -611,7 +611,7 @@ namespace DRAREREX.BusinessLayer.Security
             // Read once and used for both ChangeConfig and macro permissions. Without Edit access
             // to user rights setup, both are skipped, while global, object and group permissions
             // are still sent.
-            var isUserRightsSetupAccessEnabled = SecurityPermissionChecker.CheckUserRightsSetupAccess(EUserRightsSetupAccess.Edit);
+            var isUserRightsSetupAccessEnabled = SecurityPermissionChecker.CheckUserRightsSetupAccess(EUserRightsSetupAccess.UserRightsSetupAccessAll);
             try
             {
                 Log.Debug($"ChangeConfig request: addedRoles={configRequest.AddedRoles.Count}, " +
@@ -847,12 +847,12 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 ModifiedIpFilters = new IPFiltersModification
                 {
-                    Method = EModificationMethod.Set,
+                    Method = EModificationMethod.MmOverwriteData,
                     Data = { settings.GetIPFilters() }
                 },
                 ModifiedPwdPolicy = new PasswordPoliciesModification
                 {
-                    Method = EModificationMethod.Set,
+                    Method = EModificationMethod.MmOverwriteData,
                     Data = { settings.ToPasswordPolicy() }
                 }
             };
@@ -966,7 +966,7 @@ namespace DRAREREX.BusinessLayer.Security
 
             // Returns true when the password differs from the stored one, and false when it
             // matches.
-            return response.Result != CheckPasswordResponse.Types.EResult.Match;
+            return response.Result != CheckPasswordResponse.Types.EResult.NotUnique;
         }
 
         private IDictionary<string, GlobalPermissions> loadUserGlobalPermissions()
@@ -1050,35 +1050,35 @@ namespace DRAREREX.BusinessLayer.Security
         {
             switch (accessLevel)
             {
-                case SystemIntegrityAccessLevel.SystemFullIntegrity:
-                    return ESystemIntegrityReactionMode.FullSystemIntegrity;
-                case SystemIntegrityAccessLevel.PermissionChangesRequested:
-                    return ESystemIntegrityReactionMode.RequestPermissionChange;
-                case SystemIntegrityAccessLevel.CaptureProhibited:
-                    return ESystemIntegrityReactionMode.ProhibitCapture;
-                case SystemIntegrityAccessLevel.CaptureProhibitedInPermanentMode:
-                    return ESystemIntegrityReactionMode.ProhibitCaptureAc;
+                case SystemIntegrityAccessLevel.ShowWarningToAdminOnly:
+                    return ESystemIntegrityReactionMode.SirmShowWarningToAdminOnly;
+                case SystemIntegrityAccessLevel.ShowWarningToAllUsers:
+                    return ESystemIntegrityReactionMode.SirmShowWarningToAllUsers;
+                case SystemIntegrityAccessLevel.BlockNonAdminUsers:
+                    return ESystemIntegrityReactionMode.SirmDisableUiForNonAdminUsers;
+                case SystemIntegrityAccessLevel.StopNonVitalServices:
+                    return ESystemIntegrityReactionMode.SirmStopNonVitalServices;
                 default:
-                    return ESystemIntegrityReactionMode.Unknown;
+                    return ESystemIntegrityReactionMode.SirmUndefined;
             }
         }
 
         private SystemIntegrityAccessLevel fromReactionMode(IEnumerable<ESystemIntegrityReactionMode> reactionModes)
         {
             // The highest reaction mode reported wins. An empty list gives the enum's default
-            // value, and that value, like any unrecognised one, maps to SystemFullIntegrity.
+            // value, and that value, like any unrecognised one, maps to ShowWarningToAdminOnly.
             switch (reactionModes.DefaultIfEmpty().Max())
             {
-                case ESystemIntegrityReactionMode.FullSystemIntegrity:
-                    return SystemIntegrityAccessLevel.SystemFullIntegrity;
-                case ESystemIntegrityReactionMode.RequestPermissionChange:
-                    return SystemIntegrityAccessLevel.PermissionChangesRequested;
-                case ESystemIntegrityReactionMode.ProhibitCapture:
-                    return SystemIntegrityAccessLevel.CaptureProhibited;
-                case ESystemIntegrityReactionMode.ProhibitCaptureAc:
-                    return SystemIntegrityAccessLevel.CaptureProhibitedInPermanentMode;
+                case ESystemIntegrityReactionMode.SirmShowWarningToAdminOnly:
+                    return SystemIntegrityAccessLevel.ShowWarningToAdminOnly;
+                case ESystemIntegrityReactionMode.SirmShowWarningToAllUsers:
+                    return SystemIntegrityAccessLevel.ShowWarningToAllUsers;
+                case ESystemIntegrityReactionMode.SirmDisableUiForNonAdminUsers:
+                    return SystemIntegrityAccessLevel.BlockNonAdminUsers;
+                case ESystemIntegrityReactionMode.SirmStopNonVitalServices:
+                    return SystemIntegrityAccessLevel.StopNonVitalServices;
                 default:
-                    return SystemIntegrityAccessLevel.SystemFullIntegrity;
+                    return SystemIntegrityAccessLevel.ShowWarningToAdminOnly;
             }
         }
 

@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.Model
 {
-    using System;
-    using System.Drawing;
+    using global::System;
+    using global::System.Drawing;
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
     using DRAREREX.BusinessLayer.LogicalObjects;

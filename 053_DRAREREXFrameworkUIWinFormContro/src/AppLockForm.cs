@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
     using DRAREREX.Framework.UI.Contracts.WinFormsControls;
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.UI.OEM;
-    using Properties = DRAREREX.Framework.UI.OEM.Properties;
+    using DRAREREX.Framework.UI.OEM.Properties;
 
     /// <summary>
     /// Lock screen where the signed-in user re-enters a password. It refuses to close until
@@ -200,7 +200,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 _buttonCancel.FlatAppearance.BorderColor = Style.ButtonBackColor;
             }
             
-            BackgroundImage = Properties.OemResources.ConfiguratorLoginWindow;
+            BackgroundImage = OemResources.ConfiguratorLoginWindow;
             BackgroundImageLayout = ImageLayout.Stretch;
             // The form takes the size of the background image. The region then clips the window to
             // the image's non-transparent pixels.
@@ -397,7 +397,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             this.MinimumSize = new System.Drawing.Size(392, 283);
             this.Name = "ChangePasswordDialog";
             this.ShowInTaskbar = true;
-            this.Icon = Properties.OemResources.ConfiguratorAppIcon;
+            this.Icon = OemResources.ConfiguratorAppIcon;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.DoubleBuffered = true;
             this.AllowTransparency = false;

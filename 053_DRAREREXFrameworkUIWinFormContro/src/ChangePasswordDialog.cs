@@ -91,7 +91,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         _currentPasswordTextBox.Text = string.Empty;
         _confirmationTextBox.Select();
         
-      }else if (_changeUserName && !_validator.ValidateUserName(_securityManager.CurrentUser.Sid, UserName, ref errorMessage)
+      }else if (_changeUserName && !_validator.ValidateUserName(_securityManager.CurrentUser.Sid, UserName, out errorMessage)
                || !_validator.ValidatePassword(_securityManager.CurrentUser.Sid, Password, out errorMessage))
       {
         // The user name is checked only when _changeUserName is set. Because && binds before ||,
@@ -169,15 +169,15 @@ namespace DRAREREX.Framework.UI.WinFormControls
     private void InitializeComponent()
     {
       this._currentPasswordLabel = new Label();
-      this._currentPasswordTextBox = new TextBox();
+      this._currentPasswordTextBox = new System.Windows.Forms.TextBox();
       this._userNameLabel = new Label();
-      this._userNameTextBox = new TextBox();
+      this._userNameTextBox = new System.Windows.Forms.TextBox();
       this._passwordLabel = new Label();
-      this._passwordTextBox = new TextBox();
+      this._passwordTextBox = new System.Windows.Forms.TextBox();
       this._confirmationLabel = new Label();
-      this._confirmationTextBox = new TextBox();
-      this._okButton = new Button();
-      this._cancelButton = new Button();
+      this._confirmationTextBox = new System.Windows.Forms.TextBox();
+      this._okButton = new System.Windows.Forms.Button();
+      this._cancelButton = new System.Windows.Forms.Button();
       this._descriptionTextBox = new Label();
       this._tableLayoutPanel = new TableLayoutPanel();
       this._panel = new Panel();

@@ -3,7 +3,6 @@ using DRAREREX.Framework.UI.Utility.Theme;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using DRAREREX.Framework.UI.WinFormControls.Theme;
 using DRAREREX.Framework.UI.WinFormControls.TextBox;
 using DRAREREX.Framework.UI.LocalizableResources;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls
 {
@@ -74,7 +75,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
         private void onButtonClick()
         {
-            Utility.CallHelper.Call(this, ShowEditorButtonClicked);
+            CallHelper.Call(this, ShowEditorButtonClicked);
         }
     }
 }

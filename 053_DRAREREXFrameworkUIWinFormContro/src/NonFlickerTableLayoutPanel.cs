@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 
 namespace DRAREREX.Framework.UI.WinFormControls
 {
@@ -6,7 +7,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
     /// Table layout panel painted in one pass into an off-screen buffer, so it does not flicker.
     /// The number given is the padding on every side; -1 keeps the default padding.
     /// </summary>
-    public class NonFlickerTableLayoutPanel : TableLayoutPanel
+    public class NonFlickerTableLayoutPanel : TableLayoutPanel, INonFlickerTableLayoutPanel
     {
         public NonFlickerTableLayoutPanel()
             : this(-1)
@@ -22,5 +23,10 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 Padding = new Padding(padding);
             }
         }
+
+        /// <summary>
+        /// Nesting level that picks the panel's style; -1 where the designer leaves it unstyled.
+        /// </summary>
+        public int Level { get; set; }
     }
 }

@@ -155,6 +155,41 @@ namespace DRAREREX.Framework.UI.WinFormControls
         }
 
 
+        /// <summary>
+        /// Shows the stored settings: checks the radio button of their mode, fills the inputs and
+        /// enables those that the mode uses, as the mode handlers below do.
+        /// </summary>
+        private void bindSettings()
+        {
+            disableAllElements();
+
+            _addressTextBox.Text = _proxySettings.Address;
+            _portNumeric.Value = _proxySettings.Port;
+
+            switch (_proxySettings.ProxyMode)
+            {
+                case ProxyServerSettings.EProxyMode.NoProxy:
+                    _noProxyRadioButton.Checked = true;
+                    break;
+                case ProxyServerSettings.EProxyMode.SupervisorProxy:
+                    _supervisorProxyRadioButton.Checked = true;
+                    enableBasicElementsWithoutAuth();
+                    break;
+                case ProxyServerSettings.EProxyMode.HttpAuth:
+                    _httpProxyRadioButton.Checked = true;
+                    enableBasicHttpElements();
+                    enableHttpAuthElements();
+                    _usernameTextBox.Text = _proxySettings.Username;
+                    _passwordTextBox.Text = _proxySettings.Password;
+                    break;
+                default:
+                    _httpProxyRadioButton.Checked = true;
+                    enableBasicHttpElements();
+                    break;
+            }
+        }
+
+
         private void disableAllElements()
         {
             _addressTextBox.Enabled = false;

@@ -139,18 +139,33 @@ namespace DRAREREX.Framework.Utility
 
         /// <summary>
         /// Queues the action on the user interface thread, even when called from it, so it runs
-        /// after the current message; with toUiThread false it is queued on the thread pool.
+        /// after the current message; with toUiThread false it is queued on the thread pool. The
+        /// task ends when the action has run.
         /// </summary>
-        public static void AsyncInvoke(this Action action, bool toUiThread = true)
+        public static Task AsyncInvoke(this Action action, bool toUiThread = true)
         {
             if (toUiThread && UiSynchronizationContext != null)
             {
-                UiSynchronizationContext.Post(_ => invokeLogged(action), null);
+                return AsyncInvoke(action, CancellationToken.None, MainTaskScheduler);
             }
-            else
-            {
-                AddTaskExceptionLogging(Task.Run(action));
-            }
+            return AddTaskExceptionLogging(Task.Run(action));
+        }
+
+        /// <summary>
+        /// Queues the action on the user interface thread unless cancelled before it starts.
+        /// </summary>
+        public static Task AsyncInvoke(Action action, CancellationToken cancellationToken)
+        {
+            return AsyncInvoke(action, cancellationToken, MainTaskScheduler);
+        }
+
+        /// <summary>
+        /// Starts the asynchronous action on the user interface thread unless cancelled before it
+        /// starts; the task ends when the action's task ends.
+        /// </summary>
+        public static Task AsyncInvoke(Func<Task> action, CancellationToken cancellationToken = default)
+        {
+            return AddTaskExceptionLogging(Task.Factory.StartNew(action, cancellationToken, TaskCreationOptions.None, MainTaskScheduler).Unwrap());
         }
 
         /// <summary>

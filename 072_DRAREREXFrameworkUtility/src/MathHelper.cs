@@ -79,9 +79,39 @@ namespace DRAREREX.Framework.Utility
             return first.CompareTo(second) >= 0 ? first : second;
         }
 
+        /// <summary>
+        /// The larger width and the larger height of the two sizes.
+        /// </summary>
+        public static Size Max(Size first, Size second)
+        {
+            return new Size(Math.Max(first.Width, second.Width), Math.Max(first.Height, second.Height));
+        }
+
         public static T Min<T>(T first, T second) where T : IComparable<T>
         {
             return first.CompareTo(second) <= 0 ? first : second;
+        }
+
+        /// <summary>
+        /// The least power of two not below the value: 300 gives 512, 256 gives 256, 0 and 1 give 1.
+        /// </summary>
+        public static int NextPow2(int value)
+        {
+            int result = 1;
+            while (result < value)
+            {
+                result <<= 1;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The four characters as one code, the first in the lowest byte (as mmioFOURCC): 'V', 'M',
+        /// 'D', 'A' give 0x41444D56.
+        /// </summary>
+        public static int MakeFourCC(char first, char second, char third, char fourth)
+        {
+            return (byte)first | ((byte)second << 8) | ((byte)third << 16) | ((byte)fourth << 24);
         }
 
         public static void Swap<T>(ref T first, ref T second)

@@ -17,5 +17,14 @@ namespace DRAREREX.Framework.Utility
         {
             return Join(values, separator, !includeEmpty);
         }
+
+        /// <summary>
+        /// The version at the head of a text such as "4.6.0 NVIDIA 470.82" or "3.3 (Core Profile) Mesa"
+        /// (the OpenGL version string): the leading digits and dots. Throws when there are none.
+        /// </summary>
+        public static Version ParseVersion(this string value)
+        {
+            return Version.Parse(new string(value.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()).TrimEnd('.'));
+        }
     }
 }

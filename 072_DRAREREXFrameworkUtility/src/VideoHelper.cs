@@ -85,6 +85,14 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
+        /// Aspect ratio (w/h) of size, as GetAspectRatio.
+        /// </summary>
+        public static float Ratio(this Size size)
+        {
+            return GetAspectRatio(size);
+        }
+
+        /// <summary>
         /// Calculation of width and height of rotated rectangle
         /// </summary>
         /// <param name="size">Size of rectangle before rotating.</param>
@@ -422,6 +430,14 @@ namespace DRAREREX.Framework.Utility
         public static PointF GetCenter(this RectangleF rectangle)
         {
             return GetCenterPointOfRectangleF(rectangle);
+        }
+
+        /// <summary>
+        /// The four corners, clockwise on the screen from the top left.
+        /// </summary>
+        public static PointF[] GetVertices(this RectangleF rectangle)
+        {
+            return new[] { rectangle.Location, new PointF(rectangle.Right, rectangle.Top), new PointF(rectangle.Right, rectangle.Bottom), new PointF(rectangle.Left, rectangle.Bottom) };
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace DRAREREX.Framework.UI.Contracts
         /// Moves the origin by a negative size and makes the size positive. X=10, Width=-4 becomes
         /// X=6, Width=4.
         /// </summary>
-        public static Rectangle GetCorrectRectangle(Rectangle rec)
+        public static Rectangle GetCorrectRectangle(this Rectangle rec)
         {
             var left = rec.X;
             var top = rec.Y;
@@ -146,7 +146,7 @@ namespace DRAREREX.Framework.UI.Contracts
             return new Rectangle(left, top, width, height);
         }
 
-        public static RectangleF GetCorrectRectangle(RectangleF rec)
+        public static RectangleF GetCorrectRectangle(this RectangleF rec)
         {
             var left = rec.X;
             var top = rec.Y;

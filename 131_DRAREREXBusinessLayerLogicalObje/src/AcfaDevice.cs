@@ -365,7 +365,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
             // The colour is parsed as a hex ARGB integer, so "7F000000" gives alpha 127, black.
             // Eight hex digits are needed to keep alpha: "FF0000" has alpha 0 and is fully
             // transparent. A bad string throws FormatException.
-            return Color.FromArgb(int.Parse(color, System.Globalization.NumberStyles.HexNumber));
+            return Color.FromArgb(int.Parse(color, global::System.Globalization.NumberStyles.HexNumber));
         }
 
         #endregion

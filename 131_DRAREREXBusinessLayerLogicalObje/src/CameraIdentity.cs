@@ -1,6 +1,6 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-    using System;
+    using global::System;
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.BaseUtils.Logging;

@@ -1,9 +1,9 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel;
+    using global::System.Linq;
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects;

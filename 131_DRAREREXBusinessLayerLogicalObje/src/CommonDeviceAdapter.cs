@@ -85,7 +85,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         public string NodeName => CommonDevice.NodeName;
         
         #region Not supported features
-        public System.Collections.Generic.IEnumerable<string> GroupIds => Array.Empty<string>();
+        public global::System.Collections.Generic.IEnumerable<string> GroupIds => Array.Empty<string>();
         #endregion
         
         

@@ -1,9 +1,9 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     using DRAREREX.Framework.BaseUtils.Logging;
     using DRAREREX.Framework.Utility;

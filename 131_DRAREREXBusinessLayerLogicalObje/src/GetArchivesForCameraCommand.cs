@@ -1,11 +1,11 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using System.Linq;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel;
+    using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     using DRAREREX.BusinessLayer.Utility;
     using DRAREREX.Framework.BaseUtils;

@@ -1,10 +1,11 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-	using System;
-	using System.Drawing;
-	using System.Runtime.Serialization;
+	using global::System;
+	using global::System.Drawing;
+	using global::System.Runtime.Serialization;
 	using Contracts.LogicalObjects;
 	using Framework.Utility;
+	using Framework.UI.Utility;
 	using DRAREREX.BusinessLayer.Contracts;
 
 	[Serializable]

@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-	using System.Collections.Generic;
-	using System.Linq;
+	using global::System.Collections.Generic;
+	using global::System.Linq;
 	using Norvivio.Bl.Domain;
 	using Contracts;
 	using Contracts.Domain.Component;

@@ -1,6 +1,6 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-	using System;
+	using global::System;
 	using Contracts;
 	using Contracts.ArchiveSearchQueryManager;
 	using Framework.Utility;

@@ -1,9 +1,9 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects
 {
-	using System;
-	using System.Collections.Generic;
-	using System.Linq;
-	using System.Threading;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.Linq;
+	using global::System.Threading;
 	using Contracts;
 	using Contracts.ArchiveSearchQueryManager;
 	using Contracts.Domain.Component;

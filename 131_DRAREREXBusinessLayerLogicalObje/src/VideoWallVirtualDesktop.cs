@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.BusinessLayer.Contracts;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects

@@ -8,6 +8,8 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.HsvControl;
 using DRAREREX.Framework.Utility;
 using OpenTK.Graphics.OpenGL;
+using Color = System.Drawing.Color;
+using Point = System.Drawing.Point;
 
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 {

@@ -146,12 +146,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 			{
 				// Pressed wins over hovered; a state with no image falls back to the normal
 				// texture with the normal alpha.
-				if ((button.State & SimpleButtonState.Mouse_Pressed) == SimpleButtonState.Mouse_Pressed && _imagePressed != null)
+				if ((button.State & ButtonState.Pressed) == ButtonState.Pressed && _imagePressed != null)
 				{
 					alpha = _styleAlpha.Pressed;
 					return texturePressed;
 				}
-				if ((button.State & SimpleButtonState.Mouse_Hovered) == SimpleButtonState.Mouse_Hovered && _imageHovered != null)
+				if ((button.State & ButtonState.Hovered) == ButtonState.Hovered && _imageHovered != null)
 				{
 					alpha = _styleAlpha.Hovered;
 					return textureHovered;

@@ -22,6 +22,8 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using ObservableExtensions = DRAREREX.Framework.Utility.ObservableExtensions;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using TimeRange = DRAREREX.Framework.Utility.TimeRange;
 
 namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
 {

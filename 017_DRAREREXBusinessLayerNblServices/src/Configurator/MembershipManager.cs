@@ -60,7 +60,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator
 				});
 			});
 
-			return new System.Reactive.Disposables.CompositeDisposable(groupsSubscription, initialMemberships);
+			return new global::System.Reactive.Disposables.CompositeDisposable(groupsSubscription, initialMemberships);
 		});
 
 		public IObservable<Change<string>> MembershipChanged => _membershipChanged;

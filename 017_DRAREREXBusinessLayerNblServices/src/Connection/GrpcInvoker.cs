@@ -61,17 +61,17 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
     /// <summary>
     /// Механизм очистки ресурсов сервиса
     /// </summary>
-    private readonly System.Reactive.Disposables.CompositeDisposable _cleanup;
+    private readonly global::System.Reactive.Disposables.CompositeDisposable _cleanup;
 
     /// <summary>
     /// Механизм очистки ресурсов управления сервисом
     /// </summary>
-    private System.Reactive.Disposables.CompositeDisposable? _startCleanup;
+    private global::System.Reactive.Disposables.CompositeDisposable? _startCleanup;
 
     /// <summary>
     /// Токен отмены проверки состояния
     /// </summary>
-    private System.Reactive.Disposables.CancellationDisposable _healthCheckToken = new();
+    private global::System.Reactive.Disposables.CancellationDisposable _healthCheckToken = new();
 
     /// <summary>
     /// Время восстановления соединения
@@ -185,11 +185,11 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
         _traceId = Log.GetNextTraceId();
         Log.Debug($"{_traceId} Create, target={_target}");
 
-        _cleanup = new System.Reactive.Disposables.CompositeDisposable
+        _cleanup = new global::System.Reactive.Disposables.CompositeDisposable
         {
             _grpcState,
             _healthCheckToken,
-            System.Reactive.Disposables.Disposable.Create(() =>
+            global::System.Reactive.Disposables.Disposable.Create(() =>
             {
                 stopManager();
                 writeStatistics(true);
@@ -288,11 +288,11 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
         // Lets Start run again after a stop. _startCleanup's disposal action sets _isStarted back
         // to false.
         _startCleanup?.Dispose();
-        _healthCheckToken = new System.Reactive.Disposables.CancellationDisposable();
-        _startCleanup = new System.Reactive.Disposables.CompositeDisposable
+        _healthCheckToken = new global::System.Reactive.Disposables.CancellationDisposable();
+        _startCleanup = new global::System.Reactive.Disposables.CompositeDisposable
         {
             _healthCheckToken,
-            System.Reactive.Disposables.Disposable.Create(() =>
+            global::System.Reactive.Disposables.Disposable.Create(() =>
             {
                 writeStatistics(true);
                 Log.Info($"{_traceId} Stop invoker, nodeName={_nodeName}, target={_target}");

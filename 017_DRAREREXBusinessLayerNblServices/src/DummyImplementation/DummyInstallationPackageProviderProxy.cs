@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace DRAREREX.BusinessLayer.NblServices.DummyImplementation
 {
-	using System.Threading;
+	using global::System.Threading;
 	using Norvivio.Bl.Package;
 
 	/// <summary>

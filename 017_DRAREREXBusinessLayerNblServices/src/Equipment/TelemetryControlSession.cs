@@ -1,6 +1,6 @@
 namespace DRAREREX.BusinessLayer.NblServices.Equipment
 {
-	using System.Reactive.Disposables;
+	using global::System.Reactive.Disposables;
 
 	using Norvivio.Bl.Ptz;
 	using Norvivio.Bl.Ptz.TelemetryService;
@@ -16,11 +16,11 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 	using DRAREREX.Framework.BaseUtils.Logging;
 	using DRAREREX.Framework.Utility;
 
-	using System;
-	using System.Diagnostics;
-	using System.Drawing;
-	using System.Threading;
-	using System.Threading.Tasks;
+	using global::System;
+	using global::System.Diagnostics;
+	using global::System.Drawing;
+	using global::System.Threading;
+	using global::System.Threading.Tasks;
 
 	using Domain = Norvivio.Bl.Domain;
 	using Primitive = Norvivio.Bl.Primitive;

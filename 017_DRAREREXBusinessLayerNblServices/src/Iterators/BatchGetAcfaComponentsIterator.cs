@@ -1,8 +1,8 @@
 namespace DRAREREX.BusinessLayer.NblServices.Iterators
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Threading;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Threading;
     using Norvivio.Bl.Domain;
     using Contracts;
     using Contracts.Connection;

@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.NblServices.Iterators
 {
-    using System.Collections.Generic;
-    using System.Threading;
+    using global::System.Collections.Generic;
+    using global::System.Threading;
     using Norvivio.Bl.Domain;
     using Contracts;
     using Contracts.Connection;

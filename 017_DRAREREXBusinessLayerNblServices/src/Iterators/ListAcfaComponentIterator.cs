@@ -1,8 +1,8 @@
 namespace DRAREREX.BusinessLayer.NblServices.Iterators
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Threading;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Threading;
     using Norvivio.Bl.Domain;
     using Contracts;
     using Contracts.Connection;

@@ -19,6 +19,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using LineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection;
 
 

@@ -31,6 +31,8 @@ using Norvivio.Bl.Utility;
 using garvito.ngp.common;
 using garvito.ngp.common.SearchTasks;
 using garvito.ngp.common.SearchTasks.MetaArchive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using Norvivio.Bl.Domain;
 using SearchTasks = garvito.ngp.common.SearchTasks.MetaArchive.SearchTasks;
 using Exporter = garvito.ru.MMSS.Export.Exporter;
 
@@ -115,7 +117,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         /// only on Windows.
         /// </summary>
         private static Microsoft.Win32.RegistryKey FONTS_REG_KEY = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Fonts");
-        static FontInfo MakeLinuxFontInfo(System.Drawing.Font font)
+        static FontInfo MakeLinuxFontInfo(global::System.Drawing.Font font)
         {
             // These defaults are returned unchanged when no installed font matches the requested
             // family and style. Only Path, Face and Index are replaced by a match.
@@ -180,7 +182,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         /// Finds the installed TrueType file and the family index within it that match the font's
         /// English family name and style. Size and style are always taken from the font.
         /// </summary>
-        static FontInfo MakeFontInfo(System.Drawing.Font font)
+        static FontInfo MakeFontInfo(global::System.Drawing.Font font)
         {
             String fontsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
             // Arial in the system fonts folder is the fallback when no registry entry matches.

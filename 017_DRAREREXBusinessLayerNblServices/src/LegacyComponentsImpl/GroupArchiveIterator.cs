@@ -12,6 +12,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {
@@ -34,7 +35,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         private uint _velocityDiv = 1;
         private EPlayModeFlags _mode;
 
-        private readonly System.Timers.Timer _seekLastPositionTimer;
+        private readonly global::System.Timers.Timer _seekLastPositionTimer;
         private volatile bool _seekLastPositionCommandScheduled;
 
         private class LastSeekParam

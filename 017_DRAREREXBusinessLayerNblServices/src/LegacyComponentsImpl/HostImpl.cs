@@ -3,6 +3,7 @@ using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {

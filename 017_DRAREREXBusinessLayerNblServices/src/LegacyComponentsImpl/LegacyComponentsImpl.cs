@@ -11,6 +11,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
+using Norvivio.Bl.License;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {
@@ -387,7 +391,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         private static void checkLogs()
         {
-            var info = new System.IO.FileInfo(_logFilePath);
+            var info = new global::System.IO.FileInfo(_logFilePath);
             // Rolls the external file over once it exceeds the appender's size limit, e.g. a 10 MB
             // file with a 10 MB limit is kept, one byte more triggers a rollover.
             if (info.Length > ((RollingFileAppender)_logger).MaxFileSize)
@@ -645,13 +649,13 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 // Timestamps must match the exact compact format, e.g. 20240105T134501.250000;
                 // anything else becomes DateTime.MinValue.
                 if (!DateTime.TryParseExact(element.MaxTimestamp, "yyyyMMdd'T'HHmmss.ffffff",
-                    System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None,
+                    global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.DateTimeStyles.None,
                     out yieldFile.MaxTimestamp))
                 {
                     yieldFile.MaxTimestamp = DateTime.MinValue;
                 }
                 if (!DateTime.TryParseExact(element.MinTimestamp, "yyyyMMdd'T'HHmmss.ffffff",
-                    System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None,
+                    global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.DateTimeStyles.None,
                     out yieldFile.MinTimestamp))
                 {
                     yieldFile.MinTimestamp = DateTime.MinValue;

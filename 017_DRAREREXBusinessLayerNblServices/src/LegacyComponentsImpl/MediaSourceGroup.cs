@@ -6,6 +6,7 @@ using garvito.ru.MMSS.MonitorR;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using ChangeAction = garvito.ngp.Common.ChangeAction;
 using EventArgs = System.EventArgs;
 

@@ -6,6 +6,8 @@ using garvito.ru.MMSS.MonitorR;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {

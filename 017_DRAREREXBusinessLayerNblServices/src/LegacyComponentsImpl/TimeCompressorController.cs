@@ -14,6 +14,9 @@ using TrackData = garvito.ngp.mmss.Monitor.TrackData;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {

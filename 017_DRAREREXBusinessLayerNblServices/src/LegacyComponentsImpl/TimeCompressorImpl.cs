@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.Contracts.TimeCompressor;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {

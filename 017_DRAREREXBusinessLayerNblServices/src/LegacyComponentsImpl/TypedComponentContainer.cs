@@ -4,6 +4,8 @@ using System.ComponentModel;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.Common;
 using garvito.ngp.Common.Logging;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Services;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {
@@ -38,7 +40,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 {
                     handler(this, new CollectionChangeEventArgs(act, item));
                 }
-                catch (System.Exception exc)
+                catch (global::System.Exception exc)
                 {
                     Log.Error(exc);
                 }
@@ -137,7 +139,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             return storage.Values.GetEnumerator();
         }
 
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
         {
             Dictionary<string, T> storage;
 

@@ -3,6 +3,10 @@ using garvito.ngp.BusinessLayer.Archive;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
+using DRAREREX.BusinessLayer.Contracts.TimeCompressor;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {

@@ -4,6 +4,7 @@ using garvito.ngp.BusinessLayer;
 using System;
 using System.Collections.Generic;
 using Norvivio.Bl.Domain;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 {

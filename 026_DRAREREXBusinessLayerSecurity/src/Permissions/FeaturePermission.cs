@@ -62,7 +62,7 @@ namespace DRAREREX.BusinessLayer.Security.Permissions
         /// <summary>
         /// Only an exact All counts as unrestricted; a set missing one flag is restricted.
         /// </summary>
-        public bool IsUnrestricted { get { return _access == FeatureAccess.All; } }
+        public bool IsUnrestricted { get { return _access == FeatureAccess.AllAccess; } }
 
         public FeatureAccess Access
         {
@@ -82,7 +82,7 @@ namespace DRAREREX.BusinessLayer.Security.Permissions
         /// </summary>
         private static void verifyAccess(FeatureAccess access)
         {
-            if ((access & ~FeatureAccess.All) != FeatureAccess.None)
+            if ((access & ~FeatureAccess.AllAccess) != FeatureAccess.None)
             {
                 Guard.ThrowValueNotSupported(access, nameof(access));
             }
@@ -94,7 +94,7 @@ namespace DRAREREX.BusinessLayer.Security.Permissions
         {
             if (isUnrestricted)
             {
-                _access = FeatureAccess.All;
+                _access = FeatureAccess.AllAccess;
             }
         }
         #endregion

@@ -1,8 +1,8 @@
 namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel;
     using Contracts;
     using Framework.Utility;
     using garvito.ngp.BusinessLayer;

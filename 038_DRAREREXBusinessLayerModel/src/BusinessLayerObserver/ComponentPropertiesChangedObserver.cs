@@ -1,8 +1,8 @@
 namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
 {
-    using System;
-    using System.ComponentModel;
-    using System.Linq;
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Linq;
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.NGP;
     using DRAREREX.BusinessLayer.Utility;

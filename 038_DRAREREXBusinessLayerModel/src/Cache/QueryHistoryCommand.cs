@@ -1,10 +1,10 @@
 namespace DRAREREX.BusinessLayer.Model.Cache
 {
-    using System;
-    using System.Threading;
-    using System.Threading.Tasks;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using BusinessLayer.Contracts;
     using Framework.Utility;
     using Framework.Utility.Contracts;

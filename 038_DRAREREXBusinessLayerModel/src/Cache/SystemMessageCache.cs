@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.Model.Cache
 {
-    using System;
-    using System.ComponentModel;
+    using global::System;
+    using global::System.ComponentModel;
     using BusinessLayer.Contracts;
     using BusinessLayer.Contracts.SystemCache;
     using Framework.UI.Utility;

@@ -1,6 +1,6 @@
 namespace DRAREREX.BusinessLayer.Model.Cache
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using BusinessLayer.Contracts.SystemCache;
     using BusinessLayer.Utility;
     using Framework.Utility;

@@ -1,8 +1,8 @@
 namespace DRAREREX.BusinessLayer.Model.FakeObjects
 {
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.ComponentModel;
+    using global::System.Collections;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel;
     using garvito.ngp.BusinessLayer;
     using IComponent = garvito.ngp.BusinessLayer.IComponent;
 

@@ -8,6 +8,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DetectorEventDetails = DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 
 namespace DRAREREX.BusinessLayer.Model.Map
 {

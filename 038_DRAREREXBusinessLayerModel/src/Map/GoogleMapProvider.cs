@@ -1,6 +1,6 @@
 namespace DRAREREX.BusinessLayer.Model.Map
 {
-    using System;
+    using global::System;
     using GMap.NET;
     using GMap.NET.MapProviders;
 

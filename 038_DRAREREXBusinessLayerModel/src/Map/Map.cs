@@ -1,10 +1,10 @@
 namespace DRAREREX.BusinessLayer.Model.Map
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
+    using global::System.Runtime.Serialization;
 
     using Axiom.Math;
 

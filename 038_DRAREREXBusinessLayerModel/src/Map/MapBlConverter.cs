@@ -20,7 +20,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
     /// </summary>
     public static class MapBlConverter
     {
-        private static readonly Dictionary<Type, System.Func<object, StreamingInfo, object>> _converters;
+        private static readonly Dictionary<Type, global::System.Func<object, StreamingInfo, object>> _converters;
         private static readonly Dictionary<Type, BlSerializer> _serializers;
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// </summary>
         static MapBlConverter()
         {
-            _converters = new Dictionary<Type, System.Func<object, StreamingInfo, object>>();
+            _converters = new Dictionary<Type, global::System.Func<object, StreamingInfo, object>>();
             _serializers = new Dictionary<Type, BlSerializer>();
 
             add<Norvivio.Bl.Primitive.Point, PointF>(p => (PointF) p);

@@ -1,9 +1,9 @@
 namespace DRAREREX.BusinessLayer.Model.Map
 {
-    using System;
-    using System.Linq;
-    using System.Runtime.CompilerServices;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Linq;
+    using global::System.Runtime.CompilerServices;
+    using global::System.Threading.Tasks;
 
     using Norvivio.Bl.Maps;
     using static Norvivio.Bl.Maps.MapService;

@@ -7,7 +7,9 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using ImageType = DRAREREX.Framework.UI.Utility.ImageType;
 
 namespace DRAREREX.BusinessLayer.Model.Map
@@ -161,7 +163,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
             if (Name != DEFAULT_MAP_RESOURCE_NAME)
             {
                 IsDefault = false;
-                Size = meta.Size;
+                Size = new Size((int)meta.Size.Width, (int)meta.Size.Height);
                 SizeBytes = meta.SizeBytes;
             }
             else

@@ -44,7 +44,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 }
 
                 // The stream is opened read-only and closed right after decoding.
-                using (System.IO.FileStream fileStream = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (global::System.IO.FileStream fileStream = new global::System.IO.FileStream(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read))
                 {
                     image = (ITileImage)TileImageFactory.Instance.FromStream(fileStream, ImageType.Bitmap);
                     Log.Debug("Loaded image from storage: " + filename);

@@ -39,7 +39,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         public List<ZoneObject> Walls;
 
         public RegionMarker(Vector3 position)
-          : base(System.Guid.NewGuid().ToString(), position)
+          : base(global::System.Guid.NewGuid().ToString(), position)
         {
             // Default zone is a 0.2 by 0.2 square centred on the marker position; floor and wall
             // indices refer to these four vertices by position.

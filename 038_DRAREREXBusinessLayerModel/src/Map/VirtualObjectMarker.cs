@@ -29,7 +29,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// Each new virtual object gets a fresh GUID string as its component name.
         /// </summary>
         public VirtualObjectMarker(Vector3 position)
-          : base(System.Guid.NewGuid().ToString(), position) { }
+          : base(global::System.Guid.NewGuid().ToString(), position) { }
 
         public VirtualObjectMarker(SerializationInfo info, StreamingContext context)
           : base(info, context) { }

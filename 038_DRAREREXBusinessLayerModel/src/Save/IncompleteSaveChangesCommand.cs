@@ -4,11 +4,11 @@ namespace DRAREREX.BusinessLayer.Model.Save
     using DRAREREX.BusinessLayer.Contracts.Save;
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.Utility.Contracts;
-    using System;
-    using System.Linq;
-    using System.Reactive.Disposables;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Linq;
+    using global::System.Reactive.Disposables;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     /// <summary>
     /// Implements save-command, waiting until deferred save changes of <see cref="IBusinessLayerProvider.ConfigurationStorages"/> are completed.

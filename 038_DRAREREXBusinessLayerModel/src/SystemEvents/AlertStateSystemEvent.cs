@@ -1,4 +1,5 @@
 using Norvivio.Bl.Events;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {
@@ -66,7 +67,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
         public override bool Match(string[] keywords, string userName)
         {
             return base.Match(keywords, userName) && 
-                   (string.IsNullOrEmpty(userName) || string.Equals(userName, Reviewer, System.StringComparison.OrdinalIgnoreCase));
+                   (string.IsNullOrEmpty(userName) || string.Equals(userName, Reviewer, global::System.StringComparison.OrdinalIgnoreCase));
         }
     }
 }

@@ -1,12 +1,12 @@
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {
-    using System;
-    using System.Collections.Concurrent;
-    using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.Linq;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Collections.Concurrent;
+    using global::System.Collections.Generic;
+    using global::System.Diagnostics;
+    using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 
     using Contracts;
     using Contracts.Connection;
@@ -218,6 +218,13 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             // Falls back to 60 minutes when no provider, configuration or option value is
             // available.
             return TimeSpan.FromMinutes(separatorMinutes ?? 60);
+        }
+
+        private void commitCurrentReader(TimeRange range, int readCount)
+        {
+            logTrace($"Commit request: Range={range.ToShortString()}, readCount={readCount}");
+            clearEvents();
+            BatchCompleted.Call(this, (_requestId, range));
         }
 
         private void clearEvents()

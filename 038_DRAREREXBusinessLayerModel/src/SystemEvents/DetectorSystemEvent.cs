@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {
-    using System;
-    using System.Linq;
+    using global::System;
+    using global::System.Linq;
 
     using Norvivio.Bl.Events;
     using Norvivio.Bl.Primitive;

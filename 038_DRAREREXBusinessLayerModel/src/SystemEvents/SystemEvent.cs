@@ -1,7 +1,7 @@
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {
-    using System;
-    using System.Linq;
+    using global::System;
+    using global::System.Linq;
 
     using Norvivio.Bl.Events;
     using EEventType = Norvivio.Bl.Events.EEventType;
@@ -51,7 +51,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             // never changed.
             this.Priority = 1;
 
-            this.LinkedEvents = new System.Collections.Generic.List<ISystemEvent>();
+            this.LinkedEvents = new global::System.Collections.Generic.List<ISystemEvent>();
         }
 
         protected T tt;
@@ -68,7 +68,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             }
         }
 
-        public System.Collections.Generic.List<ISystemEvent> LinkedEvents { get; set; }
+        public global::System.Collections.Generic.List<ISystemEvent> LinkedEvents { get; set; }
 
         /// <summary>
         /// Возвращает идентификатор камеры.

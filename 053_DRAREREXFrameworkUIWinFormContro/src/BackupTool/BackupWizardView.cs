@@ -13,7 +13,6 @@ using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.WinFormControls.Button;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Framework.UI.Utility.Wizard.Contracts;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool.Pages;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -99,6 +98,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.BackupTool
         public event EventHandler PreviousPageRequested;
 
         public event EventHandler FinalPageClosing;
+
+        /// <summary>
+        /// This view has no cancel button, so it never reports an aborted process.
+        /// </summary>
+        event DataEventHandler<bool> IWizardView.ProcessAborted { add { } remove { } }
 
         public string SkinId { get; }
 

@@ -6,7 +6,6 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.WinFormControls.TextBox;
-using DRAREREX.Framework.UI.WinFormControls.ToolTip;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls.PasswordEditor

@@ -3,11 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.Dialogs;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM.Properties;
-using DRAREREX.Framework.UI.WinFormControls.Dialogs;
 using DRAREREX.Framework.Utility;
 
 
@@ -199,7 +197,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextBox
 			if (_showLettersButton != null)
 				return;
 
-			_showLettersButton = new Button()
+			_showLettersButton = new System.Windows.Forms.Button()
 				{
 					Cursor = Cursors.Default,
 					Size = new Size(25, ClientSize.Height),

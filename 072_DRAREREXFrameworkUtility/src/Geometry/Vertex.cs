@@ -49,6 +49,11 @@ namespace DRAREREX.Framework.Utility.Geometry
 
         public Vertex Copy => new Vertex(X, Y);
 
+        /// <summary>
+        /// Distance from (0, 0): (3, 4) has length 5.
+        /// </summary>
+        public double Length => Math.Sqrt(X * X + Y * Y);
+
         public static Vertex ZERO => new Vertex();
 
         public static Vertex Min(Vertex first, Vertex second)
@@ -100,6 +105,11 @@ namespace DRAREREX.Framework.Utility.Geometry
         public static explicit operator Size(Vertex vertex)
         {
             return new Size(vertex.X.Round(), vertex.Y.Round());
+        }
+
+        public static explicit operator PointF(Vertex vertex)
+        {
+            return new PointF((float)vertex.X, (float)vertex.Y);
         }
 
         public override string ToString()

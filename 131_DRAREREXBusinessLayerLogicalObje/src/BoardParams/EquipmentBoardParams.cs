@@ -5,7 +5,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
     /// <summary>
     /// Equipment board state, filled directly by property setters from the layout message.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class EquipmentBoardParams : BoardParams, IEquipmentBoardParams
     {
         public int SortColumn { get; set; }

@@ -1,12 +1,12 @@
 namespace DRAREREX.BusinessLayer.LogicalObjects.Telemetry
 {
-    using System;
-    using System.Collections.Concurrent;
-    using System.ComponentModel;
-    using System.Drawing;
-    using System.Linq;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Collections.Concurrent;
+    using global::System.ComponentModel;
+    using global::System.Drawing;
+    using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
     using BusinessLayer.Contracts;
     using BusinessLayer.Contracts.Domain;
     using BusinessLayer.Contracts.Domain.Component;
@@ -210,13 +210,13 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.Telemetry
             get { return _telemetry.TelemetryCapabilities.MaximumPresetCount; }
 		}
 
-		public System.Collections.Generic.IEnumerable<TelemetryPreset> Presets
+		public global::System.Collections.Generic.IEnumerable<TelemetryPreset> Presets
 		{
             // Returns a copy so callers can enumerate while loads or edits change the dictionary.
             get { return _presets.Values.ToList(); }
 		}
 
-        public System.Collections.Generic.IEnumerable<string> Tours
+        public global::System.Collections.Generic.IEnumerable<string> Tours
         {
             get { return _tours.Keys.ToList(); }
         }
@@ -353,7 +353,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.Telemetry
                 && _tours.TryRemove(tourName, out var tr);
         }
 
-        public bool AddTour(string tourName, System.Collections.Generic.IList<string[]> body)
+        public bool AddTour(string tourName, global::System.Collections.Generic.IList<string[]> body)
         {
             Log.Info("AddTour " + tourName);
             if (_telemetrySession == null) return false;

@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Comment
 
                 OpenGLHelper.DrawDashedPolyline(mask, ellips.PointsToDraw, firstColor, secondColor, lineWidth);
                 if (isMasked)
-                    OpenGLHelper.FillPolygone(Color.Black, ellips.PointsToDraw);
+                    OpenGLHelper.FillPolygon(Color.Black, ellips.PointsToDraw);
 
                 GL.EndList();
                 // Cleared only after EndList, so the list is complete before later calls replay

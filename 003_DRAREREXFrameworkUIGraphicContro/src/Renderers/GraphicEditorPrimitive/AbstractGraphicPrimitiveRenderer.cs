@@ -62,7 +62,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
             {
                 // The fill is the state-adjusted color and the edge is its contrast color, which
                 // keeps the marker visible on any background.
-                OpenGLHelper.DrawSquareVertex(newPoint, HALF_OF_POINT_WIDTH, drawingColor.GetContrastColor(), drawingColor);
+                OpenGLHelper.DrawSquareVertex(newPoint, HALF_OF_POINT_WIDTH, RgbColor.GetContrastColor(drawingColor), drawingColor);
             }
         }
 
@@ -194,7 +194,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
             // Selection inverts to the contrast color first; the read-only alpha is then applied
             // to that result, so a shape that is both selected and read-only is a translucent
             // contrast color.
-            result = isSelected ? result.GetContrastColor() : result;
+            result = isSelected ? RgbColor.GetContrastColor(result) : result;
             // Alpha 100 of 255 replaces the alpha of the original color completely; it does not
             // multiply it.
             result = isReadOnly ? Color.FromArgb(ALPHA_FOR_READONLY_STATE, result) : result;

@@ -63,7 +63,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
 			// The fill comes before the edges so the outline stays on top.
 			if (isLineClosed && fillColor.HasValue)
 			{
-				OpenGLHelper.FillNonConvexPolygone(fillColor.Value, points);
+				OpenGLHelper.FillNonConvexPolygon(fillColor.Value, points);
 			}
 			for (int i = 0; i <= points.Count - 2; i++)
 			{

@@ -105,7 +105,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             {
                 return configUnit != null && Match(configUnit.Uid, (UnitType)configUnit.Type);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Log.Error(e, $"Cannot parse unit id '{configUnit?.Uid}'");
                 return false;

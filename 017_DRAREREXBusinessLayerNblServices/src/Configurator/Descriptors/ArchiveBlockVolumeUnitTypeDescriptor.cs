@@ -36,7 +36,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             set => SetPropertyValue(PropertyName.RemoveVolumeFile, value);
         }
 
-        protected override void BuildExtraProperties(List<System.ComponentModel.PropertyDescriptor> properties)
+        protected override void BuildExtraProperties(List<global::System.ComponentModel.PropertyDescriptor> properties)
         {
             base.BuildExtraProperties(properties);
             // Destruction arguments are appended after the base properties and are built with no

@@ -91,7 +91,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 	        }
         }
 
-        protected override void BuildExtraProperties(List<System.ComponentModel.PropertyDescriptor> properties)
+        protected override void BuildExtraProperties(List<global::System.ComponentModel.PropertyDescriptor> properties)
         {
 	        base.BuildExtraProperties(properties);
 	        // Destruction arguments are shown beside the regular properties so they can be set

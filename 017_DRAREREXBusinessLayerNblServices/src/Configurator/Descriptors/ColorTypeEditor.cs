@@ -18,13 +18,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
 			if (value is Norvivio.Bl.Primitive.Color alValue)
 			{
-				object newColor = _baseEditor.EditValue(context, provider, (System.Drawing.Color)alValue);
+				object newColor = _baseEditor.EditValue(context, provider, (global::System.Drawing.Color)alValue);
 				// A non-Color result, such as a cancelled edit, is returned unchanged.
-				if (!(newColor is System.Drawing.Color color)) return newColor;
+				if (!(newColor is global::System.Drawing.Color color)) return newColor;
 				return new Norvivio.Bl.Primitive.Color(color);
 			}
 				
-			if (value is System.Drawing.Color color1)
+			if (value is global::System.Drawing.Color color1)
 			{
 				return _baseEditor.EditValue(context, provider, color1);
 			}
@@ -34,7 +34,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
 		private UITypeEditor getBaseEditor()
 		{
-			return (UITypeEditor)TypeDescriptor.GetEditor(typeof(System.Drawing.Color), typeof(UITypeEditor));
+			return (UITypeEditor)TypeDescriptor.GetEditor(typeof(global::System.Drawing.Color), typeof(UITypeEditor));
 		}
 
 		public override bool GetPaintValueSupported(ITypeDescriptorContext context) => true;
@@ -44,10 +44,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			_baseEditor ??= getBaseEditor();
 
 			// Black is shown when the value cannot be read as a colour.
-			var color = System.Drawing.Color.Black;
+			var color = global::System.Drawing.Color.Black;
 
 			if (e.Value is Norvivio.Bl.Primitive.Color clr)
-				color = (System.Drawing.Color)clr;
+				color = (global::System.Drawing.Color)clr;
 			else if (e.Value is string colorStr)
 			{
 				// Non-numeric parts become 0 and only exactly three parts are used, so "255,x,0"
@@ -55,10 +55,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 				var colorArray = colorStr.Split(',').Select(c => int.TryParse(c, out var res) ? res : 0).ToList();
 				if (colorArray.Count == 3)
 				{
-					color = System.Drawing.Color.FromArgb(colorArray[0], colorArray[1], colorArray[2]);
+					color = global::System.Drawing.Color.FromArgb(colorArray[0], colorArray[1], colorArray[2]);
 				}
 			}
-			else if (e.Value is System.Drawing.Color systemColor)
+			else if (e.Value is global::System.Drawing.Color systemColor)
 				color = systemColor;
 
 			// A new args object is needed because the base editor only knows System.Drawing.Color.

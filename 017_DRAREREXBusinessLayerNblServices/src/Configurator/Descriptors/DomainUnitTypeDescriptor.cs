@@ -81,13 +81,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// </summary>
         bool IDynamicProperties.IsAcquiringDynamicProperties => IsAcquiringDynamicProperties;
 
-        event System.EventHandler IDynamicProperties.AcquiringDynamicPropertiesStarted
+        event global::System.EventHandler IDynamicProperties.AcquiringDynamicPropertiesStarted
         {
             add { AcquiringDynamicPropertiesStarted += value; }
             remove { AcquiringDynamicPropertiesStarted -= value; }
         }
 
-        event System.EventHandler IDynamicProperties.AcquiringDynamicPropertiesEnded
+        event global::System.EventHandler IDynamicProperties.AcquiringDynamicPropertiesEnded
         {
             add { AcquiringDynamicPropertiesEnded += value; }
             remove { AcquiringDynamicPropertiesEnded -= value; }

@@ -1,11 +1,11 @@
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 
-using System;
-using System.Collections;
-using System.ComponentModel;
-using System.ComponentModel.Design.Serialization;
-using System.Globalization;
-using System.Reflection;
+using global::System;
+using global::System.Collections;
+using global::System.ComponentModel;
+using global::System.ComponentModel.Design.Serialization;
+using global::System.Globalization;
+using global::System.Reflection;
 using Norvivio.Bl.Primitive;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
@@ -71,13 +71,13 @@ public class FontConverter : TypeConverter
             // The separator follows the culture, for example ", " under en-US or "; " under
             // cultures whose list separator is a semicolon.
             var separator = culture.TextInfo.ListSeparator + " ";
-            var color = (System.Drawing.Color)source.Color;
-            var drawingFont = (System.Drawing.Font)source;
-            var fontConverter = new System.Drawing.FontConverter();
+            var color = (global::System.Drawing.Color)source.Color;
+            var drawingFont = (global::System.Drawing.Font)source;
+            var fontConverter = new global::System.Drawing.FontConverter();
             // The font part of the text comes from the standard drawing font converter, so its
             // format is whatever that converter produces.
             var strFont = fontConverter.ConvertTo(context, culture, drawingFont, destinationType);
-            var colorConverter = new System.Drawing.ColorConverter();
+            var colorConverter = new global::System.Drawing.ColorConverter();
             var strColor = colorConverter.ConvertTo(context, culture, color, destinationType);
             // The colour is appended after the font text as "color=" and the converted colour
             // name, for example "Courier New, 12pt, color=White".
@@ -90,10 +90,10 @@ public class FontConverter : TypeConverter
             const int paramCount = 2;
             var arg = new object[paramCount];
             var args = new Type[paramCount];
-            arg[0] = (System.Drawing.Font)source;
-            args[0] = typeof(System.Drawing.Font);
-            arg[1] = (System.Drawing.Color)source.Color;
-            args[1] = typeof(System.Drawing.Color);
+            arg[0] = (global::System.Drawing.Font)source;
+            args[0] = typeof(global::System.Drawing.Font);
+            arg[1] = (global::System.Drawing.Color)source.Color;
+            args[1] = typeof(global::System.Drawing.Color);
             // Looks up a Font constructor taking a drawing font and a drawing colour; without one
             // the base converter handles the request.
             MemberInfo member = typeof(Font).GetConstructor(args);
@@ -128,7 +128,7 @@ public class FontConverter : TypeConverter
         var color = propertyValues["Color"];
         // Both values are cast straight through, so a missing or wrongly typed entry throws
         // instead of falling back to a default.
-        return new Font((System.Drawing.Font)propertyValues["Font"], (System.Drawing.Color)color);
+        return new Font((global::System.Drawing.Font)propertyValues["Font"], (global::System.Drawing.Color)color);
     }
 
     /// <summary>
@@ -246,7 +246,7 @@ public class FontConverter : TypeConverter
             var font = component as Font;
             // The colour is returned as a drawing colour, which is the type the colour editor
             // expects; a non-Font component gives null.
-            return font != null ? (object)(System.Drawing.Color)font.Color : null;
+            return font != null ? (object)(global::System.Drawing.Color)font.Color : null;
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ public class FontConverter : TypeConverter
             // component that is not a Font is ignored.
             if (component is Font)
             {
-                ((Font)component).Color = new Color((System.Drawing.Color)value);
+                ((Font)component).Color = new Color((global::System.Drawing.Color)value);
             }
         }
 
@@ -324,7 +324,7 @@ public class FontConverter : TypeConverter
         /// <value>
         /// A <see cref="T:System.Type" /> that represents the type of the property.
         /// </value>
-        public override Type PropertyType { get { return typeof(System.Drawing.Color); } }
+        public override Type PropertyType { get { return typeof(global::System.Drawing.Color); } }
     }
 
     /// <summary>
@@ -369,7 +369,7 @@ public class FontConverter : TypeConverter
             var font = component as Font;
             // The component is converted to a drawing font for the grid's font editor; a non-Font
             // component gives null.
-            return font != null ? (System.Drawing.Font)font : null;
+            return font != null ? (global::System.Drawing.Font)font : null;
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ public class FontConverter : TypeConverter
         /// <param name="value">The new value.</param>
         public override void SetValue(object component, object value)
         {
-            (component as Font)?.SetFontParameters((System.Drawing.Font)value);
+            (component as Font)?.SetFontParameters((global::System.Drawing.Font)value);
         }
 
         /// <summary>
@@ -429,6 +429,6 @@ public class FontConverter : TypeConverter
         /// <value>
         /// A <see cref="T:System.Type" /> that represents the type of the property.
         /// </value>
-        public override Type PropertyType { get { return typeof(System.Drawing.Font); } }
+        public override Type PropertyType { get { return typeof(global::System.Drawing.Font); } }
     }
 }

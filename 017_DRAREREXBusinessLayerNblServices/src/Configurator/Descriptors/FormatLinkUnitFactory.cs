@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 
 using Norvivio.Bl.Config;

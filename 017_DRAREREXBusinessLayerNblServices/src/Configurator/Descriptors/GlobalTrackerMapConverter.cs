@@ -16,7 +16,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 	/// </summary>
 	public class GlobalTrackerMapConverter : TypeConverter
 	{
-		readonly System.Collections.Generic.IEnumerable<IMap> _availableMaps;
+		readonly global::System.Collections.Generic.IEnumerable<IMap> _availableMaps;
 
 		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
 		{

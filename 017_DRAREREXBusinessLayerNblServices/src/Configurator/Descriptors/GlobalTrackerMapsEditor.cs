@@ -46,7 +46,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             {
                 dialog.Title = StringResources.ListValueEditorTitle_SelectingMaps;
 
-                if (editorService.ShowDialog(dialog.Control as System.Windows.Forms.Form) == System.Windows.Forms.DialogResult.OK)
+                if (editorService.ShowDialog(dialog.Control as global::System.Windows.Forms.Form) == global::System.Windows.Forms.DialogResult.OK)
                 {
                     // The selection is written back in the same semicolon-separated form it was
                     // read from.

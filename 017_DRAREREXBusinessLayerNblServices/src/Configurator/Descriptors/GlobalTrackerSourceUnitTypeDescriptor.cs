@@ -1,5 +1,6 @@
 using Norvivio.Bl.Config;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {

@@ -7,6 +7,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {

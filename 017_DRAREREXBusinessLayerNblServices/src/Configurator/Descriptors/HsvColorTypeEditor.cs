@@ -11,12 +11,12 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {
     public class HsvColorTypeEditor : UITypeEditor
     {
-        public override UITypeEditorEditStyle GetEditStyle(System.ComponentModel.ITypeDescriptorContext context)
+        public override UITypeEditorEditStyle GetEditStyle(global::System.ComponentModel.ITypeDescriptorContext context)
         {
             return UITypeEditorEditStyle.DropDown;
         }
 
-        public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
+        public override object EditValue(global::System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             if (value == null)
             {
@@ -42,7 +42,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             return value;
         }
 
-        public override bool GetPaintValueSupported(System.ComponentModel.ITypeDescriptorContext context)
+        public override bool GetPaintValueSupported(global::System.ComponentModel.ITypeDescriptorContext context)
         {
             return true;
         }

@@ -1,8 +1,8 @@
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {
-    using System;
-    using System.ComponentModel;
-    using System.Linq;
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Linq;
     using Norvivio.Bl.Config;
     using DynamicData.Kernel;
     using DRAREREX.BusinessLayer.Contracts;
@@ -301,7 +301,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             return unitSubVersion;
         }
 
-        protected override void CreateAttributes(PropertyDescriptor property, System.Collections.Generic.List<Attribute> attributes)
+        protected override void CreateAttributes(PropertyDescriptor property, global::System.Collections.Generic.List<Attribute> attributes)
         {
             base.CreateAttributes(property, attributes);
 
@@ -313,12 +313,12 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                     attributes.Add(PasswordPropertyTextAttribute.Yes);
 
                 attributes.Add(new TypeConverterAttribute(typeof(TypeConverter)));
-                attributes.Add(new EditorAttribute(typeof(DevicePassword.DevicePasswordEditor), typeof(System.Drawing.Design.UITypeEditor)));
+                attributes.Add(new EditorAttribute(typeof(DevicePassword.DevicePasswordEditor), typeof(global::System.Drawing.Design.UITypeEditor)));
             }
             else if (property.Id.In(PropertyName.Vendor, PropertyName.Model))
             {
                 // Vendor and model are picked from a list rather than typed.
-                attributes.Add(new EditorAttribute(typeof(ListSelector.ListSelectorEditor), typeof(System.Drawing.Design.UITypeEditor)));
+                attributes.Add(new EditorAttribute(typeof(ListSelector.ListSelectorEditor), typeof(global::System.Drawing.Design.UITypeEditor)));
             }
         }
         #endregion

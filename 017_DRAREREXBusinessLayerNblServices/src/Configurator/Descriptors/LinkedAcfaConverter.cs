@@ -15,8 +15,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// Converts the specified value to a string representation.
         /// </summary>
         public override object ConvertTo(
-            System.ComponentModel.ITypeDescriptorContext context,
-            System.Globalization.CultureInfo culture,
+            global::System.ComponentModel.ITypeDescriptorContext context,
+            global::System.Globalization.CultureInfo culture,
             object value,
             Type destinationType)
         {

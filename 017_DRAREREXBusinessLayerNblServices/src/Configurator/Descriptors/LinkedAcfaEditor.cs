@@ -72,7 +72,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
                 void View_DropDownClosed(object sender, CloseEventArgs e)
                 {
-                    if (e.DialogResult == System.Windows.Forms.DialogResult.OK)
+                    if (e.DialogResult == global::System.Windows.Forms.DialogResult.OK)
                     {
                         // Only OK takes the selection; any other close keeps the original value.
                         result = view.SelectedValue;

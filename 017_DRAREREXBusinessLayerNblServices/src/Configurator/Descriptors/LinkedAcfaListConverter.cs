@@ -15,7 +15,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
     /// <summary>
     /// Converter for linked AcFA access points list with async data loading support.
     /// </summary>
-    public class LinkedAcfaListConverter: System.ComponentModel.TypeConverter
+    public class LinkedAcfaListConverter: global::System.ComponentModel.TypeConverter
     {
         /// <summary>
         /// Cache is keyed by access point name; the timestamp marks when the name was last loaded,
@@ -53,7 +53,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// <summary>
         /// Converts the specified value to a string representation.
         /// </summary>
-        public override object ConvertTo( System.ComponentModel.ITypeDescriptorContext context, System.Globalization.CultureInfo culture,
+        public override object ConvertTo( global::System.ComponentModel.ITypeDescriptorContext context, global::System.Globalization.CultureInfo culture,
                                           object value, Type destinationType )
         {
             // Only string output with a context is handled here; everything else, including a null
@@ -112,7 +112,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// <param name="accessPoints">Access points to retrieve.</param>
         /// <param name="needToLoadAccessPoints">Output: access points that need async loading (cache miss or expired).</param>
         /// <returns>List of cached display names.</returns>
-        protected List< string > GetAcfaDisplayNamesFromCache( System.ComponentModel.ITypeDescriptorContext context,
+        protected List< string > GetAcfaDisplayNamesFromCache( global::System.ComponentModel.ITypeDescriptorContext context,
                                                                IEnumerable< string > accessPoints,
                                                                out List< string > needToLoadAccessPoints )
         {
@@ -151,7 +151,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// <summary>
         /// Enqueues a load request for asynchronous processing (non-blocking, event-driven).
         /// </summary>
-        protected void EnqueueLoadRequest( System.ComponentModel.ITypeDescriptorContext context,
+        protected void EnqueueLoadRequest( global::System.ComponentModel.ITypeDescriptorContext context,
                                            List< string > uncachedAccessPoints )
         {
             // The domain comes from the settings attribute; with no attribute the request is

@@ -54,9 +54,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             {
                 dialog.Title = context.PropertyDescriptor?.DisplayName;
                 var editorService = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
-                var dialogResult = editorService.ShowDialog(dialog as System.Windows.Forms.Form);
+                var dialogResult = editorService.ShowDialog(dialog as global::System.Windows.Forms.Form);
 
-                if (dialogResult == System.Windows.Forms.DialogResult.OK)
+                if (dialogResult == global::System.Windows.Forms.DialogResult.OK)
                 {
                     // A new list is returned so the grid sees a changed value and commits it.
                     return dialog.SelectedValues.ToList();

@@ -16,7 +16,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 	{
 		private readonly IRootContainer _root;
 		private readonly string _nodeName;
-		private readonly System.Reactive.Disposables.SerialDisposable _probeCancellation = new();
+		private readonly global::System.Reactive.Disposables.SerialDisposable _probeCancellation = new();
 
 		public ObjectVolumeProbe(IRootContainer root, string nodeName)
 		{
@@ -61,7 +61,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
 		public async Task<ProbeVolumeResponse> ProbeAsync(IDictionary<string, string> connectionParams, string encryptionKey)
 		{
-			var cancellation = new System.Reactive.Disposables.CancellationDisposable();
+			var cancellation = new global::System.Reactive.Disposables.CancellationDisposable();
 			// Assigning to the SerialDisposable disposes the previous CancellationDisposable,
 			// which cancels any probe still running, so only the latest probe can complete.
 			_probeCancellation.Disposable = cancellation;

@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.Framework.UI.Utility;
 using JetBrains.Annotations;
+using Norvivio.Bl.Settings;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {

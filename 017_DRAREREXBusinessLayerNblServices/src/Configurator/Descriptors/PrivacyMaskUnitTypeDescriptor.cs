@@ -57,13 +57,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			}
 		}
 
-		event System.EventHandler DRAREREX.BusinessLayer.Contracts.Configuration.IDynamicProperties.AcquiringDynamicPropertiesStarted
+		event global::System.EventHandler DRAREREX.BusinessLayer.Contracts.Configuration.IDynamicProperties.AcquiringDynamicPropertiesStarted
 		{
 			add { base.AcquiringDynamicPropertiesStarted += value; }
 			remove { base.AcquiringDynamicPropertiesStarted -= value; }
 		}
 
-		event System.EventHandler DRAREREX.BusinessLayer.Contracts.Configuration.IDynamicProperties.AcquiringDynamicPropertiesEnded
+		event global::System.EventHandler DRAREREX.BusinessLayer.Contracts.Configuration.IDynamicProperties.AcquiringDynamicPropertiesEnded
 		{
 			add { base.AcquiringDynamicPropertiesEnded += value; }
 			remove { base.AcquiringDynamicPropertiesEnded -= value; }

@@ -77,7 +77,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         }
 
         protected override void CreateAttributes(Norvivio.Bl.Config.PropertyDescriptor property,
-            System.Collections.Generic.List<Attribute> attributes)
+            global::System.Collections.Generic.List<Attribute> attributes)
         {
             base.CreateAttributes(property, attributes);
 
@@ -89,9 +89,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         }
 
 
-        public override System.ComponentModel.PropertyDescriptor CreatePropertyDescriptor(
+        public override global::System.ComponentModel.PropertyDescriptor CreatePropertyDescriptor(
             Norvivio.Bl.Config.PropertyDescriptor property,
-            System.Collections.Generic.List<Attribute> attributes = null)
+            global::System.Collections.Generic.List<Attribute> attributes = null)
         {
             // Name properties are prefilled with the resolved name before the grid descriptor is
             // built, so an empty stored value shows the default name.

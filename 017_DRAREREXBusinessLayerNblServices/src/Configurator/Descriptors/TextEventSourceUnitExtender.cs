@@ -40,7 +40,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                 new[] { "prl", "txt" });
         }
 
-        public void AddAttributes(string propertyName, List<System.Attribute> attributes)
+        public void AddAttributes(string propertyName, List<global::System.Attribute> attributes)
         {
             _fileBrowserAttributeCreator.AddAttributes(propertyName, attributes);
         }

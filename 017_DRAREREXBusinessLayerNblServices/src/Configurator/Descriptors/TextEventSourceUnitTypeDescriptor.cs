@@ -1,11 +1,11 @@
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Linq;
-using System.Reactive.Linq;
+using global::System;
+using global::System.Collections.Generic;
+using global::System.ComponentModel;
+using global::System.Drawing;
+using global::System.Linq;
+using global::System.Reactive.Linq;
 using DynamicData;
 using DynamicData.Binding;
 using DRAREREX.BusinessLayer.Contracts.Configuration;

@@ -2,6 +2,7 @@ using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using System.Threading.Tasks;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser
 {

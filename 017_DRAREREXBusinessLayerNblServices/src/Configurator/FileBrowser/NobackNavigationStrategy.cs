@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using Norvivio.Bl.Config;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser;
 using FileInfo = Norvivio.Bl.Config.FileInfo;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser

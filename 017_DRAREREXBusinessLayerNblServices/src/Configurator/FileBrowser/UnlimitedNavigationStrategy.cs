@@ -3,6 +3,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.Utility;
 using System.Threading.Tasks;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser
 {

@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
 {

@@ -10,7 +10,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 /// Base for archive-like components; Enabled, activation and storage type all read the wrapped
 /// binding's archive.
 /// </summary>
-internal abstract class ArchiveDataSourceImpl : BaseComponent, IArchiveDataSource, Contracts.Domain.Component.IBaseComponent, Contracts.Domain.IActivatedComponent, Contracts.Domain.IFriendlyNamedComponent, Contracts.Domain.INamedComponent
+internal abstract class ArchiveDataSourceImpl : BaseComponent, IArchiveDataSource, Contracts.IBaseComponent, Contracts.Domain.IActivatedComponent, Contracts.Domain.IFriendlyNamedComponent, Contracts.Domain.INamedComponent
 {
 	private readonly ArchiveBinding _binding;
 
@@ -18,7 +18,7 @@ internal abstract class ArchiveDataSourceImpl : BaseComponent, IArchiveDataSourc
 
 	public override bool Enabled => _binding.Archive.Enabled;
 
-	public bool IsEmbedded => _binding.Archive.StorageType == EStorageType.Embedded;
+	public bool IsEmbedded => _binding.Archive.StorageType == EStorageType.StEmbedded;
 
 	public EStorageType StorageType => _binding.Archive.StorageType;
 

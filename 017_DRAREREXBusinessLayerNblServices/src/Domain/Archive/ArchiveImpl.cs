@@ -12,6 +12,8 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
+using garvito.ngp.Common;
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 
 /// <summary>
@@ -67,7 +69,7 @@ internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 		_wrappedBindings.ForEach(AddDisposable);
 		// On each server update for this access point, the compact archive is re-fetched and
 		// swapped into the binding, then Changed is raised; other change actions are ignored.
-		AddDisposable(((IBaseRootContainer)Root).NotificationService.ArchiveChangedEvent.Connect(new string[1] { Binding.Archive.AccessPoint }, false).Where((ArchiveChangedEvent ev) => ev.Action == ArchiveChangedEvent.Types.ChangeAction.Update).Subscribe(async delegate
+		AddDisposable(((IBaseRootContainer)Root).NotificationService.ArchiveChangedEvent.Connect(new string[1] { Binding.Archive.AccessPoint }, false).Where((ArchiveChangedEvent ev) => ev.Action == ArchiveChangedEvent.Types.ChangeAction.Changed).Subscribe(async delegate
 		{
 			using IStreamCall<BatchGetArchivesResponse> call = ((IBaseRootContainer)Root).Grpc.GetStreamingCall((IGrpcClient<DomainService.DomainServiceClient> grpc) => grpc.Client.BatchGetArchives(new BatchGetArchivesRequest
 			{
@@ -76,7 +78,7 @@ internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 					new ResourceLocator
 					{
 						AccessPoint = Binding.Archive.AccessPoint,
-						View = ResourceLocator.Types.View.Compact
+						View = ResourceLocator.Types.View.Basic
 					}
 				}
 			}, null, grpc.Deadline, default(CancellationToken)), ((IBaseRootContainer)Root).DeadlineService, CancellationToken.None, out var channelId);

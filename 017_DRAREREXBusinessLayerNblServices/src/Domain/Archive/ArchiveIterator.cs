@@ -11,6 +11,7 @@ using garvito.ngp.Common.Logging;
 using garvito.ngp.mmss.Monitor;
 using garvito.ru.MMSS;
 using garvito.ru.MMSS.MonitorR;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
 {

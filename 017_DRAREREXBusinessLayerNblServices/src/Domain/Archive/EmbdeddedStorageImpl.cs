@@ -9,6 +9,7 @@ using garvito.ngp.BusinessLayer.Impl;
 using System;
 using System.Collections.Generic;
 using Drarerex.Ngp.BusinessLayer.Impl;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
 {    

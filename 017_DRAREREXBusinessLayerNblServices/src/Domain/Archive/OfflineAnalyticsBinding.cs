@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using garvito.ngp.BusinessLayer.Impl.ArchiveImpl;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
 {

@@ -12,6 +12,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 
 /// <summary>

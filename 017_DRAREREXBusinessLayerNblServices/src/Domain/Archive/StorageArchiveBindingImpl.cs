@@ -1,6 +1,7 @@
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using garvito.ngp.BusinessLayer;
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 
 /// <summary>

@@ -7,6 +7,8 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using Norvivio.Bl.Domain;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
+using garvito.ngp.Common;
 
 namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
 {

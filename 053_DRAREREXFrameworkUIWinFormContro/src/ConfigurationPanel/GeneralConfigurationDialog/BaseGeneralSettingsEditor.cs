@@ -13,6 +13,14 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         }
 
         /// <summary>
+        /// Gives a control of the editor its (localized) text.
+        /// </summary>
+        protected void AssignText(Control control, string text)
+        {
+            control.Text = text;
+        }
+
+        /// <summary>
         /// Clears the old bindings before the data source is replaced, so no binding writes into a
         /// stale object.
         /// </summary>

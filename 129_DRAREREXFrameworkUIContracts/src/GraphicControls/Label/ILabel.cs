@@ -34,7 +34,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Label {
         RotateNone,
         Rotate90,
         Rotate180,
-        Rotate270
+        Rotate270,
+        // Name of RotateNone in the renderers (003's LabelRenderer).
+        None = RotateNone
     }
 
 }

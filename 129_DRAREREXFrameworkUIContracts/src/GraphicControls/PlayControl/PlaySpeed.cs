@@ -29,7 +29,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl
         /// </summary>
         /// <param name="velocityMul">The velocity multiplier.</param>
         /// <param name="velocityDiv">The velocity divider.</param>
-        public PlaySpeed(int velocityMul, uint velocityDiv) 
+        public PlaySpeed(int velocityMul, uint velocityDiv = 1) 
             : this()
         {
             // Checked before any field is set, so a rejected call leaves nothing half-built.

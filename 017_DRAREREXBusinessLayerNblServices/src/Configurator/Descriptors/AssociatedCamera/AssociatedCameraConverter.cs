@@ -6,6 +6,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.BusinessLayer.Contracts;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.AssociatedCamera
 {

@@ -173,80 +173,80 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.HsvColorSe
         /// </summary>
         private void InitializeComponent()
         {
-            this.mainPanel = new System.Windows.Forms.Panel();
-            this.monochromePictureBox = new System.Windows.Forms.PictureBox();
-            this.colorPictureBox = new System.Windows.Forms.PictureBox();
-            this.applyButton = new System.Windows.Forms.Button();
-            this.cancelButton = new System.Windows.Forms.Button();
+            this.mainPanel = new global::System.Windows.Forms.Panel();
+            this.monochromePictureBox = new global::System.Windows.Forms.PictureBox();
+            this.colorPictureBox = new global::System.Windows.Forms.PictureBox();
+            this.applyButton = new global::System.Windows.Forms.Button();
+            this.cancelButton = new global::System.Windows.Forms.Button();
             this.mainPanel.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.monochromePictureBox)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.colorPictureBox)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.monochromePictureBox)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.colorPictureBox)).BeginInit();
             this.SuspendLayout();
             // 
             // mainPanel
             // 
-            this.mainPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-            | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.mainPanel.Anchor = ((global::System.Windows.Forms.AnchorStyles)((((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom) 
+            | global::System.Windows.Forms.AnchorStyles.Left) 
+            | global::System.Windows.Forms.AnchorStyles.Right)));
             this.mainPanel.Controls.Add(this.monochromePictureBox);
             this.mainPanel.Controls.Add(this.colorPictureBox);
-            this.mainPanel.Location = new System.Drawing.Point(3, 3);
+            this.mainPanel.Location = new global::System.Drawing.Point(3, 3);
             this.mainPanel.Name = "mainPanel";
-            this.mainPanel.Size = new System.Drawing.Size(164, 229);
+            this.mainPanel.Size = new global::System.Drawing.Size(164, 229);
             this.mainPanel.TabIndex = 0;
             // 
             // monochromePictureBox
             // 
-            this.monochromePictureBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom)));
-            this.monochromePictureBox.Location = new System.Drawing.Point(2, 174);
+            this.monochromePictureBox.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom)));
+            this.monochromePictureBox.Location = new global::System.Drawing.Point(2, 174);
             this.monochromePictureBox.Name = "monochromePictureBox";
-            this.monochromePictureBox.Size = new System.Drawing.Size(160, 50);
+            this.monochromePictureBox.Size = new global::System.Drawing.Size(160, 50);
             this.monochromePictureBox.TabIndex = 1;
             this.monochromePictureBox.TabStop = false;
             // 
             // colorPictureBox
             // 
-            this.colorPictureBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom)));
-            this.colorPictureBox.Location = new System.Drawing.Point(2, 8);
+            this.colorPictureBox.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom)));
+            this.colorPictureBox.Location = new global::System.Drawing.Point(2, 8);
             this.colorPictureBox.Name = "colorPictureBox";
-            this.colorPictureBox.Size = new System.Drawing.Size(160, 160);
+            this.colorPictureBox.Size = new global::System.Drawing.Size(160, 160);
             this.colorPictureBox.TabIndex = 0;
             this.colorPictureBox.TabStop = false;
             // 
             // applyButton
             // 
-            this.applyButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.applyButton.Location = new System.Drawing.Point(3, 238);
+            this.applyButton.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left)));
+            this.applyButton.Location = new global::System.Drawing.Point(3, 238);
             this.applyButton.Name = "applyButton";
-            this.applyButton.Size = new System.Drawing.Size(75, 23);
+            this.applyButton.Size = new global::System.Drawing.Size(75, 23);
             this.applyButton.TabIndex = 1;
             this.applyButton.Text = "<OK>";
             this.applyButton.UseVisualStyleBackColor = true;
-            this.applyButton.Click += new System.EventHandler(this.applyButton_Click);
+            this.applyButton.Click += new global::System.EventHandler(this.applyButton_Click);
             // 
             // cancelButton
             // 
-            this.cancelButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.cancelButton.Location = new System.Drawing.Point(92, 238);
+            this.cancelButton.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Right)));
+            this.cancelButton.Location = new global::System.Drawing.Point(92, 238);
             this.cancelButton.Name = "cancelButton";
-            this.cancelButton.Size = new System.Drawing.Size(75, 23);
+            this.cancelButton.Size = new global::System.Drawing.Size(75, 23);
             this.cancelButton.TabIndex = 2;
             this.cancelButton.Text = "<Cancel>";
             this.cancelButton.UseVisualStyleBackColor = true;
-            this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
+            this.cancelButton.Click += new global::System.EventHandler(this.cancelButton_Click);
             // 
             // HsvColorSelectionControl
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleDimensions = new global::System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.applyButton);
             this.Controls.Add(this.mainPanel);
             this.Name = "HsvColorSelectionControl";
-            this.Size = new System.Drawing.Size(170, 264);
+            this.Size = new global::System.Drawing.Size(170, 264);
             this.mainPanel.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.monochromePictureBox)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.colorPictureBox)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.monochromePictureBox)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.colorPictureBox)).EndInit();
             this.ResumeLayout(false);
 
         }

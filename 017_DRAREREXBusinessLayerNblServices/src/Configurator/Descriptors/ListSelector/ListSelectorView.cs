@@ -124,7 +124,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.ListSelect
 
         #endregion
 
-        private System.ComponentModel.IContainer components = null;
+        private global::System.ComponentModel.IContainer components = null;
         private ListBox _valuesListBox;
     }
 }

@@ -71,6 +71,11 @@ public interface IBusinessLayerProvider : IDisposable
 
     IRootCollection RootCollection { get; }
 
+    /// <summary>
+    /// Tells of property changes (activation, display names) of the components of all roots.
+    /// </summary>
+    IComponentPropertiesChangedObserver ComponentPropertiesChangedObserver { get; }
+
     bool IsDomainAlive { get; }
 
     /// <summary>

@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Contracts
 {
@@ -36,5 +37,20 @@ namespace DRAREREX.BusinessLayer.Contracts
         string GetDisplayName(IDetector detector);
 
         string GetDisplayName(INamedComponent namedComponent);
+
+        /// <summary>
+        /// The component's name as shown without its display id; the forms with a name give the
+        /// display id and name to use in place of the component's own.
+        /// </summary>
+        string GetDisplayNameWithoutId(INamedComponent component);
+
+        string GetDisplayNameWithoutId(INamedComponent component, string displayName);
+
+        /// <summary>
+        /// The display id and name joined, e.g. "5.Door"; the default type name stands for an empty name.
+        /// </summary>
+        string GetShortDisplayName(INamedComponent component);
+
+        string GetShortDisplayName(INamedComponent component, DisplayId displayId, string displayName);
     }
 }

@@ -634,6 +634,11 @@ namespace Norvivio.Bl.Events {
       public enum EInitiatorType {
         [pbr::OriginalName("AIT_USER")] AitUser = 0,
         [pbr::OriginalName("AIT_MACRO")] AitMacro = 1,
+        /// <summary>
+        ///Names the alert proxy gives the same two: raised from a camera's access point, or by a macro
+        /// </summary>
+        [pbr::OriginalName("AIT_USER", PreferredAlias = false)] AccessPoint = 0,
+        [pbr::OriginalName("AIT_MACRO", PreferredAlias = false)] Macro = 1,
       }
 
     }

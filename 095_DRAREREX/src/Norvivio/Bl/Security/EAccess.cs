@@ -162,6 +162,10 @@ namespace Norvivio.Bl.Security
       /// </summary>
       [pbr::OriginalName("CAMERA_ACCESS_MONITORING_ARCHIVE_MANAGE")] CameraAccessMonitoringArchiveManage = 50,
       /// <summary>
+      ///The least access that may arm and disarm the camera (management)
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_MONITORING_ARCHIVE_MANAGE", PreferredAlias = false)] armdisarm = 50,
+      /// <summary>
       ///Мониторинг, архив, управление, экспорт, запись звука, физическое удаление
       /// </summary>
       [pbr::OriginalName("CAMERA_ACCESS_FULL")] CameraAccessFull = 60,

@@ -5,5 +5,15 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface IIpDevice : IComponent
     {
+        string Vendor { get; }
+
+        string Model { get; }
+
+        string IPAddress { get; }
+
+        /// <summary>
+        /// Raised when the device's display id or display name changes.
+        /// </summary>
+        event System.EventHandler DisplayNameChanged;
     }
 }

@@ -27,6 +27,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         DetectorTriggering,
         Alert,
         Bookmark,
-        BookmarkWithProtection
+        BookmarkWithProtection,
+        // Names of the same kinds in the timeline renderers (003's BaseTimelineRenderer).
+        WithoutRecord = WithoutArchive,
+        DetectorTriggered = DetectorTriggering,
+        NormalBookmark = Bookmark
     }
 }

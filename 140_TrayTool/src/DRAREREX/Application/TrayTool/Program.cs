@@ -9,6 +9,7 @@ namespace DRAREREX.Application.TrayTool
 
 	using DRAREREX.Application.Common;
 	using DRAREREX.Framework.BaseUtils.Logging;
+	using DRAREREX.Framework.UI.Utility;
 	using DRAREREX.Framework.Utility;
 	using DRAREREX.Framework.Utility.DependencyInjector;
 

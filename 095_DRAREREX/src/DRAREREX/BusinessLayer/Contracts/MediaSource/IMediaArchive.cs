@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.Framework.Utility;
 using Norvivio.Bl.Archive;
@@ -11,9 +12,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
     /// <summary>
     /// A media source whose recordings can be looked up in the archives it is bound to.
     /// </summary>
-    public interface IMediaArchive
+    public interface IMediaArchive : INamedComponent
     {
-        string Name { get; }
 
         /// <summary>
         /// The recorded intervals of the range in one archive, with the result code of the server.

@@ -9,6 +9,13 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         Unknown, 
         Vmda, 
         HumanBone, 
-        Mask
+        Mask,
+
+        /// <summary>
+        /// Names the camera adapter gives the same sources: a VMDA source is served by the VMD and
+        /// streaming services, a mask source by the motion-detector SDK.
+        /// </summary>
+        VmdAndStreamingServices = Vmda,
+        MDSDK = Mask
     }
 }

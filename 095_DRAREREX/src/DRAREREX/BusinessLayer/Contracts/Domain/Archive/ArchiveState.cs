@@ -10,5 +10,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Archive
         Activating,
         NotFound,
         NoConnection,
+
+        /// <summary>
+        /// A camera's archive state while its bindings record (as a binding's Enabled).
+        /// </summary>
+        Ok = Enabled,
     }
 }

@@ -7,5 +7,14 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component
     {
         Deactivated,
         Activated,
+
+        /// <summary>
+        /// Names other callers give the same two states.
+        /// </summary>
+        CS_Disabled = Deactivated,
+        CS_Activated = Activated,
+        Disabled = Deactivated,
+        Enabled = Activated,
+        ComponentHealthy = Activated,
     }
 }

@@ -8,7 +8,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 /// A detector component that exposes its events, scene descriptions, nested detectors and the lines
 /// and zones of its metadata.
 /// </summary>
-public interface IDetector : IBaseComponent, IActivatedComponent
+public interface IDetector : IBaseComponent, IActivatedComponent, INamedComponent
 {
   /// <summary>
   /// Get type name

@@ -42,4 +42,9 @@ public interface IHost : IFriendlyNamedComponent
   /// Time zone of the host as an offset, so host-local times can be converted.
   /// </summary>
   TimeSpan TimeZone { get; }
+
+  /// <summary>
+  /// The archives of the host; new ones are made through its factory method.
+  /// </summary>
+  ITypedServiceProvider<IArchive> Archives { get; }
 }

@@ -10,8 +10,17 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 /// <summary>
 /// PTZ telemetry. A session must be acquired before the device can be controlled.
 /// </summary>
-public interface ITelemetry : IEquipmentComponent
+public interface ITelemetry : IEquipmentComponent, INamedComponent
 {
+  /// <summary>
+  /// Whether the device supports the capability in the given mode.
+  /// </summary>
+  bool QueryCap(garvito.ngp.BusinessLayer.TelemetryCapability capability, TelemetryParamMode mode);
+
+  /// <summary>
+  /// The highest preset number the device takes.
+  /// </summary>
+  int GetMaxPresetsCount();
 
   Task<AcquireTelemetrySessionResult> AcquireSessionAsync();
 

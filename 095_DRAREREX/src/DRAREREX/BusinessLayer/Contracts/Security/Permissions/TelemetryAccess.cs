@@ -15,6 +15,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Security.Permissions
     NoAccess = 0,
     [LocalizableDisplayName("PermissionConfigurationDialog_TelemetryAccess_Control")]
     [AccessEnum(Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityNormal)]
-    Control = 1
+    Control = 1,
+    /// <summary>
+    /// The right the telemetry cache asks for before it shows the PTZ's live video: the one non-empty level.
+    /// </summary>
+    SeeLiveVideo = Control
   }
 }
