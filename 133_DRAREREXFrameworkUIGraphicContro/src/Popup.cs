@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -139,6 +140,44 @@ namespace DRAREREX.Framework.UI.GraphicControls
                 }
                 return masterWidget.Bounds;
             }
+        }
+
+        /// <summary>
+        /// Alignment names the corner of the master where the popup's top-left corner goes (BottomLeft:
+        /// below the master, TopRight: beside it, as submenus open). Where that cuts the popup off, the
+        /// other side of the master is tried on each axis, and the best-scoring location wins.
+        /// </summary>
+        private void updateBounds()
+        {
+            if(Master == null)
+            {
+                return;
+            }
+
+            // MasterBounds is in the master's parent coordinates; the popup lives in the root pane.
+            var master = MasterBounds;
+            master.Offset(Master.ClientPointToRoot(Point.Empty) - (Size)Master.ClientPointToParent(Point.Empty));
+
+            int x = isAny(ContentAlignment.TopLeft, ContentAlignment.MiddleLeft, ContentAlignment.BottomLeft) ? master.Left
+                : isAny(ContentAlignment.TopRight, ContentAlignment.MiddleRight, ContentAlignment.BottomRight) ? master.Right
+                : master.Left + master.Width / 2;
+            int y = isAny(ContentAlignment.TopLeft, ContentAlignment.TopCenter, ContentAlignment.TopRight) ? master.Top
+                : isAny(ContentAlignment.BottomLeft, ContentAlignment.BottomCenter, ContentAlignment.BottomRight) ? master.Bottom
+                : master.Top + master.Height / 2;
+            var desired = new Point(x, y);
+
+            // Below the master the other side is above it, beside it the other side is to its left;
+            // a corner on the left or top edge flips to the right or bottom edge instead.
+            var xs = new[] {x, x == master.Right ? master.Left - Width : master.Right - Width};
+            var ys = new[] {y, y == master.Bottom ? master.Top - Height : master.Bottom - Height};
+            var best = xs.SelectMany(left => ys.Select(top => new Point(left, top)))
+                .OrderByDescending(location => locationScore(location, desired)).First();
+            Bounds = getNewBounds(best);
+        }
+
+        private bool isAny(params ContentAlignment[] alignments)
+        {
+            return alignments.Contains(Alignment);
         }
 
         /// <summary>

@@ -107,6 +107,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
             }
         }
 
+        private void globalEvents_GlobalMouseDown(object sender, GlobalMouseEventArgs e)
+        {
+            // A mouse-down on no control, or on one outside this menu, closes it.
+            if (e.ControlWithMouse == null || !e.ControlWithMouse.IsAncestor(this))
+            {
+                Hide();
+            }
+        }
+
         public void Show()
         {
             Show(null);

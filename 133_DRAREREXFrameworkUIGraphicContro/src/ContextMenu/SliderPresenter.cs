@@ -7,7 +7,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.Utility;
 using DRAREREX.Framework.UI.GraphicControls.ContextMenu;
 using DRAREREX.Framework.Utility;
 using MouseEventArgs = System.Windows.Forms.MouseEventArgs;

@@ -7,18 +7,14 @@ using System.Linq;
 using System.Threading;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Utility.Layers;
-using DRAREREX.Framework.UI.GraphicControls.Layers;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ControlToolbar;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.DropDownMenu;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.Keyboard;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Utility;
 
 using CallHelper = DRAREREX.Framework.Utility.CallHelper;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using DRAREREX.Framework.Contexts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.Framework.UI.Layouts;

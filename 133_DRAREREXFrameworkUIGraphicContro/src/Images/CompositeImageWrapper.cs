@@ -146,7 +146,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Images
 
             // Space below the minimum is clamped to zero, so stretched tiles never get a negative
             // size.
-            return (size - minSize(dimension)).Max(0) / count;
+            return global::System.Math.Max(size - minSize(dimension), 0) / count;
         }
 
         private class RowData

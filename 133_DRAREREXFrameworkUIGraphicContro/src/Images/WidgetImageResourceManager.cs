@@ -224,12 +224,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.Images
 			_widgetWrappers.ExpireAfter(s => _statesExpirationTime, _statesCheckInterval)
 				.Subscribe(x =>
 				{
-					Log.Trace($"{x.Count()} wrappers expired. {_widgetWrappers.Keys.Count} wrappers cached");
+					Log.Trace($"{x.Count()} wrappers expired. {_widgetWrappers.Keys.Count()} wrappers cached");
 				});
 			_compositeWrappers.ExpireAfter(s => _statesExpirationTime, _statesCheckInterval)
 				.Subscribe(x =>
 				{
-					Log.Trace($"{x.Count()} composite wrappers expired. {_compositeWrappers.Keys.Count} composite wrappers cached");
+					Log.Trace($"{x.Count()} composite wrappers expired. {_compositeWrappers.Keys.Count()} composite wrappers cached");
 				});
 		}
 
@@ -242,12 +242,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Images
 			// Stretched and plain forms of one name are cached apart, e.g. "Button.Close" and
 			// "Button.Close;stretch=True".
 			var key = stretch ? $"{name};stretch=True" : name;
-			if (_compositeWrappers.Lookup(key, out var wrapper))
+			var cached = _compositeWrappers.Lookup(key);
+			if (cached.HasValue)
 			{
-				return wrapper;
+				return cached.Value;
 			}
 
-			wrapper = new CompositeImageWrapper(key);
+			var wrapper = new CompositeImageWrapper(key);
 			// Нужно, чтобы не лазать в ресурсы при каждом обращении
 			IBitmapWrapper nullImage = GetImage(name);
 			if (nullImage != null)
@@ -304,9 +305,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Images
 				key += ";isTiled=True";
 			}
 
-			if (_widgetWrappers.Lookup(key, out var wrapper))
+			var cached = _widgetWrappers.Lookup(key);
+			if (cached.HasValue)
 			{
-				return wrapper;
+				return cached.Value;
 			}
 
 			// Each state looks for "name_state"; states with no image are dropped, so Images can
@@ -314,7 +316,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Images
 			var images = !states.IsNullOrEmpty()
 				? states.Select(state => new CompositeResourceImage(name + '_' + state, stretch)).Where(image => !image.IsEmpty).ToList<CompositeImage>()
 				: new List<CompositeImage> {new CompositeResourceImage(name, stretch)};
-			wrapper = new WidgetImageWrapper(key, images);
+			var wrapper = new WidgetImageWrapper(key, images);
 			_widgetWrappers.AddOrUpdate(wrapper);
 			return wrapper;
 		}

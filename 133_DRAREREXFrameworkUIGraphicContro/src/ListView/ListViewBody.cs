@@ -9,10 +9,8 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ListView;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Utility.Base;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Base;
 using DRAREREX.Framework.Utility.CustomUIA;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ListView

@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.UI.CommandChains;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Pseudo3DControl;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.UI.Constants;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.Utility.CustomUIA;
+using DRAREREX.Framework.BaseUtils.Logging;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Pseudo3DControl
 {

@@ -7,7 +7,6 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.IconButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.Utility.CustomUIA;

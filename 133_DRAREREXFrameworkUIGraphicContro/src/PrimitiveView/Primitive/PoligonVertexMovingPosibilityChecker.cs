@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.UI.GraphicControls.PrimitiveView.ForceLabel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 

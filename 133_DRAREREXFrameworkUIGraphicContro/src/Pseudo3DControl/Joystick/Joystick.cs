@@ -1,11 +1,9 @@
 using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.UI.CommandChains;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Pseudo3DControl.Joystick;
-using DRAREREX.Framework.UI.Contracts.Controls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Pseudo3DControl;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Pseudo3DControl.Joystick

@@ -6,7 +6,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Horizontal;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.MouseOverPanel;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Horizontal;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
-using DRAREREX.Framework.UI.OEM.Utility;
 using DRAREREX.Framework.UI.Utility.Theme;
 using System.Windows.Forms;
 

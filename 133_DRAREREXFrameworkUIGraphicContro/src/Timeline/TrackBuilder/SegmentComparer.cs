@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.Utility.Extensions;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Menu;
-using DRAREREX.Framework.UI.Contracts.Visualization.Provider;
-using DRAREREX.Framework.UI.GraphicControls.ContextualMenu;
 using DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder;
-using DRAREREX.Framework.UI.GraphicControls.Visualization.Provider;
-using DRAREREX.Framework.UI.GraphicControls.Visualization.Visualiser.Provider;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 {

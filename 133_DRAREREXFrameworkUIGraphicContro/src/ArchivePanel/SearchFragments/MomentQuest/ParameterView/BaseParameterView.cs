@@ -1,8 +1,6 @@
 using System;
-using DRAREREX.Framework.Logging;
-using DRAREREX.Framework.UI.Contracts.Choreographic;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.Focus;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView;
@@ -10,13 +8,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.FocusManagement;
-using DRAREREX.Framework.UI.FocusManagement.CustomWidgetFocusStrategies;
-using DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ItemTable.EventBodyBuilders;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Utility.Decorator;
-using DRAREREX.Framework.UI.Utility.ValidationStrategis;
 using System.Drawing.Text;
 using DRAREREX.Framework.Utility;
 
