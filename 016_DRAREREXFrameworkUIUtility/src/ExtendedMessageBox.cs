@@ -1,5 +1,7 @@
 using System.Windows.Forms;
 
+using DRAREREX.Framework.UI.LocalizableResources;
+
 namespace DRAREREX.Framework.UI.Utility
 {
     /// <summary>
@@ -10,6 +12,16 @@ namespace DRAREREX.Framework.UI.Utility
         public static DialogResult ShowInfo(IWin32Window owner, string text, string caption)
         {
             return MessageBox.Show(owner, text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public static DialogResult ShowWarning(IWin32Window owner, string text)
+        {
+            return ShowWarning(owner, text, MessageBoxButtons.OK);
+        }
+
+        public static DialogResult ShowWarning(IWin32Window owner, string text, MessageBoxButtons buttons)
+        {
+            return MessageBox.Show(owner, text, StringResources.Global_WarningCaption, buttons, MessageBoxIcon.Warning);
         }
     }
 }

@@ -7,6 +7,8 @@ using System.Security.Principal;
 
 using Microsoft.Win32;
 
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.WindowsRegistry;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;

@@ -58,6 +58,14 @@ namespace DRAREREX.BusinessLayer.NblServices
 			return ManualDeadline(timeout);
 		}
 
+		/// <summary>
+		/// The requests callers pass here are configuration changes, so they get the configuration-change timeout.
+		/// </summary>
+		public DateTime Deadline(object client, Google.Protobuf.IMessage request)
+		{
+			return Deadline(client, EServiceOpertions.ChangeConfig);
+		}
+
 		public int Timeout(object client, EServiceOpertions operation = EServiceOpertions.Default)
 		{
 			return _timeoutSeconds.TryGetValue(operation, out var seconds) ? seconds : DEFAULT_TIMEOUT_SECONDS;

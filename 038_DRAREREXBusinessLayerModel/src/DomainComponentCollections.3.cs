@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using ObjectName = garvito.ngp.Common.ObjectName;
 using System;
 using System.Collections.Generic;
 using System.Linq;

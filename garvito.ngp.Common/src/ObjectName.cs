@@ -45,6 +45,7 @@ namespace garvito.ngp.Common
     {
         public const string HOSTS = "hosts";
         public const string ROLES = "roles";
+        private const string VIDEO_SOURCE_ACCESS_POINT = "SourceEndpoint.video";
 
         private readonly ENameType _nameType;
         private readonly string _domain;
@@ -204,6 +205,16 @@ namespace garvito.ngp.Common
             string accessPoint = string.Join("/", segments, owner + 3, segments.Length - owner - 3);
             return new ObjectName(isHost ? ENameType.NameTypeObject : ENameType.NameTypeUser, domain,
                                   parent, objectTypeAndId[0], objectTypeAndId[1], accessPoint);
+        }
+
+        /// <summary>
+        /// Whether the name is that of a video source: its access point is a "SourceEndpoint.video"
+        /// one, as a video channel publishes them ("SourceEndpoint.video:&lt;channel&gt;:&lt;stream&gt;").
+        /// A null or empty name is none.
+        /// </summary>
+        public static bool IsVideo(string name)
+        {
+            return !string.IsNullOrEmpty(name) && Parse(name).AccessPoint.StartsWith(VIDEO_SOURCE_ACCESS_POINT, StringComparison.Ordinal);
         }
 
         /// <summary>Reads a name given by its components (see CorbaHelpers.CosNameToString).</summary>

@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using ObjectName = garvito.ngp.Common.ObjectName;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {

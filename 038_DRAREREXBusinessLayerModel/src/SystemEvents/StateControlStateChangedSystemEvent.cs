@@ -1,8 +1,6 @@
 using System;
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
-using DRAREREX.BusinessLayer.Contracts.UI.Layout.Elements;
-using DRAREREX.BusinessLayer.Model.UiUtility.RtspLives;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {
@@ -26,7 +24,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
                 case StateControlStateChangeEvent.Types.EMediaImplementor.Simple:
                     // For a simple media source, only a parent that is a video object yields a
                     // storage id and becomes the event object.
-                    if (DRAREREX.Framework.Utility.ObjectName.IsVideo(parentSource.AccessPoint))
+                    if (garvito.ngp.Common.ObjectName.IsVideo(parentSource.AccessPoint))
                     {
                         StorageId = getStorageId(tt.ObjectId);
                         EventObject = parentSource;
@@ -72,7 +70,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             // An empty access point cannot be parsed, so the ref is returned unchanged.
             if (string.IsNullOrEmpty(componentRef.AccessPoint)) 
                 return componentRef;
-            var name = DRAREREX.Framework.Utility.ObjectName.Parse(componentRef.AccessPoint);
+            var name = garvito.ngp.Common.ObjectName.Parse(componentRef.AccessPoint);
             // Keeps the object name and swaps only the access point part to "MultimediaStorage".
             componentRef.AccessPoint =  name.ReplaceAccessPoint("MultimediaStorage").ToString();
             return componentRef;

@@ -1,7 +1,6 @@
 using System;
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
-using DRAREREX.BusinessLayer.Contracts.UI.Layout.Elements;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents
 {

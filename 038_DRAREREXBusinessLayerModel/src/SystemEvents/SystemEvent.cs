@@ -11,6 +11,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
     using DRAREREX.BusinessLayer.Contracts.SystemEvents;
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.Utility;
+    using ObjectName = garvito.ngp.Common.ObjectName;
 
     /// <summary>
     /// Represents base system event.

@@ -29,6 +29,15 @@ namespace DRAREREX.Framework.BaseUtils.WindowsRegistry
         public static readonly RegKey VC_REDIS_REGKEY = new RegKey(RegistryView.Registry32, RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\DevDiv\VC\Servicing\8.0\RED\1033");
         public static readonly RegKey SERVICES_REGKEY = new RegKey(RegistryHive.LocalMachine, @"SYSTEM\CurrentControlSet\Services");
 
+        /// <summary>
+        /// The client's own key on the machine (under LanriNix, where its setup records it), opened for writing and
+        /// created when missing. The caller owns the handle.
+        /// </summary>
+        public static RegistryKey LocalMachineAsipKey => LANRINIX_REGKEY.OpenKeyRW();
+
+        /// <summary>The same key opened read-only; null when it is missing.</summary>
+        public static RegistryKey LocalMachineAsipKeyReadOnly => LANRINIX_REGKEY.OpenKeyRO();
+
         private const string VERSION_VALUE = "InstallVersion";
         private const string BUILD_VALUE = "InstallBuild";
 

@@ -128,6 +128,11 @@ public interface IBusinessLayerProvider : IDisposable
     /// </summary>
     event EventHandler ConnectionToSponsorHostBroken;
 
+    /// <summary>
+    /// Takes the configuration critical section of every root, so that configuration commands run one at a time.
+    /// </summary>
+    ConfigCriticalSections CreateConfigCriticalSection();
+
     ICameraAdapter CreateCameraAdapterWithoutCamera();
 
     IAcfaComponentAdapter CreateAcfaAdapterWithoutDevice();

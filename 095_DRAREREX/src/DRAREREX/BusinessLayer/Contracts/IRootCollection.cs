@@ -7,6 +7,11 @@ namespace DRAREREX.BusinessLayer.Contracts
     /// </summary>
     public interface IRootCollection : IBaseRootCollection<IRootContainer>
     {
+        /// <summary>
+        /// Raised with the error text when applying the deferred configuration changes fails.
+        /// </summary>
+        event DataEventHandler<string> ApplyingDeferredChangesError;
+
         bool IsMultiDomain { get; }
 
         IExtendedObservableList<IRootContainer> Roots { get; }

@@ -11,6 +11,10 @@ namespace DRAREREX.BusinessLayer.Contracts
         LayoutOnly,
         MapAndLayout,
         MapOnly,
-        Immersion
+        Immersion,
+        // Names the layout and map managers use: a map alone, a map shown with the layout, a layout planned on its map.
+        Only = MapOnly,
+        Present = MapAndLayout,
+        Planned = MapAndLayout
     }
 }

@@ -85,6 +85,10 @@ namespace Norvivio.Bl.Domain {
     /// The embedded type: i.e. an archive, embedded into IP device.
     /// </summary>
     [pbr::OriginalName("ST_EMBEDDED")] StEmbedded = 2,
+    /// <summary>
+    /// The name the device classes give the embedded type: storage in the device's hardware.
+    /// </summary>
+    [pbr::OriginalName("ST_EMBEDDED", PreferredAlias = false)] Hardware = 2,
   }
 
   /// <summary>

@@ -4508,12 +4508,6 @@ namespace Norvivio.Bl.Domain {
     }
     /// <summary>Container for nested types declared in the DetectorEventInfo message type.</summary>
     public static partial class Types {
-      public enum EventType {
-        [pbr::OriginalName("EVENT_TYPE_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("ONE_PHASE_EVENT_TYPE")] OnePhaseEventType = 1,
-        [pbr::OriginalName("TWO_PHASE_EVENT_TYPE")] TwoPhaseEventType = 2,
-        [pbr::OriginalName("PERIODICAL_EVENT_TYPE")] PeriodicalEventType = 3,
-      }
 
     }
 

@@ -544,6 +544,10 @@ namespace Norvivio.Bl.Events
             {
                 [pbr::OriginalName("RT_SYSTEM")] RtSystem = 0,
                 [pbr::OriginalName("RT_USER")] RtUser = 1,
+                // Names the alert manager and the alert-state journal give the same two: no reviewer yet, or a person.
+                [pbr::OriginalName("RT_SYSTEM", PreferredAlias = false)] Unspecified = 0,
+                [pbr::OriginalName("RT_USER", PreferredAlias = false)] User = 1,
+                [pbr::OriginalName("RT_USER", PreferredAlias = false)] Human = 1,
             }
 
             public enum ESeverity
@@ -561,6 +565,11 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("ST_WANT_REACTION")] StWantReaction = 1,
                 [pbr::OriginalName("ST_WANT_PROCESSING")] StWantProcessing = 2,
                 [pbr::OriginalName("ST_CLOSED")] StClosed = 3,
+                // Names the alert manager gives the same states: waiting for a reaction, taken into review, closed.
+                [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] Pending = 1,
+                [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Viewed = 2,
+                [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Processed = 2,
+                [pbr::OriginalName("ST_CLOSED", PreferredAlias = false)] Closed = 3,
             }
         }
     }

@@ -63,6 +63,11 @@ namespace Norvivio.Bl.Events
         EtBookmark = 14,
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Alert")]
         EtAlert = 15,
+        /// <summary>
+        /// The name the alert manager filters the alert history by.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Alert", PreferredAlias = false)]
+        AcfAlert = 15,
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_AlertState")]
         EtAlertState = 16,
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CloudBindingChanged")]

@@ -11707,22 +11707,6 @@ namespace Norvivio.Bl.Events {
         [pbr::OriginalName("EF_ON_STOP")] EfOnStop = 2,
       }
 
-      public enum State {
-        [pbr::OriginalName("IPDS_CONNECTED")] IpdsConnected = 0,
-        [pbr::OriginalName("IPDS_IPINT_INTERNAL_FAILURE")] IpdsIpintInternalFailure = 1,
-        [pbr::OriginalName("IPDS_DISCONNECTED")] IpdsDisconnected = 2,
-        [pbr::OriginalName("IPDS_SIGNAL_RESTORED")] IpdsSignalRestored = 3,
-        [pbr::OriginalName("IPDS_SIGNAL_LOST")] IpdsSignalLost = 4,
-        [pbr::OriginalName("IPDS_AUTHORIZATION_FAILED")] IpdsAuthorizationFailed = 5,
-        [pbr::OriginalName("IPDS_ACCEPT_SETTINGS_FAILURE")] IpdsAcceptSettingsFailure = 6,
-        [pbr::OriginalName("IPDS_REBOOTED")] IpdsRebooted = 7,
-        [pbr::OriginalName("IPDS_NETWORK_FAILURE")] IpdsNetworkFailure = 8,
-        [pbr::OriginalName("IPDS_CONNECTION_ERROR")] IpdsConnectionError = 9,
-        [pbr::OriginalName("IPDS_SERIAL_NUMBER_VALIDATION_FAILED")] IpdsSerialNumberValidationFailed = 10,
-        [pbr::OriginalName("IPDS_DEVICE_CONFIGURATION_CHANGED")] IpdsDeviceConfigurationChanged = 11,
-        [pbr::OriginalName("IPDS_ALL_CONSUMERS_DISCONNECTED")] IpdsAllConsumersDisconnected = 12,
-        [pbr::OriginalName("IPDS_NOT_ENOUGH_BANDWIDTH")] IpdsNotEnoughBandwidth = 13,
-      }
 
     }
 
@@ -13866,11 +13850,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the PTZEvent message type.</summary>
     public static partial class Types {
-      public enum Reason {
-        [pbr::OriginalName("PER_ENTERED_PRESET")] PerEnteredPreset = 0,
-        [pbr::OriginalName("PER_MANUAL_CONTROL")] PerManualControl = 1,
-        [pbr::OriginalName("PER_CANNOT_ENTER_PRESET")] PerCannotEnterPreset = 2,
-      }
 
     }
 
@@ -15413,15 +15392,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the LayoutsChangedEvent message type.</summary>
     public static partial class Types {
-      public enum ChangeAction {
-        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("CHANGED")] Changed = 1,
-        [pbr::OriginalName("REMOVED")] Removed = 2,
-        [pbr::OriginalName("SHARING_STOPPED")] SharingStopped = 6,
-        [pbr::OriginalName("ORDER")] Order = 3,
-        [pbr::OriginalName("IMAGE_CHANGED")] ImageChanged = 4,
-        [pbr::OriginalName("IMAGE_REMOVED")] ImageRemoved = 5,
-      }
 
     }
 

@@ -34,6 +34,10 @@ namespace Norvivio.Bl.Security
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS")] FeatureAccessChangingLayouts = 5,
       /// <summary>
+      ///The name the layout manager checks before editing layouts
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS", PreferredAlias = false)] LAYOUT_EDIT = 5,
+      /// <summary>
       ///Экспорт
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_EXPORT")] FeatureAccessExport = 6,
@@ -269,6 +273,12 @@ namespace Norvivio.Bl.Security
       ///Полный доступ
       /// </summary>
       [pbr::OriginalName("MAP_ACCESS_FULL")] MapAccessFull = 40,
+      /// <summary>
+      ///Names the map manager compares against: view, view and scale, full
+      /// </summary>
+      [pbr::OriginalName("MAP_ACCESS_VIEW_ONLY", PreferredAlias = false)] R = 20,
+      [pbr::OriginalName("MAP_ACCESS_VIEW_SCALE", PreferredAlias = false)] R_MV_SCALE = 30,
+      [pbr::OriginalName("MAP_ACCESS_FULL", PreferredAlias = false)] RW = 40,
     }
 
     /// <summary>

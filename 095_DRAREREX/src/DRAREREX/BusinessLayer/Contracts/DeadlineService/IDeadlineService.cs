@@ -18,6 +18,11 @@ namespace DRAREREX.BusinessLayer.Contracts.DeadlineService
         DateTime Deadline(TimeSpan timeout);
 
         /// <summary>
+        /// Deadline of a call that sends the given request, e.g. a configuration change.
+        /// </summary>
+        DateTime Deadline(object client, Google.Protobuf.IMessage request);
+
+        /// <summary>
         /// The time the call may take, in seconds.
         /// </summary>
         int Timeout(object client, EServiceOpertions operation = EServiceOpertions.Default);

@@ -73,6 +73,14 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         /// Chooses how the map is shown together with the video cells of this layout.
         /// </summary>
         MapViewMode MapViewMode { get; set; }
+        /// <summary>
+        /// Name shown to the user; Name stays the layout's key.
+        /// </summary>
+        string DisplayName { get; set; }
+        /// <summary>
+        /// Short number the user gives the layout to call it up.
+        /// </summary>
+        DisplayId DisplayId { get; set; }
 
         /// <summary>
         /// Gets cell objects collection.

@@ -40,6 +40,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         /// Placeholder board that shows no content.
         /// </summary>
         Stub,
+        SMT,
         // Shorter names other callers use for the same boards.
         Alarms = AlarmBoard,
         Events = EventBoard,

@@ -3,26 +3,18 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 {
-    /// <summary>
-    /// Filter by a free-text Prompt, with a Similarity threshold and a flag for ordering the
-    /// results by similarity.
-    /// </summary>
-    public struct BlipQueryParams: IQueryParam<BlipQueryParams>, IEquatable<BlipQueryParams>
+    public struct BlipQueryParams : IQueryParam<BlipQueryParams>, IEquatable<BlipQueryParams>
     {
         public string Prompt { get; set; }
+
+        /// <summary>
+        /// Least similarity in percent; the history divides it by 100 for the server's score.
+        /// </summary>
         public int Similarity { get; set; }
-        public bool SortBySimilarity { get; set; }
 
         public override string ToString()
         {
-            return $"Prompt - {Prompt}, Similarity - {Similarity}, Sort - {SortBySimilarity}";
-        }
-
-        public bool Equals(BlipQueryParams other)
-        {
-            // Prompt is compared ordinally and case-sensitively, so "Car" and "car" are different
-            // filters.
-            return Prompt == other.Prompt && Similarity == other.Similarity && SortBySimilarity == other.SortBySimilarity;
+            return $"Prompt - {Prompt}, Similarity - {Similarity}";
         }
 
         public override bool Equals(object obj)
@@ -32,8 +24,9 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
 
         public override int GetHashCode()
         {
-            // Hashes the same three fields that Equals compares.
-            return HashCodeUtility.GetHashForObjects(this.Prompt, this.Similarity, this.SortBySimilarity);
+            return HashCodeUtility.GetHashForObjects(Prompt, Similarity);
         }
+
+        public bool Equals(BlipQueryParams other) => Prompt == other.Prompt && Similarity == other.Similarity;
     }
 }

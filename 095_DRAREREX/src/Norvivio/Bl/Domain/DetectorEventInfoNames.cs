@@ -1,0 +1,21 @@
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace Norvivio.Bl.Domain
+{
+  // The descriptor's EventType (Domain.g.cs leaves it to this file), with the names the detector-event
+  // classes use: a two-phase event starts a duration, a periodical one closes it.
+  public sealed partial class DetectorEventInfo
+  {
+    public static partial class Types
+    {
+      public enum EventType {
+        [pbr::OriginalName("EVENT_TYPE_UNSPECIFIED")] Unspecified = 0,
+        [pbr::OriginalName("ONE_PHASE_EVENT_TYPE")] OnePhaseEventType = 1,
+        [pbr::OriginalName("TWO_PHASE_EVENT_TYPE")] TwoPhaseEventType = 2,
+        [pbr::OriginalName("PERIODICAL_EVENT_TYPE")] PeriodicalEventType = 3,
+        [pbr::OriginalName("TWO_PHASE_EVENT_TYPE", PreferredAlias = false)] DurationStart = 2,
+        [pbr::OriginalName("PERIODICAL_EVENT_TYPE", PreferredAlias = false)] DurationEnd = 3,
+      }
+    }
+  }
+}

@@ -1,0 +1,65 @@
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace Norvivio.Bl.Events
+{
+  // The enums below are those of the descriptor (Events.g.cs leaves them to this file), with the further
+  // names the system-event and layout classes use for the same values.
+  public sealed partial class IpDeviceStateChangedEvent
+  {
+    public static partial class Types
+    {
+      public enum State {
+        [pbr::OriginalName("IPDS_CONNECTED")] IpdsConnected = 0,
+        [pbr::OriginalName("IPDS_IPINT_INTERNAL_FAILURE")] IpdsIpintInternalFailure = 1,
+        [pbr::OriginalName("IPDS_DISCONNECTED")] IpdsDisconnected = 2,
+        [pbr::OriginalName("IPDS_SIGNAL_RESTORED")] IpdsSignalRestored = 3,
+        [pbr::OriginalName("IPDS_SIGNAL_LOST")] IpdsSignalLost = 4,
+        [pbr::OriginalName("IPDS_AUTHORIZATION_FAILED")] IpdsAuthorizationFailed = 5,
+        [pbr::OriginalName("IPDS_ACCEPT_SETTINGS_FAILURE")] IpdsAcceptSettingsFailure = 6,
+        [pbr::OriginalName("IPDS_REBOOTED")] IpdsRebooted = 7,
+        [pbr::OriginalName("IPDS_NETWORK_FAILURE")] IpdsNetworkFailure = 8,
+        [pbr::OriginalName("IPDS_CONNECTION_ERROR")] IpdsConnectionError = 9,
+        [pbr::OriginalName("IPDS_SERIAL_NUMBER_VALIDATION_FAILED")] IpdsSerialNumberValidationFailed = 10,
+        [pbr::OriginalName("IPDS_DEVICE_CONFIGURATION_CHANGED")] IpdsDeviceConfigurationChanged = 11,
+        [pbr::OriginalName("IPDS_ALL_CONSUMERS_DISCONNECTED")] IpdsAllConsumersDisconnected = 12,
+        [pbr::OriginalName("IPDS_NOT_ENOUGH_BANDWIDTH")] IpdsNotEnoughBandwidth = 13,
+        [pbr::OriginalName("IPDS_CONNECTED", PreferredAlias = false)] Online = 0,
+        [pbr::OriginalName("IPDS_DISCONNECTED", PreferredAlias = false)] Offline = 2,
+        [pbr::OriginalName("IPDS_AUTHORIZATION_FAILED", PreferredAlias = false)] Unauthorized = 5,
+      }
+    }
+  }
+
+  public sealed partial class PTZEvent
+  {
+    public static partial class Types
+    {
+      public enum Reason {
+        [pbr::OriginalName("PER_ENTERED_PRESET")] PerEnteredPreset = 0,
+        [pbr::OriginalName("PER_MANUAL_CONTROL")] PerManualControl = 1,
+        [pbr::OriginalName("PER_CANNOT_ENTER_PRESET")] PerCannotEnterPreset = 2,
+        [pbr::OriginalName("PER_CANNOT_ENTER_PRESET", PreferredAlias = false)] Fail = 2,
+      }
+    }
+  }
+
+  public sealed partial class LayoutsChangedEvent
+  {
+    public static partial class Types
+    {
+      public enum ChangeAction {
+        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
+        [pbr::OriginalName("CHANGED")] Changed = 1,
+        [pbr::OriginalName("REMOVED")] Removed = 2,
+        [pbr::OriginalName("SHARING_STOPPED")] SharingStopped = 6,
+        [pbr::OriginalName("ORDER")] Order = 3,
+        [pbr::OriginalName("IMAGE_CHANGED")] ImageChanged = 4,
+        [pbr::OriginalName("IMAGE_REMOVED")] ImageRemoved = 5,
+        [pbr::OriginalName("CHANGED", PreferredAlias = false)] Modified = 1,
+        [pbr::OriginalName("REMOVED", PreferredAlias = false)] Deleted = 2,
+        [pbr::OriginalName("ORDER", PreferredAlias = false)] Reorder = 3,
+        [pbr::OriginalName("SHARING_STOPPED", PreferredAlias = false)] Unshare = 6,
+      }
+    }
+  }
+}
