@@ -45,6 +45,63 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
+        /// Equal when location and size are equal to the given digits.
+        /// </summary>
+        public static bool RectangleEqual(this RectangleF first, RectangleF second, int digits = DEFAULT_DIGITS)
+        {
+            return FloatEqual(first.X, second.X, digits) && FloatEqual(first.Y, second.Y, digits)
+                   && FloatEqual(first.Width, second.Width, digits) && FloatEqual(first.Height, second.Height, digits);
+        }
+
+        /// <summary>
+        /// 0 for times less than precisionMilliseconds apart, else -1 or 1 as first is earlier or later.
+        /// </summary>
+        public static int DateTimeCompare(this DateTime first, DateTime second, long precisionMilliseconds)
+        {
+            return Math.Abs((first - second).TotalMilliseconds) < precisionMilliseconds ? 0 : first.CompareTo(second);
+        }
+
+        /// <summary>
+        /// True when min &lt;= value &lt; max, as for an index into max - min items from min.
+        /// </summary>
+        public static bool InRange(int value, int min, int max)
+        {
+            return value >= min && value < max;
+        }
+
+        /// <summary>
+        /// True when min &lt;= value &lt;= max.
+        /// </summary>
+        public static bool ArgumentInRangeInclusive<T>(this T value, T min, T max) where T : IComparable<T>
+        {
+            return value.CompareTo(min) >= 0 && value.CompareTo(max) <= 0;
+        }
+
+        /// <summary>
+        /// The pixel of an area of the given size at a point relative to it (0 to 1 along each side,
+        /// the share of the width and height): (0.5, 0.25) in 640 by 480 gives (320, 120). With fit
+        /// the relative point is first brought into 0..1, so the pixel lies within the area.
+        /// </summary>
+        public static Point RelativePointToAbsolute(this Size size, PointF point, bool fit = false)
+        {
+            if (fit)
+            {
+                point = new PointF(point.X.FitToInterval(0f, 1f), point.Y.FitToInterval(0f, 1f));
+            }
+            return new Point(((double)point.X * size.Width).Round(), ((double)point.Y * size.Height).Round());
+        }
+
+        /// <summary>
+        /// The inverse of RelativePointToAbsolute: (320, 120) in 640 by 480 gives (0.5, 0.25). With
+        /// fit a point outside the area is brought into 0..1.
+        /// </summary>
+        public static PointF AbsolutePointToRelative(this Size size, Point point, bool fit = false)
+        {
+            var relative = new PointF((float)point.X / size.Width, (float)point.Y / size.Height);
+            return fit ? new PointF(relative.X.FitToInterval(0f, 1f), relative.Y.FitToInterval(0f, 1f)) : relative;
+        }
+
+        /// <summary>
         /// Near when neither coordinate differs by more than half the system drag rectangle, so a
         /// press and a release this close still make a click, not a drag.
         /// </summary>

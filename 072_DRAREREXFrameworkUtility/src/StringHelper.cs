@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 namespace DRAREREX.Framework.Utility
 {
     public static class StringHelper
@@ -16,6 +18,52 @@ namespace DRAREREX.Framework.Utility
         public static string JoinToString(this IEnumerable<string> values, string separator = ", ", bool includeEmpty = true)
         {
             return Join(values, separator, !includeEmpty);
+        }
+
+        /// <summary>
+        /// The text cut after each match of the separator pattern, each piece keeping its separator
+        /// at its end: "ab cd\n" with "[\n\s]" gives "ab ", "cd\n" and "". The last piece is
+        /// what follows the last separator, empty when nothing does.
+        /// </summary>
+        public static List<string> SplitAndKeepSeparators(string text, string separatorPattern)
+        {
+            var result = new List<string>();
+            int start = 0;
+            foreach (Match match in Regex.Matches(text, separatorPattern))
+            {
+                int end = match.Index + match.Length;
+                result.Add(text.Substring(start, end - start));
+                start = end;
+            }
+            result.Add(text.Substring(start));
+            return result;
+        }
+
+        /// <summary>
+        /// The text cut to maxLength characters; with addEllipsis a cut text ends in "...".
+        /// A null or shorter text comes back as it is.
+        /// </summary>
+        public static string GetLimitedString(this string value, int maxLength, bool addEllipsis = true)
+        {
+            if (value == null || value.Length <= maxLength)
+            {
+                return value;
+            }
+            return addEllipsis ? value.Substring(0, maxLength) + "..." : value.Substring(0, maxLength);
+        }
+
+        /// <summary>
+        /// The first maxLines strings, one a line; when there are more, a last line "..." tells so.
+        /// </summary>
+        public static string JoinToLimitedLines(IEnumerable<string> values, int maxLines)
+        {
+            var list = values.ToList();
+            var lines = list.Take(maxLines).ToList();
+            if (list.Count > maxLines)
+            {
+                lines.Add("...");
+            }
+            return string.Join(Environment.NewLine, lines);
         }
 
         /// <summary>

@@ -252,7 +252,7 @@ namespace DRAREREX.Framework.UI.Layouts
         /// the horizontal axis and index 1 the vertical. The item is shrunk to fit, and Near or any
         /// other value aligns it to the first edge.
         /// </summary>
-        public static Box GetBounds(Box containerRect, Vertex itemSize, Alignment itemAlignment, Padding margin)
+        public static Box GetBounds(Box containerRect, Vertex itemSize, Alignment itemAlignment, Padding margin = default)
         {
             containerRect.Adjust(
                 new Vertex(margin.Left, margin.Top),

@@ -48,14 +48,14 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
         TextBox _searchBox = new TextBox(true, false);
 
-        Button _clearButton;
+        UniversalControls.Button _clearButton;
 
         Popup _submenu;
 
 
         public PopupMenu(ItemListView itemList = null, Rectangle? customRectangle = null)
         {
-            _clearButton = new Button("TextBox.ClearFilter", false, false, false, true);
+            _clearButton = new UniversalControls.Button("TextBox.ClearFilter", false, false, false, true);
             _clearButton.IsVisible = false;
             _clearButton.ToolTipInfo.Title = StringResources.SystemJournal_Button_Clear;
             _clearButton.Click += clearButton_Click;

@@ -3,19 +3,22 @@ using System.Drawing;
 namespace DRAREREX.Framework.Utility.Geometry
 {
     /// <summary>
-    /// A straight edge between two points.
+    /// A straight edge between two points, First and Second: the part of the Line between them.
     /// </summary>
-    public struct Segment
+    public class Segment : Line
     {
-        public Segment(PointF begin, PointF end)
+        public Segment(PointF first, PointF second)
+            : base(first, second)
         {
-            Begin = begin;
-            End = end;
         }
 
-        public PointF Begin { get; }
-
-        public PointF End { get; }
+        /// <summary>
+        /// The midpoint of the edge.
+        /// </summary>
+        public PointF GetCenter()
+        {
+            return new PointF((First.X + Second.X) / 2, (First.Y + Second.Y) / 2);
+        }
 
         /// <summary>
         /// The edges of the closed polygon through the vertices, the last vertex joined back to
@@ -31,18 +34,18 @@ namespace DRAREREX.Framework.Utility.Geometry
         /// </summary>
         public bool IsIntersect(Segment other)
         {
-            var d1 = direction(other.Begin, other.End, Begin);
-            var d2 = direction(other.Begin, other.End, End);
-            var d3 = direction(Begin, End, other.Begin);
-            var d4 = direction(Begin, End, other.End);
+            var d1 = direction(other.First, other.Second, First);
+            var d2 = direction(other.First, other.Second, Second);
+            var d3 = direction(First, Second, other.First);
+            var d4 = direction(First, Second, other.Second);
             if (((d1 > 0 && d2 < 0) || (d1 < 0 && d2 > 0)) && ((d3 > 0 && d4 < 0) || (d3 < 0 && d4 > 0)))
             {
                 return true;
             }
-            return (d1 == 0 && onSegment(other.Begin, other.End, Begin))
-                   || (d2 == 0 && onSegment(other.Begin, other.End, End))
-                   || (d3 == 0 && onSegment(Begin, End, other.Begin))
-                   || (d4 == 0 && onSegment(Begin, End, other.End));
+            return (d1 == 0 && onSegment(other.First, other.Second, First))
+                   || (d2 == 0 && onSegment(other.First, other.Second, Second))
+                   || (d3 == 0 && onSegment(First, Second, other.First))
+                   || (d4 == 0 && onSegment(First, Second, other.Second));
         }
 
         /// <summary>

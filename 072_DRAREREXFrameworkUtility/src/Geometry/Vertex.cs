@@ -22,6 +22,15 @@ namespace DRAREREX.Framework.Utility.Geometry
         /// With swap the two values change places: (main, cross) of a vertical chain is (cross, main)
         /// in X and Y.
         /// </summary>
+        /// <summary>
+        /// A copy of the vertex; with the implicit conversions, also a vertex from a Point, PointF,
+        /// Size or SizeF.
+        /// </summary>
+        public Vertex(Vertex vertex)
+            : this(vertex.X, vertex.Y)
+        {
+        }
+
         public Vertex(double x, double y, bool swap)
             : this(swap ? y : x, swap ? x : y)
         {
@@ -54,7 +63,47 @@ namespace DRAREREX.Framework.Utility.Geometry
         /// </summary>
         public double Length => Math.Sqrt(X * X + Y * Y);
 
+        /// <summary>
+        /// The square of Length: (3, 4) gives 25.
+        /// </summary>
+        public double Length2 => X * X + Y * Y;
+
+        /// <summary>
+        /// The vertex scaled to length 1, same direction: (3, 4) gives (0.6, 0.8).
+        /// </summary>
+        public Vertex Normalized => this / Length;
+
         public static Vertex ZERO => new Vertex();
+
+        /// <summary>
+        /// X over Y, the aspect ratio of a size: (640, 480) gives 1.333.
+        /// </summary>
+        public double Ratio => X / Y;
+
+        /// <summary>
+        /// Takes the coordinates of the other vertex, in place, so holders of this vertex see the change.
+        /// </summary>
+        public void Set(Vertex vertex)
+        {
+            X = vertex.X;
+            Y = vertex.Y;
+        }
+
+        /// <summary>
+        /// True when the distance to the other vertex is at most threshold.
+        /// </summary>
+        public bool Near(Vertex vertex, double threshold)
+        {
+            return (this - vertex).Length <= threshold;
+        }
+
+        /// <summary>
+        /// True when, along the one dimension (0 is X, 1 is Y), the vertices differ by at most threshold.
+        /// </summary>
+        public bool Near(Vertex vertex, int dimension, double threshold)
+        {
+            return Math.Abs(this[dimension] - vertex[dimension]) <= threshold;
+        }
 
         public static Vertex Min(Vertex first, Vertex second)
         {
@@ -74,6 +123,14 @@ namespace DRAREREX.Framework.Utility.Geometry
             return new Vertex(first.X * second.X, first.Y * second.Y);
         }
 
+        /// <summary>
+        /// Axis by axis quotient, the inverse of MultiplyCoords: (8, 15) and (4, 5) give (2, 3).
+        /// </summary>
+        public static Vertex DivideCoords(Vertex first, Vertex second)
+        {
+            return new Vertex(first.X / second.X, first.Y / second.Y);
+        }
+
         public static Vertex operator +(Vertex first, Vertex second)
         {
             return new Vertex(first.X + second.X, first.Y + second.Y);
@@ -84,17 +141,77 @@ namespace DRAREREX.Framework.Utility.Geometry
             return new Vertex(first.X - second.X, first.Y - second.Y);
         }
 
-        public static explicit operator Vertex(PointF point)
+        /// <summary>
+        /// A point less a vertex, as a vertex (without it the point's own operators, through the
+        /// conversion to Size, would make the expression ambiguous).
+        /// </summary>
+        public static Vertex operator -(PointF first, Vertex second)
+        {
+            return new Vertex(first.X - second.X, first.Y - second.Y);
+        }
+
+        /// <summary>
+        /// The vertex relative to the box, the inverse of placing it there: (30, 40) in the box
+        /// (10, 20)-(50, 60) gives (0.5, 0.5).
+        /// </summary>
+        public static Vertex operator /(Vertex vertex, Box box)
+        {
+            return DivideCoords(vertex - box.First, box.Size);
+        }
+
+        public static Vertex operator *(Vertex vertex, double factor)
+        {
+            return new Vertex(vertex.X * factor, vertex.Y * factor);
+        }
+
+        public static Vertex operator /(Vertex vertex, double divisor)
+        {
+            return new Vertex(vertex.X / divisor, vertex.Y / divisor);
+        }
+
+        /// <summary>
+        /// Equal when both coordinates are equal, so a vertex compares equal to Vertex.ZERO.
+        /// </summary>
+        public static bool operator ==(Vertex first, Vertex second)
+        {
+            if (ReferenceEquals(first, null) || ReferenceEquals(second, null))
+            {
+                return ReferenceEquals(first, second);
+            }
+            return first.X == second.X && first.Y == second.Y;
+        }
+
+        public static bool operator !=(Vertex first, Vertex second)
+        {
+            return !(first == second);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Vertex vertex && this == vertex;
+        }
+
+        public override int GetHashCode()
+        {
+            return X.GetHashCode() ^ (Y.GetHashCode() * 397);
+        }
+
+        public static implicit operator Vertex(Point point)
         {
             return new Vertex(point.X, point.Y);
         }
 
-        public static explicit operator Vertex(SizeF size)
+        public static implicit operator Vertex(PointF point)
+        {
+            return new Vertex(point.X, point.Y);
+        }
+
+        public static implicit operator Vertex(SizeF size)
         {
             return new Vertex(size.Width, size.Height);
         }
 
-        public static explicit operator Vertex(Size size)
+        public static implicit operator Vertex(Size size)
         {
             return new Vertex(size.Width, size.Height);
         }
@@ -102,12 +219,12 @@ namespace DRAREREX.Framework.Utility.Geometry
         /// <summary>
         /// Each axis rounded to the nearest whole number.
         /// </summary>
-        public static explicit operator Size(Vertex vertex)
+        public static implicit operator Size(Vertex vertex)
         {
             return new Size(vertex.X.Round(), vertex.Y.Round());
         }
 
-        public static explicit operator PointF(Vertex vertex)
+        public static implicit operator PointF(Vertex vertex)
         {
             return new PointF((float)vertex.X, (float)vertex.Y);
         }

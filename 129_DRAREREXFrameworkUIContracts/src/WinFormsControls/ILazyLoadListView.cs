@@ -23,6 +23,15 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls
 
         #endregion
 
+        #region Events
+
+        /// <summary>
+        /// Raised when the user has picked an item and the drop-down should close.
+        /// </summary>
+        event EventHandler<Utility.PropertyGridCustomization.CloseEventArgs> Closed;
+
+        #endregion
+
         #region Methods
 
         /// <summary>

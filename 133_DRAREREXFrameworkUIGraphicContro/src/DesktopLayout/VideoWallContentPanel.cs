@@ -23,6 +23,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
 using DragEventArgs = DRAREREX.Framework.UI.Contracts.GraphicControls.DragEventArgs;
+using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
 
 namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 {

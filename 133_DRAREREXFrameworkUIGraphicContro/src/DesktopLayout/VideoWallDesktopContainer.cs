@@ -17,12 +17,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 using IUIAProviderSupport = DRAREREX.Framework.Utility.CustomUIA.IUIAProviderSupport;
 
 
 namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 {
+    using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
   public class VideoWallDesktopContainer : Widget.Widget, IVideoWallDesktopContainer
   {
     #region Constants

@@ -12,10 +12,10 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 using DRAREREX.Framework.Utility.Extensions;
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     public class ArchiveDeleteIntervalDialog : BaseTimeRangeDialog, IArchiveDeleteIntervalDialog
     {
         public const string SKIN_ID = "{E46F87B8-AF33-4735-A442-15CF67D91618}";

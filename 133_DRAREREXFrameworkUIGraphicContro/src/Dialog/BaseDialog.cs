@@ -20,10 +20,10 @@ using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     public abstract class BaseDialog : Widget.Widget, IDialog
     {
         public const string DEFAULT_CAPTION_BAR_SKIN_ID = "{2D60F0CD-9C51-4ca0-AA31-CA0B14148AFF}";

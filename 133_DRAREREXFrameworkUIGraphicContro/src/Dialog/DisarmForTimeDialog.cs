@@ -10,11 +10,11 @@ using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.LocalizableResources;
 using System.Drawing;
 using System.Windows.Forms;
-using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     public class DisarmForTimeDialog : BaseContextDialog, IDisarmForTimeDialog
     {
         /// <summary>

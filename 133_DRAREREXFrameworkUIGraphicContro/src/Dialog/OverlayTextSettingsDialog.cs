@@ -13,13 +13,13 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 using ComboBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBox;
-using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+	using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+	using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
+	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 	/// <summary>
 	/// Диалоговое окно для установки настроек водяных знаков
 	/// </summary>

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 using CheckBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.CheckBox;
 using ComboBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBox;
 using EOutputFormat = DRAREREX.Framework.UI.Utility.EOutputFormat;
@@ -24,6 +23,7 @@ using ExportFormat = DRAREREX.Framework.UI.Utility.ExportFormat;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 	/// <summary>
 	/// Settings dialog that edits which subtitle details are exported and how they are overlaid;
 	/// the result is read back through SubtitleCast and the font and colour properties.

@@ -12,13 +12,13 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Theme;
 using DRAREREX.Framework.Utility;
 using static DRAREREX.Framework.UI.LocalizableResources.StringResources;
-using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 
 #pragma warning disable 1591 // Missing XML comment for publicly visible type or member
 
 namespace DRAREREX.Framework.UI.GraphicControls.Editor
 {
+	using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
+	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 	/// <summary>
 	///     Widget acts like TextBox with additional commmon features:
 	///     - filtering icon

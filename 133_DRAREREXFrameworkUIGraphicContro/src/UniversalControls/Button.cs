@@ -11,12 +11,10 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Images;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.Framework.UI.GraphicControls.Images;
-using DRAREREX.Framework.UI.Styles;
-using DRAREREX.Framework.UI.Theme;
 using DRAREREX.Framework.UI.Utility;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
-using DRAREREX.Framework.Utility.Extensions;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 
 #pragma warning disable 1591 // Missing XML comment for publicly visible type or member
@@ -660,7 +658,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				result.AddValue("IsCheckable", IsCheckable);
 				result.AddValue("IsRadioButton", IsRadioButton);
 				result.AddValue("Text", Text);
-				result.AddValue(nameof(IconImage)+"."+nameof(IconImage.CurrentImage)+"."+nameof(IconImage.CurrentImage.ImagesCommonName), 
+				result.AddValue(nameof(IconImage)+"."+nameof(IconImage.CurrentImage)+"."+"ImagesCommonName", 
 					IconImage?.CurrentImage?.Name);
 
 				List<string> labels = new List<string>();

@@ -3,7 +3,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility.Geometry;
-using DRAREREX.Framework.UI.Styles;
+using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using CheckBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.CheckBox;
 using Padding = System.Windows.Forms.Padding;
 using Size = System.Drawing.Size;

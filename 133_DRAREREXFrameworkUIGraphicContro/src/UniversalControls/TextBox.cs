@@ -9,8 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Components;
-using DRAREREX.Framework.UI.Contracts.Components.Images;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.Images;
 using DRAREREX.Framework.UI.Layouts;

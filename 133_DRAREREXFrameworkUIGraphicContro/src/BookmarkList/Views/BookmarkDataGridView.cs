@@ -39,11 +39,11 @@ using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using DRAREREX.Framework.UI.Layouts.Springs;
 using Norvivio.Bl.Domain;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 
 namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 {
+	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
+	using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 	public class BookmarkDataGridView : Widget.Widget
 	{
 		#region Fields

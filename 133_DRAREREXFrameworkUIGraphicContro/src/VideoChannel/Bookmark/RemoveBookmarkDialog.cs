@@ -17,10 +17,10 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     public class RemoveBookmarkDialog : BaseContextDialog, IBookmarkDialog
     {
         #region Fields

@@ -1,0 +1,26 @@
+namespace DRAREREX.Framework.Utility.Geometry
+{
+    /// <summary>
+    /// One side of a rectangle, from First to Second.
+    /// </summary>
+    public class RectangleEdge
+    {
+        public RectangleEdge(Vertex first, Vertex second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public Vertex First { get; }
+
+        public Vertex Second { get; }
+
+        /// <summary>
+        /// True when the vertex lies on the side, its ends included.
+        /// </summary>
+        public bool Contains(Vertex vertex)
+        {
+            return VertexHelper.Between(First, Second, vertex);
+        }
+    }
+}
