@@ -55,6 +55,25 @@ namespace DRAREREX.BusinessLayer.Utility
 		}
 
 		/// <summary>
+		/// Reads host and port from a cloud address written as an absolute http(s) URI; any other text
+		/// (a "host[:port]" or "cluster/node" entry) gives false.
+		/// </summary>
+		public static bool TryGetAbsoluteUri(string text, out string host, out int port)
+		{
+			host = null;
+			port = 0;
+			if (!Uri.TryCreate(text?.Trim(), UriKind.Absolute, out var uri) ||
+			    (uri.Scheme != Uri.UriSchemeHttps && uri.Scheme != Uri.UriSchemeHttp))
+			{
+				return false;
+			}
+
+			host = uri.Host;
+			port = uri.Port;
+			return true;
+		}
+
+		/// <summary>
 		/// Adds the cloud headers of the current connection data to the metadata of a call.
 		/// </summary>
 		public Task PopulateMetadataAsync(string nodeName, string endpoint, CloudConnectionData data, Metadata metadata)

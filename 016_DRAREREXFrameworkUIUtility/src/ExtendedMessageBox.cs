@@ -23,5 +23,19 @@ namespace DRAREREX.Framework.UI.Utility
         {
             return MessageBox.Show(owner, text, StringResources.Global_WarningCaption, buttons, MessageBoxIcon.Warning);
         }
+
+        public static DialogResult Show(IWin32Window owner, string caption, string text,
+            MessageBoxIcon icon = MessageBoxIcon.None, MessageBoxButtons buttons = MessageBoxButtons.OK)
+        {
+            return MessageBox.Show(owner, text, caption, buttons, icon);
+        }
+
+        /// <summary>
+        /// A null caption shows the common error caption.
+        /// </summary>
+        public static DialogResult ShowError(IWin32Window owner, string text, string caption = null)
+        {
+            return MessageBox.Show(owner, text, caption ?? StringResources.Global_ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
     }
 }

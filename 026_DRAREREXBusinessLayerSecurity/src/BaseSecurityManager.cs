@@ -13,6 +13,7 @@ using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Iterator;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;

@@ -3,7 +3,6 @@ using System.Runtime.Remoting.Channels;
 using System.Threading.Tasks;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.NblGrpc;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Iterator;
 

@@ -5,7 +5,6 @@ using DRAREREX.BusinessLayer.Contracts.Security;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.BusinessLayer.Contracts.Events;
 using DRAREREX.Framework.Utility;
 using Google.Protobuf.Collections;
 

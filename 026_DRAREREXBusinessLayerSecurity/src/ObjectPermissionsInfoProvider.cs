@@ -8,6 +8,7 @@ namespace DRAREREX.BusinessLayer.Security
 	using DRAREREX.BusinessLayer.Contracts.Configurator;
 	using DRAREREX.BusinessLayer.Contracts.Domain;
 	using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+	using garvito.ngp.BusinessLayer;
 	using DRAREREX.BusinessLayer.Contracts.Folder;
 	using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 	using DRAREREX.BusinessLayer.Contracts.Security;
@@ -15,6 +16,7 @@ namespace DRAREREX.BusinessLayer.Security
 	using DRAREREX.BusinessLayer.NblServices.Iterators;
 	using DRAREREX.Framework.BaseUtils;
 	using DRAREREX.Framework.Utility;
+	using DRAREREX.Framework.Utility.Iterator;
 	using System;
 	using System.Collections.Concurrent;
 	using System.Collections.Generic;

@@ -51,12 +51,11 @@ using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.Framework.BaseUtils;
 
 using DRAREREX.Framework.Utility;
+using ETelemetryPriority = Norvivio.Bl.Security.ETelemetryPriority;
 
 
 
-using static DRAREREX.BusinessLayer.Utility.VideowallUtils;
 
-using static DRAREREX.Framework.UI.Utility.LoggerUtils;
 
 
 

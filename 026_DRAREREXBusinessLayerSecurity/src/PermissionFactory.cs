@@ -6,6 +6,7 @@ namespace DRAREREX.BusinessLayer.Security
     using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
     using DRAREREX.BusinessLayer.Security.Permissions;
     using Norvivio.Bl.Security;
+    using ETelemetryPriority = Norvivio.Bl.Security.ETelemetryPriority;
 
     using System;
     using System.Collections.Concurrent;
@@ -70,56 +71,56 @@ namespace DRAREREX.BusinessLayer.Security
                 {
                     CameraAccess = ECameraAccess.FullAccess,
                     MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.Minimal,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.View
                 },
                 [GroupAccess.ControlAllNoPriority] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.ControlAll,
                     MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.Minimal,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.Control
                 },
                 [GroupAccess.ControlAll] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.ControlPriority,
                     MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.Normal,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityNormal,
                     AcfaAccess = EAcfaAccess.FullAccess
                 },
                 [GroupAccess.ControlLow] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.Low,
                     MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.Minimal,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.EventScheduleControl
                 },
                 [GroupAccess.View] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.View,
                     MicrophoneAccess = EMicrophoneAccess.Listen,
-                    TelemetryPriority = ETelemetryPriority.Minimal,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.Control
                 },
                 [GroupAccess.ViewMicrophone] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.Live,
                     MicrophoneAccess = EMicrophoneAccess.Listen,
-                    TelemetryPriority = ETelemetryPriority.Minimal,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.Control
                 },
                 [GroupAccess.Archive] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.Archive,
                     MicrophoneAccess = EMicrophoneAccess.None,
-                    TelemetryPriority = ETelemetryPriority.Lowest,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.View
                 },
                 [GroupAccess.Deny] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.Deny,
                     MicrophoneAccess = EMicrophoneAccess.Deny,
-                    TelemetryPriority = ETelemetryPriority.Deny,
+                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityNoAccess,
                     AcfaAccess = EAcfaAccess.Deny
                 }
             };
@@ -450,7 +451,7 @@ namespace DRAREREX.BusinessLayer.Security
         {
             // Unknown telemetry values fall back to the minimal level and not to None.
             return !_telemetryPrioritiesEnums.TryGetValue(telemetryPriority, out var value)
-                ? TelemetryPriority.Level_08_Minimal
+                ? TelemetryPriority.Lowest
                 : value;
         }
 
@@ -788,7 +789,7 @@ namespace DRAREREX.BusinessLayer.Security
                     : MicrophoneAccess.None,
                 TelemetryPriority = _telemetryPrioritiesEnums.TryGetValue(gp.TelemetryPriority, out var tel)
                     ? tel
-                    : TelemetryPriority.None,
+                    : TelemetryPriority.Unspecified,
                 AcfaAccess = _acfaAccessEnums.TryGetValue(gp.AcfaAccess, out var acfa)
                     ? acfa
                     : AcfaAccess.None
@@ -804,7 +805,7 @@ namespace DRAREREX.BusinessLayer.Security
             }
             return p.CameraAccess == CameraAccess.None
                    && p.MicrophoneAccess == MicrophoneAccess.None
-                   && p.TelemetryPriority == TelemetryPriority.None
+                   && p.TelemetryPriority == TelemetryPriority.Unspecified
                    && p.AcfaAccess == AcfaAccess.None;
         }
 
@@ -835,7 +836,7 @@ namespace DRAREREX.BusinessLayer.Security
                 MicrophoneAccess = sent.MicrophoneAccess == MicrophoneAccess.None
                     ? inherited.Permissions.MicrophoneAccess
                     : sent.MicrophoneAccess,
-                TelemetryPriority = sent.TelemetryPriority == TelemetryPriority.None
+                TelemetryPriority = sent.TelemetryPriority == TelemetryPriority.Unspecified
                     ? inherited.Permissions.TelemetryPriority
                     : sent.TelemetryPriority,
                 AcfaAccess = sent.AcfaAccess == AcfaAccess.None

@@ -22,6 +22,7 @@ using DRAREREX.BusinessLayer.Security.Permissions;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Iterator;
 using Google.Protobuf.WellKnownTypes;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Configuration;

@@ -9,7 +9,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.Framework.BaseUtils.Log;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.BaseUtils.WindowsRegistry;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.OEM;

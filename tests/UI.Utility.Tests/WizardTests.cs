@@ -51,6 +51,10 @@ namespace UI.Utility.Tests
 
             public IPage Page { get; set; }
 
+            public void ShowButtons(bool show)
+            {
+            }
+
             public void Close()
             {
             }

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Windows.Forms;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+using DRAREREX.Framework.UI.Utility.Wizard.Contracts;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.Utility.DependencyInjector;

@@ -10,7 +10,7 @@ namespace DRAREREX.Application.BackupTool.Contracts
     /// <summary>
     /// Provides an interface for communication with database server to perform different backup procedures (insert, update, delete or search) for different backup models.
     /// </summary>
-    public interface IBackupBusinessLayerFacade : IDisposable
+    internal interface IBackupBusinessLayerFacade : IDisposable
     {
         /// <summary>
         /// Gets the current logged-in domain name.

@@ -10,7 +10,7 @@ namespace DRAREREX.Application.BackupTool.Contracts
         /// <summary>
         /// Gets the reference to the page.
         /// </summary>
-        DRAREREX.Framework.UI.WinFormControls.BackupTool.Contracts.IPage Page { get; }
+        DRAREREX.Framework.UI.Utility.Wizard.Contracts.IPage Page { get; }
 
         /// <summary>
         /// Gets the description.
@@ -23,15 +23,12 @@ namespace DRAREREX.Application.BackupTool.Contracts
         /// <returns>
         /// The <see cref="IState"/>.
         /// </returns>
-        IState GetNextState();
+        System.Threading.Tasks.ValueTask<IState> GetNextStateAsync();
 
         /// <summary>
-        /// The get previous state.
+        /// The previous state.
         /// </summary>
-        /// <returns>
-        /// The <see cref="IState"/>.
-        /// </returns>
-        IState GetPreviousState();
+        IState PreviousState { get; }
 
         /// <summary>
         /// The process final page closing.

@@ -1,6 +1,6 @@
 namespace DRAREREX.Application.BackupTool.Contracts
 {
-    using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+    using DRAREREX.Framework.UI.Utility.Wizard.Contracts;
     using System;
 
     /// <summary>

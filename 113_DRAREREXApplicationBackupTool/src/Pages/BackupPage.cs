@@ -7,16 +7,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
-using DRAREREX.Application.BackupTool.Parameters;
-using DRAREREX.Application.Common.Parameters;
-using DRAREREX.BusinessLayer.Contracts.ServersDefinition;
-using DRAREREX.BusinessLayer.Model.Vms;
-using DRAREREX.Framework.Utility.Patterns.ModelAbstract;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool.Pages;
-using DRAREREX.Application.Common.Pages;
-using DRAREREX.Application.Common.Model;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Application.BackupTool.Pages

@@ -3,11 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DRAREREX.Application.Common.Pages;
 using DRAREREX.BusinessLayer.Contracts.Security;
-using DRAREREX.BusinessLayer.Model.Vms;
-using DRAREREX.Framework.Utilities;
-using DRAREREX.Framework.Utility.Patterns.ModelAbstract;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool.Pages;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool;
 using DRAREREX.Framework.UI.WinFormControls.ChangeCredentials;
@@ -169,7 +165,7 @@ namespace DRAREREX.Application.BackupTool.Pages
 
 			if (PasswordMustBeChanged || UsernameMustBeChanged)
 			{
-				if (!_ucChangeCredentials.CheckInputedData(ref error))
+				if (!_ucChangeCredentials.CheckInputedData(out error))
 					return false;
 			}
 
@@ -215,7 +211,7 @@ namespace DRAREREX.Application.BackupTool.Pages
 				// password itself is valid.
 				_isPasswordOrConfirmValid =
 					_ucChangeCredentials.ValidateNewPassword(out message) &&
-					_ucChangeCredentials.ValidateConfirmationPassword(ref message);
+					_ucChangeCredentials.ValidateConfirmationPassword(out message);
 			}
 
 			updateButtonState();

@@ -5,7 +5,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility.Wizard.Contracts;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool.Pages;
 using DRAREREX.Framework.UI.WinFormControls.Wizard;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+using IState = DRAREREX.Application.BackupTool.Contracts.IState;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

@@ -9,7 +9,6 @@ namespace DRAREREX.Application.BackupTool.States
     using DRAREREX.Application.BackupTool.Pages;
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.UI.Utility;
-    using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
     using DRAREREX.Framework.Utility.DependencyInjector;
 
     /// <summary>

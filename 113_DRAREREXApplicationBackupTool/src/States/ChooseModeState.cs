@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using DRAREREX.Application.BackupTool.Contracts;
 using DRAREREX.Application.BackupTool.Pages;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 
 namespace DRAREREX.Application.BackupTool.States
 {

@@ -12,7 +12,6 @@ using DRAREREX.BusinessLayer.NblServices.ClusterDiscovery;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using ConnectionFailedException = DRAREREX.BusinessLayer.Contracts.ConnectionFailedException;

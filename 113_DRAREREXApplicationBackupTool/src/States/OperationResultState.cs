@@ -1,10 +1,8 @@
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Model;
-using DRAREREX.BusinessLayer.Model.Licensing;
 using DRAREREX.Application.BackupTool.Contracts;
 using DRAREREX.Application.BackupTool.Pages;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.BackupTool.States

@@ -5,7 +5,6 @@ namespace DRAREREX.Application.BackupTool.States
     using DRAREREX.Application.BackupTool.Contracts;
     using DRAREREX.Application.BackupTool.Factory;
     using DRAREREX.Application.BackupTool.Pages;
-    using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 
     internal class RenameServerWarningState : AbstractState<RenameServerWarningPage>
     {

@@ -9,7 +9,6 @@ using DRAREREX.Application.BackupTool.Contracts;
 using DRAREREX.Application.BackupTool.Pages;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Portability;

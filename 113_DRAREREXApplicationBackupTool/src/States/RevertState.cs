@@ -7,7 +7,6 @@ using DRAREREX.Application.BackupTool.Contracts;
 using DRAREREX.Application.BackupTool.Pages;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.BackupTool.States

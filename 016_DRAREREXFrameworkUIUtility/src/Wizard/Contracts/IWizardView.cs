@@ -21,6 +21,11 @@ namespace DRAREREX.Framework.UI.Utility.Wizard.Contracts
 
         IPage Page { get; set; }
 
+        /// <summary>
+        /// Hides the navigation buttons while a long operation runs on the page, and shows them again.
+        /// </summary>
+        void ShowButtons(bool show);
+
         void Close();
     }
 }

@@ -66,6 +66,15 @@ namespace DRAREREX.Framework.UI.WinFormControls.SupportTool.Wizard
 			Close();
 		}
 
+		/// <summary>
+		/// When show is true, a page must already be set.
+		/// </summary>
+		public void ShowButtons(bool show)
+		{
+			_nextButton.Visible = show;
+			_backButton.Visible = show && _currentPage.IsPreviousPageAvailable;
+		}
+
 		private void applyStyle()
 		{
 			_backButton.FlatStyle = _cancelButton.FlatStyle = _nextButton.FlatStyle = Style.ButtonsFlatStyle;

@@ -62,4 +62,32 @@ namespace Norvivio.Bl.Events
       }
     }
   }
+
+  public sealed partial class CommonDeviceChangedEvent
+  {
+    public static partial class Types
+    {
+      public enum ChangeAction {
+        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
+        [pbr::OriginalName("ADDED")] Added = 1,
+        [pbr::OriginalName("REMOVED")] Removed = 2,
+        [pbr::OriginalName("CHANGED")] Changed = 3,
+        [pbr::OriginalName("REMOVED", PreferredAlias = false)] Delete = 2,
+      }
+    }
+  }
+
+  public sealed partial class AcfaComponentChangedEvent
+  {
+    public static partial class Types
+    {
+      public enum ChangeAction {
+        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
+        [pbr::OriginalName("ADDED")] Added = 1,
+        [pbr::OriginalName("REMOVED")] Removed = 2,
+        [pbr::OriginalName("CHANGED")] Changed = 3,
+        [pbr::OriginalName("REMOVED", PreferredAlias = false)] Remove = 2,
+      }
+    }
+  }
 }

@@ -10205,12 +10205,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the CommonDeviceChangedEvent message type.</summary>
     public static partial class Types {
-      public enum ChangeAction {
-        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("ADDED")] Added = 1,
-        [pbr::OriginalName("REMOVED")] Removed = 2,
-        [pbr::OriginalName("CHANGED")] Changed = 3,
-      }
 
     }
 
@@ -10527,12 +10521,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the AcfaComponentChangedEvent message type.</summary>
     public static partial class Types {
-      public enum ChangeAction {
-        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("ADDED")] Added = 1,
-        [pbr::OriginalName("REMOVED")] Removed = 2,
-        [pbr::OriginalName("CHANGED")] Changed = 3,
-      }
 
     }
 

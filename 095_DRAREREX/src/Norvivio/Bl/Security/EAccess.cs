@@ -173,6 +173,12 @@ namespace Norvivio.Bl.Security
       ///Мониторинг, архив, управление, экспорт, запись звука, физическое удаление
       /// </summary>
       [pbr::OriginalName("CAMERA_ACCESS_FULL")] CameraAccessFull = 60,
+      /// <summary>
+      ///Names the permission factory's group presets use: forbidden, archive, full
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_FORBID", PreferredAlias = false)] Deny = 10,
+      [pbr::OriginalName("CAMERA_ACCESS_ARCHIVE", PreferredAlias = false)] Archive = 40,
+      [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] FullAccess = 60,
     }
 
     /// <summary>
@@ -201,6 +207,13 @@ namespace Norvivio.Bl.Security
       ///Полный доступ к детектору
       /// </summary>
       [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE")] AcfaAccessViewManageConfigure = 40,
+      /// <summary>
+      ///Names the permission factory's group presets use: forbidden, view, view and manage, full
+      /// </summary>
+      [pbr::OriginalName("ACFA_ACCESS_FORBID", PreferredAlias = false)] Deny = 10,
+      [pbr::OriginalName("ACFA_ACCESS_VIEW", PreferredAlias = false)] View = 20,
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE", PreferredAlias = false)] Control = 30,
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE", PreferredAlias = false)] FullAccess = 40,
     }
 
     /// <summary>
@@ -351,6 +364,12 @@ namespace Norvivio.Bl.Security
       ///Мониторинг и запись
       /// </summary>
       [pbr::OriginalName("MICROPHONE_ACCESS_FULL")] MicrophoneAccessFull = 30,
+      /// <summary>
+      ///Names the permission factory's group presets use: forbidden, listen (monitoring), full
+      /// </summary>
+      [pbr::OriginalName("MICROPHONE_ACCESS_FORBID", PreferredAlias = false)] Deny = 10,
+      [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING", PreferredAlias = false)] Listen = 20,
+      [pbr::OriginalName("MICROPHONE_ACCESS_FULL", PreferredAlias = false)] FullAccess = 30,
     }
 
     /// <summary>

@@ -10,6 +10,8 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("PLUGIN_ACCESS_UNSPECIFIED")] PluginAccessUnspecified = 0,
     [pbr::OriginalName("PLUGIN_ACCESS_FORBID")] PluginAccessForbid = 10,
     [pbr::OriginalName("PLUGIN_ACCESS_READ")] PluginAccessRead = 20,
+    /// <summary>The name the permission factory gives a listed plug-in at least.</summary>
+    [pbr::OriginalName("PLUGIN_ACCESS_READ", PreferredAlias = false)] View = 20,
     [pbr::OriginalName("PLUGIN_ACCESS_WRITE")] PluginAccessWrite = 30,
   }
 

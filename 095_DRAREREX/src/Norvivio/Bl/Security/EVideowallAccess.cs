@@ -9,6 +9,8 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("VIDEOWALL_ACCESS_UNSPECIFIED")] VideowallAccessUnspecified = 0,
     [pbr::OriginalName("VIDEOWALL_ACCESS_FORBID")] VideowallAccessForbid = 10,
     [pbr::OriginalName("VIDEOWALL_ACCESS_FULL")] VideowallAccessFull = 20,
+    /// <summary>The name the objects-permissions provider compares against.</summary>
+    [pbr::OriginalName("VIDEOWALL_ACCESS_FULL", PreferredAlias = false)] Full = 20,
   }
 
 }

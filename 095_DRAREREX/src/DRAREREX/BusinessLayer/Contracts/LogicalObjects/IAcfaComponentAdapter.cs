@@ -6,7 +6,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 /// <summary>
 /// Adapter for an access-control device component.
 /// </summary>
-public interface IAcfaComponentAdapter : IComponentAdapter
+public interface IAcfaComponentAdapter : IComponentAdapter, DRAREREX.BusinessLayer.Contracts.Domain.IFriendlyNamedComponent
 {
   /// <summary>
   /// Gets the holder name. In case of stand-alone device including visual parameters (without a holder) returns with domain.

@@ -44,9 +44,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
 
         EMicrophoneAccess GetMicrophoneAccess(MicrophoneAccess microphoneAccess);
 
-        TelemetryPriority GetTelemetryPriority(ETelemetryPriority telemetryPriority);
+        TelemetryPriority GetTelemetryPriority(Norvivio.Bl.Security.ETelemetryPriority telemetryPriority);
 
-        ETelemetryPriority GetTelemetryPriority(TelemetryPriority telemetryPriority);
+        Norvivio.Bl.Security.ETelemetryPriority GetTelemetryPriority(TelemetryPriority telemetryPriority);
 
         VideowallAccess GetVideowallAccess(EVideowallAccess videowallAccess);
 
