@@ -1,6 +1,7 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.Framework.UI.Contracts.Archive.Data;
 using DRAREREX.System.Video.Contracts.Model;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL
 {

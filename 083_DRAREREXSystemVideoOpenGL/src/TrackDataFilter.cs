@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL
 {

@@ -26,6 +26,7 @@ using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
 using DRAREREX.System.Video.OpenGL.ArchiveIterator;
 using DRAREREX.System.Video.OpenGL.Model;
 using DRAREREX.System.Video.OpenGL.TrackData;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {

@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.GraphicControls.Timeline;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {
@@ -263,7 +264,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             DateTime currentDateTime,
             IEnumerator<T> enumerator,
             Func<T, TimeRange> getRange,
-            Func<T, SeekPosition, SearchFragment> createFragment) {
+            global::System.Func<T, SeekPosition, SearchFragment> createFragment) {
 
             return findFragment(
                 currentDateTime,
@@ -287,7 +288,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             DateTime currentDateTime,
             IEnumerator<T> enumerator,
             Func<T, TimeRange> getRange,
-            Func<T, SeekPosition, SearchFragment> createFragment) {
+            global::System.Func<T, SeekPosition, SearchFragment> createFragment) {
 
             return findFragment(
                 currentDateTime,
@@ -312,7 +313,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             DateTime currentDateTime,
             IEnumerator<T> enumerator,
             Func<T, TimeRange> getRange,
-            Func<T, SeekPosition, SearchFragment> createFragment,
+            global::System.Func<T, SeekPosition, SearchFragment> createFragment,
             bool isNext
             ) {
 

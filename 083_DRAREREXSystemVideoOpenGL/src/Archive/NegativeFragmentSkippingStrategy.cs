@@ -3,6 +3,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
 using PlaySpeed = DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl.PlaySpeed;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using System;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {

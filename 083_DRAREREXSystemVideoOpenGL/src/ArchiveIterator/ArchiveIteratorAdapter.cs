@@ -10,6 +10,7 @@ using DRAREREX.System.Video.OpenGL.Model;
 using System.Collections.Generic;
 using System.Linq;
 using ArchiveModels = DRAREREX.System.Video.Contracts.Model;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
 {

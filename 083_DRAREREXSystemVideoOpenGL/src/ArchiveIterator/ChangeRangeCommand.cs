@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility.Contracts;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
 {

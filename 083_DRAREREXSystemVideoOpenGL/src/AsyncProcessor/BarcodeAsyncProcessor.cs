@@ -6,6 +6,7 @@ using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.System.Video.Contracts.Model.AsyncProcessor;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
 {

@@ -131,6 +131,6 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
         /// <summary>
         /// Occurs when [batch completed].
         /// </summary>
-        public event DataEventHandler<(TRequest trackId, TSystemEvent[] requestResults)> BatchCompleted;
+        public event DataEventHandler<(TRequest, TSystemEvent[])> BatchCompleted;
     }
 }

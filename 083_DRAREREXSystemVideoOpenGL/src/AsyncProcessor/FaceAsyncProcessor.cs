@@ -7,6 +7,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.System.Video.Contracts.Model.AsyncProcessor;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
 {

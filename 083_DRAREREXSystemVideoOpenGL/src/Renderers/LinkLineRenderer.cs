@@ -63,7 +63,7 @@ namespace DRAREREX.System.Video.OpenGL.Renderers
         {
           angle = -angle;
         }
-        GL.Rotate(angle * 180 / Math.PI, new Vector3(0, 0, 1.0f));
+        GL.Rotate((float)(angle * 180 / Math.PI), new Vector3(0, 0, 1.0f));
 
         // The strip is centred on the line: its height equals the dash image height, its length
         // equals the segment length, and the dashes are tiled along it.

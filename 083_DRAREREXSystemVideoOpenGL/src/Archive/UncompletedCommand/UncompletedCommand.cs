@@ -4,6 +4,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand
 {

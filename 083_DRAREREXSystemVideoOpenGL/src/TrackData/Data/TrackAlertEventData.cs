@@ -1,6 +1,7 @@
 using System;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Bookmarks;
+using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.Archive.Data;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Norvivio.Bl.Bookmarks;
+using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
