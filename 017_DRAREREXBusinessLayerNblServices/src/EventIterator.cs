@@ -1,9 +1,7 @@
-using Norvivio.Bl.Contracts;
 using Norvivio.Bl.Events;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.Contracts.Utility;
 using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
@@ -91,9 +89,9 @@ namespace DRAREREX.BusinessLayer.NblServices
             // 300 at Warning level and 150 at any other level.
             _statisticBufferSignalCount = Framework.BaseUtils.Logging.Log.GetCurrentLogLevel() switch
             {
-                LogLevel.Trace
+                LogLevel.TRACE
                     => 50,
-                LogLevel.Warning
+                LogLevel.WARN
                     => 300,
                 _
                     => 150
@@ -113,7 +111,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             // The channel identity comes back through an out parameter and is needed later by
             // moveNext. Run therefore opens a new call each time it is invoked, and each call
             // joins _cleanup.
-            _call = _root.Grpc.GetEventStreamingCall(client => !NgpVersion.Is460Branch(_root)
+            _call = _root.Grpc.GetEventStreamingCall<DomainNotifier.DomainNotifierClient, Events>(client => !NgpVersion.Is460Branch(_root)
                 ? client.PullDetailedEvents(_pullRequest!, GrpcChannelInterceptor.GetIgnoreMultiAttemptsHeaderHeader(), cancellationToken: _token)
                 : client.PullEvents(_pullRequest!, GrpcChannelInterceptor.GetIgnoreMultiAttemptsHeaderHeader(), cancellationToken: _token), out _channelId);
 
@@ -220,7 +218,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                 if (_root.Grpc is not null)
                 {
                     await _root.Grpc
-                        .ExecuteAsync(client => client
+                        .ExecuteAsync<DomainNotifier.DomainNotifierClient, UpdateSubscriptionResponse>(client => client
                             .UpdateSubscriptionAsync(new UpdateSubscriptionRequest
                             {
                                 SubscriptionId = _pullRequest!.SubscriptionId,
@@ -267,7 +265,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                 // here is only logged, so _cleanup is still disposed afterwards.
                 if (!_root.IsSuspended)
                 {
-                    _root?.Grpc.Execute(client => client.DisconnectEventChannel(new DisconnectEventChannelRequest
+                    _root?.Grpc.Execute<DomainNotifier.DomainNotifierClient, DisconnectEventChannelResponse>(client => client.DisconnectEventChannel(new DisconnectEventChannelRequest
                         {
                             SubscriptionId = _pullRequest!.SubscriptionId
                         }));

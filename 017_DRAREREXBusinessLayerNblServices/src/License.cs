@@ -167,7 +167,7 @@ public class License : ILicense, IDisposable
 
 	public event EventHandler LicenseRestrictionsChanged;
 
-	public event DataEventHandler<(LicenseServiceEvent.Types.Status status, LicenseServiceEvent.ValueOneofCase? reason)> LicenseStatusChanged;
+	public event DataEventHandler<(LicenseServiceEvent.Types.Status info, LicenseServiceEvent.ValueOneofCase? restriction)> LicenseStatusChanged;
 
 	public License(IBaseRootContainer root)
 	{
@@ -182,10 +182,10 @@ public class License : ILicense, IDisposable
 				{
 					switch (e.ValueCase)
 					{
-						case LicenseServiceEvent.ValueOneofCase.RestrictionsChanged:
+						case LicenseServiceEvent.ValueOneofCase.RestrictionsUpdated:
 							updateRestrictions();
 							break;
-						case LicenseServiceEvent.ValueOneofCase.StatusChanged:
+						case LicenseServiceEvent.ValueOneofCase.Status:
 							updateStatus(e.Status, e.ValueCase);
 							break;
 						default:

@@ -17,11 +17,10 @@ using System.Threading.Tasks;
 using EventTypeChannelCache = System.Collections.Concurrent.ConcurrentDictionary<Norvivio.Bl.Events.EEventType, DRAREREX.BusinessLayer.Contracts.IEventChannel>;
 using EventTypeCache = System.Collections.Concurrent.ConcurrentDictionary<Norvivio.Bl.Events.EEventType, System.Collections.Generic.List<DRAREREX.BusinessLayer.Contracts.IEventChannel>>;
 
-using Norvivio.Bl.Common;
 using Norvivio.Bl.Events;
 using Google.Protobuf;
 using DynamicData.Kernel;
-using DRAREREX.Framework.BaseUtils.Exceptions;
+using EventFilter = Norvivio.Bl.Events.EventFilter;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {

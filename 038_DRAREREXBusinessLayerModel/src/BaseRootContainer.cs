@@ -275,7 +275,7 @@ namespace DRAREREX.BusinessLayer.Model
                 return false;
             }
 
-            await SecurityManager.UpdateAuthToken(forceRenew: true).ConfigureAwait(continueOnCapturedContext: false);
+            await SecurityManager.UpdateAuthToken(reauthenticateRequired: true).ConfigureAwait(continueOnCapturedContext: false);
 
             // Polls the domain info at most ten times, with no delay between tries, and stops at
             // the first success. If none succeeds, DomainName keeps its earlier value.
@@ -325,7 +325,7 @@ namespace DRAREREX.BusinessLayer.Model
                                       {
                                           new Unit
                                               {
-                                                  Type = UnitType.Domain,
+                                                  Type = (string)UnitType.Domain,
                                                   Properties = { new Property { Id = PropertyName.DisplayName, ValueString = displayName } }
                                               }
                                       }

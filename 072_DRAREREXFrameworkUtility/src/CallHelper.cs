@@ -257,6 +257,14 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
+        /// Runs the action on the user interface thread once the task has finished successfully.
+        /// </summary>
+        public static Task Continue<T>(this Task<T> task, Action<Task<T>> action)
+        {
+            return AddTaskExceptionLogging(task.ContinueWith(action, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, MainTaskScheduler));
+        }
+
+        /// <summary>
         /// Logs the failure of a task nobody awaits; returns the same task.
         /// </summary>
         public static Task AddTaskExceptionLogging(Task task)

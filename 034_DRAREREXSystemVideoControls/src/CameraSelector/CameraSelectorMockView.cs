@@ -21,7 +21,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 	{
 		public event EventHandler<ViewportSizeChangedEventArgs> ViewportSizeChanged;
 		public event DataEventHandler<ICameraInfo> CameraSelected;
-		public event DataEventHandler<( ICameraInfo cameraInfo, bool isChecked, CancelEventArgs args )> CameraCheckedChanging;
+		public event DataEventHandler<ValueTuple<ICameraInfo, bool, CancelEventArgs>> CameraCheckedChanging;
 		public event DataEventHandler<ICameraInfo> CameraCheckedChanged;
 		public event DataEventHandler<ICameraInfo> FavoriteButtonClicked;
 		public event EventHandler ObjectTreeButtonClicked;

@@ -13,7 +13,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
-using Norvivio.Bl.Events.AlertState;
+using static Norvivio.Bl.Events.AlertState;
 
 namespace DRAREREX.System.Video.Controls.Monitor
 {

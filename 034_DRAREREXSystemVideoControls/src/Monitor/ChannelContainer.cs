@@ -20,6 +20,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.System.Video.Contracts.Renderers;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
 
 namespace DRAREREX.System.Video.Controls.Monitor
 {

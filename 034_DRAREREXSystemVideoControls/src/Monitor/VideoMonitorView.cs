@@ -51,8 +51,7 @@ using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controls.Monitor.Zoom.Controllers;
 using DRAREREX.System.Video.Factories.Contracts;
 using Observable = System.Reactive.Linq.Observable;
-using DRAREREX.Framework.UI.GraphicControls.OpenGL.Shaders.LensCorrection;
-using Norvivio.Bl.Events.AlertState;
+using static Norvivio.Bl.Events.AlertState;
 
 namespace DRAREREX.System.Video.Controls.Monitor
 {

@@ -31,6 +31,11 @@ namespace DRAREREX.Framework.Utility.Geometry
 
         public Vertex Second { get; private set; }
 
+        /// <summary>
+        /// The corner itself, 0 First and 1 Second, so changing it changes the box.
+        /// </summary>
+        public Vertex this[int index] => index == 0 ? First : Second;
+
         public Vertex Size => Second - First;
 
         public Box Copy => new Box(this);

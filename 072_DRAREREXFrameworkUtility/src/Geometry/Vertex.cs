@@ -105,6 +105,27 @@ namespace DRAREREX.Framework.Utility.Geometry
             return Math.Abs(this[dimension] - vertex[dimension]) <= threshold;
         }
 
+        /// <summary>
+        /// True when, axis by axis, the vertices differ by at most the threshold's coordinate.
+        /// </summary>
+        public bool Near(Vertex vertex, Vertex threshold)
+        {
+            return Near(vertex, 0, threshold.X) && Near(vertex, 1, threshold.Y);
+        }
+
+        /// <summary>
+        /// The vertex turned a quarter turn: (1, 2) gives (-2, 1).
+        /// </summary>
+        public Vertex Normal => new Vertex(-Y, X);
+
+        /// <summary>
+        /// Scales the vertex in place to length 1.
+        /// </summary>
+        public void Normalize()
+        {
+            Set(Normalized);
+        }
+
         public static Vertex Min(Vertex first, Vertex second)
         {
             return new Vertex(Math.Min(first.X, second.X), Math.Min(first.Y, second.Y));
@@ -157,6 +178,22 @@ namespace DRAREREX.Framework.Utility.Geometry
         public static Vertex operator /(Vertex vertex, Box box)
         {
             return DivideCoords(vertex - box.First, box.Size);
+        }
+
+        /// <summary>
+        /// The dot product: zero for perpendicular vertices, e.g. (1, 2) and (-2, 1).
+        /// </summary>
+        public static double operator *(Vertex first, Vertex second)
+        {
+            return first.X * second.X + first.Y * second.Y;
+        }
+
+        /// <summary>
+        /// True when the vertex lies inside the box, edges included.
+        /// </summary>
+        public static bool operator &(Vertex vertex, Box box)
+        {
+            return VertexHelper.InRectangle(box.First, box.Second, vertex);
         }
 
         public static Vertex operator *(Vertex vertex, double factor)

@@ -53,5 +53,38 @@ namespace DRAREREX.Framework.Utility.Geometry
             return vertex.X >= Math.Min(first.X, second.X) && vertex.X <= Math.Max(first.X, second.X)
                    && vertex.Y >= Math.Min(first.Y, second.Y) && vertex.Y <= Math.Max(first.Y, second.Y);
         }
+    
+
+        /// <summary>
+        /// True when the vertex lies inside the rectangle from min to max, edges included.
+        /// </summary>
+        public static bool InRectangle(Vertex min, Vertex max, Vertex vertex)
+        {
+            return vertex.X >= min.X && vertex.X <= max.X && vertex.Y >= min.Y && vertex.Y <= max.Y;
+        }
+
+        /// <summary>
+        /// True when the vertex is within threshold (axis by axis) of the line through first and
+        /// second; with segment, its foot must also lie between the two.
+        /// </summary>
+        public static bool NearEdge(Vertex first, Vertex second, Vertex vertex, Vertex threshold, bool segment)
+        {
+            var projection = ProjectToLine(first, second, vertex);
+            return vertex.Near(projection, threshold) && (!segment || Between(first, second, projection));
+        }
+
+        /// <summary>
+        /// The vector scaled to touch the border of a rectangle centred on zero with the given half
+        /// size: (1, 0.5) in half size (4, 4) gives (4, 2). A zero vector stays zero.
+        /// </summary>
+        public static Vertex ProjectToRectangle(Vertex vector, Vertex halfSize)
+        {
+            double factor = double.MaxValue;
+            if (vector.X != 0)
+                factor = Math.Min(factor, halfSize.X / Math.Abs(vector.X));
+            if (vector.Y != 0)
+                factor = Math.Min(factor, halfSize.Y / Math.Abs(vector.Y));
+            return factor == double.MaxValue ? vector.Copy : vector * factor;
+        }
     }
 }

@@ -73,7 +73,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         /// </summary>
 		protected virtual void CreateItemButton()
 		{
-			ItemButton = new Button("Button.Item", autoSize: true, hoverable: true, multiline: _isMultiline, selectable: true);
+			ItemButton = new Button("Button.Item", isMultiline: _isMultiline) { AutoSize = true, IsSelectable = true };
 			ItemButton.Click += new EventHandler(OnClick);
 			ItemButton.HoveredChanged += (o, e) => OnHoveredChanged();
 
@@ -326,7 +326,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			// When an already hidden, laid-out item gets filtered out, its bounds and minimum size
 			// are cleared so the layout stops reserving space for it.
 			if (!IsVisible
-			    && GetStateValue(ControlState.IsValid)
+			    && !GetStateValue(ControlState.LayoutDirty)
 			    && IsHiddenByFilter
 			    && Bounds != Rectangle.Empty)
 			{

@@ -244,7 +244,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				{
 					var rect = ClientRectangleF;
 					rect.Location = _pos;
-					return rect.LayoutItemRect(Layout.Margin);
+					return LayoutUtils.LayoutItemRect(rect, Layout.Margin);
 				}
 			}
 

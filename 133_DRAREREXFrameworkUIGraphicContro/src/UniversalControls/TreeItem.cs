@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {
@@ -350,7 +351,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         private WidgetResourceImage getLinkImage(string imageName)
         {
-            return new WidgetResourceImage(imageName, isExpanding: true);
+            return new WidgetResourceImage(imageName, stretch: true);
         }
     }
 }

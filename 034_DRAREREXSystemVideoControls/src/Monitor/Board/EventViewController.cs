@@ -1,8 +1,8 @@
 namespace DRAREREX.System.Video.Controls.Monitor.Board
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
 
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
     using DRAREREX.BusinessLayer.Contracts.SystemEvents;

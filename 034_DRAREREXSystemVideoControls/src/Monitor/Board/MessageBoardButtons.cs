@@ -1,7 +1,6 @@
 using Padding = System.Windows.Forms.Padding;
 
 using DRAREREX.Framework.UI.GraphicControls;
-using DRAREREX.Framework.UI.GraphicControls.PopupMenu;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.Layouts;
 

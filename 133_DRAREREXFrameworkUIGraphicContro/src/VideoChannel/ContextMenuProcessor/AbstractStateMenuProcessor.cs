@@ -3,7 +3,6 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
-using DRAREREX.BusinessLayer.Contracts.Presentation.Notifiers;
 using DRAREREX.Framework.Joystick.HotKeyComands.LiveVideoCommands.Camera;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
@@ -12,7 +11,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor.Menu;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using LocalStrRes = DRAREREX.Framework.UI.LocalizableResources.StringResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor

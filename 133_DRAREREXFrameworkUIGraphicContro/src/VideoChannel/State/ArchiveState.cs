@@ -1,6 +1,4 @@
-using DRAREREX.Framework.UI.Contracts.GraphicControls.GraphicImage;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
-using DRAREREX.Framework.UI.Contracts.Layouts;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State

@@ -3,7 +3,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
-using DRAREREX.Framework.UI.Contracts.Layouts;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor;
 using DRAREREX.Framework.Utility;
 using Norvivio.Bl.Security;
@@ -12,9 +11,6 @@ using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.ExtraContent;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoArchive;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.StateMachine;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
 {

@@ -1,4 +1,4 @@
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board.Alarm;

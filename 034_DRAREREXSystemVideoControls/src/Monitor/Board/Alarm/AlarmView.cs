@@ -1,12 +1,12 @@
 using Norvivio.Bl.Events;
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
+using ESeverity = Norvivio.Bl.Events.AlertState.Types.ESeverity;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Cameras;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.UI.Contracts.Events.EventArguments;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.Factories;

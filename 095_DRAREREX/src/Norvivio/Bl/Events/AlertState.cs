@@ -570,6 +570,9 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Viewed = 2,
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Processed = 2,
                 [pbr::OriginalName("ST_CLOSED", PreferredAlias = false)] Closed = 3,
+                // Names the archive tracks give the open states: the alert has begun (waits for a reaction), the reaction is under way.
+                [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] Begin = 1,
+                [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Reaction = 2,
             }
         }
     }

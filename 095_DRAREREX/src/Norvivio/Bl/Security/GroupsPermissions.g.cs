@@ -19,33 +19,37 @@ namespace Norvivio.Bl.Security {
           string.Concat(
             "Ci1heHhvbnNvZnQvYmwvc2VjdXJpdHkvR3JvdXBzUGVybWlzc2lvbnMucHJv",
             "dG8SFWF4eG9uc29mdC5ibC5zZWN1cml0eRouYXh4b25zb2Z0L2JsL3NlY3Vy",
-            "aXR5L09iamVjdHNQZXJtaXNzaW9ucy5wcm90byJ4ChBHcm91cFBlcm1pc3Np",
-            "b25zEhkKCGdyb3VwX2lkGAEgASgJUgdncm91cElkEkkKDWNhbWVyYV9hY2Nl",
-            "c3MYAiABKA4yJC5heHhvbnNvZnQuYmwuc2VjdXJpdHkuRUNhbWVyYUFjY2Vz",
-            "c1IMY2FtZXJhQWNjZXNzIjkKHExpc3RHcm91cHNQZXJtaXNzaW9uc1JlcXVl",
-            "c3QSGQoIcm9sZV9pZHMYASADKAlSB3JvbGVJZHMi9gEKHUxpc3RHcm91cHNQ",
-            "ZXJtaXNzaW9uc1Jlc3BvbnNlEmcKC3Blcm1pc3Npb25zGAEgAygLMkUuYXh4",
-            "b25zb2Z0LmJsLnNlY3VyaXR5Lkxpc3RHcm91cHNQZXJtaXNzaW9uc1Jlc3Bv",
-            "bnNlLlBlcm1pc3Npb25zRW50cnlSC3Blcm1pc3Npb25zGmwKEFBlcm1pc3Np",
-            "b25zRW50cnkSEAoDa2V5GAEgASgJUgNrZXkSQgoFdmFsdWUYAiABKAsyLC5h",
-            "eHhvbnNvZnQuYmwuc2VjdXJpdHkuR3JvdXBzUGVybWlzc2lvbnNMaXN0UgV2",
-            "YWx1ZToCOAEiWAoVR3JvdXBzUGVybWlzc2lvbnNMaXN0Ej8KBmdyb3VwcxgB",
-            "IAMoCzInLmF4eG9uc29mdC5ibC5zZWN1cml0eS5Hcm91cFBlcm1pc3Npb25z",
-            "UgZncm91cHMi8gEKG1NldEdyb3Vwc1Blcm1pc3Npb25zUmVxdWVzdBJlCgtw",
-            "ZXJtaXNzaW9ucxgBIAMoCzJDLmF4eG9uc29mdC5ibC5zZWN1cml0eS5TZXRH",
-            "cm91cHNQZXJtaXNzaW9uc1JlcXVlc3QuUGVybWlzc2lvbnNFbnRyeVILcGVy",
-            "bWlzc2lvbnMabAoQUGVybWlzc2lvbnNFbnRyeRIQCgNrZXkYASABKAlSA2tl",
-            "eRJCCgV2YWx1ZRgCIAEoCzIsLmF4eG9uc29mdC5ibC5zZWN1cml0eS5Hcm91",
-            "cHNQZXJtaXNzaW9uc0xpc3RSBXZhbHVlOgI4ASIeChxTZXRHcm91cHNQZXJt",
-            "aXNzaW9uc1Jlc3BvbnNlYgZwcm90bzM="));
+            "aXR5L09iamVjdHNQZXJtaXNzaW9ucy5wcm90byLTAgoQR3JvdXBQZXJtaXNz",
+            "aW9ucxJJCg1jYW1lcmFfYWNjZXNzGAEgASgOMiQuYXh4b25zb2Z0LmJsLnNl",
+            "Y3VyaXR5LkVDYW1lcmFBY2Nlc3NSDGNhbWVyYUFjY2VzcxJVChFtaWNyb3Bo",
+            "b25lX2FjY2VzcxgCIAEoDjIoLmF4eG9uc29mdC5ibC5zZWN1cml0eS5FTWlj",
+            "cm9waG9uZUFjY2Vzc1IQbWljcm9waG9uZUFjY2VzcxJYChJ0ZWxlbWV0cnlf",
+            "cHJpb3JpdHkYAyABKA4yKS5heHhvbnNvZnQuYmwuc2VjdXJpdHkuRVRlbGVt",
+            "ZXRyeVByaW9yaXR5UhF0ZWxlbWV0cnlQcmlvcml0eRJDCgthY2ZhX2FjY2Vz",
+            "cxgEIAEoDjIiLmF4eG9uc29mdC5ibC5zZWN1cml0eS5FQWNmYUFjY2Vzc1IK",
+            "YWNmYUFjY2VzcyKdAgoaUm9sZUJhc2VkR3JvdXBzUGVybWlzc2lvbnMSFwoH",
+            "cm9sZV9pZBgBIAEoCVIGcm9sZUlkEncKEmdyb3Vwc19wZXJtaXNzaW9ucxgC",
+            "IAMoCzJILmF4eG9uc29mdC5ibC5zZWN1cml0eS5Sb2xlQmFzZWRHcm91cHNQ",
+            "ZXJtaXNzaW9ucy5Hcm91cHNQZXJtaXNzaW9uc0VudHJ5UhFncm91cHNQZXJt",
+            "aXNzaW9ucxptChZHcm91cHNQZXJtaXNzaW9uc0VudHJ5EhAKA2tleRgBIAEo",
+            "CVIDa2V5Ej0KBXZhbHVlGAIgASgLMicuYXh4b25zb2Z0LmJsLnNlY3VyaXR5",
+            "Lkdyb3VwUGVybWlzc2lvbnNSBXZhbHVlOgI4ASJWChxMaXN0R3JvdXBzUGVy",
+            "bWlzc2lvbnNSZXF1ZXN0EhkKCHJvbGVfaWRzGAEgAygJUgdyb2xlSWRzEhsK",
+            "CWdyb3VwX2lkcxgCIAMoCVIIZ3JvdXBJZHMidAodTGlzdEdyb3Vwc1Blcm1p",
+            "c3Npb25zUmVzcG9uc2USUwoLcGVybWlzc2lvbnMYASADKAsyMS5heHhvbnNv",
+            "ZnQuYmwuc2VjdXJpdHkuUm9sZUJhc2VkR3JvdXBzUGVybWlzc2lvbnNSC3Bl",
+            "cm1pc3Npb25zInIKG1NldEdyb3Vwc1Blcm1pc3Npb25zUmVxdWVzdBJTCgtw",
+            "ZXJtaXNzaW9ucxgBIAMoCzIxLmF4eG9uc29mdC5ibC5zZWN1cml0eS5Sb2xl",
+            "QmFzZWRHcm91cHNQZXJtaXNzaW9uc1ILcGVybWlzc2lvbnMiHgocU2V0R3Jv",
+            "dXBzUGVybWlzc2lvbnNSZXNwb25zZWIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Norvivio.Bl.Security.ObjectsPermissionsReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.GroupPermissions), global::Norvivio.Bl.Security.GroupPermissions.Parser, new[]{ "GroupId", "CameraAccess" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsRequest), global::Norvivio.Bl.Security.ListGroupsPermissionsRequest.Parser, new[]{ "RoleIds" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsResponse), global::Norvivio.Bl.Security.ListGroupsPermissionsResponse.Parser, new[]{ "Permissions" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.GroupsPermissionsList), global::Norvivio.Bl.Security.GroupsPermissionsList.Parser, new[]{ "Groups" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.SetGroupsPermissionsRequest), global::Norvivio.Bl.Security.SetGroupsPermissionsRequest.Parser, new[]{ "Permissions" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.GroupPermissions), global::Norvivio.Bl.Security.GroupPermissions.Parser, new[]{ "CameraAccess", "MicrophoneAccess", "TelemetryPriority", "AcfaAccess" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.RoleBasedGroupsPermissions), global::Norvivio.Bl.Security.RoleBasedGroupsPermissions.Parser, new[]{ "RoleId", "GroupsPermissions" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsRequest), global::Norvivio.Bl.Security.ListGroupsPermissionsRequest.Parser, new[]{ "RoleIds", "GroupIds" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsResponse), global::Norvivio.Bl.Security.ListGroupsPermissionsResponse.Parser, new[]{ "Permissions" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.SetGroupsPermissionsRequest), global::Norvivio.Bl.Security.SetGroupsPermissionsRequest.Parser, new[]{ "Permissions" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.SetGroupsPermissionsResponse), global::Norvivio.Bl.Security.SetGroupsPermissionsResponse.Parser, null, null, null, null, null)
           }));
     }
@@ -74,8 +78,10 @@ namespace Norvivio.Bl.Security {
     partial void OnConstruction();
 
     public GroupPermissions(GroupPermissions other) : this() {
-      groupId_ = other.groupId_;
       cameraAccess_ = other.cameraAccess_;
+      microphoneAccess_ = other.microphoneAccess_;
+      telemetryPriority_ = other.telemetryPriority_;
+      acfaAccess_ = other.acfaAccess_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -83,23 +89,43 @@ namespace Norvivio.Bl.Security {
       return new GroupPermissions(this);
     }
 
-    /// <summary>Field number for the "group_id" field.</summary>
-    public const int GroupIdFieldNumber = 1;
-    private string groupId_ = "";
-    public string GroupId {
-      get { return groupId_; }
-      set {
-        groupId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
-      }
-    }
-
     /// <summary>Field number for the "camera_access" field.</summary>
-    public const int CameraAccessFieldNumber = 2;
+    public const int CameraAccessFieldNumber = 1;
     private global::Norvivio.Bl.Security.ECameraAccess cameraAccess_ = global::Norvivio.Bl.Security.ECameraAccess.CameraAccessUnspecified;
     public global::Norvivio.Bl.Security.ECameraAccess CameraAccess {
       get { return cameraAccess_; }
       set {
         cameraAccess_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "microphone_access" field.</summary>
+    public const int MicrophoneAccessFieldNumber = 2;
+    private global::Norvivio.Bl.Security.EMicrophoneAccess microphoneAccess_ = global::Norvivio.Bl.Security.EMicrophoneAccess.MicrophoneAccessUnspecified;
+    public global::Norvivio.Bl.Security.EMicrophoneAccess MicrophoneAccess {
+      get { return microphoneAccess_; }
+      set {
+        microphoneAccess_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "telemetry_priority" field.</summary>
+    public const int TelemetryPriorityFieldNumber = 3;
+    private global::Norvivio.Bl.Security.ETelemetryPriority telemetryPriority_ = global::Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityUnspecified;
+    public global::Norvivio.Bl.Security.ETelemetryPriority TelemetryPriority {
+      get { return telemetryPriority_; }
+      set {
+        telemetryPriority_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "acfa_access" field.</summary>
+    public const int AcfaAccessFieldNumber = 4;
+    private global::Norvivio.Bl.Security.EAcfaAccess acfaAccess_ = global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified;
+    public global::Norvivio.Bl.Security.EAcfaAccess AcfaAccess {
+      get { return acfaAccess_; }
+      set {
+        acfaAccess_ = value;
       }
     }
 
@@ -114,15 +140,19 @@ namespace Norvivio.Bl.Security {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (GroupId != other.GroupId) return false;
       if (CameraAccess != other.CameraAccess) return false;
+      if (MicrophoneAccess != other.MicrophoneAccess) return false;
+      if (TelemetryPriority != other.TelemetryPriority) return false;
+      if (AcfaAccess != other.AcfaAccess) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
-      if (GroupId.Length != 0) hash ^= GroupId.GetHashCode();
       if (CameraAccess != global::Norvivio.Bl.Security.ECameraAccess.CameraAccessUnspecified) hash ^= CameraAccess.GetHashCode();
+      if (MicrophoneAccess != global::Norvivio.Bl.Security.EMicrophoneAccess.MicrophoneAccessUnspecified) hash ^= MicrophoneAccess.GetHashCode();
+      if (TelemetryPriority != global::Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityUnspecified) hash ^= TelemetryPriority.GetHashCode();
+      if (AcfaAccess != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) hash ^= AcfaAccess.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -138,13 +168,21 @@ namespace Norvivio.Bl.Security {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (GroupId.Length != 0) {
-        output.WriteRawTag(10);
-        output.WriteString(GroupId);
-      }
       if (CameraAccess != global::Norvivio.Bl.Security.ECameraAccess.CameraAccessUnspecified) {
-        output.WriteRawTag(16);
+        output.WriteRawTag(8);
         output.WriteEnum((int) CameraAccess);
+      }
+      if (MicrophoneAccess != global::Norvivio.Bl.Security.EMicrophoneAccess.MicrophoneAccessUnspecified) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) MicrophoneAccess);
+      }
+      if (TelemetryPriority != global::Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityUnspecified) {
+        output.WriteRawTag(24);
+        output.WriteEnum((int) TelemetryPriority);
+      }
+      if (AcfaAccess != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) {
+        output.WriteRawTag(32);
+        output.WriteEnum((int) AcfaAccess);
       }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
@@ -153,11 +191,17 @@ namespace Norvivio.Bl.Security {
 
     public int CalculateSize() {
       int size = 0;
-      if (GroupId.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(GroupId);
-      }
       if (CameraAccess != global::Norvivio.Bl.Security.ECameraAccess.CameraAccessUnspecified) {
         size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) CameraAccess);
+      }
+      if (MicrophoneAccess != global::Norvivio.Bl.Security.EMicrophoneAccess.MicrophoneAccessUnspecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) MicrophoneAccess);
+      }
+      if (TelemetryPriority != global::Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityUnspecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) TelemetryPriority);
+      }
+      if (AcfaAccess != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) AcfaAccess);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -169,11 +213,17 @@ namespace Norvivio.Bl.Security {
       if (other == null) {
         return;
       }
-      if (other.GroupId.Length != 0) {
-        GroupId = other.GroupId;
-      }
       if (other.CameraAccess != global::Norvivio.Bl.Security.ECameraAccess.CameraAccessUnspecified) {
         CameraAccess = other.CameraAccess;
+      }
+      if (other.MicrophoneAccess != global::Norvivio.Bl.Security.EMicrophoneAccess.MicrophoneAccessUnspecified) {
+        MicrophoneAccess = other.MicrophoneAccess;
+      }
+      if (other.TelemetryPriority != global::Norvivio.Bl.Security.ETelemetryPriority.TelemetryPriorityUnspecified) {
+        TelemetryPriority = other.TelemetryPriority;
+      }
+      if (other.AcfaAccess != global::Norvivio.Bl.Security.EAcfaAccess.AcfaAccessUnspecified) {
+        AcfaAccess = other.AcfaAccess;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -189,12 +239,163 @@ namespace Norvivio.Bl.Security {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
-          case 10: {
-            GroupId = input.ReadString();
+          case 8: {
+            CameraAccess = (global::Norvivio.Bl.Security.ECameraAccess) input.ReadEnum();
             break;
           }
           case 16: {
-            CameraAccess = (global::Norvivio.Bl.Security.ECameraAccess) input.ReadEnum();
+            MicrophoneAccess = (global::Norvivio.Bl.Security.EMicrophoneAccess) input.ReadEnum();
+            break;
+          }
+          case 24: {
+            TelemetryPriority = (global::Norvivio.Bl.Security.ETelemetryPriority) input.ReadEnum();
+            break;
+          }
+          case 32: {
+            AcfaAccess = (global::Norvivio.Bl.Security.EAcfaAccess) input.ReadEnum();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class RoleBasedGroupsPermissions : pb::IMessage<RoleBasedGroupsPermissions>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<RoleBasedGroupsPermissions> _parser = new pb::MessageParser<RoleBasedGroupsPermissions>(() => new RoleBasedGroupsPermissions());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<RoleBasedGroupsPermissions> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor.MessageTypes[1]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public RoleBasedGroupsPermissions() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public RoleBasedGroupsPermissions(RoleBasedGroupsPermissions other) : this() {
+      roleId_ = other.roleId_;
+      groupsPermissions_ = other.groupsPermissions_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public RoleBasedGroupsPermissions Clone() {
+      return new RoleBasedGroupsPermissions(this);
+    }
+
+    /// <summary>Field number for the "role_id" field.</summary>
+    public const int RoleIdFieldNumber = 1;
+    private string roleId_ = "";
+    public string RoleId {
+      get { return roleId_; }
+      set {
+        roleId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "groups_permissions" field.</summary>
+    public const int GroupsPermissionsFieldNumber = 2;
+    private static readonly pbc::MapField<string, global::Norvivio.Bl.Security.GroupPermissions>.Codec _map_groupsPermissions_codec
+        = new pbc::MapField<string, global::Norvivio.Bl.Security.GroupPermissions>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Security.GroupPermissions.Parser), 18);
+    private readonly pbc::MapField<string, global::Norvivio.Bl.Security.GroupPermissions> groupsPermissions_ = new pbc::MapField<string, global::Norvivio.Bl.Security.GroupPermissions>();
+    public pbc::MapField<string, global::Norvivio.Bl.Security.GroupPermissions> GroupsPermissions {
+      get { return groupsPermissions_; }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as RoleBasedGroupsPermissions);
+    }
+
+    public bool Equals(RoleBasedGroupsPermissions other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (RoleId != other.RoleId) return false;
+      if (!GroupsPermissions.Equals(other.GroupsPermissions)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (RoleId.Length != 0) hash ^= RoleId.GetHashCode();
+      hash ^= GroupsPermissions.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (RoleId.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(RoleId);
+      }
+      groupsPermissions_.WriteTo(ref output, _map_groupsPermissions_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (RoleId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(RoleId);
+      }
+      size += groupsPermissions_.CalculateSize(_map_groupsPermissions_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(RoleBasedGroupsPermissions other) {
+      if (other == null) {
+        return;
+      }
+      if (other.RoleId.Length != 0) {
+        RoleId = other.RoleId;
+      }
+      groupsPermissions_.Add(other.groupsPermissions_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            RoleId = input.ReadString();
+            break;
+          }
+          case 18: {
+            groupsPermissions_.AddEntriesFrom(ref input, _map_groupsPermissions_codec);
             break;
           }
         }
@@ -211,7 +412,7 @@ namespace Norvivio.Bl.Security {
     public static pb::MessageParser<ListGroupsPermissionsRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor.MessageTypes[1]; }
+      get { return global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor.MessageTypes[2]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -226,6 +427,7 @@ namespace Norvivio.Bl.Security {
 
     public ListGroupsPermissionsRequest(ListGroupsPermissionsRequest other) : this() {
       roleIds_ = other.roleIds_.Clone();
+      groupIds_ = other.groupIds_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -242,6 +444,15 @@ namespace Norvivio.Bl.Security {
       get { return roleIds_; }
     }
 
+    /// <summary>Field number for the "group_ids" field.</summary>
+    public const int GroupIdsFieldNumber = 2;
+    private static readonly pb::FieldCodec<string> _repeated_groupIds_codec
+        = pb::FieldCodec.ForString(18);
+    private readonly pbc::RepeatedField<string> groupIds_ = new pbc::RepeatedField<string>();
+    public pbc::RepeatedField<string> GroupIds {
+      get { return groupIds_; }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as ListGroupsPermissionsRequest);
     }
@@ -254,12 +465,14 @@ namespace Norvivio.Bl.Security {
         return true;
       }
       if(!roleIds_.Equals(other.roleIds_)) return false;
+      if(!groupIds_.Equals(other.groupIds_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       hash ^= roleIds_.GetHashCode();
+      hash ^= groupIds_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -276,6 +489,7 @@ namespace Norvivio.Bl.Security {
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       roleIds_.WriteTo(ref output, _repeated_roleIds_codec);
+      groupIds_.WriteTo(ref output, _repeated_groupIds_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -284,6 +498,7 @@ namespace Norvivio.Bl.Security {
     public int CalculateSize() {
       int size = 0;
       size += roleIds_.CalculateSize(_repeated_roleIds_codec);
+      size += groupIds_.CalculateSize(_repeated_groupIds_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -295,6 +510,7 @@ namespace Norvivio.Bl.Security {
         return;
       }
       roleIds_.Add(other.roleIds_);
+      groupIds_.Add(other.groupIds_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -313,6 +529,10 @@ namespace Norvivio.Bl.Security {
             roleIds_.AddEntriesFrom(ref input, _repeated_roleIds_codec);
             break;
           }
+          case 18: {
+            groupIds_.AddEntriesFrom(ref input, _repeated_groupIds_codec);
+            break;
+          }
         }
       }
     }
@@ -327,7 +547,7 @@ namespace Norvivio.Bl.Security {
     public static pb::MessageParser<ListGroupsPermissionsResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor.MessageTypes[2]; }
+      get { return global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor.MessageTypes[3]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -351,10 +571,10 @@ namespace Norvivio.Bl.Security {
 
     /// <summary>Field number for the "permissions" field.</summary>
     public const int PermissionsFieldNumber = 1;
-    private static readonly pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList>.Codec _map_permissions_codec
-        = new pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Security.GroupsPermissionsList.Parser), 10);
-    private readonly pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList> permissions_ = new pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList>();
-    public pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList> Permissions {
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions> _repeated_permissions_codec
+        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Security.RoleBasedGroupsPermissions.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions> permissions_ = new pbc::RepeatedField<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions> Permissions {
       get { return permissions_; }
     }
 
@@ -369,13 +589,13 @@ namespace Norvivio.Bl.Security {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (!Permissions.Equals(other.Permissions)) return false;
+      if(!permissions_.Equals(other.permissions_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
-      hash ^= Permissions.GetHashCode();
+      hash ^= permissions_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -391,7 +611,7 @@ namespace Norvivio.Bl.Security {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      permissions_.WriteTo(ref output, _map_permissions_codec);
+      permissions_.WriteTo(ref output, _repeated_permissions_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -399,7 +619,7 @@ namespace Norvivio.Bl.Security {
 
     public int CalculateSize() {
       int size = 0;
-      size += permissions_.CalculateSize(_map_permissions_codec);
+      size += permissions_.CalculateSize(_repeated_permissions_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -426,123 +646,7 @@ namespace Norvivio.Bl.Security {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            permissions_.AddEntriesFrom(ref input, _map_permissions_codec);
-            break;
-          }
-        }
-      }
-    }
-
-  }
-
-  public sealed partial class GroupsPermissionsList : pb::IMessage<GroupsPermissionsList>
-      , pb::IBufferMessage
-  {
-    private static readonly pb::MessageParser<GroupsPermissionsList> _parser = new pb::MessageParser<GroupsPermissionsList>(() => new GroupsPermissionsList());
-    private pb::UnknownFieldSet _unknownFields;
-    public static pb::MessageParser<GroupsPermissionsList> Parser { get { return _parser; } }
-
-    public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor.MessageTypes[3]; }
-    }
-
-    pbr::MessageDescriptor pb::IMessage.Descriptor {
-      get { return Descriptor; }
-    }
-
-    public GroupsPermissionsList() {
-      OnConstruction();
-    }
-
-    partial void OnConstruction();
-
-    public GroupsPermissionsList(GroupsPermissionsList other) : this() {
-      groups_ = other.groups_.Clone();
-      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
-    }
-
-    public GroupsPermissionsList Clone() {
-      return new GroupsPermissionsList(this);
-    }
-
-    /// <summary>Field number for the "groups" field.</summary>
-    public const int GroupsFieldNumber = 1;
-    private static readonly pb::FieldCodec<global::Norvivio.Bl.Security.GroupPermissions> _repeated_groups_codec
-        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Security.GroupPermissions.Parser);
-    private readonly pbc::RepeatedField<global::Norvivio.Bl.Security.GroupPermissions> groups_ = new pbc::RepeatedField<global::Norvivio.Bl.Security.GroupPermissions>();
-    public pbc::RepeatedField<global::Norvivio.Bl.Security.GroupPermissions> Groups {
-      get { return groups_; }
-    }
-
-    public override bool Equals(object other) {
-      return Equals(other as GroupsPermissionsList);
-    }
-
-    public bool Equals(GroupsPermissionsList other) {
-      if (ReferenceEquals(other, null)) {
-        return false;
-      }
-      if (ReferenceEquals(other, this)) {
-        return true;
-      }
-      if(!groups_.Equals(other.groups_)) return false;
-      return Equals(_unknownFields, other._unknownFields);
-    }
-
-    public override int GetHashCode() {
-      int hash = 1;
-      hash ^= groups_.GetHashCode();
-      if (_unknownFields != null) {
-        hash ^= _unknownFields.GetHashCode();
-      }
-      return hash;
-    }
-
-    public override string ToString() {
-      return pb::JsonFormatter.ToDiagnosticString(this);
-    }
-
-    public void WriteTo(pb::CodedOutputStream output) {
-      output.WriteRawMessage(this);
-    }
-
-    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      groups_.WriteTo(ref output, _repeated_groups_codec);
-      if (_unknownFields != null) {
-        _unknownFields.WriteTo(ref output);
-      }
-    }
-
-    public int CalculateSize() {
-      int size = 0;
-      size += groups_.CalculateSize(_repeated_groups_codec);
-      if (_unknownFields != null) {
-        size += _unknownFields.CalculateSize();
-      }
-      return size;
-    }
-
-    public void MergeFrom(GroupsPermissionsList other) {
-      if (other == null) {
-        return;
-      }
-      groups_.Add(other.groups_);
-      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
-    }
-
-    public void MergeFrom(pb::CodedInputStream input) {
-      input.ReadRawMessage(this);
-    }
-
-    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
-      uint tag;
-      while ((tag = input.ReadTag()) != 0) {
-        switch(tag) {
-          default:
-            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
-            break;
-          case 10: {
-            groups_.AddEntriesFrom(ref input, _repeated_groups_codec);
+            permissions_.AddEntriesFrom(ref input, _repeated_permissions_codec);
             break;
           }
         }
@@ -583,10 +687,10 @@ namespace Norvivio.Bl.Security {
 
     /// <summary>Field number for the "permissions" field.</summary>
     public const int PermissionsFieldNumber = 1;
-    private static readonly pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList>.Codec _map_permissions_codec
-        = new pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Security.GroupsPermissionsList.Parser), 10);
-    private readonly pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList> permissions_ = new pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList>();
-    public pbc::MapField<string, global::Norvivio.Bl.Security.GroupsPermissionsList> Permissions {
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions> _repeated_permissions_codec
+        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Security.RoleBasedGroupsPermissions.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions> permissions_ = new pbc::RepeatedField<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Security.RoleBasedGroupsPermissions> Permissions {
       get { return permissions_; }
     }
 
@@ -601,13 +705,13 @@ namespace Norvivio.Bl.Security {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (!Permissions.Equals(other.Permissions)) return false;
+      if(!permissions_.Equals(other.permissions_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
-      hash ^= Permissions.GetHashCode();
+      hash ^= permissions_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -623,7 +727,7 @@ namespace Norvivio.Bl.Security {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      permissions_.WriteTo(ref output, _map_permissions_codec);
+      permissions_.WriteTo(ref output, _repeated_permissions_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -631,7 +735,7 @@ namespace Norvivio.Bl.Security {
 
     public int CalculateSize() {
       int size = 0;
-      size += permissions_.CalculateSize(_map_permissions_codec);
+      size += permissions_.CalculateSize(_repeated_permissions_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -658,7 +762,7 @@ namespace Norvivio.Bl.Security {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            permissions_.AddEntriesFrom(ref input, _map_permissions_codec);
+            permissions_.AddEntriesFrom(ref input, _repeated_permissions_codec);
             break;
           }
         }

@@ -19,20 +19,23 @@ namespace Norvivio.Bl.Security {
           string.Concat(
             "CjFheHhvbnNvZnQvYmwvc2VjdXJpdHkvR3JvdXBzUGVybWlzc2lvbnNJbmZv",
             "LnByb3RvEhVheHhvbnNvZnQuYmwuc2VjdXJpdHkaLWF4eG9uc29mdC9ibC9z",
-            "ZWN1cml0eS9Hcm91cHNQZXJtaXNzaW9ucy5wcm90byJwChRHcm91cFBlcm1p",
-            "c3Npb25zSW5mbxIXCgdyb2xlX2lkGAEgASgJUgZyb2xlSWQSPwoGZ3JvdXBz",
-            "GAIgAygLMicuYXh4b25zb2Z0LmJsLnNlY3VyaXR5Lkdyb3VwUGVybWlzc2lv",
-            "bnNSBmdyb3VwcyI/CiBMaXN0R3JvdXBzUGVybWlzc2lvbnNJbmZvUmVxdWVz",
-            "dBIbCglncm91cF9pZHMYASADKAlSCGdyb3VwSWRzImYKIUxpc3RHcm91cHNQ",
-            "ZXJtaXNzaW9uc0luZm9SZXNwb25zZRJBCgVpdGVtcxgBIAMoCzIrLmF4eG9u",
-            "c29mdC5ibC5zZWN1cml0eS5Hcm91cFBlcm1pc3Npb25zSW5mb1IFaXRlbXNi",
-            "BnByb3RvMw=="));
+            "ZWN1cml0eS9Hcm91cHNQZXJtaXNzaW9ucy5wcm90byKaAQoUR3JvdXBQZXJt",
+            "aXNzaW9uc0luZm8SDgoCaWQYASABKAlSAmlkElQKEWdyb3VwX3Blcm1pc3Np",
+            "b25zGAIgASgLMicuYXh4b25zb2Z0LmJsLnNlY3VyaXR5Lkdyb3VwUGVybWlz",
+            "c2lvbnNSEGdyb3VwUGVybWlzc2lvbnMSHAoJaW5oZXJpdGVkGAMgASgIUglp",
+            "bmhlcml0ZWQijwEKIExpc3RHcm91cHNQZXJtaXNzaW9uc0luZm9SZXF1ZXN0",
+            "EhcKB3JvbGVfaWQYASABKAlSBnJvbGVJZBIWCgZwYXJlbnQYAiABKAlSBnBh",
+            "cmVudBIdCgpwYWdlX3Rva2VuGAMgASgJUglwYWdlVG9rZW4SGwoJcGFnZV9z",
+            "aXplGAQgASgFUghwYWdlU2l6ZSKOAQohTGlzdEdyb3Vwc1Blcm1pc3Npb25z",
+            "SW5mb1Jlc3BvbnNlEkEKBWl0ZW1zGAEgAygLMisuYXh4b25zb2Z0LmJsLnNl",
+            "Y3VyaXR5Lkdyb3VwUGVybWlzc2lvbnNJbmZvUgVpdGVtcxImCg9uZXh0X3Bh",
+            "Z2VfdG9rZW4YAiABKAlSDW5leHRQYWdlVG9rZW5iBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Norvivio.Bl.Security.GroupsPermissionsReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.GroupPermissionsInfo), global::Norvivio.Bl.Security.GroupPermissionsInfo.Parser, new[]{ "RoleId", "Groups" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsInfoRequest), global::Norvivio.Bl.Security.ListGroupsPermissionsInfoRequest.Parser, new[]{ "GroupIds" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsInfoResponse), global::Norvivio.Bl.Security.ListGroupsPermissionsInfoResponse.Parser, new[]{ "Items" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.GroupPermissionsInfo), global::Norvivio.Bl.Security.GroupPermissionsInfo.Parser, new[]{ "Id", "GroupPermissions", "Inherited" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsInfoRequest), global::Norvivio.Bl.Security.ListGroupsPermissionsInfoRequest.Parser, new[]{ "RoleId", "Parent", "PageToken", "PageSize" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Security.ListGroupsPermissionsInfoResponse), global::Norvivio.Bl.Security.ListGroupsPermissionsInfoResponse.Parser, new[]{ "Items", "NextPageToken" }, null, null, null, null)
           }));
     }
 
@@ -60,8 +63,9 @@ namespace Norvivio.Bl.Security {
     partial void OnConstruction();
 
     public GroupPermissionsInfo(GroupPermissionsInfo other) : this() {
-      roleId_ = other.roleId_;
-      groups_ = other.groups_.Clone();
+      id_ = other.id_;
+      groupPermissions_ = other.groupPermissions_ != null ? other.groupPermissions_.Clone() : null;
+      inherited_ = other.inherited_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -69,23 +73,34 @@ namespace Norvivio.Bl.Security {
       return new GroupPermissionsInfo(this);
     }
 
-    /// <summary>Field number for the "role_id" field.</summary>
-    public const int RoleIdFieldNumber = 1;
-    private string roleId_ = "";
-    public string RoleId {
-      get { return roleId_; }
+    /// <summary>Field number for the "id" field.</summary>
+    public const int IdFieldNumber = 1;
+    private string id_ = "";
+    public string Id {
+      get { return id_; }
       set {
-        roleId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        id_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
       }
     }
 
-    /// <summary>Field number for the "groups" field.</summary>
-    public const int GroupsFieldNumber = 2;
-    private static readonly pb::FieldCodec<global::Norvivio.Bl.Security.GroupPermissions> _repeated_groups_codec
-        = pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Security.GroupPermissions.Parser);
-    private readonly pbc::RepeatedField<global::Norvivio.Bl.Security.GroupPermissions> groups_ = new pbc::RepeatedField<global::Norvivio.Bl.Security.GroupPermissions>();
-    public pbc::RepeatedField<global::Norvivio.Bl.Security.GroupPermissions> Groups {
-      get { return groups_; }
+    /// <summary>Field number for the "group_permissions" field.</summary>
+    public const int GroupPermissionsFieldNumber = 2;
+    private global::Norvivio.Bl.Security.GroupPermissions groupPermissions_;
+    public global::Norvivio.Bl.Security.GroupPermissions GroupPermissions {
+      get { return groupPermissions_; }
+      set {
+        groupPermissions_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "inherited" field.</summary>
+    public const int InheritedFieldNumber = 3;
+    private bool inherited_;
+    public bool Inherited {
+      get { return inherited_; }
+      set {
+        inherited_ = value;
+      }
     }
 
     public override bool Equals(object other) {
@@ -99,15 +114,17 @@ namespace Norvivio.Bl.Security {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if (RoleId != other.RoleId) return false;
-      if(!groups_.Equals(other.groups_)) return false;
+      if (Id != other.Id) return false;
+      if (!object.Equals(GroupPermissions, other.GroupPermissions)) return false;
+      if (Inherited != other.Inherited) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
-      if (RoleId.Length != 0) hash ^= RoleId.GetHashCode();
-      hash ^= groups_.GetHashCode();
+      if (Id.Length != 0) hash ^= Id.GetHashCode();
+      if (groupPermissions_ != null) hash ^= GroupPermissions.GetHashCode();
+      if (Inherited != false) hash ^= Inherited.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -123,11 +140,18 @@ namespace Norvivio.Bl.Security {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      if (RoleId.Length != 0) {
+      if (Id.Length != 0) {
         output.WriteRawTag(10);
-        output.WriteString(RoleId);
+        output.WriteString(Id);
       }
-      groups_.WriteTo(ref output, _repeated_groups_codec);
+      if (groupPermissions_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(GroupPermissions);
+      }
+      if (Inherited != false) {
+        output.WriteRawTag(24);
+        output.WriteBool(Inherited);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -135,10 +159,15 @@ namespace Norvivio.Bl.Security {
 
     public int CalculateSize() {
       int size = 0;
-      if (RoleId.Length != 0) {
-        size += 1 + pb::CodedOutputStream.ComputeStringSize(RoleId);
+      if (Id.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Id);
       }
-      size += groups_.CalculateSize(_repeated_groups_codec);
+      if (groupPermissions_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(GroupPermissions);
+      }
+      if (Inherited != false) {
+        size += 1 + 1;
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -149,10 +178,18 @@ namespace Norvivio.Bl.Security {
       if (other == null) {
         return;
       }
-      if (other.RoleId.Length != 0) {
-        RoleId = other.RoleId;
+      if (other.Id.Length != 0) {
+        Id = other.Id;
       }
-      groups_.Add(other.groups_);
+      if (other.groupPermissions_ != null) {
+        if (groupPermissions_ == null) {
+          GroupPermissions = new global::Norvivio.Bl.Security.GroupPermissions();
+        }
+        GroupPermissions.MergeFrom(other.GroupPermissions);
+      }
+      if (other.Inherited != false) {
+        Inherited = other.Inherited;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -168,11 +205,18 @@ namespace Norvivio.Bl.Security {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            RoleId = input.ReadString();
+            Id = input.ReadString();
             break;
           }
           case 18: {
-            groups_.AddEntriesFrom(ref input, _repeated_groups_codec);
+            if (groupPermissions_ == null) {
+              GroupPermissions = new global::Norvivio.Bl.Security.GroupPermissions();
+            }
+            input.ReadMessage(GroupPermissions);
+            break;
+          }
+          case 24: {
+            Inherited = input.ReadBool();
             break;
           }
         }
@@ -203,7 +247,10 @@ namespace Norvivio.Bl.Security {
     partial void OnConstruction();
 
     public ListGroupsPermissionsInfoRequest(ListGroupsPermissionsInfoRequest other) : this() {
-      groupIds_ = other.groupIds_.Clone();
+      roleId_ = other.roleId_;
+      parent_ = other.parent_;
+      pageToken_ = other.pageToken_;
+      pageSize_ = other.pageSize_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -211,13 +258,44 @@ namespace Norvivio.Bl.Security {
       return new ListGroupsPermissionsInfoRequest(this);
     }
 
-    /// <summary>Field number for the "group_ids" field.</summary>
-    public const int GroupIdsFieldNumber = 1;
-    private static readonly pb::FieldCodec<string> _repeated_groupIds_codec
-        = pb::FieldCodec.ForString(10);
-    private readonly pbc::RepeatedField<string> groupIds_ = new pbc::RepeatedField<string>();
-    public pbc::RepeatedField<string> GroupIds {
-      get { return groupIds_; }
+    /// <summary>Field number for the "role_id" field.</summary>
+    public const int RoleIdFieldNumber = 1;
+    private string roleId_ = "";
+    public string RoleId {
+      get { return roleId_; }
+      set {
+        roleId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "parent" field.</summary>
+    public const int ParentFieldNumber = 2;
+    private string parent_ = "";
+    public string Parent {
+      get { return parent_; }
+      set {
+        parent_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "page_token" field.</summary>
+    public const int PageTokenFieldNumber = 3;
+    private string pageToken_ = "";
+    public string PageToken {
+      get { return pageToken_; }
+      set {
+        pageToken_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "page_size" field.</summary>
+    public const int PageSizeFieldNumber = 4;
+    private int pageSize_;
+    public int PageSize {
+      get { return pageSize_; }
+      set {
+        pageSize_ = value;
+      }
     }
 
     public override bool Equals(object other) {
@@ -231,13 +309,19 @@ namespace Norvivio.Bl.Security {
       if (ReferenceEquals(other, this)) {
         return true;
       }
-      if(!groupIds_.Equals(other.groupIds_)) return false;
+      if (RoleId != other.RoleId) return false;
+      if (Parent != other.Parent) return false;
+      if (PageToken != other.PageToken) return false;
+      if (PageSize != other.PageSize) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
-      hash ^= groupIds_.GetHashCode();
+      if (RoleId.Length != 0) hash ^= RoleId.GetHashCode();
+      if (Parent.Length != 0) hash ^= Parent.GetHashCode();
+      if (PageToken.Length != 0) hash ^= PageToken.GetHashCode();
+      if (PageSize != 0) hash ^= PageSize.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -253,7 +337,22 @@ namespace Norvivio.Bl.Security {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
-      groupIds_.WriteTo(ref output, _repeated_groupIds_codec);
+      if (RoleId.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(RoleId);
+      }
+      if (Parent.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(Parent);
+      }
+      if (PageToken.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(PageToken);
+      }
+      if (PageSize != 0) {
+        output.WriteRawTag(32);
+        output.WriteInt32(PageSize);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -261,7 +360,18 @@ namespace Norvivio.Bl.Security {
 
     public int CalculateSize() {
       int size = 0;
-      size += groupIds_.CalculateSize(_repeated_groupIds_codec);
+      if (RoleId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(RoleId);
+      }
+      if (Parent.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Parent);
+      }
+      if (PageToken.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(PageToken);
+      }
+      if (PageSize != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PageSize);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -272,7 +382,18 @@ namespace Norvivio.Bl.Security {
       if (other == null) {
         return;
       }
-      groupIds_.Add(other.groupIds_);
+      if (other.RoleId.Length != 0) {
+        RoleId = other.RoleId;
+      }
+      if (other.Parent.Length != 0) {
+        Parent = other.Parent;
+      }
+      if (other.PageToken.Length != 0) {
+        PageToken = other.PageToken;
+      }
+      if (other.PageSize != 0) {
+        PageSize = other.PageSize;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -288,7 +409,19 @@ namespace Norvivio.Bl.Security {
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
           case 10: {
-            groupIds_.AddEntriesFrom(ref input, _repeated_groupIds_codec);
+            RoleId = input.ReadString();
+            break;
+          }
+          case 18: {
+            Parent = input.ReadString();
+            break;
+          }
+          case 26: {
+            PageToken = input.ReadString();
+            break;
+          }
+          case 32: {
+            PageSize = input.ReadInt32();
             break;
           }
         }
@@ -320,6 +453,7 @@ namespace Norvivio.Bl.Security {
 
     public ListGroupsPermissionsInfoResponse(ListGroupsPermissionsInfoResponse other) : this() {
       items_ = other.items_.Clone();
+      nextPageToken_ = other.nextPageToken_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -336,6 +470,16 @@ namespace Norvivio.Bl.Security {
       get { return items_; }
     }
 
+    /// <summary>Field number for the "next_page_token" field.</summary>
+    public const int NextPageTokenFieldNumber = 2;
+    private string nextPageToken_ = "";
+    public string NextPageToken {
+      get { return nextPageToken_; }
+      set {
+        nextPageToken_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as ListGroupsPermissionsInfoResponse);
     }
@@ -348,12 +492,14 @@ namespace Norvivio.Bl.Security {
         return true;
       }
       if(!items_.Equals(other.items_)) return false;
+      if (NextPageToken != other.NextPageToken) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       hash ^= items_.GetHashCode();
+      if (NextPageToken.Length != 0) hash ^= NextPageToken.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -370,6 +516,10 @@ namespace Norvivio.Bl.Security {
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       items_.WriteTo(ref output, _repeated_items_codec);
+      if (NextPageToken.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(NextPageToken);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -378,6 +528,9 @@ namespace Norvivio.Bl.Security {
     public int CalculateSize() {
       int size = 0;
       size += items_.CalculateSize(_repeated_items_codec);
+      if (NextPageToken.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(NextPageToken);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -389,6 +542,9 @@ namespace Norvivio.Bl.Security {
         return;
       }
       items_.Add(other.items_);
+      if (other.NextPageToken.Length != 0) {
+        NextPageToken = other.NextPageToken;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -405,6 +561,10 @@ namespace Norvivio.Bl.Security {
             break;
           case 10: {
             items_.AddEntriesFrom(ref input, _repeated_items_codec);
+            break;
+          }
+          case 18: {
+            NextPageToken = input.ReadString();
             break;
           }
         }

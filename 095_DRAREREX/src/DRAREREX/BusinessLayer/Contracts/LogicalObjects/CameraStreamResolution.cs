@@ -13,5 +13,10 @@ public enum CameraStreamResolution
   Auto,
   High,
   Low,
-  Manual
+  Manual,
+  /// <summary>A medium resolution between the main and the sub stream.</summary>
+  Med,
+  // The camera's main and sub streams under the names the video models use.
+  Main = High,
+  Sub = Low
 }

@@ -27,6 +27,10 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         Sack,
         Box,
         GasBottle,
-        Lpr
+        Lpr,
+        /// <summary>
+        /// The name the skeleton (bone) objects give a man.
+        /// </summary>
+        Human = Man
     }
 }

@@ -38,5 +38,10 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
         /// Механизм отмены запроса на поиск.
         /// </summary>
         global::System.Reactive.Disposables.CancellationDisposable Cancellation { get; }
+
+        /// <summary>
+        /// Признак принудительного запроса: он ставится в очередь, даже если такой же запрос уже выполняется.
+        /// </summary>
+        bool Force { get; set; }
     }
 }

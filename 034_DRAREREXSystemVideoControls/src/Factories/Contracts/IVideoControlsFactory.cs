@@ -1,0 +1,20 @@
+using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
+
+namespace DRAREREX.System.Video.Factories.Contracts
+{
+    /// <summary>
+    /// Creates the video controls; declared nowhere in the first commit, written from its callers
+    /// (the video monitor view and 128's VideoControlsFactory). Members the other callers use are
+    /// added as their files come in.
+    /// </summary>
+    public interface IVideoControlsFactory
+    {
+        IUIControlsFactory ControlsFactory { get; }
+
+        IChannelContainer CreateChannelContainer(ISubstrate substrate);
+
+        IMapView CreateMapView();
+    }
+}
