@@ -9,6 +9,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
 using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
+using EventFilter = DRAREREX.BusinessLayer.Contracts.EventFilter;
 
 namespace DRAREREX.System.Video.OpenGL
 {

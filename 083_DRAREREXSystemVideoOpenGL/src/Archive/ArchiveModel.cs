@@ -27,6 +27,7 @@ using DRAREREX.System.Video.OpenGL.ArchiveIterator;
 using DRAREREX.System.Video.OpenGL.Model;
 using DRAREREX.System.Video.OpenGL.TrackData;
 using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
+using EventFilter = DRAREREX.BusinessLayer.Contracts.EventFilter;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {

@@ -30,6 +30,8 @@ namespace DRAREREX.System.Video.OpenGL.Model
         /// <summary>
         /// Выполнение команды.
         /// </summary>
+        public global::System.Threading.Tasks.Task ExecuteAsync(global::System.Threading.CancellationToken token = default) { Execute(); return global::System.Threading.Tasks.Task.CompletedTask; }
+
         public void Execute()
         {
             // A binding already disposed, for example after its view closed, is ignored without

@@ -33,8 +33,8 @@ namespace DRAREREX.System.Video.OpenGL.Model
             Size = size;
             // The texture is created and captured right away, but the binding is set up later on
             // the processor.
-            Texture = ServiceLocator.GetInstance<ITextureManager>().CreateVideoTexture();
-            Texture.CaptureTexture();
+            Texture = ServiceLocator.GetInstance<ITextureManager>().CreateVideoTexture(data.CameraAdapter.Identity);
+            Texture.CaptureTexture(nameof(LiveConnection));
             NgpViewportId = ngpViewportId;
             Preroll = preroll;
             Channel = channel;
@@ -109,7 +109,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
         /// </summary>
         public void DetachTexture()
         {
-            Texture?.ReleaseTexture();
+            Texture?.ReleaseTexture(nameof(LiveConnection));
             Texture = null;
         }
 

@@ -1,15 +1,10 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.MacroCommands;
-using DRAREREX.BusinessLayer.Contracts.MacroCommands.CommandExecutors;
 using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.BusinessLayer.Utility.Archive;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.BaseUtils.ExecutionTime;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model.TrackData;
-using DRAREREX.System.Video.OpenGL.Controls.Timeline.Track.Component;
 using DRAREREX.System.Video.OpenGL.TrackData.Data;
 using DRAREREX.System.Video.OpenGL.TrackData.Fragment;
 using DRAREREX.System.Video.OpenGL.TrackData.FragmentCollection;
@@ -17,7 +12,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using DRAREREX.System.Video.Contracts.Model;
-using DRAREREX.System.Video.Contracts.Model.TrackData.FragmentCollection;
 
 namespace DRAREREX.System.Video.OpenGL.TrackData
 {
