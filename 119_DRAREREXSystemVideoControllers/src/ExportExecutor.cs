@@ -32,6 +32,7 @@ using System.IO;
 using Norvivio.Bl.Mmexport;
 using Norvivio.Bl.Security;
 using DynamicData.Kernel;
+using FisheyeInfo = DRAREREX.BusinessLayer.Contracts.Export.FisheyeInfo;
 
 namespace DRAREREX.System.Video.Controllers
 {

@@ -12,6 +12,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
+using FisheyeInfo = DRAREREX.BusinessLayer.Contracts.Export.FisheyeInfo;
 
 namespace DRAREREX.System.Video.Controllers
 {

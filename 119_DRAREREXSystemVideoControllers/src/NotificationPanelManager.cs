@@ -1,5 +1,6 @@
 namespace DRAREREX.System.Video.Controllers
 {
+    using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.Configuration;
     using DRAREREX.BusinessLayer.Contracts.SystemEvents;

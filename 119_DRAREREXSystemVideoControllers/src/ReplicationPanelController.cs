@@ -1,3 +1,4 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Export;
 using DRAREREX.Framework.Utility;

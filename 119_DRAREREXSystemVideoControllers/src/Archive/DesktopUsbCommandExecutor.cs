@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Joystic;

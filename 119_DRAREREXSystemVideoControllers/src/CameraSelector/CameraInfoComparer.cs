@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DRAREREX.BusinessLayer.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
 
 namespace DRAREREX.System.Video.Controllers.CameraSelector

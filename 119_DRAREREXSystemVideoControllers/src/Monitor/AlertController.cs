@@ -17,7 +17,7 @@ using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.Archive;
-using Norvivio.Bl.Events.AlertState.Types;
+using static Norvivio.Bl.Events.AlertState.Types;
 
 namespace DRAREREX.System.Video.Controllers.Monitor
 {

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;

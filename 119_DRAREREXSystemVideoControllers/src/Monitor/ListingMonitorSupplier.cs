@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils;
 using System;
 using System.Collections.Generic;
 using DRAREREX.BusinessLayer.Contracts;

@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using System;
 using System.ComponentModel;
 using DRAREREX.BusinessLayer.Contracts;
@@ -58,6 +60,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
         /// <summary>
         /// Executes the command synchronously.
         /// </summary>
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
+
         public void Execute()
         {
             onCompleted(getStatusInfo(Camera));

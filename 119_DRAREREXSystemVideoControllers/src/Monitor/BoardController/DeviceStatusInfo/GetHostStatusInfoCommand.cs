@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,6 +30,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
         /// <summary>
         /// Executes the command synchronously
         /// </summary>        
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
+
         public void Execute()
         {
             // Collection runs on the calling thread; only the Completed notification is moved to

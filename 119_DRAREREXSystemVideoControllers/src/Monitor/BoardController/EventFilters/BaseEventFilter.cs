@@ -8,6 +8,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
 using DRAREREX.Framework.Utility;
+using EEventType = Norvivio.Bl.Events.EEventType;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
 {

@@ -20,6 +20,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board.EventFilters;
 using Norvivio.Bl.Events;
 using SearchFilterArray = Norvivio.Bl.Events.SearchFilterArray;
+using DRAREREX.Framework.BaseUtils.Logging;
 using static DRAREREX.Framework.BaseUtils.Logging.Log;
 
 #endregion

@@ -1,5 +1,5 @@
 using Norvivio.Bl.Events;
-using Norvivio.Bl.Events.StorageVolumeHealth.Types;
+using static Norvivio.Bl.Events.StorageVolumeHealth.Types;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;

@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
@@ -26,6 +28,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         }
 
         public event DataEventHandler<IEvent> CommandCompleted;
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
+
         public void Execute()
         {
             // A null iterator sends the message to the plain conversion; any other iterator sends

@@ -3,6 +3,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
     using global::System;
     using global::System.Collections.Generic;
     using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
     using DRAREREX.Framework.Utility;
@@ -40,6 +42,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         }
 
         #region ICommand Members
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

@@ -1,5 +1,5 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
-using DRAREREX.BusinessLayer.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard.Comparer
 {

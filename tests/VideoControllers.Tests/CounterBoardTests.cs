@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
+using DRAREREX.Framework.Utility;
+using DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard;
+using NUnit.Framework;
+
+namespace VideoControllers.Tests
+{
+    // Job 1.9: a counter board counts events in day slots; an event on a slot boundary belongs to the earlier slot.
+    public class CounterBoardTests
+    {
+        private sealed class EventMeta : IEventMeta
+        {
+            public EventMeta(DateTime time) { EventTime = time; }
+            public Guid Id { get; } = Guid.NewGuid();
+            public Norvivio.Bl.Events.EEventType EventType => Norvivio.Bl.Events.EEventType.Unspecified;
+            public DateTime EventTime { get; }
+            public bool Equals(IEventMeta other) => ReferenceEquals(this, other);
+        }
+
+        [Test]
+        public void DaySlotsCountBoundaryEventsInTheEarlierSlot()
+        {
+            var today = DateTime.Today;
+            var range = new TimeRange(today.AddDays(-3), today.AddHours(1));
+            var events = new IEventMeta[] { new EventMeta(today.AddDays(-1)), new EventMeta(today.AddDays(-1).AddHours(6)) };
+            var builder = new DayPointBuilder();
+
+            var slots = builder.BuildIntervalData(events, range);
+            var points = builder.BuildPointForHistory(range, slots, 2, DateTime.Now);
+
+            Assert.That(slots.Select(s => s.EventCount), Is.EqualTo(new[] { 0, 1, 1 }));
+            Assert.That(points.Select(p => p.Count), Is.EqualTo(new int?[] { 2 }));
+        }
+    }
+}
