@@ -136,6 +136,11 @@ namespace DRAREREX.Framework.UI.Layouts
             return new SpringProxy(edge, control, this);
         }
 
+        public void SetConstraint(Edge e1, ILayoutableControl c1, Edge e2, ILayoutableControl c2)
+        {
+            SetConstraint(e1, c1, 0, e2, c2);
+        }
+
         public void SetConstraint(Edge e1, ILayoutableControl c1, int pad, Edge e2, ILayoutableControl c2)
         {
             Guard.ArgumentNotNull(c1, nameof(c1));

@@ -748,7 +748,7 @@ namespace DRAREREX.System.Video.Controls.Monitor
             var index = ChannelContainer.GetIndex(channel.View);
             RemoveChannel(channel);
             ChannelContainer.InsertControl(boardContainer, index);
-            _monitorZoomController.SetSelectedControlIndex(ChannelContainer.GetSelectedControlIndex());
+            _monitorZoomController.SetSelectedControlIndex(ChannelContainer.GetSelectedControlIndex(), ChannelContainer.SelectedControl != null);
         }
 
         public void SwitchEditing(bool isEditingOn)

@@ -2,7 +2,8 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
 {
     /// <summary>
     /// Sides, centres and sizes of a rectangle, with North = 0 and the rest in order up to Height =
-    /// 7; Left, Top, Right and Bottom are other names of West, North, East and South.
+    /// 7; Left, Top, Right and Bottom are other names of West, North, East and South, CenterX (HorizCenter) and CenterY of the centres;
+    /// the upper-case names are other names of the same values.
     /// </summary>
     public enum Edge
     {
@@ -17,6 +18,17 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         Left = West,
         Top = North,
         Right = East,
-        Bottom = South
+        Bottom = South,
+        CenterX = HorizontalCenter,
+        CenterY = VerticalCenter,
+        HorizCenter = HorizontalCenter,
+        // Upper-case names some callers use.
+        TOP = North,
+        BOTTOM = South,
+        LEFT = West,
+        RIGHT = East,
+        WEST = West,
+        HORIZONTAL_CENTER = HorizontalCenter,
+        VERTICAL_CENTER = VerticalCenter
     }
 }

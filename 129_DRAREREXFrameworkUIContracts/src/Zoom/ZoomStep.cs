@@ -10,6 +10,9 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
         ZoomFirst,
         ZoomSecond,
         ZoomFull,
-        ZoomExpanded
+        ZoomExpanded,
+        // Other names callers use: Main is the unzoomed view, FirstStep the first step.
+        Main = ZoomZero,
+        FirstStep = ZoomFirst
     }
 }

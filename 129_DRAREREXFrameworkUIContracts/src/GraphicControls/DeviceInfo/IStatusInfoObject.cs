@@ -11,7 +11,15 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo
         Disabled,
         Green,
         Yellow,
-        Red
+        Red,
+        // Other names callers use: the status views draw Ok and Normal green, Warning yellow,
+        // Error and Alert red; None is no status.
+        None = Unknown,
+        Ok = Green,
+        Normal = Green,
+        Warning = Yellow,
+        Error = Red,
+        Alert = Red
     }
     public interface IStatusInfoObject
     {

@@ -8,6 +8,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         NotDisplayable, //0
         Normal,//1
         Animated,//2
-        Disabled//3
+        Disabled,//3
+        // Other names callers use: Available is the normal button, Hidden is not displayed,
+        // Blocked is disabled.
+        Available = Normal,
+        Hidden = NotDisplayable,
+        Blocked = Disabled
     }
 }

@@ -16,7 +16,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Top = 4,
         Bottom = 8,
         BothVertical = 12,
-        All = 15
+        All = 15,
+        // Single: a channel linked to no other.
+        Single = None
     }
 
     /// <summary>
@@ -37,6 +39,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Live,
         Rollback,
         Archive,
-        LayoutEditing
+        LayoutEditing,
+        // Other names callers use: Normal is the default live state, Playback is archive playback.
+        Normal = Live,
+        Playback = Archive
     }
 }

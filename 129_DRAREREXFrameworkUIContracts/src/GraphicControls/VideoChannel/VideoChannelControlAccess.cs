@@ -32,6 +32,14 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         /// <summary>
         /// All 16 low bits are set, so FullAccess passes every flag check above.
         /// </summary>
-        FullAccess              = 0xFFFF    // Полный доступ
+        FullAccess              = 0xFFFF,   // Полный доступ
+        // PTZ control of the camera, in the free bit 0x04 (view-only tuners grant it alone).
+        Ptz                     = 0x04,
+        // Other names callers use: None, DisableAll and Undefined (the OR identity) are no access;
+        // ArmCamera hides a channel whose camera is not armed, as OnlyViewOnArm.
+        None                    = NoAccess,
+        DisableAll              = NoAccess,
+        Undefined               = NoAccess,
+        ArmCamera               = OnlyViewOnArm
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.Framework.UI.Contracts.FocusManagement;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Widget
 {
@@ -22,6 +23,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Widget
         /// siblings.
         /// </summary>
         bool IsFocusCycleRoot { get; }
+        /// <summary>
+        /// The layout manager that arranges the children; setting it raises LayoutManagerChanged.
+        /// </summary>
+        IControlLayoutManager Layout { get; set; }
 
         event EventHandler<ControlEventArgs> ControlAdded;
         event EventHandler<ControlEventArgs> ControlRemoved;

@@ -639,6 +639,11 @@ namespace Norvivio.Bl.Events {
         /// </summary>
         [pbr::OriginalName("AIT_USER", PreferredAlias = false)] AccessPoint = 0,
         [pbr::OriginalName("AIT_MACRO", PreferredAlias = false)] Macro = 1,
+        /// <summary>
+        ///Names the board's alert filter gives the same two: raised by an operator, or by a macro rule
+        /// </summary>
+        [pbr::OriginalName("AIT_USER", PreferredAlias = false)] Operator = 0,
+        [pbr::OriginalName("AIT_MACRO", PreferredAlias = false)] Rule = 1,
       }
 
     }

@@ -548,6 +548,7 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("RT_SYSTEM", PreferredAlias = false)] Unspecified = 0,
                 [pbr::OriginalName("RT_USER", PreferredAlias = false)] User = 1,
                 [pbr::OriginalName("RT_USER", PreferredAlias = false)] Human = 1,
+                [pbr::OriginalName("RT_USER", PreferredAlias = false)] Operator = 1,
             }
 
             public enum ESeverity
@@ -557,6 +558,13 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("SV_NOTICE")] SvNotice = 2,
                 [pbr::OriginalName("SV_WARNING")] SvWarning = 3,
                 [pbr::OriginalName("SV_ALARM")] SvAlarm = 4,
+                // Names the alert-state filters give the same classes.
+                [pbr::OriginalName("SV_UNCLASSIFIED", PreferredAlias = false)] Unclassified = 0,
+                [pbr::OriginalName("SV_UNCLASSIFIED", PreferredAlias = false)] Unknown = 0,
+                [pbr::OriginalName("SV_FALSE", PreferredAlias = false)] False = 1,
+                [pbr::OriginalName("SV_NOTICE", PreferredAlias = false)] Notice = 2,
+                [pbr::OriginalName("SV_WARNING", PreferredAlias = false)] Warning = 3,
+                [pbr::OriginalName("SV_ALARM", PreferredAlias = false)] Alert = 4,
             }
 
             public enum EState
@@ -573,6 +581,7 @@ namespace Norvivio.Bl.Events
                 // Names the archive tracks give the open states: the alert has begun (waits for a reaction), the reaction is under way.
                 [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] Begin = 1,
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Reaction = 2,
+                [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] OnReview = 2,
             }
         }
     }

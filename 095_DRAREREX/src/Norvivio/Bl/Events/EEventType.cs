@@ -179,5 +179,42 @@ namespace Norvivio.Bl.Events
         EtWatermarkActivePresetChangedEvent = 77,
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_SharedConfigChangedEvent")]
         EtSharedConfigChangedEvent = 80,
+        /// <summary>
+        /// The names the board event filters give the same types (Undefined and Unknown: a filter of any type).
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("EEventType_UNSPECIFIED", PreferredAlias = false)]
+        Undefined = 0,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("EEventType_UNSPECIFIED", PreferredAlias = false)]
+        Unknown = 0,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DetectorEvent", PreferredAlias = false)]
+        DetectorTriggered = 1,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_StateControlStateChangeEvent", PreferredAlias = false)]
+        StateControlStateChanged = 2,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_IpDeviceStateChangedEvent", PreferredAlias = false)]
+        IpDeviceStateChanged = 4,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_MacroEvent", PreferredAlias = false)]
+        MacroEvent = 9,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_StorageVolumeHealth", PreferredAlias = false)]
+        VolumeHealth = 10,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_NotificationExternal", PreferredAlias = false)]
+        NotificationExternalEvent = 12,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_PTZEvent", PreferredAlias = false)]
+        PTZMoved = 13,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Bookmark", PreferredAlias = false)]
+        Bookmark = 14,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Alert", PreferredAlias = false)]
+        Alert = 15,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_AlertState", PreferredAlias = false)]
+        AlertState = 16,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CameraArmStateEvent", PreferredAlias = false)]
+        CameraArmStateChanged = 21,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ObjectActivatedEvent", PreferredAlias = false)]
+        ObjectActivatedEvent = 22,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_ACFAEvent", PreferredAlias = false)]
+        Acfa = 26,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_IntegrityEvent", PreferredAlias = false)]
+        IntegrityEvent = 30,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Audit", PreferredAlias = false)]
+        AuditEvent = 33,
     }
 }

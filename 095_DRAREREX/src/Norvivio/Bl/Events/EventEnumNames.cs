@@ -26,6 +26,16 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("IPDS_CONNECTED", PreferredAlias = false)] Online = 0,
         [pbr::OriginalName("IPDS_DISCONNECTED", PreferredAlias = false)] Offline = 2,
         [pbr::OriginalName("IPDS_AUTHORIZATION_FAILED", PreferredAlias = false)] Unauthorized = 5,
+        [pbr::OriginalName("IPDS_CONNECTED", PreferredAlias = false)] Connected = 0,
+        [pbr::OriginalName("IPDS_DISCONNECTED", PreferredAlias = false)] Disconnected = 2,
+        [pbr::OriginalName("IPDS_IPINT_INTERNAL_FAILURE", PreferredAlias = false)] InternalFailure = 1,
+        [pbr::OriginalName("IPDS_SIGNAL_RESTORED", PreferredAlias = false)] SignalRestored = 3,
+        [pbr::OriginalName("IPDS_SIGNAL_LOST", PreferredAlias = false)] SignalLost = 4,
+        [pbr::OriginalName("IPDS_AUTHORIZATION_FAILED", PreferredAlias = false)] AuthorizationFailed = 5,
+        [pbr::OriginalName("IPDS_ACCEPT_SETTINGS_FAILURE", PreferredAlias = false)] AcceptSettingsFailure = 6,
+        [pbr::OriginalName("IPDS_REBOOTED", PreferredAlias = false)] Rebooted = 7,
+        [pbr::OriginalName("IPDS_NETWORK_FAILURE", PreferredAlias = false)] NetworkFailure = 8,
+        [pbr::OriginalName("IPDS_SERIAL_NUMBER_VALIDATION_FAILED", PreferredAlias = false)] SerialNumberValidationFailed = 10,
       }
     }
   }
@@ -39,6 +49,9 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("PER_MANUAL_CONTROL")] PerManualControl = 1,
         [pbr::OriginalName("PER_CANNOT_ENTER_PRESET")] PerCannotEnterPreset = 2,
         [pbr::OriginalName("PER_CANNOT_ENTER_PRESET", PreferredAlias = false)] Fail = 2,
+        [pbr::OriginalName("PER_ENTERED_PRESET", PreferredAlias = false)] PresetMoved = 0,
+        [pbr::OriginalName("PER_MANUAL_CONTROL", PreferredAlias = false)] ManualMoved = 1,
+        [pbr::OriginalName("PER_CANNOT_ENTER_PRESET", PreferredAlias = false)] PresetError = 2,
       }
     }
   }
@@ -87,6 +100,35 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("REMOVED")] Removed = 2,
         [pbr::OriginalName("CHANGED")] Changed = 3,
         [pbr::OriginalName("REMOVED", PreferredAlias = false)] Remove = 2,
+      }
+    }
+  }
+
+  public sealed partial class IntegrityEvent
+  {
+    public static partial class Types
+    {
+      public enum EState {
+        [pbr::OriginalName("SI_UNKNOWN")] SiUnknown = 0,
+        [pbr::OriginalName("SI_COMPROMISED")] SiCompromised = 1,
+        [pbr::OriginalName("SI_TRUSTED")] SiTrusted = 2,
+        [pbr::OriginalName("SI_COMPROMISED", PreferredAlias = false)] Compromised = 1,
+        [pbr::OriginalName("SI_TRUSTED", PreferredAlias = false)] Trusted = 2,
+      }
+    }
+  }
+
+  public sealed partial class CameraArmStateEvent
+  {
+    public static partial class Types
+    {
+      public enum ECameraArmState {
+        [pbr::OriginalName("CS_Disarm")] CsDisarm = 0,
+        [pbr::OriginalName("CS_Arm")] CsArm = 1,
+        [pbr::OriginalName("CS_ArmPrivate")] CsArmPrivate = 2,
+        [pbr::OriginalName("CS_Disarm", PreferredAlias = false)] Disarm = 0,
+        [pbr::OriginalName("CS_Arm", PreferredAlias = false)] Arm = 1,
+        [pbr::OriginalName("CS_ArmPrivate", PreferredAlias = false)] ArmPrivate = 2,
       }
     }
   }

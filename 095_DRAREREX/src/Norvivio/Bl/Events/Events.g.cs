@@ -12674,11 +12674,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the CameraArmStateEvent message type.</summary>
     public static partial class Types {
-      public enum ECameraArmState {
-        [pbr::OriginalName("CS_Disarm")] CsDisarm = 0,
-        [pbr::OriginalName("CS_Arm")] CsArm = 1,
-        [pbr::OriginalName("CS_ArmPrivate")] CsArmPrivate = 2,
-      }
 
     }
 
@@ -19817,11 +19812,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the IntegrityEvent message type.</summary>
     public static partial class Types {
-      public enum EState {
-        [pbr::OriginalName("SI_UNKNOWN")] SiUnknown = 0,
-        [pbr::OriginalName("SI_COMPROMISED")] SiCompromised = 1,
-        [pbr::OriginalName("SI_TRUSTED")] SiTrusted = 2,
-      }
 
       public enum EManifestState {
         [pbr::OriginalName("SI_MANIFEST_NOT_FOUND")] SiManifestNotFound = 0,

@@ -74,6 +74,10 @@ namespace Norvivio.Bl.Security
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_EDIT_PTZ_PRESETS")] FeatureAccessEditPtzPresets = 14,
       /// <summary>
+      ///The name the telemetry controller gives it: the preset panel's add, edit and remove buttons
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_EDIT_PTZ_PRESETS", PreferredAlias = false)] PresetPanel = 14,
+      /// <summary>
       ///Разрешить программирование
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_PROGRAMMING_SETUP")] FeatureAccessProgrammingSetup = 15,

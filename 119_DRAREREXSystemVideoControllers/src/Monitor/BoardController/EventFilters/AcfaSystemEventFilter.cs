@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
 using DRAREREX.Framework.Utility;

@@ -1,4 +1,5 @@
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;

@@ -4,6 +4,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
 using DRAREREX.Framework.Utility;
 

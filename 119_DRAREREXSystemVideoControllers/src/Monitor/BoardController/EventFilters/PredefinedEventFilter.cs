@@ -121,7 +121,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
             // Every key is looked up with the "SystemMessage_" prefix. A missing string is logged
             // and becomes empty, which leaves Name empty and uncached.
             var key = "SystemMessage_" + localizationKey;
-            var localized = key.GetString();
+            var localized = StringResourcesExtensions.GetString(key);
             if (string.IsNullOrEmpty(localized))
             {
                 Log.Error($"String with key {key} not found.");

@@ -1,4 +1,5 @@
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using static Norvivio.Bl.Events.StorageVolumeHealth.Types;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Model.SystemEvents;

@@ -20,5 +20,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain
         Auto = Automatic,
         PanTiltSpeed = VecMode,
         FocusSpeed = VecMode,
+        // The telemetry controller's names: continuous moves go as a speed vector, discrete ones as a step.
+        ContinuousMove = VecMode,
+        DiscreteMove = RelMode,
     }
 }

@@ -26,7 +26,9 @@ public struct FisheyeInfo
   /// </summary>
   public enum ECameraPlace
   {
-    CEILING, WALL, GROUND
+    CEILING, WALL, GROUND,
+    // The names export gives the same places; a desktop camera looks up from the ground.
+    Ceiling = CEILING, Wall = WALL, Desktop = GROUND
   }
 
   public enum EFisheyeDisplay

@@ -115,7 +115,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Journals
         {
             var searchFilters = new List<SearchFilter>();
 
-            foreach (EEventType eventType in Enum.GetValues(typeof(EEventType)))
+            // Distinct: a type with several names (the callers' alias names) is one type.
+            foreach (EEventType eventType in Enum.GetValues(typeof(EEventType)).Cast<EEventType>().Distinct())
             {
                 switch (eventType)
                 {

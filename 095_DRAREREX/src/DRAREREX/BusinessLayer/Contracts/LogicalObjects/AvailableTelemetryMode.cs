@@ -80,5 +80,15 @@ public enum AvailableTelemetryMode
   /// <summary>
   /// Focus, continuous or discrete.
   /// </summary>
-  Focus = ContinuousFocusLever | DiscreteFocusLever
+  Focus = ContinuousFocusLever | DiscreteFocusLever,
+
+  // The names the telemetry controller gives the same flags.
+  MoveContinuous = ContinuousJoystick,
+  MoveDiscrete = DiscreteJoystick,
+  FocusContinuous = ContinuousFocusLever,
+  FocusDiscrete = DiscreteFocusLever,
+  IrisContinuous = ContinuousIrisLever,
+  IrisDiscrete = DiscreteIrisLever,
+  ZoomContinuous = ContinuousZoomLever,
+  ZoomDiscrete = DiscreteZoomLever
 }

@@ -23,6 +23,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
         /// Ground position
         /// </summary>
         [LocalizableDisplayName("Panomorph_CameraPosition_Ground")]
-        Ground = 2
+        Ground = 2,
+
+        /// <summary>
+        /// The name export and the configurator give the ground (desktop) position.
+        /// </summary>
+        Desktop = Ground
     }
 }
