@@ -6,8 +6,10 @@ namespace DRAREREX.Application.Common
 
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.BaseUtils.Logging;
+    using DRAREREX.Framework.UI.Contracts;
     using DRAREREX.Framework.UI.Contracts.Controllers;
     using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+    using DRAREREX.Framework.UI.GraphicControls.OpenGL;
     using DRAREREX.Framework.UI.ThemeManagement;
     using DRAREREX.Framework.UI.Utility;
     using DRAREREX.Framework.UI.Utility.Theme;
@@ -154,6 +156,7 @@ namespace DRAREREX.Application.Common
         {
             ResourceManager resourceManager = new ResourceManager(themeManager);
             ServiceLocator.RegisterInstance<IResourceManager>(resourceManager);
+            ServiceLocator.RegisterInstance<ITextureManager>(new TextureManager());
             return resourceManager;
         }
     }

@@ -654,7 +654,7 @@ namespace DRAREREX.Application.Common
 
         private static bool tryCreateLinuxInstanceLock(string instanceName, out IDisposable instanceLock)
         {
-            var lockPath = Path.Combine(GlobalConsts.GetAppDataFolderPath(), getLinuxInstanceLockFileName(instanceName));
+            var lockPath = Path.Combine(ConfigurationStorage.GetAppDataFolderPath(), getLinuxInstanceLockFileName(instanceName));
             try
             {
                 var lockFile = new FileStream(lockPath, FileMode.OpenOrCreate,

@@ -43,6 +43,14 @@ namespace DRAREREX.Framework.UI.Controllers
             }
         }
 
+        /// <summary>
+        /// Hands the view every board type once; the view skips types it has no thumbnail for.
+        /// </summary>
+        private void initPanelThumbnails()
+        {
+            _view.InitPanelThumbnails(global::System.Enum.GetValues(typeof(BoardType)).Cast<BoardType>().Distinct().ToList());
+        }
+
         #region Fields
 
         private readonly IBoardSelectorView _view;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 
 using DRAREREX.Framework.Contracts;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.Common.VideoWalls

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.UniversalControls;
+
+namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
+{
+    /// <summary>
+    /// Orders the items of a combo box; a negative result puts x before y.
+    /// </summary>
+    public delegate int ItemsComparerDelegate(IItem x, IItem y);
+
+    /// <summary>
+    /// A text box showing the selected item, with a drop-down PopupMenu whose ItemListView holds the items.
+    /// </summary>
+    public class ComboBox : BaseCombo, IComboBox
+    {
+        private readonly ItemsComparerDelegate _comparer;
+        private readonly TextBox _textBox;
+
+        public ComboBox(ItemsComparerDelegate comparer = null, string textBoxImageKey = null, string dropDownButtonImageKey = null, string popupImageKey = null)
+            : this(new TextBox(), comparer, textBoxImageKey, dropDownButtonImageKey, popupImageKey)
+        {
+        }
+
+        private ComboBox(TextBox textBox, ItemsComparerDelegate comparer, string textBoxImageKey, string dropDownButtonImageKey, string popupImageKey)
+            : base(textBox, dropDownButtonImageKey)
+        {
+            _comparer = comparer;
+            _textBox = textBox;
+            _textBox.ReadOnly = true;
+            if (textBoxImageKey != null)
+                TextBox.SetImage(_textBox, textBoxImageKey, false);
+
+            PopupMenu popupMenu = CreatePopupMenu();
+            if (popupImageKey != null)
+                popupMenu.BackgroundImage = new Images.WidgetResourceImage(popupImageKey);
+            Popup = popupMenu;
+
+            Items.SelectionChanged += items_SelectionChanged;
+            Items.ItemClick += items_ItemClick;
+        }
+
+        /// <summary>
+        /// The list of the popup made by CreatePopupMenu.
+        /// </summary>
+        public ItemListView Items => ((PopupMenu)Popup).Items;
+
+        IItemCollection IComboBox.Items => Items;
+
+        public IItem Selected
+        {
+            get { return Items.Selected; }
+            set { Items.Selected = value; }
+        }
+
+        public object SelectedData
+        {
+            get { return Items.SelectedData; }
+            set { Items.SelectedData = value; }
+        }
+
+        /// <summary>
+        /// When set, CreateItems selects the first selectable item if nothing is selected.
+        /// </summary>
+        public bool NeedSelection { get; set; }
+
+        public string Text
+        {
+            get { return _textBox.Text; }
+            set { _textBox.Text = value; }
+        }
+
+        public void CreateItems(IEnumerable<IItem> source)
+        {
+            if (_comparer != null)
+                source = source.OrderBy(item => item, Comparer<IItem>.Create((x, y) => _comparer(x, y)));
+
+            Update(() =>
+            {
+                Items.CreateItems(source);
+                if (NeedSelection && Selected == null)
+                    Selected = Items.GetNextSelectableItem();
+            });
+        }
+
+        /// <summary>
+        /// Finds the first item, at any level, whose Text (byText) or Data equals value.
+        /// </summary>
+        public IItem Find(object value, bool byText)
+        {
+            return Items.AllItems().FirstOrDefault(item => byText ? Equals(item.Text, value) : Equals(item.Data, value));
+        }
+
+        /// <summary>
+        /// Runs action with the list's updates held back, then refreshes the text.
+        /// </summary>
+        public void Update(Action action)
+        {
+            Items.BeginUpdate();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Items.EndUpdate();
+            }
+
+            UpdateSelectedItemsText(selectedItems());
+        }
+
+        protected virtual PopupMenu CreatePopupMenu()
+        {
+            return new PopupMenu(new ItemListView { AutoSize = true }) { AutoSize = true };
+        }
+
+        protected virtual void UpdateSelectedItemsText(IEnumerable<IItem> selectedItems)
+        {
+            IItem[] items = selectedItems?.ToArray() ?? Array.Empty<IItem>();
+            Text = items.Length > 1 ?
+                string.Join(", ", items.Select(item => item.Text)) :
+                FormatSelectedItemText(items.FirstOrDefault() ?? Selected);
+        }
+
+        protected virtual string FormatSelectedItemText(IItem item)
+        {
+            return item?.Text ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Up and Down move the selection; Enter and Escape close the list, F4 toggles it.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (!e.Handled && !ReadOnly)
+            {
+                switch (e.KeyCode)
+                {
+                    case Keys.Down:
+                        Selected = Items.GetNextSelectableItem(Selected) ?? Selected;
+                        e.Handled = true;
+                        break;
+                    case Keys.Up:
+                        Selected = Items.GetPrevSelectableItem(Selected) ?? Selected;
+                        e.Handled = true;
+                        break;
+                    case Keys.Enter:
+                    case Keys.Escape:
+                        e.Handled = IsDroppedDown;
+                        HideDropDown();
+                        break;
+                    case Keys.F4:
+                        if (IsDroppedDown)
+                            HideDropDown();
+                        else
+                            ShowDropDown();
+                        e.Handled = true;
+                        break;
+                }
+            }
+
+            base.OnKeyDown(e);
+        }
+
+        private IEnumerable<IItem> selectedItems()
+        {
+            return Items.AllItems().OfType<ListItem>().Where(item => item.IsSelected);
+        }
+
+        private void items_SelectionChanged(object sender, EventArgs e)
+        {
+            if (Items.IsUpdating)
+                return;
+
+            UpdateSelectedItemsText(selectedItems());
+            OnItemSelected();
+        }
+
+        private void items_ItemClick(object sender, EventArgs e)
+        {
+            if (!Items.MultiSelect)
+                HideDropDown();
+        }
+    }
+}
