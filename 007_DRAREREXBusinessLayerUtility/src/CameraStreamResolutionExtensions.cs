@@ -10,12 +10,12 @@ public static class CameraStreamResolutionExtensions
         switch (streamResolution)
         {
             case CameraStreamResolution.High:
-                return EStream.Substream;
+                return EStream.Low;
             case CameraStreamResolution.Low:
-                return EStream.Mainstream;
+                return EStream.High;
             default:
-                // Any value other than High and Low maps to Other.
-                return EStream.Other;
+                // Any value other than High and Low maps to Auto.
+                return EStream.Auto;
         }
     }
 }

@@ -11,11 +11,6 @@ namespace DRAREREX.BusinessLayer.Utility
     public static class DetectorExtensions
     {
         /// <summary>
-        /// Возвращает наименование типа детектора на основе поля TypeName
-        /// </summary>
-        public static string GetTypeDisplayName(this IDetector detector) => detector?.TypeName ?? string.Empty;
-
-        /// <summary>
         /// A detector counts as a situation detector when it has at least one scene description;
         /// this throws if SceneDescriptions is null.
         /// </summary>

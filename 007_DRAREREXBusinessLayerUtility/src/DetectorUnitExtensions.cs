@@ -169,22 +169,22 @@ namespace DRAREREX.BusinessLayer.Utility
         /// <returns>Направление линии</returns>
         public static LineDirection GetLineDirectionBy(this IDetector2 detector, NormalDirection normalDirection)
         {
-            // None is only logged and then treated the same as BothSide.
+            // None is only logged and then treated the same as Bidirectional.
             if (normalDirection == NormalDirection.None)
                 Log.Debug("[DetectorSettingsAdapter]: Polyline has uninitialized normalDirection property.");
             var result = LineDirection.Both;
-            // LeftHand maps to OneWay and RightHand to ReverseWay; GetNormalDirectionBy is the
-            // inverse, apart from None, which comes back as BothSide.
+            // Left maps to OneWay and Right to ReverseWay; GetNormalDirectionBy is the
+            // inverse, apart from None, which comes back as Bidirectional.
             switch (normalDirection)
             {
-                case NormalDirection.BothSide:
+                case NormalDirection.Bidirectional:
                 case NormalDirection.None:
                     result = LineDirection.Both;
                     break;
-                case NormalDirection.LeftHand:
+                case NormalDirection.Left:
                     result = LineDirection.OneWay;
                     break;
-                case NormalDirection.RightHand:
+                case NormalDirection.Right:
                     result = LineDirection.ReverseWay;
                     break;
                 default:
@@ -204,19 +204,19 @@ namespace DRAREREX.BusinessLayer.Utility
         /// <returns>Перечисление <see cref="NormalDirection"/></returns>
         public static NormalDirection GetNormalDirectionBy(this IDetector2 detector, LineDirection lineDirection)
         {
-            var direction = NormalDirection.BothSide;
+            var direction = NormalDirection.Bidirectional;
             // Each LineDirection is mapped back to the NormalDirection that GetLineDirectionBy
             // turns into it.
             switch (lineDirection)
             {
                 case LineDirection.Both:
-                    direction = NormalDirection.BothSide;
+                    direction = NormalDirection.Bidirectional;
                     break;
                 case LineDirection.OneWay:
-                    direction = NormalDirection.LeftHand;
+                    direction = NormalDirection.Left;
                     break;
                 case LineDirection.ReverseWay:
-                    direction = NormalDirection.RightHand;
+                    direction = NormalDirection.Right;
                     break;
                 default:
                     Guard.ThrowValueNotSupported(lineDirection, "Direction");

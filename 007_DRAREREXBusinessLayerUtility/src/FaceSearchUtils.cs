@@ -16,7 +16,7 @@ namespace DRAREREX.BusinessLayer.Utility
         ///     добавляется белый цвет.
         ///     Необходимо для сервиса детектирования по лицам, который не поддерживает LosslessEncoders, но требует JPEG.
         /// </summary>
-        public static byte[] TranscodeToJpegBuffer(Image image)
+        public static byte[] TranscodeToJpegBuffer(this Image image)
         {
             // JPEG input is re-encoded rather than returned as is, so its bytes can differ from
             // the source.

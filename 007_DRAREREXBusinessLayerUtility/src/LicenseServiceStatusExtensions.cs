@@ -77,5 +77,15 @@ namespace DRAREREX.BusinessLayer.Utility
             }
             return result;
         }
+
+        /// <summary>
+        /// A licence in force: a valid key, an active demo, or a licence service that cannot be reached.
+        /// </summary>
+        public static bool IsActive(this LicenseServiceStatus status)
+        {
+            return status == LicenseServiceStatus.LsOk ||
+                   status == LicenseServiceStatus.LsDemoActive ||
+                   status == LicenseServiceStatus.LsUnavailable;
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.BusinessLayer.NGP
@@ -14,7 +16,7 @@ namespace DRAREREX.BusinessLayer.NGP
             // Matches the exact interface type, so a creation request typed as a derived interface
             // is left disabled.
             if (creationParameters.Type == typeof(IIpDevice) || 
-                creationParameters.Type == typeof(ITextEventSource) ||
+                creationParameters.Type == typeof(ITextSource) ||
                 creationParameters.Type == typeof(ICamera) || 
                 creationParameters.Type == typeof(ITelemetry))
             {
@@ -31,7 +33,7 @@ namespace DRAREREX.BusinessLayer.NGP
             {
                 creationParameters.DisplayName = StringResources.NGPObject_IpServer_DefaultDisplayName;
             }
-            else if (creationParameters.Type == typeof(ITextEventSource) && creationParameters.DisplayName == string.Empty)
+            else if (creationParameters.Type == typeof(ITextSource) && creationParameters.DisplayName == string.Empty)
             {
                 creationParameters.DisplayName = StringResources.NGPObject_TextEventSource_DefaultDisplayName;
             }

@@ -16,6 +16,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.LocalizableResources;
+using garvito.ngp.BusinessLayer;
 using ComponentType = DRAREREX.BusinessLayer.Contracts.Domain.Component.ComponentType;
 
 namespace DRAREREX.BusinessLayer.NGP
@@ -39,7 +40,7 @@ namespace DRAREREX.BusinessLayer.NGP
                 { typeof(ITelemetry), StringResources.NGPObject_Telemetry_DefaultDisplayName}
             };
 
-        private static readonly ILogger Log = BaseUtils.Logging.Log.WithContext<ObjectNamingService>();
+        private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<ObjectNamingService>();
 
         /// <summary>
         /// VideoChannel and DeviceIpint share the camera default name.
@@ -166,6 +167,29 @@ namespace DRAREREX.BusinessLayer.NGP
             return StringResources.SystemToolbar_Archive_Caption + " " + archiveName;
         }
 
+        public string GetDisplayNameWithoutId(INamedComponent component)
+        {
+            return GetDisplayNameWithoutId(component, (component as IFriendlyNamedComponent)?.DisplayName);
+        }
+
+        public string GetDisplayNameWithoutId(INamedComponent component, string displayName)
+        {
+            Guard.ArgumentNotNull(component, "component");
+            return getDisplayName(displayName, getDefaultName(component));
+        }
+
+        public string GetShortDisplayName(INamedComponent component)
+        {
+            var friendlyNamed = component as IFriendlyNamedComponent;
+            return GetShortDisplayName(component, friendlyNamed?.DisplayId, friendlyNamed?.DisplayName);
+        }
+
+        public string GetShortDisplayName(INamedComponent component, DRAREREX.Framework.Utility.DisplayId displayId, string displayName)
+        {
+            Guard.ArgumentNotNull(component, "component");
+            return getDisplayIdWithName(displayId, displayName, getDefaultName(component));
+        }
+
         public string GetDisplayNameOrDefault(UnitType type, string displayName)
         {
             // The placeholders "%r [%i]" (any case) and "$access_point" are treated like an empty
@@ -223,7 +247,7 @@ namespace DRAREREX.BusinessLayer.NGP
             return result;
         }
 
-        private string getDefaultName(INamedComponent namedComponent)
+        private string getDefaultName(object namedComponent)
         {
             var componentType = namedComponent.GetType();
             // The first entry whose interface the runtime type implements wins, in dictionary
@@ -258,6 +282,14 @@ namespace DRAREREX.BusinessLayer.NGP
             }
 
             return defaultComponentName;
+        }
+
+        /// <summary>
+        /// Equipment components carry their display id and name in their identity.
+        /// </summary>
+        private static string getDisplayIdWithName(IEquipmentComponent component, string defaultComponentName)
+        {
+            return getDisplayIdWithName(component.Identity?.DisplayId, component.Identity?.DisplayName, defaultComponentName);
         }
 
         private string getDisplayName(ITelemetry telemetry)

@@ -113,7 +113,7 @@ namespace DRAREREX.BusinessLayer.NGP
                 GrpcChannelIdentity identity = null;
                 using (var call = _root.Grpc.GetStreamingCall<SharedKVStorageService.SharedKVStorageServiceClient, GetRecordsStreamResponse>(
                           grpc => grpc.Client.GetRecordsStream(req, deadline: grpc.Deadline), _root.DeadlineService,
-                          CancellationToken.None, ref identity))
+                          CancellationToken.None, out identity))
                 {
                     while (await _root.Grpc.MoveNext(identity, call).ConfigureAwait(false))
                     {

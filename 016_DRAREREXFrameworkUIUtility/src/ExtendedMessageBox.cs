@@ -14,6 +14,11 @@ namespace DRAREREX.Framework.UI.Utility
             return MessageBox.Show(owner, text, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
+        public static DialogResult ShowInfo(IWin32Window owner, string text)
+        {
+            return ShowInfo(owner, text, StringResources.Global_InformationCaption);
+        }
+
         public static DialogResult ShowWarning(IWin32Window owner, string text)
         {
             return ShowWarning(owner, text, MessageBoxButtons.OK);

@@ -57,10 +57,11 @@ namespace DRAREREX.Framework.UI.Utility
             {
                 var entryAssembly = Assembly.GetEntryAssembly();
                 
-                // True only when the Shell value names the application exe and this process is
-                // that exe or the license tool.
-                return (entryAssembly != null) && (Path.GetFileName(getOSNativeShellValue()) == APP_EXE_NAME) &&
-                            ((Path.GetFileName(entryAssembly.Location) == APP_EXE_NAME) || (Path.GetFileName(entryAssembly.Location) == LICENSE_TOOL_EXE_NAME));
+                // True only when this process is the application exe or the license tool and the
+                // Shell value names the application exe; other programs never read the Shell value.
+                return (entryAssembly != null) &&
+                            ((Path.GetFileName(entryAssembly.Location) == APP_EXE_NAME) || (Path.GetFileName(entryAssembly.Location) == LICENSE_TOOL_EXE_NAME)) &&
+                            (Path.GetFileName(getOSNativeShellValue()) == APP_EXE_NAME);
                 
             }
             set

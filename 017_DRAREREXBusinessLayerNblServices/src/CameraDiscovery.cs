@@ -17,12 +17,12 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// <summary>
         /// No nodes given, so the request carries an empty node list.
         /// </summary>
-        public static ListCameraIterator List(IRootContainer root, string filter = "", bool strippedInfo = false, int pageSize = 0, CancellationToken token = default)
+        public static Iterators.ListCameraIterator List(IRootContainer root, string filter = "", bool strippedInfo = false, int pageSize = 0, CancellationToken token = default)
         {
             return List(root, global::System.Array.Empty<string>(), filter, strippedInfo, pageSize, token);
         }
 
-        public static ListCameraIterator List(IRootContainer root, IEnumerable<string> nodes, string filter = "", bool strippedInfo = false, int pageSize = 0, CancellationToken token = default)
+        public static Iterators.ListCameraIterator List(IRootContainer root, IEnumerable<string> nodes, string filter = "", bool strippedInfo = false, int pageSize = 0, CancellationToken token = default)
         {
             var request = new ListCamerasRequest();
 
@@ -34,13 +34,13 @@ namespace DRAREREX.BusinessLayer.NblServices
             // strippedInfo asks for the shorter Sdk view instead of the Full view.
             request.View = strippedInfo ? EViewMode.Sdk : EViewMode.Full;
 
-            return new ListCameraIterator(root, request, token);
+            return new Iterators.ListCameraIterator(root, request, token);
         }
 
         /// <summary>
         /// No page size is set here, so it stays at the protobuf default of 0.
         /// </summary>
-        public static ListCameraIterator ListGroupCameras(IRootContainer root, IEnumerable<string> groupIds, string filter="", bool strippedInfo = false, CancellationToken token = default)
+        public static Iterators.ListCameraIterator ListGroupCameras(IRootContainer root, IEnumerable<string> groupIds, string filter="", bool strippedInfo = false, CancellationToken token = default)
         {
             var request = new ListCamerasRequest();
             request.GroupIds.AddRange(groupIds);
@@ -49,10 +49,10 @@ namespace DRAREREX.BusinessLayer.NblServices
 
             request.View = strippedInfo ? EViewMode.Sdk : EViewMode.Full;
 
-            return new ListCameraIterator(root, request, token);
+            return new Iterators.ListCameraIterator(root, request, token);
         }
 
-        public static BatchGetCameraIterator BatchGetCameras(IRootContainer root, IEnumerable<string> cameraAccessPoints, CancellationToken token = default)
+        public static Iterators.BatchGetCameraIterator BatchGetCameras(IRootContainer root, IEnumerable<string> cameraAccessPoints, CancellationToken token = default)
         {
             var request = new BatchGetCamerasRequest();
 
@@ -61,10 +61,10 @@ namespace DRAREREX.BusinessLayer.NblServices
                 request.Items.Add(new ResourceLocator { AccessPoint = accessPoint });
             }
 
-            return new BatchGetCameraIterator(root, request, token);
+            return new Iterators.BatchGetCameraIterator(root, request, token);
         }
 
-        public static GetCamerasByComponentsIterator GetCamerasByComponents(IRootContainer root, IEnumerable<string> componentAccessPoints, CancellationToken token = default)
+        public static Iterators.GetCamerasByComponentsIterator GetCamerasByComponents(IRootContainer root, IEnumerable<string> componentAccessPoints, CancellationToken token = default)
         {
             var request = new GetCamerasByComponentsRequest();
 
@@ -73,7 +73,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                 request.Items.Add(new ResourceLocator { AccessPoint = accessPoint });
             }
 
-            return new GetCamerasByComponentsIterator(root, request, token);
+            return new Iterators.GetCamerasByComponentsIterator(root, request, token);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Contracts.Domain.Camera;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.UI.LocalizableResources;
 

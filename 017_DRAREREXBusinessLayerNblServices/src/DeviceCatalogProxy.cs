@@ -3,6 +3,7 @@ using static Norvivio.Bl.Config.DevicesCatalog;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.NblServices.Iterators;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Iterator;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -27,7 +28,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         {
             // The iterator is disposed with await using so the paged server stream is released
             // even when traversal throws or the token is cancelled.
-            await using var iterator = new ListDeviceIterator(_root, new ListDevicesRequest { NodeName = nodeName, Category = category, Vendor = vendor }, token);
+            await using var iterator = new Iterators.ListDeviceIterator(_root, new ListDevicesRequest { NodeName = nodeName, Category = category, Vendor = vendor }, token);
             // Drains every page into memory; an empty catalog yields an empty list.
             return await iterator.Traverse().ToListAsync(token).ConfigureAwait(false);
         }
@@ -47,7 +48,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         public async Task<List<string>> GetVendorsAsync(EDeviceCategory category, string nodeName, CancellationToken token = default)
         {
-            await using var iterator = new ListVendorIterator(_root, new ListVendorsRequest { NodeName = nodeName, Category = category }, token);
+            await using var iterator = new Iterators.ListVendorIterator(_root, new ListVendorsRequest { NodeName = nodeName, Category = category }, token);
             return await iterator.Traverse().ToListAsync(token).ConfigureAwait(false);
         }
 

@@ -14,6 +14,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.NblServices.Iterators;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Iterator;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {
@@ -46,7 +47,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             // the pipeline resubscribed after 5 seconds.
             var sub = _reloadRequested
                 .Select(request => Observable.FromAsync(() => reloadMacrosAsync(request)))
-                .RetryWithBackOff(
+                .RetryWithBackOff<IObservable<Unit>, Exception>(
                     (onError, _) =>
                     {
                         Log.Error(onError, "");

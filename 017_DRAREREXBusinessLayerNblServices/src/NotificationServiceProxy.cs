@@ -521,6 +521,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             /// </summary>
             private static readonly EEventType[] _supportedTypes = ((EEventType[])Enum.GetValues(typeof(EEventType)))
                 .Where(val => val != EEventType.BookmarkChangedEvent && val != EEventType.Undefined)
+                .Distinct()
                 .ToArray();
 
             public EventChannelUnspecified() : base(_supportedTypes) { }

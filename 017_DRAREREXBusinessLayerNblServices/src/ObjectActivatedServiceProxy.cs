@@ -81,9 +81,9 @@ namespace DRAREREX.BusinessLayer.NblServices
             AddOrUpdateComponent(updater,
                 accessPoint: accessPoint,
                 component => component.IsActivated != isActivated,
-                update: component => component.IsActivated = isActivated,
-                createNew: () => new ActivatedComponent(accessPoint, isActivated),
-                log: $"Get {{0}} state for {accessPoint}, IsActivated={isActivated}, source={EVENT_SOURCE}");
+                updateAction: component => component.IsActivated = isActivated,
+                createComponent: () => new ActivatedComponent(accessPoint, isActivated),
+                logMessage: $"Get {{0}} state for {accessPoint}, IsActivated={isActivated}, source={EVENT_SOURCE}");
 
             // Watchers are pushed every batched state even when the cache did not change; a key
             // with no watch stream gets nothing.

@@ -149,7 +149,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
                 try
                 {
-                    var response = await _root.Grpc.ExecuteAsync(client =>
+                    var response = await _root.Grpc.ExecuteAsync((RealtimeRecognizerService.RealtimeRecognizerServiceClient client) =>
                         client.GetListsAsync(request, null, _root.DeadlineService.Deadline(client), token))
                                       .ConfigureAwait(false);
 
@@ -219,7 +219,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         private void onRecognizerListChanged(RRListChangedEvent e)
         {
-            _onListUpdateRequired.OnNext(e.ListType);
+            _onListUpdateRequired.OnNext((EListType)e.ListType);
         }
 
         public void Dispose()
@@ -262,7 +262,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                     ItemId = faceId.ToString()
                 });
 
-                using (var call = _root.Grpc.GetStreamingCall(grpc => grpc.Client.GetItems(request, null, grpc.Deadline, token), _root.DeadlineService, token, out var channelId))
+                using (var call = _root.Grpc.GetStreamingCall((Contracts.Connection.IGrpcClient<RealtimeRecognizerService.RealtimeRecognizerServiceClient> grpc) => grpc.Client.GetItems(request, null, grpc.Deadline, token), _root.DeadlineService, token, out var channelId))
                 {
                     try
                     {

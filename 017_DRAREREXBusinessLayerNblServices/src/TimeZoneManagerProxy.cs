@@ -1,9 +1,7 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Services;
-using DRAREREX.BusinessLayer.Utility.Grpc;
 using DynamicData;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -60,7 +58,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         {
             try 
             {
-                return _root.Grpc.Execute(client =>
+                return _root.Grpc.Execute((TimeZoneManagerClient client) =>
                 client.GetNTP(
                 new ListNTPRequest(),
                 null,
@@ -77,7 +75,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         public void SetNTP(NTP ntp)
         {
-            _root.Grpc.Execute(client =>
+            _root.Grpc.Execute((TimeZoneManagerClient client) =>
                 client.SetNTP(
                 new SetNTPRequest { Ntp = ntp },
                 null,
@@ -91,7 +89,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             editTimeZones(request.AddedZones.Concat(request.ModifiedZones), request.RemovedZones);
 
             return _root.Grpc.ExecuteAsync(
-                client => client.ChangeTimeZonesAsync(request, cancellationToken: _cancellationToken.Token));
+                (TimeZoneManagerClient client) => client.ChangeTimeZonesAsync(request, cancellationToken: _cancellationToken.Token));
         }
 
         public bool IsTimezoneActive(string timezoneId)
@@ -193,7 +191,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         private async Task listTimeZonesAsync(CancellationToken token = default)
         {
-            var response = await _root.Grpc.ExecuteAsync(client => client.ListTimeZonesAsync(
+            var response = await _root.Grpc.ExecuteAsync((TimeZoneManagerClient client) => client.ListTimeZonesAsync(
                 new ListTimeZonesRequest
                 {
                     View = ListTimeZonesRequest.Types.EViewMode.Details

@@ -72,8 +72,10 @@ namespace NetHost {
                         if (lic == null)
                             throw new ApplicationException("License service is not available");
 
-                        theLicChecker = new InDomainLicenseChecker(applicationName, 1, lic, this);
-                        theLicChecker.Start();
+                        // Kept only once it holds a lease: Stop releases the lease it has.
+                        InDomainLicenseChecker checker = new InDomainLicenseChecker(applicationName, 1, lic, this);
+                        checker.Start();
+                        theLicChecker = checker;
                     }
 
                     config = CorbaUtils.LoadConfig(theRootContainer,

@@ -19,9 +19,9 @@ namespace DRAREREX.BusinessLayer.Security
         }
 
         /// <summary>
-        /// With no permission this falls back to NoMatter.
+        /// With no permission this falls back to Unspecified (no matter).
         /// </summary>
-        public AcfaAccess CurrentAccessValue => _entityPermission?.Access.AccessValue ?? Contracts.Security.Permissions.AcfaAccess.NoMatter;
+        public AcfaAccess CurrentAccessValue => (AcfaAccess?)_entityPermission?.Access.AccessValue ?? Contracts.Security.Permissions.AcfaAccess.Unspecified;
 
         protected override bool Filter(EntityAccessPropertyDescriptor property)
         {

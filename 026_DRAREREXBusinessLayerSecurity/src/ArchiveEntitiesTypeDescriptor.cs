@@ -84,7 +84,7 @@ namespace DRAREREX.BusinessLayer.Security
                 return PermissionFactory.Instance.GetArchiveAccess(_defaultArchiveAccess ?? Role.GlobalPermissions.DefaultArchiveAccess);
             }
 
-            return ArchiveAccess.All;
+            return ArchiveAccess.FullAccess;
         }
 
         protected override bool Filter(EntityAccessPropertyDescriptor property)

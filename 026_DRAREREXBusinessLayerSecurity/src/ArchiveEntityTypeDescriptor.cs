@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
-using garvito.ngp.BusinessLayer.Archive;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Security
 {

@@ -108,7 +108,7 @@ namespace DRAREREX.BusinessLayer.Security
                     // rather than per item.
                     using (CreateUpdateSection())
                     {
-                        cache.Edit(updater => changes.ForEach(change =>
+                        cache.Edit(updater => changes.ForEach((Change<EntityAccessPropertyDescriptor, string> change) =>
                             {
                                 switch (change.Reason)
                                 {
@@ -119,7 +119,7 @@ namespace DRAREREX.BusinessLayer.Security
                                     // Refresh and Move reasons are ignored; only Add, Update and
                                     // Remove alter the grid.
                                     case ChangeReason.Remove:
-                                        RemoveObjectProperty(updater, change.Current);
+                                        RemoveObjectProperty(updater, new PropertyDescriptorWrapper(change.Current));
                                         break;
                                 }
                             }));
@@ -217,7 +217,7 @@ namespace DRAREREX.BusinessLayer.Security
             // and archives stay flat with only a category, and other types get neither.
             switch (deviceType)
             {
-                case DeviceType.CameraEntity:
+                case DeviceType.Camera:
                     entityAccessPropertyDescriptorEntityTypeDescriptor = new CameraEntityTypeDescriptor(Role, permission, IsReadOnly);
                     break;
 
@@ -234,14 +234,14 @@ namespace DRAREREX.BusinessLayer.Security
                     entityAccessPropertyDescriptorEntityTypeDescriptor = new HostEntityTypeDescriptor(Role, permission, IsReadOnly);
                     pageCategoryId = StringResources.EntityPermissions_CategoryDevicePermissions;
                     break;
-                case DeviceType.VideoWall:
+                case DeviceType.Videowall:
                     pageCategoryId = StringResources.FeatureAccessPropertyDescriptor_CategoryVideoWallsManaging;
                     pageDescription = StringResources.FeatureAccessPropertyDescriptor_DescriptionVideoWallsManagingFormat(item.Entity.DisplayName);
                     break;
                 case DeviceType.Archive:
                     pageCategoryId = StringResources.EntityPermissions_CategoryArchivePermissions;
                     break;
-                case DeviceType.PluginEntity:
+                case DeviceType.Plugin:
                     entityAccessPropertyDescriptorEntityTypeDescriptor = new PluginEntityTypeDescriptor(Role, permission, IsReadOnly);
                     break;
             }
@@ -289,7 +289,7 @@ namespace DRAREREX.BusinessLayer.Security
 
             // Forwards the child's property changes, updates and editing status, so edits in
             // nested descriptors show on this node.
-            descriptorWrapper.EntityTypeDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+            descriptorWrapper.EntityTypeDescriptor.ObjectPropertyChanged += (sender, e) => OnObjectPropertyChanged(e);
             descriptorWrapper.EntityTypeDescriptor.Updated.ObserveOnDefault().Subscribe(_ => OnUpdated());
             SubscribeToEditingStatusChangedOf(descriptorWrapper.EntityTypeDescriptor);
         }

@@ -26,11 +26,11 @@ namespace DRAREREX.BusinessLayer.Security
         public override string ToString() => CurrentAccessValue.ToString();
 
         /// <summary />
-        public CameraAccess CurrentAccessValue => _entityPermission?.Access.AccessValue ?? CameraAccess.NoAccess;
+        public CameraAccess CurrentAccessValue => (CameraAccess?)_entityPermission?.Access.AccessValue ?? CameraAccess.NoAccess;
 
         /// <summary />
         protected override bool Filter(EntityAccessPropertyDescriptor property) =>
-                property.DeviceType.In(DeviceType.Camera, DeviceType.Periphery) &&
+                property.DeviceType.In(DeviceType.Camera, DeviceType.Microphone, DeviceType.Telemetry) &&
                 property.Parent == _entityPermission.EntityName;
     }
 }

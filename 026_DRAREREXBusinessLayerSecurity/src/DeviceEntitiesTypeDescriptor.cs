@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using HostAccess = DRAREREX.BusinessLayer.Contracts.Security.Permissions.ResetAccess;
+using ETelemetryPriority = Norvivio.Bl.Security.ETelemetryPriority;
 
 namespace DRAREREX.BusinessLayer.Security
 {

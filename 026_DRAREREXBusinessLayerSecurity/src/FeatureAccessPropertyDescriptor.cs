@@ -142,7 +142,7 @@ namespace DRAREREX.BusinessLayer.Security
 				case (FeatureAccess)0x08000000:
 				case (FeatureAccess)0x10000000:
 				// int.MinValue is the top bit, 0x80000000.
-				case (FeatureAccess)int.MinValue:
+				case unchecked((FeatureAccess)int.MinValue):
 					name = StringResources.FeatureAccessPropertyDescriptor_CategoryFunctionsPermissions;
 					break;
 

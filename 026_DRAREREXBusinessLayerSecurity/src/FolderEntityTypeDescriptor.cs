@@ -1,4 +1,5 @@
 using System.Linq;
+using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.BusinessLayer.Security.Permissions;
@@ -147,7 +148,7 @@ namespace DRAREREX.BusinessLayer.Security
         /// </summary>
         protected override bool Filter(EntityAccessPropertyDescriptor property)
         {
-            return property.DeviceType == DeviceType.GROUP && property.Parent == _entityPermission.EntityName;
+            return property.DeviceType == DeviceType.Folder && property.Parent == _entityPermission.EntityName;
         }
 
         /// <summary>

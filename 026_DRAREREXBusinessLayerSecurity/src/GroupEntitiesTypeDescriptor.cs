@@ -27,7 +27,7 @@ namespace DRAREREX.BusinessLayer.Security
         protected override bool Filter(EntityAccessPropertyDescriptor property)
         {
             // Keeps only device groups directly under the given root group.
-            return property.DeviceType == DeviceType.DeviceGroupIpint && property.Parent == _rootGroup;
+            return property.DeviceType == DeviceType.Folder && property.Parent == _rootGroup;
         }
     }
 }

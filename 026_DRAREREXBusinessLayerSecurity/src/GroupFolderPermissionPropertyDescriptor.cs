@@ -48,7 +48,7 @@ namespace DRAREREX.BusinessLayer.Security
         /// Built once and cached; the lambda is evaluated later, each time the converter asks for
         /// the inherited value.
         /// </summary>
-        public override TypeConverter Converter => _converter ?? (_converter = new GroupFolderPermissionInheritedConverter(PropertyType,
+        public override TypeConverter Converter => _converter ?? (_converter = new InheritedEntityPermissionConverter(PropertyType,
             () =>
             {
                 var inherited = (_entityPermission?.InheritedAccess as GroupFolderEntityAccess);

@@ -5,7 +5,7 @@ using DRAREREX.Framework.Utility;
 namespace DRAREREX.BusinessLayer.Security
 {
 	/// <summary>
-	/// Groups server-level entity rows under a host; only servers and camera or video wall groups
+	/// Groups server-level entity rows under a host; only hosts, cameras and video walls
 	/// whose parent is this host are kept.
 	/// </summary>
 	public sealed class HostEntityTypeDescriptor : BaseEntityTypeDescriptor
@@ -35,6 +35,6 @@ namespace DRAREREX.BusinessLayer.Security
 		/// <param name="property">Entity access property</param>
 		/// <returns>True if it need to show property otherwise false</returns>
 		protected override bool Filter(EntityAccessPropertyDescriptor property) =>
-			property.DeviceType.In(DeviceType.Server, DeviceType.CameraGroup, DeviceType.VideowallGroup) && property.Parent == _entityPermission.EntityName;
+			property.DeviceType.In(DeviceType.Host, DeviceType.Camera, DeviceType.Videowall) && property.Parent == _entityPermission.EntityName;
 	}
 }

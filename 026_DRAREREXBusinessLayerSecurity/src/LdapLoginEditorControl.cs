@@ -155,7 +155,7 @@ namespace DRAREREX.BusinessLayer.Security
 
                 // Case-insensitive substring match: "adm" keeps both "Admin" and "sysadm".
                 if (!_txtBoxSearch.Text.IsNullOrEmpty())
-                    entries = entries.Where(item => item.Username.IndexOf(_txtBoxSearch.Text, StringComparison.OrdinalIgnoreCase) >= 0);
+                    entries = entries.Where(item => item.Username.IndexOf(_txtBoxSearch.Text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
 
                 entriesDataTable = new DataTable();
                 // Column headers take the directory attribute names. Rows are read back by

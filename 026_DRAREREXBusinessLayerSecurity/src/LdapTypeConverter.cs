@@ -1,4 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts.Security;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using System;
 using System.Collections.Generic;

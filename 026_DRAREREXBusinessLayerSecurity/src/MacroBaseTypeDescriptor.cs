@@ -48,7 +48,7 @@ namespace DRAREREX.BusinessLayer.Security
                 // duplicate handlers.
                 macroPropertyDescriptor.Descriptor.ObjectPropertyChanged += macroTypeDescriptor_ObjectPropertyChanged;
                 SubscribeToEditingStatusChangedOf(macroPropertyDescriptor.Descriptor);
-                macroPropertyDescriptor.Descriptor.Update();
+                macroPropertyDescriptor.Descriptor.Update(macroPropertyDescriptor.Descriptor.WrappedObject);
             }
         }
 

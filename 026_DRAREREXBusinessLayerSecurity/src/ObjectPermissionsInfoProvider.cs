@@ -92,7 +92,7 @@ namespace DRAREREX.BusinessLayer.Security
 		/// <inheritdoc />
 		public IObservable<bool> HasCurrentUserAccessToVideoWallDesktop()
 		{
-			const VideowallAccess accessMask = VideowallAccess.DESKTOP;
+			const VideowallAccess accessMask = VideowallAccess.FullAccess;
 
 			// An unrestricted role grants access without loading any video-wall permissions.
 			if (CurrentUser.Roles.Any(r => r.IsUnrestricted))
@@ -114,7 +114,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 				foreach (var role in CurrentUser.Roles)
 				{
-					subscription.Add(createEntitiesPermissionsObservable(role.Uid, entity => entity.Type == DeviceType.VIDEOWALL)
+					subscription.Add(createEntitiesPermissionsObservable(role.Uid, entity => entity.Type == DeviceType.Videowall)
 						.QueryWhenChanged(query => query.Items.Select(item => (VideowallAccess)(item.InheritedAccess ?? item.Access).AccessValue)
 							.Any(access => access == accessMask))
 						.DistinctUntilChanged()
@@ -384,7 +384,7 @@ namespace DRAREREX.BusinessLayer.Security
 					// Groups are rebuilt from the whole folder tree on every emission, so groups
 					// no longer in the tree are removed; only GROUP entities are touched.
 					var staleGroups = updater.Items
-						.Where(item => item.Type == DeviceType.GROUP && !newGroupKeys.Contains(item.AccessPoint))
+						.Where(item => item.Type == DeviceType.Folder && !newGroupKeys.Contains(item.AccessPoint))
 						.ToList();
 
 					if (staleGroups.Any())
@@ -482,8 +482,8 @@ namespace DRAREREX.BusinessLayer.Security
 						// Microphones, telemetry and video channels are skipped on removal; only
 						// other unit types, and the extra entries for nodes, are removed by access
 						// point.
-						if (unitTypeDescriptor.Type is UnitType.Microphone or UnitType.Telemetry
-						    or UnitType.VideoChannel)
+						if (unitTypeDescriptor.Type == UnitType.Microphone || unitTypeDescriptor.Type == UnitType.Telemetry
+						    || unitTypeDescriptor.Type == UnitType.VideoChannel)
 						{
 							continue;
 						}
@@ -588,7 +588,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 		private void processVideoChannelChildrenChanges(IEnumerable<Change<IUnitTypeDescriptor, string>> added, string nodeName)
 		{
-			var onlyUnitsOfAcceptedTypes = added.Where(change => change.Current.Type is UnitType.Microphone or UnitType.Telemetry)
+			var onlyUnitsOfAcceptedTypes = added.Where(change => change.Current.Type == UnitType.Microphone || change.Current.Type == UnitType.Telemetry)
 				.ToList();
 
 			if (!onlyUnitsOfAcceptedTypes.Any())
@@ -627,7 +627,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 		private ISecuredEntity createVideowallEntity(IUnitTypeDescriptor node)
 		{
-			return new UnitEntity(GlobalConsts.GetVideoWallAccessPoint(node.DisplayId), DeviceType.VIDEOWALL, node)
+			return new UnitEntity(GlobalConsts.GetVideoWallAccessPoint(node.DisplayId), DeviceType.Videowall, node)
 			{
 				Parent = node.AccessPoint,
 				NodeName = node.DisplayId
@@ -636,7 +636,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 		private ISecuredEntity createVideowallEntity(IHost node)
 		{
-			return new UnitEntity(GlobalConsts.GetVideoWallAccessPoint(node.DisplayId), DeviceType.VIDEOWALL, node.DisplayId, node.DisplayName, node.DisplayIdWithName)
+			return new UnitEntity(GlobalConsts.GetVideoWallAccessPoint(node.DisplayId), DeviceType.Videowall, node.DisplayId, node.DisplayName, node.DisplayIdWithName)
 			{
 				Parent = "hosts/" + node.Name,
 				NodeName = node.DisplayId
@@ -1087,37 +1087,37 @@ namespace DRAREREX.BusinessLayer.Security
 			IEntityPermission result = null;
 			switch (entity.Type)
 			{
-				case DeviceType.RESET:
+				case DeviceType.Host:
 					// All bits set, so reset entities are allowed every reset access by default.
 					const ResetAccess allowedResetAccess = unchecked((ResetAccess)(-1));
 					result = permissionFactory.CreateEntityPermission(entity, allowedResetAccess);
 					break;
-				case DeviceType.VIDEOWALL:
-					result = permissionFactory.CreateEntityPermission(entity, default(VideowallAccess), createStub: true);
+				case DeviceType.Videowall:
+					result = permissionFactory.CreateEntityPermission(entity, default(VideowallAccess), inherited: true);
 					break;
-				case DeviceType.CAMERA:
-					result = permissionFactory.CreateEntityPermission(entity, default(CameraAccess), createStub: true);
+				case DeviceType.Camera:
+					result = permissionFactory.CreateEntityPermission(entity, default(CameraAccess), inherited: true);
 					break;
-				case DeviceType.ACFA:
-					result = permissionFactory.CreateEntityPermission(entity, default(AcfaAccess), createStub: true);
+				case DeviceType.Acfa:
+					result = permissionFactory.CreateEntityPermission(entity, default(AcfaAccess), inherited: true);
 					break;
-				case DeviceType.TELEMETRY:
-					result = permissionFactory.CreateEntityPermission(entity, default(TelemetryPriority), createStub: true);
+				case DeviceType.Telemetry:
+					result = permissionFactory.CreateEntityPermission(entity, default(TelemetryPriority), inherited: true);
 					break;
-				case DeviceType.MICROPHONE:
-					result = permissionFactory.CreateEntityPermission(entity, default(MicrophoneAccess), createStub: true);
+				case DeviceType.Microphone:
+					result = permissionFactory.CreateEntityPermission(entity, default(MicrophoneAccess), inherited: true);
 					break;
-				case DeviceType.ARCHIVE:
-					result = permissionFactory.CreateEntityPermission(entity, default(ArchiveAccess), createStub: true);
+				case DeviceType.Archive:
+					result = permissionFactory.CreateEntityPermission(entity, default(ArchiveAccess), inherited: true);
 					break;
-				case DeviceType.GROUP:
+				case DeviceType.Folder:
 					result = permissionFactory.CreateFolderEntityPermissionPlaceholder(entity);
 					break;
-				case DeviceType.MACROS:
-					result = permissionFactory.CreateEntityPermission(entity, default(MacroAccess), createStub: true);
+				case DeviceType.Macro:
+					result = permissionFactory.CreateEntityPermission(entity, default(MacroAccess), inherited: true);
 					break;
-				case DeviceType.PLUGIN:
-					result = permissionFactory.CreateEntityPermission(entity, default(PluginAccess), createStub: true);
+				case DeviceType.Plugin:
+					result = permissionFactory.CreateEntityPermission(entity, default(PluginAccess), inherited: true);
 					break;
 			}
 

@@ -538,7 +538,7 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 		var response = await _root.Grpc.ExecuteAsync(
 
-			client => client.ListGroupsPermissionsAsync(request, deadline: _root.DeadlineService.Deadline(client), cancellationToken: token)).ConfigureAwait(false);
+			(SecurityService.SecurityServiceClient client) => client.ListGroupsPermissionsAsync(request, deadline: _root.DeadlineService.Deadline(client), cancellationToken: token)).ConfigureAwait(false);
 
 
 
@@ -599,9 +599,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 		{
 
 			// Nodes always get full reset access, whatever the role.
-			case DeviceType.Node:
+			case DeviceType.Host:
 
-				const ResetAccess reset = ResetAccess.Full;
+				const ResetAccess reset = unchecked((ResetAccess)(-1));
 
 				permission = factory.CreateEntityPermission(entity, reset, false);
 
@@ -613,9 +613,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 				var wallAccess = roleIsUnrestricted
 
-					? VideowallAccess.Full
+					? VideowallAccess.FullAccess
 
-					: VideowallAccess.None;
+					: VideowallAccess.Unspecified;
 
 				permission = factory.CreateEntityPermission(entity, wallAccess, false);
 
@@ -627,9 +627,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 				var cameraAccess = roleIsUnrestricted
 
-					? CameraAccess.Full
+					? CameraAccess.FullAccess
 
-					: CameraAccess.None;
+					: CameraAccess.Unspecified;
 
 				permission = factory.CreateEntityPermission(entity, cameraAccess, false);
 
@@ -641,9 +641,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 				var acfaAccess = roleIsUnrestricted
 
-					? AcfaAccess.Full
+					? AcfaAccess.ViewManageConfigure
 
-					: AcfaAccess.None;
+					: AcfaAccess.Unspecified;
 
 				permission = factory.CreateEntityPermission(entity, acfaAccess, false);
 
@@ -657,7 +657,7 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 					? TelemetryPriority.High
 
-					: TelemetryPriority.None;
+					: TelemetryPriority.Unspecified;
 
 				permission = factory.CreateEntityPermission(entity, telemetryAccess, false);
 
@@ -669,9 +669,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 				var microphoneAccess = roleIsUnrestricted
 
-					? MicrophoneAccess.Full
+					? MicrophoneAccess.FullAccess
 
-					: MicrophoneAccess.None;
+					: MicrophoneAccess.Unspecified;
 
 				permission = factory.CreateEntityPermission(entity, microphoneAccess, false);
 
@@ -683,9 +683,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 				var archiveAccess = roleIsUnrestricted
 
-					? ArchiveAccess.Full
+					? ArchiveAccess.FullAccess
 
-					: ArchiveAccess.None;
+					: ArchiveAccess.Unspecified;
 
 				permission = factory.CreateEntityPermission(entity, archiveAccess, false);
 
@@ -697,9 +697,9 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 				var groupAccess = roleIsUnrestricted
 
-					? GroupAccess.Full
+					? GroupAccess.FullAccess
 
-					: GroupAccess.None;
+					: GroupAccess.Unspecified;
 
 				permission = factory.CreateFolderEntityPermission(entity, groupAccess);
 
@@ -1263,7 +1263,7 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 			var response = await _root.Grpc.ExecuteAsync(
 
-				client => client.ListObjectPermissionsAsync(request, deadline: _root.DeadlineService.Deadline(client), cancellationToken: token)).ConfigureAwait(false);
+				(SecurityService.SecurityServiceClient client) => client.ListObjectPermissionsAsync(request, deadline: _root.DeadlineService.Deadline(client), cancellationToken: token)).ConfigureAwait(false);
 
 
 

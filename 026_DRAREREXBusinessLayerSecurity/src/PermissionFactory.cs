@@ -64,59 +64,25 @@ namespace DRAREREX.BusinessLayer.Security
             // These preset bundles are used in two places: SetObjectPermissions sends them to the
             // server as is, and CreateFolderEntityPermission(preset) turns them into client
             // permissions. Editing a bundle changes both directions. Deny is also the fallback for
-            // presets that aren't listed here.
+            // presets that aren't listed here. The keys are 095's GroupAccess levels (a group level is
+            // a camera level, value for value); the older control and view presets have no level there.
             _groupPermissions = new Dictionary<GroupAccess, GroupPermissions>
             {
-                [GroupAccess.UseAll] = new GroupPermissions
+                [GroupAccess.FullAccess] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.FullAccess,
                     MicrophoneAccess = EMicrophoneAccess.FullAccess,
                     TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.View
                 },
-                [GroupAccess.ControlAllNoPriority] = new GroupPermissions
-                {
-                    CameraAccess = ECameraAccess.ControlAll,
-                    MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
-                    AcfaAccess = EAcfaAccess.Control
-                },
-                [GroupAccess.ControlAll] = new GroupPermissions
-                {
-                    CameraAccess = ECameraAccess.ControlPriority,
-                    MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityNormal,
-                    AcfaAccess = EAcfaAccess.FullAccess
-                },
-                [GroupAccess.ControlLow] = new GroupPermissions
-                {
-                    CameraAccess = ECameraAccess.Low,
-                    MicrophoneAccess = EMicrophoneAccess.FullAccess,
-                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
-                    AcfaAccess = EAcfaAccess.EventScheduleControl
-                },
-                [GroupAccess.View] = new GroupPermissions
-                {
-                    CameraAccess = ECameraAccess.View,
-                    MicrophoneAccess = EMicrophoneAccess.Listen,
-                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
-                    AcfaAccess = EAcfaAccess.Control
-                },
-                [GroupAccess.ViewMicrophone] = new GroupPermissions
-                {
-                    CameraAccess = ECameraAccess.Live,
-                    MicrophoneAccess = EMicrophoneAccess.Listen,
-                    TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
-                    AcfaAccess = EAcfaAccess.Control
-                },
-                [GroupAccess.Archive] = new GroupPermissions
+                [GroupAccess.MonitoringArchive] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.Archive,
-                    MicrophoneAccess = EMicrophoneAccess.None,
+                    MicrophoneAccess = EMicrophoneAccess.MicrophoneAccessUnspecified,
                     TelemetryPriority = ETelemetryPriority.TelemetryPriorityLowest,
                     AcfaAccess = EAcfaAccess.View
                 },
-                [GroupAccess.Deny] = new GroupPermissions
+                [GroupAccess.NoAccess] = new GroupPermissions
                 {
                     CameraAccess = ECameraAccess.Deny,
                     MicrophoneAccess = EMicrophoneAccess.Deny,
@@ -300,9 +266,11 @@ namespace DRAREREX.BusinessLayer.Security
             // Each legacy-to-client getter returns a fixed fallback for a value that isn't mapped,
             // so an unknown server value never throws. The fallbacks differ by kind: map, alert,
             // bookmark, archive and microphone fall back to ViewAccess, user rights to
-            // PermissionsDeny, and camera to UseAccess.
+            // PermissionsDeny, and camera to UseAccess. In 095's levels: view is ViewOnly (map, alert),
+            // Monitoring (microphone), the lowest bookmark level; archive, video wall and macro access
+            // is only forbid or full, so their view is full; camera use is full, as the use-all preset.
             return !_mapAccessEnums.TryGetValue(value, out MapAccess mapAccess)
-                ? MapAccess.ViewAccess
+                ? MapAccess.ViewOnly
                 : mapAccess;
         }
 
@@ -322,7 +290,7 @@ namespace DRAREREX.BusinessLayer.Security
         public AlertAccess GetAlertAccess(EAlertAccess alertAccess)
         {
             return !_alertAccessEnums.TryGetValue(alertAccess, out AlertAccess value)
-                ? AlertAccess.ViewAccess
+                ? AlertAccess.ViewOnly
                 : value;
         }
 
@@ -344,7 +312,7 @@ namespace DRAREREX.BusinessLayer.Security
         public UserRightsSetupAccess GetUserRightsSetupAccess(EUserRightsSetupAccess access)
         {
             return !_userRightsSetupAccessEnums.TryGetValue(access, out UserRightsSetupAccess value)
-                ? UserRightsSetupAccess.PermissionsDeny
+                ? UserRightsSetupAccess.NoAccess
                 : value;
         }
 
@@ -366,7 +334,7 @@ namespace DRAREREX.BusinessLayer.Security
         public BookmarkAccess GetBookmarkAccess(EBookmarkAccess bookmarkAccess)
         {
             return !_commentAccessEnums.TryGetValue(bookmarkAccess, out BookmarkAccess value)
-                ? BookmarkAccess.ViewAccess
+                ? BookmarkAccess.NoAccess
                 : value;
         }
 
@@ -384,7 +352,7 @@ namespace DRAREREX.BusinessLayer.Security
         public CameraAccess GetCameraAccess(ECameraAccess cameraAccess)
         {
             return !_cameraAccessEnums.TryGetValue(cameraAccess, out var value)
-                ? CameraAccess.UseAccess
+                ? CameraAccess.FullAccess
                 : value;
         }
 
@@ -402,7 +370,7 @@ namespace DRAREREX.BusinessLayer.Security
         public ArchiveAccess GetArchiveAccess(EArchiveAccess archiveAccess)
         {
             return !_archiveAccessEnums.TryGetValue(archiveAccess, out var value) 
-                ? ArchiveAccess.ViewAccess
+                ? ArchiveAccess.FullAccess
                 : value;
         }
 
@@ -432,7 +400,7 @@ namespace DRAREREX.BusinessLayer.Security
         public MicrophoneAccess GetMicrophoneAccess(EMicrophoneAccess microphoneAccess)
         {
             return !_microphoneAccessEnums.TryGetValue(microphoneAccess, out var value)
-                ? MicrophoneAccess.ViewAccess
+                ? MicrophoneAccess.Monitoring
                 : value;
         }
 
@@ -466,7 +434,7 @@ namespace DRAREREX.BusinessLayer.Security
         public VideowallAccess GetVideowallAccess(EVideowallAccess videowallAccess)
         {
             return !_videoWallAccessEnums.TryGetValue(videowallAccess, out var value)
-                ? VideowallAccess.View
+                ? VideowallAccess.FullAccess
                 : value;
         }
 
@@ -482,7 +450,7 @@ namespace DRAREREX.BusinessLayer.Security
         public MacroAccess GetMacroAccess(EMacrosAccess macrosAccess)
         {
             return !_macroAccessEnums.TryGetValue(macrosAccess, out var value)
-                ? MacroAccess.View
+                ? MacroAccess.FullAccess
                 : value;
         }
 
@@ -502,7 +470,7 @@ namespace DRAREREX.BusinessLayer.Security
         public PluginAccess GetPluginAccess(EPluginAccess access)
         {
             return !_pluginAccessEnums.TryGetValue(access, out var value)
-                ? PluginAccess.View
+                ? PluginAccess.ViewAccess
                 : value;
         }
 
@@ -593,8 +561,8 @@ namespace DRAREREX.BusinessLayer.Security
                     // For video walls and plugins, a None value is turned into View, so every
                     // listed entity gets at least View. For example, a wall sent as None shows up
                     // as VideowallAccess.View.
-                    var permissionEnum = permissions.VideowallAccess[permission] == EVideowallAccess.None
-                        ? EVideowallAccess.View
+                    var permissionEnum = permissions.VideowallAccess[permission] == EVideowallAccess.VideowallAccessUnspecified
+                        ? EVideowallAccess.VideowallAccessFull
                         : permissions.VideowallAccess[permission];
 
                     if (_videoWallAccessEnums.TryGetValue(permissionEnum, out var value))
@@ -609,8 +577,8 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 if (entitiesDictionary.TryGetValue(permission, out var entity))
                 {
-                    var permissionEnum = permissions.PluginAccess[permission] == EPluginAccess.None
-                        ? EPluginAccess.View
+                    var permissionEnum = permissions.PluginAccess[permission] == EPluginAccess.PluginAccessUnspecified
+                        ? EPluginAccess.PluginAccessRead
                         : permissions.PluginAccess[permission];
 
                     if (_pluginAccessEnums.TryGetValue(permissionEnum, out var value))
@@ -761,7 +729,7 @@ namespace DRAREREX.BusinessLayer.Security
             // A preset that isn't in the table falls back to the Deny bundle and doesn't throw.
             if (!_groupPermissions.TryGetValue(preset, out var permissions))
             {
-                permissions = _groupPermissions[GroupAccess.Deny];
+                permissions = _groupPermissions[GroupAccess.NoAccess];
             }
 
             return CreateFolderEntityPermission(entity, permissions);
@@ -783,16 +751,16 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 CameraAccess = _cameraAccessEnums.TryGetValue(gp.CameraAccess, out var camera)
                     ? camera
-                    : CameraAccess.None,
+                    : CameraAccess.Unspecified,
                 MicrophoneAccess = _microphoneAccessEnums.TryGetValue(gp.MicrophoneAccess, out var mic)
                     ? mic
-                    : MicrophoneAccess.None,
+                    : MicrophoneAccess.Unspecified,
                 TelemetryPriority = _telemetryPrioritiesEnums.TryGetValue(gp.TelemetryPriority, out var tel)
                     ? tel
                     : TelemetryPriority.Unspecified,
                 AcfaAccess = _acfaAccessEnums.TryGetValue(gp.AcfaAccess, out var acfa)
                     ? acfa
-                    : AcfaAccess.None
+                    : AcfaAccess.Unspecified
             };
         }
 
@@ -803,10 +771,10 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 return true;
             }
-            return p.CameraAccess == CameraAccess.None
-                   && p.MicrophoneAccess == MicrophoneAccess.None
+            return p.CameraAccess == CameraAccess.Unspecified
+                   && p.MicrophoneAccess == MicrophoneAccess.Unspecified
                    && p.TelemetryPriority == TelemetryPriority.Unspecified
-                   && p.AcfaAccess == AcfaAccess.None;
+                   && p.AcfaAccess == AcfaAccess.Unspecified;
         }
 
         /// <summary>
@@ -830,16 +798,16 @@ namespace DRAREREX.BusinessLayer.Security
 
             return new GroupFolderPermissions
             {
-                CameraAccess = sent.CameraAccess == CameraAccess.None
+                CameraAccess = sent.CameraAccess == CameraAccess.Unspecified
                     ? inherited.Permissions.CameraAccess
                     : sent.CameraAccess,
-                MicrophoneAccess = sent.MicrophoneAccess == MicrophoneAccess.None
+                MicrophoneAccess = sent.MicrophoneAccess == MicrophoneAccess.Unspecified
                     ? inherited.Permissions.MicrophoneAccess
                     : sent.MicrophoneAccess,
                 TelemetryPriority = sent.TelemetryPriority == TelemetryPriority.Unspecified
                     ? inherited.Permissions.TelemetryPriority
                     : sent.TelemetryPriority,
-                AcfaAccess = sent.AcfaAccess == AcfaAccess.None
+                AcfaAccess = sent.AcfaAccess == AcfaAccess.Unspecified
                     ? inherited.Permissions.AcfaAccess
                     : sent.AcfaAccess
             };
@@ -867,7 +835,7 @@ namespace DRAREREX.BusinessLayer.Security
                 return result;
             }
 
-            return EFeatureAccess.None.Yield();
+            return EFeatureAccess.FeatureAccessForbidAll.Yield();
         }
 
         /// <summary>
@@ -910,7 +878,7 @@ namespace DRAREREX.BusinessLayer.Security
         {
             Enum.GetValues(typeof(FeatureAccess))
                 .Cast<FeatureAccess>()
-                .Where(value => value != (FeatureAccess) (-1) && value != FeatureAccess.None)
+                .Where(value => value != unchecked((FeatureAccess) (-1)) && value != FeatureAccess.None)
                 .ForEach(value =>
                 {
                     if (tryGetAccessEnum(value, out EFeatureAccess key))

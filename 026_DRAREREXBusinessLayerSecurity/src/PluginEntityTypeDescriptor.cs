@@ -27,8 +27,8 @@ namespace DRAREREX.BusinessLayer.Security
         {
             get
             {
-                // A missing permission shows as Forbid.
-                return (PluginAccess?)_entityPermission?.Access.AccessValue ?? PluginAccess.Forbid;
+                // A missing permission shows as NoAccess.
+                return (PluginAccess?)_entityPermission?.Access.AccessValue ?? PluginAccess.NoAccess;
             }
         }
 

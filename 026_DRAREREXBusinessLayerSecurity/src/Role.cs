@@ -22,6 +22,7 @@ namespace DRAREREX.BusinessLayer.Security
 		#endregion
 		
 		#region Public properties
+		// A new role starts with no map, bookmark and alert access, as with its empty GlobalPermissions.
 		/// <summary>
 		/// Название.
 		/// </summary>
@@ -29,7 +30,7 @@ namespace DRAREREX.BusinessLayer.Security
 		[Description("MapAccessPropertyDescriptor_Description")]
 		[Category("MapAccessPropertyDescriptor_Category")]
 		[TypeConverter(typeof(LocalizableEnumTypeConverter))]
-		public MapAccess MapAccess { get; set; } = MapAccess.Fov;
+		public MapAccess MapAccess { get; set; } = MapAccess.NoAccess;
 
 		/// <summary>
 		/// Уровень доступа для настройки закладок.
@@ -38,7 +39,7 @@ namespace DRAREREX.BusinessLayer.Security
 		[Description("FeatureAccessPropertyDescriptor_DescriptionNameBookmark")]
 		[Category("FeatureAccessPropertyDescriptor_CategoryFunctionsPermissions")]
 		[TypeConverter(typeof(LocalizableEnumTypeConverter))]
-		public BookmarkAccess BookmarkAccess { get; set; } = BookmarkAccess.Fov;
+		public BookmarkAccess BookmarkAccess { get; set; } = BookmarkAccess.NoAccess;
 		
 		/// <summary>
 		/// Уровень доступа к тревогам.
@@ -47,7 +48,7 @@ namespace DRAREREX.BusinessLayer.Security
 		[Description("FeatureAccessPropertyDescriptor_DescriptionPendingAlertsTab")]
 		[Category("FeatureAccessPropertyDescriptor_CategoryFunctionsPermissions")]
 		[TypeConverter(typeof(LocalizableEnumTypeConverter))]
-		public AlertAccess AlertAccess { get; set; } = AlertAccess.Fov;
+		public AlertAccess AlertAccess { get; set; } = AlertAccess.NoAccess;
 		
 		/// <summary>
 		/// Тайм зона.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Contracts.Permissions;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;

@@ -1,6 +1,8 @@
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Extensions;
 
 namespace DRAREREX.BusinessLayer.Security
 {

@@ -15,11 +15,9 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Security;
-using DRAREREX.BusinessLayer.LogicalObjects.Domain.LogicalObjects;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Linq;
 using Norvivio.Bl.Events;
 
 namespace DRAREREX.BusinessLayer.Model

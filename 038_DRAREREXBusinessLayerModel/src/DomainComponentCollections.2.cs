@@ -13,33 +13,23 @@ using Norvivio.Bl.Domain;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Layout;
 using Norvivio.Bl.Maps;
-using Norvivio.Bl.Ngp;
-using Drarerex.Configuration.Protobuf;
 using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
-using DRAREREX.BusinessLayer.Contracts.Domain.Common;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Domain.Events;
-using DRAREREX.BusinessLayer.Contracts.Domain.Map;
-using DRAREREX.BusinessLayer.Contracts.Domain.RobotConsole;
 using DRAREREX.BusinessLayer.Contracts.Folder;
-using DRAREREX.BusinessLayer.Contracts.Layout;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Contracts.Services;
-using DRAREREX.BusinessLayer.Model.Camera;
-using DRAREREX.BusinessLayer.Model.Collections;
 using DRAREREX.BusinessLayer.Model.Folder;
 using DRAREREX.BusinessLayer.Model.Map;
-using DRAREREX.BusinessLayer.Model.Serialization;
 using DRAREREX.BusinessLayer.NblServices;
-using DRAREREX.BusinessLayer.NblServices.Collections;
-using DRAREREX.BusinessLayer.NblServices.Converters;
 using DRAREREX.BusinessLayer.Security;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Components;
 
 namespace DRAREREX.BusinessLayer.Model
 {

@@ -18,6 +18,8 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Components;
 
 namespace DRAREREX.BusinessLayer.Model
 {

@@ -1,26 +1,15 @@
 using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Contracts.Domain.Active;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Domain.ItemDecoration;
-using DRAREREX.BusinessLayer.Contracts.Domain.View;
-using DRAREREX.BusinessLayer.Contracts.Features;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.LogicalObjects;
-using DRAREREX.BusinessLayer.LogicalObjects.DomainObjects;
-using DRAREREX.BusinessLayer.Model.Exceptions;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
-using DRAREREX.Framework.UI.Safe;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Utility.Lighting;
-using DRAREREX.Framework.UI.Utility.PresentationModel.NotificationUI;
-using DRAREREX.Framework.UI.Utility.Streaming;
-using DRAREREX.Framework.UI.Utility.Universal;
 using DRAREREX.Framework.Utility;
 using System;
 using System.Collections.Generic;
@@ -40,6 +29,8 @@ using Norvivio.Bl.Layout;
 using System.Threading;
 using Norvivio.Bl.Maps;
 using LayoutsChangedEvent = Norvivio.Bl.Events.LayoutsChangedEvent;
+using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Components;
 
 namespace DRAREREX.BusinessLayer.Model
 {

@@ -8,6 +8,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Model
 {
@@ -17,7 +18,7 @@ namespace DRAREREX.BusinessLayer.Model
         /// Returns null, not an identity, when the batch reply holds no camera matching the name;
         /// only the first match is used even if several arrive.
         /// </summary>
-        public async Task<IComponentIdentity> BatchGetCamerasAsync(string cameraName, CancellationToken token)
+        public async Task<IComponentIdentity> SearchCameraAsync(string cameraName, CancellationToken token)
         {
             // The discovery call gets default rather than the token, so cancellation only reaches
             // the FirstOrDefaultAsync wait below.
@@ -29,7 +30,7 @@ namespace DRAREREX.BusinessLayer.Model
         }
 
 
-        public async Task<IComponentIdentity> BatchGetCommonDevicesAsync(string deviceName, CancellationToken token)
+        public async Task<IComponentIdentity> SearchCommonDeviceAsync(string deviceName, CancellationToken token)
         {
             var request = new BatchGetCommonDevicesRequest();
             request.Items.Add(new ResourceLocator

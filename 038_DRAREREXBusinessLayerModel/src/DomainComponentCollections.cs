@@ -17,6 +17,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
+using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Components;
 
 namespace DRAREREX.BusinessLayer.Model
 {

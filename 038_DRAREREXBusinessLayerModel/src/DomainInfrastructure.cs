@@ -2,10 +2,8 @@ using Norvivio.Bl.Domain;
 using Norvivio.Bl.Groups;
 using DynamicData;
 using DRAREREX.BusinessLayer.Configuration;
-using DRAREREX.BusinessLayer.Configuration.Sections;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.Contracts.Events;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.LogicalObjects;
@@ -302,7 +300,7 @@ namespace DRAREREX.BusinessLayer.Model
 
                             break;
 
-                        case ListChangeReason.RemoveAt:
+                        case ListChangeReason.Remove:
                             // Removed roots are destroyed by the OnItemRemoved pipeline set up in
                             // the constructor.
                             innerList.RemoveAt(change.Item.CurrentIndex);

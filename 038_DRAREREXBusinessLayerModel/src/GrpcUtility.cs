@@ -1,12 +1,12 @@
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.NblServices;
+using DRAREREX.BusinessLayer.Model.NblServices.Connection;
 using DRAREREX.Framework.Utility;
 using Grpc.Core;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.Model.Messengers;
 
 namespace DRAREREX.BusinessLayer.Model
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using DRAREREX.BusinessLayer.Configuration;
-using DRAREREX.BusinessLayer.Configuration.Domain;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.ManagedCameraSystem;
-using DRAREREX.BusinessLayer.Contracts.VideoServerSystem;
 using DRAREREX.Framework.BaseUtils;
 
 using DRAREREX.BusinessLayer.LogicalObjects;

@@ -271,7 +271,7 @@ namespace DRAREREX.Application.Common
                 // disposed after closing.
                 if (_demoModeNoticeForm == null || _demoModeNoticeForm.IsDisposed)
                 {
-                    var img = AppContext.TryToSearchConnectionFormOverridedBackground(_configurationStorage);
+                    var img = AppContext.TryToSearchConnectionFormOverrideBackground(_configurationStorage);
                     _demoModeNoticeForm = (DemoModeNoticeForm)_applicationFormFactory.CreateDemoModeNoticeForm(img);
                 }
 

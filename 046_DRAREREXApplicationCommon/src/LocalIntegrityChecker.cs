@@ -121,7 +121,7 @@ namespace DRAREREX.Application.Common
                     {
                         var fileName = Marshal.PtrToStringAnsi(fileNamePtr);
                         errors.AppendLine(
-                            String.Format(@"{0} - {1},", fileName, ESystemIntegrityFileError.SifNotExist));
+                            String.Format(@"{0} - {1},", fileName, ESystemIntegrityFileError.SiFileNotFound));
                     }
                 }
                 finally
@@ -135,10 +135,10 @@ namespace DRAREREX.Application.Common
             if (errors.Length > 0)
             {
                 info = errors.ToString();
-                return ESystemIntegrityState.SisNotValid;
+                return ESystemIntegrityState.SiCompromised;
             }
 
-            return ESystemIntegrityState.SisValid;
+            return ESystemIntegrityState.SiTrusted;
         }
 
         /// <summary>

@@ -953,5 +953,11 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
         public static string ArchiveTypeDescriptor_DefaultDisplayNameFormat(object arg0) {
             return string.Format(_resourceCulture, ArchiveTypeDescriptor_DefaultDisplayName, arg0);
         }
+        
+        public static string VideoFrame_NoContentUpdated {
+            get {
+                return ResourceManager.GetString("VideoFrame_NoContentUpdated", _resourceCulture);
+            }
+        }
     }
 }

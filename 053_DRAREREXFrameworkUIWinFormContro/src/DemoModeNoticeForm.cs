@@ -190,13 +190,13 @@ namespace DRAREREX.Framework.UI.WinFormControls
             // clear the description.
             switch ((LicenseServiceStatus)selectedItem.Tag)
             {
-                case LicenseServiceStatus.DemoExpired:
+                case LicenseServiceStatus.LsDemoExpired:
                     _stateDescLabel.Text = string.Format(StringResources.DemoModeNoticeForm_ServerDemoExpired, selectedItem.Text);
                     break;
-                case LicenseServiceStatus.DemoInactive:
+                case LicenseServiceStatus.LsDemoInactive:
                     _stateDescLabel.Text = string.Format(StringResources.DemoModeNoticeForm_ServerDemoInactive, selectedItem.Text);
                     break;
-                case LicenseServiceStatus.InvalidKey:
+                case LicenseServiceStatus.LsInvalidKey:
                     _stateDescLabel.Text = string.Format(StringResources.DemoModeNoticeForm_ServerInvalidKey, selectedItem.Text);
                     break;
                 default:

@@ -54,7 +54,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             // Demo mode needs both the demo flag and a valid period; a demo license without
             // ValidPeriod is not treated as demo.
             IsDemoMode = root.License.IsDemo && root.License.ValidPeriod != null;
-            IsUnavailable = root.License.ServiceStatus == Norvivio.Bl.License.LicenseServiceStatus.NoUserOrNoLicenseReaded;
+            IsUnavailable = root.License.ServiceStatus == Norvivio.Bl.License.LicenseServiceStatus.LsUnavailable;
 
             // Activation is always offered, whatever the status.
             ActivateButtonActive = true;

@@ -28,5 +28,13 @@ namespace DRAREREX.Framework.BaseUtils
         {
             return GetConfiguratorBinDir(installDir);
         }
+
+        /// <summary>
+        /// The client's own bin folder, where the main program lies.
+        /// </summary>
+        public static string GetVmsBinDir(string installDir)
+        {
+            return GetApplicationBinDir(installDir, GlobalConsts.MainProgramFileName);
+        }
     }
 }

@@ -38,5 +38,11 @@ namespace DRAREREX.Framework.BaseUtils
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "watermark.exe");
         }
+
+        /// <summary>
+        /// The access point of a node's video wall, under the node's own "hosts/" access point (the form is chosen
+        /// here: nothing else names it).
+        /// </summary>
+        public static string GetVideoWallAccessPoint(string nodeName) => "hosts/" + nodeName + "/VideoWall";
     }
 }

@@ -62,8 +62,16 @@ namespace CommonNotification
         {
             INotificationJob job = null;
             int failures = 0;
+            bool connecting = true;
             AcquireProcessEventsDelegateDelegate acquire = ()=>
             {
+                // The job's constructor asks first, inside ConnectChannel, while the consumer may hold the lock
+                // its CreateSink takes (ActiveConsumerImpl.ReinitializeEventHandling): a worker makes the sink.
+                if (connecting)
+                {
+                    connecting = false;
+                    return null;
+                }
                 if (failures > 1)
                 {
                     job.Shutdown();

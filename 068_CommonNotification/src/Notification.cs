@@ -99,9 +99,7 @@ namespace CommonNotification
 
         public void Enqueue(garvito.ru.Notification._Event[] events)
         {
-            // Empty batches are dropped without raising StateChanged.
-            if (events.Length == 0) return;
-
+            // An empty batch is queued too: it is the supplier's keep-alive, which the sink's watchdog waits for.
             lock (_locker)
             {
                 // Drops the oldest batches until the count is at the limit, so one Enqueue can

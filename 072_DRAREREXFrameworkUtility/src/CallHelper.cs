@@ -273,6 +273,16 @@ namespace DRAREREX.Framework.Utility
             return task;
         }
 
+        /// <summary>
+        /// Runs the action on the given scheduler after the delay, unless cancelled first.
+        /// </summary>
+        public static Task Delay(int milliseconds, Func<Task> action, CancellationToken cancellationToken, TaskScheduler scheduler)
+        {
+            return Task.Delay(milliseconds, cancellationToken)
+                       .ContinueWith(_ => action(), cancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, scheduler)
+                       .Unwrap();
+        }
+
         #endregion Tasks
     }
 }

@@ -42,7 +42,7 @@ namespace DRAREREX.Framework.Utility
 
         public string HostName { get; }
 
-        public int Port { get; }
+        public int Port { get; set; }
 
         /// <summary>
         /// The endpoints the node was made with.

@@ -16,5 +16,24 @@ namespace DRAREREX.Framework.Utility
                 }
             }
         }
+
+        /// <summary>
+        /// The elements of source that other lacks, in their order, gathered into a new list (so the caller may
+        /// change the collection it enumerated).
+        /// </summary>
+        public static List<T> GetDifference<T>(this IEnumerable<T> source, IEnumerable<T> other)
+        {
+            var others = new HashSet<T>(other);
+            var difference = new List<T>();
+            foreach (var element in source)
+            {
+                if (!others.Contains(element))
+                {
+                    difference.Add(element);
+                }
+            }
+
+            return difference;
+        }
     }
 }

@@ -187,5 +187,13 @@ namespace DRAREREX.Framework.Utility
         {
             return radians * 180 / Math.PI;
         }
+
+        /// <summary>
+        /// The local time of a POSIX time (seconds since 1970-01-01 00:00 UTC), as older servers give a licence's end.
+        /// </summary>
+        public static DateTime ToLocalTime(double posixSeconds)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(posixSeconds).ToLocalTime();
+        }
     }
 }

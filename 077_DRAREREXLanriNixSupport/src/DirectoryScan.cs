@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
 
@@ -130,10 +132,10 @@ namespace DRAREREX.LanriNix.Support
         /// </summary>
         /// <param name="dirSource">Исходная директория.</param>
         /// <param name="dirDest">Конечная директория.</param>
-        public void GetAllFilesAndCopy(string dirSource, string dirDest)
+        public void GetAllFilesAndCopy(string dirSource, string dirDest, SearchOption searchOption)
         {
             // Files is not cleared first, so files from earlier collections are copied again.
-            CollectAllFiles(dirSource);
+            CollectAllFiles(dirSource, searchOption);
             foreach (var item in Files)
             {
                 try
@@ -147,7 +149,7 @@ namespace DRAREREX.LanriNix.Support
             }
         }
 
-        public static void CopyDirectoryStructure(string from, string to, bool overwrite)
+        public static void CopyDirectoryStructure(string from, string to, bool overwrite, string[] excludedPaths)
         {
             try
             {
@@ -156,10 +158,13 @@ namespace DRAREREX.LanriNix.Support
                 // call and does not stop this level.
                 foreach (string dirPath in Directory.GetDirectories(from, "*", SearchOption.TopDirectoryOnly))
                 {
+                    // A folder whose path ends with one of the excluded paths is left out with all it holds.
+                    if (excludedPaths != null && excludedPaths.Any(dirPath.EndsWith))
+                        continue;
                     string dirName = Path.GetFileName(dirPath);
                     string newPath = Path.Combine(to, dirName);
                     Directory.CreateDirectory(newPath);
-                    CopyDirectoryStructure(Path.Combine(from, dirName), newPath, overwrite);
+                    CopyDirectoryStructure(Path.Combine(from, dirName), newPath, overwrite, excludedPaths);
                 }
 
                 foreach (string file in Directory.GetFiles(from))
@@ -175,7 +180,7 @@ namespace DRAREREX.LanriNix.Support
 
         public static void CopyDirectoryStructure(string from, string to)
         {
-            CopyDirectoryStructure(from, to, true);
+            CopyDirectoryStructure(from, to, true, null);
         }
 
         // сбор файлов по маске в указанной директории и, при необходимости, во всех её поддиректориях.

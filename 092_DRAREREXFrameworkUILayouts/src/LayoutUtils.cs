@@ -24,7 +24,7 @@ namespace DRAREREX.Framework.UI.Layouts
         public const Int32 FLOAT_COMPARE_PRECISION = 3;
         private const Int32 MAX_VALUE = 1000000;
 
-        public static Size IntersectSizes(Size size1, Size size2)
+        public static Size IntersectSizes(this Size size1, Size size2)
         {
             return new Size(Math.Min(size1.Width, size2.Width), Math.Min(size1.Height, size2.Height));
         }

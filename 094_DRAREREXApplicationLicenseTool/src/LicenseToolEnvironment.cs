@@ -125,6 +125,8 @@ namespace DRAREREX.Application.LicenseTool
       get { return 0; }
     }
 
+    public int RestApiPort { get; }
+
     #endregion
   }
 }

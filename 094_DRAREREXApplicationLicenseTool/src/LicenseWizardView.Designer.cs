@@ -1,4 +1,4 @@
-namespace DRAREREX.Application.LicenseTool
+namespace DRAREREX.Framework.UI.WinFormControls.LicenseTool
 {
     partial class LicenseWizardView
     {

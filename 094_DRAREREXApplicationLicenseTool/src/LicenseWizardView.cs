@@ -9,8 +9,11 @@ using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Application.LicenseTool.Properties;
 using DRAREREX.Framework.Utility;
+using IPage = DRAREREX.Framework.UI.Utility.Wizard.Contracts.IPage;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils;
 
-namespace DRAREREX.Application.LicenseTool
+namespace DRAREREX.Framework.UI.WinFormControls.LicenseTool
 {
     /// <summary>
     /// Represent license wizzard window.

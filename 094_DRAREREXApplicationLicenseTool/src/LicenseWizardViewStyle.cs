@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace DRAREREX.Application.LicenseTool
+namespace DRAREREX.Framework.UI.WinFormControls.LicenseTool
 {
     /// <summary>
     /// LicenseWizardViewStyle class.
@@ -35,6 +35,16 @@ namespace DRAREREX.Application.LicenseTool
         /// Tick image property.
         /// </summary>
         public string TickImage { get; set; }
+
+        /// <summary>
+        /// Fore color of the pages' labels.
+        /// </summary>
+        public Color ForeColor { get; set; }
+
+        /// <summary>
+        /// Flat style of the pages' combo boxes.
+        /// </summary>
+        public System.Windows.Forms.FlatStyle ComboBoxFlatStyle { get; set; }
 
         #endregion        
     }

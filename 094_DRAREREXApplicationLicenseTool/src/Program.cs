@@ -16,6 +16,7 @@ using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.Contracts;
 
 namespace DRAREREX.Application.LicenseTool
 {

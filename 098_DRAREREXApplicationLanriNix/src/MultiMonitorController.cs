@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Controllers;
-using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.Application.LanriNix
 {

@@ -1,12 +1,13 @@
 using System;
 using garvito.ngp.mmss.Monitor;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 
 namespace NVMP
 {
     internal class CompressorController : IDisposable
     {
-        private MonitorContainer _monitor;
+        private IMonitorContainer _monitor;
         private GlMonitorControl _glMonitor;
         private Drawer _drawer;
 
@@ -16,7 +17,7 @@ namespace NVMP
 
         private object _lockThis = new object();
 
-        public CompressorController(MonitorContainer monitor, GlMonitorControl glMonitor, Drawer drawer)
+        public CompressorController(IMonitorContainer monitor, GlMonitorControl glMonitor, Drawer drawer)
         {
             _monitor = monitor;
             _glMonitor = glMonitor;
@@ -50,7 +51,7 @@ namespace NVMP
         {
             lock (_lockThis)
             {
-                short texture = _compressed.VideoPort;
+                short texture = (short)_compressed.VideoPort;
                 _compressed.SetRenderingParams(width, height, (int)_drawer.GetTexture(texture));
             }
         }
@@ -104,7 +105,7 @@ namespace NVMP
         public short VmdaPort
         {
             // This requires a prior Reset, because it reads _compressed without a null check.
-            get { lock (_lockThis) return _compressed.VmdaPort; }
+            get { lock (_lockThis) return (short)_compressed.VmdaPort; }
         }
 
         public void Dispose()

@@ -9,6 +9,9 @@ using OpenTK;
 using garvito.ngp.Common;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.mmss.Monitor;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections;
+using DRAREREX.BusinessLayer.Contracts.MonitorContainer.AppData;
 
 namespace NVMP
 {
@@ -20,6 +23,7 @@ namespace NVMP
         private int _layout;
         private Dictionary<int, IAppDataCollector<VmdaObject>> _vmdaCollectors;
         private Dictionary<int, IAppDataCollector<ScalarObject>> _svolCollectors;
+        private IAppDataReader _reader = AppDataCollectorFactory.CreateDeserializer();
         private TextureTarget _texType;
         private uint[] _textures;
         private Timer _timer;
@@ -174,7 +178,7 @@ namespace NVMP
 
             // Nothing was rendered this tick, so the caller skips SwapBuffers and the previous
             // frame stays on screen.
-            if (_monitor.ResultsVideo.Length + _monitor.ResultsAppData.Length == 0) return false;
+            if (_monitor.ResultsVideo.Empty() && _monitor.ResultsAppData.Empty()) return false;
 
             // The first frame with real content ends the progress display, and every later frame
             // finds it already gone.
@@ -192,7 +196,8 @@ namespace NVMP
                     {
                         try
                         {
-                            collector.Update(rrad.DataPtr, rrad.Length);
+                            _reader.Read(rrad);
+                            collector.Load(_reader);
                             // A successful update moves on to the next result. A failed update is
                             // only logged, so one bad packet does not stop the frame.
                             continue;
@@ -211,7 +216,8 @@ namespace NVMP
                     {
                         try
                         {
-                            collector.Update(rrad.DataPtr, rrad.Length);
+                            _reader.Read(rrad);
+                            collector.Load(_reader);
                             continue;
                         }
                         catch (Exception ex)
@@ -246,14 +252,15 @@ namespace NVMP
             GL.ClearDepth(1.0);
 
             GL.Clear(ClearBufferMask.DepthBufferBit);
-            GL.Enable(_texType);
+            GL.Enable((EnableCap)_texType);
             GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
             {
                 bool any = false;
                 foreach (SVideoRenderingResults rrvid in _monitor.ResultsVideo)
                 {
                     any = true;
-                    LayoutManager.ViewPosition vp = _layoutManager.GetViewGeometry(_layout, rrvid.Viewport, w, h);
+                    // Monitor viewport ids start at 1: view n is port n + 1.
+                    LayoutManager.ViewPosition vp = _layoutManager.GetViewGeometry(_layout, rrvid.Viewport - 1, w, h);
 
                     // This maps pixel rectangles into this projection's coordinates: x goes over
                     // half the width, y over a third of the height. For w = 800 and h = 600, a
@@ -275,7 +282,7 @@ namespace NVMP
                         throw new Exception(".NET ans C++ use mismatching texture types");
                     }
 
-                    GL.Enable(_texType);
+                    GL.Enable((EnableCap)_texType);
                     GL.BindTexture(_texType, rrvid.TexId);
 
                     GL.Begin(BeginMode.Quads);
@@ -284,9 +291,9 @@ namespace NVMP
                     GL.Vertex3(glx0, gly0, -1);
                     GL.TexCoord2(TexSize(rrvid.Width), 0.0f);
                     GL.Vertex3(glx1, gly0, -1);
-                    GL.TexCoord2(TexSize(rrvid.Width), TexSize(rrvid.Heigth));
+                    GL.TexCoord2(TexSize(rrvid.Width), TexSize(rrvid.Height));
                     GL.Vertex3(glx1, gly1, -1);
-                    GL.TexCoord2(0.0f, TexSize(rrvid.Heigth));
+                    GL.TexCoord2(0.0f, TexSize(rrvid.Height));
                     GL.Vertex3(glx0, gly1, -1);
                     GL.End();
 
@@ -295,7 +302,7 @@ namespace NVMP
                     // the viewport split above.
                     if (_vmdaCollectors.TryGetValue(100 + rrvid.Viewport, out collector))
                     {
-                        GL.Disable(_texType);
+                        GL.Disable((EnableCap)_texType);
                         GL.Enable(EnableCap.AlphaTest);
                         GL.Enable(EnableCap.Blend);
                         GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
@@ -304,26 +311,26 @@ namespace NVMP
                         {
                             // Boxes take a quarter-alpha colour picked by id, cycling every six
                             // ids. Id 7 gets the colour at index 1.
-                            GL.Color4(_colorRing[obj.id % _colorRing.Length]);
+                            GL.Color4(_colorRing[obj.Id % _colorRing.Length]);
                             // Object coordinates are fractions of the view, with top measured down
                             // from the upper edge, so y is gly1 minus the fraction times the
                             // height.
-                            GL.Vertex3(glx0 + glw * obj.left, gly1 - glh * obj.top, -0.91f);
-                            GL.Vertex3(glx0 + glw * obj.right, gly1 - glh * obj.top, -0.91f);
-                            GL.Vertex3(glx0 + glw * obj.right, gly1 - glh * obj.bottom, -0.91f);
-                            GL.Vertex3(glx0 + glw * obj.left, gly1 - glh * obj.bottom, -0.91f);
+                            GL.Vertex3(glx0 + glw * obj.Left, gly1 - glh * obj.Top, -0.91f);
+                            GL.Vertex3(glx0 + glw * obj.Right, gly1 - glh * obj.Top, -0.91f);
+                            GL.Vertex3(glx0 + glw * obj.Right, gly1 - glh * obj.Bottom, -0.91f);
+                            GL.Vertex3(glx0 + glw * obj.Left, gly1 - glh * obj.Bottom, -0.91f);
 
-                            if (obj.hsv != null)
+                            if (obj.Hsv != null)
                             {
                                 byte r, g, b;
-                                HsvToRgb(obj.hsv.Value.H, obj.hsv.Value.S, obj.hsv.Value.V, out r, out g, out b);
+                                HsvToRgb(obj.Hsv.Hue, obj.Hsv.Saturation, obj.Hsv.Value, out r, out g, out b);
                                 GL.Color4(r, g, b, (byte)255);
                                 // The colour strip sits just below the box and is 2% of the view
                                 // height tall, drawn opaque.
-                                GL.Vertex3(glx0 + glw * obj.left, gly1 - glh * obj.bottom - glh * 0.02f, -0.91f);
-                                GL.Vertex3(glx0 + glw * obj.right, gly1 - glh * obj.bottom - glh * 0.02f, -0.91f);
-                                GL.Vertex3(glx0 + glw * obj.right, gly1 - glh * obj.bottom, -0.91f);
-                                GL.Vertex3(glx0 + glw * obj.left, gly1 - glh * obj.bottom, -0.91f);
+                                GL.Vertex3(glx0 + glw * obj.Left, gly1 - glh * obj.Bottom - glh * 0.02f, -0.91f);
+                                GL.Vertex3(glx0 + glw * obj.Right, gly1 - glh * obj.Bottom - glh * 0.02f, -0.91f);
+                                GL.Vertex3(glx0 + glw * obj.Right, gly1 - glh * obj.Bottom, -0.91f);
+                                GL.Vertex3(glx0 + glw * obj.Left, gly1 - glh * obj.Bottom, -0.91f);
                             }
                         }
                         GL.End();
@@ -333,7 +340,7 @@ namespace NVMP
                     // The level bars for a view are stored under key 200 + view.
                     if (_svolCollectors.TryGetValue(200 + rrvid.Viewport, out collector2))
                     {
-                        GL.Disable(_texType);
+                        GL.Disable((EnableCap)_texType);
                         GL.Enable(EnableCap.AlphaTest);
                         GL.Enable(EnableCap.Blend);
                         GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);

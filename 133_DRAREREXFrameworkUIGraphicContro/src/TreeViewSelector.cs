@@ -1,3 +1,5 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils.Logging;
 #region
 
 using System;

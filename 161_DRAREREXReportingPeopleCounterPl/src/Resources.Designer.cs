@@ -625,5 +625,14 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin {
                 return ResourceManager.GetString("UsersReports", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up the name of the action counter report (the name its metadata and title read).
+        /// </summary>
+        public static string ActionCounterReport {
+            get {
+                return ResourceManager.GetString("ActionCounterReport", resourceCulture);
+            }
+        }
     }
 }

@@ -9,6 +9,7 @@ using DRAREREX.Reporting.Railway.Models.Reports;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
 using System.Configuration;
+using GeneralDetailedReport = DRAREREX.Reporting.WorkTime.Models.Reports.GeneralDetailedReport;
 
 namespace DRAREREX.Reporting.Railway
 {

@@ -167,9 +167,9 @@ namespace garvito.ngp.BusinessLayer.Test
         static void Main( string[] args )
         {
 
-            // The trace level is passed as the fourth argument; the root owns the domain and is
+            // The trace level is passed as the third argument (no log file); the root owns the domain and is
             // disposed after the key loop ends.
-            var root = Root.CreateRoot( "", 0, "", "TRACE" );
+            var root = Root.CreateRoot( "", 0, "TRACE", "" );
             
 
             var freeHosts = from x in root.Domain.HostStatuses where x.IsFree select x;
@@ -200,7 +200,7 @@ namespace garvito.ngp.BusinessLayer.Test
                     Console.WriteLine( "\t\tname: {0} (\"{1}\")", c.Name, c.DisplayName );
 
                     foreach ( var p in c.Equipment.PTZs )
-                        Console.WriteLine( "\t\t\tPTZ: {0} presets available", p.GetPresets().Count );
+                        Console.WriteLine( "\t\t\tPTZ: {0} presets available", p.GetPresetsInfoAsync().Result.Count );
                 }
             }
 
@@ -212,7 +212,7 @@ namespace garvito.ngp.BusinessLayer.Test
             foreach ( var v in d.Cameras ) {
 
                 Console.WriteLine( "\t\tname: {0} (\"{1}\")", v.Name, v.DisplayName );
-                Console.WriteLine( "\t\t\tvideo sources: {0}", v.Equipment.VideoChannels.Count );
+                Console.WriteLine( "\t\t\tvideo sources: {0}", v.Equipment.VideoChannels.Count() );
             }
 
             WriteHelp();

@@ -29,5 +29,17 @@ namespace garvito.ngp.Common
                 }
             }
         }
+
+        /// <summary>True once the value has been made.</summary>
+        public bool IsAcquired
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    return _factory == null;
+                }
+            }
+        }
     }
 }

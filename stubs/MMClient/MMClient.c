@@ -1,9 +1,12 @@
 /* Stand-in for the native media engine's client library MMClient.dll, for the calls with which 061's
    SnapshotProvider opens and closes its monitor container and with which garvito.ngp.mmss's MonitorContainer (for
    116's monitor window) connects and disconnects the live sources of its views, and for the list of installed add-on
-   packs that 047's AddonPathHelper reads. There is no media engine here: the container only keeps what it was opened
+   packs that 047's AddonPathHelper reads, and for what the client calls when it logs in: the server's TLS common name
+   and root certificate (038's GrpcConnectionFactory) and the root object that 095's Monitor makes for the server's gRPC
+   address and session token. There is no media engine here: the container only keeps what it was opened
    with and which source each view shows, and no add-on pack is installed, so the add-on list is empty. Built as libMMClient.so beside
-   NotificationManager.dll and MONITOR_UI.dll, where Mono looks for "MMClient.dll". */
+   NotificationManager.dll and MONITOR_UI.dll, where Mono looks for "MMClient.dll". Below: the monitor, groups and time
+   compressor of 095's Monitor, drawn as test pictures (for NVMP, 126). */
 #include <stdlib.h>
 #include <string.h>
 
@@ -94,4 +97,463 @@ AddonInfo AddonHelper_GetAddon(void *list, int index)
 void AddonHelper_DestroyList(void *list)
 {
     free(list);
+}
+
+/* The common name of the server's TLS certificate: that of the server stand-in (stubs/NgpServer). */
+const char *SslAuthentication_GetServerCommonName(void)
+{
+    return "ngp-server";
+}
+
+/* No root certificate is built in here: the client takes the server stand-in's from NGP_SERVER_ROOT_CERTIFICATE_PATH. */
+const char *SslAuthentication_GetServerRootCertificate(void)
+{
+    return "";
+}
+
+/* The root object of the engine: the gRPC connections (one a domain) over which it would fetch media. */
+typedef struct GrpcConnection
+{
+    char *domain;
+    char *url;
+    char *tokenKey;
+    char *tokenValue;
+    struct GrpcConnection *next;
+} GrpcConnection;
+
+typedef struct
+{
+    int logLevel;
+    GrpcConnection *connections;
+} RootContainer;
+
+static char *copy(const char *text)
+{
+    return strdup(text != NULL ? text : "");
+}
+
+void *RootContainer_CreateForGrpc(const unsigned short *logfilePathUtf16, int logLevel)
+{
+    RootContainer *root = calloc(1, sizeof *root);
+    if (root != NULL)
+        root->logLevel = logLevel;
+    return root;
+}
+
+void RootContainer_ChangeLogLevel(void *root, int logLevel)
+{
+    if (root != NULL)
+        ((RootContainer *)root)->logLevel = logLevel;
+}
+
+/* The stand-in writes no logs, so there are none to drop. */
+void RootContainer_DropLogs(void *root)
+{
+}
+
+static GrpcConnection **findConnection(RootContainer *root, const char *domain)
+{
+    GrpcConnection **c = &root->connections;
+    while (*c != NULL && strcmp((*c)->domain, domain != NULL ? domain : "") != 0)
+        c = &(*c)->next;
+    return c;
+}
+
+static void freeConnection(GrpcConnection *c)
+{
+    free(c->domain);
+    free(c->url);
+    free(c->tokenKey);
+    free(c->tokenValue);
+    free(c);
+}
+
+void RootContainer_RemoveGrpcConnection(void *root, const char *domain)
+{
+    if (root == NULL)
+        return;
+    GrpcConnection **c = findConnection(root, domain);
+    if (*c != NULL)
+    {
+        GrpcConnection *removed = *c;
+        *c = removed->next;
+        freeConnection(removed);
+    }
+}
+
+/* The connection of a domain to the server at grpcUrl with its session token (the first of the lists); one added
+   again for the same domain replaces the earlier. */
+void RootContainer_AddGrpcConnection(void *root, const char *domain, const char *grpcUrl, const char **tokenKeys,
+    const char **tokenValues, unsigned int tokensLength, const char *authenticationRealm, const char *certificate,
+    int tunelledMMTransportOnly)
+{
+    if (root == NULL)
+        return;
+    RootContainer_RemoveGrpcConnection(root, domain);
+    GrpcConnection *c = calloc(1, sizeof *c);
+    if (c == NULL)
+        return;
+    c->domain = copy(domain);
+    c->url = copy(grpcUrl);
+    c->tokenKey = copy(tokensLength > 0 ? tokenKeys[0] : NULL);
+    c->tokenValue = copy(tokensLength > 0 ? tokenValues[0] : NULL);
+    c->next = ((RootContainer *)root)->connections;
+    ((RootContainer *)root)->connections = c;
+}
+
+void RootContainer_UpdateGrpcCredentials(void *root, const char *domain, const char *tokenKey, const char *tokenValue)
+{
+    if (root == NULL)
+        return;
+    GrpcConnection *c = *findConnection(root, domain);
+    if (c == NULL)
+        return;
+    free(c->tokenKey);
+    free(c->tokenValue);
+    c->tokenKey = copy(tokenKey);
+    c->tokenValue = copy(tokenValue);
+}
+
+void RootContainer_Release(void *root)
+{
+    if (root == NULL)
+        return;
+    while (((RootContainer *)root)->connections != NULL)
+    {
+        GrpcConnection *c = ((RootContainer *)root)->connections;
+        ((RootContainer *)root)->connections = c->next;
+        freeConnection(c);
+    }
+    free(root);
+}
+
+/* Ends the engine at the client's exit; the stand-in has nothing running. */
+void Monitor_Shutdown(void)
+{
+}
+
+/* The monitor that 095's Monitor makes (Monitor_CreateMonitor) and the groups that feed its ports: a live (jitter)
+   group shows a source as it comes, an archive group plays a source, here the time compressor's endpoint
+   (CreateTimeCompressorEndpointByAccessPoints), at its playback speed or a frame at a time (ArchiveGroup_Advance).
+   There is no media: Monitor_Render_QueryResults draws into each video port's texture a test picture of the port's
+   frame (a grey field crossed by a light bar at a place set by the frame number, and a dark band for each of the
+   low bits of the number, so that a still, a playing and a stepped port look different) and tells it among the
+   rendering results. The monitor starts with an empty MonitorContainer, so the container calls above leave it be. */
+#include <dlfcn.h>
+#include <pthread.h>
+#include <time.h>
+
+#define MONITOR_PORTS 512
+#define FRAME_MS 40
+#define FRAME_W 160
+#define FRAME_H 120
+
+typedef struct Group
+{
+    int archive;
+    int speedMul, speedDiv;
+    double frame;
+    struct timespec last;
+} Group;
+
+typedef struct
+{
+    Group *group;
+    int texture, width, height;
+} MonitorPort;
+
+typedef struct
+{
+    MonitorContainer base;
+    MonitorPort ports[MONITOR_PORTS];
+} Monitor;
+
+static pthread_mutex_t s_monitorLock = PTHREAD_MUTEX_INITIALIZER;
+
+void *Monitor_CreateMonitor(void *root)
+{
+    Monitor *m = calloc(1, sizeof *m);
+    if (m == NULL)
+        return NULL;
+    m->base.sponsorHost = strdup("");
+    m->base.sources = calloc(1, sizeof *m->base.sources);
+    return m;
+}
+
+static MonitorPort *monitorPort(void *monitor, int port)
+{
+    return monitor != NULL && port >= 0 && port < MONITOR_PORTS ? &((Monitor *)monitor)->ports[port] : NULL;
+}
+
+void Monitor_SetVideoRenderToTextureParams(void *monitor, int port, int width, int height, int texture, int scaling, int streamType)
+{
+    pthread_mutex_lock(&s_monitorLock);
+    MonitorPort *p = monitorPort(monitor, port);
+    if (p != NULL)
+    {
+        p->texture = texture;
+        p->width = width;
+        p->height = height;
+    }
+    pthread_mutex_unlock(&s_monitorLock);
+}
+
+void Monitor_SetVideoRenderToTextureParamsEx(void *monitor, int port, int width, int height, int texture, int scaling, int streamType,
+    int screenWidth, int screenHeight, float greenStreamRatio)
+{
+    Monitor_SetVideoRenderToTextureParams(monitor, port, width, height, texture, scaling, streamType);
+}
+
+/* Application data (object boxes) and the other kinds of port: there is no such data here. */
+void Monitor_SetAppDataParams(void *monitor, int port, int magic, int appDataPort)
+{
+}
+
+void Monitor_SetEmptyParams(void *monitor, int port)
+{
+}
+
+static void connectGroup(Group *g, void *monitor, const int *ports, int length)
+{
+    pthread_mutex_lock(&s_monitorLock);
+    for (int i = 0; i < length; i++)
+    {
+        MonitorPort *p = monitorPort(monitor, ports[i]);
+        if (p != NULL)
+            p->group = g;
+    }
+    pthread_mutex_unlock(&s_monitorLock);
+}
+
+typedef struct
+{
+    Group group;
+    Monitor *monitor;
+} MonitorGroup;
+
+/* A group of the monitor: a live one plays from the start, an archive one is still until given a speed. */
+static void *createMonitorGroup(void *monitor, int archive)
+{
+    MonitorGroup *g = calloc(1, sizeof *g);
+    if (g == NULL)
+        return NULL;
+    g->group.archive = archive;
+    g->group.speedMul = archive ? 0 : 1;
+    g->group.speedDiv = 1;
+    clock_gettime(CLOCK_MONOTONIC, &g->group.last);
+    g->monitor = monitor;
+    return g;
+}
+
+/* The group goes, and its ports show nothing any more. */
+static void destroyMonitorGroup(void *group)
+{
+    MonitorGroup *g = group;
+    if (g == NULL)
+        return;
+    pthread_mutex_lock(&s_monitorLock);
+    for (int i = 0; g->monitor != NULL && i < MONITOR_PORTS; i++)
+        if (g->monitor->ports[i].group == &g->group)
+            g->monitor->ports[i].group = NULL;
+    pthread_mutex_unlock(&s_monitorLock);
+    free(g);
+}
+
+void *Monitor_CreateJitterGroup(void *monitor, int msLowerBound, int msUpperBound)
+{
+    return createMonitorGroup(monitor, 0);
+}
+
+void JitterGroup_Connect(void *group, int port, const char *instanceId, int preroll)
+{
+    if (group != NULL)
+        connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, &port, 1);
+}
+
+void JitterGroup_Destroy(void *group)
+{
+    destroyMonitorGroup(group);
+}
+
+void *Monitor_CreateArchiveGroup(void *monitor, int multithreaded)
+{
+    return createMonitorGroup(monitor, 1);
+}
+
+void ArchiveGroup_Connect(void *group, const int *ports, int length, const char *instanceId, int cookie)
+{
+    if (group != NULL)
+        connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, ports, length);
+}
+
+void ArchiveGroup_Destroy(void *group)
+{
+    destroyMonitorGroup(group);
+}
+
+int ArchiveGroup_IsReverse(void *group)
+{
+    return 0;
+}
+
+/* Brings the group's frame up to now at its speed. Called with the lock held. */
+static void advanceGroup(Group *g)
+{
+    struct timespec now;
+    clock_gettime(CLOCK_MONOTONIC, &now);
+    double ms = (now.tv_sec - g->last.tv_sec) * 1000.0 + (now.tv_nsec - g->last.tv_nsec) / 1000000.0;
+    if (g->speedDiv != 0)
+        g->frame += ms / FRAME_MS * g->speedMul / g->speedDiv;
+    g->last = now;
+}
+
+int ArchiveGroup_SetPlaybackSpeed(void *group, short speedMul, short speedDiv)
+{
+    if (group == NULL)
+        return 0;
+    pthread_mutex_lock(&s_monitorLock);
+    Group *g = &((MonitorGroup *)group)->group;
+    advanceGroup(g);
+    g->speedMul = speedMul;
+    g->speedDiv = speedDiv;
+    pthread_mutex_unlock(&s_monitorLock);
+    return 1;
+}
+
+/* One frame on; a group that plays keeps playing. */
+void ArchiveGroup_Advance(void *group)
+{
+    if (group == NULL)
+        return;
+    pthread_mutex_lock(&s_monitorLock);
+    Group *g = &((MonitorGroup *)group)->group;
+    advanceGroup(g);
+    g->frame = (long)g->frame + 1;
+    pthread_mutex_unlock(&s_monitorLock);
+}
+
+/* The time compressor's endpoint: an archive source of the given storages; it is named after them. */
+char *CreateTimeCompressorEndpointByAccessPoints(void *monitor, const char *vmdaStorageSource, const char *archiveStorageSource,
+    float areaIntersect, const char *timeDiffBetweenTracks, unsigned int maxObjOnFrame, const char *searchingTimeInterval,
+    const char *timeStep, const char *startTime, const char *stopTime, const void *trackIds, int trackIdsCount)
+{
+    const char *source = archiveStorageSource != NULL ? archiveStorageSource : "";
+    char *instance = malloc(strlen(source) + 16);
+    if (instance != NULL)
+    {
+        strcpy(instance, source);
+        strcat(instance, "/TimeCompressor");
+    }
+    return instance;
+}
+
+void DestroyTimeCompressorEndpoint(void *monitor, const char *endpoint)
+{
+}
+
+typedef struct
+{
+    int viewport, width, height, cookie;
+    unsigned long long timestamp;
+    unsigned int texTarget, texId;
+    float texAtlasW, texAtlasH;
+    unsigned int programId;
+    int padding;
+} VideoRenderingResults;
+
+#define GL_TEXTURE_2D 0x0DE1
+#define GL_TEXTURE_RECTANGLE_ARB 0x84F5
+#define GL_EXTENSIONS 0x1F03
+#define GL_RGB 0x1907
+#define GL_UNSIGNED_BYTE 0x1401
+#define GL_TEXTURE_MIN_FILTER 0x2801
+#define GL_TEXTURE_MAG_FILTER 0x2800
+#define GL_LINEAR 0x2601
+
+/* Draws the port's frame into its texture (with the GL context current on the calling thread). */
+static unsigned int drawFrame(MonitorPort *p, long frame)
+{
+    static void *gl;
+    static void (*bindTexture)(unsigned int, unsigned int);
+    static void (*texImage2D)(unsigned int, int, int, int, int, int, unsigned int, unsigned int, const void *);
+    static void (*texParameteri)(unsigned int, unsigned int, int);
+    static const unsigned char *(*getString)(unsigned int);
+    static unsigned char pixels[FRAME_W * FRAME_H * 3];
+    if (gl == NULL)
+    {
+        gl = dlopen("libGL.so.1", RTLD_NOW | RTLD_GLOBAL);
+        if (gl == NULL)
+            return GL_TEXTURE_2D;
+        bindTexture = dlsym(gl, "glBindTexture");
+        texImage2D = dlsym(gl, "glTexImage2D");
+        texParameteri = dlsym(gl, "glTexParameteri");
+        getString = dlsym(gl, "glGetString");
+    }
+    const unsigned char *extensions = getString(GL_EXTENSIONS);
+    unsigned int target = extensions != NULL && strstr((const char *)extensions, "GL_ARB_texture_rectangle") != NULL ? GL_TEXTURE_RECTANGLE_ARB : GL_TEXTURE_2D;
+    int bar = (int)(frame * 4 % FRAME_W);
+    for (int y = 0; y < FRAME_H; y++)
+        for (int x = 0; x < FRAME_W; x++)
+        {
+            unsigned char v = (unsigned char)(64 + y);
+            if (x >= bar && x < bar + 8)
+                v = 230;
+            else if (y >= FRAME_H - 16 && (frame >> (x * 8 / FRAME_W)) % 2 == 1)
+                v = 20;
+            unsigned char *px = &pixels[(y * FRAME_W + x) * 3];
+            px[0] = v;
+            px[1] = v;
+            px[2] = (unsigned char)(v / 2 + 64);
+        }
+    bindTexture(target, p->texture);
+    texParameteri(target, GL_TEXTURE_MIN_FILTER, GL_LINEAR);
+    texParameteri(target, GL_TEXTURE_MAG_FILTER, GL_LINEAR);
+    texImage2D(target, 0, GL_RGB, FRAME_W, FRAME_H, 0, GL_RGB, GL_UNSIGNED_BYTE, pixels);
+    return target;
+}
+
+/* A video result for each port that a group feeds and that has a texture. The counts come in as the arrays' lengths
+   and go out as the numbers of results. */
+void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingResults *video, int *countAppData, void *appData,
+    int *countTextData, void *textData)
+{
+    int n = 0;
+    pthread_mutex_lock(&s_monitorLock);
+    for (int i = 0; monitor != NULL && i < MONITOR_PORTS && n < *countVideo; i++)
+    {
+        MonitorPort *p = &((Monitor *)monitor)->ports[i];
+        if (p->group == NULL || p->texture == 0)
+            continue;
+        advanceGroup(p->group);
+        memset(&video[n], 0, sizeof video[n]);
+        video[n].viewport = i;
+        video[n].width = FRAME_W;
+        video[n].height = FRAME_H;
+        video[n].timestamp = (unsigned long long)p->group->frame * FRAME_MS;
+        video[n].texTarget = drawFrame(p, (long)p->group->frame);
+        video[n].texId = p->texture;
+        n++;
+    }
+    pthread_mutex_unlock(&s_monitorLock);
+    *countVideo = n;
+    *countAppData = 0;
+    *countTextData = 0;
+}
+
+/* The client's local integrity check (046's LocalIntegrityChecker): no signed manifests are installed here, so every
+   manifest reads as undefined (0, accepted in debug builds only), no file is checked and no file error is listed. */
+void *SysIntegrity_CheckManifest_utf16(const unsigned short *manifestFilePathUtf16, int *manifestState, int *nFilesChecked)
+{
+    *manifestState = 0;
+    *nFilesChecked = 0;
+    return NULL;
+}
+
+int SysIntegrity_ManifestCheckResult_GetNextFileError(void *list, const char **fileName, int *error)
+{
+    return 0;
+}
+
+void SysIntegrity_ManifestCheckResult_Free(void *list)
+{
 }

@@ -26,6 +26,37 @@ namespace Console.Tests
         [Test]
         public void ConnectsShowsTheTreeAndCreatesStartsAndStopsAnObject()
         {
+            InConsole((form, tree, host) =>
+            {
+                TreeNode created = CreateObject(tree, host, "1");
+                string uid = "hosts/" + Platform.Node + "/" + Platform.ObjectType + ".1";
+                tree.SelectedNode = created;
+                created.ContextMenuStrip.Items["startMenuItem"].PerformClick();
+                WaitFor(() => ((IObjectInfo)created.Tag).status == EStatus.S_Started ? created : null);
+                created.ContextMenuStrip.Items["stopMenuItem"].PerformClick();
+                WaitFor(() => ((IObjectInfo)created.Tag).status == EStatus.S_Stopped ? created : null);
+                Assert.AreEqual("Successfully stopped " + uid, ((StatusStrip)form.Controls.Find("statusStrip1", true).Single()).Items[0].Text);
+            });
+        }
+
+        /// <summary>
+        /// The console's event sink restarts after 10 to 20 s without a call from the supplier, whose keep-alive
+        /// comes every 5 s: a console left connected past that time still creates an object and sees it in the tree.
+        /// </summary>
+        [Test]
+        public void ObjectCreatedAfterTheSinkWatchdogsTimeShowsInTheTree()
+        {
+            InConsole((form, tree, host) =>
+            {
+                Stopwatch idle = Stopwatch.StartNew();
+                WaitFor(() => idle.Elapsed > TimeSpan.FromSeconds(21) ? host : null);
+                CreateObject(tree, host, "2");
+            });
+        }
+
+        /// <summary>Connects a console to the platform's host and runs job with its window, tree and host node.</summary>
+        private void InConsole(Action<MainForm, TreeView, TreeNode> job)
+        {
             // The language of the dictionary's names comes from the user's culture, as on a desktop that has one.
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
             // The host finder asks this machine only (the setting ManagementConsole.exe.config gives a run of the
@@ -53,31 +84,7 @@ namespace Console.Tests
 
                 TreeNode host = WaitFor(() => tree.Nodes.Find(Platform.Node, true).FirstOrDefault(node => node.Tag is bool && (bool)node.Tag));
                 Assert.AreEqual("DOMAIN", host.Parent.Text);
-
-                tree.SelectedNode = host;
-                host.ContextMenuStrip.Show(tree, System.Drawing.Point.Empty);
-                ToolStripMenuItem create = (ToolStripMenuItem)host.ContextMenuStrip.Items[Platform.Node];
-                create.ShowDropDown();
-                ToolStripMenuItem service = (ToolStripMenuItem)((ToolStripMenuItem)create.DropDownItems[0]).DropDownItems[0];
-                Assert.AreEqual("Mail notifier", service.Text);
-                _dialogStep = dialog =>
-                {
-                    if (dialog.Name != "CreateObjectDialog") return false;
-                    dialog.Controls["textID"].Text = "1";
-                    ((Button)dialog.Controls["buttonOK"]).PerformClick();
-                    return true;
-                };
-                service.PerformClick();
-                string uid = "hosts/" + Platform.Node + "/" + Platform.ObjectType + ".1";
-                TreeNode created = WaitFor(() => host.Nodes.Find(uid, false).FirstOrDefault());
-                Assert.AreEqual("Mail notifier [1]", created.Text);
-
-                tree.SelectedNode = created;
-                created.ContextMenuStrip.Items["startMenuItem"].PerformClick();
-                WaitFor(() => ((IObjectInfo)created.Tag).status == EStatus.S_Started ? created : null);
-                created.ContextMenuStrip.Items["stopMenuItem"].PerformClick();
-                WaitFor(() => ((IObjectInfo)created.Tag).status == EStatus.S_Stopped ? created : null);
-                Assert.AreEqual("Successfully stopped " + uid, ((StatusStrip)form.Controls.Find("statusStrip1", true).Single()).Items[0].Text);
+                job(form, tree, host);
             }
             finally
             {
@@ -87,6 +94,28 @@ namespace Console.Tests
                 CorbaUtils.DeinitCorba();
             }
             Assert.IsEmpty(_messages);
+        }
+
+        /// <summary>Creates the dictionary's object type with the id from the host's menu; gives its node in the tree.</summary>
+        private TreeNode CreateObject(TreeView tree, TreeNode host, string id)
+        {
+            tree.SelectedNode = host;
+            host.ContextMenuStrip.Show(tree, System.Drawing.Point.Empty);
+            ToolStripMenuItem create = (ToolStripMenuItem)host.ContextMenuStrip.Items[Platform.Node];
+            create.ShowDropDown();
+            ToolStripMenuItem service = (ToolStripMenuItem)((ToolStripMenuItem)create.DropDownItems[0]).DropDownItems[0];
+            Assert.AreEqual("Mail notifier", service.Text);
+            _dialogStep = dialog =>
+            {
+                if (dialog.Name != "CreateObjectDialog") return false;
+                dialog.Controls["textID"].Text = id;
+                ((Button)dialog.Controls["buttonOK"]).PerformClick();
+                return true;
+            };
+            service.PerformClick();
+            TreeNode created = WaitFor(() => host.Nodes.Find("hosts/" + Platform.Node + "/" + Platform.ObjectType + "." + id, false).FirstOrDefault());
+            Assert.AreEqual("Mail notifier [" + id + "]", created.Text);
+            return created;
         }
 
         /// <summary>Answers the open dialog the current step expects; any message box is noted and closed.</summary>

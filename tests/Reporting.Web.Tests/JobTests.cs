@@ -31,12 +31,26 @@ namespace Reporting.Web.Tests
         }
 
         [Test]
+        public void SiteRegistersThePluginsDeployedInItsBin()
+        {
+            Browser.SignedIn();
+
+            lock (Site.HostOutput)
+            {
+                foreach (var plugin in new[] { "CommonReports", "AccessManager", "Auto", "Pos" })
+                    StringAssert.Contains("Plug-in \"" + plugin + "\" added.", Site.HostOutput.ToString());
+            }
+        }
+
+        [Test]
         public void AdministratorGivesAUserAnotherRoleGroup()
         {
             var browser = Browser.SignedIn();
             StringAssert.Contains("<td>rs</td>", browser.Get("Security/MembershipUsers").Text);
 
             StringAssert.Contains("\"success\":true", browser.Post("Security/CreateRoleGroup", "name", "Operators", "description", "Shift operators", "roleList", "Administrator").Text);
+            // A group may be saved with no role ticked yet.
+            StringAssert.Contains("\"success\":true", browser.Post("Security/CreateRoleGroup", "name", "Visitors", "description", "No rights yet").Text);
             var administrators = browser.Get("Security/GetRoleGroupsForUser?username=rs").First("\"id\":\"([^\"]+)\",\"name\":\"[^\"]+\",\"description\":\"[^\"]+\",\"member\":true");
             Assert.AreEqual("true", browser.Post("Security/SaveRoleGroupsForUser", "username", "rs", "roles", administrators, "roles", "Operators").Text);
 
@@ -98,6 +112,56 @@ namespace Reporting.Web.Tests
         }
 
         [Test]
+        public void ScheduledTaskWhoseReportLacksTheDatabaseIsLoggedAndScheduledAgain()
+        {
+            var browser = Browser.SignedIn();
+            var folder = Site.NewFolder();
+
+            var taskId = int.Parse(Scheduling.CreateTask(browser, "Scheduled counts", 1, "", folder, true, "Counts"));
+
+            // The scheduler's own run: the rule's failure is logged, the task ends and is set for its next start.
+            var done = string.Format("Task.{0:00} scheduled for the [{1:s}]", taskId, DateTime.Today);
+            var deadline = DateTime.Now.AddSeconds(75);
+            while (!Site.HostOutput.ToString().Contains(done) && DateTime.Now < deadline)
+                Thread.Sleep(500);
+            string output;
+            lock (Site.HostOutput)
+                output = Site.HostOutput.ToString();
+            StringAssert.Contains("reportTemplate = ", output);
+            StringAssert.Contains(done, output);
+            StringAssert.Contains(string.Format("Next start scheduled for the [{0:s}]", DateTime.Today.AddDays(1)), output);
+            CollectionAssert.IsEmpty(Directory.GetFiles(folder));
+            Assert.AreEqual(HttpStatusCode.OK, browser.Get("Task/Tasks").Status);
+        }
+
+        [Test]
+        public void EachFamilysSettingsPageOpensWithItsParameters()
+        {
+            var browser = Browser.SignedIn();
+            // The administrators' group gets the families' operator roles, which their controllers check.
+            var administrators = browser.Get("Security/GetRoleGroupsForUser?username=rs").First("\"id\":\"([^\"]+)\",\"name\":\"[^\"]+\",\"description\":\"[^\"]+\",\"member\":true");
+            var description = browser.Get("Security/GetRoleGroupsForUser?username=rs").First("\"description\":\"([^\"]+)\",\"member\":true");
+            StringAssert.Contains("\"success\":true", browser.Post("Security/UpdateRoleGroup", "id", administrators, "name", administrators, "description", description,
+                "roleList", "Administrator", "roleList", "FaceOperator", "roleList", "QueueLengthOperator", "roleList", "AutoOperator").Text);
+            // Pages whose controllers need no database here, with a parameter each shows.
+            var pages = new[]
+            {
+                new[] { "Auto/Settings/Settings", "name=\"googleAPIKey\"" },
+                new[] { "Auto/Settings/ManageReports", "GetReportsForUser?username=rs" },
+                new[] { "Pos/Settings/Layout", "name=\"number\"" },
+                new[] { "Pos/Settings/ManageReports", "SaveReportsForUser" },
+                new[] { "Face/Home/SearchByPhoto", "name=\"SimilarityThreshold\"" },
+                new[] { "QueueLength/Home/Index", "QueryReport?name=QueueLength/QueueLengthReport" },
+            };
+            foreach (var page in pages)
+            {
+                var answer = browser.Get(page[0]);
+                Assert.AreEqual(HttpStatusCode.OK, answer.Status, page[0]);
+                StringAssert.Contains(page[1], answer.Text, page[0]);
+            }
+        }
+
+        [Test]
         public void SchedulerServiceKeepsRequestingTheSite()
         {
             var folder = Site.NewFolder();
@@ -139,15 +203,15 @@ namespace Reporting.Web.Tests
         /// Makes a schedule starting today at 00:00, a rule of the tests' Visits report and a task of both; returns
         /// the task's id.
         /// </summary>
-        public static string CreateTask(Browser browser, string ruleName, int days, string emails, string folders, bool active)
+        public static string CreateTask(Browser browser, string ruleName, int days, string emails, string folders, bool active, string report = "Visits")
         {
             var today = browser.Get("Schedule/Create").Last("name=\"startdate\" type=\"text\" value=\"([^\"]+)\"");
             StringAssert.Contains("\"success\":true", browser.Post("Schedule/Create", "startdate", today, "starttime", "00:00",
                 "RepeatPeriod", "period", "period", "RepeatEveryNthDay", "RepeatEveryNthDay-DaysInterval", "1").Text);
             var scheduleId = browser.Get("Schedule/Index").Last("/Schedule/Edit/(\\d+)");
 
-            StringAssert.Contains("\"result\":true", browser.Post("Rule/Create", "ruleName", ruleName, "ruleDescription", "", "ReportTemplateId", "Visits",
-                "ReportType", "Reporting.Web.Tests.VisitsReport, Reporting.Web.Tests.Plugin", "Days", days.ToString()).Text);
+            StringAssert.Contains("\"result\":true", browser.Post("Rule/Create", "ruleName", ruleName, "ruleDescription", "", "ReportTemplateId", report,
+                "ReportType", "Reporting.Web.Tests." + report + "Report, Reporting.Web.Tests.Plugin", "Days", days.ToString()).Text);
             var ruleId = browser.Get("Rule/Rules").Last(ruleName + "</td>.*?/Rule/Edit/(\\d+)");
 
             var form = new[] { "ScheduleItemId", scheduleId, "Rule", ruleId, "emails", emails, "folders", folders };

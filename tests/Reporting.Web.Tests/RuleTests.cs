@@ -27,8 +27,11 @@ namespace Reporting.Web.Tests
             StringAssert.Contains("id=\"error\"", wrong.Text);
             Assert.AreEqual(HttpStatusCode.Found, stranger.Get("Security/RoleGroups").Status);
 
-            // The licence of the reports is read from the video-surveillance database, which is not here.
-            Assert.AreNotEqual(HttpStatusCode.OK, Browser.SignedIn().Get("MultiReport/Index").Status);
+            // The licence of the reports is read from the video-surveillance database, which is not here: the user
+            // sees the licence's refusal.
+            var reports = Browser.SignedIn().Get("MultiReport/Index");
+            Assert.AreNotEqual(HttpStatusCode.OK, reports.Status);
+            StringAssert.Contains("System.ComponentModel.LicenseException", reports.Text);
         }
 
         [Test]

@@ -22,6 +22,7 @@ namespace Reporting.Web.Tests
         public static string Root;
         public static string RepositoryRoot;
         public static Uri Address;
+        public static readonly System.Text.StringBuilder HostOutput = new System.Text.StringBuilder();
         private static Process _host;
 
         [OneTimeSetUp]
@@ -35,6 +36,7 @@ namespace Reporting.Web.Tests
             Root = Path.Combine(Path.GetTempPath(), "reporting-site-" + Guid.NewGuid().ToString("N"));
             copy(Path.Combine(source, "bin"), Path.Combine(Root, "bin"));
             copy(Path.Combine(source, "Views"), Path.Combine(Root, "Views"));
+            copy(Path.Combine(source, "Areas"), Path.Combine(Root, "Areas"));
             copy(Path.Combine(source, "App_Data", "Mail"), Path.Combine(Root, "App_Data", "Mail"));
             copy(Path.Combine(source, "App_Data", "General"), Path.Combine(Root, "App_Data", "General"));
             foreach (var file in new[] { "web.config", "Global.asax", "Default.aspx" })
@@ -45,6 +47,7 @@ namespace Reporting.Web.Tests
             int port = FreePort();
             Address = new Uri("http://127.0.0.1:" + port + "/");
             _host = StartProcess("mono", string.Format("--debug \"{0}\" --root \"{1}\" --port {2}", Path.Combine(Root, "bin", "WebHost.exe"), Root, port));
+            _host.OutputDataReceived += (s, e) => { lock (HostOutput) HostOutput.AppendLine(e.Data); };
             var deadline = DateTime.Now.AddMinutes(3);
             while (true)
             {

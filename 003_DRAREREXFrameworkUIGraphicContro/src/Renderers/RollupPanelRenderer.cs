@@ -19,8 +19,8 @@ public class RollupPanelRenderer : GraphicControlRenderer, IRollupPanelRenderer,
 		{
 			return;
 		}
-		// Not cached, so the texture is handed to AddDisposable once drawing is done.
-		ITexture texture = CreateTextureFromResource(separatorImage, findAlpha: false, isCached: false);
+		// The texture manager keeps resource textures by name; an expiring one is released by the manager.
+		ITexture texture = CreateExpiringTextureFromResource(separatorImage);
 		cellBounds.ForEach(delegate(Rectangle cellBound)
 		{
 			int x = cellBound.X;
@@ -30,7 +30,6 @@ public class RollupPanelRenderer : GraphicControlRenderer, IRollupPanelRenderer,
 			RectangleF rectangle = new RectangleF(x, num, texture.OriginalImageSize.Width, texture.OriginalImageSize.Height);
 			texture.Draw(rectangle);
 		});
-		AddDisposable(texture);
 	}
 
 	public void DrawRowSeparators(string separatorImage, Rectangle bounds, IEnumerable<Rectangle> cellBounds)
@@ -40,7 +39,7 @@ public class RollupPanelRenderer : GraphicControlRenderer, IRollupPanelRenderer,
 			return;
 		}
 		// Expiring texture, so this method does not dispose it.
-		ITexture texture = CreateExpiringTextureFromResource(separatorImage, findAlpha: false);
+		ITexture texture = CreateExpiringTextureFromResource(separatorImage);
 		// Skips cells whose top plus one separator height reaches the panel height, so no
 		// separator is drawn past the bottom edge.
 		cellBounds.Where((Rectangle cellBound) => cellBound.Y + texture.TextureSize.Height < bounds.Height).ForEach(delegate(Rectangle cellBound)

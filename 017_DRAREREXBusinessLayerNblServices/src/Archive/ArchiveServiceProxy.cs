@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.DeadlineService;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
@@ -110,7 +111,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Archive
                 MinGapMs = (ulong)minimalGap.TotalMilliseconds,
                 ScanMode = mode
             },
-            null, _root.DeadlineService.Deadline(client, DeadlineService.EServiceOpertions.Read), token)).ConfigureAwait(false);
+            null, _root.DeadlineService.Deadline(client, EServiceOpertions.Read), token)).ConfigureAwait(false);
 
             // ToArray materializes the intervals here, so the caller's enumeration does not depend
             // on the response object.
@@ -127,7 +128,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Archive
                     BeginTime = beginTime,
                     EndTime = endTime
                 },
-                null, _root.DeadlineService.Deadline(client, DeadlineService.EServiceOpertions.Read), token)).ConfigureAwait(continueOnCapturedContext: false);
+                null, _root.DeadlineService.Deadline(client, EServiceOpertions.Read), token)).ConfigureAwait(continueOnCapturedContext: false);
             // This projection is lazy. Days are converted each time the result is enumerated.
             return archive.Days.Select(day => ((ulong)day).FromTimestampQword());
         }
@@ -155,7 +156,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Archive
                             BeginTime = begin,
                             EndTime = end
                         },
-                        null, _root.DeadlineService.Deadline(client, DeadlineService.EServiceOpertions.Write), token)
+                        null, _root.DeadlineService.Deadline(client, EServiceOpertions.Write), token)
                     ).ConfigureAwait(continueOnCapturedContext: false);
 
                     Log.Trace($"Successfully cleared interval for {accessPoint}, interval={interval.ToShortString()}");
@@ -206,7 +207,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Archive
                 {
                     AccessPoint = archive,
                 },
-                null, _root.DeadlineService.Deadline(client, DeadlineService.EServiceOpertions.Read), token)
+                null, _root.DeadlineService.Deadline(client, EServiceOpertions.Read), token)
                 ).ConfigureAwait(continueOnCapturedContext: false);
 
                 // Returns whether the reported traits include RandomRecordUnavailable.

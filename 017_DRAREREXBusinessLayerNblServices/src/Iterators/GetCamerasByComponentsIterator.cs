@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.NblServices.Utility;
 using DRAREREX.Framework.Contracts;
 using Norvivio.Bl.Domain;
 

@@ -6,7 +6,6 @@ using System.Threading;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.NblServices.Utility;
 using Norvivio.Bl.Config;
 using Grpc.Core;
 using ListUnitsRequest = Norvivio.Bl.Config.ListUnitsStreamRequest;

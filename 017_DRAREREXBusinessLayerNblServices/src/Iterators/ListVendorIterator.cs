@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.NblServices.Utility;
 using Device = Norvivio.Bl.Config.Device;
 using ListDevicesRequest = Norvivio.Bl.Config.ListDevicesRequest;
 using ListDevicesResponse = Norvivio.Bl.Config.ListDevicesResponse;

@@ -1,7 +1,6 @@
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.NblServices.Utils;
 using System.Collections.Generic;
 using System.Linq;
 

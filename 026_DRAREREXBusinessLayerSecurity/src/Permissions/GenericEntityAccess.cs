@@ -54,14 +54,6 @@ namespace DRAREREX.BusinessLayer.Security.Permissions
 			Guard.ArgumentNotNull(target, nameof(target));
 			if (target is GenericEntityAccess<T> other)
 			{
-				// CameraAccess.Edit is handled apart: it is a subset of Edit and of any level at
-				// or above NoAccess, whatever its own place in the order.
-				if (Access is CameraAccess && Access.CompareTo(CameraAccess.Edit) == 0)
-				{
-					if (other.Access.CompareTo(CameraAccess.Edit) == 0)
-						return true;
-					return other.Access.CompareTo(CameraAccess.NoAccess) >= 0;
-				}
 				return Access.CompareTo(other.Access) <= 0;
 			}
 			return false;

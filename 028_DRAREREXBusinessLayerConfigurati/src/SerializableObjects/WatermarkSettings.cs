@@ -2,9 +2,11 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
 {

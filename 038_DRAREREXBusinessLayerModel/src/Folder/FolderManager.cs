@@ -4,12 +4,8 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.ModelServices;
-using DRAREREX.BusinessLayer.Utility.Extensions;
 using DRAREREX.Framework.BaseUtils;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.ChangeTracking;
-using garvito.ngp.Common.Util;
 
 namespace DRAREREX.BusinessLayer.Model.Folder
 {

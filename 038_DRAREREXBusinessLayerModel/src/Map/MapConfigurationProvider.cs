@@ -14,7 +14,6 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.Map;
-    using DRAREREX.BusinessLayer.Contracts.Model;
     using DRAREREX.Framework.BaseUtils.Extensions;
     using DRAREREX.Framework.BaseUtils.Logging;
     using DRAREREX.Framework.Utility;
@@ -43,7 +42,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         }
 
         /// <inheritdoc/>
-        public Task<IMap[]> SetCurrentDomainAsync(IRootContainer root, System.Threading.CancellationToken token)
+        public Task<IMap[]> SetCurrentDomainAsync(IRootContainer root, global::System.Threading.CancellationToken token)
         {
             // The root is replaced before loading, so the list and every marker request go through
             // the new domain's gRPC channel and deadlines.
@@ -52,7 +51,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         }
 
         /// <inheritdoc/>
-        public Task<IMap[]> GetMapsAsync(System.Threading.CancellationToken token)
+        public Task<IMap[]> GetMapsAsync(global::System.Threading.CancellationToken token)
         {
             return getMapsInternalAsync(
                 EViewMode.MapFull,
@@ -61,7 +60,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 token);
         }
 
-        public Task<IMap[]> GetMapsMetaAsync(System.Threading.CancellationToken token)
+        public Task<IMap[]> GetMapsMetaAsync(global::System.Threading.CancellationToken token)
         {
             // The PropsOnly view returns only metadata, so only Meta of each item is passed on and
             // the MapMeta overload of transformMapsAsync builds the maps; markers are still
@@ -73,7 +72,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 token);
         }
 
-        public async Task<IMap[]> GetMapsAsync(System.Collections.Generic.IEnumerable<string> mapIds, System.Threading.CancellationToken token)
+        public async Task<IMap[]> GetMapsAsync(global::System.Collections.Generic.IEnumerable<string> mapIds, global::System.Threading.CancellationToken token)
         {
             var request = new BatchGetMapsRequest { MapIds = { mapIds } };
             // The collection initializer copies the ids into the request first, so an empty
@@ -96,9 +95,9 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
         private async Task<IMap[]> getMapsInternalAsync<T>(
             EViewMode viewMode,
-            Func<ListMapsResponse, System.Collections.Generic.IList<T>> mapSelector,
-            System.Func<System.Collections.Generic.IList<T>, System.Threading.CancellationToken, Task<IMap[]>> transformMaps,
-            System.Threading.CancellationToken token)
+            Func<ListMapsResponse, global::System.Collections.Generic.IList<T>> mapSelector,
+            global::System.Func<global::System.Collections.Generic.IList<T>, global::System.Threading.CancellationToken, Task<IMap[]>> transformMaps,
+            global::System.Threading.CancellationToken token)
         {
             try
             {
@@ -141,7 +140,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// <param name="maps">Список карт с сервера.</param>
         /// <param name="token">Токен отмены.</param>
         /// <returns>Список объектов клиентской части карт.</returns>
-        private Task<IMap[]> transformMapsAsync(System.Collections.Generic.IList<MapFull> maps, System.Threading.CancellationToken token)
+        private Task<IMap[]> transformMapsAsync(global::System.Collections.Generic.IList<MapFull> maps, global::System.Threading.CancellationToken token)
         {
             // One marker request per map is started at once; the array keeps the order of the
             // server list, for example three maps give three parallel GetMarkers calls and a
@@ -195,7 +194,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// <param name="maps">Список карт с сервера.</param>
         /// <param name="token">Токен отмены.</param>
         /// <returns>Список объектов клиентской части карт.</returns>
-        private Task<IMap[]> transformMapsAsync(System.Collections.Generic.IList<MapMeta> maps, System.Threading.CancellationToken token)
+        private Task<IMap[]> transformMapsAsync(global::System.Collections.Generic.IList<MapMeta> maps, global::System.Threading.CancellationToken token)
         {
             var mapTasks =
                 maps.Select(
@@ -240,7 +239,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         }
 
         /// <inheritdoc/>
-        public Task<ChangeMapsResponse> SaveMapCollectionAsync(ChangeMapsRequest changeRequest, System.Threading.CancellationToken token)
+        public Task<ChangeMapsResponse> SaveMapCollectionAsync(ChangeMapsRequest changeRequest, global::System.Threading.CancellationToken token)
         {
             // Save and update calls use the Exec deadline, not the Get deadline used for reads.
             Log.Debug($"SaveMapCollection: Created={changeRequest.Created.Count}, Updated={changeRequest.Updated.Count}, Removed={changeRequest.Removed.Count}");
@@ -249,7 +248,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         }
 
         /// <inheritdoc/>
-        public Task<UpdateMarkersResponse> UpdateMarkersAsync(UpdateMarkersRequest updateRequest, System.Threading.CancellationToken token)
+        public Task<UpdateMarkersResponse> UpdateMarkersAsync(UpdateMarkersRequest updateRequest, global::System.Threading.CancellationToken token)
         {
             Log.Debug($"UpdateMarkers: Changed={updateRequest.Changed.Count}");
             return _root.Grpc.ExecuteAsync<MapServiceClient, UpdateMarkersResponse>(client =>
@@ -257,7 +256,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         }
 
         /// <inheritdoc/>
-        public async Task<Guid[]> GetMapsOrderAsync(System.Threading.CancellationToken token)
+        public async Task<Guid[]> GetMapsOrderAsync(global::System.Threading.CancellationToken token)
         {
             try
             {

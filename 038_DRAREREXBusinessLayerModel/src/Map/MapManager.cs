@@ -10,7 +10,6 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Contracts.Save;
 using DRAREREX.BusinessLayer.Contracts.Security;
-using DRAREREX.BusinessLayer.Contracts.View;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Extensions;

@@ -10,8 +10,6 @@ using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
-using DRAREREX.BusinessLayer.Contracts.Utility;
-using DRAREREX.BusinessLayer.Model.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 

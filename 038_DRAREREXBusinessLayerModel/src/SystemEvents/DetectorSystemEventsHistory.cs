@@ -1,4 +1,3 @@
-using DRAREREX.BusinessLayer.Contracts.Probability;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
 

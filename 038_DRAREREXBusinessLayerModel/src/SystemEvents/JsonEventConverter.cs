@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.Framework.BaseUtils.Logging;
-using DRAREREX.Framework.Utility.Json;
 using Newtonsoft.Json.Linq;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.Common;

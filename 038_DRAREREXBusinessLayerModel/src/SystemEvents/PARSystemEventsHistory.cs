@@ -10,7 +10,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 	/// </summary>
 	public class PARSystemEventsHistory : DetectorSystemEventsHistory<IPARRequest>
 	{
-		public PARSystemEventsHistory(IPARRequest request, TimeSpan rangeSeparator, System.Threading.CancellationToken token) :
+		public PARSystemEventsHistory(IPARRequest request, TimeSpan rangeSeparator, global::System.Threading.CancellationToken token) :
 			base(request, rangeSeparator, token)
 		{
 		}

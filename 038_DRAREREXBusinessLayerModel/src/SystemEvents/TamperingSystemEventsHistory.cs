@@ -10,7 +10,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 	/// </summary>
 	public class TamperingSystemEventsHistory : DetectorSystemEventsHistory<ITamperingRequest>
 	{
-		public TamperingSystemEventsHistory(ITamperingRequest request, TimeSpan rangeSeparator, System.Threading.CancellationToken token) :
+		public TamperingSystemEventsHistory(ITamperingRequest request, TimeSpan rangeSeparator, global::System.Threading.CancellationToken token) :
 			base(request, rangeSeparator, token)
 		{
 		}

@@ -11,7 +11,6 @@ using DetectorEvent = Norvivio.Bl.Events.DetectorEvent;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor;
-using DRAREREX.BusinessLayer.Model.Utility;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.Model.SystemEvents

@@ -105,7 +105,7 @@ namespace DRAREREX.Application.Common.Controllers
 		private bool _connectionWasBroken;
 		private bool _connectionViewWasClosed;
 		private SerialDisposable _updateAuthTokenDisposable;
-		private readonly DependencyInjector.LoadSequence _loadSequence;
+		private readonly LoadSequence _loadSequence;
 		private CancellationDisposable _searchingTokenSource;
 		private ConnectionNode _lastMainConnectedNode;
 		private readonly CloudConnectionHelper _cloudHelper;
@@ -142,7 +142,7 @@ namespace DRAREREX.Application.Common.Controllers
 			_connectionViewWasClosed = true;
 
 			_isUsingNativeShell = ShellManager.IsUsingNativeShell;
-			_loadSequence = new DependencyInjector.LoadSequence(this);
+			_loadSequence = new LoadSequence(this);
 			_isAutoLogonOptions = new AutomaticConnectionOptions();
 			_rememberMeOptions = new RememberMeOptions();
 			_clientConnectionOptions = new ClientConnectionOptions();
@@ -183,7 +183,7 @@ namespace DRAREREX.Application.Common.Controllers
 		{
 			string description = null;
 			ISecurityManager securityManager = _businessLayerProvider.MainSecurityManager;
-			securityManager.UserAccountPolicy.ValidatePassword(string.Empty, ref description);
+			securityManager.UserAccountPolicy.ValidatePassword(string.Empty, out description);
 
 			IChangeCredentialsForm ccDialog = _appFormFactory.CreateChangeCredentialsForm(_overrideBackground);
 			ccDialog.SecurityManager = securityManager;
@@ -678,7 +678,7 @@ namespace DRAREREX.Application.Common.Controllers
 				_changeCredentialsControl.DisableEditors();
 
 				string error = null;
-				if (!_changeCredentialsControl.CheckInputedData(ref error))
+				if (!_changeCredentialsControl.CheckInputedData(out error))
 				{
 					ExtendedMessageBox.ShowWarning(_connectionView, error);
 					_changeCredentialsControl.EnableEditors();
@@ -1083,7 +1083,7 @@ namespace DRAREREX.Application.Common.Controllers
 				string error;
 				_isPasswordOrConfirmValid =
 					_changeCredentialsControl.ValidateNewPassword(out error)
-					&& _changeCredentialsControl.ValidateConfirmationPassword(ref error);
+					&& _changeCredentialsControl.ValidateConfirmationPassword(out error);
 			}
 			updateButtonConnectState();
 		}

@@ -203,18 +203,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 endpointSrcOffer = new Offers.AudioSource("audio/mpeg", string.Empty);
             }
 
-            // The notifier offer always marks this player as a global notifier.
-            const string isGlobalNotifier = "true";
-
-            OfferBase stateControlNotifierOffer =
-                new Offers.AudioNotifierStateControl(
-                    string.Empty,
-                    _linkedComponent,
-                    false,
-                    ObjectName.Parse(GetEventChannel()).ReplaceAccessPoint("EventSupplier").ToString(),
-                    DisplayNameLong,
-                    _config.Path,
-                    isGlobalNotifier);
+            OfferBase stateControlNotifierOffer = new Offers.AudioNotifierStateControl(string.Empty, false);
 
             return new[]
                    {

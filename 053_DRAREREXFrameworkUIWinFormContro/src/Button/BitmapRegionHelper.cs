@@ -91,5 +91,21 @@ namespace DRAREREX.Framework.UI.WinFormControls.Button
 			}
 			return graphicsPath;
 		}
+
+		/// <summary>
+		/// Sizes the control to the bitmap and clips it to the given region (the resource
+		/// manager's region of that bitmap). A null control or bitmap leaves the control untouched.
+		/// </summary>
+		public static void SetControlRegion(Control control, Bitmap bitmap, Region region)
+		{
+			if (control == null || bitmap == null)
+			{
+				return;
+			}
+
+			control.Width = bitmap.Width;
+			control.Height = bitmap.Height;
+			control.Region = region;
+		}
 	}
 }

@@ -12,7 +12,6 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.TreeVi
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.TreeView;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ConfigurationTab;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using System.Collections;
 using System.Reactive.Subjects;

@@ -12,6 +12,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
     using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
     using DRAREREX.Framework.UI.WinFormControls.CustomPropertyGrid;
     using DRAREREX.Framework.Utility;
+    using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
     using DRAREREX.Framework.Utility.Portability;
 
     public class ConfigurationPropertyGrid : PropertyGridWithCustomScrollBar

@@ -57,7 +57,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 			}
 		}
 
-		public ObjectiveTreeView TreeView { get; }
+		public ObjectiveTreeView<IDisplayableObject> TreeView { get; }
 
 		public bool TreeViewEnabled
 		{

@@ -188,5 +188,28 @@ namespace DRAREREX.Framework.UI.WinFormControls.LicenseTool
       OnNextPageRequested();
     }
     #endregion
+
+    /// <summary>
+    /// The licence type the wizard shows beside the header (bound by this name).
+    /// </summary>
+    public const string LICENSETYPE_PROPERTY_NAME = "LicenseType";
+
+    private string _licenseType = string.Empty;
+
+    public string LicenseType
+    {
+      get { return _licenseType; }
+      set
+      {
+        if (_licenseType == value)
+        {
+          return;
+        }
+
+        _licenseType = value;
+
+        OnPropertyChanged(LICENSETYPE_PROPERTY_NAME);
+      }
+    }
   }
 }

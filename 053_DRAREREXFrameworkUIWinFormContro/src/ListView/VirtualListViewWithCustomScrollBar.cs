@@ -5,7 +5,6 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.WinFormControls.CustomScrollBar;
 using DRAREREX.Framework.UI.WinFormControls.CustomScrollBar.CustomScrollBarController;
-using DRAREREX.Framework.UI.WinFormControls.ThemeManagement;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ListView
 {

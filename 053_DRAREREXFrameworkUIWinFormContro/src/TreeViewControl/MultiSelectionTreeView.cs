@@ -436,7 +436,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
 			this._lostFocus = true;
 		}
 
-		protected override void OnItemDrag(ItemDragEventArgs e)
+		protected override void OnItemDrag(System.Windows.Forms.ItemDragEventArgs e)
 		{
 			if (!this.MultiSelect)
 			{
@@ -835,7 +835,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
 	/// Turns the second click of a double-click into a button-down, so it is handled as another
 	/// single click.
 	/// </summary>
-	public class TreeViewIgnoringDoubleClick : TreeViewMS
+	public class TreeViewIgnoringDoubleClick : MultiSelectionTreeView
 	{
 		protected override void WndProc(ref Message m)
 		{

@@ -23,22 +23,22 @@ namespace DRAREREX.LanriNix.Support.FileInformationChecker
 		/// <summary>
 		/// Путь к файлу до него включая имя на диске.
 		/// </summary>
-		public string FullPath { get; }
+		public string FullPath { get; set; }
 
 		/// <summary>
 		/// Версия файла.
 		/// </summary>
-		public string Version { get; }
+		public string Version { get; set; }
 
 		/// <summary>
 		/// Размер файла.
 		/// </summary>
-		public long Size { get; }
+		public long Size { get; set; }
 
 		/// <summary>
 		/// Дата создания файла.
 		/// </summary>
-		public DateTime CreationTimeUtc { get; }
+		public DateTime CreationTimeUtc { get; set; }
 
 		public string GetFormattedProperties()
 		{

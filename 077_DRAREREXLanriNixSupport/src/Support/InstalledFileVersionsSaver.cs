@@ -45,7 +45,8 @@ namespace Support {
         }
 
         private static string getPathToOriginalVersionsFile() {
-            return Path.Combine(Locations.TempFolder, "OriginalFileVersions.xml");
+            // Only the wizard's first step makes the temp folder, so a first "-s" run makes it here.
+            return Path.Combine(Directory.CreateDirectory(Locations.TempFolder).FullName, "OriginalFileVersions.xml");
         }
 
         private static void saveCollectedFiles(IEnumerable<FileInformation> collectedBinaryFiles, string outputFileName) {

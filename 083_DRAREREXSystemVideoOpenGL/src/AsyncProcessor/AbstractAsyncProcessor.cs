@@ -356,7 +356,7 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
         /// <param name="first">Is first.</param>
         private void onRequestStarted(ITrackRequest request, bool first)
         {
-            var state = first ? RequestState.Started : RequestState.Continued;
+            var state = first ? RequestState.StartedFirst : RequestState.Started;
             RequestStateChanged.Call(this, new RequestStateEventArgs(request, state));
         }
 

@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using garvito.ngp.BusinessLayer;
 

@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;

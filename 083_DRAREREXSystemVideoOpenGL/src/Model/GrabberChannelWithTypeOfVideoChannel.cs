@@ -1,3 +1,4 @@
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using System;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;

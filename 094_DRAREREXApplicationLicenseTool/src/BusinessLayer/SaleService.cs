@@ -18,7 +18,7 @@ namespace DRAREREX.Application.LicenseTool.BusinessLayer
         /// <param name="exceptionBuilder">Обработчик ошибок веб-сервиса</param>
         public SaleService(ISaleServiceExceptionBuilder exceptionBuilder)
         {
-            _exceptionBuilder = exceptionBuilder.ArgumentNotNull(name: nameof(exceptionBuilder));
+            _exceptionBuilder = exceptionBuilder.ArgumentNotNull(nameof(exceptionBuilder));
 
             // Must run before the SOAP client is created so the client picks up the proxy.
             setDefaultProxyForAllWebRequest();

@@ -11,6 +11,11 @@ namespace DRAREREX.Application.LicenseTool.Contracts
         Disabled,
         UpgradeOnly,
         Enabled,
+        // The names the provider and the activation mode use: a node whose restrictions are not configured,
+        // those of a system not activated yet (set freely) and those of an activated one (raised only).
+        NotConfigured = Disabled,
+        InitialRestrictionsState = Enabled,
+        ActiveRestrictionsState = UpgradeOnly,
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using IPage = DRAREREX.Framework.UI.Utility.Wizard.Contracts.IPage;
 
 namespace DRAREREX.Application.LicenseTool.Contracts {
     /// <summary>

@@ -423,6 +423,14 @@ namespace DRAREREX.Application.LicenseTool.Factory
             return MainRoot.TryGetDomainInfo();
         }
 
+        /// <summary>
+        /// A key can be saved while the licence service holds one.
+        /// </summary>
+        public bool IsSaveableLicenseServiceStatus()
+        {
+            return MainRoot.License.ServiceStatus != LicenseServiceStatus.No;
+        }
+
         private bool isSystemActivated()
         {
             return MainRoot.License.ServiceStatus == LicenseServiceStatus.Activated;

@@ -184,6 +184,14 @@ namespace DRAREREX.Application.LicenseTool.Factory
             return this._chooseLicenseUtilityModeState;
         }
 
+        /// <summary>
+        /// The mode choice as right after login, with the login state before it.
+        /// </summary>
+        public ChooseLicenseUtilityModeState GetChooseLicenseUtilityModeState()
+        {
+            return this.GetChooseLicenseUtilityModeState(null);
+        }
+
         public ActivationModeState GetActivationModeState(IState previousState, ILicenseBusinessLayerProvider bl)
         {
             if ((this._activationModeState == null) || (this._activationModeState.PreviousState != previousState))

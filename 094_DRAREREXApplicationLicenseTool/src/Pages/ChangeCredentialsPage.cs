@@ -128,7 +128,7 @@ namespace DRAREREX.Application.LicenseTool.Pages
             // error.
             if (PasswordMustBeChanged || UsernameMustBeChanged)
             {
-                if (!_ucChangeCredentials.CheckInputedData(ref error))
+                if (!_ucChangeCredentials.CheckInputedData(out error))
                 {
                     return false;
                 }
@@ -174,7 +174,7 @@ namespace DRAREREX.Application.LicenseTool.Pages
             {
                 // The confirmation is validated only if the new password passes. Either failure
                 // leaves the flag false.
-                _isPasswordOrConfirmValid = _ucChangeCredentials.ValidateNewPassword(out error) && _ucChangeCredentials.ValidateConfirmationPassword(ref error);
+                _isPasswordOrConfirmValid = _ucChangeCredentials.ValidateNewPassword(out error) && _ucChangeCredentials.ValidateConfirmationPassword(out error);
             }
 
             updateButtonState();

@@ -5,12 +5,10 @@ using System.Reflection;
 using System.Security;
 using System.Windows.Forms;
 using DRAREREX.Application.LicenseTool.Contracts;
-using DRAREREX.BusinessLayer.Contracts.NgpCore;
-using DRAREREX.BusinessLayer.Contracts.NgpCore.MultiServerSupport;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Diagnostics;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.Utility.Portability;
 
 namespace DRAREREX.Application.LicenseTool.Pages

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using DRAREREX.Framework.UI.WinFormControls.LocalizableResources;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.DataGridViewControls;
 using DRAREREX.Application.LicenseTool.States;

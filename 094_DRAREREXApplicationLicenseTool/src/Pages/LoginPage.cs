@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.WinFormControls.AnimatedImage;
 using DRAREREX.Framework.UI.WinFormControls.LicenseTool;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Application.LicenseTool.Pages
 {

@@ -18,7 +18,7 @@ namespace DRAREREX.Application.LicenseTool.RootContainer
 
         #region Services
 
-        public BusinessLayer.Contracts.Services.IDomainManagerProxy DomainManager { get; private set; }
+        public DRAREREX.BusinessLayer.Contracts.Services.IDomainManagerProxy DomainManager { get; private set; }
 
         #endregion
 

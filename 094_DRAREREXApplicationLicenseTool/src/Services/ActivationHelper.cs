@@ -195,7 +195,7 @@ namespace DRAREREX.Application.LicenseTool.Services
                     activationRequest);
                 Log.Info($"ProcessOnlineActivation - Key generation finished. Length of generated key - {(string.IsNullOrEmpty(activationKey) ? 0 : activationKey.Length)}.");
             }
-            catch (Framework.Utility.LocalizedException exception)
+            catch (LocalizedException exception)
             {
                 // The service's own localized text is shown, so the user sees the specific
                 // server-side reason.

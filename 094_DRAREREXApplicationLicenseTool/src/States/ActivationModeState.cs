@@ -64,11 +64,11 @@ namespace DRAREREX.Application.LicenseTool.States
       {
         // Materialised once with ToArray so the filter below runs over a fixed snapshot.
         var restrictions = _businessLayerFacade.GetDomainRestrictionsByDomainRestrictions().ToArray();
-        var enableRestriction = restrictions.Where(restriction => restriction.State != DRAREREX.Framework.Licensing.LicenseManager.RestrictionState.NotConfigured);
+        var enableRestriction = restrictions.Where(restriction => restriction.State != HostRestrictionState.NotConfigured);
 
 
         string activationRequest = await
-          DoAsync(() => _businessLayerFacade.GetActivationRequest(enableRestriction), StringResources.LicenseTool_AsyncOperations_ActivationRequestGenerating);
+          DoAsync(() => _businessLayerFacade.GetActivationRequest(enableRestriction, _businessLayerFacade.ProductId), StringResources.LicenseTool_AsyncOperations_ActivationRequestGenerating);
 
         // An empty request, or an empty saved path below, ends in the failure page rather than a
         // save page with nothing to copy.
@@ -99,7 +99,7 @@ namespace DRAREREX.Application.LicenseTool.States
 
       if (activationHelper.IsAutomaticActivationAvailable())
       {
-        result = await DoAsync(() => activationHelper.PerformAutomaticActivation(TypedPage),
+        result = await DoAsync(() => activationHelper.PerformAutomaticActivation(TypedPage, true),
           StringResources.LicenseTool_AsyncOperations_ActivationInProgress);
         }
       else

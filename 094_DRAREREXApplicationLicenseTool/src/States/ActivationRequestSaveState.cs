@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using DRAREREX.Application.LicenseTool.Factory;
 using DRAREREX.Application.LicenseTool.Pages;
-using DRAREREX.Framework.Environment;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using DRAREREX.Application.LicenseTool.Contracts;
 using DRAREREX.Application.LicenseTool.Factory;
 using DRAREREX.Application.LicenseTool.Pages;
-using DRAREREX.Framework.Algorithms;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;

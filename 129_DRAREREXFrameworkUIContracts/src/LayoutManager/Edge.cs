@@ -29,6 +29,9 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         RIGHT = East,
         WEST = West,
         HORIZONTAL_CENTER = HorizontalCenter,
-        VERTICAL_CENTER = VerticalCenter
+        VERTICAL_CENTER = VerticalCenter,
+        // The centres as the system page toolbar names them (a control centred across or down).
+        Horizontal = HorizontalCenter,
+        Vertical = VerticalCenter
     }
 }

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;

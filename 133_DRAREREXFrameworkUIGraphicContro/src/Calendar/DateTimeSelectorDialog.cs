@@ -10,6 +10,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
 	using DRAREREX.Framework.UI.Contracts.GraphicControls.Calendar;
 	using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 	using DRAREREX.Framework.UI.Contracts.Joystick;
+	using DRAREREX.Framework.UI.Contracts.LayoutManager;
 	using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 	using DRAREREX.Framework.UI.Utility;
 	using DRAREREX.Framework.Utility;

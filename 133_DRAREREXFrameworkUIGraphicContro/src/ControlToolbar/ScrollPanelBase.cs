@@ -231,7 +231,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
 			}
 		}
 
-		public IList<ValueTuple<TableCell, IGraphicControl>> GetTable()
+		public IList<(TableCell Cell, IGraphicControl Control)> GetTable()
 		{
 			return ControlPanel.GetTable(GetSizeForControlPanel());
 		}

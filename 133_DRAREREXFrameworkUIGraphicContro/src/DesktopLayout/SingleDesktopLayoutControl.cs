@@ -150,7 +150,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
     /// This is the union of all monitor bounds, scaled. Aggregate throws if the layout has no
     /// monitors.
     /// </summary>
-    private RectangleF calcTotalDesktopBounds() => this.scaleBounds((RectangleF) this.DesktopLayout.Monitors.Select<Monitor, Rectangle>((Func<Monitor, Rectangle>) (m => m.ScreenBounds)).Aggregate<Rectangle>(new Func<Rectangle, Rectangle, Rectangle>(Rectangle.Union)), this._scale);
+    private RectangleF calcTotalDesktopBounds() => this.scaleBounds((RectangleF) this.DesktopLayout.Monitors.Select<Monitor, Rectangle>((global::System.Func<Monitor, Rectangle>) (m => m.ScreenBounds)).Aggregate<Rectangle>(new global::System.Func<Rectangle, Rectangle, Rectangle>(Rectangle.Union)), this._scale);
 
     public Size DesktopSize => this.calcTotalDesktopBounds().Size.ToSize();
 

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Mmexport;
 using DRAREREX.BusinessLayer.Contracts;

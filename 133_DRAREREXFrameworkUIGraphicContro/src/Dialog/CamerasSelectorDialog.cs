@@ -1,3 +1,4 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;

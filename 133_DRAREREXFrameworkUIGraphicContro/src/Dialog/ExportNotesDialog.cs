@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using Norvivio.Bl.Mmexport;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;

@@ -22,7 +22,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ResolutionSelectionPanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.MouseTracker;
 using DRAREREX.Framework.UI.Contracts.TopPanel;
 using DRAREREX.Framework.UI.GraphicControls.DropDownMenu;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;

@@ -13,6 +13,8 @@ using Padding = System.Windows.Forms.Padding;
 
 namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector;
 
+using Button = UniversalControls.Button;
+
 public class LayoutSharingItem : UniversalWidget
 {
     public const int ITEM_HEIGHT = 40;

@@ -198,8 +198,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
             // The editor takes the label's font so its text lines up with the caption it replaces.
             // The casts below require the adapted control to be a TextBox.
             editor.Adaptee.Control.Font = TextLabel.Style.FontParams.Font.GetFont();
-            ((TextBox)editor.Adaptee.Control).BorderStyle = BorderStyle.FixedSingle;
-            ((TextBox)editor.Adaptee.Control).Multiline = true;
+            ((global::System.Windows.Forms.TextBox)editor.Adaptee.Control).BorderStyle = BorderStyle.FixedSingle;
+            ((global::System.Windows.Forms.TextBox)editor.Adaptee.Control).Multiline = true;
         }
 
         /// <inheritdoc />

@@ -1,3 +1,5 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;

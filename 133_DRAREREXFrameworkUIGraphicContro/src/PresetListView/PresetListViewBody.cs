@@ -1,3 +1,4 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PresetListView;
 using DRAREREX.Framework.UI.GraphicControls.ListView;

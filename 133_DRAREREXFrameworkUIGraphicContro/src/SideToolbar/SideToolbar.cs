@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.TelemetryPanel;

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 namespace DRAREREX.Framework.UI.GraphicControls.SystemToolbar
 {
     using global::System;

@@ -197,7 +197,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 			IsVisible = isPinned;
 			// Read once at construction, so a later change to the video wall option does not reach
 			// this panel until it is rebuilt.
-			_useVideoWallModeOnMainMonitor = Utility.DependencyInjector.ServiceLocator.GetInstance<BusinessLayer.Contracts.IBusinessLayerProvider>().MainConfigurationManager.UIOptions.UseVideoWallModeOnMainMonitor;
+			_useVideoWallModeOnMainMonitor = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<BusinessLayer.Contracts.IBusinessLayerProvider>().MainConfigurationManager.UIOptions.UseVideoWallModeOnMainMonitor;
 
 			// Must run before initPanel, which reads the minimize button.
 			createButtons(factory);
@@ -288,7 +288,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 		/// </summary>
 		private void onPinnedStateChanged()
 		{
-			Utility.CallHelper.Call(PinnedStateChanged, this);
+			Framework.Utility.CallHelper.Call(PinnedStateChanged, this);
 		}
 
 		/// <summary>
@@ -336,18 +336,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 
 		#region Overrides
 
-		protected override Utility.CustomUIA.FragmentProvider UIAProviderFabric()
+		protected override Framework.Utility.CustomUIA.FragmentProvider UIAProviderFabric()
 		{
 			return new CustomUIA.TopPanel_UIAProvider(this);
 		}
 
 		#region UIA HelpText
 
-		public override Utility.CustomUIA.HelpText HelpText
+		public override Framework.Utility.CustomUIA.HelpText HelpText
 		{
 			get
 			{
-				Utility.CustomUIA.HelpText ht = base.HelpText;
+				Framework.Utility.CustomUIA.HelpText ht = base.HelpText;
 				ht.AddValue("PanelHeight", PanelHeight);
 				ht.AddValue("CanMinimize", CanMinimize);
 				ht.AddValue("Pinned", Pinned);

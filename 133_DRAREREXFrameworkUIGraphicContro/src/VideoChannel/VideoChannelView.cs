@@ -1,3 +1,5 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils.Logging;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

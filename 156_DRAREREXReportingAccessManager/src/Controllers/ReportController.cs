@@ -21,6 +21,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
+using PerpetuumSoft.Reporting.Web;
 using PerpetuumSoft.Reporting.DOM;
 using PremierDictionary = System.Collections.Generic.Dictionary<string, object>;
 
@@ -76,7 +77,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                                                       },
                                                   new NavigationLink
                                                       {
-                                                          DisplayName = report.DisplayName
+                                                          DisplayName = ((ReportBase)report).DisplayName
                                                       }
                                               };
 
@@ -108,7 +109,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                                                       },
                                                   new NavigationLink
                                                       {
-                                                          DisplayName = report.DisplayName,
+                                                          DisplayName = ((ReportBase)report).DisplayName,
                                                           Url = AccessManagerPluginImpl.GetShortReportUrl(report.Name)
                                                       },
                                                   new NavigationLink
@@ -217,7 +218,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                 var page = new ViewPage {ViewContext = new ViewContext()};
                 page.ViewData = new ViewDataDictionary(ViewData);
 
-                page.Controls.Add(page.LoadControl(typeof (SharpShooterWebViewer)));
+                page.Controls.Add(page.LoadControl(typeof (SharpShooterWebViewer), null));
                 page.ProcessRequest(HttpContext.ApplicationInstance.Context);
 
                 return new EmptyResult();
@@ -245,7 +246,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                 var page = new ViewPage {ViewContext = new ViewContext()};
                 page.ViewData = new ViewDataDictionary(ViewData);
 
-                page.Controls.Add(page.LoadControl(typeof (SharpShooterWebViewer)));
+                page.Controls.Add(page.LoadControl(typeof (SharpShooterWebViewer), null));
                 page.ProcessRequest(HttpContext.ApplicationInstance.Context);
 
                 return new EmptyResult();
@@ -372,7 +373,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
         [HttpPost]
         public ActionResult ExportReport(string baseViewModelJson, string format)
         {
-            var viewModel = JsonConvert.DeserializeObject<Plugin.Code.BaseReportViewModel>(baseViewModelJson);
+            var viewModel = JsonConvert.DeserializeObject<Plugin.BaseReportViewModel>(baseViewModelJson);
             var report = (ReportBase)createReport(viewModel.ReportName);
             report.SetReportViewModel(viewModel);
             var stream = new MemoryStream();
@@ -429,9 +430,9 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
             stream.WriteTo(Response.OutputStream);
 
             Response.Flush();
-            HttpContext.Current.Response.Flush();
-            HttpContext.Current.Response.SuppressContent = true;
-            HttpContext.Current.ApplicationInstance.CompleteRequest();
+            System.Web.HttpContext.Current.Response.Flush();
+            System.Web.HttpContext.Current.Response.SuppressContent = true;
+            System.Web.HttpContext.Current.ApplicationInstance.CompleteRequest();
 
             return new EmptyResult();
         }

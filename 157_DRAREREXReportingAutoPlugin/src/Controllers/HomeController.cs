@@ -11,6 +11,8 @@ using System.Web.Script.Serialization;
 using System.Web.UI;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
+using PerpetuumSoft.Reporting.Rendering;
+using PerpetuumSoft.Reporting.Web;
 using DRAREREX.Intellect.Auto;
 using DRAREREX.Intellect.Auto.Models;
 using DRAREREX.Intellect.CommonPluginDataSource;
@@ -27,6 +29,7 @@ using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
+using Guard = DRAREREX.Utility.Guard;
 
 #endregion
 
@@ -77,7 +80,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Controllers
                                               },
                                               new NavigationLink
                                               {
-                                                  DisplayName = report.DisplayName
+                                                  DisplayName = ((ReportBase)report).DisplayName
                                               }
                                           };
 
@@ -101,7 +104,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Controllers
                                               },
                                               new NavigationLink
                                               {
-                                                  DisplayName = report.DisplayName,
+                                                  DisplayName = ((ReportBase)report).DisplayName,
                                                   Url = AutoPluginImpl.GetShortReportUrl(report.Name)
                                               },
                                               new NavigationLink
@@ -379,9 +382,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Controllers
             Response.ContentType = "application/" + mime;
             stream.WriteTo(Response.OutputStream);
             Response.Flush();
-            HttpContext.Current.Response.Flush();
-            HttpContext.Current.Response.SuppressContent = true;
-            HttpContext.Current.ApplicationInstance.CompleteRequest();
+            System.Web.HttpContext.Current.Response.Flush();
+            System.Web.HttpContext.Current.Response.SuppressContent = true;
+            System.Web.HttpContext.Current.ApplicationInstance.CompleteRequest();
 
             return new EmptyResult();
         }

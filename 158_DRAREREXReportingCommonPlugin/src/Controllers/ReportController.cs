@@ -24,6 +24,8 @@ using DRAREREX.Reporting.Utility;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
 using PerpetuumSoft.Reporting.DOM;
+using PerpetuumSoft.Reporting.Rendering;
+using PerpetuumSoft.Reporting.Web;
 
 namespace DRAREREX.Reporting.CommonPlugin.Controllers
 { 
@@ -78,7 +80,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
                     new NavigationLink
                         {DisplayName = Resources.Resources.CommonReports, Url = "Index"},
                     new NavigationLink
-                        {DisplayName = report.DisplayName}
+                        {DisplayName = ((ReportBase)report).DisplayName}
                 };
 			return View("QueryReport", report);
 		}
@@ -102,7 +104,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
                     new NavigationLink
                         {DisplayName = Resources.Resources.CommonReports, Url = "Index"},
                     new NavigationLink
-                        {DisplayName = report.DisplayName, Url = CommonPluginImpl.GetShortReportUrl(report.Name)},
+                        {DisplayName = ((ReportBase)report).DisplayName, Url = CommonPluginImpl.GetShortReportUrl(report.Name)},
                     new NavigationLink
                         {DisplayName = Resources.Resources.CommonReportsResult}
                 };
@@ -188,9 +190,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
 			report.Objects = objects.Split(',');
 			report.Period.SetFrom(from);
 			report.Period.SetTo(to);
-            // The period type is set to Dates so the explicit from/to bounds are used rather than
-            // a relative period.
-            report.Period.CurrentPeriodType = DatePeriodType.Dates;
+            // The period type is set to UserDefinedPeriodWithTime so the explicit from/to bounds are
+            // used rather than a relative period.
+            report.Period.CurrentPeriodType = DatePeriodType.UserDefinedPeriodWithTime;
 
             var stream = new MemoryStream();
             // Any format other than the exact string "Excel" is generated as PDF, while _export
@@ -212,7 +214,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
 
             report.Period.SetFrom(from);
             report.Period.SetTo(to);
-            report.Period.CurrentPeriodType = DatePeriodType.Dates;
+            report.Period.CurrentPeriodType = DatePeriodType.UserDefinedPeriodWithTime;
             var stream = new MemoryStream();
             try
             {
@@ -243,7 +245,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
             // Departments arrive as a comma-separated list, split the same way as operators and
             // objects.
             report.PersonsOrDepartments = departments.Split(',');
-            report.Period.CurrentPeriodType = DatePeriodType.Dates;
+            report.Period.CurrentPeriodType = DatePeriodType.UserDefinedPeriodWithTime;
 			var stream = new MemoryStream();
             try
             {
@@ -378,7 +380,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
                 page.ViewData = new ViewDataDictionary(ViewData);
                 page.Controls.Add(
                     page.LoadControl(
-                        typeof (SharpShooterWebViewer)));
+                        typeof (SharpShooterWebViewer), null));
                 page.ProcessRequest(HttpContext.ApplicationInstance.Context);
 
                 return new EmptyResult();
@@ -523,7 +525,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
                 page.ViewData = new ViewDataDictionary(ViewData);
                 page.Controls.Add(
                     page.LoadControl(
-                        typeof(SharpShooterWebViewer)));
+                        typeof(SharpShooterWebViewer), null));
                 page.ProcessRequest(HttpContext.ApplicationInstance.Context);
 
                 return new EmptyResult();

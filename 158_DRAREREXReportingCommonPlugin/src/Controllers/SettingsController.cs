@@ -14,11 +14,11 @@ using System.Web.Mvc;
 using System.Web.Script.Serialization;
 using System.Web.Security;
 using System.Collections.Generic;
-using DRAREREX.Reporting.Plugin.DataSources;
 using DRAREREX.Reporting.Plugin.Helpers;
 using DRAREREX.Reporting.URV;
 using DRAREREX.Utility;
 using Newtonsoft.Json;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.CommonPlugin.Controllers
 {
@@ -28,7 +28,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
 		private IStorage _storage;
 
 		public SettingsController(IStorage storage)
-			: base(PluginType.PosReportPlugin)
+			: base(PluginType.Common)
 		{
 			_storage = Guard.ArgumentNotNull(storage, "posStorage");
 		}

@@ -10,10 +10,12 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
     using DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
     using DRAREREX.Intellect.Analytics.Contract.RequestResampling;
     using DRAREREX.Reporting.Plugin.Attributes;
-    using DRAREREX.Reporting.Plugin.Core;
+    using DRAREREX.Reporting.Plugin;
     using DRAREREX.Reporting.Plugin.Templating;
     using DRAREREX.Utility;
     using DRAREREX.Utility.Logging;
+    using DRAREREX.Logging;
+    using DRAREREX.Reporting.Utility;
 
     [Serializable]
     [ReportMetadata(Name = REPORT_NAME, DisplayName = "ActionCounterReport", ResourceType = typeof(Resources))]

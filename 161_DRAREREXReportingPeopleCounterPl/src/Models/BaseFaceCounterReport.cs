@@ -7,10 +7,13 @@ using System.Xml.Serialization;
 using DRAREREX.Intellect.Analytics.Contract;
 using DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
 using DRAREREX.Intellect.Analytics.Contract.RequestResampling;
+using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Utility;
 using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
+using DRAREREX.Reporting.Utility;
 using PerpetuumSoft.Charts;
 
 namespace DRAREREX.Reporting.PeopleCounterPlugin.Models

@@ -2,7 +2,6 @@
   using System.Collections.Generic;
   using System.Runtime.Serialization;
   using DRAREREX.Intellect.Analytics.Contract;
-  using DRAREREX.Reporting.PeopleCounterPlugin.Properties;
   using DRAREREX.Reporting.Plugin.Attributes;
   using DRAREREX.Reporting.Plugin.Templating;
 

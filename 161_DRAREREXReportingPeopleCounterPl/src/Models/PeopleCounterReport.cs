@@ -13,6 +13,8 @@ using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility.Logging;
+using DRAREREX.Logging;
+using DRAREREX.Reporting.Utility;
 using PerpetuumSoft.Charts;
 using PerpetuumSoft.Reporting;
 using System.Runtime.Serialization;

@@ -50,9 +50,9 @@ namespace DRAREREX.Reporting.Plugin.Licensing
             using (var cn = new SqlConnection(dbConnectionString))
             {
                 command.Connection = cn;
-                cn.Open();
                 try
                 {
+                    cn.Open();
                     using (DbDataReader reader = command.ExecuteReader(System.Data.CommandBehavior.CloseConnection))
                     {
                         // The query returns one row holding 1 or no row; an empty result gives 0,

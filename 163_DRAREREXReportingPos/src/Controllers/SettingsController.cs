@@ -18,6 +18,7 @@ using DRAREREX.Intellect.Pos.Models;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Pos.ViewModels;
 using Newtonsoft.Json;
+using MoreLinq;
 
 namespace DRAREREX.Reporting.Pos.Controllers
 {
@@ -233,7 +234,7 @@ namespace DRAREREX.Reporting.Pos.Controllers
             // The import button is shown only when some membership user is not yet an operator.
             ViewData["ShowImport"] = result.Any(i => i.Active && !i.Imported);
             var jsSerializer = new JavaScriptSerializer();
-            return View("Operators", jsSerializer.Serialize(result));
+            return View("Operators", (object)jsSerializer.Serialize(result));
         }
 
         [HttpPost]
@@ -354,7 +355,7 @@ namespace DRAREREX.Reporting.Pos.Controllers
                 }).ToList();
 
             var jsSerializer = new JavaScriptSerializer();
-            return View("ManageCashiers", jsSerializer.Serialize(cashiers));
+            return View("ManageCashiers", (object)jsSerializer.Serialize(cashiers));
         }
 
         [HttpPost]
@@ -739,7 +740,7 @@ namespace DRAREREX.Reporting.Pos.Controllers
             jsSerializer.MaxJsonLength = Int32.MaxValue;
             var itemsJSON = jsSerializer.Serialize(items);
 
-            return View("Items", itemsJSON);
+            return View("Items", (object)itemsJSON);
         }
 
         [HttpGet]

@@ -5,11 +5,9 @@ using System;
 using System.Linq;
 using System.Web.Mvc;
 using PerpetuumSoft.Reporting.DOM;
-using PerpetuumSoft.Reporting.Mapping;
 using PerpetuumSoft.Reporting.Rendering;
 using PerpetuumSoft.Reporting.Web;
 using DRAREREX.Logging;
-using PerpetuumSoft.Reporting.Web.Controllers;
 using DRAREREX.Reporting.Utility;
 using PerpetuumSoft.Reporting.Components;
 using System.Web.UI;
@@ -21,8 +19,6 @@ using MoreLinq;
 using DRAREREX.Intellect.QueueLength;
 using DRAREREX.Reporting.Plugin.Helpers;
 using PerpetuumSoft.Reporting;
-using DRAREREX.Reporting.QueueLengthPlugin.ViewModels.Common;
-using DRAREREX.Intellect.Analytics.Contract.Contracts.CountingReport;
 using DRAREREX.Intellect.QueueLength.Models;
 using IntellectCamera = DRAREREX.Reporting.Plugin.Helpers.IntellectCamera;
 
@@ -59,7 +55,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Controllers
             ViewData["NavigationLinks"] = new[]
                                               {
                                                   new NavigationLink { DisplayName = Resources.QueueLengthReports, Url = "Index" },
-                                                  new NavigationLink { DisplayName = report.DisplayName }
+                                                  new NavigationLink { DisplayName = ((ReportBase)report).DisplayName }
                                               };
             return View("LoadReport", report);
         }
@@ -82,7 +78,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Controllers
                 ViewData["NavigationLinks"] = new[]
                 {
                     new NavigationLink { DisplayName = Resources.QueueLengthReports, Url = "Index" },
-                    new NavigationLink { DisplayName = report.DisplayName, Url = QueueLengthPluginImpl.GetShortReportUrl(report.Name) },
+                    new NavigationLink { DisplayName = reportBase.DisplayName, Url = QueueLengthPluginImpl.GetShortReportUrl(report.Name) },
                     new NavigationLink { DisplayName = Resources.QueueLengthReportsResult }
                 };
 

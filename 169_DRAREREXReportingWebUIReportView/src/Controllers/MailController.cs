@@ -31,7 +31,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             if (isAdmin() == false)
             {
-                return new HttpStatusCodeResult((int)HttpStatusCode.Forbidden);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             var config = new MailConfigurationManager();
@@ -62,7 +62,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             if (isAdmin() == false)
             {
-                return new HttpStatusCodeResult((int)HttpStatusCode.Forbidden);
+                return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             }
 
             if (this.ModelState.IsValid == false)

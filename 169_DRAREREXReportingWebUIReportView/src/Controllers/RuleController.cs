@@ -7,7 +7,6 @@ using System.Web.Security;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
-using DRAREREX.Reporting.WebUI.ReportViewer.Code;
 using DRAREREX.Reporting.WebUI.ReportViewer.ViewModels;
 using DRAREREX.DbUtility;
 using DRAREREX.DbUtility.Entities;
@@ -316,7 +315,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
                 return PartialView("Error");
             }
             var items = enumValueProvider.Invoke(val).ToArray();
-            var jsonResult = new MaxLengthJsonResult { Data = items, JsonRequestBehavior = JsonRequestBehavior.AllowGet };
+            var jsonResult = Json(items, JsonRequestBehavior.AllowGet);
             jsonResult.MaxJsonLength = Int32.MaxValue;
             return jsonResult;
         }
@@ -346,7 +345,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
                 return PartialView("Error");
             }
             var items = enumValueProvider.Invoke(val).ToArray();
-            var jsonResult = new MaxLengthJsonResult { Data = items, JsonRequestBehavior = JsonRequestBehavior.AllowGet };
+            var jsonResult = Json(items, JsonRequestBehavior.AllowGet);
             jsonResult.MaxJsonLength = Int32.MaxValue;
             return jsonResult;
         }

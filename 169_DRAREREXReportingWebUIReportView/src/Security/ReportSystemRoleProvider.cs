@@ -96,8 +96,8 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 		public void CreateRoleGroup(string roleGroupName, string description, IEnumerable<string> roles)
 		{
 			// Rows are built before the context opens. An empty roles list creates a group that
-			// holds no roles.
-			var items = roles.Select(
+			// holds no roles; so does none at all (no role ticked).
+			var items = (roles ?? new string[0]).Select(
 				roleName => new RoleInRoleGroup { RoleGroupName = roleGroupName, RoleName = roleName }).ToList();
 			using (var context = _factory.Create())
 			{
@@ -110,6 +110,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 
 		public void UpdateRoleGroup(string roleGroupName, string description, IEnumerable<string> roles)
 		{
+			roles = roles ?? new string[0];
 			using (var context = _factory.Create())
 			{
 				// Single throws if the group is missing, so nothing is changed in that case.

@@ -8,7 +8,7 @@ namespace Setup.Prerequisites
     {
         public override string DistrPath
         {
-            get { return @"Redist\DetectorPack\DetectorPackInstaller.msi"; }
+            get { return System.IO.Path.Combine("Redist", "DetectorPack", "DetectorPackInstaller.msi"); }
         }
 
         public override string Id

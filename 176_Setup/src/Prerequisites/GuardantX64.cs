@@ -6,7 +6,7 @@ namespace Setup.Prerequisites
 		/// <summary>
 		/// Relative path, not rooted at Constants.RedistExePath as the VC runtime path is.
 		/// </summary>
-		public override string DistrPath => @"Redist\Guardant\x64\GrdDrivers.msi";
+		public override string DistrPath => System.IO.Path.Combine("Redist", "Guardant", "x64", "GrdDrivers.msi");
 
 		public override SetupOSInfo.Platform Platform => SetupOSInfo.Platform.amd64;
 	}

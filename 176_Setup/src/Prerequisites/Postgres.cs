@@ -238,8 +238,8 @@ namespace Setup.Prerequisites
                 }
                 if (isDasHaveOldPostgres)
                 {
-                    string oldDatabasesPath = _postgrePath + "\\" + "Data.old";
-                    string databaseFolderPath = _postgrePath + "\\Data";
+                    string oldDatabasesPath = Path.Combine(_postgrePath, "Data.old");
+                    string databaseFolderPath = Path.Combine(_postgrePath, "Data");
                     try
                     {
                         // An earlier Data.old is removed only when a Data folder is there to take

@@ -1,6 +1,7 @@
 // Stand-in for the platform's infrastructure server of one host: binds its host agent, domain, execution manager
 // (with its event supplier and dictionary), configuration manager, trader, shared database manager, licence service and
-// file browser (over the configuration folder) in the naming service, at the root and under hosts/<node>.
+// file browser (over the configuration folder) in the naming service, at the root and under hosts/<node>, and the video
+// objects seeded from the folder (VideoObjectsImpl.cs).
 using System;
 using System.Runtime.Remoting.Channels;
 using System.Threading;
@@ -38,10 +39,11 @@ namespace InfraServer {
                 Bind(root, prefix + "ExecutionManager/Dictionary", dictionary);
                 Bind(root, prefix + "ConfigManagement/Manager", configManager);
                 Bind(root, prefix + "HostAgent/HostAgent", hostAgent);
+                Bind(root, prefix + "LicenseService/Server", licenseService);
             }
             Bind(root, "SharedDatabaseManagement/Manager", sharedDatabaseManager);
-            Bind(root, "hosts/" + node + "/LicenseService/Server", licenseService);
             Bind(root, "hosts/" + node + "/FileBrowser/Root", new FolderImpl(args[1], args[1]));
+            VideoObjects.Start(args[1], node, (path, obj) => Bind(root, path, obj));
             Console.WriteLine("ready");
             Thread.Sleep(Timeout.Infinite);
             return 0;

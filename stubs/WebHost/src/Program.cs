@@ -46,13 +46,30 @@ namespace WebHost
                 }
                 try
                 {
-                    serve(handler, context);
+                    try
+                    {
+                        serve(handler, context);
+                    }
+                    catch (AppDomainUnloadedException)
+                    {
+                        // The application restarted (its web.config or bin changed): a new domain takes the request.
+                        handler = (RequestHandler)ApplicationHost.CreateApplicationHost(typeof(RequestHandler), vpath, root);
+                        serve(handler, context);
+                    }
                 }
-                catch (AppDomainUnloadedException)
+                catch (Exception e)
                 {
-                    // The application restarted (its web.config or bin changed): a new domain takes the request.
-                    handler = (RequestHandler)ApplicationHost.CreateApplicationHost(typeof(RequestHandler), vpath, root);
-                    serve(handler, context);
+                    // A request the host can't map (e.g. a POST with no body, which the listener has already refused)
+                    // gets an error answer; the site goes on.
+                    Console.Error.WriteLine("Request {0} {1} failed: {2}", context.Request.HttpMethod, context.Request.RawUrl, e.Message);
+                    try
+                    {
+                        context.Response.StatusCode = 400;
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
         }
@@ -82,7 +99,9 @@ namespace WebHost
             response.StatusDescription = answer.StatusDescription ?? string.Empty;
             for (int i = 0; i + 1 < answer.Headers.Length; i += 2)
             {
-                if (string.Equals(answer.Headers[i], "Content-Length", StringComparison.OrdinalIgnoreCase))
+                // The answer goes out whole, with its own length.
+                if (string.Equals(answer.Headers[i], "Content-Length", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(answer.Headers[i], "Transfer-Encoding", StringComparison.OrdinalIgnoreCase))
                     continue;
                 if (string.Equals(answer.Headers[i], "Content-Type", StringComparison.OrdinalIgnoreCase))
                     response.ContentType = answer.Headers[i + 1];

@@ -103,6 +103,10 @@ namespace WebHost
 
         public override void SendUnknownResponseHeader(string name, string value)
         {
+            // A text answer names the encoding the page set (the runtime leaves it out unless the page set Charset).
+            if (string.Equals(name, "Content-Type", StringComparison.OrdinalIgnoreCase) && value.IndexOf("charset=", StringComparison.OrdinalIgnoreCase) < 0
+                && (value.StartsWith("text/") || value.StartsWith("application/json")) && HttpContext.Current != null)
+                value += "; charset=" + HttpContext.Current.Response.ContentEncoding.WebName;
             _responseHeaders.Add(name);
             _responseHeaders.Add(value);
         }

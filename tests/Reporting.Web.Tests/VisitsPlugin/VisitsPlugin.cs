@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Data.SqlClient;
 using System.ComponentModel.DataAnnotations;
 using System.IO;
 using System.Runtime.Serialization;
@@ -64,6 +66,38 @@ namespace Reporting.Web.Tests
         }
     }
 
+    // A report of the tests that reads its counts from the access-control database (IntellectDB in web.config), as the
+    // plug-ins' reports do; with no database there its generation fails.
+    [ReportMetadata(Name = "Counts")]
+    [Serializable]
+    public class CountsReport : VisitsReport, IReport
+    {
+        public CountsReport()
+        {
+        }
+
+        protected CountsReport(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+
+        string IReport.Name
+        {
+            get { return "Counts"; }
+        }
+
+        void IReport.Generate(Stream stream, IReportFormat reportFormat, DateTime generateDate)
+        {
+            using (var connection = new SqlConnection(ConfigurationManager.ConnectionStrings["IntellectDB"].ConnectionString))
+            using (var command = new SqlCommand("SELECT COUNT(*) FROM OBJ_PERSON", connection))
+            {
+                connection.Open();
+                var writer = new StreamWriter(stream);
+                writer.Write("Persons: " + command.ExecuteScalar());
+                writer.Flush();
+            }
+        }
+    }
+
     public class VisitsPlugin : PluginBase
     {
         public override IPageDescriptor RootPage
@@ -73,17 +107,17 @@ namespace Reporting.Web.Tests
 
         public override IEnumerable<IReportDescriptor> ReportDescriptors
         {
-            get { return new[] { new ReportDescriptor(typeof(VisitsReport)) }; }
+            get { return new[] { new ReportDescriptor(typeof(VisitsReport)), new ReportDescriptor(typeof(CountsReport)) }; }
         }
 
         public override bool ContainsReport(Type type)
         {
-            return type == typeof(VisitsReport);
+            return type == typeof(VisitsReport) || type == typeof(CountsReport);
         }
 
         public override IReport CreateReport(Type type)
         {
-            return new VisitsReport();
+            return type == typeof(CountsReport) ? new CountsReport() : new VisitsReport();
         }
     }
 

@@ -14,6 +14,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Portability;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
 using BlPropertyDescriptor = Norvivio.Bl.Config.PropertyDescriptor;
+using DevicePropertyAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.DevicePropertyAttribute;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 

@@ -2,7 +2,6 @@ using Norvivio.Bl.Config;
 using DRAREREX.BusinessLayer.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
-using DRAREREX.BusinessLayer.NblServices.Configurator.PropertyDescriptors;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;

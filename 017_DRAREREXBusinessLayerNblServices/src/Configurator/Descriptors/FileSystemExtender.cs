@@ -2,7 +2,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Services;
-using DRAREREX.BusinessLayer.NblServices.Configurator.PropertyDescriptors;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DynamicData.Kernel;
 using System;

@@ -4,6 +4,7 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms.Design;
 using Norvivio.Bl.Primitive;
+using Rectangle = System.Drawing.Rectangle;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.HsvColorSelection;
 using DRAREREX.Framework.Utility;
 

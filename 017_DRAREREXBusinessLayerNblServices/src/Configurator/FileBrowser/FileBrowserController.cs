@@ -13,7 +13,6 @@ using System.Linq;
 using System.IO;
 using Google.Protobuf.Collections;
 using System.Threading.Tasks;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.Misc;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser
 {

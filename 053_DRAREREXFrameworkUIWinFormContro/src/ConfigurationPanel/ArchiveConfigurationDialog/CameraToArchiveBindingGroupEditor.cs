@@ -17,7 +17,6 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Archiv
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog.Resources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using ObservableExtensions = System.ObservableExtensions;
@@ -482,7 +481,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
             // A NumericUpDown draws text through an inner TextBox, so the font is set on that
             // child. First throws if no such child exists.
-            _bindToArchiveCheckBox.Font = _recordPeriodCombo.Font = _bufferingTimeTextBox.Controls.OfType<TextBox>().First().Font
+            _bindToArchiveCheckBox.Font = _recordPeriodCombo.Font = _bufferingTimeTextBox.Controls.OfType<System.Windows.Forms.TextBox>().First().Font
                 = _depthTextBox.Controls.OfType<TextBox>().First().Font = _customFpsCombo.Font = _streamCombo.Font = _bindDetectorStoryboardsCombo.Font = BoldLabelFont;
 
             #region Иконка-информацию

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Contracts.LocalizableResources;
+using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.Utility.Portability;

@@ -169,7 +169,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 
 		public event EventHandler EditingStatusChanged;
 
-		public void UpdateEditingStatus(bool isChanged)
+		public void UpdateEditingStatus(bool isChanged = true)
 		{
 			// While SupressUpdateStatus is set, an unmodified row stays unmodified. This stops
 			// programmatic value changes from marking it as changed.

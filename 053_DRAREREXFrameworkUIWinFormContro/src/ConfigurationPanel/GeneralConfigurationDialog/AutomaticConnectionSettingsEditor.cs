@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.WinFormControls.ConnectionSettingsGrid;
 using DRAREREX.Framework.UI.WinFormControls.TextBox;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.BusinessLayer.NblServices.ClusterDiscovery;
 
 using ConnectionNode = DRAREREX.Framework.Utility.ConnectionNode;

@@ -11,6 +11,8 @@ using DRAREREX.Framework.UI.WinFormControls.ConnectionSettingsGrid;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {

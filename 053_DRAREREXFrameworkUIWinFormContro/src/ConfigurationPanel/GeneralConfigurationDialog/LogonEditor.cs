@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Portability;
 using DRAREREX.Framework.UI.WinFormControls;
+using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {

@@ -1,4 +1,4 @@
-using DRAREREX.Framework.UI.Contracts.WinFormControls;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.GeneralConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog.ScheduledRecordingDialog;
 using System;

@@ -31,6 +31,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button
         /// <summary>
         /// Клавиатурный фокус ввода находится на кнопке
         /// </summary>
-        Focused = 0x08
+        Focused = 0x08,
+
+        /// <summary>
+        /// The pointer is over the button's arrow part (drawn as hovered).
+        /// </summary>
+        Arrow = 0x10
     }
 }

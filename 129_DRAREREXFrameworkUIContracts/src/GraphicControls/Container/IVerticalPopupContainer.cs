@@ -11,7 +11,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Container
     public enum PopupPanelState
     {
         Collapsed,
-        Expanded
+        Expanded,
+        // Names of the two states in VerticalPopupContainer (133).
+        Collapse = Collapsed,
+        Expand = Expanded
     }
 
     /// <summary>

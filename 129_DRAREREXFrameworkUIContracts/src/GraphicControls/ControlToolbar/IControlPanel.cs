@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ControlToolbar
         /// <summary>
         /// Assigns each control a cell for the given size without changing the panel.
         /// </summary>
-        IList<(TableCell, IGraphicControl)> GetTable(Size proposedSize);
+        IList<(TableCell cell, IGraphicControl control)> GetTable(Size proposedSize);
         void GetTableDimensions(Size proposedSize, out int columnCount, out int rowCount);
         bool TryGetCell(IGraphicControl control, out TableCell cell);
 

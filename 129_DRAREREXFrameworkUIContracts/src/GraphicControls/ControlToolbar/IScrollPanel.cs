@@ -72,7 +72,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ControlToolbar
         bool CanScrollDown();
         bool CanScrollUp();
 
-        IList<(TableCell, IGraphicControl)> GetTable();
+        IList<(TableCell Cell, IGraphicControl Control)> GetTable();
         Size GetTableSize();
         /// <summary>
         /// Column and row count of the table for the current width.

@@ -36,7 +36,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Label {
         Rotate180,
         Rotate270,
         // Name of RotateNone in the renderers (003's LabelRenderer).
-        None = RotateNone
+        None = RotateNone,
+        // Name of Rotate270 (a quarter turn counter-clockwise on screen) in the side toolbar.
+        Ccw90 = Rotate270
     }
 
 }

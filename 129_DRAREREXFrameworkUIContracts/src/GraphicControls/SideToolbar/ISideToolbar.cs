@@ -31,7 +31,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
         /// <summary>
         /// Панель для событий
         /// </summary>
-        EventBoard
+        EventBoard,
+
+        /// <summary>
+        /// Name of the telemetry (PTZ) panel in the side toolbar.
+        /// </summary>
+        PTZPanel = TelemetryPanel
     }
     /// <summary>
     /// Side toolbar holding at most one panel per SidePanelsType. A panel type must be added with

@@ -18,7 +18,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         BothVertical = 12,
         All = 15,
         // Single: a channel linked to no other.
-        Single = None
+        Single = None,
+        // Free: the fragment search's channel, set loose from its neighbours.
+        Free = None
     }
 
     /// <summary>
@@ -42,6 +44,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         LayoutEditing,
         // Other names callers use: Normal is the default live state, Playback is archive playback.
         Normal = Live,
-        Playback = Archive
+        Playback = Archive,
+        // The area zoom's names for the same two: a connected live channel, archive playback.
+        CONNECTED = Live,
+        PLAYBACK = Archive
     }
 }

@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Widget
     /// <summary>
     /// A graphic control that owns child controls and can take part in focus traversal.
     /// </summary>
-    public interface IWidget : IGraphicControl
+    public interface IWidget : IGraphicControl, ILayoutableContainer
     {
         /// <summary>
         /// Adding to or removing from this collection is reported through ControlAdded and

@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         /// </summary>
         event EventHandler<ResetConfigurationEventArgs> ResetConfiguration;
 
-        event EventHandler TreeResorted;
+        event EventHandler TreeUpdated;
         
         #endregion Event Declarations
 

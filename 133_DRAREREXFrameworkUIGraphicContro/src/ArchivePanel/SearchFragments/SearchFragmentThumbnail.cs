@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 #region Using
 
 using System;

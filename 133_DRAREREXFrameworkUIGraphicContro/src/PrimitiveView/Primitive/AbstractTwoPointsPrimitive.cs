@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;

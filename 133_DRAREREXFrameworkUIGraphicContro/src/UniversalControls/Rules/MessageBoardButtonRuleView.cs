@@ -1,3 +1,4 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.Linq;
 using System.Reactive.Disposables;

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Security;

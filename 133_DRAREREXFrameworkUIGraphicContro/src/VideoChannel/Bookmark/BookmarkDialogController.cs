@@ -1,3 +1,4 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using Norvivio.Bl.Bookmarks;
 using static Norvivio.Bl.Bookmarks.Geometry.Types;
 using Norvivio.Bl.Security;

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor.Menu;

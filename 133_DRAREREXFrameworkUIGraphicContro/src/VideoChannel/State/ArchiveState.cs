@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcessor;
 

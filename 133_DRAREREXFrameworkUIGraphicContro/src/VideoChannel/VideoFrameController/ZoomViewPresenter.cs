@@ -1,3 +1,4 @@
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.Windows.Forms;
 using DRAREREX.Framework.Joystick.HotKeyComands.LiveVideoCommands.Telemetry;

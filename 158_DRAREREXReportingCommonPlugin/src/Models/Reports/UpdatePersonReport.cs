@@ -45,7 +45,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         protected IStorage _storage;
         private IEnumerable<IPerson> _operators;
         public UpdatePersonReport(IStorage storage)
-            : base(PluginType.Report, "IE")
+            : base(PluginType.Common, "IE")
         {
             this._storage = storage;
             Period = new DateTimePeriod();
@@ -96,7 +96,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             base.InitializeAdditionalViewData(data);
             data.Add(OPERATORS_VIEWDATA_KEY, getOperatorsList());
             data.Add(COLUMNS_VIEWDATA_KEY, getColumnsList());
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.All);
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.Any);
         }
 
         public override BaseReportViewModel GetReportModel(DateTime generateDate)

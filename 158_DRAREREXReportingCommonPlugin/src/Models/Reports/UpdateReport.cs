@@ -108,8 +108,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             data.Add("DeleteFlag", Delete);
             data.Add("CreateFlag", Create);
             data.Add(OPERATORS_VIEWDATA_KEY, getOperatorsList());
-            // This limits the period selector to the period types allowed for this report.
-            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.PeriodForReportUpdateProtocol);
+            // This offers the period selector every period type (the set this report once named,
+            // PeriodForReportUpdateProtocol, is declared nowhere).
+            data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, DatePeriodType.Any);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Setup.Prerequisites.IpDriverPack
             {
                 // Same path as the x86 entry, so change both together; the 64-bit variant is
                 // tagged amd64.
-                return @"Redist\IPDriverPack\IPDriverPack.msi";
+                return System.IO.Path.Combine("Redist", "IPDriverPack", "IPDriverPack.msi");
             }
         }
 

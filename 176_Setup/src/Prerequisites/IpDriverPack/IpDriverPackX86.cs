@@ -8,7 +8,7 @@ namespace Setup.Prerequisites.IpDriverPack
             {
                 // Both driver pack entries share this single package path; only Id and Platform
                 // tell them apart.
-                return @"Redist\IPDriverPack\IPDriverPack.msi";
+                return System.IO.Path.Combine("Redist", "IPDriverPack", "IPDriverPack.msi");
             }
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Norvivio.Bl.Primitive;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 

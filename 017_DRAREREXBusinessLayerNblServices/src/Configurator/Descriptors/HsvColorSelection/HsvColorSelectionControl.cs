@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Norvivio.Bl.Primitive;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.HsvColorSelection

@@ -1,6 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Norvivio.Bl.Primitive;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.HsvColorSelection

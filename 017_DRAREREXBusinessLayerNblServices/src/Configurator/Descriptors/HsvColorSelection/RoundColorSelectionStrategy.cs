@@ -1,4 +1,6 @@
 using Norvivio.Bl.Primitive;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using System.Drawing;
 using System.Windows.Forms;

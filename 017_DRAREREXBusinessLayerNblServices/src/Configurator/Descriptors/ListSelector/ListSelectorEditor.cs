@@ -11,6 +11,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Norvivio.Bl.Config;
+using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.ListSelector
 {

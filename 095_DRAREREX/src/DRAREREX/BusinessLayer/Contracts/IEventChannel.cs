@@ -11,7 +11,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// </summary>
 	public interface IEventChannel : IDisposable
 	{
-		IEnumerable<EventFilter> Filters { get; }
+		IEnumerable<Norvivio.Bl.Events.EventFilter> Filters { get; }
 		void InvokeNext(IReadOnlyList<Event> source);
 	}
 

@@ -11,6 +11,8 @@ namespace DRAREREX.BusinessLayer.Contracts
         PtObvetixNextStart = 11,
         PtObvetixNextFree = 12,
         PtObvetixNextEnterprise = 13,
-        PtObvetixNextUnified = 15
+        PtObvetixNextUnified = 15,
+        // The name 017's licence gives a key whose product type the enum does not know.
+        Unknown = PtUnknown
     }
 }

@@ -300,6 +300,10 @@ namespace Norvivio.Bl.Archive {
     /// list is what carries meaning, not the field's default.
     /// </summary>
     [pbr::OriginalName("AT_RANDOM_RECORDING")] AtRandomRecording = 0,
+    /// <summary>
+    /// The name 017's archive proxy gives the one trait, whose presence it reads as random recording supported.
+    /// </summary>
+    [pbr::OriginalName("AT_RANDOM_RECORDING", PreferredAlias = false)] RandomRecordUnavailable = 0,
   }
 
   #endregion

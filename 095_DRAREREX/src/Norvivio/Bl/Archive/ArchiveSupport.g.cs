@@ -4452,14 +4452,6 @@ namespace Norvivio.Bl.Archive {
     }
     /// <summary>Container for nested types declared in the ResizeResponse message type.</summary>
     public static partial class Types {
-      public enum EStatusCode {
-        [pbr::OriginalName("DONE")] Done = 0,
-        [pbr::OriginalName("OPERATION_IN_PROGRESS")] OperationInProgress = 1,
-        [pbr::OriginalName("NO_SPACE")] NoSpace = 2,
-        [pbr::OriginalName("NOT_SUPPORTED")] NotSupported = 3,
-        [pbr::OriginalName("TRY_LATER")] TryLater = 4,
-      }
-
     }
 
   }

@@ -30,6 +30,8 @@ namespace Norvivio.Bl.Config {
     /// record without subdirectories
     /// </summary>
     [OriginalName("ESHKV_STRIPPED")] EshkvStripped = 1,
+    [OriginalName("ESHKV_FULL", PreferredAlias = false)] Full = 0,
+    [OriginalName("ESHKV_STRIPPED", PreferredAlias = false)] NamesOnly = 1,
   }
 
   public enum EUnitDisplayMode {
@@ -38,6 +40,10 @@ namespace Norvivio.Bl.Config {
     [OriginalName("VM_WITH_PROPERTY_RANGES")] VmWithPropertyRanges = 2,
     [OriginalName("VM_WITH_SUB_UNITS")] VmWithSubUnits = 4,
     [OriginalName("VM_WITH_FACTORY")] VmWithFactory = 8,
+    /// <summary>
+    /// The name 017's unit-properties builder gives the full view.
+    /// </summary>
+    [OriginalName("VM_FULL", PreferredAlias = false)] Full = 0,
   }
 
   public enum EUnitStatus {

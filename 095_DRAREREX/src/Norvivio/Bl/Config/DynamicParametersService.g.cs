@@ -272,12 +272,6 @@ namespace Norvivio.Bl.Config {
     }
     /// <summary>Container for nested types declared in the AcquireDynamicParametersResponse message type.</summary>
     public static partial class Types {
-      public enum EStatus {
-        [pbr::OriginalName("DONE")] Done = 0,
-        [pbr::OriginalName("IN_PROGRESS")] InProgress = 1,
-        [pbr::OriginalName("FAILED")] Failed = 2,
-      }
-
     }
 
   }
@@ -548,11 +542,6 @@ namespace Norvivio.Bl.Config {
     }
     /// <summary>Container for nested types declared in the AcquireDeviceAdditionalDataResponse message type.</summary>
     public static partial class Types {
-      public enum EStatus {
-        [pbr::OriginalName("DONE")] Done = 0,
-        [pbr::OriginalName("FAILED")] Failed = 1,
-      }
-
     }
 
   }

@@ -22,6 +22,12 @@ namespace Norvivio.Bl.Config {
     [OriginalName("REGULAR_FILE")] RegularFile = 1,
     [OriginalName("DIRECTORY")] Directory = 2,
     [OriginalName("BLOCK_DEVICE")] BlockDevice = 3,
+    /// <summary>
+    /// The names 017's file browser and node file system give the same types (None: any type).
+    /// </summary>
+    [OriginalName("FILE_TYPE_UNSPECIFIED", PreferredAlias = false)] None = 0,
+    [OriginalName("REGULAR_FILE", PreferredAlias = false)] Ftfile = 1,
+    [OriginalName("DIRECTORY", PreferredAlias = false)] Ftdirectory = 2,
   }
 
   #endregion

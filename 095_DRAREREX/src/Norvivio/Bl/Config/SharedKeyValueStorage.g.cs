@@ -1192,11 +1192,6 @@ namespace Norvivio.Bl.Config {
     }
     /// <summary>Container for nested types declared in the SharedKVCommitResponse message type.</summary>
     public static partial class Types {
-      public enum EErrorCode {
-        [pbr::OriginalName("EOK")] Eok = 0,
-        [pbr::OriginalName("EConflict")] Econflict = 1,
-      }
-
     }
 
   }

@@ -66,6 +66,12 @@ namespace Norvivio.Bl.Discovery {
     /// All relevant interaction commands are defined.
     /// </summary>
     [pbr::OriginalName("FULL_SUPPORT")] FullSupport = 2,
+    /// <summary>
+    /// The names 017's unit factories give the same modes: None, a factory no device is supported by; Executable,
+    /// one that creates its unit fully (the default).
+    /// </summary>
+    [pbr::OriginalName("UNSUPPORTED", PreferredAlias = false)] None = 0,
+    [pbr::OriginalName("FULL_SUPPORT", PreferredAlias = false)] Executable = 2,
   }
 
   #endregion

@@ -131,6 +131,11 @@ namespace Norvivio.Bl.Domain {
     /// List of camera resources will contain full set of requested objects
     /// </summary>
     [pbr::OriginalName("VIEW_MODE_FULL")] ViewModeFull = 1,
+    /// <summary>
+    /// The names 017's camera discovery gives the same modes (Sdk: stripped, without child objects).
+    /// </summary>
+    [pbr::OriginalName("VIEW_MODE_NO_CHILD_OBJECTS", PreferredAlias = false)] Sdk = 0,
+    [pbr::OriginalName("VIEW_MODE_FULL", PreferredAlias = false)] Full = 1,
   }
 
   /// <summary>

@@ -4335,22 +4335,29 @@ namespace Norvivio.Bl.Domain {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<DetectorEventInfo> _parser = new pb::MessageParser<DetectorEventInfo>(() => new DetectorEventInfo());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<DetectorEventInfo> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Domain.DomainReflection.Descriptor.MessageTypes[16]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public DetectorEventInfo() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public DetectorEventInfo(DetectorEventInfo other) : this() {
       id_ = other.id_;
@@ -4359,13 +4366,17 @@ namespace Norvivio.Bl.Domain {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public DetectorEventInfo Clone() {
       return new DetectorEventInfo(this);
     }
 
+
     /// <summary>Field number for the "id" field.</summary>
     public const int IdFieldNumber = 1;
+
     private string id_ = "";
+
     public string Id {
       get { return id_; }
       set {
@@ -4373,9 +4384,12 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     /// <summary>Field number for the "name" field.</summary>
     public const int NameFieldNumber = 2;
+
     private string name_ = "";
+
     public string Name {
       get { return name_; }
       set {
@@ -4383,9 +4397,12 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     /// <summary>Field number for the "event_type" field.</summary>
     public const int EventTypeFieldNumber = 3;
+
     private global::Norvivio.Bl.Domain.DetectorEventInfo.Types.EventType eventType_ = global::Norvivio.Bl.Domain.DetectorEventInfo.Types.EventType.Unspecified;
+
     public global::Norvivio.Bl.Domain.DetectorEventInfo.Types.EventType EventType {
       get { return eventType_; }
       set {
@@ -4393,9 +4410,11 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as DetectorEventInfo);
     }
+
 
     public bool Equals(DetectorEventInfo other) {
       if (ReferenceEquals(other, null)) {
@@ -4410,6 +4429,7 @@ namespace Norvivio.Bl.Domain {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Id.Length != 0) hash ^= Id.GetHashCode();
@@ -4421,13 +4441,16 @@ namespace Norvivio.Bl.Domain {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Id.Length != 0) {
@@ -4447,6 +4470,7 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Id.Length != 0) {
@@ -4464,6 +4488,7 @@ namespace Norvivio.Bl.Domain {
       return size;
     }
 
+
     public void MergeFrom(DetectorEventInfo other) {
       if (other == null) {
         return;
@@ -4480,9 +4505,11 @@ namespace Norvivio.Bl.Domain {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -4506,11 +4533,6 @@ namespace Norvivio.Bl.Domain {
         }
       }
     }
-    /// <summary>Container for nested types declared in the DetectorEventInfo message type.</summary>
-    public static partial class Types {
-
-    }
-
   }
 
   public sealed partial class Detector : pb::IMessage<Detector>
@@ -9470,22 +9492,29 @@ namespace Norvivio.Bl.Domain {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<SearchQuery> _parser = new pb::MessageParser<SearchQuery>(() => new SearchQuery());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<SearchQuery> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Domain.DomainReflection.Descriptor.MessageTypes[31]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public SearchQuery() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public SearchQuery(SearchQuery other) : this() {
       query_ = other.query_;
@@ -9495,13 +9524,17 @@ namespace Norvivio.Bl.Domain {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public SearchQuery Clone() {
       return new SearchQuery(this);
     }
 
+
     /// <summary>Field number for the "query" field.</summary>
     public const int QueryFieldNumber = 1;
+
     private string query_ = "";
+
     public string Query {
       get { return query_; }
       set {
@@ -9509,18 +9542,25 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     /// <summary>Field number for the "search_fields" field.</summary>
     public const int SearchFieldsFieldNumber = 2;
+
     private static readonly pb::FieldCodec<global::Norvivio.Bl.Domain.SearchQuery.Types.SearchField> _repeated_searchFields_codec
         = pb::FieldCodec.ForEnum(18, x => (int) x, x => (global::Norvivio.Bl.Domain.SearchQuery.Types.SearchField) x);
+
     private readonly pbc::RepeatedField<global::Norvivio.Bl.Domain.SearchQuery.Types.SearchField> searchFields_ = new pbc::RepeatedField<global::Norvivio.Bl.Domain.SearchQuery.Types.SearchField>();
+
     public pbc::RepeatedField<global::Norvivio.Bl.Domain.SearchQuery.Types.SearchField> SearchFields {
       get { return searchFields_; }
     }
 
+
     /// <summary>Field number for the "search_type" field.</summary>
     public const int SearchTypeFieldNumber = 3;
+
     private global::Norvivio.Bl.Domain.SearchQuery.Types.SearchType searchType_ = global::Norvivio.Bl.Domain.SearchQuery.Types.SearchType.Substring;
+
     public global::Norvivio.Bl.Domain.SearchQuery.Types.SearchType SearchType {
       get { return searchType_; }
       set {
@@ -9528,9 +9568,12 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     /// <summary>Field number for the "decorated_name_template" field.</summary>
     public const int DecoratedNameTemplateFieldNumber = 4;
+
     private string decoratedNameTemplate_ = "";
+
     public string DecoratedNameTemplate {
       get { return decoratedNameTemplate_; }
       set {
@@ -9538,9 +9581,11 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as SearchQuery);
     }
+
 
     public bool Equals(SearchQuery other) {
       if (ReferenceEquals(other, null)) {
@@ -9556,6 +9601,7 @@ namespace Norvivio.Bl.Domain {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Query.Length != 0) hash ^= Query.GetHashCode();
@@ -9568,13 +9614,16 @@ namespace Norvivio.Bl.Domain {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Query.Length != 0) {
@@ -9595,6 +9644,7 @@ namespace Norvivio.Bl.Domain {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Query.Length != 0) {
@@ -9613,6 +9663,7 @@ namespace Norvivio.Bl.Domain {
       return size;
     }
 
+
     public void MergeFrom(SearchQuery other) {
       if (other == null) {
         return;
@@ -9630,9 +9681,11 @@ namespace Norvivio.Bl.Domain {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -9661,23 +9714,15 @@ namespace Norvivio.Bl.Domain {
         }
       }
     }
+
     /// <summary>Container for nested types declared in the SearchQuery message type.</summary>
     public static partial class Types {
-      public enum SearchField {
-        [pbr::OriginalName("DECORATED_NAME")] DecoratedName = 0,
-        [pbr::OriginalName("DISPLAY_NAME")] DisplayName = 1,
-        [pbr::OriginalName("DISPLAY_ID")] DisplayId = 2,
-        [pbr::OriginalName("COMMENT")] Comment = 3,
-        [pbr::OriginalName("ACCESS_POINT")] AccessPoint = 4,
-      }
 
       public enum SearchType {
         [pbr::OriginalName("SUBSTRING")] Substring = 0,
         [pbr::OriginalName("FUZZY")] Fuzzy = 1,
       }
-
-    }
-
+}
   }
 
   public sealed partial class SearchMetaData : pb::IMessage<SearchMetaData>

@@ -33,5 +33,26 @@ namespace Norvivio.Bl.Domain
         AcfagroupArea = 9,
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFAFence")]
         Acfafence = 10,
+        /// <summary>
+        /// The names 017's access-control iterator gives the same types.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFAController", PreferredAlias = false)]
+        Controller = 2,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFALoop", PreferredAlias = false)]
+        Loop = 3,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFAReader", PreferredAlias = false)]
+        Reader = 4,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFASensor", PreferredAlias = false)]
+        Sensor = 5,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFARelay", PreferredAlias = false)]
+        Relay = 6,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFALock", PreferredAlias = false)]
+        Lock = 7,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFAArea", PreferredAlias = false)]
+        Area = 8,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFAGroupArea", PreferredAlias = false)]
+        GroupArea = 9,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ACFAFence", PreferredAlias = false)]
+        Fence = 10,
     }
 }

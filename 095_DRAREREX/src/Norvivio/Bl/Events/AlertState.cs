@@ -565,6 +565,11 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("SV_NOTICE", PreferredAlias = false)] Notice = 2,
                 [pbr::OriginalName("SV_WARNING", PreferredAlias = false)] Warning = 3,
                 [pbr::OriginalName("SV_ALARM", PreferredAlias = false)] Alert = 4,
+                // Names the alert texts give the classes whose comment the alert may require: a confirmed
+                // alarm, a suspicious situation (warning), a false alarm.
+                [pbr::OriginalName("SV_ALARM", PreferredAlias = false)] Confirmed = 4,
+                [pbr::OriginalName("SV_WARNING", PreferredAlias = false)] Alarm = 3,
+                [pbr::OriginalName("SV_FALSE", PreferredAlias = false)] FalseAlarm = 1,
             }
 
             public enum EState

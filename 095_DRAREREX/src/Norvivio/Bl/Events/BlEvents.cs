@@ -23,6 +23,9 @@ namespace Norvivio.Bl.Events {
     [pbr::OriginalName("AP_MEDIUM")] ApMedium = 3,
     [pbr::OriginalName("AP_HIGH")] ApHigh = 4,
     [pbr::OriginalName("AP_MAXIMUM")] ApMaximum = 5,
+    // Names the alert texts and tooltips give "no priority".
+    [pbr::OriginalName("ALERT_PRIORITY_UNSPECIFIED", PreferredAlias = false)] Unspecified = 0,
+    [pbr::OriginalName("ALERT_PRIORITY_UNSPECIFIED", PreferredAlias = false)] EAlertPriority_Undefined = 0,
   }
 
   /// <summary>
@@ -127,6 +130,11 @@ namespace Norvivio.Bl.Events {
     /// object should be running, but license failed
     /// </summary>
     [pbr::OriginalName("S_LicenseFailed")] SLicenseFailed = 9,
+    /// <summary>
+    /// The names 017's recognizer proxy gives a running service: started, or changed while running.
+    /// </summary>
+    [pbr::OriginalName("S_Started", PreferredAlias = false)] Started = 1,
+    [pbr::OriginalName("S_Changed", PreferredAlias = false)] Modified = 8,
   }
 
   #endregion

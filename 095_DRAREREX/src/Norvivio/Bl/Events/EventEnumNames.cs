@@ -132,4 +132,17 @@ namespace Norvivio.Bl.Events
       }
     }
   }
+
+  public sealed partial class StateControlStateChangeEvent
+  {
+    public static partial class Types
+    {
+      public enum SCSwitch {
+        [pbr::OriginalName("ON")] On = 0,
+        [pbr::OriginalName("OFF")] Off = 1,
+        [pbr::OriginalName("ON", PreferredAlias = false)] Switch1 = 0,
+        [pbr::OriginalName("OFF", PreferredAlias = false)] Switch2 = 1,
+      }
+    }
+  }
 }

@@ -10040,11 +10040,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the StateControlStateChangeEvent message type.</summary>
     public static partial class Types {
-      public enum SCSwitch {
-        [pbr::OriginalName("ON")] On = 0,
-        [pbr::OriginalName("OFF")] Off = 1,
-      }
-
       public enum EMediaImplementor {
         [pbr::OriginalName("Storage")] Storage = 0,
         [pbr::OriginalName("VoiceNotifier")] VoiceNotifier = 1,
@@ -10059,22 +10054,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<CommonDeviceChangedEvent> _parser = new pb::MessageParser<CommonDeviceChangedEvent>(() => new CommonDeviceChangedEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<CommonDeviceChangedEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[14]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public CommonDeviceChangedEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public CommonDeviceChangedEvent(CommonDeviceChangedEvent other) : this() {
       id_ = other.id_;
@@ -10082,13 +10084,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public CommonDeviceChangedEvent Clone() {
       return new CommonDeviceChangedEvent(this);
     }
 
+
     /// <summary>Field number for the "id" field.</summary>
     public const int IdFieldNumber = 1;
+
     private string id_ = "";
+
     public string Id {
       get { return id_; }
       set {
@@ -10096,9 +10102,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "action" field.</summary>
     public const int ActionFieldNumber = 2;
+
     private global::Norvivio.Bl.Events.CommonDeviceChangedEvent.Types.ChangeAction action_ = global::Norvivio.Bl.Events.CommonDeviceChangedEvent.Types.ChangeAction.Unspecified;
+
     public global::Norvivio.Bl.Events.CommonDeviceChangedEvent.Types.ChangeAction Action {
       get { return action_; }
       set {
@@ -10106,9 +10115,11 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as CommonDeviceChangedEvent);
     }
+
 
     public bool Equals(CommonDeviceChangedEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -10122,6 +10133,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Id.Length != 0) hash ^= Id.GetHashCode();
@@ -10132,13 +10144,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Id.Length != 0) {
@@ -10154,6 +10169,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Id.Length != 0) {
@@ -10168,6 +10184,7 @@ namespace Norvivio.Bl.Events {
       return size;
     }
 
+
     public void MergeFrom(CommonDeviceChangedEvent other) {
       if (other == null) {
         return;
@@ -10181,9 +10198,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -10203,11 +10222,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the CommonDeviceChangedEvent message type.</summary>
-    public static partial class Types {
-
-    }
-
   }
 
   public sealed partial class CameraChangedEvent : pb::IMessage<CameraChangedEvent>
@@ -10375,22 +10389,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<AcfaComponentChangedEvent> _parser = new pb::MessageParser<AcfaComponentChangedEvent>(() => new AcfaComponentChangedEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<AcfaComponentChangedEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[16]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public AcfaComponentChangedEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public AcfaComponentChangedEvent(AcfaComponentChangedEvent other) : this() {
       id_ = other.id_;
@@ -10398,13 +10419,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public AcfaComponentChangedEvent Clone() {
       return new AcfaComponentChangedEvent(this);
     }
 
+
     /// <summary>Field number for the "id" field.</summary>
     public const int IdFieldNumber = 1;
+
     private string id_ = "";
+
     public string Id {
       get { return id_; }
       set {
@@ -10412,9 +10437,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "action" field.</summary>
     public const int ActionFieldNumber = 2;
+
     private global::Norvivio.Bl.Events.AcfaComponentChangedEvent.Types.ChangeAction action_ = global::Norvivio.Bl.Events.AcfaComponentChangedEvent.Types.ChangeAction.Unspecified;
+
     public global::Norvivio.Bl.Events.AcfaComponentChangedEvent.Types.ChangeAction Action {
       get { return action_; }
       set {
@@ -10422,9 +10450,11 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as AcfaComponentChangedEvent);
     }
+
 
     public bool Equals(AcfaComponentChangedEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -10438,6 +10468,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Id.Length != 0) hash ^= Id.GetHashCode();
@@ -10448,13 +10479,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Id.Length != 0) {
@@ -10470,6 +10504,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Id.Length != 0) {
@@ -10484,6 +10519,7 @@ namespace Norvivio.Bl.Events {
       return size;
     }
 
+
     public void MergeFrom(AcfaComponentChangedEvent other) {
       if (other == null) {
         return;
@@ -10497,9 +10533,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -10519,11 +10557,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the AcfaComponentChangedEvent message type.</summary>
-    public static partial class Types {
-
-    }
-
   }
 
   public sealed partial class ComponentChangedEvent : pb::IMessage<ComponentChangedEvent>
@@ -11369,22 +11402,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<IpDeviceStateChangedEvent> _parser = new pb::MessageParser<IpDeviceStateChangedEvent>(() => new IpDeviceStateChangedEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<IpDeviceStateChangedEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[22]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public IpDeviceStateChangedEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public IpDeviceStateChangedEvent(IpDeviceStateChangedEvent other) : this() {
       objectIdDeprecated_ = other.objectIdDeprecated_;
@@ -11398,13 +11438,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public IpDeviceStateChangedEvent Clone() {
       return new IpDeviceStateChangedEvent(this);
     }
 
+
     /// <summary>Field number for the "object_id_deprecated" field.</summary>
     public const int ObjectIdDeprecatedFieldNumber = 1;
+
     private string objectIdDeprecated_ = "";
+
     public string ObjectIdDeprecated {
       get { return objectIdDeprecated_; }
       set {
@@ -11412,9 +11456,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "timestamp" field.</summary>
     public const int TimestampFieldNumber = 2;
+
     private string timestamp_ = "";
+
     public string Timestamp {
       get { return timestamp_; }
       set {
@@ -11422,9 +11469,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "state" field.</summary>
     public const int StateFieldNumber = 3;
+
     private global::Norvivio.Bl.Events.IpDeviceStateChangedEvent.Types.State state_ = global::Norvivio.Bl.Events.IpDeviceStateChangedEvent.Types.State.IpdsConnected;
+
     public global::Norvivio.Bl.Events.IpDeviceStateChangedEvent.Types.State State {
       get { return state_; }
       set {
@@ -11432,9 +11482,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "guid" field.</summary>
     public const int GuidFieldNumber = 4;
+
     private string guid_ = "";
+
     public string Guid {
       get { return guid_; }
       set {
@@ -11442,9 +11495,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "object_id_ext" field.</summary>
     public const int ObjectIdExtFieldNumber = 5;
+
     private global::Norvivio.Bl.Events.ComponentRef objectIdExt_;
+
     public global::Norvivio.Bl.Events.ComponentRef ObjectIdExt {
       get { return objectIdExt_; }
       set {
@@ -11452,9 +11508,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "node_info" field.</summary>
     public const int NodeInfoFieldNumber = 6;
+
     private global::Norvivio.Bl.Events.NodeRef nodeInfo_;
+
     public global::Norvivio.Bl.Events.NodeRef NodeInfo {
       get { return nodeInfo_; }
       set {
@@ -11462,9 +11521,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "prev_timestamp" field.</summary>
     public const int PrevTimestampFieldNumber = 7;
+
     private string prevTimestamp_ = "";
+
     public string PrevTimestamp {
       get { return prevTimestamp_; }
       set {
@@ -11472,9 +11534,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "extra" field.</summary>
     public const int ExtraFieldNumber = 8;
+
     private global::Norvivio.Bl.Events.IpDeviceStateChangedEvent.Types.ExtraFlag extra_ = global::Norvivio.Bl.Events.IpDeviceStateChangedEvent.Types.ExtraFlag.EfNone;
+
     public global::Norvivio.Bl.Events.IpDeviceStateChangedEvent.Types.ExtraFlag Extra {
       get { return extra_; }
       set {
@@ -11482,9 +11547,11 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as IpDeviceStateChangedEvent);
     }
+
 
     public bool Equals(IpDeviceStateChangedEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -11504,6 +11571,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (ObjectIdDeprecated.Length != 0) hash ^= ObjectIdDeprecated.GetHashCode();
@@ -11520,13 +11588,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (ObjectIdDeprecated.Length != 0) {
@@ -11566,6 +11637,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (ObjectIdDeprecated.Length != 0) {
@@ -11597,6 +11669,7 @@ namespace Norvivio.Bl.Events {
       }
       return size;
     }
+
 
     public void MergeFrom(IpDeviceStateChangedEvent other) {
       if (other == null) {
@@ -11635,9 +11708,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -11687,6 +11762,7 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
+
     /// <summary>Container for nested types declared in the IpDeviceStateChangedEvent message type.</summary>
     public static partial class Types {
       public enum ExtraFlag {
@@ -11694,10 +11770,7 @@ namespace Norvivio.Bl.Events {
         [pbr::OriginalName("EF_ON_START")] EfOnStart = 1,
         [pbr::OriginalName("EF_ON_STOP")] EfOnStop = 2,
       }
-
-
-    }
-
+}
   }
 
   public sealed partial class MacroEvent : pb::IMessage<MacroEvent>
@@ -12408,22 +12481,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<CameraArmStateEvent> _parser = new pb::MessageParser<CameraArmStateEvent>(() => new CameraArmStateEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<CameraArmStateEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[25]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public CameraArmStateEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public CameraArmStateEvent(CameraArmStateEvent other) : this() {
       guid_ = other.guid_;
@@ -12435,13 +12515,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public CameraArmStateEvent Clone() {
       return new CameraArmStateEvent(this);
     }
 
+
     /// <summary>Field number for the "guid" field.</summary>
     public const int GuidFieldNumber = 1;
+
     private string guid_ = "";
+
     public string Guid {
       get { return guid_; }
       set {
@@ -12449,9 +12533,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "timestamp" field.</summary>
     public const int TimestampFieldNumber = 2;
+
     private string timestamp_ = "";
+
     public string Timestamp {
       get { return timestamp_; }
       set {
@@ -12459,9 +12546,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "state" field.</summary>
     public const int StateFieldNumber = 3;
+
     private global::Norvivio.Bl.Events.CameraArmStateEvent.Types.ECameraArmState state_ = global::Norvivio.Bl.Events.CameraArmStateEvent.Types.ECameraArmState.CsDisarm;
+
     public global::Norvivio.Bl.Events.CameraArmStateEvent.Types.ECameraArmState State {
       get { return state_; }
       set {
@@ -12469,9 +12559,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "initiator" field.</summary>
     public const int InitiatorFieldNumber = 4;
+
     private string initiator_ = "";
+
     public string Initiator {
       get { return initiator_; }
       set {
@@ -12479,9 +12572,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "node_info" field.</summary>
     public const int NodeInfoFieldNumber = 5;
+
     private global::Norvivio.Bl.Events.NodeRef nodeInfo_;
+
     public global::Norvivio.Bl.Events.NodeRef NodeInfo {
       get { return nodeInfo_; }
       set {
@@ -12489,9 +12585,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "camera" field.</summary>
     public const int CameraFieldNumber = 6;
+
     private global::Norvivio.Bl.Events.ComponentRef camera_;
+
     public global::Norvivio.Bl.Events.ComponentRef Camera {
       get { return camera_; }
       set {
@@ -12499,9 +12598,11 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as CameraArmStateEvent);
     }
+
 
     public bool Equals(CameraArmStateEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -12519,6 +12620,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Guid.Length != 0) hash ^= Guid.GetHashCode();
@@ -12533,13 +12635,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Guid.Length != 0) {
@@ -12571,6 +12676,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Guid.Length != 0) {
@@ -12596,6 +12702,7 @@ namespace Norvivio.Bl.Events {
       }
       return size;
     }
+
 
     public void MergeFrom(CameraArmStateEvent other) {
       if (other == null) {
@@ -12628,9 +12735,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -12672,11 +12781,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the CameraArmStateEvent message type.</summary>
-    public static partial class Types {
-
-    }
-
   }
 
   public sealed partial class CounterEvent : pb::IMessage<CounterEvent>
@@ -13534,22 +13638,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<PTZEvent> _parser = new pb::MessageParser<PTZEvent>(() => new PTZEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<PTZEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[30]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public PTZEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public PTZEvent(PTZEvent other) : this() {
       guid_ = other.guid_;
@@ -13562,13 +13673,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public PTZEvent Clone() {
       return new PTZEvent(this);
     }
 
+
     /// <summary>Field number for the "guid" field.</summary>
     public const int GuidFieldNumber = 1;
+
     private string guid_ = "";
+
     public string Guid {
       get { return guid_; }
       set {
@@ -13576,9 +13691,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "timestamp" field.</summary>
     public const int TimestampFieldNumber = 2;
+
     private string timestamp_ = "";
+
     public string Timestamp {
       get { return timestamp_; }
       set {
@@ -13586,9 +13704,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "node_info" field.</summary>
     public const int NodeInfoFieldNumber = 3;
+
     private global::Norvivio.Bl.Events.NodeRef nodeInfo_;
+
     public global::Norvivio.Bl.Events.NodeRef NodeInfo {
       get { return nodeInfo_; }
       set {
@@ -13596,9 +13717,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "camera" field.</summary>
     public const int CameraFieldNumber = 11;
+
     private global::Norvivio.Bl.Events.ComponentRef camera_;
+
     public global::Norvivio.Bl.Events.ComponentRef Camera {
       get { return camera_; }
       set {
@@ -13606,9 +13730,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "telemetry" field.</summary>
     public const int TelemetryFieldNumber = 12;
+
     private global::Norvivio.Bl.Events.ComponentRef telemetry_;
+
     public global::Norvivio.Bl.Events.ComponentRef Telemetry {
       get { return telemetry_; }
       set {
@@ -13616,9 +13743,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "reason" field.</summary>
     public const int ReasonFieldNumber = 21;
+
     private global::Norvivio.Bl.Events.PTZEvent.Types.Reason reason_ = global::Norvivio.Bl.Events.PTZEvent.Types.Reason.PerEnteredPreset;
+
     public global::Norvivio.Bl.Events.PTZEvent.Types.Reason Reason {
       get { return reason_; }
       set {
@@ -13626,9 +13756,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "preset" field.</summary>
     public const int PresetFieldNumber = 22;
+
     private int preset_;
+
     public int Preset {
       get { return preset_; }
       set {
@@ -13636,9 +13769,11 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as PTZEvent);
     }
+
 
     public bool Equals(PTZEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -13657,6 +13792,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Guid.Length != 0) hash ^= Guid.GetHashCode();
@@ -13672,13 +13808,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Guid.Length != 0) {
@@ -13714,6 +13853,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Guid.Length != 0) {
@@ -13742,6 +13882,7 @@ namespace Norvivio.Bl.Events {
       }
       return size;
     }
+
 
     public void MergeFrom(PTZEvent other) {
       if (other == null) {
@@ -13780,9 +13921,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -13831,11 +13974,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the PTZEvent message type.</summary>
-    public static partial class Types {
-
-    }
-
   }
 
   public sealed partial class Bookmark : pb::IMessage<Bookmark>
@@ -15094,22 +15232,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<LayoutsChangedEvent> _parser = new pb::MessageParser<LayoutsChangedEvent>(() => new LayoutsChangedEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<LayoutsChangedEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[37]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public LayoutsChangedEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public LayoutsChangedEvent(LayoutsChangedEvent other) : this() {
       subjectId_ = other.subjectId_;
@@ -15122,13 +15267,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public LayoutsChangedEvent Clone() {
       return new LayoutsChangedEvent(this);
     }
 
+
     /// <summary>Field number for the "subject_id" field.</summary>
     public const int SubjectIdFieldNumber = 1;
+
     private string subjectId_ = "";
+
     public string SubjectId {
       get { return subjectId_; }
       set {
@@ -15136,9 +15285,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "owner_id" field.</summary>
     public const int OwnerIdFieldNumber = 7;
+
     private string ownerId_ = "";
+
     public string OwnerId {
       get { return ownerId_; }
       set {
@@ -15146,9 +15298,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "action" field.</summary>
     public const int ActionFieldNumber = 2;
+
     private global::Norvivio.Bl.Events.LayoutsChangedEvent.Types.ChangeAction action_ = global::Norvivio.Bl.Events.LayoutsChangedEvent.Types.ChangeAction.Unspecified;
+
     public global::Norvivio.Bl.Events.LayoutsChangedEvent.Types.ChangeAction Action {
       get { return action_; }
       set {
@@ -15156,9 +15311,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "layout_id" field.</summary>
     public const int LayoutIdFieldNumber = 3;
+
     private string layoutId_ = "";
+
     public string LayoutId {
       get { return layoutId_; }
       set {
@@ -15166,9 +15324,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "etag" field.</summary>
     public const int EtagFieldNumber = 4;
+
     private string etag_ = "";
+
     public string Etag {
       get { return etag_; }
       set {
@@ -15176,9 +15337,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "image_id" field.</summary>
     public const int ImageIdFieldNumber = 5;
+
     private string imageId_ = "";
+
     public string ImageId {
       get { return imageId_; }
       set {
@@ -15186,9 +15350,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "image_etag" field.</summary>
     public const int ImageEtagFieldNumber = 6;
+
     private string imageEtag_ = "";
+
     public string ImageEtag {
       get { return imageEtag_; }
       set {
@@ -15196,9 +15363,11 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as LayoutsChangedEvent);
     }
+
 
     public bool Equals(LayoutsChangedEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -15217,6 +15386,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (SubjectId.Length != 0) hash ^= SubjectId.GetHashCode();
@@ -15232,13 +15402,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (SubjectId.Length != 0) {
@@ -15274,6 +15447,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (SubjectId.Length != 0) {
@@ -15303,6 +15477,7 @@ namespace Norvivio.Bl.Events {
       return size;
     }
 
+
     public void MergeFrom(LayoutsChangedEvent other) {
       if (other == null) {
         return;
@@ -15331,9 +15506,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -15373,11 +15550,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the LayoutsChangedEvent message type.</summary>
-    public static partial class Types {
-
-    }
-
   }
 
   public sealed partial class CloudConfigurationChangedEvent : pb::IMessage<CloudConfigurationChangedEvent>
@@ -19587,22 +19759,29 @@ namespace Norvivio.Bl.Events {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<IntegrityEvent> _parser = new pb::MessageParser<IntegrityEvent>(() => new IntegrityEvent());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<IntegrityEvent> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Events.EventsReflection.Descriptor.MessageTypes[53]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public IntegrityEvent() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public IntegrityEvent(IntegrityEvent other) : this() {
       guid_ = other.guid_;
@@ -19613,13 +19792,17 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
+
     public IntegrityEvent Clone() {
       return new IntegrityEvent(this);
     }
 
+
     /// <summary>Field number for the "guid" field.</summary>
     public const int GuidFieldNumber = 1;
+
     private string guid_ = "";
+
     public string Guid {
       get { return guid_; }
       set {
@@ -19627,9 +19810,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "timestamp" field.</summary>
     public const int TimestampFieldNumber = 2;
+
     private string timestamp_ = "";
+
     public string Timestamp {
       get { return timestamp_; }
       set {
@@ -19637,9 +19823,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "state" field.</summary>
     public const int StateFieldNumber = 3;
+
     private global::Norvivio.Bl.Events.IntegrityEvent.Types.EState state_ = global::Norvivio.Bl.Events.IntegrityEvent.Types.EState.SiUnknown;
+
     public global::Norvivio.Bl.Events.IntegrityEvent.Types.EState State {
       get { return state_; }
       set {
@@ -19647,9 +19836,12 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "node_info" field.</summary>
     public const int NodeInfoFieldNumber = 4;
+
     private global::Norvivio.Bl.Events.NodeRef nodeInfo_;
+
     public global::Norvivio.Bl.Events.NodeRef NodeInfo {
       get { return nodeInfo_; }
       set {
@@ -19657,18 +19849,24 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     /// <summary>Field number for the "manifests" field.</summary>
     public const int ManifestsFieldNumber = 5;
+
     private static readonly pb::FieldCodec<global::Norvivio.Bl.Events.IntegrityEvent.Types.Manifests> _repeated_manifests_codec
         = pb::FieldCodec.ForMessage(42, global::Norvivio.Bl.Events.IntegrityEvent.Types.Manifests.Parser);
+
     private readonly pbc::RepeatedField<global::Norvivio.Bl.Events.IntegrityEvent.Types.Manifests> manifests_ = new pbc::RepeatedField<global::Norvivio.Bl.Events.IntegrityEvent.Types.Manifests>();
+
     public pbc::RepeatedField<global::Norvivio.Bl.Events.IntegrityEvent.Types.Manifests> Manifests {
       get { return manifests_; }
     }
 
+
     public override bool Equals(object other) {
       return Equals(other as IntegrityEvent);
     }
+
 
     public bool Equals(IntegrityEvent other) {
       if (ReferenceEquals(other, null)) {
@@ -19685,6 +19883,7 @@ namespace Norvivio.Bl.Events {
       return Equals(_unknownFields, other._unknownFields);
     }
 
+
     public override int GetHashCode() {
       int hash = 1;
       if (Guid.Length != 0) hash ^= Guid.GetHashCode();
@@ -19698,13 +19897,16 @@ namespace Norvivio.Bl.Events {
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Guid.Length != 0) {
@@ -19729,6 +19931,7 @@ namespace Norvivio.Bl.Events {
       }
     }
 
+
     public int CalculateSize() {
       int size = 0;
       if (Guid.Length != 0) {
@@ -19749,6 +19952,7 @@ namespace Norvivio.Bl.Events {
       }
       return size;
     }
+
 
     public void MergeFrom(IntegrityEvent other) {
       if (other == null) {
@@ -19773,9 +19977,11 @@ namespace Norvivio.Bl.Events {
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
+
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -19810,6 +20016,7 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
+
     /// <summary>Container for nested types declared in the IntegrityEvent message type.</summary>
     public static partial class Types {
 
@@ -19820,6 +20027,7 @@ namespace Norvivio.Bl.Events {
         [pbr::OriginalName("SI_MANIFEST_ERROR")] SiManifestError = 3,
         [pbr::OriginalName("SI_MANIFEST_TRUSTED")] SiManifestTrusted = 4,
       }
+
 
       public sealed partial class FileError : pb::IMessage<FileError>
           , pb::IBufferMessage
@@ -19971,6 +20179,7 @@ namespace Norvivio.Bl.Events {
         }
 
       }
+
 
       public sealed partial class Manifests : pb::IMessage<Manifests>
           , pb::IBufferMessage
@@ -20168,9 +20377,7 @@ namespace Norvivio.Bl.Events {
         }
 
       }
-
-    }
-
+}
   }
 
   public sealed partial class HidEvent : pb::IMessage<HidEvent>

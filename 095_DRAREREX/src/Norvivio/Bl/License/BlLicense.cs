@@ -49,6 +49,10 @@ namespace Norvivio.Bl.License {
     [pbr::OriginalName("LS_DemoExpired")] LsDemoExpired = 7,
     [pbr::OriginalName("LS_DemoActive")] LsDemoActive = 8,
     [pbr::OriginalName("LS_Unavailable")] LsUnavailable = 9,
+    /// <summary>
+    /// The name 017's licence reads as the service being unavailable (License.IsUnavailable).
+    /// </summary>
+    [pbr::OriginalName("LS_Unavailable", PreferredAlias = false)] Error = 9,
   }
 
   #endregion

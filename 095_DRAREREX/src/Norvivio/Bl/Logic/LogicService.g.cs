@@ -18,27 +18,37 @@ namespace Norvivio.Bl.Logic {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CiVheHhvbnNvZnQvYmwvbG9naWMvTG9naWNTZXJ2aWNlLnByb3RvEhJheHhv",
-            "bnNvZnQuYmwubG9naWMiHwodQmF0Y2hCZWdpbkFsZXJ0c1Jldmlld1JlcXVl",
-            "c3QiIAoeQmF0Y2hCZWdpbkFsZXJ0c1Jldmlld1Jlc3BvbnNlIiAKHkJhdGNo",
-            "Q2FuY2VsQWxlcnRzUmV2aWV3UmVxdWVzdCIhCh9CYXRjaENhbmNlbEFsZXJ0",
-            "c1Jldmlld1Jlc3BvbnNlIiIKIEJhdGNoQ29tcGxldGVBbGVydHNSZXZpZXdS",
-            "ZXF1ZXN0IiMKIUJhdGNoQ29tcGxldGVBbGVydHNSZXZpZXdSZXNwb25zZSIi",
-            "CiBCYXRjaENvbnRpbnVlQWxlcnRzUmV3aWV3UmVxdWVzdCIjCiFCYXRjaENv",
-            "bnRpbnVlQWxlcnRzUmV3aWV3UmVzcG9uc2UiHAoaQmF0Y2hFc2NhbGF0ZUFs",
-            "ZXJ0c1JlcXVlc3QiHQobQmF0Y2hFc2NhbGF0ZUFsZXJ0c1Jlc3BvbnNlIiAK",
-            "HkJhdGNoRmlsdGVyQWN0aXZlQWxlcnRzUmVxdWVzdCIhCh9CYXRjaEZpbHRl",
-            "ckFjdGl2ZUFsZXJ0c1Jlc3BvbnNlIh0KG0JhdGNoR2V0QWN0aXZlQWxlcnRz",
-            "UmVxdWVzdCIeChxCYXRjaEdldEFjdGl2ZUFsZXJ0c1Jlc3BvbnNlIh0KB1Rh",
-            "Z0xpc3QSEgoEdGFncxgBIAMoCVIEdGFncyJIChVDb3VudGVyR3JvdXBFeHRl",
-            "bnNpb24SLwoEdGFncxgBIAMoCzIbLmF4eG9uc29mdC5ibC5sb2dpYy5UYWdM",
-            "aXN0UgR0YWdzIqABChBDb3VudGVyRXh0ZW5zaW9uEkEKBW1hY3JvGAogASgL",
-            "MikuYXh4b25zb2Z0LmJsLmxvZ2ljLkNvdW50ZXJNYWNyb0V4dGVuc2lvbkgA",
-            "UgVtYWNybxJBCgVncm91cBgLIAEoCzIpLmF4eG9uc29mdC5ibC5sb2dpYy5D",
-            "b3VudGVyR3JvdXBFeHRlbnNpb25IAFIFZ3JvdXBCBgoEdHlwZSIyChVDb3Vu",
-            "dGVyTWFjcm9FeHRlbnNpb24SGQoIbWFjcm9faWQYASABKAlSB21hY3JvSWRi",
-            "BnByb3RvMw=="));
+            "bnNvZnQuYmwubG9naWMaHmF4eG9uc29mdC9ibC9sb2dpYy9NYWNyby5wcm90",
+            "byIfCh1CYXRjaEJlZ2luQWxlcnRzUmV2aWV3UmVxdWVzdCIgCh5CYXRjaEJl",
+            "Z2luQWxlcnRzUmV2aWV3UmVzcG9uc2UiIAoeQmF0Y2hDYW5jZWxBbGVydHNS",
+            "ZXZpZXdSZXF1ZXN0IiEKH0JhdGNoQ2FuY2VsQWxlcnRzUmV2aWV3UmVzcG9u",
+            "c2UiIgogQmF0Y2hDb21wbGV0ZUFsZXJ0c1Jldmlld1JlcXVlc3QiIwohQmF0",
+            "Y2hDb21wbGV0ZUFsZXJ0c1Jldmlld1Jlc3BvbnNlIiIKIEJhdGNoQ29udGlu",
+            "dWVBbGVydHNSZXdpZXdSZXF1ZXN0IiMKIUJhdGNoQ29udGludWVBbGVydHNS",
+            "ZXdpZXdSZXNwb25zZSIcChpCYXRjaEVzY2FsYXRlQWxlcnRzUmVxdWVzdCId",
+            "ChtCYXRjaEVzY2FsYXRlQWxlcnRzUmVzcG9uc2UiIAoeQmF0Y2hGaWx0ZXJB",
+            "Y3RpdmVBbGVydHNSZXF1ZXN0IiEKH0JhdGNoRmlsdGVyQWN0aXZlQWxlcnRz",
+            "UmVzcG9uc2UiHQobQmF0Y2hHZXRBY3RpdmVBbGVydHNSZXF1ZXN0Ih4KHEJh",
+            "dGNoR2V0QWN0aXZlQWxlcnRzUmVzcG9uc2UiHQoHVGFnTGlzdBISCgR0YWdz",
+            "GAEgAygJUgR0YWdzIkgKFUNvdW50ZXJHcm91cEV4dGVuc2lvbhIvCgR0YWdz",
+            "GAEgAygLMhsuYXh4b25zb2Z0LmJsLmxvZ2ljLlRhZ0xpc3RSBHRhZ3MioAEK",
+            "EENvdW50ZXJFeHRlbnNpb24SQQoFbWFjcm8YCiABKAsyKS5heHhvbnNvZnQu",
+            "YmwubG9naWMuQ291bnRlck1hY3JvRXh0ZW5zaW9uSABSBW1hY3JvEkEKBWdy",
+            "b3VwGAsgASgLMikuYXh4b25zb2Z0LmJsLmxvZ2ljLkNvdW50ZXJHcm91cEV4",
+            "dGVuc2lvbkgAUgVncm91cEIGCgR0eXBlIjIKFUNvdW50ZXJNYWNyb0V4dGVu",
+            "c2lvbhIZCghtYWNyb19pZBgBIAEoCVIHbWFjcm9JZCK1AQoRTGlzdE1hY3Jv",
+            "c1JlcXVlc3QSQwoEdmlldxgBIAEoDjIvLmF4eG9uc29mdC5ibC5sb2dpYy5M",
+            "aXN0TWFjcm9zUmVxdWVzdC5FVmlld01vZGVSBHZpZXcSGwoJcGFnZV9zaXpl",
+            "GAIgASgFUghwYWdlU2l6ZRIdCgpwYWdlX3Rva2VuGAMgASgJUglwYWdlVG9r",
+            "ZW4iHwoJRVZpZXdNb2RlEggKBE5BTUUQABIICgRGVUxMEAEicwoSTGlzdE1h",
+            "Y3Jvc1Jlc3BvbnNlEjUKBWl0ZW1zGAEgAygLMh8uYXh4b25zb2Z0LmJsLmxv",
+            "Z2ljLk1hY3JvQ29uZmlnUgVpdGVtcxImCg9uZXh0X3BhZ2VfdG9rZW4YAiAB",
+            "KAlSDW5leHRQYWdlVG9rZW4ybwoMTG9naWNTZXJ2aWNlEl8KDExpc3RNYWNy",
+            "b3NWMhIlLmF4eG9uc29mdC5ibC5sb2dpYy5MaXN0TWFjcm9zUmVxdWVzdBom",
+            "LmF4eG9uc29mdC5ibC5sb2dpYy5MaXN0TWFjcm9zUmVzcG9uc2UwAWIGcHJv",
+            "dG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { },
+          new pbr::FileDescriptor[] { global::Norvivio.Bl.Logic.MacroReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchBeginAlertsReviewRequest), global::Norvivio.Bl.Logic.BatchBeginAlertsReviewRequest.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchBeginAlertsReviewResponse), global::Norvivio.Bl.Logic.BatchBeginAlertsReviewResponse.Parser, null, null, null, null, null),
@@ -57,7 +67,9 @@ namespace Norvivio.Bl.Logic {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.TagList), global::Norvivio.Bl.Logic.TagList.Parser, new[]{ "Tags" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterGroupExtension), global::Norvivio.Bl.Logic.CounterGroupExtension.Parser, new[]{ "Tags" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterExtension), global::Norvivio.Bl.Logic.CounterExtension.Parser, new[]{ "Macro", "Group" }, new[]{ "Type" }, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterMacroExtension), global::Norvivio.Bl.Logic.CounterMacroExtension.Parser, new[]{ "MacroId" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterMacroExtension), global::Norvivio.Bl.Logic.CounterMacroExtension.Parser, new[]{ "MacroId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosRequest), global::Norvivio.Bl.Logic.ListMacrosRequest.Parser, new[]{ "View", "PageSize", "PageToken" }, null, new[]{ typeof(global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode) }, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosResponse), global::Norvivio.Bl.Logic.ListMacrosResponse.Parser, new[]{ "Items", "NextPageToken" }, null, null, null, null)
           }));
     }
 
@@ -1537,6 +1549,335 @@ namespace Norvivio.Bl.Logic {
             break;
           case 10: {
             MacroId = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ListMacrosRequest : pb::IMessage<ListMacrosRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ListMacrosRequest> _parser = new pb::MessageParser<ListMacrosRequest>(() => new ListMacrosRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ListMacrosRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[18]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ListMacrosRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ListMacrosRequest(ListMacrosRequest other) : this() {
+      view_ = other.view_;
+      pageSize_ = other.pageSize_;
+      pageToken_ = other.pageToken_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ListMacrosRequest Clone() {
+      return new ListMacrosRequest(this);
+    }
+
+    /// <summary>Field number for the "view" field.</summary>
+    public const int ViewFieldNumber = 1;
+    private global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode view_ = global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode.Name;
+    public global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode View {
+      get { return view_; }
+      set {
+        view_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "page_size" field.</summary>
+    public const int PageSizeFieldNumber = 2;
+    private int pageSize_;
+    public int PageSize {
+      get { return pageSize_; }
+      set {
+        pageSize_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "page_token" field.</summary>
+    public const int PageTokenFieldNumber = 3;
+    private string pageToken_ = "";
+    public string PageToken {
+      get { return pageToken_; }
+      set {
+        pageToken_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ListMacrosRequest);
+    }
+
+    public bool Equals(ListMacrosRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (View != other.View) return false;
+      if (PageSize != other.PageSize) return false;
+      if (PageToken != other.PageToken) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (View != global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode.Name) hash ^= View.GetHashCode();
+      if (PageSize != 0) hash ^= PageSize.GetHashCode();
+      if (PageToken.Length != 0) hash ^= PageToken.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (View != global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode.Name) {
+        output.WriteRawTag(8);
+        output.WriteEnum((int) View);
+      }
+      if (PageSize != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(PageSize);
+      }
+      if (PageToken.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(PageToken);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (View != global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode.Name) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) View);
+      }
+      if (PageSize != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(PageSize);
+      }
+      if (PageToken.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(PageToken);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ListMacrosRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.View != global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode.Name) {
+        View = other.View;
+      }
+      if (other.PageSize != 0) {
+        PageSize = other.PageSize;
+      }
+      if (other.PageToken.Length != 0) {
+        PageToken = other.PageToken;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            View = (global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode) input.ReadEnum();
+            break;
+          }
+          case 16: {
+            PageSize = input.ReadInt32();
+            break;
+          }
+          case 26: {
+            PageToken = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+    /// <summary>Container for nested types declared in the ListMacrosRequest message type.</summary>
+    public static partial class Types {
+      public enum EViewMode {
+        [pbr::OriginalName("NAME")] Name = 0,
+        [pbr::OriginalName("FULL")] Full = 1,
+      }
+
+    }
+
+  }
+
+  public sealed partial class ListMacrosResponse : pb::IMessage<ListMacrosResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ListMacrosResponse> _parser = new pb::MessageParser<ListMacrosResponse>(() => new ListMacrosResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ListMacrosResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[19]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ListMacrosResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ListMacrosResponse(ListMacrosResponse other) : this() {
+      items_ = other.items_.Clone();
+      nextPageToken_ = other.nextPageToken_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ListMacrosResponse Clone() {
+      return new ListMacrosResponse(this);
+    }
+
+    /// <summary>Field number for the "items" field.</summary>
+    public const int ItemsFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Logic.MacroConfig> _repeated_items_codec
+        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Logic.MacroConfig.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig> items_ = new pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig> Items {
+      get { return items_; }
+    }
+
+    /// <summary>Field number for the "next_page_token" field.</summary>
+    public const int NextPageTokenFieldNumber = 2;
+    private string nextPageToken_ = "";
+    public string NextPageToken {
+      get { return nextPageToken_; }
+      set {
+        nextPageToken_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ListMacrosResponse);
+    }
+
+    public bool Equals(ListMacrosResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!items_.Equals(other.items_)) return false;
+      if (NextPageToken != other.NextPageToken) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= items_.GetHashCode();
+      if (NextPageToken.Length != 0) hash ^= NextPageToken.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      items_.WriteTo(ref output, _repeated_items_codec);
+      if (NextPageToken.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(NextPageToken);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      size += items_.CalculateSize(_repeated_items_codec);
+      if (NextPageToken.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(NextPageToken);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ListMacrosResponse other) {
+      if (other == null) {
+        return;
+      }
+      items_.Add(other.items_);
+      if (other.NextPageToken.Length != 0) {
+        NextPageToken = other.NextPageToken;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            items_.AddEntriesFrom(ref input, _repeated_items_codec);
+            break;
+          }
+          case 18: {
+            NextPageToken = input.ReadString();
             break;
           }
         }

@@ -22,6 +22,21 @@ namespace Norvivio.Bl.Primitive
             Value = Guard.ArgumentInRangeInclusive(value, "value", 0.0, 1.0);
         }
 
+        /// <summary>
+        /// Colours are equal by hue, saturation and value, as the older struct compared them (two nulls are equal).
+        /// </summary>
+        public static bool operator ==(HsvColor lhs, HsvColor rhs)
+        {
+            if (lhs is null || rhs is null)
+                return lhs is null && rhs is null;
+            return lhs.Hue == rhs.Hue && lhs.Saturation == rhs.Saturation && lhs.Value == rhs.Value;
+        }
+
+        public static bool operator !=(HsvColor lhs, HsvColor rhs)
+        {
+            return !(lhs == rhs);
+        }
+
         public System.Drawing.Color ToColor(int alpha = 255)
         {
             RgbColor rgbColor = ToRgb();

@@ -32,6 +32,10 @@ namespace Norvivio.Bl.Realtimerecognizer
       /// numbers after 3.
       /// </summary>
       [pbr::OriginalName("ELT_Unknown")] EltUnknown = 1000,
+      /// <summary>
+      /// The name 017's recognizer proxy gives the face lists.
+      /// </summary>
+      [pbr::OriginalName("ELT_Face", PreferredAlias = false)] Faces = 1,
     }
 
     /// <summary>

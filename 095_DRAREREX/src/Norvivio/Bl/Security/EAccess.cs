@@ -38,6 +38,10 @@ namespace Norvivio.Bl.Security
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS", PreferredAlias = false)] LAYOUT_EDIT = 5,
       /// <summary>
+      ///The name a layout thumbnail checks before its caption can be edited
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS", PreferredAlias = false)] ViewLayoutNames = 5,
+      /// <summary>
       ///Экспорт
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_EXPORT")] FeatureAccessExport = 6,

@@ -9,6 +9,10 @@ namespace Norvivio.Bl.State {
     [pbr::OriginalName("PRIORITY_DEFAULT_STATE")] PriorityDefaultState = 0,
     [pbr::OriginalName("PRIORITY_DAEMON")] PriorityDaemon = 1,
     [pbr::OriginalName("PRIORITY_USER")] PriorityUser = 2,
+    /// <summary>
+    /// The name 017's relay gives the priority of a state the client (the user at it) sets.
+    /// </summary>
+    [pbr::OriginalName("PRIORITY_USER", PreferredAlias = false)] Client = 2,
   }
 
 }

@@ -823,11 +823,6 @@ namespace Norvivio.Bl.Tz {
     }
     /// <summary>Container for nested types declared in the ListTimeZonesRequest message type.</summary>
     public static partial class Types {
-      public enum EViewMode {
-        [pbr::OriginalName("VIEW_MODE_STRIPPED")] ViewModeStripped = 0,
-        [pbr::OriginalName("VIEW_MODE_FULL")] ViewModeFull = 1,
-      }
-
     }
 
   }

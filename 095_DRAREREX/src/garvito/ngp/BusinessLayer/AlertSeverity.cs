@@ -12,5 +12,7 @@ namespace garvito.ngp.BusinessLayer
         Warning,
         Alarm,
         Medium = False,
+        // The older name of the third severity, which the server now keeps unused (ASVR_RESERVED_UNUSED).
+        Simultaneous = Notice,
     }
 }

@@ -205,5 +205,18 @@ namespace garvito.ngp.BusinessLayer
         /// Creates a controller for one export session that writes to exportFilePath.
         /// </summary>
         IExportSessionController CreateExportController(Options options, string exportFilePath);
+
+        /// <summary>The camera's guarded zone with its alerts (older business-layer root).</summary>
+        IZone Zone { get; }
+
+        /// <summary>Raised for each event of the camera's detectors.</summary>
+        event EventHandler<Impl.DetectorEventArgs> DetectorEvent;
+
+        /// <summary>
+        /// Plays the camera's recordings from startingPoint in the monitor time-compressed: the objects of several
+        /// moments shown together, at most maxObjects at once.
+        /// </summary>
+        ITimeCompressorController CreateTimeCompressor(DRAREREX.BusinessLayer.Contracts.MonitorContainer.IMonitorContainer monitor,
+            DateTime startingPoint, uint maxObjects, IArchive archive);
     }
 }

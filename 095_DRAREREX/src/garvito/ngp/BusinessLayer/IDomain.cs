@@ -13,5 +13,13 @@ namespace garvito.ngp.BusinessLayer
         /// Takes the host (name, address and port of its service) into the domain.
         /// </summary>
         void AddHostToDomain(string host, string ipAddress, int port);
+
+        string Name { get; }
+
+        /// <summary>The user on whose behalf alerts are reviewed.</summary>
+        string CurrentUser { get; set; }
+
+        /// <summary>The hosts the domain's server sees: its own and those free to join it.</summary>
+        System.Collections.Generic.IEnumerable<IHostStatus> HostStatuses { get; }
     }
 }

@@ -407,7 +407,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
                         root.DomainComponentCollections.AcfaComponents.Connect().Select(_ => Unit.Default))
                     .Sample(TimeSpan.FromSeconds(10))
                     .Subscribe(
-                        _ =>
+                        unit =>
                         {
                             // The Sample(10 s) above limits rebuilds to at most one per 10
                             // seconds, however many camera or access-control changes arrive.

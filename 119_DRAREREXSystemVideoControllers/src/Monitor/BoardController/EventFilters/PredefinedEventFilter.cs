@@ -25,6 +25,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         protected const string PARAMETER_NAME_MEDIA = "media";
         protected const string PARAMETER_NAME_REVIEWER_TYPE = "reviewerType";
         protected const string PARAMETER_NAME_SEVERITY = "severity";
+        protected const string PARAMETER_NAME_TYPE = "type";
 
         private string _name;
 
@@ -32,6 +33,14 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
 
         public PredefinedEventFilter(ComponentRef subject)
             : this(EEventType.Undefined, subject)
+        {
+        }
+
+        /// <summary>
+        /// A filter of one event type from any subject.
+        /// </summary>
+        protected PredefinedEventFilter(EEventType eventType)
+            : this(eventType, new ComponentRef())
         {
         }
 

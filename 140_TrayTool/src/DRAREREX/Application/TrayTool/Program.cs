@@ -30,9 +30,9 @@ namespace DRAREREX.Application.TrayTool
 			ContextLog.Info($"TrayTool started, PID={pid}");
 			try
 			{
-				// The user SID in the name allows one instance per user, and a second instance
-				// exits without showing anything.
-				var mutex = new Mutex(true, WindowsIdentity.GetCurrent().User + @"{5D48CDCC-EF10-4618-9DB1-7F8345B4F4BA}asdasd", out  bool createdNew);
+				// The user name in the name allows one instance per user (Mono has no user SID), and
+				// a second instance exits without showing anything.
+				var mutex = new Mutex(true, Environment.UserName + @"{5D48CDCC-EF10-4618-9DB1-7F8345B4F4BA}asdasd", out  bool createdNew);
 				if (createdNew)
 				{
 					Application.EnableVisualStyles();

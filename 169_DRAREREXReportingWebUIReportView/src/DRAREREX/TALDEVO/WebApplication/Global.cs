@@ -20,6 +20,8 @@ namespace DRAREREX.TALDEVO.WebApplication
     using DRAREREX.DbUtility.Entities;
     using DRAREREX.Intellect.CommonPluginDataSource;
     using DRAREREX.Intellect.CommonPluginDataSource.Contracts;
+    using DRAREREX.Intellect.Pos;
+    using DRAREREX.Intellect.Pos.Contracts;
     using DRAREREX.Intellect.WorkTimeManagement;
     using DRAREREX.Intellect.WorkTimeManagement.Contracts;
     using DRAREREX.Localization;
@@ -129,6 +131,7 @@ namespace DRAREREX.TALDEVO.WebApplication
             container.RegisterType<IEmailSender, EmailSender>();
             container.RegisterFactory<IWorkTimeStorage>(c => new WorkTimeStorage(ConfigurationManager.ConnectionStrings["IntellectDB"].ConnectionString));
             container.RegisterFactory<IStorage>(c => new CommonReportsStorage(ConfigurationManager.ConnectionStrings["IntellectDB"].ConnectionString));
+            container.RegisterFactory<IBaseStorage>(c => new BaseStorage(ConfigurationManager.ConnectionStrings["IntellectDB"].ConnectionString));
             PluginFactory.PluginProvider = container.Resolve<IPluginProvider>();
 
             ModelMetadataProviders.Current = new PropertyTemplateMetadataProvider();

@@ -80,7 +80,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configurator
 
         public static explicit operator UnitType(string value) => new UnitType(value);
 
-        public static explicit operator string(UnitType value) => value._value ?? string.Empty;
+        public static implicit operator string(UnitType value) => value._value ?? string.Empty;
 
         public static bool operator ==(UnitType left, UnitType right) => left.Equals(right);
 

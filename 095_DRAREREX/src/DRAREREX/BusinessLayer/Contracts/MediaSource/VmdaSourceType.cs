@@ -16,6 +16,11 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         /// streaming services, a mask source by the motion-detector SDK.
         /// </summary>
         VmdAndStreamingServices = Vmda,
-        MDSDK = Mask
+        MDSDK = Mask,
+
+        /// <summary>
+        /// The name the time compressor gives the source whose object tracks are recorded (the VMDA source).
+        /// </summary>
+        Recorder = Vmda
     }
 }

@@ -12,5 +12,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Recognizer
         /// Unknown is 1000, far from the real kinds, so new kinds can take the numbers after 3.
         /// </summary>
         Unknown = 1000,
+
+        // The names 017's recognizer proxy gives the face and licence-plate lists.
+        Faces = Face,
+        Plates = Lpr,
     }
 }

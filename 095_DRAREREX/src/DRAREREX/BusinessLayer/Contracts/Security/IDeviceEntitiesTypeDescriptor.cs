@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
 
         EMicrophoneAccess DefaultMicrophoneAccess { get; set; }
 
-        ETelemetryPriority DefaultTelemetryPriority { get; set; }
+        Norvivio.Bl.Security.ETelemetryPriority DefaultTelemetryPriority { get; set; }
 
         EPluginAccess DefaultPluginAccess { get; set; }
 

@@ -66,4 +66,9 @@ public interface IDetector : IBaseComponent, IActivatedComponent, INamedComponen
   /// Gets whether detector is Privacy detector    
   /// </summary>
   bool? IsPrivacyDetectorInfo { get; }
+
+  /// <summary>
+  /// The name the user gave the detector.
+  /// </summary>
+  string DisplayName { get; }
 }

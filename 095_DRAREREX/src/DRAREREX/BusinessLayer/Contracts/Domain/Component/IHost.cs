@@ -47,4 +47,11 @@ public interface IHost : IFriendlyNamedComponent
   /// The archives of the host; new ones are made through its factory method.
   /// </summary>
   ITypedServiceProvider<IArchive> Archives { get; }
+
+  /// <summary>
+  /// The cameras and VMDA databases of the host (older business-layer root).
+  /// </summary>
+  ITypedContainer<ICamera> Cameras { get; }
+
+  ITypedContainer<IVmdaDatabase> VmdaDatabases { get; }
 }

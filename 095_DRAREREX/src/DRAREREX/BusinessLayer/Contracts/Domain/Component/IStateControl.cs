@@ -28,5 +28,11 @@ public enum StateControlSwitch
 {
   Neutral,
   On,
-  Off
+  Off,
+  // The names 017's state-control and relay classes give the same states.
+  Unknown = Neutral,
+  Switch1 = On,
+  Switch2 = Off,
+  ON = On,
+  OFF = Off
 }

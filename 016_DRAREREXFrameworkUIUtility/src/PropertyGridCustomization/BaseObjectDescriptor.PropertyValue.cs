@@ -1,0 +1,15 @@
+namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
+{
+    public abstract partial class BaseObjectDescriptor
+    {
+        /// <summary>
+        /// The value the grid holds now for the named property (edited or not); the type's default while the
+        /// property is absent.
+        /// </summary>
+        protected T GetPropertyValue<T>(PropertyName propertyName)
+        {
+            var property = FindProperty(propertyName);
+            return property != null ? (T)property.GetValue(this) : default(T);
+        }
+    }
+}

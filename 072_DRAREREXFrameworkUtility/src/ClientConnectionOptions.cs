@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DRAREREX.Framework.UI.Utility;
+
+namespace DRAREREX.Framework.Utility
+{
+	/// <summary>
+	/// The hosts the connection window offers first: one "address[:port]" a line in the file PreferredConnections of
+	/// the client's application data folder.
+	/// </summary>
+	public sealed class ClientConnectionOptions
+	{
+		private const string FILE_NAME = "PreferredConnections";
+
+		public List<ConnectionNode> PreferredConnections { get; set; } = new List<ConnectionNode>();
+
+		public void LoadSettingsFromConfig()
+		{
+			var path = Path.Combine(ConfigurationStorage.GetAppDataFolderPath(), FILE_NAME);
+			PreferredConnections = !File.Exists(path)
+				? new List<ConnectionNode>()
+				: File.ReadAllLines(path)
+					.Where(line => !string.IsNullOrWhiteSpace(line))
+					.Select(line => HostName.FromString(line.Trim()))
+					.Select(host => new ConnectionNode(host.Address, "", host.PortOrDefault, ""))
+					.ToList();
+		}
+	}
+}

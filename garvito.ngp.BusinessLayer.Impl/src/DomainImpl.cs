@@ -1,0 +1,162 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using garvito.ngp.Application;
+using garvito.ru.InfraServer;
+using omg.org.CosNaming;
+using IContainer = garvito.ngp.Application.IContainer;
+
+namespace garvito.ngp.BusinessLayer.Impl
+{
+    /// <summary>The domain of the host agent the root connects to: its hosts and their cameras.</summary>
+    internal class DomainImpl : IDomain, IDisposable
+    {
+        private readonly garvito.ru.InfraServer.Domain _domain;
+        private readonly Container<IHost> _hosts;
+        private readonly Container<ICamera> _cameras;
+
+        public DomainImpl(IContainer container)
+        {
+            HostAgent agent = (HostAgent)container.FindExternalObject("HostAgent/HostAgent");
+            _domain = agent.GetDomain();
+            Name = _domain.GetName();
+            CurrentUser = Environment.UserName;
+            _hosts = new Container<IHost>(_domain.EnumerateHostStatuses(false, true)
+                .Where(s => s.DomainName == Name)
+                .Select(s => (IHost)new HostImpl(container, this, s.HostName)));
+            _cameras = new Container<ICamera>(_hosts.SelectMany(h => h.Cameras));
+        }
+
+        public string Name { get; private set; }
+
+        public string CurrentUser { get; set; }
+
+        public ITypedServiceProvider<IHost> Hosts
+        {
+            get { return _hosts; }
+        }
+
+        public ITypedContainer<ICamera> Cameras
+        {
+            get { return _cameras; }
+        }
+
+        /// <summary>Every host the server knows of; one that belongs to no domain is free.</summary>
+        public IEnumerable<IHostStatus> HostStatuses
+        {
+            get { return _domain.EnumerateHostStatuses(false, true).Select(s => (IHostStatus)new HostStatusImpl(s.HostName, string.IsNullOrEmpty(s.DomainName))).ToList(); }
+        }
+
+        public void AddHostToDomain(string host, string ipAddress, int port)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void Dispose()
+        {
+            _hosts.Dispose();
+        }
+    }
+
+    internal class HostStatusImpl : IHostStatus
+    {
+        public HostStatusImpl(string host, bool isFree)
+        {
+            Host = host;
+            IsFree = isFree;
+        }
+
+        public string Host { get; private set; }
+
+        public bool IsFree { get; private set; }
+    }
+
+    /// <summary>Components of one kind by name, as they were when read; they are neither created nor deleted here.</summary>
+    internal class Container<T> : ITypedServiceProvider<T> where T : class, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent
+    {
+        private readonly List<T> _items;
+
+        public Container(IEnumerable<T> items)
+        {
+            _items = items.ToList();
+        }
+
+        public event CollectionChangeEventHandler CollectionChanged { add { } remove { } }
+
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public bool Exists(string name)
+        {
+            return Lookup(name) != null;
+        }
+
+        public T Lookup(string name)
+        {
+            return _items.FirstOrDefault(i => i.Name == name);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public IConfigurableFactoryMethod CreateFactoryMethod()
+        {
+            return null;
+        }
+
+        public void Create(string name, params object[] createParams)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void Delete(string name)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void Delete(T t)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void Dispose()
+        {
+            foreach (IDisposable item in _items.OfType<IDisposable>())
+            {
+                item.Dispose();
+            }
+        }
+    }
+
+    internal static class Naming
+    {
+        /// <summary>The names bound in the context at path, of the given binding type; none when there is no such context.</summary>
+        public static IEnumerable<string> List(IContainer container, string path, BindingType type)
+        {
+            NamingContext context;
+            try
+            {
+                context = (NamingContext)container.FindExternalObject(path);
+            }
+            catch (omg.org.CosNaming.NamingContext_package.NotFound)
+            {
+                return new string[0];
+            }
+            Binding[] bindings;
+            BindingIterator rest;
+            context.list(int.MaxValue, out bindings, out rest);
+            return bindings.Where(b => b.binding_type == type).Select(b => b.binding_name[0].id).ToList();
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using CommonNotification;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Services;
+using DRAREREX.Framework.Utility;
+using garvito.ngp.Application;
+using Norvivio.Bl.Events;
+using omg.org.CosNaming;
+
+namespace garvito.ngp.BusinessLayer.Impl
+{
+    /// <summary>
+    /// A host of the domain: its cameras (the contexts under hosts/&lt;node&gt;/Cameras, each with its Zone), its VMDA
+    /// databases (the objects under hosts/&lt;node&gt;/VmdaDatabases), and the events of its cameras, received from
+    /// hosts/&lt;node&gt;/Cameras/EventSupplier and handed to the camera or zone they name.
+    /// </summary>
+    internal class HostImpl : IHost, IDisposable
+    {
+        private readonly Container<ICamera> _cameras;
+        private readonly Container<IVmdaDatabase> _vmdaDatabases;
+        private readonly ActiveConsumer _events;
+
+        public HostImpl(IContainer container, DomainImpl domain, string node)
+        {
+            Name = node;
+            DomainName = domain.Name;
+            string prefix = "hosts/" + node + "/";
+            _cameras = new Container<ICamera>(Naming.List(container, prefix + "Cameras", BindingType.ncontext)
+                .Select(name => new CameraImpl(this, domain, name, (garvito.ru.NVRBL.Zone)container.FindExternalObject(prefix + "Cameras/" + name + "/Zone"))));
+            _vmdaDatabases = new Container<IVmdaDatabase>(Naming.List(container, prefix + "VmdaDatabases", BindingType.nobject)
+                .Select(name => new VmdaDatabaseImpl(name)));
+            if (Naming.List(container, prefix + "Cameras", BindingType.nobject).Contains("EventSupplier"))
+            {
+                _events = new ActiveConsumer();
+                _events.Receive += onReceive;
+                _events.Run(container, prefix + "Cameras/EventSupplier");
+            }
+        }
+
+        private void onReceive(object sender, object[] events)
+        {
+            foreach (object e in events)
+            {
+                if (e is garvito.ru.MMSS.DetectorEvent)
+                {
+                    garvito.ru.MMSS.DetectorEvent detectorEvent = (garvito.ru.MMSS.DetectorEvent)e;
+                    CameraImpl camera = (CameraImpl)_cameras.Lookup(detectorEvent.OriginId);
+                    if (camera != null)
+                        camera.OnDetectorEvent(detectorEvent);
+                }
+                else if (e is garvito.ru.ORM.AlertFull)
+                {
+                    garvito.ru.ORM.AlertFull alert = (garvito.ru.ORM.AlertFull)e;
+                    CameraImpl camera = (CameraImpl)_cameras.Lookup(alert.Detector.ObjectId);
+                    if (camera != null)
+                        ((ZoneImpl)camera.Zone).OnAlert(alert);
+                }
+            }
+        }
+
+        public string Name { get; private set; }
+
+        public string DisplayName
+        {
+            get { return Name; }
+        }
+
+        public DisplayId DisplayId
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public string DisplayIdWithName
+        {
+            get { return Name; }
+        }
+
+        public string DomainName { get; private set; }
+
+        public ITypedContainer<ICamera> Cameras
+        {
+            get { return _cameras; }
+        }
+
+        public ITypedContainer<IVmdaDatabase> VmdaDatabases
+        {
+            get { return _vmdaDatabases; }
+        }
+
+        public bool IsComponentOwner(string accessPoint)
+        {
+            return accessPoint.StartsWith("hosts/" + Name + "/");
+        }
+
+        public HostStatus HostStatus
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
+
+        public INodeRemoteFileSystem RemoteFileSystem
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public PlatformInfo PlatformInfo
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
+
+        public TimeSpan TimeZone
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<IArchive> Archives
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public void Dispose()
+        {
+            if (_events != null)
+                _events.Dispose();
+        }
+    }
+
+    internal class VmdaDatabaseImpl : IVmdaDatabase
+    {
+        public VmdaDatabaseImpl(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}

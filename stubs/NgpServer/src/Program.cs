@@ -1,0 +1,110 @@
+// Stand-in for the video-management server that the desktop client logs in to (a host these machines lack): serves the
+// gRPC services of the client's calls over TLS on 127.0.0.1, with a certificate it makes at start, and answers the
+// cluster discovery (HTTP GET /cluster/nodes) with its one node.
+// mono NgpServer.exe [port [http-port [seed folder [certificate folder]]]]
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Grpc.Core;
+using Grpc.Core.Interceptors;
+using Grpc.Health.V1;
+using Grpc.HealthCheck;
+using Newtonsoft.Json;
+
+namespace NgpServer
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            var folder = AppDomain.CurrentDomain.BaseDirectory;
+            int port = args.Length > 0 ? int.Parse(args[0]) : 20109;
+            int httpPort = args.Length > 1 ? int.Parse(args[1]) : 20110;
+            var server = Start(port, httpPort, args.Length > 2 ? args[2] : Path.Combine(folder, "seed"), args.Length > 3 ? args[3] : folder);
+            Console.WriteLine($"Serving gRPC on 127.0.0.1:{server.Port}, cluster discovery on http://127.0.0.1:{httpPort}/cluster/nodes");
+            Console.WriteLine("Root certificate: " + server.CertificatePath);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>Starts the servers (gRPC port 0: any free one); the certificate and key go into certificateFolder.</summary>
+        public static Running Start(int port, int httpPort, string seedFolder, string certificateFolder)
+        {
+            var state = new State(seedFolder);
+            var (certificate, key) = Certificate.Make(certificateFolder);
+            var health = new HealthServiceImpl();
+            health.SetStatus(string.Empty, HealthCheckResponse.Types.ServingStatus.Serving);
+            var sessions = new SessionInterceptor(state);
+            var server = new Server
+            {
+                Services =
+                {
+                    Health.BindService(health),
+                    Norvivio.Bl.Auth.AuthenticationService.BindService(new AuthenticationServiceImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Security.SecurityService.BindService(new SecurityServiceImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Domain.DomainService.BindService(new DomainServiceImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Domain.NgpNodeService.BindService(new NgpNodeServiceImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Layout.LayoutManager.BindService(new LayoutManagerImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Events.DomainNotifier.BindService(new DomainNotifierImpl()).Intercept(sessions),
+                    Norvivio.Bl.Logic.LogicService.BindService(new LogicServiceImpl()).Intercept(sessions),
+                    Norvivio.Bl.License.LicenseService.BindService(new LicenseServiceImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Config.SharedKVStorageService.BindService(new SharedKVStorageImpl()).Intercept(sessions),
+                    Norvivio.Bl.Settings.DomainSettingsService.BindService(new DomainSettingsServiceImpl()).Intercept(sessions)
+                }
+            };
+            int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));
+            server.Start();
+            return new Running(server, bound, Path.Combine(certificateFolder, "server.crt"), discovery(state, httpPort, bound));
+        }
+
+        /// <summary>Answers GET /cluster/nodes with the node and its gRPC endpoint (port 0: none).</summary>
+        private static HttpListener discovery(State state, int httpPort, int grpcPort)
+        {
+            if (httpPort == 0)
+                return null;
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{httpPort}/cluster/");
+            listener.Start();
+            var nodes = JsonConvert.SerializeObject(new[] { new { name = state.Node.Status.NodeName, nbl = new[] { "127.0.0.1:" + grpcPort } } });
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = listener.GetContext();
+                    var found = context.Request.Url.AbsolutePath.TrimEnd('/') == "/cluster/nodes";
+                    var body = Encoding.UTF8.GetBytes(found ? nodes : "");
+                    context.Response.StatusCode = found ? 200 : 404;
+                    context.Response.ContentType = "application/json";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            return listener;
+        }
+
+        public class Running
+        {
+            private readonly Server _server;
+            private readonly HttpListener _discovery;
+
+            public Running(Server server, int port, string certificatePath, HttpListener discovery)
+            {
+                _server = server;
+                Port = port;
+                CertificatePath = certificatePath;
+                _discovery = discovery;
+            }
+
+            public int Port { get; }
+            public string CertificatePath { get; }
+
+            public Task StopAsync()
+            {
+                _discovery?.Close();
+                return _server.ShutdownAsync();
+            }
+        }
+    }
+}
