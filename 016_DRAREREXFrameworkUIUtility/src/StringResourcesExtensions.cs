@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.Utility
         /// Получить надпись "Часов/Часа/Час" из ресов, выбрав нужный текст в зависимости от значения переменной.
         /// </summary>
         /// <param name="hours"> Значение, для которого нужно получить локализованную надпись.</param>
-        public static string GetHourSuffix(int hours)
+        public static string GetHourSuffix(this int hours)
         {
             return  getSlavicQuantityForm(hours) switch
                     {
@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.Utility
         /// Получить надпись "Дней/День/Дня" из ресов, выбрав нужный текст в зависимости от значения переменной.
         /// </summary>
         /// <param name="days"> Значение, для которого нужно получить локализованную надпись.</param>
-        public static string GetDaySuffix(int days)
+        public static string GetDaySuffix(this int days)
         {
             return  getSlavicQuantityForm(days) switch
                     {
@@ -48,7 +48,7 @@ namespace DRAREREX.Framework.UI.Utility
         /// Получить надпись "Минут/Минута/Минуты" из ресов, выбрав нужный текст в зависимости от значения переменной.
         /// </summary>
         /// <param name="minutes"> Значение, для которого нужно получить локализованную надпись.</param>
-        public static string GetMinuteSuffix(int minutes)
+        public static string GetMinuteSuffix(this int minutes)
         {
             return  getSlavicQuantityForm(minutes) switch
                     {

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Runtime.InteropServices;
 using Norvivio.Bl.Logic;
-using Norvivio.Bl.Logic.LogicService;
+using static Norvivio.Bl.Logic.LogicService;
 using Norvivio.Bl.Mmexport;
 using Norvivio.Bl.Settings;
 using static Norvivio.Bl.Settings.DomainSettingsService;
@@ -25,6 +25,9 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using Duration = Google.Protobuf.WellKnownTypes.Duration;
+using IJournalSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IJournalSettings;
+using IAlertTimeoutSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IAlertTimeoutSettings;
+using IPTZTimeoutSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IPTZTimeoutSettings;
 
 
 namespace DRAREREX.BusinessLayer.Configuration

@@ -257,7 +257,7 @@ namespace DRAREREX.BusinessLayer.Model
 
             try
             {
-                var response = await _root.Grpc.ExecuteAsync(client =>
+                var response = await _root.Grpc.ExecuteAsync<LayoutManager.LayoutManagerClient, ListLayoutsResponse>(client =>
                     client.ListLayoutsAsync(new ListLayoutsRequest
                     {
                         View = Norvivio.Bl.Layout.EViewMode.Flat,
@@ -324,7 +324,7 @@ namespace DRAREREX.BusinessLayer.Model
 
             try
             {
-                var response = await _root.Grpc.ExecuteAsync(client =>
+                var response = await _root.Grpc.ExecuteAsync<MapService.MapServiceClient, ListMapsResponse>(client =>
                     client.ListMapsAsync(new Norvivio.Bl.Maps.ListMapsRequest
                     {
                         View = Norvivio.Bl.Maps.EViewMode.Flat,

@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.NblServices.Iterators;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Iterator;
 using System;
 using System.Linq;
 using System.Threading;

@@ -6,15 +6,19 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DynamicData;
+using Grpc.Core;
+using Norvivio.Bl.Domain;
 using Norvivio.Bl.Layout;
 using Norvivio.Bl.Maps;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Components;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Model
 {
@@ -24,6 +28,8 @@ namespace DRAREREX.BusinessLayer.Model
     /// </summary>
     public partial class DomainComponentCollections : IDomainComponentCollections, IDisposable
     {
+        private ILogger Log => Framework.BaseUtils.Logging.Log.WithContext(this);
+
         public event DataEventHandler<IComponentAdapter> ComponentChanged;
 
         public event EventHandler NodesVersionChanged;
@@ -49,8 +55,7 @@ namespace DRAREREX.BusinessLayer.Model
 
         public bool BelongsToDomain(string accessPoint)
         {
-            // An access point starts with its node's ("hosts/Node/..."); the node must be one of this domain's.
-            return accessPoint != null && _nodes.Items.Any(node => accessPoint.StartsWith(node.AccessPoint + "/", StringComparison.Ordinal));
+            return _nodes.Items.Any(node => node.IsComponentOwner(accessPoint));
         }
 
         public async Task<ICameraAdapter> GetCameraAdapterAsync(string cameraName, CancellationToken token = default)
@@ -74,18 +79,107 @@ namespace DRAREREX.BusinessLayer.Model
             return names.Select(name => _cameraAdapters.Lookup(name)).Where(camera => camera.HasValue).Select(camera => camera.Value).ToList();
         }
 
-        public async Task<IReadOnlyCollection<ICameraAdapter>> GetAllCameraAdaptersAsync(CancellationToken token = default)
+        public Task<IReadOnlyCollection<ICameraAdapter>> GetAllCameraAdaptersAsync(CancellationToken token = default)
+        {
+            return listCameraAdaptersAsync(CameraDiscovery.List(_root, token: token));
+        }
+
+        public Task<IReadOnlyCollection<ICameraAdapter>> GetCamerasByComponentsAsync(IEnumerable<string> componentNames, CancellationToken token = default)
+        {
+            return listCameraAdaptersAsync(CameraDiscovery.GetCamerasByComponents(_root, componentNames, token));
+        }
+
+        public async Task<IEnumerable<ICameraAdapter>> SearchCamerasForHostAsync(string hostname, CancellationToken token)
+        {
+            return await listCameraAdaptersAsync(CameraDiscovery.List(_root, new[] { hostname }, token: token)).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The cameras of the given groups (all of the domain's when none is given) whose names match the filter.
+        /// </summary>
+        public async Task<IReadOnlyCollection<ICameraAdapter>> SearchForCameraAdaptersAsync(IEnumerable<string> groups, string filter = "",
+            bool activatedOnly = true, bool enabledOnly = true, CancellationToken token = default)
+        {
+            var groupIds = groups?.ToList();
+            var cameras = await listCameraAdaptersAsync(groupIds == null || groupIds.Count == 0
+                ? CameraDiscovery.List(_root, filter, token: token)
+                : CameraDiscovery.ListGroupCameras(_root, groupIds, filter, token: token)).ConfigureAwait(false);
+            return cameras.Where(camera => (!activatedOnly || camera.IsActivated) && (!enabledOnly || camera.Enabled)).ToList();
+        }
+
+        /// <summary>
+        /// The first page of at most <paramref name="count"/> cameras matching the filter.
+        /// </summary>
+        public async Task<List<ICameraAdapter>> SearchForCameraAdaptersAsync(int count, string filter, bool activatedOnly = false, bool enabledOnly = true,
+            CancellationToken token = default)
+        {
+            var cameras = await listCameraAdaptersAsync(CameraDiscovery.List(_root, filter, pageSize: count, token: token), firstPageOnly: true).ConfigureAwait(false);
+            return cameras.Where(camera => (!activatedOnly || camera.IsActivated) && (!enabledOnly || camera.Enabled)).Take(count).ToList();
+        }
+
+        private async Task<IReadOnlyCollection<ICameraAdapter>> listCameraAdaptersAsync(IAsyncEnumerator<IReadOnlyList<Norvivio.Bl.Domain.Camera>> enumerator, bool firstPageOnly = false)
         {
             var cameras = new List<Norvivio.Bl.Domain.Camera>();
-            await using (var enumerator = CameraDiscovery.List(_root, token: token))
+            await using (enumerator)
             {
                 while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                {
                     cameras.AddRange(enumerator.Current);
+                    if (firstPageOnly)
+                        break;
+                }
             }
 
             var result = new List<ICameraAdapter>();
             _cameraAdapters.Edit(updater => result.AddRange(cameras.Select(camera => getCameraAdapter(updater, camera))));
             return result;
+        }
+
+        public Task<IReadOnlyCollection<ICommonDeviceAdapter>> GetCommonDeviceAdaptersAsync(IEnumerable<string> commonDeviceNames, CancellationToken token = default)
+        {
+            return batchGetCommonDeviceAdaptersAsync(commonDeviceNames, false, token);
+        }
+
+        /// <summary>
+        /// The domain's common devices, listed once and then read from the cache until a device change clears it.
+        /// </summary>
+        public async Task<IEnumerable<ICommonDeviceAdapter>> SearchForCommonDeviceAdaptersAsync(bool activatedOnly = true, bool enabledOnly = true,
+            CancellationToken token = default)
+        {
+            if (!_commonDeviceComponentsCache.TryGetValue(CommonDeviceCacheKey, out var devices))
+            {
+                devices = new List<CommonDevice>();
+                await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListCommonDeviceIterator(_root,
+                                 new ListCommonDevicesRequest { PageSize = COMPONENT_LIST_PAGE_SIZE, View = Norvivio.Bl.Domain.EViewMode.Full }, token))
+                {
+                    while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                        devices.AddRange(enumerator.Current);
+                }
+
+                _commonDeviceComponentsCache[CommonDeviceCacheKey] = devices;
+            }
+
+            var result = new List<ICommonDeviceAdapter>();
+            _commonDevices.Edit(updater => result.AddRange(devices.Select(device => getCommonDeviceAdapter(updater, device))));
+            return result.Where(device => (!activatedOnly || device.IsActivated) && (!enabledOnly || device.Enabled)).ToList();
+        }
+
+        private async Task<IReadOnlyCollection<ICommonDeviceAdapter>> batchGetCommonDeviceAdaptersAsync(IEnumerable<string> accessPoints, bool enabledOnly,
+            CancellationToken token)
+        {
+            var request = new BatchGetCommonDevicesRequest();
+            request.Items.AddRange(accessPoints.Select(accessPoint => new ResourceLocator { AccessPoint = accessPoint }));
+
+            var devices = new List<CommonDevice>();
+            await using (var enumerator = new BusinessLayer.NblServices.Iterators.BatchGetCommonDevicesIterator(_root, request, token))
+            {
+                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                    devices.AddRange(enumerator.Current);
+            }
+
+            var result = new List<ICommonDeviceAdapter>();
+            _commonDevices.Edit(updater => result.AddRange(devices.Select(device => getCommonDeviceAdapter(updater, device))));
+            return result.Where(device => !enabledOnly || device.Enabled).ToList();
         }
 
         public IObservable<ICameraAdapter> WatchCamera(string cameraName)
@@ -130,6 +224,196 @@ namespace DRAREREX.BusinessLayer.Model
             var result = new List<ICameraAdapter>();
             _cameraAdapters.Edit(updater => result.AddRange(cameras.Select(camera => getCameraAdapter(updater, camera, forceUpdate))));
             return result;
+        }
+
+        public IHost GetSponsorHost()
+        {
+            var host = _nodes.Lookup(_root.SponsorHostName);
+            return host.HasValue ? host.Value : null;
+        }
+
+        public IObservable<ComponentGroups> WatchCameraGroups(string name)
+        {
+            return watchGroups(name, _cameraGroupsLoader);
+        }
+
+        public IObservable<ComponentGroups> WatchAcfaGroups(string name)
+        {
+            return watchGroups(name, _acfaGroupsLoader);
+        }
+
+        public IObservable<ComponentGroups> WatchComponentGroups(string name)
+        {
+            return watchGroups(name, _componentGroupsLoader);
+        }
+
+        /// <summary>
+        /// The component's groups as held, and again on each change; a component not held yet is queued to its loader.
+        /// </summary>
+        private IObservable<ComponentGroups> watchGroups(string name, IObserver<ComponentLoadTask<ComponentGroups>> loader)
+        {
+            return Observable.Defer(() =>
+            {
+                if (!_componentGroups.Lookup(name).HasValue)
+                    loader.OnNext(new ComponentLoadTask<ComponentGroups>(name));
+                return _componentGroups.Watch(name)
+                    .Where(change => change.Reason != ChangeReason.Remove)
+                    .Select(change => change.Current);
+            });
+        }
+
+        /// <summary>
+        /// Keeps NodesVersion at the lowest server version among the domain's nodes (as 007's NgpVersion takes it) and
+        /// tells of each change.
+        /// </summary>
+        private void watchNodesVersion()
+        {
+            _cleanup.Add(_nodes.Connect().Subscribe(_ =>
+            {
+                var version = _nodes.Items.Select(node => node.PlatformInfo?.ServerVersion).Where(v => v != null).DefaultIfEmpty().Min();
+                if (version == NodesVersion)
+                    return;
+
+                NodesVersion = version;
+                CallHelper.Call(NodesVersionChanged, this);
+            }));
+        }
+
+        /// <summary>
+        /// The node's operating system and server version, as the domain service reports them.
+        /// </summary>
+        private async Task<PlatformInfo> getPlatFormInfoAsync(string nodeName, CancellationToken token)
+        {
+            var response = await _root.Grpc.ExecuteAsync<DomainService.DomainServiceClient, GetHostPlatformInfoResponse>(client =>
+                client.GetHostPlatformInfoAsync(new GetHostPlatformInfoRequest { NodeName = nodeName }, null, _root.DeadlineService.Deadline(client), token))
+                .ConfigureAwait(false);
+
+            var platformInfo = new PlatformInfo
+            {
+                NodeName = nodeName,
+                OsSysName = response.OsSysName,
+                OsRelease = response.OsRelease,
+                OsVersion = response.OsVersion,
+                OsMachine = response.OsMachine,
+                ComputerName = response.ComputerName
+            };
+            platformInfo.SetServerVersion(response.ServerVersion);
+            return platformInfo;
+        }
+
+        private void removeCamera(string cameraName)
+        {
+            _cameraAdapters.RemoveKey(cameraName);
+        }
+
+        private void removeAcfaComponent(string accessPoint)
+        {
+            _acfaComponents.RemoveKey(accessPoint);
+        }
+
+        private void removeCommonDevice(string accessPoint)
+        {
+            _commonDevices.RemoveKey(accessPoint);
+        }
+
+        private void clearCameraCache()
+        {
+            _cameraComponentsCache.Clear();
+        }
+
+        private void clearAcfaCache()
+        {
+            _acfaComponentsCache.Clear();
+        }
+
+        private void clearCommonDeviceCache()
+        {
+            _commonDeviceComponentsCache.Clear();
+        }
+
+        private async Task<IReadOnlyCollection<ControlPanel>> listControlPanelsAsync(CancellationToken token)
+        {
+            var panels = new List<ControlPanel>();
+            await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListControlPanelsIterator(_root, new ListControlPanelsRequest(), token))
+            {
+                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                    panels.AddRange(enumerator.Current);
+            }
+
+            return panels;
+        }
+
+        private void populateControlPanels(IReadOnlyCollection<ControlPanel> panels)
+        {
+            if (!_cleanup.IsDisposed)
+                populateCache(_controlPanels, panels, panel => panel.AccessPoint);
+        }
+
+        /// <summary>
+        /// Reads every page of the domain's map providers; a server without the call gives none.
+        /// </summary>
+        private async Task<IReadOnlyCollection<MapProvider>> listMapProvidersAsync(CancellationToken token)
+        {
+            if (_cleanup.IsDisposed)
+                return Array.Empty<MapProvider>();
+
+            var providers = new List<MapProvider>();
+            try
+            {
+                var request = new ListMapProvidersRequest { PageSize = COMPONENT_LIST_PAGE_SIZE };
+                do
+                {
+                    var response = await _root.Grpc.ExecuteAsync<MapService.MapServiceClient, ListMapProvidersResponse>(client =>
+                        client.ListMapProvidersAsync(request, null, _root.DeadlineService.Deadline(client), token)).ConfigureAwait(false);
+                    providers.AddRange(response.MapProviders);
+                    request.PageToken = response.NextPageToken;
+                } while (!string.IsNullOrEmpty(request.PageToken));
+
+                if (_mapProvidersUpdater == null)
+                    subscribeToMapProvidersChange();
+            }
+            catch (RpcException exception) when (exception.StatusCode == StatusCode.Unimplemented)
+            {
+            }
+
+            return providers;
+        }
+
+        private void populateMapProviders(IReadOnlyCollection<MapProvider> providers)
+        {
+            if (!_cleanup.IsDisposed)
+                populateCache(_mapProviders, providers, provider => provider.Id);
+        }
+
+        /// <summary>
+        /// Any change to the domain's maps reloads the list once the changes have been quiet for 500 ms, as for layouts.
+        /// </summary>
+        private void subscribeToMapsChange()
+        {
+            _mapsUpdater = _root.NotificationService.MapsChanged.Connect()
+                .Throttle(TimeSpan.FromMilliseconds(500))
+                .Select(_ => Observable.FromAsync(() => _loadMapsTask.ReloadAsync())
+                    .Catch((Exception ex) =>
+                    {
+                        Log.Error(ex, "Maps list reload failed.");
+                        return Observable.Empty<Unit>();
+                    }))
+                .Concat()
+                .Subscribe();
+            _cleanup.Add(_mapsUpdater);
+        }
+
+        /// <summary>
+        /// Makes the cache hold exactly the listed items: the ones no longer listed go, the others are added or renewed.
+        /// </summary>
+        private static void populateCache<TObject, TKey>(SourceCache<TObject, TKey> cache, IEnumerable<TObject> items, Func<TObject, TKey> key)
+        {
+            var list = items.ToList();
+            cache.Edit(updater =>
+            {
+                updater.RemoveKeys(updater.Keys.Except(list.Select(key)).ToList());
+                updater.AddOrUpdate(list);
+            });
         }
 
         public void Dispose()

@@ -42,38 +42,38 @@ namespace DRAREREX.BusinessLayer.Model
     private const int BUFFER_ITEMS_MAX_COUNT = 100;
 
     private readonly SourceCache<IArchive, string> _archives =
-      new SourceCache<IArchive, string>(x => x.Id);
+      new SourceCache<IArchive, string>(x => x.Name);
     /// <summary>
     /// Keyed by the access point of the wrapped device, so two adapters over the same access point
     /// occupy one entry and the later one replaces the earlier.
     /// </summary>
     private readonly SourceCache<ICommonDeviceAdapter, string> _commonDevices =
       new SourceCache<ICommonDeviceAdapter, string>(
-        x => x.CommonDevice.AccessPoint);
+        x => x.CommonDevice.Name);
     private readonly SourceCache<IHost, string> _nodes =
-      new SourceCache<IHost, string>(x => x.AccessPoint);
+      new SourceCache<IHost, string>(x => x.Name);
     /// <summary>
     /// Camera adapters are keyed by the camera's access point; a camera added again under the same
     /// access point updates the existing entry.
     /// </summary>
     private readonly SourceCache<ICameraAdapter, string> _cameraAdapters =
-      new SourceCache<ICameraAdapter, string>(x => x.Camera.AccessPoint);
+      new SourceCache<ICameraAdapter, string>(x => x.Camera.Name);
     private readonly SourceCache<IAcfaComponentAdapter, string>
       _acfaComponents =
       new SourceCache<IAcfaComponentAdapter, string>(x =>
-        x.AcfaComponent.AccessPoint);
+        x.Component.AccessPoint);
     private readonly SourceCache<ControlPanel, string> _controlPanels =
-      new SourceCache<ControlPanel, string>(x => x.Accesspoint);
+      new SourceCache<ControlPanel, string>(x => x.AccessPoint);
     private readonly SourceCache<MapProvider, string> _mapProviders =
-      new SourceCache<MapProvider, string>(x => x.Accesspoint);
+      new SourceCache<MapProvider, string>(x => x.Id);
     /// <summary>
     /// Layouts and maps are keyed by Guid rather than access point, so they sit in caches separate
     /// from the string-keyed ones.
     /// </summary>
     private readonly SourceCache<ILayoutStrippedInfo, Guid> _layouts =
-      new SourceCache<ILayoutStrippedInfo, Guid>(x => x.Id);
+      new SourceCache<ILayoutStrippedInfo, Guid>(x => x.LayoutGuid);
     private readonly SourceCache<Slideshow, string> _slideshows =
-      new SourceCache<Slideshow, string>(x => x.Accesspoint);
+      new SourceCache<Slideshow, string>(x => x.Id);
     private readonly SourceCache<MapListItem, Guid> _maps =
       new SourceCache<MapListItem, Guid>(x => x.Id);
     private readonly SourceCache<ComponentGroups, string> _componentGroups =

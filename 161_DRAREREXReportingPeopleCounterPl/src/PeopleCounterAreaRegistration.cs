@@ -1,7 +1,8 @@
 using System;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.PeopleCounterPlugin.Controllers;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using PerpetuumSoft.Reporting;
 
 namespace DRAREREX.Reporting.PeopleCounterPlugin {

@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
 using System.Web;
+using DRAREREX.Intellect.Analytics.Contract;
+using DRAREREX.Intellect.Analytics.DataSource;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.PeopleCounter;
 using DRAREREX.Intellect.Pos;
 using DRAREREX.Reporting.PeopleCounterPlugin.Classes;
+using DRAREREX.Reporting.PeopleCounterPlugin.Models;
 using DRAREREX.Reporting.PeopleCounterPlugin.Reports;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
@@ -24,6 +27,10 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin
     {
         private const string RootUrl = "~/PeopleCounter/Home/";
         private readonly PosStorage _posStorage;
+        // The counter reports read their samples through the analytics storage (145); the people counter's storage
+        // (081) holds the users' report rights and the face component check. 2000 s is the data layer's default
+        // command timeout (DRAREREX_DBContext).
+        private readonly IAnalyticsStorage _analyticsStorage = new AnalyticsStorage(DBSettings.IntellectDB, 2000);
 
         private static readonly IEnumerable<string> ROLES = new[]
             { "PeopleCounterOperator" };
@@ -63,64 +70,24 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin
             if (rights.Contains("PeopleCounterReport"))
             {
                 pages.Add(createPage<PeopleCounterReport>());
-                _reportActivators[typeof(PeopleCounterReport)] = () => new PeopleCounterReport(PeopleCounterStorage.GetInstance());
-            }
-
-            if (rights.Contains("PeopleCounterReportWithPos"))
-            {
-                pages.Add(createPage<PeopleCounterReportWithPos>());
-                _reportActivators[typeof(PeopleCounterReportWithPos)] = () => new PeopleCounterReportWithPos(PeopleCounterStorage.GetInstance());
+                _reportActivators[typeof(PeopleCounterReport)] = () => new PeopleCounterReport(_analyticsStorage);
             }
 
             if (rights.Contains("FaceCounterReport"))
             {
                     pages.Add(createPage<FaceCounterReport>());
-                    _reportActivators[typeof(FaceCounterReport)] = () => new FaceCounterReport(PeopleCounterStorage.GetInstance());
+                    _reportActivators[typeof(FaceCounterReport)] = () => new FaceCounterReport(_analyticsStorage);
             }
 
             if (rights.Contains("FaceCounterByCameraReport"))
             {
                 pages.Add(createPage<FaceCounterByCameraReport>());
-                _reportActivators[typeof(FaceCounterByCameraReport)] = () => new FaceCounterByCameraReport(PeopleCounterStorage.GetInstance());
+                _reportActivators[typeof(FaceCounterByCameraReport)] = () => new FaceCounterByCameraReport(_analyticsStorage);
             }
 
-            if (rights.Contains("FaceCounterSummaryReport"))
-            {
-                pages.Add(createPage<FaceCounterSummaryReport>());
-                _reportActivators[typeof(FaceCounterSummaryReport)] = () => new FaceCounterSummaryReport(PeopleCounterStorage.GetInstance());
-            }
-
-            if (rights.Contains("FaceCounterByFaceCaptureReport"))
-            {
-                pages.Add(createPage<FaceCounterByFaceCaptureReport>());
-                _reportActivators[typeof(FaceCounterByFaceCaptureReport)] = () => new FaceCounterByFaceCaptureReport(PeopleCounterStorage.GetInstance());
-            }
-
-            if (rights.Contains("GenderAnalyticsReport"))
-            {
-                // Needs both the right and the face component installed; with only the right, the
-                // report is left out without notice.
-                if (instFace) { 
-                    pages.Add(createPage<GenderAnalyticsReport>());
-                    _reportActivators[typeof(GenderAnalyticsReport)] = () => new GenderAnalyticsReport(PeopleCounterStorage.GetInstance());
-                }
-            }
-
-            if (rights.Contains("FaceRecognizedReport"))
-            {
-                if (instFace)
-                {
-                    pages.Add(createPage<FaceRecognizedReport>());
-                    _reportActivators[typeof(FaceRecognizedReport)] = () => new FaceRecognizedReport(PeopleCounterStorage.GetInstance());
-                }
-            }
-
-            // Unlike the other reports, this one is built without a storage.
-            if (rights.Contains("PassReportWithPhoto"))
-            {
-                pages.Add(createPage<PassReportWithPhoto>());
-                _reportActivators[typeof(PassReportWithPhoto)] = () => new PassReportWithPhoto();
-            }
+            // Left out of the build (README): PeopleCounterReportWithPos and FaceCounterByFaceCaptureReport, declared
+            // nowhere, and FaceCounterSummaryReport, GenderAnalyticsReport (with the face component installed),
+            // FaceRecognizedReport and PassReportWithPhoto, whose files wait in the csproj.
 
             // Settings pages are added for every user, whatever their report rights.
             pages.Add(new Page("ManageUsers", "PeopleCounter", "ManageUsers", "~/PeopleCounter/Settings/ManageUsers", PageType.Settings));

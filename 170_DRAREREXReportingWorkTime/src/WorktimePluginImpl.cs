@@ -158,18 +158,6 @@ namespace DRAREREX.Reporting.WorkTime
                 _reportActivators[typeof(ErrorsReport)] = () => new ErrorsReport(storage);
 	        }
 
-	        if (rights.Contains("LateReport"))
-	        {
-	            pages.Add(createPage2<LateReport>());
-                _reportActivators[typeof(LateReport)] = () => new LateReport(storage);
-	        }
-
-	        if (rights.Contains("PersonPresenceReport"))
-	        {
-	            pages.Add(createPage1<PersonPresenceReport>());
-                _reportActivators[typeof(PersonPresenceReport)] = () => new PersonPresenceReport(storage);
-	        }
-
             if (rights.Contains("PresenceReportExtended"))
             {
                 pages.Add(createPage2<PresenceReportExtended>());
@@ -181,36 +169,6 @@ namespace DRAREREX.Reporting.WorkTime
 	            pages.Add(createPage2<ArrivalReport>());
                 _reportActivators[typeof(ArrivalReport)] = () => new ArrivalReport(storage);
 	        }
-
-            if (rights.Contains("ArrivalExtendedReport"))
-            {
-                // Both the user's right and the EnableArrivalExtendedReport switch are required.
-                // Either one alone adds nothing.
-                if (ArrivalExtendedReport)
-                {
-                    pages.Add(createPage2<ArrivalExtendedReport>());
-                    _reportActivators[typeof(ArrivalExtendedReport)] = () => new ArrivalExtendedReport(storage);
-                }
-            }
-            if (rights.Contains("ArrivalPresenceWithZoneReport"))
-            {
-                if (ArrivalPersenceWithZoneReport)
-                {
-                    pages.Add(createPage2<ArrivalPresenceWithZoneReport>());
-                    _reportActivators[typeof(ArrivalPresenceWithZoneReport)] = () => new ArrivalPresenceWithZoneReport(storage);
-                }
-            }
-            if (rights.Contains("T12Report"))
-            {
-                pages.Add(createPage<T12Report>());
-                _reportActivators[typeof(T12Report)] = () => new T12Report(storage);
-            }
-
-            if (rights.Contains("T13Report"))
-            {
-                pages.Add(createPage1<T13Report>());
-                _reportActivators[typeof(T13Report)] = () => new T13Report(storage);
-            }
 
             if (rights.Contains("SummaryReport"))
             {
@@ -236,32 +194,6 @@ namespace DRAREREX.Reporting.WorkTime
                 _reportActivators[typeof(AboutUsers)] = () => new AboutUsers(storage);
             }
 
-            if (rights.Contains("AboutUsersFull"))
-            {
-                if (aboutUsersFlag)
-                {
-                    pages.Add(createPage1<AboutUsersFull>());
-                    _reportActivators[typeof(AboutUsersFull)] = () => new AboutUsersFull(storage);
-                }
-            }
-            if (rights.Contains("CardByDateReport"))
-            {
-                // All zone reports and the zone regions settings page share the single
-                // EnableZoneReports switch.
-                if (zoneReportsFlag)
-                {
-                    pages.Add(createPage1<CardByDateReport>());
-                    _reportActivators[typeof(CardByDateReport)] = () => new CardByDateReport(storage);
-                }
-            }
-            if (rights.Contains("CardByPersonAndPeriodReport"))
-            {
-                if (zoneReportsFlag)
-                {
-                    pages.Add(createPage2<CardByPersonAndPeriodReport>());
-                    _reportActivators[typeof(CardByPersonAndPeriodReport)] = () => new CardByPersonAndPeriodReport(storage);
-                }
-            }
             if (rights.Contains("GeneralOperativeByHMReport"))
             {
                 if (zoneReportsFlag)
@@ -278,22 +210,10 @@ namespace DRAREREX.Reporting.WorkTime
                     _reportActivators[typeof(GeneralOperativeByPersonReport)] = () => new GeneralOperativeByPersonReport(storage);
                 }
             }
-            if (rights.Contains("GeneralOperativeByAccessPointReport"))
-            {
-                if (zoneReportsFlag)
-                {
-                    pages.Add(createPage1<GeneralOperativeByAccessPointReport>());
-                    _reportActivators[typeof(GeneralOperativeByAccessPointReport)] = () => new GeneralOperativeByAccessPointReport(storage);
-                }
-            }
-            if (rights.Contains("ErrorsInZoneReport"))
-            {
-                if (zoneReportsFlag)
-                {
-                    pages.Add(createPage1<ErrorsInZoneReport>());
-                    _reportActivators[typeof(ErrorsInZoneReport)] = () => new ErrorsInZoneReport(storage);
-                }
-            }
+            // Left out of the build (README): PersonPresenceReport, ArrivalExtendedReport, ArrivalPresenceWithZoneReport,
+            // T13Report, AboutUsersFull, CardByDateReport, CardByPersonAndPeriodReport,
+            // GeneralOperativeByAccessPointReport and ErrorsInZoneReport, declared nowhere, and LateReport and T12Report,
+            // whose files wait in the csproj.
 		    // The settings pages are added whatever rights the user has. They come after the
 		    // reports, so they end the menu.
 		    pages.Add(new Page("ManageUsers", "Worktime", "ManageUsers",

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.LocalizableResources;
 
@@ -32,11 +33,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.DataGridViewControls
 
             DataSource = table;
 
-            foreach (DataGridViewColumn column in Columns)
+            // Display places are given back from the first to the last, so each lands where it was.
+            foreach (var old in layout.OrderBy(item => item.Value.index))
             {
-                if (!layout.TryGetValue(column.Name, out var old)) continue;
-                column.Width = old.width;
-                if (old.index < Columns.Count) column.DisplayIndex = old.index;
+                var column = Columns[old.Key];
+                if (column == null) continue;
+                column.Width = old.Value.width;
+                if (old.Value.index < Columns.Count) column.DisplayIndex = old.Value.index;
             }
             _loadingLabel.Visible = false;
         }

@@ -24,7 +24,9 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
+using DRAREREX.Framework.BaseUtils.Extensions;
+using DRAREREX.BusinessLayer.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ListView
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {

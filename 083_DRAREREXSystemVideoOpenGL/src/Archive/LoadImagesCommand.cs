@@ -2,6 +2,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -89,7 +90,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             {
                 // Any load failure is logged and swallowed, so Completed still fires, with a null
                 // bitmap.
-                ex.RegisterException("[LoadImagesCommand] LoadImage : an error occurred in attempt to load image.");
+                Guard.RegisterException(ex, "[LoadImagesCommand] LoadImage : an error occurred in attempt to load image.");
             }
 
             return result;

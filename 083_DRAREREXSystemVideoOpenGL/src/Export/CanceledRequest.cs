@@ -1,6 +1,6 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.ViewportManagement;
+using garvito.ngp.BusinessLayer;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.System.Video.Contracts.Model.Export;
 using garvito.ngp.BusinessLayer.Archive;

@@ -1,5 +1,6 @@
 using System;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.System.Video.OpenGL.Model
 {

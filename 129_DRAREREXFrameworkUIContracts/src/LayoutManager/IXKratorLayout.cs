@@ -169,5 +169,8 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         Center,
         Stretch,
         Zoom,
+        // Other names callers use for the same layouts.
+        Stretched = Stretch,
+        ZoomToFit = Zoom,
     }
 }

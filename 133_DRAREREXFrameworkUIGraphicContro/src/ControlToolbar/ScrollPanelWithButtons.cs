@@ -148,7 +148,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
         {
             if (CanScrollUp())
             {
-                ScrollOnce(scrollUp: true);
+                ScrollOnce(isScrollUp: true);
             }
         }
 
@@ -156,7 +156,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
         {
             if (CanScrollDown())
             {
-                ScrollOnce(scrollUp: false);
+                ScrollOnce(isScrollUp: false);
             }
         }
 

@@ -25,6 +25,7 @@ using Padding = System.Windows.Forms.Padding;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     /// <summary>
     /// Secondary dialog holding the advanced export options. Callers push state in through the Set*
     /// methods and read the user's choices back through the properties. The dialog keeps no export

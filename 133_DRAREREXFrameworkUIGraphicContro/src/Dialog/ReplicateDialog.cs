@@ -20,6 +20,7 @@ using DRAREREX.System.Video.Contracts.Controllers;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     public class ReplicateDialog : BaseTimeRangeDialog, IReplicateDialog
     {
         public const string SKIN_ID = "{E05F7A44-C423-4770-B77B-A437D5A2E9AB}";

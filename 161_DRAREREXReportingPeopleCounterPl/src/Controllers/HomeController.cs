@@ -11,7 +11,7 @@ using DRAREREX.Reporting.PeopleCounterPlugin.ViewModels;
 using DRAREREX.Intellect.PeopleCounter;
 using DRAREREX.Intellect.PeopleCounter.classes;
 using DRAREREX.Intellect.Pos;
-using DRAREREX.Reporting.PeopleCounterPlugin.Reports;
+using DRAREREX.Reporting.PeopleCounterPlugin.Models;
 
 // ReSharper disable once CheckNamespace
 namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
@@ -81,23 +81,11 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
             ViewData["NavigationLinks"] = new[] 
                 { 
                     new NavigationLink { DisplayName = Resources.PeopleCounterReports, Url = "Index" }, 
-                    new NavigationLink { DisplayName = report.DisplayName} 
+                    new NavigationLink { DisplayName = ((ReportBase)report).DisplayName} 
                 };
 
-            // Face-recognition reports use their own query form with attribute filters.
-            if (report is FaceRecognizedReport)
-            {
-                return View("QueryReportFaceRec", report);
-            }
-
-            if (report is FaceCounterSummaryReport)
-            {
-                // The value of now is not used in this branch.
-                DateTime now = DateTime.Now;
-                var report1 = (FaceCounterSummaryReport)report;
-                return View("QueryReport", report1);
-            }
-
+            // The face-recognition and summary reports' own forms (QueryReportFaceRec, QueryReport) wait with
+            // those reports (csproj).
             return View("PeopleCounterReport", report);
         }
 
@@ -123,74 +111,21 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
                 PerpetuumSoft.Reporting.Components.IReportSource reportSource = null;
                 // These checks are not exclusive. If a report type matches more than one, the
                 // later assignment wins, so the order matters when types are related.
-                if (report is GenderAnalyticsReport)
-                {
-                    reportSource = ((GenderAnalyticsReport)report).GetReportSource(now);
-                }
                 if (report is FaceCounterReport)
                 {
                     reportSource = ((FaceCounterReport)report).GetReportSource(now);
-                }
-                if (report is FaceCounterByFaceCaptureReport)
-                {
-                    reportSource = ((FaceCounterByFaceCaptureReport)report).GetReportSource(now);
                 }
                 if (report is FaceCounterByCameraReport)
                 {
                     reportSource = ((FaceCounterByCameraReport)report).GetReportSource(now);
                 }
-                if (report is PeopleCounterReportWithPos)
-                {
-                    reportSource = ((PeopleCounterReportWithPos) report).GetReportSource(now);
-                }
                 if (report is PeopleCounterReport)
                 {
                     reportSource = ((PeopleCounterReport) report).GetReportSource(now);
                 }
-                // Face-recognition results do not use a SharpShooter document. They are rendered
-                // as a grid whose filters are round-tripped to the page as comma-joined strings,
-                // the same format the grid actions parse back. Null filters become empty strings.
-                if (report is FaceRecognizedReport)
-                {
-                    var serializer = new JavaScriptSerializer();
-                    var report1 = (report as FaceRecognizedReport);
-                    var reportModel = new FaceRecognizedReportModel {
-                        ColumnModel    = report1.GetJqGridColumnModelJson(),
-                        ColumnNames    = serializer.Serialize(report1.Columns.Select(c => DRAREREX.Localization.SharpShooterMultiLanguage.GetInstance().GetString("GridColumn", c))),
-                        EmotionType    = string.Join(",", report1.EmotionType    ?? new List<Emotion>()),
-                        EvasionType    = string.Join(",", report1.EvasionType    ?? new List<Evasion>()),
-                        FacialHairType = string.Join(",", report1.FacialHairType ?? new List<FacialHair>()),
-                        Firservers     = string.Join(",", report1.Firservers),
-                        GenderType     = string.Join(",", report1.GenderType     ?? new List<Classes.Gender>()),
-                        GlassesType    = string.Join(",", report1.GlassesType    ?? new List<Glasses>()),
-                        HairColorType  = string.Join(",", report1.HairColorType  ?? new List<HairColor>()),
-                        HairType       = string.Join(",", report1.HairType       ?? new List<HairType>()),
-                        HeadwearType   = string.Join(",", report1.HeadwearType   ?? new List<Headwear>()),
-                        LivenessType   = string.Join(",", report1.LivenessType   ?? new List<Liveness>()),
-                        SimType        = report1.SimType,
-                        Temperature    = report1.Temperature,
-                        PersonsOrDepartments = string.Join(",", report1.PersonsOrDepartments ?? new List<string>()),
-                        PeriodFrom     = report1.Period.GetFrom(now),
-                        PeriodTo       = report1.Period.GetTo(now),
-                        Name           = report.DisplayName,
-                        Columns        = string.Join(",", report1.Columns)
-                    };
-                    ViewData["NavigationLinks"] = new[] {
-                        new NavigationLink { DisplayName = T("Menu", "PeopleCounterReports"), Url = "Index" }, 
-                        new NavigationLink { DisplayName = report.DisplayName, Url = PeopleCounterPluginImpl.GetShortReportUrl(report.Name) }, 
-                        new NavigationLink { DisplayName = Resources.PeopleCounterReportsResult }
-                    };
-                    return View("FaceRecognizedReportResult", reportModel);
-                }
-                
-                if (report is PassReportWithPhoto)
-                {
-                    reportSource = ((PassReportWithPhoto) report).GetReportSource(now);
-                }
-                if (report is FaceCounterSummaryReport)
-                {
-                    reportSource = ((FaceCounterSummaryReport)report).GetReportSource(now);
-                }
+                // The branches of GenderAnalyticsReport, FaceCounterByFaceCaptureReport, PeopleCounterReportWithPos,
+                // FaceRecognizedReport (a grid, no document), PassReportWithPhoto and FaceCounterSummaryReport wait
+                // with those reports (csproj, README).
 
                 {
                     // For IE, the document name is URL-encoded, and '+' is replaced by %20 so
@@ -205,7 +140,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
                             reportSource.Document.Name = encodedname.Replace("+", "%20");
                         }
                     }
-                    ViewData["NavigationLinks"] = new[] { new NavigationLink { DisplayName = T("Menu", "PeopleCounterReports"), Url = "Index" }, new NavigationLink { DisplayName = report.DisplayName, Url = PeopleCounterPluginImpl.GetShortReportUrl(report.Name) }, new NavigationLink { DisplayName = Resources.PeopleCounterReportsResult } };
+                    ViewData["NavigationLinks"] = new[] { new NavigationLink { DisplayName = T("Menu", "PeopleCounterReports"), Url = "Index" }, new NavigationLink { DisplayName = ((ReportBase)report).DisplayName, Url = PeopleCounterPluginImpl.GetShortReportUrl(report.Name) }, new NavigationLink { DisplayName = Resources.PeopleCounterReportsResult } };
 
                     return View("Result", reportSource);
                 }

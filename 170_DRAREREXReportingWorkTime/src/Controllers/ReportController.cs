@@ -22,6 +22,8 @@ using DRAREREX.Reporting.WorkTime.Models.Reports;
 using DRAREREX.Reporting.WorkTime.ViewModels;
 using Newtonsoft.Json;
 using PerpetuumSoft.Reporting.Components;
+using PerpetuumSoft.Reporting.Rendering;
+using PerpetuumSoft.Reporting.Web;
 
 #endregion
 
@@ -88,7 +90,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                 new[]
                     {
                         new NavigationLink { DisplayName = Resources.WorktimeReports, Url = "Index" },
-                        new NavigationLink { DisplayName = report.DisplayName }
+                        new NavigationLink { DisplayName = ((ReportBase)report).DisplayName }
                     };
 
             // PresenceReportExtended is the only report with its own parameter page; every other
@@ -118,7 +120,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
 
             ViewData["NavigationLinks"] =
                 new[]{new NavigationLink { DisplayName = Resources.WorktimeReports, Url = "Index" },
-                        new NavigationLink { DisplayName = report.DisplayName, Url = WorktimePluginImpl.GetShortReportUrl(report.Name)},
+                        new NavigationLink { DisplayName = ((ReportBase)report).DisplayName, Url = WorktimePluginImpl.GetShortReportUrl(report.Name)},
                         new NavigationLink { DisplayName = Resources.WorktimeReportsResult }};
 
             try
@@ -128,12 +130,6 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                 // Each branch tests the exact runtime type with "is", so a subclass would be
                 // caught by its base type's branch if that branch comes first; add any new derived
                 // report above its base.
-                if (report is PersonPresenceReport)
-                {
-                    PersonPresenceReport presenceReport = (PersonPresenceReport) report;
-                    return View("Report", presenceReport.GetReportModel(currentDate));
-                }
-
                 if (report is CountPersonReport)
                 {
                     CountPersonReport countReport = (CountPersonReport) report;
@@ -144,18 +140,6 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                 {
                     ArrivalReportViewModel arrivalReportViewModel = ((ArrivalReport) report).GetReport(currentDate);
                     return View("ArrivalReport", arrivalReportViewModel);
-                }
-
-                if (report is ArrivalExtendedReport)
-                {
-                    ArrivalExtendedReport arrivalExtendedReport = (ArrivalExtendedReport) report;
-                    return View("Report", arrivalExtendedReport.GetReportModel(currentDate));
-                }
-
-                if (report is ArrivalPresenceWithZoneReport)
-                {
-                    ArrivalPresenceWithZoneReport сardByPresenceReport = (ArrivalPresenceWithZoneReport) report;
-                    return View("Report", сardByPresenceReport.GetReportModel(currentDate));
                 }
 
                 if (report is DisciplineOvertimeReport)
@@ -200,12 +184,6 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                     return View("Report", arrivalLeavingWithScheduleReport.GetReportModel(currentDate));
                 }
 
-                if (report is LateReport)
-                {
-                    LateReport lateReport = (LateReport) report;
-                    return View("Report", lateReport.GetReportModel(currentDate));
-                }
-
                 if (report is PresenceReportExtended)
                 {
                     PresenceReportExtended presenceReport = (PresenceReportExtended) report;
@@ -240,38 +218,6 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                     return View("Report", sinopticReport.GetReportModel(currentDate));
                 }
 
-                if (report is AboutUsersFull)
-                {
-                    AboutUsersFull sinopticReport = (AboutUsersFull) report;
-                    return View("Report", sinopticReport.GetReportModel(currentDate));
-                }
-
-                if (report is T13Report)
-                {
-                    T13ReportViewModel viewModel = ((T13Report) report).GetReport(currentDate);
-                    // The T-13 timesheet renders its own view only in AlternateView mode;
-                    // otherwise it goes through the SharpShooter template pipeline.
-                    if (viewModel.AlternateView)
-                        return View("T13Report", viewModel);
-
-                    // This call uses a new DateTime.Now rather than currentDate, so the two may
-                    // differ slightly within a single request.
-                    IReportSource reportSource = ((T13Report) report).GetReportSource(DateTime.Now);
-                    return View("Result", reportSource);
-                }
-
-                if (report is CardByDateReport)
-                {
-                    CardByDateReport cardByDateReport = (CardByDateReport) report;
-                    return View("Report", cardByDateReport.GetReportModel(currentDate));
-                }
-
-                if (report is CardByPersonAndPeriodReport)
-                {
-                    CardByPersonAndPeriodReport cardByPersonAndPeriodReport = (CardByPersonAndPeriodReport) report;
-                    return View("Report", cardByPersonAndPeriodReport.GetReportModel(currentDate));
-                }
-
                 if (report is GeneralOperativeByHMReport)
                 {
                     GeneralOperativeByHMReport generalOperativeReport = (GeneralOperativeByHMReport) report;
@@ -284,17 +230,10 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                     return View("Report", generalReport.GetReportModel(currentDate));
                 }
 
-                if (report is GeneralOperativeByAccessPointReport)
-                {
-                    GeneralOperativeByAccessPointReport generalReport = (GeneralOperativeByAccessPointReport)report;
-                    return View("Report", generalReport.GetReportModel(currentDate));
-                }
-
-                if (report is ErrorsInZoneReport)
-                {
-                    ErrorsInZoneReport errorsInZone = (ErrorsInZoneReport)report;
-                    return View("Report", errorsInZone.GetReportModel(currentDate));
-                }
+                // The branches of PersonPresenceReport, ArrivalExtendedReport, ArrivalPresenceWithZoneReport,
+                // AboutUsersFull, T13Report, CardByDateReport, CardByPersonAndPeriodReport,
+                // GeneralOperativeByAccessPointReport and ErrorsInZoneReport (declared nowhere) and LateReport (its file
+                // waits in the csproj) are left out (README).
 
                 // старый код
                 WorkTimeReport workTimeReport = (WorkTimeReport)report;
@@ -479,31 +418,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
             return _export(stream, format, arrivalReport.DisplayName);
         }
 
-        /// <summary>
-        /// Экспортирует "Табель T-13"
-        /// </summary>
-        /// <param name="deparmentsIds">Список идентификаторов департаментов для которых формируется табель, разделенных запятой</param>
-        /// <param name="from">Начало периода, за который необходимо построить отчет</param>
-        /// <param name="to">Конец периода, за который необходимо построить отчет</param>        
-        /// <param name="alternateView">Флаг, показывающий необходимость вывода кода и названия департмента в одну колонку, заголовка табеля, расстановки сотрудников по отделам вверху и кол-ва отработанных
-        /// дней и часов, а так же формат вывода даты окончания считаются по предварительному алгоритму (более точному)</param>
-        /// <param name="format">Формат экспорта</param>
-        /// <returns></returns>
-        [HttpPost]
-        public ActionResult ExportT13Report(string deparmentsIds, DateTime from, DateTime to, bool alternateView, string format)
-        {
-            T13Report t13Report = new T13Report(_storage);
-            t13Report.Department = deparmentsIds.Split(',');
-            t13Report.Period.SetFrom(from);
-            t13Report.Period.SetTo(to);
-            t13Report.AlternateView = alternateView;
-            t13Report.Period.CurrentPeriodType = DatePeriodType.SpecificDay;
-
-            MemoryStream stream = new MemoryStream();
-            t13Report.Generate(stream, format == "Excel" ? ReportFormat.Xlsx : ReportFormat.Pdf, DateTime.Now);
-
-            return _export(stream, format, t13Report.DisplayName);
-        }
+        // ExportT13Report (the T-13 timesheet's export) waits with T13Report, declared nowhere (README).
 
         /// <summary>
         /// Экспортирует отчет по присутствию

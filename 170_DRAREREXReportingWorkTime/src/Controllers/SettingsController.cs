@@ -30,7 +30,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
         public SettingsController(IWorkTimeStorage storage)
             : base(PluginType.WorkTime)
         {
-            _storage = storage.ArgumentNotNull("storage");
+            _storage = Guard.ArgumentNotNull(storage, "storage");
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                               text = r.Name,
                               type = "folder",
                               state = new Dictionary<string, bool>() { { "selected", selected.Contains(r.Id) } },
-                              children = getChildren(r.Id, selected, displayType)
+                              children = getChailds(r.Id, selected)
                           }).ToList();
             return result; ;
         }

@@ -14,5 +14,10 @@ namespace DRAREREX.Reporting.WorkTime.ViewModels
         public DateTime StartDate { get; set; }
 
         public DateTime EndDate { get; set; }
+
+        /// <summary>
+        /// The report serialized, posted back to ExportPresenceTimeReport to build the same report again.
+        /// </summary>
+        public string ReportJson { get; set; }
     }
 }

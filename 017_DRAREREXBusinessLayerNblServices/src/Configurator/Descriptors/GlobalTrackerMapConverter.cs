@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
@@ -93,7 +94,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 		{
 			// With no map manager registered, the list stays empty and every lookup falls back to
 			// Guid.Empty or no rows.
-			var mapManager = DependencyInjector.ServiceLocator.GetInstanceOrDefault<IMapManager>();
+			var mapManager = Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<IMapManager>();
 			_availableMaps = mapManager?.MapsMeta ?? Enumerable.Empty<IMap>();
 		}
 	}

@@ -1,10 +1,11 @@
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.Framework.Utility.Threading;
 using System;
 using System.ComponentModel;
 using System.Drawing.Design;

@@ -13,7 +13,6 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.Framework.Utility.Threading;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors

@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         private readonly TableLayoutPanel _captionLayoutPanel;
         private readonly ConfigurationPropertyGrid _propertyGrid;
         private readonly PropertyValueStatusService _propertyValueStatusService;
-        private readonly ImageButton _removeButton;
+        private readonly SimpleImageButton _removeButton;
         private readonly System.Windows.Forms.Button _testConnectionButton;
         private readonly Label _statusLabel;
         private readonly CheckBox _readOnlyCheckBox;
@@ -60,7 +60,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             _propertyGrid.PropertySort = PropertySort.NoSort;
             _propertyValueStatusService = new PropertyValueStatusService();
 
-            _removeButton = new ImageButton("{17434214-41EE-4B64-AC0D-BB7D43F00C5F}");
+            _removeButton = new SimpleImageButton("{17434214-41EE-4B64-AC0D-BB7D43F00C5F}");
 
             _testConnectionButton = new Button();
             _readOnlyCheckBox = new CheckBox();

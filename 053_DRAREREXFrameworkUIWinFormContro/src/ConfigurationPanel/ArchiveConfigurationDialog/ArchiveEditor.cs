@@ -13,7 +13,6 @@ using DynamicData.Binding;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.Properties;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Utility;

@@ -101,7 +101,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// </summary>
         protected readonly TableLayoutPanel ContentLayoutPanel = new NonFlickerTableLayoutPanel();
 
-        private readonly ImageButton _removeButton = new ImageButton("{17434214-41EE-4B64-AC0D-BB7D43F00C5F}");
+        private readonly SimpleImageButton _removeButton = new SimpleImageButton("{17434214-41EE-4B64-AC0D-BB7D43F00C5F}");
 
         /// <summary>
         /// <seealso cref="NumericUpDown"/> that allows users to change archive size.

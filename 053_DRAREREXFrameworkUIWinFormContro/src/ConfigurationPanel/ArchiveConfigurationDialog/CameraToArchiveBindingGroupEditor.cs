@@ -482,7 +482,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             // A NumericUpDown draws text through an inner TextBox, so the font is set on that
             // child. First throws if no such child exists.
             _bindToArchiveCheckBox.Font = _recordPeriodCombo.Font = _bufferingTimeTextBox.Controls.OfType<System.Windows.Forms.TextBox>().First().Font
-                = _depthTextBox.Controls.OfType<TextBox>().First().Font = _customFpsCombo.Font = _streamCombo.Font = _bindDetectorStoryboardsCombo.Font = BoldLabelFont;
+                = _depthTextBox.Controls.OfType<System.Windows.Forms.TextBox>().First().Font = _customFpsCombo.Font = _streamCombo.Font = _bindDetectorStoryboardsCombo.Font = BoldLabelFont;
 
             #region Иконка-информацию
             {

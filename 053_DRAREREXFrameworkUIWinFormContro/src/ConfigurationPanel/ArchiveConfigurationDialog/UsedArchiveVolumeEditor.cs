@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.WinFormControls.UserControlsBaseClasses;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer.Archive.VolumeInformation;

@@ -6,6 +6,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
     using System.Linq;
     using System.Windows.Forms;
     using DRAREREX.Framework.Utility;
+    using DRAREREX.Framework.UI.WinFormControls.TreeViewControl;
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 
     /// <summary>

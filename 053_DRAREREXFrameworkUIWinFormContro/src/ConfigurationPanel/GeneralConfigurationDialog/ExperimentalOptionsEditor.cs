@@ -423,7 +423,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			components = new System.ComponentModel.Container();
 			_layoutsCaptionLabel = new HeaderLabel3D(components);
 			_optionsLayoutPanel = new NonFlickerTableLayoutPanel();
-			_warningLabel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog.WarningLabel();
+			_warningLabel = new DRAREREX.Framework.UI.WinFormControls.WarningLabel();
 			_archiveModeSwitchLimitNumeric = new System.Windows.Forms.NumericUpDown();
 			_archiveModeSwitchLimitLabel = new Label3D(components);
 			_searchTimeRangeSeparatorMinutesNumeric = new System.Windows.Forms.NumericUpDown();

@@ -2,7 +2,6 @@
 
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog.Controls;
 
 #endregion
 

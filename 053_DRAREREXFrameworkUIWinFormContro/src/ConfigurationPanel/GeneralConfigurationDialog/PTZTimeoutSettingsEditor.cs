@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using DRAREREX.Framework.BaseUtils.Contracts;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog.AlertTimeoutDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
 

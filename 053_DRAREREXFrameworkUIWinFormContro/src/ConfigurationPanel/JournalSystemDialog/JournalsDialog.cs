@@ -15,7 +15,6 @@ using DRAREREX.Framework.UI.GraphicControls.TimeBox;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.WinFormControls.Containers;
 using DRAREREX.Framework.UI.WinFormControls.DataGridViewControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;

@@ -36,6 +36,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button
         /// <summary>
         /// The pointer is over the button's arrow part (drawn as hovered).
         /// </summary>
-        Arrow = 0x10
+        Arrow = 0x10,
+
+        /// <summary>
+        /// Names of the Pressed and Hovered bits in the map toolbar's tabs.
+        /// </summary>
+        PressedBit = Pressed,
+        HoverBit = Hovered
     }
 }

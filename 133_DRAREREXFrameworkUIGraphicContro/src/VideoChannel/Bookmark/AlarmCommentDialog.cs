@@ -11,6 +11,7 @@ using System.Drawing;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     /// <summary>
     /// Dialog for adding a comment to an alarm. Save stays disabled until the text holds at least
     /// one non-whitespace character.

@@ -40,6 +40,7 @@ using ElementStringResources = DRAREREX.Framework.UI.LocalizableResources.String
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     public class BookmarkEditDialog : BaseTimeRangeDialog, IBookmarkEditDialog
     {
         #region Skin IDs

@@ -17,6 +17,7 @@ using Padding = System.Windows.Forms.Padding;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     /// <summary>
     /// Lists the time points of a bookmark primitive. The dialog raises events for add, select,
     /// remove one and remove all, and the owner keeps the real data.

@@ -29,6 +29,7 @@ using TextRenderer = System.Windows.Forms.TextRenderer;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
     /// <summary>
     /// Компонент описывает диалоговое окно комментариев
     /// </summary>

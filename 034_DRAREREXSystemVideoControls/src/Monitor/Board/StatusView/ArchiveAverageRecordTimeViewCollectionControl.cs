@@ -8,7 +8,6 @@ using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Core;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
 
 namespace DRAREREX.System.Video.Controls.Monitor.Board.StatusView

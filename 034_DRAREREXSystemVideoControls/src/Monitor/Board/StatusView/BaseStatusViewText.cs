@@ -3,7 +3,6 @@ using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
-using DRAREREX.Framework.UI.Contracts.Events.EventArguments;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.Factories;

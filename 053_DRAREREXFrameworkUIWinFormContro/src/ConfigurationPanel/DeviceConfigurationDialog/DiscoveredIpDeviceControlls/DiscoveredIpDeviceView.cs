@@ -30,8 +30,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         private AnimatedImageBox _animatedWaitImage;
         private AnimatedImageBox _animatedErrorImage;
         private AnimatedImageBox _animatedFinishImage;
-        private ImageButton _removeButton;
-        private ImageButton _addButton;
+        private SimpleImageButton _removeButton;
+        private SimpleImageButton _addButton;
         private bool _anyAnimationImageVisible;
         private bool _stopAnimation;
         private bool _isArchiveSelectorAvailable = true;
@@ -625,7 +625,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // 
             // _addButton
             // 
-            this._addButton = new ImageButton(ADD_BUTTON_SKIN_ID);
+            this._addButton = new SimpleImageButton(ADD_BUTTON_SKIN_ID);
             this._addButton.Name = "_addButton";
             this._addButton.Dock = DockStyle.Fill;
             this._addButton.TabIndex = 6;
@@ -635,7 +635,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // 
             // _removeButton
             // 
-            this._removeButton = new ImageButton(REMOVE_BUTTON_SKIN_ID);
+            this._removeButton = new SimpleImageButton(REMOVE_BUTTON_SKIN_ID);
             this._removeButton.Name = "_removeButton";
             this._removeButton.TabIndex = 7;
             this._removeButton.Margin = new System.Windows.Forms.Padding(0, 7, 0, 0);

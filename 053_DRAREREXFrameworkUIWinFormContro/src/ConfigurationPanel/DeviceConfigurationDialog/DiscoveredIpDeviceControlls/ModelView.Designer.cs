@@ -40,7 +40,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // 
             // _probeButton
             // 
-            this._probeButton = new ImageButton(PROBE_BUTTON_SKIN_ID);
+            this._probeButton = new SimpleImageButton(PROBE_BUTTON_SKIN_ID);
             // 
             // _animatedProbeWaitImage
             // 
@@ -203,7 +203,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         }
         #endregion
 
-        private ImageButton _probeButton;
+        private SimpleImageButton _probeButton;
         private AnimatedImageBox _animatedProbeWaitImage;
         private System.Windows.Forms.Label _vendorTitle;
         private System.Windows.Forms.Label _vendorValue;

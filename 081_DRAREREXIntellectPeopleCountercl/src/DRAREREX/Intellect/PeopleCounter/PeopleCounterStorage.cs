@@ -491,7 +491,7 @@ namespace DRAREREX.Intellect.PeopleCounter
                 }
                 catch (SqlException exception)
                 {
-                    Log.Error(exception, "GetFiservers({0}) - failed.");
+                    Log.Error(exception, "GetFiservers({0}) - failed.", exception.Message);
                     return false;
                 }
             }

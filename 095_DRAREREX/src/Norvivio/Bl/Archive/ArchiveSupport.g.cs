@@ -3091,12 +3091,6 @@ namespace Norvivio.Bl.Archive {
     }
     /// <summary>Container for nested types declared in the GetHistory2Response message type.</summary>
     public static partial class Types {
-      public enum EResult {
-        [pbr::OriginalName("FULL")] Full = 0,
-        [pbr::OriginalName("PARTIAL")] Partial = 1,
-        [pbr::OriginalName("TRY_LATER")] TryLater = 3,
-      }
-
       public sealed partial class Interval : pb::IMessage<Interval>
           , pb::IBufferMessage
       {

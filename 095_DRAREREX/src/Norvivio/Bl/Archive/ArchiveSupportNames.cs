@@ -2,7 +2,7 @@ using pbr = global::Google.Protobuf.Reflection;
 
 namespace Norvivio.Bl.Archive
 {
-  // Enums of the descriptor that ArchiveSupport.g.cs leaves to this file, with the further names 017's archive proxy uses.
+  // Enums of the descriptor that ArchiveSupport.g.cs leaves to this file, with the further names 017's archive proxy and archive iterator use.
   public sealed partial class ResizeResponse
   {
     public static partial class Types
@@ -14,6 +14,21 @@ namespace Norvivio.Bl.Archive
         [pbr::OriginalName("NOT_SUPPORTED")] NotSupported = 3,
         [pbr::OriginalName("TRY_LATER")] TryLater = 4,
         [pbr::OriginalName("OPERATION_IN_PROGRESS", PreferredAlias = false)] InProgress = 1,
+      }
+    }
+  }
+
+  public sealed partial class GetHistory2Response
+  {
+    public static partial class Types
+    {
+      public enum EResult {
+        [pbr::OriginalName("FULL")] Full = 0,
+        [pbr::OriginalName("PARTIAL")] Partial = 1,
+        [pbr::OriginalName("TRY_LATER")] TryLater = 3,
+        [pbr::OriginalName("FULL", PreferredAlias = false)] Ok = 0,
+        [pbr::OriginalName("PARTIAL", PreferredAlias = false)] Part = 1,
+        [pbr::OriginalName("TRY_LATER", PreferredAlias = false)] Busy = 3,
       }
     }
   }

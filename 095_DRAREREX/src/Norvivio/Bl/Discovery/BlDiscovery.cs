@@ -47,6 +47,10 @@ namespace Norvivio.Bl.Discovery {
     [pbr::OriginalName("PROGRESS_STATE_RUNNING")] ProgressStateRunning = 1,
     [pbr::OriginalName("PROGRESS_STATE_COMPLETED")] ProgressStateCompleted = 2,
     [pbr::OriginalName("PROGRESS_STATE_INTERRUPTED")] ProgressStateInterrupted = 3,
+    /// <summary>
+    /// The name 017's camera discovery gives a run in progress.
+    /// </summary>
+    [pbr::OriginalName("PROGRESS_STATE_RUNNING", PreferredAlias = false)] Discovering = 1,
   }
 
   /// <summary>

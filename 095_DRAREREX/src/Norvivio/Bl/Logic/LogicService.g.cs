@@ -43,10 +43,36 @@ namespace Norvivio.Bl.Logic {
             "ZW4iHwoJRVZpZXdNb2RlEggKBE5BTUUQABIICgRGVUxMEAEicwoSTGlzdE1h",
             "Y3Jvc1Jlc3BvbnNlEjUKBWl0ZW1zGAEgAygLMh8uYXh4b25zb2Z0LmJsLmxv",
             "Z2ljLk1hY3JvQ29uZmlnUgVpdGVtcxImCg9uZXh0X3BhZ2VfdG9rZW4YAiAB",
-            "KAlSDW5leHRQYWdlVG9rZW4ybwoMTG9naWNTZXJ2aWNlEl8KDExpc3RNYWNy",
-            "b3NWMhIlLmF4eG9uc29mdC5ibC5sb2dpYy5MaXN0TWFjcm9zUmVxdWVzdBom",
-            "LmF4eG9uc29mdC5ibC5sb2dpYy5MaXN0TWFjcm9zUmVzcG9uc2UwAWIGcHJv",
-            "dG8z"));
+            "KAlSDW5leHRQYWdlVG9rZW4iJAoIRHVyYXRpb24SGAoHc2Vjb25kcxgBIAEo",
+            "BFIHc2Vjb25kcyISChBHZXRDb25maWdSZXF1ZXN0IsUDChFHZXRDb25maWdS",
+            "ZXNwb25zZRJACg1tYXhfZXZlbnRfYWdlGAEgASgLMhwuYXh4b25zb2Z0LmJs",
+            "LmxvZ2ljLkR1cmF0aW9uUgttYXhFdmVudEFnZRJOChRldmVudF9jbGVhbnVw",
+            "X3BlcmlvZBgCIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIS",
+            "ZXZlbnRDbGVhbnVwUGVyaW9kEkIKDnJ1bGVfYWxlcnRfdHRsGAMgASgLMhwu",
+            "YXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUgxydWxlQWxlcnRUdGwSQgoO",
+            "dXNlcl9hbGVydF90dGwYBCABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVy",
+            "YXRpb25SDHVzZXJBbGVydFR0bBJFCg9jb25kaXRpb25hbF90dGwYBSABKAsy",
+            "HC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRpb25SDmNvbmRpdGlvbmFsVHRs",
+            "Ek8KEHJlcXVpcmVkX2NvbW1lbnQYBiABKAsyJC5heHhvbnNvZnQuYmwubG9n",
+            "aWMuTWFuZGF0b3J5Q29tbWVudFIPcmVxdWlyZWRDb21tZW50IscDChNDaGFu",
+            "Z2VDb25maWdSZXF1ZXN0EkAKDW1heF9ldmVudF9hZ2UYASABKAsyHC5heHhv",
+            "bnNvZnQuYmwubG9naWMuRHVyYXRpb25SC21heEV2ZW50QWdlEk4KFGV2ZW50",
+            "X2NsZWFudXBfcGVyaW9kGAIgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1",
+            "cmF0aW9uUhJldmVudENsZWFudXBQZXJpb2QSQgoOcnVsZV9hbGVydF90dGwY",
+            "AyABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRpb25SDHJ1bGVBbGVy",
+            "dFR0bBJCCg51c2VyX2FsZXJ0X3R0bBgEIAEoCzIcLmF4eG9uc29mdC5ibC5s",
+            "b2dpYy5EdXJhdGlvblIMdXNlckFsZXJ0VHRsEkUKD2NvbmRpdGlvbmFsX3R0",
+            "bBgFIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIOY29uZGl0",
+            "aW9uYWxUdGwSTwoQcmVxdWlyZWRfY29tbWVudBgGIAEoCzIkLmF4eG9uc29m",
+            "dC5ibC5sb2dpYy5NYW5kYXRvcnlDb21tZW50Ug9yZXF1aXJlZENvbW1lbnQi",
+            "FgoUQ2hhbmdlQ29uZmlnUmVzcG9uc2UyrAIKDExvZ2ljU2VydmljZRJfCgxM",
+            "aXN0TWFjcm9zVjISJS5heHhvbnNvZnQuYmwubG9naWMuTGlzdE1hY3Jvc1Jl",
+            "cXVlc3QaJi5heHhvbnNvZnQuYmwubG9naWMuTGlzdE1hY3Jvc1Jlc3BvbnNl",
+            "MAESWAoJR2V0Q29uZmlnEiQuYXh4b25zb2Z0LmJsLmxvZ2ljLkdldENvbmZp",
+            "Z1JlcXVlc3QaJS5heHhvbnNvZnQuYmwubG9naWMuR2V0Q29uZmlnUmVzcG9u",
+            "c2USYQoMQ2hhbmdlQ29uZmlnEicuYXh4b25zb2Z0LmJsLmxvZ2ljLkNoYW5n",
+            "ZUNvbmZpZ1JlcXVlc3QaKC5heHhvbnNvZnQuYmwubG9naWMuQ2hhbmdlQ29u",
+            "ZmlnUmVzcG9uc2ViBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Norvivio.Bl.Logic.MacroReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -69,7 +95,12 @@ namespace Norvivio.Bl.Logic {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterExtension), global::Norvivio.Bl.Logic.CounterExtension.Parser, new[]{ "Macro", "Group" }, new[]{ "Type" }, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterMacroExtension), global::Norvivio.Bl.Logic.CounterMacroExtension.Parser, new[]{ "MacroId" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosRequest), global::Norvivio.Bl.Logic.ListMacrosRequest.Parser, new[]{ "View", "PageSize", "PageToken" }, null, new[]{ typeof(global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode) }, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosResponse), global::Norvivio.Bl.Logic.ListMacrosResponse.Parser, new[]{ "Items", "NextPageToken" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosResponse), global::Norvivio.Bl.Logic.ListMacrosResponse.Parser, new[]{ "Items", "NextPageToken" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.Duration), global::Norvivio.Bl.Logic.Duration.Parser, new[]{ "Seconds" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.GetConfigRequest), global::Norvivio.Bl.Logic.GetConfigRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.GetConfigResponse), global::Norvivio.Bl.Logic.GetConfigResponse.Parser, new[]{ "MaxEventAge", "EventCleanupPeriod", "RuleAlertTtl", "UserAlertTtl", "ConditionalTtl", "RequiredComment" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeConfigRequest), global::Norvivio.Bl.Logic.ChangeConfigRequest.Parser, new[]{ "MaxEventAge", "EventCleanupPeriod", "RuleAlertTtl", "UserAlertTtl", "ConditionalTtl", "RequiredComment" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeConfigResponse), global::Norvivio.Bl.Logic.ChangeConfigResponse.Parser, null, null, null, null, null)
           }));
     }
 
@@ -1880,6 +1911,914 @@ namespace Norvivio.Bl.Logic {
             NextPageToken = input.ReadString();
             break;
           }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class Duration : pb::IMessage<Duration>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<Duration> _parser = new pb::MessageParser<Duration>(() => new Duration());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<Duration> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[20]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public Duration() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public Duration(Duration other) : this() {
+      seconds_ = other.seconds_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public Duration Clone() {
+      return new Duration(this);
+    }
+
+    /// <summary>Field number for the "seconds" field.</summary>
+    public const int SecondsFieldNumber = 1;
+    private ulong seconds_;
+    public ulong Seconds {
+      get { return seconds_; }
+      set {
+        seconds_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as Duration);
+    }
+
+    public bool Equals(Duration other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Seconds != other.Seconds) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Seconds != 0UL) hash ^= Seconds.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Seconds != 0UL) {
+        output.WriteRawTag(8);
+        output.WriteUInt64(Seconds);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Seconds != 0UL) {
+        size += 1 + pb::CodedOutputStream.ComputeUInt64Size(Seconds);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(Duration other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Seconds != 0UL) {
+        Seconds = other.Seconds;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Seconds = input.ReadUInt64();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class GetConfigRequest : pb::IMessage<GetConfigRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<GetConfigRequest> _parser = new pb::MessageParser<GetConfigRequest>(() => new GetConfigRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<GetConfigRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[21]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public GetConfigRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public GetConfigRequest(GetConfigRequest other) : this() {
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public GetConfigRequest Clone() {
+      return new GetConfigRequest(this);
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as GetConfigRequest);
+    }
+
+    public bool Equals(GetConfigRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(GetConfigRequest other) {
+      if (other == null) {
+        return;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class GetConfigResponse : pb::IMessage<GetConfigResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<GetConfigResponse> _parser = new pb::MessageParser<GetConfigResponse>(() => new GetConfigResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<GetConfigResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[22]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public GetConfigResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public GetConfigResponse(GetConfigResponse other) : this() {
+      maxEventAge_ = other.maxEventAge_ != null ? other.maxEventAge_.Clone() : null;
+      eventCleanupPeriod_ = other.eventCleanupPeriod_ != null ? other.eventCleanupPeriod_.Clone() : null;
+      ruleAlertTtl_ = other.ruleAlertTtl_ != null ? other.ruleAlertTtl_.Clone() : null;
+      userAlertTtl_ = other.userAlertTtl_ != null ? other.userAlertTtl_.Clone() : null;
+      conditionalTtl_ = other.conditionalTtl_ != null ? other.conditionalTtl_.Clone() : null;
+      requiredComment_ = other.requiredComment_ != null ? other.requiredComment_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public GetConfigResponse Clone() {
+      return new GetConfigResponse(this);
+    }
+
+    /// <summary>Field number for the "max_event_age" field.</summary>
+    public const int MaxEventAgeFieldNumber = 1;
+    private global::Norvivio.Bl.Logic.Duration maxEventAge_;
+    public global::Norvivio.Bl.Logic.Duration MaxEventAge {
+      get { return maxEventAge_; }
+      set {
+        maxEventAge_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "event_cleanup_period" field.</summary>
+    public const int EventCleanupPeriodFieldNumber = 2;
+    private global::Norvivio.Bl.Logic.Duration eventCleanupPeriod_;
+    public global::Norvivio.Bl.Logic.Duration EventCleanupPeriod {
+      get { return eventCleanupPeriod_; }
+      set {
+        eventCleanupPeriod_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "rule_alert_ttl" field.</summary>
+    public const int RuleAlertTtlFieldNumber = 3;
+    private global::Norvivio.Bl.Logic.Duration ruleAlertTtl_;
+    public global::Norvivio.Bl.Logic.Duration RuleAlertTtl {
+      get { return ruleAlertTtl_; }
+      set {
+        ruleAlertTtl_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "user_alert_ttl" field.</summary>
+    public const int UserAlertTtlFieldNumber = 4;
+    private global::Norvivio.Bl.Logic.Duration userAlertTtl_;
+    public global::Norvivio.Bl.Logic.Duration UserAlertTtl {
+      get { return userAlertTtl_; }
+      set {
+        userAlertTtl_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "conditional_ttl" field.</summary>
+    public const int ConditionalTtlFieldNumber = 5;
+    private global::Norvivio.Bl.Logic.Duration conditionalTtl_;
+    public global::Norvivio.Bl.Logic.Duration ConditionalTtl {
+      get { return conditionalTtl_; }
+      set {
+        conditionalTtl_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "required_comment" field.</summary>
+    public const int RequiredCommentFieldNumber = 6;
+    private global::Norvivio.Bl.Logic.MandatoryComment requiredComment_;
+    public global::Norvivio.Bl.Logic.MandatoryComment RequiredComment {
+      get { return requiredComment_; }
+      set {
+        requiredComment_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as GetConfigResponse);
+    }
+
+    public bool Equals(GetConfigResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!object.Equals(MaxEventAge, other.MaxEventAge)) return false;
+      if (!object.Equals(EventCleanupPeriod, other.EventCleanupPeriod)) return false;
+      if (!object.Equals(RuleAlertTtl, other.RuleAlertTtl)) return false;
+      if (!object.Equals(UserAlertTtl, other.UserAlertTtl)) return false;
+      if (!object.Equals(ConditionalTtl, other.ConditionalTtl)) return false;
+      if (!object.Equals(RequiredComment, other.RequiredComment)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (maxEventAge_ != null) hash ^= MaxEventAge.GetHashCode();
+      if (eventCleanupPeriod_ != null) hash ^= EventCleanupPeriod.GetHashCode();
+      if (ruleAlertTtl_ != null) hash ^= RuleAlertTtl.GetHashCode();
+      if (userAlertTtl_ != null) hash ^= UserAlertTtl.GetHashCode();
+      if (conditionalTtl_ != null) hash ^= ConditionalTtl.GetHashCode();
+      if (requiredComment_ != null) hash ^= RequiredComment.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (maxEventAge_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(MaxEventAge);
+      }
+      if (eventCleanupPeriod_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(EventCleanupPeriod);
+      }
+      if (ruleAlertTtl_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(RuleAlertTtl);
+      }
+      if (userAlertTtl_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(UserAlertTtl);
+      }
+      if (conditionalTtl_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(ConditionalTtl);
+      }
+      if (requiredComment_ != null) {
+        output.WriteRawTag(50);
+        output.WriteMessage(RequiredComment);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (maxEventAge_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(MaxEventAge);
+      }
+      if (eventCleanupPeriod_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(EventCleanupPeriod);
+      }
+      if (ruleAlertTtl_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RuleAlertTtl);
+      }
+      if (userAlertTtl_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(UserAlertTtl);
+      }
+      if (conditionalTtl_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ConditionalTtl);
+      }
+      if (requiredComment_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RequiredComment);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(GetConfigResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.maxEventAge_ != null) {
+        if (maxEventAge_ == null) {
+          MaxEventAge = new global::Norvivio.Bl.Logic.Duration();
+        }
+        MaxEventAge.MergeFrom(other.MaxEventAge);
+      }
+      if (other.eventCleanupPeriod_ != null) {
+        if (eventCleanupPeriod_ == null) {
+          EventCleanupPeriod = new global::Norvivio.Bl.Logic.Duration();
+        }
+        EventCleanupPeriod.MergeFrom(other.EventCleanupPeriod);
+      }
+      if (other.ruleAlertTtl_ != null) {
+        if (ruleAlertTtl_ == null) {
+          RuleAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+        }
+        RuleAlertTtl.MergeFrom(other.RuleAlertTtl);
+      }
+      if (other.userAlertTtl_ != null) {
+        if (userAlertTtl_ == null) {
+          UserAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+        }
+        UserAlertTtl.MergeFrom(other.UserAlertTtl);
+      }
+      if (other.conditionalTtl_ != null) {
+        if (conditionalTtl_ == null) {
+          ConditionalTtl = new global::Norvivio.Bl.Logic.Duration();
+        }
+        ConditionalTtl.MergeFrom(other.ConditionalTtl);
+      }
+      if (other.requiredComment_ != null) {
+        if (requiredComment_ == null) {
+          RequiredComment = new global::Norvivio.Bl.Logic.MandatoryComment();
+        }
+        RequiredComment.MergeFrom(other.RequiredComment);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            if (maxEventAge_ == null) {
+              MaxEventAge = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(MaxEventAge);
+            break;
+          }
+          case 18: {
+            if (eventCleanupPeriod_ == null) {
+              EventCleanupPeriod = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(EventCleanupPeriod);
+            break;
+          }
+          case 26: {
+            if (ruleAlertTtl_ == null) {
+              RuleAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(RuleAlertTtl);
+            break;
+          }
+          case 34: {
+            if (userAlertTtl_ == null) {
+              UserAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(UserAlertTtl);
+            break;
+          }
+          case 42: {
+            if (conditionalTtl_ == null) {
+              ConditionalTtl = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(ConditionalTtl);
+            break;
+          }
+          case 50: {
+            if (requiredComment_ == null) {
+              RequiredComment = new global::Norvivio.Bl.Logic.MandatoryComment();
+            }
+            input.ReadMessage(RequiredComment);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ChangeConfigRequest : pb::IMessage<ChangeConfigRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ChangeConfigRequest> _parser = new pb::MessageParser<ChangeConfigRequest>(() => new ChangeConfigRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ChangeConfigRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[23]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ChangeConfigRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ChangeConfigRequest(ChangeConfigRequest other) : this() {
+      maxEventAge_ = other.maxEventAge_ != null ? other.maxEventAge_.Clone() : null;
+      eventCleanupPeriod_ = other.eventCleanupPeriod_ != null ? other.eventCleanupPeriod_.Clone() : null;
+      ruleAlertTtl_ = other.ruleAlertTtl_ != null ? other.ruleAlertTtl_.Clone() : null;
+      userAlertTtl_ = other.userAlertTtl_ != null ? other.userAlertTtl_.Clone() : null;
+      conditionalTtl_ = other.conditionalTtl_ != null ? other.conditionalTtl_.Clone() : null;
+      requiredComment_ = other.requiredComment_ != null ? other.requiredComment_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ChangeConfigRequest Clone() {
+      return new ChangeConfigRequest(this);
+    }
+
+    /// <summary>Field number for the "max_event_age" field.</summary>
+    public const int MaxEventAgeFieldNumber = 1;
+    private global::Norvivio.Bl.Logic.Duration maxEventAge_;
+    public global::Norvivio.Bl.Logic.Duration MaxEventAge {
+      get { return maxEventAge_; }
+      set {
+        maxEventAge_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "event_cleanup_period" field.</summary>
+    public const int EventCleanupPeriodFieldNumber = 2;
+    private global::Norvivio.Bl.Logic.Duration eventCleanupPeriod_;
+    public global::Norvivio.Bl.Logic.Duration EventCleanupPeriod {
+      get { return eventCleanupPeriod_; }
+      set {
+        eventCleanupPeriod_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "rule_alert_ttl" field.</summary>
+    public const int RuleAlertTtlFieldNumber = 3;
+    private global::Norvivio.Bl.Logic.Duration ruleAlertTtl_;
+    public global::Norvivio.Bl.Logic.Duration RuleAlertTtl {
+      get { return ruleAlertTtl_; }
+      set {
+        ruleAlertTtl_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "user_alert_ttl" field.</summary>
+    public const int UserAlertTtlFieldNumber = 4;
+    private global::Norvivio.Bl.Logic.Duration userAlertTtl_;
+    public global::Norvivio.Bl.Logic.Duration UserAlertTtl {
+      get { return userAlertTtl_; }
+      set {
+        userAlertTtl_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "conditional_ttl" field.</summary>
+    public const int ConditionalTtlFieldNumber = 5;
+    private global::Norvivio.Bl.Logic.Duration conditionalTtl_;
+    public global::Norvivio.Bl.Logic.Duration ConditionalTtl {
+      get { return conditionalTtl_; }
+      set {
+        conditionalTtl_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "required_comment" field.</summary>
+    public const int RequiredCommentFieldNumber = 6;
+    private global::Norvivio.Bl.Logic.MandatoryComment requiredComment_;
+    public global::Norvivio.Bl.Logic.MandatoryComment RequiredComment {
+      get { return requiredComment_; }
+      set {
+        requiredComment_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ChangeConfigRequest);
+    }
+
+    public bool Equals(ChangeConfigRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!object.Equals(MaxEventAge, other.MaxEventAge)) return false;
+      if (!object.Equals(EventCleanupPeriod, other.EventCleanupPeriod)) return false;
+      if (!object.Equals(RuleAlertTtl, other.RuleAlertTtl)) return false;
+      if (!object.Equals(UserAlertTtl, other.UserAlertTtl)) return false;
+      if (!object.Equals(ConditionalTtl, other.ConditionalTtl)) return false;
+      if (!object.Equals(RequiredComment, other.RequiredComment)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (maxEventAge_ != null) hash ^= MaxEventAge.GetHashCode();
+      if (eventCleanupPeriod_ != null) hash ^= EventCleanupPeriod.GetHashCode();
+      if (ruleAlertTtl_ != null) hash ^= RuleAlertTtl.GetHashCode();
+      if (userAlertTtl_ != null) hash ^= UserAlertTtl.GetHashCode();
+      if (conditionalTtl_ != null) hash ^= ConditionalTtl.GetHashCode();
+      if (requiredComment_ != null) hash ^= RequiredComment.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (maxEventAge_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(MaxEventAge);
+      }
+      if (eventCleanupPeriod_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(EventCleanupPeriod);
+      }
+      if (ruleAlertTtl_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(RuleAlertTtl);
+      }
+      if (userAlertTtl_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(UserAlertTtl);
+      }
+      if (conditionalTtl_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(ConditionalTtl);
+      }
+      if (requiredComment_ != null) {
+        output.WriteRawTag(50);
+        output.WriteMessage(RequiredComment);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (maxEventAge_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(MaxEventAge);
+      }
+      if (eventCleanupPeriod_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(EventCleanupPeriod);
+      }
+      if (ruleAlertTtl_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RuleAlertTtl);
+      }
+      if (userAlertTtl_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(UserAlertTtl);
+      }
+      if (conditionalTtl_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ConditionalTtl);
+      }
+      if (requiredComment_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RequiredComment);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ChangeConfigRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.maxEventAge_ != null) {
+        if (maxEventAge_ == null) {
+          MaxEventAge = new global::Norvivio.Bl.Logic.Duration();
+        }
+        MaxEventAge.MergeFrom(other.MaxEventAge);
+      }
+      if (other.eventCleanupPeriod_ != null) {
+        if (eventCleanupPeriod_ == null) {
+          EventCleanupPeriod = new global::Norvivio.Bl.Logic.Duration();
+        }
+        EventCleanupPeriod.MergeFrom(other.EventCleanupPeriod);
+      }
+      if (other.ruleAlertTtl_ != null) {
+        if (ruleAlertTtl_ == null) {
+          RuleAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+        }
+        RuleAlertTtl.MergeFrom(other.RuleAlertTtl);
+      }
+      if (other.userAlertTtl_ != null) {
+        if (userAlertTtl_ == null) {
+          UserAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+        }
+        UserAlertTtl.MergeFrom(other.UserAlertTtl);
+      }
+      if (other.conditionalTtl_ != null) {
+        if (conditionalTtl_ == null) {
+          ConditionalTtl = new global::Norvivio.Bl.Logic.Duration();
+        }
+        ConditionalTtl.MergeFrom(other.ConditionalTtl);
+      }
+      if (other.requiredComment_ != null) {
+        if (requiredComment_ == null) {
+          RequiredComment = new global::Norvivio.Bl.Logic.MandatoryComment();
+        }
+        RequiredComment.MergeFrom(other.RequiredComment);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            if (maxEventAge_ == null) {
+              MaxEventAge = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(MaxEventAge);
+            break;
+          }
+          case 18: {
+            if (eventCleanupPeriod_ == null) {
+              EventCleanupPeriod = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(EventCleanupPeriod);
+            break;
+          }
+          case 26: {
+            if (ruleAlertTtl_ == null) {
+              RuleAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(RuleAlertTtl);
+            break;
+          }
+          case 34: {
+            if (userAlertTtl_ == null) {
+              UserAlertTtl = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(UserAlertTtl);
+            break;
+          }
+          case 42: {
+            if (conditionalTtl_ == null) {
+              ConditionalTtl = new global::Norvivio.Bl.Logic.Duration();
+            }
+            input.ReadMessage(ConditionalTtl);
+            break;
+          }
+          case 50: {
+            if (requiredComment_ == null) {
+              RequiredComment = new global::Norvivio.Bl.Logic.MandatoryComment();
+            }
+            input.ReadMessage(RequiredComment);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ChangeConfigResponse : pb::IMessage<ChangeConfigResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ChangeConfigResponse> _parser = new pb::MessageParser<ChangeConfigResponse>(() => new ChangeConfigResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ChangeConfigResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[24]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ChangeConfigResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ChangeConfigResponse(ChangeConfigResponse other) : this() {
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ChangeConfigResponse Clone() {
+      return new ChangeConfigResponse(this);
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ChangeConfigResponse);
+    }
+
+    public bool Equals(ChangeConfigResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ChangeConfigResponse other) {
+      if (other == null) {
+        return;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
         }
       }
     }

@@ -45,6 +45,14 @@ namespace Norvivio.Bl.Logic {
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ListMacrosRequest> __Marshaller_norvivio_bl_logic_ListMacrosRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ListMacrosRequest.Parser));
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ListMacrosResponse> __Marshaller_norvivio_bl_logic_ListMacrosResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ListMacrosResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.GetConfigRequest> __Marshaller_norvivio_bl_logic_GetConfigRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.GetConfigRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.GetConfigResponse> __Marshaller_norvivio_bl_logic_GetConfigResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.GetConfigResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ChangeConfigRequest> __Marshaller_norvivio_bl_logic_ChangeConfigRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ChangeConfigRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ChangeConfigResponse> __Marshaller_norvivio_bl_logic_ChangeConfigResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ChangeConfigResponse.Parser));
 
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Method<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse> __Method_ListMacrosV2 = new grpc::Method<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse>(
@@ -53,6 +61,22 @@ namespace Norvivio.Bl.Logic {
         "ListMacrosV2",
         __Marshaller_norvivio_bl_logic_ListMacrosRequest,
         __Marshaller_norvivio_bl_logic_ListMacrosResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse> __Method_GetConfig = new grpc::Method<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "GetConfig",
+        __Marshaller_norvivio_bl_logic_GetConfigRequest,
+        __Marshaller_norvivio_bl_logic_GetConfigResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.ChangeConfigRequest, global::Norvivio.Bl.Logic.ChangeConfigResponse> __Method_ChangeConfig = new grpc::Method<global::Norvivio.Bl.Logic.ChangeConfigRequest, global::Norvivio.Bl.Logic.ChangeConfigResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "ChangeConfig",
+        __Marshaller_norvivio_bl_logic_ChangeConfigRequest,
+        __Marshaller_norvivio_bl_logic_ChangeConfigResponse);
 
     /// <summary>Service descriptor</summary>
     public static global::Google.Protobuf.Reflection.ServiceDescriptor Descriptor
@@ -66,6 +90,18 @@ namespace Norvivio.Bl.Logic {
     {
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       public virtual global::System.Threading.Tasks.Task ListMacrosV2(global::Norvivio.Bl.Logic.ListMacrosRequest request, grpc::IServerStreamWriter<global::Norvivio.Bl.Logic.ListMacrosResponse> responseStream, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.GetConfigResponse> GetConfig(global::Norvivio.Bl.Logic.GetConfigRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.ChangeConfigResponse> ChangeConfig(global::Norvivio.Bl.Logic.ChangeConfigRequest request, grpc::ServerCallContext context)
       {
         throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
       }
@@ -109,6 +145,46 @@ namespace Norvivio.Bl.Logic {
       {
         return CallInvoker.AsyncServerStreamingCall(__Method_ListMacrosV2, null, options, request);
       }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.GetConfigResponse GetConfig(global::Norvivio.Bl.Logic.GetConfigRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return GetConfig(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.GetConfigResponse GetConfig(global::Norvivio.Bl.Logic.GetConfigRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_GetConfig, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.GetConfigResponse> GetConfigAsync(global::Norvivio.Bl.Logic.GetConfigRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return GetConfigAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.GetConfigResponse> GetConfigAsync(global::Norvivio.Bl.Logic.GetConfigRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_GetConfig, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.ChangeConfigResponse ChangeConfig(global::Norvivio.Bl.Logic.ChangeConfigRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ChangeConfig(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.ChangeConfigResponse ChangeConfig(global::Norvivio.Bl.Logic.ChangeConfigRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_ChangeConfig, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.ChangeConfigResponse> ChangeConfigAsync(global::Norvivio.Bl.Logic.ChangeConfigRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ChangeConfigAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.ChangeConfigResponse> ChangeConfigAsync(global::Norvivio.Bl.Logic.ChangeConfigRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_ChangeConfig, null, options, request);
+      }
       /// <summary>Creates a new instance of client from given <c>ClientBaseConfiguration</c>.</summary>
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       protected override LogicServiceClient NewInstance(ClientBaseConfiguration configuration)
@@ -123,7 +199,9 @@ namespace Norvivio.Bl.Logic {
     public static grpc::ServerServiceDefinition BindService(LogicServiceBase serviceImpl)
     {
       return grpc::ServerServiceDefinition.CreateBuilder()
-          .AddMethod(__Method_ListMacrosV2, serviceImpl.ListMacrosV2).Build();
+          .AddMethod(__Method_ListMacrosV2, serviceImpl.ListMacrosV2)
+          .AddMethod(__Method_GetConfig, serviceImpl.GetConfig)
+          .AddMethod(__Method_ChangeConfig, serviceImpl.ChangeConfig).Build();
     }
 
     /// <summary>Register service method with a service binder with or without implementation. Useful when customizing the service binding logic.
@@ -134,6 +212,8 @@ namespace Norvivio.Bl.Logic {
     public static void BindService(grpc::ServiceBinderBase serviceBinder, LogicServiceBase serviceImpl)
     {
       serviceBinder.AddMethod(__Method_ListMacrosV2, serviceImpl == null ? null : new grpc::ServerStreamingServerMethod<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse>(serviceImpl.ListMacrosV2));
+      serviceBinder.AddMethod(__Method_GetConfig, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse>(serviceImpl.GetConfig));
+      serviceBinder.AddMethod(__Method_ChangeConfig, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.ChangeConfigRequest, global::Norvivio.Bl.Logic.ChangeConfigResponse>(serviceImpl.ChangeConfig));
     }
 
   }

@@ -133,6 +133,9 @@ namespace Norvivio.Bl.Mmexport {
       [pbr::OriginalName("S_RUNNING")] SRunning = 1,
       [pbr::OriginalName("S_COMPLETED")] SCompleted = 2,
       [pbr::OriginalName("S_REMOVED")] SRemoved = 3,
+      // Names the client's export sessions use: a snapshot being written is running, a written one completed.
+      [pbr::OriginalName("S_RUNNING", PreferredAlias = false)] Downloading = 1,
+      [pbr::OriginalName("S_COMPLETED", PreferredAlias = false)] Completed = 2,
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ namespace garvito.ngp.BusinessLayer
         TimeRange Position { get; }
 
         /// <summary>The interval the playback runs in.</summary>
-        TimeRange Range { get; }
+        TimeRange Range { get; set; }
 
         ArchiveIteratorState State { get; }
 
@@ -36,5 +36,13 @@ namespace garvito.ngp.BusinessLayer
 
         /// <summary>Shows the next frame.</summary>
         void AdvanceOne();
+
+        /// <summary>Shows the next frame, or steps back, landing where frameStartPosition says.</summary>
+        void AdvanceFrame(FrameStartPosition frameStartPosition);
+
+        void Seek(SeekPosition seekPosition, TimeSpan timeSpan, FrameStartPosition frameStartPosition);
+
+        /// <summary>Marks the frames of the next request, so its answers can be told from older ones.</summary>
+        void SetCookie(int cookie);
     }
 }

@@ -18,11 +18,13 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// </summary>
         event DataEventHandler<ConfigurationSettingsGroup> ConfigurationChanged;
         IUIOptions UIOptions { get; }
-        IJournalSettings JournalSettings { get; }
+        // The journal, alert and PTZ settings are the Settings namespace's, which the settings classes implement;
+        // this namespace repeats them.
+        Settings.IJournalSettings JournalSettings { get; }
         ICommonExportSettings CommonExportSettings { get; }
-        IAlertTimeoutSettings AlertTimeoutSettings { get; }
+        Settings.IAlertTimeoutSettings AlertTimeoutSettings { get; }
         IDomainBookmarkSettings BookmarkSettings { get; }
-        IPTZTimeoutSettings PTZTimeoutSettings { get; }
+        Settings.IPTZTimeoutSettings PTZTimeoutSettings { get; }
 
         /// <summary>
         /// Cancel unsaved changes
@@ -30,10 +32,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         void CancelChanges();
 
         void SaveUIOptions(IUIOptions uiOptions);
-        void SaveJournalSettings(IJournalSettings journalSettings);
+        void SaveJournalSettings(Settings.IJournalSettings journalSettings);
         void SaveCommonExportSettings(ICommonExportSettings commonExportSettings);
-        void SaveAlertTimeoutSettings(IAlertTimeoutSettings alertTimeoutSettings);
-        void SavePTZTimeoutSettings(IPTZTimeoutSettings ptzTimeoutSettings);
+        void SaveAlertTimeoutSettings(Settings.IAlertTimeoutSettings alertTimeoutSettings);
+        void SavePTZTimeoutSettings(Settings.IPTZTimeoutSettings ptzTimeoutSettings);
         void SaveBookmarkSettings(IDomainBookmarkSettings settings);
     }
 }

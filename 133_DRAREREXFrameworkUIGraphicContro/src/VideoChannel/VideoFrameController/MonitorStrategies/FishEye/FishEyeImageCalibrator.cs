@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
 
         private static ILogger Log
         {
-            get { return Logging.Log.WithContext(typeof(FishEyeImageCalibrator)); }
+            get { return BaseUtils.Logging.Log.WithContext(typeof(FishEyeImageCalibrator)); }
         }
 
         /// <summary>

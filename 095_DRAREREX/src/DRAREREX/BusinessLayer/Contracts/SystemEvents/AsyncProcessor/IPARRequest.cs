@@ -5,5 +5,9 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
     /// </summary>
     public interface IPARRequest : ITrackRequest
     {
+        /// <summary>
+        /// The person-attribute search criteria.
+        /// </summary>
+        PARQueryParams Query { get; }
     }
 }

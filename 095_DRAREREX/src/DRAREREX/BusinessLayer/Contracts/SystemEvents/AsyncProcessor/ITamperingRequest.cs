@@ -5,5 +5,9 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
     /// </summary>
     public interface ITamperingRequest : ITrackRequest
     {
+        /// <summary>
+        /// The tampering search criteria.
+        /// </summary>
+        TamperingQueryParams Query { get; }
     }
 }
