@@ -58,13 +58,13 @@ namespace DRAREREX.BusinessLayer.Model
                 // A camera or device is reloaded if any changed id resolves to one of its
                 // component types.
                 var cameraToUpdate = _cameraAdapters.Items
-                    .Where(adapter => changedComponentIds.Any(componentId => adapter.Camera.GetComponentType(componentId) != ComponentId.ComponentTypes.Unknown))
+                    .Where(adapter => changedComponentIds.Any(componentId => adapter.Camera.GetComponentType(componentId) != Norvivio.Bl.Domain.EComponentType.CtUnspecified))
                     .Select(adapter => adapter.Name)
                     .ToList();
 
                 var changedCommonDevice = _commonDevices.Items
-                    .Where(adapter => changedComponentIds.Any(componentId => adapter.CommonDevice.GetComponentType(componentId) != ComponentId.ComponentTypes.Unknown))
-                    .Select(adapter => adapter.Name)
+                    .Where(adapter => changedComponentIds.Any(componentId => adapter.CommonDevice.GetComponentType(componentId) != Contracts.Domain.Component.ComponentType.NotSpecified))
+                    .Select(adapter => adapter.CommonDevice.Name)
                     .ToList();
 
                 // Cameras are fetched with the forced update flag set, so adapters are rebuilt
@@ -115,7 +115,7 @@ namespace DRAREREX.BusinessLayer.Model
                 // This query is lazy, so Any() and the batch call each run it once.
                 var deviceIds = commonDeviceChangedEvents
                     .Where(x => x.Action != CommonDeviceChangedEvent.Types.ChangeAction.Removed)
-                    .Select(x => x.DeviceId);
+                    .Select(x => x.Id);
 
                 if (deviceIds.Any())
                     await batchGetCommonDeviceAdaptersAsync(deviceIds, false, CancellationToken.None).ConfigureAwait(false);
@@ -123,7 +123,7 @@ namespace DRAREREX.BusinessLayer.Model
                 // Removals are applied after the reload of added and changed devices finishes.
                 commonDeviceChangedEvents
                     .Where(x => x.Action == CommonDeviceChangedEvent.Types.ChangeAction.Removed)
-                    .Select(x => x.DeviceId)
+                    .Select(x => x.Id)
                     .ForEach(removeCommonDevice);
             }
             catch (Exception exception)
@@ -372,7 +372,7 @@ namespace DRAREREX.BusinessLayer.Model
             var sharing = meta.Sharing != null
                 ? new MapSharing
                 {
-                    Kind = meta.Sharing.Kind,
+                    Kind = (MapSharingKind)meta.Sharing.Kind,
                     Owner = meta.Sharing.Owner.ToGuid(),
                     SharedRoles = meta.Sharing.SharedRoles.Select(roleId => roleId.ToGuid()).ToArray(),
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
+using System.Runtime.CompilerServices;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -224,6 +225,195 @@ namespace DRAREREX.BusinessLayer.Model
             var result = new List<ICameraAdapter>();
             _cameraAdapters.Edit(updater => result.AddRange(cameras.Select(camera => getCameraAdapter(updater, camera, forceUpdate))));
             return result;
+        }
+
+        public IObservable<IAcfaComponentAdapter> WatchAcfaComponent(string accessPoint)
+        {
+            return _acfaComponents.Watch(accessPoint)
+                .Where(change => change.Reason != ChangeReason.Remove)
+                .Select(change => change.Current);
+        }
+
+        public async Task<IAcfaComponentAdapter> GetAcfaComponentAsync(string accessPoint, bool enabledOnly = true, CancellationToken token = default)
+        {
+            return (await GetAcfaComponentsAsync(new[] { accessPoint }, enabledOnly, token).ConfigureAwait(false)).FirstOrDefault();
+        }
+
+        public Task<IEnumerable<IAcfaComponentAdapter>> GetAcfaComponentsAsync(IEnumerable<string> accessPoints, bool enabledOnly = true,
+            CancellationToken token = default)
+        {
+            return getAcfaComponentsAsync(accessPoints, enabledOnly, false, token);
+        }
+
+        /// <summary>
+        /// Asks the server for the named access-control components (with their relations when asked) and puts their
+        /// adapters in the cache.
+        /// </summary>
+        private async Task<IEnumerable<IAcfaComponentAdapter>> getAcfaComponentsAsync(IEnumerable<string> accessPoints, bool enabledOnly,
+            bool withRelations = false, CancellationToken token = default)
+        {
+            var request = new BatchGetAcfaComponentsRequest
+            {
+                Mode = withRelations ? BatchGetAcfaComponentsRequest.Types.EDisplayMode.VmWithRelations : BatchGetAcfaComponentsRequest.Types.EDisplayMode.VmDefault
+            };
+            request.Items.AddRange(accessPoints.Select(accessPoint => new ResourceLocator { AccessPoint = accessPoint }));
+
+            var components = new List<AcfaComponent>();
+            await using (var enumerator = new BusinessLayer.NblServices.Iterators.BatchGetAcfaComponentsIterator(_root, request, token))
+            {
+                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                    components.AddRange(enumerator.Current);
+            }
+
+            return getAcfaComponentAdapters(components, enabledOnly);
+        }
+
+        /// <summary>
+        /// The domain's access-control components, listed once per display mode and then read from the cache until an
+        /// access-control change clears it.
+        /// </summary>
+        public async Task<IReadOnlyList<IAcfaComponentAdapter>> SearchAcfaComponentsAsync(bool withRelations, bool enabledOnly, CancellationToken token = default)
+        {
+            var mode = withRelations ? ListAcfaComponentsRequest.Types.EDisplayMode.VmWithRelations : ListAcfaComponentsRequest.Types.EDisplayMode.VmDefault;
+            if (!_acfaComponentsCache.TryGetValue(mode, out var components))
+            {
+                components = new AcfaCache();
+                await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListAcfaComponentIterator(_root,
+                                 new ListAcfaComponentsRequest { PageSize = ACFA_LIST_PAGE_SIZE, Mode = mode }, token))
+                {
+                    while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                        components.AddRange(enumerator.Current);
+                }
+
+                _acfaComponentsCache[mode] = components;
+            }
+
+            return getAcfaComponentAdapters(components, enabledOnly);
+        }
+
+        private List<IAcfaComponentAdapter> getAcfaComponentAdapters(IEnumerable<AcfaComponent> components, bool enabledOnly)
+        {
+            var result = new List<IAcfaComponentAdapter>();
+            _acfaComponents.Edit(updater => result.AddRange(components.Select(component => getAcfaComponentAdapter(updater, component))));
+            return result.Where(component => !enabledOnly || component.Enabled).ToList();
+        }
+
+        /// <summary>
+        /// The access-control components of one display mode, as listed.
+        /// </summary>
+        private sealed class AcfaCache : List<AcfaComponent>
+        {
+        }
+
+        /// <summary>
+        /// True when the domain holds any camera, access-control component or common device.
+        /// </summary>
+        public bool HasAnyDevices()
+        {
+            return _cameraAdapters.Count > 0 || _acfaComponents.Count > 0 || _commonDevices.Count > 0;
+        }
+
+        /// <summary>
+        /// Sends the map-provider settings to the server; the providers list follows through the change notification.
+        /// </summary>
+        public async Task ConfigureMapProvidersAsync(ConfigureMapProvidersRequest request)
+        {
+            await _root.Grpc.ExecuteAsync<MapService.MapServiceClient, ConfigureMapProvidersResponse>(client =>
+                client.ConfigureMapProvidersAsync(request, null, _root.DeadlineService.Deadline(client), _cancellation.Token)).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Lists the domain's nodes and takes each status in as a status notification would.
+        /// </summary>
+        public async Task ListNodesAsync()
+        {
+            var response = await _root.Grpc.ExecuteAsync<DomainService.DomainServiceClient, ListNodesResponse>(client =>
+                client.ListNodesAsync(new ListNodesRequest(), null, _root.DeadlineService.Deadline(client), _cancellation.Token)).ConfigureAwait(false);
+            foreach (var hostStatus in response.Nodes)
+                await updateNodeAsync(hostStatus, _cancellation.Token).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The common devices of the node, a page at a time, with names matching the filter (the server's short view when
+        /// stripped).
+        /// </summary>
+        public async IAsyncEnumerable<IList<Contracts.Domain.Component.ICommonDevice>> SearchCommonDevicesForHostAsync(string hostname, [EnumeratorCancellation] CancellationToken token,
+            bool stripped = false, string filter = "", int pageSize = 25)
+        {
+            var request = new ListCommonDevicesRequest { PageSize = pageSize, View = stripped ? Norvivio.Bl.Domain.EViewMode.Sdk : Norvivio.Bl.Domain.EViewMode.Full };
+            if (BusinessLayer.Utility.NgpVersion.Is460Branch(_root))
+                request.Filter = filter ?? "";
+            else if (!filter.IsNullOrEmpty())
+                request.Query = new SearchQuery { Query = filter, SearchFields = { SearchQuery.Types.SearchField.Name } };
+
+            var host = _nodes.Lookup(hostname);
+            await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListCommonDeviceIterator(_root, request, token))
+            {
+                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
+                    yield return enumerator.Current.Where(device => host.HasValue && host.Value.IsComponentOwner(device.AccessPoint))
+                        .Select(device => LegacyComponentsFactory.CreateCommonDevice(device, _root)).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The camera cache's key and entry: nothing in these files fills it yet; a camera change clears it.
+        /// </summary>
+        private struct CameraCacheKey
+        {
+        }
+
+        private sealed class CameraCache : List<Norvivio.Bl.Domain.Camera>
+        {
+        }
+
+        /// <summary>
+        /// Loads the cameras of the nodes just added, so their adapters are held.
+        /// </summary>
+        private async Task loadNodesDevicesAsync(IEnumerable<string> nodeNames, CancellationToken token)
+        {
+            try
+            {
+                await listCameraAdaptersAsync(CameraDiscovery.List(_root, nodeNames.ToList(), token: token)).ConfigureAwait(false);
+            }
+            catch (Exception e)
+            {
+                Log.Error(e, "Node devices load failed.");
+            }
+        }
+
+        /// <summary>
+        /// Fetches the cameras of a batch of group requests and records their groups; a name the server does not know
+        /// completes with false.
+        /// </summary>
+        private async Task loadCameraGroupsAsync(IList<ComponentLoadTask<ComponentGroups>> tasks, CancellationToken token)
+        {
+            try
+            {
+                var cameras = await GetCameraAdaptersAsync(tasks.Select(task => task.Name), token).ConfigureAwait(false);
+                updateComponentGroups(cameras);
+                tasks.ForEach(task => task.SetResult(cameras.Any(camera => camera.Name == task.Name)));
+            }
+            catch (Exception e)
+            {
+                tasks.ForEach(task => task.OnError(e));
+            }
+        }
+
+        /// <summary>
+        /// As loadCameraGroupsAsync, for access-control components.
+        /// </summary>
+        private async Task loadAcfaGroupsAsync(IList<ComponentLoadTask<ComponentGroups>> tasks, CancellationToken token)
+        {
+            try
+            {
+                var components = (await getAcfaComponentsAsync(tasks.Select(task => task.Name), false, false, token).ConfigureAwait(false)).ToList();
+                updateComponentGroups(components);
+                tasks.ForEach(task => task.SetResult(components.Any(component => component.Name == task.Name)));
+            }
+            catch (Exception e)
+            {
+                tasks.ForEach(task => task.OnError(e));
+            }
         }
 
         public IHost GetSponsorHost()

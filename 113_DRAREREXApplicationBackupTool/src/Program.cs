@@ -9,6 +9,7 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.WinFormControls.BackupTool;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Application.BackupTool
@@ -26,6 +27,8 @@ namespace DRAREREX.Application.BackupTool
         private static void Main()
         {
             Log.ConfigureWithLogger(typeof(Log4NetLoggerFactoryAdapter));
+            // Registered first: the configuration storage and the connection read it through the service locator.
+            ServiceLocator.RegisterInstance<IApplicationEnvironment>(new BackupToolEnvironment());
             Application.EnableVisualStyles();
 
             var configurationStorage = AppRunInitializer.InitConfigurationStorage(false);

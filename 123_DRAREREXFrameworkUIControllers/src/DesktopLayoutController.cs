@@ -201,6 +201,71 @@ namespace DRAREREX.Framework.UI.Controllers
 		#region public methods
 
 		/// <summary>
+		/// Runs once the forms are created (CreateFormsCompleted); it makes every subscription that
+		/// Stop releases.
+		/// </summary>
+		public void Start()
+		{
+			if (_isStarted)
+			{
+				return;
+			}
+
+			_cleanup = new CompositeDisposable();
+			_globalEvents = ServiceLocator.GetInstance<IGlobalEvents>();
+			_mapManager = ServiceLocator.GetInstance<IMapManager>();
+			_videoWallController = ServiceLocator.GetInstance<IVideoWallController>();
+			_formToScreensController = new FormToScreensController(_systemMonitor, _formCreator);
+
+			_activeFormController.MonitorController.SelectedControlChanged += activeController_SelectedControlChanged;
+			_mainFormController.FormShown += mainFormController_FormShown;
+
+			_toolbar.SelectedButtonChanged += toolbar_SelectedButtonChanged;
+			_toolbar.Expanded += toolbar_Expanded;
+
+			_panel.DragDropMonitor += panel_DragDropMonitor;
+			_panel.SelectMonitor += panel_SelectMonitor;
+			_panel.CloseMonitor += panel_CloseMonitor;
+			_panel.ShowSelectedCamera += panel_ShowSelectedCamera;
+
+			_layoutManager.CurrentLayoutChanged += layoutManager_CurrentLayoutChanged;
+			_layoutManager.LayoutReplaced += layoutManager_LayoutReplaced;
+			_layoutManager.LayoutConfigurationChanged += layoutManager_LayoutConfigurationChanged;
+
+			_layoutSelectorController.LayoutPagingSwitched += layoutSelectorController_LayoutPagingSwitched;
+			_layoutSelectorController.AlarmedLayoutCameraStreamResolutionChanged += layoutSelectorController_AlarmedLayoutCameraStreamResolutionChanged;
+			_layoutSelectorController.SetAsDefaultClicked += layoutSelectorController_SetAsDefaultClicked;
+			_layoutSelectorController.RemoveDefaultClicked += layoutSelectorController_RemoveDefaultClicked;
+
+			_formToScreensController.DesktopLayoutChanged += formToScreensController_DesktopLayoutChanged;
+			_formToScreensController.AdditionalFormClosed += formToScreensController_AdditionalFormClosed;
+
+			_formCreator.FormControllers.ForEach(subscribeFormController);
+
+			_globalEvents.GlobalMouseDown += globalEvents_GlobalMouseDown;
+
+			_mapManager.ChangesApplied += mapManager_ChangesApplied;
+			_mapManager.CurrentMapChanged += mapManager_CurrentMapChanged;
+			_mapManager.MapCollectionUpdated += mapManager_MapCollectionUpdated;
+			_mapManager.InitializationCompleted += mapManager_InitializationCompleted;
+
+			_videoWallController.VideoWallCollectionChanged += videoWallController_VideoWallCollectionChanged;
+			_videoWallController.RequestToCloseAdditionalMonitor += videoWallController_RequestToCloseAdditionalMonitor;
+			_videoWallController.RequestToChangeLayout += videoWallController_RequestToChangeLayout;
+			_videoWallController.RequestToIdentifyMonitors += videoWallController_RequestToIdentifyMonitors;
+
+			var hotKeysInputManager = ServiceLocator.GetInstance<IHotKeysInputManager>();
+			if (hotKeysInputManager != null)
+			{
+				hotKeysInputManager.CommandExecuteRequest += hotKeys_CommandExecuteRequest;
+				hotKeysInputManager.DigitKeyPressed += hotKeysInputManager_DigitKeyPressed;
+			}
+
+			_isStarted = true;
+			updateLocalDesktopLayout();
+		}
+
+		/// <summary>
 		/// Only runs after Start; it releases every subscription made there and the cleanup set.
 		/// </summary>
 		public void Stop()
@@ -656,7 +721,7 @@ namespace DRAREREX.Framework.UI.Controllers
 			}
 			else
 			{
-				_layoutManager.SaveCurrentLayout(_mainFormController.MonitorController.GetLastAppliedLayout(), isDefault: false);
+				_layoutManager.SaveCurrentLayout(_mainFormController.MonitorController.GetLastAppliedLayout(), useAsDefault: false);
 			}
 			_layoutSelectorController.SetDefaultLayout(Guid.Empty);
 		}
@@ -676,7 +741,7 @@ namespace DRAREREX.Framework.UI.Controllers
 			}
 			else
 			{
-				_layoutManager.SaveCurrentLayout(_mainFormController.MonitorController.GetLastAppliedLayout(), isDefault: true);
+				_layoutManager.SaveCurrentLayout(_mainFormController.MonitorController.GetLastAppliedLayout(), useAsDefault: true);
 			}
 			_layoutSelectorController.SetDefaultLayout(_activeFormController.DefaultLayoutId);
 		}
@@ -1589,7 +1654,7 @@ namespace DRAREREX.Framework.UI.Controllers
 			}
 			else
 			{
-				_layoutManager.AddOrUpdateLayout(layout, false, save: null);
+				_layoutManager.AddOrUpdateLayout(layout, false, saveCommand: null);
 			}
 
 			var screen = _systemMonitor.FindScreenForBounds(e.Data.Key);

@@ -14,6 +14,7 @@ using DRAREREX.Framework.UI.Contracts.Controllers;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
+using Monitor = DRAREREX.Framework.UI.Contracts.Monitor;
 
 namespace DRAREREX.Framework.UI.Controllers
 {

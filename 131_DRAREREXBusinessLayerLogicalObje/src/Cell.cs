@@ -154,9 +154,9 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 				// otherwise the stitching has no transform.
 				var transform = stitchingTransform != null && stitchingTransform.IntrinsicMatrix != null &&
 				                stitchingTransform.RotationMatrix != null
-					? new VideoStitchingTransform((Size)stitchingTransform.TextureSize,
+					? new VideoStitchingTransform(new Size(stitchingTransform.TextureSize.Width, stitchingTransform.TextureSize.Height),
 						stitchingTransform.IntrinsicMatrix.Select(d => (float)d).ToArray(),
-						stitchingTransform.RotationMatrix.Select(d => (float)d).ToArray(), (float)stitchingTransform.Ratio, stitchingTransform.WarpType)
+						stitchingTransform.RotationMatrix.Select(d => (float)d).ToArray(), (float)stitchingTransform.Ratio, (WarpType)stitchingTransform.WarpType)
 					: null;
 				// Without stitching parameters in the message this property stays null rather than
 				// Empty.
@@ -347,7 +347,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 				other.BottomSiblingPosition != BottomSiblingPosition ||
 				other.RightSpring != RightSpring ||
 				other.BottomSpring != BottomSpring ||
-				other.CameraAdapter == null != (CameraAdapter.Name == null) ||
+				other.CameraAdapter == null != (CameraAdapter?.Name == null) ||
 				other.CameraAdapter != null && CameraAdapter.Name != null &&
 				(other.CameraAdapter.Name != CameraAdapter.Name || other.CameraAdapter.Camera != CameraAdapter.Camera) ||
 				!CollectionHelper.CollectionEquals(other.LinkedSiblingsPositions, LinkedSiblingsPositions) ||

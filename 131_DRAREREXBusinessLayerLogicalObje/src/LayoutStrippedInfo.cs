@@ -71,7 +71,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         /// Display id "3" with name "Lobby" gives "3.Lobby". If either part is empty, only the
         /// other is returned, without the dot.
         /// </summary>
-        private static string buildDisplayIdWithName(DisplayId displayId, string displayName)
+        internal static string buildDisplayIdWithName(DisplayId displayId, string displayName)
         {
             if (displayId.IsEmpty)
             {

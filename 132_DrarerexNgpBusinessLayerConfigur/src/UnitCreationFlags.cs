@@ -43,7 +43,17 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration
         /// <summary>
         /// The creation status of a new unit's parameters: creation is disabled (the same value as NotSupported).
         /// </summary>
-        Disabled = NotSupported
+        Disabled = NotSupported,
+
+        /// <summary>
+        /// The repository describes a driver for the unit.
+        /// </summary>
+        Recognized = 0x20,
+
+        /// <summary>
+        /// Several driver packages fit, so the driver is left to choose.
+        /// </summary>
+        FreeDriverPackageFound = 0x40
 
 
 

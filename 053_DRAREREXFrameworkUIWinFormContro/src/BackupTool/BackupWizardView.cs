@@ -251,7 +251,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.BackupTool
 
         private void applyStyle()
         {
-            if (Style == null)
+            // A theme that holds no skin for this view leaves its fonts unset: the designer's fonts stay then.
+            if (Style?.HeaderFont == null)
             {
                 return;
             }

@@ -5,7 +5,6 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.mmss.Monitor;
-using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 using garvito.ru.MMSS.MonitorR.PortParams;
 using System;
 using System.Drawing;

@@ -116,7 +116,7 @@ namespace DRAREREX.Application.BackupTool.Factory
                 // Filters on every call, so only nodes reported Online at login time are returned.
                 // The list is empty until a successful Login.
                 return _nodes
-                    .Where(node => node.Status == Norvivio.Bl.Events.HostStatus.Types.EHostState.Online)
+                    .Where(node => node.Status == Norvivio.Bl.Events.HostStatus.Types.EHostState.HostStarted)
                     .Select(o => o.NodeName)
                     .ToList();
             }
@@ -154,7 +154,8 @@ namespace DRAREREX.Application.BackupTool.Factory
                 // adds the domain's nodes a second time and HostNames can then hold duplicates.
                 CallHelper.RunSynchronously(async () =>
                 {
-                    _nodes.AddRange(await DomainComponentCollections.ListNodesAsync(MainRoot));
+                    _nodes.AddRange((await MainRoot.Grpc.ExecuteAsync<Norvivio.Bl.Domain.DomainService.DomainServiceClient, Norvivio.Bl.Domain.ListNodesResponse>(
+                        c => c.ListNodesAsync(new Norvivio.Bl.Domain.ListNodesRequest(), deadline: MainRoot.DeadlineService.Deadline(c)))).Nodes);
                 });
 
                 // Set only after the domain check and node listing both finish. An exception other
@@ -177,13 +178,14 @@ namespace DRAREREX.Application.BackupTool.Factory
             Log.Info($"Adding node {_hostNode} to domain.");
             // The dialog has to be created and shown on the UI thread, so it is marshalled there
             // and Login blocks until the user answers. Cancel yields null.
-            string domainName = CallHelper.RunSynchronously(() => CallHelper.AsyncMarshalToUiIfRequired(() =>
+            string domainName = null;
+            CallHelper.SyncMarshalToUiIfRequired(() =>
             {
-                using (var dialog = new EnterNewDomainNameDialog(StringResources.HostNotInDomain_DescriptionFormat(_hostNode)))
+                using (var dialog = new EnterNewDomainNameDialog(StringResources.HostNotInDomain_DescriptionFormat(_hostNode), null))
                 {
-                    return dialog.ShowDialog(owner) == DialogResult.OK ? dialog.DomainName : null;
+                    domainName = dialog.ShowDialog(owner) == DialogResult.OK ? dialog.DomainName : null;
                 }
-            }));
+            });
             // An empty or null name short-circuits, so the domain join is only attempted when the
             // user entered a name.
             return !domainName.IsNullOrEmpty() && CallHelper.RunSynchronously(() => MainRoot.TryAddNodeToDomainAsync(domainName));

@@ -1,5 +1,5 @@
 using Norvivio.Bl.Maintenance;
-using Norvivio.Bl.Maintenance.ConfigurationManager;
+using static Norvivio.Bl.Maintenance.ConfigurationManager;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
@@ -77,7 +77,7 @@ namespace DRAREREX.Application.BackupTool.Restore
                 Log.Debug($"CollectBackup started for node '{Parameters.Host}', target: {target}");
 
                 GrpcChannelIdentity? endpointIdentity = null;
-                var call = _root.Grpc.GetStreamingCall(
+                var call = _root.Grpc.GetStreamingCall<ConfigurationManagerClient, CollectBackupResponse>(
                     (grpc) => grpc.Client.CollectBackup(request, deadline: grpc.Deadline),
                     _root.DeadlineService, CancellationToken.None, out endpointIdentity);
 

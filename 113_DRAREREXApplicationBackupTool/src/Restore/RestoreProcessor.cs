@@ -121,7 +121,7 @@ namespace DRAREREX.Application.BackupTool.Restore
                     GrpcChannelIdentity channelIdentity = null;
                     // The initial request must be the first message on the stream. Only the chunk
                     // messages that follow carry file bytes.
-                    var client = _root.Grpc.GetClientStreamingCall<ConfigurationManager.ConfigurationManagerClient, RestoreBackupRequest, RestoreBackupResponse>(c => c.RestoreBackup(), ref channelIdentity);
+                    var client = _root.Grpc.GetClientStreamingCall<ConfigurationManager.ConfigurationManagerClient, RestoreBackupRequest, RestoreBackupResponse>(c => c.RestoreBackup(), out channelIdentity);
 
                     try
                     {

@@ -309,7 +309,7 @@ namespace DRAREREX.Application.BackupTool.States
             {
                 case AuthenticateResponseEx.Types.EAuthenticateCode.Ok:
                     // A valid login without configuration access is refused.
-                    if (!businessLayerProvider.MainSecurityManager.CheckAccess(EFeatureAccess.Configuration))
+                    if (!businessLayerProvider.MainSecurityManager.CheckAccess(EFeatureAccess.FeatureAccessSettingsSetup))
                     {
                         showErrorBox(StringResources.BackupTool_RightsNotEnough);
                     }

@@ -3,6 +3,8 @@ using System.Linq;
 using Norvivio.Bl.Layout;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Extensions;
+using MessageBoardRulesParams = DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams.MessageBoardRulesParams;
 using Newtonsoft.Json;
 
 namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
@@ -54,7 +56,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
                             @params.SelectedFilters,
                             null,
                             @params.CounterBoardType.Factor,
-                            @params.CounterBoardType.AveragingIntervalType,
+                            (AveragingIntervalType)@params.CounterBoardType.AveragingIntervalType,
                             @params.Name);
                         break;
                     case Norvivio.Bl.Layout.BoardParams.BoardTypeOneofCase.MessageBoardType:
@@ -70,7 +72,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
                         break;
                     case Norvivio.Bl.Layout.BoardParams.BoardTypeOneofCase.WebBoardType:
                         BoardParams = new WebBoardParams(@params.HidePanel, @params.Name, @params.WebBoardType.UrlAddress,
-                            @params.WebBoardType.WebEngine, @params.WebBoardType.ScriptPath);
+                            (WebEngine)@params.WebBoardType.WebEngine, @params.WebBoardType.ScriptPath);
                         break;
                     case Norvivio.Bl.Layout.BoardParams.BoardTypeOneofCase.EquipmentBoardType:
                         BoardParams = new EquipmentBoardParams
@@ -97,13 +99,13 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.BoardParams
             }
 
             // Set even when Params is null, so the view state is always taken from the message.
-            DefaultBoardViewState = boardSettings.DefaultViewState;
+            DefaultBoardViewState = (BoardViewState)boardSettings.DefaultViewState;
         }
 
         /// <summary>
-        /// A board created locally starts with its view state restored to default.
+        /// A board created locally starts with the default view state (ImageOnly, the enum's zero).
         /// </summary>
         public FullBoardSettings(IBoardParams boardParams)
-            : this(boardParams, BoardViewState.RestoreToDefault) { }
+            : this(boardParams, default(BoardViewState)) { }
     }
 }

@@ -51,7 +51,8 @@ namespace NgpServer
                     Norvivio.Bl.Logic.LogicService.BindService(new LogicServiceImpl()).Intercept(sessions),
                     Norvivio.Bl.License.LicenseService.BindService(new LicenseServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Config.SharedKVStorageService.BindService(new SharedKVStorageImpl()).Intercept(sessions),
-                    Norvivio.Bl.Settings.DomainSettingsService.BindService(new DomainSettingsServiceImpl()).Intercept(sessions)
+                    Norvivio.Bl.Settings.DomainSettingsService.BindService(new DomainSettingsServiceImpl()).Intercept(sessions),
+                    Norvivio.Bl.Maintenance.ConfigurationManager.BindService(new ConfigurationManagerImpl(state)).Intercept(sessions)
                 }
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));

@@ -100,6 +100,7 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("REMOVED")] Removed = 2,
         [pbr::OriginalName("CHANGED")] Changed = 3,
         [pbr::OriginalName("REMOVED", PreferredAlias = false)] Remove = 2,
+        [pbr::OriginalName("CHANGED", PreferredAlias = false)] Updated = 3,
       }
     }
   }
@@ -142,6 +143,50 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("OFF")] Off = 1,
         [pbr::OriginalName("ON", PreferredAlias = false)] Switch1 = 0,
         [pbr::OriginalName("OFF", PreferredAlias = false)] Switch2 = 1,
+      }
+    }
+  }
+  public sealed partial class CameraChangedEvent
+  {
+    public static partial class Types
+    {
+      public enum ChangeAction {
+        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
+        [pbr::OriginalName("ADDED")] Added = 1,
+        [pbr::OriginalName("REMOVED")] Removed = 2,
+        [pbr::OriginalName("CHANGED")] Changed = 3,
+        [pbr::OriginalName("CHANGED", PreferredAlias = false)] Updated = 3,
+      }
+    }
+  }
+
+  public sealed partial class ComponentChangedEvent
+  {
+    public static partial class Types
+    {
+      public enum ChangeAction {
+        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
+        [pbr::OriginalName("ADDED")] Added = 1,
+        [pbr::OriginalName("REMOVED")] Removed = 2,
+        [pbr::OriginalName("CHANGED")] Changed = 3,
+        [pbr::OriginalName("CHANGED", PreferredAlias = false)] Modified = 3,
+      }
+    }
+  }
+
+  public sealed partial class HostStatus
+  {
+    public static partial class Types
+    {
+      public enum EHostState {
+        [pbr::OriginalName("HOST_STARTED")] HostStarted = 0,
+        [pbr::OriginalName("HOST_STOPPED")] HostStopped = 1,
+        [pbr::OriginalName("HOST_CRASHED")] HostCrashed = 2,
+        [pbr::OriginalName("HOST_ALIEN")] HostAlien = 3,
+        [pbr::OriginalName("HOST_FORBIDDEN")] HostForbidden = 4,
+        [pbr::OriginalName("HOST_UNKNOWN_STATE")] HostUnknownState = 5,
+        [pbr::OriginalName("HOST_STARTED", PreferredAlias = false)] On = 0,
+        [pbr::OriginalName("HOST_STOPPED", PreferredAlias = false)] Off = 1,
       }
     }
   }

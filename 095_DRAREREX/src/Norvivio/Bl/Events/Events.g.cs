@@ -10372,17 +10372,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the CameraChangedEvent message type.</summary>
-    public static partial class Types {
-      public enum ChangeAction {
-        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("ADDED")] Added = 1,
-        [pbr::OriginalName("REMOVED")] Removed = 2,
-        [pbr::OriginalName("CHANGED")] Changed = 3,
-      }
-
-    }
-
   }
 
   public sealed partial class AcfaComponentChangedEvent : pb::IMessage<AcfaComponentChangedEvent>
@@ -10707,17 +10696,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the ComponentChangedEvent message type.</summary>
-    public static partial class Types {
-      public enum ChangeAction {
-        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("ADDED")] Added = 1,
-        [pbr::OriginalName("REMOVED")] Removed = 2,
-        [pbr::OriginalName("CHANGED")] Changed = 3,
-      }
-
-    }
-
   }
 
   public sealed partial class ArchiveChangedEvent : pb::IMessage<ArchiveChangedEvent>
@@ -16574,15 +16552,6 @@ namespace Norvivio.Bl.Events {
         [pbr::OriginalName("UNKNOWN")] Unknown = 0,
         [pbr::OriginalName("COMPROMISED")] Compromised = 1,
         [pbr::OriginalName("TRUSTED")] Trusted = 2,
-      }
-
-      public enum EHostState {
-        [pbr::OriginalName("HOST_STARTED")] HostStarted = 0,
-        [pbr::OriginalName("HOST_STOPPED")] HostStopped = 1,
-        [pbr::OriginalName("HOST_CRASHED")] HostCrashed = 2,
-        [pbr::OriginalName("HOST_ALIEN")] HostAlien = 3,
-        [pbr::OriginalName("HOST_FORBIDDEN")] HostForbidden = 4,
-        [pbr::OriginalName("HOST_UNKNOWN_STATE")] HostUnknownState = 5,
       }
 
     }

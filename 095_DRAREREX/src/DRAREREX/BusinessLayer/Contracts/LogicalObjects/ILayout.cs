@@ -81,6 +81,10 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         /// Short number the user gives the layout to call it up.
         /// </summary>
         DisplayId DisplayId { get; set; }
+        /// <summary>
+        /// Display id and name as shown together (read by 131's LayoutStrippedInfo, 119's monitor controllers, 133's layout selector).
+        /// </summary>
+        string DisplayIdWithName { get; }
 
         /// <summary>
         /// Gets cell objects collection.
