@@ -42,5 +42,13 @@ namespace DRAREREX.Framework.UI.Utility
         {
             return MessageBox.Show(owner, text, caption ?? StringResources.Global_ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
+
+        /// <summary>
+        /// An error shown without an owner window and without the error icon's sound.
+        /// </summary>
+        public static DialogResult ShowSilentError(string text)
+        {
+            return MessageBox.Show(text, StringResources.Global_ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.None);
+        }
     }
 }

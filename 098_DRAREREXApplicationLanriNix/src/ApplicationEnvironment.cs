@@ -152,31 +152,30 @@ namespace DRAREREX.Application.LanriNix
 			// depend on the object created here.
 			_applicationRequirements = new ApplicationRequirements(IsStartedWithMonitorParameter, StartMonitorIndex);
 			var appRequirementsErr = _applicationRequirements.Check(out string errDescr);
-			// SwitchToSafeModel skips the prompt but still makes the method return false, because
-			// only Ok counts as success.
-			if (appRequirementsErr != ApplicationReqirementsErrorCode.Ok && appRequirementsErr != ApplicationReqirementsErrorCode.SwitchToSafeModel)
+			// Only None counts as success.
+			if (appRequirementsErr != ApplicationReqirementsErrorCode.None)
 			{
 				Log.Error($"Application requirements are not corresponding with software and hardware possibilities. ErrorCode={appRequirementsErr}");
 
 				// In external setup no dialog is shown and the error stands. Answering Yes to an
 				// OpenGL error launches the safe-mode process and still returns false; any other
-				// error is overridden to Ok and start-up continues.
+				// error is overridden to None and start-up continues.
 				if (!_applicationRequirements.IsExternalSetup && MessageBox.Show(null, errDescr, global::DRAREREX.Framework.UI.LocalizableResources.StringResources.Program_ApplicationRequirementsNotSuitableCaption, MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
-					if (appRequirementsErr.IsSet(ApplicationReqirementsErrorCode.OpenGLInitializationError)
-						|| appRequirementsErr.IsSet(ApplicationReqirementsErrorCode.OpenGLVersionIsNot2D))
+					if (appRequirementsErr.IsSet(ApplicationReqirementsErrorCode.OpenGLCapabilities)
+						|| appRequirementsErr.IsSet(ApplicationReqirementsErrorCode.OpenGLVersion))
 					{
 						startSafeMode();
 					}
 					else
 					{
 						// The user has chosen to run despite the non-OpenGL requirement failure.
-						appRequirementsErr = ApplicationReqirementsErrorCode.Ok;
+						appRequirementsErr = ApplicationReqirementsErrorCode.None;
 					}
 				}
 			}
 
-			return appRequirementsErr == ApplicationReqirementsErrorCode.Ok;
+			return appRequirementsErr == ApplicationReqirementsErrorCode.None;
 		}
 
 		private void startSafeMode()

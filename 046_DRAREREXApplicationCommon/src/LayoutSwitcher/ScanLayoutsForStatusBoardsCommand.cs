@@ -4,6 +4,8 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
     using global::System.Collections.Generic;
     using global::System.ComponentModel;
     using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
     using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
     using DRAREREX.Framework.BaseUtils;
@@ -28,6 +30,8 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         /// Raised on the UI thread when required, with the complete server-to-layouts map.
         /// </summary>
         public event DataEventHandler<IDictionary<string, IList<ILayout>>> LayoutServersGot;
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

@@ -1,6 +1,7 @@
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 
 namespace DRAREREX.System.Video.Factories.Contracts
 {
@@ -16,5 +17,11 @@ namespace DRAREREX.System.Video.Factories.Contracts
         IChannelContainer CreateChannelContainer(ISubstrate substrate);
 
         IMapView CreateMapView();
+
+        IBoardContainer CreateBoardContainer(string containerSkiId, string nameLabelSkinId);
+
+        IBaseBoard CreateBaseBoard();
+
+        IBaseBoardEditor CreateBaseBoardEditor();
     }
 }

@@ -1,11 +1,20 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 {
     public class StubBoardController : AbstractBoardController
     {
+        public StubBoardController(IBoardParams param, IVideoMonitorView monitorView, IBoardContainer container, IBaseBoard board, IBaseBoardEditor editor)
+            : base(param, monitorView, container)
+        {
+            _board = board;
+            _editor = editor;
+            SetContent(board, editor);
+        }
+
         protected override IBoardParams BoardParams
         {
             // Builds a new params object from the editor on every read, so it always reflects the

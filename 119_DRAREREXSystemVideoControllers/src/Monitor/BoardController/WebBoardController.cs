@@ -20,6 +20,22 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 
         #region Init
 
+        public WebBoardController(IBoardParams param, IVideoMonitorView monitorView, IBoardContainer container, IWebBoard board, IWebBoardEditor editor)
+            : base(param, monitorView, container)
+        {
+            _board = board;
+            _editor = editor;
+            if (BoardContainer != null)
+            {
+                _board.Click += board_HtmlObjectClicked;
+                _board.DoubleClick += board_HtmlObjectDoubleClicked;
+
+                MonitorView.MonitorZoomController.ZoomProcessStarted += monitorZoomController_ZoomProcessStarted;
+                MonitorView.MonitorZoomController.ZoomProcessFinished += monitorZoomController_ZoomProcessFinished;
+            }
+            SetContent(board, editor);
+        }
+
         /// <summary>
         /// Handlers are detached only when a board container exists, since it is the same condition
         /// under which they are expected to have been attached.
