@@ -108,6 +108,34 @@ namespace DRAREREX.BusinessLayer.Utility
 		}
 
 		/// <summary>
+		/// Whether the host is a cloud's address; no cloud is reachable from this build, so no host is.
+		/// </summary>
+		public Task<bool> CheckIsCloudAvailableAsync(string hostName)
+		{
+			return Task.FromResult(false);
+		}
+
+		public Task<CloudCredential> LoginAsync(string endpoint, string userName, string password, CancellationToken token)
+		{
+			throw new NotSupportedException($"The cloud domain service of {endpoint} is not reachable from this build.");
+		}
+
+		public Task<CloudCredential> LoginWith2FAAsync(string endpoint, string userName, string password, CancellationToken token)
+		{
+			throw new NotSupportedException($"The cloud domain service of {endpoint} is not reachable from this build.");
+		}
+
+		public Task<CloudCredential> RefreshTokenAsync(string endpoint, CloudCredential credential, CancellationToken token)
+		{
+			throw new NotSupportedException($"The cloud domain service of {endpoint} is not reachable from this build.");
+		}
+
+		public Task<CloudConnectionData[]> GetDomainsAsync(string endpoint, CloudCredential credential, CancellationToken token)
+		{
+			throw new NotSupportedException($"The cloud domain service of {endpoint} is not reachable from this build.");
+		}
+
+		/// <summary>
 		/// Opens a TLS session to the host and returns the certificate it shows, in PEM form.
 		/// </summary>
 		public async Task<string> GetServerCertificateAsync(string host, int port, CancellationToken token)

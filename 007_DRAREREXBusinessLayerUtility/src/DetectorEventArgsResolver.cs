@@ -43,7 +43,7 @@ namespace DRAREREX.BusinessLayer.Utility
 
             // Если детектор найден как дочерний, то установить его в качестве инициатора события
             if (_cameraAdapter.Camera.GetComponentType(_detectorEventArgs.Detector) ==
-                Contracts.Domain.Component.ComponentType.Detector)
+                Norvivio.Bl.Domain.EComponentType.CtDetector)
             {
                 // The kind check goes through the possibly replaced adapter, but the detector is
                 // searched in the original adapter's camera; the field stays null when no detector

@@ -101,7 +101,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     private IEnumerable<IEmbeddedStorage> discoverEmbeddedStorages()
     {
       var result = GetEmbeddedStorages().ToArray();
-      result.ForEach(AddDisposable);
+      result.OfType<IDisposable>().ForEach(AddDisposable);
       return result;
     }
 

@@ -25,13 +25,13 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// </summary>
         public async Task<IEnumerable<uint>> BuildEventsHeatMapAsync(TimeRange timeRange, SearchFilterArray filters, CancellationToken token)
         {
-            var result = await _root.Grpc.ExecuteAsync(client => client.BuildEventsHeatmapAsync(new BuildEventsHeatmapRequest
+            var result = await _root.Grpc.ExecuteAsync((HeatMapService.HeatMapServiceClient client) => client.BuildEventsHeatmapAsync(new BuildEventsHeatmapRequest
             {
                 DtStartTime = timeRange.Begin.ToUtcTimestamp(),
                 DtEndTime = timeRange.End.ToUtcTimestamp(),
                 Filters = filters,
                 ResultType = EResultType.Count
-            }, default, _root.DeadlineService.Deadline(client, DeadlineService.EServiceOpertions.HeatMaps), token)).ConfigureAwait(false);
+            }, default, _root.DeadlineService.Deadline(client, Contracts.DeadlineService.EServiceOpertions.HeatMaps), token)).ConfigureAwait(false);
 
             return result.Heatmap;
         }

@@ -15,6 +15,7 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using DRAREREX.BusinessLayer.NblServices.Iterators;
+using DRAREREX.Framework.Utility.Iterator;
 
 
 namespace DRAREREX.BusinessLayer.NblServices
@@ -157,7 +158,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                 case FSError.Types.ECode.NotDirectory:
                     // NotDirectory uses the path instead of the server message; GetFileAsync
                     // passes no path here.
-                    throw new NotDirectoryException(path: path);
+                    throw new NotDirectoryException(null, path);
                 default:
                     return value;
             }

@@ -70,12 +70,12 @@ namespace DRAREREX.BusinessLayer.NblServices
         {
             switch (nblLevel)
             {
-                case Norvivio.Bl.Config.LogLevel.Warning: return LogLevel.Warning;
-                case Norvivio.Bl.Config.LogLevel.Information: return LogLevel.Info;
-                case Norvivio.Bl.Config.LogLevel.Debug: return LogLevel.Debug;
+                case Norvivio.Bl.Config.LogLevel.Warning: return LogLevel.WARN;
+                case Norvivio.Bl.Config.LogLevel.Information: return LogLevel.INFO;
+                case Norvivio.Bl.Config.LogLevel.Debug: return LogLevel.DEBUG;
                 case Norvivio.Bl.Config.LogLevel.Verbose:
-                case Norvivio.Bl.Config.LogLevel.All: return LogLevel.Trace;
-                default: return LogLevel.Error;
+                case Norvivio.Bl.Config.LogLevel.All: return LogLevel.TRACE;
+                default: return LogLevel.ERROR;
             }
         }
 
@@ -87,10 +87,10 @@ namespace DRAREREX.BusinessLayer.NblServices
         {
             switch (level)
             {
-                case LogLevel.Warning: return Norvivio.Bl.Config.LogLevel.Warning;
-                case LogLevel.Info: return Norvivio.Bl.Config.LogLevel.Information;
-                case LogLevel.Debug: return Norvivio.Bl.Config.LogLevel.Debug;
-                case LogLevel.Trace: return Norvivio.Bl.Config.LogLevel.Verbose;
+                case LogLevel.WARN: return Norvivio.Bl.Config.LogLevel.Warning;
+                case LogLevel.INFO: return Norvivio.Bl.Config.LogLevel.Information;
+                case LogLevel.DEBUG: return Norvivio.Bl.Config.LogLevel.Debug;
+                case LogLevel.TRACE: return Norvivio.Bl.Config.LogLevel.Verbose;
                 default: return Norvivio.Bl.Config.LogLevel.Error;
             }
         }

@@ -6,6 +6,7 @@ using System.Windows.Forms.Design;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Security
 {

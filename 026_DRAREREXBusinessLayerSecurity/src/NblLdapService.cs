@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 using Norvivio.Bl.Security;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Contracts.ErrorMapping;
-using DRAREREX.BusinessLayer.NblGrpc;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -58,7 +56,7 @@ namespace DRAREREX.BusinessLayer.Security
 
             var request = new SearchLDAPGroupsRequest { LdapServer = _ldapServer };
 
-            var response = await _root.Grpc.ExecuteAsync(
+            var response = await _root.Grpc.ExecuteAsync<SecurityService.SecurityServiceClient, SearchLDAPGroupsResponse>(
                               client => client.SearchLDAPGroupsAsync(request, deadline: _root.DeadlineService.Deadline(client)))
                           .ConfigureAwait(false);
             // Group entries map GroupName into Username.
@@ -70,7 +68,7 @@ namespace DRAREREX.BusinessLayer.Security
             // Sends the settings as they stand, including any filters left by the last search.
             var request = new TestLDAPConnectionRequest { LdapServer = _ldapServer };
 
-            await _root.Grpc.ExecuteAsync(
+            await _root.Grpc.ExecuteAsync<SecurityService.SecurityServiceClient, TestLDAPConnectionResponse>(
                               client => client.TestLDAPConnectionAsync(request, deadline: _root.DeadlineService.Deadline(client)))
                           .ConfigureAwait(false);
         }

@@ -25,6 +25,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using Duration = Google.Protobuf.WellKnownTypes.Duration;
+using ExportSettings = Norvivio.Bl.Settings.ExportSettings;
 using IJournalSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IJournalSettings;
 using IAlertTimeoutSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IAlertTimeoutSettings;
 using IPTZTimeoutSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IPTZTimeoutSettings;
@@ -260,7 +261,7 @@ namespace DRAREREX.BusinessLayer.Configuration
 
         private IJournalSettings loadJournalSettings()
         {
-            return GetNodeValue<IJournalSettings>(SYSTEM_JOURNAL_SETTINGS) ??
+            return GetNodeValue<IJournalSettings>(SYSTEM_JOURNAL_SETTINGS, null) ??
                         new JournalSettings();
         }
 
@@ -365,7 +366,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                     _commonExportSettings.CreateTempFileForPdfBackground();
                 }
 
-                _commonExportSettings.PdfLayout = settings.Options.PdfLayout;
+                _commonExportSettings.PdfLayout = (DRAREREX.Framework.UI.Utility.EPdfLayout)settings.Options.PdfLayout;
                 _commonExportSettings.PdfCommentPosition = viewAreaToPosition(settings.Options.PdfCommentPlace);
                 _commonExportSettings.PdfTimestampPosition = viewAreaToPosition(settings.Options.PdfTimestampPlace);
                 _commonExportSettings.PdfSnapshotPosition = viewAreaToPosition(settings.Options.PdfSnapshotPlace);
@@ -631,12 +632,12 @@ namespace DRAREREX.BusinessLayer.Configuration
 
         private IAlertTimeoutSettings loadAlertTimeoutSettings()
         {
-            return _alertTimeoutSettings = GetNodeValue<IAlertTimeoutSettings>(ALERT_SETTINGS) ?? new AlertTimeoutSettings();
+            return _alertTimeoutSettings = GetNodeValue<IAlertTimeoutSettings>(ALERT_SETTINGS, null) ?? new AlertTimeoutSettings();
         }
 
         private void loadPTZTimeoutSettings()
         {
-            _ptzTimeoutSettings = GetNodeValue<IPTZTimeoutSettings>(PTZ_SETTINGS) ??
+            _ptzTimeoutSettings = GetNodeValue<IPTZTimeoutSettings>(PTZ_SETTINGS, null) ??
                         new PTZTimeoutSettings();
         }
 
@@ -759,7 +760,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                             PdfFontFile = CreateFileData(exportSettings.PdfFontData),
                             Options = new ExportOptions
                             {
-                                PdfLayout = exportSettings.PdfLayout,
+                                PdfLayout = (Norvivio.Bl.Mmexport.EPdfLayout)exportSettings.PdfLayout,
                                 PdfCommentPlace = positionToViewArea(exportSettings.PdfCommentPosition),
                                 PdfTimestampPlace = positionToViewArea(exportSettings.PdfTimestampPosition),
                                 PdfSnapshotPlace = positionToViewArea(exportSettings.PdfSnapshotPosition),

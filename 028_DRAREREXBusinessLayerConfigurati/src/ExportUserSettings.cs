@@ -2,8 +2,10 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System.Drawing;
 using System.Linq;
+using IExportUserSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IExportUserSettings;
 
 namespace DRAREREX.BusinessLayer.Configuration
 {

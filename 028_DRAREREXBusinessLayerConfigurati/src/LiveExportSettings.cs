@@ -4,6 +4,7 @@ using Norvivio.Bl.Mmexport;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.Configuration
 {

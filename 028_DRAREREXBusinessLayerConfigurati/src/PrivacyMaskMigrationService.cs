@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Norvivio.Bl.Config;
 using Norvivio.Bl.Primitive;
-using Norvivio.Bl.Settings.GDPRSettings.Types;
+using static Norvivio.Bl.Settings.GDPRSettings.Types;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
@@ -17,6 +17,8 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using SimplePolygon = Norvivio.Bl.Primitive.SimplePolygon;
+using Point = Norvivio.Bl.Primitive.Point;
 
 namespace DRAREREX.BusinessLayer.Configuration
 {
@@ -103,7 +105,7 @@ namespace DRAREREX.BusinessLayer.Configuration
             // Every camera in the domain is collected in one non-transactional change set and
             // committed once. A failure partway through does not roll back masks already added to
             // other cameras.
-            using (configurationService.BeginChanges(transactionable: false))
+            using (configurationService.BeginChanges(false))
             {
                 foreach (var cameraAdapter in cameras)
                 {

@@ -1,6 +1,7 @@
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System.Drawing;
 using System.Linq;
 

@@ -35,13 +35,14 @@ namespace DRAREREX.BusinessLayer.Model
     /// <summary>
     /// The main client's business layer over its root collection: the managers of the main domain (layouts, maps,
     /// alerts), the observers of all domains' components, and the look-ups that find a component in whichever domain
-    /// holds it. Created once the main root is connected; it owns what it creates.
+    /// holds it. Created once the main root is connected; it owns what it creates. It is its own
+    /// <see cref="IComponentPropertiesChangedObserver"/>: a component a root's collections report changed is told to
+    /// that observer's listeners.
     /// </summary>
-    public class BusinessLayerProvider : IBusinessLayerProvider
+    public class BusinessLayerProvider : IBusinessLayerProvider, IComponentPropertiesChangedObserver
     {
         private readonly CompositeDisposable _cleanup = new CompositeDisposable();
         private readonly ConditionalWeakTable<IRootContainer, SemaphoreSlim> _configSections = new ConditionalWeakTable<IRootContainer, SemaphoreSlim>();
-        private readonly ComponentPropertiesChangedObserver _componentPropertiesChangedObserver;
 
         private ILogger Log => Framework.BaseUtils.Logging.Log.WithContext(this);
 
@@ -55,19 +56,35 @@ namespace DRAREREX.BusinessLayer.Model
             LiveExportSettings = new LiveExportSettings();
             DialogSettings = new DialogSettings();
 
-            SystemEventsHistoryManager = add(new SystemEventsHistoryManager(rootCollection));
+            SystemEventsHistoryManager = add(new SystemEventsHistoryManager());
             LayoutManager = add(new LayoutManager(this, rootCollection.MainRoot, isScreenWide));
             MapManager = add(new MapManager(LayoutManager, rootCollection.MainRoot));
             AlertManager = add(new AlertManager(rootCollection, SystemEventsHistoryManager));
             GeneralAudioSourceController = add(new GeneralAudioSourceController(LayoutManager));
-            ComponentPropertiesChangedObserver = _componentPropertiesChangedObserver = add(new ComponentPropertiesChangedObserver(this, add(new ComponentCollectionChangedObserver(this))));
             AlertWorkflowProcessor = add(new AlertWorkflowProcessor(this));
+
+            _cleanup.Add(RootCollection.Roots.Connect()
+                .SubscribeMany(root =>
+                {
+                    var collections = root.DomainComponentCollections;
+                    if (collections == null)
+                        return Disposable.Empty;
+                    collections.ComponentChanged += domainComponentCollections_ComponentChanged;
+                    return Disposable.Create(() => collections.ComponentChanged -= domainComponentCollections_ComponentChanged);
+                })
+                .Subscribe());
 
             RootCollection.ConnectionBroken += rootCollection_ConnectionBroken;
             _cleanup.Add(Disposable.Create(() => RootCollection.ConnectionBroken -= rootCollection_ConnectionBroken));
         }
 
         public event EventHandler ConnectionToSponsorHostBroken;
+
+        public event DataEventHandler<object> ConfigurationChanged;
+
+        public event DataEventHandler<IActivatedComponent> IsActivatedChanged;
+
+        public event DataEventHandler<IFriendlyNamedComponent> DisplayNameChanged;
 
         public SourceCache<IFolder, string> Folders { get; set; }
 
@@ -91,7 +108,7 @@ namespace DRAREREX.BusinessLayer.Model
 
         public IMapManager MapManager { get; }
 
-        public IComponentPropertiesChangedObserver ComponentPropertiesChangedObserver { get; }
+        public IComponentPropertiesChangedObserver ComponentPropertiesChangedObserver => this;
 
         public IAlertWorkflowProcessor AlertWorkflowProcessor { get; }
 
@@ -115,7 +132,6 @@ namespace DRAREREX.BusinessLayer.Model
 
         public void AfterLoginInitialization()
         {
-            _componentPropertiesChangedObserver.Start();
             CallHelper.AddTaskExceptionLogging(loadCamerasAsync());
         }
 
@@ -319,6 +335,15 @@ namespace DRAREREX.BusinessLayer.Model
         {
             await GetAvailableCameraAdaptersAsync().ConfigureAwait(false);
             IsCamerasLoaded = true;
+        }
+
+        private void domainComponentCollections_ComponentChanged(object sender, DataEventArgs<IComponentAdapter> e)
+        {
+            CallHelper.Call(this, ConfigurationChanged, (object)e.Data);
+            if (e.Data is IActivatedComponent activated)
+                CallHelper.Call(this, IsActivatedChanged, activated);
+            if (e.Data is IFriendlyNamedComponent named)
+                CallHelper.Call(this, DisplayNameChanged, named);
         }
 
         private void rootCollection_ConnectionBroken(object sender, EventArgs e)

@@ -18,6 +18,7 @@ using DRAREREX.Framework.Utility;
 using Norvivio.Bl;
 using Norvivio.Bl.Events;
 using DynamicData.Binding;
+using DynamicData.Kernel;
 using Norvivio.Bl.Logic;
 
 namespace DRAREREX.BusinessLayer.Model

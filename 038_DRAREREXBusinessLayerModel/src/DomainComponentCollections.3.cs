@@ -183,7 +183,7 @@ namespace DRAREREX.BusinessLayer.Model
 
         void subscribeToAcfaDeviceChanged()
         {
-            _cleanup.Add(_root.NotificationService.AcfaComponentChanged.Connect(forceSubscribe: true)
+            _cleanup.Add(_root.NotificationService.AcfaComponentChanged.Connect(domainWide: true)
                 .Buffer(TimeSpan.FromMilliseconds(500), 100)
                 .Where(items => items.Count > 0)
                 .Select(changedEvents => Observable.FromAsync(() => processAcfaChangedAsync(changedEvents)))
@@ -214,7 +214,7 @@ namespace DRAREREX.BusinessLayer.Model
                     groupIds.Add(RootGroup.Value.Id);
                 _componentGroups.Edit(updater =>
                 {
-                    updater.AddOrUpdate(new ComponentGroups { Name = component.Name, GroupIds = groupIds.ToArray() });
+                    updater.AddOrUpdate(new ComponentGroups { Name = component.Identity.Name, GroupIds = groupIds.ToArray() });
                 });
             }
         }

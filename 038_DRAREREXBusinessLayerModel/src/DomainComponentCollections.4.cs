@@ -257,7 +257,7 @@ namespace DRAREREX.BusinessLayer.Model
 
             try
             {
-                var response = await _root.Grpc.ExecuteAsync<LayoutManager.LayoutManagerClient, ListLayoutsResponse>(client =>
+                var response = await _root.Grpc.ExecuteAsync<Norvivio.Bl.Layout.LayoutManager.LayoutManagerClient, ListLayoutsResponse>(client =>
                     client.ListLayoutsAsync(new ListLayoutsRequest
                     {
                         View = Norvivio.Bl.Layout.EViewMode.Flat,

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
@@ -41,7 +43,7 @@ namespace DRAREREX.Application.Common
 
         #region Methods
 
-        public void Execute()
+        public Task ExecuteAsync(CancellationToken token = default)
         {
             List<string> licenseErrors = new List<string>();
 
@@ -51,6 +53,7 @@ namespace DRAREREX.Application.Common
             // The marshal is asynchronous, so Execute may return before handlers run. Executed
             // receives the list even when it is empty.
             syncInvoke.AsyncMarshalToUIThreadIfRequired(onExecuted, licenseErrors);
+            return Task.CompletedTask;
         }
 
         private void onExecuted(List<string> licenseErrors)

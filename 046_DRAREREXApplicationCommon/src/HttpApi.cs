@@ -14,6 +14,8 @@ namespace DRAREREX.Application.Common
 	{
 		public static IBusinessLayerProvider BusinessLayerProvider => ServiceLocator.GetInstanceOrDefault<IBusinessLayerProvider>();
 
+		public static ILayoutManager LayoutManager => BusinessLayerProvider?.LayoutManager;
+
 		public Stream Ping()
 		{
 			return new HttApiV2().Ping(null);

@@ -36,6 +36,7 @@ namespace DRAREREX.Application.Common
     /// </summary>
     public class TemplateForm : SyscommandInjectoredForm, INewDeviceService, IMonitorForm, IForm
     {
+        private static readonly DRAREREX.Framework.BaseUtils.Logging.ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<TemplateForm>();
         private const int SIZE_CHANGED_THROTTLE_SECONDS = 1;
         private const int WM_DEVICECHANGE = 0x0219;
 

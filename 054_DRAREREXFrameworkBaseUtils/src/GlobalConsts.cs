@@ -44,5 +44,10 @@ namespace DRAREREX.Framework.BaseUtils
         /// here: nothing else names it).
         /// </summary>
         public static string GetVideoWallAccessPoint(string nodeName) => "hosts/" + nodeName + "/VideoWall";
+
+        /// <summary>
+        /// The earliest time an archive query covers: the start of the server's timestamps.
+        /// </summary>
+        public static readonly DateTime ARCHIVE_BEGIN_LIMITER = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
     }
 }

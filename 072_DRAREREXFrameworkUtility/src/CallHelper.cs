@@ -283,6 +283,12 @@ namespace DRAREREX.Framework.Utility
                        .Unwrap();
         }
 
+        public static Task Delay(int milliseconds, Action action, CancellationToken cancellationToken, TaskScheduler scheduler)
+        {
+            return Task.Delay(milliseconds, cancellationToken)
+                       .ContinueWith(_ => action(), cancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, scheduler);
+        }
+
         #endregion Tasks
     }
 }

@@ -111,5 +111,13 @@ namespace DRAREREX.Framework.Utility
             var utc = time.ToUniversalTime();
             return utc <= PosixEpoch ? 0 : (ulong)(utc - PosixEpoch).Ticks / 10;
         }
+
+        /// <summary>
+        /// The current moment as <see cref="ToUtcTimestamp"/> writes it.
+        /// </summary>
+        public static string NowUtcTimestamp()
+        {
+            return DateTime.UtcNow.ToUtcTimestamp();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Net;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Utility
@@ -17,6 +18,34 @@ namespace DRAREREX.Framework.UI.Utility
             {
                 node.IsSupervisorProxyUsed = proxy.ProxyMode == ProxyServerSettings.EProxyMode.SupervisorProxy;
             }
+        }
+
+        /// <summary>
+        /// Makes the configured HTTP proxy (or none) the proxy of the process's web requests.
+        /// </summary>
+        public static void ApplyProxyServerSettings(ProxyServerSettings proxy)
+        {
+            if (proxy.ProxyMode != ProxyServerSettings.EProxyMode.Http && proxy.ProxyMode != ProxyServerSettings.EProxyMode.HttpAuth)
+            {
+                WebRequest.DefaultWebProxy = new WebProxy();
+                return;
+            }
+
+            var webProxy = new WebProxy(proxy.Address, proxy.Port);
+            if (proxy.ProxyMode == ProxyServerSettings.EProxyMode.HttpAuth)
+            {
+                webProxy.Credentials = new NetworkCredential(proxy.Username, proxy.Password);
+            }
+
+            WebRequest.DefaultWebProxy = webProxy;
+        }
+
+        /// <summary>
+        /// Gives the process's web requests back the system's proxy settings.
+        /// </summary>
+        public static void ResetProxyServerSettings()
+        {
+            WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
         }
     }
 }

@@ -24,6 +24,12 @@ namespace DRAREREX.Framework.Utility
         public ISerializationInfo Info { get; set; }
 
         /// <summary>
+        /// The values go to or from the server's native messages, whose converters (038's MapBlConverter) take the
+        /// model's own types, so the custom serializers, which turn them into runtime-serializable forms, are not used.
+        /// </summary>
+        public bool IsNative { get; set; }
+
+        /// <summary>
         /// A missing entry loads as default(T).
         /// </summary>
         public void Serialize<T>(string name, ref T value)
@@ -57,7 +63,7 @@ namespace DRAREREX.Framework.Utility
         /// </summary>
         public void Serialize<T>(string name, ref T value, StreamingSerializer<T> serializer, Func<T> defaultValueProvider = null)
         {
-            if (serializer != null)
+            if (serializer != null && !IsNative)
             {
                 serializer(this, name, ref value);
             }

@@ -29,18 +29,18 @@ namespace DRAREREX.Application.LanriNix
 			return new TemplateForm(_applicationEnvironment.ApplicationName + formCaptionPostfix, Framework.UI.OEM.Properties.OemResources.AppIcon, mainForm);
 		}
 
-		public IConnectionForm CreateConnectionForm(System.Drawing.Bitmap overrideBackground)
+		public IConnectionForm CreateConnectionForm(global::System.Drawing.Bitmap overrideBackground)
 		{
 			// Each form gets a fixed GUID string; keep them unchanged and distinct per form type.
 			return new ConnectionForm("{A3858029-965E-430d-A702-548B9C2BEE94}", overrideBackground);
 		}
 
-		public Form CreateDemoModeNoticeForm(System.Drawing.Bitmap overrideBackground)
+		public Form CreateDemoModeNoticeForm(global::System.Drawing.Bitmap overrideBackground)
 		{
 			return new DemoModeNoticeForm("{C01E6644-5C7C-41d8-81F9-5C7A1CEED5EE}", overrideBackground);
 		}
 
-		public Form CreateReconnectionForm(System.Drawing.Bitmap overrideBackground)
+		public Form CreateReconnectionForm(global::System.Drawing.Bitmap overrideBackground)
 		{
 			return new ReconnectionForm("{AB7E2362-2E68-4857-BE26-AAF01A6772F4}", overrideBackground);
 		}
@@ -55,7 +55,7 @@ namespace DRAREREX.Application.LanriNix
 			return new AppLockForm("{CBB2E606-0E92-40C6-9388-EE41835CF942}");
 		}
 
-		public IChangeCredentialsForm CreateChangeCredentialsForm(System.Drawing.Bitmap overrideBackground)
+		public IChangeCredentialsForm CreateChangeCredentialsForm(global::System.Drawing.Bitmap overrideBackground)
 		{
 			return new ChangeCredentialsForm("{80B42626-D1CD-4059-A78D-4A62ADC153A1}", overrideBackground);
 		}

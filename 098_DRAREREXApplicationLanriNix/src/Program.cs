@@ -23,7 +23,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Portability;
-using DRAREREX.Framework.Utility.Win32.Win32;
+using DRAREREX.Framework.Utility.Win32;
 
 namespace DRAREREX.Application.LanriNix
 {
@@ -192,7 +192,7 @@ namespace DRAREREX.Application.LanriNix
 					ServiceLocator.RegisterInstance<IHostNamesList>(hostNamesList);
 					var appContext = new global::DRAREREX.Application.Common.AppContext(appFormFactory, configStorage);
 					appContext.OpenConnectionWindow();
-					System.Windows.Forms.Application.Run(appContext);
+					global::System.Windows.Forms.Application.Run(appContext);
 				}
 			}
 			catch (Exception ex)

@@ -449,7 +449,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
                     if (!_states.Keys.Any())
                         Log.Warn($"States are empty for device {Identity.Name}");
                     else
-                        Log.Trace($"Set for device {Identity.Name} states({_states.Keys.Count}): {_states.Keys.JoinToString(",")}");
+                        Log.Trace($"Set for device {Identity.Name} states({_states.Keys.Count()}): {_states.Keys.JoinToString(",")}");
 
                     // The handlers are raised through AsyncCall, so they may run after this method
                     // returns.

@@ -1,14 +1,14 @@
 namespace DRAREREX.Framework.Joystick.Driver
 {
-	using System;
-	using System.Collections.Generic;
-	using System.Diagnostics;
-	using System.Linq;
-	using System.Reactive.Subjects;
-	using System.Runtime.ExceptionServices;
-	using System.Runtime.InteropServices;
-	using System.Security;
-	using System.Windows.Forms;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.Diagnostics;
+	using global::System.Linq;
+	using global::System.Reactive.Subjects;
+	using global::System.Runtime.ExceptionServices;
+	using global::System.Runtime.InteropServices;
+	using global::System.Security;
+	using global::System.Windows.Forms;
 	using DRAREREX.BusinessLayer.Contracts;
 	using DynamicData;
 	using DRAREREX.Framework.BaseUtils;
@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.Joystick.Driver
 	using DRAREREX.Framework.Utility;
 	using DRAREREX.Framework.Utility.Portability;
 	using DRAREREX.Framework.Utility.Win32;
-	using Timer = System.Windows.Forms.Timer;
+	using Timer = global::System.Windows.Forms.Timer;
 
 	/// <summary>
 	/// Joystick driver based on the native Windows multimedia joystick API.

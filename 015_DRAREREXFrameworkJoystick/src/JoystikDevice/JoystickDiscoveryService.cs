@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.Joystick.JoystikDevice
         #region Contructor
         public JoystickDiscoveryService(INewDeviceService newDeviceService)
         {
-            var joystickDrivers = new List<IJoystickDriver>
+            var joystickDrivers = new List<DRAREREX.BusinessLayer.Contracts.IJoystickDriver>
             {
                 new JoystickControlPanelDriver(Axes),
                 new JoystickIpintDriver(Axes, newDeviceService)

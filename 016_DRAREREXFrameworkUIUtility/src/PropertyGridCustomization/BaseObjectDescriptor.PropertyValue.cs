@@ -11,5 +11,13 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
             var property = FindProperty(propertyName);
             return property != null ? (T)property.GetValue(this) : default(T);
         }
+
+        /// <summary>
+        /// Gives the named property a new value in the grid (raising its change); nothing while the property is absent.
+        /// </summary>
+        protected void SetPropertyValue(PropertyName propertyName, object value)
+        {
+            FindProperty(propertyName)?.SetValue(this, value);
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         public object WrappedObject { get; protected set; }
 
-        public bool IsCreating { get; }
+        public virtual bool IsCreating { get; set; }
 
         public virtual bool IsRemoving { get; set; }
 
@@ -355,7 +355,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
             return TypeDescriptor.GetComponentName(this, true);
         }
 
-        public TypeConverter GetConverter()
+        public virtual TypeConverter GetConverter()
         {
             return TypeDescriptor.GetConverter(this, true);
         }

@@ -8,6 +8,7 @@ using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 using DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.Common;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
@@ -38,7 +39,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
             _cleanup.Add(root.ObjectActivatedService.Watch(mic.AccessPoint, mic.IsActivated).Subscribe(isActivated => IsActivated = isActivated));
             // Skipped: the setter returns early because the value equals the current one, so no
             // event is raised.
-            if (root.Is460Branch())
+            if (NgpVersion.Is460Branch(root))
             {
                 IsActivated = mic.IsActivated;
             }

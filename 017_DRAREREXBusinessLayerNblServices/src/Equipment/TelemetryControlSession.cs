@@ -3,7 +3,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 	using global::System.Reactive.Disposables;
 
 	using Norvivio.Bl.Ptz;
-	using Norvivio.Bl.Ptz.TelemetryService;
+	using static Norvivio.Bl.Ptz.TelemetryService;
 
 	using Google.Protobuf;
 	using Google.Protobuf.WellKnownTypes;

@@ -2,7 +2,6 @@ using Norvivio.Bl.Primitive;
 using Norvivio.Bl.Ptz;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Connection;
-using DRAREREX.BusinessLayer.Contracts.ConnectionService;
 using DRAREREX.BusinessLayer.Contracts.DeadlineService;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
@@ -44,7 +43,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
                   isActivated: ptz.IsActivated,
                   identity: new ComponentIdentity(
                       type: ComponentType.PTZ,
-                      corbaFullName: ptz.AccessPoint,
+                      name: ptz.AccessPoint,
                       displayId: ptz.DisplayId,
                       displayName: ptz.DisplayName),
                   parentComponentName: parentComponentName)
@@ -62,6 +61,24 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
         public override ComponentType Type => ComponentType.PTZ;
 
         public ITelemetryCapabilities TelemetryCapabilities { get; }
+
+        /// <summary>
+        /// The older capability query, answered from the capabilities the server sent with the unit.
+        /// </summary>
+        public bool QueryCap(garvito.ngp.BusinessLayer.TelemetryCapability capability, TelemetryParamMode mode) =>
+            capability switch
+            {
+                garvito.ngp.BusinessLayer.TelemetryCapability.Stop or garvito.ngp.BusinessLayer.TelemetryCapability.PtdHoriz
+                    or garvito.ngp.BusinessLayer.TelemetryCapability.PtdVert => TelemetryCapabilities.IsMoveSupported(mode),
+                garvito.ngp.BusinessLayer.TelemetryCapability.PtdZoomIn
+                    or garvito.ngp.BusinessLayer.TelemetryCapability.PtdZoomOut => TelemetryCapabilities.IsZoomSupported(mode),
+                garvito.ngp.BusinessLayer.TelemetryCapability.Presets => TelemetryCapabilities.MaximumPresetCount > 0,
+                garvito.ngp.BusinessLayer.TelemetryCapability.PtdAreaZoom => TelemetryCapabilities.IsAreaZoomSupported,
+                garvito.ngp.BusinessLayer.TelemetryCapability.PtdPoint => TelemetryCapabilities.IsPointMoveSupported,
+                _ => false
+            };
+
+        public int GetMaxPresetsCount() => TelemetryCapabilities.MaximumPresetCount;
 
         /// <summary>
         /// async void: exceptions cannot reach the caller, so all of them are logged here. Nothing
@@ -118,7 +135,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
             }
 
             var result =
-                await _root.Grpc.ExecuteAsync(client => client.ListTrackersAsync(
+                await _root.Grpc.ExecuteAsync((TagAndTrackService.TagAndTrackServiceClient client) => client.ListTrackersAsync(
                     new()
                     {
                         AccessPoint = _ptz.TagAndTrack.AccessPoint
@@ -151,7 +168,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 
         public async Task<AcquireTelemetrySessionResult> AcquireSessionAsync()
         {
-            var result = await _root.Grpc.ExecuteAsync(client =>
+            var result = await _root.Grpc.ExecuteAsync((TelemetryService.TelemetryServiceClient client) =>
                    client.AcquireSessionIdAsync(
                        new AcquireSessionRequest() { AccessPoint = _ptz.AccessPoint, HostName = Environment.MachineName },
                        deadline: Root.DeadlineService.Deadline(client, EServiceOpertions.ModifyOperation),
@@ -161,14 +178,14 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
             // The session keeps the session id from the service. Control commands go through the
             // returned object, not through this component.
             return new AcquireTelemetrySessionResult(
-                new TelemetryControlSession(_root, _ptz, result.SessionId, Root.DeadlineService));
+                new TelemetryControlSession(_root, _ptz, result.SessionId, Root.DeadlineService), null);
         }
 
         public void FollowTrack(string corbaName, int trackId)
         {
             // Without a tag-and-track device, the request goes out with an empty access point
             // instead of being skipped. MoveToCoords does the same.
-            _root.Grpc.Execute(client => client.FollowTrack(
+            _root.Grpc.Execute((TagAndTrackService.TagAndTrackServiceClient client) => client.FollowTrack(
                 new()
                 {
                     AccessPoint = _ptz.TagAndTrack != null ? _ptz.TagAndTrack.AccessPoint : string.Empty,
@@ -178,14 +195,16 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
         }
 
         public async Task<PtzPoint> GetAbsolutePositionAsync(CancellationToken token = default)
-            => (await _root.Grpc.ExecuteAsync(client =>
+            => (await _root.Grpc.ExecuteAsync((TelemetryService.TelemetryServiceClient client) =>
                 client.GetPositionInformationAsync(
                     new()
                     {
                         AccessPoint = _ptz.AccessPoint,
                     },
                     deadline: Root.DeadlineService.Deadline(client, EServiceOpertions.GetOperation),
-                    cancellationToken: token)).ConfigureAwait(false)).AbsolutePosition;
+                    cancellationToken: token)).ConfigureAwait(false)).AbsolutePosition is { } p
+                ? new PtzPoint { Pan = p.Pan, Tilt = p.Tilt, Zoom = p.Zoom, Mask = p.Mask }
+                : null;
 
         public async Task<IEnumerable<string>> GetToursAsync()
         {
@@ -209,7 +228,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
             {
                 try
                 {
-                    var response = await _root.Grpc.ExecuteAsync(client =>
+                    var response = await _root.Grpc.ExecuteAsync((TelemetryService.TelemetryServiceClient client) =>
                             client.GetToursAsync(request, deadline: Root.DeadlineService.Deadline(client,
                                 EServiceOpertions.GetOperation), cancellationToken: token))
                         .ConfigureAwait(false);
@@ -275,7 +294,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
             {
                 try
                 {
-                    var response = await _root.Grpc.ExecuteAsync(client =>
+                    var response = await _root.Grpc.ExecuteAsync((TelemetryService.TelemetryServiceClient client) =>
                             client.GetPresetsInfoAsync(request, deadline: Root.DeadlineService.Deadline(
                                     client,
                                     EServiceOpertions.GetOperation),
@@ -322,7 +341,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
         public async Task<TelemetrySessionAvailableResult> IsSessionAvailableAsync(CancellationToken token)
         {
             var result =
-                await _root.Grpc.ExecuteAsync(client => client.IsSessionAvailableAsync(
+                await _root.Grpc.ExecuteAsync((TelemetryService.TelemetryServiceClient client) => client.IsSessionAvailableAsync(
                         new IsSessionAvailableRequest { AccessPoint = _ptz.AccessPoint },
                         deadline: Root.DeadlineService.Deadline(client, EServiceOpertions.GetOperation), cancellationToken: token))
                     .ConfigureAwait(false);
@@ -336,7 +355,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 
         public void MoveToCoords(string corbaName, float x, float y)
         {
-            _root.Grpc.Execute(client => client.MoveToCoords(
+            _root.Grpc.Execute((TagAndTrackService.TagAndTrackServiceClient client) => client.MoveToCoords(
                 new()
                 {
                     AccessPoint = _ptz.TagAndTrack != null ? _ptz.TagAndTrack.AccessPoint : string.Empty,

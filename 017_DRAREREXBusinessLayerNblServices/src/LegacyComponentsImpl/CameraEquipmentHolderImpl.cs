@@ -2,7 +2,6 @@ using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Domain.Component.Detectors;
 using DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 using DRAREREX.BusinessLayer.NblServices.Equipment;
 using System.Collections.Generic;

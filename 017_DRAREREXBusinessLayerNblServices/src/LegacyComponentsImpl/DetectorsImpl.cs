@@ -21,6 +21,8 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using LineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection;
+using Color = System.Drawing.Color;
+using Point = Norvivio.Bl.Primitive.Point;
 
 
 namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl

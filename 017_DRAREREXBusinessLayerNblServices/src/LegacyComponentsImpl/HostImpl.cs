@@ -64,6 +64,16 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             }
         }
 
+        /// <summary>
+        /// The server lists a node's archives, cameras and VMDA databases through the domain, not
+        /// through the node, so these stay empty on this host.
+        /// </summary>
+        public ITypedServiceProvider<IArchive> Archives { get; } = new TypedServiceProvider<IArchive>();
+
+        public ITypedContainer<ICamera> Cameras { get; } = new TypedContainer<ICamera>();
+
+        public ITypedContainer<IVmdaDatabase> VmdaDatabases { get; } = new TypedContainer<IVmdaDatabase>();
+
         #endregion
 
         #region ILegacyComponent Members

@@ -66,7 +66,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             // Failures are logged and swallowed, so a hold loop keeps running after a failed send.
             try
             {
-                await _root.Grpc.ExecuteAsync(client => client.SetStateAsync(new SetStateRequest
+                await _root.Grpc.ExecuteAsync((StateControlService.StateControlServiceClient client) => client.SetStateAsync(new SetStateRequest
                 {
                     AccessPoint = _accessPoint,
                     Directive = state == StateControlSwitch.On ? EStateDirective.TurnOn : EStateDirective.TurnOff,

@@ -13,7 +13,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// Name-keyed component store guarded by _lock. Change events are always raised after the lock
     /// is released, so handlers never run under _lock.
     /// </summary>
-    internal class TypedContainer<T> : ITypedContainer<T> where T : class, IComponent
+    internal class TypedContainer<T> : ITypedContainer<T> where T : class, INamedComponent
     {
         private bool _disposed;
 
@@ -81,7 +81,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         /// A duplicate name throws ArgumentException. A component that is not a T throws a plain
         /// Exception from TryAdd.
         /// </summary>
-        public virtual void Add(IComponent component, string name)
+        public virtual void Add(INamedComponent component, string name)
         {
             if (!this.TryAdd(component, name))
             {
@@ -93,7 +93,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         /// Returns false for an existing name and raises no event. A null name makes the dictionary
         /// throw ArgumentNullException.
         /// </summary>
-        public virtual bool TryAdd(IComponent component, string name)
+        public virtual bool TryAdd(INamedComponent component, string name)
         {
             Log.Debug("TryAdd to TypedContainer<{0}>: {1}", typeof(T).Name, name);
             if (component is T)
@@ -303,7 +303,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// Adds provider members on top of the container. Create, Delete(T) and CreateFactoryMethod
     /// throw unless overridden, and DiscoveryProvider is null.
     /// </summary>
-    internal class TypedServiceProvider<T> : TypedContainer<T>, ITypedServiceProvider<T> where T : class, IComponent
+    internal class TypedServiceProvider<T> : TypedContainer<T>, ITypedServiceProvider<T> where T : class, INamedComponent
     {
         #region IComponent
 

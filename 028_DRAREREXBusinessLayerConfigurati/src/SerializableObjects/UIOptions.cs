@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using System.Globalization;
 

@@ -113,7 +113,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 {
                     // Longitude maps to X and latitude to Y; both are narrowed from double to
                     // float.
-                    marker.ChangePosition(new System.Drawing.PointF((float)e.Data.Second.Longitude, (float)e.Data.Second.Latitude), true);
+                    marker.ChangePosition(new global::System.Drawing.PointF((float)e.Data.Second.Longitude, (float)e.Data.Second.Latitude), true);
 
                 });
             }

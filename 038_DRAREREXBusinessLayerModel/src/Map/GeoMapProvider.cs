@@ -363,7 +363,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
 				top = Math.Min(top, rectangle.Top);
 				bottom = Math.Max(bottom, rectangle.Bottom);
 
-				Tile tile = _core.Matrix.GetTileWithNoLock(_core.Zoom, drawTile.PosXY);
+				var tile = _core.Matrix.GetTileWithNoLock(_core.Zoom, drawTile.PosXY);
 
 				if (!tile.NotEmpty)
 					continue;
@@ -494,7 +494,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
 				name = culture.Name.ToLower();
 			}
 
-			Log.Warn("[GeoMapProvider] Current application culture is not supported by geo map provider. Fallback to default language (en).");
+			Framework.BaseUtils.Logging.Log.Warn("[GeoMapProvider] Current application culture is not supported by geo map provider. Fallback to default language (en).");
 			return LanguageType.English;
 		}
 

@@ -77,7 +77,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         private PointF? _basePosition = null;
         private IMapCameraViewpoint _cameraViewpoint;
 
-        protected ILogger Log => Logging.Log.WithContext(this);
+        protected ILogger Log => Framework.BaseUtils.Logging.Log.WithContext(this);
 
         #endregion
 
@@ -129,8 +129,8 @@ namespace DRAREREX.BusinessLayer.Model.Map
                     CameraOrientation = Vector3.Zero,
                     CameraZoom = 0
                 }
-                : (MapCameraViewpoint)mapFull.Data.Viewpoint;
-            Position = mapFull.Data.Position;
+                : new MapCameraViewpoint(mapFull.Data.Viewpoint);
+            Position = (PointF)mapFull.Data.Position;
             Zoom = mapFull.Data.Zoom;
             // Provider, map type and parent ids are upper-cased so they compare consistently with
             // server values. A null value from the server would throw here.
@@ -143,7 +143,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
             {
                 Sharing = new MapSharing
                 {
-                    Kind = mapFull.Meta.Sharing.Kind,
+                    Kind = (MapSharingKind)mapFull.Meta.Sharing.Kind,
                     Owner = mapFull.Meta.Sharing.Owner.ToGuid(),
                     SharedRoles = mapFull.Meta.Sharing.SharedRoles.Select(rId => rId.ToGuid()).ToArray()
                 };
@@ -154,15 +154,15 @@ namespace DRAREREX.BusinessLayer.Model.Map
             }
 
             ParentId = mapFull.Data.ParentId.ToUpper();
-            _size = MapBlConverter.Convert(mapFull.Data.Size);
-            _relativePosition = MapBlConverter.Convert(mapFull.Data.Position3D);
+            _size = (Vector3)MapBlConverter.Convert(mapFull.Data.Size);
+            _relativePosition = (Vector3)MapBlConverter.Convert(mapFull.Data.Position3D);
             _angle = mapFull.Data.Angle;
 
             double iconScale = mapFull.Data.IconScale;
             // An icon scale outside 0.4 to 1 falls back to 1. For example, 0.3 and 1.5 both become
             // 1, while 0.7 is kept.
             _iconScale = iconScale > DEFAULT_ICON_SCALE || iconScale < MIN_ICON_SCALE ? DEFAULT_ICON_SCALE : mapFull.Data.IconScale;
-            _basePosition = mapFull.Data.BaseGeoPosition;
+            _basePosition = (PointF)mapFull.Data.BaseGeoPosition;
             Etag = mapFull.Meta.Etag;
             _markers = new List<IMarker>();
         }
@@ -174,7 +174,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
             Sharing = new MapSharing
             {
-                Kind = mapMeta.Sharing.Kind,
+                Kind = (MapSharingKind)mapMeta.Sharing.Kind,
                 Owner = mapMeta.Sharing.Owner.ToGuid(),
                 SharedRoles = mapMeta.Sharing.SharedRoles.Select(rId => rId.ToGuid()).ToArray()
             };
@@ -552,7 +552,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         {
             // The deep copy does not carry the image loader or the child maps, so both are
             // reattached by hand. Children are copied recursively.
-            IMap mapCopy = this.DeepCopy();
+            IMap mapCopy = SerializeHelper.DeepCopy(this);
             //copy resource loader
             if (mapCopy.ImageResource != null && ImageResource != null)
             {

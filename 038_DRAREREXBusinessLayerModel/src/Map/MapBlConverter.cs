@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using Google.Protobuf;
 using Google.Protobuf.Reflection;
-using DRAREREX.BusinessLayer.Model.Map.Providers;
+using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
 
@@ -211,7 +211,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 // info; the values come through the StreamingInfo inside the context.
                 return Activator.CreateInstance(ModelType, BindingFlags.Instance |
                                                             BindingFlags.Public |
-                                                            BindingFlags.NonPublic, null, new object[] {null, GetStreamingContext(info)}, System.Globalization.CultureInfo.InvariantCulture);
+                                                            BindingFlags.NonPublic, null, new object[] {null, GetStreamingContext(info)}, global::System.Globalization.CultureInfo.InvariantCulture);
             }
 
             private static string toCamelCase(string name)
@@ -270,7 +270,8 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 var blInfo = new StreamingInfo
                 {
                     IsSaving = info != null ? info.IsSaving : isSaving,
-                    Version = info != null ? info.Version : 5
+                    Version = info != null ? info.Version : 5,
+                    IsNative = true
                 };
                 blInfo.Info = new ObjSerializer(messages, serializer, blInfo);
                 return blInfo;
@@ -344,7 +345,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                             if (typeof(T).IsArray)
                             {
                                 var arr = Array.CreateInstance(type, list.Count);
-                                list.ForEach((element, index) =>
+                                list.Cast<object>().ForEach((element, index) =>
                                 {
                                     arr.SetValue(Convert(element, _info, true), index);
                                 });

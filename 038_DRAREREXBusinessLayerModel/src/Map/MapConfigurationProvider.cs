@@ -14,6 +14,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.Map;
+    using DeadlineService = DRAREREX.BusinessLayer.Contracts.DeadlineService;
     using DRAREREX.Framework.BaseUtils.Extensions;
     using DRAREREX.Framework.BaseUtils.Logging;
     using DRAREREX.Framework.Utility;
@@ -172,7 +173,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                                 // trace above but not turned into map objects.
                                 map.AddMarkers(markerResponse.Markers.Values.Select(marker => MapBlConverter.Convert(marker, null, false) as IMarker));
                             }
-                            catch (System.Exception ex)
+                            catch (global::System.Exception ex)
                             {
                                 Log.Error(ex, $"Failed to get information on the markers on the map name = " + map.Name);
                             }
@@ -223,7 +224,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                             // trace count.
                             map.AddMarkers(markerResponse.Markers.Values.Select(marker => MapBlConverter.Convert(marker, null, false) as IMarker));
                         }
-                        catch (System.Exception ex)
+                        catch (global::System.Exception ex)
                         {
                             Log.Error(ex, $"Failed to get information on the markers on the map name = " + map.Name);
                         }
@@ -270,7 +271,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                     .ConfigureAwait(false)).Items.Select(item => item.Meta.Id.ToGuid()).AsArray();
 
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 Log.Error(ex, "");
             }

@@ -418,7 +418,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
 		public MemoryStream GetFailedLoadImage()
 		{
 			var failedTileImage =
-				DependencyInjector.ServiceLocator.GetInstance<IResourceManager>().GetResource(FAILED_LOAD_MAP_TILE_RESOURCE_NAME);
+				ServiceLocator.GetInstance<IResourceManager>().GetResource(FAILED_LOAD_MAP_TILE_RESOURCE_NAME);
 			Guard.ArgumentNotNull(failedTileImage, "GetFailedLoadImageStream : can't find failed load image resource.");
 
 			var imageStream = new MemoryStream();

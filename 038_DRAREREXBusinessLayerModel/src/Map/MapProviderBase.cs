@@ -24,7 +24,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
     public abstract class MapProviderBase : IMapProvider
     {
         protected readonly ITileImageFactory ImageFactory = TileImageFactory.Instance;
-        protected ILogger Log => Logging.Log.WithContext(this);
+        protected ILogger Log => Framework.BaseUtils.Logging.Log.WithContext(this);
 
         protected List<ITile> Tiles { get; }
         protected MapSettings Settings { get; }

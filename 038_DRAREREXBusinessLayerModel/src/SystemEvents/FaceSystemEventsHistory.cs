@@ -37,7 +37,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 		private readonly IFaceRequest _faceRequest;
 
 		public FaceSystemEventsHistory(IFaceRequest request, TimeSpan rangeSeparator, CancellationToken token) :
-			base(request.TraceId, request.Camera.Root, request.Range.Begin, request.Range.End, detailsToGet: null, token: token, rangeSeparator: rangeSeparator)
+			base(request.TraceId, request.Camera.Root, request.Range.Begin, request.Range.End, filters: default, token: token, rangeSeparator: rangeSeparator)
 		{
 			_faceRequest = request;
 			_searchRequest = createSearchRequest();
@@ -49,7 +49,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 			// The shared request is mutated here, so the range must be set before either streaming
 			// call is created.
 			_searchRequest.Range = requestRange;
-			IStreamCall<FindSimilarObjectsResponse> asyncCall = Root.Grpc.GetStreamingCall("EventHistoryService.FindSimilarObjects2",
+			IStreamCall<FindSimilarObjectsResponse> asyncCall = Root.Grpc.GetStreamingCall<EventHistoryService.EventHistoryServiceClient, FindSimilarObjectsResponse>(
 				grpc => grpc.Client.FindSimilarObjects2(_searchRequest, deadline: grpc.Deadline), Root.DeadlineService, token, out GrpcChannelIdentity identity);
 
 			try
@@ -61,7 +61,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 			}
 			catch (Grpc.Core.RpcException e) when (e.StatusCode == Grpc.Core.StatusCode.Unimplemented) // Support backward compatibility
 			{
-				using (IStreamCall<FindSimilarObjectsResponse> obsoleteCall = Root.Grpc.GetStreamingCall("EventHistoryService.FindSimilarObjects",
+				using (IStreamCall<FindSimilarObjectsResponse> obsoleteCall = Root.Grpc.GetStreamingCall<EventHistoryService.EventHistoryServiceClient, FindSimilarObjectsResponse>(
 						grpc => grpc.Client.FindSimilarObjects(_searchRequest, deadline: grpc.Deadline), Root.DeadlineService, token, out identity))
 				{
 					IEnumerable<SimilarObject> results = await ReadBatchEvents(identity, obsoleteCall, r => r.Items);

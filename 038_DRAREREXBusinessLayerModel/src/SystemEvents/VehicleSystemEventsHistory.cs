@@ -46,6 +46,18 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
         /// </summary>
         private readonly ReadLprEventsRequest _searchRequest;
 
+        public VehicleSystemEventsHistory(IVehicleRequest request, TimeSpan rangeSeparator, CancellationToken token)
+            : base(request.TraceId, request.Camera.Root, request.Range.Begin, request.Range.End, default, token, true, rangeSeparator)
+        {
+            // The plate text is the search predicate (e.g. '%12345'), newest events first.
+            _searchRequest = new ReadLprEventsRequest
+            {
+                Filters = new LprSearchFilterArray { Filters = { createLprSearchFilter(request) } },
+                SearchPredicate = request.LPRText ?? string.Empty,
+                Descending = true
+            };
+        }
+
         /// <summary>
         /// Same streaming pattern as the barcode history, but uses the LPR read call and response
         /// type.
@@ -123,14 +135,14 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
         private LprSearchFilter createLprSearchFilter(IVehicleRequest request)
         {
             var lprRequestArray = new LprSearchFilter();
-            lprRequestArray.Values.Add(request.Query.IsLPR
+            lprRequestArray.Values.Add(request.IsLPR
                 ? "plateRecognized"
                 : "VehicleRecognized");
 
             lprRequestArray.Subjects.Add(request.Camera.Name);
             // The matching detector's access point is added as well, but only when a detector of
             // the requested type exists on the camera.
-            if (request.Camera.Camera.NblDetectors.FirstOrDefault(detector => detector.Type == request.Query.DetectorTypeName) is Detector d)
+            if (request.Camera.Camera.NblDetectors.FirstOrDefault(detector => detector.Type == request.DetectorTypeName) is Detector d)
                 lprRequestArray.Subjects.Add(d.AccessPoint);
             return lprRequestArray;
         }

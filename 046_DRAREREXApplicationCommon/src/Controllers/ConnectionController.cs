@@ -449,7 +449,7 @@ namespace DRAREREX.Application.Common.Controllers
 				_logoffForm.Show();
 			};
 
-			action.SyncMarshalToUiIfRequired();
+			CallHelper.SyncMarshalToUiIfRequired(action);
 		}
 
 		internal string LogoffReason;
@@ -505,7 +505,7 @@ namespace DRAREREX.Application.Common.Controllers
 									forceShutdownOnLicenseExpiration(root, status);
 								};
 
-								expiredAction.AsyncMarshalToUiIfRequired();
+								CallHelper.AsyncMarshalToUiIfRequired(expiredAction);
 								return;
 							}
 
@@ -543,7 +543,7 @@ namespace DRAREREX.Application.Common.Controllers
 								}
 							};
 
-							demoAction.AsyncMarshalToUiIfRequired();
+							CallHelper.AsyncMarshalToUiIfRequired(demoAction);
 						};
 					}))
 				.Subscribe();
@@ -995,7 +995,7 @@ namespace DRAREREX.Application.Common.Controllers
 
 			if (!_updateClientVersionDialogueResult.HasValue)
 			{
-				_updateClientVersionDialogueResult = ExtendedMessageBox.ShowError(_connectionView, message, MessageBoxButtons.YesNoCancel);
+				_updateClientVersionDialogueResult = ExtendedMessageBox.Show(_connectionView, StringResources.Global_ErrorCaption, message, MessageBoxIcon.Error, MessageBoxButtons.YesNoCancel);
 			}
 
 			switch (_updateClientVersionDialogueResult ?? DialogResult.OK)
@@ -1635,7 +1635,7 @@ namespace DRAREREX.Application.Common.Controllers
 			}
 
 			Action action = () => { _logoffForm.Close(); };
-			action.SyncMarshalToUiIfRequired();
+			CallHelper.SyncMarshalToUiIfRequired(action);
 
 			_logoffForm = null;
 		}
@@ -1801,7 +1801,7 @@ namespace DRAREREX.Application.Common.Controllers
 		{
 			Log.Info("Adding node {0} to domain.", connectionNode.ToString());
 			string domainName;
-			using (var dlg = new EnterNewDomainNameDialog(StringResources.HostNotInDomain_DescriptionFormat(connectionNode)))
+			using (var dlg = new EnterNewDomainNameDialog(StringResources.HostNotInDomain_DescriptionFormat(connectionNode), null))
 			{
 				if (dlg.ShowDialog(_connectionView) != DialogResult.OK)
 				{
@@ -1824,7 +1824,7 @@ namespace DRAREREX.Application.Common.Controllers
 				return true;
 			}
 
-			using (var dlg = new EnterNewDomainNameDialog(StringResources.EnterNewDomainName_Text))
+			using (var dlg = new EnterNewDomainNameDialog(StringResources.EnterNewDomainName_Text, null))
 			{
 				if (dlg.ShowDialog(_connectionView) == DialogResult.OK)
 				{
@@ -1958,7 +1958,7 @@ namespace DRAREREX.Application.Common.Controllers
 				(_reconnectionForm as ReconnectionForm)?.ShowConnectingProgress(_isConnecting && !error, progressTxt);
 			};
 
-			action.AsyncMarshalToUiIfRequired();
+			CallHelper.AsyncMarshalToUiIfRequired(action);
 		}
 
 		private void connectionView_CancelClicked(object sender, DataEventArgs<ShutdownChoices> e)

@@ -35,7 +35,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         {
             var layoutCollection = new List<ILayout>();
 
-            foreach (var layout in LayoutManager.LayoutCollection)
+            foreach (var layout in LayoutManager.SelectLayouts())
             {
                 layoutCollection.Add(layout.Clone());
             }

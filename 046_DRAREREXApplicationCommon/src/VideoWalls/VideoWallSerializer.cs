@@ -54,10 +54,8 @@ namespace DRAREREX.Application.Common.VideoWalls
 
         private static byte[] serialize<T>(T obj, int startAdditionalBytesCount)
         {
-            using (var serializeStream = new MemoryStream())
+            using (var serializeStream = SerializeHelper.SerializeObject(obj, SerializationFormat.Binary))
             {
-                SerializeHelper.SerializeObject(serializeStream, obj, SerializationFormat.Binary);
-
                 if (serializeStream.Length == 0)
                 {
                     return null;

@@ -421,7 +421,7 @@ namespace DRAREREX.Application.Common.VideoWalls
 
             // The desktop is stored in binary format under one shared section. Other nodes are
             // told through the ItemStatus subscription on that section path.
-            batch.Put(VIDEO_WALL_DESKTOP_SECTION_NAME, videoWallDesktop, SerializationFormat.Binary);
+            batch.Put(VIDEO_WALL_DESKTOP_SECTION_NAME, videoWallDesktop.SerializeObject(SerializationFormat.Binary));
             await _storage.SaveBatchAsync(batch, true).ConfigureAwait(false);
 
             // After the save, a local layout push is also triggered. It goes through the 1 second

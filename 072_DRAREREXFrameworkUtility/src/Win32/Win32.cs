@@ -77,5 +77,31 @@ namespace DRAREREX.Framework.Utility.Win32
         {
             return (short)((value.ToInt64() >> 16) & 0xFFFF);
         }
+
+        // Window messages and composition-string flags the input router reads.
+        public const int WM_KEYDOWN = 0x0100;
+        public const int WM_KEYUP = 0x0101;
+        public const int WM_CHAR = 0x0102;
+        public const int WM_SYSKEYDOWN = 0x0104;
+        public const int WM_SYSKEYUP = 0x0105;
+        public const int WM_IME_COMPOSITION = 0x010F;
+        public const int WM_MOUSEMOVE = 0x0200;
+        public const int WM_LBUTTONDOWN = 0x0201;
+        public const int WM_LBUTTONUP = 0x0202;
+        public const int WM_LBUTTONDBLCLK = 0x0203;
+        public const int WM_RBUTTONDOWN = 0x0204;
+        public const int WM_RBUTTONUP = 0x0205;
+        public const int WM_RBUTTONDBLCLK = 0x0206;
+        public const int WM_MBUTTONDOWN = 0x0207;
+        public const int WM_MBUTTONUP = 0x0208;
+        public const int WM_MBUTTONDBLCLK = 0x0209;
+        public const int WM_MOUSEWHEEL = 0x020A;
+        public const int WM_XBUTTONDOWN = 0x020B;
+        public const int WM_XBUTTONUP = 0x020C;
+        public const int WM_XBUTTONDBLCLK = 0x020D;
+        public const int WM_MOUSEHWHEEL = 0x020E;
+        public const int WM_MOUSELEAVE = 0x02A3;
+        public const int GCS_COMPSTR = 0x0008;
+        public const int GCS_RESULTSTR = 0x0800;
     }
 }

@@ -5,7 +5,6 @@ using DRAREREX.Framework.Utility.Portability;
 using DRAREREX.Framework.Utility.Win32;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using System.Windows.Forms;
-using DRAREREX.Framework.BaseUtils.Utilities;
 using DRAREREX.Framework.UI.Component.Keyboard;
 using DRAREREX.Framework.UI.Contracts.Keyboard;
 using static DRAREREX.Framework.BaseUtils.Logging.Log;

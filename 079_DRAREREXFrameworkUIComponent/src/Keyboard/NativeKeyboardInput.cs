@@ -15,9 +15,9 @@ namespace DRAREREX.Framework.UI.Component.Keyboard
     {
         #region Events
 
-        public event EventHandler<System.Windows.Forms.KeyEventArgs> KeyUp;
+        public event EventHandler<global::System.Windows.Forms.KeyEventArgs> KeyUp;
 
-        public event EventHandler<System.Windows.Forms.KeyEventArgs> KeyDown;
+        public event EventHandler<global::System.Windows.Forms.KeyEventArgs> KeyDown;
 
         public event EventHandler<KeyPressEventArgs> KeyPress;
 
@@ -33,12 +33,12 @@ namespace DRAREREX.Framework.UI.Component.Keyboard
         /// The same KeyEventArgs instance reaches every KeyDown handler, so a handler that sets
         /// Handled affects the handlers after it.
         /// </summary>
-        public void ProcessKeyboardKeyDown(System.Windows.Forms.KeyEventArgs e)
+        public void ProcessKeyboardKeyDown(global::System.Windows.Forms.KeyEventArgs e)
         {
             onKeyDown(e);
         }
 
-        public void ProcessKeyboardKeyUp(System.Windows.Forms.KeyEventArgs e)
+        public void ProcessKeyboardKeyUp(global::System.Windows.Forms.KeyEventArgs e)
         {
             onKeyUp(e);
         }
@@ -68,12 +68,12 @@ namespace DRAREREX.Framework.UI.Component.Keyboard
 
         #region Event Invocation
 
-        private void onKeyUp(System.Windows.Forms.KeyEventArgs key)
+        private void onKeyUp(global::System.Windows.Forms.KeyEventArgs key)
         {
             CallHelper.Call(KeyUp, this, key);
         }
 
-        private void onKeyDown(System.Windows.Forms.KeyEventArgs key)
+        private void onKeyDown(global::System.Windows.Forms.KeyEventArgs key)
         {
             CallHelper.Call(KeyDown, this, key);
         }

@@ -27,6 +27,12 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         /// 0x009 is LayoutEditing plus the bit 0x008, which has no name of its own, so
         /// HasFlag(LayoutEditing) is also true for CellFixing.
         /// </summary>
-        CellFixing = 0x009
+        CellFixing = 0x009,
+        // The video channel's name for searching (133 VideoChannel).
+        Search = Searching,
+        // older contract's names, for their callers (133 VideoChannel)
+        Operative = 0x010,
+        Mosaic = 0x020,
+        Clustering = 0x040
     }
 }

@@ -256,7 +256,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.Telemetry
                 this._tours.Clear();
 
                 // On this branch tours stay empty and ToursCollectionLoaded is never raised.
-                if (_camera.Root.Is460Branch()) return;
+                if (NgpVersion.Is460Branch(_camera.Root)) return;
 
                 (await _telemetry.GetToursAsync().ConfigureAwait(false))
                     .ForEach(tour => _tours.TryAdd(tour, tour));

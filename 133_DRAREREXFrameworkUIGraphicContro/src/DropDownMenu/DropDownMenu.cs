@@ -170,6 +170,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             return LayoutUtils.IntersectSizes(result + Padding.Size, proposedSize);
         }
 
+        public Size MeasureMaximumSize(int maxDisplayItemCount, Size rootPaneSize)
+        {
+            // Entries are never scrolled here, so the whole menu is measured, clipped to the root pane.
+            return LayoutUtils.IntersectSizes(PreferredSize, rootPaneSize);
+        }
+
         private void setConstraints()
         {
             // Constraints are rebuilt from scratch after every add or remove so each entry hangs
@@ -193,6 +199,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             }
 
             InvalidateLayout();
+        }
+
+        private void globalEvents_GlobalMouseDown(object sender, GlobalMouseEventArgs e)
+        {
+            // A mouse-down outside the menu and its owner closes it; the owner toggles the menu itself.
+            if (e.ControlWithMouse == null || !(e.ControlWithMouse.IsAncestor(this, true) || (Owner is IMouseSupport owner && e.ControlWithMouse.IsAncestor(owner, true))))
+            {
+                Hide();
+            }
         }
 
         private void item_Click(object sender, EventArgs e)

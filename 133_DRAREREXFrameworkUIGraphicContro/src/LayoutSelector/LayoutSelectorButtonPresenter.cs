@@ -696,7 +696,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
                             // entries from showing a hover highlight.
                             popupMenu.Items.Add(layout.DisplayName, layout.LayoutGuid).Panel.MouseMove += (s, e) =>
                             {
-                                var button = s as Button;
+                                var button = s as UniversalControls.Button;
                                 if (button != null)
                                 {
                                     button.IsUnderMouse = false;

@@ -3,7 +3,6 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Factories;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
@@ -53,7 +52,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
         #region Events
         public event KeyValueDataEventHandler<object, bool> ObjectSelected;
-        public event DataEventHandler<(ICameraAdapter Camera, bool IsChecked, CancelEventArgs Args)> CameraCheckedChanging
+        public event DataEventHandler<(ICameraAdapter, bool, CancelEventArgs)> CameraCheckedChanging
         {
             add { _treeView.CameraCheckedChanging += value; }
             remove { _treeView.CameraCheckedChanging -= value; }

@@ -8,7 +8,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PresetListView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ResolutionSelectionPanel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.StatusBar;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.TopPanel;

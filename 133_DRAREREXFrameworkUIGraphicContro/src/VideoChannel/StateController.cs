@@ -118,7 +118,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		{
 			if (_state != null)
 			{
-				_state.ResetDigitalZoom(resetDigitalZoomInMonitor: true);
+				_state.ResetDigitalZoom(true);
 				_state.DeactivateFilter();
 			}
 
@@ -162,7 +162,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 						break;
 					}
 
-					setNewState(new ArchiveState(newState, _monitorVideoFrameController, trackParams), archivePosition);
+					setNewState(new State.ArchiveState(newState, _monitorVideoFrameController, trackParams), archivePosition);
 					break;
 				case VideoChannelStateType.Live:
 					setNewState(new LiveState(newState, _monitorVideoFrameController));

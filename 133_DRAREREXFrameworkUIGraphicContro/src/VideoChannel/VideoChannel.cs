@@ -1030,7 +1030,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 				if (_isAutoTrackingEnabled != value)
 				{
 					_isAutoTrackingEnabled = value;
-					View.ZoomController.SetAutoTrackingEnabled(_isAutoTrackingEnabled, shouldShowSelectionRectangle: true);
+					View.ZoomController.SetAutoTrackingEnabled(_isAutoTrackingEnabled, true);
 					onVmdaSourcesConnectRequested();
 					// The request is raised only when enabling on a selected tile outside
 					// perimeter editing and the zoom controller allows auto tracking.
@@ -1139,7 +1139,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 				});
 				if (telemetry.TagTrackPriority != Norvivio.Bl.Ptz.ETagAndTrackMode.None)
 				{
-					base.Log.Info("Subscribe to the track changed event for camera " + Camera.Name);
+					Log.Info("Subscribe to the track changed event for camera " + Camera.Name);
 					foreach (Norvivio.Bl.Ptz.TnTTracker item2 in trackers)
 					{
 						string vmdaName = item2.Id;
@@ -1150,14 +1150,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 						}
 						else
 						{
-							base.Log.Warn("UpdateTagAndTrackParams: Overview camera with vmda source name '" + vmdaName + "' is not found.");
+							Log.Warn("UpdateTagAndTrackParams: Overview camera with vmda source name '" + vmdaName + "' is not found.");
 						}
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				base.Log.Error(ex, "");
+				Log.Error(ex, "");
 			}
 		}
 
@@ -1178,7 +1178,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			{
 				if (selectedArchivesCollection != null && selectedArchivesCollection.TryGetValue(Camera.Name, out var selectedArchives))
 				{
-					IEnumerable<IArchiveDataSource> availableArchiveDataSources = Camera.GetAvailableArchiveDataSources(ignoreReplica: false);
+					IEnumerable<IArchiveDataSource> availableArchiveDataSources = Camera.GetAvailableArchiveDataSources(false);
 					if (availableArchiveDataSources != null)
 					{
 						foreach (string archiveName in selectedArchives)
@@ -1282,7 +1282,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			View.ZoomController.UpdateChannelSelectingAndIdleState(flag);
 			if (IsAutoTrackingEnabled)
 			{
-				View.ZoomController.SetAutoTrackingEnabled(!flag, shouldShowSelectionRectangle: false);
+				View.ZoomController.SetAutoTrackingEnabled(!flag, false);
 			}
 		}
 
@@ -1574,7 +1574,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 					View.VideoFrame.VideoData = value;
 					subscribeToVideoDataEvents();
 					updateChannelElementsByTimeCompressorMode();
-					ChannelTime = MathHelper.ToLocalTime(View.VideoFrame.VideoData.LastRenderedFrameTime);
+					ChannelTime = View.VideoFrame.VideoData.LastRenderedFrameTime.ToLocalTime();
 					DigitalZoomResetValue();
 					updatePerimeterNavigation();
 					CallHelper.Call(this.VideoDataChanged, this);
@@ -2082,12 +2082,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 						return;
 					}
 					string text = Camera.GetVmdaSourceForAnalytics()?.Name;
-					base.Log.Debug($"tagTrack - follow track {trackingObject.ObjectId}. vmda={text}");
+					Log.Debug($"tagTrack - follow track {trackingObject.ObjectId}. vmda={text}");
 					telemetry.FollowTrack(text, trackingObject.ObjectId);
 				}
 				if (trackingObject != null)
 				{
-					base.Log.Info($"tagTrack - tracking object {trackingObject.ObjectId} selected.");
+					Log.Info($"tagTrack - tracking object {trackingObject.ObjectId} selected.");
 					trackingObject.IsSelected = true;
 					Camera.SelectTagAndTrackObject(trackingObject.ObjectId);
 					CallHelper.Call(this, TrackingObjectSelected, trackingObject);
@@ -2099,7 +2099,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			}
 			catch (Exception exception)
 			{
-				base.Log.Error(exception, "Can't follow track");
+				Log.Error(exception, "Can't follow track");
 			}
 		}
 
@@ -2245,7 +2245,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		{
 			if (View.IsSelected)
 			{
-				base.Log.Debug($"Channel selected. Id = {ChannelId}");
+				Log.Debug($"Channel selected. Id = {ChannelId}");
 			}
 			setClearButtonVisibility();
 			setSelected();

@@ -1,13 +1,15 @@
 // Stand-in for GMap.NET's PureImageFactory (the map library is not served by any registry): decodes tile bytes
-// into tile images through the overridable members the project calls.
+// into tile images, and rasterizes vector map images with the Svg package, through the overridable members the
+// project calls.
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using DRAREREX.Framework.UI.Utility;
+using Svg;
 
 namespace GMap.NET
 {
-    public abstract class PureImageFactory
+    public abstract class PureImageFactory : ITileImageFactory
     {
         /// <summary>
         /// Decodes a tile as a raw data tile.
@@ -31,6 +33,16 @@ namespace GMap.NET
             {
                 return null;
             }
+            int sizeInBytes = bitmap.Width * bitmap.Height * (Image.GetPixelFormatSize(bitmap.PixelFormat) / 8);
+            return CreateTileImage(bitmap, bitmap.Size, sizeInBytes, type);
+        }
+
+        public PureImage FromVectorStream(Stream stream, ImageType type, Size maxSize)
+        {
+            var document = SvgDocument.Open<SvgDocument>(stream);
+            var size = document.GetDimensions();
+            float scale = System.Math.Min(maxSize.Width / size.Width, maxSize.Height / size.Height);
+            var bitmap = document.Draw((int)(size.Width * scale), (int)(size.Height * scale));
             int sizeInBytes = bitmap.Width * bitmap.Height * (Image.GetPixelFormatSize(bitmap.PixelFormat) / 8);
             return CreateTileImage(bitmap, bitmap.Size, sizeInBytes, type);
         }

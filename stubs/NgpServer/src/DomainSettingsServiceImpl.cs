@@ -51,12 +51,16 @@ namespace NgpServer
         public override Task<DataStorageSettings> GetDataStorageSettings(GetDataStorageSettingsRequest request, ServerCallContext context)
         {
             lock (_dataStorage)
-                return Task.FromResult(_dataStorage.Value.Clone());
+            {
+                var settings = _dataStorage.Value.Clone();
+                settings.Etag = _dataStorage.Etag;
+                return Task.FromResult(settings);
+            }
         }
 
         public override Task<DataStorageSettings> UpdateDataStorageSettings(UpdateDataStorageSettingsRequest request, ServerCallContext context)
         {
-            _dataStorage.Update(request.DataStorageSettings, request.UpdateMask);
+            _dataStorage.Update(request.DataStorageSettings, request.UpdateMask, request.DataStorageSettings?.Etag ?? "");
             return GetDataStorageSettings(new GetDataStorageSettingsRequest(), context);
         }
 

@@ -78,7 +78,7 @@ internal class ReplicationArchiveBindingImpl : ArchiveBindingImpl, IReplicationA
 		// Seeds progress with the full span, e.g. one hour gives 3,600,000 ms until the first
 		// report arrives.
 		_remainderMs = (ulong)(endTime - beginTime).TotalMilliseconds;
-		return Task.Run(async delegate
+		return CallHelper.AddTaskExceptionLogging(Task.Run(async delegate
 		{
 			try
 			{
@@ -132,7 +132,7 @@ internal class ReplicationArchiveBindingImpl : ArchiveBindingImpl, IReplicationA
 			{
 				this.ReplicationErrorOccurred.Call(this, ex);
 			}
-		}, _taskCancellation.Token).AddTaskExceptionLogging();
+		}, _taskCancellation.Token));
 	}
 
 	public async Task StopReplicationAsync()

@@ -18,6 +18,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
         Permissions = 8,
         Options = 16,
         SystemJournal = 32,
-        Programming = 64
+        Programming = 64,
+        // older contract's names, for their callers (133 SystemPageToolbar, 046 TopPanelExtender)
+        Journal = SystemJournal,
+        ClientSettings = 128
     }
 }

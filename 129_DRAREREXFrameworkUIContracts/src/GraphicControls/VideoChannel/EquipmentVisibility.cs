@@ -36,6 +36,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         /// <summary>
         /// Display sensors, relays and links.
         /// </summary>
-        All = SensorMonitor | RelayMonitor | LinksMonitor
+        All = SensorMonitor | RelayMonitor | LinksMonitor,
+
+        // The video channel's names for the same flags (133 VideoChannel).
+        None = Nothing,
+        Sensors = SensorMonitor,
+        Relays = RelayMonitor,
+        Links = LinksMonitor
     }
 }

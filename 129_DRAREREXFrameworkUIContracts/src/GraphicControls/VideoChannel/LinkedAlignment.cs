@@ -33,7 +33,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Freeze,
         Archive,
         Armed,
-        NotArmed
+        NotArmed,
+        // The video channel state's names for the same borders (133 VideoChannelState).
+        Alarm = Alert,
+        Connection = Freeze,
+        Rollback = Archive,
+        Empty = None
     } 
 
     public enum VideoChannelStateType
@@ -47,6 +52,19 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Playback = Archive,
         // The area zoom's names for the same two: a connected live channel, archive playback.
         CONNECTED = Live,
-        PLAYBACK = Archive
+        PLAYBACK = Archive,
+        // The layout selector's counters: channels showing live video, channels in archive mode.
+        InProgress = Live,
+        ArchiveMode = Archive,
+        // The video channel's own names (133 VideoChannel and its states): the alert rollback, the
+        // editing state, and the live stream as the audio, time picker and state controller see it.
+        PerimeterSelected = Rollback,
+        PerimeterEditing = LayoutEditing,
+        Disabled = LayoutEditing,
+        Started = Live,
+        Stopped = Live,
+        PlayingFullSpeed = Live,
+        // older contract's name, for its callers (133 StateController): asks for the live stream like Live
+        Recording = 4
     }
 }

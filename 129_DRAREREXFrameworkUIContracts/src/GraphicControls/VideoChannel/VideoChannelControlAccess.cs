@@ -40,6 +40,16 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         None                    = NoAccess,
         DisableAll              = NoAccess,
         Undefined               = NoAccess,
-        ArmCamera               = OnlyViewOnArm
+        ArmCamera               = OnlyViewOnArm,
+        // The video channel's names (133 VideoChannel, menu builders): live access decides whether
+        // a channel may show alerts live; arming is the protection on/off menu.
+        AccessToAlert           = LiveVideoTab,
+        AccessToArchive         = ArchiveTab,
+        ViewAccess              = OnlyView,
+        ConfigureAccess         = AllowMenuButton,
+        ZoomableAccess          = ZoomButton,
+        Visualization           = VisualEffectsMenuItem,
+        Image_Manipulation      = DigitalZoomMenuItem,
+        Arm                     = ProtectionOnOffMenuItem
     }
 }

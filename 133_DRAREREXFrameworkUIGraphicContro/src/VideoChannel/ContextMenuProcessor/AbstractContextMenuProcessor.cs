@@ -29,7 +29,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcesso
 
         #region Properties
 
-        protected ILogger Log => Logging.Log.WithContext(this);
+        protected ILogger Log => DRAREREX.Framework.BaseUtils.Logging.Log.WithContext(this);
 
         protected Contracts.GraphicControls.VideoChannel.IVideoChannelView View { get; }
 

@@ -27,7 +27,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
 
             // Runs after base.Activate, which clears metadata; showing metadata again here
             // overrides the base reset to false.
-            Channel.EquipmentMonitorController.Start(isForEditingState: false);
+            Channel.EquipmentMonitorController.Start(false);
             View.Elements.SetAppearanceForChannelState(VideoChannelStateType.Archive);
             // This only logs. Activate goes on even when the processor is null.
             if (MenuProcessor == null)

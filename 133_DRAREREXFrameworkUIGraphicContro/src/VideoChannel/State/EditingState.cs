@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
         {
             base.Activate(channel);
 
-            Channel.EquipmentMonitorController.Start(isForEditingState: true);
+            Channel.EquipmentMonitorController.Start(true);
             View.Elements.SetAppearanceForChannelState(VideoChannelStateType.Disabled);
 
             // When the stream is down, a frame saved by an earlier Deactivate is shown instead of

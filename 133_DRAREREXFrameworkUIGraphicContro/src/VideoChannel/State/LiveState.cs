@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
         {
             base.Activate(channel);
 
-            Channel.EquipmentMonitorController.Start(isForEditingState: false);
+            Channel.EquipmentMonitorController.Start(false);
             // This subscription is specific to this state, so Deactivate must remove it before the
             // base clears Channel.
             Channel.ArmedChanged += channel_ArmedChanged;

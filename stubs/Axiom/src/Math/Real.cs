@@ -13,7 +13,7 @@ namespace Axiom.Math
             _value = value;
         }
 
-        public static explicit operator Real(double value) => new Real(value);
+        public static implicit operator Real(double value) => new Real(value);
 
         public static implicit operator Real(float value) => new Real(value);
 

@@ -15,6 +15,8 @@ namespace DRAREREX.BusinessLayer.Contracts
         // Names the layout and map managers use: a map alone, a map shown with the layout, a layout planned on its map.
         Only = MapOnly,
         Present = MapAndLayout,
-        Planned = MapAndLayout
+        Planned = MapAndLayout,
+        // The video walls' name for a layout that shows no map.
+        Invisible = LayoutOnly
     }
 }

@@ -5504,11 +5504,6 @@ namespace Norvivio.Bl.Acfa {
     }
     /// <summary>Container for nested types declared in the ListUnitsStatesRequest message type.</summary>
     public static partial class Types {
-      public enum EStatesMode {
-        [pbr::OriginalName("SM_ALL")] SmAll = 0,
-        [pbr::OriginalName("SM_CURRENT")] SmCurrent = 1,
-      }
-
       public sealed partial class Unit : pb::IMessage<Unit>
           , pb::IBufferMessage
       {
@@ -5841,13 +5836,6 @@ namespace Norvivio.Bl.Acfa {
     }
     /// <summary>Container for nested types declared in the State message type.</summary>
     public static partial class Types {
-      public enum EStateType {
-        [pbr::OriginalName("ST_NORMAL")] StNormal = 0,
-        [pbr::OriginalName("ST_WARNING")] StWarning = 1,
-        [pbr::OriginalName("ST_ALARM")] StAlarm = 2,
-        [pbr::OriginalName("ST_FAILURE")] StFailure = 3,
-      }
-
     }
 
   }

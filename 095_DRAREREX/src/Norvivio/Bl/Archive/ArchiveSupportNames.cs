@@ -29,6 +29,8 @@ namespace Norvivio.Bl.Archive
         [pbr::OriginalName("FULL", PreferredAlias = false)] Ok = 0,
         [pbr::OriginalName("PARTIAL", PreferredAlias = false)] Part = 1,
         [pbr::OriginalName("TRY_LATER", PreferredAlias = false)] Busy = 3,
+        // older contract's name, for its callers (017 MediaSourceImpl.cs)
+        [pbr::OriginalName("EMPTY")] Empty = 4,
       }
     }
   }

@@ -14,6 +14,8 @@ namespace Norvivio.Bl.Config
         [pbr::OriginalName("DONE", PreferredAlias = false)] Success = 0,
         [pbr::OriginalName("FAILED", PreferredAlias = false)] Error = 2,
         [pbr::OriginalName("IN_PROGRESS", PreferredAlias = false)] Retry = 1,
+        // older contract's name, for its callers (017 DynamicParametersServiceProxy.cs: a cancelled call)
+        [pbr::OriginalName("UNKNOWN")] Unknown = 3,
       }
     }
   }

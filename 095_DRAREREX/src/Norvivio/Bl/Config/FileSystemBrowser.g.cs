@@ -539,13 +539,7 @@ namespace Norvivio.Bl.Config {
     }
     /// <summary>Container for nested types declared in the FSError message type.</summary>
     public static partial class Types {
-      public enum ECode {
-        [pbr::OriginalName("OK")] Ok = 0,
-        [pbr::OriginalName("NOT_FOUND")] NotFound = 1,
-        [pbr::OriginalName("PERMISSIONS_ERROR")] PermissionsError = 2,
-        [pbr::OriginalName("NOT_A_DIRECTORY")] NotADirectory = 10,
-      }
-
+      // ECode: in FileSystemBrowserEnumNames.cs
     }
 
   }

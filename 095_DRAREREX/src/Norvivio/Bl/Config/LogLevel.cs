@@ -24,6 +24,13 @@ namespace Norvivio.Bl.Config {
     [pbr::OriginalName("LOG_LEVEL_DEBUG")] Debug = 50,
     [pbr::OriginalName("LOG_LEVEL_TRACE")] Trace = 60,
     [pbr::OriginalName("LOG_LEVEL_MAX")] Max = 100,
+    /// <summary>
+    /// Further names 017's ServerSettingsProxy uses for the same levels.
+    /// </summary>
+    [pbr::OriginalName("LOG_LEVEL_ERR", PreferredAlias = false)] Error = 10,
+    [pbr::OriginalName("LOG_LEVEL_INFO", PreferredAlias = false)] Information = 40,
+    [pbr::OriginalName("LOG_LEVEL_TRACE", PreferredAlias = false)] Verbose = 60,
+    [pbr::OriginalName("LOG_LEVEL_MAX", PreferredAlias = false)] All = 100,
   }
 
   #endregion

@@ -89,6 +89,9 @@ namespace Norvivio.Bl.Domain {
     /// The name the device classes give the embedded type: storage in the device's hardware.
     /// </summary>
     [pbr::OriginalName("ST_EMBEDDED", PreferredAlias = false)] Hardware = 2,
+    [pbr::OriginalName("ST_EMBEDDED", PreferredAlias = false)] SatBlob = 2,
+    // older contract's name, for its callers (017 BaseArchiveBindableComponent.cs)
+    [pbr::OriginalName("ST_REPLICA")] Replica = 3,
   }
 
   /// <summary>

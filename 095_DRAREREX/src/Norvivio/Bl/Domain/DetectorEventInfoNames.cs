@@ -3,7 +3,8 @@ using pbr = global::Google.Protobuf.Reflection;
 namespace Norvivio.Bl.Domain
 {
   // The descriptor's EventType (Domain.g.cs leaves it to this file), with the names the detector-event
-  // classes use: a two-phase event starts a duration, a periodical one closes it.
+  // classes use: a two-phase event starts a duration, a periodical one closes it; a one-phase event is the older
+  // contract's regular one.
   public sealed partial class DetectorEventInfo
   {
     public static partial class Types
@@ -15,6 +16,9 @@ namespace Norvivio.Bl.Domain
         [pbr::OriginalName("PERIODICAL_EVENT_TYPE")] PeriodicalEventType = 3,
         [pbr::OriginalName("TWO_PHASE_EVENT_TYPE", PreferredAlias = false)] DurationStart = 2,
         [pbr::OriginalName("PERIODICAL_EVENT_TYPE", PreferredAlias = false)] DurationEnd = 3,
+        [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Regular = 1,
+        // older contract's name, for its callers (007 DetectorExtensions, 133 EventSourceTreeBuilder)
+        [pbr::OriginalName("INTERNAL")] Internal = 4,
       }
     }
   }

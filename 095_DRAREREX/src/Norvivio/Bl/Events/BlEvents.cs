@@ -48,6 +48,7 @@ namespace Norvivio.Bl.Events {
     [pbr::OriginalName("DG_SCENE_CHANGE_DETECTOR")] DgSceneChangeDetector = 10,
     [pbr::OriginalName("DG_TEMPERATURE_DETECTOR")] DgTemperatureDetector = 11,
     [pbr::OriginalName("DG_GEO_POSITION")] DgGeoPosition = 12,
+    [pbr::OriginalName("DG_GEO_POSITION", PreferredAlias = false)] GeoPositionChangedV1 = 12,
     [pbr::OriginalName("DG_MASK")] DgMask = 13,
     [pbr::OriginalName("DG_AI_DETECTOR")] DgAiDetector = 14,
     [pbr::OriginalName("DG_SEGMENTATION")] DgSegmentation = 15,
@@ -61,6 +62,8 @@ namespace Norvivio.Bl.Events {
     /// without colliding with it.
     /// </summary>
     [pbr::OriginalName("DG_NO_DETECTOR")] DgNoDetector = 1000,
+    // older contract's name, for its callers (007 DetectorExtensions)
+    [pbr::OriginalName("EVANEOS_GROUP3")] EvaneosGroup3 = 1001,
   }
 
   /// <summary>

@@ -294,5 +294,13 @@ namespace Norvivio.Bl.Events
         ArpAgentStateChanged = 76,
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_SharedConfigChangedEvent", PreferredAlias = false)]
         SharedConfigChanged = 80,
+        // older contract's name, for its callers (038 DetectorSystemEventsHistory.cs, TemperatureSystemEventsHistory.cs)
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Journal")]
+        Journal = 81,
+        /// <summary>
+        /// The name the barcode history filters the journal by.
+        /// </summary>
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DetectorEvent", PreferredAlias = false)]
+        DetectorEvent = 1,
     }
 }

@@ -36,6 +36,13 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("IPDS_REBOOTED", PreferredAlias = false)] Rebooted = 7,
         [pbr::OriginalName("IPDS_NETWORK_FAILURE", PreferredAlias = false)] NetworkFailure = 8,
         [pbr::OriginalName("IPDS_SERIAL_NUMBER_VALIDATION_FAILED", PreferredAlias = false)] SerialNumberValidationFailed = 10,
+        // older contract's names, for its callers (038 IpDeviceStateChangedSystemEvent.cs)
+        [pbr::OriginalName("IPDS_FAN_FAILURE")] FanFailure = 14,
+        [pbr::OriginalName("IPDS_FAN_RESTORED")] FanRestored = 15,
+        [pbr::OriginalName("IPDS_TEMPERATURE_WARNING")] TemperatureWarning = 16,
+        [pbr::OriginalName("IPDS_TEMPERATURE_WARNING_RESTORED")] TemperatureWarningRestored = 17,
+        [pbr::OriginalName("IPDS_TEMPERATURE_CRITICAL")] TemperatureCritical = 18,
+        [pbr::OriginalName("IPDS_TEMPERATURE_CRITICAL_RESTORED")] TemperatureCriticalRestored = 19,
       }
     }
   }
@@ -72,6 +79,9 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("REMOVED", PreferredAlias = false)] Deleted = 2,
         [pbr::OriginalName("ORDER", PreferredAlias = false)] Reorder = 3,
         [pbr::OriginalName("SHARING_STOPPED", PreferredAlias = false)] Unshare = 6,
+        [pbr::OriginalName("REMOVED", PreferredAlias = false)] LayoutRemoved = 2,
+        // older contract's name, for its callers (038 DomainComponentCollections.4.cs)
+        [pbr::OriginalName("RESET_ALL")] Resetall = 7,
       }
     }
   }
@@ -130,6 +140,9 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("CS_Disarm", PreferredAlias = false)] Disarm = 0,
         [pbr::OriginalName("CS_Arm", PreferredAlias = false)] Arm = 1,
         [pbr::OriginalName("CS_ArmPrivate", PreferredAlias = false)] ArmPrivate = 2,
+        [pbr::OriginalName("CS_Disarm", PreferredAlias = false)] Disarmed = 0,
+        [pbr::OriginalName("CS_Arm", PreferredAlias = false)] Armed = 1,
+        [pbr::OriginalName("CS_ArmPrivate", PreferredAlias = false)] Private = 2,
       }
     }
   }

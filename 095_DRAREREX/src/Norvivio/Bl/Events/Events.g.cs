@@ -1168,81 +1168,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the AuditEvent message type.</summary>
     public static partial class Types {
-      public enum EAuditEventType {
-        [pbr::OriginalName("AE_NOT_SPECIFIED")] AeNotSpecified = 0,
-        [pbr::OriginalName("AE_USER_ADD")] AeUserAdd = 7,
-        [pbr::OriginalName("AE_USER_REMOVE")] AeUserRemove = 8,
-        [pbr::OriginalName("AE_USER_SETUP")] AeUserSetup = 9,
-        [pbr::OriginalName("AE_ROLE_ADD")] AeRoleAdd = 10,
-        [pbr::OriginalName("AE_ROLE_REMOVE")] AeRoleRemove = 11,
-        [pbr::OriginalName("AE_ROLE_SETUP")] AeRoleSetup = 12,
-        [pbr::OriginalName("AE_USER_LOGIN")] AeUserLogin = 13,
-        [pbr::OriginalName("AE_USER_LOGOUT")] AeUserLogout = 14,
-        [pbr::OriginalName("AE_DEVICE_ADD")] AeDeviceAdd = 15,
-        [pbr::OriginalName("AE_DEVICE_REMOVE")] AeDeviceRemove = 16,
-        [pbr::OriginalName("AE_DEVICE_SETUP")] AeDeviceSetup = 17,
-        [pbr::OriginalName("AE_DETECTOR_ADD")] AeDetectorAdd = 18,
-        [pbr::OriginalName("AE_DETECTOR_REMOVE")] AeDetectorRemove = 19,
-        [pbr::OriginalName("AE_DETECTOR_SETUP")] AeDetectorSetup = 20,
-        [pbr::OriginalName("AE_ARCHIVE_ADD")] AeArchiveAdd = 21,
-        [pbr::OriginalName("AE_ARCHIVE_REMOVE")] AeArchiveRemove = 22,
-        [pbr::OriginalName("AE_ARCHIVE_SETUP")] AeArchiveSetup = 23,
-        [pbr::OriginalName("AE_RULE_ADD")] AeRuleAdd = 24,
-        [pbr::OriginalName("AE_RULE_REMOVE")] AeRuleRemove = 25,
-        [pbr::OriginalName("AE_RULE_SETUP")] AeRuleSetup = 26,
-        [pbr::OriginalName("AE_ALERT_MODE_SETUP")] AeAlertModeSetup = 27,
-        [pbr::OriginalName("AE_ZONE_ARMED")] AeZoneArmed = 28,
-        [pbr::OriginalName("AE_ZONE_DISARMED")] AeZoneDisarmed = 29,
-        [pbr::OriginalName("AE_MMEXPORT")] AeMmexport = 30,
-        [pbr::OriginalName("AE_NOTIFIER_ADD")] AeNotifierAdd = 31,
-        [pbr::OriginalName("AE_NOTIFIER_REMOVE")] AeNotifierRemove = 32,
-        [pbr::OriginalName("AE_NOTIFIER_SETUP")] AeNotifierSetup = 33,
-        [pbr::OriginalName("AE_GENERAL_SETUP")] AeGeneralSetup = 34,
-        [pbr::OriginalName("AE_ARCHIVE_BINDING_SETUP")] AeArchiveBindingSetup = 35,
-        [pbr::OriginalName("AE_MMEXPORTAGENT_ADD")] AeMmexportagentAdd = 36,
-        [pbr::OriginalName("AE_MMEXPORTAGENT_REMOVE")] AeMmexportagentRemove = 37,
-        [pbr::OriginalName("AE_MMEXPORTAGENT_SETUP")] AeMmexportagentSetup = 38,
-        [pbr::OriginalName("AE_MACRO_ADD")] AeMacroAdd = 39,
-        [pbr::OriginalName("AE_MACRO_REMOVE")] AeMacroRemove = 40,
-        [pbr::OriginalName("AE_MACRO_SETUP")] AeMacroSetup = 41,
-        [pbr::OriginalName("AE_ALERT_TAKING")] AeAlertTaking = 42,
-        [pbr::OriginalName("AE_ALERT_DANGEROUS")] AeAlertDangerous = 43,
-        [pbr::OriginalName("AE_ALERT_SUSPICIOUS")] AeAlertSuspicious = 44,
-        [pbr::OriginalName("AE_ALERT_FALSE")] AeAlertFalse = 45,
-        [pbr::OriginalName("AE_NODE_INCLUDED")] AeNodeIncluded = 47,
-        [pbr::OriginalName("AE_NODE_EXCLUDED")] AeNodeExcluded = 48,
-        [pbr::OriginalName("AE_ARCHIVE_VIEWING")] AeArchiveViewing = 49,
-        [pbr::OriginalName("AE_CAMERA_VIEWING")] AeCameraViewing = 50,
-        [pbr::OriginalName("AE_LAYOUT_VIEWING")] AeLayoutViewing = 51,
-        [pbr::OriginalName("AE_JOURNAL_EXPORT")] AeJournalExport = 55,
-        [pbr::OriginalName("AE_LDAP_ADD")] AeLdapAdd = 56,
-        [pbr::OriginalName("AE_LDAP_REMOVE")] AeLdapRemove = 57,
-        [pbr::OriginalName("AE_LDAP_SETUP")] AeLdapSetup = 58,
-        [pbr::OriginalName("AE_LAYOUT_ADD")] AeLayoutAdd = 59,
-        [pbr::OriginalName("AE_LAYOUT_REMOVE")] AeLayoutRemove = 60,
-        [pbr::OriginalName("AE_LAYOUT_SETUP")] AeLayoutSetup = 61,
-        [pbr::OriginalName("AE_USER_LOGIN_FAILED")] AeUserLoginFailed = 62,
-        [pbr::OriginalName("AE_PTZ_CONTROL")] AePtzControl = 63,
-        [pbr::OriginalName("AE_ARCHIVE_COMMENT_ADD")] AeArchiveCommentAdd = 64,
-        [pbr::OriginalName("AE_ARCHIVE_COMMENT_EDIT")] AeArchiveCommentEdit = 65,
-        [pbr::OriginalName("AE_COUNTER_ADD")] AeCounterAdd = 74,
-        [pbr::OriginalName("AE_COUNTER_REMOVE")] AeCounterRemove = 75,
-        [pbr::OriginalName("AE_COUNTER_SETUP")] AeCounterSetup = 76,
-        [pbr::OriginalName("AE_ALERT_POSTPONE")] AeAlertPostpone = 77,
-        [pbr::OriginalName("AE_REVISION_RESET")] AeRevisionReset = 78,
-        [pbr::OriginalName("AE_BACKUP_APPLIED")] AeBackupApplied = 79,
-        [pbr::OriginalName("AE_ARCHIVE_REPLICATION_SETUP")] AeArchiveReplicationSetup = 80,
-        [pbr::OriginalName("AE_TEMPLATE_BINDING")] AeTemplateBinding = 81,
-        [pbr::OriginalName("AE_TEMPLATE_UNBINDING")] AeTemplateUnbinding = 82,
-        [pbr::OriginalName("AE_INCLUDE_CAMERA_IN_GROUP")] AeIncludeCameraInGroup = 83,
-        [pbr::OriginalName("AE_EXCLUDE_CAMERA_FROM_GROUP")] AeExcludeCameraFromGroup = 84,
-        [pbr::OriginalName("AE_ARCHIVE_INTERVAL_REMOVE")] AeArchiveIntervalRemove = 85,
-        [pbr::OriginalName("AE_BOOKMARK_ADDED")] AeBookmarkAdded = 86,
-        [pbr::OriginalName("AE_BOOKMARK_CHANGED")] AeBookmarkChanged = 87,
-        [pbr::OriginalName("AE_BOOKMARK_REMOVED")] AeBookmarkRemoved = 88,
-        [pbr::OriginalName("AE_BOOKMARK_EXPORTED")] AeBookmarkExported = 89,
-      }
-
       public sealed partial class UserInfo : pb::IMessage<UserInfo>
           , pb::IBufferMessage
       {
@@ -1960,12 +1885,6 @@ namespace Norvivio.Bl.Events {
 
     private object value_;
     /// <summary>Enum of possible cases for the "value" oneof.</summary>
-    public enum ValueOneofCase {
-      None = 0,
-      Status = 10,
-      RestrictionsUpdated = 11,
-      ExpiresSoon = 12,
-    }
     private ValueOneofCase valueCase_ = ValueOneofCase.None;
     public ValueOneofCase ValueCase {
       get { return valueCase_; }
@@ -2173,18 +2092,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the LicenseServiceEvent message type.</summary>
     public static partial class Types {
-      public enum EStatus {
-        [pbr::OriginalName("LS_OK")] LsOk = 0,
-        [pbr::OriginalName("LS_NoKey")] LsNoKey = 1,
-        [pbr::OriginalName("LS_InvalidKey")] LsInvalidKey = 2,
-        [pbr::OriginalName("LS_MismatchingKey")] LsMismatchingKey = 3,
-        [pbr::OriginalName("LS_Expired")] LsExpired = 4,
-        [pbr::OriginalName("LS_DemoActive")] LsDemoActive = 5,
-        [pbr::OriginalName("LS_DemoInactive")] LsDemoInactive = 6,
-        [pbr::OriginalName("LS_DemoExpired")] LsDemoExpired = 7,
-        [pbr::OriginalName("LS_Unavailable")] LsUnavailable = 8,
-      }
-
       public sealed partial class Status : pb::IMessage<Status>
           , pb::IBufferMessage
       {
@@ -9130,13 +9037,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the StorageVolumeHealth message type.</summary>
     public static partial class Types {
-      public enum ESWHealthState {
-        [pbr::OriginalName("CORRUPTED")] Corrupted = 0,
-        [pbr::OriginalName("RESTORED")] Restored = 1,
-        [pbr::OriginalName("MAINTENANCE")] Maintenance = 2,
-        [pbr::OriginalName("UNKNOWN")] Unknown = 3,
-      }
-
     }
 
   }
@@ -10040,12 +9940,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the StateControlStateChangeEvent message type.</summary>
     public static partial class Types {
-      public enum EMediaImplementor {
-        [pbr::OriginalName("Storage")] Storage = 0,
-        [pbr::OriginalName("VoiceNotifier")] VoiceNotifier = 1,
-        [pbr::OriginalName("Relay")] Relay = 2,
-      }
-
     }
 
   }
@@ -15864,18 +15758,6 @@ namespace Norvivio.Bl.Events {
         }
       }
     }
-    /// <summary>Container for nested types declared in the MapsChangedEvent message type.</summary>
-    public static partial class Types {
-      public enum ChangeAction {
-        [pbr::OriginalName("CHANGE_ACTION_UNSPECIFIED")] Unspecified = 0,
-        [pbr::OriginalName("CHANGED")] Changed = 1,
-        [pbr::OriginalName("REMOVED")] Removed = 2,
-        [pbr::OriginalName("IMAGE")] Image = 3,
-        [pbr::OriginalName("ORDER")] Order = 4,
-        [pbr::OriginalName("MARKERS")] Markers = 5,
-      }
-
-    }
 
   }
 
@@ -18655,14 +18537,6 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the ACFAEvent message type.</summary>
     public static partial class Types {
-      public enum EEventPhase {
-        [pbr::OriginalName("MOMENTARY")] Momentary = 0,
-        [pbr::OriginalName("BEGAN")] Began = 1,
-        [pbr::OriginalName("ENDED")] Ended = 2,
-        [pbr::OriginalName("TECHNICAL")] Technical = 3,
-        [pbr::OriginalName("PERIODICAL")] Periodical = 4,
-      }
-
       public sealed partial class Event : pb::IMessage<Event>
           , pb::IBufferMessage
       {
@@ -19037,13 +18911,6 @@ namespace Norvivio.Bl.Events {
         }
         /// <summary>Container for nested types declared in the State message type.</summary>
         public static partial class Types {
-          public enum EStateType {
-            [pbr::OriginalName("ST_NORMAL")] StNormal = 0,
-            [pbr::OriginalName("ST_WARNING")] StWarning = 1,
-            [pbr::OriginalName("ST_ALARM")] StAlarm = 2,
-            [pbr::OriginalName("ST_FAILURE")] StFailure = 3,
-          }
-
         }
 
       }

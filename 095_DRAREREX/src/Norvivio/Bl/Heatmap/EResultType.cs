@@ -19,6 +19,8 @@ namespace Norvivio.Bl.Heatmap {
     [pbr::OriginalName("RESULT_TYPE_DATA")] ResultTypeData = 0,
     [pbr::OriginalName("RESULT_TYPE_IMAGE")] ResultTypeImage = 1,
     [pbr::OriginalName("RESULT_TYPE_FULL")] ResultTypeFull = 2,
+    // older contract's name, for its callers (017 HeatMapServiceProxy.cs)
+    [pbr::OriginalName("RESULT_TYPE_COUNT")] Count = 3,
   }
 
   #endregion

@@ -85,6 +85,8 @@ namespace Norvivio.Bl.Layout {
     /// Advanced mode with camera resources details.
     /// </summary>
     [pbr::OriginalName("VIEW_MODE_FULL")] ViewModeFull = 1,
+    // older contract's name, for its callers (038 DomainComponentCollections.4.cs)
+    [pbr::OriginalName("VIEW_MODE_FLAT")] Flat = 2,
   }
 
   #endregion

@@ -53,6 +53,9 @@ namespace Norvivio.Bl.License {
     /// The name 017's licence reads as the service being unavailable (License.IsUnavailable).
     /// </summary>
     [pbr::OriginalName("LS_Unavailable", PreferredAlias = false)] Error = 9,
+    [pbr::OriginalName("LS_OK", PreferredAlias = false)] Ok = 1,
+    // older contract's name, for its callers (046 ConnectionController.cs)
+    [pbr::OriginalName("LS_Part")] Part = 10,
   }
 
   #endregion

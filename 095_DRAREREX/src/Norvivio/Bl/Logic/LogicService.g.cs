@@ -19,62 +19,104 @@ namespace Norvivio.Bl.Logic {
           string.Concat(
             "CiVheHhvbnNvZnQvYmwvbG9naWMvTG9naWNTZXJ2aWNlLnByb3RvEhJheHhv",
             "bnNvZnQuYmwubG9naWMaHmF4eG9uc29mdC9ibC9sb2dpYy9NYWNyby5wcm90",
-            "byIfCh1CYXRjaEJlZ2luQWxlcnRzUmV2aWV3UmVxdWVzdCIgCh5CYXRjaEJl",
-            "Z2luQWxlcnRzUmV2aWV3UmVzcG9uc2UiIAoeQmF0Y2hDYW5jZWxBbGVydHNS",
-            "ZXZpZXdSZXF1ZXN0IiEKH0JhdGNoQ2FuY2VsQWxlcnRzUmV2aWV3UmVzcG9u",
-            "c2UiIgogQmF0Y2hDb21wbGV0ZUFsZXJ0c1Jldmlld1JlcXVlc3QiIwohQmF0",
-            "Y2hDb21wbGV0ZUFsZXJ0c1Jldmlld1Jlc3BvbnNlIiIKIEJhdGNoQ29udGlu",
-            "dWVBbGVydHNSZXdpZXdSZXF1ZXN0IiMKIUJhdGNoQ29udGludWVBbGVydHNS",
-            "ZXdpZXdSZXNwb25zZSIcChpCYXRjaEVzY2FsYXRlQWxlcnRzUmVxdWVzdCId",
-            "ChtCYXRjaEVzY2FsYXRlQWxlcnRzUmVzcG9uc2UiIAoeQmF0Y2hGaWx0ZXJB",
-            "Y3RpdmVBbGVydHNSZXF1ZXN0IiEKH0JhdGNoRmlsdGVyQWN0aXZlQWxlcnRz",
-            "UmVzcG9uc2UiHQobQmF0Y2hHZXRBY3RpdmVBbGVydHNSZXF1ZXN0Ih4KHEJh",
-            "dGNoR2V0QWN0aXZlQWxlcnRzUmVzcG9uc2UiHQoHVGFnTGlzdBISCgR0YWdz",
-            "GAEgAygJUgR0YWdzIkgKFUNvdW50ZXJHcm91cEV4dGVuc2lvbhIvCgR0YWdz",
-            "GAEgAygLMhsuYXh4b25zb2Z0LmJsLmxvZ2ljLlRhZ0xpc3RSBHRhZ3MioAEK",
-            "EENvdW50ZXJFeHRlbnNpb24SQQoFbWFjcm8YCiABKAsyKS5heHhvbnNvZnQu",
-            "YmwubG9naWMuQ291bnRlck1hY3JvRXh0ZW5zaW9uSABSBW1hY3JvEkEKBWdy",
-            "b3VwGAsgASgLMikuYXh4b25zb2Z0LmJsLmxvZ2ljLkNvdW50ZXJHcm91cEV4",
-            "dGVuc2lvbkgAUgVncm91cEIGCgR0eXBlIjIKFUNvdW50ZXJNYWNyb0V4dGVu",
-            "c2lvbhIZCghtYWNyb19pZBgBIAEoCVIHbWFjcm9JZCK1AQoRTGlzdE1hY3Jv",
-            "c1JlcXVlc3QSQwoEdmlldxgBIAEoDjIvLmF4eG9uc29mdC5ibC5sb2dpYy5M",
-            "aXN0TWFjcm9zUmVxdWVzdC5FVmlld01vZGVSBHZpZXcSGwoJcGFnZV9zaXpl",
-            "GAIgASgFUghwYWdlU2l6ZRIdCgpwYWdlX3Rva2VuGAMgASgJUglwYWdlVG9r",
-            "ZW4iHwoJRVZpZXdNb2RlEggKBE5BTUUQABIICgRGVUxMEAEicwoSTGlzdE1h",
-            "Y3Jvc1Jlc3BvbnNlEjUKBWl0ZW1zGAEgAygLMh8uYXh4b25zb2Z0LmJsLmxv",
-            "Z2ljLk1hY3JvQ29uZmlnUgVpdGVtcxImCg9uZXh0X3BhZ2VfdG9rZW4YAiAB",
-            "KAlSDW5leHRQYWdlVG9rZW4iJAoIRHVyYXRpb24SGAoHc2Vjb25kcxgBIAEo",
-            "BFIHc2Vjb25kcyISChBHZXRDb25maWdSZXF1ZXN0IsUDChFHZXRDb25maWdS",
-            "ZXNwb25zZRJACg1tYXhfZXZlbnRfYWdlGAEgASgLMhwuYXh4b25zb2Z0LmJs",
-            "LmxvZ2ljLkR1cmF0aW9uUgttYXhFdmVudEFnZRJOChRldmVudF9jbGVhbnVw",
-            "X3BlcmlvZBgCIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIS",
-            "ZXZlbnRDbGVhbnVwUGVyaW9kEkIKDnJ1bGVfYWxlcnRfdHRsGAMgASgLMhwu",
-            "YXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUgxydWxlQWxlcnRUdGwSQgoO",
-            "dXNlcl9hbGVydF90dGwYBCABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVy",
-            "YXRpb25SDHVzZXJBbGVydFR0bBJFCg9jb25kaXRpb25hbF90dGwYBSABKAsy",
-            "HC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRpb25SDmNvbmRpdGlvbmFsVHRs",
-            "Ek8KEHJlcXVpcmVkX2NvbW1lbnQYBiABKAsyJC5heHhvbnNvZnQuYmwubG9n",
-            "aWMuTWFuZGF0b3J5Q29tbWVudFIPcmVxdWlyZWRDb21tZW50IscDChNDaGFu",
-            "Z2VDb25maWdSZXF1ZXN0EkAKDW1heF9ldmVudF9hZ2UYASABKAsyHC5heHhv",
-            "bnNvZnQuYmwubG9naWMuRHVyYXRpb25SC21heEV2ZW50QWdlEk4KFGV2ZW50",
-            "X2NsZWFudXBfcGVyaW9kGAIgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1",
-            "cmF0aW9uUhJldmVudENsZWFudXBQZXJpb2QSQgoOcnVsZV9hbGVydF90dGwY",
-            "AyABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRpb25SDHJ1bGVBbGVy",
-            "dFR0bBJCCg51c2VyX2FsZXJ0X3R0bBgEIAEoCzIcLmF4eG9uc29mdC5ibC5s",
-            "b2dpYy5EdXJhdGlvblIMdXNlckFsZXJ0VHRsEkUKD2NvbmRpdGlvbmFsX3R0",
-            "bBgFIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIOY29uZGl0",
-            "aW9uYWxUdGwSTwoQcmVxdWlyZWRfY29tbWVudBgGIAEoCzIkLmF4eG9uc29m",
-            "dC5ibC5sb2dpYy5NYW5kYXRvcnlDb21tZW50Ug9yZXF1aXJlZENvbW1lbnQi",
-            "FgoUQ2hhbmdlQ29uZmlnUmVzcG9uc2UyrAIKDExvZ2ljU2VydmljZRJfCgxM",
-            "aXN0TWFjcm9zVjISJS5heHhvbnNvZnQuYmwubG9naWMuTGlzdE1hY3Jvc1Jl",
-            "cXVlc3QaJi5heHhvbnNvZnQuYmwubG9naWMuTGlzdE1hY3Jvc1Jlc3BvbnNl",
-            "MAESWAoJR2V0Q29uZmlnEiQuYXh4b25zb2Z0LmJsLmxvZ2ljLkdldENvbmZp",
-            "Z1JlcXVlc3QaJS5heHhvbnNvZnQuYmwubG9naWMuR2V0Q29uZmlnUmVzcG9u",
-            "c2USYQoMQ2hhbmdlQ29uZmlnEicuYXh4b25zb2Z0LmJsLmxvZ2ljLkNoYW5n",
-            "ZUNvbmZpZ1JlcXVlc3QaKC5heHhvbnNvZnQuYmwubG9naWMuQ2hhbmdlQ29u",
-            "ZmlnUmVzcG9uc2ViBnByb3RvMw=="));
+            "bxogYXh4b25zb2Z0L2JsL2V2ZW50cy9FdmVudHMucHJvdG8iHwodQmF0Y2hC",
+            "ZWdpbkFsZXJ0c1Jldmlld1JlcXVlc3QiIAoeQmF0Y2hCZWdpbkFsZXJ0c1Jl",
+            "dmlld1Jlc3BvbnNlIiAKHkJhdGNoQ2FuY2VsQWxlcnRzUmV2aWV3UmVxdWVz",
+            "dCIhCh9CYXRjaENhbmNlbEFsZXJ0c1Jldmlld1Jlc3BvbnNlIiIKIEJhdGNo",
+            "Q29tcGxldGVBbGVydHNSZXZpZXdSZXF1ZXN0IiMKIUJhdGNoQ29tcGxldGVB",
+            "bGVydHNSZXZpZXdSZXNwb25zZSIiCiBCYXRjaENvbnRpbnVlQWxlcnRzUmV3",
+            "aWV3UmVxdWVzdCIjCiFCYXRjaENvbnRpbnVlQWxlcnRzUmV3aWV3UmVzcG9u",
+            "c2UiHAoaQmF0Y2hFc2NhbGF0ZUFsZXJ0c1JlcXVlc3QiHQobQmF0Y2hFc2Nh",
+            "bGF0ZUFsZXJ0c1Jlc3BvbnNlIiAKHkJhdGNoRmlsdGVyQWN0aXZlQWxlcnRz",
+            "UmVxdWVzdCIhCh9CYXRjaEZpbHRlckFjdGl2ZUFsZXJ0c1Jlc3BvbnNlIh0K",
+            "G0JhdGNoR2V0QWN0aXZlQWxlcnRzUmVxdWVzdCJSChxCYXRjaEdldEFjdGl2",
+            "ZUFsZXJ0c1Jlc3BvbnNlEjIKBmFsZXJ0cxgBIAMoCzIaLmF4eG9uc29mdC5i",
+            "bC5ldmVudHMuQWxlcnRSBmFsZXJ0cyIdCgdUYWdMaXN0EhIKBHRhZ3MYASAD",
+            "KAlSBHRhZ3MiSAoVQ291bnRlckdyb3VwRXh0ZW5zaW9uEi8KBHRhZ3MYASAD",
+            "KAsyGy5heHhvbnNvZnQuYmwubG9naWMuVGFnTGlzdFIEdGFncyKgAQoQQ291",
+            "bnRlckV4dGVuc2lvbhJBCgVtYWNybxgKIAEoCzIpLmF4eG9uc29mdC5ibC5s",
+            "b2dpYy5Db3VudGVyTWFjcm9FeHRlbnNpb25IAFIFbWFjcm8SQQoFZ3JvdXAY",
+            "CyABKAsyKS5heHhvbnNvZnQuYmwubG9naWMuQ291bnRlckdyb3VwRXh0ZW5z",
+            "aW9uSABSBWdyb3VwQgYKBHR5cGUiMgoVQ291bnRlck1hY3JvRXh0ZW5zaW9u",
+            "EhkKCG1hY3JvX2lkGAEgASgJUgdtYWNyb0lkIrUBChFMaXN0TWFjcm9zUmVx",
+            "dWVzdBJDCgR2aWV3GAEgASgOMi8uYXh4b25zb2Z0LmJsLmxvZ2ljLkxpc3RN",
+            "YWNyb3NSZXF1ZXN0LkVWaWV3TW9kZVIEdmlldxIbCglwYWdlX3NpemUYAiAB",
+            "KAVSCHBhZ2VTaXplEh0KCnBhZ2VfdG9rZW4YAyABKAlSCXBhZ2VUb2tlbiIf",
+            "CglFVmlld01vZGUSCAoETkFNRRAAEggKBEZVTEwQASJzChJMaXN0TWFjcm9z",
+            "UmVzcG9uc2USNQoFaXRlbXMYASADKAsyHy5heHhvbnNvZnQuYmwubG9naWMu",
+            "TWFjcm9Db25maWdSBWl0ZW1zEiYKD25leHRfcGFnZV90b2tlbhgCIAEoCVIN",
+            "bmV4dFBhZ2VUb2tlbiIkCghEdXJhdGlvbhIYCgdzZWNvbmRzGAEgASgEUgdz",
+            "ZWNvbmRzIhIKEEdldENvbmZpZ1JlcXVlc3QixQMKEUdldENvbmZpZ1Jlc3Bv",
+            "bnNlEkAKDW1heF9ldmVudF9hZ2UYASABKAsyHC5heHhvbnNvZnQuYmwubG9n",
+            "aWMuRHVyYXRpb25SC21heEV2ZW50QWdlEk4KFGV2ZW50X2NsZWFudXBfcGVy",
+            "aW9kGAIgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUhJldmVu",
+            "dENsZWFudXBQZXJpb2QSQgoOcnVsZV9hbGVydF90dGwYAyABKAsyHC5heHhv",
+            "bnNvZnQuYmwubG9naWMuRHVyYXRpb25SDHJ1bGVBbGVydFR0bBJCCg51c2Vy",
+            "X2FsZXJ0X3R0bBgEIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlv",
+            "blIMdXNlckFsZXJ0VHRsEkUKD2NvbmRpdGlvbmFsX3R0bBgFIAEoCzIcLmF4",
+            "eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIOY29uZGl0aW9uYWxUdGwSTwoQ",
+            "cmVxdWlyZWRfY29tbWVudBgGIAEoCzIkLmF4eG9uc29mdC5ibC5sb2dpYy5N",
+            "YW5kYXRvcnlDb21tZW50Ug9yZXF1aXJlZENvbW1lbnQixwMKE0NoYW5nZUNv",
+            "bmZpZ1JlcXVlc3QSQAoNbWF4X2V2ZW50X2FnZRgBIAEoCzIcLmF4eG9uc29m",
+            "dC5ibC5sb2dpYy5EdXJhdGlvblILbWF4RXZlbnRBZ2USTgoUZXZlbnRfY2xl",
+            "YW51cF9wZXJpb2QYAiABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRp",
+            "b25SEmV2ZW50Q2xlYW51cFBlcmlvZBJCCg5ydWxlX2FsZXJ0X3R0bBgDIAEo",
+            "CzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIMcnVsZUFsZXJ0VHRs",
+            "EkIKDnVzZXJfYWxlcnRfdHRsGAQgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2lj",
+            "LkR1cmF0aW9uUgx1c2VyQWxlcnRUdGwSRQoPY29uZGl0aW9uYWxfdHRsGAUg",
+            "ASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUg5jb25kaXRpb25h",
+            "bFR0bBJPChByZXF1aXJlZF9jb21tZW50GAYgASgLMiQuYXh4b25zb2Z0LmJs",
+            "LmxvZ2ljLk1hbmRhdG9yeUNvbW1lbnRSD3JlcXVpcmVkQ29tbWVudCIWChRD",
+            "aGFuZ2VDb25maWdSZXNwb25zZSIwChFSYWlzZUFsZXJ0UmVxdWVzdBIbCglj",
+            "YW1lcmFfYXAYASABKAlSCGNhbWVyYUFwIkcKElJhaXNlQWxlcnRSZXNwb25z",
+            "ZRIWCgZyZXN1bHQYASABKAhSBnJlc3VsdBIZCghhbGVydF9pZBgCIAEoCVIH",
+            "YWxlcnRJZCJRChdCZWdpbkFsZXJ0UmV2aWV3UmVxdWVzdBIbCgljYW1lcmFf",
+            "YXAYASABKAlSCGNhbWVyYUFwEhkKCGFsZXJ0X2lkGAIgASgJUgdhbGVydElk",
+            "IjIKGEJlZ2luQWxlcnRSZXZpZXdSZXNwb25zZRIWCgZyZXN1bHQYASABKAhS",
+            "BnJlc3VsdCKuAQoURXNjYWxhdGVBbGVydFJlcXVlc3QSGwoJY2FtZXJhX2Fw",
+            "GAEgASgJUghjYW1lcmFBcBIZCghhbGVydF9pZBgCIAEoCVIHYWxlcnRJZBI/",
+            "Cghwcmlvcml0eRgDIAEoDjIjLmF4eG9uc29mdC5ibC5ldmVudHMuRUFsZXJ0",
+            "UHJpb3JpdHlSCHByaW9yaXR5Eh0KCnVzZXJfcm9sZXMYBCADKAlSCXVzZXJS",
+            "b2xlcyIvChVFc2NhbGF0ZUFsZXJ0UmVzcG9uc2USFgoGcmVzdWx0GAEgASgI",
+            "UgZyZXN1bHQi1gEKGkNvbXBsZXRlQWxlcnRSZXZpZXdSZXF1ZXN0EhsKCWNh",
+            "bWVyYV9hcBgBIAEoCVIIY2FtZXJhQXASGQoIYWxlcnRfaWQYAiABKAlSB2Fs",
+            "ZXJ0SWQSRQoIc2V2ZXJpdHkYAyABKA4yKS5heHhvbnNvZnQuYmwuZXZlbnRz",
+            "LkFsZXJ0U3RhdGUuRVNldmVyaXR5UghzZXZlcml0eRI5Cghib29rbWFyaxgE",
+            "IAEoCzIdLmF4eG9uc29mdC5ibC5ldmVudHMuQm9va21hcmtSCGJvb2ttYXJr",
+            "IjUKG0NvbXBsZXRlQWxlcnRSZXZpZXdSZXNwb25zZRIWCgZyZXN1bHQYASAB",
+            "KAhSBnJlc3VsdCJSChhDYW5jZWxBbGVydFJldmlld1JlcXVlc3QSGwoJY2Ft",
+            "ZXJhX2FwGAEgASgJUghjYW1lcmFBcBIZCghhbGVydF9pZBgCIAEoCVIHYWxl",
+            "cnRJZCIzChlDYW5jZWxBbGVydFJldmlld1Jlc3BvbnNlEhYKBnJlc3VsdBgB",
+            "IAEoCFIGcmVzdWx0IlQKGkNvbnRpbnVlQWxlcnRSZXZpZXdSZXF1ZXN0EhsK",
+            "CWNhbWVyYV9hcBgBIAEoCVIIY2FtZXJhQXASGQoIYWxlcnRfaWQYAiABKAlS",
+            "B2FsZXJ0SWQiNQobQ29udGludWVBbGVydFJldmlld1Jlc3BvbnNlEhYKBnJl",
+            "c3VsdBgBIAEoCFIGcmVzdWx0Mr0ICgxMb2dpY1NlcnZpY2USXwoMTGlzdE1h",
+            "Y3Jvc1YyEiUuYXh4b25zb2Z0LmJsLmxvZ2ljLkxpc3RNYWNyb3NSZXF1ZXN0",
+            "GiYuYXh4b25zb2Z0LmJsLmxvZ2ljLkxpc3RNYWNyb3NSZXNwb25zZTABElgK",
+            "CUdldENvbmZpZxIkLmF4eG9uc29mdC5ibC5sb2dpYy5HZXRDb25maWdSZXF1",
+            "ZXN0GiUuYXh4b25zb2Z0LmJsLmxvZ2ljLkdldENvbmZpZ1Jlc3BvbnNlEmEK",
+            "DENoYW5nZUNvbmZpZxInLmF4eG9uc29mdC5ibC5sb2dpYy5DaGFuZ2VDb25m",
+            "aWdSZXF1ZXN0GiguYXh4b25zb2Z0LmJsLmxvZ2ljLkNoYW5nZUNvbmZpZ1Jl",
+            "c3BvbnNlElsKClJhaXNlQWxlcnQSJS5heHhvbnNvZnQuYmwubG9naWMuUmFp",
+            "c2VBbGVydFJlcXVlc3QaJi5heHhvbnNvZnQuYmwubG9naWMuUmFpc2VBbGVy",
+            "dFJlc3BvbnNlEm0KEEJlZ2luQWxlcnRSZXZpZXcSKy5heHhvbnNvZnQuYmwu",
+            "bG9naWMuQmVnaW5BbGVydFJldmlld1JlcXVlc3QaLC5heHhvbnNvZnQuYmwu",
+            "bG9naWMuQmVnaW5BbGVydFJldmlld1Jlc3BvbnNlEmQKDUVzY2FsYXRlQWxl",
+            "cnQSKC5heHhvbnNvZnQuYmwubG9naWMuRXNjYWxhdGVBbGVydFJlcXVlc3Qa",
+            "KS5heHhvbnNvZnQuYmwubG9naWMuRXNjYWxhdGVBbGVydFJlc3BvbnNlEnYK",
+            "E0NvbXBsZXRlQWxlcnRSZXZpZXcSLi5heHhvbnNvZnQuYmwubG9naWMuQ29t",
+            "cGxldGVBbGVydFJldmlld1JlcXVlc3QaLy5heHhvbnNvZnQuYmwubG9naWMu",
+            "Q29tcGxldGVBbGVydFJldmlld1Jlc3BvbnNlEnAKEUNhbmNlbEFsZXJ0UmV2",
+            "aWV3EiwuYXh4b25zb2Z0LmJsLmxvZ2ljLkNhbmNlbEFsZXJ0UmV2aWV3UmVx",
+            "dWVzdBotLmF4eG9uc29mdC5ibC5sb2dpYy5DYW5jZWxBbGVydFJldmlld1Jl",
+            "c3BvbnNlEnYKE0NvbnRpbnVlQWxlcnRSZXZpZXcSLi5heHhvbnNvZnQuYmwu",
+            "bG9naWMuQ29udGludWVBbGVydFJldmlld1JlcXVlc3QaLy5heHhvbnNvZnQu",
+            "YmwubG9naWMuQ29udGludWVBbGVydFJldmlld1Jlc3BvbnNlEnsKFEJhdGNo",
+            "R2V0QWN0aXZlQWxlcnRzEi8uYXh4b25zb2Z0LmJsLmxvZ2ljLkJhdGNoR2V0",
+            "QWN0aXZlQWxlcnRzUmVxdWVzdBowLmF4eG9uc29mdC5ibC5sb2dpYy5CYXRj",
+            "aEdldEFjdGl2ZUFsZXJ0c1Jlc3BvbnNlMAFiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { global::Norvivio.Bl.Logic.MacroReflection.Descriptor, },
+          new pbr::FileDescriptor[] { global::Norvivio.Bl.Logic.MacroReflection.Descriptor, global::Norvivio.Bl.Events.EventsReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchBeginAlertsReviewRequest), global::Norvivio.Bl.Logic.BatchBeginAlertsReviewRequest.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchBeginAlertsReviewResponse), global::Norvivio.Bl.Logic.BatchBeginAlertsReviewResponse.Parser, null, null, null, null, null),
@@ -89,7 +131,7 @@ namespace Norvivio.Bl.Logic {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchFilterActiveAlertsRequest), global::Norvivio.Bl.Logic.BatchFilterActiveAlertsRequest.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchFilterActiveAlertsResponse), global::Norvivio.Bl.Logic.BatchFilterActiveAlertsResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest), global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest.Parser, null, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse), global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse), global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse.Parser, new[]{ "Alerts" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.TagList), global::Norvivio.Bl.Logic.TagList.Parser, new[]{ "Tags" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterGroupExtension), global::Norvivio.Bl.Logic.CounterGroupExtension.Parser, new[]{ "Tags" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterExtension), global::Norvivio.Bl.Logic.CounterExtension.Parser, new[]{ "Macro", "Group" }, new[]{ "Type" }, null, null, null),
@@ -100,7 +142,19 @@ namespace Norvivio.Bl.Logic {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.GetConfigRequest), global::Norvivio.Bl.Logic.GetConfigRequest.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.GetConfigResponse), global::Norvivio.Bl.Logic.GetConfigResponse.Parser, new[]{ "MaxEventAge", "EventCleanupPeriod", "RuleAlertTtl", "UserAlertTtl", "ConditionalTtl", "RequiredComment" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeConfigRequest), global::Norvivio.Bl.Logic.ChangeConfigRequest.Parser, new[]{ "MaxEventAge", "EventCleanupPeriod", "RuleAlertTtl", "UserAlertTtl", "ConditionalTtl", "RequiredComment" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeConfigResponse), global::Norvivio.Bl.Logic.ChangeConfigResponse.Parser, null, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeConfigResponse), global::Norvivio.Bl.Logic.ChangeConfigResponse.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.RaiseAlertRequest), global::Norvivio.Bl.Logic.RaiseAlertRequest.Parser, new[]{ "CameraAp" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.RaiseAlertResponse), global::Norvivio.Bl.Logic.RaiseAlertResponse.Parser, new[]{ "Result", "AlertId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BeginAlertReviewRequest), global::Norvivio.Bl.Logic.BeginAlertReviewRequest.Parser, new[]{ "CameraAp", "AlertId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.BeginAlertReviewResponse), global::Norvivio.Bl.Logic.BeginAlertReviewResponse.Parser, new[]{ "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.EscalateAlertRequest), global::Norvivio.Bl.Logic.EscalateAlertRequest.Parser, new[]{ "CameraAp", "AlertId", "Priority", "UserRoles" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.EscalateAlertResponse), global::Norvivio.Bl.Logic.EscalateAlertResponse.Parser, new[]{ "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CompleteAlertReviewRequest), global::Norvivio.Bl.Logic.CompleteAlertReviewRequest.Parser, new[]{ "CameraAp", "AlertId", "Severity", "Bookmark" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CompleteAlertReviewResponse), global::Norvivio.Bl.Logic.CompleteAlertReviewResponse.Parser, new[]{ "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CancelAlertReviewRequest), global::Norvivio.Bl.Logic.CancelAlertReviewRequest.Parser, new[]{ "CameraAp", "AlertId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CancelAlertReviewResponse), global::Norvivio.Bl.Logic.CancelAlertReviewResponse.Parser, new[]{ "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ContinueAlertReviewRequest), global::Norvivio.Bl.Logic.ContinueAlertReviewRequest.Parser, new[]{ "CameraAp", "AlertId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ContinueAlertReviewResponse), global::Norvivio.Bl.Logic.ContinueAlertReviewResponse.Parser, new[]{ "Result" }, null, null, null, null)
           }));
     }
 
@@ -1389,11 +1443,21 @@ namespace Norvivio.Bl.Logic {
     partial void OnConstruction();
 
     public BatchGetActiveAlertsResponse(BatchGetActiveAlertsResponse other) : this() {
+      alerts_ = other.alerts_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
     public BatchGetActiveAlertsResponse Clone() {
       return new BatchGetActiveAlertsResponse(this);
+    }
+
+    /// <summary>Field number for the "alerts" field.</summary>
+    public const int AlertsFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Events.Alert> _repeated_alerts_codec
+        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Events.Alert.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Events.Alert> alerts_ = new pbc::RepeatedField<global::Norvivio.Bl.Events.Alert>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Events.Alert> Alerts {
+      get { return alerts_; }
     }
 
     public override bool Equals(object other) {
@@ -1407,11 +1471,13 @@ namespace Norvivio.Bl.Logic {
       if (ReferenceEquals(other, this)) {
         return true;
       }
+      if(!alerts_.Equals(other.alerts_)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
+      hash ^= alerts_.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -1427,6 +1493,7 @@ namespace Norvivio.Bl.Logic {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      alerts_.WriteTo(ref output, _repeated_alerts_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -1434,6 +1501,7 @@ namespace Norvivio.Bl.Logic {
 
     public int CalculateSize() {
       int size = 0;
+      size += alerts_.CalculateSize(_repeated_alerts_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -1444,6 +1512,7 @@ namespace Norvivio.Bl.Logic {
       if (other == null) {
         return;
       }
+      alerts_.Add(other.alerts_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -1458,6 +1527,10 @@ namespace Norvivio.Bl.Logic {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+          case 10: {
+            alerts_.AddEntriesFrom(ref input, _repeated_alerts_codec);
+            break;
+          }
         }
       }
     }
@@ -2819,6 +2892,1762 @@ namespace Norvivio.Bl.Logic {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class RaiseAlertRequest : pb::IMessage<RaiseAlertRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<RaiseAlertRequest> _parser = new pb::MessageParser<RaiseAlertRequest>(() => new RaiseAlertRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<RaiseAlertRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[25]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public RaiseAlertRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public RaiseAlertRequest(RaiseAlertRequest other) : this() {
+      cameraAp_ = other.cameraAp_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public RaiseAlertRequest Clone() {
+      return new RaiseAlertRequest(this);
+    }
+
+    /// <summary>Field number for the "camera_ap" field.</summary>
+    public const int CameraApFieldNumber = 1;
+    private string cameraAp_ = "";
+    public string CameraAp {
+      get { return cameraAp_; }
+      set {
+        cameraAp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as RaiseAlertRequest);
+    }
+
+    public bool Equals(RaiseAlertRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (CameraAp != other.CameraAp) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (CameraAp.Length != 0) hash ^= CameraAp.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (CameraAp.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(CameraAp);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (CameraAp.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(CameraAp);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(RaiseAlertRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.CameraAp.Length != 0) {
+        CameraAp = other.CameraAp;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            CameraAp = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class RaiseAlertResponse : pb::IMessage<RaiseAlertResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<RaiseAlertResponse> _parser = new pb::MessageParser<RaiseAlertResponse>(() => new RaiseAlertResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<RaiseAlertResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[26]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public RaiseAlertResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public RaiseAlertResponse(RaiseAlertResponse other) : this() {
+      result_ = other.result_;
+      alertId_ = other.alertId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public RaiseAlertResponse Clone() {
+      return new RaiseAlertResponse(this);
+    }
+
+    /// <summary>Field number for the "result" field.</summary>
+    public const int ResultFieldNumber = 1;
+    private bool result_;
+    public bool Result {
+      get { return result_; }
+      set {
+        result_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "alert_id" field.</summary>
+    public const int AlertIdFieldNumber = 2;
+    private string alertId_ = "";
+    public string AlertId {
+      get { return alertId_; }
+      set {
+        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as RaiseAlertResponse);
+    }
+
+    public bool Equals(RaiseAlertResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Result != other.Result) return false;
+      if (AlertId != other.AlertId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Result != false) hash ^= Result.GetHashCode();
+      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Result != false) {
+        output.WriteRawTag(8);
+        output.WriteBool(Result);
+      }
+      if (AlertId.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(AlertId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Result != false) {
+        size += 1 + 1;
+      }
+      if (AlertId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(AlertId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(RaiseAlertResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Result != false) {
+        Result = other.Result;
+      }
+      if (other.AlertId.Length != 0) {
+        AlertId = other.AlertId;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Result = input.ReadBool();
+            break;
+          }
+          case 18: {
+            AlertId = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class BeginAlertReviewRequest : pb::IMessage<BeginAlertReviewRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<BeginAlertReviewRequest> _parser = new pb::MessageParser<BeginAlertReviewRequest>(() => new BeginAlertReviewRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<BeginAlertReviewRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[27]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public BeginAlertReviewRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public BeginAlertReviewRequest(BeginAlertReviewRequest other) : this() {
+      cameraAp_ = other.cameraAp_;
+      alertId_ = other.alertId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public BeginAlertReviewRequest Clone() {
+      return new BeginAlertReviewRequest(this);
+    }
+
+    /// <summary>Field number for the "camera_ap" field.</summary>
+    public const int CameraApFieldNumber = 1;
+    private string cameraAp_ = "";
+    public string CameraAp {
+      get { return cameraAp_; }
+      set {
+        cameraAp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "alert_id" field.</summary>
+    public const int AlertIdFieldNumber = 2;
+    private string alertId_ = "";
+    public string AlertId {
+      get { return alertId_; }
+      set {
+        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as BeginAlertReviewRequest);
+    }
+
+    public bool Equals(BeginAlertReviewRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (CameraAp != other.CameraAp) return false;
+      if (AlertId != other.AlertId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (CameraAp.Length != 0) hash ^= CameraAp.GetHashCode();
+      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (CameraAp.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(AlertId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (CameraAp.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(AlertId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(BeginAlertReviewRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.CameraAp.Length != 0) {
+        CameraAp = other.CameraAp;
+      }
+      if (other.AlertId.Length != 0) {
+        AlertId = other.AlertId;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            CameraAp = input.ReadString();
+            break;
+          }
+          case 18: {
+            AlertId = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class BeginAlertReviewResponse : pb::IMessage<BeginAlertReviewResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<BeginAlertReviewResponse> _parser = new pb::MessageParser<BeginAlertReviewResponse>(() => new BeginAlertReviewResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<BeginAlertReviewResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[28]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public BeginAlertReviewResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public BeginAlertReviewResponse(BeginAlertReviewResponse other) : this() {
+      result_ = other.result_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public BeginAlertReviewResponse Clone() {
+      return new BeginAlertReviewResponse(this);
+    }
+
+    /// <summary>Field number for the "result" field.</summary>
+    public const int ResultFieldNumber = 1;
+    private bool result_;
+    public bool Result {
+      get { return result_; }
+      set {
+        result_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as BeginAlertReviewResponse);
+    }
+
+    public bool Equals(BeginAlertReviewResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Result != other.Result) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Result != false) hash ^= Result.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Result != false) {
+        output.WriteRawTag(8);
+        output.WriteBool(Result);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Result != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(BeginAlertReviewResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Result != false) {
+        Result = other.Result;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Result = input.ReadBool();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class EscalateAlertRequest : pb::IMessage<EscalateAlertRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<EscalateAlertRequest> _parser = new pb::MessageParser<EscalateAlertRequest>(() => new EscalateAlertRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<EscalateAlertRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[29]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public EscalateAlertRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public EscalateAlertRequest(EscalateAlertRequest other) : this() {
+      cameraAp_ = other.cameraAp_;
+      alertId_ = other.alertId_;
+      priority_ = other.priority_;
+      userRoles_ = other.userRoles_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public EscalateAlertRequest Clone() {
+      return new EscalateAlertRequest(this);
+    }
+
+    /// <summary>Field number for the "camera_ap" field.</summary>
+    public const int CameraApFieldNumber = 1;
+    private string cameraAp_ = "";
+    public string CameraAp {
+      get { return cameraAp_; }
+      set {
+        cameraAp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "alert_id" field.</summary>
+    public const int AlertIdFieldNumber = 2;
+    private string alertId_ = "";
+    public string AlertId {
+      get { return alertId_; }
+      set {
+        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "priority" field.</summary>
+    public const int PriorityFieldNumber = 3;
+    private global::Norvivio.Bl.Events.EAlertPriority priority_ = global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified;
+    public global::Norvivio.Bl.Events.EAlertPriority Priority {
+      get { return priority_; }
+      set {
+        priority_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "user_roles" field.</summary>
+    public const int UserRolesFieldNumber = 4;
+    private static readonly pb::FieldCodec<string> _repeated_userRoles_codec
+        = pb::FieldCodec.ForString(34);
+    private readonly pbc::RepeatedField<string> userRoles_ = new pbc::RepeatedField<string>();
+    public pbc::RepeatedField<string> UserRoles {
+      get { return userRoles_; }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as EscalateAlertRequest);
+    }
+
+    public bool Equals(EscalateAlertRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (CameraAp != other.CameraAp) return false;
+      if (AlertId != other.AlertId) return false;
+      if (Priority != other.Priority) return false;
+      if(!userRoles_.Equals(other.userRoles_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (CameraAp.Length != 0) hash ^= CameraAp.GetHashCode();
+      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
+      if (Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) hash ^= Priority.GetHashCode();
+      hash ^= userRoles_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (CameraAp.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(AlertId);
+      }
+      if (Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) {
+        output.WriteRawTag(24);
+        output.WriteEnum((int) Priority);
+      }
+      userRoles_.WriteTo(ref output, _repeated_userRoles_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (CameraAp.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(AlertId);
+      }
+      if (Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Priority);
+      }
+      size += userRoles_.CalculateSize(_repeated_userRoles_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(EscalateAlertRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.CameraAp.Length != 0) {
+        CameraAp = other.CameraAp;
+      }
+      if (other.AlertId.Length != 0) {
+        AlertId = other.AlertId;
+      }
+      if (other.Priority != global::Norvivio.Bl.Events.EAlertPriority.AlertPriorityUnspecified) {
+        Priority = other.Priority;
+      }
+      userRoles_.Add(other.userRoles_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            CameraAp = input.ReadString();
+            break;
+          }
+          case 18: {
+            AlertId = input.ReadString();
+            break;
+          }
+          case 24: {
+            Priority = (global::Norvivio.Bl.Events.EAlertPriority) input.ReadEnum();
+            break;
+          }
+          case 34: {
+            userRoles_.AddEntriesFrom(ref input, _repeated_userRoles_codec);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class EscalateAlertResponse : pb::IMessage<EscalateAlertResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<EscalateAlertResponse> _parser = new pb::MessageParser<EscalateAlertResponse>(() => new EscalateAlertResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<EscalateAlertResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[30]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public EscalateAlertResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public EscalateAlertResponse(EscalateAlertResponse other) : this() {
+      result_ = other.result_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public EscalateAlertResponse Clone() {
+      return new EscalateAlertResponse(this);
+    }
+
+    /// <summary>Field number for the "result" field.</summary>
+    public const int ResultFieldNumber = 1;
+    private bool result_;
+    public bool Result {
+      get { return result_; }
+      set {
+        result_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as EscalateAlertResponse);
+    }
+
+    public bool Equals(EscalateAlertResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Result != other.Result) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Result != false) hash ^= Result.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Result != false) {
+        output.WriteRawTag(8);
+        output.WriteBool(Result);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Result != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(EscalateAlertResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Result != false) {
+        Result = other.Result;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Result = input.ReadBool();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class CompleteAlertReviewRequest : pb::IMessage<CompleteAlertReviewRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<CompleteAlertReviewRequest> _parser = new pb::MessageParser<CompleteAlertReviewRequest>(() => new CompleteAlertReviewRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<CompleteAlertReviewRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[31]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public CompleteAlertReviewRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public CompleteAlertReviewRequest(CompleteAlertReviewRequest other) : this() {
+      cameraAp_ = other.cameraAp_;
+      alertId_ = other.alertId_;
+      severity_ = other.severity_;
+      bookmark_ = other.bookmark_ != null ? other.bookmark_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public CompleteAlertReviewRequest Clone() {
+      return new CompleteAlertReviewRequest(this);
+    }
+
+    /// <summary>Field number for the "camera_ap" field.</summary>
+    public const int CameraApFieldNumber = 1;
+    private string cameraAp_ = "";
+    public string CameraAp {
+      get { return cameraAp_; }
+      set {
+        cameraAp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "alert_id" field.</summary>
+    public const int AlertIdFieldNumber = 2;
+    private string alertId_ = "";
+    public string AlertId {
+      get { return alertId_; }
+      set {
+        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "severity" field.</summary>
+    public const int SeverityFieldNumber = 3;
+    private global::Norvivio.Bl.Events.AlertState.Types.ESeverity severity_ = global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified;
+    public global::Norvivio.Bl.Events.AlertState.Types.ESeverity Severity {
+      get { return severity_; }
+      set {
+        severity_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "bookmark" field.</summary>
+    public const int BookmarkFieldNumber = 4;
+    private global::Norvivio.Bl.Events.Bookmark bookmark_;
+    public global::Norvivio.Bl.Events.Bookmark Bookmark {
+      get { return bookmark_; }
+      set {
+        bookmark_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as CompleteAlertReviewRequest);
+    }
+
+    public bool Equals(CompleteAlertReviewRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (CameraAp != other.CameraAp) return false;
+      if (AlertId != other.AlertId) return false;
+      if (Severity != other.Severity) return false;
+      if (!object.Equals(Bookmark, other.Bookmark)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (CameraAp.Length != 0) hash ^= CameraAp.GetHashCode();
+      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
+      if (Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) hash ^= Severity.GetHashCode();
+      if (bookmark_ != null) hash ^= Bookmark.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (CameraAp.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(AlertId);
+      }
+      if (Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) {
+        output.WriteRawTag(24);
+        output.WriteEnum((int) Severity);
+      }
+      if (bookmark_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(Bookmark);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (CameraAp.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(AlertId);
+      }
+      if (Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Severity);
+      }
+      if (bookmark_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Bookmark);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(CompleteAlertReviewRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.CameraAp.Length != 0) {
+        CameraAp = other.CameraAp;
+      }
+      if (other.AlertId.Length != 0) {
+        AlertId = other.AlertId;
+      }
+      if (other.Severity != global::Norvivio.Bl.Events.AlertState.Types.ESeverity.SvUnclassified) {
+        Severity = other.Severity;
+      }
+      if (other.bookmark_ != null) {
+        if (bookmark_ == null) {
+          Bookmark = new global::Norvivio.Bl.Events.Bookmark();
+        }
+        Bookmark.MergeFrom(other.Bookmark);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            CameraAp = input.ReadString();
+            break;
+          }
+          case 18: {
+            AlertId = input.ReadString();
+            break;
+          }
+          case 24: {
+            Severity = (global::Norvivio.Bl.Events.AlertState.Types.ESeverity) input.ReadEnum();
+            break;
+          }
+          case 34: {
+            if (bookmark_ == null) {
+              Bookmark = new global::Norvivio.Bl.Events.Bookmark();
+            }
+            input.ReadMessage(Bookmark);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class CompleteAlertReviewResponse : pb::IMessage<CompleteAlertReviewResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<CompleteAlertReviewResponse> _parser = new pb::MessageParser<CompleteAlertReviewResponse>(() => new CompleteAlertReviewResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<CompleteAlertReviewResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[32]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public CompleteAlertReviewResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public CompleteAlertReviewResponse(CompleteAlertReviewResponse other) : this() {
+      result_ = other.result_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public CompleteAlertReviewResponse Clone() {
+      return new CompleteAlertReviewResponse(this);
+    }
+
+    /// <summary>Field number for the "result" field.</summary>
+    public const int ResultFieldNumber = 1;
+    private bool result_;
+    public bool Result {
+      get { return result_; }
+      set {
+        result_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as CompleteAlertReviewResponse);
+    }
+
+    public bool Equals(CompleteAlertReviewResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Result != other.Result) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Result != false) hash ^= Result.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Result != false) {
+        output.WriteRawTag(8);
+        output.WriteBool(Result);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Result != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(CompleteAlertReviewResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Result != false) {
+        Result = other.Result;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Result = input.ReadBool();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class CancelAlertReviewRequest : pb::IMessage<CancelAlertReviewRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<CancelAlertReviewRequest> _parser = new pb::MessageParser<CancelAlertReviewRequest>(() => new CancelAlertReviewRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<CancelAlertReviewRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[33]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public CancelAlertReviewRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public CancelAlertReviewRequest(CancelAlertReviewRequest other) : this() {
+      cameraAp_ = other.cameraAp_;
+      alertId_ = other.alertId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public CancelAlertReviewRequest Clone() {
+      return new CancelAlertReviewRequest(this);
+    }
+
+    /// <summary>Field number for the "camera_ap" field.</summary>
+    public const int CameraApFieldNumber = 1;
+    private string cameraAp_ = "";
+    public string CameraAp {
+      get { return cameraAp_; }
+      set {
+        cameraAp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "alert_id" field.</summary>
+    public const int AlertIdFieldNumber = 2;
+    private string alertId_ = "";
+    public string AlertId {
+      get { return alertId_; }
+      set {
+        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as CancelAlertReviewRequest);
+    }
+
+    public bool Equals(CancelAlertReviewRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (CameraAp != other.CameraAp) return false;
+      if (AlertId != other.AlertId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (CameraAp.Length != 0) hash ^= CameraAp.GetHashCode();
+      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (CameraAp.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(AlertId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (CameraAp.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(AlertId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(CancelAlertReviewRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.CameraAp.Length != 0) {
+        CameraAp = other.CameraAp;
+      }
+      if (other.AlertId.Length != 0) {
+        AlertId = other.AlertId;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            CameraAp = input.ReadString();
+            break;
+          }
+          case 18: {
+            AlertId = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class CancelAlertReviewResponse : pb::IMessage<CancelAlertReviewResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<CancelAlertReviewResponse> _parser = new pb::MessageParser<CancelAlertReviewResponse>(() => new CancelAlertReviewResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<CancelAlertReviewResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[34]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public CancelAlertReviewResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public CancelAlertReviewResponse(CancelAlertReviewResponse other) : this() {
+      result_ = other.result_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public CancelAlertReviewResponse Clone() {
+      return new CancelAlertReviewResponse(this);
+    }
+
+    /// <summary>Field number for the "result" field.</summary>
+    public const int ResultFieldNumber = 1;
+    private bool result_;
+    public bool Result {
+      get { return result_; }
+      set {
+        result_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as CancelAlertReviewResponse);
+    }
+
+    public bool Equals(CancelAlertReviewResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Result != other.Result) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Result != false) hash ^= Result.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Result != false) {
+        output.WriteRawTag(8);
+        output.WriteBool(Result);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Result != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(CancelAlertReviewResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Result != false) {
+        Result = other.Result;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Result = input.ReadBool();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ContinueAlertReviewRequest : pb::IMessage<ContinueAlertReviewRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ContinueAlertReviewRequest> _parser = new pb::MessageParser<ContinueAlertReviewRequest>(() => new ContinueAlertReviewRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ContinueAlertReviewRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[35]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ContinueAlertReviewRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ContinueAlertReviewRequest(ContinueAlertReviewRequest other) : this() {
+      cameraAp_ = other.cameraAp_;
+      alertId_ = other.alertId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ContinueAlertReviewRequest Clone() {
+      return new ContinueAlertReviewRequest(this);
+    }
+
+    /// <summary>Field number for the "camera_ap" field.</summary>
+    public const int CameraApFieldNumber = 1;
+    private string cameraAp_ = "";
+    public string CameraAp {
+      get { return cameraAp_; }
+      set {
+        cameraAp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "alert_id" field.</summary>
+    public const int AlertIdFieldNumber = 2;
+    private string alertId_ = "";
+    public string AlertId {
+      get { return alertId_; }
+      set {
+        alertId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ContinueAlertReviewRequest);
+    }
+
+    public bool Equals(ContinueAlertReviewRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (CameraAp != other.CameraAp) return false;
+      if (AlertId != other.AlertId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (CameraAp.Length != 0) hash ^= CameraAp.GetHashCode();
+      if (AlertId.Length != 0) hash ^= AlertId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (CameraAp.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(AlertId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (CameraAp.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(CameraAp);
+      }
+      if (AlertId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(AlertId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ContinueAlertReviewRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.CameraAp.Length != 0) {
+        CameraAp = other.CameraAp;
+      }
+      if (other.AlertId.Length != 0) {
+        AlertId = other.AlertId;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            CameraAp = input.ReadString();
+            break;
+          }
+          case 18: {
+            AlertId = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ContinueAlertReviewResponse : pb::IMessage<ContinueAlertReviewResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ContinueAlertReviewResponse> _parser = new pb::MessageParser<ContinueAlertReviewResponse>(() => new ContinueAlertReviewResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ContinueAlertReviewResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[36]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ContinueAlertReviewResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ContinueAlertReviewResponse(ContinueAlertReviewResponse other) : this() {
+      result_ = other.result_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ContinueAlertReviewResponse Clone() {
+      return new ContinueAlertReviewResponse(this);
+    }
+
+    /// <summary>Field number for the "result" field.</summary>
+    public const int ResultFieldNumber = 1;
+    private bool result_;
+    public bool Result {
+      get { return result_; }
+      set {
+        result_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ContinueAlertReviewResponse);
+    }
+
+    public bool Equals(ContinueAlertReviewResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Result != other.Result) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Result != false) hash ^= Result.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Result != false) {
+        output.WriteRawTag(8);
+        output.WriteBool(Result);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Result != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ContinueAlertReviewResponse other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Result != false) {
+        Result = other.Result;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            Result = input.ReadBool();
+            break;
+          }
         }
       }
     }

@@ -53,6 +53,34 @@ namespace Norvivio.Bl.Logic {
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ChangeConfigRequest> __Marshaller_norvivio_bl_logic_ChangeConfigRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ChangeConfigRequest.Parser));
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ChangeConfigResponse> __Marshaller_norvivio_bl_logic_ChangeConfigResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ChangeConfigResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.RaiseAlertRequest> __Marshaller_norvivio_bl_logic_RaiseAlertRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.RaiseAlertRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.RaiseAlertResponse> __Marshaller_norvivio_bl_logic_RaiseAlertResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.RaiseAlertResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.BeginAlertReviewRequest> __Marshaller_norvivio_bl_logic_BeginAlertReviewRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.BeginAlertReviewRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.BeginAlertReviewResponse> __Marshaller_norvivio_bl_logic_BeginAlertReviewResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.BeginAlertReviewResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.EscalateAlertRequest> __Marshaller_norvivio_bl_logic_EscalateAlertRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.EscalateAlertRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.EscalateAlertResponse> __Marshaller_norvivio_bl_logic_EscalateAlertResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.EscalateAlertResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.CompleteAlertReviewRequest> __Marshaller_norvivio_bl_logic_CompleteAlertReviewRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.CompleteAlertReviewRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.CompleteAlertReviewResponse> __Marshaller_norvivio_bl_logic_CompleteAlertReviewResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.CompleteAlertReviewResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.CancelAlertReviewRequest> __Marshaller_norvivio_bl_logic_CancelAlertReviewRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.CancelAlertReviewRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.CancelAlertReviewResponse> __Marshaller_norvivio_bl_logic_CancelAlertReviewResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.CancelAlertReviewResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ContinueAlertReviewRequest> __Marshaller_norvivio_bl_logic_ContinueAlertReviewRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ContinueAlertReviewRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ContinueAlertReviewResponse> __Marshaller_norvivio_bl_logic_ContinueAlertReviewResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ContinueAlertReviewResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest> __Marshaller_norvivio_bl_logic_BatchGetActiveAlertsRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse> __Marshaller_norvivio_bl_logic_BatchGetActiveAlertsResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse.Parser));
 
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Method<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse> __Method_ListMacrosV2 = new grpc::Method<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse>(
@@ -78,6 +106,62 @@ namespace Norvivio.Bl.Logic {
         __Marshaller_norvivio_bl_logic_ChangeConfigRequest,
         __Marshaller_norvivio_bl_logic_ChangeConfigResponse);
 
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.RaiseAlertRequest, global::Norvivio.Bl.Logic.RaiseAlertResponse> __Method_RaiseAlert = new grpc::Method<global::Norvivio.Bl.Logic.RaiseAlertRequest, global::Norvivio.Bl.Logic.RaiseAlertResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "RaiseAlert",
+        __Marshaller_norvivio_bl_logic_RaiseAlertRequest,
+        __Marshaller_norvivio_bl_logic_RaiseAlertResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.BeginAlertReviewRequest, global::Norvivio.Bl.Logic.BeginAlertReviewResponse> __Method_BeginAlertReview = new grpc::Method<global::Norvivio.Bl.Logic.BeginAlertReviewRequest, global::Norvivio.Bl.Logic.BeginAlertReviewResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "BeginAlertReview",
+        __Marshaller_norvivio_bl_logic_BeginAlertReviewRequest,
+        __Marshaller_norvivio_bl_logic_BeginAlertReviewResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.EscalateAlertRequest, global::Norvivio.Bl.Logic.EscalateAlertResponse> __Method_EscalateAlert = new grpc::Method<global::Norvivio.Bl.Logic.EscalateAlertRequest, global::Norvivio.Bl.Logic.EscalateAlertResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "EscalateAlert",
+        __Marshaller_norvivio_bl_logic_EscalateAlertRequest,
+        __Marshaller_norvivio_bl_logic_EscalateAlertResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.CompleteAlertReviewRequest, global::Norvivio.Bl.Logic.CompleteAlertReviewResponse> __Method_CompleteAlertReview = new grpc::Method<global::Norvivio.Bl.Logic.CompleteAlertReviewRequest, global::Norvivio.Bl.Logic.CompleteAlertReviewResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "CompleteAlertReview",
+        __Marshaller_norvivio_bl_logic_CompleteAlertReviewRequest,
+        __Marshaller_norvivio_bl_logic_CompleteAlertReviewResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.CancelAlertReviewRequest, global::Norvivio.Bl.Logic.CancelAlertReviewResponse> __Method_CancelAlertReview = new grpc::Method<global::Norvivio.Bl.Logic.CancelAlertReviewRequest, global::Norvivio.Bl.Logic.CancelAlertReviewResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "CancelAlertReview",
+        __Marshaller_norvivio_bl_logic_CancelAlertReviewRequest,
+        __Marshaller_norvivio_bl_logic_CancelAlertReviewResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.ContinueAlertReviewRequest, global::Norvivio.Bl.Logic.ContinueAlertReviewResponse> __Method_ContinueAlertReview = new grpc::Method<global::Norvivio.Bl.Logic.ContinueAlertReviewRequest, global::Norvivio.Bl.Logic.ContinueAlertReviewResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "ContinueAlertReview",
+        __Marshaller_norvivio_bl_logic_ContinueAlertReviewRequest,
+        __Marshaller_norvivio_bl_logic_ContinueAlertReviewResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest, global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse> __Method_BatchGetActiveAlerts = new grpc::Method<global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest, global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse>(
+        grpc::MethodType.ServerStreaming,
+        __ServiceName,
+        "BatchGetActiveAlerts",
+        __Marshaller_norvivio_bl_logic_BatchGetActiveAlertsRequest,
+        __Marshaller_norvivio_bl_logic_BatchGetActiveAlertsResponse);
+
     /// <summary>Service descriptor</summary>
     public static global::Google.Protobuf.Reflection.ServiceDescriptor Descriptor
     {
@@ -102,6 +186,48 @@ namespace Norvivio.Bl.Logic {
 
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.ChangeConfigResponse> ChangeConfig(global::Norvivio.Bl.Logic.ChangeConfigRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.RaiseAlertResponse> RaiseAlert(global::Norvivio.Bl.Logic.RaiseAlertRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.BeginAlertReviewResponse> BeginAlertReview(global::Norvivio.Bl.Logic.BeginAlertReviewRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.EscalateAlertResponse> EscalateAlert(global::Norvivio.Bl.Logic.EscalateAlertRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.CompleteAlertReviewResponse> CompleteAlertReview(global::Norvivio.Bl.Logic.CompleteAlertReviewRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.CancelAlertReviewResponse> CancelAlertReview(global::Norvivio.Bl.Logic.CancelAlertReviewRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.ContinueAlertReviewResponse> ContinueAlertReview(global::Norvivio.Bl.Logic.ContinueAlertReviewRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task BatchGetActiveAlerts(global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest request, grpc::IServerStreamWriter<global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse> responseStream, grpc::ServerCallContext context)
       {
         throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
       }
@@ -185,6 +311,136 @@ namespace Norvivio.Bl.Logic {
       {
         return CallInvoker.AsyncUnaryCall(__Method_ChangeConfig, null, options, request);
       }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.RaiseAlertResponse RaiseAlert(global::Norvivio.Bl.Logic.RaiseAlertRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return RaiseAlert(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.RaiseAlertResponse RaiseAlert(global::Norvivio.Bl.Logic.RaiseAlertRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_RaiseAlert, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.RaiseAlertResponse> RaiseAlertAsync(global::Norvivio.Bl.Logic.RaiseAlertRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return RaiseAlertAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.RaiseAlertResponse> RaiseAlertAsync(global::Norvivio.Bl.Logic.RaiseAlertRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_RaiseAlert, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.BeginAlertReviewResponse BeginAlertReview(global::Norvivio.Bl.Logic.BeginAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return BeginAlertReview(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.BeginAlertReviewResponse BeginAlertReview(global::Norvivio.Bl.Logic.BeginAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_BeginAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.BeginAlertReviewResponse> BeginAlertReviewAsync(global::Norvivio.Bl.Logic.BeginAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return BeginAlertReviewAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.BeginAlertReviewResponse> BeginAlertReviewAsync(global::Norvivio.Bl.Logic.BeginAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_BeginAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.EscalateAlertResponse EscalateAlert(global::Norvivio.Bl.Logic.EscalateAlertRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return EscalateAlert(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.EscalateAlertResponse EscalateAlert(global::Norvivio.Bl.Logic.EscalateAlertRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_EscalateAlert, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.EscalateAlertResponse> EscalateAlertAsync(global::Norvivio.Bl.Logic.EscalateAlertRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return EscalateAlertAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.EscalateAlertResponse> EscalateAlertAsync(global::Norvivio.Bl.Logic.EscalateAlertRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_EscalateAlert, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.CompleteAlertReviewResponse CompleteAlertReview(global::Norvivio.Bl.Logic.CompleteAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return CompleteAlertReview(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.CompleteAlertReviewResponse CompleteAlertReview(global::Norvivio.Bl.Logic.CompleteAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_CompleteAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.CompleteAlertReviewResponse> CompleteAlertReviewAsync(global::Norvivio.Bl.Logic.CompleteAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return CompleteAlertReviewAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.CompleteAlertReviewResponse> CompleteAlertReviewAsync(global::Norvivio.Bl.Logic.CompleteAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_CompleteAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.CancelAlertReviewResponse CancelAlertReview(global::Norvivio.Bl.Logic.CancelAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return CancelAlertReview(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.CancelAlertReviewResponse CancelAlertReview(global::Norvivio.Bl.Logic.CancelAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_CancelAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.CancelAlertReviewResponse> CancelAlertReviewAsync(global::Norvivio.Bl.Logic.CancelAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return CancelAlertReviewAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.CancelAlertReviewResponse> CancelAlertReviewAsync(global::Norvivio.Bl.Logic.CancelAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_CancelAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.ContinueAlertReviewResponse ContinueAlertReview(global::Norvivio.Bl.Logic.ContinueAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ContinueAlertReview(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.ContinueAlertReviewResponse ContinueAlertReview(global::Norvivio.Bl.Logic.ContinueAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_ContinueAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.ContinueAlertReviewResponse> ContinueAlertReviewAsync(global::Norvivio.Bl.Logic.ContinueAlertReviewRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ContinueAlertReviewAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.ContinueAlertReviewResponse> ContinueAlertReviewAsync(global::Norvivio.Bl.Logic.ContinueAlertReviewRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_ContinueAlertReview, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncServerStreamingCall<global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse> BatchGetActiveAlerts(global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return BatchGetActiveAlerts(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncServerStreamingCall<global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse> BatchGetActiveAlerts(global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncServerStreamingCall(__Method_BatchGetActiveAlerts, null, options, request);
+      }
       /// <summary>Creates a new instance of client from given <c>ClientBaseConfiguration</c>.</summary>
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       protected override LogicServiceClient NewInstance(ClientBaseConfiguration configuration)
@@ -201,7 +457,14 @@ namespace Norvivio.Bl.Logic {
       return grpc::ServerServiceDefinition.CreateBuilder()
           .AddMethod(__Method_ListMacrosV2, serviceImpl.ListMacrosV2)
           .AddMethod(__Method_GetConfig, serviceImpl.GetConfig)
-          .AddMethod(__Method_ChangeConfig, serviceImpl.ChangeConfig).Build();
+          .AddMethod(__Method_ChangeConfig, serviceImpl.ChangeConfig)
+          .AddMethod(__Method_RaiseAlert, serviceImpl.RaiseAlert)
+          .AddMethod(__Method_BeginAlertReview, serviceImpl.BeginAlertReview)
+          .AddMethod(__Method_EscalateAlert, serviceImpl.EscalateAlert)
+          .AddMethod(__Method_CompleteAlertReview, serviceImpl.CompleteAlertReview)
+          .AddMethod(__Method_CancelAlertReview, serviceImpl.CancelAlertReview)
+          .AddMethod(__Method_ContinueAlertReview, serviceImpl.ContinueAlertReview)
+          .AddMethod(__Method_BatchGetActiveAlerts, serviceImpl.BatchGetActiveAlerts).Build();
     }
 
     /// <summary>Register service method with a service binder with or without implementation. Useful when customizing the service binding logic.
@@ -214,6 +477,13 @@ namespace Norvivio.Bl.Logic {
       serviceBinder.AddMethod(__Method_ListMacrosV2, serviceImpl == null ? null : new grpc::ServerStreamingServerMethod<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse>(serviceImpl.ListMacrosV2));
       serviceBinder.AddMethod(__Method_GetConfig, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse>(serviceImpl.GetConfig));
       serviceBinder.AddMethod(__Method_ChangeConfig, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.ChangeConfigRequest, global::Norvivio.Bl.Logic.ChangeConfigResponse>(serviceImpl.ChangeConfig));
+      serviceBinder.AddMethod(__Method_RaiseAlert, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.RaiseAlertRequest, global::Norvivio.Bl.Logic.RaiseAlertResponse>(serviceImpl.RaiseAlert));
+      serviceBinder.AddMethod(__Method_BeginAlertReview, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.BeginAlertReviewRequest, global::Norvivio.Bl.Logic.BeginAlertReviewResponse>(serviceImpl.BeginAlertReview));
+      serviceBinder.AddMethod(__Method_EscalateAlert, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.EscalateAlertRequest, global::Norvivio.Bl.Logic.EscalateAlertResponse>(serviceImpl.EscalateAlert));
+      serviceBinder.AddMethod(__Method_CompleteAlertReview, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.CompleteAlertReviewRequest, global::Norvivio.Bl.Logic.CompleteAlertReviewResponse>(serviceImpl.CompleteAlertReview));
+      serviceBinder.AddMethod(__Method_CancelAlertReview, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.CancelAlertReviewRequest, global::Norvivio.Bl.Logic.CancelAlertReviewResponse>(serviceImpl.CancelAlertReview));
+      serviceBinder.AddMethod(__Method_ContinueAlertReview, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.ContinueAlertReviewRequest, global::Norvivio.Bl.Logic.ContinueAlertReviewResponse>(serviceImpl.ContinueAlertReview));
+      serviceBinder.AddMethod(__Method_BatchGetActiveAlerts, serviceImpl == null ? null : new grpc::ServerStreamingServerMethod<global::Norvivio.Bl.Logic.BatchGetActiveAlertsRequest, global::Norvivio.Bl.Logic.BatchGetActiveAlertsResponse>(serviceImpl.BatchGetActiveAlerts));
     }
 
   }

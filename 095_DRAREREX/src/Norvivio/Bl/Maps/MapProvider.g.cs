@@ -18,12 +18,18 @@ namespace Norvivio.Bl.Maps {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CiNheHhvbnNvZnQvYmwvbWFwcy9NYXBQcm92aWRlci5wcm90bxIRYXh4b25z",
-            "b2Z0LmJsLm1hcHMiMQoLTWFwUHJvdmlkZXISDgoCaWQYASABKAlSAmlkEhIK",
-            "BG5hbWUYAiABKAlSBG5hbWViBnByb3RvMw=="));
+            "b2Z0LmJsLm1hcHMi1QEKC01hcFByb3ZpZGVyEg4KAmlkGAEgASgJUgJpZBIS",
+            "CgRuYW1lGAIgASgJUgRuYW1lEkkKCW1hcF90eXBlcxgDIAMoCzIsLmF4eG9u",
+            "c29mdC5ibC5tYXBzLk1hcFByb3ZpZGVyLk1hcFR5cGVzRW50cnlSCG1hcFR5",
+            "cGVzGlcKDU1hcFR5cGVzRW50cnkSEAoDa2V5GAEgASgJUgNrZXkSMAoFdmFs",
+            "dWUYAiABKAsyGi5heHhvbnNvZnQuYmwubWFwcy5NYXBUeXBlUgV2YWx1ZToC",
+            "OAEiNwoHTWFwVHlwZRISCgRuYW1lGAEgASgJUgRuYW1lEhgKB2VuYWJsZWQY",
+            "AiABKAhSB2VuYWJsZWRiBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapProvider), global::Norvivio.Bl.Maps.MapProvider.Parser, new[]{ "Id", "Name" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapProvider), global::Norvivio.Bl.Maps.MapProvider.Parser, new[]{ "Id", "Name", "MapTypes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapType), global::Norvivio.Bl.Maps.MapType.Parser, new[]{ "Name", "Enabled" }, null, null, null, null)
           }));
     }
 
@@ -53,6 +59,7 @@ namespace Norvivio.Bl.Maps {
     public MapProvider(MapProvider other) : this() {
       id_ = other.id_;
       name_ = other.name_;
+      mapTypes_ = other.mapTypes_.Clone();
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -80,6 +87,15 @@ namespace Norvivio.Bl.Maps {
       }
     }
 
+    /// <summary>Field number for the "map_types" field.</summary>
+    public const int MapTypesFieldNumber = 3;
+    private static readonly pbc::MapField<string, global::Norvivio.Bl.Maps.MapType>.Codec _map_mapTypes_codec
+        = new pbc::MapField<string, global::Norvivio.Bl.Maps.MapType>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Maps.MapType.Parser), 26);
+    private readonly pbc::MapField<string, global::Norvivio.Bl.Maps.MapType> mapTypes_ = new pbc::MapField<string, global::Norvivio.Bl.Maps.MapType>();
+    public pbc::MapField<string, global::Norvivio.Bl.Maps.MapType> MapTypes {
+      get { return mapTypes_; }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as MapProvider);
     }
@@ -93,6 +109,7 @@ namespace Norvivio.Bl.Maps {
       }
       if (Id != other.Id) return false;
       if (Name != other.Name) return false;
+      if (!MapTypes.Equals(other.MapTypes)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -100,6 +117,7 @@ namespace Norvivio.Bl.Maps {
       int hash = 1;
       if (Id.Length != 0) hash ^= Id.GetHashCode();
       if (Name.Length != 0) hash ^= Name.GetHashCode();
+      hash ^= MapTypes.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -123,6 +141,7 @@ namespace Norvivio.Bl.Maps {
         output.WriteRawTag(18);
         output.WriteString(Name);
       }
+      mapTypes_.WriteTo(ref output, _map_mapTypes_codec);
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -136,6 +155,7 @@ namespace Norvivio.Bl.Maps {
       if (Name.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
+      size += mapTypes_.CalculateSize(_map_mapTypes_codec);
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -152,6 +172,7 @@ namespace Norvivio.Bl.Maps {
       if (other.Name.Length != 0) {
         Name = other.Name;
       }
+      mapTypes_.Add(other.mapTypes_);
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -172,6 +193,161 @@ namespace Norvivio.Bl.Maps {
           }
           case 18: {
             Name = input.ReadString();
+            break;
+          }
+          case 26: {
+            mapTypes_.AddEntriesFrom(ref input, _map_mapTypes_codec);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class MapType : pb::IMessage<MapType>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<MapType> _parser = new pb::MessageParser<MapType>(() => new MapType());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<MapType> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Maps.MapProviderReflection.Descriptor.MessageTypes[1]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public MapType() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public MapType(MapType other) : this() {
+      name_ = other.name_;
+      enabled_ = other.enabled_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public MapType Clone() {
+      return new MapType(this);
+    }
+
+    /// <summary>Field number for the "name" field.</summary>
+    public const int NameFieldNumber = 1;
+    private string name_ = "";
+    public string Name {
+      get { return name_; }
+      set {
+        name_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "enabled" field.</summary>
+    public const int EnabledFieldNumber = 2;
+    private bool enabled_;
+    public bool Enabled {
+      get { return enabled_; }
+      set {
+        enabled_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as MapType);
+    }
+
+    public bool Equals(MapType other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Name != other.Name) return false;
+      if (Enabled != other.Enabled) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Name.Length != 0) hash ^= Name.GetHashCode();
+      if (Enabled != false) hash ^= Enabled.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Name.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Name);
+      }
+      if (Enabled != false) {
+        output.WriteRawTag(16);
+        output.WriteBool(Enabled);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Name.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+      }
+      if (Enabled != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(MapType other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Name.Length != 0) {
+        Name = other.Name;
+      }
+      if (other.Enabled != false) {
+        Enabled = other.Enabled;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            Name = input.ReadString();
+            break;
+          }
+          case 16: {
+            Enabled = input.ReadBool();
             break;
           }
         }

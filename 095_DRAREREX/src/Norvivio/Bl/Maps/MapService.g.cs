@@ -6645,17 +6645,6 @@ namespace Norvivio.Bl.Maps {
         }
       }
     }
-    /// <summary>Container for nested types declared in the ChangeInfo message type.</summary>
-    public static partial class Types {
-      public enum EEntity {
-        [pbr::OriginalName("UNKNOWN")] Unknown = 0,
-        [pbr::OriginalName("MAP")] Map = 1,
-        [pbr::OriginalName("IMAGE")] Image = 2,
-        [pbr::OriginalName("MARKERS")] Markers = 3,
-        [pbr::OriginalName("ORDER")] Order = 4,
-      }
-
-    }
 
   }
 

@@ -14,6 +14,7 @@ namespace Norvivio.Bl.Maps {
     /// Географическая: WMTS
     /// </summary>
     [pbr::OriginalName("MAP_TYPE_GEO")] MapTypeGeo = 1,
+    [pbr::OriginalName("MAP_TYPE_GEO", PreferredAlias = false)] MapGeo = 1,
   }
 
   /// <summary>
@@ -28,5 +29,9 @@ namespace Norvivio.Bl.Maps {
     ///Метаданные и поведение: карта, маркеры устройств и маркеры событий
     /// </summary>
     [pbr::OriginalName("VIEW_MODE_FULL")] ViewModeFull = 1,
+    [pbr::OriginalName("VIEW_MODE_ONLY_META", PreferredAlias = false)] PropsOnly = 0,
+    [pbr::OriginalName("VIEW_MODE_FULL", PreferredAlias = false)] MapFull = 1,
+    // older contract's name, for its callers (038 DomainComponentCollections.4.cs)
+    [pbr::OriginalName("VIEW_MODE_FLAT")] Flat = 2,
   }
 }

@@ -3171,17 +3171,6 @@ namespace Norvivio.Bl.Mmexport {
     }
     /// <summary>Container for nested types declared in the SubtitleInfo message type.</summary>
     public static partial class Types {
-      public enum EEntity {
-        [pbr::OriginalName("SE_TIMESTAMP")] SeTimestamp = 0,
-        [pbr::OriginalName("SE_COMMENT")] SeComment = 1,
-        [pbr::OriginalName("SE_BOOKMARK")] SeBookmark = 2,
-        [pbr::OriginalName("SE_AUTHOR")] SeAuthor = 3,
-        [pbr::OriginalName("SE_CAMERA_ID")] SeCameraId = 4,
-        [pbr::OriginalName("SE_CAMERA_NAME")] SeCameraName = 5,
-        [pbr::OriginalName("SE_LOCATION")] SeLocation = 6,
-        [pbr::OriginalName("SE_STREAM")] SeStream = 7,
-      }
-
       public enum EMethod {
         [pbr::OriginalName("SM_NONE")] SmNone = 0,
         [pbr::OriginalName("SM_SOFT")] SmSoft = 1,

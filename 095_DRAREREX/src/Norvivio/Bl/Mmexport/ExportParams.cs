@@ -136,6 +136,8 @@ namespace Norvivio.Bl.Mmexport {
       // Names the client's export sessions use: a snapshot being written is running, a written one completed.
       [pbr::OriginalName("S_RUNNING", PreferredAlias = false)] Downloading = 1,
       [pbr::OriginalName("S_COMPLETED", PreferredAlias = false)] Completed = 2,
+      // older contract's name, for its callers (038 SystemEvents/ExportEvent.cs)
+      [pbr::OriginalName("S_INVALID")] Invalid = 4,
     }
 
     /// <summary>

@@ -31,6 +31,10 @@ namespace Norvivio.Bl.Ptz {
     /// User+Automatic+Manual (высший и низший приоритет)
     /// </summary>
     [pbr::OriginalName("TAG_AND_TRACK_EVENT_TYPE_USER_PRIORITY_MANUAL")] TagAndTrackEventTypeUserPriorityManual = 4,
+
+    [pbr::OriginalName("TAG_AND_TRACK_EVENT_TYPE_OFF", PreferredAlias = false)] Off = 0,
+
+    [pbr::OriginalName("TAG_AND_TRACK_EVENT_TYPE_OFF", PreferredAlias = false)] None = 0,
   }
 	#endregion
 }

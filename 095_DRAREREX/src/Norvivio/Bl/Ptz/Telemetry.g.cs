@@ -3742,10 +3742,7 @@ namespace Norvivio.Bl.Ptz {
     }
     /// <summary>Container for nested types declared in the PresetCollectionResponse message type.</summary>
     public static partial class Types {
-      public enum EErrorCode {
-        [pbr::OriginalName("NotError")] NotError = 0,
-        [pbr::OriginalName("XDeviceBusyError")] XdeviceBusyError = 1,
-      }
+      // EErrorCode: in TelemetryEnumNames.cs
 
     }
 
@@ -5455,10 +5452,7 @@ namespace Norvivio.Bl.Ptz {
     }
     /// <summary>Container for nested types declared in the GetToursResponse message type.</summary>
     public static partial class Types {
-      public enum EErrorCode {
-        [pbr::OriginalName("NotError")] NotError = 0,
-        [pbr::OriginalName("XDeviceBusyError")] XdeviceBusyError = 1,
-      }
+      // EErrorCode: in TelemetryEnumNames.cs
 
       public enum ETourState {
         [pbr::OriginalName("TOUR_STATE_UNSPECIFIED")] TourStateUnspecified = 0,

@@ -62,6 +62,10 @@ namespace Norvivio.Bl.Security
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL")] FeatureAccessSystemJournal = 10,
       /// <summary>
+      ///The name the notification panel checks before showing its journal button
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL", PreferredAlias = false)] JournalView = 10,
+      /// <summary>
       ///Управление доменом
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_DOMAIN_MANAGING_OPS")] FeatureAccessDomainManagingOps = 11,
@@ -97,6 +101,10 @@ namespace Norvivio.Bl.Security
       ///Разрешить показ надписей
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_TITLES")] FeatureAccessAllowShowTitles = 19,
+      /// <summary>
+      ///The name the video channel menu checks before showing custom text sources
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_TITLES", PreferredAlias = false)] ShowCustomText = 19,
       /// <summary>
       ///Показывать сообщения об ошибках
       /// </summary>
@@ -187,6 +195,7 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("CAMERA_ACCESS_FORBID", PreferredAlias = false)] Deny = 10,
       [pbr::OriginalName("CAMERA_ACCESS_ARCHIVE", PreferredAlias = false)] Archive = 40,
       [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] FullAccess = 60,
+      [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] CamAccessFull = 60,
     }
 
     /// <summary>
@@ -266,6 +275,10 @@ namespace Norvivio.Bl.Security
       ///Полный доступ
       /// </summary>
       [pbr::OriginalName("ALERT_ACCESS_FULL")] AlertAccessFull = 30,
+      [pbr::OriginalName("ALERT_ACCESS_VIEW_ONLY", PreferredAlias = false)] AccessToAlertDatabase = 20,
+      [pbr::OriginalName("ALERT_ACCESS_VIEW_ONLY", PreferredAlias = false)] GotoAlertAccess = 20,
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] Alert_AcceptReject = 30,
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] ManageArchiveRollback = 30,
     }
 
     /// <summary>
@@ -378,6 +391,9 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("MICROPHONE_ACCESS_FORBID", PreferredAlias = false)] Deny = 10,
       [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING", PreferredAlias = false)] Listen = 20,
       [pbr::OriginalName("MICROPHONE_ACCESS_FULL", PreferredAlias = false)] FullAccess = 30,
+      [pbr::OriginalName("MICROPHONE_ACCESS_UNSPECIFIED", PreferredAlias = false)] None = 0,
+      [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING", PreferredAlias = false)] MicrophoneListening = 20,
+      [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING", PreferredAlias = false)] MicrophoneListeningToArchive = 20,
     }
 
     /// <summary>

@@ -19,25 +19,25 @@ namespace Norvivio.Bl.Settings {
           string.Concat(
             "CixheHhvbnNvZnQvYmwvc2V0dGluZ3MvQm9va21hcmtTZXR0aW5ncy5wcm90",
             "bxIVYXh4b25zb2Z0LmJsLnNldHRpbmdzGh5nb29nbGUvcHJvdG9idWYvZHVy",
-            "YXRpb24ucHJvdG8iNgoQQm9va21hcmtDYXRlZ29yeRIOCgJpZBgBIAEoCVIC",
-            "aWQSEgoEbmFtZRgCIAEoCVIEbmFtZSKnAwoQQm9va21hcmtTZXR0aW5ncxJN",
-            "ChVib29rbWFya19tYXhfZHVyYXRpb24YASABKAsyGS5nb29nbGUucHJvdG9i",
-            "dWYuRHVyYXRpb25SE2Jvb2ttYXJrTWF4RHVyYXRpb24SMQoUbWFuZGF0b3J5",
-            "X3Byb3RlY3Rpb24YAiABKAhSE21hbmRhdG9yeVByb3RlY3Rpb24SdQodcmV0",
-            "ZW50aW9uX3BlcmlvZF9kaXNwbGF5X21vZGUYAyABKA4yMi5heHhvbnNvZnQu",
-            "Ymwuc2V0dGluZ3MuRVJldGVudGlvblBlcmlvZERpc3BsYXlNb2RlUhpyZXRl",
-            "bnRpb25QZXJpb2REaXNwbGF5TW9kZRJEChByZXRlbnRpb25fcGVyaW9kGAQg",
-            "ASgLMhkuZ29vZ2xlLnByb3RvYnVmLkR1cmF0aW9uUg9yZXRlbnRpb25QZXJp",
-            "b2QSVAoRYm9va21hcmtfY2F0ZWdvcnkYBSADKAsyJy5heHhvbnNvZnQuYmwu",
-            "c2V0dGluZ3MuQm9va21hcmtDYXRlZ29yeVIQYm9va21hcmtDYXRlZ29yeSqX",
-            "AQobRVJldGVudGlvblBlcmlvZERpc3BsYXlNb2RlEhAKDElOREVGSU5JVEVM",
-            "WRAAEhEKDU1JTlVURVNfU0NBTEUQARIPCgtIT1VSU19TQ0FMRRACEg4KCkRB",
-            "WVNfU0NBTEUQAxIPCgtXRUVLU19TQ0FMRRAEEhAKDE1PTlRIU19TQ0FMRRAF",
-            "Eg8KC1lFQVJTX1NDQUxFEAZiBnByb3RvMw=="));
+            "YXRpb24ucHJvdG8iSgoQQm9va21hcmtDYXRlZ29yeRIOCgJpZBgBIAEoCVIC",
+            "aWQSEgoEbmFtZRgCIAEoCVIEbmFtZRISCgRldGFnGAMgASgJUgRldGFnIqcD",
+            "ChBCb29rbWFya1NldHRpbmdzEk0KFWJvb2ttYXJrX21heF9kdXJhdGlvbhgB",
+            "IAEoCzIZLmdvb2dsZS5wcm90b2J1Zi5EdXJhdGlvblITYm9va21hcmtNYXhE",
+            "dXJhdGlvbhIxChRtYW5kYXRvcnlfcHJvdGVjdGlvbhgCIAEoCFITbWFuZGF0",
+            "b3J5UHJvdGVjdGlvbhJ1Ch1yZXRlbnRpb25fcGVyaW9kX2Rpc3BsYXlfbW9k",
+            "ZRgDIAEoDjIyLmF4eG9uc29mdC5ibC5zZXR0aW5ncy5FUmV0ZW50aW9uUGVy",
+            "aW9kRGlzcGxheU1vZGVSGnJldGVudGlvblBlcmlvZERpc3BsYXlNb2RlEkQK",
+            "EHJldGVudGlvbl9wZXJpb2QYBCABKAsyGS5nb29nbGUucHJvdG9idWYuRHVy",
+            "YXRpb25SD3JldGVudGlvblBlcmlvZBJUChFib29rbWFya19jYXRlZ29yeRgF",
+            "IAMoCzInLmF4eG9uc29mdC5ibC5zZXR0aW5ncy5Cb29rbWFya0NhdGVnb3J5",
+            "UhBib29rbWFya0NhdGVnb3J5KpcBChtFUmV0ZW50aW9uUGVyaW9kRGlzcGxh",
+            "eU1vZGUSEAoMSU5ERUZJTklURUxZEAASEQoNTUlOVVRFU19TQ0FMRRABEg8K",
+            "C0hPVVJTX1NDQUxFEAISDgoKREFZU19TQ0FMRRADEg8KC1dFRUtTX1NDQUxF",
+            "EAQSEAoMTU9OVEhTX1NDQUxFEAUSDwoLWUVBUlNfU0NBTEUQBmIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.DurationReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Norvivio.Bl.Settings.ERetentionPeriodDisplayMode), }, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.BookmarkCategory), global::Norvivio.Bl.Settings.BookmarkCategory.Parser, new[]{ "Id", "Name" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.BookmarkCategory), global::Norvivio.Bl.Settings.BookmarkCategory.Parser, new[]{ "Id", "Name", "Etag" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.BookmarkSettings), global::Norvivio.Bl.Settings.BookmarkSettings.Parser, new[]{ "BookmarkMaxDuration", "MandatoryProtection", "RetentionPeriodDisplayMode", "RetentionPeriod", "BookmarkCategory" }, null, null, null, null)
           }));
     }
@@ -68,6 +68,7 @@ namespace Norvivio.Bl.Settings {
     public BookmarkCategory(BookmarkCategory other) : this() {
       id_ = other.id_;
       name_ = other.name_;
+      etag_ = other.etag_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -95,6 +96,16 @@ namespace Norvivio.Bl.Settings {
       }
     }
 
+    /// <summary>Field number for the "etag" field.</summary>
+    public const int EtagFieldNumber = 3;
+    private string etag_ = "";
+    public string Etag {
+      get { return etag_; }
+      set {
+        etag_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as BookmarkCategory);
     }
@@ -108,6 +119,7 @@ namespace Norvivio.Bl.Settings {
       }
       if (Id != other.Id) return false;
       if (Name != other.Name) return false;
+      if (Etag != other.Etag) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -115,6 +127,7 @@ namespace Norvivio.Bl.Settings {
       int hash = 1;
       if (Id.Length != 0) hash ^= Id.GetHashCode();
       if (Name.Length != 0) hash ^= Name.GetHashCode();
+      if (Etag.Length != 0) hash ^= Etag.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -138,6 +151,10 @@ namespace Norvivio.Bl.Settings {
         output.WriteRawTag(18);
         output.WriteString(Name);
       }
+      if (Etag.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(Etag);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -150,6 +167,9 @@ namespace Norvivio.Bl.Settings {
       }
       if (Name.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
+      }
+      if (Etag.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Etag);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -166,6 +186,9 @@ namespace Norvivio.Bl.Settings {
       }
       if (other.Name.Length != 0) {
         Name = other.Name;
+      }
+      if (other.Etag.Length != 0) {
+        Etag = other.Etag;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -187,6 +210,10 @@ namespace Norvivio.Bl.Settings {
           }
           case 18: {
             Name = input.ReadString();
+            break;
+          }
+          case 26: {
+            Etag = input.ReadString();
             break;
           }
         }

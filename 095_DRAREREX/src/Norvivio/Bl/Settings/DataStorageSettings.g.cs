@@ -18,14 +18,536 @@ namespace Norvivio.Bl.Settings {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "Ci9heHhvbnNvZnQvYmwvc2V0dGluZ3MvRGF0YVN0b3JhZ2VTZXR0aW5ncy5w",
-            "cm90bxIVYXh4b25zb2Z0LmJsLnNldHRpbmdzIjgKE0RhdGFTdG9yYWdlU2V0",
-            "dGluZ3MSIQoMc3RvcmFnZV9wYXRoGAEgASgJUgtzdG9yYWdlUGF0aGIGcHJv",
-            "dG8z"));
+            "cm90bxIVYXh4b25zb2Z0LmJsLnNldHRpbmdzGh5nb29nbGUvcHJvdG9idWYv",
+            "ZHVyYXRpb24ucHJvdG8iXQoPTmV0d29ya0xvY2F0aW9uEhIKBHBhdGgYASAB",
+            "KAlSBHBhdGgSGgoIdXNlcm5hbWUYAiABKAlSCHVzZXJuYW1lEhoKCHBhc3N3",
+            "b3JkGAMgASgJUghwYXNzd29yZCKuAQoTVm1kYVN0b3JhZ2VTZXR0aW5ncxJE",
+            "ChByZXRlbnRpb25fcGVyaW9kGAEgASgLMhkuZ29vZ2xlLnByb3RvYnVmLkR1",
+            "cmF0aW9uUg9yZXRlbnRpb25QZXJpb2QSUQoQbmV0d29ya19sb2NhdGlvbhgC",
+            "IAEoCzImLmF4eG9uc29mdC5ibC5zZXR0aW5ncy5OZXR3b3JrTG9jYXRpb25S",
+            "D25ldHdvcmtMb2NhdGlvbiKcAQoSU3lzdGVtTG9nc1NldHRpbmdzEkQKEHJl",
+            "dGVudGlvbl9wZXJpb2QYASABKAsyGS5nb29nbGUucHJvdG9idWYuRHVyYXRp",
+            "b25SD3JldGVudGlvblBlcmlvZBJACg5jbGVhbnVwX3BlcmlvZBgCIAEoCzIZ",
+            "Lmdvb2dsZS5wcm90b2J1Zi5EdXJhdGlvblINY2xlYW51cFBlcmlvZCKJAgoT",
+            "RGF0YVN0b3JhZ2VTZXR0aW5ncxIhCgxzdG9yYWdlX3BhdGgYASABKAlSC3N0",
+            "b3JhZ2VQYXRoEl4KFXZtZGFfc3RvcmFnZV9zZXR0aW5ncxgCIAEoCzIqLmF4",
+            "eG9uc29mdC5ibC5zZXR0aW5ncy5WbWRhU3RvcmFnZVNldHRpbmdzUhN2bWRh",
+            "U3RvcmFnZVNldHRpbmdzElsKFHN5c3RlbV9sb2dzX3NldHRpbmdzGAMgASgL",
+            "MikuYXh4b25zb2Z0LmJsLnNldHRpbmdzLlN5c3RlbUxvZ3NTZXR0aW5nc1IS",
+            "c3lzdGVtTG9nc1NldHRpbmdzEhIKBGV0YWcYBCABKAlSBGV0YWdiBnByb3Rv",
+            "Mw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { },
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.DurationReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.DataStorageSettings), global::Norvivio.Bl.Settings.DataStorageSettings.Parser, new[]{ "StoragePath" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.NetworkLocation), global::Norvivio.Bl.Settings.NetworkLocation.Parser, new[]{ "Path", "Username", "Password" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.VmdaStorageSettings), global::Norvivio.Bl.Settings.VmdaStorageSettings.Parser, new[]{ "RetentionPeriod", "NetworkLocation" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.SystemLogsSettings), global::Norvivio.Bl.Settings.SystemLogsSettings.Parser, new[]{ "RetentionPeriod", "CleanupPeriod" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Settings.DataStorageSettings), global::Norvivio.Bl.Settings.DataStorageSettings.Parser, new[]{ "StoragePath", "VmdaStorageSettings", "SystemLogsSettings", "Etag" }, null, null, null, null)
           }));
+    }
+
+  }
+
+  public sealed partial class NetworkLocation : pb::IMessage<NetworkLocation>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<NetworkLocation> _parser = new pb::MessageParser<NetworkLocation>(() => new NetworkLocation());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<NetworkLocation> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Settings.DataStorageSettingsReflection.Descriptor.MessageTypes[0]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public NetworkLocation() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public NetworkLocation(NetworkLocation other) : this() {
+      path_ = other.path_;
+      username_ = other.username_;
+      password_ = other.password_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public NetworkLocation Clone() {
+      return new NetworkLocation(this);
+    }
+
+    /// <summary>Field number for the "path" field.</summary>
+    public const int PathFieldNumber = 1;
+    private string path_ = "";
+    public string Path {
+      get { return path_; }
+      set {
+        path_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "username" field.</summary>
+    public const int UsernameFieldNumber = 2;
+    private string username_ = "";
+    public string Username {
+      get { return username_; }
+      set {
+        username_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    /// <summary>Field number for the "password" field.</summary>
+    public const int PasswordFieldNumber = 3;
+    private string password_ = "";
+    public string Password {
+      get { return password_; }
+      set {
+        password_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as NetworkLocation);
+    }
+
+    public bool Equals(NetworkLocation other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (Path != other.Path) return false;
+      if (Username != other.Username) return false;
+      if (Password != other.Password) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Path.Length != 0) hash ^= Path.GetHashCode();
+      if (Username.Length != 0) hash ^= Username.GetHashCode();
+      if (Password.Length != 0) hash ^= Password.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Path.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(Path);
+      }
+      if (Username.Length != 0) {
+        output.WriteRawTag(18);
+        output.WriteString(Username);
+      }
+      if (Password.Length != 0) {
+        output.WriteRawTag(26);
+        output.WriteString(Password);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Path.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Path);
+      }
+      if (Username.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Username);
+      }
+      if (Password.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Password);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(NetworkLocation other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Path.Length != 0) {
+        Path = other.Path;
+      }
+      if (other.Username.Length != 0) {
+        Username = other.Username;
+      }
+      if (other.Password.Length != 0) {
+        Password = other.Password;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            Path = input.ReadString();
+            break;
+          }
+          case 18: {
+            Username = input.ReadString();
+            break;
+          }
+          case 26: {
+            Password = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class VmdaStorageSettings : pb::IMessage<VmdaStorageSettings>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<VmdaStorageSettings> _parser = new pb::MessageParser<VmdaStorageSettings>(() => new VmdaStorageSettings());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<VmdaStorageSettings> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Settings.DataStorageSettingsReflection.Descriptor.MessageTypes[1]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public VmdaStorageSettings() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public VmdaStorageSettings(VmdaStorageSettings other) : this() {
+      retentionPeriod_ = other.retentionPeriod_ != null ? other.retentionPeriod_.Clone() : null;
+      networkLocation_ = other.networkLocation_ != null ? other.networkLocation_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public VmdaStorageSettings Clone() {
+      return new VmdaStorageSettings(this);
+    }
+
+    /// <summary>Field number for the "retention_period" field.</summary>
+    public const int RetentionPeriodFieldNumber = 1;
+    private global::Google.Protobuf.WellKnownTypes.Duration retentionPeriod_;
+    public global::Google.Protobuf.WellKnownTypes.Duration RetentionPeriod {
+      get { return retentionPeriod_; }
+      set {
+        retentionPeriod_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "network_location" field.</summary>
+    public const int NetworkLocationFieldNumber = 2;
+    private global::Norvivio.Bl.Settings.NetworkLocation networkLocation_;
+    public global::Norvivio.Bl.Settings.NetworkLocation NetworkLocation {
+      get { return networkLocation_; }
+      set {
+        networkLocation_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as VmdaStorageSettings);
+    }
+
+    public bool Equals(VmdaStorageSettings other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!object.Equals(RetentionPeriod, other.RetentionPeriod)) return false;
+      if (!object.Equals(NetworkLocation, other.NetworkLocation)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (retentionPeriod_ != null) hash ^= RetentionPeriod.GetHashCode();
+      if (networkLocation_ != null) hash ^= NetworkLocation.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (retentionPeriod_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(RetentionPeriod);
+      }
+      if (networkLocation_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(NetworkLocation);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (retentionPeriod_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RetentionPeriod);
+      }
+      if (networkLocation_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(NetworkLocation);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(VmdaStorageSettings other) {
+      if (other == null) {
+        return;
+      }
+      if (other.retentionPeriod_ != null) {
+        if (retentionPeriod_ == null) {
+          RetentionPeriod = new global::Google.Protobuf.WellKnownTypes.Duration();
+        }
+        RetentionPeriod.MergeFrom(other.RetentionPeriod);
+      }
+      if (other.networkLocation_ != null) {
+        if (networkLocation_ == null) {
+          NetworkLocation = new global::Norvivio.Bl.Settings.NetworkLocation();
+        }
+        NetworkLocation.MergeFrom(other.NetworkLocation);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            if (retentionPeriod_ == null) {
+              RetentionPeriod = new global::Google.Protobuf.WellKnownTypes.Duration();
+            }
+            input.ReadMessage(RetentionPeriod);
+            break;
+          }
+          case 18: {
+            if (networkLocation_ == null) {
+              NetworkLocation = new global::Norvivio.Bl.Settings.NetworkLocation();
+            }
+            input.ReadMessage(NetworkLocation);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class SystemLogsSettings : pb::IMessage<SystemLogsSettings>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<SystemLogsSettings> _parser = new pb::MessageParser<SystemLogsSettings>(() => new SystemLogsSettings());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<SystemLogsSettings> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Settings.DataStorageSettingsReflection.Descriptor.MessageTypes[2]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public SystemLogsSettings() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public SystemLogsSettings(SystemLogsSettings other) : this() {
+      retentionPeriod_ = other.retentionPeriod_ != null ? other.retentionPeriod_.Clone() : null;
+      cleanupPeriod_ = other.cleanupPeriod_ != null ? other.cleanupPeriod_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public SystemLogsSettings Clone() {
+      return new SystemLogsSettings(this);
+    }
+
+    /// <summary>Field number for the "retention_period" field.</summary>
+    public const int RetentionPeriodFieldNumber = 1;
+    private global::Google.Protobuf.WellKnownTypes.Duration retentionPeriod_;
+    public global::Google.Protobuf.WellKnownTypes.Duration RetentionPeriod {
+      get { return retentionPeriod_; }
+      set {
+        retentionPeriod_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "cleanup_period" field.</summary>
+    public const int CleanupPeriodFieldNumber = 2;
+    private global::Google.Protobuf.WellKnownTypes.Duration cleanupPeriod_;
+    public global::Google.Protobuf.WellKnownTypes.Duration CleanupPeriod {
+      get { return cleanupPeriod_; }
+      set {
+        cleanupPeriod_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as SystemLogsSettings);
+    }
+
+    public bool Equals(SystemLogsSettings other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!object.Equals(RetentionPeriod, other.RetentionPeriod)) return false;
+      if (!object.Equals(CleanupPeriod, other.CleanupPeriod)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (retentionPeriod_ != null) hash ^= RetentionPeriod.GetHashCode();
+      if (cleanupPeriod_ != null) hash ^= CleanupPeriod.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (retentionPeriod_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(RetentionPeriod);
+      }
+      if (cleanupPeriod_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(CleanupPeriod);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (retentionPeriod_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(RetentionPeriod);
+      }
+      if (cleanupPeriod_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(CleanupPeriod);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(SystemLogsSettings other) {
+      if (other == null) {
+        return;
+      }
+      if (other.retentionPeriod_ != null) {
+        if (retentionPeriod_ == null) {
+          RetentionPeriod = new global::Google.Protobuf.WellKnownTypes.Duration();
+        }
+        RetentionPeriod.MergeFrom(other.RetentionPeriod);
+      }
+      if (other.cleanupPeriod_ != null) {
+        if (cleanupPeriod_ == null) {
+          CleanupPeriod = new global::Google.Protobuf.WellKnownTypes.Duration();
+        }
+        CleanupPeriod.MergeFrom(other.CleanupPeriod);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            if (retentionPeriod_ == null) {
+              RetentionPeriod = new global::Google.Protobuf.WellKnownTypes.Duration();
+            }
+            input.ReadMessage(RetentionPeriod);
+            break;
+          }
+          case 18: {
+            if (cleanupPeriod_ == null) {
+              CleanupPeriod = new global::Google.Protobuf.WellKnownTypes.Duration();
+            }
+            input.ReadMessage(CleanupPeriod);
+            break;
+          }
+        }
+      }
     }
 
   }
@@ -38,7 +560,7 @@ namespace Norvivio.Bl.Settings {
     public static pb::MessageParser<DataStorageSettings> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Settings.DataStorageSettingsReflection.Descriptor.MessageTypes[0]; }
+      get { return global::Norvivio.Bl.Settings.DataStorageSettingsReflection.Descriptor.MessageTypes[3]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -53,6 +575,9 @@ namespace Norvivio.Bl.Settings {
 
     public DataStorageSettings(DataStorageSettings other) : this() {
       storagePath_ = other.storagePath_;
+      vmdaStorageSettings_ = other.vmdaStorageSettings_ != null ? other.vmdaStorageSettings_.Clone() : null;
+      systemLogsSettings_ = other.systemLogsSettings_ != null ? other.systemLogsSettings_.Clone() : null;
+      etag_ = other.etag_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -70,6 +595,36 @@ namespace Norvivio.Bl.Settings {
       }
     }
 
+    /// <summary>Field number for the "vmda_storage_settings" field.</summary>
+    public const int VmdaStorageSettingsFieldNumber = 2;
+    private global::Norvivio.Bl.Settings.VmdaStorageSettings vmdaStorageSettings_;
+    public global::Norvivio.Bl.Settings.VmdaStorageSettings VmdaStorageSettings {
+      get { return vmdaStorageSettings_; }
+      set {
+        vmdaStorageSettings_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "system_logs_settings" field.</summary>
+    public const int SystemLogsSettingsFieldNumber = 3;
+    private global::Norvivio.Bl.Settings.SystemLogsSettings systemLogsSettings_;
+    public global::Norvivio.Bl.Settings.SystemLogsSettings SystemLogsSettings {
+      get { return systemLogsSettings_; }
+      set {
+        systemLogsSettings_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "etag" field.</summary>
+    public const int EtagFieldNumber = 4;
+    private string etag_ = "";
+    public string Etag {
+      get { return etag_; }
+      set {
+        etag_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as DataStorageSettings);
     }
@@ -82,12 +637,18 @@ namespace Norvivio.Bl.Settings {
         return true;
       }
       if (StoragePath != other.StoragePath) return false;
+      if (!object.Equals(VmdaStorageSettings, other.VmdaStorageSettings)) return false;
+      if (!object.Equals(SystemLogsSettings, other.SystemLogsSettings)) return false;
+      if (Etag != other.Etag) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       if (StoragePath.Length != 0) hash ^= StoragePath.GetHashCode();
+      if (vmdaStorageSettings_ != null) hash ^= VmdaStorageSettings.GetHashCode();
+      if (systemLogsSettings_ != null) hash ^= SystemLogsSettings.GetHashCode();
+      if (Etag.Length != 0) hash ^= Etag.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -107,6 +668,18 @@ namespace Norvivio.Bl.Settings {
         output.WriteRawTag(10);
         output.WriteString(StoragePath);
       }
+      if (vmdaStorageSettings_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(VmdaStorageSettings);
+      }
+      if (systemLogsSettings_ != null) {
+        output.WriteRawTag(26);
+        output.WriteMessage(SystemLogsSettings);
+      }
+      if (Etag.Length != 0) {
+        output.WriteRawTag(34);
+        output.WriteString(Etag);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -116,6 +689,15 @@ namespace Norvivio.Bl.Settings {
       int size = 0;
       if (StoragePath.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(StoragePath);
+      }
+      if (vmdaStorageSettings_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(VmdaStorageSettings);
+      }
+      if (systemLogsSettings_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(SystemLogsSettings);
+      }
+      if (Etag.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Etag);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -129,6 +711,21 @@ namespace Norvivio.Bl.Settings {
       }
       if (other.StoragePath.Length != 0) {
         StoragePath = other.StoragePath;
+      }
+      if (other.vmdaStorageSettings_ != null) {
+        if (vmdaStorageSettings_ == null) {
+          VmdaStorageSettings = new global::Norvivio.Bl.Settings.VmdaStorageSettings();
+        }
+        VmdaStorageSettings.MergeFrom(other.VmdaStorageSettings);
+      }
+      if (other.systemLogsSettings_ != null) {
+        if (systemLogsSettings_ == null) {
+          SystemLogsSettings = new global::Norvivio.Bl.Settings.SystemLogsSettings();
+        }
+        SystemLogsSettings.MergeFrom(other.SystemLogsSettings);
+      }
+      if (other.Etag.Length != 0) {
+        Etag = other.Etag;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -146,6 +743,24 @@ namespace Norvivio.Bl.Settings {
             break;
           case 10: {
             StoragePath = input.ReadString();
+            break;
+          }
+          case 18: {
+            if (vmdaStorageSettings_ == null) {
+              VmdaStorageSettings = new global::Norvivio.Bl.Settings.VmdaStorageSettings();
+            }
+            input.ReadMessage(VmdaStorageSettings);
+            break;
+          }
+          case 26: {
+            if (systemLogsSettings_ == null) {
+              SystemLogsSettings = new global::Norvivio.Bl.Settings.SystemLogsSettings();
+            }
+            input.ReadMessage(SystemLogsSettings);
+            break;
+          }
+          case 34: {
+            Etag = input.ReadString();
             break;
           }
         }

@@ -13,6 +13,7 @@ namespace Norvivio.Bl.Settings {
     [pbr::OriginalName("WEEKS_SCALE")] WeeksScale = 4,
     [pbr::OriginalName("MONTHS_SCALE")] MonthsScale = 5,
     [pbr::OriginalName("YEARS_SCALE")] YearsScale = 6,
+    [pbr::OriginalName("INDEFINITELY", PreferredAlias = false)] Unlimited = 0,
   }
 
 }

@@ -18,11 +18,12 @@ namespace Norvivio.Bl.Settings {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CihheHhvbnNvZnQvYmwvc2V0dGluZ3MvR0RQUlNldHRpbmdzLnByb3RvEhVh",
-            "eHhvbnNvZnQuYmwuc2V0dGluZ3MivwEKDEdEUFJTZXR0aW5ncxJgChFwcml2",
+            "eHhvbnNvZnQuYmwuc2V0dGluZ3Mi2wEKDEdEUFJTZXR0aW5ncxJgChFwcml2",
             "YWN5X21hc2tfdHlwZRgBIAEoDjI0LmF4eG9uc29mdC5ibC5zZXR0aW5ncy5H",
             "RFBSU2V0dGluZ3MuRVByaXZhY3lNYXNrVHlwZVIPcHJpdmFjeU1hc2tUeXBl",
-            "Ik0KEEVQcml2YWN5TWFza1R5cGUSCwoHVU5LTk9XThAAEgoKBkxFR0FDWRAB",
-            "EggKBEJMVVIQAhIWChJJTk5FUl9QQVRURVJOX01BU0sQA2IGcHJvdG8z"));
+            "ImkKEEVQcml2YWN5TWFza1R5cGUSCwoHVU5LTk9XThAAEgoKBkxFR0FDWRAB",
+            "EggKBEJMVVIQAhIWChJJTk5FUl9QQVRURVJOX01BU0sQAxINCglSRUNUQU5H",
+            "TEUQBBILCgdPVkVSTEFZEAViBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -160,6 +161,8 @@ namespace Norvivio.Bl.Settings {
         [pbr::OriginalName("LEGACY")] Legacy = 1,
         [pbr::OriginalName("BLUR")] Blur = 2,
         [pbr::OriginalName("INNER_PATTERN_MASK")] InnerPatternMask = 3,
+        [pbr::OriginalName("RECTANGLE")] Rectangle = 4,
+        [pbr::OriginalName("OVERLAY")] Overlay = 5,
       }
 
     }

@@ -13,6 +13,8 @@ namespace Norvivio.Bl.State {
     /// The name 017's relay gives the priority of a state the client (the user at it) sets.
     /// </summary>
     [pbr::OriginalName("PRIORITY_USER", PreferredAlias = false)] Client = 2,
+    // older contract's name, for its callers (017 TelemetryImpl.cs, MediaSourceSpeaker.cs)
+    [pbr::OriginalName("PRIORITY_NORMAL")] Normal = 3,
   }
 
 }

@@ -9,6 +9,8 @@ namespace Norvivio.Bl.State {
     [pbr::OriginalName("STATE_DIRECTIVE_NEUTRAL")] StateDirectiveNeutral = 0,
     [pbr::OriginalName("STATE_DIRECTIVE_OFF")] StateDirectiveOff = 1,
     [pbr::OriginalName("STATE_DIRECTIVE_ON")] StateDirectiveOn = 2,
+    [pbr::OriginalName("STATE_DIRECTIVE_OFF", PreferredAlias = false)] TurnOff = 1,
+    [pbr::OriginalName("STATE_DIRECTIVE_ON", PreferredAlias = false)] TurnOn = 2,
   }
 
 }

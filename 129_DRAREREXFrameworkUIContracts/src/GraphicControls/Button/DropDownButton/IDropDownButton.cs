@@ -32,6 +32,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DropDownButton
         /// Down right corner.
         /// </summary>
         DownRightCorner,
+
+        // older contract's names, for their callers (133 DropDownButton)
+        DownRight = DownRightCorner,
+        UpLeft = UpLeftCorner,
+        DownLeft = DownLeftCorner,
     }
 
 	/// <summary>

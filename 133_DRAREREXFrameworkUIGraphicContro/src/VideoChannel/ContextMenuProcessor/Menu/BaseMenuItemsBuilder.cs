@@ -246,7 +246,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.ContextMenuProcesso
             item.ToolTipInfo.Title = title;
             if (title != text)
 			{
-				item.ToolTipInfo.Text = ToolTipManager.GetLimitedTooltipText(text);
+				item.ToolTipInfo.Text = ToolTipManager.GetLimitedTooltipText(new[] { text });
             }
             return item;
         }

@@ -17,6 +17,16 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
 
         CommonExportSettings,
 
-        BookmarkSettings
+        BookmarkSettings,
+
+        // the short names the configuration manager and the settings tabs use for the same groups
+        Journal = JournalSettings,
+
+        CommonExport = CommonExportSettings,
+
+        Bookmark = BookmarkSettings,
+
+        // the video channel's name (133 VideoChannel)
+        UI = UIOptions
     }
 }

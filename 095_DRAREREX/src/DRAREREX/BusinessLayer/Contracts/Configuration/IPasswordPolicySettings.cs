@@ -46,5 +46,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         DateTime CalcPasswordExpirationTime(DateTime current);
 
         PasswordPolicy ToPasswordPolicy();
+
+        bool AllowRememberMeFeature { get; }
     }
 }

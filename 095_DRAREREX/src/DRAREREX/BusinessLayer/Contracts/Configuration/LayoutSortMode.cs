@@ -18,6 +18,16 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// <summary>
         /// Sorting by names, with the groups of a level (names split at '\') before its layouts.
         /// </summary>
-        ByNameWithHierarchy
+        ByNameWithHierarchy,
+
+        // the regular sorting (by position) under the older contract's name, for its callers (028 UIOptions)
+        ByViewPosition = Custom,
+
+        // older contract's names, for their callers (133 ObjectTreeView, 123 LayoutSelectorController)
+        ByUser = Custom,
+        Alphabetical = ByName,
+
+        // older contract's name, for its callers (133 LayoutSelectorButtonPresenter)
+        Selected = 3
     }
 }

@@ -18,6 +18,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// <summary>
         /// Objects thumbnails are shown only for the cameras that are not used in any layouts.
         /// </summary>
-        NotInLayout
+        NotInLayout,
+
+        // older contract's name, for its callers (028 UIOptions)
+        MapImage = 3
     }
 }

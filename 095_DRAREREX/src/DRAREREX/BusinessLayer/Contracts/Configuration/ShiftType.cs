@@ -11,6 +11,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// <summary>
         /// Day/night shift
         /// </summary>
-        DayNight
+        DayNight,
+
+        // older contract's name, for its callers (028 UIOptions)
+        Rotation = 1
     }
 }

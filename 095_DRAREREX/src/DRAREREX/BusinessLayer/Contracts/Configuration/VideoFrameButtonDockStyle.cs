@@ -22,5 +22,14 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// of the entire screen surface.
         /// </summary>
         Outside,
+
+        // older contract's name, for its callers (028 UIOptions): no buttons
+        None = 3,
+
+        // older contract's name, for its callers (133 SearchResultView): buttons above the frame
+        Top = 4,
+
+        // older contract's name, for its callers (133 TimePickerController)
+        ExportArchive = 5,
     }
 }

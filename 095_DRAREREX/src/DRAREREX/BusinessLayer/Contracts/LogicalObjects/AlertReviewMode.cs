@@ -18,5 +18,13 @@ public enum AlertReviewMode
   /// <summary>
   /// This alert can be reviewed on layout
   /// </summary>
-  OnLayout
+  OnLayout,
+
+  // Names the alert manager and the alarm board use: a review begun on the board, or in the client (on its layout).
+  AlertReviewBoard = OnBoard,
+  BOARD = OnBoard,
+  AlertReviewClient = OnLayout,
+
+  // older contract's name, for its callers (038 AlertWorkflowProcessor.cs): a review in the alert's own window
+  Window
 }

@@ -90,5 +90,20 @@ public enum AvailableTelemetryMode
   IrisContinuous = ContinuousIrisLever,
   IrisDiscrete = DiscreteIrisLever,
   ZoomContinuous = ContinuousZoomLever,
-  ZoomDiscrete = DiscreteZoomLever
+  ZoomDiscrete = DiscreteZoomLever,
+
+  // The telemetry service's names (131 Telemetry/TelemetryService): a relative mode is the discrete step the
+  // controller sends as DiscreteMove (RelMode).
+  RelativeMoveMode = DiscreteJoystick,
+  RelativeFocusMode = DiscreteFocusLever,
+  RelativeIrisMode = DiscreteIrisLever,
+  RelativeZoomMode = DiscreteZoomLever,
+  AutoFocusMode = AutoFocus,
+  PresetMode = Presets,
+  SwitchableMode = DiscreteOverContinous,
+  // older contract's names, for its callers (131 Telemetry/TelemetryService)
+  AbsoluteMoveMode = 4096,
+  AbsoluteFocusMode = 8192,
+  AbsoluteIrisMode = 16384,
+  AbsoluteZoomMode = 32768
 }

@@ -18,5 +18,11 @@ public enum CameraStreamResolution
   Med,
   // The camera's main and sub streams under the names the video models use.
   Main = High,
-  Sub = Low
+  Sub = Low,
+  // older contract's names, for their callers (133 ResolutionSelectionPanel); OTHER is the manually chosen stream
+  AUTO = Auto,
+  HIGH = High,
+  LOW = Low,
+  OTHER = Manual,
+  Custom = Manual
 }

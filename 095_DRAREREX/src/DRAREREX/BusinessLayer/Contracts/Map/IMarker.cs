@@ -41,6 +41,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
         /// Domain of that component.
         /// </summary>
         string Domain { get; set; }
+
+        new EditingStatus EditingStatus { get; set; }
         #endregion
 
         #region == Events ==

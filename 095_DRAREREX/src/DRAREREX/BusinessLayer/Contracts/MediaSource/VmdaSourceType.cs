@@ -21,6 +21,11 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         /// <summary>
         /// The name the time compressor gives the source whose object tracks are recorded (the VMDA source).
         /// </summary>
-        Recorder = Vmda
+        Recorder = Vmda,
+
+        // The video channel's names for the track sources (133 VideoChannel).
+        VmdaTrack = Vmda,
+        // older contract's name, for its callers (133 VideoChannel)
+        CommonVmdaTrack = 4
     }
 }

@@ -19,6 +19,11 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents
         Task<IEnumerable<ISystemEvent>> RequestEventsAsync(IRootContainer root, DateTime begin, DateTime end, SearchFilterArray filters, CancellationToken token);
 
         /// <summary>
+        /// Alerts of one domain raised between begin and end that match any of the filters.
+        /// </summary>
+        Task<IEnumerable<IAlertSystemEvent>> RequestAlertEventsAsync(IRootContainer root, DateTime begin, DateTime end, SearchFilterArray filters, CancellationToken token);
+
+        /// <summary>
         /// Detector events of the request's camera and range, matching its query; the range is searched in
         /// parts of rangeSeparator length. Likewise for each kind of request below.
         /// </summary>

@@ -17,6 +17,16 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
         /// The view that display all perimeter of panomorph camera.
         /// </summary>
         [LocalizableDisplayName("Panomorph_ViewType_Perimeter")]
-        Perimeter = 2
+        Perimeter = 2,
+
+        // older contract's name, for its callers (133 ZoomController)
+        Hemisphere = 3,
+
+        // The video channel's name for the perimeter view (133 panomorph menu)
+        Panorama = Perimeter,
+
+        // older contract's names, for their callers (133 VideoChannel, panomorph menu)
+        Multiview = 4,
+        SplitScreen = 5
     }
 }

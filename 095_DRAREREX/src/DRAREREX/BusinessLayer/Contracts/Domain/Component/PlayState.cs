@@ -10,5 +10,7 @@ public enum PlayState
   /// </summary>
   WithoutVideoData,
   WithVideoData,
-  None
+  None,
+  // older contract's name for no play, for its callers (017 MicrophoneImpl.cs)
+  Stopped = None
 }

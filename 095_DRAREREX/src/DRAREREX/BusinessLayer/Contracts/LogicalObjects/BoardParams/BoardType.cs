@@ -50,6 +50,14 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         Message = MessageBoard,
         Counter = CounterBoard,
         Web = WebBoard,
-        Equipment = EquipmentBoard
+        Equipment = EquipmentBoard,
+        // older contract's names, for their callers (133 PanelThumbnailFactory)
+        MqAlarmBoard = AlarmBoard,
+        MqEventBoard = EventBoard,
+        MqStatusBoard = StatusBoard,
+        MqMessageBoard = MessageBoard,
+        MqCounterBoard = CounterBoard,
+        MqWebBoard = WebBoard,
+        MqEquipmentBoard = EquipmentBoard
     }
 }
