@@ -21,7 +21,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// </summary>
         public async Task<KeyValuePair<BindingData, ProxyConfig>> GetBindingConfigurationAsync()
         {
-            var cloudResponse = await _root.Grpc.ExecuteAsync(client => client.GetBindingConfigurationAsync(new GetBindingConfigurationRequest
+            var cloudResponse = await _root.Grpc.ExecuteAsync((CloudService.CloudServiceClient client) => client.GetBindingConfigurationAsync(new GetBindingConfigurationRequest
             {
                 View = GetBindingConfigurationRequest.Types.EViewMode.Full
             })).ConfigureAwait(false);
@@ -33,7 +33,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         public async Task ChangeProxyConfigurationAsync(ProxyConfig proxyConfig, string cloudUrl)
         {
-            await _root.Grpc.ExecuteAsync(client =>
+            await _root.Grpc.ExecuteAsync((CloudService.CloudServiceClient client) =>
                 client.ChangeBindingConfigurationAsync(new ChangeBindingConfigurationRequest
                 {
                     ProxyConfig = proxyConfig,
@@ -47,13 +47,13 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// </summary>
         public async Task<EDomainOperationResult> BindServerAsync(string token)
         {
-            var bindResponse = await _root.Grpc.ExecuteAsync(client => client.BindAsync(new BindRequest {Token = token})).ConfigureAwait(false);
+            var bindResponse = await _root.Grpc.ExecuteAsync((CloudService.CloudServiceClient client) => client.BindAsync(new BindRequest {Token = token})).ConfigureAwait(false);
             return bindResponse.Result;
         }
 
         public async Task UnBindServerAsync()
         {
-            await _root.Grpc.ExecuteAsync(client => client.UnbindAsync(new UnbindRequest())).ConfigureAwait(false);
+            await _root.Grpc.ExecuteAsync((CloudService.CloudServiceClient client) => client.UnbindAsync(new UnbindRequest())).ConfigureAwait(false);
         }
     }
 }

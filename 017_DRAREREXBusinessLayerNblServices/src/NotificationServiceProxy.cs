@@ -349,10 +349,26 @@ namespace DRAREREX.BusinessLayer.NblServices
         }
 
         /// <summary>
+        /// Each channel drops its filters on the subjects; the changed filter count renews the subscription.
+        /// </summary>
+        public Task Filter(IEnumerable<string> subjects)
+        {
+            var gone = subjects.ToList();
+            foreach (var channel in _eventChannels.Values.OfType<ISubjectsChannel>())
+                channel.RemoveSubjects(gone);
+            return Task.CompletedTask;
+        }
+
+        private interface ISubjectsChannel
+        {
+            void RemoveSubjects(ICollection<string> subjects);
+        }
+
+        /// <summary>
         /// Fans decoded events out to subscribers and tracks, with reference counts, the server
         /// filters that those subscribers need.
         /// </summary>
-        private class EventChannel<T> : IEventChannel<T>
+        private class EventChannel<T> : IEventChannel<T>, ISubjectsChannel
             where T : IMessage, new()
         {
             private class EventProxy
@@ -511,6 +527,16 @@ namespace DRAREREX.BusinessLayer.NblServices
             public void Dispose()
             {
                 _cleanup.Dispose();
+            }
+
+            public void RemoveSubjects(ICollection<string> subjects)
+            {
+                lock (_lock)
+                {
+                    foreach (var filter in _filters.Keys.Where(filter => subjects.Contains(filter.Subject)).ToList())
+                        _filters.Remove(filter);
+                }
+                _filerCountChanged.OnNext(_filters.Count);
             }
         }
 

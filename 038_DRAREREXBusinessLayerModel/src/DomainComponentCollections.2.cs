@@ -163,6 +163,15 @@ namespace DRAREREX.BusinessLayer.Model
 
             watchNodesVersion();
 
+            // The server's change events of the domain's nodes and components, and the nodes it has now.
+            subscribeToHostStatusChange();
+            subscribeToCameraChanged();
+            subscribeToComponentChanged();
+            subscribeToDetectorChanged();
+            subscribeToAcfaDeviceChanged();
+            subscribeToCommonDeviceChanged();
+            _cleanup.Add(Observable.FromAsync(ListNodesAsync).Subscribe(_ => { }, ex => Log.Error(ex, "Nodes list failed.")));
+
             // The handler is removed on dispose so the root does not keep this instance alive.
             _root.DomainDisplayNameChanged += OnDomainDisplayNameChanged;
             _cleanup.Add(Disposable.Create(() =>

@@ -95,6 +95,7 @@ namespace DRAREREX.BusinessLayer.Model
             InstallationPackageService = add(new InstallationPackageProviderProxy(this));
             DomainManager = add(new DomainManagerProxy(this));
             SystemConfigurationStorage = add(new SystemConfigurationStorage(this));
+            DomainComponentCollections = add(new DomainComponentCollections(this));
         }
 
         protected override void ResetServices()

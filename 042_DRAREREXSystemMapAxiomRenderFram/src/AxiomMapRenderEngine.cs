@@ -15,6 +15,7 @@ using DRAREREX.Framework.UI.Component;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
 	///<summary>
 	/// Графическая машина отображения плана.
 	///</summary>

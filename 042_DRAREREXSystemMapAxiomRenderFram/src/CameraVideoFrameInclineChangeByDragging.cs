@@ -9,6 +9,7 @@ using DRAREREX.System.Map.Contracts.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
 	internal class CameraVideoFrameInclineChangeByDragging : InPlaneDragBehavior
     {
         private bool _useSphere;

@@ -1,5 +1,6 @@
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
     #region Using
 
     using global::System.Linq;

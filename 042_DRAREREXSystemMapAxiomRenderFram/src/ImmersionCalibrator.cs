@@ -17,6 +17,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework {
+    using Utility = Axiom.Math.Utility;
     /// <summary>
     /// Finds a camera pose that maps matched video points onto map points, searching pixels near
     /// the mouse for the pose with the lowest deviation. Results are cached per pixel in

@@ -7,10 +7,12 @@ using System.Runtime.InteropServices;
 using Axiom.Core;
 using Axiom.Math;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.Logging;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
     public enum CameraCalibrationStatus
     {
         NoError = 0,

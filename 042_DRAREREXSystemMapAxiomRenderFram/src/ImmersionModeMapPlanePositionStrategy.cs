@@ -7,6 +7,7 @@ using DRAREREX.System.Map.Contracts.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
     /// <summary>
     /// Стратегия управления расположением плоскости симуляции сцены со скоростной панелью в режиме "высокой"
     /// иммерсии.

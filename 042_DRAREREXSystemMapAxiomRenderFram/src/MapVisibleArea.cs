@@ -8,6 +8,7 @@ using System.Linq;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
     #region MapVisibleArea
 
     /// <summary>

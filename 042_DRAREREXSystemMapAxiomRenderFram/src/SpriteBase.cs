@@ -15,6 +15,7 @@ using Axiom.Math;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
+    using Utility = Axiom.Math.Utility;
 	/// <summary>
 	/// The base abstract class for representing a two-dimensional object in a 3D space.
 	/// </summary>

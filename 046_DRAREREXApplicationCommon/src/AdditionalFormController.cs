@@ -1,4 +1,3 @@
-using DRAREREX.Application.Common.LoadingHandlers;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Controllers;

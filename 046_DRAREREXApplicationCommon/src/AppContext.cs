@@ -1,9 +1,12 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using DRAREREX.Application.Common.Controllers;
 using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.UI.Component;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -28,10 +31,26 @@ namespace DRAREREX.Application.Common
 			_configurationStorage = configurationStorage;
 			ServiceLocator.RegisterInstance(configurationStorage);
 			ServiceLocator.RegisterInstance<IConfigurationStorage>(configurationStorage);
+			RenameCurrentThread();
+			AppRunInitializer.InitializeLocalization(configurationStorage);
+			var themeManager = AppRunInitializer.InitThemeManager(configurationStorage);
+			AppRunInitializer.InitResourceManager(themeManager);
+			ServiceLocator.RegisterInstance<IWinFormControlAppearanceSetter>(new WinFormControlAppearanceSetter(themeManager, "{748B38EA-C896-4101-98BF-2137D99CE36C}"));
 
 			_connectionController = new ConnectionController(TryToSearchConnectionFormOverrideBackground(configurationStorage), configurationStorage, appFormFactory);
 			_connectionController.Connected += connectionController_Connected;
 			_connectionController.CloseRequested += (sender, e) => ExitThread();
+		}
+
+		/// <summary>
+		/// Names the user interface thread in the log, once.
+		/// </summary>
+		public static void RenameCurrentThread()
+		{
+			if (Thread.CurrentThread.Name == null)
+			{
+				Thread.CurrentThread.Name = "UI";
+			}
 		}
 
 		public void OpenConnectionWindow()

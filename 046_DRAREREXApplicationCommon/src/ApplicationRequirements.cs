@@ -657,6 +657,7 @@ namespace DRAREREX.Application.Common
             var lockPath = Path.Combine(ConfigurationStorage.GetAppDataFolderPath(), getLinuxInstanceLockFileName(instanceName));
             try
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(lockPath));
                 var lockFile = new FileStream(lockPath, FileMode.OpenOrCreate,
                     FileAccess.ReadWrite, FileShare.ReadWrite);
 

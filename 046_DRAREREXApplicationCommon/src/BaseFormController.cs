@@ -27,7 +27,6 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.SystemMonitor;
-using DRAREREX.Framework.Utility.Threads;
 using DRAREREX.Framework.Contracts;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Video.Contracts;

@@ -43,7 +43,9 @@ namespace DRAREREX.Application.Common
 
         #region Methods
 
-        public Task ExecuteAsync(CancellationToken token = default)
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
+
+        public void Execute()
         {
             List<string> licenseErrors = new List<string>();
 
@@ -53,7 +55,6 @@ namespace DRAREREX.Application.Common
             // The marshal is asynchronous, so Execute may return before handlers run. Executed
             // receives the list even when it is empty.
             syncInvoke.AsyncMarshalToUIThreadIfRequired(onExecuted, licenseErrors);
-            return Task.CompletedTask;
         }
 
         private void onExecuted(List<string> licenseErrors)

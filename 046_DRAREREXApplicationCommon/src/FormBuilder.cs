@@ -18,18 +18,6 @@ using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Controllers;
 using DRAREREX.System.Video.Factories;
 using DRAREREX.System.Video.Factories.Contracts;
-using DRAREREX.Framework.UI.Contracts.Animations;
-using DRAREREX.Framework.UI.GraphicControls.Admin;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Admin;
-using DRAREREX.BusinessLayer.Contracts.Configuration.Options;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Edge;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.GroupPanel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.LayoutPanel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.ListTree;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Navigation;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.PreferencesForm;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Trackers;
-using DRAREREX.Framework.UI.GraphicControls.Edge;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.Common

@@ -49,5 +49,14 @@ namespace DRAREREX.Framework.BaseUtils
         /// The earliest time an archive query covers: the start of the server's timestamps.
         /// </summary>
         public static readonly DateTime ARCHIVE_BEGIN_LIMITER = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        // The margin a selected video frame keeps around it in idle mode (133 VideoChannel).
+        public static readonly System.Windows.Forms.Padding SELECTED_VIDEO_FRAME_OFFSET = new System.Windows.Forms.Padding(2);
+
+        // The viewport a video is drawn in before its cell's size is known (003 PanomorphVideoRenderer, 133 heat map).
+        public static readonly System.Drawing.Size DEFAULT_VIEW_PORT_SIZE = new System.Drawing.Size(640, 480);
+
+        // The smallest viewport a panomorph (fish-eye) channel asks for (119 LayoutMonitorController, 133 BaseDewarpController).
+        public static readonly System.Drawing.Size PanomorphViewportMinSize = DEFAULT_VIEW_PORT_SIZE;
     }
 }

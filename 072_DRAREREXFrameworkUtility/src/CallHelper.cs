@@ -190,6 +190,24 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
+        /// Runs the function on the user interface thread; the task gives its result or its exception.
+        /// </summary>
+        public static Task<T> AsyncMarshalToUiIfRequired<T>(Func<T> func)
+        {
+            if (!InvokeRequired)
+            {
+                return Task.FromResult(func());
+            }
+            var completion = new TaskCompletionSource<T>();
+            UiSynchronizationContext.Post(_ =>
+            {
+                try { completion.SetResult(func()); }
+                catch (Exception e) { completion.SetException(e); }
+            }, null);
+            return completion.Task;
+        }
+
+        /// <summary>
         /// Runs the action on the user interface thread and waits for it.
         /// </summary>
         public static void SyncMarshalToUiIfRequired(Action action)

@@ -61,5 +61,7 @@ namespace DRAREREX.Framework.UI.Utility
         Color ParseColor(string value);
 
         void Save();
+
+        int AlertPreviewSize { get; }
     }
 }

@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.Utility
     /// <summary>
     /// Comparisons of floating point values to a number of decimal digits, and small numeric helpers.
     /// </summary>
-    public static class MathHelper
+    public static partial class MathHelper
     {
         /// <summary>
         /// Decimal digits compared when the caller gives none.

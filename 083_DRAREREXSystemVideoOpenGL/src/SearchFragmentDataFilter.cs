@@ -11,6 +11,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
 using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
+using EventFilter = DRAREREX.BusinessLayer.Contracts.EventFilter;
 
 namespace DRAREREX.System.Video.OpenGL
 {
@@ -73,10 +74,10 @@ namespace DRAREREX.System.Video.OpenGL
         {
             Guard.ArgumentNotNull(alertEventData, nameof(alertEventData));
 
-            // Trigger start/stop segments and entries without a flag are never shown here; the
+            // Archive record segments and entries without a flag are never shown here; the
             // assert only logs if such a segment unexpectedly carries flag data.
-            if (alertEventData.SegmentType == Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType.TriggerStart ||
-                alertEventData.SegmentType == Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType.TriggerStop ||
+            if (alertEventData.SegmentType == Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType.WithArchiveRecord ||
+                alertEventData.SegmentType == Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType.WithoutArchiveRecord ||
                 alertEventData.AlertFlag == null)
             {
                 Guard.LogAndAssert(alertEventData.AlertFlag == null, "Archive record fragment shouldn't contain flag data.");

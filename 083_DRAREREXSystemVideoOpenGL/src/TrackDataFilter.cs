@@ -61,8 +61,8 @@ namespace DRAREREX.System.Video.OpenGL
 
             Guard.ArgumentNotNull(alertEventData, nameof(alertEventData));
 
-            if (alertEventData.SegmentType == SegmentType.TriggerStart ||
-                alertEventData.SegmentType == SegmentType.TriggerStop ||
+            if (alertEventData.SegmentType == SegmentType.WithArchiveRecord ||
+                alertEventData.SegmentType == SegmentType.WithoutArchiveRecord ||
                 alertEventData.AlertFlag == null)
             {
                 Guard.LogAndAssert(alertEventData.AlertFlag == null, "Archive record fragment shouldn't contain flag data.");
@@ -89,24 +89,28 @@ namespace DRAREREX.System.Video.OpenGL
             var applicable = true;
             switch (segmentType)
             {
-                case SegmentType.ArchiveFragmentStart:
-                    applicable = filter.IsSet(EventFilter.ArchiveFragmentStart);
+                case SegmentType.CreatedByOperator:
+                    applicable = filter.IsSet(EventFilter.InitiatedByOperator);
                     break;
-                case SegmentType.ArchiveFragmentEnd:
-                    applicable = filter.IsSet(EventFilter.ArchiveFragmentEnd);
+                case SegmentType.CreatedByVideoDetector:
+                case SegmentType.CreatedByExtendedSearch:
+                    applicable = filter.IsSet(EventFilter.InitiatedByVideoDetector);
                     break;
-                case SegmentType.DetectorEventTriggeringStart:
-                    applicable = filter.IsSet(EventFilter.TriggerStart);
+                case SegmentType.CreatedByAudioDetector:
+                    applicable = filter.IsSet(EventFilter.InitiatedByAudioDetector);
                     break;
-                case SegmentType.DetectorEventTriggeringEnd:
-                    applicable = filter.IsSet(EventFilter.TriggerStop);
+                case SegmentType.CreatedBySensor:
+                    applicable = filter.IsSet(EventFilter.InitiatedBySensor);
                     break;
-                // Normal archive and position segments are never shown as events.
-                case SegmentType.NormalArchive:
-                case SegmentType.ArchivePosition:
+                case SegmentType.Bookmark:
+                case SegmentType.BookmarkWithProtection:
+                    applicable = filter.IsSet(EventFilter.Bookmark);
+                    break;
+                // Normal archive segments are never shown as events.
+                case SegmentType.WithArchiveRecord:
                     applicable = false;
                     break;
-                case SegmentType.ArchiveNoVideo:
+                case SegmentType.WithoutArchiveRecord:
                     applicable = true;
                     break;
                 default:
@@ -125,34 +129,40 @@ namespace DRAREREX.System.Video.OpenGL
             var applicable = true;
             switch (alertEventData.AlertFlag.Type)
             {
-                // Trigger flags are always hidden whatever the filter says.
-                case FlagType.ManualTriggerEvent:
-                case FlagType.AutoTriggerEvent:
-                    applicable = false;
+                case FlagType.Alarm:
+                    applicable = filter.IsSet(EventFilter.AlarmFlag);
                     break;
-                case FlagType.Normal:
-                    applicable = filter.IsSet(EventFilter.Alert);
+                case FlagType.Warning:
+                    applicable = filter.IsSet(EventFilter.WarningFlag);
                     break;
-                case FlagType.Stop:
-                    applicable = filter.IsSet(EventFilter.Stop);
+                case FlagType.False:
+                    applicable = filter.IsSet(EventFilter.FalseFlag);
                     break;
-                case FlagType.Start:
-                    applicable = filter.IsSet(EventFilter.Start);
+                case FlagType.Unclassified:
+                    applicable = filter.IsSet(EventFilter.UnclassifiedFlag);
                     break;
-                case FlagType.Info:
-                    applicable = filter.IsSet(EventFilter.Info);
+                case FlagType.Title:
+                    applicable = filter.IsSet(EventFilter.Title);
                     break;
-                case FlagType.GeneralEventReceived:
-                // Aggregate, exit and stay flags have no filter bit and are always shown.
-                case FlagType.UserEventReceived:
-                case FlagType.AggregateHuman:
-                case FlagType.AggregateBicycle:
-                case FlagType.AggregateMotorcycle:
-                case FlagType.AggregateCar:
-                case FlagType.AggregateBus:
-                case FlagType.AggregateTruck:
-                case FlagType.Exit:
-                case FlagType.LongStay:
+                case FlagType.LPR:
+                    applicable = filter.IsSet(EventFilter.LPR);
+                    break;
+                case FlagType.Face:
+                    applicable = filter.IsSet(EventFilter.Face);
+                    break;
+                case FlagType.Bookmark:
+                case FlagType.BookmarkWithProtection:
+                    applicable = filter.IsSet(EventFilter.Bookmark);
+                    break;
+                // The other detector flags have no filter bit and are always shown.
+                case FlagType.MqEvent:
+                case FlagType.TimeSlice:
+                case FlagType.Vehicle:
+                case FlagType.Temperature:
+                case FlagType.Barcode:
+                case FlagType.PAR:
+                case FlagType.Tampering:
+                case FlagType.Blip:
                     applicable = true;
                     break;
                 default:
@@ -175,7 +185,7 @@ namespace DRAREREX.System.Video.OpenGL
                 return true;
 
             var area = alertEventData.Bookmark?.GetAreaType(alertEventData.Camera);
-            return area != Bookmark.AreaType.None;
+            return area != EAreaType.None;
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;

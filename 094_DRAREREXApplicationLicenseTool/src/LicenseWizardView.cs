@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Application.LicenseTool.Properties;
 using DRAREREX.Framework.Utility;
 using IPage = DRAREREX.Framework.UI.Utility.Wizard.Contracts.IPage;
+using IWizardView = DRAREREX.Framework.UI.Utility.Wizard.Contracts.IWizardView;
 using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.BaseUtils;
 
@@ -66,8 +67,19 @@ namespace DRAREREX.Framework.UI.WinFormControls.LicenseTool
         /// FinalPageClosing event.
         /// </summary>
         public event EventHandler FinalPageClosing;
+
+        event DataEventHandler<bool> IWizardView.ProcessAborted { add { } remove { } }
         
         #endregion
+
+        /// <summary>
+        /// Hides the navigation buttons while a long operation runs on the page, and shows them again.
+        /// </summary>
+        public void ShowButtons(bool show)
+        {
+            _nextButton.Visible = show;
+            _backButton.Visible = show && _currentPage.IsPreviousPageAvailable;
+        }
 
         /// <summary>
         /// Current page field.

@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.UI.WinFormControls.LicenseTool;
 using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+using IWizardView = DRAREREX.Framework.UI.Utility.Wizard.Contracts.IWizardView;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Application.LicenseTool.Contracts;

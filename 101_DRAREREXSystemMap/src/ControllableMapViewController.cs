@@ -1,11 +1,11 @@
 namespace DRAREREX.System.Map
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Linq;
-    using System.Windows.Forms;
-    using System.Windows.Forms.VisualStyles;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Drawing;
+    using global::System.Linq;
+    using global::System.Windows.Forms;
+    using global::System.Windows.Forms.VisualStyles;
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.Configuration;

@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ImageButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.SlideButtonContainer;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Map.Contracts;
 
 namespace DRAREREX.System.Map

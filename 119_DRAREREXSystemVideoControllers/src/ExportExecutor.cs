@@ -554,6 +554,27 @@ namespace DRAREREX.System.Video.Controllers
             addPlayerIfRequired(exportParams.Path, exportParams.AddPlayer, exportParams.Format);
         }
 
+        /// <summary>
+        /// Video formats can take the player that comes with the client (its "Player" folder) into the export folder.
+        /// </summary>
+        private static void addPlayerIfRequired(string exportPath, bool addPlayer, EOutputFormat format)
+        {
+            if (!addPlayer || !format.In(EOutputFormat.AVI, EOutputFormat.MP4, EOutputFormat.SNAPSHOTS_AND_VIDEO))
+                return;
+
+            var playerDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player");
+            var targetDirectory = Path.HasExtension(exportPath) ? Path.GetDirectoryName(exportPath) : exportPath;
+            try
+            {
+                foreach (var file in Directory.GetFiles(playerDirectory))
+                    File.Copy(file, Path.Combine(targetDirectory, Path.GetFileName(file)), true);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, $"Cannot add the player to '{targetDirectory}'.");
+            }
+        }
+
         private void prepareExportRequest(IExportToFileRequest request, ExportParams exportParams, bool isMultiDomain, ref DateTime begin, ref DateTime end)
         {
             request.FileFormat = exportParams.Print ? EOutputFormat.Print : exportParams.Format;

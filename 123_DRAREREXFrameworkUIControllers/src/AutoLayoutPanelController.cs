@@ -12,6 +12,7 @@ namespace DRAREREX.Framework.UI.Controllers
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.Utility;
     using DRAREREX.System.Video.Contracts.Controllers.Monitor;
+    using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
     /// <summary>
     /// Represents a controller for <see cref="IAutoLayoutPanel"/>.

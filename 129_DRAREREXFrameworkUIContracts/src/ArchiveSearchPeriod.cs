@@ -7,6 +7,12 @@ namespace DRAREREX.Framework.UI.Contracts
 	{
 		Default,
 		TimelineRange,
-		SelectedTimelineRange
+		SelectedTimelineRange,
+		// The layout switcher's name (046 BaseLayoutSwitcher) for no chosen period.
+		Empty = Default,
+		// The monitor's name (119 MonitorController) for no chosen period.
+		None = Default,
+		// older contract's name, for its callers (119 MonitorController.8.cs)
+		Today = 3
 	}
 }

@@ -1268,14 +1268,14 @@ namespace DRAREREX.Framework.UI.Factories
 
         #region SearchFragments
         public ISearchFragmentThumbnail CreateSearchFragmentThumbnail(string skinId, Guid trackId, ICameraAdapter cameraAdapter,
-            Guid eventId, Utility.TimeRange fragmentPosition, IAlert alert, bool useZoomOnAlertObject, RectangleF zoomBounds, BusinessLayer.Contracts.DetectorEventDetails.DetectorEventArgs detectorEventArgs)
+            Guid eventId, Framework.Utility.TimeRange fragmentPosition, IAlert alert, bool useZoomOnAlertObject, RectangleF zoomBounds, BusinessLayer.Contracts.DetectorEventDetails.DetectorEventArgs detectorEventArgs)
         {
             // The final argument is always passed as an empty string from this factory.
             return new GraphicControls.ArchivePanel.SearchFragments.SearchFragmentThumbnail(skinId, this, trackId, cameraAdapter, 
                 eventId, fragmentPosition, alert, useZoomOnAlertObject, zoomBounds, detectorEventArgs, CreateImageButtonRenderer(), "");
         }
 
-        public ISearchFragmentThumbnail CreateStoryBoardThumbnail(ICameraAdapter cameraAdapter, Utility.TimeRange fragmentPosition)
+        public ISearchFragmentThumbnail CreateStoryBoardThumbnail(ICameraAdapter cameraAdapter, Framework.Utility.TimeRange fragmentPosition)
         {
             return new GraphicControls.ArchivePanel.SearchFragments.StoryBoardFragmentThumbnail(this, cameraAdapter, fragmentPosition, CreateImageButtonRenderer());
         }
@@ -1603,7 +1603,7 @@ namespace DRAREREX.Framework.UI.Factories
             return new LazyLoadListView();
         }
 
-        public IListValueEditorDialog<T> CreateListValueEditorDialog<T>(IReadOnlyCollection<Utility.Pair<T, string>> lookup, IReadOnlyCollection<T> values)
+        public IListValueEditorDialog<T> CreateListValueEditorDialog<T>(IReadOnlyCollection<Framework.Utility.Pair<T, string>> lookup, IReadOnlyCollection<T> values)
         {
             // The global:: prefix forces resolution from the root namespace, so a nested namespace
             // with a matching name cannot capture this type. Both collections are handed straight

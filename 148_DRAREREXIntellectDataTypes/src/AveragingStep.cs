@@ -17,6 +17,19 @@ namespace DRAREREX.Intellect.DataTypes
         OneDay = 5,
         OneWeek = 6,
         OneMonth = 9,
-        ThreeDays = 10
+        ThreeDays = 10,
+        // older contract's names, for their callers (159 Models/ZoneActivityReport.cs, ZoneHeatMapReport.cs); the
+        // storages take none of them.
+        Second = 11,
+        FiveSeconds = 12,
+        Minute = 13,
+        NextHour = 14,
+        Quarter = 15,
+        Customer = 16,
+        Datetime = 17,
+        // older contract's names, for their callers (158 Models/Reports/GraphicReportEvents.cs, whose By_Seconds,
+        // By_Minutes, By_Hours, By_Days, By_Days3, By_Weeks and By_Months are mended at the calls to the names above).
+        FiveDays = 18,
+        Undefined = 19
     }
 }

@@ -154,6 +154,23 @@ namespace DRAREREX.Intellect.DataTypes
         StartOfTwoWeeks =      0x20000000000000,
 
         /// <summary>
+        /// older contract's names, for their callers (158 Models/Reports/GraphicReportEvents.cs, whose Current_Week,
+        /// Last_Week, Between and On are mended at the calls to CurrentWeek, LastWeek, UserDefinedPeriod and
+        /// SpecificDay); DateTimePeriod takes their bounds as set. Period2Options is the set that report offers.
+        /// </summary>
+        Static =               0x40000000000000,
+        Current =              0x80000000000000,
+        Last =                0x100000000000000,
+        Prev =                0x200000000000000,
+        Within_Day =          0x400000000000000,
+        Within_Week =         0x800000000000000,
+        Within_Month =       0x1000000000000000,
+        Within_Year =        0x2000000000000000,
+        On_Day_Shift =       0x4000000000000000,
+        Period2Options = Static | Current | Last | Prev | Within_Day | Within_Week | Within_Month | Within_Year | On_Day_Shift
+                         | UserDefinedPeriod | SpecificDay | CurrentWeek | LastWeek,
+
+        /// <summary>
         /// The Any* members are masks; test with (value &amp; mask) != 0 rather than equality.
         /// </summary>
         AnyMonths = LastMonth | SpecificMonth | CurrentMonth,

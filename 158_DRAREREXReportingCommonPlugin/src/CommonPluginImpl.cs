@@ -92,8 +92,11 @@ namespace DRAREREX.Reporting.CommonPlugin
                 pages.Add(createPage<ObjStatesReport>());
                 _reportActivators[typeof(ObjStatesReport)] = () => new ObjStatesReport(storage);
             }
-            // GraphicReportEvents is not offered: it is written for another generation's period kinds and
-            // averaging steps, which the data types (148) lack (README, "Left out of the build").
+            if (rights.Contains("GraphicReportEvents"))
+            {
+                pages.Add(createPage<GraphicReportEvents>());
+                _reportActivators[typeof(GraphicReportEvents)] = () => new GraphicReportEvents(storage);
+            }
             // The operator events report also needs the storage to report POS operator data as
             // available, beyond the user's right.
             if (rights.Contains("OperatorEventsReport") && _storage.IsAvialablePosOperatorReport())

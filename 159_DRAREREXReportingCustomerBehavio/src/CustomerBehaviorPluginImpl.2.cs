@@ -4,8 +4,6 @@ using System.Web.Routing;
 using DRAREREX.Reporting.CustomerBehaviorPlugin.Models;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Reporting.Plugin.Menu;
-using DRAREREX.Utility.Reporting;
 
 namespace DRAREREX.Reporting.CustomerBehaviorPlugin
 {

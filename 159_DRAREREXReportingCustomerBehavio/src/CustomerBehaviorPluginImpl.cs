@@ -18,7 +18,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin
     {
         private const string RootUrl = "~/CustomerBehavior/Home/";
 
-        private static readonly IEnumerable<string> ROLES = new[] { CustomerBehaviorRoles.Operator };
+        private static readonly IEnumerable<string> ROLES = new[] { CustomerBehaviorRoles.CustomerBehaviorOperator };
 
         private IDictionary<Type, Func<IReport>> _reportActivators;
 

@@ -461,7 +461,7 @@ namespace DRAREREX.System.ControlPanel.Controllers.SystemToolbar
 
         private IConfigurationController createGeneralConfigurationControllerWithDialog()
         {
-            return _controllerFactory.CreateGeneralConfigurationController(createGeneralConfigurationDialog());
+            return _controllerFactory.CreateGeneralConfigurationController(createGeneralConfigurationDialog(), _videoControlsFactory, _controlsFactory);
         }
 
         private IGeneralConfigurationDialog createGeneralConfigurationDialog()

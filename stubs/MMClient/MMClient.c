@@ -557,3 +557,12 @@ int SysIntegrity_ManifestCheckResult_GetNextFileError(void *list, const char **f
 void SysIntegrity_ManifestCheckResult_Free(void *list)
 {
 }
+
+/* The client's hardware-decoding option (028's NGPOptionsHelper, after the settings are saved; off in safe mode):
+   there are no decoders here, so the choice is only kept. */
+static int hwDecodingEnabled = 1;
+
+void Monitor_Enable_HWDecoding(int enable)
+{
+    hwDecodingEnabled = enable;
+}

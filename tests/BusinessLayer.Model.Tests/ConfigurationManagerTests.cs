@@ -15,12 +15,15 @@ using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.BusinessLayer.NGP;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.UI.Utility;
 
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The client settings' server half (issue 14, job 1.15), against the server stand-in: the journal and alert
-    /// settings 028's ConfigurationManager saves are there when a new manager reads them over a new connection.
+    /// The client settings (issue 14, job 1.15) through 028's ConfigurationManager: the journal and alert settings it
+    /// saves to the server stand-in are there when a new manager reads them over a new connection, and the UI options
+    /// it saves to the local settings file are there at the next start.
     /// </summary>
     public class ConfigurationManagerTests
     {
@@ -89,6 +92,40 @@ namespace BusinessLayer.Model.Tests
                 Assert.That(manager.JournalSettings.Etag, Is.Not.Empty);
                 Assert.That(manager.AlertTimeoutSettings.AlertPendingMaxTimeInSeconds, Is.EqualTo(90));
                 Assert.That(manager.AlertTimeoutSettings.IsCommentRequiredForFalseAlert, Is.True);
+            }
+        }
+
+        [Test]
+        public void SavedUIOptionsAreReadBackByTheNextStart()
+        {
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var previousDataHome = System.Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            try
+            {
+                using (var storage = new ConfigurationStorage(false))
+                using (var manager = new ConfigurationManager())
+                {
+                    ServiceLocator.RegisterInstance<IConfigurationStorage>(storage);
+                    var options = manager.UIOptions;
+                    options.PagingTime = 7;
+                    options.ShowHints = false;
+                    manager.SaveUIOptions(options);
+                }
+
+                using (var storage = new ConfigurationStorage(false))
+                using (var manager = new ConfigurationManager())
+                {
+                    ServiceLocator.RegisterInstance<IConfigurationStorage>(storage);
+                    Assert.That(manager.UIOptions.PagingTime, Is.EqualTo(7));
+                    Assert.That(manager.UIOptions.ShowHints, Is.False);
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IConfigurationStorage>();
+                System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
+                Directory.Delete(home, true);
             }
         }
     }

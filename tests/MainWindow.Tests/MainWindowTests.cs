@@ -35,6 +35,7 @@ namespace MainWindow.Tests
             var environment = new Mock<IApplicationEnvironment>();
             ServiceLocator.RegisterInstance(environment.Object);
             ServiceLocator.RegisterInstance<IKeyboardDriver>(new KeyboardDriver());
+            ServiceLocator.RegisterInstance(Mock.Of<DRAREREX.Framework.UI.Contracts.ThemeManagement.IThemeManager>());
             ServiceLocator.RegisterInstance(Mock.Of<DRAREREX.Framework.UI.Utility.IConfigurationStorage>());
             var provider = new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock };
             provider.Setup(p => p.RootCollection.Roots).Returns(new EnumerableSourceList<IRootContainer>());
@@ -46,7 +47,7 @@ namespace MainWindow.Tests
             factory.Setup(f => f.CreateToolTipProcessor()).Returns(Mock.Of<IToolTipProcessor>());
             factory.Setup(f => f.CreateRootPane(It.IsAny<Control>(), It.IsAny<IToolTipProcessor>(), null))
                 .Returns((Control peer, IToolTipProcessor tips, object dragDrop) => new RootPane(peer, tips, null, null, layers));
-            factory.Setup(f => f.CreateImageBox(It.IsAny<string>())).Returns(() => new ImageBox(null, null));
+            factory.Setup(f => f.CreateImageBox(It.IsAny<string>())).Returns(() => new ImageBox(Mock.Of<DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox.IImageBoxRenderer>(), layers));
             factory.Setup(f => f.CreateWidget(It.IsAny<string>())).Returns(() => new Widget(string.Empty, null, null));
 
             var form = new TemplateForm("Client", SystemIcons.Application, true) { Size = new Size(1024, 768) };

@@ -3,6 +3,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragmen
 using DRAREREX.System.MomentQuest.Contract.Controller;
 using DRAREREX.System.MomentQuest.Contract.VideoChannel.Parameter;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using ParameterWrapper = DRAREREX.BusinessLayer.Contracts.IParameter;
 namespace DRAREREX.System.MomentQuest.Controllers.Parameter
 {

@@ -179,7 +179,7 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         private static bool pointBelongsToSegment(IVideoFrameDrawingArea drawingArea, PointF first, PointF second, PointF point)
         {
             var segment = new Segment(first, second);
-            var belong = segment.PointBelongToLine(drawingArea, point);
+            var belong = segment.PointBelongToLine(drawingArea, point, PRECISION);
             return belong;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Direction;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using System.Linq;
 
 namespace DRAREREX.System.MomentQuest.Controllers.Parameter

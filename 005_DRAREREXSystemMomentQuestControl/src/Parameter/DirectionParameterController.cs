@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.MomentQuest.Contract.Controller;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using ParameterWrapper = DRAREREX.BusinessLayer.Contracts.IParameter;

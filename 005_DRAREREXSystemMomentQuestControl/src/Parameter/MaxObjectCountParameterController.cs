@@ -3,6 +3,7 @@ using System.ComponentModel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.MomentQuest.Contract.Controller;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 

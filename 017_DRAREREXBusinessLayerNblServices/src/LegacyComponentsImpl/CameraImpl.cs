@@ -94,6 +94,9 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         public IEnumerable<Speaker> NblSpeakers => _camera.Speakers;
 
+        public IEnumerable<ITextSource> LinkedTextSources =>
+            _camera.TextSources.Select(source => new TextSourceImpl(source, _camera.AccessPoint, _camera.ArchiveBindings, Root));
+
         public IEnumerable<Ray> NblRays => _camera.Ray;
 
         public IEnumerable<Relay> NblRelays => _camera.Relay;

@@ -65,8 +65,8 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         }
 
         /// <summary>
-        /// The server lists a node's archives, cameras and VMDA databases through the domain, not
-        /// through the node, so these stay empty on this host.
+        /// Filled by nothing: on this connection the client's domain collections
+        /// (IDomainComponentCollections) hold the cameras and archives of every node.
         /// </summary>
         public ITypedServiceProvider<IArchive> Archives { get; } = new TypedServiceProvider<IArchive>();
 

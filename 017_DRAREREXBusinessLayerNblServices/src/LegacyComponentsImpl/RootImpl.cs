@@ -58,7 +58,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 checkDisposed();
                 // Both lazy members touch the native root, so they are checked against disposal
                 // first.
-                return _monitor ?? (_monitor = new MonitorContainer(_corbaRoot!));
+                return _monitor ?? (_monitor = new Contracts.MonitorContainer.MonitorContainer(_corbaRoot!));
             }
         }
 
@@ -85,7 +85,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             // subscription.
             _cleanup.Add(_corbaRoot);
 
-            _logAppender = Log.Logger.As<Log4NetLogger>()?.Appenders.OfType<UserHomeRollingFileAppender>().FirstOrDefault();
+            _logAppender = Log.Logger.As<Framework.BaseUtils.Logging.Log4NetLogger>()?.Appenders.OfType<UserHomeRollingFileAppender>().FirstOrDefault();
             // Rollover polling runs only when a log4net appender of this type is configured;
             // otherwise _logFilePath stays unset.
             if (_logAppender is not null)
@@ -152,7 +152,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             {
                 // Pending monitor commands are drained before the connection is removed and the
                 // monitor disposed.
-                DependencyInjector.ServiceLocator.GetInstanceOrDefault<IMonitor>()?.WaitForAllCommandsCompletion();
+                Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<IMonitor>()?.WaitForAllCommandsCompletion();
             }
 
             // The connection must be removed while the native root is still alive, i.e. before

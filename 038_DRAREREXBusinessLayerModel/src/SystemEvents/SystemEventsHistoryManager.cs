@@ -85,9 +85,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             try
             {
                 // A request cancelled while it reads ends its read at the next event; its outcome is then only logged.
-                var processing = request.ProcessAsync(_semaphore);
-                CallHelper.AddTaskExceptionLogging(processing);
-                CallHelper.AddTaskExceptionLogging(processing.ContinueWith(_ => cancellation.Dispose(), TaskScheduler.Default));
+                CallHelper.AddTaskExceptionLogging(request.ProcessAsync(_semaphore));
                 return await request.CompletionSource.Task.ConfigureAwait(false);
             }
             finally

@@ -6,6 +6,7 @@ using DRAREREX.System.Map.Contracts.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
 {
+    using Utility = Axiom.Math.Utility;
    /// <summary>
    /// Animates a camera's field of view as 1/tan(fov/2), the zoom factor, so linear keyframe
    /// interpolation changes zoom evenly rather than the angle.

@@ -19,6 +19,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Panomorph;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 {
+    using Utility = Axiom.Math.Utility;
     /// <summary>
     /// Map entity for a camera's field-of-view sector. It draws as a flat colored fan, or as a
     /// dewarped video surface once fisheye state exists, and owns three drag handles for the two

@@ -17,6 +17,7 @@ using Size = System.Drawing.Size;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 {
+    using Utility = Axiom.Math.Utility;
     /// <summary>
     /// Video frame shown over a camera marker: flat above the marker billboard, or tilted along the
     /// camera's field of view. It also owns the drag handles and a pool of boxes that mark tracked

@@ -14,6 +14,7 @@ using StringResources = DRAREREX.Framework.UI.LocalizableResources.StringResourc
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 {
+    using Utility = Axiom.Math.Utility;
     using Framework.Utility;
     using Framework.Utility.CustomUIA;
     using Framework.Utility.Geometry;

@@ -1,6 +1,7 @@
 #nullable enable
 using Norvivio.Bl.Metadata;
 using DynamicData;
+using DynamicData.Kernel;
 using DRAREREX.Framework.BaseUtils.Logging;
 using System;
 using System.Linq;

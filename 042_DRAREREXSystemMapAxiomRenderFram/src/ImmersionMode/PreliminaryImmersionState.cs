@@ -11,6 +11,7 @@ using Axiom.Math;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.ImmersionMode
 {
+    using Utility = Axiom.Math.Utility;
     /// <summary>
     /// State that frames the selected camera's video thumbnail, or its field of view while in edit
     /// mode.

@@ -1,16 +1,12 @@
 using System;
-using DRAREREX.Application.Common.Handlers;
-using DRAREREX.Application.Common.Model;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.Model.Archive;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.SystemMonitor;
 using DRAREREX.System.Map.AxiomRenderFramework;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
-using DRAREREX.System.Video.Contracts.UI.Monitor;
 using DRAREREX.System.Video.Controllers;
 
 namespace DRAREREX.Application.Common.Controllers

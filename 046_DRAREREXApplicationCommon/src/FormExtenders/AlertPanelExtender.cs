@@ -12,7 +12,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Slider;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.TabbedToolbar;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Contracts.Layers;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.UI.Layouts;

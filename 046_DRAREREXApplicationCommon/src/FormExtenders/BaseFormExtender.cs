@@ -3,7 +3,6 @@ using System;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.Layers;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Layouts.Springs;
@@ -71,7 +70,7 @@ namespace DRAREREX.Application.Common.FormExtenders {
         /// <summary>
         /// Invoked when we should update the VideoMonitor minimized size
         /// </summary>
-        public virtual void UpdateVideoMonitorMinSize(System.Drawing.Size minSize) {
+        public virtual void UpdateVideoMonitorMinSize(global::System.Drawing.Size minSize) {
         }
 
         #region IDisposable

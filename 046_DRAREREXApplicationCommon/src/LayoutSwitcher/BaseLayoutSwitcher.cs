@@ -21,6 +21,9 @@ using Norvivio.Bl.Security;
 
 namespace DRAREREX.Application.Common.LayoutSwitcher
 {
+    using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
+    using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+
     /// <summary>
     /// Содержит реализацию действий по переключению лейаутов\режимов
     /// </summary>

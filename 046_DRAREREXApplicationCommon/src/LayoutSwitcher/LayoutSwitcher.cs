@@ -34,6 +34,8 @@ using DRAREREX.System.Video.Contracts.SampleProviders;
 
 namespace DRAREREX.Application.Common.LayoutSwitcher
 {
+    using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
+
     public sealed class LayoutSwitcher : BaseLayoutSwitcher
     {
         private readonly IDesktopLayoutController _desktopLayoutController;

@@ -14,6 +14,8 @@ using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.Application.Common.LayoutSwitcher
 {
+    using Monitor = DRAREREX.BusinessLayer.Contracts.LogicalObjects.Monitor;
+
     /// <summary>
     /// Использовать как стаб в случаях, когда не нужны переключения лейаутов
     /// </summary>

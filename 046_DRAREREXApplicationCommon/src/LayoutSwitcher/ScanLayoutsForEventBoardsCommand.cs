@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using System.ComponentModel;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
@@ -41,6 +43,8 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             _eventFilterBuilder = Guard.ArgumentNotNull(eventFilterBuilder, "eventFilterBuilder");
         }
         #endregion
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         #region ICommand Members
         /// <summary>

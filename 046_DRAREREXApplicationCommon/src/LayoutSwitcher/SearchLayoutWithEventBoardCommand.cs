@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.ComponentModel;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
@@ -41,6 +43,8 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         #endregion Constructors
 
         #region Methods
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

@@ -11,7 +11,7 @@ namespace DRAREREX.System.Video.Contracts.Export
     /// <summary>
     /// Drop-down panel that collects export parameters and raises DoExport with them.
     /// </summary>
-    public interface IExportParamsController : IDropDownPanelController
+    public interface IExportParamsController : IDropDownPanelController, IDisposable
     {
         event DataEventHandler<ExportParams> DoExport;
         event EventHandler CancelRequested;

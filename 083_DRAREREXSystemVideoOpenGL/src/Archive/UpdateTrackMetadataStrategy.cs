@@ -10,6 +10,7 @@ using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.Contracts.Model.TrackData;
 using DRAREREX.BusinessLayer.Contracts.Bookmarks;
 using Norvivio.Bl.Bookmarks;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {

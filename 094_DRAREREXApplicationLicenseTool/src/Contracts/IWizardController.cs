@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
+using IWizardView = DRAREREX.Framework.UI.Utility.Wizard.Contracts.IWizardView;
 
 namespace DRAREREX.Application.LicenseTool.Contracts
 {

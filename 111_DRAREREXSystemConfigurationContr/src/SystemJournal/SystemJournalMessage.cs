@@ -2,6 +2,7 @@ using System;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.JournalSystemDialog;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 {
 	public class SystemJournalMessage : ISystemJournalMessage

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using garvito.ngp.BusinessLayer;
+using Norvivio.Bl.Events;
 
 namespace DRAREREX.System.Video.Controllers.AlertPanel
 {
@@ -85,17 +85,17 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel
         {
             // Any severity not matched below, such as Information, goes to the undetermined list.
             var dataCollection = _undeterminedAlerts;
-            switch (alert.Severity)
+            switch (alert.State.Severity)
             {
-                case AlertSeverity.False:
+                case AlertState.Types.ESeverity.SvFalse:
                     dataCollection = _falseAlerts;
                     break;
 
-                case AlertSeverity.Warning:
+                case AlertState.Types.ESeverity.SvWarning:
                     dataCollection = _warnindAlerts;
                     break;
 
-                case AlertSeverity.Alarm:
+                case AlertState.Types.ESeverity.SvAlarm:
                     dataCollection = _alarmAlerts;
                     break;
             }

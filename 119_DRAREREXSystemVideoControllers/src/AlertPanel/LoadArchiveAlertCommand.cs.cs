@@ -78,20 +78,13 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel
             foreach (var camAdapter in _cameras.ToList())
             {
                 var camera = camAdapter.Camera;//производим загрузку тревог только для камер
-                // Adapters without a camera, without a zone, or with a zone that is not
-                // initialized are skipped.
+                // Adapters without a camera or without a zone are skipped.
                 if (camera == null || camAdapter.Zone == null)
                 {
                     continue;
                 }
 
-                if (!camAdapter.Zone.IsInitialized)
-                {
-                    continue;
-                }
-
-                //флаги не проверяем (Flags = 0, SeverityType = 2 SeverityTypes равен garvito.ngp.BusinessLayer.AlertSeverity.False )
-                var alerts = camAdapter.Zone.QueryAlerts(range, (int)AlertSeverity.False);
+                var alerts = camAdapter.Zone.QueryAlertsAsync(range, CancellationToken.None).GetAwaiter().GetResult();
                 if (alerts == null)
                 {
                     continue;

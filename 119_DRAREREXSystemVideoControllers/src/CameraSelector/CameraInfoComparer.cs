@@ -13,7 +13,7 @@ namespace DRAREREX.System.Video.Controllers.CameraSelector
 
         public int Compare(ICameraInfo x, ICameraInfo y)
         {
-            return _comparer.Compare(x.CameraAdapter, y.CameraAdapter);
+            return _comparer.Compare(x.Camera, y.Camera);
         }
     }
 }

@@ -11,12 +11,10 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
-using DRAREREX.BusinessLayer.Contracts.MomentQuest.Extenders.Agregate;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Bookmark;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
@@ -24,6 +22,7 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts.XKrator;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
@@ -742,11 +741,18 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
         /// <summary>
         /// After this call size changes are still cached but no longer pushed to the buffer, so no
-        /// viewport resize is sent. Nothing here sets the flag back to false.
+        /// viewport resize is sent until EndSizeUpdate.
         /// </summary>
         public void BeginSizeUpdate()
         {
             _isSizeUpdating = true;
+        }
+
+        public void EndSizeUpdate()
+        {
+            _isSizeUpdating = false;
+            foreach (int viewportId in _viewportSizeCache.Keys)
+                _onChangeViewportSize.OnNext(viewportId);
         }
 
         private void configurationManager_ConfigurationChanged(object sender, DataEventArgs<ConfigurationSettingsGroup> eventArgs)
@@ -856,7 +862,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             // keeps its minimum size instead.
             if (!size.IsEmpty && !isPanomorphEnabled)
             {
-                size = size.CorrectVideoSize(channel.View.CurrentAspectRatio);
+                size = VideoHelper.CorrectVideoSize(size, channel.View.CurrentAspectRatio);
             }
                 
 

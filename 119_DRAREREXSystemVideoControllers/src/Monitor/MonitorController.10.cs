@@ -1,48 +1,25 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Factories;
+using IHost = garvito.ngp.BusinessLayer.IHost;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
-using DRAREREX.BusinessLayer.Contracts.Mapper;
-using DRAREREX.BusinessLayer.Contracts.Query;
-using DRAREREX.BusinessLayer.Contracts.User;
-using DRAREREX.BusinessLayer.Logic.Exceptions;
-using DRAREREX.BusinessLayer.NblServices.Logic.Mapper;
-using DRAREREX.BusinessLayer.NblServices.Services.SeaDragon.Dto.Transform;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.Framework.BaseUtils.Logger;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.ToolTipHost;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.DownloadManager;
 using DRAREREX.System;
-using DRAREREX.System.MomentQuest.Contract.Fault;
-using DRAREREX.System.MomentQuest.Contract.Fault.CommittableOperations;
 using DRAREREX.System.Video.Contracts.Controllers;
-using DRAREREX.System.Video.Contracts.Controllers.HTTPServerController;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
-using DRAREREX.System.Video.Contracts.Models;
-using DRAREREX.System.Video.Contracts.Models.Monitor.MonitorPlayStateModel;
-using DRAREREX.System.Video.Contracts.Presenters;
-using DRAREREX.System.Video.Contracts.Utility;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController;
-using DRAREREX.System.Video.Controllers.Monitor.BoardController.DocumentBoardController;
-using DRAREREX.System.Video.Controllers.Monitor.CreateNewClipController;
-using DRAREREX.System.Video.Controllers.Monitor.Presenters;
-using DRAREREX.System.Video.Controllers.Monitor.PTZ;
-using DRAREREX.System.Video.Controllers.Monitor.PTZ.AxIS;
 using DRAREREX.System.Video.Factories.Contracts;
-using DRAREREX.System.Video.Utils;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using FaultSubcode = DRAREREX.System.MomentQuest.Contract.Fault.FaultSubcode;
 
 namespace DRAREREX.System.Video.Controllers.Monitor
 {
@@ -154,7 +131,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 // is this server are kept.
                 cameraList = host != null ?
                                (await BusinessLayerProvider.RootCollection.GetRoot(host.DomainName).DomainComponentCollections
-                                   .SearchForCameraAdaptersAsync())
+                                   .SearchForCameraAdaptersAsync(null))
                                    .Where(c => c.Parent != null && c.Parent.Id.Equals(host.Id))
                                    .ToList()
                                : null;
@@ -164,7 +141,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                     var root = obj as IRootContainer;
                     if (root != null)
                     {
-                        cameraList = await root.DomainComponentCollections.SearchForCameraAdaptersAsync();
+                        cameraList = (await root.DomainComponentCollections.SearchForCameraAdaptersAsync(null)).ToList();
                     }
                     else
                     {

@@ -16,16 +16,13 @@ using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.GraphicWizard;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannelCollection;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
-using DRAREREX.System.Video.Contracts.Factories;
 using DRAREREX.System.Video.Contracts.Model;
 
 namespace DRAREREX.System.Video.Controllers.Monitor
@@ -41,7 +38,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			removeCameraAdapterFromPosition(channel);
 			// The returned viewport id keys the mapping, the stream choice and metadata filling
 			// below. Availability is checked at registration.
-			int num = VideoModel.Model.RegisterSource(channelCamera, channel.ViewportSize, out var buffer, checkAvailability: true);
+			int num = VideoModel.Model.RegisterSource(channelCamera, channel.ViewportSize, out var buffer);
 			AddOrUpdateViewportMapping(num, channel.ChannelId);
 			base.View.UpdateChannel(channel.ChannelId, channelCamera, buffer);
 			selectCameraStream(num, channel);
@@ -160,7 +157,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		/// </summary>
 		public void SwitchOffEditingMode(bool apply)
 		{
-			if (!base.IsLayoutEditing)
+			if (!IsLayoutEditing)
 			{
 				return;
 			}
@@ -184,7 +181,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				CurrentLayout = LastSavedLayout;
 			}
 			LastSavedLayout = null;
-			setLayoutEditingState(value: false, apply, newLayoutApplied: false);
+			setLayoutEditingState(false, apply, false);
 			applyLayoutWithoutTransformation(CurrentLayout);
 		}
 
@@ -194,7 +191,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		/// </summary>
 		public void SwitchOnEditingModeIfNeed(ILayout lastSavedLayout, bool newLayout, bool isEditingOn, bool copyVideoParams)
 		{
-			if (base.IsLayoutEditing)
+			if (IsLayoutEditing)
 			{
 				return;
 			}
@@ -202,7 +199,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			IVideoChannel selectedChannel = base.View.ChannelCollection.SelectedChannel;
 			if (selectedChannel != null && selectedChannel.IsSearchMode)
 			{
-				base.View.ChannelCollection.SelectedChannel.SetSearchMode(value: false);
+				base.View.ChannelCollection.SelectedChannel.SetSearchMode(false);
 			}
 			LastSavedLayout = lastSavedLayout;
 			if (_beforeImmersionLayout != null)
@@ -226,7 +223,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			saveChannelsParametersTo(CurrentLayout, copyVideoParams);
 			_layoutTransformer.ChangeToEditingLayout(GetLastAppliedLayout(), out IDictionary<int, int> oldNewIndexesMap);
 			initBeforeImmersionLayoutCell(oldNewIndexesMap);
-			setLayoutEditingState(isEditingOn, onLayoutEditingOff: false, newLayout);
+			setLayoutEditingState(isEditingOn, false, newLayout);
 			// The selected index is read before the layout is reapplied. The finally block
 			// reselects it by mapped index even if applying throws.
 			int selectedControlIndex = base.View.ChannelContainer.GetSelectedControlIndex();
@@ -242,7 +239,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		public void SwitchOffImmersion()
 		{
-			base.View.SwitchImmersion(value: false);
+			base.View.SwitchImmersion(false);
 			restoreBeforeImmersionModeLayout();
 		}
 
@@ -251,7 +248,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// The layout must be switched before the view enters immersion and applies it.
 			// Otherwise the single-cell layout would be drawn with stale cells.
 			switchLayoutToImmersionMode(selectedCameraName);
-			base.View.SwitchImmersion(value: true);
+			base.View.SwitchImmersion(true);
 			applyLayoutWithoutTransformation(CurrentLayout);
 			resetAutoTrackingAvailableForChannelsInImmersionMode();
 			trySelectLastSelectedControl(0);

@@ -12,14 +12,11 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
-using DRAREREX.Framework.UI.GraphicControls.ZoomTransform;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
-using DRAREREX.System.Video.Controllers.Monitor.Archive;
-using DRAREREX.System.Video.Controllers.Monitor.VmdaDataProcess;
 using DRAREREX.System.Video.Controls.Monitor;
 using DynamicData;
 

@@ -13,7 +13,6 @@ using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
-using DRAREREX.BusinessLayer.Contracts.Render;
 using DRAREREX.BusinessLayer.NblServices.Bookmarks;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Controllers;
@@ -26,13 +25,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
-using DRAREREX.System.Video.Contracts.Controllers.Video;
-using DRAREREX.System.Video.Controllers.Common;
 using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
-using DRAREREX.System.Video.Controllers.Common.SearchFragments;
-using DRAREREX.System.Video.Controllers.Interfaces;
-using DRAREREX.System.Video.Controls.VideoChannel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoControlBox.Slave;
 
 namespace DRAREREX.System.Video.Controllers.Monitor
 {

@@ -29,7 +29,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
-using static DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
+using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
 
 namespace DRAREREX.System.Video.Controllers.Monitor
 {

@@ -1,7 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController;
-using DRAREREX.System.Video.Controllers.Monitor.LayoutController;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -116,6 +116,9 @@ namespace DRAREREX.System.Video.Controllers.Telemetry
 
         public bool IsSessionActive => _activeTelemetryService != null;
 
+        // Declared for VideoFramePTZController, which reads it; nothing attaches a playback control, so it stays null.
+        public object PlaybackControl { get; }
+
         /// <summary>
         /// Replaces any current session with one for the given camera. Returns false, and leaves no
         /// session active, when the camera has no telemetry service.

@@ -284,6 +284,10 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
         ILabel CreateLabel(String skinId);
         ILabel CreateLabel(string skinId, string text);
         /// <summary>
+        /// isStatic: the label's text seldom changes (a caption, a title), so it may be drawn from a kept texture.
+        /// </summary>
+        ILabel CreateLabel(string skinId, bool isStatic);
+        /// <summary>
         /// Returns an ILabel like CreateLabel but takes no skin or text, so its appearance is fixed
         /// by the implementation.
         /// </summary>
@@ -343,6 +347,8 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
         /// </summary>
         ISoundLevel CreateSoundLevel(string skinId, string muteButtonToolTip,
             string muteButtonSkin, float min, float max, float defaultValue);
+        // The channel view's form (133 VideoChannelElementsView): the level's own range.
+        ISoundLevel CreateSoundLevel(string skinId, string muteButtonToolTip, string muteButtonSkin);
 
         INotificationPanel CreateNotificationPanel(string skinId);
         ISlidePanel CreateSlidePanel(string skinId);

@@ -172,5 +172,6 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         // Other names callers use for the same layouts.
         Stretched = Stretch,
         ZoomToFit = Zoom,
+        Fit = Zoom,
     }
 }

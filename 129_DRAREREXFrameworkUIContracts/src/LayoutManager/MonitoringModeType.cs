@@ -33,6 +33,10 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         // older contract's names, for their callers (133 VideoChannel)
         Operative = 0x010,
         Mosaic = 0x020,
-        Clustering = 0x040
+        Clustering = 0x040,
+        // older contract's name, for its callers (133 ZoomViewPresenter)
+        Stream = 0x080,
+        // older contract's name, for its callers (133 ArchiveQueryPresenter)
+        ConnectedSolo = 0x100
     }
 }

@@ -13,6 +13,17 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
         ZoomExpanded,
         // Other names callers use: Main is the unzoomed view, FirstStep the first step.
         Main = ZoomZero,
-        FirstStep = ZoomFirst
+        FirstStep = ZoomFirst,
+        // The map button's name (046 MapButtonExtender) for the largest step, one cell in full.
+        Max = ZoomFull,
+        // The monitor's names (119 MonitorController): the whole layout, the first step (a side panel
+        // beside the cells), the second step (part of the layout), one cell in full.
+        Step100 = ZoomZero,
+        Monitoring = ZoomZero,
+        PreviewMonitoring = ZoomFirst,
+        HalfSize = ZoomFirst,
+        SplitScreen2 = ZoomSecond,
+        Step400 = ZoomFull,
+        BigCam = ZoomFull
     }
 }

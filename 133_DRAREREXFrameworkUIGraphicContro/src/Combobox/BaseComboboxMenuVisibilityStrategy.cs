@@ -6,8 +6,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
     using Contracts.GraphicControls.Widget;
     using BaseUtils;
     using BaseUtils.Logging;
-    using Utility;
-    using Utility.DependencyInjector;
+    using DRAREREX.Framework.Utility;
+    using DRAREREX.Framework.Utility.DependencyInjector;
 
     /// <summary>
     /// Shared open and close rules: Escape, outside clicks and hiding the parent close the menu;
@@ -59,7 +59,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
             _realParentControl.VisibleChanged -= realParentControl_VisibleChanged;
         }
 
-        private void comboboxMenu_ItemSelected(object sender, Utility.DataEventArgs<IComboboxItem> e)
+        private void comboboxMenu_ItemSelected(object sender, DRAREREX.Framework.Utility.DataEventArgs<IComboboxItem> e)
         {
             ComboboxMenu.IsVisible = false;
         }

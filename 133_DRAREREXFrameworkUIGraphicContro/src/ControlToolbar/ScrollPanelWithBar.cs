@@ -2,7 +2,6 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ScrollBar;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.GraphicControls.Panel;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 using System;

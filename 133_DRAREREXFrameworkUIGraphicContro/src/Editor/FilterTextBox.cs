@@ -9,7 +9,6 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.Layouts;
-using DRAREREX.Framework.UI.Theme;
 using DRAREREX.Framework.Utility;
 using static DRAREREX.Framework.UI.LocalizableResources.StringResources;
 
@@ -38,7 +37,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Editor
 		private bool _isRequestFocus;
 
 		[SuppressMessage("ReSharper", "VirtualMemberCallInConstructor")]
-		public FilterTextBox(IGraphicControlRenderer renderer, Factories.IGraphicControlsFactory factory) : base(renderer, factory.LayerFactory)
+		public FilterTextBox(IGraphicControlRenderer renderer, Contracts.Factories.IGraphicControlsFactory factory) : base(renderer, factory.LayerFactory)
 		{
 			_textBox = new TextBox(true, true);
 			_textBox.SetImage("TextBox.TopBox");

@@ -21,7 +21,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
     using DRAREREX.Framework.UI.GraphicControls.Slider;
     using DRAREREX.Framework.UI.GraphicControls.Editor;
     using DRAREREX.Framework.UI.GraphicControls.Widget;
-    using DRAREREX.Framework.UI.Contracts.GraphicControls.Element2D;
 
     /// <summary>
     /// Defines the widget that allows user to switch between maps (map group).

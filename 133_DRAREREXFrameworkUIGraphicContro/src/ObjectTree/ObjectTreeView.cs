@@ -120,7 +120,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
         #region Events
 
         public event DataEventHandler<object> ObjectSelected;
-        public event DataEventHandler<(ICameraAdapter camera, bool isChecked, CancelEventArgs cancel)> CameraCheckedChanging;
+        public event DataEventHandler<(ICameraAdapter camera, bool check, CancelEventArgs)> CameraCheckedChanging;
         public event KeyValueDataEventHandler<ICameraAdapter, bool> CameraCheckedChanged;
         public event EventHandler ItemDragBegin;
         public event EventHandler ItemClick;

@@ -13,7 +13,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SearchToolbar;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.MetadataHandlers;
 using DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;

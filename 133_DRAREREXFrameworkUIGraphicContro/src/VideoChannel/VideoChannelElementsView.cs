@@ -5,6 +5,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.AreaZoomView;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.AnimatedButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
@@ -297,10 +298,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             // extra entries ignored. The scale passed in is the largest sum plus 2, so even an
             // all-zero map gets a positive maximum and the peak never reaches the top of the
             // scale.
-            var bitmap = BitmapHelper.CreateHeatMapBitmap(GlobalConsts.DEFAULT_VIEW_PORT_SIZE, neededHeatMap, neededHeatMap.Max() + 2, opacity: 0.5);
+            var bitmap = BitmapHelper.CreateHeatMapBitmap(GlobalConsts.DEFAULT_VIEW_PORT_SIZE, neededHeatMap, neededHeatMap.Max() + 2, transparency: 0.5);
             // The widget bitmap is created with autoDispose set, so it is responsible for the GDI
             // bitmap it wraps.
-            _heatMapImage.BackgroundImage = new Images.WidgetBitmap(bitmap, autoDispose: true);
+            _heatMapImage.BackgroundImage = new Images.WidgetBitmap(bitmap);
             _heatMapImage.IsVisible = true;
         }
 
@@ -936,7 +937,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             _layout.RemoveLayoutControl(AudioSourceLevel);
             _layout.RemoveLayoutControl(AudioSourceLevelIndicator);
 
-            var toControl = _cameraButton;
+            IGraphicControl toControl = _cameraButton;
 
             // The sound level sits 5 pixels under the camera button. The audio-source level and
             // its indicator then sit 10 pixels under whichever of those two is the lower one.

@@ -10,7 +10,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
-using DRAREREX.BusinessLayer.NblServices.Extensions;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;

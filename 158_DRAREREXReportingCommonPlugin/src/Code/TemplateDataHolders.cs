@@ -61,4 +61,49 @@ namespace DRAREREX.Reporting.CommonPlugin.Code
 
         public TMessage Message { get; private set; }
     }
+
+    /// <summary>
+    /// Two parts of one data source (the chart picture and its data table).
+    /// </summary>
+    public class TupleDataHolder<T1, T2>
+    {
+        public TupleDataHolder(T1 item1, T2 item2)
+        {
+            Item1 = item1;
+            Item2 = item2;
+        }
+
+        public T1 Item1 { get; private set; }
+
+        public T2 Item2 { get; private set; }
+    }
+
+    /// <summary>
+    /// A condition and the text the template shows when it holds (no data).
+    /// </summary>
+    public class ConditionalDataHolder<TCondition, TValue>
+    {
+        public ConditionalDataHolder(TCondition condition, TValue value)
+        {
+            Condition = condition;
+            Value = value;
+        }
+
+        public TCondition Condition { get; private set; }
+
+        public TValue Value { get; private set; }
+    }
+
+    /// <summary>
+    /// One value (the product's version).
+    /// </summary>
+    public class SimpleDataHolder<T>
+    {
+        public SimpleDataHolder(T value)
+        {
+            Value = value;
+        }
+
+        public T Value { get; private set; }
+    }
 }

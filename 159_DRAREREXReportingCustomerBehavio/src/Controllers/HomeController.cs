@@ -16,7 +16,7 @@ using System.Web.UI;
 namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
 {
     [HandleError]
-    [AjaxAuthorize(AllowRoles = new[] {CustomerBehaviorRoles.Operator}, QueryStringKeys = new string[] { "guid", "format" })]
+    [AjaxAuthorize(AllowRoles = new[] {CustomerBehaviorRoles.CustomerBehaviorOperator}, QueryStringKeys = new string[] { "guid", "format" })]
     public class HomeController : Controller
     {
 
@@ -40,7 +40,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
             ViewData["NavigationLinks"] = new[]
             {
                 new NavigationLink {DisplayName = Resources.CustomerBehaviorReports, Url = "Index"},
-                new NavigationLink {DisplayName = report.DisplayName},
+                new NavigationLink {DisplayName = ((ReportBase)report).DisplayName},
             };
 
             return View("QueryReportParams", report);
@@ -86,7 +86,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
                 ViewData["NavigationLinks"] = new[]
             {
                 new NavigationLink {DisplayName = Resources.CustomerBehaviorReports, Url = "Index"},
-                new NavigationLink {DisplayName = report.DisplayName, Url = CustomerBehaviorPluginImpl.GetShortReportUrl(report.Name)},
+                new NavigationLink {DisplayName = ((ReportBase)report).DisplayName, Url = CustomerBehaviorPluginImpl.GetShortReportUrl(report.Name)},
                 new NavigationLink {DisplayName = Resources.CustomerBehaviorReportsResult}
             };
                 return View("Result", reportSource);

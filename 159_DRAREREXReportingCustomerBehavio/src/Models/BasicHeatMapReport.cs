@@ -1,7 +1,5 @@
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
-using DRAREREX.Intellect.CustomerBehavior.Log;
-using DRAREREX.Reporting.Plugin.Localization;
 using DRAREREX.Reporting.Plugin.Templating;
 using System;
 using System.Collections.Generic;
@@ -11,13 +9,10 @@ using DRAREREX.Utility;
 using DRAREREX.Intellect.CustomerBehavior.Models;
 using DRAREREX.Intellect.CustomerBehavior;
 using DRAREREX.Intellect.DataTypes;
-using DRAREREX.Reporting.Plugin.DataProvider;
 using System.Web.Mvc;
 using System.IO;
 using System.Reflection;
-using DRAREREX.Intellect.DataProvider;
 using DRAREREX.Reporting.Utility;
-using PerpetuumSoft.Reporting.Dom;
 using DRAREREX.Logging;
 
 namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
@@ -42,7 +37,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
       : base()
     {
       Period = new DateTimePeriod() { CurrentPeriodType = DatePeriodType.LastMonth };
-      WeekDaysFilter = WeekDaysFilter.All;
+      WeekDaysFilter = WeekDaysFilter.AnyDay;
       _rnd = new Random();
       // Detectors are loaded once per instance, so detectors added later appear only in reports
       // created afterwards.
@@ -94,7 +89,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
     /// Зоны
     /// </summary>
     [LocalizedDisplayName("Detectors")]
-    [TreeView(SOURCEDESCRIPTORS_DICTIONARY_VIEWDATA_KEY, HowReturnData = HowReturnDataEnum.Keys)]
+    [TreeView(SOURCEDESCRIPTORS_DICTIONARY_VIEWDATA_KEY, HowReturnData = HowReturnDataEnum.OnlyId)]
     public IEnumerable<string> SourceDescriptors { get; set; }
 
     /// <summary>
@@ -149,12 +144,12 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
       // An unparsable period, or one within the flag set 2114, allows only All; other periods also
       // offer work days and weekends.
       var availableWeekDayTypes = paramsTest != true || ((DatePeriodType)2114).HasFlag(enum_period)
-                                      ? new WeekDaysFilter[] {WeekDaysFilter.All}
+                                      ? new WeekDaysFilter[] {WeekDaysFilter.AnyDay}
                                           : new[] 
                                           { 
-                                            WeekDaysFilter.All, 
-                                            WeekDaysFilter.OnlyWorkDays,
-                                            WeekDaysFilter.OnlyWeekEnd
+                                            WeekDaysFilter.AnyDay, 
+                                            WeekDaysFilter.Workdays,
+                                            WeekDaysFilter.Weekend
                                           };
       var result = EnumExtension.ToSelectList(availableWeekDayTypes, this.WeekDaysFilter);
       return result;

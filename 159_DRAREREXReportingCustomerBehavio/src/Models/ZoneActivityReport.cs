@@ -328,14 +328,14 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
                 steps = _averagingSteps.Where(a => a == AveragingStep.Minute).ToArray();
 
             //skipping halfanhour & anhour
-            if (DatePeriodType.Day.HasFlag(periodType))
-                steps = _averagingSteps.Where(a => a >= AveragingStep.Minute && a <= AveragingStep.Day).ToArray();
+            if (DatePeriodType.AnyDays.HasFlag(periodType))
+                steps = new[] { AveragingStep.Minute, AveragingStep.OneHour, AveragingStep.NextHour, AveragingStep.OneDay };
             else if (DatePeriodType.CurrentWeek.HasFlag(periodType))
-                steps = _averagingSteps.Where(a => a >= AveragingStep.Hour && a <= AveragingStep.Month).ToArray();
+                steps = new[] { AveragingStep.OneHour, AveragingStep.NextHour, AveragingStep.OneDay, AveragingStep.OneWeek, AveragingStep.OneMonth };
             else if (DatePeriodType.LastWeek.HasFlag(periodType))
-                steps = _averagingSteps.Where(a => a >= AveragingStep.NextHour && a <= AveragingStep.Quarter).ToArray();
+                steps = new[] { AveragingStep.NextHour, AveragingStep.OneDay, AveragingStep.OneWeek, AveragingStep.OneMonth, AveragingStep.Quarter };
             else if ((DatePeriodType.CurrentMonth | DatePeriodType.CurrentQuarter | DatePeriodType.CurrentYear).HasFlag(periodType))
-                steps = new[] { AveragingStep.Day, AveragingStep.Week, AveragingStep.Month, AveragingStep.Quarter };
+                steps = new[] { AveragingStep.OneDay, AveragingStep.OneWeek, AveragingStep.OneMonth, AveragingStep.Quarter };
             else
                 steps = _averagingSteps;
 

@@ -10,10 +10,8 @@ using DRAREREX.Intellect.CustomerBehavior;
 using DRAREREX.Intellect.CustomerBehavior.Models;
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.DataTypes.Extensions;
-using DRAREREX.Localization.Enum;
 using DRAREREX.Reporting.CustomerBehaviorPlugin.Classes;
 using DRAREREX.Reporting.CustomerBehaviorPlugin.Models.Helpers;
-using DRAREREX.Reporting.CustomerBehaviorPlugin.Xml_Serializers;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
@@ -139,21 +137,21 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 			var all = Enum.GetValues(typeof(AveragingStep)).Cast<AveragingStep>().ToArray();
 
 			AveragingStep[] stepsForPeriod;
-			if (DatePeriodType.Year.HasFlag(type))
+			if (DatePeriodType.AnyYears.HasFlag(type))
 			{
-				stepsForPeriod = new[] { AveragingStep.Hour, AveragingStep.Minute, AveragingStep.Second };
+				stepsForPeriod = new[] { AveragingStep.OneHour, AveragingStep.Minute, AveragingStep.Second };
 			}
-			else if (DatePeriodType.Day.HasFlag(type))
+			else if (DatePeriodType.AnyDays.HasFlag(type))
 			{
-				stepsForPeriod = new[] { AveragingStep.Hour, AveragingStep.Minute, AveragingStep.Second, AveragingStep.Customer, AveragingStep.FiveSeconds };
+				stepsForPeriod = new[] { AveragingStep.OneHour, AveragingStep.Minute, AveragingStep.Second, AveragingStep.Customer, AveragingStep.FiveSeconds };
 			}
-			else if (DatePeriodType.Week.HasFlag(type))
+			else if (DatePeriodType.AnyWeeks.HasFlag(type))
 			{
-				stepsForPeriod = new[] { AveragingStep.Hour, AveragingStep.Minute, AveragingStep.Second, AveragingStep.Customer, AveragingStep.FiveSeconds, AveragingStep.Day, AveragingStep.Datetime };
+				stepsForPeriod = new[] { AveragingStep.OneHour, AveragingStep.Minute, AveragingStep.Second, AveragingStep.Customer, AveragingStep.FiveSeconds, AveragingStep.OneDay, AveragingStep.Datetime };
 			}
-			else if (DatePeriodType.Range.HasFlag(type))
+			else if ((DatePeriodType.UserDefinedPeriod | DatePeriodType.UserDefinedPeriodWithTime).HasFlag(type))
 			{
-				stepsForPeriod = new[] { AveragingStep.Customer, AveragingStep.FiveSeconds, AveragingStep.Day, AveragingStep.Datetime };
+				stepsForPeriod = new[] { AveragingStep.Customer, AveragingStep.FiveSeconds, AveragingStep.OneDay, AveragingStep.Datetime };
 			}
 			else
 			{
@@ -162,7 +160,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 
 			// Custom periods always offer the Customer step, which is added once even if the
 			// branch already included it.
-			if (type == DatePeriodType.Custom)
+			if (type == DatePeriodType.UserDefinedPeriod)
 				stepsForPeriod = stepsForPeriod.Union(new[] { AveragingStep.Customer }).ToArray();
 
 			// Marks the currently saved step as selected.
@@ -299,7 +297,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 			// For periods of a week or less, the filter may exclude every day in the range. The
 			// check is skipped for longer periods, which always contain both weekdays and
 			// weekends.
-			if (filter != WeekDaysFilter.DefaultTypes && days <= 7)
+			if (filter != WeekDaysFilter.AnyDay && days <= 7)
 			{
 				var query = Enumerable.Range(0, days).Select(i => new
 				{
@@ -309,8 +307,8 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 				{
 					a,
 					weekDayFilter = (a.dayOfWeek == DayOfWeek.Saturday || a.dayOfWeek == DayOfWeek.Sunday)
-					? WeekDaysFilter.Weekends
-					: WeekDaysFilter.Weekdays
+					? WeekDaysFilter.Weekend
+					: WeekDaysFilter.Workdays
 				}).Where(a => filter == a.weekDayFilter);
 				// True when at least one day in the period matches the weekday filter.
 				var exist = query.Select(a => false).Any();

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Linq;
 using System.Runtime.Serialization;
 using DRAREREX.Intellect.CommonPluginDataSource.Contracts;
+using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Logging;
 using DRAREREX.Reporting.Plugin.Templating;

@@ -34,11 +34,11 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
 	    /// <summary>
         /// Initializes a new instance of the <see cref="SettingsController"/> class.
         /// </summary>
-        public SettingsController() : base(PluginType.Umbrella)
+        public SettingsController() : base(PluginType.PeopleCounter)
         {
 	        // A null people-counter storage stops construction here; the POS storage gets no such
 	        // check.
-	        _storage = PeopleCounterStorage.GetInstance().ArgumentNotNull("peopleCounterStorage");
+	        _storage = Guard.ArgumentNotNull(PeopleCounterStorage.GetInstance(), "peopleCounterStorage");
 			_posStorage = PosStorage.GetInstance();
         }
 

@@ -1,5 +1,6 @@
 namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 {
+    using DRAREREX.Intellect.Analytics.Contract;
     using DRAREREX.Intellect.PeopleCounter.classes;
     using DRAREREX.Localization;
     using DRAREREX.Reporting.Plugin.Code;

@@ -26,7 +26,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
     using System.Reflection;
     using System.Text;
 
-    using DRAREREX.Reporting.Utility.Extensions;
+    using DRAREREX.Intellect.Analytics.Contract;
 
     using PerpetuumSoft.Reporting.DOM;
 
@@ -44,9 +44,9 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         /// Flags combine the period choices the editor offers; the constructor default,
         /// CurrentWeek, is one of them.
         /// </summary>
-        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Custom | DatePeriodType.Week
+        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.UserDefinedPeriod | DatePeriodType.Week
                                                                | DatePeriodType.Month | DatePeriodType.Day
-                                                               | DatePeriodType.CurrentWeek | DatePeriodType.PreviousMonth
+                                                               | DatePeriodType.CurrentWeek | DatePeriodType.LastMonth
                                                                | DatePeriodType.CurrentMonth | DatePeriodType.Previous24Hours;
 
         private readonly PeopleCounterStorage _storage;

@@ -393,7 +393,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser
         private void view_CurrentFilterChanged(object sender, DataEventArgs<string> e)
         {
             // An empty key throws here, before the filter list is checked.
-            var filterKey = Guard.ArgumentNotNullOrEmpty(e.Data, nameof(filterKey));
+            var filterKey = Guard.ArgumentNotNullOrEmpty(e.Data, "filterKey");
             if (_view.FileFilters == null)
             {
                 return;

@@ -1,4 +1,3 @@
-using DRAREREX.BusinessLayer.Contracts.Interfaces;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;

@@ -19,6 +19,10 @@ namespace DRAREREX.System.Video.Contracts.Controllers.Telemetry
         /// </summary>
         bool ReleaseSession();
         bool IsSessionActive { get; }
+        /// <summary>
+        /// A playback control holding the session; while one is attached a disconnect keeps the session claimed.
+        /// </summary>
+        object PlaybackControl { get; }
         bool IsIdle { get; }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace DRAREREX.System.Video.OpenGL.TrackData.Data
       Guid guid = Guid.Empty;
 
       Camera = camera;
-      AlertState = Norvivio.Bl.Events.AlertState.Types.EState.Cancel;
+      AlertState = Norvivio.Bl.Events.AlertState.Types.EState.Closed;
       // A slice is a zero-length range at a single instant.
       Range = new TimeRange(slice, slice);
       EventGuid = guid;

@@ -40,7 +40,7 @@ namespace DRAREREX.System.Video.OpenGL.TrackData.Data
       DetectorEventArgs = detectorEventArgs;
       // A detector trigger is always created with the Cancel state and no segment type. IsEnded is
       // likewise fixed at true.
-      AlertState = Norvivio.Bl.Events.AlertState.Types.EState.Cancel;
+      AlertState = Norvivio.Bl.Events.AlertState.Types.EState.Closed;
       SegmentType = SegmentType.None;
     }
 

@@ -5,6 +5,7 @@ using System.Linq;
 
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 using garvito.ngp.BusinessLayer.Global;

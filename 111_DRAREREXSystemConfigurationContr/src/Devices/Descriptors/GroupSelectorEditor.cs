@@ -10,6 +10,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 {
 	using DRAREREX.BusinessLayer.Contracts;
 	using DRAREREX.Framework.Utility;
+	using DRAREREX.Framework.BaseUtils;
 	using DRAREREX.Framework.Utility.DependencyInjector;
 	/// <summary>
 	/// Drop-down editor in the property grid for choosing a device group from all known groups.

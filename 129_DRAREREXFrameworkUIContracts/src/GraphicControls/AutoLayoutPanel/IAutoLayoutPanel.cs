@@ -33,7 +33,14 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.AutoLayoutPanel
         /// <summary>
         /// Closing has been requested but has not started.
         /// </summary>
-        WaitToClose
+        WaitToClose,
+        // The names 123's AutoLayoutPanelController uses for the same cycle: idle with a layout selected, waiting
+        // to open after a layout change, opening, open and waiting to close, closing.
+        LayoutIsSelected = None,
+        LayoutChanged = WaitToOpen,
+        StartOpen = Opening,
+        LayoutOpened = WaitToClose,
+        StartClose = Closing
     }
 
     /// <summary>

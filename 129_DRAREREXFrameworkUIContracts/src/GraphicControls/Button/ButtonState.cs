@@ -42,6 +42,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button
         /// Names of the Pressed and Hovered bits in the map toolbar's tabs.
         /// </summary>
         PressedBit = Pressed,
-        HoverBit = Hovered
+        HoverBit = Hovered,
+        // The story board's name for the normal state (133 StoryBoard).
+        Default = Normal
     }
 }

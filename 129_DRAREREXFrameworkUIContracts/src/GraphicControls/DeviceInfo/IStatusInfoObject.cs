@@ -19,7 +19,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo
         Normal = Green,
         Warning = Yellow,
         Error = Red,
-        Alert = Red
+        Alert = Red,
+        // The status board's names: an absent host is off (disabled), one whose status has not come
+        // yet has none.
+        Off = Disabled,
+        Loading = Unknown
     }
     public interface IStatusInfoObject
     {

@@ -36,7 +36,19 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
         /// <summary>
         /// Name of the telemetry (PTZ) panel in the side toolbar.
         /// </summary>
-        PTZPanel = TelemetryPanel
+        PTZPanel = TelemetryPanel,
+        // The PTZ controller's name for the same panel (119 VideoFramePTZController)
+        Telemetry = TelemetryPanel,
+        // The monitor's names (119 MonitorController) for the right archive and PTZ panels and the left (object tree) panel
+        Archive = ArchivePanel,
+        RightArchivePanel = ArchivePanel,
+        RightPTZPanel = TelemetryPanel,
+        LeftPanel = ObjectTreePanel,
+        Browser = ObjectTreePanel,
+        // older contract's names, for its callers (119 MonitorController.6.cs, .7.cs)
+        UserInfoPanel = 5,
+        PresetAlarmsPanel = 6,
+        ZoneDevelopmentPanel = 7
     }
     /// <summary>
     /// Side toolbar holding at most one panel per SidePanelsType. A panel type must be added with

@@ -13,6 +13,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         // Blocked is disabled.
         Available = Normal,
         Hidden = NotDisplayable,
-        Blocked = Disabled
+        Blocked = Disabled,
+        // The monitor's names (119 LayoutMonitorController, MonitorController) for the button of a raised alert
+        Highlighted = Animated,
+        RedAlert = Animated
     }
 }

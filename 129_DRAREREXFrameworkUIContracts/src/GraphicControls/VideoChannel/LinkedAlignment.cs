@@ -38,7 +38,16 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Alarm = Alert,
         Connection = Freeze,
         Rollback = Archive,
-        Empty = None
+        Empty = None,
+        // The border colours' names (003 StatusBorderHelper): green armed, orange frozen, grey not armed,
+        // cyan archive.
+        Active = Armed,
+        Warning = Freeze,
+        Inactive = NotArmed,
+        Tracking = Archive,
+        // The channel view's names for the armed and disarmed text colours (133 VideoChannelElementsView).
+        ArmORU = Armed,
+        DisArmORU = NotArmed
     } 
 
     public enum VideoChannelStateType
@@ -65,6 +74,33 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Stopped = Live,
         PlayingFullSpeed = Live,
         // older contract's name, for its callers (133 StateController): asks for the live stream like Live
-        Recording = 4
+        Recording = 4,
+        // The export executor's names for channels playing archive (119 ExportExecutor)
+        WithActiveArchive = Archive,
+        WithPassiveArchive = Archive,
+        // older contract's names, for their callers (133 ArchiveQueryPresenter): the archive search steps
+        FindSourcesRequested = 5,
+        ResultDisplayVisible = 6,
+        PlayerClosed = 7,
+        SearchRequested = 8,
+        // The monitor's names (119 LayoutMonitorController, MonitorController) for the live view
+        Monitoring = Live,
+        Connected = Live,
+        None = Live,
+        // older contract's names, for their callers (119 MonitorController, AlertController)
+        NotConnected = 9,
+        Disconnected = NotConnected,
+        ArchiveDisconnected = 10,
+        Empty = 11,
+        Fatal = 12,
+        Enabled = 13,
+        Search = 14,
+        TemporarySearch = 15,
+        Alert = 16,
+        Alarm = 17,
+        VideoLastFrame = 19,
+        MoiLastFrame = 20,
+        ActiveMotionWithoutSound = 21,
+        ActiveNoMotionWithoutSound = 22
     }
 }

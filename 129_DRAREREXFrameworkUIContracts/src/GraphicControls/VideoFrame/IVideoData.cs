@@ -56,6 +56,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
 
         IVideoDataMetadata Metadata { get; }
         IVideoDataBookmarks BookmarkData { get; }
+        IVideoDataUserComments UserCommentData { get; }
 
         /// <summary>
         /// Returns the tracking objects to draw over the current frame; VmdaTrackingDataChanged

@@ -14,5 +14,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
         /// Полное отображение содержимого окна без изменений
         /// </summary>
         Show,
+        // The camera thumbnail's names (133 CameraThumbnail): privacy video shown on the user's command, or never.
+        OnlyByUserCommand = Show,
+        Forbidden = Hide,
     };
 }

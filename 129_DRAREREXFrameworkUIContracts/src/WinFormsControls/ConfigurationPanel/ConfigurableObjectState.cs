@@ -8,6 +8,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
     {
         Removing,
         Adding,
-        Normal
+        Normal,
+
+        // Another generation's name for the same value, for its callers (111 RootConfigurableObject, BaseUnitConfigurableObject)
+        Delete = Removing
     }
 }

@@ -64,7 +64,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments
                 }
                 if (isZoomButtonChecked)
                 {
-                    messageBase += $", useZoom={isZoomButtonChecked}, zoomBounds={zoomBounds.ToShortString()}";
+                    messageBase += $", useZoom={isZoomButtonChecked}, zoomBounds={zoomBounds}";
                 }
                 Log.Trace(messageBase);
             }

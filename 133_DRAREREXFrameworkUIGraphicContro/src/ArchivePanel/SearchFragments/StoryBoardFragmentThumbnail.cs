@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ImageButton;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.Focus;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.VideoStateSwitcher;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;

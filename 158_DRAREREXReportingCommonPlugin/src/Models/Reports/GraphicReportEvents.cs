@@ -123,7 +123,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             };
             try
             {
-                Guard.ArgumentNotNull(info, "info");
+                DRAREREX.Intellect.DataTypes.Guard.ArgumentNotNull(info, "info");
                 // Storage is not serialized. It comes from the streaming context, which must
                 // therefore carry an IStorage.
                 _storage = (IStorage)context.Context;
@@ -211,37 +211,37 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 || DatePeriodType.Last == myPeriod
                 || DatePeriodType.Prev == myPeriod)
             {
-                selected.Add(AveragingStep.By_Hours);
-                selected.Add(AveragingStep.By_Days);
-                selected.Add(AveragingStep.By_Weeks);
+                selected.Add(AveragingStep.OneHour);
+                selected.Add(AveragingStep.OneDay);
+                selected.Add(AveragingStep.OneWeek);
             }
             else if (DatePeriodType.Within_Month == myPeriod
                 || DatePeriodType.Within_Year == myPeriod
                 || DatePeriodType.Within_Day == myPeriod)
             {
-                selected.Add(AveragingStep.By_Hours);
+                selected.Add(AveragingStep.OneHour);
             }
-            else if (DatePeriodType.Between == myPeriod
-                || DatePeriodType.On == myPeriod
+            else if (DatePeriodType.UserDefinedPeriod == myPeriod
+                || DatePeriodType.SpecificDay == myPeriod
                 || DatePeriodType.On_Day_Shift == myPeriod
                 )
             {
-                selected.Add(AveragingStep.By_Minutes);
-                selected.Add(AveragingStep.By_Days5);
-                selected.Add(AveragingStep.By_Days3);
+                selected.Add(AveragingStep.Minute);
+                selected.Add(AveragingStep.FiveDays);
+                selected.Add(AveragingStep.ThreeDays);
 
             }
-            else if (DatePeriodType.Current_Week == myPeriod
-                || DatePeriodType.Last_Week == myPeriod
+            else if (DatePeriodType.CurrentWeek == myPeriod
+                || DatePeriodType.LastWeek == myPeriod
                 || DatePeriodType.Within_Week == myPeriod)
             {
-                selected.Add(AveragingStep.By_Minutes);
-                selected.Add(AveragingStep.By_Months);
+                selected.Add(AveragingStep.Minute);
+                selected.Add(AveragingStep.OneMonth);
             }
             // Any period type not listed above falls back to every step except months, seconds and
             // the undefined value.
             if (selected.Count == 0)
-                selected = all.Where(q => q != AveragingStep.By_Months && q != AveragingStep.Undefined && q != AveragingStep.By_Seconds).ToList();
+                selected = all.Where(q => q != AveragingStep.OneMonth && q != AveragingStep.Undefined && q != AveragingStep.Second).ToList();
 
             return selected.Select(f =>
                 new SelectListItem
@@ -413,7 +413,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         {
             // Hourly buckets need the time as well as the date, while every other step shows the
             // date only.
-            if (AveragingStep == AveragingStep.By_Hours)
+            if (AveragingStep == AveragingStep.OneHour)
                 return "DateAndTime";
             else
                 return "DateShort";
@@ -439,9 +439,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             // chart rows and the table. It is 1 for hours, 3 for months and 2 for every other
             // step, including weeks and minutes, which are therefore grouped the same way as days.
             int aeDivider = 0;
-            if (AveragingStep == AveragingStep.By_Hours)
+            if (AveragingStep == AveragingStep.OneHour)
                 aeDivider = 1;
-            else if (AveragingStep == AveragingStep.By_Months)
+            else if (AveragingStep == AveragingStep.OneMonth)
                 aeDivider = 3;
             else
                 aeDivider = 2;
@@ -475,7 +475,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             var intervalSteps = 1;
             var daysCount = (end - start).Days;
             float fontSize = 8f;
-            if (AveragingStep == AveragingStep.By_Hours)
+            if (AveragingStep == AveragingStep.OneHour)
             {
                 intervalType = DateTimeIntervalType.Hours;
                 // The axis begins one interval before the period, so the first bucket's column is
@@ -483,7 +483,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 start = start.AddHours(-1);
                 barWidth = 25;
             }
-            else if (AveragingStep == AveragingStep.By_Months)
+            else if (AveragingStep == AveragingStep.OneMonth)
             {
                 intervalType = DateTimeIntervalType.Months;
                 start = start.AddMonths(-1);
@@ -663,9 +663,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                     return 1;
                 case DatePeriodType.Last:
                     return 1;
-                case DatePeriodType.Current_Week:
+                case DatePeriodType.CurrentWeek:
                     return 3;
-                case DatePeriodType.Last_Week:
+                case DatePeriodType.LastWeek:
                     return 3;
                 case DatePeriodType.Within_Week:
                     return 3;

@@ -1,7 +1,18 @@
-// Stand-in for Axiom.Math.Plane of the Axiom 3D engine: a plane in space.
+// Stand-in for Axiom.Math.Plane of the Axiom 3D engine: the plane Normal . p + D = 0.
+using System;
+
 namespace Axiom.Math
 {
+    [Serializable]
     public struct Plane
     {
+        public Vector3 Normal;
+        public Real D;
+
+        public Plane(Vector3 normal, Real d)
+        {
+            Normal = normal;
+            D = d;
+        }
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace Axiom.Math
 {
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public partial struct Quaternion : IEquatable<Quaternion>
     {
         public Real w;
         public Real x;
@@ -34,6 +34,30 @@ namespace Axiom.Math
                 new Real(vector.x + qw * tx + (qy * tz - qz * ty)),
                 new Real(vector.y + qw * ty + (qz * tx - qx * tz)),
                 new Real(vector.z + qw * tz + (qx * ty - qy * tx)));
+        }
+
+        /// <summary>
+        /// The rotation undone: the conjugate over the squared norm (a zero quaternion stays zero).
+        /// </summary>
+        public Quaternion Inverse()
+        {
+            double n = (double)w * w + (double)x * x + (double)y * y + (double)z * z;
+            if (n <= 0)
+                return new Quaternion(0, 0, 0, 0);
+            return new Quaternion(new Real(w / n), new Real(-x / n), new Real(-y / n), new Real(-z / n));
+        }
+
+        /// <summary>
+        /// The two rotations one after the other (Hamilton product: right operand applied first).
+        /// </summary>
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            double aw = a.w, ax = a.x, ay = a.y, az = a.z, bw = b.w, bx = b.x, by = b.y, bz = b.z;
+            return new Quaternion(
+                new Real(aw * bw - ax * bx - ay * by - az * bz),
+                new Real(aw * bx + ax * bw + ay * bz - az * by),
+                new Real(aw * by + ay * bw + az * bx - ax * bz),
+                new Real(aw * bz + az * bw + ax * by - ay * bx));
         }
 
         public bool Equals(Quaternion other) => w.Equals(other.w) && x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);

@@ -4,7 +4,7 @@ using System;
 namespace Axiom.Math
 {
     [Serializable]
-    public struct Real : IComparable<Real>, IEquatable<Real>
+    public partial struct Real : IComparable<Real>, IEquatable<Real>
     {
         private readonly double _value;
 

@@ -3,7 +3,7 @@ using System;
 
 namespace Axiom.Math
 {
-    public static class Utility
+    public static partial class Utility
     {
         public static Real DegreesToRadians(double degrees) => new Real(degrees * System.Math.PI / 180.0);
 

@@ -4,7 +4,7 @@ using System;
 namespace Axiom.Math
 {
     [Serializable]
-    public struct Vector3 : IEquatable<Vector3>
+    public partial struct Vector3 : IEquatable<Vector3>
     {
         public Real x;
         public Real y;

@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo
 {

@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 #endregion
 

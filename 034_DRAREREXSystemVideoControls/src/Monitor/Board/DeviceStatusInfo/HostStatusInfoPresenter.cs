@@ -329,7 +329,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo
 			// With no cameras the host severity is compared with itself, which leaves it
 			// unchanged.
 			var cameraState = CameraInfoPresenters.Any()
-				? CameraInfoPresenters.Select(camera => camera.CommonStateSeverity).Worst()
+				? StatusSeverityComparer.Worst(CameraInfoPresenters.Select(camera => camera.CommonStateSeverity))
 				: severity;
 			if (cameraState.Worse(severity))
 				severity = cameraState;

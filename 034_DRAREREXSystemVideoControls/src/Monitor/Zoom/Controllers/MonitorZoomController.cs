@@ -13,7 +13,6 @@ using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
-using DRAREREX.System.Video.Utility;
 
 namespace DRAREREX.System.Video.Controls.Monitor.Zoom.Controllers
 {

@@ -5,7 +5,7 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.ContainerControls;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
 using DRAREREX.Framework.UI.Contracts.Zoom;

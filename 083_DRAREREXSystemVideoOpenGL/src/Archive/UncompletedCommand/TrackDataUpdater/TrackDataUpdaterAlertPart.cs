@@ -178,20 +178,21 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
                     // alerts produce a bare segment with null flag data.
                     if (alert.Closed)
                     {
-                        var flagType = FlagType.Critical;
+                        var flagType = FlagType.Alarm;
                         switch (alert.State.Severity)
                         {
-                            case AlertState.Types.ESeverity.CRITICAL:
-                                flagType = FlagType.Critical;
+                            case AlertState.Types.ESeverity.SvAlarm:
+                                flagType = FlagType.Alarm;
                                 break;
-                            case AlertState.Types.ESeverity.HIGH:
-                                flagType = FlagType.Major;
+                            case AlertState.Types.ESeverity.SvWarning:
+                                flagType = FlagType.Warning;
                                 break;
-                            case AlertState.Types.ESeverity.WARNING:
-                                flagType = FlagType.Minor;
+                            case AlertState.Types.ESeverity.SvFalse:
+                                flagType = FlagType.False;
                                 break;
-                            case AlertState.Types.ESeverity.INFORMATIONAL:
-                                flagType = FlagType.Other;
+                            case AlertState.Types.ESeverity.SvNotice:
+                            case AlertState.Types.ESeverity.SvUnclassified:
+                                flagType = FlagType.Unclassified;
                                 break;
                             // An unlisted severity throws here and is caught below, so that single
                             // alert is logged and dropped rather than failing the whole batch.
@@ -208,7 +209,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
                     // An alert that is not yet closed has no classification time, so its range
                     // stays open-ended up to DateTime.MaxValue.
                     DateTime stopDetectorTime = !alert.Closed ? DateTime.MaxValue : alert.ClassifiedAt;
-                    return new TrackAlertEventData(cameraAdapter, alert.State.State, alert.Id, new TimeRange(alert.GetDetectorTime(), stopDetectorTime), trackSegmentType, flagData);
+                    return new TrackAlertEventData(cameraAdapter, alert.State.State, alert.Id, new TimeRange(alert.GetDetectorTime(), stopDetectorTime), trackSegmentType, flagData, null);
                 }
             }
             catch (Exception ex)
@@ -221,29 +222,29 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
 
         private bool tryGetTrackSegmentType(IAlert alert, out SegmentType segmentType)
         {
-            segmentType = SegmentType.Source;
+            segmentType = SegmentType.CreatedByOperator;
 
-            // Begin takes precedence: an alert whose mask has both Begin and Continue/End bits is
-            // shown as AnalyticsBegin.
-            if (alert.CheckReasonMask(AlertReasonMask.AnalyticsEventBegin))
+            // An operator's alert takes precedence: an alert whose mask has both the user and the
+            // rule bits is shown as the operator's.
+            if (alert.CheckReasonMask(AlertReasonMask.UserAlert))
             {
-                segmentType = SegmentType.AnalyticsBegin;
+                segmentType = SegmentType.CreatedByOperator;
                 return true;
             }
 
-            if (alert.CheckReasonMask(AlertReasonMask.AnalyticsEventContinue) || alert.CheckReasonMask(AlertReasonMask.AnalyticsEventEnd))
+            if (alert.CheckReasonMask(AlertReasonMask.RuleAlert))
             {
-                segmentType = SegmentType.AnalyticsContinued;
+                segmentType = SegmentType.CreatedByVideoDetector;
                 // Origin comparison is case-insensitive substring matching, so any origin
-                // containing the text in any case counts as a ray intrusion.
+                // containing the text in any case counts as a ray (sensor) intrusion.
                 if (alert.DetectorEvent != null && alert.DetectorEvent.Origin.ToLower().Contains("Ray".ToLower()))
-                    segmentType = SegmentType.RayIntrusion;
+                    segmentType = SegmentType.CreatedBySensor;
 
                 return true;
             }
 
             // Alerts with none of the recognised reason bits are logged and skipped rather than
-            // shown with the default Source type.
+            // shown with the default operator type (a macro alert among them).
             Log.Error(string.Format("Unknown alert reason - '{0}'", alert.ReasonMask));
             return false;
         }

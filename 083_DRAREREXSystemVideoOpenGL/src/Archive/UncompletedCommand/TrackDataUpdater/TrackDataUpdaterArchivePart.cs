@@ -11,6 +11,7 @@ using DRAREREX.BusinessLayer.Contracts.Bookmarks;
 using DRAREREX.Framework.UI.Contracts.Archive.Data;
 using DRAREREX.Framework.BaseUtils;
 using Norvivio.Bl.Bookmarks;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater
 {

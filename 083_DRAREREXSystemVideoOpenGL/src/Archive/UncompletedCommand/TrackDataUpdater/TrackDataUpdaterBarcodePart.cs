@@ -43,10 +43,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
           var id = Guid.NewGuid();
           // The flag sits at the fragment's start, not the event time; -1 weight and empty score
           // mean no ranking.
-          var trackData = new TrackFlagData(Track.Camera, FlagType.BarcodeEvent, fragmentTimeRange.Begin,
+          var trackData = new TrackFlagData(Track.Camera, FlagType.Barcode, fragmentTimeRange.Begin,
             id, StringResources.BarcodeEvent_ToolTip_Text, "", "", -1) { DetectorEventArgs = systemEvent.Details };
-          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-            id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+            id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
           transformed.Add(eventData);
         }
       }

@@ -46,10 +46,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
 
           var text = StringResources.BlipEvent_ToolTip_Text;
 
-          var trackData = new TrackFlagData(Track.Camera, FlagType.RadarDetectionEvent, fragmentTimeRange.Begin,
+          var trackData = new TrackFlagData(Track.Camera, FlagType.Blip, fragmentTimeRange.Begin,
             id, text, "", score, weight) { DetectorEventArgs = item.Args };
-          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-            id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+            id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
           transformed.Add(eventData);
         }
       }

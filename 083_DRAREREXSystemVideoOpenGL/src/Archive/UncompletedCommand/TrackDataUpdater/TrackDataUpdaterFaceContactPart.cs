@@ -40,10 +40,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
         {
           var id = Guid.NewGuid();
           // Unscored flag: empty score text and -1 weight, placed at the fragment start.
-          var trackData = new TrackFlagData(Track.Camera, FlagType.FaceEvent, fragmentTimeRange.Begin,
+          var trackData = new TrackFlagData(Track.Camera, FlagType.Face, fragmentTimeRange.Begin,
             id, StringResources.FaceEvent_ToolTip_Text, "", "", -1) { DetectorEventArgs = systemEvent.Details };
-          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-            id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+            id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
           transformed.Add(eventData);
         }
       }

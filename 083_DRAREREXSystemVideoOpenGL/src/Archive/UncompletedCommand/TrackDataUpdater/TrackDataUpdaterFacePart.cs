@@ -46,10 +46,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
           // The same flag type serves face and image queries; only the tooltip differs.
           string text = request.Query.IsFace? StringResources.FaceEvent_ToolTip_Text : StringResources.ImageEvent_ToolTip_Text;
 
-          var trackData = new TrackFlagData(Track.Camera, FlagType.FaceEvent, fragmentTimeRange.Begin,
+          var trackData = new TrackFlagData(Track.Camera, FlagType.Face, fragmentTimeRange.Begin,
             id, text, "", score, weight) { DetectorEventArgs = item.Args };
-          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-            id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+            id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
           transformed.Add(eventData);
         }
       }

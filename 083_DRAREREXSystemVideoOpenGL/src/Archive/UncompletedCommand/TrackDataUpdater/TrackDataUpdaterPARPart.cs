@@ -38,10 +38,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
         {
           var id = Guid.NewGuid();
           // Unranked flag at the fragment start, with empty score and -1 weight.
-          var trackData = new TrackFlagData(Track.Camera, FlagType.PARHuman, fragmentTimeRange.Begin,
+          var trackData = new TrackFlagData(Track.Camera, FlagType.PAR, fragmentTimeRange.Begin,
             id, StringResources.ArchiveFragmentsSearch_PersonAppearanceSearch, "", "", -1) { DetectorEventArgs = systemEvent.Details };
-          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-            id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+            id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
           transformed.Add(eventData);
         }
       }

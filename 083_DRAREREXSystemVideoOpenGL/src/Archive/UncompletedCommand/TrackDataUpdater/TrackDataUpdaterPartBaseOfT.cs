@@ -1,5 +1,12 @@
 using System;
+using System.Linq;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.UI.Contracts.Archive.Data;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
+using DRAREREX.System.Video.OpenGL.TrackData.Data;
+using DRAREREX.System.Video.OpenGL.TrackData.Fragment;
+using Norvivio.Bl.Bookmarks;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
@@ -94,6 +101,41 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
         protected void OnCurrentProgressChanged(ProgressInfo progress)
         {
             CurrentUpdaterProgressChanged.Call(this, progress);
+        }
+
+        protected static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<TrackDataUpdaterPartBase<TProcessor>>();
+
+        /// <summary>
+        /// What a change of the track's alerts and bookmarks redraws.
+        /// </summary>
+        protected ITrackParams AlertTrackParams => new TrackParams(false, true, false, false);
+
+        /// <summary>
+        /// Alert fragments are merged only when they touch.
+        /// </summary>
+        protected TimeSpan DefaultPrecision => TimeSpan.Zero;
+
+        protected bool IsBookmarkMatch(Bookmark bookmark) => !bookmark.IsEmpty() && bookmark.IsMatch(Track.Camera);
+
+        protected void AddBookmark(Bookmark bookmark) => AddBookmarks(new[] { bookmark }, bookmark.LocalTimeRange);
+
+        /// <summary>
+        /// The track's bookmarks of the range become its alert segments there, each with its flag.
+        /// </summary>
+        protected void AddBookmarks(Bookmark[] bookmarks, TimeRange range)
+        {
+            var content = bookmarks.Where(IsBookmarkMatch).Select(bookmark =>
+            {
+                var isProtected = bookmark.Protection == EProtection.Protected;
+                Guid.TryParse(bookmark.Id, out var id);
+                var flag = new TrackFlagData(Track.Camera, isProtected ? FlagType.BookmarkWithProtection : FlagType.Bookmark,
+                    bookmark.LocalTimeRange.Begin, id, Track.Camera.Name, bookmark.Message);
+                return (ITimelineTrackAlertEventData)new TrackAlertEventData(Track.Camera, Norvivio.Bl.Events.AlertState.Types.EState.Closed, id,
+                    bookmark.LocalTimeRange, isProtected ? SegmentType.BookmarkWithProtection : SegmentType.Bookmark, flag, bookmark);
+            }).ToList();
+
+            Track.AlertEventFragments.AddFragment(new AlertEventsFragment(range, content), DefaultPrecision);
+            OnFragmentDownloaded(range, AlertTrackParams);
         }
 
         private void processor_RequestStateChanged(object sender, DataEventArgs<RequestStateEventArgs> e)

@@ -38,10 +38,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
         {
           var id = Guid.NewGuid();
           // Flag at the fragment start; empty score and -1 weight leave it unranked.
-          var trackData = new TrackFlagData(Track.Camera, FlagType.TamperingMode, fragmentTimeRange.Begin,
+          var trackData = new TrackFlagData(Track.Camera, FlagType.Tampering, fragmentTimeRange.Begin,
             id, StringResources.ArchiveFragmentsSearch_TamperingMode, "", "", -1) { DetectorEventArgs = systemEvent.Details };
-          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-            id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+          var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+            id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
           transformed.Add(eventData);
         }
       }

@@ -38,7 +38,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
 				{
                     // For plate searches a recognition without any plate hypothesis gives no flag;
                     // motion searches keep it.
-                    if (request.Query.IsLPR && !eAutoRecognition.Hypotheses.Any()) continue;
+                    if (request.IsLPR && !eAutoRecognition.Hypotheses.Any()) continue;
 
 					DateTime eventTime = systemEvent.Details.Timestamp.ToLocalTime();
 					var timeRange = new TimeRange(eventTime, eventTime + Constants.ALERT_ARCHIVE_DELAY);
@@ -50,10 +50,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
 						var id = Guid.NewGuid();
 						// IsLPR picks a plate flag, otherwise a motion flag; both use the same
 						// tooltip.
-						var trackData = new TrackFlagData(Track.Camera, request.Query.IsLPR ? FlagType.LicensePlateEvent : FlagType.VMDEvent, fragmentTimeRange.Begin,
+						var trackData = new TrackFlagData(Track.Camera, request.IsLPR ? FlagType.LPR : FlagType.Vehicle, fragmentTimeRange.Begin,
 							id, StringResources.Global_Details, "", "", -1) { DetectorEventArgs = systemEvent.Details };
-						var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState._OCD_Closed,
-							id, fragmentTimeRange, SegmentType.Unknown, trackData, null);
+						var eventData = new TrackAlertEventData(Track.Camera, AlertState.Types.EState.Closed,
+							id, fragmentTimeRange, SegmentType.CreatedByVideoDetector, trackData, null);
 						transformed.Add(eventData);
 					}
 				}

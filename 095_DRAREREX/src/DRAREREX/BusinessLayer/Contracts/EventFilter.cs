@@ -108,6 +108,30 @@ namespace DRAREREX.BusinessLayer.Contracts
 		/// <summary>
 		/// Все флаги
 		/// </summary>
-		All = int.MaxValue
+		All = int.MaxValue,
+
+		// The archive panel's names for the same filters (133 ArchivePanel, EventFilterStatusPane).
+		AllAvailable = All,
+		Alarm = AlarmFlag,
+		Warning = WarningFlag,
+		False = FalseFlag,
+		Unclassified = UnclassifiedFlag,
+		UserBookmark = Bookmark,
+
+		// The event filter dialog's names for the same filters (133 EventFilterResources).
+		ClassificationAlarm = AlarmFlag,
+		ClassificationWarning = WarningFlag,
+		ClassificationFalse = FalseFlag,
+		ClassificationUnclassified = UnclassifiedFlag,
+		Comment = Bookmark,
+		EventObjectType_Operator = InitiatedByOperator,
+		EventObjectType_VideoDetector = InitiatedByVideoDetector,
+		EventObjectType_AudioDetector = InitiatedByAudioDetector,
+		EventObjectType_Sensor = InitiatedBySensor,
+
+		// older contract's names, for their callers (083 SearchFragmentDataFilter): events found by a text
+		// search, by a search by image.
+		TextSearch = 1 << 15,
+		SearchByImage = 1 << 16
 	}
 }

@@ -17,6 +17,12 @@ namespace DRAREREX.BusinessLayer.Contracts
         Present = MapAndLayout,
         Planned = MapAndLayout,
         // The video walls' name for a layout that shows no map.
-        Invisible = LayoutOnly
+        Invisible = LayoutOnly,
+        // The video monitor view's names (046 MapButtonExtender): the map alone on the screen, the map screen closed.
+        FullscreenMap = MapOnly,
+        CloseMapScreen = LayoutOnly,
+        // The map views' names (101 HideMapForSearchingModeStrategy): the map shown with the layout, the immersion mode.
+        BothLayoutAndMap = MapAndLayout,
+        ImmersionMode = Immersion
     }
 }

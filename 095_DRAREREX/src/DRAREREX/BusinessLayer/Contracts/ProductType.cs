@@ -13,6 +13,12 @@ namespace DRAREREX.BusinessLayer.Contracts
         PtObvetixNextEnterprise = 13,
         PtObvetixNextUnified = 15,
         // The name 017's licence gives a key whose product type the enum does not know.
-        Unknown = PtUnknown
+        Unknown = PtUnknown,
+        // The name 094's advanced mode passes for no product outside a system upgrade.
+        None = PtUnknown,
+        // older contract's names, for their callers (094 AdvancedModePage.cs, ChooseLicenseUtilityModeState.cs)
+        NoKey = 16,
+        IntellectXE = 17,
+        IntellectXS = 18
     }
 }

@@ -11,6 +11,8 @@ namespace DRAREREX.BusinessLayer.Contracts
         DetectorType,
         DetectorTypeEventInfo,
         Detector,
-        DetectorEventInfo
+        DetectorEventInfo,
+        // The search filters' name for no searcher (083 SearchFragmentDataFilter).
+        None = Undefined
     }
 }

@@ -17,6 +17,8 @@ namespace Norvivio.Bl.Bookmarks {
     [OriginalName("AREA_TYPE_UNSPECIFIED")] AreaTypeUnspecified = 0,
     [OriginalName("AREA_OF_INTEREST")] AreaOfInterest = 1,
     [OriginalName("PRIVACY_MASK")] PrivacyMask = 2,
+    // The name the bookmark filters and area builders give "no area".
+    [OriginalName("AREA_TYPE_UNSPECIFIED", PreferredAlias = false)] None = 0,
   }
 
   #endregion

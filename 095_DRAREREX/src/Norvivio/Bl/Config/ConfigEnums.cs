@@ -50,6 +50,8 @@ namespace Norvivio.Bl.Config {
     [OriginalName("UNIT_STATUS_UNSPECIFIED")] UnitStatusUnspecified = 0,
     [OriginalName("UNIT_STATUS_ACTIVE")] UnitStatusActive = 1,
     [OriginalName("UNIT_STATUS_INACTIVE")] UnitStatusInactive = 2,
+    // older contract's name, for its callers (017 Iterators/ListUnitIterator.cs: a node the server could not reach)
+    [OriginalName("UNIT_STATUS_NW_ACTIVE")] NwActive = 3,
   }
 
   #endregion

@@ -18,15 +18,4 @@ namespace Norvivio.Bl.Config
       }
     }
   }
-
-  /// <summary>
-  /// The credentials a file was fetched with (017's NodeRemoteFileSystem sets them on the answer), kept on the client
-  /// only, so that a later listing of the same share can send them again.
-  /// </summary>
-  public sealed partial class FileInfo
-  {
-    public string UserName { get; set; }
-
-    public string Password { get; set; }
-  }
 }

@@ -17,6 +17,8 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("PERIODICAL")] Periodical = 4,
         [pbr::OriginalName("BEGAN", PreferredAlias = false)] Started = 1,
         [pbr::OriginalName("ENDED", PreferredAlias = false)] Stopped = 2,
+        // The event board's name (119 AcfaSystemEventFilter) for a finished event
+        [pbr::OriginalName("ENDED", PreferredAlias = false)] EventOccureFinish = 2,
       }
 
       public sealed partial class State

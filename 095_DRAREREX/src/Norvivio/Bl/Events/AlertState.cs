@@ -587,6 +587,8 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] Begin = 1,
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] Reaction = 2,
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] OnReview = 2,
+                // older contract's name, for its callers (083 AlertEventFragmentCollection)
+                [pbr::OriginalName("ST_NEED_INFORMATION")] NeedInformation = 4,
             }
         }
     }

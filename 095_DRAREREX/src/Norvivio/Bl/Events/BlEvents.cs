@@ -64,6 +64,10 @@ namespace Norvivio.Bl.Events {
     [pbr::OriginalName("DG_NO_DETECTOR")] DgNoDetector = 1000,
     // older contract's name, for its callers (007 DetectorExtensions)
     [pbr::OriginalName("EVANEOS_GROUP3")] EvaneosGroup3 = 1001,
+    // The status board's names for its detector columns (034 CameraStatusInfo): degradation, motion, scene change.
+    [pbr::OriginalName("DG_VIDEO_QUALITY_DETECTOR", PreferredAlias = false)] Degradation = 8,
+    [pbr::OriginalName("DG_MOTION_DETECTOR", PreferredAlias = false)] Motion = 1,
+    [pbr::OriginalName("DG_SCENE_CHANGE_DETECTOR", PreferredAlias = false)] RedundancyLost = 10,
   }
 
   /// <summary>

@@ -36,6 +36,8 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("IPDS_REBOOTED", PreferredAlias = false)] Rebooted = 7,
         [pbr::OriginalName("IPDS_NETWORK_FAILURE", PreferredAlias = false)] NetworkFailure = 8,
         [pbr::OriginalName("IPDS_SERIAL_NUMBER_VALIDATION_FAILED", PreferredAlias = false)] SerialNumberValidationFailed = 10,
+        // The event board's name (119 IpDeviceStateChangedSystemEventFilter) for a connection error
+        [pbr::OriginalName("IPDS_CONNECTION_ERROR", PreferredAlias = false)] Unknown = 9,
         // older contract's names, for its callers (038 IpDeviceStateChangedSystemEvent.cs)
         [pbr::OriginalName("IPDS_FAN_FAILURE")] FanFailure = 14,
         [pbr::OriginalName("IPDS_FAN_RESTORED")] FanRestored = 15,

@@ -114,6 +114,9 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("Storage")] Storage = 0,
         [pbr::OriginalName("VoiceNotifier")] VoiceNotifier = 1,
         [pbr::OriginalName("Relay")] Relay = 2,
+        // The event board's names (119 StateControlStateChangedSystemEventFilter): camera recording, voice notification
+        [pbr::OriginalName("Storage", PreferredAlias = false)] Video = 0,
+        [pbr::OriginalName("VoiceNotifier", PreferredAlias = false)] Speaker = 1,
         // older contract's names, for its callers (038 StateControlStateChangedSystemEvent.cs)
         [pbr::OriginalName("Simple")] Simple = 3,
         [pbr::OriginalName("Archive")] Archive = 4,

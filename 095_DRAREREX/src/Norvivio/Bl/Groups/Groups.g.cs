@@ -33,13 +33,19 @@ namespace Norvivio.Bl.Groups {
             "cm91cHMuTWVtYmVyc2hpcFIMYWRkZWRPYmplY3RzEkgKD3JlbW92ZWRfb2Jq",
             "ZWN0cxgCIAMoCzIfLmF4eG9uc29mdC5ibC5ncm91cHMuTWVtYmVyc2hpcFIO",
             "cmVtb3ZlZE9iamVjdHMiHgocU2V0T2JqZWN0c01lbWJlcnNoaXBSZXNwb25z",
-            "ZSo2CglFVmlld01vZGUSFQoRVklFV19NT0RFX0RFRkFVTFQQABISCg5WSUVX",
-            "X01PREVfVFJFRRABMvABCgxHcm91cE1hbmFnZXISYwoMQ2hhbmdlR3JvdXBz",
-            "EiguYXh4b25zb2Z0LmJsLmdyb3Vwcy5DaGFuZ2VHcm91cHNSZXF1ZXN0Giku",
-            "YXh4b25zb2Z0LmJsLmdyb3Vwcy5DaGFuZ2VHcm91cHNSZXNwb25zZRJ7ChRT",
-            "ZXRPYmplY3RzTWVtYmVyc2hpcBIwLmF4eG9uc29mdC5ibC5ncm91cHMuU2V0",
-            "T2JqZWN0c01lbWJlcnNoaXBSZXF1ZXN0GjEuYXh4b25zb2Z0LmJsLmdyb3Vw",
-            "cy5TZXRPYmplY3RzTWVtYmVyc2hpcFJlc3BvbnNlYgZwcm90bzM="));
+            "ZSJHChFMaXN0R3JvdXBzUmVxdWVzdBIyCgR2aWV3GAEgASgOMh4uYXh4b25z",
+            "b2Z0LmJsLmdyb3Vwcy5FVmlld01vZGVSBHZpZXciSAoSTGlzdEdyb3Vwc1Jl",
+            "c3BvbnNlEjIKBmdyb3VwcxgBIAMoCzIaLmF4eG9uc29mdC5ibC5ncm91cHMu",
+            "R3JvdXBSBmdyb3Vwcyo2CglFVmlld01vZGUSFQoRVklFV19NT0RFX0RFRkFV",
+            "TFQQABISCg5WSUVXX01PREVfVFJFRRABMs8CCgxHcm91cE1hbmFnZXISYwoM",
+            "Q2hhbmdlR3JvdXBzEiguYXh4b25zb2Z0LmJsLmdyb3Vwcy5DaGFuZ2VHcm91",
+            "cHNSZXF1ZXN0GikuYXh4b25zb2Z0LmJsLmdyb3Vwcy5DaGFuZ2VHcm91cHNS",
+            "ZXNwb25zZRJ7ChRTZXRPYmplY3RzTWVtYmVyc2hpcBIwLmF4eG9uc29mdC5i",
+            "bC5ncm91cHMuU2V0T2JqZWN0c01lbWJlcnNoaXBSZXF1ZXN0GjEuYXh4b25z",
+            "b2Z0LmJsLmdyb3Vwcy5TZXRPYmplY3RzTWVtYmVyc2hpcFJlc3BvbnNlEl0K",
+            "Ckxpc3RHcm91cHMSJi5heHhvbnNvZnQuYmwuZ3JvdXBzLkxpc3RHcm91cHNS",
+            "ZXF1ZXN0GicuYXh4b25zb2Z0LmJsLmdyb3Vwcy5MaXN0R3JvdXBzUmVzcG9u",
+            "c2ViBnByb3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Norvivio.Bl.Groups.EViewMode), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -48,7 +54,9 @@ namespace Norvivio.Bl.Groups {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.ChangeGroupsRequest), global::Norvivio.Bl.Groups.ChangeGroupsRequest.Parser, new[]{ "AddedGroups", "ChangedGroupsInfo", "RemovedGroups" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.ChangeGroupsResponse), global::Norvivio.Bl.Groups.ChangeGroupsResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.SetObjectsMembershipRequest), global::Norvivio.Bl.Groups.SetObjectsMembershipRequest.Parser, new[]{ "AddedObjects", "RemovedObjects" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.SetObjectsMembershipResponse), global::Norvivio.Bl.Groups.SetObjectsMembershipResponse.Parser, null, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.SetObjectsMembershipResponse), global::Norvivio.Bl.Groups.SetObjectsMembershipResponse.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.ListGroupsRequest), global::Norvivio.Bl.Groups.ListGroupsRequest.Parser, new[]{ "View" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Groups.ListGroupsResponse), global::Norvivio.Bl.Groups.ListGroupsResponse.Parser, new[]{ "Groups" }, null, null, null, null)
           }));
     }
 
@@ -960,6 +968,246 @@ namespace Norvivio.Bl.Groups {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ListGroupsRequest : pb::IMessage<ListGroupsRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ListGroupsRequest> _parser = new pb::MessageParser<ListGroupsRequest>(() => new ListGroupsRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ListGroupsRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Groups.GroupsReflection.Descriptor.MessageTypes[6]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ListGroupsRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ListGroupsRequest(ListGroupsRequest other) : this() {
+      view_ = other.view_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ListGroupsRequest Clone() {
+      return new ListGroupsRequest(this);
+    }
+
+    /// <summary>Field number for the "view" field.</summary>
+    public const int ViewFieldNumber = 1;
+    private global::Norvivio.Bl.Groups.EViewMode view_ = global::Norvivio.Bl.Groups.EViewMode.ViewModeDefault;
+    public global::Norvivio.Bl.Groups.EViewMode View {
+      get { return view_; }
+      set {
+        view_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ListGroupsRequest);
+    }
+
+    public bool Equals(ListGroupsRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (View != other.View) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (View != global::Norvivio.Bl.Groups.EViewMode.ViewModeDefault) hash ^= View.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (View != global::Norvivio.Bl.Groups.EViewMode.ViewModeDefault) {
+        output.WriteRawTag(8);
+        output.WriteEnum((int) View);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (View != global::Norvivio.Bl.Groups.EViewMode.ViewModeDefault) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) View);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ListGroupsRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.View != global::Norvivio.Bl.Groups.EViewMode.ViewModeDefault) {
+        View = other.View;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 8: {
+            View = (global::Norvivio.Bl.Groups.EViewMode) input.ReadEnum();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ListGroupsResponse : pb::IMessage<ListGroupsResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ListGroupsResponse> _parser = new pb::MessageParser<ListGroupsResponse>(() => new ListGroupsResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ListGroupsResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Groups.GroupsReflection.Descriptor.MessageTypes[7]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ListGroupsResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ListGroupsResponse(ListGroupsResponse other) : this() {
+      groups_ = other.groups_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ListGroupsResponse Clone() {
+      return new ListGroupsResponse(this);
+    }
+
+    /// <summary>Field number for the "groups" field.</summary>
+    public const int GroupsFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Groups.Group> _repeated_groups_codec
+        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Groups.Group.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Groups.Group> groups_ = new pbc::RepeatedField<global::Norvivio.Bl.Groups.Group>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Groups.Group> Groups {
+      get { return groups_; }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ListGroupsResponse);
+    }
+
+    public bool Equals(ListGroupsResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!groups_.Equals(other.groups_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= groups_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      groups_.WriteTo(ref output, _repeated_groups_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      size += groups_.CalculateSize(_repeated_groups_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ListGroupsResponse other) {
+      if (other == null) {
+        return;
+      }
+      groups_.Add(other.groups_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            groups_.AddEntriesFrom(ref input, _repeated_groups_codec);
+            break;
+          }
         }
       }
     }

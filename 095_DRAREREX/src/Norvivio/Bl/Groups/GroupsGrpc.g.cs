@@ -49,6 +49,10 @@ namespace Norvivio.Bl.Groups {
     static readonly grpc::Marshaller<global::Norvivio.Bl.Groups.SetObjectsMembershipRequest> __Marshaller_norvivio_bl_groups_SetObjectsMembershipRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Groups.SetObjectsMembershipRequest.Parser));
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Marshaller<global::Norvivio.Bl.Groups.SetObjectsMembershipResponse> __Marshaller_norvivio_bl_groups_SetObjectsMembershipResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Groups.SetObjectsMembershipResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Groups.ListGroupsRequest> __Marshaller_norvivio_bl_groups_ListGroupsRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Groups.ListGroupsRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Groups.ListGroupsResponse> __Marshaller_norvivio_bl_groups_ListGroupsResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Groups.ListGroupsResponse.Parser));
 
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Method<global::Norvivio.Bl.Groups.ChangeGroupsRequest, global::Norvivio.Bl.Groups.ChangeGroupsResponse> __Method_ChangeGroups = new grpc::Method<global::Norvivio.Bl.Groups.ChangeGroupsRequest, global::Norvivio.Bl.Groups.ChangeGroupsResponse>(
@@ -65,6 +69,14 @@ namespace Norvivio.Bl.Groups {
         "SetObjectsMembership",
         __Marshaller_norvivio_bl_groups_SetObjectsMembershipRequest,
         __Marshaller_norvivio_bl_groups_SetObjectsMembershipResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Groups.ListGroupsRequest, global::Norvivio.Bl.Groups.ListGroupsResponse> __Method_ListGroups = new grpc::Method<global::Norvivio.Bl.Groups.ListGroupsRequest, global::Norvivio.Bl.Groups.ListGroupsResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "ListGroups",
+        __Marshaller_norvivio_bl_groups_ListGroupsRequest,
+        __Marshaller_norvivio_bl_groups_ListGroupsResponse);
 
     /// <summary>Service descriptor</summary>
     public static global::Google.Protobuf.Reflection.ServiceDescriptor Descriptor
@@ -84,6 +96,12 @@ namespace Norvivio.Bl.Groups {
 
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Groups.SetObjectsMembershipResponse> SetObjectsMembership(global::Norvivio.Bl.Groups.SetObjectsMembershipRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Groups.ListGroupsResponse> ListGroups(global::Norvivio.Bl.Groups.ListGroupsRequest request, grpc::ServerCallContext context)
       {
         throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
       }
@@ -157,6 +175,26 @@ namespace Norvivio.Bl.Groups {
       {
         return CallInvoker.AsyncUnaryCall(__Method_SetObjectsMembership, null, options, request);
       }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Groups.ListGroupsResponse ListGroups(global::Norvivio.Bl.Groups.ListGroupsRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ListGroups(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Groups.ListGroupsResponse ListGroups(global::Norvivio.Bl.Groups.ListGroupsRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_ListGroups, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Groups.ListGroupsResponse> ListGroupsAsync(global::Norvivio.Bl.Groups.ListGroupsRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ListGroupsAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Groups.ListGroupsResponse> ListGroupsAsync(global::Norvivio.Bl.Groups.ListGroupsRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_ListGroups, null, options, request);
+      }
       /// <summary>Creates a new instance of client from given <c>ClientBaseConfiguration</c>.</summary>
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       protected override GroupManagerClient NewInstance(ClientBaseConfiguration configuration)
@@ -172,7 +210,8 @@ namespace Norvivio.Bl.Groups {
     {
       return grpc::ServerServiceDefinition.CreateBuilder()
           .AddMethod(__Method_ChangeGroups, serviceImpl.ChangeGroups)
-          .AddMethod(__Method_SetObjectsMembership, serviceImpl.SetObjectsMembership).Build();
+          .AddMethod(__Method_SetObjectsMembership, serviceImpl.SetObjectsMembership)
+          .AddMethod(__Method_ListGroups, serviceImpl.ListGroups).Build();
     }
 
     /// <summary>Register service method with a service binder with or without implementation. Useful when customizing the service binding logic.
@@ -184,6 +223,7 @@ namespace Norvivio.Bl.Groups {
     {
       serviceBinder.AddMethod(__Method_ChangeGroups, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Groups.ChangeGroupsRequest, global::Norvivio.Bl.Groups.ChangeGroupsResponse>(serviceImpl.ChangeGroups));
       serviceBinder.AddMethod(__Method_SetObjectsMembership, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Groups.SetObjectsMembershipRequest, global::Norvivio.Bl.Groups.SetObjectsMembershipResponse>(serviceImpl.SetObjectsMembership));
+      serviceBinder.AddMethod(__Method_ListGroups, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Groups.ListGroupsRequest, global::Norvivio.Bl.Groups.ListGroupsResponse>(serviceImpl.ListGroups));
     }
 
   }

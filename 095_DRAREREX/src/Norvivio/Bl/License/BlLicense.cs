@@ -56,6 +56,12 @@ namespace Norvivio.Bl.License {
     [pbr::OriginalName("LS_OK", PreferredAlias = false)] Ok = 1,
     // older contract's name, for its callers (046 ConnectionController.cs)
     [pbr::OriginalName("LS_Part")] Part = 10,
+    // The names 094's licence provider reads: no key, and a key that is activated.
+    [pbr::OriginalName("LS_NoKey", PreferredAlias = false)] No = 2,
+    [pbr::OriginalName("LS_OK", PreferredAlias = false)] Activated = 1,
+    // older contract's names, for their callers (094 LicenseBusinessLayerProvider.cs)
+    [pbr::OriginalName("LS_NoMoreLicensesOnService")] NoMoreLicensesOnService = 11,
+    [pbr::OriginalName("LS_RestrictionMismatch")] RestrictionMismatch = 12,
   }
 
   #endregion

@@ -50,6 +50,10 @@ namespace Norvivio.Bl.Security
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_LAYOUTS_TAB")] FeatureAccessLayoutsTab = 7,
       /// <summary>
+      ///The layout switcher's name (046 BaseLayoutSwitcher) for the layouts tab
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_LAYOUTS_TAB", PreferredAlias = false)] ELayoutsTab = 7,
+      /// <summary>
       ///Настройки системы
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_SETTINGS_SETUP")] FeatureAccessSettingsSetup = 8,
@@ -145,6 +149,21 @@ namespace Norvivio.Bl.Security
       ///Панель объектов событий, Панель поиска камер по объекту
       /// </summary>
       [pbr::OriginalName("FEATURE_ACCESS_OBJECT_PANEL_AND_CAMERA_SEARCH_PANEL")] FeatureAccessObjectPanelAndCameraSearchPanel = 29,
+      /// <summary>
+      ///The names the archive selection manager checks before a range may be selected
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_EXPORT", PreferredAlias = false)] Export = 6,
+      // The monitor's name (119 MonitorController) for the export right
+      [pbr::OriginalName("FEATURE_ACCESS_EXPORT", PreferredAlias = false)] FaVideoArchiveFragmentsExport = 6,
+      [pbr::OriginalName("FEATURE_ACCESS_PROGRAMMING_SETUP", PreferredAlias = false)] Macro = 15,
+      /// <summary>
+      ///The name the export checks before it lets unmasked (privacy) video out
+      /// </summary>
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] AsvsDataManage = 23,
+      // older contract's name, for its callers (119 ArchiveSelectionManager.cs)
+      [pbr::OriginalName("FEATURE_ACCESS_DOWNLOAD")] Download = 30,
+      // older contract's name, for its callers (133 CameraThumbnail)
+      [pbr::OriginalName("FEATURE_ACCESS_POWER_USER")] Feature_PowerUser = 31,
     }
 
     /// <summary>
@@ -196,6 +215,12 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("CAMERA_ACCESS_ARCHIVE", PreferredAlias = false)] Archive = 40,
       [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] FullAccess = 60,
       [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] CamAccessFull = 60,
+      /// <summary>
+      ///The layout switcher's name (046 BaseLayoutSwitcher) for archive access
+      /// </summary>
+      [pbr::OriginalName("CAMERA_ACCESS_ARCHIVE", PreferredAlias = false)] EArchive = 40,
+      // older contract's name, for its callers (046 BaseLayoutSwitcher)
+      [pbr::OriginalName("CAMERA_ACCESS_CAN_DIRECT_REQUEST")] ECanDirectRequest = 61,
     }
 
     /// <summary>
@@ -279,6 +304,8 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("ALERT_ACCESS_VIEW_ONLY", PreferredAlias = false)] GotoAlertAccess = 20,
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] Alert_AcceptReject = 30,
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] ManageArchiveRollback = 30,
+      // The monitor's name (119 MonitorController) for the right to confirm (review) an alert
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] Confirm = 30,
     }
 
     /// <summary>
@@ -341,6 +368,11 @@ namespace Norvivio.Bl.Security
       ///Создание, защита, редактирование и удаление
       /// </summary>
       [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT_EDIT_DELETE")] BookmarkAccessCreateProtectEditDelete = 40,
+      // older contract's name, for its callers (119 ArchiveSelectionManager.cs)
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_ON_MULTIPLE_CAMERAS")] CreateBookmarksOnMultipleCameras = 50,
+      // The monitor's and controller manager's names (119): the lowest level that sees bookmarks, and the right to protect one
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE", PreferredAlias = false)] Read = 20,
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT", PreferredAlias = false)] Protect = 30,
     }
 
     /// <summary>

@@ -218,5 +218,10 @@ namespace garvito.ngp.BusinessLayer
         /// </summary>
         ITimeCompressorController CreateTimeCompressor(DRAREREX.BusinessLayer.Contracts.MonitorContainer.IMonitorContainer monitor,
             DateTime startingPoint, uint maxObjects, IArchive archive);
+
+        /// <summary>
+        /// The text sources (e.g. POS terminals) linked to the camera, whose text the channel shows over the video.
+        /// </summary>
+        IEnumerable<ITextSource> LinkedTextSources { get; }
     }
 }

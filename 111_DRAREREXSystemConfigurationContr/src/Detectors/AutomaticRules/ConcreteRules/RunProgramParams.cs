@@ -4,6 +4,8 @@ using System.Xml.Serialization;
 
 using DRAREREX.Framework.Utility;
 
+using DRAREREX.Framework.BaseUtils;
+
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
 {
     /// <summary>

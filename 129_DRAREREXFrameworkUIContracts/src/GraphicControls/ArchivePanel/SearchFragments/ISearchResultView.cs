@@ -197,6 +197,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFra
         /// <summary>
         /// См <see cref="DRAREREX.BusinessLayer.Contracts.Camera.RecordGap.RecordGapReplyStatus"/>
         /// </summary>
-        WithoutArchive
+        WithoutArchive,
+        // The search thumbnail's names (133 SearchFragmentThumbnail): asked and waiting, record there.
+        Loading = None,
+        Loaded = HasRecord,
+        // older contract's name, for its callers (133 SearchFragmentThumbnail)
+        NotNeed = 5
     }
 }

@@ -37,6 +37,18 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DropDownButton
         DownRight = DownRightCorner,
         UpLeft = UpLeftCorner,
         DownLeft = DownLeftCorner,
+
+        // older contract's name, for its callers (133 ArchiveQueryView)
+        Left = 4,
+
+        // The combobox menu's names for the same corners (133 ComboboxMenu, Combobox, CriteriaView, CriterionView)
+        RightToLeftExpandingDown = DownRightCorner,
+        LeftToRightExpandingDown = DownLeftCorner,
+        LeftToRightExpandingUp = UpLeftCorner,
+        RightToLeftExpandingUp = UpRightCorner,
+        DownSide = DownLeftCorner,
+        DownAndToTheLeft = DownRightCorner,
+        Up = UpLeftCorner,
     }
 
 	/// <summary>

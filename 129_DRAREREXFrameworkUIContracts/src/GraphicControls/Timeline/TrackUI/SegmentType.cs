@@ -14,7 +14,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         CreatedBySensor,
         CreatedByExtendedSearch,
         Bookmark,
-        BookmarkWithProtection
+        BookmarkWithProtection,
+        // older contract's names, for their callers (083 TimelineTrackDetectorTriggeringData, TimeSliceTrackData)
+        None,
+        Time
     }
 
     /// <summary>

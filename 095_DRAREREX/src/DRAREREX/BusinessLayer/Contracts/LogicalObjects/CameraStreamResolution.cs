@@ -24,5 +24,8 @@ public enum CameraStreamResolution
   HIGH = High,
   LOW = Low,
   OTHER = Manual,
-  Custom = Manual
+  Custom = Manual,
+  // The monitor's names (119 MonitorController)
+  HighResolution = High,
+  LowResolution = Low
 }

@@ -91,6 +91,9 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         /// </summary>
         public static CellVideoParameters Empty => new CellVideoParameters();
 
+        // The monitor's test (119 MonitorController) for parameters that differ in nothing from Empty.
+        public bool IsEmpty => Equals(Empty);
+
         public string Microphone { get; set; }
 
         public int AudioVolume { get; set; }

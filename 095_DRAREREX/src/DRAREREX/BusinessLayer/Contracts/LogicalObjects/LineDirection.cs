@@ -33,6 +33,9 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         // Names other callers use for the first three.
         Both = Bidirectional,
         OneWay = Left,
-        ReverseWay = Right
+        ReverseWay = Right,
+
+        // older contract's name, for its callers (073 VelocityPrimitiveController): a line with no direction
+        None = 6
     }
 }

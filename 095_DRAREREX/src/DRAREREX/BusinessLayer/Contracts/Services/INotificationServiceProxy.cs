@@ -45,5 +45,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
         IEventChannel<ArchiveReplicationProgressEvent> ArchiveReplicationProgressEvent { get; }
         IEventChannel<ArpAgentStateChangedEvent> ArpAgentStateChangedEvent { get; }
         IEventChannel<SharedConfigChangedEvent> SharedConfigChanged { get; }
+
+        /// <summary>
+        /// Stops the server's events about the given subjects (components that are gone): every channel drops its
+        /// filters on them, and the subscription is renewed.
+        /// </summary>
+        global::System.Threading.Tasks.Task Filter(global::System.Collections.Generic.IEnumerable<string> subjects);
     }
 }

@@ -25,6 +25,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
         // The video channel's name for the perimeter view (133 panomorph menu)
         Panorama = Perimeter,
 
+        // The panomorph renderer's name for the perimeter view (003 PanomorphVideoRenderer)
+        SurroundView = Perimeter,
+
         // older contract's names, for their callers (133 VideoChannel, panomorph menu)
         Multiview = 4,
         SplitScreen = 5

@@ -17,6 +17,18 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         /// <summary>
         /// Shows move controls instead of content.
         /// </summary>
-        MoveButtons = 3
+        MoveButtons = 3,
+        // The board container's and scroll board's names for the same views (034 BoardContainer, ScrollBoard).
+        Text = TextOnly,
+        TextAndImage = ImageAndText,
+        Image = ImageOnly,
+        SmallView = TextOnly,
+        MediumView = ImageAndText,
+        ImageView = ImageOnly,
+        // older contract's names, for their callers (034 BoardContainer, BaseBoard; 119 EventBoardController)
+        Off = 4,
+        Minimized = 5,
+        Maximized = 6,
+        Full = 7
     }
 }

@@ -1,0 +1,57 @@
+using global::System;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+
+namespace DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject
+{
+    /// <summary>
+    /// A server node of the devices tree (NodeConfigurableObject).
+    /// </summary>
+    public interface INodeConfigurableObject : IConfigurableObject
+    {
+    }
+
+    /// <summary>
+    /// A camera of the devices tree (CameraConfigurableObject).
+    /// </summary>
+    public interface ICameraConfigurableObject : IConfigurableObject
+    {
+        event EventHandler OverlayTextSettingsChanged;
+
+        IIpDeviceUnitTypeDescriptor IpDeviceUnit { get; }
+
+        IVideoSourceUnitTypeDescriptor VideoSourceUnit { get; }
+
+        IObservable<ICameraAdapter> Camera { get; }
+
+        bool IsEditAllowed { get; }
+
+        bool IsPrivacyMaskActive { get; set; }
+
+        bool IsOverlayTextActive { get; set; }
+
+        bool BelongsToIpServer { get; }
+
+        IOverlayTextSettings OverlayTextSettings { get; }
+    }
+
+    /// <summary>
+    /// A host of the devices tree, attached or not (InactiveHostConfigurableObject, HostConfigurableObject).
+    /// </summary>
+    public interface IBaseHostConfigurableObject : IConfigurableObject
+    {
+    }
+
+    public interface IHostConfigurableObject : IBaseHostConfigurableObject
+    {
+    }
+
+    /// <summary>
+    /// A device's component in the devices tree (ComponentConfigurableObject).
+    /// </summary>
+    public interface IComponentConfigurableObject : IConfigurableObject
+    {
+    }
+}

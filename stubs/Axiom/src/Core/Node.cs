@@ -1,0 +1,42 @@
+// Stand-in for Axiom.Core.Node of the Axiom 3D engine: a node of the scene graph with its position and orientation,
+// relative to its parent, and the derived (world) ones. Plain: no rendering here.
+using System.Collections.Generic;
+using Axiom.Math;
+
+namespace Axiom.Core
+{
+    public class Node
+    {
+        private readonly List<Node> _children = new List<Node>();
+
+        public Node Parent { get; private set; }
+
+        public Vector3 Position { get; set; } = Vector3.Zero;
+
+        public Quaternion Orientation { get; set; } = Quaternion.Identity;
+
+        public Quaternion DerivedOrientation => Parent == null ? Orientation : Parent.DerivedOrientation * Orientation;
+
+        public Vector3 DerivedPosition => Parent == null ? Position : Parent.DerivedOrientation * Position + Parent.DerivedPosition;
+
+        public void AddChild(Node child)
+        {
+            child.Parent?.RemoveChild(child);
+            child.Parent = this;
+            _children.Add(child);
+        }
+
+        public void RemoveChild(Node child)
+        {
+            if (_children.Remove(child))
+                child.Parent = null;
+        }
+
+        /// <summary>
+        /// The derived transform is computed on each read here, so an update has nothing to recompute.
+        /// </summary>
+        public virtual void Update(bool updateChildren, bool hasParentChanged)
+        {
+        }
+    }
+}

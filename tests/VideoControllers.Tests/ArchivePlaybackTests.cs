@@ -1,0 +1,74 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
+using DRAREREX.Framework.UI.Contracts.Joystick;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using DRAREREX.System.Video.Contracts.Model;
+using DRAREREX.System.Video.Controllers.Archive;
+using Moq;
+using NUnit.Framework;
+
+namespace VideoControllers.Tests
+{
+    // Job 1.5: the archive panel's play control and timeline drive the archive model: play at 2x, pause, step a
+    // frame, seek; a suspended controller resumes at the speed it paused.
+    public class ArchivePlaybackTests
+    {
+        private Mock<IArchivePanel> _panel;
+        private Mock<IArchiveModel> _model;
+        private ArchiveController _controller;
+
+        [SetUp]
+        public void SetUp()
+        {
+            ServiceLocator.RegisterInstance(Mock.Of<IHotKeysInputManager>());
+            _panel = new Mock<IArchivePanel> { DefaultValue = DefaultValue.Mock };
+            _panel.Setup(p => p.PlayControl).Returns(new Mock<IPlayControl>().SetupProperty(c => c.PlaySpeed).Object);
+            _model = new Mock<IArchiveModel>();
+            _model.SetupGet(m => m.TrackCount).Returns(1);
+            _controller = new ArchiveController(_panel.Object, null, Mock.Of<IVideoChannelCollection>());
+            _controller.Start(_model.Object);
+        }
+
+        [TearDown]
+        public void TearDown() => ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
+
+        [Test]
+        public void PlayControlAndTimelineDriveTheModel()
+        {
+            var playControl = Mock.Get(_panel.Object.PlayControl);
+            var twice = new PlaySpeed(2);
+            playControl.Object.PlaySpeed = twice;
+            playControl.Raise(c => c.PlaySpeedChanging += null, EventArgs.Empty);
+            _model.Verify(m => m.ChangeArchivePlaySpeed(twice));
+
+            _model.SetupGet(m => m.CurrentPlaySpeed).Returns(twice);
+            _controller.PauseArchivePlaying();
+            _model.Verify(m => m.ChangeArchivePlaySpeed(It.Is<PlaySpeed>(s => s.IsPause && s.VelocityMultiplier == 2)));
+
+            playControl.Raise(c => c.NextFrameRequested += null, EventArgs.Empty);
+            _model.Verify(m => m.MoveToNextFrame());
+
+            var seekTo = new DateTime(2026, 12, 1, 10, 0, 0);
+            _panel.Raise(p => p.CursorTimeChangeRequested += null, _panel.Object,
+                new DataEventArgs<Tuple<DateTime, DetectorEventArgs, bool>>(Tuple.Create(seekTo, (DetectorEventArgs)null, true)));
+            _model.Verify(m => m.ChangeArchivePosition(seekTo, true, true));
+        }
+
+        [Test]
+        public void SuspendedPlaybackResumesAtItsSpeed()
+        {
+            _model.SetupGet(m => m.CurrentPlaySpeed).Returns(new PlaySpeed(4));
+            _controller.SuspendPlayback();
+            _model.SetupGet(m => m.CurrentPlaySpeed).Returns(new PlaySpeed(4) { IsPause = true });
+            _controller.ResumePlayback();
+            _model.Verify(m => m.ChangeArchivePlaySpeed(It.Is<PlaySpeed>(s => !s.IsPause && s.VelocityMultiplier == 4)));
+
+            _controller.ResumePlayback();
+            _model.Verify(m => m.ChangeArchivePlaySpeed(It.IsAny<PlaySpeed>()), Times.Exactly(2));
+        }
+    }
+}

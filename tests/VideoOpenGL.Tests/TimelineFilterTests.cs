@@ -1,0 +1,45 @@
+using System;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
+using DRAREREX.Framework.Utility;
+using DRAREREX.System.Video.OpenGL;
+using DRAREREX.System.Video.OpenGL.TrackData.Data;
+using Moq;
+using AlertState = Norvivio.Bl.Events.AlertState;
+using NUnit.Framework;
+
+namespace VideoOpenGL.Tests
+{
+    /// <summary>Job 1.5: which alert segments the archive timeline shows under the operator's event filter.</summary>
+    public class TimelineFilterTests
+    {
+        private static readonly ICameraAdapter Camera = Mock.Of<ICameraAdapter>(camera => camera.DisplayId == "1");
+
+        private static TrackAlertEventData segment(SegmentType segmentType, FlagType? flagType)
+        {
+            var range = new TimeRange(DateTime.Now.AddMinutes(-1), DateTime.Now);
+            var flag = flagType == null ? null : new TrackFlagData(Camera, flagType.Value, range.Begin, Guid.NewGuid(), "camera");
+            return new TrackAlertEventData(Camera, AlertState.Types.EState.Closed, Guid.NewGuid(), range, segmentType, flag, null);
+        }
+
+        [Test]
+        public void AnAlertShowsWhenBothItsClassAndItsInitiatorAreLetThrough()
+        {
+            var operatorAlarm = segment(SegmentType.CreatedByOperator, FlagType.Alarm);
+            var detectorAlarm = segment(SegmentType.CreatedByVideoDetector, FlagType.Alarm);
+            var detectorWarning = segment(SegmentType.CreatedByVideoDetector, FlagType.Warning);
+            var record = segment(SegmentType.WithArchiveRecord, null);
+
+            var filter = new TrackDataFilter();
+            Assert.That(filter.ShouldAlertEventBeDisplayed(operatorAlarm), Is.True);
+            Assert.That(filter.ShouldAlertEventBeDisplayed(detectorWarning), Is.True);
+
+            filter.UserEventFilter = EventFilter.AlarmFlag | EventFilter.InitiatedByVideoDetector;
+            Assert.That(filter.ShouldAlertEventBeDisplayed(detectorAlarm), Is.True);
+            Assert.That(filter.ShouldAlertEventBeDisplayed(operatorAlarm), Is.False);
+            Assert.That(filter.ShouldAlertEventBeDisplayed(detectorWarning), Is.False);
+            Assert.That(filter.ShouldAlertEventBeDisplayed(record), Is.True);
+        }
+    }
+}
