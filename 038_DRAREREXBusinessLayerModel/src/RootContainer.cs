@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
@@ -95,6 +96,7 @@ namespace DRAREREX.BusinessLayer.Model
             InstallationPackageService = add(new InstallationPackageProviderProxy(this));
             DomainManager = add(new DomainManagerProxy(this));
             SystemConfigurationStorage = add(new SystemConfigurationStorage(this));
+            ConfigurationManager = add(new ConfigurationManager((ISecurityManager)SecurityManager, SystemConfigurationStorage, this));
             DomainComponentCollections = add(new DomainComponentCollections(this));
         }
 

@@ -119,5 +119,21 @@ namespace DRAREREX.Framework.Utility
         {
             return DateTime.UtcNow.ToUtcTimestamp();
         }
+
+        /// <summary>
+        /// The time of day as the desktop shows it: long time of the current culture ("T").
+        /// </summary>
+        public static string GetLongTimePreview(this DateTime time)
+        {
+            return time.ToString("T", CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// The date as the desktop shows it: short date of the current culture ("d").
+        /// </summary>
+        public static string GetShortDatePreview(this DateTime time)
+        {
+            return time.ToString("d", CultureInfo.CurrentCulture);
+        }
     }
 }

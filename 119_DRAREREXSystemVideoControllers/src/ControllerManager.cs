@@ -533,7 +533,7 @@ namespace DRAREREX.System.Video.Controllers
 			this._channelArchiveController.TimelineController.AfterChannelCameraAdapterChange();
 			// The stored settings are passed by ref so the archive controller can update or clear
 			// them after restoring.
-			this._archiveController.RestoreRangeAndSelection(ref this._storedArchiveSettings, raiseEvents: true);
+			this._archiveController.RestoreRangeAndSelection(ref this._storedArchiveSettings, applyChangingPosition: true);
 		}
 
 		/// <summary>

@@ -19,7 +19,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Export;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.CollectionUtils;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Export;
@@ -207,7 +206,7 @@ namespace DRAREREX.System.Video.Controllers
       if (NotificationPanelManager == null)
         NotificationPanelManager = ServiceLocator.GetInstance<INotificationPanelManager>();
 
-      NotificationPanelManager.AddMessage(Framework.UI.LocalizableResources.StringResources.ExportToFileProcessor_ErrorMessage + " " + message);
+      NotificationPanelManager.AddMessage(Framework.UI.LocalizableResources.StringResources.ExportToFileProcessor_ErrorMessage + " " + message, true);
       CloseMessage(adapter);
     }
 

@@ -14,6 +14,7 @@ namespace DRAREREX.System.Video.Controllers
     using DRAREREX.System.Video.Contracts.Controllers;
     using DRAREREX.System.Video.Contracts.Controls.Monitor.Board.EventFilters;
     using Norvivio.Bl.Events;
+    using EEventType = Norvivio.Bl.Events.EEventType;
     using Norvivio.Bl.Security;
     using global::System;
     using global::System.Collections.Generic;

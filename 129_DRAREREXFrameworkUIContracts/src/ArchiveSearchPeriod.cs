@@ -13,6 +13,10 @@ namespace DRAREREX.Framework.UI.Contracts
 		// The monitor's name (119 MonitorController) for no chosen period.
 		None = Default,
 		// older contract's name, for its callers (119 MonitorController.8.cs)
-		Today = 3
+		Today = 3,
+		// The monitor's name (119 MonitorController) for a search within the selected archive range
+		OnlyWithinArchive = SelectedTimelineRange,
+		// older contract's name, for its callers (119 MonitorController.cs): the whole history
+		SinceInstallation = 4
 	}
 }

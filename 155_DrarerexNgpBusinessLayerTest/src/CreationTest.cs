@@ -7,6 +7,7 @@ using System.IO;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.Common;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 
 namespace Drarerex.Ngp.BusinessLayer.Test
 {
@@ -76,7 +77,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
         /// Embedded detectors come with the equipment and are not counted, so the count reflects
         /// only detectors created in addition.
         /// </summary>
-        private int getDetectorCount(ICamera camera, DetectorMediaTypeEnum type)
+        private int getDetectorCount(ICamera camera, DetectorMediaType type)
         {
             return camera.Detectors.Where(d => (d.MediaType == type) && !d.IsEmbedded).Count();
         }
@@ -107,13 +108,13 @@ namespace Drarerex.Ngp.BusinessLayer.Test
             // anything.
             if (camFrom != null && camTo != null)
             {
-                int cntVideoBefore = getDetectorCount(camFrom, DetectorMediaTypeEnum.VIDEO);
+                int cntVideoBefore = getDetectorCount(camFrom, DetectorMediaType.Video);
                 Commands.RebindCameraEquipment<IMicrophone> cmdRebind = new Commands.RebindCameraEquipment<IMicrophone>(_host, camFrom, camTo, mic);
                 cmdRebind.Invoke();
                 // The video detector count is expected to follow the microphone: one fewer on the
                 // source camera and exactly one on the target.
-                Assert.AreEqual(cntVideoBefore - 1, getDetectorCount(camFrom, DetectorMediaTypeEnum.VIDEO));
-                Assert.AreEqual(1, getDetectorCount(camTo, DetectorMediaTypeEnum.VIDEO));
+                Assert.AreEqual(cntVideoBefore - 1, getDetectorCount(camFrom, DetectorMediaType.Video));
+                Assert.AreEqual(1, getDetectorCount(camTo, DetectorMediaType.Video));
             }
         }
 

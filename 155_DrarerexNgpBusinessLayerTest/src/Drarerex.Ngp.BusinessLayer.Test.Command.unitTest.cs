@@ -8,6 +8,7 @@ using Drarerex.Ngp.BusinessLayer;
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace Drarerex.Ngp.BusinessLayer.Test
 {

@@ -16,6 +16,7 @@ using Drarerex.Ngp.BusinessLayer.Test.Config;
 using Drarerex.Ngp.BusinessLayer.Test.Commands;
 using Ipint = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using garvito.ngp.BusinessLayer.Impl;
 using garvito.ngp.Common;
 

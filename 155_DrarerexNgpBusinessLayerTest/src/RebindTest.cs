@@ -8,6 +8,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
     using NUnit.Framework;
     using System.IO;
     using garvito.ngp.BusinessLayer;
+    using DRAREREX.BusinessLayer.Contracts.Domain;
     using System.Threading;
     using garvito.ngp.Common;
 

@@ -34,7 +34,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
 		protected override void onConnected(IRoot root)
 		{
 			base.onConnected(root);
-			initializeRepository(Path.Combine(LocalDirectory, "rep/SituationDetectorWithVisualElements.rep"));
+			initializeRepository(new[] { Path.Combine(LocalDirectory, "rep/SituationDetectorWithVisualElements.rep") });
 		}
 
 		[SetUp]
@@ -118,7 +118,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
 			using (var u = f.CreateInstance())
 			{
 				Assert.IsNotNull(u, "Factory[{0}.{1}] created unit.", dtype, f.TypeName);
-				Assert.IsInstanceOfType(dotNetType, u, "Factory[{0}.{1}] created instance inherited from {2}", dtype, f.TypeName, dotNetType);
+				Assert.IsInstanceOf(dotNetType, u, "Factory[{0}.{1}] created instance inherited from {2}", dtype, f.TypeName, dotNetType);
 				Assert.AreEqual(((IVisualElement)u).IsEmbedded, isEmbedded, "IVisualElement[{0}.{1}].IsEmbedded correct.", dtype, f.TypeName);
 				// Matches on the interface's short name. Any other type fails the test instead of
 				// passing silently.

@@ -19,6 +19,7 @@ namespace garvito.ngp.BusinessLayer.Impl
     {
         private readonly Container<ICamera> _cameras;
         private readonly Container<IVmdaDatabase> _vmdaDatabases;
+        private readonly IpDeviceProvider _ipDevices;
         private readonly ActiveConsumer _events;
 
         public HostImpl(IContainer container, DomainImpl domain, string node)
@@ -28,6 +29,7 @@ namespace garvito.ngp.BusinessLayer.Impl
             string prefix = "hosts/" + node + "/";
             _cameras = new Container<ICamera>(Naming.List(container, prefix + "Cameras", BindingType.ncontext)
                 .Select(name => new CameraImpl(this, domain, name, (garvito.ru.NVRBL.Zone)container.FindExternalObject(prefix + "Cameras/" + name + "/Zone"))));
+            _ipDevices = new IpDeviceProvider(this, () => ((garvito.ru.InfraServer.ConfigManager)container.FindExternalObject(prefix + "ConfigManagement/Manager")).ConfigRepository());
             _vmdaDatabases = new Container<IVmdaDatabase>(Naming.List(container, prefix + "VmdaDatabases", BindingType.nobject)
                 .Select(name => new VmdaDatabaseImpl(name)));
             if (Naming.List(container, prefix + "Cameras", BindingType.nobject).Contains("EventSupplier"))
@@ -86,6 +88,11 @@ namespace garvito.ngp.BusinessLayer.Impl
         public ITypedContainer<IVmdaDatabase> VmdaDatabases
         {
             get { return _vmdaDatabases; }
+        }
+
+        public ITypedServiceProvider<IIpDevice> IpDevices
+        {
+            get { return _ipDevices; }
         }
 
         public bool IsComponentOwner(string accessPoint)

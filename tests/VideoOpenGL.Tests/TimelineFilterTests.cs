@@ -41,5 +41,20 @@ namespace VideoOpenGL.Tests
             Assert.That(filter.ShouldAlertEventBeDisplayed(detectorWarning), Is.False);
             Assert.That(filter.ShouldAlertEventBeDisplayed(record), Is.True);
         }
+
+        /// <summary>Job 1.6: an archive search for the operator's alarms finds them and no other alert.</summary>
+        [Test]
+        public void ASearchFindsOnlyTheAlertsOfItsClassAndInitiator()
+        {
+            var request = new SearchFragmentEventFilter();
+            request.Initiators.Add(new SearchFragmentEventFilter.Initiator
+                { AlertFlagType = EventFilter.AlarmFlag, Initiators = EventFilter.InitiatedByOperator });
+            var search = new SearchFragmentDataFilter(request);
+
+            Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.CreatedByOperator, FlagType.Alarm)), Is.True);
+            Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.CreatedByOperator, FlagType.Warning)), Is.False);
+            Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.CreatedByVideoDetector, FlagType.Alarm)), Is.False);
+            Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.WithArchiveRecord, null)), Is.False);
+        }
     }
 }

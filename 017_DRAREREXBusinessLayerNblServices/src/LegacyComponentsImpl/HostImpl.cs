@@ -74,6 +74,8 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         public ITypedContainer<IVmdaDatabase> VmdaDatabases { get; } = new TypedContainer<IVmdaDatabase>();
 
+        public ITypedServiceProvider<IIpDevice> IpDevices { get; } = new TypedServiceProvider<IIpDevice>();
+
         #endregion
 
         #region ILegacyComponent Members

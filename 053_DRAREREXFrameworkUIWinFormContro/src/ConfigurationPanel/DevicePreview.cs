@@ -363,10 +363,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 		public override Size GetPreferredSize(Size proposedSize)
 		{
 			// A proposed 0 means no limit in that dimension.
-			proposedSize = proposedSize.ConvertZeroToUnbounded();
+			proposedSize = LayoutUtils.ConvertZeroToUnbounded(proposedSize);
 
 			var preferredSize = applySizeConstraints(proposedSize);
-			preferredSize = preferredSize.ConvertNegativeToZero();
+			preferredSize = LayoutUtils.ConvertNegativeToZero(preferredSize);
 			preferredSize = getPreviewControlPreferredSize(preferredSize);
 
 			return applySizeConstraints(preferredSize);
@@ -453,7 +453,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
 		private Size applySizeConstraints(Size proposedSize)
 		{
-			return LayoutUtils.IntersectSizes(proposedSize, MaximumSize).UnionSizes(MinimumSize);
+			return LayoutUtils.UnionSizes(LayoutUtils.IntersectSizes(proposedSize, MaximumSize), MinimumSize);
 		}
 
 		private void digitalZoomSlider_ZoomChangeRequested(object sender, DataEventArgs<float> e)

@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.WinFormControls.Pickers;
 using DRAREREX.Framework.Utility;
 using ControlExtensions = DRAREREX.Framework.UI.Utility.ControlExtensions;
 using StringResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;
+using Label = System.Windows.Forms.Label;
 
 namespace DRAREREX.Framework.UI.WinFormControls.Pickers
 {

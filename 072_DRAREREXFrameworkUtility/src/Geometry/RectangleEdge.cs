@@ -16,6 +16,17 @@ namespace DRAREREX.Framework.Utility.Geometry
         public Vertex Second { get; }
 
         /// <summary>
+        /// The side of the rectangle this edge is, when it was made by VertexHelper.RectangleEdges.
+        /// </summary>
+        public System.Windows.Forms.VisualStyles.Edges Edge { get; private set; }
+
+        public RectangleEdge(Vertex first, Vertex second, System.Windows.Forms.VisualStyles.Edges edge)
+            : this(first, second)
+        {
+            Edge = edge;
+        }
+
+        /// <summary>
         /// True when the vertex lies on the side, its ends included.
         /// </summary>
         public bool Contains(Vertex vertex)

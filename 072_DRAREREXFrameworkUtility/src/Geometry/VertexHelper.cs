@@ -24,7 +24,8 @@ namespace DRAREREX.Framework.Utility.Geometry
         public static List<RectangleEdge> RectangleEdges(RectangleF rectangle)
         {
             var contour = RectangleContour(rectangle);
-            return contour.Select((vertex, index) => new RectangleEdge(vertex, contour[(index + 1) % contour.Count])).ToList();
+            var sides = new[] { System.Windows.Forms.VisualStyles.Edges.Top, System.Windows.Forms.VisualStyles.Edges.Right, System.Windows.Forms.VisualStyles.Edges.Bottom, System.Windows.Forms.VisualStyles.Edges.Left };
+            return contour.Select((vertex, index) => new RectangleEdge(vertex, contour[(index + 1) % contour.Count], sides[index])).ToList();
         }
 
         /// <summary>

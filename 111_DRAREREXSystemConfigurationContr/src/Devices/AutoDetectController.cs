@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Logging;
 using DRAREREX.Framework.UI.Utility;

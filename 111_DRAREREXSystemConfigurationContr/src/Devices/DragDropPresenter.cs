@@ -10,6 +10,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 	using DRAREREX.System.Configuration.Contracts;
 	using DisplayableObjectType =
 		DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType;
+	using ItemDragEventArgs = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ItemDragEventArgs;
 
 	/// <summary>
 	/// Sends tree drag, drag-over and drop events to the first strategy that accepts them.

@@ -1,4 +1,4 @@
-namespace DRAREREX.System.Configuration.Controllers.General
+namespace DRAREREX.System.Configuration.Controllers
 {
    using global::System;
    using global::System.Reactive.Disposables;

@@ -1,4 +1,4 @@
-namespace DRAREREX.System.Configuration.Controllers.General
+namespace DRAREREX.System.Configuration.Controllers
 {
    using DRAREREX.BusinessLayer.Contracts;
    using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;

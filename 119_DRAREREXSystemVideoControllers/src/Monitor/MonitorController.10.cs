@@ -132,7 +132,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 cameraList = host != null ?
                                (await BusinessLayerProvider.RootCollection.GetRoot(host.DomainName).DomainComponentCollections
                                    .SearchForCameraAdaptersAsync(null))
-                                   .Where(c => c.Parent != null && c.Parent.Id.Equals(host.Id))
+                                   .Where(c => c.Host != null && c.Host.Name.Equals(host.Name))
                                    .ToList()
                                : null;
 

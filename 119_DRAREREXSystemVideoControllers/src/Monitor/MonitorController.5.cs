@@ -1,4 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using DetectorEventDetails = DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.LogicalObjects;
@@ -358,7 +360,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
             // Only detector events are handled. An event that is neither a "faceAppeared" event
             // nor carries a detector rectangle is ignored.
-            if (!(selEvent is DRAREREX.BusinessLayer.Contracts.SystemEvents.IDetectorSystemEvent detectorEvent) ||
+            if (!(selEvent is DRAREREX.BusinessLayer.Model.SystemEvents.DetectorSystemEvent detectorEvent) ||
                 (detectorEvent.DetectorEventType != "faceAppeared" && detectorEvent.DetectorRectangle == null))
                 return;
 
@@ -366,7 +368,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 .GetLinkedControlsFor(controller.BoardContainer)
                 .Where(o => o is Framework.UI.Contracts.GraphicControls.VideoChannel.IVideoChannelView);
 
-            VideoChannel.IVideoChannel detectorChannel = View.ChannelCollection.GetChannelBy(selEvent.CameraId?.AccessPoint);
+            VideoChannel.IVideoChannel detectorChannel = View.ChannelCollection.GetChannelBy(detectorEvent.CameraId?.AccessPoint);
             if (detectorChannel == null || !cameraEventEnabledSelection.Contains(detectorChannel.View))
                 return;
 

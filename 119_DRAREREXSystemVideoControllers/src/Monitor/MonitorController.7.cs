@@ -385,7 +385,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                         // DateTime.MinValue asks for a connection to the archive, while null
                         // leaves the channel unconnected.
                         reconnectToArchive(channelId, channel.SelectedArchives, OpenGL.Archive.UncompletedCommand.TrackDataUpdater.TrackParams.TrackParamsCommonState(),
-                                shouldConnect: channel.ShouldConnectToArchive ? DateTime.MinValue : (DateTime?)null);
+                                archivePosition: channel.ShouldConnectToArchive ? DateTime.MinValue : (DateTime?)null);
                         break;
                 }
             }

@@ -210,8 +210,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				// Only channels already in search state go into the new layout, and they open at
 				// the current archive position.
 				await LayoutSwitcher.OpenLayoutAsync(_layoutManager.CreateLayout(
-					View.ChannelCollection.Channels.Where(o => o.State == VideoChannelStateType.Search).Select(oo => oo.Camera),
-					null, _archiveController.CurrentPosition)).ConfigureAwait(false);
+					View.ChannelCollection.Channels.Where(o => o.State == VideoChannelStateType.Search).Select(oo => oo.Camera)),
+					null, _archiveController.CurrentPosition).ConfigureAwait(false);
 			}
 			catch (Exception ex)
 			{

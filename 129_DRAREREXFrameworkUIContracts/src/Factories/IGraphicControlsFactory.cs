@@ -349,6 +349,9 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
             string muteButtonSkin, float min, float max, float defaultValue);
         // The channel view's form (133 VideoChannelElementsView): the level's own range.
         ISoundLevel CreateSoundLevel(string skinId, string muteButtonToolTip, string muteButtonSkin);
+        // The older system toolbar's tab buttons (133 SystemToolbar, SettingButtonContainer).
+        DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar.ISettingButtonContainer CreateSettingButtonContainer();
+        DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar.IButtonGroupContainer CreateButtonGroupContainer(string groupImageSkinId);
 
         INotificationPanel CreateNotificationPanel(string skinId);
         ISlidePanel CreateSlidePanel(string skinId);

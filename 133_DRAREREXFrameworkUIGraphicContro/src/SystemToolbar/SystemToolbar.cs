@@ -80,6 +80,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.SystemToolbar
 
 		public event EventHandler Opened;
 		public event EventHandler ChangePasswordClicked;
+		// This toolbar has no back button (the system page toolbar has); the event is never raised.
+		public event EventHandler BackRequested;
 
 
 		public SystemToolbar(string skinId, IUIControlsFactory factory, IGraphicControlRenderer renderer) 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 

@@ -1,5 +1,6 @@
 using System;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 

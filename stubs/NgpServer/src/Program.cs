@@ -46,6 +46,8 @@ namespace NgpServer
                     Norvivio.Bl.Security.SecurityService.BindService(new SecurityServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Domain.DomainService.BindService(new DomainServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Domain.NgpNodeService.BindService(new NgpNodeServiceImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Domain.DomainManager.BindService(new DomainManagerImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Config.ConfigurationService.BindService(new ConfigurationServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Layout.LayoutManager.BindService(new LayoutManagerImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Events.DomainNotifier.BindService(new DomainNotifierImpl()).Intercept(sessions),
                     Norvivio.Bl.Logic.LogicService.BindService(new LogicServiceImpl()).Intercept(sessions),

@@ -89,6 +89,18 @@ namespace NgpServer
             }
         }
 
+        /// <summary>Takes the node out of its domain; false for a name that is not this node's.</summary>
+        public bool DropNode(string nodeName)
+        {
+            lock (Lock)
+            {
+                if (nodeName != Node.Status.NodeName)
+                    return false;
+                Node.Status.Domain = string.Empty;
+                return true;
+            }
+        }
+
         private static void removeAll<T>(IList<T> items, Func<T, bool> match)
         {
             foreach (var item in items.Where(match).ToList())

@@ -38,7 +38,7 @@ namespace DRAREREX.System.Video.OpenGL.TrackData.Data
       DetectorEventType = detectorEventType;
       DetectorType = detectorType;
       DetectorEventArgs = detectorEventArgs;
-      // A detector trigger is always created with the Cancel state and no segment type. IsEnded is
+      // A detector trigger is always created with the Closed state and no segment type. IsEnded is
       // likewise fixed at true.
       AlertState = Norvivio.Bl.Events.AlertState.Types.EState.Closed;
       SegmentType = SegmentType.None;

@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors

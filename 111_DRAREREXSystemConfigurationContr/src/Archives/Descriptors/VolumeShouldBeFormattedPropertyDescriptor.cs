@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Archiv
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {

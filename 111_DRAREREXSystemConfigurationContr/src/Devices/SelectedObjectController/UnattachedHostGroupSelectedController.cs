@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Device
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.Logging;
 using DRAREREX.System.Configuration.Contracts.Devices;
 using garvito.ngp.BusinessLayer;

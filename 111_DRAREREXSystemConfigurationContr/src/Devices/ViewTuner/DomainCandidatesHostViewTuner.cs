@@ -1,6 +1,7 @@
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 {

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.BusinessLayer.Contracts.Cameras;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;

@@ -571,5 +571,14 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI {
         BookmarkWithProtection = 14,
         Tampering = 15,
         Blip = 16,
+        // The archive events list's name (119 EventsController) for a tampering flag
+        TamperingDetector = Tampering,
+        // older contract's names, for their callers (119 EventsController.cs)
+        Forward = 17,
+        Backward = 18,
+        Info = 19,
+        Photo = 20,
+        StatusChanged = 21,
+        MotionDetector = 22,
     }
 }

@@ -101,6 +101,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         VideoLastFrame = 19,
         MoiLastFrame = 20,
         ActiveMotionWithoutSound = 21,
-        ActiveNoMotionWithoutSound = 22
+        ActiveNoMotionWithoutSound = 22,
+        // The management API's names (046 ManagementApi): back to the live view on leaving the archive,
+        // and, older contract's name, for its caller: the splash shown while an archive position is set
+        Online = Live,
+        Splash = 23
     }
 }

@@ -10,7 +10,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         Adding,
         Normal,
 
-        // Another generation's name for the same value, for its callers (111 RootConfigurableObject, BaseUnitConfigurableObject)
-        Delete = Removing
+        // Another generation's names for the same value, for their callers (111 RootConfigurableObject, BaseUnitConfigurableObject,
+        // ArchiveColorValidator and the other nodes that skip siblings marked for removal)
+        Delete = Removing,
+        Removed = Removing
     }
 }

@@ -15,9 +15,13 @@ namespace Axiom.Core
 
         public Quaternion Orientation { get; set; } = Quaternion.Identity;
 
+        public Vector3 Scale { get; set; } = Vector3.UnitScale;
+
         public Quaternion DerivedOrientation => Parent == null ? Orientation : Parent.DerivedOrientation * Orientation;
 
-        public Vector3 DerivedPosition => Parent == null ? Position : Parent.DerivedOrientation * Position + Parent.DerivedPosition;
+        public Vector3 DerivedScale => Parent == null ? Scale : Parent.DerivedScale * Scale;
+
+        public Vector3 DerivedPosition => Parent == null ? Position : Parent.DerivedOrientation * (Parent.DerivedScale * Position) + Parent.DerivedPosition;
 
         public void AddChild(Node child)
         {

@@ -13,6 +13,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board.Alarm;
 using Norvivio.Bl.Events;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.Controls.Monitor.Board.Alarm
 {

@@ -2940,11 +2940,6 @@ namespace Norvivio.Bl.Archive {
     }
     /// <summary>Container for nested types declared in the GetHistory2Request message type.</summary>
     public static partial class Types {
-      public enum EScanMode {
-        [pbr::OriginalName("SM_EXACT")] SmExact = 0,
-        [pbr::OriginalName("SM_APPROXIMATE")] SmApproximate = 1,
-      }
-
     }
 
   }

@@ -34,4 +34,17 @@ namespace Norvivio.Bl.Archive
       }
     }
   }
+
+  public sealed partial class GetHistory2Request
+  {
+    public static partial class Types
+    {
+      public enum EScanMode {
+        [pbr::OriginalName("SM_EXACT")] SmExact = 0,
+        [pbr::OriginalName("SM_APPROXIMATE")] SmApproximate = 1,
+        // The archive query's name for the default (zero) mode (083 QueryArchiveAsyncProcessor).
+        [pbr::OriginalName("SM_EXACT", PreferredAlias = false)] Unspecified = 0,
+      }
+    }
+  }
 }

@@ -589,6 +589,10 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] OnReview = 2,
                 // older contract's name, for its callers (083 AlertEventFragmentCollection)
                 [pbr::OriginalName("ST_NEED_INFORMATION")] NeedInformation = 4,
+                // The alarm board's names for the same states (034 AlarmView).
+                [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] PENDING = 1,
+                [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] ON_REVIEW = 2,
+                [pbr::OriginalName("ST_CLOSED", PreferredAlias = false)] CLOSED = 3,
             }
         }
     }

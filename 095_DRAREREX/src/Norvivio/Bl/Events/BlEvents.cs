@@ -26,6 +26,13 @@ namespace Norvivio.Bl.Events {
     // Names the alert texts and tooltips give "no priority".
     [pbr::OriginalName("ALERT_PRIORITY_UNSPECIFIED", PreferredAlias = false)] Unspecified = 0,
     [pbr::OriginalName("ALERT_PRIORITY_UNSPECIFIED", PreferredAlias = false)] EAlertPriority_Undefined = 0,
+    // The alarm board's names for the priorities (034 AlarmPriorityView, AlarmView).
+    [pbr::OriginalName("AP_MINIMUM", PreferredAlias = false)] Minimum = 1,
+    [pbr::OriginalName("AP_LOW", PreferredAlias = false)] Low = 2,
+    [pbr::OriginalName("AP_LOW", PreferredAlias = false)] LOW = 2,
+    [pbr::OriginalName("AP_MEDIUM", PreferredAlias = false)] Medium = 3,
+    [pbr::OriginalName("AP_HIGH", PreferredAlias = false)] High = 4,
+    [pbr::OriginalName("AP_MAXIMUM", PreferredAlias = false)] Maximum = 5,
   }
 
   /// <summary>

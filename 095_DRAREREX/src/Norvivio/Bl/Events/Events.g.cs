@@ -3014,12 +3014,6 @@ namespace Norvivio.Bl.Events {
 
     /// <summary>Container for nested types declared in the DetectorEvent message type.</summary>
     public static partial class Types {
-      public enum AlertState {
-        [pbr::OriginalName("HAPPENED")] Happened = 0,
-        [pbr::OriginalName("BEGAN")] Began = 1,
-        [pbr::OriginalName("ENDED")] Ended = 2,
-        [pbr::OriginalName("SPECIFIED")] Specified = 3,
-      }
 
 
       public sealed partial class AutoRecognitionHypotheses : pb::IMessage<AutoRecognitionHypotheses>

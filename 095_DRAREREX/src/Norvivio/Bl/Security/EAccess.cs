@@ -306,6 +306,8 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] ManageArchiveRollback = 30,
       // The monitor's name (119 MonitorController) for the right to confirm (review) an alert
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] Confirm = 30,
+      // The alarm board's name for reviewing alerts, which full access allows (034 AlarmView).
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] REVIEW = 30,
     }
 
     /// <summary>

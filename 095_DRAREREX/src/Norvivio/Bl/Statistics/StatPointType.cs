@@ -36,6 +36,14 @@ namespace Norvivio.Bl.Statistics {
     [pbr::OriginalName("SPT_ArchiveChannelStarving")] SptArchiveChannelStarving = 28,
     [pbr::OriginalName("SPT_MacroHitRate")] SptMacroHitRate = 29,
     [pbr::OriginalName("SPT_Unknown")] SptUnknown = 1000,
+    // The statistics service's names (119 HostStatisticsService) for the live frame rate and bitrate and the host's CPU use
+    [pbr::OriginalName("SPT_LiveFPS", PreferredAlias = false)] Camera_Actual_Fps = 0,
+    [pbr::OriginalName("SPT_LiveBitrate", PreferredAlias = false)] Camera_Bitrate_Kilobits = 1,
+    [pbr::OriginalName("SPT_CpuTotalUsage", PreferredAlias = false)] Machine_CPU_Utilization = 18,
+    // older contract's names, for its callers (119 HostStatisticsService.cs)
+    [pbr::OriginalName("Camera_Bitrate_Frames")] Camera_Bitrate_Frames = 1001,
+    [pbr::OriginalName("Machine_Uptime")] Machine_Uptime = 1002,
+    [pbr::OriginalName("Archive_Status")] Archive_Status = 1003,
   }
 
 }

@@ -11,6 +11,9 @@ namespace garvito.ngp.BusinessLayer
     {
         ISettings CreateParameters { get; }
 
+        /// <summary>The display name the new component gets (older business-layer root).</summary>
+        string Name { get; set; }
+
         void Create();
 
         /// <summary>

@@ -54,4 +54,9 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   ITypedContainer<ICamera> Cameras { get; }
 
   ITypedContainer<IVmdaDatabase> VmdaDatabases { get; }
+
+  /// <summary>
+  /// The IP devices of the host; new ones are made through its factory method (older business-layer root).
+  /// </summary>
+  ITypedServiceProvider<IIpDevice> IpDevices { get; }
 }

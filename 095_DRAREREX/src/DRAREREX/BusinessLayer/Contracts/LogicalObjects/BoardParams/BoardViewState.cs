@@ -29,6 +29,8 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         Off = 4,
         Minimized = 5,
         Maximized = 6,
-        Full = 7
+        Full = 7,
+        // older contract's name, for its callers (034 AlarmBoard: the alarm board's one view)
+        Standard = 8
     }
 }

@@ -1,0 +1,346 @@
+using global::System;
+using global::System.Collections.Generic;
+using global::System.Drawing;
+using global::System.Windows.Forms;
+using Axiom.Core;
+using Axiom.Math;
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.CustomUIA;
+using DRAREREX.System.Map.Contracts.Entities;
+
+namespace DRAREREX.System.Map.AxiomRenderFramework
+{
+    /// <summary>
+    /// The base of every object of the map scene: a scene node (created on attaching) under its parent's node, an Axiom
+    /// entity in a render queue group, its draw priority (the parent's plus ParentPriorityOffset), visibility,
+    /// enabled and hover states, a skin, and the mouse events the scene passes to it.
+    /// </summary>
+    public abstract class SceneEntityBase : DisposableObject, ISceneEntity
+    {
+        private readonly List<SceneEntityBase> _children = new List<SceneEntityBase>();
+        private bool _isVisible = true;
+        private bool _isEnabled = true;
+        private bool _isHovered;
+        private int _priority;
+
+        protected SceneEntityBase(MapScene scene)
+        {
+            Scene = Guard.ArgumentNotNull(scene, nameof(scene));
+        }
+
+        public MapScene Scene { get; }
+
+        public string Name { get; set; }
+
+        public Entity Entity { get; private set; }
+
+        public SceneNode Node { get; private set; }
+
+        public SceneEntityBase Parent { get; private set; }
+
+        public IEnumerable<SceneEntityBase> Children => _children;
+
+        public bool IsAttached => Node?.Parent != null;
+
+        public Cursor Cursor { get; set; } = Cursors.Default;
+
+        public string Skin { get; private set; }
+
+        public bool CombineHoverWithParent { protected get; set; }
+
+        public bool IsClickEventAllowedAfterDragging { get; protected set; }
+
+        /// <summary>
+        /// Whether the entity's transform follows the scene camera (it is recomputed when its size changes).
+        /// </summary>
+        public bool DependsOnCamera { get; set; }
+
+        public virtual HelpText HelpText => new HelpText();
+
+        #region Entity and render queue group
+
+        protected void CreateEntity(RenderQueueGroupID renderGroup)
+        {
+            Entity = new Entity { RenderQueueGroup = renderGroup };
+        }
+
+        public RenderQueueGroupID RenderQueueGroup
+        {
+            get => Entity?.RenderQueueGroup ?? RenderQueueGroupID.Main;
+            set
+            {
+                if (Entity == null || Entity.RenderQueueGroup == value)
+                    return;
+                Entity.RenderQueueGroup = value;
+                OnRenderQueueGroupChanged();
+            }
+        }
+
+        protected virtual void OnRenderQueueGroupChanged()
+        {
+        }
+
+        #endregion
+
+        #region Priority
+
+        public int Priority => _priority;
+
+        /// <summary>
+        /// Added to the parent's priority when the entity is attached to it.
+        /// </summary>
+        public int ParentPriorityOffset { get; set; }
+
+        public void SetPriority(int priority)
+        {
+            if (_priority == priority)
+                return;
+            _priority = priority;
+            OnPriorityChanged();
+            _children.ForEach(child => child.SetPriority(SetChildPriority(child)));
+        }
+
+        protected virtual int SetChildPriority(SceneEntityBase child) => Priority + child.ParentPriorityOffset;
+
+        protected virtual void OnPriorityChanged()
+        {
+        }
+
+        #endregion
+
+        #region Attaching and transform
+
+        public void AttachTo(SceneEntityBase parent)
+        {
+            AttachTo(parent.Node);
+            Parent = parent;
+            parent._children.Add(this);
+            SetPriority(parent.SetChildPriority(this));
+        }
+
+        public virtual void AttachTo(SceneNode node)
+        {
+            Detach();
+            if (Node == null)
+                Node = new SceneNode();
+            node.AddChild(Node);
+            OnAttached();
+        }
+
+        public void Detach()
+        {
+            Parent?._children.Remove(this);
+            Parent = null;
+            Node?.Parent?.RemoveChild(Node);
+        }
+
+        protected virtual void OnAttached()
+        {
+        }
+
+        public Vector3 LocalPosition
+        {
+            get => Node?.Position ?? Vector3.Zero;
+            set => SetLocalTransform(value, LocalScale, LocalOrientation);
+        }
+
+        public Vector3 LocalScale => Node?.Scale ?? Vector3.UnitScale;
+
+        public Quaternion LocalOrientation => Node?.Orientation ?? Quaternion.Identity;
+
+        public void SetLocalTransform(Vector3 position, Vector3 scale, Quaternion rotation)
+        {
+            if (Node == null)
+                Node = new SceneNode();
+            Node.Position = position;
+            Node.Scale = scale;
+            Node.Orientation = rotation;
+            OnLocalTransformChanged();
+        }
+
+        protected virtual void OnLocalTransformChanged()
+        {
+            Node?.Update(true, true);
+            OnNodeUpdatedFromParent();
+        }
+
+        /// <summary>
+        /// Called when the node's derived transform changed with its own or a parent's.
+        /// </summary>
+        protected virtual void OnNodeUpdatedFromParent()
+        {
+            _children.ForEach(child => child.OnNodeUpdatedFromParent());
+        }
+
+        public Vector3 ToAbsolutePosition(Vector3 relativePosition)
+        {
+            return Node == null
+                ? relativePosition
+                : Node.DerivedOrientation * (Node.DerivedScale * relativePosition) + Node.DerivedPosition;
+        }
+
+        public Vector3 ToRelativePosition(Vector3 absolutePosition)
+        {
+            if (Node == null)
+                return absolutePosition;
+            var scale = Node.DerivedScale;
+            var local = Node.DerivedOrientation.Inverse() * (absolutePosition - Node.DerivedPosition);
+            return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
+        }
+
+        public virtual void CorrectNodePosition()
+        {
+        }
+
+        /// <summary>
+        /// The node's distance from the view point along the view direction; NaN while there is no node.
+        /// </summary>
+        public Real GetViewDepth(Vector3 viewPoint, Vector3 viewDirection)
+        {
+            return Node == null ? double.NaN : (Node.DerivedPosition - viewPoint).Dot(viewDirection);
+        }
+
+        public virtual IntersectResult IntersectsWith(Ray ray) => new IntersectResult();
+
+        public virtual void Update()
+        {
+        }
+
+        #endregion
+
+        #region States
+
+        public event EventHandler VisibleChanged;
+
+        public virtual bool IsVisible
+        {
+            get => _isVisible;
+            set
+            {
+                if (_isVisible == value)
+                    return;
+                _isVisible = value;
+                OnVisibleChanged();
+                VisibleChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        protected virtual void OnVisibleChanged()
+        {
+        }
+
+        public bool IsEnabled
+        {
+            get => _isEnabled;
+            set
+            {
+                if (_isEnabled == value)
+                    return;
+                _isEnabled = value;
+                OnEnabledChanged();
+            }
+        }
+
+        protected virtual void OnEnabledChanged()
+        {
+        }
+
+        public bool IsHovered
+        {
+            get => _isHovered;
+            set
+            {
+                if (_isHovered == value)
+                    return;
+                _isHovered = value;
+                OnHoveredChanged();
+                if (CombineHoverWithParent && Parent != null)
+                    Parent.IsHovered = value;
+            }
+        }
+
+        protected virtual void OnHoveredChanged()
+        {
+        }
+
+        public void SetSkin(string skinId)
+        {
+            Skin = skinId;
+            OnSkinApplied();
+        }
+
+        protected virtual void OnSkinApplied()
+        {
+        }
+
+        #endregion
+
+        #region Mouse
+
+        public virtual bool IsMouseSupported => IsVisible && IsEnabled;
+
+        public event EventHandler MouseLeave;
+        public event EventHandler MouseEnter;
+        public event EventHandler<ChainedMouseEventArgs> MouseDown;
+        public event EventHandler<ChainedMouseEventArgs> MouseUp;
+        public event EventHandler<ChainedMouseEventArgs> MouseClick;
+        public event EventHandler<ChainedMouseEventArgs> MouseMove;
+        public event EventHandler<ChainedMouseEventArgs> MouseWheel;
+
+        public virtual void ProcessMouseDown(ChainedMouseEventArgs e) => MouseDown?.Invoke(this, e);
+
+        public virtual void ProcessMouseUp(ChainedMouseEventArgs e) => MouseUp?.Invoke(this, e);
+
+        public virtual void ProcessMouseMove(ChainedMouseEventArgs e) => MouseMove?.Invoke(this, e);
+
+        public virtual void ProcessMouseClick(ChainedMouseEventArgs e) => MouseClick?.Invoke(this, e);
+
+        public virtual void ProcessMouseWheel(ChainedMouseEventArgs e) => MouseWheel?.Invoke(this, e);
+
+        public virtual void ProcessLostMouseCapture()
+        {
+        }
+
+        public virtual void ProcessMouseEnter()
+        {
+            IsHovered = true;
+            MouseEnter?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void ProcessMouseLeave()
+        {
+            IsHovered = false;
+            MouseLeave?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A press and release count as a click while the mouse moved less than the system's drag size.
+        /// </summary>
+        public virtual bool MouseClickDistanceMet(Point currentMouseLocation, Point mouseDownLocation)
+        {
+            var dragSize = SystemInformation.DragSize;
+            return global::System.Math.Abs(currentMouseLocation.X - mouseDownLocation.X) < dragSize.Width
+                   && global::System.Math.Abs(currentMouseLocation.Y - mouseDownLocation.Y) < dragSize.Height;
+        }
+
+        public void SetCapture(bool capture) => Scene.SetCapturedEntity(this, capture);
+
+        public void CaptureMouse() => SetCapture(true);
+
+        public void ReleaseMouse() => SetCapture(false);
+
+        #endregion
+
+        protected override void dispose(bool disposeManagedResources)
+        {
+            if (disposeManagedResources)
+            {
+                SetCapture(false);
+                Detach();
+                Entity = null;
+            }
+            base.dispose(disposeManagedResources);
+        }
+    }
+}
