@@ -1,11 +1,13 @@
 using global::System;
 using global::System.Drawing;
+using global::System.Windows.Forms;
 using Axiom.Core;
 using Axiom.Math;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Map;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.Contracts;
@@ -245,12 +247,23 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         #endregion
 
+        #region Cursor
+
+        /// <summary>
+        /// Asks the map's view to show the cursor (the map view controller sets it on the video monitor view).
+        /// </summary>
+        public event DataEventHandler<Cursor> CursorUpdate;
+
+        public void SetCursor(Cursor cursor) => CursorUpdate?.Invoke(this, new DataEventArgs<Cursor>(cursor));
+
+        #endregion
+
         #region Mouse capture
 
         /// <summary>
         /// The entity that gets the mouse events while it holds the capture.
         /// </summary>
-        public SceneEntityBase CapturedEntity { get; private set; }
+        internal SceneEntityBase CapturedEntity { get; private set; }
 
         internal void SetCapturedEntity(SceneEntityBase entity, bool capture)
         {

@@ -37,6 +37,21 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			return new Vector2(point.X, point.Y);
 		}
 
+		public static Vector2 ToVector2(this SizeF size)
+		{
+			return new Vector2(size.Width, size.Height);
+		}
+
+		public static Vector2 ToVector2(this Size size)
+		{
+			return new Vector2(size.Width, size.Height);
+		}
+
+		public static SizeF Multiply(this SizeF size, double factor)
+		{
+			return new SizeF((float)(size.Width * factor), (float)(size.Height * factor));
+		}
+
 		public static RectangleF Normalize(Rectangle rect, Size size)
 		{
 			// Divides each edge by the matching size, so a 0..Width by 0..Height area maps to

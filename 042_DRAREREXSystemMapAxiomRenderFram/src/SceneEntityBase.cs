@@ -7,6 +7,7 @@ using Axiom.Math;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
+using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
@@ -16,7 +17,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
     /// entity in a render queue group, its draw priority (the parent's plus ParentPriorityOffset), visibility,
     /// enabled and hover states, a skin, and the mouse events the scene passes to it.
     /// </summary>
-    public abstract class SceneEntityBase : DisposableObject, ISceneEntity
+    internal abstract class SceneEntityBase : DisposableObject, ISceneEntity, IDraggable
     {
         private readonly List<SceneEntityBase> _children = new List<SceneEntityBase>();
         private bool _isVisible = true;
@@ -58,12 +59,47 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public virtual HelpText HelpText => new HelpText();
 
+        /// <summary>
+        /// How the entity is dragged with the mouse, where it can be.
+        /// </summary>
+        public IDragBehavior DragBehavior { get; set; }
+
+        /// <summary>
+        /// Names the entity's mesh and Axiom entity uniquely; by default after the entity's class.
+        /// </summary>
+        protected virtual SceneEntityNameGenerator CreateNameGenerator() => new SceneEntityNameGenerator(GetType().Name);
+
         #region Entity and render queue group
 
+        /// <summary>
+        /// Creates the entity with a mesh of its own, whose buffers the entity's class sets up.
+        /// </summary>
         protected void CreateEntity(RenderQueueGroupID renderGroup)
         {
-            Entity = new Entity { RenderQueueGroup = renderGroup };
+            var names = CreateNameGenerator();
+            var mesh = new Mesh { Name = names.GenerateMeshName() };
+            CreateBuffers(mesh);
+            Entity = new Entity { Name = names.GenerateEntityName(), Mesh = mesh, RenderQueueGroup = renderGroup };
         }
+
+        protected virtual void CreateBuffers(Mesh mesh)
+        {
+        }
+
+        /// <summary>
+        /// The name of the material the entity's mesh is drawn with.
+        /// </summary>
+        public string Material { get; private set; }
+
+        public void SetMaterial(string materialName)
+        {
+            Material = materialName;
+            var mesh = Entity?.Mesh;
+            for (int i = 0; mesh != null && i < mesh.SubMeshCount; i++)
+                mesh.GetSubMesh(i).MaterialName = materialName;
+        }
+
+        protected static TextureManager AxiomTextureManager => TextureManager.Instance;
 
         public RenderQueueGroupID RenderQueueGroup
         {
@@ -203,6 +239,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public virtual IntersectResult IntersectsWith(Ray ray) => new IntersectResult();
 
+        /// <summary>
+        /// The viewport Y (0 at the top, 1 at the bottom) of the entity's top edge; here its node's.
+        /// </summary>
+        public virtual double GetTopEdgeViewportPosition(Frustum camera)
+        {
+            return Node == null ? double.NaN : camera.ProjectPointToViewport(Node.DerivedPosition).Y;
+        }
+
         public virtual void Update()
         {
         }
@@ -212,6 +256,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         #region States
 
         public event EventHandler VisibleChanged;
+
+        public event EventHandler HoveredChanged;
 
         public virtual bool IsVisible
         {
@@ -255,6 +301,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                     return;
                 _isHovered = value;
                 OnHoveredChanged();
+                HoveredChanged?.Invoke(this, EventArgs.Empty);
                 if (CombineHoverWithParent && Parent != null)
                     Parent.IsHovered = value;
             }
@@ -288,17 +335,25 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public event EventHandler<ChainedMouseEventArgs> MouseMove;
         public event EventHandler<ChainedMouseEventArgs> MouseWheel;
 
-        public virtual void ProcessMouseDown(ChainedMouseEventArgs e) => MouseDown?.Invoke(this, e);
+        public virtual void ProcessMouseDown(ChainedMouseEventArgs e) => OnMouseDown(e);
 
-        public virtual void ProcessMouseUp(ChainedMouseEventArgs e) => MouseUp?.Invoke(this, e);
+        public virtual void ProcessMouseUp(ChainedMouseEventArgs e) => OnMouseUp(e);
 
-        public virtual void ProcessMouseMove(ChainedMouseEventArgs e) => MouseMove?.Invoke(this, e);
+        public virtual void ProcessMouseMove(ChainedMouseEventArgs e) => OnMouseMove(e);
+
+        protected virtual void OnMouseDown(ChainedMouseEventArgs e) => MouseDown?.Invoke(this, e);
+
+        protected virtual void OnMouseUp(ChainedMouseEventArgs e) => MouseUp?.Invoke(this, e);
+
+        protected virtual void OnMouseMove(ChainedMouseEventArgs e) => MouseMove?.Invoke(this, e);
 
         public virtual void ProcessMouseClick(ChainedMouseEventArgs e) => MouseClick?.Invoke(this, e);
 
         public virtual void ProcessMouseWheel(ChainedMouseEventArgs e) => MouseWheel?.Invoke(this, e);
 
-        public virtual void ProcessLostMouseCapture()
+        public void ProcessLostMouseCapture() => ProcessLostCapture();
+
+        public virtual void ProcessLostCapture()
         {
         }
 

@@ -465,7 +465,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		/// </summary>
 		protected override void CreateBuffers(Mesh mesh)
 		{
-			mesh.SetupVertexData(true, normals: true, texCoords: true);
+			mesh.SetupVertexData(true, normals: true, textureCoords: true);
 			// The index buffer comes from Shape at creation, so a Shape set later does not change
 			// the indices.
 			CreateIndexBuffer(mesh);

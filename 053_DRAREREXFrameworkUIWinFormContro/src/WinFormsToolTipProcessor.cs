@@ -28,6 +28,17 @@ namespace DRAREREX.Framework.UI.WinFormControls
         public bool IsEnabled { get; set; }
 
         /// <summary>
+        /// Hints are shown over parentControl; processing starts enabled.
+        /// </summary>
+        public WinFormsToolTipProcessor(Control parentControl)
+        {
+            _parentControl = parentControl;
+            _toolTip = new ToolTip();
+            _cleanup = new CompositeDisposable();
+            IsEnabled = true;
+        }
+
+        /// <summary>
         /// Обработать перемещение курсора
         /// </summary>
         /// <param name="sender">Источник события</param>

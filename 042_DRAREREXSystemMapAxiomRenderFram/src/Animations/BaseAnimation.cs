@@ -3,6 +3,7 @@ using Axiom.Animating;
 using Axiom.Core;
 using Axiom.Math;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.System.Map.Contracts;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
 {
@@ -43,13 +44,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
         /// <param name="name">Имя анимации</param>
         /// <param name="animationLength">Длительность</param>
         /// <param name="mapScene">Сцена, в которой происходит анимация</param>
-        protected BaseAnimation(string name, float animationLength, MapScene mapScene)
+        protected BaseAnimation(string name, float animationLength, IMapScene mapScene)
         {
             // Name keys creation and DestroyAnimation in the scene manager, so it has to be unique
             // there.
             Name = Guard.ArgumentNotNullOrEmpty(name, "name");// устанавливаем уникальное имя
-            Scene = Guard.ArgumentNotNull(mapScene, "mapScene");// устанавливаем сцену
-            SceneManager = Guard.ArgumentNotNull(mapScene.SceneManager, "SceneManager"); // привязываем к сцене
+            Scene = Guard.ArgumentNotNull(mapScene as MapScene, "mapScene");// устанавливаем сцену
+            SceneManager = Guard.ArgumentNotNull(Scene.SceneManager, "SceneManager"); // привязываем к сцене
             AnimationLength = animationLength;
 
             Animation = SceneManager.CreateAnimation(Name, AnimationLength); // создаем непосредственно анимацию, передаем длину в секундах, на выходе получаем ключевые кадры

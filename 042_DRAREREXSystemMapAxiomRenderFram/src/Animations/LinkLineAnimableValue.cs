@@ -1,4 +1,5 @@
 using Axiom.Animating;
+using DRAREREX.Framework.BaseUtils;
 using Axiom.Math;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.Framework.Utility;

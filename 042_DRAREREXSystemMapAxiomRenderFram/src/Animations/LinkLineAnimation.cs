@@ -1,4 +1,5 @@
 using Axiom.Animating;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Map.Contracts;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Animations

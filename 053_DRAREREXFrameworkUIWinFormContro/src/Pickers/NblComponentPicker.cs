@@ -1,6 +1,7 @@
 using System;
 using System.Reactive;
 using System.Windows.Forms;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.Utility;

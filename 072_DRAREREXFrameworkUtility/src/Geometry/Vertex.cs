@@ -266,6 +266,22 @@ namespace DRAREREX.Framework.Utility.Geometry
             return new PointF((float)vertex.X, (float)vertex.Y);
         }
 
+        /// <summary>
+        /// Each axis rounded to the nearest whole number (042's drag behaviour takes a projected point as a Point).
+        /// </summary>
+        public static explicit operator Point(Vertex vertex)
+        {
+            return new Point(vertex.X.Round(), vertex.Y.Round());
+        }
+
+        /// <summary>
+        /// X as the width, Y as the height (042's sprites take a texture's repeat count as a size).
+        /// </summary>
+        public static explicit operator SizeF(Vertex vertex)
+        {
+            return new SizeF((float)vertex.X, (float)vertex.Y);
+        }
+
         public override string ToString()
         {
             return $"({X}, {Y})";

@@ -32,6 +32,8 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         VERTICAL_CENTER = VerticalCenter,
         // The centres as the system page toolbar names them (a control centred across or down).
         Horizontal = HorizontalCenter,
-        Vertical = VerticalCenter
+        Vertical = VerticalCenter,
+        // The older system toolbar's name (133 SystemToolbar)
+        CENTER_Y = VerticalCenter
     }
 }

@@ -28,5 +28,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls
         /// Marks the given dates as selected, for example the days that have data.
         /// </summary>
         void SetSelectedDates(IEnumerable<DateTime> data);
+
+        bool Enabled { get; set; }
     }
 }

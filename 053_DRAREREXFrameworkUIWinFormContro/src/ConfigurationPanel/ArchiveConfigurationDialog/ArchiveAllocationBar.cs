@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ColorSpaceBar;
 using DRAREREX.Framework.Utility;

@@ -300,7 +300,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
 		private void setLegendImage(LegendLabel legend, string imageName)
 		{
-			legend.Image = WinFormControls.ResourceManager.GetResource(imageName);
+			legend.Image = ResourceManager.GetResource(imageName);
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         private IContainer components = null;
         private GroupBoxWithHeader _groupBox;
         private Label _labelDescription;
-        private NblComponentPicker<DRAREREX.BusinessLayer.Contracts.Domain.Component.ICamera> _cameraPicker;
+        private NblComponentPicker<garvito.ngp.BusinessLayer.ICamera> _cameraPicker;
         private DataGridView _dataGridView;
         private DataGridViewTextBoxColumn _columnName;
         private ButtonStyleImageColumn _columnRemove;
@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             _dataGridView = new DataGridView();
             _columnName = new DataGridViewTextBoxColumn();
             _columnRemove = new ButtonStyleImageColumn();
-            _cameraPicker = new NblComponentPicker<DRAREREX.BusinessLayer.Contracts.Domain.Component.ICamera>();
+            _cameraPicker = new NblComponentPicker<garvito.ngp.BusinessLayer.ICamera>();
             _groupBox.InnerPanel.SuspendLayout();
             ((ISupportInitialize)(_dataGridView)).BeginInit();
             SuspendLayout();

@@ -78,8 +78,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // Hides cameras that are already linked. The filter reads _linkedCameraSource, so
             // BindLinkedCameras must run before the picker applies it.
             _cameraPicker.Filter =
-                camera => !_linkedCameraSource.Contains(new DisplayNameValue<string>(camera.DisplayIdWithName,
-                                                                                     camera.Name));
+                camera => !_linkedCameraSource.Contains(new DisplayNameValue<string>(((garvito.ngp.BusinessLayer.ICamera)camera).DisplayIdWithName,
+                                                                                     ((garvito.ngp.BusinessLayer.ICamera)camera).Name));
             // The subject fires after each batch of linked-camera changes, so the picker drops
             // cameras as they become linked.
             _cameraPicker.ReapplyFilter = _reapplyCameraFilter;

@@ -157,7 +157,7 @@ public class NTPSynchronizerEditor : BaseGeneralSettingsEditor
         _refreshRateNumeric = new NumericUpDown();
         _synchronizeLabel = new Label();
         _synchronizeCheckBox = new CustomCheckBox();
-        _serverUrlTextBox = new TextBox();
+        _serverUrlTextBox = new System.Windows.Forms.TextBox();
         _enabledLabel = new Label();
         _enabledСheckBox = new CustomCheckBox();
         _rootPanel = new NonFlickerTableLayoutPanel();

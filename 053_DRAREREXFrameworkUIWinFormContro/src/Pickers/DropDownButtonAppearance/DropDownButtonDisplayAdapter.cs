@@ -5,17 +5,17 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 
 
 namespace DRAREREX.Framework.UI.WinFormControls.Pickers.DropDownButtonAppearance
 {
+	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 	/// <summary>
 	/// Provides a drop down button for use with a picker control.
 	/// </summary>
 	public class DropDownButtonDisplayAdapter : PickerDisplayAdapterBase
 	{
-		private readonly System.Windows.Forms.Button _dropDownButton;
+		private readonly Button _dropDownButton;
 		private readonly Control _displayControl;
 
 

@@ -10,7 +10,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
     public enum ConfigurationTabs
     {
         /// <summary>
-        /// Zero is not defined, so an empty combination has no named value.
+        /// Zero is the empty combination (None, as the older system toolbar names it).
         /// </summary>
         Devices = 1,
         Archives = 2,
@@ -21,6 +21,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
         Programming = 64,
         // older contract's names, for their callers (133 SystemPageToolbar, 046 TopPanelExtender)
         Journal = SystemJournal,
-        ClientSettings = 128
+        ClientSettings = 128,
+        // The older system toolbar's names (133 SystemToolbar, SettingButtonContainer)
+        None = 0,
+        Archive = Archives,
+        General = Options
     }
 }

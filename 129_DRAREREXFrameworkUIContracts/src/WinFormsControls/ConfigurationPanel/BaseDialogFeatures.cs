@@ -22,6 +22,14 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         /// Standard is tree view plus Apply/Cancel plus Remove, which gives bits 1, 2 and 3 and the
         /// value 2 + 4 + 8 = 14.
         /// </summary>
-        Standard = ShowLeftPanelAndTreeView | ShowApplyAndCancelButtonsPanel | ShowRemoveButton
+        Standard = ShowLeftPanelAndTreeView | ShowApplyAndCancelButtonsPanel | ShowRemoveButton,
+
+        // Names of another generation, for BaseConfigurationDialogWithDisplayableObjects (053)
+        LeftPanel = ShowLeftPanelWithoutTreeView,
+        TreeView = ShowLeftPanelAndTreeView,
+        Buttons = ShowApplyAndCancelButtonsPanel,
+        RemoveButton = ShowRemoveButton,
+        DragAndDrop = AllowDrag,
+        ResetButton = ShowResetButton
     }
 }

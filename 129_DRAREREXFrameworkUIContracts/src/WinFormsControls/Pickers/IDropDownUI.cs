@@ -22,5 +22,10 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.Pickers
 		void RestoreState(object state);
 
 		event CancelEventHandler Validating;
+
+		/// <summary>
+		/// Raised when the drop-down is done: OK takes its selected value, Cancel leaves the value.
+		/// </summary>
+		event global::System.EventHandler<DRAREREX.Framework.UI.Utility.PropertyGridCustomization.CloseEventArgs> Closed;
 	}
 }

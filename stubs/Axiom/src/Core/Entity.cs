@@ -4,6 +4,26 @@ namespace Axiom.Core
 {
     public class Entity
     {
+        public string Name { get; set; }
+
+        public bool CastShadows { get; set; }
+
         public RenderQueueGroupID RenderQueueGroup { get; set; }
+
+        public Mesh Mesh { get; set; }
+
+        /// <summary>
+        /// The material names of the entity's parts (its mesh's submeshes).
+        /// </summary>
+        public System.Collections.ICollection SubEntityMaterialNames
+        {
+            get
+            {
+                var names = new System.Collections.ArrayList();
+                for (int i = 0; Mesh != null && i < Mesh.SubMeshCount; i++)
+                    names.Add(Mesh.GetSubMesh(i).MaterialName);
+                return names;
+            }
+        }
     }
 }

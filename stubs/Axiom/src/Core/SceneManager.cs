@@ -1,6 +1,8 @@
 // Stand-in for Axiom.Core.SceneManager of the Axiom 3D engine: the owner of a scene graph, known by its name and type
-// name. Plain: no rendering here.
+// name, with a root node and its named animations. Plain: no rendering here.
 using System;
+using System.Collections.Generic;
+using Axiom.Animating;
 
 namespace Axiom.Core
 {
@@ -16,6 +18,29 @@ namespace Axiom.Core
         public abstract string TypeName { get; }
 
         public SceneNode RootSceneNode { get; } = new SceneNode();
+
+        private readonly Dictionary<string, Animation> _animations = new Dictionary<string, Animation>();
+        private readonly Dictionary<string, AnimationState> _animationStates = new Dictionary<string, AnimationState>();
+
+        public Animation CreateAnimation(string name, float length)
+        {
+            var animation = new Animation(name, length);
+            _animations.Add(name, animation);
+            return animation;
+        }
+
+        public AnimationState CreateAnimationState(string name)
+        {
+            var state = new AnimationState(_animations[name]);
+            _animationStates.Add(name, state);
+            return state;
+        }
+
+        public void DestroyAnimation(string name)
+        {
+            _animationStates.Remove(name);
+            _animations.Remove(name);
+        }
 
         public virtual void Dispose()
         {

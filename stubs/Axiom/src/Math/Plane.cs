@@ -14,5 +14,14 @@ namespace Axiom.Math
             Normal = normal;
             D = d;
         }
+
+        /// <summary>
+        /// The plane of the given normal through the given point.
+        /// </summary>
+        public Plane(Vector3 normal, Vector3 point)
+        {
+            Normal = normal;
+            D = -normal.Dot(point);
+        }
     }
 }

@@ -64,6 +64,10 @@ namespace Axiom.Math
 
         public override bool Equals(object obj) => obj is Quaternion other && Equals(other);
 
+        public static bool operator ==(Quaternion left, Quaternion right) => left.Equals(right);
+
+        public static bool operator !=(Quaternion left, Quaternion right) => !left.Equals(right);
+
         public override int GetHashCode() => w.GetHashCode() ^ (x.GetHashCode() << 1) ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() << 3);
 
         public override string ToString() => $"Quaternion({w}, {x}, {y}, {z})";

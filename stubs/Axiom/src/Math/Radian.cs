@@ -37,6 +37,10 @@ namespace Axiom.Math
 
         public override bool Equals(object obj) => obj is Radian other && Equals(other);
 
+        public static bool operator ==(Radian left, Radian right) => left.Equals(right);
+
+        public static bool operator !=(Radian left, Radian right) => !left.Equals(right);
+
         public override int GetHashCode() => _value.GetHashCode();
 
         public override string ToString() => _value.ToString();

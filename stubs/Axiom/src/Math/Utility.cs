@@ -14,6 +14,17 @@ namespace Axiom.Math
         /// positiveSide accepts a ray that meets the front face (against the normal), negativeSide one that
         /// meets the back face.
         /// </summary>
+        /// <summary>
+        /// Intersects the ray with the triangle (a, b, c), whose normal follows from its winding (b - a) x (c - a).
+        /// </summary>
+        public static IntersectResult Intersects(Ray ray, Vector3 a, Vector3 b, Vector3 c, bool positiveSide, bool negativeSide)
+        {
+            var u = subtract(b, a);
+            var v = subtract(c, a);
+            var normal = new Vector3(u.y * v.z - u.z * v.y, u.z * v.x - u.x * v.z, u.x * v.y - u.y * v.x);
+            return Intersects(ray, a, b, c, normal, positiveSide, negativeSide);
+        }
+
         public static IntersectResult Intersects(Ray ray, Vector3 a, Vector3 b, Vector3 c, Vector3 normal, bool positiveSide, bool negativeSide)
         {
             double denominator = dot(normal, ray.Direction);

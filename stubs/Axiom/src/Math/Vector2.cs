@@ -22,5 +22,9 @@ namespace Axiom.Math
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 1);
 
         public override string ToString() => $"Vector2({x}, {y})";
+
+        public static bool operator ==(Vector2 left, Vector2 right) => left.Equals(right);
+
+        public static bool operator !=(Vector2 left, Vector2 right) => !left.Equals(right);
     }
 }

@@ -1,7 +1,33 @@
-// Stand-in for Axiom.Media.Image of the Axiom 3D engine: image data loaded for a texture. Plain: no rendering here.
+// Stand-in for Axiom.Media.Image of the Axiom 3D engine: image data loaded for a texture. Here it is decoded with
+// System.Drawing, for its size; no rendering.
+using System;
+using System.IO;
+
 namespace Axiom.Media
 {
-    public class Image
+    public class Image : IDisposable
     {
+        private Image(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        /// <summary>
+        /// Decodes the image in the stream; the type hint (a file extension) may be empty.
+        /// </summary>
+        public static Image FromStream(Stream stream, string type)
+        {
+            using (var bitmap = System.Drawing.Image.FromStream(stream))
+                return new Image(bitmap.Width, bitmap.Height);
+        }
+
+        public void Dispose()
+        {
+        }
     }
 }

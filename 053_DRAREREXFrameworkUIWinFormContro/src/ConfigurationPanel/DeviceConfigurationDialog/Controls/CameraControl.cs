@@ -12,10 +12,10 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Portability;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls
 {
+    using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
     public class CameraControl : GridWithPreview, ICameraControl
     {
         /// <summary>
@@ -311,7 +311,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         {
             // Drawing is suspended so the intermediate layout is not painted. ResumeDrawing at the
             // end must be reached to show the control again.
-            this.SuspendDrawing();
+            ControlHelper.SuspendDrawing(this);
 
             // NOTE: Save current bounds of the given control for later invalidation.
             var oldBounds = _streamPropertiesPanel.Bounds;
@@ -327,7 +327,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             var newBounds = _streamPropertiesPanel.Bounds;
             Invalidate(Rectangle.Union(oldBounds, newBounds), true);
 
-            this.ResumeDrawing(true);
+            ControlHelper.ResumeDrawing(this, true);
         }
 
         /// <summary>
@@ -544,9 +544,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
         private ConfigurationPropertyGrid _streamPropertyGrid;
         private System.Windows.Forms.TableLayoutPanel _streamPropertiesPanel;
-        private System.Windows.Forms.Button _pauseButton;
-        private System.Windows.Forms.Button _privacyMaskButton;
-        private System.Windows.Forms.Button _overlayTextButton;
+        private Button _pauseButton;
+        private Button _privacyMaskButton;
+        private Button _overlayTextButton;
         private System.ComponentModel.IContainer components;
         private WidgetHolder _maskButtonsHolder;
     }

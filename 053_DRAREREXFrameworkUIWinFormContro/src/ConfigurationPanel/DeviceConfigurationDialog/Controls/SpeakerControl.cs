@@ -86,7 +86,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             this.components = new System.ComponentModel.Container();
             this.AutoScaleMode = AutoScaleMode.Font;
 
-            _stopTestButton = new Button();
+            _stopTestButton = new System.Windows.Forms.Button();
             _stopTestButton.Text = StringResources.DeviceConfiguration_StopTestSpeakerButton_Text;
             _stopTestButton.Click += stopTestButton_Click;
             _stopTestButton.Visible = false;

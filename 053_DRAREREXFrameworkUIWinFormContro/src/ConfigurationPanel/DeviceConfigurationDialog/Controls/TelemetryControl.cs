@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using DRAREREX.Framework.UI.Common;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -170,7 +169,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             _overviewControlPanel = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.UniversalWidget();
             _overviewControlPanel.IsVisible = _previewForOverviewCameraVisible;
             _overviewControlPanel.Layout = calibrationEditButtonLayout;
-            _holder = new WidgetHolder(_overviewControlPanel);
+            _holder = new WidgetHolder(_overviewControlPanel, null);
             _holder.Margin = Padding.Empty;
 
             // The validation panel starts empty and hidden. PropertiesGroupBoxHeight and
@@ -364,7 +363,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             bool previewSizeChanged = previewGroupBoxSize != Preview.Size;
             Preview.Size = previewGroupBoxSize;
 
-            PlaceControlOnTheMainPanel(Preview, PropertiesGroupBox);
+            PlaceControlOnTheMainPanel(Preview, PropertiesGroupBox, null);
 
             if (previewSizeChanged)
             {

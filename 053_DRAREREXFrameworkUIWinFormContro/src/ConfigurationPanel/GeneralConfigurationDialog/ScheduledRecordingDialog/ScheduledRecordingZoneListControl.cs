@@ -470,7 +470,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _zoneListDataGrid.RowsDefaultCellStyle.BackColor = SystemColors.Control;
             _zoneListDataGrid.RowsDefaultCellStyle.ForeColor = SystemColors.ControlText;
 
-            var tb = e.Control as TextBox;
+            var tb = e.Control as System.Windows.Forms.TextBox;
             if (tb != null)
             {
                 var style = _zoneListDataGrid.CurrentCell?.InheritedStyle ?? _zoneListDataGrid.DefaultCellStyle;
@@ -504,8 +504,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _removeColumn = new ButtonStyleImageColumn();
             _groupBox1 = new GroupBoxWithHeader();
             _addNewZonePanel = new NonFlickerTableLayoutPanel();
-            _addNewZoneButton = new Button();
-            _newZoneTextBox = new TextBox();
+            _addNewZoneButton = new System.Windows.Forms.Button();
+            _newZoneTextBox = new System.Windows.Forms.TextBox();
             ((ISupportInitialize)_zoneListDataGrid).BeginInit();
             _groupBox1.InnerPanel.SuspendLayout();
             _addNewZonePanel.SuspendLayout();

@@ -744,7 +744,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _seventhDayColumn = new DayOfWeekColumn();
             _allDaysColumn = new DataGridViewCheckBoxColumn();
             _removeColumn = new ButtonStyleImageColumn();
-            _addNewRangeButton = new Button();
+            _addNewRangeButton = new System.Windows.Forms.Button();
             ((ISupportInitialize)_dataGrid).BeginInit();
             SuspendLayout();
             // 

@@ -2,7 +2,7 @@ using System;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog
 {
-    public interface ITelemetryControl : ITestButtonControl
+    public interface ITelemetryControl : ITestButtonControl, IWinFormsControl
     {
         event EventHandler CalibrationEditingChanged;
 

@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
     /// Links a telemetry to the cameras it can point: a picker of the available cameras and the
     /// list of linked ones, named by camera name.
     /// </summary>
-    public interface ITelemetryToCameraLink
+    public interface ITelemetryToCameraLink : IWinFormsControl
     {
         event EventHandler CameraSelected;
 

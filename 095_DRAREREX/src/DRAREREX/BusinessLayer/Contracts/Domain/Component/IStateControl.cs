@@ -34,5 +34,8 @@ public enum StateControlSwitch
   Switch1 = On,
   Switch2 = Off,
   ON = On,
-  OFF = Off
+  OFF = Off,
+  // A sensor's states as 053's SensorInformation names them.
+  True = On,
+  False = Off
 }

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Axiom.Core;
+using Axiom.Math;
+using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.Framework.UI.Contracts.Map;
+using DRAREREX.Framework.Utility;
+using DRAREREX.System.Map.AxiomRenderFramework;
+using NUnit.Framework;
+
+namespace Map.Tests
+{
+    [TestFixture]
+    public class MapSceneTests
+    {
+        private class TestSceneManager : SceneManager
+        {
+            public TestSceneManager() : base("test") { }
+            public override string TypeName => "MapSceneManager";
+        }
+
+        // The map surface draws the map image; the scene's projection reads nothing of it.
+        private class NoMapSurface : IMapSurface
+        {
+            public IMap CurrentMap => null;
+            public MapRenderTransform RenderTransform => null;
+            public bool IsSmoothZoomInProgress => false;
+            public bool IsSmoothZoomAnimationRunning => false;
+            public bool IsGeoMap => false;
+            public Size Size { get; set; }
+            public PointF Position { get; set; }
+            public int MaxZoom => 0;
+            public int MinZoom => 0;
+            public int Zoom { get; set; }
+            public int LayerCount => 0;
+            public IEnumerable<string> Layers => new string[0];
+            public Rectangle MapDisplayBounds => Rectangle.Empty;
+            public IMapProvider MapProvider => null;
+            public bool IsAutoZoomRunning => false;
+            public event EventHandler PositionChanged;
+            public event EventHandler ZoomChanged;
+            public event EventHandler SizeChanged;
+            public event EventHandler MapSet;
+            public event DataEventHandler<Exception> MapSetFailed;
+            public event EventHandler RenderTransformChanged;
+            public event EventHandler Invalidated;
+            public event DataEventHandler<Exception> MapLoadFailed;
+            public event EventHandler MapDisplayBoundsChanged;
+            public event EventHandler Updated;
+            public void Update() { }
+            public void SetMap(IMap map, Size mapViewSize) { }
+            public void StartDrag(Point mouseDown) { }
+            public void Drag(Point mouseCurrent) { }
+            public void EndDrag() { }
+            public PointF FromLocalToMapPoint(PointF local) => local;
+            public PointF FromMapPointToLocal(PointF mapPoint) => mapPoint;
+            public void SetZoomForLocalPoint(int zoomValue, Point localPoint) { }
+            public PointF GetValidPosition(PointF position) => position;
+            public Rectangle GetMapBounds() => Rectangle.Empty;
+            public void StopAutoZoomAnimation() { }
+            public void StartAutoZoomAnimation(int targetZoom, PointF targetPosition, float animationTime) { }
+            public void StartMapProviders() { }
+            public void Dispose() { }
+        }
+
+        // A point on the viewport plane lands at its pixel offset from the view's centre; one twice as far from the
+        // camera lands half as far from the centre (the scene camera's perspective).
+        [TestCase(100, 50, 0, 500, 250)]
+        [TestCase(100, 50, -1, 450, 275)]
+        public void ScenePointProjectsToViewportPixels(double x, double y, double depthsBehindViewport, double pixelX, double pixelY)
+        {
+            var sceneManager = new TestSceneManager();
+            var camera = new Camera { FieldOfView = global::System.Math.PI / 4 };
+            var scene = new MapScene(camera, sceneManager, new NoMapSurface(), null);
+            scene.SetDimensions(new Size(800, 600), true);
+            camera.ParentNode = new SceneNode { Position = scene.DefaultSceneCameraPosition, Orientation = scene.DefaultSceneCameraOrientation };
+
+            var pixels = scene.ProjectPointToViewportPixels(new Vector3(x, y, depthsBehindViewport * scene.CameraToViewportDistance));
+
+            Assert.That(pixels.X, Is.EqualTo(pixelX).Within(1e-6));
+            Assert.That(pixels.Y, Is.EqualTo(pixelY).Within(1e-6));
+        }
+    }
+}
