@@ -1,5 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
+using DRAREREX.System.Video.Contracts.Controls.Boards;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 
@@ -23,5 +24,21 @@ namespace DRAREREX.System.Video.Factories.Contracts
         IBaseBoard CreateBaseBoard();
 
         IBaseBoardEditor CreateBaseBoardEditor();
+
+        IStatusBoard CreateStatusBoard(string skinId);
+
+        IStatusBoardEditor CreateStatusBoardEditor();
+
+        IHostStatusView CreateHostStatusViewText();
+
+        IHostStatusView CreateHostStatusViewImageAndText();
+
+        IHostStatusView CreateHostStatusViewImage();
+
+        ICameraStatusView CreateCameraStatusViewText();
+
+        ICameraStatusView CreateCameraStatusViewImageAndText();
+
+        ICameraStatusView CreateCameraStatusViewImage();
     }
 }

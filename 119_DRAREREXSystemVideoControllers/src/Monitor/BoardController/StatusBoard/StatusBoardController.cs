@@ -11,10 +11,13 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using DRAREREX.System.Video.Factories.Contracts;
 using BoardParams = DRAREREX.BusinessLayer.LogicalObjects.BoardParams.StatusBoardParams;
 using ICameraStatusInfo = DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo.ICameraStatusInfo;
 
@@ -55,6 +58,24 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard
         private readonly Subject<Unit> _onViewUpdate;
 
         #endregion
+
+        public StatusBoardController(IStatusBoardParams param, IVideoMonitorView monitorView, IBoardContainer container, IStatusBoard board, IStatusBoardEditor editor, IVideoControlsFactory factory)
+            : base(param, monitorView, container)
+        {
+            _board = board;
+            _editor = editor;
+            _viewController = new StatusViewController(board, factory);
+            _selectedServers = new ConcurrentDictionary<IStatusHostContainer, HostStatusInfoPresenter>();
+            _selectedServersDisplayNames = new ConcurrentDictionary<string, IStatusHostContainer>();
+            _configurationManager = BlProvider.MainConfigurationManager;
+            _globalHostStatusObserver = ServiceLocator.GetInstance<IGlobalHostStatusObserver>();
+            _onHostStatusUpdate = new Subject<HostStatusInfo>();
+            _onCameraStatusUpdate = new Subject<Unit>();
+            _onViewUpdate = new Subject<Unit>();
+
+            subscribeToEvents();
+            SetContent(board, editor);
+        }
 
         public override void Dispose()
         {
@@ -382,7 +403,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard
                     }
                     else
                     {
-                        _viewController.UpdateStatusForCameras(newHostState, asynchMode: true);
+                        _viewController.UpdateStatusForCameras(newHostState, defferedSort: true);
                         _board.IsLoadingInProgress = newHostState.CameraInfoPresenters.Any(cam => cam.IsLoading);
                     }
                 }

@@ -10,6 +10,7 @@ using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Factories.Contracts;
+using BoardParams = DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard
 {
@@ -78,7 +79,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard
                 var hostStatusView = statusView as IHostStatusView;
                 if (hostStatusView != null && hostStatusView.InfoObject.HostContainer.Equals(host))
                 {
-                    _statusBoard.ScrollToElement(hostStatusView);
+                    _statusBoard.ScrollToElement(hostStatusView, true);
                 }
             }
         }
