@@ -23,7 +23,7 @@ namespace DRAREREX.BusinessLayer.Model
         private const int CREATE_CONNECTION_TIMEOUT_SECONDS = 1;
         private const int TEST_CONNECTION_TIMEOUT_SECONDS = 3;
 
-        public static async Task<bool> TestConnectionAsync(ConnectionNode node, CancellationToken token)
+        public static async Task<bool> TestConnectionAsync(this ConnectionNode node, CancellationToken token)
         {
             try
             {

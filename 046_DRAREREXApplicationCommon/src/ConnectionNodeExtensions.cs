@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.NblServices.ClusterDiscovery;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
@@ -44,34 +40,6 @@ namespace DRAREREX.Application.Common
             }
             hostNode.CorbaEndpoints = string.Join(",", corba);
 
-        }
-
-        /// <summary>
-        /// Whether the node answers directly: a TCP connection to one of its endpoints (host:port where it has
-        /// none) opens.
-        /// </summary>
-        public static async Task<bool> TestConnectionAsync(this ConnectionNode node, CancellationToken token)
-        {
-            var endpoints = node.Endpoints.IsNullOrEmpty() ? new[] { $"{node.HostName}:{node.Port}" } : node.Endpoints.Split(',');
-            foreach (var endpoint in endpoints.Select(e => e.Trim()).Where(e => e.Length > 0))
-            {
-                string host = ConnectionNode.TryParseIp(endpoint, node.Port, out int port);
-                using (var client = new TcpClient())
-                using (token.Register(client.Close))
-                {
-                    try
-                    {
-                        await client.ConnectAsync(host, port).ConfigureAwait(false);
-                        return true;
-                    }
-                    catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
-                    {
-                        Log.Debug($"No direct connection to {endpoint}: {e.Message}");
-                    }
-                }
-            }
-
-            return false;
         }
     }
 }

@@ -58,8 +58,7 @@ namespace DRAREREX.Framework.Utility
 		{
 			var hostNames = (hosts ?? string.Empty)
 				.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries)
-				.Select(host => HostName.FromString(host.Trim()))
-				.Select(host => new ConnectionNode(host.Address, "", host.PortOrDefault, ""));
+				.Select(host => ConnectionNode.CreateFromHostName(host.Trim()));
 			LoadSettingsFromExternal(hostNames, login ?? string.Empty, password ?? string.Empty);
 			AutoLogon = autoLogon;
 		}

@@ -22,8 +22,7 @@ namespace DRAREREX.Framework.Utility
 				? new List<ConnectionNode>()
 				: File.ReadAllLines(path)
 					.Where(line => !string.IsNullOrWhiteSpace(line))
-					.Select(line => HostName.FromString(line.Trim()))
-					.Select(host => new ConnectionNode(host.Address, "", host.PortOrDefault, ""))
+					.Select(line => ConnectionNode.CreateFromHostName(line.Trim()))
 					.ToList();
 		}
 	}

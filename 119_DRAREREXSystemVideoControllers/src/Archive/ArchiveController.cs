@@ -323,7 +323,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
 		{
 			TimeRange visible = ArchivePanel.Timeline.Range;
 			ArchiveModel.ChangeArchiveRange(range);
-			if (visible != null && (range.Begin < visible.Begin || range.End > visible.End))
+			if (range.Begin < visible.Begin || range.End > visible.End)
 				CallHelper.Call(SwitchToSearchMode, this);
 			CallHelper.Call(RangeChanged, this);
 		}
@@ -341,11 +341,11 @@ namespace DRAREREX.System.Video.Controllers.Archive
 		public bool IsArchivePositionOutOfRange(TimeRange range, out DateTime archivePosition)
 		{
 			archivePosition = default(DateTime);
-			if (range == null || ArchiveModel == null)
+			if (ArchiveModel == null)
 				return false;
 
 			DateTime position = ArchiveModel.ArchivePosition;
-			if (position >= range.Begin && position <= range.End)
+			if (range.IsInRange(position))
 				return false;
 
 			archivePosition = ArchiveModel.CurrentPlaySpeed.IsNegative ? range.Begin : range.End;
@@ -378,7 +378,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
 				return Task.CompletedTask;
 
 			TimeRange border = ArchiveModel.GetArchiveBorder(viewportId);
-			DateTime target = position ?? (border != null && !border.IsEmpty() ? border.End : ArchiveModel.ArchivePosition);
+			DateTime target = position ?? (!border.IsEmpty() ? border.End : ArchiveModel.ArchivePosition);
 			ChangeArchivePosition(target);
 			ChangePlaySpeed(speed);
 			return Task.CompletedTask;
