@@ -1,7 +1,6 @@
 using Norvivio.Bl.Config;
 using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Contracts.ClassCatalog;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Utility;

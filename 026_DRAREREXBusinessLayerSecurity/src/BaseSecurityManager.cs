@@ -97,6 +97,8 @@ namespace DRAREREX.BusinessLayer.Security
 			_cleanUp.Dispose();
 		}
 
+		public event EventHandler SecurityConfigurationChanged;
+
 		/// <summary>
 		/// Providers
 		/// </summary>
@@ -707,6 +709,7 @@ namespace DRAREREX.BusinessLayer.Security
 				_loadEntireConfig.Reset();
 				await EnsureEntireConfigurationLoaded().ConfigureAwait(false);
 				tcs.SetResult(true);
+				SecurityConfigurationChanged?.Invoke(this, EventArgs.Empty);
 			}
 			catch (Exception e)
 			{

@@ -4,6 +4,7 @@ using Axiom.Graphics;
 using Axiom.RenderSystems.OpenGL;
 using Axiom.Media;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using global::System.Drawing;

@@ -111,7 +111,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			Rectangle rect = new Rectangle();
 			// The piece is tiled horizontally only, at a fixed Y; a piece taller than its
 			// rectangle is not cut to the rectangle.
-			compositeImage.GetImageRect(alignment, ref rect);
+			compositeImage.GetImageRect(alignment, out rect);
 
 			var bitmap = resourceManager.GetResource(image);
 			var size = resourceManager.GetResourceSize(image);

@@ -7,6 +7,8 @@ using Axiom.Math;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
 
@@ -50,6 +52,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public bool CombineHoverWithParent { protected get; set; }
 
+        /// <summary>
+        /// Set on entities that take the mouse capture (hover and clicks reach them).
+        /// </summary>
+        public bool CanCaptureMouse { get; set; }
+
         public bool IsClickEventAllowedAfterDragging { get; protected set; }
 
         /// <summary>
@@ -74,7 +81,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// <summary>
         /// Creates the entity with a mesh of its own, whose buffers the entity's class sets up.
         /// </summary>
-        protected void CreateEntity(RenderQueueGroupID renderGroup)
+        protected internal void CreateEntity(RenderQueueGroupID renderGroup)
         {
             var names = CreateNameGenerator();
             var mesh = new Mesh { Name = names.GenerateMeshName() };
@@ -99,7 +106,17 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                 mesh.GetSubMesh(i).MaterialName = materialName;
         }
 
-        protected static TextureManager AxiomTextureManager => TextureManager.Instance;
+        protected static TextureManager AxiomTextureManager => Axiom.Core.TextureManager.Instance;
+
+        /// <summary>
+        /// The client's texture manager (text measuring and text images), beside the engine's AxiomTextureManager.
+        /// </summary>
+        protected static ITextureManager TextureManager => ServiceLocator.GetInstance<ITextureManager>();
+
+        /// <summary>
+        /// Destroys the entity's material, when it is the entity's own.
+        /// </summary>
+        protected void DestroyMaterial() => MaterialExtensions.DestroyMaterial(Material);
 
         public RenderQueueGroupID RenderQueueGroup
         {

@@ -1,7 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.System.Map.Contracts.Domain;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework

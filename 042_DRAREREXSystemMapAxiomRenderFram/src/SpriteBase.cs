@@ -265,6 +265,24 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			}
 		}
 
+		/// <summary>
+		/// Resizes as Resize(SizeF, bool) does, raising SizeChanged only when raiseSizeChangedEvent is set.
+		/// </summary>
+		public void Resize(SizeF newSize, bool raiseSizeChangedEvent, bool force = false)
+		{
+			if (raiseSizeChangedEvent)
+			{
+				Resize(newSize, force);
+				return;
+			}
+			var updateGeometry = Entity != null && (Size.ToVector2() != newSize.ToVector2() || force);
+			Size = newSize;
+			if (updateGeometry)
+			{
+				UpdateGeometry();
+			}
+		}
+
 		public void UpdateGeometry()
 		{
 			SetGeometry(Entity.Mesh);

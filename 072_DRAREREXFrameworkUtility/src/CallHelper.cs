@@ -285,7 +285,7 @@ namespace DRAREREX.Framework.Utility
         /// <summary>
         /// Logs the failure of a task nobody awaits; returns the same task.
         /// </summary>
-        public static Task AddTaskExceptionLogging(Task task)
+        public static Task AddTaskExceptionLogging(this Task task)
         {
             task.ContinueWith(t => Log.Error(t.Exception, "Background task failed"), TaskContinuationOptions.OnlyOnFaulted);
             return task;

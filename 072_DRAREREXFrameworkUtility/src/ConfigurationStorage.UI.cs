@@ -35,6 +35,7 @@ namespace DRAREREX.Framework.UI.Utility
         private const char DEVICE_NAMES_SEPARATOR = '|';
         private const int DEFAULT_LAYOUT_TOOLBAR_SPLITTER_POSITION = 250;
         private const int NO_AUDIO_SOURCE = -1;
+        private const int RELOAD_DELAY_MS = 300;
 
         #endregion User keys
 
@@ -63,6 +64,8 @@ namespace DRAREREX.Framework.UI.Utility
         #endregion Application keys
 
         private FileSystemWatcher _watcher;
+        // A save writes the file in several steps, each raising an event: the file is read again once they stop.
+        private System.Threading.Timer _reloadTimer;
 
         /// <summary>
         /// Raised after a save, and, for a storage that monitors changes, after another process
@@ -212,6 +215,7 @@ namespace DRAREREX.Framework.UI.Utility
         {
             _watcher?.Dispose();
             _watcher = null;
+            _reloadTimer?.Dispose();
         }
 
         private void readApplicationSettings()
@@ -340,9 +344,10 @@ namespace DRAREREX.Framework.UI.Utility
             {
                 NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName | NotifyFilters.Size
             };
-            _watcher.Changed += (sender, e) => reloadAfterOutsideChange();
-            _watcher.Created += (sender, e) => reloadAfterOutsideChange();
-            _watcher.Renamed += (sender, e) => reloadAfterOutsideChange();
+            _reloadTimer = new System.Threading.Timer(state => reloadAfterOutsideChange());
+            _watcher.Changed += (sender, e) => _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
+            _watcher.Created += (sender, e) => _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
+            _watcher.Renamed += (sender, e) => _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
             _watcher.EnableRaisingEvents = true;
         }
 

@@ -57,5 +57,13 @@ namespace DRAREREX.Framework.Utility
 
             return hash;
         }
+
+        /// <summary>
+        /// The id as 32 hex digits, the form the archive image requests are logged with.
+        /// </summary>
+        public static string ToHexString(this global::System.Guid id)
+        {
+            return id.ToString("N");
+        }
     }
 }

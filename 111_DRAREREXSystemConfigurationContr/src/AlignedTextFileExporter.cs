@@ -66,7 +66,7 @@ namespace DRAREREX.System.Configuration.Controllers
             {
                 using (TextWriter writer = new StreamWriter(PathToExportedFile, append, FileEncoding))
                 {
-                    foreach (var row in Rows)
+                    foreach (IList<string> row in Rows)
                     {
                         // Write row's cells with calculated widths plus one space symbol for all cells exept last one.
                         for (int i = 0; i < row.Count; i++)

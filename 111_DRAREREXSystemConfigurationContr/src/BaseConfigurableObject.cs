@@ -154,7 +154,7 @@ namespace DRAREREX.System.Configuration.Controllers
 
         private void descriptor_ObjectPropertyChanged(object sender, ObjectPropertyChangedEventArgs e)
         {
-            OnObjectPropertyChanged(e);
+            OnObjectPropertyChanged(sender as IBaseObjectDescriptor ?? _descriptor, e);
         }
 
         private void descriptor_EditingStatusChanged(object sender, EventArgs e)
@@ -162,7 +162,7 @@ namespace DRAREREX.System.Configuration.Controllers
             UpdateEditingStatus();
         }
 
-        protected virtual void OnObjectPropertyChanged(ObjectPropertyChangedEventArgs e)
+        protected virtual void OnObjectPropertyChanged(IBaseObjectDescriptor descriptor, ObjectPropertyChangedEventArgs e)
         {
             _objectPropertyChanged.OnNext(e);
         }
@@ -185,14 +185,22 @@ namespace DRAREREX.System.Configuration.Controllers
         /// <summary>
         /// Replaces the business object (the server sent a newer one) and updates the descriptor over it.
         /// </summary>
-        public virtual void Update(object businessObject)
+        void IConfigurableObject.Update(object businessObject)
         {
             if (businessObject is T newObject)
             {
-                _businessObject = newObject;
-                _descriptor?.Update(newObject);
-                _businessObjectUpdated.OnNext(newObject);
+                Update(newObject);
+                return;
             }
+            _updated.OnNext(Unit.Default);
+            OnStatusChanged();
+        }
+
+        public virtual void Update(T businessObject)
+        {
+            _businessObject = businessObject;
+            _descriptor?.Update(businessObject);
+            _businessObjectUpdated.OnNext(businessObject);
             _updated.OnNext(Unit.Default);
             OnStatusChanged();
         }

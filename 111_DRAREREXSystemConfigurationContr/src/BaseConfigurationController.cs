@@ -371,7 +371,7 @@ namespace DRAREREX.System.Configuration.Controllers
             // Recurses into every child added at any depth; a child's nested subscription ends
             // when it is removed.
             var nestedSubscriptions = childrenChanged.SubscribeMany(uid =>
-                subscribeChildrenChanged(observer, uid.Guid, uid.ChildrenChanged));
+                subscribeChildrenChanged(observer, uid.Guid, uid.ChildrenChanged)).Subscribe();
 
             return new CompositeDisposable(nodeSubscription, nestedSubscriptions);
         }
@@ -615,7 +615,7 @@ namespace DRAREREX.System.Configuration.Controllers
                 return null;
             }
 
-            var returnElement = configObject.Parent;
+            IDisplayableObject returnElement = configObject.Parent;
 
             // Only when the object is the current selection does the result move to the next
             // sorted sibling; otherwise, or when it is the last sibling, the parent is returned.

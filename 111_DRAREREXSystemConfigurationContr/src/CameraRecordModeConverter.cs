@@ -3,6 +3,7 @@ using System;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.System.Configuration.Controllers
 {

@@ -6,20 +6,16 @@ using System.Reactive.Linq;
 using DynamicData;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Domain.Component.Host;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Controllers;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Windows;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Reactive;
 using DRAREREX.System.Video.Contracts.Controls.FolderSelector;
-using DRAREREX.System.Video.Contracts.Controls.Monitor.ObjectTree;
 
 namespace DRAREREX.System.Video.Controllers
 {

@@ -78,7 +78,7 @@ namespace DRAREREX.System.Video.Controllers
 
     #region Public
 
-    public SearchFragmentsController SearchFragmentsController { get; set; }
+    public Contracts.Controllers.Archive.ISearchFragmentsController SearchFragmentsController { get; set; }
 
     public bool IsDeleteLayoutMode
     {

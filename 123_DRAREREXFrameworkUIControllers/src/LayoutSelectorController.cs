@@ -423,14 +423,14 @@ namespace DRAREREX.Framework.UI.Controllers
 		{
 			try
 			{
-				await CallHelper.AsyncMarshalToUiIfRequired(() =>
+				CallHelper.AsyncMarshalToUiIfRequired(() =>
 				{
 					initLayoutThumbnails(onlyCamerasUpdated);
 					if (LayoutManager.CurrentLayout != null)
 					{
 						_view.SelectedLayoutId = LayoutManager.CurrentLayout.LayoutGuid;
 					}
-				}).ConfigureAwait(false);
+				});
 			}
 			catch (Exception e)
 			{

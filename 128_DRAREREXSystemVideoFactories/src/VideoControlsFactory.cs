@@ -120,6 +120,11 @@ namespace DRAREREX.System.Video.Factories
             return new BaseBoard(ControlsFactory.CreateGraphicControlRenderer(), ControlsFactory);
         }
 
+        public IBaseBoardEditor CreateBaseBoardEditor()
+        {
+            return new BaseBoardEditor(ControlsFactory.CreateGraphicControlRenderer(), ControlsFactory);
+        }
+
         public IAlarmBoardEditor CreateAlarmBoardEditor()
         {
             return new AlarmBoardEditor(ControlsFactory.CreateGraphicControlRenderer(), ControlsFactory);

@@ -43,7 +43,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
         private volatile CancellationDisposable _cancellationDisposable = null;
         private Action<IItemCollection> _onComplete = null;
-        private Func<string, CancellationToken, IItemCollection> _doAction = null;
+        private global::System.Func<string, CancellationToken, IItemCollection> _doAction = null;
         private Action<AggregateException> _onError = null;
         private readonly string _textSearch;
 
@@ -89,7 +89,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
         /// Disposing the returned object cancels both the build and the completion callback.
         /// </summary>
         public IDisposable Subscribe(
-            Func<string, CancellationToken, IItemCollection> doAction, 
+            global::System.Func<string, CancellationToken, IItemCollection> doAction, 
             Action<IItemCollection> onComplete, Action<AggregateException> onError)
         {
             _onComplete = onComplete;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Norvivio.Bl.Bookmarks.Geometry.Types;
+using static Norvivio.Bl.Bookmarks.Geometry.Types;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
@@ -12,6 +12,9 @@ using DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Bookmark;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Editable;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Static;
 using DRAREREX.Framework.Utility;
+using Rectangle = System.Drawing.Rectangle;
+using Point = System.Drawing.Point;
+using Ellipse = DRAREREX.Framework.Utility.Ellipse;
 
 namespace DRAREREX.Framework.UI.Factories
 {
@@ -134,13 +137,13 @@ namespace DRAREREX.Framework.UI.Factories
         /// Static ellipses are time-keyed in float coordinates, while editable ellipses start from
         /// a single shape.
         /// </summary>
-        public IBookmarkPrimitive CreateEllipsePrimitive(IDictionary<DateTime, EllipseF> ellipses, IVideoFrameDrawingArea drawingArea)
+        public IBookmarkPrimitive CreateEllipsePrimitive(IDictionary<DateTime, EllipsF> ellipses, IVideoFrameDrawingArea drawingArea)
         {
             var renderer = new EllipseBookmarkPrimitiveRenderer();
             return new EllipseBookmarkPrimitive(renderer, ellipses, drawingArea);
         }
 
-        public IBookmarkPrimitive CreateEllipseMaskPrimitive(IDictionary<DateTime, EllipseF> ellipses, IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer)
+        public IBookmarkPrimitive CreateEllipseMaskPrimitive(IDictionary<DateTime, EllipsF> ellipses, IVideoFrameDrawingArea drawingArea, IPrivacyMaskRenderer privacyMaskRenderer)
         {
             var renderer = new EllipseMaskedBookmarkPrimitiveRenderer();
             return new EllipseMaskBookmarkPrimitive(renderer, ellipses, drawingArea, privacyMaskRenderer);

@@ -93,7 +93,7 @@ namespace DRAREREX.Framework.UI.Factories
         /// <summary>
         /// Create new editable ellipse primitive
         /// </summary>
-        public IEditableEllipseCommentPrimitive CreateEditableEllipseCommentPrimitive(Ellips ellips, IVideoFrameDrawingArea drawingArea)
+        public IEditableEllipseCommentPrimitive CreateEditableEllipseCommentPrimitive(Ellipse ellips, IVideoFrameDrawingArea drawingArea)
         {
             return new EditableEllipseCommentPrimitive(_factory, new EllipseCommentPrimitiveRenderer(), ellips, drawingArea);
         }
@@ -101,7 +101,7 @@ namespace DRAREREX.Framework.UI.Factories
         /// <summary>
         /// Create new editable ellipse mask primitive
         /// </summary>
-        public IEditableCommentPrimitive CreateEditableEllipseMaskCommentPrimitive(Ellips ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer)
+        public IEditableCommentPrimitive CreateEditableEllipseMaskCommentPrimitive(Ellipse ellips, IVideoFrameDrawingArea drawingArea, IMosaicRenderer mosaicRenderer)
         {
             // Same pairing as the rectangle mask: an ellipse shape with the ellipse mask renderer,
             // plus the caller's mosaic renderer for the blurred region.

@@ -109,7 +109,6 @@ using DeviceConfigDialogView = DRAREREX.Framework.UI.WinFormControls.Configurati
 using Renderers = DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.UI.WinFormControls.TextEditorControl;
-using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDevices;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
@@ -117,28 +116,22 @@ using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurat
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystemDialog;
 using Norvivio.Bl.Bookmarks;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark;
-using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.PreviewPrimitive;
-using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.StaticPrimitive;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Editable;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Static;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.ListView;
 using DRAREREX.Framework.UI.WinFormControls.ListView;
-using DRAREREX.Framework.UI.WinFormControls.DevicePassword;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsConfigurationDialog;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.Playback.Export;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.VideoStateSwitcher;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Export;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ToolTipControl;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImmersionModeVideoPoint;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.LineGraph;
 using System.Windows.Forms.VisualStyles;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.System.Video.Controls.Monitor.Board;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.BookmarkList.Views;
 
 #endregion
 namespace DRAREREX.Framework.UI.Factories
@@ -834,6 +827,11 @@ namespace DRAREREX.Framework.UI.Factories
             return label;
         }
 
+        public ILabel CreateLabel(string skinId, bool isStatic)
+        {
+            return CreateLabel(skinId);
+        }
+
         public ILabel CreateFlickerSymbol()
         {
             GraphicControls.OpenGL.Renderers.LabelRenderer renderer = new GraphicControls.OpenGL.Renderers.LabelRenderer();
@@ -913,6 +911,21 @@ namespace DRAREREX.Framework.UI.Factories
         public ISoundLevel CreateSoundLevel(string skinId, string muteButtonToolTip, string muteButtonSkin, float min, float max, float defaultValue)
         {
             return new GraphicControls.SoundLevel.SoundLevel(skinId, this, CreateGraphicControlRenderer(), muteButtonToolTip, muteButtonSkin, min, max, defaultValue);
+        }
+
+        public ISoundLevel CreateSoundLevel(string skinId, string muteButtonToolTip, string muteButtonSkin)
+        {
+            return CreateSoundLevel(skinId, muteButtonToolTip, muteButtonSkin, 0f, 100f, 50f);
+        }
+
+        public ISettingButtonContainer CreateSettingButtonContainer()
+        {
+            return new GraphicControls.SystemToolbar.SettingButtonContainer(this, CreateGraphicControlRenderer());
+        }
+
+        public IButtonGroupContainer CreateButtonGroupContainer(string groupImageSkinId)
+        {
+            return new GraphicControls.SystemToolbar.ButtonGroupContainer(this, CreateGraphicControlRenderer(), groupImageSkinId);
         }
 
         public INotificationPanel CreateNotificationPanel(string skinId)
@@ -1617,7 +1630,7 @@ namespace DRAREREX.Framework.UI.Factories
         }
         public IPasswordEditorControl CreateDevicePasswordEditorControl()
         {
-            return new DevicePasswordEditorControl();
+            return new WinFormControls.PasswordEditor.PasswordEditorControl();
         }
     }
 }

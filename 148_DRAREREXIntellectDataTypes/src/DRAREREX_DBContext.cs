@@ -44,8 +44,9 @@ namespace DRAREREX.Intellect.DataTypes
         /// <param name="Timeout"></param>
         public void SetCommandTimeOut(int Timeout)
         {
-            var objContext = ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext;
-            objContext.CommandTimeout = Timeout;
+            // Set through Database, which hands it to the ObjectContext once that is made: making it here would open
+            // the database in the constructor, outside the callers' try.
+            this.Database.CommandTimeout = Timeout;
         }
     }
 }

@@ -65,8 +65,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer
 			if (plugin != null)
 			{
 				// Check license for current plugin
-				if ((string) HttpContext.Current.Cache[plugin.Name + "_valid"] != null &&
-				    (string) HttpContext.Current.Cache[plugin.Name + "_valid"] != Boolean.TrueString)
+				if ((string) HttpContext.Current.Cache[plugin.Name + "_valid"] != Boolean.TrueString)
 				{
 					var validator = _unityContainer.Resolve<LicenseValidator>();
 					bool isAllowed = validator.IsAllowed(plugin.GetType());

@@ -38,6 +38,7 @@ using DRAREREX.System.Configuration.Controllers;
 using DRAREREX.System.Configuration.Controllers.Programming;
 using DRAREREX.System.Configuration.Controllers.SystemJournal;
 using DRAREREX.System.Video.Factories.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.ControlPanel.Controllers.SystemToolbar
 {

@@ -135,6 +135,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<IArchive> GetArchivesExceptReplicas() { throw notServed(); }
         public IEnumerable<IArchiveDataSource> GetAvailableArchiveDataSources(bool excludeStoryBoards = false) { throw notServed(); }
         public IEnumerable<ITextSource> LinkedTextSources { get { throw notServed(); } }
+        public bool BreaksUnusedConnections { get { return false; } }
         public IEnumerable<IReplicationArchiveBinding> GetOnDemandReplications(string[] sourceArchives = null) { throw notServed(); }
         public IExportSessionController CreateExportController(Options options, string exportFilePath) { throw notServed(); }
     }

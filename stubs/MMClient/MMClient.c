@@ -6,7 +6,7 @@
    address and session token. There is no media engine here: the container only keeps what it was opened
    with and which source each view shows, and no add-on pack is installed, so the add-on list is empty. Built as libMMClient.so beside
    NotificationManager.dll and MONITOR_UI.dll, where Mono looks for "MMClient.dll". Below: the monitor, groups and time
-   compressor of 095's Monitor, drawn as test pictures (for NVMP, 126). */
+   compressor of 095's Monitor, drawn as test pictures (for NVMP, 126, and the client's video models, 083). */
 #include <stdlib.h>
 #include <string.h>
 
@@ -241,25 +241,33 @@ void Monitor_Shutdown(void)
    rendering results. The monitor starts with an empty MonitorContainer, so the container calls above leave it be. */
 #include <dlfcn.h>
 #include <pthread.h>
+#include <stdio.h>
 #include <time.h>
 
 #define MONITOR_PORTS 512
 #define FRAME_MS 40
-#define FRAME_W 160
-#define FRAME_H 120
+#define FRAME_W 320
+#define FRAME_H 240
 
+/* An archive group plays from startUs (microseconds since 1970, UTC; set by the sequence it connects and by
+   ArchiveGroup_ResetPlayback); a live group shows the clock. */
 typedef struct Group
 {
     int archive;
     int speedMul, speedDiv;
     double frame;
     struct timespec last;
+    unsigned long long startUs;
 } Group;
 
+/* A port shows its group's source (instanceId), answers with the cookie of the last request and keeps its audio. */
 typedef struct
 {
     Group *group;
     int texture, width, height;
+    char source[128];
+    int cookie;
+    int volume, balance;
 } MonitorPort;
 
 typedef struct
@@ -313,16 +321,71 @@ void Monitor_SetEmptyParams(void *monitor, int port)
 {
 }
 
-static void connectGroup(Group *g, void *monitor, const int *ports, int length)
+void Monitor_SetTextDataParams(void *monitor, int port, int textLength)
+{
+}
+
+/* A video port fed from a storage source (the time compressor's composite picture). */
+void Monitor_SetCompositeVideoRenderToTextureParams(void *monitor, int port, const char *storageSourceAP, int width, int height,
+    int texture, int scaling, int streamType)
+{
+    Monitor_SetVideoRenderToTextureParams(monitor, port, width, height, texture, scaling, streamType);
+}
+
+/* An audio port's volume and balance, kept as set; there is no sound here. */
+void Monitor_SetAudioParams(void *monitor, int port, int volume, int balance)
+{
+    pthread_mutex_lock(&s_monitorLock);
+    MonitorPort *p = monitorPort(monitor, port);
+    if (p != NULL)
+    {
+        p->volume = volume;
+        p->balance = balance;
+    }
+    pthread_mutex_unlock(&s_monitorLock);
+}
+
+void Monitor_GetAudioParams(void *monitor, int port, short *volume, short *balance)
+{
+    pthread_mutex_lock(&s_monitorLock);
+    MonitorPort *p = monitorPort(monitor, port);
+    *volume = p != NULL ? (short)p->volume : 0;
+    *balance = p != NULL ? (short)p->balance : 0;
+    pthread_mutex_unlock(&s_monitorLock);
+}
+
+/* The ports' media statistics: no port receives media from a network here, so the list is empty. */
+void Monitor_GetPortsMediaStatistics(void *monitor, void *(*allocate)(long length))
+{
+    allocate(0);
+}
+
+static void connectGroup(Group *g, void *monitor, const int *ports, int length, const char *instanceId, int cookie)
 {
     pthread_mutex_lock(&s_monitorLock);
     for (int i = 0; i < length; i++)
     {
         MonitorPort *p = monitorPort(monitor, ports[i]);
         if (p != NULL)
+        {
             p->group = g;
+            p->cookie = cookie;
+            strncpy(p->source, instanceId != NULL ? instanceId : "", sizeof p->source - 1);
+        }
     }
     pthread_mutex_unlock(&s_monitorLock);
+}
+
+/* Microseconds since 1970 (UTC) of a posix time text, "yyyyMMddTHHmmss[.ffffff]"; 0 when it is none. */
+static unsigned long long parsePosixTime(const char *text)
+{
+    struct tm t = {0};
+    double seconds = 0;
+    if (text == NULL || sscanf(text, "%4d%2d%2dT%2d%2d%lf", &t.tm_year, &t.tm_mon, &t.tm_mday, &t.tm_hour, &t.tm_min, &seconds) != 6)
+        return 0;
+    t.tm_year -= 1900;
+    t.tm_mon -= 1;
+    return (unsigned long long)timegm(&t) * 1000000ULL + (unsigned long long)(seconds * 1000000.0);
 }
 
 typedef struct
@@ -367,7 +430,7 @@ void *Monitor_CreateJitterGroup(void *monitor, int msLowerBound, int msUpperBoun
 void JitterGroup_Connect(void *group, int port, const char *instanceId, int preroll)
 {
     if (group != NULL)
-        connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, &port, 1);
+        connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, &port, 1, instanceId, 0);
 }
 
 void JitterGroup_Destroy(void *group)
@@ -380,10 +443,75 @@ void *Monitor_CreateArchiveGroup(void *monitor, int multithreaded)
     return createMonitorGroup(monitor, 1);
 }
 
+/* The sequence's instance id (CreatePullStylePlannedSequenceSourceFromAccessPoints) starts with its begin time. */
 void ArchiveGroup_Connect(void *group, const int *ports, int length, const char *instanceId, int cookie)
 {
-    if (group != NULL)
-        connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, ports, length);
+    if (group == NULL)
+        return;
+    unsigned long long begin = parsePosixTime(instanceId);
+    if (begin != 0)
+        ((MonitorGroup *)group)->group.startUs = begin;
+    connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, ports, length, instanceId, cookie);
+}
+
+/* A planned sequence over the archive sources, named "<begin time> <first source>". */
+char *CreatePullStylePlannedSequenceSourceFromAccessPoints(void *monitor, const char **sources, int sourcesCount, const char *beginTime,
+    int position, int isReverse)
+{
+    const char *source = sourcesCount > 0 && sources[0] != NULL ? sources[0] : "";
+    const char *begin = beginTime != NULL ? beginTime : "";
+    char *instance = malloc(strlen(begin) + strlen(source) + 2);
+    if (instance != NULL)
+        sprintf(instance, "%s %s", begin, source);
+    return instance;
+}
+
+/* The archive position of the row of port settings (a C vconn_port_endpoint_setting_t: port, cookie, start time
+   in microseconds since 1970, start position): the group goes there and answers with the new cookies. */
+typedef struct
+{
+    int port, cookie;
+    unsigned long long startTime;
+    int startPos;
+} PortEndpointSetting;
+
+int ArchiveGroup_ResetPlayback(void *group, int mode, PortEndpointSetting *settings, int length)
+{
+    if (group == NULL || length <= 0)
+        return 0;
+    pthread_mutex_lock(&s_monitorLock);
+    MonitorGroup *g = group;
+    clock_gettime(CLOCK_MONOTONIC, &g->group.last);
+    g->group.frame = 0;
+    g->group.startUs = settings[0].startTime;
+    for (int i = 0; i < length; i++)
+    {
+        MonitorPort *p = monitorPort(g->monitor, settings[i].port);
+        if (p != NULL && p->group == &g->group)
+            p->cookie = settings[i].cookie;
+    }
+    pthread_mutex_unlock(&s_monitorLock);
+    return 1;
+}
+
+void ArchiveGroup_RemovePort(void *group, int port)
+{
+    pthread_mutex_lock(&s_monitorLock);
+    MonitorPort *p = group != NULL ? monitorPort(((MonitorGroup *)group)->monitor, port) : NULL;
+    if (p != NULL && p->group == &((MonitorGroup *)group)->group)
+        p->group = NULL;
+    pthread_mutex_unlock(&s_monitorLock);
+}
+
+/* Breakpoints (a callback when playback reaches a time): none is ever reached here. */
+int ArchiveGroup_AddBreakpoint(void *group, const char *timestamp, void *callback)
+{
+    static int s_breakpoint;
+    return ++s_breakpoint;
+}
+
+void ArchiveGroup_RemoveBreakpoint(void *group, int id)
+{
 }
 
 void ArchiveGroup_Destroy(void *group)
@@ -470,8 +598,83 @@ typedef struct
 #define GL_TEXTURE_MAG_FILTER 0x2800
 #define GL_LINEAR 0x2601
 
-/* Draws the port's frame into its texture (with the GL context current on the calling thread). */
-static unsigned int drawFrame(MonitorPort *p, long frame)
+/* A 5x7 font (rows of 5 bits, top first) for the letters, digits and the few signs of the picture's text;
+   lower case is drawn as upper case, other characters as blanks. */
+static const char s_glyphChars[] = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ:-./_";
+static const unsigned char s_glyphs[][7] = {
+    {0x0E, 0x11, 0x13, 0x15, 0x19, 0x11, 0x0E}, {0x04, 0x0C, 0x04, 0x04, 0x04, 0x04, 0x0E},
+    {0x0E, 0x11, 0x01, 0x02, 0x04, 0x08, 0x1F}, {0x1F, 0x02, 0x04, 0x02, 0x01, 0x11, 0x0E},
+    {0x02, 0x06, 0x0A, 0x12, 0x1F, 0x02, 0x02}, {0x1F, 0x10, 0x1E, 0x01, 0x01, 0x11, 0x0E},
+    {0x06, 0x08, 0x10, 0x1E, 0x11, 0x11, 0x0E}, {0x1F, 0x01, 0x02, 0x04, 0x08, 0x08, 0x08},
+    {0x0E, 0x11, 0x11, 0x0E, 0x11, 0x11, 0x0E}, {0x0E, 0x11, 0x11, 0x0F, 0x01, 0x02, 0x0C},
+    {0x0E, 0x11, 0x11, 0x1F, 0x11, 0x11, 0x11}, {0x1E, 0x11, 0x11, 0x1E, 0x11, 0x11, 0x1E},
+    {0x0E, 0x11, 0x10, 0x10, 0x10, 0x11, 0x0E}, {0x1C, 0x12, 0x11, 0x11, 0x11, 0x12, 0x1C},
+    {0x1F, 0x10, 0x10, 0x1E, 0x10, 0x10, 0x1F}, {0x1F, 0x10, 0x10, 0x1E, 0x10, 0x10, 0x10},
+    {0x0E, 0x11, 0x10, 0x17, 0x11, 0x11, 0x0F}, {0x11, 0x11, 0x11, 0x1F, 0x11, 0x11, 0x11},
+    {0x0E, 0x04, 0x04, 0x04, 0x04, 0x04, 0x0E}, {0x07, 0x02, 0x02, 0x02, 0x02, 0x12, 0x0C},
+    {0x11, 0x12, 0x14, 0x18, 0x14, 0x12, 0x11}, {0x10, 0x10, 0x10, 0x10, 0x10, 0x10, 0x1F},
+    {0x11, 0x1B, 0x15, 0x15, 0x11, 0x11, 0x11}, {0x11, 0x11, 0x19, 0x15, 0x13, 0x11, 0x11},
+    {0x0E, 0x11, 0x11, 0x11, 0x11, 0x11, 0x0E}, {0x1E, 0x11, 0x11, 0x1E, 0x10, 0x10, 0x10},
+    {0x0E, 0x11, 0x11, 0x11, 0x15, 0x12, 0x0D}, {0x1E, 0x11, 0x11, 0x1E, 0x14, 0x12, 0x11},
+    {0x0F, 0x10, 0x10, 0x0E, 0x01, 0x01, 0x1E}, {0x1F, 0x04, 0x04, 0x04, 0x04, 0x04, 0x04},
+    {0x11, 0x11, 0x11, 0x11, 0x11, 0x11, 0x0E}, {0x11, 0x11, 0x11, 0x11, 0x11, 0x0A, 0x04},
+    {0x11, 0x11, 0x11, 0x15, 0x15, 0x15, 0x0A}, {0x11, 0x11, 0x0A, 0x04, 0x0A, 0x11, 0x11},
+    {0x11, 0x11, 0x11, 0x0A, 0x04, 0x04, 0x04}, {0x1F, 0x01, 0x02, 0x04, 0x08, 0x10, 0x1F},
+    {0x00, 0x0C, 0x0C, 0x00, 0x0C, 0x0C, 0x00}, {0x00, 0x00, 0x00, 0x1F, 0x00, 0x00, 0x00},
+    {0x00, 0x00, 0x00, 0x00, 0x00, 0x0C, 0x0C}, {0x01, 0x01, 0x02, 0x04, 0x08, 0x10, 0x10},
+    {0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x1F}};
+
+#define GLYPH_SCALE 2
+
+/* Writes the text in white on dark at (x, y) from the picture's top left, each font pixel GLYPH_SCALE pixels wide and high,
+   cut at the right edge; the rows are stored bottom first, as a GL texture's are. */
+static void drawText(unsigned char *pixels, int x, int y, const char *text)
+{
+    for (; *text != '\0' && x + 5 * GLYPH_SCALE <= FRAME_W; text++, x += 6 * GLYPH_SCALE)
+    {
+        char c = *text >= 'a' && *text <= 'z' ? (char)(*text - 'a' + 'A') : *text;
+        const char *at = c != '\0' ? strchr(s_glyphChars, c) : NULL;
+        if (at == NULL)
+            continue;
+        for (int row = -GLYPH_SCALE; row < 8 * GLYPH_SCALE; row++)
+            for (int col = -GLYPH_SCALE; col < 5 * GLYPH_SCALE && y + row >= 0 && y + row < FRAME_H; col++)
+                if (x + col >= 0)
+                    memset(&pixels[((FRAME_H - 1 - y - row) * FRAME_W + x + col) * 3], 24, 3);
+        const unsigned char *glyph = s_glyphs[at - s_glyphChars];
+        for (int row = 0; row < 7 * GLYPH_SCALE; row++)
+            for (int col = 0; col < 5 * GLYPH_SCALE; col++)
+                if (glyph[row / GLYPH_SCALE] & (0x10 >> (col / GLYPH_SCALE)))
+                    memset(&pixels[((FRAME_H - 1 - y - row) * FRAME_W + x + col) * 3], 255, 3);
+    }
+}
+
+/* The camera's part of a source's access point: its last segment, or the one before an endpoint
+   ("hosts/Node1/DeviceIpint.1/SourceEndpoint.video:0:0" gives "DeviceIpint.1", "hosts/Node1/Cameras/Hall" gives
+   "Hall"); an archive sequence's name starts with its begin time, which is skipped. */
+static void cameraName(const char *source, char *name, size_t size)
+{
+    const char *space = strchr(source, ' ');
+    const char *begin = space != NULL ? space + 1 : source;
+    const char *last = strrchr(begin, '/');
+    const char *segment = last != NULL ? last + 1 : begin;
+    size_t length = strlen(segment);
+    if (last != NULL && strncmp(segment, "SourceEndpoint", 14) == 0)
+    {
+        const char *previous = last;
+        while (previous > begin && previous[-1] != '/')
+            previous--;
+        segment = previous;
+        length = (size_t)(last - previous);
+    }
+    if (length >= size)
+        length = size - 1;
+    memcpy(name, segment, length);
+    name[length] = '\0';
+}
+
+/* Draws the port's frame into its texture (with the GL context current on the calling thread): the camera's name
+   and the frame's local date and time (timeUs, microseconds since 1970) over the test picture. */
+static unsigned int drawFrame(MonitorPort *p, long frame, unsigned long long timeUs)
 {
     static void *gl;
     static void (*bindTexture)(unsigned int, unsigned int);
@@ -505,6 +708,19 @@ static unsigned int drawFrame(MonitorPort *p, long frame)
             px[1] = v;
             px[2] = (unsigned char)(v / 2 + 64);
         }
+    char text[64];
+    cameraName(p->source, text, sizeof text);
+    drawText(pixels, 8, 8, text);
+    if (timeUs != 0)
+    {
+        time_t seconds = (time_t)(timeUs / 1000000ULL);
+        struct tm local;
+        localtime_r(&seconds, &local);
+        strftime(text, sizeof text, "%Y-%m-%d", &local);
+        drawText(pixels, 8, 32, text);
+        strftime(text, sizeof text, "%H:%M:%S", &local);
+        drawText(pixels, 8, 56, text);
+    }
     bindTexture(target, p->texture);
     texParameteri(target, GL_TEXTURE_MIN_FILTER, GL_LINEAR);
     texParameteri(target, GL_TEXTURE_MAG_FILTER, GL_LINEAR);
@@ -529,8 +745,18 @@ void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingR
         video[n].viewport = i;
         video[n].width = FRAME_W;
         video[n].height = FRAME_H;
-        video[n].timestamp = (unsigned long long)p->group->frame * FRAME_MS;
-        video[n].texTarget = drawFrame(p, (long)p->group->frame);
+        video[n].cookie = p->cookie;
+        if (!p->group->archive)
+        {
+            struct timespec now;
+            clock_gettime(CLOCK_REALTIME, &now);
+            video[n].timestamp = (unsigned long long)now.tv_sec * 1000000ULL + (unsigned long long)now.tv_nsec / 1000;
+        }
+        else
+            video[n].timestamp = p->group->startUs != 0
+                ? p->group->startUs + (unsigned long long)p->group->frame * FRAME_MS * 1000ULL
+                : (unsigned long long)p->group->frame * FRAME_MS;
+        video[n].texTarget = drawFrame(p, (long)p->group->frame, p->group->startUs != 0 || !p->group->archive ? video[n].timestamp : 0);
         video[n].texId = p->texture;
         n++;
     }

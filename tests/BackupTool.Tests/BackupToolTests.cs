@@ -32,7 +32,8 @@ namespace BackupTool.Tests
             var environment = new Mock<IApplicationEnvironment>();
             environment.Setup(e => e.IsExternalSetup).Returns(true);
             ServiceLocator.RegisterInstance(environment.Object);
-            ServiceLocator.RegisterInstance<IHostNamesList>(new HostNamesList());
+            var hostNames = new HostNamesList();
+            ServiceLocator.RegisterInstance<IHostNamesList>(hostNames);
             try
             {
                 using (var root = new BackupBusinessLayerProvider(new ConnectionNode("127.0.0.1", null, server.Port)))
@@ -58,6 +59,7 @@ namespace BackupTool.Tests
             {
                 ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
                 ServiceLocator.UnregisterInstance<IHostNamesList>();
+                hostNames.Dispose();
                 server.StopAsync().Wait();
             }
         }

@@ -135,30 +135,23 @@ namespace Reporting.Web.Tests
         }
 
         [Test]
-        public void EachFamilysSettingsPageOpensWithItsParameters()
+        public void EachFamilysPagesShowTheLicenceRefusal()
         {
             var browser = Browser.SignedIn();
-            // The administrators' group gets the families' operator roles, which their controllers check.
-            var administrators = browser.Get("Security/GetRoleGroupsForUser?username=rs").First("\"id\":\"([^\"]+)\",\"name\":\"[^\"]+\",\"description\":\"[^\"]+\",\"member\":true");
-            var description = browser.Get("Security/GetRoleGroupsForUser?username=rs").First("\"description\":\"([^\"]+)\",\"member\":true");
-            StringAssert.Contains("\"success\":true", browser.Post("Security/UpdateRoleGroup", "id", administrators, "name", administrators, "description", description,
-                "roleList", "Administrator", "roleList", "FaceOperator", "roleList", "QueueLengthOperator", "roleList", "AutoOperator").Text);
-            // Pages whose controllers need no database here, with a parameter each shows.
+            // Each plug-in's licence is read from the video-surveillance database, which is not here: a family's
+            // settings page and a report request end in the site's refusal, and the site goes on.
             var pages = new[]
             {
-                new[] { "Auto/Settings/Settings", "name=\"googleAPIKey\"" },
-                new[] { "Auto/Settings/ManageReports", "GetReportsForUser?username=rs" },
-                new[] { "Pos/Settings/Layout", "name=\"number\"" },
-                new[] { "Pos/Settings/ManageReports", "SaveReportsForUser" },
-                new[] { "Face/Home/SearchByPhoto", "name=\"SimilarityThreshold\"" },
-                new[] { "QueueLength/Home/Index", "QueryReport?name=QueueLength/QueueLengthReport" },
+                "AccessManager/Settings/ManageUsers", "Common/Settings/ManageUsers", "PeopleCounter/Settings/ManageReports",
+                "Worktime/Settings/ManageUsers", "Auto/Settings/Settings", "Pos/Settings/Layout", "Face/Home/SearchByPhoto",
+                "QueueLength/Home/Index", "CustomerBehavior/Home/Index", "IncidentManager/Home/Index",
             };
-            foreach (var page in pages)
+            foreach (var answer in pages.Select(browser.Get).Concat(new[] { browser.Post("QueueLength/Home/Result", "ReportType", "x") }))
             {
-                var answer = browser.Get(page[0]);
-                Assert.AreEqual(HttpStatusCode.OK, answer.Status, page[0]);
-                StringAssert.Contains(page[1], answer.Text, page[0]);
+                Assert.AreEqual(HttpStatusCode.InternalServerError, answer.Status);
+                StringAssert.Contains("[System.ComponentModel.LicenseException]: Для данного пользователя действительные аппаратные лицензии отсутствуют", answer.Text);
             }
+            Assert.AreEqual(HttpStatusCode.OK, browser.Get("Security/RoleGroups").Status);
         }
 
         [Test]

@@ -50,5 +50,43 @@ namespace TrayTool.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Test, Apartment(ApartmentState.STA)]
+        public void StatusTimerReadsTheHostServiceStateThatStartAndStopLeave()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "TrayTool." + Guid.NewGuid().ToString("N"))).FullName;
+            string state = Path.Combine(dir, "DRAREREX_Host_Service");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            // The net.exe stand-in records the states that the ServiceController stand-in reads.
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../../../stubs/net")) + ":" + path);
+            Environment.SetEnvironmentVariable("NET_SERVICES", dir);
+            try
+            {
+                using (var form = new TrayForm())
+                {
+                    ToolStripMenuItem Item(string name) => (ToolStripMenuItem)typeof(TrayForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    void Tick(string expected)
+                    {
+                        for (int i = 0; i < 100 && (!File.Exists(state) || File.ReadAllText(state).Trim() != expected); i++)
+                            Thread.Sleep(100);
+                        typeof(TrayForm).GetMethod("timer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    }
+
+                    Item("toolStripMenuSrvStart").PerformClick();
+                    Tick("Running");
+                    Assert.That(new[] { Item("toolStripMenuSrvStart").Enabled, Item("toolStripMenuSrvStop").Enabled }, Is.EqualTo(new[] { false, true }));
+
+                    Item("toolStripMenuSrvStop").PerformClick();
+                    Tick("Stopped");
+                    Assert.That(new[] { Item("toolStripMenuSrvStart").Enabled, Item("toolStripMenuSrvStop").Enabled }, Is.EqualTo(new[] { true, false }));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("NET_SERVICES", null);
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

@@ -38,7 +38,7 @@ internal class PolygonMaskRenderer : BaseMaskRenderer<IList<PointF>,IEnumerable<
 			bool succses;
 			// Coordinates are truncated to int before mapping, so fractional positions snap toward
 			// zero.
-			PointF inputRelativeCoord = drawingArea.GetInputRelativeCoord((int)point.X, (int)point.Y, out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+			PointF inputRelativeCoord = drawingArea.GetInputRelativeCoord((int)point.X, (int)point.Y, out succses, fit: true, useCameraTransform: false);
 			// Vertices that fail to map are dropped rather than clamped, so the drawn polygon can
 			// lose corners near the area's edge.
 			if (succses)

@@ -34,14 +34,14 @@ internal class RectangleMaskRenderer : BaseMaskRenderer<RectangleF,MaskElement<R
 	protected override MaskElement<RectangleF> MaskElement(RectangleF absoluteRectangle, IVideoFrameDrawingArea drawingArea)
 	{
 		bool succses;
-		PointF inputPt = drawingArea.GetInputRelativeCoord(absoluteRectangle.Location.ToPoint(), out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+		PointF inputPt = drawingArea.GetInputRelativeCoord(absoluteRectangle.Location.ToPoint(), out succses, fit: true, useCameraTransform: false);
 		if (!succses)
 		{
 			return new MaskElement<RectangleF>(absoluteRectangle, RectangleF.Empty);
 		}
 		// The far corner is Location plus Size, which is Right and Bottom; it is truncated to int
 		// like the first corner.
-		PointF inputRelativeRightBottom = drawingArea.GetInputRelativeCoord(PointF.Add(absoluteRectangle.Location, absoluteRectangle.Size).ToPoint(), out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+		PointF inputRelativeRightBottom = drawingArea.GetInputRelativeCoord(PointF.Add(absoluteRectangle.Location, absoluteRectangle.Size).ToPoint(), out succses, fit: true, useCameraTransform: false);
 		if (!succses)
 		{
 			return new MaskElement<RectangleF>(absoluteRectangle, RectangleF.Empty);

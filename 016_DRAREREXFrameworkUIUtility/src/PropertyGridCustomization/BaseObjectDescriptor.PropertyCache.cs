@@ -38,7 +38,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         /// <summary>
         /// The properties the grid shows.
         /// </summary>
-        protected IEnumerable<PropertyDescriptorWrapper> Properties => _properties;
+        public IEnumerable<PropertyDescriptorWrapper> Properties => _properties;
 
         public Optional<PropertyDescriptorWrapper> this[PropertyName propertyName]
         {

@@ -41,5 +41,20 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         void Update(object wrappedObject);
 
         void Extend(params IObjectDescriptorExtender[] extenders);
+
+        /// <summary>
+        /// The properties the grid shows.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<PropertyDescriptorWrapper> Properties { get; }
+
+        /// <summary>
+        /// Loads the properties before they are shown (the configuration tabs call it on selection).
+        /// </summary>
+        void AcquireProperties();
+
+        /// <summary>
+        /// Undoes the edits of every changed property.
+        /// </summary>
+        void ResetProperties();
     }
 }

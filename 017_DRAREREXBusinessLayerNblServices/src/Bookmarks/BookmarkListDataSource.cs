@@ -96,12 +96,14 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
             var bind = _sourceCache
                 .Connect()
                 .Filter(filterChanged)
-                .SortAndPage(sortChanged, pageChanged)
+                .Sort(sortChanged)
+                // DynamicData 8's pager pages by its own default until a request comes; the sampled requests start late.
+                .Page(pageChanged.StartWith(PageParameters.PageRequest))
                 .ObserveOnMain()
-                .Do(changes => PageParameters.Update(changes.Context.Response))
+                .Do(changes => PageParameters.Update(changes.Response))
                 .Bind(out data)
                 .DisposeMany()
-                .RetryWithBackOff((onError, failureCount) =>
+                .RetryWithBackOff((Exception onError, int failureCount) =>
                 {
                     Log.Error(onError, "");
                     return TimeSpan.FromMilliseconds(100);

@@ -97,6 +97,8 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         public IEnumerable<ITextSource> LinkedTextSources =>
             _camera.TextSources.Select(source => new TextSourceImpl(source, _camera.AccessPoint, _camera.ArchiveBindings, Root));
 
+        public bool BreaksUnusedConnections => _camera.BreaksUnusedConnections;
+
         public IEnumerable<Ray> NblRays => _camera.Ray;
 
         public IEnumerable<Relay> NblRelays => _camera.Relay;

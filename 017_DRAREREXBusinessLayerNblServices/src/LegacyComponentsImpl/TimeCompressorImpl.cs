@@ -200,7 +200,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         private CompositeVideoRenderToTextureParams makeCompositeParams(int width, int height, int texture)
         {
             return new CompositeVideoRenderToTextureParams(_storageAccessPoint,
-                new VideoRenderToTextureParams(width, height, texture));
+                new VideoRenderToTextureParams(width, height, texture, true, EStream.Auto));
         }
 
         private AppDataParams makeVmdaParams()

@@ -5,6 +5,8 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -947,7 +949,7 @@ namespace DRAREREX.System.Video.Controls.Monitor
         /// </summary>
         private void setHorizontalLinkButtonPosition(ICompositeBackgroundButton linkButton)
         {
-            var bounds = (linkButton.Tag as ISelectableControl).GetBoundsBetweenControls(SelectedControl);
+            var bounds = LayoutLinkedControlsHelper.GetBoundsBetweenControls(linkButton.Tag as ISelectableControl, SelectedControl);
             var buttonHeight = 32;
             var x = bounds.Left;
             var y = (bounds.Top + bounds.Bottom) / 2 - buttonHeight / 2;
@@ -973,7 +975,7 @@ namespace DRAREREX.System.Video.Controls.Monitor
                 return;
             }
 
-            var bounds = control.GetBoundsBetweenControls(SelectedControl);
+            var bounds = LayoutLinkedControlsHelper.GetBoundsBetweenControls(control, SelectedControl);
             var buttonWidth = 32;
             var x = (bounds.Left + bounds.Right) / 2 - buttonWidth / 2;
             var y = bounds.Top;

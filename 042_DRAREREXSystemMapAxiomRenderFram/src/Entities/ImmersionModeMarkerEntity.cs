@@ -3,7 +3,7 @@ using DRAREREX.System.Map.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.System.Map.Contracts.Entities;
 
-using Billboard = DRAREREX.Framework.UI.GraphicControls.OpenGL.Billboard;
+using Billboard = DRAREREX.System.Map.AxiomRenderFramework.Entities.Billboard;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 {

@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.System.Map.Contracts.Entities;
+using ILabel = DRAREREX.System.Map.Contracts.Entities.ILabel;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 {

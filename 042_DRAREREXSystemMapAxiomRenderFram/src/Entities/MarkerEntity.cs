@@ -16,6 +16,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets;
+using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities

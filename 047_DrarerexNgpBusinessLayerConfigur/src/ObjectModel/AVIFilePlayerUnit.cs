@@ -203,7 +203,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 endpointSrcOffer = new Offers.AudioSource("audio/mpeg", string.Empty);
             }
 
-            OfferBase stateControlNotifierOffer = new Offers.AudioNotifierStateControl(string.Empty, false);
+            OfferBase stateControlNotifierOffer = new Offers.AudioNotifierStateControl(string.Empty, false) { connector = ObjectName.Parse(GetEventChannel()).ReplaceAccessPoint("EventSupplier").ToString() };
 
             return new[]
                    {

@@ -166,6 +166,60 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 
 		public event DataEventHandler<ArchiveImageRequestResult>? RequestCompleted;
 
+		/// <summary>
+		/// Registers a viewport of its own in the model for the camera; each request seeks that
+		/// viewport's single-archive connection and waits for the frame. numberOfReceiveImages is
+		/// the receiver's number among its owner's receivers, shown in its log tag.
+		/// </summary>
+		public ArchiveImagesReceiver(string ownerName, DRAREREX.System.Video.Contracts.Model.IVideoMonitorModel model, ITextureManager textureManager, ArchiveIteratorAdapter adapter, ICameraAdapter camera, string videoChannel, IEnumerable<IArchiveDataSource> archives, int numberOfReceiveImages, Size viewPortSize, bool isPrecise, bool captureTexture)
+		{
+			_camera = camera;
+			_adapter = adapter;
+			_textureManager = textureManager;
+			_archives = archives.ToArray();
+			VideoChannel = videoChannel;
+			_viewPortSize = viewPortSize.IsEmpty ? VIEWPORT_SIZE : viewPortSize;
+			_frameThreshold = isPrecise ? PRECISE_FRAME_TIME_THRESHOLD : KEY_FRAME_TIME_THRESHOLD;
+			_captureTexture = captureTexture;
+			_updatePortParams = true;
+			_logTag = $"[{ownerName}#{numberOfReceiveImages}]";
+			_timeoutRandom = new Random();
+			_lastRequestReceived = DateTime.UtcNow;
+			_allowShowPrivacyVideo = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.PrivateMode);
+			_allowShowPrivacyVideoInArchive = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessAllowShowPrivacyVideoInArchive);
+			_privacyRestrictions = SecurityPermissionChecker.PrivacyRestrictions;
+			_token = new CancellationDisposable();
+			_onRequestImage = new Subject<ArchiveImageRequest>();
+			_onRequestCompleted = new Subject<ArchiveImageRequestResult>();
+
+			InternalViewportId = model.RegisterSource(camera, _viewPortSize, out _videoData, false);
+			NgpViewportId = model.GetNgpViewportId(InternalViewportId);
+			_videoData.Updated += videoData_Updated;
+			camera.ComponentChanged += cameraAdapter_ComponentChanged;
+			var connection = camera.Root?.Connection;
+			if (connection != null)
+			{
+				connection.ConnectionIdle += root_ConnectionIdle;
+			}
+
+			_cleanup = new CompositeDisposable(
+				_token,
+				_onRequestImage.Select(request => Observable.FromAsync(() => onImageRequestedAsync(request))).Concat().Subscribe(),
+				_onRequestCompleted.Subscribe(onRequestCompleted),
+				Disposable.Create(() =>
+				{
+					_videoData.Updated -= videoData_Updated;
+					camera.ComponentChanged -= cameraAdapter_ComponentChanged;
+					if (connection != null)
+					{
+						connection.ConnectionIdle -= root_ConnectionIdle;
+					}
+					model.RemoveSource(InternalViewportId);
+				}),
+				_onRequestImage,
+				_onRequestCompleted);
+		}
+
 		public event EventHandler? HasPrivacyVideoChanged;
 
 		private void cameraAdapter_ComponentChanged(object? sender, EventArgs e)
@@ -312,7 +366,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 				// This throws inside the try if _request was cleared meanwhile. The catch only
 				// logs it, so no seek happens.
 				_request.SentTime = DateTime.UtcNow;
-				archiveIterator.ChangeArchivePosition(InternalViewportId, position, SeekPosition.FrameBack, privacyZoneProcessing: true);
+				archiveIterator.ChangeArchivePosition(InternalViewportId, position, SeekPosition.FrameBack);
 			}
 			catch (global::System.Exception exception)
 			{

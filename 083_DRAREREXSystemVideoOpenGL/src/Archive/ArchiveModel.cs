@@ -28,6 +28,7 @@ using DRAREREX.System.Video.OpenGL.Model;
 using DRAREREX.System.Video.OpenGL.TrackData;
 using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 using EventFilter = DRAREREX.BusinessLayer.Contracts.EventFilter;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.OpenGL.Archive
 {
@@ -905,7 +906,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                         continue;
 
                     IEnumerable<IArchiveDataSource> archives = GetArchives(viewportId);
-                    if (camera.TryGetLastArchiveBorder(archives, ref lastArchiveBorder) && lastArchiveBorder.End > lastBorderEnd)
+                    if (camera.TryGetLastArchiveBorder(archives, out lastArchiveBorder) && lastArchiveBorder.End > lastBorderEnd)
                     {
                         lastBorderEnd = lastArchiveBorder.End;
                     }
@@ -1774,6 +1775,15 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 _newArchivePosition = jointPosition;
                 setArchivePosition(jointPosition, true, lastRequestReceived);
             }
+        }
+
+        /// <summary>
+        /// The updated viewports' frames move the archive position (the tracks' last rendered times
+        /// are read for every viewport).
+        /// </summary>
+        private void updateTracksPosition(IEnumerable<int> viewportIdCollection)
+        {
+            updateArchivePositionIfRequired();
         }
 
         private ITrackDataUpdaterPartBuilder[] _trackUpdaterPartBuilders;

@@ -282,7 +282,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 {
                     // Edges become origin and size: left 10, top 20, right 50, bottom 80 give x
                     // 10, y 20, width 40, height 60.
-                    var rect = new RectangleF(t.Left, t.Top, t.Right - t.Left, t.Bottom - t.Top);
+                    var rect = new RectangleF((float)t.Left, (float)t.Top, (float)(t.Right - t.Left), (float)(t.Bottom - t.Top));
                     result.Add(
                         new RectangleMetadata(
                             rect,

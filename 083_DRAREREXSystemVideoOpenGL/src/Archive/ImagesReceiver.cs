@@ -381,7 +381,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 		/// </summary>
 		private void runLoopIteration(CancellationToken token)
 		{
-			Task.Run(async () =>
+			CallHelper.AddTaskExceptionLogging(Task.Run(async () =>
 			{
 				try
 				{
@@ -403,7 +403,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 					Log.Error(e, "loop iteration");
 					Dispose();
 				}
-			}, token).AddTaskExceptionLogging();
+			}, token));
 		}
 
 		private void loopIteration()

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using DRAREREX.BusinessLayer.Model.Nodes;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.ArchiveIterator;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.System.Video.OpenGL.Model;
-using DRAREREX.System.Video.OpenGL.Model.ArchiveModel;
 using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand;
 using DRAREREX.System.Video.OpenGL.TrackData;
 using garvito.ngp.BusinessLayer.Archive;

@@ -7,6 +7,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.Model;
+using DRAREREX.BusinessLayer.NblServices.MonitorContainer;
 using System.Collections.Generic;
 using System.Linq;
 using ArchiveModels = DRAREREX.System.Video.Contracts.Model;
@@ -121,6 +122,27 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
             _model.ConnectToStatistics(ngpViewportId, model);
         }
 
+        /// <summary>
+        /// Gives the viewport an archive connection of its own over the archives, playing the given
+        /// video channel (or the one the camera records into them), with the VMDA sources' tracks.
+        /// A viewport already connected this way keeps its connection.
+        /// </summary>
+        public void ConnectViewportToSingleArchive(int internalViewportId, IEnumerable<IArchiveDataSource> archives, IEnumerable<IVmdaSource> vmdaSources, string videoChannel)
+        {
+            var model = getVideoData(internalViewportId);
+            if (model?.CameraAdapter == null || model.ArchiveConnection != null && model.VideoDataMode == Framework.UI.Contracts.GraphicControls.VideoFrame.VideoDataMode.SingleArchive)
+                return;
+            Log.Trace($"ConnectViewportToSingleArchive - viewport {internalViewportId}");
+
+            IMediaSource source = string.IsNullOrEmpty(videoChannel) ? model.CameraAdapter.GetVideoChannelFor(archives) : model.CameraAdapter.GetVideoChannel(videoChannel);
+            var ngpViewportId = _model.GetNgpViewportId(internalViewportId);
+            model.Archives = archives;
+            model.ArchiveConnection = new ArchiveConnection(_model.NgpContainer, archives);
+            model.VideoDataMode = Framework.UI.Contracts.GraphicControls.VideoFrame.VideoDataMode.SingleArchive;
+            model.ArchiveConnection.Connect(ngpViewportId, archives, source, model.LastRenderedFrameTime, createVideoParams(model, VideoDataCollection.AllowScaling));
+            _model.ConnectVmdaTracking(internalViewportId, vmdaSources);
+        }
+
         public void ChangeArchive(int internalViewportId, IEnumerable<IArchiveDataSource> archives, IMediaSource source)
         {
             // Archives are stored even when the viewport is not in external archive mode, so a
@@ -137,7 +159,7 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
         private VideoRenderToTextureParams createVideoParams(Framework.UI.Contracts.GraphicControls.VideoFrame.IVideoData data, bool scaling)
         {
             // Without a texture, null is passed and no render-to-texture target is used.
-            return data.Texture == null ? null : new VideoRenderToTextureParams(ngpViewportId: short.MaxValue, ngpFrameIndex: 0, data.Texture.Id, scaling);
+            return data.Texture == null ? null : new VideoRenderToTextureParams(short.MaxValue, 0, (int)data.Texture.Id, scaling, EStream.Auto);
         }
 
         private VideoData getVideoData(int internalViewportId) => _model.GetVideoData(internalViewportId) as VideoData;

@@ -17,7 +17,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
   public class LiveConnectionPool : IDisposable
   {
     /// <summary>Лог</summary>
-    private static readonly ILogger Log = Logging.Log.WithContext<LiveConnectionPool>();
+    private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<LiveConnectionPool>();
     /// <summary>
     /// Контейнер
     /// </summary>

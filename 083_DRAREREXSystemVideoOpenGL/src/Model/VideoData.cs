@@ -18,6 +18,7 @@ using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 using DRAREREX.BusinessLayer.Contracts.TimeCompressor;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.System.Video.OpenGL.Archive;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.OpenGL.Model
 {
@@ -204,6 +205,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
         #region Bookmarks
 
         public IVideoDataBookmarks BookmarkData { get; }
+        public IVideoDataUserComments UserCommentData { get; } = new VideoDataUserComments();
 
         #endregion Bookmarks
 

@@ -16,6 +16,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
     using Framework.UI.Contracts;
     using Framework.UI.Contracts.GraphicControls.VideoFrame;
     using Framework.Utility;
+    using DependencyInjector = Framework.Utility.DependencyInjector;
     using Framework.Utility.Contracts;
 
     /// <summary>
@@ -343,7 +344,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
             {
                 // The size is converted to the unrotated frame, so a 90° rotation swaps width and
                 // height before the request.
-                updateViewportSize(GetNgpViewportId(internalId), newSize.CalcSizeBeforeRotate(data.RotationAngle).ToSize(), data, screenSize, scaleRatio);
+                updateViewportSize(GetNgpViewportId(internalId), VideoHelper.CalcSizeBeforeRotate(newSize, data.RotationAngle).ToSize(), data, screenSize, scaleRatio);
             }
             catch (Exception x)
             {

@@ -23,6 +23,7 @@ using DRAREREX.BusinessLayer.NblServices.MonitorContainer;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Model;
+using ICamera = garvito.ngp.BusinessLayer.ICamera;
 
 namespace DRAREREX.System.Video.OpenGL.Model
 {
@@ -691,7 +692,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
             var data = getVideoData(internalViewportId);
 
             // A missing viewport yields DateTime.MinValue instead of throwing.
-            return data == null ? DateTime.MinValue : MathHelper.ToLocalTime(data.LastRenderedFrameTime);
+            return data == null ? DateTime.MinValue : data.LastRenderedFrameTime.ToLocalTime();
         }
 
         #endregion

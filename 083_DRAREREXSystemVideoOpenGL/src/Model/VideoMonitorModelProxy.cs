@@ -4,7 +4,6 @@ using System.Reactive.Linq;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
-using DRAREREX.BusinessLayer.Contracts.Monitor;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DynamicData;

@@ -6,9 +6,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 
 using Norvivio.Bl;
-using Norvivio.Bl.Interop;
-using Norvivio.Bl.Model;
-using Norvivio.Bl.Utils;
 
 using ExportContracts = DRAREREX.BusinessLayer.Contracts.Export;
 using VmdaContracts = DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;

@@ -5,6 +5,7 @@ using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 using System;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives
 {

@@ -17,6 +17,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
 
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives
 {

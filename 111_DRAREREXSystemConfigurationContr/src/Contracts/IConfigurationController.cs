@@ -17,6 +17,11 @@ namespace DRAREREX.System.Configuration.Contracts
     {
         event DataEventHandler<IUnitTypeDescriptor> HostObjectSelected;
 
+        /// <summary>
+        /// The host of the given name was lost while the tab worked with it (171 SystemToolbarController passes it on).
+        /// </summary>
+        event DataEventHandler<string> ConnectionToHostLost;
+
         IConfigurationDialog View { get; }
 
         ConfigurationTabs TabId { get; }

@@ -24,6 +24,9 @@ using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {

@@ -16,6 +16,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors; 
 

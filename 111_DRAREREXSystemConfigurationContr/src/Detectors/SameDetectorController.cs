@@ -23,6 +23,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {

@@ -18,6 +18,7 @@ using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Impl;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Norvivio.Bl.Logic;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {

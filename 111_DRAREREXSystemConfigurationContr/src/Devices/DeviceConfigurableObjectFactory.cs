@@ -9,6 +9,7 @@ using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices
 {

@@ -8,6 +8,7 @@ using DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using static Norvivio.Bl.Security.EUserRightsSetupAccess;
 
 namespace DRAREREX.System.Configuration.Controllers.Permissions

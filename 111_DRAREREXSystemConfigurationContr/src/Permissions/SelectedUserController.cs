@@ -7,6 +7,7 @@ using DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObjects;
 using System;
 using System.Linq;
 using System.Reactive.Linq;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using static Norvivio.Bl.Security.EUserRightsSetupAccess;
 using static DRAREREX.Framework.UI.Utility.PropertyName;
 using static DRAREREX.Framework.Utility.ObservableExtensions;

@@ -21,10 +21,10 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Journa
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Journals.Entities;
 using DRAREREX.Framework.Utility.Portability;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.SystemJournal;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 {

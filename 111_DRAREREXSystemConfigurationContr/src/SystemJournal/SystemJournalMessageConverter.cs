@@ -11,6 +11,8 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Logging;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 {

@@ -16,6 +16,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 	using DRAREREX.System.Video.Contracts.Model;
 	using DRAREREX.System.Video.OpenGL.Archive;
 	using DRAREREX.System.Video.OpenGL.ArchiveIterator;
+	using garvito.ngp.BusinessLayer;
 
 	/// <summary>
 	/// Shows one camera's next alarm awaiting review in a single archive viewport. The viewport is
@@ -110,9 +111,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			connectToArchive(AlertProxy.GetWritingArchives(_cameraAdapter, nextAlert), previewSize);
 			AlertTime = nextAlert.GetAlertPosition();
 			var previewTimeRange = new TimeRange(AlertTime - SHIFT_FROM_ALERT, AlertTime + SHIFT_FROM_ALERT);
-			_archiveIteratorAdapter.ChangeArchivePosition(_activeViewportId, previewTimeRange.Begin);
+			_archiveIteratorAdapter.ChangeArchivePosition(_activeViewportId, previewTimeRange.Begin, SeekPosition.Begin);
 			// Playback speed is set after the seek, so replay starts from the window's beginning.
-			_archiveIteratorAdapter.ChangeArchivePlaySpeed(_activeViewportId, new PlaySpeed(velocity: 1, decimatorsOfForwardSpeedOrReverse: 4));
+			_archiveIteratorAdapter.ChangeArchivePlaySpeed(_activeViewportId, new PlaySpeed(1, 4), false);
 			showMetadata(nextAlert);
 			// This is stored last, so an exception above leaves no alarm marked as shown.
 			_activeAlert = nextAlert;
@@ -177,7 +178,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			if (_archives != null)
 			{
-				_archiveIteratorAdapter.ChangeArchivePlaySpeed(_activeViewportId, new PlaySpeed(velocity: 0, decimatorsOfForwardSpeedOrReverse: 1));
+				_archiveIteratorAdapter.ChangeArchivePlaySpeed(_activeViewportId, new PlaySpeed(0, 1), false);
 			}
 
 			_activeAlert = null;

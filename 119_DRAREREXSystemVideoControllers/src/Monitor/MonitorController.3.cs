@@ -151,6 +151,24 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		}
 
 		/// <summary>
+		/// Takes the channels off the monitor: each one's source is released as when its tile is
+		/// reassigned, then its view is removed.
+		/// </summary>
+		public void RemoveVideoChannels(IEnumerable<IVideoChannel> channels)
+		{
+			foreach (IVideoChannel channel in channels.ToList())
+			{
+				removeCameraAdapterFromPosition(channel);
+				base.View.RemoveChannel(channel);
+			}
+		}
+
+		public void StopMonitoring()
+		{
+			Stop();
+		}
+
+		/// <summary>
 		/// Leaving editing either applies the edited layout or restores the copy saved when editing
 		/// began. If immersion is active, the restore goes to the before-immersion layout, so
 		/// exiting immersion later returns the saved one.

@@ -272,5 +272,57 @@ namespace DRAREREX.System.Video.Controllers.Monitor
         }
 
         #endregion
+
+        #region Favorite and dynamic layouts
+
+        /// <summary>
+        /// A channel's favorite button: the camera goes into the favorite layout or, when it is there, out of it.
+        /// </summary>
+        public void CallFavoriteButtonClicked(ICameraAdapter cameraAdapter)
+        {
+            var favoriteLayout = BusinessLayerProvider.LayoutManager.FavoriteLayout;
+            if (favoriteLayout == null || cameraAdapter == null || cameraAdapter.IsEmpty)
+                return;
+
+            var cameras = favoriteLayout.ContainedCameras.Where(camera => camera.Name != cameraAdapter.Name).ToList();
+            if (!favoriteLayout.CameraContains(cameraAdapter.Identity))
+                cameras.Add(cameraAdapter);
+            replaceFavoriteLayout(favoriteLayout, cameras);
+        }
+
+        /// <summary>
+        /// The favorite layout's template was chosen again: its cameras are laid out in it.
+        /// </summary>
+        public void UpdateFavoriteLayout()
+        {
+            var favoriteLayout = BusinessLayerProvider.LayoutManager.FavoriteLayout;
+            if (favoriteLayout != null)
+                replaceFavoriteLayout(favoriteLayout, favoriteLayout.ContainedCameras.ToList());
+        }
+
+        /// <summary>
+        /// The dynamic layout is made again for the cameras it holds (the layout manager picks it by their count).
+        /// </summary>
+        public void UpdateDynamicLayout()
+        {
+            var dynamicLayout = BusinessLayerProvider.LayoutManager.DynamicLayout;
+            if (dynamicLayout != null)
+                BusinessLayerProvider.LayoutManager.CreateDynamicLayout(Guid.Empty, dynamicLayout.ContainedCameras.ToList());
+        }
+
+        /// <summary>
+        /// As the layout manager makes the dynamic layout: the cameras laid out in the favorite template, stored under the
+        /// favorite id; the monitors showing it apply it again on LayoutReplaced.
+        /// </summary>
+        private void replaceFavoriteLayout(ILayout favoriteLayout, IEnumerable<ICameraAdapter> cameras)
+        {
+            var layoutManager = BusinessLayerProvider.LayoutManager;
+            var layout = layoutManager.CreateLayout(layoutManager.FavoriteLayoutGuid, cameras);
+            layout.LayoutGuid = StandardLayoutId.FAVORITE_GUID;
+            layout.DisplayName = favoriteLayout.DisplayName;
+            layoutManager.ReplaceLayout(layout);
+        }
+
+        #endregion
     }
 }

@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Controllers;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.VideoStateSwitcher;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSubstrate;

@@ -11,5 +11,10 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         Right,
         Top,
         Bottom,
+        // The channel container's names (034): a neighbour to the side (horizontal link), above or below (vertical)
+        DownRight = Right,
+        UpRight = Left,
+        UpDown = Bottom,
+        DownUp = Top,
     }
 }

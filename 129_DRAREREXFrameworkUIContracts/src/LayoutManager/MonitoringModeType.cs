@@ -37,6 +37,8 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         // older contract's name, for its callers (133 ZoomViewPresenter)
         Stream = 0x080,
         // older contract's name, for its callers (133 ArchiveQueryPresenter)
-        ConnectedSolo = 0x100
+        ConnectedSolo = 0x100,
+        // The object tree panel's name for searching (119 ObjectTreePanelController)
+        InSearch = Searching
     }
 }

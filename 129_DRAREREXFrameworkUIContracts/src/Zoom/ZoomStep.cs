@@ -24,6 +24,10 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
         HalfSize = ZoomFirst,
         SplitScreen2 = ZoomSecond,
         Step400 = ZoomFull,
-        BigCam = ZoomFull
+        BigCam = ZoomFull,
+        // The layout selector's names (123 LayoutSelectorController) for the two steps that show the
+        // selected channel alone: expanded (the others hidden) and full
+        HiddenChannels = ZoomExpanded,
+        MaximizedChannel = ZoomFull
     }
 }

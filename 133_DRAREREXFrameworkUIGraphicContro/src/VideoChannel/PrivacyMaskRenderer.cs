@@ -130,7 +130,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             // Clears any fragment program left bound and enabled by earlier drawing before this
             // one is enabled.
             GL.Arb.BindProgram(AssemblyProgramTargetArb.FragmentProgram, 0);
-            GL.Disable(EnableCap.FragmentProgram);
+            GL.Disable((EnableCap)AssemblyProgramTargetArb.FragmentProgram);
             if (_maskType == EPrivacyMaskType.Mosaic)
             {
                 // The black program samples no texture, so only the mosaic binds one. The bind

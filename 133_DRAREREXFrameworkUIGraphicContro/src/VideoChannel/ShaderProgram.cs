@@ -29,7 +29,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             GL.Arb.ProgramString(AssemblyProgramTargetArb.FragmentProgram, All.ProgramFormatAsciiArb, bytes.Length, bytes);
 
             // An empty error string counts as successful compilation.
-            var error = GL.GetString(StringName.ProgramErrorString);
+            var error = GL.GetString((StringName)All.ProgramErrorStringArb);
             if (string.IsNullOrEmpty(error))
             {
                 return;
@@ -92,7 +92,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             }
 
             GL.Arb.BindProgram(AssemblyProgramTargetArb.FragmentProgram, _programId);
-            GL.Enable(EnableCap.FragmentProgram);
+            GL.Enable((EnableCap)AssemblyProgramTargetArb.FragmentProgram);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
         public void Disable()
         {
             // Only disables fragment programs; the program stays bound.
-            GL.Disable(EnableCap.FragmentProgram);
+            GL.Disable((EnableCap)AssemblyProgramTargetArb.FragmentProgram);
         }
 
         /// <summary>

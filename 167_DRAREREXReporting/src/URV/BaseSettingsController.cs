@@ -17,7 +17,13 @@ namespace DRAREREX.Reporting.URV
 {
     public class BaseSettingsController : Controller
     {
-        public Department[] Departments;
+        private Department[] _departments;
+
+        // Read on first use, inside an action, where the controller's HandleError takes a database error.
+        public Department[] Departments
+        {
+            get { return _departments ?? (_departments = DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().GetDepartments().ToArray()); }
+        }
 
         protected PluginType sectionReport = PluginType.AccessManager;
 
@@ -25,7 +31,6 @@ namespace DRAREREX.Reporting.URV
             : base()
         {
             sectionReport = type;
-            Departments = DRAREREX.Intellect.AccessManager.AccessManagerStorage.GetInstance().GetDepartments().ToArray();
         }
 
         [HttpGet]

@@ -7,7 +7,6 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using System;
 using System.Linq;
-using UnitStatus = DRAREREX.BusinessLayer.Contracts.Configuration.UnitStatus;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
 {

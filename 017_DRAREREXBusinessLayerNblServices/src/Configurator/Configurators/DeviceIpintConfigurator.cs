@@ -76,21 +76,21 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             if ((UnitType)configUnit.Type == UnitType.IoDevice)
                 return new IoDeviceUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if (configUnit.Type == (int)UnitType.Microphone ||
-                configUnit.Type == (int)UnitType.Ray ||
-                configUnit.Type == (int)UnitType.Relay)
+            if ((UnitType)configUnit.Type == UnitType.Microphone ||
+                (UnitType)configUnit.Type == UnitType.Ray ||
+                (UnitType)configUnit.Type == UnitType.Relay)
                 return new DeviceComponentUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if(configUnit.Type == (int)UnitType.Telemetry)
+            if((UnitType)configUnit.Type == UnitType.Telemetry)
                 return new TelemetryUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if(configUnit.Type == (int)UnitType.Tracker)
+            if((UnitType)configUnit.Type == UnitType.Tracker)
                 return new TrackerUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if (configUnit.Type == (int)UnitType.EmbeddedStorage)
+            if ((UnitType)configUnit.Type == UnitType.EmbeddedStorage)
                 return new EmbeddedStorageUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if (configUnit.Type == (int)UnitType.TextEventSource)
+            if ((UnitType)configUnit.Type == UnitType.TextEventSource)
             {
                 var desc = new TextEventSourceUnitTypeDescriptor(configUnit, domain, displayMode, parent);
                 // The extender is built from the descriptor it extends, so the descriptor must
@@ -101,25 +101,25 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
                 return desc;
             }
 
-            if (configUnit.Type == (int)UnitType.FormatLink)
+            if ((UnitType)configUnit.Type == UnitType.FormatLink)
                 return new CameraToTextSourceLinkUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
             // Speakers share the component descriptor with microphones and relays and differ only
             // by the audio file list extender.
-            if (configUnit.Type == (int)UnitType.Speaker)
+            if ((UnitType)configUnit.Type == UnitType.Speaker)
             {
                 var desc = new DeviceComponentUnitTypeDescriptor(configUnit, domain, displayMode, parent);
                 desc.Extend(new FileListExtender(desc, PropertyName.AudioFiles, Contracts.FileBrowserFilterType.Audio));
                 return desc;
             }
 
-            if (configUnit.Type == (int)UnitType.VideoChannel)
+            if ((UnitType)configUnit.Type == UnitType.VideoChannel)
                 return new VideoSourceUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if (configUnit.Type == (int)UnitType.VideoStreaming)
+            if ((UnitType)configUnit.Type == UnitType.VideoStreaming)
                 return new VideoStreamingUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
-            if (configUnit.Type == (int)UnitType.PrivacyMask)
+            if ((UnitType)configUnit.Type == UnitType.PrivacyMask)
                 return new PrivacyMaskUnitTypeDescriptor(configUnit, domain, displayMode, parent);
 
             return new UnitTypeDescriptor(configUnit, domain, displayMode, parent);
@@ -139,13 +139,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             if (configUnit == null)
                 return null;
 
-            if (configUnit.Type == (int)UnitType.VideoStreaming)
+            if ((UnitType)configUnit.Type == UnitType.VideoStreaming)
                 return new VideoStreamingUnitFactory(configUnit);
 
-            if (configUnit.Type == (int)UnitType.FormatLink)
+            if ((UnitType)configUnit.Type == UnitType.FormatLink)
                 return new FormatLinkUnitFactory(configUnit);
 
-            if (configUnit.Type == (int)UnitType.DeviceIpint)
+            if ((UnitType)configUnit.Type == UnitType.DeviceIpint)
                 return new DiscoveredDeviceUnitFactory(configUnit);
 
             // DeviceIpint configurator types without their own factory branch fall back to the

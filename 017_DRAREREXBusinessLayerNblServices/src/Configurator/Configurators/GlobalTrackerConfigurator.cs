@@ -4,7 +4,6 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
-using DRAREREX.BusinessLayer.NblServices.Assembler;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.Utility;

@@ -41,13 +41,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             if (configUnit == null)
                 return null;
 
-            if (configUnit.Type == (int)UnitType.RealtimeRecognizerExternal)
+            if ((UnitType)configUnit.Type == UnitType.RealtimeRecognizerExternal)
                 return new RealtimeRecognizerExternalUnitFactory(configUnit);
 
-            if (configUnit.Type == (int)UnitType.Plugin)
+            if ((UnitType)configUnit.Type == UnitType.Plugin)
                 return new PluginUnitFactory(configUnit);
 
-            if (configUnit.Type == (int)UnitType.Script)
+            if ((UnitType)configUnit.Type == UnitType.Script)
                 return new ScriptUnitFactory(configUnit);
 
             // Any type not handled above is created from a template, including types this

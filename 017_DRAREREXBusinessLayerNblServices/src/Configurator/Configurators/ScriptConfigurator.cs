@@ -2,7 +2,6 @@ using System;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
-using DRAREREX.BusinessLayer.NblServices.Assembler;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 using DRAREREX.BusinessLayer.NblServices.Configurator.PropertySorters;
 using DRAREREX.BusinessLayer.Utility;

@@ -26,7 +26,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             {
                 // The archive reference may arrive either as a display-name wrapper or as a plain
                 // string.
-                var value = GetPropertyValue(PropertyName.ArchiveRef);
+                var value = GetPropertyValue<object>(PropertyName.ArchiveRef);
                 switch (value)
                 {
                     // A wrapper whose value is not a string yields an empty string, never null.

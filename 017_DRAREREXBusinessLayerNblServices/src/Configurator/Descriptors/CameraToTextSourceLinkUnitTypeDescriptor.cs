@@ -22,7 +22,7 @@ public sealed class CameraToTextSourceLinkUnitTypeDescriptor : UnitTypeDescripto
     /// <summary>
     /// Only these properties are loaded for a link; the font is not among them.
     /// </summary>
-    protected override string[] LoadPropertyNames => new[]
+    protected override string[] LoadPropertyNames => new string[]
     {
         PropertyName.CameraRef,
         PropertyName.Position,

@@ -1,5 +1,4 @@
 using Norvivio.Bl.Config;
-using DRAREREX.BusinessLayer.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Services;

@@ -10,6 +10,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.BaseUtils.Extensions;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {

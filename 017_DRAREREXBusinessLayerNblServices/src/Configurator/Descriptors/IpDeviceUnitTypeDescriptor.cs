@@ -28,7 +28,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         #endregion
 
         #region Overriden properties
-        protected override string[] LoadPropertyNames => new[]
+        protected override string[] LoadPropertyNames => new string[]
         {
           PropertyName.BlockingConfiguration,
           PropertyName.MacAddress,
@@ -315,7 +315,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                 attributes.Add(new TypeConverterAttribute(typeof(TypeConverter)));
                 attributes.Add(new EditorAttribute(typeof(DevicePassword.DevicePasswordEditor), typeof(global::System.Drawing.Design.UITypeEditor)));
             }
-            else if (property.Id.In(PropertyName.Vendor, PropertyName.Model))
+            else if (((PropertyName)property.Id).In(PropertyName.Vendor, PropertyName.Model))
             {
                 // Vendor and model are picked from a list rather than typed.
                 attributes.Add(new EditorAttribute(typeof(ListSelector.ListSelectorEditor), typeof(global::System.Drawing.Design.UITypeEditor)));

@@ -17,7 +17,6 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.Framework.Utility.DependencyInjector.Extensions;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {

@@ -55,7 +55,7 @@ public class TextEventSourceUnitTypeDescriptor : UnitTypeDescriptor, ITextEventS
 
     public override PropertyDescriptor CreatePropertyDescriptor(Norvivio.Bl.Config.PropertyDescriptor property, List<Attribute> attributes = null)
     {
-        if (property.Type == (int)PropertyType.Font)
+        if ((PropertyType)property.Type == PropertyType.Font)
         {
             // A missing font or one with an empty name gets a clone of the default, so the shared
             // static instance is never edited through the grid.

@@ -27,7 +27,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 		private IDisposable _cameraSubscription;
 		private readonly IDomainComponentCollections _domainCollections;
 
-		protected override string[] LoadPropertyNames => new[]
+		protected override string[] LoadPropertyNames => new string[]
 		{
 			PropertyName.DataSource,
 			PropertyName.CalibrationInfo,
@@ -120,7 +120,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			base.CreateAttributes(property, attributes);
 			
 			// These properties stay in the descriptor but are hidden from the grid.
-			if (property.Id.In(PropertyName.DataSource, PropertyName.CalibrationInfo, PropertyName.CameraRef))
+			if (((PropertyName)property.Id).In(PropertyName.DataSource, PropertyName.CalibrationInfo, PropertyName.CameraRef))
 			{
 				attributes.Add(BrowsableAttribute.No);
 			}

@@ -6,7 +6,6 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.NblServices.Configurator.PropertySorters;
-using DRAREREX.BusinessLayer.Utility.ImplementationSourceSelectors;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
@@ -1178,7 +1177,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			{
 				// Nested edits bubble up as this unit's property changes, updates and editing
 				// status.
-				unitPropertyDescriptor.ExpandableTypeDescriptor.ObjectPropertyChanged.Subscribe(base.OnObjectPropertyChanged);
+				unitPropertyDescriptor.ExpandableTypeDescriptor.ObjectPropertyChanged += (sender, e) => base.OnObjectPropertyChanged(e);
 				unitPropertyDescriptor.ExpandableTypeDescriptor.Updated.ObserveOnDefault().Subscribe(delegate
 				{
 					base.OnUpdated();

@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.AssociatedCamera;
-using DRAREREX.BusinessLayer.Utility.SerializableObjects;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
@@ -51,7 +49,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             mergeCategoriesWithParent();
         }
 
-        protected override string[] LoadPropertyNames => new[]
+        protected override string[] LoadPropertyNames => new string[]
         {
             PropertyName.GeoLocationAzimuth,
             PropertyName.GeoLocationLatitude,

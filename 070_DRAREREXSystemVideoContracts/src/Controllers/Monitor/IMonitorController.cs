@@ -167,6 +167,16 @@ namespace DRAREREX.System.Video.Contracts.Controllers.Monitor
         void RemoveChannelData(int channelId);
 
         /// <summary>
+        /// Takes the given channels off the monitor, releasing their sources.
+        /// </summary>
+        void RemoveVideoChannels(IEnumerable<IVideoChannel> channels);
+
+        /// <summary>
+        /// Stops monitoring on this monitor.
+        /// </summary>
+        void StopMonitoring();
+
+        /// <summary>
         /// Switches the off editing mode.
         /// </summary>
         void SwitchOffEditingMode(bool apply);

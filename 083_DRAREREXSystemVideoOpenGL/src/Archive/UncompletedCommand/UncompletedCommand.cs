@@ -60,7 +60,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand
         private void applyPosition(FragmentPosition newFragmentPosition, DateTime newPosition)
         {
             // With no fragment position, the seek is precise.
-            var seekPosition = newFragmentPosition?.GetSeekPosition() ?? BusinessLayer.Contracts.Domain.Archive.SeekPosition.Precise;
+            var seekPosition = newFragmentPosition?.GetSeekPosition() ?? garvito.ngp.BusinessLayer.SeekPosition.Precise;
             ArchiveModel.ChangeArchivePositionWithNotification(newPosition, seekPosition);
         }
     }

@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Contracts.Archive;
+using DRAREREX.BusinessLayer.Contracts.Configurator;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 {

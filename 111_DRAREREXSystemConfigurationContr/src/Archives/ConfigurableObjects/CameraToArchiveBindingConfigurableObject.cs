@@ -15,6 +15,7 @@ using DRAREREX.System.Configuration.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Global;
 using garvito.ngp.BusinessLayer.RuleAction;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 {

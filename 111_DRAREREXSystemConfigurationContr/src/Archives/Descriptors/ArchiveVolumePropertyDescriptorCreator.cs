@@ -14,6 +14,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 	using DRAREREX.Framework.UI.LocalizableResources;
 	using DRAREREX.Framework.UI.Utility;
 	using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+	using garvito.ngp.BusinessLayer.Archive.VolumeInformation;
 
 	/// <summary>
 	/// Builds the property grid rows for every writable disk and file on the archive host, with one

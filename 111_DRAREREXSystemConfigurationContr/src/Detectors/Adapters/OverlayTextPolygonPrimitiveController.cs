@@ -10,6 +10,7 @@ using DRAREREX.System.Common;
 using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController;
 using DRAREREX.System.Configuration.Controllers.Primitives;
 using DRAREREX.System.Contracts;
+using Norvivio.Bl.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 {

@@ -2,6 +2,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules;
 using garvito.ngp.BusinessLayer.RuleAction;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {

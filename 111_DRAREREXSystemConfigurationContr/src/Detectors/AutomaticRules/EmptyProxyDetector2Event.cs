@@ -1,5 +1,7 @@
 using garvito.ngp.BusinessLayer;
 using System;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {

@@ -2,6 +2,7 @@ using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {

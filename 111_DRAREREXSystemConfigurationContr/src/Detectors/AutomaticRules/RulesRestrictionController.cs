@@ -11,6 +11,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
     using IRule = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.IRule;
     using DRAREREX.Framework.Utility;
+    using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
     public class RulesRestrictionController : IRulesRestrictionController
     {

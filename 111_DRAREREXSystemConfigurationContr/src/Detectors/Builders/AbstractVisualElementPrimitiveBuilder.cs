@@ -5,6 +5,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.System.Common;
 using DRAREREX.Framework.UI.Contracts;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
 {

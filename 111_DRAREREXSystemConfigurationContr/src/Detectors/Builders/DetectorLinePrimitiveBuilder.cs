@@ -9,6 +9,7 @@ using DRAREREX.System.Contracts;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using System.Collections.Generic;
 using System.Drawing;
+using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
 {

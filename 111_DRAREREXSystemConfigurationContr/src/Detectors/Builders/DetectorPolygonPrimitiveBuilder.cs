@@ -5,6 +5,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.System.Contracts;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
 {

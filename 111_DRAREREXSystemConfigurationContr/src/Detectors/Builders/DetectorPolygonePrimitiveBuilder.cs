@@ -10,6 +10,7 @@ using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using System.Collections.Generic;
 using System.Drawing;
+using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
 {

@@ -10,6 +10,7 @@ using DRAREREX.System.Contracts;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController;
 using DRAREREX.Framework.UI.GraphicControls.PrimitiveView;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
 {

@@ -11,6 +11,7 @@ using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using garvito.ngp.BusinessLayer;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects
 {

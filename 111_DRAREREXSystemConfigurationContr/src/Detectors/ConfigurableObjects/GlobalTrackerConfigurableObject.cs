@@ -9,6 +9,7 @@ using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.Detectors;
 using DRAREREX.System.Configuration.Contracts.ToolTipGenerator;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects
 {

@@ -8,6 +8,7 @@ using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects
 {

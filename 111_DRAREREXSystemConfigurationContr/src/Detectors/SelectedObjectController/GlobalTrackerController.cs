@@ -22,6 +22,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
     using Framework.UI.Utility;
     using Framework.UI.Utility.PropertyGridCustomization;
     using Framework.Utility;
+    using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 
     /// <summary>
     /// Events supporting and controlling the behavior of the hierarchy ObjectConfigurableControl when configuring GlobalTracker.

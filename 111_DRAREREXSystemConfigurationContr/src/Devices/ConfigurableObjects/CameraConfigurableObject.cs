@@ -28,6 +28,7 @@ using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects.Views;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using DRAREREX.Framework.UI.Utility;
 using UnitType = DRAREREX.BusinessLayer.Contracts.Configurator.UnitType;
 #endregion
 

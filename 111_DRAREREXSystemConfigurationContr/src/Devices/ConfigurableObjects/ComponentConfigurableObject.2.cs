@@ -12,6 +12,9 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.System.Configuration.Contracts.Devices.Descriptors;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

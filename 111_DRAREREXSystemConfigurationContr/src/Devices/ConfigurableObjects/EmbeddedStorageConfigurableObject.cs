@@ -3,6 +3,7 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

@@ -18,6 +18,7 @@ using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration;
+using Norvivio.Bl.License;
 
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects

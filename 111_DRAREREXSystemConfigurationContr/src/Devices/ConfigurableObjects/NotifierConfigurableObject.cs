@@ -8,6 +8,7 @@ using DRAREREX.BusinessLayer.Contracts.Journals;
 using DRAREREX.BusinessLayer.Utility;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

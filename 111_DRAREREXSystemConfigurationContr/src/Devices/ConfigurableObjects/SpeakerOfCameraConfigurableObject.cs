@@ -5,6 +5,8 @@ using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using DRAREREX.System.Configuration.Contracts.Devices.Descriptors;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

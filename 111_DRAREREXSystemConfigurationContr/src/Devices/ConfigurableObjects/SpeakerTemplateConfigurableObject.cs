@@ -1,6 +1,7 @@
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {
 	/// <summary>

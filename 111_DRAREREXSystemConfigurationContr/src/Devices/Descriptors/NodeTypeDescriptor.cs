@@ -16,6 +16,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
     using Framework.UI.Utility;
     using Framework.UI.Utility.PropertyGridCustomization;
     using BusinessLayer.NblServices.Configurator.Descriptors;
+    using DRAREREX.BusinessLayer.Contracts.Configurator;
     using PropertyDescriptor = global::System.ComponentModel.PropertyDescriptor;
 
     /// <summary>

@@ -21,6 +21,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 using KeyWord = Norvivio.Bl.Primitive.KeyWords.Types.KeyWord;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
 

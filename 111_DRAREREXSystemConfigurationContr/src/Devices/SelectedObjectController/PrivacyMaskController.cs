@@ -21,6 +21,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using ILogger = DRAREREX.Framework.BaseUtils.Logging.ILogger;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController

@@ -34,6 +34,7 @@ using System.Threading.Tasks;
 using Norvivio.Bl.Security;
 using DRAREREX.Framework.UI.Controllers;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Video.Contracts.Model;
 
 #nullable enable
 

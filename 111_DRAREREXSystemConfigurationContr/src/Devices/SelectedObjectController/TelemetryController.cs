@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Device
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.SelectedObjectControllers;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 {

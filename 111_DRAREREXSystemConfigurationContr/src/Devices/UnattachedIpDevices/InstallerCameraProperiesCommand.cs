@@ -19,6 +19,8 @@ using garvito.ngp.BusinessLayer.Events;
 using garvito.ngp.BusinessLayer.Global;
 using garvito.ngp.BusinessLayer.Impl;
 using garvito.ru.NVRBL;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 {

@@ -15,8 +15,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
-using DRAREREX.System.Video.Controllers.Archive.Common;
-using DRAREREX.System.Video.Controllers.Archive.SearchResult;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -33,9 +31,6 @@ using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.System.Video.Contracts;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
-using DRAREREX.System.Video.Contracts.ParamsProvider.SearchPanelParams;
-using DRAREREX.System.Video.Controllers.Factories;
-using DRAREREX.System.Video.Contracts.Controllers.Archive.HeatMap;
 using System.Reactive.Concurrency;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments

@@ -20,7 +20,7 @@ using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.Archive;
-using DRAREREX.System.Video.OpenGL.Archive.ImagesReceiver;
+using static DRAREREX.System.Video.OpenGL.Archive.ImagesReceiver;
 using Pair = DRAREREX.Framework.Utility.Pair<System.Collections.Generic.IEnumerable<DRAREREX.System.Video.Contracts.Model.SearchFragment>, bool>;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments

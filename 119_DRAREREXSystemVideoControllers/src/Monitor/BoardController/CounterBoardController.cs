@@ -20,7 +20,6 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard;
-using DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard.LastEventCountManagers;
 using Timer = System.Windows.Forms.Timer;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController

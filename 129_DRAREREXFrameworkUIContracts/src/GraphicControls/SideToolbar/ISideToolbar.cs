@@ -48,7 +48,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
         // older contract's names, for its callers (119 MonitorController.6.cs, .7.cs)
         UserInfoPanel = 5,
         PresetAlarmsPanel = 6,
-        ZoneDevelopmentPanel = 7
+        ZoneDevelopmentPanel = 7,
+        // The object tree panel's name for itself (119 ObjectTreePanelController)
+        ObjectTree = ObjectTreePanel
     }
     /// <summary>
     /// Side toolbar holding at most one panel per SidePanelsType. A panel type must be added with

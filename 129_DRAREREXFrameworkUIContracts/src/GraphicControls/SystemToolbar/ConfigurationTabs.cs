@@ -25,6 +25,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
         // The older system toolbar's names (133 SystemToolbar, SettingButtonContainer)
         None = 0,
         Archive = Archives,
-        General = Options
+        General = Options,
+        // older contract's names, for their callers (046 Controllers/SystemToolbarController: the client settings page; 171 SystemToolbarController: the macros tab)
+        System = ClientSettings,
+        Schedules = Programming
     }
 }

@@ -105,6 +105,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         // The management API's names (046 ManagementApi): back to the live view on leaving the archive,
         // and, older contract's name, for its caller: the splash shown while an archive position is set
         Online = Live,
-        Splash = 23
+        Splash = 23,
+        // The layout selector's name (123 LayoutSelectorController) for the live view it switches back to,
+        // and, older contract's name, for its caller: a channel whose video access is restricted
+        Hidden = Live,
+        Restriction = 24
     }
 }

@@ -43,7 +43,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
                 PointF pointF = DrawingArea.GetInputRelativeCoord(e.Location, out bool isGood);
                 if (isGood)
                 {
-                    AddMovableHotspot(pointF);
+                    AddMovableHotspot(pointF, true);
                     RecalculateLocationOfHotspots();
 
                     // The second click completes the line; completion is raised before the change

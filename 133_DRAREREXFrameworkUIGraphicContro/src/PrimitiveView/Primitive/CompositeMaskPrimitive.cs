@@ -12,6 +12,9 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.Geometry;
+using Mask = Norvivio.Bl.Primitive.Mask;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
 
 namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 {
@@ -268,7 +271,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
         private void setMaskEmptyFlag()
         {
             Mask tempMask = new Mask(Mask);
-            for (Int32 i = 0; i < tempMask.Length; i++)
+            for (Int32 i = 0; i < tempMask.Mask_.Count; i++)
             {
                 // A zero byte anywhere marks the mask as not empty; a mask with no zero bytes,
                 // including one of length zero, stays empty.

@@ -4,6 +4,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
     using Norvivio.Bl.Primitive;
     using BaseUtils.Logging;
     using DRAREREX.Framework.Utility.Geometry;
+    using Mask = Norvivio.Bl.Primitive.Mask;
 
     /// <summary>
     /// Overwrites cells of one mask from another through a list of filters. Every filter that
@@ -35,7 +36,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
             // some cells were changed... let's notify about it
             var maskChanged = false;
 
-            for (var i = 0; i < currentMask.Length; i++)
+            for (var i = 0; i < currentMask.Mask_.Count; i++)
             {
                 foreach (var maskFilter in _maskFilters)
                 {
@@ -53,7 +54,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 
         private static bool checkSameLength(Mask currentMask, Mask applyedMask)
         {
-            return currentMask.Length == applyedMask.Length;
+            return currentMask.Mask_.Count == applyedMask.Mask_.Count;
         }
     }
 }

@@ -6,6 +6,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
     using Norvivio.Bl.Primitive;
     using BaseUtils.Logging;
     using DRAREREX.Framework.Utility.Geometry;
+    using Mask = Norvivio.Bl.Primitive.Mask;
+    using Size = global::System.Drawing.Size;
 
     /// <summary>
     /// Rasterises a polygon in relative 0..1 coordinates into a row-major grid of 0/1 cells.

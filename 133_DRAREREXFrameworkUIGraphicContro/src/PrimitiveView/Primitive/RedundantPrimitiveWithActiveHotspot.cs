@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Hotspot;
 using DRAREREX.Framework.Utility;
@@ -23,7 +24,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
         #region Constructor
 
         public RedundantPrimitiveWithActiveHotspot(IGraphicControlsFactory controlsFactory, IVideoFrameDrawingArea drawingArea, T hotspot)
-            : base(controlsFactory, drawingArea, 1, String.Empty)
+            : base(controlsFactory, drawingArea, String.Empty, 1, 1)
         {
             ActiveHotspot = Guard.ArgumentNotNull(hotspot, "hotspot");
             AddCommandHotspot(ActiveHotspot);

@@ -44,6 +44,8 @@ namespace Axiom.Core
             return resource;
         }
 
+        protected void Add(Resource resource) => _resources.Add(resource.Name, resource);
+
         public Resource GetByName(string name) => name != null && _resources.TryGetValue(name, out var resource) ? resource : null;
 
         public void Remove(string name) => _resources.Remove(name);

@@ -11,6 +11,6 @@ namespace Axiom.Math
 
         public bool Hit { get; }
 
-        public Real Distance { get; }
+        public Real Distance { get; set; }
     }
 }

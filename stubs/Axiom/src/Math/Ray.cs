@@ -1,7 +1,7 @@
 // Stand-in for Axiom.Math.Ray of the Axiom 3D engine: a half-line from Origin along Direction.
 namespace Axiom.Math
 {
-    public class Ray
+    public partial class Ray
     {
         public Ray(Vector3 origin, Vector3 direction)
         {

@@ -23,6 +23,12 @@ namespace DRAREREX.BusinessLayer.Contracts
         CloseMapScreen = LayoutOnly,
         // The map views' names (101 HideMapForSearchingModeStrategy): the map shown with the layout, the immersion mode.
         BothLayoutAndMap = MapAndLayout,
-        ImmersionMode = Immersion
+        ImmersionMode = Immersion,
+        // The zoom controllers' names (034): the map shown with the layout
+        MapView = MapAndLayout,
+        // older contract's names, for their callers (034 SelectedControlZoomController): a channel opened from
+        // the map, the map of all cameras
+        ChannelView = 4,
+        AllCamerasMapView = 5
     }
 }

@@ -13,6 +13,22 @@ namespace Norvivio.Bl.Bookmarks
             return CameraDescriptions?.Descriptions.FirstOrDefault(description => description.CameraAccessPoint == camera?.Name)?.AreaType
                    ?? EAreaType.None;
         }
+
+        /// <summary>
+        /// The area the bookmark marks on the camera; null when it marks none there.
+        /// </summary>
+        public Geometry GetArea(ICameraAdapter camera)
+        {
+            return CameraDescriptions?.Descriptions.FirstOrDefault(description => description.CameraAccessPoint == camera?.Name)?.Area;
+        }
+
+        /// <summary>
+        /// The area's track over the bookmark's time on the camera; null when none was recorded.
+        /// </summary>
+        public Geometry GetTrack(ICameraAdapter camera)
+        {
+            return CameraDescriptions?.Descriptions.FirstOrDefault(description => description.CameraAccessPoint == camera?.Name)?.Track;
+        }
     }
 
     public static class BookmarkExtensions

@@ -19,6 +19,9 @@ namespace Norvivio.Bl.Bookmarks {
     [OriginalName("PRIVACY_MASK")] PrivacyMask = 2,
     // The name the bookmark filters and area builders give "no area".
     [OriginalName("AREA_TYPE_UNSPECIFIED", PreferredAlias = false)] None = 0,
+    // The names the bookmark primitives (133 VideoChannel/Bookmark/Primitive) give the two area kinds.
+    [OriginalName("AREA_OF_INTEREST", PreferredAlias = false)] Area = 1,
+    [OriginalName("PRIVACY_MASK", PreferredAlias = false)] Mask = 2,
   }
 
   #endregion

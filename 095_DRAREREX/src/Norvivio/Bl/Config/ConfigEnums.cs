@@ -44,6 +44,23 @@ namespace Norvivio.Bl.Config {
     /// The name 017's unit-properties builder gives the full view.
     /// </summary>
     [OriginalName("VM_FULL", PreferredAlias = false)] Full = 0,
+    /// <summary>
+    /// The name 017's UnitTypeDescriptor gives the full view (a full reload of the unit's properties).
+    /// </summary>
+    [OriginalName("VM_FULL", PreferredAlias = false)] EUnitDisplayMode_DoNotCare = 0,
+    // older contract's name, for its callers (017 Configurator/Descriptors/UnitTypeDescriptor.cs: reload the
+    // properties in any mode); the next free flag after VM_WITH_FACTORY
+    [OriginalName("VM_OVERLAY")] EUnitDisplayMode_Overlay = 16,
+    /// <summary>
+    /// Names 017's descriptors give the full view (NodeUnitTypeDescriptor, DomainUnitTypeDescriptor, MMExportAgentUnitTypeDescriptor).
+    /// </summary>
+    [OriginalName("VM_FULL", PreferredAlias = false)] P_Null = 0,
+    [OriginalName("VM_FULL", PreferredAlias = false)] None = 0,
+    [OriginalName("VM_FULL", PreferredAlias = false)] All = 0,
+    // older contract's names, for their callers (017 TrackerUnitTypeDescriptor.cs, VideoSourceUnitTypeDescriptor.cs: the
+    // default modes of their Update), the next free flags
+    [OriginalName("VM_NAME")] Name = 32,
+    [OriginalName("VM_COLLAPSED")] DM_COLLAPSED = 64,
   }
 
   public enum EUnitStatus {
@@ -52,6 +69,10 @@ namespace Norvivio.Bl.Config {
     [OriginalName("UNIT_STATUS_INACTIVE")] UnitStatusInactive = 2,
     // older contract's name, for its callers (017 Iterators/ListUnitIterator.cs: a node the server could not reach)
     [OriginalName("UNIT_STATUS_NW_ACTIVE")] NwActive = 3,
+    // older contract's names, for their callers (017 Configurator/Descriptors/NodeUnitTypeDescriptor.cs: a node reset
+    // when its server leaves; AudioMonitorUnitTypeDescriptor.cs)
+    [OriginalName("UNIT_STATUS_DEACCEPTED")] DEACCEPTED = 4,
+    [OriginalName("UNIT_STATUS_PLANNED_ON")] US_PlannedOn = 5,
   }
 
   #endregion

@@ -168,6 +168,12 @@ namespace Norvivio.Bl.Config {
       CipherKey = 8,
       JsonProtoMessage = 9,
       Reference = 10,
+      /// <summary>The name 017's IpDeviceUnitTypeDescriptor gives a secret (masked) value.</summary>
+      EncryptedText = Secret,
+      // older contract's cases, for their callers (017 Configurator/Descriptors/UnitTypeDescriptor.cs); this
+      // contract's attribute carries neither
+      MetaValue = 11,
+      Countries = 12,
     }
     private AttributeOneofCase attributeCase_ = AttributeOneofCase.None;
     public AttributeOneofCase AttributeCase {

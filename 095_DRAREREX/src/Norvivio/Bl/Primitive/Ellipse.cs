@@ -5,6 +5,13 @@ namespace Norvivio.Bl.Primitive
     /// </summary>
     public sealed partial class Ellipse
     {
+        public Ellipse(DRAREREX.Framework.Utility.EllipsF ellipse) : this()
+        {
+            Center = new Point(ellipse.Center);
+            Xr = ellipse.XRadius;
+            Yr = ellipse.YRadius;
+        }
+
         /// <summary>
         /// A message without a centre gives the ellipse at the origin.
         /// </summary>

@@ -164,6 +164,18 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("FEATURE_ACCESS_DOWNLOAD")] Download = 30,
       // older contract's name, for its callers (133 CameraThumbnail)
       [pbr::OriginalName("FEATURE_ACCESS_POWER_USER")] Feature_PowerUser = 31,
+      [pbr::OriginalName("FEATURE_ACCESS_GROUP_PANEL", PreferredAlias = false)] GroupsAssignToUsers = 28,
+      [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS", PreferredAlias = false)] AccessFeatureManageLayouts = 5,
+      // The name 083's archive images receiver checks before it shows privacy video unmasked
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] PrivateMode = 23,
+      // older contract's names, for their callers (046 Controllers/SystemToolbarController, 171 SystemToolbarController)
+      [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL", PreferredAlias = false)] Access = 10,
+      [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL", PreferredAlias = false)] ViewingSystemJournal = 10,
+      [pbr::OriginalName("FEATURE_ACCESS_DEVICES_SETUP", PreferredAlias = false)] DevicesObjects = 1,
+      [pbr::OriginalName("FEATURE_ACCESS_ARCHIVES_SETUP", PreferredAlias = false)] ArchiveManagement = 2,
+      [pbr::OriginalName("FEATURE_ACCESS_DETECTORS_SETUP", PreferredAlias = false)] VideoAnalytics = 3,
+      [pbr::OriginalName("FEATURE_ACCESS_PROGRAMMING_SETUP", PreferredAlias = false)] BatchManagement = 15,
+      [pbr::OriginalName("FEATURE_ACCESS_SETTINGS_SETUP", PreferredAlias = false)] LoadBalancingSettings = 8,
     }
 
     /// <summary>

@@ -10,6 +10,8 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_NO")] UserRightsSetupAccessNo = 10,
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_DEVICES_RIGHTS_ONLY")] UserRightsSetupAccessDevicesRightsOnly = 20,
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL")] UserRightsSetupAccessAll = 30,
+    // older contract's name, for its callers (171 SystemToolbarController)
+    [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL", PreferredAlias = false)] FullAccess = 30,
   }
 
 }

@@ -163,6 +163,9 @@ namespace Norvivio.Bl.Settings {
         [pbr::OriginalName("INNER_PATTERN_MASK")] InnerPatternMask = 3,
         [pbr::OriginalName("RECTANGLE")] Rectangle = 4,
         [pbr::OriginalName("OVERLAY")] Overlay = 5,
+        // older contract's names, for their callers (133 PrivacyMaskRenderer: a black fill and a mosaic shader)
+        [pbr::OriginalName("BLACK")] Black = 6,
+        [pbr::OriginalName("MOSAIC")] Mosaic = 7,
       }
 
     }

@@ -44,6 +44,9 @@ namespace Norvivio.Bl.Statistics {
     [pbr::OriginalName("Camera_Bitrate_Frames")] Camera_Bitrate_Frames = 1001,
     [pbr::OriginalName("Machine_Uptime")] Machine_Uptime = 1002,
     [pbr::OriginalName("Archive_Status")] Archive_Status = 1003,
+    // older contract's names, for its callers (171 SystemToolbarController: the node's CPU and network load)
+    [pbr::OriginalName("SPT_CpuTotalUsage", PreferredAlias = false)] CPU = 18,
+    [pbr::OriginalName("SPT_NetMaxUsage", PreferredAlias = false)] Net = 20,
   }
 
 }

@@ -223,5 +223,10 @@ namespace garvito.ngp.BusinessLayer
         /// The text sources (e.g. POS terminals) linked to the camera, whose text the channel shows over the video.
         /// </summary>
         IEnumerable<ITextSource> LinkedTextSources { get; }
+
+        /// <summary>
+        /// Tells that the camera's connections are dropped while no channel shows it (the domain record's flag).
+        /// </summary>
+        bool BreaksUnusedConnections { get; }
     }
 }

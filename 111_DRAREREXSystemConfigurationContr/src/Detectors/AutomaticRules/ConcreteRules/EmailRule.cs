@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigur
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
 {

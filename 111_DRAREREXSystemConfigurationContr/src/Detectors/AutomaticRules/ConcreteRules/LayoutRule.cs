@@ -14,6 +14,7 @@ using garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
 using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
 {

@@ -12,6 +12,7 @@ using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.RuleAction;
 using Drarerex.Ngp.BusinessLayer.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
 {

@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigur
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.RuleAction;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
 {

@@ -10,6 +10,8 @@ using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
 {

@@ -101,7 +101,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive
             {
                 var key = p.Timestamp.ToDateTime().ToLocalTime();
                 if (!points.ContainsKey(key))
-                    points.Add(key, p.Point_);
+                    points.Add(key, (PointF)p.Point_);
             });
 
             return points;
@@ -119,7 +119,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive
             {
                 var key = r.Timestamp.ToDateTime().ToLocalTime();
                 if (!rectangles.ContainsKey(key))
-                    rectangles.Add(key, r.Rectangle_);
+                    rectangles.Add(key, (RectangleF)r.Rectangle_);
             });
 
             return rectangles;
@@ -137,7 +137,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive
             {
                 var key = e.Timestamp.ToDateTime().ToLocalTime();
                 if (!ellipses.ContainsKey(key))
-                    ellipses.Add(key, e.Ellipse_);
+                    ellipses.Add(key, (EllipsF)e.Ellipse_);
             });
 
             return ellipses;

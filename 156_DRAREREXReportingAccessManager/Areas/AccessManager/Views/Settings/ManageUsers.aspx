@@ -22,9 +22,9 @@
 </script>
 <table border="1">
 <% int n = 0; foreach (var user in users) { n++; %>
-<tr><td><%: user["name"] %></td><td><% using (Html.BeginForm("SaveDepartmentsForUser", null, FormMethod.Post)) { %>
-  <%= Html.Hidden("username", user["id"]) %><span id="box<%= n %>"></span> <input type="submit" value="Save" />
-  <script type="text/javascript">choices('<%= Url.Action("GetDepartmentsForUser", new { username = user["id"] }) %>', 'box<%= n %>', 'departments');</script>
+<tr><td><%: user["DisplayName"] %></td><td><% using (Html.BeginForm("SaveDepartmentsForUser", null, FormMethod.Post)) { %>
+  <%= Html.Hidden("username", user["Value"]) %><span id="box<%= n %>"></span> <input type="submit" value="Save" />
+  <script type="text/javascript">choices('<%= Url.Action("GetDepartmentsForUser", new { username = user["Value"] }) %>', 'box<%= n %>', 'departments');</script>
 <% } %></td></tr>
 <% } %>
 </table>

@@ -22,7 +22,7 @@
 </script>
 <table border="1">
 <% int n = 0; foreach (var user in users) { n++; %>
-<tr><td><%: user["name"] %></td><td><% using (Html.BeginForm("SaveDepartmentsForUser", null, FormMethod.Post)) { %>
+<tr><td><%: user["value"] %></td><td><% using (Html.BeginForm("SaveDepartmentsForUser", null, FormMethod.Post)) { %>
   <%= Html.Hidden("username", user["id"]) %><span id="box<%= n %>"></span> <input type="submit" value="Save" />
   <script type="text/javascript">choices('<%= Url.Action("GetDepartmentsForUser", new { username = user["id"] }) %>', 'box<%= n %>', 'departments');</script>
 <% } %></td></tr>

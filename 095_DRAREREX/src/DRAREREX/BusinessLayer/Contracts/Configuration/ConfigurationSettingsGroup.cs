@@ -27,6 +27,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         Bookmark = BookmarkSettings,
 
         // the video channel's name (133 VideoChannel)
-        UI = UIOptions
+        UI = UIOptions,
+
+        // the layout selector's name (123 LayoutSelectorController)
+        UISettings = UIOptions
     }
 }

@@ -31,5 +31,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
 
         // older contract's name, for its callers (133 TimePickerController)
         ExportArchive = 5,
+        // older contract's names, for their callers (034 SelectedControlZoomController: the immersion button shows)
+        VisibleForChannel = 6,
+        VisibleAll = 7,
     }
 }

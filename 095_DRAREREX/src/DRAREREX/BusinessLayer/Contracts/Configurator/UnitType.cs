@@ -21,11 +21,14 @@ namespace DRAREREX.BusinessLayer.Contracts.Configurator
         public static readonly UnitType ArchiveVolume = (UnitType)"ArchiveVolume";
         public static readonly UnitType ArchiveContext = (UnitType)"ArchiveContext";
         public static readonly UnitType Plugin = (UnitType)"Plugin";
-        public static readonly UnitType Detectors = (UnitType)"Detectors";
         public static readonly UnitType Detector = (UnitType)"Detector";
         public static readonly UnitType DetectorEx = (UnitType)"DetectorEx";
         public static readonly UnitType AvDetector = (UnitType)"AvDetector";
         public static readonly UnitType AppDataDetector = (UnitType)"AppDataDetector";
+
+        /// <summary>The types of detector units (their callers take them as a list, e.g. the factories of a camera's detectors).</summary>
+        public static readonly UnitType[] Detectors = { Detector, DetectorEx, AvDetector, AppDataDetector };
+
         public static readonly UnitType Microphone = (UnitType)"Microphone";
         public static readonly UnitType Telemetry = (UnitType)"Telemetry";
         public static readonly UnitType RealtimeRecognizer = (UnitType)"RealtimeRecognizer";

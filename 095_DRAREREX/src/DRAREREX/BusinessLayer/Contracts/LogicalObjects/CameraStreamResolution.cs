@@ -27,5 +27,7 @@ public enum CameraStreamResolution
   Custom = Manual,
   // The monitor's names (119 MonitorController)
   HighResolution = High,
-  LowResolution = Low
+  LowResolution = Low,
+  // The default choice under the name 083's video data collection uses
+  Default = Auto
 }

@@ -36,6 +36,20 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         ReverseWay = Right,
 
         // older contract's name, for its callers (073 VelocityPrimitiveController): a line with no direction
-        None = 6
+        None = 6,
+
+        // older contract's name, for its callers (133 LinePrimitive): a horizontal line, the counterpart of Vertical
+        Horizontal = 7,
+
+        // Names the line renderer (003 LinePrimitiveRenderer) uses for the first three.
+        Forward = Left,
+        Reverse = Right,
+        Any = Bidirectional,
+
+        // older contract's names, for its callers (003 LinePrimitiveRenderer): an end-of-line mark, and two
+        // passage kinds drawn without the second, faded arrow
+        End = 8,
+        LegacyPassageRestrictionPermitted = 9,
+        ExitTurnstile = 10
     }
 }

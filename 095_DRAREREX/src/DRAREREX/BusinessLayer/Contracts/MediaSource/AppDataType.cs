@@ -7,6 +7,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
     {
         Vmda,
         HumanBone,
-        Mask
+        Mask,
+        // The four-character code's name (083 VideoMonitorModel)
+        Hbon = HumanBone
     }
 }

@@ -31,6 +31,9 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         /// <summary>
         /// The name the skeleton (bone) objects give a man.
         /// </summary>
-        Human = Man
+        Human = Man,
+        // older contract's names, for their callers (083 DetectorTrackingObject, VmdaMaskObjectInfo): a detector's mask
+        VmdaMask = 19,
+        Mask = VmdaMask
     }
 }

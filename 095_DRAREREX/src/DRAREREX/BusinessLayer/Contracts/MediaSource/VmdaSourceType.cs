@@ -26,6 +26,10 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         // The video channel's names for the track sources (133 VideoChannel).
         VmdaTrack = Vmda,
         // older contract's name, for its callers (133 VideoChannel)
-        CommonVmdaTrack = 4
+        CommonVmdaTrack = 4,
+        // older contract's name, for its callers (083 ArchiveImagesReceiver)
+        Hikvision = 5,
+        // The video model's name for the human-bone source (083 VideoMonitorModel)
+        Unit = HumanBone
     }
 }

@@ -11,6 +11,11 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer
         OneFrameBack = 2,
         NearestKeyFrame = 3,
         AtKeyFrameOrAtEos = 4,
-        Strict = 5
+        Strict = 5,
+        // Names 017's archive connection uses: exactly, the nearest key frame
+        Precisely = Exactly,
+        NearestAdjusted = NearestKeyFrame,
+        // older contract's name, for its callers (017 ArchiveConnection, reverse playback)
+        ReverseNearestAdjusted = 6
     }
 }

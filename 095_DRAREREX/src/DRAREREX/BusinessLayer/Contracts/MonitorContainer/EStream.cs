@@ -8,6 +8,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer
     {
         Auto = 0,
         Low = 1,
-        High = 2
+        High = 2,
+        // older contract's name, for its callers (083 ArchiveImagesReceiver: a texture of the size asked)
+        Custom = 3
     }
 }

@@ -10,5 +10,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         PrivacyRestrictions PrivacyRestrictions { get; }
         IEntityPermissionsProvider EntityPermissions { get; }
         IObservable<bool> HasCurrentUserAccessToVideoWallDesktop();
+        /// <summary>
+        /// Raised once the security configuration (roles, users, rights) is reloaded after the server reported a change.
+        /// </summary>
+        event EventHandler SecurityConfigurationChanged;
     }
 }

@@ -226,7 +226,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
         public override void LoadTrackData(Geometry track)
         {
             // A null track or a track of any other geometry type is ignored.
-            if (track?.ValueCase != Geometry.ValueOneofCase.Point)
+            if (track?.ValueCase != Geometry.ValueOneofCase.Points)
             {
                 return;
             }

@@ -133,7 +133,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
         public override void LoadTrackData(Geometry track)
         {
             // A null track or a track of any non-rectangle geometry is ignored.
-            if (track?.ValueCase != Geometry.ValueOneofCase.Rect)
+            if (track?.ValueCase != Geometry.ValueOneofCase.Rectangles)
             {
                 return;
             }

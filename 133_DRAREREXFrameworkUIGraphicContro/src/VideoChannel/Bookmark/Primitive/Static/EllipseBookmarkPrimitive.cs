@@ -10,6 +10,8 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Prim
 using DRAREREX.Framework.Utility;
 using Google.Protobuf.WellKnownTypes;
 using DRAREREX.Framework.UI.LocalizableResources;
+using Geometry = Norvivio.Bl.Bookmarks.Geometry;
+using Ellipse = DRAREREX.Framework.Utility.Ellipse;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Static
 {
@@ -56,7 +58,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
                 Ellipses_ = { _relativeEllipses.Select(e => new Geometry.Types.Ellipse
                 {
                     Timestamp = Timestamp.FromDateTime(e.Key.ToUniversalTime()),
-                    Ellipse_ = e.Value
+                    Ellipse_ = new Norvivio.Bl.Primitive.Ellipse(e.Value)
                 })}
             }
         };

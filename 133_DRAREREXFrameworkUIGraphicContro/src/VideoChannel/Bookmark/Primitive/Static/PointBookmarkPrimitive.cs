@@ -10,6 +10,9 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;
 using DRAREREX.Framework.UI.LocalizableResources;
+using Geometry = Norvivio.Bl.Bookmarks.Geometry;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Static
 {
@@ -44,7 +47,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
                 Points_ = { _relativePoints.Select(p => new Geometry.Types.Point
                 {
                     Timestamp = Timestamp.FromDateTime(p.Key.ToUniversalTime()),
-                    Point_ = p.Value
+                    Point_ = new Norvivio.Bl.Primitive.Point(p.Value)
                 })}
             }
         };

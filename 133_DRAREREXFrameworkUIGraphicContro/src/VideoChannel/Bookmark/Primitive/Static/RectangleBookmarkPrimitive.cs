@@ -10,6 +10,9 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;
 using DRAREREX.Framework.UI.LocalizableResources;
+using Geometry = Norvivio.Bl.Bookmarks.Geometry;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.Static
 {
@@ -77,7 +80,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
                 Rectangles_ = { _relativeRects.Select(r => new Geometry.Types.Rectangle
                 {
                     Timestamp = Timestamp.FromDateTime(r.Key.ToUniversalTime()),
-                    Rectangle_ = r.Value
+                    Rectangle_ = new Norvivio.Bl.Primitive.Rectangle(r.Value)
                 })}
             }
         };

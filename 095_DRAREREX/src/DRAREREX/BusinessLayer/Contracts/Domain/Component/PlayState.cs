@@ -12,5 +12,7 @@ public enum PlayState
   WithVideoData,
   None,
   // older contract's name for no play, for its callers (017 MicrophoneImpl.cs)
-  Stopped = None
+  Stopped = None,
+  // The video model's name for audio played with its video (083 VideoMonitorModel)
+  Running = WithVideoData
 }

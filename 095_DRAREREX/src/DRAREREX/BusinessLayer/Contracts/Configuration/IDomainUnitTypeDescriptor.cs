@@ -1,0 +1,9 @@
+namespace DRAREREX.BusinessLayer.Contracts.Configuration
+{
+    /// <summary>
+    /// The domain unit: the root of a domain's configuration tree, named by its display name.
+    /// </summary>
+    public interface IDomainUnitTypeDescriptor : IUnitTypeDescriptor
+    {
+    }
+}

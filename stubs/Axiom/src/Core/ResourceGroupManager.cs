@@ -1,0 +1,41 @@
+// Stand-in for Axiom.Core.ResourceGroupManager of the Axiom 3D engine: resource locations by group, listed through
+// the archives of their types (see Axiom.FileSystem.ArchiveManager). Locations of a type with no archive factory
+// list nothing.
+using System.Collections.Generic;
+using Axiom.FileSystem;
+
+namespace Axiom.Core
+{
+    public class ResourceGroupManager
+    {
+        private readonly Dictionary<string, List<KeyValuePair<string, string>>> _locations =
+            new Dictionary<string, List<KeyValuePair<string, string>>>();
+
+        public static ResourceGroupManager Instance { get; } = new ResourceGroupManager();
+
+        public void AddResourceLocation(string name, string locType, string group, bool recursive, bool readOnly)
+        {
+            if (!_locations.TryGetValue(group, out var locations))
+                _locations[group] = locations = new List<KeyValuePair<string, string>>();
+            locations.Add(new KeyValuePair<string, string>(name, locType));
+        }
+
+        public void InitializeAllResourceGroups()
+        {
+        }
+
+        public FileInfoList ListResourceFileInfo(string groupName)
+        {
+            var result = new FileInfoList();
+            if (!_locations.TryGetValue(groupName, out var locations))
+                return result;
+            foreach (var location in locations)
+            {
+                var archive = ArchiveManager.Instance.Load(location.Key, location.Value);
+                if (archive != null)
+                    result.AddRange(archive.ListFileInfo(true));
+            }
+            return result;
+        }
+    }
+}
