@@ -21,7 +21,6 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.Framework.Utility.ObservableExtensions;
 using DRAREREX.System.Map.Contracts;
 using DynamicData;
 

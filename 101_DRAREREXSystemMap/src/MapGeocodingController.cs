@@ -5,6 +5,7 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.Map;
+using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.Images;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -231,7 +232,7 @@ namespace DRAREREX.System.Map
         /// could not be observed by any caller. Cancellation returns quietly, while a missing place
         /// or any other error raises RemoveMapPlace.
         /// </summary>
-        private async void findMapPositionByAddress(string address, Func<string, CancellationToken, Task<MapPlace>> executeRequest)
+        private async void findMapPositionByAddress(string address, global::System.Func<string, CancellationToken, Task<MapPlace>> executeRequest)
         {
             try
             {

@@ -225,14 +225,14 @@ namespace DRAREREX.System.Configuration.Controllers
 
     private void setVideoFrame(string accessPoint, CameraStreamResolution streamResolution)
     {
-      // The factory writes the allocated viewport id back through the ref argument; removeSource
+      // The factory writes the allocated viewport id back through the out argument; removeSource
       // uses it to release the viewport.
       VideoFrame = _videoControlsFactory.PreparePreviewForCamera(_cameraAdapterForPreview, _videoMonitorModel, _view.PreviewSize, new VideoStreamParams
       {
         AccessPoint = accessPoint,
         Resolution = streamResolution,
         ViewPortSize = new Size(32767, 0)
-      }, isRetranslatorStream: false, ref _cameraPreviewViewportId);
+      }, false, out _cameraPreviewViewportId);
       if (VideoFrame != null && _cameraAdapterForPreview.Camera != null)
       {
         VideoFrame.IsVideoRenderingStatisticsEnabled = true;
@@ -321,7 +321,7 @@ namespace DRAREREX.System.Configuration.Controllers
         VideoFrame = null;
       }
       // DateTime.MinValue clears the shown frame time.
-      _view.TimeBox.SetTime(DateTime.MinValue, withAnimation: false);
+      _view.TimeBox.SetTime(DateTime.MinValue, false);
       _view.RemovePreviewSource();
     }
 
@@ -387,7 +387,7 @@ namespace DRAREREX.System.Configuration.Controllers
       if (VideoFrame != null && e.Data.Contains(_cameraPreviewViewportId))
       {
         VideoFrame.ProcessContentUpdate();
-        _view.TimeBox.SetTime(MathHelper.ToLocalTime(VideoFrame.VideoData.LastRenderedFrameTime), withAnimation: false);
+        _view.TimeBox.SetTime(VideoFrame.VideoData.LastRenderedFrameTime.ToLocalTime(), false);
       }
     }
 

@@ -6,7 +6,8 @@
    address and session token. There is no media engine here: the container only keeps what it was opened
    with and which source each view shows, and no add-on pack is installed, so the add-on list is empty. Built as libMMClient.so beside
    NotificationManager.dll and MONITOR_UI.dll, where Mono looks for "MMClient.dll". Below: the monitor, groups and time
-   compressor of 095's Monitor, drawn as test pictures (for NVMP, 126, and the client's video models, 083). */
+   compressor of 095's Monitor, drawn as test pictures (for NVMP, 126, and the client's video models, 083); at the
+   end, the sound cards (none here) and the audio tunnel to a speaker (none can be made). */
 #include <stdlib.h>
 #include <string.h>
 
@@ -791,4 +792,44 @@ static int hwDecodingEnabled = 1;
 void Monitor_Enable_HWDecoding(int enable)
 {
     hwDecodingEnabled = enable;
+}
+
+/* The sound cards that a microphone's sound can be taken from (017's InputDevicesList) and the tunnel that takes it
+   to a speaker endpoint (017's LiveAudioGrabConnection): this machine has no sound card, so the list is empty and no
+   tunnel can be made (NULL, which the client reports as it does when a connection can't be made). */
+typedef struct
+{
+    int deviceId;
+    unsigned char defaultInputDevice;
+    const unsigned short *name;
+} InputDeviceInfo;
+
+void *InputDevices_CreateList(void *root)
+{
+    return calloc(1, sizeof(int));
+}
+
+int InputDevices_GetCount(void *list)
+{
+    return 0;
+}
+
+InputDeviceInfo InputDevices_GetDeviceInfo(void *list, int index)
+{
+    InputDeviceInfo none = {0, 0, NULL};
+    return none;
+}
+
+void InputDevices_DesctroyList(void *list)
+{
+    free(list);
+}
+
+void *SinkEndpoint_CreateAudioGrabberTunnelConnection(void *root, const char *sinkEndpointName, int deviceIndex, int volume)
+{
+    return NULL;
+}
+
+void SinkEndpoint_DestroyAudioGrabberTunnelConnection(void *connection)
+{
 }

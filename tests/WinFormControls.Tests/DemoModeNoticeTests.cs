@@ -74,7 +74,7 @@ namespace WinFormControls.Tests
             var font = new ThemeFont(fontName, 10f);
             themeManager.GetTheme("Test").AddSkin(typeof(DemoModeNoticeForm), FORM_SKIN_ID)
                 .Add("Style", new DemoModeNoticeFormStyle { ButtonFont = font, LabelFont = font, FormFont = font, OkButtonSize = new Size(100, 25) });
-            var appearanceSetter = new WinFormControlAppearanceSetter(themeManager, "{00000000-0000-0000-0000-000000000001}");
+            var appearanceSetter = new DRAREREX.Framework.UI.Component.WinFormControlAppearanceSetter(themeManager, "{00000000-0000-0000-0000-000000000001}");
             ServiceLocator.RegisterInstance<IThemeManager>(themeManager);
             ServiceLocator.RegisterInstance<IWinFormControlAppearanceSetter>(appearanceSetter);
             try

@@ -30,7 +30,7 @@ namespace WinFormControls.Tests
             var font = new ThemeFont(fontName, 12f);
             themeManager.GetTheme("Test").AddSkin(typeof(ReconnectionForm), FORM_SKIN_ID)
                 .Add("Style", new ReconnectionFormStyle { MainFont = font, TitleFont = font, ProgressFont = font });
-            var appearanceSetter = new WinFormControlAppearanceSetter(themeManager, "{00000000-0000-0000-0000-000000000001}");
+            var appearanceSetter = new DRAREREX.Framework.UI.Component.WinFormControlAppearanceSetter(themeManager, "{00000000-0000-0000-0000-000000000001}");
             ServiceLocator.RegisterInstance<IThemeManager>(themeManager);
             ServiceLocator.RegisterInstance<IWinFormControlAppearanceSetter>(appearanceSetter);
             try

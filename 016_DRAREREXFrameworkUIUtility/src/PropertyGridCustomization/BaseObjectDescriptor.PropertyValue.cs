@@ -6,7 +6,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         /// The value the grid holds now for the named property (edited or not); the type's default while the
         /// property is absent.
         /// </summary>
-        protected T GetPropertyValue<T>(PropertyName propertyName)
+        public T GetPropertyValue<T>(PropertyName propertyName)
         {
             var property = FindProperty(propertyName);
             return property != null ? (T)property.GetValue(this) : default(T);
@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         /// <summary>
         /// Gives the named property a new value in the grid (raising its change); nothing while the property is absent.
         /// </summary>
-        protected void SetPropertyValue(PropertyName propertyName, object value)
+        public void SetPropertyValue(PropertyName propertyName, object value)
         {
             FindProperty(propertyName)?.SetValue(this, value);
         }

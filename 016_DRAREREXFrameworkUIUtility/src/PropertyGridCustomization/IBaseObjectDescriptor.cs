@@ -56,5 +56,15 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         /// Undoes the edits of every changed property.
         /// </summary>
         void ResetProperties();
+
+        /// <summary>
+        /// The value the grid holds now for the named property; the type's default while the property is absent.
+        /// </summary>
+        T GetPropertyValue<T>(PropertyName propertyName);
+
+        /// <summary>
+        /// Gives the named property a new value in the grid; nothing while the property is absent.
+        /// </summary>
+        void SetPropertyValue(PropertyName propertyName, object value);
     }
 }

@@ -1,6 +1,5 @@
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
-using DRAREREX.System.Map.Contracts.Entities.Base;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.Utility.DependencyInjector;

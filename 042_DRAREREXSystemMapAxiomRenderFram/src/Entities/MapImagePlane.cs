@@ -6,7 +6,6 @@ using System.Linq;
 using Axiom.Core;
 using Axiom.Math;
 
-using DRAREREX.BusinessLayer.Model.Map.Events;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
@@ -19,7 +18,6 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
     using Framework.Utility.CustomUIA;
     using Framework.Utility.Geometry;
     using static Framework.Utility.CollectionExtensions;
-    using static Framework.Utility.Geometry.VertexConverter;
     using BusinessLayer.Contracts.Map;
     using BusinessLayer.Model.Map;
     using Framework.UI.Contracts.GraphicControls;

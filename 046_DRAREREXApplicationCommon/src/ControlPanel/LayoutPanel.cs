@@ -16,7 +16,6 @@ namespace DRAREREX.Application.Common.ControlPanel
     using DRAREREX.BusinessLayer.Utility;
 
     using DRAREREX.Framework.BaseUtils;
-    using DRAREREX.Framework.Joystick.Utility;
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
@@ -32,7 +31,7 @@ namespace DRAREREX.Application.Common.ControlPanel
     using DRAREREX.Framework.UI.Contracts.LayoutManager;
     using DRAREREX.Framework.UI.Contracts.TopPanel;
     using DRAREREX.Framework.UI.GraphicControls;
-    using DRAREREX.Framework.UI.GraphicControls.Button.SimpleButton;
+    using DRAREREX.Framework.UI.GraphicControls.Button;
     using DRAREREX.Framework.UI.GraphicControls.LayoutSelector;
     using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
     using DRAREREX.Framework.UI.GraphicControls.Widget;
@@ -42,6 +41,7 @@ namespace DRAREREX.Application.Common.ControlPanel
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.Utility.Contracts;
     using DRAREREX.Framework.Utility.CustomUIA;
+    using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
     using DRAREREX.System.Video.Contracts.Controls.FolderSelector;
     using DRAREREX.System.Video.Factories.Contracts;
 
@@ -221,7 +221,7 @@ namespace DRAREREX.Application.Common.ControlPanel
             // rebuilds the menu from scratch each time rather than patching it. ObserveOnMain
             // delivers it on the UI thread where controls are touched.
             _macroSubscriptions = _root.DomainService.Macros
-                .Connect(macro => macro.Filter())
+                .Connect(macro => macro.Filter(true, true, true))
                 .QueryWhenChanged(query => query.Items.Order())
                 .ObserveOnMain()
                 .Subscribe(updateMenu);

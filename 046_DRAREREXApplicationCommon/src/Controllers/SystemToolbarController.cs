@@ -25,6 +25,7 @@ namespace DRAREREX.Application.Common.Controllers
     using DRAREREX.Framework.Utility.DependencyInjector;
     using DRAREREX.System.Configuration.Contracts;
     using DRAREREX.System.Configuration.Contracts.SystemJournal;
+    using DRAREREX.System.Video.Factories.Contracts;
     using ILogger = Framework.BaseUtils.Logging.ILogger;
     using Log =  Framework.BaseUtils.Logging.Log;
     using Framework.UI.Contracts.GraphicControls;
@@ -49,6 +50,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         private readonly IWidget _dialogContainer;
         private readonly IUIControlsFactory _controlsFactory;
+        private readonly IVideoControlsFactory _videoControlsFactory;
         private readonly SpringLayout _containerLayout;
         private readonly IBusinessLayerProvider _businessProvider;
         private readonly IConfigurationControllerFactory _controllerFactory;
@@ -72,8 +74,10 @@ namespace DRAREREX.Application.Common.Controllers
         /// <param name="businessProvider">Business Layer provider</param>
         /// <param name="progressTracker">Progress Tracker</param>
         public SystemToolbarController(ISystemToolbar toolbar, IUIControlsFactory controlsFactory,
-                                        IBusinessLayerProvider businessProvider, IConfigurationControllerFactory controllerFactory, IProgressTracker progressTracker)
+                                        IBusinessLayerProvider businessProvider, IConfigurationControllerFactory controllerFactory, IProgressTracker progressTracker,
+                                        IVideoControlsFactory videoControlsFactory)
         {
+            _videoControlsFactory = videoControlsFactory;
             _toolbar = Guard.ArgumentNotNull(toolbar, "toolbar");
             _controlsFactory = Guard.ArgumentNotNull(controlsFactory, "controlsFactory");
             _businessProvider = Guard.ArgumentNotNull(businessProvider, "businessProvider");
@@ -407,7 +411,7 @@ namespace DRAREREX.Application.Common.Controllers
         }
         private IConfigurationController createGeneralConfigurationControllerWithDialog()
         {
-            var controller = _controllerFactory.CreateGeneralConfigurationController(createGeneralConfigurationDialog(), _controlsFactory);
+            var controller = _controllerFactory.CreateGeneralConfigurationController(createGeneralConfigurationDialog(), _videoControlsFactory, _controlsFactory);
             return controller;
         }
 

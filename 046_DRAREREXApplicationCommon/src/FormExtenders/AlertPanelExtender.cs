@@ -457,7 +457,7 @@ namespace DRAREREX.Application.Common.FormExtenders {
         /// </summary>
         /// <param name="sender">Sender</param>
         /// <param name="e">Arguments</param>
-        void controlVideoChannelView_CountChanged(object sender, System.EventArgs e) {
+        void controlVideoChannelView_CountChanged(object sender, global::System.EventArgs e) {
             updateButtonVisibility();
         }
 
@@ -466,7 +466,7 @@ namespace DRAREREX.Application.Common.FormExtenders {
         /// </summary>
         /// <param name="sender">Sender</param>
         /// <param name="e">Arguments</param>
-        void alertPanelContainer_StateChanged(object sender, System.EventArgs e) {
+        void alertPanelContainer_StateChanged(object sender, global::System.EventArgs e) {
             updateButtonVisibility();
         }
 

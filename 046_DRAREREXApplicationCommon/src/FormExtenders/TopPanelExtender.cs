@@ -33,6 +33,7 @@ using DRAREREX.Framework.UI.GraphicControls.CustomUIA;
 using DRAREREX.Framework.UI.GraphicControls.TabbedToolbar;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.CustomUIA;
@@ -51,8 +52,6 @@ using ObservableExtensions = DRAREREX.Framework.Utility.ObservableExtensions;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using DRAREREX.BusinessLayer.Model;
-using DRAREREX.Framework.UI.Contracts.Presenters;
-using Layer = DRAREREX.Framework.UI.Contracts.Layer;
 
 namespace DRAREREX.Application.Common.FormExtenders
 {
@@ -736,8 +735,9 @@ namespace DRAREREX.Application.Common.FormExtenders
                                 SystemToolbar,
                                 ControlsFactory,
                                 _businessProvider,
-                                new ConfigurationControllerFactory(_businessProvider),
-                                _progressTracker);
+                                new ConfigurationControllerFactory(_businessProvider, _model, _progressTracker),
+                                _progressTracker,
+                                _videoControlsFactory);
             SystemToolbarController.DialogOpened += systemPanelController_DialogOpened;
             SystemToolbarController.DialogClosed += systemPanelController_DialogClosed;
             TopTabbedToolbar.GetTabPanel(SystemTabId).ContentPanel = SystemToolbar;
@@ -1152,7 +1152,7 @@ namespace DRAREREX.Application.Common.FormExtenders
         private void configurationManager_ConfigurationChanged(object sender, DataEventArgs<ConfigurationSettingsGroup> e)
         {
             // Only UI option changes matter here, and only smooth motion is taken from them.
-            if (e.Data == ConfigurationSettingsGroup.UiOptions)
+            if (e.Data == ConfigurationSettingsGroup.UIOptions)
             {
                 onConfigurationChanged();
             }

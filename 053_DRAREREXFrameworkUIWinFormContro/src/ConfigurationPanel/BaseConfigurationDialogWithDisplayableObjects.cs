@@ -909,7 +909,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
             if (_buttonResetChoice != null)
             {
                 _buttonResetChoice.Icon = ResourceManager.GetSvgResource(BaseStyle.ButtonResetIconSize,
-                    BaseStyle.ButtonResetIconName, BaseStyle.ButtonResetIconColor, isBaseResource: true).Bitmap;
+                    BaseStyle.ButtonResetIconName, BaseStyle.ButtonResetIconColor).Bitmap;
             }
 
             // The base call runs last, so the base reacts after the icons and tree sizes above are
@@ -1114,7 +1114,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
             RealignButtons();
 
-            ServiceLocator.GetInstance<IWinFormControlAppearanceSetter>().SetAppearance(this);
+            ServiceLocator.GetInstance<DRAREREX.Framework.UI.Contracts.IWinFormControlAppearanceSetter>().SetAppearance(this);
 
             ResumeLayout();
         }

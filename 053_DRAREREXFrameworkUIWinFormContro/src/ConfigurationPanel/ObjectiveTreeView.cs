@@ -44,7 +44,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
         public int CountOfNodes { get { return base.Nodes.Count; } }
 
-        public IEnumerable<ObjectiveNode<T>> Nodes
+        public IEnumerable<ObjectiveNode<T>> ObjectiveNodes
         {
             get
             {
@@ -77,7 +77,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
         public void SelectFirstNode()
         {
-            SelectedNode = Nodes.FirstOrDefault();
+            SelectedNode = ObjectiveNodes.FirstOrDefault();
         }
 
         public T GetObjectByNode(TreeNode node)
@@ -115,7 +115,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
         public void UpdateNodeStatus(object nodeTag, int imageIndex, string stateImageKey, bool isStarted)
         {
-            UpdateNodesStatus(Nodes, nodeTag, imageIndex, stateImageKey, isStarted);
+            UpdateNodesStatus(ObjectiveNodes, nodeTag, imageIndex, stateImageKey, isStarted);
         }
 
         public void UpdateNodeStatus(ObjectiveNode<T> node, int imageIndex, string stateImageKey, bool isStarted)
@@ -163,7 +163,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
         public IEnumerable<ObjectiveNode<T>> GetNodesBy(object containsObject)
         {
-            return getNodesBy(containsObject, Nodes);
+            return getNodesBy(containsObject, ObjectiveNodes);
         }
 
         public IEnumerable<TreeNode> GetNodesBy(string nodeName)
@@ -229,7 +229,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
                 if (node.Nodes != null)
                 {
-                    UpdateNodesStatus(node.Nodes, nodeTag, imageIndex, stateImageKey, isStarted);
+                    UpdateNodesStatus(node.ObjectiveNodes, nodeTag, imageIndex, stateImageKey, isStarted);
                 }
             }
         }
@@ -245,7 +245,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
         {
             foreach (var node in nodes)
             {
-                foreach (var childNode in getNodesBy(nodeTag, node.Nodes))
+                foreach (var childNode in getNodesBy(nodeTag, node.ObjectiveNodes))
                 {
                     yield return childNode;
                 }

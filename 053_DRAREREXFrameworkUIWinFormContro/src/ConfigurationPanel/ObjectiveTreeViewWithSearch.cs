@@ -127,7 +127,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
 		public ObjectiveTreeViewWithSearch()
 		{
-			TreeView = new ObjectiveTreeView
+			TreeView = new ObjectiveTreeView<IDisplayableObject>
 			{
 				Dock = DockStyle.Fill,
 				MultiSelect = true

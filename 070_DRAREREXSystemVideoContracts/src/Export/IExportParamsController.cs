@@ -25,6 +25,6 @@ namespace DRAREREX.System.Video.Contracts.Export
         /// <summary>
         /// Returns one entry per camera, each pairing the camera with its list of detectors.
         /// </summary>
-        IReadOnlyCollection<ValueTuple<ICameraAdapter, IList<IDetector>>> GetVmdaTrackingDetectors(IEnumerable<ICameraAdapter> cameras);
+        IReadOnlyCollection<(ICameraAdapter CameraAdapter, IList<IDetector> Detectors)> GetVmdaTrackingDetectors(IEnumerable<ICameraAdapter> cameras);
     }
 }

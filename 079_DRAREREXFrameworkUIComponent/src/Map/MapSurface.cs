@@ -12,6 +12,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.ValueChangeAnimation;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map.Contracts;
 using System.Runtime.CompilerServices;
 
@@ -31,7 +32,7 @@ namespace DRAREREX.Framework.UI.Component.Map
         /// </summary>
         private const int ONE_LEVEL_ZOOM_ANIMATION_DURATION_IN_MILLISECONDS = 400;
 
-        private static ILogger Log => Logging.Log.WithContext<MapSurface>();
+        private static ILogger Log => BaseUtils.Logging.Log.WithContext<MapSurface>();
 
         private readonly IMapSystemFactory _mapSystemFactory;
         private readonly IMapSurfaceRenderer _renderer;

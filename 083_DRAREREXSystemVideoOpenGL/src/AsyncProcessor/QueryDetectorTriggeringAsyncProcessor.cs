@@ -166,7 +166,7 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
                 var detectorEventArgsResolver = new DetectorEventArgsResolver(request.Camera, detectorResult.DetectorEventArgs);
 
                 detectorResult.TooltipTitle = StringResources.ArchiveTimeline_Segments_SingleTooltipTitle;
-                detectorResult.TooltipText = $"{detectorResult.Range.Begin.ToString($"{global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.FullDateTimePattern}.fff")}: {detectorEventArgsResolver.GetInitiatorName()}";
+                detectorResult.TooltipText = $"{detectorResult.Range.Begin.ToString($"{(global::System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.FullDateTimePattern)}.fff")}: {detectorEventArgsResolver.GetInitiatorName()}";
 
                 allResults.Add(detectorResult);
             }

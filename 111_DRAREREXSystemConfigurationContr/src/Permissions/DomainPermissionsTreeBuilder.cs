@@ -23,7 +23,6 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
     using BusinessLayer.Security.Permissions;
     using Configuration.Contracts;
     using ConfigurableObjects;
-    using Framework.UI.Contracts.DataGridControls;
     using Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
     using Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.PermissionsConfigurationDialog;
     using Framework.UI.LocalizableResources;
@@ -31,9 +30,9 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
     using Framework.UI.Utility.PropertyGridCustomization;
     using Framework.Utility;
     using Framework.Utility.DependencyInjector;
+    using DependencyInjector = Framework.Utility.DependencyInjector;
     using Utility;
 
-    using Users;
 
     internal partial class DomainPermissionsTreeBuilder : IDraggableStrategy, IDisposable
     {
@@ -525,7 +524,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                         roleDescription.DefaultCameraAccess = ECameraAccess.Allow;
                         roleDescription.DefaultArchiveAccess = EArchiveAccess.Allow;
                         roleDescription.DefaultMicrophoneAccess = EMicrophoneAccess.Allow;
-                        roleDescription.DefaultTelemetryPriority = ETelemetryPriority.Low;
+                        roleDescription.DefaultTelemetryPriority = Norvivio.Bl.Security.ETelemetryPriority.Low;
                         roleDescription.DefaultPluginAccess = EPluginAccess.Allow;
                         roleDescription.DefaultVideowallAccess = EVideowallAccess.Allow;
                         roleDescription.DefaultMacroAccess = EMacrosAccess.Allow;

@@ -13,7 +13,6 @@ using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.UI.Contracts.TopPanel;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.Joystick.Contracts;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.AlertPanel;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
@@ -316,7 +315,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel
                         // In full screen, the one-camera layout is opened on the screen of the
                         // window owning this monitor; with no matching window the device name is
                         // null.
-                        await layoutSwitcher.OpenLayoutAsync(layout: layout, deviceName: sourceWindow?.Screen.DeviceName);
+                        await layoutSwitcher.OpenLayoutAsync(layout: layout, displayId: sourceWindow?.Screen.DeviceName);
                     }
                     processAlertToSelect = true;
                 }
@@ -347,7 +346,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel
                     if (processAlertToSelect)
                     {
                         await _controllerManager.SwitchLayoutForAsync(alertCamera,
-                            _panelContainer.OpeningState, virtualRuleSelection: false).ConfigureAwait(false);
+                            _panelContainer.OpeningState).ConfigureAwait(false);
                     }
                 }
             }

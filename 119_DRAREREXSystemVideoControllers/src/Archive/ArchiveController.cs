@@ -27,7 +27,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
 	/// tracks of the channels switched to archive. Written from its callers (046's form controllers, 119's
 	/// ControllerManager, search and loop controllers).
 	/// </summary>
-	public class ArchiveController : IArchiveController
+	public partial class ArchiveController : IArchiveController
 	{
 		private const int DEFAULT_DURATION_MIN = 10;
 

@@ -163,9 +163,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			}
 		}
 
+		/// <summary>
+		/// The monitor keeps no current layout, as ReApplyCurrentLayout clears it: the next layout
+		/// applied starts from none (046's ManagementApi adds cameras to the current layout's).
+		/// </summary>
 		public void StopMonitoring()
 		{
-			Stop();
+			CurrentLayout = null;
 		}
 
 		/// <summary>

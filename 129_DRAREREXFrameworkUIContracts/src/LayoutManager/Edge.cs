@@ -22,6 +22,7 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         CenterX = HorizontalCenter,
         CenterY = VerticalCenter,
         HorizCenter = HorizontalCenter,
+        VertCenter = VerticalCenter,
         // Upper-case names some callers use.
         TOP = North,
         BOTTOM = South,

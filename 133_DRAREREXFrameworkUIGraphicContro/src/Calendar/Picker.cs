@@ -14,6 +14,7 @@ using DRAREREX.Framework.Utility;
 using System;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
+using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Calendar
 {

@@ -4,6 +4,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Combobox
     using Contracts.GraphicControls;
     using Contracts.GraphicControls.Combobox;
     using Utility;
+    using DRAREREX.Framework.Utility;
 
     /// <summary>
     /// Класс для отображения меню с элементами выбора, который поддерживает блокировку элементов вне красного интервала

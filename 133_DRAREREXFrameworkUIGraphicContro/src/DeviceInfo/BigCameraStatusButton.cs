@@ -26,8 +26,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.DeviceInfo
 			var layout = Layout as SpringLayout;
 			layout.SetConstraint(Edge.VertCenter, (ILayoutableControl)TopSectionPercentLabel, 0, Edge.VertCenter, this);
 			layout.SetConstraint(Edge.VertCenter, (ILayoutableControl)BottomSectionPercentLabel, 0, Edge.VertCenter, this);
-			layout.SetConstraint(Edge.Left, (ILayoutableControl)TopSectionPercentLabel, offset: 22, Edge.Left, this);
-			layout.SetConstraint(Edge.Left, (ILayoutableControl)BottomSectionPercentLabel, offset: 86, Edge.Left, this);
+			layout.SetConstraint(Edge.Left, (ILayoutableControl)TopSectionPercentLabel, pad: 22, Edge.Left, this);
+			layout.SetConstraint(Edge.Left, (ILayoutableControl)BottomSectionPercentLabel, pad: 86, Edge.Left, this);
 		}
 
 		private ILabel createLabel(IUIControlsFactory factory)

@@ -1,9 +1,7 @@
 using System.Drawing;
 
-using DRAREREX.Framework.Contexts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
-using DRAREREX.Framework.UI.Controllers;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -47,7 +47,9 @@ public class LayoutSharingItem : UniversalWidget
         if (tzs.Length == 0)
             return;
 
-        _timeZoneBox.CreateItems(new ItemDescription(string.Empty, null));
+        // The empty entry (no time zone) comes first, then one entry per zone, shown by its name
+        // as SelectedTZ looks it up.
+        _timeZoneBox.CreateItems(new IItem[] { new ItemDescription(string.Empty, null) }.Concat(tzs.Select(tz => new ItemDescription(tz.Name, tz))));
         _timeZoneBox.Selected = _timeZoneBox.Items.GetNextItem(null);
     }
 

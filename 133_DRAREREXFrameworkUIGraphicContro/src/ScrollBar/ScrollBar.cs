@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
     /// </dl>
     /// <p>Number of computed last element is index element + 1.</p>
     /// </summary>
-    public class ScrollBar : Widget, IScrollBar
+    public class ScrollBar : Widget.Widget, IScrollBar
     {
         /// <summary>
         /// Skind id for the slider

@@ -16,6 +16,7 @@ using DRAREREX.Framework.UI.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.GraphicControls.LayoutSelector;
 using DRAREREX.Framework.UI.LocalizableResources;
 using Norvivio.Bl.Tz;
+using TimeZone = Norvivio.Bl.Tz.TimeZone;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ShareLayoutDialog
 {

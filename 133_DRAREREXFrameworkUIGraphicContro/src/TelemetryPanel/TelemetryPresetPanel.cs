@@ -65,7 +65,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.TelemetryPanel
         private List<string[]> _tourCollection;
         private string _selectedTour;
 
-        private readonly Button _saveTourButton = new Button("Button.Color.grayBTN", false, false, false, true);
+        private readonly UniversalControls.Button _saveTourButton = new UniversalControls.Button("Button.Color.grayBTN", false, false, false, true);
 
         private bool _presetPanelEnabled;
 

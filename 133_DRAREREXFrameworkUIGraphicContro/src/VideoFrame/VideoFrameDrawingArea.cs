@@ -48,11 +48,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             set
             {
                 _aspectRatioType = value;
-                // MaintainHomeRatio follows the global UI option at the moment of assignment; a
-                // later change of that option is not picked up until the type is set again. Keep
-                // always keeps the ratio, any other value never does.
-                _keepAspectRatio = ( value == VideoParameters.Types.EAspectRatioType.MaintainHomeRatio && _configurationManager.UIOptions.KeepAspectRatio ) ||
-                    value == VideoParameters.Types.EAspectRatioType.Keep;
+                // Default follows the global UI option at the moment of assignment; a later change of
+                // that option is not picked up until the type is set again. Ratio always keeps the
+                // ratio, any other value never does.
+                _keepAspectRatio = ( value == VideoParameters.Types.EAspectRatioType.Default && _configurationManager.UIOptions.KeepAspectRatio ) ||
+                    value == VideoParameters.Types.EAspectRatioType.Ratio;
             }
         }
         #endregion

@@ -21,8 +21,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.StatusButton
         }
 
         /// <summary>
-        /// Warning picks yellow, Success and Info pick green, and every other severity, including
-        /// ones added later, picks red.
+        /// Warning (yellow) picks yellow, Green (Ok, Normal) picks green, and every other severity,
+        /// including ones added later, picks red.
         /// </summary>
         protected void DrawImageBy(string redImage, string yellowImage, string greenImage, StatusSeverity state)
         {
@@ -30,8 +30,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.StatusButton
             switch (state)
             {
                 case StatusSeverity.Warning: imageName = yellowImage; break;
-                case StatusSeverity.Success:
-                case StatusSeverity.Info: imageName = greenImage; break;
+                case StatusSeverity.Green: imageName = greenImage; break;
                 default: imageName = redImage; break;
             }
             DrawImage(imageName);

@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.StatusButton
             {
                 // The bottom indicator is always green while the camera is alive or loading; only
                 // the top indicator follows the frame-rate state.
-                DrawBase(style, statusButton.InfoObject.FPSPercentState, StatusSeverity.Success);
+                DrawBase(style, statusButton.InfoObject.FPSPercentState, StatusSeverity.Green);
                 draw(statusButton.InfoObject, style);
             }
             else

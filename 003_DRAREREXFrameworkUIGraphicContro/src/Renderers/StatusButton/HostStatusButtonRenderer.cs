@@ -78,7 +78,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.StatusButton
 
             // The power image is pinned to the bottom-right corner of the background image, sized
             // by its own pixels.
-            if (infoObject.PowerSeverity > SeverityType.Ok)
+            if (infoObject.PowerSeverity > StatusSeverity.Ok)
             {
                 var backgroundSize = ResourceManager.GetResourceSize(style.BackgroundImage);
                 var imgPower = CreateExpiringTextureFromResource(style.PowerStatusImage);

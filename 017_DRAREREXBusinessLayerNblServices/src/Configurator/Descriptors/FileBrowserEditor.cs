@@ -127,7 +127,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         {
             // A filter attribute on the property supplies the description and expression. Without
             // one, the controller is created with no filter.
-            var filterAttribute = context.PropertyDescriptor?.Attributes.GetAttributeOfType<IFileBrowserFilterAttribute>();
+            var filterAttribute = context.PropertyDescriptor?.Attributes.OfType<IFileBrowserFilterAttribute>().FirstOrDefault();
             if (filterAttribute != null)
             {
                 string filterDescription = "";

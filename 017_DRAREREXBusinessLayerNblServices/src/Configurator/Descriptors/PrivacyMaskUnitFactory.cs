@@ -1,5 +1,5 @@
 using Norvivio.Bl.Config;
-using Norvivio.Bl.Settings.GDPRSettings.Types;
+using static Norvivio.Bl.Settings.GDPRSettings.Types;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.Framework.UI.Utility;

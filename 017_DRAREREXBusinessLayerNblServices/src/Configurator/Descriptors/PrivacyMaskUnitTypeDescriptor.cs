@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Norvivio.Bl.Config;
 using Norvivio.Bl.Primitive;
-using Norvivio.Bl.Primitive.PrivacyMask.Types;
+using static Norvivio.Bl.Primitive.PrivacyMask.Types;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Utility;
 using JetBrains.Annotations;

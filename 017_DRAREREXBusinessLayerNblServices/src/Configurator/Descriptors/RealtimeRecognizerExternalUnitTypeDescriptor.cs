@@ -27,7 +27,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             get
             {
                 return
-                    new[]
+                    new string[]
                     {
                         PropertyName.ListName
                     };

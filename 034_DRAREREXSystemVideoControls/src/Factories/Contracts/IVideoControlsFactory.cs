@@ -1,8 +1,14 @@
+using System.Drawing;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.TelemetryPanel;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
+using DRAREREX.System.Video.Contracts.Controls.FolderSelector;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
+using DRAREREX.System.Video.Contracts.Model;
 
 namespace DRAREREX.System.Video.Factories.Contracts
 {
@@ -40,5 +46,12 @@ namespace DRAREREX.System.Video.Factories.Contracts
         ICameraStatusView CreateCameraStatusViewImageAndText();
 
         ICameraStatusView CreateCameraStatusViewImage();
+
+        IVideoFrame PreparePreviewForCamera(ICameraAdapter cameraAdapter, IVideoMonitorModelProxy videoMonitorModel, Size previewSize,
+            VideoStreamParams streamParams, bool showCameraTransform, out int viewportId);
+
+        ITelemetryPanel CreateFakeTelemetryPanel();
+
+        IFolderSelectorView CreateFolderSelectorView(bool isTopPanel);
     }
 }

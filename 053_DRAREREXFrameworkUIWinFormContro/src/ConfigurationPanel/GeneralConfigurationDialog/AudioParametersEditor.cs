@@ -10,7 +10,6 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
-using WinFormControlAppearanceSetter = DRAREREX.Framework.UI.WinFormControls.WinFormControlAppearanceSetter;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {
@@ -26,6 +25,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 		private IAudioDevice              _device;
 
 		private Font _defaultDeviceFont;
+
+		private static readonly DRAREREX.Framework.BaseUtils.Logging.ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<AudioParametersEditor>();
 
 		private System.ComponentModel.IContainer components = null;
 
@@ -59,7 +60,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			_warningLabel.Text                = LocalizableResources.StringResources.AudioParametersEditor_RestartClient;
 			_sourceComboBox.SelectedIndexChanged += this.sourceComboBox_SelectedIndexChanged;
 			_sourceComboBox.DrawItem += this.sourceComboBox_DrawItem;
-			WinFormControlAppearanceSetter.SetAppearance(this);
+			DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IWinFormControlAppearanceSetter>().SetAppearance(this);
 		}
 
 		#endregion

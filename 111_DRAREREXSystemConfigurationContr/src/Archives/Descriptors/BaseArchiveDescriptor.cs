@@ -6,6 +6,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     using global::System.Drawing;
     using global::System.Linq;
     using global::System.Reactive;
+    using Unit = global::System.Reactive.Unit;
     using global::System.Reactive.Disposables;
     using global::System.Reactive.Linq;
     using global::System.Reactive.Subjects;

@@ -33,6 +33,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
     using OpenGL.Archive;
     using OpenGL.ArchiveIterator;
     using BusinessLayer.Contracts.Domain.Archive;
+    using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
     /// <summary>
     /// Keeps one archive preview per visible alert thumbnail and frees the previews of hidden ones
@@ -94,7 +95,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
 
         public void Start(IVideoMonitorModelProxy model)
         {
-            if (_isStarted && !SecurityPermissionChecker.CheckAlertAccess(AlertUsageTypes.EAlertAccess_DetectionTrials))
+            if (_isStarted && !SecurityPermissionChecker.CheckAlertAccess(Norvivio.Bl.Security.EAlertAccess.AlertAccessViewOnly))
             {
                 return;
             }
@@ -275,7 +276,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             // Setting -1 marks the alert as having no preview, so updatePreview skips it and
             // tryGetReceiver creates a new one next time.
             alertInfo.ViewportId = alertInfo.NgpViewportId = -1;
-            _videoModel.Model.RemoveSource(viewportId, makeInactive: true);
+            _videoModel.Model.RemoveSource(viewportId, true);
             alertInfo.Data = null;
             alertThumbnail.VideoData = null;
         }

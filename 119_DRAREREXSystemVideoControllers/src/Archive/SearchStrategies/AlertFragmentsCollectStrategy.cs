@@ -14,6 +14,7 @@ using DRAREREX.System.Video.OpenGL;
 using DRAREREX.System.Video.OpenGL.Archive;
 using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
 using ITrackParams = DRAREREX.Framework.UI.Contracts.ITrackParams;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 {
@@ -309,7 +310,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 
                 // Only alerts that fall inside a recording are queued. checkAndAdjustToRecordStart
                 // also moves the fragment's position to the record start.
-                var fragment = FragmentSkippingCalculator.CreateAlertFragmentPosition(alert);
+                var fragment = FragmentSkippingCalculator.CreateAlertFragmentPosition(alert, SeekPosition.Begin);
 
                 if (!checkAndAdjustToRecordStart(fragment))
                     continue;
@@ -328,7 +329,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             // always come out in the same order.
             triggerFragmentsSet.Where(detectorEvent => detectorEvent.Range.Begin >= Range.Begin && detectorEvent.Range.Begin <= Range.End)
                 .OrderBy(detectorEvent => detectorEvent.Range.Begin).ThenBy(detectorEvent => detectorEvent.EventGuid)
-                .Select(detectorEvent => FragmentSkippingCalculator.CreateSearchFragment(detectorEvent))
+                .Select(detectorEvent => FragmentSkippingCalculator.CreateSearchFragment(detectorEvent, SeekPosition.Begin))
                 .Where(checkAndAdjustToRecordStart).ForEach(fragment => _fragmentsQueue.Enqueue(fragment));
             
             trySendResultPortion();
@@ -377,7 +378,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             var initiator = Filter?.Initiators?.FirstOrDefault();
             // Only a first initiator with a specific alert flag, not All or None, counts as an
             // alert search and uses the updater path.
-            return initiator != null && initiator.AlertFlagType != AlertFlagType.All && initiator.AlertFlagType != AlertFlagType.None;
+            return initiator != null && initiator.AlertFlagType != EventFilter.All && initiator.AlertFlagType != EventFilter.None;
         }
 
         private bool isDetectorEventsSearch()

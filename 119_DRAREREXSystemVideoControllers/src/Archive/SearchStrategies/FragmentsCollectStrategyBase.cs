@@ -14,6 +14,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
     using DRAREREX.System.Video.Contracts.Controllers.Archive;
     using DRAREREX.System.Video.Contracts.Model;
     using DRAREREX.System.Video.OpenGL;
+    using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
     /// <summary>
     /// Base for strategies that collect archive fragments of one track in portions of at most
@@ -266,7 +267,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 
             while (true)
             {
-                if (!_positionSearchStrategy.GetNextPosition(TrackId, searchBeginPosition, ref resultFragment))
+                if (!_positionSearchStrategy.GetNextPosition(TrackId, searchBeginPosition, out resultFragment))
                 {
                     break;
                 }

@@ -11,6 +11,7 @@ using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.Archive;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 {
@@ -230,7 +231,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             // Begin equals its End is checked over Begin through Begin + ALERT_ARCHIVE_DELAY.
             var range = new TimeRange(fragment.FragmentPosition.Fragment.Begin, MathHelper.Max(fragment.FragmentPosition.Fragment.End, fragment.FragmentPosition.Fragment.Begin + Constants.ALERT_ARCHIVE_DELAY));
             var recordRange = default(TimeRange);
-            if (!Model.HasRecord(TrackId, range, ref recordRange))
+            if (!Model.HasRecord(TrackId, range, out recordRange))
                 return false;
 
             // The fragment position is moved onto the start of the recording that was found.

@@ -14,9 +14,11 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.Controls.Monitor.Board;
+using DRAREREX.System.Video.Factories.Contracts;
 using DRAREREX.System.Video.OpenGL.Archive;
 using System;
 using System.Collections.Generic;
@@ -43,7 +45,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
         private readonly IEventBoard _board;
         private readonly IEventViewController _viewController;
         private readonly IEventBoardEditor _editor;
-        private readonly List<ISystemEvent> _newEvents;
+        private readonly List<ISystemEvent> _newEvents = new List<ISystemEvent>();
         private readonly TimeSpan _requestHistorySpan;
         private readonly ImagesReceiver _imagesReceiver;
         private IArchiveController _archiveController;
@@ -51,15 +53,75 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
         private CancellationTokenSource _queryHistoryToken;
         private CompositeDisposable _subscriptions;
         private List<ISystemEvent> _oldEvents;
-        private readonly CompositeDisposable _cleanup;
-        private readonly Subject<EventView> _onLoadCameraRequested;
-        private readonly Subject<EventView> _onVisibleElementsUpdated;
-        private readonly Subject<Unit> _onSelectedFiltersUpdated;
+        private readonly CompositeDisposable _cleanup = new CompositeDisposable();
+        private readonly Subject<EventView> _onLoadCameraRequested = new Subject<EventView>();
+        private readonly Subject<EventView> _onVisibleElementsUpdated = new Subject<EventView>();
+        private readonly Subject<Unit> _onSelectedFiltersUpdated = new Subject<Unit>();
         private bool _archiveMode;
         private TimeRange? _timeRange;
         private DateTime _historyBegin;
         private DateTime _historyBeginInitial;
         private readonly int _maxEventsCount;
+
+        /// <summary>
+        /// Written from its callers (128's EventBoardBuilder, and BoardAppearanceLayoutController, which passes only the
+        /// params) and the fields it sets. The base constructor of a board without a container already applies the
+        /// params' event queries (their OnSelectedFiltersSet reaches the subjects above, hence their initializers); such
+        /// a board is built only to raise RequestOpenLayout, so nothing below it is set up.
+        /// </summary>
+        public EventBoardController(IBoardParams boardParams, IVideoMonitorView monitorView, IBoardContainer container, IEventBoard board, IEventBoardEditor editor, IVideoControlsFactory factory)
+            : base(boardParams, monitorView, container)
+        {
+            // Each backward step of the history, and the first window back from now (the 2 h of the step's example).
+            MAX_HOURS_TO_LOAD = TimeSpan.FromHours(2);
+            _requestHistorySpan = -MAX_HOURS_TO_LOAD;
+            _maxEventsCount = BlProvider.MainConfigurationManager.UIOptions.MaxEventsCount;
+            _oldEvents = new List<ISystemEvent>();
+            _cleanup.Add(_onLoadCameraRequested);
+            _cleanup.Add(_onVisibleElementsUpdated);
+            _cleanup.Add(_onSelectedFiltersUpdated);
+            if(container == null)
+                return;
+
+            _board = board;
+            _editor = editor;
+            _viewController = new EventViewController(board, factory);
+            _imagesReceiver = new ImagesReceiver("EVB");
+            _imagesReceiver.Images += imagesReceiver_ImagesReceived;
+
+            // Camera lookups and image requests are gathered in batches; filter changes settle before history loads.
+            _cleanup.Add(_onLoadCameraRequested
+                .Buffer(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
+                .Where(b => b.Count > 0)
+                .Subscribe(b => _ = loadCameraAdaptersAsync(b)));
+            _cleanup.Add(_onVisibleElementsUpdated
+                .Buffer(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
+                .Where(b => b.Count > 0)
+                .ObserveOnMain()
+                .Subscribe(b => updateVisibleElements(b.Distinct().ToArray())));
+            _cleanup.Add(_onSelectedFiltersUpdated
+                .Throttle(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
+                .ObserveOnMain()
+                .Subscribe(_ => onSelectedFiltersUpdated()));
+
+            _board.VisibleChanged += board_VisibleChanged;
+            _board.VisibleElementsChanged += board_VisibleElementsChanged;
+            _board.ViewStateChanged += board_ViewStateChanged;
+            _board.ScrollUpButton.VisibleChanged += board_ScrollUpButton_VisibleChanged;
+            _board.ScrollPerformed += board_ScrollPerformed;
+            _board.MoreEventsButton.MouseClick += moreEventsButton_Click;
+            _cleanup.Add(Disposable.Create(() =>
+            {
+                _board.ScrollPerformed -= board_ScrollPerformed;
+                _board.MoreEventsButton.MouseClick -= moreEventsButton_Click;
+            }));
+            _editor.ViewStateChanged += editor_ViewStateChanged;
+            _editor.FilterChanged += editor_FilterChanged;
+            _viewController.EventSelected += viewController_EventSelected;
+            _viewController.EventDoubleClicked += viewController_EventDoubleClicked;
+
+            SetContent(board, editor);
+        }
 
         public void SetArchiveController(IArchiveController archiveController)
         {

@@ -23,7 +23,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo
         // The status board's names: an absent host is off (disabled), one whose status has not come
         // yet has none.
         Off = Disabled,
-        Loading = Unknown
+        Loading = Unknown,
+        // The big host status button's names (133 BigHostStatusButton): critical red, notable yellow.
+        Critical = Red,
+        Notable = Yellow
     }
     public interface IStatusInfoObject
     {

@@ -13,7 +13,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.PresetListView
     {
         Presets,
         Tours,
-        Tour
+        Tour,
+        // Names the preset list and telemetry preset panel (133) use for the same modes.
+        ListOfPreset = Presets,
+        ListOfTours = Tours,
+        EditTour = Tour
     }
 
     public interface IPresetListView : IListView

@@ -50,7 +50,13 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
         PresetAlarmsPanel = 6,
         ZoneDevelopmentPanel = 7,
         // The object tree panel's name for itself (119 ObjectTreePanelController)
-        ObjectTree = ObjectTreePanel
+        ObjectTree = ObjectTreePanel,
+        // The layout panel's name for the same panel (046 ControlPanel/LayoutPanel)
+        ObjectsCommonSettingsOptions = ObjectTreePanel,
+        // The fragment search's name for the object tree it selects its cameras in (119 SearchFragmentsController)
+        SelectCameraSearchEvents = ObjectTreePanel,
+        // older contract's name, for its callers (119 SearchResultController): the right panel of search results
+        MediaSearchInfoPanelType = 8
     }
     /// <summary>
     /// Side toolbar holding at most one panel per SidePanelsType. A panel type must be added with

@@ -28,6 +28,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
         General = Options,
         // older contract's names, for their callers (046 Controllers/SystemToolbarController: the client settings page; 171 SystemToolbarController: the macros tab)
         System = ClientSettings,
-        Schedules = Programming
+        Schedules = Programming,
+        // older contract's names, for their callers (053 GeneralConfigurationDialog, DeviceConfigurationDialog)
+        ConfigurationTabGeneral = Options,
+        DeviceConfiguration = Devices
     }
 }

@@ -146,6 +146,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.TimeBox {
         On = 1,
         Off = 2,
         NoAccess = 3,
+        // The configuration preview's names (111 PreviewController): recording, archive bound but not recording, no archive.
+        Record = On,
+        ArchiveOnly = Off,
+        NotSet = Disabled,
+        // older contract's name, for its callers (111 PreviewController, 133 TimeBox): no access to the archive bindings
+        NotAvailable = 4,
     }
 }
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline {

@@ -17,5 +17,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
         // The camera thumbnail's names (133 CameraThumbnail): privacy video shown on the user's command, or never.
         OnlyByUserCommand = Show,
         Forbidden = Hide,
+        // The configuration preview's name (111 PreviewController): privacy regions blacked out.
+        Default = Blackout,
     };
 }

@@ -30,6 +30,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         Buttons = ShowApplyAndCancelButtonsPanel,
         RemoveButton = ShowRemoveButton,
         DragAndDrop = AllowDrag,
-        ResetButton = ShowResetButton
+        ResetButton = ShowResetButton,
+        // older contract's names, for their callers (053 GeneralConfigurationDialog: tree and OK/Cancel; DeviceConfigurationDialog)
+        OkCancelCompat = ShowLeftPanelAndTreeView | ShowApplyAndCancelButtonsPanel,
+        Default = Standard
     }
 }

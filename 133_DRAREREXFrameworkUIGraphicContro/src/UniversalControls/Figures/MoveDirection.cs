@@ -33,5 +33,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 		/// Free heading, but-also rotated around the central point
 		/// </summary>
 		ROTATE,
+		// The names the stitched-video crop (VideoChannel/StitchedVideoCrop) uses: no move, and a
+		// move of the whole figure from inside it.
+		None = NONE,
+		Inside = ALL,
 	}
 }

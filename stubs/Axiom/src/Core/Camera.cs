@@ -3,5 +3,12 @@ namespace Axiom.Core
 {
     public class Camera : Frustum
     {
+        public string Name { get; set; }
+
+        public bool AutoAspectRatio { get; set; }
+
+        public Math.Vector3 DerivedPosition => ParentNode?.DerivedPosition ?? Math.Vector3.Zero;
+
+        public Math.Quaternion DerivedOrientation => ParentNode?.DerivedOrientation ?? Math.Quaternion.Identity;
     }
 }

@@ -13,6 +13,19 @@ namespace Axiom.Core
         public Mesh Mesh { get; set; }
 
         /// <summary>
+        /// The material of all the entity's submeshes.
+        /// </summary>
+        public string MaterialName
+        {
+            get => Mesh != null && Mesh.SubMeshCount > 0 ? Mesh.GetSubMesh(0).MaterialName : null;
+            set
+            {
+                for (int i = 0; Mesh != null && i < Mesh.SubMeshCount; i++)
+                    Mesh.GetSubMesh(i).MaterialName = value;
+            }
+        }
+
+        /// <summary>
         /// The material names of the entity's parts (its mesh's submeshes).
         /// </summary>
         public System.Collections.ICollection SubEntityMaterialNames

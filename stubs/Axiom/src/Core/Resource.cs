@@ -26,6 +26,11 @@ namespace Axiom.Core
 
         public void Load() => IsLoaded = true;
 
+        /// <summary>
+        /// Marks the resource used, loading it if it is not loaded.
+        /// </summary>
+        public void Touch() => Load();
+
         public void Unload() => IsLoaded = false;
     }
 
@@ -46,8 +51,12 @@ namespace Axiom.Core
 
         protected void Add(Resource resource) => _resources.Add(resource.Name, resource);
 
+        public bool ResourceExists(string name) => GetByName(name) != null;
+
         public Resource GetByName(string name) => name != null && _resources.TryGetValue(name, out var resource) ? resource : null;
 
         public void Remove(string name) => _resources.Remove(name);
+
+        public void Remove(Resource resource) => Remove(resource.Name);
     }
 }

@@ -42,6 +42,15 @@ namespace Axiom.Core
             _animations.Remove(name);
         }
 
+        public Camera CreateCamera(string name)
+        {
+            var camera = new Camera { Name = name };
+            RootSceneNode.CreateChildSceneNode().AttachObject(camera);
+            return camera;
+        }
+
+        public Entity CreateEntity(string name, Mesh mesh) => new Entity { Name = name, Mesh = mesh };
+
         public virtual void Dispose()
         {
         }

@@ -3,5 +3,27 @@ namespace Axiom.Core
 {
     public class SceneNode : Node
     {
+        public SceneNode()
+        {
+        }
+
+        public SceneNode(SceneManager creator)
+        {
+            Creator = creator;
+        }
+
+        public SceneManager Creator { get; }
+
+        public SceneNode CreateChildSceneNode()
+        {
+            var child = new SceneNode(Creator);
+            AddChild(child);
+            return child;
+        }
+
+        /// <summary>
+        /// The frustum (or camera) takes the node's derived transform.
+        /// </summary>
+        public void AttachObject(Frustum frustum) => frustum.ParentNode = this;
     }
 }

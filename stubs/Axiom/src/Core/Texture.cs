@@ -27,6 +27,8 @@ namespace Axiom.Core
         /// <summary>
         /// The texture's pixels (four bytes each), made on first use.
         /// </summary>
+        public Axiom.Graphics.HardwarePixelBuffer GetBuffer(int face, int mipmap) => GetBuffer();
+
         public Axiom.Graphics.HardwarePixelBuffer GetBuffer() =>
             _buffer ?? (_buffer = new Axiom.Graphics.HardwarePixelBuffer(Width, Height, Axiom.Graphics.BufferUsage.Static));
     }

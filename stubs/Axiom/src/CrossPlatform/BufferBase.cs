@@ -15,6 +15,10 @@ namespace Axiom.CrossPlatform
             _data = data;
         }
 
+        public static BufferBase Wrap(byte[] data) => new BufferBase(data);
+
+        public byte[] Data => _data;
+
         public IntPtr Pin()
         {
             if (!_handle.IsAllocated)

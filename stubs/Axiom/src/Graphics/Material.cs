@@ -27,7 +27,33 @@ namespace Axiom.Graphics
     {
         Source1,
         Source2,
-        Modulate
+        Modulate,
+        BlendTextureAlpha
+    }
+
+    public enum LayerBlendOperation
+    {
+        Replace,
+        Add,
+        Modulate,
+        AlphaBlend
+    }
+
+    /// <summary>
+    /// The addressing of a texture along U, V and W.
+    /// </summary>
+    public class UVWAddressing
+    {
+        public UVWAddressing(TextureAddressing addressing)
+        {
+            U = V = W = addressing;
+        }
+
+        public TextureAddressing U { get; }
+
+        public TextureAddressing V { get; }
+
+        public TextureAddressing W { get; }
     }
 
     public enum LayerBlendSource
@@ -88,6 +114,12 @@ namespace Axiom.Graphics
 
         public void SetTextureAddressingMode(TextureAddressing addressing) => TextureAddressing = addressing;
 
+        public void SetTextureAddressingMode(UVWAddressing addressing) => TextureAddressing = addressing.U;
+
+        public LayerBlendOperation ColorOperation { get; private set; } = LayerBlendOperation.Modulate;
+
+        public void SetColorOperation(LayerBlendOperation operation) => ColorOperation = operation;
+
         public void SetTextureFiltering(TextureFiltering filtering)
         {
         }
@@ -129,6 +161,8 @@ namespace Axiom.Graphics
         }
 
         public TextureUnitState GetTextureUnitState(int index) => _states[index];
+
+        public void RemoveTextureUnitState(int index) => _states.RemoveAt(index);
     }
 
     public class Technique

@@ -39,6 +39,22 @@ namespace Axiom.Math
         /// <summary>
         /// The rotation undone: the conjugate over the squared norm (a zero quaternion stays zero).
         /// </summary>
+        /// <summary>
+        /// Scales the quaternion to unit length; returns the length it had.
+        /// </summary>
+        public Real Normalize()
+        {
+            double length = System.Math.Sqrt((double)w * w + (double)x * x + (double)y * y + (double)z * z);
+            if (length > 0)
+            {
+                w = new Real(w / length);
+                x = new Real(x / length);
+                y = new Real(y / length);
+                z = new Real(z / length);
+            }
+            return length;
+        }
+
         public Quaternion Inverse()
         {
             double n = (double)w * w + (double)x * x + (double)y * y + (double)z * z;

@@ -12,5 +12,20 @@ namespace Axiom.Math
         public Vector3 Origin { get; set; }
 
         public Vector3 Direction { get; set; }
+
+        public Vector3 GetPoint(Real distance) => Origin + Direction * distance;
+
+        /// <summary>
+        /// Where the ray meets the plane (Normal . p + D = 0): no hit when it runs parallel to it or the plane lies
+        /// behind it.
+        /// </summary>
+        public IntersectResult Intersects(Plane plane)
+        {
+            double denominator = plane.Normal.Dot(Direction);
+            if (System.Math.Abs(denominator) < double.Epsilon)
+                return new IntersectResult(false, 0);
+            double t = -(plane.Normal.Dot(Origin) + plane.D) / denominator;
+            return t < 0 ? new IntersectResult(false, 0) : new IntersectResult(true, t);
+        }
     }
 }

@@ -18,6 +18,16 @@ namespace Axiom.Media
         public int Height { get; }
 
         /// <summary>
+        /// The part of the image at the given offset and size.
+        /// </summary>
+        public static Image CropImage(Image source, uint offsetX, uint offsetY, int width, int height) => new Image(width, height);
+
+        /// <summary>
+        /// The image's pixels as a box (A8R8G8B8); the stand-in keeps no pixel data.
+        /// </summary>
+        public PixelBox GetPixelBox() => new PixelBox(Width, Height, 1, PixelFormat.A8R8G8B8, null);
+
+        /// <summary>
         /// Decodes the image in the stream; the type hint (a file extension) may be empty.
         /// </summary>
         public static Image FromStream(Stream stream, string type)

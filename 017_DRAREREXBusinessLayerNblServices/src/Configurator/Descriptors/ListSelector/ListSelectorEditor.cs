@@ -72,8 +72,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.ListSelect
             {
                 IRootContainer? root = ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(unitTypeDescriptor.Domain);
 
-                var vendor = unitTypeDescriptor.GetPropertyValue(PropertyName.Vendor)?.ToString() ?? "";
-                var model = unitTypeDescriptor.GetPropertyValue(PropertyName.Model)?.ToString() ?? "";
+                var vendor = unitTypeDescriptor.GetPropertyValue<object>(PropertyName.Vendor)?.ToString() ?? "";
+                var model = unitTypeDescriptor.GetPropertyValue<object>(PropertyName.Model)?.ToString() ?? "";
 
                 var device = await root.DeviceCatalog.GetDeviceAsync(vendor, model);
 

@@ -7,6 +7,10 @@ namespace DRAREREX.BusinessLayer.Contracts {
     {
         Hidden = 0,
         Middle,
-        FullScreen
+        FullScreen,
+
+        // older contract's names, for its callers (119 AlertPanelContainerController)
+        Opened = Middle,
+        Fullscreen = FullScreen
     }
 }

@@ -22,6 +22,11 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// <summary>
         /// Watermark
         /// </summary>
-        Watermark
+        Watermark,
+
+        /// <summary>
+        /// The name 017's ComputationalFileBrowserFilterAttribute gives the archive files (*.afs).
+        /// </summary>
+        AFS = Archive
     }
 }

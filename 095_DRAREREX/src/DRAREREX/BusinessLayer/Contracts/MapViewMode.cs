@@ -29,6 +29,10 @@ namespace DRAREREX.BusinessLayer.Contracts
         // older contract's names, for their callers (034 SelectedControlZoomController): a channel opened from
         // the map, the map of all cameras
         ChannelView = 4,
-        AllCamerasMapView = 5
+        AllCamerasMapView = 5,
+        // The search results' name (119 SearchResultController) for a layout shown without a map
+        None = LayoutOnly,
+        // The alert panel's name (119 AlertPanelContainerController) for the map alone
+        OnlyMap = MapOnly
     }
 }

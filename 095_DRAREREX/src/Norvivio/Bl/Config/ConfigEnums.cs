@@ -16,6 +16,10 @@ namespace Norvivio.Bl.Config {
     [OriginalName("IP_DEVICE_WITH_STORAGE")] IpDeviceWithStorage = 2,
     [OriginalName("TEXT_EVENT_DEVICE")] TextEventDevice = 3,
     [OriginalName("ACFA_DEVICE")] AcfaDevice = 4,
+    [OriginalName("DEVICE_CATEGORY_UNSPECIFIED", PreferredAlias = false)] DEVICE_CATEGORY_UNSPECIFIED = 0,
+    // older contract's name, for its callers (017 Configurator/Descriptors/ListSelector/ListSelectorEditor.cs: a server
+    // device, whose vendors and models are listed alone)
+    [OriginalName("DEVICE_CATEGORY_SERVER")] DEVICE_CATEGORY_SERVER = 5,
   }
 
   /// <summary>

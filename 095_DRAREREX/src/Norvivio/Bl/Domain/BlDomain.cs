@@ -118,6 +118,9 @@ namespace Norvivio.Bl.Domain {
     [pbr::OriginalName("SI_UNKNOWN")] SiUnknown = 0,
     [pbr::OriginalName("SI_COMPROMISED")] SiCompromised = 1,
     [pbr::OriginalName("SI_TRUSTED")] SiTrusted = 2,
+    // older contract's names, for their callers (046 FormExtenders/TopPanelExtender)
+    [pbr::OriginalName("SI_COMPROMISED", PreferredAlias = false)] EG_HOST_UNTRUSTED = 1,
+    [pbr::OriginalName("SI_TRUSTED", PreferredAlias = false)] EG_HOST_TRUSTED = 2,
   }
 
   /// <summary>

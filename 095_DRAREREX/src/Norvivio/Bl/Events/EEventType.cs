@@ -302,5 +302,8 @@ namespace Norvivio.Bl.Events
         /// </summary>
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DetectorEvent", PreferredAlias = false)]
         DetectorEvent = 1,
+        // The name the archive timeline's detector-triggering query filters by (083 QueryDetectorTriggeringAsyncProcessor)
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DetectorEvent", PreferredAlias = false)]
+        Detector = 1,
     }
 }

@@ -1990,6 +1990,12 @@ namespace Norvivio.Bl.Layout {
     }
     /// <summary>Container for nested types declared in the VideoParameters message type.</summary>
     public static partial class Types {
+      public enum EAspectRatioType {
+        [pbr::OriginalName("DEFAULT")] Default = 0,
+        [pbr::OriginalName("RATIO")] Ratio = 1,
+        [pbr::OriginalName("FILL")] Fill = 2,
+      }
+
       public enum EPanomorphViewType {
         [pbr::OriginalName("PTZ")] Ptz = 0,
         [pbr::OriginalName("PERIMETER")] Perimeter = 1,

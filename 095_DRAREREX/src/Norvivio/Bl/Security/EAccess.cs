@@ -176,6 +176,15 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("FEATURE_ACCESS_DETECTORS_SETUP", PreferredAlias = false)] VideoAnalytics = 3,
       [pbr::OriginalName("FEATURE_ACCESS_PROGRAMMING_SETUP", PreferredAlias = false)] BatchManagement = 15,
       [pbr::OriginalName("FEATURE_ACCESS_SETTINGS_SETUP", PreferredAlias = false)] LoadBalancingSettings = 8,
+      // older contract's name, for its callers (111 PreviewController)
+      [pbr::OriginalName("FEATURE_ACCESS_PRIVACY_MASK_VIEW")] PrivacyMaskView = 32,
+      // older contract's names, for their callers (046 ControlPanel/LayoutPanel, Controllers/SystemMenuController, FormExtenders/TopPanelExtender)
+      [pbr::OriginalName("FEATURE_ACCESS_SEARCH", PreferredAlias = false)] Search = 13,
+      [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL", PreferredAlias = false)] FaAccessSystemJournal = 10,
+      [pbr::OriginalName("FEATURE_ACCESS_LAYOUTS_TAB", PreferredAlias = false)] EFA_EditLayouts = 7,
+      [pbr::OriginalName("FEATURE_ACCESS_MINMAX_BUTTON_ALLOWED", PreferredAlias = false)] EFA_MainMinimizeClientRight = 9,
+      // older contract's name, for its callers (046 ControlPanel/LayoutPanel)
+      [pbr::OriginalName("FEATURE_ACCESS_LOGIN_AS_SECURITY_CONTROL")] LoginAsSecurityControl = 33,
     }
 
     /// <summary>
@@ -233,6 +242,10 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("CAMERA_ACCESS_ARCHIVE", PreferredAlias = false)] EArchive = 40,
       // older contract's name, for its callers (046 BaseLayoutSwitcher)
       [pbr::OriginalName("CAMERA_ACCESS_CAN_DIRECT_REQUEST")] ECanDirectRequest = 61,
+      // The configuration preview's name (111 PreviewController) for full access, which includes configuring the camera
+      [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] MgmtConfiguration = 60,
+      // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
+      [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] Allow = 60,
     }
 
     /// <summary>
@@ -288,6 +301,8 @@ namespace Norvivio.Bl.Security
       ///Полный доступ
       /// </summary>
       [pbr::OriginalName("MACROS_ACCESS_FULL")] MacrosAccessFull = 1000,
+      // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
+      [pbr::OriginalName("MACROS_ACCESS_FULL", PreferredAlias = false)] Allow = 1000,
     }
 
     /// <summary>
@@ -407,6 +422,8 @@ namespace Norvivio.Bl.Security
       ///Полный доступ
       /// </summary>
       [pbr::OriginalName("ARCHIVE_ACCESS_FULL")] ArchiveAccessFull = 20,
+      // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
+      [pbr::OriginalName("ARCHIVE_ACCESS_FULL", PreferredAlias = false)] Allow = 20,
     }
 
     /// <summary>
@@ -440,6 +457,8 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("MICROPHONE_ACCESS_UNSPECIFIED", PreferredAlias = false)] None = 0,
       [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING", PreferredAlias = false)] MicrophoneListening = 20,
       [pbr::OriginalName("MICROPHONE_ACCESS_MONITORING", PreferredAlias = false)] MicrophoneListeningToArchive = 20,
+      // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
+      [pbr::OriginalName("MICROPHONE_ACCESS_FULL", PreferredAlias = false)] Allow = 30,
     }
 
     /// <summary>

@@ -13,6 +13,8 @@ namespace Norvivio.Bl.Security {
     /// <summary>The name the permission factory gives a listed plug-in at least.</summary>
     [pbr::OriginalName("PLUGIN_ACCESS_READ", PreferredAlias = false)] View = 20,
     [pbr::OriginalName("PLUGIN_ACCESS_WRITE")] PluginAccessWrite = 30,
+    // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
+    [pbr::OriginalName("PLUGIN_ACCESS_WRITE", PreferredAlias = false)] Allow = 30,
   }
 
 }

@@ -14,6 +14,8 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("TELEMETRY_PRIORITY_LOW")] TelemetryPriorityLow = 400,
     [pbr::OriginalName("TELEMETRY_PRIORITY_LOWEST")] TelemetryPriorityLowest = 500,
     [pbr::OriginalName("TELEMETRY_PRIORITY_NO_ACCESS")] TelemetryPriorityNoAccess = 1000,
+    // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default telemetry priority
+    [pbr::OriginalName("TELEMETRY_PRIORITY_LOW", PreferredAlias = false)] Low = 400,
   }
 
 }

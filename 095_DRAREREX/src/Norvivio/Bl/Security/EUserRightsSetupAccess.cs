@@ -12,6 +12,10 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL")] UserRightsSetupAccessAll = 30,
     // older contract's name, for its callers (171 SystemToolbarController)
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL", PreferredAlias = false)] FullAccess = 30,
+    // The permissions tab's names (111 PermissionsConfigurationController, DomainPermissionsTreeBuilder), checked with >=:
+    // any rights setup, and rights setup in full
+    [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_DEVICES_RIGHTS_ONLY", PreferredAlias = false)] ActivityRightsSetup = 20,
+    [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL", PreferredAlias = false)] AllowFullDefaultVideoAccess = 30,
   }
 
 }

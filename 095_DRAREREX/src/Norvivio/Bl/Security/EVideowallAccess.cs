@@ -11,6 +11,8 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("VIDEOWALL_ACCESS_FULL")] VideowallAccessFull = 20,
     /// <summary>The name the objects-permissions provider compares against.</summary>
     [pbr::OriginalName("VIDEOWALL_ACCESS_FULL", PreferredAlias = false)] Full = 20,
+    // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
+    [pbr::OriginalName("VIDEOWALL_ACCESS_FULL", PreferredAlias = false)] Allow = 20,
   }
 
 }

@@ -202,6 +202,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFra
         Loading = None,
         Loaded = HasRecord,
         // older contract's name, for its callers (133 SearchFragmentThumbnail)
-        NotNeed = 5
+        NotNeed = 5,
+        // The search results' name (119 SearchResultController) for the state a thumbnail takes when its image was not found
+        NotFound = NoArchive
     }
 }

@@ -49,6 +49,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DropDownButton
         DownSide = DownLeftCorner,
         DownAndToTheLeft = DownRightCorner,
         Up = UpLeftCorner,
+        // The system menu's name for the menu hanging below the button from its left edge (046 Controllers/SystemMenuController)
+        MenuLeftTopLeft = DownRightCorner,
     }
 
 	/// <summary>

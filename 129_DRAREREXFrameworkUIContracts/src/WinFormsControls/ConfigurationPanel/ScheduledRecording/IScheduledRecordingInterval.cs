@@ -29,6 +29,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Sc
 
 		void AddDay(DayOfWeek dayToAdd);
 
+		/// <summary>
+		/// Adds the weekday of a server schedule entry, keeping the entry's id (ScheduledRecordingZone.AddIntervals).
+		/// </summary>
+		void AddDay(string id, global::Norvivio.Bl.Tz.TZStartPoint start);
+
 		void RemoveDay(DayOfWeek dayToRemove);
 	}
 }

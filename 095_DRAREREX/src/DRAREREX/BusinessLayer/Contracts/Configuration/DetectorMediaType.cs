@@ -6,6 +6,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
     public enum DetectorMediaType
     {
         Video,
-        Audio
+        Audio,
+        // older contract's name, for its callers (017 Configurator/Descriptors/EmbeddedDetectorUnitTypeDescriptor.cs: a
+        // camera's embedded detector gives visual metadata)
+        VmdaMetadata
     }
 }

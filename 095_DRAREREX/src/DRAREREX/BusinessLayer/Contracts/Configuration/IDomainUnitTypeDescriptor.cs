@@ -6,4 +6,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
     public interface IDomainUnitTypeDescriptor : IUnitTypeDescriptor
     {
     }
+
+    /// <summary>
+    /// An external real-time recognizer unit.
+    /// </summary>
+    public interface IRealtimeRecognizerExternalUnitTypeDescriptor : IUnitTypeDescriptor
+    {
+    }
 }

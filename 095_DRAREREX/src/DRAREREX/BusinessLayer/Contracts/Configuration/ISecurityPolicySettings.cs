@@ -14,6 +14,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         ShowWarningToAllUsers = 1,
         BlockNonAdminUsers = 2,
         StopNonVitalServices = 3,
+        // older contract's names, for their callers (046 FormExtenders/TopPanelExtender)
+        Allow = ShowWarningToAdminOnly,
+        Warning = ShowWarningToAllUsers,
+        Block = BlockNonAdminUsers,
     }
 }
 
