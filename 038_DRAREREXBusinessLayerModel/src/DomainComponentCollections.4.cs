@@ -312,9 +312,9 @@ namespace DRAREREX.BusinessLayer.Model
                     Log.Error(exception, "Cannot read layout info, layoutId=" + layout.Meta?.LayoutId);
                 }
             }
-            populateCache(_layouts, layouts, layout => layout.LayoutGuid);
+            populateCache(_layouts, layouts);
 
-            populateCache(_slideshows, response.Slideshows, slideshow => slideshow.Id);
+            populateCache(_slideshows, response.Slideshows);
         }
 
         private async Task<IReadOnlyCollection<MapMeta>> listMapsAsync(CancellationToken token)
@@ -360,7 +360,7 @@ namespace DRAREREX.BusinessLayer.Model
                 return;
 
             var maps = items.Select(toMapListItem).ToList();
-            populateCache(_maps, maps, map => map.Id);
+            populateCache(_maps, maps);
         }
 
         /// <summary>

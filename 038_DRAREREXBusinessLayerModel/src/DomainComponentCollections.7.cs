@@ -19,6 +19,7 @@ using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Iterator;
 using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.BusinessLayer.Model
@@ -149,13 +150,9 @@ namespace DRAREREX.BusinessLayer.Model
         {
             if (!_commonDeviceComponentsCache.TryGetValue(CommonDeviceCacheKey, out var devices))
             {
-                devices = new List<CommonDevice>();
-                await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListCommonDeviceIterator(_root,
-                                 new ListCommonDevicesRequest { PageSize = COMPONENT_LIST_PAGE_SIZE, View = Norvivio.Bl.Domain.EViewMode.Full }, token))
-                {
-                    while (await enumerator.MoveNextAsync().ConfigureAwait(false))
-                        devices.AddRange(enumerator.Current);
-                }
+                devices = await new BusinessLayer.NblServices.Iterators.ListCommonDeviceIterator(_root,
+                        new ListCommonDevicesRequest { PageSize = COMPONENT_LIST_PAGE_SIZE, View = Norvivio.Bl.Domain.EViewMode.Full }, token)
+                    .Traverse().ToListAsync().ConfigureAwait(false);
 
                 _commonDeviceComponentsCache[CommonDeviceCacheKey] = devices;
             }
@@ -171,12 +168,8 @@ namespace DRAREREX.BusinessLayer.Model
             var request = new BatchGetCommonDevicesRequest();
             request.Items.AddRange(accessPoints.Select(accessPoint => new ResourceLocator { AccessPoint = accessPoint }));
 
-            var devices = new List<CommonDevice>();
-            await using (var enumerator = new BusinessLayer.NblServices.Iterators.BatchGetCommonDevicesIterator(_root, request, token))
-            {
-                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
-                    devices.AddRange(enumerator.Current);
-            }
+            var devices = await new BusinessLayer.NblServices.Iterators.BatchGetCommonDevicesIterator(_root, request, token)
+                .Traverse().ToListAsync().ConfigureAwait(false);
 
             var result = new List<ICommonDeviceAdapter>();
             _commonDevices.Edit(updater => result.AddRange(devices.Select(device => getCommonDeviceAdapter(updater, device))));
@@ -215,12 +208,7 @@ namespace DRAREREX.BusinessLayer.Model
         /// </summary>
         private async Task<IReadOnlyCollection<ICameraAdapter>> batchGetCamerasAsync(IEnumerable<string> cameraNames, CancellationToken token = default, bool forceUpdate = false)
         {
-            var cameras = new List<Norvivio.Bl.Domain.Camera>();
-            await using (var enumerator = CameraDiscovery.BatchGetCameras(_root, cameraNames, token))
-            {
-                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
-                    cameras.AddRange(enumerator.Current);
-            }
+            var cameras = await CameraDiscovery.BatchGetCameras(_root, cameraNames, token).Traverse().ToListAsync().ConfigureAwait(false);
 
             var result = new List<ICameraAdapter>();
             _cameraAdapters.Edit(updater => result.AddRange(cameras.Select(camera => getCameraAdapter(updater, camera, forceUpdate))));
@@ -258,12 +246,8 @@ namespace DRAREREX.BusinessLayer.Model
             };
             request.Items.AddRange(accessPoints.Select(accessPoint => new ResourceLocator { AccessPoint = accessPoint }));
 
-            var components = new List<AcfaComponent>();
-            await using (var enumerator = new BusinessLayer.NblServices.Iterators.BatchGetAcfaComponentsIterator(_root, request, token))
-            {
-                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
-                    components.AddRange(enumerator.Current);
-            }
+            var components = await new BusinessLayer.NblServices.Iterators.BatchGetAcfaComponentsIterator(_root, request, token)
+                .Traverse().ToListAsync().ConfigureAwait(false);
 
             return getAcfaComponentAdapters(components, enabledOnly);
         }
@@ -278,12 +262,9 @@ namespace DRAREREX.BusinessLayer.Model
             if (!_acfaComponentsCache.TryGetValue(mode, out var components))
             {
                 components = new AcfaCache();
-                await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListAcfaComponentIterator(_root,
-                                 new ListAcfaComponentsRequest { PageSize = ACFA_LIST_PAGE_SIZE, Mode = mode }, token))
-                {
-                    while (await enumerator.MoveNextAsync().ConfigureAwait(false))
-                        components.AddRange(enumerator.Current);
-                }
+                components.AddRange(await new BusinessLayer.NblServices.Iterators.ListAcfaComponentIterator(_root,
+                        new ListAcfaComponentsRequest { PageSize = ACFA_LIST_PAGE_SIZE, Mode = mode }, token)
+                    .Traverse().ToListAsync().ConfigureAwait(false));
 
                 _acfaComponentsCache[mode] = components;
             }
@@ -523,20 +504,14 @@ namespace DRAREREX.BusinessLayer.Model
 
         private async Task<IReadOnlyCollection<ControlPanel>> listControlPanelsAsync(CancellationToken token)
         {
-            var panels = new List<ControlPanel>();
-            await using (var enumerator = new BusinessLayer.NblServices.Iterators.ListControlPanelsIterator(_root, new ListControlPanelsRequest(), token))
-            {
-                while (await enumerator.MoveNextAsync().ConfigureAwait(false))
-                    panels.AddRange(enumerator.Current);
-            }
-
-            return panels;
+            return await new BusinessLayer.NblServices.Iterators.ListControlPanelsIterator(_root, new ListControlPanelsRequest(), token)
+                .Traverse().ToListAsync().ConfigureAwait(false);
         }
 
         private void populateControlPanels(IReadOnlyCollection<ControlPanel> panels)
         {
             if (!_cleanup.IsDisposed)
-                populateCache(_controlPanels, panels, panel => panel.AccessPoint);
+                populateCache(_controlPanels, panels);
         }
 
         /// <summary>
@@ -572,7 +547,7 @@ namespace DRAREREX.BusinessLayer.Model
         private void populateMapProviders(IReadOnlyCollection<MapProvider> providers)
         {
             if (!_cleanup.IsDisposed)
-                populateCache(_mapProviders, providers, provider => provider.Id);
+                populateCache(_mapProviders, providers);
         }
 
         /// <summary>
@@ -596,12 +571,12 @@ namespace DRAREREX.BusinessLayer.Model
         /// <summary>
         /// Makes the cache hold exactly the listed items: the ones no longer listed go, the others are added or renewed.
         /// </summary>
-        private static void populateCache<TObject, TKey>(SourceCache<TObject, TKey> cache, IEnumerable<TObject> items, Func<TObject, TKey> key)
+        private static void populateCache<TObject, TKey>(SourceCache<TObject, TKey> cache, IEnumerable<TObject> items)
         {
             var list = items.ToList();
             cache.Edit(updater =>
             {
-                updater.RemoveKeys(updater.Keys.Except(list.Select(key)).ToList());
+                updater.RemoveKeys(updater.Keys.Except(list.Select(cache.KeySelector)).ToList());
                 updater.AddOrUpdate(list);
             });
         }

@@ -35,9 +35,23 @@ namespace DRAREREX.BusinessLayer.Model
 
         public string Name { get; }
 
-        public IAlert ProcessedByCurrentUserAlert => onReview().FirstOrDefault(alert => alert.Reviewer == currentUserName());
+        public IAlert ProcessedByCurrentUserAlert
+        {
+            get
+            {
+                var user = currentUserName();
+                return onReview().FirstOrDefault(alert => alert.Reviewer == user);
+            }
+        }
 
-        public IAlert ProcessedByAnotherUserAlert => onReview().FirstOrDefault(alert => alert.Reviewer != currentUserName());
+        public IAlert ProcessedByAnotherUserAlert
+        {
+            get
+            {
+                var user = currentUserName();
+                return onReview().FirstOrDefault(alert => alert.Reviewer != user);
+            }
+        }
 
         public IObservableCache<IAlert, Guid> ActiveAlerts { get; }
 

@@ -144,6 +144,12 @@ namespace garvito.ngp.BusinessLayer.Impl
         /// <summary>The names bound in the context at path, of the given binding type; none when there is no such context.</summary>
         public static IEnumerable<string> List(IContainer container, string path, BindingType type)
         {
+            return Names(List(container, path), type);
+        }
+
+        /// <summary>The bindings of the context at path; none when there is no such context.</summary>
+        public static Binding[] List(IContainer container, string path)
+        {
             NamingContext context;
             try
             {
@@ -151,11 +157,17 @@ namespace garvito.ngp.BusinessLayer.Impl
             }
             catch (omg.org.CosNaming.NamingContext_package.NotFound)
             {
-                return new string[0];
+                return new Binding[0];
             }
             Binding[] bindings;
             BindingIterator rest;
             context.list(int.MaxValue, out bindings, out rest);
+            return bindings;
+        }
+
+        /// <summary>The names among the bindings of the given binding type.</summary>
+        public static IEnumerable<string> Names(Binding[] bindings, BindingType type)
+        {
             return bindings.Where(b => b.binding_type == type).Select(b => b.binding_name[0].id).ToList();
         }
     }

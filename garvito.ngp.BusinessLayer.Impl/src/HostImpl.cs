@@ -27,12 +27,13 @@ namespace garvito.ngp.BusinessLayer.Impl
             Name = node;
             DomainName = domain.Name;
             string prefix = "hosts/" + node + "/";
-            _cameras = new Container<ICamera>(Naming.List(container, prefix + "Cameras", BindingType.ncontext)
+            Binding[] cameras = Naming.List(container, prefix + "Cameras");
+            _cameras = new Container<ICamera>(Naming.Names(cameras, BindingType.ncontext)
                 .Select(name => new CameraImpl(this, domain, name, (garvito.ru.NVRBL.Zone)container.FindExternalObject(prefix + "Cameras/" + name + "/Zone"))));
             _ipDevices = new IpDeviceProvider(this, () => ((garvito.ru.InfraServer.ConfigManager)container.FindExternalObject(prefix + "ConfigManagement/Manager")).ConfigRepository());
             _vmdaDatabases = new Container<IVmdaDatabase>(Naming.List(container, prefix + "VmdaDatabases", BindingType.nobject)
                 .Select(name => new VmdaDatabaseImpl(name)));
-            if (Naming.List(container, prefix + "Cameras", BindingType.nobject).Contains("EventSupplier"))
+            if (Naming.Names(cameras, BindingType.nobject).Contains("EventSupplier"))
             {
                 _events = new ActiveConsumer();
                 _events.Receive += onReceive;

@@ -57,7 +57,13 @@ namespace garvito.ngp.BusinessLayer.Impl
         {
             SConfigPacket packet = Repository.GetConfigPart(name, 1);
             XElement main = XElement.Parse(Encoding.UTF8.GetString(packet.Main.Data));
-            return new IpDeviceImpl(_host, "hosts/" + _host.Name + "/" + name[0].id + "." + name[0].kind, main);
+            return new IpDeviceImpl(_host, uid(name), name, main);
+        }
+
+        /// <summary>The device's name in the domain: hosts/&lt;node&gt;/&lt;id&gt;.&lt;kind&gt; of its configuration name.</summary>
+        private string uid(NameComponent[] name)
+        {
+            return "hosts/" + _host.Name + "/" + name[0].id + "." + name[0].kind;
         }
 
         public int Count
@@ -94,7 +100,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         internal void Create(IpDeviceFactoryParams parameters, string displayName, ComponentCreationParameters creationParameters)
         {
             NameComponent[] name = { new NameComponent(ObjectType, Repository.SuggestObjectId(ObjectType)) };
-            CreationParameters created = new CreationParameters("hosts/" + _host.Name + "/" + name[0].id + "." + name[0].kind, displayName);
+            CreationParameters created = new CreationParameters(uid(name), displayName);
             if (creationParameters != null)
                 creationParameters(created);
             XElement main = new XElement("IpDevice",
@@ -146,10 +152,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         /// <summary>Commits the removal of the device's configuration and tells of it.</summary>
         public void Delete(IIpDevice t)
         {
-            string local = t.Name.Substring(t.Name.LastIndexOf('/') + 1);
-            int dot = local.IndexOf('.');
-            NameComponent[] name = { new NameComponent(local.Substring(0, dot), local.Substring(dot + 1)) };
-            SConfigPacket packet = new SConfigPacket(new SPacketVersion("1"), name, 0, new SMainConfig("", "", new byte[0]), emptyMeta(), new SOffer[0], new SOffer[0]);
+            SConfigPacket packet = new SConfigPacket(new SPacketVersion("1"), ((IpDeviceImpl)t).ConfigName, 0, new SMainConfig("", "", new byte[0]), emptyMeta(), new SOffer[0], new SOffer[0]);
             Repository.Commit(new SChangeSet(new SConfigPacket[0], new SConfigPacket[0], new[] { packet }), "delete " + t.Name);
             Items.Remove(t);
             raise(CollectionChangeAction.Remove, t);
@@ -218,10 +221,11 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// <summary>An IP device of a host, as its configuration tells it.</summary>
     internal class IpDeviceImpl : IIpDevice
     {
-        public IpDeviceImpl(IHost host, string name, XElement main)
+        public IpDeviceImpl(IHost host, string name, NameComponent[] configName, XElement main)
         {
             Host = host;
             Name = name;
+            ConfigName = configName;
             DisplayName = (string)main.Attribute("DisplayName");
             Enabled = (bool)main.Attribute("Enabled");
             Vendor = (string)main.Attribute("Vendor");
@@ -232,6 +236,9 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IHost Host { get; private set; }
 
         public string Name { get; private set; }
+
+        /// <summary>The name of the device's configuration in the repository.</summary>
+        internal NameComponent[] ConfigName { get; private set; }
 
         public string DisplayName { get; private set; }
 

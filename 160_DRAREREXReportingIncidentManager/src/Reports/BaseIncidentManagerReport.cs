@@ -105,11 +105,11 @@ namespace DRAREREX.Reporting.IncidentManager.Reports
 
         private static string getTemplateContent(string templateKey)
         {
-            var resource = Assembly.GetExecutingAssembly().GetManifestResourceStream("DRAREREX.Reporting.IncidentManager." + templateKey);
-            if (resource == null)
+            var assembly = Assembly.GetExecutingAssembly();
+            var name = "DRAREREX.Reporting.IncidentManager." + templateKey;
+            if (assembly.GetManifestResourceInfo(name) == null)
                 throw new InvalidOperationException(string.Format("Report template {0} not found.", templateKey));
-            using (var reader = new StreamReader(resource))
-                return reader.ReadToEnd();
+            return ResourcesHelper.GetFromResources(assembly, name);
         }
     }
 }
