@@ -345,10 +345,15 @@ namespace DRAREREX.Framework.UI.Utility
                 NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName | NotifyFilters.Size
             };
             _reloadTimer = new System.Threading.Timer(state => reloadAfterOutsideChange());
-            _watcher.Changed += (sender, e) => _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
-            _watcher.Created += (sender, e) => _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
-            _watcher.Renamed += (sender, e) => _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
+            _watcher.Changed += onSettingsFileChanged;
+            _watcher.Created += onSettingsFileChanged;
+            _watcher.Renamed += onSettingsFileChanged;
             _watcher.EnableRaisingEvents = true;
+        }
+
+        private void onSettingsFileChanged(object sender, FileSystemEventArgs e)
+        {
+            _reloadTimer.Change(RELOAD_DELAY_MS, System.Threading.Timeout.Infinite);
         }
 
         private void reloadAfterOutsideChange()
