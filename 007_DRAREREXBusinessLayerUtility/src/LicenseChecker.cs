@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts;
 using Norvivio.Bl.License;
 
 namespace DRAREREX.BusinessLayer.Utility

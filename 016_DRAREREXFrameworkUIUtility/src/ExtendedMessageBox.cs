@@ -50,5 +50,13 @@ namespace DRAREREX.Framework.UI.Utility
         {
             return MessageBox.Show(text, StringResources.Global_ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.None);
         }
+
+        /// <summary>
+        /// A Yes/No warning; true only when the user answers Yes (053 ArchiveConfigurationDialog).
+        /// </summary>
+        public static bool IsWarningConfirmed(IWin32Window owner, string text)
+        {
+            return ShowWarning(owner, text, MessageBoxButtons.YesNo) == DialogResult.Yes;
+        }
     }
 }

@@ -249,6 +249,9 @@ namespace DRAREREX.Framework.UI.Utility
         public static readonly PropertyName GroupFolderMicrophone = (PropertyName)"group_folder_microphone";
         public static readonly PropertyName GroupFolderTelemetry = (PropertyName)"group_folder_telemetry";
         public static readonly PropertyName Prefix = (PropertyName)"prefix";
+        // The names the archive replica descriptor (111) raises its changes under, read by 053's ArchiveReplicaEditor
+        public static readonly PropertyName IsBound = (PropertyName)"IsBound";
+        public static readonly PropertyName ReplicationMode = (PropertyName)"ReplicationMode";
         #endregion
         #region Fields
         /// <summary>

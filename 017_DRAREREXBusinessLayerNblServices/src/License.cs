@@ -454,7 +454,7 @@ public class License : ILicense, IDisposable
 		return nodeRestriction;
 	}
 
-	private static string originalName(LicensedFeatureType feature)
+	internal static string originalName(LicensedFeatureType feature)
 	{
 		// Takes the protobuf OriginalName of the enum member, lowercased, so the feature string
 		// matches the wire name. Throws if the member has no such attribute.

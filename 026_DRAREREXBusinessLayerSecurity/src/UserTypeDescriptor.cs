@@ -386,7 +386,7 @@ namespace DRAREREX.BusinessLayer.Security
 
         public override void Save()
         {
-            if (!IsModified())
+            if (!this.IsModified())
                 return;
 
             ChangeConfigRequest request = new ChangeConfigRequest();
@@ -400,12 +400,12 @@ namespace DRAREREX.BusinessLayer.Security
             }
             else
             {
-                var proto = new User()
+                var proto = new Norvivio.Bl.Security.User()
                 {
                     Index = Sid.ToString(),
                     Name = GetPropertyValue<string>(nameof(IUser.Name)),
-                    Comment = GetPropertyValue<string>(nameof(IUser.Comment)),
-                    Email = GetPropertyValue<string>(nameof(IUser.Email)),
+                    Comment = GetPropertyValue<string>(nameof(IUser.Comment)) ?? "",
+                    Email = GetPropertyValue<string>(nameof(IUser.Email)) ?? "",
                     Enabled = !GetPropertyValue<bool>(nameof(IUser.IsLocked))
                 };
 
@@ -414,9 +414,9 @@ namespace DRAREREX.BusinessLayer.Security
 
                 // The login is always set equal to the user name.
                 proto.Login = proto.Name;
-                proto.ExtraFields["SocialId"] = GetPropertyValue<string>(nameof(IUser.SocialId));
-                proto.ExtraFields["CompanyId"] = GetPropertyValue<string>(nameof(IUser.CompanyId));
-                proto.ExtraFields["IpAddress"] = GetPropertyValue<string>(nameof(IUser.IpAddress));
+                proto.ExtraFields["SocialId"] = GetPropertyValue<string>(nameof(IUser.SocialId)) ?? "";
+                proto.ExtraFields["CompanyId"] = GetPropertyValue<string>(nameof(IUser.CompanyId)) ?? "";
+                proto.ExtraFields["IpAddress"] = GetPropertyValue<string>(nameof(IUser.IpAddress)) ?? "";
 
                 proto.CloudId = User.CloudId;
 
@@ -428,9 +428,9 @@ namespace DRAREREX.BusinessLayer.Security
                     };
                 else
                 {
-                    var maxWebConnections = GetPropertyValue(nameof(IUser.MaxWebConnections))?.ToString();
+                    var maxWebConnections = GetPropertyValue<object>(nameof(IUser.MaxWebConnections))?.ToString();
 
-                    var maxMobileConnections = GetPropertyValue(nameof(IUser.MaxMobileConnections))?.ToString();
+                    var maxMobileConnections = GetPropertyValue<object>(nameof(IUser.MaxMobileConnections))?.ToString();
 
                     proto.Restrictions = new Norvivio.Bl.Security.ConnectionRestrictions
                     {
@@ -441,7 +441,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 
                 if (Ldap != null)
-                    proto.LdapLink = new User.Types.LDAPLink
+                    proto.LdapLink = new Norvivio.Bl.Security.User.Types.LDAPLink
                     {
                         ServerId = Ldap.Sid.ToString(),
                         Dn = LdapDn,

@@ -66,6 +66,17 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         }
 
         /// <summary>
+        /// Clears the texture to fully transparent pixels.
+        /// </summary>
+        public static void FillTransparent(Texture texture)
+        {
+            using (var transparent = new Bitmap(texture.Width, texture.Height, global::System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            {
+                texture.GetBuffer().WriteData(transparent);
+            }
+        }
+
+        /// <summary>
         /// Always adds AutoMipMap to the requested usage; -1 lets the engine choose the mip count.
         /// </summary>
         public static Texture CreateManual(this TextureManager manager, string name, Size size, TextureUsage usage)

@@ -86,7 +86,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                 }
                 else if (button.IsHovered)
                 {
-                    materialNameBuilder.Append(ButtonState.Hover);
+                    materialNameBuilder.Append(ButtonState.Hovered);
                 }
                 else if (!isChecked)
                 {

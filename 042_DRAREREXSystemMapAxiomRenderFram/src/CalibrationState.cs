@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Axiom.Core;
 using Axiom.Math;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
 using DRAREREX.System.Map.Contracts;

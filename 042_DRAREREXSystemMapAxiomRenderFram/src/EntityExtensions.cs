@@ -1,4 +1,3 @@
-using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
@@ -8,6 +7,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// <summary>
         /// Returns the nearest MapImagePlane ancestor, or null when the entity is null.
         /// </summary>
-        public static MapImagePlane GetImagePlane(this IMouseSupport entity, bool includeSelf = false) => entity?.FindAncestor<MapImagePlane>(includeSelf);
+        public static MapImagePlane GetImagePlane(this SceneEntityBase entity, bool includeSelf = false)
+        {
+            for (var current = includeSelf ? entity : entity?.Parent; current != null; current = current.Parent)
+                if (current is MapImagePlane imagePlane)
+                    return imagePlane;
+            return null;
+        }
     }
 }

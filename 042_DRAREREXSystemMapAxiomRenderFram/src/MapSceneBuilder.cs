@@ -27,7 +27,6 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
-using DRAREREX.Framework.Utility.MarkerClustering;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.MarkerClustering;
 using DRAREREX.System.Map.Contracts;

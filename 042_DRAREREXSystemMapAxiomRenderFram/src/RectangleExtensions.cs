@@ -17,6 +17,15 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         }
 
         /// <summary>
+        /// The rectangle in fractions of the size (a tile's part of its image, of the map surface).
+        /// </summary>
+        public static RectangleF Normalize(this Rectangle rectangle, Size size)
+        {
+            return new RectangleF((float)rectangle.X / size.Width, (float)rectangle.Y / size.Height,
+                (float)rectangle.Width / size.Width, (float)rectangle.Height / size.Height);
+        }
+
+        /// <summary>
         /// Yields nothing unless both sides are greater than 1. Each loop yields the current point
         /// before it advances, so each corner appears once. For a 3x3 rectangle at the origin, the
         /// result is 8 points, running clockwise from (0,0).

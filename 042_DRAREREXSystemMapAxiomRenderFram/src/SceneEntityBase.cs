@@ -1,6 +1,7 @@
 using global::System;
 using global::System.Collections.Generic;
 using global::System.Drawing;
+using global::System.Reactive.Disposables;
 using global::System.Windows.Forms;
 using Axiom.Core;
 using Axiom.Math;
@@ -9,6 +10,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
 
@@ -404,10 +406,77 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         #endregion
 
+        #region Children, offsets, tooltip and owned resources
+
+        private Vector3 _absoluteOffset = Vector3.Zero;
+
+        /// <summary>
+        /// Whether the entity is shown only while its parent is; an image plane of a level keeps its own visibility.
+        /// </summary>
+        public bool InheritParentVisibility { get; set; } = true;
+
+        /// <summary>
+        /// The tooltip shown while the mouse is over the entity.
+        /// </summary>
+        public ToolTipInfo ToolTipInfo { get; } = new ToolTipInfo();
+
+        /// <summary>
+        /// Updates the entity and then each of its children, down the tree.
+        /// </summary>
+        public void UpdateWithChildren()
+        {
+            Update();
+            foreach (var child in _children.ToArray())
+                child.UpdateWithChildren();
+        }
+
+        /// <summary>
+        /// A shift of the entity in scene coordinates on top of its local position (the change is applied to its node
+        /// through the parent's transform).
+        /// </summary>
+        public Vector3 AbsoluteOffset
+        {
+            get => _absoluteOffset;
+            set
+            {
+                var delta = value - _absoluteOffset;
+                _absoluteOffset = value;
+                var parent = Node?.Parent;
+                if (Node == null)
+                    return;
+                if (parent != null)
+                {
+                    var scale = parent.DerivedScale;
+                    delta = parent.DerivedOrientation.Inverse() * delta;
+                    delta = new Vector3(delta.x / scale.x, delta.y / scale.y, delta.z / scale.z);
+                }
+                LocalPosition = LocalPosition + delta;
+            }
+        }
+
+        /// <summary>
+        /// Turns an offset in the entity's local coordinates into scene coordinates (its node's rotation and scale,
+        /// without its position).
+        /// </summary>
+        public Vector3 ToAbsoluteOffset(Vector3 relativeOffset)
+        {
+            return Node == null ? relativeOffset : Node.DerivedOrientation * (Node.DerivedScale * relativeOffset);
+        }
+
+        /// <summary>
+        /// Resources (subscriptions, textures) disposed with the entity.
+        /// </summary>
+        protected CompositeDisposable Cleanup { get; } = new CompositeDisposable();
+
+        protected void AddDisposable(IDisposable disposable) => Cleanup.Add(disposable);
+
+        #endregion
+
         protected override void dispose(bool disposeManagedResources)
         {
             if (disposeManagedResources)
             {
+                Cleanup.Dispose();
                 SetCapture(false);
                 Detach();
                 Entity = null;

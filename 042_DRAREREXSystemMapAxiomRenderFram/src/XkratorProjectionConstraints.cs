@@ -11,7 +11,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public XkratorProjectionConstraints(MapScene scene)
         {
-            _scene = ArgumentNotNull(scene, nameof(scene));
+            _scene = Guard.ArgumentNotNull(scene, nameof(scene));
         }
 
         /// <summary>

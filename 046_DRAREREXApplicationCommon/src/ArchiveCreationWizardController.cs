@@ -11,7 +11,6 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
-using FrameworkLocalizableResources = DRAREREX.Framework.UI.LocalizableResources.LocalizableResources;
 
 namespace DRAREREX.Application.Common
 {

@@ -3,6 +3,7 @@ using garvito.ngp.BusinessLayer;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
 
@@ -52,7 +53,7 @@ namespace DRAREREX.Application.Common
             // Calls the controller only while the view is actually editing, so a repeated
             // switch-off does not call it again.
             if (_videoMonitorView.IsLayoutOrImmersionEditingMode)
-                MonitorController.SwitchOffEditingMode();
+                MonitorController.SwitchOffEditingMode(false);
             IsLayoutEditing = false;
             IsMapEditing = false;
             onEditingModeChanged();
@@ -63,7 +64,7 @@ namespace DRAREREX.Application.Common
             // If the view is already editing, lastSavedLayout is not passed on and only the flag
             // changes.
             if (!_videoMonitorView.IsLayoutOrImmersionEditingMode)
-                MonitorController.SwitchOnEditingMode(lastSavedLayout);
+                MonitorController.SwitchOnEditingModeIfNeed(lastSavedLayout, false, true, true);
             IsLayoutEditing = true;
             onEditingModeChanged();
         }
@@ -79,7 +80,7 @@ namespace DRAREREX.Application.Common
         {
             // Unlike SwitchOffEditingMode, this leaves IsMapEditing unchanged.
             if (_videoMonitorView.IsLayoutOrImmersionEditingMode)
-                MonitorController.SwitchOffEditingMode();
+                MonitorController.SwitchOffEditingMode(false);
             IsLayoutEditing = false;
             onEditingModeChanged();
         }

@@ -36,7 +36,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             ResumeLayout(false);
         }
 
-        public Panel InnerPanel { get; }
+        public NonFlickerPanel InnerPanel { get; }
 
         public string HeaderText
         {

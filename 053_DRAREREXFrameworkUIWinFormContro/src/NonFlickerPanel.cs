@@ -18,5 +18,10 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 Padding = new Padding(padding);
             }
         }
+
+        /// <summary>
+        /// Nesting level that picks the panel's style, as NonFlickerTableLayoutPanel's.
+        /// </summary>
+        public int Level { get; set; }
     }
 }

@@ -14,7 +14,8 @@ namespace DRAREREX.Framework.UI.WinFormControls
     public enum BorderOptions
     {
         None = 0,
-        Bottom = 1
+        Bottom = 1,
+        Top = 2
     }
 
     /// <summary>
@@ -64,6 +65,8 @@ namespace DRAREREX.Framework.UI.WinFormControls
             base.OnPaint(e);
             if ((Borders & BorderOptions.Bottom) != 0)
                 e.Graphics.DrawLine(SystemPens.ControlDark, 0, Height - 1, Width, Height - 1);
+            if ((Borders & BorderOptions.Top) != 0)
+                e.Graphics.DrawLine(SystemPens.ControlDark, 0, 0, Width, 0);
         }
     }
 }

@@ -58,5 +58,20 @@ namespace DRAREREX.Framework.BaseUtils
 
         // The smallest viewport a panomorph (fish-eye) channel asks for (119 LayoutMonitorController, 133 BaseDewarpController).
         public static readonly System.Drawing.Size PanomorphViewportMinSize = DEFAULT_VIEW_PORT_SIZE;
+
+        // The height of the main window's top panel; a button placed on it is at least this high (133 VirtualVideoWallButton).
+        public const int TOPPANEL_HEIGHT = 40;
+
+        // Moments whose time text is the widest in any format (wide digits, both halves of the day), so a
+        // time box sized for them never resizes as the clock runs (133 TimeBox, SystemTimeBox).
+        public static readonly DateTime[] WIDEST_TIME_MOMENTS =
+        {
+            new DateTime(2008, 12, 28, 0, 0, 0),
+            new DateTime(2008, 12, 28, 8, 58, 58),
+            new DateTime(2008, 12, 28, 10, 58, 58),
+            new DateTime(2008, 12, 28, 12, 58, 58),
+            new DateTime(2008, 12, 28, 20, 58, 58),
+            new DateTime(2008, 12, 28, 22, 58, 58)
+        };
     }
 }

@@ -58,5 +58,13 @@ namespace DRAREREX.Framework.Utility
             }
             return unmatched.Count == 0;
         }
+
+        /// <summary>
+        /// True when no item is null.
+        /// </summary>
+        public static bool AllNotNull<T>(this IEnumerable<T> source)
+        {
+            return source.All(item => item != null);
+        }
     }
 }

@@ -135,5 +135,13 @@ namespace DRAREREX.Framework.Utility
         {
             return time.ToString("d", CultureInfo.CurrentCulture);
         }
+
+        /// <summary>
+        /// The moment in full, as a tooltip shows it: long date and long time of the current culture ("F").
+        /// </summary>
+        public static string GetFullDateTimePreview(this DateTime time)
+        {
+            return time.ToString("F", CultureInfo.CurrentCulture);
+        }
     }
 }

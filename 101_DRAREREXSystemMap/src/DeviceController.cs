@@ -5,6 +5,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
 using DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment;
+using IDeviceNodeMarkerEntity = DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment.IDeviceNodeMarkerEntity;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using System;
 using System.Reactive;

@@ -195,7 +195,7 @@ namespace DRAREREX.System.Map
         /// </summary>
         public virtual bool IsRelatedToComponent(string cameraName)
         {
-            return !IsDisposed && ComponentAdapter != null && ComponentAdapter.Name == cameraName;
+            return !IsDisposed && ComponentAdapter != null && ComponentAdapter.Identity.Name == cameraName;
         }
 
         /// <summary>

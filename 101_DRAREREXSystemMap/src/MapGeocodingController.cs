@@ -196,7 +196,7 @@ namespace DRAREREX.System.Map
                 {
                     foreach (var place in response.Places)
                     {
-                        items.Add(place.DisplayName, place, isWrapText: false);
+                        items.Add(place.DisplayName, place);
                     }
                 }
             }

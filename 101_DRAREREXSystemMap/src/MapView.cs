@@ -15,7 +15,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.OpenGL;
-using DRAREREX.Framework.UI.GraphicControls.Tooltip;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -25,8 +24,9 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.Portability;
 using DRAREREX.System.Map.Contracts;
-using DRAREREX.System.Map.CustomUIA;
+using DRAREREX.System.Map.Contracts.CustomUIA;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using IMouseSupport = DRAREREX.Framework.UI.Contracts.GraphicControls.IMouseSupport;
 
 namespace DRAREREX.System.Map
 {

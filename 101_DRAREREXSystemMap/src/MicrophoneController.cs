@@ -4,7 +4,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Helpers;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;

@@ -1,10 +1,10 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Helpers;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
@@ -52,7 +52,7 @@ namespace DRAREREX.System.Map
         protected override BusinessLayer.Contracts.Domain.Component.IRelay GetComponent(string componentName)
         {
             // Single throws unless exactly one relay has this name.
-            return ComponentAdapter.Equipment.Relays.Single(relay => relay.Name == componentName);
+            return ComponentAdapter.Equipment.Relays.Single(relay => relay.Identity.Name == componentName);
         }
 
         protected override IRelayMarkerEntity CreateMarkerEntity(IMap map, IIpDeviceEquipmentMarker marker)
@@ -72,7 +72,7 @@ namespace DRAREREX.System.Map
             if (IsDisposed)
                 return;
             
-            MapScene.RemoveRelay(Component.Name);
+            MapScene.RemoveRelay(Component.Identity.Name);
         }
 
         public override void ShowContextMenu(Point mouseLocation)
@@ -86,7 +86,7 @@ namespace DRAREREX.System.Map
             // The current switch state is passed before Show so the menu reflects the relay as it
             // is now.
             _contextMenuProcessor.SetCurrentRelayState(Component.GetCurrentSwitch());
-            _contextMenuProcessor.Show(Component.Name, mouseLocation);
+            _contextMenuProcessor.Show(Component.Identity.Name, mouseLocation);
         }
 
         public override void Dispose()
@@ -116,7 +116,7 @@ namespace DRAREREX.System.Map
         /// </summary>
         async void contextMenuProcessor_RequestToSwitchRelayState(object sender, DataEventArgs<string> e)
         {
-            if (e.Data != Component.Name)
+            if (e.Data != Component.Identity.Name)
                 return;
 
             // This is an async void handler, so an exception left uncaught here would not reach

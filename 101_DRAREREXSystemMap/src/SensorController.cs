@@ -60,7 +60,7 @@ namespace DRAREREX.System.Map
             var detectorEventSubj = new Subject<DetectorEventArgs>();
             
             AddDisposable(ComponentAdapter.Root.NotificationService.DetectorEvent
-                .Connect(new [] { Component.Name })
+                .Connect(new [] { Component.Identity.Name })
                 .Subscribe(detectorEvent =>
                 {
                     // Only events whose alert state is On are forwarded; other states leave the
@@ -82,7 +82,7 @@ namespace DRAREREX.System.Map
         protected override IRay GetComponent(string componentName)
         {
             // Single throws unless exactly one ray has this name.
-            return ComponentAdapter.Equipment.Rays.Single(ray => ray.Name == componentName);
+            return ComponentAdapter.Equipment.Rays.Single(ray => ray.Identity.Name == componentName);
         }
 
         protected override ISensorMarkerEntity CreateMarkerEntity(IMap map, IIpDeviceEquipmentMarker marker)
@@ -102,7 +102,7 @@ namespace DRAREREX.System.Map
             if (IsDisposed)
                 return;
             
-            MapScene.RemoveSensor(Component.Name);
+            MapScene.RemoveSensor(Component.Identity.Name);
         }
 
         public override void ShowContextMenu(Point mouseLocation)
@@ -113,7 +113,7 @@ namespace DRAREREX.System.Map
             if (_contextMenuProcessor == null)
                 return;
 
-            _contextMenuProcessor.Show(Component.Name, mouseLocation);
+            _contextMenuProcessor.Show(Component.Identity.Name, mouseLocation);
         }
 
         public override void Dispose()
@@ -146,7 +146,7 @@ namespace DRAREREX.System.Map
 
             var sensorMarkerEntity = MapScene
                 .GetEntities<ISensorMarkerEntity>()
-                .FirstOrDefault(s => s.Name == Component.Name);
+                .FirstOrDefault(s => s.Name == Component.Identity.Name);
             if (sensorMarkerEntity == null)
                 return;
 

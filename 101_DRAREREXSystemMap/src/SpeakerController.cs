@@ -3,7 +3,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Helpers;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
@@ -59,7 +58,7 @@ namespace DRAREREX.System.Map
         {
             // Single throws unless exactly one speaker has this name.
             return ComponentAdapter.Equipment
-                .Speakers.Single(speaker => speaker.Name == componentName)
+                .Speakers.Single(speaker => speaker.Identity.Name == componentName)
                 .As<BusinessLayer.Contracts.Domain.Component.ISpeaker>();
         }
 
@@ -84,7 +83,7 @@ namespace DRAREREX.System.Map
             if (IsDisposed)
                 return;
 
-            MapScene.RemoveMarker(Component.Name);
+            MapScene.RemoveMarker(Component.Identity.Name);
         }
         
         public override void Dispose()

@@ -3,11 +3,12 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.Contracts.Entities;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
-using IBaseComponent = DRAREREX.BusinessLayer.Contracts.Domain.Component.IBaseComponent;
+using IBaseComponent = DRAREREX.BusinessLayer.Contracts.IBaseComponent;
 
 namespace DRAREREX.System.Map
 {

@@ -361,5 +361,10 @@ namespace DRAREREX.Framework.UI.OEM
         /// This is a const switch, so the rendering path is fixed when the reading code is built.
         /// </summary>
         public const bool UseSkiaTextRendering = false;
+
+        // The paddings 053's PanelWithHeader lays its header and frame out with, in pixels.
+        public const int OnePixel = 1;
+        public const int TwoPixels = 2;
+        public const int FivePixels = 5;
     }
 }

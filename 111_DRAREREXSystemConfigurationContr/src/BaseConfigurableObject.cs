@@ -29,6 +29,8 @@ namespace DRAREREX.System.Configuration.Controllers
     {
         protected readonly CompositeDisposable Cleanup = new CompositeDisposable();
 
+        protected DRAREREX.Framework.BaseUtils.Logging.ILogger Log => DRAREREX.Framework.BaseUtils.Logging.Log.WithContext(this);
+
         private readonly SourceCache<IConfigurableObject, Guid> _children = new SourceCache<IConfigurableObject, Guid>(child => child.Guid);
         private readonly Subject<T> _businessObjectUpdated = new Subject<T>();
         private readonly Subject<IBaseObjectDescriptor> _descriptorUpdated = new Subject<IBaseObjectDescriptor>();
@@ -86,7 +88,11 @@ namespace DRAREREX.System.Configuration.Controllers
 
         #region Business object and descriptor
 
-        public T BusinessObject => _businessObject;
+        public T BusinessObject
+        {
+            get => _businessObject;
+            protected set => _businessObject = value;
+        }
 
         object IConfigurableObject.BusinessObject => _businessObject;
 
@@ -105,6 +111,7 @@ namespace DRAREREX.System.Configuration.Controllers
                 }
                 return _descriptor;
             }
+            protected set => setDescriptor(value);
         }
 
         public bool HasDescriptor => Descriptor != null;
@@ -145,6 +152,14 @@ namespace DRAREREX.System.Configuration.Controllers
                 _descriptor.EditingStatusChanged += descriptor_EditingStatusChanged;
             }
             OnDescriptorUpdated();
+        }
+
+        /// <summary>
+        /// Makes the descriptor at once rather than on first use.
+        /// </summary>
+        protected void CreateAndSetDescriptor()
+        {
+            setDescriptor(CreateDescriptor());
         }
 
         protected virtual void OnDescriptorUpdated()
@@ -364,7 +379,20 @@ namespace DRAREREX.System.Configuration.Controllers
             OnStatusChanged();
         }
 
-        public EditingStatus EditingStatus => _editingStatus;
+        /// <summary>
+        /// Settings pages edited outside a descriptor set it themselves.
+        /// </summary>
+        public EditingStatus EditingStatus
+        {
+            get => _editingStatus;
+            protected set
+            {
+                if (value == _editingStatus) return;
+                _editingStatus = value;
+                EditingStatusChanged?.Invoke(this, EventArgs.Empty);
+                OnPropertyChanged(nameof(EditingStatus));
+            }
+        }
 
         /// <summary>
         /// The node's own status: pending addition or removal, or its descriptor's changes.
@@ -380,14 +408,18 @@ namespace DRAREREX.System.Configuration.Controllers
 
         protected void UpdateEditingStatus()
         {
-            var status = HasChanges();
-            if (status == _editingStatus) return;
-            _editingStatus = status;
-            EditingStatusChanged?.Invoke(this, EventArgs.Empty);
-            OnPropertyChanged(nameof(EditingStatus));
+            EditingStatus = HasChanges();
         }
 
         public virtual bool IsRemoving => CurrentState == ConfigurableObjectState.Removing;
+
+        /// <summary>
+        /// True while the node has changes not yet applied.
+        /// </summary>
+        public bool IsModified()
+        {
+            return EditingStatus != EditingStatus.Unchanged;
+        }
 
         public bool IsAnyRemoving()
         {
@@ -416,10 +448,7 @@ namespace DRAREREX.System.Configuration.Controllers
         /// </summary>
         public virtual async Task ApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
-            foreach (var child in Children.ToArray())
-            {
-                await child.ApplyChanges(progressTracker).ConfigureAwait(false);
-            }
+            await ApplyChangesForChildren(progressTracker).ConfigureAwait(false);
 
             if (EditingStatus == EditingStatus.Unchanged)
             {
@@ -443,6 +472,14 @@ namespace DRAREREX.System.Configuration.Controllers
         protected virtual Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
             return Task.CompletedTask;
+        }
+
+        protected virtual async Task ApplyChangesForChildren(IApplyChangesProgressTracker progressTracker)
+        {
+            foreach (var child in Children.ToArray())
+            {
+                await child.ApplyChanges(progressTracker).ConfigureAwait(false);
+            }
         }
 
         /// <summary>
@@ -592,6 +629,11 @@ namespace DRAREREX.System.Configuration.Controllers
 
         #region Tree queries
 
+        /// <summary>
+        /// The tree's root, as the nodes name it (GetRoot).
+        /// </summary>
+        public IRootConfigurableObject RootConfigurableObject => GetRoot();
+
         public IRootConfigurableObject GetRoot()
         {
             IConfigurableObject node = this;
@@ -675,7 +717,7 @@ namespace DRAREREX.System.Configuration.Controllers
             return GetRoot()?.GetItemCollectionByUid(this, unitUid) ?? Enumerable.Empty<IConfigurableObject>();
         }
 
-        public bool Equals(IConfigurableObject other)
+        public virtual bool Equals(IConfigurableObject other)
         {
             return other != null && other.Guid == Guid;
         }

@@ -72,7 +72,7 @@ namespace DRAREREX.System.Configuration.Controllers
 			}
 
 			//then sort by DisplayText
-			return DisplayTextComparer.CompareStatic(x.DisplayText, y.DisplayText);
+			return DisplayTextComparer.CompareStatic(x.FullDisplayName, y.FullDisplayName);
 		} // Compare(IDisplayableObject x, IDisplayableObject y)
 	} // class DisplayableObjectComparer
 
@@ -87,7 +87,7 @@ namespace DRAREREX.System.Configuration.Controllers
 		{
 			// Nodes whose Tag is not an IConfigurableObject yield a null key, which the comparer
 			// receives as is.
-			return nodes.OrderBy(childNode => (childNode.Tag as IConfigurableObject)?.DisplayableObject, new DisplayableObjectComparer());
+			return nodes.OrderBy(childNode => (IDisplayableObject)(childNode.Tag as IConfigurableObject), new DisplayableObjectComparer());
 		}
 	} // class ExtensionTreeNodes
 } // namespace DRAREREX.System.Configuration.Controllers

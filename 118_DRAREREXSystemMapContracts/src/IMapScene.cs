@@ -102,6 +102,13 @@ namespace DRAREREX.System.Map.Contracts
 
 		double DefaultSceneCameraFieldOfView { get; }
 
+		/// <summary>
+		/// The scene camera's place and turn at rest, looking at the viewport plane.
+		/// </summary>
+		Vector3 DefaultSceneCameraPosition { get; }
+
+		Quaternion DefaultSceneCameraOrientation { get; }
+
 		CameraState CameraState { get; }
 
 		SceneNode MapSceneNode { get; }

@@ -89,7 +89,7 @@ namespace DRAREREX.System.Video.Controllers
 
 			// The map controller is initialized before monitor and archive controllers start, and
 			// the search fragments controller later receives it.
-			_ = this._mapController.Initialize();
+			this._mapController.Initialize();
 
 			this.MonitorController.SetSideToolbarManager(this.SideToolbarManager);
 			this.MonitorController.Start(this.BusinessLayerProvider);
@@ -255,7 +255,7 @@ namespace DRAREREX.System.Video.Controllers
 			// Any earlier dialog is closed and detached first so only one add-bookmark dialog
 			// exists at a time.
 			this.disposeBookmarkDialog();
-			this._bookmarkDialog = this._controlsFactory.CreateBookmarkDialog(bookmark, isEditOperation: false);
+			this._bookmarkDialog = this._controlsFactory.CreateBookmarkDialog(bookmark, linkedToVideoChannel: false);
 
 			this._bookmarkDialog.Caption = StringResources.BookmarkDialog_AddBookmark;
 			this._bookmarkDialog.IsProtectVisible = BusinessLayer.Utility.SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Protect);
@@ -263,7 +263,7 @@ namespace DRAREREX.System.Video.Controllers
 			this._bookmarkDialog.IsMultiTimePointSupported = false;
 			this._bookmarkDialog.IsMultiCamerasSupported = false;
 
-			_ = this._bookmarkDialog.ShowMiddleCenter(rootPane);
+			this._bookmarkDialog.ShowMiddleCenter(rootPane);
 
 			this._bookmarkDialog.SetFocusOnText();
 

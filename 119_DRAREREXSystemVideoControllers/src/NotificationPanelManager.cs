@@ -22,6 +22,7 @@ namespace DRAREREX.System.Video.Controllers
     using global::System.Linq;
     using global::System.Reactive;
     using global::System.Reactive.Disposables;
+    using global::System.Reactive.Linq;
     using global::System.Reactive.Subjects;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.NotificationPanel;
 
@@ -59,6 +60,31 @@ namespace DRAREREX.System.Video.Controllers
         /// empty and reset to 0 when the list is cleared.
         /// </summary>
         private int _displayMessageIndex;
+
+        public NotificationPanelManager(INotificationPanel notificationPanel, IRootCollection rootCollection)
+        {
+            _notificationPanel = Guard.ArgumentNotNull(notificationPanel, nameof(notificationPanel));
+            _rootCollection = Guard.ArgumentNotNull(rootCollection, nameof(rootCollection));
+            _configManager = _rootCollection.MainRoot.ConfigurationManager;
+            _messageList = new List<NotificationMessage>();
+            _onDisplayMessageChanged = new Subject<Unit>();
+            _onErrorMessageReceived = new Subject<ISystemEvent>();
+            _cleanup = new CompositeDisposable
+            {
+                _onDisplayMessageChanged.ObserveOnMain().Subscribe(onDisplayMessageChanged),
+                _onErrorMessageReceived.Buffer(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
+                    .Where(events => events.Count > 0)
+                    .ObserveOnMain()
+                    .Subscribe(onErrorMessagesBuffered),
+                Disposable.Create(unsubscribeFromEvents),
+                _onDisplayMessageChanged,
+                _onErrorMessageReceived
+            };
+
+            _rootCollection.MainRootChanged += rootCollection_MainRootChanged;
+            subscribeToEvents();
+            handleNeedOfNewErrorMessageProcessing();
+        }
 
         public void Dispose()
         {
@@ -404,7 +430,7 @@ namespace DRAREREX.System.Video.Controllers
         {
             // Only critical events reach the bar, and camera-initialized events are left out even
             // when critical.
-            return systemEvent.JournalSeverity == EJournalSeverity.Critical
+            return systemEvent.JournalSeverity == EJournalSeverity.Error
                    && systemEvent.EventType != EEventType.CameraInitialized;
         }
 

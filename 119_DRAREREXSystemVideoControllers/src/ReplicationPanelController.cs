@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using DRAREREX.System.Video.OpenGL.Export;
 using DRAREREX.System.Video.Contracts.Export;
 using DRAREREX.System.Video.Contracts.Model;
+using DRAREREX.System.Video.Contracts.Controllers;
 
 namespace DRAREREX.System.Video.Controllers
 {
@@ -43,7 +44,7 @@ namespace DRAREREX.System.Video.Controllers
                 NotificationPanelManager = DependencyInjector.ServiceLocator.GetInstance<INotificationPanelManager>();
             // Sent without checkAccess or merging, so every failure adds its own message unless
             // video-wall mode is on.
-            NotificationPanelManager.AddMessage(UI.LocalizableResources.StringResources.ReplicationPanel_ErrorMessage + " " + message, false);
+            NotificationPanelManager.AddMessage(Framework.UI.LocalizableResources.StringResources.ReplicationPanel_ErrorMessage + " " + message, false);
             CloseMessage(adapter);
         }
 
@@ -63,10 +64,10 @@ namespace DRAREREX.System.Video.Controllers
         private string getReplicationInfo(IReplicationProcessAdapter adapter)
         {
             if (!adapter.IsActionFinish)
-                return UI.LocalizableResources.StringResources.ReplicationPanel_ReplicationProgressFormat(
+                return Framework.UI.LocalizableResources.StringResources.ReplicationPanel_ReplicationProgressFormat(
                     adapter.ActionRequest.Archive.Archive.DisplayName);
 
-            return UI.LocalizableResources.StringResources.ReplicationPanel_ReplicationCompletedFormat(
+            return Framework.UI.LocalizableResources.StringResources.ReplicationPanel_ReplicationCompletedFormat(
                 adapter.ActionRequest.Archive.Archive.DisplayName);
         }
 

@@ -297,12 +297,12 @@ namespace DRAREREX.System.Video.Controllers
         public bool IsLeftPanelVisible => _sideLeftToolbar.Size.Width > 0 && _sideLeftToolbar.IsVisible;
 
         /// <summary>
-        /// Numpad is the only panel on the left toolbar; every other panel type goes to the right
-        /// one.
+        /// The object tree is the only panel on the left toolbar; every other panel type goes to the
+        /// right one.
         /// </summary>
         public void Show(SidePanelsType panelType)
         {
-            if (panelType == SidePanelsType.Numpad)
+            if (panelType == SidePanelsType.ObjectTreePanel)
             {
                 if (!_sideLeftToolbar.IsPanelVisible(panelType))
                 {
@@ -320,7 +320,7 @@ namespace DRAREREX.System.Video.Controllers
 
         public void EnablePanel(SidePanelsType panelType, bool isEnable)
         {
-            if (panelType == SidePanelsType.Numpad)
+            if (panelType == SidePanelsType.ObjectTreePanel)
             {
                 _sideLeftToolbar.EnablePanel(panelType, isEnable);
                 return;

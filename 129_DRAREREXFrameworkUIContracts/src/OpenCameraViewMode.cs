@@ -16,7 +16,26 @@ namespace DRAREREX.Framework.UI.Contracts
         MARK,
         UNMARK,
         SEARCH,
-        LIVE
+        LIVE,
+        // The layout switcher's names (046 LayoutSwitcher/LayoutSwitcher) for the same modes
+        Archive = ARCHIVE,
+        Immersion = IMMERSION,
+        OpenSearch = SEARCH,
+        // older contract's names, for their callers (046 LayoutSwitcher/LayoutSwitcher): the camera zoomed to
+        // one cell, in the user's zoom, opened from the map or from a channel's substrate, in archive search
+        FullScreen = 11,
+        SingleCell = 12,
+        FullScreenFromMap = 13,
+        FullScreenFromSubstrate = 14,
+        ArchiveSearch = 15,
+        // older contract's name, for its callers (046 LayoutSwitcher/SystemJournalWatcher): the camera opened for a
+        // journal message
+        BestView = 16,
+        // The equipment links' names (133 LinksController): the linked camera opened live, in the search layout,
+        // and, older contract's name, for its caller: as an incident view
+        Online = LIVE,
+        OnlineSearch = SEARCH,
+        IncidentView = 17
 	}
 }
 #pragma warning restore 1591

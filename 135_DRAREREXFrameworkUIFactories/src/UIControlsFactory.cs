@@ -220,6 +220,11 @@ namespace DRAREREX.Framework.UI.Factories
             return new GraphicControls.VideoChannel.Substrate.CustomSubstrate.LiveOnlySubstrate(skinId, renderer, this);
         }
 
+        public ISubstrateBackground CreateSubstrateBackground(string skinId)
+        {
+            return new GraphicControls.VideoChannel.Substrate.SubstrateBackground(skinId, new GraphicControls.OpenGL.Renderers.SubstrateBackgroundRenderer(), this.LayerFactory);
+        }
+
         public IBaseCustomSubstrate CreateImmersionEditingModeSubstrate(string skinId)
         {
             GraphicControls.OpenGL.Renderers.GraphicControlRenderer renderer = new GraphicControls.OpenGL.Renderers.GraphicControlRenderer();

@@ -128,6 +128,26 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { throw new NotSupportedException(); }
         }
 
+        public Norvivio.Bl.License.LicenseServiceStatus LicenseServiceStatus
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public LicenseLimitStatus CheckLicenseForExistingIpDevices()
+        {
+            throw new NotSupportedException();
+        }
+
+        public LicenseLimitStatus CheckLicenseForNewIpDevices(int newIpDeviceCount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public LicenseLimitStatus CheckLicenseForSizeOfExistingArchives()
+        {
+            throw new NotSupportedException();
+        }
+
         public void Dispose()
         {
             if (_events != null)

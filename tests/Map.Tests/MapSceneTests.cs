@@ -37,6 +37,8 @@ namespace Map.Tests
             public IEnumerable<string> Layers => new string[0];
             public Rectangle MapDisplayBounds => Rectangle.Empty;
             public IMapProvider MapProvider => null;
+            public Dictionary<Guid, IMapProvider> MapProviders { get; } = new Dictionary<Guid, IMapProvider>();
+            public IEnumerable<ITile> Tiles => new ITile[0];
             public bool IsAutoZoomRunning => false;
             public event EventHandler PositionChanged;
             public event EventHandler ZoomChanged;

@@ -58,12 +58,12 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 				continue;
 			}
 			bool succses;
-			Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(plateRectangle.Location, out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+			Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(plateRectangle.Location, out succses);
 			if (!succses)
 			{
 				continue;
 			}
-			Point point = DrawingArea.GetZoomedAbsoluteCoord(plateRectangle.GetRightBottom(), out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+			Point point = DrawingArea.GetZoomedAbsoluteCoord(new PointF(plateRectangle.Right, plateRectangle.Bottom), out succses);
 			if (succses)
 			{
 				metadataObjects.Add((new Rectangle(zoomedLinePointPosition.X, zoomedLinePointPosition.Y, point.X - zoomedLinePointPosition.X, point.Y - zoomedLinePointPosition.Y), item.EventArgs));
@@ -92,12 +92,12 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 				continue;
 			}
 			bool succses;
-			Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(rectangleWithoutHands.Location, out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+			Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(rectangleWithoutHands.Location, out succses);
 			if (!succses)
 			{
 				continue;
 			}
-			Point point = DrawingArea.GetZoomedAbsoluteCoord(rectangleWithoutHands.GetRightBottom(), out succses, allowAreaCoordsOutOfBounds: false, allowHardwareCoord: false);
+			Point point = DrawingArea.GetZoomedAbsoluteCoord(new PointF(rectangleWithoutHands.Right, rectangleWithoutHands.Bottom), out succses);
 			if (!succses)
 			{
 				continue;
@@ -170,7 +170,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 		{
 			point2.X -= 4;
 		}
-		DetectorObjectDrawer.DrawVmdaRectangle(base.TextureManager, videoRectangle, point, point2, _metadataColor, _metadataSecondaryColor, 4, objectType, isDrawAttributes: false, eventArgs);
+		DetectorObjectDrawer.DrawVmdaRectangle(base.TextureManager, videoRectangle, point, point2, _metadataColor, _metadataSecondaryColor, 4, objectType, false, eventArgs);
 	}
 
 	private void drawDetectorLines(IEnumerable<LineMetadata> detectorLineCollection)
@@ -192,7 +192,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 				bool succses;
 				// Points outside the area are allowed here so a line can reach past the visible
 				// frame; only failed mappings are dropped.
-				Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(point2, out succses, allowAreaCoordsOutOfBounds: true, allowHardwareCoord: false);
+				Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(point2, out succses);
 				if (succses)
 				{
 					dashLine.Add(zoomedLinePointPosition);
@@ -240,7 +240,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 			foreach (PointF item in detectorZone.Points)
 			{
 				bool succses;
-				Point point = DrawingArea.GetZoomedAbsoluteCoord(item, out succses, allowAreaCoordsOutOfBounds: true, allowHardwareCoord: false);
+				Point point = DrawingArea.GetZoomedAbsoluteCoord(item, out succses);
 				if (succses)
 				{
 					pointList.Add(point);
@@ -249,7 +249,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 			// A zone needs at least three mapped points to form a polygon.
 			if (pointList.Count >= 3)
 			{
-				PolygonPrimitiveRenderer.DrawZone(pointList, isClosedFigure: true, getZonePrimaryColor(detectorZone), getZoneSecondaryColor(detectorZone), _drawParams.LineDashMask, _drawParams.LineWidth, shouldFillFigure: true, getFillColor(detectorZone), detectorZone.FrontEdge);
+				PolygonPrimitiveRenderer.DrawZone(pointList, true, getZonePrimaryColor(detectorZone), getZoneSecondaryColor(detectorZone), _drawParams.LineDashMask, _drawParams.LineWidth, true, getFillColor(detectorZone), detectorZone.FrontEdge);
 			}
 		}
 	}
@@ -316,7 +316,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 			foreach (PointF point in array)
 			{
 				bool succses;
-				Point zoomedPoint = DrawingArea.GetZoomedAbsoluteCoord(point, out succses, allowAreaCoordsOutOfBounds: true, allowHardwareCoord: false);
+				Point zoomedPoint = DrawingArea.GetZoomedAbsoluteCoord(point, out succses);
 				if (succses)
 				{
 					pointList.Add(zoomedPoint);
@@ -345,7 +345,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 		// Resets the current colour to opaque white so the overlay texture is not tinted by an
 		// earlier colour.
 		GL.Color4(1f, 1f, 1f, 1f);
-		overlayTexture.Draw(area, flipVertical: false);
+		overlayTexture.Draw(area, false);
 	}
 
 	public void DrawPrivacyMaskIfNeeded(IVideoFrame videoFrame, ITexture texture, IPrivacyMaskRenderer maskRenderer)

@@ -36,7 +36,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
         private ExtendedMetadataDrawer _metadataDrawer;
         private GraphicControls.VideoChannel.Bookmark.Primitive.BookmarkPrimitiveBuilder _builder;
-        private Bookmark _bookmark;
+        private Norvivio.Bl.Bookmarks.Bookmark _bookmark;
         private PrivacyVideoShowing _privacyVideoShowing;
 
 
@@ -76,7 +76,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
         /// <param name="imageBox">Графический контрол.</param>
         /// <param name="drawingArea">Область отрисовки.</param>
         /// <param name="bookmark">Закладка.</param>
-        public void SetMetadata(IDetectorMetadataImageBox imageBox, IVideoFrameDrawingArea drawingArea, Bookmark bookmark)
+        public void SetMetadata(IDetectorMetadataImageBox imageBox, IVideoFrameDrawingArea drawingArea, Norvivio.Bl.Bookmarks.Bookmark bookmark)
         {
             // Without a drawing area or DrawParams the call does nothing, and the previous image
             // box, metadata and bookmark stay in use.
@@ -165,8 +165,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
                             }
                             else
                             {
-                                DetectorObjectDrawer.DrawTracking(obj, _metadataDrawer.DrawingArea, videoRectangle,
-                                    renderer: _privacyMaskRendererManager.GetRenderer(), textureManager: TextureManager,
+                                DetectorObjectDrawer.DrawTracking(obj, _metadataDrawer.DrawingArea, videoRectangle, null, false, null,
+                                    maskRenderer: _privacyMaskRendererManager.GetRenderer(), textureManager: TextureManager,
                                     allowShowPrivacyVideo: allowShowPrivacyVideo, restrictions: _restrictions);
                             }
                         });

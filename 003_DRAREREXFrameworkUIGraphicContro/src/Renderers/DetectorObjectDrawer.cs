@@ -165,9 +165,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 				{
 					// The mask renderer gets both the screen rectangle and the same box in the
 					// object's own relative coordinates.
-					var rectf = new RectangleF(trackingObject.CurrentLeft, trackingObject.CurrentTop,
-						trackingObject.CurrentRight - trackingObject.CurrentLeft,
-						trackingObject.CurrentBottom - trackingObject.CurrentTop);
+					var rectf = new RectangleF((float)trackingObject.CurrentLeft, (float)trackingObject.CurrentTop,
+						(float)trackingObject.CurrentRight - (float)trackingObject.CurrentLeft,
+						(float)trackingObject.CurrentBottom - (float)trackingObject.CurrentTop);
 
 					new RectangleMaskRenderer().Draw(new MaskElement<RectangleF>(rect.Value, rectf), maskRenderer, drawingArea, freezeTexture);
 				}
@@ -251,7 +251,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 			trackingObject.TrackingHistoryQueue.ForEach(item =>
 			{
 				bool inside;
-				var point = drawingArea.GetZoomedAbsoluteCoord(item.Position, out inside, useFreeZoomArea: true);
+				var point = drawingArea.GetZoomedAbsoluteCoord(item.Position, out inside);
 				if (inside)
 					GL.Vertex2(point.X, point.Y);
 			});
@@ -470,8 +470,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 		/// </summary>
 		public static void DrawBonesTracking(IDetectorTrackingObject trackingObject, IVideoFrameDrawingArea drawingArea, ref int colorIndex)
 		{
-			Point start = drawingArea.GetZoomedAbsoluteCoord(new PointF(trackingObject.CurrentLeft, 0), out _),
-						end = drawingArea.GetZoomedAbsoluteCoord(new PointF(trackingObject.CurrentRight, 0), out _);
+			Point start = drawingArea.GetZoomedAbsoluteCoord(new PointF((float)trackingObject.CurrentLeft, 0), out _),
+						end = drawingArea.GetZoomedAbsoluteCoord(new PointF((float)trackingObject.CurrentRight, 0), out _);
 
 			// Line width is a tenth of the box's on-screen width, but at least 2. For example, a
 			// 300-pixel box gives 30.
@@ -644,10 +644,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 		/// </summary>
 		public static Rectangle? GetObjectRect(IDetectorTrackingObject trackingObject, IVideoFrameDrawingArea drawingArea)
 		{
-			var leftTop = drawingArea.GetZoomedAbsoluteCoord(new PointF(trackingObject.CurrentLeft, trackingObject.CurrentTop), out var isMouseInside, useFreeZoomArea: true);
+			var leftTop = drawingArea.GetZoomedAbsoluteCoord(new PointF((float)trackingObject.CurrentLeft, (float)trackingObject.CurrentTop), out var isMouseInside);
 			if (isMouseInside)
 			{
-				var rightBottom = drawingArea.GetZoomedAbsoluteCoord(new PointF(trackingObject.CurrentRight, trackingObject.CurrentBottom), out isMouseInside, useFreeZoomArea: true);
+				var rightBottom = drawingArea.GetZoomedAbsoluteCoord(new PointF((float)trackingObject.CurrentRight, (float)trackingObject.CurrentBottom), out isMouseInside);
 				if (isMouseInside)
 				{
 					return new Rectangle(
@@ -663,9 +663,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
 		private static Rectangle getRectVerticesForCustomTracking(IDetectorTrackingObject trackingObject, IVideoFrameDrawingArea drawingArea)
 		{
-			var vertex = drawingArea.GetZoomedRectForRelativeRect(new RectangleF(trackingObject.CurrentLeft, trackingObject.CurrentTop,
-				trackingObject.CurrentRight - trackingObject.CurrentLeft,
-				trackingObject.CurrentBottom - trackingObject.CurrentTop));
+			var vertex = drawingArea.GetZoomedRectForRelativeRect(new RectangleF((float)trackingObject.CurrentLeft, (float)trackingObject.CurrentTop,
+				(float)trackingObject.CurrentRight - (float)trackingObject.CurrentLeft,
+				(float)trackingObject.CurrentBottom - (float)trackingObject.CurrentTop));
 
 			return vertex;
 		}
@@ -676,10 +676,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 		/// </summary>
 		private static RectangleF? relativeRectangle(IVideoFrameDrawingArea drawingArea, RectangleF absoluteRect)
 		{
-			var leftTop = drawingArea.GetInputRelativeCoord(absoluteRect.Location.ToPoint(), out var isMouseInside, doNotRestrictToZoomAreaBounds: false);
+			var leftTop = drawingArea.GetInputRelativeCoord(absoluteRect.Location.ToPoint(), out var isMouseInside);
 			if (isMouseInside)
 			{
-				var rightBottom = drawingArea.GetInputRelativeCoord((PointF.Add(absoluteRect.Location, absoluteRect.Size).ToPoint()), out isMouseInside, doNotRestrictToZoomAreaBounds: false);
+				var rightBottom = drawingArea.GetInputRelativeCoord((PointF.Add(absoluteRect.Location, absoluteRect.Size).ToPoint()), out isMouseInside);
 				if (isMouseInside)
 				{
 					return new RectangleF(

@@ -66,5 +66,10 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         /// Gives the named property a new value in the grid; nothing while the property is absent.
         /// </summary>
         void SetPropertyValue(PropertyName propertyName, object value);
+
+        /// <summary>
+        /// The named property, if the object has it (the configuration tabs' validators read it).
+        /// </summary>
+        DynamicData.Kernel.Optional<PropertyDescriptorWrapper> this[PropertyName propertyName] { get; }
     }
 }

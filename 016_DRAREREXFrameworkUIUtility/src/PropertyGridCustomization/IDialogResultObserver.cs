@@ -9,5 +9,10 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
     public interface IDialogResultObserver
     {
         DialogResult ProcessDialogResult(DialogResult dialogResult);
+
+        /// <summary>
+        /// Raised when the control itself ends the editing (053's DropDownDialogControl closes with the result).
+        /// </summary>
+        event DRAREREX.Framework.Utility.DataEventHandler<DialogResult> CloseWithResult;
     }
 }

@@ -9,6 +9,8 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 {
     public partial class LdapLoginEditorControl : UserControl, IDialogResultObserver
     {
+        public event DRAREREX.Framework.Utility.DataEventHandler<DialogResult> CloseWithResult;
+
         private ILdapLoginEditorAction _editorAction;
         private Exception _lastResultIsError;
         public LdapLoginEditorControl(ILdapLoginEditorAction editAction, string initLogin)

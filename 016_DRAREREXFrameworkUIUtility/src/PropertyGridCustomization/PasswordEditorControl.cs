@@ -11,6 +11,8 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
     /// </summary>
     public class PasswordEditorControl : UserControl, IDialogResultObserver
     {
+        public event DRAREREX.Framework.Utility.DataEventHandler<DialogResult> CloseWithResult;
+
         private GroupBoxWithSpacesInText _groupBox;
         private TableLayoutPanel _tableLayoutPanel;
         private Label _confirmationLabel;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
@@ -75,6 +76,14 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         public ITypedContainer<IVmdaDatabase> VmdaDatabases { get; } = new TypedContainer<IVmdaDatabase>();
 
         public ITypedServiceProvider<IIpDevice> IpDevices { get; } = new TypedServiceProvider<IIpDevice>();
+
+        public Norvivio.Bl.License.LicenseServiceStatus LicenseServiceStatus => _root.License.ServiceStatus;
+
+        public LicenseLimitStatus CheckLicenseForExistingIpDevices() => checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType.DeviceIpint, 0);
+
+        public LicenseLimitStatus CheckLicenseForNewIpDevices(int newIpDeviceCount) => checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType.DeviceIpint, newIpDeviceCount);
+
+        public LicenseLimitStatus CheckLicenseForSizeOfExistingArchives() => checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType.MultimediaStorageSpace, 0);
 
         #endregion
 
@@ -155,6 +164,27 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             // The server reports the offset in minutes, e.g. 180 becomes a TimeSpan of 3 hours.
             _timeZone = TimeSpan.FromMinutes(res.TimeZone);
             return _timeZone.Value;
+        }
+
+        /// <summary>
+        /// The node's leases of the feature plus the added ones against its total; a failed request is a
+        /// CheckError.
+        /// </summary>
+        LicenseLimitStatus checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int added)
+        {
+            try
+            {
+                string name = License.originalName(feature);
+                Norvivio.Bl.License.NodeRestrictions restrictions = CallHelper.RunSynchronously(() => _root.License.GetNodeRestrictionAsync(Name))?.Restrictions;
+                int total = restrictions?.Total?.Constraints_.Where(c => c.Feature == name).Sum(c => c.Count) ?? 0;
+                int acquired = restrictions?.Acquired?.LeasesInfo_.Where(l => l.Feature == name).Sum(l => l.Count) ?? 0;
+                return acquired + added > total ? LicenseLimitStatus.LimitExceeded : LicenseLimitStatus.LimitNotExceeded;
+            }
+            catch (Exception ex)
+            {
+                DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<HostImpl>().Error(ex, "Licence limit check failed for " + feature + " on " + Name);
+                return LicenseLimitStatus.CheckError;
+            }
         }
 
         #endregion

@@ -25,6 +25,12 @@ namespace DRAREREX.System.Video.Controls.AlertSelector
         /// <inheritdoc />
         public IComponentIdentity CameraIdentity => Camera.Identity;
 
+        public string CameraName => CameraIdentity.Name;
+
+        public bool Checked { get; set; }
+
+        public bool? Favorite { get; set; }
+
         /// <summary>
         /// Идентификатор вьюпорта, в котором следует воспроизводить аларм.
         /// -1, если вьюпорт не задан.

@@ -13,6 +13,7 @@ using Norvivio.Bl.Realtimerecognizer;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.Recognizer;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
@@ -26,7 +27,7 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
-using DRAREREX.Framework.UI.LayerManager;
+using DRAREREX.Framework.UI.GraphicControls.Thumbnail;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Layouts.Springs;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -45,6 +46,13 @@ namespace DRAREREX.System.Video.Controls.AlertSelector
         public event EventHandler PlayClicked;
 
         public IAlertInfo AlertInfo { get; }
+
+        // The members of 070's ICameraThumbnail (which IAlertThumbnail extends) that 133's CameraThumbnail,
+        // on 129's contract, lacks: the camera is the alert's; an alert thumbnail has no check box.
+        Contracts.Controls.CameraSelector.ICameraInfo Contracts.Controls.CameraSelector.ICameraThumbnail.CameraInfo => AlertInfo;
+        public event EventHandler<Contracts.Controls.CameraSelector.ViewportSizeChangedEventArgs> ViewportSizeChanged;
+        public event DataEventHandler<(bool IsCheck, global::System.ComponentModel.CancelEventArgs Cancellation)> CheckedChanging;
+        public event EventHandler CheckedChanged;
         public ISimpleButton PlaybackButton => _playButton;
         public Guid AlertId => AlertInfo.AlertId;
 
@@ -196,7 +204,7 @@ namespace DRAREREX.System.Video.Controls.AlertSelector
             else
             {
                 EListedLPRDetectedInfo lprinfo = null;
-                if (AlertInfo.DetectorEvent.GetListedLPRDetectedInfoIfPresent(ref lprinfo))
+                if (AlertInfo.DetectorEvent.GetListedLPRDetectedInfoIfPresent(out lprinfo))
                 {
                     // For plates, _scoreText is set directly with the list name and no percentage,
                     // because no face sample image is ever loaded on this path.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Norvivio.Bl.Security;
-using Norvivio.Bl.Servers;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Logging;
@@ -104,6 +103,40 @@ namespace DRAREREX.System.Video.Controls.Monitor
         }
 
         private static VideoChannelControlAccess getDefaultAccess() => VideoChannelControlAccess.DisableAll;
+
+        /// <summary>
+        /// The channel's rights from the operator's access to the camera (levels ascending: only archive,
+        /// monitoring on protection, monitoring, archive, arming, full) and to the features behind the
+        /// channel's menus and buttons. No access to the camera gives the default, no rights at all.
+        /// </summary>
+        private static VideoChannelControlAccess getControlAccessForCamera(ICameraAdapter cameraAdapter)
+        {
+            if (!SecurityPermissionChecker.HasAnyCameraAccess(cameraAdapter))
+                return getDefaultAccess();
+
+            bool onlyArchive = !SecurityPermissionChecker.CheckCameraAccess(cameraAdapter, ECameraAccess.CameraAccessMonitoringOnProtection);
+            bool onlyOnArm = !onlyArchive && !SecurityPermissionChecker.CheckCameraAccess(cameraAdapter, ECameraAccess.CameraAccessMonitoring);
+            bool archive = onlyArchive || SecurityPermissionChecker.CheckCameraAccess(cameraAdapter, ECameraAccess.CameraAccessArchive);
+            bool export = SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessExport);
+
+            return VideoChannelControlAccess.OnlyView
+                | VideoChannelControlAccess.VisualEffectsMenuItem
+                | VideoChannelControlAccess.DigitalZoomMenuItem
+                | VideoChannelControlAccess.ZoomButton
+                | mergeFlagsIfTrue(!onlyArchive, VideoChannelControlAccess.LiveVideoTab, VideoChannelControlAccess.Ptz)
+                | mergeFlagsIfTrue(onlyOnArm, VideoChannelControlAccess.OnlyViewOnArm)
+                | mergeFlagsIfTrue(archive, VideoChannelControlAccess.ArchiveTab, VideoChannelControlAccess.CommentButton)
+                | mergeFlagsIfTrue(archive && SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessSearch),
+                    VideoChannelControlAccess.SearchTab)
+                | mergeFlagsIfTrue(export, VideoChannelControlAccess.ExportToScreenshotMenuItem)
+                | mergeFlagsIfTrue(export && archive, VideoChannelControlAccess.ExportToAviMenuItem)
+                | mergeFlagsIfTrue(SecurityPermissionChecker.CheckCameraAccess(cameraAdapter, ECameraAccess.CameraAccessMonitoringArchiveManage),
+                    VideoChannelControlAccess.ProtectionOnOffMenuItem)
+                | mergeFlagsIfTrue(SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessAllowButtonMenuCamera),
+                    VideoChannelControlAccess.AllowMenuButton)
+                | mergeFlagsIfTrue(SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessChangingLayouts),
+                    VideoChannelControlAccess.RemoveButton);
+        }
 
         /// <summary>
         /// Returns Undefined when the condition is false or no flags are given; otherwise ORs all

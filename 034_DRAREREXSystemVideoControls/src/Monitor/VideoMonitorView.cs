@@ -15,6 +15,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Joystick;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
@@ -1361,12 +1362,12 @@ namespace DRAREREX.System.Video.Controls.Monitor
         }
 
         /// <summary>
-        /// The selection border is drawn only on the Selector layer, in Normal mode, while visible
+        /// The selection border is drawn only before the video elements layer (over the video), in Normal mode, while visible
         /// and with the highlight option on, for a visible selected cell with a real border colour.
         /// </summary>
         private void rootPane_LayerBeforeDraw(object sender, DataEventArgs<GraphicLayerType> e)
         {
-            if (!_uiOptions.ShowSelectedLayoutCellHighlight || e.Data != GraphicLayerType.Selector || (!MonitoringMode.IsNormal || !IsVisible) || ChannelContainer.SelectedControl == null)
+            if (!_uiOptions.ShowSelectedLayoutCellHighlight || e.Data != GraphicLayerType.VideoElementsLayer || (!MonitoringMode.IsNormal || !IsVisible) || ChannelContainer.SelectedControl == null)
                 return;
             var cell = ChannelContainer.SelectedControl;
 

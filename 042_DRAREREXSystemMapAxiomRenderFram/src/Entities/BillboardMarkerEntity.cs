@@ -8,12 +8,22 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities;
 
 internal class BillboardMarkerEntity : MarkerEntity, IEntityWithBillboard
 {
-    protected BillboardMarkerEntity(MapScene scene, IMarker marker, IMarkerEntityStyle style) : base(scene, marker)
+    protected BillboardMarkerEntity(MapScene scene, IMarker marker, IMarkerEntityStyle style = null) : base(scene, marker)
     {
         Link = new EntityWithBillboard(this, style);
     }
 
     public EntityWithBillboard Link { get; }
+
+    /// <summary>
+    /// Shifts the billboard (with its title and buttons) from the marker's place, as a marker pinned to a cluster is
+    /// drawn beside it.
+    /// </summary>
+    public Vector3 LocalOffset
+    {
+        get => Link.Billboard.LocalPosition;
+        set => Link.Billboard.LocalPosition = value;
+    }
 
     public virtual double Width => Link.Billboard.Width;
 

@@ -462,14 +462,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                     // edge.
                     Vector3 position = rotation * Vector3.UnitY * (Real)getFrameDistance() + inclineRotation * rotation * Vector3.UnitY * Height / 2;
 
-                    SetLocalTransform(position, Vector3.UnitScale, inclineRotation * rotation, true);
+                    SetLocalTransform(position, Vector3.UnitScale, inclineRotation * rotation);
                 }
             }
             else
             {
                 // The flat frame stands right above the marker: marker height plus half the frame
                 // height.
-                SetLocalTransform(Vector3.UnitY * (Real)(_videoCamera.Height + Height / 2), Vector3.UnitScale, Quaternion.Identity, true);
+                SetLocalTransform(Vector3.UnitY * (Real)(_videoCamera.Height + Height / 2), Vector3.UnitScale, Quaternion.Identity);
             }
 
             updatePositionVideoFrameButtons();

@@ -82,7 +82,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 rotation.Normalize();
             }
 
-            SetLocalTransform(position, Vector3.UnitScale, rotation, true);
+            SetLocalTransform(position, Vector3.UnitScale, rotation);
         }
 
         private void positionAndSizeDependenceChanged(object sender, EventArgs e)

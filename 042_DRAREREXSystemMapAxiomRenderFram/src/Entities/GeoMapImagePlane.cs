@@ -57,7 +57,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 UpdateRelativePosition(MarkerEntities);
 
             var newChildrenPosition = FromMapPointToRelative(Map.Position);
-            ChildrenHolder.SetLocalTransform(newChildrenPosition, ChildrenScale * Vector3.UnitScale);
+            ChildrenHolder.SetLocalTransform(newChildrenPosition, ChildrenScale * Vector3.UnitScale, ChildrenHolder.LocalOrientation);
         }
 
         protected override Vector3 GetStaticAbsolutePosition(MapImagePlane parentPlane)

@@ -17,7 +17,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             : base(scene, marker, style)
         {
             Link.CreateEntity(null);
-            Link.Billboard.LocationOffset = DEFAULT_LOCATION_OFFSET;
+            Link.Billboard.LocationOffset = SpriteBase.DEFAULT_LOCATION_OFFSET;
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 rotation: parentMap != null ? Quaternion.FromAngleAxis(map.Angle, Vector3.UnitZ) : Quaternion.Identity
             );
             
-            foreach (var child in map.ChildMaps)
+            foreach (BusinessLayer.Model.Map.Map child in map.ChildMaps)
             {
                 addImagePlane(map, child);
                 // For non-geo maps, each later sibling is handed the previous sibling as its

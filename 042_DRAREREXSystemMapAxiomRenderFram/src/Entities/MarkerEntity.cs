@@ -522,13 +522,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 imagePlane.Map.RemoveMarker(Marker);
                 plane.Map.AddMarker(Marker);
 
-                AttachTo(plane.ChildrenHolder, Name);
+                AttachTo(plane.ChildrenHolder);
             }
 
             // The entity and the marker model receive the same relative position, keeping them in
             // step.
             LocalPosition = Marker.RelativePosition = relativePosition;
-            ImagePlane.UpdateMapPosition(this);
+            ImagePlane.UpdateMapPosition(new[] { this });
         }
 
         protected virtual void SetTitleLabelVisibility()
@@ -615,7 +615,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
         {
             if (IsAttached)
             {
-                Scene.MapPlane.MapImage.UpdateRelativePosition(this);
+                Scene.MapPlane.MapImage.UpdateRelativePosition(new[] { this });
             }
         }
 

@@ -41,7 +41,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
         public override void MoveMap(Vector3 positionDelta)
         {
             // Panning moves the plane itself rather than a map surface.
-            Move(positionDelta);
+            Move(positionDelta, 0, 1);
         }
     }
 }

@@ -366,7 +366,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
       // The saved PinToCameraIndex decides the slot. List.Insert throws if it is greater than the
       // current count, so the index must stay within 0..Count.
       deviceList.Insert(device.TypedMarker.PinnedState.PinToCameraIndex, device);
-      device.AttachTo(ChildrenHolder, device.Name);
+      device.AttachTo(ChildrenHolder);
       // Renumbers every item to its list position, so indexes stay dense (0..n-1) after the
       // insert.
       updatePinToCameraIndexes(deviceList);
@@ -382,7 +382,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
       var deviceList = getList(device);
       // Reattached to the image plane before removal, so the device stays in the scene as a free
       // marker instead of vanishing with the camera's children.
-      device.AttachTo(ImagePlane.ChildrenHolder, device.Name);
+      device.AttachTo(ImagePlane.ChildrenHolder);
       // Removing leaves a gap in the indexes; the renumbering below closes it before the column is
       // rearranged.
       deviceList.Remove(device);

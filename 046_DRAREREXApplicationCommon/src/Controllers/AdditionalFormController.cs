@@ -3,6 +3,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.SystemMonitor;
 using DRAREREX.System.Map.AxiomRenderFramework;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;

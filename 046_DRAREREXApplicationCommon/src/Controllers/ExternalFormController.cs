@@ -85,7 +85,7 @@ namespace DRAREREX.Application.Common.Controllers
             base.OnFormLoad();
             // Runs after the base load, when the model, manager and view are ready for the alert
             // panel.
-            AlertPanelExtender.ProcessFormLoaded(VideoMonitorModel, _controllerManager, MonitorController, FormBuilder.VideoMonitorView);
+            AlertPanelExtender.ProcessFormLoaded(VideoMonitorModel, _controllerManager, MonitorController, FormBuilder.VideoMonitorView, null);
         }
 
         public override void ShowForm()

@@ -16,6 +16,7 @@ using DRAREREX.BusinessLayer.NblServices.Bookmarks;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Joystick;
+using HotKeyComands = DRAREREX.Framework.Joystick.HotKeyComands;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Controllers;
@@ -659,7 +660,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         private void cameraSelectionToolbar_CameraSelected(object sender, DataEventArgs<ICameraAdapter> e)
         {
-            OnCameraSelected(e.Data);
+            OnCameraSelected(e.Data, false);
         }
 
         private void layoutSelectorButton_DeleteMapItemClicked(object sender, EventArgs e)

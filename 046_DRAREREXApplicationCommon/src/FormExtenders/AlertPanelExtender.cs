@@ -473,7 +473,7 @@ namespace DRAREREX.Application.Common.FormExtenders {
         /// <summary> Sets an alertReviewTabAccess field. </summary>
         private void setAlertReviewTabAccess() {
             // View-only access or higher is enough to show the panel buttons.
-            _alertReviewTabAccess = (SecurityPermissionChecker.GetAlertAccess() >= AlertAccess.ViewOnly);
+            _alertReviewTabAccess = (SecurityPermissionChecker.GetAlertAccess() >= Norvivio.Bl.Security.EAlertAccess.AlertAccessViewOnly);
         }
 
         /// <summary>

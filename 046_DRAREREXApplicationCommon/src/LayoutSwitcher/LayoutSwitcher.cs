@@ -6,31 +6,24 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 
 using Norvivio.Bl.Bookmarks;
-using Norvivio.Bl.Logs;
-using Norvivio.Bl.Plugins;
 
 using DynamicData;
 
 using DRAREREX.Application.Common.FormExtenders;
-using DRAREREX.BusinessLayer.Actions;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
-using DRAREREX.BusinessLayer.RoleBasedSecurityProfiles.JournalEvents;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Controllers;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
-using DRAREREX.Framework.UI.WinFormControls.WinFormsControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.System.Configuration.Contracts.Controllers.AlarmLayout;
 using DRAREREX.System.Configuration.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
-using DRAREREX.System.Video.Contracts.SampleProviders;
 
 namespace DRAREREX.Application.Common.LayoutSwitcher
 {
@@ -390,7 +383,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             // view-mode handling below.
             if(viewMode is OpenCameraViewMode.OpenSearch)
             {
-                return OpenSearch(null, null, new[] {(camera, null as EquipmentInfo )});
+                return OpenSearch(null, null, new[] {(camera, null as EquipmentInfo )}, null, TimeRange.Empty);
             }
 
             var monitorController = getMonitorController(monitor);

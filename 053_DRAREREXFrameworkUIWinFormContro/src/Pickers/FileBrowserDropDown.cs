@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser;
-using DRAREREX.Framework.BaseUtils.IO;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.Pickers;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -128,5 +128,7 @@ namespace DRAREREX.Framework.BaseUtils.Logging
         public static void Fatal(Exception e, string logEntry) => Logger.Fatal(e, logEntry);
         public static void Fatal(string format, params object[] args) => Logger.Fatal(format, args);
         public static void Fatal(Exception e, string format, params object[] args) => Logger.Fatal(e, format, args);
+
+        public static bool IsDebugEnabled => Logger.IsDebugEnabled;
     }
 }

@@ -55,6 +55,12 @@ namespace DRAREREX.Framework.Utility.CustomUIA
             _staticProperties[propertyId] = value;
         }
 
+        // For a provider that must not report a property its base sets (133 VideoChannelView_UIAProvider).
+        protected void RemoveStaticProperty(int propertyId)
+        {
+            _staticProperties.Remove(propertyId);
+        }
+
         protected abstract string GetName();
 
         protected abstract string GetAutomationId();

@@ -87,6 +87,11 @@ namespace DRAREREX.Framework.UI.Component.Map
         /// </summary>
         public IMapProvider MapProvider => MapProviders.Values.FirstOrDefault();
 
+        /// <summary>
+        /// The tiles of the answering provider.
+        /// </summary>
+        public IEnumerable<ITile> Tiles => MapProvider?.SurfaceTiles ?? Enumerable.Empty<ITile>();
+
         public MapRenderTransform RenderTransform
         {
             get => _renderTransform;

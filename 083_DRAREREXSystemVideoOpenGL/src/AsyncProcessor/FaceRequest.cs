@@ -15,5 +15,10 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
             : base(trackId, query, range, camera)
         {
         }
+
+        /// <summary>
+        /// The paged searches ask at full precision, as the parts that read them (DefaultPrecision).
+        /// </summary>
+        public TimeSpan Precision => TimeSpan.Zero;
     }
 }

@@ -15,5 +15,12 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
         public TemperatureRequest(Guid trackId, TemperatureQueryParams query, TimeRange range, ICameraAdapter camera) : base(trackId, query, range, camera)
         {
         }
+
+        /// <summary>
+        /// The paged searches ask at full precision, as the parts that read them (DefaultPrecision).
+        /// </summary>
+        public TimeSpan Precision => TimeSpan.Zero;
+
+        public ValueRange<int> TemperatureSpan => Query.Span;
     }
 }

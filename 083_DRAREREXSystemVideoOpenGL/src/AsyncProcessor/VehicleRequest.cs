@@ -15,5 +15,16 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
             : base(trackId, query, range, camera)
         {
         }
+
+        /// <summary>
+        /// The paged searches ask at full precision, as the parts that read them (DefaultPrecision).
+        /// </summary>
+        public TimeSpan Precision => TimeSpan.Zero;
+
+        public bool IsLPR => Query.IsLPR;
+
+        public string LPRText => Query.VehicleNumber;
+
+        public string DetectorTypeName => Query.DetectorTypeName;
     }
 }

@@ -12,10 +12,10 @@ using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Export;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.Views.LiveSource;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.OpenGL.Export
 {
@@ -66,8 +66,8 @@ namespace DRAREREX.System.Video.OpenGL.Export
 			{
 				PdfLayout = exportRequest.CommonExportSettings.PdfLayout switch
 				{
-					DRAREREX.Framework.UI.Utility.EPdfLayout.Top => Norvivio.Bl.Mmexport.EPdfLayout.Top,
-					DRAREREX.Framework.UI.Utility.EPdfLayout.Bottom => Norvivio.Bl.Mmexport.EPdfLayout.Bottom,
+					DRAREREX.Framework.UI.Utility.EPdfLayout.Portrait => Norvivio.Bl.Mmexport.EPdfLayout.PlPortrait,
+					DRAREREX.Framework.UI.Utility.EPdfLayout.Album => Norvivio.Bl.Mmexport.EPdfLayout.PlLandscape,
 					_ => throw new InvalidOperationException()
 				}
 			});
@@ -365,7 +365,7 @@ namespace DRAREREX.System.Video.OpenGL.Export
 				{ Fov = request.FisheyeZoomInfo.Value.FOV,
 					Pan = request.FisheyeZoomInfo.Value.Pan,
 					Tilt = request.FisheyeZoomInfo.Value.Tilt,
-					DisplayMode = request.FisheyeZoomInfo.Value.DisplayMode,
+					DisplayMode = (Norvivio.Bl.Mmexport.EFisheyeDisplay)request.FisheyeZoomInfo.Value.DisplayMode,
 					Left = request.FisheyeZoomInfo.Value.FisheyePlace.Left,
 					Top = request.FisheyeZoomInfo.Value.FisheyePlace.Top,
 					Right = request.FisheyeZoomInfo.Value.FisheyePlace.Right,
@@ -374,7 +374,7 @@ namespace DRAREREX.System.Video.OpenGL.Export
 					DestWidth = request.FisheyeZoomInfo.Value.Width,
 					ViewAngle = request.FisheyeZoomInfo.Value.ViewAngle,
 					CameraLens = request.FisheyeZoomInfo.Value.CameraLens,
-					CameraPlace = request.FisheyeZoomInfo.Value.CameraPlace
+					CameraPlace = (Norvivio.Bl.Mmexport.ECameraPlace)request.FisheyeZoomInfo.Value.CameraPlace
 				}
 				});
 			}

@@ -35,7 +35,7 @@ namespace DRAREREX.System.Video.OpenGL.Export
                 .ForEach(o => optionsBuilder.MapSourceSettings(o.Key, o));
 
             // The first request's camera creates the controller for every source in the batch.
-            return ActionRequest.CameraAdapter.Camera.CreateExportController(optionsBuilder.Options, exportFilePath, ActionRequest.Bookmark, this);
+            return ActionRequest.CameraAdapter.Camera.CreateExportController(optionsBuilder.Options, exportFilePath);
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using DynamicData;
+using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
@@ -17,6 +18,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Model;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using ICameraPreviewManager = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.ICameraPreviewManager;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives

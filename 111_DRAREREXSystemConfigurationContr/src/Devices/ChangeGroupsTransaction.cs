@@ -70,14 +70,14 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                 request.RemovedGroups.Add(_groupsRequest.RemovedGroups);
 
                 _root.Grpc
-                     .Execute((client) => client.ChangeGroups(request, null, _root.DeadlineService.Deadline(client, request)));
+                     .Execute<GroupManager.GroupManagerClient, ChangeGroupsResponse>((client) => client.ChangeGroups(request, null, _root.DeadlineService.Deadline(client, request)));
             }
 
             if (_membershipRequest != null && !_membershipRequest.IsEmpty)
             {
                 // Membership changes are sent only after the group call returns. The collected
                 // request is sent as it is.
-                _root.Grpc.Execute((client) => client.
+                _root.Grpc.Execute<GroupManager.GroupManagerClient, SetObjectsMembershipResponse>((client) => client.
                     SetObjectsMembership(_membershipRequest, null, _root.DeadlineService.Deadline(client, EServiceOpertions.BusinessLayer_SetObjectsMembership)));
             }
         }

@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
                     // One host refusing device children rejects the whole drop at once, and the
                     // drag effect is left untouched.
-                    if (hoveredConfigurableObject.DisplayableObject.IsChildCreationAvailable(DisplayableObjectType.Device) == false)
+                    if (hoveredConfigurableObject.IsChildCreationAvailable(DisplayableObjectType.Device) == false)
                     {
                         return false;
                     }

@@ -56,12 +56,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                     {
                         // The first DomainGroup child of the root is taken to be the unattached
                         // group.
-                        var unattachedGroup = _rootObject.Children.FirstOrDefault(item => item.DisplayableObject.Type == Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.DomainGroup);
+                        var unattachedGroup = _rootObject.Children.FirstOrDefault(item => item.Type == Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.DomainGroup);
                         // Key state bit 8 is the Ctrl key in WinForms drag events. Holding it
                         // copies, and a camera dragged out of the unattached group is always
                         // copied rather than moved.
                         eventArgs.Effect = (eventArgs.KeyState & 8) == 8 || 
-                                            (sourceObject.DisplayableObject.Type == Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.Camera 
+                                            (sourceObject.Type == Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.Camera 
                                             && sourceObject.Parent == unattachedGroup) ? DragDropEffects.Copy : DragDropEffects.Move;
                     }
                     else { eventArgs.Effect = DragDropEffects.None; }
@@ -85,9 +85,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             {
                 IConfigurableObject sourceObject = _rootObject.TryToGetItemBy(draggingItem.Guid);
                 if (sourceObject == null) { return false; }
-                if (sourceObject.DisplayableObject.Type != Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.Camera)
+                if (sourceObject.Type != Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.Camera)
                 {
-                    var unattachedGroup = _rootObject.Children.FirstOrDefault(item => item.DisplayableObject.Type == Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.DomainGroup);
+                    var unattachedGroup = _rootObject.Children.FirstOrDefault(item => item.Type == Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.DomainGroup);
                     if (sourceObject == unattachedGroup) { return false; }
                 }
             }

@@ -133,7 +133,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 					// BlockingConfiguration goes through the device settings, not the property
 					// grid. It is copied only when a change to it was recorded for the current
 					// object's display text.
-					if(this._ipDeviceSettings != null && this._changedBlockingConfiguration.Contains(this._selectedObject.DisplayableObject.DisplayText))
+					if(this._ipDeviceSettings != null && this._changedBlockingConfiguration.Contains(this._selectedObject.DisplayText))
 					{
 						var blockingConfiguration = this._ipDeviceSettings.GetPropertyByName("BlockingConfiguration");
 
@@ -165,7 +165,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				// visibility.
 				if(this._selectedObject != null)
 				{
-					var selectedObject = this._selectedObject.DisplayableObject;
+					var selectedObject = this._selectedObject;
 					this._selectedObject = null;
 					ServiceLocator.GetInstanceOrDefault<ISynchronizeInvoke>().SyncMarshalToUIThreadIfRequired(() => this.SetSelectedObject(selectedObject));
 				}
@@ -196,7 +196,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				if(e.PropertyName == "BlockingConfiguration")
 				{
-					var displayText = this._selectedObject.DisplayableObject.DisplayText;
+					var displayText = this._selectedObject.DisplayText;
 					if(!this._changedBlockingConfiguration.Contains(displayText))
 					{
 						this._changedBlockingConfiguration.Add(displayText);
@@ -261,7 +261,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				if(this._selectedObject != null && this._selectedObject.EditingStatus == EditingStatus.Changed)
 				{
-					var selectedObjectProperties = this._selectedObject.DisplayableObject.Descriptor.GetProperties();
+					var selectedObjectProperties = this._selectedObject.Descriptor.GetProperties();
 					if(this.anyPropertyChanged(selectedObjectProperties))
 					{
 						return true;
@@ -456,7 +456,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 			private TreeNode createTreeNode(IConfigurableObject cameraConfigurableObject, string searchText)
 			{
-				var cameraText = cameraConfigurableObject.DisplayableObject.DisplayText;
+				var cameraText = cameraConfigurableObject.DisplayText;
 
 				// Case-insensitive substring match. An empty search text matches everything.
 				if(!cameraText.ToLower().Contains(searchText.ToLower()))
@@ -481,7 +481,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				var local = new List<IConfigurableObject>();
 
-				var type = this._selectedObject.DisplayableObject.Type;
+				var type = this._selectedObject.Type;
 				foreach(var configurableObject in this._root.TryToGetItemCollectionBy(type))
 				{
 					if(this._selectedObject.Equals(configurableObject) || configurableObject.CurrentState != ConfigurableObjectState.BoundReady)
@@ -503,7 +503,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 					}
 				}
 
-				local.Sort((IConfigurableObject first, IConfigurableObject second) => first.DisplayableObject.DisplayId.CompareTo(second.DisplayableObject.DisplayId));
+				local.Sort((IConfigurableObject first, IConfigurableObject second) => first.DisplayId.CompareTo(second.DisplayId));
 
 				return local;
 			}
@@ -555,7 +555,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				this._wasResetToDefault = this._selectedObject.WasResetToDefault;
 				this._wasEquipmentReset = this._selectedObject.WasEquipmentReset;
 
-				var objectProperties = this._selectedObject.DisplayableObject.Descriptor.GetProperties();
+				var objectProperties = this._selectedObject.Descriptor.GetProperties();
 				addPropertiesTo(objectProperties, this._changedProperties);
 
 				var cameraObject = this._selectedObject as ICameraConfigurableObject;
@@ -584,7 +584,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				// could be overwritten.
 				configurableObject.RequestRemoteSettings(needToAsk: true);
 
-				var objectProperties = configurableObject.DisplayableObject.Descriptor.GetProperties();
+				var objectProperties = configurableObject.Descriptor.GetProperties();
 				setPropertyValues(objectProperties, this._changedProperties);
 
 				var cameraObject = configurableObject as ICameraConfigurableObject;

@@ -28,7 +28,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 			// through OnDescriptorUpdated in the base class.
 			Cleanup.Add(
 				((IDisplayableObject)SelectedObject)
-					.Descriptor.ObjectPropertyChanged
+					.ObjectPropertyChanged
 					.Where(e => e.PropertyName == Ldap)
 					.ObserveOnMain()
 					.Subscribe(_ =>

@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
+using DynamicData.Kernel;
 
 namespace DRAREREX.System.Configuration.Controllers.Permissions
 {
@@ -27,9 +28,9 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
 		public void Validate()
 		{
-			IBaseObjectDescriptor descriptor = _configurableObjectToValidate.DisplayableObject.Descriptor;
-			Validate(descriptor["Name"]);
-			Validate(descriptor["Password"]);
+			IBaseObjectDescriptor descriptor = _configurableObjectToValidate.Descriptor;
+			descriptor["Name"].IfHasValue(Validate);
+			descriptor["Password"].IfHasValue(Validate);
 		}
 
 		public void Validate(PropertyDescriptorWrapper propertyDescriptor)

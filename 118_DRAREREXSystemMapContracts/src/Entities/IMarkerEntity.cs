@@ -27,6 +27,11 @@ namespace DRAREREX.System.Map.Contracts.Entities
 
         string Title { get; set; }
 
+        /// <summary>
+        /// The tooltip shown over the marker.
+        /// </summary>
+        DRAREREX.Framework.UI.Contracts.GraphicControls.ToolTipInfo ToolTipInfo { get; }
+
         IMarker Marker { get; }
 
         PinnedState PinnedToCluster { get; set; }

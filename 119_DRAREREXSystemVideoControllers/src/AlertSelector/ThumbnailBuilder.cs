@@ -33,7 +33,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         public IAlertThumbnail CreateThumbnail(IAlertInfo alertInfo)
         {
             var videoFrameRenderer = _controlsFactory.CreateBorderedVideoFrameRenderer();
-            var borderVideoFrame = new BorderedVideoFrame("{4F7EBE1A-F2AF-4698-8744-E826A2810B0F}", _controlsFactory, videoFrameRenderer);
+            var borderVideoFrame = new BorderedVideoFrame("{4F7EBE1A-F2AF-4698-8744-E826A2810B0F}", _controlsFactory, videoFrameRenderer, null);
 
             AlertThumbnail thumbnail = new AlertThumbnail(ALERT_THUMBNAIL_SKIN_ID, _controlsFactory, borderVideoFrame, alertInfo,
                 _controlsFactory.CreateImageButtonRenderer());

@@ -78,7 +78,7 @@ namespace DRAREREX.System.Video.Factories.BoardFactory
         /// Create builder
         /// </summary>
         public AlarmBoardBuilder(IVideoMonitorView monitorView, IVideoControlsFactory factory)
-            : base(monitorView, factory, BoardType.Alarm)
+            : base(monitorView, factory, BoardType.AlarmBoard)
         {
         }
 

@@ -1,6 +1,8 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
+using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using DRAREREX.System.Video.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Factories.Contracts;
 
 namespace DRAREREX.System.Video.Factories.BoardFactory
@@ -30,5 +32,11 @@ namespace DRAREREX.System.Video.Factories.BoardFactory
         }
 
         #endregion
+
+        public override IBoardController Create(IFullBoardSettings boardSettings)
+        {
+            var container = VideoFactory.CreateBoardContainer(CONTAINER_SKIN_ID, COUNTER_BOARD_NAME_LABEL_SKIN_ID);
+            return new CounterBoardController(boardSettings.BoardParams, View, container, VideoFactory.CreateCounterBoard(), VideoFactory.CreateCounterBoardEditor());
+        }
     }
 }

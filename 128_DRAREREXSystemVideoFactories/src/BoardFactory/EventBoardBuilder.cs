@@ -1,6 +1,8 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
+using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using DRAREREX.System.Video.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Factories.Contracts;
 
 namespace DRAREREX.System.Video.Factories.BoardFactory
@@ -18,15 +20,22 @@ namespace DRAREREX.System.Video.Factories.BoardFactory
         #region Constructors
 
         /// <summary>
-        /// Registers for BoardType.EventFilter. Requests for that value reach this builder through
+        /// Registers for BoardType.EventBoard. Requests for that value reach this builder through
         /// BoardFactory.
         /// </summary>
         public EventBoardBuilder(IVideoMonitorView monitorView, IVideoControlsFactory factory)
-            : base(monitorView, factory, BoardType.EventFilter)
+            : base(monitorView, factory, BoardType.EventBoard)
         {
 
         }
 
         #endregion
+
+        public override IBoardController Create(IFullBoardSettings boardSettings)
+        {
+            var container = VideoFactory.CreateBoardContainer(CONTAINER_SKIN_ID, NAME_LABEL_SKIN_ID);
+            var board = VideoFactory.CreateEventBoard(EVENT_SCROLL_BOARD_SKIN_ID);
+            return new EventBoardController(boardSettings.BoardParams, View, container, board, VideoFactory.CreateEventBoardEditor(), VideoFactory);
+        }
     }
 }

@@ -8,7 +8,7 @@ using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Contracts.Model;
 
-using DRAREREX.System.Video.Controllers.Monitor.BoardController.MessageBoard;
+using DRAREREX.System.Video.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Factories.Contracts;
 
 #endregion
@@ -32,6 +32,12 @@ namespace DRAREREX.System.Video.Factories.BoardFactory
         base(monitorView, factory, BusinessLayer.Contracts.LogicalObjects.BoardParams.BoardType.MessageBoard)
         {
             _model = model;
+        }
+
+        public override IBoardController Create(IFullBoardSettings boardSettings)
+        {
+            var container = VideoFactory.CreateBoardContainer(CONTAINER_SKIN_ID, NAME_LABEL_SKIN_ID);
+            return new MessageBoardController(boardSettings.BoardParams, View, container, VideoFactory.CreateMessageBoard(_model), VideoFactory.CreateMessageBoardEditor());
         }
     }
 }

@@ -106,6 +106,8 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
 
         IBaseCustomSubstrate CreateImmersionEditingModeSubstrate(String skinId);
 
+        ISubstrateBackground CreateSubstrateBackground(String skinId);
+
         IAlertPanelContainer CreateAlertViewContainer(String skinId);
 
         IPicker CreateCalendarPicker(String skinId);

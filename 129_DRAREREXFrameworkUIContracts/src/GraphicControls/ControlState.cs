@@ -15,6 +15,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
 		LayoutDirty = 4,
 		MinimumSizeSet = 8,
 		MaximumSizeSet = 16,
-		PreferredSizeSet = 32
+		PreferredSizeSet = 32,
+		// older contract's flag, for its caller (133 TimeBox): the pointer is over the control
+		Hovered = 64
 	}
 }

@@ -35,6 +35,11 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         Horizontal = HorizontalCenter,
         Vertical = VerticalCenter,
         // The older system toolbar's name (133 SystemToolbar)
-        CENTER_Y = VerticalCenter
+        CENTER_Y = VerticalCenter,
+        // The menu slider's name for a label centred down its strip (133 MenuSlider)
+        Center = VerticalCenter,
+        // The map loading view's names (101 MapLoadingView) for a control centred across and down
+        CenterH = HorizontalCenter,
+        CenterV = VerticalCenter
     }
 }

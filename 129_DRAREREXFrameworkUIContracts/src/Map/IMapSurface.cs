@@ -89,5 +89,15 @@ namespace DRAREREX.Framework.UI.Contracts.Map
         /// </summary>
         void StartAutoZoomAnimation(int targetZoom, PointF targetPosition, float animationTime);
         void StartMapProviders();
+
+        /// <summary>
+        /// The map's providers by map id: the map's own and one per level.
+        /// </summary>
+        Dictionary<Guid, IMapProvider> MapProviders { get; }
+
+        /// <summary>
+        /// The tiles that cover the view of the map.
+        /// </summary>
+        IEnumerable<ITile> Tiles { get; }
     }
 }

@@ -28,6 +28,24 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
         // The layout selector's names (123 LayoutSelectorController) for the two steps that show the
         // selected channel alone: expanded (the others hidden) and full
         HiddenChannels = ZoomExpanded,
-        MaximizedChannel = ZoomFull
+        MaximizedChannel = ZoomFull,
+        // The monitor view's names (034 VideoMonitorView) for the steps by the selected cell's size: one
+        // cell in full, and the first step (the cell at about half the monitor)
+        HundredPercents = ZoomFull,
+        SixtyPercents = ZoomFirst,
+        // The form's names (046 Controllers/BaseFormController, FormExtenders/AlertPanelExtender and
+        // SideToolbarExtender) for the unzoomed view
+        Origin = ZoomZero,
+        None = ZoomZero,
+        Unzoomed = ZoomZero,
+        // The main form's name (046 Controllers/MainFormController) for one cell in full
+        Fullscreen = ZoomFull,
+        // The layout switcher's names (046 LayoutSwitcher/LayoutSwitcher) for one cell in full: the four-times
+        // (Step400) zoom, and the selected channel alone
+        Quadro = ZoomFull,
+        Mono = ZoomFull,
+        // older contract's name, for its callers (046 LayoutSwitcher/LayoutSwitcher): the zoom step the user
+        // last chose on this monitor
+        CurrentUserZoomForCurrentMonitor = 5
     }
 }

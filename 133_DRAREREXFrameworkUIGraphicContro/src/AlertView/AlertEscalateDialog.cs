@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark;
+using DRAREREX.Framework.UI.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.BusinessLayer.Utility;
@@ -12,6 +13,7 @@ using Norvivio.Bl.Events;
 
 namespace DRAREREX.Framework.UI.GraphicControls.AlertView
 {
+  using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
   /// <summary>
   /// Lets the user pick a role and a priority for escalating an alert. Apply stays disabled until a
   /// non-empty role is selected.
@@ -79,12 +81,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.AlertView
 	  _roleLabel.Text = StringResources.BookmarkDialog_Role;
 
 	  // Items are ordered from the most to the least severe.
-	  _priorityComboBox.CreateItems(
+	  _priorityComboBox.CreateItems(new[] {
 		new ItemDescription(EAlertPriority.Critical.GetLocalizedText(), EAlertPriority.Critical),
 		new ItemDescription(EAlertPriority.Major.GetLocalizedText(), EAlertPriority.Major),
 		new ItemDescription(EAlertPriority.Normal.GetLocalizedText(), EAlertPriority.Normal),
 		new ItemDescription(EAlertPriority.Minor.GetLocalizedText(), EAlertPriority.Minor),
-		new ItemDescription(EAlertPriority.Info.GetLocalizedText(), EAlertPriority.Info));
+		new ItemDescription(EAlertPriority.Info.GetLocalizedText(), EAlertPriority.Info) });
 	  _priorityComboBox.SelectedData = EAlertPriority.Normal;
 			
 	  _roleComboBox.ItemSelected += roleComboBox_ItemSelected;

@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using ButtonState = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ButtonState;
 
 using DRAREREX.Framework.UI.GraphicControls.Button;
 
@@ -133,14 +134,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
                 IsDirectionPositive = true;
                 // Shows the pressed image on mouse down and on moves while State has Hovered.
                 // Otherwise, including on release inside the button, it shows the hovered image.
-                _increaseImage.Image = mousePressed || (!mouseReleased && (State & ControlState.Hovered) == ControlState.Hovered) ? Style.IncreaseImagePressed : Style.IncreaseImageHovered;
+                _increaseImage.Image = mousePressed || (!mouseReleased && (State & ButtonState.Hovered) == ButtonState.Hovered) ? Style.IncreaseImagePressed : Style.IncreaseImageHovered;
                 // The other half goes back to normal, so only one half is highlighted.
                 _decreaseImage.Image = Style.DecreaseImageNormal;
             }
             else if (mouseLocation.X < _decreaseImage.Bounds.Right)
             {//cursor points at bottom part of button
                 IsDirectionPositive = false;
-                _decreaseImage.Image = mousePressed || (!mouseReleased && (State & ControlState.Hovered) == ControlState.Hovered) ? Style.DecreaseImagePressed : Style.DecreaseImageHovered;
+                _decreaseImage.Image = mousePressed || (!mouseReleased && (State & ButtonState.Hovered) == ButtonState.Hovered) ? Style.DecreaseImagePressed : Style.DecreaseImageHovered;
                 _increaseImage.Image = Style.IncreaseImageNormal;
             }
         }

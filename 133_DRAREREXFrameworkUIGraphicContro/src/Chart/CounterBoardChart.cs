@@ -45,7 +45,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
 
         private float _maxPointValue;
         private IImageBox _cornerAxisBackground;
-        private IList<ChartPoint> _points;
+        private IList<Contracts.GraphicControls.Chart.ChartPoint> _points;
         private int _visiblePointCount;
 
         #endregion
@@ -62,7 +62,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
             Layout = _layout;
             // Assigned before the backing field exists, so the setter's equality check runs
             // against null; the list it installs is what later additions to the points go into.
-            Points = new List<ChartPoint>();
+            Points = new List<Contracts.GraphicControls.Chart.ChartPoint>();
 
             // The background and axis images must exist before the count label and constraints,
             // because setConstraints anchors to all of them.
@@ -105,7 +105,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
         /// <summary>
         ///  Выбранная точка диаграммы
         /// </summary>
-        public ChartPoint SelectedPoint { get; private set; }
+        public Contracts.GraphicControls.Chart.ChartPoint SelectedPoint { get; private set; }
 
         /// <summary>
         ///  Максимальное количество точек видимых на графике
@@ -154,12 +154,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
             }
         }
 
-        private ChartPoint _lastPoint;
+        private Contracts.GraphicControls.Chart.ChartPoint _lastPoint;
 
         /// <summary>
         /// последняя точка диаграммы
         /// </summary>
-        public ChartPoint LastPoint
+        public Contracts.GraphicControls.Chart.ChartPoint LastPoint
         {
             get { return _lastPoint; }
             set
@@ -187,7 +187,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
         /// <summary>
         /// Точки для отображения на графике.
         /// </summary>
-        public IList<ChartPoint> Points
+        public IList<Contracts.GraphicControls.Chart.ChartPoint> Points
         {
             get { return _points; }
             set
@@ -350,13 +350,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
             Controls.Add(Background);
         }
 
-        private ChartPoint getPointFor(int locationX)
+        private Contracts.GraphicControls.Chart.ChartPoint getPointFor(int locationX)
         {
             // Walks from the newest point backwards; with 10 visible slots and XOffset 20, the
             // newest point is tested at Background.X + 8*20, and a click within 10 pixels of it
             // selects it.
             int i = VisiblePointCount - 1;
-            foreach (ChartPoint point in Points.Reverse())
+            foreach (Contracts.GraphicControls.Chart.ChartPoint point in Points.Reverse())
             {
                 if (Math.Abs(Background.Location.X + (i - 1)*Background.Style.XOffset - locationX) <=
                     Background.Style.XOffset/2)

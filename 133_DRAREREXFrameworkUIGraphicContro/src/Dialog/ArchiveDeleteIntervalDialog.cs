@@ -1,17 +1,14 @@
 using System.Drawing;
-using DRAREREX.BusinessLayer.Contracts.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.Images;
-using DRAREREX.Framework.UI.GraphicControls.Managers;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
-using DRAREREX.Framework.Utility.Extensions;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {

@@ -18,6 +18,9 @@ using DRAREREX.System.Video.Contracts.Controllers.Archive;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+
     public abstract class BaseTimeRangeDialog : BaseContextDialog, ITimeRangeDialog
     {
         #region Private Fields
@@ -414,7 +417,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             // The end is clamped to be no earlier than the begin. With begin 10:00, picking 09:00
             // sets end to 10:00. Together with applyBeginTime this keeps Begin <= End.
-            _timeRange.End = MathHelper.MaxTime(_timeRange.Begin, time);
+            _timeRange.End = MathHelper.Max(_timeRange.Begin, time);
         }
 
         private void hideTimerPicker()

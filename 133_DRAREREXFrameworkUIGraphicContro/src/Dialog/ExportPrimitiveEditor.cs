@@ -10,7 +10,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.EditablePrimitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
-using DRAREREX.Framework.UI.Contracts.Tracking;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive;
 using DRAREREX.Framework.Utility;
 using IGraphicPrimitive = DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive.IGraphicPrimitive;
@@ -140,7 +139,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             // With no stored area, a 100 by 100 square is centred in the video rectangle. For a
             // video rectangle at 0,0 sized 640 by 480 this gives 270,190,100,100.
             var exportArea = isLastRectangleSet()
-                ? _lastRect.GetAbsoluteRectangleByDrawingArea(DrawingArea)
+                ? PrimitiveHelper.GetAbsoluteRectangleByDrawingArea(_lastRect, DrawingArea)
                 : new Rectangle(vr.Left + vr.Width / 2 - 50, vr.Top + vr.Height / 2 - 50, 100, 100);
 
             return _factory.BookmarkPrimitiveFactory.CreateExportAreaPrimitive(exportArea, DrawingArea);

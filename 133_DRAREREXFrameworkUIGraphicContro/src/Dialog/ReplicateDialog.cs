@@ -39,11 +39,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         public IEnumerable<IReplicationArchiveBinding> Replicas
             => selectedReplicas().Select(data => data.replicationArchive);
 
-        public void SetArchives(IReadOnlyCollection<(IReplicationArchiveBinding replicationArchive, ICameraAdapter camera)> replicas)
+        public void SetArchives(IReadOnlyCollection<(IReplicationArchiveBinding Replica, ICameraAdapter Camera)> replicas)
         {
             // Bindings are grouped by archive display name, so one combo item holds every
             // (replica, camera) pair for that archive and all of them are checked together.
-            var items = replicas.GroupBy(r => r.replicationArchive.Archive.DisplayName)
+            var items = replicas.GroupBy(r => r.Replica.Archive.DisplayName)
                 .Select(groups => new ItemDescription(groups.Key, groups, string.Empty))
                 .OrderBy(b => b.Text)
                 .ToList();
@@ -183,7 +183,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
                     if (TimeRange.End <= replicaBorderEnd)
                     {
                         DependencyInjector.ServiceLocator.GetInstanceOrDefault<INotificationPanelManager>()
-                            .AddMessage(StringResources.ArchiveReplication_InvalidTimeRangeError);
+                            .AddMessage(StringResources.ArchiveReplication_InvalidTimeRangeError, false);
 
                         return false;
                     }

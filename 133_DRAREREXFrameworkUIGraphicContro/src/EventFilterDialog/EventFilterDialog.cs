@@ -3,9 +3,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.EventFilterDialog;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.LayerContainer;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.GraphicControls.Layer;
 using DRAREREX.Framework.UI.Layouts;
 
 namespace DRAREREX.Framework.UI.GraphicControls.EventFilterDialog

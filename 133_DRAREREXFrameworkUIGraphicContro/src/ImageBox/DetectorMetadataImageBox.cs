@@ -7,13 +7,11 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
-using DRAREREX.Framework.UI.Contracts.Utility;
 using DRAREREX.Framework.UI.GraphicControls.CustomUIA;
 using DRAREREX.Framework.UI.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.Dependency;
-using DetectorObjectType = DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.DetectorObjectType;
 using IPrivacyMaskSettings=DRAREREX.BusinessLayer.Contracts.Configuration.Camera.IPrivacyMaskSettings;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ImageBox

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.InfoPanel
     /// <summary>
     /// An info panel with mutiline text and info icon.
     /// </summary>
-    public class InfoPanelMultiLineView : CompositeBackgroundButton.CompositeBackgroundButton, IInfoPanelView
+    public class InfoPanelMultiLineView : CompositeBackgroundButton, IInfoPanelView
     {
         #region Constants
 

@@ -13,7 +13,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.InfoPanel
     /// <summary>
     /// An info panel with single line text and info icon.
     /// </summary>
-    public class InfoPanelSingleLineView : CompositeBackgroundButton.CompositeBackgroundButton, IInfoPanelView
+    public class InfoPanelSingleLineView : CompositeBackgroundButton, IInfoPanelView
     {
         #region Constants
 

@@ -5,7 +5,6 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.MapSearchDialog;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.TextBox;
 using DRAREREX.Framework.UI.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;

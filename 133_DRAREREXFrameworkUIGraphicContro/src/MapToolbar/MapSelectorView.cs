@@ -458,7 +458,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
       IMapTab mapTab = editableButton as IMapTab;
       if(mapTab == null)
       {
-        base.Log.Debug("mapNameEditor_TextChanged: sender isn't IMapTab");
+        DRAREREX.Framework.BaseUtils.Logging.Log.WithContext(this).Debug("mapNameEditor_TextChanged: sender isn't IMapTab");
         return;
       }
 

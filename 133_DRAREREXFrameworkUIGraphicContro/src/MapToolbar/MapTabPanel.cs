@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.UI.GraphicControls.Widget;
 
-    public class MapTabPanel : Widget.Widget, IMapTabPanel
+    public class MapTabPanel : Widget, IMapTabPanel
     {
         private const int CHANGE_FIRST_VISIBLE_TAB_ANIMATION_TIME = 150;
         private const int REPOSITION_ANIMATION_TIME = 250;

@@ -2,6 +2,7 @@ using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PresetListView;
 using DRAREREX.Framework.UI.GraphicControls.ListView;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.ListView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts;

@@ -100,9 +100,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
 
         private void initializeControls() {
             _detectorEvents = CreateCheckBox();
-            CreateLabel(StringResources.EventsFilterDialog_DetectorEvents, _detectorEvents);
+            CreateLabel(StringResources.EventsFilterDialog_DetectorEvents, _detectorEvents, out _);
             _startArchiveFragment = CreateCheckBox();
-            CreateLabel(StringResources.EventsFilterDialog_StartRecords, _startArchiveFragment);
+            CreateLabel(StringResources.EventsFilterDialog_StartRecords, _startArchiveFragment, out _);
         }
         #endregion       
     }

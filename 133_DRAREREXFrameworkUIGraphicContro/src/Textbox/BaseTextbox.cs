@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Textbox;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Textbox
 {
@@ -238,10 +239,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             return rectangles.ToArray();
         }
 
-        public override bool ProcessKeyDown(DataEventArgs<KeyEventArgs> e)
+        public override bool ProcessKeyDown(KeyEventArgs e)
         {
             IsKeyHandled = true;
-            switch (e.Data.KeyCode)
+            switch (e.KeyCode)
             {
                 case Keys.Back:
                 {
@@ -361,7 +362,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
 
             // Letter, digit and whitespace key codes are marked handled so that they reach
             // ProcessKeyPressed as text instead of being used elsewhere.
-            e.Data.Handled = e.Data.Handled || IsKeyHandled || Char.IsLetterOrDigit((char)e.Data.KeyCode) || Char.IsWhiteSpace((char)e.Data.KeyCode);
+            e.Handled = e.Handled || IsKeyHandled || Char.IsLetterOrDigit((char)e.KeyCode) || Char.IsWhiteSpace((char)e.KeyCode);
             return base.ProcessKeyDown(e);
         }
 
@@ -774,18 +775,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             }
         }
 
-        protected override void OnMouseEnter(EventArgs e)
+        public override void ProcessMouseEnter()
         {
-            OnCursorUpdated(Cursors.IBeam);
+            Cursor = Cursors.IBeam;
 
-            base.OnMouseEnter(e);
+            base.ProcessMouseEnter();
         }
 
-        protected override void OnMouseLeave(EventArgs e)
+        public override void ProcessMouseLeave()
         {
-            OnCursorUpdated(Cursors.Default);
+            Cursor = Cursors.Default;
 
-            base.OnMouseLeave(e);
+            base.ProcessMouseLeave();
         }
 
         protected override void OnMouseDoubleClick(ChainedMouseEventArgs e)
@@ -799,24 +800,24 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             base.OnMouseDoubleClick(e);
         }
 
-        protected override void OnGotFocus(EventArgs e)
+        protected override void OnGotFocus()
         {
             IsAnimationActive = true;
-            base.OnGotFocus(e);
+            base.OnGotFocus();
         }
 
-        protected override void OnLostFocus(EventArgs e)
+        protected override void OnLostFocus()
         {
             IsAnimationActive = false;
-            base.OnLostFocus(e);
+            base.OnLostFocus();
         }
 
-        public override void ProcessLostFocus(EventArgs e)
+        public override void ProcessLostFocus()
         {
             // Losing focus counts as finishing entry, the same as Enter or Escape.
             OnEnterFinished();
             CompositeBackgroundImage = Style.NormalBackgroundImage;
-            base.ProcessLostFocus(e);
+            base.ProcessLostFocus();
         }
 
         public override void ProcessMouseDown(ChainedMouseEventArgs e)

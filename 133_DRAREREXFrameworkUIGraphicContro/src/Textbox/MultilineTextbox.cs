@@ -5,9 +5,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Textbox;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts;
-using DRAREREX.Framework.UI.Utility.Enums;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Enums;
 using System.Drawing;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Textbox

@@ -7,6 +7,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using ButtonState = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ButtonState;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.TimeBox;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
@@ -329,11 +330,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.TimeBox
 
 			var oldImage = CompositeBackgroundImage;
 
-			if ((State & ControlState.Pressed) == ControlState.Pressed)
+			if ((State & ButtonState.Pressed) == ButtonState.Pressed)
 			{
 				CompositeBackgroundImage = TimeBoxStyle.PressedBackgroundImage;
 			}
-			else if ((State & ControlState.Hovered) == ControlState.Hovered)
+			else if ((State & ButtonState.Hovered) == ButtonState.Hovered)
 			{
 				CompositeBackgroundImage = TimeBoxStyle.HoveredBackgroundImage;
 			}

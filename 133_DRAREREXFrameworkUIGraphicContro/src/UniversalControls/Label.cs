@@ -75,6 +75,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			}
 		}
 
+		public TextStyle Style => _textStyle;
+
 		/// <summary>
 		/// Members the style leaves empty keep their current values.
 		/// </summary>

@@ -7,7 +7,7 @@ using DRAREREX.Framework.UI.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {
-    public class NumericEdit : Contracts.LayoutManager.Internal.TextBox, ISpinEditTextBox
+    public class NumericEdit : TextBox, ISpinEditTextBox
     {
         #region Fields
 

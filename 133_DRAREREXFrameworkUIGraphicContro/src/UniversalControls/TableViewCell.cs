@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility.Geometry;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using DRAREREX.Framework.Utility;

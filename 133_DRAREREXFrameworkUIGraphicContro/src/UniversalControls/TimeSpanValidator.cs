@@ -1,6 +1,5 @@
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Exceptions;
 using DRAREREX.Framework.Utility.Geometry;
 using System.Linq;
 

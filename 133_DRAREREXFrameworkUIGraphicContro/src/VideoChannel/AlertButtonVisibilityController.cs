@@ -8,6 +8,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
@@ -16,7 +17,6 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
-using DRAREREX.System.Video.Contracts.Controllers.Monitor.Parameters;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {

@@ -30,7 +30,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
         {
             get
             {
-                var result = _view.AlertButton;
+                Contracts.GraphicControls.IGraphicControl result = _view.AlertButton;
                 if (_view.AlertPreview.IsVisible)
                 {
                     result = _view.AlertPreview;

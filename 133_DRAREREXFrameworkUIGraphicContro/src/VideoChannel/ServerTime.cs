@@ -149,7 +149,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             var width = Padding.Horizontal;
             if (_serverTimeIcon?.Image != null)
             {
-                width += _serverTimeIcon.Image.GetResourceSize().Width + 2;
+                width += ResourceManager.GetResourceSize(_serverTimeIcon.Image).Width + 2;
             }
 
             width += _serverTimeLabel.GetRequiredWidth(_serverTimeLabel.Text);

@@ -146,6 +146,67 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		private bool _isRollbackPlaySpeedForResumed => _rollbackPlaySpeedForResume.HasValue;
 
+		/// <summary>
+		/// Builds the channel around its view: the sound, state, equipment, time-picker, archive-watch and
+		/// fast-search controllers, the sampled status updates, then the camera. The titles and bookmark
+		/// controllers are optional (null here); every caller checks them.
+		/// </summary>
+		public VideoChannel(int channelId, IGraphicControlsFactory controlsFactory, IVideoChannelView view, ICameraAdapter cameraAdapter,
+			IVideoChannelAppearanceTuner videoChannelAppearanceTuner, IEnumerable<IVideoFilter> videoFilters, MonitorViewMode monitoringMode,
+			ILayoutManager layoutManager, CameraStreamResolution streamResolution)
+		{
+			ControlsFactory = Guard.ArgumentNotNull(controlsFactory, nameof(controlsFactory));
+			View = Guard.ArgumentNotNull(view, nameof(view));
+			View.ChannelId = channelId;
+			_videoChannelAppearanceTuner = Guard.ArgumentNotNull(videoChannelAppearanceTuner, nameof(videoChannelAppearanceTuner));
+			_layoutManager = layoutManager;
+			AvailableFilterList = videoFilters;
+			_isEditingOn = monitoringMode.IsLayoutEditing || monitoringMode.IsImmersionEditing;
+			NamingService = DependencyInjector.ServiceLocator.GetInstance<IObjectNamingService>();
+			_privacyRestrictions = SecurityPermissionChecker.PrivacyRestrictions;
+			_allowShowPrivacyVideoInArchive = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessAllowShowPrivacyVideoInArchive);
+			_selectedArchives = new List<IArchiveDataSource>();
+			_tracks = new Dictionary<string, bool>();
+			_searchPatterns = new Dictionary<string, bool>();
+
+			// Status changes may come in bursts and off the UI thread: each is sampled and handled on the UI thread.
+			_onArchiveRecordingStatusChanged = new Subject<Unit>();
+			_onActivatedStatusChanged = new Subject<Unit>();
+			_onConnectionBrokenChanged = new Subject<Unit>();
+			_onLastArchiveStatusUpdated = new Subject<Unit>();
+			_cleanup = new CompositeDisposable(
+				_onArchiveRecordingStatusChanged.Sample(TimeSpan.FromMilliseconds(UPDATE_STATUS_WAIT_MILLISECONDS)).ObserveOnMain().Subscribe(_ => onUpdateArchiveRecordingStatus()),
+				_onActivatedStatusChanged.Sample(TimeSpan.FromMilliseconds(UPDATE_STATUS_WAIT_MILLISECONDS)).ObserveOnMain().Subscribe(_ => onActivatedChanged()),
+				_onConnectionBrokenChanged.Sample(TimeSpan.FromMilliseconds(UPDATE_STATUS_WAIT_MILLISECONDS)).ObserveOnMain().Subscribe(_ => onConnectionBrokenChanged()),
+				_onLastArchiveStatusUpdated.Sample(TimeSpan.FromMilliseconds(UPDATE_ARCHIVE_STATUS_INTERVAL_MS)).ObserveOnMain().Subscribe(_ => onLastArchiveStatusUpdated()));
+
+			_soundController = new SoundController(this);
+			_stateController = new StateController(this, View.ZoomController, _isEditingOn);
+			_stateController.StateChanged += stateController_StateChanged;
+			_equipmentMonitorController = new EquipmentMonitor.EquipmentMonitorFactory(DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>(), controlsFactory)
+				.CreateEquipmentMonitorController(this);
+			_equipmentMonitorController.SensorsVisibleChanged += equipmentMonitorController_IsSensorsVisibleChanged;
+			_timePickerController = new TimePickerController(this);
+			ArchiveWatcher = new ArchiveEventsWatcher(this, _timePickerController);
+			SearchController = new FastSearchController(this);
+
+			_videoData = View.VideoFrame.VideoData;
+			subscribeToViewEvents();
+			subscribeToVideoDataEvents();
+			View.SelectedChanged += view_SelectedChanged;
+
+			_rootCollection = DependencyInjector.ServiceLocator.GetInstance<IRootCollection>();
+			_rootCollection.MainRootChanged += rootCollection_MainRootChanged;
+			_configurationManager = _rootCollection.MainRoot.ConfigurationManager;
+			_configurationManager.ConfigurationChanged += configurationManager_ConfigurationChanged;
+			_showCameraId = _configurationManager.UIOptions.ShowCameraId;
+
+			SetCameraAdapter(cameraAdapter, monitoringMode);
+			_audioSourceController = new AudioSourceController(this);
+			initElementsForChannel();
+			StreamResolution = streamResolution;
+		}
+
 		public ISoundController SoundController => _soundController;
 
 		public ITimePickerController TimePickerController => _timePickerController;

@@ -252,7 +252,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
                 // depends on this and only re-renders when the time differs from it.
                 if (_isConnectionBroken)
                 {
-                    _view.TimeBox.SetTime(DateTime.MinValue);
+                    _view.TimeBox.SetTime(DateTime.MinValue, ShowTimeWithMilliseconds);
                 }
                 else if (_videoFrame.VideoData != null)
                 {

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
@@ -581,9 +582,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
         private void rootPane_LayerBeforeDraw(object sender, DataEventArgs<GraphicLayerType> e)
         {
-            // This draws only during the PostVideoLayer pass, so the border around the camera
+            // This draws only during the pass over the video (VideoElementsLayer), so the border around the camera
             // button is painted on top of the video.
-            if (e.Data != GraphicLayerType.PostVideoLayer || !IsVisible || _videoFrame == null)
+            if (e.Data != GraphicLayerType.VideoElementsLayer || !IsVisible || _videoFrame == null)
             {
                 return;
             }

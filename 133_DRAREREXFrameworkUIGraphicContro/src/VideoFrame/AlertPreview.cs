@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
         {
             // The green status border is set once here; the frame is required.
             Frame = Guard.ArgumentNotNull(frame, "frame");
-            Frame.StatusBorder = StatusBorder.Green;
+            Frame.StatusBorder = StatusBorder.Armed;
             Controls.Add(Frame);
 
             _flickerSymbol = controlsFactory.CreateFlickerSymbol();

@@ -52,7 +52,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             // disarmed color.
             switch (StatusBorder)
             {
-                case StatusBorder.AlertMess:
+                case StatusBorder.Alert:
                     borderColor = BorderedStyle.AlertBorderColor;
                     break;
 
@@ -68,7 +68,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
                     borderColor = BorderedStyle.ArmedBorderColor;
                     break;
 
-                case StatusBorder.Disarmed:
+                case StatusBorder.NotArmed:
                     borderColor = BorderedStyle.DisarmedBorderColor;
                     break;
 

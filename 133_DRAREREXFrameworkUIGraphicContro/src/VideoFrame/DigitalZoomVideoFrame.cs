@@ -3,7 +3,6 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Zoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Renderer;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.VideoFrameController;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.ZoomFrameStrategies;
 

@@ -8,7 +8,7 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl.Domain;
-using Norvivio.Bl.Domain.TextEventSupportService;
+using static Norvivio.Bl.Domain.TextEventSupportService;
 using Norvivio.Bl.Events;
 using DynamicData;
 using DynamicData.Kernel;

@@ -3,6 +3,7 @@ using System.Drawing;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
 {

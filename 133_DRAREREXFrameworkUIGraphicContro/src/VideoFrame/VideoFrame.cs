@@ -196,7 +196,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             disableTrackingSubscription();
             _tracks = tracks;
             // This dereferences _videoData without a check, so it requires video data to be set.
-            _videoData.SetDetectorParams(showTrackingObjects, _tracks);
+            _videoData.SetDetectorParams(showTrackingObjects, _tracks, "");
             if (!showTrackingObjects || !_videoData.InLiveMode || _videoData.CameraAdapter.Root.NotificationService == null)
             {
                 return;
@@ -232,13 +232,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             
             // The rotated size is used so that a frame rotated 90 degrees reports height over
             // width. For example, 1920x1080 rotated gives 1080x1920, a ratio of about 0.5625.
-            var actualSize = rotated ? ActualVideoSourceSize.CalcRotateSize(RotationAngle) : ActualVideoSourceSize;
+            var actualSize = rotated ? VideoHelper.CalcRotateSize(ActualVideoSourceSize, RotationAngle) : ActualVideoSourceSize;
             // When the size is unknown (zero or negative), the ratio falls back to 4:3.
             if (actualSize.Width <= 0 || actualSize.Height <= 0)
             {
                 return 4f / 3f;
             }
-            return actualSize.ToSize().GetAspectRatio();
+            return VideoHelper.GetAspectRatio(actualSize.ToSize());
         }
 
         public Size RequiredVideoSize

@@ -20,10 +20,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
 			{
 				Color color = graphicPrimitive.IsReadOnly ? Style.OutsideAreaColorForReadOnlyState : Style.OutsideAreaColorForEditableState;
 				bool isInside;
-				Point zoomedAbsoluteCoord = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPrimitive.VertexArray[0], out isInside, true, false, false);
+				Point zoomedAbsoluteCoord = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPrimitive.VertexArray[0], out isInside, true, false);
 				if (isInside)
 				{
-					Point zoomedAbsoluteCoord2 = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPrimitive.VertexArray[1], out isInside, true, false, false);
+					Point zoomedAbsoluteCoord2 = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPrimitive.VertexArray[1], out isInside, true, false);
 					if (isInside)
 					{
 						Size videoSize = graphicPrimitive.DrawingArea.GetVideoSize();

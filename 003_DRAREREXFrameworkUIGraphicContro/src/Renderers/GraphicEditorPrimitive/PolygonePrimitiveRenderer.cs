@@ -25,7 +25,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
 			foreach (PointF graphicPoint in array)
 			{
 				bool isInside;
-				Point zoomedAbsoluteCoord = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPoint, out isInside, true, true, true);
+				Point zoomedAbsoluteCoord = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPoint, out isInside, true, true);
 				if (isInside)
 				{
 					list.Add(zoomedAbsoluteCoord);

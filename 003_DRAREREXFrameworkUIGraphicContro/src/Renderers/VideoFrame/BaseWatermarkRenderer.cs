@@ -150,7 +150,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
             {
                 // With matching text and mode, the legacy layout never rebuilds, while the preset
                 // layout rebuilds only when the params report a texture change.
-                return usePresetLayout && _cachedTextureParams.AffectsTextures(renderParams);
+                return usePresetLayout && WatermarkRenderParamsHelper.AffectsTextures(_cachedTextureParams, renderParams);
             }
             return true;
         }

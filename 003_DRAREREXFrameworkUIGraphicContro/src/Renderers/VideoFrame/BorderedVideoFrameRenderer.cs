@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
 		{
 			Guard.ArgumentNotNull(videoFrame, "videoFrame");
 
-            if (videoFrame.Padding == System.Windows.Forms.Padding.Empty)
+            if (videoFrame.Padding == global::System.Windows.Forms.Padding.Empty)
 				return;
 
 			Color borderColor = Color.FromArgb(videoFrame.BackgroundAlpha, videoFrame.GetBorderColor());
@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
             // Equal padding on all four sides draws one rectangle border, with its width taken
             // from Padding.Left. Unequal padding falls through to single-pixel lines on each
             // padded side.
-            if (videoFrame.Padding == new System.Windows.Forms.Padding(videoFrame.Padding.Left))
+            if (videoFrame.Padding == new global::System.Windows.Forms.Padding(videoFrame.Padding.Left))
 			{
                 OpenGLHelper.DrawRectangleBorder(videoFrame.Padding.Left, pLeftTop, pRightBottom, borderColor);
 				return;

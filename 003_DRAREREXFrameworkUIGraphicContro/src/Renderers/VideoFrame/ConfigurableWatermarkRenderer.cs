@@ -19,10 +19,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
         {
             // Params are resolved before comparison, so the cache compares the resolved values the
             // drawing uses.
-            WatermarkRenderParams resolvedParams = renderParams.Resolve();
+            WatermarkRenderParams resolvedParams = WatermarkRenderParamsHelper.Resolve(renderParams);
 
-            if (_renderParams.AffectsTextures(resolvedParams)
-                || _renderParams.AffectsDraw(resolvedParams))
+            if (WatermarkRenderParamsHelper.AffectsTextures(_renderParams, resolvedParams)
+                || WatermarkRenderParamsHelper.AffectsDraw(_renderParams, resolvedParams))
             {
                 InvalidateTextures();
             }

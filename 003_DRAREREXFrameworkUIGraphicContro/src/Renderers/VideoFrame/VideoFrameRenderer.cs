@@ -5,7 +5,6 @@ using System.Linq;
 using Norvivio.Bl.Security;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Drawing;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.Renderer;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Renderer;
@@ -136,10 +135,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
 		{
 			// The image is rotated by the video's rotation angle so the bitmap matches what is
 			// shown. Areas uncovered by the rotation are filled with black.
-			return (_freezeTexture != null
+			return VideoHelper.RotateImage(_freezeTexture != null
 						? (Image)_freezeTexture.GetTextureImage()
-						: (Image)videoFrame.VideoData.CurrentTexture.GetTextureImage()
-					).RotateImage(videoFrame.VideoData.RotationAngle, Color.Black);
+						: (Image)videoFrame.VideoData.CurrentTexture.GetTextureImage(),
+					videoFrame.VideoData.RotationAngle, Color.Black);
 		}
 
 		public void SetFrozenImage(Bitmap rememberedFrame)

@@ -73,11 +73,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame
             string presetId = policy?.ActiveWatermarkPresetId ?? string.Empty;
             // The preset id is checked for change as well as the params, so switching between
             // presets with equal params still rebuilds the textures.
-            WatermarkRenderParams newParams = policy.TryGetPresetRenderParams(presetId);
+            WatermarkRenderParams newParams = WatermarkRenderParamsHelper.TryGetPresetRenderParams(policy, presetId);
 
             if (!string.Equals(_activePresetId, presetId, StringComparison.Ordinal)
-                || _renderParams.AffectsTextures(newParams)
-                || _renderParams.AffectsDraw(newParams))
+                || WatermarkRenderParamsHelper.AffectsTextures(_renderParams, newParams)
+                || WatermarkRenderParamsHelper.AffectsDraw(_renderParams, newParams))
             {
                 InvalidateTextures();
             }

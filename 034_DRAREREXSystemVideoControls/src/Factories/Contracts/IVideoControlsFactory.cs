@@ -1,21 +1,25 @@
 using System.Drawing;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.TelemetryPanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
+using DRAREREX.System.Video.Contracts.Controls.AlertPanel;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
 using DRAREREX.System.Video.Contracts.Controls.FolderSelector;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
+using DRAREREX.System.Video.Contracts.Controls.Monitor.Board.Alarm;
 using DRAREREX.System.Video.Contracts.Model;
 
 namespace DRAREREX.System.Video.Factories.Contracts
 {
     /// <summary>
     /// Creates the video controls; declared nowhere in the first commit, written from its callers
-    /// (the video monitor view and 128's VideoControlsFactory). Members the other callers use are
-    /// added as their files come in.
+    /// (the video monitor view, 128's VideoControlsFactory and board builders, 119, 046, 111).
     /// </summary>
     public interface IVideoControlsFactory
     {
@@ -53,5 +57,38 @@ namespace DRAREREX.System.Video.Factories.Contracts
         ITelemetryPanel CreateFakeTelemetryPanel();
 
         IFolderSelectorView CreateFolderSelectorView(bool isTopPanel);
+
+        // The rest of what 128's VideoControlsFactory makes and its callers (128's board builders, 119's
+        // board controllers, 046's form builder and alert panel extender) ask for.
+
+        IVideoMonitorView CreateVideoMonitorView(IUIOptions uiOptions);
+
+        IMapLoadingView CreateMapLoadingView();
+
+        IAlertPanel CreateAlertPanel(string skinId);
+
+        IAlarmView CreateAlarmView(IAlarmInfo alarm, bool onReviewLayout, bool isBlink);
+
+        IEventView CreateEventView(ISystemEvent eventValue, BoardViewState viewState);
+
+        IAlarmBoard CreateAlarmBoard(string skinId);
+
+        IAlarmBoardEditor CreateAlarmBoardEditor();
+
+        IEventBoard CreateEventBoard(string skinId);
+
+        IEventBoardEditor CreateEventBoardEditor();
+
+        IMessageBoard CreateMessageBoard(IVideoMonitorModelProxy model);
+
+        IMessageBoardEditor CreateMessageBoardEditor();
+
+        IWebBoard CreateWebBoard(WebEngine engine);
+
+        IWebBoardEditor CreateWebBoardEditor();
+
+        ICounterBoard CreateCounterBoard();
+
+        ICounterBoardEditor CreateCounterBoardEditor();
     }
 }

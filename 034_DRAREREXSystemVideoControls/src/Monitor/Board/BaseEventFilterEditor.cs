@@ -24,7 +24,6 @@ using ComboBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBo
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.LineEdit;
 #endregion
 
 namespace DRAREREX.System.Video.Controls.Monitor.Board

@@ -96,12 +96,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             bool containsDetectorRect = detectorEvent?.DetectorRectangle != null;
             var rect = containsDetectorRect
                 ? new RectangleF(
-                    detectorEvent.DetectorRectangle.Left,
-                    detectorEvent.DetectorRectangle.Top,
-                    detectorEvent.DetectorRectangle.Right -
-                        detectorEvent.DetectorRectangle.Left,
-                    detectorEvent.DetectorRectangle.Bottom -
-                        detectorEvent.DetectorRectangle.Top
+                    (float)detectorEvent.DetectorRectangle.Left,
+                    (float)detectorEvent.DetectorRectangle.Top,
+                    (float)(detectorEvent.DetectorRectangle.Right -
+                        detectorEvent.DetectorRectangle.Left),
+                    (float)(detectorEvent.DetectorRectangle.Bottom -
+                        detectorEvent.DetectorRectangle.Top)
                 )
                 : RectangleF.Empty;
 

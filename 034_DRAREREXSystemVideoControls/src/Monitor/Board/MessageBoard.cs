@@ -12,7 +12,6 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
-using DRAREREX.BusinessLayer.Contracts.Rules;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.SystemEvents;
 using DRAREREX.BusinessLayer.LogicalObjects;
@@ -40,6 +39,9 @@ using DRAREREX.System.Video.OpenGL;
 using DRAREREX.System.Video.OpenGL.Archive;
 using DRAREREX.System.Video.OpenGL.ArchiveIterator;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 using TextBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TextBox;
@@ -779,7 +781,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             button.AutoSize = true;
             button.Text = param.Text ?? string.Empty;
             button.Tag = param;
-            button.SetTextStyle(new TextStyle(new Padding(10, 0, 10, 0)));
+            button.SetTextStyle(new TextStyle(margin: new Padding(10, 0, 10, 0)));
             button.Click += (o, e) => CallHelper.Call(ButtonClicked, o);
             _buttons.Add(button, param.Column);
         }

@@ -32,7 +32,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 			_controlsFactory = controlsFactory;
 			Layout = _layout = new SpringLayout();
 
-			_panel = _controlsFactory.CreateControlPanel(string.Empty);
+			_panel = _controlsFactory.CreateControlPanel();
 			_panel.IsMultipleColumnsSupported = false;
 			// A skin can change ClientSize, so the cell width is refreshed after it.
 			_panel.SkinApplied += panel_SkinApplied;

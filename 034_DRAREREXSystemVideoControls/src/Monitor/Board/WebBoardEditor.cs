@@ -4,7 +4,6 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
     using DRAREREX.Framework.UI.Contracts.Factories;
     using DRAREREX.Framework.UI.Contracts.GraphicControls;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
-    using DRAREREX.Framework.UI.Contracts.GraphicControls.TextBox;
     using DRAREREX.Framework.UI.Contracts.LayoutManager;
     using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
     using DRAREREX.Framework.UI.LocalizableResources;
@@ -17,8 +16,8 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
     /// </summary>
     public class WebBoardEditor : BaseBoardEditor, IWebBoardEditor
     {
-        private readonly ITextBox _urlBox = new TextBox(isSupportHyperlinks: true, isExternalTextInputControl: true);
-        private readonly ITextBox _scriptBox = new TextBox(isSupportHyperlinks: true, isExternalTextInputControl: true);
+        private readonly TextBox _urlBox = new TextBox();
+        private readonly TextBox _scriptBox = new TextBox();
         
         public WebBoardEditor(IGraphicControlRenderer renderer, IUIControlsFactory controlsFactory)
             : base(renderer, controlsFactory)

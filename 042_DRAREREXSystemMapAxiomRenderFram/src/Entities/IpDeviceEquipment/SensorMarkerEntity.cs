@@ -75,7 +75,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.IpDeviceEquipment
 			base.OnAttached();
 			// A label made before attachment is linked to the billboard here; the null check
 			// covers markers with no level.
-			LevelLabel?.AttachTo(Link.Billboard, null);
+			LevelLabel?.AttachTo(Link.Billboard);
 		}
 
 		protected override void UpdateChildComponents()
@@ -101,7 +101,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.IpDeviceEquipment
 			// parent's rotation is applied.
 			var newWorldOrientation = Node.DerivedOrientation.Inverse() * camOrientation;
 			newWorldOrientation.Normalize();
-			LevelLabel.SetLocalTransform(newRelativePos, Vector3.UnitScale, newWorldOrientation, true);
+			LevelLabel.SetLocalTransform(newRelativePos, Vector3.UnitScale, newWorldOrientation);
 
 			// Fires on every move, even when the position did not change.
 			LevelLabelPositionChanged.Call(this);

@@ -71,7 +71,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 				Utility.UnitsConverter.FormatSizeAsFloatGigabytes(allocation.NodeSpaceInfo.CapacityBytes));
 
 			var archives = allocation.Archives;
-			ulong archivesUsedSize = archives.Sum(archive => archive.Size);
+			ulong archivesUsedSize = archives.Aggregate(0UL, (sum, archive) => sum + archive.Size);
 			ulong archivesAvailableSize = allocation.NodeSpaceInfo.FreeBytes;
 
 			// Percentages are taken of the archives' combined size plus the free space, not of

@@ -62,7 +62,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
             _removeButton = new SimpleImageButton("{17434214-41EE-4B64-AC0D-BB7D43F00C5F}");
 
-            _testConnectionButton = new Button();
+            _testConnectionButton = new System.Windows.Forms.Button();
             _readOnlyCheckBox = new CheckBox();
             _shouldEncryptCheckBox = new CheckBox();
             _statusLabel = new Label();

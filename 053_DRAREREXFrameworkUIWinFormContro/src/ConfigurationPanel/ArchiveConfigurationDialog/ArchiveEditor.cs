@@ -10,6 +10,7 @@ using System.Reactive.Linq;
 using System.Windows.Forms;
 using DynamicData;
 using DynamicData.Binding;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
@@ -90,7 +91,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             _archiveStateLabel = new Label();
             _archiveStateValueLabel = new Label();
             _splitContainer = new SplitContainer();
-            _replicasToggleButton = new Button();
+            _replicasToggleButton = new System.Windows.Forms.Button();
             _replicasHeaderPanel = new NonFlickerPanel(1);
 
             _cameraBindingsListView = new VirtualListViewWithCustomScrollBar
@@ -205,7 +206,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             IDisposable camerasBindingSubscription = DataSource.CameraBindings
                 .Connect()
                 .Batch(TimeSpan.FromMilliseconds(200))
-                .Sort(new ExpressionComparer<ICameraToArchiveBindingTypeDescriptor>((x, y) => x.CompareTo(y)), SortOptimisations.IgnoreEvictions)
+                .Sort(new ExpressionComparer<ICameraToArchiveBindingTypeDescriptor>((x, y) => x.CompareTo(y)), SortOptimisations.None)
                 .ObserveOnMain()
                 .Bind(out _cameraBindings)
                 .Subscribe();

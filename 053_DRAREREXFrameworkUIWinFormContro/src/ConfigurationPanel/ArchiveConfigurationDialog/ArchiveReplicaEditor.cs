@@ -35,8 +35,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         private readonly TableLayoutPanel _mainPanel = new NonFlickerTableLayoutPanel();
         private readonly TableLayoutPanel _replicationSettingsPanel = new NonFlickerTableLayoutPanel();
         private readonly Control _replicaSourceIcon = new PictureBox();
-        private readonly System.Windows.Forms.Button _selectAll = new Button();
-        private readonly System.Windows.Forms.ListView _cameraList = new ListView();
+        private readonly System.Windows.Forms.Button _selectAll = new System.Windows.Forms.Button();
+        private readonly System.Windows.Forms.ListView _cameraList = new System.Windows.Forms.ListView();
         private readonly FriendlyNamedObjectComparer _comparer = new FriendlyNamedObjectComparer();
 
         private CompositeDisposable _cleanup;
@@ -93,7 +93,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             base.SetBindings();
 
-            DataSource.InitializeProperties();
+            DataSource.AcquireProperties();
 
             _archiveReplicaCheckBox.Text = ((IFriendlyNamedObject) DataSource).DisplayName + " (" +
                                            ((IFriendlyNamedObject) DataSource.Source.Node).DisplayName + ")";

@@ -30,7 +30,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 		{
 			this.txtBoxOutput = new System.Windows.Forms.TextBox();
 			this.lblWarningMessage = new System.Windows.Forms.Label();
-			this.chkBoxConfirmAgreement = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog.CustomCheckBox();
+			this.chkBoxConfirmAgreement = new CustomCheckBox();
 			this.btnFormat = new System.Windows.Forms.Button();
 			this.btnDenyFormat = new System.Windows.Forms.Button();
 			this.SuspendLayout();

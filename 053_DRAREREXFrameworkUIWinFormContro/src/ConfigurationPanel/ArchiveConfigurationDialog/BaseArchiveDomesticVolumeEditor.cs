@@ -11,6 +11,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
     using Norvivio.Bl.Config;
 
     using DRAREREX.BusinessLayer.Contracts.Configuration;
+    using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.UI.OEM;
@@ -715,7 +716,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
                     }
 
                     FilePicker.Value = DataSource.File;
-                    if (DataSource.FileSystemType == EArchiveFileSystemType.Obvetix)
+                    if (DataSource.FileSystemType == EArchiveFileSystemType.Block)
                     {
                         FilePicker.DefaultFileExtension = "afs";
                         FilePicker.FilterDescription = _afsFileFilterDescription;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.Pickers.RemoteFileAppearance;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.Pickers;

@@ -13,8 +13,8 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility;
 
-using ControlsHelper = DRAREREX.Framework.Utility.ControlsHelper;
 using Guard = DRAREREX.Framework.BaseUtils.Guard;
+using DRAREREX.Framework.BaseUtils.Logging;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog
 {

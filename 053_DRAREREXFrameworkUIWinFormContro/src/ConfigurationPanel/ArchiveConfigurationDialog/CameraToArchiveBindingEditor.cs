@@ -10,6 +10,7 @@ using System.Windows.Forms;
 
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -119,7 +120,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
                 // notification raised during that call is not missed. It is added to Cleanup so it
                 // ends with the control.
                 Cleanup.Add(DataSource.PropertiesInitialized.ObserveOnMain().Subscribe(_ => setControlBindings()));
-                DataSource.InitializeProperties();
+                DataSource.AcquireProperties();
             }
         }
 
@@ -449,8 +450,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 				_streamTitleLabel.ForeColor = _bindDetectorStoryboardsLabel.ForeColor = OemUiTuning.CameraToArchiveBindingsTextColor;
 			// A NumericUpDown hosts an inner TextBox, and the font is set on that box. First
 			// requires such a child to exist.
-			_bindToArchiveCheckBox.Font = _recordModeCombo.Font = _bufferingTimeTextBox.Controls.OfType<TextBox>().First().Font =
-				_depthTextBox.Controls.OfType<TextBox>().First().Font = _specificFpsCombo.Font = _streamCombo.Font =
+			_bindToArchiveCheckBox.Font = _recordModeCombo.Font = _bufferingTimeTextBox.Controls.OfType<System.Windows.Forms.TextBox>().First().Font =
+				_depthTextBox.Controls.OfType<System.Windows.Forms.TextBox>().First().Font = _specificFpsCombo.Font = _streamCombo.Font =
 				_bindDetectorStoryboardsCombo.Font = BoldLabelFont;
 
 			Image image = ResourceManager.GetResource(BindDetectorStoryboardsInfoImage);

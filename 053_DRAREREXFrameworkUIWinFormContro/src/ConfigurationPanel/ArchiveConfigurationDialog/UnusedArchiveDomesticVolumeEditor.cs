@@ -248,7 +248,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             // The event can come from a non-UI thread, so the visibility update is marshalled to
             // the UI thread.
-            CallHelper.SyncMarshalToUiIfRequired(SetEncryptCheckBoxVisibility, default(CancellationToken));
+            CallHelper.SyncMarshalToUiIfRequired(SetEncryptCheckBoxVisibility);
         }
 
         #endregion

@@ -161,7 +161,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             setVolumeStatusText();
             _readOnlyCheckBox.Checked = DataSource.ReadOnly;
             // The read-only option is not offered in failover mode.
-            _readOnlyCheckBox.Visible = !((IArchiveDomesticVolume)DataSource).IsFailoverMode;
+            _readOnlyCheckBox.Visible = !DataSource.IsFailoverMode;
             // Encrypted volumes hide the box even if SetBindings showed it earlier.
             if (_isEncrypted)
             {

@@ -2,12 +2,10 @@ using System;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDevicesView;
-using DRAREREX.Framework.UI.Controls.SelectorControl;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.WinFormControls.Button;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls;
-using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.BaseBuilders;
 using DRAREREX.Framework.UI.Contracts.Factories;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog

@@ -18,13 +18,13 @@ using DRAREREX.Framework.UI.GraphicControls.SystemToolbar;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.WinFormControls.Button;
-using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.BaseBuilders;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Logicalobjects = DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using UIFrameConfigResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;
+using ConfigurationDialogShowMode = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.ConfigurationDialogShowMode;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog
 {

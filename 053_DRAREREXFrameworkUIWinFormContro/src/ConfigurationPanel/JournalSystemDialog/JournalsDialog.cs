@@ -18,6 +18,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.DataGridViewControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 #pragma warning disable CS1591
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystemDialog
@@ -25,11 +26,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
     public class JournalsDialog : BaseConfigurationDialog, ISystemJournalView
     {
         private const string PERSIAN_DATETIME_FORMAT = @"yyyy\/MM\/dd HH:mm:ss";
-        private static readonly string _filesFilter = new Dictionary<string, String[]>
+        private static readonly string _filesFilter = FileFilterHelper.GetFilesFilter(new Dictionary<string, String[]>
             {
                 {StringResources.FilterName_TextFiles, new[] {"txt"}},
                 {StringResources.FilterName_FilesWithDelimiters, new[] {"csv"}},
-            }.GetFilesFilter();
+            });
 
         private Cursor _currentCursor = null;
         private readonly SaveFileDialog _saveFileDialog;
@@ -160,7 +161,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
             // Information severity is added so searches started from elsewhere always include it;
             // Distinct stops it from being added twice when it is already selected.
             _filterPanel.FilterSeverities = _filterPanel.FilterSeverities
-                .Concat(new[] { JournalsGuiSeverity.Values[EJournalSeverity.Information] })
+                .Concat(new[] { JournalsGuiSeverity.Values[EJournalSeverity.Info] })
                 .Distinct()
                 .ToArray();
 

@@ -633,9 +633,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
             this._contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this._checkAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this._uncheckAllToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this._grpFilterParameters = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystemDialog.GroupBoxWithHeader();
-            this._cmbSeverityTypes = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystemDialog.CustomCheckedListBox();
-            this._cbToAddNewEventsIntoSearchResults = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystemDialog.CustomCheckBox();
+            this._grpFilterParameters = new GroupBoxWithHeader();
+            this._cmbSeverityTypes = new CustomCheckedListBox();
+            this._cbToAddNewEventsIntoSearchResults = new CustomCheckBox();
             this._cmbUsersBox = new System.Windows.Forms.ComboBox();
             this._lblSearchKeyword = new System.Windows.Forms.Label();
             this._lblFrom = new System.Windows.Forms.Label();

@@ -5,9 +5,10 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 namespace DRAREREX.System.Video.Contracts.Controls.CameraSelector
 {
     /// <summary>
-    /// Интерфейс информации о камере.
+    /// Интерфейс информации о камере: the fuller copy of 129's thumbnail ICameraInfo, which 133's
+    /// CameraThumbnail takes.
     /// </summary>
-    public interface ICameraInfo
+    public interface ICameraInfo : DRAREREX.Framework.UI.Contracts.GraphicControls.Thumbnail.ICameraInfo
     {
         /// <summary>
         /// Идентификатор камеры.

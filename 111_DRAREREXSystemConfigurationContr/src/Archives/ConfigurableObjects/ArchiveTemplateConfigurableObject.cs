@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,7 +72,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 			}
 		}
 
-		protected override void ProcessApplyChanges( IProgressTracker progressTracker )
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			// A template that never got defined is just dropped on apply, with no archive created
 			// and no audit event.
@@ -123,7 +124,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 				Guard.RegisterException( ex, "[ArchiveTemplateConfigurableObject]: Error while creating new archive." );
 				CurrentState = ConfigurableObjectState.AddingObject;
 			}
-			base.ProcessApplyChanges( progressTracker );
+			await base.ProcessApplyChanges( progressTracker );
 		}
 
 		public override void CancelChanges()

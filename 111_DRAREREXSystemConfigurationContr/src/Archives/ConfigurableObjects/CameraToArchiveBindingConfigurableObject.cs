@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -97,7 +98,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         /// Changes are written only when the descriptor reports edits; business-layer exceptions
         /// are registered rather than rethrown.
         /// </summary>
-        protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+        protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
             try
             {
@@ -106,7 +107,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
                     Log.Debug("[CameraToArchiveBindingConfigurableObject]: Apply binding changes");
 
                     applyChanges();
-                    base.ProcessApplyChanges(progressTracker);
+                    await base.ProcessApplyChanges(progressTracker);
                 }
             }
             catch (Exception ex)

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -66,10 +67,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 			return _descriptor = new HostSummaryInfoTypeDescriptor( _host );
 		}
 
-		protected override void ProcessApplyChanges( IProgressTracker progressTracker )
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			setDefaultArchiveIfChanged();
-			base.ProcessApplyChanges( progressTracker );
+			await base.ProcessApplyChanges( progressTracker );
 		}
 
 		public override void UpdateDescriptors( bool force = false )
@@ -93,7 +94,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 		/// <summary>
 		/// Left empty so that applying the host does not apply its children.
 		/// </summary>
-		protected override void ApplyChangesForChildren( IProgressTracker progressTracker )
+		protected override async Task ApplyChangesForChildren(IApplyChangesProgressTracker progressTracker)
 		{
 		}
 

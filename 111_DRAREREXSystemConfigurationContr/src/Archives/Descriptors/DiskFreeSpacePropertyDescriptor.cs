@@ -13,7 +13,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         /// compare sizes numerically.
         /// </summary>
         public DiskFreeSpacePropertyDescriptor(string name, long diskFreeSpace, [CanBeNull] Attribute[] attributes)
-            : base(name, UnitsConverter.FormatSizeAsGigabytes(diskFreeSpace), attributes)
+            : base(name, UnitsConverter.FormatSizeAsGigabytes((ulong)diskFreeSpace), attributes)
         {
             DiskFreeSpace = diskFreeSpace;
         }

@@ -1,5 +1,4 @@
 using System.Drawing;
-using DRAREREX.BusinessLayer.Contracts.Configuration.VisualElement;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.UI.Contracts.Factories;

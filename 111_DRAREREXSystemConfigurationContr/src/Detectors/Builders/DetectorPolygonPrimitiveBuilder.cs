@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Linq;
-using DRAREREX.BusinessLayer.Contracts.Configuration.VisualElement;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;

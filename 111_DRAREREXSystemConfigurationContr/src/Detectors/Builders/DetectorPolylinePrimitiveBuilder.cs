@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using Norvivio.Bl.Primitive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;

@@ -1,4 +1,5 @@
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Collections.Generic;
 using Norvivio.Bl.Primitive;
 using DRAREREX.Framework.UI.Contracts.Factories;

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,13 +93,13 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 			return _lastAddedDetector != string.Empty && _lastAddedDetector.EndsWith(DETECTOR_PREFIX + detector.Name);
 		}
 
-		protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			// Cleared first so applied detectors are treated as saved and are no longer deleted by
 			// a later cancel.
 			_createdDetectors.Clear();
 
-			ApplyChangesForChildren(progressTracker);
+			await ApplyChangesForChildren(progressTracker);
 
 			// An engine cannot be removed here; the state is reset so the apply still completes.
 			if (CurrentState == ConfigurableObjectState.Removed || CurrentState == ConfigurableObjectState.RemovedNew)

@@ -7,7 +7,6 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.Detectors;
-using DRAREREX.System.Configuration.Contracts.ToolTipGenerator;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
@@ -56,7 +57,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
         /// Main logic.
         /// </summary>
         /// <param name="progressTracker">assist method using for display progress state of changes commitment.</param>
-        protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+        protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
             // Removal reaches the unit collection only at apply time; marking the object Removed
             // beforehand touches nothing in the unit.
@@ -79,7 +80,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
             // The local modified flag is cleared before the base apply so that the editing status
             // the base computes through HasChanges no longer counts this change.
             setVisualElementModifyingStatus(false);
-            base.ProcessApplyChanges(progressTracker);
+            await base.ProcessApplyChanges(progressTracker);
         }
 
         /// <summary>

@@ -1,10 +1,8 @@
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Utility.Attributes;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.ComponentModelExtended;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -130,7 +131,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			base.CancelChanges();
 		}
 
-		protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			if (ComponentSettings != null && CurrentState == ConfigurableObjectState.ChangesPending)
 			{
@@ -155,7 +156,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 				}
 			}
 
-			base.ProcessApplyChanges(progressTracker);
+			await base.ProcessApplyChanges(progressTracker);
 		}
 
 		private void addAuditEvent()

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -48,7 +49,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     /// Clears the builder's record of created nodes first, since applying makes them permanent and
     /// a later cancel must not delete them.
     /// </summary>
-    protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+    protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
     {
       if (_deviceNodeBuilder != null) _deviceNodeBuilder.Clear();
       // A node still in the NewObject state on apply is deleted from its parent's collection and
@@ -89,7 +90,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         CurrentState = ConfigurableObjectState.Changed;
       }
 
-      base.ProcessApplyChanges(progressTracker);
+      await base.ProcessApplyChanges(progressTracker);
     }
 
     /// <summary>

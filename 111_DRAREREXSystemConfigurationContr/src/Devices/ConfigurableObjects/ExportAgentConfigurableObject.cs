@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using DRAREREX.BusinessLayer.Contracts.Journals;
 using DRAREREX.BusinessLayer.Utility;
@@ -67,7 +68,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             base.CancelChanges();
         }
 
-        protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+        protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
             // Nothing is applied, not even the base step, when there is no parent host.
             IConfigurableObject parentHost = GetParentOfType(DisplayableObjectType.Host, false);
@@ -122,7 +123,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                     }
                 }
 
-            base.ProcessApplyChanges(progressTracker);
+            await base.ProcessApplyChanges(progressTracker);
         }
 
         protected override void ProcessNewDisplayName(string newDisplayName)

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using DRAREREX.BusinessLayer.Contracts.Journals;
 using DRAREREX.Framework.BaseUtils;
@@ -49,7 +50,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             return new DRAREREX.System.Configuration.Controllers.Devices.Descriptors.ExportAgentTypeDescriptor(_factoryMethod.CreateParameters, _host);
         }
 
-        protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+        protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
             // A template still in the Created state is discarded without creating anything.
             if (CurrentState == ConfigurableObjectState.Created)
@@ -80,7 +81,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 CurrentState = ConfigurableObjectState.Normal;
             }
 
-            base.ProcessApplyChanges(progressTracker);
+            await base.ProcessApplyChanges(progressTracker);
         }
 
         private void customizeParameters(IComponentCreationParameters p)

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,7 +142,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 		#region Base member overrides
 
-		protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			var isModified = this.IsModified();
 
@@ -278,7 +279,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			// ReadyForRemoving are still present, and saved only after it.
 			var archives = getArchivesLinkedToRemovingCameras();
 
-			base.ProcessApplyChanges(progressTracker);
+			await base.ProcessApplyChanges(progressTracker);
 
 			archives.Where(arc => arc.IsModified).ForEach(arc => arc.Save());
 

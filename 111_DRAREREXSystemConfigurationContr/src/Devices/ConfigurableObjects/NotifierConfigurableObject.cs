@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -75,7 +76,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			base.CancelChanges();
 		}
 
-		protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			if (CurrentState == ConfigurableObjectState.Deleting)
 			{
@@ -149,7 +150,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 				}
 			}
 
-			base.ProcessApplyChanges(progressTracker);
+			await base.ProcessApplyChanges(progressTracker);
 		}
 
 		protected override void ProcessNewDisplayName(string newDisplayName)

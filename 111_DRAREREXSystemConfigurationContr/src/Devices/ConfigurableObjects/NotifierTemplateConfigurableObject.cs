@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -29,7 +30,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			return _descriptorCreator != null ? _descriptorCreator() : null;
 		}
 		
-		protected override void ProcessApplyChanges(IProgressTracker progressTracker)
+		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
 			// A deleted template is only marked applied; nothing is created and the base apply
 			// step is skipped.
@@ -58,7 +59,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			}
 
 			// Runs on both success and failure paths.
-			base.ProcessApplyChanges(progressTracker);
+			await base.ProcessApplyChanges(progressTracker);
 		}
 
 		private void customizeParameters(IComponentCreationParameters p)

@@ -7,6 +7,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
     using global::System.ComponentModel;
 
     using DRAREREX.Framework.BaseUtils;
+    using DynamicData.Kernel;
     using DRAREREX.Framework.UI.Utility;
     using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
     using DRAREREX.Framework.UI.LocalizableResources;
@@ -86,7 +87,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             {
                 // The value goes through the wrapped descriptor from the grid, not the raw field,
                 // so the grid sees the change. An unset host is written as an empty name.
-                var hostPropertyDescriptor = base[_hostPropertyDescriptor.Name];
+                var hostPropertyDescriptor = base[_hostPropertyDescriptor.Name].ValueOrDefault();
                 if (hostPropertyDescriptor == null)
                 {
                     Guard.LogAndFail("[DiscoveredIpDeviceTypeDescriptor]: The property with name {0} is not found.", _hostPropertyDescriptor.Name);

@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+using System.Threading;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Channels;
@@ -31,6 +33,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _queue = queue;
             _storage = storage;
         }
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

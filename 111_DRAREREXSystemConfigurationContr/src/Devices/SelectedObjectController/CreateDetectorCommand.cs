@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+using System.Threading;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +39,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             public string DetectorUid { get; private set; }
             public bool EnableTransaction { get { return true; } }
+
+            public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
             public void Execute()
             {

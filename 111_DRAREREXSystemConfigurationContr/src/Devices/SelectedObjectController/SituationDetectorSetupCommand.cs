@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+using System.Threading;
 using System;
 using System.Linq;
 using DRAREREX.BusinessLayer.Utility;
@@ -30,6 +32,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
         public event EventHandler Completed;
         public event EventHandler Error;
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {

@@ -117,7 +117,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // Without any camera right the preview is cleared and tracking stays disconnected.
             if (!SecurityPermissionChecker.HasAnyCameraAccess(adapter))
             {
-                PreviewController.SetCamera(null);
+                PreviewController.SetCamera(null, null);
                 return;
             }
 

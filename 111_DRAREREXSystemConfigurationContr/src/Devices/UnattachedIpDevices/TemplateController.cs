@@ -4,6 +4,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.BusinessLayer.Contracts.Configuration;
+    using Configurator = DRAREREX.BusinessLayer.Contracts.Configurator;
     using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDevicesView;
     using DRAREREX.Framework.Utility;

@@ -61,7 +61,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             return new ControlsAvailabilityParameterObject
                    {
                        PropertiesGridEnable = true,
-                       PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                       PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                        // Make properties visible.
                        PropertiesGroupBoxVisible = true,
                        PreviewGroupBoxVisible = false,
@@ -86,7 +86,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
         private bool isRootGroup(IConfigurableObject group)
         {
             // Non-group objects are never treated as root, so they get the non-root command set.
-            if (group == null || group.DisplayableObject.Type != DisplayableObjectType.Group)
+            if (group == null || group.Type != DisplayableObjectType.Group)
                 return false;
 
             // Compared by Id, not by reference, because the business object and the cached root

@@ -83,7 +83,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             return new ControlsAvailabilityParameterObject
                    {
                        PropertiesGridEnable = true,
-                       PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                       PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                        PropertiesGroupBoxVisible = true,
                        PreviewGroupBoxVisible = false,
                        SoundActivityInformationVisible = false,

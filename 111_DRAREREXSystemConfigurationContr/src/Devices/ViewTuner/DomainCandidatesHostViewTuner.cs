@@ -48,7 +48,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 			return new ControlsAvailabilityParameterObject
 			{
 				PropertiesGridEnable = false,
-				PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+				PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
 				PreviewGroupBoxVisible = false,
 				SoundActivityInformationVisible = false,
 				TestButtonVisible = false,

@@ -40,7 +40,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                                                                TestButtonVisible = false,
                                                                PropertiesGroupBoxVisible = true,
                                                                PropertiesGridSelectedObject =
-                                                                   SelectedDisplayableObject.ObjectProperties,
+                                                                   SelectedDisplayableObject.Descriptor,
                                                                SensorInformationGroupBoxVisible = false
                                                            };
         }

@@ -37,7 +37,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                                                                SoundActivityInformationVisible = true,
                                                                TestButtonVisible = false,
                                                                PropertiesGroupBoxVisible = true,
-                                                               PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties
+                                                               PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor
                                                            };
         }
     }

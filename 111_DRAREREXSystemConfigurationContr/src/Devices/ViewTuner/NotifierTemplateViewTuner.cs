@@ -39,7 +39,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             CommandAvailabilityParameterObject enabledCommands;
             // Parent is read without a null check, so a selected notifier is expected always to
             // sit under some parent object.
-            if (selectedObject.Parent.DisplayableObject.Type == DisplayableObjectType.Host)
+            if (selectedObject.Parent.Type == DisplayableObjectType.Host)
             {
                 // Under a host, only removal is enabled; creating devices or notifiers and testing
                 // stay off.
@@ -82,7 +82,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                            TestButtonVisible = false,
                            SensorInformationGroupBoxVisible = false,
                            PropertiesGroupBoxVisible = true,
-            PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties
+            PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor
                        };
         }
     }

@@ -23,7 +23,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             CommandAvailabilityParameterObject commands;
             // Both branches end with removal enabled and testing tied to activation. Only the host
             // branch also sets the create commands off explicitly.
-            if (selectedObject.Parent.DisplayableObject.Type == DisplayableObjectType.Host)
+            if (selectedObject.Parent.Type == DisplayableObjectType.Host)
             {
                 commands = getCommandIfHostParent(IsComponentActivate(selectedObject));
             }
@@ -66,7 +66,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                                                                SoundActivityInformationVisible = false,
                                                                TestButtonVisible = true,
                                                                PropertiesGroupBoxVisible = true,
-                                                               PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                                                               PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                                                                SensorInformationGroupBoxVisible = false
                                                            };
         }

@@ -35,7 +35,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 				SoundActivityInformationVisible = false,
 				TestButtonVisible = true,
 				PropertiesGroupBoxVisible = true,
-				PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+				PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
 				SensorInformationGroupBoxVisible = false
 			};
 		}

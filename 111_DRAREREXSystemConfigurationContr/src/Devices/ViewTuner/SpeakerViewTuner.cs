@@ -28,7 +28,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             CommandAvailabilityParameterObject commands;
             // A speaker directly under a host can be removed. Elsewhere all commands are off, and
             // the preview shows only when the speaker sits somewhere under a recorder.
-            if (selectedObject.Parent.DisplayableObject.Type == DisplayableObjectType.Host)
+            if (selectedObject.Parent.Type == DisplayableObjectType.Host)
             {
                 commands = getCommandsIfHostParent();
             }
@@ -83,7 +83,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                                                                TestButtonVisible = true,
                                                                StopTestButtonVisible = true,
                                                                PropertiesGroupBoxVisible = true,
-                                                               PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                                                               PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                                                                SensorInformationGroupBoxVisible = false
                                                            };
         }

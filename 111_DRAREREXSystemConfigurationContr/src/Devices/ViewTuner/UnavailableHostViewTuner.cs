@@ -49,7 +49,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 			{
 				PropertiesGridEnable = false,
 				PreviewGroupBoxVisible = false,
-				PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+				PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
 				SoundActivityInformationVisible = false,
 				TestButtonVisible = false,
 				PropertiesGroupBoxVisible = true,

@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using IJournalSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IJournalSettings;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;

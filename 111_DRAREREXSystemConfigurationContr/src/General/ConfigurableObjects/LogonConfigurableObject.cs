@@ -1,6 +1,5 @@
 using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.Framework.UI.Controllers._General.Configuration;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog;
 using System.Threading.Tasks;

@@ -37,6 +37,8 @@ using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.Archive;
 using Google.Protobuf.WellKnownTypes;
 using DRAREREX.BusinessLayer.Contracts;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using IArchive = garvito.ngp.BusinessLayer.IArchive;
 #endregion
 
 namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
@@ -175,7 +177,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 				// subject.
 				_cleanup.Add(_onThumbnailRequested);
 
-				_imagesReceiver = new ImagesReceiver("TML", 1, HorizontalTimeline.THUMBNAIL_SIZE);
+				_imagesReceiver = new ImagesReceiver("TML", 1, HorizontalTimeline.THUMBNAIL_SIZE, true);
 				_imagesReceiver.Images += imagesReceiver_ImagesReceived;
 
 				_cleanup.Add(_imagesReceiver);
@@ -804,7 +806,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 
 			try
 			{
-				var utcLastFrameTimeTmp = MathHelper.ToLocalTime(_videoChannel.VideoData.LastRenderedFrameTime);
+				var utcLastFrameTimeTmp = _videoChannel.VideoData.LastRenderedFrameTime.ToLocalTime();
 
 				#region Add/update recording history
 

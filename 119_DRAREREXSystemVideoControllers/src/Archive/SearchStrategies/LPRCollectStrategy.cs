@@ -13,7 +13,6 @@ using DRAREREX.Framework.UI.Contracts.Archive.Data;
 using DRAREREX.System.Video.Contracts.Model;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts;
-using garvito.ngp.mmss.Utils;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 {

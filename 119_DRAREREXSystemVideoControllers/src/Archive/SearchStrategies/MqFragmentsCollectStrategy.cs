@@ -27,7 +27,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             IVmdaSource vmdaSource,
             IMqQuery query,
             TimeRange range,
-            bool isHeatMap) : base(model, archiveController, trackId, range, FlagType.Mq)
+            bool isHeatMap) : base(model, archiveController, trackId, range, new[] { FlagType.Mq })
         {
             _requestedQuery = query;
             _isHeatMap = isHeatMap;

@@ -12,6 +12,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
     using DRAREREX.System.Video.OpenGL;
     using DRAREREX.System.Video.OpenGL.Archive;
     using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
+    using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
     /// <summary>
     /// Asks for _count fragments spaced by _interval through a slice updater part. Results arrive
@@ -136,11 +137,11 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 
         private void dataUpdaterPart_FragmentDownloaded(object sender, KeyValueDataEventArgs<TimeRange, ITrackParams> e)
         {
-            // Only alert-type data inside the downloaded range is taken.
+            // Only the slices (the slice part's TimeSlice flags) inside the downloaded range are taken.
             var alertEvents = Model.ExtractExtendedTrackData(
                 TrackId,
                 e.Key,
-                alertFragment => alertFragment.AlertFlag.Type == FlagType.Alert);
+                alertFragment => alertFragment.AlertFlag.Type == FlagType.TimeSlice);
 
             // Downloads without alerts raise no event.
             if (!alertEvents.Any())

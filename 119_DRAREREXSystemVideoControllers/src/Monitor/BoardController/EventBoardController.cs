@@ -1,4 +1,5 @@
 using Norvivio.Bl.Events;
+using EEventType = Norvivio.Bl.Events.EEventType;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;

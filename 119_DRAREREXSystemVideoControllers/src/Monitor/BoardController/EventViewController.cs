@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;

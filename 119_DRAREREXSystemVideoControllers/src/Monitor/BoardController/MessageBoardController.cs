@@ -37,6 +37,38 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
       private IDisposable _zoneSubscription;
       private IAlert _selectedAlert;
       private CompositeDisposable _subscriptions;
+
+      /// <summary>
+      /// Written from its caller (BoardAppearanceLayoutController, which passes only the params) and from what
+      /// Dispose releases. A board without a container is built only to raise RequestOpenLayout, so nothing below
+      /// is set up for it.
+      /// </summary>
+      public MessageBoardController(IBoardParams boardParams, Video.Contracts.Controls.Monitor.IVideoMonitorView monitorView, IBoardContainer container, IMessageBoard board, IMessageBoardEditor editor)
+         : base(boardParams, monitorView, container)
+      {
+         _businessLayerProvider = BlProvider;
+         _events = new List<ISystemEvent>();
+         _currentPosition = -1;
+         if (container == null)
+            return;
+
+         _board = board;
+         _editor = editor;
+         BoardContainer.ToNextFrame.Click += boardContainer_MoveNextRequested;
+         BoardContainer.ToPreviousFrame.Click += boardContainer_MovePreviousRequested;
+         MonitorView.CameraSelectedOnMap += monitorView_CameraSelectedOnMap;
+         _board.ButtonClicked += board_ButtonClicked;
+         _editor.FilterChanged += editor_FilterChanged;
+         MonitorView.ChannelContainer.SelectedControlChanged += channelContainer_SelectedControlChanged;
+         BlProvider.AlertWorkflowProcessor.ProcessedAlertChanged += AlertWorkflowProcessor_ProcessedAlertChanged;
+         var hotKeys = ServiceLocator.GetInstance<IHotKeysInputManager>();
+         if (hotKeys != null)
+         {
+            hotKeys.CommandExecuteRequest += hotKeys_CommandExecuteRequest;
+         }
+
+         SetContent(board, editor);
+      }
       /// <summary>
       /// One subscription per selected filter, grouped so ClearSelectedFilters can drop them
       /// together; a null filter set gives an empty group.

@@ -44,6 +44,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button
         PressedBit = Pressed,
         HoverBit = Hovered,
         // The story board's name for the normal state (133 StoryBoard).
-        Default = Normal
+        Default = Normal,
+        // The status board editor's name (034 StatusBoardEditor) for the released button of its radio pair.
+        Unchecked = Normal,
+        // The moment search views' names (133 CriteriaView, CriterionView) for the released and hovered button
+        Idle = Normal,
+        Hot = Hovered
     }
 }

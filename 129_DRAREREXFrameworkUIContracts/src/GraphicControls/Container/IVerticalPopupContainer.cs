@@ -14,7 +14,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Container
         Expanded,
         // Names of the two states in VerticalPopupContainer (133).
         Collapse = Collapsed,
-        Expand = Expanded
+        Expand = Expanded,
+        // The side toolbar's names (046 FormExtenders/SideToolbarExtender) for the same states
+        Hidden = Collapsed,
+        Showed = Expanded
     }
 
     /// <summary>

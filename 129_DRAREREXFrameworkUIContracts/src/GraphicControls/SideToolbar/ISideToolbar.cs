@@ -56,7 +56,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
         // The fragment search's name for the object tree it selects its cameras in (119 SearchFragmentsController)
         SelectCameraSearchEvents = ObjectTreePanel,
         // older contract's name, for its callers (119 SearchResultController): the right panel of search results
-        MediaSearchInfoPanelType = 8
+        MediaSearchInfoPanelType = 8,
+        // The side toolbar's name (046 FormExtenders/SideToolbarExtender) for the event board panel
+        BoardPanel = EventBoard,
+        // The side toolbar manager's name (119 SideToolbarManager) for the event board panel
+        Events = EventBoard
     }
     /// <summary>
     /// Side toolbar holding at most one panel per SidePanelsType. A panel type must be added with

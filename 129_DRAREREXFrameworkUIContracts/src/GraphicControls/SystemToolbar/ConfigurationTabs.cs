@@ -31,6 +31,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar
         Schedules = Programming,
         // older contract's names, for their callers (053 GeneralConfigurationDialog, DeviceConfigurationDialog)
         ConfigurationTabGeneral = Options,
-        DeviceConfiguration = Devices
+        DeviceConfiguration = Devices,
+        // The journal watcher's name (046 LayoutSwitcher/SystemJournalWatcher) for the journal tab
+        EJournal = SystemJournal
     }
 }

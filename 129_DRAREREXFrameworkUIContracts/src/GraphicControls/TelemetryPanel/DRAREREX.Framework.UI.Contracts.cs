@@ -152,6 +152,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.TimeBox {
         NotSet = Disabled,
         // older contract's name, for its callers (111 PreviewController, 133 TimeBox): no access to the archive bindings
         NotAvailable = 4,
+        // The video channel's names (133 VideoChannelElementsPresenter, TimeBox): recording on, off, not
+        // available, and no access to the archive
+        Active = On,
+        Inactive = Off,
+        Unavailable = NotAvailable,
+        NoAccessToArchive = NoAccess,
     }
 }
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline {
@@ -586,5 +592,37 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI {
         Photo = 20,
         StatusChanged = 21,
         MotionDetector = 22,
+        // The name 083's moment-search part gives its flag
+        DetectorEvent = MqEvent,
+        // The name the external (title) events' search gives its flag (119 ExternalEventsCollectStrategy, 083 TrackDataUpdaterExternalEventsPart)
+        ExternalEvent = Title,
+        // older contract's names, for their callers (119 SegmentBuilder): where an archive starts and stops
+        ArchiveStart = 23,
+        ArchiveStop = 24,
+        // The fragment searches' names (119 MqFragmentsCollectStrategy, PARCollectStrategy, VehicleCollectStrategy) for the
+        // flags their updater parts give: a moment-search hit, a person's attributes, a vehicle entering or leaving
+        Mq = MqEvent,
+        Par = PAR,
+        EntryVehicle = Vehicle,
+        ExitVehicle = Vehicle,
+        // The archive timeline renderer's names (003 ArchiveTimelineRenderer)
+        FLAG_UI_ALERT = Alarm,
+        FLAG_UI_WARNING = Warning,
+        FLAG_UI_FALSE = False,
+        FLAG_UI_UNCLASSIFIED = Unclassified,
+        FLAG_UI_BOOKMARK = Bookmark,
+        FLAG_UI_BOOKMARK_PROTECTED = BookmarkWithProtection,
+        FLAG_UI_SLICE_EVENT = TimeSlice,
+        FLAG_UI_MQ_EVENT = MqEvent,
+        // older contract's names, for their callers (003 ArchiveTimelineRenderer): comments and their sources
+        FLAG_UI_COMMENT = 25,
+        FLAG_UI_COMMENT_FROM_CONTROLLER = 26,
+        FLAG_UI_COMMENT_FROM_MARKSMEN = 27,
+        FLAG_UI_COMMENT_FROM_OBJECT_CONTROLLER = 28,
+        FLAG_UI_COMMENT_FROM_PERIMETER = 29,
+        FLAG_UI_COMMENT_FROM_SERVER = 30,
+        FLAG_UI_COMMENT_FROM_VIDEO_ANALYTICS_OPKS = 31,
+        FLAG_UI_COMMENT_FROM_VIDEO_ANALYTICS_VA2 = 32,
+        FLAG_UI_COMMENT_FROM_VIDEO_ANALYTICS_VCA = 33,
     }
 }

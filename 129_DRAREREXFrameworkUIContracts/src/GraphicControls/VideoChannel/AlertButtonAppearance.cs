@@ -16,6 +16,15 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Blocked = Disabled,
         // The monitor's names (119 LayoutMonitorController, MonitorController) for the button of a raised alert
         Highlighted = Animated,
-        RedAlert = Animated
+        RedAlert = Animated,
+        // older contract's names, for their callers (034 VideoChannelAppearanceTuner: another operator
+        // processes the zone's alert; 034 VideoMonitorView: an alarm-mode channel shown while editing)
+        LockedByAnotherUser = 4,
+        LayoutEditing = 5,
+        // The alert button controller's names (133 AlertButtonVisibilityController): no button, the red button
+        // of a raised alert, the white button shown disabled
+        Invisible = NotDisplayable,
+        Red = Animated,
+        White = Disabled
     }
 }

@@ -20,7 +20,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         // Single: a channel linked to no other.
         Single = None,
         // Free: the fragment search's channel, set loose from its neighbours.
-        Free = None
+        Free = None,
+        // Alone: the archive substrate's name (133 ArchiveSubstrate) for a channel linked to no other.
+        Alone = None
     }
 
     /// <summary>
@@ -47,7 +49,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Tracking = Archive,
         // The channel view's names for the armed and disarmed text colours (133 VideoChannelElementsView).
         ArmORU = Armed,
-        DisArmORU = NotArmed
+        DisArmORU = NotArmed,
+        // The elements presenter's names (133 VideoChannelElementsPresenter) for its top panel backgrounds.
+        Play = Archive,
+        Arm = Armed,
+        Disarm = NotArmed
     } 
 
     public enum VideoChannelStateType
@@ -109,6 +115,21 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         // The layout selector's name (123 LayoutSelectorController) for the live view it switches back to,
         // and, older contract's name, for its caller: a channel whose video access is restricted
         Hidden = Live,
-        Restriction = 24
+        Restriction = 24,
+        // The name the archive switch (119 ControllerManager.SwitchArchiveFor) shows while it sets the position
+        Loading = Splash,
+        // The archive's names (119 HorizontalTimelineController, SubstrateToolBarsController, EventBoardController):
+        // a channel in the archive, which it enters paused
+        Paused = Archive,
+        Play = Archive,
+        PostPlay = Archive,
+        // The video channel's names (133 VideoChannelElementsPresenter, LiveOnlySubstrate, BaseSubstrateWithBottomToolbar)
+        // for the live view, and, older contract's names, for their callers: a channel still connecting, a channel
+        // exporting
+        RealTime = Live,
+        ACTIVE = Live,
+        HasVideo = Live,
+        ConnectionInProgress = 25,
+        Export = 26
     }
 }

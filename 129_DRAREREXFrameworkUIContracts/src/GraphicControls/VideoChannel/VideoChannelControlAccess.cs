@@ -50,6 +50,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         ZoomableAccess          = ZoomButton,
         Visualization           = VisualEffectsMenuItem,
         Image_Manipulation      = DigitalZoomMenuItem,
-        Arm                     = ProtectionOnOffMenuItem
+        Arm                     = ProtectionOnOffMenuItem,
+        // The substrates' names (133 BaseSubstrateWithBottomToolbar, ArchiveSubstrate) for the live and archive tabs
+        Live                    = LiveVideoTab,
+        Archive                 = ArchiveTab
     }
 }

@@ -33,6 +33,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         ResetButton = ShowResetButton,
         // older contract's names, for their callers (053 GeneralConfigurationDialog: tree and OK/Cancel; DeviceConfigurationDialog)
         OkCancelCompat = ShowLeftPanelAndTreeView | ShowApplyAndCancelButtonsPanel,
+        // older contract's names, for their callers (053 ArchiveConfigurationDialog: the tree of objects, adding and
+        // removing them, applying their changed status)
+        DisplayObject = ShowLeftPanelAndTreeView,
+        AddObject = ShowRemoveButton,
+        NotifyObjectStatus = ShowApplyAndCancelButtonsPanel,
         Default = Standard
     }
 }

@@ -6,6 +6,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
     public enum ConfigurationDialogShowMode
     {
         Devices,
-        Folders
+        Folders,
+
+        // The permissions tab's name for the folders (groups) view (111 SelectedRoleController)
+        Groups = Folders
     }
 }

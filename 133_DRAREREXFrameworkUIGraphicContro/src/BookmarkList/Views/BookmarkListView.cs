@@ -420,7 +420,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
         private void timeEndSelectorDialog_PositionChanged(object sender, DataEventArgs<DateTime> e)
         {
             // The end date picked in the dialog is kept no earlier than the begin editor's time.
-            _timeEndEdit.Time = MathHelper.MaxTime(e.Data, _timeBeginEdit.Time);
+            _timeEndEdit.Time = MathHelper.Max(e.Data, _timeBeginEdit.Time);
         }
 
         private void timeBeginSelectorDialog_PositionChanged(object sender, DataEventArgs<DateTime> e)

@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
@@ -113,7 +114,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		{
 			_factory = Guard.ArgumentNotNull(controlsFactory, "controlsFactory");
 			_renderer = Guard.ArgumentNotNull(renderer, "renderer");
-			SpringLayout springLayout = (Layout = new SpringLayout());
+			SpringLayout springLayout = (SpringLayout)(Layout = new SpringLayout());
 			_tracks = new ConcurrentDictionary<Guid, IArchiveTrackUi>();
 			base.Slider = ((IGraphicControlsFactory)(object)controlsFactory).CreateSlider(ARCHIVE_TIMELINE_SLIDER_SKIN_ID, true, DATE_SLIDER_LABEL_SKIN_ID, TIME_SLIDER_LABEL_SKIN_ID);
 			((ILayoutableControl)(object)base.Slider).SizeChanged += slider_SizeChanged;
@@ -150,7 +151,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			IsFocusable = true;
 			DefaultPanelWidth = 180;
 			Size = new Size(180, 0);
-			_toolTipManager = new ToolTipManager((IGraphicControl)(object)this);
+			_toolTipManager = new ToolTipManager(this);
 			base.Name = "ArchiveTimeline";
 			BringToFrontMoreActionButton();
 			setConstraints();
@@ -227,7 +228,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 					// can both be queued.
 					CallHelper.AsyncMarshalToUiIfRequired(delegate
 					{
-						base.Log.Trace("Set CursorTime to new value " + ((DateTime)value).ToShortString());
+						Log.Trace("Set CursorTime to new value " + ((DateTime)value).ToShortString());
 						Scale.CursorTime = value;
 						// A scale with zero height has no layout yet, so the slider is left alone
 						// until the scale has been sized.

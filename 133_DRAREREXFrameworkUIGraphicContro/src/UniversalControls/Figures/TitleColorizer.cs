@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
-using DRAREREX.Framework.UI.GraphicControls.Controls;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.mmss.Monitor;
@@ -47,9 +47,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
         private TitleTextFormat _textFormat;
 
         private int _lastVisibleRowCount;
-        private FigureEditor _editor;
+        private TitlesView _editor;
 
-        public TitleColorizer(Size size, FigureEditor editor)
+        public TitleColorizer(Size size, TitlesView editor)
         {
             _editor = editor;
             _bitmap = new Bitmap(size.Width, size.Height);

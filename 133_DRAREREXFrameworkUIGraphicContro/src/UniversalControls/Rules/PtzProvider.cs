@@ -112,7 +112,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     }
                     catch (PtzDataUnavailableException e) when (attempt < MAX_ATTEMPTS)
                     {
-                        Log.Warn(exception: e, $"Request to telemetry {accessPoint} failed, attempt={attempt}. Retrying.");
+                        Log.Warn(e, $"Request to telemetry {accessPoint} failed, attempt={attempt}. Retrying.");
                         await Task.Delay(RETRY_DELAY_MS).ConfigureAwait(continueOnCapturedContext: false);
                     }
                 }

@@ -2,10 +2,7 @@
 
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using Norvivio.Bl.Rules;
-using DRAREREX.BusinessLayer.NblServices.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Condition;
 using DRAREREX.Framework.UI.Layouts;
 using Button = DRAREREX.Framework.UI.GraphicControls.Button;
 

@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Utility;
+using garvito.ngp.BusinessLayer;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.GraphicControls.Focus;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.Utility;

@@ -134,7 +134,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 			{
 				// Compares to 6 decimal places so the slider and the property setting each other
 				// stop after one round trip.
-				if (MathHelper.DoubleCompare(_opacity, value, 6) == 0)
+				if (MathHelper.FloatCompare(_opacity, value, 6) == 0)
 					return;
 				
 				_opacity = value;
@@ -518,7 +518,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 			// Небольшое поправление диапазона тайтлов, добавим недостающие 500 мс, которых иногда не хватает
 			var titlesTimeRange = new TimeRange(
 				sampleDuration.Begin.AddMilliseconds(-START_OFFSET_MS),
-				MathHelper.MaxTime(sampleDuration.End, sampleDuration.Begin.AddSeconds(SampleDurationInSeconds)));
+				MathHelper.Max(sampleDuration.End, sampleDuration.Begin.AddSeconds(SampleDurationInSeconds)));
 
 			return !titlesTimeRange.IsInRange(videoTime, RANGE_INFLATE_MS);
         }

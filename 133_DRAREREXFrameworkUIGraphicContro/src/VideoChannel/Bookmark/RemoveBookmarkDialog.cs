@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Norvivio.Bl.Bookmarks;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Dialog;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;

@@ -19,6 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 	using Framework.UI.Layouts;
 	using Framework.Utility;
 
+	using DRAREREX.BusinessLayer.Contracts;
 	using DRAREREX.BusinessLayer.Contracts.Domain;
 	using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 	using DRAREREX.BusinessLayer.Contracts.LogicalObjects;

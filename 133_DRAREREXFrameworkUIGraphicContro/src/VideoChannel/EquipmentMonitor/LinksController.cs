@@ -46,7 +46,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 
             // GetInstanceOrDefault is called without a null check on the result before OpenCamera.
             ServiceLocator.GetInstanceOrDefault<ILayoutSwitcher>().
-               OpenCamera(_businessLayerProvider.GetCameraAdapter(_link), mode: mode);
+               OpenCamera(_businessLayerProvider.GetCameraAdapter(_link), viewMode: mode);
         }
 
         public IMovableGraphicControl View => _view;

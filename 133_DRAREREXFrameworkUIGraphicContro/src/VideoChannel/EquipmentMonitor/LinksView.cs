@@ -75,7 +75,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
             }
         }
 
-        protected TextBox Label { get; }
+        protected UniversalControls.TextBox Label { get; }
 
         protected bool IsEditingMode => _isEditingMode;
 
@@ -124,7 +124,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
             Controls.Add(_deleteButton);
             Controls.Add(_rotateButton);
 
-            Label = new TextBox(false, true);
+            Label = new UniversalControls.TextBox(false, true);
             Label.MultiLine = true;
             // The label is half-transparent while editable so it stays visible over the video.
             // Read-only it has no background.

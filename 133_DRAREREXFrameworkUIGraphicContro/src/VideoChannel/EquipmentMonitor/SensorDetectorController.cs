@@ -14,6 +14,7 @@ using System;
 using System.Reactive;
 using System.Reactive.Subjects;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Linq;
 using static DRAREREX.Framework.BaseUtils.Guard;
 using DRAREREX.Framework.Utility;
@@ -39,10 +40,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 
         public SensorDetectorController(ICameraAdapter camera, IDetector detector, IVideoData videoData, ISensorView view)
         {
-            _camera = ArgumentNotNull(camera, nameof(camera));
-            _detector = ArgumentNotNull(detector, nameof(detector));
-            _videoData = ArgumentNotNull(videoData, nameof(videoData));
-            _view = ArgumentNotNull(view, nameof(view));
+            _camera = camera.ArgumentNotNull(nameof(camera));
+            _detector = detector.ArgumentNotNull(nameof(detector));
+            _videoData = videoData.ArgumentNotNull(nameof(videoData));
+            _view = view.ArgumentNotNull(nameof(view));
 
             _namingService = DependencyInjector.ServiceLocator.GetInstance<IObjectNamingService>()
                 .ArgumentNotNull("ObjectNamingService");
@@ -197,6 +198,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
         {
             _view.SetLevel(level);
             _view.SetSensorState(displayState);
+        }
+
+        private void subscribeComponents()
+        {
+            // Tracking notifications are sampled every WAIT_MILLISECONDS and handled on the UI thread;
+            // unsubscribeComponents drops all of it at once.
+            _cleanup = new CompositeDisposable(
+                _onTrackingResultsChanged.Sample(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS)).ObserveOnMain().Subscribe(_ => onTrackingResultsChanged()),
+                Disposable.Create(() => _videoData.VmdaTrackingDataChanged -= videoData_VmdaTrackingDataChanged),
+                Disposable.Create(() => _camera.ComponentChanged -= camera_ComponentChanged));
+            _videoData.VmdaTrackingDataChanged += videoData_VmdaTrackingDataChanged;
+            _camera.ComponentChanged += camera_ComponentChanged;
         }
 
         private void unsubscribeComponents()

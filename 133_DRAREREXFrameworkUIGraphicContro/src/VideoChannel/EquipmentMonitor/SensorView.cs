@@ -7,8 +7,6 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.EquipmentMonitor;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Themeable;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Providers;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.Utility;
 

@@ -15,7 +15,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.Linq;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Theme;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate
 {

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
@@ -187,7 +188,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame.PTZ
                 case Edge.Bottom:
                     return Edge.Top;
                 default:
-                    base.Log.Error("Not supported arrow direction");
+                    Log.Error("Not supported arrow direction");
                     return Edge.HorizontalCenter;
             }
         }

@@ -20,6 +20,13 @@ namespace Axiom.Core
             this.b = b;
         }
 
+        /// <summary>
+        /// An opaque colour.
+        /// </summary>
+        public ColorEx(float r, float g, float b) : this(1, r, g, b)
+        {
+        }
+
         public override string ToString() => $"ColorEx({a}, {r}, {g}, {b})";
     }
 }

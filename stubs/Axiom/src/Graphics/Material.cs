@@ -133,6 +133,12 @@ namespace Axiom.Graphics
 
         public void SetAlphaOperation(LayerBlendOperationEx operation, LayerBlendSource source1, LayerBlendSource source2, Real arg1, Real arg2, Real manualBlend)
             => AlphaBlendManual = source1 == LayerBlendSource.Manual ? arg1 : arg2;
+
+        /// <summary>
+        /// The operation on the texture's and the current alpha, as the engine's short form.
+        /// </summary>
+        public void SetAlphaOperation(LayerBlendOperationEx operation)
+            => SetAlphaOperation(operation, LayerBlendSource.Texture, LayerBlendSource.Current, 1, 1, 0);
     }
 
     public class Pass

@@ -111,7 +111,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 			// position.
 			if (!_textCache.TryGetValue(value, out value2))
 			{
-				using (BitmapWrapper bitmapWrapper = TextToBitmapConverter.Convert(timePoint.Value.Value, scale.Style.TimePointFont.GetFont()))
+				Font font = scale.Style.TimePointFont.GetFont();
+				using (var bitmapWrapper = TextToBitmapConverter.Convert(value, value, TextToBitmapConverter.Measure(value, font, global::System.Windows.Forms.TextFormatFlags.Default), font, Color.White, Color.Transparent))
 				{
 					value2 = new Texture(false);
 					value2.LoadImage(bitmapWrapper.Bitmap, false);

@@ -257,7 +257,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 				return;
 			}
 
-			var trackingInfoLocation = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentRight, (float)obj.CurrentTop), out var breached, interpolate: false, clip: false);
+			var trackingInfoLocation = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentRight, (float)obj.CurrentTop), out var breached, false, false);
 			// The label is drawn only when the out flag from the coordinate conversion is set;
 			// otherwise the object is skipped.
 			if (!breached)
@@ -299,7 +299,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 			var textThemeFont = FontFactory.MakeShortSpaceThemeFont(textSize, FontStyle.Regular, GraphicsUnit.Pixel, (byte)FallbackFontType.Tahoma);
 			var textHeight = TextureManager.MeasureText("100", textThemeFont, TextFormatFlags.Default).Height + _imagePadding.Vertical + IMAGE_OFFSET;
 
-			var locationInPlayer = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentLeft, (float)obj.CurrentTop), out var breached1, interpolate: false, clip: false);
+			var locationInPlayer = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentLeft, (float)obj.CurrentTop), out var breached1, false, false);
 			if (!breached1)
 			{
 				return;
@@ -458,7 +458,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 				return;
 			}
 
-			var trackingInfoLocation = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentRight, (float)obj.CurrentTop), out var breached1, interpolate: false, clip: false);
+			var trackingInfoLocation = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentRight, (float)obj.CurrentTop), out var breached1, false, false);
 			if (!breached1)
 			{
 				return;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
@@ -134,7 +135,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.Alarm
             Controls.Add(_filterTextBox);
 
             _queriesTreePanel = new ScrollPanel();
-            _queriesTreeView = new CheckItemTreeView(false, false, "Button.CheckBox", "Button.ItemsBackground", supportsMultiselect: true)
+            _queriesTreeView = new CheckItemTreeView(false, false, "Button.CheckBox", "Button.ItemsBackground")
             {
                 AutoSize = true
             };

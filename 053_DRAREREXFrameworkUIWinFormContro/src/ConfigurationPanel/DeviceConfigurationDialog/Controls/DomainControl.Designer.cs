@@ -46,9 +46,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             this._boxSerialNumber = new System.Windows.Forms.TextBox();
             this._boxDomainName = new System.Windows.Forms.TextBox();
             this._keyExpired = new System.Windows.Forms.Label();
-            this._mainPanel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls.NonFlickerTableLayoutPanel(-1);
-            this._domainPanel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls.NonFlickerTableLayoutPanel(-1);
-            this._groupBox = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls.GroupBoxWithHeader();
+            this._mainPanel = new DRAREREX.Framework.UI.WinFormControls.NonFlickerTableLayoutPanel(-1);
+            this._domainPanel = new DRAREREX.Framework.UI.WinFormControls.NonFlickerTableLayoutPanel(-1);
+            this._groupBox = new DRAREREX.Framework.UI.WinFormControls.GroupBoxWithHeader();
             this._treeView = new DRAREREX.Framework.UI.WinFormControls.TreeViewControl.MultiSelectionTreeView(this.components);
             this._mainPanel.SuspendLayout();
             this._domainPanel.SuspendLayout();

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using DRAREREX.Framework.UI.Common;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 

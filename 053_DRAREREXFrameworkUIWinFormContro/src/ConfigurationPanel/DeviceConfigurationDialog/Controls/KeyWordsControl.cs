@@ -405,8 +405,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
       private DataGridView _dataGridView;
       private Panel _bottomPanel;
-      private Button _btnRemove;
-      private Button _btnAdd;
+      private System.Windows.Forms.Button _btnRemove;
+      private System.Windows.Forms.Button _btnAdd;
       private DRAREREX.Framework.UI.WinFormControls.DataGridViewControls.ColorPickerColumn _colorColumn;
       private DataGridViewCheckBoxColumn _backgroundColorEnabledColumn;
       private DRAREREX.Framework.UI.WinFormControls.DataGridViewControls.ColorPickerColumn _backgroundColorColumn;

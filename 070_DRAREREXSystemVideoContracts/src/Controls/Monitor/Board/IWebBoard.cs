@@ -33,10 +33,9 @@ namespace DRAREREX.System.Video.Contracts.Controls.Monitor.Board
     }
 
     /// <summary>
-    /// Editor view of a web board. It redeclares UrlAddress and ScriptPath as read-write and adds
-    /// the engine choice.
+    /// Editor view of a web board: its address and script path, read-write, and the engine choice.
     /// </summary>
-    public interface IWebBoardEditor : IWebBoard, IBaseBoardEditor
+    public interface IWebBoardEditor : IBaseBoardEditor
     {
         string UrlAddress { get; set; }
         WebEngine Engine { get; set; }

@@ -43,6 +43,18 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
     protected abstract ICollection<ITimelineTrackAlertEventData> TransformToEventData(TRequest request, TData[] data);
 
     /// <summary>
+    /// Starts this track's search for the query over the range (the search strategies' call). A running search of
+    /// the track is cancelled first, as the processor would drop a new query over a range an active one covers.
+    /// </summary>
+    public void SetQuery(TQueryParam param, TimeRange range)
+    {
+      _param = param;
+      _range = range;
+      Processor.CancelRequests(Track.Id);
+      Processor.Query(Track.Id, _param, Track.Camera, _range);
+    }
+
+    /// <summary>
     /// Left empty: data comes only through BatchCompleted, never on request.
     /// </summary>
     protected override void SendTrackDataRequest(TimeRange rangeToRequest, int limit, bool force)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Framework.UI.Contracts;
@@ -33,7 +34,18 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
 
         protected override void SendTrackDataRequest(TimeRange rangeToRequest, int limit, bool force)
         {
-            Processor.QueryDetectorTriggeringAsync(Track.Camera, Track.Id, rangeToRequest, false, force);
+            Processor.QueryDetectorTriggeringAsync(Track.Camera, Track.Id, rangeToRequest, IsHeatMap, force);
+        }
+
+        /// <summary>
+        /// Whether the requests also build the heat map of the detector events (set by the alert search, 119's
+        /// AlertFragmentsCollectStrategy).
+        /// </summary>
+        public bool IsHeatMap { get; set; }
+
+        public Dictionary<DateTime, int[]> GetCurrentHeatMap()
+        {
+            return Processor.CurrentHeatMap;
         }
 
         public override bool IsSupported(ITrackParams trackParams)

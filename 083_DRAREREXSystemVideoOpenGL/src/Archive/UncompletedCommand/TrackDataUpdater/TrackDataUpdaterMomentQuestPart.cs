@@ -4,11 +4,12 @@ using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Archive.Data;
-using DRAREREX.Framework.UI.GraphicControls.OpenGL.TrackData;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
+using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.Contracts.Model.AsyncProcessor;
+using DRAREREX.System.Video.OpenGL.TrackData.Data;
 using DRAREREX.System.Video.OpenGL.TrackData.Fragment;
 using System;
 using System.Collections.Generic;
@@ -132,7 +133,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
                     Norvivio.Bl.Events.AlertState.Types.EState.EsActivated,
                     detectorEventId,
                     resultRange, Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType.DetectorEvent,
-                    trackFlagData));
+                    trackFlagData, null));
             }
 
             // The fragment spans all hits in the batch, including those skipped for lack of
@@ -141,7 +142,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
             var fragmentEnd = e.Value.Max(fragmentRange => fragmentRange.First.End);
 
             var alertFragment = new AlertEventsFragment(new TimeRange(fragmentBegin, fragmentEnd), alertEventData);
-            Track.ExtendedAlertEventFragments.AddFragment(alertFragment);
+            Track.ExtendedAlertEventFragments.AddFragment(alertFragment, DefaultPrecision);
             this.OnFragmentDownloaded(alertFragment.Range, new TrackParams(false, false, false, false, true));
         }
 

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.System.Video.OpenGL.TrackData.Data;
-using DRAREREX.Framework.UI.GraphicControls.OpenGL.TrackData;
 
 namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater
 {
@@ -63,7 +62,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
                         Norvivio.Bl.Events.AlertState.Types.EState.EsActivated,
                         flagId,
                         resultRange, Framework.UI.Contracts.GraphicControls.Timeline.TrackUI.SegmentType.DetectorEvent,
-                        trackFlagData);
+                        trackFlagData, null);
                     events.Add(alertEventData);
                 }
             }

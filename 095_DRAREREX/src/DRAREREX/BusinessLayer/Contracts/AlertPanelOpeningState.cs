@@ -11,6 +11,8 @@ namespace DRAREREX.BusinessLayer.Contracts {
 
         // older contract's names, for its callers (119 AlertPanelContainerController)
         Opened = Middle,
-        Fullscreen = FullScreen
+        Fullscreen = FullScreen,
+        // The alert panel extender's name (046 FormExtenders/AlertPanelExtender) for the hidden panel
+        Closed = Hidden
     }
 }

@@ -7,6 +7,11 @@ namespace DRAREREX.BusinessLayer.Contracts
     {
         MainForm = 0,
         SimpleAdditionalForm = 1,
-        CompleteAdditionalForm = 2
+        CompleteAdditionalForm = 2,
+        // The form controllers' names (046 Controllers/): the main form, the additional monitor form with its own
+        // map, search and export, and the video monitor alone (ExternalFormController)
+        Main = MainForm,
+        Additional = CompleteAdditionalForm,
+        VideoMonitor = SimpleAdditionalForm
     }
 }

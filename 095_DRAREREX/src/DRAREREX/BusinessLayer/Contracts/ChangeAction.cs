@@ -7,6 +7,9 @@ namespace DRAREREX.BusinessLayer.Contracts
     {
         Add,
         Remove,
-        Changed
+        Changed,
+        // The main form's names (046 Controllers/MainFormController) for a failed add and remove
+        Added = Add,
+        Removed = Remove
     }
 }

@@ -7,6 +7,9 @@ namespace DRAREREX.BusinessLayer.Contracts
     {
         Default,
         Arrow,
-        PerpendicularArrow
+        PerpendicularArrow,
+        // The metadata drawer's names (003 DetectorMetadataDrawer): arrows across the line, or along it
+        Linear = PerpendicularArrow,
+        Stroke = Arrow
     }
 }

@@ -33,6 +33,33 @@ namespace DRAREREX.BusinessLayer.Contracts
         // The search results' name (119 SearchResultController) for a layout shown without a map
         None = LayoutOnly,
         // The alert panel's name (119 AlertPanelContainerController) for the map alone
-        OnlyMap = MapOnly
+        OnlyMap = MapOnly,
+        // The form's names (046 Controllers/BaseFormController, FormExtenders/AlertPanelExtender): the layout
+        // without a map, and the GIS or globe map alone on the screen
+        Normal = LayoutOnly,
+        FullscreenGis = MapOnly,
+        FullscreenEarth = MapOnly,
+        // The message board's names (119 MessageBoardController) for its map modes: the camera's immersion
+        // and the map alone
+        EZoom = Immersion,
+        ElectronicMap = MapOnly,
+        // The auto zoom's name (101 AutoZoomOnAlert) for the map's interior alone
+        InteriorOnly = MapOnly,
+        // The layout switcher's names (046 LayoutSwitcher/LayoutSwitcher): the map alone, the map full screen, and
+        // the cells without the map (the state the map toggle leaves when it hides the map)
+        Fullscreen = MapOnly,
+        MapPrimary = MapOnly,
+        CellPrimary = LayoutOnly,
+        // older contract's names, for their callers (101 MarkerStateExtensions): the monitor's live, play and
+        // playback modes
+        Capture = 6,
+        Play = 7,
+        Playback = 8,
+        // The zoom indicator's names (042 MapZoomIndicatorPresenter): the map full screen, and (older contract's name)
+        // a map that failed to show
+        FullScreenMap = MapOnly,
+        Error = 9,
+        // older contract's name, for its caller (042 MapVisibleArea): the map seen from straight above
+        Plan = 10
     }
 }

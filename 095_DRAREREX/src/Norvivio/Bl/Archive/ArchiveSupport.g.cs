@@ -4763,16 +4763,7 @@ namespace Norvivio.Bl.Archive {
     }
     /// <summary>Container for nested types declared in the VolumeState message type.</summary>
     public static partial class Types {
-      public enum EState {
-        [pbr::OriginalName("STATE_UNSPECIFIED")] StateUnspecified = 0,
-        [pbr::OriginalName("OPENING")] Opening = 1,
-        [pbr::OriginalName("FORMATTING")] Formatting = 2,
-        [pbr::OriginalName("UNMOUNTED")] Unmounted = 3,
-        [pbr::OriginalName("MOUNTED")] Mounted = 4,
-        [pbr::OriginalName("ERROR_STATE")] ErrorState = 5,
-        [pbr::OriginalName("FILE_ERROR_STATE")] FileErrorState = 6,
-        [pbr::OriginalName("IN_MAINTENANCE")] InMaintenance = 7,
-      }
+      // EState: in VolumeStateEnumNames.cs, with the names the archive editors use.
 
     }
 

@@ -31,11 +31,21 @@ namespace Norvivio.Bl.Bookmarks
         public Google.Protobuf.WellKnownTypes.Timestamp Created => CreationTime;
 
         /// <summary>
-        /// Range in local time; TimeRange.Empty without a range.
+        /// Range in local time; TimeRange.Empty without a range. Setting an empty range clears it.
         /// </summary>
-        public TimeRange LocalTimeRange => Range?.BeginTime == null || Range.EndTime == null
-            ? TimeRange.Empty
-            : new TimeRange(Range.BeginTime.ToDateTime().ToLocalTime(), Range.EndTime.ToDateTime().ToLocalTime());
+        public TimeRange LocalTimeRange
+        {
+            get => Range?.BeginTime == null || Range.EndTime == null
+                ? TimeRange.Empty
+                : new TimeRange(Range.BeginTime.ToDateTime().ToLocalTime(), Range.EndTime.ToDateTime().ToLocalTime());
+            set => Range = value.IsEmpty()
+                ? null
+                : new Norvivio.Bl.Primitive.TimeRangeTS
+                {
+                    BeginTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(value.Begin.ToUniversalTime()),
+                    EndTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(value.End.ToUniversalTime())
+                };
+        }
 
         /// <summary>
         /// The local moment the protection ends: the creation time cut to whole seconds plus the

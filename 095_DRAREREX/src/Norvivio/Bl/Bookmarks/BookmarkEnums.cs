@@ -19,11 +19,17 @@ namespace Norvivio.Bl.Bookmarks {
     /// Specifies that all descriptions of the bookmark are the confidential.
     /// </summary>
     [OriginalName("CONFIDENTIAL")] Confidential = 1,
+    // The names the bookmark dialog's caller reads its choice by (119 ControllerManager)
+    [OriginalName("PUBLIC", PreferredAlias = false)] Default = 0,
+    [OriginalName("CONFIDENTIAL", PreferredAlias = false)] IsConfidential = 1,
   }
 
   public enum EProtection {
     [OriginalName("NOT_PROTECTED")] NotProtected = 0,
     [OriginalName("PROTECTED")] Protected = 1,
+    // The names the bookmark dialog's caller reads its choice by (119 ControllerManager)
+    [OriginalName("NOT_PROTECTED", PreferredAlias = false)] Default = 0,
+    [OriginalName("PROTECTED", PreferredAlias = false)] IsConfidential = 1,
   }
 
   public enum EProtectionStatus {

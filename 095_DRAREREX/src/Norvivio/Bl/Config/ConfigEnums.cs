@@ -77,6 +77,9 @@ namespace Norvivio.Bl.Config {
     // when its server leaves; AudioMonitorUnitTypeDescriptor.cs)
     [OriginalName("UNIT_STATUS_DEACCEPTED")] DEACCEPTED = 4,
     [OriginalName("UNIT_STATUS_PLANNED_ON")] US_PlannedOn = 5,
+    // The configuration panel's names for an active unit (111 SelectedObjectController, HostSpeakerConfigurableObject)
+    [OriginalName("UNIT_STATUS_ACTIVE", PreferredAlias = false)] Active = 1,
+    [OriginalName("UNIT_STATUS_ACTIVE", PreferredAlias = false)] Started = 1,
   }
 
   #endregion

@@ -28,6 +28,16 @@ namespace Norvivio.Bl.Config {
     [OriginalName("FILE_TYPE_UNSPECIFIED", PreferredAlias = false)] None = 0,
     [OriginalName("REGULAR_FILE", PreferredAlias = false)] Ftfile = 1,
     [OriginalName("DIRECTORY", PreferredAlias = false)] Ftdirectory = 2,
+    // The archive tab's name for a disk (111 RootFolderSpaceInfoDescriptor)
+    [OriginalName("BLOCK_DEVICE", PreferredAlias = false)] DiskStorage = 3,
+    // The file browser view's names (053 FileBrowserView)
+    [OriginalName("REGULAR_FILE", PreferredAlias = false)] EFILE_TYPE_FILE = 1,
+    [OriginalName("DIRECTORY", PreferredAlias = false)] EFILE_TYPE_FOLDER = 2,
+    // The remote file picker's name (053 RemoteFilePicker)
+    [OriginalName("DIRECTORY", PreferredAlias = false)] Folder = 2,
+    // The archive volume editor's names (053 BaseArchiveDomesticVolumeEditor)
+    [OriginalName("REGULAR_FILE", PreferredAlias = false)] EF_File = 1,
+    [OriginalName("DIRECTORY", PreferredAlias = false)] EF_Directory = 2,
   }
 
   #endregion

@@ -19,6 +19,8 @@ namespace Norvivio.Bl.Domain
         [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Regular = 1,
         // older contract's name, for its callers (007 DetectorExtensions, 133 EventSourceTreeBuilder)
         [pbr::OriginalName("INTERNAL")] Internal = 4,
+        // The side toolbar's name (119 SideToolbarManager) for a one-phase event
+        [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Occasional = 1,
       }
     }
   }

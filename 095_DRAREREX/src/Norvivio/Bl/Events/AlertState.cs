@@ -570,6 +570,15 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("SV_ALARM", PreferredAlias = false)] Confirmed = 4,
                 [pbr::OriginalName("SV_WARNING", PreferredAlias = false)] Alarm = 3,
                 [pbr::OriginalName("SV_FALSE", PreferredAlias = false)] FalseAlarm = 1,
+                // The message board's names (119 MessageBoardController) for its red and yellow buttons
+                [pbr::OriginalName("SV_ALARM", PreferredAlias = false)] VsaAlarm = 4,
+                [pbr::OriginalName("SV_WARNING", PreferredAlias = false)] VsaAlert = 3,
+                // The alert toolbar's names (133 SubstrateBottomToolbar) for its alarm, warning and false buttons
+                [pbr::OriginalName("SV_ALARM", PreferredAlias = false)] SeverityAlarm = 4,
+                [pbr::OriginalName("SV_WARNING", PreferredAlias = false)] SeverityWarning = 3,
+                [pbr::OriginalName("SV_FALSE", PreferredAlias = false)] SeverityWeak = 1,
+                // The alert thumbnails' name (119 ThumbnailBuilder) for the class they border green, as the boards' green button gives it
+                [pbr::OriginalName("SV_FALSE", PreferredAlias = false)] Normal = 1,
             }
 
             public enum EState
@@ -593,6 +602,8 @@ namespace Norvivio.Bl.Events
                 [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] PENDING = 1,
                 [pbr::OriginalName("ST_WANT_PROCESSING", PreferredAlias = false)] ON_REVIEW = 2,
                 [pbr::OriginalName("ST_CLOSED", PreferredAlias = false)] CLOSED = 3,
+                // The name the temperature and moment-search tracks give an event that has begun (083's track-data parts).
+                [pbr::OriginalName("ST_WANT_REACTION", PreferredAlias = false)] EsActivated = 1,
             }
         }
     }

@@ -33,6 +33,12 @@ namespace Norvivio.Bl.Events {
     [pbr::OriginalName("AP_MEDIUM", PreferredAlias = false)] Medium = 3,
     [pbr::OriginalName("AP_HIGH", PreferredAlias = false)] High = 4,
     [pbr::OriginalName("AP_MAXIMUM", PreferredAlias = false)] Maximum = 5,
+    // The escalation dialog's names, most to least severe (133 AlertEscalateDialog, AlertPriorityPropertyView).
+    [pbr::OriginalName("AP_MAXIMUM", PreferredAlias = false)] Critical = 5,
+    [pbr::OriginalName("AP_HIGH", PreferredAlias = false)] Major = 4,
+    [pbr::OriginalName("AP_MEDIUM", PreferredAlias = false)] Normal = 3,
+    [pbr::OriginalName("AP_LOW", PreferredAlias = false)] Minor = 2,
+    [pbr::OriginalName("AP_MINIMUM", PreferredAlias = false)] Info = 1,
   }
 
   /// <summary>

@@ -3,7 +3,7 @@ namespace Norvivio.Bl.Events
     /// <summary>
     /// These numbers are the wire format shared by clients and services. A member may be renamed,
     /// but changing or reusing a number makes older peers read a different event type. Members are
-    /// not kept in numeric order, so find the highest number before adding one; it is currently 80.
+    /// not kept in numeric order, so find the highest number before adding one; it is currently 84.
     /// </summary>
     public enum EEventType
     {
@@ -305,5 +305,13 @@ namespace Norvivio.Bl.Events
         // The name the archive timeline's detector-triggering query filters by (083 QueryDetectorTriggeringAsyncProcessor)
         [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_DetectorEvent", PreferredAlias = false)]
         Detector = 1,
+        // older contract's names, for their callers (119 NotificationPanelManager)
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Custom")]
+        Custom = 82,
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_CameraInitialized")]
+        CameraInitialized = 83,
+        // older contract's name, for its callers (119 EventBoardController, which keeps such events off the board)
+        [global::Google.Protobuf.Reflection.OriginalNameAttribute("ET_Analytics")]
+        Analytics = 84,
     }
 }

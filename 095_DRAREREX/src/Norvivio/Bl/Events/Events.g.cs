@@ -4048,27 +4048,6 @@ namespace Norvivio.Bl.Events {
         }
         /// <summary>Container for nested types declared in the AutoRecognitionResult message type.</summary>
         public static partial class Types {
-          public enum EVehicleClass {
-            [pbr::OriginalName("VehicleClassUnknown")] VehicleClassUnknown = 0,
-            [pbr::OriginalName("Car")] Car = 1,
-            [pbr::OriginalName("Truck")] Truck = 2,
-            [pbr::OriginalName("Bus")] Bus = 3,
-            [pbr::OriginalName("Motorcycle")] Motorcycle = 4,
-            [pbr::OriginalName("LightCommercialVehicle")] LightCommercialVehicle = 5,
-            [pbr::OriginalName("Trolleybus")] Trolleybus = 6,
-            [pbr::OriginalName("Tram")] Tram = 7,
-            [pbr::OriginalName("VanVehicle")] VanVehicle = 8,
-            [pbr::OriginalName("MiniVanVehicle")] MiniVanVehicle = 9,
-            [pbr::OriginalName("SUV")] Suv = 10,
-            [pbr::OriginalName("Pickup")] Pickup = 11,
-            [pbr::OriginalName("Average")] Average = 12,
-            [pbr::OriginalName("LargeVehicle")] LargeVehicle = 13,
-            [pbr::OriginalName("MegaLarge")] MegaLarge = 14,
-            [pbr::OriginalName("SpecialTransport")] SpecialTransport = 15,
-            [pbr::OriginalName("DumpTruck")] DumpTruck = 16,
-            [pbr::OriginalName("Sedan")] Sedan = 17,
-          }
-
           public enum EVehicleSubclass {
             [pbr::OriginalName("VehicleSubclassUnknown")] VehicleSubclassUnknown = 0,
             [pbr::OriginalName("CarSubclass")] CarSubclass = 1,
@@ -6345,12 +6324,6 @@ namespace Norvivio.Bl.Events {
         }
         /// <summary>Container for nested types declared in the FaceRecognitionResult message type.</summary>
         public static partial class Types {
-          public enum EGender {
-            [pbr::OriginalName("UNKNOWN")] Unknown = 0,
-            [pbr::OriginalName("FEMALE")] Female = 1,
-            [pbr::OriginalName("MALE")] Male = 2,
-          }
-
           public enum EEvasionType {
             [pbr::OriginalName("UNCLASSIFIED")] Unclassified = 0,
             [pbr::OriginalName("NO_MASK")] NoMask = 1,
@@ -15082,13 +15055,7 @@ namespace Norvivio.Bl.Events {
     }
     /// <summary>Container for nested types declared in the ArchiveReplicationProgressEvent message type.</summary>
     public static partial class Types {
-      public enum State {
-        [pbr::OriginalName("BSP_IN_PROGRESS")] BspInProgress = 0,
-        [pbr::OriginalName("BSP_FINISHED")] BspFinished = 1,
-        [pbr::OriginalName("BSP_TIMEOUT_ERROR")] BspTimeoutError = 2,
-        [pbr::OriginalName("BSP_INTERNAL_ERROR")] BspInternalError = 3,
-        [pbr::OriginalName("BSP_NO_DATA")] BspNoData = 4,
-      }
+      // State: in ReplicationEventEnumNames.cs, with the older contract's names.
 
     }
 

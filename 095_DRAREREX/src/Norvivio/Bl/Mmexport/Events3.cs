@@ -16,6 +16,11 @@ namespace Norvivio.Bl.Mmexport {
     [pbr::OriginalName("VC_MJPEG")] VcMjpeg = 1,
     [pbr::OriginalName("VC_MPEG4")] VcMpeg4 = 2,
     [pbr::OriginalName("VC_H264")] VcH264 = 3,
+    // The export options builder's names (083 ExportOptionsBuilder)
+    [pbr::OriginalName("VC_DEFAULT", PreferredAlias = false)] Default = 0,
+    [pbr::OriginalName("VC_MJPEG", PreferredAlias = false)] Mjpeg = 1,
+    [pbr::OriginalName("VC_MPEG4", PreferredAlias = false)] Mpeg4 = 2,
+    [pbr::OriginalName("VC_H264", PreferredAlias = false)] H264 = 3,
   }
 
   public enum EAudioCodec {

@@ -3171,11 +3171,7 @@ namespace Norvivio.Bl.Mmexport {
     }
     /// <summary>Container for nested types declared in the SubtitleInfo message type.</summary>
     public static partial class Types {
-      public enum EMethod {
-        [pbr::OriginalName("SM_NONE")] SmNone = 0,
-        [pbr::OriginalName("SM_SOFT")] SmSoft = 1,
-        [pbr::OriginalName("SM_HARD")] SmHard = 2,
-      }
+      // EMethod: in ExportEnumNames.cs, with the older contract's names.
 
     }
 
@@ -4945,13 +4941,7 @@ namespace Norvivio.Bl.Mmexport {
     }
     /// <summary>Container for nested types declared in the StreamType message type.</summary>
     public static partial class Types {
-      public enum EFormat {
-        [pbr::OriginalName("DEFAULT")] Default = 0,
-        [pbr::OriginalName("MKV")] Mkv = 1,
-        [pbr::OriginalName("AVI")] Avi = 2,
-        [pbr::OriginalName("EXE")] Exe = 3,
-        [pbr::OriginalName("MP4")] Mp4 = 4,
-      }
+      // EFormat: in ExportEnumNames.cs, with the older contract's names.
 
     }
 

@@ -32,6 +32,9 @@ namespace Norvivio.Bl.Realtimerecognizer
       /// numbers after 3.
       /// </summary>
       [pbr::OriginalName("ELT_Unknown")] EltUnknown = 1000,
+      // The alert thumbnail's names (034 AlertThumbnail) for the face and plate recognizers' lists
+      [pbr::OriginalName("ELT_Face", PreferredAlias = false)] FaceRecognizerList = 1,
+      [pbr::OriginalName("ELT_LPR", PreferredAlias = false)] LicensePlateRecognizerList = 2,
       /// <summary>
       /// The name 017's recognizer proxy gives the face lists.
       /// </summary>

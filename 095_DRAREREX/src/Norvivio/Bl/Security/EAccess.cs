@@ -185,6 +185,29 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("FEATURE_ACCESS_MINMAX_BUTTON_ALLOWED", PreferredAlias = false)] EFA_MainMinimizeClientRight = 9,
       // older contract's name, for its callers (046 ControlPanel/LayoutPanel)
       [pbr::OriginalName("FEATURE_ACCESS_LOGIN_AS_SECURITY_CONTROL")] LoginAsSecurityControl = 33,
+      // The name the notification bar checks before showing journal alarms (119 NotificationPanelManager)
+      [pbr::OriginalName("FEATURE_ACCESS_SYSTEM_JOURNAL", PreferredAlias = false)] SystemJournal = 10,
+      // older contract's name, for its callers (034 VideoMonitorView: the channel's send-alert button)
+      [pbr::OriginalName("FEATURE_ACCESS_SEND_ALERT")] SEND_ALERT = 34,
+      // The message board's name (034 MessageBoard) for the right to see privacy video
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] PrivacyVideoAccess = 23,
+      // The form's names (046 Controllers/BaseFormController: creating a layout; FormExtenders/SideToolbarExtender:
+      // exporting from the story board)
+      [pbr::OriginalName("FEATURE_ACCESS_CHANGING_LAYOUTS", PreferredAlias = false)] Create = 5,
+      [pbr::OriginalName("FEATURE_ACCESS_EXPORT", PreferredAlias = false)] FtExportBookmark = 6,
+      // The video channel's names (133 VideoChannelView, AlertButtonVisibilityController) for the right to see
+      // privacy video unmasked
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] MessageboardViewPrivacyProtectedCamera = 23,
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] Show_Blurred_Faces = 23,
+      // The archive timeline's names (133 ArchiveTimeline) for its export, search and delete actions
+      [pbr::OriginalName("FEATURE_ACCESS_EXPORT", PreferredAlias = false)] eFeatureAccess_exportVideo = 6,
+      [pbr::OriginalName("FEATURE_ACCESS_SEARCH", PreferredAlias = false)] eFeatureAccess_ArchiveSearch = 13,
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_DELETE_RECORDS", PreferredAlias = false)] eFeatureAccess_updateArchive = 22,
+      // The video frame and image box renderers' names (003 VideoFrameRenderer, VideoFrameDetectorTrackingDrawer,
+      // DetectorMetadataImageBoxRenderer) for the right to see privacy video unmasked
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] VideowatchSetting = 23,
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] AllowShowPrimaryStream = 23,
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] ExportPrivacyMask = 23,
     }
 
     /// <summary>
@@ -331,10 +354,19 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("ALERT_ACCESS_VIEW_ONLY", PreferredAlias = false)] GotoAlertAccess = 20,
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] Alert_AcceptReject = 30,
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] ManageArchiveRollback = 30,
+      // The right to process alerts, as 034 VideoChannelAppearanceTuner names it
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] eaProcessFiltered = 30,
       // The monitor's name (119 MonitorController) for the right to confirm (review) an alert
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] Confirm = 30,
       // The alarm board's name for reviewing alerts, which full access allows (034 AlarmView).
       [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] REVIEW = 30,
+      // The main form's name (046 Controllers/MainFormController) for the right to have the window flash on
+      // active alerts, which seeing alerts allows
+      [pbr::OriginalName("ALERT_ACCESS_VIEW_ONLY", PreferredAlias = false)] Flash = 20,
+      // The video channel's names (133 VideoChannelElementsPresenter: raising alerts; ArchiveSubstrate: the
+      // alert's archive rollback toolbar), which full access allows
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] AlertManage = 30,
+      [pbr::OriginalName("ALERT_ACCESS_FULL", PreferredAlias = false)] AlertArchiveQuickTask = 30,
     }
 
     /// <summary>
@@ -399,9 +431,14 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT_EDIT_DELETE")] BookmarkAccessCreateProtectEditDelete = 40,
       // older contract's name, for its callers (119 ArchiveSelectionManager.cs)
       [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_ON_MULTIPLE_CAMERAS")] CreateBookmarksOnMultipleCameras = 50,
+      // The archive timeline's name (133 ArchiveTimeline) for the right its bookmark button needs
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE", PreferredAlias = false)] eBookmarkAccess_manage = 20,
       // The monitor's and controller manager's names (119): the lowest level that sees bookmarks, and the right to protect one
       [pbr::OriginalName("BOOKMARK_ACCESS_CREATE", PreferredAlias = false)] Read = 20,
       [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT", PreferredAlias = false)] Protect = 30,
+      // The story board's name (046 FormExtenders/SideToolbarExtender) for the right to add a bookmark
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE", PreferredAlias = false)] BaAddBookmark = 20,
+      [pbr::OriginalName("BOOKMARK_ACCESS_CREATE_PROTECT_EDIT_DELETE", PreferredAlias = false)] Edit = 40,
     }
 
     /// <summary>

@@ -16,6 +16,8 @@ namespace Norvivio.Bl.Security {
     // any rights setup, and rights setup in full
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_DEVICES_RIGHTS_ONLY", PreferredAlias = false)] ActivityRightsSetup = 20,
     [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL", PreferredAlias = false)] AllowFullDefaultVideoAccess = 30,
+    // The permissions tab's name for the right to add and remove users, roles and directories (111 Selected*Controller)
+    [pbr::OriginalName("USER_RIGHTS_SETUP_ACCESS_ALL", PreferredAlias = false)] ChangeUserRights = 30,
   }
 
 }

@@ -5,5 +5,9 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface IDetector2 : IComponent
     {
+        // The masked (measurement) events a detector sends while they are enabled (133 SensorController).
+        event System.EventHandler<MaskedEventArgs> MaskedEvent;
+
+        void EnableMaskEvents(bool enable);
     }
 }

@@ -204,6 +204,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFra
         // older contract's name, for its callers (133 SearchFragmentThumbnail)
         NotNeed = 5,
         // The search results' name (119 SearchResultController) for the state a thumbnail takes when its image was not found
-        NotFound = NoArchive
+        NotFound = NoArchive,
+        // The event board's names (119 EventBoardController): not asked yet, an image already there, and, older
+        // contract's name, for its caller: an event without a camera to ask
+        Default = None,
+        PreLoaded = HasRecord,
+        NoConnection = 6
     }
 }

@@ -51,6 +51,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.DropDownButton
         Up = UpLeftCorner,
         // The system menu's name for the menu hanging below the button from its left edge (046 Controllers/SystemMenuController)
         MenuLeftTopLeft = DownRightCorner,
+        // The map selector's name for its menu dropped below the button (133 MapSelectorView)
+        Down = DownLeftCorner,
     }
 
 	/// <summary>

@@ -17,7 +17,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         BookmarkWithProtection,
         // older contract's names, for their callers (083 TimelineTrackDetectorTriggeringData, TimeSliceTrackData)
         None,
-        Time
+        Time,
+        // The name 083's temperature and moment-search parts give a detector's segment
+        DetectorEvent = CreatedByVideoDetector
     }
 
     /// <summary>
@@ -34,6 +36,24 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         // Names of the same kinds in the timeline renderers (003's BaseTimelineRenderer).
         WithoutRecord = WithoutArchive,
         DetectorTriggered = DetectorTriggering,
-        NormalBookmark = Bookmark
+        NormalBookmark = Bookmark,
+        // The horizontal timeline's names (119 SegmentBuilder, HorizontalTimelineController; 133 BaseTrackUiUpdater):
+        // recorded archive, no archive, a detector trigger
+        Recording = Archive,
+        ArchiveRecord = Archive,
+        NoArchive = WithoutArchive,
+        EmptyBackground = WithoutArchive,
+        DetectorTrigger = DetectorTriggering,
+        // older contract's names, for their callers (119 SegmentBuilder): the flags where an archive starts and stops
+        ArchiveStart = 6,
+        ArchiveStop = 7,
+        // The timeline renderers' names (003 ArchiveTimelineRenderer, HorizontalTimelineRenderer)
+        SEGMENT_TYPE_UI_WITHOUT_RECORD = WithoutArchive,
+        SEGMENT_TYPE_UI_ARCHIVE_RECORD = Archive,
+        SEGMENT_TYPE_UI_ALERT = Alert,
+        SEGMENT_TYPE_UI_DETECTOR_TRIGGERRING = DetectorTriggering,
+        Detector = DetectorTriggering,
+        // older contract's name, for its callers (003 HorizontalTimelineRenderer): a viewed area, drawn as a bookmark
+        ViewArea = 8
     }
 }

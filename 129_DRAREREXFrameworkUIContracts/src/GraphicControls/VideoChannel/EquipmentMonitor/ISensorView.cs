@@ -12,7 +12,17 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Equipment
         DisarmedTriggered,
         ArmedNormal,
         ArmedTriggered,
-        Disabled
+        Disabled,
+        // The sensor controllers' names (133 SensorRayController: a ray's alarm on an armed or disarmed camera;
+        // SensorDetectorController: a measurement below its warning level, between the levels, at its alert level)
+        AlarmForDisarmed = DisarmedTriggered,
+        NoAlarmForDisarmed = DisarmedNormal,
+        AlarmForArmed = ArmedTriggered,
+        NoAlarmForArmed = ArmedNormal,
+        Normal = DisarmedNormal,
+        Warning = ArmedNormal,
+        Alert = ArmedTriggered,
+        Inactive = Disabled
     }
 
     /// <summary>

@@ -12,7 +12,14 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate
     {
         NotDisplayable,
         AlertReview,
-        AlertWatching
+        AlertWatching,
+        // The appearance tuner's names (034 VideoChannelAppearanceTuner): no panel, the full review panel
+        // for the current operator's alert, the short panel while another operator reviews it
+        Hidden = NotDisplayable,
+        VisibleFullPanel = AlertReview,
+        VisibleShortPanel = AlertWatching,
+        // The alert button controller's name (133 AlertButtonVisibilityController) for no panel
+        Invisible = NotDisplayable
     }
 
     /// <summary>

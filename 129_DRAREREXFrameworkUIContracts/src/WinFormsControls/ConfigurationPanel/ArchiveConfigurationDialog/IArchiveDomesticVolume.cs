@@ -17,6 +17,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         None,
         Partition,  // Disk partition - file system on device
         File,       // File from file system
+        Disk = Partition, // The archive tab's name for a partition (111 AttentionMessageBuilder)
+        SoftwareFile = File, // and for a file volume, and none (111 ArchiveFileValidator, ArchiveFileTypeConverter)
+        Unknown = None,
+        RawFile = 3, // older contract's name, for its callers (053 UnusedArchiveDomesticVolumeEditor)
+        ParameterFile = 4, // older contract's name, for its callers (053 UnusedArchiveDomesticVolumeEditor)
     }
     /// <summary>
     /// Archive volume on local or node storage, with its space figures reported in bytes as

@@ -56,5 +56,10 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         /// Stores the replica settings without blocking the caller.
         /// </summary>
         Task SaveAsync();
+
+        // The property cache's state, as 016's BaseObjectDescriptor keeps it (053's editor binds once it is filled)
+        bool IsPropertyCollectionInitialized { get; }
+
+        IObservable<System.Reactive.Unit> PropertiesInitialized { get; }
     }
 }

@@ -9,6 +9,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         NoCalibration,
         DetectorNotSelected,
         NoDetector,
-        NoCamera
+        NoCamera,
+        // older contract's names, for their callers (053 GlobalTrackerControl)
+        Found = Ok,
+        Missing = 5
     }
 }

@@ -18,5 +18,14 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 		public bool IsCutGroupButtonEnabled { get; set; }
 		public bool IsCopyGroupButtonEnabled  { get; set; }	
 		public bool IsPastGroupButtonEnabled  { get; set; }	
+
+		// What the devices tab's selected-object controllers allow for the selected device
+		// (111 Devices/SelectedObjectController).
+		public bool IsDeviceRemoveEnabled { get; set; }
+		public bool IsDeviceResetEnabled { get; set; }
+		public bool IsIpDeviceCreateEnabled { get; set; }
+		public bool IsSmsNotifierCreateEnabled { get; set; }
+		public bool IsEmailNotifierCreateEnabled { get; set; }
+		public bool IsAudioNotifierCreateEnabled { get; set; }
 	}
 }

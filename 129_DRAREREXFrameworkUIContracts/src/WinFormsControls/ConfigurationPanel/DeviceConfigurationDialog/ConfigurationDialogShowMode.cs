@@ -14,5 +14,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         /// Область папок устройств.
         /// </summary>
         Folders,
+
+        // The devices dialog's names for the two views (053 DeviceConfigurationDialog)
+        DeviceView = Devices,
+        MonitoringView = Folders,
     }
 }

@@ -161,7 +161,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
 
         private void createCriterionsMenuList(IGraphicControlsFactory controlsFactory)
         {
-            _comboboxMenu = controlsFactory.CreateComboboxMenu(CONTEXT_MENU_SKIN_ID, string.Empty, new BaseComboboxMenuVisibilityStategy(this));
+            _comboboxMenu = controlsFactory.CreateComboboxMenu(CONTEXT_MENU_SKIN_ID, new BaseComboboxMenuVisibilityStategy(this));
             _comboboxMenu.Layer = Layer;
             _comboboxMenu.ItemSelected += comboboxMenu_ItemSelected;
             _comboboxMenu.VisibleChanged += comboboxMenu_VisibleChanged;

@@ -278,7 +278,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         {
             _comboboxMenu = controlsFactory.CreateComboboxMenu(
                 CONTEXT_MENU_SKIN_ID,
-                string.Empty,
                 new BaseComboboxMenuVisibilityStategy(this));
             // Layer is read here during construction, so the menu gets whatever layer this control
             // has at that moment.

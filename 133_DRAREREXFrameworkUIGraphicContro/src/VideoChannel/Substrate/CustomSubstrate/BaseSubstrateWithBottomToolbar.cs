@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSubstrate
 {

@@ -30,6 +30,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         UI = UIOptions,
 
         // the layout selector's name (123 LayoutSelectorController)
-        UISettings = UIOptions
+        UISettings = UIOptions,
+
+        // the general tab's name (111 AlertTimeoutSettingsConfigurableObject)
+        AlertTimeout = AlertTimeoutSettings,
+        // the map's marker controllers' name (101 MapController) for the group that holds ShowCameraId
+        BusinessLayer = UIOptions
     }
 }

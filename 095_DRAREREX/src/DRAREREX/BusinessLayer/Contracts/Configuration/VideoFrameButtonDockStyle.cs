@@ -34,5 +34,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         // older contract's names, for their callers (034 SelectedControlZoomController: the immersion button shows)
         VisibleForChannel = 6,
         VisibleAll = 7,
+        // The video channel's names (133 VideoChannelView, VideoChannelElementsPresenter, BaseCustomSubstrate):
+        // buttons above the frame, on the video, on a side panel, on the screen's edge
+        Above = Top,
+        OnScreen = Inside,
+        Panel = OnSide,
+        Monitor = Outside,
     }
 }

@@ -105,5 +105,13 @@ public enum AvailableTelemetryMode
   AbsoluteMoveMode = 4096,
   AbsoluteFocusMode = 8192,
   AbsoluteIrisMode = 16384,
-  AbsoluteZoomMode = 32768
+  AbsoluteZoomMode = 32768,
+  // The telemetry panel's names (133 TelemetryPanel): continuous and step pan/tilt, the levers' step modes, and
+  // a camera driven by steps even where it could move continuously
+  Continuous = ContinuousJoystick,
+  DiscreteLowSpeed = DiscreteJoystick,
+  FocusLowSpeed = DiscreteFocusLever,
+  IrisLowSpeed = DiscreteIrisLever,
+  ZoomLowSpeed = DiscreteZoomLever,
+  AnyStep = DiscreteOverContinous
 }

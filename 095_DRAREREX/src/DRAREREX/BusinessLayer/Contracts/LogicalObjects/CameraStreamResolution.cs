@@ -27,7 +27,14 @@ public enum CameraStreamResolution
   Custom = Manual,
   // The monitor's names (119 MonitorController)
   HighResolution = High,
+  // The message board's name (034 MessageBoard) for the stream of its large preview
+  Large = High,
   LowResolution = Low,
   // The default choice under the name 083's video data collection uses
-  Default = Auto
+  Default = Auto,
+  // The main form's name (046 Controllers/MainFormController) for the one stream of a camera without a
+  // separate (sub) stream: its main stream
+  P720 = High,
+  // The stream quality label's name (133 StreamQuality) for the manually chosen stream
+  Other = Manual
 }

@@ -50,6 +50,12 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         // passage kinds drawn without the second, faded arrow
         End = 8,
         LegacyPassageRestrictionPermitted = 9,
-        ExitTurnstile = 10
+        ExitTurnstile = 10,
+
+        // The metadata drawer's names (003 DetectorMetadataDrawer) for the first two directions, and, older
+        // contract's name, for its caller: a two-way stroke drawn with its forward arrow only
+        LeftToRight = Left,
+        RightToLeft = Right,
+        Bilateral = 11
     }
 }

@@ -34,6 +34,18 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         Human = Man,
         // older contract's names, for their callers (083 DetectorTrackingObject, VmdaMaskObjectInfo): a detector's mask
         VmdaMask = 19,
-        Mask = VmdaMask
+        Mask = VmdaMask,
+        // The video frame's name (003 VideoFrameDetectorTrackingDrawer) for a face
+        VMDA_OBJECT_FACE_INFO = Face,
+        // The detector drawers' names (003 DetectorObjectDrawer, DetectorMetadataDrawer): no type (no icon), another
+        // object, a person, a car or other vehicle, and a vehicle with its plate (the plate's title under the box)
+        Undefined = NotDefined,
+        VmdaObjectOther = Unknown,
+        Person = Man,
+        VmdaObjectPedestrian = Man,
+        VmdaObjectCar = Car,
+        VmdaObjectVehicle = Car,
+        VmdaObjectVehicleWithPlate = Lpr,
+        LicensePlateCollection = Lpr
     }
 }

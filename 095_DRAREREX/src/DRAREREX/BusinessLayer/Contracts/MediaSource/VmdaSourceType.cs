@@ -30,6 +30,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         // older contract's name, for its callers (083 ArchiveImagesReceiver)
         Hikvision = 5,
         // The video model's name for the human-bone source (083 VideoMonitorModel)
-        Unit = HumanBone
+        Unit = HumanBone,
+        // The devices tab's name for the motion-detection (VMDA) source (111 VideoPreviewSupportedController)
+        MotionDetection = Vmda
     }
 }

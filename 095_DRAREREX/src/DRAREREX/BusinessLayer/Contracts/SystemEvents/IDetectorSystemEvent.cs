@@ -11,5 +11,10 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents
         /// Details the detector sent with the event.
         /// </summary>
         DetectorEventArgs Details { get; }
+
+        /// <summary>
+        /// The region the detector marked, or null (038 DetectorSystemEvent).
+        /// </summary>
+        DetectorEventRectangle DetectorRectangle { get; }
     }
 }

@@ -12,7 +12,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.Map.Contracts.Model.MapRepresenter;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Model;
@@ -209,7 +208,7 @@ namespace DRAREREX.Framework.UI.Controllers
                         ExportArea = pair.Key.ContentImage.DetectorMetadata.ExportArea,
                     });
             }
-            _controllerManager.ExportRequest(exportItems, showFlyPanel: true, exportAsync: true, searchWork: true);
+            _controllerManager.ExportRequest(exportItems, videoOnly: false, showDialog: true, isMultiExport: true);
         }
 
         /// <summary>

@@ -30,6 +30,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
 
         // older contract's names, for their callers (133 VideoChannel, panomorph menu)
         Multiview = 4,
-        SplitScreen = 5
+        SplitScreen = 5,
+
+        // The archive tab's name for the PTZ view (111 ImmervisionViewTypeConvertor)
+        PanomorphPtz = PTZ
     }
 }

@@ -4,7 +4,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 /// A component that belongs to a parent device. ParentComponentName tells which kind of holder owns
 /// it.
 /// </summary>
-public interface IEquipmentComponent : IBaseComponent, IActivatedComponent
+public interface IEquipmentComponent : IBaseComponent, IActivatedComponent, IFriendlyNamedComponent
 {
   /// <summary>
   /// Gets the name of the parent component.

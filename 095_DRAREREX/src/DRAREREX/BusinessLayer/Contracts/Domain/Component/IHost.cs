@@ -59,4 +59,19 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   /// The IP devices of the host; new ones are made through its factory method (older business-layer root).
   /// </summary>
   ITypedServiceProvider<IIpDevice> IpDevices { get; }
+
+  /// <summary>
+  /// The state of the licence the host works under (007's LicenseChecker).
+  /// </summary>
+  Norvivio.Bl.License.LicenseServiceStatus LicenseServiceStatus { get; }
+
+  /// <summary>
+  /// Whether the host's IP devices as they are, with newIpDeviceCount more, and the size of its archives stay
+  /// within its licence.
+  /// </summary>
+  LicenseLimitStatus CheckLicenseForExistingIpDevices();
+
+  LicenseLimitStatus CheckLicenseForNewIpDevices(int newIpDeviceCount);
+
+  LicenseLimitStatus CheckLicenseForSizeOfExistingArchives();
 }

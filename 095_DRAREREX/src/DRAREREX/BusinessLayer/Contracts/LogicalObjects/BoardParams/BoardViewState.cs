@@ -31,6 +31,13 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         Maximized = 6,
         Full = 7,
         // older contract's name, for its callers (034 AlarmBoard: the alarm board's one view)
-        Standard = 8
+        Standard = 8,
+        // The side toolbar's name (046 FormExtenders/SideToolbarExtender) for its narrow event board, which
+        // its older copy (046 SideToolbarExtender) calls Small: the small view
+        LiveVideoMode = TextOnly,
+        // The alarm board editor's name (034 AlarmBoardEditor) for the alarm board's one view
+        AlarmExplorer = Standard,
+        // older contract's name, for its callers (034 MessageBoard: the message board's preview of the event's video)
+        PreviewMode = 9
     }
 }

@@ -21,7 +21,10 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         [System.Obsolete("Gecko is deprecated, please use CEF instead.")]
         Gecko,
         Edge,
-        Unspecified
+        Unspecified,
+        // The name the web board editor and builder use (034 WebBoardEditor, 128 WebBoardBuilder) for the engine
+        // a board gets when none is stored, as 131's WebBoardParams picks it
+        Default = Edge
     }
 
     /// <summary>

@@ -11,6 +11,11 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
     {
         ValueRange<int> TemperatureSpan { get; }
 
+        /// <summary>
+        /// The search's parameters (read by 083's TemperatureAsyncProcessor).
+        /// </summary>
+        TemperatureQueryParams Query { get; }
+
         TimeSpan Precision { get; }
     }
 }

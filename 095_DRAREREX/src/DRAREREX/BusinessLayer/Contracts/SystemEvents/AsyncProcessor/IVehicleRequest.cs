@@ -9,6 +9,11 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
     public interface IVehicleRequest : ITrackRequest
     {
         /// <summary>
+        /// Параметры поиска трека ТС (read by 083's VehicleAsyncProcessor).
+        /// </summary>
+        VehicleQueryParams Query { get; }
+
+        /// <summary>
         /// Входит ли поиск по ГРЗ.
         /// </summary>
         bool IsLPR { get; }

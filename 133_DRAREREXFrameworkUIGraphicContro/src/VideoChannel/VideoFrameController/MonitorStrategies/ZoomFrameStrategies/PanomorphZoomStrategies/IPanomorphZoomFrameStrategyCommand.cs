@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Zoom;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.ZoomFrameStrategies.PanomorphZoomStrategies
 {
@@ -8,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
     /// The zoom and move commands PanomorphZoomStrategy hands to its current command strategy over
     /// the dewarp controller (PanomorphPTZZoomStrategy).
     /// </summary>
-    public interface IPanomorphZoomFrameStrategyCommand
+    public interface IPanomorphZoomFrameStrategyCommand : IZoomFrameStrategyCommands
     {
         Size ZoomedVideoSize { get; }
         Size RequiredVideoSize { get; }

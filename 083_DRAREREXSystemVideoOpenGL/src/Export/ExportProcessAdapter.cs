@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Norvivio.Bl.Mmexport;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.Utility;
+using DRAREREX.System.Video.Contracts.Export;
+using DRAREREX.System.Video.Contracts.Model;
+
+namespace DRAREREX.System.Video.OpenGL.Export
+{
+    /// <summary>
+    /// One export job: the session controller that the subclass makes for the first request's file path is started,
+    /// then polled once a second (ArchiveActionProcessAdapter) until the session is completed and, where the file is
+    /// made on the server, downloaded; the files it wrote are then the job's result.
+    /// </summary>
+    public abstract class ExportProcessAdapter : ArchiveActionProcessAdapter, IExportProcessAdapter, IExportSessionErrorHandler
+    {
+        private const int COMPLETED_PERCENT = 100;
+        private readonly Stopwatch _elapsed = new Stopwatch();
+        private IExportSessionController _controller;
+        private bool _isDownloadStarted;
+
+        protected ExportProcessAdapter(IExportToFileRequest[] requests)
+        {
+            ExportRequests = requests;
+            ActionRequest = requests.First();
+        }
+
+        protected IExportToFileRequest[] ExportRequests { get; }
+
+        public IExportToFileRequest ActionRequest { get; }
+
+        public IList<Result.Types.File> Files { get; private set; }
+
+        public bool IsStarted { get; private set; }
+
+        public int ActionPercent { get; private set; }
+
+        public TimeSpan ActionElapsed => _elapsed.Elapsed;
+
+        public bool ProtectionIsStarted => false;
+
+        public bool IsNeedToProtect => ActionRequest.IsNeedToProtect;
+
+        public bool IsVideoFragment => ActionRequest.IsVideoFragment;
+
+        public bool Canceled { get; set; }
+
+        public string FullFilePath => Files?.FirstOrDefault()?.Path ?? ActionRequest.ExportFilePath;
+
+        public int ProtectPercent => 0;
+
+        public TimeSpan ProtectRemaining => TimeSpan.Zero;
+
+        public virtual bool IsLocalExport => false;
+
+        protected abstract IExportSessionController CreateExportController(string exportFilePath);
+
+        public Task ExecuteAsync(CancellationToken token = default)
+        {
+            return Task.Run(() =>
+            {
+                try
+                {
+                    _controller = CreateExportController(ActionRequest.ExportFilePath);
+                    _elapsed.Start();
+                    _controller.Start();
+                    IsStarted = true;
+                    StartProcessing();
+                }
+                catch (Exception e)
+                {
+                    Log.Error(e, "Export could not be started");
+                    OnErrorOccurred(e.Message);
+                }
+            }, token);
+        }
+
+        /// <summary>
+        /// The session's progress is the place of its last frame in the exported interval; once the session is
+        /// completed, the download (none for a file written here) brings the files.
+        /// </summary>
+        public override void Update()
+        {
+            if (!IsStarted || IsActionFinish)
+            {
+                return;
+            }
+
+            var state = _controller.GetSessionState();
+            if (state.State_ != EState.Completed)
+            {
+                var selection = ActionRequest.CurrentSelection;
+                if (state.LastFrameTimestamp.TryParseTimestamp(out var lastFrame) && selection.End > selection.Begin)
+                {
+                    ActionPercent = (int)Math.Max(0, Math.Min(COMPLETED_PERCENT - 1,
+                        (lastFrame.ToLocalTime() - selection.Begin).TotalMilliseconds * 100.0 / (selection.End - selection.Begin).TotalMilliseconds));
+                }
+                return;
+            }
+
+            if (state.Result == null || !state.Result.Succeeded)
+            {
+                finish();
+                OnErrorOccurred();
+                return;
+            }
+
+            if (!_isDownloadStarted)
+            {
+                _isDownloadStarted = true;
+                _controller.StartDownload();
+            }
+
+            var download = _controller.GetDownloadState();
+            if (download.Aborted)
+            {
+                finish();
+                OnErrorOccurred();
+            }
+            else if (download.State == EState.Completed)
+            {
+                Files = download.Files;
+                ActionPercent = COMPLETED_PERCENT;
+                finish();
+                OnCompleted();
+            }
+        }
+
+        public void Stop()
+        {
+            if (IsStarted && !IsActionFinish)
+            {
+                _controller.StopDownload();
+                _controller.Stop();
+            }
+            finish();
+        }
+
+        public void Complete()
+        {
+            Stop();
+        }
+
+        public void OnError(string message)
+        {
+            OnErrorOccurred(message);
+        }
+
+        public override void Dispose()
+        {
+            Stop();
+            base.Dispose();
+            _controller?.Dispose();
+        }
+
+        private void finish()
+        {
+            IsActionFinish = true;
+            _elapsed.Stop();
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.ThemeManagement;
+using DRAREREX.Framework.UI.Utility.Theme;
+using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects;
+using Moq;
+using NUnit.Framework;
+using Settings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+
+namespace ConfigurationControllers.Tests
+{
+    /// <summary>
+    /// The general tab's settings pages (1.16): an edit in the page's editor marks the page changed, and applying
+    /// it saves the edited value through the configuration manager and leaves the page unchanged.
+    /// </summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class GeneralSettingsTests
+    {
+        private ThemeManager _themeManager;
+        private IWinFormControlAppearanceSetter _appearanceSetter;
+
+        [SetUp]
+        public void SetUp()
+        {
+            // The editors take their look from the program's theme.
+            var fontName = new ThemeFontName("Tahoma", "DejaVu Sans");
+            _themeManager = new ThemeManager();
+            _themeManager.AddNewThemeAndMakeItCurrent("Test", fontName, fontName, fontName, new ThemeFontRatio(1f), new ThemeParameter<Size>(new Size(75, 23)));
+            _appearanceSetter = new DRAREREX.Framework.UI.Component.WinFormControlAppearanceSetter(_themeManager, "{00000000-0000-0000-0000-000000000001}");
+            ServiceLocator.RegisterInstance<IThemeManager>(_themeManager);
+            ServiceLocator.RegisterInstance<IWinFormControlAppearanceSetter>(_appearanceSetter);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            ServiceLocator.UnregisterInstance(_themeManager);
+            ServiceLocator.UnregisterInstance(_appearanceSetter);
+        }
+
+        [Test]
+        public void AlertTimeoutEditIsSavedOnApply()
+        {
+            var live = new AlertTimeoutSettings { AlertPendingMaxTimeInSeconds = 300 };
+            Settings.IAlertTimeoutSettings saved = null;
+            var manager = new Mock<IConfigurationManager>();
+            manager.SetupGet(m => m.AlertTimeoutSettings).Returns(live);
+            manager.Setup(m => m.SaveAlertTimeoutSettings(It.IsAny<Settings.IAlertTimeoutSettings>()))
+                   .Callback<Settings.IAlertTimeoutSettings>(s => saved = s);
+
+            var page = AlertTimeoutSettingsConfigurableObject.Create(manager.Object);
+            // Selected in the tab: its properties are loaded before its editor is shown.
+            page.Descriptor.AcquireProperties();
+            var editor = (AlertTimeoutSettingsEditor)page.GetEditor();
+            Assert.That(editor.AlertPendingMaxTimeInSeconds, Is.EqualTo(300));
+
+            // The operator sets the pending limit's minutes from 5 to 2.
+            var pendingPicker = editor.Controls.Find("_alertPendingMaxTimeInSecondsNumeric", true).Single();
+            ((NumericUpDown)pendingPicker.Controls.Find("_minutesUpDown", true).Single()).Value = 2;
+            Assert.That(page.EditingStatus, Is.EqualTo(EditingStatus.Changed));
+
+            page.ApplyChanges(null).GetAwaiter().GetResult();
+
+            Assert.That(saved, Is.Not.Null);
+            Assert.That(saved.AlertPendingMaxTimeInSeconds, Is.EqualTo(120));
+            Assert.That(page.EditingStatus, Is.EqualTo(EditingStatus.Unchanged));
+        }
+    }
+}

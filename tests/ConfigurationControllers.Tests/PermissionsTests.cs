@@ -1,0 +1,45 @@
+using System;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.Security;
+using DRAREREX.BusinessLayer.Security;
+using DRAREREX.BusinessLayer.Security.Converters;
+using DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObjects;
+using DynamicData;
+using NUnit.Framework;
+using ChangeConfigRequest = Norvivio.Bl.Security.ChangeConfigRequest;
+
+namespace ConfigurationControllers.Tests
+{
+    /// <summary>
+    /// The permissions tab (1.16): a user created in a role is saved, on apply, as one change request that adds the
+    /// user (its login is its name), sets its password and assigns it to the role.
+    /// </summary>
+    [TestFixture]
+    public class PermissionsTests
+    {
+        [Test]
+        public void NewUserInRoleIsSentOnApply()
+        {
+            var roleId = Guid.NewGuid();
+            var user = new User(Guid.NewGuid(), "operator", "secret", DateTime.UtcNow);
+            var descriptor = new UserTypeDescriptor(true, user, false, null,
+                new LdapTypeConverter(new SourceCache<ILdapTypeDescriptor, Guid>(l => l.Sid).AsObservableCache()),
+                new RoleTypeConverter(new SourceCache<IRoleTypeDescriptor, Guid>(r => r.Sid).AsObservableCache()));
+            ChangeConfigRequest sent = null;
+            descriptor.SaveChangesRequested.Subscribe(r => sent = r);
+            var node = new UserConfigurableObject(descriptor);
+            node.Descriptor.AcquireProperties();
+            descriptor.AddRole(roleId);
+
+            node.ApplyChanges(null).GetAwaiter().GetResult();
+
+            Assert.That(sent, Is.Not.Null);
+            var added = sent.AddedUsers.Single();
+            Assert.That(added.Name, Is.EqualTo("operator"));
+            Assert.That(added.Login, Is.EqualTo("operator"));
+            Assert.That(sent.ModifiedUserPasswords.Single().Password, Is.EqualTo("secret"));
+            Assert.That(sent.AddedUsersAssignments.Single().RoleId, Is.EqualTo(roleId.ToString()));
+            Assert.That(sent.ModifiedUsers, Is.Empty);
+        }
+    }
+}
