@@ -250,7 +250,7 @@ public static class DetectorEventArgsExtension
 
 					// Liveliness is not nullable here; NoLiveliness plays the role of absent and
 					// suppresses the line.
-					if (faceInfo.Liveliness != FaceLivelinessType.NoLiveliness)
+					if (faceInfo.Liveliness != FaceLivelinessType.Unknown)
 					{
 						lines.Add($"{StringResources.LPRSearchRuleView_FaceLiveliness}: {faceInfo.Liveliness.EnumToLocalizedString()}");
 					}

@@ -505,13 +505,13 @@ namespace DRAREREX.BusinessLayer.Security
 			var response = NblSecurityConfigurationProvider.ApproveAuthentication(sessionId, supervisorToken);
 			switch (response.ErrorCode)
 			{
-				case EAuthenticateSecondFactorCode.Success:
+				case EAuthenticateSecondFactorCode.AuthenticateSfcOk:
 					return new AuthenticationResult(EAuthenticateCode.Success, response.VerificationCode);
-				case EAuthenticateSecondFactorCode.AccessDenied:
+				case EAuthenticateSecondFactorCode.AuthenticateSfcWrongSupervisor:
 					return new AuthenticationResult(EAuthenticateCode.AccessDenied);
 				// A missing or expired approval session is reported as UnknownError.
-				case EAuthenticateSecondFactorCode.SessionNotFound:
-				case EAuthenticateSecondFactorCode.Expired:
+				case EAuthenticateSecondFactorCode.AuthenticateSfcWrongSession:
+				case EAuthenticateSecondFactorCode.AuthenticateSfcTimeExceeded:
 				default:
 					return new AuthenticationResult(EAuthenticateCode.UnknownError);
 			}

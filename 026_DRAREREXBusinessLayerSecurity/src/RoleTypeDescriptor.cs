@@ -7,7 +7,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
-using DRAREREX.BusinessLayer.Contracts.Security.Permissions.Entity;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.Security.Converters;
@@ -293,7 +292,7 @@ namespace DRAREREX.BusinessLayer.Security
 			// mirrored into this grid, and the flag passed to Connect lets existing items arrive
 			// as an initial Add batch.
 			_entityPermissionSubscription.Disposable = _entityPermissionDescriptor.EntityAccessProperties
-			                                                             .Connect(p => p.DeviceType == DeviceType.VideoWall, true)
+			                                                             .Connect(p => p.DeviceType == DeviceType.Videowall, true)
 			                                                             .Subscribe(changes => {
 				                                                             // The update section groups the whole batch of adds
 				                                                             // and removes into one change for the grid.
@@ -388,7 +387,7 @@ namespace DRAREREX.BusinessLayer.Security
 					continue;
 				}
 
-				if (featureAccess == FeatureAccess.SpecialFeatures)
+				if (featureAccess == FeatureAccess.SpecialFeaturesSetup)
 				{
 					// For SpecialFeatures, the checkbox state comes from the
 					// ProhibitClientSpecialOptionsSetup restriction instead of the flag bits. A
@@ -496,7 +495,7 @@ namespace DRAREREX.BusinessLayer.Security
 			var permissionFactory = PermissionFactory.Instance;
 			
 			// UnrestrictedAccess is always set to True here, whatever the role.
-			globalPermissions.UnrestrictedAccess = EUnrestrictedAccess.True;
+			globalPermissions.UnrestrictedAccess = EUnrestrictedAccess.UnrestrictedAccessYes;
 			var prohibitFaceRecognitionDescriptor = globalRestrictions.FirstOrDefault(p =>
 			{
 				var accessible = p.WrappedProperty;
@@ -549,9 +548,11 @@ namespace DRAREREX.BusinessLayer.Security
 			globalPermissions.DefaultArchiveAccess = DefaultArchiveAccess;
 			globalPermissions.DefaultVideowallAccess = DefaultVideowallAccess;
 			globalPermissions.DefaultMacrosAccess = DefaultMacroAccess;
+			var depthHours = (ulong?)archiveViewRestrictions.GetValue(this);
 			globalPermissions.ArchiveViewRestrictions = new ArchiveViewRestrictions()
 			{
-				DepthHours = (ulong?)archiveViewRestrictions.GetValue(this)
+				RestrictArchiveDepth = depthHours.HasValue,
+				ArchiveDepthHours = (uint)depthHours.GetValueOrDefault()
 			};
 
 			globalPermissions.Restrictions = new GlobalRestrictions
@@ -620,7 +621,7 @@ namespace DRAREREX.BusinessLayer.Security
 			set => EntityPermissionDescriptor.DefaultMicrophoneAccess = value;
 		}
 
-		public ETelemetryPriority DefaultTelemetryPriority
+		public Norvivio.Bl.Security.ETelemetryPriority DefaultTelemetryPriority
 		{
 			get => EntityPermissionDescriptor.DefaultTelemetryPriority;
 			set => EntityPermissionDescriptor.DefaultTelemetryPriority = value;
@@ -692,7 +693,7 @@ namespace DRAREREX.BusinessLayer.Security
 			// Child editing status and property changes are forwarded, so edits in the child grids
 			// mark this role as modified.
 			SubscribeToEditingStatusChangedOf(_entityPermissionDescriptor);
-			_entityPermissionDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+			_entityPermissionDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
 
 			return _entityPermissionDescriptor;
 		}
@@ -702,7 +703,7 @@ namespace DRAREREX.BusinessLayer.Security
 			_macroPermissionsDescriptor = new MacroTypeDescriptor( IsCreating, Role,IsReadOnly, _root);
 
 			SubscribeToEditingStatusChangedOf(_macroPermissionsDescriptor);
-			_macroPermissionsDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+			_macroPermissionsDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
 
 			return _macroPermissionsDescriptor;
 		}
@@ -736,7 +737,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 			return ValuePropertyDescriptor.Create(PropertyName.AlertAccess,
 				                                  isUnrestricted
-				                                  ? AlertAccess.Acknowledge
+				                                  ? AlertAccess.Full
 				                                  : PermissionFactory.Instance.GetAlertAccess(Role.GlobalPermissions.AlertAccess),
 				                                  attr, IsReadOnly | isUnrestricted);
 		}
@@ -754,7 +755,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 			return ValuePropertyDescriptor.Create(PropertyName.UserRightsSetupAccess,
 				                                  isUnrestricted
-				                                  ? UserRightsSetupAccess.FullAccess
+				                                  ? UserRightsSetupAccess.All
 				                                  : PermissionFactory.Instance.GetUserRightsSetupAccess(Role.GlobalPermissions.UserRightsSetupAccess),
 				                                  attr, IsReadOnly | isUnrestricted);
 		}
@@ -771,7 +772,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 			return ValuePropertyDescriptor.Create(PropertyName.BookmarkAccess,
 				                                  isUnrestricted
-				                                  ? BookmarkAccess.All
+				                                  ? BookmarkAccess.CreateProtectEditDelete
 				                                  : PermissionFactory.Instance.GetBookmarkAccess(Role.GlobalPermissions.BookmarkAccess),
 				                                  attr, IsReadOnly | isUnrestricted);
 		}
@@ -791,7 +792,7 @@ namespace DRAREREX.BusinessLayer.Security
 			var videowallAccessDescriptor = new PropertyDescriptorWrapper(
 				ValuePropertyDescriptor.Create(PropertyName.DefaultVideoWallAccess,
 				                               Role.IsUnrestricted
-				                               ? VideowallAccess.Owner
+				                               ? VideowallAccess.FullAccess
 				                               : PermissionFactory.Instance.GetVideowallAccess(_defaultVideowallAccess ?? Role.GlobalPermissions.DefaultVideowallAccess),
 				                               attr, Role.IsUnrestricted));
 
@@ -808,7 +809,8 @@ namespace DRAREREX.BusinessLayer.Security
 						   new DescriptionAttribute(StringResources.ArchiveViewRestrictionPropertyDescriptor_Descriprion)
 					   };
 
-			var value = Role.GlobalPermissions.ArchiveViewRestrictions?.DepthHours;
+			var restrictions = Role.GlobalPermissions.ArchiveViewRestrictions;
+			var value = restrictions?.RestrictArchiveDepth == true ? (ulong?)restrictions.ArchiveDepthHours : null;
 			
 			return ValuePropertyDescriptor.Create(PropertyName.ArchiveViewRestrictions, value, attr, IsReadOnly || isUnrestricted);
 		}

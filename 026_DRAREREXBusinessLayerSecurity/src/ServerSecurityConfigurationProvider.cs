@@ -152,7 +152,7 @@ namespace DRAREREX.BusinessLayer.Security
                 // The server is not running the version that already implements 2FA supervisors approving.
                 // Do not break the login, but report it as a soft error so the caller can decide what to do.
                 Log.Warn(e, "ApproveAuthentication is not implemented on this server (supervisor 2FA not supported by server version).");
-                return new ApproveAuthenticationResponse { ErrorCode = EAuthenticateSecondFactorCode.OperationError };
+                return new ApproveAuthenticationResponse { ErrorCode = EAuthenticateSecondFactorCode.AuthenticateSfcGeneralError };
             }
         }
 

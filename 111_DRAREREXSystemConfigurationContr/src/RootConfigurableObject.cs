@@ -53,7 +53,7 @@ namespace DRAREREX.System.Configuration.Controllers
         {
             // Objects marked for deletion or hidden are dropped from the output; AutoRefresh below
             // re-evaluates this when either property changes.
-            bool predicate(IConfigurableObject t) => t.CurrentState != ConfigurableObjectState.Delete && t.IsVisible;
+            bool predicate(IConfigurableObject t) => t.CurrentState != ConfigurableObjectState.Removing && t.IsVisible;
 
             var filteredChildren =
                 childrenChanged

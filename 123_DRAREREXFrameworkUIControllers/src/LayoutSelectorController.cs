@@ -1346,7 +1346,7 @@ namespace DRAREREX.Framework.UI.Controllers
 		private void updateCanReorderLayouts()
 		{
 			// Manual reordering is disabled only for alphabetical sorting.
-			var value = _currentLayoutSortMode != LayoutSortMode.Alphabetical; 
+			var value = _currentLayoutSortMode != LayoutSortMode.ByName; 
 			Log.Debug($"updateCanReorderLayouts: LayoutSortMode={_currentLayoutSortMode}, CanReorder={value}");
 			_view.CanReorderLayouts = value;
 			_buttonPresenter.UpdateLayoutSortMode(_currentLayoutSortMode);

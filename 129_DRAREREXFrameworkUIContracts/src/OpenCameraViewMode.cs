@@ -35,7 +35,11 @@ namespace DRAREREX.Framework.UI.Contracts
         // and, older contract's name, for its caller: as an incident view
         Online = LIVE,
         OnlineSearch = SEARCH,
-        IncidentView = 17
+        IncidentView = 17,
+        // The substrate toolbars' names (119 SubstrateToolBarsController) for the camera reopened live or in archive
+        // while the monitor is in search mode
+        LiveAsSearch = OpenSearch,
+        ArchiveAsSearch = ArchiveSearch
 	}
 }
 #pragma warning restore 1591

@@ -84,7 +84,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 			}
 
 			return SecurityPermissionChecker.CheckEntityAccess(_activeTelemetry.Name,
-				TelemetryAccess.SeeLiveVideo);
+				TelemetryAccess.Control);
 		}
 
 		public bool IsAreaZoomCommandAvailable()

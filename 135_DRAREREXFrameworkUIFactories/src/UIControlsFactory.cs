@@ -92,6 +92,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Prim
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.StaticPrimitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.EquipmentMonitor;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.HsvControl;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate.ArchiveToolbar;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.PTZ;
@@ -218,6 +219,11 @@ namespace DRAREREX.Framework.UI.Factories
             GraphicControls.OpenGL.Renderers.GraphicControlRenderer renderer = new GraphicControls.OpenGL.Renderers.GraphicControlRenderer();
 
             return new GraphicControls.VideoChannel.Substrate.CustomSubstrate.LiveOnlySubstrate(skinId, renderer, this);
+        }
+
+        public IHsvControl CreateHSVControl()
+        {
+            return new GraphicControls.HSVControl.HsvControl(new GraphicControls.OpenGL.Renderers.HsvControlRenderer(), this.LayerFactory);
         }
 
         public ISubstrateBackground CreateSubstrateBackground(string skinId)

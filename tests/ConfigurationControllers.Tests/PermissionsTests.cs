@@ -4,7 +4,9 @@ using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Security;
 using DRAREREX.BusinessLayer.Security.Converters;
 using DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObjects;
+using DRAREREX.Framework.UI.Utility;
 using DynamicData;
+using Moq;
 using NUnit.Framework;
 using ChangeConfigRequest = Norvivio.Bl.Security.ChangeConfigRequest;
 
@@ -12,7 +14,7 @@ namespace ConfigurationControllers.Tests
 {
     /// <summary>
     /// The permissions tab (1.16): a user created in a role is saved, on apply, as one change request that adds the
-    /// user (its login is its name), sets its password and assigns it to the role.
+    /// user (its login is its name), sets its password and assigns it to the role; a user without a name is refused.
     /// </summary>
     [TestFixture]
     public class PermissionsTests
@@ -40,6 +42,31 @@ namespace ConfigurationControllers.Tests
             Assert.That(sent.ModifiedUserPasswords.Single().Password, Is.EqualTo("secret"));
             Assert.That(sent.AddedUsersAssignments.Single().RoleId, Is.EqualTo(roleId.ToString()));
             Assert.That(sent.ModifiedUsers, Is.Empty);
+        }
+
+        [Test]
+        public void UserWithoutNameIsRefused()
+        {
+            var securityManager = new Mock<ISecurityManager>();
+            securityManager.SetupGet(m => m.UserAccountPolicy).Returns(new BasicUserAccountPolicy());
+            var users = new SourceCache<IUserTypeDescriptor, Guid>(u => u.Sid);
+            var descriptor = new UserTypeDescriptor(true, new User(Guid.NewGuid(), "operator", "secret", DateTime.UtcNow), false,
+                securityManager.Object,
+                new LdapTypeConverter(new SourceCache<ILdapTypeDescriptor, Guid>(l => l.Sid).AsObservableCache()),
+                new RoleTypeConverter(new SourceCache<IRoleTypeDescriptor, Guid>(r => r.Sid).AsObservableCache()));
+            users.AddOrUpdate(descriptor);
+            // As the permissions tree extends each user it builds.
+            descriptor.Extend(new UserValidator(new SecurityObjectNameUniqueValidator<IUserTypeDescriptor>(users.AsObservableCache())));
+            descriptor.AcquireProperties();
+
+            descriptor.Name = "";
+
+            Assert.That(descriptor.EditingStatus, Is.EqualTo(EditingStatus.Invalid));
+            Assert.That(descriptor[PropertyName.Name].Value.ErrorMessage, Is.Not.Empty);
+
+            descriptor.Name = "operator2";
+
+            Assert.That(descriptor.EditingStatus, Is.Not.EqualTo(EditingStatus.Invalid));
         }
     }
 }

@@ -32,6 +32,7 @@ namespace VideoOpenGL.Tests
                 Details = new DetectorEventArgs(Guid.NewGuid(), DateTime.Now, default(DetectorAlertState), details, "", "", default(DetectorType));
             public DetectorEventArgs Details { get; }
             public DetectorEventRectangle DetectorRectangle => null;
+            public IEventMeta Meta => null;
             public Guid Id => Details.EventId;
             public Norvivio.Bl.Events.EEventType EventType => default;
             public DateTime EventTime => Details.Timestamp;

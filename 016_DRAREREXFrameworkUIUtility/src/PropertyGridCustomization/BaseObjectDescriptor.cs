@@ -182,7 +182,8 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         protected PropertyDescriptorWrapper FindProperty(string name)
         {
-            return _properties.FirstOrDefault(property => property.Name == name);
+            // Ignoring case, as PropertyName compares: PropertyName.Name ("name") finds the "Name" property.
+            return _properties.FirstOrDefault(property => string.Equals(property.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         private void detach(PropertyDescriptorWrapper property)

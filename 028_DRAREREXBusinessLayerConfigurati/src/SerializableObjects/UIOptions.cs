@@ -205,7 +205,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
             ShowCameraId = true;
             ShowOnScreenControlsIfChannelSelected = false;
             SortDeviceTreeByName = false;
-            LayoutSortMode = LayoutSortMode.ByViewPosition;
+            LayoutSortMode = LayoutSortMode.Custom;
             HideSidePanelsWhileVideoDisplayTileMaximized = false;
             MaximizeCellOnDoubleClick = false;
             ArchiveModeSwitchLimit = DEFAULT_ARCHIVE_MODE_SWITCH_LIMIT;
@@ -265,7 +265,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
                 DisableAlertPreview = info.TryGetValue(DISABLE_ALERT_PREVIEW, true);
                 ShowOnScreenControlsIfChannelSelected = info.TryGetValue(SHOW_ONSCREEN_CONTROLS_IF_CHANNEL_SELECTED, false);
                 SortDeviceTreeByName = info.TryGetValue(SORT_DEVICE_TREE_BY_NAME, false);
-                LayoutSortMode = info.TryGetValue(LAYOUT_SORT_MODE, LayoutSortMode.ByViewPosition);
+                LayoutSortMode = info.TryGetValue(LAYOUT_SORT_MODE, LayoutSortMode.Custom);
                 HideSidePanelsWhileVideoDisplayTileMaximized = info.TryGetValue(HIDE_SIDE_PANELS_WHILE_VIDEO_DISPLAY_TILE_MAXIMIZED, false);
                 MaximizeCellOnDoubleClick = info.TryGetValue(MAX_CELL_ON_DOUBLE_CLICK, false);
                 ArchiveModeSwitchLimit = info.TryGetValue(ARCHIVE_MODE_SWITCH_LIMIT, DEFAULT_ARCHIVE_MODE_SWITCH_LIMIT);

@@ -86,7 +86,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 
 			// With no gender, age or liveness criterion the input is returned as is, without being
 			// enumerated.
-			if (gender == GenderType.Unspecified && ageSpan == null && liveliness == FaceLivelinessType.None)
+			if (gender == GenderType.Unknown && ageSpan == null && liveliness == FaceLivelinessType.Unknown)
 				return results;
 
 			int initialCount = results.Count();
@@ -103,7 +103,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 
 					// Compares by numeric value, so GenderType must keep the same numbering as the
 					// detector's gender enum.
-					if (gender != GenderType.Unspecified && (int)faceResult.Gender != (int)gender)
+					if (gender != GenderType.Unknown && (int)faceResult.Gender != (int)gender)
 						return false;
 
 					// Both age bounds are inclusive, so a span of 20 to 30 keeps ages 20 and 30.
@@ -112,8 +112,8 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 							return false;
 
 					// An event whose liveness is unknown never matches a Live or Spoof criterion.
-					if (liveliness != FaceLivelinessType.None)
-						if (!faceResult.Liveness.HasValue || (faceResult.Liveness.Value ? (int)FaceLivelinessType.Live : (int)FaceLivelinessType.Spoof) != (int)liveliness)
+					if (liveliness != FaceLivelinessType.Unknown)
+						if (!faceResult.Liveness.HasValue || (faceResult.Liveness.Value ? (int)FaceLivelinessType.Real : (int)FaceLivelinessType.Fake) != (int)liveliness)
 								return false;
 
 					return true;
@@ -227,18 +227,18 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 			// list.
 			_searchRequest.Filters = new FieldsFilterArray();
 
-			if (_faceRequest.Query.Gender != GenderType.Unspecified)
+			if (_faceRequest.Query.Gender != GenderType.Unknown)
 				_searchRequest.Filters.Filters.Add(new FieldFilter
 				{
 					FullPathToField = FACE_RECOGNITION_FIELD_PREFIX + PropertyName.Gender.ToLower(),
 					ValueString = _faceRequest.Query.Gender.ToString().ToUpper()
 				});
 
-			if (_faceRequest.Query.Liveliness != FaceLivelinessType.None)
+			if (_faceRequest.Query.Liveliness != FaceLivelinessType.Unknown)
 				_searchRequest.Filters.Filters.Add(new FieldFilter
 				{
 					FullPathToField = FACE_RECOGNITION_FIELD_PREFIX + PropertyName.Liveness.ToLower(),
-					ValueString = (_faceRequest.Query.Liveliness == FaceLivelinessType.Live).ToString().ToLower()
+					ValueString = (_faceRequest.Query.Liveliness == FaceLivelinessType.Real).ToString().ToLower()
 				});
 
 			if (_faceRequest.Query.AgeSpan != null)

@@ -53,11 +53,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.WebBrowserControl
           // Verbose.
           settings.LogSeverity = Log.CurrentLogLevel switch
           {
-            LogLevel.NoLogging => LogSeverity.Disable,
-            LogLevel.Debug => LogSeverity.Info,
-            LogLevel.Info => LogSeverity.Info,
-            LogLevel.Warning => LogSeverity.Warning,
-            LogLevel.Error => LogSeverity.Error,
+            LogLevel.OFF => LogSeverity.Disable,
+            LogLevel.DEBUG => LogSeverity.Info,
+            LogLevel.INFO => LogSeverity.Info,
+            LogLevel.WARN => LogSeverity.Warning,
+            LogLevel.ERROR => LogSeverity.Error,
             _ => LogSeverity.Verbose
           };
           // CEF's log file and cache both live in a CefSharp subfolder of the application log

@@ -10,7 +10,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.WebBrowserControl
         private static readonly ILogger Log = BaseUtils.Logging.Log.WithContext<WebBrowserCreator>();
 
         /// <summary>
-        /// GECKO and WEBKIT also get the CEF control; NOT_INIT and unknown values get the mock.
+        /// Gecko and WEBKIT also get the CEF control; Unspecified and unknown values get the mock.
         /// </summary>
         public static IWebBrowserControl Create(WebEngine engine)
         {
@@ -20,11 +20,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.WebBrowserControl
                 {
                     case WebEngine.CEF:
                         return new CefWebBrowserControl();
-                    case WebEngine.GECKO:
+                    case WebEngine.Gecko:
                         return new CefWebBrowserControl();
                     case WebEngine.WEBKIT:
                         return new CefWebBrowserControl();
-                    case WebEngine.NOT_INIT:
+                    case WebEngine.Unspecified:
                     default:
                         return new MockWebBrowserControl();
                 }

@@ -87,6 +87,6 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         /// Excludes the object being validated and siblings marked Removed, so their colours stay
         /// free.
         /// </summary>
-        private bool checkSameObjectOrRemovedState(IConfigurableObject configurableObject) => ReferenceEquals(configurableObject, _configurableObjectToValidate) || configurableObject.CurrentState == ConfigurableObjectState.Removed;
+        private bool checkSameObjectOrRemovedState(IConfigurableObject configurableObject) => ReferenceEquals(configurableObject, _configurableObjectToValidate) || configurableObject.CurrentState == ConfigurableObjectState.Removing;
     }
 }

@@ -354,7 +354,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 					if (!confirmArchiveDeletion(relatedConfigurableObject as ArchiveConfigurableObject))
 						continue;
 
-					relatedConfigurableObject.CurrentState = ConfigurableObjectState.Removed;
+					relatedConfigurableObject.CurrentState = ConfigurableObjectState.Removing;
 				}
 
 				hostObject.UpdateChildCreationAvailability();
@@ -458,7 +458,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 			// Their non-empty messages are joined one per line with no trailing newline, and an
 			// empty result means no confirmation is needed.
 			RootConfigurableObject.GetAllItemCollection()
-				.Where(item => item.CurrentState == ConfigurableObjectState.Created
+				.Where(item => item.CurrentState == ConfigurableObjectState.Adding
 							|| item.CurrentState == ConfigurableObjectState.Modified)
 				.OfType<IAttentionFormattingMessage>()
 				.Select(archiveObject => archiveObject.AttentionFormattingMessage())

@@ -130,7 +130,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 
 		private bool checkObjectIsRemovedState(IConfigurableObject configurableObject)
 		{
-			return configurableObject.CurrentState == ConfigurableObjectState.Removed;
+			return configurableObject.CurrentState == ConfigurableObjectState.Removing;
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 		public void Validate(IBaseObjectDescriptor descriptor, ObjectPropertyChangedEventArgs eventArgs)
 		{
 			// Removed objects are not validated, so their errors are left as they are.
-			if (_configurableObject.CurrentState == ConfigurableObjectState.Removed)
+			if (_configurableObject.CurrentState == ConfigurableObjectState.Removing)
 			{
 				return;
 			}

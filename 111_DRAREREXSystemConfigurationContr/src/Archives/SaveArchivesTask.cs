@@ -49,9 +49,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                         var archiveObj = configObj.As<ArchiveConfigurableObject>();
                         // Archives in any state other than Removed or unmodified Default are
                         // ignored here.
-                        if(configObj.CurrentState == ConfigurableObjectState.Removed)
+                        if(configObj.CurrentState == ConfigurableObjectState.Removing)
                             removingArchives.Add(archiveObj);
-                        else if(configObj.CurrentState == ConfigurableObjectState.Default && configObj.IsModified())
+                        else if(configObj.CurrentState == ConfigurableObjectState.Normal && configObj.IsModified())
                             changingArchives.Add(archiveObj);
                         break;
                     case DisplayableObjectType.NewArchive:
@@ -99,7 +99,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             {
                 // Only objects still in the Added state are saved. Every new archive still ticks
                 // progress, so the tracker reaches the count it was given.
-                if(archive.CurrentState == ConfigurableObjectState.Added)
+                if(archive.CurrentState == ConfigurableObjectState.Adding)
                     await archive.BusinessObject.Save(token);
 
                 _progressTracker.OnTick();

@@ -693,7 +693,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 			foreach (var displayableObject in e.Data.OfType<IConfigurableObject>())
 			{
 				sortedObject = GetNextSortedObject(displayableObject);
-				displayableObject.CurrentState = ConfigurableObjectState.Deleted;
+				displayableObject.CurrentState = ConfigurableObjectState.Removing;
 			}
 
 			if (sortedObject != null)
@@ -1119,7 +1119,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 					var unit = configObj.BusinessObject as IUnitTypeDescriptor;
 					// Deleted objects count only when they carry a unit; modified objects must be
 					// in the Deserialized state, so new objects are not saved here.
-					if ((unit != null && configObj.CurrentState == ConfigurableObjectState.Deleted)
+					if ((unit != null && configObj.CurrentState == ConfigurableObjectState.Removing)
 						|| (configObj.CurrentState == ConfigurableObjectState.Deserialized
 							&& configObj.IsModified()))
 					{

@@ -749,7 +749,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             {
                 // Nodes are flagged Deleted rather than detached, so the change can be applied or
                 // discarded later.
-                toRemove.CurrentState = ConfigurableObjectState.Deleted;
+                toRemove.CurrentState = ConfigurableObjectState.Removing;
             }
 
             ReinitializeView();

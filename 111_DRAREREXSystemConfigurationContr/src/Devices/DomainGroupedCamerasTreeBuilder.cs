@@ -384,7 +384,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             // Children are removed first, recursively through RemoveObjects, and only then is the
             // group itself marked ToBeRemoved.
             RemoveObjects(group.Children);
-            group.CurrentState = ConfigurableObjectState.ToBeRemoved;
+            group.CurrentState = ConfigurableObjectState.Removing;
         }
 
         private void removeDevice(IConfigurableObject device)

@@ -122,7 +122,7 @@ namespace DRAREREX.System.Configuration.Controllers
       {
          // The business object is marked as removing only while the state is Delete, and is
          // cleared for any other state.
-         BusinessObject.IsRemoving = CurrentState == ConfigurableObjectState.Delete;
+         BusinessObject.IsRemoving = CurrentState == ConfigurableObjectState.Removing;
          base.OnCurrentStateChanged();
       }
 

@@ -237,13 +237,13 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
             }
             else
             {
-                role.CurrentState = ConfigurableObjectState.Removed;
+                role.CurrentState = ConfigurableObjectState.Removing;
             }
         }
 
         private void removeLdap(LdapConfigurableObject ldap)
         {
-            ldap.CurrentState = ConfigurableObjectState.Removed;
+            ldap.CurrentState = ConfigurableObjectState.Removing;
         }
 
         /// <summary>
@@ -994,7 +994,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                 var userDescriptor = _usersRootObject.GetItemByUid(user.Uid);
                 if (userDescriptor != null)
                 {
-                    userDescriptor.CurrentState = ConfigurableObjectState.Removed;
+                    userDescriptor.CurrentState = ConfigurableObjectState.Removing;
                 }
             }
 

@@ -47,7 +47,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 				.Where(x => x.Type == DisplayableObjectType.UserGroup)
 				.SelectMany(x => x.Children)
 				.Cast<RoleConfigurableObject>()
-				.Where(x => x.CurrentState != ConfigurableObjectState.Removed)
+				.Where(x => x.CurrentState != ConfigurableObjectState.Removing)
 				.Select(x => new Pair<Guid, string>(x.BusinessObject.Role.Sid, x.BusinessObject.Role.Name))
 				.ToList();
 		}

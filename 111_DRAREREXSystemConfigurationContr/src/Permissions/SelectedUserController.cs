@@ -71,7 +71,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
 			// Users marked Removed are left out, so with two users where one is pending removal,
 			// the remaining one counts as last (count 1).
-			var lastUsersCount = ((IConfigurableObject)RootConfigurableObject).GetItemCollectionBy(DisplayableObjectType.User).FirstOrDefault()?.Children.Count(ch => ch.CurrentState != ConfigurableObjectState.Removed) ?? 0;
+			var lastUsersCount = ((IConfigurableObject)RootConfigurableObject).GetItemCollectionBy(DisplayableObjectType.User).FirstOrDefault()?.Children.Count(ch => ch.CurrentState != ConfigurableObjectState.Removing) ?? 0;
 
 			// The last-admin rule holds only if there is exactly one non-removed user, and that
 			// user is in the unrestricted role.

@@ -37,7 +37,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 		{
 			// Removed or unknown users are not validated, so their descriptors keep whatever error
 			// state they had.
-			if (_configurableObjectToValidate.CurrentState == ConfigurableObjectState.Removed ||
+			if (_configurableObjectToValidate.CurrentState == ConfigurableObjectState.Removing ||
 			    _configurableObjectToValidate.CurrentState == ConfigurableObjectState.Unknown)
 				return;
 
@@ -93,7 +93,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 		{
 			return (configurableObject != _configurableObjectToValidate
 			        &&
-			        configurableObject.CurrentState != ConfigurableObjectState.Removed);
+			        configurableObject.CurrentState != ConfigurableObjectState.Removing);
 		}
 
 		private bool checkUserNameUnique(string userName, out String error)

@@ -258,7 +258,7 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
                 foreach (var change in changes) {
                     switch (change.Reason) {
                         case ChangeReason.Add:
-                            parent.AddChild(updater, createConfigObject(change.Current, ConfigurableObjectState.Unchanged));
+                            parent.AddChild(updater, createConfigObject(change.Current, ConfigurableObjectState.Normal));
                             break;
 
                         case ChangeReason.Update:

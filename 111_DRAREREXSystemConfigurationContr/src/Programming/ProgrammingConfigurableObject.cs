@@ -32,7 +32,7 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
         protected override EditingStatus HasChanges() {
             // A removed object always reports Changed. Otherwise its own status is combined with
             // the macro's status by bitwise OR.
-            return CurrentState != ConfigurableObjectState.Removed ? base.HasChanges() | BusinessObject.EditingStatus : EditingStatus.Changed;
+            return CurrentState != ConfigurableObjectState.Removing ? base.HasChanges() | BusinessObject.EditingStatus : EditingStatus.Changed;
         }
 
         public override void Update(GuiMacro businessObject) {
@@ -48,9 +48,9 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
 
             // An Added or Removed state falls back to Unchanged once the macro is no longer new or
             // deleted, which happens after its changes are saved or discarded.
-            if (CurrentState == ConfigurableObjectState.Added && !BusinessObject.IsNew ||
-                CurrentState == ConfigurableObjectState.Removed && !BusinessObject.IsDeleted)
-                CurrentState = ConfigurableObjectState.Unchanged;
+            if (CurrentState == ConfigurableObjectState.Adding && !BusinessObject.IsNew ||
+                CurrentState == ConfigurableObjectState.Removing && !BusinessObject.IsDeleted)
+                CurrentState = ConfigurableObjectState.Normal;
 
             UpdateEditingStatus();
         }

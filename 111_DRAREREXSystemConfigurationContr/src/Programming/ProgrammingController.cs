@@ -148,7 +148,7 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
 
         if (node != null)
         {
-            node.CurrentState = ConfigurableObjectState.New;
+            node.CurrentState = ConfigurableObjectState.Adding;
             node.IsSelected = true;
 
             UpdateEditingStatus();
@@ -300,12 +300,12 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
                         else
                         {
                             macro.IsDeleted = true;
-                            item.CurrentState = ConfigurableObjectState.Deleted;
+                            item.CurrentState = ConfigurableObjectState.Removing;
                         }
                         break;
                     }
                     case DisplayableObjectType.MacroObject:
-                        item.CurrentState = ConfigurableObjectState.Deleted;
+                        item.CurrentState = ConfigurableObjectState.Removing;
                         break;
                 }
             }

@@ -1,5 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.HsvControl;
 
 namespace DRAREREX.Framework.UI.Contracts.Factories
 {
@@ -10,5 +11,7 @@ namespace DRAREREX.Framework.UI.Contracts.Factories
 	public interface IUIControlsFactory : IGraphicControlsFactory, IWinFormsControlsFactory
 	{
 		IDetectorMetadataImageBox CreateDetectorMetadataImageBox(string skinId);
+
+		IHsvControl CreateHSVControl();
 	}
 }

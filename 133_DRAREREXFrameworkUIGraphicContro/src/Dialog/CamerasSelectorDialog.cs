@@ -12,7 +12,6 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts;

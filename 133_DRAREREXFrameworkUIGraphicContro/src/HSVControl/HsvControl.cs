@@ -13,6 +13,9 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.HSVControl
 {
+    using Point = global::System.Drawing.Point;
+    using Size = global::System.Drawing.Size;
+
     /// <summary>
     /// Implementation of Hue-Saturation-Color widget control.
     /// </summary>

@@ -1119,7 +1119,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             // delete-layout mode on; in any other state the drop is refused by leaving
             // IsDropAcceptable unset.
             if (_viewType != ViewType.LayoutView ||
-                _currentLayoutSortMode != LayoutSortMode.ByUser ||
+                _currentLayoutSortMode != LayoutSortMode.Custom ||
                 !IsDeleteLayoutMode ||
                 e.Data is not ILayout draggedLayout)
                 return;
@@ -1178,7 +1178,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
         private void treeView_DragDrop(object sender, Contracts.GraphicControls.DragEventArgs e)
         {
             if (_viewType != ViewType.LayoutView ||
-                _currentLayoutSortMode != LayoutSortMode.ByUser ||
+                _currentLayoutSortMode != LayoutSortMode.Custom ||
                 !IsDeleteLayoutMode)
                 return;
 
@@ -1506,7 +1506,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
                 });
             }
 
-            if (IsDeleteLayoutMode && _currentLayoutSortMode == LayoutSortMode.ByUser)
+            if (IsDeleteLayoutMode && _currentLayoutSortMode == LayoutSortMode.Custom)
             {
                 addMenuItem(StringResources.ObjectTreeView_MoveToTop, () =>
                 {

@@ -294,7 +294,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 }
                 else if (!_drag && !MouseProcessor.IsPointNearMouseDown(e.Location))
                 {
-                    var cellDrag = cellFromPoint(MouseProcessor.MouseDownPoint.RootPointToClient(this));
+                    var cellDrag = cellFromPoint(this.RootPointToClient(MouseProcessor.MouseDownPoint));
                     if (isValid(cellDrag))
                     {
                         CellDrag?.Invoke(cellDrag);
@@ -360,7 +360,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
             TableBand hoveredRow = null;
 
-            var index = cellFromPoint(e.Location.RootPointToClient(this));
+            var index = cellFromPoint(this.RootPointToClient(e.Location));
             if (isValid(index) && index.Y > 0)
             {
                 // The hovered row is found by matching the widget under the mouse against the
@@ -521,7 +521,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         private void onTooltipRequested(object sender, ToolTipRequestEventArgs e)
         {
-            var tooltip = GetCellTooltip?.Invoke(cellFromPoint(e.Location.RootPointToClient(this)));
+            var tooltip = GetCellTooltip?.Invoke(cellFromPoint(this.RootPointToClient(e.Location)));
             e.Title = tooltip?.Item1;
             e.Text = tooltip?.Item2;
         }

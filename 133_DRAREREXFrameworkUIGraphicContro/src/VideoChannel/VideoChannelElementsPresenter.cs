@@ -83,7 +83,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             ServerTimeZoneInfo = TimeZoneInfo.Local;
 
             var options = ServiceLocator.GetInstance<IBusinessLayerProvider>().MainConfigurationManager.UIOptions;
-            _isOnScreen = options.VideoFrameButtonDock == VideoFrameButtonDockStyle.OnScreen;
+            _isOnScreen = options.VideoFrameButtonDock == VideoFrameButtonDockStyle.Inside;
             _showTimeInLiveMode = options.ShowTimeInLiveMode;
         }
 
@@ -639,7 +639,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
                 !_videoFrame.VideoData.TimeCompressorMode &&
                 (_videoChannelState != VideoChannelStateType.Export) &&
                 ((!IsAnyAround && _view.CameraButton.IsVisible) || ((Alignment & LinkedAlignment.Right) != LinkedAlignment.Right && (Alignment & LinkedAlignment.Bottom) != LinkedAlignment.Bottom)) &&
-                (options.VideoFrameButtonDock == VideoFrameButtonDockStyle.OnScreen && options.ShowOnScreenControlsIfChannelSelected ? IsSelected : true);
+                (options.VideoFrameButtonDock == VideoFrameButtonDockStyle.Inside && options.ShowOnScreenControlsIfChannelSelected ? IsSelected : true);
 
             // The camera name with the time box may use at least half of the free width. It may
             // use more when the camera button is narrower than half. For example, with 346 free
@@ -656,7 +656,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             // Server time is only offered when the server zone actually gives a different
             // wall-clock time from the local zone right now.
             _view.ServerTime.CanBeVisible = isTimeBoxCanBeVisible && availableWidthForCaemraNameWithTimeBox > timeBoxMaxWidth &&
-                _view.ButtonDockStyle == VideoFrameButtonDockStyle.OnScreen &&
+                _view.ButtonDockStyle == VideoFrameButtonDockStyle.Inside &&
                 nowTime != TimeZoneInfo.ConvertTime(nowTime, ServerTimeZoneInfo);
 
             // The handler is detached while CanBeVisible and IsShort change, because a
@@ -675,7 +675,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             // With panel docking, a selected tile also shows the zoom and immersion buttons on the
             // same edge, so their widths are removed as well. The zoom-in button takes an extra 5
             // px gap.
-            if (IsSelected && options.VideoFrameButtonDock == VideoFrameButtonDockStyle.Panel)
+            if (IsSelected && options.VideoFrameButtonDock == VideoFrameButtonDockStyle.OnSide)
             {
                 if (_view.ImmersionButton.IsVisible)
                 {

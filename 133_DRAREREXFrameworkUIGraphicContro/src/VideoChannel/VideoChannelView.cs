@@ -342,7 +342,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             // The 20 pixel top indent leaves a strip for the buttons above the video. It is
             // dropped when the buttons dock above the frame or when the cell is linked at its top
             // edge.
-            _topIndent = _uiOptions.VideoFrameButtonDock == VideoFrameButtonDockStyle.Above || (Alignment & LinkedAlignment.Top) == LinkedAlignment.Top ? 0 : 20;
+            _topIndent = _uiOptions.VideoFrameButtonDock == VideoFrameButtonDockStyle.Top || (Alignment & LinkedAlignment.Top) == LinkedAlignment.Top ? 0 : 20;
 
             _layoutManager.SetConstraint(Edge.Top, VideoFrame, _topIndent, Edge.Top, this);
             _layoutManager.SetConstraint(Edge.Left, VideoFrame, 0, Edge.Left, this);
@@ -589,7 +589,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
                 return;
             }
 
-            if (Elements?.View?.ButtonDockStyle != VideoFrameButtonDockStyle.Above)
+            if (Elements?.View?.ButtonDockStyle != VideoFrameButtonDockStyle.Top)
             {
                 return;
             }

@@ -11,6 +11,7 @@ using Norvivio.Bl.Domain;
 using static Norvivio.Bl.Domain.TextEventSupportService;
 using Norvivio.Bl.Events;
 using DynamicData;
+using garvito.ngp.Common;
 using DynamicData.Kernel;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
@@ -205,7 +206,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
 
 			try
 			{
-				var reply = await _root.Grpc.ExecuteAsync(client => client.GetTextEventAsync(
+				var reply = await _root.Grpc.ExecuteAsync<TextEventSupportServiceClient, GetTextEventResponse>(client => client.GetTextEventAsync(
 					new GetTextEventRequest { AccessPoint = textSource.AccessPoint },
 					deadline: _root.DeadlineService.Deadline(client, EServiceOpertions.Read),
 					cancellationToken: token));

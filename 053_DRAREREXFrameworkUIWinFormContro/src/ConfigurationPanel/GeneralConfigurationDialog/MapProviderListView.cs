@@ -17,6 +17,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.WinFormControls.DataGridViewControls;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 #pragma warning disable 3021
 
@@ -627,7 +628,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _statusColumn = new DataGridViewImageColumn();
             _nameColumn = new DataGridViewTextBoxColumn();
             _removeColumn = new ButtonStyleImageColumn();
-            _addMapProviderButton = new Button();
+            _addMapProviderButton = new System.Windows.Forms.Button();
             _addMapProviderComboBox = new ComboBox();
             _addMapProviderPanel = new NonFlickerTableLayoutPanel();
             ((ISupportInitialize) _providerListDataGrid).BeginInit();

@@ -187,7 +187,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 		{
 			get
 			{
-				var selectedItem = ArgumentNotNull(
+				var selectedItem = Guard.ArgumentNotNull(
 					_passwordComplixityRequirementComboBox.SelectedItem,
 					nameof(_passwordComplixityRequirementComboBox.SelectedItem)
 				);
@@ -208,7 +208,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 		{
 			get
 			{
-				var selectedItem = ArgumentNotNull(
+				var selectedItem = Guard.ArgumentNotNull(
 					_systemIntegrityBlockingPolicyComboBox.SelectedItem,
 					nameof(_systemIntegrityBlockingPolicyComboBox.SelectedItem)
 				);
@@ -317,7 +317,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 				// The setter can be called by data binding from another thread, so the work is
 				// marshalled to the UI thread and any failure is logged instead of being thrown
 				// here.
-				AddTaskExceptionLogging(AsyncMarshalToUiIfRequired(() => setActiveWatermarkPresetId(value)));
+				AsyncMarshalToUiIfRequired(() => setActiveWatermarkPresetId(value));
 			}
 		}
 
@@ -328,17 +328,17 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
 			// Settings may arrive from a non-UI thread, so the refresh is marshalled to the UI
 			// thread before it touches the combo box.
-			AddTaskExceptionLogging(AsyncMarshalToUiIfRequired(() => refreshWatermarkPresets(settings)));
+			AsyncMarshalToUiIfRequired(() => refreshWatermarkPresets(settings));
 		}
 
 		public void UpdatePreviewToggleState(bool previewActive)
 		{
-			AddTaskExceptionLogging(AsyncMarshalToUiIfRequired(() =>
+			AsyncMarshalToUiIfRequired(() =>
 			{
 				_watermarkPreviewButton.Text = previewActive
 					? StringResources.PasswordPolicyEditor_WatermarkPreview_Hide
 					: StringResources.PasswordPolicyEditor_WatermarkPreview;
-			}));
+			});
 		}
 
 		public WatermarkRenderParams GetActiveWatermarkRenderParams()
@@ -540,7 +540,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
 		void watermarkPreviewButton_Click(object sender, System.EventArgs e)
 		{
-			Call(this, WatermarkPreviewToggleRequested);
+			CallHelper.Call(this, WatermarkPreviewToggleRequested);
 		}
 
 		void watermarkPresetComboBox_SelectedChanged(object sender, System.EventArgs e)
@@ -553,7 +553,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
 			_activeWatermarkPresetId = selectedPresetId;
 			onPropertyChanged(nameof(ActiveWatermarkPresetId));
-			Call(this, WatermarkPresetSelectionChanged);
+			CallHelper.Call(this, WatermarkPresetSelectionChanged);
 		}
 
 		string getSelectedWatermarkPresetId()
@@ -568,7 +568,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			// This is deferred with AsyncInvoke, so the new Minimum is applied after the selection
 			// change and its bindings have settled rather than while the event is still being
 			// handled.
-			AsyncInvoke(setPasswordMinimumLengthConstraint);
+			CallHelper.AsyncInvoke(setPasswordMinimumLengthConstraint);
 		}
 
 		void systemIntegrityBlockingPolicyComboBox_SelectedChanged(object sender, System.EventArgs e)
@@ -589,8 +589,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 				// forbid-multiple-sessions option does not take effect.
 				if (DialogResult.OK != ExtendedMessageBox.ShowWarning(this,
 										PasswordPolicyEditor_MultipleSessionsWarning,
-										MessageBoxButtons.OKCancel,
-										null))
+										MessageBoxButtons.OKCancel))
 					_multipleSessionsCheckBox.Checked = false;
 			}
 		}
@@ -622,13 +621,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			// IP filter, complexity, integrity and mask-type changes also raise their own events
 			// before the general property-changed notification.
 			if (propertyName == BIND_PROPERTY_IP_FILTERS)
-				Call(IpFiltersChanged, this);
+				CallHelper.Call(IpFiltersChanged, this);
 			else if (propertyName == nameof(PasswordMustMeetComplexityRequirements))
-				Call(PasswordMustMeetComplexityRequirementsChanged, this);
+				CallHelper.Call(PasswordMustMeetComplexityRequirementsChanged, this);
 			else if (propertyName == nameof(SystemIntegrityAccessLevel))
-				Call(SystemIntegrityAccessLevelChanged, this);
+				CallHelper.Call(SystemIntegrityAccessLevelChanged, this);
 			else if (propertyName == nameof(PrivacyMaskType) )
-				Call(PrivacyMaskTypeChanged, this);
+				CallHelper.Call(PrivacyMaskTypeChanged, this);
 
 			OnPropertyChanged(propertyName);
 		}

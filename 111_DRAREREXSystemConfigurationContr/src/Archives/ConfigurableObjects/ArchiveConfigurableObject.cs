@@ -98,7 +98,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         protected override void OnCurrentStateChanged()
         {
             // Keeps the business object's removal flag in step with the panel state.
-            BusinessObject.IsRemoving = CurrentState == ConfigurableObjectState.ForRemoving;
+            BusinessObject.IsRemoving = CurrentState == ConfigurableObjectState.Removing;
             base.OnCurrentStateChanged();
         }
 
@@ -144,7 +144,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
             {
                 // True only for a new archive whose volumes are all domestic with the default file
                 // type; an empty volume collection also counts as empty.
-                return CurrentState == ConfigurableObjectState.ForAdding && BusinessObject.VolumeCollection
+                return CurrentState == ConfigurableObjectState.Adding && BusinessObject.VolumeCollection
                     .All(descriptor => descriptor is IArchiveDomesticVolume && ((IArchiveDomesticVolume)descriptor).FileType == default(ArchiveFileType));
             }
         }

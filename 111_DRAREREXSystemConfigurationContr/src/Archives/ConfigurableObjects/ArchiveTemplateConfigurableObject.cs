@@ -37,7 +37,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
 		public ArchiveTemplateConfigurableObject( IHost host )
 			: base( host, String.Empty, StringResources.ArchiveConfigurationDialog_ArchiveTemplateCaption, DisplayableObjectType.ArchiveTemplate,
-				ConfigurableObjectState.AddingObject )
+				ConfigurableObjectState.Adding )
 		{
 			_archiveFactoryMethod = Guard.ArgumentNotNull( host.Archives.CreateFactoryMethod(), "archiveFactoryMethod" );
 			_archiveSettings = Guard.ArgumentNotNull( _archiveFactoryMethod.CreateParameters, "archiveSettings" );
@@ -64,7 +64,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 			{
 				// Only a template still being added can be empty; it is empty when every volume
 				// uses the Auto file type, including when there are no volumes.
-				if ( CurrentState == ConfigurableObjectState.AddingObject )
+				if ( CurrentState == ConfigurableObjectState.Adding )
 					return
 						_descriptor.Volumes.All(
 							descriptor => descriptor.FileType == ArchiveFileType.Auto );
@@ -78,12 +78,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 			// and no audit event.
 			if ( CurrentState == ConfigurableObjectState.NotDefined )
 			{
-				CurrentState = ConfigurableObjectState.Deleted;
+				CurrentState = ConfigurableObjectState.Removing;
 				return;
 			}
 			try
 			{
-				if ( CurrentState != ConfigurableObjectState.AddingObject )
+				if ( CurrentState != ConfigurableObjectState.Adding )
 					return;
 				// The selected files are added into the dictionary held by the factory's create
 				// parameters, so Create below sees them; if that property is absent, the archive
@@ -117,12 +117,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 				_archiveFactoryMethod.Create();
 				// After a successful create the template is marked Deleted; on failure it goes
 				// back to AddingObject so the user can retry.
-				CurrentState = ConfigurableObjectState.Deleted;
+				CurrentState = ConfigurableObjectState.Removing;
 			}
 			catch ( Exception ex )
 			{
 				Guard.RegisterException( ex, "[ArchiveTemplateConfigurableObject]: Error while creating new archive." );
-				CurrentState = ConfigurableObjectState.AddingObject;
+				CurrentState = ConfigurableObjectState.Adding;
 			}
 			await base.ProcessApplyChanges( progressTracker );
 		}
@@ -131,7 +131,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 		{
 			if ( CurrentState == ConfigurableObjectState.NotDefined )
 			{
-				CurrentState = ConfigurableObjectState.Deleted;
+				CurrentState = ConfigurableObjectState.Removing;
 				return;
 			}
 			base.CancelChanges();

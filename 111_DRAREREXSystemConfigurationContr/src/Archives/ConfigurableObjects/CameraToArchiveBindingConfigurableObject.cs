@@ -336,7 +336,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         private void validate(ObjectPropertyChangedEventArgs objectPropertyChangedEventArgs)
         {
             // No validation runs while the object is not loaded or has been deleted.
-            if (CurrentState == ConfigurableObjectState.NotLoaded || CurrentState == ConfigurableObjectState.Deleted)
+            if (CurrentState == ConfigurableObjectState.NotLoaded || CurrentState == ConfigurableObjectState.Removing)
                 return;
 
             PropertyDescriptorWrapper propertyDescriptor = objectPropertyChangedEventArgs.PropertyDescriptor;

@@ -122,7 +122,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
 		private bool isCreationArchiveAvailable()
 		{
-			return !Children.Any( o => o.DisplayableObject.Type == DisplayableObjectType.ArchiveTemplate && o.CurrentState == ConfigurableObjectState.AddingObject );
+			return !Children.Any( o => o.DisplayableObject.Type == DisplayableObjectType.ArchiveTemplate && o.CurrentState == ConfigurableObjectState.Adding );
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
                 descriptor, string.Empty,
                 StringResources.ArchiveConfigurationDialog_ArchiveTemplateCaption,
                 DisplayableObjectType.ArchiveTemplate,
-                ConfigurableObjectState.ForAdding)
+                ConfigurableObjectState.Adding)
         {
             _descriptor = descriptor;
             // Child property changes are routed through validation before being raised; the
@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         {
             // A template that was never saved has nothing to restore, so cancelling its removal
             // takes it out of the tree.
-            if (CurrentState == ConfigurableObjectState.ForRemoving)
+            if (CurrentState == ConfigurableObjectState.Removing)
             {
                 RemoveFromParent();
                 return;

@@ -102,12 +102,12 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 			await ApplyChangesForChildren(progressTracker);
 
 			// An engine cannot be removed here; the state is reset so the apply still completes.
-			if (CurrentState == ConfigurableObjectState.Removed || CurrentState == ConfigurableObjectState.RemovedNew)
+			if (CurrentState == ConfigurableObjectState.Removing || CurrentState == ConfigurableObjectState.RemovedNew)
 			{
 				Guard.LogAndFail("[DetectorEngineConfigurableObject] Attempts to remove detector engine.");
-				CurrentState = ConfigurableObjectState.NotChanged;
+				CurrentState = ConfigurableObjectState.Normal;
 			}
-			else if (CurrentState == ConfigurableObjectState.NotChanged)
+			else if (CurrentState == ConfigurableObjectState.Normal)
 			{
 				try
 				{
@@ -141,7 +141,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 		{
 			// The state is reset before deleting detectors; a failed delete sets it back to
 			// NotChanged again.
-			CurrentState = ConfigurableObjectState.NotChanged;
+			CurrentState = ConfigurableObjectState.Normal;
 			// Deletes detectors created since the last apply before settings are reloaded, so the
 			// reload does not see them.
 			remodeDetectors();
@@ -183,7 +183,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 					Guard.RegisterException(ex, "[DetectorEngineConfigurableObject] Can not remove detector from engine.");
 					// A failed delete is logged and skipped; the remaining detectors are still
 					// attempted and the list is cleared anyway.
-					CurrentState = ConfigurableObjectState.NotChanged;
+					CurrentState = ConfigurableObjectState.Normal;
 				}
 			}
 

@@ -61,7 +61,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
         {
             // Removal reaches the unit collection only at apply time; marking the object Removed
             // beforehand touches nothing in the unit.
-            if (CurrentState == ConfigurableObjectState.Removed)
+            if (CurrentState == ConfigurableObjectState.Removing)
             {
                 try
                 {

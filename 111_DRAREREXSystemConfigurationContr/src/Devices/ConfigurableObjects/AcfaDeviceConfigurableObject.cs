@@ -115,7 +115,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
       {
           // Membership changes are discarded here only for an object still being created.
           // Otherwise the flag stays until changes are applied.
-          if (CurrentState == ConfigurableObjectState.Creating)
+          if (CurrentState == ConfigurableObjectState.Adding)
           {
               _membershipChanged = false;
           }

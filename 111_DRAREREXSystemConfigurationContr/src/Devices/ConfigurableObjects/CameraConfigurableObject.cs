@@ -239,7 +239,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             {
                 // A new camera has no stored settings of its own, so any leftover entries under
                 // its access point are removed before the first save.
-                if (CurrentState == ConfigurableObjectState.New)
+                if (CurrentState == ConfigurableObjectState.Adding)
                 {
                     removeCameraRelatedConfigurations();
                 }

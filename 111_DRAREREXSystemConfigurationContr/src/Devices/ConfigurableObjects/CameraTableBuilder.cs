@@ -249,8 +249,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         }
       }
 
-      if (result != null && result.CurrentState != ConfigurableObjectState.MarkedToRemoval
-                         && result.CurrentState != ConfigurableObjectState.NewObject)
+      if (result != null && result.CurrentState != ConfigurableObjectState.Removing
+                         && result.CurrentState != ConfigurableObjectState.Adding)
       {
         return result;
       }

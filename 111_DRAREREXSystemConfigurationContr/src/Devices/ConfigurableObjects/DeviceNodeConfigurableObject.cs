@@ -54,7 +54,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
       if (_deviceNodeBuilder != null) _deviceNodeBuilder.Clear();
       // A node still in the NewObject state on apply is deleted from its parent's collection and
       // marked for removal instead of being saved.
-      if (CurrentState == ConfigurableObjectState.NewObject)
+      if (CurrentState == ConfigurableObjectState.Adding)
       {
         try
         {
@@ -64,7 +64,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
           if (IpServerConfigurableObject != null)
           {
             IpServerConfigurableObject.BusinessObject.Equipment.DeviceNodes.Delete(BusinessObject);
-            CurrentState = ConfigurableObjectState.MarkedToRemoval;
+            CurrentState = ConfigurableObjectState.Removing;
             return;
           }
 
@@ -72,7 +72,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
           if (DeviceNodeConfigurableObject != null)
           {
             DeviceNodeConfigurableObject.BusinessObject.Nodes.Delete(BusinessObject);
-            CurrentState = ConfigurableObjectState.MarkedToRemoval;
+            CurrentState = ConfigurableObjectState.Removing;
             return;
           }
         }
@@ -85,7 +85,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
       }
 
       // A Created node becomes Changed here so the base apply sees it as an ordinary edit.
-      if (CurrentState == ConfigurableObjectState.Created)
+      if (CurrentState == ConfigurableObjectState.Adding)
       {
         CurrentState = ConfigurableObjectState.Changed;
       }
@@ -108,7 +108,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
       base.CancelChanges();
       // An object that existed before is kept and marked Changed; one created in this session is
       // detached from the tree entirely.
-      if (CurrentState != ConfigurableObjectState.Created)
+      if (CurrentState != ConfigurableObjectState.Adding)
       {
         CurrentState = ConfigurableObjectState.Changed;
       }

@@ -98,7 +98,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                     Guard.RegisterException(ex, "[DiscoveredIpDeviceConfigurableObject] Unable to update configuration.");
                 }
             }
-            else if (CurrentState == ConfigurableObjectState.New)
+            else if (CurrentState == ConfigurableObjectState.Adding)
             {
                 CurrentState = ConfigurableObjectState.Modified;
             }

@@ -63,7 +63,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 }
             }
             else 
-                if (CurrentState == ConfigurableObjectState.Created)
+                if (CurrentState == ConfigurableObjectState.Adding)
                     CurrentState = ConfigurableObjectState.Modified;
             base.CancelChanges();
         }
@@ -81,7 +81,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
             // In this class the Created state means removal: an audit record is written, then the
             // agent is deleted from the host.
-            if (CurrentState == ConfigurableObjectState.Created)
+            if (CurrentState == ConfigurableObjectState.Adding)
             {
                 try
                 {
@@ -93,7 +93,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                         host.GetDisplayName()));
 
                     host.ExportAgents.Delete(exportAgent);
-                    CurrentState = ConfigurableObjectState.Deleted;
+                    CurrentState = ConfigurableObjectState.Removing;
                 }
                 catch (Exception ex)
                 {

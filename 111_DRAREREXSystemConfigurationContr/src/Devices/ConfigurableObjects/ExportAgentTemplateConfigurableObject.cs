@@ -53,9 +53,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
         {
             // A template still in the Created state is discarded without creating anything.
-            if (CurrentState == ConfigurableObjectState.Created)
+            if (CurrentState == ConfigurableObjectState.Adding)
             {
-                CurrentState = ConfigurableObjectState.Deleted;
+                CurrentState = ConfigurableObjectState.Removing;
                 return;
             }
 
@@ -73,7 +73,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 BusinessObject.CreateObjectWith(customizeParameters);
                 // Deleted after a successful creation; on failure the state goes back to Normal so
                 // the template stays.
-                CurrentState = ConfigurableObjectState.Deleted;
+                CurrentState = ConfigurableObjectState.Removing;
             }
             catch (Exception ex)
             {
@@ -92,9 +92,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
         public override void CancelChanges()
         {
-            if (CurrentState == ConfigurableObjectState.Created)
+            if (CurrentState == ConfigurableObjectState.Adding)
             {
-                CurrentState = ConfigurableObjectState.Deleted;
+                CurrentState = ConfigurableObjectState.Removing;
                 return;
             }
 

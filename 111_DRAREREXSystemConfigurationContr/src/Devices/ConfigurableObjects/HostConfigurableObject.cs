@@ -308,7 +308,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			var archives = new List<IArchive>();
 
-			foreach (var ch in Children.Where(ch => ch.CurrentState == ConfigurableObjectState.ReadyForRemoving))
+			foreach (var ch in Children.Where(ch => ch.CurrentState == ConfigurableObjectState.Removing))
 			{
 
 				var cameraConfigurableObject = ch.BusinessObject as garvito.ngp.BusinessLayer.ICamera;
@@ -372,7 +372,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 				hostFromRoot.Domain.RemoveHostFromDomain(BusinessObject.Name);
 			}
 
-			CurrentState = ConfigurableObjectState.Deleting;
+			CurrentState = ConfigurableObjectState.Removing;
 		}
 
 		protected override IBaseObjectDescriptor CreateDescriptorBy(string name)

@@ -9,7 +9,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     public class IpDeviceTemplateConfigurableObject : BaseConfigurableObject<IConfigurableFactoryMethod<IIpDevice>>
     {
         public IpDeviceTemplateConfigurableObject(IConfigurableFactoryMethod<IIpDevice> factoryMethod) : 
-            base( factoryMethod, string.Empty, string.Empty, DisplayableObjectType.IpDeviceTemplate, ConfigurableObjectState.Creation )
+            base( factoryMethod, string.Empty, string.Empty, DisplayableObjectType.IpDeviceTemplate, ConfigurableObjectState.Adding )
         {
             DRAREREX.Framework.Utility.Guard.ArgumentNotNull(factoryMethod, "factoryMethod");
 
@@ -19,7 +19,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
         public override void CancelChanges()
         {            
-            if (CurrentState == ConfigurableObjectState.NewlyCreated)
+            if (CurrentState == ConfigurableObjectState.Adding)
             {
                 // A template that was never saved has nothing to roll back to, so cancelling marks
                 // it as created and deleted instead of restoring values.

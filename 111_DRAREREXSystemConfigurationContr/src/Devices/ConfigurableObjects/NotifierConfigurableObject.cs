@@ -66,7 +66,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 					Guard.RegisterException(ex, "[NotifierConfigurableObject] Unable to update configuration.");
 				}
 			}
-			else if (CurrentState == ConfigurableObjectState.Deleting)
+			else if (CurrentState == ConfigurableObjectState.Removing)
 			{
 				// Cancelling a pending delete returns the object to the pending state before the
 				// base cancel runs.
@@ -78,7 +78,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
 		{
-			if (CurrentState == ConfigurableObjectState.Deleting)
+			if (CurrentState == ConfigurableObjectState.Removing)
 			{
 				try
 				{

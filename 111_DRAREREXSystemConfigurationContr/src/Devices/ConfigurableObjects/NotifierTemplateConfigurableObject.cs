@@ -17,7 +17,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 	{
 		Func<IBaseObjectDescriptor> _descriptorCreator;
 		public NotifierTemplateConfigurableObject(IConfigurableFactoryMethod factoryMethod, DisplayableObjectType deviceType, Func<IBaseObjectDescriptor> descriptorCreator) : 
-				base(factoryMethod, string.Empty, string.Empty, deviceType, ConfigurableObjectState.New)
+				base(factoryMethod, string.Empty, string.Empty, deviceType, ConfigurableObjectState.Adding)
 		{
 			_descriptorCreator = descriptorCreator;
 			// Unknown template types leave the display text empty.
@@ -34,7 +34,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			// A deleted template is only marked applied; nothing is created and the base apply
 			// step is skipped.
-			if (CurrentState == ConfigurableObjectState.Deleted)
+			if (CurrentState == ConfigurableObjectState.Removing)
 			{
 				CurrentState = ConfigurableObjectState.Applied;
 				return;
@@ -55,7 +55,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			{
 				Guard.RegisterException(ex, "[NotifierTemplateConfigurableObject] Creating new notifier.");
 				// On failure the state goes back to New so the template can be applied again.
-				CurrentState = ConfigurableObjectState.New;
+				CurrentState = ConfigurableObjectState.Adding;
 			}
 
 			// Runs on both success and failure paths.
@@ -71,7 +71,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			// Cancelling a deleted template restores it to Applied instead of running the base
 			// cancel.
-			if(CurrentState == ConfigurableObjectState.Deleted)
+			if(CurrentState == ConfigurableObjectState.Removing)
 			{
 				CurrentState = ConfigurableObjectState.Applied;
 				return;

@@ -13,7 +13,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObje
         #region Constructors
 
         protected SecurityObjectConfigurableObject(T obj, DisplayableObjectType displayableObjectType) :
-            base(obj, string.Empty, obj.Name, displayableObjectType, obj.IsCreating ? ConfigurableObjectState.New : ConfigurableObjectState.Saved)
+            base(obj, string.Empty, obj.Name, displayableObjectType, obj.IsCreating ? ConfigurableObjectState.Adding : ConfigurableObjectState.Saved)
         {
             // The descriptor is the business object itself, so property edits go straight to it.
             CreateAndSetDescriptor();
@@ -45,9 +45,9 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObje
 
             // Node state is derived from the business object's flags; creating wins over removing.
             if (businessObject.IsCreating)
-                CurrentState = ConfigurableObjectState.New;
+                CurrentState = ConfigurableObjectState.Adding;
             else if (businessObject.IsRemoving)
-                CurrentState = ConfigurableObjectState.Deleted;
+                CurrentState = ConfigurableObjectState.Removing;
             else
                 CurrentState = ConfigurableObjectState.Saved;
         }
@@ -58,7 +58,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObje
         protected override void OnCurrentStateChanged()
         {
             // При помещении объекта в корзину - делается отметка, что он подлежит удалению (что произойдет при подтверждении)
-            BusinessObject.IsRemoving = CurrentState == ConfigurableObjectState.Deleted;
+            BusinessObject.IsRemoving = CurrentState == ConfigurableObjectState.Removing;
             base.OnCurrentStateChanged();
         }
 

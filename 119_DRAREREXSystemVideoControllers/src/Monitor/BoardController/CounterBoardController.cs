@@ -33,9 +33,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 
         private DateTime _lastVisibleTime;
 
-        private readonly HistoryTimeRangeBuilder _historyTimeRangeBuilder = new HistoryTimeRangeBuilder();
+        private readonly HistoryTimeRangeBuilder _historyTimeRangeBuilder;
 
-        private readonly CounterBoardEventFragments _cache = new CounterBoardEventFragments();
+        private readonly CounterBoardEventFragments _cache;
         private readonly PointsBuilder _pointsBuilder = new PointsBuilder();
 
         private bool _isNowVisible = true;
@@ -43,7 +43,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 
         private readonly ConcurrentDictionary<TimeRange, bool> _loadingRanges = new ConcurrentDictionary<TimeRange, bool>();
 
-        private readonly LastEventCountManager _lastEventCountManager = new LastEventCountManager();
+        private readonly LastEventCountManager _lastEventCountManager;
 
         private Timer _updateStatusTimer;
 
@@ -65,6 +65,38 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
         private readonly Subject<Unit> _onSelectedFiltersUpdated = new Subject<Unit>();
 
         private readonly CompositeDisposable _cleanup = new CompositeDisposable();
+
+        /// <summary>
+        /// Written from its callers (128's CounterBoardBuilder, and BoardAppearanceLayoutController, which passes only the
+        /// params), what Dispose releases and the sibling boards' constructors. A board without a container is built only
+        /// to raise RequestOpenLayout, so nothing below it is set up.
+        /// </summary>
+        public CounterBoardController(IBoardParams boardParams, Video.Contracts.Controls.Monitor.IVideoMonitorView monitorView, IBoardContainer container, ICounterBoard board, ICounterBoardEditor editor)
+            : base(boardParams, monitorView, container)
+        {
+            _cleanup.Add(_onHistoryRequestCompleted);
+            _cleanup.Add(_onSelectedFiltersUpdated);
+            if (container == null)
+                return;
+
+            _board = board;
+            _editor = editor;
+            _historyTimeRangeBuilder = new HistoryTimeRangeBuilder(editor, board);
+            _cache = new CounterBoardEventFragments(_pointsBuilder);
+            _lastEventCountManager = new LastEventCountManager(_pointsBuilder, editor, board);
+
+            _cleanup.Add(_onHistoryRequestCompleted.ObserveOnMain().Subscribe(onHistoryRequestCompleted));
+            _cleanup.Add(_onSelectedFiltersUpdated.ObserveOnMain().Subscribe(_ => onSelectedFiltersUpdated()));
+
+            _board.GotoCurrentTimeRequest += board_GotoCurrentTimeRequest;
+            _board.NextDataRequest += board_NextDataRequest;
+            _board.PreviousDataRequest += board_PreviousDataRequest;
+            _board.Chart.VisiblePointCountChanged += chart_VisiblePointCountChanged;
+            initEditor();
+
+            SetContent(board, editor);
+            createTimer();
+        }
 
         public override void Dispose()
         {

@@ -422,8 +422,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Archive {
     public enum ScaleBackgroundType {
         Light = 0,
         Dark = 1,
-        // Name of Light in the archive time scale renderer (003), which draws its day or night icons.
-        Day = Light,
     }
 
 }

@@ -130,6 +130,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         ACTIVE = Live,
         HasVideo = Live,
         ConnectionInProgress = 25,
-        Export = 26
+        Export = 26,
+        // The substrate toolbars' name (119 SubstrateToolBarsController) for the live view
+        Playing = Live
     }
 }

@@ -53,6 +53,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Arm                     = ProtectionOnOffMenuItem,
         // The substrates' names (133 BaseSubstrateWithBottomToolbar, ArchiveSubstrate) for the live and archive tabs
         Live                    = LiveVideoTab,
-        Archive                 = ArchiveTab
+        Archive                 = ArchiveTab,
+        // The substrate toolbars' names (119 SubstrateToolBarsController): switching back to live, and archive playback
+        ImmersiveControl        = LiveVideoTab,
+        Playback                = ArchiveTab
     }
 }

@@ -10,31 +10,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         Adding,
         Normal,
 
-        // Another generation's names for the same value, for their callers (111 RootConfigurableObject, BaseUnitConfigurableObject,
-        // ArchiveColorValidator and the other nodes that skip siblings marked for removal)
-        Delete = Removing,
-        Removed = Removing,
-
-        // The older generation's names, for their callers (111): the same value where the name plainly means it,
-        // else a value of their own.
-        Deleted = Removing,
-        Deleting = Removing,
-        ForRemoving = Removing,
-        MarkedToRemoval = Removing,
-        ReadyForRemoving = Removing,
-        ToBeRemoved = Removing,
-        Added = Adding,
-        AddingObject = Adding,
-        Created = Adding,
-        Creating = Adding,
-        Creation = Adding,
-        ForAdding = Adding,
-        New = Adding,
-        NewObject = Adding,
-        NewlyCreated = Adding,
-        Default = Normal,
-        NotChanged = Normal,
-        Unchanged = Normal,
+        // The older generation's values of their own, for their callers (111)
         Active = 3,
         AddedToDeleting = 4,
         Applied = 5,

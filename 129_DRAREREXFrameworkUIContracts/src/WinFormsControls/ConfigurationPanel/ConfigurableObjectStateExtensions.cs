@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         /// </summary>
         public static bool IsNotRemoved(this ConfigurableObjectState state)
         {
-            return state != ConfigurableObjectState.Removed;
+            return state != ConfigurableObjectState.Removing;
         }
     }
 }

@@ -19,7 +19,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Bookmarks;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Model.Tools;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.Factories;
@@ -35,7 +34,6 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
-using DRAREREX.Framework.Utility.Serialization.Settings;
 using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using DRAREREX.Framework.UI.Layouts.Springs;
@@ -45,6 +43,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 {
 	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 	using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+	using ArchiveBinding = Norvivio.Bl.Bookmarks.ArchiveBinding;
 	public class BookmarkDataGridView : Widget.Widget
 	{
 		#region Fields

@@ -1446,9 +1446,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal
                 // Extra height leaves room for the date text under the 256x144 image.
                 _thumbnail.Size = new Size(THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height + _thumbnail.DateTextHeight);
 
-                var locationInRootX = ClientPointToRoot(e.Location).X - _thumbnail.Width / 2;
+                var locationInRootX = this.ClientPointToRoot(e.Location).X - _thumbnail.Width / 2;
                 // Uses the timeline's own top so the preview sits just above the control.
-                var locationInRootY = ClientPointToRoot(Location).Y - _thumbnail.Height;
+                var locationInRootY = this.ClientPointToRoot(Location).Y - _thumbnail.Height;
                 var thumbnailLocation = new Point(locationInRootX, locationInRootY);
                 if (thumbnailLocation != _thumbnail.Location)
                 {

@@ -10,6 +10,8 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.mmss.Monitor;
+using DRAREREX.Framework.UI.Component;
+using KeyWord = Norvivio.Bl.Primitive.KeyWords.Types.KeyWord;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 {
@@ -45,6 +47,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
         private readonly SolidBrush _searchTextBackgroundBrush;
         private readonly SolidBrush _shadowFontBackgroundBrush;
         private TitleTextFormat _textFormat;
+        private Font _font;
 
         private int _lastVisibleRowCount;
         private TitlesView _editor;
@@ -86,6 +89,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
             _graphics.Dispose();
             _rowBitmapCache.Values.ForEach(o => o.Dispose());
             _emptyRow?.Dispose();
+            _font?.Dispose();
         }
 
         /// <summary>
@@ -117,7 +121,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
                 _graphics.TextRenderingHint = TextToBitmapConverter.TextRenderingHint;
                 // Row height comes from a single "W", so every row is treated as one fixed height
                 // whatever the text holds.
-                _singleStringHeight = (int) Math.Round(_graphics.MeasureString(DEFAULT_STRING, _textFormat.Font, new PointF(0, 0), _drawFormat).Height);
+                _singleStringHeight = (int) Math.Round(_graphics.MeasureString(DEFAULT_STRING, _font, new PointF(0, 0), _drawFormat).Height);
                 // Example: a 100-pixel bitmap, top padding 5 and 18-pixel rows gives floor(95 /
                 // 18) = 5 full rows.
                 _fullVisibleRowCount = (int) Math.Floor((_bitmap.Height - _padding.Top ) / (double)_singleStringHeight);
@@ -171,6 +175,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 
             _titles = values;
             _textFormat = textFormat;
+            _font?.Dispose();
+            // The style flags have the desktop font style's values.
+            _font = new Font(textFormat.Font.Name, textFormat.Font.Size, (FontStyle)textFormat.Font.Style);
             if (Visible)
             {
                 updateActiveBackground();
@@ -216,11 +223,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 
             foreach (string str in _titles.Skip(firstVisibleIndex).Reverse())
             {
-                foreach (KeyWord keyWord in _textFormat.KeyWords.Where(word => !word.text.IsNullOrEmpty() && word.colorBackgroundEnabled))
+                foreach (KeyWord keyWord in _textFormat.KeyWords.Where(word => !word.Text.IsNullOrEmpty() && word.ColorBackgroundEnabled))
                 {
-                    if (str.IndexOfAll(keyWord.text, keyWord.isCaseSensitive).ToArray().Any())
+                    if (str.IndexOfAll(keyWord.Text, keyWord.IsCaseSensitive).ToArray().Any())
                     {
-                        return _editor.GetBackColorOpacity(keyWord.colorBackground);
+                        return _editor.GetBackColorOpacity((Color)keyWord.ColorBackground);
                     }
                 }
             }
@@ -236,9 +243,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
             FastBitmap result;
             if (!_charImageCache.TryGetValue(identifier, out result))
             {
-                SizeF size = _graphics.MeasureString(charString, _textFormat.Font, new PointF(0, 0), _drawFormat);
+                SizeF size = _graphics.MeasureString(charString, _font, new PointF(0, 0), _drawFormat);
                 int bitmapWidth = (int) Math.Round(size.Width);
-                if (_textFormat.Font.Italic)
+                if (_font.Italic)
                 {
                     // Italic glyphs lean past their measured width; three extra pixels keep the
                     // slant from being cut off.
@@ -257,8 +264,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
                         g.TextRenderingHint = TextToBitmapConverter.TextRenderingHint;
                         // The shadow is drawn first, offset by one pixel, so the coloured glyph
                         // lands on top of it.
-                        g.DrawString(charString, _textFormat.Font, _shadowFontBackgroundBrush, new PointF(SHADOW_OFFSET, SHADOW_OFFSET), _drawFormat);
-                        g.DrawString(charString, _textFormat.Font, brush, new PointF(0, 0), _drawFormat);
+                        g.DrawString(charString, _font, _shadowFontBackgroundBrush, new PointF(SHADOW_OFFSET, SHADOW_OFFSET), _drawFormat);
+                        g.DrawString(charString, _font, brush, new PointF(0, 0), _drawFormat);
                     }
                 }
                 result = new FastBitmap(bitmap, true);
@@ -348,26 +355,26 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
                 int yOffset = _padding.Top;
                 foreach (string str in values.Skip(firstVisibleIndex))
                 {
-                    Pair<Color, SolidBrush>[] colors = Enumerable.Repeat(new Pair<Color, SolidBrush>(_textFormat.Color, _currentActiveBackgroundBrush), str.Length).ToArray();
+                    Pair<Color, SolidBrush>[] colors = Enumerable.Repeat(new Pair<Color, SolidBrush>((Color)_textFormat.Font.Color, _currentActiveBackgroundBrush), str.Length).ToArray();
                     if (_textFormat.KeyWords != null)
                     {
-                        foreach (KeyWord keyWord in _textFormat.KeyWords.Where(o => !o.text.IsNullOrEmpty()))
+                        foreach (KeyWord keyWord in _textFormat.KeyWords.Where(o => !o.Text.IsNullOrEmpty()))
                         {
-                            int[] indexes = str.IndexOfAll(keyWord.text, keyWord.isCaseSensitive).ToArray();
+                            int[] indexes = str.IndexOfAll(keyWord.Text, keyWord.IsCaseSensitive).ToArray();
                             // A full-string keyword recolours the whole row and replaces colours
                             // set by earlier keywords. Later keywords can still paint over parts
                             // of it.
-                            if (indexes.Any() && keyWord.isForFullString)
+                            if (indexes.Any() && keyWord.IsForFullString)
                             {
-                                colors =Enumerable.Repeat(new Pair<Color, SolidBrush>(keyWord.color, _currentActiveBackgroundBrush), str.Length).ToArray();
+                                colors =Enumerable.Repeat(new Pair<Color, SolidBrush>((Color)keyWord.Color, _currentActiveBackgroundBrush), str.Length).ToArray();
                             }
                             else
                             {
                                 foreach (int index in indexes)
                                 {
-                                    for (int i = index; i < index + keyWord.text.Length; i++)
+                                    for (int i = index; i < index + keyWord.Text.Length; i++)
                                     {
-                                        colors[i] = new Pair<Color, SolidBrush>(keyWord.color, _currentActiveBackgroundBrush);
+                                        colors[i] = new Pair<Color, SolidBrush>((Color)keyWord.Color, _currentActiveBackgroundBrush);
                                     }
                                 }
                             }
@@ -383,7 +390,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
                         {
                             for (int i = index; i < index + SearchText.Length; i++)
                             {
-                                colors[i] = new Pair<Color, SolidBrush>(_textFormat.Color, _searchTextBackgroundBrush);
+                                colors[i] = new Pair<Color, SolidBrush>((Color)_textFormat.Font.Color, _searchTextBackgroundBrush);
                             }
                         }
                     }

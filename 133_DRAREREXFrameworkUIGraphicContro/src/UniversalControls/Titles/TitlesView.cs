@@ -231,7 +231,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 			else if (_titleColorizer != null)
 			{
 				// Располагаем битмап по центру заданной области
-				var rect = _rectangle.State.Corrected * bounds;
+				RectangleF rect = _rectangle.State.Corrected * bounds;
 				// Centres the bitmap in the area. If the bitmap is larger than the area, the
 				// offsets are negative and it spills out evenly on both sides.
 				rect.X = rect.Left + ((rect.Width - _titleColorizer.Bitmap.Width) / 2f);
@@ -243,7 +243,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 		
 		private static void drawFrame(RectangleFigure figure, Graphics g, Box bounds, Color color)
 		{
-			Rectangle rectangle = figure.State.Corrected * bounds;
+			Rectangle rectangle = ((RectangleF)(figure.State.Corrected * bounds)).ToRectangle();
 			g.FillRectangle(new SolidBrush(color), rectangle);
 			var pen = new Pen(Color.Red, 3);
 			g.DrawRectangle(pen, rectangle);
@@ -277,7 +277,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 			Capture = true;
 			// The threshold is converted to the same normalized units as the location so corner
 			// and edge hits match 5 screen pixels.
-			_rectangle.BeginChange(e.Location / bounds, PIXELS_THRESHOLD / bounds);
+			_rectangle.BeginChange((Vertex)e.Location / bounds, PIXELS_THRESHOLD / bounds);
 		}
 
 		protected override void OnMouseMove(ChainedMouseEventArgs e)
@@ -292,7 +292,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 
 			if (_rectangle.IsChanging)
 			{
-				_rectangle.Change(e.Location / bounds);
+				_rectangle.Change((Vertex)e.Location / bounds);
 				invalidateArea();
 				updateSlider();
 				CallHelper.Call(AreaChanged, this);
@@ -387,8 +387,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 			
 				_currentTitles = titleObject.Titles.SelectMany(textBlock =>
 				{
-					var rows = textBlock.Text.SplitByNewLine();
-					// SplitByNewLine leaves an empty last row when the text ends in a line break;
+					var rows = textBlock.Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+					// Splitting leaves an empty last row when the text ends in a line break;
 					// a single empty row is kept.
 					if (rows.Length > 1 && rows.Last() == string.Empty)
 						rows = rows.Take(rows.Length - 1).ToArray(); // Удаляем последний сиротливый перенос
@@ -452,7 +452,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 		/// </summary>
 		private void createOrUpdateTitleColor()
 		{
-			var rect = _rectangle.State.Corrected * bounds;
+			RectangleF rect = _rectangle.State.Corrected * bounds;
 			var size = rect.Size.ToSize();
 			
 			if (_titleColorizer != null && size != _titleColorizer.Bitmap.Size)

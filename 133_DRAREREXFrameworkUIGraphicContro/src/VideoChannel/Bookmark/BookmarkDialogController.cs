@@ -37,13 +37,12 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Windows.Forms;
 using static DRAREREX.Framework.UI.Contracts.PrimitiveHelper;
-using Button = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.Button;
-using ButtonStyle = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ButtonStyle;
-using ButtonStyleCollection = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ButtonStyleCollection;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 {
     using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
+    using Point = global::System.Drawing.Point;
+    using Rectangle = global::System.Drawing.Rectangle;
 
     /// <summary>
     /// Drives the add, edit and remove bookmark dialogs for one video channel. It owns the preview,

@@ -31,6 +31,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Bookmarks;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Dialog;
 using Norvivio.Bl.Settings;
 using Norvivio.Bl.Bookmarks;
 using static Norvivio.Bl.Bookmarks.Geometry.Types;
@@ -41,6 +42,7 @@ using ElementStringResources = DRAREREX.Framework.UI.LocalizableResources.String
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 {
     using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+    using Point = global::System.Drawing.Point;
     public class BookmarkEditDialog : BaseTimeRangeDialog, IBookmarkEditDialog
     {
         #region Skin IDs

@@ -144,12 +144,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Archiv
 
     private int getSegmentIconTexture(ScaleBackgroundType scaleBackgroundType)
     {
-      return scaleBackgroundType == ScaleBackgroundType.Day ? _textureDayBackgroundIconId : _textureNightBackgroundIconId;
+      return scaleBackgroundType == ScaleBackgroundType.Light ? _textureDayBackgroundIconId : _textureNightBackgroundIconId;
     }
 
     private ITexture getSegmentBackgroundTexture(ScaleBackgroundType scaleBackgroundType)
     {
-      return scaleBackgroundType == ScaleBackgroundType.Day ? textureDayBackgroundImage : textureNightBackgroundImage;
+      return scaleBackgroundType == ScaleBackgroundType.Light ? textureDayBackgroundImage : textureNightBackgroundImage;
     }
 
     private static void drawTimeScaleLines(IArchiveTimeScale timeScale)

@@ -307,7 +307,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
             // Found shows green and Missing shows coral. Any other status shows gray.
             var cellColor = status switch
             {
-                GlobalTrackerSourceStatus.Found => Color.LightGreen,
+                GlobalTrackerSourceStatus.Ok => Color.LightGreen,
                 GlobalTrackerSourceStatus.Missing => Color.LightCoral,
                 _ => Color.LightGray
             };

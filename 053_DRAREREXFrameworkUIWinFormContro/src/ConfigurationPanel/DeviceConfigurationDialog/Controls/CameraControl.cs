@@ -493,21 +493,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             _streamPropertiesPanel.Name = "_streamPropertiesPanel";
             _streamPropertiesPanel.Size = new System.Drawing.Size(200, 100);
             _streamPropertiesPanel.TabIndex = 2;
-            _pauseButton = new Button("Button.DetectorsButtons.Pause",
-                imageOnlyIfAddressExist: false,
-                useOnlyLanguageResourcesForStyle: false,
-                disposeImageForNewImage: false,
-                addPanel: true);
-            _privacyMaskButton = new Button("Button.DetectorsButtons.Mask",
-                imageOnlyIfAddressExist: false,
-                useOnlyLanguageResourcesForStyle: false,
-                disposeImageForNewImage: false,
-                addPanel: true);
-            _overlayTextButton = new Button("Button.DetectorsButtons.Overlay",
-                imageOnlyIfAddressExist: false,
-                useOnlyLanguageResourcesForStyle: false,
-                disposeImageForNewImage: false,
-                addPanel: true);
+            _pauseButton = new Button("Button.DetectorsButtons.Pause");
+            _privacyMaskButton = new Button("Button.DetectorsButtons.Mask");
+            _overlayTextButton = new Button("Button.DetectorsButtons.Overlay");
             //
             // _pauseButton
             //

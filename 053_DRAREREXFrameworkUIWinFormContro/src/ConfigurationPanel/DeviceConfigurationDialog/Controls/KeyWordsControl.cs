@@ -128,15 +128,15 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             if (value != null)
             {
                var dt = createEmptyTable();
-               value.ForEach(val =>
+               Array.ForEach(value, val =>
                                 {
                                    var row = dt.NewRow();
                                    // Indices follow createEmptyTable (Text at 0, Delete at 6), not
                                    // the grid's column order.
                                    row[0] = val.Text;
-                                   row[1] = ((Color)val.Color).GetColorWithName();
+                                   row[1] = ColorExtensions.GetColorWithName((Color)val.Color);
                                    row[2] = val.ColorBackgroundEnabled;
-                                   row[3] = ((Color)val.ColorBackground).GetColorWithName();
+                                   row[3] = ColorExtensions.GetColorWithName((Color)val.ColorBackground);
                                    row[4] = val.IsCaseSensitive;
                                    row[5] = val.IsForFullString;
                                    // Loaded rows always start unmarked for deletion.

@@ -85,7 +85,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // _btnRemove
             // 
             this._btnRemove.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this._btnRemove.Font = FontFactory.MakeCurrentThemeShortSpaceFont(8.25F, (ThemeFontRatio)null, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(1)));
+            this._btnRemove.Font = FontFactory.MakeShortSpaceFont(8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(1)));
             this._btnRemove.Location = new System.Drawing.Point(353, 7);
             this._btnRemove.Name = "_btnRemove";
             this._btnRemove.Size = new System.Drawing.Size(26, 23);
@@ -97,7 +97,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // _btnAdd
             // 
             this._btnAdd.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this._btnAdd.Font = FontFactory.MakeCurrentThemeShortSpaceFont(8.25F, (ThemeFontRatio)null, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(1)));
+            this._btnAdd.Font = FontFactory.MakeShortSpaceFont(8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(1)));
             this._btnAdd.Location = new System.Drawing.Point(321, 7);
             this._btnAdd.Name = "_btnAdd";
             this._btnAdd.Size = new System.Drawing.Size(26, 23);

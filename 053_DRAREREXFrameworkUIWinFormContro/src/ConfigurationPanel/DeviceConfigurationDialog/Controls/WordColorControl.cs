@@ -34,7 +34,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
             // Headers are set by index, so this depends on the designer's column order, with
             // Delete first.
-            _dataGridView.Columns[0].HeaderText = StringResources.WordColorControl_GridViewColumnDelete;
+            _dataGridView.Columns[0].HeaderText = StringResources.Global_Delete;
             _dataGridView.Columns[1].HeaderText = StringResources.WordColorControl_GridViewColumnText;
             _dataGridView.Columns[2].HeaderText = StringResources.WordColorControl_GridViewColumnColor;
             _dataGridView.Columns[3].HeaderText = StringResources.WordColorControl_GridViewColumnColorBackgroundEnabled;

@@ -607,7 +607,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             _groupBoxWithHeader = new GroupBoxWithHeader();
             _groupBoxCameras = new UserControl();
             _progressBar = new ProgressBarWithText();
-            _searchButton = new Button();
+            _searchButton = new System.Windows.Forms.Button();
             _foundDeviceFilter = new FoundDeviceFilter();
             _archiveError = new ArchiveError();
             _progressPanel = new NonFlickerPanel(1);

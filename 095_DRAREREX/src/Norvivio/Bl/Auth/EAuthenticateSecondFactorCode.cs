@@ -36,12 +36,6 @@ namespace Norvivio.Bl.Auth {
     /// Operation ended because longer than the duration of verification code expired.
     /// </summary>
     [OriginalName("AUTHENTICATE_SFC_TIME_EXCEEDED")] AuthenticateSfcTimeExceeded = 6,
-    // The names the security manager uses for the same codes.
-    Success = AuthenticateSfcOk,
-    OperationError = AuthenticateSfcGeneralError,
-    SessionNotFound = AuthenticateSfcWrongSession,
-    AccessDenied = AuthenticateSfcWrongSupervisor,
-    Expired = AuthenticateSfcTimeExceeded,
   }
 
   #endregion

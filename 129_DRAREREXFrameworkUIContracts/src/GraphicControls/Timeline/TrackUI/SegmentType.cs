@@ -54,6 +54,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         SEGMENT_TYPE_UI_DETECTOR_TRIGGERRING = DetectorTriggering,
         Detector = DetectorTriggering,
         // older contract's name, for its callers (003 HorizontalTimelineRenderer): a viewed area, drawn as a bookmark
-        ViewArea = 8
+        ViewArea = 8,
+        // The horizontal timeline's name (133 HorizontalTimeline) for recorded footage with detected motion
+        Motion = DetectorTriggering
     }
 }

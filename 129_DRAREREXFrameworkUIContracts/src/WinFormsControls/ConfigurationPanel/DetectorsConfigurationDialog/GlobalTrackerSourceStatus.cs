@@ -10,8 +10,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         DetectorNotSelected,
         NoDetector,
         NoCamera,
-        // older contract's names, for their callers (053 GlobalTrackerControl)
-        Found = Ok,
+        // older contract's name, for its callers (053 GlobalTrackerControl)
         Missing = 5
     }
 }

@@ -84,7 +84,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 
         protected bool IsAllowOnScreenControls
         {
-            get { return ServiceLocator.GetInstance<IBusinessLayerProvider>().MainConfigurationManager.UIOptions.VideoFrameButtonDock == VideoFrameButtonDockStyle.Monitor; }
+            get { return ServiceLocator.GetInstance<IBusinessLayerProvider>().MainConfigurationManager.UIOptions.VideoFrameButtonDock == VideoFrameButtonDockStyle.Outside; }
         }
 
         #endregion Properties

@@ -20,13 +20,6 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// </summary>
         ByNameWithHierarchy,
 
-        // the regular sorting (by position) under the older contract's name, for its callers (028 UIOptions)
-        ByViewPosition = Custom,
-
-        // older contract's names, for their callers (133 ObjectTreeView, 123 LayoutSelectorController)
-        ByUser = Custom,
-        Alphabetical = ByName,
-
         // older contract's name, for its callers (133 LayoutSelectorButtonPresenter)
         Selected = 3
     }

@@ -34,11 +34,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         // older contract's names, for their callers (034 SelectedControlZoomController: the immersion button shows)
         VisibleForChannel = 6,
         VisibleAll = 7,
-        // The video channel's names (133 VideoChannelView, VideoChannelElementsPresenter, BaseCustomSubstrate):
-        // buttons above the frame, on the video, on a side panel, on the screen's edge
-        Above = Top,
-        OnScreen = Inside,
-        Panel = OnSide,
-        Monitor = Outside,
+        // older contract's names, for their callers (119 SubstrateToolBarsController): zoom buttons on the substrate
+        // parts, or on the frame with the substrate below or above it
+        All = 8,
+        SubstrateDown = 9,
+        SubstrateUp = 10,
     }
 }

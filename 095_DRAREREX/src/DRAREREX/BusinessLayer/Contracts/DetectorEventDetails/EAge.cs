@@ -11,6 +11,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EAgeTeen = 2,
         EAgeAdult = 3,
         EAgeOld = 4,
-        PARAge_Unknown = EAgeUnknown,
     }
 }

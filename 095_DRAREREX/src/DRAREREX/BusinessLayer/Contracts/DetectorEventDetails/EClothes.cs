@@ -25,6 +25,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EClothesHandBag = 16,
         EClothesShoulderBag = 17,
         EClothesBackpack = 18,
-        PARClothing_Unknown = EClothesUnknown,
     }
 }

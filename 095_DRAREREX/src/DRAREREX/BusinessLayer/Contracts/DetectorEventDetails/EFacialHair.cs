@@ -13,6 +13,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EFacialHairGoatee = 4,
         EFacialHairBeard = 5,
         EFacialHairGM = 6,
-        Unknown = EFacialHairUnknown,
     }
 }

@@ -10,6 +10,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EGlassesNone = 1,
         EGlassesUsual = 2,
         EGlassesDark = 3,
-        Unknown = EGlassesUnknown,
     }
 }

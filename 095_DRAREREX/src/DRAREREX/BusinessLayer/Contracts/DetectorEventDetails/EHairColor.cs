@@ -10,6 +10,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EHairColorBlack = 1,
         EHairColorBrown = 2,
         EHairColorBlond = 3,
-        Unknown = EHairColorUnknown,
     }
 }

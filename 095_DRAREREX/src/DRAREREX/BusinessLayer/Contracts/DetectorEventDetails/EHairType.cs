@@ -11,6 +11,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EHairTypeShort = 2,
         EHairTypeMedium = 3,
         EHairTypeLong = 4,
-        EHairType_Unknown = EHairTypeUnknown,
     }
 }

@@ -13,6 +13,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EHeadwearHat = 4,
         EHeadwearHood = 5,
         EHeadwearHelmet = 6,
-        EHeadwear_Unknown = EHeadwearUnknown,
     }
 }

@@ -10,6 +10,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         EOrientationFront = 1,
         EOrientationSide = 2,
         EOrientationBack = 3,
-        Orientation_Unknown = EOrientationUnknown,
     }
 }

@@ -3,7 +3,7 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
     /// <summary>
     /// Colour of a recognized vehicle. The server sends the colour as its name; every name but
     /// ColorUnknown is also a known colour name (Color.FromName), which the colour search shows as a
-    /// button. EVC_NotSpecified is another name of ColorUnknown.
+    /// button.
     /// </summary>
     public enum VehicleColorType
     {
@@ -20,6 +20,5 @@ namespace DRAREREX.BusinessLayer.Contracts.DetectorEventDetails
         Red,
         White,
         Yellow,
-        EVC_NotSpecified = ColorUnknown,
     }
 }

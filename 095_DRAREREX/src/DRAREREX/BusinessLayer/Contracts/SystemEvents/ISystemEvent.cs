@@ -50,5 +50,10 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents
         /// True when the event matches all keywords and the user name.
         /// </summary>
         bool Match(string[] keywords, string userName);
+
+        /// <summary>
+        /// The event's id, type and time (038's SystemEvent holds them; 119's counter board caches them).
+        /// </summary>
+        IEventMeta Meta { get; }
     }
 }

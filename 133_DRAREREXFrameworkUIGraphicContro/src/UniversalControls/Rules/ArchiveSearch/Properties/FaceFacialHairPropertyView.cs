@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     {
         protected override string LabelText => StringResources.ParameterView_FacialHairParameter;
 
-        protected override EFacialHair? UnknownValue => EFacialHair.Unknown;
+        protected override EFacialHair? UnknownValue => EFacialHair.EFacialHairUnknown;
 
         /// <summary>
         /// Null when there is no parameter; the base treats that as no selection.

@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     {
         protected override string LabelText => StringResources.ParameterView_GlassesParameter;
 
-        protected override EGlasses? UnknownValue => EGlasses.Unknown;
+        protected override EGlasses? UnknownValue => EGlasses.EGlassesUnknown;
 
         /// <summary>
         /// Null parameter yields null, which the base treats as nothing selected.

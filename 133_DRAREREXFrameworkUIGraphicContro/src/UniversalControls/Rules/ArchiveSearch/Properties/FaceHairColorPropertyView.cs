@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     {
         protected override string LabelText => StringResources.ParameterView_HairColorParameter;
 
-        protected override EHairColor? UnknownValue => EHairColor.Unknown;
+        protected override EHairColor? UnknownValue => EHairColor.EHairColorUnknown;
 
         /// <summary>
         /// Null parameter yields null, which the base treats as nothing selected.

@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         EnumMultiSelectPropertyView<FaceHairTypeParameter, EHairType>
     {
         protected override string LabelText => StringResources.ParameterView_HairTypeParameter;
-        protected override EHairType? UnknownValue => EHairType.EHairType_Unknown;
+        protected override EHairType? UnknownValue => EHairType.EHairTypeUnknown;
 
         /// <summary>
         /// Returns null when no parameter is bound, so the base view sees no stored selection

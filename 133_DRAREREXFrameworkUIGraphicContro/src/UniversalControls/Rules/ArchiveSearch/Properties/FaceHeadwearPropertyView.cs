@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         EnumMultiSelectPropertyView<FaceHeadwearParameter, EHeadwear>
     {
         protected override string LabelText => StringResources.ParameterView_HeadwearParameter;
-        protected override EHeadwear? UnknownValue => EHeadwear.EHeadwear_Unknown;
+        protected override EHeadwear? UnknownValue => EHeadwear.EHeadwearUnknown;
 
         /// <summary>
         /// Returns null when no parameter is bound, so the base view sees no stored selection

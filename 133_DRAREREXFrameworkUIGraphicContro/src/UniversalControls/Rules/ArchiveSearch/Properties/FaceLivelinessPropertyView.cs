@@ -38,14 +38,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         {
             base.OnBeforeRemoved(byRemoveButton);
             if (byRemoveButton)
-                Source.Filter.FaceLiveliness = FaceLivelinessType.FaceLiveliness_Unknown;
+                Source.Filter.FaceLiveliness = FaceLivelinessType.Unknown;
         }
 
         protected override global::System.Threading.Tasks.Task FillControls()
         {
             // An Unknown stored value takes the combo box's current choice, so the filter never
             // gets Unknown from here; otherwise the stored value drives the combo box.
-            if (Parameter.Liveliness == FaceLivelinessType.FaceLiveliness_Unknown)
+            if (Parameter.Liveliness == FaceLivelinessType.Unknown)
                 Parameter.Liveliness = (FaceLivelinessType)_liveliness.SelectedData;
             else
                 _liveliness.SelectedData = Parameter.Liveliness;

@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     internal class PARAgePropertyView : EnumMultiSelectPropertyView<PARAgeParameter, EAge>
     {
         protected override string LabelText => StringResources.PARSearchRuleView_Age;
-        protected override EAge? UnknownValue => EAge.PARAge_Unknown;
+        protected override EAge? UnknownValue => EAge.EAgeUnknown;
 
         /// <summary>
         /// Returns null when no parameter is bound, so the base view sees no stored selection.

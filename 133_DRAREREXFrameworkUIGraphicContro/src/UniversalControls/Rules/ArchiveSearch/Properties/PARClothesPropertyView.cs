@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     internal class PARClothesPropertyView : EnumMultiSelectPropertyView<PARClothesParameter, EClothes>
     {
         protected override string LabelText => StringResources.PARSearchRuleView_Clothes;
-        protected override EClothes? UnknownValue => EClothes.PARClothing_Unknown;
+        protected override EClothes? UnknownValue => EClothes.EClothesUnknown;
 
         /// <summary>
         /// Returns null when no parameter is bound, so the base view sees no stored selection.

@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     internal class PARGenderPropertyView : EnumMultiSelectPropertyView<PARGenderParameter, GenderType>
     {
         protected override string LabelText => StringResources.ParameterView_GenderParameter;
-        protected override GenderType? UnknownValue => GenderType.PARGender_Unknown;
+        protected override GenderType? UnknownValue => GenderType.Unknown;
 
         /// <summary>
         /// Returns null when no parameter is bound, so the base view sees no stored selection.

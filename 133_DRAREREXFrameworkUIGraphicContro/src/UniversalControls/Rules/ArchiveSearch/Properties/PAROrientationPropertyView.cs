@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         EnumMultiSelectPropertyView<PAROrientationParameter, EOrientation>
     {
         protected override string LabelText => StringResources.PARSearchRuleView_Orientation;
-        protected override EOrientation? UnknownValue => EOrientation.Orientation_Unknown;
+        protected override EOrientation? UnknownValue => EOrientation.EOrientationUnknown;
 
         /// <summary>
         /// Returns null when no parameter is bound, so the base view sees no stored selection.

@@ -24,7 +24,9 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
         Unspecified,
         // The name the web board editor and builder use (034 WebBoardEditor, 128 WebBoardBuilder) for the engine
         // a board gets when none is stored, as 131's WebBoardParams picks it
-        Default = Edge
+        Default = Edge,
+        // older contract's name, for its callers (053 WebBrowserCreator)
+        WEBKIT = 5
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.DetectorEventDetails
         {
             // The colour comes as a string name; anything that does not parse, including null or
             // empty, shows as not specified. Numeric strings parse too, even for undefined values.
-            return (System.Enum.TryParse(value.Value, out VehicleColorType color) ? color : VehicleColorType.EVC_NotSpecified).ToLocalizedString();
+            return (System.Enum.TryParse(value.Value, out VehicleColorType color) ? color : VehicleColorType.ColorUnknown).ToLocalizedString();
         }
 
         public static string ToLocalizedString(this VehicleColorType value)

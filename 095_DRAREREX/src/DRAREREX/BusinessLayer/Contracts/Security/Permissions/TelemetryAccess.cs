@@ -19,6 +19,5 @@ namespace DRAREREX.BusinessLayer.Contracts.Security.Permissions
     /// <summary>
     /// The right the telemetry cache asks for before it shows the PTZ's live video: the one non-empty level.
     /// </summary>
-    SeeLiveVideo = Control
   }
 }
