@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reactive.Disposables;
 using Norvivio.Bl.Security;
 using DynamicData;
+using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
@@ -55,9 +56,9 @@ namespace DRAREREX.BusinessLayer.Security
             _groupEntitiesTypeDescriptor = new GroupEntitiesTypeDescriptor(role, fullAccess, globalRootId);
             _groupEntitiesTypeDescriptor.SetupPermissions(EntityPermissions, EntityAccessProperties);
             SubscribeToEditingStatusChangedOf(_archiveEntitiesTypeDescriptor);
-            _archiveEntitiesTypeDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+            _archiveEntitiesTypeDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
             SubscribeToEditingStatusChangedOf(_groupEntitiesTypeDescriptor);
-            _groupEntitiesTypeDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+            _groupEntitiesTypeDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
             // Adding the subscriptions to Cleanup disposes them with this descriptor.
             Cleanup.Add(_cameraPermissionsSubscription);
             Cleanup.Add(_groupPermissionsLoadSubscription);
@@ -225,10 +226,10 @@ namespace DRAREREX.BusinessLayer.Security
             // population and the change handler live and die together.
             _groupPermissionsLoadSubscription.Disposable = new CompositeDisposable(
                 _root.SecurityManager.EntityPermissions
-                    .Connect(Role, entity => entity.Type == DeviceType.CameraGroup)
+                    .Connect(Role, entity => entity.Type == DeviceType.Folder)
                     .PopulateInto(EntityPermissions),
                 EntityPermissions.Connect()
-                    .Subscribe(changes => applyEntityPermissionChanges(changes, DeviceType.CameraGroup)));
+                    .Subscribe(changes => applyEntityPermissionChanges(changes, DeviceType.Folder)));
         }
 
         private void subscribeObjectEntityPermissions()
@@ -279,10 +280,10 @@ namespace DRAREREX.BusinessLayer.Security
         private static bool isObjectEntity(ISecuredEntity entity) => isObjectEntityType(entity.Type);
 
         /// <summary>
-        /// Object entities are every type except server groups and camera groups.
+        /// Object entities are every type except device groups.
         /// </summary>
         private static bool isObjectEntityType(DeviceType entityType) =>
-            entityType != DeviceType.HostGroup && entityType != DeviceType.CameraGroup;
+            entityType != DeviceType.Folder;
 
         private static bool matchesEntityPermissionFilter(DeviceType entityType, DeviceType? filterType)
         {
@@ -318,8 +319,8 @@ namespace DRAREREX.BusinessLayer.Security
                         HostAccess newHostAccessValue = EntityAccessProperties.Items
                                 .Where(p => p.Parent == nodeAccessProperty.Name && p.DeviceType.In(DeviceType.Camera, DeviceType.Acfa, DeviceType.Plugin))
                                 .All(checkEntityAccessUnspecified)
-                            ? HostAccess.Inherit
-                            : HostAccess.Deny;
+                            ? HostAccess.Unspecified
+                            : HostAccess.Unselected;
 
                         // The value is written only when it differs. SetValue raises further
                         // property changes, so this avoids rewriting the same value on every
@@ -401,7 +402,7 @@ namespace DRAREREX.BusinessLayer.Security
                     break;
                 case DeviceType.Camera:
                 case DeviceType.Microphone:
-                case DeviceType.Metadata:
+                case DeviceType.Telemetry:
                 case DeviceType.Acfa:
                 case DeviceType.Plugin:
                     resetNodeAccessIfChildChanged(entityAccessDescriptor);
@@ -415,7 +416,7 @@ namespace DRAREREX.BusinessLayer.Security
             // children are left untouched, and each other child is written only if it is not
             // already Inherit.
             if (!(nodeAccessPropertyDescriptor.EntityTypeDescriptor is HostEntityTypeDescriptor entityTypeDescriptor) ||
-                entityTypeDescriptor.Access != HostAccess.Inherit)
+                entityTypeDescriptor.Access != HostAccess.Unspecified)
                 return;
 
             var children = entityTypeDescriptor.Properties
@@ -432,24 +433,24 @@ namespace DRAREREX.BusinessLayer.Security
                 switch (entityDescriptor.DeviceType)
                 {
                     case DeviceType.Camera:
-                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, CameraAccess.Inherit))
-                            newAccessValue = CameraAccess.Inherit;
+                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, CameraAccess.Unspecified))
+                            newAccessValue = CameraAccess.Unspecified;
                         break;
                     case DeviceType.Acfa:
-                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, AcfaAccess.Inherit))
-                            newAccessValue = AcfaAccess.Inherit;
+                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, AcfaAccess.Unspecified))
+                            newAccessValue = AcfaAccess.Unspecified;
                         break;
-                    case DeviceType.Metadata:
-                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, TelemetryPriority.Inherit))
-                            newAccessValue = TelemetryPriority.Inherit;
+                    case DeviceType.Telemetry:
+                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, TelemetryPriority.Unspecified))
+                            newAccessValue = TelemetryPriority.Unspecified;
                         break;
                     case DeviceType.Microphone:
-                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, MicrophoneAccess.Inherit))
-                            newAccessValue = MicrophoneAccess.Inherit;
+                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, MicrophoneAccess.Unspecified))
+                            newAccessValue = MicrophoneAccess.Unspecified;
                         break;
                     case DeviceType.Plugin:
-                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, PluginAccess.Inherit))
-                            newAccessValue = PluginAccess.Inherit;
+                        if (!Equals(entityDescriptor.EntityPermission.Access.AccessValue, PluginAccess.Unspecified))
+                            newAccessValue = PluginAccess.Unspecified;
                         break;
                 }
 
@@ -469,15 +470,15 @@ namespace DRAREREX.BusinessLayer.Security
             try
             {
                 // This is the same rule as the camera subscription: the server becomes Inherit
-                // when every camera, access-control and plugin child is unspecified, and Deny
+                // when every camera, access-control and plugin child is unspecified, and Unselected
                 // otherwise. Errors are logged rather than rethrown, so one bad entry does not
                 // break the edit event.
                 nodeAccessPropertyDescriptor.SetValue(null,
                     EntityAccessProperties.Items
                         .Where(p => p.Parent == nodeAccessPropertyDescriptor.Name &&
                                     p.DeviceType.In(DeviceType.Camera, DeviceType.Acfa, DeviceType.Plugin)).All(checkEntityAccessUnspecified)
-                        ? HostAccess.Inherit
-                        : HostAccess.Deny);
+                        ? HostAccess.Unspecified
+                        : HostAccess.Unselected);
             }
             catch (Exception e)
             {
@@ -489,24 +490,24 @@ namespace DRAREREX.BusinessLayer.Security
         {
             switch (entityAccessProperty.DeviceType)
             {
-                case DeviceType.Metadata:
-                    if ((TelemetryPriority)entityAccessProperty.EntityPermission.Access.AccessValue != TelemetryPriority.Inherit)
+                case DeviceType.Telemetry:
+                    if ((TelemetryPriority)entityAccessProperty.EntityPermission.Access.AccessValue != TelemetryPriority.Unspecified)
                         return false;
                     break;
                 case DeviceType.Microphone:
-                    if ((MicrophoneAccess)entityAccessProperty.EntityPermission.Access.AccessValue != MicrophoneAccess.Inherit)
+                    if ((MicrophoneAccess)entityAccessProperty.EntityPermission.Access.AccessValue != MicrophoneAccess.Unspecified)
                         return false;
                     break;
                 case DeviceType.Camera:
-                    if ((CameraAccess)entityAccessProperty.EntityPermission.Access.AccessValue != CameraAccess.Inherit)
+                    if ((CameraAccess)entityAccessProperty.EntityPermission.Access.AccessValue != CameraAccess.Unspecified)
                         return false;
                     break;
                 case DeviceType.Acfa:
-                    if ((AcfaAccess)entityAccessProperty.EntityPermission.Access.AccessValue != AcfaAccess.Inherit)
+                    if ((AcfaAccess)entityAccessProperty.EntityPermission.Access.AccessValue != AcfaAccess.Unspecified)
                         return false;
                     break;
                 case DeviceType.Plugin:
-                    if ((PluginAccess)entityAccessProperty.EntityPermission.Access.AccessValue != PluginAccess.Inherit)
+                    if ((PluginAccess)entityAccessProperty.EntityPermission.Access.AccessValue != PluginAccess.Unspecified)
                         return false;
                     break;
             }
@@ -541,7 +542,7 @@ namespace DRAREREX.BusinessLayer.Security
             // not read. For other roles, a pending value set through the property takes precedence
             // over the role's global default.
             return Role.IsUnrestricted
-                ? CameraAccess.Inherit | CameraAccess.AllowAccessToLiveVideo | CameraAccess.AllowAccessToArchiveVideo
+                ? CameraAccess.FullAccess
                 : PermissionFactory.Instance.GetCameraAccess(_defaultCameraAccess ?? Role.GlobalPermissions.DefaultCameraAccess);
         }
 
@@ -562,7 +563,7 @@ namespace DRAREREX.BusinessLayer.Security
         private AcfaAccess getDefaultAcfaAccess()
         {
             return Role.IsUnrestricted
-                ? AcfaAccess.Inherit | AcfaAccess.ReadonlyDetectors
+                ? AcfaAccess.ViewManageConfigure
                 : PermissionFactory.Instance.GetAcfaAccess(_defaultAcfaAccess ?? Role.GlobalPermissions.DefaultAcfaAccess);
         }
 
@@ -583,7 +584,7 @@ namespace DRAREREX.BusinessLayer.Security
         private MicrophoneAccess getDefaultMicrophoneAccess()
         {
             return Role.IsUnrestricted
-                ? MicrophoneAccess.Inherit | MicrophoneAccess.AllowAccessToLiveVoice
+                ? MicrophoneAccess.FullAccess
                 : PermissionFactory.Instance.GetMicrophoneAccess(_defaultMicrophoneAccess ?? Role.GlobalPermissions.DefaultMicrophoneAccess);
         }
 
@@ -604,7 +605,7 @@ namespace DRAREREX.BusinessLayer.Security
         private TelemetryPriority getDefaultTelemetryPriority()
         {
             return Role.IsUnrestricted
-                ? TelemetryPriority.Inherit | TelemetryPriority.Level100
+                ? TelemetryPriority.Highest
                 : PermissionFactory.Instance.GetTelemetryPriority(_defaultTelemetryPriority ?? Role.GlobalPermissions.DefaultTelemetryPriority);
         }
 
@@ -625,7 +626,7 @@ namespace DRAREREX.BusinessLayer.Security
         private PluginAccess getDefaultPluginAccess()
         {
             return Role.IsUnrestricted
-                ? PluginAccess.Inherit | PluginAccess.AllowAccessSapervisorPolygons
+                ? PluginAccess.FullAccess
                 : PermissionFactory.Instance.GetPluginAccess(_defaultPluginAccess ?? Role.GlobalPermissions.DefaultPluginAccess);
         }
 

@@ -11,7 +11,7 @@ namespace DRAREREX.BusinessLayer.Security
     /// <summary>
     /// Directory search and connection test, run through a service.
     /// </summary>
-    public interface ILdapService
+    public interface ILdapService : System.IDisposable
     {
         Task<IEnumerable<LdapEntry>> GetLdapGroupsAsync(string searchFilter, string groupSearchFilter, string userNameAttribute, string dnAttribute);
 

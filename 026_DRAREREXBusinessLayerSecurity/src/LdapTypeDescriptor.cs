@@ -14,6 +14,7 @@ using System.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using static Norvivio.Bl.Security.LDAPServer.Types;
+using RangeAttribute = System.ComponentModel.DataAnnotations.RangeAttribute;
 
 namespace DRAREREX.BusinessLayer.Security
 {
@@ -264,15 +265,14 @@ namespace DRAREREX.BusinessLayer.Security
 
         /// <summary>
         /// Lookup list for the SearchMode editor, named by its LookupValuesPropertyName attribute.
-        /// SearchMode.Users is not among the choices, although adjustSearchMode can produce it for
-        /// a search.
+        /// SearchMode.UsersAndGroups is not among the choices.
         /// </summary>
         public IList<Pair<string, SearchMode>> SearchModeValues => new[]
         {
-            new Pair<string, SearchMode>(SearchMode.FilteredGroupUsers.EnumToLocalizedString(), SearchMode.FilteredGroupUsers),
-            new Pair<string, SearchMode>(SearchMode.FilteredGroups.EnumToLocalizedString(), SearchMode.FilteredGroups),
-            new Pair<string, SearchMode>(SearchMode.UserAndRemoveGroup.EnumToLocalizedString(), SearchMode.UserAndRemoveGroup),
-            new Pair<string, SearchMode>(SearchMode.UserOnly.EnumToLocalizedString(), SearchMode.UserOnly)
+            new Pair<string, SearchMode>(SearchMode.UsersInGroups.EnumToLocalizedString(), SearchMode.UsersInGroups),
+            new Pair<string, SearchMode>(SearchMode.GroupsOnly.EnumToLocalizedString(), SearchMode.GroupsOnly),
+            new Pair<string, SearchMode>(SearchMode.UsersAndUsersInGroups.EnumToLocalizedString(), SearchMode.UsersAndUsersInGroups),
+            new Pair<string, SearchMode>(SearchMode.UsersOnly.EnumToLocalizedString(), SearchMode.UsersOnly)
         };
 
         /// <summary>
@@ -354,29 +354,29 @@ namespace DRAREREX.BusinessLayer.Security
 
         /// <summary>
         /// With the feature present the configured mode is used as is. Without it, modes are mapped
-        /// to the older ones, and FilteredGroups has no mapping, so it throws.
+        /// to the older ones, and GroupsOnly has no mapping, so it throws.
         /// </summary>
         SearchMode adjustSearchMode(bool hasLdapSyncFeature)
         {
             if (hasLdapSyncFeature) return SearchMode;
             return SearchMode switch
             {
-                SearchMode.FilteredGroups => throw new NotImplementedException(),
-                SearchMode.UserAndRemoveGroup => SearchMode.FilteredGroups,
-                SearchMode.UserOnly => SearchMode.Users,
+                SearchMode.GroupsOnly => throw new NotImplementedException(),
+                SearchMode.UsersAndUsersInGroups => SearchMode.GroupsOnly,
+                SearchMode.UsersOnly => SearchMode.UsersOnly,
                 _ => SearchMode
             };
         }
 
         /// <summary>
-        /// Groups are requested only for FilteredGroups and only when the probe succeeded.
+        /// Groups are requested only for GroupsOnly and only when the probe succeeded.
         /// Everything else goes through the regular search.
         /// </summary>
         async Task<IEnumerable<LdapEntry>> getLdapEntriesAsync(LdapServiceFactory factory, bool hasLdapSyncFeature)
         {
             try
             {
-                var entries = hasLdapSyncFeature && SearchMode == SearchMode.FilteredGroups
+                var entries = hasLdapSyncFeature && SearchMode == SearchMode.GroupsOnly
                     ? await tryGetLdapGroupsAsync(factory)
                     : await searchLdapAsync(factory);
                 return entries;
@@ -537,4 +537,12 @@ namespace DRAREREX.BusinessLayer.Security
     }
 
     #endregion
+
+    /// <summary>
+    /// Editor of a directory server's group list, as the EditorFactory attribute of LdapTypeDescriptor.Groups names
+    /// it; that property is hidden from this client's grid, which reads no such attribute.
+    /// </summary>
+    public class LdapGroupTypeEditor
+    {
+    }
 }

@@ -69,11 +69,11 @@ namespace DRAREREX.BusinessLayer.Security
 
             foreach (PropertyDescriptorWrapper wrapper in _groupTypeDescriptor.Properties)
             {
-                // Rows already at Forbid are skipped, so only rows that change are written and
+                // Rows already at NoAccess are skipped, so only rows that change are written and
                 // marked as edits.
-                if (wrapper.WrappedProperty is MacroPropertyDescriptor descriptor && (MacroAccess)descriptor.EntityPermission.Access.AccessValue != MacroAccess.Forbid)
+                if (wrapper.WrappedProperty is MacroPropertyDescriptor descriptor && (MacroAccess)descriptor.EntityPermission.Access.AccessValue != MacroAccess.NoAccess)
                 {
-                    wrapper.SetValue(null, MacroAccess.Forbid);
+                    wrapper.SetValue(null, MacroAccess.NoAccess);
                 }
             }
         }

@@ -63,7 +63,7 @@ namespace DRAREREX.BusinessLayer.Security
         }
 
         /// <summary>
-        /// Reset means at least one macro on the page is not Forbid, so the group can still be
+        /// Unselected means at least one macro on the page is not NoAccess, so the group can still be
         /// reset; NoAccess means all are forbidden, the page is empty, or rows are not built yet.
         /// </summary>
         public ResetAccess Value
@@ -78,9 +78,9 @@ namespace DRAREREX.BusinessLayer.Security
                 foreach (PropertyDescriptorWrapper wrapper in Properties)
                 {
                     if (wrapper.WrappedProperty is MacroPropertyDescriptor macroPropertyDescriptor && 
-                        (MacroAccess)macroPropertyDescriptor.EntityPermission.Access.AccessValue != MacroAccess.Forbid)
+                        (MacroAccess)macroPropertyDescriptor.EntityPermission.Access.AccessValue != MacroAccess.NoAccess)
                     {
-                        return ResetAccess.Reset;
+                        return ResetAccess.Unselected;
                     }
                 }
 

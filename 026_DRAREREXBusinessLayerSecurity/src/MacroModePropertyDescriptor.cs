@@ -60,7 +60,7 @@ namespace DRAREREX.BusinessLayer.Security
         }
 
         /// <summary>
-        /// Choosing Deny pushes Deny down to every macro in the mode, nested groups included. Other
+        /// Choosing NoAccess pushes NoAccess down to every macro in the mode, nested groups included. Other
         /// choices change only the mode value and leave the children as they are.
         /// </summary>
         public override void SetValue(object component, object value)
@@ -68,7 +68,7 @@ namespace DRAREREX.BusinessLayer.Security
             var selectedValue = (ResetAccess) value;
             _modeTypeDescriptor.Value = selectedValue;
 
-            if (selectedValue != ResetAccess.Deny)
+            if (selectedValue != ResetAccess.NoAccess)
                 return;
 
             foreach (PropertyDescriptorWrapper wrapper in _modeTypeDescriptor.Properties)
@@ -77,20 +77,20 @@ namespace DRAREREX.BusinessLayer.Security
                 {
                     foreach (PropertyDescriptorWrapper childWrapper in groupDescriptor.GroupTypeDescriptor.Properties)
                     {
-                        // Only entries not already Deny are set, which avoids redundant writes
+                        // Only entries not already NoAccess are set, which avoids redundant writes
                         // through the wrapper.
                         if (childWrapper.WrappedProperty is MacroPropertyDescriptor
                                 macroDescriptor &&
-                            (MacroAccess) macroDescriptor.EntityPermission.Access.AccessValue != MacroAccess.Deny)
+                            (MacroAccess) macroDescriptor.EntityPermission.Access.AccessValue != MacroAccess.NoAccess)
                         {
-                            childWrapper.SetValue(null, MacroAccess.Deny);
+                            childWrapper.SetValue(null, MacroAccess.NoAccess);
                         }
                     }
                 }
                 else if (wrapper.WrappedProperty is MacroPropertyDescriptor mapDescriptor &&
-                         (MacroAccess) mapDescriptor.EntityPermission.Access.AccessValue != MacroAccess.Deny)
+                         (MacroAccess) mapDescriptor.EntityPermission.Access.AccessValue != MacroAccess.NoAccess)
                 {
-                    wrapper.SetValue(null, MacroAccess.Deny);
+                    wrapper.SetValue(null, MacroAccess.NoAccess);
                 }
             }
         }

@@ -55,7 +55,7 @@ namespace DRAREREX.BusinessLayer.Security
             IObservableCache<MacroPropertyDescriptor, string> properties,
             bool isReadOnly)
             : base(
-                sortProperties: false,
+                false,
                 role,
                 isReadOnly)
         {
@@ -320,7 +320,7 @@ namespace DRAREREX.BusinessLayer.Security
             // inside a page propagate to this descriptor.
             if (objectProperty.WrappedProperty is MacroGroupPropertyDescriptor group)
             {
-                group.GroupTypeDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+                group.GroupTypeDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
 
                 group.GroupTypeDescriptor.Updated
                     .ObserveOnDefault()

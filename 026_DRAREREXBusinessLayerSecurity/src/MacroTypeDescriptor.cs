@@ -170,9 +170,9 @@ namespace DRAREREX.BusinessLayer.Security
 
 				if (property.IsModified())
 				{
-					// The group value is set back to Undefined before the nested descriptor
+					// The group value is set back to Unselected before the nested descriptor
 					// reloads the role's permissions and resets its own properties.
-					modeProperty.SetValue(null, ResetAccess.Undefined);
+					modeProperty.SetValue(null, ResetAccess.Unselected);
 					property.EditingStatus = EditingStatus.Unchanged;
 				}
 
@@ -302,7 +302,7 @@ namespace DRAREREX.BusinessLayer.Security
 									// The guard on Current keeps a null descriptor from a dropped
 									// group away from RemoveObjectProperty.
 									case ChangeReason.Remove when change.Current != null:
-										RemoveObjectProperty(updater, change.Current.Name);
+										RemoveObjectProperty(updater, new PropertyDescriptorWrapper(change.Current));
 										break;
 								}
 							});
@@ -322,11 +322,11 @@ namespace DRAREREX.BusinessLayer.Security
 		{
 			switch (group.Key)
 			{
-				case MacroMode.TypeOneofCase.MacroAutoRule:
+				case MacroMode.TypeOneofCase.Autorule:
 					return createModePropertyDescriptor(group.Cache, group.Key.ToString(), "MacroAutoRule", "MacroAutoRuleDescription");
-				case MacroMode.TypeOneofCase.MacroCycleRule:
+				case MacroMode.TypeOneofCase.Continuous:
 					return createModePropertyDescriptor(group.Cache, group.Key.ToString(), "MacroCycleRule", "MacroCycleRuleDescription");
-				case MacroMode.TypeOneofCase.MacroEventRule:
+				case MacroMode.TypeOneofCase.Common:
 					return createModePropertyDescriptor(group.Cache, group.Key.ToString(), "MacroEventRule", "MacroEventRuleDescription");
 				case MacroMode.TypeOneofCase.None:
 					return null;
@@ -398,7 +398,7 @@ namespace DRAREREX.BusinessLayer.Security
 		{
 			// An unrestricted role always shows Full access; otherwise a value set through
 			// DefaultMacroAccess takes precedence over the role's global default.
-			return !Role.IsUnrestricted ? PermissionFactory.Instance.GetMacroAccess(_defaultMacroAccess ?? Role.GlobalPermissions.DefaultMacrosAccess) : MacroAccess.Full;
+			return !Role.IsUnrestricted ? PermissionFactory.Instance.GetMacroAccess(_defaultMacroAccess ?? Role.GlobalPermissions.DefaultMacrosAccess) : MacroAccess.FullAccess;
 		}
 
 		private IDisposable? subscribeModeProperty(MacroModePropertyDescriptor modeProperty)
@@ -426,10 +426,11 @@ namespace DRAREREX.BusinessLayer.Security
 				}
 			});
 
-			IDisposable descriptorPropertyChangedSubscription = descriptor.ObjectPropertyChanged.Subscribe(_ =>
+			IDisposable descriptorPropertyChangedSubscription = Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(
+				h => descriptor.ObjectPropertyChanged += h, h => descriptor.ObjectPropertyChanged -= h).Subscribe(_ =>
 			{
-				// The group is marked modified only when its summary value flips between Unchanged
-				// and Undefined; edits inside a group that already reads Undefined do not mark it
+				// The group is marked modified only when its summary value flips between Unspecified
+				// and Unselected; edits inside a group that already reads Unselected do not mark it
 				// again.
 				var oldAccessValue = descriptor.Value;
 				descriptor.Value = getAccessValue(descriptor.Permissions.Items);
@@ -445,15 +446,15 @@ namespace DRAREREX.BusinessLayer.Security
 
 		private ResetAccess getAccessValue(IEnumerable<MacroPropertyDescriptor> properties)
 		{
-			// The result is Unchanged only if every macro in the group has Unchanged access; the
-			// first macro with any other value gives Undefined. An empty group gives Unchanged.
-			var result = ResetAccess.Unchanged;
+			// The result is Unspecified only if every macro in the group has Unspecified access; the
+			// first macro with any other value gives Unselected. An empty group gives Unspecified.
+			var result = ResetAccess.Unspecified;
 
 			foreach (var property in properties)
 			{
-				if (!Equals(property.EntityPermission.Access.AccessValue, MacroAccess.Unchanged))
+				if (!Equals(property.EntityPermission.Access.AccessValue, MacroAccess.Unspecified))
 				{
-					result = ResetAccess.Undefined;
+					result = ResetAccess.Unselected;
 					break;
 				}
 			}
@@ -499,7 +500,7 @@ namespace DRAREREX.BusinessLayer.Security
 			{
 				// These subscriptions are not added to any disposable here; they end only when the
 				// nested descriptor's observables complete.
-				macroModeProperty.ModeTypeDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+				macroModeProperty.ModeTypeDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
 				macroModeProperty.ModeTypeDescriptor.Updated.ObserveOnDefault().Subscribe(_ => OnUpdated());
 				SubscribeToEditingStatusChangedOf(macroModeProperty.ModeTypeDescriptor);
 			}

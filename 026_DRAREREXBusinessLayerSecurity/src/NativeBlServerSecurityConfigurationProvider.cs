@@ -1000,7 +1000,7 @@ namespace DRAREREX.BusinessLayer.Security
         private IUser createUserFromMeta(UserMeta userMeta)
         {
             // Meta users have no comment and use DateTime.MinValue for their date field.
-            return new User(userMeta.Index.ToGuid(), userMeta.Login, null, DateTime.MinValue, true);
+            return new User(userMeta.Index.ToGuid(), userMeta.Login, password: null, DateTime.MinValue, true);
         }
 
         private IUser createUserFromInfo(BlUser userInfo, IReadOnlyCollection<IRole> roles, ILdap ldap, bool stripped = false)

@@ -311,7 +311,7 @@ namespace DRAREREX.BusinessLayer.Security
 									                                                             AddObjectProperty(updater, change.Current);
 									                                                             break;
 								                                                             case ChangeReason.Remove:
-									                                                             RemoveObjectProperty(updater, change.Current);
+									                                                             RemoveObjectProperty(updater, new PropertyDescriptorWrapper(change.Current));
 									                                                             break;
 							                                                             }
 						                                                             });
@@ -379,10 +379,9 @@ namespace DRAREREX.BusinessLayer.Security
 
 				var isAccessible = false;
 				var featureAccess = (FeatureAccess)field.GetValue(null);
-				// Skipped flags are the zero value, the all-bits mask and two flags handled
-				// elsewhere. FaceRecognitionClient is controlled through ProhibitFaceRecognition
-				// below.
-				if (featureAccess == 0 || featureAccess == ~FeatureAccess.None || featureAccess == FeatureAccess.DisableSignatureValidation || featureAccess == FeatureAccess.FaceRecognitionClient)
+				// Skipped flags are the zero value, the all-bits mask and AllowShowFacesInLive,
+				// which is controlled through ProhibitFaceRecognition below.
+				if (featureAccess == 0 || featureAccess == ~FeatureAccess.None || featureAccess == FeatureAccess.AllowShowFacesInLive)
 				{
 					continue;
 				}
@@ -410,9 +409,9 @@ namespace DRAREREX.BusinessLayer.Security
 			var personalData = Role.GlobalPermissions.Restrictions?.PersonalData?.Clone() ?? new PersonalDataRestrictions();
 			if (!isUnrestricted && !IsCreating && featurePermission != null)
 			{
-				var currentValue = featurePermission.Access.HasFlag(FeatureAccess.FaceRecognitionClient);
+				var currentValue = featurePermission.Access.HasFlag(FeatureAccess.AllowShowFacesInLive);
 				// For existing roles without an explicit value, ProhibitFaceRecognition is taken
-				// from the FaceRecognitionClient flag and inverted. For example, flag set gives
+				// from the AllowShowFacesInLive flag and inverted. For example, flag set gives
 				// false. An explicit value is kept.
 				personalData.ProhibitFaceRecognition ??= !currentValue;
 			}
@@ -515,15 +514,15 @@ namespace DRAREREX.BusinessLayer.Security
 					if (featurePermission != null)
 					{
 						// A set bit follows the prohibit value itself, so prohibiting turns
-						// FaceRecognitionClient on. That is the reverse of how the flag is read in
+						// AllowShowFacesInLive on. That is the reverse of how the flag is read in
 						// getProperties.
 						if (pr)
 						{
-							featurePermission.Access |= FeatureAccess.FaceRecognitionClient;
+							featurePermission.Access |= FeatureAccess.AllowShowFacesInLive;
 						}
 						else
 						{
-							featurePermission.Access &= ~FeatureAccess.FaceRecognitionClient;
+							featurePermission.Access &= ~FeatureAccess.AllowShowFacesInLive;
 						}
 					}
 				}

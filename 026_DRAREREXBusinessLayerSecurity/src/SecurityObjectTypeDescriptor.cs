@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
@@ -64,6 +65,33 @@ namespace DRAREREX.BusinessLayer.Security
         }
 
         public abstract void Save();
+
+        private readonly System.Reactive.Subjects.Subject<bool> _removing = new System.Reactive.Subjects.Subject<bool>();
+
+        public IObservable<bool> Removing => _removing;
+
+        public override bool IsRemoving
+        {
+            get => base.IsRemoving;
+            set
+            {
+                if (base.IsRemoving == value) return;
+                base.IsRemoving = value;
+                _removing.OnNext(value);
+            }
+        }
+
+        public void Validate()
+        {
+            foreach (var property in Properties)
+            {
+                foreach (var validator in Extenders.OfType<IPropertyValidator>())
+                {
+                    validator.Validate(this, new ObjectPropertyChangedEventArgs(property, property.GetValue(this)));
+                }
+            }
+            UpdateEditingStatus();
+        }
 
         /// <summary>
         /// Ignored after dispose. Receiving the stored object ends creating mode, so Save will then

@@ -1039,7 +1039,7 @@ namespace DRAREREX.BusinessLayer.Security
 
         private IUser createUserFromMeta(UserMeta userMeta)
         {
-            return new User(userMeta.Index.ToGuid(), userMeta.Login, null, DateTime.MinValue, stripped: true);
+            return new User(userMeta.Index.ToGuid(), userMeta.Login, password: null, DateTime.MinValue, stripped: true);
         }
 
         private IUser createUserFromInfo(Norvivio.Bl.Security.User userInfo, IReadOnlyCollection<IRole> roles, ILdap ldap, bool stripped = false)

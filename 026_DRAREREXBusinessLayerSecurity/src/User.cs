@@ -35,6 +35,15 @@ namespace DRAREREX.BusinessLayer.Security
 		}
 
 		/// <summary>
+		/// A new user in the given roles, with no password yet (the permissions tree creates one in the selected role).
+		/// </summary>
+		public User(Guid sid, string name, IReadOnlyCollection<IRole> roles, DateTime creationDate, bool stripped = true)
+			: this(sid, name, (string)null, creationDate, stripped)
+		{
+			Roles = roles ?? Array.Empty<IRole>();
+		}
+
+		/// <summary>
 		/// Создает пользователя по записи сервера; the reverse of the record the providers build
 		/// from a user (login as name, Enabled as not locked, int.MaxValue as no connection limit).
 		/// </summary>

@@ -98,6 +98,13 @@ namespace DRAREREX.BusinessLayer.Model
             SystemConfigurationStorage = add(new SystemConfigurationStorage(this));
             ConfigurationManager = add(new ConfigurationManager((ISecurityManager)SecurityManager, SystemConfigurationStorage, this));
             DomainComponentCollections = add(new DomainComponentCollections(this));
+            // The domain's media root over this connection (the video model's monitor container), where the host runs the
+            // media engine's monitor (the client registers it at start).
+            if (Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<Contracts.MonitorContainer.IMonitor>() != null)
+            {
+                Root = add(new BusinessLayer.NblServices.LegacyComponentsImpl.RootImpl(Connection, DomainName, Framework.BaseUtils.Logging.LogLevel.INFO, string.Empty));
+                Root.Initialize();
+            }
         }
 
         protected override void ResetServices()

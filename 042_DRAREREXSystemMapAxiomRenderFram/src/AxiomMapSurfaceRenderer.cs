@@ -70,7 +70,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                     continue;
                 }
                 int layerNumber = 0;
-                foreach (IAxiomTileImage image in tile.Layers)
+                foreach (ITileImage image in tile.Layers)
                 {
                     // Extra tile layers beyond LayerCount have no texture to go into and are
                     // skipped after logging.
@@ -81,13 +81,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                     }
                     try
                     {
-                        var tileImageToRender = image.Image;
+                        var tileImageToRender = toAxiomImage(image);
                         // Если в ImageRect выбран не весь видимый участок картинки, то обрезать эту картинцк по ImageRect.
                         if (image.Width != tile.ImageRect.Width || image.Height != tile.ImageRect.Height)
                         {
                             // Example: a 256x256 image with ImageRect (10, 20, 100, 50) yields a
                             // 100x50 crop starting at column 10, row 20.
-                            tileImageToRender = Axiom.Media.Image.CropImage(image.Image, (uint)tile.ImageRect.Left,
+                            tileImageToRender = Axiom.Media.Image.CropImage(tileImageToRender, (uint)tile.ImageRect.Left,
                                 (uint)tile.ImageRect.Top,
                                 tile.ImageRect.Width, tile.ImageRect.Height);
                         }
@@ -109,6 +109,28 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             }
             // Touching marks every texture as used so the updated content is kept loaded.
             touchLayers();
+        }
+
+        /// <summary>
+        /// The map providers' tiles carry a decoded bitmap (095's TileImage); an Axiom tile image carries its own.
+        /// </summary>
+        private static Image toAxiomImage(ITileImage tileImage)
+        {
+            if (tileImage is IAxiomTileImage axiomTileImage)
+                return axiomTileImage.Image;
+            var bitmap = tileImage.Image;
+            var data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), global::System.Drawing.Imaging.ImageLockMode.ReadOnly,
+                global::System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            try
+            {
+                var bytes = new byte[data.Stride * data.Height];
+                global::System.Runtime.InteropServices.Marshal.Copy(data.Scan0, bytes, 0, bytes.Length);
+                return Image.FromDynamicImage(bytes, bitmap.Width, bitmap.Height, PixelFormat.A8R8G8B8);
+            }
+            finally
+            {
+                bitmap.UnlockBits(data);
+            }
         }
 
         /// <summary>

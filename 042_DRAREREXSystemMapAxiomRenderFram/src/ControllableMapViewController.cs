@@ -34,7 +34,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragmen
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.SlideButtonContainer;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Base;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Zoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.Map;

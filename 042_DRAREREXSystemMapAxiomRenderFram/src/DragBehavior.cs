@@ -53,7 +53,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			return false;
 		}
 
-		private void DoDrag(Point mouseLocation)
+		public virtual void DoDrag(Point mouseLocation)
 		{
 			if (IsPointOutsideVisibleArea(mouseLocation) || !Drag(mouseLocation))
 			{

@@ -21,7 +21,6 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
    using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
    using DRAREREX.Framework.UI.Contracts.GraphicControls.LayoutSelector;
    using DRAREREX.Framework.UI.Contracts.GraphicControls.MapDialog;
-   using DRAREREX.Framework.UI.Contracts.GraphicControls.MouseHandler;
    using DRAREREX.Framework.UI.GraphicControls;
    using DRAREREX.Framework.UI.GraphicControls.MapDialog;
    using DRAREREX.Framework.UI.LocalizableResources;

@@ -17,10 +17,8 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.Keyboard;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.LocalizableResources;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
-using DRAREREX.Framework.UI.GraphicControls.Widget.ContainerWithPanel;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
@@ -35,11 +33,11 @@ using DRAREREX.System.Video.Controls.Monitor;
 using ILayoutableControl = DRAREREX.Framework.UI.Contracts.LayoutManager.ILayoutableControl;
 using IGraphicControl = DRAREREX.Framework.UI.Contracts.GraphicControls.IGraphicControl;
 using IMarkerEntity = DRAREREX.System.Map.Contracts.Entities.IMarkerEntity;
+using DragEventArgs = DRAREREX.Framework.UI.Contracts.GraphicControls.DragEventArgs;
 
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
-	using MapSurface;
 
 	public class ImmersionModeController : IImmersionModeController, IImmersionModeContext
 	{
@@ -1013,7 +1011,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
             rememberCurrentState();
             setAllChannelsTransparent();
-            _immersionState = new InactiveImmersionState(this);
+            _immersionState = new InactiveImmersionState(this, null);
             _immersionState.Update();
             _immersionState.NextState += immersionState_NextState;
 

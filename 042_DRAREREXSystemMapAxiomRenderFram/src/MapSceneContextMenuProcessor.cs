@@ -14,7 +14,6 @@ using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Model.Domain.Component;
 using DRAREREX.Framework.UI.LocalizableResources;
 using Axiom.Math;
 

@@ -68,5 +68,18 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 control.Enabled = false;
             }
         }
+
+        /// <summary>
+        /// Widens the drop-down list (never narrower than the box) so the longest item shows whole.
+        /// </summary>
+        public static void AutoExtendDropDownWidth(this ComboBox comboBox)
+        {
+            var width = comboBox.Width;
+            foreach (var item in comboBox.Items)
+            {
+                width = Math.Max(width, TextRenderer.MeasureText(comboBox.GetItemText(item), comboBox.Font).Width + SystemInformation.VerticalScrollBarWidth);
+            }
+            comboBox.DropDownWidth = width;
+        }
     }
 }

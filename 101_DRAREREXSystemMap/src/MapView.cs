@@ -8,6 +8,7 @@ using DynamicData.Kernel;
 using GMap.NET;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;

@@ -406,7 +406,7 @@ namespace DRAREREX.System.Configuration.Controllers
             return _descriptor?.EditingStatus ?? EditingStatus.Unchanged;
         }
 
-        protected void UpdateEditingStatus()
+        public void UpdateEditingStatus()
         {
             EditingStatus = HasChanges();
         }

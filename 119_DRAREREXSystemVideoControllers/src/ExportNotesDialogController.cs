@@ -33,6 +33,7 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using IExportUserSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IExportUserSettings;
 
 namespace DRAREREX.System.Video.Controllers
 {
@@ -192,7 +193,7 @@ namespace DRAREREX.System.Video.Controllers
                 .Select(item =>
                 {
                     var vmdaSources = item.CameraAdapter.GetAvailableVmdaSources()
-                        .Where(source => source.Type == VmdaSourceType.VmdaData);
+                        .Where(source => source.Type == VmdaSourceType.Vmda);
 
                     var detectors = item.Detectors
                         .Where(detector => vmdaSources.Any(src => src.IsSourceFor(detector)))
@@ -401,7 +402,7 @@ namespace DRAREREX.System.Video.Controllers
 
         private void setPrivacyVideo(ExportNotesDialog dialog, IReadOnlyCollection<ICameraAdapter> cameras)
         {
-            var privacyVideoExportIsPermitted = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.ExportWithVmda);
+            var privacyVideoExportIsPermitted = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessAllowShowPrivacyVideoInArchive);
             var requestDetectorsVmda = GetVmdaTrackingDetectors(cameras);
             dialog.SetShowPrivacyVideo(privacyVideoExportIsPermitted, requestDetectorsVmda);
         }

@@ -266,7 +266,7 @@ typedef struct
 {
     Group *group;
     int texture, width, height;
-    char source[128];
+    char source[256];
     int cookie;
     int volume, balance;
 } MonitorPort;
@@ -389,6 +389,63 @@ static unsigned long long parsePosixTime(const char *text)
     return (unsigned long long)timegm(&t) * 1000000ULL + (unsigned long long)(seconds * 1000000.0);
 }
 
+/* The recorded intervals of the archive's storage sources, as the server's stand-in (stubs/NgpServer) answers them:
+   it writes them to archive-intervals.txt beside the certificate the client is given (NGP_SERVER_ROOT_CERTIFICATE_PATH),
+   a line "<storage source> <begin> <end>" each, in microseconds since 1970 (UTC), end 0 for the one still being
+   recorded. Read again at each archive connection; without the file (another server) an archive plays at any time. */
+#define MAX_INTERVALS 256
+typedef struct
+{
+    char source[160];
+    unsigned long long begin, end;
+} RecordedInterval;
+
+static RecordedInterval s_intervals[MAX_INTERVALS];
+static int s_intervalCount = -1;
+
+/* Called with the lock held. */
+static void readIntervals(void)
+{
+    const char *certificate = getenv("NGP_SERVER_ROOT_CERTIFICATE_PATH");
+    const char *slash = certificate != NULL ? strrchr(certificate, '/') : NULL;
+    char path[1024];
+    snprintf(path, sizeof path, "%.*sarchive-intervals.txt", slash != NULL ? (int)(slash - certificate + 1) : 0,
+        certificate != NULL ? certificate : "");
+    FILE *f = certificate != NULL ? fopen(path, "r") : NULL;
+    s_intervalCount = f != NULL ? 0 : -1;
+    while (f != NULL && s_intervalCount < MAX_INTERVALS && fscanf(f, "%159s %llu %llu", s_intervals[s_intervalCount].source,
+        &s_intervals[s_intervalCount].begin, &s_intervals[s_intervalCount].end) == 3)
+        s_intervalCount++;
+    if (f != NULL)
+        fclose(f);
+}
+
+/* The first time from timeUs on at which the sequence's source (instanceId "<begin time> <source>") has a frame:
+   timeUs inside a recorded interval, else the next interval's begin; 0 when none follows (nothing recorded after it,
+   or after now). With no intervals known, timeUs itself. Called with the lock held. */
+static unsigned long long recordedFrom(const char *instanceId, unsigned long long timeUs)
+{
+    if (s_intervalCount < 0)
+        return timeUs;
+    const char *space = strchr(instanceId, ' ');
+    const char *source = space != NULL ? space + 1 : instanceId;
+    struct timespec now;
+    clock_gettime(CLOCK_REALTIME, &now);
+    unsigned long long nowUs = (unsigned long long)now.tv_sec * 1000000ULL + (unsigned long long)now.tv_nsec / 1000, next = 0;
+    for (int i = 0; i < s_intervalCount; i++)
+    {
+        RecordedInterval *r = &s_intervals[i];
+        unsigned long long end = r->end != 0 ? r->end : nowUs;
+        if (strcmp(r->source, source) != 0 || end <= timeUs)
+            continue;
+        if (r->begin <= timeUs)
+            return timeUs;
+        if (next == 0 || r->begin < next)
+            next = r->begin;
+    }
+    return next;
+}
+
 typedef struct
 {
     Group group;
@@ -452,6 +509,9 @@ void ArchiveGroup_Connect(void *group, const int *ports, int length, const char 
     unsigned long long begin = parsePosixTime(instanceId);
     if (begin != 0)
         ((MonitorGroup *)group)->group.startUs = begin;
+    pthread_mutex_lock(&s_monitorLock);
+    readIntervals();
+    pthread_mutex_unlock(&s_monitorLock);
     connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, ports, length, instanceId, cookie);
 }
 
@@ -468,7 +528,9 @@ char *CreatePullStylePlannedSequenceSourceFromAccessPoints(void *monitor, const 
 }
 
 /* The archive position of the row of port settings (a C vconn_port_endpoint_setting_t: port, cookie, start time
-   in microseconds since 1970, start position): the group goes there and answers with the new cookies. */
+   in microseconds since 1970, start position): the group goes there and answers with the new cookies. A position
+   asked for exactly stays where it is, recorded or not; the nearest key frame (3, 017's NearestAdjusted) is the next
+   recorded one. */
 typedef struct
 {
     int port, cookie;
@@ -485,6 +547,9 @@ int ArchiveGroup_ResetPlayback(void *group, int mode, PortEndpointSetting *setti
     clock_gettime(CLOCK_MONOTONIC, &g->group.last);
     g->group.frame = 0;
     g->group.startUs = settings[0].startTime;
+    MonitorPort *first = monitorPort(g->monitor, settings[0].port);
+    if (settings[0].startPos == 3 && first != NULL && recordedFrom(first->source, g->group.startUs) != 0)
+        g->group.startUs = recordedFrom(first->source, g->group.startUs);
     for (int i = 0; i < length; i++)
     {
         MonitorPort *p = monitorPort(g->monitor, settings[i].port);
@@ -651,7 +716,8 @@ static void drawText(unsigned char *pixels, int x, int y, const char *text)
 
 /* The camera's part of a source's access point: its last segment, or the one before an endpoint
    ("hosts/Node1/DeviceIpint.1/SourceEndpoint.video:0:0" gives "DeviceIpint.1", "hosts/Node1/Cameras/Hall" gives
-   "Hall"); an archive sequence's name starts with its begin time, which is skipped. */
+   "Hall"; a storage source's "src.DeviceIpint.1.SourceEndpoint.video:0:0" gives "DeviceIpint.1"); an archive
+   sequence's name starts with its begin time, which is skipped. */
 static void cameraName(const char *source, char *name, size_t size)
 {
     const char *space = strchr(source, ' ');
@@ -666,6 +732,11 @@ static void cameraName(const char *source, char *name, size_t size)
             previous--;
         segment = previous;
         length = (size_t)(last - previous);
+    }
+    else if (strncmp(segment, "src.", 4) == 0 && strstr(segment, ".SourceEndpoint") != NULL)
+    {
+        length = (size_t)(strstr(segment, ".SourceEndpoint") - segment - 4);
+        segment += 4;
     }
     if (length >= size)
         length = size - 1;
@@ -742,6 +813,20 @@ void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingR
         if (p->group == NULL || p->texture == 0)
             continue;
         advanceGroup(p->group);
+        /* An archive port shows only its source's recorded frames: one that plays on into a gap goes on at the next
+           recorded interval, one still in a gap, or past the last frame, gives no result. */
+        if (p->group->archive)
+        {
+            unsigned long long at = p->group->startUs + (unsigned long long)p->group->frame * FRAME_MS * 1000ULL;
+            unsigned long long recorded = recordedFrom(p->source, at);
+            if (recorded != at && recorded != 0 && p->group->speedMul > 0)
+            {
+                p->group->startUs = recorded;
+                p->group->frame = 0;
+            }
+            else if (recorded != at)
+                continue;
+        }
         memset(&video[n], 0, sizeof video[n]);
         video[n].viewport = i;
         video[n].width = FRAME_W;

@@ -11,6 +11,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 		{
 		}
 
+		/// <summary>
+		/// The key is looked up in StringResources, the only resource type its callers name.
+		/// </summary>
+		public LocalizableDescriptionAttribute(string descriptionKey, Type resourceType)
+			: this(descriptionKey)
+		{
+		}
+
 		private string LocalizedDescription { get; set; }
 
 		public override string Description

@@ -21,6 +21,13 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         {
         }
 
+        /// <summary>
+        /// The key is looked up in StringResources, the only resource type its callers name.
+        /// </summary>
+        public LocalizableDisplayNameAttribute(string displayNameKey, Type resourceType) : this(displayNameKey)
+        {
+        }
+
         private string LocalizedDisplayName { get; set; }
 
         /// <summary>

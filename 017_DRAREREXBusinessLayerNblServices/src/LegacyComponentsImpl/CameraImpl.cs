@@ -200,9 +200,9 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 .Where(binding => binding.WriteMode == ArchiveWriteMode.Replication)
                 .Where(binding => sourceArchives == null || sourceArchives.Contains(binding.SourceArchiveName));
 
-        /// <summary>The export and time-compressor controllers of this generation (MMExportAssistantController, TimeCompressorController) wait in this part.</summary>
+        /// <summary>An export session on the server's export service; the time-compressor controller of this generation (TimeCompressorController) waits in this part.</summary>
         public IExportSessionController CreateExportController(Options options, string exportFilePath) =>
-            throw new NotSupportedException("Export controllers are not in this build.");
+            new ExportSessionController(Root, options, exportFilePath);
 
         public ITimeCompressorController CreateTimeCompressor(DRAREREX.BusinessLayer.Contracts.MonitorContainer.IMonitorContainer monitor,
             DateTime startingPoint, uint maxObjects, IArchive archive) =>

@@ -42,7 +42,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 			// The tree combo is drawn on the top layer so its drop-down list stays above the other
 			// controls.
 			_folderSelector.Layer = factory.LayerFactory.GetTopLayer();
-			_folderSelector.ItemSelected += (sender, args) => Call(SelectedFolderChanged, this);
+			_folderSelector.ItemSelected += (sender, args) => CallHelper.Call(SelectedFolderChanged, this);
 			_folderSelector.DropDown += folderSelector_DropDown;
 			// Opening and closing both raise the same visibility-changed event; receivers read the
 			// current state themselves.
@@ -57,7 +57,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 
 		private void filterBox_FilterTextChanged(object sender, DataEventArgs<bool> e)
 		{
-			Call(this, FilterTextChanged, e.Data);
+			CallHelper.Call(this, FilterTextChanged, e.Data);
 		}
 
 		#endregion Constructor
@@ -186,7 +186,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 
 		private void folderSelector_DropDown(object sender, EventArgs e)
 		{
-			Call(this, DropDownVisibleChanged);
+			CallHelper.Call(this, DropDownVisibleChanged);
 		}
 
 		private void textBox_KeyDown(object sender, KeyEventArgs e)
@@ -199,7 +199,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 					// Tab and Enter are consumed here so they do not move focus or reach other
 					// handlers; they ask for the current item to be selected instead.
 					e.Handled = true;
-					Call(this, SelectItemRequest);
+					CallHelper.Call(this, SelectItemRequest);
 					break;
 			}
 		}

@@ -15,7 +15,6 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
-using DRAREREX.System.Map.AxiomRenderFramework.Components.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.Contracts;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using DRAREREX.Framework.UI.Graphics3D;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.Domain;
-using DRAREREX.BusinessLayer.Contracts.Settings;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.GraphicControls;

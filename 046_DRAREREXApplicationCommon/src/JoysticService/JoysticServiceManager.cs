@@ -1,7 +1,9 @@
 using System;
+using DRAREREX.Application.Common.FormExtenders;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Joystic;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Contracts.Joystick;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.LayoutSelector;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
@@ -29,7 +31,7 @@ namespace DRAREREX.Application.Common.JoysticService
             ILayoutSelectorView layoutSelectorView = null;
             if (topPanelExtender != null)
             {
-                layoutSelectorView = topPanelExtender.LayoutingPanel.LayoutSelectorView;
+                layoutSelectorView = topPanelExtender.LayoutPanel.LayoutSelectorView;
             }
             _joysticCommandExecutor = new JoysticCommandExecutor(telemetryServiceProxy, view, archiveController, layoutSelectorView, businessLayerProvider, monitorController);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -9,13 +10,15 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Export;
 using DRAREREX.System.Video.Contracts.Model;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace DRAREREX.System.Video.OpenGL.Export
 {
     /// <summary>
     /// One export job: the session controller that the subclass makes for the first request's file path is started,
     /// then polled once a second (ArchiveActionProcessAdapter) until the session is completed and, where the file is
-    /// made on the server, downloaded; the files it wrote are then the job's result.
+    /// made on the server, downloaded; the files it wrote are then the job's result, or, for a protected export, the
+    /// zip they are packed into under the request's password.
     /// </summary>
     public abstract class ExportProcessAdapter : ArchiveActionProcessAdapter, IExportProcessAdapter, IExportSessionErrorHandler
     {
@@ -42,7 +45,7 @@ namespace DRAREREX.System.Video.OpenGL.Export
 
         public TimeSpan ActionElapsed => _elapsed.Elapsed;
 
-        public bool ProtectionIsStarted => false;
+        public bool ProtectionIsStarted { get; private set; }
 
         public bool IsNeedToProtect => ActionRequest.IsNeedToProtect;
 
@@ -52,9 +55,9 @@ namespace DRAREREX.System.Video.OpenGL.Export
 
         public string FullFilePath => Files?.FirstOrDefault()?.Path ?? ActionRequest.ExportFilePath;
 
-        public int ProtectPercent => 0;
+        public int ProtectPercent { get; private set; }
 
-        public TimeSpan ProtectRemaining => TimeSpan.Zero;
+        public TimeSpan ProtectRemaining { get; private set; }
 
         public virtual bool IsLocalExport => false;
 
@@ -122,6 +125,10 @@ namespace DRAREREX.System.Video.OpenGL.Export
                 finish();
                 OnErrorOccurred();
             }
+            else if (download.State == EState.Completed && IsNeedToProtect)
+            {
+                protect(download.Files);
+            }
             else if (download.State == EState.Completed)
             {
                 Files = download.Files;
@@ -156,6 +163,61 @@ namespace DRAREREX.System.Video.OpenGL.Export
             Stop();
             base.Dispose();
             _controller?.Dispose();
+        }
+
+        /// <summary>
+        /// Packs the written files, once, into one zip (the export file path with the request's "zip" extension),
+        /// encrypted under the request's password (the zip's standard encryption), and removes them; the progress is
+        /// the share of bytes packed, the time left follows from it. The zip is then the job's result.
+        /// </summary>
+        private void protect(IList<Result.Types.File> files)
+        {
+            if (ProtectionIsStarted)
+            {
+                return;
+            }
+
+            ProtectionIsStarted = true;
+            ActionPercent = COMPLETED_PERCENT;
+            Task.Run(() =>
+            {
+                try
+                {
+                    var zipPath = ActionRequest.ExportFilePath + "." + ActionRequest.ExportFileExtension;
+                    long total = files.Sum(file => new FileInfo(file.Path).Length), packed = 0;
+                    var elapsed = Stopwatch.StartNew();
+                    var buffer = new byte[81920];
+                    using (var zip = new ZipOutputStream(File.Create(zipPath)) { Password = ActionRequest.Password })
+                    {
+                        foreach (var file in files)
+                        {
+                            zip.PutNextEntry(new ZipEntry(Path.GetFileName(file.Path)));
+                            using (var input = File.OpenRead(file.Path))
+                            {
+                                for (int read; (read = input.Read(buffer, 0, buffer.Length)) > 0;)
+                                {
+                                    zip.Write(buffer, 0, read);
+                                    packed += read;
+                                    ProtectPercent = (int)(packed * 100 / total);
+                                    ProtectRemaining = TimeSpan.FromTicks(elapsed.Elapsed.Ticks * (total - packed) / packed);
+                                }
+                            }
+                        }
+                    }
+
+                    files.ForEach(file => File.Delete(file.Path));
+                    Files = new List<Result.Types.File> { new Result.Types.File { Path = zipPath, Size = (ulong)new FileInfo(zipPath).Length, MimeType = "application/zip" } };
+                    ProtectPercent = COMPLETED_PERCENT;
+                    finish();
+                    OnCompleted();
+                }
+                catch (Exception e)
+                {
+                    Log.Error(e, "Export could not be protected");
+                    finish();
+                    OnErrorOccurred(e.Message);
+                }
+            });
         }
 
         private void finish()

@@ -93,7 +93,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
             // so the node fields are set before the change handlers below can fire.
             Task.Run(async () =>
             {
-                await CallHelper.AsyncMarshalToUiIfRequired(createRootGroups);
+                CallHelper.SyncMarshalToUiIfRequired(createRootGroups);
                 // Stripped roles and users are filtered out here, so they never get descriptors or
                 // tree nodes.
                 _root.SecurityManager.Roles.Connect(r => !r.Stripped).Subscribe(updateRoles);
@@ -238,6 +238,22 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
             else
             {
                 role.CurrentState = ConfigurableObjectState.Removing;
+            }
+        }
+
+        /// <summary>
+        /// As for a role: a user that was never saved is dropped from the cache, a saved one is only
+        /// marked removed and stays until commit.
+        /// </summary>
+        private void removeUser(UserConfigurableObject user)
+        {
+            if (user.BusinessObject.IsCreating)
+            {
+                _users.Remove(user.BusinessObject);
+            }
+            else
+            {
+                user.CurrentState = ConfigurableObjectState.Removing;
             }
         }
 
@@ -593,7 +609,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                             {
                                 // This only removes the user's node under that role; its node
                                 // under the all-users node stays.
-                                removedRole?.RemoveChild(removedUser, removeFromUserSource: true);
+                                removedRole?.RemoveChild(removedUser);
                             }
 
                             return;
@@ -678,7 +694,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
                 foreach (var group in removeFrom)
                 {
-                    group.Key.RemoveChildren(group, removeFromUserSource: true);
+                    group.Key.RemoveChildren(group);
                 }
             }
             catch (Exception e)

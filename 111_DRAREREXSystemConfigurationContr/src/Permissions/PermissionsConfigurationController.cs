@@ -13,6 +13,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.PermissionsConfigurationDialog;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices;
+using DynamicData;
 
 namespace DRAREREX.System.Configuration.Controllers.Permissions
 {

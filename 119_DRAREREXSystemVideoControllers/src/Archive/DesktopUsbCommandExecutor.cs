@@ -28,6 +28,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
         private IArchivePanel _archivePanel;
         private IBusinessLayerProvider _businessLayerProvider;
         private readonly IMonitorController _monitorController;
+        // A joystick button counts as the user's activity for the idle timers.
+        private readonly IGlobalEvents _globalEvents = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IGlobalEvents>();
 
         public DesktopUsbCommandExecutor(IVideoMonitorView view, IArchiveController archiveController, ILayoutSelectorView layoutSelectorView, IBusinessLayerProvider businessLayerProvider, IMonitorController monitorController)
         {
@@ -48,8 +50,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
         public void SelectCamera(int i)
         {
             // The match is by display number, not list index; with no match the button is ignored.
-            var allAdapters = _businessLayerProvider.AvailableCameraAdapterCollection.ToList();
-            var adapter = allAdapters.FirstOrDefault(ad => ad.DisplayIdInt == i);
+            var allAdapters = _businessLayerProvider.GetAvailableCameraAdapters().ToList();
+            var adapter = allAdapters.FirstOrDefault(ad => ad.DisplayId == i.ToString());
 
             if (adapter == null)
                 return;
@@ -65,11 +67,11 @@ namespace DRAREREX.System.Video.Controllers.Archive
                     return;
 
                 var newLayout = _businessLayerProvider.LayoutManager.GetLayoutFor(adapter);
-                _businessLayerProvider.LayoutManager.ApplyLayout(newLayout.LayoutId, NumberRange.Empty);
+                _businessLayerProvider.LayoutManager.ApplyLayout(newLayout.LayoutGuid);
                 channel = _view.ChannelCollection.GetChannelBy(adapter);
             }
 
-            _view.IdleController.ProcessJoysticButtonDown();
+            _globalEvents.ResetIdleTracking();
             
             channel.View.RequestFocus();
         }
@@ -81,19 +83,19 @@ namespace DRAREREX.System.Video.Controllers.Archive
             
             // The index is zero-based into the user layout list; out-of-range values are ignored.
             // For example, with 3 layouts, only 0 to 2 apply.
-            if (i < 0 || i >= _businessLayerProvider.LayoutManager.UserLayoutCollection.Count())
+            if (i < 0 || i >= _businessLayerProvider.LayoutManager.Layouts.Length)
                 return;
             
             if (_view.MonitoringMode.IsLayoutEditing)
                 return;
 
-            var allLayouts = _businessLayerProvider.LayoutManager.UserLayoutCollection.ToList();
+            var allLayouts = _businessLayerProvider.LayoutManager.Layouts.ToList();
             var layout = allLayouts[i];
 
             if (layout == null)
                 return;
 
-            _businessLayerProvider.LayoutManager.ApplyLayout(allLayouts[i].LayoutId, NumberRange.Empty);
+            _businessLayerProvider.LayoutManager.ApplyLayout(allLayouts[i].LayoutGuid);
         }
 
         /// <summary>
@@ -130,7 +132,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
                 // The state is set again after the click so the button stays marked as selected
                 // for the next joystick step.
-                amButton.State = ButtonState.Selected;
+                amButton.State = ButtonState.Hovered;
             }
             else
             {
@@ -163,7 +165,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
             {
                 amButton.PerformClick();
 
-                amButton.State = ButtonState.Selected;
+                amButton.State = ButtonState.Hovered;
             }
             else
             {
@@ -206,7 +208,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
                 }
                 else
                 {
-                    amButton.State = ButtonState.Selected;
+                    amButton.State = ButtonState.Hovered;
                     _archivePanel.ArchivePositionSelectorDialog.TimePicker.SetSelectedPicker(null);
                 }
 
@@ -265,7 +267,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
             {
                 if (amButton.IsVisible)
                 {
-                    amButton.State = ButtonState.Selected;
+                    amButton.State = ButtonState.Hovered;
                 }
                 else
                 {
@@ -286,7 +288,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
             // The dialog opens only for a selected camera channel in archive mode; the same button
             // closes an open dialog.
-            if (channel == null || channel.CameraAdapter == null || channel.State != VideoChannelState.Archive)
+            if (channel == null || channel.Camera == null || channel.State != VideoChannelStateType.Archive)
                 return;
 
             if (_archivePanel.ArchivePositionSelectorDialog == null || _archivePanel.ArchivePositionSelectorDialog.Parent == null)
@@ -325,12 +327,12 @@ namespace DRAREREX.System.Video.Controllers.Archive
                 return;
 
             var activeVideoChannel = _view.ChannelCollection.SelectedChannel;
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null)
                 return;
 
-            if (activeVideoChannel.State == VideoChannelState.Archive)
+            if (activeVideoChannel.State == VideoChannelStateType.Archive)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
                 _archiveController.ProcessMoveToNextFragment();
             }
         }
@@ -341,12 +343,12 @@ namespace DRAREREX.System.Video.Controllers.Archive
                 return;
 
             var activeVideoChannel = _view.ChannelCollection.SelectedChannel;
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null)
                 return;
 
-            if (activeVideoChannel.State == VideoChannelState.Archive)
+            if (activeVideoChannel.State == VideoChannelStateType.Archive)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
                 _archiveController.ProcessMoveToPreviousFragment();
             }
         }
@@ -354,13 +356,13 @@ namespace DRAREREX.System.Video.Controllers.Archive
         public void MoveToNextFrame()
         {
             var activeVideoChannel = _view.ChannelCollection.SelectedChannel;
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null)
                 return;
 
             // Frame stepping works only while archive playback is paused.
-            if (activeVideoChannel.State == VideoChannelState.Archive && !_archiveController.IsArchivePlaying())
+            if (activeVideoChannel.State == VideoChannelStateType.Archive && !_archiveController.IsArchivePlaying())
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
                 _archiveController.MoveToNextFrame();
             }
         }
@@ -368,12 +370,12 @@ namespace DRAREREX.System.Video.Controllers.Archive
         public void MoveToPreviousFrame()
         {
             var activeVideoChannel = _view.ChannelCollection.SelectedChannel;
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null)
                 return;
 
-            if (activeVideoChannel.State == VideoChannelState.Archive && !_archiveController.IsArchivePlaying())
+            if (activeVideoChannel.State == VideoChannelStateType.Archive && !_archiveController.IsArchivePlaying())
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
                 _archiveController.MoveToPreviousFrame();
             }
         }
@@ -387,18 +389,18 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
             // Cameras without an archive cannot switch modes. MomentQuest and Archive both return
             // to Live, and only Live goes to Archive.
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null || !activeVideoChannel.CameraAdapter.CameraHasArchive)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null || !activeVideoChannel.Camera.HasArchive)
                 return;
 
-            _view.IdleController.ProcessJoysticButtonDown();
+            _globalEvents.ResetIdleTracking();
 
-            if (activeVideoChannel.State == VideoChannelState.Archive || activeVideoChannel.State == VideoChannelState.MomentQuest)
+            if (activeVideoChannel.State == VideoChannelStateType.Archive || activeVideoChannel.State == VideoChannelStateType.Rollback)
             {
-                activeVideoChannel.StateController.SetState(VideoChannelState.Live);
+                activeVideoChannel.SetState(VideoChannelStateType.Live);
             }
-            else if (activeVideoChannel.State == VideoChannelState.Live)
+            else if (activeVideoChannel.State == VideoChannelStateType.Live)
             {
-                activeVideoChannel.StateController.SetState(VideoChannelState.Archive);
+                activeVideoChannel.SetState(VideoChannelStateType.Archive);
             }
         }
 
@@ -412,14 +414,14 @@ namespace DRAREREX.System.Video.Controllers.Archive
             
             var activeVideoChannel = _view.ChannelCollection.SelectedChannel;
 
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null || !activeVideoChannel.CameraAdapter.CameraHasArchive)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null || !activeVideoChannel.Camera.HasArchive)
                 return;
 
             // An alert can only be resolved from MomentQuest mode.
-            if (activeVideoChannel.State != VideoChannelState.MomentQuest)
+            if (activeVideoChannel.State != VideoChannelStateType.Rollback)
                 return;
 
-            _view.IdleController.ProcessJoysticButtonDown();
+            _globalEvents.ResetIdleTracking();
 
             _monitorController.AlertController.AlertReactedRequest(activeVideoChannel, severity, null);
         }
@@ -434,35 +436,29 @@ namespace DRAREREX.System.Video.Controllers.Archive
             
             var activeVideoChannel = _view.ChannelCollection.SelectedChannel;
 
-            if (activeVideoChannel == null || activeVideoChannel.CameraAdapter == null || !activeVideoChannel.CameraAdapter.CameraHasArchive)
+            if (activeVideoChannel == null || activeVideoChannel.Camera == null || !activeVideoChannel.Camera.HasArchive)
                 return;
 
             // The alert is raised before the mode check, so it is raised even when the channel
             // cannot enter MomentQuest.
-            _monitorController.AlertController.RaiseAlert(activeVideoChannel.ChannelId);
+            CallHelper.AddTaskExceptionLogging(_monitorController.AlertController.RaiseAlertAsync(activeVideoChannel));
 
-            var archiveAvailability = false;
-            var realTimeAvailability = false;
-            var momentQuestAvailability = false;
-
-            _view.IdleController.ProcessJoysticButtonDown();
-
-            activeVideoChannel.GetStatesAvailability(out archiveAvailability, out realTimeAvailability, out momentQuestAvailability);
+            _globalEvents.ResetIdleTracking();
 
             // The channel moves to MomentQuest only when the archive state is available.
-            if (archiveAvailability)
-                activeVideoChannel.StateController.SetState(VideoChannelState.MomentQuest);
+            if (activeVideoChannel.IsArchiveAvailable)
+                activeVideoChannel.SetState(VideoChannelStateType.Rollback);
         }
 
         public void ZoomIn()
         {
-            _view.IdleController.ProcessJoysticButtonDown();
+            _globalEvents.ResetIdleTracking();
             _view.MonitorZoomController.ZoomInRequest();
         }
 
         public void ZoomOut()
         {
-            _view.IdleController.ProcessJoysticButtonDown();
+            _globalEvents.ResetIdleTracking();
             _view.MonitorZoomController.ZoomOutRequest();
         }
 
@@ -475,9 +471,9 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
             // MomentQuest toggles the channel's own play speed, while Archive goes through the
             // archive controller; the two are separate speed sources.
-            if (activeVideoChannel.State == VideoChannelState.MomentQuest)
+            if (activeVideoChannel.State == VideoChannelStateType.Rollback)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
                 
                 var playbackMode = activeVideoChannel.CurrentPlaySpeed;
 
@@ -487,9 +483,9 @@ namespace DRAREREX.System.Video.Controllers.Archive
                     activeVideoChannel.CurrentPlaySpeed = activeVideoChannel.CurrentPlaySpeed.ToPause();
             }
 
-            if (activeVideoChannel.State == VideoChannelState.Archive)
+            if (activeVideoChannel.State == VideoChannelStateType.Archive)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
 
                 if (_archiveController.IsArchivePlaying())
                 {
@@ -510,18 +506,18 @@ namespace DRAREREX.System.Video.Controllers.Archive
             if (activeVideoChannel == null)
                 return;                        
 
-            if (activeVideoChannel.State == VideoChannelState.MomentQuest)
+            if (activeVideoChannel.State == VideoChannelStateType.Rollback)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
 
                 // In MomentQuest, speed is changed on the alert rollback toolbar, not on the
                 // archive panel.
                 _view.Substrate.AlertSubstrate.RollbackBottomToolbar.PlayControl.DecreaseSpeed();
             }
 
-            if (activeVideoChannel.State == VideoChannelState.Archive)
+            if (activeVideoChannel.State == VideoChannelStateType.Archive)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
 
                 _archiveController.ArchivePanel.PlayControl.DecreaseSpeed();
             }
@@ -534,16 +530,16 @@ namespace DRAREREX.System.Video.Controllers.Archive
             if (activeVideoChannel == null)
                 return;            
 
-            if (activeVideoChannel.State == VideoChannelState.MomentQuest)
+            if (activeVideoChannel.State == VideoChannelStateType.Rollback)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
 
                 _view.Substrate.AlertSubstrate.RollbackBottomToolbar.PlayControl.IncreaseSpeed();
             }
 
-            if (activeVideoChannel.State == VideoChannelState.Archive)
+            if (activeVideoChannel.State == VideoChannelStateType.Archive)
             {
-                _view.IdleController.ProcessJoysticButtonDown();
+                _globalEvents.ResetIdleTracking();
 
                 _archiveController.ArchivePanel.PlayControl.IncreaseSpeed();
             }

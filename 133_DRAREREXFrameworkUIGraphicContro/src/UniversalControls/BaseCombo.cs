@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 
@@ -10,6 +12,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
     public class BaseCombo : UniversalWidget
     {
         public event EventHandler ItemSelected;
+
+        /// <summary>
+        /// Raised when the popup opens, and when it closes (by the button, a key or a click elsewhere).
+        /// </summary>
+        public event EventHandler DropDown;
+        public event EventHandler DropDownClosed;
+
+        private Popup _popup;
 
         protected readonly Button DropDownButton;
 
@@ -27,7 +37,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         public UniversalWidget View { get; }
 
-        public Popup Popup { get; set; }
+        public Popup Popup
+        {
+            get { return _popup; }
+            set
+            {
+                if (_popup != null)
+                    _popup.VisibleChanged -= popup_VisibleChanged;
+                _popup = value;
+                if (_popup != null)
+                    _popup.VisibleChanged += popup_VisibleChanged;
+            }
+        }
+
+        /// <summary>
+        /// Where the popup opens beside the combo.
+        /// </summary>
+        public ContentAlignment PopupAlignment { get; set; } = ContentAlignment.BottomLeft;
 
         public bool IsDroppedDown => Popup != null && Popup.IsVisible;
 
@@ -39,13 +65,21 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         public void ShowDropDown()
         {
             if (!ReadOnly)
-                Popup?.ToggleShow(this);
+                Popup?.ToggleShow(this, PopupAlignment);
         }
 
-        public void HideDropDown()
+        public void HidePopup()
         {
             if (IsDroppedDown)
                 Popup.Hide();
+        }
+
+        /// <summary>
+        /// True for the combo itself, its parts and what its open popup owns.
+        /// </summary>
+        public bool OwnsControl(IMouseSupport control)
+        {
+            return control.IsAncestor(this, true) || (IsDroppedDown && Popup.OwnsControl(control));
         }
 
         protected virtual void OnItemSelected()
@@ -53,10 +87,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             CallHelper.Call(this, ItemSelected);
         }
 
+        private void popup_VisibleChanged(object sender, EventArgs e)
+        {
+            CallHelper.Call(this, Popup.IsVisible ? DropDown : DropDownClosed);
+        }
+
         private void onDropDownButtonClick(object sender, EventArgs e)
         {
             if (IsDroppedDown)
-                HideDropDown();
+                HidePopup();
             else
                 ShowDropDown();
         }

@@ -8,9 +8,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.UniversalControls;
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {
     /// <summary>
-    /// Orders the items of a combo box; a negative result puts x before y.
+    /// Tells whether two items' data are the same, where reference equality is too strict.
     /// </summary>
-    public delegate int ItemsComparerDelegate(IItem x, IItem y);
+    public delegate bool ItemsComparerDelegate(object x, object y);
 
     /// <summary>
     /// A text box showing the selected item, with a drop-down PopupMenu whose ItemListView holds the items.
@@ -38,6 +38,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             if (popupImageKey != null)
                 popupMenu.BackgroundImage = new Images.WidgetResourceImage(popupImageKey);
             Popup = popupMenu;
+            popupMenu.SearchTextChanged += popupMenu_SearchTextChanged;
 
             Items.SelectionChanged += items_SelectionChanged;
             Items.ItemClick += items_ItemClick;
@@ -59,13 +60,54 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         public object SelectedData
         {
             get { return Items.SelectedData; }
-            set { Items.SelectedData = value; }
+            set
+            {
+                if (_comparer == null)
+                    Items.SelectedData = value;
+                else
+                    Items.Selected = Items.AllItems().FirstOrDefault(item => _comparer(item.Data, value));
+            }
         }
 
         /// <summary>
         /// When set, CreateItems selects the first selectable item if nothing is selected.
         /// </summary>
         public bool NeedSelection { get; set; }
+
+        /// <summary>
+        /// When set, the popup shows its search box and the text typed there filters the items.
+        /// </summary>
+        public bool NeedFilter
+        {
+            get { return _needFilter; }
+            set
+            {
+                _needFilter = value;
+                ((PopupMenu)Popup).ShowSearchPanel = value;
+            }
+        }
+
+        private bool _needFilter;
+
+        public event EventHandler TextChanged
+        {
+            add { _textBox.TextChanged += value; }
+            remove { _textBox.TextChanged -= value; }
+        }
+
+        public void SetFontParams(DRAREREX.Framework.UI.Utility.FontParams fontParams, TextFormatFlags formatFlags = TextFormatFlags.Default)
+        {
+            _textBox.SetFontParams(fontParams, formatFlags);
+        }
+
+        /// <summary>
+        /// Hides the items whose text does not contain text (case ignored), keeping the parents of those shown;
+        /// an empty text shows all.
+        /// </summary>
+        public void ApplyFilter(string text)
+        {
+            Items.ApplyFilter(string.IsNullOrEmpty(text) ? null : item => item.Text?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
+        }
 
         public string Text
         {
@@ -75,9 +117,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         public void CreateItems(IEnumerable<IItem> source)
         {
-            if (_comparer != null)
-                source = source.OrderBy(item => item, Comparer<IItem>.Create((x, y) => _comparer(x, y)));
-
             Update(() =>
             {
                 Items.CreateItems(source);
@@ -150,11 +189,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                     case Keys.Enter:
                     case Keys.Escape:
                         e.Handled = IsDroppedDown;
-                        HideDropDown();
+                        HidePopup();
                         break;
                     case Keys.F4:
                         if (IsDroppedDown)
-                            HideDropDown();
+                            HidePopup();
                         else
                             ShowDropDown();
                         e.Handled = true;
@@ -170,6 +209,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             return Items.AllItems().OfType<ListItem>().Where(item => item.IsSelected);
         }
 
+        private void popupMenu_SearchTextChanged(object sender, EventArgs e)
+        {
+            if (NeedFilter)
+                ApplyFilter(((PopupMenu)Popup).SearchText);
+        }
+
         private void items_SelectionChanged(object sender, EventArgs e)
         {
             if (Items.IsUpdating)
@@ -182,7 +227,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         private void items_ItemClick(object sender, EventArgs e)
         {
             if (!Items.MultiSelect)
-                HideDropDown();
+                HidePopup();
         }
     }
 }

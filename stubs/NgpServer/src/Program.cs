@@ -37,6 +37,7 @@ namespace NgpServer
             var health = new HealthServiceImpl();
             health.SetStatus(string.Empty, HealthCheckResponse.Types.ServingStatus.Serving);
             var sessions = new SessionInterceptor(state);
+            var archive = new ArchiveServiceImpl(state, certificateFolder);
             var server = new Server
             {
                 Services =
@@ -54,7 +55,9 @@ namespace NgpServer
                     Norvivio.Bl.License.LicenseService.BindService(new LicenseServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Config.SharedKVStorageService.BindService(new SharedKVStorageImpl()).Intercept(sessions),
                     Norvivio.Bl.Settings.DomainSettingsService.BindService(new DomainSettingsServiceImpl()).Intercept(sessions),
-                    Norvivio.Bl.Maintenance.ConfigurationManager.BindService(new ConfigurationManagerImpl(state)).Intercept(sessions)
+                    Norvivio.Bl.Maintenance.ConfigurationManager.BindService(new ConfigurationManagerImpl(state)).Intercept(sessions),
+                    Norvivio.Bl.Archive.ArchiveService.BindService(archive).Intercept(sessions),
+                    Norvivio.Bl.Mmexport.ExportService.BindService(new ExportServiceImpl(state, archive)).Intercept(sessions)
                 }
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));

@@ -109,6 +109,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board {
         /// </param>
         public BaseBoardListAddButton(bool tree, DRAREREX.Framework.UI.Contracts.GraphicControls.IGraphicControlRenderer renderer, DRAREREX.Framework.UI.Contracts.Factories.IGraphicControlsFactory controlsFactory) : base(renderer, controlsFactory.LayerFactory) {
             if (tree) {
+                _filterTree = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.TreeComboBox();
                 // The width of 0 is a placeholder, because the spring layout stretches the filter
                 // horizontally; the height stays fixed at 26.
                 _filterTree.Size = new global::System.Drawing.Size(0, 26);

@@ -18,6 +18,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Images;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
@@ -26,6 +27,7 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
@@ -189,10 +191,10 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
         public EquipmentBoard(IVideoMonitorView monitorView)
         {
-            EditMode = monitorView.MonitoringMode.ModeType == MonitoringModeType.SimpleEdit;
+            EditMode = monitorView.MonitoringMode.ModeType == MonitoringModeType.LayoutEditing;
 
             var blProvider = Guard.ArgumentNotNull(
-                DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>(), "blProvider");
+                ServiceLocator.GetInstance<IBusinessLayerProvider>(), "blProvider");
             _mapManager = blProvider.MapManager;
             _mapManager.MapCollectionUpdated += mapManager_MapCollectionUpdated;
 
@@ -209,7 +211,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             _vendorsFilter = addCombo(layout, 2, 0, StringResources.EquipmentPanel_Vendor + ":");
             _componentTypesFilter = addCombo(layout, 4, 0, StringResources.EquipmentPanel_Type + ":");
             _typesFilter = addCombo(layout, 6, 0, StringResources.EquipmentPanel_Model + ":");
-            layout.Add(_searchBox, 0, 1, 4);
+            layout.Add(_searchBox, 0, 1, 4, 1);
 
             _statesFilter = addCombo(layout, 4, 1, StringResources.EquipmentPanel_State + ":");
             _mapsFilter = addCombo(layout, 6, 1, StringResources.SlideButton_Map_Title_Text + ":");
@@ -218,7 +220,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             _hideFiltersBox = new CheckBox("Button.CheckBox") { Text = StringResources.EquipmentPanel_HideFilters, Margin = new Padding(8, 0, 0, 0) };
             if (EditMode)
             {
-                layout.Add(_hideFiltersBox, 0, 3, 4);
+                layout.Add(_hideFiltersBox, 0, 3, 4, 1);
             }
 
             _view = new EquipmentBoardTableView();
@@ -232,7 +234,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             _view.VisibleChanged += view_VisibleChanged;
             _view.CellSize = new Int2(100, 32);
             _view.HeadersCount = new Int2(0, 1);
-            layout.Add(_view, 0, 4, 8);
+            layout.Add(_view, 0, 4, 8, 1);
 
             updateControlsVisibility();
 
@@ -254,13 +256,13 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 new CompositeDisposable(blProvider.RootCollection.Roots.Connect()
                     .SubscribeMany(r =>
                         Observable.Merge(
-                                r.DomainComponentCollections.AcfaComponents.Connect(includeInitialChanges: true)
+                                r.DomainComponentCollections.AcfaComponents.Connect()
                                     .Select(_ => Unit.Default),
-                                r.DomainComponentCollections.Cameras.Connect(includeInitialChanges: true)
+                                r.DomainComponentCollections.Cameras.Connect()
                                     .Select(_ => Unit.Default),
-                                r.DomainComponentCollections.CommonDevices.Connect(includeInitialChanges: true)
+                                r.DomainComponentCollections.CommonDevices.Connect()
                                     .Select(_ => Unit.Default),
-                                r.DomainComponentCollections.Nodes.Connect(includeInitialChanges: true)
+                                r.DomainComponentCollections.Nodes.Connect()
                                     .Select(_ => Unit.Default))
                             .Throttle(TimeSpan.FromSeconds(1))
                             .Subscribe(_ =>
@@ -289,11 +291,11 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 SortDescending = _sortDescending,
                 LastNameSortDescending = _lastNameSortDescending,
                 SearchFilter = _searchBox.Text,
-                NodeFilters = _nodesFilter.MultipleSelectedData.OfType<string>().ToArray(),
-                VendorFilters = _vendorsFilter.MultipleSelectedData.OfType<string>().ToArray(),
-                ComponentTypeFilters = _componentTypesFilter.MultipleSelectedData.OfType<string>().ToArray(),
-                TypeFilters = _typesFilter.MultipleSelectedData.OfType<string>().ToArray(),
-                StateFilters = _statesFilter.MultipleSelectedData.OfType<string>().ToArray(),
+                NodeFilters = _nodesFilter.Items.MultipleSelectedData.OfType<string>().ToArray(),
+                VendorFilters = _vendorsFilter.Items.MultipleSelectedData.OfType<string>().ToArray(),
+                ComponentTypeFilters = _componentTypesFilter.Items.MultipleSelectedData.OfType<string>().ToArray(),
+                TypeFilters = _typesFilter.Items.MultipleSelectedData.OfType<string>().ToArray(),
+                StateFilters = _statesFilter.Items.MultipleSelectedData.OfType<string>().ToArray(),
                 MapFilters = getMapFilters(),
                 ColumnsWidths = _columnWidths
             };
@@ -578,7 +580,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
         private string[] getMapFilters()
         {
-            return _mapsFilter.MultipleSelectedData
+            return _mapsFilter.Items.MultipleSelectedData
                               .Where(data => data != null)
                               .Select(data => data is IMap map ? map.Id.ToString() : data.ToString()).ToArray();
         }
@@ -592,7 +594,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
             var maps = _mapManager.GetAvailableMaps();
 
-            _mapsFilter.MultipleSelectedData = mapFilters.Select(
+            _mapsFilter.Items.MultipleSelectedData = mapFilters.Select(
                 value => valueToMap(value, maps));
         }
 
@@ -742,11 +744,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             {
                 // The half-second delay gathers bursts of typing or selection changes into one
                 // rebuild, which then reads whatever filter state exists when the delay ends.
-                await Task
-                      .Delay(LATENCY_TIME_MILLISECOND)
-                      .Continue(async _ => await updateFiltersAndDevicesAsync(
-                            sender, updateFilterBoxes, buildFilters, false).ConfigureAwait(false),
-                        true)
+                await CallHelper
+                      .Delay(LATENCY_TIME_MILLISECOND, async () => await updateFiltersAndDevicesAsync(
+                            sender, updateFilterBoxes, buildFilters, false).ConfigureAwait(false))
                       .ContinueWith(
                           task =>
                           {
@@ -807,18 +807,18 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
         private void applyInitialFilters()
         {
-            _nodesFilter.MultipleSelectedData = _initialNodesFilter;
-            _vendorsFilter.MultipleSelectedData = _initialVendorsFilter;
-            _componentTypesFilter.MultipleSelectedData = _initialComponentTypesFilter;
-            _typesFilter.MultipleSelectedData = _initialTypesFilter;
-            _statesFilter.MultipleSelectedData = _initialStatesFilter;
+            _nodesFilter.Items.MultipleSelectedData = _initialNodesFilter;
+            _vendorsFilter.Items.MultipleSelectedData = _initialVendorsFilter;
+            _componentTypesFilter.Items.MultipleSelectedData = _initialComponentTypesFilter;
+            _typesFilter.Items.MultipleSelectedData = _initialTypesFilter;
+            _statesFilter.Items.MultipleSelectedData = _initialStatesFilter;
         }
 
         private async Task updateDevicesAsync(object sender)
         {
             cleanupDevices();
 
-            var blProvider = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>();
+            var blProvider = ServiceLocator.GetInstance<IBusinessLayerProvider>();
             if (blProvider == null)
             {
                 return;
@@ -1123,7 +1123,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
             if (_mapsFilter.SelectedData != null)
             {
-                var maps = _mapsFilter.MultipleSelectedData;
+                var maps = _mapsFilter.Items.MultipleSelectedData;
                 var shouldBeOnMap = true;
                 // Only the first selected value decides the mode; when it is a map, every selected
                 // entry is passed to IsOnMap as a map.
@@ -1150,9 +1150,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 });
             }
 
-            if (_nodesFilter.MultipleSelectedData.Any(data => data != null))
+            if (_nodesFilter.Items.MultipleSelectedData.Any(data => data != null))
             {
-                string[] nodes = _nodesFilter.MultipleSelectedData.OfType<string>().ToArray();
+                string[] nodes = _nodesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
                 // After OfType<string>, nulls are already gone, so this condition is always true;
                 // any null selection was dropped in the previous line.
                 if (!nodes.Any(data => data == null))
@@ -1164,9 +1164,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 }
             }
 
-            if (_vendorsFilter.MultipleSelectedData.Any(data => data != null))
+            if (_vendorsFilter.Items.MultipleSelectedData.Any(data => data != null))
             {
-                string[] vendors = _vendorsFilter.MultipleSelectedData.OfType<string>().ToArray();
+                string[] vendors = _vendorsFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
                 if (!vendors.Any(data => data == null))
                 {
                     filters.Add(new DeviceNodeFilter
@@ -1176,9 +1176,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 }
             }
 
-            if (_componentTypesFilter.MultipleSelectedData.Any(data => data != null))
+            if (_componentTypesFilter.Items.MultipleSelectedData.Any(data => data != null))
             {
-                string[] componentTypes = _componentTypesFilter.MultipleSelectedData.OfType<string>().ToArray();
+                string[] componentTypes = _componentTypesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
                 if (!componentTypes.Any(data => data == null))
                 {
                     filters.Add(new DeviceNodeFilter
@@ -1188,9 +1188,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 }
             }
 
-            if (_typesFilter.MultipleSelectedData.Any(data => data != null))
+            if (_typesFilter.Items.MultipleSelectedData.Any(data => data != null))
             {
-                string[] types = _typesFilter.MultipleSelectedData.OfType<string>().ToArray();
+                string[] types = _typesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
                 if (!types.Any(data => data == null))
                 {
                     filters.Add(new DeviceNodeFilter
@@ -1200,11 +1200,11 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 }
             }
 
-            if (_statesFilter.MultipleSelectedData.Any(data => data != null))
+            if (_statesFilter.Items.MultipleSelectedData.Any(data => data != null))
             {
                 // States are kept as raw objects, not filtered to strings, because
                 // HasAnySelectedState receives the selected data as given.
-                object[] states = _statesFilter.MultipleSelectedData.ToArray();
+                object[] states = _statesFilter.Items.MultipleSelectedData.ToArray();
                 if (!states.Any(data => data == null))
                 {
                     filters.Add(new DeviceNodeFilter
@@ -1228,11 +1228,11 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
         {
             // Selections are read before any box is cleared, because clearing a box loses its
             // selection.
-            var selectedNodes = _nodesFilter.MultipleSelectedData.OfType<string>().ToArray();
-            var selectedVendors = _vendorsFilter.MultipleSelectedData.OfType<string>().ToArray();
-            var selectedComponentTypes = _componentTypesFilter.MultipleSelectedData.OfType<string>().ToArray();
-            var selectedTypes = _typesFilter.MultipleSelectedData.OfType<string>().ToArray();
-            var selectedStates = _statesFilter.MultipleSelectedData.OfType<string>().ToArray();
+            var selectedNodes = _nodesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
+            var selectedVendors = _vendorsFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
+            var selectedComponentTypes = _componentTypesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
+            var selectedTypes = _typesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
+            var selectedStates = _statesFilter.Items.MultipleSelectedData.OfType<string>().ToArray();
 
             // The box that raised the change is not rebuilt, so the list the user is working in
             // keeps its items and selection.
@@ -1250,7 +1250,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                        { Checkable = true });
                    });
 
-                _nodesFilter.MultipleSelectedData = selectedNodes;
+                _nodesFilter.Items.MultipleSelectedData = selectedNodes;
             }
 
             if (sender != _vendorsFilter)
@@ -1262,7 +1262,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                              .DistinctBy(x => x.VendorName).OrderBy(x => x.VendorDisplayName)
                              .ForEach(x => _vendorsFilter.Items.Add(new ItemDescription(x.VendorDisplayName, x.VendorName) { Checkable = true }));
 
-                _vendorsFilter.MultipleSelectedData = selectedVendors;
+                _vendorsFilter.Items.MultipleSelectedData = selectedVendors;
             }
 
             // Vendors still allowed by the node and vendor selections; the type, model and state
@@ -1285,7 +1285,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                     .DistinctBy(x => x.ComponentTypeName)
                     .ForEach(x => _componentTypesFilter.Items.Add(new ItemDescription(x.ComponentTypeDisplayName, x.ComponentTypeName) { Checkable = true }));
 
-                _componentTypesFilter.MultipleSelectedData = selectedComponentTypes;
+                _componentTypesFilter.Items.MultipleSelectedData = selectedComponentTypes;
             }
 
             if (sender != _typesFilter)
@@ -1303,7 +1303,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                    .OrderBy(dType => dType.ModelDisplayName)
                    .ForEach(type => _typesFilter.Items.Add(new ItemDescription(type.ModelDisplayName, type.ModelName) { Checkable = true }));
 
-                _typesFilter.MultipleSelectedData = selectedTypes;
+                _typesFilter.Items.MultipleSelectedData = selectedTypes;
             }
 
             if (sender != _statesFilter)
@@ -1324,7 +1324,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                     .OrderBy(state => state.StateName)
                     .ForEach(state => _statesFilter.Items.Add(new ItemDescription(state.StateName, state.StateId) { Checkable = true }));
 
-                _statesFilter.MultipleSelectedData = selectedStates;
+                _statesFilter.Items.MultipleSelectedData = selectedStates;
             }
         }
 
@@ -1429,12 +1429,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             var filtersVisible = EditMode || !_hideFiltersBox.IsChecked;
             if (filtersVisible)
             {
-                (Layout as TableLayout)?.Add(_searchBox, 0, 1, 4);
+                (Layout as TableLayout)?.Add(_searchBox, 0, 1, 4, 1);
                 _searchBox.Margin = new Padding(2, 0, 0, 0);
             }
             else
             {
-                (Layout as TableLayout)?.Add(_searchBox, 0, 2, 8);
+                (Layout as TableLayout)?.Add(_searchBox, 0, 2, 8, 1);
                 _searchBox.Margin = new Padding(6, 0, 6, 0);
             }
 
@@ -1452,7 +1452,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
         {
             var componentTypes = new Dictionary<string, string>();
 
-            var blProvider = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>();
+            var blProvider = ServiceLocator.GetInstance<IBusinessLayerProvider>();
             if (blProvider == null)
             {
                 return componentTypes;
@@ -1460,7 +1460,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
             try
             {
-                var componentTypesList = await blProvider.GetAcfaUnitTypesAsync(token: token).ConfigureAwait(false);
+                var componentTypesList = await blProvider.GetAcfaUnitTypesAsync(null, token).ConfigureAwait(false);
                 if (token.IsCancellationRequested)
                 {
                     return componentTypes;

@@ -462,7 +462,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 				return false;
 			}
 
-			var image = resourceManager.GetSvgResource(STATUS_ICON_SIZE, STATUS_ICON_SIZE, getMapIconResourceName());
+			var image = resourceManager.GetSvgResource(STATUS_ICON_SIZE, STATUS_ICON_SIZE, getMapIconResourceName(), null);
 			if (image == null || UiContracts.BitmapWrapperExtensions.IsNullOrEmpty(image))
 			{
 				return false;

@@ -707,6 +707,32 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             LeftSideTreeView.TreeView.EndUpdate();
         }
 
+        /// <summary>
+        /// The ACFA unit and its device units (controller, loops, readers, ...), whose reset loads their configuration.
+        /// </summary>
+        private static bool isAcfaDevice(DisplayableObjectType type)
+        {
+            switch (type)
+            {
+                case DisplayableObjectType.Acfa:
+                case DisplayableObjectType.ACFA:
+                case DisplayableObjectType.AcfaController:
+                case DisplayableObjectType.AcfaLoop:
+                case DisplayableObjectType.AcfaReader:
+                case DisplayableObjectType.AcfaSensor:
+                case DisplayableObjectType.AcfaRelay:
+                case DisplayableObjectType.AcfaLock:
+                case DisplayableObjectType.AcfaArea:
+                case DisplayableObjectType.AcfaGroupArea:
+                case DisplayableObjectType.AcfaFence:
+                case DisplayableObjectType.AcfaMultiplier:
+                case DisplayableObjectType.AcfaUndefined:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
         private void loadToolBarIcons()
         {
             var resourceManager = ServiceLocator.GetInstance<IResourceManager>();
@@ -716,7 +742,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 // Dictionary.Add throws on a duplicate key, so a second call with the same buttons
                 // would fail while the earlier icons are still stored.
                 icons.Add(button.Name + "_normal",
-                    resourceManager.GetSvgResource(BaseStyle.TopLeftButtonSize, resourceName).Bitmap);
+                    resourceManager.GetSvgResource(BaseStyle.TopLeftButtonSize, resourceName, null).Bitmap);
                 icons.Add(button.Name + "_disabled",
                     resourceManager.GetSvgResource(BaseStyle.TopLeftButtonSize,
                         resourceName, OemUiTuning.ButtonDisabledColorFrom).Bitmap);
@@ -729,9 +755,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
             // The show-unallocated button has a single icon per state instead of a normal and
             // disabled pair.
-            _allDevicesIcon = resourceManager.GetSvgResource(BaseStyle.TopLeftButtonSize, "Button.DevicesInFolder").Bitmap;
+            _allDevicesIcon = resourceManager.GetSvgResource(BaseStyle.TopLeftButtonSize, "Button.DevicesInFolder", null).Bitmap;
             _unallocatedDevicesIcon = resourceManager.GetSvgResource(BaseStyle.TopLeftButtonSize,
-                "Button.DevicesOutFolder").Bitmap;
+                "Button.DevicesOutFolder", null).Bitmap;
 
             // Icons must be loaded before this call, because setActionBackgroundImage looks them
             // up by key and a missing key throws.

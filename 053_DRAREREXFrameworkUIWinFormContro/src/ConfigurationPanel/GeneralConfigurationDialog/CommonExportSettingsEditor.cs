@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using DRAREREX.Framework.Utility.Portability;
+using DRAREREX.Framework.BaseUtils.Logging;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {
@@ -90,7 +91,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _preview.Location = new Point(565, 0);
             Controls.Add(_preview);
             setupControls();
-            DRAREREX.Framework.UI.WinFormControls.WinFormControlAppearanceSetter.SetAppearance(this);
+            WinFormControlAppearanceSetter.SetAppearance(this);
         }
 
         private void setupControls()
@@ -596,8 +597,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _watermarkBorderBottom = new NumericUpDown();
             _watermarkBorderLeft = new NumericUpDown();
             _watermarkBorderRight = new NumericUpDown();
-            _watermarkPathTextBox = new TextBox();
-            _pdfBackgroundPathTextBox = new TextBox();
+            _watermarkPathTextBox = new System.Windows.Forms.TextBox();
+            _pdfBackgroundPathTextBox = new System.Windows.Forms.TextBox();
             _watermarkPathButton = new Button.ThemeableButton();
             _pdfColorButton = new Button.ThemeableButton();
             _pdfFontButton = new Button.ThemeableButton();

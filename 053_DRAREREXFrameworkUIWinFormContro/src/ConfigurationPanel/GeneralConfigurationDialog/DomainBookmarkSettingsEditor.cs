@@ -94,7 +94,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             get
             {
                 if (_retentionPeriodIndefinitelyRadioButton.Checked) return ERetentionPeriodDisplayMode.Indefinitely;
-                return ERetentionPeriodDisplayMode.RetentionPeriod;
+                return ERetentionPeriodDisplayMode.DaysScale;
             }
             // Both buttons are set explicitly so they stay opposite even when the CheckedChanged
             // handlers are detached.
@@ -855,7 +855,6 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             // 
             // _addCategoryButton
             // 
-            this._addCategoryButton.CustomButtonStyle = null;
             this._addCategoryButton.Dock = DockStyle.Fill;
             this._addCategoryButton.Icon = null;
             this._addCategoryButton.Location = new Point(275, 3);

@@ -9,10 +9,10 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {
+    using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
     /// <summary>
     /// Editor for three boxes on an exported page: picture, comment and timestamp. Each box is
     /// stored as fractions of the editor's size and laid out in pixels from them, so the boxes keep
@@ -20,13 +20,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
     /// </summary>
     public class ExportPreviewPrimitiveEditor : UniversalWidget
     {
-        private readonly System.Windows.Forms.Button border;
+        private readonly Button border;
 
         /// <summary>
         /// Index 0 is the picture, 1 the comment, 2 the timestamp. The constructor copies each
         /// index into Tag, and the handlers use Tag to find the matching entry in _rects.
         /// </summary>
-        private readonly System.Windows.Forms.Button[] _areas = new [] {new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true)};
+        private readonly Button[] _areas = new [] {new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true), new Button("TextBox.MultiBox", false, false, false, true)};
         public RectangleF ImageArea
         {
             get => _rects[0];

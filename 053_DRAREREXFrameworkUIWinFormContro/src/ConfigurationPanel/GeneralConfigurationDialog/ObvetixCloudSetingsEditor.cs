@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Portability;
+using EProxyTypeTexts = Norvivio.Bl.Cloud.ProxyConfig.Types.EProxyType;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {

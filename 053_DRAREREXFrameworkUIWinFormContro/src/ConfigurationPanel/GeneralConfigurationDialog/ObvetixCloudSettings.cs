@@ -1,6 +1,5 @@
 using System;
 using Norvivio.Bl.Cloud;
-using Norvivio.Bl.Web;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {

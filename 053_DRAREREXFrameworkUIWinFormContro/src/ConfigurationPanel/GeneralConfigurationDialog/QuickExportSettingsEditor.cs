@@ -94,12 +94,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             // through this map, so a new overlay needs an entry here as well as a control.
             _subtitleCastCheckBoxes = new Dictionary<EEntity, CheckBox>
             {
-                { EEntity.Timestamp, _timestampCheckBox },
-                { EEntity.CameraId, _cameraIdCheckBox },
-                { EEntity.CameraName, _cameraNameCheckBox },
-                { EEntity.Author, _authorCheckBox },
-                { EEntity.Location, _locationCheckBox },
-                { EEntity.Bookmark, _bookmarkCheckBox },
+                { EEntity.SeTimestamp, _timestampCheckBox },
+                { EEntity.SeCameraId, _cameraIdCheckBox },
+                { EEntity.SeCameraName, _cameraNameCheckBox },
+                { EEntity.SeAuthor, _authorCheckBox },
+                { EEntity.SeLocation, _locationCheckBox },
+                { EEntity.SeBookmark, _bookmarkCheckBox },
                 { EEntity.AddEventSourceTitles, _addEventSourceTitlesCheckBox },
             };
             // Every overlay box reports through the single SubtitleCast property, so a listener
@@ -290,7 +290,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             this._snapshotExportDirectoryButton = new Button.ThemeableButton();
             this._exportingSnapshotCategoryLabel = new HeaderLabel3D(this.components);
             this._snapshotPathPanel = new NonFlickerTableLayoutPanel();
-            this._outputPathTextBox = new TextBox();
+            this._outputPathTextBox = new System.Windows.Forms.TextBox();
             this._colorButton = new Button.ThemeableButton();
             this._fontButton = new Button.ThemeableButton();
             this._textFont = new Label();

@@ -218,7 +218,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
             // The camera list is replaced, not merged, then a fresh search is queued.
             _searchFragmentsController.SelectedCameras.Clear();
             _searchFragmentsController.SelectedCameras.AddRange(_currentSearch.Value.Cameras);
-            _searchFragmentsController.PerformSearchWhenReady(isNewSearch: true);
+            _searchFragmentsController.PerformSearchWhenReady(force: true);
         }
 
         private void view_PreviousSearchRequest(object sender, EventArgs e)

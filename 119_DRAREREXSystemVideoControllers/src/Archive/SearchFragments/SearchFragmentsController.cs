@@ -32,6 +32,8 @@ using DRAREREX.System.Video.Contracts;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using System.Reactive.Concurrency;
+using ArchiveDataSource = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.ArchiveDataSource;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 {
@@ -403,7 +405,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 				if (!SelectedCameras.Contains(e.Key.Camera))
 				{
 					SelectedCameras.Where(o => _videoMonitorView.ChannelCollection.GetChannelBy(o) != null)
-						.ForEach(oo => _videoMonitorView.ChannelCollection.GetChannelBy(oo).SetState(VideoChannelStateType.Default, ""));
+						.ForEach(oo => _videoMonitorView.ChannelCollection.GetChannelBy(oo).SetState(VideoChannelStateType.Live, ""));
 					SelectedCameras.Clear();
 					SelectedCameras.Add(e.Key.Camera);
 					_searchResultController.Clear();
@@ -464,7 +466,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 												!= dataSource.QueryManager.SelectedQuery.Value)
 					{
 						_cameraConfiguration.SetSelectedQuery(query.Key.Name, query.Key.Domain, query.Value);
-						_ = _cameraConfiguration.SaveCameraClientStorageAsync(dataSource.Channel.Camera.Domain);
+						_cameraConfiguration.SaveCameraClientStorageAsync(dataSource.Channel.Camera.Domain);
 					}
 				}
 			}
@@ -499,11 +501,11 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 				var comment = first.Comment;
 				foreach (var initiator in initialFilter.Initiators)
 				{
-					if (initiator.Searcher.In(SearcherType.AllDetectors, SearcherType.AnyDetector))
+					if (initiator.Searcher.In(SearcherType.DetectorType, SearcherType.DetectorTypeEventInfo))
 						result.Initiators.AddRange(cameras.SelectMany(camera =>
 							camera.Camera.NblDetectors.Where(detector => detector.Type == initiator.DetectorType).Select(detector => new SearchFragmentEventFilter.Initiator
 							{ AlertFlagType = alertFlagType, Comment = comment, Detector = detector, DetectorEvent = initiator.DetectorEvent })));
-					else if (initiator.Searcher.In(SearcherType.SomeDetector, SearcherType.AllDetectorsOfSelectedType)
+					else if (initiator.Searcher.In(SearcherType.Detector, SearcherType.DetectorEventInfo)
 						&& initiator.Detector != null)
 						result.Initiators.AddRange(cameras.SelectMany(camera =>
 							camera.Camera.NblDetectors.Where(detector => detector.AccessPoint == initiator.Detector.AccessPoint).Select(detector => new SearchFragmentEventFilter.Initiator { AlertFlagType = alertFlagType, Comment = comment, Detector = detector, DetectorEvent = initiator.DetectorEvent })));
@@ -670,7 +672,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 				if (!SelectedCameras.Contains(_channelCollection.SelectedChannel.Camera))
 				{
 					SelectedCameras.Where(o => _videoMonitorView.ChannelCollection.GetChannelBy(o) != null)
-						.ForEach(oo => _videoMonitorView.ChannelCollection.GetChannelBy(oo).SetState(VideoChannelStateType.Default, ""));
+						.ForEach(oo => _videoMonitorView.ChannelCollection.GetChannelBy(oo).SetState(VideoChannelStateType.Live, ""));
 					SelectedCameras.Clear();
 					SelectedCameras.Add(_channelCollection.SelectedChannel.Camera);
 					_searchResultController.Clear();

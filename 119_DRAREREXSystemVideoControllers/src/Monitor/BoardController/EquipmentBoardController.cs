@@ -20,7 +20,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
             : base(p, monitorView, boardContainer)
         {
             _board = new EquipmentBoard(MonitorView);
-            SetContent(_board);
+            SetContent(_board, null);
         }
 
         #endregion

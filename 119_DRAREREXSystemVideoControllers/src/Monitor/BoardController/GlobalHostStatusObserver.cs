@@ -9,6 +9,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using garvito.ngp.BusinessLayer;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatusInfo;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;

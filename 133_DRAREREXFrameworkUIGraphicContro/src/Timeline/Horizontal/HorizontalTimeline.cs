@@ -464,7 +464,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal
                 _archiveCombo.NeedSelection = false;
             }
 
-            var description = items.Select(o => new TreeItemDescription(o.First.First, o.First.Second, false, foreColor: o.Second, notNullBackground: true, translateTitle: String.Empty) { Checkable = true });
+            var description = items.Select(o => new TreeItemDescription(o.First.First, o.First.Second, false, tooltipTitle: String.Empty) { Checkable = true, TextColor = o.Second });
             _archiveCombo.CreateItems(description);
 
             // Count enumerates the projection again, building the descriptions a second time.

@@ -6,11 +6,8 @@ using System.Windows.Forms.Layout;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Logic;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.Utils;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.DataSources;
 using DRAREREX.Framework.UI.Layouts;
-using DRAREREX.Framework.UI.View;
 using Type = System.Type;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

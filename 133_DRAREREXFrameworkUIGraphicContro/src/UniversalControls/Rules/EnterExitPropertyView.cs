@@ -1,5 +1,4 @@
 using DRAREREX.System.MomentQuest.Model;
-using DRAREREX.System.MomentQuest.Model.Rule.ParameterView;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties;

@@ -30,6 +30,12 @@ using Norvivio.Bl.Events;
 using DynamicData;
 using DynamicData.Kernel;
 using Norvivio.Bl;
+using garvito.ngp.BusinessLayer;
+using ListCameraIterator = DRAREREX.BusinessLayer.NblServices.Iterators.ListCameraIterator;
+using ListCommonDeviceIterator = DRAREREX.BusinessLayer.NblServices.Iterators.ListCommonDeviceIterator;
+using ObjectName = garvito.ngp.Common.ObjectName;
+using Unit = System.Reactive.Unit;
+using DRAREREX.Framework.Utility.Iterator;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -192,8 +198,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 .Subscribe(_ => { invalidateTree(); }));
             // Only component creation and deletion reload the tree; other actions are ignored.
             _cleanup.Add(Root.NotificationService.ComponentChanged.Connect()
-                .Where(e => e.Action == ComponentChangedEvent.Types.ChangeAction.Create ||
-                            e.Action == ComponentChangedEvent.Types.ChangeAction.Delete)
+                .Where(e => e.Action == ComponentChangedEvent.Types.ChangeAction.Added ||
+                            e.Action == ComponentChangedEvent.Types.ChangeAction.Removed)
                 .Sample(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
                 .Subscribe(_ => { invalidateTree(); }));
         }
@@ -543,7 +549,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 // Only enabled hosts are kept. A failure here is logged and leaves the node list
                 // empty, so cameras and devices then attach only to folders or the domain item.
-                var nodes = (await Root.ListNodesAsync(token)).Where(n => n.Status == HostStatus.Types.EHostState.Enabled).ToList();
+                var nodes = (await Root.Grpc.ExecuteAsync<DomainService.DomainServiceClient, ListNodesResponse>(
+                    c => c.ListNodesAsync(new ListNodesRequest(), deadline: Root.DeadlineService.Deadline(c), cancellationToken: token)).ConfigureAwait(false)).Nodes.Where(n => n.Status == HostStatus.Types.EHostState.HostStarted).ToList();
                 _nodes.Clear();
                 _nodes.AddRange(nodes);
             }
@@ -582,7 +589,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                         // Cameras are not listed directly under the root folder; they stay under
                         // their nodes and non-root groups.
                         if (_folderItems.TryGetValue(groupId, out var folderParent) &&
-                            !folderParent.Data.As<Folder>().IsRoot)
+                            !folderParent.Data.As<IFolder>().IsRoot)
                         {
                             folderParent.Update(u => u.AddOrUpdate(createCameraItem(camera, folderParent)));
                         }

@@ -7,15 +7,10 @@ using System.Linq;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Logic;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Contracts.Logical;
-using DRAREREX.BusinessLayer.Contracts.Logical.EditorWrappers;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Logic.AddIn;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Component;
-using DRAREREX.Framework.UI.Component.Composite.ArchivesSettings;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.DependencyRelated;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using TimeSpan = System.TimeSpan;
 

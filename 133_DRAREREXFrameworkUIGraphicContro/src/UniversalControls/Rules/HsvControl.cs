@@ -8,18 +8,10 @@ using Norvivio.Bl.Logic;
 using Norvivio.Bl.Primitive;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.View;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Filters.Contracts;
-using DRAREREX.Framework.UI.Contracts.Filters.Controls;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.ArchiveRadarView;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
-using DRAREREX.Framework.Utility.Comparison;
-using DRAREREX.Framework.UI.GraphicControls.Ui;
-using DRAREREX.Framework.UI.Contracts.Edits;
-using DRAREREX.Framework.UI.Contracts.ThemeManagement.Providers;
 using DRAREREX.Framework.Utility.CustomUIA;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

@@ -1,7 +1,6 @@
 using Norvivio.Bl.Tz;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Services;
-using DRAREREX.BusinessLayer.LogicalObjects.Events;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
 using System;
 using System.Reactive;

@@ -1,16 +1,12 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Logic.Utility;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties.PropertyViews;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties;
 using DRAREREX.Framework.UI.Layouts;
-using DRAREREX.Framework.Utility.Time;
 using DRAREREX.System.MomentQuest.Model;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
-using DRAREREX.System.MomentQuest.Model.Rule.ParameterView;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {

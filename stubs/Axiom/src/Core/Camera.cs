@@ -10,5 +10,10 @@ namespace Axiom.Core
         public Math.Vector3 DerivedPosition => ParentNode?.DerivedPosition ?? Math.Vector3.Zero;
 
         public Math.Quaternion DerivedOrientation => ParentNode?.DerivedOrientation ?? Math.Quaternion.Identity;
+
+        /// <summary>
+        /// The way the camera looks relative to its node: a camera looks along -Z.
+        /// </summary>
+        public Math.Vector3 Direction => -Math.Vector3.UnitZ;
     }
 }

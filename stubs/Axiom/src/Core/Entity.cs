@@ -13,6 +13,13 @@ namespace Axiom.Core
         public Mesh Mesh { get; set; }
 
         /// <summary>
+        /// The scene node the entity is attached to (SceneNode.AttachObject).
+        /// </summary>
+        public SceneNode ParentSceneNode { get; internal set; }
+
+        public Node ParentNode => ParentSceneNode;
+
+        /// <summary>
         /// The material of all the entity's submeshes.
         /// </summary>
         public string MaterialName

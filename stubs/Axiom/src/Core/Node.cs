@@ -37,10 +37,22 @@ namespace Axiom.Core
         }
 
         /// <summary>
-        /// The derived transform is computed on each read here, so an update has nothing to recompute.
+        /// Raised with the derived transform when the node is updated.
+        /// </summary>
+        public event NodeUpdateHandler UpdatedFromParent;
+
+        /// <summary>
+        /// The derived transform is computed on each read here, so an update only tells the listeners (and the
+        /// children's, when asked).
         /// </summary>
         public virtual void Update(bool updateChildren, bool hasParentChanged)
         {
+            UpdatedFromParent?.Invoke(DerivedPosition, DerivedOrientation, DerivedScale);
+            if (updateChildren)
+                foreach (var child in _children.ToArray())
+                    child.Update(true, true);
         }
     }
+
+    public delegate void NodeUpdateHandler(Vector3 derivedPosition, Quaternion derivedOrientation, Vector3 derivedScale);
 }

@@ -53,6 +53,8 @@ namespace Axiom.Core
 
         public bool ResourceExists(string name) => GetByName(name) != null;
 
+        public Resource this[string name] => GetByName(name);
+
         public Resource GetByName(string name) => name != null && _resources.TryGetValue(name, out var resource) ? resource : null;
 
         public void Remove(string name) => _resources.Remove(name);

@@ -24,6 +24,25 @@ namespace Axiom.Core
         {
         }
 
+        /// <summary>
+        /// Opens the named resource from the locations of the group (of any group without one).
+        /// </summary>
+        public System.IO.Stream OpenResource(string resourceName, string groupName = null)
+        {
+            foreach (var group in _locations)
+            {
+                if (groupName != null && group.Key != groupName)
+                    continue;
+                foreach (var location in group.Value)
+                {
+                    var archive = ArchiveManager.Instance.Load(location.Key, location.Value);
+                    if (archive != null && archive.Exists(resourceName))
+                        return archive.Open(resourceName, true);
+                }
+            }
+            throw new System.IO.FileNotFoundException("Cannot locate resource " + resourceName + " in resource group " + groupName + ".");
+        }
+
         public FileInfoList ListResourceFileInfo(string groupName)
         {
             var result = new FileInfoList();

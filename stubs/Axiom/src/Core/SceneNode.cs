@@ -25,5 +25,7 @@ namespace Axiom.Core
         /// The frustum (or camera) takes the node's derived transform.
         /// </summary>
         public void AttachObject(Frustum frustum) => frustum.ParentNode = this;
+
+        public void AttachObject(Entity entity) => entity.ParentSceneNode = this;
     }
 }

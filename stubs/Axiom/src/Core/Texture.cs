@@ -8,6 +8,15 @@ namespace Axiom.Core
         {
         }
 
+        private static int _lastHandle;
+
+        /// <summary>
+        /// The texture's custom attributes by name: "id", its handle (a number of its own per texture here).
+        /// </summary>
+        public object this[string attribute] => attribute == "id" ? (object)Handle : null;
+
+        private int Handle { get; } = System.Threading.Interlocked.Increment(ref _lastHandle);
+
         public int SrcWidth { get; set; }
 
         public int SrcHeight { get; set; }

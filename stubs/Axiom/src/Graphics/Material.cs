@@ -137,6 +137,9 @@ namespace Axiom.Graphics
         /// <summary>
         /// The operation on the texture's and the current alpha, as the engine's short form.
         /// </summary>
+        public void SetAlphaOperation(LayerBlendOperationEx op, LayerBlendSource source1, LayerBlendSource source2, Real arg1, Real arg2)
+            => SetAlphaOperation(op, source1, source2, arg1, arg2, 0);
+
         public void SetAlphaOperation(LayerBlendOperationEx operation)
             => SetAlphaOperation(operation, LayerBlendSource.Texture, LayerBlendSource.Current, 1, 1, 0);
     }

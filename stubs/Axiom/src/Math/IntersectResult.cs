@@ -9,7 +9,7 @@ namespace Axiom.Math
             Distance = distance;
         }
 
-        public bool Hit { get; }
+        public bool Hit { get; set; }
 
         public Real Distance { get; set; }
     }

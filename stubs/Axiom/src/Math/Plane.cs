@@ -23,5 +23,22 @@ namespace Axiom.Math
             Normal = normal;
             D = -normal.Dot(point);
         }
+
+        /// <summary>
+        /// The side of the plane the point lies on (the normal points to the positive one).
+        /// </summary>
+        public PlaneSide GetSide(Vector3 point)
+        {
+            double distance = Normal.Dot(point) + D;
+            return distance < 0 ? PlaneSide.Negative : distance > 0 ? PlaneSide.Positive : PlaneSide.None;
+        }
+    }
+
+    public enum PlaneSide
+    {
+        None,
+        Positive,
+        Negative,
+        Both,
     }
 }

@@ -5,6 +5,10 @@ namespace Axiom.Math
 {
     public static partial class Utility
     {
+        public static IntersectResult Intersects(Ray ray, Plane plane) => ray.Intersects(plane);
+
+        public static IntersectResult Intersects(Ray ray, Sphere sphere) => ray.Intersects(sphere);
+
         public static Real DegreesToRadians(double degrees) => new Real(degrees * System.Math.PI / 180.0);
 
         public static Real RadiansToDegrees(double radians) => new Real(radians * 180.0 / System.Math.PI);

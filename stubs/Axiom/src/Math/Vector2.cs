@@ -23,6 +23,10 @@ namespace Axiom.Math
 
         public override string ToString() => $"Vector2({x}, {y})";
 
+        public Real LengthSquared => x * x + y * y;
+
+        public static Vector2 operator -(Vector2 left, Vector2 right) => new Vector2(left.x - right.x, left.y - right.y);
+
         public static bool operator ==(Vector2 left, Vector2 right) => left.Equals(right);
 
         public static bool operator !=(Vector2 left, Vector2 right) => !left.Equals(right);

@@ -36,6 +36,11 @@ namespace Axiom.Media
                 return new Image(bitmap.Width, bitmap.Height);
         }
 
+        /// <summary>
+        /// An image of the given size and format over raw pixel bytes (the stand-in keeps only the size).
+        /// </summary>
+        public static Image FromDynamicImage(byte[] buffer, int width, int height, PixelFormat format) => new Image(width, height);
+
         public void Dispose()
         {
         }

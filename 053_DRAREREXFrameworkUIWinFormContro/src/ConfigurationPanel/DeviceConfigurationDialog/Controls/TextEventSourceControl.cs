@@ -232,7 +232,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         private void onPreviewSizeChanged()
         {
             // Drawing is held off until the keywords box has moved, so it is not painted mid-move.
-            this.SuspendDrawing();
+            ControlHelper.SuspendDrawing(this);
 
             var oldBounds = _keywordsGroupBox.Bounds;
 
@@ -249,7 +249,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // Repaints the union of old and new bounds so the area the box left is redrawn too.
             Invalidate(Rectangle.Union(oldBounds, newBounds), true);
 
-            this.ResumeDrawing(true);
+            ControlHelper.ResumeDrawing(this, true);
         }
         #endregion
 

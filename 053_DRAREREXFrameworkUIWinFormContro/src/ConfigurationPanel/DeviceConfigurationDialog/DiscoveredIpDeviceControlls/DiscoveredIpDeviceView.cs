@@ -11,6 +11,7 @@ using DRAREREX.Framework.Utility;
 using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
+using EDeviceCategory = Norvivio.Bl.Config.EDeviceCategory;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -123,7 +124,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             }
         }
 
-        public ESupportMode Mode
+        public IpDeviceSupportedMode Mode
         {
             get { return DeviceData.SupportedMode; }
         }
@@ -326,13 +327,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
             switch (Mode)
             {
-                case ESupportMode.Ready:
+                case IpDeviceSupportedMode.Full:
                     _ipAddressView.BackColor = _loginAndPasswordView.BackColor = _idNameView.BackColor = _geoLocationView.BackColor = _modelView.BackColor = _buttonsLayoutPanel.BackColor = _archiveSelectorView.BackColor = OemUiTuning.ReadyArchiveBackColor;
                     break;
-                case ESupportMode.NotReadyButProbable:
+                case IpDeviceSupportedMode.Manual:
                     _ipAddressView.BackColor = _loginAndPasswordView.BackColor = _idNameView.BackColor = _geoLocationView.BackColor = _modelView.BackColor = _buttonsLayoutPanel.BackColor = _archiveSelectorView.BackColor = OemUiTuning.FailoverArchiveBackColor;
                     break;
-                case ESupportMode.NotSupported:
+                case IpDeviceSupportedMode.Unsupported:
                     _ipAddressView.BackColor = _loginAndPasswordView.BackColor = _idNameView.BackColor = _geoLocationView.BackColor = _modelView.BackColor = _buttonsLayoutPanel.BackColor = _archiveSelectorView.BackColor = OemUiTuning.ErrorArchiveBackColor;
                     break;
                 // Any other mode leaves the previous colours in place.
@@ -499,9 +500,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         {
             this.components = new System.ComponentModel.Container();
             this._toolTip = new System.Windows.Forms.ToolTip(this.components);
-            this._buttonsLayoutPanel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls.NonFlickerTableLayoutPanel();
-            this._deviceInfoLayoutPanel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls.NonFlickerTableLayoutPanel();
-            this._tableLayout = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls.NonFlickerTableLayoutPanel();
+            this._buttonsLayoutPanel = new NonFlickerTableLayoutPanel();
+            this._deviceInfoLayoutPanel = new NonFlickerTableLayoutPanel();
+            this._tableLayout = new NonFlickerTableLayoutPanel();
             this._ipAddressView = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls.IpAddressView();
             this._modelView = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls.ModelView();
             this._loginAndPasswordView = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDeviceControlls.LoginPassword();

@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 			_ipAddressEdit.Visible = _portEdit.Visible = isIpEditable;
 			// ACFA units never get editable address fields. deviceTypeValues_SelectedIndexChanged
 			// applies the same rule when the user changes the type.
-			_ipAddressEdit.Enabled = _portEdit.Enabled = isIpEditable && _data.Category != EDeviceCategory.EC_ACFA_UNIT;
+			_ipAddressEdit.Enabled = _portEdit.Enabled = isIpEditable && _data.Category != EDeviceCategory.AcfaDevice;
 			_macAddressValue.Visible = isCategoryReadOnly;
 			_deviceTypeValues.Visible = isCategoryEditable;
 
@@ -152,10 +152,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 			_deviceTypeValues.BeginUpdate();
 			try
 			{
-				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.VideoDeviceInfoCategory_value, EDeviceCategory.EC_CAMERA));
-				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.VideoDeviceInfoCategoryWidthEmbedded_value, EDeviceCategory.EC_AIDEV));
-				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.TextEventDevice_value, EDeviceCategory.EC_TTY));
-				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.ACFADevice_value, EDeviceCategory.EC_ACFA_UNIT));
+				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.VideoDeviceInfoCategory_value, EDeviceCategory.IpDevice));
+				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.VideoDeviceInfoCategoryWidthEmbedded_value, EDeviceCategory.IpDeviceWithStorage));
+				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.TextEventDevice_value, EDeviceCategory.TextEventDevice));
+				_deviceTypeValues.Items.Add(new ComboBoxItem(StringResources.ACFADevice_value, EDeviceCategory.AcfaDevice));
 			}
 			finally
 			{
@@ -230,7 +230,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 				return;
 
 			var category = (EDeviceCategory)item.Value;
-			_ipAddressEdit.Enabled = _portEdit.Enabled = category != EDeviceCategory.EC_ACFA_UNIT;
+			_ipAddressEdit.Enabled = _portEdit.Enabled = category != EDeviceCategory.AcfaDevice;
 			CallHelper.Call(this, DeviceCategoryChangeRequested, category);
 		}
 

@@ -60,6 +60,10 @@ namespace DRAREREX.BusinessLayer.Contracts
         FullScreenMap = MapOnly,
         Error = 9,
         // older contract's name, for its caller (042 MapVisibleArea): the map seen from straight above
-        Plan = 10
+        Plan = 10,
+        // older contract's names, for their callers (042 CameraVideoFrameInclineChangeByDragging,
+        // VideoCameraMarkerEntity): a 360-degree image, and the indoor immersion with the camera on the floor
+        Image360 = 11,
+        IndoorImmersionOnFloor = 12
     }
 }

@@ -281,6 +281,9 @@ namespace Norvivio.Bl.Cloud {
         [pbr::OriginalName("NO_PROXY")] NoProxy = 0,
         [pbr::OriginalName("NONE", PreferredAlias = false)] None = 0,
         [pbr::OriginalName("HTTP")] Http = 1,
+        // older contract's names, for their callers (053 ObvetixCloudSetingsEditor.cs; 130's CloudClient has them too)
+        [pbr::OriginalName("HTTPS")] Https = 2,
+        [pbr::OriginalName("SOCKS5")] Socks5 = 3,
       }
 
     }

@@ -20,6 +20,10 @@ namespace Norvivio.Bl.Config {
     // older contract's name, for its callers (017 Configurator/Descriptors/ListSelector/ListSelectorEditor.cs: a server
     // device, whose vendors and models are listed alone)
     [OriginalName("DEVICE_CATEGORY_SERVER")] DEVICE_CATEGORY_SERVER = 5,
+    // older contract's names, for their callers (053 DiscoveredIpDeviceView.cs: a bridge and a traffic device get no
+    // archive selector)
+    [OriginalName("BRIDGE")] Bridge = 6,
+    [OriginalName("TRAFFIC_DEVICE")] TrafficDevice = 7,
   }
 
   /// <summary>

@@ -18,17 +18,19 @@ namespace Norvivio.Bl.Maps {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CiNheHhvbnNvZnQvYmwvbWFwcy9NYXBQcm92aWRlci5wcm90bxIRYXh4b25z",
-            "b2Z0LmJsLm1hcHMi1QEKC01hcFByb3ZpZGVyEg4KAmlkGAEgASgJUgJpZBIS",
-            "CgRuYW1lGAIgASgJUgRuYW1lEkkKCW1hcF90eXBlcxgDIAMoCzIsLmF4eG9u",
-            "c29mdC5ibC5tYXBzLk1hcFByb3ZpZGVyLk1hcFR5cGVzRW50cnlSCG1hcFR5",
-            "cGVzGlcKDU1hcFR5cGVzRW50cnkSEAoDa2V5GAEgASgJUgNrZXkSMAoFdmFs",
-            "dWUYAiABKAsyGi5heHhvbnNvZnQuYmwubWFwcy5NYXBUeXBlUgV2YWx1ZToC",
-            "OAEiNwoHTWFwVHlwZRISCgRuYW1lGAEgASgJUgRuYW1lEhgKB2VuYWJsZWQY",
-            "AiABKAhSB2VuYWJsZWRiBnByb3RvMw=="));
+            "b2Z0LmJsLm1hcHMaHGdvb2dsZS9wcm90b2J1Zi9zdHJ1Y3QucHJvdG8ijwIK",
+            "C01hcFByb3ZpZGVyEg4KAmlkGAEgASgJUgJpZBISCgRuYW1lGAIgASgJUgRu",
+            "YW1lEkkKCW1hcF90eXBlcxgDIAMoCzIsLmF4eG9uc29mdC5ibC5tYXBzLk1h",
+            "cFByb3ZpZGVyLk1hcFR5cGVzRW50cnlSCG1hcFR5cGVzEjgKC2N1c3RvbV9k",
+            "YXRhGAQgASgLMhcuZ29vZ2xlLnByb3RvYnVmLlN0cnVjdFIKY3VzdG9tRGF0",
+            "YRpXCg1NYXBUeXBlc0VudHJ5EhAKA2tleRgBIAEoCVIDa2V5EjAKBXZhbHVl",
+            "GAIgASgLMhouYXh4b25zb2Z0LmJsLm1hcHMuTWFwVHlwZVIFdmFsdWU6AjgB",
+            "IjcKB01hcFR5cGUSEgoEbmFtZRgBIAEoCVIEbmFtZRIYCgdlbmFibGVkGAIg",
+            "ASgIUgdlbmFibGVkYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { },
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.StructReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapProvider), global::Norvivio.Bl.Maps.MapProvider.Parser, new[]{ "Id", "Name", "MapTypes" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapProvider), global::Norvivio.Bl.Maps.MapProvider.Parser, new[]{ "Id", "Name", "MapTypes", "CustomData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapType), global::Norvivio.Bl.Maps.MapType.Parser, new[]{ "Name", "Enabled" }, null, null, null, null)
           }));
     }
@@ -60,6 +62,7 @@ namespace Norvivio.Bl.Maps {
       id_ = other.id_;
       name_ = other.name_;
       mapTypes_ = other.mapTypes_.Clone();
+      customData_ = other.customData_ != null ? other.customData_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -96,6 +99,16 @@ namespace Norvivio.Bl.Maps {
       get { return mapTypes_; }
     }
 
+    /// <summary>Field number for the "custom_data" field.</summary>
+    public const int CustomDataFieldNumber = 4;
+    private global::Google.Protobuf.WellKnownTypes.Struct customData_;
+    public global::Google.Protobuf.WellKnownTypes.Struct CustomData {
+      get { return customData_; }
+      set {
+        customData_ = value;
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as MapProvider);
     }
@@ -110,6 +123,7 @@ namespace Norvivio.Bl.Maps {
       if (Id != other.Id) return false;
       if (Name != other.Name) return false;
       if (!MapTypes.Equals(other.MapTypes)) return false;
+      if (!object.Equals(CustomData, other.CustomData)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -118,6 +132,7 @@ namespace Norvivio.Bl.Maps {
       if (Id.Length != 0) hash ^= Id.GetHashCode();
       if (Name.Length != 0) hash ^= Name.GetHashCode();
       hash ^= MapTypes.GetHashCode();
+      if (customData_ != null) hash ^= CustomData.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -142,6 +157,10 @@ namespace Norvivio.Bl.Maps {
         output.WriteString(Name);
       }
       mapTypes_.WriteTo(ref output, _map_mapTypes_codec);
+      if (customData_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(CustomData);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -156,6 +175,9 @@ namespace Norvivio.Bl.Maps {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Name);
       }
       size += mapTypes_.CalculateSize(_map_mapTypes_codec);
+      if (customData_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(CustomData);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
@@ -173,6 +195,12 @@ namespace Norvivio.Bl.Maps {
         Name = other.Name;
       }
       mapTypes_.Add(other.mapTypes_);
+      if (other.customData_ != null) {
+        if (customData_ == null) {
+          CustomData = new global::Google.Protobuf.WellKnownTypes.Struct();
+        }
+        CustomData.MergeFrom(other.CustomData);
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
 
@@ -197,6 +225,13 @@ namespace Norvivio.Bl.Maps {
           }
           case 26: {
             mapTypes_.AddEntriesFrom(ref input, _map_mapTypes_codec);
+            break;
+          }
+          case 34: {
+            if (customData_ == null) {
+              CustomData = new global::Google.Protobuf.WellKnownTypes.Struct();
+            }
+            input.ReadMessage(CustomData);
             break;
           }
         }

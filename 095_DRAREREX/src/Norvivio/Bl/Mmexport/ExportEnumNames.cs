@@ -25,6 +25,10 @@ namespace Norvivio.Bl.Mmexport
         // system information is an older contract's entity.
         [pbr::OriginalName("SE_TIMESTAMP", PreferredAlias = false)] DateTime = 0,
         [pbr::OriginalName("SE_SYSTEM_INFO")] SystemInfo = 10,
+        // older contract's names, for their callers (053 QuickExportSettingsEditor.cs: the entry every subtitle list
+        // starts with, and the event source titles)
+        [pbr::OriginalName("SE_NONE")] None = 11,
+        [pbr::OriginalName("SE_ADD_EVENT_SOURCE_TITLES")] AddEventSourceTitles = 12,
       }
 
       public enum EMethod {

@@ -69,6 +69,7 @@ namespace Norvivio.Bl.Settings {
       id_ = other.id_;
       name_ = other.name_;
       etag_ = other.etag_;
+      remove_ = other.remove_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -106,6 +107,17 @@ namespace Norvivio.Bl.Settings {
       }
     }
 
+    /// <summary>Field number for the "remove" field: an older contract's field, for its callers (053
+    /// DomainBookmarkSettingsEditor.cs sends a category the user deleted with Remove set).</summary>
+    public const int RemoveFieldNumber = 4;
+    private bool remove_;
+    public bool Remove {
+      get { return remove_; }
+      set {
+        remove_ = value;
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as BookmarkCategory);
     }
@@ -120,6 +132,7 @@ namespace Norvivio.Bl.Settings {
       if (Id != other.Id) return false;
       if (Name != other.Name) return false;
       if (Etag != other.Etag) return false;
+      if (Remove != other.Remove) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -128,6 +141,7 @@ namespace Norvivio.Bl.Settings {
       if (Id.Length != 0) hash ^= Id.GetHashCode();
       if (Name.Length != 0) hash ^= Name.GetHashCode();
       if (Etag.Length != 0) hash ^= Etag.GetHashCode();
+      if (Remove != false) hash ^= Remove.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -155,6 +169,10 @@ namespace Norvivio.Bl.Settings {
         output.WriteRawTag(26);
         output.WriteString(Etag);
       }
+      if (Remove != false) {
+        output.WriteRawTag(32);
+        output.WriteBool(Remove);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -170,6 +188,9 @@ namespace Norvivio.Bl.Settings {
       }
       if (Etag.Length != 0) {
         size += 1 + pb::CodedOutputStream.ComputeStringSize(Etag);
+      }
+      if (Remove != false) {
+        size += 1 + 1;
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -189,6 +210,9 @@ namespace Norvivio.Bl.Settings {
       }
       if (other.Etag.Length != 0) {
         Etag = other.Etag;
+      }
+      if (other.Remove != false) {
+        Remove = other.Remove;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -214,6 +238,10 @@ namespace Norvivio.Bl.Settings {
           }
           case 26: {
             Etag = input.ReadString();
+            break;
+          }
+          case 32: {
+            Remove = input.ReadBool();
             break;
           }
         }

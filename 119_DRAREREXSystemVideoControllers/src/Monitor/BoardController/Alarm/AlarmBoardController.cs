@@ -3,36 +3,28 @@ using DynamicData.Binding;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.Folder;
-using DRAREREX.BusinessLayer.Contracts.Joystick;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.Contracts.Security;
-using DRAREREX.BusinessLayer.Joystick.ArgsCreators.AdjustableArgs;
 using DRAREREX.BusinessLayer.LogicalObjects.BoardParams;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.NblServices.Iterators;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils.Extensions;
-using DRAREREX.Framework.Logging;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Window;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.MomentQuest.Contract.Event;
 using DRAREREX.System.Video.Contracts;
-using DRAREREX.System.Video.Contracts.BusinessLayer;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Contracts.Controls.Boards;
-using DRAREREX.System.Video.Contracts.Controls.Motion;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board.Alarm;
 using DRAREREX.System.Video.Controls;
 using DRAREREX.System.Video.Controls.Monitor.Board.Alarm;
-using DRAREREX.System.Video.Controls.Monitor.Board.Motion;
 using DRAREREX.System.Video.Factories.Contracts;
 using DRAREREX.System.Video.OpenGL.Archive;
 using JetBrains.Annotations;
@@ -45,24 +37,22 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.Utility.Settings;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Norvivio.Bl.Domain;
 using Norvivio.Bl.Logic;
-using DRAREREX.System.Video.Contracts.Controls.Motion.Visual;
-using Norvivio.Bl.Detectors;
 using DateTime = System.DateTime;
-using DRAREREX.Framework.UI.Contracts.Windows;
 using ESeverity = Norvivio.Bl.Events.AlertState.Types.ESeverity;
 using GlobalMouseEventArgs = DRAREREX.Framework.UI.Contracts.GraphicControls.GlobalMouseEventArgs;
 using static DRAREREX.System.Video.Contracts.Controls.Monitor.Board.Alarm.IAlarmView;
 using Norvivio.Bl.Events;
 using Norvivio.Bl.Security;
 using EInitiatorType = Norvivio.Bl.Events.Alert.Types.EInitiatorType;
-using DRAREREX.BusinessLayer.Utility.EventClassifierManagerHandlers;
-using DRAREREX.BusinessLayer.Utility.EventClassifierManagerHandler.Handlers;
 using EHostState = Norvivio.Bl.Events.HostStatus.Types.EHostState;
 using EnumExtensions = DRAREREX.Framework.UI.Utility.EnumExtensions;
+using DRAREREX.Framework.Utility.Iterator;
+using garvito.ngp.BusinessLayer;
+using ListCameraIterator = DRAREREX.BusinessLayer.NblServices.Iterators.ListCameraIterator;
+using ListCommonDeviceIterator = DRAREREX.BusinessLayer.NblServices.Iterators.ListCommonDeviceIterator;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
 {
@@ -141,11 +131,46 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
       }
     }
 
+    /// <summary>
+    /// Written from its caller (128's AlarmBoardBuilder), what Dispose releases and the sibling boards' constructors. A board
+    /// without a container is never set up, as in the other boards. The review layout is the one LayoutManager builds for
+    /// an alarm's review.
+    /// </summary>
+    public AlarmBoardController(IAlarmBoardParams param, IVideoMonitorView monitorView, IBoardContainer container, IAlarmBoard board, IAlarmBoardEditor editor, IVideoControlsFactory factory)
+      : base(param, monitorView, container)
+    {
+      _blProvider = BlProvider;
+      _alertManager = BlProvider.AlertManager;
+      _cancellationToken = new CancellationTokenSource();
+      _onFiltersLoaded = new Subject<IEnumerable<AlarmFilterQuery>>();
+      if (container == null)
+        return;
+
+      _board = board;
+      _editor = editor;
+      _factory = factory;
+      _onReviewLayout = BlProvider.LayoutManager.CurrentLayout?.LayoutGuid == StandardLayoutId.ALARM_REVIEW_GUID;
+      _globalEvents = ServiceLocator.GetInstance<IGlobalEvents>();
+      Cleanup.Add(_onFiltersLoaded.ObserveOnMain().Subscribe(bindEditorData));
+
+      _globalEvents.GlobalMouseMove += globalEvents_GlobalMouseMove;
+      _board.ElementClicked += board_ElementClicked;
+      _board.ElementDoubleClicked += board_ElementDoubleClicked;
+      _board.AddCommentRequested += board_AddCommentRequested;
+      _board.EscalateRequested += board_EscalateRequested;
+      _board.CloseDialogRequested += board_CloseBookmarkRequested;
+      _editor.ViewStateChanged += editor_ViewStateChanged;
+      _editor.BindRequested += editor_BindRequested;
+      _editor.FilterTextChanged += editor_FilterTextChanged;
+
+      SetContent(board, editor);
+    }
+
     private void bindData()
     {
       // Without alert read access nothing is bound and _bindDataCleanup stays null, so unbindData
       // returns early.
-      if (!SecurityPermissionChecker.CheckAlertAccess(EAlertAccess.READ_DATA))
+      if (!SecurityPermissionChecker.CheckAlertAccess(EAlertAccess.AlertAccessViewOnly))
         return;
       _bindDataCleanup = new CompositeDisposable();
       _showDeviceId = _blProvider.MainConfigurationManager.UIOptions.ShowCameraId;
@@ -159,7 +184,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
       // Live alerts pass through matchAlert, are ordered by priority and then by RaisedAt, both
       // descending, and are cut to the window from _virtualRequests. Change sets are marshalled to
       // the main thread before the board is touched.
-      IObservable<IChangeSet<IAlert, Guid, VirtualContext<IAlert>>> filterAndSort = _alertManager.Live.Connect(matchAlert).SortAndVirtualize(SortExpressionComparer<IAlert>.Descending(alert => alert.Priority).ThenByDescending(alert => alert.RaisedAt), _virtualRequests).ObserveOnMain();
+      IObservable<IVirtualChangeSet<IAlert, Guid>> filterAndSort = _alertManager.Live.Connect(matchAlert).Sort(SortExpressionComparer<IAlert>.Descending(alert => alert.Priority).ThenByDescending(alert => alert.RaisedAt)).Virtualise(_virtualRequests).ObserveOnMain();
       // Each change set becomes one async update, and Concat runs them strictly one after another.
       // The next set is applied only after the awaited camera lookups of the previous one finish,
       // so the board indices stay in step with the virtualized list.
@@ -513,7 +538,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
       {
         // The pending state is always reset, so a later dialog event cannot act on this alert
         // again.
-        _severity = ESeverity.NORMAL;
+        _severity = ESeverity.Normal;
         _alarmView = null;
       }
     }
@@ -637,11 +662,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
         ICameraAdapter cameraAdapter = alarmView.Alarm.CameraAdapter;
         if (cameraAdapter.HasActivatedArchive)
         {
-          if (alarmView.ArchiveState == ThumbnailArchiveState.ArchiveNotFound)
-            alarmView.ArchiveState = ThumbnailArchiveState.WaitingRequest;
+          if (alarmView.ArchiveState == ThumbnailArchiveState.NoArchive)
+            alarmView.ArchiveState = ThumbnailArchiveState.None;
           // A thumbnail is requested only for a visible row that is waiting for one and whose
           // camera is activated.
-          if (!isBoardVisible && alarmView.IsVisible && (alarmView.ArchiveState == ThumbnailArchiveState.WaitingRequest && cameraAdapter.IsActivated))
+          if (!isBoardVisible && alarmView.IsVisible && (alarmView.ArchiveState == ThumbnailArchiveState.None && cameraAdapter.IsActivated))
             newAdded.Add(createFromAlarm(cameraAdapter, alarmView.Alarm));
           // Hidden rows have their pending requests cancelled, which frees the loader for the
           // visible rows.
@@ -649,7 +674,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
             cancelations.Add(createFromAlarm(cameraAdapter, alarmView.Alarm));
         }
         else
-          alarmView.ArchiveState = ThumbnailArchiveState.ArchiveNotFound;
+          alarmView.ArchiveState = ThumbnailArchiveState.NoArchive;
       }
       if (cancelations.Count > 0)
         _imagesReceiver.CancelRequests(cancelations);
@@ -765,17 +790,17 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
         IFolder folder = _blProvider.Folders.Items.FirstOrDefault(f => f.Domain == root.DomainName);
         // Tree order is folder, then host, then device, then its alert rules. Each query keeps its
         // parent, and search uses that chain.
-        AlarmFilterQuery folderQuery = new AlarmFilterQuery(folder.DisplayName, folder.Id, "", EInitiatorType.EIT_NONE);
+        AlarmFilterQuery folderQuery = new AlarmFilterQuery(folder.DisplayName, folder.Id, "", EInitiatorType.AitUser);
         queries.Add(folderQuery);
-        ((IEnumerable<IHost>) root.DomainComponentCollections.Nodes.Items).Where(n => !n.HostStatus.Domain.IsNullOrEmpty() && n.HostStatus.Status == EHostState.NsOk).OrderBy(node => node.DisplayName).ForEach(node =>
+        ((IEnumerable<IHost>) root.DomainComponentCollections.Nodes.Items).Where(n => !n.HostStatus.Domain.IsNullOrEmpty() && n.HostStatus.Status == EHostState.HostStarted).OrderBy(node => node.DisplayName).ForEach(node =>
         {
-          AlarmFilterQuery nodeQuery = new AlarmFilterQuery(node.DisplayName, node.Name, "", EInitiatorType.EIT_NONE, folderQuery);
+          AlarmFilterQuery nodeQuery = new AlarmFilterQuery(node.DisplayName, node.Name, "", EInitiatorType.AitUser, folderQuery);
           queries.Add(nodeQuery);
           devices.Where(device => node.IsComponentOwner(device.Name)).OrderBy(device => device, deviceComparer).ForEach(device =>
           {
             bool isCamera = device is CameraIdentity;
             string sourceText = !isCamera ? StringResources.AlarmFilterQuery_SourceAp_CommonDevice : StringResources.AlarmFilterQuery_SourceAp_Camera;
-            AlarmFilterQuery deviceQuery = new AlarmFilterQuery(device.DisplayIdWithName + " (" + sourceText + ")", device.Name, "", EInitiatorType.EIT_NONE, nodeQuery);
+            AlarmFilterQuery deviceQuery = new AlarmFilterQuery(device.DisplayIdWithName + " (" + sourceText + ")", device.Name, "", EInitiatorType.AitUser, nodeQuery);
             queries.Add(deviceQuery);
             List<KeyValuePair<IMacro, RaiseAlertAction>> deviceAlerts = new List<KeyValuePair<IMacro, RaiseAlertAction>>();
             if (!anyDeviceAlerts.IsNullOrEmpty())
@@ -783,11 +808,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
             List<KeyValuePair<IMacro, RaiseAlertAction>> zoneAlerts;
             if (alerts.TryGetValue(device.Name, out zoneAlerts))
               deviceAlerts.AddRange(zoneAlerts);
-            queries.AddRange(deviceAlerts.OrderBy(deviceAlert => deviceAlert.Key.Name).Select(deviceAlert => new AlarmFilterQuery(deviceAlert.Key.Name + " (" + deviceAlert.Value.Priority.GetLocalizedText().ToLower() + ")", device.Name, deviceAlert.Key.Guid, EInitiatorType.EIT_MACRO, deviceQuery)));
+            queries.AddRange(deviceAlerts.OrderBy(deviceAlert => deviceAlert.Key.Name).Select(deviceAlert => new AlarmFilterQuery(deviceAlert.Key.Name + " (" + deviceAlert.Value.Priority.GetLocalizedText().ToLower() + ")", device.Name, deviceAlert.Key.Guid, EInitiatorType.AitMacro, deviceQuery)));
             // Camera devices get an extra entry for alerts raised by users.
             if (!isCamera)
               return;
-            queries.Add(new AlarmFilterQuery(StringResources.AlarmFilterQuery_AitUser, device.Name, device.Name + "_" + EnumExtensions.GetEnumDisplayName(EInitiatorType.EIT_NONE), EInitiatorType.EIT_NONE, deviceQuery));
+            queries.Add(new AlarmFilterQuery(StringResources.AlarmFilterQuery_AitUser, device.Name, device.Name + "_" + EnumExtensions.GetEnumDisplayName(EInitiatorType.AitUser), EInitiatorType.AitUser, deviceQuery));
           });
         });
       }
@@ -825,7 +850,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
       {
         List<CommonDevice> commonDevices = await new ListCommonDeviceIterator(root, new ListCommonDevicesRequest()
         {
-          View = EViewMode.Short
+          View = EViewMode.ViewModeNoChildObjects
         }, token).Traverse().ToListAsync(token).ConfigureAwait(false);
         devices.AddRange(commonDevices.Select(device => new CommonDeviceIdentity(device)));
       }
@@ -871,7 +896,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
         yield break;
       switch (rule.TypeCase)
       {
-        case MacroRule.TypeOneofCase.TypeAction:
+        case MacroRule.TypeOneofCase.Action:
           RaiseAlertAction raiseAlert;
           if ((raiseAlert = rule.Action?.Action?.RaiseAlert) != null)
           {
@@ -893,19 +918,19 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.Alarm
           }
           break;
         // Wait, After and Check rules are searched recursively through both of their branches.
-        case MacroRule.TypeOneofCase.TypeWait:
+        case MacroRule.TypeOneofCase.Wait:
           foreach (RaiseAlertAction groupRaiseAlert in enumerateRaiseAlertActions(rule.Wait?.EventRules?.Values))
             yield return groupRaiseAlert;
           foreach (RaiseAlertAction groupRaiseAlert in enumerateRaiseAlertActions(rule.Wait?.TimeoutRules?.Values))
             yield return groupRaiseAlert;
           break;
-        case MacroRule.TypeOneofCase.TypeAfter:
+        case MacroRule.TypeOneofCase.After:
           foreach (RaiseAlertAction groupRaiseAlert in enumerateRaiseAlertActions(rule.After?.Rules?.Values))
             yield return groupRaiseAlert;
           foreach (RaiseAlertAction groupRaiseAlert in enumerateRaiseAlertActions(rule.After?.TimeoutRules?.Values))
             yield return groupRaiseAlert;
           break;
-        case MacroRule.TypeOneofCase.TypeCheck:
+        case MacroRule.TypeOneofCase.Check:
           foreach (RaiseAlertAction groupRaiseAlert in enumerateRaiseAlertActions(rule.Check?.SuccessRules?.Values))
             yield return groupRaiseAlert;
           foreach (RaiseAlertAction groupRaiseAlert in enumerateRaiseAlertActions(rule.Check?.FailureRules?.Values))

@@ -209,6 +209,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFra
         // contract's name, for its caller: an event without a camera to ask
         Default = None,
         PreLoaded = HasRecord,
-        NoConnection = 6
+        NoConnection = 6,
+        // older contract's name, for its callers (119 AlarmBoardController): the camera's archive is still activating
+        Activating = 7
     }
 }

@@ -14,8 +14,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Calendar;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.Styles;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.ItemPanel;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
-using DRAREREX.BusinessLayer.Contracts.Criterion.Parameters;
 using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.Utility;
-using LocalizationHelper = DRAREREX.Framework.UI.LocalizableResources.LocalizationHelper;
 using DRAREREX.Framework.Utility;
 using Norvivio.Bl.Logic;
 

@@ -7,7 +7,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 /// <summary>
 /// Base of component adapters. Gives domain, equipment, buffer and groups.
 /// </summary>
-public interface IComponentAdapter : IBaseComponent
+public interface IComponentAdapter : IBaseComponent, DRAREREX.BusinessLayer.Contracts.Domain.IFriendlyNamedComponent
 {
   /// <summary>
   /// Gets the full domain.

@@ -11,7 +11,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 /// <summary>
 /// A device that has states and a visual form. Both load on demand.
 /// </summary>
-public interface IDevice : IBaseComponent, IMultiState
+public interface IDevice : IBaseComponent, IMultiState, DRAREREX.BusinessLayer.Contracts.Domain.IFriendlyNamedComponent
 {
   /// <summary>
   /// Gets the visualization information.

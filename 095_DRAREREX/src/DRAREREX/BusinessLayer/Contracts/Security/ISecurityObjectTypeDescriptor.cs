@@ -41,5 +41,15 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         /// Save sends the edited values through the descriptor's save stream.
         /// </summary>
         void Save();
+
+        /// <summary>
+        /// Emits IsRemoving's new value each time it changes (the permissions tree then checks the others' names again).
+        /// </summary>
+        IObservable<bool> Removing { get; }
+
+        /// <summary>
+        /// Runs the descriptor's validators again over every property.
+        /// </summary>
+        void Validate();
     }
 }

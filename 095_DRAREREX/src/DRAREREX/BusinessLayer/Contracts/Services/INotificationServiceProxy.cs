@@ -45,6 +45,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
         IEventChannel<ArchiveReplicationProgressEvent> ArchiveReplicationProgressEvent { get; }
         IEventChannel<ArpAgentStateChangedEvent> ArpAgentStateChangedEvent { get; }
         IEventChannel<SharedConfigChangedEvent> SharedConfigChanged { get; }
+        IEventChannel<ExternalMacroEvent> ExternalMacroEvent { get; }
 
         /// <summary>
         /// Stops the server's events about the given subjects (components that are gone): every channel drops its

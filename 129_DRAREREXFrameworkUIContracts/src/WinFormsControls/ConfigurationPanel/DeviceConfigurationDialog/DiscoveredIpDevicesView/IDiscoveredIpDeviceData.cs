@@ -81,5 +81,19 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         ICameraToArchiveBindingModeItem CameraToArchiveBindingModeItem { get; set; }
 
         IEnumerable<ICameraToArchiveBindingModeItem> CameraToArchiveBindingModeValues { get; set; }
+
+        /// <summary>
+        /// The id and name the device is to be added with, and its place, as 053's IdNameView and
+        /// GeoLocationView edit them (the device's DisplayId, DisplayName and GeoLocation* parameters).
+        /// </summary>
+        string DisplayId { get; set; }
+
+        string DisplayName { get; set; }
+
+        double Latitude { get; set; }
+
+        double Longitude { get; set; }
+
+        double Azimuth { get; set; }
     }
 }

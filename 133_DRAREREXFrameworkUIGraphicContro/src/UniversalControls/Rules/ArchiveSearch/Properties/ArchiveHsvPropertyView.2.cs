@@ -1,4 +1,3 @@
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.NamedProperties;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using ColorRangeParameter = DRAREREX.System.MomentQuest.Model.Criterion.Parameters.ColorRangeParameter;
 

@@ -1,6 +1,5 @@
 using System;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
-using DRAREREX.Framework.UI.BaseModels;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -6,8 +6,6 @@ using System;
 using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Widgets;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Widgets.Graphic.ImageWidgets;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties

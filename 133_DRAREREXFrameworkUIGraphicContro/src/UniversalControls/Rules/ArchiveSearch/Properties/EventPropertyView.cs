@@ -17,15 +17,13 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.System.MomentQuest.Model.Criterion;
 using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
-using DRAREREX.System.MomentQuest.Model.Criterion.Criterion.Searchers;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
-using DRAREREX.System.MomentQuest.Model.Extensions;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties
 {
-    [Caption(CaptionResources.ArchivePanel_EventFilter)]
+    [Caption(nameof(StringResources.ArchivePanel_EventFilter))]
     public class EventPropertyView : ArchiveSearchPropertyView<EventFilterParameter>
     {
         private readonly IObjectNamingService _namingService = ServiceLocator.GetInstanceOrDefault<IObjectNamingService>();

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.GraphicControls.Images;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Widgets.Graphic.ImageWidgets;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using System.Windows.Forms;

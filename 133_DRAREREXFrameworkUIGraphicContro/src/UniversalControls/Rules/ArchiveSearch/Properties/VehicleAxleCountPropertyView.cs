@@ -3,7 +3,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using DRAREREX.Framework;
 using DRAREREX.Framework.UI.GraphicControls.Images;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Widgets.Graphic.ImageWidgets;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.GraphicControls.Images;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Widgets.Graphic.ImageWidgets;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;

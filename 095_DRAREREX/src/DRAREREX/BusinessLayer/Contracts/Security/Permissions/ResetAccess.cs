@@ -14,5 +14,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Security.Permissions
     Unselected = -1,
     [LocalizableDisplayName("PermissionConfigurationDialog_AccessInherited")]
     Unspecified = 0,
+    // older contract's name, for its callers (026 MacroModePropertyDescriptor, MacroGroupTypeDescriptor)
+    [LocalizableDisplayName("Permission_NoAccess")]
+    NoAccess = 1,
   }
 }
