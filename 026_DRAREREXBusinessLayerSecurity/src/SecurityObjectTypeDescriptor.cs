@@ -77,8 +77,17 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 if (base.IsRemoving == value) return;
                 base.IsRemoving = value;
+                UpdateEditingStatus();
                 _removing.OnNext(value);
             }
+        }
+
+        /// <summary>
+        /// An object marked for removal has a change to save (Save sends the removal) even with no property edited.
+        /// </summary>
+        protected override EditingStatus HasChanges()
+        {
+            return base.HasChanges() | EditingStatus.GetModifiedStatus(IsRemoving);
         }
 
         public void Validate()

@@ -1,6 +1,7 @@
 using System;
 using Axiom.Math;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework

@@ -34,6 +34,7 @@ using ILayoutableControl = DRAREREX.Framework.UI.Contracts.LayoutManager.ILayout
 using IGraphicControl = DRAREREX.Framework.UI.Contracts.GraphicControls.IGraphicControl;
 using IMarkerEntity = DRAREREX.System.Map.Contracts.Entities.IMarkerEntity;
 using DragEventArgs = DRAREREX.Framework.UI.Contracts.GraphicControls.DragEventArgs;
+using IWidget = DRAREREX.Framework.UI.Contracts.GraphicControls.Widget.IWidget;
 
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
@@ -526,7 +527,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 	        // frame the link map points use.
 	        _immersionCalibration.Orientation = Scene.Camera.ParentNode.Orientation;
             _immersionCalibration.Position = SelectedCamera.ToRelativePosition(Scene.Camera.ParentNode.Position);
-            _immersionCalibration.FieldOfView = Scene.Camera.FieldOfView;
+            _immersionCalibration.FieldOfView = (Real)Scene.Camera.FieldOfView;
 	    }
 
 	    private void setSelectedCamera(VideoCameraMarkerEntity selectedCamera)

@@ -46,6 +46,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                 // Moves by the difference since the last event, not from the start, so each step
                 // adds only its own offset.
                 ImagePlane.MoveMap(newRelativePosition.Value - _lastRelativePosition);
+                Scene.OnMapPositionChangedByUser();
 
                 _lastRelativePosition = newRelativePosition.Value;
 

@@ -281,7 +281,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public event EventHandler<FrameTimeEventArgs> FrameEnded;
 
-        public void ProcessFrameStarted(FrameTimeEventArgs frameTimeEventArgs) => FrameStarted?.Invoke(this, frameTimeEventArgs);
+        public void ProcessFrameStarted(FrameTimeEventArgs frameTimeEventArgs)
+        {
+            validateXkratorProjectionConstraints();
+            FrameStarted?.Invoke(this, frameTimeEventArgs);
+        }
 
         public void ProcessFrameEnded(FrameTimeEventArgs frameTimeEventArgs) => FrameEnded?.Invoke(this, frameTimeEventArgs);
 

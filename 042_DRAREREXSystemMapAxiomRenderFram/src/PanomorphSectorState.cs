@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Panomorph;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.FishEye;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.Panomorph;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.Contracts;
@@ -44,7 +45,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public PanomorphSectorState(IMapScene scene, IVideoData videoData, CameraSector cameraSector)
             : base(scene, videoData)
         {
-            _cameraSector = ArgumentNotNull(cameraSector, nameof(cameraSector));
+            _cameraSector = Guard.ArgumentNotNull(cameraSector, nameof(cameraSector));
             _panomorphWrapperProxy = new PanomorphControllerProxy();
 
             ReinitSettings();
@@ -162,8 +163,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         private void updatePanomorphSupported(bool isPanomorphSupported)
         {
             IsPanomorphSupported = isPanomorphSupported &&
-                                   PanomorphSettings.ViewType == PanomorphViewType.Default &&
-                                   PanomorphSettings.PanomorphCameraPosition == PanomorphCameraPosition.CeilingMount;
+                                   PanomorphSettings.ViewType == PanomorphViewType.PTZ &&
+                                   PanomorphSettings.PanomorphCameraPosition == PanomorphCameraPosition.Ceiling;
 
             CallHelper.Call(this, PanomorphSupportUpdated);
         }

@@ -85,10 +85,18 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// </summary>
         protected internal void CreateEntity(RenderQueueGroupID renderGroup)
         {
-            var names = CreateNameGenerator();
-            var mesh = new Mesh { Name = names.GenerateMeshName() };
+            Entity = new Entity { Name = CreateNameGenerator().GenerateEntityName(), Mesh = CreateMesh(), RenderQueueGroup = renderGroup };
+            Node?.AttachObject(Entity);
+        }
+
+        /// <summary>
+        /// A mesh of the entity's own, whose buffers the entity's class sets up.
+        /// </summary>
+        protected Mesh CreateMesh()
+        {
+            var mesh = new Mesh { Name = CreateNameGenerator().GenerateMeshName() };
             CreateBuffers(mesh);
-            Entity = new Entity { Name = names.GenerateEntityName(), Mesh = mesh, RenderQueueGroup = renderGroup };
+            return mesh;
         }
 
         protected virtual void CreateBuffers(Mesh mesh)
@@ -147,13 +155,17 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// </summary>
         public int ParentPriorityOffset { get; set; }
 
-        public void SetPriority(int priority)
+        /// <summary>
+        /// Sets the entity's priority (and its children's after it) and returns it.
+        /// </summary>
+        public int SetPriority(int priority)
         {
             if (_priority == priority)
-                return;
+                return _priority;
             _priority = priority;
             OnPriorityChanged();
             _children.ForEach(child => child.SetPriority(SetChildPriority(child)));
+            return _priority;
         }
 
         protected virtual int SetChildPriority(SceneEntityBase child) => Priority + child.ParentPriorityOffset;
@@ -178,7 +190,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         {
             Detach();
             if (Node == null)
+            {
                 Node = new SceneNode();
+                if (Entity != null)
+                    Node.AttachObject(Entity);
+            }
             node.AddChild(Node);
             OnAttached();
         }
@@ -214,6 +230,26 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             OnLocalTransformChanged();
         }
 
+        /// <summary>
+        /// Places the entity at the given scene (derived) transform whatever its parent's.
+        /// </summary>
+        public void SetIndependentTransform(Vector3 position, Vector3 scale, Quaternion rotation)
+        {
+            var parent = Node?.Parent;
+            if (parent == null)
+            {
+                SetLocalTransform(position, scale, rotation);
+                return;
+            }
+            var parentScale = parent.DerivedScale;
+            var inverse = parent.DerivedOrientation.Inverse();
+            var local = inverse * (position - parent.DerivedPosition);
+            SetLocalTransform(
+                new Vector3(local.x / parentScale.x, local.y / parentScale.y, local.z / parentScale.z),
+                new Vector3(scale.x / parentScale.x, scale.y / parentScale.y, scale.z / parentScale.z),
+                inverse * rotation);
+        }
+
         protected virtual void OnLocalTransformChanged()
         {
             Node?.Update(true, true);
@@ -247,6 +283,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public virtual void CorrectNodePosition()
         {
         }
+
+        /// <summary>
+        /// Where the entity's node falls on the scene camera's viewport.
+        /// </summary>
+        protected Entities.CameraProjection GetCameraProjection() => new Entities.CameraProjection(Scene, Node?.DerivedPosition ?? Vector3.Zero);
 
         /// <summary>
         /// The node's distance from the view point along the view direction; NaN while there is no node.

@@ -28,6 +28,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		/// </summary>
 		public static readonly PointF DEFAULT_LOCATION_OFFSET = new PointF(-0.5f, -0.5f);
 
+		/// <summary>
+		/// The colour of a vertex that keeps its texture's own (white).
+		/// </summary>
+		protected const uint DEFAULT_COLOR = uint.MaxValue;
+
 		#endregion
 
 		#region Fields

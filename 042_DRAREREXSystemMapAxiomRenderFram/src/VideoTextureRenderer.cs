@@ -138,7 +138,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		private void createMaterial()
 		{
 			MaterialName = MaterialManager.Instance
-			                              .CreateMaterial(TextureFiltering.Anisotropic, null, false);
+			                              .CreateMaterial(TextureFiltering.Anisotropic, (string)null, false);
 
 			createTexture();
 		}

@@ -70,6 +70,14 @@ namespace DRAREREX.Framework.UI.WinFormControls
         }
 
         /// <summary>
+        /// The height a control takes in its parent's layout: its own height and its top and bottom margins.
+        /// </summary>
+        public static int GetFullHeight(this Control control)
+        {
+            return control.Height + control.Margin.Vertical;
+        }
+
+        /// <summary>
         /// Widens the drop-down list (never narrower than the box) so the longest item shows whole.
         /// </summary>
         public static void AutoExtendDropDownWidth(this ComboBox comboBox)

@@ -39,9 +39,12 @@ namespace DRAREREX.Framework.UI.WinFormControls
             }
         }
 
-        public string FileName => Path.GetFileName(FilePath);
+        /// <summary>
+        /// The last part of the path as the node names it, after a '\\' or a '/'.
+        /// </summary>
+        public string FileName => FilePath.Substring(FilePath.LastIndexOfAny(new[] { '\\', '/' }) + 1);
 
-        public string Extension => Path.GetExtension(FilePath);
+        public string Extension => Path.GetExtension(FileName);
 
         /// <summary>
         /// Not known for a path of another node: empty.

@@ -73,5 +73,10 @@ namespace DRAREREX.Framework.BaseUtils
             new DateTime(2008, 12, 28, 20, 58, 58),
             new DateTime(2008, 12, 28, 22, 58, 58)
         };
+
+        /// <summary>
+        /// Separates the parts of a display name ("parent.child").
+        /// </summary>
+        public const char DISPLAY_NAME_PART_SEPARATOR = '.';
     }
 }

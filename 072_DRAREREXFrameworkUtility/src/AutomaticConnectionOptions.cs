@@ -52,6 +52,32 @@ namespace DRAREREX.Framework.Utility
 		}
 
 		/// <summary>
+		/// Writes the autologon flag, hosts (the main one first), login and password back to the configuration they
+		/// are read from; the retry count and wait stay as configured.
+		/// </summary>
+		public void Save()
+		{
+			var storage = ServiceLocator.GetInstanceOrDefault<ConfigurationStorage>();
+			if (storage == null)
+				return;
+			storage.AutoLogonFlag = AutoLogon;
+			storage.AutoLogonHost = string.Join(",", HostNames
+				.OrderBy(node => node.HostName == MainHostName ? 0 : 1)
+				.Select(node => $"{node.HostName}:{node.Port}"));
+			storage.AutoLogonLogin = Login;
+			storage.AutoLogonPassword = Password;
+			storage.Save();
+		}
+
+		/// <summary>
+		/// Drops unsaved edits by reading the settings again.
+		/// </summary>
+		public void CancelChanges()
+		{
+			LoadSettingsFromConfig();
+		}
+
+		/// <summary>
 		/// Hosts are given as "address[:port]", several separated by commas; the first is the main one.
 		/// </summary>
 		private void load(bool autoLogon, string hosts, string login, string password)

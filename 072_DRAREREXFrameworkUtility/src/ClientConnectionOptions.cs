@@ -25,5 +25,22 @@ namespace DRAREREX.Framework.Utility
 					.Select(line => ConnectionNode.CreateFromHostName(line.Trim()))
 					.ToList();
 		}
+
+		/// <summary>
+		/// Writes the list to the file LoadSettingsFromConfig reads, one "address:port" a line.
+		/// </summary>
+		public void Save()
+		{
+			File.WriteAllLines(Path.Combine(ConfigurationStorage.GetAppDataFolderPath(), FILE_NAME),
+				PreferredConnections.Select(node => $"{node.HostName}:{node.Port}"));
+		}
+
+		/// <summary>
+		/// Drops unsaved edits of the list by reading the file again.
+		/// </summary>
+		public void CancelChanges()
+		{
+			LoadSettingsFromConfig();
+		}
 	}
 }

@@ -75,6 +75,7 @@ namespace DRAREREX.System.Configuration.Controllers
             Cleanup.Add(_statusChanged);
             Cleanup.Add(_objectPropertyChanged);
             Cleanup.Add(_selectDisplayableObject);
+            Cleanup.Add(_descriptorSubscription);
         }
 
         #region Events
@@ -144,14 +145,34 @@ namespace DRAREREX.System.Configuration.Controllers
             {
                 _descriptor.ObjectPropertyChanged -= descriptor_ObjectPropertyChanged;
                 _descriptor.EditingStatusChanged -= descriptor_EditingStatusChanged;
+                OnDescriptorUpdating(_descriptor);
+                _descriptorSubscription.Disposable = null;
             }
             _descriptor = descriptor;
             if (_descriptor != null)
             {
                 _descriptor.ObjectPropertyChanged += descriptor_ObjectPropertyChanged;
                 _descriptor.EditingStatusChanged += descriptor_EditingStatusChanged;
+                _descriptorSubscription.Disposable = OnSubscribeDescriptor(_descriptor);
             }
             OnDescriptorUpdated();
+        }
+
+        private readonly SerialDisposable _descriptorSubscription = new SerialDisposable();
+
+        /// <summary>
+        /// Runs before the node lets go of its descriptor, for nodes that listen to more of it than its changes.
+        /// </summary>
+        protected virtual void OnDescriptorUpdating(IBaseObjectDescriptor previous)
+        {
+        }
+
+        /// <summary>
+        /// Runs when the node takes a descriptor; what it returns is disposed when the node lets go of that descriptor.
+        /// </summary>
+        protected virtual IDisposable OnSubscribeDescriptor(IBaseObjectDescriptor descriptor)
+        {
+            return Disposable.Empty;
         }
 
         /// <summary>
@@ -409,6 +430,14 @@ namespace DRAREREX.System.Configuration.Controllers
         public void UpdateEditingStatus()
         {
             EditingStatus = HasChanges();
+        }
+
+        /// <summary>
+        /// The subscription (or other resource) is disposed with this node.
+        /// </summary>
+        public void AddDisposable(IDisposable disposable)
+        {
+            Cleanup.Add(disposable);
         }
 
         public virtual bool IsRemoving => CurrentState == ConfigurableObjectState.Removing;

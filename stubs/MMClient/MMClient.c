@@ -392,7 +392,7 @@ static unsigned long long parsePosixTime(const char *text)
 /* The recorded intervals of the archive's storage sources, as the server's stand-in (stubs/NgpServer) answers them:
    it writes them to archive-intervals.txt beside the certificate the client is given (NGP_SERVER_ROOT_CERTIFICATE_PATH),
    a line "<storage source> <begin> <end>" each, in microseconds since 1970 (UTC), end 0 for the one still being
-   recorded. Read again at each archive connection; without the file (another server) an archive plays at any time. */
+   recorded. Read again at each archive connection. */
 #define MAX_INTERVALS 256
 typedef struct
 {
@@ -422,7 +422,8 @@ static void readIntervals(void)
 
 /* The first time from timeUs on at which the sequence's source (instanceId "<begin time> <source>") has a frame:
    timeUs inside a recorded interval, else the next interval's begin; 0 when none follows (nothing recorded after it,
-   or after now). With no intervals known, timeUs itself. Called with the lock held. */
+   or after now). With no intervals known for the source (another server, or a source that is no storage source, such
+   as the time compressor's), timeUs itself. Called with the lock held. */
 static unsigned long long recordedFrom(const char *instanceId, unsigned long long timeUs)
 {
     if (s_intervalCount < 0)
@@ -432,18 +433,22 @@ static unsigned long long recordedFrom(const char *instanceId, unsigned long lon
     struct timespec now;
     clock_gettime(CLOCK_REALTIME, &now);
     unsigned long long nowUs = (unsigned long long)now.tv_sec * 1000000ULL + (unsigned long long)now.tv_nsec / 1000, next = 0;
+    int known = 0;
     for (int i = 0; i < s_intervalCount; i++)
     {
         RecordedInterval *r = &s_intervals[i];
         unsigned long long end = r->end != 0 ? r->end : nowUs;
-        if (strcmp(r->source, source) != 0 || end <= timeUs)
+        if (strcmp(r->source, source) != 0)
+            continue;
+        known = 1;
+        if (end <= timeUs)
             continue;
         if (r->begin <= timeUs)
             return timeUs;
         if (next == 0 || r->begin < next)
             next = r->begin;
     }
-    return next;
+    return known ? next : timeUs;
 }
 
 typedef struct

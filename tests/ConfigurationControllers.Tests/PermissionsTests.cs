@@ -5,6 +5,7 @@ using DRAREREX.BusinessLayer.Security;
 using DRAREREX.BusinessLayer.Security.Converters;
 using DRAREREX.System.Configuration.Controllers.Permissions.ConfigurableObjects;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DynamicData;
 using Moq;
 using NUnit.Framework;
@@ -14,7 +15,8 @@ namespace ConfigurationControllers.Tests
 {
     /// <summary>
     /// The permissions tab (1.16): a user created in a role is saved, on apply, as one change request that adds the
-    /// user (its login is its name), sets its password and assigns it to the role; a user without a name is refused.
+    /// user (its login is its name), sets its password and assigns it to the role; a user without a name is refused; a
+    /// saved user marked for removal is removed on apply; a new directory (LDAP) connection is added on apply.
     /// </summary>
     [TestFixture]
     public class PermissionsTests
@@ -67,6 +69,47 @@ namespace ConfigurationControllers.Tests
             descriptor.Name = "operator2";
 
             Assert.That(descriptor.EditingStatus, Is.Not.EqualTo(EditingStatus.Invalid));
+        }
+
+        [Test]
+        public void SavedUserMarkedForRemovalIsRemovedOnApply()
+        {
+            var user = new User(Guid.NewGuid(), "operator", "secret", DateTime.UtcNow, stripped: false);
+            var descriptor = new UserTypeDescriptor(false, user, false, null,
+                new LdapTypeConverter(new SourceCache<ILdapTypeDescriptor, Guid>(l => l.Sid).AsObservableCache()),
+                new RoleTypeConverter(new SourceCache<IRoleTypeDescriptor, Guid>(r => r.Sid).AsObservableCache()));
+            ChangeConfigRequest sent = null;
+            descriptor.SaveChangesRequested.Subscribe(r => sent = r);
+            var node = new UserConfigurableObject(descriptor);
+            node.Descriptor.AcquireProperties();
+
+            node.CurrentState = ConfigurableObjectState.Removing;
+            node.ApplyChanges(null).GetAwaiter().GetResult();
+
+            Assert.That(sent, Is.Not.Null);
+            Assert.That(sent.RemovedUsers.Single(), Is.EqualTo(user.Sid.ToString()));
+        }
+
+        [Test]
+        public void NewDirectoryConnectionIsSentOnApply()
+        {
+            var ldap = new Ldap(Guid.NewGuid(), "corp");
+            var descriptor = new LdapTypeDescriptor(true, ldap, false, null);
+            ChangeConfigRequest sent = null;
+            descriptor.SaveChangesRequested.Subscribe(r => sent = r);
+            var node = new LdapConfigurableObject(descriptor);
+            node.Descriptor.AcquireProperties();
+            descriptor.ServerName = "127.0.0.1";
+
+            node.ApplyChanges(null).GetAwaiter().GetResult();
+
+            Assert.That(sent, Is.Not.Null);
+            var added = sent.AddedLdapServers.Single();
+            Assert.That(added.Index, Is.EqualTo(ldap.Sid.ToString()));
+            Assert.That(added.FriendlyName, Is.EqualTo("corp"));
+            Assert.That(added.ServerName, Is.EqualTo("127.0.0.1"));
+            Assert.That(added.Port, Is.EqualTo(ldap.Port));
+            Assert.That(sent.ModifiedLdapServers, Is.Empty);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Axiom.Math;
 using DRAREREX.System.Map.Contracts;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities;
@@ -10,5 +11,14 @@ internal abstract class BaseChangeButton : Button
         Cursor = Cursors.SizeAll;
         // Gives edit buttons a priority 10 above their parent.
         ParentPriorityOffset = 10;
+    }
+
+    /// <summary>
+    /// The button's place in the scene, its node's position corrected first.
+    /// </summary>
+    public Vector3 GetCorrectedPosition()
+    {
+        CorrectNodePosition();
+        return Node?.DerivedPosition ?? Vector3.Zero;
     }
 }

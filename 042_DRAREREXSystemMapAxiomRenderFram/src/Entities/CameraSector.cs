@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using DRAREREX.Framework.BaseUtils.Logging;
 using Axiom.Core;
 using Axiom.Graphics;
 using Axiom.Math;
@@ -302,9 +303,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             BoundingArea.Indices = indexes.ToArray();
 
             mesh.SetSubmesh(
-                submeshIndex: 0, 
-                indexes: indexes,
-                operationType: IsPanomorphImmersiveViewEnabled ? OperationType.TriangleStrip : OperationType.TriangleList
+                index: 0, 
+                indices: indexes,
+                primitiveType: IsPanomorphImmersiveViewEnabled ? OperationType.TriangleStrip : OperationType.TriangleList
             );
         }
 

@@ -108,6 +108,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 var delta = global::System.Math.Sign(e.Delta);
 
                 ZoomMap(delta, relativePosition);
+                Scene.OnMapZoomChangedByUser();
 
                 e.Trapped = true;
             }

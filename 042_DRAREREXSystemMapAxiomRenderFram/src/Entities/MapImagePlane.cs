@@ -112,6 +112,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             protected set;
         }
 
+        /// <summary>
+        /// A scene direction turned into the plane's children's frame.
+        /// </summary>
+        public Vector3 ToRelativeRotate(Vector3 direction) =>
+            ChildrenHolder.ToRelativePosition(ChildrenHolder.ToAbsolutePosition(Vector3.Zero) + direction);
+
         public AnimatedProperty<Vector3> Offset
         {
             get;

@@ -55,7 +55,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.ImmersionMode
         {
             _targetMovePoint = targetMovePoint;
 
-            _resourceManager = DependencyInjector.ServiceLocator.GetInstance<IResourceManager>();
+            _resourceManager = ServiceLocator.GetInstance<IResourceManager>();
 
             // The vertical origin of -1 matches the inactive state's projection rather than the
             // preliminary one.

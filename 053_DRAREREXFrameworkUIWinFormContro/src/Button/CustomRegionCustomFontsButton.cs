@@ -5,6 +5,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.Button
    using System.Windows.Forms;
 
    using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+   using DRAREREX.Framework.BaseUtils;
    using DRAREREX.Framework.Utility;
    using DRAREREX.Framework.Utility.DependencyInjector;
 

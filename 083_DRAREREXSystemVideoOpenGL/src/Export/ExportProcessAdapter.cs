@@ -78,6 +78,7 @@ namespace DRAREREX.System.Video.OpenGL.Export
                 catch (Exception e)
                 {
                     Log.Error(e, "Export could not be started");
+                    finish();
                     OnErrorOccurred(e.Message);
                 }
             }, token);

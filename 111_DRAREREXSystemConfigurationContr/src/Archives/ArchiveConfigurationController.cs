@@ -20,7 +20,6 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
-using DRAREREX.System.Configuration.Controllers.Archives.DataModels;
 using DRAREREX.System.Video.Contracts.Model;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives

@@ -129,12 +129,12 @@ namespace DRAREREX.System.Configuration.Controllers.General
             if (string.IsNullOrEmpty(newDisplayName) || _domainObject == null)
                 return;
 
-            CallHelper.Call((sender, e) =>
+            CallHelper.Call(new EventHandler((sender, e) =>
             {
                 _domainObject.DisplayName = newDisplayName;
                 // Raising the status change makes the tree redraw the node with the new label.
                 _domainObject.OnStatusChanged();
-            }, this, EventArgs.Empty);
+            }), this, EventArgs.Empty);
         }
 
         private void OnDomainDisplayNameChanged(object sender, DataEventArgs<string> e)

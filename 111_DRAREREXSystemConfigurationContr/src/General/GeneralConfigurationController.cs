@@ -159,7 +159,7 @@ namespace DRAREREX.System.Configuration.Controllers.General
             Cleanup.Add(
                 BusinessLayerProvider.RootCollection.Roots
                     .Connect(
-                        root => SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.AdministerSystem, root.SecurityManager))
+                        root => SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.FeatureAccessSettingsSetup, root.SecurityManager))
                     .ObserveOnMain()
                     .SubscribeMany(buildDomainGeneralSettingsTree)
                     .Subscribe());

@@ -11,7 +11,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Cameras;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
@@ -263,7 +262,7 @@ namespace DRAREREX.System.Configuration.Controllers.General
             var streamParams = new VideoStreamParams
             {
                 AccessPoint = accessPoint,
-                Resolution = CameraStreamResolution.Undefined,
+                Resolution = CameraStreamResolution.Auto,
                 ViewPortSize = previewSize
             };
 
@@ -274,7 +273,7 @@ namespace DRAREREX.System.Configuration.Controllers.General
                 streamParams,
                 false,
                 _watermarkRenderer,
-                ref _viewportId);
+                out _viewportId);
 
             if (_videoFrame == null || _viewportId == -1)
             {
@@ -381,9 +380,9 @@ namespace DRAREREX.System.Configuration.Controllers.General
             {
                 // A camera with a Camera object is listed even without live view rights;
                 // getPreviewConnectionError reports no access for it later. A camera without one
-                // is listed only if CheckCameraAccess allows ViewLive.
+                // is listed only if CheckCameraAccess allows live monitoring.
                 if (camera?.Camera != null ||
-                    SecurityPermissionChecker.CheckCameraAccess(camera, ECameraAccess.ViewLive))
+                    SecurityPermissionChecker.CheckCameraAccess(camera, ECameraAccess.CameraAccessMonitoring))
                 {
                     yield return camera;
                 }
@@ -405,7 +404,7 @@ namespace DRAREREX.System.Configuration.Controllers.General
                 return StringResources.PasswordPolicyEditor_WatermarkPreview_NoCamera;
 
             if (camera.Camera != null &&
-                !SecurityPermissionChecker.CheckCameraAccess(camera, ECameraAccess.ViewLive))
+                !SecurityPermissionChecker.CheckCameraAccess(camera, ECameraAccess.CameraAccessMonitoring))
             {
                 return StringResources.PasswordPolicyEditor_WatermarkPreview_NoAccess;
             }

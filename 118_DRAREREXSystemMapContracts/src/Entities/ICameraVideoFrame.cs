@@ -10,7 +10,7 @@ namespace DRAREREX.System.Map.Contracts.Entities
     /// <summary>
     /// Video frame sprite that can be inclined toward the map or face the view.
     /// </summary>
-    public interface ICameraVideoFrame : ISprite
+    public interface ICameraVideoFrame : ISprite, IDisposable
     {
         Box ImmersionVideoBox { get; }
 

@@ -115,6 +115,31 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             set { _textBox.Text = value; }
         }
 
+        /// <summary>
+        /// Shown in the box while it is empty.
+        /// </summary>
+        public string WatermarkText
+        {
+            get { return _textBox.PlaceholderText; }
+            set { _textBox.PlaceholderText = value; }
+        }
+
+        public IEnumerable<object> MultipleSelectedData
+        {
+            get { return Items.MultipleSelectedData; }
+            set { Items.MultipleSelectedData = value; }
+        }
+
+        /// <summary>
+        /// True inside Update, while the list holds back its changes.
+        /// </summary>
+        public bool IsUpdating => Items.IsUpdating;
+
+        public void CreateItems(params IItem[] source)
+        {
+            CreateItems((IEnumerable<IItem>)source);
+        }
+
         public void CreateItems(IEnumerable<IItem> source)
         {
             Update(() =>

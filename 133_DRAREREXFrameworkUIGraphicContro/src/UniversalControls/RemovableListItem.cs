@@ -3,6 +3,7 @@ using DRAREREX.Framework.Utility.CustomUIA;
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Layouts;
 using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {

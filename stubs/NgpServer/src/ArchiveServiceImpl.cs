@@ -4,7 +4,7 @@
 // GetHistory2 answers them, GetCalendar the days they touch. So that the media engine's stand-in (stubs/MMClient) plays
 // the same intervals, they are also written to archive-intervals.txt beside the certificate the client is given
 // (NGP_SERVER_ROOT_CERTIFICATE_PATH): a line "<storage source> <begin> <end>" each, in microseconds since 1970 (UTC),
-// end 0 for the interval still being recorded.
+// end 0 for the interval still being recorded. Each source's recording state (on) is a state on the event channel.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +12,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Grpc.Core;
 using Norvivio.Bl.Archive;
+using Norvivio.Bl.Events;
 using Interval = Norvivio.Bl.Archive.GetHistory2Response.Types.Interval;
 
 namespace NgpServer
@@ -22,12 +23,19 @@ namespace NgpServer
         /// <summary>Storage source to its intervals, begin and end in microseconds since 1970; end 0: up to now.</summary>
         private readonly Dictionary<string, (long Begin, long End)[]> _intervals;
 
-        public ArchiveServiceImpl(State state, string certificateFolder)
+        public ArchiveServiceImpl(State state, EventStore events, string certificateFolder)
         {
             long start = toMicroseconds(DateTime.UtcNow), hour = 3600L * 1000000;
             var recorded = new[] { (start - 3 * hour, start - 2 * hour), (start - 3 * hour / 2, 0L) };
             _intervals = state.Cameras.Items.SelectMany(camera => camera.ArchiveBindings).SelectMany(binding => binding.Sources)
                 .Select(source => source.AccessPoint).Distinct().ToDictionary(source => source, source => recorded);
+            foreach (var source in _intervals.Keys)
+                events.SetState(source, EEventType.EtStateControlStateChangeEvent, new StateControlStateChangeEvent
+                {
+                    Guid = Guid.NewGuid().ToString(), Timestamp = EventStore.Timestamp(DateTime.UtcNow), ObjectId = new ComponentRef { AccessPoint = source },
+                    NodeInfo = new NodeRef { Name = state.Node.Status.NodeName, FriendlyName = state.Node.Status.NodeName },
+                    NewState = StateControlStateChangeEvent.Types.SCSwitch.On
+                }, source);
             File.WriteAllLines(Path.Combine(certificateFolder, "archive-intervals.txt"),
                 _intervals.SelectMany(entry => entry.Value.Select(interval => $"{entry.Key} {interval.Begin} {interval.End}")));
         }

@@ -1,13 +1,124 @@
 // Stand-in for the server's logic service: the stand-in has no macros; its configuration (event age and cleanup,
-// alert time-outs, required comments) is kept in memory.
+// alert time-outs, required comments) is kept in memory. An alert is raised by hand on a camera; it waits for a
+// reaction until a user takes it into review, which he completes (it closes), cancels (it waits again) or continues;
+// an escalation gives it a priority and the roles that see it, and it waits again. Each alert and each new state is
+// journaled and sent on the event channel (EventStore); a closed alert takes no more steps.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
+using Norvivio.Bl.Events;
 using Norvivio.Bl.Logic;
+using EState = Norvivio.Bl.Events.AlertState.Types.EState;
 
 namespace NgpServer
 {
     internal class LogicServiceImpl : LogicService.LogicServiceBase
     {
+        private readonly State _state;
+        private readonly EventStore _events;
+        /// <summary>The alerts, by id, each with its journaled event.</summary>
+        private readonly Dictionary<string, (Alert Alert, Event Journaled)> _alerts = new Dictionary<string, (Alert, Event)>();
+
+        public LogicServiceImpl(State state, EventStore events)
+        {
+            _state = state;
+            _events = events;
+        }
+
+        public override Task<RaiseAlertResponse> RaiseAlert(RaiseAlertRequest request, ServerCallContext context)
+        {
+            var camera = _state.Cameras.Items.FirstOrDefault(c => c.AccessPoint == request.CameraAp);
+            if (camera == null)
+                return Task.FromResult(new RaiseAlertResponse());
+            var now = DateTime.UtcNow;
+            var cameraRef = new ComponentRef { AccessPoint = camera.AccessPoint, FriendlyName = camera.DisplayName };
+            var alert = new Alert
+            {
+                Guid = Guid.NewGuid().ToString(),
+                Timestamp = EventStore.Timestamp(now),
+                NodeInfo = new NodeRef { Name = _state.Node.Status.NodeName, FriendlyName = _state.Node.Status.NodeName },
+                Camera = cameraRef,
+                Archive = new ComponentRef { AccessPoint = camera.ArchiveBindings.FirstOrDefault(b => b.IsDefault)?.Archive.AccessPoint ?? "" },
+                InitiatorType = Alert.Types.EInitiatorType.AitUser,
+                Initiator = _state.SessionUser(context)?.Login ?? ""
+            };
+            alert.States.Add(new AlertState { Guid = Guid.NewGuid().ToString(), Timestamp = alert.Timestamp, NodeInfo = alert.NodeInfo, Camera = cameraRef, AlertId = alert.Guid, State = EState.StWantReaction });
+            lock (_alerts)
+                _alerts[alert.Guid] = (alert, _events.Raise(now, EEventType.EtAlert, alert, camera.AccessPoint));
+            return Task.FromResult(new RaiseAlertResponse { Result = true, AlertId = alert.Guid });
+        }
+
+        public override Task<BeginAlertReviewResponse> BeginAlertReview(BeginAlertReviewRequest request, ServerCallContext context)
+        {
+            return Task.FromResult(new BeginAlertReviewResponse { Result = step(request.AlertId, context, EState.StWantProcessing, true) != null });
+        }
+
+        public override Task<ContinueAlertReviewResponse> ContinueAlertReview(ContinueAlertReviewRequest request, ServerCallContext context)
+        {
+            return Task.FromResult(new ContinueAlertReviewResponse { Result = step(request.AlertId, context, EState.StWantProcessing, true) != null });
+        }
+
+        public override Task<CancelAlertReviewResponse> CancelAlertReview(CancelAlertReviewRequest request, ServerCallContext context)
+        {
+            return Task.FromResult(new CancelAlertReviewResponse { Result = step(request.AlertId, context, EState.StWantReaction, false) != null });
+        }
+
+        public override Task<EscalateAlertResponse> EscalateAlert(EscalateAlertRequest request, ServerCallContext context)
+        {
+            return Task.FromResult(new EscalateAlertResponse { Result = step(request.AlertId, context, EState.StWantReaction, false, state =>
+            {
+                state.Priority = request.Priority;
+                state.UserRoles.Clear();
+                state.UserRoles.Add(request.UserRoles);
+            }) != null });
+        }
+
+        public override Task<CompleteAlertReviewResponse> CompleteAlertReview(CompleteAlertReviewRequest request, ServerCallContext context)
+        {
+            return Task.FromResult(new CompleteAlertReviewResponse { Result = step(request.AlertId, context, EState.StClosed, true, state =>
+            {
+                state.Severity = request.Severity;
+                state.Bookmark = request.Bookmark;
+            }) != null });
+        }
+
+        /// <summary>The alerts not closed, in one answer.</summary>
+        public override async Task BatchGetActiveAlerts(BatchGetActiveAlertsRequest request, IServerStreamWriter<BatchGetActiveAlertsResponse> responseStream, ServerCallContext context)
+        {
+            Alert[] active;
+            lock (_alerts)
+                active = _alerts.Values.Select(a => a.Alert).Where(a => a.States.Last().State != EState.StClosed).Select(a => a.Clone()).ToArray();
+            await responseStream.WriteAsync(new BatchGetActiveAlertsResponse { Alerts = { active } });
+        }
+
+        /// <summary>Gives the alert its next state, the session's user its reviewer or none; null for an alert
+        /// unknown or closed.</summary>
+        private AlertState step(string alertId, ServerCallContext context, EState next, bool byUser, Action<AlertState> set = null)
+        {
+            var now = DateTime.UtcNow;
+            lock (_alerts)
+            {
+                if (!_alerts.TryGetValue(alertId, out var found) || found.Alert.States.Last().State == EState.StClosed)
+                    return null;
+                var last = found.Alert.States.Last();
+                var state = new AlertState
+                {
+                    Guid = Guid.NewGuid().ToString(), Timestamp = EventStore.Timestamp(now), NodeInfo = last.NodeInfo, Camera = last.Camera, AlertId = alertId,
+                    State = next, Priority = last.Priority, ReviewerType = byUser ? AlertState.Types.EReviewerType.RtUser : AlertState.Types.EReviewerType.RtSystem,
+                    Reviewer = byUser ? _state.SessionUser(context)?.Login ?? "" : ""
+                };
+                state.UserRoles.Add(last.UserRoles);
+                set?.Invoke(state);
+                found.Alert.States.Add(state);
+                found.Journaled.Body = Any.Pack(found.Alert);
+                _events.Raise(now, EEventType.EtAlertState, state, last.Camera.AccessPoint);
+                return state;
+            }
+        }
+
         public override Task ListMacrosV2(ListMacrosRequest request, IServerStreamWriter<ListMacrosResponse> responseStream, ServerCallContext context)
         {
             return Task.CompletedTask;

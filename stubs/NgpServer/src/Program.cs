@@ -37,7 +37,8 @@ namespace NgpServer
             var health = new HealthServiceImpl();
             health.SetStatus(string.Empty, HealthCheckResponse.Types.ServingStatus.Serving);
             var sessions = new SessionInterceptor(state);
-            var archive = new ArchiveServiceImpl(state, certificateFolder);
+            var events = new EventStore(state);
+            var archive = new ArchiveServiceImpl(state, events, certificateFolder);
             var server = new Server
             {
                 Services =
@@ -50,14 +51,17 @@ namespace NgpServer
                     Norvivio.Bl.Domain.DomainManager.BindService(new DomainManagerImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Config.ConfigurationService.BindService(new ConfigurationServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Layout.LayoutManager.BindService(new LayoutManagerImpl(state)).Intercept(sessions),
-                    Norvivio.Bl.Events.DomainNotifier.BindService(new DomainNotifierImpl()).Intercept(sessions),
-                    Norvivio.Bl.Logic.LogicService.BindService(new LogicServiceImpl()).Intercept(sessions),
+                    Norvivio.Bl.Events.DomainNotifier.BindService(new DomainNotifierImpl(events)).Intercept(sessions),
+                    Norvivio.Bl.Logic.LogicService.BindService(new LogicServiceImpl(state, events)).Intercept(sessions),
                     Norvivio.Bl.License.LicenseService.BindService(new LicenseServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Config.SharedKVStorageService.BindService(new SharedKVStorageImpl()).Intercept(sessions),
                     Norvivio.Bl.Settings.DomainSettingsService.BindService(new DomainSettingsServiceImpl()).Intercept(sessions),
                     Norvivio.Bl.Maintenance.ConfigurationManager.BindService(new ConfigurationManagerImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Archive.ArchiveService.BindService(archive).Intercept(sessions),
-                    Norvivio.Bl.Mmexport.ExportService.BindService(new ExportServiceImpl(state, archive)).Intercept(sessions)
+                    Norvivio.Bl.Mmexport.ExportService.BindService(new ExportServiceImpl(state, archive)).Intercept(sessions),
+                    Norvivio.Bl.Events.EventHistoryService.BindService(new EventHistoryServiceImpl(events)).Intercept(sessions),
+                    Norvivio.Bl.Bookmarks.BookmarkService.BindService(new BookmarkServiceImpl(state, events)).Intercept(sessions),
+                    Norvivio.Bl.Ptz.TelemetryService.BindService(new TelemetryServiceImpl(state, events)).Intercept(sessions)
                 }
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));

@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.Button;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer.Global;
 
@@ -75,11 +76,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
             _handleTypeComboBox.Items.Add( new ComboBoxItem(StringResources.AutomaticRule_Handle_OnAlways, RuleHandleType.Always));
             if (showRuleHandleTypeOnlyArmed)
             {
-                _handleTypeComboBox.Items.Add(new ComboBoxItem(StringResources.AutomaticRule_Handle_OnProtectionOnly, RuleHandleType.ProtectionOnly));
+                _handleTypeComboBox.Items.Add(new ComboBoxItem(StringResources.AutomaticRule_Handle_OnProtectionOnly, RuleHandleType.OnlyArmed));
             }
             if (showRuleHandleTypeTimeZone)
             {
-                _handleTypeComboBox.Items.Add(new ComboBoxItem(StringResources.AutomaticRule_Handle_OnTimezone, RuleHandleType.Timezone));
+                _handleTypeComboBox.Items.Add(new ComboBoxItem(StringResources.AutomaticRule_Handle_OnTimezone, RuleHandleType.TimeZone));
             }
             // Selecting index 0 always resets to Always and raises SelectedValueChanged, so
             // callers see HandleTypeChanged unless events are suspended.
@@ -270,9 +271,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
             }
         }
 
-        protected override void OnSkinApplied(EventArgs e)
+        protected override void OnSkinApplied()
         {
-            base.OnSkinApplied(e);
+            base.OnSkinApplied();
             _flowLayoutPanel.BackColor = BackColor;
         }
 
@@ -318,7 +319,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
         {
             // Leaving Timezone mode forces the empty entry, so a stale time zone is not kept for
             // the other modes.
-            _timezoneComboBox.Enabled = getRuleHandleType() == RuleHandleType.Timezone;
+            _timezoneComboBox.Enabled = getRuleHandleType() == RuleHandleType.TimeZone;
             if (!_timezoneComboBox.Enabled && _timezoneComboBox.Items.Count > 0)
             {
                 _timezoneComboBox.SelectedIndex = 0;

@@ -199,9 +199,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
          updateSize();
       }
 
-      protected override void OnSkinApplied(EventArgs e)
+      protected override void OnSkinApplied()
       {
-         base.OnSkinApplied(e);
+         base.OnSkinApplied();
 
          // Right padding equals the remove button offset so title and description text stop before
          // the remove button.

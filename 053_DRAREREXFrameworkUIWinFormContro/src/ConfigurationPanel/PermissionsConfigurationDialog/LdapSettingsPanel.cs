@@ -15,7 +15,6 @@ using DRAREREX.Framework.UI.WinFormControls.Button;
 using DRAREREX.Framework.UI.WinFormControls.PanelControls;
 using DRAREREX.Framework.UI.WinFormControls.TextBox;
 using DRAREREX.Framework.Utility;
-using PropertyGridDescriptors;
 using ContentAlignment = System.Drawing.ContentAlignment;
 using SearchMode = Norvivio.Bl.Security.LDAPServer.Types.SearchMode;
 
@@ -497,8 +496,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
         /// </summary>
         private void setGroupLdapSyncSettingsVisible()
         {
-            var searchMode = DataSource?.SearchMode ?? SearchMode.User;
-            var isGroupeMode = searchMode == SearchMode.GroupMode;
+            var searchMode = DataSource?.SearchMode ?? SearchMode.UsersOnly;
+            var isGroupeMode = searchMode == SearchMode.GroupsOnly;
 
             Log.Debug($"setGroupLdapSyncSettingsVisible: SearchMode={searchMode}, isGroupeMode={isGroupeMode}");
 
@@ -519,10 +518,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
         /// </summary>
         private void setSearchFilterEnabled()
         {
-            var searchMode = DataSource?.SearchMode ?? SearchMode.User;
+            var searchMode = DataSource?.SearchMode ?? SearchMode.UsersOnly;
 
-            _textBoxGroupSearchFilter.Enabled = searchMode != SearchMode.User;
-            _textBoxSearchFilter.Enabled = searchMode != SearchMode.GroupMode;
+            _textBoxGroupSearchFilter.Enabled = searchMode != SearchMode.UsersOnly;
+            _textBoxSearchFilter.Enabled = searchMode != SearchMode.GroupsOnly;
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
       _syncPeriodLabel.Text = StringResources.LdapCatalogsAutoSyncSettingsEditor_AutoSyncPeriodLabel;
       // These placeholders stay visible until the host assigns SynchronizationStatus and
       // LastSynchronization.
-      _syncStatusValueLabel.Text = ESynchronizationState.None.EnumToLocalizedString();
+      _syncStatusValueLabel.Text = ESynchronizationState.SynchronizationStateUnspecified.EnumToLocalizedString();
       _lastSyncDateValueLabel.Text = StringResources.Global_Unknown;
       _btnManualSynchronization.Text = StringResources.LdapSettingsPanel_ManualSyncStart;
     }

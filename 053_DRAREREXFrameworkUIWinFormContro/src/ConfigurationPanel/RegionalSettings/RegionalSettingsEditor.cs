@@ -6,16 +6,14 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
-using DRAREREX.BusinessLayer.NblServices.CodeRepository;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.Framework.UI.Contracts.Providers;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.GeneralConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog;
-using DRAREREX.Framework.UI.WinFormsControls.PropertyGridUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Portability;
@@ -61,7 +59,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSetti
         {
             InitializeComponent();
 
-            _configStorage = DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>();
+            _configStorage = ServiceLocator.GetInstance<IConfigurationStorage>();
             
             InitializeSettings();
 
@@ -217,11 +215,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSetti
         /// </summary>
         private void setDateTimeSamples()
         {
-            var cultureInfo = ((CalendarTypeWrapper)_calendarComboBox.SelectedItem).CurrentType == CalendarType.Persian
-                                  ? (Thread.CurrentThread.CurrentCulture.Clone() as CultureInfo)
-                                      .FixCultureForSupportPersianCalendar()
-                                  : (Thread.CurrentThread.CurrentCulture.Clone() as CultureInfo)
-                                        .FixCultureForSupportGregorianCalendar();
+            var cultureInfo = Thread.CurrentThread.CurrentCulture.Clone() as CultureInfo;
+            if (((CalendarTypeWrapper)_calendarComboBox.SelectedItem).CurrentType == CalendarType.Persian)
+                PersianCultureHelper.FixCultureForSupportPersianCalendar(cultureInfo);
+            else
+                PersianCultureHelper.FixCultureForSupportGregorianCalendar(cultureInfo);
 
             var currentDateTime = DateTime.Today;
             _shortFormatLabel.Text = currentDateTime.ToString(cultureInfo.DateTimeFormat.ShortDatePattern, cultureInfo.DateTimeFormat);
@@ -260,7 +258,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSetti
             _cangeLanguageInfoLabel = new WarningLabel3D(components);
             _calendarComboBox = new System.Windows.Forms.ComboBox();
             _cangeLanguageInfoTableLayoutPanel = new NonFlickerTableLayoutPanel();
-            _languageChangedLabel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSettings.HeaderLabel3D(components);
+            _languageChangedLabel = new HeaderLabel3D(components);
             _cultureLabel = new Label3D(components);
             _languageComboBox = new System.Windows.Forms.ComboBox();
             _cultureLayoutPanel = new NonFlickerTableLayoutPanel();

@@ -6,13 +6,11 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using DynamicData.Binding;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.Framework.UI.Component.Controller.ArchivePublisher;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.Configuration.Contracts.Archive;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects

@@ -10,7 +10,6 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Utility.Grid;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -75,6 +74,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                    configurationManager)
         {
             _connectionOptions = new AutomaticConnectionOptions();
+            _connectionOptions.LoadSettingsFromConfig();
             _configStorage = ServiceLocator.GetInstance<IConfigurationStorage>();
         }
 
@@ -188,7 +188,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 
             // Copying from the editor and rebinding touch controls, so this runs on the UI thread
             // after the base apply has finished.
-            await CallHelper.AsyncMarshalToUiIfRequired(() =>
+            CallHelper.SyncMarshalToUiIfRequired(() =>
             {
                 // Copy, then save, then rebind; rebinding with the saved values resets the
                 // editor's modified state before the status is recomputed.
@@ -210,7 +210,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
         /// </summary>
         private void updateOptions()
         {
-            _connectionOptions.HostNames = _editor.AutologonHostName;
+            _connectionOptions.HostNames = _editor.AutologonHostName.ToList();
             _connectionOptions.MainHostName = _editor.MainHostName;
             _connectionOptions.Login = _editor.Login;
             _connectionOptions.Password = _editor.Password;
@@ -254,7 +254,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                 // The JSON goes out as one row through the text exporter, so the file is plain
                 // UTF-8 JSON that the load handler can read back.
                 var exporter = new AlignedTextFileExporter(_saveFileDialog.FileName, COLUMN_SEPARATOR_FOR_TEXT_FILE, Encoding.UTF8);
-                exporter.AddRow(serializedData);
+                exporter.AddRow(new[] { serializedData });
                 exporter.Export(false);
 
                 _editor.SetSharedDBSaveResult(StringResources.SaveInfoPanel_SaveProcessCompleted);

@@ -14,6 +14,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using System.Collections.Generic;
 using System.Linq;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 {
@@ -39,6 +40,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
             : base(new ClientConnectionOptions(), StringResources.ClientConfigurationConfiguration_ObjectName, DisplayableObjectType.ClientConnectionConfiguration, configurationManager)
         {
             _connectionOptions = new ClientConnectionOptions();
+            _connectionOptions.LoadSettingsFromConfig();
             _configStorage = DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>();
         }
 
@@ -109,7 +111,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
             if (_editor == null)
                 return;
             await base.ProcessApplyChanges(progressTracker);
-            await CallHelper.AsyncMarshalToUiIfRequired(() =>
+            CallHelper.SyncMarshalToUiIfRequired(() =>
             {
                 updateOptions();
                 _connectionOptions.Save();
@@ -120,7 +122,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 
         private void updateOptions()
         {
-            _connectionOptions.PreferredConnections = _editor.PreferredConnections;
+            _connectionOptions.PreferredConnections = _editor.PreferredConnections.ToList();
         }
 
         /// <summary>
@@ -152,7 +154,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                 var alignedTextFileExporter = new AlignedTextFileExporter(_saveFileDialog.FileName, COLUMN_SEPARATOR_FOR_TEXT_FILE, Encoding.UTF8);
                 // Serialized as an object with a single PreferredConnections property, matching
                 // the shape load reads back into ClientConnectionOptions.
-                alignedTextFileExporter.AddRow(JsonConvert.SerializeObject(new { _connectionOptions.PreferredConnections }));
+                alignedTextFileExporter.AddRow(new[] { JsonConvert.SerializeObject(new { _connectionOptions.PreferredConnections }) });
                 alignedTextFileExporter.Export(false);
 
                 _editor.SetSharedDBSaveResult(StringResources.SaveInfoPanel_SaveProcessCompleted);

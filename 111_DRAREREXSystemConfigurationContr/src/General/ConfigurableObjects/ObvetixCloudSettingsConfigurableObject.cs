@@ -127,9 +127,9 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
         /// </summary>
         private async void editor_ConnectRequested(object sender, DataEventArgs<EObvetixCloudStatus> args)
         {
-            // Starts as InvalidToken, so a status other than Binding or UnBinding is reported as
+            // Starts as DrCloudError (an invalid token), so a status other than Binding or UnBinding is reported as
             // an invalid token.
-            var result = EDomainOperationResult.InvalidToken;
+            var result = EDomainOperationResult.DrCloudError;
             switch (args.Data)
             {
                 case EObvetixCloudStatus.Binding:
@@ -144,22 +144,22 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                     Log.Debug("Start unbind domain");
                     await _cloudServiceProxy.UnBindServerAsync();
                     _editor.ClearToken();
-                    result = EDomainOperationResult.Ok;
+                    result = EDomainOperationResult.DrOk;
                     break;
             }
             
             switch (result)
             {
-                case EDomainOperationResult.Ok:
+                case EDomainOperationResult.DrOk:
                     await checkStatus();
                     break;
                 
                 // An already-bound domain is treated like success and the real state is read back.
-                case EDomainOperationResult.AlreadyExists:
+                case EDomainOperationResult.DrAlready:
                     await checkStatus();
                     break;
                 
-                case EDomainOperationResult.InternalError:
+                case EDomainOperationResult.DrInternalError:
                     Log.Error("Couldn't bind to DRAREREX Cloud. Internal error.");
                     CallHelper.AsyncMarshalToUiIfRequired(() =>
                     {
@@ -167,7 +167,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                     });
                     break;
                 
-                case EDomainOperationResult.InvalidToken:
+                case EDomainOperationResult.DrCloudError:
                     Log.Error("Couldn't bind to DRAREREX Cloud. The entered token is incorrect");
                     CallHelper.AsyncMarshalToUiIfRequired(() =>
                     {

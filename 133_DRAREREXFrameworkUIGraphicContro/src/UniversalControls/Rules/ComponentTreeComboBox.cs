@@ -1,6 +1,5 @@
 using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.Model.Folder;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Contracts;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
@@ -15,7 +14,6 @@ using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DynamicData.Kernel;
-using IService = DRAREREX.BusinessLayer.Model.IService;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {

@@ -281,7 +281,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// Returns only top-level text-source components. A component nested under another by
         /// access-point prefix is dropped.
         /// </summary>
-        private async Task<List<Component>> LoadTextSourcesAsync(CancellationToken token)
+        private async Task<List<bl.Domain.Component>> LoadTextSourcesAsync(CancellationToken token)
         {
             try
             {
@@ -1578,7 +1578,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             }
         }
 
-        private TreeItemDescription GetTextSourcesTree(List<Component> components, Folder.IFolder folder)
+        private TreeItemDescription GetTextSourcesTree(List<bl.Domain.Component> components, Folder.IFolder folder)
         {
             // The root source is empty. Subfolders store their id.
             var item = CreateCheckedFolderItem(folder.Name, new TextEventCondition { Source = folder.IsRoot ? string.Empty : folder.Id });

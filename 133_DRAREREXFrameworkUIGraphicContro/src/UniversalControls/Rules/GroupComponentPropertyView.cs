@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.BusinessLayer.Utility.Macros;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;

@@ -193,6 +193,23 @@ namespace Axiom.Graphics
         }
 
         public Technique GetTechnique(int index) => _techniques[index];
+
+        /// <summary>
+        /// A new material of the given name with this one's blending and texture layers.
+        /// </summary>
+        public Material Clone(string newName)
+        {
+            var clone = (Material)MaterialManager.Instance.Create(newName, Group);
+            var pass = GetTechnique(0).GetPass(0);
+            var clonePass = clone.GetTechnique(0).GetPass(0);
+            clonePass.SetSceneBlending(pass.SceneBlending);
+            clonePass.DepthWrite = pass.DepthWrite;
+            clonePass.DepthCheck = pass.DepthCheck;
+            clonePass.CullingMode = pass.CullingMode;
+            for (int i = 0; i < pass.TextureUnitStatesCount; i++)
+                clonePass.CreateTextureUnitState(pass.GetTextureUnitState(i).TextureName);
+            return clone;
+        }
     }
 
     public class MaterialManager : ResourceManager

@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         /// </summary>
         private void InitializeComponent()
         {
-            this.firstLayoutPanel = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog.HotKeysSettingsEditorDialog.NonFlickerTableLayoutPanel();
+            this.firstLayoutPanel = new NonFlickerTableLayoutPanel();
             this.deleteDeviceButton = new DRAREREX.Framework.UI.WinFormControls.Button.CustomFontsButton();
             this.deviceNameLabel = new System.Windows.Forms.Label();
             this.firstLayoutPanel.SuspendLayout();

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.GeneralConfigurationDialog;
@@ -217,7 +218,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 		{
 			// Only a grid row whose editor is a TextBox gets a wrapper; other selections keep the
 			// previous wrapper.
-			TextBox hotKeyTextBox = extractTextBoxFromGridItem( e.NewSelection );
+			System.Windows.Forms.TextBox hotKeyTextBox = extractTextBoxFromGridItem( e.NewSelection );
 			if( hotKeyTextBox != null )
 			{
 				// The old wrapper is disposed first so its subscription to the settings form
@@ -247,7 +248,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			var editorService = ( gridItem as IServiceProvider )?.GetService( typeof( IWindowsFormsEditorService ) ) as IWindowsFormsEditorService;
 			var editControlPropertyInfo =
 				editorService?.GetType()?.GetProperty( "Edit", BindingFlags.NonPublic | BindingFlags.Instance );
-			return editControlPropertyInfo?.GetValue( editorService, null ) as TextBox;
+			return editControlPropertyInfo?.GetValue( editorService, null ) as System.Windows.Forms.TextBox;
 		}
 
 		private System.Windows.Forms.TextBox extractTextBoxFromMonoGridItem( GridItem gridItem )
@@ -259,7 +260,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			                               BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(editorService);
 			var textControl = comboBoxEditor?.GetType().GetField("textbox", BindingFlags.GetField |
 			                             BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(comboBoxEditor);
-			return textControl as TextBox;
+			return textControl as System.Windows.Forms.TextBox;
 		}
 
 		private IWindowsFormsEditorService getEditorService( GridItem gridItem )

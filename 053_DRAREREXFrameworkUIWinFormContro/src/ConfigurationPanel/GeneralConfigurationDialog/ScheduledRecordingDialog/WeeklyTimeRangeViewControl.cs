@@ -14,6 +14,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ScheduledRecording;
     using DRAREREX.Framework.UI.OEM;
     using DRAREREX.Framework.UI.Utility;
+    using DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView;
     using DRAREREX.Framework.UI.WinFormControls.SelectionDrawer;
     using DRAREREX.Framework.Utility;
 

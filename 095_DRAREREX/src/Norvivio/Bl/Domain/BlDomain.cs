@@ -142,6 +142,8 @@ namespace Norvivio.Bl.Domain {
     /// </summary>
     [pbr::OriginalName("VIEW_MODE_NO_CHILD_OBJECTS", PreferredAlias = false)] Sdk = 0,
     [pbr::OriginalName("VIEW_MODE_FULL", PreferredAlias = false)] Full = 1,
+    // older contract's name, for its callers (133 GroupComponentDataSource): captions only
+    [pbr::OriginalName("VIEW_MODE_CAPTION")] ViewModeCaption = 2,
   }
 
   /// <summary>

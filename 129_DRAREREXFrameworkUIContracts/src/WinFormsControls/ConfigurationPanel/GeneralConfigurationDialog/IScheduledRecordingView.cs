@@ -8,7 +8,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ge
 	/// Editor of the automatic recording schedule: the list of zones and the intervals of the
 	/// selected zone.
 	/// </summary>
-	public interface IScheduledRecordingView
+	public interface IScheduledRecordingView : IDisposable
 	{
 		event EventHandler<NewTimeZoneEventArgs> NewTimeZoneRequested;
 

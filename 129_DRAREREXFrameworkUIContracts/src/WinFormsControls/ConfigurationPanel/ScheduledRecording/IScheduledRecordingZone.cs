@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Sc
 	/// <summary>
 	/// A named schedule zone (time zone of automatic recording) and its intervals.
 	/// </summary>
-	public interface IScheduledRecordingZone : ISupportEditingStatus
+	public interface IScheduledRecordingZone : ISupportEditingStatus, System.ComponentModel.INotifyPropertyChanged
 	{
 		string Id { get; }
 

@@ -21,5 +21,13 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
         /// Whether the zone exists and has an interval.
         /// </summary>
         bool IsTimezoneActive(string timezoneId);
+
+        /// <summary>
+        /// The domain's time synchronization (NTP server, interval, whether IP devices follow it); an empty one when it
+        /// cannot be read.
+        /// </summary>
+        NTP GetNTP();
+
+        void SetNTP(NTP ntp);
     }
 }

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using Norvivio.Bl.Logic;
+
+namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
+{
+	/// <summary>
+	/// A macro as the rules editor shows it (MacroTreeTransformer makes it from a MacroConfig and back): how it starts,
+	/// its conditions, the second conditions its counter rules read, and its rules.
+	/// </summary>
+	public class GuiMacro : GuiMacroBase
+	{
+		public enum MacroType
+		{
+			MACRO,
+			BY_EVENT,
+			CONTINUOUS,
+			DETECTOR_RULE
+		}
+
+		public enum StartMode
+		{
+			DISABLED,
+			ENABLED,
+			TIMEZONE
+		}
+
+		public Guid Id { get; set; }
+		public string Name { get; set; }
+		public MacroType Type { get; set; }
+		public StartMode Mode { get; set; }
+		public string TimeZone { get; set; }
+		public bool OnlyIfArmed { get; set; }
+		/// <summary>
+		/// The zone access point of a detector rule.
+		/// </summary>
+		public string Camera { get; set; }
+		public bool IsAddToMenu { get; set; }
+		public string[] CameraBindings { get; set; }
+		public TimeSpan Heartbeat { get; set; }
+		public bool IsRandom { get; set; }
+
+		public List<MacroCondition> Conditions { get; set; } = new List<MacroCondition>();
+		public List<MacroCondition> SecondConditions { get; set; } = new List<MacroCondition>();
+		public List<GuiMacroRule> EventRules { get; set; } = new List<GuiMacroRule>();
+
+		public override List<MacroCondition> ConditionSet
+		{
+			get => Conditions;
+			set => Conditions = value;
+		}
+
+		public override List<List<GuiMacroRule>> RuleSets
+		{
+			get => new List<List<GuiMacroRule>> { EventRules };
+			set => EventRules = value[0];
+		}
+	}
+}

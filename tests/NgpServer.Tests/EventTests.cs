@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using DynamicData;
+using Moq;
+using NUnit.Framework;
+using Norvivio.Bl.Bookmarks;
+using Norvivio.Bl.Events;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.SystemEvents;
+using DRAREREX.BusinessLayer.Model;
+using DRAREREX.BusinessLayer.Model.SystemEvents;
+using DRAREREX.BusinessLayer.NGP;
+using DRAREREX.BusinessLayer.NblServices;
+using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.Contracts;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.UI.Utility;
+using EState = Norvivio.Bl.Events.AlertState.Types.EState;
+using EEventType = Norvivio.Bl.Events.EEventType;
+using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
+
+namespace NgpServer.Tests
+{
+    /// <summary>
+    /// Jobs 1.6 (event search), 1.8 (alerts), 1.12 (bookmarks), the PTZ half of 1.13 and the recording state of the archive
+    /// over the server stand-in, logged
+    /// in as the client logs in: each camera's motion detector has triggered every twenty minutes of the three hours
+    /// before the stand-in's start, at ten minutes past.
+    /// </summary>
+    public class EventTests
+    {
+        private const string Entrance = "hosts/Node1/DeviceIpint.1/SourceEndpoint.video:0:0";
+        private const string Hall = "hosts/Node1/DeviceIpint.3/SourceEndpoint.video:0:0";
+        private Program.Running _server;
+        private DateTime _start;
+        private ConfigurationStorage _localSettings;
+        private RootCollection _roots;
+        private BusinessLayerProvider _provider;
+        private ICameraAdapter _camera;
+
+        [OneTimeSetUp]
+        public async Task LogIn()
+        {
+            CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            CallHelper.InitializeMainTaskScheduler();
+            SynchronizationContext.SetSynchronizationContext(null);
+            _server = Program.Start(0, 0, Path.Combine(TestContext.CurrentContext.TestDirectory, "seed"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            _start = DateTime.Now;
+            Environment.SetEnvironmentVariable("NGP_SERVER_ROOT_CERTIFICATE_PATH", _server.CertificatePath);
+            Environment.SetEnvironmentVariable("NGP_SERVER_COMMON_NAME", "ngp-server");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            var environment = new Mock<IApplicationEnvironment>();
+            environment.Setup(e => e.IsExternalSetup).Returns(true);
+            ServiceLocator.RegisterInstance(environment.Object);
+            ServiceLocator.RegisterInstance<IHostNamesList>(new HostNamesList());
+            _localSettings = new ConfigurationStorage(false);
+            ServiceLocator.RegisterInstance<IConfigurationStorage>(_localSettings);
+            ServiceLocator.RegisterInstance<ICameraConfigurationRepository>(new DRAREREX.BusinessLayer.Configuration.CameraConfigurationRepository());
+            ServiceLocator.RegisterInstance<IObjectNamingService>(new ObjectNamingService());
+            var nodes = new EnumerableSourceList<ConnectionNode>();
+            nodes.Add(new ConnectionNode("127.0.0.1", null, _server.Port));
+            _roots = new RootCollection(nodes, false);
+            await _roots.ConnectAsync("root", "root", 10);
+            _provider = new BusinessLayerProvider(_roots, false);
+            ServiceLocator.RegisterInstance<IBusinessLayerProvider>(_provider);
+            _provider.AfterLoginInitialization();
+            _camera = await _provider.GetCameraAdapterAsync(Entrance);
+        }
+
+        [OneTimeTearDown]
+        public async Task LogOff()
+        {
+            _provider?.Dispose();
+            _roots?.Dispose();
+            ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
+            ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
+            ServiceLocator.UnregisterInstance<IHostNamesList>();
+            ServiceLocator.UnregisterInstance<IConfigurationStorage>();
+            ServiceLocator.UnregisterInstance<ICameraConfigurationRepository>();
+            ServiceLocator.UnregisterInstance<IObjectNamingService>();
+            _localSettings.Dispose();
+            await _server.StopAsync();
+        }
+
+        [Test]
+        public async Task AnEventSearch_ListsTheDetectorsTriggeringsInTheInterval_AndNoneInAnIntervalWithout()
+        {
+            var found = (await search(Entrance, EEventType.Detector, _start.AddMinutes(-65), _start.AddMinutes(-5))).Cast<DetectorSystemEvent>().ToArray();
+            Assert.That(found.Select(e => Math.Round((e.EventTime.ToLocalTime() - _start).TotalMinutes)), Is.EquivalentTo(new[] { -50.0, -50, -30, -30, -10, -10 }));
+            Assert.That(found.Select(e => e.State).Distinct(), Is.EquivalentTo(new[] { DetectorEvent.Types.AlertState.Began, DetectorEvent.Types.AlertState.Ended }));
+            Assert.That(found.Select(e => e.Detector).Distinct(), Is.EqualTo(new[] { "hosts/Node1/DeviceIpint.1/AVDetector.1/EventSupplier" }));
+            Assert.That(await search(Entrance, EEventType.Detector, _start.AddHours(-4), _start.AddMinutes(-190)), Is.Empty);
+        }
+
+        [Test]
+        public void TheCamerasArchive_ShowsAsRecording_FromTheStateTheEventChannelSends()
+        {
+            Assert.That(SpinWait.SpinUntil(() => _camera.IsRecordingActive, TimeSpan.FromSeconds(10)), Is.True);
+        }
+
+        [Test]
+        public async Task AnAlertRaisedOnACamera_IsReviewedEscalatedAndClosed_AndTheServerKeepsEachStep()
+        {
+            var alerts = _provider.AlertManager;
+            Assert.That(await alerts.RaiseAlertAsync(_camera.Domain, Entrance), Is.True);
+            var alert = waitFor(() => alerts.Live.Items.SingleOrDefault(a => a.CameraName == Entrance));
+            Assert.That(alert.Pending, Is.True);
+            async Task<AlertState> serverState() => (await alerts.QueryAlertsAsync(_camera.Domain, new[] { Entrance },
+                new TimeRange(_start.AddMinutes(-1), DateTime.Now.AddMinutes(1)), CancellationToken.None)).Single(a => a.Id == alert.Id).State;
+
+            Assert.That(await alerts.BeginAlertReviewAsync(alert.Id), Is.True);
+            var state = await serverState();
+            Assert.That((state.State, state.Reviewer), Is.EqualTo((EState.Viewed, "root")));
+
+            // An escalation is the server's to apply: the client's alert takes it from the event channel.
+            Assert.That(await alerts.EscalateAlertAsync(alert.Id, EAlertPriority.ApMedium, ""), Is.True);
+            state = await serverState();
+            Assert.That((state.State, state.Priority), Is.EqualTo((EState.Pending, EAlertPriority.ApMedium)));
+            waitFor(() => alert.Priority == EAlertPriority.ApMedium ? alert : null);
+
+            Assert.That(await alerts.CompleteAlertReviewAsync(alert.Id, AlertState.Types.ESeverity.SvAlarm, "Intruder"), Is.True);
+            state = await serverState();
+            Assert.That((state.State, state.Severity, state.Bookmark.Message), Is.EqualTo((EState.Closed, AlertState.Types.ESeverity.SvAlarm, "Intruder")));
+            Assert.That(await alerts.BeginAlertReviewAsync(alert.Id), Is.False);
+            waitFor(() => alerts.Live.Items.Any(a => a.Id == alert.Id) ? null : alert);
+        }
+
+        [Test]
+        public async Task ABookmarkOnTheArchive_IsCreatedListedAndDeleted()
+        {
+            var service = _camera.Root.BookmarkService;
+            var created = await service.CreateBookmarkAsync(new Bookmark
+            {
+                Message = "Door left open",
+                Range = new TimeRange(_start.AddHours(-1), _start.AddHours(-1).AddMinutes(1)).LocalToTimeRangeTS(),
+                CameraDescriptions = new CameraDescriptions { Descriptions = { new CameraDescription { CameraAccessPoint = Entrance } } }
+            }, CancellationToken.None);
+            Assert.That(created.Id, Is.Not.Empty);
+            Task<Bookmark[]> list(string camera, TimeRange range) => service.ListBookmarksAsync(new Filter { CameraAccessPoints = { camera } }, range, CancellationToken.None);
+            Assert.That((await list(Entrance, new TimeRange(_start.AddHours(-2), _start))).Select(b => (b.Id, b.Message)), Is.EqualTo(new[] { (created.Id, "Door left open") }));
+            Assert.That(await list(Entrance, new TimeRange(_start.AddMinutes(-30), _start)), Is.Empty);
+            Assert.That(await list(Hall, new TimeRange(_start.AddHours(-2), _start)), Is.Empty);
+
+            Assert.That(await service.RemoveBookmarkAsync(created, CancellationToken.None), Is.True);
+            Assert.That(await list(Entrance, new TimeRange(_start.AddHours(-2), _start)), Is.Empty);
+        }
+
+        [Test]
+        public async Task ThePtzCamera_MovesAndRecallsItsPreset_AndTheServerRecordsEachCommand()
+        {
+            var ptz = (await _provider.GetCameraAdapterAsync(Hall)).Telemetries.Single();
+            var session = (await ptz.AcquireSessionAsync()).Session;
+            try
+            {
+                Assert.That(session.AbsoluteMove(new AbsolutePositionInformation(100, 20, 3, 7)), Is.True);
+                Assert.That(session.SetupPreset(1, "Door"), Is.True);
+                Assert.That(session.Move(TelemetryParamMode.VecMode, 0.5, 0), Is.True);
+                session.AreaZoom(new RectangleF(0.25f, 0.25f, 0.5f, 0.5f));
+                Assert.That(session.AbsoluteMove(new AbsolutePositionInformation(0, 0, 1, 7)), Is.True);
+                Assert.That(session.RecallPreset(1, 1), Is.True);
+                Assert.That(session.RecallPreset(2, 1), Is.True);
+            }
+            finally
+            {
+                session.ReleaseSession();
+            }
+            var position = await ptz.GetAbsolutePositionAsync();
+            Assert.That((position.Pan, position.Tilt, position.Zoom), Is.EqualTo((100, 20, 3)));
+            Assert.That(await ptz.GetPresetsInfoAsync(), Is.EqualTo(new Dictionary<int, string> { { 1, "Door" } }));
+            var recorded = (await search(Hall, EEventType.EtPtzevent, _start, DateTime.Now.AddMinutes(1))).Cast<PtzSystemEvent>().OrderBy(e => e.EventTime);
+            Assert.That(recorded.Select(e => e.Reason), Is.EqualTo(new[]
+            {
+                PTZEvent.Types.Reason.ManualMoved, PTZEvent.Types.Reason.ManualMoved, PTZEvent.Types.Reason.ManualMoved,
+                PTZEvent.Types.Reason.ManualMoved, PTZEvent.Types.Reason.PresetMoved, PTZEvent.Types.Reason.PresetError
+            }));
+        }
+
+        /// <summary>The events of the type on the camera, found by the client's event history between the local times.</summary>
+        private Task<IEnumerable<ISystemEvent>> search(string camera, EEventType type, DateTime begin, DateTime end)
+        {
+            return _provider.SystemEventsHistoryManager.RequestEventsAsync(_camera.Root, begin, end,
+                new SearchFilterArray { Filters = { new SearchFilter { Type = type, Subjects = { camera } } } }, CancellationToken.None);
+        }
+
+        private static T waitFor<T>(Func<T> find) where T : class
+        {
+            T found = null;
+            Assert.That(SpinWait.SpinUntil(() => (found = find()) != null, TimeSpan.FromSeconds(20)), Is.True);
+            return found;
+        }
+    }
+}
