@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.Joystick
             // lets the command run.
             if (Int32.TryParse(parameters.Get("Preset"), out presetNumder))
             {
-                Preset = new TelemetryPreset(presetNumder);
+                Preset = new TelemetryPreset(presetNumder, String.Empty);
             }
         }
 

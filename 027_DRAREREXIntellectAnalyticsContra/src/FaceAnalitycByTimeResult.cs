@@ -3,7 +3,9 @@ using System.Collections.Generic;
 namespace DRAREREX.Intellect.Analytics.Contract
 {
     /// <summary>
-    /// Face statistics grouped by time, each row holding per-age gender counts.
+    /// Face statistics grouped by time, each row holding per-age gender counts and the counts of each emotion by
+    /// gender (the face service's answer as the PeopleCounter plug-in's charts read it; the JSON names are the
+    /// lower-case ones, which Json.NET matches regardless of case).
     /// </summary>
     public class FaceAnalitycByTimeResult
     {
@@ -14,13 +16,33 @@ namespace DRAREREX.Intellect.Analytics.Contract
             public int females { get; set; }
 
             public int unknown { get; set; }
+
+            /// <summary>
+            /// The count of "males", "females" or "unknown".
+            /// </summary>
+            public int this[string gender]
+            {
+                get { return gender == "males" ? males : gender == "females" ? females : gender == "unknown" ? unknown : 0; }
+            }
         }
 
-        public class AgeValue
+        public class Data
         {
-            public int age { get; set; }
+            public int Age { get; set; }
 
-            public FaceAnalitycByTimeResult.Gender gender { get; set; }
+            public FaceAnalitycByTimeResult.Gender Gender { get; set; }
+
+            public FaceAnalitycByTimeResult.Gender Anger { get; set; }
+
+            public FaceAnalitycByTimeResult.Gender Fear { get; set; }
+
+            public FaceAnalitycByTimeResult.Gender Happiness { get; set; }
+
+            public FaceAnalitycByTimeResult.Gender Neutral { get; set; }
+
+            public FaceAnalitycByTimeResult.Gender Sadness { get; set; }
+
+            public FaceAnalitycByTimeResult.Gender Surprise { get; set; }
         }
 
         public class Response
@@ -28,21 +50,15 @@ namespace DRAREREX.Intellect.Analytics.Contract
             public string status { get; set; }
         }
 
-        /// <summary>
-        /// One time bucket; value lists the gender counts for each age.
-        /// </summary>
         public class Row
         {
-            public string timestamp { get; set; }
+            public string Timestamp { get; set; }
 
-            public FaceAnalitycByTimeResult.AgeValue[] value { get; set; }
+            public FaceAnalitycByTimeResult.Data[] Value { get; set; }
         }
 
-        /// <summary>
-        /// The property name is spelled responce, and renaming it changes the contract.
-        /// </summary>
         public FaceAnalitycByTimeResult.Response responce { get; set; }
 
-        public List<FaceAnalitycByTimeResult.Row> rows { get; set; }
+        public List<FaceAnalitycByTimeResult.Row> Rows { get; set; }
     }
 }

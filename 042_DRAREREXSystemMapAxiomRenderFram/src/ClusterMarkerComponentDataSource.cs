@@ -154,7 +154,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
               ?.Name ?? transitionMarker.LinkedMap.ToString();
           return new MarkerIdentity(transitionMarker.ComponentName, macroOrMapName);
         case MacroMarker macroMarker:
-          var macro = macroMarker.ComponentName.GetMacro(macroMarker.Domain);
+          var macro = MacroExtensions.GetMacro(macroMarker.ComponentName, macroMarker.Domain);
           if (macro == null)
             return new MarkerIdentity(macroMarker.ComponentName, StringResources.SystemMessage_MacroNotFound);
           return new MarkerIdentity(macroMarker.ComponentName, macro.Name);

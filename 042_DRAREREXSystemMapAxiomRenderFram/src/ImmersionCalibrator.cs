@@ -110,7 +110,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework {
         /// </summary>
         public static ImmersionCalibration Calibrate(
             IEnumerable<ImmersionModePointsLink> links, VideoCameraMarkerEntity camera, Box videoBox) {
-            var points2D = links.Select(link => (PointF)(link.VideoPoint * videoBox));
+            var points2D = links.Select(link => (PointF)(link.VideoPoint.Value * videoBox));
             var points3D = GetPoints3D(links);
             var result = doCalibrate(points2D, points3D, camera.ImagePlane);
 

@@ -1,4 +1,5 @@
 using global::System.Linq;
+using DRAREREX.BusinessLayer.Model.Map;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
@@ -18,6 +19,21 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             RemoveSelectionExcept(camera);
             if (camera != null)
                 camera.IsSelected = true;
+        }
+
+        /// <summary>
+        /// Puts an immersion link's map point on the map: a marker at its position relative to the camera.
+        /// </summary>
+        internal void CreateImmersionModeMarker(ImmersionModeMarker marker, VideoCameraMarkerEntity camera)
+        {
+            var entity = new ImmersionModeMarkerEntity(this, marker, new ImmersionModeMarkerStyle());
+            entity.AttachTo(camera);
+        }
+
+        public void ToggleBouncingStop(bool stop)
+        {
+            foreach (var camera in GetEntities<VideoCameraMarkerEntity>())
+                camera.ToggleBouncingStop(stop);
         }
 
         public void SetSectorsVisibility(bool isVisible)

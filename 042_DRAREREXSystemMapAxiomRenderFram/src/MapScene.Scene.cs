@@ -6,6 +6,9 @@ using Axiom.Math;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.Contracts.Entities;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using IDeviceNodeMarkerEntity = DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment.IDeviceNodeMarkerEntity;
+using IRelayMarkerEntity = DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment.IRelayMarkerEntity;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
@@ -36,14 +39,95 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// <summary>
         /// Takes the named marker entities out of the scene.
         /// </summary>
-        public void RemoveMarker(string name)
+        public void RemoveMarker(string name) => removeMarker<MarkerEntity>(name);
+
+        public bool IsInteriorCreated => MapPlane != null;
+
+        /// <summary>
+        /// Creates the map plane, the size of the scene, under the scene's node; the map's image planes come with
+        /// its UpdateMap.
+        /// </summary>
+        public void CreateInterior(bool isViewingOnly, IMapView mapView)
         {
-            foreach (var entity in MarkerEntities.Where(entity => entity.Name == name).ToList())
-            {
-                entity.Detach();
-                entity.Dispose();
-            }
+            if (IsInteriorCreated)
+                return;
+            MapPlane = new MapPlane(this, new SizeF((float)Width, (float)Height));
+            MapPlane.AttachTo(MapSceneNode);
         }
+
+        /// <summary>
+        /// Gives the map plane the scene's size again.
+        /// </summary>
+        public void ResizeMapPlane() => MapPlane?.Resize(new SizeF((float)Width, (float)Height));
+
+        /// <summary>
+        /// The part of the map the camera sees.
+        /// </summary>
+        public IMapVisibleArea MapVisibleArea => _mapVisibleArea ?? (_mapVisibleArea = new MapVisibleArea(this));
+
+        private IMapVisibleArea _mapVisibleArea;
+
+        /// <summary>
+        /// Set when the zoom indicator's control asks for a zoom, so that the map's incline follows the change bar.
+        /// </summary>
+        public bool SetInclineWithChangeBar { get; set; }
+
+        /// <summary>
+        /// Takes the map places (the addresses found) off the map.
+        /// </summary>
+        public void RemoveAllMapPlace()
+        {
+            foreach (var entity in GetMarkerEntities<IMapPlaceMarker>().ToList())
+                removeEntity(entity);
+        }
+
+        public bool ContainsMarker(string markerName) => MarkerEntities.Any(entity => entity.Name == markerName);
+
+        public void RemoveAllMarkerEntities()
+        {
+            foreach (var entity in MarkerEntities.ToList())
+                removeEntity(entity);
+        }
+
+        public void RemoveVideoCamera(string name) => removeMarker<IVideoCameraMarkerEntity>(name);
+
+        public void RemoveSensor(string name) => removeMarker<ISensorMarkerEntity>(name);
+
+        public void RemoveRelay(string name) => removeMarker<IRelayMarkerEntity>(name);
+
+        public void RemoveDeviceNode(string name) => removeMarker<IDeviceNodeMarkerEntity>(name);
+
+        private void removeMarker<T>(string name) where T : class
+        {
+            foreach (var entity in MarkerEntities.Where(entity => entity.Name == name && entity is T).ToList())
+                removeEntity(entity);
+        }
+
+        private static void removeEntity(SceneEntityBase entity)
+        {
+            entity.Detach();
+            entity.Dispose();
+        }
+
+        public void SetMarkerTitleVisibility(bool isVisible)
+        {
+            foreach (var entity in MarkerEntities)
+                entity.IsTitleLabelVisible = isVisible;
+        }
+
+        /// <summary>
+        /// The cameras' video thumbnails stand inclined over the map (3D) or face the view.
+        /// </summary>
+        public void SetMarkerThumbnail3d(bool on)
+        {
+            foreach (var camera in GetEntities<IVideoCameraMarkerEntity>())
+                camera.ShouldVideoFrameBeInclined(on);
+        }
+
+        /// <summary>
+        /// One zoom level a step (a wheel notch, a zoom indicator's tick).
+        /// </summary>
+        public int MapZoomDelta => 1;
 
         /// <summary>
         /// Finds the image plane under a mouse point and the point on it (in scene coordinates); null when the point

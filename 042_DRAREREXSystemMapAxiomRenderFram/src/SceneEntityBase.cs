@@ -190,11 +190,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         {
             Detach();
             if (Node == null)
-            {
                 Node = new SceneNode();
-                if (Entity != null)
-                    Node.AttachObject(Entity);
-            }
+            if (Entity != null)
+                Node.AttachObject(Entity);
             node.AddChild(Node);
             OnAttached();
         }

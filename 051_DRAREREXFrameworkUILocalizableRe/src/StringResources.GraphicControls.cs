@@ -9,5 +9,11 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
                 return ResourceManager.GetString("SystemMenu_ClientSettings", _resourceCulture);
             }
         }
+
+        public static string MonitorConfigurationButton_TooltipTitle {
+            get {
+                return ResourceManager.GetString("MonitorConfigurationButton_TooltipTitle", _resourceCulture);
+            }
+        }
     }
 }

@@ -59,6 +59,9 @@ namespace DRAREREX.Framework.BaseUtils
         // The smallest viewport a panomorph (fish-eye) channel asks for (119 LayoutMonitorController, 133 BaseDewarpController).
         public static readonly System.Drawing.Size PanomorphViewportMinSize = DEFAULT_VIEW_PORT_SIZE;
 
+        // The viewport of the security policy's watermark preview before the preview has a size (111 SecurityPolicyWatermarkPreviewController).
+        public static readonly System.Drawing.Size DEFAULT_WATERMARK_PREVIEW_SIZE = DEFAULT_VIEW_PORT_SIZE;
+
         // The height of the main window's top panel; a button placed on it is at least this high (133 VirtualVideoWallButton).
         public const int TOPPANEL_HEIGHT = 40;
 

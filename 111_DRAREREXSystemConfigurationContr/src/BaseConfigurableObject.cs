@@ -228,7 +228,7 @@ namespace DRAREREX.System.Configuration.Controllers
                 Update(newObject);
                 return;
             }
-            _updated.OnNext(Unit.Default);
+            OnUpdated();
             OnStatusChanged();
         }
 
@@ -237,8 +237,13 @@ namespace DRAREREX.System.Configuration.Controllers
             _businessObject = businessObject;
             _descriptor?.Update(businessObject);
             _businessObjectUpdated.OnNext(businessObject);
-            _updated.OnNext(Unit.Default);
+            OnUpdated();
             OnStatusChanged();
+        }
+
+        protected virtual void OnUpdated()
+        {
+            _updated.OnNext(Unit.Default);
         }
 
         public void UpdateSettings()
@@ -279,7 +284,7 @@ namespace DRAREREX.System.Configuration.Controllers
         public virtual string FullDisplayName =>
             _displayId == null || string.IsNullOrEmpty(_displayId.ToString()) ? _displayName : $"{_displayId}.{_displayName}";
 
-        public virtual string ImageListSubKey => string.Empty;
+        public virtual string ImageListSubKey { get; protected set; } = string.Empty;
 
         public virtual string ImageKeyPrefix => Type.ToString() + ImageListSubKey;
 

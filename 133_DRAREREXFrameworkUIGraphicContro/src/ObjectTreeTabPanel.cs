@@ -11,7 +11,6 @@ using DRAREREX.Framework.UI.Layouts.Springs;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
-using DRAREREX.Framework.Utility.Input;
 using System;
 using System.Collections.Generic;
 

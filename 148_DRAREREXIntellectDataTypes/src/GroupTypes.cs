@@ -7,5 +7,7 @@ namespace DRAREREX.Intellect.DataTypes
         /// </summary>
         OnGender = 1,
         OnAge = 2,
+        // older contract's name, for its callers (161 Reports/GenderAnalyticsReport.cs: charts split by date)
+        Day = 3,
     }
 }

@@ -85,9 +85,15 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin
                 _reportActivators[typeof(FaceCounterByCameraReport)] = () => new FaceCounterByCameraReport(_analyticsStorage);
             }
 
+            if (rights.Contains("GenderAnalyticsReport") && instFace)
+            {
+                pages.Add(createPage<GenderAnalyticsReport>());
+                _reportActivators[typeof(GenderAnalyticsReport)] = () => new GenderAnalyticsReport(PeopleCounterStorage.GetInstance());
+            }
+
             // Left out of the build (README): PeopleCounterReportWithPos and FaceCounterByFaceCaptureReport, declared
-            // nowhere, and FaceCounterSummaryReport, GenderAnalyticsReport (with the face component installed),
-            // FaceRecognizedReport and PassReportWithPhoto, whose files wait in the csproj.
+            // nowhere, and FaceCounterSummaryReport, FaceRecognizedReport and PassReportWithPhoto, whose files wait in
+            // the csproj.
 
             // Settings pages are added for every user, whatever their report rights.
             pages.Add(new Page("ManageUsers", "PeopleCounter", "ManageUsers", "~/PeopleCounter/Settings/ManageUsers", PageType.Settings));

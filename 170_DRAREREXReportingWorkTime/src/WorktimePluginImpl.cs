@@ -210,10 +210,74 @@ namespace DRAREREX.Reporting.WorkTime
                     _reportActivators[typeof(GeneralOperativeByPersonReport)] = () => new GeneralOperativeByPersonReport(storage);
                 }
             }
-            // Left out of the build (README): PersonPresenceReport, ArrivalExtendedReport, ArrivalPresenceWithZoneReport,
-            // T13Report, AboutUsersFull, CardByDateReport, CardByPersonAndPeriodReport,
-            // GeneralOperativeByAccessPointReport and ErrorsInZoneReport, declared nowhere, and LateReport and T12Report,
-            // whose files wait in the csproj.
+            if (rights.Contains("LateReport"))
+            {
+                pages.Add(createPage2<LateReport>());
+                _reportActivators[typeof(LateReport)] = () => new LateReport(storage);
+            }
+            if (rights.Contains("T12Report"))
+            {
+                pages.Add(createPage<T12Report>());
+                _reportActivators[typeof(T12Report)] = () => new T12Report(storage);
+            }
+            if (rights.Contains("T13Report"))
+            {
+                pages.Add(createPage<T13Report>());
+                _reportActivators[typeof(T13Report)] = () => new T13Report(storage);
+            }
+            if (rights.Contains("CardByDateReport"))
+            {
+                if (zoneReportsFlag)
+                {
+                    pages.Add(createPage1<CardByDateReport>());
+                    _reportActivators[typeof(CardByDateReport)] = () => new CardByDateReport(storage);
+                }
+            }
+            if (rights.Contains("CardByPersonAndPeriodReport"))
+            {
+                if (zoneReportsFlag)
+                {
+                    pages.Add(createPage2<CardByPersonAndPeriodReport>());
+                    _reportActivators[typeof(CardByPersonAndPeriodReport)] = () => new CardByPersonAndPeriodReport(storage);
+                }
+            }
+            if (rights.Contains("GeneralOperativeByAccessPointReport"))
+            {
+                if (zoneReportsFlag)
+                {
+                    pages.Add(createPage1<GeneralOperativeByAccessPointReport>());
+                    _reportActivators[typeof(GeneralOperativeByAccessPointReport)] = () => new GeneralOperativeByAccessPointReport(storage);
+                }
+            }
+            if (rights.Contains("ErrorsInZoneReport"))
+            {
+                if (zoneReportsFlag)
+                {
+                    pages.Add(createPage1<ErrorsInZoneReport>());
+                    _reportActivators[typeof(ErrorsInZoneReport)] = () => new ErrorsInZoneReport(storage);
+                }
+            }
+            if (rights.Contains("PersonPresenceReport"))
+            {
+                pages.Add(createPage2<PersonPresenceReport>());
+                _reportActivators[typeof(PersonPresenceReport)] = () => new PersonPresenceReport(storage);
+            }
+            // The local flag ArrivalExtendedReport hides the type's simple name here.
+            if (rights.Contains("ArrivalExtendedReport") && ArrivalExtendedReport)
+            {
+                pages.Add(createPage2<Models.Reports.ArrivalExtendedReport>());
+                _reportActivators[typeof(Models.Reports.ArrivalExtendedReport)] = () => new Models.Reports.ArrivalExtendedReport(storage);
+            }
+            if (rights.Contains("ArrivalPresenceWithZoneReport") && ArrivalPersenceWithZoneReport)
+            {
+                pages.Add(createPage2<ArrivalPresenceWithZoneReport>());
+                _reportActivators[typeof(ArrivalPresenceWithZoneReport)] = () => new ArrivalPresenceWithZoneReport(storage);
+            }
+            if (rights.Contains("AboutUsersFull") && aboutUsersFlag)
+            {
+                pages.Add(createPage2<AboutUsersFull>());
+                _reportActivators[typeof(AboutUsersFull)] = () => new AboutUsersFull(storage);
+            }
 		    // The settings pages are added whatever rights the user has. They come after the
 		    // reports, so they end the menu.
 		    pages.Add(new Page("ManageUsers", "Worktime", "ManageUsers",

@@ -48,6 +48,30 @@ namespace Joystick.Tests
         }
 
         [Test]
+        public void APresetButtonRecallsItsPresetOnThePressAloneAndAMappingWithoutAPresetNumberNeverRuns()
+        {
+            var configuration = new JoystickConfigurationParser().Parse(XDocument.Parse(
+                "<telemetryJoystickMapping>" +
+                "<command name='RecallPreset'><param name='Button' value='2'/><param name='Preset' value='5'/></command>" +
+                "<command name='RecallPreset'><param name='Button' value='2'/></command>" +
+                "</telemetryJoystickMapping>"));
+            var proxy = new Mock<ITelemetryServiceProxy>();
+
+            foreach (var pressed in new[] { true, false })
+            {
+                var state = new JoystickState(0, new[] { new JoystickButtonState(0, false, false), new JoystickButtonState(1, pressed, true) }, new JoystickAxisState[0]);
+                foreach (var command in configuration.GetCommands(state))
+                {
+                    command.SetParameters(state);
+                    command.Execute(proxy.Object);
+                }
+            }
+
+            proxy.Verify(p => p.RecallPreset(It.IsAny<int>()), Times.Once);
+            proxy.Verify(p => p.RecallPreset(5), Times.Once);
+        }
+
+        [Test]
         public void HotKeySettingsComeBackFromTheirFile()
         {
             var builder = new HkCommandBuilder();

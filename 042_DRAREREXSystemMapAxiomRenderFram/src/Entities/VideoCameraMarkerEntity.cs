@@ -14,6 +14,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.System.Map.AxiomRenderFramework.Animations;
@@ -810,7 +811,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
         .Select(link => link.MapRelativePosition.Value)
         .ToList();
 
-      var status = ImmersionModeHelper.GetProjectionTransform(relativeVideoVertices, mapVertices, ref projectionTransform);
+      var status = ImmersionModeHelper.GetProjectionTransform(relativeVideoVertices, mapVertices, out projectionTransform);
 
       // The corners of the unit video square in relative coordinates. Projecting them gives the
       // warped outline of the whole frame on the map.

@@ -152,5 +152,14 @@ namespace DRAREREX.Framework.Utility.Geometry
             var size = box.Size;
             return new RectangleF((float)box.First.X, (float)box.First.Y, (float)size.X, (float)size.Y);
         }
+
+        /// <summary>
+        /// The relative vertex placed in the bounds, the inverse of Vertex / Box: (0.5, 0.5) in (10, 20)-(50, 60) gives
+        /// (30, 40).
+        /// </summary>
+        public static Vertex operator *(Vertex vertex, Box bounds)
+        {
+            return bounds.First + Vertex.MultiplyCoords(vertex, bounds.Size);
+        }
     }
 }

@@ -253,7 +253,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 			NodeConfigurableObject node = domainObject.GetItemByUid(descriptor.Uid) as NodeConfigurableObject;
 			if (node == null)
 			{
-				node = new NodeConfigurableObject(descriptor);
+				node = new NodeConfigurableObject((INodeUnitTypeDescriptor)descriptor);
 				domainObject.AddChild(updater, node);
 			}
 			else
@@ -261,7 +261,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 				node.Update(descriptor);
 				// A node that is no longer online loses its archive children; they come back
 				// through later archive changes.
-				if (descriptor.Status != EUnitStatus.Online)
+				if (descriptor.Status != EUnitStatus.Active)
 				{
 					node.RemoveAllChildren();
 				}

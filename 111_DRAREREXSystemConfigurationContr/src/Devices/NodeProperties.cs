@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using System.Diagnostics.CodeAnalysis;
 using Norvivio.Bl.Events;
+using DynamicData.Kernel;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices
 {
@@ -27,7 +28,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             _nodeUnit = nodeObject;
             // The root is resolved once per panel from the node's domain; status and license
             // values come from it at build time.
-            _root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_nodeUnit.Domain);
+            _root = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_nodeUnit.Domain);
             // Lazy so the localized category text is read only when the first descriptor is built;
             // every property then shares one attribute instance, placing them all in the same "1.
             // ..." category.
@@ -101,15 +102,15 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             {
                 switch (textStatus.Status)
                 {
-                    case HostStatus.Types.EHostState.Started:
+                    case HostStatus.Types.EHostState.HostStarted:
                         hostStatus = StringResources.HostInfoControl_ServerStarted;
                         break;
 
-                    case HostStatus.Types.EHostState.Forbidden:
+                    case HostStatus.Types.EHostState.HostForbidden:
                         hostStatus = StringResources.HostInfoControl_ServerForbidden;
                         break;
 
-                    case HostStatus.Types.EHostState.Alien:
+                    case HostStatus.Types.EHostState.HostAlien:
                         hostStatus = StringResources.HostInfoControl_ServerAlien;
                         break;
 

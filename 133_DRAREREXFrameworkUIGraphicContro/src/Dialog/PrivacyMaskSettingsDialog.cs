@@ -11,7 +11,6 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.GraphicControls.RavPanel;
 
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog

@@ -10,7 +10,6 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.ExtConverters;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -6,10 +6,10 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.PresentationModel;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
 {
@@ -170,9 +170,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
 			base.OnSkinApplied();
 		}
 
-		protected override void OnEnabledChanged(EventArgs e)
+		protected override void OnEnabledChanged()
 		{
-			base.OnEnabledChanged(e);
+			base.OnEnabledChanged();
 			// Refreshes the buttons because their enabled state also depends on IsEnabled.
 			_background.Alpha = IsEnabled ? Style.NormalBackgoundAlpha : Style.DisableBackgroundAlpha;
 			updateButtonsByCurrentZoom();

@@ -6,11 +6,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Groups;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.UserSettings;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.Container;
-using DRAREREX.Framework.UI.GraphicControls.Layout;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.BaseUtils;
 

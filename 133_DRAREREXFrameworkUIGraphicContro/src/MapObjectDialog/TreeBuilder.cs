@@ -9,7 +9,6 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
-using DRAREREX.Framework.UI.Layouts.Messages.Controls.Misc;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.Utility.DependencyInjector;

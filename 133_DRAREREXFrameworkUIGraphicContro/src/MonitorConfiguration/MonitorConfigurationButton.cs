@@ -9,6 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MonitorConfiguration
     using DRAREREX.Framework.UI.LocalizableResources;
     using Button = DRAREREX.Framework.UI.GraphicControls.Button.SimpleButton;
     using DRAREREX.Framework.Utility;
+    using DRAREREX.Framework.BaseUtils;
 
     /// <summary>
     /// Контрол-кнопка, показывающая конфигурация мониторов, в которых отображаются

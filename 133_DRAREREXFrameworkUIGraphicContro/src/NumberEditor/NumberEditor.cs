@@ -3,7 +3,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.NumberEditor;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.BaseUtils;

@@ -9,7 +9,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SearchFragmentEventDataDialog;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
-using DRAREREX.Framework.UI.GraphicControls.WrappedControls;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 

@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 {

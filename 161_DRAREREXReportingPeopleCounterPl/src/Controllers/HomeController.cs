@@ -123,7 +123,11 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
                 {
                     reportSource = ((PeopleCounterReport) report).GetReportSource(now);
                 }
-                // The branches of GenderAnalyticsReport, FaceCounterByFaceCaptureReport, PeopleCounterReportWithPos,
+                if (report is Reports.GenderAnalyticsReport)
+                {
+                    reportSource = ((Reports.GenderAnalyticsReport)report).GetReportSource(now);
+                }
+                // The branches of FaceCounterByFaceCaptureReport, PeopleCounterReportWithPos,
                 // FaceRecognizedReport (a grid, no document), PassReportWithPhoto and FaceCounterSummaryReport wait
                 // with those reports (csproj, README).
 

@@ -16,6 +16,7 @@ using DRAREREX.Intellect.PeopleCounter;
 using DRAREREX.Utility;
 using System.Reflection;
 using DRAREREX.Intellect.PeopleCounter.classes;
+using DRAREREX.Intellect.PeopleCounter.Models;
 using DRAREREX.Reporting.PeopleCounterPlugin.Classes;
 using System.Web.Mvc;
 using DRAREREX.Intellect.DataTypes;
@@ -37,9 +38,10 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         protected const string TEMPLATE_FILE_PATH = "Templates.faceCounterSummaryReport.rst";
         /// <summary>
         /// Flags combined into the period kinds offered in the editor; they are passed to the view
-        /// as a nullable value.
+        /// as a nullable value. A day or a week picked by date and time (the older contract's DayHourMinute and
+        /// WeekHourMinute) are 148's Day and Week; the constructor's default, Day, is one of them.
         /// </summary>
-        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.DayHourMinute | DatePeriodType.WeekHourMinute | DatePeriodType.CurrentMonth;
+        protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.Day | DatePeriodType.Week | DatePeriodType.CurrentMonth;
         PeopleCounterStorage _storage = null;
         /// <summary>
         /// Час начала суток
@@ -51,7 +53,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         /// Источники
         /// </summary>
         [LocalizedDisplayName("SourceDescriptorList", ResourceType = typeof(Resources))]
-        [TreeView(ViewDataKey = SOURCEDESCRIPTORS_VIEWDATA_KEY, StaticSearch = true, HowReturnData = HowReturnDataEnum.Schedule)]
+        [TreeView(SOURCEDESCRIPTORS_VIEWDATA_KEY, StaticSearch = true, HowReturnData = HowReturnDataEnum.All)]
         public IEnumerable<string> SourceDescriptors { get; set; }
         /// <summary>
         /// Период
@@ -62,7 +64,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
        
         #region --ctor--
         internal FaceCounterSummaryReport(PeopleCounterStorage storage)
-            : base(PluginType.Client, "IE")
+            : base(PluginType.PeopleCounter, "IE")
         {
             _storage = storage;
             // The day starts at 06:00 by default.

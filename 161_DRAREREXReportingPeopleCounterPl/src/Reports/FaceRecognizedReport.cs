@@ -56,7 +56,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
         protected const string TEMPLATE3 = "Templates.faceRecognizedReport3.rst";
 
-        protected const DRAREREX.Intellect.DataTypes.DatePeriodType AVAILABLE_PERIOD_TYPES = DRAREREX.Intellect.DataTypes.DatePeriodType.All;
+        protected const DRAREREX.Intellect.DataTypes.DatePeriodType AVAILABLE_PERIOD_TYPES = DRAREREX.Intellect.DataTypes.DatePeriodType.Any;
 
         private PeopleCounterStorage _storage;
 
@@ -215,7 +215,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
         #region Filter Person list
 
-        [Plugin.Templating.TreeView("DepartmentList", IsRequired = false, LoadOnDemand = true, UslovieVisible = "SimType|1,-1", LoadOnDemandMethod = "GetChildDepartmentOrPersons", SearchMethod = "FindPersons", HowReturnData = HowReturnDataEnum.PersonsAndDepartments, WarningMassage = "Messages,WarningMessage", MethodGetDataForSheduler = "GetTree", TextKeySearchPlaceholder = "FindPersonPlaceholder", TextKeySearchNotFound = "PersonNotFound")]
+        [Plugin.Templating.TreeView("DepartmentList", IsRequired = false, LoadOnDemand = true, UslovieVisible = "SimType|1,-1", LoadOnDemandMethod = "GetChildDepartmentOrPersons", SearchMethod = "FindPersons", HowReturnData = HowReturnDataEnum.OnlyId, WarningMassage = "Messages,WarningMessage", MethodGetDataForSheduler = "GetTree", TextKeySearchPlaceholder = "FindPersonPlaceholder", TextKeySearchNotFound = "PersonNotFound")]
         [LocalizedDisplayName("PersonsOrDepartments")]
         public override IEnumerable<string> PersonsOrDepartments { get; set; }
 

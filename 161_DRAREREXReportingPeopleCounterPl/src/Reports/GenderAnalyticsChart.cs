@@ -6,6 +6,7 @@ using System.Linq;
 using System.Web.UI.DataVisualization.Charting;
 using System.Web.UI.WebControls;
 using DRAREREX.Intellect.PeopleCounter.classes;
+using DRAREREX.Intellect.Analytics.Contract;
 using DRAREREX.Localization;
 using DRAREREX.Reporting.Plugin.Code;
 

@@ -183,7 +183,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
             // Create new chart area.
             ChartArea area = new ChartArea();
-            area.AxisY.Title = Localization.Resources.Count;
+            area.AxisY.Title = Resources.Count;
             area.AxisX.Title = SharpShooterMultiLanguage.GetInstance(null).GetString("Shared", "DateTime"); ;
             area.AxisX.TitleFont = new Font("Times New Roman", 12);
             area.AxisY.TitleFont = new Font("Times New Roman", 12);

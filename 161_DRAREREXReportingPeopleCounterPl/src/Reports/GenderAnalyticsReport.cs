@@ -42,12 +42,13 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
         /// <summary>
         /// Flags combine the period choices the editor offers; the constructor default,
-        /// CurrentWeek, is one of them.
+        /// CurrentWeek, is one of them. The previous 24 hours (the older contract's Previous24Hours) are 148's
+        /// NHoursAgo, whose count the period holds.
         /// </summary>
         protected const DatePeriodType AVAILABLE_PERIOD_TYPES = DatePeriodType.UserDefinedPeriod | DatePeriodType.Week
                                                                | DatePeriodType.Month | DatePeriodType.Day
                                                                | DatePeriodType.CurrentWeek | DatePeriodType.LastMonth
-                                                               | DatePeriodType.CurrentMonth | DatePeriodType.Previous24Hours;
+                                                               | DatePeriodType.CurrentMonth | DatePeriodType.NHoursAgo;
 
         private readonly PeopleCounterStorage _storage;
 
@@ -65,7 +66,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
         public GenderAnalyticsReport(PeopleCounterStorage storage)
         {
-            _storage = Guard.ArgumentNotNull(storage, "storage");
+            _storage = DRAREREX.Utility.Guard.ArgumentNotNull(storage, "storage");
             Firservers = new List<string>();
             Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.CurrentWeek };
         }

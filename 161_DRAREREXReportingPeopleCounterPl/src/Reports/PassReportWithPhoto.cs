@@ -63,7 +63,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
             Period = new DateTimePeriod();
             // New reports start with today's period, one of the types allowed in
             // getAvailablePeriodTypes.
-            Period.CurrentPeriodType = DatePeriodType.Today;
+            Period.CurrentPeriodType = DatePeriodType.CurrentDay;
         }
 
         
@@ -104,7 +104,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         #endregion
 
         #region Properties
-        [TreeView(READERS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.ChildId, StaticSearch = true, MethodGetDataForSheduler = "getAvailableReaders")]
+        [TreeView(READERS_VIEWDATA_KEY, IsRequired = true, HowReturnData = HowReturnDataEnum.OnlyChildren, StaticSearch = true, MethodGetDataForSheduler = "getAvailableReaders")]
         [LocalizedDisplayName("Readers_String", ResourceType = typeof(Resources))]
         public IEnumerable<string> Readers { get; set; }
 
@@ -214,9 +214,11 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
         protected DatePeriodType? getAvailablePeriodTypes()
         {
-            // The allowed period types are combined as flags into one value for the period editor.
-            return DatePeriodType.Today | DatePeriodType.Yesterday | DatePeriodType.ThisMonth | DatePeriodType.PreviousMonth
-                | DatePeriodType.NumberOfDays_1 | DatePeriodType.NumberOfDays_3 | DatePeriodType.NumberOfDays_7 | DatePeriodType.NumberOfDays_10 | DatePeriodType.NumberOfDays_30;
+            // The allowed period types are combined as flags into one value for the period editor. The older
+            // contract's Today, Yesterday, ThisMonth, PreviousMonth and NumberOfDays_1 ... _30 are 148's CurrentDay,
+            // LastDay, CurrentMonth, LastMonth and NDaysAgo (the period holds the count of days).
+            return DatePeriodType.CurrentDay | DatePeriodType.LastDay | DatePeriodType.CurrentMonth | DatePeriodType.LastMonth
+                | DatePeriodType.NDaysAgo;
         }
 
         /// <summary>

@@ -230,10 +230,59 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
                     return View("Report", generalReport.GetReportModel(currentDate));
                 }
 
-                // The branches of PersonPresenceReport, ArrivalExtendedReport, ArrivalPresenceWithZoneReport,
-                // AboutUsersFull, T13Report, CardByDateReport, CardByPersonAndPeriodReport,
-                // GeneralOperativeByAccessPointReport and ErrorsInZoneReport (declared nowhere) and LateReport (its file
-                // waits in the csproj) are left out (README).
+                if (report is LateReport)
+                {
+                    LateReport lateReport = (LateReport)report;
+                    return View("Report", lateReport.GetReportModel(currentDate));
+                }
+
+                if (report is CardByDateReport)
+                {
+                    CardByDateReport cardByDateReport = (CardByDateReport)report;
+                    return View("Report", cardByDateReport.GetReportModel(currentDate));
+                }
+
+                if (report is CardByPersonAndPeriodReport)
+                {
+                    CardByPersonAndPeriodReport cardByPersonAndPeriodReport = (CardByPersonAndPeriodReport)report;
+                    return View("Report", cardByPersonAndPeriodReport.GetReportModel(currentDate));
+                }
+
+                if (report is GeneralOperativeByAccessPointReport)
+                {
+                    GeneralOperativeByAccessPointReport accessPointReport = (GeneralOperativeByAccessPointReport)report;
+                    return View("Report", accessPointReport.GetReportModel(currentDate));
+                }
+
+                if (report is ErrorsInZoneReport)
+                {
+                    ErrorsInZoneReport errorsInZoneReport = (ErrorsInZoneReport)report;
+                    return View("Report", errorsInZoneReport.GetReportModel(currentDate));
+                }
+
+                if (report is PersonPresenceReport)
+                {
+                    PersonPresenceReport personPresenceReport = (PersonPresenceReport)report;
+                    return View("Report", personPresenceReport.GetReportModel(currentDate));
+                }
+
+                if (report is ArrivalExtendedReport)
+                {
+                    ArrivalExtendedReport arrivalExtendedReport = (ArrivalExtendedReport)report;
+                    return View("Report", arrivalExtendedReport.GetReportModel(currentDate));
+                }
+
+                if (report is ArrivalPresenceWithZoneReport)
+                {
+                    ArrivalPresenceWithZoneReport arrivalPresenceWithZoneReport = (ArrivalPresenceWithZoneReport)report;
+                    return View("Report", arrivalPresenceWithZoneReport.GetReportModel(currentDate));
+                }
+
+                if (report is AboutUsersFull)
+                {
+                    AboutUsersFull aboutUsersFull = (AboutUsersFull)report;
+                    return View("Report", aboutUsersFull.GetReportModel(currentDate));
+                }
 
                 // старый код
                 WorkTimeReport workTimeReport = (WorkTimeReport)report;
@@ -417,8 +466,6 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
 
             return _export(stream, format, arrivalReport.DisplayName);
         }
-
-        // ExportT13Report (the T-13 timesheet's export) waits with T13Report, declared nowhere (README).
 
         /// <summary>
         /// Экспортирует отчет по присутствию

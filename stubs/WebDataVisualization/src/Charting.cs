@@ -133,6 +133,10 @@ namespace System.Web.UI.DataVisualization.Charting
         public Color Color { get; set; }
         public bool IsVisibleInLegend { get; set; } = true;
         public string LegendText { get; set; }
+        // The PeopleCounter plug-in's gender charts set a point's label; the picture draws none.
+        public bool IsValueShownAsLabel { get; set; }
+        public Font Font { get; set; }
+        public string Label { get; set; }
     }
 
     public class DataPoint : DataPointCustomProperties

@@ -54,6 +54,10 @@ namespace DRAREREX.System.Video.Factories.Contracts
         IVideoFrame PreparePreviewForCamera(ICameraAdapter cameraAdapter, IVideoMonitorModelProxy videoMonitorModel, Size previewSize,
             VideoStreamParams streamParams, bool showCameraTransform, out int viewportId);
 
+        IVideoFrame PreparePreviewForCamera(ICameraAdapter cameraAdapter, IVideoMonitorModelProxy videoMonitorModel, Size previewSize,
+            VideoStreamParams streamParams, bool showCameraTransform,
+            DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Renderer.IWatermarkRenderer watermarkRenderer, out int viewportId);
+
         ITelemetryPanel CreateFakeTelemetryPanel();
 
         IFolderSelectorView CreateFolderSelectorView(bool isTopPanel);

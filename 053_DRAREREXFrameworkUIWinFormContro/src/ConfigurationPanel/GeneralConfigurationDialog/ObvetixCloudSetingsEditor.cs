@@ -233,6 +233,18 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _tokenTextBox.Text = string.Empty;
         }
 
+        /// <summary>
+        /// Shows the proxy settings the cloud service keeps (111's ObvetixCloudSettingsConfigurableObject passes
+        /// them); like the user's edits, they go into BusinessObject, which must be set first.
+        /// </summary>
+        public void FillProxyFileds(Norvivio.Bl.Cloud.ProxyConfig proxyConfig)
+        {
+            _proxyTypeComboBox.SelectedItem = proxyConfig.Type;
+            _proxyEndpointTextBox.Text = proxyConfig.Endpoint;
+            _proxyLoginTextBox.Text = proxyConfig.Login;
+            _proxyPasswordTextBox.Text = proxyConfig.Password;
+        }
+
         #endregion Properties
 
         #region Technical hepers

@@ -39,9 +39,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
             // subscription.
             startUpdateVolumeStates();
             Cleanup.Add(_volumeStatesUpdate);
-            // sendInitial makes the current readiness apply at once instead of waiting for the
+            // notifyOnInitialValue makes the current readiness apply at once instead of waiting for the
             // first change.
-            Cleanup.Add(BusinessObject.Unit.WhenValueChanged(unit => unit.IsReady, sendInitial: true).Subscribe(updateArchiveState));
+            Cleanup.Add(BusinessObject.Unit.WhenValueChanged(unit => unit.IsReady, notifyOnInitialValue: true).Subscribe(updateArchiveState));
         }
 
         public override string GetUnitUid()

@@ -34,4 +34,12 @@ namespace DRAREREX.System.Configuration.Contracts.Devices
     {
         void ProcessDeviceSelection();
     }
+
+    /// <summary>
+    /// The domain node's descriptor (DomainTypeDescriptor); the domain node reads and writes its name through it.
+    /// </summary>
+    public interface IDomainTypeDescriptor
+    {
+        string DisplayName { get; set; }
+    }
 }

@@ -1,5 +1,5 @@
 using Norvivio.Bl.Config;
-using Norvivio.Bl.Config.Layout;
+using Norvivio.Bl.Layout;
 using Norvivio.Bl.Security;
 using Google.Protobuf.Collections;
 using DRAREREX.BusinessLayer.Configuration;

@@ -14,7 +14,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
-using DRAREREX.Framework.UI.Utility.WinForms;
+using JetBrains.Annotations;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 

@@ -13,10 +13,9 @@ using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility;
 
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
-using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects.Views;
 using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.Contracts.Configurator.UnitParameters;
+using LogLevel = DRAREREX.Framework.BaseUtils.Logging.LogLevel;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 
@@ -175,7 +174,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
         bool isNodeUnitActive()
         {
-            return BusinessObject.Status == EUnitStatus.ACTIVE;
+            return BusinessObject.Status == EUnitStatus.Active;
         }        
 
         protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
@@ -210,7 +209,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         /// </summary>
         public override void CancelChanges()
         {
-            UnsavedLogLevel = LogLevel.Undefined;
+            UnsavedLogLevel = LogLevel.OFF;
             try
             {
                 base.CancelChanges();
@@ -222,7 +221,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 return;
             }
 
-            EditingStatus = EditingStatus.Unchanged;
+            EditingStatus = DRAREREX.Framework.UI.Utility.EditingStatus.Unchanged;
         }
     }
 }

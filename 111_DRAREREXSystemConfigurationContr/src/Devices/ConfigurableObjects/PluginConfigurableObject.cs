@@ -3,11 +3,12 @@ using System.Reactive;
 using System.Reactive.Subjects;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.Framework.UI.Utility.WinForms;
+using JetBrains.Annotations;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Utility;
 using Norvivio.Bl.Config;
 using Norvivio.Bl.Security;
+using Unit = System.Reactive.Unit;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

@@ -1,7 +1,7 @@
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.Framework.UI.Utility.WinForms;
+using JetBrains.Annotations;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Contracts.Devices;
 

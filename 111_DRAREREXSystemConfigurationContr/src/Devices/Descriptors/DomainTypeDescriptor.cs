@@ -8,8 +8,8 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.LocalizableResources;
 using DRAREREX.System.Configuration.Contracts.Devices;
+using DynamicData.Kernel;
 
 #endregion
 

@@ -81,7 +81,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 
         public bool Stripped { get; }
 
-        public (string name, string id) UniqueKey { get; }
+        public (string, string) UniqueKey { get; }
         public IEnumerable<IUnitTypeDescriptor> Units => Unit.Units;
 
         public IEnumerable<ResetConfigurationOperation> ResetOperations =>
@@ -151,7 +151,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         /// </summary>
         protected override void CreateProperties(DynamicData.SourceCache<PropertyDescriptorWrapper, PropertyName> cache)
         {
-            if (_nodeObject.Status != EUnitStatus.Normal)
+            if (_nodeObject.Status != EUnitStatus.Active)
             {
                 return;
             }
@@ -332,7 +332,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             throw new NotImplementedException();
         }
 
-        public void Update(IConfigUnit configUnit, EUnitDisplayMode displayMode = EUnitDisplayMode.Normal)
+        public void Update(IConfigUnit configUnit, EUnitDisplayMode displayMode = EUnitDisplayMode.VmFull)
         {
             throw new NotImplementedException();
         }

@@ -6,7 +6,6 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.SearchPanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.CollapsiblePanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Input;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
@@ -100,7 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
                 SliderImage.Image = SliderStyle.SliderImage;
                 SliderImage.Size = SliderStyle.SliderImageSize;
                 SliderFillingImage.Image = FillingStyle.SliderFillingImage;
-                SliderFillingImage.ImageLayout = ImageLayout.Stretch;
+                SliderFillingImage.ImageLayout = ImageLayoutType.Stretch;
                 SliderFillingImage.AutoSize = false;
                 SliderFillingImage.Size = new Size(SliderFillingImage.Size.Width, FillingStyle.SliderFillingHeight);
 
@@ -116,7 +115,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
                 SliderImage.Image = ExpandingStyle.SliderImage;
                 SliderImage.Size = ExpandingStyle.SliderImageSize;
                 SliderFillingImage.Image = ExpandingStyle.SliderFillingImage;
-                SliderFillingImage.ImageLayout = ImageLayout.Stretch;
+                SliderFillingImage.ImageLayout = ImageLayoutType.Stretch;
                 SliderFillingImage.AutoSize = false;
                 SliderFillingImage.Size = new Size(SliderFillingImage.Size.Width, ExpandingStyle.SliderFillingHeight);
                 SliderWorkPartOffset = ExpandingStyle.SliderWorkPartOffset;

@@ -19,7 +19,7 @@ using DRAREREX.Framework.UI.GraphicControls.Images;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
-using ItemRepository = DRAREREX.Framework.UI.GraphicControls.Widget.ItemRepository;
+using ItemRepository = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ListItem;
 using Padding = System.Windows.Forms.Padding;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
@@ -203,7 +203,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         protected override Button CreateRemoveButton()
         {
-            RemoveButton = new Button("SpinControl.Minus", stretched: false);
+            RemoveButton = new Button("SpinControl.Minus", stretch: false);
             return RemoveButton;
         }
 
@@ -1785,7 +1785,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             private readonly IGraphicControlCollection _parentControlCollection;
             private readonly TableLayout _Layout = new TableLayout();
             private readonly List<UniversalWidget[]> _widgets = new List<UniversalWidget[]>();
-            private readonly Button _addButton = new Button("Button.Color.grayBTN", stretched: false);
+            private readonly Button _addButton = new Button("Button.Color.grayBTN", stretch: false);
 
             public AdditionalParameters(IGraphicControlCollection parentControlCollection)
             {
@@ -1855,11 +1855,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 if (data != null)
                 {
                     keyTextBox.Text = data.Key;
-                    if (data.HasStringValue)
+                    if (data.ValueCase == SpecialFilter.ValueOneofCase.StringValue)
                     {
                         valueTextBox1.Text = data.StringValue;
                     }
-                    else if (data.HasDoubleValue)
+                    else if (data.ValueCase == SpecialFilter.ValueOneofCase.DoubleValue)
                     {
                         valueTextBox1.Text = data.DoubleValue.ToString();
                     }
@@ -1875,7 +1875,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 valueTextBox1.TextChanged += text_Changed;
                 valueTextBox2.TextChanged += text_Changed;
 
-                var removeButton = new Button("SpinControl.Minus", stretched: false);
+                var removeButton = new Button("SpinControl.Minus", stretch: false);
                 removeButton.Click += removeButton_Click;
 
                 var widgetRow = new UniversalWidget[]

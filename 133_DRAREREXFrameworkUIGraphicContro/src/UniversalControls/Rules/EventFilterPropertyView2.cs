@@ -13,7 +13,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
     {
         public EventFilterPropertyView2()
         {
-            IsAddEndingCondition = true;
+            AddEndingCondition = true;
         }
     }
 }

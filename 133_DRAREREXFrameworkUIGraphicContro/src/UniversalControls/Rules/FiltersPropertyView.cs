@@ -87,7 +87,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         public override string GetStatus()
         {
-            return PropertyControls<EventFilterPropertyView>().Select(c => c.GetStatus()).Join(", ");
+            return PropertyControls<EventFilterPropertyView>().Select(c => c.GetStatus()).JoinToString(", ");
         }
      
         #endregion // IMacroStatusView
@@ -119,7 +119,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 // Create button
                 AddPropertyButton = new Button("Button.Color.grayBTN", false);
-                AddPropertyButton.SetBackgroundImage(); // remove gradient to prevent specific result when more than one button is loaded in layout
+                AddPropertyButton.SetBackgroundImage(string.Empty); // remove gradient to prevent specific result when more than one button is loaded in layout
                 AddPropertyButton.SetIcon("Rules.AddItemMidi", Alignment.LEFT);
                 AddPropertyButton.SetText(StringResources.Rules_AddFilter, 0, Alignment.LEFT, Styles.Fonts.LABEL_TEXT, new Padding(3, 3, 0, 0));
 
@@ -276,7 +276,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     else
                         viewType = typeof(EventFilterPropertyView);
 
-                    AddPropertyView(viewType, isRequired: false);
+                    AddPropertyView(viewType, false);
                 });
 
                 UpdateControls();

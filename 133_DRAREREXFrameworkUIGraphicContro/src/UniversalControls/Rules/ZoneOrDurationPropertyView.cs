@@ -188,7 +188,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			_zoneValidationIcon.Margin = padding;
 			layout.Add(_zoneValidationIcon, 1, 2);
 			_zones.Margin = padding;
-			layout.Add(_zones, 2, 2, 3);
+			layout.Add(_zones, 2, 2, 3, 1);
 			_radioDuration.Text = StringResources.AutomaticRule_VoiceNotification_DurationFieldName;
 			_radioDuration.Margin = padding;
 			_radioDuration.MinimumSize = new Size(100, 0);
@@ -198,7 +198,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			_duration.Margin = padding;
 			_duration.SetTimeOnly();
 			layout.Add(_duration, 2, 3);
-			layout.Add(new Separator(), 3, 3, 2);
+			layout.Add(new Separator(), 3, 3, 2, 1);
 			_radioEvent.Text = StringResources.Rules_StopAfter;
 			_radioEvent.Margin = padding;
 			layout.Add(_radioEvent, 0, 4, 1, 1, Alignment.LEFT_TOP);
@@ -206,7 +206,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			layout.Add(_eventValidationIcon, 1, 4, 1, 1, new Alignment(global::System.Drawing.StringAlignment.Center, global::System.Drawing.StringAlignment.Near));
 			var content = CreateItemsLayout();
 			content.Margin = padding;
-			layout.Add(content, 2, 4, 3);
+			layout.Add(content, 2, 4, 3, 1);
 			// Handlers attach after the controls are built so setup does not fire them.
 			subscribeControls();
 			Layout = layout;
@@ -238,7 +238,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			var icon = new UniversalWidget
 			{
-				BackgroundImage = new Images.WidgetResourceImage("Rules.Error", fromSkin: false, fromUpdatedResources: false)
+				BackgroundImage = new Images.WidgetResourceImage("Rules.Error")
 			};
 			icon.FixedSize = icon.BackgroundImage.MinSize;
 			return icon;

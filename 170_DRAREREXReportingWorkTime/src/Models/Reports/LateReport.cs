@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 
 using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.WorkTimeManagement.Contracts;
-using DRAREREX.Intellect.DataTypes.Extensions;
+
 using DRAREREX.Localization;
 
 using DRAREREX.Reporting.Plugin.Code;
@@ -93,7 +93,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             var templateData = new Dictionary<string, object>
             {
                 {"MainData", dataSet},
-                {"VersionData", new NameValuePair<string>(GetProductVersion())},
+                {"VersionData", new XmlData<string>(GetProductVersion())},
                 {"Parameters", new TemplateParameters
                     {
                         CurrentDate = DateTime.Now,

@@ -17,6 +17,8 @@ namespace Axiom.Math
             }
         }
 
+        public Vector3 GetColumn(int column) => new Vector3(this[0, column], this[1, column], this[2, column]);
+
         public Matrix3 Transpose() => new Matrix3(m00, m10, m20, m01, m11, m21, m02, m12, m22);
     }
 }

@@ -14,6 +14,12 @@ namespace Axiom.Math
         }
 
         /// <summary>
+        /// The rotation whose rotated unit axes are the given ones (the columns of its rotation matrix).
+        /// </summary>
+        public static Quaternion FromAxes(Vector3 xAxis, Vector3 yAxis, Vector3 zAxis) =>
+            FromRotationMatrix(new Matrix3(xAxis.x, yAxis.x, zAxis.x, xAxis.y, yAxis.y, zAxis.y, xAxis.z, yAxis.z, zAxis.z));
+
+        /// <summary>
         /// The rotation of a rotation matrix (Shoemake's method).
         /// </summary>
         public static Quaternion FromRotationMatrix(Matrix3 m)

@@ -12,7 +12,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
-using ILayer = DRAREREX.Framework.UI.Contracts.ILayer;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.MomentQuest

@@ -38,5 +38,9 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         /// Sends a test command to the camera.
         /// </summary>
         Task TestAsync();
+        /// <summary>
+        /// Selects and recalls the preset of this number (ITelemetryController's member, called by the joystick's RecallPresetCommand).
+        /// </summary>
+        void RecallPreset(int number);
     }
 }

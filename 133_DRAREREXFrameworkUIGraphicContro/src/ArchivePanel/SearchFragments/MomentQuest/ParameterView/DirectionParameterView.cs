@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Direction;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;

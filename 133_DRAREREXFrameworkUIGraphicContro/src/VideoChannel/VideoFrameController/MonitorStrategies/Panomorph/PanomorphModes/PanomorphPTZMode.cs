@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Panomorph;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.PanomorphModes;
 using MelteTro;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.Panomorph.PanomorphModes

@@ -4,8 +4,6 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Zoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame.Panomorph;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.Utility.Animation;
-using DRAREREX.Framework.UI.Utility.Calculations;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameController.MonitorStrategies.ZoomFrameStrategies.PanomorphZoomStrategies
 {
