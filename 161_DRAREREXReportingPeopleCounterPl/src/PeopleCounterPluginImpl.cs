@@ -91,9 +91,26 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin
                 _reportActivators[typeof(GenderAnalyticsReport)] = () => new GenderAnalyticsReport(PeopleCounterStorage.GetInstance());
             }
 
+            if (rights.Contains("FaceCounterSummaryReport"))
+            {
+                pages.Add(createPage<FaceCounterSummaryReport>());
+                _reportActivators[typeof(FaceCounterSummaryReport)] = () => new FaceCounterSummaryReport(PeopleCounterStorage.GetInstance());
+            }
+
+            if (rights.Contains("PassReportWithPhoto"))
+            {
+                pages.Add(createPage<PassReportWithPhoto>());
+                _reportActivators[typeof(PassReportWithPhoto)] = () => new PassReportWithPhoto();
+            }
+
+            if (rights.Contains("FaceRecognizedReport"))
+            {
+                pages.Add(createPage<FaceRecognizedReport>());
+                _reportActivators[typeof(FaceRecognizedReport)] = () => new FaceRecognizedReport(PeopleCounterStorage.GetInstance());
+            }
+
             // Left out of the build (README): PeopleCounterReportWithPos and FaceCounterByFaceCaptureReport, declared
-            // nowhere, and FaceCounterSummaryReport, FaceRecognizedReport and PassReportWithPhoto, whose files wait in
-            // the csproj.
+            // nowhere.
 
             // Settings pages are added for every user, whatever their report rights.
             pages.Add(new Page("ManageUsers", "PeopleCounter", "ManageUsers", "~/PeopleCounter/Settings/ManageUsers", PageType.Settings));

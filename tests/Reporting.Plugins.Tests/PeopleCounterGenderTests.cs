@@ -31,3 +31,29 @@ namespace Reporting.Plugins.Tests
         }
     }
 }
+
+namespace Reporting.Plugins.Tests
+{
+    // PeopleCounter (161), recognised faces: an attribute the face server left unset (the older contract's none)
+    // shows no label, a set one shows its localized name.
+    [TestFixture]
+    public class PeopleCounterRecognizedFaceTests
+    {
+        [Test]
+        public void UnsetFaceAttributesShowNoLabel()
+        {
+            // An empty localization folder leaves the names as keys.
+            DRAREREX.Localization.SharpShooterMultiLanguage.GetInstance(System.IO.Directory.CreateDirectory(
+                System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Reporting.Plugins.Tests.Faces")).FullName);
+            var unset = new DRAREREX.Reporting.PeopleCounterPlugin.Classes.Protocol();
+            var set = new DRAREREX.Reporting.PeopleCounterPlugin.Classes.Protocol
+            {
+                Action = DRAREREX.Intellect.PeopleCounter.classes.ActionType.IN,
+                glasses = DRAREREX.Intellect.PeopleCounter.classes.Glasses.DarkGlasses
+            };
+
+            Assert.AreEqual(new[] { "", "", "" }, new[] { unset.ActionDisplayName, unset.GlassesDisplayName, unset.EvasionDisplayName });
+            Assert.AreEqual(new[] { "IN", "DarkGlasses" }, new[] { set.ActionDisplayName, set.GlassesDisplayName });
+        }
+    }
+}

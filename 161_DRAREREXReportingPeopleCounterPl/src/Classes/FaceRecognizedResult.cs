@@ -1,4 +1,3 @@
-using DRAREREX.Reporting.URV.Models.Common;
 
 
 namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes

@@ -8,8 +8,8 @@ using System.Web;
 namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
 {
     /// <summary>
-    /// One recognized-face record; each attribute whose value is none shows as an empty display
-    /// name.
+    /// One recognized-face record; each attribute left unset (0, the older contract's none) shows as an
+    /// empty display name.
     /// </summary>
     public class Protocol : PersonData
     {
@@ -37,7 +37,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
             {
                 // The none check keeps a missing attribute from showing a localized label for
                 // "none".
-                return (Action == ActionType.none) ? (string.Empty) : Action.DisplayName("PeopleCounter");
+                return (Action == default(ActionType)) ? (string.Empty) : Action.DisplayName("PeopleCounter");
             }
         }
 
@@ -49,7 +49,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (gender == Gender.none) ? (string.Empty) : gender.DisplayName("PeopleCounter");
+                return (gender == default(Gender)) ? (string.Empty) : gender.DisplayName("PeopleCounter");
             }
         }
 
@@ -59,7 +59,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (emotion == Emotion.none) ? (string.Empty) : emotion.DisplayName("PeopleCounter");
+                return (emotion == default(Emotion)) ? (string.Empty) : emotion.DisplayName("PeopleCounter");
             }
         }
 
@@ -69,7 +69,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (glasses == Glasses.none) ? (string.Empty) : glasses.DisplayName("PeopleCounter");
+                return (glasses == default(Glasses)) ? (string.Empty) : glasses.DisplayName("PeopleCounter");
             }
         }
 
@@ -79,7 +79,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (facialHair == FacialHair.none) ? (string.Empty) : facialHair.DisplayName("PeopleCounter");
+                return (facialHair == default(FacialHair)) ? (string.Empty) : facialHair.DisplayName("PeopleCounter");
             }
         }
 
@@ -89,7 +89,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (hairColor == HairColor.none) ? (string.Empty) : hairColor.DisplayName("PeopleCounter");
+                return (hairColor == default(HairColor)) ? (string.Empty) : hairColor.DisplayName("PeopleCounter");
             }
         }
 
@@ -99,7 +99,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (hairType == HairType.none) ? (string.Empty) : hairType.DisplayName("PeopleCounter");
+                return (hairType == default(HairType)) ? (string.Empty) : hairType.DisplayName("PeopleCounter");
             }
         }
 
@@ -109,7 +109,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (headwear == Headwear.none) ? (string.Empty) : headwear.DisplayName("PeopleCounter");
+                return (headwear == default(Headwear)) ? (string.Empty) : headwear.DisplayName("PeopleCounter");
             }
         }
 
@@ -119,7 +119,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (liveness == Liveness.none) ? (string.Empty) : liveness.DisplayName("PeopleCounter");
+                return (liveness == default(Liveness)) ? (string.Empty) : liveness.DisplayName("PeopleCounter");
             }
         }
 
@@ -129,7 +129,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
         {
             get
             {
-                return (evasion == Evasion.none) ? (string.Empty) : evasion.DisplayName("PeopleCounter");
+                return (evasion == default(Evasion)) ? (string.Empty) : evasion.DisplayName("PeopleCounter");
             }
         }
 
@@ -152,39 +152,39 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Classes
                 string age = this.age != 0
                         ? "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "Age", "Age") + "</b>: " + string.Format("{0:0.00}", this.age)
                         : "";
-                string gender = this.gender == Gender.none
+                string gender = this.gender == default(Gender)
                                     ? ""
                                     : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "gender", "gender")
                                     + "</b>: " + GenderDisplayName;
-                string emotion = this.emotion == DRAREREX.Intellect.PeopleCounter.classes.Emotion.none
+                string emotion = this.emotion == default(DRAREREX.Intellect.PeopleCounter.classes.Emotion)
                                      ? ""
                                      : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "emotion", "emotion") + "</b>: "
                                      + EmotionDisplayName;
-                string glasses = this.glasses == Glasses.none
+                string glasses = this.glasses == default(Glasses)
                                ? ""
                                : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "glasses", "glasses")
                                + "</b>: " + GlassesDisplayName;
-                string facialHair = this.facialHair == FacialHair.none
+                string facialHair = this.facialHair == default(FacialHair)
                                ? ""
                                : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "facialHair", "facialHair")
                                + "</b>: " + FacialHairDisplayName;
-                string hairColor = this.hairColor == HairColor.none
+                string hairColor = this.hairColor == default(HairColor)
                 ? ""
                 : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "hairColor", "hairColor")
                 + "</b>: " + HairColorDisplayName;
-                string hairType = this.hairType == HairType.none
+                string hairType = this.hairType == default(HairType)
                 ? ""
                 : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "hairType", "hairType")
                 + "</b>: " + HairTypeDisplayName;
-                string hearwear = this.headwear == Headwear.none
+                string hearwear = this.headwear == default(Headwear)
                 ? ""
                 : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "headwear", "headwear")
                 + "</b>: " + HeadwearDisplayName;
-                string liveness = this.liveness == Liveness.none
+                string liveness = this.liveness == default(Liveness)
                 ? ""
                 : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "liveness", "liveness")
                 + "</b>: " + LivenessDisplayName;
-                string evasion = this.evasion == Evasion.none
+                string evasion = this.evasion == default(Evasion)
                 ? ""
                 : "<b>" + SharpShooterMultiLanguage.GetInstance().GetString("PeopleCounter", "evasion", "evasion")
                 + "</b>: " + EvasionDisplayName;

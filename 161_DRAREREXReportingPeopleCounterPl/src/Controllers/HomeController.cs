@@ -127,9 +127,20 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Controllers
                 {
                     reportSource = ((Reports.GenderAnalyticsReport)report).GetReportSource(now);
                 }
-                // The branches of FaceCounterByFaceCaptureReport, PeopleCounterReportWithPos,
-                // FaceRecognizedReport (a grid, no document), PassReportWithPhoto and FaceCounterSummaryReport wait
-                // with those reports (csproj, README).
+                if (report is Reports.FaceCounterSummaryReport)
+                {
+                    reportSource = ((Reports.FaceCounterSummaryReport)report).GetReportSource(now);
+                }
+                if (report is Reports.PassReportWithPhoto)
+                {
+                    reportSource = ((Reports.PassReportWithPhoto)report).GetReportSource(now);
+                }
+                if (report is Reports.FaceRecognizedReport)
+                {
+                    reportSource = ((Reports.FaceRecognizedReport)report).GetReportSource(now);
+                }
+                // The branches of FaceCounterByFaceCaptureReport and PeopleCounterReportWithPos, declared nowhere, are
+                // left out (README).
 
                 {
                     // For IE, the document name is URL-encoded, and '+' is replaced by %20 so

@@ -31,6 +31,7 @@ using System.Configuration;
 using System.IO;
 using System.Text;
 using System.Runtime.Caching;
+using Column = DRAREREX.Intellect.DataTypes.Column;
 
 // ReSharper disable CheckNamespace
 namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
@@ -236,9 +237,9 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         /// in the drop-down.
         /// </summary>
         public FaceRecognizedReport(PeopleCounterStorage storage)
-            : base(PluginType.Report, "IE")
+            : base(PluginType.PeopleCounter, "IE")
         {
-            Guard.ArgumentNotNull(storage, "storage");
+            DRAREREX.Utility.Guard.ArgumentNotNull(storage, "storage");
             _storage = storage;
             // The report produces several files, one per page of rows.
             IsMultiFilesReport = true;
@@ -620,7 +621,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 Hits bestHit = null;
                 if (hits != null && hits.Count > 0)
                 {
-                    bestHit = hits.MaxBy(h => h.sim);
+                    bestHit = hits.MaxBy(h => h.sim).First();
                 }
                 if (bestHit != null)
                 {

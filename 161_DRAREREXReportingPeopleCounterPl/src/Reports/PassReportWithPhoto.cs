@@ -23,7 +23,7 @@ using DRAREREX.Intellect.PeopleCounter;
 using System.Web;
 using System.Web.Mvc;
 using DRAREREX.Reporting.Plugin.Helpers;
-using DRAREREX.Intellect.Video;
+using DRAREREX.Intellect.AccessManager.Models;
 using DRAREREX.Reporting.SharedFunctionality;
 using DRAREREX.Logging;
 
@@ -54,7 +54,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         #region Constructors
 
         public PassReportWithPhoto()
-            : base(PluginType.ReactiveViews, "IE")
+            : base(PluginType.PeopleCounter, "IE")
         {
             // The host is read from the ReportSystemHost app setting and passed to IntellectCamera
             // for photo lookup.
@@ -339,15 +339,15 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
             // The camera for a pass is found by joining the reader's short link and the camera
             // link on a shared LinkId.
             var shortObjectLink = PeopleCounterStorage.GetInstance().GetShortObjectLink(Readers.ToArray());            
-            var cameraObjectLink = PeopleCounterStorage.GetInstance().GetObjectLink("CAM");            
+            var cameraObjectLink = PeopleCounterStorage.GetInstance().GetObjectLink(new[] { "CAM" });            
 
             foreach (WhereAreWalkingPersonReportData item in data)
             {
                 {
                     // Only the first link per reader is used. A reader with no link gets no photo
                     // and is logged as not found.
-                    TableModels.ShortObjectLink readerLink = shortObjectLink.FirstOrDefault(q => q.objectType == item.Reader);
-                    TableModels.ObjectLink cameraLink = null;
+                    DRAREREX.Intellect.DataTypes.TableModels.ShortObjectLink readerLink = shortObjectLink.FirstOrDefault(q => q.objectType == item.Reader);
+                    DRAREREX.Intellect.DataTypes.TableModels.ObjectLink cameraLink = null;
 
                     if (readerLink != null)
                     {

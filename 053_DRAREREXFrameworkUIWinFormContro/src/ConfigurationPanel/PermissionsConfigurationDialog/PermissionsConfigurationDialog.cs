@@ -133,6 +133,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 			_archiveEntitiesGrid.SelectedObject = descriptor;
 		}
 
+		public void ClearSelectedNodes()
+		{
+			TreeViewWithSearch.ClearSelectedNodes();
+		}
+
 		protected override string IconPathPrefix => "PermissionsConfiguration.";
 
 		/// <summary>

@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
+using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 {
@@ -58,7 +59,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             if (parentConfigurableObject != null)
             {
                 //disable editing grid for already connected camera
-                var camera = parentConfigurableObject as CameraConfigurableObject;
+                var camera = parentConfigurableObject as ICameraConfigurableObject;
                 if (camera != null)
                 {
                     // Tracks the camera's edit permission for the controller's lifetime, so the

@@ -231,7 +231,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     // The casts below assume this precedence: enum constraint gives a ComboBox,
                     // int or range gives a SpinEdit, otherwise a TextBox. Any other widget throws
                     // InvalidCastException.
-                    var(editor, _) = parameter.CreateEditor(EDITOR_SIZE);
+                    var(editor, _) = DeviceNodeExtensions.CreateEditor(parameter, EDITOR_SIZE);
                     if (parameter.EnumConstraint != null)
                     {
                         ((ComboBox) editor).ItemSelected += onValueChanged;

@@ -1,3 +1,4 @@
+using DRAREREX.Framework.UI.Contracts;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -6,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
-using DRAREREX.Framework.UI.Contracts.Source;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.Layouts;
@@ -175,7 +175,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             var selectedValue = ValueField?.FirstOrDefault();
             if (selectedValue != null)
             {
-                var checkTreeItem = _comboBox.Items
+                var checkTreeItem = _comboBox.Items.OfType<IItem>()
                     .AllItems()
                     .OfType<CheckTreeItem>()
                     .FirstOrDefault(x => selectedValue.Equals(x.Data as string));

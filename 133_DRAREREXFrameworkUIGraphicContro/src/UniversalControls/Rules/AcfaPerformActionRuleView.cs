@@ -4,11 +4,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroRulesView;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroRulesView.PropertyViews;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.MomentQuest.Model.Rule.ParameterView;
 using Norvivio.Bl.Logic;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
@@ -108,7 +104,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 					if (adapter != null)
 					{
-						var operations = await adapter.Device.GetOperationsAsync();
+						var operations = await adapter.Device.GetOperationsAsync(default);
 						actionOperations = operations.ToList();
 					}
 				}

@@ -1,6 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Joystick;
-using DRAREREX.BusinessLayer.NblServices.Model;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

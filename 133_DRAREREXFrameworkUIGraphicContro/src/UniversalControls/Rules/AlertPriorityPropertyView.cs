@@ -18,8 +18,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 new ItemDescription
                 {
-                    Data = EAlertPriority.Lowest,
-                    Text = EAlertPriority.Lowest.GetLocalizedText()
+                    Data = EAlertPriority.ApMinimum,
+                    Text = EAlertPriority.ApMinimum.GetLocalizedText()
                 },
                 new ItemDescription
                 {
@@ -38,8 +38,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 },
                 new ItemDescription
                 {
-                    Data = EAlertPriority.Highest,
-                    Text = EAlertPriority.Highest.GetLocalizedText()
+                    Data = EAlertPriority.ApMaximum,
+                    Text = EAlertPriority.ApMaximum.GetLocalizedText()
                 }
             });
             // Normal is set before FillControls so the combo first shows it instead of an empty

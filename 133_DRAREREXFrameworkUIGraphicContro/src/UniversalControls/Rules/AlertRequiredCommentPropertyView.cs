@@ -49,7 +49,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// </summary>
         public List<AlertState.Types.ESeverity> RequiredComment
         {
-            get { return ComboBox.MultipleSelectedData.OfType<AlertState.Types.ESeverity>().Where(s => s != AlertState.Types.ESeverity.None).ToList(); }
+            get { return ComboBox.MultipleSelectedData.OfType<AlertState.Types.ESeverity>().Where(s => s != AlertState.Types.ESeverity.SvUnclassified).ToList(); }
             // Setting the list updates the selection inside ComboBox.Update. A null value is not
             // handled here.
             set { ComboBox.Update(() => ComboBox.MultipleSelectedData = value.OfType<object>()); }

@@ -57,27 +57,27 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				// hidden.
 				if (Rule.AlertOffset.TotalSeconds > 0)
 				{
-					AddPropertyView(typeof(AlertShiftPropertyView));
+					AddPropertyView(typeof(AlertShiftPropertyView), true);
 					updateTimeout();
 				}
-				if (Rule.Priority != EAlertPriority.None)
+				if (Rule.Priority != EAlertPriority.AlertPriorityUnspecified)
 				{
-					AddPropertyView(typeof(AlertPriorityPropertyView));
+					AddPropertyView(typeof(AlertPriorityPropertyView), true);
 					PropertyControls<AlertPriorityPropertyView>().First().Value = Rule.Priority;
 				}
 				if (Rule.UserRoles?.Count > 0)
 				{
-					AddPropertyView(typeof(AlertUserRolesPropertyView));
+					AddPropertyView(typeof(AlertUserRolesPropertyView), true);
 					PropertyControls<AlertUserRolesPropertyView>().First().Roles = Rule.UserRoles;
 				}
 				if (Rule.RequiredComment?.Any() == true)
 				{
-					AddPropertyView(typeof(AlertRequiredCommentPropertyView));
+					AddPropertyView(typeof(AlertRequiredCommentPropertyView), true);
 					PropertyControls<AlertRequiredCommentPropertyView>().First().RequiredComment = Rule.RequiredComment;
 				}
 				if (Rule.PendingMaxTimeSeconds > 0)
 				{
-					AddPropertyView(typeof(AlertPendingMaxTimeSecondsPropertyView));
+					AddPropertyView(typeof(AlertPendingMaxTimeSecondsPropertyView), true);
 					PropertyControls<AlertPendingMaxTimeSecondsPropertyView>().First().Value = TimeSpan.FromSeconds(Rule.PendingMaxTimeSeconds);
 				}
 			}
@@ -109,9 +109,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 					IAlertTimeoutSettings alertTimeoutSettings = Source.Root.ConfigurationManager.AlertTimeoutSettings;
 					var severityList = new global::System.Collections.Generic.List<Norvivio.Bl.Events.AlertState.Types.ESeverity>();
 					if (alertTimeoutSettings.IsCommentRequiredForAlarmAlert)
-						severityList.Add(Norvivio.Bl.Events.AlertState.Types.ESeverity.Critical);
+						severityList.Add(Norvivio.Bl.Events.AlertState.Types.ESeverity.SvAlarm);
 					if (alertTimeoutSettings.IsCommentRequiredForFalseAlert)
-						severityList.Add(Norvivio.Bl.Events.AlertState.Types.ESeverity.Information);
+						severityList.Add(Norvivio.Bl.Events.AlertState.Types.ESeverity.SvFalse);
 					if (alertTimeoutSettings.IsCommentRequiredForWarningAlert)
 						severityList.Add(Norvivio.Bl.Events.AlertState.Types.ESeverity.Warning);
 					alertRequiredCommentPropertyView.RequiredComment = severityList;
@@ -167,7 +167,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				(Guid.TryParse(Rule.Camera.First(), out _) //Камера на основе GUID означает, что это ULD. ""случайность"" в данном контексте неприменима.
 				|| Rule.Camera.First().Count(c => c == '/') < 2); //Архив на основе GUID являтся сохранёным постоянно.
 			var alarmPriorityControl = PropertyControls<AlertPriorityPropertyView>().FirstOrDefault();
-			Rule.Priority = alarmPriorityControl?.Value ?? EAlertPriority.None;
+			Rule.Priority = alarmPriorityControl?.Value ?? EAlertPriority.AlertPriorityUnspecified;
 			var alarmUserRolesControl = PropertyControls<AlertUserRolesPropertyView>().FirstOrDefault();
 			Rule.UserRoles = alarmUserRolesControl?.Roles ?? new global::System.Collections.Generic.List<string>();
 			var alertRequiredCommentControl = PropertyControls<AlertRequiredCommentPropertyView>().FirstOrDefault();

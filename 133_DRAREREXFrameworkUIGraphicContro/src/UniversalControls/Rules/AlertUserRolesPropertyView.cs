@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Contracts.UserManagement;
 using DRAREREX.Framework.UI;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;

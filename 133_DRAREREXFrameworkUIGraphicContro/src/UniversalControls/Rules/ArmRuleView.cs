@@ -1,6 +1,4 @@
 using System.Linq;
-using DRAREREX.BusinessLayer.LogicalObjects.Macro.Rules;
-using DRAREREX.Framework.UI.Component.Base;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

@@ -6,18 +6,13 @@ using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
-using DRAREREX.BusinessLayer.DataContracts;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.Client.Framework.UI.Contracts;
 using DRAREREX.Framework.BaseUtils.Extensions;
-using DRAREREX.Framework.ImageProcessing.DataContracts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
-using DRAREREX.Framework.UI.Stream.DataContracts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.System.Map.Configuration.Contracts;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -303,7 +298,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		protected virtual ComponentPropertyView.ComponentDataSource GetExportAgentDataSource() =>
 			new ComponentPropertyView.ComponentDataSource
 			{
-				SelectAsync = (token) => GetComponentsAsync(DRAREREX.BusinessLayer.Contracts.Domain.Component.ComponentType.DrarerexExportAgent, token)
+				SelectAsync = (token) => GetComponentsAsync(DRAREREX.BusinessLayer.Contracts.Domain.Component.ComponentType.ExportAgent, token)
 			};
 
 		protected override object GetChildDataSource(ViewWithProperties view)

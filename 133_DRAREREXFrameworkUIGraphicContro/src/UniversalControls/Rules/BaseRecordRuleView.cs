@@ -1,6 +1,5 @@
 using Norvivio.Bl.Logic;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.UI.CommonInterfaces;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using System;
@@ -203,7 +202,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				statuses.Add(alertPropertyView.GetStatus());
 			statuses.Add(PropertyControls<CameraPropertyView>().First().GetStatus());
 			statuses.Add(PropertyControls<ArchivePropertyView>().First().GetStatus());
-			return statuses.Join(" | ");
+			return statuses.JoinToString(" | ");
 		}
 
 		/// <summary>

@@ -1,9 +1,5 @@
-using DRAREREX.System.MomentQuest.Model.Rule.ParameterView;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties.PropertyViews;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroRulesView;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroRulesView.PropertyViews;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {

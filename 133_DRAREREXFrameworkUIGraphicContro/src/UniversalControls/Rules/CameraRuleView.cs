@@ -1,11 +1,8 @@
 using System.Linq;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.Contracts.Events.NotificationsRules;
-using DRAREREX.BusinessLayer.Contracts.Search;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.Utility.Data;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {

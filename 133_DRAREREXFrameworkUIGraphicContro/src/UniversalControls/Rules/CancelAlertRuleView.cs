@@ -49,8 +49,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             // A rule whose resolution is None gets AlarmAlert before binding. None is not among
             // the combo items, so the view could not show it.
-            if (Rule.Resolution == CloseAlertAction.Types.Resolution.None)
-                Rule.Resolution = CloseAlertAction.Types.Resolution.AlarmAlert;
+            if (Rule.Resolution == CloseAlertAction.Types.Resolution.ArNone)
+                Rule.Resolution = CloseAlertAction.Types.Resolution.ArAlarm;
 
             var resolutionView = this.PropertyControls<ResolutionPropertyView>().First();
             resolutionView.SetValue(ref Rule.Resolution);
@@ -99,7 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// </summary>
         public override string GetStatus()
         {
-            return PropertyControls().Select(c => c.GetStatus()).Join("|", true);
+            return PropertyControls().Select(c => c.GetStatus()).JoinToString("|", false);
         }
 
         /// <summary>
@@ -116,17 +116,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 {
                     new ItemDescription
                     {
-                        Data = CloseAlertAction.Types.Resolution.AlarmAlert,
+                        Data = CloseAlertAction.Types.Resolution.ArAlarm,
                         Text = StringResources.AlertTimeoutSettingsEditor_AlarmAlert
                     },
                     new ItemDescription
                     {
-                        Data = CloseAlertAction.Types.Resolution.WarningAlert,
+                        Data = CloseAlertAction.Types.Resolution.ArWarning,
                         Text = StringResources.AlertTimeoutSettingsEditor_WarningAlert
                     },
                     new ItemDescription
                     {
-                        Data = CloseAlertAction.Types.Resolution.FalseAlert,
+                        Data = CloseAlertAction.Types.Resolution.ArFalse,
                         Text = StringResources.AlertTimeoutSettingsEditor_FalseAlert
                     }
                 });

@@ -2,11 +2,6 @@ using System;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroRulesView;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroRulesView.PropertyViews;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties.PropertyViews;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties;
-using DRAREREX.System.MomentQuest.Model.Rule.ParameterView;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {

@@ -75,7 +75,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 			// Hidden sources are left out of the camera list.
 			if (view is SingleCameraPropertyView)
-				return GetCameraDataSource(getAllHiddenSources: false);
+				return GetCameraDataSource();
 
 			return base.GetChildDataSource(view);
 		}

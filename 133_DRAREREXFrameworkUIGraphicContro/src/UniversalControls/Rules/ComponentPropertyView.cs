@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.GraphicControls.Properties;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using garvito.ngp.BusinessLayer;
@@ -101,7 +101,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		public class ComponentDataSource
 		{
 			public Func<IEnumerable<T>> Select;
-			public Func<T, IObjectNamingService, string> Name;
+			public global::System.Func<T, IObjectNamingService, string> Name;
 			public IBusinessLayerProvider Provider;
 			public Func<T> DefaultValue;
 

@@ -1,5 +1,7 @@
+using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.Model.Folder;
+using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
@@ -595,11 +597,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// A node can be checked unless it is a non-folder whose parent is a folder lying deeper
         /// than the first two levels under the root.
         /// </summary>
-        private static bool isCheckAllowed(TreeNodeItem node) => node.Data is Folder
+        private static bool isCheckAllowed(TreeNodeItem node) => node.Data is IFolder
                                                                   || !node.Parent.HasValue
                                                                   || node.Parent.Value.IsRoot
                                                                   || (node.Parent.Value.Parent.HasValue && node.Parent.Value.Parent.Value.IsRoot)
-                                                                  || !(node.Parent.Value.Data is Folder);
+                                                                  || !(node.Parent.Value.Data is IFolder);
 
         private void applyValueState(CheckTreeItem item)
         {

@@ -144,10 +144,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             _comboTrend.CreateItems(new[]
             {
-                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_None, StatisticsCondition.Types.Trend.None),
-                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_Leaving, StatisticsCondition.Types.Trend.Leaving),
-                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_Rising, StatisticsCondition.Types.Trend.Rising),
-                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_Falling, StatisticsCondition.Types.Trend.Falling)
+                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_None, StatisticsCondition.Types.Trend.EtNone),
+                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_Leaving, StatisticsCondition.Types.Trend.EtLeaving),
+                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_Rising, StatisticsCondition.Types.Trend.EtRising),
+                new ItemDescription(LocalizableResources.StringResources.Rules_Trend_Falling, StatisticsCondition.Types.Trend.EtFalling)
             });
             _comboTrend.Selected = _comboTrend.Items.First();
 
@@ -959,7 +959,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 // Assumes a trend is selected; Create selects the first item, so SelectedData is
                 // never null after Create.
                 var value = (StatisticsCondition.Types.Trend)_comboTrend.SelectedData;
-                if (value == StatisticsCondition.Types.Trend.Leaving)
+                if (value == StatisticsCondition.Types.Trend.EtLeaving)
                 {
                     _layout.Add(_labelMin, colStart++, row);
                     _layout.Add(_textDelta, colStart++, row);
@@ -970,7 +970,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 }
                 
                 // "None" shows no value field.
-                if (value != StatisticsCondition.Types.Trend.None)
+                if (value != StatisticsCondition.Types.Trend.EtNone)
                 {
                     _layout.Add(_labelValue, colStart++, row);
                     _layout.Add(_textValue, colStart++, row);
@@ -1735,7 +1735,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                         _conditionToUpdate.Statistics = new StatisticsCondition
                         {
                             Point = statisticsCondition.Point,
-                            Trend = (StatisticsCondition.Types.Trend)(_comboTrend.SelectedData ?? StatisticsCondition.Types.Trend.None),
+                            Trend = (StatisticsCondition.Types.Trend)(_comboTrend.SelectedData ?? StatisticsCondition.Types.Trend.EtNone),
                             Value = double.TryParse(_textValue.Text.Trim(), out var value) ? value : 0,
                             Delta = double.TryParse(_textDelta.Text, out var delta) ? delta : 0,
                             Item = statisticsCondition.Point == "disk_space_usage" && _conditionToUpdate.IsGroupCondition ? _textItem.Text : string.Empty

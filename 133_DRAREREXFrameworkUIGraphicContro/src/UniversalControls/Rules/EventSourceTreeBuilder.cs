@@ -286,7 +286,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             try
             {
                 var components = await _root.DomainService.GetComponentsAsync(
-                    ComponentType.Opctgroup, EViewMode.EveryObject, token).ConfigureAwait(false);
+                    ComponentType.Opctgroup, EViewMode.ViewModeFull, token).ConfigureAwait(false);
 
                 // A component is kept unless another component's access point is a strict prefix
                 // of its own. For example, with "a/b" and "a/b/c", only "a/b" stays. The check is
@@ -296,7 +296,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             catch (Exception ex)
             {
                 Log.Error(ex, "Error in LoadTextSourcesAsync. Text sources skipped");
-                return new List<Component>();
+                return new List<bl.Domain.Component>();
             }
         }
 
@@ -365,7 +365,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 // event as the starting one.
                 condition = new DetectorMacroCondition
                 {
-                    State = DetectorEvent.Types.AlertState.Off, 
+                    State = DetectorEvent.Types.AlertState.Ended, 
                     EventType = detectorCondition.EventType
                 };
             }
@@ -423,20 +423,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             // appended, and each maps to its own alert case.
             alarmsItems.Items.AddRange(new []
             {
-                new ItemDescription(StringResources.Rules_AlertDetected,                     new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerCreate }),
-                new ItemDescription(StringResources.Rules_AlertOnReview,                     new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerShow}),
-                new ItemDescription(StringResources.Rules_AlertMissed,                       new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerHide}),
-                new ItemDescription(StringResources.Rules_AlertClosed,                       new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerDestroy}),
-                new ItemDescription($"{StringResources.Rules_AlertClosed} - {AlertExtensions.GetLocalizedSeverityText(AlertState.Types.ESeverity.Critical)}", new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerDestroyCritical }),
-                new ItemDescription($"{StringResources.Rules_AlertClosed} - {AlertExtensions.GetLocalizedSeverityText(AlertState.Types.ESeverity.Major)}",    new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerDestroyMajor }),
-                new ItemDescription($"{StringResources.Rules_AlertClosed} - {AlertExtensions.GetLocalizedSeverityText(AlertState.Types.ESeverity.Minor)}",    new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.ApHandlerDestroyMinor }),
+                new ItemDescription(StringResources.Rules_AlertDetected,                     new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertRaised }),
+                new ItemDescription(StringResources.Rules_AlertOnReview,                     new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertTaken}),
+                new ItemDescription(StringResources.Rules_AlertMissed,                       new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertMissed}),
+                new ItemDescription(StringResources.Rules_AlertClosed,                       new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertClosed}),
+                new ItemDescription($"{StringResources.Rules_AlertClosed} - {AlertExtensions.GetLocalizedSeverityText(AlertState.Types.ESeverity.SvAlarm)}", new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertDangerous }),
+                new ItemDescription($"{StringResources.Rules_AlertClosed} - {AlertExtensions.GetLocalizedSeverityText(AlertState.Types.ESeverity.SvWarning)}",    new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertSuspicious }),
+                new ItemDescription($"{StringResources.Rules_AlertClosed} - {AlertExtensions.GetLocalizedSeverityText(AlertState.Types.ESeverity.SvFalse)}",    new AlertMacroCondition{ AlertCase = AlertMacroCondition.Types.EAlertCase.AcAlertHarmless }),
             });
             camerasItems.Items.Add(alarmsItems);
 
             var camerasStatusItems = CreateTreeItem(StringResources.Rules_ConditionTree_Statuses);
             camerasStatusItems.Items.AddRange(new []
             {
-                new ItemDescription(StringResources.Rules_Armed,         new ArmStateCondition {State = CameraArmStateEvent.Types.ECameraArmState.ArmHere}),
+                new ItemDescription(StringResources.Rules_Armed,         new ArmStateCondition {State = CameraArmStateEvent.Types.ECameraArmState.CsArm}),
                 new ItemDescription(StringResources.Rules_Armed_Private, new ArmStateCondition {State = CameraArmStateEvent.Types.ECameraArmState.ArmPrivate}),
                 new ItemDescription(StringResources.Rules_Disarmed,      new ArmStateCondition {State = CameraArmStateEvent.Types.ECameraArmState.Disarm}),
             });
@@ -456,7 +456,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             inputsItems.Items.AddRange(new[]
             {
                 new ItemDescription(StringResources.NGPObject_Sensor_DefaultDisplayName + ": " + StringResources.Rules_TriggeringStart, new RayMacroConditionWrapper {State = DetectorEvent.Types.AlertState.On}),
-                new ItemDescription(StringResources.NGPObject_Sensor_DefaultDisplayName + ": " + StringResources.Rules_TriggeringEnd, new RayMacroConditionWrapper {State = DetectorEvent.Types.AlertState.Off})
+                new ItemDescription(StringResources.NGPObject_Sensor_DefaultDisplayName + ": " + StringResources.Rules_TriggeringEnd, new RayMacroConditionWrapper {State = DetectorEvent.Types.AlertState.Ended})
             });
             equipmentItems.Items.Add(inputsItems);
 
@@ -505,7 +505,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 recognizerLists.OrderBy(o => o.Name).ForEach(x => faceNode.Items.Add(new ItemDescription(x.Name, new RecognitionMacroCondition
                 {
                     List = x.Id,
-                    Type = RecognitionMacroCondition.Types.DetectionType.Face,
+                    Type = RecognitionMacroCondition.Types.DetectionType.DtFace,
                     Presence = true
                 })));
                 // The "not listed" choice uses EmptyId, which AddRecognizersAsync treats as
@@ -513,7 +513,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 faceNode.Items.Add(new ItemDescription(StringResources.NonListed, new RecognitionMacroCondition
                 {
                     List = EmptyId,
-                    Type = RecognitionMacroCondition.Types.DetectionType.Face,
+                    Type = RecognitionMacroCondition.Types.DetectionType.DtFace,
                     Presence = true
                 }));
                 detectorItems.Items.Add(faceNode);
@@ -530,14 +530,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 lprLists.OrderBy(o => o.Name).ForEach(x => lprNode.Items.Add(new ItemDescription(x.Name, new RecognitionMacroCondition
                 {
                     List = x.Id,
-                    Type = RecognitionMacroCondition.Types.DetectionType.Lpr,
+                    Type = RecognitionMacroCondition.Types.DetectionType.DtPlate,
                     Presence = true
                 })));
                 lprNode.Items.Add(new ItemDescription(StringResources.NonListed,
                     new RecognitionMacroCondition
                     {
                         List = EmptyId,
-                        Type = RecognitionMacroCondition.Types.DetectionType.Lpr,
+                        Type = RecognitionMacroCondition.Types.DetectionType.DtPlate,
                         Presence = true
                     }));
                 detectorItems.Items.Add(lprNode);
@@ -547,13 +547,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         }
 
         /// <summary>
-        /// EListType.List selects face lists, and EListType.Lpr selects plate lists.
+        /// EListType.EltFace selects face lists, and EListType.EltLpr selects plate lists.
         /// </summary>
         private Task<IReadOnlyList<IRecognizerList>> GetFaceListsAsync(string nodeName, CancellationToken token)
-            => _root.RecognizerService.GetListsAsync(nodeName, EListType.List, null, token);
+            => _root.RecognizerService.GetListsAsync(nodeName, EListType.EltFace, null, token);
 
         private Task<IReadOnlyList<IRecognizerList>> GetLprListsAsync(string nodeName, CancellationToken token)
-            => _root.RecognizerService.GetListsAsync(nodeName, EListType.Lpr, null, token);
+            => _root.RecognizerService.GetListsAsync(nodeName, EListType.EltLpr, null, token);
 
         // Build detector tree for event type selection
         private List<ItemDescription> GetDetectorActions(IReadOnlyCollection<ICameraAdapter> cameras)
@@ -620,7 +620,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     {
                         DetectorType = detector.Type,
                         EventType = eventInfo.Id,
-                        State = DetectorEvent.Types.AlertState.Triggering
+                        State = DetectorEvent.Types.AlertState.Began
                     }
                 });
 
@@ -657,7 +657,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     {
                         DetectorType = detector.Type,
                         EventType = eventInfo.Id,
-                        State = DetectorEvent.Types.AlertState.Off
+                        State = DetectorEvent.Types.AlertState.Ended
                     }
                 });
             }
@@ -718,8 +718,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             var timeZonesCondition = CreateTreeItem(StringResources.Rules_ConditionTree_TimeSchedules);
             timeZonesCondition.Items.AddRange(new ItemDescription[] {
-                new ItemDescription(StringResources.Rules_ZoneStart, new TimeZoneMacroCondition { BoundaryCase = TimeZoneMacroCondition.Types.ETimezonesBoundary.Begin}),
-                new ItemDescription(StringResources.Rules_ZoneEnd,   new TimeZoneMacroCondition { BoundaryCase = TimeZoneMacroCondition.Types.ETimezonesBoundary.End})
+                new ItemDescription(StringResources.Rules_ZoneStart, new TimeZoneMacroCondition { BoundaryCase = TimeZoneMacroCondition.Types.ETimezonesBoundary.TbBegining}),
+                new ItemDescription(StringResources.Rules_ZoneEnd,   new TimeZoneMacroCondition { BoundaryCase = TimeZoneMacroCondition.Types.ETimezonesBoundary.TbEnding})
             });
             items.Add(timeZonesCondition);
         }
@@ -734,9 +734,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         private void AddPtzEventTypes(List<ItemDescription> items)
         {
             var ptzItems = CreateTreeItem(StringResources.Rules_ConditionTree_PTZ);
-            ptzItems.Items.Add(new ItemDescription(StringResources.Rules_PerEnteredPreset, new PtzMacroCondition { Reason = PTZEvent.Types.Reason.GotoPreset}));
-            ptzItems.Items.Add(new ItemDescription(StringResources.Rules_PerManualControl, new PtzMacroCondition { Reason = PTZEvent.Types.Reason.ManualControl}));
-            ptzItems.Items.Add(new ItemDescription(StringResources.Rules_PerCannotEnterPreset, new PtzMacroCondition{ Reason = PTZEvent.Types.Reason.LockedPresetCannotBeEntered}));
+            ptzItems.Items.Add(new ItemDescription(StringResources.Rules_PerEnteredPreset, new PtzMacroCondition { Reason = PTZEvent.Types.Reason.PerEnteredPreset}));
+            ptzItems.Items.Add(new ItemDescription(StringResources.Rules_PerManualControl, new PtzMacroCondition { Reason = PTZEvent.Types.Reason.PerManualControl}));
+            ptzItems.Items.Add(new ItemDescription(StringResources.Rules_PerCannotEnterPreset, new PtzMacroCondition{ Reason = PTZEvent.Types.Reason.PerCannotEnterPreset}));
             items.Add(ptzItems);
         }
 
@@ -751,8 +751,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             var serverArchiveItems = CreateTreeItem(StringResources.Rules_ConditionTree_Archives);
             serverArchiveItems.Items.AddRange(new[]
             {
-                new TreeItemDescription(StringResources.MacroCondition_Archive_Error,     new VolumeHealthMacroCondition { Health = VolumeHealthEvent.Types.State.Broken}, isSelectable: true),
-                new TreeItemDescription(StringResources.MacroCondition_Archive_Restored,  new VolumeHealthMacroCondition { Health = VolumeHealthEvent.Types.State.Restored}, isSelectable: true)
+                new TreeItemDescription(StringResources.MacroCondition_Archive_Error,     new VolumeHealthMacroCondition { Health = VolumeHealthEvent.Types.State.VhCorrupted}, isSelectable: true),
+                new TreeItemDescription(StringResources.MacroCondition_Archive_Restored,  new VolumeHealthMacroCondition { Health = VolumeHealthEvent.Types.State.VhRestored}, isSelectable: true)
             });
             serverItems.Items.Add(serverArchiveItems);
 
@@ -786,10 +786,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             var serverConnectionsItems = CreateTreeItem(StringResources.Rules_ConditionTree_ServerConnections);
             serverConnectionsItems.Items.AddRange(new[]
             {
-                new ItemDescription(StringResources.MacroCondition_LicenseServer_Connection_Broken,   new LicenseServerCondition { Status = Norvivio.Bl.License.LicenseServiceStatus.NotAvailable}),
+                new ItemDescription(StringResources.MacroCondition_LicenseServer_Connection_Broken,   new LicenseServerCondition { Status = Norvivio.Bl.License.LicenseServiceStatus.LsUnavailable}),
                 new ItemDescription(StringResources.MacroCondition_LicenseServer_Connection_Restored, new LicenseServerCondition { Status = Norvivio.Bl.License.LicenseServiceStatus.Activated}),
-                new ItemDescription(StringResources.MacroCondition_Server_Disconnected,                              new ServerStateMacroCondition { State = ServerStateMacroCondition.Types.ServerState.Disconnected}),
-                new ItemDescription(StringResources.MacroCondition_Server_Connected,                                 new ServerStateMacroCondition { State = ServerStateMacroCondition.Types.ServerState.Connected}),
+                new ItemDescription(StringResources.MacroCondition_Server_Disconnected,                              new ServerStateMacroCondition { State = ServerStateMacroCondition.Types.ServerState.SsOffline}),
+                new ItemDescription(StringResources.MacroCondition_Server_Connected,                                 new ServerStateMacroCondition { State = ServerStateMacroCondition.Types.ServerState.SsOnline}),
             });
             serverItems.Items.Add(serverConnectionsItems);
 
@@ -1102,7 +1102,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// </summary>
         private async Task AddRecognizersAsync(TreeItemDescription folderNode, ICameraAdapter camera, RecognitionMacroCondition condition, CancellationToken token)
         {
-            if (condition.Type == RecognitionMacroCondition.Types.DetectionType.Face)
+            if (condition.Type == RecognitionMacroCondition.Types.DetectionType.DtFace)
             {
                 if (camera.Camera.NblDetectors.Any(o => o.IsFaceDetectorWithRealtimeRecognition()))
                 {
@@ -1119,7 +1119,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 }
             }
 
-            if (condition.Type == RecognitionMacroCondition.Types.DetectionType.Lpr)
+            if (condition.Type == RecognitionMacroCondition.Types.DetectionType.DtPlate)
             {
                 if (camera.Camera.NblDetectors.Any(o => o.IsLPRDetectorWithRealtimeRecognition()))
                 {
@@ -1465,6 +1465,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
                 parent.Items.Add(CreateCheckedLeafItem(displayName, new RelayMacroCondition { Relay = relay.Name }));
             }
+        }
+
+        /// <summary>
+        /// Adds the detector as a source when it has the selected event (CheckDetectors), stored
+        /// as the inputs are: a detector condition with the event type and the detector as source.
+        /// </summary>
+        private void AddDetectors(TreeItemDescription parent, IDetector detector, object selectedEventType)
+        {
+            if (!CheckDetectors(detector, selectedEventType))
+                return;
+
+            parent.Items.Add(CreateCheckedLeafItem(_namingService.GetDisplayName(detector),
+                new DetectorMacroCondition
+                {
+                    EventType = ((DetectorMacroConditionWrapper)selectedEventType).EventType,
+                    SourceAp = detector.Name
+                }));
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             // otherwise the user adds it by hand.
             if (Rule.HighlightAreas)
             {
-                AddPropertyView(typeof(HighlightAreasPropertyView), isRemovable: true);
+                AddPropertyView(typeof(HighlightAreasPropertyView), true);
                 var propertyView = PropertyControls<HighlightAreasPropertyView>().FirstOrDefault();
                 if (propertyView != null)
                 {
@@ -41,12 +41,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             // Returns early because MaskingPrivacy.None means no masking control is shown; the
             // highlight step above must stay before this return.
-            if (Rule.MaskingPrivacy == BusinessLayer.Contracts.Configuration.MaskingPrivacy.None)
+            if (Rule.MaskingPrivacy == BusinessLayer.Contracts.Configuration.MaskingPrivacy.NotApply)
             {
                 return;
             }
 
-            AddPropertyView(typeof(MaskingPrivacyPropertyView), isRemovable: true);
+            AddPropertyView(typeof(MaskingPrivacyPropertyView), true);
             var propertyView2 = PropertyControls<MaskingPrivacyPropertyView>().FirstOrDefault();
             if (propertyView2 != null)
             {
@@ -88,7 +88,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             if (!PropertyControls<MaskingPrivacyPropertyView>().Any())
             {
-                Rule.MaskingPrivacy = BusinessLayer.Contracts.Configuration.MaskingPrivacy.None;
+                Rule.MaskingPrivacy = BusinessLayer.Contracts.Configuration.MaskingPrivacy.NotApply;
             }
 
             if (!PropertyControls<HighlightAreasPropertyView>().Any())

@@ -35,7 +35,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             table.Add(Label, 0, 0);
             Label.MinimumSize = new Size(100, 0);
             Label.Padding = new global::System.Windows.Forms.Padding(0, 3, 0, 0);
-            table.Add(ValidationIcon, 1);
+            table.Add(ValidationIcon, 1, 0);
             table.Add(_box, 2, 0, 2, 1);
             _box.TextChanged += Property_ValueChanged;
 

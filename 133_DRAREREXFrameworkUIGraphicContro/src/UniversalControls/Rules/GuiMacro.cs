@@ -43,6 +43,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		public List<MacroCondition> Conditions { get; set; } = new List<MacroCondition>();
 		public List<MacroCondition> SecondConditions { get; set; } = new List<MacroCondition>();
 		public List<GuiMacroRule> EventRules { get; set; } = new List<GuiMacroRule>();
+		/// <summary>
+		/// The start conditions as their view last described them (IMacroConditions).
+		/// </summary>
+		public string ConditionsString { get; set; }
 
 		public override List<MacroCondition> ConditionSet
 		{

@@ -629,4 +629,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 	[Caption("MacroRulesView_ReplicationRuleView")]
 	public class GuiReplicationRule : GuiExportRule { }
+
+	/// <summary>
+	/// Runs one of a camera's archive search queries for a role (SearchArchiveRuleView; stored as
+	/// SearchArchiveRuleData by MacroTreeTransformer).
+	/// </summary>
+	[Caption("Rules_SearchArchive")]
+	public class GuiSearchArchiveRule : GuiMacroRule
+	{
+		public string Camera;
+
+		public string Query;
+
+		public string Role;
+
+		public bool ExecuteOnInitiator;
+	}
 }

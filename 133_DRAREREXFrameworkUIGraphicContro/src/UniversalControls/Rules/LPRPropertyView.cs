@@ -20,7 +20,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			_text.Margin = new global::System.Windows.Forms.Padding(10, 2, 2, 2);
 
 			_text.TextChanged += (o, e) => RefillData();
-			layout.Add(_text, 0, 1, 2);
+			layout.Add(_text, 0, 1, 2, 1);
 			Layout = layout;
 		}
 

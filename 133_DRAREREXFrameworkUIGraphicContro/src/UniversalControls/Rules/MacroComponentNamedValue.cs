@@ -54,7 +54,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 		public T Value { get; set; }
 
-		public Component.DetailOneofCase DetailCase { get; set; }
+		public Norvivio.Bl.Domain.Component.DetailOneofCase DetailCase { get; set; }
 
 		public object DetailValue { get; set; }
 

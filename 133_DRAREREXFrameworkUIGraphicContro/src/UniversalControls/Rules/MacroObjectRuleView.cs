@@ -1,12 +1,12 @@
 using DRAREREX.Framework.BaseUtils.Logging;
 using System;
+using garvito.ngp.Common;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Contracts.LogicalObjects.DomainComponents;
 using DRAREREX.BusinessLayer.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
@@ -408,7 +408,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 			if (playMode.HasValue)
 			{
-				return components.Where(speaker => speaker.DetailCase == Component.DetailOneofCase.HostSpeaker
+				return components.Where(speaker => speaker.DetailCase == Norvivio.Bl.Domain.Component.DetailOneofCase.HostSpeaker
 					&& speaker.DetailValue.As<HostSpeaker>().PlayMode == playMode);
 			}
 
@@ -426,7 +426,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			return components.Select(component => getMacroComponent(type, component));
 		}
 
-		private MacroComponentNamedValue<string> getMacroComponent(ComponentType type, Component component)
+		private MacroComponentNamedValue<string> getMacroComponent(ComponentType type, Norvivio.Bl.Domain.Component component)
 		{
 			var name = ObjectName.Parse(component.AccessPoint);
 			// Software speakers get an empty access point part in the display id, so it shows only
@@ -447,7 +447,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				DisplayName = displayName,
 				HostName = name.ObjectParent,
 				DetailCase = component.DetailCase,
-				DetailValue = component.DetailCase == Component.DetailOneofCase.HostSpeaker ? component.HostSpeaker : null,
+				DetailValue = component.DetailCase == Norvivio.Bl.Domain.Component.DetailOneofCase.HostSpeaker ? component.HostSpeaker : null,
 				Value = type == ComponentType.Layout ? name.ReplaceAccessPoint("ExportService").ToString() : component.AccessPoint,
 			};
 		}

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using DRAREREX.BusinessLayer.NblServices.Model;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Contracts;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using System.Collections.Generic;
-using DRAREREX.BusinessLayer.NblServices.Model;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
@@ -27,7 +26,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
       if (showConditions)
       {
-        AddProperty<StartConditionRuleView> (Index:1, CorrectItemsIndex:1);
+        AddProperty<StartConditionRuleView> (1, 1);
       }
 
       AddActionsProperties (this);
@@ -93,7 +92,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
     /// </summary>
     protected override void OnAddParameter (object sender, EventArgs e)
     {
-      Rules.Insert (Index: AddIndex - StartIndex, item: CreateRuleObject (propertyType: (sender as IItem).Data as Type));
+      Rules.Insert (AddIndex - StartIndex, CreateRuleObject (propertyType: (sender as IItem).Data as Type));
       base.OnAddParameter (sender, e);
     }
 
@@ -149,9 +148,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
       var rule = srcIMacroRules.Rules[srcIndex];
       // preserveModification keeps the source's modified state so the move is not treated as a
       // discard.
-      srcView.ParentView.RemoveParameter (srcView, preserveModification: true);
+      srcView.ParentView.RemoveParameter (srcView, false);
       (dstView as IMacroRules).Rules.Insert (dstIndex, rule);
-      (dstView.AddPropertyView (srcView.GetType (), changed: true, Index: dstIndex + startIndex) as RuleView).Expanded = srcView.Expanded;
+      (dstView.AddPropertyView (srcView.GetType (), true, dstIndex + startIndex) as RuleView).Expanded = srcView.Expanded;
 
       // Set explicitly because a move between views may leave the destination's count unchanged
       // relative to its prior state.
@@ -171,7 +170,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
       if (item is ICancellableRule cr && Source.Macro.ConditionSet.Count == 1 &&
           Source.Macro.ConditionSet [0].ConditionCase == Norvivio.Bl.Logic.MacroCondition.ConditionOneofCase.Detector &&
-          Source.Macro.ConditionSet [0].Detector.State != Norvivio.Bl.Events.DetectorEvent.Types.AlertState.Unknown)
+          Source.Macro.ConditionSet [0].Detector.State != Norvivio.Bl.Events.DetectorEvent.Types.AlertState.Undefined)
       {
         var condition = Source.Macro.ConditionSet [0].Detector;
         cr.Conditions.Add (new Norvivio.Bl.Logic.MacroCondition
@@ -181,7 +180,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             EventType = condition.EventType,
             SourceAp = condition.SourceAp,
             State = Source.Macro.ConditionSet [0].Detector.State == Norvivio.Bl.Events.DetectorEvent.Types.AlertState.On
-                      ? Norvivio.Bl.Events.DetectorEvent.Types.AlertState.Off
+                      ? Norvivio.Bl.Events.DetectorEvent.Types.AlertState.Ended
                       : Norvivio.Bl.Events.DetectorEvent.Types.AlertState.On
           }
         });
@@ -306,7 +305,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
     protected override PopupMenu CreateMenu ()
     {
-      ItemTreeView view = new ItemTreeView (isCheckBoxes: false) {AutoSize = true, HandleNavigationButtons = false};
+      ItemTreeView view = new ItemTreeView (false) {AutoSize = true, HandleNavigationButtons = false};
       PopupMenu popupMenu = new PopupMenu (view);
       popupMenu.AutoSize = true;
       popupMenu.HideParents = false;

@@ -17,17 +17,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				new ItemDescription
 				{
 					Text = StringResources.ArchiveExportNotes_ExportNotesDialog_NotApplyMask,
-					Data = MaskingPrivacy.PrivacyNotShown
+					Data = MaskingPrivacy.NotApply
 				},
 				new ItemDescription
 				{
 					Text = StringResources.ArchiveExportNotes_ExportNotesDialog_ApplyMask,
-					Data = MaskingPrivacy.PrivacyShown
+					Data = MaskingPrivacy.Apply
 				},
 				new ItemDescription
 				{
 					Text = StringResources.ArchiveExportNotes_ExportNotesDialog_ApplyAndInvertMask,
-					Data = MaskingPrivacy.PrivacyInvert
+					Data = MaskingPrivacy.ApplyAndInvert
 				}
 			});
 			// FillControls must run after SetItems so the combo shows the items that were just

@@ -29,8 +29,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             table.Add(Label, 0, 0);
             Label.MinimumSize = new global::System.Drawing.Size(100, 0);
             Label.Padding = new global::System.Windows.Forms.Padding(0, 3, 0, 0);
-            table.Add(ValidationIcon, 1);
-            table.Add(_box, 2);
+            table.Add(ValidationIcon, 1, 0);
+            table.Add(_box, 2, 0);
             // Values outside 1 to 100 are restricted by the spin control when assigned in
             // FillControls.
             _box.Min = 1;

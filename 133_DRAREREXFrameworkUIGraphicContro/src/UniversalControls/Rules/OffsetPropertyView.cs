@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 	/// <summary>
 	/// Time offset property shown under the "Offset" caption.
 	/// </summary>
-	[Framework.UI.LocalizableResources.Caption(nameof(StringResources.Rules_Offset))]
+	[Caption(nameof(StringResources.Rules_Offset))]
 	public class OffsetPropertyView : TimeOffsetPropertyView
 	{
 		public OffsetPropertyView()

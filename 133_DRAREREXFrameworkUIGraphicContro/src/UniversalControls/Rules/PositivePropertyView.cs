@@ -48,7 +48,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			_layout.Items.Add(header);
 
 			// The add button stays last in the layout, after the header and all rule controls.
-			AddPropertyButton = new Button("Rules.ParamBack2", false, true, isAddButton: true);
+			AddPropertyButton = new Button("Rules.ParamBack2", false, true);
 			AddPropertyButton.SetIcon("Rules.AddItemMidi");
 			AddPropertyButton.FixedSize = new Size(0, AddPropertyButton.MinimumSize.Height + 7);
 			AddPropertyButton.Padding = new Padding(0, 0, 0, 3);
@@ -59,7 +59,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 		protected override Button CreateFloatingAddButton()
 		{
-			FloatingAddButton = new Button("Rules.AddItemMidi", false, false, false, isAddButton: true) { Margin = new Padding(0, 0, 4, 0) };
+			FloatingAddButton = new Button("Rules.AddItemMidi", false, false, false) { Margin = new Padding(0, 0, 4, 0) };
 			return FloatingAddButton;
 		}
 
@@ -95,7 +95,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			return new ReceiveOptions
 			{
 				CanReceive = true,
-				ReceiveMarkerBounds = new Rectangle(new Point(2, top - 6).ClientPointToRoot(this), new Size(Width - 38, 16))
+				ReceiveMarkerBounds = new Rectangle(this.ClientPointToRoot(new Point(2, top - 6)), new Size(Width - 38, 16))
 			};
 		}
 

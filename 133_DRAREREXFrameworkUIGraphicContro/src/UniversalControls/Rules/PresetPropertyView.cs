@@ -1,3 +1,4 @@
+using DRAREREX.Framework.BaseUtils.Extensions;
 using System.Linq;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;

@@ -1,4 +1,5 @@
 using System;
+using DRAREREX.Framework.BaseUtils.Logging;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -6,12 +7,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl;
 using Norvivio.Bl.Ptz;
-using DRAREREX.BusinessLayer.Contracts.Ptz;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Extensions;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {

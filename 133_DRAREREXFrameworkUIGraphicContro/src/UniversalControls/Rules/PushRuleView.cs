@@ -1,3 +1,4 @@
+using DRAREREX.Framework.UI.Contracts;
 using System.Linq;
 using System.Threading.Tasks;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -56,13 +57,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
                         if (PropertyControls<OffsetPropertyView>().FirstOrDefault() != null)
                         {
-                            RemoveParameter(PropertyControls<OffsetPropertyView>().FirstOrDefault());
+                            RemoveParameter(PropertyControls<OffsetPropertyView>().FirstOrDefault(), false);
                             AddPropertyView(typeof(OffsetPropertyView), true, -1);
                         }
 
                         if (PropertyControls<AllInOnePushEventPropertyView>().FirstOrDefault() != null)
                         {
-                            RemoveParameter(PropertyControls<AllInOnePushEventPropertyView>().FirstOrDefault());
+                            RemoveParameter(PropertyControls<AllInOnePushEventPropertyView>().FirstOrDefault(), false);
                             AddPropertyView(typeof(AllInOnePushEventPropertyView), true, -1);
                         }
                     }
@@ -89,11 +90,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             if (PropertyControls<ExportAgentPropertyView>().FirstOrDefault() == null)
             {
-                RemoveParameter(PropertyControls<CameraPropertyView>().FirstOrDefault());
-                RemoveParameter(PropertyControls<ArchivePropertyView>().FirstOrDefault());
-                RemoveParameter(PropertyControls<DurationPropertyView>().FirstOrDefault());
-                RemoveParameter(PropertyControls<OffsetPropertyView>().FirstOrDefault());
-                RemoveParameter(PropertyControls<AllInOnePushEventPropertyView>().FirstOrDefault());
+                RemoveParameter(PropertyControls<CameraPropertyView>().FirstOrDefault(), false);
+                RemoveParameter(PropertyControls<ArchivePropertyView>().FirstOrDefault(), false);
+                RemoveParameter(PropertyControls<DurationPropertyView>().FirstOrDefault(), false);
+                RemoveParameter(PropertyControls<OffsetPropertyView>().FirstOrDefault(), false);
+                RemoveParameter(PropertyControls<AllInOnePushEventPropertyView>().FirstOrDefault(), false);
                 // FindIndex returns -1 for a missing entry, and RemoveAt(-1) throws, so all five
                 // entries must be present here.
                 Properties.RemoveAt(Properties.FindIndex(o => o.Type == typeof(CameraPropertyView)));

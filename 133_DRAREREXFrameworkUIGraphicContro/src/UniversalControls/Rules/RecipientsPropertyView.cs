@@ -59,8 +59,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 {
                     var roleItem = new TreeItemDescription(
                         role.Name,
-                        getReceipient(macroSource.Root, role),
-                        needChildrenListAutoload: false);
+                        getReceipient(macroSource.Root, role));
                     // A user in several roles appears once under each of them, each time with a
                     // different value.
                     roleItem.Items

@@ -34,9 +34,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				var relay = PropertyControls<RelayPropertyView>().First();
 				relay.Caption = StringResources.AutomaticRule_SwitchingRelay_SwitchRelayFieldName;
 				SetPropertyViewValue(relay, ref Rule.Relay);
-				// A rule with an undefined directive defaults to Close before it is bound.
-				if (Rule.Effect == SwitchRelayAction.Types.SwitchDirective.Undefined)
-					Rule.Effect = SwitchRelayAction.Types.SwitchDirective.Close;
+				// A rule with an undefined directive defaults to closing the relay (on) before it is bound.
+				if (Rule.Effect == SwitchRelayAction.Types.SwitchDirective.SdNeutral)
+					Rule.Effect = SwitchRelayAction.Types.SwitchDirective.SdOn;
 				PropertyControls<SwitchPropertyView>().First().SetValue(ref Rule.Effect);
 			}
 		}
@@ -97,6 +97,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		#endregion Источники данных
 
 		public override string GetStatus() 
-			=> PropertyControls().Select(c => c.GetStatus()).Join("|");
+			=> PropertyControls().Select(c => c.GetStatus()).JoinToString("|");
 	}
 }

@@ -1,4 +1,3 @@
-using Norvivio.Bl.Logic.ArchiveReplication;
 using System.Linq;
 using DRAREREX.Framework.UI.LocalizableResources;
 using System.Threading.Tasks;

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// Min 0 and Max 100 keep the cast to byte in FillData in range, and the upper limit is
         /// finite. The box starts at 66.
         /// </summary>
-        private readonly SpinEdit _box = new SpinEdit(66, changeReserveByDefault: false, isUpperLimitInfinity: false) { Min = 0, Max = 100 };
+        private readonly SpinEdit _box = new SpinEdit(66) { Min = 0, Max = 100 };
 
         public SensitivityPropertyView() : base()
         {

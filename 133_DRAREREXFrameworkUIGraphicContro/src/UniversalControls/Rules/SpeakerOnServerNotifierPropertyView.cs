@@ -1,3 +1,5 @@
+using DRAREREX.Framework.BaseUtils.Extensions;
+using garvito.ngp.Common;
 using System.Linq;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.LogicalObjects.Macro;
-using DRAREREX.BusinessLayer.LogicalObjects.Macro.Rules;
-using DRAREREX.Framework.UI.Component.Base;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

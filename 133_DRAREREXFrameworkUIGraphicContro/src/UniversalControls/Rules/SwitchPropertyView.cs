@@ -9,9 +9,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			Caption = StringResources.MenuItem_TurnOnRelay + "/" + StringResources.MenuItem_TurnOffRelay;
 			// Off is listed before On.
-			SetItems(
-				new ItemDescription {Text = StringResources.MenuItem_TurnOffRelay, Data = SwitchRelayAction.Types.SwitchDirective.Off},
-				new ItemDescription {Text = StringResources.MenuItem_TurnOnRelay, Data = SwitchRelayAction.Types.SwitchDirective.On});
+			SetItems(new[] {
+				new ItemDescription {Text = StringResources.MenuItem_TurnOffRelay, Data = SwitchRelayAction.Types.SwitchDirective.SdOff},
+				new ItemDescription {Text = StringResources.MenuItem_TurnOnRelay, Data = SwitchRelayAction.Types.SwitchDirective.SdOn} });
 			FillControls();
 		}
 	}

@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Norvivio.Bl.Rules;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using static DRAREREX.Framework.UI.GraphicControls.UniversalControls.Styles;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -26,12 +25,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             var table = new Layouts.TableLayout();
 
             table.Add(Label, 0, 0);
-            table.Add(new Layouts.Separator(), 1);
+            table.Add(new Layouts.Separator(), 1, 0);
 
             _timeEdit.SetTimeOnly();
             _timeEdit.ValueChanged += timeEdit_ValueChanged;
 
-            table.Add(_timeEdit, 2);
+            table.Add(_timeEdit, 2, 0);
 
             table.Padding = LAYOUT_PADDING;
 
@@ -116,7 +115,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 }
             }
 
-            return parts.Join(" ", true);
+            return parts.JoinToString(" ", false);
         }
     }
 

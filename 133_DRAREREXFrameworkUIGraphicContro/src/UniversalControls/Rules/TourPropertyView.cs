@@ -67,12 +67,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 new ItemDescription
                 {
-                    Data = Norvivio.Bl.Logic.GotoPTZTourAction.Types.TourCommand.Start,
+                    Data = Norvivio.Bl.Logic.GotoPTZTourAction.Types.TourCommand.TcStart,
                     Text = StringResources.AutomaticRule_PtzTour_Start
                 },
                 new ItemDescription
                 {
-                    Data = Norvivio.Bl.Logic.GotoPTZTourAction.Types.TourCommand.Stop,
+                    Data = Norvivio.Bl.Logic.GotoPTZTourAction.Types.TourCommand.TcStop,
                     Text = StringResources.AutomaticRule_PtzTour_Stop
                 }
             });

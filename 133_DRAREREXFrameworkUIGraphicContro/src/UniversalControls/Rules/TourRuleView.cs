@@ -1,4 +1,5 @@
 using System;
+using DRAREREX.Framework.BaseUtils.Logging;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -7,12 +8,9 @@ using System.Threading.Tasks;
 using Norvivio.Bl;
 using Norvivio.Bl.Logic;
 using Norvivio.Bl.Ptz;
-using DRAREREX.BusinessLayer.Contracts.Ptz;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Extensions;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -154,7 +152,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				return;
 			// Only the Start command uses priority and keep time; any other command disables both
 			// fields.
-			bool state = command.Value == GotoPTZTourAction.Types.TourCommand.Start;
+			bool state = command.Value == GotoPTZTourAction.Types.TourCommand.TcStart;
 			priority.IsEnabled = state;
 			keepTime.IsEnabled = state;
 		}

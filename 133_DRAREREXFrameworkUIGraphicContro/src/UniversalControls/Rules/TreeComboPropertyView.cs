@@ -20,6 +20,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         protected bool NeedSelectionWhenNoValue { get; set; } = true;
 
+        /// <summary>A null value, or an empty text, is no value.</summary>
+        private static bool HasValue(T value) => value is string text ? !string.IsNullOrEmpty(text) : value != null;
+
         public TreeComboPropertyView()
         {
             var layout = new TableLayout { Padding = LAYOUT_PADDING };
@@ -111,7 +114,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             if (HasValue(ValueField))
             {
-                _combo.Selected = _combo.Find(ValueField);
+                _combo.Selected = _combo.Find(ValueField, false);
             }
             else
             {

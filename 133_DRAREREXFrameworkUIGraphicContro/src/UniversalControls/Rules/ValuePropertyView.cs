@@ -37,7 +37,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			var icon = new UniversalWidget
 			{
-				BackgroundImage = new Images.WidgetResourceImage("Rules.Error", fromSkin: false, fromUpdatedResources: false)
+				BackgroundImage = new Images.WidgetResourceImage("Rules.Error")
 			};
 			icon.FixedSize = icon.BackgroundImage.MinSize;
 			return icon;

@@ -123,7 +123,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 PropertyControls<SpeakerNotifierPropertyView>().First().GetStatus(),
                 PropertyControls<AudioCardPropertyView>().First().GetStatus(),
                 PropertyControls<SensitivityPropertyView>().First().GetStatus()
-            }.Join(" | ", true);
+            }.JoinToString(" | ", false);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 PropertyControls<SpeakerNotifierPropertyView>().First().GetStatus(),
                 PropertyControls<AudioCardPropertyView>().First().GetStatus()
-            }.Join(" | ", true);
+            }.JoinToString(" | ", false);
         }
     }
 }

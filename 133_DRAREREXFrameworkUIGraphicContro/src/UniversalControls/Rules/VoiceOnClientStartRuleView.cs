@@ -133,7 +133,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             parameters.Add(PropertyControls<RolePropertyView>().First().GetStatus());
             parameters.Add(PropertyControls<TimeoutPropertyView>().First().GetStatus());
 
-            return parameters.Join(" | ", true);
+            return parameters.JoinToString(" | ", false);
         }
     }
 }

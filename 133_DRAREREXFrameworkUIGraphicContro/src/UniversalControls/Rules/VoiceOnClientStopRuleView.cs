@@ -87,7 +87,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 PropertyControls<SpeakerNotifierPropertyView>().First().GetStatus(),
                 PropertyControls<TimeoutPropertyView>().First().GetStatus()
-            }.Join(" | ", true);
+            }.JoinToString(" | ", false);
         }
     }
 }

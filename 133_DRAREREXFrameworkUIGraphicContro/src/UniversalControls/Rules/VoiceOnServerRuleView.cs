@@ -1,4 +1,6 @@
+using DRAREREX.Framework.BaseUtils.Extensions;
 using System;
+using garvito.ngp.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -115,7 +117,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 }
             }
 
-            var microphones = await Source.Root.DomainService.GetComponentsAsync(ComponentType.Microphone, EViewMode.Unknown, token);
+            var microphones = await Source.Root.DomainService.GetComponentsAsync(ComponentType.Microphone, EViewMode.ViewModeNoChildObjects, token);
             if (token.IsCancellationRequested)
             {
                 return Array.Empty<MacroComponentNamedValue<string>>();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.Contracts.Events.NotificationsRules;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -31,61 +30,61 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			{
 				var cmbAuth = PropertyControls<ComboPropertyView<ActionType.EAuthMethod>>().First();
 				cmbAuth.Caption = StringResources.Rules_Auth;
-				cmbAuth.SetItems(new ItemDescription
+				cmbAuth.SetItems(new[] {new ItemDescription
                     {
                         Text = "Basic",
-                        Data = ActionType.EAuthMethod.Basic
+                        Data = ActionType.EAuthMethod.AmBasic
                     },
                     new ItemDescription
                     {
                         Text = "Digest",
-                        Data = ActionType.EAuthMethod.Digest
+                        Data = ActionType.EAuthMethod.AmDigest
                     },
                     new ItemDescription
                     {
                         Text = "Bearer",
-                        Data = ActionType.EAuthMethod.Bearer
+                        Data = ActionType.EAuthMethod.AmBearer
                     }
-                    );
+                    });
 				// Passing by ref lets the combo write the selection straight into the rule field.
 				cmbAuth.SetValue(ref Rule.Auth);
 
 				var cmbMethod = PropertyControls<ComboPropertyView<ActionType.EQueryMethod>>().First();
 				cmbMethod.Caption = StringResources.Rules_Command;
-				cmbMethod.SetItems(new ItemDescription
+				cmbMethod.SetItems(new[] {new ItemDescription
                     {
                         Text = "POST",
-                        Data = ActionType.EQueryMethod.Post
+                        Data = ActionType.EQueryMethod.QmPost
                     },
                     new ItemDescription
                     {
                         Text = "GET",
-                        Data = ActionType.EQueryMethod.Get
+                        Data = ActionType.EQueryMethod.QmGet
                     },
                     new ItemDescription
                     {
                         Text = "PUT",
-                        Data = ActionType.EQueryMethod.Put
+                        Data = ActionType.EQueryMethod.QmPut
                     },
                     new ItemDescription
                     {
                         Text = "DELETE",
-                        Data = ActionType.EQueryMethod.Delete
-                    });
+                        Data = ActionType.EQueryMethod.QmDelete
+                    }});
 				cmbMethod.SetValue(ref Rule.Method);
 
 				var cmbProto = PropertyControls<ComboPropertyView<ActionType.EQueryProto>>().First();
 				cmbProto.Caption = "HTTP/HTTPS";
-				cmbProto.SetItems(new ItemDescription
+				cmbProto.SetItems(new[] {new ItemDescription
                     {
                         Text = "HTTP",
-                        Data = ActionType.EQueryProto.Http
+                        Data = ActionType.EQueryProto.QpHttp
                     },
                     new ItemDescription
                     {
                         Text = "HTTPS",
-                        Data = ActionType.EQueryProto.Https
-                    });
+                        Data = ActionType.EQueryProto.QpHttps
+                    }});
 				cmbProto.SetValue(ref Rule.Proto);
 
 				// Indexes here must stay in step with OnModifiedChanged: 0 host, 1 port, 2 login,

@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -165,7 +166,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 					var popup = new Popup();
 					popup.BackgroundImage = Dialog.CreateBackgroundImage();
 					var table = new Layouts.TableLayout() { Margin = Dialog.FullPadding, Padding = Dialog.InnerPadding };
-					table.Add(new Label(operation.DisplayName), 0, 0, 2);
+					table.Add(new Label(operation.DisplayName), 0, 0, 2, 1);
 					operation.Parameters.ForEach(
 						(parameter, index) =>
 						{
@@ -189,7 +190,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 					};
 					// The button goes on the row after the last parameter, because row 0 holds the
 					// title and parameter i sits on row i+1.
-					table.Add(button, 0, operation.Parameters.Count() + 1, 2);
+					table.Add(button, 0, operation.Parameters.Count() + 1, 2, 1);
 					popup.Layout = table;
 
 					return popup;

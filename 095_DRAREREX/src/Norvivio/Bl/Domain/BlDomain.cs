@@ -144,6 +144,9 @@ namespace Norvivio.Bl.Domain {
     [pbr::OriginalName("VIEW_MODE_FULL", PreferredAlias = false)] Full = 1,
     // older contract's name, for its callers (133 GroupComponentDataSource): captions only
     [pbr::OriginalName("VIEW_MODE_CAPTION")] ViewModeCaption = 2,
+    // older contract's names, for its callers (133 MacroObjectRuleView): every node's components, or the own node's only
+    [pbr::OriginalName("VIEW_MODE_ALL")] All = 3,
+    [pbr::OriginalName("VIEW_MODE_OWN")] Own = 4,
   }
 
   /// <summary>
@@ -162,6 +165,9 @@ namespace Norvivio.Bl.Domain {
     /// Playback on the server.
     /// </summary>
     [pbr::OriginalName("PLAY_MODE_ONSERVER")] Onserver = 2,
+    // older contract's names, for their callers (133 VoiceOnClientStartRuleView, VoiceOnClientStopRuleView, VoiceOnServerRuleView)
+    [pbr::OriginalName("PLAY_MODE_BYQUEUE")] ByQueue = 3,
+    [pbr::OriginalName("PLAY_MODE_ONLYAUDIO")] OnlyAudio = 4,
   }
 
   #endregion

@@ -21,6 +21,8 @@ namespace Norvivio.Bl.Domain
         [pbr::OriginalName("INTERNAL")] Internal = 4,
         // The side toolbar's name (119 SideToolbarManager) for a one-phase event
         [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Occasional = 1,
+        // older contract's name, for its callers (133 EventSourceTreeBuilder)
+        [pbr::OriginalName("MOTION_STATE_EVENT")] MotionStateEvent = 5,
       }
     }
   }

@@ -3742,10 +3742,6 @@ namespace Norvivio.Bl.Logic {
     }
     /// <summary>Container for nested types declared in the RecognitionMacroCondition message type.</summary>
     public static partial class Types {
-      public enum DetectionType {
-        [pbr::OriginalName("DT_Face")] DtFace = 0,
-        [pbr::OriginalName("DT_Plate")] DtPlate = 1,
-      }
 
     }
 
@@ -3982,12 +3978,6 @@ namespace Norvivio.Bl.Logic {
     }
     /// <summary>Container for nested types declared in the StatisticsCondition message type.</summary>
     public static partial class Types {
-      public enum Trend {
-        [pbr::OriginalName("ET_NONE")] EtNone = 0,
-        [pbr::OriginalName("ET_RISING")] EtRising = 1,
-        [pbr::OriginalName("ET_FALLING")] EtFalling = 2,
-        [pbr::OriginalName("ET_LEAVING")] EtLeaving = 3,
-      }
 
     }
 

@@ -13,7 +13,8 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Pe
 	public interface IPermissionsConfigurationDialog :
 		IConfigurationDialogWithDisplayableObjects,
 		IDisplayableObjectAction,
-		IDialogWithSearch
+		IDialogWithSearch,
+		IDragDropControl
 	{
 		/// <summary>
 		/// Whether a role's device permissions are shown by device or by group.

@@ -241,7 +241,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             if (_source?.SelectedQuery.Value?.Criterion == null)
                 return;
 
-            CreateGenericProperties(_source.SelectedQuery.Value.Criterion.GetType());
+            CreateGenericProperties(new[] { _source.SelectedQuery.Value.Criterion.GetType() });
             // Tracking is reset before the LPR/vehicle check, so only those rules turn detector
             // tracks back on.
             _source.Channel.IsShowTrackingEnabled = false;

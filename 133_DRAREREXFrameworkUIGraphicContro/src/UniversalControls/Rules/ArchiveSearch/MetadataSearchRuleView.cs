@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                 // 1; otherwise it is added with 0.
                 if (Source != null && Source.Channel.Camera.GetVmdaSourcesForAnalytics().Count > 1)
                 {
-                    AddProperty<MqVmdaSourcePropertyView>(columnSpan: 1);
+                    AddProperty<MqVmdaSourcePropertyView>();
                 }
 				else
 					AddProperty<MqVmdaSourcePropertyView>(0);

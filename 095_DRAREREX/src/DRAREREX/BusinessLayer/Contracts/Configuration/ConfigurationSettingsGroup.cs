@@ -35,6 +35,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         // the general tab's name (111 AlertTimeoutSettingsConfigurableObject)
         AlertTimeout = AlertTimeoutSettings,
         // the map's marker controllers' name (101 MapController) for the group that holds ShowCameraId
-        BusinessLayer = UIOptions
+        BusinessLayer = UIOptions,
+        // the export pages' name (111 ExportSettingsConfigurableObject, QuickExportSettingsConfigurableObject) for the
+        // group the server's ExportSettingsChanged raises
+        ExportSettings = CommonExportSettings
     }
 }

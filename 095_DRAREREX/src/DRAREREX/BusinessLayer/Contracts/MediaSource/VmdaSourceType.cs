@@ -32,6 +32,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         // The video model's name for the human-bone source (083 VideoMonitorModel)
         Unit = HumanBone,
         // The devices tab's name for the motion-detection (VMDA) source (111 VideoPreviewSupportedController)
-        MotionDetection = Vmda
+        MotionDetection = Vmda,
+        // older contract's name, for its callers (133 BaseExportRuleView): the tracks an export can burn in
+        OutputTrack = 6
     }
 }

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     /// </summary>
     internal abstract class EnumMultiSelectPropertyView<TParameter, TEnum> : ArchiveSearchPropertyView<TParameter> 
         where TParameter : SerializableParameter
-        where TEnum : struct
+        where TEnum : struct, global::System.Enum
     {
         /// <summary>
         /// A GUID-tagged id, so the select-all item cannot collide with an enum value stored in

@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     [Caption("ParameterView_MaxObjectCountParameter")]
     public class MaxObjectsPropertyView : ArchiveSearchPropertyView<DRAREREX.System.MomentQuest.Model.Criterion.Parameters.MaxObjectCountParameter>
     {
-        private readonly SpinEdit _spin = new SpinEdit(66, false, scrollable: false);
+        private readonly SpinEdit _spin = new SpinEdit(66, false);
 
         protected override void Create()
         {

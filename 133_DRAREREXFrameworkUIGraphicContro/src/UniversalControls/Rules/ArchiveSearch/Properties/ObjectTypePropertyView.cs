@@ -106,7 +106,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         {
             (ObjectType.Human, StringResources.ObjectTypeParameterController_ManTitle),
             (ObjectType.Group, StringResources.ObjectTypeParameterController_GroupTitle),
-            (ObjectType.Car, StringResources.ObjectTypeParameterController_CarTitle),
+            (ObjectType.Vehicle, StringResources.ObjectTypeParameterController_CarTitle),
         };
     }
 }

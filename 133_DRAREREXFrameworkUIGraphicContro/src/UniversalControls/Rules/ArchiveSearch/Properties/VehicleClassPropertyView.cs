@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
     public VehicleClassPropertyView()
     {
-      var layout = new BoxLayout { new Label { Text = StringResources.LPRSearchRuleView_VehicleClass } };
+      var layout = new BoxLayout { Items = { new Label { Text = StringResources.LPRSearchRuleView_VehicleClass } } };
 
       // Read-only with a required selection, so SelectedData always holds an enum value and the
       // cast in FillData has something to unbox.

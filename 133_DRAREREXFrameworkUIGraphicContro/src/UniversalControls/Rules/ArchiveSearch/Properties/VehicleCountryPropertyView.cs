@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
     public VehicleCountryPropertyView()
     {
-      var layout = new BoxLayout { new Label { Text = StringResources.LPRSearchRuleView_VehicleCountry } };
+      var layout = new BoxLayout { Items = { new Label { Text = StringResources.LPRSearchRuleView_VehicleCountry } } };
       _text.Margin = new Padding(10, 2, 2, 2);
       _text.TextChanged += (o, e) => RefillData();
       layout.Items.Add(_text);

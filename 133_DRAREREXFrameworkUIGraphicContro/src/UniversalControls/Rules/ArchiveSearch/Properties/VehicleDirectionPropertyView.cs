@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
     public VehicleDirectionPropertyView()
     {
-      var layout = new BoxLayout { new Label { Text = StringResources.LPRSearchRuleView_VehicleDirection } };
+      var layout = new BoxLayout { Items = { new Label { Text = StringResources.LPRSearchRuleView_VehicleDirection } } };
 
       _directions.ReadOnly = true;
       // A required selection keeps SelectedData set, so the unboxing cast in FillData has a value

@@ -23,7 +23,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
     public VehicleHeadlightsPropertyView()
     {
-      var layout = new BoxLayout { new Label { Text = StringResources.LPRSearchRuleView_VehicleHeadlights } };
+      var layout = new BoxLayout { Items = { new Label { Text = StringResources.LPRSearchRuleView_VehicleHeadlights } } };
 
       _headlights.ReadOnly = true;
       // A required selection means SelectedData always holds an enum value for the cast in

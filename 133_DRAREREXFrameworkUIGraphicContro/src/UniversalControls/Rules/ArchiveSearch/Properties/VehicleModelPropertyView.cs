@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
     public VehicleModelPropertyView()
     {
-      var layout = new BoxLayout { new Label { Text = StringResources.CameraTableBuilder_Model } };
+      var layout = new BoxLayout { Items = { new Label { Text = StringResources.CameraTableBuilder_Model } } };
       _text.Margin = new Padding(10, 2, 2, 2);
       _text.TextChanged += (o, e) => RefillData();
       layout.Items.Add(_text);

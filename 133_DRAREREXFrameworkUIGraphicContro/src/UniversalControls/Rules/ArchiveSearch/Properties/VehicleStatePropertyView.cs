@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
     public VehicleStatePropertyView()
     {
-			var layout = new BoxLayout { new Label { Text = StringResources.LPRSearchRuleView_VehicleState } };
+			var layout = new BoxLayout { Items = { new Label { Text = StringResources.LPRSearchRuleView_VehicleState } } };
       _text.Margin = new Padding(10, 2, 2, 2);
       _text.TextChanged += (o, e) => RefillData();
       layout.Items.Add(_text);

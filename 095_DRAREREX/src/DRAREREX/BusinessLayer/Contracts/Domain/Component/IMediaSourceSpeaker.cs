@@ -12,7 +12,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 /// A speaker seen as a media source with an archive and an audio state. It can play, stop, be
 /// tested and relay a microphone.
 /// </summary>
-public interface IMediaSourceSpeaker : IMediaSource, IMediaArchive, IAudioState
+public interface IMediaSourceSpeaker : IMediaSource, IMediaArchive, IAudioState, IDisposable
 {
   /// <summary>
   /// Get audio sink end point
