@@ -75,7 +75,13 @@ namespace NgpServer.Tests
             _provider = new BusinessLayerProvider(_roots, false);
             ServiceLocator.RegisterInstance<IBusinessLayerProvider>(_provider);
             _provider.AfterLoginInitialization();
-            _camera = await _provider.GetCameraAdapterAsync(Entrance);
+            // The domain's servers are listed a moment after logging in; until then no root holds the camera.
+            for (var tries = 0; _camera == null && tries < 100; tries++)
+            {
+                _camera = await _provider.GetCameraAdapterAsync(Entrance);
+                if (_camera == null)
+                    await Task.Delay(100);
+            }
             _archives = _camera.GetAvailableArchiveDataSources().ToArray();
         }
 
