@@ -15,5 +15,11 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
                 return ResourceManager.GetString("MonitorConfigurationButton_TooltipTitle", _resourceCulture);
             }
         }
+
+        public static string MessageBoardCommentPropertyView_Checkbox {
+            get {
+                return ResourceManager.GetString("MessageBoardCommentPropertyView_Checkbox", _resourceCulture);
+            }
+        }
     }
 }

@@ -10,5 +10,8 @@ namespace DRAREREX.Framework.Utility
 
         /// <summary>Pictures laid over exported video as a watermark.</summary>
         public static readonly string[] WATERMARK_FILE_EXTENSIONS = { "png", "jpg", "jpeg", "bmp" };
+
+        /// <summary>Pictures shown on a message board.</summary>
+        public static readonly string[] IMAGE_FILE_EXTENSIONS = { "png", "jpg", "jpeg", "bmp" };
     }
 }

@@ -53,9 +53,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         /// Each combo getter falls back to a fixed default when nothing is selected or the selected
         /// data has another type.
         /// </summary>
-        public EQuality VideoCodecQuality => _compressionLevel.SelectedData as EQuality? ?? EQuality._7Q;
-        public EResolution VideoResolution => _resolution.SelectedData as EResolution? ?? EResolution.AsCamera;
-        public EFrameFrequency FrameFrequency => _frameFrequency.SelectedData as EFrameFrequency? ?? EFrameFrequency.AsRecord;
+        public EQuality VideoCodecQuality => _compressionLevel.SelectedData as EQuality? ?? EQuality.CMedium;
+        public EResolution VideoResolution => _resolution.SelectedData as EResolution? ?? EResolution.R0X0;
+        public EFrameFrequency FrameFrequency => _frameFrequency.SelectedData as EFrameFrequency? ?? EFrameFrequency.FfOriginal;
         public int MaxFileSizeInMb => _maxFileSize.Value;
         /// <summary>
         /// The spin edits hold doubles; narrowing to float can drop precision past about 7
@@ -67,7 +67,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         public bool AddPlayer { get => _addPlayer.IsChecked; set => _addPlayer.IsChecked = value; }
         public bool IncludeAudio { get => _includeAudio.IsChecked; set => _includeAudio.IsChecked = value; }
         public bool AddBookmarkMarkers { get => _addBookmarkMarkers.IsChecked; set => _addBookmarkMarkers.IsChecked = value; }
-        public MaskingPrivacy MaskingPrivacy => _maskingPrivacy.SelectedData as MaskingPrivacy? ?? MaskingPrivacy.NoMask;
+        public MaskingPrivacy MaskingPrivacy => _maskingPrivacy.SelectedData as MaskingPrivacy? ?? MaskingPrivacy.NotApply;
         public event EventHandler MaskingPrivacyChanged;
 
         /// <summary>
@@ -94,9 +94,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
             _maskingPrivacy.CreateItems(new[]
             {
-                new ItemDescription(EnumExtensions.GetEnumDisplayName(MaskingPrivacy.NoMask), MaskingPrivacy.NoMask),
-                new ItemDescription(StringResources.ArchiveExportNotes_ExportNotesDialog_ApplyMask, MaskingPrivacy.ApplyMask),
-                new ItemDescription(StringResources.ArchiveExportNotes_ExportNotesDialog_ApplyAndInvertMask, MaskingPrivacy.ApplyAndInvertMask)
+                new ItemDescription(EnumExtensions.GetEnumDisplayName(MaskingPrivacy.NotApply), MaskingPrivacy.NotApply),
+                new ItemDescription(StringResources.ArchiveExportNotes_ExportNotesDialog_ApplyMask, MaskingPrivacy.Apply),
+                new ItemDescription(StringResources.ArchiveExportNotes_ExportNotesDialog_ApplyAndInvertMask, MaskingPrivacy.ApplyAndInvert)
             });
             _maskingPrivacy.SelectedData = maskingPrivacy;
         }
@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             // Frame skipping can be edited only when the frame rate is "as recorded" and the
             // frame-rate combo itself is enabled.
-            _frameSkipping.IsEnabled = FrameFrequency == EFrameFrequency.AsRecord && _frameFrequency.IsEnabled;
+            _frameSkipping.IsEnabled = FrameFrequency == EFrameFrequency.FfOriginal && _frameFrequency.IsEnabled;
         }
 
         public void SetMicrophoneAccess(bool hasMicrophoneAccess)
@@ -480,7 +480,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
                     // Hide parent item if tracks are empty.
                     if (track.Detectors
-                              .Where(det => MaskingPrivacy == MaskingPrivacy.NoMask || !det.DetectorGroups.Contains(EDetectorsGroup.DGFaces))
+                              .Where(det => MaskingPrivacy == MaskingPrivacy.NotApply || !det.DetectorGroups.Contains(EDetectorsGroup.DgFaceDetector))
                               .OrderBy(det => det.DisplayName)
                               .ToList()
                               .Select(det =>
@@ -532,7 +532,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             // Editing the frame skipping value implies the "as recorded" frame rate, the only mode
             // where skipping applies.
-            _frameFrequency.SelectedData = EFrameFrequency.AsRecord;
+            _frameFrequency.SelectedData = EFrameFrequency.FfOriginal;
         }
 
         private void maskingPrivacy_ItemSelected(object sender, EventArgs e)
@@ -627,7 +627,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             // Every node whose component Name is in the selection is treated as clicked, so its
             // subtree and ancestors are made consistent.
-            var itemsToCheck =_trackDetectors.Items.AllItems().OfType<CheckTreeItem>().Where(x => x.Data.As<IBaseComponent>().Name.In(selected)).ToList();
+            var itemsToCheck =_trackDetectors.Items.AllItems().OfType<CheckTreeItem>().Where(x => x.Data.As<INamedComponent>().Name.In(selected)).ToList();
             updateCheckedState(itemsToCheck);
         }
 
@@ -688,9 +688,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         private readonly ComboBox _frameFrequency = new();
         private readonly ComboBox _maskingPrivacy = new();
 
-        private readonly CheckBox _addPlayer = new("Button.CheckBox", null, isChecked: false);
-        private readonly CheckBox _includeAudio = new("Button.CheckBox", null, isChecked: false);
-        private readonly CheckBox _addBookmarkMarkers = new("Button.CheckBox", null, isChecked: false);
+        private readonly CheckBox _addPlayer = new("Button.CheckBox", null);
+        private readonly CheckBox _includeAudio = new("Button.CheckBox", null);
+        private readonly CheckBox _addBookmarkMarkers = new("Button.CheckBox", null);
 
         private UniversalWidget _videoSpecialOptionsWidget;
         private CheckTreeComboBox _trackDetectors;

@@ -3,6 +3,7 @@ using Norvivio.Bl.Mmexport;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Dialog;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
@@ -39,6 +40,9 @@ using Padding = System.Windows.Forms.Padding;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+
     /// <summary>
     /// Export settings dialog. It owns up to three secondary dialogs (camera selector, advanced
     /// format settings, text overlay) and copies their values into its own properties when each one
@@ -93,7 +97,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         private bool _canExportBookmark;       
 
         public string VideoCodec { get; private set; } = string.Empty;
-        public EQuality VideoCodecQuality { get; private set; } = EQuality.NORMAL;
+        public EQuality VideoCodecQuality { get; private set; } = EQuality.CNormal;
         public float Speed { get; private set; } = 1;
 
         public IReadOnlyCollection<string> TrackDetectors { get; private set; } = Array.Empty<string>();
@@ -176,9 +180,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         public bool IncludeAudio { get; private set; }
         public bool AddBookmarkMarkers { get; private set; }
 
-        public bool ApplyMask => !_showPrivacyVideo || MaskingPrivacy != DRAREREX.BusinessLayer.Contracts.Configuration.MaskingPrivacy.None;
+        public bool ApplyMask => !_showPrivacyVideo || MaskingPrivacy != DRAREREX.BusinessLayer.Contracts.Configuration.MaskingPrivacy.NotApply;
 
-        public bool InvertMask => _showPrivacyVideo && MaskingPrivacy == DRAREREX.BusinessLayer.Contracts.Configuration.MaskingPrivacy.Invert;
+        public bool InvertMask => _showPrivacyVideo && MaskingPrivacy == DRAREREX.BusinessLayer.Contracts.Configuration.MaskingPrivacy.ApplyAndInvert;
 
         public string SupervisorLogin
         {
@@ -240,14 +244,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             OutputPath = exportSettings.OutputPath;
             // The password becomes mandatory when the user lacks the feature access checked here;
             // the setter then shows the asterisk label and re-evaluates the Apply button.
-            IsPasswordRequired = !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.eViewArchiveFinishedAction);
+            IsPasswordRequired = !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessAllowUnprotectedExport);
             // Each load resets the range to empty, so the time range from a previous export is not
             // carried over.
             TimeRange = TimeRange.Empty;
             // Advanced format settings are not offered for live export, matching the layout, which
             // only places the button when not live.
             _advancedSettingsButton.IsVisible = !_isLive;
-            if (exportSettings is IExportUserSettings exportUserSettings)
+            if (exportSettings is DRAREREX.BusinessLayer.Contracts.Configuration.Settings.IExportUserSettings exportUserSettings)
             {
                 MaxFileSizeInMb = exportUserSettings.MaxFileSizeInMb;
                 Fps = exportUserSettings.Fps;
@@ -275,14 +279,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             _formats = formats;
             OutputFormat = outputFormat;
-            _selectCamerasButton.IsVisible = formats != ExportFormats.OnlyPrint;
+            _selectCamerasButton.IsVisible = formats != ExportFormats.Snapshot;
 
             // The handler is detached while the items are rebuilt so that recreating the list does
             // not fire selection events with a partial list; selection then goes through the
             // handler once it is reattached.
             _type.ItemSelected -= type_ItemSelected;
             var items = new List<ItemDescription>();
-            if (formats.HasFlag(ExportFormats.OnlyVideo))
+            if (formats.HasFlag(ExportFormats.Video))
             {
                 if (!OemUiTuning.HiddenExportFormats.Contains(ExportFormat.MKV.Text))
                     items.Add(new ItemDescription(ExportFormat.MKV.Text, ExportFormat.MKV.Format));
@@ -297,7 +301,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             }
             // HasFlag lets a combined value such as VideoAndPrint add both the video and the image
             // groups.
-            if (formats.HasFlag(ExportFormats.OnlyPrint))
+            if (formats.HasFlag(ExportFormats.Snapshot))
             {
                 if (!OemUiTuning.HiddenExportFormats.Contains(ExportFormat.JPG.Text))
                     items.Add(new ItemDescription(ExportFormat.JPG.Text, ExportFormat.JPG.Format));
@@ -320,7 +324,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             // then true whatever was configured.
             if (!showPrivacyVideo)
             {
-                MaskingPrivacy = BusinessLayer.Contracts.Configuration.MaskingPrivacy.Mask;
+                MaskingPrivacy = BusinessLayer.Contracts.Configuration.MaskingPrivacy.Apply;
             }
 
             // An advanced dialog that is already open gets the new privacy state at once; a dialog
@@ -348,7 +352,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             {
                 if (!_canExportBookmark)
                 {
-                    SubtitleCast.Details.Remove(SubtitleInfo.Types.EEntity.Bookmark);
+                    SubtitleCast.Details.Remove(SubtitleInfo.Types.EEntity.SeBookmark);
                 }
                 _selectCamerasButton.IsVisible = false;
             }
@@ -567,7 +571,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
                 SetPeriodConstraint();
                 // Print-only exports have no camera selection, so the notes label goes directly
                 // under the period separator.
-                if (_formats != ExportFormats.OnlyPrint)
+                if (_formats != ExportFormats.Snapshot)
                 {
                     ContentPanelLayout.SetConstraint(Edge.Left, _selectCamerasButton, 0, Edge.Left, ContentPanel);
                     ContentPanelLayout.SetConstraint(Edge.Top, _selectCamerasButton, 8, Edge.Bottom, PeriodSeparator);
@@ -857,7 +861,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             // True only if at least one selected camera offers a microphone for archive viewing;
             // no cameras, or no bound collection, counts as false.
-            advancedSettingsDialog?.SetMicrophoneAccess(_selectedCameras?.Any(c => c.GetAvailableMicrophones(EMicrophoneAccess.eViewArchive).Any()) == true);
+            advancedSettingsDialog?.SetMicrophoneAccess(_selectedCameras?.Any(c => c.GetAvailableMicrophones(EMicrophoneAccess.MicrophoneAccessMonitoring).Any()) == true);
         }
 
         private ISecondaryDialog createTextOverlaySettingsDialog()
@@ -1009,14 +1013,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         /// </summary>
         private ExportFormats getAvailableExportFormats(bool isLive, bool isVideoOnly)
         {
-            var exportFormats = ExportFormats.VideoAndPrint;
+            var exportFormats = ExportFormats.All;
             if (isVideoOnly)
             {
-                exportFormats = ExportFormats.OnlyVideo;
+                exportFormats = ExportFormats.Video;
             }
             if (isLive)
             {
-                exportFormats = ExportFormats.OnlyPrint;
+                exportFormats = ExportFormats.Snapshot;
             }
             return exportFormats;
         }

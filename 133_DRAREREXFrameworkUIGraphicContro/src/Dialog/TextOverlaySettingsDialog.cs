@@ -40,13 +40,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 		private readonly ComboBox _comboEventSourceOverlayMethod = new ComboBox();
 		private readonly Dictionary<SubtitleInfo.Types.EEntity, CheckBox> _subtitleCastCheckBoxes = new Dictionary<SubtitleInfo.Types.EEntity, CheckBox>
 		{
-			{ SubtitleInfo.Types.EEntity.ECameraDateTime, new CheckBox("Button.CheckBox") },
-			{ SubtitleInfo.Types.EEntity.EUnitDefId, new CheckBox("Button.CheckBox") },
-			{ SubtitleInfo.Types.EEntity.EUnitName, new CheckBox("Button.CheckBox") },
-			{ SubtitleInfo.Types.EEntity.EOwner, new CheckBox("Button.CheckBox") },
-			{ SubtitleInfo.Types.EEntity.EZone, new CheckBox("Button.CheckBox") },
-			{ SubtitleInfo.Types.EEntity.EBookmark, new CheckBox("Button.CheckBox")},
-			{ SubtitleInfo.Types.EEntity.EEventMetadata, new CheckBox("Button.CheckBox") }
+			{ SubtitleInfo.Types.EEntity.SeTimestamp, new CheckBox("Button.CheckBox") },
+			{ SubtitleInfo.Types.EEntity.SeCameraId, new CheckBox("Button.CheckBox") },
+			{ SubtitleInfo.Types.EEntity.SeCameraName, new CheckBox("Button.CheckBox") },
+			{ SubtitleInfo.Types.EEntity.SeAuthor, new CheckBox("Button.CheckBox") },
+			{ SubtitleInfo.Types.EEntity.SeLocation, new CheckBox("Button.CheckBox") },
+			{ SubtitleInfo.Types.EEntity.SeBookmark, new CheckBox("Button.CheckBox")},
+			{ SubtitleInfo.Types.EEntity.AddEventSourceTitles, new CheckBox("Button.CheckBox") }
 		};
 
 		private ILabel _labelMainTitles;
@@ -186,9 +186,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
 		private void updateSubtitleCast()
 		{
-			// The camera name entity is always included whatever the checkboxes say, so the
-			// rebuilt cast never lacks it.
-			var subtitleCast = new SubtitleInfo { Details = { SubtitleInfo.Types.EEntity.ECameraName } };
+			// A None entry seeds the cast whatever the checkboxes say (as the quick export
+			// settings do), so the rebuilt cast is never empty.
+			var subtitleCast = new SubtitleInfo { Details = { SubtitleInfo.Types.EEntity.None } };
 
 			foreach (var keyValue in _subtitleCastCheckBoxes)
 			{
@@ -218,7 +218,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 		private SubtitleInfo.Types.EMethod getOverlayMethod(ComboBox comboBox)
 		{
 			// An empty or foreign selection falls back to ENone.
-			return comboBox.SelectedData is SubtitleInfo.Types.EMethod method ? method : SubtitleInfo.Types.EMethod.ENone;
+			return comboBox.SelectedData is SubtitleInfo.Types.EMethod method ? method : SubtitleInfo.Types.EMethod.SmNone;
 		}
 
 		public Font SubtitleFont
@@ -349,13 +349,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 			_mainOverlayMethodInfoIcon = createOverlayMethodInfoIcon();
 			_eventSourceOverlayMethodInfoIcon = createOverlayMethodInfoIcon();
 
-			_checkBoxTimestamp = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.ECameraDateTime];
-			_checkBoxCameraId = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.EUnitDefId];
-			_checkBoxCameraName = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.EUnitName];
-			_checkBoxLocation = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.EZone];
-			_checkBoxAuthor = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.EOwner];
-			_checkBoxBookmark = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.EBookmark];
-			_checkBoxAddEventSourceTitles = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.EEventMetadata];
+			_checkBoxTimestamp = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.SeTimestamp];
+			_checkBoxCameraId = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.SeCameraId];
+			_checkBoxCameraName = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.SeCameraName];
+			_checkBoxLocation = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.SeLocation];
+			_checkBoxAuthor = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.SeAuthor];
+			_checkBoxBookmark = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.SeBookmark];
+			_checkBoxAddEventSourceTitles = _subtitleCastCheckBoxes[SubtitleInfo.Types.EEntity.AddEventSourceTitles];
 
 			_checkBoxTimestamp.Text = StringResources.ArchiveExport_TextOverlaySettings_SubtitleCast_Timestamp;
 			_checkBoxCameraId.Text = StringResources.ArchiveExport_TextOverlaySettings_SubtitleCast_CameraId;
@@ -425,29 +425,29 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
 			ContentPanelLayout.SetConstraint(Edge.LEFT, _buttonFont, 5, Edge.RIGHT, _labelFont);
 
-			ContentPanelLayout.SetConstraint(Edge.VCENTER, _labelFont, 0, Edge.VCENTER, _buttonFont);
+			ContentPanelLayout.SetConstraint(Edge.VerticalCenter, _labelFont, 0, Edge.VerticalCenter, _buttonFont);
 			ContentPanelLayout.SetConstraint(Edge.LEFT, _labelFont, 0, Edge.LEFT, ContentPanel);
 
 			ContentPanelLayout.SetConstraint(Edge.TOP, _labelFontColor, 0, Edge.TOP, _labelFont);
 			ContentPanelLayout.SetConstraint(Edge.LEFT, _labelFontColor, 10, Edge.RIGHT, _buttonFont);
 
-			ContentPanelLayout.SetConstraint(Edge.VCENTER, _fontColor, 0, Edge.VCENTER, _buttonFont);
+			ContentPanelLayout.SetConstraint(Edge.VerticalCenter, _fontColor, 0, Edge.VerticalCenter, _buttonFont);
 			ContentPanelLayout.SetConstraint(Edge.LEFT, _fontColor, 5, Edge.RIGHT, _labelFontColor);
 
 
-			ContentPanelLayout.SetConstraint(Edge.LEFT, _comboMainOverlayMethod, 0, Edge.HCENTER, ContentPanel);
+			ContentPanelLayout.SetConstraint(Edge.LEFT, _comboMainOverlayMethod, 0, Edge.HorizontalCenter, ContentPanel);
 			ContentPanelLayout.SetConstraint(Edge.RIGHT, _comboMainOverlayMethod, 0, Edge.RIGHT, ContentPanel);
 			ContentPanelLayout.SetConstraint(Edge.TOP, _comboMainOverlayMethod, 5, Edge.BOTTOM, _fontColor);
 
-			ContentPanelLayout.SetConstraint(Edge.VCENTER, _labelMainOverlayMethod, 0, Edge.VCENTER, _comboMainOverlayMethod);
+			ContentPanelLayout.SetConstraint(Edge.VerticalCenter, _labelMainOverlayMethod, 0, Edge.VerticalCenter, _comboMainOverlayMethod);
 			ContentPanelLayout.SetConstraint(Edge.LEFT, _labelMainOverlayMethod, 0, Edge.LEFT, ContentPanel);
 
 			ContentPanelLayout.SetConstraint(Edge.LEFT, _mainOverlayMethodInfoIcon, 0, Edge.RIGHT, _labelMainOverlayMethod);
-			ContentPanelLayout.SetConstraint(Edge.VCENTER, _mainOverlayMethodInfoIcon, 0, Edge.VCENTER, _labelMainOverlayMethod);
+			ContentPanelLayout.SetConstraint(Edge.VerticalCenter, _mainOverlayMethodInfoIcon, 0, Edge.VerticalCenter, _labelMainOverlayMethod);
 
 			SetSeparatorConstraint(_mainSeparator, _comboMainOverlayMethod, 5);
 
-			var compExpSources = new ILayoutableControl[] { _labelEventSourceTitles, _checkBoxAddEventSourceTitles, _comboEventSourceOverlayMethod, _labelEventSourceOverlayMethod };
+			var compExpSources = new DRAREREX.Framework.UI.Contracts.GraphicControls.Widget.IWidget[] { _labelEventSourceTitles, _checkBoxAddEventSourceTitles, _comboEventSourceOverlayMethod, _labelEventSourceOverlayMethod };
 
 			// Event-source controls and their separator are shown only for non-live export; for
 			// live export they are hidden and get no constraints.
@@ -461,15 +461,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
 				ContentPanelLayout.SetConstraint(Edge.TOP, _checkBoxAddEventSourceTitles, 10, Edge.BOTTOM, _labelEventSourceTitles);
 
-				ContentPanelLayout.SetConstraint(Edge.LEFT, _comboEventSourceOverlayMethod, 0, Edge.HCENTER, ContentPanel);
+				ContentPanelLayout.SetConstraint(Edge.LEFT, _comboEventSourceOverlayMethod, 0, Edge.HorizontalCenter, ContentPanel);
 				ContentPanelLayout.SetConstraint(Edge.RIGHT, _comboEventSourceOverlayMethod, 0, Edge.RIGHT, ContentPanel);
 				ContentPanelLayout.SetConstraint(Edge.TOP, _comboEventSourceOverlayMethod, 5, Edge.BOTTOM, _checkBoxAddEventSourceTitles);
 
-				ContentPanelLayout.SetConstraint(Edge.VCENTER, _labelEventSourceOverlayMethod, 0, Edge.VCENTER, _comboEventSourceOverlayMethod);
+				ContentPanelLayout.SetConstraint(Edge.VerticalCenter, _labelEventSourceOverlayMethod, 0, Edge.VerticalCenter, _comboEventSourceOverlayMethod);
 				ContentPanelLayout.SetConstraint(Edge.LEFT, _labelEventSourceOverlayMethod, 0, Edge.LEFT, ContentPanel);
 
 				ContentPanelLayout.SetConstraint(Edge.LEFT, _eventSourceOverlayMethodInfoIcon, 0, Edge.RIGHT, _labelEventSourceOverlayMethod);
-				ContentPanelLayout.SetConstraint(Edge.VCENTER, _eventSourceOverlayMethodInfoIcon, 0, Edge.VCENTER, _labelEventSourceOverlayMethod);
+				ContentPanelLayout.SetConstraint(Edge.VerticalCenter, _eventSourceOverlayMethodInfoIcon, 0, Edge.VerticalCenter, _labelEventSourceOverlayMethod);
 
 				SetSeparatorConstraint(_eventSourceSeparator, _comboEventSourceOverlayMethod, 5);
 			}

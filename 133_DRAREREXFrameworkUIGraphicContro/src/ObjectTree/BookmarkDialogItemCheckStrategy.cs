@@ -23,14 +23,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
         public bool ProcessCameraCheckedChanging(ICameraAdapter camera, bool isChecked)
         {
             // Checking a camera is blocked when the user lacks the right to add bookmarks.
-            if (isChecked) return !SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.ADD);
+            if (isChecked) return !SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.BookmarkAccessCreate);
 
             // Unchecking is blocked for the primary camera, and for a locked camera unless the
             // user may unlock others' bookmarks; a null locked list blocks nothing beyond the
             // primary camera.
             return (camera == _primaryCamera) ||
                 (_lockedCameras != null
-                && !SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.UNLOCK_OTHERS)
+                && !SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.BookmarkAccessCreateProtectEditDelete)
                 && _lockedCameras.Contains(camera.Name));
         }
     }

@@ -130,7 +130,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         public GuiMacro ToView(IProgrammingObject obj)
         {
-            var macroView = new GuiMacro {Id = obj.Guid, Name = obj.Name};
+            var macroView = new GuiMacro {Id = Guid.Parse(obj.Guid), Name = obj.Name};
             var macro = obj as MacroConfig;
             if (macro != null)
             {
@@ -165,7 +165,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         public IProgrammingObject ToModel(GuiMacro macro)
         {
-            var obj = new MacroConfig {Guid = macro.Id, Name = macro.Name, Mode = getMacroMode(macro)};
+            var obj = new MacroConfig {Guid = macro.Id.ToString(), Name = macro.Name, Mode = getMacroMode(macro)};
             obj.Conditions.Add(
                 toDictionary(
                     from c in macro.Conditions
@@ -305,7 +305,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     Camera = getValueOrEmpty(ruleView.Camera),
                     Archive = getValueOrEmpty(ruleView.Archive),
                     DepthMs = (int)ruleView.CheckDepth.TotalMilliseconds,
-                    Type = RecordCheck.Types.CheckType.AbsenseOfProtectedRecords
+                    Type = RecordCheck.Types.CheckType.CtCheckRecordSafety
                 },
 
                 SuccessRules = {toDictionary(convert( ruleView.FailureRules))},
@@ -322,7 +322,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     Camera = getValueOrEmpty(ruleView.Camera),
                     Archive = getValueOrEmpty(ruleView.Archive),
                     DepthMs = (int)ruleView.CheckDepth.TotalMilliseconds,
-                    Type = RecordCheck.Types.CheckType.PresenceInAnyArchive
+                    Type = RecordCheck.Types.CheckType.CtCheckRecord
                 },
 
                 SuccessRules = { toDictionary(convert(ruleView.SuccessRules)) },
@@ -352,7 +352,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             GuiCheckArchiveRecordRule result;
             switch (checkConfig.Type)
             {
-                case RecordCheck.Types.CheckType.PresenceInAnyArchive:
+                case RecordCheck.Types.CheckType.CtCheckRecord:
                     result = new GuiCheckArchiveRecordRule
                     {
                         SuccessRules = convert(toList(checkRule.SuccessRules)),
@@ -361,7 +361,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
                     break;
 
-                case RecordCheck.Types.CheckType.AbsenseOfProtectedRecords:
+                case RecordCheck.Types.CheckType.CtCheckRecordSafety:
                     result = new GuiCheckArchiveProtectedRecordRule
                     {
                         SuccessRules = convert(toList(checkRule.FailureRules)),
@@ -549,11 +549,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 else if (rule is GuiCheckArchiveRecordRule check)
                 {
                     var modelCheck = _macroConstructor.Convert(rule) as MacroCheckRule;
-                    if (modelCheck.Record.Type == RecordCheck.Types.CheckType.AbsenseOfProtectedRecords && modelCheck.FailureRules.Count > 0)
+                    if (modelCheck.Record.Type == RecordCheck.Types.CheckType.CtCheckRecordSafety && modelCheck.FailureRules.Count > 0)
                     {
                         if (modelCheck.FailureRules[0].Action?.Action.Replication != null)
                         {
-                            modelCheck.FailureRules[0].Action.Action.Replication.Mode = ReplicationAction.Types.EMode.OfflineDepth;
+                            modelCheck.FailureRules[0].Action.Action.Replication.Mode = ReplicationAction.Types.EMode.RmOfflineFragment;
                             modelCheck.FailureRules[0].Action.Action.Replication.SpanMs = modelCheck.Record.DepthMs;
                         }
                     }
@@ -718,35 +718,35 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             string id;
             switch (r.Mode)
             {
-                case OpenCameraViewMode.SelectInCentry:
+                case OpenCameraViewMode.SELECT:
                     id = LAYOUT_CAMERA_RULE_ID_SELECT;
                     break;
 
-                case OpenCameraViewMode.ZoomInOnPage:
+                case OpenCameraViewMode.ZOOM_IN:
                     id = LAYOUT_CAMERA_RULE_ID_ZOOM_IN;
                     break;
 
-                case OpenCameraViewMode.UnZoomOnPage:
+                case OpenCameraViewMode.ZOOM_OUT:
                     id = LAYOUT_CAMERA_RULE_ID_ZOOM_OUT;
                     break;
 
-                case OpenCameraViewMode.OpenMap:
+                case OpenCameraViewMode.MAP:
                     id = LAYOUT_CAMERA_RULE_ID_MAP;
                     break;
 
-                case OpenCameraViewMode.OpenImmerseView:
+                case OpenCameraViewMode.IMMERSION:
                     id = LAYOUT_CAMERA_RULE_ID_IMMERSION;
                     break;
 
-                case OpenCameraViewMode.OpenInArchive:
+                case OpenCameraViewMode.ARCHIVE:
                     id = LAYOUT_CAMERA_RULE_ID_ARCHIVE;
                     break;
 
-                case OpenCameraViewMode.SetMark:
+                case OpenCameraViewMode.MARK:
                     id = LAYOUT_CAMERA_RULE_ID_MARK;
                     break;
 
-                case OpenCameraViewMode.ClearMark:
+                case OpenCameraViewMode.UNMARK:
                     id = LAYOUT_CAMERA_RULE_ID_UN_MARK;
                     break;
 
@@ -801,14 +801,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 OpenCameraViewMode mode;
                 switch (actionId)
                 {
-                    case LAYOUT_CAMERA_RULE_ID_SELECT: mode = OpenCameraViewMode.SelectInCentry; break;
-                    case LAYOUT_CAMERA_RULE_ID_ZOOM_IN: mode = OpenCameraViewMode.ZoomInOnPage; break;
-                    case LAYOUT_CAMERA_RULE_ID_ZOOM_OUT: mode = OpenCameraViewMode.UnZoomOnPage; ;  break;
-                    case LAYOUT_CAMERA_RULE_ID_MAP: mode = OpenCameraViewMode.OpenMap;  break;
-                    case LAYOUT_CAMERA_RULE_ID_IMMERSION: mode = OpenCameraViewMode.OpenImmerseView;  break;
-                    case LAYOUT_CAMERA_RULE_ID_ARCHIVE: mode = OpenCameraViewMode.OpenInArchive; break;
-                    case LAYOUT_CAMERA_RULE_ID_MARK: mode = OpenCameraViewMode.SetMark; break;
-                    case LAYOUT_CAMERA_RULE_ID_UN_MARK: mode = OpenCameraViewMode.ClearMark; break;
+                    case LAYOUT_CAMERA_RULE_ID_SELECT: mode = OpenCameraViewMode.SELECT; break;
+                    case LAYOUT_CAMERA_RULE_ID_ZOOM_IN: mode = OpenCameraViewMode.ZOOM_IN; break;
+                    case LAYOUT_CAMERA_RULE_ID_ZOOM_OUT: mode = OpenCameraViewMode.ZOOM_OUT; ;  break;
+                    case LAYOUT_CAMERA_RULE_ID_MAP: mode = OpenCameraViewMode.MAP;  break;
+                    case LAYOUT_CAMERA_RULE_ID_IMMERSION: mode = OpenCameraViewMode.IMMERSION;  break;
+                    case LAYOUT_CAMERA_RULE_ID_ARCHIVE: mode = OpenCameraViewMode.ARCHIVE; break;
+                    case LAYOUT_CAMERA_RULE_ID_MARK: mode = OpenCameraViewMode.MARK; break;
+                    case LAYOUT_CAMERA_RULE_ID_UN_MARK: mode = OpenCameraViewMode.UNMARK; break;
                     default: mode = default; break;
                 }
 
@@ -1296,9 +1296,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Camera = getCamera(a.Zone),
                 Archive = a.Archive,
                 AlertOffset = TimeSpan.FromMilliseconds(a.OffsetMs),
-                AlertMode = a.Mode == RaiseAlertAction.Types.RaiseAlertMode.AsAutorule
-                    ? RecordToArchiveMode.DoNotSave
-                    : RecordToArchiveMode.AlwaysSave,
+                AlertMode = a.Mode == RaiseAlertAction.Types.RaiseAlertMode.RamAlwaysIfNoActiveAlert
+                    ? RecordToArchiveMode.RecordAndAlertIfNoActive
+                    : RecordToArchiveMode.RecordAndAlert,
                 Priority = a.Priority,
                 UserRoles = new List<string>(a.UserRoles),
                 RequiredComment = new List<AlertState.Types.ESeverity>(),
@@ -1309,7 +1309,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 if (a.RequiredComment.FalseAlarm)
                 {
-                    result.RequiredComment.Add(AlertState.Types.ESeverity.Neutral);
+                    result.RequiredComment.Add(AlertState.Types.ESeverity.SvFalse);
                 }
 
                 if (a.RequiredComment.SuspiciousSituation)
@@ -1319,7 +1319,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
                 if (a.RequiredComment.ConfirmedAlarm)
                 {
-                    result.RequiredComment.Add(AlertState.Types.ESeverity.Critical);
+                    result.RequiredComment.Add(AlertState.Types.ESeverity.SvAlarm);
                 }
             }
 
@@ -1444,11 +1444,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             switch (eMode)
             {
-                case ReplicationAction.Types.EMode.SnapshotOrWholePeriod: return ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod;
-                case ReplicationAction.Types.EMode.Offline: return ZoneOrDurationPropertyView.Modes.Offline;
-                case ReplicationAction.Types.EMode.Zone: return ZoneOrDurationPropertyView.Modes.Zone;
-                case ReplicationAction.Types.EMode.Duration: return ZoneOrDurationPropertyView.Modes.Duration;
-                case ReplicationAction.Types.EMode.Event: return ZoneOrDurationPropertyView.Modes.Event;
+                case ReplicationAction.Types.EMode.RmBlindReplication: return ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod;
+                case ReplicationAction.Types.EMode.RmOfflineFragment: return ZoneOrDurationPropertyView.Modes.Offline;
+                case ReplicationAction.Types.EMode.RmTimezoneFragment: return ZoneOrDurationPropertyView.Modes.Zone;
+                case ReplicationAction.Types.EMode.RmSpecifiedFragment: return ZoneOrDurationPropertyView.Modes.Duration;
+                case ReplicationAction.Types.EMode.RmRuntimeFragment: return ZoneOrDurationPropertyView.Modes.Event;
                 default: return ZoneOrDurationPropertyView.Modes.None;
             }
         }
@@ -1457,12 +1457,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             switch (mode)
             {
-                case ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod: return ReplicationAction.Types.EMode.SnapshotOrWholePeriod;
-                case ZoneOrDurationPropertyView.Modes.Offline: return ReplicationAction.Types.EMode.Offline;
-                case ZoneOrDurationPropertyView.Modes.Zone: return ReplicationAction.Types.EMode.Zone;
-                case ZoneOrDurationPropertyView.Modes.Duration: return  ReplicationAction.Types.EMode.Duration;
-                case ZoneOrDurationPropertyView.Modes.Event: return  ReplicationAction.Types.EMode.Event;
-                default: return ReplicationAction.Types.EMode.SnapshotOrWholePeriod;
+                case ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod: return ReplicationAction.Types.EMode.RmBlindReplication;
+                case ZoneOrDurationPropertyView.Modes.Offline: return ReplicationAction.Types.EMode.RmOfflineFragment;
+                case ZoneOrDurationPropertyView.Modes.Zone: return ReplicationAction.Types.EMode.RmTimezoneFragment;
+                case ZoneOrDurationPropertyView.Modes.Duration: return  ReplicationAction.Types.EMode.RmSpecifiedFragment;
+                case ZoneOrDurationPropertyView.Modes.Event: return  ReplicationAction.Types.EMode.RmRuntimeFragment;
+                default: return ReplicationAction.Types.EMode.RmBlindReplication;
             }
         }
 
@@ -1511,7 +1511,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 TourName = getValueOrEmpty(r.TourName)
             };
 
-            if (r.Command == GotoPTZTourAction.Types.TourCommand.Start)
+            if (r.Command == GotoPTZTourAction.Types.TourCommand.TcStart)
             {
                 result.Priority = r.Priority;
                 result.KeepTime = (int)r.KeepTime.TotalSeconds;
@@ -1535,7 +1535,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Comment = a.CommentFormat,
                 Tracks = a.Tracks.ToArray(),
                 HighlightAreas = a.HighlightAreas,
-                MaskingPrivacy = a.ApplyMask ? a.InvertMask ? MaskingPrivacy.Invert : MaskingPrivacy.Apply : MaskingPrivacy.None
+                MaskingPrivacy = a.ApplyMask ? a.InvertMask ? MaskingPrivacy.ApplyAndInvert : MaskingPrivacy.Apply : MaskingPrivacy.NotApply
             };
         }
 
@@ -1554,7 +1554,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Archive = a.CameraContexts.FirstOrDefault()?.Archive,
                 Tracks = (from c in a.CameraContexts from t in c.Tracks select t).ToArray(),
                 HighlightAreas = a.HighlightAreas,
-                MaskingPrivacy = a.ApplyMask ? a.InvertMask ? MaskingPrivacy.Invert : MaskingPrivacy.Apply : MaskingPrivacy.None
+                MaskingPrivacy = a.ApplyMask ? a.InvertMask ? MaskingPrivacy.ApplyAndInvert : MaskingPrivacy.Apply : MaskingPrivacy.NotApply
             };
         }
 
@@ -1562,10 +1562,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             switch (exportMode)
             {
-                case MMExportAction.Types.ExportMode.Snapshot: return ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod;
-                case MMExportAction.Types.ExportMode.Zone: return ZoneOrDurationPropertyView.Modes.Zone;
-                case MMExportAction.Types.ExportMode.Duration: return ZoneOrDurationPropertyView.Modes.Duration;
-                case MMExportAction.Types.ExportMode.Event: return ZoneOrDurationPropertyView.Modes.Event;
+                case MMExportAction.Types.ExportMode.EmSnapshot: return ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod;
+                case MMExportAction.Types.ExportMode.EmTimezoneFragment: return ZoneOrDurationPropertyView.Modes.Zone;
+                case MMExportAction.Types.ExportMode.EmSpecifiedFragment: return ZoneOrDurationPropertyView.Modes.Duration;
+                case MMExportAction.Types.ExportMode.EmRuntimeFragment: return ZoneOrDurationPropertyView.Modes.Event;
                 default: return ZoneOrDurationPropertyView.Modes.None;
             }
         }
@@ -1574,10 +1574,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             switch (exportMode)
             {
-                case MMExportActionEx.Types.ExportMode.Snapshot: return ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod;
-                case MMExportActionEx.Types.ExportMode.Zone: return ZoneOrDurationPropertyView.Modes.Zone;
-                case MMExportActionEx.Types.ExportMode.Duration: return ZoneOrDurationPropertyView.Modes.Duration;
-                case MMExportActionEx.Types.ExportMode.Event: return ZoneOrDurationPropertyView.Modes.Event;
+                case MMExportActionEx.Types.ExportMode.EmSnapshot: return ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod;
+                case MMExportActionEx.Types.ExportMode.EmTimezoneFragment: return ZoneOrDurationPropertyView.Modes.Zone;
+                case MMExportActionEx.Types.ExportMode.EmSpecifiedFragment: return ZoneOrDurationPropertyView.Modes.Duration;
+                case MMExportActionEx.Types.ExportMode.EmRuntimeFragment: return ZoneOrDurationPropertyView.Modes.Event;
                 default: return ZoneOrDurationPropertyView.Modes.None;
             }
         }
@@ -1586,11 +1586,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             switch (mode)
             {
-                case ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod: return MMExportAction.Types.ExportMode.Snapshot;
-                case ZoneOrDurationPropertyView.Modes.Zone: return MMExportAction.Types.ExportMode.Zone;
-                case ZoneOrDurationPropertyView.Modes.Duration: return  MMExportAction.Types.ExportMode.Duration;
-                case ZoneOrDurationPropertyView.Modes.Event: return  MMExportAction.Types.ExportMode.Event;
-                default: return MMExportAction.Types.ExportMode.Snapshot;
+                case ZoneOrDurationPropertyView.Modes.SnapshotOrWholePeriod: return MMExportAction.Types.ExportMode.EmSnapshot;
+                case ZoneOrDurationPropertyView.Modes.Zone: return MMExportAction.Types.ExportMode.EmTimezoneFragment;
+                case ZoneOrDurationPropertyView.Modes.Duration: return  MMExportAction.Types.ExportMode.EmSpecifiedFragment;
+                case ZoneOrDurationPropertyView.Modes.Event: return  MMExportAction.Types.ExportMode.EmRuntimeFragment;
+                default: return MMExportAction.Types.ExportMode.EmSnapshot;
             }
         }
 
@@ -1644,8 +1644,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Mode = getExportMode(rule.Mode),
                 Timezone = rule.TimeZone,
                 SpanMs = (int)rule.Duration.TotalMilliseconds,
-                ApplyMask = rule.MaskingPrivacy != MaskingPrivacy.None,
-                InvertMask = rule.MaskingPrivacy == MaskingPrivacy.Invert,
+                ApplyMask = rule.MaskingPrivacy != MaskingPrivacy.NotApply,
+                InvertMask = rule.MaskingPrivacy == MaskingPrivacy.ApplyAndInvert,
                 HighlightAreas = rule.HighlightAreas
             };
 
@@ -1827,9 +1827,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Archive = groupActionEx || groupAction || camera.IsNullOrEmpty() ? string.Empty : getValueOrEmpty(rule.Archive),
                 OffsetMs = (int)rule.AlertOffset.TotalMilliseconds,
                 Priority = rule.Priority,
-                Mode = rule.AlertMode == RecordToArchiveMode.DoNotSave
-                    ? RaiseAlertAction.Types.RaiseAlertMode.AsAutorule
-                    : RaiseAlertAction.Types.RaiseAlertMode.Forced,
+                Mode = rule.AlertMode == RecordToArchiveMode.RecordAndAlertIfNoActive
+                    ? RaiseAlertAction.Types.RaiseAlertMode.RamAlwaysIfNoActiveAlert
+                    : RaiseAlertAction.Types.RaiseAlertMode.RamAlways,
                 PendingMaxTimeSeconds = rule.PendingMaxTimeSeconds
         };
 
@@ -1840,11 +1840,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
             if (rule.RequiredComment?.Any() ?? false)
             {
-                result.RequiredComment = new MandatoryComment
+                result.RequiredComment = new Norvivio.Bl.Logic.MandatoryComment
                 {
-                    FalseAlarm = rule.RequiredComment.Contains(AlertState.Types.ESeverity.Neutral),
+                    FalseAlarm = rule.RequiredComment.Contains(AlertState.Types.ESeverity.SvFalse),
                     SuspiciousSituation = rule.RequiredComment.Contains(AlertState.Types.ESeverity.Warning),
-                    ConfirmedAlarm = rule.RequiredComment.Contains(AlertState.Types.ESeverity.Critical)
+                    ConfirmedAlarm = rule.RequiredComment.Contains(AlertState.Types.ESeverity.SvAlarm)
                 };
             }
 
@@ -2074,7 +2074,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 return new SearchArchiveRuleData(lineData.Words.First(), string.Empty, lineData.RoleName, false);
             }
 
-            private void add<TResult>(Func<string, string, TResult> oldFormatParser)
+            private void add<TResult>(global::System.Func<string, string, TResult> oldFormatParser)
             {
                 _oldFormatParsers[typeof(TResult)] = oldFormatParser;
             }

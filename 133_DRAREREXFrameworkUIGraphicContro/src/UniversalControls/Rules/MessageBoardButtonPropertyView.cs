@@ -153,7 +153,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         Button createButton(string imageName, string text, bool isChecked = false)
         {
-            Button button = new Button(imageName, false, false, false, isEffectsEnable: false)
+            Button button = new Button(imageName, false, false, false, highlightCheckItem: false)
             {
                 Tag = imageName,
                 Text = text,

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
-using DRAREREX.BusinessLayer.Contracts.WPF;
-using DRAREREX.Framework.UI.GraphicControls.Dependencies;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DynamicData;
@@ -38,7 +36,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     .OrderBy(o => o.Name)
                     .Where(NotContiniousAndAutoRule)
                     .Select(o =>
-                        new ItemDescription(id: null, pId: null, text: "") { Text = o.Name, Data = o.Guid }).ToArray());
+                        new ItemDescription(text: "") { Text = o.Name, Data = o.Guid }).ToArray());
                 
                 // Applies the deferred selection after the items exist, then clears it so it is
                 // not applied a second time.

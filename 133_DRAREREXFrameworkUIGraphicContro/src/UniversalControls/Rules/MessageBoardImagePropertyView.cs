@@ -10,8 +10,6 @@ using Norvivio.Bl.Logic;
 using DRAREREX.Framework.Joystick;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
-using DRAREREX.Framework.UI.Contracts.Utils;
-using DRAREREX.Framework.UI.DataSources;
 using DRAREREX.Framework.UI.GraphicControls.Images;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;

@@ -1,5 +1,4 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.RulesList;
 using DRAREREX.Framework.UI.Layouts;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules

@@ -2,6 +2,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
     using global::System.Runtime.Serialization;
 
+    using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.Utility;
 
     [global::System.Serializable]
