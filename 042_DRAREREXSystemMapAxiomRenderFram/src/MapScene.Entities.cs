@@ -148,7 +148,17 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                    && global::System.Math.Abs(currentMouseLocation.Y - mouseDownLocation.Y) < dragSize.Height;
         }
 
-        internal void OnMapImagePlaneMouseClick(MapImagePlane plane, ChainedMouseEventArgs e) => MapImagePlaneMouseClick?.Invoke(plane, e);
+        /// <summary>
+        /// A right click on the map that no marker took asks for the map's context menu.
+        /// </summary>
+        public event DataEventHandler<Point> RequestToShowContextMenuForMapScene;
+
+        internal void OnMapImagePlaneMouseClick(MapImagePlane plane, ChainedMouseEventArgs e)
+        {
+            MapImagePlaneMouseClick?.Invoke(plane, e);
+            if (e.Button == MouseButtons.Right)
+                RequestToShowContextMenuForMapScene?.Invoke(this, new DataEventArgs<Point>(e.Location));
+        }
 
         #endregion
     }

@@ -124,6 +124,20 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                 : new Ray(node.DerivedPosition, node.DerivedOrientation * direction);
         }
 
+        /// <summary>
+        /// Where the line from the scene camera to a position crosses the viewport plane (the plane the camera looks
+        /// at, CameraToViewportDistance ahead of it): things put there keep their pixel size.
+        /// </summary>
+        public Vector3 ProjectToScreenPlane(Vector3 position)
+        {
+            var node = Camera.ParentNode;
+            var cameraPosition = node?.DerivedPosition ?? Vector3.Zero;
+            var forward = (node?.DerivedOrientation ?? Quaternion.Identity) * -Vector3.UnitZ;
+            var offset = position - cameraPosition;
+            var depth = offset.Dot(forward);
+            return depth == 0 ? position : cameraPosition + offset * (CameraToViewportDistance / depth);
+        }
+
         #endregion
 
         #region Zoom and position

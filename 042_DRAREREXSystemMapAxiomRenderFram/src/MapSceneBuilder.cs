@@ -26,6 +26,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.MarkerClustering;
@@ -466,8 +467,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             if (component == null)
                 return;
 
-            IMarkerController controller = component.Type switch {
-                ComponentType.Sensor => new SensorController(
+            IMarkerController controller = component switch {
+                IRay => new SensorController(
                                             marker,
                                             parentComponent,
                                             _businessLayerProvider,
@@ -475,7 +476,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                                             _sensorContextMenuProcessor,
                                             _videoMonitorView,
                                             map),
-                ComponentType.Relay => new RelayController(
+                BusinessLayer.Contracts.Domain.Component.IRelay => new RelayController(
                                         marker,
                                         parentComponent,
                                         _businessLayerProvider,
@@ -483,7 +484,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                                         _relayContextMenuProcessor,
                                         _videoMonitorView,
                                         map),
-                ComponentType.Microphone => new MicrophoneController(
+                IMicrophone => new MicrophoneController(
                                         marker,
                                         parentComponent,
                                         _businessLayerProvider,
@@ -491,7 +492,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                                         _videoMonitorView,
                                         _videoMonitorModel,
                                         map),
-                ComponentType.Speaker => new SpeakerController(
+                ISpeaker => new SpeakerController(
                                         marker,
                                         parentComponent,
                                         _businessLayerProvider,
@@ -1063,11 +1064,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         {
             _clusterMarkerComponentDataSource.SearchComponentsForMarkers(markers);
             _clusterContextMenuProcessor.Show(
-                mouseLocation: mouseLocation,
-                clusterMarkerEntity: entity,
-                clusterMarkerComponentDataSource: _clusterMarkerComponentDataSource,
+                location: mouseLocation,
+                clusterEntity: entity,
+                dataSource: _clusterMarkerComponentDataSource,
                 map: map,
-                showCameraId: _businessLayerProvider.MainConfigurationManager.UIOptions.ShowCameraId);
+                showComponentId: _businessLayerProvider.MainConfigurationManager.UIOptions.ShowCameraId);
         }
 
         /// <summary>

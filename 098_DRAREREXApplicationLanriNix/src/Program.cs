@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -183,6 +183,7 @@ namespace DRAREREX.Application.LanriNix
 			var appFormFactory = new ApplicationFormFactory(appEnvironment);
 			ServiceLocator.RegisterInstance<IApplicationFormFactory>(appFormFactory);
 			ServiceLocator.RegisterInstance<IMonitor>(new Monitor(configStorage.GetUIOptions().MonitorMainThread));
+			ServiceLocator.RegisterInstance<IObjectNamingService>(new DRAREREX.BusinessLayer.NGP.ObjectNamingService());
 
 			try
 			{

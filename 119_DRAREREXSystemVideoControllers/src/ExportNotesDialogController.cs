@@ -119,8 +119,9 @@ namespace DRAREREX.System.Video.Controllers
             _archiveController.IsExportDialogOpened = true;
 
             // Listeners receive the initial masking state, because MaskingPrivacyChanged fires
-            // only on later changes.
-            this.Call(ApplyMaskChanged, dialog.MaskingPrivacy == MaskingPrivacy.Video);
+            // only on later changes. Only plain masking (Apply) leaves masked objects to unmask:
+            // NotApply masks nothing, ApplyAndInvert already unmasks all but the marked regions.
+            this.Call(ApplyMaskChanged, dialog.MaskingPrivacy == MaskingPrivacy.Apply);
         }
 
         public void ShowExportDialog(Bookmark bookmark)
@@ -143,7 +144,7 @@ namespace DRAREREX.System.Video.Controllers
 
             _archiveController.IsExportDialogOpened = true;
 
-            this.Call(ApplyMaskChanged, dialog.MaskingPrivacy == MaskingPrivacy.Video);
+            this.Call(ApplyMaskChanged, dialog.MaskingPrivacy == MaskingPrivacy.Apply);
 
             // A previous bookmark load still in flight is cancelled, so only the latest request
             // can fill _selectedCameras.
@@ -382,7 +383,7 @@ namespace DRAREREX.System.Video.Controllers
             var dialog = new ExportNotesDialog(_archiveController, _factory, _factory.CreateGraphicControlRenderer(), _businessProvider.DialogSettings.ExportNotesSettings.SelectedSecondaryDialog, supervisor != null);
             dialog.Closed += dialog_Closed;
             dialog.VisibleChanged += onVisibleChanged;
-            dialog.MaskingPrivacyChanged += (s, e) => this.Call(ApplyMaskChanged, dialog.MaskingPrivacy == MaskingPrivacy.Video);
+            dialog.MaskingPrivacyChanged += (s, e) => this.Call(ApplyMaskChanged, dialog.MaskingPrivacy == MaskingPrivacy.Apply);
             // Raised at once so listeners learn the initial visibility before any VisibleChanged
             // event fires.
             onVisibleChanged(this, EventArgs.Empty);

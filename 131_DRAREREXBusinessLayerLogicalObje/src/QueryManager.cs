@@ -345,5 +345,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
 			#endregion
 		}
+
+		public void Save() => this.save();
 	}
 }

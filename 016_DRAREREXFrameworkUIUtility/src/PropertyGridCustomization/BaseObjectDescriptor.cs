@@ -21,6 +21,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         private readonly List<ISupportEditingStatus> _editingStatusSources = new List<ISupportEditingStatus>();
         private readonly Subject<System.Reactive.Unit> _updated = new Subject<System.Reactive.Unit>();
         private EditingStatus _editingStatus;
+        private bool _isRemoving;
         private int _updateLevel;
         private bool _updatedWhileUpdating;
 
@@ -35,7 +36,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         public virtual bool IsCreating { get; set; }
 
-        public virtual bool IsRemoving { get; set; }
+        /// <summary>
+        /// Raises PropertyChanged, so a list bound to the descriptors drops one marked for removal (053 MapProviderListView).
+        /// </summary>
+        public virtual bool IsRemoving
+        {
+            get => _isRemoving;
+            set => SetAndRaise(ref _isRemoving, value);
+        }
 
         public EditingStatus EditingStatus
         {

@@ -68,7 +68,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
             _cameraPropertyView.CameraSelected += (sender, args) => onCameraSelected(args.Data);
 
-            _previewContainer = controlsFactory.CreateWidget();
+            _previewContainer = controlsFactory.CreateWidget(string.Empty);
             RootPane.Controls.Add(_previewContainer);
 
             layout.SetConstraint(Edge.Left, _previewContainer, 0, Edge.Left, RootPane);
@@ -261,7 +261,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
             {
 	            return;
             }
-            _videoAspectRatio = _previewControl.GetAspectRatio();
+            _videoAspectRatio = _previewControl.GetAspectRatio(true);
             adjustSize();
         }
 

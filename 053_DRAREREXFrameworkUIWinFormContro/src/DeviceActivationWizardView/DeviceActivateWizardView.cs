@@ -239,8 +239,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.DeviceActivationWizardView
 			this._pictureBoxProcess = new System.Windows.Forms.PictureBox();
 			this._layoutPanelDevices = new NonFlickerTableLayoutPanel();
 			this._panelAdditional = new System.Windows.Forms.Panel();
-			this._devicesLabel = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-			this._requireAdditionalSettingsLabel = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
+			this._devicesLabel = new Label3D(this.components);
+			this._requireAdditionalSettingsLabel = new Label3D(this.components);
 			this._panelButtons.SuspendLayout();
 			this._layoutPanelButton.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this._pictureTitle)).BeginInit();

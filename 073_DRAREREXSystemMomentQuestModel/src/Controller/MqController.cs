@@ -69,13 +69,13 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
                     return null;
                 }
 
-                var queryBuilder = _queryBuilderProvider.GetBuilderOf(Query.Criterion);
+                var queryBuilder = _queryBuilderProvider.GetBuilder(Query.Criterion);
                 if (queryBuilder == null)
                 {
                     return null;
                 }
 
-                return queryBuilder.GetQuery();
+                return queryBuilder.GetTextQuery();
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Combobox;
 using DRAREREX.Framework.Utility;
 
@@ -99,7 +101,7 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
             subsrcibeToEvents();
             fillView();
 
-            SelectedQuery = _queryManager.SelectedQuery;
+            SelectedQuery = _queryManager.SelectedQuery.Value;
         }
 
         public void Dispose()
@@ -119,7 +121,7 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
         {
             _selectedQuery = mqQuery;
             
-            _queryManager.SelectedQuery = _selectedQuery;
+            _queryManager.SelectedQuery = new KeyValuePair<ICameraAdapter, IQuery>(_queryManager.Camera, _selectedQuery);
             _selectedQuery.Name = _view.Text;
 
             // A query with an empty name is not added to the list, but Save still runs.
@@ -151,7 +153,7 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
         private void fillView()
         {
             IDictionary<object, string> queryInfos = new Dictionary<object, string>();
-            foreach (IQuery query in _queryManager.Queries)
+            foreach (IQuery query in _queryManager.AvailableQueries)
             {
                 // Each query is used as a dictionary key, so two entries that compare equal make
                 // Add throw.
@@ -196,7 +198,7 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
         {
             var query = (IQuery)e.Data;
 
-            _queryManager.Remove(query);
+            _queryManager.Remove(_queryManager.Camera, query);
 
             // The combo box text is cleared only when it shows the removed query's name; other
             // typed text is kept.

@@ -423,7 +423,9 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
             _globalEvents.ResetIdleTracking();
 
-            _monitorController.AlertController.AlertReactedRequest(activeVideoChannel, severity, null);
+            // The controller resolves the selected channel's alert, which is activeVideoChannel; the desk's
+            // severities keep the server's numbering.
+            CallHelper.AddTaskExceptionLogging(_monitorController.AlertController.AlertReactedRequestAsync((Norvivio.Bl.Events.AlertState.Types.ESeverity)severity, null));
         }
 
         public void RiseAlert()
@@ -510,9 +512,9 @@ namespace DRAREREX.System.Video.Controllers.Archive
             {
                 _globalEvents.ResetIdleTracking();
 
-                // In MomentQuest, speed is changed on the alert rollback toolbar, not on the
-                // archive panel.
-                _view.Substrate.AlertSubstrate.RollbackBottomToolbar.PlayControl.DecreaseSpeed();
+                // The rollback toolbar has no play control of its own: a channel under review plays
+                // through the archive toolbar its archive substrate shows.
+                _archiveController.ArchivePanel.PlayControl.DecreaseSpeed();
             }
 
             if (activeVideoChannel.State == VideoChannelStateType.Archive)
@@ -534,7 +536,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
             {
                 _globalEvents.ResetIdleTracking();
 
-                _view.Substrate.AlertSubstrate.RollbackBottomToolbar.PlayControl.IncreaseSpeed();
+                _archiveController.ArchivePanel.PlayControl.IncreaseSpeed();
             }
 
             if (activeVideoChannel.State == VideoChannelStateType.Archive)

@@ -138,7 +138,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
         /// <summary>
         /// Acts on the currently selected channel, not on the channel that raised the event.
         /// </summary>
-        private async Task alertReactedRequestAsync(ESeverity severity, string comment)
+        public async Task AlertReactedRequestAsync(ESeverity severity, string comment)
         {
             ICameraAdapter cameraAdapter = getCamera(_view.ChannelCollection.SelectedChannelId);
             if (cameraAdapter == null)
@@ -306,11 +306,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor
         }
 
         /// <summary>
-        /// Async void event handler; alertReactedRequestAsync catches workflow failures itself.
+        /// Async void event handler; AlertReactedRequestAsync catches workflow failures itself.
         /// </summary>
         private async void view_AlertReactionRequested(object sender, DataEventArgs<Pair<ESeverity, string>> e)
         {
-            await alertReactedRequestAsync(e.Data.First, e.Data.Second).ConfigureAwait(false);
+            await AlertReactedRequestAsync(e.Data.First, e.Data.Second).ConfigureAwait(false);
         }
 
         private async void view_AlertEscalated(object sender, DataEventArgs<IAlertEscalate> e)

@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.UI.WinFormControls.Pickers;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog
@@ -15,7 +16,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
     public class NewSmbSettingsEditor : ThemeableUserControl
     {
         private readonly ValidationSummaryPanel _validationSummaryPanel;
-        private readonly NewSmbSettingsPanel _smbSettingsPanel = new NewSmbSettingsPanel();
+        private readonly SmbSharePanel _smbSettingsPanel = new SmbSharePanel();
         private readonly NonFlickerTableLayoutPanel _layoutPanel = new NonFlickerTableLayoutPanel();
 
         public event EventHandler Added;
@@ -36,12 +37,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
         public string Login
         {
-            get {return _smbSettingsPanel.Login;}
+            get {return _smbSettingsPanel.User;}
         }
 
         public string Pwd
         {
-            get {return _smbSettingsPanel.Pwd;}
+            get {return _smbSettingsPanel.Password;}
         }
 
         public Color BorderColor { get; set; }
@@ -50,7 +51,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             // A successful add clears any shown error before Added is raised, with this editor as
             // the sender.
-            _smbSettingsPanel.Added += (sender, args) =>
+            _smbSettingsPanel.Connect += (sender, args) =>
                                            {
                                                SetError(String.Empty);
                                                CallHelper.Call(Added, this);
@@ -85,10 +86,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// </summary>
         public void SetError(String message)
         {
-            List<ValidationSummaryPanelMessage> messages = new List<ValidationSummaryPanelMessage>();
+            List<ValidationSummaryMessage> messages = new List<ValidationSummaryMessage>();
             if (!String.IsNullOrEmpty(message))
             {
-                messages.Add(new ValidationSummaryPanelMessage
+                messages.Add(new ValidationSummaryMessage
                 {
                     Message = message,
                     MessageType = ValidationSummaryPanelMessageType.Error

@@ -90,22 +90,22 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
 		private void setTotalSpace()
 		{
-			_volumeInfoLabel.SizeText = string.Format("({0})", UnitsConverter.FormatSizeAsIntegerGigabytes(DataSource.TotalSpace));
+			_volumeInfoLabel.SizeText = string.Format("({0})", UnitsConverter.FormatSizeAsIntegerGigabytes((ulong)DataSource.TotalSpace));
 		}
 
 		private void setFreeSpace()
 		{
-			_freeVolumeSizeInfoLabel.SizeText = UnitsConverter.FormatSizeAsIntegerGigabytes(DataSource.FreeSpace);
+			_freeVolumeSizeInfoLabel.SizeText = UnitsConverter.FormatSizeAsIntegerGigabytes((ulong)DataSource.FreeSpace);
 		}
 
 		private void setUsedSpace()
 		{
-			_usedVolumeSizeInfoLabel.SizeText = UnitsConverter.FormatSizeAsIntegerGigabytes(DataSource.UsedSpace);
+			_usedVolumeSizeInfoLabel.SizeText = UnitsConverter.FormatSizeAsIntegerGigabytes((ulong)DataSource.UsedSpace);
 
 			// The casts drop fractional gigabytes before the percentage is taken, so the bar
 			// matches the whole-gigabyte labels.
-			var totalSize = (int)UnitsConverter.ConvertBytesToGigabytes(DataSource.TotalSpace);
-			var usedSize = (int)UnitsConverter.ConvertBytesToGigabytes(DataSource.UsedSpace);
+			var totalSize = (int)UnitsConverter.ConvertBytesToGigabytes((ulong)DataSource.TotalSpace);
+			var usedSize = (int)UnitsConverter.ConvertBytesToGigabytes((ulong)DataSource.UsedSpace);
 			// Percent comes from whole gigabytes, and 100 * usedSize is integer math before the
 			// float divide. For example, 400 of 931 GB gives 42.96, shown as 43. A zero total
 			// gives 0 instead of dividing by zero. Math.Round rounds halves to even, so 42.5
@@ -178,7 +178,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 			_freeVolumeSizeInfoLabel.Font = LabelFont;
 			_freeVolumeSizeInfoLabel.SizeTextFont = BoldLabelFont;
 
-			_volumeInfoLabel.IsLegendImagVisible = false;
+			_volumeInfoLabel.IsLegendImageVisible = false;
 			_volumeInfoLabel.AutoSize = true;
 			_volumeInfoLabel.Dock = DockStyle.Left;
 			_volumeInfoLabel.Margin = new Padding(0);

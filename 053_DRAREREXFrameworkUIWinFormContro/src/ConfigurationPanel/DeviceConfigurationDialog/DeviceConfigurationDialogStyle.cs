@@ -25,5 +25,6 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         public Bitmap ManualDiscoveredDeviceIcon { get; set; }
         public Bitmap UnsupportedDiscoveredDeviceIcon { get; set; }
         public Bitmap CSVFileIcon { get; set; }
+        public Size AutoDetectButtonSize { get; set; }
     }
 }

@@ -225,8 +225,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
         IList<Pair<string, EPrivacyMaskType>> _privacyMaskTypeValues => new[]
         {
-              new Pair<string,EPrivacyMaskType>(DRAREREX.Framework.UI.Utility.EnumExtensions.EnumToLocalizedString(EPrivacyMaskType.AdaptiveBlur), EPrivacyMaskType.AdaptiveBlur)
-             ,new Pair<string,EPrivacyMaskType>(DRAREREX.Framework.UI.Utility.EnumExtensions.EnumToLocalizedString(EPrivacyMaskType.Pixelization), EPrivacyMaskType.Pixelization)
+              new Pair<string,EPrivacyMaskType>(DRAREREX.Framework.UI.Utility.EnumExtensions.EnumToLocalizedString(EPrivacyMaskType.Blur), EPrivacyMaskType.Blur)
+             ,new Pair<string,EPrivacyMaskType>(DRAREREX.Framework.UI.Utility.EnumExtensions.EnumToLocalizedString(EPrivacyMaskType.Mosaic), EPrivacyMaskType.Mosaic)
         };
 
         public event EventHandler PrivacyMaskTypeChanged;
@@ -238,13 +238,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
                 var selectedItem = _privacyMaskTypeComboBox.SelectedItem;
                 if (selectedItem == null)
                 {
-                    // A missing or unexpected selection reads as AdaptiveBlur, the first item,
+                    // A missing or unexpected selection reads as Blur, the first item,
                     // which setupControls also selects by default.
-                    return EPrivacyMaskType.AdaptiveBlur;
+                    return EPrivacyMaskType.Blur;
                 }
 
                 var tSelectedItem = selectedItem as Pair<string, EPrivacyMaskType>;
-                return tSelectedItem != null ? tSelectedItem.Second : EPrivacyMaskType.AdaptiveBlur;
+                return tSelectedItem != null ? tSelectedItem.Second : EPrivacyMaskType.Blur;
             }
             set
             {

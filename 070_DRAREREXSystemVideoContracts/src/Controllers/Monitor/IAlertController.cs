@@ -42,5 +42,9 @@ namespace DRAREREX.System.Video.Contracts.Controllers.Monitor
         /// <param name="alertId">The alert identifier.</param>
         /// <param name="token">The token.</param>
         Task<bool> BeginAlertReviewAsync(Guid alertId, CancellationToken token);
+
+        // Resolves the selected channel's alert with a severity, as the joystick's resolution buttons ask
+        // (119 DesktopUsbCommandExecutor).
+        Task AlertReactedRequestAsync(Norvivio.Bl.Events.AlertState.Types.ESeverity severity, string comment);
     }
 }

@@ -38,5 +38,8 @@ namespace DRAREREX.System.Video.Contracts.Controls.Monitor {
         /// Checks a zoom type against a cell index, not a channel id.
         /// </summary>
         bool IsZoomPossibleForChannel(ZoomType zoom, int channelIndex);
+
+        // One zoom step in, as the joystick's zoom button asks (119 DesktopUsbCommandExecutor).
+        void ZoomInRequest();
     }
 }

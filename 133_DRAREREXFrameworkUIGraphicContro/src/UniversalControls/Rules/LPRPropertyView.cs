@@ -33,10 +33,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				Source.Filter.Initiators.Add(new SearchFragmentEventFilter.Initiator());
 
 			// The filter is built around a single initiator: one is added when the list is empty,
-			// and only the first entry is then set to match any initiator with reliable alerts.
+			// and only the first entry is then set to match any initiator with plate-recognition events.
 			var ini = Source.Filter.Initiators[0];
-			ini.Initiators = EventFilter.Any;
-			ini.AlertFlagType = MediaIndexerAlertFlagType.Reliable;
+			ini.Initiators = EventFilter.All;
+			ini.AlertFlagType = EventFilter.LPR;
 		}
 
 		protected override void FillData()

@@ -281,7 +281,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Zoom.Controllers
         /// <summary>
         /// Увеличение канала
         /// </summary>
-        private void zoomIn()
+        public void ZoomInRequest()
         {
             if (isZoomCommandExecutedByZoomController())
             {
@@ -316,7 +316,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Zoom.Controllers
         
         private void zoomController_ZoomInRequest(object sender, EventArgs e)
         {
-            zoomIn();
+            ZoomInRequest();
         }
 
         private void videoMonitorView_MonitoringModeChanged(object sender, EventArgs e)

@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 appearanceSetter.SetAppearance(c);
             }
 
-            _tablePanel.Controls.OfType<TextBox>().ForEach(textBox =>
+            _tablePanel.Controls.OfType<System.Windows.Forms.TextBox>().ForEach(textBox =>
             {
                 // Runs after InitializeComponent, because the table and its text boxes exist only
                 // from then on. Top margin centres each text box in one sixth of the table height,
@@ -228,7 +228,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
         void value_MouseHover(object sender, EventArgs e)
         {
-            var textBox = (TextBox) sender;
+            var textBox = (System.Windows.Forms.TextBox) sender;
             // A tooltip is shown only when the text is wider than the box. Otherwise it is
             // cleared, so an earlier longer value leaves no stale tooltip.
             if (TextRenderer.MeasureText(textBox.Text, textBox.Font).Width > textBox.Width)
@@ -320,15 +320,15 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             this._serverVersionValue = new System.Windows.Forms.TextBox();
             this._serverNameValue = new System.Windows.Forms.TextBox();
 
-            this._licenseStatusValue = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-            this._hostStatusValue = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
+            this._licenseStatusValue = new Label3D(this.components);
+            this._hostStatusValue = new Label3D(this.components);
 
-            this._serverNameTitle = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-            this._licenseStatusTitle = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-            this._hostStatusTitle = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-            this._clientVersionTitle = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-            this._driverPackTitle = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
-            this._serverVersionTitle = new DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
+            this._serverNameTitle = new Label3D(this.components);
+            this._licenseStatusTitle = new Label3D(this.components);
+            this._hostStatusTitle = new Label3D(this.components);
+            this._clientVersionTitle = new Label3D(this.components);
+            this._driverPackTitle = new Label3D(this.components);
+            this._serverVersionTitle = new Label3D(this.components);
             // 
             // _tablePanel
             // 

@@ -154,7 +154,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             AutoScaleMode = AutoScaleMode.Font;
 
             // _autoDetectButton
-            _autoDetectButton = new Button
+            _autoDetectButton = new System.Windows.Forms.Button
             {
                 Text = StringResources.DeviceConfiguration_AutoDetectStartButton_Text
             };
@@ -164,7 +164,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             Controls.Add(_autoDetectButton);
 
             // _autoDetectResetButton
-            _autoDetectResetButton = new Button
+            _autoDetectResetButton = new System.Windows.Forms.Button
             {
                 Text = StringResources.DeviceConfiguration_AutoDetectResetButton_Text
             };

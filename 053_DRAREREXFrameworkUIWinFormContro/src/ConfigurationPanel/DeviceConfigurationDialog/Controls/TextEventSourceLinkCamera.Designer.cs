@@ -91,7 +91,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // _btnRemove
             // 
             this._btnRemove.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            this._btnRemove.Font = GraphicControls.FontFactory.MakeCurrentThemeShortSpaceFont(8.25F, null, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(1)));
+            this._btnRemove.Font = GraphicControls.FontFactory.MakeShortSpaceFont(8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(1)));
             this._btnRemove.Location = new System.Drawing.Point(646, 7);
             this._btnRemove.Name = "_btnRemove";
             this._btnRemove.Size = new System.Drawing.Size(26, 23);

@@ -132,6 +132,14 @@ namespace DRAREREX.BusinessLayer.Contracts
 		// older contract's names, for their callers (083 SearchFragmentDataFilter): events found by a text
 		// search, by a search by image.
 		TextSearch = 1 << 15,
-		SearchByImage = 1 << 16
+		SearchByImage = 1 << 16,
+
+		// older contract's names, for their callers (073 EventFilterParameter): the initiator scopes by detector
+		// type, by detector and by searcher, and the event type and initiator parts of a filter.
+		Type = 1 << 17,
+		Detector = 1 << 18,
+		Searcher = 1 << 19,
+		EventMask = EventTypes,
+		InitiatorMask = Initiators | Type | Detector | Searcher
 	}
 }

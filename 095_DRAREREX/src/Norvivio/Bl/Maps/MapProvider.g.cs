@@ -18,20 +18,30 @@ namespace Norvivio.Bl.Maps {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CiNheHhvbnNvZnQvYmwvbWFwcy9NYXBQcm92aWRlci5wcm90bxIRYXh4b25z",
-            "b2Z0LmJsLm1hcHMaHGdvb2dsZS9wcm90b2J1Zi9zdHJ1Y3QucHJvdG8ijwIK",
-            "C01hcFByb3ZpZGVyEg4KAmlkGAEgASgJUgJpZBISCgRuYW1lGAIgASgJUgRu",
-            "YW1lEkkKCW1hcF90eXBlcxgDIAMoCzIsLmF4eG9uc29mdC5ibC5tYXBzLk1h",
-            "cFByb3ZpZGVyLk1hcFR5cGVzRW50cnlSCG1hcFR5cGVzEjgKC2N1c3RvbV9k",
-            "YXRhGAQgASgLMhcuZ29vZ2xlLnByb3RvYnVmLlN0cnVjdFIKY3VzdG9tRGF0",
-            "YRpXCg1NYXBUeXBlc0VudHJ5EhAKA2tleRgBIAEoCVIDa2V5EjAKBXZhbHVl",
-            "GAIgASgLMhouYXh4b25zb2Z0LmJsLm1hcHMuTWFwVHlwZVIFdmFsdWU6AjgB",
-            "IjcKB01hcFR5cGUSEgoEbmFtZRgBIAEoCVIEbmFtZRIYCgdlbmFibGVkGAIg",
-            "ASgIUgdlbmFibGVkYgZwcm90bzM="));
+            "b2Z0LmJsLm1hcHMaHGdvb2dsZS9wcm90b2J1Zi9zdHJ1Y3QucHJvdG8aHmdv",
+            "b2dsZS9wcm90b2J1Zi93cmFwcGVycy5wcm90bxonYXh4b25zb2Z0L2JsL3By",
+            "aW1pdGl2ZS9QcmltaXRpdmVzLnByb3RvItgCCgtNYXBQcm92aWRlchIOCgJp",
+            "ZBgBIAEoCVICaWQSEgoEbmFtZRgCIAEoCVIEbmFtZRJJCgltYXBfdHlwZXMY",
+            "AyADKAsyLC5heHhvbnNvZnQuYmwubWFwcy5NYXBQcm92aWRlci5NYXBUeXBl",
+            "c0VudHJ5UghtYXBUeXBlcxI4CgtjdXN0b21fZGF0YRgEIAEoCzIXLmdvb2ds",
+            "ZS5wcm90b2J1Zi5TdHJ1Y3RSCmN1c3RvbURhdGESEgoEZXRhZxgFIAEoCVIE",
+            "ZXRhZxIaCghzZWxlY3RlZBgGIAEoCFIIc2VsZWN0ZWQSFwoHYXBpX2tleRgH",
+            "IAEoCVIGYXBpS2V5GlcKDU1hcFR5cGVzRW50cnkSEAoDa2V5GAEgASgJUgNr",
+            "ZXkSMAoFdmFsdWUYAiABKAsyGi5heHhvbnNvZnQuYmwubWFwcy5NYXBUeXBl",
+            "UgV2YWx1ZToCOAEi5wIKB01hcFR5cGUSEgoEbmFtZRgBIAEoCVIEbmFtZRIY",
+            "CgdlbmFibGVkGAIgASgIUgdlbmFibGVkEjYKCG1pbl96b29tGAMgASgLMhsu",
+            "Z29vZ2xlLnByb3RvYnVmLkludDMyVmFsdWVSB21pblpvb20SNgoIbWF4X3pv",
+            "b20YBCABKAsyGy5nb29nbGUucHJvdG9idWYuSW50MzJWYWx1ZVIHbWF4Wm9v",
+            "bRI+CgxkZWZhdWx0X3pvb20YBSABKAsyGy5nb29nbGUucHJvdG9idWYuSW50",
+            "MzJWYWx1ZVILZGVmYXVsdFpvb20SRAoOZGVmYXVsdF9jZW50ZXIYBiABKAsy",
+            "HS5heHhvbnNvZnQuYmwucHJpbWl0aXZlLlBvaW50Ug1kZWZhdWx0Q2VudGVy",
+            "EjgKC2N1c3RvbV9kYXRhGAcgASgLMhcuZ29vZ2xlLnByb3RvYnVmLlN0cnVj",
+            "dFIKY3VzdG9tRGF0YWIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.StructReflection.Descriptor, },
+          new pbr::FileDescriptor[] { global::Google.Protobuf.WellKnownTypes.StructReflection.Descriptor, global::Google.Protobuf.WellKnownTypes.WrappersReflection.Descriptor, global::Norvivio.Bl.Primitive.PrimitivesReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapProvider), global::Norvivio.Bl.Maps.MapProvider.Parser, new[]{ "Id", "Name", "MapTypes", "CustomData" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapType), global::Norvivio.Bl.Maps.MapType.Parser, new[]{ "Name", "Enabled" }, null, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapProvider), global::Norvivio.Bl.Maps.MapProvider.Parser, new[]{ "Id", "Name", "MapTypes", "CustomData", "Etag", "Selected", "ApiKey" }, null, null, null, new pbr::GeneratedClrTypeInfo[] { null, }),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Maps.MapType), global::Norvivio.Bl.Maps.MapType.Parser, new[]{ "Name", "Enabled", "MinZoom", "MaxZoom", "DefaultZoom", "DefaultCenter", "CustomData" }, null, null, null, null)
           }));
     }
 
@@ -41,38 +51,52 @@ namespace Norvivio.Bl.Maps {
       , pb::IBufferMessage
   {
     private static readonly pb::MessageParser<MapProvider> _parser = new pb::MessageParser<MapProvider>(() => new MapProvider());
+
     private pb::UnknownFieldSet _unknownFields;
+
     public static pb::MessageParser<MapProvider> Parser { get { return _parser; } }
+
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Maps.MapProviderReflection.Descriptor.MessageTypes[0]; }
     }
 
+
     pbr::MessageDescriptor pb::IMessage.Descriptor {
       get { return Descriptor; }
     }
+
 
     public MapProvider() {
       OnConstruction();
     }
 
+
     partial void OnConstruction();
+
 
     public MapProvider(MapProvider other) : this() {
       id_ = other.id_;
       name_ = other.name_;
       mapTypes_ = other.mapTypes_.Clone();
       customData_ = other.customData_ != null ? other.customData_.Clone() : null;
+      etag_ = other.etag_;
+      selected_ = other.selected_;
+      apiKey_ = other.apiKey_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
+
 
     public MapProvider Clone() {
       return new MapProvider(this);
     }
 
+
     /// <summary>Field number for the "id" field.</summary>
     public const int IdFieldNumber = 1;
+
     private string id_ = "";
+
     public string Id {
       get { return id_; }
       set {
@@ -80,9 +104,12 @@ namespace Norvivio.Bl.Maps {
       }
     }
 
+
     /// <summary>Field number for the "name" field.</summary>
     public const int NameFieldNumber = 2;
+
     private string name_ = "";
+
     public string Name {
       get { return name_; }
       set {
@@ -90,18 +117,25 @@ namespace Norvivio.Bl.Maps {
       }
     }
 
+
     /// <summary>Field number for the "map_types" field.</summary>
     public const int MapTypesFieldNumber = 3;
+
     private static readonly pbc::MapField<string, global::Norvivio.Bl.Maps.MapType>.Codec _map_mapTypes_codec
         = new pbc::MapField<string, global::Norvivio.Bl.Maps.MapType>.Codec(pb::FieldCodec.ForString(10, ""), pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Maps.MapType.Parser), 26);
+
     private readonly pbc::MapField<string, global::Norvivio.Bl.Maps.MapType> mapTypes_ = new pbc::MapField<string, global::Norvivio.Bl.Maps.MapType>();
+
     public pbc::MapField<string, global::Norvivio.Bl.Maps.MapType> MapTypes {
       get { return mapTypes_; }
     }
 
+
     /// <summary>Field number for the "custom_data" field.</summary>
     public const int CustomDataFieldNumber = 4;
+
     private global::Google.Protobuf.WellKnownTypes.Struct customData_;
+
     public global::Google.Protobuf.WellKnownTypes.Struct CustomData {
       get { return customData_; }
       set {
@@ -109,9 +143,50 @@ namespace Norvivio.Bl.Maps {
       }
     }
 
+
+    /// <summary>Field number for the "etag" field.</summary>
+    public const int EtagFieldNumber = 5;
+
+    private string etag_ = "";
+
+    public string Etag {
+      get { return etag_; }
+      set {
+        etag_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+
+    /// <summary>Field number for the "selected" field.</summary>
+    public const int SelectedFieldNumber = 6;
+
+    private bool selected_;
+
+    public bool Selected {
+      get { return selected_; }
+      set {
+        selected_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "api_key" field.</summary>
+    public const int ApiKeyFieldNumber = 7;
+
+    private string apiKey_ = "";
+
+    public string ApiKey {
+      get { return apiKey_; }
+      set {
+        apiKey_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+
     public override bool Equals(object other) {
       return Equals(other as MapProvider);
     }
+
 
     public bool Equals(MapProvider other) {
       if (ReferenceEquals(other, null)) {
@@ -124,8 +199,12 @@ namespace Norvivio.Bl.Maps {
       if (Name != other.Name) return false;
       if (!MapTypes.Equals(other.MapTypes)) return false;
       if (!object.Equals(CustomData, other.CustomData)) return false;
+      if (Etag != other.Etag) return false;
+      if (Selected != other.Selected) return false;
+      if (ApiKey != other.ApiKey) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
+
 
     public override int GetHashCode() {
       int hash = 1;
@@ -133,19 +212,25 @@ namespace Norvivio.Bl.Maps {
       if (Name.Length != 0) hash ^= Name.GetHashCode();
       hash ^= MapTypes.GetHashCode();
       if (customData_ != null) hash ^= CustomData.GetHashCode();
+      if (Etag.Length != 0) hash ^= Etag.GetHashCode();
+      if (Selected != false) hash ^= Selected.GetHashCode();
+      if (ApiKey.Length != 0) hash ^= ApiKey.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
       return hash;
     }
 
+
     public override string ToString() {
       return pb::JsonFormatter.ToDiagnosticString(this);
     }
 
+
     public void WriteTo(pb::CodedOutputStream output) {
       output.WriteRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
       if (Id.Length != 0) {
@@ -161,10 +246,23 @@ namespace Norvivio.Bl.Maps {
         output.WriteRawTag(34);
         output.WriteMessage(CustomData);
       }
+      if (Etag.Length != 0) {
+        output.WriteRawTag(42);
+        output.WriteString(Etag);
+      }
+      if (Selected != false) {
+        output.WriteRawTag(48);
+        output.WriteBool(Selected);
+      }
+      if (ApiKey.Length != 0) {
+        output.WriteRawTag(58);
+        output.WriteString(ApiKey);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
     }
+
 
     public int CalculateSize() {
       int size = 0;
@@ -178,11 +276,21 @@ namespace Norvivio.Bl.Maps {
       if (customData_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(CustomData);
       }
+      if (Etag.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(Etag);
+      }
+      if (Selected != false) {
+        size += 1 + 1;
+      }
+      if (ApiKey.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(ApiKey);
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
       return size;
     }
+
 
     public void MergeFrom(MapProvider other) {
       if (other == null) {
@@ -201,12 +309,23 @@ namespace Norvivio.Bl.Maps {
         }
         CustomData.MergeFrom(other.CustomData);
       }
+      if (other.Etag.Length != 0) {
+        Etag = other.Etag;
+      }
+      if (other.Selected != false) {
+        Selected = other.Selected;
+      }
+      if (other.ApiKey.Length != 0) {
+        ApiKey = other.ApiKey;
+      }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
+
 
     public void MergeFrom(pb::CodedInputStream input) {
       input.ReadRawMessage(this);
     }
+
 
     void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
       uint tag;
@@ -234,10 +353,21 @@ namespace Norvivio.Bl.Maps {
             input.ReadMessage(CustomData);
             break;
           }
+          case 42: {
+            Etag = input.ReadString();
+            break;
+          }
+          case 48: {
+            Selected = input.ReadBool();
+            break;
+          }
+          case 58: {
+            ApiKey = input.ReadString();
+            break;
+          }
         }
       }
     }
-
   }
 
   public sealed partial class MapType : pb::IMessage<MapType>
@@ -264,6 +394,11 @@ namespace Norvivio.Bl.Maps {
     public MapType(MapType other) : this() {
       name_ = other.name_;
       enabled_ = other.enabled_;
+      MinZoom = other.MinZoom;
+      MaxZoom = other.MaxZoom;
+      DefaultZoom = other.DefaultZoom;
+      defaultCenter_ = other.defaultCenter_ != null ? other.defaultCenter_.Clone() : null;
+      customData_ = other.customData_ != null ? other.customData_.Clone() : null;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -291,6 +426,62 @@ namespace Norvivio.Bl.Maps {
       }
     }
 
+    /// <summary>Field number for the "min_zoom" field.</summary>
+    public const int MinZoomFieldNumber = 3;
+    private static readonly pb::FieldCodec<int?> _single_minZoom_codec = pb::FieldCodec.ForStructWrapper<int>(26);
+    private int? minZoom_;
+    public int? MinZoom {
+      get { return minZoom_; }
+      set {
+        minZoom_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "max_zoom" field.</summary>
+    public const int MaxZoomFieldNumber = 4;
+    private static readonly pb::FieldCodec<int?> _single_maxZoom_codec = pb::FieldCodec.ForStructWrapper<int>(34);
+    private int? maxZoom_;
+    public int? MaxZoom {
+      get { return maxZoom_; }
+      set {
+        maxZoom_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "default_zoom" field.</summary>
+    public const int DefaultZoomFieldNumber = 5;
+    private static readonly pb::FieldCodec<int?> _single_defaultZoom_codec = pb::FieldCodec.ForStructWrapper<int>(42);
+    private int? defaultZoom_;
+    public int? DefaultZoom {
+      get { return defaultZoom_; }
+      set {
+        defaultZoom_ = value;
+      }
+    }
+
+
+    /// <summary>Field number for the "default_center" field.</summary>
+    public const int DefaultCenterFieldNumber = 6;
+    private global::Norvivio.Bl.Primitive.Point defaultCenter_;
+    public global::Norvivio.Bl.Primitive.Point DefaultCenter {
+      get { return defaultCenter_; }
+      set {
+        defaultCenter_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "custom_data" field.</summary>
+    public const int CustomDataFieldNumber = 7;
+    private global::Google.Protobuf.WellKnownTypes.Struct customData_;
+    public global::Google.Protobuf.WellKnownTypes.Struct CustomData {
+      get { return customData_; }
+      set {
+        customData_ = value;
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as MapType);
     }
@@ -304,6 +495,11 @@ namespace Norvivio.Bl.Maps {
       }
       if (Name != other.Name) return false;
       if (Enabled != other.Enabled) return false;
+      if (MinZoom != other.MinZoom) return false;
+      if (MaxZoom != other.MaxZoom) return false;
+      if (DefaultZoom != other.DefaultZoom) return false;
+      if (!object.Equals(DefaultCenter, other.DefaultCenter)) return false;
+      if (!object.Equals(CustomData, other.CustomData)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
@@ -311,6 +507,11 @@ namespace Norvivio.Bl.Maps {
       int hash = 1;
       if (Name.Length != 0) hash ^= Name.GetHashCode();
       if (Enabled != false) hash ^= Enabled.GetHashCode();
+      if (minZoom_ != null) hash ^= MinZoom.GetHashCode();
+      if (maxZoom_ != null) hash ^= MaxZoom.GetHashCode();
+      if (defaultZoom_ != null) hash ^= DefaultZoom.GetHashCode();
+      if (defaultCenter_ != null) hash ^= DefaultCenter.GetHashCode();
+      if (customData_ != null) hash ^= CustomData.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -334,6 +535,23 @@ namespace Norvivio.Bl.Maps {
         output.WriteRawTag(16);
         output.WriteBool(Enabled);
       }
+      if (minZoom_ != null) {
+        _single_minZoom_codec.WriteTagAndValue(ref output, MinZoom);
+      }
+      if (maxZoom_ != null) {
+        _single_maxZoom_codec.WriteTagAndValue(ref output, MaxZoom);
+      }
+      if (defaultZoom_ != null) {
+        _single_defaultZoom_codec.WriteTagAndValue(ref output, DefaultZoom);
+      }
+      if (defaultCenter_ != null) {
+        output.WriteRawTag(50);
+        output.WriteMessage(DefaultCenter);
+      }
+      if (customData_ != null) {
+        output.WriteRawTag(58);
+        output.WriteMessage(CustomData);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -346,6 +564,21 @@ namespace Norvivio.Bl.Maps {
       }
       if (Enabled != false) {
         size += 1 + 1;
+      }
+      if (minZoom_ != null) {
+        size += _single_minZoom_codec.CalculateSizeWithTag(MinZoom);
+      }
+      if (maxZoom_ != null) {
+        size += _single_maxZoom_codec.CalculateSizeWithTag(MaxZoom);
+      }
+      if (defaultZoom_ != null) {
+        size += _single_defaultZoom_codec.CalculateSizeWithTag(DefaultZoom);
+      }
+      if (defaultCenter_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(DefaultCenter);
+      }
+      if (customData_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(CustomData);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -362,6 +595,33 @@ namespace Norvivio.Bl.Maps {
       }
       if (other.Enabled != false) {
         Enabled = other.Enabled;
+      }
+      if (other.minZoom_ != null) {
+        if (minZoom_ == null || other.MinZoom != 0) {
+          MinZoom = other.MinZoom;
+        }
+      }
+      if (other.maxZoom_ != null) {
+        if (maxZoom_ == null || other.MaxZoom != 0) {
+          MaxZoom = other.MaxZoom;
+        }
+      }
+      if (other.defaultZoom_ != null) {
+        if (defaultZoom_ == null || other.DefaultZoom != 0) {
+          DefaultZoom = other.DefaultZoom;
+        }
+      }
+      if (other.defaultCenter_ != null) {
+        if (defaultCenter_ == null) {
+          DefaultCenter = new global::Norvivio.Bl.Primitive.Point();
+        }
+        DefaultCenter.MergeFrom(other.DefaultCenter);
+      }
+      if (other.customData_ != null) {
+        if (customData_ == null) {
+          CustomData = new global::Google.Protobuf.WellKnownTypes.Struct();
+        }
+        CustomData.MergeFrom(other.CustomData);
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -383,6 +643,41 @@ namespace Norvivio.Bl.Maps {
           }
           case 16: {
             Enabled = input.ReadBool();
+            break;
+          }
+          case 26: {
+            int? value = _single_minZoom_codec.Read(ref input);
+            if (minZoom_ == null || value != 0) {
+              MinZoom = value;
+            }
+            break;
+          }
+          case 34: {
+            int? value = _single_maxZoom_codec.Read(ref input);
+            if (maxZoom_ == null || value != 0) {
+              MaxZoom = value;
+            }
+            break;
+          }
+          case 42: {
+            int? value = _single_defaultZoom_codec.Read(ref input);
+            if (defaultZoom_ == null || value != 0) {
+              DefaultZoom = value;
+            }
+            break;
+          }
+          case 50: {
+            if (defaultCenter_ == null) {
+              DefaultCenter = new global::Norvivio.Bl.Primitive.Point();
+            }
+            input.ReadMessage(DefaultCenter);
+            break;
+          }
+          case 58: {
+            if (customData_ == null) {
+              CustomData = new global::Google.Protobuf.WellKnownTypes.Struct();
+            }
+            input.ReadMessage(CustomData);
             break;
           }
         }

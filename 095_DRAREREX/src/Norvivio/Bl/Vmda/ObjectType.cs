@@ -11,6 +11,11 @@ namespace Norvivio.Bl.Vmda {
     [pbr::OriginalName("HUMAN")] Human = 2,
     [pbr::OriginalName("GROUP")] Group = 4,
     [pbr::OriginalName("VEHICLE")] Vehicle = 8,
+    // older contract's names, for their callers (073's BaseBasicQueryBuilder)
+    [pbr::OriginalName("SmallMovingObject")] SmallMovingObject = 16,
+    [pbr::OriginalName("HumanOrCar")] HumanOrCar = 32,
+    [pbr::OriginalName("StationarySmallObject")] StationarySmallObject = 64,
+    [pbr::OriginalName("Unknown")] Unknown = 128,
   }
 
 }

@@ -20,32 +20,60 @@ namespace Norvivio.Bl.Vmda {
             "Ch1heHhvbnNvZnQvYmwvdm1kYS9RdWVyeS5wcm90bxIRYXh4b25zb2Z0LmJs",
             "LnZtZGEaJ2F4eG9uc29mdC9ibC9wcmltaXRpdmUvUHJpbWl0aXZlcy5wcm90",
             "byJECghJbnRlcnZhbBIdCgpzdGFydF90aW1lGAEgASgJUglzdGFydFRpbWUS",
-            "GQoIZW5kX3RpbWUYAiABKAlSB2VuZFRpbWUiDQoLQ29uc3RyYWludHMiSQoM",
-            "TW90aW9uSW5BcmVhEjkKBGFyZWEYASABKAsyJS5heHhvbnNvZnQuYmwucHJp",
-            "bWl0aXZlLlNpbXBsZVBvbHlnb25SBGFyZWEiRAoMTGluZUNyb3NzaW5nEjQK",
-            "BGxpbmUYASABKAsyIC5heHhvbnNvZnQuYmwucHJpbWl0aXZlLlBvbHlsaW5l",
-            "UgRsaW5lIkYKCUxvaXRlcmluZxI5CgRhcmVhGAEgASgLMiUuYXh4b25zb2Z0",
-            "LmJsLnByaW1pdGl2ZS5TaW1wbGVQb2x5Z29uUgRhcmVhIkwKD011bHRpcGxl",
-            "T2JqZWN0cxI5CgRhcmVhGAEgASgLMiUuYXh4b25zb2Z0LmJsLnByaW1pdGl2",
-            "ZS5TaW1wbGVQb2x5Z29uUgRhcmVhIooDChBRdWVyeURlc2NyaXB0aW9uEk0K",
-            "EmFkZGl0aW9uYWxfZmlsdGVycxgBIAEoCzIeLmF4eG9uc29mdC5ibC52bWRh",
-            "LkNvbnN0cmFpbnRzUhFhZGRpdGlvbmFsRmlsdGVycxJHCg5tb3Rpb25faW5f",
-            "YXJlYRgKIAEoCzIfLmF4eG9uc29mdC5ibC52bWRhLk1vdGlvbkluQXJlYUgA",
-            "Ugxtb3Rpb25JbkFyZWESRgoNbGluZV9jcm9zc2luZxgLIAEoCzIfLmF4eG9u",
-            "c29mdC5ibC52bWRhLkxpbmVDcm9zc2luZ0gAUgxsaW5lQ3Jvc3NpbmcSPAoJ",
-            "bG9pdGVyaW5nGAwgASgLMhwuYXh4b25zb2Z0LmJsLnZtZGEuTG9pdGVyaW5n",
-            "SABSCWxvaXRlcmluZxJPChBtdWx0aXBsZV9vYmplY3RzGA0gASgLMiIuYXh4",
-            "b25zb2Z0LmJsLnZtZGEuTXVsdGlwbGVPYmplY3RzSABSD211bHRpcGxlT2Jq",
-            "ZWN0c0IHCgVxdWVyeWIGcHJvdG8z"));
+            "GQoIZW5kX3RpbWUYAiABKAlSB2VuZFRpbWUiNgoQRG91YmxlVmFsdWVSYW5n",
+            "ZRIQCgNtaW4YASABKAFSA21pbhIQCgNtYXgYAiABKAFSA21heCKFBAoLQ29u",
+            "c3RyYWludHMSQAoMb2JqZWN0X3R5cGVzGAEgAygOMh0uYXh4b25zb2Z0LmJs",
+            "LnZtZGEuT2JqZWN0VHlwZVILb2JqZWN0VHlwZXMSPAoKZGlyZWN0aW9ucxgC",
+            "IAMoDjIcLmF4eG9uc29mdC5ibC52bWRhLkRpcmVjdGlvblIKZGlyZWN0aW9u",
+            "cxJHCg5kaXJlY3Rpb25fbW9kZRgDIAEoDjIgLmF4eG9uc29mdC5ibC52bWRh",
+            "LkRpcmVjdGlvbk1vZGVSDWRpcmVjdGlvbk1vZGUSPwoIdmVsb2NpdHkYBCAB",
+            "KAsyIy5heHhvbnNvZnQuYmwudm1kYS5Eb3VibGVWYWx1ZVJhbmdlUgh2ZWxv",
+            "Y2l0eRI7CgVjb2xvchgFIAEoCzIlLmF4eG9uc29mdC5ibC5wcmltaXRpdmUu",
+            "SHN2Q29sb3JSYW5nZVIFY29sb3ISPQoGY29sb3JzGAYgAygLMiUuYXh4b25z",
+            "b2Z0LmJsLnByaW1pdGl2ZS5Ic3ZDb2xvclJhbmdlUgZjb2xvcnMSNwoIbWlu",
+            "X3NpemUYByABKAsyHC5heHhvbnNvZnQuYmwucHJpbWl0aXZlLlNpemVSB21p",
+            "blNpemUSNwoIbWF4X3NpemUYCCABKAsyHC5heHhvbnNvZnQuYmwucHJpbWl0",
+            "aXZlLlNpemVSB21heFNpemUigQEKDE1vdGlvbkluQXJlYRI0CgRhcmVhGAEg",
+            "ASgLMiAuYXh4b25zb2Z0LmJsLnByaW1pdGl2ZS5Qb2x5bGluZVIEYXJlYRI7",
+            "CgplbnRlcl9leGl0GAIgASgOMhwuYXh4b25zb2Z0LmJsLnZtZGEuRW50ZXJF",
+            "eGl0UgllbnRlckV4aXQihQEKDExpbmVDcm9zc2luZxI0CgRsaW5lGAEgASgL",
+            "MiAuYXh4b25zb2Z0LmJsLnByaW1pdGl2ZS5Qb2x5bGluZVIEbGluZRI/Cglk",
+            "aXJlY3Rpb24YAiABKA4yIS5heHhvbnNvZnQuYmwudm1kYS5Dcm9zc0RpcmVj",
+            "dGlvblIJZGlyZWN0aW9uIl0KCUxvaXRlcmluZxI0CgRhcmVhGAEgASgLMiAu",
+            "YXh4b25zb2Z0LmJsLnByaW1pdGl2ZS5Qb2x5bGluZVIEYXJlYRIaCghkdXJh",
+            "dGlvbhgCIAEoBVIIZHVyYXRpb24iZQoPTXVsdGlwbGVPYmplY3RzEjQKBGFy",
+            "ZWEYASABKAsyIC5heHhvbnNvZnQuYmwucHJpbWl0aXZlLlBvbHlsaW5lUgRh",
+            "cmVhEhwKCXRocmVzaG9sZBgCIAEoBVIJdGhyZXNob2xkIooDChBRdWVyeURl",
+            "c2NyaXB0aW9uEk0KEmFkZGl0aW9uYWxfZmlsdGVycxgBIAEoCzIeLmF4eG9u",
+            "c29mdC5ibC52bWRhLkNvbnN0cmFpbnRzUhFhZGRpdGlvbmFsRmlsdGVycxJH",
+            "Cg5tb3Rpb25faW5fYXJlYRgKIAEoCzIfLmF4eG9uc29mdC5ibC52bWRhLk1v",
+            "dGlvbkluQXJlYUgAUgxtb3Rpb25JbkFyZWESRgoNbGluZV9jcm9zc2luZxgL",
+            "IAEoCzIfLmF4eG9uc29mdC5ibC52bWRhLkxpbmVDcm9zc2luZ0gAUgxsaW5l",
+            "Q3Jvc3NpbmcSPAoJbG9pdGVyaW5nGAwgASgLMhwuYXh4b25zb2Z0LmJsLnZt",
+            "ZGEuTG9pdGVyaW5nSABSCWxvaXRlcmluZxJPChBtdWx0aXBsZV9vYmplY3Rz",
+            "GA0gASgLMiIuYXh4b25zb2Z0LmJsLnZtZGEuTXVsdGlwbGVPYmplY3RzSABS",
+            "D211bHRpcGxlT2JqZWN0c0IHCgVxdWVyeSqmAQoKT2JqZWN0VHlwZRIbChdP",
+            "QkpFQ1RfVFlQRV9VTlNQRUNJRklFRBAAEggKBEZBQ0UQARIJCgVIVU1BThAC",
+            "EgkKBUdST1VQEAQSCwoHVkVISUNMRRAIEhUKEVNtYWxsTW92aW5nT2JqZWN0",
+            "EBASDgoKSHVtYW5PckNhchAgEhkKFVN0YXRpb25hcnlTbWFsbE9iamVjdBBA",
+            "EgwKB1Vua25vd24QgAEqgwEKCURpcmVjdGlvbhIZChVESVJFQ1RJT05fVU5T",
+            "UEVDSUZJRUQQABIICgRMZWZ0EAESCQoFUmlnaHQQAhIGCgJVcBADEggKBERv",
+            "d24QBBIKCgZMZWZ0VXAQBRIMCghMZWZ0RG93bhAGEgsKB1JpZ2h0VXAQBxIN",
+            "CglSaWdodERvd24QCCpGCg1EaXJlY3Rpb25Nb2RlEh4KGkRJUkVDVElPTl9N",
+            "T0RFX1VOU1BFQ0lGSUVEEAASCAoERmFzdBABEgsKB1ByZWNpc2UQAio2Cg5D",
+            "cm9zc0RpcmVjdGlvbhIICgRCb3RoEAASDAoIUG9zaXRpdmUQARIMCghOZWdh",
+            "dGl2ZRACKjsKCUVudGVyRXhpdBIZChVFTlRFUkVYSVRfVU5TUEVDSUZJRUQQ",
+            "ABIJCgVFbnRlchABEggKBEV4aXQQAmIGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Norvivio.Bl.Primitive.PrimitivesReflection.Descriptor, },
-          new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Norvivio.Bl.Vmda.ObjectType), typeof(global::Norvivio.Bl.Vmda.Direction), typeof(global::Norvivio.Bl.Vmda.DirectionMode), typeof(global::Norvivio.Bl.Vmda.CrossDirection), typeof(global::Norvivio.Bl.Vmda.EnterExit), }, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.Interval), global::Norvivio.Bl.Vmda.Interval.Parser, new[]{ "StartTime", "EndTime" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.Constraints), global::Norvivio.Bl.Vmda.Constraints.Parser, null, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.MotionInArea), global::Norvivio.Bl.Vmda.MotionInArea.Parser, new[]{ "Area" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.LineCrossing), global::Norvivio.Bl.Vmda.LineCrossing.Parser, new[]{ "Line" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.Loitering), global::Norvivio.Bl.Vmda.Loitering.Parser, new[]{ "Area" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.MultipleObjects), global::Norvivio.Bl.Vmda.MultipleObjects.Parser, new[]{ "Area" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.DoubleValueRange), global::Norvivio.Bl.Vmda.DoubleValueRange.Parser, new[]{ "Min", "Max" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.Constraints), global::Norvivio.Bl.Vmda.Constraints.Parser, new[]{ "ObjectTypes", "Directions", "DirectionMode", "Velocity", "Color", "Colors", "MinSize", "MaxSize" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.MotionInArea), global::Norvivio.Bl.Vmda.MotionInArea.Parser, new[]{ "Area", "EnterExit" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.LineCrossing), global::Norvivio.Bl.Vmda.LineCrossing.Parser, new[]{ "Line", "Direction" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.Loitering), global::Norvivio.Bl.Vmda.Loitering.Parser, new[]{ "Area", "Duration" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.MultipleObjects), global::Norvivio.Bl.Vmda.MultipleObjects.Parser, new[]{ "Area", "Threshold" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.QueryDescription), global::Norvivio.Bl.Vmda.QueryDescription.Parser, new[]{ "AdditionalFilters", "MotionInArea", "LineCrossing", "Loitering", "MultipleObjects" }, new[]{ "Query" }, null, null, null)
           }));
     }
@@ -203,12 +231,12 @@ namespace Norvivio.Bl.Vmda {
 
   }
 
-  public sealed partial class Constraints : pb::IMessage<Constraints>
+  public sealed partial class DoubleValueRange : pb::IMessage<DoubleValueRange>
       , pb::IBufferMessage
   {
-    private static readonly pb::MessageParser<Constraints> _parser = new pb::MessageParser<Constraints>(() => new Constraints());
+    private static readonly pb::MessageParser<DoubleValueRange> _parser = new pb::MessageParser<DoubleValueRange>(() => new DoubleValueRange());
     private pb::UnknownFieldSet _unknownFields;
-    public static pb::MessageParser<Constraints> Parser { get { return _parser; } }
+    public static pb::MessageParser<DoubleValueRange> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
       get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[1]; }
@@ -218,36 +246,62 @@ namespace Norvivio.Bl.Vmda {
       get { return Descriptor; }
     }
 
-    public Constraints() {
+    public DoubleValueRange() {
       OnConstruction();
     }
 
     partial void OnConstruction();
 
-    public Constraints(Constraints other) : this() {
+    public DoubleValueRange(DoubleValueRange other) : this() {
+      min_ = other.min_;
+      max_ = other.max_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
-    public Constraints Clone() {
-      return new Constraints(this);
+    public DoubleValueRange Clone() {
+      return new DoubleValueRange(this);
+    }
+
+    /// <summary>Field number for the "min" field.</summary>
+    public const int MinFieldNumber = 1;
+    private double min_;
+    public double Min {
+      get { return min_; }
+      set {
+        min_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "max" field.</summary>
+    public const int MaxFieldNumber = 2;
+    private double max_;
+    public double Max {
+      get { return max_; }
+      set {
+        max_ = value;
+      }
     }
 
     public override bool Equals(object other) {
-      return Equals(other as Constraints);
+      return Equals(other as DoubleValueRange);
     }
 
-    public bool Equals(Constraints other) {
+    public bool Equals(DoubleValueRange other) {
       if (ReferenceEquals(other, null)) {
         return false;
       }
       if (ReferenceEquals(other, this)) {
         return true;
       }
+      if (!pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.Equals(Min, other.Min)) return false;
+      if (!pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.Equals(Max, other.Max)) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
+      if (Min != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(Min);
+      if (Max != 0D) hash ^= pbc::ProtobufEqualityComparers.BitwiseDoubleEqualityComparer.GetHashCode(Max);
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -263,6 +317,14 @@ namespace Norvivio.Bl.Vmda {
     }
 
     void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (Min != 0D) {
+        output.WriteRawTag(9);
+        output.WriteDouble(Min);
+      }
+      if (Max != 0D) {
+        output.WriteRawTag(17);
+        output.WriteDouble(Max);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -270,15 +332,27 @@ namespace Norvivio.Bl.Vmda {
 
     public int CalculateSize() {
       int size = 0;
+      if (Min != 0D) {
+        size += 1 + 8;
+      }
+      if (Max != 0D) {
+        size += 1 + 8;
+      }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
       }
       return size;
     }
 
-    public void MergeFrom(Constraints other) {
+    public void MergeFrom(DoubleValueRange other) {
       if (other == null) {
         return;
+      }
+      if (other.Min != 0D) {
+        Min = other.Min;
+      }
+      if (other.Max != 0D) {
+        Max = other.Max;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -294,6 +368,329 @@ namespace Norvivio.Bl.Vmda {
           default:
             _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
             break;
+          case 9: {
+            Min = input.ReadDouble();
+            break;
+          }
+          case 17: {
+            Max = input.ReadDouble();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class Constraints : pb::IMessage<Constraints>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<Constraints> _parser = new pb::MessageParser<Constraints>(() => new Constraints());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<Constraints> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[2]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public Constraints() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public Constraints(Constraints other) : this() {
+      objectTypes_ = other.objectTypes_.Clone();
+      directions_ = other.directions_.Clone();
+      directionMode_ = other.directionMode_;
+      velocity_ = other.velocity_ != null ? other.velocity_.Clone() : null;
+      color_ = other.color_ != null ? other.color_.Clone() : null;
+      colors_ = other.colors_.Clone();
+      minSize_ = other.minSize_ != null ? other.minSize_.Clone() : null;
+      maxSize_ = other.maxSize_ != null ? other.maxSize_.Clone() : null;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public Constraints Clone() {
+      return new Constraints(this);
+    }
+
+    /// <summary>Field number for the "object_types" field.</summary>
+    public const int ObjectTypesFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Vmda.ObjectType> _repeated_objectTypes_codec
+        = pb::FieldCodec.ForEnum(10, x => (int) x, x => (global::Norvivio.Bl.Vmda.ObjectType) x);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Vmda.ObjectType> objectTypes_ = new pbc::RepeatedField<global::Norvivio.Bl.Vmda.ObjectType>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Vmda.ObjectType> ObjectTypes {
+      get { return objectTypes_; }
+    }
+
+    /// <summary>Field number for the "directions" field.</summary>
+    public const int DirectionsFieldNumber = 2;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Vmda.Direction> _repeated_directions_codec
+        = pb::FieldCodec.ForEnum(18, x => (int) x, x => (global::Norvivio.Bl.Vmda.Direction) x);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Vmda.Direction> directions_ = new pbc::RepeatedField<global::Norvivio.Bl.Vmda.Direction>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Vmda.Direction> Directions {
+      get { return directions_; }
+    }
+
+    /// <summary>Field number for the "direction_mode" field.</summary>
+    public const int DirectionModeFieldNumber = 3;
+    private global::Norvivio.Bl.Vmda.DirectionMode directionMode_ = global::Norvivio.Bl.Vmda.DirectionMode.Unspecified;
+    public global::Norvivio.Bl.Vmda.DirectionMode DirectionMode {
+      get { return directionMode_; }
+      set {
+        directionMode_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "velocity" field.</summary>
+    public const int VelocityFieldNumber = 4;
+    private global::Norvivio.Bl.Vmda.DoubleValueRange velocity_;
+    public global::Norvivio.Bl.Vmda.DoubleValueRange Velocity {
+      get { return velocity_; }
+      set {
+        velocity_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "color" field.</summary>
+    public const int ColorFieldNumber = 5;
+    private global::Norvivio.Bl.Primitive.HsvColorRange color_;
+    public global::Norvivio.Bl.Primitive.HsvColorRange Color {
+      get { return color_; }
+      set {
+        color_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "colors" field.</summary>
+    public const int ColorsFieldNumber = 6;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Primitive.HsvColorRange> _repeated_colors_codec
+        = pb::FieldCodec.ForMessage(50, global::Norvivio.Bl.Primitive.HsvColorRange.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Primitive.HsvColorRange> colors_ = new pbc::RepeatedField<global::Norvivio.Bl.Primitive.HsvColorRange>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Primitive.HsvColorRange> Colors {
+      get { return colors_; }
+    }
+
+    /// <summary>Field number for the "min_size" field.</summary>
+    public const int MinSizeFieldNumber = 7;
+    private global::Norvivio.Bl.Primitive.Size minSize_;
+    public global::Norvivio.Bl.Primitive.Size MinSize {
+      get { return minSize_; }
+      set {
+        minSize_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "max_size" field.</summary>
+    public const int MaxSizeFieldNumber = 8;
+    private global::Norvivio.Bl.Primitive.Size maxSize_;
+    public global::Norvivio.Bl.Primitive.Size MaxSize {
+      get { return maxSize_; }
+      set {
+        maxSize_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as Constraints);
+    }
+
+    public bool Equals(Constraints other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!objectTypes_.Equals(other.objectTypes_)) return false;
+      if(!directions_.Equals(other.directions_)) return false;
+      if (DirectionMode != other.DirectionMode) return false;
+      if (!object.Equals(Velocity, other.Velocity)) return false;
+      if (!object.Equals(Color, other.Color)) return false;
+      if(!colors_.Equals(other.colors_)) return false;
+      if (!object.Equals(MinSize, other.MinSize)) return false;
+      if (!object.Equals(MaxSize, other.MaxSize)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= objectTypes_.GetHashCode();
+      hash ^= directions_.GetHashCode();
+      if (DirectionMode != global::Norvivio.Bl.Vmda.DirectionMode.Unspecified) hash ^= DirectionMode.GetHashCode();
+      if (velocity_ != null) hash ^= Velocity.GetHashCode();
+      if (color_ != null) hash ^= Color.GetHashCode();
+      hash ^= colors_.GetHashCode();
+      if (minSize_ != null) hash ^= MinSize.GetHashCode();
+      if (maxSize_ != null) hash ^= MaxSize.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      objectTypes_.WriteTo(ref output, _repeated_objectTypes_codec);
+      directions_.WriteTo(ref output, _repeated_directions_codec);
+      if (DirectionMode != global::Norvivio.Bl.Vmda.DirectionMode.Unspecified) {
+        output.WriteRawTag(24);
+        output.WriteEnum((int) DirectionMode);
+      }
+      if (velocity_ != null) {
+        output.WriteRawTag(34);
+        output.WriteMessage(Velocity);
+      }
+      if (color_ != null) {
+        output.WriteRawTag(42);
+        output.WriteMessage(Color);
+      }
+      colors_.WriteTo(ref output, _repeated_colors_codec);
+      if (minSize_ != null) {
+        output.WriteRawTag(58);
+        output.WriteMessage(MinSize);
+      }
+      if (maxSize_ != null) {
+        output.WriteRawTag(66);
+        output.WriteMessage(MaxSize);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      size += objectTypes_.CalculateSize(_repeated_objectTypes_codec);
+      size += directions_.CalculateSize(_repeated_directions_codec);
+      if (DirectionMode != global::Norvivio.Bl.Vmda.DirectionMode.Unspecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) DirectionMode);
+      }
+      if (velocity_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Velocity);
+      }
+      if (color_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(Color);
+      }
+      size += colors_.CalculateSize(_repeated_colors_codec);
+      if (minSize_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(MinSize);
+      }
+      if (maxSize_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(MaxSize);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(Constraints other) {
+      if (other == null) {
+        return;
+      }
+      objectTypes_.Add(other.objectTypes_);
+      directions_.Add(other.directions_);
+      if (other.DirectionMode != global::Norvivio.Bl.Vmda.DirectionMode.Unspecified) {
+        DirectionMode = other.DirectionMode;
+      }
+      if (other.velocity_ != null) {
+        if (velocity_ == null) {
+          Velocity = new global::Norvivio.Bl.Vmda.DoubleValueRange();
+        }
+        Velocity.MergeFrom(other.Velocity);
+      }
+      if (other.color_ != null) {
+        if (color_ == null) {
+          Color = new global::Norvivio.Bl.Primitive.HsvColorRange();
+        }
+        Color.MergeFrom(other.Color);
+      }
+      colors_.Add(other.colors_);
+      if (other.minSize_ != null) {
+        if (minSize_ == null) {
+          MinSize = new global::Norvivio.Bl.Primitive.Size();
+        }
+        MinSize.MergeFrom(other.MinSize);
+      }
+      if (other.maxSize_ != null) {
+        if (maxSize_ == null) {
+          MaxSize = new global::Norvivio.Bl.Primitive.Size();
+        }
+        MaxSize.MergeFrom(other.MaxSize);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10:
+          case 8: {
+            objectTypes_.AddEntriesFrom(ref input, _repeated_objectTypes_codec);
+            break;
+          }
+          case 18:
+          case 16: {
+            directions_.AddEntriesFrom(ref input, _repeated_directions_codec);
+            break;
+          }
+          case 24: {
+            DirectionMode = (global::Norvivio.Bl.Vmda.DirectionMode) input.ReadEnum();
+            break;
+          }
+          case 34: {
+            if (velocity_ == null) {
+              Velocity = new global::Norvivio.Bl.Vmda.DoubleValueRange();
+            }
+            input.ReadMessage(Velocity);
+            break;
+          }
+          case 42: {
+            if (color_ == null) {
+              Color = new global::Norvivio.Bl.Primitive.HsvColorRange();
+            }
+            input.ReadMessage(Color);
+            break;
+          }
+          case 50: {
+            colors_.AddEntriesFrom(ref input, _repeated_colors_codec);
+            break;
+          }
+          case 58: {
+            if (minSize_ == null) {
+              MinSize = new global::Norvivio.Bl.Primitive.Size();
+            }
+            input.ReadMessage(MinSize);
+            break;
+          }
+          case 66: {
+            if (maxSize_ == null) {
+              MaxSize = new global::Norvivio.Bl.Primitive.Size();
+            }
+            input.ReadMessage(MaxSize);
+            break;
+          }
         }
       }
     }
@@ -308,7 +705,7 @@ namespace Norvivio.Bl.Vmda {
     public static pb::MessageParser<MotionInArea> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[2]; }
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[3]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -323,6 +720,7 @@ namespace Norvivio.Bl.Vmda {
 
     public MotionInArea(MotionInArea other) : this() {
       area_ = other.area_ != null ? other.area_.Clone() : null;
+      enterExit_ = other.enterExit_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -332,11 +730,21 @@ namespace Norvivio.Bl.Vmda {
 
     /// <summary>Field number for the "area" field.</summary>
     public const int AreaFieldNumber = 1;
-    private global::Norvivio.Bl.Primitive.SimplePolygon area_;
-    public global::Norvivio.Bl.Primitive.SimplePolygon Area {
+    private global::Norvivio.Bl.Primitive.Polyline area_;
+    public global::Norvivio.Bl.Primitive.Polyline Area {
       get { return area_; }
       set {
         area_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "enter_exit" field.</summary>
+    public const int EnterExitFieldNumber = 2;
+    private global::Norvivio.Bl.Vmda.EnterExit enterExit_ = global::Norvivio.Bl.Vmda.EnterExit.Unspecified;
+    public global::Norvivio.Bl.Vmda.EnterExit EnterExit {
+      get { return enterExit_; }
+      set {
+        enterExit_ = value;
       }
     }
 
@@ -352,12 +760,14 @@ namespace Norvivio.Bl.Vmda {
         return true;
       }
       if (!object.Equals(Area, other.Area)) return false;
+      if (EnterExit != other.EnterExit) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       if (area_ != null) hash ^= Area.GetHashCode();
+      if (EnterExit != global::Norvivio.Bl.Vmda.EnterExit.Unspecified) hash ^= EnterExit.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -377,6 +787,10 @@ namespace Norvivio.Bl.Vmda {
         output.WriteRawTag(10);
         output.WriteMessage(Area);
       }
+      if (EnterExit != global::Norvivio.Bl.Vmda.EnterExit.Unspecified) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) EnterExit);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -386,6 +800,9 @@ namespace Norvivio.Bl.Vmda {
       int size = 0;
       if (area_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Area);
+      }
+      if (EnterExit != global::Norvivio.Bl.Vmda.EnterExit.Unspecified) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) EnterExit);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -399,9 +816,12 @@ namespace Norvivio.Bl.Vmda {
       }
       if (other.area_ != null) {
         if (area_ == null) {
-          Area = new global::Norvivio.Bl.Primitive.SimplePolygon();
+          Area = new global::Norvivio.Bl.Primitive.Polyline();
         }
         Area.MergeFrom(other.Area);
+      }
+      if (other.EnterExit != global::Norvivio.Bl.Vmda.EnterExit.Unspecified) {
+        EnterExit = other.EnterExit;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -419,9 +839,13 @@ namespace Norvivio.Bl.Vmda {
             break;
           case 10: {
             if (area_ == null) {
-              Area = new global::Norvivio.Bl.Primitive.SimplePolygon();
+              Area = new global::Norvivio.Bl.Primitive.Polyline();
             }
             input.ReadMessage(Area);
+            break;
+          }
+          case 16: {
+            EnterExit = (global::Norvivio.Bl.Vmda.EnterExit) input.ReadEnum();
             break;
           }
         }
@@ -438,7 +862,7 @@ namespace Norvivio.Bl.Vmda {
     public static pb::MessageParser<LineCrossing> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[3]; }
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[4]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -453,6 +877,7 @@ namespace Norvivio.Bl.Vmda {
 
     public LineCrossing(LineCrossing other) : this() {
       line_ = other.line_ != null ? other.line_.Clone() : null;
+      direction_ = other.direction_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -470,6 +895,16 @@ namespace Norvivio.Bl.Vmda {
       }
     }
 
+    /// <summary>Field number for the "direction" field.</summary>
+    public const int DirectionFieldNumber = 2;
+    private global::Norvivio.Bl.Vmda.CrossDirection direction_ = global::Norvivio.Bl.Vmda.CrossDirection.Both;
+    public global::Norvivio.Bl.Vmda.CrossDirection Direction {
+      get { return direction_; }
+      set {
+        direction_ = value;
+      }
+    }
+
     public override bool Equals(object other) {
       return Equals(other as LineCrossing);
     }
@@ -482,12 +917,14 @@ namespace Norvivio.Bl.Vmda {
         return true;
       }
       if (!object.Equals(Line, other.Line)) return false;
+      if (Direction != other.Direction) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       if (line_ != null) hash ^= Line.GetHashCode();
+      if (Direction != global::Norvivio.Bl.Vmda.CrossDirection.Both) hash ^= Direction.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -507,6 +944,10 @@ namespace Norvivio.Bl.Vmda {
         output.WriteRawTag(10);
         output.WriteMessage(Line);
       }
+      if (Direction != global::Norvivio.Bl.Vmda.CrossDirection.Both) {
+        output.WriteRawTag(16);
+        output.WriteEnum((int) Direction);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -516,6 +957,9 @@ namespace Norvivio.Bl.Vmda {
       int size = 0;
       if (line_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Line);
+      }
+      if (Direction != global::Norvivio.Bl.Vmda.CrossDirection.Both) {
+        size += 1 + pb::CodedOutputStream.ComputeEnumSize((int) Direction);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -532,6 +976,9 @@ namespace Norvivio.Bl.Vmda {
           Line = new global::Norvivio.Bl.Primitive.Polyline();
         }
         Line.MergeFrom(other.Line);
+      }
+      if (other.Direction != global::Norvivio.Bl.Vmda.CrossDirection.Both) {
+        Direction = other.Direction;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -554,6 +1001,10 @@ namespace Norvivio.Bl.Vmda {
             input.ReadMessage(Line);
             break;
           }
+          case 16: {
+            Direction = (global::Norvivio.Bl.Vmda.CrossDirection) input.ReadEnum();
+            break;
+          }
         }
       }
     }
@@ -568,7 +1019,7 @@ namespace Norvivio.Bl.Vmda {
     public static pb::MessageParser<Loitering> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[4]; }
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[5]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -583,6 +1034,7 @@ namespace Norvivio.Bl.Vmda {
 
     public Loitering(Loitering other) : this() {
       area_ = other.area_ != null ? other.area_.Clone() : null;
+      duration_ = other.duration_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -592,11 +1044,21 @@ namespace Norvivio.Bl.Vmda {
 
     /// <summary>Field number for the "area" field.</summary>
     public const int AreaFieldNumber = 1;
-    private global::Norvivio.Bl.Primitive.SimplePolygon area_;
-    public global::Norvivio.Bl.Primitive.SimplePolygon Area {
+    private global::Norvivio.Bl.Primitive.Polyline area_;
+    public global::Norvivio.Bl.Primitive.Polyline Area {
       get { return area_; }
       set {
         area_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "duration" field.</summary>
+    public const int DurationFieldNumber = 2;
+    private int duration_;
+    public int Duration {
+      get { return duration_; }
+      set {
+        duration_ = value;
       }
     }
 
@@ -612,12 +1074,14 @@ namespace Norvivio.Bl.Vmda {
         return true;
       }
       if (!object.Equals(Area, other.Area)) return false;
+      if (Duration != other.Duration) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       if (area_ != null) hash ^= Area.GetHashCode();
+      if (Duration != 0) hash ^= Duration.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -637,6 +1101,10 @@ namespace Norvivio.Bl.Vmda {
         output.WriteRawTag(10);
         output.WriteMessage(Area);
       }
+      if (Duration != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Duration);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -646,6 +1114,9 @@ namespace Norvivio.Bl.Vmda {
       int size = 0;
       if (area_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Area);
+      }
+      if (Duration != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Duration);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -659,9 +1130,12 @@ namespace Norvivio.Bl.Vmda {
       }
       if (other.area_ != null) {
         if (area_ == null) {
-          Area = new global::Norvivio.Bl.Primitive.SimplePolygon();
+          Area = new global::Norvivio.Bl.Primitive.Polyline();
         }
         Area.MergeFrom(other.Area);
+      }
+      if (other.Duration != 0) {
+        Duration = other.Duration;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -679,9 +1153,13 @@ namespace Norvivio.Bl.Vmda {
             break;
           case 10: {
             if (area_ == null) {
-              Area = new global::Norvivio.Bl.Primitive.SimplePolygon();
+              Area = new global::Norvivio.Bl.Primitive.Polyline();
             }
             input.ReadMessage(Area);
+            break;
+          }
+          case 16: {
+            Duration = input.ReadInt32();
             break;
           }
         }
@@ -698,7 +1176,7 @@ namespace Norvivio.Bl.Vmda {
     public static pb::MessageParser<MultipleObjects> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[5]; }
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[6]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -713,6 +1191,7 @@ namespace Norvivio.Bl.Vmda {
 
     public MultipleObjects(MultipleObjects other) : this() {
       area_ = other.area_ != null ? other.area_.Clone() : null;
+      threshold_ = other.threshold_;
       _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
     }
 
@@ -722,11 +1201,21 @@ namespace Norvivio.Bl.Vmda {
 
     /// <summary>Field number for the "area" field.</summary>
     public const int AreaFieldNumber = 1;
-    private global::Norvivio.Bl.Primitive.SimplePolygon area_;
-    public global::Norvivio.Bl.Primitive.SimplePolygon Area {
+    private global::Norvivio.Bl.Primitive.Polyline area_;
+    public global::Norvivio.Bl.Primitive.Polyline Area {
       get { return area_; }
       set {
         area_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "threshold" field.</summary>
+    public const int ThresholdFieldNumber = 2;
+    private int threshold_;
+    public int Threshold {
+      get { return threshold_; }
+      set {
+        threshold_ = value;
       }
     }
 
@@ -742,12 +1231,14 @@ namespace Norvivio.Bl.Vmda {
         return true;
       }
       if (!object.Equals(Area, other.Area)) return false;
+      if (Threshold != other.Threshold) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
 
     public override int GetHashCode() {
       int hash = 1;
       if (area_ != null) hash ^= Area.GetHashCode();
+      if (Threshold != 0) hash ^= Threshold.GetHashCode();
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
       }
@@ -767,6 +1258,10 @@ namespace Norvivio.Bl.Vmda {
         output.WriteRawTag(10);
         output.WriteMessage(Area);
       }
+      if (Threshold != 0) {
+        output.WriteRawTag(16);
+        output.WriteInt32(Threshold);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -776,6 +1271,9 @@ namespace Norvivio.Bl.Vmda {
       int size = 0;
       if (area_ != null) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(Area);
+      }
+      if (Threshold != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeInt32Size(Threshold);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -789,9 +1287,12 @@ namespace Norvivio.Bl.Vmda {
       }
       if (other.area_ != null) {
         if (area_ == null) {
-          Area = new global::Norvivio.Bl.Primitive.SimplePolygon();
+          Area = new global::Norvivio.Bl.Primitive.Polyline();
         }
         Area.MergeFrom(other.Area);
+      }
+      if (other.Threshold != 0) {
+        Threshold = other.Threshold;
       }
       _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
     }
@@ -809,9 +1310,13 @@ namespace Norvivio.Bl.Vmda {
             break;
           case 10: {
             if (area_ == null) {
-              Area = new global::Norvivio.Bl.Primitive.SimplePolygon();
+              Area = new global::Norvivio.Bl.Primitive.Polyline();
             }
             input.ReadMessage(Area);
+            break;
+          }
+          case 16: {
+            Threshold = input.ReadInt32();
             break;
           }
         }
@@ -828,7 +1333,7 @@ namespace Norvivio.Bl.Vmda {
     public static pb::MessageParser<QueryDescription> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[6]; }
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[7]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {

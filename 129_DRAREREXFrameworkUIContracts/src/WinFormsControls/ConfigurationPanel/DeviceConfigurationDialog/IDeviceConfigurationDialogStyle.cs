@@ -21,5 +21,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         Bitmap UnsupportedDiscoveredDeviceIcon { get; }
 
         Bitmap CSVFileIcon { get; set; }
+
+        Size AutoDetectButtonSize { get; }
     }
 }

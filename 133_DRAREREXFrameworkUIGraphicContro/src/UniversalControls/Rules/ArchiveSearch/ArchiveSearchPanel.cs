@@ -7,6 +7,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
@@ -103,7 +104,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 			editorPanel.Controls.Add(_selectCamerasButton);
 			editorPanel.MaximumSize                     = new global::System.Drawing.Size(editorPanel.MaximumSize.Width, 23);
 			editorPanel.MinimumSize                     = new global::System.Drawing.Size(editorPanel.MinimumSize.Width, 23);
-			editorLayout.SetConstraint(Edge.FIRST, _selectCamerasButton, 0, Edge.FIRST, this);
+			editorLayout.SetConstraint(Edge.LEFT, _selectCamerasButton, 0, Edge.LEFT, this);
 
 			_labelDateBegin.SetStyle(new TextStyle(Styles.Fonts.SUB_HEADER_TEXT, Alignment.RIGHT));
 			_labelDateBegin.Text = DATE_DEFAULT;
@@ -220,7 +221,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
         public void SetSearchPeriod(ArchiveSearchPeriod period)
         {
-            if (period == ArchiveSearchPeriod.Unknown)
+            if (period == ArchiveSearchPeriod.Default)
                 return;
             // Only the two timeline-based periods can be set from outside. Every other period
             // falls back to the timeline range.
@@ -330,7 +331,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             _timeBeginPicker.Show(this);
 			// Places the picker 30 px right of the button, with its bottom edge level with the
 			// button's bottom edge.
-			var newLocation = ClientPointToRoot(_browseBegin.Location) 
+			var newLocation = this.ClientPointToRoot(_browseBegin.Location) 
                             + new global::System.Drawing.Size(30, _browseBegin.Height - _timeBeginPicker.Height);
 			_timeBeginPicker.Location = newLocation;
 		}
@@ -338,7 +339,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 		private void browserEnd_Click(object? o, EventArgs e) {
             _timeEndPicker.SetPosition(_timeRange.End);
             _timeEndPicker.Show(this);
-			var newLocation = ClientPointToRoot(_browseEnd.Location) 
+			var newLocation = this.ClientPointToRoot(_browseEnd.Location) 
 			                + new global::System.Drawing.Size(30, _browseEnd.Height - _timeBeginPicker.Height);
 			_timeEndPicker.Location = newLocation;
 		}

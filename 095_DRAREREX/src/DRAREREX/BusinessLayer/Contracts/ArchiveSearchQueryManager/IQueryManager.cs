@@ -32,5 +32,8 @@ namespace DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager
         void Add(IQuery query, bool temp = false);
         void Remove(ICameraAdapter camera, IQuery query, bool temp = false);
         void RefillQueries();
+
+        // The older saved-query combo's call (073 QueryFiller): stores the selected query and the queries as Add does.
+        void Save();
     }
 }

@@ -130,7 +130,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                 var color = kv.Key;
                 var paramsList = kv.Value;
 
-                var button = new ColorCheckButton(color, paramsList: paramsList);
+                var button = new ColorCheckButton(color, ranges: paramsList);
                 button.CheckedChanged += coloredButton_CheckedChanged;
 
                 _buttons.Add(button);

@@ -23,8 +23,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             _liveliness.Margin = new Padding(10, 2, 2, 2);
             _liveliness.TextChanged += (o, e) => RefillData();
             _liveliness.CreateItems(new[] {
-                new ItemDescription(FaceLivelinessType.FaceLiveliness_Active.EnumToLocalizedString(), FaceLivelinessType.FaceLiveliness_Active),
-                new ItemDescription(FaceLivelinessType.FaceLiveliness_Passive.EnumToLocalizedString(), FaceLivelinessType.FaceLiveliness_Passive),
+                new ItemDescription(FaceLivelinessType.Real.EnumToLocalizedString(), FaceLivelinessType.Real),
+                new ItemDescription(FaceLivelinessType.Fake.EnumToLocalizedString(), FaceLivelinessType.Fake),
             });
             layout.Items.Add(_liveliness);
             Layout = layout;
