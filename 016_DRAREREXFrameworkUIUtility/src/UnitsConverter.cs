@@ -63,5 +63,10 @@ namespace DRAREREX.Framework.UI.Utility
         {
             return StringResources.IntegerGigabytePostfixFormat(ConvertBytesToGigabytes(sizeInBytes));
         }
+
+        /// <summary>
+        /// One gigabyte in bytes (1024^3): the smallest archive on a disk (053's DiskSpaceSelector).
+        /// </summary>
+        public const long OneGByte = 1073741824;
     }
 }

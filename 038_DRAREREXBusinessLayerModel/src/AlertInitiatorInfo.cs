@@ -4,6 +4,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using garvito.ngp.BusinessLayer;
 using System.Text;
+using Norvivio.Bl.Events;
 
 namespace DRAREREX.BusinessLayer.Model
 {
@@ -29,13 +30,13 @@ namespace DRAREREX.BusinessLayer.Model
             // type throws instead of returning an empty string.
             switch ( _alert.InitiatorType )
             {
-                case AlertInitiatorType.AlertInitiatorActivator:
+                case Alert.Types.EInitiatorType.AitMacro:
                 {
                     initiatorAboutInfo = getInformationAboutRule();
                 }
                 break;
 
-                case AlertInitiatorType.AlertInitiatorTypeUser:
+                case Alert.Types.EInitiatorType.AitUser:
                 {
                     initiatorAboutInfo = getInformationAboutUser();
                 }
@@ -55,9 +56,9 @@ namespace DRAREREX.BusinessLayer.Model
         {
             var sb = new StringBuilder();
 
-            // The rule description is the name of the detector behind the alert's first detector
-            // event, resolved through the camera adapter.
-            sb.Append( _alert.GetDetectorName( _alert.GetFirstDetectorEvent(), _cameraAdapter ) );
+            // The rule description is the name of the detector behind the alert's detector event,
+            // resolved through the camera adapter.
+            sb.Append( _alert.DetectorEvent.GetDetectorName( _cameraAdapter ) );
 
             return sb.ToString();
         }

@@ -142,6 +142,16 @@ namespace DRAREREX.BusinessLayer.Model
             _backgroundWorker.RunWorkerAsync();
         }
 
+        /// <summary>
+        /// The camera adapters the roots hold, whose changes raise AvailableCameraAdapterCollectionChanged.
+        /// </summary>
+        private IEnumerable<ICameraAdapter> availableCameraAdapters()
+        {
+            return _businessLayerProvider.RootCollection.Roots.Items
+                .Where( root => root.DomainComponentCollections != null )
+                .SelectMany( root => root.DomainComponentCollections.Cameras.Items );
+        }
+
         private void businessLayerProvider_AvailableCameraAdapterCollectionChanged( object sender, EventArgs e )
         {
             Invalidate();
@@ -175,7 +185,7 @@ namespace DRAREREX.BusinessLayer.Model
 
         private void backgroundWorker_DoWork( object sender, DoWorkEventArgs e )
         {
-            var cache = new List<KeyValuePair<string, string>>( _businessLayerProvider.AvailableCameraAdapterCollection.Count() );
+            var cache = new List<KeyValuePair<string, string>>( availableCameraAdapters().Count() );
 
             int restart;
             bool earlyReturn = false;
@@ -187,7 +197,7 @@ namespace DRAREREX.BusinessLayer.Model
 
                 cache.Clear();
 
-                var cameraAdapters = _businessLayerProvider.AvailableCameraAdapterCollection.ToList();
+                var cameraAdapters = availableCameraAdapters().ToList();
                 // Reading and resetting the counter at once makes every restart request collected
                 // here be handled by this one pass.
                 restart = Interlocked.Exchange( ref _restart, 0 );

@@ -63,6 +63,10 @@ namespace DRAREREX.BusinessLayer.Model
             GeneralAudioSourceController = add(new GeneralAudioSourceController(LayoutManager));
             AlertWorkflowProcessor = add(new AlertWorkflowProcessor(this));
 
+            AlternativeViewCameraAdaptersCache = new AlternativeViewCameraAdaptersCache(this);
+            AlternativeViewCameraAdaptersCache.Start();
+            _cleanup.Add(Disposable.Create(AlternativeViewCameraAdaptersCache.Stop));
+
             _cleanup.Add(RootCollection.Roots.Connect()
                 .SubscribeMany(root =>
                 {
@@ -70,7 +74,9 @@ namespace DRAREREX.BusinessLayer.Model
                     if (collections == null)
                         return Disposable.Empty;
                     collections.ComponentChanged += domainComponentCollections_ComponentChanged;
-                    return Disposable.Create(() => collections.ComponentChanged -= domainComponentCollections_ComponentChanged);
+                    return new CompositeDisposable(
+                        Disposable.Create(() => collections.ComponentChanged -= domainComponentCollections_ComponentChanged),
+                        collections.Cameras.Connect().Subscribe(_ => CallHelper.Call(this, AvailableCameraAdapterCollectionChanged)));
                 })
                 .Subscribe());
 
@@ -79,6 +85,10 @@ namespace DRAREREX.BusinessLayer.Model
         }
 
         public event EventHandler ConnectionToSponsorHostBroken;
+
+        public event EventHandler AvailableCameraAdapterCollectionChanged;
+
+        public IAlternativeViewCameraAdaptersCache AlternativeViewCameraAdaptersCache { get; }
 
         public event DataEventHandler<object> ConfigurationChanged;
 

@@ -147,7 +147,7 @@ namespace DRAREREX.BusinessLayer.Model
         private ICameraAdapter getCameraAdapter(ISourceUpdater<ICameraAdapter, string> updater, Norvivio.Bl.Domain.Camera nblCamera, bool forceUpdate = false)
         {
             var current = _cameraAdapters.Lookup(nblCamera.AccessPoint);
-            if (current.HasValue && !forceUpdate && current.Value.Camera.Equals(nblCamera))
+            if (current.HasValue && !forceUpdate && current.Value.Camera is IEquatable<Norvivio.Bl.Domain.Camera> known && known.Equals(nblCamera))
             {
                 current.Value.Camera.Equipment.PTZs.ForEach(t => t.UpdateTrackers());
                 return current.Value;

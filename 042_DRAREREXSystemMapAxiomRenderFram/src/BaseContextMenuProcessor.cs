@@ -200,5 +200,16 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			}
 			Menu.Clear();
 		}
+
+		/// <summary>
+		/// Fills an item's submenu with one item per equipment component: its name shown, its id as the item's tag.
+		/// </summary>
+		protected void fillEquipmentSubMenu(IMenuItem parent, Action<IMenuItem> handler, IEnumerable<DRAREREX.BusinessLayer.Contracts.Domain.Component.IEquipmentComponent> components)
+		{
+			foreach (var component in components)
+			{
+				CreateMenuItem(component.Identity.DisplayName, handler, parent, component.Identity.Name);
+			}
+		}
 	}
 }

@@ -44,6 +44,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.MapViewModeStates;
 using DRAREREX.System.Map.Contracts;
@@ -1093,7 +1094,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		private void setAvailableEquipmentForContextMenuProcessor()
 		{
 			IEnumerable<IRay> rays = Enumerable.Empty<IRay>();
-			IEnumerable<IRelay> relays = Enumerable.Empty<IRelay>();
+			IEnumerable<BusinessLayer.Contracts.Domain.Component.IRelay> relays = Enumerable.Empty<BusinessLayer.Contracts.Domain.Component.IRelay>();
 			MapSceneContextMenuProcessor.SetAvailableEquipment(rays, relays);
 		}
 
@@ -1140,7 +1141,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 					Scene.CurrentMap.Size = MapSceneBuilder.GetMapSizeByMapViewSize();
 				}
 
-				Scene.SetDimensions(mapSize);
+				Scene.SetDimensions(mapSize, false);
 				_sceneMapViewModeState?.UpdateAnimations();
 			}
 		}
@@ -2038,7 +2039,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
 		private void onShowMarkerOnMapRequested(object sender, DataEventArgs<string> e)
 		{
-			SetMapWithMarker(e.Data, () => Scene.AdjustZoomAndPositionForMarkers(e.Data));
+			SetMapWithMarker(e.Data, () => Scene.AdjustZoomAndPositionForMarkers(new[] { e.Data }));
 		}
 		
 		private void onEnterImmersionForCameraRequested(object sender, DataEventArgs<string> e)
@@ -2058,7 +2059,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			}
 
 			if (MapViewMode != MapViewMode.Immersion)
-				Scene.AdjustZoomAndPositionForMarkers(cameraName);
+				Scene.AdjustZoomAndPositionForMarkers(new[] { cameraName });
 			else
 			{
 				if (Scene.MapSurface.CurrentMap is IGeoMap)

@@ -860,7 +860,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                   markerRelativePosition = Scene.MapSurface.MapProvider.FromMapPointToRelative(geoPosition);
                }
 
-               videoMarker = new VideoCameraMarker(cameraAdapter, markerRelativePosition, Scene.GetDefaultFieldOfView());
+               videoMarker = new VideoCameraMarker(cameraAdapter.Name, markerRelativePosition, Scene.GetDefaultFieldOfView());
 
                if (!geoPosition.IsEmpty)
                {
@@ -869,7 +869,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             }
             else
             {
-               videoMarker = new VideoCameraMarker(cameraAdapter, markerRelativePosition, Scene.GetDefaultFieldOfView());
+               videoMarker = new VideoCameraMarker(cameraAdapter.Name, markerRelativePosition, Scene.GetDefaultFieldOfView());
             }
 
             SpecifiedMap.AddMarker(videoMarker);

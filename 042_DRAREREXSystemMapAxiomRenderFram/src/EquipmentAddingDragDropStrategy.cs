@@ -25,9 +25,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			// other payload.
 			if (e.Data is IEquipmentComponent c)
 			{
-				// The parent name is read through IBaseComponent, which ties the marker to the
-				// device that owns this equipment.
-				return new[] { (c.Identity.Name, ((IBaseComponent)c).ParentComponentName) };
+				// The parent name ties the marker to the device that owns this equipment.
+				return new[] { (c.Identity.Name, c.ParentComponentName) };
 			}
 			else
 			{

@@ -1,3 +1,4 @@
+using global::System.Collections.Generic;
 using global::System.Linq;
 using DRAREREX.BusinessLayer.Model.Map;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
@@ -29,6 +30,16 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             var entity = new ImmersionModeMarkerEntity(this, marker, new ImmersionModeMarkerStyle());
             entity.AttachTo(camera);
         }
+
+        /// <summary>
+        /// The camera markers the user selected.
+        /// </summary>
+        internal IEnumerable<VideoCameraMarkerEntity> SelectedCameras => GetEntities<VideoCameraMarkerEntity>().Where(camera => camera.IsSelected);
+
+        /// <summary>
+        /// The named camera's marker; null when the scene has none.
+        /// </summary>
+        internal VideoCameraMarkerEntity GetCamera(string cameraName) => GetEntities<VideoCameraMarkerEntity>().FirstOrDefault(camera => camera.Name == cameraName);
 
         public void ToggleBouncingStop(bool stop)
         {

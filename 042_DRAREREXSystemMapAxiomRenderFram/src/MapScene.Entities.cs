@@ -6,6 +6,7 @@ using global::System.Windows.Forms;
 using Axiom.Math;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
+using DRAREREX.System.Map.Contracts.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework
 {
@@ -44,8 +45,31 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// </summary>
         internal void UpdateMarkerVisibility(MarkerEntity marker)
         {
-            marker.IsVisible = true;
+            marker.IsVisible = ShowOfflineCameras || !(marker is IVideoCameraMarkerEntity camera && camera.State.Disconnected);
         }
+
+        private bool _showOfflineCameras = true;
+
+        public event EventHandler ShowOfflineCamerasChanged;
+
+        /// <summary>
+        /// Off, the cameras that lost their connection are hidden.
+        /// </summary>
+        public bool ShowOfflineCameras
+        {
+            get => _showOfflineCameras;
+            set
+            {
+                if (_showOfflineCameras == value)
+                    return;
+                _showOfflineCameras = value;
+                foreach (var camera in MarkerEntities.Where(entity => entity is IVideoCameraMarkerEntity).ToList())
+                    UpdateMarkerVisibility(camera);
+                ShowOfflineCamerasChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void ToggleSwitchDisplayOfflineCameras(bool isVisible) => ShowOfflineCameras = isVisible;
 
         /// <summary>
         /// Deselects every marker but the given one (null deselects all).
@@ -70,11 +94,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         /// <summary>
         /// Finds the image plane under a mouse point (the given plane only, or the nearest of the map's visible planes)
-        /// and the point's position relative to the plane's children; null when the point is on none.
+        /// and the point's position relative to the plane's children; null when the point is on none (or, considering the
+        /// change bar, above it, where the layout is shown).
         /// </summary>
-        internal MapImagePlane TryGetMapRelativePositionForMouseLocation(Point location, out Vector3 relativePosition, MapImagePlane plane = null)
+        internal MapImagePlane TryGetMapRelativePositionForMouseLocation(Point location, out Vector3 relativePosition, MapImagePlane plane = null, bool considerChangeBar = false)
         {
             relativePosition = Vector3.Zero;
+            if (considerChangeBar && location.Y < ChangeBarYPosition * SizeInPixels.Height)
+                return null;
             var ray = GetCameraToViewportRay(location);
             var planes = plane != null
                 ? new[] { plane }

@@ -41,9 +41,6 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             }
         };
 
-        private bool _showOfflineCameras = true;
-        private double _mapTopViewportPosition;
-
         public event DataEventHandler<string> CameraSelected;
         public event DataEventHandler<string> RequestToRemoveMarker;
         public event EventHandler<InactiveCameraClickedEventArgs> InactiveCameraClicked;
@@ -51,25 +48,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public event EventHandler<VideoCameraMarkerClickEventArgs> VideoCameraMarkerMouseClick;
         public event DataEventHandler<ISceneEntity> MarkerEntityDragStarted;
         public event KeyValueDataEventHandler<string, DateTime?> TrackedObjectAppearanceExpectedInCamera;
-        public event EventHandler ChangeBarPositionChanged;
 
         /// <summary>
         /// Laid down, the map plane (the scene's size) reaches as deep as the scene is high.
         /// </summary>
         public double Depth => Height;
-
-        /// <summary>
-        /// The viewport Y (0 at the top, 1 at the bottom) of the map's top edge.
-        /// </summary>
-        public double MapTopViewportPosition => _mapTopViewportPosition;
-
-        internal void SetMapTopViewportPosition(double position)
-        {
-            if (_mapTopViewportPosition == position)
-                return;
-            _mapTopViewportPosition = position;
-            ChangeBarPositionChanged?.Invoke(this, EventArgs.Empty);
-        }
 
         #region Creating markers
 
@@ -83,7 +66,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             };
             entity.MouseClick += (s, e) => onVideoCameraMarkerClick(entity, e);
             addMarkerEntity(map, entity);
-            entity.IsVisible = entity.IsVisible && (ShowOfflineCameras || !entity.State.Disconnected);
+            UpdateMarkerVisibility(entity);
             return entity;
         }
 
@@ -126,10 +109,6 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         internal ClusterMarkerEntity CreateClusterMarker(IMap map, BusinessLayer.Model.Map.ClusterMarker marker) => addMarkerEntity(map, new ClusterMarkerEntity(this, marker));
 
-        internal VirtualObjectEntity CreateVirtualObject(IMap map, BusinessLayer.Model.Map.VirtualObjectMarker marker) => addMarkerEntity(map, new VirtualObjectEntity(this, marker));
-
-        internal MacroMarkerEntity CreateMacro(IMap map, BusinessLayer.Model.Map.MacroMarker marker) => addMarkerEntity(map, new MacroMarkerEntity(this, marker));
-
         /// <summary>
         /// The marker entity of the named marker; null when the scene has none.
         /// </summary>
@@ -139,7 +118,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// Puts the entity on its map's image plane at its marker's position; a drag moves it, and its requests reach the
         /// scene's listeners.
         /// </summary>
-        internal T addMarkerEntity<T>(IMap map, T entity) where T : MarkerEntity
+        private T addMarkerEntity<T>(IMap map, T entity) where T : MarkerEntity
         {
             if (MapPlane != null && MapPlane.MapImages.TryGetValue(map.Name, out var plane))
             {
@@ -148,7 +127,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                 plane.UpdateMapPosition(new MarkerEntity[] { entity });
             }
             entity.IsEditable = IsEditMode;
-            entity.DragBehavior = entity.DragBehavior ?? new MarkerEntityReposition(entity);
+            entity.DragBehavior = entity.DragBehavior ?? (entity is IpDeviceEquipmentMarkerEntity equipment
+                ? new IpDeviceEquipmentMarkerReposition(equipment)
+                : new MarkerEntityReposition(entity));
             entity.DragBehavior.DragStarted += (s, e) => MarkerEntityDragStarted?.Invoke(this, e);
             entity.RequestToRemove += (s, e) => RequestToRemoveMarker?.Invoke(this, new DataEventArgs<string>(entity.Name));
             entity.RequestToShowContextMenu += (s, e) => RequestToShowContextMenuForMarker?.Invoke(entity, e);
@@ -193,28 +174,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         #endregion
 
-        #region Clusters, offline cameras, visibility
+        #region Clusters, visibility
 
         public void PinToCluster(string clusterMarker, IMarkerEntity marker) =>
             GetEntities<ClusterMarkerEntity>().FirstOrDefault(cluster => cluster.Name == clusterMarker)?.Pin(marker);
-
-        public event EventHandler ShowOfflineCamerasChanged;
-
-        public bool ShowOfflineCameras
-        {
-            get => _showOfflineCameras;
-            set
-            {
-                if (_showOfflineCameras == value)
-                    return;
-                _showOfflineCameras = value;
-                foreach (var camera in GetEntities<VideoCameraMarkerEntity>())
-                    UpdateMarkerVisibility(camera);
-                ShowOfflineCamerasChanged?.Invoke(this, EventArgs.Empty);
-            }
-        }
-
-        public void ToggleSwitchDisplayOfflineCameras(bool isVisible) => ShowOfflineCameras = isVisible;
 
         /// <summary>
         /// Whether a point (relative to the base image plane) shows inside the viewport.

@@ -3,7 +3,9 @@ using global::System.Collections.Generic;
 using global::System.Drawing;
 using global::System.Linq;
 using Axiom.Math;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.Framework.Utility;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.Contracts.Entities;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
@@ -139,6 +141,49 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             point = plane?.ChildrenHolder.ToAbsolutePosition(relativePosition) ?? Vector3.Zero;
             return plane;
         }
+
+        #region The map's top edge and view mode
+
+        private double _mapTopViewportPosition;
+
+        /// <summary>
+        /// The viewport Y (0 at the top, 1 at the bottom) of the map's top edge, where the change bar between the layout
+        /// and the map stands.
+        /// </summary>
+        public double MapTopViewportPosition => _mapTopViewportPosition;
+
+        public event EventHandler ChangeBarPositionChanged;
+
+        internal void SetMapTopViewportPosition(double position)
+        {
+            if (_mapTopViewportPosition == position)
+                return;
+            _mapTopViewportPosition = position;
+            ChangeBarPositionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The change bar's place as a part of the viewport's height (dragging the bar sets it).
+        /// </summary>
+        public double ChangeBarYPosition
+        {
+            get => MapTopViewportPosition;
+            set => SetMapTopViewportPosition(value);
+        }
+
+        /// <summary>
+        /// The bar keeps its part of the viewport when the view's size changes; its listeners place it anew.
+        /// </summary>
+        public void UpdateChangeBarPositionOnSizeChange() => ChangeBarPositionChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>
+        /// Asks the map view controller for a view mode (it changes the scene's mode state).
+        /// </summary>
+        public event DataEventHandler<MapViewMode> MapViewModeRequired;
+
+        public void SwitchToMapMode(MapViewMode mode) => MapViewModeRequired?.Invoke(this, new DataEventArgs<MapViewMode>(mode));
+
+        #endregion
 
         #region Projection constraints
 

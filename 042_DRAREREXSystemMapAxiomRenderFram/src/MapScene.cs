@@ -261,6 +261,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         #endregion
 
+        /// <summary>
+        /// The debug switch of the map's context menu (its unlocalised region and virtual-object items); off.
+        /// </summary>
+        internal static readonly bool DEBUG_MAPS = false;
+
         #region Cursor
 
         /// <summary>
@@ -304,5 +309,18 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public void ProcessFrameEnded(FrameTimeEventArgs frameTimeEventArgs) => FrameEnded?.Invoke(this, frameTimeEventArgs);
 
         #endregion
+
+        /// <summary>
+        /// Takes the scene's entities out of the scene manager and disposes the map surface it was given (the engine
+        /// disposes the scene with itself).
+        /// </summary>
+        public void Dispose()
+        {
+            RemoveAllMarkerEntities();
+            MapPlane?.Dispose();
+            MapPlane = null;
+            SceneManager.RootSceneNode.RemoveChild(MapSceneNode);
+            MapSurface.Dispose();
+        }
     }
 }

@@ -7,6 +7,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities.IpDeviceEquipment;
 using DRAREREX.System.Map.Contracts;

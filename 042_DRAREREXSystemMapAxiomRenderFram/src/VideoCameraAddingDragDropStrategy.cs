@@ -44,7 +44,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		protected override Marker CreateMarker(string componentName, string parentComponentName, DragEventArgs e)
 		{
 			// The marker starts at the origin with the scene's default field of view.
-			return new VideoCameraMarker(e.Data.As<ICameraAdapter>(), Axiom.Math.Vector3.Zero, Scene.GetDefaultFieldOfView());
+			return new VideoCameraMarker(componentName, Axiom.Math.Vector3.Zero, Scene.GetDefaultFieldOfView());
 		}
 
 		/// <summary>

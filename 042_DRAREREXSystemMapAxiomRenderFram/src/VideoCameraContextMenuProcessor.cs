@@ -11,6 +11,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Map.Contracts;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 

@@ -307,6 +307,16 @@ namespace DRAREREX.Framework.Utility
                        .ContinueWith(_ => action(), cancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, scheduler);
         }
 
+        /// <summary>
+        /// Logs the failure of a task with a result; returns the same task, so its result can still be awaited
+        /// (133 ObjectTreeView).
+        /// </summary>
+        public static Task<T> AddTaskExceptionLogging<T>(this Task<T> task)
+        {
+            AddTaskExceptionLogging((Task)task);
+            return task;
+        }
+
         #endregion Tasks
     }
 }

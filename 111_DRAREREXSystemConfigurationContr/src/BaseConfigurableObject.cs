@@ -100,7 +100,7 @@ namespace DRAREREX.System.Configuration.Controllers
         /// <summary>
         /// Tells the new business object when Update replaces it.
         /// </summary>
-        protected IObservable<T> BusinessObjectUpdated => _businessObjectUpdated;
+        public IObservable<T> BusinessObjectUpdated => _businessObjectUpdated;
 
         public IBaseObjectDescriptor Descriptor
         {
@@ -379,6 +379,16 @@ namespace DRAREREX.System.Configuration.Controllers
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Stores the value and raises PropertyChanged, only when it differs (the nodes' IsEditAllowed).
+        /// </summary>
+        protected void SetAndRaise<TValue>(ref TValue field, TValue value, [global::System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<TValue>.Default.Equals(field, value)) return;
+            field = value;
+            OnPropertyChanged(propertyName);
+        }
+
         #endregion
 
         #region State and editing status
@@ -406,12 +416,12 @@ namespace DRAREREX.System.Configuration.Controllers
         }
 
         /// <summary>
-        /// Settings pages edited outside a descriptor set it themselves.
+        /// Settings pages edited outside a descriptor set it themselves, as do the controllers whose edits are deferred commands (HostController, CameraController).
         /// </summary>
         public EditingStatus EditingStatus
         {
             get => _editingStatus;
-            protected set
+            set
             {
                 if (value == _editingStatus) return;
                 _editingStatus = value;

@@ -58,6 +58,11 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 		/// </summary>
 		public IQuery Clone() => new Query(this.Id, this.Name, this.Criterion?.Clone());
 
+		/// <summary>
+		/// Nothing marks a query read-only yet, so every query is editable.
+		/// </summary>
+		public bool IsReadOnly { get; }
+
 		public override bool Equals(object obj)
 		{
 			// A query without a criterion never equals anything, not even itself.

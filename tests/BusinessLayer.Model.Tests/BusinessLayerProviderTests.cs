@@ -45,6 +45,8 @@ namespace BusinessLayer.Model.Tests
             ServiceLocator.RegisterInstance<IConfigurationStorage>(localSettings);
             // Registered by the client at login, as the camera adapters read it.
             ServiceLocator.RegisterInstance<ICameraConfigurationRepository>(new DRAREREX.BusinessLayer.Configuration.CameraConfigurationRepository());
+            // Registered by the client's start (098 Program), as the cameras' equipment names read it.
+            ServiceLocator.RegisterInstance<IObjectNamingService>(new DRAREREX.BusinessLayer.NGP.ObjectNamingService());
             try
             {
                 var nodes = new EnumerableSourceList<ConnectionNode>();
@@ -63,6 +65,16 @@ namespace BusinessLayer.Model.Tests
                 Assert.That(hall.DisplayIdWithName, Does.Contain("Hall"));
                 Assert.That(hall.Root, Is.SameAs(roots.MainRoot));
                 Assert.That(await provider.GetCameraAdapterAsync("hosts/Node1/DeviceIpint.9/SourceEndpoint.video:0:0"), Is.Null);
+
+                // The devices tab's alternative-view choices are every available camera but the one being set up (the
+                // cache answers empty until its rebuild is done).
+                var choices = provider.AlternativeViewCameraAdaptersCache.GetAlternativeCamerasExcept(hall).ToList();
+                for (var i = 0; i < 100 && choices.Count == 0; i++)
+                {
+                    await Task.Delay(100);
+                    choices = provider.AlternativeViewCameraAdaptersCache.GetAlternativeCamerasExcept(hall).ToList();
+                }
+                Assert.That(choices.Select(choice => choice.Value).ToList(), Has.Count.EqualTo(2).And.None.Contains("Hall").And.Some.Contains("Entrance"));
             }
             finally
             {
@@ -71,6 +83,7 @@ namespace BusinessLayer.Model.Tests
                 ServiceLocator.UnregisterInstance<IHostNamesList>();
                 ServiceLocator.UnregisterInstance<IConfigurationStorage>();
                 ServiceLocator.UnregisterInstance<ICameraConfigurationRepository>();
+                ServiceLocator.UnregisterInstance<IObjectNamingService>();
                 await server.StopAsync();
             }
         }

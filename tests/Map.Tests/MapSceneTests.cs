@@ -83,5 +83,22 @@ namespace Map.Tests
             Assert.That(pixels.X, Is.EqualTo(pixelX).Within(1e-6));
             Assert.That(pixels.Y, Is.EqualTo(pixelY).Within(1e-6));
         }
+
+        // A point one depth behind the viewport plane is brought onto the plane along the camera's line of sight: half
+        // as far from the centre, at the pixel it showed at (what the markers' labels are placed by).
+        [Test]
+        public void PointBehindViewportProjectsOntoViewportPlane()
+        {
+            var camera = new Camera { FieldOfView = global::System.Math.PI / 4 };
+            var scene = new MapScene(camera, new TestSceneManager(), new NoMapSurface(), null);
+            scene.SetDimensions(new Size(800, 600), true);
+            camera.ParentNode = new SceneNode { Position = scene.DefaultSceneCameraPosition, Orientation = scene.DefaultSceneCameraOrientation };
+            var point = new Vector3(100, 50, -scene.CameraToViewportDistance);
+
+            var onPlane = scene.ProjectToScreenPlane(point);
+
+            Assert.That(new[] { (double)onPlane.x, (double)onPlane.y, (double)onPlane.z }, Is.EqualTo(new[] { 50.0, 25.0, 0.0 }).Within(1e-6));
+            Assert.That(scene.ProjectPointToViewportPixels(onPlane).X, Is.EqualTo(scene.ProjectPointToViewportPixels(point).X).Within(1e-6));
+        }
     }
 }

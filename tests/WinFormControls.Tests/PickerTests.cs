@@ -1,4 +1,9 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Design;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using DRAREREX.Framework.UI.WinFormControls.Pickers;
 using Norvivio.Bl.Config;
 using NUnit.Framework;
@@ -37,6 +42,50 @@ namespace WinFormControls.Tests
                 Assert.That(changes, Is.EqualTo(1));
                 Assert.That(adapter.Closed, Is.True);
             }
+        }
+
+        /// <summary>
+        /// A picker over a UITypeEditor (ColorPicker's base): the editor's own drop-down is shown under the picker and
+        /// the picker waits until the editor closes it; the value the editor returns then becomes the picker's value.
+        /// </summary>
+        [Test]
+        public void TheValueAnEditorReturnsAfterClosingItsDropDownBecomesTheValue()
+        {
+            var picker = new RedPicker();
+            var adapter = new Adapter();
+            picker.DisplayAdapter = adapter;
+            using (var form = new Form())
+            {
+                form.Controls.Add(picker);
+                form.Show();
+
+                adapter.Open();
+                Assert.That(RedEditor.ReturnedAfterClose, Is.True);
+                Assert.That(picker.Value, Is.EqualTo(Color.Red));
+                Assert.That(adapter.Closed, Is.True);
+            }
+        }
+
+        private class RedEditor : UITypeEditor
+        {
+            public static bool ReturnedAfterClose;
+
+            public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+            {
+                var service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+                var control = new Control { Size = new Size(100, 50) };
+                var closed = false;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) => { timer.Stop(); closed = true; service.CloseDropDown(); };
+                timer.Start();
+                service.DropDownControl(control);
+                ReturnedAfterClose = closed;
+                return Color.Red;
+            }
+        }
+
+        private class RedPicker : SvcPickerBase<Color, RedEditor>
+        {
         }
 
         private class FolderView : BaseDropDownPickerView

@@ -48,11 +48,12 @@ namespace DRAREREX.System.Video.Controls.AlertSelector
         public IAlertInfo AlertInfo { get; }
 
         // The members of 070's ICameraThumbnail (which IAlertThumbnail extends) that 133's CameraThumbnail,
-        // on 129's contract, lacks: the camera is the alert's; an alert thumbnail has no check box.
+        // on 129's contract, lacks: the camera is the alert's; an alert thumbnail has no check box or favourite star.
         Contracts.Controls.CameraSelector.ICameraInfo Contracts.Controls.CameraSelector.ICameraThumbnail.CameraInfo => AlertInfo;
         public event EventHandler<Contracts.Controls.CameraSelector.ViewportSizeChangedEventArgs> ViewportSizeChanged;
         public event DataEventHandler<(bool IsCheck, global::System.ComponentModel.CancelEventArgs Cancellation)> CheckedChanging;
         public event EventHandler CheckedChanged;
+        public event EventHandler FavoriteButtonClicked;
         public ISimpleButton PlaybackButton => _playButton;
         public Guid AlertId => AlertInfo.AlertId;
 

@@ -295,10 +295,10 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
         private ICameraThumbnail createThumbnail(ICameraInfo info, bool check)
         {
             var cameraFrame = _controlsFactory.CreateVideoFrame("{ABC6BB22-963F-4eb4-BFA0-2D81FFDD73F0}", info.Data);
-			// Only users who have the DataPrivacy feature see the privacy-only stream.
-			cameraFrame.AllowShowPrivacyVideo = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.DataPrivacy)
-				? PrivacyVideoShowing.PrivacyOnly
-				: PrivacyVideoShowing.NormalShowing;
+			// Only users who may see privacy video see it in full.
+			cameraFrame.AllowShowPrivacyVideo = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessAllowShowPrivacyVideoInArchive)
+				? PrivacyVideoShowing.Show
+				: PrivacyVideoShowing.Hide;
 
 			var thumbnail = new CameraThumbnail(string.Empty, _controlsFactory, cameraFrame, info, _controlsFactory.CreateImageButtonRenderer(), info.Caption, check, info.Favorite);
             thumbnail.ToolTipInfo.Title = StringResources.CameraSelectorView_Thumbnail_ToolTipTitle;
@@ -497,7 +497,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
         #region Global hotkeys
         private void subscribeToGlobalEvents()
         {
-            var hotkeys = DependencyInjector.ServiceLocator.GetInstance<IHotKeysInputManager>();
+            var hotkeys = ServiceLocator.GetInstance<IHotKeysInputManager>();
             // The handler is never removed in this file, so the input manager keeps the view alive
             // and keeps calling it.
             hotkeys.CommandExecuteRequest += hotkeys_CommandExecuteRequest;

@@ -5,6 +5,7 @@ using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ImageButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
@@ -18,7 +19,6 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
 using CheckBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.CheckBox;
 using FontParams = DRAREREX.Framework.UI.Utility.FontParams;
-using static DRAREREX.Framework.Utility.CallHelper;
 namespace DRAREREX.System.Video.Controls.CameraSelector
 {
 	/// <summary>
@@ -83,7 +83,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 
 		public CameraThumbnail(string skinId, IUIControlsFactory factory, IVideoFrame videoFrame, ICameraInfo cameraInfo,
 			IImageButtonRenderer renderer, string caption, bool check = false, bool? favorite = null)
-			: base(skinId, factory, caption, renderer, string.Empty, true)
+			: base(skinId, factory, caption, renderer, string.Empty)
 		{
 			_cameraInfo = cameraInfo.ArgumentNotNull(nameof(cameraInfo));
 			VideoFrame = videoFrame.ArgumentNotNull(nameof(videoFrame));
@@ -94,9 +94,9 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 			VideoFrame.SizeChanged += videoFrame_SizeChanged;
 			VideoFrame.IsVideoSourceLinked = true;
 			VideoFrame.IsEnabled = false;
-			VideoFrame.AllowShowPrivacyVideo = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.VIEWER_SETTINGS)
-				? PrivacyVideoShowing.Allways
-				: PrivacyVideoShowing.Never;
+			VideoFrame.AllowShowPrivacyVideo = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.Feature_PowerUser)
+				? PrivacyVideoShowing.Show
+				: PrivacyVideoShowing.Hide;
 
 			Controls.Add(VideoFrame);
 			// The frame goes to the back so the check box, caption and favourite star are drawn
@@ -118,7 +118,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 				layout.SetConstraint(Edge.Top, _checkBox, 0, Edge.Bottom, VideoFrame);
 				layout.SetConstraint(Edge.Left, _checkBox, 0, Edge.Left, VideoFrame);
 				// The check box carries the caption, so the plain label is hidden.
-				LabelText.IsVisible = false;
+				TextLabel.IsVisible = false;
 				Controls.Add(_checkBox);
 			}
 
@@ -169,6 +169,43 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 
 		#endregion ICameraThumbnail Members
 
+		#region Favourite star
+
+		// Declared nowhere else (133's Thumbnail keeps only the star's skin ids): a toggle button, hidden until the
+		// constructor is given a favourite flag, whose clicks are reported as this tile's.
+		public event EventHandler FavoriteButtonClicked;
+
+		private IToggleButton _favoriteButton;
+
+		protected IToggleButton FavoriteButton
+		{
+			get
+			{
+				if (_favoriteButton == null)
+				{
+					_favoriteButton = ControlsFactory.CreateSimpleToggleButton(FAVORITE_BUTTON_SKIN_ID);
+					_favoriteButton.IsVisible = false;
+					_favoriteButton.Click += (sender, e) => CallHelper.Call(FavoriteButtonClicked, this);
+					Controls.Add(_favoriteButton);
+				}
+				return _favoriteButton;
+			}
+		}
+
+		protected bool IsFavoriteButtonVisible
+		{
+			get { return FavoriteButton.IsVisible; }
+			set { FavoriteButton.IsVisible = value; }
+		}
+
+		protected bool IsFavoriteButtonToggleOn
+		{
+			get { return FavoriteButton.IsToggleOn; }
+			set { FavoriteButton.IsToggleOn = value; }
+		}
+
+		#endregion Favourite star
+
 		public void SetConnectionBrokenState(bool isConnectionBroken)
 		{
 			VideoFrame.IsConnectionBroken = isConnectionBroken;
@@ -183,13 +220,13 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 
 		private void checkBox_CheckedChanging(object sender, DataEventArgs<(bool, CancelEventArgs)> e)
 		{
-			Call(CheckedChanging, this, e.Data);
+			CallHelper.Call(CheckedChanging, this, e.Data);
 		}
 
 		private void checkBox_CheckedChanged(object sender, EventArgs e)
 		{
 			_cameraInfo.Checked = _checkBox.IsChecked;
-			Call(CheckedChanged, this);
+			CallHelper.Call(CheckedChanged, this);
 		}
 
 		private void this_SizeChanged(object sender, EventArgs e)
@@ -246,7 +283,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 		{
 			// Reports the frame size tagged with the camera's viewport id so the receiver can
 			// match it to its viewport.
-			Call(ViewportSizeChanged, this, new ViewportSizeChangedEventArgs(_cameraInfo.ViewportId, VideoFrame.Size));
+			CallHelper.Call(ViewportSizeChanged, this, new ViewportSizeChangedEventArgs(_cameraInfo.ViewportId, VideoFrame.Size));
 		}
 
 		#endregion Private members

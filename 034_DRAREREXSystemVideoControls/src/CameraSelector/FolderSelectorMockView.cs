@@ -8,7 +8,6 @@ using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
-using ItemList = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ItemList;
 
 namespace DRAREREX.System.Video.Controls.CameraSelector
 {
@@ -38,7 +37,7 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 		/// <summary>
 		/// A new empty list on every read, so items added to it are not kept.
 		/// </summary>
-		public IItemCollection Items { get { return new ItemList(false); } }
+		public IItemCollection Items { get { return new ItemListView(false); } }
 
 		/// <summary>
 		/// Assigned filter text is discarded and reads always return an empty string.

@@ -250,7 +250,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView
             this._pictureTitle = new System.Windows.Forms.PictureBox();
             this._layoutPanelButton = new System.Windows.Forms.TableLayoutPanel();
             this._layoutPanelError = new System.Windows.Forms.TableLayoutPanel();
-            this._specialInfoLabel = new WinFormControls.ArchiveCreationWizardView.Label3D(this.components);
+            this._specialInfoLabel = new WinFormControls.Label3D(this.components);
             this._panelButtoms.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this._pictureTitle)).BeginInit();
             this._layoutPanelButton.SuspendLayout();

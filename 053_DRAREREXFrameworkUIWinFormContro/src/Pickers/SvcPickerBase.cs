@@ -36,8 +36,6 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
         void IWindowsFormsEditorService.DropDownControl(Control control)
         {
             var ui = new SvcPickerBaseUI { Size = control.Size };
-            var closed = false;
-            ui.Closed += (sender, e) => closed = true;
             control.Dock = DockStyle.Fill;
             ui.Controls.Add(control);
 
@@ -46,8 +44,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
             _dropDownForm.Size = new Size(Math.Max(Width, control.Width), control.Height);
             _dropDownForm.Location = PointToScreen(new Point(0, Height));
             _dropDownForm.Show(FindForm());
-            // The editor waits here until its UI is closed (CloseDropDown, Escape or losing focus).
-            while (!closed && !_dropDownForm.IsDisposed)
+            // The editor waits here until the drop-down is hidden (CloseDropDown, Escape or losing focus).
+            while (_dropDownForm.Visible)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);

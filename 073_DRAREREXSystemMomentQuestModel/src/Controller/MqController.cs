@@ -7,6 +7,7 @@ using DRAREREX.System.MomentQuest.Contract;
 using DRAREREX.System.MomentQuest.Contract.Criterion.QueryBuilders;
 using DRAREREX.System.MomentQuest.Contract.VideoChannel;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.System.MomentQuest.Model.QueryBuilderProviders;
 

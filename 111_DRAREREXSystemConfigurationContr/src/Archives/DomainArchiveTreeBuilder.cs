@@ -172,7 +172,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 			}
 			// The domain node is added to the root on the UI thread; the domain object is kept in
 			// a field so later batches and disposal can reach it.
-			await CallHelper.AsyncMarshalToUiIfRequired(() => _rootConfigurableObject.UpdateChildren(updater =>
+			await CallHelper.AsyncInvoke(() => _rootConfigurableObject.UpdateChildren(updater =>
 			{
 				_domainObject = _rootConfigurableObject.GetItemByUid(domainUnit.Uid);
 				if (_domainObject == null)

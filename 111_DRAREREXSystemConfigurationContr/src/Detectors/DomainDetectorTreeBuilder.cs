@@ -115,7 +115,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 return false;
 
             // The tree is bound to Windows Forms controls, so the change is made on the UI thread.
-            await CallHelper.AsyncMarshalToUiIfRequired(() => _rootConfigurableObject.UpdateChildren(updater =>
+            await CallHelper.AsyncInvoke(() => _rootConfigurableObject.UpdateChildren(updater =>
             {
                 // Looking the domain up again by Uid, rather than trusting the stored field, means
                 // a repeated domain change updates the existing node instead of adding a

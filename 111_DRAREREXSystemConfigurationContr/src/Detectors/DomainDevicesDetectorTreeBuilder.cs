@@ -97,7 +97,7 @@ internal class DomainDevicesDetectorTreeBuilder : BaseDomainDetectorTreeBuilder 
         // The tree is bound to Windows Forms controls, so the domain is created or updated on the
         // UI thread, and the await keeps the next change set from starting before this one is
         // applied.
-        await CallHelper.AsyncMarshalToUiIfRequired(() => RootConfigurableObject.UpdateChildren(updater => {
+        await CallHelper.AsyncInvoke(() => RootConfigurableObject.UpdateChildren(updater => {
                                                                           if (DomainObject == null) {
                                                                               // The domain object is created once, on the first
                                                                               // domain message; later domain messages only update

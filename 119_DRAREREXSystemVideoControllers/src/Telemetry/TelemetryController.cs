@@ -1040,6 +1040,30 @@ namespace DRAREREX.System.Video.Controllers.Telemetry
         }
 
         /// <summary>
+        /// Reads false while the patrol state is unknown (no session), and setting it then does nothing, as for the
+        /// PatrolActivate hot key.
+        /// </summary>
+        public bool IsPatrolActive
+        {
+            get => _isPatrolActive ?? false;
+            set
+            {
+                if (_isPatrolActive.HasValue)
+                    switchPatrolStateToAsync(value);
+            }
+        }
+
+        public void SetupPreset(TelemetryPreset preset)
+        {
+            telemetryPanel_PresetAdded(this, new DataEventArgs<TelemetryPreset>(preset));
+        }
+
+        public void RemovePreset(int number)
+        {
+            telemetryPanel_PresetRemoved(this, new DataEventArgs<int>(number));
+        }
+
+        /// <summary>
         /// The joystick deflection is scaled by the panel's step divided by 10. For example, X = 1
         /// with a step of 5 gives 0.5. The timer is then restarted so a stop follows after 550 ms.
         /// </summary>

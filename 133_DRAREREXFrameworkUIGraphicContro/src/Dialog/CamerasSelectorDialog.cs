@@ -7,6 +7,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.ObjectTree;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
 using DRAREREX.Framework.UI.Layouts;
@@ -172,13 +173,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
         public override void Show(IWidget owner)
         {
-            // Only the remaining view tabs stay selectable in this dialog.
-            _tabControl.SetTabVisibility(ViewType.POI, false);
-            _tabControl.SetTabVisibility(ViewType.Cameras, false);
+            // Only the remaining view tabs stay selectable in this dialog: ACFA components and
+            // programming offer no camera to tick.
+            _tabControl.SetTabVisibility(ViewType.AcfaComponent, false);
+            _tabControl.SetTabVisibility(ViewType.Programming, false);
             base.Show(owner);
             // The tree is built after the dialog is shown and without waiting; cameras only, with
             // InitialSelectedCameras pre-ticked.
-            _treeView.InitTreeAsync(_folder, true, true, cameraOnly: true, cameraLocationsFirst: false, initialSelectedCameras: InitialSelectedCameras);
+            _treeView.InitTreeAsync(_folder, true, true, skipComponents: true, initialSelectedCameras: InitialSelectedCameras);
         }
 
         /// <summary>

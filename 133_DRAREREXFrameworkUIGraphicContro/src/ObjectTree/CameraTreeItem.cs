@@ -220,7 +220,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
 				// Mask tracking is attached only when the preview stream connection returns a
 				// result.
-				if (model.ConnectToPreviewStream(cameraInfo.ViewportId, _thumbnail.ViewportSize) != null)
+				if (model.ConnectToPreviewStream(cameraInfo.ViewportId, _thumbnail.ViewportSize, CameraStreamResolution.Low) != null)
 				{
 					connectMaskVmdaSources(cameraInfo);
 				}
@@ -331,7 +331,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 			}
 
 			var vmaSources = cameraInfo.Camera.GetAvailableVmdaSources()
-				.Where(x => x.Type == VmdaDataType.Mask)
+				.Where(x => x.Type == VmdaSourceType.Mask)
 				.FilterForConnection(false)
 				.ToArray();
 			if (vmaSources.Any())
@@ -365,11 +365,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 			// throw on duplicate keys.
 			var actualEquipment = camera.Equipment.GetComponents().Cast<IBaseComponent>().Where(c => c.As<IActivatedComponent>().Enabled).ToList();
 			var existingEquipment = ChildItems.OfType<ListItem>().Where(item => item.Data is IEquipmentComponent).ToList();
-			var existingByName = existingEquipment.Where(item => item.Data is IBaseComponent).ToDictionary(item => (item.Data as IBaseComponent).Name, item => item);
+			var existingByName = existingEquipment.Where(item => item.Data is IBaseComponent).ToDictionary(item => (item.Data as IBaseComponent).Identity.Name, item => item);
 
-			var componentsToAdd = actualEquipment.Where(component => !existingByName.ContainsKey(component.Name)).ToList();
-			var componentsByName = actualEquipment.ToDictionary(c => c.Name);
-			var itemsToRemove = existingEquipment.Where(item => item.Data is IBaseComponent t && !componentsByName.ContainsKey(t.Name)).ToList();
+			var componentsToAdd = actualEquipment.Where(component => !existingByName.ContainsKey(component.Identity.Name)).ToList();
+			var componentsByName = actualEquipment.ToDictionary(c => c.Identity.Name);
+			var itemsToRemove = existingEquipment.Where(item => item.Data is IBaseComponent t && !componentsByName.ContainsKey(t.Identity.Name)).ToList();
 
 			// Children whose component name no longer exists are removed before new ones are
 			// added.
@@ -378,7 +378,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 			var namingService = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IObjectNamingService>();
 			foreach (var component in componentsToAdd)
 			{
-				var name = namingService.GetDisplayName(component);
+				var name = namingService.GetDisplayName((INamedComponent)component);
 				IBitmapWrapper icon = TreeObjectBuilder.GetIcon(ResourceManager, component);
 				var item = new TreeItemDescription
 				{
@@ -396,10 +396,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 			// refreshed; a null icon shows an empty image.
 			foreach (var item in existingEquipment.Except(itemsToRemove))
 			{
-				if (item.Data is IBaseComponent comp && componentsByName.TryGetValue(comp.Name, out var newComponent))
+				if (item.Data is IBaseComponent comp && componentsByName.TryGetValue(comp.Identity.Name, out var newComponent))
 				{
 					item.Data = newComponent;
-					var name = namingService.GetDisplayName(newComponent);
+					var name = namingService.GetDisplayName((INamedComponent)newComponent);
 					IBitmapWrapper icon = TreeObjectBuilder.GetIcon(ResourceManager, newComponent);
 					item.SetText(name, TreeObjectBuilder.TextColor);
 					item.SetIcon(icon == null ? (IWidgetImage)WidgetImageEmpty.Instance : new WidgetBitmap(icon, false), Alignment.LEFT);

@@ -29,11 +29,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
 		private readonly Dictionary<ViewType, string> _names = new Dictionary<ViewType, string>
 		{
-			{ViewType.Servers, StringResources.ObjectTreeTabPanel_Servers},
-			{ViewType.Acfa, StringResources.ObjectTreeTabPanel_AcfaComponents},
-			{ViewType.Dewarp, StringResources.DeviceConfigurationDialog_FolderCheckBoxText},
+			{ViewType.Device, StringResources.ObjectTreeTabPanel_Servers},
+			{ViewType.AcfaComponent, StringResources.ObjectTreeTabPanel_AcfaComponents},
+			{ViewType.Group, StringResources.DeviceConfigurationDialog_FolderCheckBoxText},
 			{ViewType.Layout, StringResources.UIOptionsEditor_LayoutsGroupBox},
-			{ViewType.System, StringResources.SystemToolbar_Programming_Caption},
+			{ViewType.Programming, StringResources.SystemToolbar_Programming_Caption},
 		};
 
 		private const int ROW_COUNT = 2;
@@ -47,10 +47,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 			var layout = new SpringLayout();
 			Layout = layout;
 
-			// The Dewarp tab is created only when the main domain grants dewarping presets access;
-			// every later lookup of Dewarp must be guarded, because indexing _tabs with a missing
+			// The Group tab is created only when the main domain grants group panel access;
+			// every later lookup of Group must be guarded, because indexing _tabs with a missing
 			// key throws.
-			var managedViewTypes = _names.Keys.Where(viewType => viewType != ViewType.Dewarp || SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.DewarpingPresets)).ToList();
+			var managedViewTypes = _names.Keys.Where(viewType => viewType != ViewType.Group || SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessGroupPanel)).ToList();
 
 			managedViewTypes.ForEach(viewType =>
 			{
@@ -63,8 +63,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 				Controls.Add(tab);
 			});
 
-			setChecked(_tabs[ViewType.Servers]);
-			configureLayout(layout, managedViewTypes.Contains(ViewType.Dewarp));
+			setChecked(_tabs[ViewType.Device]);
+			configureLayout(layout, managedViewTypes.Contains(ViewType.Group));
 		}
 
 		public void SetTabVisibility(ViewType view, bool visible)
@@ -84,11 +84,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 		{
 			((IGraphicControl)tab).IsVisible = visible;
 
-			// If the tab being hidden was checked, fall back to Servers so that one tab stays
-			// checked. Hiding Servers itself while checked leaves it checked, because tabClick
+			// If the tab being hidden was checked, fall back to Device so that one tab stays
+			// checked. Hiding Device itself while checked leaves it checked, because tabClick
 			// returns early for an already checked tab.
 			if (((ISimpleButton)tab).IsChecked && !((IGraphicControl)tab).IsVisible)
-				tabClick(_tabs[ViewType.Servers], EventArgs.Empty);
+				tabClick(_tabs[ViewType.Device], EventArgs.Empty);
 		}
 
 		private void tabClick(object sender, EventArgs e)
@@ -126,56 +126,56 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 		}
 
 		/// <summary>
-		/// Servers and Acfa form the top row. Layout and System share the bottom row, and both are
-		/// placed after Dewarp when it exists, so they overlap each other at the same position. The
-		/// bottom row is attached below Acfa.
+		/// Device and AcfaComponent form the top row. Layout and Programming share the bottom row, and both are
+		/// placed after Group when it exists, so they overlap each other at the same position. The
+		/// bottom row is attached below AcfaComponent.
 		/// </summary>
 		private void configureLayout(SpringLayout layout, bool hasGroupTab)
 		{
-			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Servers],  0, Edge.Top,    this);
-			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Acfa],     0, Edge.Top,    this);
-			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Layout],   0, Edge.Bottom, _tabs[ViewType.Acfa]);
-			layout.SetConstraint(Edge.Top,  _tabs[ViewType.System],   0, Edge.Bottom, _tabs[ViewType.Acfa]);
+			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Device],  0, Edge.Top,    this);
+			layout.SetConstraint(Edge.Top,  _tabs[ViewType.AcfaComponent],     0, Edge.Top,    this);
+			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Layout],   0, Edge.Bottom, _tabs[ViewType.AcfaComponent]);
+			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Programming],   0, Edge.Bottom, _tabs[ViewType.AcfaComponent]);
 
 			layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Layout],   0, Edge.Bottom, this);
-			layout.SetConstraint(Edge.Bottom, _tabs[ViewType.System],   0, Edge.Bottom, this);
+			layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Programming],   0, Edge.Bottom, this);
 
-			layout.SetConstraint(Edge.Left, _tabs[ViewType.Servers], 0, Edge.Left, this);
-			layout.SetConstraint(Edge.Left, _tabs[ViewType.Acfa],    0, Edge.Right, _tabs[ViewType.Servers]);
+			layout.SetConstraint(Edge.Left, _tabs[ViewType.Device], 0, Edge.Left, this);
+			layout.SetConstraint(Edge.Left, _tabs[ViewType.AcfaComponent],    0, Edge.Right, _tabs[ViewType.Device]);
 
 			if (hasGroupTab)
 			{
-			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Dewarp],   0, Edge.Bottom, _tabs[ViewType.Servers]);
-			layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Dewarp],   0, Edge.Bottom, this);
+			layout.SetConstraint(Edge.Top,  _tabs[ViewType.Group],   0, Edge.Bottom, _tabs[ViewType.Device]);
+			layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Group],   0, Edge.Bottom, this);
 			}
 
 			if (hasGroupTab)
 			{
-			layout.SetConstraint(Edge.Left, _tabs[ViewType.Dewarp],   0, Edge.Left, this);
-			layout.SetConstraint(Edge.Left, _tabs[ViewType.Layout],   0, Edge.Right, _tabs[ViewType.Dewarp]);
-			layout.SetConstraint(Edge.Left, _tabs[ViewType.System],   0, Edge.Right, _tabs[ViewType.Dewarp]);
+			layout.SetConstraint(Edge.Left, _tabs[ViewType.Group],   0, Edge.Left, this);
+			layout.SetConstraint(Edge.Left, _tabs[ViewType.Layout],   0, Edge.Right, _tabs[ViewType.Group]);
+			layout.SetConstraint(Edge.Left, _tabs[ViewType.Programming],   0, Edge.Right, _tabs[ViewType.Group]);
 			}
 			else
 			{
 			layout.SetConstraint(Edge.Left, _tabs[ViewType.Layout],   0, Edge.Left, this);
-			layout.SetConstraint(Edge.Left, _tabs[ViewType.System],   0, Edge.Left, this);
+			layout.SetConstraint(Edge.Left, _tabs[ViewType.Programming],   0, Edge.Left, this);
 			}
 
 			// Each tab's right edge is its left neighbour's edge plus the shared spring, so every
 			// tab in a row has the same width.
-			layout.SetConstraint(Edge.Right, _tabs[ViewType.Servers], _tabSpring, Edge.Left,  this);
-			layout.SetConstraint(Edge.Right, _tabs[ViewType.Acfa],    _tabSpring, Edge.Right, _tabs[ViewType.Servers]);
+			layout.SetConstraint(Edge.Right, _tabs[ViewType.Device], _tabSpring, Edge.Left,  this);
+			layout.SetConstraint(Edge.Right, _tabs[ViewType.AcfaComponent],    _tabSpring, Edge.Right, _tabs[ViewType.Device]);
 
 			if (hasGroupTab)
 			{
-			layout.SetConstraint(Edge.Right, _tabs[ViewType.Dewarp], _tabSpring, Edge.Left,  this);
-			layout.SetConstraint(Edge.Right, _tabs[ViewType.Layout], _tabSpring, Edge.Right, _tabs[ViewType.Dewarp]);
-			layout.SetConstraint(Edge.Right, _tabs[ViewType.System], _tabSpring, Edge.Right, _tabs[ViewType.Dewarp]);
+			layout.SetConstraint(Edge.Right, _tabs[ViewType.Group], _tabSpring, Edge.Left,  this);
+			layout.SetConstraint(Edge.Right, _tabs[ViewType.Layout], _tabSpring, Edge.Right, _tabs[ViewType.Group]);
+			layout.SetConstraint(Edge.Right, _tabs[ViewType.Programming], _tabSpring, Edge.Right, _tabs[ViewType.Group]);
 			}
 			else
 			{
 			layout.SetConstraint(Edge.Right, _tabs[ViewType.Layout], _tabSpring, Edge.Left, this);
-			layout.SetConstraint(Edge.Right, _tabs[ViewType.System], _tabSpring, Edge.Left, this);
+			layout.SetConstraint(Edge.Right, _tabs[ViewType.Programming], _tabSpring, Edge.Left, this);
 			}
 		}
 	}

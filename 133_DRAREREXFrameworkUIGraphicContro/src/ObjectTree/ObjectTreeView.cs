@@ -40,6 +40,8 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Norvivio.Bl.Domain;
+using Humanizer;
+using IHost = garvito.ngp.BusinessLayer.IHost;
 using Norvivio.Bl.Security;
 using DRAREREX.BusinessLayer.Model;
 namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
@@ -256,7 +258,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
         private void layoutManager_LayoutsOrderChanged(object sender, EventArgs e)
         {
-            if (_viewType == ViewType.LayoutView && IsVisible)
+            if (_viewType == ViewType.Layout && IsVisible)
                 RebuildTreeAsync();
         }
 
@@ -288,7 +290,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
                     // The expanded state saved at the last item click is used once, then reset.
                     _wasSelectedNodeExpanded = false;
 
-                    if (_viewType == ViewType.LayoutView)
+                    if (_viewType == ViewType.Layout)
                     {
                         _treeView.Insert(0, selectedCamerasTreeItemDescription);
                     }
@@ -304,7 +306,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
                 }
                 else if (becameUncheckable && selectedCamerasNode != null)
                 {
-                    if (_viewType == ViewType.LayoutView)
+                    if (_viewType == ViewType.Layout)
                         _treeView.Remove(selectedCamerasNode);
                     else
                         selectedCamerasNode.ParentItem?.Items.Remove(selectedCamerasNode);
@@ -342,7 +344,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             _skipCommonDevices = skipCommonDevices;
             _skipComponents = skipComponents;
             // With the main root in service mode, the layout view is not built here.
-            if (_viewType != ViewType.LayoutView || !_businessLayerProvider.RootCollection.MainRoot.IsService)
+            if (_viewType != ViewType.Layout || !_businessLayerProvider.RootCollection.MainRoot.IsService)
                 await RebuildTreeAsync(clear, initialSelectedCameras);
         }
 
@@ -392,16 +394,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
                             switch (_viewType)
                             {
-                                case ViewType.DeviceView:
+                                case ViewType.Device:
                                     return await buildDeviceViewTreeItems(items, token).ConfigureAwait(false);
-                                case ViewType.ACFAView:
+                                case ViewType.AcfaComponent:
                                     return await buildAcfaComponentTreeItemsAsync(items, token).ConfigureAwait(false);
-                                case ViewType.GroupView:
+                                case ViewType.Group:
                                     return await buildGroupViewTreeItems(items, token).ConfigureAwait(false);
-                                case ViewType.LayoutView:
+                                case ViewType.Layout:
                                     buildLayoutViewTreeItems(items);
                                     break;
-                                case ViewType.ProgrammingView:
+                                case ViewType.Programming:
                                     TreeObjectBuilder.ProgrammingBuilder.Build(folderRoot, _filterBox.FilterText, items, 0);
                                     break;
                             }
@@ -1015,7 +1017,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
                 // with a broken connection and disabled non-camera components.
                 var isActiveConnection = component is ICameraAdapter camera
                     ? camera.IsConnectionBroken
-                    : component.State == ComponentState.Disabled;
+                    : !component.IsActivated;
 
                 if (isActiveConnection)
                     return found;
@@ -1083,7 +1085,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             // Only enabled equipment components are listed.
             foreach (var component in components.Where(c => c.As<IActivatedComponent>().Enabled))
             {
-                var name = _namingService.GetDisplayName(component);
+                var name = _namingService.GetDisplayName((INamedComponent)component);
                 var item = createTreeItem(name, component);
                 item.IsVisible = checkFilter(name, component);
                 items.Add(item);
@@ -1118,7 +1120,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             // Reordering by drag applies only in the layout view with user sort order and
             // delete-layout mode on; in any other state the drop is refused by leaving
             // IsDropAcceptable unset.
-            if (_viewType != ViewType.LayoutView ||
+            if (_viewType != ViewType.Layout ||
                 _currentLayoutSortMode != LayoutSortMode.Custom ||
                 !IsDeleteLayoutMode ||
                 e.Data is not ILayout draggedLayout)
@@ -1177,7 +1179,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
         private void treeView_DragDrop(object sender, Contracts.GraphicControls.DragEventArgs e)
         {
-            if (_viewType != ViewType.LayoutView ||
+            if (_viewType != ViewType.Layout ||
                 _currentLayoutSortMode != LayoutSortMode.Custom ||
                 !IsDeleteLayoutMode)
                 return;
@@ -1498,7 +1500,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             }
 
             // Rename is offered only for the selected item and with rename permission.
-            if (_treeView.Selected?.Data == layout && SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.LayoutRename))
+            if (_treeView.Selected?.Data == layout && SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessChangingLayouts))
             {
                 addMenuItem(StringResources.ObjectTreeView_Rename, () =>
                 {
@@ -1695,7 +1697,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
                 }
                 // The composite is cached and released by the cleanup registered in the
                 // constructor, and every shared layout reuses it.
-                _sharedLayoutIcon = new BitmapWrapper(COMPOSITE_ICON_NAME, composite, true);
+                _sharedLayoutIcon = new DRAREREX.Framework.UI.Component.BitmapWrapper(COMPOSITE_ICON_NAME, composite, true);
             }
             catch (Exception ex)
             {

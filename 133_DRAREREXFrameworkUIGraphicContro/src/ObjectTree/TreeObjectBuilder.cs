@@ -28,8 +28,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             new TreeObjectDescription<ItemDescription>(o => o.Text, o => o.Data as IEnumerable).SetChildrenRequired(),
             new TreeObjectDescription<IRootContainer>(r => r.DomainDisplayName, r => new[]
             {
-                new ItemDescription(StringResources.MacroEventRule, r.GetMacros(false, false, true), ""),
-                new ItemDescription(StringResources.MacroCycleRule, r.GetMacros(false, true, false), ""),
+                new ItemDescription(StringResources.MacroEventRule, MacroExtensions.GetMacros(r, false, false, true), ""),
+                new ItemDescription(StringResources.MacroCycleRule, MacroExtensions.GetMacros(r, false, true, false), ""),
             }),
         };
 
@@ -141,7 +141,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
         public static IBitmapWrapper GetIcon(IResourceManager resourceManager, IBaseComponent component)
         {
-            return getResourceIcon(resourceManager, component.Type, component.State);
+            return getResourceIcon(resourceManager, getComponentProperty(component, "Type", ComponentType.NotComponent),
+                getComponentProperty(component, "State", component.IsActivated ? ComponentState.Activated : ComponentState.Deactivated));
+        }
+
+        /// <summary>
+        /// The contract's IBaseComponent carries no type or state; the business-layer components (017 BaseComponent
+        /// and its equipment, 131 adapters) each have their own public Type and most a State, read here by name.
+        /// </summary>
+        private static T getComponentProperty<T>(IBaseComponent component, string name, T fallback)
+        {
+            return component.GetType().GetProperty(name)?.GetValue(component) is T value ? value : fallback;
         }
 
         public static IBitmapWrapper GetIcon(IResourceManager resourceManager, ComponentType type)

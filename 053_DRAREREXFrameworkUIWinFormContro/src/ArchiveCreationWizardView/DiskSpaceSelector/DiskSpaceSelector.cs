@@ -57,7 +57,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 			// Relies on the slider percent that initializeArchiveSpace has just set.
 			updatePercentFreeSpaceSelector();
 
-			decimal availableDiskSpaceInGb = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes(DiskInformation.FreeSpace));
+			decimal availableDiskSpaceInGb = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.FreeSpace));
 			// Editor handlers are attached only when at least one gigabyte is free; otherwise the
 			// size editors never react to input.
 			if (availableDiskSpaceInGb < _minAbsoluteArchiveSizeinGb)
@@ -85,16 +85,16 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 				_editorsSplitContainer.Panel1Collapsed = false;
 				_useExistingVolumeCheckBox.Checked = false;
 
-				_totalSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace).ToString(DISC_SPACE_FORMAT);
-				_usedSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.UsedSpace).ToString(DISC_SPACE_FORMAT);
-				_freeSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace).ToString(DISC_SPACE_FORMAT);
+				_totalSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.TotalSpace).ToString(DISC_SPACE_FORMAT);
+				_usedSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.UsedSpace).ToString(DISC_SPACE_FORMAT);
+				_freeSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.TotalSpace).ToString(DISC_SPACE_FORMAT);
 
 				_spaceSelectorUpDown.Value = 100;
 				_freeSpaceSelectorUpDown.Value = 100;
-				_numericControlAbsoluteArchSize.NumericValue = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace));
+				_numericControlAbsoluteArchSize.NumericValue = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.TotalSpace));
 
 				_useExistingArchiveLabel.Text = StringResources.AttentionFormattingArchiveVolumes_FormatText;
-				_useExistingVolumeCheckBox.Text = string.Format(StringResources.FloatGigabytePostfix, UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace));
+				_useExistingVolumeCheckBox.Text = string.Format(StringResources.FloatGigabytePostfix, UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.TotalSpace));
 				_useExistingVolumeCheckBox.CheckedChanged += useExistingVolumeCheckBox_CheckedChanged;
 			}
 			else
@@ -104,8 +104,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 				if (DiskInformation.ArchiveVolumeExists)
 				{
 					_useExistingVolumeCheckBox.Checked = true;
-					_numericControlAbsoluteArchSize.NumericValue = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes(DiskInformation.ArchiveVolumeSize));
-					_useExistingVolumeCheckBox.Text = string.Format(StringResources.FloatGigabytePostfix, UnitsConverter.ConvertBytesToGigabytes(DiskInformation.ArchiveVolumeSize));
+					_numericControlAbsoluteArchSize.NumericValue = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.ArchiveVolumeSize));
+					_useExistingVolumeCheckBox.Text = string.Format(StringResources.FloatGigabytePostfix, UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.ArchiveVolumeSize));
 					_useExistingVolumeCheckBox.CheckedChanged += useExistingVolumeCheckBox_CheckedChanged;
 				}
 				else
@@ -114,9 +114,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 					_useExistingVolumeCheckBox.Checked = false;
 				}
 			
-				_totalSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace).ToString(DISC_SPACE_FORMAT);
-				_usedSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace - DiskInformation.FreeSpace).ToString(DISC_SPACE_FORMAT);
-				_freeSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.FreeSpace).ToString(DISC_SPACE_FORMAT);
+				_totalSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.TotalSpace).ToString(DISC_SPACE_FORMAT);
+				_usedSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)(DiskInformation.TotalSpace - DiskInformation.FreeSpace)).ToString(DISC_SPACE_FORMAT);
+				_freeSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.FreeSpace).ToString(DISC_SPACE_FORMAT);
 			}
 		}
 		
@@ -196,15 +196,15 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 
 			_diskSpaceSelectionConstraints = new DiskSpaceSelectionConstraints(DiskInformation.IsDiskFormattingForbidden, _percentOfFreeSpace);
 
-			_usedSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace - DiskInformation.FreeSpace).ToString(DISC_SPACE_FORMAT);
-			_freeSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.FreeSpace).ToString(DISC_SPACE_FORMAT);
+			_usedSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)(DiskInformation.TotalSpace - DiskInformation.FreeSpace)).ToString(DISC_SPACE_FORMAT);
+			_freeSpaceLabel.Text = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.FreeSpace).ToString(DISC_SPACE_FORMAT);
 
 			_numericControlAbsoluteArchSize.LegitimateValues = new NumericLegitimateValues(_minAbsoluteArchiveSizeinGb,
-				Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes(DiskInformation.FreeSpace)));
+				Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.FreeSpace)));
 
 			if (_useExistingVolumeCheckBox.Checked)
 			{
-				_numericControlAbsoluteArchSize.NumericValue = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes(DiskInformation.ArchiveVolumeSize));
+				_numericControlAbsoluteArchSize.NumericValue = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.ArchiveVolumeSize));
 			}
 			else
 			{
@@ -249,7 +249,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 				{
 					// ReSharper disable PossibleInvalidOperationException
 					spaceSize = calculatePercentage(
-						UnitsConverter.ConvertGigabytesToBytes(Convert.ToDouble(e.Data.Value)), DiskInformation.TotalSpace);
+						(long)UnitsConverter.ConvertGigabytesToBytes(Convert.ToDouble(e.Data.Value)), DiskInformation.TotalSpace);
 					// ReSharper restore PossibleInvalidOperationException
 				}
 				else
@@ -339,7 +339,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 
 		private void updateArchiveSize()
 		{
-			long archiveSize = UnitsConverter.ConvertGigabytesToBytes((double)(decimal)_numericControlAbsoluteArchSize.NumericValue);
+			long archiveSize = (long)UnitsConverter.ConvertGigabytesToBytes((double)(decimal)_numericControlAbsoluteArchSize.NumericValue);
 			DiskInformation.ArchiveSizeInBytes = correctArchiveSize(archiveSize);
 		}
 
@@ -419,12 +419,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 			// ReSharper disable OptionalParameterHierarchyMismatch
 			if (PercentOfArchiveSpace < _percentOfFreeSpace)
 			{
-				double totalSpaceInGigaBytes = UnitsConverter.ConvertBytesToGigabytes(DiskInformation.TotalSpace);
+				double totalSpaceInGigaBytes = UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.TotalSpace);
 				archiveAbsoluteSize = Convert.ToDecimal((spaceSize / Convert.ToDouble((byte)100)) * totalSpaceInGigaBytes);
 			}
 			else
 			{
-				archiveAbsoluteSize = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes(DiskInformation.FreeSpace));
+				archiveAbsoluteSize = Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DiskInformation.FreeSpace));
 			}
 			// ReSharper restore OptionalParameterHierarchyMismatch
 			_numericControlAbsoluteArchSize.NumericValue = MathHelper.FitToInterval(archiveAbsoluteSize, _minAbsoluteArchiveSizeinGb, _numericControlAbsoluteArchSize.LegitimateValues.High);

@@ -56,5 +56,10 @@ namespace DRAREREX.System.Video.Contracts.Controls.CameraSelector
         /// Сообщает камере, что её содержание обновилось.
         /// </summary>
         void ProcessContentUpdate();
+
+        /// <summary>
+        /// Событие, вызываемое при нажатии кнопки "Избранное" на виджете камеры.
+        /// </summary>
+        event EventHandler FavoriteButtonClicked;
     }
 }

@@ -305,7 +305,7 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
 		{
 			ObjectTypeParameter objectTypeParameter = GetParameterOfType<ObjectTypeParameter>(Parameters);
 			// A hidden object-type parameter means no type filtering, whatever value it holds.
-			if (!objectTypeParameter.IsVisible) return ObjectType.None;
+			if (!objectTypeParameter.IsVisible) return ObjectType.Unspecified;
 
 			return objectTypeParameter.ObjectType;
 		}

@@ -117,13 +117,13 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
 
                 // The direction is compared as the enum's name text, so the formatter must write
                 // it with the enum's ToString form.
-                if (lineDirectionValue == LineDirection.AFromB.ToString())
+                if (lineDirectionValue == LineDirection.Left.ToString())
                 {
-                    // AFromB checks movement from fZone1 to fZone2; BFromA checks the reverse
+                    // Left checks movement from fZone1 to fZone2; Right checks the reverse
                     // order.
                     constraints.Add(GetMoveBetweenZonesForLineIntersectionCondition("fZone1", "fZone2"));
                 }
-                else if (lineDirectionValue == LineDirection.BFromA.ToString())
+                else if (lineDirectionValue == LineDirection.Right.ToString())
                 {
                     constraints.Add(GetMoveBetweenZonesForLineIntersectionCondition("fZone2", "fZone1"));
                 }
@@ -172,13 +172,13 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
         {
             switch (direction)
             {
-                case LineDirection.AFromB:
-                    return NormalDirection.ToLeft;
-                case LineDirection.BFromA:
-                    return NormalDirection.ToRight;
+                case LineDirection.Left:
+                    return NormalDirection.Left;
+                case LineDirection.Right:
+                    return NormalDirection.Right;
                 case LineDirection.Bidirectional:
                 default:
-                    return NormalDirection.Any;
+                    return NormalDirection.Bidirectional;
             }
         }
 
@@ -186,13 +186,13 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
         {
             switch (direction)
             {
-                case LineDirection.AFromB:
+                case LineDirection.Left:
                     return CrossDirection.Negative;
-                case LineDirection.BFromA:
+                case LineDirection.Right:
                     return CrossDirection.Positive;
                 case LineDirection.Bidirectional:
                 default:
-                    return CrossDirection.Any;
+                    return CrossDirection.Both;
             }
         }
     }

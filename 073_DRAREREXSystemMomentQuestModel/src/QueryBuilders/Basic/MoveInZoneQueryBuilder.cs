@@ -65,7 +65,7 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
 			{
 				// The mode and the set of directions are written together. Advanced mode selects
 				// the averaged-centre constraint in the text query as well.
-				queryDescription.AdditionalFilters.DirectionMode = directionParameter.Advanced ? DirectionMode.Advanced : DirectionMode.Simple;
+				queryDescription.AdditionalFilters.DirectionMode = directionParameter.Advanced ? DirectionMode.Precise : DirectionMode.Fast;
 
 				Orientation z = DirectionConverter.ConvertAnglesToOrientation(directionParameter.Sectors);
 
@@ -207,35 +207,35 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
 		/// </summary>
 		private void setDirections(Orientation orientation, QueryDescription query)
 		{
-			if ((orientation & Orientation.Left) == Orientation.Left)
+			if ((orientation & Orientation.West) == Orientation.West)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.Left);
 			}
-			if ((orientation & Orientation.Right) == Orientation.Right)
+			if ((orientation & Orientation.East) == Orientation.East)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.Right);
 			}
-			if ((orientation & Orientation.Up) == Orientation.Up)
+			if ((orientation & Orientation.North) == Orientation.North)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.Up);
 			}
-			if ((orientation & Orientation.Down) == Orientation.Down)
+			if ((orientation & Orientation.South) == Orientation.South)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.Down);
 			}
-			if ((orientation & Orientation.LeftUp) == Orientation.LeftUp)
+			if ((orientation & Orientation.NorthWest) == Orientation.NorthWest)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.LeftUp);
 			}
-			if ((orientation & Orientation.RightDown) == Orientation.RightDown)
+			if ((orientation & Orientation.SouthEast) == Orientation.SouthEast)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.RightDown);
 			}
-			if ((orientation & Orientation.LeftDown) == Orientation.LeftDown)
+			if ((orientation & Orientation.SouthWest) == Orientation.SouthWest)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.LeftDown);
 			}
-			if ((orientation & Orientation.RightUp) == Orientation.RightUp)
+			if ((orientation & Orientation.NorthEast) == Orientation.NorthEast)
 			{
 				query.AdditionalFilters.Directions.Add(Direction.RightUp);
 			}

@@ -17,6 +17,7 @@ using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
+using IHostInfoControl = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.IHostInfoControl;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Portability;
@@ -171,7 +172,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
                 ? StringResources.ListManagement_CloudDisconnected_ToolTip_Text
                 : StringResources.ListManagement_CloudConnected_ToolTip_TextFormat(cloudUrl);
             // The text is built off the UI thread, so only the control call is marshalled.
-            await CallHelper.AsyncMarshalToUiIfRequired(() =>
+            await CallHelper.AsyncInvoke(() =>
             {
                 _hostControl.SetCloudLinkToolTip(toolTipText);
             });

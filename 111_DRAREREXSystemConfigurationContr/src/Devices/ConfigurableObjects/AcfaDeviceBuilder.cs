@@ -42,7 +42,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         /// Only these unit types are requested from the configuration service and offered as menu
         /// entries.
         /// </summary>
-        private static readonly UnitType[] _acceptFactories = UnitType.AcfaDevices;
+        private static readonly UnitType[] _acceptFactories = UnitType.AcfaDevices.ToArray();
 
         private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<AcfaDeviceBuilder>();
 
@@ -111,7 +111,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             // list is reused.
             if (_loadedFactories == null)
             {
-                var root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
+                var root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
                 await updateFactoriesAsync(forceUpdate: true, token, root);
             }
 
@@ -177,7 +177,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             {
                 Log.Info($"Creating ACFA device: FactoryType={factoryWrapper.FactoryType}, ParentUid={_parentUnit.Uid}");
 
-                var root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
+                var root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
 
                 // The permission is checked again on every click, because it may have changed
                 // since the menu was built.
@@ -267,7 +267,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
             try
             {
-                root ??= DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
+                root ??= Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
                 var descriptors = await root.ConfigurationService.BatchGetFactoriesAsync(
                     _parentUnit.Uid, _acceptFactories, false, token);
 

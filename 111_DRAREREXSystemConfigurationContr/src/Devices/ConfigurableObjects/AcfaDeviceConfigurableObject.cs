@@ -149,7 +149,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
       private IObservable<IAcfaComponentAdapter> observeAcfaAdapter()
       {
-          return DependencyInjector.ServiceLocator
+          return Framework.Utility.DependencyInjector.ServiceLocator
               .GetInstance<IBusinessLayerProvider>()
               .RootCollection
               .GetRoot(BusinessObject.Domain)
@@ -161,7 +161,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
       {
           try
           {
-              var root = DependencyInjector.ServiceLocator
+              var root = Framework.Utility.DependencyInjector.ServiceLocator
                   .GetInstance<IBusinessLayerProvider>()
                   .RootCollection
                   .GetRoot(BusinessObject.Domain);

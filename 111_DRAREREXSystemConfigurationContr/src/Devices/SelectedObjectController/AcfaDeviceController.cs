@@ -5,6 +5,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
+using ConfigurationDialogShowMode = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.ConfigurationDialogShowMode;
     using DRAREREX.Framework.Utility;
     using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 

@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using Norvivio.Bl.License;
 using System.Reactive.Linq;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using garvito.ngp.BusinessLayer;
 using DRAREREX.Framework.BaseUtils.Extensions;
 
 
@@ -573,7 +574,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 			}
 			// Falls back to the generic LicenseFeatureType localization when the attributes give
 			// no text.
-			return LICENSE_FEATURE_TYPE.ToLocalizedString(featureName);
+			return EnumExtensions.ToLocalizedString(LICENSE_FEATURE_TYPE, featureName);
 		}
 
 		private string getLocalizationFromAttributes(LicenseFeatureAttributes featureAttributes)

@@ -142,7 +142,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
                 // Runs only after the command has been executed, clearing the pending level so the
                 // next refresh reads it from the server.
-                _hostConfigurableObject.UnsavedLogLevel = LogLevel.Unknown;
+                _hostConfigurableObject.UnsavedLogLevel = LogLevel.OFF;
             });
 
             OnChangeCommandRequested("LogLevelServerValueChanged " + _hostConfigurableObject.NodeName, changeLogLevelCommand);
@@ -154,7 +154,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         }
 
         private global::System.Threading.Tasks.Task updateServerComponentState(bool enabled) {
-            return DRAREREX.Framework.Utility.CallHelper.AsyncMarshalToUiIfRequired(() => {
+            return DRAREREX.Framework.Utility.CallHelper.AsyncInvoke(() => {
                 _hostControl.UpdateServerComponentState(enabled);
             });
         }
@@ -201,20 +201,20 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             if (_hostConfigurableObject.EditingStatus == DRAREREX.Framework.UI.Utility.EditingStatus.Changed && _hostConfigurableObject.UnsavedLogLevel > 0)
             {
                 _serverLogLevel = _hostConfigurableObject.UnsavedLogLevel;
-                await DRAREREX.Framework.Utility.CallHelper.AsyncMarshalToUiIfRequired(() =>
+                await DRAREREX.Framework.Utility.CallHelper.AsyncInvoke(() =>
                 {
                     _hostControl.UpdateServerLogLevel(_serverLogLevel);
                 });
                 return;
             }
 
-            _hostConfigurableObject.UnsavedLogLevel = LogLevel.Unknown;
+            _hostConfigurableObject.UnsavedLogLevel = LogLevel.OFF;
             // The out parameter writes _serverLogLevel directly, off the UI thread after
             // ConfigureAwait(false); the UI update is then marshalled back.
             if ((await _root.ServerSettings.GetLogLevelAsync(new[] {_hostConfigurableObject.NodeName}).ConfigureAwait(false))
                 .TryGetValue(_hostConfigurableObject.NodeName, out _serverLogLevel))
             {
-                await DRAREREX.Framework.Utility.CallHelper.AsyncMarshalToUiIfRequired(() =>
+                await DRAREREX.Framework.Utility.CallHelper.AsyncInvoke(() =>
                 {
                     _hostControl.UpdateServerLogLevel(_serverLogLevel);
                 });

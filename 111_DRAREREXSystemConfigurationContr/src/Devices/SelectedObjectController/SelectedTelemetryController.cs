@@ -5,9 +5,6 @@ using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
-using DRAREREX.BusinessLayer.Contracts.VmdaMetadata;
-using DRAREREX.BusinessLayer.Contracts.VmdaMetadata.Requests;
-using DRAREREX.BusinessLayer.Contracts.VmdaMetadata.Responses;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts;
@@ -22,7 +19,6 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.Video.Contracts.Model.MonitorEntities.Monitoring;
 using DRAREREX.System.Video.Factories.Contracts;
 using System;
 using System.Collections.Generic;
@@ -107,7 +103,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // capture.
             _telemetry = camera?.Telemetries.FirstOrDefault();
 
-            if (DependencyInjector.ServiceLocator.GetInstanceOrDefault<ILicenseTypeService>().IsTagNTrackAvailable &&
+            if (Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<ILicenseTypeService>().IsTagNTrackAvailable &&
                 _telemetry?.TelemetryCapabilities != null)
             {
                 startTagNTrack();
@@ -332,7 +328,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             _telemetryControl.PreviewForOverviewCameraVisible = true;
 
-            _overviewCameraController!.SetCamera(camera!);
+            _overviewCameraController!.SetCamera(camera!, CameraStreamResolution.Main);
 
             if (_overviewCameraController.VideoFrame != null)
             {
@@ -423,7 +419,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // one is only marked for removal so the change can be saved or undone.
             if (trackerForRemovedCamera.IsCreating)
             {
-                var configService = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>()
+                var configService = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>()
                     .RootCollection.GetRoot(_telemetryUnit.Domain)?.ConfigurationService;
 
                 if (configService != null)
@@ -455,7 +451,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                 }
                 else
                 {
-                    var camera = await DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>()
+                    var camera = await Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>()
                         .RootCollection.GetRoot(_telemetryUnit.Domain)
                         .DomainComponentCollections
                         .GetCameraAdapterAsync(cameraName);

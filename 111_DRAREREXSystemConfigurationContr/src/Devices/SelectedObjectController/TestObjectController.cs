@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using DRAREREX.BusinessLayer.Model.Configuration;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.System.Video.Contracts.Model;

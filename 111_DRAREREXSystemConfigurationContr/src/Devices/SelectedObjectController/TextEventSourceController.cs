@@ -14,6 +14,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
+using ConfigurationDialogShowMode = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.ConfigurationDialogShowMode;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls;
@@ -324,7 +325,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                     Resolution = CameraStreamResolution.Medium,
                     ViewPortSize = _textEventSourceControl.Preview.PreviewSize,
                 },
-                false, ref _cameraPreviewViewportId);
+                false, out _cameraPreviewViewportId);
             
             if (_videoFrame != null && _cameraAdapterForPreview.Camera != null)
             {

@@ -39,12 +39,11 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                     .Merge(provider.WhenPropertyChanged(p => p.IsRemoving, false).Select(_ => (object)null)))
                 .Subscribe(_ => UpdateEditingStatus()));
             Cleanup.Add(root.DomainComponentCollections.MapProviders.Connect()
-                .ObserveOnMain()
-                .Subscribe(_ =>
+                .Subscribe(_ => CallHelper.AsyncMarshalToUiIfRequired(() =>
                 {
                     if (!IsModified())
                         load();
-                }));
+                })));
         }
 
         public static MapProvidersConfigurableObject Create(IRootContainer root)
@@ -76,7 +75,6 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
         {
             base.CancelChanges();
             load();
-            UpdateEditingStatus();
         }
 
         protected override EditingStatus HasChanges()
@@ -97,7 +95,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
             }
 
             await BusinessObject.DomainComponentCollections.ConfigureMapProvidersAsync(request).ConfigureAwait(false);
-            await CallHelper.AsyncInvoke(load, false);
+            CallHelper.SyncMarshalToUiIfRequired(load);
         }
 
         private void load()
@@ -108,6 +106,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                 updater.Clear();
                 updater.AddOrUpdate(BusinessObject.DomainComponentCollections.MapProviders.Items.Select(provider => createDescriptor(false, provider)));
             });
+            UpdateEditingStatus();
         }
 
         /// <summary>

@@ -37,5 +37,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
         // objects no tracker follows blurred too
         AllBlurringEnabled = 3,
         UntrackedObjectsBlurringEnabled = 4,
+        // The text event source's names (111 TextEventSourceController): privacy video shown on the user's command,
+        // as OnlyByUserCommand, or never
+        SwitchedOff = Show,
+        NotAllowed = Hide,
+        // The telemetry tab's names (111 SelectedTelemetryController): privacy video shown without its masks, or not
+        WithoutDrawing = Show,
+        Hidden = Hide,
     };
 }

@@ -34,6 +34,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
+using DRAREREX.Framework.Utility.Iterator;
 using Google.Protobuf.WellKnownTypes;
 using Grpc.Core;
 using DRAREREX.Framework.UI.Layouts.Springs;
@@ -99,7 +100,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 			{
 				createColumnDefinition(
 					ColumnIndex.ShowArchive,
-					new WidgetResourceMultiStateImage("Bookmark.Archive"),
+					new WidgetResourceMultiStateImage("Bookmark.Archive", null),
 					0.03f, 40, false,
 					StringResources.Bookmark_ShowArchive_Action_ToolTip,
 					false),
@@ -145,7 +146,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 
 				createColumnDefinition(
 					ColumnIndex.ProtectionStatus,
-					new WidgetResourceMultiStateImage("Bookmark.Protected"),
+					new WidgetResourceMultiStateImage("Bookmark.Protected", null),
 					0.03f, 40, false,
 					StringResources.Bookmark_ProtectionStatus_Column_Text,
 					true,
@@ -270,7 +271,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 
 			updateHeaders();
 
-			var notifyCollectionChanged = _bookmarks;
+			var notifyCollectionChanged = (INotifyCollectionChanged)_bookmarks;
 			// Sample emits at most once per 100 ms, so bursts of collection changes cause a single
 			// table resize. ObserveOnMain moves the resize onto the UI thread.
 			_cleanup.Add(Observable.FromEventPattern<NotifyCollectionChangedEventHandler, NotifyCollectionChangedEventArgs>(
@@ -297,9 +298,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 
 			// The table's preferred size is clipped to the proposed size, then raised to at least
 			// MinimumSize, so the height is never below 80 once bound.
-			return LayoutUtils
-				.IntersectSizes(_view.PreferredSize + Padding.Size, proposedSize)
-				.UnionSizes(MinimumSize);
+			return LayoutUtils.UnionSizes(
+				LayoutUtils.IntersectSizes(_view.PreferredSize + Padding.Size, proposedSize), MinimumSize);
 		}
 
 		protected override void PerformLayout()
@@ -551,9 +551,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 
 			return status.Status switch
 			{
-				EProtectionStatus.ProtectionProgress => "Bookmark.ProtectInProgress",
-				EProtectionStatus.ProtectionSuccess => "Bookmark.Protected",
-				EProtectionStatus.ProtectionFailed => "Bookmark.ProtectError",
+				EProtectionStatus.PsInProgress => "Bookmark.ProtectInProgress",
+				EProtectionStatus.PsProtected => "Bookmark.Protected",
+				EProtectionStatus.PsFailed => "Bookmark.ProtectError",
 				_ => null,
 			};
 		}
@@ -606,7 +606,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 				buttons.Add(editButton);
 			}
 
-			if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Del))
+			if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Edit))
 			{
 				var deleteButton = new Button("Bookmark.Delete", false, false, false, true);
 				deleteButton.ToolTipInfo.Title = StringResources.Bookmark_Actions_Column_Text;
@@ -616,7 +616,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 				buttons.Add(deleteButton);
 			}
 
-			if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.ExportData))
+			if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessExport))
 			{
 				var exportButton = new Button("Bookmark.Export", false, false, false, true);
 				exportButton.ToolTipInfo.Title = StringResources.Bookmark_Actions_Column_Text;
@@ -657,7 +657,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 			_editDialog.Caption = StringResources.BookmarkDialog_EditBookmark;
 			_editDialog.IsProtectVisible = SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Protect);
 			// Without delete rights, the bookmark's properties are shown read-only.
-			_editDialog.IsPropertiesReadonly = !SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Del);
+			_editDialog.IsPropertiesReadonly = !SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Edit);
 			_editDialog.Settings = _blProvider.MainConfigurationManager.BookmarkSettings;
 			_editDialog.ShowMiddleCenter(rootPane);
 			_editDialog.SetFocusOnText();
@@ -797,7 +797,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 					Domain = _editDialog.Bookmark.Domain,
 					Message = _editDialog.Notes.Trim(),
 					Access = _editDialog.IsConfidentially
-						? EAccess.Private
+						? EAccess.Confidential
 						: EAccess.Public,
 				};
 
@@ -806,8 +806,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 				if(SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Protect))
 				{
 					editedBookmark.Protection = _editDialog.IsProtect
-						? EProtection.On
-						: EProtection.Off;
+						? EProtection.Protected
+						: EProtection.NotProtected;
 				}
 
 				editedBookmark.Categories.Clear();
@@ -947,8 +947,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 		{
 			var content = new TableLayout
 			{
-				Margin = Dialog.FullPadding,
-				Padding = Dialog.InnerPadding
+				Margin = UniversalControls.Dialog.FullPadding,
+				Padding = UniversalControls.Dialog.InnerPadding
 			};
 			content.Add(new Label(StringResources.Global_Loading), 0, 0);
 
@@ -966,7 +966,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 
 				// The loading popup is discarded and a new one is built with the per-camera rows.
 				hideProtectionStatusPopup();
-				content = new TableLayout{ Margin = Dialog.FullPadding, Padding = Dialog.InnerPadding };
+				content = new TableLayout{ Margin = UniversalControls.Dialog.FullPadding, Padding = UniversalControls.Dialog.InnerPadding };
 
 				int rowIndex = 0;
 				foreach((string cameraId, var status) in protections)
@@ -979,7 +979,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 					{
 						var icon = new UniversalWidget
 						{
-							BackgroundImage = new WidgetResourceMultiStateImage(resourceName)
+							BackgroundImage = new WidgetResourceMultiStateImage(resourceName, null)
 						};
 						var iconSize = icon.BackgroundImage.MinSize;
 						icon.Size = iconSize;
@@ -1019,7 +1019,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 		{
 			return new Popup
 			{
-				BackgroundImage = Dialog.CreateBackgroundImage()
+				BackgroundImage = UniversalControls.Dialog.CreateBackgroundImage()
 			};
 		}
 

@@ -237,7 +237,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
                 new ItemDescription(StringResources.CounterBoardEditor_AveragingInterval_Hours, AveragingIntervalType.Hours),
                 new ItemDescription(StringResources.CounterBoardEditor_AveragingInterval_Days, AveragingIntervalType.Days),
                 new ItemDescription(StringResources.CounterBoardEditor_AveragingInterval_Weeks, AveragingIntervalType.Weeks),
-                new ItemDescription(StringResources.CounterBoardEditor_AveragingInterval_Month, AveragingIntervalType.Months)
+                new ItemDescription(StringResources.CounterBoardEditor_AveragingInterval_Month, AveragingIntervalType.Month)
             );
 
             _timeUnitsCombo.Size = new Size(100, _timeUnitsCombo.Size.Height);
@@ -276,11 +276,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
             _springLayout.SetConstraint(Edge.VerticalCenter, _browseBeginButton, 0, Edge.VerticalCenter, _timeUnitsEdit);
             _springLayout.SetConstraint(Edge.Left, _browseBeginButton, HORIZONTAL_MARGIN, Edge.Right, _timeBeginEdit);
 
-            _timeBeginSelectorDialog = new DateTimeSelectorDialog(string.Empty, controlsFactory, renderer);
+            _timeBeginSelectorDialog = new DateTimeSelectorDialog(string.Empty, _controlsFactory, renderer);
             _timeBeginSelectorDialog.IsVisible = false;
             _timeBeginSelectorDialog.PositionChanged += timeBeginSelectorDialog_PositionChanged;
 
-            _timeEndSelectorDialog = new DateTimeSelectorDialog(string.Empty, controlsFactory, renderer);
+            _timeEndSelectorDialog = new DateTimeSelectorDialog(string.Empty, _controlsFactory, renderer);
             _timeEndSelectorDialog.IsVisible = false;
             _timeEndSelectorDialog.PositionChanged += timeEndSelectorDialog_PositionChanged;
 

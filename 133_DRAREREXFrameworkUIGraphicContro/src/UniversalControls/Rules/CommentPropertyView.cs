@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             boxLayout.Items.Add(firstText);
             _text.Margin = new global::System.Windows.Forms.Padding(10, 2, 2, 2);
             // Every keystroke pushes the text back into the parameter and filter.
-            _text.TextChanged += delegate { ReFillData(); };
+            _text.TextChanged += delegate { RefillData(); };
             boxLayout.Items.Add(_text);
             Layout = boxLayout;
         }

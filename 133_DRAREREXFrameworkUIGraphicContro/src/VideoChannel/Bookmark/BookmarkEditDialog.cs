@@ -135,7 +135,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 
         #region Areas
 
-        private EAreaType _areaType = EAreaType.Undefined;
+        private EAreaType _areaType = EAreaType.None;
 
         #endregion Areas
 
@@ -157,7 +157,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
             Bookmark = bookmark.ArgumentNotNull(nameof(bookmark));
             OriginBookmark = Bookmark.Clone();
 
-            _accessConfidentiallyBookmarks = SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.EditPrivacyMask, bookmark.Domain);
+            _accessConfidentiallyBookmarks = SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessConfidentialBookmarks, bookmark.Domain);
 
             _linkedToVideoChannel = linkedToVideoChannel;
             _secondaryDialogController = new SecondaryDialogController(this);
@@ -294,7 +294,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 
                 if (_bookmarkPrimitiveDialog != null)
                 {
-                    if (value == EAreaType.Undefined)
+                    if (value == EAreaType.None)
                     {
                         bookmarkPrimitiveDialogDispose();
                     }
@@ -362,7 +362,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 // Protection starts checked only when the bookmark is already protected and
                 // protection is supported. Since IsProtectionSupported always returns false, the
                 // box always starts unchecked.
-                _protectCheckBox.IsChecked = Bookmark.Protection == EProtection.EpObvetix && isProtectionSupported;
+                _protectCheckBox.IsChecked = Bookmark.Protection == EProtection.Protected && isProtectionSupported;
                 // For a new bookmark with mandatory protection, the user cannot untick the box.
                 // Read-only dialogs and unsupported protection also lock it.
                 _protectCheckBox.IsCheckable = _protectCheckBox.IsEnabled = (!Settings.MandatoryProtection || !Bookmark.IsNew) && !IsPropertiesReadonly && isProtectionSupported;
@@ -370,27 +370,27 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 // checked.
                 _labelStorageDays.IsEnabled = _storageDaysSpinEdit.IsEnabled = _protectIndefinitelyRadioButton.IsEnabled = _protectForRadioButton.IsEnabled = _protectCheckBox.IsEnabled && _protectCheckBox.IsChecked;
 
-                _confidentiallyCheckBox.IsChecked = Bookmark.Access == EAccess.EaPrivate;
+                _confidentiallyCheckBox.IsChecked = Bookmark.Access == EAccess.Confidential;
 
                 // A new bookmark whose settings default to infinite retention, or any bookmark
                 // with no storage period, starts on "indefinitely". The day count is still
                 // preloaded with the default, so switching to "for" shows a sensible number.
-                if (Bookmark.StoragePeriod == null || (Bookmark.IsNew && Settings.RetentionPeriodType == ERetentionPeriodDisplayMode.RetentionPeriodInfinity))
+                if (Bookmark.StoragePeriod == null || (Bookmark.IsNew && Settings.RetentionPeriodType == ERetentionPeriodDisplayMode.Indefinitely))
                 {
                     _storageDaysSpinEdit.Value = Settings.RetentionPeriod;
                     _protectIndefinitelyRadioButton.IsChecked = true;
                 }
-                else if (!Bookmark.IsNew && Bookmark.Protection == EProtection.EpDefault)
+                else if (!Bookmark.IsNew && Bookmark.Protection == EProtection.NotProtected)
                 {
                     _storageDaysSpinEdit.Value = Settings.RetentionPeriod;
-                    _protectForRadioButton.IsChecked = Settings.RetentionPeriodType != ERetentionPeriodDisplayMode.RetentionPeriodInfinity;
-                    _protectIndefinitelyRadioButton.IsChecked = Settings.RetentionPeriodType == ERetentionPeriodDisplayMode.RetentionPeriodInfinity;
+                    _protectForRadioButton.IsChecked = Settings.RetentionPeriodType != ERetentionPeriodDisplayMode.Indefinitely;
+                    _protectIndefinitelyRadioButton.IsChecked = Settings.RetentionPeriodType == ERetentionPeriodDisplayMode.Indefinitely;
                 }
                 else if (Bookmark.StoragePeriod != null)
                 {
                     // A new or unprotected bookmark shows the default period. Only a protected
                     // existing bookmark shows its own stored number of days.
-                    _storageDaysSpinEdit.Value = Bookmark.Protection == EProtection.EpDefault || Bookmark.IsNew ? Settings.RetentionPeriod : Bookmark.GetStorageDays();
+                    _storageDaysSpinEdit.Value = Bookmark.Protection == EProtection.NotProtected || Bookmark.IsNew ? Settings.RetentionPeriod : Bookmark.GetStorageDays();
                     _protectForRadioButton.IsChecked = true;
                 }
 
@@ -411,7 +411,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 if (_linkedToVideoChannel)
                 {
                     var areaType = Bookmark.GetAreaType(Bookmark.PrimaryCamera);
-                    if (areaType != EAreaType.Undefined)
+                    if (areaType != EAreaType.None)
                     {
                         // Setting the property, and not just the field, also updates the
                         // marker-dialog button's enabled state.
@@ -422,19 +422,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                         {
                             switch (areaType)
                             {
-                                case EAreaType.Selection:
+                                case EAreaType.Area:
                                     // Each stored figure shape switches on its matching toggle.
                                     // Shapes with no button here, such as a point mask, leave
                                     // every toggle off.
                                     switch (figure.ValueCase)
                                     {
-                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Point:
+                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Points:
                                             _pointPrimitiveButton.IsToggleOn = true;
                                             break;
-                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Rectangle:
+                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Rectangles:
                                             _rectanglePrimitiveButton.IsToggleOn = true;
                                             break;
-                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Ellipse:
+                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Ellipses:
                                             _ellipsePrimitiveButton.IsToggleOn = true;
                                             break;
                                     }
@@ -442,10 +442,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                                 case EAreaType.Mask:
                                     switch (figure.ValueCase)
                                     {
-                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Rectangle:
+                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Rectangles:
                                             _rectangleMaskPrimitiveButton.IsToggleOn = true;
                                             break;
-                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Ellipse:
+                                        case Norvivio.Bl.Bookmarks.Geometry.ValueOneofCase.Ellipses:
                                             _ellipseMaskPrimitiveButton.IsToggleOn = true;
                                             break;
                                     }
@@ -1171,35 +1171,35 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 return;
             }
 
-            // A marker can be edited only after an area type is chosen. Undefined keeps the button
+            // A marker can be edited only after an area type is chosen. None keeps the button
             // disabled.
-            _primitiveDialogButton.IsEnabled = _areaType != EAreaType.Undefined && !IsPropertiesReadonly && _linkedToVideoChannel;
+            _primitiveDialogButton.IsEnabled = _areaType != EAreaType.None && !IsPropertiesReadonly && _linkedToVideoChannel;
         }
 
         #region Video channel specific handlers 
         private void pointPrimitiveButton_Click(object sender, EventArgs e)
         {
-            onPrimitiveButtonClick(sender, EAreaType.Selection, EPrimitiveType.Point);
+            onPrimitiveButtonClick(sender, EAreaType.Area, EPrimitiveType.PtPoint);
         }
 
         private void rectanglePrimitiveButton_Click(object sender, EventArgs e)
         {
-            onPrimitiveButtonClick(sender, EAreaType.Selection, EPrimitiveType.Rectangle);
+            onPrimitiveButtonClick(sender, EAreaType.Area, EPrimitiveType.PtRectangle);
         }
 
         private void ellipsePrimitiveButton_Click(object sender, EventArgs e)
         {
-            onPrimitiveButtonClick(sender, EAreaType.Selection, EPrimitiveType.Ellipse);
+            onPrimitiveButtonClick(sender, EAreaType.Area, EPrimitiveType.PtEllipse);
         }
 
         private void rectangleMaskPrimitiveButton_Click(object sender, EventArgs e)
         {
-            onPrimitiveButtonClick(sender, EAreaType.Mask, EPrimitiveType.Rectangle);
+            onPrimitiveButtonClick(sender, EAreaType.Mask, EPrimitiveType.PtRectangle);
         }
 
         private void ellipseMaskPrimitiveButton_Click(object sender, EventArgs e)
         {
-            onPrimitiveButtonClick(sender, EAreaType.Mask, EPrimitiveType.Ellipse);
+            onPrimitiveButtonClick(sender, EAreaType.Mask, EPrimitiveType.PtEllipse);
         }
         #endregion Video channel specific handlers
 

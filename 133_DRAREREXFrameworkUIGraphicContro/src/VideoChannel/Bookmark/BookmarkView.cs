@@ -526,11 +526,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
             if (_moreActionPopup.PopupState == PopupPanelState.Collapsed && _moreActionButton.IsToggleOn)
             {
                 var buttons = new List<IGraphicControl>(new ISimpleButton[] { _openListButton});
-                if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.ExportView))
+                if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessExport))
                     buttons.Add(_exportButton);
                 if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Edit))
                     buttons.Add(_editButton);
-                if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Delete))
+                if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.Edit))
                     buttons.Add(_removeButton);
                 _moreActionPopup.RemoveAllControls();
                 _moreActionPopup.AddControls(buttons);

@@ -35,5 +35,10 @@ namespace Axiom.CrossPlatform
         public unsafe float* ToFloatPointer() => (float*)Pin();
 
         public unsafe short* ToShortPointer() => (short*)Pin();
+
+        /// <summary>
+        /// Releases the pinned memory.
+        /// </summary>
+        public void Dispose() => UnPin();
     }
 }

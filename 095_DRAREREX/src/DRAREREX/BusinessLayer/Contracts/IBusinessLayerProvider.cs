@@ -182,4 +182,14 @@ public interface IBusinessLayerProvider : IDisposable
     /// </summary>
     IEnumerable<ICameraAdapter> GetAvailableCameraAdapters();
     Task<IReadOnlyCollection<ICameraAdapter>> GetAvailableCameraAdaptersAsync(CancellationToken token = default);
+
+    /// <summary>
+    /// Raised when the cameras of a connected root are added, removed or replaced.
+    /// </summary>
+    event EventHandler AvailableCameraAdapterCollectionChanged;
+
+    /// <summary>
+    /// The names of the available cameras, for choosing a camera's alternative views.
+    /// </summary>
+    IAlternativeViewCameraAdaptersCache AlternativeViewCameraAdaptersCache { get; }
 }

@@ -29,6 +29,10 @@ namespace Norvivio.Bl.Events
         // name, for its caller: a face detector's recognition succeeded
         [pbr::OriginalName("HAPPENED", PreferredAlias = false)] Occasional = 0,
         [pbr::OriginalName("SUCCEEDED")] Succeeded = 7,
+        // The devices tab's sensor controller's names (111 SensorController): its alarm began; a one-phase event,
+        // the contract's default state, says nothing of the sensor's state and is passed over
+        [pbr::OriginalName("BEGAN", PreferredAlias = false)] Alert = 1,
+        [pbr::OriginalName("HAPPENED", PreferredAlias = false)] Unspecified = 0,
       }
     }
   }

@@ -208,6 +208,13 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] VideowatchSetting = 23,
       [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] AllowShowPrimaryStream = 23,
       [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] ExportPrivacyMask = 23,
+      // The devices tab's names (111 HostController, UnattachedHostController) for adding a server to the domain or
+      // removing it, and (111 TextEventSourceController) for the right to see privacy video
+      [pbr::OriginalName("FEATURE_ACCESS_DOMAIN_MANAGING_OPS", PreferredAlias = false)] AddHostToDomain = 11,
+      [pbr::OriginalName("FEATURE_ACCESS_DOMAIN_MANAGING_OPS", PreferredAlias = false)] remove_server = 11,
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] PrivacyProtection = 23,
+      // The telemetry tab's name (111 SelectedTelemetryController) for the right to see outside the privacy zones
+      [pbr::OriginalName("FEATURE_ACCESS_ALLOW_SHOW_PRIVACY_VIDEO_IN_ARCHIVE", PreferredAlias = false)] EFA_OutPrivacyZone = 23,
     }
 
     /// <summary>
@@ -269,6 +276,9 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] MgmtConfiguration = 60,
       // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
       [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] Allow = 60,
+      // The text event source's name (111 TextEventSourceController) for the camera its titles are set up on: full
+      // access, which includes configuring the camera, as MgmtConfiguration
+      [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] PTZConfigure = 60,
     }
 
     /// <summary>
@@ -304,6 +314,11 @@ namespace Norvivio.Bl.Security
       [pbr::OriginalName("ACFA_ACCESS_VIEW", PreferredAlias = false)] View = 20,
       [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE", PreferredAlias = false)] Control = 30,
       [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE", PreferredAlias = false)] FullAccess = 40,
+      // The devices tab's names (111 AcfaConfigurableObject, AcfaDeviceConfigurableObject, AcfaDeviceBuilder) for the
+      // right to change an ACFA unit and to add devices under it: the full level
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE", PreferredAlias = false)] Edit = 40,
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE", PreferredAlias = false)] FullAcfa = 40,
+      [pbr::OriginalName("ACFA_ACCESS_VIEW_MANAGE_CONFIGURE", PreferredAlias = false)] ViewConfiguration = 40,
     }
 
     /// <summary>

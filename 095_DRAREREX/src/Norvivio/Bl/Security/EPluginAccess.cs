@@ -15,6 +15,8 @@ namespace Norvivio.Bl.Security {
     [pbr::OriginalName("PLUGIN_ACCESS_WRITE")] PluginAccessWrite = 30,
     // The permissions tab's name (111 DomainPermissionsTreeBuilder) for a new role's default: the full level
     [pbr::OriginalName("PLUGIN_ACCESS_WRITE", PreferredAlias = false)] Allow = 30,
+    // The devices tab's name (111 PluginConfigurableObject) for the right to change a plug-in's settings
+    [pbr::OriginalName("PLUGIN_ACCESS_WRITE", PreferredAlias = false)] Edit = 30,
   }
 
 }

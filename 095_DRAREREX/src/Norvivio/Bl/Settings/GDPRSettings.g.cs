@@ -166,9 +166,6 @@ namespace Norvivio.Bl.Settings {
         // older contract's names, for their callers (133 PrivacyMaskRenderer: a black fill and a mosaic shader)
         [pbr::OriginalName("BLACK")] Black = 6,
         [pbr::OriginalName("MOSAIC")] Mosaic = 7,
-        // the password policy editor's names for the same masks (053 PasswordPolicySettingsEditor)
-        [pbr::OriginalName("BLUR", PreferredAlias = false)] AdaptiveBlur = 2,
-        [pbr::OriginalName("MOSAIC", PreferredAlias = false)] Pixelization = 7,
       }
 
     }

@@ -27,6 +27,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         {
         }
 
+        protected override void OnSetDataSource()
+        {
+            Source = DataSourceObject as ArchiveDataSource;
+        }
+
         protected override void Create()
         {
             base.Create();

@@ -58,11 +58,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             double anglePerPixel = DewarpMode.GetAnglePerPixel(zoom.ZoomValue, DewarpMode.ViewMaxSize);
             double halfFov = DewarpMode.RealFov / 2;
 
-            if (ViewType == PanomorphViewType.Panoramic)
+            if (ViewType == PanomorphViewType.PTZ)
             {
                 if (Math.Abs(zoom.ZoomPoint.Y) > halfFov)
                 {
-                    // In panoramic view, when the tilt is beyond half the field of view, the step
+                    // In the PTZ view, when the tilt is beyond half the field of view, the step
                     // per pixel is divided by the larger cosine of the view's two tilt edges. This
                     // keeps drags near the poles responsive. For example, with a tilt of 1.2 rad
                     // and a half field of view of 0.5 rad, the edges are at 0.7 and 1.7 rad and
@@ -112,9 +112,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             Vertex limitOffset = DewarpMode.GetLimitOffset(zoomValue);
 
             // For a wall-mounted camera the tilt limits are always narrowed by the offset unless
-            // the view is immersive with more than one sphere in a non-normal view type.
+            // the view is immersive with more than one sphere in a non-perimeter view type.
             bool forceCorrectTiltUpperLimit = CameraPosition == PanomorphCameraPosition.Wall &&
-                                              (SphereCount == 1 || !DewarpMode.IsImmersiveView(zoomValue) || ViewType == PanomorphViewType.Normal);
+                                              (SphereCount == 1 || !DewarpMode.IsImmersiveView(zoomValue) || ViewType == PanomorphViewType.Perimeter);
 
             return new DigitalZoomParameters(new PointF(
                 (float)correctValue(zoom.ZoomPoint.X,
@@ -273,7 +273,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
 
         public bool IsNavigationAllowedForZoom(DigitalZoomParameters zoom)
         {
-            return IsInitialized && (ViewType == PanomorphViewType.Normal || DewarpMode.IsImmersiveView(zoom.ZoomValue));
+            return IsInitialized && (ViewType == PanomorphViewType.Perimeter || DewarpMode.IsImmersiveView(zoom.ZoomValue));
         }
 
         protected bool FlipY { get; private set; }
@@ -410,9 +410,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         {
             float zoomValue = adjustFishEyeZoom(zoom.ZoomValue);           
 
-            // Outside immersive view in a non-normal view type, the requested point is scaled
+            // Outside immersive view in a non-perimeter view type, the requested point is scaled
             // toward the camera orientation by the PTZ factor, before it is clamped to the limits.
-            if (ViewType != PanomorphViewType.Normal && !DewarpMode.IsImmersiveView(zoomValue))
+            if (ViewType != PanomorphViewType.Perimeter && !DewarpMode.IsImmersiveView(zoomValue))
             {
                 var cameraPosition = ToPanTilt(DewarpSphereOrientation);
 
@@ -646,8 +646,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         public Size GetRequiredVideoSize(Size videoSize)
         {
             // The size is at least the minimum panomorph viewport size in each dimension.
-            return ((Size)Vertex.DivideCoords(DewarpMode.GetRequiredEllipseSize(videoSize), Ellipses[0].Size))
-                .UnionSizes(GlobalConsts.PanomorphViewportMinSize);
+            return LayoutUtils.UnionSizes((Size)Vertex.DivideCoords(DewarpMode.GetRequiredEllipseSize(videoSize), Ellipses[0].Size),
+                GlobalConsts.PanomorphViewportMinSize);
         }
 
         protected void OnPanomorphSettingsChanged()
@@ -666,7 +666,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             {
                 // A new mode is created only when the view type changes. Setup and the zoom steps
                 // are refreshed on every call, and this also runs from the constructor.
-                DewarpMode = Settings.ViewType != PanomorphViewType.Panoramic
+                DewarpMode = Settings.ViewType != PanomorphViewType.PTZ
                                  ? (Panomorph.PanomorphModes.BaseDewarpMode)new PanomorphPerimetricMode(this, Settings.ShowFullPerimeter)
                                  : new PTZDewarpMode(this);
             }

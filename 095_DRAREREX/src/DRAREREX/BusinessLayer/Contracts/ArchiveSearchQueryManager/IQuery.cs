@@ -11,5 +11,10 @@ namespace DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager
         ICriterion Criterion { get; set; }
 
         IQuery Clone();
+
+        /// <summary>
+        /// A read-only query's criterion is shown but not edited (073's MqController).
+        /// </summary>
+        bool IsReadOnly { get; }
     }
 }

@@ -36,5 +36,7 @@ public enum CameraStreamResolution
   // separate (sub) stream: its main stream
   P720 = High,
   // The stream quality label's name (133 StreamQuality) for the manually chosen stream
-  Other = Manual
+  Other = Manual,
+  // The text event source's preview (111 TextEventSourceController)
+  Medium = Med
 }

@@ -42,5 +42,17 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         /// Selects and recalls the preset of this number (ITelemetryController's member, called by the joystick's RecallPresetCommand).
         /// </summary>
         void RecallPreset(int number);
+        /// <summary>
+        /// Patrol state of the connected camera; setting it switches the patrol (the joystick's PatrolActivateCommand).
+        /// </summary>
+        bool IsPatrolActive { get; set; }
+        /// <summary>
+        /// Sets up (or overwrites) the preset of its number (the joystick's SetupPresetCommand).
+        /// </summary>
+        void SetupPreset(TelemetryPreset preset);
+        /// <summary>
+        /// Removes the preset of this number (the joystick's RemovePresetCommand).
+        /// </summary>
+        void RemovePreset(int number);
     }
 }

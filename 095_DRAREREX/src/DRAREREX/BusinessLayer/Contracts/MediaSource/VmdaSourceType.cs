@@ -34,6 +34,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         // The devices tab's name for the motion-detection (VMDA) source (111 VideoPreviewSupportedController)
         MotionDetection = Vmda,
         // older contract's name, for its callers (133 BaseExportRuleView): the tracks an export can burn in
-        OutputTrack = 6
+        OutputTrack = 6,
+        // The telemetry tab's name (111 SelectedTelemetryController) for the object tracker's source: the VMDA source
+        Tracker = Vmda
     }
 }

@@ -9,5 +9,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
     public class ArchiveSearchPropertyView : BaseRulePropertyView
     {
         protected ArchiveDataSource Source;
+
+        protected override void OnSetDataSource()
+        {
+            Source = DataSourceObject as ArchiveDataSource;
+        }
     }
 }

@@ -10,6 +10,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views;
+using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -46,12 +47,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             var layout = new BoxLayout();
             layout.Items.Add(new Label { Text = StringResources.SystemJournal_Label_Severity });
             _eventFilterComboBox.CreateItems(
-                new ItemDescription(StringResources.EventsFilterDialog_StartRecords, EventFilter.StartRecords, string.Empty),
-                new ItemDescription(StringResources.EventsFilterDialog_DetectorEvents, EventFilter.System_SI, string.Empty),
-                new ItemDescription(StringResources.EventsFilterDialog_Alerts, EventFilter.Alert, string.Empty),
+                new ItemDescription(StringResources.EventsFilterDialog_StartRecords, EventFilter.StartRecord, string.Empty),
+                new ItemDescription(StringResources.EventsFilterDialog_DetectorEvents, EventFilter.DetectorEvents, string.Empty),
+                new ItemDescription(StringResources.EventsFilterDialog_Alerts, EventFilter.Alerts, string.Empty),
                 new ItemDescription(StringResources.EventsFilterDialog_Alarm, EventFilter.Alarm, string.Empty),
-                new ItemDescription(StringResources.EventsFilterDialog_Warning, EventFilter.Requires_attention, string.Empty),
-                new ItemDescription(StringResources.EventsFilterDialog_False, EventFilter.False_alarm, string.Empty),
+                new ItemDescription(StringResources.EventsFilterDialog_Warning, EventFilter.Warning, string.Empty),
+                new ItemDescription(StringResources.EventsFilterDialog_False, EventFilter.False, string.Empty),
                 new ItemDescription(StringResources.EventsFilterDialog_Unclassified, EventFilter.Unclassified, string.Empty));
             _eventFilterComboBox.Margin = _valuePadding;
             _eventFilterComboBox.ReadOnly = true;
@@ -89,10 +90,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             {
                 // Recording starts have no initiator, so the initiator tree is disabled for them.
                 // The comment applies only to alarm, alert, warning and false alarm.
-                _initiatorsComboBox.IsEnabled = eventFilter != EventFilter.StartRecords;
+                _initiatorsComboBox.IsEnabled = eventFilter != EventFilter.StartRecord;
                 // Комментарий оставляем тольк для тревоги\предупреждения\ложной тревоги
                 _commentTextBox.IsVisible =  _commentLabel.IsVisible = eventFilter.In(
-                    EventFilter.Alert, EventFilter.Alarm, EventFilter.Requires_attention, EventFilter.False_alarm);
+                    EventFilter.Alerts, EventFilter.Alarm, EventFilter.Warning, EventFilter.False);
             }
             else
             {
@@ -117,10 +118,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             }
 
             // --- базовые пункты: Все инициаторы + Оператор
-            var top = createCheckableItem(StringResources.EventsFilterDialog_AllInitiators, EventFilter.AllInitiators);
+            var top = createCheckableItem(StringResources.EventsFilterDialog_AllInitiators, EventFilter.Initiators);
             // Detector events have no operator initiator, so the operator node is left out for
             // that event type.
-            if (Parameter.EventType != EventFilter.System_SI)
+            if (Parameter.EventType != EventFilter.DetectorEvents)
             {
                 top.Items.Add(createCheckableItem(StringResources.EventsFilterDialog_InitiatedByOperator, EventFilter.InitiatedByOperator));
             }
@@ -140,7 +141,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             : d.TypeName).ForEach(detectorGroup => {
                 var detectorForType = detectorGroup.First();
                 var detectorTypeName = detectorForType.TypeName.IsNullOrEmpty() ? detectorForType.Type : detectorForType.TypeName;
-                var searcher = new DetectorSearcher { SearcherType = SearcherType.DetectorByType, DetectorType = detectorForType.Type };
+                var searcher = new DetectorSearcher { SearcherType = SearcherType.DetectorType, DetectorType = detectorForType.Type };
                 var detectorEvents = detectorForType
                     .GetOccasionalEvents()
                     .OrderBy(e => e.Name)
@@ -159,7 +160,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                         {
                             var detectorSearcher = new DetectorSearcher
                                                         {
-                                                            SearcherType = SearcherType.SpecificDetector,
+                                                            SearcherType = SearcherType.Detector,
                                                             Detector = detector
                                                         };
 
@@ -180,14 +181,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
                 var faceSearcherName = StringResources.Realtimerecognizer_EltFace_DefaultDisplayName;
                 var faceRoot = createCheckableItem(faceSearcherName,
-                    new Pair<SearcherType, Guid?>(SearcherType.RealtimeRecognizerFace, null));
+                    new Pair<SearcherType, Guid?>(SearcherType.Face, null));
                 items.Add(faceRoot);
 
                 faceRoot.Items.AddRange(
                     faceLists.OrderBy(o => o.Name)
                         .Select(list => createCheckableItem($"{faceSearcherName} {StringResources.RealtimeRecognizerEventFilter_ListFormat(list.Name)}",
                             new Pair<SearcherType, Guid?>(
-                                SearcherType.RealtimeRecognizerFace,
+                                SearcherType.Face,
                                 Guid.Parse(list.Id)))));
 
                 // The "not in a list" entry (Guid.Empty) is offered only when lists exist. The
@@ -197,7 +198,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                 {
                     faceRoot.Items.Add(createCheckableItem($"{faceSearcherName} {StringResources.NonListed}",
                         new Pair<SearcherType, Guid?>(
-                            SearcherType.RealtimeRecognizerFace,
+                            SearcherType.Face,
                             Guid.Empty)));
                 }
             }
@@ -209,14 +210,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
                 var lprSearcherName = StringResources.Realtimerecognizer_EltLpr_DefaultDisplayName;
                 var lprRoot = createCheckableItem(lprSearcherName,
-                    new Pair<SearcherType, Guid?>(SearcherType.RealtimeRecognizerLpr, null));
+                    new Pair<SearcherType, Guid?>(SearcherType.LPR, null));
                 items.Add(lprRoot);
 
                 lprRoot.Items.AddRange(
                     lprLists.OrderBy(o => o.Name)
                         .Select(list => createCheckableItem($"{lprSearcherName} {StringResources.RealtimeRecognizerEventFilter_ListFormat(list.Name)}",
                             new Pair<SearcherType, Guid?>(
-                                SearcherType.RealtimeRecognizerLpr,
+                                SearcherType.LPR,
                                 Guid.Parse(list.Id)))));
 
                 // Same rule as for faces. Guid.Empty means "not listed" and null on the root means
@@ -225,7 +226,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                 {
                     lprRoot.Items.Add(createCheckableItem($"{lprSearcherName} {StringResources.NonListed}",
                         new Pair<SearcherType, Guid?>(
-                            SearcherType.RealtimeRecognizerLpr,
+                            SearcherType.LPR,
                             Guid.Empty)));
                 }
             }
@@ -234,7 +235,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             var rays = Source.Cameras.SelectMany(camera => camera.Equipment.Rays).ToArray();
             if (rays.Any())
             {
-                var rayRoot = createCheckableItem(StringResources.EventsFilterDialog_Ray, EventFilter.Rayobjects);
+                var rayRoot = createCheckableItem(StringResources.EventsFilterDialog_Ray, EventFilter.InitiatedBySensor);
                 items.Add(rayRoot);
                 rayRoot.Items.AddRange(rays.Select(ray => createCheckableItem(_namingService.GetDisplayName(ray), ray)));
             }
@@ -268,7 +269,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                 createCheckableItem(ev.Name,
                     new DetectorSearcher
                     {
-                        SearcherType = detector is null ? SearcherType.DetectorByEventAndItsType : SearcherType.SpecificDetectorWithEvent,
+                        SearcherType = detector is null ? SearcherType.DetectorTypeEventInfo : SearcherType.DetectorEventInfo,
                         DetectorType = detectorType,
                         Detector = detector,
                         Event = ev
@@ -557,11 +558,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             var checkedItems = _initiatorsComboBox.GetCheckedItems(true).ToArray();
 
             // Only the scope bits of each EventFilter item count. For example, checking "All
-            // initiators" and "Operator" gives the union of their masks with AllScope.
+            // initiators" and "Operator" gives the union of their masks with the all-initiators mask (Initiators).
             var initiators = checkedItems
                     .Select(item => item.Data)
                     .OfType<EventFilter>()
-                    .Aggregate(EventFilter.None, (acc, value) => acc | (value & EventFilter.AllScope));
+                    .Aggregate(EventFilter.None, (acc, value) => acc | (value & EventFilter.Initiators));
 
             var descriptors = new List<InitiatorDescriptor>();
             foreach (var item in checkedItems)
@@ -574,13 +575,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
             // Picks the scope in this order. First the scope flags of the checked EventFilter
             // items, OR-ed together. If none are checked, the scope bits already stored in
-            // Parameter.Filter are used. If that is empty too, AllScope is used, so the criterion
+            // Parameter.Filter are used. If that is empty too, all initiators are used, so the criterion
             // never gets an empty scope.
             var scopeForCriterion = (EventFilter)(initiators != EventFilter.None ? initiators
-                : (Parameter.Filter & EventFilter.AllScope));
+                : (Parameter.Filter & EventFilter.Initiators));
             if (scopeForCriterion == EventFilter.None)
             {
-                scopeForCriterion = EventFilter.AllScope;
+                scopeForCriterion = EventFilter.Initiators;
             }
 
             Parameter.SetInitiatorDescriptors(scopeForCriterion, descriptors);
@@ -628,20 +629,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         }
 
         /// <summary>
-        /// The "All initiators" node counts as checked only when the saved scope equals AllScope
+        /// The "All initiators" node counts as checked only when the saved scope equals all initiators
         /// exactly. Any other scope node counts as checked when its bits are set in the saved
         /// scope. A value with no scope bits is never restored.
         /// </summary>
         private static bool isInitiatorScopeChecked(EventFilter value, EventFilter selectedInitiators)
         {
-            value &= EventFilter.AllScope;
+            value &= EventFilter.Initiators;
             if (value == EventFilter.None)
             {
                 return false;
             }
 
-            return value == EventFilter.AllScope
-                ? selectedInitiators == EventFilter.AllScope
+            return value == EventFilter.Initiators
+                ? selectedInitiators == EventFilter.Initiators
                 : selectedInitiators.IsSet(value);
         }
 

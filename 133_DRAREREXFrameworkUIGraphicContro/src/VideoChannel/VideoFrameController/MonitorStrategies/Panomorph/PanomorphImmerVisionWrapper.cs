@@ -69,7 +69,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             Settings.PanomorphCameraPosition switch
             {
                 DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Wall => Math.PI / 2,
-                DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Flush => -Math.PI / 2,
+                DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Ceiling => -Math.PI / 2,
                 _ => 0
             };
 
@@ -444,7 +444,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             immersiveVertices = PointerOperationsHelper.UnpackDblPtrToArray<Vertex3D>(pointer, vertexArraySize);
             indexArray = PointerOperationsHelper.UnpackDblPtrToArray<int>(vertexArrayPointer, indexArraySize);
 
-            if (CameraPosition != DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Zenith)
+            if (CameraPosition != DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Ground)
             {
                 var outerArr = PointerOperationsHelper.UnpackDblPtrToArray<int>(triangleArrayPointer, indexArraySize);
 

@@ -42,10 +42,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                     case DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Wall:
                         PanTiltLimits.Second.Y = 0;
                         break;
-                    case DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Flush:
+                    case DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Ceiling:
                         PanTiltLimits.First.Y = 0;
                         break;
-                    case DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Zenith:
+                    case DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Ground:
                         PanTiltLimits.First.X = -Math.PI / 2;
                         PanTiltLimits.Second.X = Math.PI / 2;
                         break;

@@ -20,7 +20,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         public PTZDewarpMode(FishEyeBaseCoordinatesCalculator fishEyeCalculator)
             : base(fishEyeCalculator)
         {
-            PanomorphViewType = PanomorphViewType.PtzDewarp;
+            PanomorphViewType = PanomorphViewType.PTZ;
             // A viewport of size 2 at distance 1 gives 2*atan(1), a 90 degree maximum field of
             // view.
             MaxRealFov = (float)GetViewportAngle(2, 1);

@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             : base(fishEyeCalculator)
         {
             _showFullPerimeter = showFullPerimeter;
-            PanomorphViewType = PanomorphViewType.Perimetric;
+            PanomorphViewType = PanomorphViewType.Perimeter;
         }
 
         public override void Setup()
@@ -69,7 +69,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             {
                 // The full circle is used only when requested and either there are several spheres
                 // or the camera is not ceiling-mounted.
-                return _showFullPerimeter && (FishEyeCalculator.SphereCount > 1 || FishEyeCalculator.CameraPosition != CameraPosition.Ceiling);
+                return _showFullPerimeter && (FishEyeCalculator.SphereCount > 1 || FishEyeCalculator.CameraPosition != DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph.PanomorphCameraPosition.Ceiling);
             }
         }
 

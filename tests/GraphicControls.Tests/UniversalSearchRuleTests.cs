@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch;
+using DRAREREX.Framework.UI.ThemeManagement;
+using DRAREREX.Framework.UI.Utility.Theme;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
+using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
+using Moq;
+using NUnit.Framework;
+
+namespace GraphicControls.Tests
+{
+    // The archive search panel's rules (the main window's fragment search): a rule's view bound to the camera's
+    // selected query edits that query's parameter and puts it into the search filter. (Named to run after
+    // SkinImageTests, which must give WidgetImageResourceManager its resource manager first.)
+    [TestFixture]
+    public class UniversalSearchRuleTests
+    {
+        private ThemeManager _themes;
+        private IResourceManager _resources;
+        private ITextureManager _textures;
+
+        [OneTimeSetUp]
+        public void RegisterTheme()
+        {
+            var fontName = new ThemeFontName("DejaVu Sans");
+            _themes = new ThemeManager();
+            _themes.AddNewThemeAndMakeItCurrent("Test", fontName, fontName, fontName, new ThemeFontRatio(1f), new ThemeParameter<Size>(new Size(75, 23)));
+            ServiceLocator.RegisterInstance<IThemeManager>(_themes);
+            _resources = Mock.Of<IResourceManager>();
+            ServiceLocator.RegisterInstance(_resources);
+            // The labels measure their text through the texture manager.
+            _textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(_textures);
+        }
+
+        [OneTimeTearDown]
+        public void UnregisterTheme()
+        {
+            ServiceLocator.UnregisterInstance(_themes);
+            ServiceLocator.UnregisterInstance(_resources);
+            ServiceLocator.UnregisterInstance(_textures);
+        }
+
+        private static ArchiveDataSource sourceSelecting(ICriterion criterion)
+        {
+            var camera = new Mock<ICameraAdapter>();
+            var queries = new Mock<IQueryManager>();
+            queries.Setup(m => m.SelectedQuery).Returns(new KeyValuePair<ICameraAdapter, IQuery>(camera.Object, Mock.Of<IQuery>(q => q.Criterion == criterion)));
+            camera.Setup(c => c.QueryManager).Returns(queries.Object);
+            var channel = new Mock<IVideoChannel>();
+            channel.Setup(c => c.Camera).Returns(camera.Object);
+            return new ArchiveDataSource(channel.Object, new[] { camera.Object });
+        }
+
+        [Test]
+        public void PlateRuleSearchesThePlateTextAmongPlateRecognitionEventsOfAnyInitiator()
+        {
+            var criterion = new LPRCriterion();
+            criterion.Parameters.OfType<LPRParameter>().Single().LPR = "A123";
+            var source = sourceSelecting(criterion);
+
+            new LPRPropertyView { DataSource = source };
+
+            Assert.AreEqual("A123", source.Filter.LPRText);
+            var initiator = source.Filter.Initiators.Single();
+            Assert.AreEqual(EventFilter.LPR, initiator.AlertFlagType);
+            Assert.AreEqual(EventFilter.All, initiator.Initiators);
+        }
+
+        [TestCase(true, false, GenderType.Male)]
+        [TestCase(false, true, GenderType.Female)]
+        [TestCase(true, true, GenderType.Unknown)] // both genders filter nothing
+        [TestCase(false, false, GenderType.Unknown)]
+        public void FaceRuleFiltersByTheOneGenderChecked(bool male, bool female, GenderType expected)
+        {
+            var criterion = new FaceCriterion();
+            var gender = criterion.Parameters.OfType<GenderParameter>().Single();
+            gender.IsMale = male;
+            gender.IsFemale = female;
+            var source = sourceSelecting(criterion);
+
+            new GenderPropertyView { DataSource = source };
+
+            Assert.AreEqual(expected, source.Filter.Gender);
+        }
+    }
+}
