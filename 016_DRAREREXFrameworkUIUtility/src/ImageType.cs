@@ -11,5 +11,8 @@ namespace DRAREREX.Framework.UI.Utility
         Bitmap,
         BMP = Bitmap,
         Svg,
+        // older contract's name, for its caller (042 EditableMapViewController): a scene image, whose size a new
+        // map keeps
+        ImageType_Scn = 4,
     }
 }

@@ -280,7 +280,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
 			Scene = _engine.Scene as MapScene;
 			Scene.IsMapViewVisible = VideoMonitorView.MapView.IsVisible;
-			(VideoMonitorView.MapView as MapView).SetMapScene(Scene, MapManager);
+			(VideoMonitorView.MapView as IMapSceneView).SetMapScene(Scene, MapManager);
 			Scene.ParentObject = VideoMonitorView.MapView;
 
 			SubscribeToMapScene();
@@ -664,7 +664,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		private void createMapSceneBuilder()
 		{
 			MapSceneBuilder = new MapSceneBuilder(_engine.Scene, VideoMonitorView, FormController.VideoMonitorModel,
-				BusinessLayerProvider, MarkerControllers, VideoCameraContextMenuProcessor, SensorContextMenuProcessor, RelayContextMenuProcessor, _clusterContextMenuProcessor);
+				BusinessLayerProvider, MarkerControllers, VideoCameraContextMenuProcessor, SensorContextMenuProcessor, RelayContextMenuProcessor, _clusterContextMenuProcessor, !IsEditMode);
 		}
 
 		private void connectLive(string cameraName)
@@ -1258,10 +1258,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		protected void UpdateMapButtonVisibility()
 		{
 			MapButton.IsVisible = Layout != null
-								  && SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.LayoutsAndScreens)
+								  && SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.FeatureAccessLayoutsTab)
 			                      && (IsEditMode || MapManager.HasMaps)
 			                      && (_sceneMapViewModeState == null || _sceneMapViewModeState.MapViewMode != MapViewMode.Immersion)
-			                      && VideoMonitorView.MonitorZoomController.Step != ZoomStep.Maximized
+			                      && VideoMonitorView.MonitorZoomController.Step != ZoomStep.ZoomFull
 			                      && !(VideoMonitorView.BookmarkListVisible.Value);
 		}
 
@@ -1608,10 +1608,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 				if (adapter != null && adapter.Zone != null)
 				{
 					// A private request always arms from the map. Otherwise the armed state is
-					// toggled between Disabled and Active.
+					// toggled between Disarm and Arm.
 					await adapter.SetArmedStateAsync(
-						isPrivate ? CameraArmStateEvent.Types.ECameraArmState.ActiveFromMap :
-						adapter.IsArmed ? CameraArmStateEvent.Types.ECameraArmState.Disabled : CameraArmStateEvent.Types.ECameraArmState.Active);
+						isPrivate ? CameraArmStateEvent.Types.ECameraArmState.ArmPrivate :
+						adapter.IsArmed ? CameraArmStateEvent.Types.ECameraArmState.Disarm : CameraArmStateEvent.Types.ECameraArmState.Arm);
 
 					onCameraAdapterZoneArmedStateChanged(adapter.Zone);
 				}
@@ -2141,7 +2141,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			var controlAccess = VideoMonitorView.VideoChannelAppearanceTuner.CreateAccessRestrictionsFor(cameraAdapter);
 
 			MapSceneBuilder.CreateVideoCamera(Scene.CurrentMap, videoCameraMarker, cameraAdapter,
-				controlAccess.HasFlag(VideoChannelControlAccess.DetailedVideo));
+				controlAccess.HasFlag(VideoChannelControlAccess.OnlyViewOnArm));
 
 			UpdateAllocatedOnMapAdapters();
 		}
@@ -2196,14 +2196,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 							.Where(x => x.Domain == domain && x.Component != null && !x.Device.VisualizationLoaded)
 							.Select(x => x.Component)
 							.ToArray();
-						await root.AcfaService.ListVisualizationsAsync(toListVis);
+						await root.AcfaService.ListVisualizationsAsync(toListVis, CancellationToken.None);
 
 						// pre-load device states to update visibility and type on first paraneter
 						var toSetupVis = acfaAdapters
 							.Where(x => x.Domain == domain && x.Component != null && !x.Device.StatesLoaded)
 							.Select(x => x.Component)
 							.ToArray();
-						await root.AcfaService.SetupVisualizationAsync(toSetupVis);
+						await root.AcfaService.SetupVisualizationAsync(toSetupVis, CancellationToken.None);
 					}
 					catch (Exception e)
 					{ 

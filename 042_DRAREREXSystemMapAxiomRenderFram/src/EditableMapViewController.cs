@@ -240,7 +240,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
       /// </summary>
       private static void shutdownGMaps()
       {
-         var instance = GMap.NET.Singleton<GMap.NET.GMaps>.Instance;
+         var instance = GMap.NET.GMaps.Instance;
          instance.CancelTileCaching();
          instance.NoMapInstances = true;
          instance.WaitForCache.Set();
@@ -300,7 +300,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
       protected override void PostMapViewModeSet()
       {
-         if ((MapViewMode == MapViewMode.ImmersionMap) || (MapViewMode == MapViewMode.None))
+         if ((MapViewMode == MapViewMode.Immersion) || (MapViewMode == MapViewMode.None))
          {
             VideoMonitorView.MapView.CloseAddFirstMapHint();
          }
@@ -563,7 +563,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
       private void addVideoCameraMarker(MapImagePlane plane, VideoCameraMarker marker, ICameraAdapter cameraAdapter)
       {
-         MapSceneBuilder.CreateVideoCamera(plane.Map, marker, cameraAdapter, isReadonly: false);
+         MapSceneBuilder.CreateVideoCamera(plane.Map, marker, cameraAdapter, onlyViewOnArm: false);
 
          MarkerEntity s = Scene.MarkerEntities.FirstOrDefault(m => m.Name == marker.ComponentName);
          // Assumes the entity was just created under the camera's component name. FirstOrDefault
@@ -693,7 +693,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
          // The first-map hint appears only once, when switching from no map to the map view in
          // edit mode with no maps yet.
          if (isAddFirstMapHintCanBeShowed() &&
-            (Scene.MapViewMode == MapViewMode.Map) &&
+            (Scene.MapViewMode == MapViewMode.MapAndLayout) &&
             (Scene.MapViewModeState.PrevMapViewModeState != null) &&
             (Scene.MapViewModeState.PrevMapViewModeState.MapViewMode == MapViewMode.None))
          {
@@ -724,8 +724,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
       {
          if (!VideoMonitorView.MapView.IsAddFirstMapHintShowedOneTime)
          {
-            if ((MapViewMode == MapViewMode.Map) ||
-               (MapViewMode == MapViewMode.MapAndImmersionMap))
+            if ((MapViewMode == MapViewMode.MapAndLayout) ||
+               (MapViewMode == MapViewMode.MapOnly))
             {
                if (MapToolbar.IsEditMode)
                {

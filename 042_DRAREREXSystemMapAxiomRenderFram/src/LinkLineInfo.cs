@@ -84,7 +84,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework {
         }
 
         public static bool CorrectMode(MapViewMode mode) {
-            return mode == MapViewMode.Editor || mode == MapViewMode.Data;
+            return mode == MapViewMode.MapAndLayout;
         }
 
         private void onTimer(TimeSpan span) {

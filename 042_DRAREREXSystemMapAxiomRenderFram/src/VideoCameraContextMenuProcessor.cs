@@ -196,7 +196,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
 			// Access rights come from the video monitor view's appearance tuner.
 			var access = VideoMonitorView.VideoChannelAppearanceTuner.CreateAccessRestrictionsFor(camera);
-			return access.HasFlag(VideoChannelControlAccess.ArmOnAccessToVideoStream);
+			return access.HasFlag(VideoChannelControlAccess.ProtectionOnOffMenuItem);
 		}
 
 		///<summary>

@@ -39,7 +39,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             // A drop is accepted only when the map is visible and enabled, edit mode is on, a
             // current map exists and the location passes IsValidDropLocation.
             eventArgs.IsDropAcceptable =
-                Scene.MapViewMode != MapViewMode.NoView &&
+                Scene.MapViewMode != MapViewMode.LayoutOnly &&
                 Scene.IsEnabled &&
                 MapManager.IsEditMode &&
                 CameraAdapters.Count > 0 &&

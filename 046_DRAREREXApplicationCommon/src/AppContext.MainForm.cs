@@ -10,7 +10,9 @@ using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.LogicalObjects;
 using DRAREREX.Framework.Contracts;
 using DRAREREX.Framework.UI.Component;
+using DRAREREX.Framework.UI.Component.Keyboard;
 using DRAREREX.Framework.UI.Contracts.Controllers;
+using DRAREREX.Framework.UI.Contracts.Keyboard;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
@@ -62,13 +64,16 @@ namespace DRAREREX.Application.Common
 				: (IVideoWallController)new NullVideoWallsController();
 			_mainFormSequence.Register(_videoWallController);
 
-			_frameTimer = new FrameTimer(environment.AnimationTimerInterval);
-			_mainFormSequence.Add(_frameTimer);
+			// The command line's --timer_interval (0 when absent) goes before the configuration's interval.
+			_frameTimer = new FrameTimer(environment.AnimationTimerInterval != 0 ? environment.AnimationTimerInterval : _configurationStorage.AnimationTimerInterval);
+			_mainFormSequence.Register<DRAREREX.Framework.UI.Contracts.IFrameTimer>(_frameTimer);
 			_model = new VideoMonitorModelProxy(businessLayerProvider, _frameTimer);
 			_mainFormSequence.Register(_model);
 			_mainFormSequence.Register(new ExportToFileProcessor());
 			_mainFormSequence.Register(new ReplicationProcessor(businessLayerProvider.RootCollection.MainRoot));
 			_mainFormSequence.Register<IAdditionalFormCreator>(this);
+			// The keyboard input that each window's message router (079) joins.
+			_mainFormSequence.Register<IKeyboardDriver>(new KeyboardDriver());
 
 			var arrangements = FormArrangementStorage.LoadFormArrangements();
 

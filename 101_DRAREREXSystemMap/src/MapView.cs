@@ -31,7 +31,7 @@ using IMouseSupport = DRAREREX.Framework.UI.Contracts.GraphicControls.IMouseSupp
 
 namespace DRAREREX.System.Map
 {
-	public class MapView : Widget, IMapView
+	public class MapView : Widget, IMapView, AxiomRenderFramework.IMapSceneView
 	{
 		private const float ADD_FIRST_MAP_LABEL_HEIGHT_FACTOR = 1.5f;
 		private const int VISIBLE_HINT_BACKGOUND_ALPHA = 255;

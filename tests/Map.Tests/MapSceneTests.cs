@@ -28,6 +28,7 @@ namespace Map.Tests
             public bool IsSmoothZoomInProgress => false;
             public bool IsSmoothZoomAnimationRunning => false;
             public bool IsGeoMap => false;
+            public bool IsStarted => false;
             public Size Size { get; set; }
             public PointF Position { get; set; }
             public int MaxZoom => 0;

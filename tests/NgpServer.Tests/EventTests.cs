@@ -37,7 +37,7 @@ namespace NgpServer.Tests
     /// in as the client logs in: each camera's motion detector has triggered every twenty minutes of the three hours
     /// before the stand-in's start, at ten minutes past.
     /// </summary>
-    public class EventTests
+    public partial class EventTests
     {
         private const string Entrance = "hosts/Node1/DeviceIpint.1/SourceEndpoint.video:0:0";
         private const string Hall = "hosts/Node1/DeviceIpint.3/SourceEndpoint.video:0:0";

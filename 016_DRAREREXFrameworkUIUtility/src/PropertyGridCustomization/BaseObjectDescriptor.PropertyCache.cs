@@ -201,7 +201,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
                                 removeCachedProperty(change.Previous.Value);
                             removeCachedProperty(FindProperty(change.Current.Name));
                             _properties.Add(change.Current);
-                            change.Current.ObjectPropertyChanged += property_ObjectPropertyChanged;
+                            SubscribeToObjectPropertyChangedOf(change.Current);
                             change.Current.EditingStatusChanged += source_EditingStatusChanged;
                             propertiesChanged();
                             break;

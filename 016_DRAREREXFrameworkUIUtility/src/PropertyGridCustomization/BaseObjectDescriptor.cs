@@ -157,7 +157,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
                 _properties.Add(wrapper);
             }
 
-            wrapper.ObjectPropertyChanged += property_ObjectPropertyChanged;
+            SubscribeToObjectPropertyChangedOf(wrapper);
             wrapper.EditingStatusChanged += source_EditingStatusChanged;
             propertiesChanged();
         }
@@ -196,8 +196,22 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         private void detach(PropertyDescriptorWrapper property)
         {
-            property.ObjectPropertyChanged -= property_ObjectPropertyChanged;
+            UnsubscribeFromObjectPropertyChangedOf(property);
             property.EditingStatusChanged -= source_EditingStatusChanged;
+        }
+
+        /// <summary>
+        /// Follows the changes of a property the descriptor shows; a descriptor that watches one of its properties
+        /// itself (111's camera and text event source descriptors) adds its handler here.
+        /// </summary>
+        protected virtual void SubscribeToObjectPropertyChangedOf(PropertyDescriptorWrapper propertyDescriptorWrapper)
+        {
+            propertyDescriptorWrapper.ObjectPropertyChanged += property_ObjectPropertyChanged;
+        }
+
+        protected virtual void UnsubscribeFromObjectPropertyChangedOf(PropertyDescriptorWrapper propertyDescriptorWrapper)
+        {
+            propertyDescriptorWrapper.ObjectPropertyChanged -= property_ObjectPropertyChanged;
         }
 
         #endregion

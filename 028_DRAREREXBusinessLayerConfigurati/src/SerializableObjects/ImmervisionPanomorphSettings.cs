@@ -7,6 +7,7 @@ using System.Linq;
 
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using System.Runtime.Serialization;
 
 namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
@@ -43,17 +44,35 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
         public PanomorphViewType ViewType { get; set; }
         public bool FitToFrame { get; set; }
         public IDictionary<CameraStreamQuality, FisheyeCircle[]> FisheyeCircleCalibration { get; set; }
+        public string DomainName { get; set; }
+        public bool ShowFullPerimeter { get; set; }
+        public double CameraPictureRotation { get; set; }
+
+        /// <summary>
+        /// The one calibration of the current interface is this class's calibration of the high quality stream.
+        /// </summary>
+        IList<FisheyeCircle> IImmervisionPanomorphSettings.FisheyeCircleCalibration
+        {
+            get => FisheyeCircleCalibration.TryGetValue(CameraStreamQuality.High, out var circles) ? circles : new FisheyeCircle[0];
+            set => FisheyeCircleCalibration = highQualityCalibration(value);
+        }
 
         public ImmervisionPanomorphSettings(string cameraName)
         {
-            initializeSettings(cameraName, PanomorphCameraPosition.Unspecified, PanomorphLensDescription.Empty, null);
+            initializeSettings(cameraName, default(PanomorphCameraPosition), PanomorphLensDescription.Empty, null);
         }
 
         public ImmervisionPanomorphSettings(IImmervisionPanomorphSettings settings)
         {
             // The dictionary is copied, but the circle arrays inside it are shared with the
             // source, so changing an array element also changes the original.
-            initializeSettings(settings.CameraName, settings.PanomorphCameraPosition, settings.PanomorphCameraLensType, new Dictionary<CameraStreamQuality, FisheyeCircle[]>(settings.FisheyeCircleCalibration), settings.IsPanomorphOn, settings.ViewType, settings.FitToFrame);
+            var calibration = settings is ImmervisionPanomorphSettings other
+                ? new Dictionary<CameraStreamQuality, FisheyeCircle[]>(other.FisheyeCircleCalibration)
+                : highQualityCalibration(settings.FisheyeCircleCalibration);
+            initializeSettings(settings.CameraName, settings.PanomorphCameraPosition, settings.PanomorphCameraLensType, calibration, settings.IsPanomorphOn, settings.ViewType, settings.FitToFrame);
+            DomainName = settings.DomainName;
+            ShowFullPerimeter = settings.ShowFullPerimeter;
+            CameraPictureRotation = settings.CameraPictureRotation;
         }
 
         #region ICloneable Members
@@ -93,7 +112,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
 
         #endregion
 
-        private void initializeSettings(string cameraName, PanomorphCameraPosition position, PanomorphLensDescription lensType, IDictionary<CameraStreamQuality, FisheyeCircle[]> fisheyeCircleCalibration, bool isOn = false, PanomorphViewType viewType = PanomorphViewType.Unspecified, bool fitToFrame = false)
+        private void initializeSettings(string cameraName, PanomorphCameraPosition position, PanomorphLensDescription lensType, IDictionary<CameraStreamQuality, FisheyeCircle[]> fisheyeCircleCalibration, bool isOn = false, PanomorphViewType viewType = default, bool fitToFrame = false)
         {
             CameraName = cameraName;
             IsPanomorphOn = isOn;
@@ -104,6 +123,19 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
             // A null calibration becomes an empty dictionary, so Equals and GetObjectData never
             // have to check for null.
             FisheyeCircleCalibration = fisheyeCircleCalibration ?? new Dictionary<CameraStreamQuality, FisheyeCircle[]>();
+        }
+
+        /// <summary>
+        /// No circles give no entry, since every stored entry keeps at least its first circle.
+        /// </summary>
+        private static IDictionary<CameraStreamQuality, FisheyeCircle[]> highQualityCalibration(IList<FisheyeCircle> circles)
+        {
+            var calibration = new Dictionary<CameraStreamQuality, FisheyeCircle[]>();
+            if (circles != null && circles.Count > 0)
+            {
+                calibration[CameraStreamQuality.High] = circles.ToArray();
+            }
+            return calibration;
         }
 
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -189,6 +221,11 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
                 }
             }
             return true;
+        }
+
+        bool IImmervisionPanomorphSettings.FisheyeCircleCalibrationEquals(IList<FisheyeCircle> other)
+        {
+            return ((IImmervisionPanomorphSettings)this).FisheyeCircleCalibration.SequenceEqual(other);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
     /// billboard's own bottom-centre when none is given). isPlaceholder marks the billboard an entity shows
     /// until it can be drawn (a device node not connected yet).
     /// </summary>
-    internal class ControlBillboard : Billboard
+    internal partial class ControlBillboard : Billboard
     {
         public ControlBillboard(MapScene scene, UniversalWidget widget = null, PointF? locationOffset = null,
             bool isPlaceholder = false)
@@ -21,7 +21,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             }
         }
 
-        public UniversalWidget Widget { get; }
+        public UniversalWidget Widget { get; private set; }
 
         protected override SizeF GetPreferredSize(SizeF proposedSize)
         {

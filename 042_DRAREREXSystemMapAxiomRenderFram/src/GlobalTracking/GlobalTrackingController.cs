@@ -1,6 +1,7 @@
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
+using garvito.ngp.Common;
 using DRAREREX.BusinessLayer.Contracts.Connection;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Model.Map;
@@ -13,6 +14,7 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.Iterator;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.Contracts.Entities;
 using System;
@@ -389,7 +391,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.GlobalTracking
                 // A failed or ended stream is retried every 500 ms indefinitely; each retry reruns
                 // pullTrackingMetadata and opens a fresh call.
                 _cleanup.Add(createMetadataConnectionObservable()
-                    .RetryWithBackOff((ex, count) =>
+                    .RetryWithBackOff<Unit, Exception>((ex, count) =>
                     {
                         Log.Warn(ex, $"Retry #{count + 1}. Waiting {RECONNECT_DELAY_MS}ms...");
                         return TimeSpan.FromMilliseconds(RECONNECT_DELAY_MS);
@@ -437,7 +439,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.GlobalTracking
                     // Each connection attempt opens a new duplex call and adds it to _cleanup, so
                     // a reconnect leaves the previous call owned by _cleanup until the source is
                     // disposed.
-                    _call = _root.Grpc.GetDuplexStreamingCall((MetadataService.MetadataServiceClient client) => client.PullMetadata(cancellationToken: token), ref _channelId);
+                    _call = _root.Grpc.GetDuplexStreamingCall((MetadataService.MetadataServiceClient client) => client.PullMetadata(cancellationToken: token), out _channelId);
                     _cleanup.Add(_call);
 
                     // The first request on a new stream asks for 10 samples and names the

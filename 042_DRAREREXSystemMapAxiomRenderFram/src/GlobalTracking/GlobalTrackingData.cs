@@ -81,30 +81,30 @@ internal class GlobalTrackingData : IDisposable
                     {
                         switch (tracklet.State)
                         {
-                            case GlobalTracklet.Types.GlobalTrackState.New or GlobalTracklet.Types.GlobalTrackState.Updated:
+                            case GlobalTracklet.Types.GlobalTrackState.GtStateAppeared or GlobalTracklet.Types.GlobalTrackState.GtStateNormal:
                                 trackingObject.Add(trackPoint);
-                                // New and Updated both count as a sign of life: the point is
+                                // Appeared and Normal both count as a sign of life: the point is
                                 // appended, the object is shown again and its idle timer restarts.
                                 trackingObject.Disappeared = false;
                                 trackingObject.ResetUpdateTimer();
                                 Log.Trace($"Tracking object position update (tracklet={trackPoint.Tracklet})");
                                 break;
-                            case GlobalTracklet.Types.GlobalTrackState.Terminated:
+                            case GlobalTracklet.Types.GlobalTrackState.GtStateTerminated:
                                 updater.Remove(trackId);
                                 Log.Trace($"Tracking object terminated (id={trackId})");
                                 break;
-                            // Undetected hides the object without restarting the timer, so it is
+                            // Disappeared hides the object without restarting the timer, so it is
                             // still removed once the lifetime limit passes.
-                            case GlobalTracklet.Types.GlobalTrackState.Undetected:
+                            case GlobalTracklet.Types.GlobalTrackState.GtStateDisappeared:
                                 trackingObject.Disappeared = true;
                                 Log.Trace($"Tracking object disappeared (id={trackId})");
                                 break;
                         }
                     }).Else(() =>
                     {
-                        // A Terminated report for an unknown id is ignored so that no object is
+                        // A terminated report for an unknown id is ignored so that no object is
                         // created only to be ended.
-                        if (tracklet.State != GlobalTracklet.Types.GlobalTrackState.Terminated)
+                        if (tracklet.State != GlobalTracklet.Types.GlobalTrackState.GtStateTerminated)
                         {
                             // Numbers start at 1 and go up by one for each new object; they are
                             // never reused.

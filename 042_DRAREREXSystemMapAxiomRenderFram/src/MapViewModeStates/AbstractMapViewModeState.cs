@@ -72,7 +72,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.MapViewModeStates
             VideoMonitorView.Substrate.IsImmersionAvailable = true;
             MapScene.IsStateTransitionInProgress = false;
             MapScene.MapViewModeState = this;
-            if (MapViewMode == MapViewMode.Layout)
+            if (MapViewMode == MapViewMode.LayoutOnly)
                 MapScene.SetIncline((double)(-Axiom.Math.Utility.HALF_PI), 0, true, null, false);
 
             MapScene.IsVisible = MapViewMode != MapViewMode.MapOnly;
@@ -136,7 +136,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.MapViewModeStates
                         if (!MapScene.IsEditMode)
                         {
                             var name = LinkLineInfo.GetName(sender);
-                            MapViewController.SetMapWithMarker(name);
+                            MapViewController.SetMapWithMarker(name, null);
                         }
                     }
 

@@ -74,13 +74,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.MapViewModeStates
             }
             MapViewController.VideoMonitorView.VideoChannelsVisible = true;
             base.Transit();
-            // With no previous state the mode counts as NoChange, which plays the opening
-            // animation; any mode other than NoChange or MapOnly gets no transition animation.
-            MapViewMode prevMode = PrevMapViewModeState?.MapViewMode ?? MapViewMode.NoChange;
+            // With no previous state, or from the layout alone (whose scene is closed), the opening
+            // animation plays; any mode other than these or MapOnly gets no transition animation.
+            MapViewMode? prevMode = PrevMapViewModeState?.MapViewMode;
 
             switch (prevMode)
             {
-                case MapViewMode.NoChange:
+                case null:
+                case MapViewMode.LayoutOnly:
                     {
                         RunSceneOpeningAnimation(true);
                         break;
@@ -104,7 +105,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.MapViewModeStates
                 // Top-mounted panomorph cameras are excluded; only other mount positions steer the
                 // view to the clicked sector point.
                 if (videoChannel.Camera.PanomorphSettings.IsPanomorphOn
-                    && videoChannel.Camera.PanomorphSettings.PanomorphCameraPosition != PanomorphCameraPosition.Top)
+                    && videoChannel.Camera.PanomorphSettings.PanomorphCameraPosition != PanomorphCameraPosition.Ceiling)
                 {
                     if (videoCameraMarkerClickEventArgs.CameraSectorHitPoint.HasValue)
                     {

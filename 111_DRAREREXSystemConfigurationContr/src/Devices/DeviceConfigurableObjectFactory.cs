@@ -6,9 +6,9 @@ using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using DRAREREX.System.Configuration.Contracts.Devices.Factory;
 using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
-using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects.CameraConfigurableObject;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices

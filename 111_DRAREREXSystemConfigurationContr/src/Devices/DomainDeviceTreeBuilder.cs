@@ -401,7 +401,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				nodeConfigObject.Update(new NodeTypeDescriptor((INodeUnitTypeDescriptor) current));
 				
 				// Close the node subtree if status != OK
-				if (current.Status != EUnitStatus.Ok)
+				if (current.Status != EUnitStatus.UnitStatusActive)
 					nodeConfigObject.RemoveAllChildren();
 			}
 
@@ -413,7 +413,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 		private void addSearchConfigurableObject(IUnitTypeDescriptor current, INodeConfigurableObject hostConfigObject)
 		{
 			// The search entry is added only for hosts with Ok status, and at most once per host.
-			if (current.Status != EUnitStatus.Ok ||
+			if (current.Status != EUnitStatus.UnitStatusActive ||
 			    hostConfigObject.Children.Any(c => c.Type == DisplayableObjectType.SearchConfigurableObject))
 			{
 				return;
@@ -640,8 +640,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			var unattachedHostsObject = new BaseConfigurableObject<object>(
 				new object(),
 				string.Empty,
-				title: StringResources.DeviceConfiguration_UnattachedHostGroup_Title,
-				objectType: DisplayableObjectType.UnattachedHostGroup
+				displayName: StringResources.DeviceConfiguration_UnattachedHostGroup_Title,
+				displayableObjectType: DisplayableObjectType.UnattachedHostGroup
 			);
 			domainConfigurableObject.AddChild(updater, unattachedHostsObject);
 		}

@@ -28,6 +28,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
         /// <summary>
         /// Программирование
         /// </summary>
-        Programming = 4
+        Programming = 4,
+
+        // another generation's tab, for its callers (133 ObjectTreeSidePanel); the tab control has none
+        SearchView = 5
     }
 }

@@ -39,6 +39,9 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         // older contract's name, for its callers (133 ArchiveQueryPresenter)
         ConnectedSolo = 0x100,
         // The object tree panel's name for searching (119 ObjectTreePanelController)
-        InSearch = Searching
+        InSearch = Searching,
+        // another generation's modes, for their callers (133 ObjectTreeSidePanel); nothing enters them here
+        LiveMonitoring = 0x200,
+        ControlCenter = 0x400
     }
 }

@@ -91,6 +91,11 @@ namespace DRAREREX.Framework.UI.Contracts.Map
         void StartMapProviders();
 
         /// <summary>
+        /// True once every map provider has started (false while there is none).
+        /// </summary>
+        bool IsStarted { get; }
+
+        /// <summary>
         /// The map's providers by map id: the map's own and one per level.
         /// </summary>
         Dictionary<Guid, IMapProvider> MapProviders { get; }

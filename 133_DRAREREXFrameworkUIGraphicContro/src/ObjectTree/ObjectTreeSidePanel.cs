@@ -6,6 +6,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
+using IHost = garvito.ngp.BusinessLayer.IHost;
 using DRAREREX.BusinessLayer.Utility;
 using System;
 using System.Collections.Generic;
@@ -127,12 +128,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             var isLayoutsTreeView = (sender as TreeItem)?.Data is ILayout;
             if (isLayoutsTreeView)
             {
-                if (!SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.OpenSavedLayout))
+                if (!SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessLayoutsTab))
                 {
                     return;
                 }
             }
-            else if (!_layoutManager.IsEditingMode && !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.CreateNewLayout))
+            else if (!_layoutManager.IsEditingMode && !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.FeatureAccessChangingLayouts))
             {
                 return;
             }
@@ -456,15 +457,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
         /// <summary>
         /// Layouts and Control Center tabs are mutually exclusive: live monitoring shows Control
         /// Center, every other mode shows Layouts. Search is hidden only in Control Center mode.
-        /// These checks use exact equality, unlike the IsSet flag tests elsewhere.
+        /// These checks use exact equality, unlike the IsSet flag tests elsewhere. The Control Center
+        /// tab is the tab control's Programming tab, which takes the Layout tab's place.
         /// </summary>
         private void setViewTabsVisibility()
         {
             var liveMode = _mode == MonitoringModeType.LiveMonitoring;
             var controlCenterMode = _mode == MonitoringModeType.ControlCenter;
 
-            _tabControl.SetTabVisibility(ViewType.Layouts, !liveMode);
-            _tabControl.SetTabVisibility(ViewType.ControlCenter, liveMode);
+            _tabControl.SetTabVisibility(ViewType.Layout, !liveMode);
+            _tabControl.SetTabVisibility(ViewType.Programming, liveMode);
             _tabControl.SetTabVisibility(ViewType.SearchView, !controlCenterMode);
         }
 
@@ -519,7 +521,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
         {
             // Keeps the highlighted layout item in step with the current layout. Selected is only
             // set when it changes, which avoids raising a redundant selection.
-            if (_treeView.ViewType == ViewType.Layouts && _layoutManager.CurrentLayout is { } currentLayout)
+            if (_treeView.ViewType == ViewType.Layout && _layoutManager.CurrentLayout is { } currentLayout)
             {
                 // Searches only the top-level Items, so a layout nested deeper is not found and
                 // the selection stays as it was.
@@ -541,7 +543,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             {
                 // A rebuild is skipped when the panel is hidden or another tab is shown. The tree
                 // is then rebuilt later through RebuildTreeAsync.
-                if (_treeView.ViewType == ViewType.Layouts && IsVisible)
+                if (_treeView.ViewType == ViewType.Layout && IsVisible)
                 {
                     await _treeView.RebuildTreeAsync(false).ConfigureAwait(false);
                 }
@@ -607,7 +609,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
                     StringResources.SlideButton_Layout_Text,
                     () =>
                     {
-                        DependencyInjector.ServiceLocator.GetInstanceOrDefault<ILayoutSwitcher>()?.OpenCameraFromMap(new[] { camera }, null);
+                        DependencyInjector.ServiceLocator.GetInstanceOrDefault<ILayoutSwitcher>()?.OpenCameraFromMap(new[] { camera }, null, false);
                     });
 
                 return true;

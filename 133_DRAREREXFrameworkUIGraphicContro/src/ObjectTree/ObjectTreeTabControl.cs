@@ -69,7 +69,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 
 		public void SetTabVisibility(ViewType view, bool visible)
 		{
-			setVisible(_tabs[view], visible);
+			// A tab this control does not make (Group without its right, another generation's view) has nothing to
+			// show or hide.
+			if (_tabs.TryGetValue(view, out var tab))
+				setVisible(tab, visible);
 		}
 
 		protected override void OnSizeChanged()

@@ -12,8 +12,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
     /// <summary>
     /// A video frame's dewarping state: the camera's panomorph settings, the dewarp controller behind a
     /// proxy that outlives controller swaps, and the frame's video renderer, which is the panomorph
-    /// renderer while the mode is active. The fisheye and panomorph dewarp controllers still wait in the
-    /// csproj, so none is set behind the proxy yet and the mode stays off.
+    /// renderer while the mode is active. Nothing sets a dewarp controller behind the proxy yet, so the
+    /// mode stays off.
     /// </summary>
     internal class PanomorphStatus : IPanomorphStatus
     {

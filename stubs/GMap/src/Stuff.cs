@@ -1,4 +1,5 @@
-// Stand-in for helpers of the GMap.NET map library (not served by any registry): the library singleton and the
+// Stand-in for helpers of the GMap.NET map library (not served by any registry): the library singleton (with its tile
+// cache, empty here) and the
 // enum lookup by a value's description.
 using System;
 using System.ComponentModel;
@@ -16,6 +17,28 @@ namespace GMap.NET
         public void SQLitePing()
         {
         }
+
+        /// <summary>
+        /// Stops the tile caching; there is no cache here.
+        /// </summary>
+        public void CancelTileCaching()
+        {
+        }
+
+        /// <summary>
+        /// Set once no map control is left.
+        /// </summary>
+        public bool NoMapInstances { get; set; }
+
+        /// <summary>
+        /// Signalled to let the cache writer end; nothing waits on it here.
+        /// </summary>
+        public readonly global::System.Threading.AutoResetEvent WaitForCache = new global::System.Threading.AutoResetEvent(false);
+
+        /// <summary>
+        /// The tiles kept in memory; tiles are read from a local folder here, so it holds none.
+        /// </summary>
+        public readonly CacheProviders.MemoryCache MemoryCache = new CacheProviders.MemoryCache();
     }
 
     public static class Stuff
@@ -35,6 +58,19 @@ namespace GMap.NET
             }
             result = default;
             return false;
+        }
+    }
+}
+
+namespace GMap.NET.CacheProviders
+{
+    /// <summary>
+    /// The library's memory cache of tiles; empty here.
+    /// </summary>
+    public class MemoryCache
+    {
+        public void Clear()
+        {
         }
     }
 }

@@ -61,7 +61,9 @@ namespace NgpServer
                     Norvivio.Bl.Mmexport.ExportService.BindService(new ExportServiceImpl(state, archive)).Intercept(sessions),
                     Norvivio.Bl.Events.EventHistoryService.BindService(new EventHistoryServiceImpl(events)).Intercept(sessions),
                     Norvivio.Bl.Bookmarks.BookmarkService.BindService(new BookmarkServiceImpl(state, events)).Intercept(sessions),
-                    Norvivio.Bl.Ptz.TelemetryService.BindService(new TelemetryServiceImpl(state, events)).Intercept(sessions)
+                    Norvivio.Bl.Ptz.TelemetryService.BindService(new TelemetryServiceImpl(state, events)).Intercept(sessions),
+                    Norvivio.Bl.Maps.MapService.BindService(new MapServiceImpl(state, events, seedFolder)).Intercept(sessions),
+                    Norvivio.Bl.Notifications.EMailNotifier.BindService(new EMailNotifierImpl()).Intercept(sessions)
                 }
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));

@@ -52,7 +52,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             // root; without a parent or a root the base class handles the request.
             if (UnitType.AcfaDevices.Contains(unitType) && parent != null)
             {
-                var root = DependencyInjector.ServiceLocator.GetInstanceOrDefault<IBusinessLayerProvider>().RootCollection.GetRoot(domain);
+                var root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<IBusinessLayerProvider>().RootCollection.GetRoot(domain);
                 if (root != null)
                 {
                     return await BatchGetUnitFactoriesAsync(parent.Uid, new[] { unitType }, false, parent, root, token).ConfigureAwait(false);

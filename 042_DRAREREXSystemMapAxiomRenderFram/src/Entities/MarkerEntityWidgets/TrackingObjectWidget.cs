@@ -34,27 +34,26 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		{
 			switch (Entity.Marker.As<ITrackingObjectMarker>().ObjectType)
 			{
-				// Lpr cars share the Car icon, both animal sizes share Animal, and both human
-				// types share the "Man" icon. Types not listed use "Unknown".
-				case ObjectType.CarLpr:
-					return nameof(ObjectType.Car);
+				// Vehicles use the Car icon, animals the Animal icon, the robot dog the Dog icon, a
+				// human the "Man" icon and a group of humans the Crowd icon. Types not listed use
+				// "Unknown".
+				case ObjectType.Vehicle:
+					return "Car";
 
 				case ObjectType.Animal:
-				case ObjectType.BigAnimal:
 					return nameof(ObjectType.Animal);
 
-				case ObjectType.Dog:
-					return nameof(ObjectType.Dog);
+				case ObjectType.RobotDog:
+					return "Dog";
 
 				case ObjectType.Human:
-				case ObjectType.HumanAssault:
 					return "Man";
 
 				case ObjectType.Face:
 					return "Face";
 
-				case ObjectType.Crowd:
-					return nameof(ObjectType.Crowd);
+				case ObjectType.GroupOfHumans:
+					return "Crowd";
 
 				default:
 					return "Unknown";

@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
 		public string DisplayIdWithName => _unit.DisplayIdWithName;
 		public string AccessPoint => VideoSourceUnit.AccessPoint;
 		public bool Stripped { get; }
-        public (string Domain, string Uid) UniqueKey { get; }
+        public (string, string) UniqueKey { get; }
 		public IEnumerable<IUnitTypeDescriptor> Units => _unit.Units;
 		public IEnumerable<ResetConfigurationOperation> ResetOperations => new ResetConfigurationOperation[] { };
 		public bool IsSurrogate { get; }
@@ -294,5 +294,44 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
 
 		#endregion //ITraversable Members
 		#endregion //Public methods
+
+        #region Passed through to the wrapped unit
+
+        public IObservable<Norvivio.Bl.Config.ChangeConfigRequest> ChangeConfigRequested => _unit.ChangeConfigRequested;
+
+        public global::System.Threading.Tasks.Task EnsureChildrenLoaded() => _unit.EnsureChildrenLoaded();
+
+        public void UpdateChildrenLoading() => _unit.UpdateChildrenLoading();
+
+        public void EvaluateChildren(Action<global::System.Collections.Concurrent.ConcurrentDictionary<string, IConfigUnit>> action) => _unit.EvaluateChildren(action);
+
+        public void UpdateChildren(Action<ISourceUpdater<IUnitTypeDescriptor, string>> updateAction) => _unit.UpdateChildren(updateAction);
+
+        public void UpdateChildren(Action<ISourceUpdater<IUnitTypeDescriptor, string>, global::System.Collections.Concurrent.ConcurrentDictionary<string, IConfigUnit>> updateAction) => _unit.UpdateChildren(updateAction);
+
+        public void SetChildren(Func<IConfigUnit, IUnitTypeDescriptor> transformFactory) => _unit.SetChildren(transformFactory);
+
+        public void RemoveChildren(IEnumerable<IUnitTypeDescriptor> children) => _unit.RemoveChildren(children);
+
+        public void RemoveChild(IUnitTypeDescriptor child) => _unit.RemoveChild(child);
+
+        public void Update(IConfigUnit configUnit, Norvivio.Bl.Config.EUnitDisplayMode displayMode = Norvivio.Bl.Config.EUnitDisplayMode.VmFull) => _unit.Update(configUnit, displayMode);
+
+        public void CopyPropertiesValues(IUnitTypeDescriptor source) => _unit.CopyPropertiesValues(source);
+
+        public void CopyPropertyValue(global::System.ComponentModel.PropertyDescriptor sourceProperty) => _unit.CopyPropertyValue(sourceProperty);
+
+        public void SetProperties(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => _unit.SetProperties(properties);
+
+        public void SetDynamicProperties(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => _unit.SetDynamicProperties(properties);
+
+        public void SetDeviceAdditionalData(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => _unit.SetDeviceAdditionalData(properties);
+
+        public global::System.ComponentModel.PropertyDescriptor CreatePropertyDescriptor(Norvivio.Bl.Config.PropertyDescriptor property, List<Attribute> attributes = null) => _unit.CreatePropertyDescriptor(property, attributes);
+
+
+        public void ResetUnit(IReadOnlyList<string> operationIds) => _unit.ResetUnit(operationIds);
+
+        #endregion
 	}
 }

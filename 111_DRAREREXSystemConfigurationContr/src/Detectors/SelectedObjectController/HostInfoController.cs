@@ -77,7 +77,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
             // Tables are shown only while the node status is Ok, and this is rechecked on every
             // update of the node.
             _cleanup.Add(_hostConfigurableObject.Updated.ObserveOnMain().
-                Subscribe(update => { _hostControl.SetTablesVisibility(_hostConfigurableObject.BusinessObject.Status == EUnitStatus.Ok); }));
+                Subscribe(update => { _hostControl.SetTablesVisibility(_hostConfigurableObject.BusinessObject.Status == EUnitStatus.UnitStatusActive); }));
 
             if (_root != null)
             {
@@ -188,7 +188,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
         {
             _hostControl.RecreateControls();
 
-            _hostControl.SetTablesVisibility(_hostConfigurableObject.BusinessObject.Status == EUnitStatus.Ok);
+            _hostControl.SetTablesVisibility(_hostConfigurableObject.BusinessObject.Status == EUnitStatus.UnitStatusActive);
 
             Log.Debug("Start initializeView");
             _hostControl.SetWaitingForDataState();

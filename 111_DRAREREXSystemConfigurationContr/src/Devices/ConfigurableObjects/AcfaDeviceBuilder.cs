@@ -215,9 +215,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
                 var unit = factory.Create();
 
-                // With save set to true the new unit is stored straight away rather than left as a
-                // pending change.
-                var added = await root.ConfigurationService.AddUnitAsync(unit, _parentUnit, save: true, _cancellation.Token).ConfigureAwait(false);
+                // The created unit is looked up, so its descriptor comes back for the new tree node.
+                var added = await root.ConfigurationService.AddUnitAsync(unit, _parentUnit, true, _cancellation.Token).ConfigureAwait(false);
                 if (added != null)
                 {
                     Log.Info($"Added ACFA device={added.AccessPoint}, FactoryType={factoryWrapper.FactoryType}, ParentUid={_parentUnit.Uid}");

@@ -14,7 +14,6 @@ using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
-using DRAREREX.BusinessLayer.Model.Factories;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -26,7 +25,6 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
-using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects.Views;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using DRAREREX.Framework.UI.Utility;
 using UnitType = DRAREREX.BusinessLayer.Contracts.Configurator.UnitType;
@@ -69,9 +67,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 });
 
             // ReSharper disable once VirtualMemberCallInConstructor
-            Cleanup.Add(_cameraAdapter.Value.Subscribe(c => { _cameraType = c.Type.ToString(); }));
+            Cleanup.Add(_cameraAdapter.Value.Subscribe(c => { _cameraType = c.Camera.Type.ToString(); }));
 
-            _cameraConfigurationRepository = DependencyInjector.ServiceLocator.GetInstance<ICameraConfigurationRepository>();           
+            _cameraConfigurationRepository = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<ICameraConfigurationRepository>();           
             // The handler is detached by the Cleanup entry below, so the repository does not keep
             // this object alive after disposal.
             _cameraConfigurationRepository.OverlayTextSettingsChanged += cameraConfigurationRepository_OnOverlayTextSettingsChanged;
@@ -86,7 +84,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
         private IObservable<ICameraAdapter> observeCameraAdapter()
         {
-            var root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(BusinessObject.Domain);
+            var root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(BusinessObject.Domain);
             var id = BusinessObject.AccessPoint;
             return root.DomainComponentCollections.WatchCamera(id);
         }
@@ -312,12 +310,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
         private void updateEditAllowed(ICameraAdapter camera)
         {
-            IsEditAllowed = SecurityPermissionChecker.CheckCameraAccess(camera, Norvivio.Bl.Security.ECameraAccess.MODIFY_CAMERA_PARAMETERS);
+            IsEditAllowed = SecurityPermissionChecker.CheckCameraAccess(camera, Norvivio.Bl.Security.ECameraAccess.CameraAccessFull);
         }
 
         private async Task updateEditAllowedAsync()
         {
-            var root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(BusinessObject.Domain);
+            var root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(BusinessObject.Domain);
             var id = BusinessObject.AccessPoint;
 
             var camera = await root.DomainComponentCollections.GetCameraAdapterAsync(id);

@@ -258,7 +258,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         public UnitType Type { get; }
         public string AccessPoint { get; }
         public bool Stripped { get; }
-        public (string type, string uid) UniqueKey { get; }
+        public (string, string) UniqueKey { get; }
         public IEnumerable<IUnitTypeDescriptor> Units { get; }
 
         public IEnumerable<ResetConfigurationOperation> ResetOperations => new ResetConfigurationOperation[0];
@@ -354,5 +354,56 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         void IDynamicProperties.BeginAcquiringDynamicProperties() => base.BeginAcquiringDynamicProperties();
         void IDynamicProperties.EndAcquiringDynamicProperties() => base.EndAcquiringDynamicProperties();
         #endregion  
+
+        #region Passed through to the wrapped unit
+
+        public IObservable<Norvivio.Bl.Config.ChangeConfigRequest> ChangeConfigRequested => VideoSource.ChangeConfigRequested;
+
+        public global::System.Threading.Tasks.Task EnsureChildrenLoaded() => VideoSource.EnsureChildrenLoaded();
+
+        public void UpdateChildrenLoading() => VideoSource.UpdateChildrenLoading();
+
+        public void EvaluateChildren(Action<global::System.Collections.Concurrent.ConcurrentDictionary<string, IConfigUnit>> action) => VideoSource.EvaluateChildren(action);
+
+        public void UpdateChildren(Action<ISourceUpdater<IUnitTypeDescriptor, string>> updateAction) => VideoSource.UpdateChildren(updateAction);
+
+        public void UpdateChildren(Action<ISourceUpdater<IUnitTypeDescriptor, string>, global::System.Collections.Concurrent.ConcurrentDictionary<string, IConfigUnit>> updateAction) => VideoSource.UpdateChildren(updateAction);
+
+        public void SetChildren(Func<IConfigUnit, IUnitTypeDescriptor> transformFactory) => VideoSource.SetChildren(transformFactory);
+
+        public void RemoveChildren(IEnumerable<IUnitTypeDescriptor> children) => VideoSource.RemoveChildren(children);
+
+        public void RemoveChild(IUnitTypeDescriptor child) => VideoSource.RemoveChild(child);
+
+        public void Update(IConfigUnit configUnit, Norvivio.Bl.Config.EUnitDisplayMode displayMode = Norvivio.Bl.Config.EUnitDisplayMode.VmFull) => VideoSource.Update(configUnit, displayMode);
+
+        public void CopyPropertiesValues(IUnitTypeDescriptor source) => VideoSource.CopyPropertiesValues(source);
+
+        public void CopyPropertyValue(global::System.ComponentModel.PropertyDescriptor sourceProperty) => VideoSource.CopyPropertyValue(sourceProperty);
+
+        public void SetProperties(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => VideoSource.SetProperties(properties);
+
+        public void SetDynamicProperties(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => VideoSource.SetDynamicProperties(properties);
+
+        public void SetDeviceAdditionalData(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => VideoSource.SetDeviceAdditionalData(properties);
+
+        public global::System.ComponentModel.PropertyDescriptor CreatePropertyDescriptor(Norvivio.Bl.Config.PropertyDescriptor property, List<Attribute> attributes = null) => VideoSource.CreatePropertyDescriptor(property, attributes);
+
+
+        public void ResetUnit(IReadOnlyList<string> operationIds) => VideoSource.ResetUnit(operationIds);
+
+        public IUnitTypeDescriptor[] GetUnitsOfType(params UnitType[] unitType) => VideoSource.GetUnitsOfType(unitType);
+
+        public bool HasUnitsOfType(params UnitType[] unitType) => VideoSource.HasUnitsOfType(unitType);
+
+        public bool ContainsUnit(string childUnitUid) => VideoSource.ContainsUnit(childUnitUid);
+
+        public IUnitTypeDescriptor GetParentOfType(UnitType parentType) => VideoSource.GetParentOfType(parentType);
+
+        public IEnumerable<IUnitTypeDescriptor> Traverse() => VideoSource.Traverse();
+
+        public IEnumerable<IUnitTypeDescriptor> TraverseBreadthFirst() => VideoSource.TraverseBreadthFirst();
+
+        #endregion
     }
 }

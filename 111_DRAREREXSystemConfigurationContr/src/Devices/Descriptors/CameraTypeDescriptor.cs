@@ -7,6 +7,7 @@ using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.NblServices.Configurator;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.Devices;
@@ -35,6 +36,29 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             this(ipDeviceUnit.GetUnitsOfType(UnitType.VideoChannel).FirstOrDefault() as IVideoSourceUnitTypeDescriptor, ipDeviceUnit)
 
         {
+        }
+
+        /// <summary>
+        /// For an IP server the device is shared, so the camera stands for its video channel;
+        /// otherwise for the device itself. Group membership follows the camera's groups in the domain.
+        /// </summary>
+        public CameraTypeDescriptor(IVideoSourceUnitTypeDescriptor videoSourceUnit, IIpDeviceUnitTypeDescriptor ipDeviceUnit)
+            : base(false, videoSourceUnit)
+        {
+            IpDeviceUnit = ipDeviceUnit.ArgumentNotNull(nameof(ipDeviceUnit));
+            VideoSourceUnit = videoSourceUnit.ArgumentNotNull(nameof(videoSourceUnit));
+            Unit = IpDeviceUnit.IsIpServer ? VideoSourceUnit : (IUnitTypeDescriptor)IpDeviceUnit;
+            _root = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
+            _membershipManager = new MembershipManager(AccessPoint,
+                global::System.Reactive.Linq.Observable.Select(_root.DomainComponentCollections.WatchCameraGroups(AccessPoint), c => c.GroupIds));
+
+            VideoSourceUnit.AcquiringDynamicPropertiesStarted += unit_AcquiringDynamicPropertiesStarted;
+            VideoSourceUnit.AcquiringDynamicPropertiesEnded += unit_AcquiringDynamicPropertiesEnded;
+            Cleanup.Add(global::System.Reactive.Disposables.Disposable.Create(() =>
+            {
+                VideoSourceUnit.AcquiringDynamicPropertiesStarted -= unit_AcquiringDynamicPropertiesStarted;
+                VideoSourceUnit.AcquiringDynamicPropertiesEnded -= unit_AcquiringDynamicPropertiesEnded;
+            }));
         }
 
         private void unit_AcquiringDynamicPropertiesStarted(object sender, EventArgs e)
@@ -216,7 +240,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         }
 
         public bool Stripped { get; }
-        public (string Group, string Key) UniqueKey { get; }
+        public (string, string) UniqueKey { get; }
 
         public IEnumerable<IUnitTypeDescriptor> Units
         {
@@ -435,5 +459,41 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         {
             EndAcquiringDynamicProperties();
         }
+
+        #region Passed through to the wrapped unit
+
+        public IObservable<Norvivio.Bl.Config.ChangeConfigRequest> ChangeConfigRequested => Unit.ChangeConfigRequested;
+
+        public global::System.Threading.Tasks.Task EnsureChildrenLoaded() => Unit.EnsureChildrenLoaded();
+
+        public void UpdateChildrenLoading() => Unit.UpdateChildrenLoading();
+
+        public void EvaluateChildren(Action<global::System.Collections.Concurrent.ConcurrentDictionary<string, IConfigUnit>> action) => Unit.EvaluateChildren(action);
+
+        public void UpdateChildren(Action<ISourceUpdater<IUnitTypeDescriptor, string>> updateAction) => Unit.UpdateChildren(updateAction);
+
+        public void UpdateChildren(Action<ISourceUpdater<IUnitTypeDescriptor, string>, global::System.Collections.Concurrent.ConcurrentDictionary<string, IConfigUnit>> updateAction) => Unit.UpdateChildren(updateAction);
+
+        public void SetChildren(Func<IConfigUnit, IUnitTypeDescriptor> transformFactory) => Unit.SetChildren(transformFactory);
+
+        public void RemoveChildren(IEnumerable<IUnitTypeDescriptor> children) => Unit.RemoveChildren(children);
+
+        public void RemoveChild(IUnitTypeDescriptor child) => Unit.RemoveChild(child);
+
+        public void Update(IConfigUnit configUnit, Norvivio.Bl.Config.EUnitDisplayMode displayMode = Norvivio.Bl.Config.EUnitDisplayMode.VmFull) => Unit.Update(configUnit, displayMode);
+
+        public void CopyPropertiesValues(IUnitTypeDescriptor source) => Unit.CopyPropertiesValues(source);
+
+        public void CopyPropertyValue(global::System.ComponentModel.PropertyDescriptor sourceProperty) => Unit.CopyPropertyValue(sourceProperty);
+
+        public void SetProperties(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => Unit.SetProperties(properties);
+
+        public void SetDynamicProperties(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => Unit.SetDynamicProperties(properties);
+
+        public void SetDeviceAdditionalData(IList<Norvivio.Bl.Config.PropertyDescriptor> properties) => Unit.SetDeviceAdditionalData(properties);
+
+        public global::System.ComponentModel.PropertyDescriptor CreatePropertyDescriptor(Norvivio.Bl.Config.PropertyDescriptor property, List<Attribute> attributes = null) => Unit.CreatePropertyDescriptor(property, attributes);
+
+        #endregion
     }
 }

@@ -14,7 +14,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.DTO;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.NblServices.Configurator;
 using DRAREREX.Framework.BaseUtils;
@@ -22,6 +21,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Protocols;
+using garvito.ngp.Common;
 using KeyWord = Norvivio.Bl.Primitive.KeyWords.Types.KeyWord;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
 
@@ -56,7 +56,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             // "SourceEndpoint.textEvent:" plus the original access point id. The membership
             // manager watches only groups that match this prefix.
             var groupIdPrefix = name.ReplaceAccessPoint("SourceEndpoint.textEvent:" + name.AccessPointId).ToString();
-            _root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
+            _root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
             _membershipManager = new MembershipManager(groupIdPrefix, _root.DomainComponentCollections.WatchComponentGroups(groupIdPrefix).Select(c => c.GroupIds));
 
             // Dynamic-property acquisition on either wrapped unit is shown as acquisition on this
@@ -138,7 +138,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             {
                 // The rectangle is compared with a helper instead of reference equality, so an
                 // equal area is not written again.
-                if (MathHelper.RectangleEqual(value, Area)) return;
+                if (MathHelper.RectangleEqual((global::System.Drawing.RectangleF)value, (global::System.Drawing.RectangleF)Area)) return;
 
                 SetPropertyValue(nameof(Area), value);
                 _cameraLinkUnit?.SetPropertyValue(PropertyName.Position, value);
@@ -243,7 +243,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
                 // _root may be null here because this handler can run during base construction,
                 // before the constructor has assigned _root.
                 if (_root == null)
-                    _root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
+                    _root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
 
                 // The model lookup runs off the calling thread. Model is set to the first device
                 // that the catalog returns for the new vendor, or to "" when the list is empty.
@@ -467,7 +467,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             throw new NotImplementedException();
         }
 
-        public void Update(IConfigUnit configUnit, EUnitDisplayMode displayMode = EUnitDisplayMode.EUnitDisplayModeUnknown)
+        public void Update(IConfigUnit configUnit, EUnitDisplayMode displayMode = EUnitDisplayMode.VmFull)
         {
             throw new NotImplementedException();
         }
@@ -507,7 +507,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             try
             {
                 if (_root == null)
-                    _root = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection
+                    _root = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection
                         .GetRoot(IpDeviceUnit.Domain);
 
                 return await _root.ConfigurationService

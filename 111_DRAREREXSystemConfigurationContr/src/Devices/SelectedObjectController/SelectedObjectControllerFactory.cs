@@ -1,5 +1,4 @@
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.BusinessLayer.Model.Configuration;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;

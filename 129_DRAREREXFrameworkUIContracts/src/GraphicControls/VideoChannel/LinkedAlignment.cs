@@ -102,8 +102,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Enabled = 13,
         Search = 14,
         TemporarySearch = 15,
-        Alert = 16,
-        Alarm = 17,
+        // the monitor's names (119 MonitorController) for a channel under alert review: the rollback state
+        Alert = Rollback,
+        Alarm = Rollback,
         VideoLastFrame = 19,
         MoiLastFrame = 20,
         ActiveMotionWithoutSound = 21,

@@ -123,6 +123,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 			return result;
 		}
 
+		/// <summary>
+		/// The object tree's menu for a macro: one item that runs it (or switches a continuous one), named as in the
+		/// macro menus.
+		/// </summary>
+		public static global::System.Collections.Generic.IEnumerable<DRAREREX.Framework.UI.Contracts.IItem> GetPopupMenu(this MacroConfig macro, GraphicControl control)
+		{
+			return new[] { new ItemDescription(GetName(macro), (global::System.Action)macro.Run) };
+		}
+
 		#endregion
 	}
 

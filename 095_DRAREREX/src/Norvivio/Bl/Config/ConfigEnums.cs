@@ -24,6 +24,10 @@ namespace Norvivio.Bl.Config {
     // archive selector)
     [OriginalName("BRIDGE")] Bridge = 6,
     [OriginalName("TRAFFIC_DEVICE")] TrafficDevice = 7,
+    // The devices tab's names (111 TextEventSourceTypeDescriptor, CameraTypeDescriptor) for the IP video devices whose
+    // models the catalog lists for a vendor
+    [OriginalName("IP_DEVICE", PreferredAlias = false)] EDeviceCategoryVideoSource = 1,
+    [OriginalName("IP_DEVICE", PreferredAlias = false)] EdcCameras = 1,
   }
 
   /// <summary>

@@ -202,6 +202,9 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("HOST_UNKNOWN_STATE")] HostUnknownState = 5,
         [pbr::OriginalName("HOST_STARTED", PreferredAlias = false)] On = 0,
         [pbr::OriginalName("HOST_STOPPED", PreferredAlias = false)] Off = 1,
+        // older contract's name, for its callers (111 Devices/DomainDeviceTreeBuilder.cs: the signal on which the
+        // devices tab reloads the domain's unattached hosts)
+        [pbr::OriginalName("HOST_SIGNAL")] Signal = 6,
       }
     }
   }

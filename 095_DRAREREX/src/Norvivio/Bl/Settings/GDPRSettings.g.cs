@@ -18,12 +18,13 @@ namespace Norvivio.Bl.Settings {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
             "CihheHhvbnNvZnQvYmwvc2V0dGluZ3MvR0RQUlNldHRpbmdzLnByb3RvEhVh",
-            "eHhvbnNvZnQuYmwuc2V0dGluZ3Mi2wEKDEdEUFJTZXR0aW5ncxJgChFwcml2",
+            "eHhvbnNvZnQuYmwuc2V0dGluZ3Mi8wEKDEdEUFJTZXR0aW5ncxJgChFwcml2",
             "YWN5X21hc2tfdHlwZRgBIAEoDjI0LmF4eG9uc29mdC5ibC5zZXR0aW5ncy5H",
             "RFBSU2V0dGluZ3MuRVByaXZhY3lNYXNrVHlwZVIPcHJpdmFjeU1hc2tUeXBl",
-            "ImkKEEVQcml2YWN5TWFza1R5cGUSCwoHVU5LTk9XThAAEgoKBkxFR0FDWRAB",
-            "EggKBEJMVVIQAhIWChJJTk5FUl9QQVRURVJOX01BU0sQAxINCglSRUNUQU5H",
-            "TEUQBBILCgdPVkVSTEFZEAViBnByb3RvMw=="));
+            "IoABChBFUHJpdmFjeU1hc2tUeXBlEgsKB1VOS05PV04QABIKCgZMRUdBQ1kQ",
+            "ARIICgRCTFVSEAISFgoSSU5ORVJfUEFUVEVSTl9NQVNLEAMSDQoJUkVDVEFO",
+            "R0xFEAQSCwoHT1ZFUkxBWRAFEgkKBUJMQUNLEAYSCgoGTU9TQUlDEAdiBnBy",
+            "b3RvMw=="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -163,7 +164,6 @@ namespace Norvivio.Bl.Settings {
         [pbr::OriginalName("INNER_PATTERN_MASK")] InnerPatternMask = 3,
         [pbr::OriginalName("RECTANGLE")] Rectangle = 4,
         [pbr::OriginalName("OVERLAY")] Overlay = 5,
-        // older contract's names, for their callers (133 PrivacyMaskRenderer: a black fill and a mosaic shader)
         [pbr::OriginalName("BLACK")] Black = 6,
         [pbr::OriginalName("MOSAIC")] Mosaic = 7,
       }

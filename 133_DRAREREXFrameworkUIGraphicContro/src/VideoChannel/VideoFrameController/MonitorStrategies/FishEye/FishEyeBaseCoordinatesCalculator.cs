@@ -32,7 +32,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
 
 		public PanomorphCameraPosition CameraPosition => Settings.PanomorphCameraPosition;
 
-		protected IImmervisionPanomorphSettings Settings = DRAREREX.BusinessLayer.Utility.SerializableObjects.ImmervisionPanomorphSettings.Empty;
+		protected IImmervisionPanomorphSettings Settings = DRAREREX.BusinessLayer.Configuration.SerializableObjects.ImmervisionPanomorphSettings.Empty;
 
 		private BaseDewarpMode _actualDewarpMode;
 

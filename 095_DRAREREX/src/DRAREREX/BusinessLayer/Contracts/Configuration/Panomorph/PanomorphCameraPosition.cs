@@ -28,6 +28,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
         /// <summary>
         /// The name export and the configurator give the ground (desktop) position.
         /// </summary>
-        Desktop = Ground
+        Desktop = Ground,
+
+        // older contract's names, for their caller (133 FishEyeBaseCoordinatesCalculator: a lens turned sideways,
+        // its dewarp sphere tilted -90 or +90 degrees)
+        Left = 3,
+        Right = 4
     }
 }

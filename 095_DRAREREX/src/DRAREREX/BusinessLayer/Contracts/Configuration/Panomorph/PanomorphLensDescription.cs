@@ -74,5 +74,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
         }
 
         #endregion
+
+        /// <summary>
+        /// No lens: a description without a name (028 ImmervisionPanomorphSettings, 111 PanomorphDescriptors).
+        /// </summary>
+        public static PanomorphLensDescription Empty => new PanomorphLensDescription();
     }
 }
