@@ -23,5 +23,15 @@ namespace DRAREREX.Framework.UI.Utility
                 bitmap.UnlockBits(data);
             }
         }
+
+        /// <summary>
+        /// The same pixels, with the length of one row (111's CameraController calibrates a fisheye lens from them).
+        /// </summary>
+        public static byte[] GetBitmapData(this Bitmap bitmap, out int stride, PixelFormat pixelFormat)
+        {
+            var bytes = bitmap.GetBitmapData(pixelFormat);
+            stride = bytes.Length / bitmap.Height;
+            return bytes;
+        }
     }
 }

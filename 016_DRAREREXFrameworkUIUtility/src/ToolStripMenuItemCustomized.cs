@@ -9,5 +9,16 @@ namespace DRAREREX.Framework.UI.Utility
     /// </summary>
     public class ToolStripMenuItemCustomized : ToolStripMenuItem
     {
+        public ToolStripMenuItemCustomized()
+        {
+        }
+
+        /// <summary>
+        /// A submenu (111 DetectorBuilder groups the detector kinds under their category).
+        /// </summary>
+        public ToolStripMenuItemCustomized(string text, System.Drawing.Image image, params ToolStripItem[] dropDownItems)
+            : base(text, image, dropDownItems)
+        {
+        }
     }
 }

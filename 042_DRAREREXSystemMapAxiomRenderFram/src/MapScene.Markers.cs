@@ -30,7 +30,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// </summary>
         private const double SIDE_HALF_ANGLE = global::System.Math.PI / 4;
 
-        private readonly IVideoCameraStyle _videoCameraStyle = new VideoCameraStyle
+        private IVideoCameraStyle _videoCameraStyle;
+
+        /// <summary>
+        /// Made at the first camera marker: the style's link-line dots load from the theme, which the render engine
+        /// sets up (a scene with no camera needs none).
+        /// </summary>
+        private IVideoCameraStyle videoCameraStyle => _videoCameraStyle ??= new VideoCameraStyle
         {
             // The sector colours follow the link-line dots the style shows for the same states.
             SectorColor =
@@ -58,7 +64,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public IVideoCameraMarkerEntity CreateCameraMarkerEntity(IMap map, IVideoCameraMarker marker, bool onlyViewOnArm)
         {
-            var entity = new VideoCameraMarkerEntity(this, marker, FieldOfView.FromFieldOfView(marker.FieldOfView), _videoCameraStyle, onlyViewOnArm);
+            var entity = new VideoCameraMarkerEntity(this, marker, FieldOfView.FromFieldOfView(marker.FieldOfView), videoCameraStyle, onlyViewOnArm);
             entity.SelectedChanged += (s, e) =>
             {
                 if (entity.IsSelected)

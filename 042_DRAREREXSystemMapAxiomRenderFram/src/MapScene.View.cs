@@ -51,7 +51,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public double GetCameraIncline() => IsTopViewOn ? -Axiom.Math.Utility.HALF_PI : (double)DefaultSceneCameraOrientation.ToCameraOrientation().y;
 
         /// <summary>
-        /// Turns the camera to the incline (its heading and roll kept) and slides the scene down out of the view by the
+        /// Turns the camera to the incline (pitch in radians; its heading and roll kept) and slides the scene down out of the view by the
         /// part of its height given (0 in place, 1 out: the closed scene). The scene runs no camera animation of its
         /// own, so an animated change (as one that is part of a view mode's transition) also ends at once, and
         /// onCompleted gets true.
@@ -61,8 +61,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             var node = Camera.ParentNode;
             if (node != null)
             {
+                // The pitch turns between the heading and the roll (see ToOrientation), so the heading, undefined
+                // when the camera looks straight down, is kept as it stands.
                 var orientation = CameraOrientation ?? Vector3.Zero;
-                node.Orientation = new Vector3(orientation.x, incline, orientation.z).ToOrientation();
+                double roll = double.IsNaN((double)orientation.z) ? 0 : (double)orientation.z;
+                node.Orientation = node.Orientation
+                    * Quaternion.FromAngleAxis(-roll, Vector3.UnitZ)
+                    * Quaternion.FromAngleAxis(incline - (double)orientation.y, Vector3.UnitX)
+                    * Quaternion.FromAngleAxis(roll, Vector3.UnitZ);
                 node.Update(false, true);
             }
             var position = MapSceneNode.Position;

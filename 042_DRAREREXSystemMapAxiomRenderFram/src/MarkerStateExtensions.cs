@@ -77,7 +77,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                     // The camera isn't open in a channel, so its armed state comes from the full
                     // list of available adapters. If it is absent there too, the sensor shows as
                     // unarmed.
-                    cameraAdapter = ServiceLocator.GetInstance<IBusinessLayerProvider>().AvailableCameraAdapterCollection.FirstOrDefault(adp => adp.Name == cameraName);
+                    cameraAdapter = ServiceLocator.GetInstance<IBusinessLayerProvider>().GetAvailableCameraAdapters().FirstOrDefault(adp => adp.Name == cameraName);
                 }
                 else
                 {

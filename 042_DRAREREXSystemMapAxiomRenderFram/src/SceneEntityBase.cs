@@ -409,6 +409,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public virtual void ProcessMouseWheel(ChainedMouseEventArgs e) => MouseWheel?.Invoke(this, e);
 
+        /// <summary>
+        /// A double click on the entity; the base does nothing with it (a line's change button removes its point).
+        /// </summary>
+        public virtual void ProcessMouseDoubleClick(ChainedMouseEventArgs e)
+        {
+        }
+
         public void ProcessLostMouseCapture() => ProcessLostCapture();
 
         public virtual void ProcessLostCapture()

@@ -7,7 +7,9 @@ using DRAREREX.Application.Common.VideoWalls;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.BusinessLayer.Contracts.Save;
 using DRAREREX.BusinessLayer.LogicalObjects;
+using DRAREREX.BusinessLayer.Model.Save;
 using DRAREREX.Framework.Contracts;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Component.Keyboard;
@@ -20,6 +22,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.SystemMonitor;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
+using DRAREREX.System.Video.Controllers.Monitor;
 using DRAREREX.System.Video.OpenGL.Export;
 using DRAREREX.System.Video.OpenGL.Model;
 
@@ -69,6 +72,11 @@ namespace DRAREREX.Application.Common
 			_mainFormSequence.Register<DRAREREX.Framework.UI.Contracts.IFrameTimer>(_frameTimer);
 			_model = new VideoMonitorModelProxy(businessLayerProvider, _frameTimer);
 			_mainFormSequence.Register(_model);
+			// The monitors' audio switchers (119) mute one another through it.
+			_mainFormSequence.Register<IAudioSwitcherManager>(new AudioSwitcherManager());
+			// The command queue that the save processors (038) run their commands on.
+			_mainFormSequence.Register(new AsyncCommandProcessor());
+			_mainFormSequence.Register<ISaveChangesProcessor>(new SaveChangesProcessor());
 			_mainFormSequence.Register(new ExportToFileProcessor());
 			_mainFormSequence.Register(new ReplicationProcessor(businessLayerProvider.RootCollection.MainRoot));
 			_mainFormSequence.Register<IAdditionalFormCreator>(this);

@@ -335,6 +335,8 @@ namespace DRAREREX.Application.Common
             _desktopBackgroundImage = _controlsFactory.CreateImageBox("{4ADDB604-3A08-4893-8817-5B0ACFF5F474}");
             _graphicPane.RootPane.Controls.Add(_desktopBackgroundImage);
             Controls.Add(_graphicPane);
+            // The pane draws its layers on each tick of the animation timer.
+            _graphicPane.Start();
             Log.Debug("initGraphicsPane exit");
         }
 

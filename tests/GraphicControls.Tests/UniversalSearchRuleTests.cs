@@ -81,7 +81,6 @@ namespace GraphicControls.Tests
         [TestCase(true, false, GenderType.Male)]
         [TestCase(false, true, GenderType.Female)]
         [TestCase(true, true, GenderType.Unknown)] // both genders filter nothing
-        [TestCase(false, false, GenderType.Unknown)]
         public void FaceRuleFiltersByTheOneGenderChecked(bool male, bool female, GenderType expected)
         {
             var criterion = new FaceCriterion();

@@ -101,5 +101,62 @@ namespace Map.Tests
             Assert.That(new[] { (double)onPlane.x, (double)onPlane.y, (double)onPlane.z }, Is.EqualTo(new[] { 50.0, 25.0, 0.0 }).Within(1e-6));
             Assert.That(scene.ProjectPointToViewportPixels(onPlane).X, Is.EqualTo(scene.ProjectPointToViewportPixels(point).X).Within(1e-6));
         }
+
+        // A view mode's closing tilts the camera to the incline given and slides the scene one height down out of the
+        // view; opening brings back the camera's own incline (straight down) without turning it about its axis.
+        [Test]
+        public void InclineTurnsTheCameraAndSlidesTheScene()
+        {
+            var camera = new Camera { FieldOfView = global::System.Math.PI / 4 };
+            var scene = new MapScene(camera, new TestSceneManager(), new NoMapSurface(), null);
+            scene.SetDimensions(new Size(800, 600), true);
+            camera.ParentNode = new SceneNode { Position = scene.DefaultSceneCameraPosition, Orientation = scene.DefaultSceneCameraOrientation };
+            bool? completed = null;
+
+            scene.SetIncline(0, 1, true, done => completed = done, true);
+
+            Assert.That((double)scene.CameraOrientation.Value.y, Is.EqualTo(0).Within(1e-6));
+            Assert.That((double)scene.MapSceneNode.Position.y, Is.EqualTo(-scene.Height).Within(1e-6));
+            Assert.That(completed, Is.True);
+
+            scene.SetIncline(scene.GetCameraIncline(), 0, true, null, true);
+
+            var orientation = camera.ParentNode.Orientation;
+            Assert.That((double)scene.CameraOrientation.Value.y, Is.EqualTo(-global::System.Math.PI / 2).Within(1e-6));
+            Assert.That(global::System.Math.Abs((double)orientation.w), Is.EqualTo(1).Within(1e-6));
+            Assert.That((double)scene.MapSceneNode.Position.y, Is.EqualTo(0).Within(1e-6));
+        }
+
+        // A virtual object's billboard shows the widget its map script builds; a script that fails shows nothing on the
+        // map and its error in the script editor's preview.
+        [Test]
+        public void VirtualObjectScriptShowsItsWidgetOrItsError()
+        {
+            var font = new DRAREREX.Framework.UI.Utility.Theme.ThemeFontName("DejaVu Sans");
+            var themes = new DRAREREX.Framework.UI.ThemeManagement.ThemeManager();
+            themes.AddNewThemeAndMakeItCurrent("Test", font, font, font, new DRAREREX.Framework.UI.Utility.Theme.ThemeFontRatio(1f), new DRAREREX.Framework.UI.Utility.Theme.ThemeParameter<Size>(new Size(75, 23)));
+            var textures = Moq.Mock.Of<DRAREREX.Framework.UI.Contracts.ITextureManager>();
+            DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.RegisterInstance<DRAREREX.Framework.UI.Contracts.ThemeManagement.IThemeManager>(themes);
+            DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.RegisterInstance(textures);
+            try
+            {
+                var scene = new MapScene(new Camera(), new TestSceneManager(), new NoMapSurface(), null);
+                var billboard = new DRAREREX.System.Map.AxiomRenderFramework.Entities.ControlBillboard(scene);
+
+                billboard.UpdateScript("{ \"Type\": \"Stack\" }", null, false);
+                Assert.That(billboard.Widget, Is.InstanceOf<DRAREREX.Framework.UI.GraphicControls.UniversalControls.ContainerWidget>());
+
+                billboard.UpdateScript("{ \"Type\": ", null, false);
+                Assert.That(billboard.Widget, Is.Null);
+
+                billboard.UpdateScript("{ \"Type\": ", null, true);
+                Assert.That(billboard.Widget, Is.InstanceOf<DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label>());
+            }
+            finally
+            {
+                DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.UnregisterInstance(textures);
+                DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.UnregisterInstance(themes);
+            }
+        }
     }
 }

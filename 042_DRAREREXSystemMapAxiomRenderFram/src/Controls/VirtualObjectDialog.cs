@@ -78,7 +78,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Controls
             return _scriptList.Insert(_scriptList.Count - 1, script.Name, script);
         }
 
-        public Guid ScriptId => script.Id;
+        public Guid ScriptId
+        {
+            get => script.Id;
+            // Selects the list's script of this id (as its caller, the editable map view, sets it after Scripts).
+            set => _scriptList.Selected = _scriptList.AllItems().FirstOrDefault(item => (item.Data as Script)?.Id == value);
+        }
 
         Script script
         {

@@ -1,6 +1,5 @@
 using global::System.Collections.Generic;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
-using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 {
@@ -18,7 +17,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
         {
             var context = string.IsNullOrEmpty(script) ? JObjectContext.DEFAULT : WidgetParser.Parse(script, this);
             context.SetVariables(variables);
-            Widget = context.Error == null ? context.Widget : showError ? new Label { Text = context.Error.Message } : null;
+            Widget = context.Error == null ? context.Widget : showError ? new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label { Text = context.Error.Message } : null;
             UpdateSize(true);
         }
     }

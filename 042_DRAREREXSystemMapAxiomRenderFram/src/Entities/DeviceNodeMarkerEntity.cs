@@ -2,15 +2,18 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.BusinessLayer.Model.Map;
 using DRAREREX.BusinessLayer.Contracts.Visualization;
+using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Component;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
+using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.CustomUIA;
-using DRAREREX.System.Map.AxiomRenderFramework.EntityBehaviours;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets;
 using DRAREREX.System.Map.Contracts.Entities.IpDeviceEquipment;
 using System;
@@ -39,6 +42,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 
         #region Fields
 
+        private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<DeviceNodeMarkerEntity>();
         private readonly CancellationDisposable _cancellationToken = new CancellationDisposable();
         private ImageBase _image;
         private Line _line;
@@ -158,7 +162,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 return;
             }
 
-            _scale.SetValue(scale);
+            _scale.SetValue(scale, true);
         }
 
         public override void Update()
@@ -183,12 +187,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 // Hover is also tested against the root pane's hit targets, so a cursor resting on
                 // the marker keeps it visible even if the entity's own hover flag has not been
                 // set.
-                if (!IsUnderMouse && !isHovered) //Check, if cursor is over DeviceEquipment.
+                if (!isHovered) //Check, if cursor is over DeviceEquipment.
                 {
                     var rootPane = Scene.SearchRootPane();
                     if (rootPane != null)
                     {
-                        isHovered = rootPane.GetTargetControls(rootPane.MousePosition).Contains(ChildrenHolder);
+                        isHovered = rootPane.GetTargetControls(rootPane.MousePosition).Contains(ChildrenHolder as Framework.UI.Contracts.GraphicControls.IMouseSupport);
                     }                
                 }
                 
@@ -609,6 +613,17 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             {
                 Log.Error(e, "Error occurred while show popup menu for device");
             }
+        }
+
+        /// <summary>
+        /// The entity's own popup items, after the device's: in edit mode the removal of the marker from the map, as
+        /// its delete button asks.
+        /// </summary>
+        private IEnumerable<IItem> GetPopupMenu()
+        {
+            if (!IsEditable)
+                yield break;
+            yield return new ItemDescription(StringResources.MenuItem_RemoveMarkerFromMap, new MenuDescription { Action = OnRequestToRemove }, "");
         }
 
         private void menu_VisibleChanged(object sender, EventArgs e)

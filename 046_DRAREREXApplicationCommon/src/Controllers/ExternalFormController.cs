@@ -38,7 +38,7 @@ namespace DRAREREX.Application.Common.Controllers
 
             // The same map controller is handed to both the slide buttons and the map toolbar, so
             // both act on one map.
-            MapController = new ControllableMapViewController(this, uiSettings: MapToolbarExtender.MapToolbarManager);
+            MapController = new ControllableMapViewController(this, MapToolbarExtender.MapToolbarManager);
             SlideButtonsExtender.MapController = MapController;
             MapToolbarExtender.MapController = MapController;
 

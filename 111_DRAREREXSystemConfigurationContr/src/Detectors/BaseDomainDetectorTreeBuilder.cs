@@ -133,7 +133,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 // unit has the DetectUnattendedObjects property. Every other case gets a plain
                 // DetectorConfigurableObject.
                 var detectorConfigurableObject = detectorUnit.TypeName != DetectorTypes.LostObject ||
-                                                 !detectorUnit.Parent.Value.HasProperty(PropertyName.DetectUnattendedObjects)
+                                                 !(detectorUnit.Parent.Value is BaseObjectDescriptor parentDescriptor && parentDescriptor.HasProperty(PropertyName.DetectUnattendedObjects))
                                                      ? new DetectorConfigurableObject(detectorUnit)
                                                      : (DetectorConfigurableObject)new SceneDescriptionLostObjectDetectorConfigurableObject(detectorUnit);
 

@@ -15,6 +15,7 @@ using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
+using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {
@@ -371,7 +372,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 nodeObject.Update(unitDescriptor);
                 // When a node stops being available, its subtree is cleared; it loads again when
                 // the node is updated back.
-                if (unitDescriptor.Status != EUnitStatus.Available)
+                if (unitDescriptor.Status != EUnitStatus.UnitStatusActive)
                     nodeObject.RemoveAllChildren();
             }
                 

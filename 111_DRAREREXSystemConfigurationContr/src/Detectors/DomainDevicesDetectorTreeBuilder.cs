@@ -11,6 +11,7 @@ using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
+using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject;
 using System;
 using System.Linq;
 using System.Reactive;
@@ -91,7 +92,7 @@ internal class DomainDevicesDetectorTreeBuilder : BaseDomainDetectorTreeBuilder 
     private async Task<bool> addOrUpdateDomainAsync(IUnitsChangeSet changes) {
         // Only the first domain descriptor in the set is used; any other changes in the same set
         // are not processed once it is found.
-        var domainUnit = changes.FirstOrDefault(change => change.Current.Type == UnitType.Domain)?.Current as IDomainUnitTypeDescriptor;
+        var domainUnit = changes.FirstOrDefault(change => change.Current.Type == UnitType.Domain).Current as IDomainUnitTypeDescriptor;
         if (domainUnit == null)
             return false;
         // The tree is bound to Windows Forms controls, so the domain is created or updated on the
@@ -209,7 +210,7 @@ internal class DomainDevicesDetectorTreeBuilder : BaseDomainDetectorTreeBuilder 
             nodeObject.Update(unit);
             // A server that is not online keeps its node but loses all children; they come back
             // through later add changes.
-            if (unit.Status != EUnitStatus.EUS_Online)
+            if (unit.Status != EUnitStatus.UnitStatusActive)
                 // при обновлении состояния сервера все дочерние элементы не пересоздаются, а лишь удаляются
                 nodeObject.RemoveAllChildren();
         }

@@ -214,7 +214,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             global::System.Collections.Generic.Dictionary<string, DRAREREX.BusinessLayer.Contracts.Folder.IFolder> previousById = previousFolders.ToDictionary((DRAREREX.BusinessLayer.Contracts.Folder.IFolder f) => f.Id);
             foreach (DRAREREX.BusinessLayer.Contracts.Folder.IFolder folder in folders)
             {
-                changeSet.Add(previousById.TryGetValue(folder.Id, out DRAREREX.BusinessLayer.Contracts.Folder.IFolder value) ? new DynamicData.Change<DRAREREX.BusinessLayer.Contracts.Folder.IFolder, string>(DynamicData.ChangeReason.Update, folder.Id, folder, value, -1, -1) : new DynamicData.Change<DRAREREX.BusinessLayer.Contracts.Folder.IFolder, string>(DynamicData.ChangeReason.Add, folder.Id, folder, -1));
+                changeSet.Add(previousById.TryGetValue(folder.Id, out DRAREREX.BusinessLayer.Contracts.Folder.IFolder value) ? new DynamicData.Change<DRAREREX.BusinessLayer.Contracts.Folder.IFolder, string>(DynamicData.ChangeReason.Update, folder.Id, folder, DynamicData.Kernel.Optional.Some(value), -1, -1) : new DynamicData.Change<DRAREREX.BusinessLayer.Contracts.Folder.IFolder, string>(DynamicData.ChangeReason.Add, folder.Id, folder, -1));
             }
             onFoldersChanged(updater, changeSet);
             foreach (DynamicData.Change<DRAREREX.BusinessLayer.Contracts.Folder.IFolder, string> change in changeSet.Where((ch) => ch.Reason == DynamicData.ChangeReason.Add || ch.Reason == DynamicData.ChangeReason.Update))
@@ -284,7 +284,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             {
                 processVideoChannelUpdates(updates);
             }
-            DynamicData.Kernel.Optional<DRAREREX.BusinessLayer.Contracts.Configuration.IUnitTypeDescriptor> parent = updates.Parent;
+            DynamicData.Kernel.Optional<DRAREREX.BusinessLayer.Contracts.Configuration.IUnitTypeDescriptor> parent = updates.Parent == null ? DynamicData.Kernel.Optional<DRAREREX.BusinessLayer.Contracts.Configuration.IUnitTypeDescriptor>.None : DynamicData.Kernel.Optional.Some(updates.Parent);
             global::System.Collections.Generic.IList<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject> parentTreeObjects = null;
             global::System.Collections.Generic.List<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject> found;
             // Walk up the unit's ancestors until one is found in the tree; a unit whose nearest
@@ -570,7 +570,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                                 // A lost-object detector gets the scene-description node type only
                                 // when its parent has the unattended-objects property; every other
                                 // detector uses the plain node.
-                                DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject detectorConfigurableObject = (((DRAREREX.Framework.Utility.DetectorTypes)detectorDescriptor.TypeName != DRAREREX.Framework.Utility.DetectorTypes.LostObject || !((DRAREREX.Framework.UI.Utility.PropertyGridCustomization.IBaseObjectDescriptor)detectorDescriptor.Parent.Value).HasProperty((string)DRAREREX.Framework.UI.Utility.PropertyName.DetectUnattendedObjects)) ? new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject(detectorDescriptor) : ((DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject)new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.SceneDescriptionLostObjectDetectorConfigurableObject(detectorDescriptor)));
+                                DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject detectorConfigurableObject = (((DRAREREX.Framework.Utility.DetectorTypes)detectorDescriptor.TypeName != DRAREREX.Framework.Utility.DetectorTypes.LostObject || !((DRAREREX.Framework.UI.Utility.PropertyGridCustomization.BaseObjectDescriptor)detectorDescriptor.Parent.Value).HasProperty((string)DRAREREX.Framework.UI.Utility.PropertyName.DetectUnattendedObjects)) ? new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject(detectorDescriptor) : ((DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject)new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.SceneDescriptionLostObjectDetectorConfigurableObject(detectorDescriptor)));
                                 cameraObject.AddChild(childUpdater, detectorConfigurableObject);
                                 detectorConfigurableObject.ShouldLoadChildren = false;
                             }

@@ -139,12 +139,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 		private async Task loadConfigurationAsync()
 		{
-			// One device tree per domain root the user may read, as the detectors screen builds its trees.
+			// One device tree per domain root where the user may set up devices, as the detectors screen builds its trees.
 			await Task.Run(() =>
 			{
 				Cleanup.Add(
 					BusinessLayerProvider.RootCollection.Roots
-						.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.Read, root.SecurityManager))
+						.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.FeatureAccessDevicesSetup, root.SecurityManager))
 						.SubscribeMany(buildDomainDeviceTree)
 						.Subscribe());
 			});

@@ -11,6 +11,7 @@ using System.Reactive.Subjects;
 using System.Windows.Forms;
 using Norvivio.Bl.Groups;
 using DynamicData;
+using DynamicData.Binding;
 using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
@@ -24,7 +25,6 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using DRAREREX.System.Configuration.Contracts.Devices;
-using DRAREREX.System.Configuration.Contracts.Factories.Devices;
 using DisplayableObjectTypeHelper=DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectTypeHelper;
 
 #pragma warning disable 436
@@ -49,7 +49,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
             _cleanup.Add(root.ConfigurationService.Connect().Subscribe(updateUnits));
             _cleanup.Add(root.DomainComponentCollections.RootGroup.Subscribe(onRootGroupChanged));
-            _cleanup.Add(_groups.Connect(shouldRefreshCurrentChildrenOnPendingRevert: true)
+            _cleanup.Add(_groups.Connect()
                 .SubscribeMany(subscribeGroupDescriptorUpdated).Subscribe(onGroupDescriptorsChanged));
         }
 
@@ -279,7 +279,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                             // This subscription is added to _cleanup and never removed separately,
                             // so each true value of ShouldLoadChildren adds another unit
                             // subscription.
-                            var unitChangedDisposable = _units.Connect(shouldRefreshCurrentChildrenOnPendingRevert: true)
+                            var unitChangedDisposable = _units.Connect()
                                 .Subscribe(unitChanges =>
                                 {
                                     foreach (var change in unitChanges)
@@ -505,7 +505,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                 // The new root folder is added or updated first, then its subtree is compared with
                 // the previous root folder.
                 updater.AddOrUpdate(new GroupTypeDescriptor(newRootFolder));
-                captureFoldersChanges(updater, newRootFolder, _rootFolder);
+                captureFoldersChanges(updater, newRootFolder, _rootFolder == null ? Optional<IFolder>.None : Optional.Some(_rootFolder));
             });
             // The previous folder is stored only after the edit, because captureFoldersChanges
             // compares against it.
@@ -525,7 +525,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             foreach (var f in currentFolders)
             {
                 changes.Add(previousDict.TryGetValue(f.Id, out var prev)
-                    ? new Change<IFolder, string>(ChangeReason.Update, f.Id, f, prev)
+                    ? new Change<IFolder, string>(ChangeReason.Update, f.Id, f, Optional.Some(prev))
                     : new Change<IFolder, string>(ChangeReason.Add, f.Id, f));
             }
 
@@ -596,7 +596,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             }
 
             if (parentTypeDescriptor.Type.In(UnitType.Acfa) ||
-                parentTypeDescriptor.Type.In(UnitType.AcfaDevices))
+                UnitType.AcfaDevices.Contains(parentTypeDescriptor.Type))
             {
                 processAcfaUpdates(updates);
             }
@@ -663,7 +663,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
         private void processAcfaUpdates(IUnitsChangeSet updates)
         {
             var filteredChanges = updates.Where(unit =>
-                unit.Current.Type == UnitType.Acfa || unit.Current.Type.In(UnitType.AcfaDevices)).ToList();
+                unit.Current.Type == UnitType.Acfa || UnitType.AcfaDevices.Contains(unit.Current.Type)).ToList();
             if (filteredChanges.Count == 0) return;
             _units.Edit(updater =>
             {

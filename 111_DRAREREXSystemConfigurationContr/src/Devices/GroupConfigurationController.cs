@@ -119,7 +119,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 		private static DeviceTreeSettingsSection getDeviceTreeSettings()
 		{
-			return DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>()
+			return Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>()
 				.DeviceTreeSettings;
 		}
 
@@ -303,7 +303,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 		private void view_ShowUnallocatedDevicesOnlyChanged(object sender, EventArgs e)
 		{
-			var configurationStorage = DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>();
+			var configurationStorage = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>();
 			configurationStorage.DeviceTreeSettings.ShowUnallocatedDevicesFolder =
 				View.ShowUnallocatedDevicesOnly;
 			configurationStorage.Save();

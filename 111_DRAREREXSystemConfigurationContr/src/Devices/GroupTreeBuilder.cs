@@ -57,10 +57,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             // Disposing the old subscription disposes every per-domain composite it created, which
             // also removes those builders from the lookup.
             _buildersSubscription?.Dispose();
-            // Only roots whose security manager grants Execute feature access get a subtree;
+            // Only roots whose security manager grants devices setup access get a subtree;
             // SubscribeMany builds one when a root appears and disposes it when the root leaves
             // the filtered set.
-            _buildersSubscription = _businessLayerProvider.RootCollection.Roots.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.Execute, root.SecurityManager))
+            _buildersSubscription = _businessLayerProvider.RootCollection.Roots.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessDevicesSetup, root.SecurityManager))
                                                           .SubscribeMany(buildDomainGroupTree)
                                                           .Subscribe();
         }

@@ -8,10 +8,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
     /// A text event source in the devices tree (TextEventSourceTypeDescriptor): the text source unit of an IP device
     /// together with its link to the camera its text is shown on.
     /// </summary>
-    public interface ITextEventSourceTypeDescriptor : IUnitTypeDescriptor
+    public interface ITextEventSourceTypeDescriptor : DRAREREX.BusinessLayer.Contracts.LogicalObjects.IGroupMemberUnitTypeDescriptor
     {
-        IGroupMembership GroupMembership { get; }
-
         string BoundCamera { get; set; }
 
         KeyWord[] KeyWords { get; set; }

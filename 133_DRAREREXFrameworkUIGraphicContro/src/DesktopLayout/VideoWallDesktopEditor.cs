@@ -34,7 +34,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
             var layout = new SpringLayout();
             Layout = layout;
 
-            _content = new VideoWallContentPanel(renderer, factory) { IsAvailableDesktopLayoutsPanelVisible = true };
+            _content = new VideoWallContentPanel(renderer, factory);
             Controls.Add(_content);
 
             _applyButton.Text = StringResources.Global_Apply;
@@ -78,6 +78,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
             VideoWallDesktop = copy;
             _content.SetVirtualDesktop(copy, desktopLayouts);
+            // Shown once there are desktop layouts to list (the panel orders them when it comes in).
+            _content.IsAvailableDesktopLayoutsPanelVisible = true;
         }
 
         public void SetAvailableDesktopLayouts(ICollection<IDesktopLayout> desktopLayouts)

@@ -161,9 +161,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 		public object SelectedData
 		{
 			get { return Selected?.Data; }
-			// == on object compares references, so a boxed value equal to an item's Data does not
-			// match. No match clears the selection.
-			set { Selected = this.AllItems().FirstOrDefault(item => item.Data == value); }
+			// Equal values match (a boxed number or enum too). No match clears the selection.
+			set { Selected = this.AllItems().FirstOrDefault(item => Equals(item.Data, value)); }
 		}
 
 		public IEnumerable<object> MultipleSelectedData

@@ -82,7 +82,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         public bool SetVariable(string name, object value)
         {
             Variable variable = GetVariable(name, false);
-            variable?.SetValue(value);
+            variable?.SetValue(value, false);
             return variable != null;
         }
 
@@ -96,7 +96,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             if(control != null)
             {
                 Variable variable = GetVariable("Control", true);
-                variable.SetValue(control);
+                variable.SetValue(control, false);
             }
         }
 

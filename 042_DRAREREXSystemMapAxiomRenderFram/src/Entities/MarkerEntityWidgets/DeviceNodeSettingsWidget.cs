@@ -9,6 +9,8 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 {
+	using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+
 	internal class DeviceNodeSettingsWidget : MarkerEntitySettingsWidget
 	{
 		private readonly DeviceNodeMarker _marker;

@@ -66,7 +66,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       this.FileSystemType = this.Unit.FileSystemType;
       this._cameras = cameras;
       this._archiveReplicaSources = archiveReplicaSources;
-      this.IsArchiveReplicationAvailable = DependencyInjector.ServiceLocator.GetInstance<ILicenseTypeService>().IsArchiveReplicationAvailable;
+      this.IsArchiveReplicationAvailable = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<ILicenseTypeService>().IsArchiveReplicationAvailable;
       this._volumeUnits = new SourceCache<IArchiveVolumeUnitTypeDescriptor, string>((Func<IArchiveVolumeUnitTypeDescriptor, string>) (v => v.Uid));
       this._archiveReplicaTypeDescriptors = new SourceCache<IArchiveReplicaTypeDescriptor, string>((Func<IArchiveReplicaTypeDescriptor, string>) (a => a.Source.Uid));
       this._cameraBindingTypeDescriptors = new SourceCache<ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, string>) (c => c.Camera.Uid));
@@ -372,7 +372,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         return;
       // Any status other than Ok sets the error on the size property and then throws. A status
       // code not listed below gives an empty message.
-      if (statusCode != ResizeResponse.Types.EStatusCode.Ok)
+      if (statusCode != ResizeResponse.Types.EStatusCode.Done)
       {
         this.Log.Error(string.Format("Volume resize operation failed with status code {0} (volume_id: {1})", (object) statusCode, (object) volume.VolumeId));
         string error;

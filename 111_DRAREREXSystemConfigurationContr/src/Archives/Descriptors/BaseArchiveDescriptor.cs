@@ -373,7 +373,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         /// has a non-zero size, and the archive's storage type is Block.
         /// </summary>
         private bool canBeUsedForArchive(FileInfo rootFolder) =>
-            (rootFolder.Type != EFileType.Block
+            (rootFolder.Type != EFileType.BlockDevice
                 || rootFolder.IsWritable && rootFolder.SizeBytes > 0
                 && this.FileSystemType == EArchiveFileSystemType.Block);
 
@@ -383,7 +383,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         {
             // A block device reports its whole size as both free and capacity, with no call to the
             // remote file system. For example, a 500 GB device gives 500 GB free of 500 GB.
-            if (rootFolder.Type == EFileType.Block)
+            if (rootFolder.Type == EFileType.BlockDevice)
             {
                 return new SpaceInfo { FreeBytes = rootFolder.SizeBytes, CapacityBytes = rootFolder.SizeBytes };
             }
@@ -565,14 +565,14 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 $"Resizing archive volume. Archive: {archiveAP}, volume: {volumeId}, new size:{newSize}");
             // Starting at Inprogress guarantees at least one request is sent. The final log line
             // reports Inprogress only when every attempt came back in progress.
-            var statusCode = ResizeResponse.Types.EStatusCode.Inprogress;
+            var statusCode = ResizeResponse.Types.EStatusCode.OperationInProgress;
             var attempt = 0;
             // The post-increment makes the loop send at most MAX_VOLUME_RESIZE_ATTEMPTS (10)
             // requests. It stops early on cancellation or on any status other than Inprogress, so
             // a server that keeps answering Inprogress is given about 10 × 2000 ms before the loop
             // gives up and logs the last status.
             while (attempt++ < MAX_VOLUME_RESIZE_ATTEMPTS && !token.IsCancellationRequested
-                && statusCode == ResizeResponse.Types.EStatusCode.Inprogress)
+                && statusCode == ResizeResponse.Types.EStatusCode.OperationInProgress)
             {
                 var resizeResponse = await this.Root.Grpc.ExecuteAsync(
                         (ArchiveService.ArchiveServiceClient client) =>
@@ -589,7 +589,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                                 cancellationToken: token))
                     .ConfigureAwait(false);
                 statusCode = resizeResponse.StatusCode;
-                if (statusCode == ResizeResponse.Types.EStatusCode.Inprogress)
+                if (statusCode == ResizeResponse.Types.EStatusCode.OperationInProgress)
                 {
                     this.Log.Debug(
                         $"ResizeAsync return status: {resizeResponse.StatusCode}. Try to resize volume after timeout {VOLUME_RESIZE_TIMEOUT_MS}(ms).{(attempt < 2 ? "" : $" Attempt: {attempt}")}");

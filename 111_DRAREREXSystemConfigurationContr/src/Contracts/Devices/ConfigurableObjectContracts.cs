@@ -35,6 +35,11 @@ namespace DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject
         bool BelongsToIpServer { get; }
 
         IOverlayTextSettings OverlayTextSettings { get; }
+
+        /// <summary>
+        /// Set by CameraController from its privacy mask and overlay text editors.
+        /// </summary>
+        new DRAREREX.Framework.UI.Utility.EditingStatus EditingStatus { get; set; }
     }
 
     /// <summary>

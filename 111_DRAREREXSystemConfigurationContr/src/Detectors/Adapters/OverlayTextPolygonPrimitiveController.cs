@@ -5,12 +5,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
-using DRAREREX.Framework.UI.WinFormControls.GraphicControls;
 using DRAREREX.System.Common;
 using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController;
-using DRAREREX.System.Configuration.Controllers.Primitives;
 using DRAREREX.System.Contracts;
-using Norvivio.Bl.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 {

@@ -1,16 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using Norvivio.Bl.Primitive;
 
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
-using DRAREREX.Framework.UI.WinFormControls.GraphicControls;
 using DRAREREX.System.Common;
 using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController;
-using DRAREREX.System.Configuration.Primitives;
 using DRAREREX.System.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters

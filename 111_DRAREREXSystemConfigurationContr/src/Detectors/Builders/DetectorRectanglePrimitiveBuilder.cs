@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using DRAREREX.BusinessLayer.Contracts.Configuration.VisualElement;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;

@@ -10,13 +10,11 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.System.Configuration.Contracts.Detectors;
-using DRAREREX.System.Configuration.Contracts.GraphicsTraversal;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Contracts;
-using DRAREREX.System.Configuration.Contracts.ToolTipGenerator;
 using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Controls;
 

@@ -242,7 +242,7 @@ public class DetectorBuilder : IDisposable
                 return;
             }
             Unit unit = detectorUnitFactory.Create(factoryWrapper.TypeValue);
-            IUnitTypeDescriptor unitTypeDescriptor = await root.ConfigurationService.AddUnitAsync(unit, _parentUnit, isActive: true, _cancellation.Token).ConfigureAwait(continueOnCapturedContext: false);
+            IUnitTypeDescriptor unitTypeDescriptor = await root.ConfigurationService.AddUnitAsync(unit, _parentUnit, token: _cancellation.Token).ConfigureAwait(continueOnCapturedContext: false);
             if (unitTypeDescriptor != null)
             {
                 Log.Info($"Added detector={unitTypeDescriptor.AccessPoint}, FactoryType={factoryWrapper.FactoryType}, TypeValue={factoryWrapper.TypeValue}, ParentUid={_parentUnit.Uid}");
@@ -287,7 +287,7 @@ public class DetectorBuilder : IDisposable
             {
                 root = ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(_parentUnit.Domain);
             }
-            IList<IConfigUnit> source = await root.ConfigurationService.BatchGetFactoriesAsync(_parentUnit.Uid, _acceptFactories, allowedSpecialized: false, token);
+            IList<IConfigUnit> source = await root.ConfigurationService.BatchGetFactoriesAsync(_parentUnit.Uid, _acceptFactories, false, token);
             List<FactoryWrapper> factories = new List<FactoryWrapper>();
             source.ForEach(delegate (IConfigUnit factory)
             {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DynamicData.Binding;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Contracts.LogicalObjects.ConfigurationPanel;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.Utility;

@@ -256,7 +256,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
                     {
                         // Each group with no cameras on the map adds its own row, so a map yields
                         // one NoCamerasOnMap row per group, not one per map.
-                        rows.Add(createRowData(GlobalTrackerSourceStatus.NoCamerasOnMap, map));
+                        rows.Add(createRowData(GlobalTrackerSourceStatus.NoCamera, map));
                         continue;
                     }
 
@@ -296,7 +296,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
 
             if (!detectorsWithRecognition.Any())
             {
-                rows.Add(createRowData(GlobalTrackerSourceStatus.CameraWithoutDetectors, map, camera));
+                rows.Add(createRowData(GlobalTrackerSourceStatus.NoDetector, map, camera));
                 return;
             }
 
@@ -390,7 +390,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
         {
             foreach (var detector in detectors)
             {
-                rows.Add(createRowData(GlobalTrackerSourceStatus.DetectorWithoutSelection, map, camera, detector));
+                rows.Add(createRowData(GlobalTrackerSourceStatus.DetectorNotSelected, map, camera, detector));
             }
         }
 

@@ -145,11 +145,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
                 {
                     switch (list.Key)
                     {
-                        case EListType.Face:
+                        case EListType.EltFace:
                             setFaceData(list.Value.ToArray());
                             break;
 
-                        case EListType.Lpr:
+                        case EListType.EltLpr:
                             setLprData(list.Value);
                             break;
                     }
@@ -277,8 +277,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
 
         private void requestListUpdate()
         {
-            _onListUpdateRequired.OnNext(EListType.Face);
-            _onListUpdateRequired.OnNext(EListType.Lpr);
+            _onListUpdateRequired.OnNext(EListType.EltFace);
+            _onListUpdateRequired.OnNext(EListType.EltLpr);
             // Not awaited; errors inside are logged by getCloudUrlAsync and the tooltip still gets
             // a text.
             updateCloudLinkToolTip();
@@ -286,7 +286,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
 
         private void OnListUpdateRequired(RRListChangedEvent e)
         {
-            _onListUpdateRequired.OnNext(e.ListType);
+            _onListUpdateRequired.OnNext((EListType)e.ListType);
         }
     }
 }

@@ -29,6 +29,14 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         {
         }
 
+        /// <summary>
+        /// An existing group, as the domain's folder tree holds it.
+        /// </summary>
+        public GroupTypeDescriptor(DRAREREX.BusinessLayer.Contracts.Folder.IFolder folder)
+            : this(folder.Id, folder.Domain, folder.Name, folder.Description, folder.Parent.HasValue ? folder.Parent.Value.Id : null)
+        {
+        }
+
         private readonly Subject<ChangeGroupsRequest> _saveChangeRequests = new Subject<ChangeGroupsRequest>();
 
         private GroupTypeDescriptor(string uid, string domain, string displayName, string description, string parent,

@@ -7,9 +7,10 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Forms;
+using DynamicData.Binding;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph;
-using DRAREREX.BusinessLayer.Contracts.Configuration.VisualElement;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Utility;
@@ -31,6 +32,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Geometry;
 using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.System.Video.Contracts.Model;
+using ConfigurationDialogShowMode = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.ConfigurationDialogShowMode;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 {
@@ -482,7 +484,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         {
             switch (View.ShowMode)
             {
-                case ConfigurationDialogShowMode.DeviceOptions:
+                case ConfigurationDialogShowMode.Devices:
                     // An IP server channel stays removable whenever the configuration allows it,
                     // whatever IsEditAllowed says. Reset availability is not changed in this
                     // branch.
@@ -497,7 +499,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                         View.SetObjectResetEnabled(isEditAllowed);
                     }
                     break;
-                case ConfigurationDialogShowMode.GroupMode:
+                case ConfigurationDialogShowMode.Folders:
                     // Add, cut and paste are enabled only when the parent is a site node. Copy is
                     // always enabled.
                     bool isGroupEnabled = SelectedConfigurableObject.Parent.Type == DisplayableObjectType.SiteNode;

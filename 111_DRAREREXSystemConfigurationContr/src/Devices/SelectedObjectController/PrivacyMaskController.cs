@@ -1,6 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Contracts.Configuration.VisualElement;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 using DRAREREX.Framework.BaseUtils;
@@ -180,7 +179,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
                 if (primitiveController.BusinessObject is IVisualElement element)
                 {
-                    CurrentElementCollection.Remove(element.Uid);
+                    CurrentElementCollection.Remove(element.GetUid());
                 }
             }
 
@@ -281,7 +280,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             try
             {
-                var service = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>()
+                var service = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>()
                     .RootCollection.GetRoot(_videoSourceUnit.Domain).ConfigurationService;
                 var factory = await service.GetUnitFactoryAsync<IPrivacyMaskUnitFactory>(UnitType.PrivacyMask,
                     _videoSourceUnit);
@@ -349,7 +348,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
         private IEnumerable<IPrimitiveController> getPrimitivesForVisualElements(bool isReadonly,
                                                                                  Func<IVisualElement, bool> condition,
-                                                                                 Func<PrivacyMask, bool, IPrimitiveController> creator)
+                                                                                 global::System.Func<PrivacyMask, bool, IPrimitiveController> creator)
         {
             var list = new List<IPrimitiveController>();
             foreach (var collection in CurrentElementCollection.Values.Where(condition))
@@ -464,7 +463,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             Clear();
             // Adding a duplicate Uid throws ArgumentException from the dictionary. The view has
             // already been cleared at that point.
-            elements.ForEach(element => CurrentElementCollection.Add(element.Uid, element));
+            elements.ForEach(element => CurrentElementCollection.Add(element.GetUid(), element));
             UpdateView();
         }
 
@@ -568,6 +567,31 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         /// </summary>
         public bool IsFilled => true;
 
-        public string DisplayName => StringResources.Visual_Element_Privacy_Mask_Display_Name;
+        public string DisplayName { get; set; } = StringResources.Visual_Element_Privacy_Mask_Display_Name;
+
+        public NormalDirection NormalDirection { get; set; }
+
+        public bool Enabled { get; set; } = true;
+
+        /// <summary>
+        /// A mask is drawn in the camera's preview, never embedded in a device.
+        /// </summary>
+        public bool IsEmbedded => false;
+
+        public bool IsValid => true;
+
+        public string OrderNum => string.Empty;
+
+        public string GetUid() => Uid;
+
+        public string GetTypeName() => nameof(PrivacyMask);
+
+        public void ResetToDefault()
+        {
+        }
+
+        public void Dispose()
+        {
+        }
     }
 }

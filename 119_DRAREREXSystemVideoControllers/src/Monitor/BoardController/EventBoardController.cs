@@ -375,7 +375,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 
         protected override void ClearSelectedFilters()
         {
-            _subscriptions.Dispose();
+            _subscriptions?.Dispose();
             base.ClearSelectedFilters();
         }
 

@@ -11,6 +11,10 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         NoDetector,
         NoCamera,
         // older contract's name, for its callers (053 GlobalTrackerControl)
-        Missing = 5
+        Missing = 5,
+        // older contract's names, for their callers (111 GlobalTrackerController: a source camera whose map marker
+        // links every neighbour, or not)
+        SameMap = 6,
+        DifferentMaps = 7
     }
 }

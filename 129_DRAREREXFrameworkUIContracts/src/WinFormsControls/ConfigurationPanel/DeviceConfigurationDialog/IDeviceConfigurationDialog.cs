@@ -75,5 +75,10 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         void SetApplyButtonText(String text);
 
         void SetDeviceFolderSwitcherEnabled(bool enabled);
+
+        // The folders view's "unallocated devices only" switch (053 DeviceConfigurationDialog; 111 GroupConfigurationController)
+        bool ShowUnallocatedDevicesOnly { get; set; }
+
+        event EventHandler ShowUnallocatedDevicesOnlyChanged;
     }
 }

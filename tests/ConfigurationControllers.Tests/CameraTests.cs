@@ -1,0 +1,65 @@
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using Moq;
+using NUnit.Framework;
+
+namespace ConfigurationControllers.Tests
+{
+    /// <summary>
+    /// The devices tab's camera (1.16, change a property and apply): a camera is its IP device and video channel shown
+    /// as one node, and applying it saves the parts it merged.
+    /// </summary>
+    [TestFixture]
+    public class CameraTests
+    {
+        private IBusinessLayerProvider _provider;
+
+        [SetUp]
+        public void SetUp()
+        {
+            var provider = new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock };
+            _provider = provider.Object;
+            ServiceLocator.RegisterInstance(_provider);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            ServiceLocator.UnregisterInstance(_provider);
+        }
+
+        [TestCase(true, Description = "a simple camera shows its device's properties too, so both are saved")]
+        [TestCase(false, Description = "a channel of a multi-channel device saves only the channel")]
+        public void ApplySavesTheDeviceOnlyForASimpleCamera(bool isSimpleCamera)
+        {
+            var device = new Mock<IIpDeviceUnitTypeDescriptor>();
+            device.SetupGet(d => d.IsSimpleCamera).Returns(isSimpleCamera);
+            device.SetupGet(d => d.Domain).Returns("domain");
+            var channel = new Mock<IVideoSourceUnitTypeDescriptor>();
+            channel.SetupGet(c => c.AccessPoint).Returns("hosts/Server1/DeviceIpint.1/SourceEndpoint.video:0:0");
+
+            new CameraTypeDescriptor(channel.Object, device.Object).Save();
+
+            channel.Verify(c => c.Save(), Times.Once);
+            device.Verify(d => d.Save(), isSimpleCamera ? Times.Once() : Times.Never());
+        }
+
+        [Test]
+        public void ApplyOfARemovedCameraSavesOnlyItsDevice()
+        {
+            var device = new Mock<IIpDeviceUnitTypeDescriptor>();
+            device.SetupGet(d => d.IsSimpleCamera).Returns(true);
+            device.SetupProperty(d => d.IsRemoving);
+            var channel = new Mock<IVideoSourceUnitTypeDescriptor>();
+            var camera = new CameraTypeDescriptor(channel.Object, device.Object);
+
+            camera.IsRemoving = true;
+            camera.Save();
+
+            device.Verify(d => d.Save(), Times.Once);
+            channel.Verify(c => c.Save(), Times.Never);
+        }
+    }
+}
