@@ -565,7 +565,26 @@ namespace DRAREREX.System.Configuration.Controllers
         public IEnumerable<IDisplayableObject> SortedDisplayableChildCollection =>
             Children.OrderBy(child => child.FullDisplayName, StringComparer.CurrentCulture);
 
-        public IConfigurableObject Parent { get; set; }
+        private IConfigurableObject _parent;
+
+        public IConfigurableObject Parent
+        {
+            get => _parent;
+            set
+            {
+                if (_parent == value)
+                    return;
+                _parent = value;
+                OnParentChanged();
+            }
+        }
+
+        /// <summary>
+        /// Called after the node is put under another parent or taken out of one.
+        /// </summary>
+        protected virtual void OnParentChanged()
+        {
+        }
 
         public IEnumerable<ITraversable> GetChildren()
         {

@@ -21,6 +21,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
 using DRAREREX.System.Video.Contracts.Model;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives
 {
@@ -165,13 +166,13 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 		{
 			await Task.Run(() =>
 			{
-				// Roots are filtered by the GATEWAY_ARCHIVING feature permission. SubscribeMany
+				// Roots are filtered by the archives setup feature permission. SubscribeMany
 				// builds one tree per permitted root and disposes it when that root leaves the
 				// collection or stops passing the filter.
 				Cleanup.Add(BusinessLayerProvider.RootCollection.Roots.Connect(root =>
 					{
 						return SecurityPermissionChecker
-							.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.GATEWAY_ARCHIVING, root.SecurityManager);
+							.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessArchivesSetup, root.SecurityManager);
 					})
 					.SubscribeMany(buildDomainArchiveTree)
 					.Subscribe());

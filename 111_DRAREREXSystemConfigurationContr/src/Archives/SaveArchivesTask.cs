@@ -1,18 +1,16 @@
-extern alias SDKContracts;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Model.Archives;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Contracts;
-using SDKContracts::DRAREREX.System.Configuration.Contracts.Configuration;
 using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
+using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives
 {

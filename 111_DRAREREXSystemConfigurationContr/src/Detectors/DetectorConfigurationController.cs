@@ -8,7 +8,6 @@ using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Controls;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -19,7 +18,6 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
-using DRAREREX.Framework.UI.WinFormControls.ToolStripControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.Detectors;
@@ -29,8 +27,6 @@ using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectController;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
-using DRAREREX.System.Configuration.Controllers.Devices.Presenter.DevicesView;
-using DRAREREX.System.Configuration.Controllers.Devices.Presenter.DevicesView.Factories;
 using DRAREREX.System.Contracts;
 using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Contracts.Model;
@@ -52,6 +48,7 @@ using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Unit = Norvivio.Bl.Config.Unit;
+using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {

@@ -98,7 +98,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 .ValueOrDefault()?
                 .WrappedProperty.As<UnitPropertyDescriptor>().ExpandableTypeDescriptor;
 
-        public EArchiveFileSystemType FileSystemType => EArchiveFileSystemType.Cloud;
+        public EArchiveFileSystemType FileSystemType => EArchiveFileSystemType.Object;
 
         public ArchiveVolumeSchema Schema => _archiveDescriptor.Schema;
 
@@ -478,7 +478,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
         public bool EncryptionAllowed()
         {
-            return FileSystemType == EArchiveFileSystemType.Cloud
+            return FileSystemType == EArchiveFileSystemType.Object
                    && HasProperty(PropertyName.AesKeyHex)
                    && ServiceLocator.GetInstance<ILicenseTypeService>().IsStorageVolumeEncryptionAvailable;
         }

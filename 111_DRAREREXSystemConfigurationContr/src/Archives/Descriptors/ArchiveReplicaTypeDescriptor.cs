@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         }
 
         // @formatter:off
-        public bool IsBound                    { get => GetPropertyValue<bool>(nameof(IsBound));              set { SetPropertyValue(nameof(IsBound), value); if (value) ReplicationMode = ArchiveReplicationMode.OnSchedule; } }
+        public bool IsBound                    { get => GetPropertyValue<bool>(nameof(IsBound));              set { SetPropertyValue(nameof(IsBound), value); if (value) ReplicationMode = ArchiveReplicationMode.Always; } }
         public IReplicationSource Source       { get; }
         public object ReplicationMode          { get => GetPropertyValue<object>(nameof(ReplicationMode));    set => SetPropertyValue(nameof(ReplicationMode), value); }
         public IArchiveTypeDescriptor Archive  { get; }
@@ -203,13 +203,13 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 _archiveReplicas = Archive.Unit.GetUnitsOfType(UnitType.Replication).Cast<IArchiveReplicaUnitTypeDescriptor>().Where(unit => unit.Source == Source.AccessPoint).AsArray();
                 var isBound = _archiveReplicas.Any();
 
-                var replicationMode = (object) ArchiveReplicationMode.OnSchedule;
+                var replicationMode = (object) ArchiveReplicationMode.Always;
                 if (isBound)
                 {
                     // determines time zone by values of replications linked to archive
                     var timeZone = await getReplicaTimeZoneAsync();
                     if (timeZone != null) replicationMode = timeZone;
-                    else if (_archiveReplicas.Any(replica => !replica.ContinuousReplication)) replicationMode = ArchiveReplicationMode.RemoteSystemConfiguration;
+                    else if (_archiveReplicas.Any(replica => !replica.ContinuousReplication)) replicationMode = ArchiveReplicationMode.OnDemand;
                 }
 
                 var selectedCameras = _archiveReplicas.Select(item => item.Camera).AsArray();
@@ -277,7 +277,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 return;
             }
 
-            var continuousReplication = ReplicationMode is ArchiveReplicationMode arm && arm == ArchiveReplicationMode.OnSchedule;
+            var continuousReplication = ReplicationMode is ArchiveReplicationMode arm && arm == ArchiveReplicationMode.Always;
             // Gives a time zone only when the mode holds a string rather than an enum value;
             // otherwise it is null.
             var timeZone = ReplicationMode.As<string>();

@@ -19,6 +19,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.BusinessLayer;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -88,7 +89,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // With no volumes yet, the schema defaults to File for cloud archives and Local for all
       // others.
       if (this._volumeUnits.Items.IsNullOrEmpty<IArchiveVolumeUnitTypeDescriptor>())
-        this.Schema = this.FileSystemType == EArchiveFileSystemType.Cloud ? ArchiveVolumeSchema.File : ArchiveVolumeSchema.Local;
+        this.Schema = this.FileSystemType == EArchiveFileSystemType.Object ? ArchiveVolumeSchema.File : ArchiveVolumeSchema.Local;
       // After the first volume is added, the schema follows that first volume. The subscription
       // takes one change set, so the schema is never updated again after that.
       this.Cleanup.Add(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true).WhereReasonsAre<IArchiveVolumeUnitTypeDescriptor, string>(ChangeReason.Add).Take<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>(1).Subscribe<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>((Action<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>) (_ => this.Schema = this._volumeUnits.Items.FirstOrDefault<IArchiveVolumeUnitTypeDescriptor>()?.Schema ?? ArchiveVolumeSchema.Undefined)));
@@ -296,7 +297,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
           {
             // Only existing cloud volumes whose size property changed are resized. A volume that
             // is still creating gets its capacity when it is created.
-            if (volume.FileSystemType == EArchiveFileSystemType.Cloud && volume.IsModified() && !volume.IsCreating)
+            if (volume.FileSystemType == EArchiveFileSystemType.Object && volume.IsModified() && !volume.IsCreating)
             {
               Optional<PropertyDescriptorWrapper> sizeProperty = volume[(string) PropertyName.VolumeSize];
               PropertyDescriptorWrapper property = sizeProperty.ValueOrDefault();
@@ -500,8 +501,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     {
       Pair<string, object>[] recordModes = new Pair<string, object>[2]
       {
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_No, (object) CameraRecordMode.AlwaysOff),
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_Permanently, (object) CameraRecordMode.Manual)
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_No, (object) CameraRecordMode.None),
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_Permanently, (object) CameraRecordMode.Permanently)
       };
       Pair<string, object>[] initialItems = recordModes;
       this._recordModeValues = new ObservableValue<IList<Pair<string, object>>>((IList<Pair<string, object>>) initialItems);
@@ -515,7 +516,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       Pair<string, object>[] replicationModes = new Pair<string, object>[2]
       {
         new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_Always, (object) ArchiveReplicationMode.Always),
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_OnDemand, (object) ArchiveReplicationMode.WriteTimeZone)
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_OnDemand, (object) ArchiveReplicationMode.OnDemand)
       };
       Pair<string, object>[] initialItems = replicationModes;
       this._replicationModeValues = new ObservableValue<IList<Pair<string, object>>>((IList<Pair<string, object>>) initialItems);
@@ -529,7 +530,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     /// </summary>
     private Task populateCameraBindingsCacheAsync() => Task.Run((Action) (() => this.Cleanup.Add(this._cameras.WhereReasonsAre<IVideoSourceUnitTypeDescriptor, string>(ChangeReason.Add, ChangeReason.Remove).Transform<ICameraToArchiveBindingTypeDescriptor, IVideoSourceUnitTypeDescriptor, string>((Func<IVideoSourceUnitTypeDescriptor, ICameraToArchiveBindingTypeDescriptor>) (camera => (ICameraToArchiveBindingTypeDescriptor) new CameraToArchiveBindingTypeDescriptor(camera, this)), (IObservable<Func<IVideoSourceUnitTypeDescriptor, bool>>) null).SubscribeMany<ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, IDisposable>) (binding =>
     {
-      IDisposable propertyChanged = binding.ObjectPropertyChanged.Subscribe<ObjectPropertyChangedEventArgs>((Action<ObjectPropertyChangedEventArgs>) (e => this.OnChildObjectPropertyChanged(binding, e)));
+      IDisposable propertyChanged = Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(h => binding.ObjectPropertyChanged += h, h => binding.ObjectPropertyChanged -= h).Subscribe(e => this.OnChildObjectPropertyChanged(binding, e.EventArgs));
       this.SubscribeToEditingStatusChangedOf((ISupportEditingStatus) binding);
       return (IDisposable) new CompositeDisposable(new IDisposable[2]
       {
@@ -543,7 +544,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // Without a replication license the replica cache stays empty.
       return this.IsArchiveReplicationAvailable ? Task.Run((Action) (() => this.Cleanup.Add(this._archiveReplicaSources.Transform<IArchiveReplicaTypeDescriptor, IReplicationSource, string>((Func<IReplicationSource, IArchiveReplicaTypeDescriptor>) (storage => (IArchiveReplicaTypeDescriptor) new ArchiveReplicaTypeDescriptor(this, storage)), (IObservable<Func<IReplicationSource, bool>>) null).SubscribeMany<IArchiveReplicaTypeDescriptor, string>((Func<IArchiveReplicaTypeDescriptor, IDisposable>) (replica =>
       {
-        IDisposable propertyChanged = replica.ObjectPropertyChanged.Subscribe<ObjectPropertyChangedEventArgs>((Action<ObjectPropertyChangedEventArgs>) (e => this.OnChildObjectPropertyChanged(replica, e)));
+        IDisposable propertyChanged = Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(h => replica.ObjectPropertyChanged += h, h => replica.ObjectPropertyChanged -= h).Subscribe(e => this.OnChildObjectPropertyChanged(replica, e.EventArgs));
         this.SubscribeToEditingStatusChangedOf((ISupportEditingStatus) replica);
         return (IDisposable) new CompositeDisposable(new IDisposable[2]
         {
@@ -686,9 +687,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // Capacity and usage are sums over all volumes. For example, volumes of 100 and 250 bytes
       // give a capacity of 350. ulong addition is unchecked by default, so a very large total
       // wraps around instead of throwing.
-      this.Unit.CapacityBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.CapacityBytes));
-      this.Unit.UsedBytesProtected = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.UsedBytesProtected));
-      this.Unit.UsedBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.UsedBytes));
+      this.Unit.CapacityBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (global::System.Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.CapacityBytes));
+      this.Unit.UsedBytesProtected = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (global::System.Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.UsedBytesProtected));
+      this.Unit.UsedBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (global::System.Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.UsedBytes));
     }
 
     /// <summary>

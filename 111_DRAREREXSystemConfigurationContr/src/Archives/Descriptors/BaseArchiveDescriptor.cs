@@ -514,7 +514,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                     .ConfigureAwait(false);
             }
 
-            var unit = this.VolumeFactory.Create(volume.FileSystemType, volume.Properties);
+            var unit = this.VolumeFactory.Create(volume.FileSystemType, volume.Properties.ToList());
             // A factory that cannot build a unit for this file system type is treated as a hard
             // error rather than skipped silently.
             if (unit == null)
@@ -651,7 +651,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                                 .SubscribeMany(
                                     volume =>
                                         {
-                                            var propertiesChanging = volume.ObjectPropertyChanged.Subscribe(e => this.volumePropertyChanged(volume, e));
+                                            var propertiesChanging = Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(h => volume.ObjectPropertyChanged += h, h => volume.ObjectPropertyChanged -= h).Subscribe(e => this.volumePropertyChanged(volume, e.EventArgs));
                                             this.SubscribeToEditingStatusChangedOf(volume);
                                             var removingSubscription = volume.Removing.Where(v => v)
                                                 .Subscribe(removing => this.OnVolumeRemoving(volume));

@@ -76,10 +76,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             {
                 SetPropertyValue(_isBoundPropertyName, value);
 
-                // Unbinding forces the mode to NoRecord. Rebinding leaves it there until the user
+                // Unbinding forces the mode to None. Rebinding leaves it there until the user
                 // picks a mode again.
                 if (!value)
-                    RecordMode = Framework.UI.Contracts.WinFormsControls.CameraRecordMode.NoRecord;
+                    RecordMode = Framework.UI.Contracts.WinFormsControls.CameraRecordMode.None;
             }
         }
 
@@ -99,7 +99,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             get
             {
                 if (!IsPropertyCollectionInitialized)
-                    return Framework.UI.Contracts.WinFormsControls.CameraRecordMode.NoRecord;
+                    return Framework.UI.Contracts.WinFormsControls.CameraRecordMode.None;
                 return GetPropertyValue<object>(_recordModePropertyName);
             }
 
@@ -259,7 +259,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                     .Cast<IArchiveContextUnitTypeDescriptor>()
                     .FirstOrDefault(context => context.DisplayId == Camera.AccessPoint);
                 bool isBound = _cameraBinding != null;
-                object recordMode = Framework.UI.Contracts.WinFormsControls.CameraRecordMode.NoRecord;
+                object recordMode = Framework.UI.Contracts.WinFormsControls.CameraRecordMode.None;
                 int streamingId = 0;
                 int dayDepth = 0;
                 int bufferingTime = 0;
@@ -274,11 +274,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                     _timeZone = await _root.DomainService.
                         GetArchiveBindingTimeZoneAsync(Camera.AccessPoint, Archive.AccessPoint).ConfigureAwait(false);
                     // A stored time zone takes precedence over ConstantRecording. If neither is
-                    // set, the mode stays NoRecord.
+                    // set, the mode stays None.
                     if (_timeZone != null)
                         recordMode = _timeZone;
                     else if (_cameraBinding.ConstantRecording)
-                        recordMode = Framework.UI.Contracts.WinFormsControls.CameraRecordMode.ConstantRecord;
+                        recordMode = Framework.UI.Contracts.WinFormsControls.CameraRecordMode.Permanently;
 
                     // The binding stores the stream's AccessPoint, but the editor works with
                     // StreamingIndex. If the stream is not found, the index falls back to 0.
@@ -446,7 +446,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             // streamingUnit is null when no stream has the selected index, and that null is
             // dereferenced here. ConstantRecord is the only mode that sets the constant flag.
             var unit = cameraBinding.Create(Archive.AccessPoint, streamingUnit.AccessPoint, Camera.AccessPoint,
-                Equals(RecordMode, Framework.UI.Contracts.WinFormsControls.CameraRecordMode.ConstantRecord), BufferingTime,
+                Equals(RecordMode, Framework.UI.Contracts.WinFormsControls.CameraRecordMode.Permanently), BufferingTime,
                 DayDepth, SpecificFps, BindDetectorStoryboards);
 
             if (unit == null)
@@ -461,7 +461,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         {
             var res = false;
             // Any other mode, including a time zone string, clears ConstantRecording.
-            var mode = RecordMode.Equals(Framework.UI.Contracts.WinFormsControls.CameraRecordMode.ConstantRecord);
+            var mode = RecordMode.Equals(Framework.UI.Contracts.WinFormsControls.CameraRecordMode.Permanently);
             if (binding.ConstantRecording != mode)
             {
                 binding.ConstantRecording = mode;

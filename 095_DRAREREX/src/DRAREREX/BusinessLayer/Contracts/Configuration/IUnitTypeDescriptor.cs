@@ -295,5 +295,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// including none.
         /// </summary>
         void Extend(params IObjectDescriptorExtender[] extenders);
+
+        /// <summary>
+        /// Fetches the unit's full property set from the server if it has not been fetched yet.
+        /// </summary>
+        global::System.Threading.Tasks.Task AcquirePropertiesAsync();
     }
 }
