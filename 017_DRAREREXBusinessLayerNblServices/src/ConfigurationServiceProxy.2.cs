@@ -5,11 +5,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
-using DRAREREX.BusinessLayer.Contracts.NodeInformation;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
-using DRAREREX.BusinessLayer.Utility.OptionMessages;
-using DRAREREX.Framework.Contracts.Logging;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.Utility;
 
@@ -78,7 +75,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
                 switch (group.Key)
                 {
-                    case ConfigChangedEvent.Types.ChangeAction.Update:
+                    case ConfigChangedEvent.Types.ChangeAction.Changed:
                         {
                             var updatedNodes = group.Where(item =>
                             {
@@ -117,11 +114,11 @@ namespace DRAREREX.BusinessLayer.NblServices
                         }
                         break;
 
-                    case ConfigChangedEvent.Types.ChangeAction.Add:
+                    case ConfigChangedEvent.Types.ChangeAction.Added:
                         await runLoadUnitsTask(getUnitChanges(group)).ConfigureAwait(false);
                         break;
 
-                    case ConfigChangedEvent.Types.ChangeAction.Remove:
+                    case ConfigChangedEvent.Types.ChangeAction.Removed:
                         // Units without a parent are never removed, so the root is kept even if an
                         // event names it; ToList copies the matches before RemoveUnit changes the
                         // collection.

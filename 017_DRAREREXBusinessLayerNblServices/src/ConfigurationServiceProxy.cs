@@ -15,6 +15,7 @@ using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.Component;
@@ -62,7 +63,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         private readonly IEnumerable<IUnitConfigurator> _configurators;
 
-        private static readonly ILogger Log = LogManager.GetLogger("ConfigurationServiceProxy");
+        private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext("ConfigurationServiceProxy");
 
         /// <summary>
         /// Creates a new instance of <see cref="ConfigurationServiceProxy"/>.
@@ -275,14 +276,14 @@ namespace DRAREREX.BusinessLayer.NblServices
                     .Where(_ => _ != null).ForEach(_ =>
                     {
                         IUnitTypeDescriptor unit = addUnit(_);
-                        addedUnits[unit.UnitId] = unit;
+                        addedUnits[unit.Uid] = unit;
                     });
             } while (addedUnits.Count < addedUnitsId.Count() && attempt < 10);
 
             var notCreated = addedUnitsId.Where(_ => !addedUnits.ContainsKey(_));
             if (notCreated.Any())
             {
-                notCreated.ForEach(_ => Log.WarnFormat("Created unit _{0} was found neither in cache nor in the configuration", _));
+                notCreated.ForEach(_ => Log.Warn("Created unit _{0} was found neither in cache nor in the configuration", _));
                 // Any id still unresolved fails the whole call, even when the other units were
                 // found.
                 throw new global::System.TimeoutException();

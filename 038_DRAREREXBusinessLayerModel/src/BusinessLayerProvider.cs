@@ -168,7 +168,7 @@ namespace DRAREREX.BusinessLayer.Model
 
         public ICameraAdapter CreateCameraAdapterWithoutCamera()
         {
-            return new CameraAdapter(null, null);
+            return NullCameraAdapter.Instance;
         }
 
         public IAcfaComponentAdapter CreateAcfaAdapterWithoutDevice()
@@ -211,6 +211,9 @@ namespace DRAREREX.BusinessLayer.Model
 
         public async Task<ICameraAdapter> GetCameraAdapterAsync(string cameraName, IRootContainer currentRoot = null, CancellationToken token = default)
         {
+            // A layout's empty cell asks with no name (Cell.ResolveAndSetCameraAdapter): no camera has it.
+            if (string.IsNullOrEmpty(cameraName))
+                return null;
             foreach (var root in rootsHolding(cameraName, currentRoot))
             {
                 var camera = await root.DomainComponentCollections.GetCameraAdapterAsync(cameraName, token).ConfigureAwait(false);

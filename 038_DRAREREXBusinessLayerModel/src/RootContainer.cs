@@ -95,6 +95,7 @@ namespace DRAREREX.BusinessLayer.Model
             BookmarkService = add(new BookmarkServiceProxy(this));
             InstallationPackageService = add(new InstallationPackageProviderProxy(this));
             DomainManager = add(new DomainManagerProxy(this));
+            ConfigurationService = add(new ConfigurationServiceProxy(this));
             SystemConfigurationStorage = add(new SystemConfigurationStorage(this));
             ConfigurationManager = add(new ConfigurationManager((ISecurityManager)SecurityManager, SystemConfigurationStorage, this));
             DomainComponentCollections = add(new DomainComponentCollections(this));

@@ -194,6 +194,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             if (Entity != null)
                 Node.AttachObject(Entity);
             node.AddChild(Node);
+            // An entity shown by a billboard takes it along: what the entity attaches stands on the billboard.
+            if (this is Entities.IEntityWithBillboard { Link.Billboard: not null } withBillboard)
+                withBillboard.Link.OnAttached();
             OnAttached();
         }
 

@@ -107,6 +107,11 @@ namespace garvito.ngp.BusinessLayer.Impl
             set { throw new NotSupportedException(); }
         }
 
+        /// <summary>
+        /// This host has no status (see HostStatus), so it never signals a new one.
+        /// </summary>
+        public IObservable<System.Reactive.Unit> Updated => System.Reactive.Linq.Observable.Never<System.Reactive.Unit>();
+
         public INodeRemoteFileSystem RemoteFileSystem
         {
             get { throw new NotSupportedException(); }

@@ -66,5 +66,23 @@ namespace MomentQuest.Tests
             Assert.That(query.AdditionalFilters.DirectionMode, Is.EqualTo(DirectionMode.Precise));
             Assert.That(query.AdditionalFilters.Velocity, Is.Null);
         }
+
+        [Test]
+        public void TwoZonesQueryCarriesTheZonesInTheChosenOrderAndTheObjectTypesChosen()
+        {
+            var criterion = new MoveBetweenTwoZonesCriterionBuilder().Build();
+            var zones = criterion.Parameters.OfType<RelatedZonesParameter>().Single();
+            zones.IsDirectionFromFirstZone = false;
+            var objectType = criterion.Parameters.OfType<ObjectTypeParameter>().Single();
+            objectType.ObjectType = ObjectType.Human | ObjectType.Vehicle;
+            objectType.IsVisible = true;
+
+            var query = OverTheWire(new BasicQueryBuilderProvider().GetBuilder(criterion).GetQueryDescription());
+
+            Assert.That(query.MoveBetweenZones.FromArea.Points.Select(p => p.X).Min(), Is.EqualTo(0.6f).Within(1e-6));
+            Assert.That(query.MoveBetweenZones.ToArea.Points.Select(p => p.X).Max(), Is.EqualTo(0.4f).Within(1e-6));
+            Assert.That(query.MoveBetweenZones.BothWays, Is.False);
+            Assert.That(query.AdditionalFilters.ObjectTypes, Is.EquivalentTo(new[] { ObjectType.Human, ObjectType.Vehicle }));
+        }
     }
 }

@@ -14,6 +14,8 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.MomentQuest.Factory;
 using DRAREREX.System.MomentQuest.Model.Criterion.Builder;
+using DRAREREX.System.MomentQuest.Model.QueryBuilderProviders;
+using DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic;
 using DRAREREX.System.Video.OpenGL.AsyncProcessor;
 using Moq;
 using Norvivio.Bl.Vmda;
@@ -58,14 +60,14 @@ namespace MomentQuestSearch.Tests
                 var response = new ExecuteQueryResponse { Progress = "100" };
                 response.Intervals.Add(new Interval { StartTime = "20261201T100500", EndTime = "20261201T100530" });
                 var vmda = new Mock<IVmdaServiceProxy>();
-                vmda.Setup(s => s.Query("Domain", "Node", "vmda.1", It.IsAny<TimeRange>(), It.IsAny<TimeSpan>(), It.IsAny<QueryDescription>(), It.IsAny<CancellationToken>()))
+                vmda.Setup(s => s.Query("Domain", "Node", "vmda.1", It.IsAny<TimeRange>(), It.IsAny<TimeSpan>(), It.Is<QueryDescription>(d => d.MotionInArea.Area.Points.Count == 4), It.IsAny<CancellationToken>()))
                     .Returns(answer(response));
                 var camera = new Mock<ICameraAdapter> { DefaultValue = DefaultValue.Mock };
                 camera.Setup(c => c.Root.VmdaService).Returns(vmda.Object);
                 camera.Setup(c => c.Host.DomainName).Returns("Domain");
                 camera.Setup(c => c.Host.Name).Returns("Node");
-                var query = new Mock<IMqQuery>();
-                query.Setup(q => q.ToQueryDescription()).Returns(new QueryDescription());
+                // the query as the archive search panel makes it from the criterion drawn
+                var query = new MqQuery(new BasicQueryBuilderProvider().GetBuilder(new MoveInZoneCriterionBuilder().Build()));
 
                 using (var processor = new MomentQuestAsyncProcessor())
                 {
@@ -73,7 +75,7 @@ namespace MomentQuestSearch.Tests
                     var done = new ManualResetEventSlim();
                     processor.RequestPartiallyCompleted += (s, e) => { listed.AddRange(e.Value.Select(p => p.First)); done.Set(); };
 
-                    processor.QueryAsync(Guid.NewGuid(), camera.Object, query.Object, "vmda.1", new TimeRange(begin, begin.AddHours(1)), false);
+                    processor.QueryAsync(Guid.NewGuid(), camera.Object, query, "vmda.1", new TimeRange(begin, begin.AddHours(1)), false);
 
                     Assert.That(done.Wait(TimeSpan.FromSeconds(10)), Is.True);
                     Assert.That(listed, Is.EqualTo(new[] { new TimeRange(begin.AddMinutes(5), begin.AddMinutes(5).AddSeconds(30)) }));

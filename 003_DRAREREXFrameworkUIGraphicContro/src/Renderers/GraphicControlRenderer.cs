@@ -84,7 +84,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
             // display list.
             checkStyle(control);
 
-            GL.NewList(_glListId, ListMode.Compile);
+            GL.NewList(_glListId, ListMode.CompileAndExecute);
             OnDrawBackground(control);
             GL.EndList();
 

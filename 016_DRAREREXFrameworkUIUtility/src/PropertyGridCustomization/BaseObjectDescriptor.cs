@@ -42,7 +42,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         public virtual bool IsRemoving
         {
             get => _isRemoving;
-            set => SetAndRaise(ref _isRemoving, value);
+            set { if (SetAndRaise(ref _isRemoving, value)) _removing.OnNext(value); }
         }
 
         public EditingStatus EditingStatus

@@ -36,7 +36,20 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         #region IHost Members
 
-        public Norvivio.Bl.Events.HostStatus HostStatus { get; set; }
+        public Norvivio.Bl.Events.HostStatus HostStatus
+        {
+            get => _hostStatus;
+            set
+            {
+                _hostStatus = value;
+                _updated.OnNext(global::System.Reactive.Unit.Default);
+            }
+        }
+
+        Norvivio.Bl.Events.HostStatus _hostStatus;
+        readonly global::System.Reactive.Subjects.Subject<global::System.Reactive.Unit> _updated = new global::System.Reactive.Subjects.Subject<global::System.Reactive.Unit>();
+
+        public IObservable<global::System.Reactive.Unit> Updated => _updated;
 
         public PlatformInfo PlatformInfo { get; set; }
 

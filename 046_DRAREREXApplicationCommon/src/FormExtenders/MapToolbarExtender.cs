@@ -15,8 +15,8 @@ using DRAREREX.System.Map.Contracts;
 namespace DRAREREX.Application.Common.FormExtenders
 {
     /// <summary>
-    /// Places the map toolbar in the top-right corner of the form and lets dependent extenders
-    /// attach their widgets to its left edge.
+    /// Places the map toolbar along the bottom of the form and lets dependent extenders
+    /// attach their widgets to its top edge.
     /// </summary>
     public class MapToolbarExtender : BaseFormExtender
     {
@@ -70,12 +70,12 @@ namespace DRAREREX.Application.Common.FormExtenders
             form.AddControls(MapToolbar);
             MapSelectorController = _mapSystemFactory.CreateMapSelectorController(mapManager, MapToolbar.MapSelectorView);
             // One spring instance is both handed to the toolbar manager and used as the toolbar's
-            // left offset, so the manager can move the toolbar by changing it. It starts at 0,
-            // which puts the toolbar's left edge on the pane's right edge.
+            // top offset, so the manager can move the toolbar by changing it. It starts at 0,
+            // which puts the toolbar's top edge on the pane's bottom edge.
             var constantSpring = (ConstantSpring)Spring.Constant(0);
             MapToolbarManager = _mapSystemFactory.CreateMapToolbarManager(MapToolbar, constantSpring, mapManager);
-            form.RootLayout.SetConstraint(Edge.Top, MapToolbar, 0, Edge.Top, form.RootPane);
-            form.RootLayout.SetConstraint(Edge.Left, MapToolbar, constantSpring, Edge.Right, form.RootPane);
+            form.RootLayout.SetConstraint(Edge.Right, MapToolbar, 0, Edge.Right, form.RootPane);
+            form.RootLayout.SetConstraint(Edge.Top, MapToolbar, constantSpring, Edge.Bottom, form.RootPane);
 
             // Dependent extenders run after the toolbar is constrained, because their constraints
             // reference MapToolbar.
@@ -89,12 +89,12 @@ namespace DRAREREX.Application.Common.FormExtenders
         }
 
         /// <summary>
-        /// Called by another extender to chain a widget: its right edge is pinned to this toolbar's
-        /// left edge.
+        /// Called by another extender to chain a widget: its bottom edge is pinned to this toolbar's
+        /// top edge.
         /// </summary>
         public override void SetWidgetConstraints(SpringLayout layout, IWidget widget)
         {
-            layout.SetConstraint(Edge.Right, widget, 0, Edge.Left, MapToolbar);
+            layout.SetConstraint(Edge.Bottom, widget, 0, Edge.Top, MapToolbar);
         }
 
         #endregion

@@ -48,6 +48,7 @@ using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Unit = Norvivio.Bl.Config.Unit;
+using ObjectName = garvito.ngp.Common.ObjectName;
 using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
@@ -464,7 +465,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 			if (!SecurityPermissionChecker.CheckCameraAccess(camera, ECameraAccess.Edit))
 				return false;
 
-			return SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.Write, _selectedDomain?.SecurityManager);
+			return SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.FeatureAccessDetectorsSetup, _selectedDomain?.SecurityManager);
 		}
 
 		private void createRulesController(IRulesContainerOwner owner)
@@ -612,7 +613,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 			{
 				Cleanup.Add(
 					BusinessLayerProvider.RootCollection.Roots
-						.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.Read, root.SecurityManager))
+						.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(EFeatureAccess.FeatureAccessDetectorsSetup, root.SecurityManager))
 						.SubscribeMany(buildDomainDetectorTree)
 						.Subscribe()
 				);

@@ -25,6 +25,7 @@ using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Contracts;
 using Norvivio.Bl.Config;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+using Unit = System.Reactive.Unit;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {
@@ -463,7 +464,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             // Each polygon receives the full list of polygons, including itself and any parent
             // ones, so it can take the other shapes into account.
             polygonPrimitives
-                .ForEach(p => p.SetExistingPrimitives(polygonPrimitives.ToList()));
+                .ForEach(p => p.SetExistingPrimitives(polygonPrimitives.ToList<IGraphicPrimitive>()));
 
             updateRemoveHotpotVisibility();
         }
@@ -615,7 +616,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
         private bool matchByElementType(EnumerationConstraintsItem item, IVisualElementUnitTypeDescriptor unit)
         {
-            return Equals(item.ValueString, unit.GetPropertyValue(PropertyName.ElementType));
+            return Equals(item.ValueString, unit.GetPropertyValue<object>(PropertyName.ElementType));
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             string cameraName = detectorUnit.GetParentOfType(UnitType.VideoChannel).AccessPoint;
 
             IDisposable d = _cameraDataSource
-                .Connect(OnFilterChanged(), canCreateSameDetector: (camera) => canCreateSameDetector(camera, cameraName))
+                .Connect(OnFilterChanged(), predicate: (camera) => canCreateSameDetector(camera, cameraName))
                 .ObserveOnMain()
                 .Subscribe(changes => cloneChanges(changes, detectorUnit));
 
@@ -383,9 +383,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             // An invalid detector is never copyable; an unchanged one is always copyable for
             // creation, while a changed one needs at least one changed property.
             return SelectedUnit is IDetectorUnitTypeDescriptor u &&
-                u.EditingStatus is not EditingStatus.Invalid &&
+                u.EditingStatus != EditingStatus.Invalid &&
                 (
-                    u.EditingStatus is not EditingStatus.Changed || AnyPropertyChanged(u.Properties, out anyDevicePropertyChanged)
+                    u.EditingStatus != EditingStatus.Changed || AnyPropertyChanged(u.Properties, out anyDevicePropertyChanged)
                 );
         }
 

@@ -31,6 +31,9 @@ using Observable = System.Reactive.Linq.Observable;
 using StringResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;
 using TreeNode = System.Windows.Forms.TreeNode;
 using Observer = System.IObserver<DRAREREX.Framework.UI.Contracts.WinFormsControls.TreeNodeChangeSet>;
+using Unit = System.Reactive.Unit;
+using DevicePropertyAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.DevicePropertyAttribute;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices
 {
@@ -209,7 +212,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			// ends when the node raises Updated. Removing a host drops every cached unit whose
 			// NodeName matches it.
 			IDisposable item = Root.DomainComponentCollections.Nodes.Connect().SubscribeMany((IHost node) => (from getUnits in (from _ in Observable.Timer(TimeSpan.FromMilliseconds(2000.0), Scheduler.Default)
-						select Root.ConfigurationService.GetSimilarUnitsAsync(node, token).Materialize()).SelectMany((IObservable<Notification<IReadOnlyList<SimilarUnit>>> x) => x)
+						select Root.ConfigurationService.GetSimilarUnitsAsync(SelectedUnit.Uid, node.Name, ListSimilarUnitsRequest.Types.ESearchMode.Standard, token).ToObservable().Materialize()).SelectMany((IObservable<Notification<IReadOnlyList<SimilarUnit>>> x) => x)
 					where getUnits.Kind == NotificationKind.OnNext
 					select getUnits.Value).UpdateSource(Cache).Catch(delegate(Exception e)
 				{
@@ -255,7 +258,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				// below that item. _allItems is keyed by node name for hosts and by Uid for units,
 				// so the two must not collide.
 				TreeNodeItem treeNodeItem = new TreeNodeItem(null, "", "");
-				_applyToAllItem = new TreeNodeItem(null, Guid.NewGuid().ToString(), StringResources.SameCameraController_ApplayToAll, isExpanded: false, treeNodeItem);
+				_applyToAllItem = new TreeNodeItem(null, Guid.NewGuid().ToString(), StringResources.SameCameraController_ApplayToAll, parent: treeNodeItem);
 				treeNodeItem.Update(delegate(ISourceUpdater<TreeNodeItem, string> updater)
 				{
 					updater.AddOrUpdate(_applyToAllItem);
@@ -325,7 +328,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				node = _applyToAllItem;
 			}
-			TreeNodeItem nodeItem = new TreeNodeItem(null, nodeName, nodeName, isExpanded: false, node);
+			TreeNodeItem nodeItem = new TreeNodeItem(null, nodeName, nodeName, parent: node);
 			node.Update(delegate(ISourceUpdater<TreeNodeItem, string> updater)
 			{
 				updater.AddOrUpdate(nodeItem);
@@ -336,7 +339,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 		private void createUnitItem(SimilarUnit unit, string text, TreeNodeItem parentItem)
 		{
-			TreeNodeItem unitItem = new TreeNodeItem(unit, unit.Uid, text, isExpanded: false, parentItem);
+			TreeNodeItem unitItem = new TreeNodeItem(unit, unit.Uid, text, parent: parentItem);
 			parentItem.Update(delegate(ISourceUpdater<TreeNodeItem, string> updater)
 			{
 				updater.AddOrUpdate(unitItem);
@@ -449,6 +452,14 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				_view.Show();
 			}
+		}
+
+		/// <summary>
+		/// The list of similar objects is a drop-down: it closes when it loses focus.
+		/// </summary>
+		private void view_Deactivate(object sender, EventArgs e)
+		{
+			_view.Hide();
 		}
 
 		private void view_SearchBoxTextChanged(object sender, EventArgs e)

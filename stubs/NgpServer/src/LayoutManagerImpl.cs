@@ -1,6 +1,6 @@
 // Stand-in for the server's layout store: the layouts and slideshows of the seed, which the client reads and changes
-// (created, modified and removed layouts, the current one, the special ones, slideshows); sharing and ordering are
-// not kept.
+// (created, modified, removed and reordered layouts, the current one, the special ones, slideshows); sharing is not
+// kept.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -68,6 +68,15 @@ namespace NgpServer
                 }
                 foreach (var removed in request.Removed)
                     _state.Layouts.Items.Remove(find(removed));
+                // The list's order is the layouts' order.
+                foreach (var ordering in request.Ordering)
+                {
+                    var layout = find(ordering.LayoutId);
+                    if (layout == null)
+                        continue;
+                    _state.Layouts.Items.Remove(layout);
+                    _state.Layouts.Items.Insert(Math.Max(0, Math.Min(ordering.NewPosition, _state.Layouts.Items.Count)), layout);
+                }
                 // The default flag comes with the current layout.
                 if (request.CurrentLayoutId != "")
                 {
@@ -78,7 +87,10 @@ namespace NgpServer
                     _state.Layouts.SpecialLayouts = request.Specials;
                 foreach (var slideshow in request.UpdatedSlideshows)
                 {
-                    _state.Layouts.Slideshows.Remove(_state.Layouts.Slideshows.FirstOrDefault(s => s.Id == slideshow.Id));
+                    // A new slideshow (the default one the client makes with its first layout) has none to replace.
+                    var old = _state.Layouts.Slideshows.FirstOrDefault(s => s.Id == slideshow.Id);
+                    if (old != null)
+                        _state.Layouts.Slideshows.Remove(old);
                     _state.Layouts.Slideshows.Add(slideshow);
                 }
                 foreach (var removed in request.RemovedSlideshows)

@@ -126,7 +126,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             }
 
             // Every file system type other than block-based gets the object-volume descriptor.
-            if (parentDescriptor.FileSystemType != EArchiveFileSystemType.BlockBased)
+            if (parentDescriptor.FileSystemType != EArchiveFileSystemType.Block)
             {
                 return new ArchiveObjectVolumeUnitTypeDescriptor(configUnit, domain, displayMode, parent);
             }

@@ -13,7 +13,7 @@ using DRAREREX.BusinessLayer.NblServices.Configurator.PropertySorters;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using static DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.DependencyInjector;
 using PropertyDescriptor = Norvivio.Bl.Config.PropertyDescriptor;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
@@ -35,7 +35,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             var schemaProperty = configUnit.Properties.FirstOrDefault(p => p.Id == PropertyName.ConnectionParams)
                 ?.ValueProperties?.Properties.FirstOrDefault(p => p.Id == PropertyName.Schema);
             Schema = (ArchiveVolumeSchema)(schemaProperty?.ValueString ?? (string)ArchiveVolumeSchema.Undefined);
-            FileSystemType = EArchiveFileSystemType.Object_storage;
+            FileSystemType = EArchiveFileSystemType.Object;
             // Copied once at construction, so destruction arguments added to the unit later do not
             // appear in the grid.
             _destructionArgs = configUnit.DestructionArgs.ToList();

@@ -8,6 +8,7 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using garvito.ngp.Common;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {
@@ -39,7 +40,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             // A missing storage type, or "block" in any letter case, means a block archive; any
             // other value means a local one.
             FileSystemType = fileSystemTypeStr.IsNullOrEmpty() || string.Equals(fileSystemTypeStr, "block", StringComparison.OrdinalIgnoreCase)
-                ? EArchiveFileSystemType.Block : EArchiveFileSystemType.Local;
+                ? EArchiveFileSystemType.Block : EArchiveFileSystemType.Object;
         }
 
         /// <summary>

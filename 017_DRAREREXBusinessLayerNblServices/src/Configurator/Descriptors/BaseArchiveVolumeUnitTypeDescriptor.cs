@@ -7,11 +7,11 @@ using System.Threading.Tasks;
 using Norvivio.Bl.Archive;
 using Norvivio.Bl.Config;
 using DynamicData;
+using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
-using DRAREREX.BusinessLayer.Contracts.Envelopes;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.BaseUtils.Extensions;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -21,7 +21,7 @@ using DRAREREX.Framework.Utility;
 using Attribute = System.Attribute;
 using FileInfo = Norvivio.Bl.Config.FileInfo;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
-using static DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 {

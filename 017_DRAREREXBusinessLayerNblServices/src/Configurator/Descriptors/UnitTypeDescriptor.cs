@@ -1003,6 +1003,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			{
 				return;
 			}
+			// As the base does: the grid's properties are made from the properties at hand, and remade when the
+			// builders bring the rest.
+			InitializeProperties();
 			if (!_isPropertiesAcquired)
 			{
 				((IConfigUnitPropertiesBuilder)Extenders.OfType<IConfigUnitPropertiesBuilder>().FirstOrDefault())?.AcquireProperties(this, _cancellation.Token);

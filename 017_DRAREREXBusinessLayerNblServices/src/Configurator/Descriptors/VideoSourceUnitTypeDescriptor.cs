@@ -59,11 +59,11 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
         public IUnitTypeDescriptor Node { get; }
 
-        public bool IsPanomorphOn => GetPropertyValue(PropertyName.PanomorphActivate) as bool? == true;
+        public bool IsPanomorphOn => GetPropertyValue<object>(PropertyName.PanomorphActivate) as bool? == true;
 
         public bool PanomorphFitToFrame
         {
-            get => GetPropertyValue(PropertyName.PanomorphFitToFrame) as bool? == true;
+            get => GetPropertyValue<object>(PropertyName.PanomorphFitToFrame) as bool? == true;
             set => SetPropertyValue(PropertyName.PanomorphFitToFrame, value);
         }
 
@@ -71,7 +71,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         {
             get
             {
-                var panomorphCameraLens = GetPropertyValue(PropertyName.PanomorphCameraLens) as string 
+                var panomorphCameraLens = GetPropertyValue<object>(PropertyName.PanomorphCameraLens) as string 
                                           ?? string.Empty;
                 // Only these two lens values count as fisheye; a missing or non-string value reads
                 // as the empty string and gives false.
@@ -84,7 +84,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         {
             get
             {
-                var panomorphCameraLens = GetPropertyValue(PropertyName.PanomorphCameraLens) as string
+                var panomorphCameraLens = GetPropertyValue<object>(PropertyName.PanomorphCameraLens) as string
                                           ?? string.Empty;
                 // Any lens other than "DoubleSphere", including none, reports a single sphere.
                 return panomorphCameraLens == "DoubleSphere" ? 2 : 1;
@@ -95,7 +95,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         {
             get
             {
-                var circles = GetPropertyValue(PropertyName.FisheyeCircleCalibration) 
+                var circles = GetPropertyValue<object>(PropertyName.FisheyeCircleCalibration) 
                               as Norvivio.Bl.Primitive.Circles;
                 
                 // A missing or mistyped value becomes an empty Circles, so the getter returns an
@@ -145,18 +145,18 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// Falls back to Desktop when the value is missing or not a PanomorphCameraPosition.
         /// </summary>
         public PanomorphCameraPosition PanomorphCameraPosition =>
-                (GetPropertyValue(PropertyName.PanomorphCameraPosition) 
+                (GetPropertyValue<object>(PropertyName.PanomorphCameraPosition) 
                     as PanomorphCameraPosition?) 
                     ?? PanomorphCameraPosition.Desktop;
 
         public string PanomorphCameraLens => 
-            GetPropertyValue(PropertyName.PanomorphCameraLens) as string ?? string.Empty;
+            GetPropertyValue<object>(PropertyName.PanomorphCameraLens) as string ?? string.Empty;
 
         /// <summary>
         /// Falls back to FullFrame when the value is missing or not a PanomorphViewType.
         /// </summary>
         public PanomorphViewType PanomorphViewType => 
-            (GetPropertyValue(PropertyName.PanomorphViewType) as PanomorphViewType?) ?? PanomorphViewType.FullFrame;
+            (GetPropertyValue<object>(PropertyName.PanomorphViewType) as PanomorphViewType?) ?? PanomorphViewType.FullFrame;
 
         public IImmervisionPanomorphSettings PanomorphSettings => 
             new ImmervisionPanomorphSettings(AccessPoint, this);
@@ -202,7 +202,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             {
                 // The value can arrive wrapped as a display-name pair or as a plain string;
                 // anything else, including null, reads as "".
-                switch (GetPropertyValue(PropertyName.DefaultArchive))
+                switch (GetPropertyValue<object>(PropertyName.DefaultArchive))
                 {
                     case DisplayNameValue<Object> displayValue:
                         return displayValue.Value as string ?? "";
@@ -295,7 +295,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                 attributes.Add(new DescriptionAttribute(
                     StringResources.HostableTypeDescriptor_VideoBuffer_Enable_Description));
             }
-            else if (property.Id.In(PropertyName.AlternativeCameraName,
+            else if (((PropertyName)property.Id).In(PropertyName.AlternativeCameraName,
                         PropertyName.SecondAlternativeCameraName))
             {
                 // Both alternative camera names share one category and use the associated-camera

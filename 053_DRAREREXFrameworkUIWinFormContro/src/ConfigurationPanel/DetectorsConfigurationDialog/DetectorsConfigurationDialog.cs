@@ -3,12 +3,15 @@ using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog;
+using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.Controls;
 using DRAREREX.Framework.Utility;
@@ -18,6 +21,8 @@ using IGridControl = DRAREREX.Framework.UI.Contracts.WinFormsControls.Configurat
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog
 {
+	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
+	using UniversalWidget = DRAREREX.Framework.UI.GraphicControls.UniversalControls.UniversalWidget;
 	/// <summary>
 	/// Detectors and sensors of the cameras in the tree (by device or by device group). For a
 	/// detector or sensor the main panel shows its property grid beside the camera preview, with
@@ -43,11 +48,19 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		private Control _selectedControl;
 		private bool _applyEnabled = true;
 		private bool _needToBanSaving;
+		private readonly UniversalWidget _buttonsPanel = new UniversalWidget();
+		private WidgetHolder _buttonsHolder;
 
 		public DetectorsConfigurationDialog(string skinId, IUIControlsFactory controlsFactory, IFrameTimer frameTimer)
 			: base(skinId, ConfigurationTabs.Detectors, BaseDialogFeatures.Default, controlsFactory, frameTimer)
 		{
-			PrimitiveView = ((IGraphicControlsFactory)controlsFactory).PrimitiveFactory.CreatePrimitiveView(PRIMITIVE_VIEW_SKIN_ID);
+			var graphicControlsFactory = (IGraphicControlsFactory)controlsFactory;
+			PrimitiveView = graphicControlsFactory.PrimitiveFactory.CreatePrimitiveView(PRIMITIVE_VIEW_SKIN_ID);
+			ThreeDPrimitiveView = graphicControlsFactory.PrimitiveFactory.CreatePrimitiveView(PRIMITIVE_VIEW_SKIN_ID);
+			HumanSizePrimitiveView = graphicControlsFactory.CreateExportPrimitiveEditor(PRIMITIVE_VIEW_SKIN_ID);
+			MinPrimitiveView = graphicControlsFactory.CreateExportPrimitiveEditor(PRIMITIVE_VIEW_SKIN_ID);
+			MaxPrimitiveView = graphicControlsFactory.CreateExportPrimitiveEditor(PRIMITIVE_VIEW_SKIN_ID);
+			InitializeButtons();
 			Style = new DetectorsConfigurationDialogStyle();
 
 			var preview = ((IWinFormsControl)DevicePreview).Control;
@@ -55,6 +68,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 			_eventsStrip.Dock = DockStyle.Bottom;
 			_previewPanel.Dock = DockStyle.Fill;
 			_previewPanel.Controls.Add(preview);
+			_previewPanel.Controls.Add(_buttonsHolder);
 			_previewPanel.Controls.Add(_eventsStrip);
 
 			_gridControl.Dock = DockStyle.Left;
@@ -75,6 +89,35 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		public IDetectorsConfigurationDialogStyle Style { get; set; }
 
 		public IPrimitiveView PrimitiveView { get; }
+
+		/// <summary>
+		/// The detector's primitives drawn in depth (lines along Z), shown while PerspectiveButton is checked.
+		/// </summary>
+		public IPrimitiveView ThreeDPrimitiveView { get; }
+
+		/// <summary>
+		/// Areas over the preview that set the detector's human size and its smallest and largest object.
+		/// </summary>
+		public IExportPrimitiveEditor HumanSizePrimitiveView { get; }
+
+		public IExportPrimitiveEditor MinPrimitiveView { get; }
+
+		public IExportPrimitiveEditor MaxPrimitiveView { get; }
+
+		/// <summary>
+		/// Checkable buttons beside the preview: the controller keeps one of the overlay buttons checked.
+		/// </summary>
+		public Button PauseButton { get; private set; }
+
+		public Button MaskButton { get; private set; }
+
+		public Button HumanSizeButton { get; private set; }
+
+		public Button MinButton { get; private set; }
+
+		public Button MaxButton { get; private set; }
+
+		public Button PerspectiveButton { get; private set; }
 
 		public IDetectorEventsStrip DetectorEventsStrip => _eventsStrip;
 
@@ -167,6 +210,20 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		public void UpdatePerspectiveCalibrationAvailability(bool isCalibrationSupport)
 		{
 			_availability.PerspectiveButton = isCalibrationSupport;
+			updateButtonsVisibility();
+		}
+
+		/// <summary>
+		/// The preview and its buttons go while the selection has no camera to show.
+		/// </summary>
+		public void RemoveDevicePreview()
+		{
+			((IWinFormsControl)DevicePreview).Control.Visible = _buttonsHolder.Visible = false;
+		}
+
+		public void AddDevicePreview()
+		{
+			((IWinFormsControl)DevicePreview).Control.Visible = _buttonsHolder.Visible = true;
 		}
 
 		public void ShowControlsIfSensorIsSelected(object configurationObject, bool editAllowed, bool autoRuleView, bool eventStrip)
@@ -229,8 +286,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 
 		private void showObject(IBaseObjectDescriptor descriptor, ControlsAvailabilityParameterObject availability)
 		{
+			// The size buttons are offered for the detectors that have the properties they set.
+			availability.HumanSizeButton = descriptor != null && descriptor[PropertyName.HumanSize].HasValue;
+			availability.MinMaxButtons = descriptor != null && descriptor[PropertyName.MinObjWidth].HasValue;
 			_availability = availability;
 			_shownDescriptor = descriptor;
+			updateButtonsVisibility();
 
 			_gridControl.Dock = DockStyle.Left;
 			_gridControl.Visible = availability.ObjectPropertiesGroup;
@@ -264,6 +325,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 					MainPanel.Size - MainPanel.Padding.Size);
 		}
 
+		private void updateButtonsVisibility()
+		{
+			HumanSizeButton.IsVisible = _availability.HumanSizeButton;
+			MinButton.IsVisible = MaxButton.IsVisible = _availability.MinMaxButtons;
+			PerspectiveButton.IsVisible = _availability.PerspectiveButton;
+		}
+
 		private void updateApplyButton()
 		{
 			ButtonApply.Enabled = _applyEnabled && !_needToBanSaving;
@@ -289,6 +357,56 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 			switcher.Controls.Add(_devicesModeButton);
 			switcher.Controls.Add(_groupsModeButton);
 			LeftSideTreeViewContainer.Controls.Add(switcher);
+		}
+
+		/// <summary>
+		/// The preview's buttons, in a column to the right of it.
+		/// </summary>
+		private void InitializeButtons()
+		{
+			PauseButton = new Button("Button.DetectorsButtons.Pause");
+			MaskButton = new Button("Button.DetectorsButtons.Mask");
+			HumanSizeButton = new Button("Button.DetectorsButtons.HumanSize");
+			MinButton = new Button("Button.DetectorsButtons.minArea");
+			MaxButton = new Button("Button.DetectorsButtons.maxArea");
+			PerspectiveButton = new Button("Button.DetectorsButtons.Perspective");
+			//
+			// PauseButton
+			//
+			PauseButton.IsCheckable = true;
+			//
+			// MaskButton
+			//
+			MaskButton.IsCheckable = true;
+			//
+			// HumanSizeButton
+			//
+			HumanSizeButton.IsCheckable = true;
+			//
+			// MinButton
+			//
+			MinButton.IsCheckable = true;
+			//
+			// MaxButton
+			//
+			MaxButton.IsCheckable = true;
+			//
+			// PerspectiveButton
+			//
+			PerspectiveButton.IsCheckable = true;
+			TableLayout tableLayout = new TableLayout();
+			tableLayout.Add(PauseButton, row: 0, column: 0, alignment: null);
+			tableLayout.Add(MaskButton, row: 1, column: 0, alignment: null);
+			tableLayout.Add(HumanSizeButton, row: 2, column: 0, alignment: null);
+			tableLayout.Add(MinButton, row: 3, column: 0, alignment: null);
+			tableLayout.Add(MaxButton, row: 4, column: 0, alignment: null);
+			tableLayout.Add(PerspectiveButton, row: 5, column: 0, alignment: null);
+			_buttonsPanel.Layout = tableLayout;
+			_buttonsHolder = new WidgetHolder(_buttonsPanel, null);
+			_buttonsHolder.Margin = Padding.Empty;
+			_buttonsHolder.Size = new Size(34, 250);
+			_buttonsHolder.Dock = DockStyle.Right;
+			updateButtonsVisibility();
 		}
 	}
 }

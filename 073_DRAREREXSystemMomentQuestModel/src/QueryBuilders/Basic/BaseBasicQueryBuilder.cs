@@ -202,6 +202,8 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
 			{
 				query.AdditionalFilters.ObjectTypes.Add(ObjectType.Unknown);
 			}
+			// The archive search's object-type boxes (133) set the current contract's types.
+			query.AdditionalFilters.ObjectTypes.Add(new[] { ObjectType.Human, ObjectType.Group, ObjectType.Vehicle }.Where(type => (value & type) == type));
 		}
 
 		protected string GetConditionForObjectInZone(string zoneName)

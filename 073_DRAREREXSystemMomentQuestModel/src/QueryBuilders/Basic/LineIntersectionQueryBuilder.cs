@@ -96,12 +96,20 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
         /// </summary>
         protected override void CreateFormatters()
         {
-            _lineFormatter = FormatterFactory.CreateLineFormatter(GetParameterOfType<LineParameter>(Parameters));
+            _lineFormatter = CreateZonesFormatter();
             _minObjectVelocityFormatter = FormatterFactory.CreateMinObjectVelocityFormatter(GetParameterOfType<MinObjectVelocityParameter>(Parameters));
             _maxObjectVelocityFormatter = FormatterFactory.CreateMaxObjectVelocityFormatter(GetParameterOfType<MaxObjectVelocityParameter>(Parameters));
             _minObjectSizeFormatter = FormatterFactory.CreateMinObjectSizeFormatter(GetParameterOfType<MinObjectSizeParameter>(Parameters));
             _maxObjectSizeFormatter = FormatterFactory.CreateMaxObjectSizeFormatter(GetParameterOfType<MaxObjectSizeParameter>(Parameters));
             _colorRangeFormatter = FormatterFactory.CreateColorRangeFormatter(GetParameterOfType<ColorRangeParameter>(Parameters));
+        }
+
+        /// <summary>
+        /// The two zones and the direction, as the sections below read them: here the half-planes of the line.
+        /// </summary>
+        protected virtual IMqQueryConditionFormatter CreateZonesFormatter()
+        {
+            return FormatterFactory.CreateLineFormatter(GetParameterOfType<LineParameter>(Parameters));
         }
 
         protected override string GetQueryForConstraintsSection()

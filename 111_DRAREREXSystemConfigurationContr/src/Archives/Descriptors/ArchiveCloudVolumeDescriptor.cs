@@ -7,10 +7,10 @@ using System.Reactive.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Norvivio.Bl.Archive;
-using Norvivio.Bl.Storage;
 using DynamicData;
 using DynamicData.Alias;
 using DynamicData.Binding;
+using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
@@ -250,7 +250,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
         private async Task<ProbeVolumeResponse> probeVolumeAsync()
         {
-            var response = await _objectVolumeProbe.ProbeAsync(ConnectionParams.Properties, EncryptionKey);
+            var response = await _objectVolumeProbe.ProbeAsync(ConnectionParams.Properties.ToList(), EncryptionKey);
 
             // Reset before every probe so a refusal from an earlier test does not outlive a later,
             // successful one.
@@ -412,7 +412,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             {
                 // Changes inside nested expandable descriptors, such as connection parameters, are
                 // forwarded as changes of this object.
-                unitProperty.ExpandableTypeDescriptor.ObjectPropertyChanged.Subscribe(OnObjectPropertyChanged);
+                unitProperty.ExpandableTypeDescriptor.ObjectPropertyChanged += (sender, args) => OnObjectPropertyChanged(args);
                 SubscribeToEditingStatusChangedOf(unitProperty.ExpandableTypeDescriptor);
             }
         }
@@ -582,13 +582,13 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                     }
 
                     // Deferred so the nested properties are reported after the cache edit
-                    // finishes; validate: false keeps an untouched new form free of error
+                    // finishes; fireEditingStatusUpdate: false keeps an untouched new form free of error
                     // messages.
                     CallHelper.AsyncInvoke(() =>
                     {
                         propertiesChanged.ExpandableTypeDescriptor.Properties.ForEach(p =>
                         {
-                            OnObjectPropertyChanged(p, validate: false);
+                            OnObjectPropertyChanged(p, fireEditingStatusUpdate: false);
                         });
                     });
                 });

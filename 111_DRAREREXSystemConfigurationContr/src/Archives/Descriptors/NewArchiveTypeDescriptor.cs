@@ -88,8 +88,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             Unit unitToCreate = _factory.Create(DisplayName, getColorName(), StorageType);
             return await Root.ConfigurationService.AddUnitAsync(unitToCreate,
                                                                 NodeUnit,
-                                                                checkIfOperationNeedToConfirm: true,
-                                                                token).ConfigureAwait(false);
+                                                                token: token).ConfigureAwait(false);
         }
 
         private string getColorName()

@@ -9,7 +9,6 @@ using DynamicData.Binding;
 using DynamicData.Kernel;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Contracts.Model;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 using DRAREREX.BusinessLayer.NGP;
@@ -18,12 +17,11 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.Edit;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Extensions;
 using PropertyDescriptor = System.ComponentModel.PropertyDescriptor;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
@@ -93,9 +91,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         public bool IsFailoverMode { get; }
 
         /// <summary>
-        /// Only volumes with a reserved file system let the user change their size.
+        /// Only volumes with a block file system let the user change their size.
         /// </summary>
-        public bool IsVolumeSizeEditable => FileSystemType == EArchiveFileSystemType.Reserved;
+        public bool IsVolumeSizeEditable => FileSystemType == EArchiveFileSystemType.Block;
 
         public override bool ShouldBeFormatted
         {
@@ -174,10 +172,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         }
 
         /// <summary>
-        /// Encryption requires three things: a reserved file system, a key property exposed by the
+        /// Encryption requires three things: a block file system, a key property exposed by the
         /// unit, and a license that allows volume encryption.
         /// </summary>
-        public bool EncryptionAllowed() => FileSystemType == EArchiveFileSystemType.Reserved && HasProperty(PropertyName.AesKeyHex) && DependencyInjector.ServiceLocator.GetInstance<ILicenseTypeService>().IsStorageVolumeEncryptionAvailable;
+        public bool EncryptionAllowed() => FileSystemType == EArchiveFileSystemType.Block && HasProperty(PropertyName.AesKeyHex) && DependencyInjector.ServiceLocator.GetInstance<ILicenseTypeService>().IsStorageVolumeEncryptionAvailable;
 
         private void resetDescriptorProperties()
         {

@@ -47,6 +47,10 @@ namespace DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject
     /// </summary>
     public interface IBaseHostConfigurableObject : IConfigurableObject
     {
+        /// <summary>
+        /// The domain the host belongs to (the detectors and programming tabs add units through its root).
+        /// </summary>
+        string Domain { get; }
     }
 
     public interface IHostConfigurableObject : IBaseHostConfigurableObject

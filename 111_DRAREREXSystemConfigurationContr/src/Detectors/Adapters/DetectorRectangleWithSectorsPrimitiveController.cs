@@ -7,9 +7,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.System.Common;
-using DRAREREX.System.Configuration.Controllers.Detectors.Primitives;
-using DRAREREX.System.Configuration.Controllers.Primitives;
-using DRAREREX.System.Configuration.Primitives;
 using DRAREREX.System.Contracts;
 
 using Rectangle = Norvivio.Bl.Primitive.Rectangle;

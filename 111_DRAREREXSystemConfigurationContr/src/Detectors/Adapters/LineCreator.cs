@@ -11,6 +11,7 @@ using DRAREREX.System.Configuration.Controllers.Detectors.Builders;
 using DRAREREX.System.Contracts;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using DetectorTypes = DRAREREX.Framework.Utility.DetectorTypes;
 using LineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection;
 

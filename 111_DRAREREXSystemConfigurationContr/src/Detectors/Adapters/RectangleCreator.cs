@@ -1,5 +1,4 @@
 using Norvivio.Bl.Primitive;
-using DRAREREX.BusinessLayer.Configuration.Camera;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
@@ -12,7 +11,6 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Detectors.Builders;
-using DRAREREX.System.Configuration.Controllers.SectoredPrimitive;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Contracts.Detectors;
 using DRAREREX.System.Contracts;
@@ -21,7 +19,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using IPrimitiveView = DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.IPrimitiveView;
-using DRAREREX.BusinessLayer.Contracts.Helpers;
+using DynamicData.Kernel;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 {
@@ -57,7 +57,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                     .GetUnitsOfType(UnitType.VisualElement)
                     .Cast<IVisualElementUnitTypeDescriptor>()
                     .ToList()
-                    .FirstOrDefault(element => element.HasProperty(PropertyName.SectoredRectangle));
+                    .FirstOrDefault(element => element[PropertyName.SectoredRectangle].HasValue);
                 var countingZoneSecArea = countingZone?.GetPropertyValue<SectoredRectangle>(PropertyName.SectoredRectangle);
                 // Starts as a fresh rectangle, so the fisheye adjustment below always has an
                 // object to write into, even when no counting zone exists.
@@ -142,7 +142,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
             RectangleF fisheyeRect = new RectangleF(left, top, right, bottom).Round();
             fisheyeArea = fisheyeRect;
 
-            RectangleF detectorRect = rectangle;
+            RectangleF detectorRect = (RectangleF)rectangle;
 
             // If the zone lies entirely outside the fisheye area, it is replaced by the whole area
             // rather than clipped to nothing.
@@ -180,7 +180,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
         protected override void Create(IVisualElementUnitTypeDescriptor visualElementUnit, List<IPrimitiveController> primitives)
         {
             var primaryColor = GetCustomPrimaryColor(visualElementUnit.Details);
-            var iRectangle = visualElementUnit.GetPropertyValue<DRAREREX.BusinessLayer.Contracts.Configuration.VisualElement.IRectangle>(PropertyName.Rectangle);
+            var iRectangle = visualElementUnit.GetPropertyValue<Drarerex.Ngp.BusinessLayer.Configuration.Domain.IRectangle>(PropertyName.Rectangle);
 
             IGraphicPrimitiveBuilder<IRectanglePrimitive> builder = null;
             if (iRectangle != null)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Norvivio.Bl.Primitive;
 
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.BusinessLayer.Contracts.Configuration.Devices;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
@@ -12,10 +11,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.System.Common;
 using DRAREREX.System.Configuration.Controllers.Detectors.Builders;
-using DRAREREX.System.Configuration.Controllers.Detectors.Primitives;
 using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController;
-using DRAREREX.System.Configuration.Controllers.Primitives;
-using DRAREREX.System.Configuration.Primitives;
 using DRAREREX.System.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters

@@ -10,7 +10,6 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
 using DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive;
-using Point = DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive.Point;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
 {

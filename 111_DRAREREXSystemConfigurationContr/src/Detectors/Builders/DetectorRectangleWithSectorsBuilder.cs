@@ -43,7 +43,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
                 return BuildEmpty();
             }
 
-            return Factory.PrimitiveFactory.CreateRectangleWithSectorsPrimitive(DrawingArea, DisplayName, Style, BusinessObject, _sectors, _fisheyeArea, PrimaryColor);
+            return Factory.PrimitiveFactory.CreateRectangleWithSectorsPrimitive(DrawingArea, DisplayName, Style, (RectangleF)BusinessObject, _sectors, _fisheyeArea, PrimaryColor);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     /// Tree node for a server node: decides which child types may be created, based on
     /// licence-style flags and whether the unit is active.
     /// </summary>
-    public sealed class NodeConfigurableObject : BaseUnitConfigurableObject<IUnitTypeDescriptor>, INodeConfigurableObject
+    public sealed class NodeConfigurableObject : BaseUnitConfigurableObject<IUnitTypeDescriptor>, INodeConfigurableObject, IBaseHostConfigurableObject
     {
         bool _subscribed;
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Norvivio.Bl.Logic;
+using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -8,7 +10,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 	/// A macro as the rules editor shows it (MacroTreeTransformer makes it from a MacroConfig and back): how it starts,
 	/// its conditions, the second conditions its counter rules read, and its rules.
 	/// </summary>
-	public class GuiMacro : GuiMacroBase
+	public class GuiMacro : GuiMacroBase, ISupportEditingStatus
 	{
 		public enum MacroType
 		{
@@ -58,6 +60,56 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			get => new List<List<GuiMacroRule>> { EventRules };
 			set => EventRules = value[0];
+		}
+
+		private bool _isModified;
+		private bool _isValid = true;
+
+		/// <summary>
+		/// Set by the macro editor (MacroActionsPanel) on each edit, and cleared once the macro is saved or restored.
+		/// </summary>
+		public bool IsModified
+		{
+			get => _isModified;
+			set
+			{
+				_isModified = value;
+				CallHelper.Call(this, EditingStatusChanged);
+			}
+		}
+
+		/// <summary>
+		/// The macro editor's verdict on the macro's rules.
+		/// </summary>
+		public bool IsValid
+		{
+			get => _isValid;
+			set
+			{
+				_isValid = value;
+				CallHelper.Call(this, EditingStatusChanged);
+			}
+		}
+
+		public event EventHandler EditingStatusChanged;
+
+		/// <summary>
+		/// Invalid before changed, as ScriptDataSource; assignments are ignored, the status follows the flags.
+		/// </summary>
+		public EditingStatus EditingStatus
+		{
+			get => !IsValid ? EditingStatus.Invalid : IsModified ? EditingStatus.Changed : EditingStatus.Unchanged;
+			set { }
+		}
+
+		/// <summary>
+		/// The macro as it was when SaveCopy last ran: what cancelling the edits returns to.
+		/// </summary>
+		public GuiMacro SavedCopy { get; private set; }
+
+		public void SaveCopy()
+		{
+			SavedCopy = (GuiMacro)Clone();
 		}
 	}
 }

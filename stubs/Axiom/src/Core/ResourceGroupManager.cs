@@ -20,8 +20,21 @@ namespace Axiom.Core
             locations.Add(new KeyValuePair<string, string>(name, locType));
         }
 
+        /// <summary>
+        /// Reads the material scripts (*.material) of every group's locations into MaterialManager.
+        /// </summary>
         public void InitializeAllResourceGroups()
         {
+            foreach (var group in _locations)
+                foreach (var location in group.Value)
+                {
+                    var archive = ArchiveManager.Instance.Load(location.Key, location.Value);
+                    if (archive == null)
+                        continue;
+                    foreach (var script in archive.Find("*.material", true))
+                        using (var stream = archive.Open(script, true))
+                            Axiom.Graphics.MaterialScript.Parse(stream, group.Key);
+                }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for Axiom.FileSystem.Archive, ArchiveFactory, ArchiveManager, FileInfo and FileInfoList of the Axiom 3D
 // engine: an archive lists and opens the files of one resource location; the manager makes archives through the
-// factory registered for their type. Plain: no archive types of its own.
+// factory registered for their type (zip archives built in, see ZipArchive.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +65,11 @@ namespace Axiom.FileSystem
 
     public class ArchiveManager
     {
-        private readonly Dictionary<string, ArchiveFactory> _factories = new Dictionary<string, ArchiveFactory>();
+        // The engine's built-in zip archives are there from the start.
+        private readonly Dictionary<string, ArchiveFactory> _factories = new Dictionary<string, ArchiveFactory>
+        {
+            ["ZipFile"] = new ZipArchiveFactory()
+        };
 
         public static ArchiveManager Instance { get; } = new ArchiveManager();
 

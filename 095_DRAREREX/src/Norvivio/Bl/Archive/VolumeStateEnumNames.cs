@@ -27,6 +27,9 @@ namespace Norvivio.Bl.Archive
         [pbr::OriginalName("ERROR_STATE", PreferredAlias = false)] FailOut = 5,
         [pbr::OriginalName("FILE_ERROR_STATE", PreferredAlias = false)] FileError = 6,
         [pbr::OriginalName("IN_MAINTENANCE", PreferredAlias = false)] Maintenance = 7,
+        [pbr::OriginalName("MOUNTED", PreferredAlias = false)] Operational = 4,
+        // older contract's name, for its callers (017 BaseArchiveVolumeUnitTypeDescriptor: still counts as ready)
+        [pbr::OriginalName("FORMATTED_NOT_COMPATIBLE")] FormattedNotCompatible = 8,
       }
     }
   }

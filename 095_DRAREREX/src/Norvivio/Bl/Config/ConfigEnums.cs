@@ -73,6 +73,10 @@ namespace Norvivio.Bl.Config {
     // default modes of their Update), the next free flags
     [OriginalName("VM_NAME")] Name = 32,
     [OriginalName("VM_COLLAPSED")] DM_COLLAPSED = 64,
+    // older contract's names, for their callers (017 ConfigurationServiceProxy.cs: a unit listed whole, and units listed
+    // stripped in chunks), the next free flags
+    [OriginalName("VM_LIST_UNITS_AS_JSON")] ListUnitsAsJSONMode = 128,
+    [OriginalName("VM_LIST_UNITS_AS_STRIPPED_JSON_CHUNK")] ListUnitsAsStrippedJSONChunkMode = 256,
   }
 
   public enum EUnitStatus {

@@ -23,6 +23,10 @@ namespace Norvivio.Bl.Domain
         [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Occasional = 1,
         // older contract's name, for its callers (133 EventSourceTreeBuilder)
         [pbr::OriginalName("MOTION_STATE_EVENT")] MotionStateEvent = 5,
+        // older contract's names, for their callers (111 DetectorConfigurationController: a sensor's (ray's) event;
+        // RulesContainerOwner: an event whose automatic rule fires when it begins)
+        [pbr::OriginalName("RAY")] Ray = 6,
+        [pbr::OriginalName("SPIKE")] Spike = 7,
       }
     }
   }

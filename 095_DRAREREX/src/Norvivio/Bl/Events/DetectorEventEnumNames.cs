@@ -33,6 +33,9 @@ namespace Norvivio.Bl.Events
         // the contract's default state, says nothing of the sensor's state and is passed over
         [pbr::OriginalName("BEGAN", PreferredAlias = false)] Alert = 1,
         [pbr::OriginalName("HAPPENED", PreferredAlias = false)] Unspecified = 0,
+        // older contract's name, for its callers (111 RulesContainerOwner: the state an automatic rule's condition
+        // waits for on events other than spikes)
+        [pbr::OriginalName("FAILED")] Failed = 8,
       }
     }
   }

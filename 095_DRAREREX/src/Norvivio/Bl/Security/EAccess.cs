@@ -279,6 +279,9 @@ namespace Norvivio.Bl.Security
       // The text event source's name (111 TextEventSourceController) for the camera its titles are set up on: full
       // access, which includes configuring the camera, as MgmtConfiguration
       [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] PTZConfigure = 60,
+      // The detectors tab's name (111 DetectorConfigurationController) for the right to edit a camera's detectors:
+      // full access, which includes configuring the camera, as MgmtConfiguration
+      [pbr::OriginalName("CAMERA_ACCESS_FULL", PreferredAlias = false)] Edit = 60,
     }
 
     /// <summary>

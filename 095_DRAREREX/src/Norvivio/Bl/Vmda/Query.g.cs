@@ -43,27 +43,33 @@ namespace Norvivio.Bl.Vmda {
             "YXh4b25zb2Z0LmJsLnByaW1pdGl2ZS5Qb2x5bGluZVIEYXJlYRIaCghkdXJh",
             "dGlvbhgCIAEoBVIIZHVyYXRpb24iZQoPTXVsdGlwbGVPYmplY3RzEjQKBGFy",
             "ZWEYASABKAsyIC5heHhvbnNvZnQuYmwucHJpbWl0aXZlLlBvbHlsaW5lUgRh",
-            "cmVhEhwKCXRocmVzaG9sZBgCIAEoBVIJdGhyZXNob2xkIooDChBRdWVyeURl",
-            "c2NyaXB0aW9uEk0KEmFkZGl0aW9uYWxfZmlsdGVycxgBIAEoCzIeLmF4eG9u",
-            "c29mdC5ibC52bWRhLkNvbnN0cmFpbnRzUhFhZGRpdGlvbmFsRmlsdGVycxJH",
-            "Cg5tb3Rpb25faW5fYXJlYRgKIAEoCzIfLmF4eG9uc29mdC5ibC52bWRhLk1v",
-            "dGlvbkluQXJlYUgAUgxtb3Rpb25JbkFyZWESRgoNbGluZV9jcm9zc2luZxgL",
-            "IAEoCzIfLmF4eG9uc29mdC5ibC52bWRhLkxpbmVDcm9zc2luZ0gAUgxsaW5l",
-            "Q3Jvc3NpbmcSPAoJbG9pdGVyaW5nGAwgASgLMhwuYXh4b25zb2Z0LmJsLnZt",
-            "ZGEuTG9pdGVyaW5nSABSCWxvaXRlcmluZxJPChBtdWx0aXBsZV9vYmplY3Rz",
-            "GA0gASgLMiIuYXh4b25zb2Z0LmJsLnZtZGEuTXVsdGlwbGVPYmplY3RzSABS",
-            "D211bHRpcGxlT2JqZWN0c0IHCgVxdWVyeSqmAQoKT2JqZWN0VHlwZRIbChdP",
-            "QkpFQ1RfVFlQRV9VTlNQRUNJRklFRBAAEggKBEZBQ0UQARIJCgVIVU1BThAC",
-            "EgkKBUdST1VQEAQSCwoHVkVISUNMRRAIEhUKEVNtYWxsTW92aW5nT2JqZWN0",
-            "EBASDgoKSHVtYW5PckNhchAgEhkKFVN0YXRpb25hcnlTbWFsbE9iamVjdBBA",
-            "EgwKB1Vua25vd24QgAEqgwEKCURpcmVjdGlvbhIZChVESVJFQ1RJT05fVU5T",
-            "UEVDSUZJRUQQABIICgRMZWZ0EAESCQoFUmlnaHQQAhIGCgJVcBADEggKBERv",
-            "d24QBBIKCgZMZWZ0VXAQBRIMCghMZWZ0RG93bhAGEgsKB1JpZ2h0VXAQBxIN",
-            "CglSaWdodERvd24QCCpGCg1EaXJlY3Rpb25Nb2RlEh4KGkRJUkVDVElPTl9N",
-            "T0RFX1VOU1BFQ0lGSUVEEAASCAoERmFzdBABEgsKB1ByZWNpc2UQAio2Cg5D",
-            "cm9zc0RpcmVjdGlvbhIICgRCb3RoEAASDAoIUG9zaXRpdmUQARIMCghOZWdh",
-            "dGl2ZRACKjsKCUVudGVyRXhpdBIZChVFTlRFUkVYSVRfVU5TUEVDSUZJRUQQ",
-            "ABIJCgVFbnRlchABEggKBEV4aXQQAmIGcHJvdG8z"));
+            "cmVhEhwKCXRocmVzaG9sZBgCIAEoBVIJdGhyZXNob2xkIqkBChBNb3ZlQmV0",
+            "d2VlblpvbmVzEj0KCWZyb21fYXJlYRgBIAEoCzIgLmF4eG9uc29mdC5ibC5w",
+            "cmltaXRpdmUuUG9seWxpbmVSCGZyb21BcmVhEjkKB3RvX2FyZWEYAiABKAsy",
+            "IC5heHhvbnNvZnQuYmwucHJpbWl0aXZlLlBvbHlsaW5lUgZ0b0FyZWESGwoJ",
+            "Ym90aF93YXlzGAMgASgIUghib3RoV2F5cyLfAwoQUXVlcnlEZXNjcmlwdGlv",
+            "bhJNChJhZGRpdGlvbmFsX2ZpbHRlcnMYASABKAsyHi5heHhvbnNvZnQuYmwu",
+            "dm1kYS5Db25zdHJhaW50c1IRYWRkaXRpb25hbEZpbHRlcnMSRwoObW90aW9u",
+            "X2luX2FyZWEYCiABKAsyHy5heHhvbnNvZnQuYmwudm1kYS5Nb3Rpb25JbkFy",
+            "ZWFIAFIMbW90aW9uSW5BcmVhEkYKDWxpbmVfY3Jvc3NpbmcYCyABKAsyHy5h",
+            "eHhvbnNvZnQuYmwudm1kYS5MaW5lQ3Jvc3NpbmdIAFIMbGluZUNyb3NzaW5n",
+            "EjwKCWxvaXRlcmluZxgMIAEoCzIcLmF4eG9uc29mdC5ibC52bWRhLkxvaXRl",
+            "cmluZ0gAUglsb2l0ZXJpbmcSTwoQbXVsdGlwbGVfb2JqZWN0cxgNIAEoCzIi",
+            "LmF4eG9uc29mdC5ibC52bWRhLk11bHRpcGxlT2JqZWN0c0gAUg9tdWx0aXBs",
+            "ZU9iamVjdHMSUwoSbW92ZV9iZXR3ZWVuX3pvbmVzGA4gASgLMiMuYXh4b25z",
+            "b2Z0LmJsLnZtZGEuTW92ZUJldHdlZW5ab25lc0gAUhBtb3ZlQmV0d2Vlblpv",
+            "bmVzQgcKBXF1ZXJ5KqYBCgpPYmplY3RUeXBlEhsKF09CSkVDVF9UWVBFX1VO",
+            "U1BFQ0lGSUVEEAASCAoERkFDRRABEgkKBUhVTUFOEAISCQoFR1JPVVAQBBIL",
+            "CgdWRUhJQ0xFEAgSFQoRU21hbGxNb3ZpbmdPYmplY3QQEBIOCgpIdW1hbk9y",
+            "Q2FyECASGQoVU3RhdGlvbmFyeVNtYWxsT2JqZWN0EEASDAoHVW5rbm93bhCA",
+            "ASqDAQoJRGlyZWN0aW9uEhkKFURJUkVDVElPTl9VTlNQRUNJRklFRBAAEggK",
+            "BExlZnQQARIJCgVSaWdodBACEgYKAlVwEAMSCAoERG93bhAEEgoKBkxlZnRV",
+            "cBAFEgwKCExlZnREb3duEAYSCwoHUmlnaHRVcBAHEg0KCVJpZ2h0RG93bhAI",
+            "KkYKDURpcmVjdGlvbk1vZGUSHgoaRElSRUNUSU9OX01PREVfVU5TUEVDSUZJ",
+            "RUQQABIICgRGYXN0EAESCwoHUHJlY2lzZRACKjYKDkNyb3NzRGlyZWN0aW9u",
+            "EggKBEJvdGgQABIMCghQb3NpdGl2ZRABEgwKCE5lZ2F0aXZlEAIqOwoJRW50",
+            "ZXJFeGl0EhkKFUVOVEVSRVhJVF9VTlNQRUNJRklFRBAAEgkKBUVudGVyEAES",
+            "CAoERXhpdBACYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Norvivio.Bl.Primitive.PrimitivesReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Norvivio.Bl.Vmda.ObjectType), typeof(global::Norvivio.Bl.Vmda.Direction), typeof(global::Norvivio.Bl.Vmda.DirectionMode), typeof(global::Norvivio.Bl.Vmda.CrossDirection), typeof(global::Norvivio.Bl.Vmda.EnterExit), }, null, new pbr::GeneratedClrTypeInfo[] {
@@ -74,7 +80,8 @@ namespace Norvivio.Bl.Vmda {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.LineCrossing), global::Norvivio.Bl.Vmda.LineCrossing.Parser, new[]{ "Line", "Direction" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.Loitering), global::Norvivio.Bl.Vmda.Loitering.Parser, new[]{ "Area", "Duration" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.MultipleObjects), global::Norvivio.Bl.Vmda.MultipleObjects.Parser, new[]{ "Area", "Threshold" }, null, null, null, null),
-            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.QueryDescription), global::Norvivio.Bl.Vmda.QueryDescription.Parser, new[]{ "AdditionalFilters", "MotionInArea", "LineCrossing", "Loitering", "MultipleObjects" }, new[]{ "Query" }, null, null, null)
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.MoveBetweenZones), global::Norvivio.Bl.Vmda.MoveBetweenZones.Parser, new[]{ "FromArea", "ToArea", "BothWays" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Vmda.QueryDescription), global::Norvivio.Bl.Vmda.QueryDescription.Parser, new[]{ "AdditionalFilters", "MotionInArea", "LineCrossing", "Loitering", "MultipleObjects", "MoveBetweenZones" }, new[]{ "Query" }, null, null, null)
           }));
     }
 
@@ -1325,6 +1332,196 @@ namespace Norvivio.Bl.Vmda {
 
   }
 
+  public sealed partial class MoveBetweenZones : pb::IMessage<MoveBetweenZones>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<MoveBetweenZones> _parser = new pb::MessageParser<MoveBetweenZones>(() => new MoveBetweenZones());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<MoveBetweenZones> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[7]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public MoveBetweenZones() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public MoveBetweenZones(MoveBetweenZones other) : this() {
+      fromArea_ = other.fromArea_ != null ? other.fromArea_.Clone() : null;
+      toArea_ = other.toArea_ != null ? other.toArea_.Clone() : null;
+      bothWays_ = other.bothWays_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public MoveBetweenZones Clone() {
+      return new MoveBetweenZones(this);
+    }
+
+    /// <summary>Field number for the "from_area" field.</summary>
+    public const int FromAreaFieldNumber = 1;
+    private global::Norvivio.Bl.Primitive.Polyline fromArea_;
+    public global::Norvivio.Bl.Primitive.Polyline FromArea {
+      get { return fromArea_; }
+      set {
+        fromArea_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "to_area" field.</summary>
+    public const int ToAreaFieldNumber = 2;
+    private global::Norvivio.Bl.Primitive.Polyline toArea_;
+    public global::Norvivio.Bl.Primitive.Polyline ToArea {
+      get { return toArea_; }
+      set {
+        toArea_ = value;
+      }
+    }
+
+    /// <summary>Field number for the "both_ways" field.</summary>
+    public const int BothWaysFieldNumber = 3;
+    private bool bothWays_;
+    public bool BothWays {
+      get { return bothWays_; }
+      set {
+        bothWays_ = value;
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as MoveBetweenZones);
+    }
+
+    public bool Equals(MoveBetweenZones other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (!object.Equals(FromArea, other.FromArea)) return false;
+      if (!object.Equals(ToArea, other.ToArea)) return false;
+      if (BothWays != other.BothWays) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (fromArea_ != null) hash ^= FromArea.GetHashCode();
+      if (toArea_ != null) hash ^= ToArea.GetHashCode();
+      if (BothWays != false) hash ^= BothWays.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (fromArea_ != null) {
+        output.WriteRawTag(10);
+        output.WriteMessage(FromArea);
+      }
+      if (toArea_ != null) {
+        output.WriteRawTag(18);
+        output.WriteMessage(ToArea);
+      }
+      if (BothWays != false) {
+        output.WriteRawTag(24);
+        output.WriteBool(BothWays);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (fromArea_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(FromArea);
+      }
+      if (toArea_ != null) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(ToArea);
+      }
+      if (BothWays != false) {
+        size += 1 + 1;
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(MoveBetweenZones other) {
+      if (other == null) {
+        return;
+      }
+      if (other.fromArea_ != null) {
+        if (fromArea_ == null) {
+          FromArea = new global::Norvivio.Bl.Primitive.Polyline();
+        }
+        FromArea.MergeFrom(other.FromArea);
+      }
+      if (other.toArea_ != null) {
+        if (toArea_ == null) {
+          ToArea = new global::Norvivio.Bl.Primitive.Polyline();
+        }
+        ToArea.MergeFrom(other.ToArea);
+      }
+      if (other.BothWays != false) {
+        BothWays = other.BothWays;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            if (fromArea_ == null) {
+              FromArea = new global::Norvivio.Bl.Primitive.Polyline();
+            }
+            input.ReadMessage(FromArea);
+            break;
+          }
+          case 18: {
+            if (toArea_ == null) {
+              ToArea = new global::Norvivio.Bl.Primitive.Polyline();
+            }
+            input.ReadMessage(ToArea);
+            break;
+          }
+          case 24: {
+            BothWays = input.ReadBool();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
   public sealed partial class QueryDescription : pb::IMessage<QueryDescription>
       , pb::IBufferMessage
   {
@@ -1333,7 +1530,7 @@ namespace Norvivio.Bl.Vmda {
     public static pb::MessageParser<QueryDescription> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[7]; }
+      get { return global::Norvivio.Bl.Vmda.QueryReflection.Descriptor.MessageTypes[8]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -1360,6 +1557,9 @@ namespace Norvivio.Bl.Vmda {
           break;
         case QueryOneofCase.MultipleObjects:
           MultipleObjects = other.MultipleObjects.Clone();
+          break;
+        case QueryOneofCase.MoveBetweenZones:
+          MoveBetweenZones = other.MoveBetweenZones.Clone();
           break;
       }
 
@@ -1420,6 +1620,16 @@ namespace Norvivio.Bl.Vmda {
       }
     }
 
+    /// <summary>Field number for the "move_between_zones" field.</summary>
+    public const int MoveBetweenZonesFieldNumber = 14;
+    public global::Norvivio.Bl.Vmda.MoveBetweenZones MoveBetweenZones {
+      get { return queryCase_ == QueryOneofCase.MoveBetweenZones ? (global::Norvivio.Bl.Vmda.MoveBetweenZones) query_ : null; }
+      set {
+        query_ = value;
+        queryCase_ = value == null ? QueryOneofCase.None : QueryOneofCase.MoveBetweenZones;
+      }
+    }
+
     private object query_;
     /// <summary>Enum of possible cases for the "query" oneof.</summary>
     public enum QueryOneofCase {
@@ -1428,6 +1638,7 @@ namespace Norvivio.Bl.Vmda {
       LineCrossing = 11,
       Loitering = 12,
       MultipleObjects = 13,
+      MoveBetweenZones = 14,
     }
     private QueryOneofCase queryCase_ = QueryOneofCase.None;
     public QueryOneofCase QueryCase {
@@ -1455,6 +1666,7 @@ namespace Norvivio.Bl.Vmda {
       if (!object.Equals(LineCrossing, other.LineCrossing)) return false;
       if (!object.Equals(Loitering, other.Loitering)) return false;
       if (!object.Equals(MultipleObjects, other.MultipleObjects)) return false;
+      if (!object.Equals(MoveBetweenZones, other.MoveBetweenZones)) return false;
       if (QueryCase != other.QueryCase) return false;
       return Equals(_unknownFields, other._unknownFields);
     }
@@ -1466,6 +1678,7 @@ namespace Norvivio.Bl.Vmda {
       if (queryCase_ == QueryOneofCase.LineCrossing) hash ^= LineCrossing.GetHashCode();
       if (queryCase_ == QueryOneofCase.Loitering) hash ^= Loitering.GetHashCode();
       if (queryCase_ == QueryOneofCase.MultipleObjects) hash ^= MultipleObjects.GetHashCode();
+      if (queryCase_ == QueryOneofCase.MoveBetweenZones) hash ^= MoveBetweenZones.GetHashCode();
       hash ^= (int) queryCase_;
       if (_unknownFields != null) {
         hash ^= _unknownFields.GetHashCode();
@@ -1502,6 +1715,10 @@ namespace Norvivio.Bl.Vmda {
         output.WriteRawTag(106);
         output.WriteMessage(MultipleObjects);
       }
+      if (queryCase_ == QueryOneofCase.MoveBetweenZones) {
+        output.WriteRawTag(114);
+        output.WriteMessage(MoveBetweenZones);
+      }
       if (_unknownFields != null) {
         _unknownFields.WriteTo(ref output);
       }
@@ -1523,6 +1740,9 @@ namespace Norvivio.Bl.Vmda {
       }
       if (queryCase_ == QueryOneofCase.MultipleObjects) {
         size += 1 + pb::CodedOutputStream.ComputeMessageSize(MultipleObjects);
+      }
+      if (queryCase_ == QueryOneofCase.MoveBetweenZones) {
+        size += 1 + pb::CodedOutputStream.ComputeMessageSize(MoveBetweenZones);
       }
       if (_unknownFields != null) {
         size += _unknownFields.CalculateSize();
@@ -1564,6 +1784,12 @@ namespace Norvivio.Bl.Vmda {
             MultipleObjects = new global::Norvivio.Bl.Vmda.MultipleObjects();
           }
           MultipleObjects.MergeFrom(other.MultipleObjects);
+          break;
+        case QueryOneofCase.MoveBetweenZones:
+          if (MoveBetweenZones == null) {
+            MoveBetweenZones = new global::Norvivio.Bl.Vmda.MoveBetweenZones();
+          }
+          MoveBetweenZones.MergeFrom(other.MoveBetweenZones);
           break;
       }
 
@@ -1622,6 +1848,15 @@ namespace Norvivio.Bl.Vmda {
             }
             input.ReadMessage(subBuilder);
             MultipleObjects = subBuilder;
+            break;
+          }
+          case 114: {
+            global::Norvivio.Bl.Vmda.MoveBetweenZones subBuilder = new global::Norvivio.Bl.Vmda.MoveBetweenZones();
+            if (queryCase_ == QueryOneofCase.MoveBetweenZones) {
+              subBuilder.MergeFrom(MoveBetweenZones);
+            }
+            input.ReadMessage(subBuilder);
+            MoveBetweenZones = subBuilder;
             break;
           }
         }

@@ -22,6 +22,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         Unknown = None,
         RawFile = 3, // older contract's name, for its callers (053 UnusedArchiveDomesticVolumeEditor)
         ParameterFile = 4, // older contract's name, for its callers (053 UnusedArchiveDomesticVolumeEditor)
+        RootFolder = 5, // older contract's name, for its callers (111 UsedArchiveDomesticVolumeDescriptor): a volume that is a whole disk storage
     }
     /// <summary>
     /// Archive volume on local or node storage, with its space figures reported in bytes as

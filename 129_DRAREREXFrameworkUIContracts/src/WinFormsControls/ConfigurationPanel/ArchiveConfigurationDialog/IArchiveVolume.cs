@@ -27,5 +27,10 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         /// Key used when the volume is encrypted.
         /// </summary>
         string EncryptionKey { get; set; }
+
+        /// <summary>
+        /// Emits IsRemoving's new value each time it changes (the archive descriptor drops a volume marked for removal).
+        /// </summary>
+        IObservable<bool> Removing { get; }
     }
 }

@@ -24,5 +24,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// Refreshes File asynchronously.
         /// </summary>
         Task UpdateVolumeFileAsync();
+
+        /// <summary>
+        /// Emits IsRemoving's new value each time it changes (the volume descriptors of 111 pass it on).
+        /// </summary>
+        global::System.IObservable<bool> Removing { get; }
     }
 }

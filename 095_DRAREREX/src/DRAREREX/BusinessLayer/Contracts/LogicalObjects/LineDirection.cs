@@ -56,6 +56,16 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         // contract's name, for its caller: a two-way stroke drawn with its forward arrow only
         LeftToRight = Left,
         RightToLeft = Right,
-        Bilateral = 11
+        Bilateral = 11,
+
+        // older contract's names, for their callers (111 LineCreator, DetectorLineSegmentPrimitiveBuilder): a line
+        // string left undirected, and a segment counted on each pass
+        Undefined = None,
+        Cycled = 12,
+
+        // older contract's name, for its caller (111 DetectorPrimitiveController): a vertical segment, drawn on the 3D
+        // view; the vertical-segment builder (111 DetectorVerticalLineSegmentPrimitiveBuilder) sets it as DoubleSide
+        Z = 13,
+        DoubleSide = Z
     }
 }

@@ -36,6 +36,10 @@ namespace DRAREREX.BusinessLayer.Contracts.MediaSource
         // older contract's name, for its callers (133 BaseExportRuleView): the tracks an export can burn in
         OutputTrack = 6,
         // The telemetry tab's name (111 SelectedTelemetryController) for the object tracker's source: the VMDA source
-        Tracker = Vmda
+        Tracker = Vmda,
+        // The detectors tab's name (111 DetectorConfigurationController) for a detector's tracking source: the VMDA
+        // source; and, older contract's name, for its caller: a sensor's (ray's) source, which the preview leaves out
+        Detector = Vmda,
+        Ray = 7
     }
 }

@@ -29,6 +29,11 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   HostStatus HostStatus { get; set; }
 
   /// <summary>
+  /// Signals each new status of the host (111's similar-units lists stop their query of the host then).
+  /// </summary>
+  IObservable<System.Reactive.Unit> Updated { get; }
+
+  /// <summary>
   /// Remote file system of this node.
   /// </summary>
   INodeRemoteFileSystem RemoteFileSystem { get; }

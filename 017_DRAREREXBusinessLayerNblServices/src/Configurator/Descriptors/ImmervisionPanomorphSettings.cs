@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph;
+
+namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
+{
+    /// <summary>
+    /// The panomorph settings of one camera as its video source unit holds them (VideoSourceUnitTypeDescriptor's
+    /// PanomorphSettings); 028's serializable settings of that name are above this part.
+    /// </summary>
+    public class ImmervisionPanomorphSettings : IImmervisionPanomorphSettings
+    {
+        public ImmervisionPanomorphSettings(string cameraName, IVideoSourceUnitTypeDescriptor unit)
+        {
+            CameraName = cameraName;
+            DomainName = unit.Domain;
+            IsPanomorphOn = unit.IsPanomorphOn;
+            PanomorphCameraPosition = unit.PanomorphCameraPosition;
+            PanomorphCameraLensType = new PanomorphLensDescription { RPLName = unit.PanomorphCameraLens };
+            ViewType = unit.PanomorphViewType;
+            FitToFrame = unit.PanomorphFitToFrame;
+            FisheyeCircleCalibration = unit.FisheyeCircleCalibration;
+        }
+
+        public string CameraName { get; set; }
+
+        public string DomainName { get; set; }
+
+        public bool IsPanomorphOn { get; set; }
+
+        public PanomorphCameraPosition PanomorphCameraPosition { get; set; }
+
+        public PanomorphLensDescription PanomorphCameraLensType { get; set; }
+
+        public PanomorphViewType ViewType { get; set; }
+
+        public bool FitToFrame { get; set; }
+
+        public bool ShowFullPerimeter { get; set; }
+
+        public IList<FisheyeCircle> FisheyeCircleCalibration { get; set; }
+
+        public bool FisheyeCircleCalibrationEquals(IList<FisheyeCircle> other)
+        {
+            return other != null && FisheyeCircleCalibration.SequenceEqual(other);
+        }
+
+        public double CameraPictureRotation { get; set; }
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using Axiom.Math;
+using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.BusinessLayer.Model.Map;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Map;
+using DRAREREX.System.Map.AxiomRenderFramework;
+using DRAREREX.System.Map.Contracts;
+using DRAREREX.System.Map.AxiomRenderFramework.Entities;
+using Moq;
+using NUnit.Framework;
+
+namespace Map.Tests
+{
+    [TestFixture]
+    public class MapCameraMarkerTests
+    {
+        // A camera on a plan map: the render engine sets up its theme, and the camera's marker stands on the plan's image
+        // plane with its sector (a copy of the theme's FieldOfView material in the state's colour) and the link-line dots
+        // of its state from that theme (green when not armed).
+        [Test]
+        public void CameraMarkerOnPlanMapTakesItsDotsFromTheTheme()
+        {
+            var resources = new Mock<IResourceManager> { DefaultValue = DefaultValue.Mock };
+            resources.Setup(r => r.GetListOfResourcesNames()).Returns(new string[0]);
+            ServiceLocator.RegisterInstance(resources.Object);
+            ServiceLocator.RegisterInstance(Mock.Of<ISynchronizeInvoke>());
+            var factory = new MapSystemFactory();
+            var engine = new AxiomMapRenderEngine(factory, Mock.Of<IRenderingContext>(), Mock.Of<IMapAnimationSettings>());
+            try
+            {
+                engine.Initialize();
+                var scene = (MapScene)engine.Scene;
+                var plan = new MemoryStream();
+                using (var bitmap = new Bitmap(640, 480))
+                    bitmap.Save(plan, ImageFormat.Png);
+                var map = factory.CreateMap(Guid.NewGuid(), "Plan", string.Empty, string.Empty, "Plan", "plan.png",
+                    ImageType.Bitmap, 640, 480, factory.CreateMapImageBufferLoader(plan));
+                scene.MapSurface.SetMap(map, new Size(800, 600));
+                scene.SetDimensions(new Size(800, 600), true);
+                scene.CreateInterior(false, null);
+                scene.MapPlane.UpdateMap();
+
+                var marker = new VideoCameraMarker("1", new Vector3(0.5, 0.5, 0), new VideoCameraFieldOfView());
+                var camera = (VideoCameraMarkerEntity)scene.CreateCameraMarkerEntity(map, marker, false);
+
+                Assert.That(scene.GetEntities<VideoCameraMarkerEntity>().Single(), Is.SameAs(camera));
+                Assert.That(camera.Parent, Is.SameAs(scene.MapPlane.MapImages["Plan"].ChildrenHolder));
+                Assert.That(camera.CameraSector2.Material, Does.StartWith("FieldOfView"));
+                var dots = camera.GetImageForLinkLine();
+                Assert.That(dots.Size, Is.EqualTo(new Size(8, 8)));
+                Assert.That(dots.GetPixel(4, 4).ToArgb(), Is.EqualTo(Color.Green.ToArgb()));
+            }
+            finally
+            {
+                engine.Dispose();
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+                ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
+            }
+        }
+    }
+}
