@@ -35,6 +35,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             RootFolder = rootFolder;
             ArchiveDescriptor = archiveDescriptor;
             _file = file;
+            // A property turning invalid or valid again changes the editing status; the editor then reads the summary.
+            EditingStatusChanged += (sender, args) => OnPropertyChanged(nameof(ValidationSummary));
         }
 
         protected IBaseArchiveTypeDescriptor ArchiveDescriptor { get; }
@@ -102,11 +104,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         public ulong TotalSpace { get; protected set; }
 
         /// <summary>
-        /// The messages (error text, then the property it concerns) of the properties that are invalid.
+        /// The invalid properties, each as its name and its error text (the volume editor marks the file and size
+        /// fields by the name).
         /// </summary>
         public IEnumerable<Pair<string, string>> ValidationSummary =>
             Properties.Where(property => property.EditingStatus == EditingStatus.Invalid)
-                      .Select(property => new Pair<string, string>(property.ErrorMessage, property.Name))
+                      .Select(property => new Pair<string, string>(property.Name, property.ErrorMessage))
                       .ToList();
 
         public abstract IBaseObjectEditor GetEditor(IWinFormsControlsFactory winFormsControlsFactory);

@@ -79,7 +79,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                     if (cameraAdapter != null)
                     {
                         var panomorphSettings = cameraAdapter.PanomorphSettings;
-                        if (panomorphSettings.IsPanomorphOn && panomorphSettings.ViewType == PanomorphViewType.FisheyeView)
+                        if (panomorphSettings.IsPanomorphOn && panomorphSettings.ViewType == PanomorphViewType.FullFrame)
                         {
                             adjustRectangleForPanomorph(rectangle, panomorphSettings, out fishEyeArea);
                         }

@@ -27,6 +27,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			TIMEZONE
 		}
 
+		/// <summary>
+		/// The shortest heartbeat of a continuous macro the editor (MacroActionsPanel) lets be set: one second, the
+		/// smallest step of its time field.
+		/// </summary>
+		public static readonly TimeSpan MINIMUM_HEARTBEAT = TimeSpan.FromSeconds(1);
+
 		public Guid Id { get; set; }
 		public string Name { get; set; }
 		public MacroType Type { get; set; }

@@ -2,9 +2,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.UniversalControlsUtility.SimpleListEditor;
 using DRAREREX.Framework.UI.Utility;
-using DRAREREX.Framework.UI.WindowsForms;
 using DRAREREX.Framework.Utility;
 using Newtonsoft.Json;
 using System;
@@ -165,9 +163,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 _comboCameraMenu.Text = string.Empty;
                 _comboCameraMenu.Value = gm.CameraBindings;
 
-                _comboCameraMenu.Source = new GroupComponentPropertyView.ComponentDataSource(DataSource.GroupComponentDataSource,
-                    singleSelect: false, show: false, add: false,
-                    propertiesAreShown: null, displayNames: false, full: false, itemCheckable: true);
+                _comboCameraMenu.Source = new GroupComponentPropertyView.ComponentDataSource(DataSource.GroupComponentDataSource);
             }
             else
             {

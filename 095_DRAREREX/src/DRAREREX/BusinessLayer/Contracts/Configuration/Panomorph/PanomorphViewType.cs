@@ -35,8 +35,6 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Panomorph
         // The archive tab's name for the PTZ view (111 ImmervisionViewTypeConvertor)
         PanomorphPtz = PTZ,
         // older contract's name, for its callers (017 VideoSourceUnitTypeDescriptor: the view when none is set)
-        FullFrame = 6,
-        // The detectors tab's name (111 RectangleCreator) for the whole, undewarped fisheye picture
-        FisheyeView = FullFrame
+        FullFrame = 6
     }
 }
