@@ -69,11 +69,6 @@ namespace DRAREREX.BusinessLayer.Model
             _alerts = new SourceCache<IAlert, Guid>(x => x.Id);
             _domainAlertManagers = new ConcurrentDictionary<string, IDomainAlertManager>();
 
-            // Must run before _cleanUp is built below, because _cleanUp captures the current value
-            // of _rootSubscription; built earlier it would hold only Disposable.Empty and the root
-            // subscription would never be disposed.
-            subscribeToRoots();
-
             All = _alerts
                 .Connect()
                 .AsObservableCache();
@@ -112,6 +107,12 @@ namespace DRAREREX.BusinessLayer.Model
                     SortOptimisations.IgnoreEvaluates);
 
             Zones = _zones.AsObservableCache();
+
+            // Must run after Live is built, as each domain manager's first alerts make their zones
+            // (GetZone), which read Live, and before _cleanUp is built below, because _cleanUp captures
+            // the current value of _rootSubscription; built earlier it would hold only Disposable.Empty
+            // and the root subscription would never be disposed.
+            subscribeToRoots();
 
             // Disposed in the order listed: the cancellation first, then the per-domain
             // subscriptions (which also dispose each domain manager), then the caches derived from

@@ -14,8 +14,9 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 namespace ClientStart.Tests
 {
     // The client's start as 098's Program.runApplication makes it (its REST API and external-setup parts aside), run by
-    // LoginTests as a process of its own, as the client reads its entry assembly. It continues past the licence notice
-    // and ends once the connection is complete: 0 when both happened, 2 when not within a minute.
+    // LoginTests as a process of its own, as the client reads its entry assembly. It continues past the licence notice,
+    // and once the main window shows it writes "MainWindow" (its gRPC channels still open, the process is then ended by
+    // the test); it ends with 2 when that did not happen within a minute.
     public static class ClientRun
     {
         [STAThread]
@@ -31,20 +32,23 @@ namespace ClientStart.Tests
                     ServiceLocator.RegisterInstance<IHostNamesList>(hostNamesList);
                     var appContext = new DRAREREX.Application.Common.AppContext(appFormFactory, storage);
                     var deadline = DateTime.Now.AddMinutes(1);
-                    bool noticeSeen = false, connected = false;
                     timer.Tick += (s, e) =>
                     {
+                        if (Application.OpenForms.OfType<TemplateForm>().Any(f => f.IsMain && f.Visible))
+                        {
+                            timer.Stop();
+                            Console.WriteLine("MainWindow");
+                            return;
+                        }
+
                         var notice = Application.OpenForms.OfType<DemoModeNoticeForm>().FirstOrDefault(f => f.Visible);
                         if (notice != null)
                         {
-                            noticeSeen = true;
                             notice.Controls.Find("_buttonContinueOrClose", true).OfType<Button>().Single().PerformClick();
                             return;
                         }
 
-                        connected = noticeSeen && ServiceLocator.GetInstanceOrDefault<IBusinessLayerProvider>() != null
-                            && !Application.OpenForms.OfType<ConnectionForm>().Any(f => f.Visible);
-                        if (connected || DateTime.Now > deadline)
+                        if (DateTime.Now > deadline)
                         {
                             timer.Stop();
                             appContext.ExitThread();
@@ -53,7 +57,7 @@ namespace ClientStart.Tests
                     timer.Start();
                     appContext.OpenConnectionWindow();
                     Application.Run(appContext);
-                    return noticeSeen && connected ? 0 : 2;
+                    return 2;
                 }
             }, new ApplicationEnvironment(opts), new MultiMonitorController(), "Test"));
         }

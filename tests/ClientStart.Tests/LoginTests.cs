@@ -8,11 +8,11 @@ namespace ClientStart.Tests
 {
     // Jobs 1.1/1.2: started with --server/--login/--password, the client logs in to the server stand-in through
     // AppContext's ConnectionController without the connection window; the stand-in's licence answer brings the licence
-    // notice, and its Continue completes the connection (ClientRun).
+    // notice, and its Continue completes the connection (ClientRun), after which the main window opens.
     public class LoginTests
     {
         [Test]
-        public void CommandLineLoginReachesTheLicenceNoticeAndConnects()
+        public void LoginOpensTheMainWindow()
         {
             var folder = TestContext.CurrentContext.TestDirectory;
             var server = NgpServer.Program.Start(0, 0, Path.Combine(folder, "seed"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
@@ -21,18 +21,26 @@ namespace ClientStart.Tests
                 var start = new ProcessStartInfo("mono", $"\"{Assembly.GetExecutingAssembly().Location}\" --server 127.0.0.1:{server.Port} --login root --password root")
                 {
                     UseShellExecute = false,
+                    RedirectStandardOutput = true,
                     WorkingDirectory = folder
                 };
                 start.EnvironmentVariables["NGP_SERVER_ROOT_CERTIFICATE_PATH"] = server.CertificatePath;
                 using (var client = Process.Start(start))
                 {
-                    if (!client.WaitForExit(120000))
+                    var shown = System.Threading.Tasks.Task.Run(() =>
+                    {
+                        string line;
+                        while ((line = client.StandardOutput.ReadLine()) != null && line != "MainWindow") { }
+                        return line != null;
+                    });
+                    try
+                    {
+                        Assert.That(shown.Wait(120000) && shown.Result, "the main window did not show");
+                    }
+                    finally
                     {
                         client.Kill();
-                        Assert.Fail("the client did not end");
                     }
-
-                    Assert.That(client.ExitCode, Is.EqualTo(0));
                 }
             }
             finally

@@ -42,7 +42,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button
 			Controls.Add(_textLabel);
 
 			Layout = new SpringLayout();
-			SetConstraintsOnControl();
 			UpdateAppearance(false);
 		}
 

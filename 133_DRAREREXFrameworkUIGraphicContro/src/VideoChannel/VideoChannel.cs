@@ -195,7 +195,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			subscribeToVideoDataEvents();
 			View.SelectedChanged += view_SelectedChanged;
 
-			_rootCollection = DependencyInjector.ServiceLocator.GetInstance<IRootCollection>();
+			_rootCollection = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection;
 			_rootCollection.MainRootChanged += rootCollection_MainRootChanged;
 			_configurationManager = _rootCollection.MainRoot.ConfigurationManager;
 			_configurationManager.ConfigurationChanged += configurationManager_ConfigurationChanged;

@@ -1,5 +1,6 @@
 // Stand-in for the server's logic service: the stand-in has no macros; its configuration (event age and cleanup,
-// alert time-outs, required comments) is kept in memory. An alert is raised by hand on a camera; it waits for a
+// alert time-outs, required comments) is kept in memory. An alert is raised by hand on a camera (by the client, or on
+// the stand-in's HTTP port, Program); it waits for a
 // reaction until a user takes it into review, which he completes (it closes), cancels (it waits again) or continues;
 // an escalation gives it a priority and the roles that see it, and it waits again. Each alert and each new state is
 // journaled and sent on the event channel (EventStore); a closed alert takes no more steps.
@@ -30,9 +31,16 @@ namespace NgpServer
 
         public override Task<RaiseAlertResponse> RaiseAlert(RaiseAlertRequest request, ServerCallContext context)
         {
-            var camera = _state.Cameras.Items.FirstOrDefault(c => c.AccessPoint == request.CameraAp);
+            var id = Raise(request.CameraAp, _state.SessionUser(context)?.Login ?? "");
+            return Task.FromResult(id == null ? new RaiseAlertResponse() : new RaiseAlertResponse { Result = true, AlertId = id });
+        }
+
+        /// <summary>Raises a user's alert on the camera (by its access point); its id, or null for an unknown camera.</summary>
+        public string Raise(string cameraAp, string initiator)
+        {
+            var camera = _state.Cameras.Items.FirstOrDefault(c => c.AccessPoint == cameraAp);
             if (camera == null)
-                return Task.FromResult(new RaiseAlertResponse());
+                return null;
             var now = DateTime.UtcNow;
             var cameraRef = new ComponentRef { AccessPoint = camera.AccessPoint, FriendlyName = camera.DisplayName };
             var alert = new Alert
@@ -43,12 +51,12 @@ namespace NgpServer
                 Camera = cameraRef,
                 Archive = new ComponentRef { AccessPoint = camera.ArchiveBindings.FirstOrDefault(b => b.IsDefault)?.Archive.AccessPoint ?? "" },
                 InitiatorType = Alert.Types.EInitiatorType.AitUser,
-                Initiator = _state.SessionUser(context)?.Login ?? ""
+                Initiator = initiator
             };
             alert.States.Add(new AlertState { Guid = Guid.NewGuid().ToString(), Timestamp = alert.Timestamp, NodeInfo = alert.NodeInfo, Camera = cameraRef, AlertId = alert.Guid, State = EState.StWantReaction });
             lock (_alerts)
                 _alerts[alert.Guid] = (alert, _events.Raise(now, EEventType.EtAlert, alert, camera.AccessPoint));
-            return Task.FromResult(new RaiseAlertResponse { Result = true, AlertId = alert.Guid });
+            return alert.Guid;
         }
 
         public override Task<BeginAlertReviewResponse> BeginAlertReview(BeginAlertReviewRequest request, ServerCallContext context)

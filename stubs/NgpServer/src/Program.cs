@@ -1,6 +1,7 @@
 // Stand-in for the video-management server that the desktop client logs in to (a host these machines lack): serves the
 // gRPC services of the client's calls over TLS on 127.0.0.1, with a certificate it makes at start, and answers the
-// cluster discovery (HTTP GET /cluster/nodes) with its one node.
+// cluster discovery (HTTP GET /cluster/nodes) with its one node; HTTP GET /alerts/raise?camera=<access point>[&initiator=<login>]
+// raises an alert on that camera, as an operator's elsewhere would (it answers the alert's id, 404 for an unknown camera).
 // mono NgpServer.exe [port [http-port [seed folder [certificate folder]]]]
 using System;
 using System.IO;
@@ -39,6 +40,7 @@ namespace NgpServer
             var sessions = new SessionInterceptor(state);
             var events = new EventStore(state);
             var archive = new ArchiveServiceImpl(state, events, certificateFolder);
+            var logic = new LogicServiceImpl(state, events);
             var server = new Server
             {
                 Services =
@@ -52,7 +54,7 @@ namespace NgpServer
                     Norvivio.Bl.Config.ConfigurationService.BindService(new ConfigurationServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Layout.LayoutManager.BindService(new LayoutManagerImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Events.DomainNotifier.BindService(new DomainNotifierImpl(events)).Intercept(sessions),
-                    Norvivio.Bl.Logic.LogicService.BindService(new LogicServiceImpl(state, events)).Intercept(sessions),
+                    Norvivio.Bl.Logic.LogicService.BindService(logic).Intercept(sessions),
                     Norvivio.Bl.License.LicenseService.BindService(new LicenseServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Config.SharedKVStorageService.BindService(new SharedKVStorageImpl()).Intercept(sessions),
                     Norvivio.Bl.Settings.DomainSettingsService.BindService(new DomainSettingsServiceImpl()).Intercept(sessions),
@@ -68,16 +70,17 @@ namespace NgpServer
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));
             server.Start();
-            return new Running(server, bound, Path.Combine(certificateFolder, "server.crt"), discovery(state, httpPort, bound));
+            return new Running(server, bound, Path.Combine(certificateFolder, "server.crt"), discovery(state, httpPort, bound, logic));
         }
 
-        /// <summary>Answers GET /cluster/nodes with the node and its gRPC endpoint (port 0: none).</summary>
-        private static HttpListener discovery(State state, int httpPort, int grpcPort)
+        /// <summary>Answers GET /cluster/nodes with the node and its gRPC endpoint (port 0: none), and GET /alerts/raise.</summary>
+        private static HttpListener discovery(State state, int httpPort, int grpcPort, LogicServiceImpl logic)
         {
             if (httpPort == 0)
                 return null;
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{httpPort}/cluster/");
+            listener.Prefixes.Add($"http://127.0.0.1:{httpPort}/alerts/");
             listener.Start();
             var nodes = JsonConvert.SerializeObject(new[] { new { name = state.Node.Status.NodeName, nbl = new[] { "127.0.0.1:" + grpcPort } } });
             Task.Run(() =>
@@ -85,8 +88,10 @@ namespace NgpServer
                 while (listener.IsListening)
                 {
                     var context = listener.GetContext();
-                    var found = context.Request.Url.AbsolutePath.TrimEnd('/') == "/cluster/nodes";
-                    var body = Encoding.UTF8.GetBytes(found ? nodes : "");
+                    var path = context.Request.Url.AbsolutePath.TrimEnd('/');
+                    var alert = path == "/alerts/raise" ? logic.Raise(context.Request.QueryString["camera"] ?? "", context.Request.QueryString["initiator"] ?? "") : null;
+                    var found = path == "/cluster/nodes" || alert != null;
+                    var body = Encoding.UTF8.GetBytes(alert != null ? JsonConvert.SerializeObject(alert) : found ? nodes : "");
                     context.Response.StatusCode = found ? 200 : 404;
                     context.Response.ContentType = "application/json";
                     context.Response.OutputStream.Write(body, 0, body.Length);

@@ -23,6 +23,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 {
 	using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 	using UniversalWidget = DRAREREX.Framework.UI.GraphicControls.UniversalControls.UniversalWidget;
+	using MacroActionsPanel = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroActionsPanel;
+	using MacroDataSource = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.MacroDataSource;
 	/// <summary>
 	/// Detectors and sensors of the cameras in the tree (by device or by device group). For a
 	/// detector or sensor the main panel shows its property grid beside the camera preview, with
@@ -50,6 +52,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		private bool _needToBanSaving;
 		private readonly UniversalWidget _buttonsPanel = new UniversalWidget();
 		private WidgetHolder _buttonsHolder;
+		private readonly WidgetHolder _macroHolder;
 
 		public DetectorsConfigurationDialog(string skinId, IUIControlsFactory controlsFactory, IFrameTimer frameTimer)
 			: base(skinId, ConfigurationTabs.Detectors, BaseDialogFeatures.Default, controlsFactory, frameTimer)
@@ -75,6 +78,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 			_gridControl.Width = GRID_WIDTH;
 			_objectPanel.Controls.Add(_previewPanel);
 			_objectPanel.Controls.Add(_gridControl);
+			_macroHolder = new WidgetHolder(MacroPanel, null) { Dock = DockStyle.Right, Width = GRID_WIDTH, Visible = false };
+			_objectPanel.Controls.Add(_macroHolder);
 
 			_hostControl.Visible = _globalTrackerControl.Visible = _objectPanel.Visible = false;
 			MainPanel.Controls.Add(_objectPanel);
@@ -118,6 +123,20 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		public Button MaxButton { get; private set; }
 
 		public Button PerspectiveButton { get; private set; }
+
+		/// <summary>
+		/// The automatic rule of the selected detector, beside its preview.
+		/// </summary>
+		public MacroActionsPanel MacroPanel { get; } = new MacroActionsPanel();
+
+		/// <summary>
+		/// Shows the rule in MacroPanel; null clears the panel and hides it.
+		/// </summary>
+		public void SetDataSource(MacroDataSource dataSource)
+		{
+			MacroPanel.DataSource = dataSource;
+			_macroHolder.Visible = dataSource != null;
+		}
 
 		public IDetectorEventsStrip DetectorEventsStrip => _eventsStrip;
 
