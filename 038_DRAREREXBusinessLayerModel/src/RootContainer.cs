@@ -96,6 +96,7 @@ namespace DRAREREX.BusinessLayer.Model
             InstallationPackageService = add(new InstallationPackageProviderProxy(this));
             DomainManager = add(new DomainManagerProxy(this));
             ConfigurationService = add(new ConfigurationServiceProxy(this));
+            DomainService = add(new DomainServiceProxy(this));
             SystemConfigurationStorage = add(new SystemConfigurationStorage(this));
             ConfigurationManager = add(new ConfigurationManager((ISecurityManager)SecurityManager, SystemConfigurationStorage, this));
             DomainComponentCollections = add(new DomainComponentCollections(this));

@@ -18,16 +18,40 @@ namespace DRAREREX.System.Configuration.Controllers
     /// </summary>
     public class GuiMacros : IDisposable
     {
+        private static readonly DRAREREX.Framework.BaseUtils.Logging.ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<GuiMacros>();
         private readonly IRootContainer _root;
         private readonly MacroTreeTransformer _transformer;
         private readonly SourceCache<GuiMacro, string> _macros = new SourceCache<GuiMacro, string>(macro => macro.Id.ToString());
         // Macros made here that the server does not have yet: saving adds them instead of changing them.
         private readonly HashSet<string> _added = new HashSet<string>();
 
+        // The domain's macros, read once from its macro service (the macros tab lists them).
+        private readonly IDisposable _loading;
+
         public GuiMacros(IRootContainer root)
         {
             _root = root;
             _transformer = new MacroTreeTransformer(root);
+            _loading = Observable.FromAsync(() => _root.DomainService.EnsureFirstTimeMacrosLoadedAsync())
+                .Subscribe(_ => _macros.Edit(updater =>
+                {
+                    foreach (var macro in _root.DomainService.Macros.Items.Select(m => _transformer.ToView((IProgrammingObject)m)))
+                    {
+                        // A macro already being edited here is kept as it is.
+                        if (!updater.Lookup(macro.Id.ToString()).HasValue)
+                            updater.AddOrUpdate(macro);
+                    }
+                }), e => Log.Error(e, "Failed to load the domain's macros."));
+        }
+
+        /// <summary>
+        /// The macros of the domain as the tabs show them, keyed by their id.
+        /// </summary>
+        public IObservableCache<GuiMacro, string> Macros => _macros;
+
+        public void Edit(Action<ISourceUpdater<GuiMacro, string>> updateAction)
+        {
+            _macros.Edit(updateAction);
         }
 
         /// <summary>
@@ -76,18 +100,23 @@ namespace DRAREREX.System.Configuration.Controllers
         /// </summary>
         public async Task SaveMacrosAsync()
         {
-            var changed = _macros.Items.Where(macro => macro.EditingStatus == EditingStatus.Changed).ToList();
+            var changed = _macros.Items.Where(macro => macro.EditingStatus == EditingStatus.Changed || macro.IsNew || macro.IsDeleted).ToList();
             if (!changed.Any())
                 return;
 
-            var added = changed.Where(macro => _added.Contains(macro.Id.ToString())).ToList();
+            // Of the removed macros only those the server has are deleted there.
+            var deleted = changed.Where(macro => macro.IsDeleted).ToList();
+            var added = changed.Except(deleted).Where(macro => macro.IsNew || _added.Contains(macro.Id.ToString())).ToList();
             await _root.DomainService.ChangeMacrosAsync(
-                changed.Except(added).Select(toConfig).ToList(),
-                added.Select(toConfig).ToList()).ConfigureAwait(false);
+                changed.Except(added).Except(deleted).Select(toConfig).ToList(),
+                added.Select(toConfig).ToList(),
+                deleted.Where(macro => !macro.IsNew).Select(macro => macro.Id.ToString()).ToList());
 
-            foreach (var macro in changed)
+            _macros.Remove(deleted);
+            foreach (var macro in changed.Except(deleted))
             {
                 _added.Remove(macro.Id.ToString());
+                macro.IsNew = false;
                 macro.IsModified = false;
                 macro.SaveCopy();
             }
@@ -98,6 +127,10 @@ namespace DRAREREX.System.Configuration.Controllers
         /// </summary>
         public void CancelChanges()
         {
+            _macros.Remove(_macros.Items.Where(macro => macro.IsNew).ToList());
+            foreach (var macro in _macros.Items)
+                macro.IsDeleted = false;
+
             var restored = _macros.Items
                 .Where(macro => macro.EditingStatus != EditingStatus.Unchanged && macro.SavedCopy != null)
                 .Select(macro =>
@@ -113,6 +146,7 @@ namespace DRAREREX.System.Configuration.Controllers
 
         public void Dispose()
         {
+            _loading.Dispose();
             _macros.Dispose();
         }
 

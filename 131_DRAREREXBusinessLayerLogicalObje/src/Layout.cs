@@ -129,9 +129,9 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 			=> Cells.Where(cell => cell.CameraAdapter != null && !cell.CameraAdapter.IsEmpty).Select(cell => cell.CameraAdapter);
 
 		/// <summary>
-		/// Throws when no cell has the position; TryGetCellAtPosition does not.
+		/// Null when no cell has the position (as 092's XKratorLayout reads it for no zoomed-in cell, -1).
 		/// </summary>
-		public ICell GetCellAtPosition(int position) => _cells[position];
+		public ICell GetCellAtPosition(int position) => _cells.TryGetValue(position, out var cell) ? cell : null;
 
 		public bool TryGetCellAtPosition(int position, out ICell cell) => _cells.TryGetValue(position, out cell);
 

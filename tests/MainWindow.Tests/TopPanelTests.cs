@@ -1,8 +1,11 @@
 using System;
+using System.Drawing;
+using System.Windows.Forms;
 using DRAREREX.Application.Common.Controllers;
 using DRAREREX.Framework.UI.Contracts.Controllers;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.TopPanel;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -55,6 +58,38 @@ namespace MainWindow.Tests
             controller.IsMonitoringMode = true;
             pinButton.Raise(b => b.Click += null, EventArgs.Empty);
             Assert.That(panel.Object.Pinned, Is.True);
+            controller.Dispose();
+        }
+
+        // The layouts tab is reached through the panel: hidden (unpinned, monitoring), it comes back with the pointer
+        // at the top of its parent, above the host view that starts below the panel.
+        [Test]
+        public void HiddenPanelComesBackWithThePointerAtTheTopOfItsParent()
+        {
+            var globalEvents = new Mock<IGlobalEvents>();
+            ServiceLocator.RegisterInstance(globalEvents.Object);
+            var host = new Mock<IWidget>();
+            host.Setup(h => h.ClientPointToScreen(Point.Empty)).Returns(new Point(0, 35));
+            host.Setup(h => h.Width).Returns(1000);
+            var parent = new Mock<IWidget>();
+            parent.Setup(p => p.ClientPointToScreen(Point.Empty)).Returns(Point.Empty);
+            var panel = new Mock<ITopPanel>();
+            panel.SetupAllProperties();
+            panel.Setup(p => p.PinButton).Returns(Mock.Of<ISimpleButton>());
+            panel.Setup(p => p.UnPinButton).Returns(Mock.Of<ISimpleButton>());
+            panel.Setup(p => p.Parent).Returns(parent.Object);
+
+            var controller = new TopPanelController(host.Object, panel.Object, false);
+            controller.IsMonitoringMode = true;
+            Assert.That(panel.Object.IsVisible, Is.False);
+
+            Cursor.Position = new Point(100, 1);
+            globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.None, 0, 100, 1, 0));
+            Assert.That(panel.Object.IsVisible, Is.True, "pointer at the top");
+
+            Cursor.Position = new Point(100, 500);
+            globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.None, 0, 100, 500, 0));
+            Assert.That(panel.Object.IsVisible, Is.False, "pointer away");
             controller.Dispose();
         }
     }

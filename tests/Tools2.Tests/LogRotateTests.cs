@@ -78,7 +78,7 @@ namespace Tools2.Tests
         {
             string key = Directory.CreateDirectory(Path.Combine(run.Dir, "registry", "LocalMachine", "software", "norvivio", "lanrinix", "installpropertyinfo")).FullName;
             File.WriteAllText(Path.Combine(key, "values.xml"), "<values>\n<value name=\"InstallDir\"\ntype=\"string\">" + run.Dir + "</value>\n</values>");
-            return run.Run("DRAREREX.Application.LogRotate.exe", "MONO_REGISTRY_PATH=" + Path.Combine(run.Dir, "registry"), args);
+            return run.Run("LogRotate.exe", "MONO_REGISTRY_PATH=" + Path.Combine(run.Dir, "registry"), args);
         }
 
         [Test]

@@ -180,8 +180,9 @@ namespace DRAREREX.Application.Common.Controllers
         }
 
         /// <summary>
-        /// The pointer counts as over the panel while it is inside the host control's top strip
-        /// of the shown panel's height, or of ACTIVATION_ZONE when the panel is hidden.
+        /// The pointer counts as over the panel while it is across the host control and inside the top strip of the
+        /// panel's parent of the shown panel's height, or of ACTIVATION_ZONE when the panel is hidden (the host starts
+        /// below the panel, so the strip is counted from the parent's top).
         /// </summary>
         private void globalEvents_GlobalMouseMove(object sender, GlobalMouseEventArgs e)
         {
@@ -189,9 +190,10 @@ namespace DRAREREX.Application.Common.Controllers
 
             var position = Control.MousePosition;
             var hostLocation = _hostControl.ClientPointToScreen(Point.Empty);
+            var top = _topPanel.Parent?.ClientPointToScreen(Point.Empty).Y ?? hostLocation.Y;
             var zone = _topPanel.IsVisible ? Math.Max(ACTIVATION_ZONE, _topPanel.Height - _offset) : ACTIVATION_ZONE;
             var isPointerOver = position.X >= hostLocation.X && position.X < hostLocation.X + _hostControl.Width &&
-                                position.Y >= hostLocation.Y && position.Y < hostLocation.Y + zone;
+                                position.Y >= top && position.Y < top + zone;
 
             if (isPointerOver == _isPointerOver) return;
 

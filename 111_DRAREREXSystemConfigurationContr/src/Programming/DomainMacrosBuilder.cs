@@ -28,11 +28,11 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
         /// </summary>
         public static readonly Dictionary<DisplayableObjectType, GuiMacro.MacroType>
             OBJECT_TYPE_TO_MACRO_TYPE = new() {
-            { DisplayableObjectType.EventRules, GuiMacro.MacroType.Event },
-            { DisplayableObjectType.CyclicRules, GuiMacro.MacroType.Cyclic },
-            { DisplayableObjectType.AutomaticRules, GuiMacro.MacroType.Runtime },
-            { DisplayableObjectType.Script, GuiMacro.MacroType.Script },
-            { DisplayableObjectType.Node, GuiMacro.MacroType.Script }
+            { DisplayableObjectType.EventRules, GuiMacro.MacroType.BY_EVENT },
+            { DisplayableObjectType.CyclicRules, GuiMacro.MacroType.CONTINUOUS },
+            { DisplayableObjectType.AutomaticRules, GuiMacro.MacroType.DETECTOR_RULE },
+            { DisplayableObjectType.Script, GuiMacro.MacroType.SCRIPT },
+            { DisplayableObjectType.Node, GuiMacro.MacroType.SCRIPT }
         };
         #endregion
 
@@ -108,7 +108,7 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
             // Walks up the parent chain until an ancestor already in the tree is found. Example: a
             // script whose parent is a node that is not yet in the tree falls through to the
             // domain.
-            var parentUid = Optional.Create(updates.Parent);
+            var parentUid = Optional.Some(updates.Parent);
             IConfigurableObject domainTreeNode = null;
             while (parentUid.HasValue && domainTreeNode is null) {
                 // Before the first domain change set, _domainObject is null, so every lookup
@@ -209,7 +209,7 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
             hostConfigObject.Update(current);
             // A node that is not in normal status loses all of its script children, and they are
             // only rebuilt by later Add changes.
-            if (current.Status != EUnitStatus.UnitNormal) {
+            if (current.Status != EUnitStatus.UnitStatusActive) {
                 hostConfigObject.RemoveAllChildren();
             }
         }

@@ -12,7 +12,7 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
         }
         public string Domain { get; }
 
-        public override bool IsStarted => BusinessObject.Mode != GuiMacro.MacroMode.Stop;
+        public override bool IsStarted => BusinessObject.Mode != GuiMacro.StartMode.DISABLED;
 
         public ProgrammingConfigurableObject(GuiMacro businessObject,
             DisplayableObjectType displayableObjectType, ConfigurableObjectState initialState, string domain)

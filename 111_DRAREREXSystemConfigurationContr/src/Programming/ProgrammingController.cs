@@ -10,7 +10,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Norvivio.Bl.Config;
-using Norvivio.Bl.Config.Descriptor;
 using Norvivio.Bl.Security;
 using DynamicData;
 using Grpc.Core;
@@ -19,7 +18,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.Services;
-using DRAREREX.BusinessLayer.Model.Descriptors;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
@@ -130,11 +128,11 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
                           ?? new GuiMacro();
 
         macroObject.Name = getNewMacroName(root, StringResources.Rules_MacroN);
-        macroObject.Id = Guid.NewGuid().ToString();
+        macroObject.Id = Guid.NewGuid();
         macroObject.IsNew = true;
         // New macros are created disabled so nothing runs before the administrator configures and
         // saves them.
-        macroObject.Mode = GuiMacro.StartMode.Disable;
+        macroObject.Mode = GuiMacro.StartMode.DISABLED;
         macroObject.TimeZone ??= "";
         macroObject.Type = DomainMacrosBuilder.OBJECT_TYPE_TO_MACRO_TYPE[e.Parent.Type];
 
@@ -215,9 +213,9 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
                     Tag = new Tuple<IBaseHostConfigurableObject, Unit>(
                         host,
                         factory.Create(
-                            scriptFileName: scriptFileName,
-                            isCreatedFromItem: false,
-                            sourceTypeValue: (int)defaultSourceType.Value)
+                            displayName: scriptFileName,
+                            enabled: false,
+                            sourceType: (int)defaultSourceType.Value)
                         )
                 };
                 item.Click += addScriptMenuItem_Click;
@@ -398,7 +396,8 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
 
     private void setScriptDataSource(ScriptConfigurableObject scriptConfigurableObject)
     {
-        if (scriptConfigurableObject.Descriptor is not IUnitTypeDescriptor descriptor)
+        // The unit descriptors (017's UnitTypeDescriptor) tell whether their properties are acquired.
+        if (scriptConfigurableObject.Descriptor is not BaseObjectDescriptor descriptor)
             return;
 
         if (!descriptor.IsPropertiesAcquired)
@@ -473,7 +472,7 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
             // Only domains where the user has programming administration rights get a macro tree;
             // SubscribeMany disposes a domain's builder when that domain leaves the collection.
             Cleanup.Add(BusinessLayerProvider.RootCollection.Roots.Connect(root => SecurityPermissionChecker.CheckFeatureAccess(
-                              EFeatureAccess.PROGRAMMING_ADMINISTRATION, root.SecurityManager))
+                              EFeatureAccess.FeatureAccessProgrammingSetup, root.SecurityManager))
                           .SubscribeMany(buildDomainMacroTree)
                           .Subscribe());
         });

@@ -202,6 +202,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			_showCameraId = _configurationManager.UIOptions.ShowCameraId;
 
 			SetCameraAdapter(cameraAdapter, monitoringMode);
+			View.ZoomController.Start(this);
 			_audioSourceController = new AudioSourceController(this);
 			initElementsForChannel();
 			StreamResolution = streamResolution;

@@ -1,4 +1,4 @@
-// Stand-in for the server's logic service: the stand-in has no macros; its configuration (event age and cleanup,
+// Stand-in for the server's logic service: the macros the client saves are kept in memory (a launch is printed); its configuration (event age and cleanup,
 // alert time-outs, required comments) is kept in memory. An alert is raised by hand on a camera (by the client, or on
 // the stand-in's HTTP port, Program); it waits for a
 // reaction until a user takes it into review, which he completes (it closes), cancels (it waits again) or continues;
@@ -127,9 +127,35 @@ namespace NgpServer
             }
         }
 
+        /// <summary>The macros, by guid, as the client saved them.</summary>
+        private readonly Dictionary<string, MacroConfig> _macros = new Dictionary<string, MacroConfig>();
+
+        /// <summary>All macros in one page.</summary>
         public override Task ListMacrosV2(ListMacrosRequest request, IServerStreamWriter<ListMacrosResponse> responseStream, ServerCallContext context)
         {
-            return Task.CompletedTask;
+            var response = new ListMacrosResponse();
+            lock (_macros)
+                response.Items.Add(_macros.Values.Select(macro => macro.Clone()));
+            return responseStream.WriteAsync(response);
+        }
+
+        public override Task<ChangeMacrosResponse> ChangeMacros(ChangeMacrosRequest request, ServerCallContext context)
+        {
+            lock (_macros)
+            {
+                foreach (var macro in request.AddedMacros.Concat(request.ModifiedMacros))
+                    _macros[macro.Guid] = macro;
+                foreach (var guid in request.RemovedMacros)
+                    _macros.Remove(guid);
+            }
+            return Task.FromResult(new ChangeMacrosResponse());
+        }
+
+        /// <summary>A macro started by hand is printed; the stand-in runs no actions.</summary>
+        public override Task<LaunchMacroResponse> LaunchMacro(LaunchMacroRequest request, ServerCallContext context)
+        {
+            Console.WriteLine($"LaunchMacro {request.MacroId}");
+            return Task.FromResult(new LaunchMacroResponse());
         }
 
         private readonly GetConfigResponse _config = new GetConfigResponse();

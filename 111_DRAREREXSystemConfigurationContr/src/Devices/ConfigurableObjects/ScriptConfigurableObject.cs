@@ -1,12 +1,11 @@
 using DRAREREX.BusinessLayer.Contracts.Configuration;
-using DRAREREX.Framework.UI.Contracts.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
-using DRAREREX.Framework.UI.Utility.WinForms;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Contracts.Devices;
+using JetBrains.Annotations;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {
@@ -21,7 +20,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
       : base(unit, DisplayableObjectType.Script)
     {
       // The cast throws if the Enabled property is missing or is not a bool.
-      UpdateActivatedState((bool)BusinessObject.GetPropertyValue(PropertyName.Enabled));
+      UpdateActivatedState(BusinessObject.GetPropertyValue<bool>(PropertyName.Enabled));
     }
 
     #endregion Constructors
@@ -35,12 +34,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     }
 
     #endregion Properties and indexers
-    protected override void OnDescriptorUpdated(IBaseObjectDescriptor descriptor)
+    protected override void OnDescriptorUpdated()
     {
-      base.OnDescriptorUpdated(descriptor);
-      // The activated state is refreshed from the new descriptor every time the descriptor
-      // updates.
-      UpdateActivatedState((bool)descriptor.GetPropertyValue(PropertyName.Enabled));
+      base.OnDescriptorUpdated();
+      // The activated state is refreshed from the new descriptor (the script unit itself) every
+      // time the descriptor updates.
+      UpdateActivatedState(BusinessObject.GetPropertyValue<bool>(PropertyName.Enabled));
     }
   }
 }

@@ -17,7 +17,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			MACRO,
 			BY_EVENT,
 			CONTINUOUS,
-			DETECTOR_RULE
+			DETECTOR_RULE,
+			// older contract's name, for its callers (111 DomainMacrosBuilder: the macros tab's scripts group)
+			SCRIPT
 		}
 
 		public enum StartMode
@@ -117,5 +119,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			SavedCopy = (GuiMacro)Clone();
 		}
+
+		/// <summary>
+		/// Made in the macros tab (111 ProgrammingController) and not yet on the server: applying adds it.
+		/// </summary>
+		public bool IsNew { get; set; }
+
+		/// <summary>
+		/// Removed in the macros tab: applying deletes it on the server, cancelling keeps it.
+		/// </summary>
+		public bool IsDeleted { get; set; }
 	}
 }

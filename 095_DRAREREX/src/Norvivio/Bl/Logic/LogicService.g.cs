@@ -45,76 +45,87 @@ namespace Norvivio.Bl.Logic {
             "CglFVmlld01vZGUSCAoETkFNRRAAEggKBEZVTEwQASJzChJMaXN0TWFjcm9z",
             "UmVzcG9uc2USNQoFaXRlbXMYASADKAsyHy5heHhvbnNvZnQuYmwubG9naWMu",
             "TWFjcm9Db25maWdSBWl0ZW1zEiYKD25leHRfcGFnZV90b2tlbhgCIAEoCVIN",
-            "bmV4dFBhZ2VUb2tlbiIkCghEdXJhdGlvbhIYCgdzZWNvbmRzGAEgASgEUgdz",
-            "ZWNvbmRzIhIKEEdldENvbmZpZ1JlcXVlc3QixQMKEUdldENvbmZpZ1Jlc3Bv",
-            "bnNlEkAKDW1heF9ldmVudF9hZ2UYASABKAsyHC5heHhvbnNvZnQuYmwubG9n",
-            "aWMuRHVyYXRpb25SC21heEV2ZW50QWdlEk4KFGV2ZW50X2NsZWFudXBfcGVy",
-            "aW9kGAIgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUhJldmVu",
-            "dENsZWFudXBQZXJpb2QSQgoOcnVsZV9hbGVydF90dGwYAyABKAsyHC5heHhv",
-            "bnNvZnQuYmwubG9naWMuRHVyYXRpb25SDHJ1bGVBbGVydFR0bBJCCg51c2Vy",
-            "X2FsZXJ0X3R0bBgEIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlv",
-            "blIMdXNlckFsZXJ0VHRsEkUKD2NvbmRpdGlvbmFsX3R0bBgFIAEoCzIcLmF4",
-            "eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIOY29uZGl0aW9uYWxUdGwSTwoQ",
-            "cmVxdWlyZWRfY29tbWVudBgGIAEoCzIkLmF4eG9uc29mdC5ibC5sb2dpYy5N",
-            "YW5kYXRvcnlDb21tZW50Ug9yZXF1aXJlZENvbW1lbnQixwMKE0NoYW5nZUNv",
-            "bmZpZ1JlcXVlc3QSQAoNbWF4X2V2ZW50X2FnZRgBIAEoCzIcLmF4eG9uc29m",
-            "dC5ibC5sb2dpYy5EdXJhdGlvblILbWF4RXZlbnRBZ2USTgoUZXZlbnRfY2xl",
-            "YW51cF9wZXJpb2QYAiABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRp",
-            "b25SEmV2ZW50Q2xlYW51cFBlcmlvZBJCCg5ydWxlX2FsZXJ0X3R0bBgDIAEo",
-            "CzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIMcnVsZUFsZXJ0VHRs",
-            "EkIKDnVzZXJfYWxlcnRfdHRsGAQgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2lj",
-            "LkR1cmF0aW9uUgx1c2VyQWxlcnRUdGwSRQoPY29uZGl0aW9uYWxfdHRsGAUg",
-            "ASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUg5jb25kaXRpb25h",
-            "bFR0bBJPChByZXF1aXJlZF9jb21tZW50GAYgASgLMiQuYXh4b25zb2Z0LmJs",
-            "LmxvZ2ljLk1hbmRhdG9yeUNvbW1lbnRSD3JlcXVpcmVkQ29tbWVudCIWChRD",
-            "aGFuZ2VDb25maWdSZXNwb25zZSIwChFSYWlzZUFsZXJ0UmVxdWVzdBIbCglj",
-            "YW1lcmFfYXAYASABKAlSCGNhbWVyYUFwIkcKElJhaXNlQWxlcnRSZXNwb25z",
-            "ZRIWCgZyZXN1bHQYASABKAhSBnJlc3VsdBIZCghhbGVydF9pZBgCIAEoCVIH",
-            "YWxlcnRJZCJRChdCZWdpbkFsZXJ0UmV2aWV3UmVxdWVzdBIbCgljYW1lcmFf",
-            "YXAYASABKAlSCGNhbWVyYUFwEhkKCGFsZXJ0X2lkGAIgASgJUgdhbGVydElk",
-            "IjIKGEJlZ2luQWxlcnRSZXZpZXdSZXNwb25zZRIWCgZyZXN1bHQYASABKAhS",
-            "BnJlc3VsdCKuAQoURXNjYWxhdGVBbGVydFJlcXVlc3QSGwoJY2FtZXJhX2Fw",
-            "GAEgASgJUghjYW1lcmFBcBIZCghhbGVydF9pZBgCIAEoCVIHYWxlcnRJZBI/",
-            "Cghwcmlvcml0eRgDIAEoDjIjLmF4eG9uc29mdC5ibC5ldmVudHMuRUFsZXJ0",
-            "UHJpb3JpdHlSCHByaW9yaXR5Eh0KCnVzZXJfcm9sZXMYBCADKAlSCXVzZXJS",
-            "b2xlcyIvChVFc2NhbGF0ZUFsZXJ0UmVzcG9uc2USFgoGcmVzdWx0GAEgASgI",
-            "UgZyZXN1bHQi1gEKGkNvbXBsZXRlQWxlcnRSZXZpZXdSZXF1ZXN0EhsKCWNh",
-            "bWVyYV9hcBgBIAEoCVIIY2FtZXJhQXASGQoIYWxlcnRfaWQYAiABKAlSB2Fs",
-            "ZXJ0SWQSRQoIc2V2ZXJpdHkYAyABKA4yKS5heHhvbnNvZnQuYmwuZXZlbnRz",
-            "LkFsZXJ0U3RhdGUuRVNldmVyaXR5UghzZXZlcml0eRI5Cghib29rbWFyaxgE",
-            "IAEoCzIdLmF4eG9uc29mdC5ibC5ldmVudHMuQm9va21hcmtSCGJvb2ttYXJr",
-            "IjUKG0NvbXBsZXRlQWxlcnRSZXZpZXdSZXNwb25zZRIWCgZyZXN1bHQYASAB",
-            "KAhSBnJlc3VsdCJSChhDYW5jZWxBbGVydFJldmlld1JlcXVlc3QSGwoJY2Ft",
-            "ZXJhX2FwGAEgASgJUghjYW1lcmFBcBIZCghhbGVydF9pZBgCIAEoCVIHYWxl",
-            "cnRJZCIzChlDYW5jZWxBbGVydFJldmlld1Jlc3BvbnNlEhYKBnJlc3VsdBgB",
-            "IAEoCFIGcmVzdWx0IlQKGkNvbnRpbnVlQWxlcnRSZXZpZXdSZXF1ZXN0EhsK",
-            "CWNhbWVyYV9hcBgBIAEoCVIIY2FtZXJhQXASGQoIYWxlcnRfaWQYAiABKAlS",
-            "B2FsZXJ0SWQiNQobQ29udGludWVBbGVydFJldmlld1Jlc3BvbnNlEhYKBnJl",
-            "c3VsdBgBIAEoCFIGcmVzdWx0Mr0ICgxMb2dpY1NlcnZpY2USXwoMTGlzdE1h",
-            "Y3Jvc1YyEiUuYXh4b25zb2Z0LmJsLmxvZ2ljLkxpc3RNYWNyb3NSZXF1ZXN0",
-            "GiYuYXh4b25zb2Z0LmJsLmxvZ2ljLkxpc3RNYWNyb3NSZXNwb25zZTABElgK",
-            "CUdldENvbmZpZxIkLmF4eG9uc29mdC5ibC5sb2dpYy5HZXRDb25maWdSZXF1",
-            "ZXN0GiUuYXh4b25zb2Z0LmJsLmxvZ2ljLkdldENvbmZpZ1Jlc3BvbnNlEmEK",
-            "DENoYW5nZUNvbmZpZxInLmF4eG9uc29mdC5ibC5sb2dpYy5DaGFuZ2VDb25m",
-            "aWdSZXF1ZXN0GiguYXh4b25zb2Z0LmJsLmxvZ2ljLkNoYW5nZUNvbmZpZ1Jl",
-            "c3BvbnNlElsKClJhaXNlQWxlcnQSJS5heHhvbnNvZnQuYmwubG9naWMuUmFp",
-            "c2VBbGVydFJlcXVlc3QaJi5heHhvbnNvZnQuYmwubG9naWMuUmFpc2VBbGVy",
-            "dFJlc3BvbnNlEm0KEEJlZ2luQWxlcnRSZXZpZXcSKy5heHhvbnNvZnQuYmwu",
-            "bG9naWMuQmVnaW5BbGVydFJldmlld1JlcXVlc3QaLC5heHhvbnNvZnQuYmwu",
-            "bG9naWMuQmVnaW5BbGVydFJldmlld1Jlc3BvbnNlEmQKDUVzY2FsYXRlQWxl",
-            "cnQSKC5heHhvbnNvZnQuYmwubG9naWMuRXNjYWxhdGVBbGVydFJlcXVlc3Qa",
-            "KS5heHhvbnNvZnQuYmwubG9naWMuRXNjYWxhdGVBbGVydFJlc3BvbnNlEnYK",
-            "E0NvbXBsZXRlQWxlcnRSZXZpZXcSLi5heHhvbnNvZnQuYmwubG9naWMuQ29t",
-            "cGxldGVBbGVydFJldmlld1JlcXVlc3QaLy5heHhvbnNvZnQuYmwubG9naWMu",
-            "Q29tcGxldGVBbGVydFJldmlld1Jlc3BvbnNlEnAKEUNhbmNlbEFsZXJ0UmV2",
-            "aWV3EiwuYXh4b25zb2Z0LmJsLmxvZ2ljLkNhbmNlbEFsZXJ0UmV2aWV3UmVx",
-            "dWVzdBotLmF4eG9uc29mdC5ibC5sb2dpYy5DYW5jZWxBbGVydFJldmlld1Jl",
-            "c3BvbnNlEnYKE0NvbnRpbnVlQWxlcnRSZXZpZXcSLi5heHhvbnNvZnQuYmwu",
-            "bG9naWMuQ29udGludWVBbGVydFJldmlld1JlcXVlc3QaLy5heHhvbnNvZnQu",
-            "YmwubG9naWMuQ29udGludWVBbGVydFJldmlld1Jlc3BvbnNlEnsKFEJhdGNo",
-            "R2V0QWN0aXZlQWxlcnRzEi8uYXh4b25zb2Z0LmJsLmxvZ2ljLkJhdGNoR2V0",
-            "QWN0aXZlQWxlcnRzUmVxdWVzdBowLmF4eG9uc29mdC5ibC5sb2dpYy5CYXRj",
-            "aEdldEFjdGl2ZUFsZXJ0c1Jlc3BvbnNlMAFiBnByb3RvMw=="));
+            "bmV4dFBhZ2VUb2tlbiLKAQoTQ2hhbmdlTWFjcm9zUmVxdWVzdBJCCgxhZGRl",
+            "ZF9tYWNyb3MYASADKAsyHy5heHhvbnNvZnQuYmwubG9naWMuTWFjcm9Db25m",
+            "aWdSC2FkZGVkTWFjcm9zEkgKD21vZGlmaWVkX21hY3JvcxgCIAMoCzIfLmF4",
+            "eG9uc29mdC5ibC5sb2dpYy5NYWNyb0NvbmZpZ1IObW9kaWZpZWRNYWNyb3MS",
+            "JQoOcmVtb3ZlZF9tYWNyb3MYAyADKAlSDXJlbW92ZWRNYWNyb3MiFgoUQ2hh",
+            "bmdlTWFjcm9zUmVzcG9uc2UiLwoSTGF1bmNoTWFjcm9SZXF1ZXN0EhkKCG1h",
+            "Y3JvX2lkGAEgASgJUgdtYWNyb0lkIhUKE0xhdW5jaE1hY3JvUmVzcG9uc2Ui",
+            "JAoIRHVyYXRpb24SGAoHc2Vjb25kcxgBIAEoBFIHc2Vjb25kcyISChBHZXRD",
+            "b25maWdSZXF1ZXN0IsUDChFHZXRDb25maWdSZXNwb25zZRJACg1tYXhfZXZl",
+            "bnRfYWdlGAEgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUgtt",
+            "YXhFdmVudEFnZRJOChRldmVudF9jbGVhbnVwX3BlcmlvZBgCIAEoCzIcLmF4",
+            "eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblISZXZlbnRDbGVhbnVwUGVyaW9k",
+            "EkIKDnJ1bGVfYWxlcnRfdHRsGAMgASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2lj",
+            "LkR1cmF0aW9uUgxydWxlQWxlcnRUdGwSQgoOdXNlcl9hbGVydF90dGwYBCAB",
+            "KAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVyYXRpb25SDHVzZXJBbGVydFR0",
+            "bBJFCg9jb25kaXRpb25hbF90dGwYBSABKAsyHC5heHhvbnNvZnQuYmwubG9n",
+            "aWMuRHVyYXRpb25SDmNvbmRpdGlvbmFsVHRsEk8KEHJlcXVpcmVkX2NvbW1l",
+            "bnQYBiABKAsyJC5heHhvbnNvZnQuYmwubG9naWMuTWFuZGF0b3J5Q29tbWVu",
+            "dFIPcmVxdWlyZWRDb21tZW50IscDChNDaGFuZ2VDb25maWdSZXF1ZXN0EkAK",
+            "DW1heF9ldmVudF9hZ2UYASABKAsyHC5heHhvbnNvZnQuYmwubG9naWMuRHVy",
+            "YXRpb25SC21heEV2ZW50QWdlEk4KFGV2ZW50X2NsZWFudXBfcGVyaW9kGAIg",
+            "ASgLMhwuYXh4b25zb2Z0LmJsLmxvZ2ljLkR1cmF0aW9uUhJldmVudENsZWFu",
+            "dXBQZXJpb2QSQgoOcnVsZV9hbGVydF90dGwYAyABKAsyHC5heHhvbnNvZnQu",
+            "YmwubG9naWMuRHVyYXRpb25SDHJ1bGVBbGVydFR0bBJCCg51c2VyX2FsZXJ0",
+            "X3R0bBgEIAEoCzIcLmF4eG9uc29mdC5ibC5sb2dpYy5EdXJhdGlvblIMdXNl",
+            "ckFsZXJ0VHRsEkUKD2NvbmRpdGlvbmFsX3R0bBgFIAEoCzIcLmF4eG9uc29m",
+            "dC5ibC5sb2dpYy5EdXJhdGlvblIOY29uZGl0aW9uYWxUdGwSTwoQcmVxdWly",
+            "ZWRfY29tbWVudBgGIAEoCzIkLmF4eG9uc29mdC5ibC5sb2dpYy5NYW5kYXRv",
+            "cnlDb21tZW50Ug9yZXF1aXJlZENvbW1lbnQiFgoUQ2hhbmdlQ29uZmlnUmVz",
+            "cG9uc2UiMAoRUmFpc2VBbGVydFJlcXVlc3QSGwoJY2FtZXJhX2FwGAEgASgJ",
+            "UghjYW1lcmFBcCJHChJSYWlzZUFsZXJ0UmVzcG9uc2USFgoGcmVzdWx0GAEg",
+            "ASgIUgZyZXN1bHQSGQoIYWxlcnRfaWQYAiABKAlSB2FsZXJ0SWQiUQoXQmVn",
+            "aW5BbGVydFJldmlld1JlcXVlc3QSGwoJY2FtZXJhX2FwGAEgASgJUghjYW1l",
+            "cmFBcBIZCghhbGVydF9pZBgCIAEoCVIHYWxlcnRJZCIyChhCZWdpbkFsZXJ0",
+            "UmV2aWV3UmVzcG9uc2USFgoGcmVzdWx0GAEgASgIUgZyZXN1bHQirgEKFEVz",
+            "Y2FsYXRlQWxlcnRSZXF1ZXN0EhsKCWNhbWVyYV9hcBgBIAEoCVIIY2FtZXJh",
+            "QXASGQoIYWxlcnRfaWQYAiABKAlSB2FsZXJ0SWQSPwoIcHJpb3JpdHkYAyAB",
+            "KA4yIy5heHhvbnNvZnQuYmwuZXZlbnRzLkVBbGVydFByaW9yaXR5Ughwcmlv",
+            "cml0eRIdCgp1c2VyX3JvbGVzGAQgAygJUgl1c2VyUm9sZXMiLwoVRXNjYWxh",
+            "dGVBbGVydFJlc3BvbnNlEhYKBnJlc3VsdBgBIAEoCFIGcmVzdWx0ItYBChpD",
+            "b21wbGV0ZUFsZXJ0UmV2aWV3UmVxdWVzdBIbCgljYW1lcmFfYXAYASABKAlS",
+            "CGNhbWVyYUFwEhkKCGFsZXJ0X2lkGAIgASgJUgdhbGVydElkEkUKCHNldmVy",
+            "aXR5GAMgASgOMikuYXh4b25zb2Z0LmJsLmV2ZW50cy5BbGVydFN0YXRlLkVT",
+            "ZXZlcml0eVIIc2V2ZXJpdHkSOQoIYm9va21hcmsYBCABKAsyHS5heHhvbnNv",
+            "ZnQuYmwuZXZlbnRzLkJvb2ttYXJrUghib29rbWFyayI1ChtDb21wbGV0ZUFs",
+            "ZXJ0UmV2aWV3UmVzcG9uc2USFgoGcmVzdWx0GAEgASgIUgZyZXN1bHQiUgoY",
+            "Q2FuY2VsQWxlcnRSZXZpZXdSZXF1ZXN0EhsKCWNhbWVyYV9hcBgBIAEoCVII",
+            "Y2FtZXJhQXASGQoIYWxlcnRfaWQYAiABKAlSB2FsZXJ0SWQiMwoZQ2FuY2Vs",
+            "QWxlcnRSZXZpZXdSZXNwb25zZRIWCgZyZXN1bHQYASABKAhSBnJlc3VsdCJU",
+            "ChpDb250aW51ZUFsZXJ0UmV2aWV3UmVxdWVzdBIbCgljYW1lcmFfYXAYASAB",
+            "KAlSCGNhbWVyYUFwEhkKCGFsZXJ0X2lkGAIgASgJUgdhbGVydElkIjUKG0Nv",
+            "bnRpbnVlQWxlcnRSZXZpZXdSZXNwb25zZRIWCgZyZXN1bHQYASABKAhSBnJl",
+            "c3VsdDKACgoMTG9naWNTZXJ2aWNlEl8KDExpc3RNYWNyb3NWMhIlLmF4eG9u",
+            "c29mdC5ibC5sb2dpYy5MaXN0TWFjcm9zUmVxdWVzdBomLmF4eG9uc29mdC5i",
+            "bC5sb2dpYy5MaXN0TWFjcm9zUmVzcG9uc2UwARJhCgxDaGFuZ2VNYWNyb3MS",
+            "Jy5heHhvbnNvZnQuYmwubG9naWMuQ2hhbmdlTWFjcm9zUmVxdWVzdBooLmF4",
+            "eG9uc29mdC5ibC5sb2dpYy5DaGFuZ2VNYWNyb3NSZXNwb25zZRJeCgtMYXVu",
+            "Y2hNYWNybxImLmF4eG9uc29mdC5ibC5sb2dpYy5MYXVuY2hNYWNyb1JlcXVl",
+            "c3QaJy5heHhvbnNvZnQuYmwubG9naWMuTGF1bmNoTWFjcm9SZXNwb25zZRJY",
+            "CglHZXRDb25maWcSJC5heHhvbnNvZnQuYmwubG9naWMuR2V0Q29uZmlnUmVx",
+            "dWVzdBolLmF4eG9uc29mdC5ibC5sb2dpYy5HZXRDb25maWdSZXNwb25zZRJh",
+            "CgxDaGFuZ2VDb25maWcSJy5heHhvbnNvZnQuYmwubG9naWMuQ2hhbmdlQ29u",
+            "ZmlnUmVxdWVzdBooLmF4eG9uc29mdC5ibC5sb2dpYy5DaGFuZ2VDb25maWdS",
+            "ZXNwb25zZRJbCgpSYWlzZUFsZXJ0EiUuYXh4b25zb2Z0LmJsLmxvZ2ljLlJh",
+            "aXNlQWxlcnRSZXF1ZXN0GiYuYXh4b25zb2Z0LmJsLmxvZ2ljLlJhaXNlQWxl",
+            "cnRSZXNwb25zZRJtChBCZWdpbkFsZXJ0UmV2aWV3EisuYXh4b25zb2Z0LmJs",
+            "LmxvZ2ljLkJlZ2luQWxlcnRSZXZpZXdSZXF1ZXN0GiwuYXh4b25zb2Z0LmJs",
+            "LmxvZ2ljLkJlZ2luQWxlcnRSZXZpZXdSZXNwb25zZRJkCg1Fc2NhbGF0ZUFs",
+            "ZXJ0EiguYXh4b25zb2Z0LmJsLmxvZ2ljLkVzY2FsYXRlQWxlcnRSZXF1ZXN0",
+            "GikuYXh4b25zb2Z0LmJsLmxvZ2ljLkVzY2FsYXRlQWxlcnRSZXNwb25zZRJ2",
+            "ChNDb21wbGV0ZUFsZXJ0UmV2aWV3Ei4uYXh4b25zb2Z0LmJsLmxvZ2ljLkNv",
+            "bXBsZXRlQWxlcnRSZXZpZXdSZXF1ZXN0Gi8uYXh4b25zb2Z0LmJsLmxvZ2lj",
+            "LkNvbXBsZXRlQWxlcnRSZXZpZXdSZXNwb25zZRJwChFDYW5jZWxBbGVydFJl",
+            "dmlldxIsLmF4eG9uc29mdC5ibC5sb2dpYy5DYW5jZWxBbGVydFJldmlld1Jl",
+            "cXVlc3QaLS5heHhvbnNvZnQuYmwubG9naWMuQ2FuY2VsQWxlcnRSZXZpZXdS",
+            "ZXNwb25zZRJ2ChNDb250aW51ZUFsZXJ0UmV2aWV3Ei4uYXh4b25zb2Z0LmJs",
+            "LmxvZ2ljLkNvbnRpbnVlQWxlcnRSZXZpZXdSZXF1ZXN0Gi8uYXh4b25zb2Z0",
+            "LmJsLmxvZ2ljLkNvbnRpbnVlQWxlcnRSZXZpZXdSZXNwb25zZRJ7ChRCYXRj",
+            "aEdldEFjdGl2ZUFsZXJ0cxIvLmF4eG9uc29mdC5ibC5sb2dpYy5CYXRjaEdl",
+            "dEFjdGl2ZUFsZXJ0c1JlcXVlc3QaMC5heHhvbnNvZnQuYmwubG9naWMuQmF0",
+            "Y2hHZXRBY3RpdmVBbGVydHNSZXNwb25zZTABYgZwcm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Norvivio.Bl.Logic.MacroReflection.Descriptor, global::Norvivio.Bl.Events.EventsReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
@@ -138,6 +149,10 @@ namespace Norvivio.Bl.Logic {
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.CounterMacroExtension), global::Norvivio.Bl.Logic.CounterMacroExtension.Parser, new[]{ "MacroId" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosRequest), global::Norvivio.Bl.Logic.ListMacrosRequest.Parser, new[]{ "View", "PageSize", "PageToken" }, null, new[]{ typeof(global::Norvivio.Bl.Logic.ListMacrosRequest.Types.EViewMode) }, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ListMacrosResponse), global::Norvivio.Bl.Logic.ListMacrosResponse.Parser, new[]{ "Items", "NextPageToken" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeMacrosRequest), global::Norvivio.Bl.Logic.ChangeMacrosRequest.Parser, new[]{ "AddedMacros", "ModifiedMacros", "RemovedMacros" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.ChangeMacrosResponse), global::Norvivio.Bl.Logic.ChangeMacrosResponse.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.LaunchMacroRequest), global::Norvivio.Bl.Logic.LaunchMacroRequest.Parser, new[]{ "MacroId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.LaunchMacroResponse), global::Norvivio.Bl.Logic.LaunchMacroResponse.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.Duration), global::Norvivio.Bl.Logic.Duration.Parser, new[]{ "Seconds" }, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.GetConfigRequest), global::Norvivio.Bl.Logic.GetConfigRequest.Parser, null, null, null, null, null),
             new pbr::GeneratedClrTypeInfo(typeof(global::Norvivio.Bl.Logic.GetConfigResponse), global::Norvivio.Bl.Logic.GetConfigResponse.Parser, new[]{ "MaxEventAge", "EventCleanupPeriod", "RuleAlertTtl", "UserAlertTtl", "ConditionalTtl", "RequiredComment" }, null, null, null, null),
@@ -1990,6 +2005,478 @@ namespace Norvivio.Bl.Logic {
 
   }
 
+  public sealed partial class ChangeMacrosRequest : pb::IMessage<ChangeMacrosRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ChangeMacrosRequest> _parser = new pb::MessageParser<ChangeMacrosRequest>(() => new ChangeMacrosRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ChangeMacrosRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[20]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ChangeMacrosRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ChangeMacrosRequest(ChangeMacrosRequest other) : this() {
+      addedMacros_ = other.addedMacros_.Clone();
+      modifiedMacros_ = other.modifiedMacros_.Clone();
+      removedMacros_ = other.removedMacros_.Clone();
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ChangeMacrosRequest Clone() {
+      return new ChangeMacrosRequest(this);
+    }
+
+    /// <summary>Field number for the "added_macros" field.</summary>
+    public const int AddedMacrosFieldNumber = 1;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Logic.MacroConfig> _repeated_addedMacros_codec
+        = pb::FieldCodec.ForMessage(10, global::Norvivio.Bl.Logic.MacroConfig.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig> addedMacros_ = new pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig> AddedMacros {
+      get { return addedMacros_; }
+    }
+
+    /// <summary>Field number for the "modified_macros" field.</summary>
+    public const int ModifiedMacrosFieldNumber = 2;
+    private static readonly pb::FieldCodec<global::Norvivio.Bl.Logic.MacroConfig> _repeated_modifiedMacros_codec
+        = pb::FieldCodec.ForMessage(18, global::Norvivio.Bl.Logic.MacroConfig.Parser);
+    private readonly pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig> modifiedMacros_ = new pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig>();
+    public pbc::RepeatedField<global::Norvivio.Bl.Logic.MacroConfig> ModifiedMacros {
+      get { return modifiedMacros_; }
+    }
+
+    /// <summary>Field number for the "removed_macros" field.</summary>
+    public const int RemovedMacrosFieldNumber = 3;
+    private static readonly pb::FieldCodec<string> _repeated_removedMacros_codec
+        = pb::FieldCodec.ForString(26);
+    private readonly pbc::RepeatedField<string> removedMacros_ = new pbc::RepeatedField<string>();
+    public pbc::RepeatedField<string> RemovedMacros {
+      get { return removedMacros_; }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ChangeMacrosRequest);
+    }
+
+    public bool Equals(ChangeMacrosRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if(!addedMacros_.Equals(other.addedMacros_)) return false;
+      if(!modifiedMacros_.Equals(other.modifiedMacros_)) return false;
+      if(!removedMacros_.Equals(other.removedMacros_)) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      hash ^= addedMacros_.GetHashCode();
+      hash ^= modifiedMacros_.GetHashCode();
+      hash ^= removedMacros_.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      addedMacros_.WriteTo(ref output, _repeated_addedMacros_codec);
+      modifiedMacros_.WriteTo(ref output, _repeated_modifiedMacros_codec);
+      removedMacros_.WriteTo(ref output, _repeated_removedMacros_codec);
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      size += addedMacros_.CalculateSize(_repeated_addedMacros_codec);
+      size += modifiedMacros_.CalculateSize(_repeated_modifiedMacros_codec);
+      size += removedMacros_.CalculateSize(_repeated_removedMacros_codec);
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ChangeMacrosRequest other) {
+      if (other == null) {
+        return;
+      }
+      addedMacros_.Add(other.addedMacros_);
+      modifiedMacros_.Add(other.modifiedMacros_);
+      removedMacros_.Add(other.removedMacros_);
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            addedMacros_.AddEntriesFrom(ref input, _repeated_addedMacros_codec);
+            break;
+          }
+          case 18: {
+            modifiedMacros_.AddEntriesFrom(ref input, _repeated_modifiedMacros_codec);
+            break;
+          }
+          case 26: {
+            removedMacros_.AddEntriesFrom(ref input, _repeated_removedMacros_codec);
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class ChangeMacrosResponse : pb::IMessage<ChangeMacrosResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<ChangeMacrosResponse> _parser = new pb::MessageParser<ChangeMacrosResponse>(() => new ChangeMacrosResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<ChangeMacrosResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[21]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public ChangeMacrosResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public ChangeMacrosResponse(ChangeMacrosResponse other) : this() {
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public ChangeMacrosResponse Clone() {
+      return new ChangeMacrosResponse(this);
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as ChangeMacrosResponse);
+    }
+
+    public bool Equals(ChangeMacrosResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(ChangeMacrosResponse other) {
+      if (other == null) {
+        return;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class LaunchMacroRequest : pb::IMessage<LaunchMacroRequest>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<LaunchMacroRequest> _parser = new pb::MessageParser<LaunchMacroRequest>(() => new LaunchMacroRequest());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<LaunchMacroRequest> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[22]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public LaunchMacroRequest() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public LaunchMacroRequest(LaunchMacroRequest other) : this() {
+      macroId_ = other.macroId_;
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public LaunchMacroRequest Clone() {
+      return new LaunchMacroRequest(this);
+    }
+
+    /// <summary>Field number for the "macro_id" field.</summary>
+    public const int MacroIdFieldNumber = 1;
+    private string macroId_ = "";
+    public string MacroId {
+      get { return macroId_; }
+      set {
+        macroId_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+      }
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as LaunchMacroRequest);
+    }
+
+    public bool Equals(LaunchMacroRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      if (MacroId != other.MacroId) return false;
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (MacroId.Length != 0) hash ^= MacroId.GetHashCode();
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (MacroId.Length != 0) {
+        output.WriteRawTag(10);
+        output.WriteString(MacroId);
+      }
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (MacroId.Length != 0) {
+        size += 1 + pb::CodedOutputStream.ComputeStringSize(MacroId);
+      }
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(LaunchMacroRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.MacroId.Length != 0) {
+        MacroId = other.MacroId;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+          case 10: {
+            MacroId = input.ReadString();
+            break;
+          }
+        }
+      }
+    }
+
+  }
+
+  public sealed partial class LaunchMacroResponse : pb::IMessage<LaunchMacroResponse>
+      , pb::IBufferMessage
+  {
+    private static readonly pb::MessageParser<LaunchMacroResponse> _parser = new pb::MessageParser<LaunchMacroResponse>(() => new LaunchMacroResponse());
+    private pb::UnknownFieldSet _unknownFields;
+    public static pb::MessageParser<LaunchMacroResponse> Parser { get { return _parser; } }
+
+    public static pbr::MessageDescriptor Descriptor {
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[23]; }
+    }
+
+    pbr::MessageDescriptor pb::IMessage.Descriptor {
+      get { return Descriptor; }
+    }
+
+    public LaunchMacroResponse() {
+      OnConstruction();
+    }
+
+    partial void OnConstruction();
+
+    public LaunchMacroResponse(LaunchMacroResponse other) : this() {
+      _unknownFields = pb::UnknownFieldSet.Clone(other._unknownFields);
+    }
+
+    public LaunchMacroResponse Clone() {
+      return new LaunchMacroResponse(this);
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as LaunchMacroResponse);
+    }
+
+    public bool Equals(LaunchMacroResponse other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      if (ReferenceEquals(other, this)) {
+        return true;
+      }
+      return Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (_unknownFields != null) {
+        hash ^= _unknownFields.GetHashCode();
+      }
+      return hash;
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      output.WriteRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalWriteTo(ref pb::WriteContext output) {
+      if (_unknownFields != null) {
+        _unknownFields.WriteTo(ref output);
+      }
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (_unknownFields != null) {
+        size += _unknownFields.CalculateSize();
+      }
+      return size;
+    }
+
+    public void MergeFrom(LaunchMacroResponse other) {
+      if (other == null) {
+        return;
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      input.ReadRawMessage(this);
+    }
+
+    void pb::IBufferMessage.InternalMergeFrom(ref pb::ParseContext input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch(tag) {
+          default:
+            _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, ref input);
+            break;
+        }
+      }
+    }
+
+  }
+
   public sealed partial class Duration : pb::IMessage<Duration>
       , pb::IBufferMessage
   {
@@ -1998,7 +2485,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<Duration> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[20]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[24]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2122,7 +2609,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<GetConfigRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[21]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[25]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2219,7 +2706,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<GetConfigResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[22]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[26]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2514,7 +3001,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<ChangeConfigRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[23]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[27]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2809,7 +3296,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<ChangeConfigResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[24]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[28]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -2906,7 +3393,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<RaiseAlertRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[25]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[29]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3030,7 +3517,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<RaiseAlertResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[26]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[30]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3181,7 +3668,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<BeginAlertReviewRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[27]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[31]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3332,7 +3819,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<BeginAlertReviewResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[28]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[32]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3456,7 +3943,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<EscalateAlertRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[29]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[33]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3653,7 +4140,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<EscalateAlertResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[30]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[34]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3777,7 +4264,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<CompleteAlertReviewRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[31]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[35]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -3988,7 +4475,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<CompleteAlertReviewResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[32]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[36]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4112,7 +4599,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<CancelAlertReviewRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[33]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[37]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4263,7 +4750,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<CancelAlertReviewResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[34]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[38]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4387,7 +4874,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<ContinueAlertReviewRequest> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[35]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[39]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {
@@ -4538,7 +5025,7 @@ namespace Norvivio.Bl.Logic {
     public static pb::MessageParser<ContinueAlertReviewResponse> Parser { get { return _parser; } }
 
     public static pbr::MessageDescriptor Descriptor {
-      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[36]; }
+      get { return global::Norvivio.Bl.Logic.LogicServiceReflection.Descriptor.MessageTypes[40]; }
     }
 
     pbr::MessageDescriptor pb::IMessage.Descriptor {

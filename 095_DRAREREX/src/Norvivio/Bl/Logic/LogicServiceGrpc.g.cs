@@ -46,6 +46,14 @@ namespace Norvivio.Bl.Logic {
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ListMacrosResponse> __Marshaller_norvivio_bl_logic_ListMacrosResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ListMacrosResponse.Parser));
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ChangeMacrosRequest> __Marshaller_norvivio_bl_logic_ChangeMacrosRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ChangeMacrosRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.ChangeMacrosResponse> __Marshaller_norvivio_bl_logic_ChangeMacrosResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.ChangeMacrosResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.LaunchMacroRequest> __Marshaller_norvivio_bl_logic_LaunchMacroRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.LaunchMacroRequest.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.LaunchMacroResponse> __Marshaller_norvivio_bl_logic_LaunchMacroResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.LaunchMacroResponse.Parser));
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.GetConfigRequest> __Marshaller_norvivio_bl_logic_GetConfigRequest = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.GetConfigRequest.Parser));
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Marshaller<global::Norvivio.Bl.Logic.GetConfigResponse> __Marshaller_norvivio_bl_logic_GetConfigResponse = grpc::Marshallers.Create(__Helper_SerializeMessage, context => __Helper_DeserializeMessage(context, global::Norvivio.Bl.Logic.GetConfigResponse.Parser));
@@ -89,6 +97,22 @@ namespace Norvivio.Bl.Logic {
         "ListMacrosV2",
         __Marshaller_norvivio_bl_logic_ListMacrosRequest,
         __Marshaller_norvivio_bl_logic_ListMacrosResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.ChangeMacrosRequest, global::Norvivio.Bl.Logic.ChangeMacrosResponse> __Method_ChangeMacros = new grpc::Method<global::Norvivio.Bl.Logic.ChangeMacrosRequest, global::Norvivio.Bl.Logic.ChangeMacrosResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "ChangeMacros",
+        __Marshaller_norvivio_bl_logic_ChangeMacrosRequest,
+        __Marshaller_norvivio_bl_logic_ChangeMacrosResponse);
+
+    [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+    static readonly grpc::Method<global::Norvivio.Bl.Logic.LaunchMacroRequest, global::Norvivio.Bl.Logic.LaunchMacroResponse> __Method_LaunchMacro = new grpc::Method<global::Norvivio.Bl.Logic.LaunchMacroRequest, global::Norvivio.Bl.Logic.LaunchMacroResponse>(
+        grpc::MethodType.Unary,
+        __ServiceName,
+        "LaunchMacro",
+        __Marshaller_norvivio_bl_logic_LaunchMacroRequest,
+        __Marshaller_norvivio_bl_logic_LaunchMacroResponse);
 
     [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
     static readonly grpc::Method<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse> __Method_GetConfig = new grpc::Method<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse>(
@@ -174,6 +198,18 @@ namespace Norvivio.Bl.Logic {
     {
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       public virtual global::System.Threading.Tasks.Task ListMacrosV2(global::Norvivio.Bl.Logic.ListMacrosRequest request, grpc::IServerStreamWriter<global::Norvivio.Bl.Logic.ListMacrosResponse> responseStream, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.ChangeMacrosResponse> ChangeMacros(global::Norvivio.Bl.Logic.ChangeMacrosRequest request, grpc::ServerCallContext context)
+      {
+        throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
+      }
+
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::System.Threading.Tasks.Task<global::Norvivio.Bl.Logic.LaunchMacroResponse> LaunchMacro(global::Norvivio.Bl.Logic.LaunchMacroRequest request, grpc::ServerCallContext context)
       {
         throw new grpc::RpcException(new grpc::Status(grpc::StatusCode.Unimplemented, ""));
       }
@@ -270,6 +306,46 @@ namespace Norvivio.Bl.Logic {
       public virtual grpc::AsyncServerStreamingCall<global::Norvivio.Bl.Logic.ListMacrosResponse> ListMacrosV2(global::Norvivio.Bl.Logic.ListMacrosRequest request, grpc::CallOptions options)
       {
         return CallInvoker.AsyncServerStreamingCall(__Method_ListMacrosV2, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.ChangeMacrosResponse ChangeMacros(global::Norvivio.Bl.Logic.ChangeMacrosRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ChangeMacros(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.ChangeMacrosResponse ChangeMacros(global::Norvivio.Bl.Logic.ChangeMacrosRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_ChangeMacros, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.ChangeMacrosResponse> ChangeMacrosAsync(global::Norvivio.Bl.Logic.ChangeMacrosRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return ChangeMacrosAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.ChangeMacrosResponse> ChangeMacrosAsync(global::Norvivio.Bl.Logic.ChangeMacrosRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_ChangeMacros, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.LaunchMacroResponse LaunchMacro(global::Norvivio.Bl.Logic.LaunchMacroRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return LaunchMacro(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual global::Norvivio.Bl.Logic.LaunchMacroResponse LaunchMacro(global::Norvivio.Bl.Logic.LaunchMacroRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.BlockingUnaryCall(__Method_LaunchMacro, null, options, request);
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.LaunchMacroResponse> LaunchMacroAsync(global::Norvivio.Bl.Logic.LaunchMacroRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
+      {
+        return LaunchMacroAsync(request, new grpc::CallOptions(headers, deadline, cancellationToken));
+      }
+      [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
+      public virtual grpc::AsyncUnaryCall<global::Norvivio.Bl.Logic.LaunchMacroResponse> LaunchMacroAsync(global::Norvivio.Bl.Logic.LaunchMacroRequest request, grpc::CallOptions options)
+      {
+        return CallInvoker.AsyncUnaryCall(__Method_LaunchMacro, null, options, request);
       }
       [global::System.CodeDom.Compiler.GeneratedCode("grpc_csharp_plugin", null)]
       public virtual global::Norvivio.Bl.Logic.GetConfigResponse GetConfig(global::Norvivio.Bl.Logic.GetConfigRequest request, grpc::Metadata headers = null, global::System.DateTime? deadline = null, global::System.Threading.CancellationToken cancellationToken = default(global::System.Threading.CancellationToken))
@@ -456,6 +532,8 @@ namespace Norvivio.Bl.Logic {
     {
       return grpc::ServerServiceDefinition.CreateBuilder()
           .AddMethod(__Method_ListMacrosV2, serviceImpl.ListMacrosV2)
+          .AddMethod(__Method_ChangeMacros, serviceImpl.ChangeMacros)
+          .AddMethod(__Method_LaunchMacro, serviceImpl.LaunchMacro)
           .AddMethod(__Method_GetConfig, serviceImpl.GetConfig)
           .AddMethod(__Method_ChangeConfig, serviceImpl.ChangeConfig)
           .AddMethod(__Method_RaiseAlert, serviceImpl.RaiseAlert)
@@ -475,6 +553,8 @@ namespace Norvivio.Bl.Logic {
     public static void BindService(grpc::ServiceBinderBase serviceBinder, LogicServiceBase serviceImpl)
     {
       serviceBinder.AddMethod(__Method_ListMacrosV2, serviceImpl == null ? null : new grpc::ServerStreamingServerMethod<global::Norvivio.Bl.Logic.ListMacrosRequest, global::Norvivio.Bl.Logic.ListMacrosResponse>(serviceImpl.ListMacrosV2));
+      serviceBinder.AddMethod(__Method_ChangeMacros, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.ChangeMacrosRequest, global::Norvivio.Bl.Logic.ChangeMacrosResponse>(serviceImpl.ChangeMacros));
+      serviceBinder.AddMethod(__Method_LaunchMacro, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.LaunchMacroRequest, global::Norvivio.Bl.Logic.LaunchMacroResponse>(serviceImpl.LaunchMacro));
       serviceBinder.AddMethod(__Method_GetConfig, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.GetConfigRequest, global::Norvivio.Bl.Logic.GetConfigResponse>(serviceImpl.GetConfig));
       serviceBinder.AddMethod(__Method_ChangeConfig, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.ChangeConfigRequest, global::Norvivio.Bl.Logic.ChangeConfigResponse>(serviceImpl.ChangeConfig));
       serviceBinder.AddMethod(__Method_RaiseAlert, serviceImpl == null ? null : new grpc::UnaryServerMethod<global::Norvivio.Bl.Logic.RaiseAlertRequest, global::Norvivio.Bl.Logic.RaiseAlertResponse>(serviceImpl.RaiseAlert));
