@@ -137,7 +137,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 
         public bool IsEmpty => this._id == 0 || this.OriginalImageSize.IsEmpty;
 
-        public bool IsInitialized => this._id != 0 && !this.TextureSize.IsEmpty;
+        public bool IsInitialized => this._id != 0;
 
         public bool IsTiled { get; private set; }
 

@@ -60,8 +60,6 @@ namespace DRAREREX.Application.Common
 			_mainFormSequence = new LoadSequence(this, "main form");
 			_mainFormSequence.Register<IMapManager>(businessLayerProvider.MapManager);
 			_mainFormSequence.Register<ILayoutManager>(businessLayerProvider.LayoutManager);
-			// The video channels (133) read the root collection.
-			_mainFormSequence.Register<IRootCollection>(businessLayerProvider.RootCollection);
 
 			// The video wall server runs only where the licence allows the video wall.
 			_videoWallController = ServiceLocator.GetInstance<ILicenseTypeService>()?.IsVideoWallAvailable == true

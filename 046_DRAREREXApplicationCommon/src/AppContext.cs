@@ -32,6 +32,8 @@ namespace DRAREREX.Application.Common
 			ServiceLocator.RegisterInstance(configurationStorage);
 			ServiceLocator.RegisterInstance<IConfigurationStorage>(configurationStorage);
 			RenameCurrentThread();
+			// The UI thread's scheduler, which the connection window sets up when shown; an external setup shows none.
+			CallHelper.InitializeMainTaskScheduler();
 			AppRunInitializer.InitializeLocalization(configurationStorage);
 			var themeManager = AppRunInitializer.InitThemeManager(configurationStorage);
 			AppRunInitializer.InitResourceManager(themeManager);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Application.Common
@@ -96,7 +97,8 @@ namespace DRAREREX.Application.Common
 		{
 			try
 			{
-				action.Invoke();
+				// Mono's WCF calls on a pool thread, not on the user interface thread whose context opened the host.
+				CallHelper.SyncMarshalToUiIfRequired(action);
 			}
 			catch (Exception e)
 			{

@@ -100,7 +100,8 @@ namespace DRAREREX.Application.Common
 
             // Handlers run synchronously here, so the security manager is read only after they
             // have finished signing in.
-            OnAuthenticate.Call(this, authenticateParams);
+            // Mono's WCF calls on a pool thread, not on the user interface thread whose context opened the host.
+            CallHelper.SyncMarshalToUiIfRequired(() => OnAuthenticate.Call(this, authenticateParams));
 
             var authenticationResult = new AuthenticateResult();
             if (HttpApi.BusinessLayerProvider != null && HttpApi.BusinessLayerProvider.MainSecurityManager != null)

@@ -420,6 +420,25 @@ static void readIntervals(void)
         fclose(f);
 }
 
+/* Whether the live source (instanceId) is the stream of a camera that the server's stand-in marks off (not activated):
+   it writes those streams to cameras-off.txt beside the certificate, a line each, as archive-intervals.txt; such a
+   source gives no frame. */
+static int isCameraOff(const char *instanceId)
+{
+    const char *certificate = getenv("NGP_SERVER_ROOT_CERTIFICATE_PATH");
+    const char *slash = certificate != NULL ? strrchr(certificate, '/') : NULL;
+    char path[1024], line[256];
+    snprintf(path, sizeof path, "%.*scameras-off.txt", slash != NULL ? (int)(slash - certificate + 1) : 0,
+        certificate != NULL ? certificate : "");
+    FILE *f = certificate != NULL && instanceId != NULL ? fopen(path, "r") : NULL;
+    int off = 0;
+    while (f != NULL && !off && fscanf(f, "%255s", line) == 1)
+        off = strstr(instanceId, line) != NULL;
+    if (f != NULL)
+        fclose(f);
+    return off;
+}
+
 /* The first time from timeUs on at which the sequence's source (instanceId "<begin time> <source>") has a frame:
    timeUs inside a recorded interval, else the next interval's begin; 0 when none follows (nothing recorded after it,
    or after now). With no intervals known for the source (another server, or a source that is no storage source, such
@@ -492,7 +511,7 @@ void *Monitor_CreateJitterGroup(void *monitor, int msLowerBound, int msUpperBoun
 
 void JitterGroup_Connect(void *group, int port, const char *instanceId, int preroll)
 {
-    if (group != NULL)
+    if (group != NULL && !isCameraOff(instanceId))
         connectGroup(&((MonitorGroup *)group)->group, ((MonitorGroup *)group)->monitor, &port, 1, instanceId, 0);
 }
 

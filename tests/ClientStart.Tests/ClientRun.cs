@@ -16,7 +16,7 @@ namespace ClientStart.Tests
     // The client's start as 098's Program.runApplication makes it (its REST API and external-setup parts aside), run by
     // LoginTests as a process of its own, as the client reads its entry assembly. It continues past the licence notice,
     // and once the main window shows it writes "MainWindow" (its gRPC channels still open, the process is then ended by
-    // the test); it ends with 2 when that did not happen within a minute.
+    // the test), then the window's title; it ends with 2 when that did not happen within a minute.
     public static class ClientRun
     {
         [STAThread]
@@ -34,10 +34,12 @@ namespace ClientStart.Tests
                     var deadline = DateTime.Now.AddMinutes(1);
                     timer.Tick += (s, e) =>
                     {
-                        if (Application.OpenForms.OfType<TemplateForm>().Any(f => f.IsMain && f.Visible))
+                        var main = Application.OpenForms.OfType<TemplateForm>().FirstOrDefault(f => f.IsMain && f.Visible);
+                        if (main != null)
                         {
                             timer.Stop();
                             Console.WriteLine("MainWindow");
+                            Console.WriteLine(main.Text);
                             return;
                         }
 

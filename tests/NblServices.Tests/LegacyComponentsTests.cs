@@ -65,6 +65,7 @@ namespace NblServices.Tests
                     Assert.That(camera.Name, Is.EqualTo("hosts/Node1/DeviceIpint.1/SourceEndpoint.video:0:0"));
                     Assert.That(camera.DisplayIdWithName, Does.Contain("Entrance"));
                     Assert.That(camera.IsActivated && camera.Enabled, Is.True);
+                    Assert.That(camera.PanomorphSettings.IsPanomorphOn, Is.False, "a camera without a panomorph lens: its settings are off");
                     Assert.That(camera.DefaultVideoChannel.ChannelAccessPoint, Is.EqualTo(record.VideoStreams[0].StreamAcessPoint));
 
                     var node = await connection.Invoker.ExecuteAsync<DomainService.DomainServiceClient, ListNodesResponse>(

@@ -23,6 +23,8 @@ namespace TrayTool.Tests
             var scripts = PROGRAMS.Select(name => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name)).Append(Path.Combine(dir, "net.exe")).ToList();
             foreach (var script in scripts)
             {
+                // The real programs built beside the tool are hard links to their projects' outputs: unlink, never overwrite.
+                File.Delete(script);
                 File.WriteAllText(script, "#!/bin/sh\necho \"$(basename \"$0\") $*\" >> '" + record + "'\n");
                 Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
             }

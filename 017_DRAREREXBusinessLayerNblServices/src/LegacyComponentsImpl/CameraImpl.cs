@@ -137,9 +137,9 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         public Task SetArmedStateAsync(CameraArmStateEvent.Types.ECameraArmState value, int timeoutMinutes = 0) =>
             throw new NotSupportedException("No server call to arm a camera is described in this build.");
 
-        /// <summary>The settings objects live in 028, above this part; the camera record carries them as Panomorph and PrivacyMask.</summary>
-        public IImmervisionPanomorphSettings PanomorphSettings => null;
+        public IImmervisionPanomorphSettings PanomorphSettings => new Configurator.Descriptors.ImmervisionPanomorphSettings(Name, _camera.Panomorph);
 
+        /// <summary>The settings objects live in 028, above this part; the camera record carries them as PrivacyMask.</summary>
         public IPrivacyMaskSettings PrivacyMaskSettings => null;
 
         public int VideoBufferSize => _camera.VideoBufferSize;

@@ -302,6 +302,7 @@ namespace DRAREREX.Application.Common.Controllers
             // Layouts load asynchronously; the frame timer starts right after, without waiting for
             // them.
             BusinessProvider.LayoutManager.InitLayoutsAsync();
+            BusinessProvider.MapManager.InitMapsAsync();
 
             FrameTimer.Start();
             // A form that has loaded again starts with the broken-connection flag cleared, so a

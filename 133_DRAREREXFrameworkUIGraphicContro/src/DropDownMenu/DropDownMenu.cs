@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Layouts;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using System.Collections.Generic;
 
@@ -208,6 +209,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
             {
                 Hide();
             }
+        }
+
+        public override void ProcessMouseDown(ChainedMouseEventArgs e)
+        {
+            base.ProcessMouseDown(e);
+            // As a popup does, the menu keeps presses from passing through to controls below it.
+            e.Trapped = true;
         }
 
         private void item_Click(object sender, EventArgs e)

@@ -108,7 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		private PlaySpeed? _rollbackPlaySpeedForResume;
 
-		private bool _isVisible;
+		private bool _isVisible = true;
 
 		private IConfigurationManager _configurationManager;
 

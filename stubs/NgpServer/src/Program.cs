@@ -5,6 +5,7 @@
 // mono NgpServer.exe [port [http-port [seed folder [certificate folder]]]]
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -40,6 +41,9 @@ namespace NgpServer
             var sessions = new SessionInterceptor(state);
             var events = new EventStore(state);
             var archive = new ArchiveServiceImpl(state, events, certificateFolder);
+            // The media engine's stand-in (stubs/MMClient) gives no live picture of the streams of a camera marked off.
+            File.WriteAllLines(Path.Combine(certificateFolder, "cameras-off.txt"),
+                state.Cameras.Items.Where(camera => !camera.IsActivated).SelectMany(camera => camera.VideoStreams).Select(stream => stream.StreamAcessPoint));
             var logic = new LogicServiceImpl(state, events);
             var server = new Server
             {

@@ -24,6 +24,18 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
             FisheyeCircleCalibration = unit.FisheyeCircleCalibration;
         }
 
+        /// <summary>The settings a camera record carries (Camera.Panomorph); a camera without a panomorph lens has none: off.</summary>
+        public ImmervisionPanomorphSettings(string cameraName, Norvivio.Bl.Domain.Panomorph panomorph)
+        {
+            CameraName = cameraName;
+            IsPanomorphOn = panomorph?.Enabled == true;
+            PanomorphCameraPosition = (PanomorphCameraPosition)(panomorph?.CameraPosition ?? 0);
+            PanomorphCameraLensType = new PanomorphLensDescription { RPLName = panomorph?.CameraLens ?? string.Empty };
+            ViewType = (PanomorphViewType)(panomorph?.ViewType ?? 0);
+            FitToFrame = panomorph?.FitToFrame == true;
+            FisheyeCircleCalibration = new List<FisheyeCircle>();
+        }
+
         public string CameraName { get; set; }
 
         public string DomainName { get; set; }

@@ -79,8 +79,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Started = Live,
         Stopped = Live,
         PlayingFullSpeed = Live,
-        // older contract's name, for its callers (133 StateController): asks for the live stream like Live
-        Recording = 4,
+        // The state controller's name (133 StateController) for the editing state: it asks for the live stream
+        Recording = LayoutEditing,
         // The export executor's names for channels playing archive (119 ExportExecutor)
         WithActiveArchive = Archive,
         WithPassiveArchive = Archive,

@@ -278,6 +278,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DropDownButton
             {
                 _dropDownMenu.VisibleChanged += dropDownMenu_VisibleChanged;
                 _dropDownMenu.MenuHide += dropDownMenu_MenuHide;
+                // The button toggles its menu itself, so the menu's own close-on-mouse-down leaves it alone.
+                _dropDownMenu.Owner = this;
             }
         }
 
