@@ -21,6 +21,7 @@ namespace DRAREREX.System.Map
     using DRAREREX.System.Map.AxiomRenderFramework.Entities;
     using DRAREREX.System.Map.Contracts;
     using DRAREREX.System.Map.Contracts.Entities;
+    using DynamicData.Kernel;
     using Map = DRAREREX.BusinessLayer.Model.Map.Map;
 
     /// <summary>
@@ -123,9 +124,22 @@ namespace DRAREREX.System.Map
             var geoMap = map as IGeoMap;
             if (geoMap != null)
             {
-                return new GeoMapProvider(geoMap, new MapSettings());
+                return new GeoMapProvider(geoMap, getGeoMapSettings(map));
             }
-            return new RasterMapProvider(map, new MapSettings(), mapViewSize);
+            var raster = MapProviderDescriptor.Default;
+            return new RasterMapProvider(map, new MapSettings { MinZoom = raster.MinZoom, MaxZoom = raster.MaxZoom, DefaultZoom = raster.DefaultZoom }, mapViewSize);
+        }
+
+        /// <summary>
+        /// A geo map's zoom limits and key come from its map type in the server's provider.
+        /// </summary>
+        private static MapSettings getGeoMapSettings(IMap map)
+        {
+            var provider = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstanceOrDefault<IMapManager>()?
+                .AvailableMapProviders.Lookup(map.ProviderId).ValueOrDefault();
+            Norvivio.Bl.Maps.MapType type = null;
+            provider?.MapTypes.TryGetValue(map.MapTypeId, out type);
+            return new MapSettings { ApiKey = provider?.ApiKey, MinZoom = type?.MinZoom, MaxZoom = type?.MaxZoom, DefaultZoom = type?.DefaultZoom };
         }
 
         public IMapSurface CreateRasterMapSurface(IMapSurfaceRenderer mapSurfaceRenderer)

@@ -77,8 +77,14 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 			IsForAlarm = info.GetBoolean(ENTRY_FOR_ALARM);
 			MapId = (Guid)info.GetValue(ENTRY_MAP_ID, typeof(Guid));
 			MapViewMode = (MapViewMode)info.GetInt32(ENTRY_MAP_VIEW_MODE);
-			AddCellRange((ICell[])info.GetValue(ENTRY_CELLS, typeof(ICell[])));
+			_deserializedCells = (ICell[])info.GetValue(ENTRY_CELLS, typeof(ICell[]));
 		}
+
+		/// <summary>The cells are whole only once the formatter has read the whole graph.</summary>
+		[OnDeserialized]
+		private void onDeserialized(StreamingContext context) => AddCellRange(_deserializedCells);
+
+		private readonly ICell[] _deserializedCells = Array.Empty<ICell>();
 
 		/// <summary>
 		/// An empty layout with the given ids; the predefined grids and the search and alarm-review

@@ -30,5 +30,21 @@ namespace Map.Tests
             Assert.That(map.ImageResource.IsDefault, Is.True);
             Assert.That(map.ImageResource.Loader, Is.Null);
         }
+
+        // A plan map, like the empty one, is shown through the raster provider's zoom range, so the map's zoom
+        // indicator has a bounded list of steps (an unbounded range never finished listing them).
+        [Test]
+        public void PlanMapProviderTakesTheRasterZoomRange()
+        {
+            var resources = new Mock<IResourceManager>();
+            resources.Setup(r => r.GetResourceSize(It.IsAny<string>())).Returns(new Size(640, 480));
+            ServiceLocator.RegisterInstance(resources.Object);
+            var map = new MapSystemFactory().CreateNullMap();
+
+            var provider = new MapSystemFactory().CreateMapProvider(map, new Size(640, 480));
+
+            Assert.That(provider.MinZoom, Is.EqualTo(0));
+            Assert.That(provider.MaxZoom, Is.EqualTo(17));
+        }
     }
 }

@@ -494,7 +494,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		public VideoChannelStateType DefaultState { get; set; }
 
-		public PlaySpeed DefaultPlaySpeed { get; set; }
+		public PlaySpeed DefaultPlaySpeed { get; set; } = new PlaySpeed(1, 1);
 
 		public void ConnectToArchive(ITrackParams trackParams, DateTime? archivePosition = default(DateTime?))
 		{

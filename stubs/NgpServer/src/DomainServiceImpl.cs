@@ -95,5 +95,10 @@ namespace NgpServer
         {
             return Task.CompletedTask;
         }
+
+        public override Task ListGlobalTrackers(ListGlobalTrackersRequest request, IServerStreamWriter<ListGlobalTrackersResponse> responseStream, ServerCallContext context)
+        {
+            return Task.CompletedTask;
+        }
     }
 }
