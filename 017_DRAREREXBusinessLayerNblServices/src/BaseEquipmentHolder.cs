@@ -123,5 +123,8 @@ namespace DRAREREX.BusinessLayer.NblServices
     {
       _cleanup.Add(component);
     }
+
+    /// <summary>The server's equipment lists are read, not bound or unbound here: no kind has a provider.</summary>
+    public garvito.ngp.BusinessLayer.ITypedServiceProvider<T> GetProvider<T>() where T : INamedComponent => null;
   }
 }

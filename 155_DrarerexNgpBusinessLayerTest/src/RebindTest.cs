@@ -9,6 +9,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
     using System.IO;
     using garvito.ngp.BusinessLayer;
     using DRAREREX.BusinessLayer.Contracts.Domain;
+    using DRAREREX.BusinessLayer.Contracts.Domain.Component;
     using System.Threading;
     using garvito.ngp.Common;
 
@@ -149,7 +150,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
                 dumpNow("connect...done.");
 
                 dumpNow("createIpDevice...");
-                var cmdCreate = new Commands.CreateIpDeviceCommand(_host, VENDOR, MODEL, null, 0);
+                var cmdCreate = new Commands.CreateIpDeviceCommand(_host, VENDOR, MODEL, null, 0, null, null, null, 0);
                 cmdCreate.Invoke();
                 _device = cmdCreate.NewDevice;
                 dumpNow("createIpDevice...done.");

@@ -20,33 +20,49 @@ using Norvivio.Bl.Security;
 namespace garvito.ngp.BusinessLayer.Impl
 {
     /// <summary>
-    /// A camera of a host: its zone and its detectors' events. The server tells no equipment of it, so its equipment
-    /// lists are empty; what the older root does not read (archives, settings, access, ...) is not served.
+    /// A camera of a host: either one the naming service holds, with its zone and its detectors' events, whose
+    /// equipment the server tells none of; or one of an IP device's cameras (a Camera element of the device's
+    /// configuration), with the device's equipment bound to it and no zone. What the older root does not read
+    /// (archives, settings, access, ...) is not served.
     /// </summary>
     internal class CameraImpl : ICamera
     {
+        public const string Element = "Camera";
+
         public CameraImpl(IHost host, DomainImpl domain, string name, garvito.ru.NVRBL.Zone zone)
         {
             Host = host;
             Name = name;
+            DisplayName = name;
             Zone = new ZoneImpl(this, domain, zone);
+            Equipment = EmptyEquipment.Instance;
+        }
+
+        public CameraImpl(IHost host, IpDeviceImpl device, System.Xml.Linq.XElement config)
+        {
+            Host = host;
+            IpDevice = device;
+            Name = (string)config.Attribute("Name");
+            DisplayName = (string)config.Attribute("DisplayName");
+            DeviceEquipment = new CameraEquipment(device, Name);
+            Equipment = DeviceEquipment;
         }
 
         public string Name { get; private set; }
 
-        public string DisplayName
-        {
-            get { return Name; }
-        }
+        public string DisplayName { get; private set; }
 
         public IHost Host { get; private set; }
 
         public IZone Zone { get; private set; }
 
-        public IEquipmentHolder Equipment
-        {
-            get { return EmptyEquipment.Instance; }
-        }
+        public IEquipmentHolder Equipment { get; private set; }
+
+        /// <summary>The equipment of the device bound to the camera; null for a camera of no device.</summary>
+        internal CameraEquipment DeviceEquipment { get; private set; }
+
+        /// <summary>The device the camera belongs to; null for a camera of no device.</summary>
+        public IIpDevice IpDevice { get; private set; }
 
         public event EventHandler<DetectorEventArgs> DetectorEvent;
 
@@ -93,7 +109,6 @@ namespace garvito.ngp.BusinessLayer.Impl
         public bool IsDisposed { get { return false; } }
         public void Dispose() { }
         public ComponentType Type { get { throw notServed(); } }
-        public IIpDevice IpDevice { get { throw notServed(); } }
         public event EventHandler DisplayNameChanged { add { } remove { } }
         public IEnumerable<string> GroupIds { get { throw notServed(); } }
         public ITypedContainer<IDetector> Detectors { get { throw notServed(); } }
@@ -152,5 +167,6 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<IEmbeddedStorage> EmbeddedStorages { get { return new IEmbeddedStorage[0]; } }
         public IEnumerable<IRay> Rays { get { return new IRay[0]; } }
         public IEnumerable<IRelay> Relays { get { return new IRelay[0]; } }
+        public ITypedServiceProvider<T> GetProvider<T>() where T : INamedComponent { return null; }
     }
 }

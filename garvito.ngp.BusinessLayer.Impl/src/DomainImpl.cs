@@ -73,7 +73,10 @@ namespace garvito.ngp.BusinessLayer.Impl
         public bool IsFree { get; private set; }
     }
 
-    /// <summary>Components of one kind by name, as they were when read; they are neither created nor deleted here.</summary>
+    /// <summary>
+    /// Components of one kind by name, as they were when read and as their owner adds or removes them (CollectionChanged
+    /// tells of each); they are neither created nor deleted here.
+    /// </summary>
     internal class Container<T> : ITypedServiceProvider<T> where T : class, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent
     {
         private readonly List<T> _items;
@@ -83,7 +86,26 @@ namespace garvito.ngp.BusinessLayer.Impl
             _items = items.ToList();
         }
 
-        public event CollectionChangeEventHandler CollectionChanged { add { } remove { } }
+        public event CollectionChangeEventHandler CollectionChanged;
+
+        internal void Add(T item)
+        {
+            _items.Add(item);
+            raise(CollectionChangeAction.Add, item);
+        }
+
+        internal void Remove(T item)
+        {
+            if (_items.Remove(item))
+                raise(CollectionChangeAction.Remove, item);
+        }
+
+        private void raise(CollectionChangeAction action, T item)
+        {
+            CollectionChangeEventHandler handler = CollectionChanged;
+            if (handler != null)
+                handler(this, new CollectionChangeEventArgs(action, item));
+        }
 
         public int Count
         {

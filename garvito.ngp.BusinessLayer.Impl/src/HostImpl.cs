@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CommonNotification;
 using DRAREREX.BusinessLayer.Contracts;
@@ -13,7 +14,8 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// <summary>
     /// A host of the domain: its cameras (the contexts under hosts/&lt;node&gt;/Cameras, each with its Zone), its VMDA
     /// databases (the objects under hosts/&lt;node&gt;/VmdaDatabases), and the events of its cameras, received from
-    /// hosts/&lt;node&gt;/Cameras/EventSupplier and handed to the camera or zone they name.
+    /// hosts/&lt;node&gt;/Cameras/EventSupplier and handed to the camera or zone they name. The cameras of its IP devices
+    /// join its cameras once the devices are read (IpDevices); their microphones are bound with AddLink/DeleteLink.
     /// </summary>
     internal class HostImpl : IHost, IDisposable
     {
@@ -94,6 +96,32 @@ namespace garvito.ngp.BusinessLayer.Impl
         public ITypedServiceProvider<IIpDevice> IpDevices
         {
             get { return _ipDevices; }
+        }
+
+        /// <summary>The cameras of a device of the host join its cameras once the device is read or created.</summary>
+        internal void AddCameras(IEnumerable<CameraImpl> cameras)
+        {
+            foreach (CameraImpl camera in cameras)
+                _cameras.Add(camera);
+        }
+
+        internal void RemoveCameras(IEnumerable<CameraImpl> cameras)
+        {
+            foreach (CameraImpl camera in cameras)
+                _cameras.Remove(camera);
+        }
+
+        /// <summary>Binds a microphone of one of the host's devices to holder, the device or one of its cameras.</summary>
+        public void AddLink(DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent holder, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent component)
+        {
+            MicrophoneImpl microphone = (MicrophoneImpl)garvito.ngp.Common.GuardBl.ArgumentNotNull(component, "component");
+            microphone.Device.Link(garvito.ngp.Common.GuardBl.ArgumentNotNull(holder, "holder"), microphone);
+        }
+
+        public void DeleteLink(DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent holder, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent component)
+        {
+            MicrophoneImpl microphone = (MicrophoneImpl)garvito.ngp.Common.GuardBl.ArgumentNotNull(component, "component");
+            microphone.Device.Unlink(garvito.ngp.Common.GuardBl.ArgumentNotNull(holder, "holder"), microphone);
         }
 
         public bool IsComponentOwner(string accessPoint)

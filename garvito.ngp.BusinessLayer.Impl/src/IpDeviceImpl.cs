@@ -9,6 +9,9 @@ using DRAREREX.Framework.Utility;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel;
+using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using garvito.ru.InfraServer._New;
 using omg.org.CosNaming;
 using NameComponent = omg.org.CosNaming.NameComponent;
@@ -18,7 +21,9 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// <summary>
     /// The IP devices of a host: the configurations "DeviceIpint.&lt;n&gt;" of the host's configuration repository
     /// (hosts/&lt;node&gt;/ConfigManagement/Manager). Creating one commits a new configuration (its main part the
-    /// device's parameters) and reads it back; deleting one commits its removal. CollectionChanged tells of each.
+    /// device's parameters, with a camera for each video source and a microphone for each audio source that the
+    /// driver description of its model gives, the microphones bound to the first camera) and reads it back; deleting
+    /// one commits its removal. CollectionChanged tells of each; the host's cameras follow its devices' cameras.
     /// </summary>
     internal class IpDeviceProvider : ITypedServiceProvider<IIpDevice>
     {
@@ -55,9 +60,24 @@ namespace garvito.ngp.BusinessLayer.Impl
         /// <summary>The device whose configuration is stored under the name, as the server returns it.</summary>
         private IIpDevice read(NameComponent[] name)
         {
+            IpDeviceImpl device = new IpDeviceImpl(_host, this, uid(name), name, readMain(name));
+            _host.AddCameras(device.Cameras);
+            return device;
+        }
+
+        private XElement readMain(NameComponent[] name)
+        {
             SConfigPacket packet = Repository.GetConfigPart(name, 1);
-            XElement main = XElement.Parse(Encoding.UTF8.GetString(packet.Main.Data));
-            return new IpDeviceImpl(_host, uid(name), name, main);
+            return XElement.Parse(Encoding.UTF8.GetString(packet.Main.Data));
+        }
+
+        /// <summary>Commits the device's changed configuration and returns it as the server now has it.</summary>
+        internal XElement Commit(IpDeviceImpl device, XElement main)
+        {
+            SConfigPacket packet = new SConfigPacket(new SPacketVersion("1"), device.ConfigName, 1,
+                new SMainConfig("text/xml", "utf-8", Encoding.UTF8.GetBytes(main.ToString())), emptyMeta(), new SOffer[0], new SOffer[0]);
+            Repository.Commit(new SChangeSet(new SConfigPacket[0], new[] { packet }, new SConfigPacket[0]), "change " + device.Name);
+            return readMain(device.ConfigName);
         }
 
         /// <summary>The device's name in the domain: hosts/&lt;node&gt;/&lt;id&gt;.&lt;kind&gt; of its configuration name.</summary>
@@ -103,6 +123,11 @@ namespace garvito.ngp.BusinessLayer.Impl
             CreationParameters created = new CreationParameters(uid(name), displayName);
             if (creationParameters != null)
                 creationParameters(created);
+            DeviceType type = RepositoryManager.Get().UnitTypeRegistry.DeviceTypes
+                .FirstOrDefault(d => d.Models.Any(m => m.Vendor == parameters.Vendor && m.Name == parameters.Model));
+            List<XElement> cameras = components(type, "videoSource", typeof(ICamera), CameraImpl.Element, created, creationParameters);
+            List<XElement> microphones = components(type, "audioSource", typeof(IMicrophone), MicrophoneImpl.Element, created, creationParameters);
+            microphones.ForEach(m => m.Add(new XAttribute("Link", cameras.Count > 0 ? (string)cameras[0].Attribute("Name") : "")));
             XElement main = new XElement("IpDevice",
                 new XAttribute("DisplayName", created.DisplayName ?? ""),
                 new XAttribute("Enabled", created.Enabled),
@@ -112,13 +137,31 @@ namespace garvito.ngp.BusinessLayer.Impl
                 new XAttribute("DriverVersion", parameters.DriverVersion ?? ""),
                 new XAttribute("Firmware", parameters.Firmware ?? ""),
                 new XAttribute("LANAddress", parameters.LANAddress ?? ""),
-                new XAttribute("IPPort", parameters.IPPort));
+                new XAttribute("IPPort", parameters.IPPort), cameras, microphones);
             SConfigPacket packet = new SConfigPacket(new SPacketVersion("1"), name, 1,
                 new SMainConfig("text/xml", "utf-8", Encoding.UTF8.GetBytes(main.ToString())), emptyMeta(), new SOffer[0], new SOffer[0]);
             Repository.Commit(new SChangeSet(new[] { packet }, new SConfigPacket[0], new SConfigPacket[0]), "create " + created.Uid);
             IIpDevice device = read(name);
             Items.Add(device);
             raise(CollectionChangeAction.Add, device);
+        }
+
+        /// <summary>
+        /// A component for each unit of the group in the device's description (none when its model is not described),
+        /// named after the device, each passed to creationParameters.
+        /// </summary>
+        private static List<XElement> components(DeviceType type, string group, Type componentType, string element,
+            CreationParameters device, ComponentCreationParameters creationParameters)
+        {
+            int count = type == null ? 0 : type.GetGroup(group).Count;
+            return Enumerable.Range(0, count).Select(i =>
+            {
+                CreationParameters created = new CreationParameters(componentType, device.Uid + "/" + element + "." + i, device.DisplayName);
+                if (creationParameters != null)
+                    creationParameters(created);
+                return new XElement(element, new XAttribute("Name", created.Uid), new XAttribute("DisplayName", created.DisplayName ?? ""),
+                    new XAttribute("DisplayId", (i + 1).ToString()), new XAttribute("Enabled", created.Enabled));
+            }).ToList();
         }
 
         private static SMetaConfig emptyMeta()
@@ -155,6 +198,7 @@ namespace garvito.ngp.BusinessLayer.Impl
             SConfigPacket packet = new SConfigPacket(new SPacketVersion("1"), ((IpDeviceImpl)t).ConfigName, 0, new SMainConfig("", "", new byte[0]), emptyMeta(), new SOffer[0], new SOffer[0]);
             Repository.Commit(new SChangeSet(new SConfigPacket[0], new SConfigPacket[0], new[] { packet }), "delete " + t.Name);
             Items.Remove(t);
+            _host.RemoveCameras(((IpDeviceImpl)t).Cameras);
             raise(CollectionChangeAction.Remove, t);
         }
 
@@ -165,16 +209,19 @@ namespace garvito.ngp.BusinessLayer.Impl
         private class CreationParameters : IComponentCreationParameters
         {
             public CreationParameters(string uid, string displayName)
+                : this(typeof(IIpDevice), uid, displayName)
             {
+            }
+
+            public CreationParameters(Type type, string uid, string displayName)
+            {
+                Type = type;
                 Uid = uid;
                 DisplayName = displayName;
                 Enabled = true;
             }
 
-            public Type Type
-            {
-                get { return typeof(IIpDevice); }
-            }
+            public Type Type { get; private set; }
 
             public string Uid { get; private set; }
 
@@ -218,12 +265,22 @@ namespace garvito.ngp.BusinessLayer.Impl
         }
     }
 
-    /// <summary>An IP device of a host, as its configuration tells it.</summary>
+    /// <summary>
+    /// An IP device of a host, as its configuration tells it: its parameters, cameras and microphones. Its settings'
+    /// Save commits the configuration with the microphones' links as IHost.AddLink/DeleteLink left them, and the
+    /// cameras' equipment then tells of each microphone that moved.
+    /// </summary>
     internal class IpDeviceImpl : IIpDevice
     {
-        public IpDeviceImpl(IHost host, string name, NameComponent[] configName, XElement main)
+        private readonly IpDeviceProvider _provider;
+        private XElement _main;
+        private readonly ISettings _settings;
+
+        public IpDeviceImpl(IHost host, IpDeviceProvider provider, string name, NameComponent[] configName, XElement main)
         {
             Host = host;
+            _provider = provider;
+            _main = main;
             Name = name;
             ConfigName = configName;
             DisplayName = (string)main.Attribute("DisplayName");
@@ -231,6 +288,9 @@ namespace garvito.ngp.BusinessLayer.Impl
             Vendor = (string)main.Attribute("Vendor");
             Model = (string)main.Attribute("Model");
             IPAddress = (string)main.Attribute("LANAddress");
+            Cameras = main.Elements(CameraImpl.Element).Select(e => new CameraImpl(host, this, e)).ToList();
+            Microphones = main.Elements(MicrophoneImpl.Element).Select(e => new MicrophoneImpl(this, e)).ToList();
+            _settings = new Settings(new IpDeviceSettings(this));
         }
 
         public IHost Host { get; private set; }
@@ -239,6 +299,54 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         /// <summary>The name of the device's configuration in the repository.</summary>
         internal NameComponent[] ConfigName { get; private set; }
+
+        internal List<CameraImpl> Cameras { get; private set; }
+
+        internal List<MicrophoneImpl> Microphones { get; private set; }
+
+        public ISettings GetSettings()
+        {
+            return _settings;
+        }
+
+        /// <summary>
+        /// Commits the configuration with the pending links and takes the links the server then holds: each
+        /// microphone that moved leaves its old camera's equipment and joins the new one's.
+        /// </summary>
+        internal void Save()
+        {
+            XElement main = new XElement(_main);
+            main.Elements(MicrophoneImpl.Element).Remove();
+            main.Add(Microphones.Select(m => m.ToConfig()));
+            XElement saved = _main = _provider.Commit(this, main);
+            foreach (XElement e in saved.Elements(MicrophoneImpl.Element))
+            {
+                MicrophoneImpl microphone = Microphones.First(m => m.Name == (string)e.Attribute("Name"));
+                string link = (string)e.Attribute("Link") ?? "";
+                if (link == microphone.Link)
+                    continue;
+                CameraImpl from = Cameras.FirstOrDefault(c => c.Name == microphone.Link);
+                CameraImpl to = Cameras.FirstOrDefault(c => c.Name == link);
+                microphone.Link = microphone.PendingLink = link;
+                if (from != null)
+                    from.DeviceEquipment.MicrophoneProvider.Raise(CollectionChangeAction.Remove, microphone);
+                if (to != null)
+                    to.DeviceEquipment.MicrophoneProvider.Raise(CollectionChangeAction.Add, microphone);
+            }
+        }
+
+        /// <summary>Binds the device's microphone to holder (one of its cameras, or the device) from the next Save.</summary>
+        internal void Link(INamedComponent holder, MicrophoneImpl microphone)
+        {
+            microphone.PendingLink = holder == this ? "" : Cameras.First(c => c.Name == holder.Name).Name;
+        }
+
+        /// <summary>Unbinds the device's microphone from holder, leaving it bound to the device, from the next Save.</summary>
+        internal void Unlink(INamedComponent holder, MicrophoneImpl microphone)
+        {
+            if (microphone.PendingLink == holder.Name)
+                microphone.PendingLink = "";
+        }
 
         public string DisplayName { get; private set; }
 
@@ -273,5 +381,43 @@ namespace garvito.ngp.BusinessLayer.Impl
         {
             return Name;
         }
+    }
+
+    /// <summary>The settings of an IP device: its vendor and model; saving them commits the device's configuration.</summary>
+    internal class IpDeviceSettings : Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IPersistent
+    {
+        private readonly IpDeviceImpl _device;
+
+        public IpDeviceSettings(IpDeviceImpl device)
+        {
+            _device = device;
+        }
+
+        public string Vendor
+        {
+            get { return _device.Vendor; }
+        }
+
+        public string Model
+        {
+            get { return _device.Model; }
+        }
+
+        public void Save()
+        {
+            _device.Save();
+        }
+
+        public void Load()
+        {
+        }
+
+        [Browsable(false)]
+        public bool IsModified
+        {
+            get { return _device.Microphones.Any(m => m.PendingLink != m.Link); }
+        }
+
+        public event EventHandler IsModifiedChanged { add { } remove { } }
     }
 }

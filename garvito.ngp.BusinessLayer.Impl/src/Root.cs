@@ -50,8 +50,13 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { return _domain; }
         }
 
+        /// <summary>
+        /// Closes the domain and the connection; the driver descriptions set up for this root (155's
+        /// RepositoryManagerTestInitializer, which needs a root) go with it, so the next root can have its own.
+        /// </summary>
         public void Dispose()
         {
+            Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.RepositoryManagerTestInitializer.Deinitialize();
             if (_domain != null)
             {
                 _domain.Dispose();

@@ -201,5 +201,16 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         }
 
         #endregion
+
+        /// <summary>Equipment is bound through the device's configuration on the server, not by this host.</summary>
+        public void AddLink(DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent holder, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent component)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void DeleteLink(DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent holder, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent component)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

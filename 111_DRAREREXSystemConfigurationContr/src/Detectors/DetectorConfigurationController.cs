@@ -406,7 +406,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
 		private CameraConfigurableObject getCamera(IConfigurableObject detector)
 		{
-			return RootConfigurableObject.GetItemOrParentOfType(detector.Guid, DisplayableObjectType.CameraDigital) as CameraConfigurableObject;
+			return RootConfigurableObject.GetItemOrParentOfType(detector.Guid, DisplayableObjectType.Camera) as CameraConfigurableObject;
 		}
 
 		private void subscribeToButtonsEvents()
@@ -522,7 +522,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 				case DisplayableObjectType.Sensor:
 					processSensorOrDetectorSelection((SensorConfigurableObject)configurableObject);
 					break;
-				case DisplayableObjectType.ServerHost:
+				case DisplayableObjectType.Node:
 					processHostSelection((NodeConfigurableObject)configurableObject);
 					break;
 				case DisplayableObjectType.RealtimeRecognizerExternal:
@@ -531,7 +531,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 				case DisplayableObjectType.GlobalTracker:
 					processGlobalTrackerSelection((GlobalTrackerConfigurableObject)configurableObject);
 					break;
-				case DisplayableObjectType.CameraDigital:
+				case DisplayableObjectType.Camera:
 				case DisplayableObjectType.RayCollection:
 				case DisplayableObjectType.DetectorCollection:
 				case DisplayableObjectType.Server:

@@ -5,6 +5,7 @@ using garvito.ngp.BusinessLayer.Impl;
 using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
+using DeviceInfo = Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
 
 namespace Drarerex.Ngp.BusinessLayer.Test.Commands
 {

@@ -7,7 +7,7 @@ using garvito.ngp.Common;
 
 namespace Drarerex.Ngp.BusinessLayer.Test.Commands
 {
-	class RebindCameraEquipment<T> : Command where T:IComponent
+	class RebindCameraEquipment<T> : Command where T : class, INamedComponent
 	{
 		readonly ICamera _source, _destination;
 		readonly INamedComponent _equipment;

@@ -341,7 +341,7 @@ public class DetectorBuilder : IDisposable
     private async Task<bool> editAllowed(IRootContainer root)
     {
         ECameraAccess access = DefaultCameraAccess;
-        if (_parent.GetItemOrParentOfType(((IDisplayableObject)_parent).Guid, DisplayableObjectType.Unit) is CameraConfigurableObject camera)
+        if (_parent.GetItemOrParentOfType(((IDisplayableObject)_parent).Guid, DisplayableObjectType.Camera) is CameraConfigurableObject camera)
         {
             string accessPoint = ((IUnitTypeDescriptor)camera.BusinessObject).AccessPoint;
             access = (await root.DomainComponentCollections.GetCameraAdapterAsync(accessPoint, _cancellation.Token))?.Camera.Access ?? DefaultCameraAccess;

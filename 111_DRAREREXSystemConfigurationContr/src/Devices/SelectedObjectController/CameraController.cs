@@ -70,7 +70,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                                 IUIControlsFactory factory, IVideoMonitorModelProxy videoMonitorModel)
             : base(rootConfigurableObject, view, selectedObject, previewController, view.CameraControl, videoMonitorModel)
         {
-            CheckSelectedObject(DisplayableObjectType.CameraDevice);
+            CheckSelectedObject(DisplayableObjectType.Camera);
 
             _cameraControl = view.CameraControl;
             _cameraControl.PauseButtonCheckedChanged += cameraControl_PauseButtonCheckedChanged;

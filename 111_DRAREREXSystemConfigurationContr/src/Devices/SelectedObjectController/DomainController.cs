@@ -135,8 +135,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
 		public DomainController(IRootConfigurableObject rootConfigurableObject, IDeviceConfigurationDialog dialog, IDisplayableObject selectedObject, IBusinessLayerProvider bl) : base(rootConfigurableObject, dialog, selectedObject)
 		{
-			// This controller accepts only Unit objects.
-			CheckSelectedObject(DisplayableObjectType.Unit);
+			// This controller accepts only domain objects.
+			CheckSelectedObject(DisplayableObjectType.Domain);
 			_dialog = dialog;
 			_view = (DomainControl)dialog.DomainControl;
 			_businessLayerProvider = bl;

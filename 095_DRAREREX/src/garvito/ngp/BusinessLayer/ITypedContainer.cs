@@ -9,7 +9,7 @@ namespace garvito.ngp.BusinessLayer
     /// The components of one kind that a domain, host or camera holds, by name; CollectionChanged
     /// tells of each one added, removed or refreshed (the component is the event's Element).
     /// </summary>
-    public interface ITypedContainer<T> : IEnumerable<T>, IDisposable where T : class, INamedComponent
+    public interface ITypedContainer<T> : IEnumerable<T>, IDisposable where T : INamedComponent
     {
         event CollectionChangeEventHandler CollectionChanged;
 
@@ -24,7 +24,7 @@ namespace garvito.ngp.BusinessLayer
     /// <summary>
     /// A container that also creates and deletes its components on the server.
     /// </summary>
-    public interface ITypedServiceProvider<T> : ITypedContainer<T> where T : class, INamedComponent
+    public interface ITypedServiceProvider<T> : ITypedContainer<T> where T : INamedComponent
     {
         IConfigurableFactoryMethod CreateFactoryMethod();
 

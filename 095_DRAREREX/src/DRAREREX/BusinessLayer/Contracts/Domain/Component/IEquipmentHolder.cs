@@ -41,4 +41,10 @@ public interface IEquipmentHolder
   /// Быстрый доступ к реле, связанных с мультисенсорным устройством
   /// </summary>
   IEnumerable<IRelay> Relays { get; }
+
+  /// <summary>
+  /// The equipment of one kind (IMicrophone, ...) as a container that tells of each piece bound or unbound; null
+  /// when the holder has none of that kind (older business-layer root).
+  /// </summary>
+  garvito.ngp.BusinessLayer.ITypedServiceProvider<T> GetProvider<T>() where T : INamedComponent;
 }

@@ -79,4 +79,12 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   LicenseLimitStatus CheckLicenseForNewIpDevices(int newIpDeviceCount);
 
   LicenseLimitStatus CheckLicenseForSizeOfExistingArchives();
+
+  /// <summary>
+  /// Binds a piece of equipment to a camera or device of the host, or unbinds it (older business-layer root; 155's
+  /// rebinding, 111's equipment dialog); the change is sent when the device's settings are saved.
+  /// </summary>
+  void AddLink(INamedComponent holder, INamedComponent component);
+
+  void DeleteLink(INamedComponent holder, INamedComponent component);
 }
