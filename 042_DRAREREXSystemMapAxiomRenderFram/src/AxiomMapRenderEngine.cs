@@ -207,6 +207,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
 			var drawing = _mapSystemFactory.CreateAxiomMapSurface();
 			_scene = new MapScene(camera, _sceneManager, drawing, _animationSettings);
+			new SceneCameraUpdateStrategy(_scene).Activate();
 
 			// The viewport covers the whole window (0, 0, 1, 1) at z-order 0.
 			Viewport viewport = renderWindow.AddViewport(camera, 0, 0, 1, 1, 0);

@@ -47,6 +47,66 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public IEnumerable<UIMouseSupport> GetDirectChildren(Point point, Func<IGraphicControl, bool> predicate) => Enumerable.Empty<UIMouseSupport>();
 
+        #region The UI's mouse input, passed to the scene's entities
+
+        private SceneEntityBase _hoveredEntity;
+
+        // The UI (the map view offers the scene as its child) feeds its input here; the entity under the mouse (the one
+        // holding the capture first) takes it, and passes on to the scene's own Process* methods what it does not keep,
+        // as the map's image planes do.
+        void UIMouseSupport.ProcessMouseDown(ChainedMouseEventArgs e) => passToEntity(e, entity => entity.ProcessMouseDown(e), ProcessMouseDown);
+
+        void UIMouseSupport.ProcessMouseUp(ChainedMouseEventArgs e) => passToEntity(e, entity => entity.ProcessMouseUp(e), ProcessMouseUp);
+
+        void UIMouseSupport.ProcessMouseClick(ChainedMouseEventArgs e) => passToEntity(e, entity => entity.ProcessMouseClick(e), ProcessMouseClick);
+
+        void UIMouseSupport.ProcessMouseWheel(ChainedMouseEventArgs e) => passToEntity(e, entity => entity.ProcessMouseWheel(e), ProcessMouseWheel);
+
+        void UIMouseSupport.ProcessMouseMove(ChainedMouseEventArgs e)
+        {
+            var entity = CapturedEntity ?? PickEntity(e.Location);
+            if (entity != _hoveredEntity)
+            {
+                _hoveredEntity?.ProcessMouseLeave();
+                _hoveredEntity = entity;
+                entity?.ProcessMouseEnter();
+            }
+            passToEntity(e, target => target.ProcessMouseMove(e), ProcessMouseMove);
+        }
+
+        void UIMouseSupport.ProcessMouseLeave()
+        {
+            _hoveredEntity?.ProcessMouseLeave();
+            _hoveredEntity = null;
+            ProcessMouseLeave();
+        }
+
+        private void passToEntity(ChainedMouseEventArgs e, Action<SceneEntityBase> toEntity, Action<ChainedMouseEventArgs> toScene)
+        {
+            var entity = CapturedEntity ?? PickEntity(e.Location);
+            if (entity != null)
+                toEntity(entity);
+            else
+                toScene(e);
+        }
+
+        /// <summary>
+        /// The entity the ray through the mouse point meets first, by the entities' priority and then the distance.
+        /// </summary>
+        internal SceneEntityBase PickEntity(Point location)
+        {
+            var ray = GetCameraToViewportRay(location);
+            return GetEntities<SceneEntityBase>()
+                .Where(entity => entity.IsMouseSupported && !entity.IsDisposed && entity.Node != null)
+                .Select(entity => new KeyValuePair<SceneEntityBase, Axiom.Math.IntersectResult>(entity, entity.IntersectsWith(ray)))
+                .Where(pair => pair.Value.Hit)
+                .OrderBy(pair => pair, new EntityAndIntersectResultPairComparer())
+                .Select(pair => pair.Key)
+                .FirstOrDefault();
+        }
+
+        #endregion
+
         public Point ParentPointToClient(Point parentPoint) => parentPoint;
 
         public Point ClientPointToParent(Point clientPoint) => clientPoint;

@@ -159,6 +159,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             if (_mapTopViewportPosition == position)
                 return;
             _mapTopViewportPosition = position;
+            applyInclineForMapTop();
             ChangeBarPositionChanged?.Invoke(this, EventArgs.Empty);
         }
 
@@ -174,7 +175,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// <summary>
         /// The bar keeps its part of the viewport when the view's size changes; its listeners place it anew.
         /// </summary>
-        public void UpdateChangeBarPositionOnSizeChange() => ChangeBarPositionChanged?.Invoke(this, EventArgs.Empty);
+        public void UpdateChangeBarPositionOnSizeChange()
+        {
+            applyInclineForMapTop();
+            ChangeBarPositionChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         /// <summary>
         /// Asks the map view controller for a view mode (it changes the scene's mode state).

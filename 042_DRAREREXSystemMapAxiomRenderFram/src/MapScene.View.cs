@@ -45,35 +45,85 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         }
 
         /// <summary>
-        /// The incline (pitch in radians, -π/2 looking straight down) the camera takes while the map is shown with the
-        /// layout: straight down in the top view, else the incline of the scene's default camera.
+        /// The incline (in radians: -π/2 the map faces the camera, as the scene's default camera sees it; 0 it lies
+        /// along the view) the map takes while shown with the layout: facing the camera in the top view, else the
+        /// incline that puts the map's top edge at the change bar (MapTopViewportPosition).
         /// </summary>
-        public double GetCameraIncline() => IsTopViewOn ? -Axiom.Math.Utility.HALF_PI : (double)DefaultSceneCameraOrientation.ToCameraOrientation().y;
+        public double GetCameraIncline() => IsTopViewOn ? -Axiom.Math.Utility.HALF_PI : getInclineForMapTop(MapTopViewportPosition);
+
+        private double _incline = -Axiom.Math.Utility.HALF_PI;
+        private double _slide;
 
         /// <summary>
-        /// Turns the camera to the incline (pitch in radians; its heading and roll kept) and slides the scene down out of the view by the
-        /// part of its height given (0 in place, 1 out: the closed scene). The scene runs no camera animation of its
-        /// own, so an animated change (as one that is part of a view mode's transition) also ends at once, and
-        /// onCompleted gets true.
+        /// Tilts the map back about the viewport's bottom edge to the incline (the camera keeps its defaults, as
+        /// SceneCameraUpdateStrategy holds them) and slides the scene down out of the view by the part of its height
+        /// given (0 in place, 1 out: the closed scene). The scene runs no animation of its own, so an animated change
+        /// (as one that is part of a view mode's transition) also ends at once, and onCompleted gets true; a view mode's
+        /// transition then raises StateTransitionCompleted, on which the map view controller applies the mode.
         /// </summary>
         public void SetIncline(double incline, double slide, bool animated, Action<bool> onCompleted, bool isViewModeTransition)
         {
-            var node = Camera.ParentNode;
-            if (node != null)
-            {
-                // The pitch turns between the heading and the roll (see ToOrientation), so the heading, undefined
-                // when the camera looks straight down, is kept as it stands.
-                var orientation = CameraOrientation ?? Vector3.Zero;
-                double roll = double.IsNaN((double)orientation.z) ? 0 : (double)orientation.z;
-                node.Orientation = node.Orientation
-                    * Quaternion.FromAngleAxis(-roll, Vector3.UnitZ)
-                    * Quaternion.FromAngleAxis(incline - (double)orientation.y, Vector3.UnitX)
-                    * Quaternion.FromAngleAxis(roll, Vector3.UnitZ);
-                node.Update(false, true);
-            }
-            var position = MapSceneNode.Position;
-            MapSceneNode.Position = new Vector3(position.x, -slide * Height, position.z);
+            _incline = incline;
+            _slide = slide;
+            placeMapSceneNode(incline, slide);
+            InvalidateXkratorProjectionConstraints();
             onCompleted?.Invoke(true);
+            if (isViewModeTransition)
+                StateTransitionCompleted?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void placeMapSceneNode(double incline, double slide)
+        {
+            var tilt = -(incline + Axiom.Math.Utility.HALF_PI);
+            var halfHeight = Height / 2;
+            MapSceneNode.Orientation = Quaternion.FromAngleAxis(tilt, Vector3.UnitX);
+            MapSceneNode.Position = new Vector3(0, -halfHeight + halfHeight * global::System.Math.Cos(tilt) - slide * Height, halfHeight * global::System.Math.Sin(tilt));
+        }
+
+        /// <summary>
+        /// The incline between facing the camera and lying along the view whose map top edge stands at the viewport Y
+        /// given (the nearest of the two ends when none does).
+        /// </summary>
+        private double getInclineForMapTop(double position)
+        {
+            double faceOn = -Axiom.Math.Utility.HALF_PI, along = 0;
+            if (MapPlane == null || MapPlane.MapImages.Count == 0)
+                return faceOn;
+            for (var i = 0; i < 30; i++)
+            {
+                var incline = (faceOn + along) / 2;
+                placeMapSceneNode(incline, 0);
+                if (GetXkratorBottomViewportPosition() < position)
+                    faceOn = incline;
+                else
+                    along = incline;
+            }
+            placeMapSceneNode(_incline, _slide);
+            return (faceOn + along) / 2;
+        }
+
+        /// <summary>
+        /// The map's images load and resize after the view mode is set: while the map is shown with the layout, its top
+        /// edge is brought back to the change bar when it stands more than a pixel away.
+        /// </summary>
+        private void keepMapTopAtChangeBar()
+        {
+            if (MapViewMode == BusinessLayer.Contracts.MapViewMode.MapAndLayout && !IsTopViewOn && !IsStateTransitionInProgress
+                && MapPlane != null && MapPlane.MapImages.Count > 0
+                && global::System.Math.Abs(GetXkratorBottomViewportPosition() - MapTopViewportPosition) * SizeInPixels.Height > 1)
+                applyInclineForMapTop();
+        }
+
+        /// <summary>
+        /// Puts the map at the change bar again while it is shown with the layout (the bar moved, the view's size
+        /// changed); else keeps the incline it has, for the scene's new size.
+        /// </summary>
+        private void applyInclineForMapTop()
+        {
+            if (MapViewMode == BusinessLayer.Contracts.MapViewMode.MapAndLayout && !IsTopViewOn && !IsStateTransitionInProgress)
+                SetIncline(GetCameraIncline(), 0, false, null, false);
+            else
+                placeMapSceneNode(_incline, _slide);
         }
 
         #endregion

@@ -302,6 +302,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public void ProcessFrameStarted(FrameTimeEventArgs frameTimeEventArgs)
         {
+            keepMapTopAtChangeBar();
             validateXkratorProjectionConstraints();
             FrameStarted?.Invoke(this, frameTimeEventArgs);
         }

@@ -15,12 +15,13 @@ using NUnit.Framework;
 namespace Map.Tests
 {
     // Job 1.10's first step, the map button: it stands over a video channel, which takes the mouse capture on a
-    // press as VideoChannelElementsView does; the button still gets the release and its click.
+    // press as VideoChannelElementsView does; the button traps the press, so the channel takes no capture and the
+    // button gets the release and its click.
     [TestFixture]
     public class MapButtonTests
     {
         [Test]
-        public void ButtonOverAChannelThatTakesTheCaptureGetsItsClick()
+        public void ButtonOverAChannelGetsItsClickAndTheChannelNoCapture()
         {
             IMouseSupport capture = null;
             var focus = new Mock<IFocusManager>();
@@ -43,7 +44,7 @@ namespace Map.Tests
                 dispatcher.ProcessMouseUp(pane, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
             }
 
-            Assert.AreSame(channel, capture);
+            Assert.IsNull(capture);
             Assert.AreEqual(1, clicks);
         }
 

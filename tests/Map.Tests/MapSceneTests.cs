@@ -102,29 +102,35 @@ namespace Map.Tests
             Assert.That(scene.ProjectPointToViewportPixels(onPlane).X, Is.EqualTo(scene.ProjectPointToViewportPixels(point).X).Within(1e-6));
         }
 
-        // A view mode's closing tilts the camera to the incline given and slides the scene one height down out of the
-        // view; opening brings back the camera's own incline (straight down) without turning it about its axis.
+        // A view mode's closing lays the map back about the viewport's bottom edge (its top edge away from the camera)
+        // and slides the scene one height down out of the view; opening (no image, so no change bar to meet) brings the
+        // map back facing the camera. The camera keeps the defaults SceneCameraUpdateStrategy holds it at; the end of a
+        // view mode's transition is told (the map view controller then applies the mode and the change bar's place).
         [Test]
-        public void InclineTurnsTheCameraAndSlidesTheScene()
+        public void InclineTiltsTheMapAndSlidesTheScene()
         {
             var camera = new Camera { FieldOfView = global::System.Math.PI / 4 };
             var scene = new MapScene(camera, new TestSceneManager(), new NoMapSurface(), null);
             scene.SetDimensions(new Size(800, 600), true);
             camera.ParentNode = new SceneNode { Position = scene.DefaultSceneCameraPosition, Orientation = scene.DefaultSceneCameraOrientation };
             bool? completed = null;
+            var transitionsCompleted = 0;
+            scene.StateTransitionCompleted += (s, e) => transitionsCompleted++;
 
             scene.SetIncline(0, 1, true, done => completed = done, true);
 
-            Assert.That((double)scene.CameraOrientation.Value.y, Is.EqualTo(0).Within(1e-6));
-            Assert.That((double)scene.MapSceneNode.Position.y, Is.EqualTo(-scene.Height).Within(1e-6));
+            var top = scene.MapSceneNode.DerivedOrientation * new Vector3(0, scene.Height / 2, 0) + scene.MapSceneNode.DerivedPosition;
+            var bottom = scene.MapSceneNode.DerivedOrientation * new Vector3(0, -scene.Height / 2, 0) + scene.MapSceneNode.DerivedPosition;
+            Assert.That(new[] { (double)bottom.y, (double)bottom.z }, Is.EqualTo(new[] { -scene.Height / 2 - scene.Height, 0 }).Within(1e-6));
+            Assert.That(new[] { (double)top.y, (double)top.z }, Is.EqualTo(new[] { -scene.Height / 2 - scene.Height, -scene.Height }).Within(1e-6));
+            Assert.That(global::System.Math.Abs((double)camera.ParentNode.Orientation.w), Is.EqualTo(1).Within(1e-6));
             Assert.That(completed, Is.True);
+            Assert.That(transitionsCompleted, Is.EqualTo(1), "the map view controller applies the view mode when its transition ends");
 
             scene.SetIncline(scene.GetCameraIncline(), 0, true, null, true);
 
-            var orientation = camera.ParentNode.Orientation;
-            Assert.That((double)scene.CameraOrientation.Value.y, Is.EqualTo(-global::System.Math.PI / 2).Within(1e-6));
-            Assert.That(global::System.Math.Abs((double)orientation.w), Is.EqualTo(1).Within(1e-6));
-            Assert.That((double)scene.MapSceneNode.Position.y, Is.EqualTo(0).Within(1e-6));
+            Assert.That(global::System.Math.Abs((double)scene.MapSceneNode.Orientation.w), Is.EqualTo(1).Within(1e-6));
+            Assert.That(new[] { (double)scene.MapSceneNode.Position.y, (double)scene.MapSceneNode.Position.z }, Is.EqualTo(new[] { 0.0, 0.0 }).Within(1e-6));
         }
 
         // A virtual object's billboard shows the widget its map script builds; a script that fails shows nothing on the

@@ -1,10 +1,19 @@
 using System.Drawing;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Factories;
 using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.ImageBox;
+using DRAREREX.Framework.UI.GraphicControls.Label;
+using DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal;
+using DRAREREX.Framework.UI.GraphicControls.TimeBox;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.ThemeManagement;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Video.Controls.Monitor;
 using DRAREREX.System.Video.Controls.Monitor.Board;
 using DRAREREX.System.Video.Factories;
 using DRAREREX.System.Video.Factories.BoardFactory;
@@ -45,6 +54,68 @@ namespace VideoControllers.Tests
             {
                 ServiceLocator.UnregisterInstance(themes);
                 ServiceLocator.UnregisterInstance(globalEvents);
+            }
+        }
+
+        // Jobs 1.3 and 1.5: a channel's overlay (133 VideoChannelElementsView, VideoSourceStatus, 003
+        // HorizontalTimelineRenderer) takes its size, colours and style only from the theme; without these skins the
+        // title is drawn with no colour, the top-panel buttons with no size, the time box, status label and logos not
+        // at all, and the timeline throws on every frame for want of a font.
+        [Test]
+        public void ClientThemeSkinsTheControlsOverAVideoChannel()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            var configurationStorage = Mock.Of<IConfigurationStorage>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            ServiceLocator.RegisterInstance(configurationStorage);
+            var resources = new ResourceManager(themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            var frameTimer = Mock.Of<IFrameTimer>();
+            ServiceLocator.RegisterInstance(frameTimer);
+            try
+            {
+                var factory = new UIControlsFactory();
+                var frame = (MonitorVideoFrame)factory.CreateMonitorVideoFrame(VideoMonitorView.MONITOR_VIDEO_FRAME_SKIN_ID, null);
+                var statusLabel = (Label)factory.CreateLabel(VideoSourceStatus.VIDEO_FRAME_STATUS_LABEL_SKIN_ID);
+                var elements = (VideoChannelElementsView)factory.CreateVideoChannelElements(VideoChannelElementsPresenter.ELEMENTS_SKIN_ID, true, false, false);
+                var timeBox = (TimeBox)factory.CreateTimeBox(VideoChannelElementsView.TOP_PANEL_TIME_BOX_SKIN_ID);
+                var timeline = (HorizontalTimeline)factory.CreateHorizontalTimeline();
+                frame.ApplySkin();
+                statusLabel.ApplySkin();
+                elements.ApplySkin();
+                timeBox.ApplySkin();
+                timeline.ApplySkin();
+
+                Assert.That(frame.Style.IsVideoFrameStatusVisible, Is.True);
+                foreach (var logoSkinId in new[] { frame.Style.ConnectionBrokenLogoSkinId, frame.Style.NoSourceLogoSkinId, frame.Style.NoContentLogoSkinId, frame.Style.NoArchiveLogoSkinId })
+                {
+                    var logo = (ImageBox)factory.CreateImageBox(logoSkinId);
+                    logo.ApplySkin();
+                    Assert.That(logo.Image, Is.Not.Null, logoSkinId);
+                }
+                Assert.That(statusLabel.Style.FontParams.Font.FontFamily, Is.Not.Null);
+                // Black is the label's own default, unreadable on the frame's black background.
+                Assert.That(statusLabel.Style.FontParams.Color, Is.Not.EqualTo(Color.Black));
+                Assert.That(elements.Style.DefaultTextColor.A, Is.GreaterThan(0));
+                Assert.That(elements.Style.AlphaInDeselectedMode, Is.GreaterThan(0));
+                foreach (var button in new IGraphicControl[] { elements.BookmarkButton, elements.ExportStart, elements.ZoomInButton, elements.ZoomOutButton,
+                             elements.ImmersionButton, elements.FastSearchButton, elements.VideoFramePtzControlsSwitcher })
+                {
+                    ((GraphicControl)button).ApplySkin();
+                    Assert.That(button.Size.Width, Is.GreaterThan(0), button.SkinId);
+                }
+                Assert.That(timeBox.TimeBoxStyle, Is.Not.Null);
+                Assert.That(timeline.Style.FontParams.Font.FontFamily, Is.Not.Null);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
+                ServiceLocator.UnregisterInstance(configurationStorage);
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance(frameTimer);
             }
         }
     }

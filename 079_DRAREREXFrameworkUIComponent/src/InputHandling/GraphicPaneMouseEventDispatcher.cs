@@ -12,8 +12,7 @@ namespace DRAREREX.Framework.UI.Component.InputHandling
     /// <summary>
     /// Hands mouse messages of a graphic pane to the graphic controls of its root pane: the controls under the point,
     /// the topmost first, each in its own coordinates, until one traps the event (only the capturing control while
-    /// one holds the capture, but for a release); keeps the control under the mouse (enter/leave, cursor) and
-    /// reports to the observer.
+    /// one holds the capture); keeps the control under the mouse (enter/leave, cursor) and reports to the observer.
     /// </summary>
     public class GraphicPaneMouseEventDispatcher : IMouseEventDispatcher
     {
@@ -35,7 +34,7 @@ namespace DRAREREX.Framework.UI.Component.InputHandling
         public void ProcessMouseUp(Control eventSource, MouseEventArgs mouseEventArgs)
         {
             _inputDeviceObserver.ResetIdleTracking();
-            var top = dispatch(eventSource, mouseEventArgs, (control, e) => control.ProcessMouseUp(e), true);
+            var top = dispatch(eventSource, mouseEventArgs, (control, e) => control.ProcessMouseUp(e));
             _inputDeviceObserver.NotifyMouseUp(getGlobalMouseEventArgs(top, eventSource, mouseEventArgs));
         }
 
@@ -82,7 +81,7 @@ namespace DRAREREX.Framework.UI.Component.InputHandling
         /// Returns the topmost control the event went to (null when the pane has no root pane or nothing is under
         /// the point).
         /// </summary>
-        private static IMouseSupport dispatch(Control eventSource, MouseEventArgs mouseEventArgs, Action<IMouseSupport, ChainedMouseEventArgs> process, bool release = false)
+        private static IMouseSupport dispatch(Control eventSource, MouseEventArgs mouseEventArgs, Action<IMouseSupport, ChainedMouseEventArgs> process)
         {
             var rootPane = getRootPane(eventSource);
             if (rootPane == null)
@@ -90,11 +89,7 @@ namespace DRAREREX.Framework.UI.Component.InputHandling
 
             var point = mouseEventArgs.Location;
             var capture = rootPane.FocusManager?.CurrentCapture;
-            // A release goes to the controls under the point as well (the capture first when it is elsewhere): a button
-            // pressed over a channel, which takes the capture on the press, still gets its release and its click.
-            var targets = capture != null && !release ? new[] { capture } : rootPane.GetTargetControls(point).ToArray();
-            if (capture != null && !targets.Contains(capture))
-                targets = new[] { capture }.Concat(targets).ToArray();
+            var targets = capture != null ? new[] { capture } : rootPane.GetTargetControls(point).ToArray();
             foreach (var target in targets)
             {
                 var clientPoint = target.RootPointToClient(point);

@@ -211,6 +211,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button
 			base.OnMouseDown(e);
 			if (e.Button == MouseButtons.Left && canClick())
 				State |= ButtonState.Pressed;
+			// As the universal Button does, the press stops here and does not reach controls below.
+			e.Trapped = true;
 		}
 
 		protected override void OnMouseUp(ChainedMouseEventArgs e)
