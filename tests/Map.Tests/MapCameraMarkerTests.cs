@@ -31,8 +31,12 @@ namespace Map.Tests
         {
             var resources = new Mock<IResourceManager> { DefaultValue = DefaultValue.Mock };
             resources.Setup(r => r.GetListOfResourcesNames()).Returns(new string[0]);
+            resources.Setup(r => r.GetCustomResource(It.Is<string>(n => n.StartsWith("Map.Entities.VideoCamera.")), It.IsAny<Func<Stream, object>>()))
+                .Returns((string name, Func<Stream, object> load) => load(new MemoryStream(global::System.Text.Encoding.UTF8.GetBytes(
+                    "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"40\" height=\"50\"><rect width=\"40\" height=\"50\"/></svg>"))));
             ServiceLocator.RegisterInstance(resources.Object);
             ServiceLocator.RegisterInstance(Mock.Of<ISynchronizeInvoke>());
+            ServiceLocator.RegisterInstance(Mock.Of<IFrameTimer>());
             var factory = new MapSystemFactory();
             var engine = new AxiomMapRenderEngine(factory, Mock.Of<IRenderingContext>(), Mock.Of<IMapAnimationSettings>());
             try
@@ -58,12 +62,22 @@ namespace Map.Tests
                 var dots = camera.GetImageForLinkLine();
                 Assert.That(dots.Size, Is.EqualTo(new Size(8, 8)));
                 Assert.That(dots.GetPixel(4, 4).ToArgb(), Is.EqualTo(Color.Green.ToArgb()));
+
+                // The marker's billboard takes its widget's size (the marker image), and the pointer grabs it there.
+                camera.Update();
+                var billboard = (ControlBillboard)camera.Link.Billboard;
+                Assert.That(billboard.Size, Is.EqualTo((SizeF)billboard.Widget.Size));
+                Assert.That(billboard.Size.IsEmpty, Is.False);
+                var normal = billboard.Plane.Normal;
+                var target = billboard.ToAbsolutePosition(new Vector3(0, billboard.Height / 2, 0));
+                Assert.That(camera.Link.IntersectsWith(new Ray(target + normal * 1000, -normal)).Hit, Is.True);
             }
             finally
             {
                 engine.Dispose();
                 ServiceLocator.UnregisterInstance<IResourceManager>();
                 ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
+                ServiceLocator.UnregisterInstance<IFrameTimer>();
             }
         }
     }

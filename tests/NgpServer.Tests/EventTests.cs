@@ -192,6 +192,20 @@ namespace NgpServer.Tests
             }));
         }
 
+        [Test]
+        public async Task ThePtzCamerasTelemetryService_OffersTheModesOfItsCapabilities()
+        {
+            using var service = await _provider.GetTelemetryServiceAsync(await _provider.GetCameraAdapterAsync(Hall));
+            try
+            {
+                Assert.That(service.GetAvailableTelemetryMode(), Is.EqualTo(AvailableTelemetryMode.AbsoluteMoveMode | AvailableTelemetryMode.AbsoluteZoomMode | AvailableTelemetryMode.PresetMode));
+            }
+            finally
+            {
+                service.ReleaseSession();
+            }
+        }
+
         /// <summary>The events of the type on the camera, found by the client's event history between the local times.</summary>
         private Task<IEnumerable<ISystemEvent>> search(string camera, EEventType type, DateTime begin, DateTime end)
         {

@@ -19,6 +19,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             {
                 LocationOffset = locationOffset.Value;
             }
+            // The billboard's own mesh, sized by the widget and resized as the widget changes, is what the pointer hits.
+            CreateEntity("TransparentBackground");
+            if (widget != null)
+            {
+                widget.Invalidated += (sender, args) => UpdateSize();
+            }
         }
 
         public UniversalWidget Widget { get; private set; }

@@ -12,7 +12,8 @@ namespace DRAREREX.Framework.UI.Component.InputHandling
     /// <summary>
     /// Hands mouse messages of a graphic pane to the graphic controls of its root pane: the controls under the point,
     /// the topmost first, each in its own coordinates, until one traps the event (only the capturing control while
-    /// one holds the capture); keeps the control under the mouse (enter/leave, cursor) and reports to the observer.
+    /// one holds the capture); a press focuses the topmost; keeps the control under the mouse (enter/leave, cursor) and
+    /// reports to the observer.
     /// </summary>
     public class GraphicPaneMouseEventDispatcher : IMouseEventDispatcher
     {
@@ -28,6 +29,10 @@ namespace DRAREREX.Framework.UI.Component.InputHandling
         {
             _inputDeviceObserver.ResetIdleTracking();
             var top = dispatch(eventSource, mouseEventArgs, (control, e) => control.ProcessMouseDown(e));
+            // A press gives the focus to the control under it (or the nearest parent that can take it): a channel
+            // is selected so.
+            if (top is IGraphicControl control && control.CanKeepFocus)
+                control.RequestFocus();
             _inputDeviceObserver.NotifyMouseDown(getGlobalMouseEventArgs(top, eventSource, mouseEventArgs));
         }
 

@@ -148,8 +148,10 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             }
 
             // Leaving a camera for its archive starts a delayed cancel of the operator's current
-            // alert processing on it.
-            stopCurrentAlertProcessing(cameraAdapter);
+            // alert processing on it; as on a channel change, nothing is cancelled during updates
+            // (an alert review connects its channel to the archive inside one).
+            if (!isUpdating)
+                stopCurrentAlertProcessing(cameraAdapter);
 
             updateTextEventSourcesConnection(videoChannel);
 

@@ -29,9 +29,9 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
         // selected channel alone: expanded (the others hidden) and full
         HiddenChannels = ZoomExpanded,
         MaximizedChannel = ZoomFull,
-        // The monitor view's names (034 VideoMonitorView) for the steps by the selected cell's size: one
-        // cell in full, and the first step (the cell at about half the monitor)
-        HundredPercents = ZoomFull,
+        // The monitor view's names (034 VideoMonitorView) for the steps by the layout's size, as the monitor's
+        // Step100: the whole layout, and the first step (the layout beside a side panel)
+        HundredPercents = ZoomZero,
         SixtyPercents = ZoomFirst,
         // The form's names (046 Controllers/BaseFormController, FormExtenders/AlertPanelExtender and
         // SideToolbarExtender) for the unzoomed view

@@ -1,0 +1,57 @@
+using System.Collections.Concurrent;
+using System.Reflection;
+using System.Runtime.Serialization;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
+using DRAREREX.System.Video.Contracts.Controllers.Archive;
+using DRAREREX.System.Video.Contracts.Controllers.Monitor;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using DRAREREX.System.Video.Controllers.Monitor;
+using Moq;
+using NUnit.Framework;
+
+namespace VideoControllers.Tests
+{
+    // Job 1.8: reviewing an alert connects its channel to the archive at the alert time inside the review's update;
+    // that connect must not start the delayed cancel of the operator's alert processing, which a plain archive
+    // connect of a camera under the operator's review does start.
+    public class AlertReviewArchiveConnectTests
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        [Test]
+        public void ArchiveConnectStartsTheDelayedCancelOnlyOutsideAnUpdate()
+        {
+            var controller = (MonitorController)FormatterServices.GetUninitializedObject(typeof(MonitorController));
+            var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            channel.SetupGet(c => c.IsVisible).Returns(true);
+            var view = new Mock<IVideoMonitorView> { DefaultValue = DefaultValue.Mock };
+            view.Setup(v => v.ChannelCollection.GetVideoChannel(1)).Returns(channel.Object);
+            var timer = new System.Windows.Forms.Timer { Interval = 500 };
+            set(controller, typeof(LayoutMonitorController), "<View>k__BackingField", view.Object);
+            set(controller, typeof(LayoutMonitorController), "<InnerViewportToChannelMapping>k__BackingField", new ConcurrentDictionary<int, int>());
+            set(controller, typeof(LayoutMonitorController), "<BusinessLayerProvider>k__BackingField", Mock.Of<IBusinessLayerProvider>());
+            set(controller, typeof(MonitorController), "_archiveController", Mock.Of<IArchiveController>());
+            set(controller, typeof(MonitorController), "_audioSwitcher", new Mock<IAudioSwitcher>().Object);
+            set(controller, typeof(MonitorController), "_cancelCurrentAlertProcessingTimer", timer);
+            var connect = typeof(MonitorController).GetMethod("connectArchiveVideo", Any);
+            try
+            {
+                set(controller, typeof(MonitorController), "_updateCount", 1);
+                connect.Invoke(controller, new object[] { 1, null, null, null, false });
+                Assert.That(timer.Enabled, Is.False);
+
+                set(controller, typeof(MonitorController), "_updateCount", 0);
+                connect.Invoke(controller, new object[] { 1, null, null, null, false });
+                Assert.That(timer.Enabled, Is.True);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        private static void set(object target, System.Type type, string field, object value)
+            => type.GetField(field, Any).SetValue(target, value);
+    }
+}
