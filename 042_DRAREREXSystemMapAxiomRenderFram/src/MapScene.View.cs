@@ -102,13 +102,16 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             return (faceOn + along) / 2;
         }
 
+        // The map is shown with the layout, below the change bar, and no view mode's transition runs.
+        private bool isMapShownWithLayout => MapViewMode == BusinessLayer.Contracts.MapViewMode.MapAndLayout && !IsTopViewOn && !IsStateTransitionInProgress;
+
         /// <summary>
         /// The map's images load and resize after the view mode is set: while the map is shown with the layout, its top
         /// edge is brought back to the change bar when it stands more than a pixel away.
         /// </summary>
         private void keepMapTopAtChangeBar()
         {
-            if (MapViewMode == BusinessLayer.Contracts.MapViewMode.MapAndLayout && !IsTopViewOn && !IsStateTransitionInProgress
+            if (isMapShownWithLayout
                 && MapPlane != null && MapPlane.MapImages.Count > 0
                 && global::System.Math.Abs(GetXkratorBottomViewportPosition() - MapTopViewportPosition) * SizeInPixels.Height > 1)
                 applyInclineForMapTop();
@@ -120,7 +123,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         /// </summary>
         private void applyInclineForMapTop()
         {
-            if (MapViewMode == BusinessLayer.Contracts.MapViewMode.MapAndLayout && !IsTopViewOn && !IsStateTransitionInProgress)
+            if (isMapShownWithLayout)
                 SetIncline(GetCameraIncline(), 0, false, null, false);
             else
                 placeMapSceneNode(_incline, _slide);
