@@ -435,7 +435,9 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             if (camera == null)
                 return;
 
-            Guid trackId = addTrack(camera, archives, trackParams);
+            // A channel switched to archive without track parameters (its mode button, a click on its timeline)
+            // gets all the data kinds, as the other callers of this path pass.
+            Guid trackId = addTrack(camera, archives, trackParams ?? TrackParams.TrackParamsCommonState());
 
             // Empty means not initialized, disposed, or a camera with no activated archive. No
             // mapping is made.
