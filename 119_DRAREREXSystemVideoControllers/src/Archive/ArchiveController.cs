@@ -123,6 +123,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
 			ArchivePanel.RemoveRequest += view_RemoveRequest;
 			ArchivePanel.ReplicateRequest += view_ReplicateRequest;
 
+			// The timeline's selection strategy (mouse and selection control) is built over this controller's selection.
+			ArchivePanel.Timeline.Initialize(new DRAREREX.Framework.UI.GraphicControls.Timeline.Archive.SelectionChangeStrategyBuilder(SelectionManager));
 			SelectionManager.AddHolder(ArchivePanel.Timeline);
 			SelectionManager.Start();
 			LoopPlayController.Start();
