@@ -133,8 +133,11 @@ namespace DRAREREX.Framework.UI.GraphicControls
             if (_modalDialog != null && !_modalDialog.ContainsPoint(point))
                 return Enumerable.Empty<IGraphicControl>();
 
-            // Materialised once so that Any and Concat do not re-run the hit test.
-            var targetControls = this.GetChildrenAtPoint(point, predicate).ToArray();
+            // Materialised once so that Any and Concat do not re-run the hit test. A control on the
+            // top layer (or above) is drawn over all the lower layers wherever it sits in the tree,
+            // so it comes first; the order is otherwise kept.
+            var targetControls = this.GetChildrenAtPoint(point, predicate)
+                .OrderBy(c => (c as IGraphicControl)?.Layer?.LayerType >= GraphicLayerType.TopLayer ? 0 : 1).ToArray();
 
             // If the target control is not found (this includes mouse over container used for alignment) set Target to self
             if (!targetControls.Any() && ContainsPoint(point))

@@ -3,7 +3,7 @@
 // the stand-in's HTTP port, Program); it waits for a
 // reaction until a user takes it into review, which he completes (it closes), cancels (it waits again) or continues;
 // an escalation gives it a priority and the roles that see it, and it waits again. Each alert and each new state is
-// journaled and sent on the event channel (EventStore); a closed alert takes no more steps.
+// journaled and sent on the event channel (EventStore), and printed; a closed alert takes no more steps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,6 +123,7 @@ namespace NgpServer
                 found.Alert.States.Add(state);
                 found.Journaled.Body = Any.Pack(found.Alert);
                 _events.Raise(now, EEventType.EtAlertState, state, last.Camera.AccessPoint);
+                Console.WriteLine($"Alert {alertId}: {next} by {state.Reviewer}, severity {state.Severity}, priority {state.Priority}, roles {string.Join(",", state.UserRoles)}");
                 return state;
             }
         }

@@ -66,6 +66,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate
 
             _layout = new SpringLayout();
             Layout = _layout;
+            // Kept on the top layer (as the rollback timeline is) when the substrate it lies in
+            // passes its own layer on to it, so it and its buttons draw over the channel.
+            PossibleLayers = new[] { factory.LayerFactory.GetTopLayer() };
 
             // Creation order differs from display order. The display order is fixed by Populate
             // and setAlertButtonsConstraints.
