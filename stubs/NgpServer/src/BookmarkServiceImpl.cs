@@ -1,7 +1,8 @@
-// Stand-in for the server's bookmark service: the bookmarks the client creates, held in memory. A new one gets its id,
-// creation time and user; each creation, change and removal is sent on the event channel (a bookmark change, to the
-// bookmark's cameras). A list takes the bookmarks whose range meets the request's, of one of the filter's cameras (none:
-// any), whose message holds the filter's (any case), in pages of the page size (0: one page) after the page token.
+// Stand-in for the server's bookmark service: the bookmarks the client creates, held in memory. A new one keeps the id
+// the client gave it (none: a new id) and gets its creation time and user; each creation, change and removal is sent on
+// the event channel (a bookmark change, to the bookmark's cameras). A list takes the bookmarks whose range meets the
+// request's, of one of the filter's cameras (none: any), whose message holds the filter's (any case), in pages of the page
+// size (0: one page) after the page token.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +56,7 @@ namespace NgpServer
         public override Task<CreateBookmarkResponse> CreateBookmark(CreateBookmarkRequest request, ServerCallContext context)
         {
             var bookmark = request.Bookmark.Clone();
-            bookmark.Id = Guid.NewGuid().ToString();
+            bookmark.Id = bookmark.Id == "" ? Guid.NewGuid().ToString() : bookmark.Id;
             bookmark.CreationTime = Timestamp.FromDateTime(DateTime.UtcNow);
             bookmark.Timestamp = bookmark.Timestamp ?? bookmark.CreationTime;
             bookmark.UserId = _state.SessionUser(context)?.Index ?? "";
