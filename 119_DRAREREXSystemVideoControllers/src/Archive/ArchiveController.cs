@@ -123,6 +123,7 @@ namespace DRAREREX.System.Video.Controllers.Archive
 			ArchivePanel.RemoveRequest += view_RemoveRequest;
 			ArchivePanel.ReplicateRequest += view_ReplicateRequest;
 
+			ArchivePanel.Timeline.Initialize(new DRAREREX.Framework.UI.GraphicControls.Timeline.Archive.SelectionChangeStrategyBuilder(SelectionManager));
 			SelectionManager.AddHolder(ArchivePanel.Timeline);
 			SelectionManager.Start();
 			LoopPlayController.Start();

@@ -298,7 +298,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 				// A click while live switches the channel to archive. It seeks and starts normal
 				// playback only when the camera is recording; otherwise the channel is left in
 				// archive state with no seek.
-				_videoChannel.SetState(VideoChannelStateType.Archive, "");
+				_videoChannel.SetState(VideoChannelStateType.Archive, "", OpenGL.Archive.UncompletedCommand.TrackDataUpdater.TrackParams.TrackParamsCommonState());
 				if (_videoChannel.Camera.IsRecordingActive)
 				{
 					_archiveController.ChangeArchivePosition(e.Key, null, false, e.Value);
