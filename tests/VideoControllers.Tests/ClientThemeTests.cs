@@ -1,14 +1,19 @@
 using System.Drawing;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Factories;
 using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.GraphicControls.Label;
 using DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal;
 using DRAREREX.Framework.UI.GraphicControls.TimeBox;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSubstrate;
 using DRAREREX.Framework.UI.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility;
@@ -116,6 +121,72 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance(configurationStorage);
                 ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(frameTimer);
+            }
+        }
+
+        // Jobs 1.3 and 1.5: the substrate's video-state switchers (133 BaseCustomSubstrate) stand in the column it keeps
+        // beside the selected channel (ToolbarButtonsWidth); 034's ChannelContainer puts the channel in front of the
+        // substrate, so a switcher wider than the column lies under the channel and its Archive button takes no click.
+        [Test]
+        public void ClientThemeFitsTheSubstrateSwitchersInTheColumnBesideTheChannel()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            var businessLayer = Mock.Of<IBusinessLayerProvider>(p =>
+                p.MainConfigurationManager.UIOptions.VideoFrameButtonDock == VideoFrameButtonDockStyle.Outside);
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            ServiceLocator.RegisterInstance(businessLayer);
+            try
+            {
+                var substrate = (BaseCustomSubstrate)new UIControlsFactory().CreateLiveOnlySubstrate(string.Empty);
+                var switchers = substrate.VideoStateSwitchers.ToList();
+                Assert.That(switchers, Has.Count.EqualTo(2));
+                foreach (var switcher in switchers)
+                {
+                    ((GraphicControl)switcher.LiveArchiveButton).ApplySkin();
+                    ((GraphicControl)switcher.SearchModeButton).ApplySkin();
+                    Assert.That(switcher.Width, Is.GreaterThan(0).And.LessThanOrEqualTo(substrate.ToolbarButtonsWidth), switcher.GetType().Name);
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
+                ServiceLocator.UnregisterInstance(businessLayer);
+            }
+        }
+
+        // Job 1.3: the channel title's camera button opens the channel's menu (034 VideoMonitorView's context menu, its
+        // items from 133's menu builders); the menu takes its item heights only from the theme and throws on opening
+        // without them, and the menu's slider takes the font of its item's label style.
+        [Test]
+        public void ClientThemeStylesTheChannelsCameraMenu()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            var resources = new ResourceManager(themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            try
+            {
+                var factory = new UIControlsFactory();
+                var menu = (ContextMenu)factory.CreateContextMenu(VideoMonitorView.CONTEXT_MENU_SKIN_ID);
+                var item = (MenuItem)factory.CreateMenuItem(ContextMenu.MENU_ITEM_SKIN_ID, "FreeCellMenuItem", null, "Free cell");
+                menu.ApplySkin();
+                item.ApplySkin();
+
+                Assert.That(menu.Style, Is.Not.Null);
+                Assert.That(menu.Style.NormalMenuItemHeight, Is.GreaterThan(0));
+                Assert.That(menu.Style.SelectedMenuItemHeight, Is.GreaterThan(0));
+                Assert.That(item.SimpleButtonStyle.NormalLabelStyle?.FontParams?.Font, Is.Not.Null);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
+                ServiceLocator.UnregisterInstance(resources);
             }
         }
     }

@@ -435,7 +435,9 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             if (camera == null)
                 return;
 
-            Guid trackId = addTrack(camera, archives, trackParams);
+            // A channel switched to archive by its own button or the timeline asks with no track
+            // parameters: as in SetCameraTracks, only the first flag is set then.
+            Guid trackId = addTrack(camera, archives, trackParams ?? new TrackParams(true, false, false, false, false));
 
             // Empty means not initialized, disposed, or a camera with no activated archive. No
             // mapping is made.

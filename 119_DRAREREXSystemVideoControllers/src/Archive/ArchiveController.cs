@@ -41,6 +41,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
 		{
 			ArchivePanel = Guard.ArgumentNotNull(archivePanel, nameof(archivePanel));
 			SelectionManager = new ArchiveSelectionManager(channelCollection, DateTime.Now);
+			// The panel's timeline selects ranges through this manager; it reads its strategy as soon as it is shown.
+			archivePanel.Timeline.Initialize(new DRAREREX.Framework.UI.GraphicControls.Timeline.Archive.SelectionChangeStrategyBuilder(SelectionManager));
 			LoopPlayController = new LoopPlayController(this, archivePanel);
 		}
 
