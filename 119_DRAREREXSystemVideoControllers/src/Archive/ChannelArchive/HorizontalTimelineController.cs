@@ -35,6 +35,7 @@ using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.OpenGL.Archive;
+using DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdater;
 using Google.Protobuf.WellKnownTypes;
 using DRAREREX.BusinessLayer.Contracts;
 using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
@@ -298,7 +299,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 				// A click while live switches the channel to archive. It seeks and starts normal
 				// playback only when the camera is recording; otherwise the channel is left in
 				// archive state with no seek.
-				_videoChannel.SetState(VideoChannelStateType.Archive, "");
+				_videoChannel.SetState(VideoChannelStateType.Archive, "", TrackParams.TrackParamsCommonState());
 				if (_videoChannel.Camera.IsRecordingActive)
 				{
 					_archiveController.ChangeArchivePosition(e.Key, null, false, e.Value);
