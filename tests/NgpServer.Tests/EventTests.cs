@@ -20,6 +20,7 @@ using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using DRAREREX.BusinessLayer.NGP;
 using DRAREREX.BusinessLayer.NblServices;
+using DRAREREX.BusinessLayer.NblServices.Bookmarks;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
@@ -160,6 +161,38 @@ namespace NgpServer.Tests
 
             Assert.That(await service.RemoveBookmarkAsync(created, CancellationToken.None), Is.True);
             Assert.That(await list(Entrance, new TimeRange(_start.AddHours(-2), _start)), Is.Empty);
+        }
+
+        [Test]
+        public async Task ABookmarkMadeThroughTheObserver_ComesBackFromTheServerUnderItsOwnId_AndGoesWhenRemoved()
+        {
+            var events = new List<string>();
+            using var observer = new BookmarkObserver(_roots);
+            observer.BookmarkAdded += (s, e) => { lock (events) events.Add("added " + e.Data.Id); };
+            observer.BookmarkRemoved += (s, e) => { lock (events) events.Add("removed " + e.Data); };
+            var bookmark = new Bookmark
+            {
+                Id = Guid.NewGuid().ToString(),
+                Message = "Gate left open",
+                Range = new TimeRange(_start.AddHours(-3), _start.AddHours(-3).AddMinutes(1)).LocalToTimeRangeTS(),
+                CameraDescriptions = new CameraDescriptions { Descriptions = { new CameraDescription { CameraAccessPoint = Entrance } } }
+            };
+            string[] seen() { lock (events) return events.ToArray(); }
+            Task<Bookmark[]> list() => _camera.Root.BookmarkService.ListBookmarksAsync(new Filter { CameraAccessPoints = { Entrance } },
+                new TimeRange(_start.AddHours(-4), _start.AddHours(-2.5)), CancellationToken.None);
+
+            // The observer's bookmark filter reaches the server's subscription after the proxy's 500 ms throttle.
+            await Task.Delay(TimeSpan.FromSeconds(2));
+
+            // Announced at once, then again when the server's own change event is read back.
+            observer.AddBookmark(bookmark);
+            waitFor(() => seen().Count(e => e == "added " + bookmark.Id) == 2 ? events : null);
+            Assert.That(seen(), Has.No.Member("removed " + bookmark.Id));
+            Assert.That((await list()).Select(b => b.Id), Has.Member(bookmark.Id));
+
+            observer.RemoveBookmark(bookmark);
+            Assert.That(seen().Last(), Is.EqualTo("removed " + bookmark.Id));
+            waitFor(() => list().Result.Any(b => b.Id == bookmark.Id) ? null : events);
         }
 
         [Test]
