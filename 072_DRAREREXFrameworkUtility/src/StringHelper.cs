@@ -22,8 +22,8 @@ namespace DRAREREX.Framework.Utility
 
         /// <summary>
         /// The text cut after each match of the separator pattern, each piece keeping its separator
-        /// at its end: "ab cd\n" with "[\n\s]" gives "ab ", "cd\n" and "". The last piece is
-        /// what follows the last separator, empty when nothing does.
+        /// at its end: "ab cd\n" with "[\n\s]" gives "ab " and "cd\n". The last piece is
+        /// what follows the last separator, left out when nothing does (an empty text gives no piece).
         /// </summary>
         public static List<string> SplitAndKeepSeparators(string text, string separatorPattern)
         {
@@ -35,7 +35,8 @@ namespace DRAREREX.Framework.Utility
                 result.Add(text.Substring(start, end - start));
                 start = end;
             }
-            result.Add(text.Substring(start));
+            if (start < text.Length)
+                result.Add(text.Substring(start));
             return result;
         }
 

@@ -31,7 +31,7 @@ namespace Utility.Tests
         [Test]
         public void TextSplitsIntoWordsThatKeepTheirSeparators()
         {
-            Assert.That(StringHelper.SplitAndKeepSeparators("ab cd\n", @"[\n\s]"), Is.EqualTo(new[] { "ab ", "cd\n", "" }));
+            Assert.That(StringHelper.SplitAndKeepSeparators("ab cd\n", @"[\n\s]"), Is.EqualTo(new[] { "ab ", "cd\n" }));
         }
     }
 }

@@ -18,8 +18,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 {
     /// <summary>
     /// The monitor's video channels: it keeps the selected one (the channel whose view is selected) and
-    /// raises its channels' events once for the whole monitor, with the channel or its id. The export and
-    /// bookmark requests have no source on the current channel contracts and are not raised here.
+    /// raises its channels' events once for the whole monitor, with the channel or its id; a channel's export button
+    /// asks for the export of its camera (live: the channel's moment; else its archives), the dialog shown at the button.
+    /// The bookmark export requests have no source on the current channel contracts and are not raised here.
     /// </summary>
     public class VideoChannelCollection : IVideoChannelCollection
     {
@@ -252,6 +253,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             EventHandler zoom = (s, e) => DigitalZoomChanged.Call(this, channel.ChannelId);
             DataEventHandler<DateTime?> byDefault = (s, e) =>
                 ConnectToArchiveByDefaultRequested?.Invoke(this, new DataEventArgs<ValueTuple<int, PlaySpeed, DateTime?>>((channel.ChannelId, channel.DefaultPlaySpeed, e.Data)));
+            EventHandler export = (s, e) => ExportSingleChannelRequested.Call(this, new ExportSingleChannelEventArgs(channel.State == VideoChannelStateType.Live,
+                channel.Camera, channel.SelectedArchives?.ToArray(), channel.SoundController.CurrentMicrophone, channel.ChannelTime, true, channel.View.ExportDialogLocation));
 
             channel.View.SelectedChanged += selectedChanged;
             channel.FavoriteButtonClicked += favorite;
@@ -281,6 +284,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             channel.CanSpecifyImmersionVideoPointChanged += immersion;
             channel.DigitalZoomChanged += zoom;
             channel.ConnectToArchiveByDefaultRequested += byDefault;
+            channel.View.Elements.View.ExportStart.Click += export;
 
             return () =>
             {
@@ -312,6 +316,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
                 channel.CanSpecifyImmersionVideoPointChanged -= immersion;
                 channel.DigitalZoomChanged -= zoom;
                 channel.ConnectToArchiveByDefaultRequested -= byDefault;
+                channel.View.Elements.View.ExportStart.Click -= export;
             };
         }
     }

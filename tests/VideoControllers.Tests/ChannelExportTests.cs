@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
+using DRAREREX.Framework.Utility;
+using DRAREREX.System.Video.Contracts.Controllers.Archive;
+using DRAREREX.System.Video.Contracts.Controls.Monitor;
+using DRAREREX.System.Video.Contracts.Export;
+using DRAREREX.System.Video.Contracts.Model;
+using DRAREREX.System.Video.Controllers;
+using Moq;
+using NUnit.Framework;
+
+namespace VideoControllers.Tests
+{
+    // Job 1.11: the export button of a live channel asks the monitor's export executor for its camera's export, which
+    // opens the export dialog with a live request for the channel's moment.
+    public class ChannelExportTests
+    {
+        [Test]
+        public void ALiveChannelsExportButtonOpensTheDialogForItsMoment()
+        {
+            var moment = new DateTime(2026, 12, 1, 10, 0, 0, DateTimeKind.Utc);
+            var camera = new Mock<ICameraAdapter> { DefaultValue = DefaultValue.Mock }.Object;
+            var button = new Mock<ISimpleButton>();
+            var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            channel.SetupGet(c => c.View.Elements.View.ExportStart).Returns(button.Object);
+            channel.SetupGet(c => c.State).Returns(VideoChannelStateType.Live);
+            channel.SetupGet(c => c.Camera).Returns(camera);
+            channel.SetupGet(c => c.ChannelTime).Returns(moment);
+            var channels = new VideoChannelCollection();
+            channels.AddChannel(channel.Object);
+            var view = new Mock<IVideoMonitorView> { DefaultValue = DefaultValue.Mock };
+            view.SetupGet(v => v.ChannelCollection).Returns(channels);
+            var dialog = new Mock<IExportParamsController>();
+            var executor = new ExportExecutor(new Mock<IArchiveController> { DefaultValue = DefaultValue.Mock }.Object,
+                new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock }.Object, Mock.Of<IExportPanelController>(), dialog.Object, view.Object);
+
+            button.Raise(b => b.Click += null, EventArgs.Empty);
+
+            dialog.Verify(d => d.ShowExportDialog(It.Is<List<IExportToFileRequest>>(requests => requests.Single().CameraAdapter == camera
+                && requests.Single().IsLiveChannel && requests.Single().CurrentSelection == new TimeRange(moment, moment)), false, false));
+            executor.Dispose();
+        }
+    }
+}
