@@ -4,7 +4,8 @@ namespace DRAREREX.Framework.UI.Utility
 {
     /// <summary>
     /// What the export dialog wrote last: the enums are stored as their numbers, fonts and colors
-    /// in the text forms of ConfigurationStorage.
+    /// in the text forms of ConfigurationStorage. Until a font is chosen the titles' font is the plain default one (the
+    /// export's options and the titles dialog read a font).
     /// </summary>
     public class ExportUserSettingsSection : ConfigurationSection
     {
@@ -47,7 +48,7 @@ namespace DRAREREX.Framework.UI.Utility
         [ConfigurationProperty("outputPath", DefaultValue = "")]
         public string OutputPath { get => (string)base["outputPath"]; set => base["outputPath"] = value; }
 
-        [ConfigurationProperty("textFont", DefaultValue = "")]
+        [ConfigurationProperty("textFont", DefaultValue = "Tahoma, 12pt")]
         public string TextFont { get => (string)base["textFont"]; set => base["textFont"] = value; }
 
         [ConfigurationProperty("textColor", DefaultValue = "")]
@@ -77,7 +78,7 @@ namespace DRAREREX.Framework.UI.Utility
         [ConfigurationProperty("addBookmarkMarkers", DefaultValue = false)]
         public bool AddBookmarkMarkers { get => (bool)base["addBookmarkMarkers"]; set => base["addBookmarkMarkers"] = value; }
 
-        [ConfigurationProperty("textFont", DefaultValue = "")]
+        [ConfigurationProperty("textFont", DefaultValue = "Tahoma, 12pt")]
         public string TextFont { get => (string)base["textFont"]; set => base["textFont"] = value; }
 
         [ConfigurationProperty("textColor", DefaultValue = "")]
@@ -101,7 +102,7 @@ namespace DRAREREX.Framework.UI.Utility
         [ConfigurationProperty("outputPath", DefaultValue = "")]
         public string OutputPath { get => (string)base["outputPath"]; set => base["outputPath"] = value; }
 
-        [ConfigurationProperty("textFont", DefaultValue = "")]
+        [ConfigurationProperty("textFont", DefaultValue = "Tahoma, 12pt")]
         public string TextFont { get => (string)base["textFont"]; set => base["textFont"] = value; }
 
         [ConfigurationProperty("textColor", DefaultValue = "")]
