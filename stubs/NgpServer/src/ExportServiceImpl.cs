@@ -1,10 +1,14 @@
 // Stand-in for the server's export service: a session exports at once, in memory, to one file named after its format
 // (<session>/export.mp4, .avi, .mkv, .exe, .axv, .jpg or .pdf); there is no media here, so the file holds a line of
-// text naming each exported camera and the interval. An archive export whose interval holds nothing recorded in the
+// text naming each exported camera and the interval, except a JPEG snapshot: the frame the client sent with it, else a
+// picture (320x240) naming the camera and the moment, as the media stand-in draws its frames. An archive export whose interval holds nothing recorded in the
 // cameras' storages (ArchiveServiceImpl's intervals) fails, as the server's does. The file is downloaded in chunks.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -42,7 +46,7 @@ namespace NgpServer
             var text = options.Archive != null
                 ? $"Export of {string.Join(", ", options.Archive.Sources.Select(s => s.Origin))} from {options.Archive.StartTimestamp} to {options.Archive.EndTimestamp} (UTC)"
                 : $"Export of {string.Join(", ", options.Live?.Sources.Select(s => s.Origin) ?? new string[0])} live";
-            var content = Encoding.UTF8.GetBytes(text + "\n");
+            var content = options.Snapshot?.Format == SnapshotType.Types.EFormat.Jpeg ? snapshot(options) : Encoding.UTF8.GetBytes(text + "\n");
             var succeeded = options.Archive == null || options.Archive.Sources.Any(recorded(options.Archive));
             var result = new Result { Succeeded = succeeded };
             if (succeeded)
@@ -79,6 +83,25 @@ namespace NgpServer
             var size = (int)Math.Max(1, request.ChunkSizeKb) * 1024;
             for (var index = (int)request.StartFromChunkIndex; index * size < content.Length; index++)
                 await responseStream.WriteAsync(new FileChunk { Index = (ulong)index, Data = ByteString.CopyFrom(content, index * size, Math.Min(size, content.Length - index * size)) });
+        }
+
+        /// <summary>The JPEG of a snapshot: the frame the client sent, else a picture naming the camera and the moment.</summary>
+        private static byte[] snapshot(Options options)
+        {
+            var sent = options.Snapshot.Settings.FirstOrDefault(setting => setting.Snapshot != null)?.Snapshot.Image;
+            if (sent != null && !sent.IsEmpty)
+                return sent.ToByteArray();
+            var sources = options.Archive?.Sources.Select(source => source.Origin) ?? options.Live?.Sources.Select(source => source.Origin) ?? new string[0];
+            using (var picture = new Bitmap(320, 240))
+            using (var graphics = Graphics.FromImage(picture))
+            using (var stream = new MemoryStream())
+            {
+                graphics.Clear(Color.FromArgb(32, 32, 96));
+                graphics.DrawString(string.Join("\n", sources) + "\n" + (options.Archive?.StartTimestamp ?? DateTime.UtcNow.ToString("yyyyMMdd'T'HHmmss.ffffff")) + " (UTC)",
+                    SystemFonts.DefaultFont, Brushes.White, new RectangleF(8, 8, 304, 224));
+                picture.Save(stream, ImageFormat.Jpeg);
+                return stream.ToArray();
+            }
         }
 
         /// <summary>Whether the archive holds a recorded frame of the source's camera, in one of its storages, within
