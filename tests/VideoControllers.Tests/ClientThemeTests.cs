@@ -157,6 +157,41 @@ namespace VideoControllers.Tests
             }
         }
 
+        // Job 1.5: a channel's archive timeline (133 HorizontalTimeline) shows its play, pause, speed, frame, fragment and
+        // time-span buttons and its cursor background only as the theme sizes them; without their skins the buttons have
+        // no size and the archive can't be played, paused or stepped from the channel.
+        [Test]
+        public void ClientThemeSizesTheChannelTimelinesPlaybackButtons()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            try
+            {
+                var factory = new UIControlsFactory();
+                foreach (var skinId in new[] { HorizontalTimeline.PLAY_BUTTON_SKIN_ID, HorizontalTimeline.PAUSE_BUTTON_SKIN_ID,
+                             HorizontalTimeline.INCREASE_SPEED_BUTTON_SKIN_ID, HorizontalTimeline.REDUCE_SPEED_BUTTON_SKIN_ID,
+                             HorizontalTimeline.PREVIOUS_FRAME_BUTTON_SKIN_ID, HorizontalTimeline.NEXT_FRAME_BUTTON_SKIN_ID,
+                             HorizontalTimeline.PREVIOUS_FRAGMENT_BUTTON_SKIN_ID, HorizontalTimeline.NEXT_FRAGMENT_BUTTON_SKIN_ID,
+                             HorizontalTimeline.BACKWARD_TIMESPAN_BUTTON_SKIN_ID, HorizontalTimeline.FORWARD_TIMESPAN_BUTTON_SKIN_ID })
+                {
+                    var button = (GraphicControl)factory.CreateSimpleButton(skinId);
+                    button.ApplySkin();
+                    Assert.That(button.Size.Width, Is.GreaterThan(0), skinId);
+                    Assert.That(button.Size.Height, Is.GreaterThan(0), skinId);
+                }
+                var cursor = (ImageBox)factory.CreateImageBox(HorizontalTimeline.CURSOR_BACKGROUND_SKIN_ID);
+                cursor.ApplySkin();
+                Assert.That(cursor.Image, Is.Not.Null);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
+            }
+        }
+
         // Job 1.3: the channel title's camera button opens the channel's menu (034 VideoMonitorView's context menu, its
         // items from 133's menu builders); the menu takes its item heights only from the theme and throws on opening
         // without them, and the menu's slider takes the font of its item's label style.
