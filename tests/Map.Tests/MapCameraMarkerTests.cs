@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Model.Map;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map;
@@ -78,6 +79,49 @@ namespace Map.Tests
                 ServiceLocator.UnregisterInstance<IResourceManager>();
                 ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
                 ServiceLocator.UnregisterInstance<IFrameTimer>();
+            }
+        }
+
+        // Job 1.10: in the client the camera markers' pictures come from its theme (098 Client.thm, whose ResourceManager
+        // skin holds the Map.Entities.VideoCamera SVGs); a marker drawn from them has a size the pointer can grab.
+        [Test]
+        public void CameraMarkerTakesItsSizeFromTheClientTheme()
+        {
+            var resources = new ResourceManager(new ThemeManager { CurrentThemeName = "Client" });
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            ServiceLocator.RegisterInstance(Mock.Of<ISynchronizeInvoke>());
+            ServiceLocator.RegisterInstance(Mock.Of<IFrameTimer>());
+            var factory = new MapSystemFactory();
+            var engine = new AxiomMapRenderEngine(factory, Mock.Of<IRenderingContext>(), Mock.Of<IMapAnimationSettings>());
+            try
+            {
+                engine.Initialize();
+                var scene = (MapScene)engine.Scene;
+                var plan = new MemoryStream();
+                using (var bitmap = new Bitmap(640, 480))
+                    bitmap.Save(plan, ImageFormat.Png);
+                var map = factory.CreateMap(Guid.NewGuid(), "Plan", string.Empty, string.Empty, "Plan", "plan.png",
+                    ImageType.Bitmap, 640, 480, factory.CreateMapImageBufferLoader(plan));
+                scene.MapSurface.SetMap(map, new Size(800, 600));
+                scene.SetDimensions(new Size(800, 600), true);
+                scene.CreateInterior(false, null);
+                scene.MapPlane.UpdateMap();
+
+                var camera = (VideoCameraMarkerEntity)scene.CreateCameraMarkerEntity(map,
+                    new VideoCameraMarker("1", new Vector3(0.5, 0.5, 0), new VideoCameraFieldOfView()), false);
+                camera.Update();
+
+                var billboard = (ControlBillboard)camera.Link.Billboard;
+                Assert.That(billboard.Size.Width, Is.GreaterThan(0));
+                Assert.That(billboard.Size.Height, Is.GreaterThan(0));
+            }
+            finally
+            {
+                engine.Dispose();
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+                ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
+                ServiceLocator.UnregisterInstance<IFrameTimer>();
+                resources.Dispose();
             }
         }
     }
