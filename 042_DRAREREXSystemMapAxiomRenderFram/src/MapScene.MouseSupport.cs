@@ -81,28 +81,36 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             ProcessMouseLeave();
         }
 
+        // The entities under the mouse are the event's chain (ChainedMouseEventArgs), the topmost first: each takes it
+        // until one traps it (a marker's billboard passes it on to the marker, whose drag traps the press).
         private void passToEntity(ChainedMouseEventArgs e, Action<SceneEntityBase> toEntity, Action<ChainedMouseEventArgs> toScene)
         {
-            var entity = CapturedEntity ?? PickEntity(e.Location);
-            if (entity != null)
-                toEntity(entity);
-            else
+            var chain = CapturedEntity != null ? new[] { CapturedEntity } : PickEntities(e.Location).ToArray();
+            if (chain.Length == 0)
                 toScene(e);
+            foreach (var entity in chain.TakeWhile(entity => !e.Trapped))
+                toEntity(entity);
         }
 
         /// <summary>
         /// The entity the ray through the mouse point meets first, by the entities' priority and then the distance.
         /// </summary>
-        internal SceneEntityBase PickEntity(Point location)
+        internal SceneEntityBase PickEntity(Point location) => PickEntities(location).FirstOrDefault();
+
+        /// <summary>
+        /// The entities the ray through the mouse point meets, by priority and then distance; an entity shown by a
+        /// billboard is met where its billboard is.
+        /// </summary>
+        internal IEnumerable<SceneEntityBase> PickEntities(Point location)
         {
             var ray = GetCameraToViewportRay(location);
             return GetEntities<SceneEntityBase>()
                 .Where(entity => entity.IsMouseSupported && !entity.IsDisposed && entity.Node != null)
-                .Select(entity => new KeyValuePair<SceneEntityBase, Axiom.Math.IntersectResult>(entity, entity.IntersectsWith(ray)))
+                .Select(entity => new KeyValuePair<SceneEntityBase, Axiom.Math.IntersectResult>(entity,
+                    entity is Entities.IEntityWithBillboard { Link.Billboard: not null } withBillboard ? withBillboard.Link.IntersectsWith(ray) : entity.IntersectsWith(ray)))
                 .Where(pair => pair.Value.Hit)
                 .OrderBy(pair => pair, new EntityAndIntersectResultPairComparer())
-                .Select(pair => pair.Key)
-                .FirstOrDefault();
+                .Select(pair => pair.Key);
         }
 
         #endregion

@@ -181,7 +181,21 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         public bool IsEnabled { get; set; } = true;
 
-        public bool IsEditMode { get; set; }
+        private bool _isEditMode;
+
+        /// <summary>
+        /// The map's edit mode: the markers on the map are editable (moved by dragging) while it is on.
+        /// </summary>
+        public bool IsEditMode
+        {
+            get => _isEditMode;
+            set
+            {
+                _isEditMode = value;
+                foreach (var marker in MarkerEntities)
+                    marker.IsEditable = value;
+            }
+        }
 
         public bool CanZoomDragMap { get; set; } = true;
 

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Axiom.Math;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.BusinessLayer.Model.Map;
@@ -11,6 +12,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map;
 using DRAREREX.System.Map.AxiomRenderFramework;
@@ -114,6 +116,56 @@ namespace Map.Tests
                 var billboard = (ControlBillboard)camera.Link.Billboard;
                 Assert.That(billboard.Size.Width, Is.GreaterThan(0));
                 Assert.That(billboard.Size.Height, Is.GreaterThan(0));
+            }
+            finally
+            {
+                engine.Dispose();
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+                ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
+                ServiceLocator.UnregisterInstance<IFrameTimer>();
+                resources.Dispose();
+            }
+        }
+
+        // Job 1.10: with the map in edit mode, a camera marker dragged by its picture moves on the plan (the press meets
+        // the marker's billboard first and goes on along the chain to the marker, whose drag takes it).
+        [Test]
+        public void CameraMarkerDraggedInEditModeMovesOnThePlan()
+        {
+            var resources = new ResourceManager(new ThemeManager { CurrentThemeName = "Client" });
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            ServiceLocator.RegisterInstance(Mock.Of<ISynchronizeInvoke>());
+            ServiceLocator.RegisterInstance(Mock.Of<IFrameTimer>());
+            var factory = new MapSystemFactory();
+            var engine = new AxiomMapRenderEngine(factory, Mock.Of<IRenderingContext>(), Mock.Of<IMapAnimationSettings>());
+            try
+            {
+                engine.Initialize();
+                var scene = (MapScene)engine.Scene;
+                var plan = new MemoryStream();
+                using (var bitmap = new Bitmap(640, 480))
+                    bitmap.Save(plan, ImageFormat.Png);
+                var map = factory.CreateMap(Guid.NewGuid(), "Plan", string.Empty, string.Empty, "Plan", "plan.png",
+                    ImageType.Bitmap, 640, 480, factory.CreateMapImageBufferLoader(plan));
+                map.Size = new Vector3(640, 480, 0);
+                scene.MapSurface.SetMap(map, new Size(800, 600));
+                scene.SetDimensions(new Size(800, 600), true);
+                scene.CreateInterior(false, null);
+                scene.MapPlane.UpdateMap();
+                var marker = new VideoCameraMarker("1", new Vector3(0, 0, 0), new VideoCameraFieldOfView());
+                var camera = (VideoCameraMarkerEntity)scene.CreateCameraMarkerEntity(map, marker, false);
+                camera.Update();
+
+                scene.IsEditMode = true;
+                var billboard = (ControlBillboard)camera.Link.Billboard;
+                var grab = scene.ConvertPositionToLocal(billboard.ToAbsolutePosition(new Vector3(0, billboard.Height / 2, 0)));
+                var mouse = (DRAREREX.Framework.UI.Contracts.GraphicControls.IMouseSupport)scene;
+                mouse.ProcessMouseDown(new ChainedMouseEventArgs(MouseButtons.Left, 1, grab.X, grab.Y, 0));
+                mouse.ProcessMouseMove(new ChainedMouseEventArgs(MouseButtons.Left, 0, grab.X + 40, grab.Y, 0));
+                mouse.ProcessMouseUp(new ChainedMouseEventArgs(MouseButtons.Left, 1, grab.X + 40, grab.Y, 0));
+
+                Assert.That((double)marker.RelativePosition.x, Is.GreaterThan(0d));
+                Assert.That(marker.EditingStatus, Is.EqualTo(EditingStatus.Changed));
             }
             finally
             {
