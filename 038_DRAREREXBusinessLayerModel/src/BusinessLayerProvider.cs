@@ -76,7 +76,9 @@ namespace DRAREREX.BusinessLayer.Model
                     collections.ComponentChanged += domainComponentCollections_ComponentChanged;
                     return new CompositeDisposable(
                         Disposable.Create(() => collections.ComponentChanged -= domainComponentCollections_ComponentChanged),
-                        collections.Cameras.Connect().Subscribe(_ => CallHelper.Call(this, AvailableCameraAdapterCollectionChanged)));
+                        collections.Cameras.Connect().Subscribe(_ => CallHelper.Call(this, AvailableCameraAdapterCollectionChanged)),
+                        // Each domain's root folder is one of the folders the folder selectors and object trees list.
+                        collections.RootGroup.Subscribe(folder => { if (folder != null) Folders.AddOrUpdate(folder); }));
                 })
                 .Subscribe());
 

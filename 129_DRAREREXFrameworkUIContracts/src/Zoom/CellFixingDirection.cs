@@ -3,8 +3,8 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
     /// <summary>
     /// Where a zoomed cell of the layout is fixed: growing towards one or two edges (Fixing...),
     /// shrinking back from an edge (Fixing...From...), or the requests of the cell-spring drag to
-    /// fix or unfix an edge. Left, Right, ... are the names the cell's editing substrate uses for
-    /// the Fixing... directions.
+    /// fix or unfix an edge. Left, Right, Top, Bottom are the names the cell's editing substrate
+    /// uses for its edge buttons' requests, TopLeft, ... for its corner buttons' Fixing... directions.
     /// </summary>
     public enum CellFixingDirection
     {
@@ -29,10 +29,10 @@ namespace DRAREREX.Framework.UI.Contracts.Zoom
         UnfixTop,
         UnfixBottom,
 
-        Left = FixingLeft,
-        Right = FixingRight,
-        Top = FixingTop,
-        Bottom = FixingBottom,
+        Left = LeftFixingRequest,
+        Right = RightFixingRequest,
+        Top = TopFixingRequest,
+        Bottom = BottomFixingRequest,
         TopLeft = FixingLeftTop,
         TopRight = FixingRightTop,
         BottomLeft = FixingLeftBottom,

@@ -52,12 +52,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 
         public EditingModeSubstrate(string skinId, IGraphicControlRenderer renderer, IGraphicControlsFactory factory) : base(skinId, renderer, factory)
         {
-            // Must run before setConstraintsToSwapImage, which anchors SwapWindow to the edge fix
-            // buttons.
-            createFixButtons();
             SwapWindow = factory.CreateCompositeBackgroundButton(SWAP_SELECTION_WINDOW);
             SwapWindow.ZOrder = -3;
             Controls.Add(SwapWindow);
+            // Must run before setConstraintsToSwapImage, which anchors SwapWindow to the edge fix
+            // buttons. Added after SwapWindow, the buttons lie above it (their ZOrder), and a press
+            // on one reaches it, not the swap area's drag.
+            createFixButtons();
 
             // Runs after all buttons and SwapWindow are added to Controls, since the constraints
             // refer to those controls.
