@@ -66,6 +66,12 @@ namespace BusinessLayer.Model.Tests
                 Assert.That(hall.Root, Is.SameAs(roots.MainRoot));
                 Assert.That(await provider.GetCameraAdapterAsync("hosts/Node1/DeviceIpint.9/SourceEndpoint.video:0:0"), Is.Null);
 
+                // The domain's root folder is one of the provider's folders (the folder selectors and object trees list
+                // them), once the domain's groups are listed.
+                for (var i = 0; i < 100 && provider.Folders.Count == 0; i++)
+                    await Task.Delay(100);
+                Assert.That(provider.Folders.Items.Select(f => f.Domain), Is.EqualTo(new[] { roots.MainRoot.DomainName }));
+
                 // The devices tab's alternative-view choices are every available camera but the one being set up (the
                 // cache answers empty until its rebuild is done).
                 var choices = provider.AlternativeViewCameraAdaptersCache.GetAlternativeCamerasExcept(hall).ToList();

@@ -1,4 +1,8 @@
 using System.Drawing;
+using System.Linq;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using DRAREREX.Framework.UI.Contracts.Zoom;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSubstrate;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
@@ -116,6 +120,36 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance(configurationStorage);
                 ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(frameTimer);
+            }
+        }
+
+        // Job 1.4: in the layout editing mode the selected cell's substrate (133 EditingModeSubstrate) has edge and
+        // corner buttons, sized by the theme, over its swap area; a press on the right edge button reaches that
+        // button (whose drag resizes the cell), not the swap area under it (whose press drags the camera away).
+        [Test]
+        public void ClientThemeSizesTheEditedCellsEdgeButtonsAndAPressReachesThem()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            try
+            {
+                var substrate = (EditingModeSubstrate)new UIControlsFactory().CreateEditingModeSubstrate(string.Empty);
+                substrate.ApplySkin();
+                substrate.SetFixButtonsVisibility(true, true, true, true);
+                substrate.Size = new Size(400, 300);
+                substrate.ValidateLayout();
+
+                var pressed = substrate.GetChildrenAtPoint(new Point(392, 150)).FirstOrDefault() as ISimpleButton;
+
+                Assert.That(pressed, Is.Not.Null.And.Not.SameAs(substrate.SwapWindow));
+                Assert.That(pressed.Tag, Is.EqualTo(CellFixingDirection.Right));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
             }
         }
     }
