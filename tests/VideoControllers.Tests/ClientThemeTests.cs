@@ -7,7 +7,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Factories;
 using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.Button;
 using DRAREREX.Framework.UI.GraphicControls.ContextMenu;
+using DRAREREX.Framework.UI.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.GraphicControls.Label;
 using DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal;
@@ -222,6 +224,36 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance(themes);
                 ServiceLocator.UnregisterInstance(globalEvents);
                 ServiceLocator.UnregisterInstance(resources);
+            }
+        }
+
+        // Job 1.8: the alert review's escalate button opens 133 AlertEscalateDialog (a BaseDialog); its Apply and Cancel
+        // buttons take their size from the dialog button skin and its caption close button from its skin's image, so
+        // without these skins the dialog can be neither applied nor closed.
+        [Test]
+        public void ClientThemeSizesTheEscalateDialogsButtons()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            try
+            {
+                var factory = new UIControlsFactory();
+                // 133 BaseDialog's default button skin and DEFAULT_CAPTION_BAR_CLOSE_BUTTON_SKIN_ID
+                var apply = (GraphicControl)factory.CreateCompositeBackgroundButton("{26C0C772-74E9-4C00-8225-E633316D1892}");
+                var close = (SimpleButton)factory.CreateSimpleButton(BaseDialog.DEFAULT_CAPTION_BAR_CLOSE_BUTTON_SKIN_ID);
+                apply.ApplySkin();
+                close.ApplySkin();
+
+                Assert.That(apply.MinimumSize.Width, Is.GreaterThan(0));
+                Assert.That(apply.MinimumSize.Height, Is.GreaterThan(0));
+                Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
             }
         }
     }
