@@ -58,14 +58,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         public bool IsDroppedDown => Popup != null && Popup.IsVisible;
 
         /// <summary>
-        /// When set, the popup does not open.
+        /// When set, the box takes no typed text: the value is picked from the popup.
         /// </summary>
         public virtual bool ReadOnly { get; set; }
 
         public void ShowDropDown()
         {
-            if (!ReadOnly)
-                Popup?.ToggleShow(this, PopupAlignment);
+            Popup?.ToggleShow(this, PopupAlignment);
         }
 
         public void HidePopup()

@@ -98,7 +98,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
         protected override PopupMenu CreateMenu()
         {
-            var res = new PopupMenu();
+            var res = new PopupMenu { AutoSize = true };
             res.SetItemConstructor(item =>
                                    {
                                        var result = new LabeledListItem();
