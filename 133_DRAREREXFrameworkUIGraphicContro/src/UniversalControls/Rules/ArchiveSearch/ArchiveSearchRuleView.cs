@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
+using DRAREREX.System.MomentQuest.Model.Criterion.Builder;
 using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -27,9 +28,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         {
         }
 
+        /// <summary>
+        /// A rule just picked from the add menu puts a new criterion of its type into the selected query, which its
+        /// property views then edit and the search reads.
+        /// </summary>
         protected override void OnSetDataSource()
         {
             Source = DataSourceObject as ArchiveDataSource;
+            if (IsJustCreated && Source?.SelectedQuery.Value != null)
+                setCriterion(new CriteriaBuilder().Build<TCriterion>());
         }
 
         protected override void Create()
