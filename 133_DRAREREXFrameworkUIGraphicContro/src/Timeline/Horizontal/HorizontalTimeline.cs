@@ -300,8 +300,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal
         public HorizontalTimeline([NotNull] IHorizontalTimelineRenderer renderer, [NotNull] IGraphicControlsFactory controlsFactory)
             : base(renderer, controlsFactory.LayerFactory)
         {
-            // Only the video-elements and top layers are allowed.
-            PossibleLayers = new List<IGraphicControlLayer>() { LayerFactory.GetVideoElementsLayer(), LayerFactory.GetTopLayer() };
+            // Kept on the top layer (as the rollback timeline is), so its play buttons take the
+            // mouse before the channel's elements view, which lies under them and traps presses.
+            PossibleLayers = new List<IGraphicControlLayer>() { LayerFactory.GetTopLayer() };
             _factory = Guard.ArgumentNotNull(controlsFactory, "controlsFactory");
             _renderer = Guard.ArgumentNotNull(renderer, "renderer");
 
