@@ -32,6 +32,9 @@ namespace GraphicControls.Tests
             // The telemetry panel was hidden already: no hide is reported for it.
             CollectionAssert.IsEmpty(hidden);
 
+            // The toolbar asks for the shown panel's width, not its own.
+            Assert.AreEqual(120, toolbar.PreferredSize.Width);
+
             toolbar.ShowPanel(SidePanelsType.PTZPanel);
             Assert.IsFalse(toolbar.IsPanelVisible(SidePanelsType.ArchivePanel));
             Assert.AreEqual(80, toolbar.CurrentPanelWidth);

@@ -301,10 +301,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel
 			{
 				proposedSize = ApplySizeConstraints(proposedSize);
 
-				// The layout's preferred size is clipped to the space left inside the padding. The
-				// height stays at the current Height, so only the width follows the layout.
+				// The children are pinned to the panel's own edges (some 2 px past its right edge), so
+				// the layout would only report a width of the panel itself back (2 px wider): the
+				// panel keeps its own width, clipped to the space left inside the padding. The height
+				// stays at the current Height.
 				Size measuredSize = proposedSize - Padding.Size;
-				measuredSize = LayoutUtils.IntersectSizes(_springLayout.GetPreferredLayoutSize(this), measuredSize);
+				measuredSize = LayoutUtils.IntersectSizes(Size - Padding.Size, measuredSize);
 
 				return LayoutUtils.IntersectSizes(new Size(measuredSize.Width + Padding.Horizontal, Height), proposedSize);
 			}

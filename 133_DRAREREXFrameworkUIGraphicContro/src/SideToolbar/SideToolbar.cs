@@ -190,11 +190,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.SideToolbar {
     protected override Size GetPreferredSize(Size proposedSize) {
       proposedSize = ApplySizeConstraints(proposedSize);
       var clientSize = proposedSize - Padding.Size;
-      var layoutSize = _layout.GetPreferredLayoutSize(this);
+      // The panels are pinned to the toolbar's own right edge, so the layout would only report the
+      // toolbar's current width back: the width is the shown panel's.
+      var layoutSize = new Size(CurrentPanelWidth, Height);
       clientSize = layoutSize.IntersectSizes(clientSize);
 
-      // The width follows the layout but the height stays the current height, so the preferred
-      // size never alters height here.
+      // The width follows the shown panel but the height stays the current height, so the
+      // preferred size never alters height here.
       var preferredSize = new Size(clientSize.Width + Padding.Horizontal, Height);
 
       return preferredSize.IntersectSizes(proposedSize);
