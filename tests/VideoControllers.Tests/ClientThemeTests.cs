@@ -36,34 +36,41 @@ namespace VideoControllers.Tests
     // skins the button and every board row are laid out with no size and nothing of them is drawn.
     public class ClientThemeTests
     {
+        private ThemeManager _themes;
+        private IGlobalEvents _globalEvents;
+
+        [SetUp]
+        public void RegisterTheClientTheme()
+        {
+            _themes = new ThemeManager { CurrentThemeName = "Client" };
+            _globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(_themes);
+            ServiceLocator.RegisterInstance(_globalEvents);
+        }
+
+        [TearDown]
+        public void UnregisterTheClientTheme()
+        {
+            ServiceLocator.UnregisterInstance(_themes);
+            ServiceLocator.UnregisterInstance(_globalEvents);
+        }
+
         [Test]
         public void ClientThemeSizesTheAlertPanelButtonAndTheBoardRows()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
-            try
-            {
-                var videoControls = new VideoControlsFactory(new UIControlsFactory());
-                // 046 AlertPanelExtender.CENTER_BUTTON_SKIN_ID
-                var centerButton = (GraphicControl)videoControls.ControlsFactory.CreateCompositeBackgroundButton("{789E874C-3CCE-45F4-BF63-F8393F0DDE98}");
-                var eventBoard = (EventBoard)videoControls.CreateEventBoard(EventBoardBuilder.EVENT_SCROLL_BOARD_SKIN_ID);
-                var statusBoard = (StatusBoard)videoControls.CreateStatusBoard(StatusBoardBuilder.STATUS_BOARD_SKIN_ID);
-                centerButton.ApplySkin();
-                eventBoard.ApplySkin();
-                statusBoard.ApplySkin();
+            var videoControls = new VideoControlsFactory(new UIControlsFactory());
+            // 046 AlertPanelExtender.CENTER_BUTTON_SKIN_ID
+            var centerButton = (GraphicControl)videoControls.ControlsFactory.CreateCompositeBackgroundButton("{789E874C-3CCE-45F4-BF63-F8393F0DDE98}");
+            var eventBoard = (EventBoard)videoControls.CreateEventBoard(EventBoardBuilder.EVENT_SCROLL_BOARD_SKIN_ID);
+            var statusBoard = (StatusBoard)videoControls.CreateStatusBoard(StatusBoardBuilder.STATUS_BOARD_SKIN_ID);
+            centerButton.ApplySkin();
+            eventBoard.ApplySkin();
+            statusBoard.ApplySkin();
 
-                Assert.That(centerButton.Size.Width, Is.GreaterThan(0));
-                Assert.That(centerButton.Size.Height, Is.GreaterThan(0));
-                Assert.That(eventBoard.Style.TextModeElementHeight, Is.GreaterThan(0));
-                Assert.That(statusBoard.Style.TextModeElementHeight, Is.GreaterThan(0));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
-            }
+            Assert.That(centerButton.Size.Width, Is.GreaterThan(0));
+            Assert.That(centerButton.Size.Height, Is.GreaterThan(0));
+            Assert.That(eventBoard.Style.TextModeElementHeight, Is.GreaterThan(0));
+            Assert.That(statusBoard.Style.TextModeElementHeight, Is.GreaterThan(0));
         }
 
         // Jobs 1.3 and 1.5: a channel's overlay (133 VideoChannelElementsView, VideoSourceStatus, 003
@@ -73,13 +80,9 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSkinsTheControlsOverAVideoChannel()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
             var configurationStorage = Mock.Of<IConfigurationStorage>();
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
             ServiceLocator.RegisterInstance(configurationStorage);
-            var resources = new ResourceManager(themes);
+            var resources = new ResourceManager(_themes);
             ServiceLocator.RegisterInstance<IResourceManager>(resources);
             var frameTimer = Mock.Of<IFrameTimer>();
             ServiceLocator.RegisterInstance(frameTimer);
@@ -120,8 +123,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
                 ServiceLocator.UnregisterInstance(configurationStorage);
                 ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(frameTimer);
@@ -134,12 +135,8 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeFitsTheSubstrateSwitchersInTheColumnBesideTheChannel()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
             var businessLayer = Mock.Of<IBusinessLayerProvider>(p =>
                 p.MainConfigurationManager.UIOptions.VideoFrameButtonDock == VideoFrameButtonDockStyle.Outside);
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
             ServiceLocator.RegisterInstance(businessLayer);
             try
             {
@@ -155,8 +152,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
                 ServiceLocator.UnregisterInstance(businessLayer);
             }
         }
@@ -167,33 +162,21 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheChannelTimelinesPlaybackButtons()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
-            try
+            var factory = new UIControlsFactory();
+            foreach (var skinId in new[] { HorizontalTimeline.PLAY_BUTTON_SKIN_ID, HorizontalTimeline.PAUSE_BUTTON_SKIN_ID,
+                         HorizontalTimeline.INCREASE_SPEED_BUTTON_SKIN_ID, HorizontalTimeline.REDUCE_SPEED_BUTTON_SKIN_ID,
+                         HorizontalTimeline.PREVIOUS_FRAME_BUTTON_SKIN_ID, HorizontalTimeline.NEXT_FRAME_BUTTON_SKIN_ID,
+                         HorizontalTimeline.PREVIOUS_FRAGMENT_BUTTON_SKIN_ID, HorizontalTimeline.NEXT_FRAGMENT_BUTTON_SKIN_ID,
+                         HorizontalTimeline.BACKWARD_TIMESPAN_BUTTON_SKIN_ID, HorizontalTimeline.FORWARD_TIMESPAN_BUTTON_SKIN_ID })
             {
-                var factory = new UIControlsFactory();
-                foreach (var skinId in new[] { HorizontalTimeline.PLAY_BUTTON_SKIN_ID, HorizontalTimeline.PAUSE_BUTTON_SKIN_ID,
-                             HorizontalTimeline.INCREASE_SPEED_BUTTON_SKIN_ID, HorizontalTimeline.REDUCE_SPEED_BUTTON_SKIN_ID,
-                             HorizontalTimeline.PREVIOUS_FRAME_BUTTON_SKIN_ID, HorizontalTimeline.NEXT_FRAME_BUTTON_SKIN_ID,
-                             HorizontalTimeline.PREVIOUS_FRAGMENT_BUTTON_SKIN_ID, HorizontalTimeline.NEXT_FRAGMENT_BUTTON_SKIN_ID,
-                             HorizontalTimeline.BACKWARD_TIMESPAN_BUTTON_SKIN_ID, HorizontalTimeline.FORWARD_TIMESPAN_BUTTON_SKIN_ID })
-                {
-                    var button = (GraphicControl)factory.CreateSimpleButton(skinId);
-                    button.ApplySkin();
-                    Assert.That(button.Size.Width, Is.GreaterThan(0), skinId);
-                    Assert.That(button.Size.Height, Is.GreaterThan(0), skinId);
-                }
-                var cursor = (ImageBox)factory.CreateImageBox(HorizontalTimeline.CURSOR_BACKGROUND_SKIN_ID);
-                cursor.ApplySkin();
-                Assert.That(cursor.Image, Is.Not.Null);
+                var button = (GraphicControl)factory.CreateSimpleButton(skinId);
+                button.ApplySkin();
+                Assert.That(button.Size.Width, Is.GreaterThan(0), skinId);
+                Assert.That(button.Size.Height, Is.GreaterThan(0), skinId);
             }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
-            }
+            var cursor = (ImageBox)factory.CreateImageBox(HorizontalTimeline.CURSOR_BACKGROUND_SKIN_ID);
+            cursor.ApplySkin();
+            Assert.That(cursor.Image, Is.Not.Null);
         }
 
         // Job 1.3: the channel title's camera button opens the channel's menu (034 VideoMonitorView's context menu, its
@@ -202,11 +185,7 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeStylesTheChannelsCameraMenu()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
-            var resources = new ResourceManager(themes);
+            var resources = new ResourceManager(_themes);
             ServiceLocator.RegisterInstance<IResourceManager>(resources);
             try
             {
@@ -223,8 +202,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
                 ServiceLocator.UnregisterInstance(resources);
             }
         }
@@ -235,28 +212,16 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheEditedCellsEdgeButtonsAndAPressReachesThem()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
-            try
-            {
-                var substrate = (EditingModeSubstrate)new UIControlsFactory().CreateEditingModeSubstrate(string.Empty);
-                substrate.ApplySkin();
-                substrate.SetFixButtonsVisibility(true, true, true, true);
-                substrate.Size = new Size(400, 300);
-                substrate.ValidateLayout();
+            var substrate = (EditingModeSubstrate)new UIControlsFactory().CreateEditingModeSubstrate(string.Empty);
+            substrate.ApplySkin();
+            substrate.SetFixButtonsVisibility(true, true, true, true);
+            substrate.Size = new Size(400, 300);
+            substrate.ValidateLayout();
 
-                var pressed = substrate.GetChildrenAtPoint(new Point(392, 150)).FirstOrDefault() as ISimpleButton;
+            var pressed = substrate.GetChildrenAtPoint(new Point(392, 150)).FirstOrDefault() as ISimpleButton;
 
-                Assert.That(pressed, Is.Not.Null.And.Not.SameAs(substrate.SwapWindow));
-                Assert.That(pressed.Tag, Is.EqualTo(CellFixingDirection.Right));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
-            }
+            Assert.That(pressed, Is.Not.Null.And.Not.SameAs(substrate.SwapWindow));
+            Assert.That(pressed.Tag, Is.EqualTo(CellFixingDirection.Right));
         }
 
         // Job 1.8: the alert review's escalate button opens 133 AlertEscalateDialog (a BaseDialog); its Apply and Cancel
@@ -265,28 +230,16 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheEscalateDialogsButtons()
         {
-            var themes = new ThemeManager { CurrentThemeName = "Client" };
-            var globalEvents = Mock.Of<IGlobalEvents>();
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(globalEvents);
-            try
-            {
-                var factory = new UIControlsFactory();
-                // 133 BaseDialog's default button skin and DEFAULT_CAPTION_BAR_CLOSE_BUTTON_SKIN_ID
-                var apply = (GraphicControl)factory.CreateCompositeBackgroundButton("{26C0C772-74E9-4C00-8225-E633316D1892}");
-                var close = (SimpleButton)factory.CreateSimpleButton(BaseDialog.DEFAULT_CAPTION_BAR_CLOSE_BUTTON_SKIN_ID);
-                apply.ApplySkin();
-                close.ApplySkin();
+            var factory = new UIControlsFactory();
+            // 133 BaseDialog's default button skin and DEFAULT_CAPTION_BAR_CLOSE_BUTTON_SKIN_ID
+            var apply = (GraphicControl)factory.CreateCompositeBackgroundButton("{26C0C772-74E9-4C00-8225-E633316D1892}");
+            var close = (SimpleButton)factory.CreateSimpleButton(BaseDialog.DEFAULT_CAPTION_BAR_CLOSE_BUTTON_SKIN_ID);
+            apply.ApplySkin();
+            close.ApplySkin();
 
-                Assert.That(apply.MinimumSize.Width, Is.GreaterThan(0));
-                Assert.That(apply.MinimumSize.Height, Is.GreaterThan(0));
-                Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(themes);
-                ServiceLocator.UnregisterInstance(globalEvents);
-            }
+            Assert.That(apply.MinimumSize.Width, Is.GreaterThan(0));
+            Assert.That(apply.MinimumSize.Height, Is.GreaterThan(0));
+            Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
         }
     }
 }
