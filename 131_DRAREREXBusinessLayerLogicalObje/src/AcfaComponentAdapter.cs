@@ -99,6 +99,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         public bool BufferEnabled => false;
 
         public event EventHandler ComponentChanged;
+        public event EventHandler DisplayNameChanged;
 
         public Norvivio.Bl.Domain.AcfaComponent Component => _acfaComponent;
 

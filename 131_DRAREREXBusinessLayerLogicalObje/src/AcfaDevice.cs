@@ -105,6 +105,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         #region IDevice
 
         public event EventHandler StatesChanged;
+        public event EventHandler DisplayNameChanged;
 
         public event EventHandler VisualizationChanged;
 

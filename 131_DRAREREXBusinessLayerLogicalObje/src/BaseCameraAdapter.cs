@@ -107,6 +107,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         }
 
         public event EventHandler ComponentChanged;
+        public event EventHandler DisplayNameChanged;
 
         public IRootContainer Root
         {

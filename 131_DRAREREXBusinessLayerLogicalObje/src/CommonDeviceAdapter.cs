@@ -65,6 +65,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         }
 
         public event EventHandler ComponentChanged;
+        public event EventHandler DisplayNameChanged;
         public event EventHandler IsActivatedChanged;
 
         public string Domain => Root.DomainName;

@@ -17,6 +17,7 @@ using Drarerex.Ngp.BusinessLayer.Test.Commands;
 using Ipint = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using garvito.ngp.BusinessLayer.Impl;
 using garvito.ngp.Common;
 
@@ -436,7 +437,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
 				if (component.IpDevice == ipDevice)
 				{
 					list.Add(component.DisplayName + "." + component.DisplayId);
-					foreach (var detector in component.Detectors)
+					foreach (IDetector2 detector in component.Detectors)
 					{
 						list.Add(detector.DisplayName + "." + detector.DisplayId);
 					}

@@ -79,6 +79,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         }
 
         public event EventHandler IsActivatedChanged { add { } remove { } }
+        public event EventHandler DisplayNameChanged { add { } remove { } }
         public event EventHandler AudioSourceChanged { add { } remove { } }
         public string ParentComponentName { get { throw notServed(); } }
         public IRootContainer Root { get { throw notServed(); } }
@@ -103,7 +104,7 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// The equipment of one kind bound to a camera: the device's pieces whose link names the camera. CollectionChanged
     /// tells of each piece bound to it (Add) or unbound from it (Remove) when the device's configuration changes.
     /// </summary>
-    internal class EquipmentProvider<T> : ITypedServiceProvider<T> where T : class, INamedComponent
+    internal class EquipmentProvider<T> : ITypedServiceProvider<T> where T : INamedComponent
     {
         private readonly Func<IEnumerable<T>> _items;
 
@@ -170,6 +171,36 @@ namespace garvito.ngp.BusinessLayer.Impl
         public void Dispose()
         {
         }
+    }
+
+    /// <summary>A video channel of an IP device, named as the camera it feeds. Playing it is not served.</summary>
+    internal class GrabberChannelImpl : IGrabberChannel
+    {
+        public GrabberChannelImpl(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        private static NotSupportedException notServed()
+        {
+            return new NotSupportedException();
+        }
+
+        public string ChannelAccessPoint { get { throw notServed(); } }
+        public string LiveAddress { get { throw notServed(); } }
+        public void Dispose() { }
+        public Task<(GetHistory2Response.Types.EResult, IEnumerable<DRAREREX.Framework.Utility.TimeRange>)> QueryArchive2Async(IArchiveDataSource archive, DRAREREX.Framework.Utility.TimeRange range,
+            GetHistory2Request.Types.EScanMode mode, int limit, TimeSpan minimalGap, CancellationToken token) { throw notServed(); }
+        public Task<DRAREREX.Framework.Utility.TimeRange> QueryArchiveBorderAsync(IArchiveDataSource archive, CancellationToken token, bool forceRefresh = false) { throw notServed(); }
+        public Task<IEnumerable<DateTime>> QueryCalendarAsync(IArchiveDataSource archive, DRAREREX.Framework.Utility.TimeRange range, CancellationToken token) { throw notServed(); }
+        public bool TryGetStorageSourceQualified(IArchiveDataSource archive, out string storageSource) { throw notServed(); }
     }
 
     /// <summary>The equipment of a camera of an IP device: the device's microphones bound to it.</summary>

@@ -83,6 +83,9 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         public string DomainName { get; private set; }
 
+        /// <summary>A host keeps its node's name.</summary>
+        public event EventHandler DisplayNameChanged { add { } remove { } }
+
         public ITypedContainer<ICamera> Cameras
         {
             get { return _cameras; }

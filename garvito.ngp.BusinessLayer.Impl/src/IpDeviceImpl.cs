@@ -130,6 +130,7 @@ namespace garvito.ngp.BusinessLayer.Impl
             microphones.ForEach(m => m.Add(new XAttribute("Link", cameras.Count > 0 ? (string)cameras[0].Attribute("Name") : "")));
             XElement main = new XElement("IpDevice",
                 new XAttribute("DisplayName", created.DisplayName ?? ""),
+                new XAttribute("DisplayId", name[0].kind),
                 new XAttribute("Enabled", created.Enabled),
                 new XAttribute("Vendor", parameters.Vendor ?? ""),
                 new XAttribute("Model", parameters.Model ?? ""),
@@ -284,16 +285,20 @@ namespace garvito.ngp.BusinessLayer.Impl
             Name = name;
             ConfigName = configName;
             DisplayName = (string)main.Attribute("DisplayName");
+            DisplayId = (string)main.Attribute("DisplayId") ?? configName[0].kind;
             Enabled = (bool)main.Attribute("Enabled");
             Vendor = (string)main.Attribute("Vendor");
             Model = (string)main.Attribute("Model");
             IPAddress = (string)main.Attribute("LANAddress");
             Cameras = main.Elements(CameraImpl.Element).Select(e => new CameraImpl(host, this, e)).ToList();
             Microphones = main.Elements(MicrophoneImpl.Element).Select(e => new MicrophoneImpl(this, e)).ToList();
+            Equipment = new IpDeviceEquipment(this);
             _settings = new Settings(new IpDeviceSettings(this));
         }
 
         public IHost Host { get; private set; }
+
+        public IIpDeviceEquipment Equipment { get; private set; }
 
         public string Name { get; private set; }
 
@@ -309,16 +314,43 @@ namespace garvito.ngp.BusinessLayer.Impl
             return _settings;
         }
 
+        /// <summary>The display name the device's configuration holds on the server.</summary>
+        internal string SavedDisplayName
+        {
+            get { return (string)_main.Attribute("DisplayName"); }
+        }
+
+        /// <summary>The device's settings give it a new display name (saved with the next Save); it tells of it.</summary>
+        internal void Rename(string displayName)
+        {
+            if (displayName == DisplayName)
+                return;
+            DisplayName = displayName;
+            onDisplayNameChanged();
+        }
+
+        private void onDisplayNameChanged()
+        {
+            EventHandler handler = DisplayNameChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
         /// <summary>
-        /// Commits the configuration with the pending links and takes the links the server then holds: each
-        /// microphone that moved leaves its old camera's equipment and joins the new one's.
+        /// Commits the configuration with the display name and the pending links and takes what the server then
+        /// holds: the display name and id, told of by DisplayNameChanged, and the links: each microphone that moved
+        /// leaves its old camera's equipment and joins the new one's.
         /// </summary>
         internal void Save()
         {
             XElement main = new XElement(_main);
+            main.SetAttributeValue("DisplayName", DisplayName ?? "");
             main.Elements(MicrophoneImpl.Element).Remove();
             main.Add(Microphones.Select(m => m.ToConfig()));
             XElement saved = _main = _provider.Commit(this, main);
+            DisplayName = (string)saved.Attribute("DisplayName");
+            DisplayId = (string)saved.Attribute("DisplayId") ?? ConfigName[0].kind;
+            onDisplayNameChanged();
             foreach (XElement e in saved.Elements(MicrophoneImpl.Element))
             {
                 MicrophoneImpl microphone = Microphones.First(m => m.Name == (string)e.Attribute("Name"));
@@ -350,14 +382,11 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         public string DisplayName { get; private set; }
 
-        public DisplayId DisplayId
-        {
-            get { throw new NotSupportedException(); }
-        }
+        public DisplayId DisplayId { get; private set; }
 
         public string DisplayIdWithName
         {
-            get { return DisplayName; }
+            get { return DisplayId + DisplayId.SEPARATOR + DisplayName; }
         }
 
         public bool IsActivated
@@ -375,7 +404,7 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         public event EventHandler IsActivatedChanged { add { } remove { } }
 
-        public event EventHandler DisplayNameChanged { add { } remove { } }
+        public event EventHandler DisplayNameChanged;
 
         public override string ToString()
         {
@@ -383,7 +412,43 @@ namespace garvito.ngp.BusinessLayer.Impl
         }
     }
 
-    /// <summary>The settings of an IP device: its vendor and model; saving them commits the device's configuration.</summary>
+    /// <summary>
+    /// The equipment of an IP device: a video channel for each of its cameras (named as the camera), its
+    /// microphones, wherever they are bound; it has no IO channels, speakers, PTZ units or storages.
+    /// </summary>
+    internal class IpDeviceEquipment : IIpDeviceEquipment
+    {
+        private readonly IpDeviceImpl _device;
+        private readonly EquipmentProvider<IGrabberChannel> _videoChannels;
+
+        public IpDeviceEquipment(IpDeviceImpl device)
+        {
+            _device = device;
+            List<IGrabberChannel> channels = device.Cameras.Select(c => (IGrabberChannel)new GrabberChannelImpl(c.Name)).ToList();
+            _videoChannels = new EquipmentProvider<IGrabberChannel>(() => channels);
+        }
+
+        public ITypedContainer<IGrabberChannel> VideoChannels { get { return _videoChannels; } }
+        IEnumerable<IGrabberChannel> IEquipmentHolder.VideoChannels { get { return _videoChannels; } }
+        public IEnumerable<IMicrophone> Microphones { get { return _device.Microphones; } }
+        public IEnumerable<IIoDeviceChannel> IoDeviceChannels { get { return new IIoDeviceChannel[0]; } }
+        public IEnumerable<ISpeaker> Speakers { get { return new ISpeaker[0]; } }
+        public IEnumerable<ITelemetry> PTZs { get { return new ITelemetry[0]; } }
+        public IEnumerable<IEmbeddedStorage> EmbeddedStorages { get { return new IEmbeddedStorage[0]; } }
+        public IEnumerable<IRay> Rays { get { return new IRay[0]; } }
+        public IEnumerable<IRelay> Relays { get { return new IRelay[0]; } }
+
+        /// <summary>The device's pieces of one kind: its microphones for IMicrophone, none for the other kinds.</summary>
+        public ITypedServiceProvider<T> GetProvider<T>() where T : INamedComponent
+        {
+            return new EquipmentProvider<T>(() => _device.Microphones.OfType<T>());
+        }
+    }
+
+    /// <summary>
+    /// The settings of an IP device: its display name and id, vendor and model; a new display name is the device's
+    /// at once, and saving them commits the device's configuration.
+    /// </summary>
     internal class IpDeviceSettings : Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IPersistent
     {
         private readonly IpDeviceImpl _device;
@@ -391,6 +456,17 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IpDeviceSettings(IpDeviceImpl device)
         {
             _device = device;
+        }
+
+        public string DisplayName
+        {
+            get { return _device.DisplayName; }
+            set { _device.Rename(value); }
+        }
+
+        public uint DisplayId
+        {
+            get { return uint.Parse(_device.DisplayId); }
         }
 
         public string Vendor
@@ -415,7 +491,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         [Browsable(false)]
         public bool IsModified
         {
-            get { return _device.Microphones.Any(m => m.PendingLink != m.Link); }
+            get { return _device.DisplayName != _device.SavedDisplayName || _device.Microphones.Any(m => m.PendingLink != m.Link); }
         }
 
         public event EventHandler IsModifiedChanged { add { } remove { } }

@@ -20,6 +20,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
     /// </summary>
     internal class MicrophoneImpl : MediaSourceImpl, IMicrophone
     {
+        public event EventHandler DisplayNameChanged;
+
         private readonly CompositeDisposable _cleanup = new CompositeDisposable();
         private readonly AudioStreaming _mic;
         private bool _isActivated;

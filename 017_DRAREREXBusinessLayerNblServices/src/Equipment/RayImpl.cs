@@ -14,6 +14,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
     /// </summary>
     internal class RayImpl : BaseEquipmentComponent, IRay
     {
+        public event EventHandler DisplayNameChanged;
+
         private readonly Ray _ray;
         private StateControlSwitch _state;
         private IDisposable _stateControlStateWatcher;

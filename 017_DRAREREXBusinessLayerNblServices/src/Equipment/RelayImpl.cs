@@ -15,6 +15,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
     /// </summary>
     internal class RelayImpl : BaseEquipmentComponent, IRelay
     {
+        public event EventHandler DisplayNameChanged;
+
         private const int TIME_IN_MILLISECONDS_BETWEEN_RELAY_TEST_COMMANDS = 1000;
 
         private readonly Relay _relay;

@@ -10,6 +10,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
     /// </summary>
     internal class SpeakerImpl : BaseEquipmentComponent, ISpeaker
     {
+        public event EventHandler DisplayNameChanged;
+
         private readonly Speaker _sp;
 
         public SpeakerImpl(Speaker sp, IRootContainer root, string parentComponentName) :

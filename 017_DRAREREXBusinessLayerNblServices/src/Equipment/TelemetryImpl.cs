@@ -18,6 +18,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 {
     internal class TelemetryImpl : BaseEquipmentComponent, ITelemetry
     {
+        public event EventHandler DisplayNameChanged;
+
         private readonly Norvivio.Bl.Domain.Telemetry _ptz;
         private readonly IRootContainer _root;
         private readonly Lazy<StateControlImpl> _patrolStateControl;

@@ -11,6 +11,8 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// </summary>
     internal class CommonDeviceImpl : BaseArchiveBindableComponent, ICommonDevice
     {
+        public event global::System.EventHandler DisplayNameChanged;
+
         private readonly CommonDeviceEquipmentHolderImpl _equipments;
 
         public CommonDeviceImpl(CommonDevice device, IRootContainer root)

@@ -14,6 +14,8 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// </summary>
     public class HostImpl : IHost
     {
+        public event EventHandler DisplayNameChanged;
+
         #region Fields
 
         TimeSpan? _timeZone;

@@ -12,6 +12,8 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
    /// </summary>
    public class TextSourceImpl : MediaSourceImpl, ITextSource
    {
+      public event global::System.EventHandler DisplayNameChanged;
+
       #region fields
 
       private readonly TextSource _textSource;

@@ -12,6 +12,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 /// </summary>
 internal abstract class ArchiveDataSourceImpl : BaseComponent, IArchiveDataSource, Contracts.IBaseComponent, Contracts.Domain.IActivatedComponent, Contracts.Domain.IFriendlyNamedComponent, Contracts.Domain.INamedComponent
 {
+	public event global::System.EventHandler DisplayNameChanged;
+
 	private readonly ArchiveBinding _binding;
 
 	public ArchiveBinding Binding => _binding;

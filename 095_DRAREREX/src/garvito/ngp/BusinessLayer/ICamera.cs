@@ -31,11 +31,6 @@ namespace garvito.ngp.BusinessLayer
         IIpDevice IpDevice { get; }
 
         /// <summary>
-        /// Raised when the camera's display id or display name changes.
-        /// </summary>
-        event EventHandler DisplayNameChanged;
-
-        /// <summary>
         /// Gets the groups to which the camera belongs.
         /// </summary>
         IEnumerable<string> GroupIds { get; }

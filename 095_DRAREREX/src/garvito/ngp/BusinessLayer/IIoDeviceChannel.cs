@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+
 namespace garvito.ngp.BusinessLayer
 {
     /// <summary>
@@ -5,5 +8,10 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface IIoDeviceChannel : IComponent
     {
+        /// <summary>The channel's rays (inputs).</summary>
+        IEnumerable<IRay> Rays { get; }
+
+        /// <summary>The channel's relays (outputs).</summary>
+        IEnumerable<IRelay> Relays { get; }
     }
 }

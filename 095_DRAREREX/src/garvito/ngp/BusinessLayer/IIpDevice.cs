@@ -11,9 +11,10 @@ namespace garvito.ngp.BusinessLayer
 
         string IPAddress { get; }
 
-        /// <summary>
-        /// Raised when the device's display id or display name changes.
-        /// </summary>
-        event System.EventHandler DisplayNameChanged;
+        /// <summary>The host the device belongs to.</summary>
+        IHost Host { get; }
+
+        /// <summary>The device's video channels, microphones and other equipment.</summary>
+        IIpDeviceEquipment Equipment { get; }
     }
 }

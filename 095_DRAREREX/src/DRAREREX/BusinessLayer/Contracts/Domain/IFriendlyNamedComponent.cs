@@ -15,5 +15,10 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain
         /// The display id and the display name joined, e.g. "5.Door".
         /// </summary>
         string DisplayIdWithName { get; }
+
+        /// <summary>
+        /// Raised when the component's display id or display name changes, or its settings holding them are saved.
+        /// </summary>
+        event System.EventHandler DisplayNameChanged;
     }
 }

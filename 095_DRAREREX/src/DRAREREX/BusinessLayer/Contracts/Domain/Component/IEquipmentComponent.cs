@@ -2,9 +2,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 /// <summary>
 /// A component that belongs to a parent device. ParentComponentName tells which kind of holder owns
-/// it.
+/// it. It is a component of the older business layer too (garvito.ngp.BusinessLayer.IComponent).
 /// </summary>
-public interface IEquipmentComponent : IBaseComponent, IActivatedComponent, IFriendlyNamedComponent
+public interface IEquipmentComponent : IBaseComponent, IActivatedComponent, IFriendlyNamedComponent, garvito.ngp.BusinessLayer.IComponent
 {
   /// <summary>
   /// Gets the name of the parent component.
