@@ -3,6 +3,9 @@ using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.Contracts.Joystick;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Factories;
+using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
@@ -56,6 +59,31 @@ namespace VideoControllers.Tests
             _panel.Raise(p => p.CursorTimeChangeRequested += null, _panel.Object,
                 new DataEventArgs<Tuple<DateTime, DetectorEventArgs, bool>>(Tuple.Create(seekTo, (DetectorEventArgs)null, true)));
             _model.Verify(m => m.ChangeArchivePosition(seekTo, true, true));
+        }
+
+        // The channel timeline's increase-speed button steps the archive panel's play control (133), started on its
+        // own two 1x entries: the controller hands it the speed steps of the archive when a track comes in.
+        [Test]
+        public void IncreaseSpeedFromPlayingAtOnceAsksTheModelForTwice()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            try
+            {
+                var playControl = new UIControlsFactory().CreatePlayControl(string.Empty);
+                _panel.Setup(p => p.PlayControl).Returns(playControl);
+                var controller = new ArchiveController(_panel.Object, null, Mock.Of<IVideoChannelCollection>());
+                controller.Start(_model.Object);
+
+                controller.AddTrack(1, null, null, new PlaySpeed(1));
+                controller.IncreaseSpeed();
+
+                _model.Verify(m => m.ChangeArchivePlaySpeed(It.Is<PlaySpeed>(s => !s.IsPause && s.VelocityRatio == 2)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+            }
         }
 
         [Test]

@@ -248,6 +248,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
 		public void AddTrack(int viewportId, IEnumerable<IArchiveDataSource> archive, ITrackParams trackParams, PlaySpeed speed)
 		{
 			ArchiveModel.AddViewportTrack(viewportId, archive, trackParams);
+			// The play control's speed steps are those of one camera's archive or of several (its own two start entries hold 1x only).
+			ArchivePanel.PlayControl.UpdatePlayControls(ArchiveModel.TrackCount > 1);
 			ArchivePanel.PlayControl.PlaySpeed = speed;
 			onExportAvailabilityChanged(new[] { viewportId });
 		}
