@@ -8,7 +8,11 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.UI.Factories;
+using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.ArchivePanel;
+using DRAREREX.Framework.UI.GraphicControls.CollapsiblePanel;
+using DRAREREX.Framework.UI.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.GraphicControls.Button;
 using DRAREREX.Framework.UI.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.GraphicControls.Dialog;
@@ -241,5 +245,33 @@ namespace VideoControllers.Tests
             Assert.That(apply.MinimumSize.Height, Is.GreaterThan(0));
             Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
         }
-    }
+
+        // Jobs 1.5, 1.11 and 1.12: the right side toolbar's archive panel (133 ArchivePanel) stacks its play control, the
+        // events register's caption and the timeline; the play control, its buttons and the caption take their sizes only
+        // from the theme, so without these skins they are laid out with no height and the panel shows blank.
+        [Test]
+        public void ClientThemeSizesTheArchivePanelsPlayControlAndEventsCaption()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            ServiceLocator.RegisterInstance(Mock.Of<IHotKeysInputManager>());
+            try
+            {
+                var panel = (ArchivePanel)new UIControlsFactory().CreateArchivePanel(string.Empty);
+                panel.ApplySkin();
+                panel.Bounds = new Rectangle(0, 0, 180, 1000);
+                panel.ValidateLayout();
+
+                var playControl = (PlayControl)panel.PlayControl;
+                Assert.That(playControl.Height, Is.GreaterThan(0));
+                Assert.That(playControl.Controls.OfType<SimpleButton>().Count(b => b.Height > 0), Is.GreaterThan(4));
+                Assert.That(panel.Controls.OfType<CollapsiblePanel>().Single().Height, Is.GreaterThan(0));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
+            }
+        }
+}
 }
