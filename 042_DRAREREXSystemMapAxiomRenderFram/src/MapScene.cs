@@ -39,6 +39,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
             MapSurface.ZoomChanged += (s, e) => ZoomValueChanged?.Invoke(this, EventArgs.Empty);
             MapSurface.PositionChanged += (s, e) => ZoomPositionChanged?.Invoke(this, EventArgs.Empty);
+            // A map set anew has new providers, which take the view's size from the surface.
+            MapSurface.MapSet += (s, e) => MapSurface.Size = SizeInPixels;
         }
 
         public Camera Camera { get; }
@@ -80,7 +82,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         public event EventHandler DimensionsChanged;
 
         /// <summary>
-        /// Sets the scene to the map view's size; force raises DimensionsChanged even when the size is the same.
+        /// Sets the scene and its map surface to the map view's size; force raises DimensionsChanged even when the size is the same.
         /// </summary>
         public void SetDimensions(Size sizeInPixels, bool force)
         {
@@ -90,6 +92,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             Width = sizeInPixels.Width;
             Height = sizeInPixels.Height;
             Camera.AspectRatio = Height == 0 ? 1 : Width / Height;
+            MapSurface.Size = sizeInPixels;
             DimensionsChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -96,6 +96,8 @@ namespace NgpServer.Tests
             ServiceLocator.UnregisterInstance<IConfigurationStorage>();
             ServiceLocator.UnregisterInstance<ICameraConfigurationRepository>();
             ServiceLocator.UnregisterInstance<IObjectNamingService>();
+            ServiceLocator.UnregisterInstance<DRAREREX.BusinessLayer.Contracts.Map.IMapManager>();
+            ServiceLocator.UnregisterInstance<DRAREREX.Framework.UI.Contracts.ThemeManagement.IResourceManager>();
             _localSettings.Dispose();
             await _server.StopAsync();
         }
