@@ -66,6 +66,7 @@ namespace NgpServer
                     Norvivio.Bl.Archive.ArchiveService.BindService(archive).Intercept(sessions),
                     Norvivio.Bl.Mmexport.ExportService.BindService(new ExportServiceImpl(state, archive)).Intercept(sessions),
                     Norvivio.Bl.Events.EventHistoryService.BindService(new EventHistoryServiceImpl(events)).Intercept(sessions),
+                    Norvivio.Bl.Vmda.VMDAService.BindService(new VmdaServiceImpl(state)).Intercept(sessions),
                     Norvivio.Bl.Bookmarks.BookmarkService.BindService(new BookmarkServiceImpl(state, events)).Intercept(sessions),
                     Norvivio.Bl.Ptz.TelemetryService.BindService(new TelemetryServiceImpl(state, events)).Intercept(sessions),
                     Norvivio.Bl.Maps.MapService.BindService(new MapServiceImpl(state, events, seedFolder)).Intercept(sessions),
