@@ -144,6 +144,16 @@ namespace NgpServer.Tests
         }
 
         [Test]
+        public async Task AnOperatorsAlert_IsSearchedAsAUserAlert()
+        {
+            // The archive track places a searched alert by its reason (083 TrackDataUpdaterAlertPart): one with none is dropped.
+            var alerts = _provider.AlertManager;
+            Assert.That(await alerts.RaiseAlertAsync(_camera.Domain, Hall), Is.True);
+            var found = await alerts.QueryAlertsAsync(_camera.Domain, new[] { Hall }, new TimeRange(_start.AddMinutes(-1), DateTime.Now.AddMinutes(1)), CancellationToken.None);
+            Assert.That(found.Select(a => a.CheckReasonMask(AlertReasonMask.UserAlert)), Is.EqualTo(new[] { true }));
+        }
+
+        [Test]
         public async Task ABookmarkOnTheArchive_IsCreatedListedAndDeleted()
         {
             var service = _camera.Root.BookmarkService;

@@ -51,7 +51,8 @@ namespace NgpServer
                 Camera = cameraRef,
                 Archive = new ComponentRef { AccessPoint = camera.ArchiveBindings.FirstOrDefault(b => b.IsDefault)?.Archive.AccessPoint ?? "" },
                 InitiatorType = Alert.Types.EInitiatorType.AitUser,
-                Initiator = initiator
+                Initiator = initiator,
+                ReasonMask = 4 // a user's alert: the reason bits are 4 user, 8 rule, 16 macro
             };
             alert.States.Add(new AlertState { Guid = Guid.NewGuid().ToString(), Timestamp = alert.Timestamp, NodeInfo = alert.NodeInfo, Camera = cameraRef, AlertId = alert.Guid, State = EState.StWantReaction });
             lock (_alerts)
