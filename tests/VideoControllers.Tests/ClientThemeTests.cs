@@ -241,5 +241,24 @@ namespace VideoControllers.Tests
             Assert.That(apply.MinimumSize.Height, Is.GreaterThan(0));
             Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
         }
+
+        // Job 1.6: the fragment search's rules (133 RulesView, ArchiveSearchRulesView) are added from their add button,
+        // drawn from the theme's Rules.Empty2 images; without them it has no size and no rule can be added.
+        [Test]
+        public void ClientThemeSizesTheSearchRulesAddButton()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            try
+            {
+                var rules = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.RulesView();
+
+                Assert.That(rules.MinimumSize, Is.EqualTo(new Size(24, 24)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+            }
+        }
     }
 }
