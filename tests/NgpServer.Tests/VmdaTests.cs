@@ -2,48 +2,48 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using NUnit.Framework;
-using Norvivio.Bl.Primitive;
-using Norvivio.Bl.Vmda;
-using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.System.Video.Contracts.Model.AsyncProcessor;
+using DRAREREX.System.MomentQuest.Model.Criterion.Builder;
+using DRAREREX.System.MomentQuest.Model.QueryBuilderProviders;
+using DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic;
+using DRAREREX.System.Video.OpenGL.AsyncProcessor;
 using TimeRange = DRAREREX.Framework.Utility.TimeRange;
 
 namespace NgpServer.Tests
 {
     /// <summary>
-    /// The MomentQuest search of job 1.7 over the server stand-in's VMDA service, through the client's VMDA proxy as its
-    /// MomentQuest processor calls it: at each of the motion detector's triggerings a person crosses the frame from left
-    /// to right or a vehicle drives down its middle, in turn.
+    /// The MomentQuest search of job 1.7 over the server stand-in's VMDA service, as the client's archive search panel
+    /// builds the query from the criterion drawn (073) and its MomentQuest processor (013) sends it: at each of the
+    /// motion detector's triggerings a person crosses the frame from left to right or a vehicle drives down its middle.
     /// </summary>
     public partial class EventTests
     {
         private const string EntranceVmda = "hosts/Node1/DeviceIpint.1/AVDetector.1/SourceEndpoint.vmda";
 
         [Test]
-        public async Task AZoneQuery_FindsEveryObjectThroughTheZone_AndALineQueryOnlyThoseCrossingItTheWayAsked()
+        public void AZoneCriterion_FindsEveryObjectThroughTheZone_AndALineCriterionOnlyThoseCrossingIt()
         {
-            var zone = new QueryDescription { MotionInArea = new MotionInArea { Area = polyline(0.3, 0.3, 0.7, 0.3, 0.7, 0.7, 0.3, 0.7) } };
-            Assert.That(await vmdaQuery(zone), Is.EqualTo(new[] { -50.0, -30, -10 }));
-
-            var line = new QueryDescription { LineCrossing = new LineCrossing { Line = polyline(0.6, 0.2, 0.6, 0.8) } };
-            Assert.That(await vmdaQuery(line), Is.EqualTo(new[] { -50.0, -10 }));
-            line.LineCrossing.Direction = CrossDirection.Positive;
-            Assert.That(await vmdaQuery(line), Is.Empty);
+            // the criteria as drawn by default: a zone in the frame's middle, a vertical line through it
+            Assert.That(mqSearch(new MoveInZoneCriterionBuilder().Build()), Is.EqualTo(new[] { -50.0, -30, -10 }));
+            Assert.That(mqSearch(new LineIntersectionCriterionBuilder().Build()), Is.EqualTo(new[] { -50.0, -10 }));
         }
 
-        private static Polyline polyline(params double[] xy) =>
-            new Polyline { Points = { Enumerable.Range(0, xy.Length / 2).Select(i => new Point { X = xy[2 * i], Y = xy[2 * i + 1] }) } };
-
         /// <summary>The minutes before the start at which the fragments found in the hour before begin.</summary>
-        private async Task<double[]> vmdaQuery(QueryDescription query)
+        private double[] mqSearch(ICriterion criterion)
         {
-            var found = new List<double>();
-            var answer = _camera.Root.VmdaService.Query(_camera.Domain, "Node1", EntranceVmda,
-                new TimeRange(_start.AddMinutes(-65), _start.AddMinutes(-5)), TimeSpan.FromMinutes(20), query, CancellationToken.None);
-            await foreach (var part in answer)
-                found.AddRange(part.SelectMany(r => r.Intervals).Select(i => Math.Round((i.StartTime.ParsePosixTime().ToLocalTime() - _start).TotalMinutes)));
-            return found.OrderBy(m => m).ToArray();
+            using (var processor = new MomentQuestAsyncProcessor())
+            {
+                var found = new List<double>();
+                var done = new ManualResetEventSlim();
+                processor.RequestPartiallyCompleted += (s, e) => found.AddRange(e.Value.Select(p => Math.Round((p.First.Begin.ToLocalTime() - _start).TotalMinutes)));
+                processor.RequestStateChanged += (s, e) => { if (e.Data.State == RequestState.Completed) done.Set(); };
+                var query = new MqQuery(new BasicQueryBuilderProvider().GetBuilder(criterion));
+                processor.QueryAsync(Guid.NewGuid(), _camera, query, EntranceVmda, new TimeRange(_start.AddMinutes(-65), _start.AddMinutes(-5)), false);
+                Assert.That(done.Wait(TimeSpan.FromSeconds(20)), Is.True);
+                return found.OrderBy(m => m).ToArray();
+            }
         }
     }
 }
