@@ -95,7 +95,8 @@ namespace DRAREREX.Framework.StatisticsServer
                     _server.Start();
                 }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
             }
-            _processDataTask = Task.Factory.StartNew(processData, _cancellationToken.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            // Not started with the token: a task cancelled before it ran would make Dispose's Wait throw; the loop checks it itself.
+            _processDataTask = Task.Factory.StartNew(processData, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
             Stats.PointAdded += doProcessData;
             Stats.Scrape += threadPoolOverloadChecker;
         }

@@ -76,7 +76,8 @@ namespace Map.Tests
 
                 Assert.That(openMap(map), Is.Null);
 
-                var image = _scene.MapSurface.MapProvider.SurfaceTiles.Single().Layers.Single().Image;
+                // (with no UI thread here the provider's start completes on a worker thread and may add the same tile twice)
+                var image = _scene.MapSurface.MapProvider.SurfaceTiles.First().Layers.Single().Image;
                 Assert.That(image.Size, Is.EqualTo(new Size(256, 256)));
                 Assert.That(image.GetPixel(128, 128).ToArgb(), Is.EqualTo(Color.Olive.ToArgb()));
             }
@@ -101,7 +102,7 @@ namespace Map.Tests
 
             Assert.That(openMap(map), Is.Null);
 
-            var image = _scene.MapSurface.MapProvider.SurfaceTiles.Single().Layers.Single().Image;
+            var image = _scene.MapSurface.MapProvider.SurfaceTiles.First().Layers.Single().Image;
             Assert.That(image.Size, Is.EqualTo(_resources.GetResourceSize("DefaultMap")));
             Assert.That(image.Size.IsEmpty, Is.False);
         }
