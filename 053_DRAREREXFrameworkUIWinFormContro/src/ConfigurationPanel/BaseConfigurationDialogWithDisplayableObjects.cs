@@ -401,6 +401,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
             if (isTreeViewFeatureEnabled())
             {
                 LeftSideTreeView = new ObjectiveTreeViewWithSearch();
+                LeftSideTreeView.TreeView.ImageList = new ImageList();
                 LeftSideTreeView.BorderStyle = BorderStyle.None;
                 LeftSideTreeView.TreeView.Name = LEFT_SIDE_TREE_VIEW_NAME;
                 LeftSideTreeView.TreeView.ContextMenu = new ContextMenu();
