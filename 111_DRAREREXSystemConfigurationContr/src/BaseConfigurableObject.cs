@@ -427,6 +427,7 @@ namespace DRAREREX.System.Configuration.Controllers
                 _editingStatus = value;
                 EditingStatusChanged?.Invoke(this, EventArgs.Empty);
                 OnPropertyChanged(nameof(EditingStatus));
+                OnStatusChanged();
             }
         }
 
