@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -72,6 +73,30 @@ namespace ConfigurationControllers.Tests
             Assert.That(saved, Is.Not.Null);
             Assert.That(saved.AlertPendingMaxTimeInSeconds, Is.EqualTo(120));
             Assert.That(page.EditingStatus, Is.EqualTo(EditingStatus.Unchanged));
+        }
+
+        [Test]
+        public void JournalEditIsPublishedToTheTabsStatusCount()
+        {
+            var manager = new Mock<IConfigurationManager>();
+            manager.SetupGet(m => m.JournalSettings).Returns(new JournalSettings());
+            var page = JournalSettingsConfigurableObject.Create(manager.Object);
+            page.Descriptor.AcquireProperties();
+            var editor = page.GetEditor();
+            // Shown in the dialog, the editor's bindings are live.
+            var host = new Form();
+            host.Controls.Add(editor);
+            host.Show();
+            // The tab's controller recounts its status (and so enables Apply) from each page's StatusChanged.
+            var published = new System.Collections.Generic.List<EditingStatus>();
+            using (page.StatusChanged.Subscribe(p => published.Add(p.EditingStatus)))
+            {
+                // The operator raises the journal's depth from 1 to 2 days.
+                ((NumericUpDown)editor.Controls.Find("_depthOfStoringSystemJournalNumeric", true).Single()).Value = 2;
+            }
+
+            Assert.That(published, Does.Contain(EditingStatus.Changed));
+            host.Dispose();
         }
     }
 }
