@@ -76,6 +76,42 @@ namespace ConfigurationControllers.Tests
         }
 
         [Test]
+        public void GeneralDialogShownWithItsSkinSizesItsTreeIcons()
+        {
+            // The client settings page (1.15) puts the general dialog on the form, which applies its skin.
+            // The dialog's tree observes on the UI context, which the client sets at its start.
+            if (DRAREREX.Framework.Utility.CallHelper.UiSynchronizationContext == null)
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
+            }
+            var icon = new Mock<IBitmapWrapper>();
+            icon.SetupGet(i => i.Bitmap).Returns(new Bitmap(16, 16));
+            var resources = new Mock<IResourceManager>();
+            resources.Setup(r => r.GetSvgResource(It.IsAny<Size>(), It.IsAny<string>(), It.IsAny<Color?>(), It.IsAny<Color?>(), It.IsAny<bool>()))
+                     .Returns(icon.Object);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources.Object);
+            try
+            {
+                var dialog = new GeneralConfigurationDialog("GeneralConfigurationDialogSkin", null);
+                dialog.BaseStyle = new DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.BaseConfigurationDialogStyle
+                {
+                    TreeIconSize = new Size(20, 20), StateIconSize = new Size(16, 16), PropertyStatusIconSize = new Size(12, 12)
+                };
+                using (var form = new Form())
+                {
+                    form.Controls.Add(dialog);
+                    var tree = (TreeView)dialog.Controls.Find("LeftSideTreeView", true).Single();
+                    Assert.That(tree.ImageList.ImageSize, Is.EqualTo(new Size(20, 20)));
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources.Object);
+            }
+        }
+
+        [Test]
         public void JournalEditIsPublishedToTheTabsStatusCount()
         {
             var manager = new Mock<IConfigurationManager>();
