@@ -21,6 +21,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         private readonly IRootPaneLayerDrawer _layerDrawer;
         private readonly IRenderingContext _renderingContext;
         private readonly IFrameTimer _frameTimer;
+        private readonly IDragDropManager _dragDropManager;
         private readonly Control _releaseFocusControl = new FocusReleaserControl();
         private bool _started;
 
@@ -32,6 +33,9 @@ namespace DRAREREX.Framework.UI.WinFormControls
             _renderingContext = renderingContext;
             _frameTimer = frameTimer;
             _rootPane = controlsFactory.CreateRootPane(this, toolTipProcessor, dragDropManager);
+            // The root pane is a drop surface of the manager that its drags start through (none for the previews).
+            _dragDropManager = dragDropManager;
+            _dragDropManager?.RegisterDragDrop(_rootPane);
             _layerDrawer = rootPaneLayerDrawerFactory.CreateRootPaneLayerDrawer(_rootPane, renderingContext, controlsFactory.LayerFactory);
             Controls.Add(_releaseFocusControl);
         }
@@ -129,6 +133,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             if (disposing)
             {
                 Stop();
+                _dragDropManager?.RevokeDragDrop(_rootPane);
                 _layerDrawer.Dispose();
             }
             base.Dispose(disposing);

@@ -4,10 +4,17 @@ using System.Windows.Forms;
 using DRAREREX.Framework.UI.Component;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Contracts.ToolTipProcessor;
+using DRAREREX.Framework.UI.Factories;
+using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.Widget;
+using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Moq;
 using NUnit.Framework;
+using OpenTK.Graphics;
 using DragEventArgs = DRAREREX.Framework.UI.Contracts.GraphicControls.DragEventArgs;
 
 namespace MainWindow.Tests
@@ -61,6 +68,39 @@ namespace MainWindow.Tests
                 _source.Verify(s => s.ProcessDragDropCompleted(target.Object), Times.Once);
                 _source.Verify(s => s.ProcessDragDropCanceled(), Times.Never);
                 Assert.IsFalse(_manager.IsDragActive);
+            }
+        }
+
+        // Job 1.4: the main window's graphic pane (053 GraphicPane, which 046 TemplateForm makes with the manager) is the
+        // manager's drop surface, so a camera dragged from the object tree lands on the cell under the pointer.
+        [Test]
+        public void TheGraphicPaneMadeWithTheManagerIsItsDropSurface()
+        {
+            ServiceLocator.RegisterInstance(Mock.Of<IThemeManager>());
+            var layers = new GraphicControlLayerFactory();
+            var factory = new Mock<IGraphicControlsFactory>();
+            factory.Setup(f => f.LayerFactory).Returns(layers);
+            factory.Setup(f => f.CreateRootPane(It.IsAny<Control>(), It.IsAny<IToolTipProcessor>(), _manager))
+                .Returns((Control peer, IToolTipProcessor tips, IDragDropManager manager) => new RootPane(peer, tips, null, manager, layers));
+            using (var form = new Form { ClientSize = new Size(300, 200), StartPosition = FormStartPosition.Manual, Location = new Point(50, 50) })
+            using (var pane = new GraphicPane(factory.Object, new RootPaneLayerDrawerFactory(), Mock.Of<IRenderingContext>(),
+                       Mock.Of<IFrameTimer>(), _manager, Mock.Of<IToolTipProcessor>(), GraphicsMode.Default))
+            {
+                form.Controls.Add(pane);
+                pane.SetBounds(form.ClientRectangle, false);
+                form.Show();
+                var cell = new Widget(string.Empty, null, null) { Bounds = new Rectangle(50, 50, 100, 80), AllowDrop = true };
+                cell.QueryDropAcceptance += (s, e) => e.IsDropAcceptable = true;
+                object dropped = null;
+                cell.DragDrop += (s, e) => dropped = e.Data;
+                pane.RootPane.Controls.Add(cell);
+
+                _manager.StartDrag("camera", _source.Object);
+                Cursor.Position = pane.PointToScreen(new Point(100, 90));
+                _globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.Left, 0, 100, 90, 0));
+                _globalEvents.Raise(g => g.GlobalMouseUp += null, new GlobalMouseEventArgs(null, MouseButtons.Left, 1, 100, 90, 0));
+
+                Assert.AreEqual("camera", dropped);
             }
         }
 

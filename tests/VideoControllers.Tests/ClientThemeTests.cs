@@ -224,6 +224,34 @@ namespace VideoControllers.Tests
             Assert.That(pressed.Tag, Is.EqualTo(CellFixingDirection.Right));
         }
 
+        // Job 1.4: the object tree in the left side toolbar opens with the layouts tab's tree toggle (046 LayoutPanel), which
+        // 133's SimpleToggleButton sizes to its skin's ToggleImageSize alone; a host's cameras open with its tree item's
+        // expand button (133 TreeItem), drawn from the theme's TreeView.Expand images. Without them both have no size,
+        // so neither the tree nor any camera in it can be reached.
+        [Test]
+        public void ClientThemeSizesTheObjectTreeToggleAndTheTreeItemsExpandButton()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            try
+            {
+                // 046 LayoutPanel.LEFT_TREE_BUTTON_SKIN_ID
+                var toggle = (GraphicControl)new UIControlsFactory().CreateSimpleToggleButton("{0AB1F6A6-DE6F-4AB3-8E7D-AF315B9B3DE0}");
+                toggle.ApplySkin();
+                // 133 TreeItem's expand button
+                var expand = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button("TreeView.Expand", false, false, false, true);
+
+                Assert.That(toggle.Size.Width, Is.GreaterThan(0));
+                Assert.That(toggle.Size.Height, Is.GreaterThan(0));
+                Assert.That(expand.Size.Width, Is.GreaterThan(0));
+                Assert.That(expand.Size.Height, Is.GreaterThan(0));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+            }
+        }
+
         // Job 1.8: the alert review's escalate button opens 133 AlertEscalateDialog (a BaseDialog); its Apply and Cancel
         // buttons take their size from the dialog button skin and its caption close button from its skin's image, so
         // without these skins the dialog can be neither applied nor closed.

@@ -201,6 +201,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			_configurationManager.ConfigurationChanged += configurationManager_ConfigurationChanged;
 			_showCameraId = _configurationManager.UIOptions.ShowCameraId;
 
+			// The view takes the focus and drops from the start: an empty cell's access (none) never changes
+			// from the initial one, so the setter alone would leave it neither selectable nor a drop target.
+			setAccessibility(VideoChannelControlAccess);
 			SetCameraAdapter(cameraAdapter, monitoringMode);
 			View.ZoomController.Start(this);
 			_audioSourceController = new AudioSourceController(this);
