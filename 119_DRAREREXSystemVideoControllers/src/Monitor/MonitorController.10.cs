@@ -112,6 +112,12 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                     try
                     {
                         AssignCameraAdapterToPosition(selectedCamera, position, playerSettings, true, playSpeed, true, historyDate);
+                        // The cell is saved under the name of the camera put into it, an empty one (a freed cell)
+                        // too, as a cleared cell is (applyVideoSourceToCellByPosition).
+                        if (CurrentLayout.TryGetCellAtPosition(position, out ICell cell))
+                        {
+                            cell.UpdateCameraAdapterNameForResolve();
+                        }
                     }
                     finally
                     {
