@@ -5,10 +5,13 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.UI.Factories;
 using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.AlertView;
 using DRAREREX.Framework.UI.GraphicControls.Button;
 using DRAREREX.Framework.UI.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.GraphicControls.Dialog;
@@ -21,12 +24,16 @@ using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSubstra
 using DRAREREX.Framework.UI.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Controls.Monitor;
 using DRAREREX.System.Video.Controls.Monitor.Board;
 using DRAREREX.System.Video.Factories;
 using DRAREREX.System.Video.Factories.BoardFactory;
 using Moq;
+using ComboBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBox;
+using ListItem = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ListItem;
+using UniversalButton = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 using NUnit.Framework;
 
 namespace VideoControllers.Tests
@@ -240,6 +247,50 @@ namespace VideoControllers.Tests
             Assert.That(apply.MinimumSize.Width, Is.GreaterThan(0));
             Assert.That(apply.MinimumSize.Height, Is.GreaterThan(0));
             Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
+        }
+
+        // Job 1.8: the escalate dialog (133 AlertEscalateDialog) lays its role and priority combo boxes out at their
+        // preferred size, taken from the box and drop-down button images; their lists draw on the list background with
+        // the item images; the dialog's skin keeps it as wide as its Apply and Cancel buttons, which otherwise stick out
+        // of it, where a click closes the dialog as cancelled.
+        [Test]
+        public void ClientThemeSizesTheEscalateDialogsComboBoxesAndWidth()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            // The labels measure their text with the texture manager; the item lists observe on the UI context.
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var dialog = (AlertEscalateDialog)new UIControlsFactory().CreateAlertEscalateDialog();
+                dialog.ApplySkin();
+                var content = dialog.Controls.OfType<IWidget>().Select(w => w.Controls).Single(c => c.OfType<ComboBox>().Any());
+                var combos = content.OfType<ComboBox>().ToList();
+                var buttons = content.OfType<GraphicControl>().Where(c => c is ICompositeBackgroundButton).ToList();
+                buttons.ForEach(b => b.ApplySkin());
+
+                Assert.That(combos, Has.Count.EqualTo(2));
+                foreach (var combo in combos)
+                {
+                    combo.ValidateLayout();
+                    Assert.That(combo.View.MinimumSize.Height, Is.GreaterThan(0));
+                    Assert.That(combo.Controls.OfType<UniversalButton>().Single().MinimumSize.Width, Is.GreaterThan(0));
+                    Assert.That(combo.PreferredSize.Height, Is.GreaterThan(0));
+                    Assert.That(combo.Items.BackgroundImage.IsEmpty, Is.False);
+                }
+                var priority = combos.Single(c => c.SelectedData != null).Items.Controls.OfType<ListItem>().First();
+                Assert.That(priority.Panel.BackgroundImage.IsEmpty, Is.False);
+                Assert.That(buttons, Has.Count.EqualTo(2));
+                Assert.That(dialog.MinimumSize.Width, Is.GreaterThanOrEqualTo(buttons.Sum(b => b.MinimumSize.Width)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance(textures);
+            }
         }
     }
 }

@@ -88,6 +88,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.AlertView
 		new ItemDescription(EAlertPriority.Minor.GetLocalizedText(), EAlertPriority.Minor),
 		new ItemDescription(EAlertPriority.Info.GetLocalizedText(), EAlertPriority.Info) });
 	  _priorityComboBox.SelectedData = EAlertPriority.Normal;
+	  // Sized from their box and drop-down images (the content layout asks each control for its preferred size).
+	  _roleComboBox.AutoSize = _priorityComboBox.AutoSize = true;
 			
 	  _roleComboBox.ItemSelected += roleComboBox_ItemSelected;
 
