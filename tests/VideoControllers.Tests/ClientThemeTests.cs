@@ -2,6 +2,8 @@ using System.Drawing;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Dialog;
+using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
@@ -33,6 +35,7 @@ using DRAREREX.System.Video.Factories.BoardFactory;
 using Moq;
 using ComboBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBox;
 using ListItem = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ListItem;
+using TimeEdit = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TimeEdit;
 using UniversalButton = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 using NUnit.Framework;
 
@@ -290,6 +293,52 @@ namespace VideoControllers.Tests
             {
                 ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(textures);
+            }
+        }
+
+        // Job 1.11: the export dialog (133 ExportNotesDialog) picks an interval with its period's calendar and confirm
+        // buttons and time edits (a text box between spin buttons, sized from their images), its format combo is laid
+        // out at its images' size, and its skin keeps it as wide as its Print, Export and Cancel buttons.
+        [Test]
+        public void ClientThemeSizesTheExportDialogsTimeFieldsFormatAndWidth()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            // The period's date pickers read the calendar type from the configuration storage.
+            var configurationStorage = Mock.Of<IConfigurationStorage>();
+            ServiceLocator.RegisterInstance(configurationStorage);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var factory = new UIControlsFactory();
+                var dialog = new ExportNotesDialog(Mock.Of<IArchiveController>(), factory, factory.CreateGraphicControlRenderer(), ESecondaryDialog.None, false);
+                dialog.ApplySkin();
+                var content = dialog.Controls.OfType<IWidget>().Select(w => w.Controls).Single(c => c.OfType<ComboBox>().Any());
+                var format = content.OfType<ComboBox>().Single();
+                var timeEdits = content.OfType<TimeEdit>().ToList();
+                var buttons = content.OfType<GraphicControl>().Where(c => c is ICompositeBackgroundButton && c.IsVisible).ToList();
+                buttons.ForEach(b => b.ApplySkin());
+                format.ValidateLayout();
+
+                Assert.That(format.PreferredSize.Height, Is.GreaterThan(0));
+                Assert.That(timeEdits, Has.Count.EqualTo(2));
+                foreach (var timeEdit in timeEdits)
+                {
+                    Assert.That(timeEdit.MinimumSize.Height, Is.GreaterThan(0));
+                    Assert.That(timeEdit.Controls.OfType<UniversalButton>().Select(b => b.MinimumSize.Width), Has.All.GreaterThan(0));
+                }
+                // The period's calendar and confirm buttons (the path's folder button has no image).
+                Assert.That(content.OfType<UniversalButton>().Count(b => b.GetType() == typeof(UniversalButton) && b.MinimumSize.Width > 0), Is.EqualTo(4));
+                Assert.That(dialog.MinimumSize.Width, Is.GreaterThanOrEqualTo(buttons.Sum(b => b.MinimumSize.Width)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance(textures);
+                ServiceLocator.UnregisterInstance(configurationStorage);
             }
         }
     }

@@ -501,6 +501,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             _type.ItemSelected += type_ItemSelected;
             _type.ReadOnly = true;
             _type.NeedSelection = true;
+            // Sized from its box and drop-down images, as the escalate dialog's combos.
+            _type.AutoSize = true;
             ContentPanel.Controls.Add(_type);
 
             _advancedSettingsButton = CreateButton("{4D40C29C-826B-4DA4-B18A-694410341119}");
