@@ -341,5 +341,20 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance(configurationStorage);
             }
         }
+
+        // Job 1.13: the right side toolbar's strip (133 RightSideButtonsPanel, 18 px wide) holds the PTZ, archive and
+        // event tabs with turned text; they take their size from their skins, without which the PTZ tab that opens and
+        // closes the telemetry panel has no size and can't be clicked.
+        [Test]
+        public void ClientThemeSizesTheSideStripsTabs()
+        {
+            var strip = new UIControlsFactory().CreateRightSideControlPanel(string.Empty);
+            foreach (var tab in new[] { strip.ToPTZButton, strip.ToArchiveButton, strip.ToEventButton })
+            {
+                ((GraphicControl)tab).ApplySkin();
+                Assert.That(tab.Width, Is.GreaterThan(0).And.LessThanOrEqualTo(strip.Width), tab.SkinId);
+                Assert.That(tab.Height, Is.GreaterThan(0), tab.SkinId);
+            }
+        }
     }
 }
