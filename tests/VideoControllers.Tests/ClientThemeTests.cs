@@ -32,6 +32,16 @@ using DRAREREX.System.Video.Factories;
 using DRAREREX.System.Video.Factories.BoardFactory;
 using Moq;
 using NUnit.Framework;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Dialog;
+using DRAREREX.System.Video.Contracts.Controllers.Archive;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
+using DRAREREX.Framework.UI.GraphicControls.AlertView;
+using DRAREREX.Framework.Utility;
+using ComboBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ComboBox;
+using ListItem = DRAREREX.Framework.UI.GraphicControls.UniversalControls.ListItem;
+using TimeEdit = DRAREREX.Framework.UI.GraphicControls.UniversalControls.TimeEdit;
+using UniversalButton = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
 
 namespace VideoControllers.Tests
 {
@@ -318,6 +328,111 @@ namespace VideoControllers.Tests
             finally
             {
                 ServiceLocator.UnregisterInstance(resources);
+            }
+        }
+
+        // Job 1.8: the escalate dialog (133 AlertEscalateDialog) lays its role and priority combo boxes out at their
+        // preferred size, taken from the box and drop-down button images; their lists draw on the list background with
+        // the item images; the dialog's skin keeps it as wide as its Apply and Cancel buttons, which otherwise stick out
+        // of it, where a click closes the dialog as cancelled.
+        [Test]
+        public void ClientThemeSizesTheEscalateDialogsComboBoxesAndWidth()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            // The labels measure their text with the texture manager; the item lists observe on the UI context.
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var dialog = (AlertEscalateDialog)new UIControlsFactory().CreateAlertEscalateDialog();
+                dialog.ApplySkin();
+                var content = dialog.Controls.OfType<IWidget>().Select(w => w.Controls).Single(c => c.OfType<ComboBox>().Any());
+                var combos = content.OfType<ComboBox>().ToList();
+                var buttons = content.OfType<GraphicControl>().Where(c => c is ICompositeBackgroundButton).ToList();
+                buttons.ForEach(b => b.ApplySkin());
+
+                Assert.That(combos, Has.Count.EqualTo(2));
+                foreach (var combo in combos)
+                {
+                    combo.ValidateLayout();
+                    Assert.That(combo.View.MinimumSize.Height, Is.GreaterThan(0));
+                    Assert.That(combo.Controls.OfType<UniversalButton>().Single().MinimumSize.Width, Is.GreaterThan(0));
+                    Assert.That(combo.PreferredSize.Height, Is.GreaterThan(0));
+                    Assert.That(combo.Items.BackgroundImage.IsEmpty, Is.False);
+                }
+                var priority = combos.Single(c => c.SelectedData != null).Items.Controls.OfType<ListItem>().First();
+                Assert.That(priority.Panel.BackgroundImage.IsEmpty, Is.False);
+                Assert.That(buttons, Has.Count.EqualTo(2));
+                Assert.That(dialog.MinimumSize.Width, Is.GreaterThanOrEqualTo(buttons.Sum(b => b.MinimumSize.Width)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance(textures);
+            }
+        }
+
+        // Job 1.11: the export dialog (133 ExportNotesDialog) picks an interval with its period's calendar and confirm
+        // buttons and time edits (a text box between spin buttons, sized from their images), its format combo is laid
+        // out at its images' size, and its skin keeps it as wide as its Print, Export and Cancel buttons.
+        [Test]
+        public void ClientThemeSizesTheExportDialogsTimeFieldsFormatAndWidth()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            // The period's date pickers read the calendar type from the configuration storage.
+            var configurationStorage = Mock.Of<IConfigurationStorage>();
+            ServiceLocator.RegisterInstance(configurationStorage);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var factory = new UIControlsFactory();
+                var dialog = new ExportNotesDialog(Mock.Of<IArchiveController>(), factory, factory.CreateGraphicControlRenderer(), ESecondaryDialog.None, false);
+                dialog.ApplySkin();
+                var content = dialog.Controls.OfType<IWidget>().Select(w => w.Controls).Single(c => c.OfType<ComboBox>().Any());
+                var format = content.OfType<ComboBox>().Single();
+                var timeEdits = content.OfType<TimeEdit>().ToList();
+                var buttons = content.OfType<GraphicControl>().Where(c => c is ICompositeBackgroundButton && c.IsVisible).ToList();
+                buttons.ForEach(b => b.ApplySkin());
+                format.ValidateLayout();
+
+                Assert.That(format.PreferredSize.Height, Is.GreaterThan(0));
+                Assert.That(timeEdits, Has.Count.EqualTo(2));
+                foreach (var timeEdit in timeEdits)
+                {
+                    Assert.That(timeEdit.MinimumSize.Height, Is.GreaterThan(0));
+                    Assert.That(timeEdit.Controls.OfType<UniversalButton>().Select(b => b.MinimumSize.Width), Has.All.GreaterThan(0));
+                }
+                // The period's calendar and confirm buttons (the path's folder button has no image).
+                Assert.That(content.OfType<UniversalButton>().Count(b => b.GetType() == typeof(UniversalButton) && b.MinimumSize.Width > 0), Is.EqualTo(4));
+                Assert.That(dialog.MinimumSize.Width, Is.GreaterThanOrEqualTo(buttons.Sum(b => b.MinimumSize.Width)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance(textures);
+                ServiceLocator.UnregisterInstance(configurationStorage);
+            }
+        }
+
+        // Job 1.13: the right side toolbar's strip (133 RightSideButtonsPanel, 18 px wide) holds the PTZ, archive and
+        // event tabs with turned text; they take their size from their skins, without which the PTZ tab that opens and
+        // closes the telemetry panel has no size and can't be clicked.
+        [Test]
+        public void ClientThemeSizesTheSideStripsTabs()
+        {
+            var strip = new UIControlsFactory().CreateRightSideControlPanel(string.Empty);
+            foreach (var tab in new[] { strip.ToPTZButton, strip.ToArchiveButton, strip.ToEventButton })
+            {
+                ((GraphicControl)tab).ApplySkin();
+                Assert.That(tab.Width, Is.GreaterThan(0).And.LessThanOrEqualTo(strip.Width), tab.SkinId);
+                Assert.That(tab.Height, Is.GreaterThan(0), tab.SkinId);
             }
         }
     }
