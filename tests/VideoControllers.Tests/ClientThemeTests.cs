@@ -14,10 +14,13 @@ using DRAREREX.Framework.UI.GraphicControls.ArchivePanel;
 using DRAREREX.Framework.UI.GraphicControls.CollapsiblePanel;
 using DRAREREX.Framework.UI.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.GraphicControls.Button;
+using DRAREREX.Framework.UI.GraphicControls.Button.ToggleButton;
+using DRAREREX.Framework.UI.GraphicControls.ListView;
 using DRAREREX.Framework.UI.GraphicControls.ContextMenu;
 using DRAREREX.Framework.UI.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.GraphicControls.Label;
+using DRAREREX.Framework.UI.GraphicControls.Timeline.Archive;
 using DRAREREX.Framework.UI.GraphicControls.Timeline.Horizontal;
 using DRAREREX.Framework.UI.GraphicControls.TimeBox;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
@@ -266,6 +269,48 @@ namespace VideoControllers.Tests
                 Assert.That(playControl.Height, Is.GreaterThan(0));
                 Assert.That(playControl.Controls.OfType<SimpleButton>().Count(b => b.Height > 0), Is.GreaterThan(4));
                 Assert.That(panel.Controls.OfType<CollapsiblePanel>().Single().Height, Is.GreaterThan(0));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+                ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
+            }
+        }
+        // Jobs 1.11 and 1.12: the archive panel's timeline (133 ArchiveTimeline) and its time scale draw only from their
+        // skins' styles (their renderers take every image from them and draw nothing without), the events register's
+        // list takes its row images from the panel's style, and the more-action button and the bookmark and export
+        // buttons it opens take their size only from the theme; the scale spans the timeline's height.
+        [Test]
+        public void ClientThemeStylesTheArchivePanelsTimelineAndEventsList()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            ServiceLocator.RegisterInstance(Mock.Of<IHotKeysInputManager>());
+            try
+            {
+                var factory = new UIControlsFactory();
+                // 046 SideToolbarExtender.ARCHIVE_PANEL_SKIN
+                var panel = (ArchivePanel)factory.CreateArchivePanel("{33E05DB2-E420-4084-9A20-E31E78851BC5}");
+                panel.ApplySkin();
+                panel.Bounds = new Rectangle(0, 0, 180, 1000);
+                panel.ValidateLayout();
+                var timeline = (ArchiveTimeline)panel.Timeline;
+                timeline.ValidateLayout();
+                var bookmark = (GraphicControl)factory.CreateCompositeBackgroundButton(ArchiveTimeline.BOOKMARK_BUTTON_SKIN_ID);
+                var export = (GraphicControl)factory.CreateCompositeBackgroundButton(ArchiveTimeline.EXPORT_BUTTON_SKIN_ID);
+                bookmark.ApplySkin();
+                export.ApplySkin();
+
+                Assert.That(timeline.Style, Is.Not.Null);
+                Assert.That(timeline.Style.Archive, Is.Not.Null);
+                Assert.That(timeline.Style.FlagBookmark, Is.Not.Null);
+                Assert.That(timeline.Scale.Style.DayIcon, Is.Not.Null);
+                Assert.That(timeline.Scale.Height, Is.EqualTo(timeline.Height));
+                Assert.That(timeline.Controls.OfType<SimpleToggleButton>().Single().Height, Is.GreaterThan(0));
+                Assert.That(panel.Style.EventsViewBookmarkImage, Is.Not.Null);
+                Assert.That(((ListView)panel.EventsView).Style.RowFont, Is.Not.Null);
+                Assert.That(bookmark.Height, Is.GreaterThan(0));
+                Assert.That(export.Height, Is.GreaterThan(0));
             }
             finally
             {
