@@ -107,8 +107,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Alarm = Rollback,
         VideoLastFrame = 19,
         MoiLastFrame = 20,
-        ActiveMotionWithoutSound = 21,
-        ActiveNoMotionWithoutSound = 22,
+        // The monitor's names (119 MonitorController) for a channel playing the archive: the channels a bookmark
+        // and an archive interval deletion are offered for
+        ActiveMotionWithoutSound = Archive,
+        ActiveNoMotionWithoutSound = Archive,
         // The management API's names (046 ManagementApi): back to the live view on leaving the archive,
         // and, older contract's name, for its caller: the splash shown while an archive position is set
         Online = Live,
