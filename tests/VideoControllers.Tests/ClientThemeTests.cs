@@ -356,5 +356,37 @@ namespace VideoControllers.Tests
                 Assert.That(tab.Height, Is.GreaterThan(0), tab.SkinId);
             }
         }
+
+        // Job 1.13: the selected PTZ camera's in-picture switcher turns mouse PTZ on (119 VideoFramePTZController
+        // subscribes to the frame's mouse only while it is checked), the position cross shows a drag's direction and
+        // reads its CrossResourceSet on every mouse down, the zoom control takes its normal image's size, and the
+        // strip's archive-max button sits in the 18 px strip; without their skins they have no size or no images.
+        [Test]
+        public void ClientThemeSkinsThePtzControls()
+        {
+            var resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            try
+            {
+                var factory = new UIControlsFactory();
+                var switcher = (DRAREREX.Framework.UI.GraphicControls.Button.ToggleButton.SimpleToggleButton)factory.CreateSimpleToggleButton(VideoChannelElementsView.VIDEO_FRAME_PTZ_SWITCHER_SKIN_ID);
+                var position = factory.CreateVideoFramePTZPositionControl(VideoChannelElementsView.VIDEO_FRAME_PTZ_POSITION_SKIN_ID);
+                var zoom = factory.CreateVideoFramePTZZoomControl(VideoChannelElementsView.VIDEO_FRAME_PTZ_ZOOM_SKIN_ID);
+                var strip = factory.CreateRightSideControlPanel(string.Empty);
+                foreach (var control in new[] { switcher, (GraphicControl)position, (GraphicControl)zoom, (GraphicControl)strip.ToArchiveMaxButton })
+                    control.ApplySkin();
+                Assert.That(switcher.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
+                Assert.That(switcher.SimpleButtonStyle.CheckedBackgroundImage, Is.Not.Null);
+                foreach (var control in new[] { (GraphicControl)zoom, (GraphicControl)strip.ToArchiveMaxButton })
+                    Assert.That(control.Width > 0 && control.Height > 0, control.SkinId);
+                Assert.That(strip.ToArchiveMaxButton.Width, Is.LessThanOrEqualTo(strip.Width));
+                Assert.That(position.CrossResourceSet, Is.Not.Null);
+                Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
+            }
+        }
     }
 }
