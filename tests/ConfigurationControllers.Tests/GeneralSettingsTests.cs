@@ -112,6 +112,29 @@ namespace ConfigurationControllers.Tests
         }
 
         [Test]
+        public void CommonExportPageShowsTheDomainsPdfAreas()
+        {
+            // The export page (1.15) puts the domain's PDF areas on its preview panel's area editor.
+            var loaded = new DRAREREX.BusinessLayer.Configuration.Settings.CommonExportSettings { PdfCommentPosition = new RectangleF(0.1f, 0.6f, 0.8f, 0.3f) };
+            var manager = new Mock<IConfigurationManager>();
+            manager.SetupGet(m => m.CommonExportSettings).Returns(loaded);
+            var page = CommonExportSettingsConfigurableObject.Create(manager.Object);
+            page.Descriptor.AcquireProperties();
+            var resources = new Mock<IResourceManager> { DefaultValue = DefaultValue.Mock };
+            ServiceLocator.RegisterInstance<IResourceManager>(resources.Object);
+            try
+            {
+                var editor = (CommonExportSettingsEditor)page.GetEditor();
+
+                Assert.That(editor.PdfCommentPosition, Is.EqualTo(loaded.PdfCommentPosition));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources.Object);
+            }
+        }
+
+        [Test]
         public void JournalEditIsPublishedToTheTabsStatusCount()
         {
             var manager = new Mock<IConfigurationManager>();

@@ -34,7 +34,9 @@ namespace NgpServer
 
         private readonly Kept<GDPRSettings> _gdpr = new Kept<GDPRSettings>();
         private readonly Kept<DataStorageSettings> _dataStorage = new Kept<DataStorageSettings>();
-        private readonly Kept<ExportSettings> _export = new Kept<ExportSettings>();
+        // A server holds its export settings whole: the options and the files, each empty until one is set.
+        private readonly Kept<ExportSettings> _export = new Kept<ExportSettings> { Value = new ExportSettings { Options = new ExportOptions(),
+            PdfBackground = new FileData(), WatermarkImage = new FileData(), FontFile = new FileData(), PdfFontFile = new FileData() } };
         private readonly Kept<BookmarkSettings> _bookmarks = new Kept<BookmarkSettings>();
 
         public override Task<GetGDPRSettingsResponse> GetGDPRSettings(GetGDPRSettingsRequest request, ServerCallContext context)

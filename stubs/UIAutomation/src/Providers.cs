@@ -1,5 +1,5 @@
 // Stand-in for the UI Automation provider interfaces of the .NET Framework (UIAutomationProvider.dll),
-// which Mono does not ship: the members the custom providers implement, nothing more.
+// which Mono does not ship: the members the custom providers implement and the window procedures call, nothing more.
 using System.Runtime.InteropServices;
 using System.Windows;
 
@@ -59,5 +59,14 @@ namespace System.Windows.Automation.Provider
 		IRawElementProviderFragment ElementProviderFromPoint(double x, double y);
 
 		IRawElementProviderFragment GetFocus();
+	}
+
+	// The window procedure's answer to WM_GETOBJECT: no UI Automation client runs here, so no provider is handed out.
+	public static class AutomationInteropProvider
+	{
+		public static IntPtr ReturnRawElementProvider(IntPtr hwnd, IntPtr wParam, IntPtr lParam, IRawElementProviderSimple el)
+		{
+			return IntPtr.Zero;
+		}
 	}
 }

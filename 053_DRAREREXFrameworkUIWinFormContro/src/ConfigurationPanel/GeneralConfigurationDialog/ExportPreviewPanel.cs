@@ -13,6 +13,15 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
     {
         public readonly ExportPreviewPrimitiveEditor ExportPreviewPrimitiveEditor;
 
+        // Written from its callers: the page's editor of the three areas over a white page, kept at the panel's size.
+        public ExportPreviewPanel()
+        {
+            ExportPreviewPrimitiveEditor = new ExportPreviewPrimitiveEditor();
+            Controls.Add(ExportPreviewPrimitiveEditor);
+            SizeChanged += this_SizeChanged;
+            LoadImage(null);
+        }
+
         /// <summary>
         /// Shows an image file as the panel background; an empty name or an image that fails to
         /// load gives a plain white background.
