@@ -239,7 +239,9 @@ namespace DRAREREX.Framework.UI.Utility
             addIfMissing(section, AUDIO_SOURCE_ID, NO_AUDIO_SOURCE.ToString(CultureInfo.InvariantCulture));
             addIfMissing(section, ENTRY_PATH_TO_DIRECTORY_OF_BACKUP_TOOL, Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             addIfMissing(section, PATH_TO_DIRECTORY_OF_IMPORTING_VIDEO, Environment.GetFolderPath(Environment.SpecialFolder.Personal));
-            addIfMissing(section, CASH_HOT_KEYS_DEVICE_NAMES, string.Empty);
+            // The keyboard (015's NativeKeyboardHotKeysDevice, which can't be deleted) is configured from the start;
+            // joysticks are added on the hot keys page.
+            addIfMissing(section, CASH_HOT_KEYS_DEVICE_NAMES, "NativeKeyboard");
             addIfMissing(section, PROXY_MODE, ProxyServerSettings.EProxyMode.Default.ToString());
             addIfMissing(section, PROXY_ADDRESS, string.Empty);
             addIfMissing(section, PROXY_PORT, "0");
