@@ -55,6 +55,7 @@ namespace VideoControllers.Tests
     {
         private ThemeManager _themes;
         private IGlobalEvents _globalEvents;
+        private ResourceManager _resources;
 
         [SetUp]
         public void RegisterTheClientTheme()
@@ -63,6 +64,8 @@ namespace VideoControllers.Tests
             _globalEvents = Mock.Of<IGlobalEvents>();
             ServiceLocator.RegisterInstance<IThemeManager>(_themes);
             ServiceLocator.RegisterInstance(_globalEvents);
+            _resources = new ResourceManager(_themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(_resources);
         }
 
         [TearDown]
@@ -70,6 +73,7 @@ namespace VideoControllers.Tests
         {
             ServiceLocator.UnregisterInstance(_themes);
             ServiceLocator.UnregisterInstance(_globalEvents);
+            ServiceLocator.UnregisterInstance(_resources);
         }
 
         [Test]
@@ -99,8 +103,6 @@ namespace VideoControllers.Tests
         {
             var configurationStorage = Mock.Of<IConfigurationStorage>();
             ServiceLocator.RegisterInstance(configurationStorage);
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
             var frameTimer = Mock.Of<IFrameTimer>();
             ServiceLocator.RegisterInstance(frameTimer);
             try
@@ -141,7 +143,6 @@ namespace VideoControllers.Tests
             finally
             {
                 ServiceLocator.UnregisterInstance(configurationStorage);
-                ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(frameTimer);
             }
         }
@@ -202,25 +203,16 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeStylesTheChannelsCameraMenu()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
-            try
-            {
-                var factory = new UIControlsFactory();
-                var menu = (ContextMenu)factory.CreateContextMenu(VideoMonitorView.CONTEXT_MENU_SKIN_ID);
-                var item = (MenuItem)factory.CreateMenuItem(ContextMenu.MENU_ITEM_SKIN_ID, "FreeCellMenuItem", null, "Free cell");
-                menu.ApplySkin();
-                item.ApplySkin();
+            var factory = new UIControlsFactory();
+            var menu = (ContextMenu)factory.CreateContextMenu(VideoMonitorView.CONTEXT_MENU_SKIN_ID);
+            var item = (MenuItem)factory.CreateMenuItem(ContextMenu.MENU_ITEM_SKIN_ID, "FreeCellMenuItem", null, "Free cell");
+            menu.ApplySkin();
+            item.ApplySkin();
 
-                Assert.That(menu.Style, Is.Not.Null);
-                Assert.That(menu.Style.NormalMenuItemHeight, Is.GreaterThan(0));
-                Assert.That(menu.Style.SelectedMenuItemHeight, Is.GreaterThan(0));
-                Assert.That(item.SimpleButtonStyle.NormalLabelStyle?.FontParams?.Font, Is.Not.Null);
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(resources);
-            }
+            Assert.That(menu.Style, Is.Not.Null);
+            Assert.That(menu.Style.NormalMenuItemHeight, Is.GreaterThan(0));
+            Assert.That(menu.Style.SelectedMenuItemHeight, Is.GreaterThan(0));
+            Assert.That(item.SimpleButtonStyle.NormalLabelStyle?.FontParams?.Font, Is.Not.Null);
         }
 
         // Job 1.4: in the layout editing mode the selected cell's substrate (133 EditingModeSubstrate) has edge and
@@ -248,25 +240,16 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheObjectTreeToggleAndTheTreeItemsExpandButton()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
-            try
-            {
-                // 046 LayoutPanel.LEFT_TREE_BUTTON_SKIN_ID
-                var toggle = (GraphicControl)new UIControlsFactory().CreateSimpleToggleButton("{0AB1F6A6-DE6F-4AB3-8E7D-AF315B9B3DE0}");
-                toggle.ApplySkin();
-                // 133 TreeItem's expand button
-                var expand = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button("TreeView.Expand", false, false, false, true);
+            // 046 LayoutPanel.LEFT_TREE_BUTTON_SKIN_ID
+            var toggle = (GraphicControl)new UIControlsFactory().CreateSimpleToggleButton("{0AB1F6A6-DE6F-4AB3-8E7D-AF315B9B3DE0}");
+            toggle.ApplySkin();
+            // 133 TreeItem's expand button
+            var expand = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button("TreeView.Expand", false, false, false, true);
 
-                Assert.That(toggle.Size.Width, Is.GreaterThan(0));
-                Assert.That(toggle.Size.Height, Is.GreaterThan(0));
-                Assert.That(expand.Size.Width, Is.GreaterThan(0));
-                Assert.That(expand.Size.Height, Is.GreaterThan(0));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(resources);
-            }
+            Assert.That(toggle.Size.Width, Is.GreaterThan(0));
+            Assert.That(toggle.Size.Height, Is.GreaterThan(0));
+            Assert.That(expand.Size.Width, Is.GreaterThan(0));
+            Assert.That(expand.Size.Height, Is.GreaterThan(0));
         }
 
         // Job 1.8: the alert review's escalate button opens 133 AlertEscalateDialog (a BaseDialog); its Apply and Cancel
@@ -293,8 +276,6 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheArchivePanelsPlayControlAndEventsCaption()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
             ServiceLocator.RegisterInstance(Mock.Of<IHotKeysInputManager>());
             try
             {
@@ -310,7 +291,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
             }
         }
@@ -320,18 +300,9 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheSearchRulesAddButton()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
-            try
-            {
-                var rules = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.RulesView();
+            var rules = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.RulesView();
 
-                Assert.That(rules.MinimumSize, Is.EqualTo(new Size(24, 24)));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(resources);
-            }
+            Assert.That(rules.MinimumSize, Is.EqualTo(new Size(24, 24)));
         }
 
         // Job 1.8: the escalate dialog (133 AlertEscalateDialog) lays its role and priority combo boxes out at their
@@ -341,8 +312,6 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheEscalateDialogsComboBoxesAndWidth()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
             // The labels measure their text with the texture manager; the item lists observe on the UI context.
             var textures = Mock.Of<ITextureManager>();
             ServiceLocator.RegisterInstance(textures);
@@ -373,7 +342,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(textures);
             }
         }
@@ -384,8 +352,6 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSizesTheExportDialogsTimeFieldsFormatAndWidth()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
             var textures = Mock.Of<ITextureManager>();
             ServiceLocator.RegisterInstance(textures);
             // The period's date pickers read the calendar type from the configuration storage.
@@ -418,7 +384,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(textures);
                 ServiceLocator.UnregisterInstance(configurationStorage);
             }
@@ -446,8 +411,6 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeStylesTheArchivePanelsTimelineAndEventsList()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
             ServiceLocator.RegisterInstance(Mock.Of<IHotKeysInputManager>());
             try
             {
@@ -477,7 +440,6 @@ namespace VideoControllers.Tests
             }
             finally
             {
-                ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
             }
         }
@@ -489,29 +451,20 @@ namespace VideoControllers.Tests
         [Test]
         public void ClientThemeSkinsThePtzControls()
         {
-            var resources = new ResourceManager(_themes);
-            ServiceLocator.RegisterInstance<IResourceManager>(resources);
-            try
-            {
-                var factory = new UIControlsFactory();
-                var switcher = (DRAREREX.Framework.UI.GraphicControls.Button.ToggleButton.SimpleToggleButton)factory.CreateSimpleToggleButton(VideoChannelElementsView.VIDEO_FRAME_PTZ_SWITCHER_SKIN_ID);
-                var position = factory.CreateVideoFramePTZPositionControl(VideoChannelElementsView.VIDEO_FRAME_PTZ_POSITION_SKIN_ID);
-                var zoom = factory.CreateVideoFramePTZZoomControl(VideoChannelElementsView.VIDEO_FRAME_PTZ_ZOOM_SKIN_ID);
-                var strip = factory.CreateRightSideControlPanel(string.Empty);
-                foreach (var control in new[] { switcher, (GraphicControl)position, (GraphicControl)zoom, (GraphicControl)strip.ToArchiveMaxButton })
-                    control.ApplySkin();
-                Assert.That(switcher.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
-                Assert.That(switcher.SimpleButtonStyle.CheckedBackgroundImage, Is.Not.Null);
-                foreach (var control in new[] { (GraphicControl)zoom, (GraphicControl)strip.ToArchiveMaxButton })
-                    Assert.That(control.Width > 0 && control.Height > 0, control.SkinId);
-                Assert.That(strip.ToArchiveMaxButton.Width, Is.LessThanOrEqualTo(strip.Width));
-                Assert.That(position.CrossResourceSet, Is.Not.Null);
-                Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance(resources);
-            }
+            var factory = new UIControlsFactory();
+            var switcher = (DRAREREX.Framework.UI.GraphicControls.Button.ToggleButton.SimpleToggleButton)factory.CreateSimpleToggleButton(VideoChannelElementsView.VIDEO_FRAME_PTZ_SWITCHER_SKIN_ID);
+            var position = factory.CreateVideoFramePTZPositionControl(VideoChannelElementsView.VIDEO_FRAME_PTZ_POSITION_SKIN_ID);
+            var zoom = factory.CreateVideoFramePTZZoomControl(VideoChannelElementsView.VIDEO_FRAME_PTZ_ZOOM_SKIN_ID);
+            var strip = factory.CreateRightSideControlPanel(string.Empty);
+            foreach (var control in new[] { switcher, (GraphicControl)position, (GraphicControl)zoom, (GraphicControl)strip.ToArchiveMaxButton })
+                control.ApplySkin();
+            Assert.That(switcher.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
+            Assert.That(switcher.SimpleButtonStyle.CheckedBackgroundImage, Is.Not.Null);
+            foreach (var control in new[] { (GraphicControl)zoom, (GraphicControl)strip.ToArchiveMaxButton })
+                Assert.That(control.Width > 0 && control.Height > 0, control.SkinId);
+            Assert.That(strip.ToArchiveMaxButton.Width, Is.LessThanOrEqualTo(strip.Width));
+            Assert.That(position.CrossResourceSet, Is.Not.Null);
+            Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
         }
     }
 }
