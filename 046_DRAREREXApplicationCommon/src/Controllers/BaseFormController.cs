@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Norvivio.Bl.Security;
 using DRAREREX.Application.Common.FormExtenders;
+using DRAREREX.Application.Common.JoysticService;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
@@ -168,6 +169,8 @@ namespace DRAREREX.Application.Common.Controllers
         public IArchiveController ArchiveController;
 
         public ITelemetryController TelemetryController { get; private set; }
+
+        public JoysticServiceManager JoysticServiceManager { get; private set; }
 
         protected IMapViewController MapController { get; set; }
 
@@ -355,6 +358,10 @@ namespace DRAREREX.Application.Common.Controllers
 
             SideToolbarExtender.SideToolbarManager.ArchiveController = ArchiveController;
             SideToolbarExtender.ObjectTreeSidePanel.ObjectSelected += objectSelected;
+
+            // Without a joystick service (none found) it stays inactive; the top panel is null on additional forms.
+            JoysticServiceManager = new JoysticServiceManager(Form.RootPane, TelemetryController, FormBuilder.VideoMonitorView, ArchiveController, MonitorController, TopPanelExtender, BusinessProvider);
+            LoadSequence.Add(JoysticServiceManager);
         }
 
         private void createBoardControllerFactory()
