@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.Contracts.Joystick;
@@ -83,6 +84,36 @@ namespace VideoControllers.Tests
             finally
             {
                 ServiceLocator.UnregisterInstance(themes);
+            }
+        }
+
+        // A channel's archive connect ends in SetTrackToDefaultStateAsync: the archive panel's timeline (133), whose range
+        // starts empty and is only scrolled after the cursor, gets its range around the connect's position at once, not
+        // only after a speed change; the position goes to the model.
+        [Test]
+        public void ArchiveConnectGivesThePanelsTimelineItsRange()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            try
+            {
+                var panel = new UIControlsFactory().CreateArchivePanel(string.Empty);
+                var controller = new ArchiveController(panel, null, Mock.Of<IVideoChannelCollection>());
+                _model.Setup(m => m.ContainsTrack(1)).Returns(true);
+                controller.Start(_model.Object);
+                var position = new DateTime(2026, 12, 1, 10, 0, 0);
+
+                controller.SetTrackToDefaultStateAsync(1, position, new PlaySpeed(1));
+
+                Assert.That(panel.Timeline.Range.IsInRange(position), panel.Timeline.Range.ToString());
+                _model.Verify(m => m.ChangeArchivePosition(position, true, false));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
             }
         }
 

@@ -383,7 +383,9 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
 			TimeRange border = ArchiveModel.GetArchiveBorder(viewportId);
 			DateTime target = position ?? (!border.IsEmpty() ? border.End : ArchiveModel.ArchivePosition);
-			ChangeArchivePosition(target);
+			// As the panel moves to a chosen time (its position dialog): cursor, visible range around it and selection
+			// together, the cursor change going to the model. The timeline only scrolls a range it has.
+			ArchivePanel.SetCursorPositionParameters(target, ArchivePanel.Timeline.Range.OneThirdToEnd(target), ArchivePanel.Timeline.Selection, true);
 			ChangePlaySpeed(speed);
 			return Task.CompletedTask;
 		}
