@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
@@ -44,6 +45,37 @@ namespace VideoControllers.Tests
 
             dialog.Verify(d => d.ShowExportDialog(It.Is<List<IExportToFileRequest>>(requests => requests.Single().CameraAdapter == camera
                 && requests.Single().IsLiveChannel && requests.Single().CurrentSelection == new TimeRange(moment, moment)), false, false));
+            executor.Dispose();
+        }
+
+        // Job 1.11: the Export of the archive panel's timeline (133 ArchiveTimeline's ExportToFileRequest, to which the
+        // executor subscribes) opens the export dialog for the panel's selection with the archive channel's camera and
+        // archives.
+        [Test]
+        public void TheArchivePanelsExportOpensTheDialogForItsSelection()
+        {
+            var selection = new TimeRange(new DateTime(2026, 12, 1, 10, 0, 0), new DateTime(2026, 12, 1, 10, 5, 0));
+            var camera = new Mock<ICameraAdapter> { DefaultValue = DefaultValue.Mock }.Object;
+            var archives = new[] { Mock.Of<IArchiveDataSource>() };
+            var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            channel.SetupGet(c => c.State).Returns(VideoChannelStateType.Archive);
+            channel.SetupGet(c => c.Camera).Returns(camera);
+            channel.SetupGet(c => c.SelectedArchives).Returns(archives);
+            var channels = new VideoChannelCollection();
+            channels.AddChannel(channel.Object);
+            var view = new Mock<IVideoMonitorView> { DefaultValue = DefaultValue.Mock };
+            view.SetupGet(v => v.ChannelCollection).Returns(channels);
+            var archive = new Mock<IArchiveController> { DefaultValue = DefaultValue.Mock };
+            archive.SetupGet(a => a.CurrentSelection).Returns(selection);
+            var dialog = new Mock<IExportParamsController>();
+            var executor = new ExportExecutor(archive.Object, new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock }.Object,
+                Mock.Of<IExportPanelController>(), dialog.Object, view.Object);
+
+            Mock.Get(archive.Object.ArchivePanel.Timeline).Raise(t => t.ExportToFileRequest += null, EventArgs.Empty);
+
+            dialog.Verify(d => d.ShowExportDialog(It.Is<List<IExportToFileRequest>>(requests => requests.Single().CameraAdapter == camera
+                && !requests.Single().IsLiveChannel && requests.Single().CurrentSelection == selection
+                && requests.Single().Archives.SequenceEqual(archives)), false, false));
             executor.Dispose();
         }
     }
