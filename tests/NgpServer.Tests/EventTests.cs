@@ -26,6 +26,10 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.UI.Contracts.Archive.Data;
+using DRAREREX.System.Video.Contracts.Model.AsyncProcessor;
+using DRAREREX.System.Video.OpenGL;
+using DRAREREX.System.Video.OpenGL.AsyncProcessor;
 using EState = Norvivio.Bl.Events.AlertState.Types.EState;
 using EEventType = Norvivio.Bl.Events.EEventType;
 using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
@@ -110,6 +114,32 @@ namespace NgpServer.Tests
             Assert.That(found.Select(e => e.State).Distinct(), Is.EquivalentTo(new[] { DetectorEvent.Types.AlertState.Began, DetectorEvent.Types.AlertState.Ended }));
             Assert.That(found.Select(e => e.Detector).Distinct(), Is.EqualTo(new[] { "hosts/Node1/DeviceIpint.1/AVDetector.1/EventSupplier" }));
             Assert.That(await search(Entrance, EEventType.Detector, _start.AddHours(-4), _start.AddMinutes(-190)), Is.Empty);
+        }
+
+        /// <summary>
+        /// A search for detector events offers the detectors whose events begin and end (007 GetOccasionalEvents, for
+        /// 133's initiator list); the one offered takes the triggerings the archive timeline loads (083).
+        /// </summary>
+        [Test]
+        public void ADetectorEventSearch_OffersTheCamerasMotionDetector_AndTakesItsTriggerings()
+        {
+            var offered = _camera.Camera.NblDetectors.Where(d => d.GetOccasionalEvents().Any()).ToArray();
+            Assert.That(offered.Select(d => d.AccessPoint), Is.EqualTo(new[] { "hosts/Node1/DeviceIpint.1/AVDetector.1/EventSupplier" }));
+            var request = new SearchFragmentEventFilter();
+            request.Initiators.Clear();
+            request.Initiators.Add(new SearchFragmentEventFilter.Initiator { AlertFlagType = DRAREREX.BusinessLayer.Contracts.EventFilter.DetectorEvents, Detector = offered[0] });
+
+            var found = new List<ITimelineTrackDetectorTriggeringData>();
+            var done = new ManualResetEventSlim();
+            using (var processor = new QueryDetectorTriggeringAsyncProcessor())
+            {
+                processor.RequestPartiallyCompleted += (s, e) => { lock (found) found.AddRange(e.Value); };
+                processor.RequestStateChanged += (s, e) => { if (e.Data.State == RequestState.Completed) done.Set(); };
+                processor.QueryDetectorTriggeringAsync(_camera, Guid.NewGuid(), new TimeRange(_start.AddMinutes(-65), _start.AddMinutes(-5)), false);
+                Assert.That(done.Wait(TimeSpan.FromSeconds(20)), Is.True);
+            }
+            Assert.That(found.Count, Is.EqualTo(6));
+            Assert.That(found.Where(new SearchFragmentDataFilter(request).ShouldDetectorEventBeDisplayed).Count(), Is.EqualTo(6));
         }
 
         [Test]

@@ -2,8 +2,8 @@
 // the history service (EventHistoryServiceImpl) and sent at once to the event channel (DomainNotifierImpl); a
 // notification that the server journals not (a bookmark's change) is only sent. A state (an archive source's recording)
 // is sent and kept, the last for each object, for the subscriptions that start or change later. The stand-in has no devices: at its
-// start each detector of the seed cameras has triggered (began, and ended ten seconds later) every twenty minutes of the
-// three hours before the start, from ten minutes past the first.
+// start each event a detector of the seed cameras describes (its id the event's type) has triggered (began, and ended ten
+// seconds later) every twenty minutes of the three hours before the start, from ten minutes past the first.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +27,7 @@ namespace NgpServer
             var start = DateTime.UtcNow;
             foreach (var camera in state.Cameras.Items)
                 foreach (var detector in camera.Detectors)
+                    foreach (var described in detector.Events)
                     for (var time = start.AddMinutes(-170); time < start; time = time.AddMinutes(20))
                         foreach (var (moment, phase) in new[] { (time, DetectorEvent.Types.AlertState.Began), (time.AddSeconds(10), DetectorEvent.Types.AlertState.Ended) })
                             Raise(moment, EEventType.EtDetectorEvent, new DetectorEvent
@@ -37,7 +38,7 @@ namespace NgpServer
                                 OriginExt = new ComponentRef { AccessPoint = camera.AccessPoint, FriendlyName = camera.DisplayName },
                                 DetectorExt = new ComponentRef { AccessPoint = detector.AccessPoint, FriendlyName = detector.DisplayName },
                                 NodeInfo = new NodeRef { Name = state.Node.Status.NodeName, FriendlyName = state.Node.Status.NodeName },
-                                EventType = detector.Type
+                                EventType = described.Id
                             }, camera.AccessPoint, detector.AccessPoint);
         }
 

@@ -17,8 +17,9 @@ namespace Norvivio.Bl.Domain
         [pbr::OriginalName("TWO_PHASE_EVENT_TYPE", PreferredAlias = false)] DurationStart = 2,
         [pbr::OriginalName("PERIODICAL_EVENT_TYPE", PreferredAlias = false)] DurationEnd = 3,
         [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Regular = 1,
-        // older contract's name, for its callers (007 DetectorExtensions, 133 EventSourceTreeBuilder)
-        [pbr::OriginalName("INTERNAL")] Internal = 4,
+        // older contract's name, for its callers (007 DetectorExtensions, 133 EventSourceTreeBuilder, 119 SideToolbarManager):
+        // a detector's event that begins and ends, which they match at its start and its end
+        [pbr::OriginalName("TWO_PHASE_EVENT_TYPE", PreferredAlias = false)] Internal = 2,
         // The side toolbar's name (119 SideToolbarManager) for a one-phase event
         [pbr::OriginalName("ONE_PHASE_EVENT_TYPE", PreferredAlias = false)] Occasional = 1,
         // older contract's name, for its callers (133 EventSourceTreeBuilder)
