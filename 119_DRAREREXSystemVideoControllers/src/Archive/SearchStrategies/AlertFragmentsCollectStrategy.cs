@@ -63,8 +63,8 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
         /// <remarks> При поиске тревог данные updater'а внедряются в трек
         ///     (<see cref="AlertFragmentsCollectStrategy.setQueryForUpdater" />, <see cref="AlertFragmentsCollectStrategy.dataUpdaterAlertPart_RequestCompleted" />)
         ///     и обрабатываются по мере загрузки, без ожидания обновления треков. </remarks>
-        /// <returns> <c>true</c>, если не поиск тревог. </returns>
-        protected override bool WaitForTracksUpdating => !isAlertSearch();
+        /// <returns> <c>true</c>, если не поиск тревог (a detector-event search is not one: it reads the loaded tracks). </returns>
+        protected override bool WaitForTracksUpdating => !isAlertSearch() || isDetectorEventsSearch();
 
         protected override void BeforeSearchAction()
         {

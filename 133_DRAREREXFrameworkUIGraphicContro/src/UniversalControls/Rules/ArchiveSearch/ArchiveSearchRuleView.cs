@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
@@ -21,11 +22,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         protected ArchiveDataSource Source;
 
         /// <summary>
-        /// Left empty so that no required parameters are created automatically; subclasses add
-        /// their own in FillProperties.
+        /// No required parameters are created automatically; subclasses add their own in
+        /// FillProperties. A rule built again for a query that holds its criterion (the panel rebuilds its rules when
+        /// the search starts anew, e.g. for another period) shows a view for each shown parameter of it.
         /// </summary>
         protected override void CreateRequiredParameters()
         {
+            if (Source?.SelectedCriterion is TCriterion criterion)
+                CreateGenericProperties(criterion.Parameters.Where(p => p.IsVisible).Select(p => p.GetType()));
         }
 
         /// <summary>
