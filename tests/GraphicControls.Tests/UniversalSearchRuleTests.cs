@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -76,6 +77,26 @@ namespace GraphicControls.Tests
             var initiator = source.Filter.Initiators.Single();
             Assert.AreEqual(EventFilter.LPR, initiator.AlertFlagType);
             Assert.AreEqual(EventFilter.All, initiator.Initiators);
+        }
+
+        // Job 1.6: a new period re-enters the search, which builds the rule again for the query; its detector-event
+        // filter is shown again and goes into the search filter.
+        [Test]
+        public void AnEventRuleBuiltAgainShowsItsShownFilterAndSearchesItsEventType()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
+            DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
+            var criterion = new EventsCriterion();
+            criterion.Parameters.OfType<EventFilterParameter>().Single().EventType = EventFilter.DetectorEvents;
+            // a camera with no detectors and no rays (the filter's initiator list is built from them)
+            var camera = new Mock<ICameraAdapter> { DefaultValue = DefaultValue.Mock };
+            camera.Setup(c => c.QueryManager.SelectedQuery).Returns(new KeyValuePair<ICameraAdapter, IQuery>(camera.Object, Mock.Of<IQuery>(q => q.Criterion == criterion)));
+            var source = new ArchiveDataSource(Mock.Of<IVideoChannel>(c => c.Camera == camera.Object), new[] { camera.Object });
+
+            var rule = new EventSearchRuleView { DataSource = source };
+
+            Assert.AreEqual(1, rule.PropertyControls<EventPropertyView>().Count());
+            Assert.That(() => source.Filter.Initiators.Select(i => i.AlertFlagType).ToArray(), Is.EqualTo(new[] { EventFilter.DetectorEvents }).After(5000, 50));
         }
 
         [TestCase(true, false, GenderType.Male)]
