@@ -147,6 +147,26 @@ namespace DRAREREX.BusinessLayer.LogicalObjects.Telemetry
                 mode |= AvailableTelemetryMode.AbsoluteMoveMode;
             }
 
+            if (_telemetry.TelemetryCapabilities.IsMoveSupported(TelemetryParamMode.Continuous))
+            {
+                mode |= AvailableTelemetryMode.ContinuousJoystick;
+            }
+
+            if (_telemetry.TelemetryCapabilities.IsFocusSupported(TelemetryParamMode.Continuous))
+            {
+                mode |= AvailableTelemetryMode.ContinuousFocusLever;
+            }
+
+            if (_telemetry.TelemetryCapabilities.IsIrisSupported(TelemetryParamMode.Continuous))
+            {
+                mode |= AvailableTelemetryMode.ContinuousIrisLever;
+            }
+
+            if (_telemetry.TelemetryCapabilities.IsZoomSupported(TelemetryParamMode.Continuous))
+            {
+                mode |= AvailableTelemetryMode.ContinuousZoomLever;
+            }
+
             if (_telemetry.TelemetryCapabilities.IsFocusSupported(TelemetryParamMode.Relative))
             {
                 mode |= AvailableTelemetryMode.RelativeFocusMode;
