@@ -1,9 +1,10 @@
 // Stand-in for the server's telemetry (PTZ) service over the seed cameras' PTZ units, which are no devices: each command
-// is printed and journaled as a PTZ event of its camera (EventStore): a move, zoom, point move or area zoom as manual
-// control, a preset recalled as entered (or, for one not set, as not entered). A unit keeps its absolute position (set
-// by an absolute move or a recalled preset; a continuous move does not change it) and its presets (each the position it
-// was set at). One session at a time: a session acquired is the unit's until released, or until a minute passes without
-// its being kept alive; the stand-in has no tours.
+// is printed and journaled as a PTZ event of its camera (EventStore): a move, zoom, automatic focus or iris (which the
+// client sends after each move and zoom), point move or area zoom as manual control, a preset recalled as entered (or,
+// for one not set, as not entered). A unit keeps its absolute position (set by an absolute move or a recalled preset; a
+// continuous move does not change it) and its presets (each the position it was set at). One session at a time: a
+// session acquired is the unit's until released, or until a minute passes without its being kept alive; the stand-in
+// has no tours.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,6 +117,10 @@ namespace NgpServer
         public override Task<Empty> Move(MoveRequest request, ServerCallContext context) => manual(request.AccessPoint, request);
 
         public override Task<Empty> Zoom(CommonRequest request, ServerCallContext context) => manual(request.AccessPoint, request);
+
+        public override Task<Empty> FocusAuto(SessionID request, ServerCallContext context) => manual(request.AccessPoint, request);
+
+        public override Task<Empty> IrisAuto(SessionID request, ServerCallContext context) => manual(request.AccessPoint, request);
 
         public override Task<Empty> PointMove(PointMoveRequest request, ServerCallContext context) => manual(request.AccessPoint, request);
 
