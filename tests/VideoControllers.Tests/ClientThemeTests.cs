@@ -466,5 +466,28 @@ namespace VideoControllers.Tests
             Assert.That(position.CrossResourceSet, Is.Not.Null);
             Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
         }
+
+        // Job 1.13: the telemetry panel's continuous joystick and levers (133 AbstractPseudo3DControl) take their size,
+        // normal image and slice images (a component folder of the theme's resources) only from their skins, and the
+        // levers panel its height; without them the joystick and levers have no size and can't be dragged.
+        [Test]
+        public void ClientThemeSkinsTheTelemetryPanelsJoystickAndLevers()
+        {
+            var factory = new UIControlsFactory();
+            var joystick = (DRAREREX.Framework.UI.GraphicControls.Pseudo3DControl.AbstractPseudo3DControl)factory.CreateJoystick(DRAREREX.Framework.UI.GraphicControls.TelemetryPanel.TelemetryPanel.JOYSTICK_SKIN_ID);
+            var lever = (DRAREREX.Framework.UI.GraphicControls.Pseudo3DControl.AbstractPseudo3DControl)factory.CreateLever(
+                DRAREREX.Framework.UI.GraphicControls.TelemetryPanel.LeversPanel.CONTINUOUS_ZOOM_LEVER_SKIN_ID,
+                DRAREREX.Framework.UI.GraphicControls.TelemetryPanel.LeversPanel.CONTINUOUS_ZOOM_LEVER_LABEL_SKIN_ID);
+            var levers = (GraphicControl)factory.CreateLeversPanel(DRAREREX.Framework.UI.GraphicControls.TelemetryPanel.TelemetryPanel.LEVERS_PANEL_SKIN_ID);
+            foreach (var control in new GraphicControl[] { joystick, lever, levers })
+                control.ApplySkin();
+
+            Assert.That(joystick.Width > 0 && joystick.Height > 0, "joystick size");
+            Assert.That(joystick.ImageMatrix.GetLength(0), Is.GreaterThan(1));
+            Assert.That(joystick.ImageMatrix.GetLength(1), Is.GreaterThan(1));
+            Assert.That(lever.Width > 0 && lever.Height > 0, "lever size");
+            Assert.That(lever.ImageMatrix.GetLength(1), Is.GreaterThan(1));
+            Assert.That(levers.Height, Is.GreaterThanOrEqualTo(lever.Height));
+        }
     }
 }
