@@ -243,7 +243,8 @@ namespace NgpServer.Tests
             using var service = await _provider.GetTelemetryServiceAsync(await _provider.GetCameraAdapterAsync(Hall));
             try
             {
-                Assert.That(service.GetAvailableTelemetryMode(), Is.EqualTo(AvailableTelemetryMode.AbsoluteMoveMode | AvailableTelemetryMode.AbsoluteZoomMode | AvailableTelemetryMode.PresetMode));
+                Assert.That(service.GetAvailableTelemetryMode(), Is.EqualTo(AvailableTelemetryMode.ContinuousJoystick | AvailableTelemetryMode.ContinuousZoomLever |
+                    AvailableTelemetryMode.AbsoluteMoveMode | AvailableTelemetryMode.AbsoluteZoomMode | AvailableTelemetryMode.PresetMode));
             }
             finally
             {
