@@ -62,7 +62,7 @@ namespace DRAREREX.System.Map
 
         private void applyOffset(int offset)
         {
-            _northEdgeSpring.SetValue(offset);
+            _northEdgeSpring.SetPreferredValue(offset);
             MapToolbar.Parent?.InvalidateLayout();
         }
 
