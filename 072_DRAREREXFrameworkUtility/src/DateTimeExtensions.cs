@@ -137,6 +137,14 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
+        /// The one of the dates nearest the moment (the first of equally near ones); the dates must not be empty.
+        /// </summary>
+        public static DateTime FindClosestDate(this DateTime time, IEnumerable<DateTime> dates)
+        {
+            return dates.OrderBy(date => Math.Abs((date - time).Ticks)).First();
+        }
+
+        /// <summary>
         /// The moment in full, as a tooltip shows it: long date and long time of the current culture ("F").
         /// </summary>
         public static string GetFullDateTimePreview(this DateTime time)

@@ -148,8 +148,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		/// <summary>
 		/// Builds the channel around its view: the sound, state, equipment, time-picker, archive-watch and
-		/// fast-search controllers, the sampled status updates, then the camera. The titles and bookmark
-		/// controllers are optional (null here); every caller checks them.
+		/// fast-search controllers, the sampled status updates, then the camera, and, outside layout editing, the
+		/// bookmark controller (it needs the camera; the archive watcher, made after it, follows its jumps to a
+		/// bookmark's time). The titles and bookmark controllers are optional (titles null here); every caller checks them.
 		/// </summary>
 		public VideoChannel(int channelId, IGraphicControlsFactory controlsFactory, IVideoChannelView view, ICameraAdapter cameraAdapter,
 			IVideoChannelAppearanceTuner videoChannelAppearanceTuner, IEnumerable<IVideoFilter> videoFilters, MonitorViewMode monitoringMode,
@@ -187,7 +188,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 				.CreateEquipmentMonitorController(this);
 			_equipmentMonitorController.SensorsVisibleChanged += equipmentMonitorController_IsSensorsVisibleChanged;
 			_timePickerController = new TimePickerController(this);
-			ArchiveWatcher = new ArchiveEventsWatcher(this, _timePickerController);
 			SearchController = new FastSearchController(this);
 
 			_videoData = View.VideoFrame.VideoData;
@@ -209,6 +209,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			_audioSourceController = new AudioSourceController(this);
 			initElementsForChannel();
 			StreamResolution = streamResolution;
+			BookmarkController = _isEditingOn ? null : new Bookmark.BookmarkController(this, View.Elements.View, controlsFactory);
+			ArchiveWatcher = new ArchiveEventsWatcher(this, _timePickerController);
 		}
 
 		public ISoundController SoundController => _soundController;
@@ -359,6 +361,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 				unsubscribeFromCameraAdapterEvents();
 				unsubscribeFromElementsEvents();
 				unsubscribeFromViewEvents();
+				BookmarkController?.Dispose();
 				View.Dispose();
 				AvailableFilterList = null;
 				_cleanup.Dispose();

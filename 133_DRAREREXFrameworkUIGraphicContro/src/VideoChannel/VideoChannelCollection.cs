@@ -20,7 +20,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
     /// The monitor's video channels: it keeps the selected one (the channel whose view is selected) and
     /// raises its channels' events once for the whole monitor, with the channel or its id; a channel's export button
     /// asks for the export of its camera (live: the channel's moment; else its archives), the dialog shown at the button.
-    /// The bookmark export requests have no source on the current channel contracts and are not raised here.
+    /// A channel's bookmark controller (absent in layout editing) asks for the bookmark list and a bookmark's export.
     /// </summary>
     public class VideoChannelCollection : IVideoChannelCollection
     {
@@ -285,6 +285,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             channel.DigitalZoomChanged += zoom;
             channel.ConnectToArchiveByDefaultRequested += byDefault;
             channel.View.Elements.View.ExportStart.Click += export;
+            EventHandler bookmarkList = (s, e) => OpenBookmarkListRequested.Call(this);
+            DataEventHandler<Norvivio.Bl.Bookmarks.Bookmark> bookmarkExport = (s, e) => BookmarkExportRequested.Call(this, e.Data);
+            if (channel.BookmarkController != null)
+            {
+                channel.BookmarkController.OpenListRequested += bookmarkList;
+                channel.BookmarkController.ExportRequested += bookmarkExport;
+            }
 
             return () =>
             {
@@ -317,6 +324,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
                 channel.DigitalZoomChanged -= zoom;
                 channel.ConnectToArchiveByDefaultRequested -= byDefault;
                 channel.View.Elements.View.ExportStart.Click -= export;
+                if (channel.BookmarkController != null)
+                {
+                    channel.BookmarkController.OpenListRequested -= bookmarkList;
+                    channel.BookmarkController.ExportRequested -= bookmarkExport;
+                }
             };
         }
     }

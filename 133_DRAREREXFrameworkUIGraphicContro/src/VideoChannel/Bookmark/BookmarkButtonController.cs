@@ -200,16 +200,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 			if (!isBookmarkAvailable())
 				return;
 
-			// In Replay the button shows only if an activated camera archive matches a selected
+			// In Archive the button shows only if an activated camera archive matches a selected
 			// archive by name; in other states than the three listed the value stays false from
 			// the reset above.
 			_bookmarkButton.IsVisible = _videoChannel.State switch
 			{
-				VideoChannelStateType.Monitor => _videoChannel.View.Elements.IsRecordingActive,
-				VideoChannelStateType.Replay => _videoChannel.VideoData.IsArchives && 
+				VideoChannelStateType.Live => _videoChannel.View.Elements.IsRecordingActive,
+				VideoChannelStateType.Archive => _videoChannel.VideoData.IsArchives && 
 					_videoChannel.Camera.Camera.Archives.Any(o => o.IsActivated && 
 					_videoChannel.SelectedArchives.Any(oo => oo.Name == o.Name)),
-				VideoChannelStateType.AlertMonitor => _videoChannel.Camera.Zone.ProcessedByCurrentUserAlert != null,
+				VideoChannelStateType.Rollback => _videoChannel.Camera.Zone.ProcessedByCurrentUserAlert != null,
 				_ => _bookmarkButton.IsVisible
 			};
 		}
@@ -220,7 +220,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 		private bool isBookmarkAvailable()
 		{
 			return _videoChannel.BookmarkController != null && 
-				_videoChannel.CheckControlAccess(VideoChannelControlAccess.ArchiveWrite) &&
+				_videoChannel.CheckControlAccess(VideoChannelControlAccess.CommentButton) &&
 				_videoChannel.Camera.HasActivatedArchive && 
 				!_videoChannel.VideoData.TimeCompressorMode && 
 				(_videoChannel.View.IsSelected || !uiOptions.ShowOnScreenControlsIfChannelSelected);

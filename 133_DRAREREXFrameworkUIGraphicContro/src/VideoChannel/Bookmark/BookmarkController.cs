@@ -357,12 +357,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 isChanged = true;
             }
 
-            // An added or updated bookmark is put back only when the channel is not stopped and
+            // An added or updated bookmark is put back only when the channel is not in layout editing (where it plays nothing) and
             // the presenter has a play time. It must also overlap a window of
             // PREVIEW_BOOKMARK_TIME_INTERVAL either side of that time. At 12:00:00.000 the window
             // is 11:59:59.000–12:00:01.000. A bookmark outside it is dropped from the list even if
             // an older copy was there.
-            if (isUpdate && _videoChannel.State != VideoChannelStateType.Stop && _playPresenter.CurrentPlayTime != DateTime.MinValue)
+            if (isUpdate && _videoChannel.State != VideoChannelStateType.LayoutEditing && _playPresenter.CurrentPlayTime != DateTime.MinValue)
             {
                 var previewBookmarkRange = extendPreviewRangeForPosition(_playPresenter.CurrentPlayTime);
                 if (previewBookmarkRange.IsIntersectWith(bookmark.LocalTimeRange))

@@ -247,7 +247,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                         IEditableBookmarkPrimitive newPrimitive = null;
                         switch (geometry.ValueCase)
                         {
-                            case Geometry.ValueOneofCase.Point:
+                            case Geometry.ValueOneofCase.Points:
                                 var point = primitive.GetPoint(closestTimePoint);
                                 newPrimitive = _controlsFactory.BookmarkPrimitiveFactory.CreateEditableBookmarkPointPrimitive(
                                     _editor.DrawingArea.GetZoomedAbsoluteCoord(point, out _), 
@@ -255,30 +255,30 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                                     geometry.Points);
                                 break;
 
-                            case Geometry.ValueOneofCase.Rectangle:
+                            case Geometry.ValueOneofCase.Rectangles:
                                 var rec = primitive.GetRectangle(closestTimePoint);
-                                // Any area type other than Primitive is edited as a privacy mask,
+                                // Any area type other than AreaOfInterest is edited as a privacy mask,
                                 // which draws through the shared renderer.
-                                newPrimitive = areaType != EAreaType.Primitive ? _controlsFactory.BookmarkPrimitiveFactory.CreateEditableRectangleMaskPrimitive(
-                                    rec.GetAbsoluteRectangleByDrawingArea(_editor.DrawingArea), 
+                                newPrimitive = areaType != EAreaType.AreaOfInterest ? _controlsFactory.BookmarkPrimitiveFactory.CreateEditableRectangleMaskPrimitive(
+                                    GetAbsoluteRectangleByDrawingArea(rec, _editor.DrawingArea), 
                                     _editor.DrawingArea, 
                                     _privacyMaskRendererManager.GetRenderer(),
                                     geometry.Rectangles) : 
                                     _controlsFactory.BookmarkPrimitiveFactory.CreateEditableRectanglePrimitive(
-                                    rec.GetAbsoluteRectangleByDrawingArea(_editor.DrawingArea), 
+                                    GetAbsoluteRectangleByDrawingArea(rec, _editor.DrawingArea), 
                                     _editor.DrawingArea, 
                                     geometry.Rectangles);
                                 break;
 
-                            case Geometry.ValueOneofCase.Ellipse:
+                            case Geometry.ValueOneofCase.Ellipses:
                                 var ellipse = primitive.GetEllipse(closestTimePoint);
-                                newPrimitive = areaType != EAreaType.Primitive ? _controlsFactory.BookmarkPrimitiveFactory.CreateEditableEllipseMaskBookmarkPrimitive(
-                                    ellipse.GetAbsoluteEllipse(_editor.DrawingArea), 
+                                newPrimitive = areaType != EAreaType.AreaOfInterest ? _controlsFactory.BookmarkPrimitiveFactory.CreateEditableEllipseMaskBookmarkPrimitive(
+                                    GetAbsoluteEllipse(ellipse, _editor.DrawingArea), 
                                     _editor.DrawingArea,
                                     _privacyMaskRendererManager.GetRenderer(),
                                     geometry.Ellipses) :
                                     _controlsFactory.BookmarkPrimitiveFactory.CreateEditableEllipseBookmarkPrimitive(
-                                    ellipse.GetAbsoluteEllipse(_editor.DrawingArea), 
+                                    GetAbsoluteEllipse(ellipse, _editor.DrawingArea), 
                                     _editor.DrawingArea, 
                                     geometry.Ellipses);
                                 break;
@@ -323,7 +323,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 Title = StringResources.BookmarkView_Bookmark_Title,
                 LocalTimeRange = range,
                 PrimaryCamera = _videoChannel.Camera,
-                Protection = settings.MandatoryProtection ? EProtection.Protected : EProtection.Unprotected,
+                Protection = settings.MandatoryProtection ? EProtection.Protected : EProtection.NotProtected,
                 StoragePeriod = new Duration { Seconds = (long)TimeSpan.FromDays(settings.RetentionPeriod).TotalSeconds },
                 CameraDescriptions = new CameraDescriptions()
             };
@@ -334,7 +334,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                     CameraAccessPoint = camera
                 }));
 
-            var view = _controlsFactory.CreateBookmarkView(bookmark);
+            var view = _controlsFactory.CreateBookmarkView(bookmark, null, false);
             _dialog = _controlsFactory.CreateBookmarkDialog(bookmark, true);
 
             // MinValue marks "no captured time" for the live range in dialog_Closed.
@@ -353,7 +353,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 
             _dialog.IsMultiTimePointSupported = isMultiTimePointSupported();
             // Protection can be offered only outside live and with the create-protected right.
-            _dialog.IsProtectVisible = _videoChannel.State != VideoChannelStateType.Live && SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.CreateProtected);
+            _dialog.IsProtectVisible = _videoChannel.State != VideoChannelStateType.Live && SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.BookmarkAccessCreateProtect);
             _dialog.Caption = _videoChannel.State == VideoChannelStateType.Live
                 ? StringResources.BookmarkDialog_AddQuickBookmark
                 : StringResources.BookmarkDialog_AddBookmark;
@@ -541,8 +541,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                     Title = currentUser.Name,
                     Boundary = originBookmark.Boundary,
                     Message = _dialog.Notes.Trim(),
-                    Protection = EProtection.Unprotected,
-                    Access = _dialog.IsConfidentially ? EAccess.Protected : EAccess.Public,
+                    Protection = EProtection.NotProtected,
+                    Access = _dialog.IsConfidentially ? EAccess.Confidential : EAccess.Public,
                     PrimaryCamera = _videoChannel.Camera,
                     Timestamp = originBookmark.Timestamp,
                     CreationTime = originBookmark.CreationTime,
@@ -564,10 +564,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                     bookmark.Boundary = Boundary.ToBoundary(boundaryRect);
                 }
 
-                if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.CreateProtected)
+                if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.BookmarkAccessCreateProtect)
                     && DependencyInjector.ServiceLocator.GetInstance<ILicenseTypeService>().IsStorageVolumeProtectionAvailable)
                 {
-                    bookmark.Protection = _dialog.IsProtect ? EProtection.Protected : EProtection.Unprotected;
+                    bookmark.Protection = _dialog.IsProtect ? EProtection.Protected : EProtection.NotProtected;
                 }
 
                 // The preview's bookmark is marked suspended while the change is reported. Remove
@@ -617,7 +617,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                         ? _videoChannel.ChannelFreezeTime
                         : _channelTime;
 
-                    var lastRenderedFrameTime = MathHelper.ToLocalTime(_videoChannel.VideoData.LastRenderedFrameTime);
+                    var lastRenderedFrameTime = _videoChannel.VideoData.LastRenderedFrameTime.ToLocalTime();
                     // While frozen, the range ends at the last rendered frame, not at the running
                     // channel time. MinValue means no frame has been rendered yet, and then the
                     // current channel time is used.
@@ -900,16 +900,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 
             switch (areaType)
             {
-                case EAreaType.Primitive:
+                case EAreaType.AreaOfInterest:
                     switch (primitiveType)
                     {
-                        case EPrimitiveType.Point:
+                        case EPrimitiveType.PtPoint:
                             createEditablePointPrimitive(new Point(location.X - POINT_RADIUS, location.Y - POINT_RADIUS));
                             break;
-                        case EPrimitiveType.Rectangle:
+                        case EPrimitiveType.PtRectangle:
                             createRectanglePrimitive(new Rectangle(location.X - RECTANGLE_SIDE, location.Y - RECTANGLE_SIDE, RECTANGLE_SIDE, RECTANGLE_SIDE));
                             break;
-                        case EPrimitiveType.Ellipse:
+                        case EPrimitiveType.PtEllipse:
                             createEllipsePrimitive(new Framework.Utility.Ellipse(new Point(location.X - ELLIPSE_X_RADIUS, location.Y - ELLIPSE_Y_RADIUS), ELLIPSE_X_RADIUS, ELLIPSE_Y_RADIUS));
                             break;
                     }
@@ -918,10 +918,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 case EAreaType.Mask:
                     switch (primitiveType)
                     {
-                        case EPrimitiveType.Rectangle:
+                        case EPrimitiveType.PtRectangle:
                             createRectangleMaskPrimitive(new Rectangle(location.X - RECTANGLE_SIDE, location.Y - RECTANGLE_SIDE, RECTANGLE_SIDE, RECTANGLE_SIDE));
                             break;
-                        case EPrimitiveType.Ellipse:
+                        case EPrimitiveType.PtEllipse:
                             createEllipseMaskPrimitive(new Framework.Utility.Ellipse(new Point(location.X - ELLIPSE_X_RADIUS, location.Y - ELLIPSE_Y_RADIUS), ELLIPSE_X_RADIUS, ELLIPSE_Y_RADIUS));
                             break;
                     }
@@ -1149,9 +1149,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 
         private bool isMultiTimePointSupported()
         {
-            // Archive and bookmark states support several time points per primitive; live does
-            // not.
-            return _videoChannel.State.In(VideoChannelStateType.Archive, VideoChannelStateType.Bookmark);
+            // The archive state supports several time points per primitive; live does not.
+            return _videoChannel.State == VideoChannelStateType.Archive;
         }
 
         #endregion
