@@ -1,6 +1,6 @@
 // Stand-in for the server's bookmark service: the bookmarks the client creates, held in memory. A new one keeps the id
 // the client gave it (none: a new id) and gets its creation time and user; each creation, change and removal is sent on
-// the event channel (a bookmark change, to the bookmark's cameras). A list takes the bookmarks whose range meets the
+// the event channel (a bookmark change, to the bookmark's cameras) and printed. A list takes the bookmarks whose range meets the
 // request's, of one of the filter's cameras (none: any), whose message holds the filter's (any case), in pages of the page
 // size (0: one page) after the page token.
 using System;
@@ -111,6 +111,7 @@ namespace NgpServer
 
         private void changed(Bookmark bookmark, ChangeAction action)
         {
+            Console.WriteLine($"Bookmark {bookmark.Id}: {action}, cameras {string.Join(",", camerasOf(bookmark))}, range {bookmark.Range}, message '{bookmark.Message}'");
             _events.Send(EEventType.EtBookmarkChangedEvent, new BookmarkChangedEvent { Id = bookmark.Id, Action = action }, camerasOf(bookmark));
         }
     }
