@@ -466,5 +466,34 @@ namespace VideoControllers.Tests
             Assert.That(position.CrossResourceSet, Is.Not.Null);
             Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
         }
+
+        // Job 1.12: a bookmark's card on the channel (133 BookmarkView) is placed by its style's margins, which only the
+        // theme gives (without them placing a new bookmark's card threw, before the observer sent it to the server), and
+        // the remove dialog reads its warning image's name from the theme when its skin is applied.
+        [Test]
+        public void ClientThemeStylesTheBookmarkCardAndTheRemoveDialog()
+        {
+            // The labels measure their text with the texture manager; the card observes on the UI context.
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var factory = new UIControlsFactory();
+                var bookmark = new Norvivio.Bl.Bookmarks.Bookmark { Title = "root", Message = "Van at gate" };
+                var card = (DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.BookmarkView)factory.CreateBookmarkView(bookmark, null, true);
+                var remove = (DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.RemoveBookmarkDialog)factory.CreateRemoveBookmarkDialog(bookmark);
+                card.ApplySkin();
+
+                Assert.That(card.Style, Is.Not.Null);
+                Assert.That(card.Style.HorizontalMargin, Is.GreaterThan(0));
+                Assert.DoesNotThrow(() => remove.ApplySkin());
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(textures);
+            }
+        }
     }
 }

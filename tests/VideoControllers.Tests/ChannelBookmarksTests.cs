@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Threading;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Bookmarks;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
+using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using Moq;
+using NUnit.Framework;
+using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
+
+namespace VideoControllers.Tests
+{
+    // Job 1.12 (list, delete): the channel's bookmark controller (133 BookmarkController, now made by the channel) puts a
+    // bookmark the observer (017) announces for the channel's camera at the archive time it plays into the channel's
+    // video data, from which its card is drawn, and takes it out again when its removal is announced.
+    public class ChannelBookmarksTests
+    {
+        private const string CAMERA = "hosts/Node1/DeviceIpint.1/SourceEndpoint.video:0:0";
+
+        [Test]
+        public void AnAnnouncedBookmarkOnTheChannelsCameraAndTimeIsShownUntilItsRemoval()
+        {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            CallHelper.InitializeMainTaskScheduler();
+            var observer = new Mock<IBookmarkObserver>();
+            var businessLayer = new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock };
+            ServiceLocator.RegisterInstance(observer.Object);
+            ServiceLocator.RegisterInstance(businessLayer.Object);
+            try
+            {
+                var camera = new Mock<ICameraAdapter> { DefaultValue = DefaultValue.Mock };
+                camera.SetupGet(c => c.Name).Returns(CAMERA);
+                var bookmarks = new Mock<IVideoDataBookmarks>();
+                bookmarks.SetupProperty(b => b.Bookmarks);
+                var videoData = new Mock<IVideoData> { DefaultValue = DefaultValue.Mock };
+                videoData.SetupGet(d => d.CameraAdapter).Returns(camera.Object);
+                videoData.SetupGet(d => d.BookmarkData).Returns(bookmarks.Object);
+                var playing = new DateTime(2026, 12, 14, 22, 52, 40);
+                var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+                channel.SetupGet(c => c.Camera).Returns(camera.Object);
+                channel.SetupGet(c => c.VideoData).Returns(videoData.Object);
+                channel.SetupGet(c => c.State).Returns(VideoChannelStateType.Archive);
+                channel.SetupGet(c => c.ChannelTime).Returns(playing);
+                var bookmark = new Bookmark { Id = "b1", Message = "Van at gate", LocalTimeRange = new TimeRange(playing.AddMinutes(-2), playing.AddMinutes(8)) };
+                bookmark.SetCamera(CAMERA);
+                var elsewhere = new Bookmark { Id = "b2", LocalTimeRange = new TimeRange(playing.AddMinutes(-2), playing.AddMinutes(8)) };
+                elsewhere.SetCamera("hosts/Node1/DeviceIpint.2/SourceEndpoint.video:0:0");
+
+                using (new BookmarkController(channel.Object, new Mock<IVideoChannelElementsView> { DefaultValue = DefaultValue.Mock }.Object,
+                           new Mock<IGraphicControlsFactory> { DefaultValue = DefaultValue.Mock }.Object))
+                {
+                    channel.Raise(c => c.ChannelTimeChanged += null, EventArgs.Empty);
+                    observer.Raise(o => o.BookmarkAdded += null, observer.Object, new DataEventArgs<Bookmark>(bookmark));
+                    observer.Raise(o => o.BookmarkAdded += null, observer.Object, new DataEventArgs<Bookmark>(elsewhere));
+                    Assert.That(bookmarks.Object.Bookmarks.Select(b => b.Id), Is.EqualTo(new[] { "b1" }));
+
+                    observer.Raise(o => o.BookmarkRemoved += null, observer.Object, new DataEventArgs<string>("b1"));
+                    Assert.That(bookmarks.Object.Bookmarks, Is.Empty);
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(observer.Object);
+                ServiceLocator.UnregisterInstance(businessLayer.Object);
+            }
+        }
+    }
+}
