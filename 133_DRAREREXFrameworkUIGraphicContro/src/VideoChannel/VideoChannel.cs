@@ -147,9 +147,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		private bool _isRollbackPlaySpeedForResumed => _rollbackPlaySpeedForResume.HasValue;
 
 		/// <summary>
-		/// Builds the channel around its view: the sound, state, equipment, time-picker, archive-watch and
-		/// fast-search controllers, the sampled status updates, then the camera, and, outside layout editing, the
-		/// bookmark controller (it needs the camera; the archive watcher, made after it, follows its jumps to a
+		/// Builds the channel around its view: the sound, state, equipment, time-picker and fast-search
+		/// controllers, the sampled status updates, then the camera, and, outside layout editing, the bookmark
+		/// controller (it needs the camera), then the archive watcher (it follows the bookmark controller's jumps to a
 		/// bookmark's time). The titles and bookmark controllers are optional (titles null here); every caller checks them.
 		/// </summary>
 		public VideoChannel(int channelId, IGraphicControlsFactory controlsFactory, IVideoChannelView view, ICameraAdapter cameraAdapter,
