@@ -95,7 +95,7 @@ namespace DRAREREX.System.Map
 
         private void mapCollection_MapRemoved(object sender, KeyValueDataEventArgs<IMap, IEnumerable<IMap>> e) => _view.RemoveTab(e.Key.Id);
 
-        private void mapCollection_CollectionRefreshed(object sender, DataEventArgs<IEnumerable<IMap>> e) => buildTabs(e.Data);
+        private void mapCollection_CollectionRefreshed(object sender, DataEventArgs<IEnumerable<IMap>> e) => buildTabs(_mapManager.MapCollection.Maps);
 
         private void mapCollection_MapEditingStatusChanged(object sender, DataEventArgs<IMap> e) => _view.SetEditingStatusForTab(e.Data.Id, e.Data.EditingStatus);
 
