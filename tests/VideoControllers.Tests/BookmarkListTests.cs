@@ -71,8 +71,8 @@ namespace VideoControllers.Tests
                     _observer.Raise(o => o.BookmarkAdded += null, _observer.Object, new DataEventArgs<Bookmark>(bookmark));
                 }
 
-                for (var i = 0; i < 100 && (source.PageParameters.TotalCount < 3 || list.Count != 2); i++)
-                    Thread.Sleep(50);
+                for (var i = 0; i < 100 && (source.PageParameters.TotalCount < 3 || !list.Select(b => b.Id).SequenceEqual(new[] { "b", "c" })); i++)
+                    Thread.Sleep(50); // the list is sorted and paged off the raising thread
 
                 Assert.That(list.Select(b => b.Id), Is.EqualTo(new[] { "b", "c" }));
                 Assert.That(source.PageParameters.TotalCount, Is.EqualTo(3));
