@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Application.Common.Controllers;
 using DRAREREX.Application.Common.VideoWalls;
+using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Map;
@@ -111,7 +113,8 @@ namespace DRAREREX.Application.Common
 		public IBaseFormController CreateAdditionalForm(ScreenEx screen, ILayout layout, int slideshow)
 		{
 			var controller = createAdditionalForm(screen, slideshow);
-			controller.InitForm(null, true);
+			// Shown on the screen it is made for, maximized (without an arrangement InitForm parks the form above all screens).
+			controller.InitForm(new FormArrangement { FormKind = ApplicationFormKind.Additional, ScreenId = screen.DeviceName, Bounds = new RectangleF(0, 0, 1, 1), WindowState = FormWindowState.Maximized, LayoutPagingActive = slideshow }, true);
 			controller.MonitorController.ApplyLayout(layout);
 			return controller;
 		}

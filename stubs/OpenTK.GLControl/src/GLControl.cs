@@ -98,15 +98,17 @@ namespace OpenTK
         }
 
         /// <summary>OpenTK's context for this control: GL entry points from the wrapped context, current and
-        /// swapped on the control's own window.</summary>
+        /// swapped on the window it is made current for (the control's own by default).</summary>
         private class GlxContext : IGraphicsContext
         {
             private readonly GLControl _owner;
             private readonly GraphicsContext _inner;
+            private IntPtr _window;
 
-            public GlxContext(GLControl owner, GraphicsContext inner) { _owner = owner; _inner = inner; }
-            public void SwapBuffers() => _owner.SwapBuffers();
-            public void MakeCurrent(OpenTK.Platform.IWindowInfo window) => _owner.MakeCurrent();
+            public GlxContext(GLControl owner, GraphicsContext inner) { _owner = owner; _inner = inner; _window = owner.Handle; }
+            // Current on, and swapped on, the window it was last made current for (another form's pane shares it).
+            public void SwapBuffers() => glXSwapBuffers(_owner.Display, _window);
+            public void MakeCurrent(OpenTK.Platform.IWindowInfo window) => glXMakeCurrent(_owner.Display, _window = window?.Handle ?? _owner.Handle, _owner._glxContext);
             public bool IsCurrent => glXGetCurrentContext() == _owner._glxContext;
             public bool IsDisposed => _owner._glxContext == IntPtr.Zero;
             public bool VSync { get; set; }
