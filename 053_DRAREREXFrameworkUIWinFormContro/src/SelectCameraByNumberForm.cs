@@ -5,6 +5,7 @@ using DRAREREX.Framework.Joystick.HotKeyComands.GlobalCommands.Common;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 
