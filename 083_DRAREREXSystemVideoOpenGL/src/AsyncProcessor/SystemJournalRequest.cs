@@ -13,7 +13,7 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
     {
         #region Properties
 
-        public short ViewportId { get; private set; }
+        public int ViewportId { get; private set; }
 
         public TimeRange Range { get; set; }
 
@@ -30,7 +30,7 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
 
         #region Construction
 
-        public SystemJournalRequest(short viewportId, TimeRange range, ICameraAdapter adapter, bool isFirstRequest)
+        public SystemJournalRequest(int viewportId, TimeRange range, ICameraAdapter adapter, bool isFirstRequest)
         {
             ViewportId = viewportId;
             Range = range;
