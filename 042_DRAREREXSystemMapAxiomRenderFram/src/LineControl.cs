@@ -50,7 +50,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             // The line is drawn through the OpenGL renderer before base.Draw, so the base drawing
             // goes on top of it. The endpoints are converted from PointF by ToPoint, which works
             // in whole pixels.
-            _renderer.Draw(_start.ToPoint(), _end.ToPoint(), _dashImage);
+            _renderer.Draw(new[] { _start.ToPoint(), _end.ToPoint() }, _dashImage);
             base.Draw(graphics, selector);
         }
     }

@@ -1,7 +1,7 @@
 using Axiom.Animating;
 using Axiom.Math;
 using DRAREREX.Framework.BaseUtils;
-using DRAREREX.System.Map.Contracts.Entities;
+using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 
 namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
 {
@@ -11,9 +11,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
    /// </summary>
    internal sealed class MapImagePlaneSizeAnimableValue : AnimableValue
    {
-      private readonly IMapImagePlane _mapImagePlane;
+      private readonly MapImagePlane _mapImagePlane;
 
-      public MapImagePlaneSizeAnimableValue(IMapImagePlane mapImagePlane)
+      public MapImagePlaneSizeAnimableValue(MapImagePlane mapImagePlane)
          : base(AnimableType.Vector2)
       {
          _mapImagePlane = Guard.ArgumentNotNull(mapImagePlane, "mapImgePlane");
@@ -23,7 +23,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
        public override void SetValue(Vector2 size)
        {
           var realSize = convertRelativeSize(size);
-          _mapImagePlane.Resize(realSize.Width, realSize.Height);
+          _mapImagePlane.Resize(realSize);
        }
 
        public override void SetCurrentStateAsBaseValue()

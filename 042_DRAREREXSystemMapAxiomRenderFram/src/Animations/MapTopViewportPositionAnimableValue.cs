@@ -10,9 +10,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
    /// </summary>
    internal sealed class MapTopViewportPositionAnimableValue : AnimableValue
    {
-      private readonly IMapScene _mapScene;
+      private readonly MapScene _mapScene;
 
-      public MapTopViewportPositionAnimableValue(IMapScene mapScene)
+      public MapTopViewportPositionAnimableValue(MapScene mapScene)
          : base(AnimableType.Float)
       {
          _mapScene = Guard.ArgumentNotNull(mapScene, "mapScene");
@@ -21,7 +21,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Animations
 
       public override void SetValue(Real val)
       {
-         _mapScene.MapTopViewportPosition = (float)val;
+         _mapScene.SetMapTopViewportPosition((float)val);
          // Re-reads the scene so the base value reflects the value actually stored.
          SetCurrentStateAsBaseValue();
          }

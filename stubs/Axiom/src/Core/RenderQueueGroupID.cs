@@ -8,6 +8,8 @@ namespace Axiom.Core
         One = 10,
         Main = 50,
         Eight = 80,
+        // The map's head-up group (042's incline change bar), drawn after the scene's groups and before the overlays.
+        Hud1 = 90,
         Overlay = 100
     }
 }
