@@ -9,6 +9,8 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.BaseUtils;
+using Orientation = DRAREREX.Framework.UI.Contracts.GraphicControls.Direction.Orientation;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Direction {
     /// <summary>
@@ -160,9 +162,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Direction {
             base.OnMouseMove(e);
         }
 
-        protected override void OnMouseLeave(EventArgs e) {
+        public override void ProcessMouseLeave() {
             mouseLeaveControl();
-            base.OnMouseLeave(e);
+            base.ProcessMouseLeave();
         }
 
         protected override void OnMouseUp(ChainedMouseEventArgs e) {

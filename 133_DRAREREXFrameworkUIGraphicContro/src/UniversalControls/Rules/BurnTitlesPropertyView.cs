@@ -1,4 +1,3 @@
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro.Properties;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
