@@ -53,13 +53,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
         public IWidget ShrinkedPanel
         {
             get { return _shrinkedPanel.ContentPanel; }
-            set { _shrinkedPanel.ContentPanel = value; }
+            set { _shrinkedPanel.ContentPanel = (IContentPanel)value; }
         }
 
         public IWidget ExpandedPanel
         {
             get { return _expandedPanel.ContentPanel; }
-            set { _expandedPanel.ContentPanel = value; }
+            set { _expandedPanel.ContentPanel = (IContentPanel)value; }
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.GraphicControls.Properties;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
