@@ -16,6 +16,7 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
+using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using ArchiveMode = Norvivio.Bl.Mmexport.ArchiveMode;
@@ -44,6 +45,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             AddDisposable(_equipment);
             AddDisposable(_detectors);
             AddDisposable(_vmdaSources);
+            foreach (var detector in createDetectors(string.Empty))
+                _detectors.TryAdd(detector);
+            foreach (var detector in _detectors.Traverse())
+                foreach (var scene in detector.SceneDescriptions)
+                    _vmdaSources.TryAdd(new MediaSource.VmdaSourceImpl(scene, detector, camera, root));
             _isArmed = camera.Armed;
             if (root.CameraArmStateService != null)
                 AddDisposable(root.CameraArmStateService.Watch(camera.AccessPoint, camera.Armed).Subscribe(state =>
@@ -76,7 +82,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         public IEquipmentHolder Equipment => _equipment;
 
         /// <summary>
-        /// Filled by nothing yet: the detector wrapper (DetectorsImpl) waits on names of another generation.
+        /// The camera's top-level detectors (those with no parent detector); each holds the detectors under it.
         /// </summary>
         public ITypedContainer<IDetector> Detectors => _detectors;
 
@@ -240,6 +246,10 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 .Concat(_camera.Microphones.Where(m => m.AccessPoint == accessPoint).Select(m => m.DisplayName))
                 .Concat(_camera.Ptzs.Where(p => p.AccessPoint == accessPoint).Select(p => p.DisplayName))
                 .FirstOrDefault();
+
+        private IEnumerable<IDetector> createDetectors(string parentDetector) =>
+            _camera.Detectors.Where(detector => detector.ParentDetector == parentDetector)
+                .Select(detector => (IDetector)new DetectorsImpl(detector, createDetectors(detector.AccessPoint).ToList(), Root)).ToList();
 
         private static float parse(string value) =>
             float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : 0;

@@ -106,14 +106,14 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             try
             {
                 Log.Trace("Begin load VisualElement, unitId=" + unitId + ", name=" + DisplayIdWithName);
-                var units = await configurationService.ListUnitsAsync(unitId, EUnitDisplayMode.DisplayModeDeep).ConfigureAwait(false);
+                var units = await configurationService.ListUnitsAsync(unitId, EUnitDisplayMode.Full).ConfigureAwait(false);
                 // A cancelled load returns early, and the finally block still marks the metadata
                 // as loaded with no elements.
                 if (token.IsCancellationRequested) return;
 
                 // Only children of the returned units are inspected, not the units themselves;
                 // calibration elements are excluded so they are never drawn.
-                var visualElements = units.SelectMany(u => u.Units).Where(configUnit => configUnit.Type == (int) UnitType.VisualElement && !isCalibrationElement(configUnit));
+                var visualElements = units.SelectMany(u => u.Units).Where(configUnit => (UnitType) configUnit.Type == UnitType.VisualElement && !isCalibrationElement(configUnit));
                 visualElements.ForEach(elementConfigUnit =>
                 {
                     try
@@ -188,22 +188,22 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         {
             if (property.ValueLineStringWithNormal != null)
             {
-                lines.Add(new LineMetadata(LineType.Segment, toLineDirectionBy(property.ValueLineStringWithNormal.NormalDirection), toPoints(property.ValueLineStringWithNormal.Points), primaryColor));
+                lines.Add(new LineMetadata(LineType.Linear, toLineDirectionBy(property.ValueLineStringWithNormal.NormalDirection), toPoints(property.ValueLineStringWithNormal.Points), primaryColor));
             }
             else if (property.ValueSimplePolygonWithNormal != null)
             {
-                lines.Add(new LineMetadata(LineType.Segment, toLineDirectionBy(property.ValueSimplePolygonWithNormal.NormalDirection), toPoints(property.ValueSimplePolygonWithNormal.Points), primaryColor));
+                lines.Add(new LineMetadata(LineType.Linear, toLineDirectionBy(property.ValueSimplePolygonWithNormal.NormalDirection), toPoints(property.ValueSimplePolygonWithNormal.Points), primaryColor));
             }
             else if (property.ValueLineSegment != null)
             {
-                // A plain segment carries no normal, so it always gets LeftRight.
-                lines.Add(new LineMetadata(LineType.Segment, LineDirection.LeftRight, toPoints(new[] {property.ValueLineSegment.A, property.ValueLineSegment.B}), primaryColor));
+                // A plain segment carries no normal, so it always gets Bidirectional.
+                lines.Add(new LineMetadata(LineType.Linear, LineDirection.Bidirectional, toPoints(new[] {property.ValueLineSegment.A, property.ValueLineSegment.B}), primaryColor));
             }
             else if (property.ValueRelatedZones != null)
             {
                 // Related zones become a two-point polyline from the centre of the first zone to
                 // the centre of the second.
-                lines.Add(new LineMetadata(LineType.Polyline, toLineDirectionBy(property.ValueRelatedZones.FirstPolylineZone.Direction), new[]
+                lines.Add(new LineMetadata(LineType.Stroke, toLineDirectionBy(property.ValueRelatedZones.FirstPolylineZone.Direction), new[]
                 {
                     PrimitiveCalculation.GetCenterOfPolygone(toPoints(property.ValueRelatedZones.FirstPolylineZone.Points)),
                     PrimitiveCalculation.GetCenterOfPolygone(toPoints(property.ValueRelatedZones.SecondPolylineZone.Points))
@@ -215,7 +215,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 // The rectangle is closed by repeating its first corner, giving five points; for
                 // example X=10, Y=20 with width 5 and height 5 gives (10,20), (15,20), (15,25),
                 // (10,25), (10,20).
-                lines.Add(new LineMetadata(LineType.Polygon, LineDirection.LeftRight, new List<PointF>
+                lines.Add(new LineMetadata(LineType.Default, LineDirection.Bidirectional, new List<PointF>
                 {
                     new PointF(rectangle.X, rectangle.Y),
                     new PointF(rectangle.Right, rectangle.Y),
@@ -227,7 +227,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             else if (property.ValueLineString != null)
             {
                 // Метаданные полигона независимо от реального намерения рисуем как полилинию
-                lines.Add(new LineMetadata(LineType.Polyline, LineDirection.Everywhere, toPoints(property.ValueLineString.Points), primaryColor));
+                lines.Add(new LineMetadata(LineType.Stroke, LineDirection.Any, toPoints(property.ValueLineString.Points), primaryColor));
             }
         }
 
@@ -281,19 +281,19 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         private DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection toLineDirectionBy(NormalDirection normalDirection)
         {
-            // LeftToRight is taken as the sign of an unset value, so it is logged but still mapped
+            // Left (the zero value) is taken as the sign of an unset value, so it is logged but still mapped
             // to LeftToRight.
-            if (normalDirection == NormalDirection.LeftToRight) Log.Debug("Polyline has uninitialized normalDirection property.");
+            if (normalDirection == NormalDirection.Left) Log.Debug("Polyline has uninitialized normalDirection property.");
             var lineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection.Both;
             switch (normalDirection)
             {
-                case NormalDirection.Both:
+                case NormalDirection.Bidirectional:
                     lineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection.Both;
                     break;
-                case NormalDirection.LeftToRight:
+                case NormalDirection.Left:
                     lineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection.LeftToRight;
                     break;
-                case NormalDirection.RightToLeft:
+                case NormalDirection.Right:
                     lineDirection = DRAREREX.BusinessLayer.Contracts.LogicalObjects.LineDirection.RightToLeft;
                     break;
                 default:
