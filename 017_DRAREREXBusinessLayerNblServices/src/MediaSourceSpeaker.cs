@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Norvivio.Bl.Domain;
-using Norvivio.Bl.Logging;
 using Norvivio.Bl.Media;
 using Grpc.Core;
 using DRAREREX.BusinessLayer.Contracts;
@@ -12,14 +11,11 @@ using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 using AudioPlayerGrpc = Norvivio.Bl.Domain.AudioPlayer;
-using DRAREREX.BusinessLayer.Contracts.MediaArchive;
 using DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.Framework.Utility.Extensions;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using DRAREREX.System.Video.Contracts.Model;
-using VideoServer = Norvivio.Bl.Domain.VideoServer;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {
@@ -38,7 +34,7 @@ namespace DRAREREX.BusinessLayer.NblServices
         /// The audio source access point is passed to the base as both name and access point; no
         /// archive bindings are attached.
         /// </summary>
-        public MediaSourceSpeaker(string audioSourceAp, string accessPoint, IList<AudioPlayerGrpc> tracks, IRootContainer root, int volume = 100, PlayMode playMode = PlayMode.ServerAudio): base(audioSourceAp, audioSourceAp, Enumerable.Empty<ArchiveBinding>(), root)
+        public MediaSourceSpeaker(string audioSourceAp, string accessPoint, IList<AudioPlayerGrpc> tracks, IRootContainer root, int volume = 100, PlayMode playMode = PlayMode.Onserver): base(audioSourceAp, audioSourceAp, Enumerable.Empty<ArchiveBinding>(), root)
         {
             AccessPoint = accessPoint;
             // Created lazily so the track lookup and state control are only built when playback or
@@ -116,12 +112,12 @@ namespace DRAREREX.BusinessLayer.NblServices
                 {
                     switch (PlayMode)
                     {
-                        case PlayMode.MonitorAudio:
+                        case PlayMode.Onclient:
                         {
                             _audioData = _videoMonitorProxy.Model.ConnectAudioWithoutVideo(this);
                             break;
                         }
-                        case PlayMode.ServerAudio:
+                        case PlayMode.Onserver:
                         {
                             _serverAudioPlayer = new ServerAudioPlayer(this);
                             await _serverAudioPlayer.StartAsync(token).ConfigureAwait(false);
@@ -166,9 +162,9 @@ namespace DRAREREX.BusinessLayer.NblServices
         public bool IsBusy => stateControl.CurrentState == StateControlSwitch.On;
 
         /// <summary>
-        /// With no monitor audio connected, ReadyFrameAdded is reported.
+        /// With no monitor audio connected, None (no play) is reported.
         /// </summary>
-        public PlayState PlayState => _audioData?.PlayState ?? PlayState.ReadyFrameAdded;
+        public PlayState PlayState => _audioData?.PlayState ?? PlayState.None;
 
         public IDisposable GrabAudioFromMicrophone(int deviceId, int sensitivity)
         {
@@ -265,7 +261,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
                                 var keepAliveCancellation = new global::System.Reactive.Disposables.CancellationDisposable();
                                 _keepAliveCancellation.Add(keepAliveCancellation);
-                                _keepAliveTask = keepAliveAsync(response.KeepaliveMs, keepAliveCancellation.Token);
+                                _keepAliveTask = keepAliveAsync((int)response.KeepaliveMs, keepAliveCancellation.Token);
                             }
                         }
                     }

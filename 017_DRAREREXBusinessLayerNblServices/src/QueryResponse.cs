@@ -9,7 +9,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     /// </summary>
     public class QueryResponse : IQueryResponse, IEquatable<IQueryResponse>
     {
-        protected QueryResponse(bool inProgress)
+        public QueryResponse(bool inProgress)
         {
             InProgress = inProgress;
         }

@@ -11,12 +11,15 @@ using NUnit.Framework;
 using Norvivio.Bl.Auth;
 using Norvivio.Bl.Domain;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Iterator;
 using garvito.ngp.Common;
 
@@ -33,6 +36,9 @@ namespace NblServices.Tests
         public async Task CameraAndHost_FromTheStandInsRecords()
         {
             CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+            var namingService = new Mock<IObjectNamingService>();
+            namingService.Setup(n => n.GetDisplayNameOrDefault(It.IsAny<ComponentType>(), It.IsAny<string>())).Returns((ComponentType _, string name) => name);
+            ServiceLocator.RegisterInstance(namingService.Object);
             var server = NgpServer.Program.Start(0, 0, Path.Combine(TestContext.CurrentContext.TestDirectory, "seed"),
                 Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
             try
@@ -67,6 +73,10 @@ namespace NblServices.Tests
                     Assert.That(camera.IsActivated && camera.Enabled, Is.True);
                     Assert.That(camera.PanomorphSettings.IsPanomorphOn, Is.False, "a camera without a panomorph lens: its settings are off");
                     Assert.That(camera.DefaultVideoChannel.ChannelAccessPoint, Is.EqualTo(record.VideoStreams[0].StreamAcessPoint));
+                    var detector = camera.Detectors.Single();
+                    Assert.That(detector.DisplayName, Is.EqualTo("Motion"), "the camera's detector, from its record");
+                    Assert.That(camera.VmdaSources.Single().ParentDetector, Is.SameAs(detector), "its scene description, a VMDA source under it");
+                    Assert.That(camera.HasVmdaSourcesOfTypes(VmdaSourceType.Vmda), Is.True);
 
                     var node = await connection.Invoker.ExecuteAsync<DomainService.DomainServiceClient, ListNodesResponse>(
                         client => client.ListNodesAsync(new ListNodesRequest()));
