@@ -130,7 +130,8 @@ namespace DRAREREX.BusinessLayer.NblServices
         }
 
         /// <summary>
-        /// A speaker's media source is not built yet (MediaSourceSpeaker waits in the project file).
+        /// A speaker's media source (MediaSourceSpeaker) is not made here: its callers, the macro editor's speaker rules
+        /// and the notifier's configuration, are not reachable from the client.
         /// </summary>
         public Task<IMediaSourceSpeaker> GetSpeakerAsync(string accessPoint, string audioSourceAp = "", CancellationToken token = default)
         {
