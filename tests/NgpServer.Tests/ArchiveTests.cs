@@ -62,6 +62,7 @@ namespace NgpServer.Tests
             environment.Setup(e => e.IsExternalSetup).Returns(true);
             ServiceLocator.RegisterInstance(environment.Object);
             ServiceLocator.RegisterInstance<IHostNamesList>(new HostNamesList());
+            ServiceLocator.RegisterInstance<IObjectNamingService>(new DRAREREX.BusinessLayer.NGP.ObjectNamingService());
             _localSettings = new ConfigurationStorage(false);
             ServiceLocator.RegisterInstance<IConfigurationStorage>(_localSettings);
             ServiceLocator.RegisterInstance<ICameraConfigurationRepository>(new DRAREREX.BusinessLayer.Configuration.CameraConfigurationRepository());
@@ -93,6 +94,7 @@ namespace NgpServer.Tests
             ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
             ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
             ServiceLocator.UnregisterInstance<IHostNamesList>();
+            ServiceLocator.UnregisterInstance<IObjectNamingService>();
             ServiceLocator.UnregisterInstance<IConfigurationStorage>();
             ServiceLocator.UnregisterInstance<ICameraConfigurationRepository>();
             ServiceLocator.UnregisterInstance<IMonitor>();
