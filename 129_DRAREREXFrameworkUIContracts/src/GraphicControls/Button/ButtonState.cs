@@ -39,9 +39,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button
         Arrow = 0x10,
 
         /// <summary>
-        /// Names of the Pressed and Hovered bits in the map toolbar's tabs.
+        /// Names of the map toolbar's tabs for their kept (checked: MapTab.IsSelected reads IsChecked) and hovered bits.
         /// </summary>
-        PressedBit = Pressed,
+        PressedBit = Checked,
         HoverBit = Hovered,
         // The story board's name for the normal state (133 StoryBoard).
         Default = Normal,
