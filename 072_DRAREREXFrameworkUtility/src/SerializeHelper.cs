@@ -44,10 +44,12 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
-        /// Reads an object that SerializeObject wrote in the same format, from the stream's position on.
+        /// Reads an object that SerializeObject wrote in the same format, from the stream's start (a kept snapshot, as
+        /// 038's MapCollection holds for each cancel, reads back each time).
         /// </summary>
         public static T DeserializeObject<T>(this Stream stream, SerializationFormat format = SerializationFormat.Default)
         {
+            stream.Position = 0;
             switch (format)
             {
                 case SerializationFormat.XmlFormatter:

@@ -76,6 +76,22 @@ namespace BusinessLayer.Model.Tests
             Assert.That(read.ProviderId, Is.EqualTo("DE565032-BC02-4F6C-ACD0-FC7BEB453E45"));
         }
 
+        // Job 1.4: each Cancel of a layout edit reverts the maps (LayoutSelectorController through MapManager.CancelChanges)
+        // from the one snapshot the collection keeps; the second Cancel read it from its end and threw.
+        [Test]
+        public void EachCancelRevertsTheMapsFromTheKeptSnapshot()
+        {
+            var collection = new MapCollection();
+            collection.SubstituteBy(new[] { new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Kept" } });
+            collection.SetAsBaseState();
+            for (var cancel = 0; cancel < 2; cancel++)
+            {
+                collection.Add(new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Added" });
+                collection.Revert(_ => { });
+                Assert.That(collection.Maps.Select(m => m.Name), Is.EqualTo(new[] { "Kept" }));
+            }
+        }
+
         [Test]
         public void UserSeesPublicOwnAndRoleSharedMapsOnly()
         {
