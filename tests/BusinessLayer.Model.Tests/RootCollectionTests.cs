@@ -61,5 +61,41 @@ namespace BusinessLayer.Model.Tests
                 await server.StopAsync();
             }
         }
+
+        // Job 1.2: a password changed through the root collection is the one the server stand-in takes at the next login.
+        [Test]
+        public async Task ChangedPasswordIsTheOneTheServerTakesNext()
+        {
+            CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+            var folder = TestContext.CurrentContext.TestDirectory;
+            var server = NgpServer.Program.Start(0, 0, Path.Combine(folder, "seed"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            Environment.SetEnvironmentVariable("NGP_SERVER_ROOT_CERTIFICATE_PATH", server.CertificatePath);
+            Environment.SetEnvironmentVariable("NGP_SERVER_COMMON_NAME", "ngp-server");
+            var environment = new Mock<IApplicationEnvironment>();
+            environment.Setup(e => e.IsExternalSetup).Returns(true);
+            ServiceLocator.RegisterInstance(environment.Object);
+            ServiceLocator.RegisterInstance<IHostNamesList>(new HostNamesList());
+            try
+            {
+                var nodes = new EnumerableSourceList<ConnectionNode>();
+                nodes.Add(new ConnectionNode("127.0.0.1", null, server.Port));
+                using (var roots = new RootCollection(nodes, false))
+                {
+                    await roots.ConnectAsync("root", "root", 10);
+                    await roots.ChangePasswordAsync("Newpass1!");
+                }
+
+                using var again = new RootCollection(nodes, false);
+                Assert.ThrowsAsync<AccessDeniedException>(() => again.ConnectAsync("root", "root", 10));
+                await again.ConnectAsync("root", "Newpass1!", 10);
+                Assert.That(again.MainRoot.DomainName, Is.EqualTo("Domain1"));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
+                ServiceLocator.UnregisterInstance<IHostNamesList>();
+                await server.StopAsync();
+            }
+        }
     }
 }
