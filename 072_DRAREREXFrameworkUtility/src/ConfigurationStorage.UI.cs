@@ -263,8 +263,13 @@ namespace DRAREREX.Framework.UI.Utility
         private void refreshOtherUserSettings()
         {
             CalendarType = int.TryParse(userValue(CALENDAR_TYPE), out var calendar) ? (CalendarType)calendar : CalendarType.Gregorian;
-            SerializedUIOptions = userValue(SERIALIZED_UI_OPTIONS);
-            UIOptions = null;
+            // The cached options (e.g. the command line's --full_screen) are dropped only when the stored copy changed.
+            var serializedUIOptions = userValue(SERIALIZED_UI_OPTIONS);
+            if (serializedUIOptions != SerializedUIOptions)
+            {
+                SerializedUIOptions = serializedUIOptions;
+                UIOptions = null;
+            }
             ClusterNodeName = userValue(CLUSTER_NODE_NAME);
             AllowRememberPassword = !bool.TryParse(userValue(ALLOW_REMEMBER_PASSWORD), out var allowRemember) || allowRemember;
             bool.TryParse(userValue(IS_TOP_TOOLBAR_PINNED), out var isPinned);

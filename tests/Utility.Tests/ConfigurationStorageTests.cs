@@ -32,6 +32,22 @@ namespace Utility.Tests
             Directory.Delete(_home, true);
         }
 
+        // Job 1.1: the client's start sets --full_screen on the cached UI options; the connection window's refresh of
+        // the user settings keeps it while the stored copy is unchanged.
+        [Test]
+        public void RefreshKeepsTheCachedUIOptionsWhileTheStoredCopyIsUnchanged()
+        {
+            using (var storage = new ConfigurationStorage(false))
+            {
+                var options = new object();
+                storage.UIOptions = options;
+
+                storage.RefreshUserSettings();
+
+                Assert.That(storage.UIOptions, Is.SameAs(options));
+            }
+        }
+
         [Test]
         public void SavedUserSettingsAreReadBackByTheNextStart()
         {
