@@ -367,7 +367,9 @@ namespace VideoControllers.Tests
                 var content = dialog.Controls.OfType<IWidget>().Select(w => w.Controls).Single(c => c.OfType<ComboBox>().Any());
                 var format = content.OfType<ComboBox>().Single();
                 var timeEdits = content.OfType<TimeEdit>().ToList();
-                var buttons = content.OfType<GraphicControl>().Where(c => c is ICompositeBackgroundButton && c.IsVisible).ToList();
+                // The select-cameras, text-overlay and advanced buttons (133 SecondaryDialog.OPEN_BUTTON_SKIN_ID) sit on
+                // rows of their own, so they don't add to the width of the Print, Export and Cancel row.
+                var buttons = content.OfType<GraphicControl>().Where(c => c is ICompositeBackgroundButton && c.IsVisible && c.SkinId != SecondaryDialog.OPEN_BUTTON_SKIN_ID).ToList();
                 buttons.ForEach(b => b.ApplySkin());
                 format.ValidateLayout();
 
@@ -512,6 +514,34 @@ namespace VideoControllers.Tests
                 Assert.That(card.Style, Is.Not.Null);
                 Assert.That(card.Style.HorizontalMargin, Is.GreaterThan(0));
                 Assert.DoesNotThrow(() => remove.ApplySkin());
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(textures);
+            }
+        }
+
+        // Job 1.11: the top panel's export and notification panels (046 TopPanelExtender; 119 ArchiveActionPanelController
+        // and NotificationPanelManager open them at their PanelHeight) take their height only from their skins; without
+        // them an export's result and an export refused for an empty interval open a panel 0 px high.
+        [Test]
+        public void ClientThemeSizesTheExportAndNotificationPanels()
+        {
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var factory = new UIControlsFactory();
+                // 046 TopPanelExtender.EXPORT_PANEL_SKIN_ID and NOTIFICATION_PANEL_SKIN_ID
+                var export = (DRAREREX.Framework.UI.GraphicControls.Export.ExportPanel)factory.CreateArchiveExportPanel("{c076722a-5872-49f5-8734-5cdc7acaddb0}");
+                var notification = (DRAREREX.Framework.UI.GraphicControls.NotificationPanel.NotificationPanel)factory.CreateNotificationPanel("{6E39FE8F-7133-496e-BD95-3D24AB999999}");
+                export.ApplySkin();
+                notification.ApplySkin();
+
+                Assert.That(export.PanelHeight, Is.GreaterThan(0));
+                Assert.That(notification.PanelHeight, Is.GreaterThan(0));
             }
             finally
             {
