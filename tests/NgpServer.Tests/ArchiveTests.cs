@@ -132,6 +132,14 @@ namespace NgpServer.Tests
         }
 
         [Test]
+        public void TheCameraWithATrackingSituationDetector_CanAccessMomentQuest()
+        {
+            // 131's CameraAdapter over 017's camera of the server's record: an enabled detector with a VMDA scene
+            // description that records object tracks.
+            Assert.That(_camera.CanAccessToMomentQuest, Is.True);
+        }
+
+        [Test]
         public void AnIntervalsExport_WritesItsFile_AndOneOfNothingRecordedFails()
         {
             var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
