@@ -838,7 +838,9 @@ void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingR
             continue;
         advanceGroup(p->group);
         /* An archive port shows only its source's recorded frames: one that plays on into a gap goes on at the next
-           recorded interval, one still in a gap, or past the last frame, gives no result. */
+           recorded interval, one still in a gap, or past the last frame, gives an end of stream (a result of width 0,
+           083's VideoData.EOS) at its position. */
+        int eos = 0;
         if (p->group->archive)
         {
             unsigned long long at = p->group->startUs + (unsigned long long)p->group->frame * FRAME_MS * 1000ULL;
@@ -848,13 +850,15 @@ void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingR
                 p->group->startUs = recorded;
                 p->group->frame = 0;
             }
-            else if (recorded != at)
+            else if (recorded != at && p->group->startUs == 0)
                 continue;
+            else if (recorded != at)
+                eos = 1;
         }
         memset(&video[n], 0, sizeof video[n]);
         video[n].viewport = i;
-        video[n].width = FRAME_W;
-        video[n].height = FRAME_H;
+        video[n].width = eos ? 0 : FRAME_W;
+        video[n].height = eos ? 0 : FRAME_H;
         video[n].cookie = p->cookie;
         if (!p->group->archive)
         {
@@ -866,8 +870,11 @@ void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingR
             video[n].timestamp = p->group->startUs != 0
                 ? p->group->startUs + (unsigned long long)p->group->frame * FRAME_MS * 1000ULL
                 : (unsigned long long)p->group->frame * FRAME_MS;
-        video[n].texTarget = drawFrame(p, (long)p->group->frame, p->group->startUs != 0 || !p->group->archive ? video[n].timestamp : 0);
-        video[n].texId = p->texture;
+        if (!eos)
+        {
+            video[n].texTarget = drawFrame(p, (long)p->group->frame, p->group->startUs != 0 || !p->group->archive ? video[n].timestamp : 0);
+            video[n].texId = p->texture;
+        }
         n++;
     }
     pthread_mutex_unlock(&s_monitorLock);

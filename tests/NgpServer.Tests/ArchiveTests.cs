@@ -123,12 +123,13 @@ namespace NgpServer.Tests
             Assert.That(container.ResultsVideo.Select(r => r.TimestampQword.FromTimestampQword().ToLocalTime()).Single(),
                 Is.EqualTo(position).Within(TimeSpan.FromSeconds(1)));
 
-            // The frame came (as the video model tells the connection); a seek into the gap shows no frame.
+            // The frame came (as the video model tells the connection); a seek into the gap gives no frame: an end of
+            // stream (width 0).
             connection.NotifyFrameReceived();
             connection.SetArchivePosition(_start.AddMinutes(-105));
             _monitor.WaitForAllCommandsCompletion();
             container.Render();
-            Assert.That(container.ResultsVideo, Is.Empty);
+            Assert.That(container.ResultsVideo.Select(r => r.Width).Single(), Is.EqualTo(0));
         }
 
         [Test]

@@ -1781,11 +1781,13 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 
         /// <summary>
         /// The updated viewports' frames move the archive position (the tracks' last rendered times
-        /// are read for every viewport).
+        /// are read for every viewport), and each viewport's record status (absent at an end of
+        /// stream or far from the position) goes to the channels.
         /// </summary>
         private void updateTracksPosition(IEnumerable<int> viewportIdCollection)
         {
             updateArchivePositionIfRequired();
+            updateArchiveRecordAbsence();
         }
 
         private ITrackDataUpdaterPartBuilder[] _trackUpdaterPartBuilders;

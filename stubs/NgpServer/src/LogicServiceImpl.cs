@@ -52,12 +52,20 @@ namespace NgpServer
                 Archive = new ComponentRef { AccessPoint = camera.ArchiveBindings.FirstOrDefault(b => b.IsDefault)?.Archive.AccessPoint ?? "" },
                 InitiatorType = Alert.Types.EInitiatorType.AitUser,
                 Initiator = initiator,
-                ReasonMask = 4 // a user's alert: the reason bits are 4 user, 8 rule, 16 macro
+                ReasonMask = 4, // a user's alert: the reason bits are 4 user, 8 rule, 16 macro
+                RequiredComment = requiredComment() // as a server fills it (the client reads it at each verdict, 007 AlertExtensions.CommentRequired)
             };
             alert.States.Add(new AlertState { Guid = Guid.NewGuid().ToString(), Timestamp = alert.Timestamp, NodeInfo = alert.NodeInfo, Camera = cameraRef, AlertId = alert.Guid, State = EState.StWantReaction });
             lock (_alerts)
                 _alerts[alert.Guid] = (alert, _events.Raise(now, EEventType.EtAlert, alert, camera.AccessPoint));
             return alert.Guid;
+        }
+
+        /// <summary>The verdicts that need a comment, from the configuration (none unless the client set them).</summary>
+        private Norvivio.Bl.Events.MandatoryComment requiredComment()
+        {
+            lock (_config)
+                return new Norvivio.Bl.Events.MandatoryComment { FalseAlarm = _config.RequiredComment?.FalseAlarm ?? false, SuspiciousSituation = _config.RequiredComment?.SuspiciousSituation ?? false, ConfirmedAlarm = _config.RequiredComment?.ConfirmedAlarm ?? false };
         }
 
         public override Task<BeginAlertReviewResponse> BeginAlertReview(BeginAlertReviewRequest request, ServerCallContext context)
