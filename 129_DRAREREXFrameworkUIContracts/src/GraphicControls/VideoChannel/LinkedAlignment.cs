@@ -98,8 +98,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Disconnected = NotConnected,
         ArchiveDisconnected = 10,
         Empty = 11,
-        Fatal = 12,
-        Enabled = 13,
+        // The monitor's names (119 MonitorController) for the channels that take an archive record status, as 133
+        // VideoChannel keeps it: one playing the archive, and one under alert review (whose review its Stop cancels)
+        Fatal = Archive,
+        Enabled = Rollback,
         Search = 14,
         TemporarySearch = 15,
         // the monitor's names (119 MonitorController) for a channel under alert review: the rollback state
