@@ -76,6 +76,41 @@ namespace ConfigurationControllers.Tests
         }
 
         [Test]
+        public void LogonLockTimeEditIsSavedOnApply()
+        {
+            // The application options' logon page (1.2) sets the idle lock time the idle tracking reads.
+            IUIOptions saved = null;
+            var manager = new Mock<IConfigurationManager>();
+            manager.SetupGet(m => m.UIOptions).Returns(new UIOptions());
+            manager.Setup(m => m.SaveUIOptions(It.IsAny<IUIOptions>())).Callback<IUIOptions>(o => saved = o);
+            // Saving refreshes the media engine's options from the stored UI options.
+            var storage = Mock.Of<IConfigurationStorage>(st => st.UIOptions == new UIOptions());
+            var environment = new Mock<DRAREREX.Framework.Utility.Contracts.IApplicationEnvironment> { DefaultValue = DefaultValue.Mock };
+            ServiceLocator.RegisterInstance(storage);
+            ServiceLocator.RegisterInstance(environment.Object);
+
+            var page = LogonConfigurableObject.Create(manager.Object);
+            page.Descriptor.AcquireProperties();
+            var editor = page.GetEditor();
+            // The operator sets the lock time's minutes from 0 to 1.
+            ((DateTimePicker)editor.Controls.Find("_lockAppTimePicker", true).Single()).Value = DateTime.Today.AddMinutes(1);
+            Assert.That(page.EditingStatus, Is.EqualTo(EditingStatus.Changed));
+
+            try
+            {
+                page.ApplyChanges(null).GetAwaiter().GetResult();
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(storage);
+                ServiceLocator.UnregisterInstance(environment.Object);
+            }
+
+            Assert.That(saved.LockAppTime, Is.EqualTo(TimeSpan.FromMinutes(1)));
+            Assert.That(page.EditingStatus, Is.EqualTo(EditingStatus.Unchanged));
+        }
+
+        [Test]
         public void GeneralDialogShownWithItsSkinSizesItsTreeIcons()
         {
             // The client settings page (1.15) puts the general dialog on the form, which applies its skin.

@@ -171,16 +171,17 @@ namespace DRAREREX.System.Configuration.Controllers.General
         }
 
         /// <summary>
-        /// Client connection and regional settings are always shown. Automatic connection is added
+        /// Client connection, regional and logon (shell, logout and lock times) settings are always shown. Automatic connection is added
         /// only when the main root's security manager grants the client special options.
         /// </summary>
         private void createApplicationOptions()
         {
             var mainConfigurableObject = new BaseConfigurableObject<string>(StringResources.ApplicationOptionsEditor_ConfiguratorCaption, string.Empty, StringResources.ApplicationOptionsEditor_ConfiguratorCaption, DisplayableObjectType.ApplicationOptions);
-            var children = new List<IConfigurableObject>(2)
+            var children = new List<IConfigurableObject>(3)
             {
                 ClientConnectionConfigurableObject.Create(BusinessLayerProvider.MainConfigurationManager),
-                RegionalSettingsConfigurableObject.Create()
+                RegionalSettingsConfigurableObject.Create(),
+                LogonConfigurableObject.Create(BusinessLayerProvider.MainConfigurationManager)
             };
             if (SecurityPermissionChecker.CheckAccessToClientSpecialOptions(BusinessLayerProvider.RootCollection.MainRoot.SecurityManager))
             {
