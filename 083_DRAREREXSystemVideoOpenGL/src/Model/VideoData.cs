@@ -318,7 +318,9 @@ namespace DRAREREX.System.Video.OpenGL.Model
         public Size LastVideoSize => _lastVideoSize;
 
         //---------------------------------------------------------------------------
-        public Boolean InArchiveMode => VideoDataMode == VideoDataMode.ArchiveFrame || VideoDataMode == VideoDataMode.Archive;
+        // The archive panel's playback (083 ArchiveModel) connects the viewport as ArchiveExternal (the multi-archive mode),
+        // an alert's review as Archive (the single-archive mode): both play the archive.
+        public Boolean InArchiveMode => VideoDataMode == VideoDataMode.ArchiveFrame || VideoDataMode == VideoDataMode.Archive || VideoDataMode == VideoDataMode.ArchiveExternal;
 
         //---------------------------------------------------------------------------
         public Boolean InLiveMode => VideoDataMode == VideoDataMode.Live;
