@@ -262,6 +262,9 @@ namespace DRAREREX.Application.Common.FormExtenders
             var hostControl = form.RootPane.Controls.OfType<IVideoMonitorView>().FirstOrDefault();
 
             initializeFormControls(hostControl);
+            // Made before the panels join the form, whose root pane applies their skins: the manager
+            // gives the notification panel its height when its skin is applied.
+            initializeNotificationPanelManager();
 
             form.AddControls(AutoLayoutPanel, SaveInfoPanel, ExportPanel, ReplicationPanel,
                 _notificationPanel, _criticalErrorPanel, TopPanel);
@@ -288,7 +291,6 @@ namespace DRAREREX.Application.Common.FormExtenders
             ServiceLocator.RegisterInstance(_replicationPanelController);
 
             setFormControlsConstraint(form);
-            initializeNotificationPanelManager();
             
             // The critical panel starts at its own panel height, so the stack has the right size
             // when it first appears.
