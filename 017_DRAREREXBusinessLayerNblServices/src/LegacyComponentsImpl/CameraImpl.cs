@@ -249,7 +249,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         private IEnumerable<IDetector> createDetectors(string parentDetector) =>
             _camera.Detectors.Where(detector => detector.ParentDetector == parentDetector)
-                .Select(detector => (IDetector)new DetectorsImpl(detector, createDetectors(detector.AccessPoint).ToList(), Root)).ToList();
+                .Select(detector => (IDetector)new DetectorsImpl(detector, createDetectors(detector.AccessPoint), Root)).ToList();
 
         private static float parse(string value) =>
             float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : 0;
