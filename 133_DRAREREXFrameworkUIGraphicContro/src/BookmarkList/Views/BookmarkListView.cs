@@ -240,6 +240,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
                 new ItemDescription(StringResources.CounterBoardEditor_AveragingInterval_Month, AveragingIntervalType.Month)
             );
 
+            // Both combos take their height from their box and drop-down images (a new combo is 0 high),
+            // as the escalate dialog's combos; the widths set below stay within their limits.
+            _timeUnitsCombo.AutoSize = _pageSizeCombo.AutoSize = true;
             _timeUnitsCombo.Size = new Size(100, _timeUnitsCombo.Size.Height);
             _timeUnitsCombo.ReadOnly = true;
             _timeUnitsCombo.NeedSelection = true;
