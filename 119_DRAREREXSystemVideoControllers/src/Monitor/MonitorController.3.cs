@@ -205,6 +205,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			LastSavedLayout = null;
 			setLayoutEditingState(false, apply, false);
 			applyLayoutWithoutTransformation(CurrentLayout);
+			// Channels made anew here (a camera that no edited cell still showed) get their streams as after ApplyLayout.
+			_updateCameraStreamsWithTimeout.OnNext(Unit.Default);
 		}
 
 		/// <summary>
