@@ -13,6 +13,8 @@ namespace DRAREREX.System.Video.Controllers
         {
             ActionPanel = actionPanel;
             Adapters = new List<IArchiveActionProcessAdapter>();
+            // The panel starts hidden, as ImportPanelController's does, so the first request opens it at its PanelHeight.
+            ActionPanel.IsVisible = false;
         }
 
         /// <summary>
