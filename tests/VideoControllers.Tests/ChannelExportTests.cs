@@ -1,18 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Export;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Contracts.Export;
 using DRAREREX.System.Video.Contracts.Model;
 using DRAREREX.System.Video.Controllers;
+using DRAREREX.System.Video.OpenGL.Export;
 using Moq;
 using NUnit.Framework;
 
@@ -77,6 +81,41 @@ namespace VideoControllers.Tests
                 && !requests.Single().IsLiveChannel && requests.Single().CurrentSelection == selection
                 && requests.Single().Archives.SequenceEqual(archives)), false, false));
             executor.Dispose();
+        }
+
+        // Job 1.11: the export panel, a widget visible as it is made, starts hidden under its controller, so the first
+        // export opens it at its PanelHeight (119 ArchiveActionPanelController.TryOpenPanel sizes only a hidden panel);
+        // left visible it stayed 0 px high, its progress and open-folder button unseen.
+        [Test]
+        public void TheFirstExportOpensTheExportPanelAtItsHeight()
+        {
+            var panel = new Mock<IExportPanel>();
+            panel.SetupAllProperties();
+            panel.Object.IsVisible = true;
+            panel.Object.PanelHeight = 40;
+            panel.SetupGet(p => p.Width).Returns(1272);
+            ServiceLocator.RegisterInstance<ExportToFileProcessor>(new OneAdapterProcessor());
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var controller = new ExportPanelController(panel.Object);
+                controller.AddRequestAsync(new[] { Mock.Of<IExportToFileRequest>() }, false).Wait();
+
+                Assert.That(panel.Object.IsVisible, Is.True);
+                Assert.That(panel.Object.Size, Is.EqualTo(new System.Drawing.Size(1272, 40)));
+                controller.Dispose();
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<ExportToFileProcessor>();
+            }
+        }
+
+        private class OneAdapterProcessor : ExportToFileProcessor
+        {
+            protected override Task<IArchiveActionProcessAdapter> CreateAdapterAndExecuteAsync(IArchiveActionRequest[] requests)
+                => Task.FromResult<IArchiveActionProcessAdapter>(Mock.Of<IExportProcessAdapter>());
         }
     }
 }
