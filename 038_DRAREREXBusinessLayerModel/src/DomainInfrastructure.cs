@@ -156,6 +156,9 @@ namespace DRAREREX.BusinessLayer.Model
             {
                 var root = rootCollection.CreateRootContainer(node);
                 Cleanup.Add(SubscribeToRoot(root));
+                // Disposed with the strategy, as the cross-system strategy's roots are: DestroyRoot waits for a
+                // disconnection that a root still connected at log-off never reports.
+                Cleanup.Add(root);
                 return root;
             }).ToList();
 
