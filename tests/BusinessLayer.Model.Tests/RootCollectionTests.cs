@@ -62,6 +62,40 @@ namespace BusinessLayer.Model.Tests
             }
         }
 
+        // Job 1.18's Shutdown and the log off unload the root collection: its connected root is disposed with it, so
+        // its gRPC channels and event stream close (the process could not end while they were open).
+        [Test]
+        public async Task ConnectedRootIsDisposedWithTheCollection()
+        {
+            var folder = TestContext.CurrentContext.TestDirectory;
+            var server = NgpServer.Program.Start(0, 0, Path.Combine(folder, "seed"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            Environment.SetEnvironmentVariable("NGP_SERVER_ROOT_CERTIFICATE_PATH", server.CertificatePath);
+            Environment.SetEnvironmentVariable("NGP_SERVER_COMMON_NAME", "ngp-server");
+            var environment = new Mock<IApplicationEnvironment>();
+            environment.Setup(e => e.IsExternalSetup).Returns(true);
+            ServiceLocator.RegisterInstance(environment.Object);
+            ServiceLocator.RegisterInstance<IHostNamesList>(new HostNamesList());
+            try
+            {
+                var nodes = new EnumerableSourceList<ConnectionNode>();
+                nodes.Add(new ConnectionNode("127.0.0.1", null, server.Port));
+                var roots = new RootCollection(nodes, false);
+                await roots.ConnectAsync("root", "root", 10);
+                var root = roots.MainRoot;
+
+                roots.Dispose();
+
+                Assert.That(root.IsDisposed, Is.True);
+                Assert.That(root.Connection, Is.Null);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
+                ServiceLocator.UnregisterInstance<IHostNamesList>();
+                await server.StopAsync();
+            }
+        }
+
         // Job 1.2: a password changed through the root collection is the one the server stand-in takes at the next login.
         [Test]
         public async Task ChangedPasswordIsTheOneTheServerTakesNext()
