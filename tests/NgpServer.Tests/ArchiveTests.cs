@@ -45,6 +45,7 @@ namespace NgpServer.Tests
         private BusinessLayerProvider _provider;
         private ICameraAdapter _camera;
         private DRAREREX.BusinessLayer.Contracts.Domain.Archive.IArchiveDataSource[] _archives;
+        private int _errorsHeard;
 
         [OneTimeSetUp]
         public async Task LogIn()
@@ -150,6 +151,7 @@ namespace NgpServer.Tests
 
             var gap = export(path + "gap", new TimeRange(_start.AddMinutes(-110), _start.AddMinutes(-100)), null);
             Assert.That(gap.Files, Is.Null);
+            Assert.That(SpinWait.SpinUntil(() => _errorsHeard == 1, TimeSpan.FromSeconds(5)), Is.True);
             Assert.That(File.Exists(path + "gap.mp4"), Is.False);
         }
 
@@ -191,6 +193,11 @@ namespace NgpServer.Tests
             request.Object.ExportFilePath = path;
             using var processor = new ExportToFileProcessor();
             var adapter = (IExportProcessAdapter)processor.CreateAdapterAsync(request.Object).Result;
+            // Listened to a moment after the adapter is had, as 119's ExportPanelController does from the UI thread (a failed
+            // session's error goes to the notification bar).
+            Thread.Sleep(200);
+            _errorsHeard = 0;
+            adapter.ErrorOccurred += (sender, e) => _errorsHeard++;
             Assert.That(SpinWait.SpinUntil(() => adapter.IsActionFinish, TimeSpan.FromSeconds(20)), Is.True);
             return adapter;
         }

@@ -65,8 +65,13 @@ namespace DRAREREX.System.Video.OpenGL.Export
 
         public Task ExecuteAsync(CancellationToken token = default)
         {
-            return Task.Run(() =>
+            // Started one polling interval after this returns, not awaited: the caller subscribes to the job's events only
+            // once it has the adapter (ExportToFileProcessor, then ExportPanelController), and a session that fails or ends
+            // at once (an interval with nothing recorded, an instant snapshot) would otherwise report to no one.
+            Task.Delay(TimeSpan.FromSeconds(1), token).ContinueWith(_ =>
             {
+                if (IsActionFinish)
+                    return;
                 try
                 {
                     _controller = CreateExportController(ActionRequest.ExportFilePath);
@@ -81,7 +86,8 @@ namespace DRAREREX.System.Video.OpenGL.Export
                     finish();
                     OnErrorOccurred(e.Message);
                 }
-            }, token);
+            }, token, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+            return Task.CompletedTask;
         }
 
         /// <summary>
