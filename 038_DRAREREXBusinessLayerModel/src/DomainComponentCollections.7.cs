@@ -466,7 +466,9 @@ namespace DRAREREX.BusinessLayer.Model
                 OsRelease = response.OsRelease,
                 OsVersion = response.OsVersion,
                 OsMachine = response.OsMachine,
-                ComputerName = response.ComputerName
+                ComputerName = response.ComputerName,
+                HostState = new IntegrityInfo(response.HostSystemIntegrityState,
+                    string.Join(Environment.NewLine, response.HostSystemIntegrityInfo.Select(info => $"{info.FilePath} - {info.FileErrorType}")))
             };
             platformInfo.SetServerVersion(response.ServerVersion);
             return platformInfo;

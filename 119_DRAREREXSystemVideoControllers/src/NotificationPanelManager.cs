@@ -81,6 +81,9 @@ namespace DRAREREX.System.Video.Controllers
                 _onErrorMessageReceived
             };
 
+            // The panel starts hidden; it is shown with the first message.
+            _notificationPanel.IsVisible = false;
+
             _rootCollection.MainRootChanged += rootCollection_MainRootChanged;
             subscribeToEvents();
             handleNeedOfNewErrorMessageProcessing();

@@ -38,7 +38,8 @@ namespace NgpServer
                 OsSysName = Environment.OSVersion.Platform.ToString(),
                 OsVersion = Environment.OSVersion.VersionString,
                 ComputerName = request.NodeName,
-                ServerVersion = SERVER_VERSION
+                ServerVersion = SERVER_VERSION,
+                HostSystemIntegrityState = (ESystemIntegrityState)_state.Node.Status.Integrity
             });
         }
 
