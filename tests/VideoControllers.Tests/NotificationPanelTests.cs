@@ -40,5 +40,36 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
             }
         }
+
+        // The bar (a graphic control, visible when made) is hidden from the start and shown only while it holds a
+        // message: it left an empty strip above the layout.
+        [Test]
+        public void PanelIsHiddenUntilAMessageAndAgainWhenTheLastIsAccepted()
+        {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            CallHelper.InitializeMainTaskScheduler();
+            ServiceLocator.RegisterInstance(new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock }.Object);
+            try
+            {
+                var panel = new Mock<INotificationPanel> { DefaultValue = DefaultValue.Mock }.SetupAllProperties();
+                panel.Object.IsVisible = true;
+                using (var manager = new NotificationPanelManager(panel.Object, new Mock<IRootCollection> { DefaultValue = DefaultValue.Mock }.Object))
+                {
+                    Assert.That(panel.Object.IsVisible, Is.False, "at start");
+
+                    manager.AddMessage("Export failed", true);
+                    Thread.Sleep(200);
+                    Assert.That(panel.Object.IsVisible, Is.True, "with a message");
+                    Assert.That(panel.Object.Message, Is.EqualTo("Export failed"));
+
+                    panel.Raise(p => p.MessageAccepted += null, EventArgs.Empty);
+                    Assert.That(panel.Object.IsVisible, Is.False, "last message accepted");
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
+            }
+        }
     }
 }
