@@ -11,6 +11,7 @@ using DRAREREX.Framework.UI.Factories;
 using DRAREREX.Framework.UI.Contracts.Joystick;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.ArchivePanel;
+using DRAREREX.Framework.UI.GraphicControls.Calendar;
 using DRAREREX.Framework.UI.GraphicControls.CollapsiblePanel;
 using DRAREREX.Framework.UI.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.GraphicControls.Button;
@@ -383,6 +384,39 @@ namespace VideoControllers.Tests
                 // The period's calendar and confirm buttons (the path's folder button has no image).
                 Assert.That(content.OfType<UniversalButton>().Count(b => b.GetType() == typeof(UniversalButton) && b.MinimumSize.Width > 0), Is.EqualTo(4));
                 Assert.That(dialog.MinimumSize.Width, Is.GreaterThanOrEqualTo(buttons.Sum(b => b.MinimumSize.Width)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(textures);
+                ServiceLocator.UnregisterInstance(configurationStorage);
+            }
+        }
+
+        // Jobs 1.5 and 1.11: the date/time picker (133 ArchivePositionSelectorDialog, opened by the export dialog's
+        // calendar buttons and by the archive panel's date) has its background only from its skin, and its time picker's
+        // hour, minute and second fields (133 Picker) their size, text place and up/down button's images; without them
+        // the dialog was drawn without a background and each field at 0x0.
+        [Test]
+        public void ClientThemeDrawsTheDateTimePickersBackgroundAndTimeFields()
+        {
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            var configurationStorage = Mock.Of<IConfigurationStorage>();
+            ServiceLocator.RegisterInstance(configurationStorage);
+            try
+            {
+                var factory = new UIControlsFactory();
+                var dialog = (ArchivePositionSelectorDialog)factory.CreateTimelineCursorPositioningDialog(string.Empty);
+                dialog.ApplySkin();
+                var fields = dialog.TimePicker.Pickers.Cast<Picker>().ToList();
+                fields.ForEach(f => f.ApplySkin());
+                var buttons = fields.Select(f => f.Controls.OfType<PickerButton>().Single()).ToList();
+                buttons.ForEach(b => b.ApplySkin());
+
+                Assert.That(dialog.BackgroundColor.A, Is.GreaterThan(0));
+                Assert.That(fields.Select(f => f.Size.Width * f.Size.Height), Has.All.GreaterThan(0));
+                Assert.That(fields.Select(f => f.TimeControlBounds.Width * f.TimeControlBounds.Height), Has.All.GreaterThan(0));
+                Assert.That(buttons.Select(b => b.Style?.IncreaseImageNormal), Has.All.Not.Null);
             }
             finally
             {
