@@ -394,8 +394,8 @@ namespace VideoControllers.Tests
 
         // Jobs 1.5 and 1.11: the date/time picker (133 ArchivePositionSelectorDialog, opened by the export dialog's
         // calendar buttons and by the archive panel's date) has its background only from its skin, and its time picker's
-        // hour, minute and second fields (133 Picker) their size, text place and up/down button's images; without them
-        // the dialog was drawn without a background and each field at 0x0.
+        // hour, minute and second fields (133 Picker) their size, text place and up/down button's images, and its AM/PM
+        // button its image; without them the dialog was drawn without a background and each field at 0x0.
         [Test]
         public void ClientThemeDrawsTheDateTimePickersBackgroundAndTimeFields()
         {
@@ -412,11 +412,15 @@ namespace VideoControllers.Tests
                 fields.ForEach(f => f.ApplySkin());
                 var buttons = fields.Select(f => f.Controls.OfType<PickerButton>().Single()).ToList();
                 buttons.ForEach(b => b.ApplySkin());
+                // The AM/PM button, shown in a 12-hour culture.
+                var pmButton = (SimpleButton)dialog.TimePicker.PmButton;
+                pmButton.ApplySkin();
 
                 Assert.That(dialog.BackgroundColor.A, Is.GreaterThan(0));
                 Assert.That(fields.Select(f => f.Size.Width * f.Size.Height), Has.All.GreaterThan(0));
                 Assert.That(fields.Select(f => f.TimeControlBounds.Width * f.TimeControlBounds.Height), Has.All.GreaterThan(0));
                 Assert.That(buttons.Select(b => b.Style?.IncreaseImageNormal), Has.All.Not.Null);
+                Assert.That(pmButton.SimpleButtonStyle?.NormalBackgroundImage, Is.Not.Null);
             }
             finally
             {
