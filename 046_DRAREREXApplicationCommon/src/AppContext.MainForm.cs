@@ -18,6 +18,7 @@ using DRAREREX.Framework.UI.Component.Keyboard;
 using DRAREREX.Framework.UI.Contracts.Controllers;
 using DRAREREX.Framework.UI.Contracts.Keyboard;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
+using DRAREREX.Framework.UI.GraphicControls.OpenGL;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -84,6 +85,9 @@ namespace DRAREREX.Application.Common
 			_mainFormSequence.Register<IAdditionalFormCreator>(this);
 			// The keyboard input that each window's message router (079) joins.
 			_mainFormSequence.Register<IKeyboardDriver>(new KeyboardDriver());
+			// The textures live in the main form's rendering context, made anew at each login: a registry of its own
+			// (a texture kept from the last session names nothing in the new context and draws blank).
+			_mainFormSequence.Register<DRAREREX.Framework.UI.Contracts.ITextureManager>(new TextureManager());
 
 			var arrangements = FormArrangementStorage.LoadFormArrangements();
 
