@@ -7,6 +7,8 @@ using DRAREREX.Application.LanriNix;
 using DRAREREX.Application.LanriNix.CommandLine;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Application.Common.Controllers;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -16,7 +18,8 @@ namespace ClientStart.Tests
     // The client's start as 098's Program.runApplication makes it (its REST API and external-setup parts aside), run by
     // LoginTests as a process of its own, as the client reads its entry assembly. It continues past the licence notice,
     // and once the main window shows it writes "MainWindow" (its gRPC channels still open, the process is then ended by
-    // the test), then the window's title; it ends with 2 when that did not happen within a minute.
+    // the test), then the window's title; it ends with 2 when that did not happen within a minute. With CLIENT_RUN_RELOGIN
+    // set it first logs off and in again (LoginTests).
     public static class ClientRun
     {
         [STAThread]
@@ -32,9 +35,38 @@ namespace ClientStart.Tests
                     ServiceLocator.RegisterInstance<IHostNamesList>(hostNamesList);
                     var appContext = new DRAREREX.Application.Common.AppContext(appFormFactory, storage);
                     var deadline = DateTime.Now.AddMinutes(1);
+                    // CLIENT_RUN_RELOGIN: the first main window is logged off and the connection window's Connect
+                    // logs in again; a theme image's texture is asked for in each session.
+                    var relogin = Environment.GetEnvironmentVariable("CLIENT_RUN_RELOGIN") != null;
+                    TemplateForm firstMain = null;
+                    ITexture firstTexture = null;
+                    var connectClicked = false;
                     timer.Tick += (s, e) =>
                     {
-                        var main = Application.OpenForms.OfType<TemplateForm>().FirstOrDefault(f => f.IsMain && f.Visible);
+                        var main = Application.OpenForms.OfType<TemplateForm>().FirstOrDefault(f => f.IsMain && f.Visible && f != firstMain);
+                        if (main != null && relogin)
+                        {
+                            var texture = ServiceLocator.GetInstance<ITextureManager>().CreateFromResource("SoundLevel.Slider", false);
+                            if (firstMain == null)
+                            {
+                                firstMain = main;
+                                firstTexture = texture;
+                                deadline = DateTime.Now.AddMinutes(1);
+                                appContext.FormControllers.OfType<MainFormController>().Single().ForceFormClose();
+                                return;
+                            }
+
+                            Console.WriteLine("SecondLogin " + (ReferenceEquals(texture, firstTexture) ? "first session's texture" : "own texture"));
+                        }
+
+                        var connection = Application.OpenForms.OfType<ConnectionForm>().FirstOrDefault(f => f.Visible);
+                        if (main == null && firstMain != null && connection != null && !connectClicked)
+                        {
+                            connectClicked = true;
+                            connection.Controls.Find("_buttonConnect", true).OfType<Button>().Single().PerformClick();
+                            return;
+                        }
+
                         if (main != null)
                         {
                             timer.Stop();

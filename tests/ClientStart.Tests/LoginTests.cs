@@ -11,6 +11,49 @@ namespace ClientStart.Tests
     // notice, and its Continue completes the connection (ClientRun), after which the main window opens.
     public class LoginTests
     {
+        // Job 1.2: logged off and in again in the same process (ClientRun with CLIENT_RUN_RELOGIN), the second main
+        // window's texture registry (046 AppContext's main form sequence) hands it no texture of the first session's GL
+        // context, which was destroyed with the first main window (its theme images drew as blank white boxes).
+        [Test]
+        public void ASecondLoginGetsNoTextureOfTheFirstSession()
+        {
+            var folder = TestContext.CurrentContext.TestDirectory;
+            var server = NgpServer.Program.Start(0, 0, Path.Combine(folder, "seed"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            try
+            {
+                var start = new ProcessStartInfo("mono", $"\"{Assembly.GetExecutingAssembly().Location}\" --server 127.0.0.1:{server.Port} --login root --password root")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    WorkingDirectory = folder
+                };
+                start.EnvironmentVariables["NGP_SERVER_ROOT_CERTIFICATE_PATH"] = server.CertificatePath;
+                start.EnvironmentVariables["CLIENT_RUN_RELOGIN"] = "1";
+                using (var client = Process.Start(start))
+                {
+                    var second = System.Threading.Tasks.Task.Run(() =>
+                    {
+                        string line;
+                        while ((line = client.StandardOutput.ReadLine()) != null && !line.StartsWith("SecondLogin ")) { }
+                        return line;
+                    });
+                    try
+                    {
+                        Assert.That(second.Wait(240000), "the second login's main window did not show");
+                        Assert.AreEqual("SecondLogin own texture", second.Result);
+                    }
+                    finally
+                    {
+                        client.Kill();
+                    }
+                }
+            }
+            finally
+            {
+                server.StopAsync().Wait();
+            }
+        }
+
         [Test]
         public void LoginOpensTheMainWindow()
         {
