@@ -535,7 +535,9 @@ namespace DRAREREX.Application.Common.Controllers
                 return false;
             }
 
-            CallHelper.SyncMarshalToUiIfRequired(() => Form.Close());
+            // Queued, so a close asked from the form's closing handler comes after it and raises FormClosed, which unloads
+            // the form's own parts: Mono disposes a form closed again from inside its closing without FormClosed.
+            CallHelper.AsyncInvoke(() => Form.Close());
             return true;
         }
 
