@@ -340,8 +340,8 @@ namespace DRAREREX.Application.Common.Controllers
         protected override void OnFormClosing(CancelEventArgs cancelEventArgs)
         {
             // Closing while the frame timer is busy is cancelled and rerouted through formClose,
-            // which runs the confirmation and save steps and then calls Form.Close again; that
-            // second pass finds the timer stopped and runs the teardown below.
+            // which runs the confirmation and save steps and queues Form.Close again; this pass
+            // then runs the teardown below, and the queued one closes the form.
             if (FrameTimer.IsBusy)
             {
                 cancelEventArgs.Cancel = true;
