@@ -340,8 +340,8 @@ namespace DRAREREX.Application.Common.Controllers
         protected override void OnFormClosing(CancelEventArgs cancelEventArgs)
         {
             // Closing while the frame timer is busy is cancelled and rerouted through formClose,
-            // which runs the confirmation and save steps and then calls Form.Close again; that
-            // second pass finds the timer stopped and runs the teardown below.
+            // which runs the confirmation and save steps and queues Form.Close again; this pass
+            // then runs the teardown below, and the queued one closes the form.
             if (FrameTimer.IsBusy)
             {
                 cancelEventArgs.Cancel = true;
@@ -535,7 +535,9 @@ namespace DRAREREX.Application.Common.Controllers
                 return false;
             }
 
-            CallHelper.SyncMarshalToUiIfRequired(() => Form.Close());
+            // Queued, so a close asked from the form's closing handler comes after it and raises FormClosed, which unloads
+            // the form's own parts: Mono disposes a form closed again from inside its closing without FormClosed.
+            CallHelper.AsyncInvoke(() => Form.Close());
             return true;
         }
 
