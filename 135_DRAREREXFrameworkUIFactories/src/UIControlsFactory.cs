@@ -1312,6 +1312,63 @@ namespace DRAREREX.Framework.UI.Factories
                 eventId, fragmentPosition, alert, userComment, useZoomOnAlertObject, detectorEventArgs, CreateImageButtonRenderer());
         }
 
+        // The older fragment-search views (nothing in the running client asks for them).
+        public IArchiveSearchRangeSelector CreateArchiveSearchRangeSelector()
+        {
+            return new GraphicControls.ArchivePanel.SearchFragments.ArchiveSearchRangeSelector(CreateGraphicControlRenderer(), this);
+        }
+
+        public IScrollableContainer CreateScrollableContainer(string skinId, string panelSkinId)
+        {
+            return new GraphicControls.Container.ScrollableContainer(skinId, panelSkinId, CreateGraphicControlRenderer(), this);
+        }
+
+        public INotificationView CreateNotificationView(string labelSkinId)
+        {
+            return new GraphicControls.ArchivePanel.SearchFragments.NotificationView(labelSkinId, this, CreateGraphicControlRenderer(), LayerFactory);
+        }
+
+        public ISearchCommentsView CreateSearchCommentsView(string labelSkinId)
+        {
+            return new GraphicControls.ArchivePanel.SearchFragments.SearchCommentsView(labelSkinId, this, CreateGraphicControlRenderer(), LayerFactory);
+        }
+
+        public Contracts.GraphicControls.SearchFragmentEventDataDialog.ISearchFragmentEventFilterView CreateSearchFragmentEventFilterView(string skinId)
+        {
+            return new GraphicControls.SearchFragmentEventDataDialog.SearchFragmentEventFilterView(skinId, CreateGraphicControlRenderer(), this);
+        }
+
+        public IEventFilterView CreateAlertTypeSelector(string skinId)
+        {
+            return new GraphicControls.SearchFragmentEventDataDialog.AlertTypeSelector(skinId, CreateGraphicControlRenderer(), this);
+        }
+
+        public Contracts.GraphicControls.SearchFragmentEventDataDialog.IOtherEventsFilter CreateOtherEventsFilter(string skinId)
+        {
+            return new GraphicControls.SearchFragmentEventDataDialog.OtherEventsFilter(skinId, CreateGraphicControlRenderer(), this);
+        }
+
+        public ITreeViewSelector CreateTreeViewSelector(string skinId, string titleLabelSkinId, string selectedLabelSkinId, string buttonSkinId, string title)
+        {
+            // The selector of this generation has no title label: the title and its skin are not shown.
+            return new GraphicControls.TreeViewSelector(skinId, selectedLabelSkinId, buttonSkinId, CreateGraphicControlRenderer(), this);
+        }
+
+        public Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.IMqSelectorView CreateMqSelectorView(string skinId)
+        {
+            return new GraphicControls.ArchivePanel.SearchFragments.MomentQuest.MqSelectorView(skinId, this);
+        }
+
+        public Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ICriteriaView CreateCriteriaView(string skinId)
+        {
+            return new GraphicControls.ArchivePanel.SearchFragments.MomentQuest.CriteriaView(skinId, this, CreateGraphicControlRenderer(), LayerFactory);
+        }
+
+        public Contracts.GraphicControls.Textbox.ITextbox CreateTextbox(string skinId, string skinTextId)
+        {
+            return new GraphicControls.Textbox.Textbox(skinId, this, new Renderers.TextboxRenderer(), skinTextId);
+        }
+
         #endregion
 
         public IUniversalSlider CreateUniversalSlider(string skinId, string tooltipText, float min, float max, float defaultValue)
@@ -1554,6 +1611,16 @@ namespace DRAREREX.Framework.UI.Factories
         public ICustomMonthCalendar CreateCustomPersianMonthCalendar()
         {
             return new CustomPersianCalendar();
+        }
+
+        public Contracts.WinFormsControls.DateTimePickerControl.IDateTimePickerPanel CreateDateTimePickerPanel()
+        {
+            return new WinFormControls.DateTimePickerControl.DateTimePickerPanel();
+        }
+
+        public Contracts.TreeViewControl.ITreeViewControl CreateTreeViewControl()
+        {
+            return new WinFormControls.TreeViewControl.TreeViewControl();
         }
 
         public IBaseObjectEditor CreateUnusedArchiveBlockVolumeEditor()

@@ -31,6 +31,17 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         IHsvControl _hsvControl;
 
         /// <summary>
+        /// The older parameter's one hue and saturation range: the first range set of the current parameter.
+        /// </summary>
+        HsvRangeSet rangeSet
+        {
+            get
+            {
+                return _parameter.HsvRanges[0];
+            }
+        }
+
+        /// <summary>
         /// Минимальное значение оттенка
         /// </summary>
         float minHue
@@ -38,7 +49,7 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
             get
             {
                 // The hue range is read in degrees; correctHsvValues can write 0 to 360 here.
-                return _parameter.HueRange.Begin;
+                return rangeSet.HueRange.Begin;
             }
         }
 
@@ -49,7 +60,7 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         {
             get
             {
-                return _parameter.HueRange.End;
+                return rangeSet.HueRange.End;
             }
         }
 
@@ -60,7 +71,7 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         {
             get
             {
-                return _parameter.SaturationRange.Begin;
+                return rangeSet.SaturationRange.Begin;
             }
         }
 
@@ -71,7 +82,7 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         {
             get
             {
-                return _parameter.SaturationRange.End;
+                return rangeSet.SaturationRange.End;
             }
         }
 
@@ -146,13 +157,13 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         /// <param name="hueEnd">Hue - конец последовательности.</param>
         /// <param name="satBegin">Saturation - начало последовательности.</param>
         /// <param name="satEnd">Saturation - конец последовательности.</param>
-        void correctHsvValues(out float hueBegin, out float hueEnd, out float satBegin, out float satEnd)
+        void correctHsvValues(out double hueBegin, out double hueEnd, out double satBegin, out double satEnd)
         {
             hueBegin = _hsvControl.HueMin;
             hueEnd = _hsvControl.HueMax;
             // The hue pair is adjusted by the helper to the shorter arc around the circle before
             // it is stored.
-            HsvColor.CorrectHueToShortArc(ref hueBegin, ref hueEnd);
+            Norvivio.Bl.Primitive.HsvColor.CorrectHueToShortArc(ref hueBegin, ref hueEnd);
             // The smaller saturation becomes the begin and the larger the end, so a reversed pair
             // from the panel is swapped, for example 0.8 and 0.3 become 0.3 and 0.8.
             satBegin = _hsvControl.SatMin >= _hsvControl.SatMax ? _hsvControl.SatMax : _hsvControl.SatMin;
@@ -177,13 +188,13 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
         /// </summary>
         void setParameters()
         {
-            float hueBegin, hueEnd, satBegin, satEnd;
+            double hueBegin, hueEnd, satBegin, satEnd;
             correctHsvValues(out hueBegin, out hueEnd, out satBegin, out satEnd);
             // Each SetBounds may raise PropertyChanged, which writes the ranges back to the panel;
             // after the first call the panel shows the new hue and the old saturation until the
             // second call.
-            _parameter.HueRange.SetBounds(hueBegin, hueEnd);
-            _parameter.SaturationRange.SetBounds(satBegin, satEnd);
+            rangeSet.HueRange.SetBounds((float)hueBegin, (float)hueEnd);
+            rangeSet.SaturationRange.SetBounds((float)satBegin, (float)satEnd);
         }
 
         /// <summary>

@@ -404,6 +404,20 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
 
         ISearchResultView CreateSearchResultView(string skinId);
 
+        // The older fragment-search views (133 ArchiveSearchModeSwitcher, MqSelectorView, SearchFragmentEventFilterView,
+        // the MomentQuest parameter views; 119's ArchiveSearchMode*Switcher).
+        IArchiveSearchRangeSelector CreateArchiveSearchRangeSelector();
+        IScrollableContainer CreateScrollableContainer(string skinId, string panelSkinId);
+        INotificationView CreateNotificationView(string labelSkinId);
+        ISearchCommentsView CreateSearchCommentsView(string labelSkinId);
+        DRAREREX.Framework.UI.Contracts.GraphicControls.SearchFragmentEventDataDialog.ISearchFragmentEventFilterView CreateSearchFragmentEventFilterView(string skinId);
+        IEventFilterView CreateAlertTypeSelector(string skinId);
+        DRAREREX.Framework.UI.Contracts.GraphicControls.SearchFragmentEventDataDialog.IOtherEventsFilter CreateOtherEventsFilter(string skinId);
+        ITreeViewSelector CreateTreeViewSelector(string skinId, string titleLabelSkinId, string selectedLabelSkinId, string buttonSkinId, string title);
+        DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.IMqSelectorView CreateMqSelectorView(string skinId);
+        DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ICriteriaView CreateCriteriaView(string skinId);
+        DRAREREX.Framework.UI.Contracts.GraphicControls.Textbox.ITextbox CreateTextbox(string skinId, string skinTextId);
+
         /// <summary>
         /// videoData and watermarkRenderer default to null, so a frame can be created before any
         /// video source or watermark exists. Code that uses the returned frame must cope with both

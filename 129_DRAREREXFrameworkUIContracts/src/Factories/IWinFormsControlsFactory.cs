@@ -65,6 +65,11 @@ namespace DRAREREX.Framework.UI.Contracts.Factories
 		/// </summary>
 		ICustomMonthCalendar CreateCustomPersianMonthCalendar();
 
+		// The older fragment-search views' pickers (133 ArchiveSearchRangeSelector, TreeViewSelector).
+		DRAREREX.Framework.UI.Contracts.WinFormsControls.DateTimePickerControl.IDateTimePickerPanel CreateDateTimePickerPanel();
+
+		DRAREREX.Framework.UI.Contracts.TreeViewControl.ITreeViewControl CreateTreeViewControl();
+
 		IBaseObjectEditor CreateUnusedArchiveBlockVolumeEditor();
 
 		IBaseObjectEditor CreateUsedArchiveBlockVolumeEditor();

@@ -116,6 +116,22 @@ namespace DRAREREX.Framework.UI.GraphicControls.EventFilterDialog
             SelectedFilter = checkBox.IsToggleOn ? SelectedFilter | changedFilter : SelectedFilter & ~changedFilter;
         }
 
+        /// <summary>
+        /// The filter the ticked check boxes make together.
+        /// </summary>
+        protected EventFilter GetFilter()
+        {
+            var filter = EventFilter.None;
+            foreach (var pair in CheckBoxes)
+            {
+                if (pair.Value.IsToggleOn)
+                {
+                    filter |= pair.Key;
+                }
+            }
+            return filter;
+        }
+
         protected void SetConstraintsToLabel(SpringLayout groupLayout, IWidget group, ILabel label, IToggleButton checkBox)
         {
             groupLayout.SetConstraint(Edge.Left, label, Style.FilterTextMargin.Left,

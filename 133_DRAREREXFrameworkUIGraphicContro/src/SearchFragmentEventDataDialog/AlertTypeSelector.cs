@@ -10,14 +10,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
     using DRAREREX.Framework.UI.Contracts.GraphicControls.EventFilterDialog;
     using DRAREREX.Framework.UI.GraphicControls.EventFilterDialog;
     using DRAREREX.Framework.UI.LocalizableResources;
+    using DRAREREX.Framework.Utility;
 
     /// <summary>
     /// Alert types selector.
     /// </summary>
-    public class AlertTypeSelector : AbstractEventFilterView
+    public class AlertTypeSelector : AbstractEventFilterView, IEventFilterView
     {
         /// <summary>
-        /// Master check box created for EventFilter.Default; its state mirrors whether any other
+        /// Master check box created for EventFilter.None; its state mirrors whether any other
         /// alert type box is on.
         /// </summary>
         private IToggleButton _alerts;
@@ -29,7 +30,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
         /// <param name="renderer">The renderer.</param>
         /// <param name="factory">The UI controls factory.</param>
         public AlertTypeSelector(String skinId, IGraphicControlRenderer renderer, IUIControlsFactory factory) :
-            base(skinId, EventFilter.Default, renderer, factory)
+            base(skinId, EventFilter.None, renderer, factory)
         {
             initializeControls();
         }
@@ -45,6 +46,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
             }
         }
 
+
+        /// <summary>
+        /// Raised after a click changed the ticked alert types.
+        /// </summary>
+        public event EventHandler SelectedFilterChanged;
+
+        /// <summary>
+        /// Width of the widest caption.
+        /// </summary>
+        public int MaxLabelWidth
+        {
+            get { return LabelsForCheckBoxes.Keys.Max(label => label.GetRequiredWidth(label.Text)); }
+        }
 
         /// <summary>
         /// Gets current style.
@@ -74,6 +88,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
                 // other box.
                 _alerts.IsToggleOn = !_alerts.IsToggleOn;
                 setToggleOnForButton();
+                SelectedFilterChanged.Call(this);
                 return;
             }
 
@@ -91,6 +106,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
             if(checkBox == _alerts)
             {
                 setToggleOnForButton();
+                SelectedFilterChanged.Call(this);
                 return;
             }
 
@@ -101,8 +117,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
             {
                 // Clearing any single alert type also clears the master box, so it never stays on
                 // while a type is off. Turning a type on does not turn the master on.
-                CheckBoxes.FirstOrDefault(item => item.Key == EventFilter.Default).Value.IsToggleOn = false;
+                CheckBoxes.FirstOrDefault(item => item.Key == EventFilter.None).Value.IsToggleOn = false;
             }
+            SelectedFilterChanged.Call(this);
         }
 
         public override void InitCheckBoxes(EventFilter filter)
@@ -146,16 +163,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog
         private void initializeControls()
         {
             // The master box is created first so it lays out above the individual alert types.
-            _alerts = CreateCheckBox(EventFilter.Default);
-            CreateLabel(StringResources.EventsFilterDialog_Alerts, _alerts);
+            _alerts = CreateCheckBox(EventFilter.None);
+            CreateLabel(StringResources.EventsFilterDialog_Alerts, _alerts, out _);
             IToggleButton previous = CreateCheckBox(EventFilter.Warning);
-            CreateLabel(StringResources.EventsFilterDialog_Warning, previous);
+            CreateLabel(StringResources.EventsFilterDialog_Warning, previous, out _);
             previous = CreateCheckBox(EventFilter.Alarm);
-            CreateLabel(StringResources.EventsFilterDialog_Alarm, previous);
+            CreateLabel(StringResources.EventsFilterDialog_Alarm, previous, out _);
             previous = CreateCheckBox(EventFilter.Unclassified);
-            CreateLabel(StringResources.EventsFilterDialog_Unclassified, previous);
+            CreateLabel(StringResources.EventsFilterDialog_Unclassified, previous, out _);
             previous = CreateCheckBox(EventFilter.False);
-            CreateLabel(StringResources.EventsFilterDialog_False, previous);
+            CreateLabel(StringResources.EventsFilterDialog_False, previous, out _);
         }
 
         private void setToggleOnForButton()

@@ -219,9 +219,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments
             e.Handled = true;
         }
 
-        private void dateTimePickerPanel_KeyDownUp(object sender, DataEventArgs<KeyEventArgs> e)
+        private void dateTimePickerPanel_KeyDownUp(object sender, KeyEventArgs e)
         {
-            e.Data.Handled = true;
+            e.Handled = true;
         }
 
         private void rangeLabel_SizeChanged(object sender, EventArgs e)
@@ -448,8 +448,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments
                 }
 
                 // Label bounds are mapped to root coordinates to match the global mouse location.
-                var timelineRangeLabelRectangle = new Rectangle(ClientPointToRoot(_timelineRangeLabel.Location), _timelineRangeLabel.Size);
-                var wholeRangeLabelRectangle = new Rectangle(ClientPointToRoot(_wholeRangeLabel.Location), _wholeRangeLabel.Size);
+                var timelineRangeLabelRectangle = new Rectangle(this.ClientPointToRoot(_timelineRangeLabel.Location), _timelineRangeLabel.Size);
+                var wholeRangeLabelRectangle = new Rectangle(this.ClientPointToRoot(_wholeRangeLabel.Location), _wholeRangeLabel.Size);
 
                 // A press on either option label only closes the picker. The flag makes the label
                 // or checkbox click that follows be ignored, so the same click doesn't also toggle

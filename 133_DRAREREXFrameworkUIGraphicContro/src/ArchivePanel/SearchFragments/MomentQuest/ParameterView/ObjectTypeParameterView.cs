@@ -7,6 +7,8 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
+using Norvivio.Bl.Vmda;
 
 namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ParameterView
 {
@@ -166,11 +168,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
             {
                 // Goes through the property, not the field, so the view state and ValueChanged
                 // update only when the bit actually changes.
-                ObjectType |= ObjectType.AbandonedObject;
+                ObjectType |= ObjectType.StationarySmallObject;
             }
             else
             {
-                ObjectType &= ~ObjectType.AbandonedObject;
+                ObjectType &= ~ObjectType.StationarySmallObject;
             }
         }
 
@@ -178,11 +180,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         {
             if (_carCheckBox.IsChecked)
             {
-                ObjectType |= ObjectType.Car;                
+                ObjectType |= ObjectType.Vehicle;                
             }
             else
             {
-                ObjectType &= ~ObjectType.Car;
+                ObjectType &= ~ObjectType.Vehicle;
             }
         }
 
@@ -202,11 +204,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         {
             if (_manCheckBox.IsChecked)
             {
-                ObjectType |= ObjectType.Man;
+                ObjectType |= ObjectType.Human;
             }
             else
             {
-                ObjectType &= ~ObjectType.Man;
+                ObjectType &= ~ObjectType.Human;
             }
         }
 
@@ -229,12 +231,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
         private void setViewState()
         {
             // A kind counts as selected only when its full flag is present in the mask.
-            _manCheckBox.IsToggleOn = (_objectType & ObjectType.Man) == ObjectType.Man;
-            _carCheckBox.IsToggleOn = (_objectType & ObjectType.Car) == ObjectType.Car;
+            _manCheckBox.IsToggleOn = (_objectType & ObjectType.Human) == ObjectType.Human;
+            _carCheckBox.IsToggleOn = (_objectType & ObjectType.Vehicle) == ObjectType.Vehicle;
             _crowdCheckBox.IsToggleOn = (_objectType & ObjectType.Group) == ObjectType.Group;
             if (_isAbandonedObjectAvailable)
             {
-                _abandonedObjectCheckBox.IsToggleOn = (_objectType & ObjectType.AbandonedObject) == ObjectType.AbandonedObject;
+                _abandonedObjectCheckBox.IsToggleOn = (_objectType & ObjectType.StationarySmallObject) == ObjectType.StationarySmallObject;
             }
         }
 
