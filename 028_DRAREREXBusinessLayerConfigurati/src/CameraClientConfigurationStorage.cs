@@ -101,6 +101,15 @@ namespace DRAREREX.BusinessLayer.Configuration
 				_source.Add(new CameraClientConfiguration(cameraName, query, new SerializableObjects.FragmentsSearchSettings()));
 		}
 
+		/// <summary>
+		/// Only a camera that has its entry (made with its query) keeps the settings.
+		/// </summary>
+		public void SetFragmentsSearchSettings(string cameraName, [NotNull] IFragmentsSearchSettings settings)
+		{
+			if (Contains(cameraName))
+				_source.First(map => map.CameraName == cameraName).FragmentsSearchSettings = settings;
+		}
+
 		public void Remove(string cameraName)
 		{
 			foreach (var map in _source.Where(map => map.CameraName == cameraName).ToArray().CreateReverseIterator())

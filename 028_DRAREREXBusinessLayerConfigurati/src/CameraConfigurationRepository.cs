@@ -75,6 +75,10 @@ namespace DRAREREX.BusinessLayer.Configuration
             getClientStorage(domain).SetQuery(cameraName, query);
 
         /// <inheritdoc/>
+        public void SetFragmentsSearchSettings(string cameraName, string domain, IFragmentsSearchSettings settings) =>
+            getClientStorage(domain).SetFragmentsSearchSettings(cameraName, settings);
+
+        /// <inheritdoc/>
         public void SetOverlayTextSettings(string cameraName, string domain, IOverlayTextSettings settings)
         {
             // Storage is updated before the event fires, so handlers that read the settings back

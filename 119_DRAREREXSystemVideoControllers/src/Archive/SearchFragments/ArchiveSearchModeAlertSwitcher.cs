@@ -6,24 +6,15 @@ using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorState;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.CameraLocationManager;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SearchFragmentEventDataDialog;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.State;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.Layouts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoWall;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.Factories.MonitorContainer;
-using DRAREREX.Framework.UI.Contracts.ArchiveManager;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Layouts;
-using DRAREREX.Framework.UI.Layouts.Monitor;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
-using DRAREREX.System.Video.Contracts.Controllers.LiveView;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 {

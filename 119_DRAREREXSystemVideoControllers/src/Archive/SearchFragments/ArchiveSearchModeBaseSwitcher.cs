@@ -9,6 +9,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 {
@@ -24,6 +25,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         /// </summary>
         protected ICameraConfigurationRepository CameraConfiguration;
         protected string Camera;
+        protected string Domain;
         #region Constructors
 
         protected ArchiveSearchModeBaseSwitcher(IGraphicControlsFactory controlsLibrary)
@@ -141,14 +143,14 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 
         protected void StoreCameraName(IVideoChannel channel)
         {
-            // Only the adapter's name is kept, not the channel or adapter itself.
-            Camera=channel.CameraAdapter.Name;
+            // Only the adapter's name and domain are kept, not the channel or adapter itself.
+            Camera=channel.Camera.Name;
+            Domain=channel.Camera.Domain;
         }
         protected void SaveConfig()
         {
-            // This saves the whole camera client storage through the repository, with false passed
-            // as its flag.
-            CameraConfiguration.SaveCameraClientStorage(false);
+            // This saves the camera domain's client storage through the repository.
+            CameraConfiguration.SaveCameraClientStorageAsync(Domain);
         }
        #endregion //Helpers
     }

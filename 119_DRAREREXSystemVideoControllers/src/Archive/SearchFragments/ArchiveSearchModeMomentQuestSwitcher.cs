@@ -16,7 +16,6 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Container;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.Factories.MonitorContainer;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
@@ -24,7 +23,6 @@ using DRAREREX.System.MomentQuest.Contract.Factory;
 using DRAREREX.System.MomentQuest.Contract.VideoChannel;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
-using DRAREREX.System.Video.Contracts.Controllers.LiveView;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 {

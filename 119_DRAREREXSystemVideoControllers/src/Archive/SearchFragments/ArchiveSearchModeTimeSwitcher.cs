@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 {
@@ -20,7 +21,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 
 		public override SearchFragmentSwitcherType SwitcherType
 		{
-			get { return SearchFragmentSwitcherType.Time; }
+			get { return SearchFragmentSwitcherType.TimeSlice; }
 		}
 
 		public override SearchContentInfo AddChannel(IVideoChannel channel)
@@ -31,18 +32,18 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 
 			// Throws when the camera has no fragment search settings; the final argument selects
 			// this mode when time search was saved as the camera's choice.
-			IFragmentsSearchSettings settings = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera), "get config for camera");
+			IFragmentsSearchSettings settings = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain), "get config for camera");
 			ViewContainer.Content = _notificationView;
-			return new SearchContentInfo(ViewContainer, StringResources.ArchiveFragmentsSearch_TimeMode, StringResources.ArchiveFragmentsSearch_TimeModeTooltip, settings.FragmentSwitcherType == SearchFragmentSwitcherType.Time);
+			return new SearchContentInfo(ViewContainer, StringResources.ArchiveFragmentsSearch_TimeMode, StringResources.ArchiveFragmentsSearch_TimeModeTooltip, settings.FragmentSwitcherType == SearchFragmentSwitcherType.TimeSlice);
 		}
 
 		public override void ForwardSearchRequest(ISearchRequestForwarder forwarder)
 		{
 			// Stores time search as the camera's selected mode before forwarding, so a later
 			// AddChannel preselects it.
-			IFragmentsSearchSettings settings = CameraConfiguration.GetFragmentsSearchSettings(Camera);
-			settings.FragmentSwitcherType = SearchFragmentSwitcherType.Time;
-			CameraConfiguration.SetFragmentsSearchSettings(Camera, settings);
+			IFragmentsSearchSettings settings = CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain);
+			settings.FragmentSwitcherType = SearchFragmentSwitcherType.TimeSlice;
+			CameraConfiguration.SetFragmentsSearchSettings(Camera, Domain, settings);
 
 			forwarder.ForwardTimeRequest();
 
@@ -54,7 +55,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		public override FragmentSearchHistoryBaseStep GetCurrentFullFragmentSearchConfiguration()
 		{
 			// Time mode has no event or query parameters, so both history flags are false.
-			return new FragmentSearchHistoryBaseStep(SearchFragmentSwitcherType.Time, false, false);
+			return new FragmentSearchHistoryBaseStep(SearchFragmentSwitcherType.TimeSlice, false, false);
 		}
 
 		public override void SearchFinished(int itemsFound)

@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
+using DRAREREX.BusinessLayer.Contracts.Configuration.Camera;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;
@@ -12,7 +13,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
     /// One back/forward history entry: the query, cameras and zoom choice given at construction,
     /// plus the range, selection and position set afterwards by the history manager.
     /// </summary>
-    public sealed class FragmentSearchHistoryBaseStep
+    public class FragmentSearchHistoryBaseStep
     {
         private bool _useZoomOnAlertObject;
         public TimeRange Range
@@ -66,6 +67,27 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
             IsObjectZoomAvailable = isObjectZoomAvailable;
             UseZoomOnAlertObject = useZoomOnAlertObject;
             Cameras = cameras;
+        }
+
+        /// <summary>
+        /// The search mode of a step of the older mode switchers (ArchiveSearchMode*Switcher); the steps made with
+        /// a query hold Alerts.
+        /// </summary>
+        public SearchFragmentSwitcherType CurrentSwitcher
+        {
+            get;
+        }
+
+        /// <summary>
+        /// A step of the older mode switchers: its mode and zoom choice, no query or cameras.
+        /// </summary>
+        public FragmentSearchHistoryBaseStep(SearchFragmentSwitcherType currentSwitcher, bool isObjectZoomAvailable, bool useZoomOnAlertObject)
+        {
+            CurrentSwitcher = currentSwitcher;
+            Range = TimeRange.Empty;
+            Position = DateTime.MinValue;
+            IsObjectZoomAvailable = isObjectZoomAvailable;
+            UseZoomOnAlertObject = useZoomOnAlertObject;
         }
 
         public void Release()

@@ -69,7 +69,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		/// <param name="detectorEvents">If set to <value>EventType.SensorOff</value> and
 		/// <value>EventType.SensorOn</value> events should be taken into account while fragmen searching.</param>
 		public FragmentSearchHistoryAlertStep(EventFilter eventFilter, string initiatorName, bool startRecord, bool detectorEvents)
-			: base(SearchFragmentSwitcherType.AlertAndCoordinates, true, false)
+			: base(SearchFragmentSwitcherType.Alerts, true, false)
 		{
 			// Values are stored as given; the initiator name may be empty when no engine, detector
 			// or ray was chosen.

@@ -1,6 +1,7 @@
 using DRAREREX.System.Video.Factories.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
@@ -44,15 +45,15 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			StoreCameraName(channel);
 
 			//получение конфигурраии поиска для камеры
-			var cameraSearchConfig = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera),
+			var cameraSearchConfig = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain),
 																"get config for camera");
 
 			// The flag passed last marks this mode as the active one when the camera's saved
 			// settings last chose Comments.
 			ViewContainer.Content = _searchCommentsView;
 			return new SearchContentInfo(ViewContainer,
-										 StringResources.ArchiveFragmentsSearch_CommentsMode,
-										 StringResources.ArchiveFragmentsSearch_CommentsModeTooltip,
+										 StringResources.ArchiveFragmentsSearch_BookmarksMode,
+										 StringResources.ArchiveFragmentsSearch_BookmarksModeTooltip,
 										 cameraSearchConfig.FragmentSwitcherType == SearchFragmentSwitcherType.Comments);
 		}
 
@@ -61,9 +62,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		{
 			// The Comments choice is written to the camera's settings before forwarding, and saved
 			// after, so this mode is restored next time.
-			var conf = CameraConfiguration.GetFragmentsSearchSettings(Camera);
+			var conf = CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain);
 			conf.FragmentSwitcherType = SearchFragmentSwitcherType.Comments;
-			CameraConfiguration.SetFragmentsSearchSettings(Camera, conf);
+			CameraConfiguration.SetFragmentsSearchSettings(Camera, Domain, conf);
 			forwarder.ForwarAlertRequest(getDataFilter());
 			SaveConfig();
 		}
@@ -106,7 +107,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			if (_searchCommentsView == null)
 			{
 				_searchCommentsView = _controlsLibrary.CreateSearchCommentsView(SEARCH_COMMENTS_HEADER_LABEL_SKIN_ID);
-				_searchCommentsView.HeaderText = StringResources.ArchiveFragmentsSearch_CommentsMode_EnterTextMessage;
+				_searchCommentsView.HeaderText = StringResources.ArchiveFragmentsSearch_BookmarksMode_EnterTextMessage;
 				_searchCommentsView.CommentsText = string.Empty;
 				// Width 0 is passed with a fixed height of 60.
 				_searchCommentsView.ViewSize = new global::System.Drawing.Size(0, 60);
@@ -116,7 +117,10 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		//преобразование фильтра
 		private SearchFragmentEventFilter getDataFilter()
 		{
-			return new SearchFragmentEventFilter { AlertFlagType = EventFilter.Comments, CommentText = _searchCommentsView.CommentsText };
+			// The older filter's flag is the current filter's one initiator's.
+			var filter = new SearchFragmentEventFilter { CommentText = _searchCommentsView.CommentsText };
+			filter.Initiators[0].AlertFlagType = EventFilter.Comment;
+			return filter;
 		}
 	}
 }

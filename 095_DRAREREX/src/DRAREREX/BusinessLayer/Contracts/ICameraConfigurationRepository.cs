@@ -29,6 +29,8 @@ namespace DRAREREX.BusinessLayer.Contracts
 		/// </summary>
 		IDictionary<string, IEnumerable<IQuery>> GetAllQueries(string domain);
 		void SetSelectedQuery(string cameraName, string domain, IQuery query);
+		// The older mode switchers' (119 ArchiveSearchMode*Switcher): keeps the camera's fragment search settings.
+		void SetFragmentsSearchSettings(string cameraName, string domain, IFragmentsSearchSettings settings);
 		void SetOverlayTextSettings(string cameraName, string domain, IOverlayTextSettings settings);
 		void SetQueries(string cameraName, string domain, IEnumerable<IQuery> query);
 		bool ContainsClientConfiguration(string cameraName, string domain);

@@ -13,6 +13,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         IQuery GetQuery(string cameraName);
         IFragmentsSearchSettings GetFragmentsSearchSettings(string cameraName);
         void SetQuery(string cameraName, IQuery query);
+        void SetFragmentsSearchSettings(string cameraName, IFragmentsSearchSettings settings);
         void Remove(string cameraName);
         bool Contains(string cameraName);
     }

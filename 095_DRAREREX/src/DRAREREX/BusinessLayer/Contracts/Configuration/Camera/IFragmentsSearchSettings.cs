@@ -15,5 +15,13 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Camera
         /// <c>true</c> if zooming on alert object should be performed in archive mode; otherwise, <c>false</c>.
         /// </summary>
         bool UseZoomOnAlertObject { get; set; }
+
+        // The older mode switchers' choices (119 ArchiveSearchMode*Switcher): the camera's last search mode and
+        // its alert filter; they are not stored with the two above.
+        SearchFragmentSwitcherType FragmentSwitcherType { get; set; }
+        EventFilter EventFilter { get; set; }
+        string InitiatorName { get; set; }
+        bool StartRecord { get; set; }
+        bool DetectorEvents { get; set; }
     }
 }
