@@ -90,6 +90,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Bookmark.Primitive.StaticPrimitive;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.StaticPrimitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.EquipmentMonitor;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.HsvControl;
@@ -255,6 +258,42 @@ namespace DRAREREX.Framework.UI.Factories
         }
 
         public IBookmarkPrimitiveFactory BookmarkPrimitiveFactory { get; private set; }
+
+        #region Comments
+
+        /// <summary>
+        /// The comment chain (133 VideoChannel/Comment, the older generation of the bookmarks) asks
+        /// for these; the factory is made at its first use.
+        /// </summary>
+        public ICommentPrimitiveFactory CommentPrimitiveFactory => _commentPrimitiveFactory ?? (_commentPrimitiveFactory = new CommentPrimitiveFactory(this));
+
+        private ICommentPrimitiveFactory _commentPrimitiveFactory;
+
+        public ICommentPrimitiveEditor CreateCommentPrimitiveEditor(string skinId, IVideoFrameDrawingArea drawingArea)
+        {
+            Renderers.GraphicControlRenderer renderer = new Renderers.GraphicControlRenderer();
+            return new GraphicControls.VideoChannel.Comment.Primitive.CommentPrimitiveEditor(skinId, renderer, this, drawingArea);
+        }
+
+        public ICommentView CreateCommentView(string skinId, string title, string text, ICommentPrimitive primitive, bool isClosable)
+        {
+            Renderers.GraphicControlRenderer renderer = new Renderers.GraphicControlRenderer();
+            return new GraphicControls.VideoChannel.Comment.CommentView(skinId, renderer, this, title, text, primitive, isClosable);
+        }
+
+        public ICommentDialog CreateCommentDialog(string skinId, string domain, bool linkedToVideoChannel)
+        {
+            Renderers.GraphicControlRenderer renderer = new Renderers.GraphicControlRenderer();
+            return new GraphicControls.VideoChannel.Comment.CommentDialog(skinId, renderer, this, domain, linkedToVideoChannel);
+        }
+
+        public ICommentDialogMaskItem CreateCommentDialogMaskItem(DateTime position, string skinId)
+        {
+            Renderers.GraphicControlRenderer renderer = new Renderers.GraphicControlRenderer();
+            return new GraphicControls.VideoChannel.Comment.CommentDialogMaskItem(position, skinId, renderer, this);
+        }
+
+        #endregion
 
         #region Bookmarks
 

@@ -114,6 +114,13 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
         ITimePicker CreateCalendarDateTimePicker(String skinId);
 
 
+        // Comment (the older generation of the bookmarks; only 133's comment chain asks for it)
+        ICommentPrimitiveFactory CommentPrimitiveFactory { get; }
+        GraphicControls.VideoChannel.Comment.Primitive.ICommentPrimitiveEditor CreateCommentPrimitiveEditor(string skinId, IVideoFrameDrawingArea drawingArea);
+        GraphicControls.VideoChannel.Comment.ICommentView CreateCommentView(string skinId, string title, string text, GraphicControls.VideoChannel.Comment.Primitive.StaticPrimitive.ICommentPrimitive primitive, bool isClosable);
+        GraphicControls.VideoChannel.Comment.ICommentDialog CreateCommentDialog(string skinId, string domain, bool linkedToVideoChannel);
+        GraphicControls.VideoChannel.Comment.ICommentDialogMaskItem CreateCommentDialogMaskItem(DateTime position, string skinId);
+
         // Bookmark
         IBookmarkPrimitiveFactory BookmarkPrimitiveFactory { get; }
         /// <summary>

@@ -15,6 +15,9 @@ using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
+    using Label = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label;
+    using CheckBox = DRAREREX.Framework.UI.GraphicControls.UniversalControls.CheckBox;
+    using Button = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button;
     public class PrivacyMaskSettingsDialog : Widget.Widget
     {
         private const int DEFAULT_WIDTH = 100;

@@ -185,6 +185,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			return TextureManager.MeasureText(Text, _fontParams.ThemeFont, _formatFlags);
 		}
 
+		/// <summary>
+		/// The size of the widest character ("W") in the box's font, as AutoSize measures it.
+		/// </summary>
+		public Size TextCharMaxSize => TextureManager.MeasureText("W", _fontParams.ThemeFont, _formatFlags);
+
 		public string Text
 		{
 			get

@@ -80,6 +80,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		public event EventHandler StateChanged;
 
 		/// <summary>
+		/// Raised before the current state is replaced
+		/// </summary>
+		public event EventHandler StateChanging;
+
+		/// <summary>
 		/// Raised when the digital zoom visibility change is requested
 		/// </summary>
 		public event EventHandler ChangeDigitalZoomVisibilityRequested;
@@ -262,6 +267,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		private void setNewState([NotNull] IChannelState newState, DateTime? archivePosition = default)
 		{
 			Guard.ArgumentNotNull(newState, "newState");
+
+			CallHelper.Call(StateChanging, _channel);
 
 			if (_state != null)
 			{

@@ -496,6 +496,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		public IBookmarkController BookmarkController { get; }
 
+		/// <summary>
+		/// The comment chain's controller, the older generation of BookmarkController: the channel
+		/// makes none, so it stays null.
+		/// </summary>
+		public ICommentController CommentController { get; }
+
 		public IFastSearchController SearchController { get; }
 
 		public VideoChannelStateType DefaultState { get; set; }
@@ -659,7 +665,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			}
 		}
 
-		public TimeRange SelectedRange { get; set; }
+		public TimeRange SelectedRange
+		{
+			get { return _selectedRange; }
+			set
+			{
+				_selectedRange = value;
+				CallHelper.Call(SelectedRangeChanged, this);
+			}
+		}
+
+		private TimeRange _selectedRange;
+
+		public event EventHandler SelectedRangeChanged;
 
 		public ZoneStatusAppearance ZoneStatusAppearance
 		{

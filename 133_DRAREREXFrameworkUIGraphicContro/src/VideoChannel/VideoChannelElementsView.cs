@@ -522,7 +522,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             _commentContainer = null;
         }
 
-        public void AddCommentContainer(IBookmarkPrimitiveEditor commentContainer)
+        public void AddCommentContainer(IBookmarkPrimitiveEditor commentContainer) => addCommentContainer(commentContainer);
+
+        // The comment chain's editor (the older generation of the bookmark editor) takes the same place.
+        public void AddCommentContainer(Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.ICommentPrimitiveEditor commentContainer) => addCommentContainer(commentContainer);
+
+        private void addCommentContainer(IWidget commentContainer)
         {
             // Passing the container that is already attached does nothing. Passing null just
             // removes the current one.
@@ -632,7 +637,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
         {
             _primitiveEditor?.UpdateLocationsOfPrimitives();
             EquipmentView?.UpdateLocations();
-            _commentContainer?.UpdateLocations();
+            (_commentContainer as IBookmarkPrimitiveEditor)?.UpdateLocations();
+            (_commentContainer as Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.ICommentPrimitiveEditor)?.UpdateLocations();
             ExportAreaEditor?.UpdateLocations();
         }
 
@@ -1049,7 +1055,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
         private IHorizontalWidget _northEastCornerTimeBoxRow;
         private IVerticalWidget _northEastCornerVerticalColumn;
         private IVerticalWidget _northEastCornerExportVerticalColumn;
-        private IBookmarkPrimitiveEditor _commentContainer;
+        private IWidget _commentContainer;
         private IImageBox _waitingImage;
 
         private void createControlPanels(IUIControlsFactory factory)

@@ -40,6 +40,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         /// </summary>
         event EventHandler StateChanged;
 
+        event EventHandler StateChanging;
+
         /// <summary>
         /// Event is fired when digital zoom visibility change is requested (Show/Hide)
         /// </summary>

@@ -40,6 +40,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         IBookmarkController BookmarkController { get; }
 
         /// <summary>
+        /// Gets the comment controller (the older generation of the bookmark controller; null where
+        /// the channel makes none).
+        /// </summary>
+        ICommentController CommentController { get; }
+
+        /// <summary>
         /// Gets search controller.
         /// </summary>
         IFastSearchController SearchController { get; }
@@ -307,6 +313,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         /// Gets or sets the selected range.
         /// </summary>
         TimeRange SelectedRange { get; set; }
+
+        /// <summary>
+        /// Event is fired when the selected range is changed.
+        /// </summary>
+        event EventHandler SelectedRangeChanged;
 
         /// <summary>
         /// Gets zone status appearance.

@@ -134,6 +134,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         void AddCommentContainer(IBookmarkPrimitiveEditor commentContainer);
 
         /// <summary>
+        /// Hosts the comment primitive editor (the older generation of the bookmark editor) in the
+        /// same place.
+        /// </summary>
+        void AddCommentContainer(Comment.Primitive.ICommentPrimitiveEditor commentContainer);
+
+        /// <summary>
         /// Write-only: the presenter hands the editor in, and the view never exposes it back.
         /// </summary>
         IPrimitiveView PrimitiveEditor { set; }

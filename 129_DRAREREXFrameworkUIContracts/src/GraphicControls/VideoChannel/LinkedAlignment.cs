@@ -104,6 +104,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         Enabled = Rollback,
         Search = 14,
         TemporarySearch = 15,
+        // older contract's names, for their callers (133 CommentController): a channel playing the selected
+        // archives, and one under telemetry control (the current client never enters it)
+        SelectedArchives = Archive,
+        Telemetry = 27,
         // the monitor's names (119 MonitorController) for a channel under alert review: the rollback state
         Alert = Rollback,
         Alarm = Rollback,

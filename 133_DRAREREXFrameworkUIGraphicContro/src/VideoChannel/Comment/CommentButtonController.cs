@@ -192,7 +192,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
         {
             return _videoChannel.CommentController != null &&
                    _videoChannel.View.IsSelected &&
-                   _videoChannel.CheckControlAccess(SetCommentAccess) &&
+                   _videoChannel.CheckControlAccess(CommentButton) &&
                    _videoChannel.Camera.HasActivatedArchive &&
                    !_videoChannel.VideoData.TimeCompressorMode;
         }

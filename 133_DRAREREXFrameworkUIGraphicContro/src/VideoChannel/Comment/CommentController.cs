@@ -52,7 +52,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             _securityManager.SecurityConfigurationChanged += securityManager_SecurityConfigurationChanged;
             _rootCollection.MainRootChanged += rootCollection_MainRootChanged;
 
-            _commentButtonController = new CommentButtonController(_videoChannel, _elementsView.CommentButton);
+            _commentButtonController = new CommentButtonController(_videoChannel, _elementsView.BookmarkButton);
             _commentButtonController.CommentDialogShowRequested += commentButtonController_CommentDialogShowRequested;
 
             createEditor(factory);
@@ -93,7 +93,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
         public event DataEventHandler<DateTime> GoToCommentTimeRequested;
         public event DataEventHandler<IEnumerable<IComment>> AddCommentToAllArchivesRequested;
 
-        public event DataEventHandler<(TimeRange Interval, IVideoChannel VideoChannel)> RemoveIntervalRequested;
+        public event DataEventHandler<(TimeRange, IVideoChannel)> RemoveIntervalRequested;
 
         private void commentDialogController_RemoveIntervalRequested(object sender, DataEventArgs<(TimeRange, IVideoChannel)> e)
         {
@@ -382,7 +382,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
                 // below drops them.
                 if (newComments.Any(o => !o.IsAll))
                 {
-                    _videoChannel.SelectedArchives.OfType<IArchive>().ForEach(archive =>
+                    _videoChannel.SelectedArchives.OfType<garvito.ngp.BusinessLayer.IArchive>().ForEach(archive =>
                         _userCommentObserver.AddUserComments(_videoChannel.Camera, archive.Name, newComments.Where(o => !o.IsAll)));
                 } else if (newComments.Any(o => o.IsAll))
                 {

@@ -119,7 +119,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             : base(skinId, renderer, factory.LayerFactory)
         {
             _factory = factory;
-	        _accessСonfidentialBookmarks = SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.Video_BookmarksPermission_access_bookmarks, domain);
+	        _accessСonfidentialBookmarks = SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessConfidentialBookmarks, domain);
 
             _linkedToVideoChannel = linkedToVideoChannel;
 
@@ -272,7 +272,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
                 Size textSize = _textbox.GetFullTextAreaSize();
 
                 return new Rectangle(
-                    ClientPointToParent(new Point(_textbox.Bounds.GetCenterPointOfRectangle().X, _textbox.Location.Y + textSize.Height / 2)),
+                    ClientPointToParent(new Point(VideoHelper.GetCenterPointOfRectangle(_textbox.Bounds).X, _textbox.Location.Y + textSize.Height / 2)),
                     textSize);
             }
         }
@@ -455,7 +455,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             _priorityCombobox.InitializeText("");
             _roleCombobox.InitializeText(""); 
             Role = Guid.Empty;
-            Priority = EAlertPriority._0;
+            Priority = EAlertPriority.AlertPriorityUnspecified;
             setSaveButtonEnabled();
         }
 
@@ -475,7 +475,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
         {
             if (!_textbox.IsEnabled)
                 return;
-            _textbox.KeepFocus = true;
+            _textbox.CanKeepFocus = true;
             _textbox.RequestFocus();
         }
 
@@ -666,13 +666,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
 
             var Dictionary = new Dictionary<object, string>
             {
-                {EAlertPriority._5, EAlertPriority._5.GetLocalizedText()},
-                {EAlertPriority._4, EAlertPriority._4.GetLocalizedText()},
-                {EAlertPriority._3, EAlertPriority._3.GetLocalizedText()},
-                {EAlertPriority._2, EAlertPriority._2.GetLocalizedText()},
-                {EAlertPriority._1, EAlertPriority._1.GetLocalizedText()}
+                {EAlertPriority.ApMaximum, EAlertPriority.ApMaximum.GetLocalizedText()},
+                {EAlertPriority.ApHigh, EAlertPriority.ApHigh.GetLocalizedText()},
+                {EAlertPriority.ApMedium, EAlertPriority.ApMedium.GetLocalizedText()},
+                {EAlertPriority.ApLow, EAlertPriority.ApLow.GetLocalizedText()},
+                {EAlertPriority.ApMinimum, EAlertPriority.ApMinimum.GetLocalizedText()}
             };
-            int maxWidth = Dictionary.Max(priority => TextRenderer.MeasureText(priority.Value, Fonts.SYSTEM_DEFAULT_TEXT.Font).Width) + COMBO_HEIGHT;
+            int maxWidth = Dictionary.Max(priority => TextRenderer.MeasureText(priority.Value, Fonts.BLACK_TEXTBOX_TEXT.Font).Width) + COMBO_HEIGHT;
             _priorityCombobox = _factory.CreateCombobox();
             _priorityCombobox.Size = new Size(maxWidth, COMBO_HEIGHT);
             _priorityCombobox.IsVisible = false;

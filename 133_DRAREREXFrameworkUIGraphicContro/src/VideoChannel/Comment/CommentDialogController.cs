@@ -18,6 +18,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using CommentPrimitiveType = DRAREREX.BusinessLayer.Contracts.LogicalObjects.CommentPrimitiveType;
 
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
@@ -187,12 +188,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
                 else
                 {
                     _dialog.IsProtectVisible = _videoChannel.State != VideoChannelStateType.Live &&
-                                               _videoChannel.CheckControlAccess(VideoChannelControlAccess
-                                                   .SetCommentProtection);
+                                               _videoChannel.CheckControlAccess(VideoChannelControlAccess.ProtectionOnOffMenuItem);
                     _dialog.RemovePrimitiveButton.IsVisible =
                         _videoChannel.State != VideoChannelStateType.Live &&
-                        _videoChannel.CheckControlAccess(VideoChannelControlAccess
-                            .RemoveCommentIntervals) &&
+                        _videoChannel.CheckControlAccess(VideoChannelControlAccess.ProtectionOnOffMenuItem) &&
                         _videoChannel.SelectedRange.Begin != _videoChannel.SelectedRange.End;
                 }
 
@@ -369,7 +368,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             if (_editor.ClientSize.IsEmpty)
                 return;
 
-            var dialogCenter = _dialog.Bounds.GetCenterPointOfRectangle();
+            var dialogCenter = VideoHelper.GetCenterPointOfRectangle(_dialog.Bounds);
             _currentDialogPosition =
                 MathHelper.AbsolutePointToRelative(_editor.ClientSize, dialogCenter, true);
         }
@@ -403,7 +402,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
         private void videoChannel_SelectedRangeChanged(object sender, EventArgs e)
         {
             _dialog.RemovePrimitiveButton.IsVisible = _videoChannel.State != VideoChannelStateType.Live
-                                                      && _videoChannel.CheckControlAccess(VideoChannelControlAccess.RemoveCommentIntervals)
+                                                      && _videoChannel.CheckControlAccess(VideoChannelControlAccess.ProtectionOnOffMenuItem)
                                                       && _videoChannel.SelectedRange.Begin != _videoChannel.SelectedRange.End;
         }
 
@@ -442,7 +441,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             dialog.EllipsMaskPrimitiveButton.Tag = CommentPrimitiveType.EllipseMask;
             dialog.EllipsMaskPrimitiveButton.Tag = CommentPrimitiveType.EllipseMask;
             dialog.RectangleMaskPrimitiveButton.Tag = CommentPrimitiveType.RectangleMask;
-            dialog.RemovePrimitiveButton.Tag = CommentPrimitiveType.Delete;
+            dialog.RemovePrimitiveButton.Tag = CommentPrimitiveType.Remove;
             dialog.CloseRequested += dialog_CloseRequested;
             dialog.SaveRequested += dialog_SaveRequested;
             dialog.BoundsChangeRequested += dialog_BoundsChangeRequested;

@@ -9,6 +9,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive;
 using DRAREREX.Framework.Utility;
+using CommentPrimitiveType = DRAREREX.BusinessLayer.Contracts.LogicalObjects.CommentPrimitiveType;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
 {
@@ -73,7 +74,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             if (view.Primitive != null)
             {
                 var info = view.Primitive.Info;
-                return info.Type == CommentPrimitiveType.Mask || info.Type == CommentPrimitiveType.BlackOut;
+                return info.Type == CommentPrimitiveType.RectangleMask || info.Type == CommentPrimitiveType.EllipseMask;
             }
             return false;
         }
@@ -114,7 +115,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             if (_newComments.TryAdd(comment, view))
             {
                 // New comments are shown opaque at once, independent of play time.
-                view.SetAlpha(comment.Alpha, NONTRANSPARENT_ALPHA);
+                view.SetAlpha(comment.Alpha, NONTRANSPARENT_ALPHA, false);
                 view.CloseRequested += view_CloseRequested;
             }
             else

@@ -150,7 +150,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 		{
 			bool outOfRect;
 			_pointToDraw = DrawingArea.GetZoomedAbsoluteCoord(_point,
-				out outOfRect, false, false, false);
+				out outOfRect, false, false);
 
 			SetVertexLocation();
 			PrimitiveToDrawChanged = true;

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
@@ -30,7 +33,7 @@ public class EditableCommentRectanglePrimitive : AbstractEditableCommentPrimitiv
 	private RectangleF _relativeRectangle;
 
 	public EditableCommentRectanglePrimitive(IGraphicControlsFactory factory, ICommentRectanglePrimitiveRenderer renderer, Rectangle rectagle, IVideoFrameDrawingArea drawingArea)
-		: base(factory, drawingArea)
+		: base(factory, renderer, drawingArea, null)
 	{
 		_renderer = Guard.ArgumentNotNull(renderer, "renderer");
 
@@ -43,7 +46,7 @@ public class EditableCommentRectanglePrimitive : AbstractEditableCommentPrimitiv
 	public override ICommentPrimitive StaticPrimitive
 	{
 		// A new static primitive is built on every read, from the relative rectangle.
-		get { return this.Factory.CommentPrimitiveFactory.CreateRectanglePrimitive(this.Rectangle, this.DrawingArea); }
+		get { return this.Factory.CommentPrimitiveFactory.CreateRectanglePrimitive(new Dictionary<DateTime, RectangleF> { { DateTime.MinValue, this.Rectangle } }, this.DrawingArea); }
 	}
 
 	public override void ChangeSize(Point begin, Point end)
@@ -66,6 +69,8 @@ public class EditableCommentRectanglePrimitive : AbstractEditableCommentPrimitiv
 		// height.
 		return PrimitiveHelper.GetCorrectRectangle(this.RectangleToDraw).Contains(point);
 	}
+
+	public IPrimitiveStyle Style { get; set; }
 
 	public RectangleF Rectangle
 	{
@@ -123,7 +128,7 @@ public class EditableCommentRectanglePrimitive : AbstractEditableCommentPrimitiv
 			PrimitiveToDrawChanged = false;
 		}
 
-		_renderer.Draw(this.RectangleToDraw, style, ArrowBegin, ArrowEnd, 255, false);
+		_renderer.Draw(style, this.RectangleToDraw, ArrowBegin, ArrowEnd, 255, false, this.DrawingArea, null);
 	}
 
 	public override void UpdateElementsLocations(Rectangle arrowOwnerRectangle)

@@ -67,7 +67,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
         /// </summary>
         public void SaveDataByTime(DateTime time, bool addIfNotExist)
         {
-            _primitivePoints.SaveDataByTime(time, addIfNotExist, PrimitiveHelper.GetCorrectEllips(_ellips));
+            _primitivePoints.SaveDataByTime(time, addIfNotExist, PrimitiveHelper.GetCorrectEllipse(_ellips));
         }
 
         public void RemoveDataByTime(DateTime time)
@@ -100,7 +100,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                 {
                     if (_ellips == null)
                     {
-                        ellips = PrimitiveHelper.GetCorrectEllipsPositionToDrawingArea(ellips, DrawingArea);
+                        ellips = PrimitiveHelper.GetCorrectEllipsePositionToDrawingArea(ellips, DrawingArea);
                     } 
                     else
                     {
@@ -194,7 +194,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                 {
                     // Point.Empty signals no intersection was found, so the arrow falls back to
                     // zero length.
-                    ArrowEnd = PrimitiveHelper.GetArrowBegin(PrimitiveHelper.GetCorrectEllips(EllipsToDraw), ArrowBegin, _ellips.Center);
+                    ArrowEnd = PrimitiveHelper.GetArrowBegin(PrimitiveHelper.GetCorrectEllipse(EllipsToDraw), ArrowBegin, _ellips.Center);
 
                     if (ArrowEnd == Point.Empty)
                         ArrowEnd = ArrowBegin;
@@ -220,7 +220,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
             {
                 if (!relativeEllipses.ContainsKey(item.Key))
                 {
-				    EllipsF ellips = PrimitiveHelper.GetRelativeEllips(PrimitiveHelper.GetCorrectEllips(item.Value), DrawingArea);
+				    EllipsF ellips = PrimitiveHelper.GetRelativeEllipse(PrimitiveHelper.GetCorrectEllipse(item.Value), DrawingArea);
                     relativeEllipses.Add(item.Key, ellips);
                 }
 			}
@@ -235,14 +235,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                 Log.Error("[EditableEllipseCommentPrimitive].setAbsoluteEllips(): Relative ellips is null");
                 return;
             }
-            _ellips = PrimitiveHelper.GetAbsoluteEllips(_relativeEllips, DrawingArea);
+            _ellips = PrimitiveHelper.GetAbsoluteEllipse(_relativeEllips, DrawingArea);
             SetVertexLocation();
             PrimitiveToDrawChanged = true;
         }
 
         private void setRelativeEllips()
         {
-            _relativeEllips = PrimitiveHelper.GetRelativeEllips(PrimitiveHelper.GetCorrectEllips(EllipsToDraw), DrawingArea);
+            _relativeEllips = PrimitiveHelper.GetRelativeEllipse(PrimitiveHelper.GetCorrectEllipse(EllipsToDraw), DrawingArea);
         }
 
         /// <summary>

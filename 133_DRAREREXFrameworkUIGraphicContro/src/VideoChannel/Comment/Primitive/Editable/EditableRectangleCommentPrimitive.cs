@@ -260,19 +260,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 
 			var correctPoints = new Point[4];
 			bool outOfRect;
-			correctPoints[0] = DrawingArea.GetZoomedAbsoluteCoord(_relativeRectangle.Location, out outOfRect, false, false, false);
+			correctPoints[0] = DrawingArea.GetZoomedAbsoluteCoord(_relativeRectangle.Location, out outOfRect, false, false);
 			// Despite the name, this is the AND of the outOfRect flags from the zoomed conversion.
 			// When it is true the corners come from the relative rectangle; otherwise they come
 			// from the absolute one.
 			bool allPointsInDrawingArea = outOfRect;
 			correctPoints[1] = DrawingArea.GetZoomedAbsoluteCoord(
-				new PointF(_relativeRectangle.Right, _relativeRectangle.Top), out outOfRect, false, false, false);
+				new PointF(_relativeRectangle.Right, _relativeRectangle.Top), out outOfRect, false, false);
 			allPointsInDrawingArea &= outOfRect;
 			correctPoints[2] = DrawingArea.GetZoomedAbsoluteCoord(
-				new PointF(_relativeRectangle.Right, _relativeRectangle.Bottom), out outOfRect, false, false, false);
+				new PointF(_relativeRectangle.Right, _relativeRectangle.Bottom), out outOfRect, false, false);
 			allPointsInDrawingArea &= outOfRect;
 			correctPoints[3] = DrawingArea.GetZoomedAbsoluteCoord(
-				new PointF(_relativeRectangle.Left, _relativeRectangle.Bottom), out outOfRect, false, false, false);
+				new PointF(_relativeRectangle.Left, _relativeRectangle.Bottom), out outOfRect, false, false);
 			allPointsInDrawingArea &= outOfRect;
 
 			if (allPointsInDrawingArea)

@@ -7,6 +7,7 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.Renderer;
 using DRAREREX.Framework.Utility;
+using CommentPrimitiveType = DRAREREX.BusinessLayer.Contracts.LogicalObjects.CommentPrimitiveType;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.Static
 {
@@ -49,7 +50,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.S
 
 		protected override void ResolvePrimitiveToDraw()
 		{
-			_ellips = PrimitiveHelper.GetAbsoluteEllips(_relativeEllips, DrawingArea);
+			_ellips = PrimitiveHelper.GetAbsoluteEllipse(_relativeEllips, DrawingArea);
 		}
 
 		protected override void ResolveArrow()

@@ -7,6 +7,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.S
     using DRAREREX.Framework.UI.Contracts;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.Renderer;
+    using CommentPrimitiveType = DRAREREX.BusinessLayer.Contracts.LogicalObjects.CommentPrimitiveType;
 
     /// <summary>
     /// A single fixed point, stored in relative coordinates, that does not change over time.
@@ -44,7 +45,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.S
             bool isInside;
             // Converts to the current zoomed picture; whether the point falls inside the picture
             // is ignored.
-            _pointToDraw = DrawingArea.GetZoomedAbsoluteCoord(_point, out isInside, false, false, false);
+            _pointToDraw = DrawingArea.GetZoomedAbsoluteCoord(_point, out isInside, false, false);
         }
 
         protected override void ResolveArrow()

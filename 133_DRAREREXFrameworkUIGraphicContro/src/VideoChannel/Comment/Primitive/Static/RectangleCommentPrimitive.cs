@@ -11,6 +11,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.S
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Comment.Primitive.Renderer;
     using DRAREREX.Framework.Utility;
+    using CommentPrimitiveType = DRAREREX.BusinessLayer.Contracts.LogicalObjects.CommentPrimitiveType;
 
     /// <summary>
     /// A rectangle that can change over time, keyed by start time, in relative coordinates.
