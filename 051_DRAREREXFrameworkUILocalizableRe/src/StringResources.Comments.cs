@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 namespace DRAREREX.Framework.UI.LocalizableResources {
 
-    // Keys the comment chain (133 VideoChannel/Comment, PrivacyMaskSettingsDialog) reads that no other part of this class declared.
+    // Keys the comment chain (133 VideoChannel/Comment, PrivacyMaskSettingsDialog, the comment search rule) and 133's older rule views read that no other part of this class declared.
     public partial class StringResources {
         public static string CommentDialog_AddComment {
             get {
@@ -72,6 +72,12 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
         public static string ClientConfigurationConfiguration_ColumnDelete {
             get {
                 return ResourceManager.GetString("ClientConfigurationConfiguration_ColumnDelete", _resourceCulture);
+            }
+        }
+
+        public static string ArchiveFragmentsSearch_CommentsMode_EnterTextMessage {
+            get {
+                return ResourceManager.GetString("ArchiveFragmentsSearch_CommentsMode_EnterTextMessage", _resourceCulture);
             }
         }
     }

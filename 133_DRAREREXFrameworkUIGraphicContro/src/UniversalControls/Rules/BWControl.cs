@@ -7,6 +7,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using DRAREREX.Framework.UI.GraphicControls.Images;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -33,7 +34,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             var bitmap = new BWRectangleBitmap(0f, 1f).Bitmap;
             bitmap.Tag = TEXTURE_NAME;
             DependencyInjector.ServiceLocator.GetInstance<IResourceManager>().AddResource(TEXTURE_NAME, bitmap, true);
-            BackgroundImage = new MultiStateImage(bitmap, false);
+            BackgroundImage = new WidgetBitmap(bitmap, false);
             FixedSize = new Size(bitmap.Width, bitmap.Height);
         }
  
@@ -134,7 +135,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         private void updateColors()
         {
-            using (var g = _drawingArea.GetGraphics(false))
+            using (var g = _drawingArea.GetGraphics())
             {
 
                 g.Clear(Color.FromArgb(0, 0, 0, 0));

@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         protected override async Task FillControls()
         {
             _text.Text = Parameter.Comment;
-            Source.Filter.ShowComments = true;
+            Source.Filter.ShowBookmarks = true;
             Source.Filter.CommentText = Parameter.Comment;
             // Without this, indexing the first initiator would throw on an empty list.
             if (Source.Filter.Initiators.Count == 0)

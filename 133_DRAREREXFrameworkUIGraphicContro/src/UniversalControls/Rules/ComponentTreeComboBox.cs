@@ -111,6 +111,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         }
 
         /// <summary>
+        /// When set, folder (group) nodes cannot be picked, only the components under them.
+        /// </summary>
+        public bool DisableSelectGroups { get; set; }
+
+        /// <summary>
         /// Component data source
         /// </summary>
         public GroupComponentPropertyView.ComponentDataSource Source
@@ -588,7 +593,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             description.HasUnrealizedChildren = hasUnrealizedChildren;
             // In checkbox mode a node is selectable only when it can be checked; otherwise the
             // node's own flag decides.
-            description.IsSelectable = (!ShowCheckBoxes && node.IsSelectable) || checkAllowed;
+            description.IsSelectable = ((!ShowCheckBoxes && node.IsSelectable) || checkAllowed) && !(DisableSelectGroups && node.Data is IFolder);
             description.Checkable = checkAllowed;
             return description;
         }

@@ -1,5 +1,4 @@
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.Utility.Comparison;
 using System;
 using DRAREREX.Framework.Utility;
 using System.Threading.Tasks;

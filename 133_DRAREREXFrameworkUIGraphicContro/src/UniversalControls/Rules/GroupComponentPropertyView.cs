@@ -80,6 +80,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			set => _comboBox.EmptyItem = value;
 		}
 
+		/// <summary>
+		/// Groups cannot be picked, only the components under them (the ACFA component view's).
+		/// </summary>
+		public bool DisableSelectGroups
+		{
+			get => _comboBox.DisableSelectGroups;
+			set => _comboBox.DisableSelectGroups = value;
+		}
+
 		public bool IsEmptyValueAllowed
 		{
 			get => _emptyValueAllowed;

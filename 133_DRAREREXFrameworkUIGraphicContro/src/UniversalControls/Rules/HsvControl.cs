@@ -13,6 +13,10 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.Utility.CustomUIA;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
+using Color = System.Drawing.Color;
+using DRAREREX.Framework.UI.GraphicControls.Images;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -34,10 +38,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             // The wheel bitmap is registered as a shared resource under a fixed name and also sets
             // the fixed control size.
-            var bmp = new HsvCircleBitmap().Bitmap;
+            var bmp = new HsvCircleBitmap(0, 360, 0, 1).Bitmap;
             bmp.Tag = TEXTURE_NAME;
             DependencyInjector.ServiceLocator.GetInstance<IResourceManager>().AddResource(TEXTURE_NAME, bmp);
-            BackgroundImage = new MultiStateImage(bmp);
+            BackgroundImage = new WidgetBitmap(bmp);
             FixedSize = new Size(bmp.Width, bmp.Height);
         }
 
@@ -150,7 +154,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         private void updateColors()
         {
-            using (var g = _drawingArea.GetGraphics(false))
+            using (var g = _drawingArea.GetGraphics())
             {
                 g.Clear(Color.FromArgb(0, 0, 0, 0));
                 g.SmoothingMode = SmoothingMode.AntiAlias;

@@ -4,6 +4,9 @@ using System.Drawing;
 using Norvivio.Bl.Primitive;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Layouts;
+using DRAREREX.Framework.UI.GraphicControls.Images;
+using Size = System.Drawing.Size;
+using Color = System.Drawing.Color;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -51,12 +54,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             base.CreateAreas(graphics);
             _firstColorArea = graphics.CreateArea<IRectangularArea>();
             _firstColorArea.Bounds = _firstSeparator.BoundsF;
-            _firstColorArea.Images = new MultiStateImage(new List<Color> { Color.White });
+            _firstColorArea.Images = new WidgetColorImage(Color.White);
             _secondColorArea = graphics.CreateArea<IRectangularArea>();
             // Placeholder bounds until ValidateLayout copies the real bounds from the second
             // separator.
             _secondColorArea.Bounds = new RectangleF(180, 80, 50, 50);
-            _secondColorArea.Images = new MultiStateImage(new List<Color> { Color.Black });
+            _secondColorArea.Images = new WidgetColorImage(Color.Black);
             Areas.Add(_firstColorArea);
             Areas.Add(_secondColorArea);
             // Paints the swatches with the current range as soon as their areas exist.
@@ -83,8 +86,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         {
             if (_firstColorArea != null)
             {
-                _firstColorArea.Images.CurrentImage.Color = _hsvControl.Min.ToColor();
-                _secondColorArea.Images.CurrentImage.Color = _hsvControl.Max.ToColor();
+                _firstColorArea.Images = new WidgetColorImage(_hsvControl.Min.ToColor());
+                _secondColorArea.Images = new WidgetColorImage(_hsvControl.Max.ToColor());
                 Invalidate();
             }
         }

@@ -1,16 +1,11 @@
 using System;
 using System.Threading.Tasks;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Edits;
-using DRAREREX.Framework.UI.Contracts.ThemeManagement.Providers;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.ArchiveRadarView;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.Comparison;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
-using DRAREREX.BusinessLayer.Contracts.View;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -109,7 +104,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         private void onChanged(object sender, EventArgs e)
         {
-            ReFillData();
+            RefillData();
             // Applies the effective range to the search filter before the archive is updated.
             Source.Filter.TimelineRange = Parameter.RealRange;
             _editsArhiveLink.FillSecond();

@@ -219,6 +219,11 @@ namespace DRAREREX.BusinessLayer.Contracts
 		}
 
 		public bool FaceSort { get; set; }
+		/// <summary>
+		/// The archive period the older time-filter view (133 TimeFilterPropertyView) sets; the search takes its
+		/// period from the time rule, and nothing reads this one.
+		/// </summary>
+		public TimeRange TimelineRange { get; set; }
 		public DetectorEventDetails.GenderType Gender { get; set; }
 		public ValueRange<int> AgeSpan { get; set; }
 		public DetectorEventDetails.FaceLivelinessType FaceLiveliness { get; set; }

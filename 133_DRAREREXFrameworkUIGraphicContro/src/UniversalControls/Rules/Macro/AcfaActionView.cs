@@ -6,10 +6,7 @@ using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Args;
-using DRAREREX.Framework.UI.Contracts.Robots;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
-using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility.DeviceEditors;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
@@ -17,7 +14,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Padding = System.Windows.Forms.Padding;
 
-using static DRAREREX.Framework.Utility.TryHelper;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
 {
@@ -244,7 +240,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
                         Padding = LABEL_PADDING
                     };
 
-                    UniversalWidget editor = parameter.CreateEditor(EDITOR_SIZE).Item1;
+                    UniversalWidget editor = DeviceNodeExtensions.CreateEditor(parameter, EDITOR_SIZE).Item1;
 
                     // The editor kind follows the parameter: enum constraint gives a ComboBox, int
                     // a SpinEdit, anything else a TextBox, and the casts rely on that.

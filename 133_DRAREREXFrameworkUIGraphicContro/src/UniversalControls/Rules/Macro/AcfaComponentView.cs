@@ -1,5 +1,4 @@
 using System;
-using Norvivio.Bl.Export;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 

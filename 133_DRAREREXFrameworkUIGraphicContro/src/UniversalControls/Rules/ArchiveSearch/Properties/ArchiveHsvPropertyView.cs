@@ -52,15 +52,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             HsvColor.CorrectHueToShortArc(ref start,
                                           ref end);
 
-            Parameter.HueRange.SetBounds((float)start,
+            Parameter.HsvRanges[0].HueRange.SetBounds((float)start,
                                          (float)end);
 
-            Parameter.SaturationRange.SetBounds((float)hsvMin.Saturation, 
+            Parameter.HsvRanges[0].SaturationRange.SetBounds((float)hsvMin.Saturation, 
                                                 (float)hsvMax.Saturation);
 
             // Brightness comes only from the black and white control's Value, so the HSV control's
             // brightness never reaches the parameter.
-            Parameter.BrightnessRange.SetBounds((float)_bwControl.Min.Value, 
+            Parameter.HsvRanges[0].BrightnessRange.SetBounds((float)_bwControl.Min.Value, 
                                                 (float)_bwControl.Max.Value);
         }
 
@@ -68,26 +68,26 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         {
             // Any non-zero hue or saturation end means a colour range is stored; the controls then
             // get a fixed third component of 1.
-            if (Parameter.HueRange.End != 0 ||
-                Parameter.SaturationRange.End != 0)
+            if (Parameter.HsvRanges[0].HueRange.End != 0 ||
+                Parameter.HsvRanges[0].SaturationRange.End != 0)
             {
                 _hsvControl.SetColors(
-                    new HsvColor(Parameter.HueRange.Begin, Parameter.SaturationRange.Begin, 1),
-                    new HsvColor(Parameter.HueRange.End, Parameter.SaturationRange.End, 1));
+                    new HsvColor(Parameter.HsvRanges[0].HueRange.Begin, Parameter.HsvRanges[0].SaturationRange.Begin, 1),
+                    new HsvColor(Parameter.HsvRanges[0].HueRange.End, Parameter.HsvRanges[0].SaturationRange.End, 1));
 
-                _bwControl.SetColors(new HsvColor(1, 1, Parameter.BrightnessRange.Begin),
-                                     new HsvColor(1, 1, Parameter.BrightnessRange.End));
+                _bwControl.SetColors(new HsvColor(1, 1, Parameter.HsvRanges[0].BrightnessRange.Begin),
+                                     new HsvColor(1, 1, Parameter.HsvRanges[0].BrightnessRange.End));
             }
             else
             {
                 // With hue and saturation ends both zero only brightness is meaningful, and the
                 // other components are set to 0.
-                _bwControl.SetColors(new HsvColor(0, 0, Parameter.BrightnessRange.Begin),
-                                     new HsvColor(0, 0, Parameter.BrightnessRange.End));
+                _bwControl.SetColors(new HsvColor(0, 0, Parameter.HsvRanges[0].BrightnessRange.Begin),
+                                     new HsvColor(0, 0, Parameter.HsvRanges[0].BrightnessRange.End));
 
                 _hsvControl.SetColors(
-                    new HsvColor(Parameter.HueRange.Begin, Parameter.SaturationRange.Begin, 0),
-                    new HsvColor(Parameter.HueRange.End, Parameter.SaturationRange.End, 0));
+                    new HsvColor(Parameter.HsvRanges[0].HueRange.Begin, Parameter.HsvRanges[0].SaturationRange.Begin, 0),
+                    new HsvColor(Parameter.HsvRanges[0].HueRange.End, Parameter.HsvRanges[0].SaturationRange.End, 0));
             }
 
             return Task.CompletedTask;
