@@ -1,0 +1,13 @@
+#pragma warning disable 1591
+namespace DRAREREX.Framework.UI.LocalizableResources {
+
+    // Keys the older devices tab (111's older nodes and commands, 053's CamerasPropertiesTable) reads that no other
+    // part of this class declared.
+    public partial class StringResources {
+        public static string CameraTableBuilder_Camera {
+            get {
+                return ResourceManager.GetString("CameraTableBuilder_Camera", _resourceCulture);
+            }
+        }
+    }
+}
