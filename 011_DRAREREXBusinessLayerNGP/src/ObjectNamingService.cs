@@ -157,6 +157,18 @@ namespace DRAREREX.BusinessLayer.NGP
         }
 
         /// <summary>
+        /// The device template's name with the address its create parameters give (LANAddress), or 0.0.0.0 when
+        /// they give none.
+        /// </summary>
+        public string GetDisplayName(IConfigurableFactoryMethod factoryMethod)
+        {
+            Guard.ArgumentNotNull(factoryMethod, "factoryMethod");
+            var parameters = factoryMethod.GetSafelyCreateParameters();
+            string address = parameters != null ? parameters.GetPropertyValue<string>("LANAddress") : null;
+            return StringResources.DeviceConfiguration_IpDeviceTemplate_NameFormat(address ?? "0.0.0.0");
+        }
+
+        /// <summary>
         /// Returns a non-empty display name unchanged; otherwise the localized archive caption, a
         /// space and the archive name, for example "Archive A".
         /// </summary>

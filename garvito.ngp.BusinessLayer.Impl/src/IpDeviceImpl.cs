@@ -80,6 +80,12 @@ namespace garvito.ngp.BusinessLayer.Impl
             return readMain(device.ConfigName);
         }
 
+        /// <summary>The device's configuration as the server now has it.</summary>
+        internal XElement Read(IpDeviceImpl device)
+        {
+            return readMain(device.ConfigName);
+        }
+
         /// <summary>The device's name in the domain: hosts/&lt;node&gt;/&lt;id&gt;.&lt;kind&gt; of its configuration name.</summary>
         private string uid(NameComponent[] name)
         {
@@ -365,6 +371,16 @@ namespace garvito.ngp.BusinessLayer.Impl
                 if (to != null)
                     to.DeviceEquipment.MicrophoneProvider.Raise(CollectionChangeAction.Add, microphone);
             }
+        }
+
+        /// <summary>Takes the display name and id and the on/off state the server now holds; tells of the name.</summary>
+        public void UpdateState()
+        {
+            _main = _provider.Read(this);
+            DisplayName = (string)_main.Attribute("DisplayName");
+            DisplayId = (string)_main.Attribute("DisplayId") ?? ConfigName[0].kind;
+            Enabled = (bool)_main.Attribute("Enabled");
+            onDisplayNameChanged();
         }
 
         /// <summary>Binds the device's microphone to holder (one of its cameras, or the device) from the next Save.</summary>

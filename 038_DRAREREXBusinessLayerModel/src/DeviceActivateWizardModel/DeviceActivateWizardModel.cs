@@ -17,12 +17,12 @@ namespace DRAREREX.BusinessLayer.Model.DeviceActivateWizardModel
 	/// </summary>
 	public class DeviceActivateWizardModel : IDeviceActivateWizardModel
 	{
-		private readonly IDiscoveryProvider _discoveryProvider;
+		private readonly IDiscoveryProvider<IIpDevice> _discoveryProvider;
 		private IpDeviceInfoBuilder _deviceInfoBuilder;
 		private IpDeviceCreator _deviceCreator;
 
 		public DeviceActivateWizardModel(IBusinessLayerProvider businessLayerProvider,
-		                                 IDiscoveryProvider discoveryProvider)
+		                                 IDiscoveryProvider<IIpDevice> discoveryProvider)
 		{
 			_discoveryProvider = discoveryProvider.ArgumentNotNull("discoveryProvider");
 			businessLayerProvider.ArgumentNotNull("businessLayerProvider");

@@ -38,6 +38,9 @@ namespace DRAREREX.BusinessLayer.Contracts
 
         string GetDisplayName(INamedComponent namedComponent);
 
+        /// <summary>The name of the IP device the factory method creates (the device template's name).</summary>
+        string GetDisplayName(IConfigurableFactoryMethod factoryMethod);
+
         /// <summary>
         /// The component's name as shown without its display id; the forms with a name give the
         /// display id and name to use in place of the component's own.

@@ -16,5 +16,8 @@ namespace garvito.ngp.BusinessLayer
 
         /// <summary>The device's video channels, microphones and other equipment.</summary>
         IIpDeviceEquipment Equipment { get; }
+
+        /// <summary>Reads the device's state (display name, id, whether it is on) from the server again.</summary>
+        void UpdateState();
     }
 }
