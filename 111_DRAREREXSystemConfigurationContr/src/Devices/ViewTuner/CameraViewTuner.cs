@@ -2,15 +2,14 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.Attributes;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.Utility.ExtensionMethods;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.BusinessLayer.Utility;
 using garvito.ngp.BusinessLayer;
-using DRAREREX.BusinessLayer.NGP.ConfigurableObjects;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 {
@@ -43,7 +42,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 
             switch (View.ShowMode)
             {
-                case DeviceConfigurationDialogShowMode.ListView:
+                case DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.ConfigurationDialogShowMode.Devices:
                     {
                         // Cameras under an IP server get no commands but still show an editable
                         // grid and preview.
@@ -59,7 +58,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                         }
                         break;
                     }
-                case DeviceConfigurationDialogShowMode.TreeView:
+                case DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.ConfigurationDialogShowMode.Folders:
                     {
                         var availabilityInfo = GetAllCommandsDisabledFlag();
                         // In the folder view a camera directly under the root group cannot be
@@ -98,7 +97,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                 SoundActivityInformationVisible = false,
                 TestButtonVisible = false,
                 PropertiesGroupBoxVisible = true,
-                PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                 SensorInformationGroupBoxVisible = false
             };
         }
@@ -112,7 +111,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                 SoundActivityInformationVisible = false,
                 TestButtonVisible = false,
                 PropertiesGroupBoxVisible = true,
-                PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                 SensorInformationGroupBoxVisible = false
             };
         }
@@ -126,7 +125,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                 SoundActivityInformationVisible = false,
                 TestButtonVisible = false,
                 PropertiesGroupBoxVisible = true,
-                PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                 SensorInformationGroupBoxVisible = false
             };
         }
@@ -137,7 +136,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
         /// </summary>
         private IConfigurableObject getRootGroup()
         {
-            return RootConfigurableObject.Children.FirstOrDefault(item => item.DisplayableObject.Type == DisplayableObjectType.RootGroup);
+            return RootConfigurableObject.Children.FirstOrDefault(item => item.Type == DisplayableObjectType.RootGroup);
         }        
     }    
 }

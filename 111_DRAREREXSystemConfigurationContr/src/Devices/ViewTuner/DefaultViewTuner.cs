@@ -5,6 +5,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
     using DRAREREX.System.Configuration.Contracts.Devices;
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.Utility;
+    using DRAREREX.Framework.BaseUtils;
+    using DRAREREX.BusinessLayer.Contracts.Domain;
     using garvito.ngp.BusinessLayer;
 
     /// <summary>
@@ -40,12 +42,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
         }
         
         /// <summary>
-        /// Returns false when the business object is not an IFriendlyNamedComponent, so objects
+        /// Returns false when the business object is not an IActivatedComponent, so objects
         /// without that contract never enable the test buttons.
         /// </summary>
         protected static bool IsComponentActivate(IConfigurableObject selectedObject)
         {
-            var component = selectedObject.BusinessObject as IFriendlyNamedComponent;
+            var component = selectedObject.BusinessObject as IActivatedComponent;
             if (component == null)
                 return false;
             return component.IsActivated;

@@ -53,7 +53,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 			       		SoundActivityInformationVisible = false,
 			       		TestButtonVisible = false,
 			       		PropertiesGroupBoxVisible = true,
-			       		PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties 
+			       		PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor 
 			       	};
 		}
 	}

@@ -50,7 +50,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                 IsSmsNotifierCreateEnabled = true,
                 IsAudioNotifierCreateEnabled = true,
                 IsDeviceRemoveEnabled = false,
-                IsHostDeletableFromDomain = SecurityPermissionChecker.CheckFeatureAccess(FeatureAccess.TelemetryDataViaMainApplication)
+                IsHostDeletableFromDomain = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessDomainManagingOps)
             };
         }
 
@@ -63,7 +63,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                 SoundActivityInformationVisible = false,
                 TestButtonVisible = false,
                 PropertiesGroupBoxVisible = true,
-                PropertiesGridSelectedObject = SelectedDisplayableObject.ObjectProperties,
+                PropertiesGridSelectedObject = SelectedDisplayableObject.Descriptor,
                 NotificationGroupBoxVisible = isNotificationGroupBoxVisible
             };
         }
@@ -90,7 +90,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             if (isNotificationGroupBoxVisible)
             {
                 Log.Info("[HostViewTuner]: License status text - '{0}'", statusText);
-                View.SetNotification(StringResources.LicenseChecking_ExceedingLicenseRestrictions_NotificationTitle, statusText, Color.Red);
+                View.HostControl.SetNotification(StringResources.LicenseChecking_ExceedingLicenseRestrictions_NotificationTitle, statusText, Color.Red);
             }
             _hostConfigurableObject.RefreshLicenseModeProperty();
             UpdateViewCommandAndControlsAvailability(getCommands(), getControls(isNotificationGroupBoxVisible));

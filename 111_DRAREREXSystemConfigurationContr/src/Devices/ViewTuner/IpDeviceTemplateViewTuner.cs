@@ -18,7 +18,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 			if (configurableObject == null)
 				return;
 
-			UpdateViewCommandAndControlsAvailability(getCommands(), getControls(View.IsAutoDetectStarted));
+			UpdateViewCommandAndControlsAvailability(getCommands(), getControls(View.DiscoveredIpDevisesManager.IsSearchStarted));
 		}
 
 		/// <summary>

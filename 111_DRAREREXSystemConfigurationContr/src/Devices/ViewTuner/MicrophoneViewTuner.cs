@@ -23,7 +23,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             UpdateViewCommandAndControlsAvailability(GetAllCommandsDisabledFlag(), getControls(selectedObject));
             // The indicator is reset after the controls update, so a newly shown sound panel
             // starts without the previous microphone's level.
-            View.ResetSoundIndicator();
+            View.MicrophoneControl.ResetSoundIndicator();
         }
         
         /// <summary>
@@ -33,7 +33,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
         {
             return new ControlsAvailabilityParameterObject {
                                                                PropertiesGridEnable = true,
-                                                               PreviewGroupBoxVisible = ( selectedObject.GetParentOf(DisplayableObjectType.Recorder) != null ),
+                                                               PreviewGroupBoxVisible = ( selectedObject.GetParentOfType(DisplayableObjectType.Recorder) != null ),
                                                                SoundActivityInformationVisible = true,
                                                                TestButtonVisible = false,
                                                                PropertiesGroupBoxVisible = true,

@@ -36,7 +36,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 
             // Only the test button caption is set, because a notifier has no stop-test button in
             // its controls.
-            View.SetCaptionAndTooltipForTestButton(
+            View.NotifierControl.SetCaptionAndTooltipForTestButton(
                 StringResources.DeviceConfiguration_TestNotifierButton_Text,
                 StringResources.DeviceConfiguration_TestNotifierButton_ToolTip);
 

@@ -18,7 +18,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 			{
 				return;
 			}
-			View.SetCaptionAndTooltipForTestButton(StringResources.DeviceConfiguration_TestRelayOrTelemetryButton_Text, StringResources.DeviceConfiguration_TestRelayOrTelemetryButton_ToolTip);
+			View.TestButtonControl.SetCaptionAndTooltipForTestButton(StringResources.DeviceConfiguration_TestRelayOrTelemetryButton_Text, StringResources.DeviceConfiguration_TestRelayOrTelemetryButton_ToolTip);
 			// Every command starts disabled; only Test is turned on, and only when the component
 			// is active.
 			var commands = GetAllCommandsDisabledFlag();
@@ -31,7 +31,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 			return new ControlsAvailabilityParameterObject
 			{
 				PropertiesGridEnable = true,
-				PreviewGroupBoxVisible = selectedObject.GetParentOf(DisplayableObjectType.Host) != null,
+				PreviewGroupBoxVisible = selectedObject.GetParentOfType(DisplayableObjectType.Host) != null,
 				SoundActivityInformationVisible = false,
 				TestButtonVisible = true,
 				PropertiesGroupBoxVisible = true,

@@ -32,7 +32,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
         {
             return new ControlsAvailabilityParameterObject {
                                                                PropertiesGridEnable = true,
-                                                               PreviewGroupBoxVisible = ( selectedObject.GetParentOf(DisplayableObjectType.Recorder) != null ),
+                                                               PreviewGroupBoxVisible = ( selectedObject.GetParentOfType(DisplayableObjectType.Recorder) != null ),
                                                                SoundActivityInformationVisible = false,
                                                                TestButtonVisible = false,
                                                                PropertiesGroupBoxVisible = true,

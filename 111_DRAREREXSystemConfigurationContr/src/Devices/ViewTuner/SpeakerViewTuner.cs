@@ -35,7 +35,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
             else
             {
                 commands = GetAllCommandsDisabledFlag();
-                controls.PreviewGroupBoxVisible = (selectedObject.GetParentOf(DisplayableObjectType.Recorder) != null);
+                controls.PreviewGroupBoxVisible = (selectedObject.GetParentOfType(DisplayableObjectType.Recorder) != null);
             }
 
             // Start and stop test share one flag, so both buttons are enabled or disabled
@@ -45,11 +45,11 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 
             // The test button reuses the relay/telemetry caption, while the stop button gets the
             // speaker-specific caption.
-            View.SetCaptionAndTooltipForTestButton(
+            View.SpeakerControl.SetCaptionAndTooltipForTestButton(
                 StringResources.DeviceConfiguration_TestRelayOrTelemetryButton_Text,
                 StringResources.DeviceConfiguration_TestRelayOrTelemetryButton_ToolTip);
 
-            View.SetCaptionAndTooltipForStopTestButton(
+            View.SpeakerControl.SetCaptionAndTooltipForStopTestButton(
                 StringResources.DeviceConfiguration_StopTestSpeakerButton_Text,
                 StringResources.DeviceConfiguration_StopTestSpeakerButton_ToolTip);
 

@@ -4,11 +4,9 @@ using DRAREREX.Framework.Utility.Attributes;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
-using DRAREREX.Framework.UI.Utility.ExtensionMethods;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.BusinessLayer.Utility;
 using garvito.ngp.BusinessLayer;
-using DRAREREX.BusinessLayer.NGP.ConfigurableObjects;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 {

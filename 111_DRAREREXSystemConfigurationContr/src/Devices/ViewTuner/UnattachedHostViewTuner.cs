@@ -36,7 +36,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                 IsSmsNotifierCreateEnabled = false,
                 IsAudioNotifierCreateEnabled = false,
                 IsDeviceRemoveEnabled = false,
-                AddToDomainButton = SecurityPermissionChecker.CheckFeatureAccess(FeatureAccess.TelemetryDataViaMainApplication)
+                AddToDomainButton = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessDomainManagingOps)
             };
         }
 

@@ -22,7 +22,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 		{
 			// The notice is set before the availability update so it is showing when the controls
 			// change.
-			View.SetNotification(StringResources.Global_InformationCaption, StringResources.UnavailableHostViewTuner_InformationMessage, Color.Black);
+			View.HostControl.SetNotification(StringResources.Global_InformationCaption, StringResources.UnavailableHostViewTuner_InformationMessage, Color.Black);
 			UpdateViewCommandAndControlsAvailability(getCommands(), getControls());
 		}
 

@@ -138,6 +138,25 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             }
         }
 
+        /// <summary>
+        /// Shows the notice (title and text) in the status panel under the properties, as an error when its color is
+        /// red, else as information; an empty text hides it.
+        /// </summary>
+        public void SetNotification(string title, string text, Color color)
+        {
+            _configurationStatusPanel.SetMessages(string.IsNullOrEmpty(text)
+                ? null
+                : new System.Collections.Generic.List<ValidationSummaryMessage>
+                  {
+                      new ValidationSummaryMessage
+                      {
+                          Message = title + ": " + text,
+                          MessageType = color == Color.Red ? ValidationSummaryPanelMessageType.Error : ValidationSummaryPanelMessageType.Info
+                      }
+                  });
+            RealignControls();
+        }
+
         public void RefreshView(bool resetExpandedState = false)
         {
             base.Refresh();

@@ -53,6 +53,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             get { return DevicePreview.SoundLevel.Value; }
         }
 
+        public void ResetSoundIndicator()
+        {
+            DevicePreview.SoundLevel.AudioLevel = 0;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -27,5 +27,14 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 		public bool IsSmsNotifierCreateEnabled { get; set; }
 		public bool IsEmailNotifierCreateEnabled { get; set; }
 		public bool IsAudioNotifierCreateEnabled { get; set; }
+
+		// What the older devices tab's view tuners allow (111 Devices/ViewTuner): testing the selected device, taking
+		// a host into the domain or out of it.
+		public bool IsTestComponentEnabled { get; set; }
+		public bool IsStopTestComponentEnabled { get; set; }
+		public bool IsHostDeletableFromDomain { get; set; }
+		public bool IsCancelAddingHostToDomainEnabled { get; set; }
+		public bool IsAddUndiscoveredHostToDomainEnabled { get; set; }
+		public bool AddToDomainButton { get; set; }
 	}
 }

@@ -41,6 +41,8 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 
         IMicrophoneControl MicrophoneControl { get; }
 
+        ISpeakerControl SpeakerControl { get; }
+
         ITestButtonControl TestButtonControl { get; }
 
         IIoDeviceChannelControl IoDeviceChannelControl { get; }
@@ -75,6 +77,12 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         void SetApplyButtonText(String text);
 
         void SetDeviceFolderSwitcherEnabled(bool enabled);
+
+        /// <summary>
+        /// What the shown panel offers (the older devices tab's view tuners, 111 Devices/ViewTuner): its property
+        /// grid (shown, enabled, the object it edits) and its preview.
+        /// </summary>
+        void UpdateControlsAvailability(ControlsAvailabilityParameterObject controlsAvailability);
 
         // The folders view's "unallocated devices only" switch (053 DeviceConfigurationDialog; 111 GroupConfigurationController)
         bool ShowUnallocatedDevicesOnly { get; set; }

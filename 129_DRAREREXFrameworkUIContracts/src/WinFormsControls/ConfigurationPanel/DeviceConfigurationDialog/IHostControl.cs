@@ -35,6 +35,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         void UpdateServerLogLevel(LogLevel logLevel);
         
         void UpdateServerComponentState(bool isActivate);
+
+        /// <summary>Shows a notice (a title and its text) under the host's properties; red marks a fault.</summary>
+        void SetNotification(string title, string text, System.Drawing.Color color);
     }
 
     /// <summary>

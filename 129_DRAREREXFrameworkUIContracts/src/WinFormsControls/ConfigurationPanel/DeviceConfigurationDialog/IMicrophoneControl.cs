@@ -12,5 +12,8 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         /// Current playback volume; SoundPlaybackVolumeChanged reports each change.
         /// </summary>
         float SoundVolume { get; }
+
+        /// <summary>Sets the sound level indicator back to silence.</summary>
+        void ResetSoundIndicator();
     }
 }

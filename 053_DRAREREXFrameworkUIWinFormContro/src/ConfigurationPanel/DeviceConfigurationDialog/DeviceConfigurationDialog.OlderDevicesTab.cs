@@ -1,0 +1,50 @@
+using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
+using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog.Controls;
+
+namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog
+{
+    /// <summary>
+    /// What the older devices tab's view tuners and controllers (111 Devices/ViewTuner) ask of the dialog: the
+    /// speaker panel, made the first time it is asked for, and the availability of the shown panel's controls.
+    /// </summary>
+    public partial class DeviceConfigurationDialog
+    {
+        private SpeakerControl _speakerControl;
+
+        public ISpeakerControl SpeakerControl
+        {
+            get
+            {
+                if (_speakerControl == null)
+                {
+                    _speakerControl = new SpeakerControl();
+                    _speakerControl.Visible = false;
+                    _speakerControl.Dock = DockStyle.Fill;
+                    _gridControls.Add(_speakerControl);
+                    MainPanel.Controls.Add(_speakerControl);
+                    if (BaseStyle != null)
+                        _speakerControl.BaseStyle = BaseStyle;
+                    if (Style != null)
+                        _speakerControl.Style = Style;
+                    AssignPropertyGridSite(string.Empty, _speakerControl.Grid);
+                }
+                return _speakerControl;
+            }
+        }
+
+        /// <summary>
+        /// The shown panel's property grid: shown or hidden, enabled or not, with the object to edit.
+        /// </summary>
+        public void UpdateControlsAvailability(ControlsAvailabilityParameterObject controlsAvailability)
+        {
+            var gridControl = _selectedControl as GridControl;
+            if (gridControl == null)
+                return;
+            gridControl.GridVisible = controlsAvailability.PropertiesGroupBoxVisible;
+            gridControl.GridEnabled = controlsAvailability.PropertiesGridEnable;
+            gridControl.UpdateGrid(controlsAvailability.PropertiesGridSelectedObject as IBaseObjectDescriptor);
+        }
+    }
+}
