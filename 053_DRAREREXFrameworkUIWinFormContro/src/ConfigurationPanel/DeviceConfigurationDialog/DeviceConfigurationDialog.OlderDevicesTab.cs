@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 {
     /// <summary>
     /// What the older devices tab's view tuners and controllers (111 Devices/ViewTuner) ask of the dialog: the
-    /// speaker panel, made the first time it is asked for, and the availability of the shown panel's controls.
+    /// speaker panel, made the first time it is asked for, the device-node panel and the availability of the shown panel's controls.
     /// </summary>
     public partial class DeviceConfigurationDialog
     {
@@ -32,6 +32,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 }
                 return _speakerControl;
             }
+        }
+
+        public IDeviceNodeControl DeviceNodeControl
+        {
+            get { return _deviceNodeControl; }
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.DeviceConfigurationPanel;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 {
@@ -13,7 +12,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
   public class DeviceNodeController : GridSupportedController
   {
     public DeviceNodeController(
-      IConfigurableObject rootConfigurableObject
+      IRootConfigurableObject rootConfigurableObject
       , IDeviceConfigurationDialog view
       , IDisplayableObject selectedObject
       )

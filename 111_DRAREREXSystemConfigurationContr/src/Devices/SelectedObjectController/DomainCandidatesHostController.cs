@@ -1,10 +1,7 @@
-using DRAREREX.BusinessLayer.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using System;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.Builders;
-using garvito.ngp.RunConfigurationSupport.DirectoryService;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 {

@@ -43,6 +43,8 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 
         ISpeakerControl SpeakerControl { get; }
 
+        IDeviceNodeControl DeviceNodeControl { get; }
+
         ITestButtonControl TestButtonControl { get; }
 
         IIoDeviceChannelControl IoDeviceChannelControl { get; }
