@@ -9,5 +9,23 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
                 return ResourceManager.GetString("CameraTableBuilder_Camera", _resourceCulture);
             }
         }
+
+        public static string IpServerComponent_DisplayNameAttribute {
+            get {
+                return ResourceManager.GetString("IpServerComponent_DisplayNameAttribute", _resourceCulture);
+            }
+        }
+
+        public static string IpServerComponent_CategoryAttribute {
+            get {
+                return ResourceManager.GetString("IpServerComponent_CategoryAttribute", _resourceCulture);
+            }
+        }
+
+        public static string IpServerComponent_DescriptionAttribute {
+            get {
+                return ResourceManager.GetString("IpServerComponent_DescriptionAttribute", _resourceCulture);
+            }
+        }
     }
 }

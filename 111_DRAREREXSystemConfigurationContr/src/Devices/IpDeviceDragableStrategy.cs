@@ -1,6 +1,7 @@
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.System.Configuration.Contracts;
+using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using System;
 using System.Collections.Generic;

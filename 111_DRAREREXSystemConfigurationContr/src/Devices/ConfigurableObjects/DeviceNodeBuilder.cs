@@ -6,7 +6,6 @@ using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using Drarerex.Ngp.BusinessLayer.Configuration;
-using DRAREREX.System.Configuration.Controllers.Utility;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Utility;
 

@@ -150,7 +150,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
                         // The list is refreshed each time it is requested, so it follows changes
                         // on the host.
                         converter.StringList =
-                            _cameraNameAndCameraDictionary.Values.OrderBy(o => o, new CameraComparer()).Select(getCameraName).ToArray();
+                            _cameraNameAndCameraDictionary.Values.OrderBy(o => o, new FriendlyNamedComponentComparer()).Select(getCameraName).ToArray();
                     };
             }
 
