@@ -11,7 +11,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         public IpDeviceTemplateConfigurableObject(IConfigurableFactoryMethod<IIpDevice> factoryMethod) : 
             base( factoryMethod, string.Empty, string.Empty, DisplayableObjectType.IpDeviceTemplate, ConfigurableObjectState.Adding )
         {
-            DRAREREX.Framework.Utility.Guard.ArgumentNotNull(factoryMethod, "factoryMethod");
+            DRAREREX.Framework.BaseUtils.Guard.ArgumentNotNull(factoryMethod, "factoryMethod");
 
             Descriptor = SortedSettingsTypeDescriptor.Create(factoryMethod.CreateParameters, new DeviceSettingOrderer());
             updateDisplayName();
@@ -59,9 +59,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         
         private void updateDisplayName()
         {
-            var itemDescr = Descriptor != null ? Descriptor["LANAddress"] : null;
-            var ipAddres = itemDescr != null ? (string)itemDescr.GetValue(null) : "0.0.0.0";
-            DisplayText = StringResources.DeviceConfiguration_IpDeviceTemplate_NameFormat(ipAddres);
+            var itemDescr = Descriptor != null ? Descriptor["LANAddress"] : DynamicData.Kernel.Optional<PropertyDescriptorWrapper>.None;
+            var ipAddres = itemDescr.HasValue ? (string)itemDescr.Value.GetValue(null) : "0.0.0.0";
+            DisplayName = StringResources.DeviceConfiguration_IpDeviceTemplate_NameFormat(ipAddres);
         }
     }
 }
