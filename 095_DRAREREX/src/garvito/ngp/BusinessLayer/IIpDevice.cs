@@ -3,7 +3,7 @@ namespace garvito.ngp.BusinessLayer
     /// <summary>
     /// A network device (IP camera, encoder or IP server) that holds cameras and other equipment.
     /// </summary>
-    public interface IIpDevice : IComponent, Drarerex.Ngp.BusinessLayer.Configuration.IConfigurable
+    public interface IIpDevice : IComponent, IDeviceComponent, Drarerex.Ngp.BusinessLayer.Configuration.IConfigurable
     {
         string Vendor { get; }
 
@@ -16,5 +16,8 @@ namespace garvito.ngp.BusinessLayer
 
         /// <summary>The device's video channels, microphones and other equipment.</summary>
         IIpDeviceEquipment Equipment { get; }
+
+        /// <summary>Reads the device's state (display name, id, whether it is on) from the server again.</summary>
+        void UpdateState();
     }
 }
