@@ -27,7 +27,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     /// resolve to a video channel through the camera's bindings. Most members are virtual defaults
     /// that return null, false or empty.
     /// </summary>
-    public abstract class BaseCameraAdapter : ICameraAdapter, IDisposable
+    public abstract partial class BaseCameraAdapter : ICameraAdapter, IDisposable
     {
         protected ILogger Log { get { return Framework.BaseUtils.Logging.Log.WithContext(this); } }
 

@@ -140,7 +140,7 @@ namespace DRAREREX.Framework.UI.Factories
     /// <summary>
     /// Фабрика элементов управления приложения.
     /// </summary>
-    public class UIControlsFactory : IUIControlsFactory, IGraphicControlsFactory, IWinFormsControlsFactory
+    public partial class UIControlsFactory : IUIControlsFactory, IGraphicControlsFactory, IWinFormsControlsFactory
     {
         /// <summary>
         /// Compile-time constant, so any branch that tests it is fixed when the code is built and

@@ -25,7 +25,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			_view = Guard.ArgumentNotNull(view, "view");
 			_digitalZoom.IsVisible = false;
 			_view.MonitoringModeChanged += view_MonitoringModeChanged;
-			_view.MouseIdleChanged += view_MouseIdleChanged;
+			_view.BeforeSetIdleMode += view_MouseIdleChanged;
 			_view.Substrate.VisibleChanged += substrate_VisibleChanged;
 
 			setFitButtonVisible();
@@ -38,7 +38,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			_view.Substrate.VisibleChanged -= substrate_VisibleChanged;
 			_view.MonitoringModeChanged -= view_MonitoringModeChanged;
-			_view.MouseIdleChanged -= view_MouseIdleChanged;
+			_view.BeforeSetIdleMode -= view_MouseIdleChanged;
 		}
 
 		/// <summary>

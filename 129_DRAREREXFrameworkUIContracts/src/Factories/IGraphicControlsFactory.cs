@@ -96,7 +96,7 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
     /// selects the styling, so callers choose the look per call rather than per factory. Members
     /// with no skin parameter fix their styling inside the implementation.
     /// </summary>
-    public interface IGraphicControlsFactory {
+    public partial interface IGraphicControlsFactory {
 
         IEditingModeSubstrate CreateEditingModeSubstrate(String skinId);
         ISearchSubstrate CreateSearchSubstrate(String skinId);

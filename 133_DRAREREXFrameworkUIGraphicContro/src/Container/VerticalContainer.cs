@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Container
     /// <summary>
     /// Represents vertical aligned container of IGraphicControls
     /// </summary>
-    public class VerticalContainer
+    public partial class VerticalContainer
         : Widget.Widget, IVerticalContainer
     {
         /// <summary>
@@ -283,7 +283,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Container
         /// </summary>
         private void onMaxHeightChanged()
         {
-            MaxHeightChanged.Call(this);
+            OnMaxHeigthChanged();
         }
 
         private void addControl(IGraphicControl control)

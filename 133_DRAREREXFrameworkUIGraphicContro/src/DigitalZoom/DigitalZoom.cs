@@ -52,10 +52,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
 			Controls.Add(_background);
 
 			_zoomIn = factory.CreateSimpleButton(ZOOM_IN_SKIN);
-			_zoomIn.ToolTipInfo.Title = StringResources.DigitalZoom_ZoomInButton_ToolTip;
+			_zoomIn.ToolTipInfo.Title = StringResources.ZoomInButton_ToolTipTitle;
 			Controls.Add(_zoomIn);
 			_zoomOut = factory.CreateSimpleButton(ZOOM_OUT_SKIN);
-			_zoomOut.ToolTipInfo.Title = StringResources.DigitalZoom_ZoomOutButton_ToolTip;
+			_zoomOut.ToolTipInfo.Title = StringResources.ZoomOutButton_ToolTipTitle;
 			Controls.Add(_zoomOut);
 			_zoomDefault = factory.CreateSimpleButton(ZOOM_DEFAULT_SKIN);
 			_zoomDefault.ToolTipInfo.Title = StringResources.DigitalZoom_ZoomDefaultButton_ToolTip;

@@ -1,6 +1,7 @@
 using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.Factories;
@@ -93,7 +94,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
         public void AddPickerPart(IAbstractPickerPart<T> pickerPart, int width)
         {
             pickerPart.ArgumentNotNull("pickerPart");
-            width.ArgumentInRangeExclusive("width", 0, int.MaxValue);
+            Guard.ArgumentInRangeExclusive(width, "width", 0, int.MaxValue);
 
             IGraphicControl previousControl = this;
             Edge edge = Edge.LEFT;
@@ -102,7 +103,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
             // child that is not the background. That child is the last part, and the new splitter
             // goes to its right. When only the background is present, the new part is put at the
             // picker's left edge.
-            foreach (var graphicControl in Controls.CreateReverseBufferedIterator())
+            foreach (var graphicControl in Controls.CreateBufferedIterator().Reverse())
             {
                 if (graphicControl != _backgroundImageBox)
                 {

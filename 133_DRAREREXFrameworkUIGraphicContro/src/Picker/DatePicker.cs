@@ -2,6 +2,7 @@ using System;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
@@ -70,7 +71,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 		{
 			// Parts are added in the order the localized format lists them, so the picker layout
 			// follows the culture's day, month and year order.
-			var formattingParsingResult = DateTimeFormatParser.Parse(StringResources.CursorPositioningDialog_CustomDateFormat);
+			var formattingParsingResult = DateTimeFormatParser.Parse(StringResources.Global_DateFormat);
 
 			foreach (var item in formattingParsingResult)
 			{
@@ -85,7 +86,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 						AddPickerPart(dayPart, DayWidth);
 						break;
 
-					case DateTimeFormatEntity.WeekDay:
+					case DateTimeFormatEntity.DayName:
 						var weekDayPart = ControlsFactory.CreateWeekDayPickerPart(ValueContainer, String.Empty);
 						weekDayPart.Layer = Layer;
 						AddPickerPart(weekDayPart, WeekDayWidth);

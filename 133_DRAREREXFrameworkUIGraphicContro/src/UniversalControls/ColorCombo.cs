@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.GraphicControls.Images;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {
@@ -50,7 +51,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         /// </summary>
         private void onColorChanged(object sender, EventArgs e)
         {
-            ((View as UniversalWidget).Layout as UniversalWidget).BackgroundImage = new MultiStateImage(new[] {SelectedColor});
+            ((View as UniversalWidget).Layout as UniversalWidget).BackgroundImage = new WidgetColorImage(SelectedColor);
             OnItemSelected();
         }
     }

@@ -42,7 +42,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				// With no entries the setter does nothing. A null value selects the blank entry. A
 				// name that matches no entry makes First throw.
 				if (ItemTZBox.Items.Count > 0)
-					ItemTZBox.Selected = ItemTZBox.Items.AllItems.First(i => i.Text == (value?.Name.Short ?? string.Empty));
+					ItemTZBox.Selected = ItemTZBox.Items.AllItems().First(i => i.Text == (value?.Name.Short ?? string.Empty));
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 		}
 		#endregion Properties
 
-		public SharedLayoutMenuItem(Timezone[] tzs) : base(false, "Button.CheckBox")
+		public SharedLayoutMenuItem(Timezone[] tzs) : base(false)
 		{
 			// An empty array leaves the combo without entries, so it stays disabled.
 			if (tzs.Length == 0)
@@ -87,15 +87,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 					Data = tz
 				});
 			}
-			ItemTZBox.Selected = ItemTZBox.Items.Next(null);
+			ItemTZBox.Selected = ItemTZBox.Items.AllItems().FirstOrDefault();
 		}
 
 		protected override void CreateItemButton()
 		{
-			ItemButton = new CheckBox(DEFAULT_CHECK_ICON, null);
+			ItemButton = new CheckBox();
 			ItemButton.Padding = new Padding(_xPadding, 0, _xPadding, 0);
 			ItemButton.SetTextStyle(new Padding(_xPadding, 0, 0, 0));
-			ItemButton.CheckedChanged += OnCheckedChanged;
+			ItemButton.CheckedChanged += CallCheckedChanged;
 			ItemButton.CheckedChanged += (s, e) =>
 			{
 				ItemTZBox.IsEnabled = ItemAllowEdit.IsEnabled = ItemButton.IsChecked;
@@ -104,19 +104,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				ItemTZBox.IsEnabled = ItemButton.IsChecked && ItemTZBox.Items.Count > 0;
 			};
 
-			ItemAllowEdit = new CheckBox(DEFAULT_CHECK_ICON, null);
+			ItemAllowEdit = new CheckBox();
 			ItemAllowEdit.Padding = new Padding(_xPadding, 0, _xPadding, 0);
 			ItemAllowEdit.SetTextStyle(new Padding(_xPadding, 0, 0, 0));
 			ItemAllowEdit.IsEnabled = ItemButton.IsChecked;
-			ItemAllowEdit.CheckedChanged += OnCheckedChanged;
+			ItemAllowEdit.CheckedChanged += CallCheckedChanged;
 
-			ItemTZBox = new ComboBox("ComboBox.Box", "ComboBox.DropDownBtn", true)
+			ItemTZBox = new ComboBox(null, "ComboBox.Box", "ComboBox.DropDownBtn")
 			{
 				Padding = new Padding(_xPadding, 6, _xPadding, 0),
 			};
 			ItemTZBox.IsEnabled = ItemButton.IsChecked && ItemTZBox.Items.Count > 0;
 			// A time-zone change is reported through the same handler as the check boxes.
-			ItemTZBox.ItemSelected += OnCheckedChanged;
+			ItemTZBox.ItemSelected += CallCheckedChanged;
 
 			BoxLayout layout = new BoxLayout();
 			layout.Items.Add(ItemButton);

@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
     /// Базовый визуальный контрол кадров видео для мультиэкранных конфигураций
     /// </summary>
     /// <threadsafety static="true" instance="false"/>
-    public class MonitorVideoFrame : BorderedVideoFrame, IMonitorVideoFrame
+    public partial class MonitorVideoFrame : BorderedVideoFrame, IMonitorVideoFrame
     {
         /// <summary>
         /// The stitching model is created here and never replaced, so callers may hold the

@@ -10,7 +10,7 @@ using OpenTK.Graphics.OpenGL;
 
 namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline
 {
-	public abstract class BaseTimelineRenderer : GraphicControlRenderer, IBaseTimelineRenderer
+	public abstract partial class BaseTimelineRenderer : GraphicControlRenderer, IBaseTimelineRenderer
 	{
 		private int _textureIdWithoutRecord;
 		private int _textureIdArchive;

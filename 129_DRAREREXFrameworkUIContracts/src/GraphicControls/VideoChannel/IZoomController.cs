@@ -1,4 +1,5 @@
 using System.Drawing;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Zoom;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
@@ -55,5 +56,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         /// </summary>
         void ExecuteMoveToPoint(PointF point);
         void ProcessViewSizeChange();
+
+        // The older shared digital zoom control (133 DigitalZoom, which 119 DigitalZoomController hands to the
+        // selected view) and its availability (133 VideoZoomController).
+        IDigitalZoom DigitalZoomControl { get; set; }
+        void SetZoomCommandsAvailability(bool isAvailable);
+        void UpdateDigitalZoomAvailability();
     }
 }

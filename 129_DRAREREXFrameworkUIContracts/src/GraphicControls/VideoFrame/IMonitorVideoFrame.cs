@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
@@ -12,5 +13,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
         /// May return null when no object is under the point.
         /// </summary>
         IDetectorTrackingObject GetTrackingObjectByPoint(Point coord);
+
+        /// <summary>
+        /// The older zoom controller's (133 VideoZoomController) notice that the frame's panomorph mode changed.
+        /// </summary>
+        event EventHandler IsPanomorphChanged;
     }
 }

@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker.PickerParts;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.Picker.PickerParts
@@ -29,13 +30,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker.PickerParts
             DateTime time = ValueContainer.Value;
             switch (time.DayOfWeek)
             {
-                case DayOfWeek.Monday: return StringResources.DateTimePicker_WeekDayMonday;
-                case DayOfWeek.Tuesday: return StringResources.DateTimePicker_WeekDayTuesday;
-                case DayOfWeek.Wednesday: return StringResources.DateTimePicker_WeekDayWednesday;
-                case DayOfWeek.Thursday: return StringResources.DateTimePicker_WeekDayThursday;
-                case DayOfWeek.Friday: return StringResources.DateTimePicker_WeekDayFriday;
-                case DayOfWeek.Saturday: return StringResources.DateTimePicker_WeekDaySaturday;
-                case DayOfWeek.Sunday: return StringResources.DateTimePicker_WeekDaySunday;
+                case DayOfWeek.Monday: return StringResources.DayOfWeek_Monday;
+                case DayOfWeek.Tuesday: return StringResources.DayOfWeek_Tuesday;
+                case DayOfWeek.Wednesday: return StringResources.DayOfWeek_Wednesday;
+                case DayOfWeek.Thursday: return StringResources.DayOfWeek_Thursday;
+                case DayOfWeek.Friday: return StringResources.DayOfWeek_Friday;
+                case DayOfWeek.Saturday: return StringResources.DayOfWeek_Saturday;
+                case DayOfWeek.Sunday: return StringResources.DayOfWeek_Sunday;
                 // DayOfWeek has only seven defined values, so this branch is reached only by an
                 // out-of-range cast; the empty string is returned just to satisfy the compiler
                 // after the guard call.

@@ -14,7 +14,7 @@ using DRAREREX.Framework.Utility.Geometry;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 {
-	public class FigureEditor : UniversalWidget, ITopControlForDevicePreview
+	public partial class FigureEditor : UniversalWidget, ITopControlForDevicePreview, ITitleColorizerEditor
 	{
 		const int SLIDER_HEIGHT = 26;
 		const int SLIDER_MIN_WIDTH = 20;
@@ -209,7 +209,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 		{
 			_drawingArea.Bounds = ClientRectangleF;
 
-			using (var g = _drawingArea.GetGraphics(false)) {
+			using (var g = _drawingArea.GetGraphics()) {
 				// SourceCopy makes the transparent fill replace the old pixels instead of blending
 				// with them, so earlier frames leave no traces.
 				g.CompositingMode = global::System.Drawing.Drawing2D.CompositingMode.SourceCopy;
@@ -330,7 +330,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 			{
 				_sampleDuration = new DRAREREX.Framework.Utility.TimeRange(titleObject.BeginDateTime, titleObject.EndDateTime);
 				_textFormat = titleObject.TextFormat;
-				var titles = titleObject.Titles;
+				var titles = titleObject.Titles.Select(textBlock => textBlock.Text).ToArray();
 				if (ShowTime) {
 					// The stamp uses local time, while the time range above keeps the original
 					// DateTime values.
@@ -395,7 +395,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 			// SampleDurationInSeconds. With begin 10:00:00, end 10:00:02 and 5 s, the range is
 			// 09:59:59.5 to 10:00:05.
 			var generatedEnd = sampleDuration.Begin == DateTime.MaxValue ? sampleDuration.Begin : sampleDuration.Begin.AddSeconds(SampleDurationInSeconds);
-			var end = MathHelper.MaxTime(originalEnd, generatedEnd);
+			var end = MathHelper.Max(originalEnd, generatedEnd);
 			// This falls back to the wall clock when no frame has been rendered yet.
 			var time = VideoData?.LastRenderedFrameTime ?? DateTime.MinValue;
 			if (time == DateTime.MinValue)
@@ -462,7 +462,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 	{
 		public static void Draw(RectangleFigure figure, global::System.Drawing.Graphics g, Box bounds, Color color)
 		{
-			var rectangle = (global::System.Drawing.Rectangle)(figure.State.Corrected * bounds);
+			var rectangle = ((RectangleF)(figure.State.Corrected * bounds)).ToRectangle();
 
 			g.FillRectangle(new global::System.Drawing.SolidBrush(color), rectangle);
 

@@ -50,9 +50,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
         private Font _font;
 
         private int _lastVisibleRowCount;
-        private TitlesView _editor;
+        private ITitleColorizerEditor _editor;
 
-        public TitleColorizer(Size size, TitlesView editor)
+        public TitleColorizer(Size size, ITitleColorizerEditor editor)
         {
             _editor = editor;
             _bitmap = new Bitmap(size.Width, size.Height);

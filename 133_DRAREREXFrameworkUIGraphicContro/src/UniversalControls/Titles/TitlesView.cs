@@ -21,7 +21,7 @@ using DRAREREX.Framework.Utility.CustomUIA;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Titles
 {
-	public class TitlesView : UniversalWidget, ITopControlForDevicePreview, ITitlesView
+	public class TitlesView : UniversalWidget, ITopControlForDevicePreview, ITitlesView, ITitleColorizerEditor
 	{
 		private const int SLIDER_HEIGHT = 26;
 		private const int SLIDER_MIN_WIDTH = SLIDER_HEIGHT - 6;

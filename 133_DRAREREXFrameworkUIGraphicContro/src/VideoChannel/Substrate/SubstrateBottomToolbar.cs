@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate
     /// <summary>
     /// Bottom toolbar to display alert buttons
     /// </summary>
-    public class SubstrateBottomToolbar : Widget.Widget, ISubstrateBottomToolbar
+    public partial class SubstrateBottomToolbar : Widget.Widget, ISubstrateBottomToolbar
     {
         #region Constants definition
 

@@ -19,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
     /// <summary>
     /// Контроллер масштаба видеопотока.
     /// </summary>
-    public class ZoomController : IZoomController
+    public partial class ZoomController : IZoomController
     {
         #region Private fields
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.VideoStateSwitcher;
@@ -44,5 +45,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate
         ISimpleButton ImmersionInButton { get; }
 
         IVideoStateSwitcher VideoStateSwitcher { get; }
+
+        // The status border the older substrates draw themselves (003 CustomSubstrateRenderer).
+        StatusBorder StatusBorder { get; }
+
+        Rectangle BorderBounds { get; }
+
+        bool DrawBottomBorder { get; }
     }
 }

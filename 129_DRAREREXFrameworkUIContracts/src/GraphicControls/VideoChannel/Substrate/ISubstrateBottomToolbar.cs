@@ -1,5 +1,6 @@
 using System;
 using static Norvivio.Bl.Events.AlertState.Types;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
 using DRAREREX.Framework.Utility;
 
@@ -20,5 +21,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate
         int UpdateBottomToolbarCollection();
         void Populate();
         void SetConstraints();
+
+        // The rollback toolbar of the older alert substrate (133 AlertSubstrate): its play control and
+        // alert text.
+        event DataEventHandler<PlaySpeed> PlaySpeedChanged;
+        IPlayControl PlayControl { get; }
+        void SetAlertInfoText(string text);
     }
 }

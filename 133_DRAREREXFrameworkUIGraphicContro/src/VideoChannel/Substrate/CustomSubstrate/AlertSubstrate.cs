@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 	/// Overlay shown only while a channel plays archived video; its bottom toolbar carries the
 	/// play-speed control and the alert text.
 	/// </summary>
-	public class AlertSubstrate : BaseSubstrateWithBottomToolbar, IAlertSubstrate
+	public partial class AlertSubstrate : BaseSubstrateWithBottomToolbar, IAlertSubstrate
 	{
 		#region Fields
 		public const string ROLLBACK_BOTTOM_TOLLBAR_SKIN_ID = @"{34A1A733-5A9D-4C4B-8F3A-9D51BA6336D1}";
@@ -80,7 +80,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		{
 			if (mode.IsNormal || mode.IsImmersionNormal)
 			{
-				return ((channel != null) && ((channel.State == VideoChannelState.PlayingArchived)));
+				return ((channel != null) && ((channel.State == VideoChannelStateType.Archive)));
 			}
 			return false;
 		}
@@ -89,9 +89,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		/// Re-selecting the same channel keeps the existing subscriptions; switching unhooks the
 		/// old channel first so its events stop driving this overlay.
 		/// </summary>
-		public override void SetSelectedObject(ISelectableControl control, IVideoChannel channel)
+		public override void Activate(ISelectableControl control, IVideoChannel channel)
 		{
-			base.SetSelectedObject(control, channel);
+			base.Activate(control, channel);
 			if (_channel == channel)
 			{
 				return;
@@ -142,7 +142,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		/// </summary>
 		private void updateRollbackPlayControlState()
 		{
-			if (_channel != null && _channel.State == VideoChannelState.PlayingArchived)
+			if (_channel != null && _channel.State == VideoChannelStateType.Archive)
 			{
 				this.RollbackBottomToolbar.PlayControl.PlaySpeed = _channel.CurrentPlaySpeed;
 			}
@@ -153,10 +153,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 		/// </summary>
 		private void updateAppearanceForCurrentChannelZoneStatus()
 		{
-			if (_channel == null || _channel.CameraAdapter.Zone == null)
+			if (_channel == null || _channel.Camera.Zone == null)
 				return;
 
-			this.RollbackBottomToolbar.UpdateBottomToolbarCollection(_channel);
+			this.RollbackBottomToolbar.UpdateBottomToolbarCollection();
 			_resolvingMessage = _channel.ZoneStatusAppearance.ResolvingMessage;
 			updateAlertInfoText();
 		}

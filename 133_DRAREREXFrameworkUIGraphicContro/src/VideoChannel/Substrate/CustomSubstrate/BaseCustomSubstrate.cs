@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
     /// edge, plus a full and a minimized video-state switcher, of which at most one is shown for
     /// the current tile height.
     /// </summary>
-    public abstract class BaseCustomSubstrate : Widget.Widget, IBaseCustomSubstrate
+    public abstract partial class BaseCustomSubstrate : Widget.Widget, IBaseCustomSubstrate
     {
         #region Constants
 

@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
     /// Adds live, archive and search mode tabs plus time-compressor enter and exit tabs to the base
     /// overlay.
     /// </summary>
-    public abstract class BaseSubstrateWithBottomToolbar : BaseCustomSubstrate
+    public abstract partial class BaseSubstrateWithBottomToolbar : BaseCustomSubstrate
     {
         #region Constants
 

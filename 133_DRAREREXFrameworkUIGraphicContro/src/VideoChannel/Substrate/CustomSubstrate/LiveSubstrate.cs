@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
         public override bool IsModeSupported(MonitorViewMode mode, IVideoChannel channel)
         {
             // Supported with no channel at all, or with a channel still in its initial state.
-            return (mode.IsNormal || mode.IsImmersionNormal) && (channel != null && channel.State == VideoChannelState.Initial || channel == null);
+            return (mode.IsNormal || mode.IsImmersionNormal) && (channel != null && channel.State == VideoChannelStateType.Normal || channel == null);
         }
 
         public override Padding GetControlPadding()

@@ -89,6 +89,11 @@ public interface ICameraAdapter : IComponentAdapter, IFriendlyNamedComponent
   bool IsTelemetrySupported { get; }
 
   /// <summary>
+  /// The camera's telemetry capabilities, loaded on demand (the older zoom controller, 133 VideoZoomController).
+  /// </summary>
+  ITelemetryCapabilityCachingService TelemetryCapability { get; }
+
+  /// <summary>
   /// Gets value indicating whether speaker is supported.
   /// </summary>
   bool IsSpeakerSupported { get; }
