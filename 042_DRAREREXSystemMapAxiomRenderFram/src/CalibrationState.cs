@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using Axiom.Core;
 using Axiom.Math;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.Logging;
 using DRAREREX.System.Map.Contracts;
 
@@ -54,10 +56,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         {
             Quaternion orientation;
             Vector3 position;
-            Radian fieldOfView;
+            double fieldOfView;
             // The scene size is rounded to whole pixels to give the image size used for the
             // principal point and the FOV.
-            var calibrationStatus = ImmersionModeHelper.CalibrateCamera(points2D, points3D, new Size(MathHelper.Round((double)_scene.Width), MathHelper.Round((double)_scene.Height)), _scene.Camera, out orientation, out position, out fieldOfView);
+            var calibrationStatus = ImmersionModeHelper.CalibrateCamera(points2D.Select(point => (PointF)point), points3D, new Size(MathHelper.Round((double)_scene.Width), MathHelper.Round((double)_scene.Height)), _scene.Camera, out orientation, out position, out fieldOfView);
             if (calibrationStatus != CameraCalibrationStatus.NoError)
             {
                 Log.Error("Camera calibration failed '{0}'.", calibrationStatus);

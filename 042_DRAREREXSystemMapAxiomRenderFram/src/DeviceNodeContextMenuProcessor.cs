@@ -35,7 +35,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         
 
         public DeviceNodeContextMenuProcessor(IContextMenu contextMenu, IVideoMonitorView videoMonitorView, IUIControlsFactory controlsFactory, IMapScene mapScene)
-        : base(contextMenu, videoMonitorView, controlsFactory, mapScene)
+        : base(contextMenu, videoMonitorView, controlsFactory)
         {
         }
 
@@ -51,7 +51,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             return orderedList;
         }
 
-        protected override void CreateMenuItems(IList<IMenuItem> menuItems)
+        public override void CreateMenuItems(IList<IMenuItem> menuItems)
         {
             base.CreateMenuItems(menuItems);
 

@@ -14,7 +14,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
     /// <summary>
     /// Контекстное меню для маркеров
     /// </summary>
-    public class MarkerEntityContextMenuProcessor : BaseContextMenuProcessor, IMarkerEntityContextMenuProcessor
+    public partial class MarkerEntityContextMenuProcessor : BaseContextMenuProcessor, IMarkerEntityContextMenuProcessor
     {
         /// <summary>
         /// Событие, возникающее после нажатия кнопки "Удалить"
@@ -60,7 +60,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             }
 
             CurrentComponentName = componentName;
+            UnsubscribeFromMenuItems();
             FillContextMenu(items);
+            SubscribeToMenuItems();
             ShowContextMenu(location, rootPane);
         }
 

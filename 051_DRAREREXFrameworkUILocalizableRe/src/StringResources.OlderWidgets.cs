@@ -81,5 +81,35 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
                 return ResourceManager.GetString("DigitalZoom_ZoomDefaultButton_ToolTip", _resourceCulture);
             }
         }
+
+        public static string MonitorConfigurationPanel_MainMonitor_TooltipTitle {
+            get {
+                return ResourceManager.GetString("MonitorConfigurationPanel_MainMonitor_TooltipTitle", _resourceCulture);
+            }
+        }
+
+        public static string MonitorConfigurationPanel_ActiveMonitor_TooltipTitle {
+            get {
+                return ResourceManager.GetString("MonitorConfigurationPanel_ActiveMonitor_TooltipTitle", _resourceCulture);
+            }
+        }
+
+        public static string MonitorConfigurationPanel_InactiveMonitor_TooltipTitle {
+            get {
+                return ResourceManager.GetString("MonitorConfigurationPanel_InactiveMonitor_TooltipTitle", _resourceCulture);
+            }
+        }
+
+        public static string MonitorConfigurationPanel_EmptyMonitor_TooltipTitle {
+            get {
+                return ResourceManager.GetString("MonitorConfigurationPanel_EmptyMonitor_TooltipTitle", _resourceCulture);
+            }
+        }
+
+        public static string MonitorConfigurationPanel_CloseMonitorButton_TooltipTitle {
+            get {
+                return ResourceManager.GetString("MonitorConfigurationPanel_CloseMonitorButton_TooltipTitle", _resourceCulture);
+            }
+        }
     }
 }

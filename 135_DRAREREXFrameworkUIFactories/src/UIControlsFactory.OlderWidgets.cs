@@ -1,5 +1,6 @@
 using System;
 
+using DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker.PickerParts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Rollback;
@@ -45,6 +46,11 @@ namespace DRAREREX.Framework.UI.Factories
         public IZoomScale CreateZoomScale(string skinId)
         {
             return new GraphicControls.DigitalZoom.ZoomScale(skinId, this, new GraphicControls.OpenGL.Renderers.ZoomScaleRenderer());
+        }
+
+        public ILayoutButton CreateLayoutButton(string skinId)
+        {
+            return new GraphicControls.MonitorConfiguration.LayoutButton(skinId, this, new GraphicControls.OpenGL.Renderers.ImageButtonRenderer());
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 
+using DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker.PickerParts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Rollback;
@@ -22,5 +23,10 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
         IRollbackTimeScale CreateRollbackTimeScale(string skinId);
 
         IZoomScale CreateZoomScale(string skinId);
+
+        /// <summary>
+        /// A monitor's layout button of the older monitor configuration panel.
+        /// </summary>
+        ILayoutButton CreateLayoutButton(string skinId);
     }
 }

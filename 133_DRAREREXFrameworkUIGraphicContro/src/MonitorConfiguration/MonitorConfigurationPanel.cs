@@ -10,8 +10,10 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Layouts;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
+using Monitor = DRAREREX.Framework.UI.Contracts.Monitor;
 
 namespace DRAREREX.Framework.UI.GraphicControls.MonitorConfiguration
 {
