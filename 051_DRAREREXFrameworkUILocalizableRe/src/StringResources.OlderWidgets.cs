@@ -111,5 +111,11 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
                 return ResourceManager.GetString("MonitorConfigurationPanel_CloseMonitorButton_TooltipTitle", _resourceCulture);
             }
         }
+
+        public static string VisualSelector_MarkerOpen {
+            get {
+                return ResourceManager.GetString("VisualSelector_MarkerOpen", _resourceCulture);
+            }
+        }
     }
 }

@@ -34,9 +34,9 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
         private Dictionary<ViewType, string> _names = new Dictionary<ViewType, string>()
         {
-            { ViewType.Servers, StringResources.ObjectTreeTabPanel_Servers },
-            { ViewType.AcfaComponents, StringResources.ObjectTreeTabPanel_AcfaComponents },
-            { ViewType.Layouts, StringResources.DeviceConfigurationDialog_FolderCheckBoxText },
+            { ViewType.Device, StringResources.ObjectTreeTabPanel_Servers },
+            { ViewType.AcfaComponent, StringResources.ObjectTreeTabPanel_AcfaComponents },
+            { ViewType.Layout, StringResources.DeviceConfigurationDialog_FolderCheckBoxText },
             { ViewType.UIOptions, StringResources.UIOptionsEditor_LayoutsGroupBox },
             { ViewType.Programming, StringResources.SystemToolbar_Programming_Caption }
         };
@@ -62,30 +62,30 @@ namespace DRAREREX.Framework.UI.GraphicControls
                 Controls.Add(tab);
             });
             // Servers starts checked and is the fallback whenever the checked tab gets hidden.
-            setChecked(_tabs[ViewType.Servers]);
+            setChecked(_tabs[ViewType.Device]);
 
-            layout.SetConstraint(Edge.Left, _tabs[ViewType.Servers], 0, Edge.Left, this);
-            layout.SetConstraint(Edge.Left, _tabs[ViewType.AcfaComponents], 0, Edge.Left, this);
-            layout.SetConstraint(Edge.Left, _tabs[ViewType.Layouts], 0, Edge.Right, _tabs[ViewType.Servers]);
-            layout.SetConstraint(Edge.Left, _tabs[ViewType.UIOptions], 0, Edge.Right, _tabs[ViewType.AcfaComponents]);
-            layout.SetConstraint(Edge.Left, _tabs[ViewType.Programming], 0, Edge.Right, _tabs[ViewType.AcfaComponents]);
-            layout.SetConstraint(Edge.Right, _tabs[ViewType.Layouts], 0, Edge.Right, this);
+            layout.SetConstraint(Edge.Left, _tabs[ViewType.Device], 0, Edge.Left, this);
+            layout.SetConstraint(Edge.Left, _tabs[ViewType.AcfaComponent], 0, Edge.Left, this);
+            layout.SetConstraint(Edge.Left, _tabs[ViewType.Layout], 0, Edge.Right, _tabs[ViewType.Device]);
+            layout.SetConstraint(Edge.Left, _tabs[ViewType.UIOptions], 0, Edge.Right, _tabs[ViewType.AcfaComponent]);
+            layout.SetConstraint(Edge.Left, _tabs[ViewType.Programming], 0, Edge.Right, _tabs[ViewType.AcfaComponent]);
+            layout.SetConstraint(Edge.Right, _tabs[ViewType.Layout], 0, Edge.Right, this);
             layout.SetConstraint(Edge.Right, _tabs[ViewType.UIOptions], 0, Edge.Right, this);
             layout.SetConstraint(Edge.Right, _tabs[ViewType.Programming], 0, Edge.Right, this);
 
-            layout.SetConstraint(Edge.Top, _tabs[ViewType.Servers], 0, Edge.Top, this);
-            layout.SetConstraint(Edge.Top, _tabs[ViewType.AcfaComponents], 0, Edge.Bottom, _tabs[ViewType.Servers]);
-            layout.SetConstraint(Edge.Top, _tabs[ViewType.Layouts], 0, Edge.Top, this);
-            layout.SetConstraint(Edge.Top, _tabs[ViewType.UIOptions], 0, Edge.Bottom, _tabs[ViewType.Layouts]);
-            layout.SetConstraint(Edge.Top, _tabs[ViewType.Programming], 0, Edge.Bottom, _tabs[ViewType.Layouts]);
+            layout.SetConstraint(Edge.Top, _tabs[ViewType.Device], 0, Edge.Top, this);
+            layout.SetConstraint(Edge.Top, _tabs[ViewType.AcfaComponent], 0, Edge.Bottom, _tabs[ViewType.Device]);
+            layout.SetConstraint(Edge.Top, _tabs[ViewType.Layout], 0, Edge.Top, this);
+            layout.SetConstraint(Edge.Top, _tabs[ViewType.UIOptions], 0, Edge.Bottom, _tabs[ViewType.Layout]);
+            layout.SetConstraint(Edge.Top, _tabs[ViewType.Programming], 0, Edge.Bottom, _tabs[ViewType.Layout]);
 
             // Each tab's height is set by _tabSpring measured from the top of the tab above it, so
             // both rows take the spring's value.
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Servers], _tabSpring, Edge.Top, this);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.AcfaComponents], _tabSpring, Edge.Bottom, _tabs[ViewType.Servers]);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Layouts], _tabSpring, Edge.Top, this);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.UIOptions], _tabSpring, Edge.Bottom, _tabs[ViewType.Layouts]);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Programming], _tabSpring, Edge.Bottom, _tabs[ViewType.Layouts]);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Device], _tabSpring, Edge.Top, this);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.AcfaComponent], _tabSpring, Edge.Bottom, _tabs[ViewType.Device]);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Layout], _tabSpring, Edge.Top, this);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.UIOptions], _tabSpring, Edge.Bottom, _tabs[ViewType.Layout]);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Programming], _tabSpring, Edge.Bottom, _tabs[ViewType.Layout]);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
             setVisible(_tabs[ViewType.UIOptions], !isExtendedMode);
             setVisible(_tabs[ViewType.Programming], isExtendedMode);
-            setVisible(_tabs[ViewType.AcfaComponents], !isVmsMode);
+            setVisible(_tabs[ViewType.AcfaComponent], !isVmsMode);
         }
 
         private void setVisible(ICompositeBackgroundButton tab, bool visible)
@@ -109,7 +109,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
             // ViewSelected fires for it.
             if (tab.IsChecked && !tab.IsVisible)
             {
-                tabClick(_tabs[ViewType.Servers], EventArgs.Empty);
+                tabClick(_tabs[ViewType.Device], EventArgs.Empty);
             }
         }
 
@@ -135,13 +135,13 @@ namespace DRAREREX.Framework.UI.GraphicControls
                     var viewType = (ViewType)tag;
                     // Without the ManageViewLayout permission the Layouts click is ignored and the
                     // current tab stays checked.
-                    if (viewType == ViewType.Layouts && !BusinessLayer.Utility.SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.ManageViewLayout))
+                    if (viewType == ViewType.Layout && !BusinessLayer.Utility.SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.AccessFeatureManageLayouts))
                     {
                         return;
                     }
 
                     setChecked(tab);
-                    ViewSelected?.Invoke(this, DataEventArgs.New(viewType));
+                    ViewSelected?.Invoke(this, new DataEventArgs<ViewType>(viewType));
                 }
             }
         }
@@ -156,11 +156,11 @@ namespace DRAREREX.Framework.UI.GraphicControls
             {
                 if (t == tab)
                 {
-                    t.State |= ButtonState.IsChecked;
+                    t.State |= ButtonState.Checked;
                 }
                 else
                 {
-                    t.State &= ~ButtonState.IsChecked;
+                    t.State &= ~ButtonState.Checked;
                 }
             });
         }

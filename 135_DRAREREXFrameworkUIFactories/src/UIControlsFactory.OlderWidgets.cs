@@ -2,6 +2,7 @@ using System;
 
 using DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Groups;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker.PickerParts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Rollback;
 using DRAREREX.Framework.Utility;
@@ -51,6 +52,11 @@ namespace DRAREREX.Framework.UI.Factories
         public ILayoutButton CreateLayoutButton(string skinId)
         {
             return new GraphicControls.MonitorConfiguration.LayoutButton(skinId, this, new GraphicControls.OpenGL.Renderers.ImageButtonRenderer());
+        }
+
+        public IToggleButtonGroup CreateToggleButtonGroup(string skinId)
+        {
+            return new GraphicControls.Groups.ToggleButtonGroup(skinId, CreateGraphicControlRenderer(), this);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 
 using DRAREREX.Framework.UI.Contracts.GraphicControls.MonitorConfiguration;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DigitalZoom;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Groups;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Picker.PickerParts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Rollback;
 using DRAREREX.Framework.Utility;
@@ -28,5 +29,7 @@ namespace DRAREREX.Framework.UI.Contracts.Factories {
         /// A monitor's layout button of the older monitor configuration panel.
         /// </summary>
         ILayoutButton CreateLayoutButton(string skinId);
+
+        IToggleButtonGroup CreateToggleButtonGroup(string skinId);
     }
 }

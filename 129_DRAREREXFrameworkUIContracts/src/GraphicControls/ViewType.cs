@@ -31,6 +31,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
         Programming = 4,
 
         // another generation's tab, for its callers (133 ObjectTreeSidePanel); the tab control has none
-        SearchView = 5
+        SearchView = 5,
+
+        // another generation's tab, for its caller (133 ObjectTreeTabPanel); the tab control has none
+        UIOptions = 6
     }
 }

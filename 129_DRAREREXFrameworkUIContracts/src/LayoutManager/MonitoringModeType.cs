@@ -42,6 +42,9 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         InSearch = Searching,
         // another generation's modes, for their callers (133 ObjectTreeSidePanel); nothing enters them here
         LiveMonitoring = 0x200,
-        ControlCenter = 0x400
+        ControlCenter = 0x400,
+        // another generation's modes, for their caller (133 ObjectTreeTabPanel); nothing enters them here
+        Extended = 0x800,
+        VMS = 0x1000
     }
 }

@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
     /// paddings of the dialogs' content (outer margin as BaseDialog's content panel, 5px between
     /// items).
     /// </summary>
-    public class Dialog : UniversalWidget, IDialog
+    public partial class Dialog : UniversalWidget, IDialog
     {
         public static readonly Padding FullPadding = new Padding(10, 5, 10, 10);
 
@@ -103,8 +103,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         void close(DialogResult result)
         {
-            DialogResult = result;
-            Close();
+            OnResult(result == DialogResult.OK);
         }
     }
 }

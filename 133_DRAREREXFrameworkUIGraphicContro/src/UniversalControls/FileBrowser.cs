@@ -20,23 +20,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
         private ScrollPanel _panel = new ScrollPanel();
         private ItemList _fileList = new ItemList(false) { Image = "Button.ItemsBackgroundLight" };
-        private MultiStateImage _folderImage = new MultiStateImage("FileBrowser.Folder");
-        private MultiStateImage _fileImage = new MultiStateImage("FileBrowser.File");
+        private Images.WidgetResourceImage _folderImage = new Images.WidgetResourceImage("FileBrowser.Folder");
+        private Images.WidgetResourceImage _fileImage = new Images.WidgetResourceImage("FileBrowser.File");
 
         private Regex _fileFilter;
         private FolderRequest _request;
 
         public FileBrowser(IEnumerable<string> extensions)
         {
-            _fileFilter = new Regex(FileFilterExpressions.FilterExpression(extensions));
+            _fileFilter = new Regex(FileFilterHelper.FileBrowserFilterExpression(extensions));
         }
 
-        public override void Create()
+        protected override void Create()
         {
             base.Create();
 
             _panel.Content = _fileList;
-            Table.Add(_panel, 0, 0, 2);
+            Table.Add(_panel, 0, 0, 2, 1);
             BackgroundImage = _fileList.BackgroundImage;
             _fileList.ItemDoubleClick += onItemDoubleClick;
             _fileList.SelectionChanged += onSelectionChanged;

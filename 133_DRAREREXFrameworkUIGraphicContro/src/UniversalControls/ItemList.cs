@@ -93,11 +93,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             // state.
             if (itemDescription != null && itemDescription.Checkable)
             {
-                var ci = new CheckListItem
+                var ci = new CheckListItem(true)
                 {
                     IsChecked = itemDescription.Checked
                 };
-                ci.SetupForDefaultList();
                 return ci;
             }
             else
@@ -110,6 +109,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         {
             // A null constructor falls back to a plain ListItem.
             var itemLine = _itemConstructor != null ? _itemConstructor.Invoke(item) : new ListItem();
+            itemLine.InitLayout(item);
 
             itemLine.AutoSize = AutoSize;
             itemLine.Text = item.Text;
@@ -126,16 +126,25 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 }
                 if (itemDescription.IconColor != null)
                 {
-                    itemLine.SetIcon(new MultiStateImage(new global::System.Collections.Generic.List<Color> { itemDescription.IconColor.Value }), Alignment.LEFT);
+                    itemLine.SetIcon(new Images.WidgetColorImage(itemDescription.IconColor.Value), Alignment.LEFT);
                 }
                 itemLine.IsSelectable = itemDescription.IsSelectable;
             }
             itemLine.Click += OnItemClick;
-            itemLine.DragBegin += OnItemDragBegin;
-            itemLine.DoubleClick += OnItemDoubleClick;
+            if (itemLine is ObjectTree.ComponentTreeItem componentItem)
+            {
+                componentItem.DragBegin += OnItemDragBegin;
+            }
+            itemLine.MouseDoubleClick += OnItemDoubleClick;
             itemLine.ElementClick += OnItemElementClick;
             itemLine.CheckedChanged += OnItemCheckedChanged;
-            itemLine.ShiftSelect += OnItemShiftSelect;
+            itemLine.Click += (sender, e) =>
+            {
+                if (global::System.Windows.Forms.Control.ModifierKeys == Keys.Shift)
+                {
+                    OnItemShiftSelect(sender, e);
+                }
+            };
             itemLine.HoveredChanged += OnItemHoveredChanged;
 
             itemLine.AutoSize = AutoSize;
@@ -144,8 +153,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 if (itemLine is TreeItem treeItem)
                 {
                     treeItem.Expanded += treeItem_Expanded;
-                    treeItem.ButtonCheckedChanging += treeItem_ButtonCheckedChanging;
-                    treeItem.ButtonCheckedChanged += treeItem_ButtonCheckedChanged;
+                }
+                if (itemLine is Views.CheckTreeItem checkTreeItem)
+                {
+                    checkTreeItem.ButtonCheckedChanging += treeItem_ButtonCheckedChanging;
+                    checkTreeItem.ButtonCheckedChanged += treeItem_ButtonCheckedChanged;
                 }
             }
             {
@@ -450,7 +462,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         }
         public ListItem Add(string text, object data, Color color)
         {
-            return addItem(new ItemDescription(text, data, color, ""));
+            return addItem(new ItemDescription(text, data, "") { TextColor = color });
         }
 
         private ListItem addItem(IItem item)
@@ -591,10 +603,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 // Child lists get no tiled background.
                 if (!_isChild)
                 {
-                    BackgroundImage = new MultiStateImage(_image)
-                    {
-                        IsTiled = true
-                    };
+                    BackgroundImage = new Images.WidgetResourceImage(_image, false, true);
                 }
             }
         }

@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         {
             // Each item's own Checked state wins when it is an ItemDescription; otherwise the
             // check value given here applies to every item.
-            SetItemConstructor(item => new TreeItem(item, _isChild, (item as ItemDescription)?.Checked ?? check, image));
+            SetItemConstructor(item => new Views.CheckTreeItem(_isChild, (item as ItemDescription)?.Checked ?? check, image, "Button.ItemsBackground", true));
         }
     }
 }

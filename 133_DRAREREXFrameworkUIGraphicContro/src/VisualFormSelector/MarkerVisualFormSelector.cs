@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.GraphicControls.VisualFormSelector;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.LayoutManager;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VisualFormSelector;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VisualFormSelector
 {

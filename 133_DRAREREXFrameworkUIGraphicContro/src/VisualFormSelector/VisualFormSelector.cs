@@ -4,8 +4,10 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Groups;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.Layouts;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Label;
 using System;
+using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.GraphicControls.VisualFormSelector
 {
@@ -17,7 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VisualFormSelector
 	/// <summary>
 	/// Empty visual form selector.
 	/// </summary>
-	public class VisualFormSelector : Widget.Widget, IVisualFormSelector
+	public class VisualFormSelector : Widget, IVisualFormSelector
 	{	
 		#region Skins
 
@@ -223,7 +225,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VisualFormSelector
             
             ItemCollection = ControlsFactory.CreateToggleButtonGroup(TOGGLE_BUTTON_GROUP_SKIN_ID);
             // When the group's height changes, the selector is resized to fit it.
-            ItemCollection.MaxHeigthChanged += itemCollection_MaxHeigthChanged;
+            ItemCollection.MaxHeightChanged += itemCollection_MaxHeigthChanged;
             ItemCollection.SelectedTagChanged += itemCollection_SelectedTagChanged;
 
             Controls.Add(_header);

@@ -10,7 +10,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Views
     /// A tree item with an optional checkbox left of its text; with IsCheckboxAllowed false,
     /// IsChecked and the indeterminate state always read false and ignore writes.
     /// </summary>
-    public class CheckTreeItem : TreeItem
+    public partial class CheckTreeItem : TreeItem
     {
         private CheckBox _checkButton;
 
