@@ -11,14 +11,14 @@ namespace DRAREREX.BusinessLayer.Utility
 	{
 		/// <summary>
 		/// A null microphone counts as unavailable rather than raising an error; otherwise the
-		/// check goes by the microphone's name.
+		/// check goes by the microphone's own access level.
 		/// </summary>
 		public static bool CheckAvailability(this IMicrophone microphone, MicrophoneAccess microphoneAccess)
 		{
 			if (microphone == null)
 				return false;
 
-			return SecurityPermissionChecker.CheckEntityAccess(microphone.Name, microphoneAccess);
+			return SecurityPermissionChecker.CheckMicrophoneAccess(microphone, (Norvivio.Bl.Security.EMicrophoneAccess)microphoneAccess);
 		}
 	}
 }

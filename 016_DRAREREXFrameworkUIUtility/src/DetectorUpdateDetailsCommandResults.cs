@@ -1,5 +1,5 @@
 using System;
-using garvito.ngp.BusinessLayer;
+using garvito.ngp.BusinessLayer.Impl;
 
 namespace DRAREREX.Framework.UI.Utility
 {

@@ -2,6 +2,8 @@ using garvito.ngp.BusinessLayer;
 using garvito.ngp.Common;
 using System;
 using System.Threading;
+using DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl;
+using TimeRange = DRAREREX.Framework.Utility.TimeRange;
 
 namespace DRAREREX.BusinessLayer.NblServices
 {
@@ -92,7 +94,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                         : _reverse
                             ? SeekPosition.Last
                             : SeekPosition.First;
-                    m_archiveIterator.Seek(position, TimeSpan.Zero, _reverse ? FrameStartPosition.Next : FrameStartPosition.Prev);
+                    m_archiveIterator.Seek(position, TimeSpan.Zero, _reverse ? FrameStartPosition.StartOfCurrentFrame : FrameStartPosition.EndOfPreviousFrame);
                 }
             }
             catch

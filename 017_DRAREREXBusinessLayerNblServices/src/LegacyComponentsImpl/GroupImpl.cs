@@ -66,7 +66,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             _group?.RemovePort(portIndex);
         }
 
-        public void ResetPlayback(garvito.ngp.BusinessLayer.EPlayModeFlags mode, PortEndpointSetting[] settings)
+        public void ResetPlayback(DRAREREX.BusinessLayer.Contracts.Domain.Archive.EPlayModeFlags mode, PortEndpointSetting[] settings)
         {
             _group?.ResetPlayback((int)mode, settings);
         }

@@ -21,5 +21,8 @@ namespace garvito.ngp.BusinessLayer
 
         /// <summary>The hosts the domain's server sees: its own and those free to join it.</summary>
         System.Collections.Generic.IEnumerable<IHostStatus> HostStatuses { get; }
+
+        /// <summary>A copy of the configuration the domain's hosts share.</summary>
+        void GetSharedConfig(out ISharedConfig config);
     }
 }
