@@ -34,7 +34,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 		private readonly IPermissionsConfigurationDialog _dialog;
 		private readonly Subject<string> _filterChanged = new Subject<string>();
 		private readonly CompositeDisposable _cleanup = new CompositeDisposable();
-		private readonly ConcurrentDictionary<DeviceType, EntityAccessPropertyDescriptor> _changedProperties;
+		private readonly ConcurrentDictionary<DRAREREX.BusinessLayer.Contracts.Security.DeviceType, EntityAccessPropertyDescriptor> _changedProperties;
 		private readonly ConcurrentDictionary<string, TreeNodeItem> _allItems = new ConcurrentDictionary<string, TreeNodeItem>();
 		private readonly Subject<Unit> _reapplyFilter = new Subject<Unit>();
 
@@ -49,7 +49,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 			_role = Guard.ArgumentNotNull(role, nameof(role));
 			_dialog = Guard.ArgumentNotNull(dialog, nameof(dialog));
 
-			_changedProperties = new ConcurrentDictionary<DeviceType, EntityAccessPropertyDescriptor>();
+			_changedProperties = new ConcurrentDictionary<DRAREREX.BusinessLayer.Contracts.Security.DeviceType, EntityAccessPropertyDescriptor>();
 
 			_dialog.SameControlVisibilityChangeRequest += dialog_SameControlVisibilityChangeRequest;
 			_view = _dialog.SameObjectCollectionControl;
@@ -57,8 +57,8 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 			_view.SearchBox.TextChanged += view_SearchBoxTextChanged;
 			_view.Deactivate += view_Deactivate;
 
-			_cleanup.Add(_role.BusinessObject.EntityPermissionDescriptor.ObjectPropertyChanged.Subscribe(onObjectPropertyChanged));
-			_cleanup.Add(_role.BusinessObject.EntityPermissionDescriptor.ArchiveEntitiesTypeDescriptor.ObjectPropertyChanged.Subscribe(onObjectPropertyChanged));
+			_cleanup.Add(onObjectPropertyChangedOf(_role.BusinessObject.EntityPermissionDescriptor));
+			_cleanup.Add(onObjectPropertyChangedOf(_role.BusinessObject.EntityPermissionDescriptor.ArchiveEntitiesTypeDescriptor));
 		}
 
 		public void Dispose()
@@ -236,7 +236,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 						}
 						else
 						{
-							_changedProperties.TryRemove(changed.DeviceType, out _);
+							_changedProperties.TryRemove(changed.DeviceType, out var _);
 							filterChanged = true;
 						}
 					});
@@ -249,6 +249,12 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 					_reapplyFilter.OnNext(Unit.Default);
 				}
 			});
+		}
+
+		private IDisposable onObjectPropertyChangedOf(IBaseObjectDescriptor descriptor)
+		{
+			return Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(h => descriptor.ObjectPropertyChanged += h, h => descriptor.ObjectPropertyChanged -= h)
+				.Subscribe(e => onObjectPropertyChanged(e.EventArgs));
 		}
 
 		private void onObjectPropertyChanged(ObjectPropertyChangedEventArgs args)
@@ -281,7 +287,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 				{
 					// The archive-types container is not listed itself, but its nested entity
 					// types are still walked below.
-					if (entityAccessPropertyDescriptor.DeviceType != DeviceType.ArchiveEntitiesTypes)
+					if (entityAccessPropertyDescriptor.DeviceType != DRAREREX.BusinessLayer.Contracts.Security.DeviceType.ArchiveEntitiesTypes)
 					{
 						yield return property;
 					}
@@ -345,7 +351,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 		private bool acceptProperty(PropertyDescriptorWrapper item)
 		{
 			var entityAccessProperty = item.WrappedProperty.As<EntityAccessPropertyDescriptor>();
-			if (entityAccessProperty.DeviceType == DeviceType.ArchiveEntitiesTypes || item.EditingStatus != EditingStatus.Unchanged)
+			if (entityAccessProperty.DeviceType == DRAREREX.BusinessLayer.Contracts.Security.DeviceType.ArchiveEntitiesTypes || item.EditingStatus != EditingStatus.Unchanged)
 				return false;
 
 			IEntityPermission unchangedPermission = entityAccessProperty.EntityPermission;
@@ -455,6 +461,11 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 			{
 				_view.Show();
 			}
+		}
+
+		private void view_Deactivate(object sender, EventArgs e)
+		{
+			_view.Hide();
 		}
 
 		private void view_SearchBoxTextChanged(object sender, EventArgs e)

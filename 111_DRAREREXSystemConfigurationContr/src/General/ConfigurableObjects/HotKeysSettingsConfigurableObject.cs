@@ -84,9 +84,9 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 			return Observable.Create<Change<IHotKeyUiCommandType, string>>(observer =>
 			{
 				var bl = ServiceLocator.GetInstance<IBusinessLayerProvider>();
-				// Only roots whose security manager grants Read access to the feature contribute
+				// Only roots whose security manager grants the macro feature (EFeatureAccess.Macro) contribute
 				// macros.
-				var roots = bl.RootCollection.Roots.Connect(r => SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.Read, r.SecurityManager)).AsObservableList();
+				var roots = bl.RootCollection.Roots.Connect(r => SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.Macro, r.SecurityManager)).AsObservableList();
 				
 				// Bursts of macro changes across domains are throttled to one layout rebuild 500
 				// ms after the last change. The rebuild is then marshalled to the UI thread,
@@ -114,14 +114,14 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 		}
 
 		/// <summary>
-		/// Macros in Continue or BooleanOr mode are excluded from hotkey binding. The same filter
+		/// Continuous macros and autorules are excluded from hotkey binding. The same filter
 		/// is used for change tracking and for building the list.
 		/// </summary>
 		private static bool notContinueAndAutoRule(IMacro o)
 		{
 			return o.Mode.TypeCase is
-				not Norvivio.Bl.Logic.MacroMode.TypeOneofCase.Continue and
-				not Norvivio.Bl.Logic.MacroMode.TypeOneofCase.BooleanOr;
+				not Norvivio.Bl.Logic.MacroMode.TypeOneofCase.Continuous and
+				not Norvivio.Bl.Logic.MacroMode.TypeOneofCase.Autorule;
 		}
 
 		/// <summary>
@@ -223,8 +223,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 			// discards all unsaved device changes.
 			BusinessObject.Dispose();
 			BusinessObject = getHkSettings(_hotKeysInputManager);
-			using (Descriptor.CreateUpdateSection())
-				Descriptor.Update(BusinessObject);
+			Descriptor.Update(BusinessObject);
 			UpdateEditingStatus();
 		}
 		#endregion
@@ -284,8 +283,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 
 			Log.Debug("ApplyChanges, updating BusinessObject.");
 
-			using (Descriptor.CreateUpdateSection())
-				Descriptor.Update(BusinessObject);
+			Descriptor.Update(BusinessObject);
 
 			UpdateEditingStatus();
 		}

@@ -283,7 +283,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.Descriptors
             var descriptor = new HotKeyTypeDescriptor(device, cmdType);
             // The closure captures this descriptor so the forwarded event can name which device
             // and command type changed.
-            descriptor.ObjectPropertyChanged.Subscribe(e => hotKeyTypeDescriptorObjectPropertyChanged(descriptor, e));
+            descriptor.ObjectPropertyChanged += (sender, e) => hotKeyTypeDescriptorObjectPropertyChanged(descriptor, e);
             SubscribeToEditingStatusChangedOf(descriptor);
             // If the key already exists, the stored descriptor is kept and this new one is not
             // added.

@@ -15,6 +15,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         Acfa,
         Folder,
         Macro,
-        Plugin
+        Plugin,
+        /// <summary>
+        /// The older generation's archive-types container entry (111 SamePermissionController skips it); the current role
+        /// descriptors keep archives in their own ArchiveEntitiesTypeDescriptor, so no entity has this type.
+        /// </summary>
+        ArchiveEntitiesTypes
     }
 }
