@@ -7,7 +7,8 @@ using System.Windows.Forms;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
-using garvito.ngp.BusinessLayer.ExportSettings;
+using DRAREREX.BusinessLayer.Contracts;
+using EFrameFrequency = Norvivio.Bl.Mmexport.EFrameFrequency;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
 {
@@ -43,10 +44,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
             // The preview panel's drag event is forwarded so that moving an area on the page
             // preview counts as a settings change.
-            _panel = new ExportPreviewPanel(controlsFactory);
+            _panel = new ExportPreviewPanel();
             _panel.ExportPreviewPrimitiveEditor.AreaDragged += _PDFAreaDragged;
 
-            _preview = new WidgetHolder(_panel);
+            _preview = new WidgetHolder(_panel, null);
             // x = 465 puts the preview just right of the left pane, which is fixed at 452 pixels
             // wide by the designer, leaving a small gap.
             _preview.Location = new Point(465, 0);
@@ -187,10 +188,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
                 // before the getter is read.
                 if (_frameRateComboBox.Items.Count == 0)
                 {
-                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.RunTime));
-                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.Frequency1));
-                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.Frequency2));
-                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.Custom));
+                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.FfOriginal));
+                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.FfHalf));
+                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.FfQuarter));
+                    _frameRateComboBox.Items.Add(FrameFrequency.Create(EFrameFrequency.FfOctant));
                 }
                 _frameRateComboBox.SelectedItem = FrameFrequency.Create(value);
             }
@@ -537,7 +538,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             ExecPropertyUpdate(()=>
             {
                 float fps;
-                if(!float.TryParse(((TextBox)sender).Text, out fps))
+                if(!float.TryParse(((System.Windows.Forms.TextBox)sender).Text, out fps))
                 {
                     Fps = 0;
                     return;
@@ -553,7 +554,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             ExecPropertyUpdate(()=>
             {
                 float speed;
-                if(!float.TryParse(((TextBox)sender).Text, out speed))
+                if(!float.TryParse(((System.Windows.Forms.TextBox)sender).Text, out speed))
                 {
                     Speed = 0;
                     return;
@@ -567,8 +568,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
         private void fps_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Typing into fps switches the frame rate choice to RunTime.
-            FrameRate = EFrameFrequency.RunTime;
+            // Typing into fps switches the frame rate choice to the original rate.
+            FrameRate = EFrameFrequency.FfOriginal;
             onTextBoxKeyPress(sender, e);
         }
 
@@ -591,7 +592,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             }
 
             // only allow one decimal point
-            string text = ((TextBox)sender).Text;
+            string text = ((System.Windows.Forms.TextBox)sender).Text;
             // A second separator is rejected, so at most one decimal point can be entered. Text
             // pasted into the box does not go through this filter.
             if ((e.KeyChar == separator)
