@@ -140,7 +140,9 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
 
 		private void onCamerasLoaded(List<ICamera> cameras, bool firstPriority = false)
 		{
-			var cameraAdapters = cameras.Select(c => (ICameraAdapter)new CameraAdapter(c, firstPriority)).ToList();
+			// The adapters belong to the main domain's root; the priority shows only in which batch comes first.
+			var root = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.MainRoot;
+			var cameraAdapters = cameras.Select(c => (ICameraAdapter)new CameraAdapter(c, root)).ToList();
 
 			// Handlers run asynchronously, so Execute does not wait for subscribers between the
 			// priority and low-priority batches.

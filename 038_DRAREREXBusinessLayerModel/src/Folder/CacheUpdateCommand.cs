@@ -91,7 +91,7 @@ namespace DRAREREX.BusinessLayer.Model.Folder
                     // Only the first group returned for id 0 is used as the root; if there is
                     // none, the guard throws and the outer catch returns an empty list.
                     Group rootGroup = groups.FirstOrDefault();
-                    Guard.ArgumentNotNull(rootGroup, "group in [CacheUpdateCommand] - cacheRefresh");
+                    DRAREREX.Framework.BaseUtils.Guard.ArgumentNotNull(rootGroup, "group in [CacheUpdateCommand] - cacheRefresh");
                     GroupCachedEntity rootGroupCache = new GroupCachedEntity(rootGroup);
                     // Descendants are appended to resultList during this call, in depth-first
                     // order, with each child added after its own subgroups.

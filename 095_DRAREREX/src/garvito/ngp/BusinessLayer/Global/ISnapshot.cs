@@ -11,6 +11,11 @@ namespace garvito.ngp.BusinessLayer.Global
         IEnumerable<T> Get();
 
         /// <summary>
+        /// The objects of the given identifier (the groups manager's 0: the root group).
+        /// </summary>
+        IEnumerable<T> Get(int id);
+
+        /// <summary>
         /// The objects included in parent.
         /// </summary>
         IEnumerable<T> Children(T parent);

@@ -1,0 +1,14 @@
+using System;
+
+namespace garvito.ngp.BusinessLayer
+{
+    /// <summary>
+    /// Which system messages a query reads: the time range in UTC; a null end leaves that side open.
+    /// </summary>
+    public class SystemMessageFilter
+    {
+        public DateTime? BeginDate { get; set; }
+
+        public DateTime? EndDate { get; set; }
+    }
+}
