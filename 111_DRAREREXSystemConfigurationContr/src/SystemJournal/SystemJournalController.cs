@@ -6,6 +6,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
     using global::System.IO;
     using global::System.Text;
     using BusinessLayer.Contracts;
+    using BusinessLayer.Contracts.Journals;
     using Contracts;
     using Contracts.SystemJournal;
     using Framework.UI.Contracts.GraphicControls.SystemToolbar;
@@ -14,6 +15,8 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
     using Framework.UI.LocalizableResources;
     using Framework.UI.Utility;
     using Framework.Utility;
+    using Framework.Utility.Portability;
+    using Guard = Framework.BaseUtils.Guard;
 
     public class SystemJournalController : BaseController<ISystemJournalView>, ISystemJournalController
     {
@@ -71,7 +74,35 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
         public event EventHandler EditingStatusChanged;
 
-        public event DataEventHandler<ISystemJournalMessage> MessageActionRequested;
+        public event DataEventHandler<IJournalMessage> MessageActionRequested;
+
+        public event DataEventHandler<BusinessLayer.Contracts.Configuration.IUnitTypeDescriptor> HostObjectSelected;
+
+        public bool IsLoadInitialized { get { return IsStarted; } }
+
+        /// <summary>
+        /// The journal has nothing to apply or cancel.
+        /// </summary>
+        public async global::System.Threading.Tasks.Task Apply()
+        {
+        }
+
+        public void Cancel()
+        {
+        }
+
+        public void AfterApply(global::System.ComponentModel.AsyncCompletedEventArgs args)
+        {
+        }
+
+        public void SelectObjectByUid(string uid, DisplayableObjectType? parentType = null)
+        {
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
 
         #endregion Properties And Events
 
@@ -90,7 +121,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
             if (!_businessLayerProvider.IsCamerasLoaded)
             {
-                _businessLayerProvider.CameraLoadFinished += businessLayerProvider_CameraLoadFinished;
+                _businessLayerProvider.AvailableCameraAdapterCollectionChanged += businessLayerProvider_CameraLoadFinished;
                 return;
             }
 
@@ -139,7 +170,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             // Removes a subscription left by a Start that waited on camera loading.
             if (!_businessLayerProvider.IsCamerasLoaded)
             {
-                _businessLayerProvider.CameraLoadFinished -= businessLayerProvider_CameraLoadFinished;
+                _businessLayerProvider.AvailableCameraAdapterCollectionChanged -= businessLayerProvider_CameraLoadFinished;
             }
 
             base.Stop();
@@ -193,7 +224,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             _dataService.GetAllSystemJournalMessages();
         }
 
-        private void view_MessageActionRequested(object sender, DataEventArgs<ISystemJournalMessage> e)
+        private void view_MessageActionRequested(object sender, DataEventArgs<IJournalMessage> e)
         {
             var handler = MessageActionRequested;
             if (handler != null)
@@ -206,7 +237,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
         /// Writes a header row, then one row per message with date-time, severity and description.
         /// Failures are logged and not rethrown, so the view always leaves the wait state.
         /// </summary>
-        private void dataService_ExportFinished(object sender, DataEventArgs<IEnumerable<ISystemJournalMessage>> e)
+        private void dataService_ExportFinished(object sender, DataEventArgs<IEnumerable<IJournalMessage>> e)
         {
             try
             {
@@ -240,7 +271,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
                     }
 
                     exporter.Export();
-                    exporter.OpenExportedFileByDefaultShellViewer();
+                    PortabilityUtils.FileManager.OpenFile(_fileNameToExport);
 
                 }
             }
@@ -283,7 +314,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             _dataService.Reinitialize(View.GetFilter(), View.MaxCountOfDisplayedMessages);
         }
 
-        private void dataService_CurrentPageDataUpdated(object sender, DataEventArgs<IEnumerable<ISystemJournalMessage>> e)
+        private void dataService_CurrentPageDataUpdated(object sender, DataEventArgs<IEnumerable<IJournalMessage>> e)
         {
             // Updates that arrive after Stop are dropped.
             if (!IsStarted)
@@ -300,9 +331,9 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
         private void businessLayerProvider_CameraLoadFinished(object sender, EventArgs e)
         {
-            // Unsubscribing first stops a repeated load event from running Start again; Start then
-            // finishes the full setup.
-            _businessLayerProvider.CameraLoadFinished -= businessLayerProvider_CameraLoadFinished;
+            // Waits on the provider's camera list changes (it raises no load-finished event): unsubscribing
+            // first stops a repeated change from running Start again; Start then checks the load again.
+            _businessLayerProvider.AvailableCameraAdapterCollectionChanged -= businessLayerProvider_CameraLoadFinished;
             Start();
         }
     }
