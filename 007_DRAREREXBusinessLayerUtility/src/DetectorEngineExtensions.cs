@@ -63,7 +63,7 @@ namespace DRAREREX.BusinessLayer.Utility
 		/// Метод ищет в переданном провайдере детектор,
 		/// который является инициатором переданного события
 		/// </summary>
-		public static IDetector GetDetectorBy(this IDetectorEngine engine, DetectorEventArgs detectorEventArgs)
+		public static IDetector2 GetDetectorBy(this IDetectorEngine engine, DetectorEventArgs detectorEventArgs)
 		{
 			if (engine == null || detectorEventArgs == null)
 				return null;
@@ -93,7 +93,7 @@ namespace DRAREREX.BusinessLayer.Utility
 		/// Метод ищет в переданном провайдере детектор,
 		/// соответствующий переданному типу детектора.
 		/// </summary>
-		public static IDetector GetDetectorByTypeName(this IDetectorEngine engine, string detectorTypeName)
+		public static IDetector2 GetDetectorByTypeName(this IDetectorEngine engine, string detectorTypeName)
 		{
 			if (engine == null || detectorTypeName == string.Empty)
 				return null;

@@ -20,7 +20,7 @@ namespace DRAREREX.BusinessLayer.Utility
 			        select engine).FirstOrDefault();
 		}
 
-		public static IDetector TryGetDetector(this DetectorEventArgs detectorEvent, IDomain domain)
+		public static IDetector2 TryGetDetector(this DetectorEventArgs detectorEvent, IDomain domain)
 		{
 			IDetectorEngine detectorEngine = detectorEvent.TryGetDetectorEngine(domain);
 			if (detectorEngine != null)

@@ -113,6 +113,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<string> GroupIds { get { throw notServed(); } }
         public ITypedContainer<IDetector> Detectors { get { throw notServed(); } }
         public ITypedContainer<IVmdaSource> VmdaSources { get { throw notServed(); } }
+        public IEnumerable<IDetectorEngine> DetectorEngines { get { throw notServed(); } }
         public bool HasVmdaSourcesOfTypes(params VmdaSourceType[] types) { throw notServed(); }
         public bool IsRecordingObjectsTrackingEnabled() { throw notServed(); }
         public ITelemetry Telemetry { get { return null; } }

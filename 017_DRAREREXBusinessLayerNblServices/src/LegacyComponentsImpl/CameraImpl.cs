@@ -88,6 +88,9 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         public ITypedContainer<IVmdaSource> VmdaSources => _vmdaSources;
 
+        /// <summary>The server groups no detectors into engines (the older business layer's): its detectors are Detectors.</summary>
+        public IEnumerable<IDetectorEngine> DetectorEngines => Enumerable.Empty<IDetectorEngine>();
+
         public bool HasVmdaSourcesOfTypes(params VmdaSourceType[] types) => _vmdaSources.Any(source => types.Contains(source.Type));
 
         public bool IsRecordingObjectsTrackingEnabled() => _camera.Detectors.Any(detector => detector.IsRecordingObjectsTrackingEnabled);

@@ -48,6 +48,11 @@ namespace garvito.ngp.BusinessLayer
         ITypedContainer<IVmdaSource> VmdaSources { get; }
 
         /// <summary>
+        /// The camera's detector engines (older business layer), each with the detectors it holds.
+        /// </summary>
+        IEnumerable<IDetectorEngine> DetectorEngines { get; }
+
+        /// <summary>
         /// True when the camera has VMDA sources of any of the given types.
         /// </summary>
         bool HasVmdaSourcesOfTypes(params VmdaSourceType[] types);
