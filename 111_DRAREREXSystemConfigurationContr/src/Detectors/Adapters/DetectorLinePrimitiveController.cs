@@ -37,8 +37,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 		{
 			switch (lineDirection)
 			{
-				case LineDirection.Direct:
-					TypedBusinessObject.NormalDirection = NormalDirection.Both;
+				// The older Direct (crossed both ways) is Bidirectional.
+				case LineDirection.Bidirectional:
+					TypedBusinessObject.NormalDirection = NormalDirection.Bidirectional;
 					break;
 				case LineDirection.Left:
 					TypedBusinessObject.NormalDirection = NormalDirection.Left;
@@ -46,10 +47,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 				case LineDirection.Right:
 					TypedBusinessObject.NormalDirection = NormalDirection.Right;
 					break;
-				// Unspecified and bidirectional keep the stored direction; any direction not
+				// None (the older Unspecified) keeps the stored direction; any direction not
 				// listed throws.
-				case LineDirection.Unspecified:
-				case LineDirection.Bidirectional:
+				case LineDirection.None:
 					break;
 				default:
 					Guard.ThrowValueNotSupported(lineDirection, "Direction");

@@ -1,5 +1,7 @@
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {
+    using BusinessLayer.Contracts.Domain;
+    using Framework.BaseUtils;
     using Framework.Utility;
     using Framework.Utility.DependencyInjector;
     using garvito.ngp.BusinessLayer;

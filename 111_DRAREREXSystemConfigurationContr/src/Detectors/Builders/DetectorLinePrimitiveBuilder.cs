@@ -25,7 +25,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
       IVideoFrameDrawingArea drawingArea,
       IPrimitiveViewStyle style,
       bool isReadOnly)
-      : base(polyline, factory, drawingArea, style, isReadOnly)
+      : base(polyline, factory, drawingArea, string.Empty, style, isReadOnly)
     {
     }
 
@@ -34,14 +34,16 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
       // Null points become an empty list so the factory always receives a list.
       IList<PointF> points = this.BusinessObject.Points ?? (IList<PointF>) new List<PointF>();
       LineDirection lineDirectionBy = DetectorLinePrimitiveBuilder.getLineDirectionBy(this.BusinessObject.NormalDirection, this.BusinessObject.IsVertical, this.BusinessObject.IsSegment);
-      return this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, points, lineDirectionBy, this.Style) as ILinePrimitive;
+      return this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, this.DisplayName, points, lineDirectionBy, this.Style, this.PrimaryColor) as ILinePrimitive;
     }
 
-    public ILinePrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, (IList<PointF>) new List<PointF>(), LineDirection.RegularLine, this.Style) as ILinePrimitive;
+    public ILinePrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, this.DisplayName, (IList<PointF>) new List<PointF>(), LineDirection.None, this.Style, this.PrimaryColor) as ILinePrimitive;
 
     /// <summary>
     /// Vertical wins over segment, and both win over the normal direction; e.g. a vertical forward
-    /// line is drawn DashDot, not DashLine.
+    /// line is drawn Vertical, not Left. The older drawing names map as DashDot = Vertical, DashDotDot = Segment,
+    /// RegularLine = Bidirectional, DashLine = Left, ShortDashLine = Right; the older normal directions Undefined,
+    /// BidirectionalCrossing, ForwardDirection and ReverseDirection are None, Bidirectional, Left and Right.
     /// </summary>
     private static LineDirection getLineDirectionBy(
       NormalDirection normalDirection,
@@ -49,28 +51,28 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
       bool isSegment)
     {
       // Undefined is logged but still drawn as a regular line rather than rejected.
-      if (normalDirection == NormalDirection.Undefined)
+      if (normalDirection == NormalDirection.None)
         Log.Debug("[DetectorSettingsAdapter]: Polyline has uninitialized normalDirection property.");
       if (isVertical)
-        return LineDirection.DashDot;
+        return LineDirection.Vertical;
       if (isSegment)
-        return LineDirection.DashDotDot;
+        return LineDirection.Segment;
       switch (normalDirection)
       {
-        case NormalDirection.Undefined:
-        case NormalDirection.BidirectionalCrossing:
-          return LineDirection.RegularLine;
-        case NormalDirection.ForwardDirection:
-          return LineDirection.DashLine;
-        case NormalDirection.ReverseDirection:
-          return LineDirection.ShortDashLine;
+        case NormalDirection.None:
+        case NormalDirection.Bidirectional:
+          return LineDirection.Bidirectional;
+        case NormalDirection.Left:
+          return LineDirection.Left;
+        case NormalDirection.Right:
+          return LineDirection.Right;
         default:
           // Unknown enum values are reported through Guard; the return below is reached only if
           // that call returns.
           Guard.ThrowValueNotSupported<NormalDirection>(normalDirection, "NormalDirection");
           break;
       }
-      return LineDirection.RegularLine;
+      return LineDirection.Bidirectional;
     }
   }
 }
