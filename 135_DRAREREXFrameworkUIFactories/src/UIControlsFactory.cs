@@ -1596,6 +1596,11 @@ namespace DRAREREX.Framework.UI.Factories
             return new HostSummaryInfoEditor(this);
         }
 
+        public IBaseObjectEditor CreateVolumeEditor()
+        {
+            return new VolumeEditor();
+        }
+
         public IBaseObjectEditor CreateRootFolderSpaceInfoView()
         {
             return new RootFolderSpaceInfoView();

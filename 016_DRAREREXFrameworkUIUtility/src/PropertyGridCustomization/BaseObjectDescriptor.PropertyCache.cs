@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using DynamicData;
@@ -50,6 +51,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         }
 
         protected SourceCache<PropertyDescriptorWrapper, PropertyName> PropertiesCache => _propertyCache;
+
+        /// <summary>
+        /// The property cache's changes; a subscriber that comes before the properties are made is served once they are.
+        /// </summary>
+        public IObservable<IChangeSet<PropertyDescriptorWrapper, PropertyName>> PropertiesChanged =>
+            Observable.Defer(() => _propertyCache != null
+                ? _propertyCache.Connect()
+                : PropertiesInitialized.Take(1).SelectMany(_ => _propertyCache.Connect()));
 
         /// <summary>
         /// True when the properties are at hand; descriptors that fetch them from elsewhere tell otherwise.

@@ -57,6 +57,13 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         /// </summary>
         void ResetProperties();
 
+        void ResetProperty(string propertyName);
+
+        /// <summary>
+        /// The changes of the descriptor's properties, by name (the first change set holds them all).
+        /// </summary>
+        IObservable<DynamicData.IChangeSet<PropertyDescriptorWrapper, PropertyName>> PropertiesChanged { get; }
+
         /// <summary>
         /// The value the grid holds now for the named property; the type's default while the property is absent.
         /// </summary>

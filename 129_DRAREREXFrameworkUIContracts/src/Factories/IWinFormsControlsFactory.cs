@@ -81,6 +81,8 @@ namespace DRAREREX.Framework.UI.Contracts.Factories
 
 		IBaseObjectEditor CreateHostSummaryInfoEditor();
 
+		IBaseObjectEditor CreateVolumeEditor();
+
 		IBaseObjectEditor CreateRootFolderSpaceInfoView();
 
 		IFileBrowserView CreateFileBrowserView();

@@ -28,6 +28,8 @@ using DynamicData.Binding;
 using DynamicData.Kernel;
 using FileInfo = Norvivio.Bl.Config.FileInfo;
 using System.Reactive.Subjects;
+using garvito.ngp.BusinessLayer;
+using Unit = System.Reactive.Unit;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
@@ -218,7 +220,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
         private IDisposable watchDefaultArchivePropertyEditingStatusChange(IVideoSourceUnitTypeDescriptor unit)
         {
-            return unit.Watch(PropertyName.DefaultArchive)
+            return unit.PropertiesChanged.Watch(PropertyName.DefaultArchive)
                 .Subscribe(
                     change =>
                     {
@@ -306,7 +308,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
                 // Polls every SPACE_UPDATE_INTERVAL_MS (10 s) even when the folder list is
                 // unchanged, because free space changes on its own.
-                IObservable<IReadOnlyList<IRootFolderSpaceInfoDescriptor>> spaceInfoUpdateTimer = 
+                IObservable<IEnumerable<IRootFolderSpaceInfoDescriptor>> spaceInfoUpdateTimer = 
                     Observable.Interval(
                             TimeSpan.FromMilliseconds(SPACE_UPDATE_INTERVAL_MS))
                         .Synchronize(gate)
@@ -342,7 +344,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 try
                 {
                     rootFolderSpaceInfo =
-                        await _remoteFileSystem.GetSpaceInfoAsync(rootFolders[i].Path, token: token);
+                        await _remoteFileSystem.GetSpaceInfoAsync(rootFolders[i].Path, cancellationToken: token);
                 }
                 catch (global::System.IO.FileNotFoundException)
                 {

@@ -33,7 +33,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 {
                     _freeSpace = value;
                     updateUsedSpace();
-                    CallHelper.Call(this, PropertyChanged, "AvailableArchivesSize");
+                    CallHelper.Call(PropertyChanged, this, "AvailableArchivesSize");
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 {
                     _totalSpace = value;
                     updateUsedSpace();
-                    CallHelper.Call(this, PropertyChanged, "DisksSize");
+                    CallHelper.Call(PropertyChanged, this, "DisksSize");
                 }
             }
         }
@@ -85,7 +85,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             }
             catch (Exception exception)
             {
-                Guard.RegisterException(exception, GeneralLocalizableResources.NODE_IS_NOT_CONNECTED);
+                Guard.RegisterException(exception, StringResources.DeviceConfigurableObjectFactory_UnavailableHost);
             }
         }
 
