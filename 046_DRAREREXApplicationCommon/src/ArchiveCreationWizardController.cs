@@ -11,6 +11,8 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.BaseUtils;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Application.Common
 {
@@ -52,7 +54,7 @@ namespace DRAREREX.Application.Common
             _view.ViewClosing += view_Closing;
 
             IBusinessLayerProvider businessLayerProvider = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>();
-            garvito.ngp.BusinessLayer.IHost sponsorHost = businessLayerProvider.GetSponsorHost();
+            garvito.ngp.BusinessLayer.IHost sponsorHost = businessLayerProvider.RootCollection.MainRoot.DomainComponentCollections.GetSponsorHost();
             // The disk management snap-in only manages the local machine, so when the sponsor host
             // is another machine the computer management console is opened instead, from which a
             // remote host can be reached.
@@ -104,7 +106,7 @@ namespace DRAREREX.Application.Common
                 else
                     namesBuilder.Append(
                         string.Format(StringResources.AttentionMessageBuilder_FilePrefix,
-                                      partCreator.DiskInformation.Name + System.IO.Path.DirectorySeparatorChar +
+                                      partCreator.DiskInformation.Name + global::System.IO.Path.DirectorySeparatorChar +
                                       "archive.afs"));
 
                 // Each entry ends with ";" and a line break, and the list starts with a line
@@ -164,7 +166,7 @@ namespace DRAREREX.Application.Common
 
             IBusinessLayerProvider businessLayerProvider =
                 DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>();
-            garvito.ngp.BusinessLayer.IHost sponsorHost = businessLayerProvider.GetSponsorHost();
+            garvito.ngp.BusinessLayer.IHost sponsorHost = businessLayerProvider.RootCollection.MainRoot.DomainComponentCollections.GetSponsorHost();
             HostDiskInformationCollector collector = new HostDiskInformationCollector(sponsorHost);
 
             // Disk layout may have changed in the tool, so fresh information replaces the old

@@ -148,6 +148,11 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { throw new NotSupportedException(); }
         }
 
+        public RemoteFolder FileSystem
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public PlatformInfo PlatformInfo
         {
             get { throw new NotSupportedException(); }

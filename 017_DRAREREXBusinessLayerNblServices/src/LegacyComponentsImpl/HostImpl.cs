@@ -71,6 +71,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             }
         }
 
+        /// <summary>
+        /// The server lists the node's files (RemoteFileSystem) but makes none, so the older folder form is not served.
+        /// </summary>
+        public RemoteFolder FileSystem => throw new NotSupportedException();
+
         public string DomainName { get; }
         public TimeSpan TimeZone
         {

@@ -39,6 +39,12 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   INodeRemoteFileSystem RemoteFileSystem { get; }
 
   /// <summary>
+  /// The root folder of the node's disks in the older form (folders and files that can be made and sized), which the
+  /// older archive-creation wizard reads.
+  /// </summary>
+  RemoteFolder FileSystem { get; }
+
+  /// <summary>
   /// Platform details of the host. The setter lets it be filled in after the host is created.
   /// </summary>
   PlatformInfo PlatformInfo { get; set; }
