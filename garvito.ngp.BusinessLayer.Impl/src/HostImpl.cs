@@ -189,6 +189,16 @@ namespace garvito.ngp.BusinessLayer.Impl
             throw new NotSupportedException();
         }
 
+        public LicenseLimitStatus CheckLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int count)
+        {
+            throw new NotSupportedException();
+        }
+
+        public ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public void Dispose()
         {
             if (_events != null)

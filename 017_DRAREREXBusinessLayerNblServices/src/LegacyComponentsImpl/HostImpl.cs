@@ -105,6 +105,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         public LicenseLimitStatus CheckLicenseForSizeOfExistingArchives() => checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType.MultimediaStorageSpace, 0);
 
+        public LicenseLimitStatus CheckLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int count) => checkLicenseLimit(feature, count);
+
+        /// <summary>The server names no external face recognizers of a node.</summary>
+        public ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers { get; } = new TypedServiceProvider<IExternalFaceRecognizer>();
+
         #endregion
 
         #region ILegacyComponent Members

@@ -13,6 +13,9 @@ using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.Framework.UI.WinFormControls;
 using ReadOnlyAttribute = System.ComponentModel.ReadOnlyAttribute;
+using DRAREREX.BusinessLayer.Contracts;
+using Norvivio.Bl.License;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
 {
@@ -34,7 +37,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
         {
             _detector = detector;
             _detector.GetVisualElements().CollectionChanged += visualElements_CollectionChanged;
-            _detector.Camera.ArchivesCollectionChanged += camera_ArchivesCollectionChanged;
+            _detector.Camera.ArchiveChanged += camera_ArchivesCollectionChanged;
             _detector.Camera.Host.ExternalFaceRecognizers.CollectionChanged += extRecognizers_CollectionChanged;
         }
 
@@ -42,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
         {
             base.Dispose();
             _detector.GetVisualElements().CollectionChanged -= visualElements_CollectionChanged;
-            _detector.Camera.ArchivesCollectionChanged -= camera_ArchivesCollectionChanged;
+            _detector.Camera.ArchiveChanged -= camera_ArchivesCollectionChanged;
             _detector.Camera.Host.ExternalFaceRecognizers.CollectionChanged -= extRecognizers_CollectionChanged;
         }
 
@@ -105,11 +108,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
                 {
                     // Read-only only when the licence check reports Available for one more unit
                     // and the detector is currently off.
-                    attributesList.Add(new ReadOnlyAttribute(_detector.Camera.Host.CheckLicenseLimit(LicensedFeatureType.FaceRecognitionDetector, 1) == LicenseLimitStatus.Available && detectorIsEnabled == false));
+                    attributesList.Add(new ReadOnlyAttribute(_detector.Camera.Host.CheckLicenseLimit(LicensedFeatureType.FaceRecognition, 1) == LicenseLimitStatus.LimitNotExceeded && detectorIsEnabled == false));
                 }
                 else if (BooleanPropertyValue("IsLprDetector") == true)
                 {
-                    attributesList.Add(new ReadOnlyAttribute(_detector.Camera.Host.CheckLicenseLimit(LicensedFeatureType.LprDetector, 1) == LicenseLimitStatus.Available && detectorIsEnabled == false));
+                    attributesList.Add(new ReadOnlyAttribute(_detector.Camera.Host.CheckLicenseLimit(LicensedFeatureType.Lprdetector, 1) == LicenseLimitStatus.LimitNotExceeded && detectorIsEnabled == false));
                 }
             }
 
@@ -182,7 +185,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
             property.EditingStatus = visualElementProperty.VisualElementTypeDescriptor.EditingStatus;
         }
 
-        private void camera_ArchivesCollectionChanged(object sender, ArchiveBindingChangedEventArgs e)
+        private void camera_ArchivesCollectionChanged(object sender, EventArgs e)
         {
             // Collection events may arrive off the UI thread; the grid must be rebuilt on the UI
             // thread.

@@ -9,5 +9,8 @@ namespace garvito.ngp.BusinessLayer
     {
         /// <summary>The detector's unit: its type and its visual elements.</summary>
         IDetectorUnit Unit { get; }
+
+        /// <summary>The camera the detector analyses.</summary>
+        ICamera Camera { get; }
     }
 }

@@ -87,6 +87,16 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   LicenseLimitStatus CheckLicenseForSizeOfExistingArchives();
 
   /// <summary>
+  /// Whether the host's licence holds count more units of the feature.
+  /// </summary>
+  LicenseLimitStatus CheckLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int count);
+
+  /// <summary>
+  /// The external face recognition services the host works with (older business layer).
+  /// </summary>
+  ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers { get; }
+
+  /// <summary>
   /// Binds a piece of equipment to a camera or device of the host, or unbinds it (older business-layer root; 155's
   /// rebinding, 111's equipment dialog); the change is sent when the device's settings are saved.
   /// </summary>
