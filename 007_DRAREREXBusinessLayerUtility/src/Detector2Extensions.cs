@@ -1,4 +1,6 @@
 using garvito.ngp.BusinessLayer;
+using Drarerex.Ngp.BusinessLayer.Configuration;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
@@ -25,6 +27,17 @@ namespace DRAREREX.BusinessLayer.Utility
 				return false;
 
 			return detectorEventArgs.Detector == detector.Name;
+		}
+
+		/// <summary>
+		/// Adds a visual element of the given type (a supported type of the detector unit's elements) to the detector's
+		/// unit, under its uid, and returns it.
+		/// </summary>
+		public static IVisualElement CreateVisualElementWithType(this IDetector2 detector, IUnitCollectionItemFactory elementType)
+		{
+			var visualElement = (IVisualElement)elementType.CreateInstance();
+			detector.Unit.VisualElements.Add(visualElement.GetUid(), visualElement);
+			return visualElement;
 		}
 	}
 }

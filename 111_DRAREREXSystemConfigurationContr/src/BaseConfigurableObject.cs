@@ -128,6 +128,16 @@ namespace DRAREREX.System.Configuration.Controllers
         public IObservable<IDisplayableObject> SelectDisplayableObject => _selectDisplayableObject;
 
         /// <summary>
+        /// The older nodes' request to show the tree again around a node that replaced another: the tree follows the
+        /// children by itself, so the node, when there is one, is selected.
+        /// </summary>
+        protected void OnReinitializeObjectTreeRequested(IConfigurableObject configurableObject)
+        {
+            if (configurableObject != null)
+                _selectDisplayableObject.OnNext(configurableObject);
+        }
+
+        /// <summary>
         /// The property grid's descriptor of the node; a node without one shows no properties.
         /// </summary>
         protected virtual IBaseObjectDescriptor CreateDescriptor()

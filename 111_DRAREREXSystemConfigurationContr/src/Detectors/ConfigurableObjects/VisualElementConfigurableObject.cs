@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using garvito.ngp.BusinessLayer;
@@ -27,7 +28,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
         /// <param name="visualElement">The visual element.</param>
         /// <param name="detector">The detector.</param>
         /// <exception cref="ArgumentNullException"></exception>
-        public VisualElementConfigurableObject(IVisualElement visualElement, IDetector detector)
+        public VisualElementConfigurableObject(IVisualElement visualElement, IDetector2 detector)
             : base(
                 visualElement, string.Empty, visualElement.GetLocalizedElementName(),
                 DisplayableObjectType.VisualElementObject)
@@ -46,7 +47,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
         /// <summary>
         /// <see cref="IConfigurableObjectWithVisualElement.Detector"/>
         /// </summary>
-        public IDetector Detector { get; private set; }
+        public IDetector2 Detector { get; private set; }
 
         /// <summary>
         /// <see cref="IConfigurableObjectWithVisualElement.VisualElement"/>

@@ -6,6 +6,7 @@ using DRAREREX.Framework.Utility;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
+using System.Linq;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
 {
@@ -15,6 +16,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
     public sealed class VisualElementTypeDescriptor : SettingsTypeDescriptor
     {
         public IVisualElement VisualElement { get; private set; }
+
+        /// <summary>The settings of the element being edited.</summary>
+        public ISettings Settings => SettingsObject;
+
+        private IUnitCollection<IVisualElement> _visualElements;
 
         private VisualElementTypeDescriptor(IVisualElement visualElement)
             : base(new Settings(visualElement))
@@ -47,6 +53,38 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
             VisualElementTypeDescriptor result = new VisualElementTypeDescriptor(currentElement);
             result.InitializePropertyDescriptors();
             return result;
+        }
+
+        /// <summary>
+        /// As Create(currentElement), for an element of the given collection, whose supported types the element's type
+        /// can be changed to.
+        /// </summary>
+        public static VisualElementTypeDescriptor Create(IVisualElement currentElement, IUnitCollection<IVisualElement> visualElements)
+        {
+            VisualElementTypeDescriptor result = Create(currentElement);
+            result._visualElements = visualElements;
+            return result;
+        }
+
+        /// <summary>
+        /// Binds the descriptor to another element (one that replaced the edited one) and its collection.
+        /// </summary>
+        public void UpdateVisualElement(IVisualElement visualElement, IUnitCollection<IVisualElement> visualElements)
+        {
+            SettingsObject.PropertyValueChanged -= settingsObject_PropertyValueChanged;
+            VisualElement = visualElement;
+            _visualElements = visualElements;
+            Update(new Settings(visualElement));
+            SettingsObject.PropertyValueChanged += settingsObject_PropertyValueChanged;
+            UpdateEditingStatus();
+        }
+
+        /// <summary>
+        /// The element type of that system name among the collection's supported types; null when there is none.
+        /// </summary>
+        public IUnitCollectionItemFactory GetElementTypeByName(string typeName)
+        {
+            return _visualElements == null ? null : _visualElements.SupportedTypes.FirstOrDefault(type => type.TypeName == typeName);
         }
     }
 }
