@@ -4,7 +4,6 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.WinFormControls;
 using DRAREREX.Framework.Utility;
-using DRAREREX.Framework.Utility.ComponentModelExtended;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using garvito.ngp.BusinessLayer;
