@@ -1702,6 +1702,11 @@ namespace DRAREREX.Framework.UI.Factories
             return new HostSummaryInfoEditor(this);
         }
 
+        public IBaseObjectEditor CreateVolumeEditor()
+        {
+            return new VolumeEditor();
+        }
+
         public IBaseObjectEditor CreateRootFolderSpaceInfoView()
         {
             return new RootFolderSpaceInfoView();

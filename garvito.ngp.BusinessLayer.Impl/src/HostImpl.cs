@@ -148,6 +148,11 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { throw new NotSupportedException(); }
         }
 
+        public RemoteFolder FileSystem
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public PlatformInfo PlatformInfo
         {
             get { throw new NotSupportedException(); }
@@ -182,6 +187,16 @@ namespace garvito.ngp.BusinessLayer.Impl
         public LicenseLimitStatus CheckLicenseForSizeOfExistingArchives()
         {
             throw new NotSupportedException();
+        }
+
+        public LicenseLimitStatus CheckLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int count)
+        {
+            throw new NotSupportedException();
+        }
+
+        public ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers
+        {
+            get { throw new NotSupportedException(); }
         }
 
         public void Dispose()

@@ -71,6 +71,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             }
         }
 
+        /// <summary>
+        /// The server lists the node's files (RemoteFileSystem) but makes none, so the older folder form is not served.
+        /// </summary>
+        public RemoteFolder FileSystem => throw new NotSupportedException();
+
         public string DomainName { get; }
         public TimeSpan TimeZone
         {
@@ -99,6 +104,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         public LicenseLimitStatus CheckLicenseForNewIpDevices(int newIpDeviceCount) => checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType.DeviceIpint, newIpDeviceCount);
 
         public LicenseLimitStatus CheckLicenseForSizeOfExistingArchives() => checkLicenseLimit(Norvivio.Bl.License.LicensedFeatureType.MultimediaStorageSpace, 0);
+
+        public LicenseLimitStatus CheckLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int count) => checkLicenseLimit(feature, count);
+
+        /// <summary>The server names no external face recognizers of a node.</summary>
+        public ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers { get; } = new TypedServiceProvider<IExternalFaceRecognizer>();
 
         #endregion
 

@@ -39,6 +39,12 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   INodeRemoteFileSystem RemoteFileSystem { get; }
 
   /// <summary>
+  /// The root folder of the node's disks in the older form (folders and files that can be made and sized), which the
+  /// older archive-creation wizard reads.
+  /// </summary>
+  RemoteFolder FileSystem { get; }
+
+  /// <summary>
   /// Platform details of the host. The setter lets it be filled in after the host is created.
   /// </summary>
   PlatformInfo PlatformInfo { get; set; }
@@ -79,6 +85,16 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   LicenseLimitStatus CheckLicenseForNewIpDevices(int newIpDeviceCount);
 
   LicenseLimitStatus CheckLicenseForSizeOfExistingArchives();
+
+  /// <summary>
+  /// Whether the host's licence holds count more units of the feature.
+  /// </summary>
+  LicenseLimitStatus CheckLicenseLimit(Norvivio.Bl.License.LicensedFeatureType feature, int count);
+
+  /// <summary>
+  /// The external face recognition services the host works with (older business layer).
+  /// </summary>
+  ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers { get; }
 
   /// <summary>
   /// Binds a piece of equipment to a camera or device of the host, or unbinds it (older business-layer root; 155's
