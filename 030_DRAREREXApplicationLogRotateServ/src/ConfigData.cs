@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace DRAREREX.Application.LogRotateService
+namespace DRAREREX.Application.LogRotateService.ConfigData
 {
 	public class Log
 	{

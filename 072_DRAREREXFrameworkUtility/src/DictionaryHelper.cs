@@ -20,5 +20,13 @@ namespace DRAREREX.Framework.Utility
 
             return default(K);
         }
+
+        /// <summary>
+        /// A copy of the dictionary as it is now: changing either one leaves the other as it was.
+        /// </summary>
+        public static IDictionary<TKey, TValue> CreateBufferedDictionary<TKey, TValue>(this IDictionary<TKey, TValue> source)
+        {
+            return source == null ? null : new Dictionary<TKey, TValue>(source);
+        }
     }
 }

@@ -2,35 +2,6 @@ using System;using System.Runtime.CompilerServices;using Ch.Elca.Iiop.Idl;using 
   [Serializable()]
   [IdlStruct()]
   [ExplicitSerializationOrdered()]
-  [RepositoryID("IDL:garvito.ru/NVRBL/EventsCleanupState:1.0")]
-  public partial struct EventsCleanupState : Ch.Elca.Iiop.Idl.IIdlEntity {
-    /// <summary>
-    /// Order numbers fix the field sequence on the wire; renumbering or reordering breaks peers
-    /// built from the same IDL.
-    /// </summary>
-    [ExplicitSerializationOrderNr(0)]
-    [StringValue()]
-    [WideChar(false)]
-    public String Host;
-  
-    [ExplicitSerializationOrderNr(1)]
-    public garvito.ru.Notification.DateTime Timestamp;
-  
-    [ExplicitSerializationOrderNr(2)]
-    public bool AutomaticMode;
-    /// <summary>
-    /// Parameter names shadow the fields, so the this qualifier is required for each assignment.
-    /// </summary>
-    public EventsCleanupState(String Host, garvito.ru.Notification.DateTime Timestamp, bool AutomaticMode) {
-      this.Host = Host;
-      this.Timestamp = Timestamp;
-      this.AutomaticMode = AutomaticMode;
-    }
-  }
-  
-  [Serializable()]
-  [IdlStruct()]
-  [ExplicitSerializationOrdered()]
   [RepositoryID("IDL:garvito.ru/NVRBL/EventsSynchronization:1.0")]
   public partial struct EventsSynchronization : Ch.Elca.Iiop.Idl.IIdlEntity {
     /// <summary>
@@ -40,54 +11,6 @@ using System;using System.Runtime.CompilerServices;using Ch.Elca.Iiop.Idl;using 
     public long Counter;
     public EventsSynchronization(long Counter) {
       this.Counter = Counter;
-    }
-  }
-  
-  /// <summary>
-  /// Enum values go over the wire as their ordinals, so Beginning is 0 and Ending is 1; inserting
-  /// or reordering members changes their meaning for remote peers.
-  /// </summary>
-  [Serializable()]
-  [IdlEnum()]
-  [RepositoryID("IDL:garvito.ru/NVRBL/TimezonesBoundary:1.0")]
-  public enum TimezonesBoundary {
-    Beginning,
-    Ending,
-  }
-  
-  [Serializable()]
-  [IdlStruct()]
-  [ExplicitSerializationOrdered()]
-  [RepositoryID("IDL:garvito.ru/NVRBL/TimezonesEvent:1.0")]
-  public partial struct TimezonesEvent : Ch.Elca.Iiop.Idl.IIdlEntity {
-    /// <summary>
-    /// Id identifies the event itself, and Zone identifies the time zone whose boundary was
-    /// crossed.
-    /// </summary>
-    [ExplicitSerializationOrderNr(0)]
-    public garvito.ru.Notification.Guid Id;
-  
-    [ExplicitSerializationOrderNr(1)]
-    public garvito.ru.Notification.Guid Zone;
-  
-    [ExplicitSerializationOrderNr(2)]
-    public TimezonesBoundary Boundary;
-  
-    /// <summary>
-    /// Timestamp is when the boundary occurred; GeneratedAt is when the event record was produced,
-    /// and the two may differ.
-    /// </summary>
-    [ExplicitSerializationOrderNr(3)]
-    public garvito.ru.Notification.DateTime Timestamp;
-  
-    [ExplicitSerializationOrderNr(4)]
-    public garvito.ru.Notification.DateTime GeneratedAt;
-    public TimezonesEvent(garvito.ru.Notification.Guid Id, garvito.ru.Notification.Guid Zone, TimezonesBoundary Boundary, garvito.ru.Notification.DateTime Timestamp, garvito.ru.Notification.DateTime GeneratedAt) {
-      this.Id = Id;
-      this.Zone = Zone;
-      this.Boundary = Boundary;
-      this.Timestamp = Timestamp;
-      this.GeneratedAt = GeneratedAt;
     }
   }
   

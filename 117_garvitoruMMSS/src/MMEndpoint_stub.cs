@@ -16,33 +16,6 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Metadata;
 using System.Runtime.Remoting.Proxies;
 
-///<summary>Code for struct garvito.ru.MMSS.QoSRequest.</summary>
-[Serializable]
-[StructLayout(LayoutKind.Auto)]
-[ExplicitSerializationOrderedAttribute]
-[IdlStructAttribute()]
-[RepositoryIDAttribute(@"IDL:garvito.ru/MMSS/QoSRequest:1.0")]
-public struct QoSRequest : IIdlEntity {
-
-    /// <summary>
-    /// The order numbers fix wire order for CDR marshalling: type is written before options, and
-    /// renumbering breaks compatibility with the IDL peer.
-    /// </summary>
-    [ExplicitSerializationOrderNrAttribute(0)]
-    public garvito.ru.MMSS.EQoSRequestType type;
-    /// <summary>
-    /// Marshalled as a CORBA any, so options carries its own type code; its expected content
-    /// depends on type and is not checked here.
-    /// </summary>
-    [ExplicitSerializationOrderNrAttribute(1)]
-    [ObjectIdlType(IdlTypeObject.Any)]
-    public object options;
-    public QoSRequest(garvito.ru.MMSS.EQoSRequestType type, object options) {
-        this.type = type;
-        this.options = options;
-    }
-}
-
 ///<summary>Code for enum garvito.ru.MMSS.EParserType.</summary>
 [Serializable]
 [IdlEnumAttribute()]
@@ -90,7 +63,7 @@ public enum ESharedMemory {
 }
 
 ///<summary>Code for interface garvito.ru.MMSS.EndpointSettings.</summary>
-[InterfaceTypeAttribute(IdlTypeInterface.ConcreteInterface)]
+[Ch.Elca.Iiop.Idl.InterfaceTypeAttribute(IdlTypeInterface.ConcreteInterface)]
 [RepositoryIDAttribute(@"IDL:garvito.ru/MMSS/EndpointSettings:1.0")]
 public interface EndpointSettings : IIdlEntity {
 

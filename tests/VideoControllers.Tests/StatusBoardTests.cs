@@ -14,6 +14,7 @@ using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using HostStatusInfo = DRAREREX.System.Video.Contracts.Controls.Monitor.Board.HostStatusInfo;
 using DRAREREX.System.Video.Factories.Contracts;
 using DynamicData;
 using Moq;

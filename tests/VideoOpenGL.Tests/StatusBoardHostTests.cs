@@ -1,6 +1,7 @@
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using HostStatusInfo = DRAREREX.System.Video.Contracts.Controls.Monitor.Board.HostStatusInfo;
 using NUnit.Framework;
 
 namespace VideoOpenGL.Tests

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.IO;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.UI.Contracts.Map;
+using DRAREREX.Framework.UI.Utility;
 using GMap.NET;
 
 namespace DRAREREX.Framework.UI.Component.Map
@@ -40,6 +41,11 @@ namespace DRAREREX.Framework.UI.Component.Map
         }
 
         public Rectangle ImageRect { get; set; }
+
+        /// <summary>
+        /// A decoded raster tile, as PureImageFactory.FromStream(stream) types it.
+        /// </summary>
+        public ImageType Type => ImageType.Data;
 
         public override void Dispose()
         {

@@ -13,6 +13,7 @@ using garvito.ngp.BusinessLayer;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatusInfo;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using HostStatusInfo = DRAREREX.System.Video.Contracts.Controls.Monitor.Board.HostStatusInfo;
 using DynamicData;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController

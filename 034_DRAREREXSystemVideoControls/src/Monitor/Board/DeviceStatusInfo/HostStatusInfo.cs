@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo
@@ -39,12 +40,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo
 
 		/// <summary>
 		/// Red is checked after yellow, so red wins when both thresholds are reached. With red 90
-		/// and yellow 70: 50 gives Normal, 80 gives Yellow, 95 gives Red. Reaching a threshold
+		/// and yellow 70: 50 gives Green, 80 gives Yellow, 95 gives Red. Reaching a threshold
 		/// exactly counts.
 		/// </summary>
 		public static StatusObjectSectionState GetStateFor(int redValue, int yellowValue, int actualValue)
 		{
-			StatusObjectSectionState result = StatusObjectSectionState.Normal;
+			StatusObjectSectionState result = StatusObjectSectionState.Green;
 			if (actualValue >= yellowValue)
 			{
 				result = StatusObjectSectionState.Yellow;

@@ -19,7 +19,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo
 		private const int HOST_NET_YELLOW_VALUE = 70;
 		private const int HOST_ARCHIVE_RED_VALUE = 10;
 		private const int HOST_ARCHIVE_YELLOW_VALUE = 1;
-		public HostStatusInfoPresenter(HostStatusInfo hostInfo, string displayName)
+		public HostStatusInfoPresenter(Contracts.Controls.Monitor.Board.HostStatusInfo hostInfo, string displayName)
 		{
 			this.HostContainer = hostInfo.HostContainer;
 			this.CameraInfoPresenters = hostInfo.CameraStatuses != null && hostInfo.CameraStatuses.Count > 0

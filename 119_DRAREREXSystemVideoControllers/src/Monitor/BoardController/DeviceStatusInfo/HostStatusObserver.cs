@@ -13,6 +13,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.StatisticsCollectionService;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using HostStatusInfo = DRAREREX.System.Video.Contracts.Controls.Monitor.Board.HostStatusInfo;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatusInfo
 {

@@ -17,6 +17,7 @@ using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController;
 using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controls.Monitor.Board;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
+using HostStatusInfo = DRAREREX.System.Video.Contracts.Controls.Monitor.Board.HostStatusInfo;
 using DRAREREX.System.Video.Factories.Contracts;
 using BoardParams = DRAREREX.BusinessLayer.LogicalObjects.BoardParams.StatusBoardParams;
 using ICameraStatusInfo = DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo.ICameraStatusInfo;
