@@ -317,6 +317,17 @@ namespace DRAREREX.Framework.Utility
             return task;
         }
 
+        /// <summary>
+        /// Logs the failure of a task with a result and hands the faulted task to onFault; returns the same task
+        /// (133 ObjectTreeBuilder).
+        /// </summary>
+        public static Task<T> AddTaskExceptionLogging<T>(this Task<T> task, Action<Task<T>> onFault)
+        {
+            AddTaskExceptionLogging((Task)task);
+            task.ContinueWith(onFault, TaskContinuationOptions.OnlyOnFaulted);
+            return task;
+        }
+
         #endregion Tasks
     }
 }

@@ -46,7 +46,7 @@ namespace DRAREREX.Framework.UI.Layouts
         /// Order matters: vertical separation is tested first, so a diagonal pair counts as Bottom
         /// or Top, never Left or Right.
         /// </summary>
-        private static LinkDirection GetControlsRelativeLocation(ISelectableControl controlA, ISelectableControl controlB)
+        public static LinkDirection GetControlsRelativeLocation(ISelectableControl controlA, ISelectableControl controlB)
         {
             // Touching edges (Bottom == Top) still count as separated, which gives a zero-height
             // gap.

@@ -37,6 +37,12 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { return _zone.GetActiveAlerts().Select(a => (IAlert)new AlertImpl(a)).ToList(); }
         }
 
+        public IAlert RaiseAlert()
+        {
+            AlertFull alert;
+            return _zone.RaiseUserAlert(_domain.CurrentUser, out alert) ? new AlertImpl(alert) : null;
+        }
+
         public void BeginAlertReview(Guid alertId)
         {
             AlertFull alert;

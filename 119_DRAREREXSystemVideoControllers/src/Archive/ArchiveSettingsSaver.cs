@@ -1,13 +1,11 @@
 using System;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Archive;
-using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoWall;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.Factories;
-using DRAREREX.Framework.UI.Contracts.Factories.MonitorContainer;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
-using DRAREREX.System.Video.Contracts.Controllers.LiveView;
 using DRAREREX.System.Video.Contracts.Model;
 
 namespace DRAREREX.System.Video.Controllers.Archive
@@ -86,8 +84,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
 
 			if (applyChangingPosition)
 			{
-				// false is passed as the second argument to ChangeArchivePosition.
-				_controller.ChangeArchivePosition(_storedSettings.StoredPosition, false);
+				// isBegin false is passed to ChangeArchivePosition.
+				_controller.ChangeArchivePosition(_storedSettings.StoredPosition, isBegin: false);
 			}
 			else
 			{

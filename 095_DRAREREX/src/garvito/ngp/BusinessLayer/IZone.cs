@@ -20,6 +20,9 @@ namespace garvito.ngp.BusinessLayer
         /// <summary>Raised when an alert of the zone is raised or changes its review state.</summary>
         event EventHandler<Impl.AlertEventArgs> AlertStateChanged;
 
+        /// <summary>The domain's current user raises an alert in the zone; null when the server raised none.</summary>
+        Impl.IAlert RaiseAlert();
+
         /// <summary>The domain's current user takes the alert for review.</summary>
         void BeginAlertReview(Guid alertId);
 

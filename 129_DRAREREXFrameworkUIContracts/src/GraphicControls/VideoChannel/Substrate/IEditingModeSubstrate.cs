@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Button.CompositeBackgroundButton;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.Utility;
 
@@ -29,5 +30,15 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.Substrate
         void SetFixButtonsVisibility(bool left, bool top, bool right, bool bottom);
 
         void SetUnfixButtonsVisibility(bool horizontal, bool vertical);
+
+        /// <summary>
+        /// Adds a link button of the skin to the substrate (119's EditingModeSubstrateLinkButtonsController).
+        /// </summary>
+        ISimpleButton AddLinkButton(string skinId);
+
+        /// <summary>
+        /// Takes off the substrate a button AddLinkButton added.
+        /// </summary>
+        void RemoveLinkButton(ISimpleButton linkButton);
     }
 }

@@ -138,6 +138,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
             _fixBottomRightButton.IsVisible = bottom & right;
         }
 
+        public ISimpleButton AddLinkButton(string skinId)
+        {
+            ISimpleButton linkButton = ControlsFactory.CreateSimpleButton(skinId);
+            Controls.Add(linkButton);
+            return linkButton;
+        }
+
+        public void RemoveLinkButton(ISimpleButton linkButton)
+        {
+            Controls.Remove(linkButton);
+        }
+
         public void SetUnfixButtonsVisibility(bool horizontal, bool vertical)
         {
             // Unfix buttons come in pairs: left and right share the horizontal flag, top and
