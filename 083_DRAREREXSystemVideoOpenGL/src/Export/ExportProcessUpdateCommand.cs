@@ -36,8 +36,8 @@ namespace DRAREREX.System.Video.OpenGL.Export
                                      Log.Debug("[{0}]: Update status. Started<{1}>, Finished<{2}>, ExportPercent<{3}>, IsNeedToProtect<{4}>, ProtectPercent<{5}>",
                                                nameof(ExportProcessUpdateCommand),
                                                adapter.IsStarted,
-                                               adapter.IsExportFinish,
-                                               adapter.ExcportPercent,
+                                               adapter.IsActionFinish,
+                                               adapter.ActionPercent,
                                                adapter.IsNeedToProtect,
                                                adapter.ProtectPercent);
                                      adapter.Update();
@@ -46,14 +46,14 @@ namespace DRAREREX.System.Video.OpenGL.Export
 
             // Completion is raised even when nothing needed updating, and on the UI thread when
             // required, so listeners can reschedule the next refresh.
-            await CallHelper.AsyncMarshalToUiIfRequired(onCommandCompleted);
+            CallHelper.AsyncMarshalToUiIfRequired(onCommandCompleted);
         }
 
         private IEnumerable<IExportProcessAdapter> getAdaptersToUpdate()
         {
             // Only exports not yet finished are updated; an empty or fully finished collection
             // yields no updates.
-            return _adaptersToUpdate.Where(adapter => { return adapter.IsExportFinish == false; });
+            return _adaptersToUpdate.Where(adapter => { return adapter.IsActionFinish == false; });
         }
 
         private void onCommandCompleted()

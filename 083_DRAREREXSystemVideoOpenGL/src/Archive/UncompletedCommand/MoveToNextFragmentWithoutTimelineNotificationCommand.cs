@@ -21,7 +21,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand
         private readonly VideoData _videoData;
 
         public MoveToNextFragmentWithoutTimelineNotificationCommand(ArchiveModel model, ITrackCollection trackCollection, TrackDataFilter trackDataFilter, ArchiveIteratorAdapter archiveIteratorAdapter, Int32 internalId, VideoData videoData)
-            : base(model, trackCollection, trackDataFilter, new AlertsPositionSearchStrategy(model, trackCollection, trackDataFilter, withTimeline: false))
+            : base(model, new AlertsPositionSearchStrategy(model, trackCollection, trackDataFilter))
         {
             _archiveIteratorAdapter = Guard.ArgumentNotNull(archiveIteratorAdapter, nameof(archiveIteratorAdapter));
             _internalId = internalId;
@@ -33,7 +33,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand
         {
             // The seek is routed through the adapter for this internal id, so only that viewer's
             // archive position changes.
-            _archiveIteratorAdapter.ChangeArchivePosition(_internalId, newPosition, GetSeekPosition(newFragmentPosition));
+            _archiveIteratorAdapter.ChangeArchivePosition(_internalId, newPosition, newFragmentPosition.GetSeekPosition());
         }
     }
 }

@@ -21,7 +21,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand
         private readonly VideoData _videoData;
 
         public MoveToPreviousFragmentWithoutTimelineNotificationCommand(ArchiveModel model, ITrackCollection trackCollection, TrackDataFilter trackDataFilter, ArchiveIteratorAdapter archiveIteratorAdapter, Int32 internalId, VideoData videoData)
-            : base(model, trackCollection, trackDataFilter, new AlertsPositionSearchStrategy(model, trackCollection, trackDataFilter, withTimeline: false))
+            : base(model, new AlertsPositionSearchStrategy(model, trackCollection, trackDataFilter))
         {
             _archiveIteratorAdapter = Guard.ArgumentNotNull(archiveIteratorAdapter, nameof(archiveIteratorAdapter));
             _internalId = internalId;
@@ -33,7 +33,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand
         {
             // The new position and the seek mode derived from the fragment position go to the
             // adapter for this internal id only.
-            _archiveIteratorAdapter.ChangeArchivePosition(_internalId, newPosition, GetSeekPosition(newFragmentPosition));
+            _archiveIteratorAdapter.ChangeArchivePosition(_internalId, newPosition, newFragmentPosition.GetSeekPosition());
         }
     }
 }
