@@ -46,6 +46,21 @@ namespace DRAREREX.Framework.UI.Utility
         }
 
         /// <summary>
+        /// The form 083's and 119's older commands call: off the owner's thread it runs action(argument) there, waits
+        /// for it and returns true; on the owner's thread, or with no synchronizer, it runs nothing and returns false,
+        /// so the caller goes on itself.
+        /// </summary>
+        public static bool SyncMarshalToUIThreadIfRequired<T>(this ISynchronizeInvoke syncInvoke, Action<T> action, T argument)
+        {
+            if (syncInvoke == null || !syncInvoke.InvokeRequired)
+            {
+                return false;
+            }
+            invokeIfRequired(syncInvoke, action, new object[] { argument }, true);
+            return true;
+        }
+
+        /// <summary>
         /// As AsyncMarshalToUIThreadIfRequired, but the action is never dropped: with no
         /// synchronizer, or when it cannot take the call (e.g. its handle is gone), the action runs
         /// on the calling thread.

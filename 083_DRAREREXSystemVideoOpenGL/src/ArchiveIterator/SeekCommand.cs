@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DRAREREX.Framework.BaseUtils;
@@ -106,11 +107,11 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
 			var isReverse = _seekPosition == SeekPosition.AfterFrame;
 			var positionString = _positionUtc.ToLocalTime().ToShortString();
 			var cameraName = Data.CameraAdapter.Identity.DisplayId.Value;
-			var playModeType = isReverse ? FrameStartPosition.Before :
-				_isPrecise ? FrameStartPosition.Precise : FrameStartPosition.Any;
+			var playModeType = isReverse ? FrameStartPosition.EndOfPreviousFrame :
+				_isPrecise ? FrameStartPosition.StartOfCurrentFrame : FrameStartPosition.PositionTolerance;
 			LogDebug(string.Format("Seek for viewport={0}, ngpViewport=#{1}, isEmbedded={2}, position={3}, reverse={4}, camera={5}, frameStartPosition={6}",
 					viewportId, ngpViewportId,
-					Data.ArchiveIterator.IsEmbedded, positionString, isReverse,
+					Data.Archives?.Any(archive => archive.IsEmbedded), positionString, isReverse,
 					cameraName, playModeType));
 			// The iterator seeks relative to its range start: position 10:05 with a range
 			// beginning at 10:00 becomes a 5-minute offset.

@@ -1,4 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.Utility;
@@ -49,7 +50,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
             {
                 // Does nothing when there is no mode, no binding yet, or the texture is not
                 // initialised; the size is not reapplied later.
-                if (_videoData.VideoDataMode != VideoDataMode.None)
+                if (_videoData.VideoDataMode != VideoDataMode.Empty)
                 {
                     var sourceBinding = _videoData.SourceBinding;
                     if (sourceBinding != null)
@@ -57,7 +58,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
                         var texture = _videoData.Texture;
                         if (texture != null && texture.IsInitialized)
                         {
-                            var streamType = _videoData.StreamResolution.ToEStream();
+                            var streamType = (EStream)_videoData.StreamResolution.ToEStream();
                             Log.Debug($"[ChangeViewportSizeCommand]: SetPortParams textureId={texture.Id}, camera={_videoData.CameraAdapter.Identity.DisplayId}, width={_newSize.Width}, scale={_allowScaling}, eStream={streamType}");
                             // Height 0 is passed in the same way as in the initial setup in
                             // LiveConnection.

@@ -1,5 +1,10 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
@@ -18,18 +23,20 @@ namespace DRAREREX.System.Video.OpenGL.Model
             _channels = Guard.ArgumentNotNull(channels, "channels");
         }
 
-        public event DataEventHandler<IEnumerable<Pair<ushort, EndpointStatistic>>> StatisticsGot;
+        public event DataEventHandler<IEnumerable<Pair<ushort, EndpointStatistics>>> StatisticsGot;
+
+        public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 
         public void Execute()
         {
             // Channels that are null or whose query throws are left out, so the result may be
             // shorter than the input or empty.
-            IList<Pair<ushort, EndpointStatistic>> results = new List<Pair<ushort, EndpointStatistic>>();
+            IList<Pair<ushort, EndpointStatistics>> results = new List<Pair<ushort, EndpointStatistics>>();
             foreach (var channel in _channels)
             {
                 // Stays null unless GetStatistic returns, so a failing channel adds nothing
                 // instead of a default value.
-                EndpointStatistic? stat = null;
+                EndpointStatistics? stat = null;
                 try
                 {
                     if (channel.Second != null)
@@ -44,18 +51,18 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 }
                 if (stat.HasValue)
                 {
-                    results.Add(new Pair<ushort, EndpointStatistic>(channel.First, stat.Value));
+                    results.Add(new Pair<ushort, EndpointStatistics>(channel.First, stat.Value));
                 }
             }
             // Raised even when the result is empty, so subscribers always get a reply per run.
             onStatisticsGot(results);
         }
 
-        private void onStatisticsGot(IEnumerable<Pair<ushort, EndpointStatistic>> results)
+        private void onStatisticsGot(IEnumerable<Pair<ushort, EndpointStatistics>> results)
         {
             // The handler is copied first so an unsubscribe between the check and the call cannot
             // null it.
-            DataEventHandler<IEnumerable<Pair<ushort, EndpointStatistic>>> handler = StatisticsGot;
+            DataEventHandler<IEnumerable<Pair<ushort, EndpointStatistics>>> handler = StatisticsGot;
             if (handler != null)
             {
                 ISynchronizeInvoke invoker = ServiceLocator.GetInstance<ISynchronizeInvoke>();
@@ -64,7 +71,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 if (invoker.SyncMarshalToUIThreadIfRequired(onStatisticsGot, results))
                     return;
 
-                handler(this, new DataEventArgs<IEnumerable<Pair<ushort, EndpointStatistic>>>(results));
+                handler(this, new DataEventArgs<IEnumerable<Pair<ushort, EndpointStatistics>>>(results));
             }
         }
     }

@@ -93,6 +93,18 @@ namespace DRAREREX.System.Video.OpenGL.Model
         public ILiveConnection LiveConnection { get; set; }
         public Int32 PendingArchiveRequestCount;
 
+        /// <summary>
+        /// The archive iterator the older seek commands (ArchiveIterator/SeekCommand) seek; the archive plays through
+        /// ArchiveConnection, and nothing in the running client sets it.
+        /// </summary>
+        public garvito.ngp.BusinessLayer.IArchiveIterator ArchiveIterator { get; set; }
+
+        /// <summary>
+        /// The binding of the live source to the monitor that the older ChangeViewportSizeCommand sets port params on;
+        /// the live video now binds through LiveConnection, and nothing in the running client sets it.
+        /// </summary>
+        public garvito.ngp.BusinessLayer.ISourceToMonitorBinding SourceBinding { get; set; }
+
         //---------------------------------------------------------------------------
         public IArchiveConnection ArchiveConnection
         {
