@@ -25,6 +25,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.AutoLayoutPanel
         private readonly ISimpleButton _closePanelButton;
 
         public IDictionary<int, PreviousLayoutData> PreviousLayoutsData { get; set; }
+
+        public DRAREREX.BusinessLayer.Contracts.LogicalObjects.ILayout PreviousLayout { get; set; }
+
+        public int PreviousLayoutPagingActive { get; set; }
         public event EventHandler PreviousLayoutsCleared;
         public void OnPreviousLayoutsCleared()
         {

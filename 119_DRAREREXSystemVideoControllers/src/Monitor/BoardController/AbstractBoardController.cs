@@ -111,6 +111,12 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
         public event DataEventHandler<bool> HidingChanged;
 
         /// <summary>
+        /// The board asks for its layout to be opened; the running boards never ask (layouts open on events through
+        /// 046's LayoutSwitcher).
+        /// </summary>
+        public event EventHandler RequestOpenLayout { add { } remove { } }
+
+        /// <summary>
         /// Текущие параметры отображения главного графического контрола.
         /// </summary>
         public IFullBoardSettings BoardSettings => new FullBoardSettings(BoardParams, _board.ViewState);

@@ -1,6 +1,7 @@
 using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using BoardParams = DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.AutoLayoutPanel;
 using DRAREREX.Framework.UI.Contracts.Controllers;
@@ -45,7 +46,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
         {
             _boardControllers = new Dictionary<IBoardController, ILayout>();
 
-            foreach (ILayout layout in _layoutManager.LayoutCollection)
+            foreach (ILayout layout in _layoutManager.SelectLayouts())
             {
                 foreach (ICell cell in layout.Cells.Where(o => (o.BoardSettings != null) && (o.BoardSettings.BoardParams.OpenLayoutFlag)))
                 {
@@ -59,7 +60,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
                                     cell.BoardSettings.BoardParams, null, null, null, null, null), layout);
                                 break;
                             }
-                        case BoardParams.BoardType.Statistic:
+                        case BoardParams.BoardType.Counter:
                             {
                                 _boardControllers.Add(new CounterBoardController(
                                     cell.BoardSettings.BoardParams, null, null, null, null), layout);

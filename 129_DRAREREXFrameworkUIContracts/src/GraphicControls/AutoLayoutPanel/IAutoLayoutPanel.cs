@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.TopPanel;
 
 namespace DRAREREX.Framework.UI.Contracts.GraphicControls.AutoLayoutPanel
@@ -57,6 +58,13 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.AutoLayoutPanel
         /// Коллекция с данными о предыдущих раскладках по идентификаторам регистрации мониторов.
         /// </summary>
         IDictionary<int, PreviousLayoutData> PreviousLayoutsData { get; set; }
+
+        /// <summary>
+        /// The layout 119's BoardAppearanceLayoutController left for a board's layout, with the paging state it had.
+        /// </summary>
+        ILayout PreviousLayout { get; set; }
+
+        int PreviousLayoutPagingActive { get; set; }
 
         /// <summary>
         /// Raises PreviousLayoutsCleared; callers invoke it after PreviousLayoutsData has been

@@ -20,6 +20,10 @@ namespace DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController
         event DataEventHandler<object> ObjectClicked;
         event DataEventHandler<object> ObjectDoubleClicked;
         event DataEventHandler<bool> HidingChanged;
+        /// <summary>
+        /// The board asks for the layout that holds it to be opened (119's BoardAppearanceLayoutController listens).
+        /// </summary>
+        event EventHandler RequestOpenLayout;
         IBoardContainer BoardContainer { get; }
         IFullBoardSettings BoardSettings { get; }
 
