@@ -44,6 +44,7 @@ namespace DRAREREX.Application.LicenseTool.Factory
         private ActivationRequestSaveState        _activationRequestSaveState;
         private SerialNumberEnterState _serialNumberEnterState;
         private ChangeCredentialsState _changeCredentialsState;
+        private LicenseRestrictionsState _licenseRestrictionsState;
 
         private readonly IWinFormControlAppearanceSetter _appearanceSetter;
         private readonly LicenseWizardViewStyle _style;
@@ -391,6 +392,25 @@ namespace DRAREREX.Application.LicenseTool.Factory
             }
 
             return this._serialNumberEnterState;
+        }
+
+        public LicenseRestrictionsState GetLicenseRestrictionsState(IState previousState, string serialNumber, bool chooseSystemType)
+        {
+            if ((this._licenseRestrictionsState == null) || (this._licenseRestrictionsState.PreviousState != previousState))
+            {
+                var page = new LicenseRestrictionsPage(chooseSystemType);
+                this._appearanceSetter.SetAppearance(page);
+                page.ApplyStyle(this._style);
+
+                this._licenseRestrictionsState = new LicenseRestrictionsState(page, previousState, this.BusinessLayerFacade, this, serialNumber, null, true);
+            }
+            else
+            {
+                // A reused page reloads the restrictions for this serial number.
+                this._licenseRestrictionsState.SetParameters(serialNumber);
+            }
+
+            return this._licenseRestrictionsState;
         }
 
         public void SetProgressWindowAppearance(Control progressWindow)

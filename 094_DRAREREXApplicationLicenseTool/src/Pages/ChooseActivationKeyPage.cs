@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.UI.WinFormControls.LicenseTool;
 
 namespace DRAREREX.Application.LicenseTool.Pages
 {
@@ -55,7 +58,7 @@ namespace DRAREREX.Application.LicenseTool.Pages
             {
                 Multiselect = false,
                 InitialDirectory = "..",
-                Filter = StringResources.LicenseTool_KeyFilesFilter,
+                Filter = FileFilterHelper.GetFilesFilter(new Dictionary<string, string[]> { { StringResources.FilterName_LicenseFile, new[] { "key" } } }),
                 RestoreDirectory = true
             };
 

@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.WinFormControls.LicenseTool;
 
 namespace DRAREREX.Application.LicenseTool.Pages
 {

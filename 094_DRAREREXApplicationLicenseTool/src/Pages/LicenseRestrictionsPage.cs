@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.DataGridViewControls;
 using DRAREREX.Application.LicenseTool.States;
@@ -25,9 +26,9 @@ namespace DRAREREX.Application.LicenseTool.Pages
             HeaderDescription = StringResources.LicenseTool_LicenseRestrictionsPageDescription + "\n\n" + StringResources.LicenseTool_ChooseUtilityModeWarningDescription;
             _radioPro.Visible = _radioStart.Visible = _radioEnterprise.Visible = false ;
 
-            _radioStart.Text = DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Start.ToLocalizedString();
-            _radioPro.Text = DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro.ToLocalizedString();
-            _radioEnterprise.Text = DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe.ToLocalizedString();
+            _radioStart.Text = DRAREREX.BusinessLayer.Contracts.ProductType.PtObvetixNextStart.ToLocalizedString();
+            _radioPro.Text = DRAREREX.BusinessLayer.Contracts.ProductType.PtObvetixNextPro.ToLocalizedString();
+            _radioEnterprise.Text = DRAREREX.BusinessLayer.Contracts.ProductType.PtObvetixNextEnterprise.ToLocalizedString();
 
             ChooseSystemType = chooseSystemType;
             // The check box is bound to State. Unchecked maps to Disabled, indeterminate to
@@ -87,23 +88,23 @@ namespace DRAREREX.Application.LicenseTool.Pages
                     {
                         // When the choice is switched on, any edition other than Pro or Universe
                         // becomes Pro.
-                        if (ChooseLicenseUtilityModeState.SystemType != DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro &&
-                            ChooseLicenseUtilityModeState.SystemType != DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe)
+                        if (ChooseLicenseUtilityModeState.SystemType != SystemType.XProtect &&
+                            ChooseLicenseUtilityModeState.SystemType != SystemType.XProtectCorporate)
                         {
-                            ChooseLicenseUtilityModeState.SystemType = DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro;
+                            ChooseLicenseUtilityModeState.SystemType = SystemType.XProtect;
                         }
 
                         switch (ChooseLicenseUtilityModeState.SystemType)
                         {
-                            case DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro:
+                            case SystemType.XProtect:
                                 // The radio is checked before the handlers are attached, so this
                                 // setup does not write the edition back or rebuild the columns.
                                 _radioPro.Checked = true;
                                 break;
-                            case DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Start:
+                            case (int)DRAREREX.BusinessLayer.Contracts.ProductType.PtObvetixNextStart:
                                 _radioStart.Checked = true;
                                 break;
-                            case DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe:
+                            case SystemType.XProtectCorporate:
                                 _radioEnterprise.Checked = true;
                                 break;
                         }
@@ -176,9 +177,9 @@ namespace DRAREREX.Application.LicenseTool.Pages
             // Switching radios raises CheckedChanged on both the old and the new one, so this runs
             // twice. Both runs give the same result. When neither Universe nor Start is checked,
             // Pro is used.
-            ChooseLicenseUtilityModeState.SystemType = _radioEnterprise.Checked ? DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe :
-                                                     _radioStart.Checked ? DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Start :
-                                                                           DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro;
+            ChooseLicenseUtilityModeState.SystemType = _radioEnterprise.Checked ? SystemType.XProtectCorporate :
+                                                     _radioStart.Checked ? (int)DRAREREX.BusinessLayer.Contracts.ProductType.PtObvetixNextStart :
+                                                                           SystemType.XProtect;
             updateColumnsAvailability();
         }
 
@@ -190,13 +191,13 @@ namespace DRAREREX.Application.LicenseTool.Pages
         private void updateColumnsAvailability()
         {
             _maxAllowedTextColumn.Visible = _maxAllowedNVRColumn.Visible = _maxAllowedNeuroCounterColumn.Visible = _maxAllowedNeuroTrackerColumn.Visible =
-                ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Start ||
-                ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro ||
-                ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe;
-            _maxAllowedMomentQuestColumn.Visible = ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro;
-            _maxAllowedOfflineAnalyticsColumn.Visible = ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe;
-            _maxAllowedFaceRealtimeColumn.Visible = _maxAllowedLPRRealtimeColumn.Visible = ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Universe ||
-                                                                                            ChooseLicenseUtilityModeState.SystemType == DRAREREX.BusinessLayer.Contracts.ProductType.NVR4_Pro;
+                ChooseLicenseUtilityModeState.SystemType == (int)DRAREREX.BusinessLayer.Contracts.ProductType.PtObvetixNextStart ||
+                ChooseLicenseUtilityModeState.SystemType == SystemType.XProtect ||
+                ChooseLicenseUtilityModeState.SystemType == SystemType.XProtectCorporate;
+            _maxAllowedMomentQuestColumn.Visible = ChooseLicenseUtilityModeState.SystemType == SystemType.XProtect;
+            _maxAllowedOfflineAnalyticsColumn.Visible = ChooseLicenseUtilityModeState.SystemType == SystemType.XProtectCorporate;
+            _maxAllowedFaceRealtimeColumn.Visible = _maxAllowedLPRRealtimeColumn.Visible = ChooseLicenseUtilityModeState.SystemType == SystemType.XProtectCorporate ||
+                                                                                            ChooseLicenseUtilityModeState.SystemType == SystemType.XProtect;
         }
 
         void _restrictionsDataGridView_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)

@@ -248,7 +248,7 @@ namespace DRAREREX.Application.LicenseTool.Services
         /// Reports through out parameters. Status starts as OK and domainStatus as null, so each
         /// exit path only overwrites what differs.
         /// </summary>
-        private static bool processDistribution(
+        internal static bool processDistribution(
             ILicenseBusinessLayerProvider blFacade,
             string activationKey,
             out string status,

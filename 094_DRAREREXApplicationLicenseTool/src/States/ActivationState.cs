@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 using DRAREREX.Application.LicenseTool.Contracts;
@@ -10,6 +11,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.LicenseTool.States
@@ -18,15 +20,15 @@ namespace DRAREREX.Application.LicenseTool.States
     /// Activation step. It either sends the prepared request for online key generation or saves it
     /// to a file for offline activation.
     /// </summary>
-    public class ActivationState : AbstractState<ActivationPage>
+    internal class ActivationState : AbstractState<ActivationPage>
     {
         private readonly ISaleService _saleService;
-        private readonly ILicenseBusinessLayerFacade _businessLayerFacade;
+        private readonly ILicenseBusinessLayerProvider _businessLayerFacade;
 
         public ActivationState(ActivationPage page,
             IState previousState,
             ISaleService saleService,
-            ILicenseBusinessLayerFacade businessLayerFacade,
+            ILicenseBusinessLayerProvider businessLayerFacade,
             StatesFactory statesFactory)
             : base(page, previousState, statesFactory)
         {
@@ -68,7 +70,7 @@ namespace DRAREREX.Application.LicenseTool.States
             TypedPage.IsObvetixStartActivation = IsObvetixStartActivation;
         }
 
-        public override IState GetNextState()
+        public override async ValueTask<IState> GetNextStateAsync()
         {
             // Offline takes precedence when checked first. With neither mode selected, the wizard
             // stays on this page.
@@ -116,7 +118,7 @@ namespace DRAREREX.Application.LicenseTool.States
                 return showErrorMessageAndReturnCurrentState(exception, StringResources.LicenseTool_OnlineActivationError);
             }
 
-            return DistributeActivationKey(generatedKey, _businessLayerFacade);
+            return ActivationHelper.DistributeActivationKey(this, generatedKey, _businessLayerFacade, StatesFactory);
         }
 
         private IState showErrorMessageAndReturnCurrentState(Exception exception, string localizedErrorMessage)

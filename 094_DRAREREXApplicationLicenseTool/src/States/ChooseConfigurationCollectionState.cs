@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using DRAREREX.Application.LicenseTool.Contracts;
 using DRAREREX.Application.LicenseTool.Factory;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 using DRAREREX.Application.LicenseTool.BusinessLayer;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Application.LicenseTool.Pages;
 using DRAREREX.Application.LicenseTool.Services;
@@ -14,12 +17,12 @@ namespace DRAREREX.Application.LicenseTool.States
     /// <summary>
     /// ChooseConfigurationCollectionState state.
     /// </summary>
-    public class ChooseConfigurationCollectionState : AbstractState<ChooseConfigurationCollectionPage>
+    internal class ChooseConfigurationCollectionState : AbstractState<ChooseConfigurationCollectionPage>
     {
         /// <summary>
         /// Only the constructor sets this; GetNextState reads it for every call to the facade.
         /// </summary>
-        private readonly ILicenseBusinessLayerFacade _businessLayerFacade;
+        private readonly ILicenseBusinessLayerProvider _businessLayerFacade;
         private string _serialNumber;
 
         public string SerialNumber
@@ -31,7 +34,7 @@ namespace DRAREREX.Application.LicenseTool.States
         public ChooseConfigurationCollectionState(
             ChooseConfigurationCollectionPage page,
             IState previousState,
-            ILicenseBusinessLayerFacade businessLayerFacade,
+            ILicenseBusinessLayerProvider businessLayerFacade,
             StatesFactory statesFactory,
             string serialNumber = null)
             : base(page, previousState, statesFactory)
@@ -58,16 +61,16 @@ namespace DRAREREX.Application.LicenseTool.States
             SetNextStateAvailability(true);
         }
 
-        public override IState GetNextState()
+        public override async ValueTask<IState> GetNextStateAsync()
         {
-            // Current-configuration path: build the request from the current domain configuration,
-            // apply host restrictions, save it to a file, then either activate online or show the
-            // saved request.
+            // Current-configuration path: build the request from the current domain configuration
+            // (the hosts' configured restrictions, MomentQuest counts among them), save it to a file,
+            // then either activate online or show the saved request.
             if (TypedPage.CurrentConfigurationSelected)
             {
                 try
                 {
-                    var activationRequest = DoAsync(() => _businessLayerFacade.GetActivationRequestForCurrentDomainConfiguration(_serialNumber),
+                    var activationRequest = await DoAsync(() => _businessLayerFacade.GetActivationRequest(_businessLayerFacade.GetDomainRestrictionsByDomainRestrictions(), _serialNumber),
                         StringResources.LicenseTool_AsyncOperations_ActivationRequestGenerating);
 
                     // An empty request is treated as a failure. Throwing ApplicationException
@@ -75,15 +78,6 @@ namespace DRAREREX.Application.LicenseTool.States
                     if (string.IsNullOrEmpty(activationRequest))
                     {
                         throw new ApplicationException("[ChooseConfigurationCollectionState]: Activation request failed");
-                    }
-
-                    var hostsAvailabilityMap = _businessLayerFacade.GetMomentQuestAvailability();
-
-                    // An empty availability map means no restrictions, so the request is saved
-                    // unchanged.
-                    if (hostsAvailabilityMap.Any())
-                    {
-                        activationRequest = LSToolFacade.ApplyMomentQuestRestrictionsToLicenseDocument(activationRequest, hostsAvailabilityMap);
                     }
 
                     // The request is saved before any online attempt, so a file path exists for
@@ -100,14 +94,14 @@ namespace DRAREREX.Application.LicenseTool.States
                             var activationHelper = new ActivationHelper(this,
                                                                         _businessLayerFacade,
                                                                         StatesFactory);
-                            return DoAsync(() => activationHelper.ProcessOnlineActivation(_serialNumber, false, activationRequest),
+                            return await DoAsync(() => activationHelper.ProcessOnlineActivation(TypedPage, _serialNumber, false, activationRequest),
                                            StringResources.LicenseTool_AsyncOperations_ActivationInProgress);
                         }
 
-                        return StatesFactory.GetActivationRquestSaveState(this, requestPath,
+                        return StatesFactory.GetActivationRequestSaveState(this, requestPath,
                                 StringResources.LicenseTool_ActivationRequestSavePage_BottomDescription);
                     }
-                    return StatesFactory.GetActivationRquestSaveState(this, requestPath,
+                    return StatesFactory.GetActivationRequestSaveState(this, requestPath,
                                StringResources.LicenseTool_ActivationRequestSavePage_BottomDescriptionNoKey);
 
                 }

@@ -1,22 +1,24 @@
+using System.Threading.Tasks;
 using DRAREREX.Application.LicenseTool.Contracts;
 using DRAREREX.Application.LicenseTool.Factory;
 using DRAREREX.Application.LicenseTool.Pages;
 using DRAREREX.Application.LicenseTool.Services;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 
 namespace DRAREREX.Application.LicenseTool.States
 {
     /// <summary>
     /// Final wizard step. It hands ActivationKey to the business layer and reports the outcome.
     /// </summary>
-    public class DistributeActivationKeyState : AbstractState<DistributeActivationKeyPage>
+    internal class DistributeActivationKeyState : AbstractState<DistributeActivationKeyPage>
     {
-        private readonly ILicenseBusinessLayerFacade _businessLayerFacade;
+        private readonly ILicenseBusinessLayerProvider _businessLayerFacade;
 
         public DistributeActivationKeyState(DistributeActivationKeyPage page,
             IState previousState,
-            ILicenseBusinessLayerFacade businessLayerFacade,
+            ILicenseBusinessLayerProvider businessLayerFacade,
             StatesFactory statesFactory)
             : base(page, previousState, statesFactory)
         {
@@ -33,12 +35,12 @@ namespace DRAREREX.Application.LicenseTool.States
         /// This state is always left for a result state. Success and failure are told apart only by
         /// isOk, status and the description.
         /// </summary>
-        public override IState GetNextState()
+        public override async ValueTask<IState> GetNextStateAsync()
         {
             var operationResult = StatesFactory.GetOperationResultState();
 
             string resultDescription;
-            var isOk = ActivationHelper.ProcessDistribution(_businessLayerFacade, ActivationKey, out resultDescription, out var status);
+            var isOk = ActivationHelper.processDistribution(_businessLayerFacade, ActivationKey, out resultDescription, out var status);
 
             operationResult.SetStatus(resultDescription, StringResources.LicenseTool_ActivationResultHeader, isOk, status);
 

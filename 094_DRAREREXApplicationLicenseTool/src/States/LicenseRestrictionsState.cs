@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Norvivio.Bl.License;
 using DRAREREX.Application.LicenseTool.BusinessLayer;
 using DRAREREX.Application.LicenseTool.Contracts;
@@ -12,6 +13,7 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Layouts.Springs;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.UI.WinFormControls.Wizard.Contracts;
 
 namespace DRAREREX.Application.LicenseTool.States
 {
@@ -19,9 +21,9 @@ namespace DRAREREX.Application.LicenseTool.States
     /// Restrictions step. It builds the activation request from per-host limits, then activates
     /// online or offers the saved request file.
     /// </summary>
-    public class LicenseRestrictionsState : AbstractState<LicenseRestrictionsPage>
+    internal class LicenseRestrictionsState : AbstractState<LicenseRestrictionsPage>
     {
-        private readonly ILicenseBusinessLayerFacade _businessLayerFacade;
+        private readonly ILicenseBusinessLayerProvider _businessLayerFacade;
 
         private string _serialNumber;
         private bool _allowOnlineActivation;
@@ -29,7 +31,7 @@ namespace DRAREREX.Application.LicenseTool.States
 
         public LicenseRestrictionsState(LicenseRestrictionsPage page,
            IState previousState,
-           ILicenseBusinessLayerFacade businessLayerFacade,
+           ILicenseBusinessLayerProvider businessLayerFacade,
            StatesFactory statesFactory,
            string serialNumber,
            SystemInformation systemInfo,
@@ -57,18 +59,18 @@ namespace DRAREREX.Application.LicenseTool.States
             SetNextStateAvailability(true);
         }
 
-        public override IState GetNextState()
+        public override async ValueTask<IState> GetNextStateAsync()
         {
             try
             {
                 // Unlimited restrictions are left out of the request.
-                var enableRestriction = TypedPage.Restrictions.Where(r => r.State != LicenseRestrictionState.Unlimited);
+                var enableRestriction = TypedPage.Restrictions.Where(r => r.State != HostRestrictionState.NotConfigured);
 
                 // CorrectModuleCount is lazy. Its changes happen when GetActivationRequest
                 // enumerates the sequence, and again on each enumeration.
                 enableRestriction = CorrectModuleCount(enableRestriction);
 
-                var activationRequestForSpecificRestrictions = DoAsync(() => _businessLayerFacade.GetActivationRequest(enableRestriction, _serialNumber), StringResources.LicenseTool_AsyncOperations_ActivationRequestGenerating);
+                var activationRequestForSpecificRestrictions = await DoAsync(() => _businessLayerFacade.GetActivationRequest(enableRestriction, _serialNumber), StringResources.LicenseTool_AsyncOperations_ActivationRequestGenerating);
 
                 // An empty request or a failed save both end on the same failure result.
                 if (string.IsNullOrEmpty(activationRequestForSpecificRestrictions))
@@ -92,19 +94,19 @@ namespace DRAREREX.Application.LicenseTool.States
                     {
                         var activationHelper = new ActivationHelper(this, _businessLayerFacade, StatesFactory);
                         return
-                            DoAsync(
+                            await DoAsync(
                                 () =>
                                     activationHelper.ProcessOnlineActivation(TypedPage, _serialNumber,
                                         false, activationRequestForSpecificRestrictions),
                                 StringResources.LicenseTool_AsyncOperations_ActivationInProgress);
                     }
 
-                    return StatesFactory.GetActivationRquestSaveState(this, fileName,
+                    return StatesFactory.GetActivationRequestSaveState(this, fileName,
                                     StringResources.LicenseTool_ActivationRequestSavePage_BottomDescriptionFormat(
-                                        "http://support.zoobla.example"));
+                                        "http://support.zoobla.example", FileSystemConsts.LICENSE_FULL_FILE_NAME));
                 }
 
-                return StatesFactory.GetActivationRquestSaveState(this, fileName,
+                return StatesFactory.GetActivationRequestSaveState(this, fileName,
                   StringResources.LicenseTool_ActivationRequestSavePage_BottomDescriptionNoKeyFormat(
                     "Zoobla"));
             }

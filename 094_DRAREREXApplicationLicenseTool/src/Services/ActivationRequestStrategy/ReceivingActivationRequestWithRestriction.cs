@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DRAREREX.Application.LicenseTool.Contracts;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
@@ -7,11 +8,11 @@ namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
     /// <summary>
     /// ReceivingActivationRequestWithRestriction class
     /// </summary>
-    public class ReceivingActivationRequestWithRestriction 
+    internal class ReceivingActivationRequestWithRestriction 
                 : IReceivingActivationRequestStrategy
     {
-        private readonly ILicenseBusinessLayerFacade _businessLayerFacade;
-        private readonly IEnumerable<IHostRestriction> _enabledRestrictions;
+        private readonly ILicenseBusinessLayerProvider _businessLayerFacade;
+        private readonly IEnumerable<IDomainRestriction> _enabledRestrictions;
 
         /// <summary>
         /// Constructor
@@ -19,8 +20,8 @@ namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
         /// <param name="businessLayerFacade">Business layer facade</param>
         /// <param name="enabledRestrictions">Restrictions</param>
         public ReceivingActivationRequestWithRestriction(
-            ILicenseBusinessLayerFacade businessLayerFacade,
-            IEnumerable<IHostRestriction> enabledRestrictions)
+            ILicenseBusinessLayerProvider businessLayerFacade,
+            IEnumerable<IDomainRestriction> enabledRestrictions)
         {
             // Both arguments are checked in the constructor, so a missing dependency fails when
             // the strategy is built and not on the first request.
@@ -42,7 +43,7 @@ namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
             // Every request uses the same restriction set fixed at construction; only the product
             // id changes between calls.
             return _businessLayerFacade
-                        .GetActivationRequestForSpecificRestrictions(
+                        .GetActivationRequest(
                                         _enabledRestrictions, productId);
         }
     }

@@ -1,4 +1,5 @@
 using DRAREREX.Application.LicenseTool.Contracts;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
@@ -6,12 +7,12 @@ namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
     /// <summary>
     /// ReceivingActivationRequestWithoutRestriction
     /// </summary>
-    public class ReceivingActivationRequestWithoutRestriction : IReceivingActivationRequestStrategy
+    internal class ReceivingActivationRequestWithoutRestriction : IReceivingActivationRequestStrategy
     {
-        private readonly ILicenseBusinessLayerFacade _businessLayerFacade;
+        private readonly ILicenseBusinessLayerProvider _businessLayerFacade;
 
 
-        public ReceivingActivationRequestWithoutRestriction(ILicenseBusinessLayerFacade businessLayerFacade)
+        public ReceivingActivationRequestWithoutRestriction(ILicenseBusinessLayerProvider businessLayerFacade)
         {
             _businessLayerFacade = Guard.ArgumentNotNull(businessLayerFacade, "businessLayerFacade");
         }
@@ -21,9 +22,9 @@ namespace DRAREREX.Application.LicenseTool.Services.ActivationRequestStrategy
         /// </summary>
         public string GetRequest(string productId)
         {
-            // Passes the serial number straight to the facade. No MomentQuest restrictions are
-            // applied here, unlike in ChooseConfigurationCollectionState.
-            return _businessLayerFacade.GetActivationRequestForCurrentDomainConfiguration(productId);
+            // Passes the serial number to the provider with the domain's configured restrictions,
+            // as ChooseConfigurationCollectionState does.
+            return _businessLayerFacade.GetActivationRequest(_businessLayerFacade.GetDomainRestrictionsByDomainRestrictions(), productId);
         }
     }
 }

@@ -16,9 +16,13 @@ namespace DRAREREX.BusinessLayer.Contracts
         Unknown = PtUnknown,
         // The name 094's advanced mode passes for no product outside a system upgrade.
         None = PtUnknown,
-        // older contract's names, for their callers (094 AdvancedModePage.cs, ChooseLicenseUtilityModeState.cs)
+        // older contract's names, for their callers (094 AdvancedModePage.cs, ChooseLicenseUtilityModeState.cs,
+        // ChooseConfigurationCollectionState.cs)
         NoKey = 16,
         IntellectXE = 17,
-        IntellectXS = 18
+        IntellectXS = 18,
+        DemoVersion = 19,
+        StartDemoVersion = 20,
+        SmartDemoVersion = 21
     }
 }

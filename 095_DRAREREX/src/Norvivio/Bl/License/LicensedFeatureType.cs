@@ -112,7 +112,7 @@ namespace Norvivio.Bl.License {
     [pbr::OriginalName("ACFAReader", PreferredAlias = false)] AcfaReader = Acfareader,
     [pbr::OriginalName("ACFARelay", PreferredAlias = false)] AcfaRelay = Acfarelay,
     [pbr::OriginalName("ACFASensor", PreferredAlias = false)] AcfaSensor = Acfasensor,
-    // older contract's names, for their callers (094 LicenseBusinessLayerProvider.cs, DomainRestriction.cs)
+    // older contract's names, for their callers (094 LicenseBusinessLayerProvider.cs, DomainRestriction.cs, LicenseRestrictionsState.cs)
     [pbr::OriginalName("ModuleVdac")] ModuleVdac = 35,
     [pbr::OriginalName("VideoAnalyticLine")] VideoAnalyticLine = 36,
     [pbr::OriginalName("VideoAnalyticField")] VideoAnalyticField = 37,
@@ -125,6 +125,10 @@ namespace Norvivio.Bl.License {
     [pbr::OriginalName("Countroller")] Countroller = 44,
     [pbr::OriginalName("NeuroTracker")] NeuroTracker = 45,
     [pbr::OriginalName("OfflineForensicEnvelope")] OfflineForensicEnvelope = 46,
+    [pbr::OriginalName("LPREnhanced")] LPREnhanced = 47,
+    [pbr::OriginalName("ALR")] ALR = 48,
+    [pbr::OriginalName("TrackingDistanceMap")] TrackingDistanceMap = 49,
+    [pbr::OriginalName("MLD")] MLD = 50,
     [pbr::OriginalName("FaceDetection", PreferredAlias = false)] Face = FaceDetection,
   }
 	#endregion
