@@ -95,6 +95,11 @@ namespace DRAREREX.Reporting.AccessManager
                 rootPages.Add(createPage<UsersOfAccessLevels>());
                 _reportActivators[typeof(UsersOfAccessLevels)] = () => new UsersOfAccessLevels(storage);
             }
+            if (rights.Contains("AccessLevelsUsers"))
+            {
+                rootPages.Add(createPage<AccessLevelsUsers>());
+                _reportActivators[typeof(AccessLevelsUsers)] = () => new AccessLevelsUsers(storage);
+            }
             if (rights.Contains("PhotoidentificationEvents"))
             {
                 rootPages.Add(createPage<PhotoidentificationEvents>());

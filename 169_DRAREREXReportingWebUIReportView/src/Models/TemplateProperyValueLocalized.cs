@@ -18,9 +18,9 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
 
         public string LocalizedName(TemplateProperyValue x)
         {
-            // Translation goes through the shared LocalizationHelper1 resources, keyed by the
+            // Translation goes through the shared LocalizationHelper resources, keyed by the
             // stored name.
-            return LocalizationHelper1.GetLocalizedName(x.Name);
+            return LocalizationHelper.GetLocalizedName(x.Name);
         }
 
         #endregion

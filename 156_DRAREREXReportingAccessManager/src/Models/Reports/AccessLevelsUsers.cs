@@ -12,6 +12,7 @@ using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Code;
 using DRAREREX.Reporting.Plugin.Helpers;
+using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Reporting.BaseURV.Models;
 using DRAREREX.Reporting.URV;
@@ -34,7 +35,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         private IWorkTimeStorage _storage;
 
         public AccessLevelsUsers(IWorkTimeStorage storage)
-            : base(SectionReport.Person)
+            : base(Intellect.DataTypes.PluginType.AccessManager, "IE")
         {
             this._storage = storage;
         }
@@ -82,14 +83,14 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             return _getReportSource(GetListSelectedPersons(), from, to);
         }
 
-        private IReportSource _getReportSource(List<int> ids, DateTime from, DateTime to)
+        private IReportSource _getReportSource(List<string> ids, DateTime from, DateTime to)
         {
             // "MainData", "VersionData" and "Parameters" are data source names the template refers
             // to, so renaming them breaks the template binding.
             IDictionary<string, object> resources = new Dictionary<string, object>()
             {
-                {"MainData", AccessManagerStorage.GetInstance().GetAccessLevelsUsersReportData(ids, this.NoReaders)},
-                {"VersionData", new VersionDataModel<string>(GetProductVersion())},
+                {"MainData", _storage.GetAccessLevelsUsersReportData(ids, this.NoReaders)},
+                {"VersionData", new { Version = GetProductVersion() }},
                 {
                     "Parameters", new TemplateParameters()
                     {
