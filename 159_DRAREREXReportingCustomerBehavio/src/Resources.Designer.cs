@@ -237,6 +237,24 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin {
             }
         }
         
+        public static string ChartView {
+            get {
+                return ResourceManager.GetString("ChartView", resourceCulture);
+            }
+        }
+        
+        public static string Interval {
+            get {
+                return ResourceManager.GetString("Interval", resourceCulture);
+            }
+        }
+        
+        public static string LoadReport {
+            get {
+                return ResourceManager.GetString("LoadReport", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Period.
         /// </summary>

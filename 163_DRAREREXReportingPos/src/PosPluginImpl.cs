@@ -329,7 +329,7 @@ namespace DRAREREX.Reporting.Pos
         /// Same as createPage1 but only for consolidated reports.
         /// </summary>
         private static Page createPage<T>()
-            where T : PosConsolidatedReportBase
+            where T : Reports.PosConsolidatedReportBase
         {
             var attribute = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
             return new Page(attribute.Name, "Menu", attribute.DisplayName, GetReportUrl(attribute.Name));

@@ -3,7 +3,7 @@ namespace DRAREREX.Intellect.Pos.Contracts
     /// <summary>
     /// A function number with its name.
     /// </summary>
-    public class Function
+    public class Function : IFunction
     {
         public int FunctionNumber { get; set; }
 

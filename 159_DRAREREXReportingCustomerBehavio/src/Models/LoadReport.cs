@@ -13,6 +13,8 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 	using DRAREREX.Reporting.Utility;
 	using DRAREREX.Utility;
 
+	using DatePeriodType = DRAREREX.Intellect.DataTypes.DatePeriodType;
+	using DateTimePeriod = DRAREREX.Intellect.DataTypes.DateTimePeriod;
 	using DRAREREX.Intellect.Analytics.Contract;
 	using DRAREREX.Intellect.Analytics.Contract.RequestCriteria;
 	using DRAREREX.Intellect.Analytics.Contract.RequestResampling;
@@ -92,7 +94,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 		{
 			_storage = Guard.ArgumentNotNull(storage, nameof(storage));
 
-			Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.DayType };
+			Period = new DateTimePeriod { CurrentPeriodType = DatePeriodType.Day };
 			Interval = 60;
 
 			ChartView = true;

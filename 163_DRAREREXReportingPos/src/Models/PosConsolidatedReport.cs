@@ -7,6 +7,7 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.Pos;
 using DRAREREX.Intellect.Pos.Contracts;
 using DRAREREX.Logging;
+using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
 using DRAREREX.Reporting.Utility;

@@ -14,6 +14,8 @@ using DRAREREX.Reporting.Pos.ViewModels;
 using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 using DocumentFormat.OpenXml.Spreadsheet;
+using OpenXmlCreator = DRAREREX.Reporting.Pos.Code.OpenXmlCreator;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace DRAREREX.Reporting.Pos.Models
 {

@@ -14,7 +14,7 @@ namespace DRAREREX.Reporting.Pos.Models
     {
         private readonly IEnumerable<SelectTreeItem2> _treeItems;
 
-        public SelectFunctionList(string itemName, IEnumerable<Function> functions, IEnumerable<string> selectedIds)
+        public SelectFunctionList(string itemName, IEnumerable<IFunction> functions, IEnumerable<string> selectedIds)
         {
             Guard.ArgumentNotNull(functions, "functions");
             var ordered = functions.OrderBy(a => a.FunctionNumber);
@@ -40,7 +40,7 @@ namespace DRAREREX.Reporting.Pos.Models
             return GetEnumerator();
         }
 
-        private static bool isSelected(Function function, IEnumerable<string> selectedIds)
+        private static bool isSelected(IFunction function, IEnumerable<string> selectedIds)
         {
             // A null selection means nothing is selected; ids are compared as exact strings, so
             // "07" does not match function 7.

@@ -4,10 +4,12 @@ using System.Data;
 using System.Linq;
 using System.Runtime.Serialization;
 
+using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.Pos.Contracts;
 using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.Pos.Models.CashierByEvents
@@ -57,7 +59,7 @@ namespace DRAREREX.Reporting.Pos.Models.CashierByEvents
         protected CashierByEventsReport(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            _functionsDictionary = _pos.GetFunctions().ToList();
+            _functionsDictionary = gi.GetFunctions().ToList();
             // The selected list is read back under the same name GetObjectData writes, so renaming
             // Functions changes the stored key and older saved settings stop restoring; the event
             // dictionary is reloaded from the store rather than serialized.
@@ -158,7 +160,7 @@ namespace DRAREREX.Reporting.Pos.Models.CashierByEvents
         {
             // Both period bounds are resolved against the same generation date, so relative
             // periods such as LastHour or Yesterday stay consistent within one run.
-            return _pos.GetCashierByEventsReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), Functions, GetStatusFilterGuid());
+            return gi.GetCashierByEventsReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), Functions, GetStatusFilterGuid());
         }
 
         internal override IEnumerable<string> GetTreeValues()

@@ -5,8 +5,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using DRAREREX.Intellect.Pos.Contracts;
+using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
@@ -28,7 +30,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
         {
             // Only cashiers with no Fired value are offered, so a fired cashier can be neither
             // picked nor restored.
-            _cashiersDictionary = Storage.GetCashiers().Where(c => !c.Fired.HasValue).ToList();
+            _cashiersDictionary = gi.GetCashiers().Where(c => !c.Fired.HasValue).ToList();
 
             var cashiers = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Cashiers),
                 typeof(IEnumerable<string>));
@@ -60,7 +62,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
         }
 
         [LocalizedDisplayName("CashierList", ResourceType = typeof(Resources))]
-        [Templating.TreeView(CASHIERS_DICTIONARY_VIEWDATA_KEY)]
+        [Plugin.Templating.TreeView(CASHIERS_DICTIONARY_VIEWDATA_KEY)]
         public IEnumerable<string> Cashiers
         {
             get
@@ -105,7 +107,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
 
         internal override DataSet GetReportData(DateTime generateDate)
         {
-            return Storage.GetEventsByCashierReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), Cashiers, GetStatusFilterGuid(), GetFunctionFilterGuid());
+            return gi.GetEventsByCashierReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), Cashiers, GetStatusFilterGuid(), GetFunctionFilterGuid());
         }
 
         internal override IEnumerable<string> GetTreeValues()

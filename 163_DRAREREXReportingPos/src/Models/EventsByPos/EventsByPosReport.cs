@@ -5,8 +5,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using DRAREREX.Intellect.Pos.Contracts;
+using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.Pos.Models.EventsByPos
@@ -38,7 +40,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
             : base(info, context)
         {
             // Terminals are reloaded from storage, since only the selected ids are serialized.
-            _posDictionary = Storage.GetPosTerminals(null);
+            _posDictionary = gi.GetPosTerminals(null);
 
             var posTerminals = (IEnumerable<string>) info.GetValue(ReflectionUtility.GetMemberName(()=>PosTerminals),
                 typeof(IEnumerable<string>));
@@ -58,7 +60,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
         }
 
         [LocalizedDisplayName("PosList", ResourceType = typeof(Resources))]
-        [Templating.TreeView(POS_DICTIONARY_VIEWDATA_KEY)]
+        [Plugin.Templating.TreeView(POS_DICTIONARY_VIEWDATA_KEY)]
         public IEnumerable<string> PosTerminals
         {
             get
@@ -105,7 +107,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
         internal override DataSet GetReportData(DateTime generateDate)
         {
             // Period bounds are resolved relative to the generation time.
-            return Storage.GetEventsByPosReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), PosTerminals, 
+            return gi.GetEventsByPosReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), PosTerminals, 
                 GetStatusFilterGuid(), GetFunctionFilterGuid());
         }
 

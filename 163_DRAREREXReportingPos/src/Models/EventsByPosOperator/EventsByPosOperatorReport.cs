@@ -5,8 +5,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using DRAREREX.Intellect.Pos.Contracts;
+using DRAREREX.Reporting.Plugin;
 using DRAREREX.Reporting.Plugin.Attributes;
 using DRAREREX.Reporting.Plugin.Templating;
+using DRAREREX.Reporting.Utility;
 using DRAREREX.Utility;
 
 namespace DRAREREX.Reporting.Pos.Models.EventsByPosOperator
@@ -27,7 +29,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPosOperator
             : base(info, context)
         {            
             // Operators are reloaded from storage, since only the selected ids are serialized.
-            _operatorsDictionary = Storage.GetPosOperators();
+            _operatorsDictionary = gi.GetPosOperators();
             
             var operators = (IEnumerable<string>) info.GetValue(ReflectionUtility.GetMemberName(()=>PosOperators),
                 typeof(IEnumerable<string>));
@@ -58,7 +60,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPosOperator
             si.AddValue(ReflectionUtility.GetMemberName(()=>PosOperators), PosOperators);
         }
 
-        [Templating.TreeView(OPERATORS_DICTIONARY_VIEWDATA_KEY)]
+        [Plugin.Templating.TreeView(OPERATORS_DICTIONARY_VIEWDATA_KEY)]
         [LocalizedDisplayName("PosOperatorList", ResourceType = typeof(Resources))]
         public IEnumerable<string> PosOperators
         {
@@ -102,7 +104,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPosOperator
         
         internal override DataSet GetReportData(DateTime generateDate)
         {
-            return Storage.GetEventsByPosOperatorReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), PosOperators, GetStatusFilterGuid(), GetFunctionFilterGuid());
+            return gi.GetEventsByPosOperatorReportData(Period.GetFrom(generateDate), Period.GetTo(generateDate), PosOperators, GetStatusFilterGuid(), GetFunctionFilterGuid());
         }
 
         internal override IEnumerable<string> GetTreeValues()
