@@ -81,6 +81,18 @@ namespace DRAREREX.Reporting.AutoPlugin
                 _reportActivators[typeof(TrafficStatisticsReport)] = () => new TrafficStatisticsReport();
             }
 
+            if (rights.Contains("TrafficStatsReportByClass2"))
+            {
+                pages.Add(createPage<TrafficStatsReportByClass2>());
+                _reportActivators[typeof(TrafficStatsReportByClass2)] = () => new TrafficStatsReportByClass2();
+            }
+
+            if (rights.Contains("TrafficStatsReportByGroup2"))
+            {
+                pages.Add(createPage<TrafficStatsReportByGroup2>());
+                _reportActivators[typeof(TrafficStatsReportByGroup2)] = () => new TrafficStatsReportByGroup2();
+            }
+
             if (rights.Contains("TrafficLawsReport"))
             {
                 pages.Add(createPage<TrafficLawsReport>());

@@ -22,6 +22,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Web.Mvc;
 using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using InternalStatistic = DRAREREX.Intellect.Auto.Models.InternalStatisticDT;
 using System.Web.UI.DataVisualization.Charting;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
@@ -59,7 +60,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 		[LocalizedDisplayName("Period")]
 		public DateTimePeriod Period { get; set; }
 
-		protected IEnumerable<Detector> _sourceDescriptorsDictionary;
+		protected IEnumerable<TsModule> _sourceDescriptorsDictionary;
 
 		protected IEnumerable<Source> _lanesDictionary;
 
@@ -123,10 +124,10 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
 		private IEnumerable getSourceDescriptorValues()
 		{
-			List<Detector> list = _trafficDetectorDataSource.GetTrafficDetectors();
+			List<TsModule> list = _trafficDetectorDataSource.GetTrafficDetectors();
 			// Detectors are sorted by name, and those with blank names are left out of the
 			// drop-down.
-			var list2 = (from d in list.OrderBy((Detector d) => d.Name)
+			var list2 = (from d in list.OrderBy((TsModule d) => d.Name)
 			where !string.IsNullOrWhiteSpace(d.Name)
 			select d into d
 			select new { d.Id, d.Name }).ToList();
@@ -250,11 +251,11 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			{
 				{
 					"MainData",
-					new ReportMainData<string, bool, bool, List<InternalStatistic>, string, List<System.Drawing.Image>, bool>(reportDescriptor.DisplayName, SourceDescriptor.Contains("DTS"), true, list, _sourceDescriptorsDictionary.SingleOrDefault((Detector s) => s.Id == SourceDescriptor).Name, list2, list.Count == 0)
+					new { DisplayName = reportDescriptor.DisplayName, ContainsDtCaptures = SourceDescriptor.Contains("DTS"), AreFloors = true, Data = list, DetectorName = _sourceDescriptorsDictionary.SingleOrDefault((TsModule s) => s.Id == SourceDescriptor).Name, Images = list2, IsEmpty = list.Count == 0 }
 				},
 				{
 					"VersionData",
-					new VersionData<string>(GetProductVersion())
+					new { Version = GetProductVersion() }
 				},
 				{
 					"Parameters",
@@ -346,7 +347,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 				openXmlCreator.AddCell(string.Format(Resources.DateIntervalFromTo, dateTime.ToString(DateTimeFormat.DateAndTime), dateTime2.ToString(DateTimeFormat.DateAndTime)), 9, 13);
 				openXmlCreator.CloseRow();
 				openXmlCreator.OpenRow();
-				openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault((Detector s) => s.Id == SourceDescriptor).Name), 9, 13);
+				openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault((TsModule s) => s.Id == SourceDescriptor).Name), 9, 13);
 				openXmlCreator.CloseRow();
 				openXmlCreator.OpenRow();
 				// An empty row separates the heading block from the column headers.

@@ -23,6 +23,7 @@ using PerpetuumSoft.Reporting.Components;
 using DRAREREX.Reporting.Plugin.Code;
 
 using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
+using InternalStatistic = DRAREREX.Intellect.Auto.Models.InternalStatisticDT;
 namespace DRAREREX.Reporting.AutoPlugin.Models
 {
     [Serializable]
@@ -53,7 +54,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         [LocalizedDisplayName("Period")]
         public DateTimePeriod Period { get; set; }
 
-        protected IEnumerable<Detector> _sourceDescriptorsDictionary;
+        protected IEnumerable<TsModule> _sourceDescriptorsDictionary;
         protected IEnumerable<Source> _lanesDictionary; 
 
         /// <summary>
@@ -334,7 +335,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
         System.Collections.IEnumerable getSourceDescriptorValues()
         {
-            List<DRAREREX.Intellect.Auto.Models.Detector> source = this._trafficDetectorDataSource.GetTrafficDetectors();
+            List<TsModule> source = this._trafficDetectorDataSource.GetTrafficDetectors();
             // Detectors with a blank or whitespace name are left out of the drop-down. Items are
             // ordered by name.
             var result = from d in source.OrderBy(d => d.Name) where !string.IsNullOrWhiteSpace(d.Name) select new { Id = d.Id, Name = d.Name };
