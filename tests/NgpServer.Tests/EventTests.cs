@@ -116,6 +116,16 @@ namespace NgpServer.Tests
             Assert.That(await search(Entrance, EEventType.Detector, _start.AddHours(-4), _start.AddMinutes(-190)), Is.Empty);
         }
 
+        /// <summary>The system journal's words filter (1.15) lists only the events whose text holds each word, each with its description.</summary>
+        [Test]
+        public async Task AJournalSearchForWords_ListsTheEventsHoldingThem_EachWithItsDescription()
+        {
+            Task<IEnumerable<ISystemEvent>> words(params string[] texts) => _provider.SystemEventsHistoryManager.RequestEventsAsync(_camera.Root,
+                _start.AddMinutes(-65), _start.AddMinutes(-5), new SearchFilterArray { Filters = { new SearchFilter { Texts = { texts } } } }, CancellationToken.None);
+            Assert.That((await words("entrance", "began")).Select(e => e.LocalizationText), Is.EqualTo(Enumerable.Repeat("Motion on Entrance: motion began", 3)));
+            Assert.That(await words("zzzz"), Is.Empty);
+        }
+
         /// <summary>
         /// A search for detector events offers the detectors whose events begin and end (007 GetOccasionalEvents, for
         /// 133's initiator list); the one offered takes the triggerings the archive timeline loads (083).

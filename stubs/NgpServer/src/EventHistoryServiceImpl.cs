@@ -1,6 +1,7 @@
 // Stand-in for the server's event history: the journaled events (EventStore) within the range that one of the
-// request's filters takes (its type, none: any; its subjects, none: any), or all when there is no filter; the alerts
-// with their states as they are now. Offset and limit are kept; the values and texts of a filter are not searched.
+// request's filters takes (its type, none: any; its subjects, none: any; its texts, each in the event's text form, as the
+// client matches its live events, 038 SystemEvent.Match), or all when there is no filter; the alerts with their states
+// as they are now. Offset and limit are kept; the values of a filter are not searched.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -23,7 +24,7 @@ namespace NgpServer
         {
             var filters = request.Filters?.Filters ?? new RepeatedField<SearchFilter>();
             var found = page(_events.Read(request.Range, e => filters.Count == 0 || filters.Any(f =>
-                (f.Type == EEventType.Unspecified || f.Type == e.EventType) && matches(f.Subjects, e)), request.Descending), request.Offset, request.Limit);
+                (f.Type == EEventType.Unspecified || f.Type == e.EventType) && matches(f.Subjects, e) && f.Texts.All(text => e.ToString().IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)), request.Descending), request.Offset, request.Limit);
             if (found.Length > 0)
                 await responseStream.WriteAsync(new ReadEventsResponse { Items = { found } });
         }

@@ -3,7 +3,8 @@
 // notification that the server journals not (a bookmark's change) is only sent. A state (an archive source's recording)
 // is sent and kept, the last for each object, for the subscriptions that start or change later. The stand-in has no devices: at its
 // start each event a detector of the seed cameras describes (its id the event's type) has triggered (began, and ended ten
-// seconds later) every twenty minutes of the three hours before the start, from ten minutes past the first.
+// seconds later) every twenty minutes of the three hours before the start, from ten minutes past the first. A journaled
+// event carries its description, as a server localizes it (the journal's Description column, 038 SystemEvent.LocalizationText).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,22 +40,24 @@ namespace NgpServer
                                 DetectorExt = new ComponentRef { AccessPoint = detector.AccessPoint, FriendlyName = detector.DisplayName },
                                 NodeInfo = new NodeRef { Name = state.Node.Status.NodeName, FriendlyName = state.Node.Status.NodeName },
                                 EventType = described.Id
-                            }, camera.AccessPoint, detector.AccessPoint);
+                            }, $"{detector.DisplayName} on {camera.DisplayName}: {described.Id} {(phase == DetectorEvent.Types.AlertState.Began ? "began" : "ended")}", camera.AccessPoint, detector.AccessPoint);
         }
 
-        /// <summary>Journals the event, which took place at the moment (UTC), and sends it.</summary>
-        public Event Raise(DateTime time, EEventType type, IMessage body, params string[] subjects)
+        /// <summary>Journals the event, which took place at the moment (UTC), with its description, and sends it.</summary>
+        public Event Raise(DateTime time, EEventType type, IMessage body, string description, params string[] subjects)
         {
-            var raised = Send(type, body, subjects);
+            var raised = send(type, body, new Localization { Text = description }, subjects);
             lock (_journal)
                 _journal.Add((time, raised));
             return raised;
         }
 
         /// <summary>Sends the event on the event channel.</summary>
-        public Event Send(EEventType type, IMessage body, params string[] subjects)
+        public Event Send(EEventType type, IMessage body, params string[] subjects) => send(type, body, null, subjects);
+
+        private Event send(EEventType type, IMessage body, Localization localization, string[] subjects)
         {
-            var sent = new Event { EventType = type, Subject = subjects.FirstOrDefault() ?? "", Body = Any.Pack(body), Subjects = { subjects } };
+            var sent = new Event { EventType = type, Subject = subjects.FirstOrDefault() ?? "", Body = Any.Pack(body), Subjects = { subjects }, Localization = localization };
             Sent?.Invoke(sent);
             return sent;
         }

@@ -57,7 +57,7 @@ namespace NgpServer
             };
             alert.States.Add(new AlertState { Guid = Guid.NewGuid().ToString(), Timestamp = alert.Timestamp, NodeInfo = alert.NodeInfo, Camera = cameraRef, AlertId = alert.Guid, State = EState.StWantReaction });
             lock (_alerts)
-                _alerts[alert.Guid] = (alert, _events.Raise(now, EEventType.EtAlert, alert, camera.AccessPoint));
+                _alerts[alert.Guid] = (alert, _events.Raise(now, EEventType.EtAlert, alert, $"Alert on {camera.DisplayName} raised by {initiator}", camera.AccessPoint));
             return alert.Guid;
         }
 
@@ -131,7 +131,7 @@ namespace NgpServer
                 set?.Invoke(state);
                 found.Alert.States.Add(state);
                 found.Journaled.Body = Any.Pack(found.Alert);
-                _events.Raise(now, EEventType.EtAlertState, state, last.Camera.AccessPoint);
+                _events.Raise(now, EEventType.EtAlertState, state, $"Alert on {last.Camera.FriendlyName}: {next} by {(byUser ? state.Reviewer : "the server")}", last.Camera.AccessPoint);
                 Console.WriteLine($"Alert {alertId}: {next} by {state.Reviewer}, severity {state.Severity}, priority {state.Priority}, roles {string.Join(",", state.UserRoles)}");
                 return state;
             }

@@ -181,7 +181,7 @@ namespace NgpServer
             {
                 Guid = Guid.NewGuid().ToString(), Timestamp = EventStore.Timestamp(now), Camera = unit.Camera, Telemetry = unit.Telemetry,
                 NodeInfo = new NodeRef { Name = _state.Node.Status.NodeName, FriendlyName = _state.Node.Status.NodeName }, Reason = reason, Preset = preset
-            }, unit.Camera.AccessPoint, unit.Telemetry.AccessPoint);
+            }, $"{unit.Telemetry.FriendlyName} on {unit.Camera.FriendlyName}: {request.Descriptor.Name}", unit.Camera.AccessPoint, unit.Telemetry.AccessPoint);
         }
 
         private Unit unitOf(string accessPoint)
