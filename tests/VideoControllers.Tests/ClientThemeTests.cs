@@ -95,6 +95,28 @@ namespace VideoControllers.Tests
             Assert.That(statusBoard.Style.TextModeElementHeight, Is.GreaterThan(0));
         }
 
+        // Job 1.9: the status board's host tile in its default image mode (034 HostStatusViewImage) has its big host button
+        // (133 BigHostStatusButton; its renderer draws nothing without a style) and readable labels for the values and
+        // the host's name; without these skins only the name showed, in the label's own black.
+        [Test]
+        public void ClientThemeDrawsTheStatusBoardsHostTile()
+        {
+            var factory = new UIControlsFactory();
+            var button = (DRAREREX.Framework.UI.GraphicControls.DeviceInfo.BigHostStatusButton)factory.CreateBigHostStatusButton(
+                DRAREREX.System.Video.Controls.Monitor.Board.StatusView.HostStatusViewImage.BIG_HOST_STATUS_BUTTON_SKIN_ID);
+            button.InfoObject = Mock.Of<DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo.IHostStatusInfoObject>();
+            var value = (Label)factory.CreateLabel(DRAREREX.Framework.UI.GraphicControls.DeviceInfo.BaseStatusButton.BIG_LABEL_SKIN_ID);
+            var name = (Label)factory.CreateLabel(DRAREREX.System.Video.Controls.Monitor.Board.StatusView.BaseStatusViewImage.LABEL_SKIN_ID);
+            button.ApplySkin();
+            value.ApplySkin();
+            name.ApplySkin();
+
+            Assert.That(button.Size.Width, Is.GreaterThan(0));
+            Assert.That(_resources.GetResourceSize(button.StatusButtonStyle.TopImageGreen).Width, Is.GreaterThan(0));
+            Assert.That(value.Style.FontParams.Color, Is.Not.EqualTo(Color.Black));
+            Assert.That(name.Style.FontParams.Color, Is.Not.EqualTo(Color.Black));
+        }
+
         // Jobs 1.3 and 1.5: a channel's overlay (133 VideoChannelElementsView, VideoSourceStatus, 003
         // HorizontalTimelineRenderer) takes its size, colours and style only from the theme; without these skins the
         // title is drawn with no colour, the top-panel buttons with no size, the time box, status label and logos not
