@@ -8,7 +8,7 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.System.Video.Contracts.Controls.AlertSelector;
 using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.Video.Contracts.MonitorService;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.Utility;
 
@@ -41,7 +41,7 @@ namespace DRAREREX.System.Video.Controls.AlertSelector
 
 			// All thumbnails live in this scroll panel, so Count, Insert, Move and Remove act on
 			// the panel's contents.
-			_controlToolbar = _controlsFactory.CreateScrollPanel(SCROLL_PANEL_SKIN_ID, controlPanelSkinId);
+			_controlToolbar = _controlsFactory.CreateScrollPanelWithBar(SCROLL_PANEL_SKIN_ID);
 
 			#region Binding
 
@@ -124,7 +124,7 @@ namespace DRAREREX.System.Video.Controls.AlertSelector
 			}
 		}
 
-		private void onViewportSizeChanged(short viewportId, global::System.Drawing.Size newSize)
+		private void onViewportSizeChanged(int viewportId, global::System.Drawing.Size newSize)
 		{
 			if (ViewportSizeChanged != null)
 			{

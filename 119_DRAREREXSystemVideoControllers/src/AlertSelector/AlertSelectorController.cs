@@ -14,6 +14,12 @@ using DRAREREX.System.Video.Contracts.Model.AsyncProcessor;
 using DRAREREX.System.Video.Controls.AlertSelector;
 using DRAREREX.System.Video.Factories.Contracts;
 using DRAREREX.System.Video.OpenGL.Model;
+using DRAREREX.System.Video.OpenGL.ArchiveIterator;
+using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using DRAREREX.BusinessLayer.LogicalObjects;
+using DRAREREX.Framework.BaseUtils;
+using DynamicData;
+using System.Reactive.Disposables;
 
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
@@ -172,6 +178,8 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
 
         private Guid _selectedAlertId;
 
+        private readonly CompositeDisposable _zoneSubscriptions = new CompositeDisposable();
+
         #region Subscription
 
         private void subscribeToView()
@@ -188,8 +196,9 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             foreach (var cameraAdapter in _cameraAdapterCollection)
             {
                 cameraAdapter.IsConnectionBrokenChanged += cameraAdapter_IsConnectionBrokenChanged;
-                cameraAdapter.Zone.AlertChanged += zone_AlertChanged;
-                cameraAdapter.Zone.AlertMissed += zone_AlertMissed;
+                var zoneCameraAdapter = cameraAdapter;
+                _zoneSubscriptions.Add(cameraAdapter.Zone.ActiveAlerts.Connect().SkipInitial().ObserveOnMain()
+                    .Subscribe(changes => zone_ActiveAlertsChanged(zoneCameraAdapter, changes)));
             }
         }
 
@@ -206,9 +215,8 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             foreach (var cameraAdapter in _cameraAdapterCollection)
             {
                 cameraAdapter.IsConnectionBrokenChanged -= cameraAdapter_IsConnectionBrokenChanged;
-                cameraAdapter.Zone.AlertChanged -= zone_AlertChanged;
-                cameraAdapter.Zone.AlertMissed -= zone_AlertMissed;
             }
+            _zoneSubscriptions.Clear();
         }
         #endregion
 
@@ -218,7 +226,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         {
             // True only when every bit of the alert state is also set in the filter. For example,
             // a filter of A|B matches A, B and A|B but not A|C.
-            return (_alertStateFilter & alert.State) == alert.State;
+            return (_alertStateFilter & alert.State.ToFlags()) == alert.State.ToFlags();
         }
 
         /// <summary>
@@ -241,8 +249,8 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             Log.Debug("[AlertSelectorController]: Find alert that need attention start.");
             // Attention is needed when at least one active alert passes the filter and its state
             // equals _needAttentionAlertState exactly.
-            bool attentionIsNeeded = _cameraAdapterCollection.SelectMany(cameraAdapter => cameraAdapter.Zone.ActiveAlerts)
-                .Where(currentAlert => isMatchedToAlertFilter(currentAlert) && currentAlert.State == _needAttentionAlertState).FirstOrDefault() != null;
+            bool attentionIsNeeded = _cameraAdapterCollection.SelectMany(cameraAdapter => cameraAdapter.Zone.ActiveAlerts.Items)
+                .Where(currentAlert => isMatchedToAlertFilter(currentAlert) && currentAlert.State.ToFlags() == _needAttentionAlertState).FirstOrDefault() != null;
             Log.Debug("[AlertSelectorController]: Find alert that need attenshin finish. Attention is needed - {0}", attentionIsNeeded);
 
             onNeedAttention(attentionIsNeeded);
@@ -255,7 +263,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         {
             return _cameraAdapterCollection.SelectMany
             (
-                cameraAdapter => cameraAdapter.Zone.ActiveAlerts, 
+                cameraAdapter => cameraAdapter.Zone.ActiveAlerts.Items, 
                 (currentCameraAdapter, activeAlert) => new KeyValuePair<IAlert, ICameraAdapter>(activeAlert, currentCameraAdapter)
             )
             .Where(pair => isMatchedToAlertFilter(pair.Key));
@@ -269,23 +277,22 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             // Reuses the viewport and video data of an info already tracked under the same id, so
             // rebuilding the info doesn't register a second source. It returns -1 and null data
             // for an unknown alert.
-            short viewportNumber = getSource(alert, out data);
+            int viewportNumber = getSource(alert, out data);
 
-            var detector = alert.GetFirstDetectorEvent();
-            // A call-button initiator always wins. Otherwise the first detector event decides, and
-            // SecurityEvent is used when there is none.
-            DetectorType alarmType = alert.InitiatorType == AlertInitiatorType.CallButton
-                                         ? DetectorType.CallButton
-                                         : (detector == null ? DetectorType.SecurityEvent : detector.Type);
+            var detector = alert.DetectorEvent;
+            // The detector event decides, and NONE is used when there is none (the current alert has
+            // no call-button initiator).
+            DetectorType alarmType = detector == null ? DetectorType.NONE : detector.Type;
 
             // The raise time is converted to local time, and the preview range and snapshot
             // position are taken from it.
             return new AlertInfo(
-                alert.Id, alert.WritingArchive, cameraAdapter, viewportNumber, data, cameraAdapter.DisplayIdWithName,
-                alert.RaisedAt.ToLocalTime(), alert.State, alarmType, userName, AlertTooltipFullStrategy.GetFullTooltipText(alert, detector, cameraAdapter));
+                alert.Id, cameraAdapter, AlertProxy.GetWritingArchives(cameraAdapter, alert), alert.ArchiveName,
+                alert.RaisedAt.ToLocalTime(), alert.Priority, alert.State, alarmType, detector, userName,
+                AlertTooltip.GetAlertTooltipText(alert, detector, cameraAdapter)) { ViewportId = viewportNumber, Data = data };
         }
 
-        private short getSource(IAlert alert, out IVideoData videoData)
+        private int getSource(IAlert alert, out IVideoData videoData)
         {
             IAlertInfo alertInfo;
             if (_alertInfoCollection.TryGetValue(alert.Id, out alertInfo))
@@ -304,7 +311,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
 
             // A reviewer name is reported only for alerts in Review state. For all other states it
             // is null.
-            if (alert.State == AlertState.Review)
+            if (alert.State.ToFlags() == AlertState.Review)
             {
                 result = alert.Reviewer;
 
@@ -340,7 +347,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         private void registerSource(IAlertInfo alertInfo)
         {
             IVideoData videoData;
-            var cameraAdapter = _businessProvider.GetCameraAdapter(alertInfo.Camera);
+            var cameraAdapter = alertInfo.Camera;
             alertInfo.ViewportId = _videoModel.RegisterSource(cameraAdapter, Size.Empty, out videoData);
             alertInfo.Data = videoData;
         }
@@ -358,12 +365,14 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             {
                 var viewModel = _videoModel.GetSource(alertInfo.ViewportId);
                 alertThumbnail.SetConnectionBrokenState(viewModel.IsConnectionBroken);
-                alertThumbnail.ResetContentReceivedState();
+                alertThumbnail.Frame.IsContentReceived = false;
 
-                // The thumbnail shows a low-quality still from the alert's archive, taken at the
+                // The thumbnail shows a paused still from the alert's archive, taken at the
                 // alert moment. The content-received state is reset first so that the next
                 // viewport update counts as new content.
-                _videoModel.ConnectSnapshot(alertInfo.ViewportId, alertInfo.WrittingArchive, alertInfo.AlertDateTime, VideoQuality.Low);
+                _archiveIteratorAdapter.ConnectViewportToSingleArchive(alertInfo.ViewportId, alertInfo.Archives, new DRAREREX.BusinessLayer.Contracts.MediaSource.IVmdaSource[0], "");
+                _archiveIteratorAdapter.ChangeArchivePosition(alertInfo.ViewportId, alertInfo.AlertDateTime, SeekPosition.Begin);
+                _archiveIteratorAdapter.ChangeArchivePlaySpeed(alertInfo.ViewportId, new PlaySpeed(1, 1) { IsPause = true }, false);
                 _videoModel.ChangeViewportSize(alertInfo.ViewportId, alertThumbnail.ViewportSize);
             }
         }
@@ -415,7 +424,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             var keys = _alertInfoCollection.Keys.CreateBufferedIterator();
             foreach (var key in keys)
             {
-                if (_alertInfoCollection[key].State == AlertState.Close)
+                if (_alertInfoCollection[key].State.ToFlags() == AlertState.Close)
                 {
                     _alertInfoCollection.Remove(key);
                 }
@@ -436,7 +445,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
 
             alertThumbnail.ToolTipInfo.Title = alertInfo.Caption;
             alertThumbnail.ToolTipInfo.Text = alertInfo.Description;
-            alertThumbnail.SetAlertBorderParameters(alertInfo.Owner == null);
+            _thumbnailBuilder.UpdateThumbnail(alertThumbnail, alertInfo);
             alertThumbnail.Tag = alertInfo;
             _displayedAlerts.Add(alertInfo, alertThumbnail);
 
@@ -448,7 +457,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         {
             // Alerts in Review state keep their registered video source, while all other states
             // release it before the thumbnail goes away.
-            if (alertsToRemove.State != AlertState.Review)
+            if (alertsToRemove.State.ToFlags() != AlertState.Review)
             {
                 removeAlertSource(alertsToRemove);
             }
@@ -540,7 +549,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         #region Event handlers
 
         #region Event handlers for ViewModel
-        private void model_ViewportUpdated(object sender, DataEventArgs<IEnumerable<short>> e)
+        private void model_ViewportUpdated(object sender, DataEventArgs<IEnumerable<int>> e)
         {
             if (_displayedAlerts.Values.Count > 0)
             {
@@ -583,13 +592,11 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
                     registerSource(alertInfo);
                 }
 
-                short speedId;
-                // The preview covers SHIFT_FROM_ALERT before and after the alert moment and starts
-                // from the beginning of that window.
+                // The preview starts SHIFT_FROM_ALERT before the alert moment, the beginning of the
+                // window around it (the archive connection has no play range to loop in).
                 var range = new TimeRange(alertInfo.AlertDateTime - AlertPreviewFiller.SHIFT_FROM_ALERT, alertInfo.AlertDateTime + AlertPreviewFiller.SHIFT_FROM_ALERT);
-                _archiveIteratorAdapter.ConnectViewportToSingleArchive(alertInfo.ViewportId, alertInfo.WrittingArchive);
-                _archiveIteratorAdapter.ChangeArchiveRange(alertInfo.ViewportId, range, true);
-                _archiveIteratorAdapter.ChangeArchivePosition(alertInfo.ViewportId, alertInfo.AlertDateTime - AlertPreviewFiller.SHIFT_FROM_ALERT, SeekPosition.FirstFlag, true, out speedId);
+                _archiveIteratorAdapter.ConnectViewportToSingleArchive(alertInfo.ViewportId, alertInfo.Archives, new DRAREREX.BusinessLayer.Contracts.MediaSource.IVmdaSource[0], "");
+                _archiveIteratorAdapter.ChangeArchivePosition(alertInfo.ViewportId, range.Begin, SeekPosition.FirstFlag, true);
                 _archiveIteratorAdapter.ChangeArchivePlaySpeed(alertInfo.ViewportId, new PlaySpeed(1, 4), false);
 
                 _videoModel.ChangeViewportSize(alertInfo.ViewportId, e.Data.ViewportSize);
@@ -646,14 +653,14 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
                 return;
             }
 
-            var zone = (ISecuredZoneProxy)sender;
+            var cameraAdapter = (ICameraAdapter)sender;
             IAlertInfo existingAlertInfo;
             bool isAlertNew = !_alertInfoCollection.TryGetValue(alert.Id, out existingAlertInfo);
-            IAlertInfo receivedAlertInfo = createAlertInfo(alert, zone.CameraAdapter);
+            IAlertInfo receivedAlertInfo = createAlertInfo(alert, cameraAdapter);
 
             // A closed alert that was never tracked is dropped here without touching the view or
             // the attention state.
-            if (alert.State == AlertState.Close)
+            if (alert.State.ToFlags() == AlertState.Close)
             {
                 if (isAlertNew)
                 {
@@ -672,7 +679,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             // A closed alert that was tracked is removed, and the freed thumbnail slots are
             // refilled with the latest alerts not shown yet. The attention state is recalculated
             // either way.
-            if (alert.State == AlertState.Close)
+            if (alert.State.ToFlags() == AlertState.Close)
             {
                 if (!isAlertNew)
                 {
@@ -709,6 +716,20 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
 
             findAlertThatNeedAttention();
             Log.Debug("[AlertSelectorController]: Zone alert changed event handler finish.");
+        }
+
+        /// <summary>
+        /// The zone's active alerts as the older zone events: an alert added or changed, an alert gone.
+        /// </summary>
+        private void zone_ActiveAlertsChanged(ICameraAdapter cameraAdapter, IChangeSet<IAlert, Guid> changes)
+        {
+            foreach (var change in changes)
+            {
+                if (change.Reason == ChangeReason.Remove)
+                    zone_AlertMissed(cameraAdapter, new DataEventArgs<Guid>(change.Key));
+                else
+                    zone_AlertChanged(cameraAdapter, new DataEventArgs<IAlert>(change.Current));
+            }
         }
 
         private void zone_AlertMissed(object sender, DataEventArgs<Guid> e)

@@ -16,7 +16,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
     /// Builds alert thumbnails and the alert info they display, and colours their borders by
     /// severity.
     /// </summary>
-    public class ThumbnailBuilder
+    public partial class ThumbnailBuilder
     {
         public const string ALERT_THUMBNAIL_SKIN_ID = "82b098ce-f7fa-4669-9226-4d3aacc46b47";
 

@@ -30,7 +30,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		/// Half-width of the preview window: an alarm at 12:00:05 gives a window from 12:00:04 to
 		/// 12:00:06, and playback starts at 12:00:04.
 		/// </summary>
-		private static readonly TimeSpan SHIFT_FROM_ALERT = new TimeSpan(0, 0, seconds: 1);
+		internal static readonly TimeSpan SHIFT_FROM_ALERT = new TimeSpan(0, 0, seconds: 1);
 
 		private readonly IVideoMonitorModelProxy _videoMonitorModel;
 		private ArchiveIteratorAdapter _archiveIteratorAdapter;
