@@ -18,7 +18,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     /// Wraps a received Alert. The state is kept separately and replaced through Update, while the
     /// other fields are read once from the original alert.
     /// </summary>
-    public class AlertProxy : IAlert
+    public partial class AlertProxy : IAlert
     {
         private const int ROLLBACK_RANGE_DURATION = 60;
 
