@@ -19,7 +19,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
     /// search picks the strategy the filter asks for (FragmentsCollectStrategiesFactory) and passes its portions on,
     /// with this controller as sender; the thumbnails' images come from an ImagesReceiver over the track's camera.
     /// </summary>
-    public class ArchiveSearchFragmentController : IDisposable
+    public partial class ArchiveSearchFragmentController : IDisposable
     {
         private readonly Dictionary<(DateTime, DetectorEventArgs), ArchiveImageRequest> _imageRequests = new Dictionary<(DateTime, DetectorEventArgs), ArchiveImageRequest>();
         private readonly List<SearchFragment> _foundFragments = new List<SearchFragment>();

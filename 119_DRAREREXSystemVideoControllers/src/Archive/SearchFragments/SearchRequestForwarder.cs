@@ -3,6 +3,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
     using global::System.Collections.Generic;
     using global::System.Drawing;
     using DRAREREX.BusinessLayer.Contracts;
+    using DRAREREX.Framework.Utility;
     using DRAREREX.System.Video.Contracts.Controllers.Archive;
 
     /// <summary>
@@ -37,7 +38,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         /// </summary>
         public void ForwarAlertRequest(SearchFragmentEventFilter eventFilter)
         {
-            _archiveController.ArchiveSearchFragmentController.SearchForAlerts(eventFilter, UseTimelineRange);
+            _archiveController.As<ArchiveController>().ArchiveSearchFragmentController.SearchForAlerts(eventFilter, UseTimelineRange, _archiveController);
         }
 
         /// <summary>
@@ -47,7 +48,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         {
             // Bounds restrict the text query to an area of the frame; the result count is not
             // passed.
-            _archiveController.ArchiveSearchFragmentController.SearchForMq(query, UseTimelineRange, bounds);
+            _archiveController.As<ArchiveController>().ArchiveSearchFragmentController.SearchForMq(query, UseTimelineRange, bounds, _archiveController);
         }
 
         /// <summary>
@@ -56,7 +57,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         public void ForwardTimeRequest()
         {
             // Only the time search receives ResultItemCount.
-            _archiveController.ArchiveSearchFragmentController.SearchForTime(ResultItemCount, UseTimelineRange);
+            _archiveController.As<ArchiveController>().ArchiveSearchFragmentController.SearchForTime(ResultItemCount, UseTimelineRange, _archiveController);
         }
     }
 }
