@@ -10,6 +10,12 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
             }
         }
 
+        public static string DeviceConfiguration_SmsNotifierTemplate_Name {
+            get {
+                return ResourceManager.GetString("DeviceConfiguration_SmsNotifierTemplate_Name", _resourceCulture);
+            }
+        }
+
         public static string IpServerComponent_DisplayNameAttribute {
             get {
                 return ResourceManager.GetString("IpServerComponent_DisplayNameAttribute", _resourceCulture);

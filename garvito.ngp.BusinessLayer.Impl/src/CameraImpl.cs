@@ -152,6 +152,8 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<IArchiveDataSource> GetAvailableArchiveDataSources(bool excludeStoryBoards = false) { throw notServed(); }
         public IEnumerable<ITextSource> LinkedTextSources { get { throw notServed(); } }
         public bool BreaksUnusedConnections { get { return false; } }
+        public event EventHandler<EquipmentEventArgs> EquipmentEvent { add { } remove { } }
+        public EEquipmentEventType TypeLastEquipmentEvent { get { throw notServed(); } }
         public IEnumerable<IReplicationArchiveBinding> GetOnDemandReplications(string[] sourceArchives = null) { throw notServed(); }
         public IExportSessionController CreateExportController(Options options, string exportFilePath) { throw notServed(); }
     }

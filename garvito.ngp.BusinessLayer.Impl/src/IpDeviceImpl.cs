@@ -383,6 +383,21 @@ namespace garvito.ngp.BusinessLayer.Impl
             onDisplayNameChanged();
         }
 
+        public IEnumerable<ICamera> GetCameras()
+        {
+            return Cameras;
+        }
+
+        /// <summary>The configuration tells no firmware: the request is answered at once as one it cannot serve.</summary>
+        public void RequestActualFirmware()
+        {
+            var handler = RequestActualFirmwareCompleted;
+            if (handler != null)
+                handler(this, new RequestActualFirmwareEventArgs(ERequestFirmwareOperationState.NotSupported, null));
+        }
+
+        public event EventHandler<RequestActualFirmwareEventArgs> RequestActualFirmwareCompleted;
+
         /// <summary>Binds the device's microphone to holder (one of its cameras, or the device) from the next Save.</summary>
         internal void Link(INamedComponent holder, MicrophoneImpl microphone)
         {

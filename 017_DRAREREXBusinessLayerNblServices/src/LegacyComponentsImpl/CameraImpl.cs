@@ -108,6 +108,10 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         public bool BreaksUnusedConnections => _camera.BreaksUnusedConnections;
 
+        public event EventHandler<EquipmentEventArgs> EquipmentEvent { add { } remove { } }
+
+        public EEquipmentEventType TypeLastEquipmentEvent => throw new NotSupportedException();
+
         public IEnumerable<Ray> NblRays => _camera.Ray;
 
         public IEnumerable<Relay> NblRelays => _camera.Relay;

@@ -16,7 +16,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     /// Watches a device's cameras and asks the device for its current firmware, retrying every five
     /// seconds while it answers Busy. It never requests while all cameras are disconnected.
     /// </summary>
-    public class BaseActualFirmwareSupported<T> : NamedConfigurableObject<T>, IActualFirmwareSupported
+    public class BaseActualFirmwareSupported<T> : BaseConfigurableObject<T>, IActualFirmwareSupported
         where T : class
     {
         #region Constants

@@ -10,11 +10,11 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using DRAREREX.BusinessLayer.Contracts.Journals;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.System.Configuration.Contracts.Devices.Descriptors;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
+using Norvivio.Bl.Events;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
@@ -23,7 +23,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 	/// Base for components attached to a camera (relay, sensor, speaker): edits their settings,
 	/// records audit events and can relink the component to another camera on apply.
 	/// </summary>
-	public abstract class ComponentConfigurableObject<T> : NamedConfigurableObject<T>, IComponentConfigurableObject where T : class, IFriendlyNamedComponent
+	public abstract class ComponentConfigurableObject<T> : BaseConfigurableObject<T>, IComponentConfigurableObject where T : class, IFriendlyNamedComponent
 	{
 		#region Base members
 
@@ -161,7 +161,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 		private void addAuditEvent()
 		{
-			string deviceName = DisplayText;
+			string deviceName = DisplayName;
 			string parentCameraName = ParentCamera == null ? string.Empty : NamingService.GetShortDisplayName(ParentCamera);
 			string parentHostName = ParentCamera == null ? string.Empty : ParentCamera.Host.GetDisplayName();
 			Func<AuditEventFactory.Setting, string, string, string, AuditEvent> createAuditEvent;
@@ -200,7 +200,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			if (NamingService != null)
 			{
-				DisplayText = NamingService.GetDisplayName(BusinessObject);
+				DisplayName = NamingService.GetDisplayName(BusinessObject);
 			}
 		}
 
@@ -243,7 +243,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			// followed.
 			if (_selectedCameraConfigurableObject != null)
 			{
-				_selectedCameraConfigurableObject.StateChanged -= selectedCamera_StateChanged;
+				_selectedCameraConfigurableObject.EditingStatusChanged -= selectedCamera_StateChanged;
 			}
 
 			_selectedCameraConfigurableObject = getConfigurableObject(_componentTypeDescriptor.SelectedCamera);
@@ -255,7 +255,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 			// Re-parents this object under the newly selected camera node in the tree.
 			_selectedCameraConfigurableObject.AddChild(this);
-			_selectedCameraConfigurableObject.StateChanged += selectedCamera_StateChanged;
+			_selectedCameraConfigurableObject.EditingStatusChanged += selectedCamera_StateChanged;
 
 			if (!_supressObjectTreeReinitialize)
 			{
@@ -269,10 +269,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 			// Relays and sensors are placed under the camera's channel whose display id appears in
 			// the component's display id, falling back to the camera itself when none matches.
-			if (DisplayableObject.Type == DisplayableObjectType.RelaySetup || DisplayableObject.Type == DisplayableObjectType.RaySetup)
+			if (Type == DisplayableObjectType.RelaySetup || Type == DisplayableObjectType.RaySetup)
 			{
-				return configurable.Children.Where(c => c.DisplayableObject.Type == DisplayableObjectType.Channel)
-					.FirstOrDefault(c => BusinessObject.DisplayId.Contains(c.DisplayableObject.DisplayId.ToString())) ?? configurable;
+				return configurable.Children.Where(c => c.Type == DisplayableObjectType.Channel)
+					.FirstOrDefault(c => BusinessObject.DisplayId.Value.Contains(c.DisplayId.ToString())) ?? configurable;
 			}
 
 			return configurable;

@@ -16,7 +16,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     /// <summary>
     /// Класс, представляющий настройки выгрузки аудита на почту.
     /// </summary>
-    public class ExportAgentConfigurableObject : NamedConfigurableObject<IMMExportAgent>
+    public class ExportAgentConfigurableObject : BaseConfigurableObject<IMMExportAgent>
     {
         #region Fields
 
@@ -131,7 +131,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             // The new name argument is ignored; the display text is taken again from the naming
             // service.
             if (NamingService != null)
-                DisplayText = NamingService.GetDisplayName(BusinessObject);
+                DisplayName = NamingService.GetDisplayName(BusinessObject);
         }
         #endregion
     }

@@ -38,7 +38,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             _factoryMethod = factoryMethod.ArgumentNotNull("factoryMethod");
             _host = host;
 
-            DisplayText = StringResources.DeviceConfiguration_ExportAgentTemplate_Name;
+            DisplayName = StringResources.DeviceConfiguration_ExportAgentTemplate_Name;
         }
 
         #endregion
@@ -65,7 +65,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 var host = Parent.BusinessObject as IHost;
                 //Notification
                 AddAuditEvent(AuditEventFactory.CreateExportAgentAddEvent(
-                                            DisplayText,
+                                            DisplayName,
                                            host == null ? String.Empty : host.GetDisplayName()));
 
                 // The audit record is written before creation, so it remains even if

@@ -2,7 +2,6 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
-using garvito.ngp.BusinessLayer.Helpers;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

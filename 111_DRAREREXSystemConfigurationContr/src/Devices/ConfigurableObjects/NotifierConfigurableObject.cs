@@ -4,7 +4,6 @@ using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
-using DRAREREX.System.Configuration.Contracts.Devices.Descriptors;
 using DRAREREX.BusinessLayer.Contracts.Journals;
 using DRAREREX.BusinessLayer.Utility;
 using Drarerex.Ngp.BusinessLayer.Configuration;
@@ -17,7 +16,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 	/// Base for host notifiers (mail, GSM, speaker): saves or cancels their settings and deletes
 	/// them from the host.
 	/// </summary>
-	public abstract class NotifierConfigurableObject : NamedConfigurableObject<INotifier>
+	public abstract class NotifierConfigurableObject : BaseConfigurableObject<INotifier>
 	{
 		#region Base members
 
@@ -157,7 +156,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			if (NamingService != null)
 			{
-				DisplayText = NamingService.GetDisplayName(BusinessObject);
+				DisplayName = NamingService.GetDisplayName(BusinessObject);
 			}
 		}
 

@@ -21,7 +21,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			_descriptorCreator = descriptorCreator;
 			// Unknown template types leave the display text empty.
-			DisplayText = getNotifierTemplateNameBy(Type);
+			DisplayName = getNotifierTemplateNameBy(Type);
 		}
 
 		protected override IBaseObjectDescriptor CreateDescriptorBy(string name)
@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 				var host = Parent.BusinessObject as IHost;
 				// The audit event is added before creation, so a failed creation still leaves an
 				// add entry; a parent that is not a host gives an empty host name.
-				AddAuditEvent(AuditEventFactory.CreateNotifierAddEvent(DisplayText, host == null ? string.Empty : host.GetDisplayName()));
+				AddAuditEvent(AuditEventFactory.CreateNotifierAddEvent(DisplayName, host == null ? string.Empty : host.GetDisplayName()));
 				// Each apply creates a new notifier, which starts enabled.
 				BusinessObject.CreateObjectWith(customizeParameters);
 

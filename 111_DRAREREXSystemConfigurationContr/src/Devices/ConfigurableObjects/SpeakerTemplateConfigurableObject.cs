@@ -8,9 +8,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 	/// Speaker template; its descriptor is built from the factory's create parameters and the
 	/// parent host.
 	/// </summary>
-	public class SpeakerTemplateConfigurableObject : NotifierTemplateConfigurableObject<ISpeaker>
+	public class SpeakerTemplateConfigurableObject : NotifierTemplateConfigurableObject<IHostSpeaker>
 	{
-		public SpeakerTemplateConfigurableObject(IConfigurableFactoryMethod<ISpeaker> factoryMethod, IHost parentHost) : base(factoryMethod, DisplayableObjectType.Speaker, SpeakerOfHostTypeDescriptor.Create(factoryMethod.CreateParameters, parentHost))
+		public SpeakerTemplateConfigurableObject(IConfigurableFactoryMethod<ISpeaker> factoryMethod, IHost parentHost) : base(factoryMethod, DisplayableObjectType.Speaker, () => new SpeakerOfHostTypeDescriptor(factoryMethod.CreateParameters, parentHost))
 		{
 		}
 	}

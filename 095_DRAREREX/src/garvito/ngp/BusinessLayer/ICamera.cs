@@ -228,5 +228,11 @@ namespace garvito.ngp.BusinessLayer
         /// Tells that the camera's connections are dropped while no channel shows it (the domain record's flag).
         /// </summary>
         bool BreaksUnusedConnections { get; }
+
+        /// <summary>Raised when the camera's connection to its device is made or lost.</summary>
+        event EventHandler<EquipmentEventArgs> EquipmentEvent;
+
+        /// <summary>The kind of the camera's last equipment event.</summary>
+        EEquipmentEventType TypeLastEquipmentEvent { get; }
     }
 }

@@ -19,5 +19,13 @@ namespace garvito.ngp.BusinessLayer
 
         /// <summary>Reads the device's state (display name, id, whether it is on) from the server again.</summary>
         void UpdateState();
+
+        /// <summary>The cameras of the device.</summary>
+        System.Collections.Generic.IEnumerable<ICamera> GetCameras();
+
+        /// <summary>Asks the device for the firmware it runs now; RequestActualFirmwareCompleted tells the answer.</summary>
+        void RequestActualFirmware();
+
+        event System.EventHandler<RequestActualFirmwareEventArgs> RequestActualFirmwareCompleted;
     }
 }
