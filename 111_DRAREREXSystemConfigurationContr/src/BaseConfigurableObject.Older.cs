@@ -66,6 +66,11 @@ namespace DRAREREX.System.Configuration.Controllers
             return null;
         }
 
+        /// <summary>
+        /// The node's own picture, for nodes whose object brings one; none by default.
+        /// </summary>
+        public virtual global::System.Drawing.Image Icon => null;
+
         protected IObjectNamingService NamingService => ServiceLocator.GetInstanceOrDefault<IObjectNamingService>();
 
         protected AuditEventFactory AuditEventFactory => new AuditEventFactory(ServiceLocator.GetInstance<ISecurityManager>());

@@ -54,6 +54,11 @@ namespace garvito.ngp.BusinessLayer.Impl
             throw new NotSupportedException();
         }
 
+        public void RemoveHostFromDomain(string host)
+        {
+            throw new NotSupportedException();
+        }
+
         public void GetSharedConfig(out ISharedConfig config)
         {
             throw new NotSupportedException();

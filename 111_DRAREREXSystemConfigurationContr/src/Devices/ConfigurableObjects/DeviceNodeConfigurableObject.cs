@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using DRAREREX.BusinessLayer.Contracts.Users;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
@@ -14,7 +13,6 @@ using DRAREREX.System.Video.Contracts;
 using DRAREREX.System.Video.Factories.Contracts;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.Helpers;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {

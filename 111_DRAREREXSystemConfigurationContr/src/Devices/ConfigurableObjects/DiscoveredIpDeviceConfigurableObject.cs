@@ -10,6 +10,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     using DRAREREX.BusinessLayer.Utility;
     using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
     using DRAREREX.Framework.Utility;
+    using DRAREREX.Framework.BaseUtils;
+    using DynamicData.Kernel;
     using garvito.ngp.BusinessLayer;
     
     /// <summary>
@@ -48,7 +50,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
             // The descriptor must be assigned first, because the display name is read from its
             // LANAddress, Vendor and Model properties.
-            DisplayText = getIpDeviceTemplateNameBy();
+            DisplayName = getIpDeviceTemplateNameBy();
             setImageListSubKey();
         }
 
@@ -68,7 +70,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         /// </summary>
         public bool CanBeCreated
         {
-            get { return !IpDeviceExtensions.IsUnsupported(_factoryMethod); }
+            get { return !FactoryMethodSupportExtensions.IsUnsupported(_factoryMethod); }
         }
 
         #region IConfigurableObject Members
@@ -223,9 +225,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
             if (Descriptor != null)
             {
-                lanAddressPropertyDescriptor = Descriptor["LANAddress"];
-                vendorPropertyDescriptor = Descriptor["Vendor"];
-                modelPropertyDescriptor = Descriptor["Model"];
+                lanAddressPropertyDescriptor = Descriptor["LANAddress"].ValueOrDefault();
+                vendorPropertyDescriptor = Descriptor["Vendor"].ValueOrDefault();
+                modelPropertyDescriptor = Descriptor["Model"].ValueOrDefault();
             }
 
             string lanAddress = lanAddressPropertyDescriptor != null ?

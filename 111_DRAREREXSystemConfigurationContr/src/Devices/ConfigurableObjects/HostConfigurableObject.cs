@@ -96,6 +96,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			get;
 			private set;
 		}
+
+		public string Domain => _host.DomainName;
 		#endregion
 
 		#region IDisplayableObject Members
@@ -148,7 +150,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 			if (isModified)
 			{
-				BusinessObject.DisplayName = this.DisplayText;
+				BusinessObject.DisplayName = this.DisplayName;
 
 				var existingFaceListIds = BusinessObject.FaceSearcher.GetFaceLists.Select(o => o.Id).ToList();
 				var existingExternalFaceRecognizers = BusinessObject.ExternalFaceRecognizers.ToList();
@@ -304,7 +306,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			}
 		}
 
-		private IEnumerable<garvito.ngp.BusinessLayer.Archive.IArchive> getArchivesLinkedToRemovingCameras()
+		private IEnumerable<garvito.ngp.BusinessLayer.IArchive> getArchivesLinkedToRemovingCameras()
 		{
 			var archives = new List<IArchive>();
 
@@ -331,7 +333,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
 		public override void CancelChanges()
 		{
-			this.DisplayText = _host.GetDisplayName();
+			this.DisplayName = _host.GetDisplayName();
 
 			try
 			{

@@ -30,6 +30,11 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     #endregion
 
     /// <summary>
+    /// The name of the enclosing domain, when the host stands under one.
+    /// </summary>
+    public string Domain => (GetParentOfType(DisplayableObjectType.Domain, false)?.BusinessObject as IDomain)?.Name;
+
+    /// <summary>
     /// Removes this host by name from the enclosing domain; does nothing if the parent found is not
     /// a domain. GetParentOfType's result is dereferenced without a null check.
     /// </summary>

@@ -41,7 +41,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 		{
 			// The hard cast throws if the item found under this Guid and type is of another class;
 			// a missing item gives null, which the caller handles.
-			return (DiscoveredIpDeviceConfigurableObject)RootConfigurableObject.TryToGetItemBy(SelectedDisplayableObject.Guid, SelectedDisplayableObject.Type);
+			return (DiscoveredIpDeviceConfigurableObject)RootConfigurableObject.TryToGetItemBy(SelectedDisplayableObject.Guid);
 		}
 
 		private ControlsAvailabilityParameterObject getControls()

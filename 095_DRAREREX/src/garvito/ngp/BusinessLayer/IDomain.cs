@@ -14,6 +14,11 @@ namespace garvito.ngp.BusinessLayer
         /// </summary>
         void AddHostToDomain(string host, string ipAddress, int port);
 
+        /// <summary>
+        /// Lets the host (by name) go from the domain.
+        /// </summary>
+        void RemoveHostFromDomain(string host);
+
         string Name { get; }
 
         /// <summary>The user on whose behalf alerts are reviewed.</summary>
