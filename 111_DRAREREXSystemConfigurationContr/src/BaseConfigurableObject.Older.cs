@@ -10,14 +10,43 @@ namespace DRAREREX.System.Configuration.Controllers
     using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
     using DRAREREX.Framework.Utility.DependencyInjector;
     using garvito.ngp.BusinessLayer;
+    using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+
+    /// <summary>
+    /// A node that tells, type by type, whether children may be made under it (the older nodes asked it so).
+    /// </summary>
+    public interface IChildCreationAvailabilityByType
+    {
+        bool IsChildCreationAvailable(DisplayableObjectType type);
+    }
+
+    /// <summary>
+    /// The older callers' question to any node of the tree: nodes that do not tell allow none.
+    /// </summary>
+    public static class ChildCreationAvailabilityExtensions
+    {
+        public static bool IsChildCreationAvailable(this IDisplayableObject node, DisplayableObjectType type)
+        {
+            var byType = node as IChildCreationAvailabilityByType;
+            return byType != null && byType.IsChildCreationAvailable(type);
+        }
+    }
 
     /// <summary>
     /// The members the older generation of nodes (the typed device, notifier and export-agent nodes over
     /// garvito.ngp.BusinessLayer's objects) override and call: a descriptor made by name, the naming service, the audit
     /// events of an apply, and the device a node belongs to.
     /// </summary>
-    public partial class BaseConfigurableObject<T>
+    public partial class BaseConfigurableObject<T> : IChildCreationAvailabilityByType
     {
+        /// <summary>
+        /// Whether children of the given type may be made under the node.
+        /// </summary>
+        public bool IsChildCreationAvailable(DisplayableObjectType type)
+        {
+            return _childCreationAvailability.TryGetValue(type, out var isAllowed) && isAllowed;
+        }
+
         protected const string DEFAULT_DESCRIPTOR_NAME = "Default";
 
         /// <summary>

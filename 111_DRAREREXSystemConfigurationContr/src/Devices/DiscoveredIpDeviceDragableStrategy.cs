@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Configuration.Contracts;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using garvito.ngp.BusinessLayer;

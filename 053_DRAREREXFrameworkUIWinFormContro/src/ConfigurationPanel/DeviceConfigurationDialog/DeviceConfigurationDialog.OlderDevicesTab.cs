@@ -34,6 +34,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             }
         }
 
+        /// <summary>
+        /// The dialog has no buttons to add a host by a typed name or to cancel adding a found one: neither is raised.
+        /// </summary>
+        public event System.EventHandler<DRAREREX.Framework.Utility.DataEventArgs<string>> AddUndiscoveryHostToDomainRequest { add { } remove { } }
+
+        public event System.EventHandler CancelAddingHostToDomainRequested { add { } remove { } }
+
         public IDeviceNodeControl DeviceNodeControl
         {
             get { return _deviceNodeControl; }

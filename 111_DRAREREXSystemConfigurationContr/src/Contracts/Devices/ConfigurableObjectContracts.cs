@@ -62,5 +62,9 @@ namespace DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject
     /// </summary>
     public interface IComponentConfigurableObject : IConfigurableObject
     {
+        /// <summary>
+        /// The camera the component is to be linked to (a component dropped on a camera).
+        /// </summary>
+        garvito.ngp.BusinessLayer.ICamera SelectedCamera { set; }
     }
 }

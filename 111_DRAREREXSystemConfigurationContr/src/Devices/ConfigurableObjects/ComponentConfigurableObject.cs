@@ -19,5 +19,11 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             : base(componentUnit, displayableObjectType)
         {
         }
+
+        /// <summary>
+        /// The unit's link to a camera is one of its properties in the grid; a camera of the older business layer
+        /// names none of the units, so there is nothing to link here.
+        /// </summary>
+        public garvito.ngp.BusinessLayer.ICamera SelectedCamera { set { } }
     }
 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.BusinessLayer.Contracts.Folder;
-using garvito.ngp.BusinessLayer.Global;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 {
@@ -17,7 +16,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 	/// </summary>
 	public class GroupSelectorEditor : ObjectSelectorEditor
 	{
-		private IGroupManagerAdapter _groupManagerAdapter;
+		private readonly DynamicData.SourceCache<IFolder, string> _folders;
 		
 		public GroupSelectorEditor() 
 		{
@@ -25,7 +24,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 			// property grid creates the editor with no constructor arguments. The constructor
 			// throws if the provider is missing.
 			var businessLayerProvider = Guard.ArgumentNotNull(ServiceLocator.GetInstance<IBusinessLayerProvider>(), "BusinessLayerProvider");
-			_groupManagerAdapter = businessLayerProvider.GroupManagerAdapter;
+			_folders = businessLayerProvider.Folders;
 		}
 
 		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
@@ -38,11 +37,11 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 			// The tree is cleared first so that reopening the drop-down does not add every group
 			// twice.
 			selector.Clear();
-			foreach (Group group in _groupManagerAdapter.GetAllGroups())
+			foreach (IFolder folder in _folders.Items)
 			{
-				// Each node shows the group's short name and carries the Group object as the value
+				// Each node shows the group's name and carries the group's folder as the value
 				// that is chosen.
-				selector.AddNode(group.Name.Short, group, null);
+				selector.AddNode(folder.Name, folder, null);
 			}
 		}		
 	}

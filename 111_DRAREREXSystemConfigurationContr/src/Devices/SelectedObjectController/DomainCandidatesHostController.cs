@@ -22,13 +22,13 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
 			// Subscribed in Start and removed in Stop, so only the active controller handles the
 			// request.
-			View.CancelAddingHostToDomainRequested += view_CancelAddingHostToDomainRequested;
+			((IDeviceConfigurationDialog)View).CancelAddingHostToDomainRequested += view_CancelAddingHostToDomainRequested;
 		}
 
 		public override void Stop()
 		{
 			base.Stop();
-			View.CancelAddingHostToDomainRequested -= view_CancelAddingHostToDomainRequested;
+			((IDeviceConfigurationDialog)View).CancelAddingHostToDomainRequested -= view_CancelAddingHostToDomainRequested;
 			_control.GridEnabled = true;
 		}
 
@@ -51,7 +51,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
 		void view_CancelAddingHostToDomainRequested(object sender, EventArgs e)
 		{
-			if (GetDomain() != null)
+			if (SelectedConfigurableObject.GetParentOfType(DisplayableObjectType.Domain) != null)
 			{
 				// The business object of this selection is expected to be the host name as a
 				// string.

@@ -27,7 +27,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             IDeviceConfigurationDialog view,
             IDisplayableObject selectedObject,
             IBusinessLayerProvider businessLayerProvider)
-            : base(viewTuner, rootConfigurableObject, view, selectedObject)
+            : base((IRootConfigurableObject)rootConfigurableObject, view, selectedObject)
         {
             _businessLayerProvider = businessLayerProvider.ArgumentNotNull("businessLayerProvider");
         }
@@ -40,26 +40,26 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             // Subscribed in Start and removed in Stop so that a stopped controller no longer
             // creates hosts.
-            View.AddUndiscoveryHostToDomainRequest += view_AddUndiscoveryHostToDomainRequest;
+            ((IDeviceConfigurationDialog)View).AddUndiscoveryHostToDomainRequest += view_AddUndiscoveryHostToDomainRequest;
         }
 
         public override void Stop()
         {
             base.Stop();
 
-            View.AddUndiscoveryHostToDomainRequest -= view_AddUndiscoveryHostToDomainRequest;
+            ((IDeviceConfigurationDialog)View).AddUndiscoveryHostToDomainRequest -= view_AddUndiscoveryHostToDomainRequest;
         }
 
         #endregion
 
-        private void view_AddUndiscoveryHostToDomainRequest(object sender, DataEventArgs<string> e)
+        private async void view_AddUndiscoveryHostToDomainRequest(object sender, DataEventArgs<string> e)
         {
             try
             {
                 Log.Debug("[UnattachedHostGroupSelectedController]: Trying to add undiscovery host manually. Proposed name of host is {0}", e.Data);
                 // The name is upper-cased before creation, so "cam-srv" and "CAM-SRV" request the
                 // same host.
-                _businessLayerProvider.Domain.Hosts.Create(e.Data.ToUpper());
+                await _businessLayerProvider.RootCollection.MainRoot.DomainManager.AddNodeAsync(e.Data.ToUpper(), e.Data);
             }
             catch (Exception exception)
             {

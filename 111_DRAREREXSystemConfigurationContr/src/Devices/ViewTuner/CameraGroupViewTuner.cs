@@ -6,7 +6,6 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Device
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
-using garvito.ngp.BusinessLayer.Global;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
 {
@@ -15,8 +14,6 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
     /// </summary>
     internal class CameraGroupViewTuner : DefaultViewTuner
     {
-        private Group _rootGroup;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="CameraGroupViewTuner"/> class.
         /// </summary>
@@ -70,28 +67,14 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
                    };
         }
 
-        private Group rootGroup
-        {
-            get
-            {
-                // Fetched lazily once and cached for the tuner's lifetime; later root changes are
-                // not seen.
-                if (_rootGroup == null)
-                    _rootGroup = ServiceLocator.GetInstance<IBusinessLayerProvider>().GroupManagerAdapter.GetRootGroup();
-
-                return _rootGroup;
-            }
-        }
-
         private bool isRootGroup(IConfigurableObject group)
         {
             // Non-group objects are never treated as root, so they get the non-root command set.
             if (group == null || group.Type != DisplayableObjectType.Group)
                 return false;
 
-            // Compared by Id, not by reference, because the business object and the cached root
-            // may be different instances.
-            return ((Group) group.BusinessObject).Id == rootGroup.Id;
+            // The group's descriptor tells whether it is the domain's root group.
+            return ((Devices.Descriptors.GroupTypeDescriptor) group.BusinessObject).IsRoot;
         }
     }
 }

@@ -90,5 +90,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
         bool ShowUnallocatedDevicesOnly { get; set; }
 
         event EventHandler ShowUnallocatedDevicesOnlyChanged;
+
+        // The older devices tab's requests to add a host to the domain by a typed name and to cancel adding a found one
+        // (111 UnattachedHostGroupSelectedController, DomainCandidatesHostController)
+        event EventHandler<DRAREREX.Framework.Utility.DataEventArgs<string>> AddUndiscoveryHostToDomainRequest;
+
+        event EventHandler CancelAddingHostToDomainRequested;
     }
 }
