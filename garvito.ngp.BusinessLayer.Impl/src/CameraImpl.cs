@@ -152,6 +152,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<IArchiveDataSource> GetAvailableArchiveDataSources(bool excludeStoryBoards = false) { throw notServed(); }
         public IEnumerable<ITextSource> LinkedTextSources { get { throw notServed(); } }
         public bool BreaksUnusedConnections { get { return false; } }
+        public IVmdaSource GetSourceFor(IDetector2 detector) { throw notServed(); }
         public event EventHandler<EquipmentEventArgs> EquipmentEvent { add { } remove { } }
         public EEquipmentEventType TypeLastEquipmentEvent { get { throw notServed(); } }
         public IEnumerable<IReplicationArchiveBinding> GetOnDemandReplications(string[] sourceArchives = null) { throw notServed(); }

@@ -235,6 +235,11 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         public string Name { get; private set; }
 
+        public Drarerex.Ngp.BusinessLayer.Configuration.ISettings GetSettings()
+        {
+            throw new NotSupportedException();
+        }
+
         public override string ToString()
         {
             return Name;

@@ -108,6 +108,9 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         public bool BreaksUnusedConnections => _camera.BreaksUnusedConnections;
 
+        public IVmdaSource GetSourceFor(IDetector2 detector) =>
+            _vmdaSources.FirstOrDefault(source => source.ParentDetector != null && source.ParentDetector.Name == detector.Name);
+
         public event EventHandler<EquipmentEventArgs> EquipmentEvent { add { } remove { } }
 
         public EEquipmentEventType TypeLastEquipmentEvent => throw new NotSupportedException();

@@ -38,7 +38,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         /// </summary>
         private void applyTemplateCamera()
         {
-            var templateCameraParameters = _templateСamera.GetSettings();
+            var templateCameraParameters = _templateСamera.IpDevice.GetSettings();
 
             if (!_data.IsFirmwareReadOnly)
             {

@@ -15,7 +15,6 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
-using garvito.ngp.BusinessLayer.Events;
 using garvito.ngp.BusinessLayer.Global;
 using garvito.ngp.BusinessLayer.Impl;
 using garvito.ru.NVRBL;
@@ -74,6 +73,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 				return true;
 			}
 		}
+
+		public global::System.Threading.Tasks.Task ExecuteAsync(global::System.Threading.CancellationToken token = default) { Execute(); return global::System.Threading.Tasks.Task.CompletedTask; }
 
 		public void Execute()
 		{

@@ -168,7 +168,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
         private void copyProperties(
             IEnumerable<IUnitTypeDescriptor> templates,
             IEnumerable<IUnitTypeDescriptor> copies,
-            Func<IUnitTypeDescriptor, IUnitTypeDescriptor, bool> predicate
+            global::System.Func<IUnitTypeDescriptor, IUnitTypeDescriptor, bool> predicate
             )
         {
             // A template with no match copies nothing; if several targets match one template, each

@@ -110,7 +110,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 					Detector = cond,
 				};
 			// rule / action
-			var macroRule = createMacroRule(CameraName, _data.Archive.AccessPoint, detectorEvent);
+			var macroRule = createMacroRule(CameraName, _data.Archive.Name, detectorEvent);
 			macro.Rules[0] = new MacroRule
 			{
 				Action = macroRule,

@@ -229,6 +229,9 @@ namespace garvito.ngp.BusinessLayer
         /// </summary>
         bool BreaksUnusedConnections { get; }
 
+        /// <summary>The camera's VMDA source that the detector feeds.</summary>
+        IVmdaSource GetSourceFor(IDetector2 detector);
+
         /// <summary>Raised when the camera's connection to its device is made or lost.</summary>
         event EventHandler<EquipmentEventArgs> EquipmentEvent;
 

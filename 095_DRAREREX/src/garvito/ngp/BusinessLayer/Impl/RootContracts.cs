@@ -43,7 +43,7 @@ namespace garvito.ngp.BusinessLayer
     }
 
     /// <summary>A VMDA (object metadata) database of a host.</summary>
-    public interface IVmdaDatabase : DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent
+    public interface IVmdaDatabase : DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent, Drarerex.Ngp.BusinessLayer.Configuration.IConfigurable
     {
     }
 }
