@@ -9,6 +9,8 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors.Orderers;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Services;
+using Nbl = DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
@@ -68,9 +70,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             {
                 list.AddRange(new Attribute[]
 					                  {
-                                          new FileSystemAttribute(Host.FileSystem),
-						                  new FileBrowserFilterAttribute(StringResources. FolderBrowserAttributeCreator_FilterDescription, "^$"),
-                                          new EditorAttribute(typeof(FolderBrowserEditor), typeof (UITypeEditor)),
+                                          new Nbl.FileSystemAttribute(new Lazy<INodeRemoteFileSystem>(() => Host.RemoteFileSystem)),
+						                  new Nbl.FileBrowserFilterAttribute(StringResources. FolderBrowserAttributeCreator_FilterDescription, "^$"),
+                                          new EditorAttribute(typeof(Nbl.FolderBrowserEditor), typeof (UITypeEditor)),
 					                  });
             }
 
@@ -78,10 +80,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             {
                 list.AddRange(new Attribute[]
 	                                  {
-                                          new FileSystemAttribute(Host.FileSystem),
-                                          new TypeConverterAttribute(typeof(RemoteFileTypeConverter)),
-                                          new FileBrowserFilterAttribute(StringResources.ExportAgentTypeDescriptor_FilterDescription, FileFilterExpressions.WATERMARK_FILE_FILTER_EXPRESSION), 
-                                          new EditorAttribute(typeof(RemoteFileBrowserEditor), typeof (UITypeEditor))
+                                          new Nbl.FileSystemAttribute(new Lazy<INodeRemoteFileSystem>(() => Host.RemoteFileSystem)),
+                                          new TypeConverterAttribute(typeof(Nbl.RemoteFileTypeConverter)),
+                                          new Nbl.FileBrowserFilterAttribute(StringResources.ExportAgentTypeDescriptor_FilterDescription, FileFilterHelper.FileBrowserFilterExpression(FileSystemConsts.WATERMARK_FILE_EXTENSIONS)), 
+                                          new EditorAttribute(typeof(Nbl.RemoteFileBrowserEditor), typeof (UITypeEditor))
                                       });
             }
             return list;

@@ -12,6 +12,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
     using Drarerex.Ngp.BusinessLayer.Configuration;
 
     using garvito.ngp.BusinessLayer;
+    using DRAREREX.BusinessLayer.Contracts.Services;
+    using Nbl = DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors;
 
     public sealed class SpeakerOfCameraTypeDescriptor : ChildComponentOfCameraTypeDescriptor, IHostableTypeDescriptor
     {
@@ -32,9 +34,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             {
                 attributeCollection.AddRange(new Attribute[]
                 {
-                    new FileSystemAttribute(Host.FileSystem), new TypeConverterAttribute(typeof(RemoteFileTypeConverter)),
-                    new FileBrowserFilterAttribute(StringResources.SpeakerTypeDescriptor_FilterDescription, FileFilterExpressions.AUDIO_FILE_FILTER_EXPRESSION),
-                    new EditorAttribute(typeof(RemoteFileBrowserEditor), typeof(UITypeEditor))
+                    new Nbl.FileSystemAttribute(new Lazy<INodeRemoteFileSystem>(() => Host.RemoteFileSystem)), new TypeConverterAttribute(typeof(Nbl.RemoteFileTypeConverter)),
+                    new Nbl.FileBrowserFilterAttribute(StringResources.FilterName_AudioFile, FileFilterHelper.FileBrowserFilterExpression(FileSystemConsts.AUDIO_FILE_EXTENSIONS)),
+                    new EditorAttribute(typeof(Nbl.RemoteFileBrowserEditor), typeof(UITypeEditor))
                 });
             }
             return attributeCollection;
