@@ -199,6 +199,26 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { throw new NotSupportedException(); }
         }
 
+        public ITypedServiceProvider<INotifier> MailNotifiers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<INotifier> GsmNotifiers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<IHostSpeaker> AudioNotifiers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<IMMExportAgent> ExportAgents
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public void Dispose()
         {
             if (_events != null)
@@ -214,6 +234,11 @@ namespace garvito.ngp.BusinessLayer.Impl
         }
 
         public string Name { get; private set; }
+
+        public Drarerex.Ngp.BusinessLayer.Configuration.ISettings GetSettings()
+        {
+            throw new NotSupportedException();
+        }
 
         public override string ToString()
         {

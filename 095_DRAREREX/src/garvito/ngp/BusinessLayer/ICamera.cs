@@ -228,5 +228,14 @@ namespace garvito.ngp.BusinessLayer
         /// Tells that the camera's connections are dropped while no channel shows it (the domain record's flag).
         /// </summary>
         bool BreaksUnusedConnections { get; }
+
+        /// <summary>The camera's VMDA source that the detector feeds.</summary>
+        IVmdaSource GetSourceFor(IDetector2 detector);
+
+        /// <summary>Raised when the camera's connection to its device is made or lost.</summary>
+        event EventHandler<EquipmentEventArgs> EquipmentEvent;
+
+        /// <summary>The kind of the camera's last equipment event.</summary>
+        EEquipmentEventType TypeLastEquipmentEvent { get; }
     }
 }
