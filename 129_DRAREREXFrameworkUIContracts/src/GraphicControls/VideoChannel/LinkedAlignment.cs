@@ -114,15 +114,15 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel
         ActiveMotionWithoutSound = Archive,
         ActiveNoMotionWithoutSound = Archive,
         // The management API's names (046 ManagementApi): back to the live view on leaving the archive,
-        // and, older contract's name, for its caller: the splash shown while an archive position is set
+        // and the archive its channels enter before the archive position is set
         Online = Live,
-        Splash = 23,
+        Splash = Archive,
         // The layout selector's name (123 LayoutSelectorController) for the live view it switches back to,
         // and, older contract's name, for its caller: a channel whose video access is restricted
         Hidden = Live,
         Restriction = 24,
-        // The name the archive switch (119 ControllerManager.SwitchArchiveFor) shows while it sets the position
-        Loading = Splash,
+        // The name the archive switch (119 ControllerManager.SwitchArchiveFor) gives the archive it then sets the position of
+        Loading = Archive,
         // The archive's names (119 HorizontalTimelineController, SubstrateToolBarsController, EventBoardController):
         // a channel in the archive, which it enters paused
         Paused = Archive,
