@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Web;
 using System.Windows.Forms;
@@ -48,7 +49,9 @@ namespace DRAREREX.Application.LanriNix
 				var webBinding = new WebHttpBinding
 				{
 					MaxBufferSize = int.MaxValue,
-					MaxReceivedMessageSize = int.MaxValue
+					MaxReceivedMessageSize = int.MaxValue,
+					// The operations take the body as a stream and read its JSON themselves, whatever its content type.
+					ContentTypeMapper = new RawContentTypeMapper()
 				};
 				webServiceHost.AddServiceEndpoint(serviceContractType, webBinding, "");
 				// Find assumes WebServiceHost has already added a ServiceDebugBehavior; if none is
@@ -68,6 +71,11 @@ namespace DRAREREX.Application.LanriNix
 			}
 			// Callers get null on any failure instead of an exception.
 			return null;
+		}
+
+		public class RawContentTypeMapper : WebContentTypeMapper
+		{
+			public override WebContentFormat GetMessageFormatForContentType(string contentType) => WebContentFormat.Raw;
 		}
 
 		/// <summary>

@@ -38,8 +38,9 @@ namespace ClientStart.Tests
                 Assert.That(web.UploadString(root + "/v2/Authenticate", credentials), Does.Contain("ALREADY REPORTED"));
                 management.Verify(m => m.Authenticate(It.IsAny<AuthenticateParams>()), Times.Never);
 
+                // as a REST client sends it: the body reaches the operation raw all the same
                 management.Object.State = ApplicationState.Unlogged;
-                web.Headers[HttpRequestHeader.ContentType] = "text/plain";
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
                 Assert.That(web.UploadString(root + "/Authenticate", credentials),
                     Is.EqualTo("{\"Status\":\"ERROR\",\"Description\":\"refused\"}"));
             }
@@ -48,7 +49,7 @@ namespace ClientStart.Tests
         private static WebServiceHost open(Type contract, Type service, string url)
         {
             var host = new WebServiceHost(service, new Uri(url));
-            host.AddServiceEndpoint(contract, new System.ServiceModel.WebHttpBinding(), "");
+            host.AddServiceEndpoint(contract, new System.ServiceModel.WebHttpBinding { ContentTypeMapper = new DRAREREX.Application.LanriNix.Program.RawContentTypeMapper() }, "");
             host.Open();
             return host;
         }
