@@ -507,6 +507,22 @@ namespace VideoControllers.Tests
             Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
         }
 
+        // Job 1.13: the area zoom's rectangle (the PTZ area zoom of 046 AreaZoomExtender, the channel's digital area zoom)
+        // is drawn by 003 AreaZoomViewRenderer in its view's style's colours, which only the theme gives.
+        [Test]
+        public void ClientThemeStylesTheAreaZoomViews()
+        {
+            var factory = new UIControlsFactory();
+            // 046 AreaZoomExtender.AREA_ZOOM_VIEW_SKIN_ID
+            var telemetry = (GraphicControl)factory.CreateTelemetryAreaZoomView("{D344425A-DF52-4334-990F-1A92E9BF8234}");
+            var digital = (GraphicControl)factory.CreateDigitalAreaZoomView(VideoChannelElementsView.AREA_ZOOM_VIEW_SKIN_ID);
+            foreach (var view in new[] { telemetry, digital })
+            {
+                view.ApplySkin();
+                Assert.That(((DRAREREX.Framework.UI.Contracts.GraphicControls.AreaZoomView.IAreaZoomView)view).Style, Is.Not.Null, view.SkinId);
+            }
+        }
+
         // Job 1.13: the telemetry panel's continuous joystick and levers (133 AbstractPseudo3DControl) take their size,
         // normal image and slice images (a component folder of the theme's resources) only from their skins, and the
         // levers panel its height; without them the joystick and levers have no size and can't be dragged.
