@@ -259,6 +259,7 @@ typedef struct Group
     double frame;
     struct timespec last;
     unsigned long long startUs;
+    int reset; /* set by ArchiveGroup_ResetPlayback: the next Advance shows the frame at the position itself */
 } Group;
 
 /* A port shows its group's source (instanceId), answers with the cookie of the last request and keeps its audio. */
@@ -570,6 +571,7 @@ int ArchiveGroup_ResetPlayback(void *group, int mode, PortEndpointSetting *setti
     MonitorGroup *g = group;
     clock_gettime(CLOCK_MONOTONIC, &g->group.last);
     g->group.frame = 0;
+    g->group.reset = 1;
     g->group.startUs = settings[0].startTime;
     MonitorPort *first = monitorPort(g->monitor, settings[0].port);
     if (settings[0].startPos == 3 && first != NULL && recordedFrom(first->source, g->group.startUs) != 0)
@@ -622,6 +624,7 @@ static void advanceGroup(Group *g)
     double ms = (now.tv_sec - g->last.tv_sec) * 1000.0 + (now.tv_nsec - g->last.tv_nsec) / 1000000.0;
     if (g->speedDiv != 0)
         g->frame += ms / FRAME_MS * g->speedMul / g->speedDiv;
+    g->reset &= g->speedMul == 0;
     g->last = now;
 }
 
@@ -638,7 +641,8 @@ int ArchiveGroup_SetPlaybackSpeed(void *group, short speedMul, short speedDiv)
     return 1;
 }
 
-/* One frame on; a group that plays keeps playing. */
+/* One frame on (the first after a playback reset: the frame at the position, as the engine decodes it then); a group
+   that plays keeps playing. */
 void ArchiveGroup_Advance(void *group)
 {
     if (group == NULL)
@@ -646,7 +650,8 @@ void ArchiveGroup_Advance(void *group)
     pthread_mutex_lock(&s_monitorLock);
     Group *g = &((MonitorGroup *)group)->group;
     advanceGroup(g);
-    g->frame = (long)g->frame + 1;
+    g->frame = g->reset ? g->frame : (long)g->frame + 1;
+    g->reset = 0;
     pthread_mutex_unlock(&s_monitorLock);
 }
 

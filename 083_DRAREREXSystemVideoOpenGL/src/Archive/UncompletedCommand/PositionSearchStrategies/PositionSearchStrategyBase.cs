@@ -141,11 +141,13 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.PositionSearch
             return record == null ? null : new FragmentPosition(record, SeekPosition.Begin);
         }
 
-        /// <summary>The beginning of the last record starting before the end, or null.</summary>
+        /// <summary>The beginning of the last record starting before the end, or null; also null while the time just
+        /// before that beginning is not loaded (the record is cut at the loaded data's edge, its beginning unknown), so
+        /// that the earlier data is asked for.</summary>
         protected FragmentPosition GetPreviousArchiveFragmentPosition(DateTime startTime, DateTime endTime)
         {
             var record = getRecords(new TimeRange(startTime, endTime)).Where(r => r.Begin < endTime).OrderByDescending(r => r.Begin).FirstOrDefault();
-            return record == null ? null : new FragmentPosition(record, SeekPosition.Begin);
+            return record == null || HasHolesInRange(new TimeRange(record.Begin.AddMilliseconds(-1), record.Begin)) ? null : new FragmentPosition(record, SeekPosition.Begin);
         }
 
         private bool selectTrack(Guid trackId)
