@@ -347,6 +347,33 @@ namespace VideoControllers.Tests
             }
         }
 
+        // Job 1.6: a severity that shows the event search rule's Comment box (133 EventPropertyView) leaves its Severity and
+        // Initiators lists as high as their boxes: a combo (133 BaseCombo) takes its height from its box and button, so
+        // the rule grows instead of squeezing the lists to nothing.
+        [Test]
+        public void ClientThemeKeepsTheEventRulesListsAsHighAsTheirBoxes()
+        {
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var rule = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties.EventPropertyView();
+                var combos = ((DRAREREX.Framework.UI.Layouts.BoxLayout)rule.Layout).Items.OfType<DRAREREX.Framework.UI.GraphicControls.UniversalControls.BaseCombo>().ToList();
+                ((ComboBox)combos[0]).SelectedData = EventFilter.Alerts;
+                rule.ValidateLayout();
+
+                Assert.That(combos, Has.Count.EqualTo(2));
+                foreach (var combo in combos)
+                    Assert.That(combo.Height, Is.EqualTo(combo.View.Height).And.GreaterThan(0));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(textures);
+            }
+        }
+
         // Job 1.11: the export dialog (133 ExportNotesDialog) picks an interval with its period's calendar and confirm
         // buttons and time edits (a text box between spin buttons, sized from their images), its format combo is laid
         // out at its images' size, and its skin keeps it as wide as its Print, Export and Cancel buttons.

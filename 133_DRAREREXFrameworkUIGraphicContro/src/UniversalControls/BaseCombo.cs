@@ -33,6 +33,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             layout.Add(view, 0, 0);
             layout.Add(DropDownButton, 1, 0, Alignment.CENTER);
             Layout = layout;
+            // As high as its box and button: a layout short of room shrinks it no further.
+            AutoSize = true;
         }
 
         public UniversalWidget View { get; }
