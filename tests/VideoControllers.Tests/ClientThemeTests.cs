@@ -369,6 +369,33 @@ namespace VideoControllers.Tests
             }
         }
 
+        // Job 1.6: a severity that shows the event search rule's Comment box (133 EventPropertyView) leaves its Severity and
+        // Initiators lists as high as their boxes: a combo (133 BaseCombo) takes its height from its box and button, so
+        // the rule grows instead of squeezing the lists to nothing.
+        [Test]
+        public void ClientThemeKeepsTheEventRulesListsAsHighAsTheirBoxes()
+        {
+            var textures = Mock.Of<ITextureManager>();
+            ServiceLocator.RegisterInstance(textures);
+            if (CallHelper.UiSynchronizationContext == null)
+                CallHelper.InitializeMainTaskScheduler();
+            try
+            {
+                var rule = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveSearch.Properties.EventPropertyView();
+                var combos = ((DRAREREX.Framework.UI.Layouts.BoxLayout)rule.Layout).Items.OfType<DRAREREX.Framework.UI.GraphicControls.UniversalControls.BaseCombo>().ToList();
+                ((ComboBox)combos[0]).SelectedData = EventFilter.Alerts;
+                rule.ValidateLayout();
+
+                Assert.That(combos, Has.Count.EqualTo(2));
+                foreach (var combo in combos)
+                    Assert.That(combo.Height, Is.EqualTo(combo.View.Height).And.GreaterThan(0));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(textures);
+            }
+        }
+
         // Job 1.11: the export dialog (133 ExportNotesDialog) picks an interval with its period's calendar and confirm
         // buttons and time edits (a text box between spin buttons, sized from their images), its format combo is laid
         // out at its images' size, and its skin keeps it as wide as its Print, Export and Cancel buttons.
@@ -527,6 +554,22 @@ namespace VideoControllers.Tests
             Assert.That(strip.ToArchiveMaxButton.Width, Is.LessThanOrEqualTo(strip.Width));
             Assert.That(position.CrossResourceSet, Is.Not.Null);
             Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
+        }
+
+        // Job 1.13: the area zoom's rectangle (the PTZ area zoom of 046 AreaZoomExtender, the channel's digital area zoom)
+        // is drawn by 003 AreaZoomViewRenderer in its view's style's colours, which only the theme gives.
+        [Test]
+        public void ClientThemeStylesTheAreaZoomViews()
+        {
+            var factory = new UIControlsFactory();
+            // 046 AreaZoomExtender.AREA_ZOOM_VIEW_SKIN_ID
+            var telemetry = (GraphicControl)factory.CreateTelemetryAreaZoomView("{D344425A-DF52-4334-990F-1A92E9BF8234}");
+            var digital = (GraphicControl)factory.CreateDigitalAreaZoomView(VideoChannelElementsView.AREA_ZOOM_VIEW_SKIN_ID);
+            foreach (var view in new[] { telemetry, digital })
+            {
+                view.ApplySkin();
+                Assert.That(((DRAREREX.Framework.UI.Contracts.GraphicControls.AreaZoomView.IAreaZoomView)view).Style, Is.Not.Null, view.SkinId);
+            }
         }
 
         // Job 1.13: the telemetry panel's continuous joystick and levers (133 AbstractPseudo3DControl) take their size,
