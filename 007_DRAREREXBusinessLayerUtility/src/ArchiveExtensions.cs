@@ -4,7 +4,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.BusinessLayer.Utility
 {
-    public static class ArchiveExtensions
+    public static partial class ArchiveExtensions
     {
         private const float DAYS_PER_MONTH = 30f;
         private const float DAYS_PER_YEAR = 365f;

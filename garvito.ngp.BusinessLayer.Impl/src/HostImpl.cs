@@ -17,7 +17,7 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// hosts/&lt;node&gt;/Cameras/EventSupplier and handed to the camera or zone they name. The cameras of its IP devices
     /// join its cameras once the devices are read (IpDevices); their microphones are bound with AddLink/DeleteLink.
     /// </summary>
-    internal class HostImpl : IHost, IDisposable
+    internal partial class HostImpl : IHost, IDisposable
     {
         private readonly Container<ICamera> _cameras;
         private readonly Container<IVmdaDatabase> _vmdaDatabases;

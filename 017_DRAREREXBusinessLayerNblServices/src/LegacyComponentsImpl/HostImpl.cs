@@ -12,7 +12,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// Host node view built from a HostStatus snapshot; the time zone and remote file system are
     /// fetched lazily and cached for the object's lifetime.
     /// </summary>
-    public class HostImpl : IHost
+    public partial class HostImpl : IHost
     {
         public event EventHandler DisplayNameChanged;
 

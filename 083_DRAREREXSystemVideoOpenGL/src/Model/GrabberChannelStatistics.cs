@@ -7,7 +7,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
     /// <summary>
     /// A grabber channel's statistics, as GetVideoStatisticsCommand asks them.
     /// </summary>
-    internal static class GrabberChannelStatistics
+    public static class GrabberChannelStatistics
     {
         /// <summary>
         /// The latest statistics the endpoint statistics observer holds for the channel's access point; null when no

@@ -20,7 +20,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 /// Archive component that wraps one server binding and exposes it as a storage binding, a
 /// replication binding or both, chosen by the binding's source kinds.
 /// </summary>
-internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
+internal partial class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 {
 	private readonly List<IArchiveBinding> _wrappedBindings = new List<IArchiveBinding>();
 

@@ -91,6 +91,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo
         public DateTime SceneChangeDetectorActivityLastUtcTime { get; set; }
         public Boolean HasArchive => Camera?.HasActivatedArchive ?? false;
         public bool HasArchiveReplicas { get; set; }
+
+        /// <summary>
+        /// The detector flags and archive presence as the older status command (119 GetCameraStatusInfoCommand)
+        /// collects them on its first pass over a camera.
+        /// </summary>
+        public ICameraRarelyChangedData RarelyChangedData { get; } = new CameraRarelyChangedData();
         public TimeSpan? ReplicationFinishEstimation { get; set; }
     }
 }

@@ -3,6 +3,8 @@ using System.Threading.Tasks;
 using System;
 using System.ComponentModel;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo;
 using DRAREREX.Framework.UI.Utility;
@@ -10,6 +12,9 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Logging;
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.System.Video.OpenGL.Model;
+using Norvivio.Bl.Events;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
 using garvito.ngp.BusinessLayer;
 
@@ -81,30 +86,31 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
         {
             // If an exception is thrown, whatever fields were filled before it are returned as
             // they are, not a fresh empty result.
-            ICameraStatusInfo statusInfo = CameraStatusInfo.Empty;
+            CameraStatusInfo statusInfo = new CameraStatusInfo(null, null);
 
             try
             {
+                // The older status's Camera and CameraAdapter are the current status's adapter, from which it reads
+                // the camera's name, liveness and detector flags itself.
+                statusInfo = new CameraStatusInfo(camera.Host?.Name, _blProvider.GetCameraAdapter(camera.Name));
                 statusInfo.IsRealData = true;
-                statusInfo.Camera = camera;
-                statusInfo.CameraAdapter = _blProvider.GetCameraAdapter(camera);
+                // The archive video channel is the adapter's channel that its archives record.
+                var archiveVideoChannel = statusInfo.Camera.GetVideoChannelFor(statusInfo.Camera.GetAvailableArchiveDataSources());
 
-                var objectNamingService = ServiceLocator.GetInstance<IObjectNamingService>();
-                statusInfo.CameraName = objectNamingService.GetDisplayName(camera);
                 // A camera counts as alive only when it is both connected and activated; FPS is
                 // read only for alive cameras.
-                statusInfo.IsAlive = camera.IsConnected() && camera.IsActivated;
+                bool isAlive = !statusInfo.Camera.IsConnectionBroken && camera.IsActivated;
 
-                if (statusInfo.IsAlive)
+                if (isAlive)
                 {
-                    if (statusInfo.CameraAdapter.ArchiveVideoChannel != null)
+                    if (archiveVideoChannel != null)
                     {
-                        statusInfo.ActualArchiveFPS = camera.ArchiveVideoChannel.GetStatistic().FPS;
+                        statusInfo.ActualArchiveFPS = archiveVideoChannel.GetStatistic()?.Fps ?? 0f;
                     }
                 }
 
                 // Maximum FPS and archive depth are read even for cameras that are not alive.
-                statusInfo.MaxArchiveFPS = camera.GetMaxArchiveFPS();
+                statusInfo.MaxArchiveFPS = ((INblCamera)camera).GetMaxFps();
 
                 // Stays 0 when the camera has no archives, and the deepest archive wins. Example:
                 // depths 3 and 7 give 7.
@@ -112,26 +118,26 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
                 foreach (IArchive archive in camera.Archives)
                 {
                     long recBytesRate = 0,recSizeBytes = 0, archiveDepth = 0;
-                    archive.GetCameraRecordRateAndSize(ref recBytesRate, ref recSizeBytes, camera, statusInfo.CameraAdapter.ArchiveVideoChannel, statusInfo.CameraAdapter.GetAvailableDetectorTrackingSources());
+                    archive.GetCameraRecordRateAndSize(ref recBytesRate, ref recSizeBytes, camera, archiveVideoChannel, statusInfo.Camera.GetAvailableVmdaSources());
                     ArchiveExtensions.GetDepthTextPresentation(recBytesRate, recSizeBytes, out archiveDepth);
                     if (archiveDepth > maxArchiveDepth)
                     {
                         maxArchiveDepth = archiveDepth;
                     }
                 }
-                statusInfo.MaxArchiveDepth = maxArchiveDepth;
+                statusInfo.ArchiveDepth = maxArchiveDepth;
 
                 // Detector flags and archive presence are filled only on the first collection for
                 // a camera.
                 if (_collectFullData)
                 {
                     statusInfo.RarelyChangedData.IsDegradationDetectorEnabled =
-                        camera.IsDetectorActivated("QualityDegradation");
+                        camera.IsDetectorActivated(EDetectorsGroup.Degradation);
                     statusInfo.RarelyChangedData.IsMovingDetectorEnabled =
-                        camera.IsDetectorActivated("MotionDetection");
+                        camera.IsDetectorActivated(EDetectorsGroup.Motion);
                     statusInfo.RarelyChangedData.IsReplaceDetectorEnabled =
-                        camera.IsDetectorActivated("SceneChange");
-                    statusInfo.RarelyChangedData.HasArchive = statusInfo.CameraAdapter.CameraHasDefaultArchive;
+                        camera.IsDetectorActivated(EDetectorsGroup.RedundancyLost);
+                    statusInfo.RarelyChangedData.HasArchive = camera.DefaultArchive != null;
                 }
             }
             catch (Exception ex)

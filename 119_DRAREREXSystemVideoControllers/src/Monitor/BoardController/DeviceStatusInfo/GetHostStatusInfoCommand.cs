@@ -11,6 +11,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Logging;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Video.Controls.Monitor.Board.DeviceStatusInfo;
 using garvito.ngp.BusinessLayer;
 
@@ -92,7 +93,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
             IHostStatusInfo hostStatusInfo = getExistHostInfo(hostContainer, true);
             if (hostStatusInfo.IsExist)
             {
-                IHost host = hostContainer.Host;
+                IHost host = _domain.Hosts.Lookup(hostContainer.Name);
                 // A host that is missing, inactive or invalid is reported inactive and none of its
                 // statistics are read.
                 hostStatusInfo.IsActive = host != null && host.IsActive() && host.IsHostValid();
@@ -161,7 +162,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
         private IHostStatusInfo getExistHostInfo(IStatusHostContainer hostContainer, bool isRealData)
         {
             IHostStatusInfo hostStatusInfo = new HostStatusInfo(hostContainer, isRealData);
-            hostStatusInfo.IsExist = _domain.IsHostExist(hostContainer.Name);
+            hostStatusInfo.IsExist = _domain.Hosts.Exists(hostContainer.Name);
 
             return hostStatusInfo;
         }
