@@ -39,7 +39,7 @@ namespace DRAREREX.BusinessLayer.Model
     /// <see cref="IComponentPropertiesChangedObserver"/>: a component a root's collections report changed is told to
     /// that observer's listeners.
     /// </summary>
-    public class BusinessLayerProvider : IBusinessLayerProvider, IComponentPropertiesChangedObserver
+    public partial class BusinessLayerProvider : IBusinessLayerProvider, IComponentPropertiesChangedObserver
     {
         private readonly CompositeDisposable _cleanup = new CompositeDisposable();
         private readonly ConditionalWeakTable<IRootContainer, SemaphoreSlim> _configSections = new ConditionalWeakTable<IRootContainer, SemaphoreSlim>();

@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
     /// Drop-down folder picker: a label and a button toggle a pop-up tree that is attached to the
     /// root pane only while shown, and closes on a click elsewhere, Return or Escape.
     /// </summary>
-    public class TreeViewSelector : Widget.Widget, ITreeViewSelector
+    public partial class TreeViewSelector : Widget.Widget, ITreeViewSelector
     {
         #region Fields
 

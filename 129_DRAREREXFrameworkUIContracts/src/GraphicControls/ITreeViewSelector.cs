@@ -10,7 +10,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
     /// <summary>
     /// Such control switches trees.
     /// </summary>
-    public interface ITreeViewSelector : IWidget
+    public partial interface ITreeViewSelector : IWidget
     {
         /// <summary>
         /// Occurs when the selected node has been changed.

@@ -13,6 +13,8 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
+using global::System.Linq;
 using DRAREREX.System.Video.Contracts.Controllers;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 
@@ -52,7 +54,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		/// <value>The type of the switcher.</value>
 		public override SearchFragmentSwitcherType SwitcherType
 		{
-			get { return SearchFragmentSwitcherType.AlertAndCoordinates; }
+			get { return SearchFragmentSwitcherType.Alerts; }
 		}
 
 		/// <summary>
@@ -65,10 +67,11 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			{
 				return null;
 			}
-			SearchFragmentEventFilter filter = getDataFilter();
+			// The older flat filter is the current filter's one initiator.
+			SearchFragmentEventFilter.Initiator filter = getDataFilter().Initiators[0];
 			// Alert flags and initiator flags are combined into one EventFilter value, in the same
 			// way saveFilter stores them.
-			return new FragmentSearchHistoryAlertStep(filter.AlertFlagType | filter.Initiators, getInitiatorName(filter), filter.StartRecord, filter.DetectorEvents);
+			return new FragmentSearchHistoryAlertStep(filter.AlertFlagType | filter.Initiators, getInitiatorName(), filter.StartRecord, filter.DetectorEvents);
 		}
 
 		/// <summary>
@@ -110,16 +113,16 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			StoreCameraName(channel);
 
 			// Throws when the camera has no fragment search settings.
-			IFragmentsSearchSettings config = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera), "get config for camera");
+			IFragmentsSearchSettings config = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain), "get config for camera");
 
 			_view = _controlsLibrary.CreateSearchFragmentEventFilterView(SEARCH_FRAGMENT_EVENT_FILTER_VIEW_SKIN_ID);
 			ViewContainer.Content = _view;
 			_eventInitiatorController = new EventInitiatorFilterController(_view.EventInitiatorSelector,
-				channel.CameraAdapter.Camera, config.EventFilter, config.InitiatorName);
+				channel.Camera.Camera, config.EventFilter, config.InitiatorName);
 			restoreFilter(config);
 			return new SearchContentInfo(ViewContainer, StringResources.ArchiveFragmentsSearch_AlertMode,
 				StringResources.ArchiveFragmentsSearch_AlertModeTooltip,
-				config.FragmentSwitcherType == SearchFragmentSwitcherType.AlertAndCoordinates);
+				config.FragmentSwitcherType == SearchFragmentSwitcherType.Alerts);
 		}
 
 		/// <summary>
@@ -145,7 +148,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			}
 			SearchFragmentEventFilter filter = getDataFilter();
 			// Filter choices are persisted for the camera before the request is sent.
-			saveFilter(filter);
+			saveFilter(filter.Initiators[0]);
 			forwarder.ForwarAlertRequest(filter);
 		}
 
@@ -169,60 +172,63 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		private void restoreFilter(IFragmentsSearchSettings config)
 		{
 			// When the camera's last mode was not alert search, every alert type is checked.
-			EventFilter eventFilter = config.FragmentSwitcherType == SearchFragmentSwitcherType.AlertAndCoordinates ? config.EventFilter : EventFilter.Everything;
+			EventFilter eventFilter = config.FragmentSwitcherType == SearchFragmentSwitcherType.Alerts ? config.EventFilter : EventFilter.All;
 			_view.AlertTypeSelector.InitCheckBoxes(eventFilter);
 			_view.OtherEventsFilter.IsDetectorEventsApplicable = config.DetectorEvents;
 			_view.OtherEventsFilter.IsStartFragmentApplicable = config.StartRecord;
 		}
 
-		private void saveFilter(SearchFragmentEventFilter filter)
+		private void saveFilter(SearchFragmentEventFilter.Initiator filter)
 		{
 			if (_view != null && _eventInitiatorController != null)
 			{
-				IFragmentsSearchSettings config = CameraConfiguration.GetFragmentsSearchSettings(Camera);
+				IFragmentsSearchSettings config = CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain);
 				// Alert type and initiator flags share one EventFilter field.
 				config.EventFilter = filter.AlertFlagType | filter.Initiators;
-				config.InitiatorName = getInitiatorName(filter);
+				config.InitiatorName = getInitiatorName();
 				config.DetectorEvents = filter.DetectorEvents;
 				config.StartRecord = filter.StartRecord;
-				config.FragmentSwitcherType = SearchFragmentSwitcherType.AlertAndCoordinates;
-				CameraConfiguration.SetFragmentsSearchSettings(Camera, config);
+				config.FragmentSwitcherType = SearchFragmentSwitcherType.Alerts;
+				CameraConfiguration.SetFragmentsSearchSettings(Camera, Domain, config);
 				SaveConfig();
 			}
 		}
 
-		private string getInitiatorName(SearchFragmentEventFilter filter)
+		private string getInitiatorName()
 		{
 			// Engine, detector and ray are checked in that order; the first one set names the
-			// initiator, otherwise the name is empty.
-			if (filter.DetectorEngine != null)
+			// initiator, otherwise the name is empty (the initiator controller holds the filter's selection).
+			if (_eventInitiatorController.DetectorEngine != null)
 			{
-				return filter.DetectorEngine.Name;
+				return _eventInitiatorController.DetectorEngine.Name;
 			}
-			if (filter.Detector != null)
+			if (_eventInitiatorController.Detector != null)
 			{
-				return filter.Detector.First.Name;
+				return _eventInitiatorController.Detector.First.Name;
 			}
-			if (filter.Ray != null)
+			if (_eventInitiatorController.Ray != null)
 			{
-				return filter.Ray.Name;
+				return _eventInitiatorController.Ray.Name;
 			}
 			return string.Empty;
 		}
 
 		private SearchFragmentEventFilter getDataFilter()
 		{
-			return new SearchFragmentEventFilter
-			{
-				Detector = _eventInitiatorController.Detector,
-				DetectorEngine = _eventInitiatorController.DetectorEngine,
-				Ray = _eventInitiatorController.Ray,
-				Initiators = _eventInitiatorController.Initiators,
-				StartRecord = _view.OtherEventsFilter.IsStartFragmentApplicable,
-				EndRecord = false,
-				DetectorEvents = _view.OtherEventsFilter.IsDetectorEventsApplicable,
-				AlertFlagType = _view.AlertTypeSelector.SelectedFilter
-			};
+			// The older flat filter is the current filter's one initiator: its start-of-record and detector-event
+			// choices are flags of its AlertFlagType, its detector the camera's server detector of the same access
+			// point, its engine the detector type.
+			var detector = _eventInitiatorController.Detector;
+			var filter = new SearchFragmentEventFilter();
+			var initiator = filter.Initiators[0];
+			initiator.Detector = detector?.First.Camera.NblDetectors.FirstOrDefault(d => d.AccessPoint == detector.First.Name);
+			initiator.DetectorType = _eventInitiatorController.DetectorEngine?.TypeName;
+			initiator.Ray = _eventInitiatorController.Ray;
+			initiator.Initiators = _eventInitiatorController.Initiators;
+			initiator.AlertFlagType = _view.AlertTypeSelector.SelectedFilter
+				| (_view.OtherEventsFilter.IsStartFragmentApplicable ? EventFilter.StartRecord : EventFilter.None)
+				| (_view.OtherEventsFilter.IsDetectorEventsApplicable ? EventFilter.DetectorEvents : EventFilter.None);
+			return filter;
 		}
 	}
 }

@@ -2,11 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.LocalizableResources;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.Framework.BaseUtils;
+// The detectors of an engine are the older root's IDetector2.
+using IDetector = garvito.ngp.BusinessLayer.IDetector2;
 
 namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 {
@@ -191,14 +196,14 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
             _initiators.Clear();
             // This root node always exists, so it is the default selection whenever the saved
             // initiator no longer appears in the rebuilt tree.
-            var allNode = initNode(StringResources.EventsFilterDialog_AllInitiators, SearchFragmentEventFilter.AllInitiators);
+            var allNode = initNode(StringResources.EventsFilterDialog_AllInitiators, EventFilter.Initiators);
             allNode.Nodes.Add(initNode(StringResources.EventsFilterDialog_InitiatedByOperator, EventFilter.InitiatedByOperator));
             foreach (IDetectorEngine engine in _camera.DetectorEngines)
             {
                 allNode.Nodes.Add(createDetectorsNode(engine));
             }
 
-            if (_camera.Equipment.Rays.Count > 0)
+            if (_camera.Equipment.Rays.Count() > 0)
                 allNode.Nodes.Add(createRay());
 
             _initiatorSelector.SetContent(new global::System.Collections.Generic.List<global::System.Windows.Forms.TreeNode>() {allNode});
@@ -222,7 +227,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         private global::System.Windows.Forms.TreeNode createRay()
         {
             string displayName = StringResources.EventsFilterDialog_Ray;
-            global::System.Windows.Forms.TreeNode node = initNode(displayName, EventFilter.InitiatedByRay);
+            global::System.Windows.Forms.TreeNode node = initNode(displayName, EventFilter.InitiatedBySensor);
             foreach (IRay sensor in _camera.Equipment.Rays)
             {
                 node.Nodes.Add(initNode(_namingService.GetDisplayName(sensor), sensor));

@@ -20,7 +20,7 @@ namespace DRAREREX.BusinessLayer.Contracts;
 /// <summary>
 /// Extends IDisposable, so whoever creates the provider is responsible for disposing it.
 /// </summary>
-public interface IBusinessLayerProvider : IDisposable
+public partial interface IBusinessLayerProvider : IDisposable
 {
     /// <summary>
     /// Dictionary designed for special experimental feature - nested folders.

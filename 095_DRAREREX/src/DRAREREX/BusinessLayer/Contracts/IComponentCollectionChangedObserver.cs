@@ -11,7 +11,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// One event per component kind; AnyCollectionChanged is typed by the common IComponent, and
 	/// the domain event uses the plain collection change handler.
 	/// </summary>
-	public interface IComponentCollectionChangedObserver
+	public partial interface IComponentCollectionChangedObserver
 	{
 		event CollectionChangeEventHandler DomainCollectionChanged;
 
