@@ -1,10 +1,11 @@
+using System.Linq;
 using garvito.ngp.BusinessLayer;
 using Norvivio.Bl.Events;
 
 namespace DRAREREX.BusinessLayer.Utility
 {
     /// <summary>
-    /// The older root's host state questions (119 GetHostStatusInfoCommand), read from the host's current status.
+    /// The older root's host state questions (119 GetHostStatusInfoCommand, ArchiveSearchModeMomentQuestSwitcher).
     /// </summary>
     public static class HostStateExtensions
     {
@@ -23,6 +24,22 @@ namespace DRAREREX.BusinessLayer.Utility
         {
             var state = host.HostStatus?.Status;
             return state != HostStatus.Types.EHostState.HostAlien && state != HostStatus.Types.EHostState.HostForbidden;
+        }
+
+        /// <summary>
+        /// True when the host keeps a VMDA (object metadata) database (119 ArchiveSearchModeMomentQuestSwitcher).
+        /// </summary>
+        public static bool CheckVmdaDbActivated(this IHost host)
+        {
+            return host.VmdaDatabases.Count > 0;
+        }
+
+        /// <summary>
+        /// True when a camera of the host records the tracks of its objects.
+        /// </summary>
+        public static bool CheckAnyTrackRecord(this IHost host)
+        {
+            return host.Cameras.Any(camera => camera.IsRecordingObjectsTrackingEnabled());
         }
     }
 }

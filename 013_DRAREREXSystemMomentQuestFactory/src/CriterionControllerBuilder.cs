@@ -6,6 +6,7 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.MomentQuest.Contract;
 using DRAREREX.System.MomentQuest.Contract.Factory;

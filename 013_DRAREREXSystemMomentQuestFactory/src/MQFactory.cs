@@ -26,5 +26,22 @@ namespace DRAREREX.System.MomentQuest.Factory
         {
             return new ParameterCorrector();
         }
+
+        /// <summary>
+        /// The criterion controllers are built with a parameter controller factory of their own corrector.
+        /// </summary>
+        public IMqController CreateMqController(ICriterionEditorController criterionEditorController,
+            DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ICriteriaView criteriaView,
+            IGraphicControlsFactory factory)
+        {
+            var parameterControllerFactory = new ParameterControllerFactory(factory) { Corrector = CreateParameterCorrector() };
+            return new MqController(criterionEditorController, criteriaView, new CriterionControllerBuilder(factory, parameterControllerFactory));
+        }
+
+        public IQueryFiller CreateQueryFiller(DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager.IQueryManager queryManager,
+            DRAREREX.Framework.UI.Contracts.GraphicControls.Combobox.ICombobox querySelector)
+        {
+            return new QueryFiller(queryManager, querySelector);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.MomentQuest.Contract;
 using DRAREREX.System.MomentQuest.Contract.Controller;
 using DRAREREX.System.MomentQuest.Contract.Factory;

@@ -13,5 +13,20 @@ namespace DRAREREX.System.MomentQuest.Contract.Factory
         ICriterionEditorController CreateCriterionEditorController(IPrimitiveView view, IGraphicControlsFactory factory);
 
         IParameterCorrector CreateParameterCorrector();
+
+        /// <summary>
+        /// The older fragment search's MomentQuest controller (119 ArchiveSearchModeMomentQuestSwitcher): the editor's
+        /// criterion shown in the criteria view, its parameters edited through the factory's views.
+        /// </summary>
+        IMqController CreateMqController(ICriterionEditorController criterionEditorController,
+            DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel.SearchFragments.MomentQuest.ICriteriaView criteriaView,
+            IGraphicControlsFactory factory);
+
+        /// <summary>
+        /// Keeps the saved queries' selector in step with the camera's query manager (119
+        /// ArchiveSearchModeMomentQuestSwitcher).
+        /// </summary>
+        IQueryFiller CreateQueryFiller(DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager.IQueryManager queryManager,
+            DRAREREX.Framework.UI.Contracts.GraphicControls.Combobox.ICombobox querySelector);
     }
 }

@@ -10,7 +10,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Builder
     /// Shared base for builders of one criterion type each: finds supplied parameters by exact type
     /// and falls back to new default instances.
     /// </summary>
-    public abstract class BaseCriterionBuilder : ICriterionBuilder
+    public abstract partial class BaseCriterionBuilder : ICriterionBuilder
     {
         protected BaseCriterionBuilder()
         {

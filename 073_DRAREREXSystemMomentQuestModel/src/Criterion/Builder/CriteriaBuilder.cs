@@ -27,6 +27,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Builder
                 };
         }
 
+        public IEnumerable<ICriterionBuilder> Builders => _builders;
+
         public ICriterion BuildDefault()
         {
             // Returns null; callers must handle having no default criterion.

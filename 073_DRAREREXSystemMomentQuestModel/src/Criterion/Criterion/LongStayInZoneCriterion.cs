@@ -13,6 +13,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion
     [Serializable]
     public class LongStayInZoneCriterion : MqCriterion
     {
+        public override bool IsAbandonedObjectAvailable => true;
+
         private const string ENTRY_ZONE_PARAMETER = "PolygonParameter";
         private const string ENTRY_DURATION_PARAMETER = "DurationParameter";
 

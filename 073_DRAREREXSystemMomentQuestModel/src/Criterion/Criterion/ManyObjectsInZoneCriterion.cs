@@ -13,6 +13,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion
     [Serializable]
     public class ManyObjectsInZoneCriterion : MqCriterion
     {
+        public override bool IsAbandonedObjectAvailable => true;
+
         private const string ENTRY_ZONE_PARAMETER = "PolygonParameter";
         private const string ENTRY_MAX_OBJECT_COUNT_PARAMETER = "MaxObjectCountParameter";
 

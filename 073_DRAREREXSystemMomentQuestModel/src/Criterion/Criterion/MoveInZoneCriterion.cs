@@ -13,6 +13,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion
     [Serializable]
     public class MoveInZoneCriterion: MqVelocityCriterion
     {
+        public override bool IsAbandonedObjectAvailable => true;
+
         /// <summary>
         /// These entry names are the keys stored in serialized data, so renaming them breaks
         /// reading of criteria saved earlier.

@@ -53,6 +53,11 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion
             get { return false; }
         }
 
+        /// <summary>
+        /// Defaults to false; the zone criteria that can find abandoned objects report otherwise.
+        /// </summary>
+        public virtual bool IsAbandonedObjectAvailable => false;
+
         public virtual bool AcceptPersonalDataRestrictions()
         {
             return true;

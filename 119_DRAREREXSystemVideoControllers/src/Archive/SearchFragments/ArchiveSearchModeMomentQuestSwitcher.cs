@@ -19,6 +19,8 @@ using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.MomentQuest.Contract.Factory;
 using DRAREREX.System.MomentQuest.Contract.VideoChannel;
 using DRAREREX.System.Video.Contracts.Controllers;
@@ -112,9 +114,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			{
 				// The chosen mode is persisted per camera before the request goes out, so
 				// AddChannel preselects MomentQuest next time for this camera.
-				IFragmentsSearchSettings config = CameraConfiguration.GetFragmentsSearchSettings(Camera);
+				IFragmentsSearchSettings config = CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain);
 				config.FragmentSwitcherType = SearchFragmentSwitcherType.MomentQuest;
-				CameraConfiguration.SetFragmentsSearchSettings(Camera, config);
+				CameraConfiguration.SetFragmentsSearchSettings(Camera, Domain, config);
 				SaveConfig();
 				// The bounds of the primary primitive drawn on the video are sent along with the
 				// query text.
@@ -181,7 +183,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 				// Channel element visibility follows the selector view's toggle while this mode is
 				// active.
 				_channel.View.Elements.View.IsVisible = _mqSelectorView.VideoChannelElementsVisibility;
-				_channel.View.AddPrimitiveEditor(_primitiveEditor);
+				_channel.View.PrimitiveEditor = _primitiveEditor;
 				_channel.View.VideoFrame.DigitalZoomPresenter.NotifyAboutSizeAndPosition();
 				_channel.View.VideoFrame.ShowTrackingParams = true;
 			}
@@ -195,7 +197,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 		{
 			if (_channel != null)
 			{
-				_channel.View.RemovePrimitiveEditor(_primitiveEditor);
+				_channel.View.PrimitiveEditor = null;
 				// Deactivating restores the channel elements to visible regardless of the
 				// selector's toggle.
 				_channel.View.Elements.View.IsVisible = true;
@@ -263,7 +265,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			}
 			_channel = Guard.ArgumentNotNull(channel, "channel");
 			StoreCameraName(channel);
-			IFragmentsSearchSettings config = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera), "get config for camera");
+			IFragmentsSearchSettings config = Guard.ArgumentNotNull(CameraConfiguration.GetFragmentsSearchSettings(Camera, Domain), "get config for camera");
 			// The panel is marked as selected only when this camera's saved settings last used
 			// MomentQuest.
 			bool isContentSelected = config.FragmentSwitcherType == SearchFragmentSwitcherType.MomentQuest;
@@ -275,7 +277,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 				// With MomentQuest access, editing starts from the camera's currently selected
 				// query; without it, a fresh empty query is used and a notification is shown
 				// instead of the editor.
-				_mqController.Query = _channel.CameraAdapter.QueryManager.SelectedQuery;
+				_mqController.Query = _channel.Camera.QueryManager.SelectedQuery.Value;
 			}
 			else
 			{
@@ -290,10 +292,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 
 		private bool isMomentQuestAvailable()
 		{
-			// Access is read from the channel's control-access flags, so this is false whenever no
+			// Access is read from the channel's camera, so this is false whenever no
 			// channel is attached.
-			return _channel != null && _channel.VideoChannelControlAccess.
-				HasFlag(VideoChannelControlAccess.MomentQuest);
+			return _channel != null && _channel.Camera.CanAccessToMomentQuest;
 		}
 
 		private void createQueryFiller(IVideoChannel channel)
@@ -306,9 +307,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			}
 
 			// Without a query manager no filler is created and saving templates stays disabled.
-			if (channel != null && channel.CameraAdapter.QueryManager != null && _mqSelectorView != null)
+			if (channel != null && channel.Camera.QueryManager != null && _mqSelectorView != null)
 			{
-				_queryFiller = _factory.CreateQueryFiller(channel.CameraAdapter.QueryManager, _mqSelectorView.QuerySelector);
+				_queryFiller = _factory.CreateQueryFiller(channel.Camera.QueryManager, _mqSelectorView.QuerySelector);
 				// This subscription is added on every filler creation and never removed, so
 				// repeated channel changes attach the handler again.
 				_mqSelectorView.QuerySelector.TextChanged += querySelector_TextChanged;
@@ -317,7 +318,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			setSaveButtonEnabled();
 		}
 
-		private void querySelector_TextChanged(object sender, DataEventArgs<string> e)
+		private void querySelector_TextChanged(object sender, EventArgs e)
 		{
 			setSaveButtonEnabled();
 		}
@@ -365,12 +366,13 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 
 		private string getNotificationLabelText()
 		{
-			string msg = StringResources.MqControlPanel_NotificationMessage;
+			string msg = StringResources.MqControlPanel_NotificationMessageGenericFormat(StringResources.Global_Enable,
+				StringResources.MqControlPanel_NotificationField_RecordObjectsTracking);
 			// The default message is kept when the host's database is activated; otherwise the
 			// text depends on whether any track records exist.
-			if (!_channel.CameraAdapter.Camera.Host.CheckVmdaDbActivated())
+			if (!_channel.Camera.Camera.Host.CheckVmdaDbActivated())
 			{
-				if (_channel.CameraAdapter.Camera.Host.CheckAnyTrackRecord())
+				if (_channel.Camera.Camera.Host.CheckAnyTrackRecord())
 				{
 					msg = StringResources.MqControlPanel_NotificationMessageNoLicense;
 				}
@@ -390,9 +392,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 			}
 			// The primitive editor is removed and added again around the visibility change so it
 			// stays attached to the refreshed elements view.
-			_channel.View.RemovePrimitiveEditor(_primitiveEditor);
+			_channel.View.PrimitiveEditor = null;
 			_channel.View.Elements.View.IsVisible = _mqSelectorView.VideoChannelElementsVisibility;
-			_channel.View.AddPrimitiveEditor(_primitiveEditor);
+			_channel.View.PrimitiveEditor = _primitiveEditor;
 		}
 
 		private void mqController_ParameterAdded(object sender, EventArgs e)

@@ -6,7 +6,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// Builds search criteria, either a default one or a face criterion from several kinds of
 	/// input.
 	/// </summary>
-	public interface ICriteriaBuilder
+	public partial interface ICriteriaBuilder
 	{
 		ICriterion BuildDefault();
 		/// <summary>

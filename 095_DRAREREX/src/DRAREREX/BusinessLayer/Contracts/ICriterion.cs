@@ -6,7 +6,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// Serializable search criterion; Clone exists so callers can change a copy without touching a
 	/// shared instance.
 	/// </summary>
-	public interface ICriterion : ISerializable
+	public partial interface ICriterion : ISerializable
 	{
 		IParameter[] Parameters { get; }
 

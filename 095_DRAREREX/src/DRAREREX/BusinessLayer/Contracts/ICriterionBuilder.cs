@@ -6,7 +6,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// <summary>
 	/// Check IsTypeSupported before calling Build for a given criterion type.
 	/// </summary>
-	public interface ICriterionBuilder
+	public partial interface ICriterionBuilder
 	{
 		bool IsTypeSupported(Type criterionType);
 
