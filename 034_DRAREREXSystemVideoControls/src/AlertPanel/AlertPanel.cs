@@ -20,7 +20,7 @@ namespace DRAREREX.System.Video.Controls.AlertPanel
     /// It shows the thumbnails of the bound change set in their order, ControlCountInLine to a line, on one
     /// line or, in multiline mode, on as many lines as fit; thumbnails that do not fit are hidden.
     /// </summary>
-    public class AlertPanel : Widget, IAlertPanel
+    public partial class AlertPanel : Widget, IAlertPanel
     {
         private readonly List<IAlertThumbnail> _thumbnails = new List<IAlertThumbnail>();
         private IDisposable _binding;

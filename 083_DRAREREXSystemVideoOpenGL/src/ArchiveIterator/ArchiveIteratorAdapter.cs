@@ -20,7 +20,7 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
     /// viewport's video data. Commands do nothing unless that viewport has a camera adapter and at
     /// least one archive attached.
     /// </summary>
-    public class ArchiveIteratorAdapter
+    public partial class ArchiveIteratorAdapter
     {
         private readonly ArchiveModels.IVideoMonitorModel _model;
         private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<ArchiveIteratorAdapter>();

@@ -6,7 +6,7 @@ namespace DRAREREX.System.Video.Contracts.Controls.AlertCache
     /// <summary>
     /// Кэш информации о событиях.
     /// </summary>
-    public interface IBaseAlertCache : IDisposable
+    public partial interface IBaseAlertCache : IDisposable
     {
         /// <summary>
         /// Событие, происходит при запросе удаления информации о событии из кэша.

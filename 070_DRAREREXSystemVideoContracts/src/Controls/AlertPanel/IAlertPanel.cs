@@ -9,7 +9,7 @@ namespace DRAREREX.System.Video.Contracts.Controls.AlertPanel
     /// <summary>
     /// Alert panel.
     /// </summary>
-    public interface IAlertPanel : IWidget
+    public partial interface IAlertPanel : IWidget
     {
         /// <summary>
         /// Occurs when new alert is selected.

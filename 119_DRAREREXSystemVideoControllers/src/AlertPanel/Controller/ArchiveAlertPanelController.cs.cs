@@ -1,13 +1,12 @@
 using System;
-using DRAREREX.Framework.UI.Contracts.Controls;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.AlertCache;
 using DRAREREX.System.Video.Contracts.Controls.AlertPanel;
-using DRAREREX.System.Video.Contracts.Controls.AlertReviewPanel;
 using DRAREREX.System.Video.Contracts.Controls.AlertSelector;
 using garvito.ngp.BusinessLayer;
+using ESeverity = Norvivio.Bl.Events.AlertState.Types.ESeverity;
 
 namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
 {
@@ -90,16 +89,16 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             // unknown severity is rejected.
             switch (alertInfo.Severity)
             {
-                case AlertSeverity.False:
+                case ESeverity.SvFalse:
                     return _filter.IsSet(AlertPanelEventFilter.False);
 
-                case AlertSeverity.Warning:
+                case ESeverity.SvWarning:
                     return _filter.IsSet(AlertPanelEventFilter.Warning);
 
-                case AlertSeverity.Alarm:
+                case ESeverity.SvAlarm:
                     return _filter.IsSet(AlertPanelEventFilter.Alarm);
 
-                case AlertSeverity.Information:
+                case ESeverity.SvNotice:
                     return _filter.IsSet(AlertPanelEventFilter.All);
             }
 

@@ -20,7 +20,11 @@ using DRAREREX.System.Video.OpenGL.ArchiveIterator;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 using DRAREREX.System.Video.OpenGL.Model;
-using DRAREREX.Framework.Utility.DependencyInjection;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
+using DRAREREX.System.Video.OpenGL.Archive;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using ESeverity = Norvivio.Bl.Events.AlertState.Types.ESeverity;
 
 namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
 {
@@ -73,8 +77,8 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             SubscribeToCache();
             subscribeToView();
             VideoModel = model.ArgumentNotNull("model");
-            VideoModel.ViewportUpdated += model_ViewportUpdated;
-            _archiveIteratorAdapter = new ArchiveIteratorAdapter(VideoModel);
+            VideoModel.Model.ViewportUpdated += model_ViewportUpdated;
+            _archiveIteratorAdapter = new ArchiveIteratorAdapter(VideoModel.Model);
 
             FillAlerts();
         }
@@ -90,7 +94,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             UnsubscribeFromCache();
             unsubscribeFromView();
             _archiveIteratorAdapter = null;
-            VideoModel.ViewportUpdated -= model_ViewportUpdated;
+            VideoModel.Model.ViewportUpdated -= model_ViewportUpdated;
             VideoModel = null;
         }
 
@@ -118,8 +122,8 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             if (alertInfo.ViewportId == -1)
             {
                 IVideoData videoData;
-                var videoMonitorModel = VideoModel.GetModel(alertInfo.CameraAdapter);
-                alertInfo.ViewportId = videoMonitorModel.RegisterSource(alertInfo.CameraAdapter, Size.Empty, out videoData);
+                var videoMonitorModel = VideoModel.Model;
+                alertInfo.ViewportId = videoMonitorModel.RegisterSource(alertInfo.Camera, Size.Empty, out videoData);
                 alertInfo.Data = videoData;
                 thumbnail.VideoData = videoData;
                 setMetadata(alertInfo);
@@ -135,7 +139,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             }
             if (alertInfo.ViewportId != -1)
             {
-                VideoModel.RemoveSource(alertInfo.ViewportId);
+                VideoModel.Model.RemoveSource(alertInfo.ViewportId);
                 alertInfo.ViewportId = -1;
                 alertInfo.Data = null;
                 IAlertThumbnail thumbnail;
@@ -157,22 +161,22 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             var color = Color.DarkGray;
             switch (alertInfo.Severity)
             {
-                case AlertSeverity.Error:
+                case ESeverity.Warning:
                     color = Color.Orange;
                     break;
-                case AlertSeverity.Critical:
+                case ESeverity.Alert:
                     color = Color.Red;
                     break;
-                case AlertSeverity.Warning:
+                case ESeverity.Normal:
                     color = Color.ForestGreen;
                     break;
             }
-            thumbnail.BoarderColor = color;
+            thumbnail.BorderColor = color;
         }
 
         protected virtual IAlertThumbnail ShowAlert(IAlertInfo alertInfo, IBaseAlertCache cache)
         {
-            if (alertInfo != null && alertInfo.WrittingArchiveName != string.Empty)
+            if (alertInfo != null && alertInfo.Archives.Length > 0)
             {
                 if (DisplayedAlerts.ContainsKey(alertInfo))
                 {
@@ -180,7 +184,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
                 }
                 IAlertThumbnail thumbnail = ThumbnailBuilder.CreateThumbnail(alertInfo);
                 RegisterSource(alertInfo, thumbnail);
-                if (alertInfo.State == AlertState.Finished)
+                if (alertInfo.State.Closed)
                 {
                     setBorderColorBySeverity(thumbnail, alertInfo);
                 }
@@ -231,7 +235,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             {
                 return;
             }
-            if (alertsToRemove.State != AlertState.Running)
+            if (alertsToRemove.State.Closed)
             {
                 RemoveAlertSource(alertsToRemove);
             }
@@ -240,7 +244,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
             {
                 AlertPanel.Remove(alertThumbnail);
                 DisplayedAlerts.Remove(alertsToRemove);
-                VideoModel.DisconnectViewport(alertsToRemove.ViewportId);
+                VideoModel.Model.DisconnectViewport(alertsToRemove.ViewportId);
             }
         }
 
@@ -260,7 +264,7 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
 
         private void setMetadata(IAlertInfo alertInfo)
         {
-            alertInfo.MetadataBuilder.FillVideoDataMetadata(alertInfo.Data.Metadata);
+            DetectorMetadataBuilder.FillMetadataForEvents(alertInfo.Data.Metadata, alertInfo.DetectorEvent);
         }
 
         private void zoomAlert(IAlertThumbnail thumbnail)
@@ -403,9 +407,9 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
                     bool pause = speed.IsPause;
                     if (alertInfo.Data.As<VideoData>().ArchiveIterator == null)
                     {
-                        alertThumbnail.ResetContentReceivedState();
+                        alertThumbnail.Frame.IsContentReceived = false;
                         Log.Debug("SetupArchive: {0}",alertInfo);
-                        _archiveIteratorAdapter.ConnectViewportToSingleArchive(alertInfo.ViewportId, new List<IArchiveDataSource>() { alertInfo.WrittingArchive as IArchiveDataSource }, true);
+                        _archiveIteratorAdapter.ConnectViewportToSingleArchive(alertInfo.ViewportId, alertInfo.Archives, new IVmdaSource[0], "");
                         pause = true;
                     }
 
@@ -420,10 +424,10 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel.Controller
                     
                     alertThumbnail.IsFlickerSymbolActive = !speed.IsPause;
 
-                    VideoModel.ChangeViewportSize(alertInfo.ViewportId, new Size(2048, 1556));
+                    VideoModel.Model.ChangeViewportSize(alertInfo.ViewportId, new Size(2048, 1556));
 
-                    var vmdaSource = alertInfo.CameraAdapter.GetAvailableVmdaSources().Where(source => source.Type == VmdaSourceType.VMDA).ToArray();
-                    VideoModel.GetModel(alertInfo.ViewportId).ConnectVmdaTracking(alertInfo.ViewportId, vmdaSource);
+                    var vmdaSource = alertInfo.Camera.GetAvailableVmdaSources().Where(source => source.Type == VmdaSourceType.Vmda).ToArray();
+                    VideoModel.Model.ConnectVmdaTracking(alertInfo.ViewportId, vmdaSource);
                 }
             }
             catch (Exception ex)
