@@ -179,6 +179,14 @@ namespace DRAREREX.BusinessLayer.NGP
             return StringResources.SystemToolbar_Archive_Caption + " " + archiveName;
         }
 
+        /// <summary>
+        /// The display name of an archive made from a template: the archive's name is its colour's name.
+        /// </summary>
+        public static string GetArchiveDisplayNameForTemplate(string displayName, global::System.Drawing.Color color)
+        {
+            return GetNewArchiveDisplayName(displayName, color.Name);
+        }
+
         public string GetDisplayNameWithoutId(INamedComponent component)
         {
             return GetDisplayNameWithoutId(component, (component as IFriendlyNamedComponent)?.DisplayName);

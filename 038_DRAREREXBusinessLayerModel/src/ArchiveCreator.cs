@@ -10,6 +10,8 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.Utility.Logging;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.BusinessLayer.Model
 {
@@ -86,7 +88,7 @@ namespace DRAREREX.BusinessLayer.Model
                 {
                     // The adapter is built only to ask about the link and read the name, and is
                     // disposed right after.
-                    using (ICameraAdapter cameraAdapter = new CameraAdapter(camera, (AsyncCommandProcessor)null))
+                    using (ICameraAdapter cameraAdapter = new CameraAdapter(camera, (IRootContainer)null))
                     {
                         if (!archive.IsLinkedTo(cameraAdapter))
                         {
@@ -113,7 +115,7 @@ namespace DRAREREX.BusinessLayer.Model
             try
             {
                 Log.Info("[ArchiveCreator]: Create default archive");
-                var factory = _host.Archives.CreateFactoryMethod();
+                var factory = (IConfigurableFactoryMethod<IArchive>)_host.Archives.CreateFactoryMethod();
                 checkArchiveCreateParameters(factory.CreateParameters);
                 var result = factory.Create();
                 return result;
@@ -137,7 +139,7 @@ namespace DRAREREX.BusinessLayer.Model
                 var colorProperty = settings.SettingsDescriptor.Properties["Color"];
                 settings.PropertiesValue[nameProperty].Value =
                     NGP.ObjectNamingService.GetArchiveDisplayNameForTemplate(string.Empty,
-                                                                             (System.Drawing.Color)settings.PropertiesValue[colorProperty].Value);
+                                                                             (global::System.Drawing.Color)settings.PropertiesValue[colorProperty].Value);
             }
         }
 

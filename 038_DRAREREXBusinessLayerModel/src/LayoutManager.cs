@@ -794,6 +794,15 @@ namespace DRAREREX.BusinessLayer.Model
 
         public ILayoutConfigurationProvider LayoutConfiguration => _layoutConfigurationProvider;
 
+        /// <summary>
+        /// The server's layout service saves the current user's layouts only (an UpdateRequest); other users' orders
+        /// and current layouts can't be written through it.
+        /// </summary>
+        public void UpgradeUserLayouts(IList<LayoutDescription> layoutDescriptions, IEnumerable<ILayout> layouts, IEnumerable<Pair<Guid, IList<Guid>>> layoutOrders, IEnumerable<Pair<Guid, Guid>> currentLayouts)
+        {
+            throw new NotSupportedException();
+        }
+
         public bool DeleteAndOrderLayouts(IEnumerable<ILayout> allDeletedLayouts, IEnumerable<Guid> newOrder, IEnumerable<Slideshow> slideShows)
         {
             // The alarm, favourite and dynamic layouts do not count as deletions here; if they are

@@ -15,7 +15,7 @@ using Norvivio.Bl.Layout;
 namespace DRAREREX.BusinessLayer.Model.Save
 {
     /// <summary>Command object for saving layout objects to the server or  another storages.</summary>
-    public class SaveLayoutCommand : ISaveLayoutCommand
+    public partial class SaveLayoutCommand : ISaveLayoutCommand
     {
         /// <summary>
         /// Shared default request used only as the comparison value for IsEmpty and SaveAsync; it
@@ -158,6 +158,10 @@ namespace DRAREREX.BusinessLayer.Model.Save
 
         protected virtual async Task SaveAsync(CancellationToken token = default(CancellationToken))
         {
+            Cancelled = token.IsCancellationRequested;
+            if (!IsDisposed)
+                Save();
+
             // Repeats the empty check because a subclass may call this after saving its own data,
             // when the layout part alone may be empty.
             if (IsDisposed || token.IsCancellationRequested || LayoutUpdateRequest.Equals(_emptyRequest))

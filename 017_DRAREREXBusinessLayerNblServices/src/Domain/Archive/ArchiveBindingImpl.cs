@@ -44,6 +44,27 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
 		public IEnumerable<KeyValuePair<string, string>> VideoStorageAccessPoints =>
 			Binding.Sources.Where(s => s.IsVideo()).Select(s => new KeyValuePair<string, string>(s.Binding, s.AccessPoint));
 
+		/// <summary>The server's binding tells only whether it writes permanently; its settings change on the server.</summary>
+		public bool PermanentWrite
+		{
+			get => Binding.IsPermanent;
+			set => throw new NotSupportedException();
+		}
+
+		public uint MaximumFramerate
+		{
+			get => throw new NotSupportedException();
+			set => throw new NotSupportedException();
+		}
+
+		public uint BufferingTime
+		{
+			get => throw new NotSupportedException();
+			set => throw new NotSupportedException();
+		}
+
+		public void Save() => throw new NotSupportedException();
+
 		protected ArchiveBindingImpl(IArchive parent, ArchiveBinding binding, IRootContainer root)
 		{
 			Binding = binding;

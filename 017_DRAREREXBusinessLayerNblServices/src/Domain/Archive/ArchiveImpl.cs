@@ -134,6 +134,18 @@ internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 		return GetAllBindingsBy<T>().Where((T b) => b.Name == bindingName);
 	}
 
+	/// <summary>The server's archive volumes are configured on the server, not through the archive.</summary>
+	public ICollection<RemoteFile> VolumeFiles => throw new NotSupportedException();
+
+	public void FormatVolume(RemoteFile file) => throw new NotSupportedException();
+
+	public bool IsLinkedTo(DRAREREX.BusinessLayer.Contracts.LogicalObjects.ICameraAdapter camera) => camera?.Camera?.GetArchiveBinding(this) != null;
+
+	/// <summary>The server binds cameras to archives through its configuration, not through the archive.</summary>
+	public void AddCamera(ICamera camera) => throw new NotSupportedException();
+
+	public void RemoveCamera(ICamera camera) => throw new NotSupportedException();
+
 	protected override void OnActivatedChanged()
 	{
 		base.OnActivatedChanged();

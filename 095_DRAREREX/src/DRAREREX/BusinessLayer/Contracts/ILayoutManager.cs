@@ -115,6 +115,12 @@ namespace DRAREREX.BusinessLayer.Contracts
 		/// </summary>
 		bool DeleteAndOrderLayouts(IEnumerable<ILayout> layouts, IEnumerable<Guid> newOrder, IEnumerable<Slideshow> slideShows);
 
+		/// <summary>
+		/// Writes upgraded layouts of the users at once: their descriptions, the layouts, each user's layout order and
+		/// each user's current layout (user id first in each pair).
+		/// </summary>
+		void UpgradeUserLayouts(IList<LayoutDescription> layoutDescriptions, IEnumerable<ILayout> layouts, IEnumerable<Pair<Guid, IList<Guid>>> layoutOrders, IEnumerable<Pair<Guid, Guid>> currentLayouts);
+
 		void RenameLayout(Guid layoutId, string displayName);
 		void ChangeLayoutID(Guid layoutId, string displayId);
 		void ReplaceLayout(ILayout layout);

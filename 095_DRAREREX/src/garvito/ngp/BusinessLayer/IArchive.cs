@@ -32,5 +32,20 @@ namespace garvito.ngp.BusinessLayer
         IEnumerable<T> GetBindings<T>(string bindingName) where T : IArchiveBinding;
 
         Task<bool> CheckRandomRecordingSupportAsync(CancellationToken token = default(CancellationToken));
+
+        /// <summary>The storage volumes (files, folders, drives) of the archive (older business-layer root).</summary>
+        ICollection<RemoteFile> VolumeFiles { get; }
+
+        /// <summary>Formats one of the archive's volumes (older business-layer root).</summary>
+        void FormatVolume(RemoteFile file);
+
+        /// <summary>Whether the camera records into this archive.</summary>
+        bool IsLinkedTo(DRAREREX.BusinessLayer.Contracts.LogicalObjects.ICameraAdapter camera);
+
+        /// <summary>Links the camera to the archive (older business-layer root).</summary>
+        void AddCamera(ICamera camera);
+
+        /// <summary>Unlinks the camera from the archive (older business-layer root).</summary>
+        void RemoveCamera(ICamera camera);
     }
 }

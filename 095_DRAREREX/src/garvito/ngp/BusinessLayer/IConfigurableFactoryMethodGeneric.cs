@@ -6,5 +6,7 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface IConfigurableFactoryMethod<T> : IConfigurableFactoryMethod
     {
+        /// <summary>As IConfigurableFactoryMethod.Create(); returns the component created.</summary>
+        new T Create();
     }
 }

@@ -25,6 +25,18 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Archive
 
         /// <summary>Pairs of a video source and the storage source that records it.</summary>
         IEnumerable<KeyValuePair<string, string>> VideoStorageAccessPoints { get; }
+
+        /// <summary>Whether every frame is written (older business-layer root).</summary>
+        bool PermanentWrite { get; set; }
+
+        /// <summary>The frame rate written at most; 0 writes all (older business-layer root).</summary>
+        uint MaximumFramerate { get; set; }
+
+        /// <summary>Seconds written after an alarm (older business-layer root).</summary>
+        uint BufferingTime { get; set; }
+
+        /// <summary>Applies the changed binding settings (older business-layer root).</summary>
+        void Save();
     }
 
     /// <summary>
