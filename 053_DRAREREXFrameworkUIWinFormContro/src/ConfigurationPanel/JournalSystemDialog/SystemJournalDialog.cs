@@ -14,6 +14,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 
 using CalendarType = DRAREREX.Framework.Utility.CalendarType;
+using ISystemJournalView = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.JournalSystemDialog.Older.ISystemJournalView;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystemDialog
 {
@@ -329,13 +330,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
             // The calendar type has to be known before the pickers are created, because it decides
             // which picker class is built. getDateTimeValue and setDateTimeValue cast according to
             // the same value.
-            _calendarType = LocalizationManager.GetCalendarTypeFromRegistry();
+            _calendarType = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IConfigurationStorage>().CalendarType;
 
             // This runs after InitializeComponent because the pickers are added to the group box
             // created there. It has to run before setFilter, which writes into them.
             createDateTimePickers();
 
-            initializeSeverityTypeList(Guard.ArgumentNotNull(severityTypes, "severityTypes"));
+            initializeSeverityTypeList(DRAREREX.Framework.BaseUtils.Guard.ArgumentNotNull(severityTypes, "severityTypes"));
             initializeSaveFileDialog();
 
             _dataViewSource = new BindingSource();
@@ -474,7 +475,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
         {
             _saveFileDialog = new SaveFileDialog
             {
-                Filter = StringResources.SystemJournal_SaveFileDialog_FileTypeFilter,
+                Filter = FileFilterHelper.GetFilesFilter(new Dictionary<string, string[]> { { StringResources.FilterName_FilesWithDelimiters, new[] { "csv" } } }),
                 RestoreDirectory = true
             };
         }

@@ -20,5 +20,10 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
         /// Enables or disables the dialog as a whole.
         /// </summary>
         bool IsEnabled { get; set; }
+
+        /// <summary>
+        /// Whether the dialog shows the wait cursor (the older journal dialog sets it while it waits).
+        /// </summary>
+        bool UseWaitCursor { get; set; }
     }
 }
