@@ -59,6 +59,12 @@ namespace garvito.ngp.BusinessLayer.Impl
             throw new NotSupportedException();
         }
 
+        /// <summary>The CORBA root serves no archives (its hosts' Archives are not served either).</summary>
+        public ITypedContainer<IArchive> Archives
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public void Dispose()
         {
             _hosts.Dispose();

@@ -10,9 +10,12 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Journa
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.System.Configuration.Contracts.SystemJournal;
+using DRAREREX.System.Configuration.Contracts.SystemJournal.Older;
 using garvito.ngp.BusinessLayer;
 using Timer = System.Windows.Forms.Timer;
+using DRAREREX.Framework.BaseUtils;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using SystemMessageSeverity = DRAREREX.BusinessLayer.Contracts.SystemEvents.EJournalSeverity;
 
 namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 {

@@ -13,6 +13,10 @@ using DRAREREX.Framework.Utility.Logging;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.Framework.BaseUtils;
+using DRAREREX.Framework.UI.Utility;
+using SystemMessageSeverity = DRAREREX.BusinessLayer.Contracts.SystemEvents.EJournalSeverity;
+using AlertState = Norvivio.Bl.Events.AlertState.Types.ESeverity;
 
 namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 {
@@ -148,9 +152,9 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
                 ICamera camera = getCamera(domain, objectName);
                 // The adapter is matched by camera name, ignoring case. Without a match the
                 // message is treated as coming from an IP device without a camera.
-                if (camera != null && _businessProvider.MainScene.CameraAdapters != null)
+                if (camera != null && _businessProvider.GetAvailableCameraAdapters() != null)
                 {
-                    cameraAdapter = _businessProvider.MainScene.CameraAdapters.FirstOrDefault(adapter => string.Equals(adapter.Name, camera.Name, StringComparison.InvariantCultureIgnoreCase));
+                    cameraAdapter = _businessProvider.GetAvailableCameraAdapters().FirstOrDefault(adapter => string.Equals(adapter.Name, camera.Name, StringComparison.InvariantCultureIgnoreCase));
                 }
             }
 
@@ -310,7 +314,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
                             // An unparseable begin date is left out rather than shown raw.
                             break;
                         }
-                        list.Add(new KeyValuePair<string, string>(SystemEventParameterType.BeginDate.ToString(), beginDate.ToLocalTime().ToString(StringResources.Global_DateTimeFormat)));
+                        list.Add(new KeyValuePair<string, string>(SystemEventParameterType.BeginDate.ToString(), beginDate.ToLocalTime().ToString(StringResources.Global_DateFormat + " " + StringResources.Global_TimeFormat)));
                         break;
                     case SystemEventParameterType.Recipient:
                         string recipient = getRecipient(systemMessage);
@@ -329,7 +333,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
                 }
             }
 
-            var text = StringResources.GetParameterizedString(key, list);
+            var text = StringResourcesExtentions.GetParameterizedString(StringResourcesExtentions.GetString(key), list);
 
             Log.Debug("[SystemJournalMessageConverter]: getLocalizedDescription, message type {0}, localized key {1}, localized description {2}", systemMessage.EventType, key, text);
 
@@ -401,7 +405,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
                 // The Resolution parameter holds an AlertSeverity name. If it does not parse, the
                 // raw text is shown.
                 var alertSeverity = (AlertSeverity)Enum.Parse(typeof(AlertSeverity), alertResolution);
-                return alertSeverity.GetLocalizedSeverityText();
+                return ((AlertState)alertSeverity).GetLocalizedSeverityText();
             }
             catch (ArgumentException e)
             {
@@ -457,7 +461,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             return _businessProvider.AvailableIpDeviceWithoutCameraCollection.Where(ipDevice => ipDevice.Name == objectName).FirstOrDefault();
         }
 
-        private ISpeaker getSpeaker(IDomain domain, string objectName)
+        private IHostSpeaker getSpeaker(IDomain domain, string objectName)
         {
             // Speakers are searched across all hosts' audio notifiers, and the first name match
             // wins.
@@ -537,7 +541,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             }
 
             // A detector is matched by comparing its Id as text with the DetectorIndex parameter.
-            IDetector detector = detectorEngine.Detectors.FirstOrDefault(det => det.Id.ToString() == getDetectorIndexFrom(systemMessage));
+            IDetector2 detector = detectorEngine.Detectors.FirstOrDefault(det => det.Id.ToString() == getDetectorIndexFrom(systemMessage));
             if (detector == null)
             {
                 return getObjectFriendlyNameFrom(systemMessage);

@@ -24,5 +24,8 @@ namespace garvito.ngp.BusinessLayer
 
         /// <summary>A copy of the configuration the domain's hosts share.</summary>
         void GetSharedConfig(out ISharedConfig config);
+
+        /// <summary>The archives of the domain's hosts.</summary>
+        ITypedContainer<IArchive> Archives { get; }
     }
 }

@@ -9,5 +9,10 @@ namespace garvito.ngp.BusinessLayer
         /// Reads the messages the filter accepts, portionSize at a time.
         /// </summary>
         ISystemMessageEnumerator GetMessageEnumerator(SystemMessageFilter filter, int portionSize);
+
+        /// <summary>
+        /// Tells of each new message as the journal gets it.
+        /// </summary>
+        event System.EventHandler<MessageReceivedEventArgs> MessageReceived;
     }
 }

@@ -10,5 +10,8 @@ namespace garvito.ngp.BusinessLayer
         public DateTime? BeginDate { get; set; }
 
         public DateTime? EndDate { get; set; }
+
+        /// <summary>The severity a message must have; null reads all.</summary>
+        public DRAREREX.BusinessLayer.Contracts.SystemEvents.EJournalSeverity? Severity { get; set; }
     }
 }
