@@ -9,7 +9,7 @@ using DRAREREX.System.Configuration.Contracts.Detectors;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {
-    public class RulesContainerOwner : IRulesContainerOwner
+    public partial class RulesContainerOwner : IRulesContainerOwner
     {
         public RulesContainerOwner(string ownerDisplayName, string ownerAccessPoint, IUnitTypeDescriptor source, List<DetectorEventInfo> events)
         {
