@@ -138,6 +138,11 @@ namespace DRAREREX.BusinessLayer.Model
 
         public bool IsDomainAlive => RootCollection.IsDomainAlive;
 
+        /// <summary>The provider works over the gRPC root collection; it holds no CORBA domain.</summary>
+        public garvito.ngp.BusinessLayer.IDomain Domain => throw new NotSupportedException();
+
+        public IEnumerable<garvito.ngp.BusinessLayer.IIpDevice> AvailableIpDeviceWithoutCameraCollection => throw new NotSupportedException();
+
         public bool IsCamerasLoaded { get; private set; }
 
         public bool IsConnectionToHostBroken { get; private set; }

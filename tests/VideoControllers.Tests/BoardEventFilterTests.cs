@@ -14,7 +14,7 @@ namespace VideoControllers.Tests
     {
         private static IntegritySystemEvent integrityEvent(IntegrityEvent.Types.EState state, string storage)
         {
-            var blEvent = new Event
+            var blEvent = new Norvivio.Bl.Events.Event
             {
                 EventType = EEventType.EtIntegrityEvent,
                 Body = Any.Pack(new IntegrityEvent { State = state, Timestamp = DateTime.Now.ToUtcTimestamp() })

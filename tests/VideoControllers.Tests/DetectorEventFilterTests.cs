@@ -19,7 +19,7 @@ namespace VideoControllers.Tests
 
         private static DetectorSystemEvent detectorEvent(AlertState state, string detector)
         {
-            var blEvent = new Event
+            var blEvent = new Norvivio.Bl.Events.Event
             {
                 EventType = EEventType.EtDetectorEvent,
                 Body = Any.Pack(new DetectorEvent

@@ -29,6 +29,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 
         public override ComponentType Type => ComponentType.Ray;
 
+        /// <summary>The server keeps a sensor's rules as macros, not on the sensor.</summary>
+        public garvito.ngp.BusinessLayer.DetectorAutoRules AutomaticRules => null;
+
         public override bool Enabled => _ray.Enabled;
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
     /// Base for watchers that switch layouts based on status boards; requires a business layer
     /// provider with a non-null layout manager.
     /// </summary>
-    public abstract class BaseLayoutByBoardSwitcherWatcher : BaseLayoutSwitcherWatcher
+    public abstract partial class BaseLayoutByBoardSwitcherWatcher : BaseLayoutSwitcherWatcher
     {
         protected readonly IBusinessLayerProvider BLProvider;
 

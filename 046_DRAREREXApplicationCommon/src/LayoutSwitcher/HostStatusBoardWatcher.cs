@@ -38,13 +38,13 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             // is rebuilt on every layout scan.
             _layoutHosts = new Dictionary<IStatusHostContainer, IList<ILayout>>();
             _globalHostStatusObserver = ServiceLocator.GetInstance<IGlobalHostStatusObserver>();
-            BLProvider.CameraLoadFinished += blProvider_CameraLoadFinished;
+            BLProvider.AvailableCameraAdapterCollectionChanged += blProvider_CameraLoadFinished;
             _globalHostStatusObserver.HostStatusChanged += globalHostStatusesObserverHostStatusChanged;
         }
 
         public override void Dispose()
         {
-            BLProvider.CameraLoadFinished -= blProvider_CameraLoadFinished;
+            BLProvider.AvailableCameraAdapterCollectionChanged -= blProvider_CameraLoadFinished;
             LayoutManager.LayoutConfigurationChanged -= layoutManager_LayoutConfigurationChanged;
             _globalHostStatusObserver.HostStatusChanged -= globalHostStatusesObserverHostStatusChanged;
             _layoutHosts.Clear();
@@ -92,18 +92,19 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             }
         }
 
-        private void globalHostStatusesObserverHostStatusChanged(object sender, KeyValueDataEventArgs<IHostStatusInfo, bool> e)
+        private void globalHostStatusesObserverHostStatusChanged(object sender, DataEventArgs<DRAREREX.System.Video.Contracts.Controls.Monitor.Board.HostStatusInfo> e)
         {
             // A host that no longer exists is dropped, so later ticks stop polling it.
-            if (!e.Key.IsExist)
+            if (e.Data.IsAbsent)
             {
-                _layoutHosts.Remove(e.Key.HostContainer);
+                _layoutHosts.Remove(e.Data.HostContainer);
                 return;
             }
             IList<ILayout> layouts;
             // The switch happens only when the event flag is set, the host has at least one
             // layout, and the operator is not already on one of those layouts.
-            if (e.Value && _layoutHosts.TryGetValue(e.Key.HostContainer, out layouts) &&
+            // The older observer flagged a host status that asks for attention: the current one tells an inactive host.
+            if (!e.Data.IsActive && _layoutHosts.TryGetValue(e.Data.HostContainer, out layouts) &&
                 layouts.Any() && !layouts.Contains(LayoutManager.CurrentLayout))
             {
                 selectProperLayoutForHost(layouts);
@@ -114,7 +115,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
 
         private void executeScanLayoutsCommand()
         {
-            var command = new ScanLayoutsForStatusBoardsCommand(GetBufferedUserLayoutCollection());
+            var command = new ScanLayoutsForStatusBoardsCommand(GetBufferedLayoutCollection());
             command.LayoutServersGot += scanCommand_LayoutServersGot;
             ExecuteCommand(command);
         }
@@ -129,9 +130,9 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             {
                 foreach (var hostLayoutsPair in layoutHosts)
                 {
-                    if (domain.IsHostExist(hostLayoutsPair.Key))
+                    if (domain.Hosts.Exists(hostLayoutsPair.Key))
                     {
-                        var hostContainer = new StatusHostContainer(hostLayoutsPair.Key, domain.GetHostByName(hostLayoutsPair.Key));
+                        var hostContainer = new StatusHostContainer(hostLayoutsPair.Key);
                         _layoutHosts.Add(hostContainer, hostLayoutsPair.Value);
                     }
                 }
@@ -194,7 +195,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             // scan depends on loaded data.
             LayoutManager.LayoutConfigurationChanged += layoutManager_LayoutConfigurationChanged;
             // With no user layouts there is nothing to scan, but the timer still starts.
-            if (LayoutManager.UserLayoutCollection.Any())
+            if (LayoutManager.SelectLayouts().Any())
             {
                 executeScanLayoutsCommand();
             }

@@ -9,8 +9,9 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
+using DRAREREX.Framework.BaseUtils;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
-using DRAREREX.System.Video.Contracts.Controllers.Monitor.BoardController.EventFilters;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters;
 
 namespace DRAREREX.Application.Common.LayoutSwitcher
@@ -65,7 +66,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
 
                     if (eventParams != null && eventParams.OpenLayoutFlag)
                     {
-                        getBoardFilters(eventParams.SelectedFilters, eventParams.BoardType, eventsBoard);
+                        getBoardFilters(eventParams.EventQueries.Select(query => query.QueryString).ToList(), eventParams.BoardType, eventsBoard);
                     }
                 }
 
@@ -75,9 +76,9 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
                 {
                     var messageParams = cell.BoardSettings.BoardParams as IMessageBoardParams;
 
-                    if (messageParams != null && messageParams.OpenLayout)
+                    if (messageParams != null && messageParams.OpenLayoutFlag)
                     {
-                        getBoardFilters(messageParams.SelectedFilters, messageParams.BoardType, eventsBoard);
+                        getBoardFilters(messageParams.EventQueries.Select(query => query.QueryString).ToList(), messageParams.BoardType, eventsBoard);
                     }
                 }
 

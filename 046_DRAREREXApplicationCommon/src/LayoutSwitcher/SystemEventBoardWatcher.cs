@@ -8,6 +8,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
+using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.Application.Common.LayoutSwitcher
 {
@@ -33,7 +34,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             _layoutFilters = new Dictionary<ILayout, IDictionary<IEventFilter, BoardType>>();
             // The event processor and the layout-change subscription are created in this handler,
             // not in the constructor.
-            BLProvider.CameraLoadFinished += new EventHandler(blProvider_CameraLoadFinished);
+            BLProvider.AvailableCameraAdapterCollectionChanged += new EventHandler(blProvider_CameraLoadFinished);
         }
 
         #endregion Constructors
@@ -42,7 +43,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
 
         public override void Dispose()
         {
-            BLProvider.CameraLoadFinished -= new EventHandler(blProvider_CameraLoadFinished);
+            BLProvider.AvailableCameraAdapterCollectionChanged -= new EventHandler(blProvider_CameraLoadFinished);
             LayoutManager.LayoutConfigurationChanged -= layoutManager_LayoutConfigurationChanged;
             if (_eventProcessor != null)
             {
@@ -63,7 +64,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         // Обновление словаря со слоями и ивент-бордами
         private void executeScanLayoutsCommand()
         {
-            var command = new ScanLayoutsForEventBoardsCommand(GetBufferedUserLayoutCollection(), _eventProcessor.EventFilterBuilder);
+            var command = new ScanLayoutsForEventBoardsCommand(GetBufferedLayoutCollection(), _eventProcessor.EventFilterBuilder);
             command.LayoutBoardFiltersGot += scanCommand_LayoutBoardFiltersGot;
             ExecuteCommand(command);
         }
@@ -143,7 +144,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             LayoutManager.LayoutConfigurationChanged += layoutManager_LayoutConfigurationChanged;
 
             // With no user layouts there is nothing to scan, and the map stays empty.
-            if (LayoutManager.UserLayoutCollection.Any())
+            if (LayoutManager.SelectLayouts().Any())
                 executeScanLayoutsCommand();
         }
 

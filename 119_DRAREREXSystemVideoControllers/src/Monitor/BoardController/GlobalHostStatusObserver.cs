@@ -212,6 +212,24 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
             return true;
         }
 
+        /// <summary>
+        /// A host not watched yet gets its observer (as a status request for it does).
+        /// </summary>
+        public void ActivateHostsObservers(IEnumerable<IStatusHostContainer> hostContainers)
+        {
+            foreach (var hostContainer in hostContainers)
+                TryGetCurrentHostStatusInfo(hostContainer, out _);
+        }
+
+        /// <summary>
+        /// The observers poll the server themselves, so the status told is the one they last got.
+        /// </summary>
+        public void UpdateHostStatus(IStatusHostContainer hostContainer, bool fetchUpdatedData)
+        {
+            if (TryGetCurrentHostStatusInfo(hostContainer, out var hostStatusInfo))
+                this.Call(_hostStatusChanged, hostStatusInfo);
+        }
+
         private HostStatusInfo getHostStatusFor(IStatusHostContainer hostContainer, HostStatusObserver observer)
         {
             // A placeholder with no observer yields a status built from the container with both

@@ -23,5 +23,15 @@ namespace DRAREREX.System.Video.Contracts.Controls.Monitor.Board
     bool TryGetCurrentHostStatusInfo(IStatusHostContainer hostContainer, out HostStatusInfo hostStatusInfo);
 
     bool TryGetCurrentHostStatusInfo(string hostName, out HostStatusInfo hostStatusInfo);
+
+    /// <summary>
+    /// Starts watching these hosts (the older host-status board watcher).
+    /// </summary>
+    void ActivateHostsObservers(IEnumerable<IStatusHostContainer> hostContainers);
+
+    /// <summary>
+    /// Tells the host's current status again through HostStatusChanged; fetchUpdatedData asks for it from the server.
+    /// </summary>
+    void UpdateHostStatus(IStatusHostContainer hostContainer, bool fetchUpdatedData);
   }
 }

@@ -79,6 +79,16 @@ public interface IBusinessLayerProvider : IDisposable
     bool IsDomainAlive { get; }
 
     /// <summary>
+    /// The domain of the older (CORBA) business layer: its hosts, cameras and archives (the older journal's names).
+    /// </summary>
+    garvito.ngp.BusinessLayer.IDomain Domain { get; }
+
+    /// <summary>
+    /// The older business layer's IP devices that have no camera.
+    /// </summary>
+    IEnumerable<garvito.ngp.BusinessLayer.IIpDevice> AvailableIpDeviceWithoutCameraCollection { get; }
+
+    /// <summary>
     /// Unlike the state queries below, this takes no adapter list, so the provider itself decides
     /// which components are covered. Results are keyed by adapter, so adapter equality decides how
     /// entries line up with the caller's adapters.

@@ -12,7 +12,7 @@ using EEventType = Norvivio.Bl.Events.EEventType;
 
 namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
 {
-    public class BaseEventFilter : IEventFilter, IEquatable<IEventFilter>
+    public partial class BaseEventFilter : IEventFilter, IEquatable<IEventFilter>
     {
         private readonly Subject<ISystemEvent> _newEventObservable = new Subject<ISystemEvent>();
         private List<KeyValuePair<string, string>> _filterParameters;
@@ -25,7 +25,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         {
             new SearchFilter {Type = EEventType.Unknown}
         };
-        public virtual string Name => string.Empty;
+        public virtual string Name => FillEventName();
         public IObservable<ISystemEvent> NewEvent => _newEventObservable;
 
         /// <summary>

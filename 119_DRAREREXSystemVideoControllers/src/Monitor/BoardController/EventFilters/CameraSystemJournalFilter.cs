@@ -19,10 +19,10 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
     {
         protected readonly ICameraAdapter CameraAdapter;
         protected readonly SystemEventType EventType;
-        protected readonly AlertState? AlertState;
+        protected readonly DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState? AlertState;
         protected readonly SystemJournalMessageConverter MessageConverter;
 
-        public CameraSystemJournalFilter(ICameraAdapter camera, SystemEventType eventType, AlertState? alertState = null)
+        public CameraSystemJournalFilter(ICameraAdapter camera, SystemEventType eventType, DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState? alertState = null)
         {
             CameraAdapter = camera;
             EventType = eventType;
@@ -70,9 +70,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
                     // other state, or none, falls through to an empty name.
                     switch (AlertState)
                     {
-                        case garvito.ngp.BusinessLayer.AlertState.ReviewRequired:
+                        case DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState.ReviewRequired:
                             return StringResources.FilterName_CameraReviewAlertStateDetectedFormat(CameraAdapter.DisplayIdWithName);
-                        case garvito.ngp.BusinessLayer.AlertState.Closed:
+                        case DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState.Closed:
                             return StringResources.FilterName_ClosedAlertStateDetectedFormat(CameraAdapter.DisplayIdWithName);
                     }
                     break;

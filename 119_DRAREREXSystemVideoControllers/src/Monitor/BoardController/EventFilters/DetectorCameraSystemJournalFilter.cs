@@ -8,21 +8,20 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.Utility.DependencyInjector;
     using garvito.ngp.BusinessLayer;
-    using garvito.ngp.BusinessLayer.Consts;
 
     /// <summary>
     /// Филтьр для событий которые происходят у детекторов камер
     /// </summary>
     public class DetectorCameraSystemJournalFilter : CameraSystemJournalFilter
     {
-        private readonly IDetector _detector;
+        private readonly IDetector2 _detector;
         private readonly IObjectNamingService _objectNamingService;
         
         /// <summary>
         /// Filters journal messages of one detector on a camera; the base filter checks camera and
         /// event type first, this class narrows to the detector.
         /// </summary>
-        public DetectorCameraSystemJournalFilter(ICameraAdapter camera, IDetector detector, SystemEventType eventType) : base(camera, eventType)
+        public DetectorCameraSystemJournalFilter(ICameraAdapter camera, IDetector2 detector, SystemEventType eventType) : base(camera, eventType)
         {
             _detector = detector;
             _objectNamingService = ServiceLocator.GetInstance<IObjectNamingService>();
@@ -73,7 +72,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
             // camera lookup as is.
             var detectorEngineId = message.EventParameters.FirstOrDefault(param => param.Key == SystemEventParameterType.DetectorEngine).Value;
 
-            IDetectorEngine detectorEngine = CameraAdapter.Camera.GetDetectorEngineFor(detectorEngineId);
+            IDetectorEngine detectorEngine = CameraAdapter.Camera.DetectorEngines.FirstOrDefault(engine => engine.Name == detectorEngineId);
             if (detectorEngine != null)
             {
                 string detectorIndex = message.EventParameters.FirstOrDefault(param => param.Key == SystemEventParameterType.DetectorIndex).Value;

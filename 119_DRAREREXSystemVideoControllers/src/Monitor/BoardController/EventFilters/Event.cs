@@ -96,7 +96,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
 
         public string GetEventDateTimeString()
 	    {
-            return EventTime.ToString(StringResources.Global_DateTimeFormat);
+            return EventTime.ToString(StringResources.Global_DateFormat + " " + StringResources.Global_TimeFormat);
 	    }
 
         public string GetEventTimeString()

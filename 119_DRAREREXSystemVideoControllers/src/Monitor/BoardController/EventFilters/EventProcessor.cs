@@ -45,7 +45,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         private IDictionary<DeviceFiltersGroup, IList<IEventFilter>> _availableFilters;
         private readonly ConcurrentDictionary<IEventFilter, int> _activeFilters;
         private IDisposable _eventsSubscription;
-        private readonly Subject<(string Domain, Event Event)> _onNewEvent = new Subject<(string Domain, Event Event)>();
+        private readonly Subject<(string Domain, Norvivio.Bl.Events.Event Event)> _onNewEvent = new Subject<(string Domain, Norvivio.Bl.Events.Event Event)>();
         private readonly List<Tuple<string, IEnumerable<EventFilterQuery>, DateTime>> _historyBegins;
         private readonly object _historyBeginsSync = new object();
         private static readonly ILogger Log = WithContext<EventProcessor>();
@@ -431,7 +431,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
             }
         }
 
-        private void onNewEvent((string Domain, Event Event) eventWrapper)
+        private void onNewEvent((string Domain, Norvivio.Bl.Events.Event Event) eventWrapper)
         {
             // Events the converter cannot turn into a system event are dropped without logging.
             if (GrpcEventConverter.TryConvertGrpcEvent(eventWrapper.Event, eventWrapper.Domain, out ISystemEvent systemEvent))

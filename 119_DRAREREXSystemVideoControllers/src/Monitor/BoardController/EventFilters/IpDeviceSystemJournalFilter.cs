@@ -29,7 +29,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         /// <summary>
         /// AlertState если события IpDevice при смене AlertState.
         /// </summary>
-        protected readonly AlertState? AlertState;
+        protected readonly DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState? AlertState;
 
         /// <summary>
         /// Конвертор из сообщения в системном журнале в представление для записей в системном журнале
@@ -44,7 +44,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         /// AlertState is only read for ALERT_STATE_CHANGED; leaving it null for that type gives an
         /// empty event name.
         /// </summary>
-        public IpDeviceSystemJournalFilter(IIpDevice ipDevice, SystemEventType eventType, AlertState? alertState = null)
+        public IpDeviceSystemJournalFilter(IIpDevice ipDevice, SystemEventType eventType, DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState? alertState = null)
         {
             IpDevice = ipDevice;
             EventType = eventType;
@@ -84,10 +84,10 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
                     // empty string.
                     switch (AlertState)
                     {
-                        case garvito.ngp.BusinessLayer.AlertState.Review:
+                        case DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState.Review:
                             return StringResources.FilterName_IpDeviceReviewAlertStateDetectedFormat(IpDevice.DisplayName);
 
-                        case garvito.ngp.BusinessLayer.AlertState.Closed:
+                        case DRAREREX.System.Video.Contracts.Controllers.AlertSelector.AlertState.Closed:
                             return StringResources.FilterName_IpDeviceClosedAlertStateDetectedFormat(IpDevice.DisplayName);
                         default:
                         return string.Empty;

@@ -6,6 +6,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
     using Framework.UI.LocalizableResources;
     using Framework.Utility.DependencyInjector;
     using garvito.ngp.BusinessLayer;
+    using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
     /// <summary>
     /// Фильтр для сообщений о реле, добавленных в камеру

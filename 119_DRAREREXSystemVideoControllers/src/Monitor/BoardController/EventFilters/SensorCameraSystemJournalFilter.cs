@@ -2,6 +2,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.LogicalObjects;
 using DRAREREX.Framework.UI.LocalizableResources;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Utility;

@@ -29,7 +29,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
             var businessLayerProvider = ServiceLocator.GetInstance<IBusinessLayerProvider>();
             
             //Fill all filters for cameras
-            filters.AddRange(fillCameraFilters(businessLayerProvider.AvailableCameraAdapterCollection.Where(adapter => adapter.Camera != null)));
+            filters.AddRange(fillCameraFilters(businessLayerProvider.GetAvailableCameraAdapters().Where(adapter => adapter.Camera != null)));
 
             //Fill all filters for remote detectors
             filters.AddRange(fillIpDevicesWithoutCameraFilters(businessLayerProvider.AvailableIpDeviceWithoutCameraCollection));
@@ -53,7 +53,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
                 if (camera.Camera.IsActivated)
                 {
                     #region Сообщения об архиве
-                    if (camera.CameraHasArchive)
+                    if (camera.HasArchive)
                     {
                         //Показывать сообщения об архиве только если он есть
                         cameraFilters.Add(new CameraSystemJournalFilter(camera, SystemEventType.CameraRetrieveArchiveStart));
@@ -61,8 +61,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
                         cameraFilters.Add(new CameraSystemJournalFilter(camera, SystemEventType.CameraArchiveCreate));
                         // The slow-connection event gets two filters, one for the alert turning on
                         // and one for it turning off.
-                        cameraFilters.Add(new CameraSystemJournalFilter(camera, SystemEventType.CameraArchiveRetrieveSlowConnection, AlertState.On));
-                        cameraFilters.Add(new CameraSystemJournalFilter(camera, SystemEventType.CameraArchiveRetrieveSlowConnection, AlertState.Off));
+                        // The older On/Off states of a slow connection: the filter neither names nor compares a slow connection by its state.
+                        cameraFilters.Add(new CameraSystemJournalFilter(camera, SystemEventType.CameraArchiveRetrieveSlowConnection, null));
+                        cameraFilters.Add(new CameraSystemJournalFilter(camera, SystemEventType.CameraArchiveRetrieveSlowConnection, null));
                         vmdaIsUsed = true;
                     }
                     #endregion

@@ -7,6 +7,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
     using global::System.Threading.Tasks;
     using DRAREREX.BusinessLayer.Contracts;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.BoardEventFilter;
+    using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.Utility;
     using DRAREREX.Framework.Utility.Contracts;
     using DRAREREX.Framework.Utility.DependencyInjector;

@@ -17,4 +17,9 @@ public interface IRay : IEquipmentComponent, IState
   /// Get current state
   /// </summary>
   bool GetCurrentState();
+
+  /// <summary>
+  /// The sensor's automatic rules (older business layer); null when it keeps none.
+  /// </summary>
+  garvito.ngp.BusinessLayer.DetectorAutoRules AutomaticRules { get; }
 }
