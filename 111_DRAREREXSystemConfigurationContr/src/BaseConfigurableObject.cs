@@ -24,7 +24,7 @@ namespace DRAREREX.System.Configuration.Controllers
     /// cancelling its own and its children's changes. The root node (RootConfigurableObject) keeps
     /// every node of the tree by Guid and unit uid; the other nodes ask it.
     /// </summary>
-    public class BaseConfigurableObject<T> : IConfigurableObject, IDisposable
+    public partial class BaseConfigurableObject<T> : IConfigurableObject, IDisposable
         where T : class
     {
         protected readonly CompositeDisposable Cleanup = new CompositeDisposable();
@@ -142,7 +142,7 @@ namespace DRAREREX.System.Configuration.Controllers
         /// </summary>
         protected virtual IBaseObjectDescriptor CreateDescriptor()
         {
-            return null;
+            return CreateDescriptorBy(DEFAULT_DESCRIPTOR_NAME);
         }
 
         private void setDescriptor(IBaseObjectDescriptor descriptor)

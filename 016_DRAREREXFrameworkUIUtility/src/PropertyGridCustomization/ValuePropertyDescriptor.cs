@@ -52,6 +52,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         }
 
         /// <summary>
+        /// A property of the value's own type, with no attributes (the older archive volume descriptors' form).
+        /// </summary>
+        public ValuePropertyDescriptor(string name, object value)
+            : this(name, value, new Attribute[0])
+        {
+        }
+
+        /// <summary>
         /// Protected constructor
         /// </summary>
         /// <param name="name"></param>

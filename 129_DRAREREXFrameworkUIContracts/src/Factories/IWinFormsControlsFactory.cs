@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.Contracts.Factories
 	/// Factory for Windows Forms dialogs, editors and previews; dialogs that take a skinId are
 	/// styled from that skin.
 	/// </summary>
-	public interface IWinFormsControlsFactory
+	public partial interface IWinFormsControlsFactory
 	{
 		/// <summary>
 		/// Digital zoom is on unless the caller passes false.

@@ -6,13 +6,15 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Archiv
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
+using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Older.IArchiveVolume;
+
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog
 {
     /// <summary>
     /// Edits an archive template's name, colour and local or remote type, and keeps the editor
     /// controls and DataSource in step in both directions.
     /// </summary>
-    public sealed class ArchiveTemplateEditor : BaseArchiveEditor<ICommonArchiveTypeDescriptor>
+    public sealed class ArchiveTemplateEditor : BaseCommonArchiveEditor<ICommonArchiveTypeDescriptor>
     {
         bool _suppressEdtitorEvents;
         readonly Label _colorLabel = new Label();

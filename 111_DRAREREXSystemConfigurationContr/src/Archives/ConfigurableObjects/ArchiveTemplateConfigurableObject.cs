@@ -20,13 +20,10 @@ using DRAREREX.System.Configuration.Controllers.Archives.Descriptors;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 
+using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Older.IArchiveVolume;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 {
-	public interface IAttentionFormattingMessage
-	{
-		string AttentionFormattingMessage();
-	}
-
 	public class ArchiveTemplateConfigurableObject : BaseConfigurableObject<IHost>, IColorable, IAttentionFormattingMessage,
 		IEnumerable<RemoteFile>, IArchiveTemplateConfigurableObject
 	{
@@ -141,6 +138,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 		{
 			return _descriptor.ArchiveColor;
 		}
+
+		Color IColorable.Color => GetColor();
 
 		public void SetColor( Color color )
 		{

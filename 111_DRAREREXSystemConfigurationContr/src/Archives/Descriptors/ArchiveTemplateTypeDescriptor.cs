@@ -18,13 +18,15 @@ using garvito.ngp.BusinessLayer;
 using System.Linq;
 using System.Threading.Tasks;
 
+using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Older.IArchiveVolume;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
   /// <summary>
   /// Template used to create a new archive from free raw disks or folders; it never offers shared
   /// volumes.
   /// </summary>
-  public sealed class ArchiveTemplateTypeDescriptor : BaseArchiveDescriptor, ICommonArchiveTypeDescriptor
+  public sealed class ArchiveTemplateTypeDescriptor : BaseCommonArchiveDescriptor, ICommonArchiveTypeDescriptor
   {
     public const String VOLUME_SETTINGS = "Volumes";
 

@@ -12,6 +12,8 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 
+using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Older.IArchiveVolume;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
     public sealed class ArchiveVolumeTypeDescriptor : BaseArchiveVolumeDescriptor, IUnusedArchiveVolume
@@ -220,7 +222,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
         public override IBaseObjectEditor GetEditor(IWinFormsControlsFactory winFormsControlsFactory)
         {
-            return winFormsControlsFactory.CreateUnusedArchiveVolumeEditor();
+            return winFormsControlsFactory.CreateUnusedArchiveBlockVolumeEditor();
         }
 
         protected override IList<PropertyDescriptor> GetObjectPropertiesCollection()
@@ -503,7 +505,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             _suppressPropertyChangeEvents = false;
             // Raises the deferred change directly; it reaches the base handler and the default
             // file logic because the suppress flag was cleared first.
-            var propertyDescriptor = this["FileType"];
+            var propertyDescriptor = this["FileType"].Value;
             OnObjectPropertyChanged(new ObjectPropertyChangedEventArgs(propertyDescriptor, FileType));
         }
     }

@@ -9,13 +9,15 @@ using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
 
+using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Older.IArchiveVolume;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
     /// <summary>
     /// Abstract volume descriptor for editing. The colour comes from the owning archive descriptor;
     /// subclasses supply the editor and any reaction to archive-level changes.
     /// </summary>
-    public abstract class BaseArchiveVolumeDescriptor : BaseObjectDescriptor, IArchiveVolume
+    public abstract partial class BaseArchiveVolumeDescriptor : BaseObjectDescriptor, IArchiveVolume
     {
         private RemoteFile _archiveFile;
         private ArchiveFileType _fileType;

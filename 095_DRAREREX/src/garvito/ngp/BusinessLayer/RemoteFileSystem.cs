@@ -91,5 +91,7 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface WNetObject : RemoteFileSystemObject
     {
+        /// <summary>Ends the connection to the network share (older archive volumes on a share let it go).</summary>
+        void Disconnect();
     }
 }

@@ -19,7 +19,13 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         /// <summary>
         /// Архив, формируемый из удалённых (сетевых) томов (каждый из которых - NAS-диск или FTP-папка).
         /// </summary>
-        Remote
+        Remote,
+
+        // older contract's names, for their callers (111 ArchiveVolumeTypeDescriptor, ArchiveTemplateTypeDescriptor: an
+        // archive of local volumes, of remote ones, of raw disks)
+        LocalArchive = Local,
+        RemoteArchive = Remote,
+        Raw = Local
     }
 
     /// <summary>
@@ -35,7 +41,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         EArchiveType ArchiveType { get; set; }
         bool IsDeleteVolumeAvailable { get; }
         IHost Host { get; }
-        IEnumerable<IArchiveVolume> Volumes { get; }
+        IEnumerable<Older.IArchiveVolume> Volumes { get; }
 
         /// <summary>Создает виртуальный том NAS по указанному пути к папке на удаленном компьютере.</summary>
         /// <param name="path">Путь к удаленной папке (общей папке на удаленном компьютере).</param>

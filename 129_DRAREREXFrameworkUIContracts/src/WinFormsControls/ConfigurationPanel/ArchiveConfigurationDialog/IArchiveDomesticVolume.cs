@@ -23,6 +23,13 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
         RawFile = 3, // older contract's name, for its callers (053 UnusedArchiveDomesticVolumeEditor)
         ParameterFile = 4, // older contract's name, for its callers (053 UnusedArchiveDomesticVolumeEditor)
         RootFolder = 5, // older contract's name, for its callers (111 UsedArchiveDomesticVolumeDescriptor): a volume that is a whole disk storage
+        // older contract's names, for their callers (111 ArchiveVolumeTypeDescriptor, ArchiveTemplateConfigurableObject: a
+        // template's volume left to choose, a plain file, a raw device)
+        Auto = None,
+        PlainDir = None,
+        Plain = File,
+        Device = Partition,
+        Drive = Partition, // and for a whole drive (053 ArchiveVolumeEditor)
     }
     /// <summary>
     /// Archive volume on local or node storage, with its space figures reported in bytes as

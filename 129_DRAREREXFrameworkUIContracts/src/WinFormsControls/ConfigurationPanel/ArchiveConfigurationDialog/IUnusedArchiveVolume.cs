@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
     /// <summary>
     /// Представляет абстракцию тома, предполагаемого к использованию. Как источник видеоданных для одного из архивов.
     /// </summary>
-    public interface IUnusedArchiveVolume : IArchiveVolume
+    public interface IUnusedArchiveVolume : Older.IArchiveVolume
     {
         /// <summary>
         /// Candidate volume for an archive. ValidationSummary pairs describe problems to be shown

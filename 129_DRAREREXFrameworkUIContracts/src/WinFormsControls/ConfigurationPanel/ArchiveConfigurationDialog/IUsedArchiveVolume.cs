@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
     /// <summary>
     /// Представляет абстракцию тома, уже используемого в качестве источника видеоданных.
     /// </summary>
-    public interface IUsedArchiveVolume : IArchiveVolume
+    public interface IUsedArchiveVolume : Older.IArchiveVolume
     {
         bool ShouldBeDeleted { get; }
 
