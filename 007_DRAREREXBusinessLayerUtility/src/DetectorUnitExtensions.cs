@@ -237,6 +237,14 @@ namespace DRAREREX.BusinessLayer.Utility
             return detector == null ? null : GetVisualElements(detector).FirstOrDefault(visualElement => visualElement.IsEmbedded);
         }
 
+        /// <summary>
+        /// The embedded visual element of a detector engine's unit, or null (111's older detector-engine node).
+        /// </summary>
+        public static IVisualElement GetEmbeddedVisualElement(this IDetectorUnit unit)
+        {
+            return unit == null ? null : unit.VisualElements.FirstOrDefault(visualElement => visualElement.IsEmbedded);
+        }
+
         private static bool compareElements(IVisualElement firstElement, IVisualElement secondElement)
         {
             // Elements match by uid, not by reference, and a null on either side never matches.

@@ -607,7 +607,7 @@ namespace DRAREREX.System.Configuration.Controllers
             return Children.SelectMany(child => new IDisplayableObject[] { child }.Concat(child.GetAllChildDisplayableObjectCollection()));
         }
 
-        public void AddChild(IConfigurableObject configurableObject)
+        public virtual void AddChild(IConfigurableObject configurableObject)
         {
             _children.Edit(updater => AddChild(updater, configurableObject));
         }

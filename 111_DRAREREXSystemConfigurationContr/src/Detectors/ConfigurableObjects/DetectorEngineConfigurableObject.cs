@@ -7,7 +7,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.System.Configuration.Controllers.Common;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using garvito.ngp.BusinessLayer;
 using Drarerex.Ngp.BusinessLayer.Configuration;
@@ -20,13 +20,13 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 	/// Tracks detectors created while editing so that cancelling can delete the ones not yet
 	/// applied and applying can keep them.
 	/// </summary>
-	public class DetectorEngineConfigurableObject : NamedConfigurableObject<IDetectorEngine>, IConfigurableObjectWithVisualElement
+	public class DetectorEngineConfigurableObject : BaseConfigurableObject<IDetectorEngine>, IConfigurableObjectWithVisualElement
 	{
 		private const string DETECTOR_PREFIX = "detector.";
-		private readonly DetectorTypeDescriptor _descriptor;
+		private readonly DetectorEngineTypeDescriptor _descriptor;
 		private readonly ISettings _detectorEngineSettings;
 		private bool _isVisualElementModified;
-		private readonly DetectorBuilder _builder;
+		private readonly DetectorEngineDetectorBuilder _builder;
 		private readonly IList<string> _createdDetectors;
 		private string _lastAddedDetector;
 
@@ -37,11 +37,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 			_detectorEngineSettings = businessObject.GetSettings();
 			// Unit is dereferenced for the embedded element before its null check on the next
 			// argument, so only the list argument is null-safe.
-			Descriptor = _descriptor = DetectorTypeDescriptor.Create(_detectorEngineSettings, businessObject.Unit.GetEmbeddedVisualElement(),
+			Descriptor = _descriptor = DetectorEngineTypeDescriptor.Create(_detectorEngineSettings, businessObject.Unit.GetEmbeddedVisualElement(),
 				businessObject.Unit == null ? null : businessObject.Unit.VisualElements);
 			ImageListSubKey = businessObject.TypeName;
 			_createdDetectors = new List<string>();
-			_builder = new DetectorBuilder(businessObject);
+			_builder = new DetectorEngineDetectorBuilder(businessObject);
 			_builder.DetectorCreated += builder_DetectorCreated;
 			_lastAddedDetector = string.Empty;
 		}
@@ -86,7 +86,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 			}
 		}
 
-		public bool IsDetectorNew(IDetector detector)
+		public bool IsDetectorNew(IDetector2 detector)
 		{
 			// Matching is by suffix "detector." + name, so a detector whose name ends the stored
 			// id counts as new; an empty id never matches.
@@ -171,8 +171,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 
 		private void remodeDetectors()
 		{
-			IList<IDetector> createdDetectors = getCreatedDetector();
-			foreach (IDetector detector in createdDetectors)
+			IList<IDetector2> createdDetectors = getCreatedDetector();
+			foreach (IDetector2 detector in createdDetectors)
 			{
 				try
 				{
@@ -198,7 +198,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 		protected override void ProcessNewDisplayName(string newDisplayName)
 		{
 			if (NamingService != null)
-				DisplayText = NamingService.GetDisplayName(BusinessObject);
+				DisplayName = NamingService.GetDisplayName(BusinessObject);
 		}
 
 		protected override EditingStatus HasChanges()
@@ -232,13 +232,13 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 			return getCreatedDetector().Count > 0;
 		}
 
-		private IList<IDetector> getCreatedDetector()
+		private IList<IDetector2> getCreatedDetector()
 		{
-			IList<IDetector> createdDetectors = new List<IDetector>();
+			IList<IDetector2> createdDetectors = new List<IDetector2>();
 
-			foreach (IConfigurableObject configurableObject in GetSortedCollection())
+			foreach (IConfigurableObject configurableObject in Children)
 			{
-				var detector = configurableObject.BusinessObject as IDetector;
+				var detector = configurableObject.BusinessObject as IDetector2;
 				if (detector == null)
 					continue;
 
