@@ -23,7 +23,7 @@ namespace DRAREREX.BusinessLayer.NblServices
     /// The domain's macros (automatic rules among them) over the logic service: listed once into Macros, changed and
     /// launched on the server; the domain's components over the domain service.
     /// </summary>
-    public class DomainServiceProxy : IDomainServiceProxy
+    public partial class DomainServiceProxy : IDomainServiceProxy
     {
         private readonly IRootContainer _root;
         private readonly SourceCache<IMacro, string> _macros = new SourceCache<IMacro, string>(macro => macro.Guid);

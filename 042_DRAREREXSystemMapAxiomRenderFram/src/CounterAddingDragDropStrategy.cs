@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using DRAREREX.BusinessLayer.Model.Configuration.Contracts.Interfaces;
-using DRAREREX.BusinessLayer.Utility.General;
-using DRAREREX.BusinessLayer.Utility.ServiceRegistry;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.System.Map.Contracts.Entities;
-using DRAREREX.System.Map.Contracts.Commands;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities.IpDeviceEquipment;
-using DRAREREX.BusinessLayer.Contracts.MapGuard;
 using Axiom.Core;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
 using DRAREREX.BusinessLayer.Model.Map;
@@ -27,7 +22,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		/// Drag data is expected to be a CounterConfig. One component is returned, with its Guid
 		/// and an empty name.
 		/// </summary>
-		protected override IEnumerable<(string guid,  string name)> GetComponents(DragEventArgs e)
+		protected override IEnumerable<(string, string)> GetComponents(DragEventArgs e)
 		{
 			return new (string, string)[] {
 				((e.Data as Norvivio.Bl.Logic.CounterConfig).Guid, "")

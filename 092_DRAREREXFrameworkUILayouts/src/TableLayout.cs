@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.UI.Layouts
     /// <summary>
     ///     Represents a simple table layout panel that resizes cells to fit their contents.
     /// </summary>
-    public class TableLayout : Layout
+    public partial class TableLayout : Layout
     {
         /// <summary>
         /// Column-major grid; indices outside the current size throw unless AutoSize grows it on

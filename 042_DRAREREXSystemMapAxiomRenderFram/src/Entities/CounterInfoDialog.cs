@@ -1,4 +1,3 @@
-using DRAREREX.Framework.UI.Contracts.Layouts;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.Contracts.Layouts;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility;
 using DRAREREX.Framework.UI.Layouts;

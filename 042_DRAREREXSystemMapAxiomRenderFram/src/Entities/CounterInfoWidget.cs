@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using DRAREREX.BusinessLayer.Model.Configuration;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.Framework.BaseUtils.Resources.Extensions;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
@@ -22,7 +20,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 
 		TableLayout _tableLayout = new TableLayout();
 		List<ImageWidget> _imageWidgets = new List<ImageWidget>();
-		List<Label> _labels = new List<Label>();
+		List<DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label> _labels = new List<DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label>();
 		DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button _detailsButton;
 
 		readonly CounterInfo _info;
@@ -57,7 +55,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 					// A group without a preview hides its image cell but keeps its label.
 					_imageWidgets[i].IsVisible = group.Preview != null;
 					if (group.Preview != null)
-						_imageWidgets[i].SetImage(new MultiStateImage(group.Preview, false), true);
+						_imageWidgets[i].SetImage(new DRAREREX.Framework.UI.GraphicControls.Images.WidgetBitmap(group.Preview, false), true);
 				}
 				_labels[i].Text = limited ? group.CountText : group.Text;
 			}
@@ -76,7 +74,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 			enableWidgets(size, showImages);
 
 			bool vertical = dimension == VERTICAL;
-			Point tableSize = new Vertex(size, showImages ? 2 : 1, vertical);
+			Point tableSize = (Point)new Vertex(size, showImages ? 2 : 1, vertical);
 
 			_tableLayout.SetSize(tableSize);
 			for (int i = 0; i < size; i++)
@@ -127,7 +125,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 			for (int i = 0; i < Math.Max(count, _labels.Count); i++)
 			{
 				enable(_labels, i, i < count,
-					() => new Label(null));
+					() => new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Label(null));
 
 				enable(_imageWidgets, i, images && (i < count),
 					() => new ImageWidget("", false));

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
 using DRAREREX.Framework.UI.Contracts;
@@ -143,7 +145,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
             // component's virtual path, so components are grouped by node first.
             return !businessLayerProvider.MainConfigurationManager.UIOptions.SortDeviceTreeByName
                 ? components.OrderBy(camera => camera.Identity, new ComponentIdentityComparer())
-                : components.OrderBy(camera => camera.Directory.Node.DisplayName + camera.Directory.GetVirtualPathOfComponent(camera.Identity));
+                : components.OrderBy(camera => camera.DisplayName);
         }
 
         // Map

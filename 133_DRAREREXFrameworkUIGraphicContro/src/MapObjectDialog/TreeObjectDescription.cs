@@ -53,6 +53,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
     public class TreeObjectDescription<T> : TreeObjectDescription
         where T : class
     {
+        public TreeObjectDescription(Func<T, IObjectNamingService, string> getName, Func<T, IEnumerable> getChildren = null, Func<T, object> getData = null)
+            : base(typeof(T), getName == null ? null : (o, ns) => getName(o as T, ns), convert(getChildren), convert(getData))
+        {
+        }
+
         private static Func<object, T2> convert<T2> (Func<T, T2> f)
         {
             // Wraps a typed delegate so it can accept an object. An object of another type is

@@ -26,23 +26,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 // Counter items must be loaded before the stored CounterId is set, or the value
                 // may have no matching item.
                 var counterView = PropertyControls<CounterPropertyView>().First();
-                counterView.EnableAllowEmptyValue();
-                await counterView.UpdateItems();
+                counterView.IsEmptyValueAllowed = true;
+                await counterView.UpdateItemsAsync();
                 SetPropertyViewValue(counterView, ref Rule.CounterId);
 
                 var actionView = PropertyControls<ComboPropertyView<CounterAction.Types.EOperation>>().First();
                 actionView.Caption = StringResources.Rules_Acfa_Action;
                 actionView.SetItems(new ItemDescription[] {
                                 new ItemDescription(StringResources.CounterStart,
-                                    CounterAction.Types.EOperation.start, ""),
+                                    CounterAction.Types.EOperation.Start, ""),
                                 new ItemDescription(StringResources.CounterStop,
-                                    CounterAction.Types.EOperation.stop, ""),
+                                    CounterAction.Types.EOperation.Stop, ""),
                                 new ItemDescription(StringResources.CounterClear,
-                                    CounterAction.Types.EOperation.clearValue, ""),
+                                    CounterAction.Types.EOperation.Cleanup, ""),
                                 new ItemDescription(StringResources.CounterClearAndStart,
-                                    CounterAction.Types.EOperation.clearAndStart, ""),
+                                    CounterAction.Types.EOperation.StartWithCleanup, ""),
                                 new ItemDescription(StringResources.CounterStopAndClear,
-                                    CounterAction.Types.EOperation.stopAndClear, ""),
+                                    CounterAction.Types.EOperation.StoptWithCleanup, ""),
                 });
             }
         }
@@ -67,7 +67,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 return new ComponentPropertyView.ComponentDataSource
                 {
-                    Select = GetCountersAsync
+                    SelectAsync = GetCountersAsync
                 };
             }
             else

@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 	/// (IMacroRules.Rules), and this view addresses it by position, so the list and the view order
 	/// must stay aligned.
 	/// </summary>
-	public class MacroObjectRuleView<T> : MacroRuleView where T : GuiMacroRule
+	public partial class MacroObjectRuleView<T> : MacroRuleView where T : GuiMacroRule
 	{
 		#region Private Fields
 

@@ -8,9 +8,6 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer.Impl;
-using MetaObjectType = garvito.ngp.BusinessLayer.MetaObjectType;
-using Server = garvito.ngp.BusinessLayer.Server;
-using ServerType = garvito.ngp.Common.ServerType;
 using DRAREREX.Framework.UI.Contracts;
 using System.Threading.Tasks;
 

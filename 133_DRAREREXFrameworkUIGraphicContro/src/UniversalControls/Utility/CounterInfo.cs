@@ -30,7 +30,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
         string[] _lists;
         IOnlineSearcher _listSearcher;
         private static bool withLink(object condition)
-            => (condition is FaceMacroCondition) || (condition is PlateMacroCondition);
+            => (condition as RecognitionMacroCondition)?.Type is RecognitionMacroCondition.Types.DetectionType.DtFace or RecognitionMacroCondition.Types.DetectionType.DtPlate;
         /// <summary>
         /// Subscribes only when the domain has a root; without one no notifications arrive and
         /// values stay unset.
@@ -166,7 +166,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
                                 if (image.Height > 64)
                                 {
                                     var size = Layouts.LayoutUtils.CalculateImageRectangle(new global::System.Drawing.Rectangle(global::System.Drawing.Point.Empty, new global::System.Drawing.Size(64, 64)), image.Size,
-                                        global::System.Windows.Forms.ImageLayout.Zoom, true).Size;
+                                        DRAREREX.Framework.UI.Contracts.LayoutManager.ImageLayoutType.Zoom, true).Size;
                                     preview = new global::System.Drawing.Bitmap(image, size);
                                 }
                             }
@@ -246,8 +246,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
         /// </summary>
         private void stateChanged(CounterEvent e)
         {
-            if (e.Reason != CounterEvent.Types.EReason.start &&
-                e.Reason != CounterEvent.Types.EReason.stateChange)
+            if (e.Reason != CounterEvent.Types.EReason.ErStart &&
+                e.Reason != CounterEvent.Types.EReason.ErIncrease && e.Reason != CounterEvent.Types.EReason.ErDecrease)
             {
                 reset();
             }

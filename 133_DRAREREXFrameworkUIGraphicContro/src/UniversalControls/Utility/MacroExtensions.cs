@@ -27,7 +27,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 
 		#region public methods
 
-		public static IRootContainer GetRoot(string domain) => bl.RootCollection.GetRoot(domain);
+		public static IRootContainer GetRoot(this string domain) => bl.RootCollection.GetRoot(domain);
 
 		public static MacroConfig GetMacro(string id,string domain)
 		{

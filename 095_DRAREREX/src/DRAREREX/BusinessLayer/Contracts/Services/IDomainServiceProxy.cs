@@ -17,7 +17,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Services
     /// <summary>
     /// Macros and automation rules for the domain; disposable because Macros is a live cache.
     /// </summary>
-    public interface IDomainServiceProxy : IDisposable
+    public partial interface IDomainServiceProxy : IDisposable
     {
         /// <summary>
         /// Macros cached by string key and observable through DynamicData.
