@@ -12,7 +12,7 @@ using DRAREREX.BusinessLayer.Contracts;
 namespace DRAREREX.BusinessLayer.Model.Map
 {
     [Serializable]
-    public class DeviceNodeMarker : IpDeviceEquipmentMarker, IDeviceNodeMarker, IMarkerWithLine
+    public partial class DeviceNodeMarker : IpDeviceEquipmentMarker, IDeviceNodeMarker, IMarkerWithLine
     {
         const string ENTRY_VISUAL_KEYS = "visual_keys";
         const string ENTRY_LINE_POINTS = "points";

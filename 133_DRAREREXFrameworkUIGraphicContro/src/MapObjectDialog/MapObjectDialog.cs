@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
     using garvito.ngp.BusinessLayer;
     using garvito.ngp.Common;
 
-    public sealed class MapObjectDialog : Dialog, IMapObjectDialog
+    public sealed class MapObjectDialog : global::DRAREREX.Framework.UI.GraphicControls.Dialog.Dialog, IMapObjectDialog
     {
         #region Private fields
 
@@ -110,7 +110,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
             base.Dispose();
         }
 
-        public override void Show(IGraphicControl owner)
+        public override void Show(IMouseSupport owner)
         {
             // The tree is rebuilt unfiltered on every show, so a filter typed earlier is not
             // applied again until the text changes.
@@ -236,7 +236,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
             this._treeView.SelectionChanged += this.treeViewObjectSelected;
 
             this._visualisationPanel = this.ControlsFactory.CreateVerticalContainer(VERTICAL_CONTAINER_SKIN_ID);
-            this._visualisationPanel.MaxHeigthChanged += this.visualisationPanelOnMaxHeigthChanged;
+            this._visualisationPanel.MaxHeightChanged += this.visualisationPanelOnMaxHeigthChanged;
 
             this._markerSelector = this.ControlsFactory.CreateMarkerVisualSelector(MARKER_VISUAL_SELECTOR_SKIN_ID, ControlsFactory, StringResources.VisualSelector_MarkerHeader);
             this._markerSelector.SelectedItemChanged += this.onVisualisationChanged;
@@ -311,20 +311,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
 
             // ToDictionary throws if two icon entries share a Name, so each device's icon names
             // must be unique; the same holds for polyline names below.
-            var icons = e.Data.MapVisualisation.AsIcon.ToDictionary(k => k.Name, v => v.DisplayName);
+            var icons = e.Data.MapVisualisation.Icons.ToDictionary(k => k.Name, v => v.DisplayName);
             // An empty key means no existing marker, so nothing is preselected.
-            this._markerSelector.AddVisualDescription(icons, m != null ? m.IconsKey : string.Empty);
+            this._markerSelector.AddVisualDescription(icons, m?.VisualKeys.FirstOrDefault(icons.ContainsKey) ?? string.Empty);
             // Setting these selectors raises their change events, which can re-enter
             // onVisualisationChanged while the other selector still shows the previous device's
             // value.
             this._markerSelector.AutoOpened = m != null && m.AutoOpen;
             this._markerSelector.IsVisible = icons.Any();
 
-            var polylines = e.Data.MapVisualisation.AsPolyline.ToDictionary(k => k.Name, v => v.DisplayName);
+            var polylines = e.Data.MapVisualisation.Polylines.ToDictionary(k => k.Name, v => v.DisplayName);
             // Visibility is set before the items here, unlike the marker selector above, so the
             // order differs if visibility changes trigger events.
             this._lineSelector.IsVisible = polylines.Any();
-            this._lineSelector.AddVisualDescription(polylines, m != null ? m.LinesKey : string.Empty);
+            this._lineSelector.AddVisualDescription(polylines, m?.VisualKeys.FirstOrDefault(polylines.ContainsKey) ?? string.Empty);
         } 
 
         #endregion Private methods

@@ -11,6 +11,8 @@ using System.Threading;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.MapObjectDialog;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.Framework.UI.GraphicControls.MapObjectDialog
 {

@@ -6,7 +6,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
     /// <summary>
     /// Marker for a device node that refreshes its content.
     /// </summary>
-    public interface IDeviceNodeMarker : IIpDeviceEquipmentMarker
+    public partial interface IDeviceNodeMarker : IIpDeviceEquipmentMarker
     {
         #region == Events ==
 
