@@ -5,6 +5,7 @@ namespace DRAREREX.System.Map
 	using global::System.Drawing;
 	using BusinessLayer.Contracts;
 	using BusinessLayer.Contracts.LogicalObjects;
+	using BusinessLayer.Contracts.Domain;
 	using Contracts;
 	using Framework.BaseUtils;
 	using Framework.UI.Contracts.GraphicControls.VideoChannel;
@@ -72,7 +73,7 @@ namespace DRAREREX.System.Map
 			// The camera is optional; without it no arming events are watched and
 			// IsRelatedToCamera is always false.
 			if (RelatedCamera != null)
-				RelatedCamera.Zone.ArmedStateChanged += zone_ArmedStateChanged;
+				RelatedCamera.ArmStateChanged += zone_ArmedStateChanged;
 
 			VideoChannelCollection.ChannelRemoved += channelCollectionChanged;
 			VideoChannelCollection.ChannelAdded += channelCollectionChanged;
@@ -97,6 +98,17 @@ namespace DRAREREX.System.Map
 			return !IsDisposed && RelatedCamera != null && RelatedCamera.Name == cameraName;
 		}
 
+		bool IMarkerController.IsRelatedToComponent(string cameraName) => IsRelatedToCamera(cameraName);
+
+		/// <summary>
+		/// This generation keeps no entity of its marker to move: the scene places the marker from the marker's own
+		/// position.
+		/// </summary>
+		void IMarkerController.SetRelativePosition(Axiom.Math.Vector3 relativePosition)
+		{
+			throw new NotSupportedException("The older marker controller keeps no marker entity to move.");
+		}
+
 		public abstract void UpdateMarkerState();
 
 		public abstract void RemoveMarkerFromScene();
@@ -113,7 +125,7 @@ namespace DRAREREX.System.Map
 
 			if (RelatedCamera != null)
 			{
-				RelatedCamera.Zone.ArmedStateChanged -= zone_ArmedStateChanged;
+				RelatedCamera.ArmStateChanged -= zone_ArmedStateChanged;
 				RelatedCamera = null;
 			}
 
@@ -156,7 +168,7 @@ namespace DRAREREX.System.Map
 		private void channelCollectionChanged(object sender, DataEventArgs<IVideoChannel> e)
 		{
 			// Only markers tied to the camera of the added or removed channel refresh their state.
-			updateMarkerStateIfRelatedCameraStateChanged(e.Data.CameraAdapter.Name);
+			updateMarkerStateIfRelatedCameraStateChanged(e.Data.Camera.Name);
 		}
 
 		private void zone_ArmedStateChanged(object sender, EventArgs e)

@@ -21,7 +21,7 @@ namespace DRAREREX.System.Map.Contracts
 	/// The 3D map scene: zoom and position, camera state, markers, immersion support, and the
 	/// events the map window reacts to.
 	/// </summary>
-	public interface IMapScene : IMouseSupport, Framework.UI.Contracts.GraphicControls.IMouseSupport
+	public partial interface IMapScene : IMouseSupport, Framework.UI.Contracts.GraphicControls.IMouseSupport
 	{
 		void SetMarkerThumbnail3d(bool on);
 
