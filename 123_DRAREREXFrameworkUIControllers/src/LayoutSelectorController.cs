@@ -47,7 +47,7 @@ using TimeZone = Norvivio.Bl.Tz.TimeZone;
 
 namespace DRAREREX.Framework.UI.Controllers
 {
-	public class LayoutSelectorController : ILayoutSelectorController, IDropDownPanelController, IDisposable
+	public partial class LayoutSelectorController : ILayoutSelectorController, IDropDownPanelController, IDisposable
 	{
 		private static readonly ILogger Log = Framework.BaseUtils.Logging.Log.WithContext<LayoutSelectorController>();
 		private const int UPDATE_WAIT_MILLISECONDS = 500;
@@ -778,6 +778,7 @@ namespace DRAREREX.Framework.UI.Controllers
 			if (isNeedToSaveLayout)
 			{
 				LayoutManager.AddOrUpdateLayout(LayoutManager.CurrentLayout, _isNewLayout, command);
+				LayoutSaved?.Invoke(this, EventArgs.Empty);
 			}
 			if (needToApplyLayoutShare)
 			{

@@ -15,6 +15,8 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
 using Monitor = DRAREREX.Framework.UI.Contracts.Monitor;
+using IAdditionalFormCreator = DRAREREX.Framework.UI.Controllers.MultiMonitor.IAdditionalFormCreator;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.Controllers
 {
@@ -163,7 +165,7 @@ namespace DRAREREX.Framework.UI.Controllers
 
         private void button_Click(object sender, EventArgs e)
         {
-            IRootPane rootPane = _button.GetRootPane();
+            IRootPane rootPane = _button.GetRootPane() as IRootPane;
             if (rootPane != null)
             {
                 // Whether the panel is open is judged by whether it is in the root pane's
@@ -181,7 +183,7 @@ namespace DRAREREX.Framework.UI.Controllers
 
         private void panel_MonitorClicked(object sender, DataEventArgs<Monitor> e)
         {
-            IRootPane rootPane = _button.GetRootPane();
+            IRootPane rootPane = _button.GetRootPane() as IRootPane;
             if (rootPane == null || _mainFormMonitorController == null) return;
             hidePanel(rootPane);
             // A monitor whose Layout is null has no extra window yet. Selecting it creates the
@@ -241,7 +243,7 @@ namespace DRAREREX.Framework.UI.Controllers
 
         private void panel_MonitorCloseRequested(object sender, DataEventArgs<Monitor> e)
         {
-            IRootPane rootPane = _button.GetRootPane();
+            IRootPane rootPane = _button.GetRootPane() as IRootPane;
             if (rootPane != null && (e.Data.Layout != null || _mainFormMonitorController != null))
             {
                 // Make the main screen active before closing a window, so the active controller
@@ -287,7 +289,7 @@ namespace DRAREREX.Framework.UI.Controllers
 
         private void globalEvents_GlobalMouseUp(object sender, GlobalMouseEventArgs e)
         {
-            IRootPane rootPane = _button.GetRootPane();
+            IRootPane rootPane = _button.GetRootPane() as IRootPane;
             // Close the panel on any mouse-up outside it and outside the button. Clicks on the
             // button are left to button_Click, so the panel is not closed here and then reopened
             // by the same click.

@@ -39,7 +39,7 @@ using StandardLayoutId = DRAREREX.BusinessLayer.Contracts.StandardLayoutId;
 
 namespace DRAREREX.System.Video.Controllers.Monitor
 {
-    public abstract class LayoutMonitorController : ILayoutMonitorController, IDisposable
+    public abstract partial class LayoutMonitorController : ILayoutMonitorController, IDisposable
     {
         private const int LAYOUT_PAGING_INTERVAL = 5;
         /// <summary>

@@ -5,7 +5,7 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.Framework.UI.Contracts.Controllers
 {
-    public interface ILayoutSelectorController
+    public partial interface ILayoutSelectorController
     {
         event DataEventHandler<int> LayoutPagingSwitched;
         event EventHandler AlarmedLayoutCameraStreamResolutionChanged;

@@ -11,7 +11,7 @@ namespace DRAREREX.System.Video.Contracts.Controllers.Monitor
     /// <summary>
     /// The controller of a layout of cells in which videos are played.
     /// </summary>
-    public interface ILayoutMonitorController
+    public partial interface ILayoutMonitorController
     {
         /// <summary>
         /// Gets or sets a value indicating whether this instance is new layout creating.

@@ -1,0 +1,9 @@
+using System;
+
+namespace DRAREREX.Framework.UI.Controllers
+{
+	public partial class LayoutSelectorController
+	{
+		public event EventHandler LayoutSaved;
+	}
+}
