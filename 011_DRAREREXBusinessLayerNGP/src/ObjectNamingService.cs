@@ -21,7 +21,7 @@ using ComponentType = DRAREREX.BusinessLayer.Contracts.Domain.Component.Componen
 
 namespace DRAREREX.BusinessLayer.NGP
 {
-    public class ObjectNamingService : IObjectNamingService
+    public partial class ObjectNamingService : IObjectNamingService
     {
         /// <summary>
         /// Keyed by interface; getDefaultName scans it with IsAssignableFrom, so an object

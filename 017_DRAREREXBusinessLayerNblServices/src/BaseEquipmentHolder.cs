@@ -63,6 +63,11 @@ namespace DRAREREX.BusinessLayer.NblServices
 
     public IEnumerable<IRelay> Relays => _relays.Value;
 
+    /// <summary>
+    /// The server lists a device's rays and relays on the equipment itself, under no I/O channel.
+    /// </summary>
+    public IEnumerable<garvito.ngp.BusinessLayer.IIoDeviceChannel> IoDeviceChannels => Enumerable.Empty<garvito.ngp.BusinessLayer.IIoDeviceChannel>();
+
     public void Dispose()
     {
       _cleanup.Dispose();

@@ -168,6 +168,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<IEmbeddedStorage> EmbeddedStorages { get { return new IEmbeddedStorage[0]; } }
         public IEnumerable<IRay> Rays { get { return new IRay[0]; } }
         public IEnumerable<IRelay> Relays { get { return new IRelay[0]; } }
+        public IEnumerable<IIoDeviceChannel> IoDeviceChannels { get { return new IIoDeviceChannel[0]; } }
         public ITypedServiceProvider<T> GetProvider<T>() where T : INamedComponent { return null; }
     }
 }

@@ -199,6 +199,26 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { throw new NotSupportedException(); }
         }
 
+        public ITypedServiceProvider<INotifier> MailNotifiers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<INotifier> GsmNotifiers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<IHostSpeaker> AudioNotifiers
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public ITypedServiceProvider<IMMExportAgent> ExportAgents
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public void Dispose()
         {
             if (_events != null)

@@ -110,6 +110,15 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         /// <summary>The server names no external face recognizers of a node.</summary>
         public ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers { get; } = new TypedServiceProvider<IExternalFaceRecognizer>();
 
+        /// <summary>The server tells a node's notifiers and export agents as configuration units, not in this older form.</summary>
+        public ITypedServiceProvider<INotifier> MailNotifiers { get; } = new TypedServiceProvider<INotifier>();
+
+        public ITypedServiceProvider<INotifier> GsmNotifiers { get; } = new TypedServiceProvider<INotifier>();
+
+        public ITypedServiceProvider<IHostSpeaker> AudioNotifiers { get; } = new TypedServiceProvider<IHostSpeaker>();
+
+        public ITypedServiceProvider<IMMExportAgent> ExportAgents { get; } = new TypedServiceProvider<IMMExportAgent>();
+
         #endregion
 
         #region ILegacyComponent Members

@@ -50,14 +50,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				{
 					list = list.OrderBy(o => new DisplayId(((ICamera)(object)o).DisplayId));
 				}
-				IEnumerable<IItem> res =
-					list.Select(o => new ItemDescription { Text = getName(o, naming), Data = o })
-					    .Cast<IItem>();
+				IEnumerable<ItemDescription> res =
+					list.Select(o => new ItemDescription { Text = getName(o, naming), Data = o });
 				if (Source.IsFirstEmpty)
 				{
 					// The blank entry holds null data, and first is cleared so that without a
 					// default the blank item is chosen.
-					res = new List<IItem> { new ItemDescription { Text = string.Empty, Data = null } }.Concat(res);
+					res = new List<ItemDescription> { new ItemDescription { Text = string.Empty, Data = null } }.Concat(res);
 					first = default(T);
 				}
 				SetItems(res);
@@ -73,8 +72,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			}
 			else
 			{
-				SetItems(new IItem[0]);
+				SetItems(new ItemDescription[0]);
 			}
+		}
+
+		/// <summary>
+		/// The selected component with the name it is shown under (SmsRuleView keeps both in its rule).
+		/// </summary>
+		public NamedValue<T> NamedValue
+		{
+			get { return new NamedValue<T> { Name = ComboBox.Text, Value = Value }; }
 		}
 
 		private string getName(T obj, IObjectNamingService naming)

@@ -5,10 +5,8 @@ using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.OEM;
-using garvito.ngp.mmss.ocx;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.Common;
-using garvito.ngp.Common.ipint;
 using garvito.ngp.BusinessLayer.Impl;
 using garvito.ru.MMSS;
 using DRAREREX.BusinessLayer.Contracts;
@@ -17,9 +15,9 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.BusinessLayer.Configuration;
 
-using DRAREREX.Framework.UI.GraphicControls.Properties;
-using DRAREREX.Framework.UI.Contracts.EventManagement;
-using DRAREREX.BusinessLayer.Contracts.Attributes;
+using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using Norvivio.Bl.Logic;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 {
@@ -32,23 +30,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
     {
         public IIpDevice Device { get; set; }
         public ICamera Camera { get; set; }
-        public IDetector2 Detector { get; set; }
-        public IDetector2Event Event { get; set; }
+        public DRAREREX.BusinessLayer.Contracts.Domain.Component.IDetector Detector { get; set; }
+        public IDetectorEvent Event { get; set; }
         public IRay Ray { get; set; }
 
-        public DetectorInfo(ICamera cam, IDetector2 detector, IDetector2Event evt)
+        public DetectorInfo(ICamera cam, DRAREREX.BusinessLayer.Contracts.Domain.Component.IDetector detector, IDetectorEvent evt)
         {
             Camera = cam; Detector = detector; Event = evt;
         }
         public DetectorInfo(ICamera cam, IRay ray) { Camera = cam; Ray = ray; }
         public DetectorInfo(IIpDevice dev, IRay ray) { Device = dev; Ray = ray; }
 
-        public DetectorMacroCondition CreateCondition(EAlertState state)
+        public DetectorMacroCondition CreateCondition(Norvivio.Bl.Events.DetectorEvent.Types.AlertState state)
         {
             return new DetectorMacroCondition
             {
                 EventType = ConditionEventType,
-                Source = ConditionSource,
+                SourceAp = ConditionSource,
                 State = state
             };
         }
@@ -107,7 +105,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         /// </summary>
         public static DetectorInfo FromCondition(IDomain domain, DetectorMacroCondition condition)
         {
-            return Enum(domain).FirstOrDefault(info => info.ConditionSource == condition.Source);
+            return Enum(domain).FirstOrDefault(info => info.ConditionSource == condition.SourceAp);
         }
     }
 
@@ -148,6 +146,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		[Caption("AutomaticRule_VoiceNotification_SpeakerNotifierFieldName")]
 		public NamedValue<INamedComponent> Notifier;
 		[Caption("SpeakerTypeDescriptor_FilterDescription")]
-		public IControlledMediaSource MediaSource;
+		public DRAREREX.BusinessLayer.Contracts.MediaSource.IMediaSource MediaSource;
 	}
 }

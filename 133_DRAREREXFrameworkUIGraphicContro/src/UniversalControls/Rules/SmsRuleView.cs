@@ -3,10 +3,8 @@ using DRAREREX.BusinessLayer.Utility;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Contracts;
-using DRAREREX.Framework.UI.GraphicControls.Properties;
 using DRAREREX.Framework.UI.OEM;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.Framework.UI.GraphicControls.Rules.Filters;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules;
 
 namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
@@ -67,11 +65,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			}
 		}
 
-		protected override object GetChildDataSource(global::System.Type childType)
+		protected override object GetChildDataSource(ViewWithProperties view)
 		{
-			if (Source != null && childType == typeof(ComponentPropertyView<INotifier>))
+			if (Source != null && view is ComponentPropertyView<INotifier>)
 			{
-				var domain = Source.Domain;
+				var domain = Source.Provider.Domain;
 				// Lists the domain's GSM notifiers, each labelled with its host, and leaves
 				// DefaultValue unset so the first notifier becomes the fallback.
 				return new ComponentPropertyView<INotifier>.ComponentDataSource
@@ -81,7 +79,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 					Provider = Source.Provider
 				};
 			}
-			return base.GetChildDataSource(childType);
+			return base.GetChildDataSource(view);
 		}
 	}
 }

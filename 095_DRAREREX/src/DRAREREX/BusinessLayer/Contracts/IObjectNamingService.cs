@@ -13,7 +13,7 @@ namespace DRAREREX.BusinessLayer.Contracts
     /// INamedComponent goes to the INamedComponent overload, even if it also implements a more
     /// specific interface.
     /// </summary>
-    public interface IObjectNamingService
+    public partial interface IObjectNamingService
     {
         string GetDisplayNameOrDefault(UnitType type, string displayName);
 

@@ -3,7 +3,7 @@ namespace garvito.ngp.BusinessLayer
     /// <summary>
     /// A sound output of a host computer.
     /// </summary>
-    public interface IHostSpeaker : IComponent
+    public interface IHostSpeaker : INotifier
     {
     }
 }

@@ -5,7 +5,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 /// <summary>
 /// Is implemented by master components that contain other components
 /// </summary>
-public interface IEquipmentHolder
+public partial interface IEquipmentHolder
 {
   /// <summary>
   /// Returns a list of video channels

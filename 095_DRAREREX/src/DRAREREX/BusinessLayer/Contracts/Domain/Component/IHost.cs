@@ -97,6 +97,17 @@ public interface IHost : IFriendlyNamedComponent, IDisposable
   ITypedServiceProvider<IExternalFaceRecognizer> ExternalFaceRecognizers { get; }
 
   /// <summary>
+  /// The host's notifiers by kind (mail, GSM, speaker) and its export agents (older business layer).
+  /// </summary>
+  ITypedServiceProvider<INotifier> MailNotifiers { get; }
+
+  ITypedServiceProvider<INotifier> GsmNotifiers { get; }
+
+  ITypedServiceProvider<IHostSpeaker> AudioNotifiers { get; }
+
+  ITypedServiceProvider<IMMExportAgent> ExportAgents { get; }
+
+  /// <summary>
   /// Binds a piece of equipment to a camera or device of the host, or unbinds it (older business-layer root; 155's
   /// rebinding, 111's equipment dialog); the change is sent when the device's settings are saved.
   /// </summary>
