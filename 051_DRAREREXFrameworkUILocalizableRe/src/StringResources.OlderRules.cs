@@ -1,8 +1,8 @@
 #pragma warning disable 1591
 namespace DRAREREX.Framework.UI.LocalizableResources {
 
-    // Keys the older people-counter rules (133 Counter*RuleView) and SMS rule (133 SmsRuleView) read that no other part
-    // of this class declared.
+    // Keys the older people-counter rules (133 Counter*RuleView), SMS rule (133 SmsRuleView) and track builder (133
+    // UpdateTrackUiCommand) read that no other part of this class declared.
     public partial class StringResources {
         public static string Rules_CounterN {
             get {
@@ -73,6 +73,18 @@ namespace DRAREREX.Framework.UI.LocalizableResources {
         public static string AutomaticRule_SendSms_TextFieldName {
             get {
                 return ResourceManager.GetString("AutomaticRule_SendSms_TextFieldName", _resourceCulture);
+            }
+        }
+
+        public static string ArchiveTimeline_Segments_SignalLost_TooltipTitle {
+            get {
+                return ResourceManager.GetString("ArchiveTimeline_Segments_SignalLost_TooltipTitle", _resourceCulture);
+            }
+        }
+
+        public static string ArchiveTimeline_Segments_SignalLost_TooltipText {
+            get {
+                return ResourceManager.GetString("ArchiveTimeline_Segments_SignalLost_TooltipText", _resourceCulture);
             }
         }
     }

@@ -17,7 +17,7 @@ namespace DRAREREX.System.Video.OpenGL
     /// <summary>
     /// Flag shown on a camera timeline; identity is the alert guid, ordering is by date.
     /// </summary>
-    public class TrackFlagData : ITimelineTrackFlagData, IComparable<ITimelineTrackFlagData>
+    public partial class TrackFlagData : ITimelineTrackFlagData, IComparable<ITimelineTrackFlagData>
     {
 
         #region Fields

@@ -11,7 +11,7 @@ namespace DRAREREX.System.Video.OpenGL.TrackData.Data
   /// <summary>
   /// Реализация данных трека.
   /// </summary>
-  public class TimelineTrackData : ITimelineTrackData
+  public partial class TimelineTrackData : ITimelineTrackData
   {
     /// <summary>
     /// Each collection below is sorted by its begin time once, when the track is built.

@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.Contracts.Archive.Data
     /// Data for one timeline track. ArchiveBorders is a single range, while ArchiveRecordCollection
     /// lists individual ranges.
     /// </summary>
-    public interface ITimelineTrackData
+    public partial interface ITimelineTrackData
     {
         Guid TrackId { get; }
         ICameraAdapter Camera { get; }

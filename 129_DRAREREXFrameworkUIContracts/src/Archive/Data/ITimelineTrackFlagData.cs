@@ -11,7 +11,7 @@ namespace DRAREREX.Framework.UI.Contracts.Archive.Data
     /// Flag data. Alert, DetectorEventArgs, SortBy and IsSelected can be set; the other members are
     /// read-only.
     /// </summary>
-    public interface ITimelineTrackFlagData : IComparable<ITimelineTrackFlagData>
+    public partial interface ITimelineTrackFlagData : IComparable<ITimelineTrackFlagData>
     {
         Guid AlertGuid { get; }
         string CameraId { get; }

@@ -622,5 +622,22 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI {
         FLAG_UI_COMMENT_FROM_VIDEO_ANALYTICS_OPKS = 31,
         FLAG_UI_COMMENT_FROM_VIDEO_ANALYTICS_VA2 = 32,
         FLAG_UI_COMMENT_FROM_VIDEO_ANALYTICS_VCA = 33,
+        // older contract's names with no current counterpart, for their callers (133 AlertFlagTypeComparer, the older
+        // track builder's flag order); nothing in the running client makes a flag of these
+        ArchiveGap = 34,
+        SynchronousRetryLive = 35,
+        UserInteraction = 36,
+        AlertSopBreach = 37,
+        NoVideoData = 38,
+        AlertCompleted = 39,
+        AlertP1AcceptedByMe = 40,
+        AlertP1AcceptedByOther = 41,
+        AlertP2AcceptedByMe = 42,
+        AlertP2AcceptedByOther = 43,
+        AlertP3AcceptedByMe = 44,
+        AlertP3AcceptedByOther = 45,
+        AuxFlag1 = 46,
+        AuxFlag2 = 47,
+        AuxFlag3 = 48,
     }
 }

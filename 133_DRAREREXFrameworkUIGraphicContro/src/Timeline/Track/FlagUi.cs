@@ -33,6 +33,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Track
       _childFlagData = new List<ITimelineTrackFlagData>() {flag};
     }
 
+    /// <summary>
+    /// A flag spanning its event's time on the scale (UpdateTrackUiCommand); Height is the span's length.
+    /// </summary>
+    public FlagUi(ITimelineTrackFlagData flag, float offset, float height)
+      : this(flag, offset)
+    {
+      Height = height;
+    }
+
+    public float Height { get; }
+
     public void AddFlag(ITimelineTrackFlagData flag)
     {
       _childFlagData.Add(flag);

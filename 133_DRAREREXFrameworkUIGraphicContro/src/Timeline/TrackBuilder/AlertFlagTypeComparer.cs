@@ -53,7 +53,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
         return 3;
       case FlagType.AlertP1AcceptedByMe:
         return 4;
-      case FlagType.Alert:
+      case FlagType.Alarm:
         return 5;
       case FlagType.AlertSopBreach:
         return 6;
@@ -69,7 +69,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
         return 10;
       case FlagType.AlertP2AcceptedByOther:
         return 11;
-      case FlagType.Motion:
+      case FlagType.MotionDetector:
         return 12;
       case FlagType.AuxFlag1:
         return 13;

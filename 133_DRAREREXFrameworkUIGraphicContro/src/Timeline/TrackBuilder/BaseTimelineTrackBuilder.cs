@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
             var totalArchiveSegments = new SynchronizedCollection<ISegmentUI>();
             
             // Outer bounds.
-            ISegmentUI outerBounds = CreateSegmentUi(Guid.NewGuid(), SegmentTypeUI.Trail, MathHelper.Max(Scale.Range.Begin, data.ArchiveBorders.Begin), GetEndTimePoint(Scale.Range), string.Empty, string.Empty, Scale.Range, Scale.ScaleBounds);
+            ISegmentUI outerBounds = CreateSegmentUi(Guid.NewGuid(), SegmentTypeUI.WithoutArchive, MathHelper.Max(Scale.Range.Begin, data.ArchiveBorders.Begin), GetEndTimePoint(Scale.Range), string.Empty, string.Empty, Scale.Range, Scale.ScaleBounds);
             totalArchiveSegments.Add(outerBounds);
 
             // Ordinary segments.

@@ -43,6 +43,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 			_scaleRange = scaleRange;
 		}
 
+		public global::System.Threading.Tasks.Task ExecuteAsync(global::System.Threading.CancellationToken token = default) { Execute(); return global::System.Threading.Tasks.Task.CompletedTask; }
+
 		public void Execute()
 		{
 			IList<UpdateTrackUiCommandResult> results = new List<UpdateTrackUiCommandResult>();
@@ -79,13 +81,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 			SynchronizedCollection<ISegmentUI> result = new SynchronizedCollection<ISegmentUI>();
 
 			List<ISegmentUI> alertSegments = segmentsWithArchiveRecords
-				.Where(segment => segment.Type == SegmentTypeUI.Normal).ToList();
+				.Where(segment => segment.Type == SegmentTypeUI.Archive).ToList();
 
 			segmentsOptimizedForDrawing = new SynchronizedCollection<ISegmentUI>();
 
 			// Non-Normal archive segments pass through unchanged into both collections. Only
 			// Normal segments are merged for drawing.
-			result.AddRange(segmentsWithArchiveRecords.Where(segment => segment.Type != SegmentTypeUI.Normal));
+			result.AddRange(segmentsWithArchiveRecords.Where(segment => segment.Type != SegmentTypeUI.Archive));
 			segmentsOptimizedForDrawing.AddRange(result);
 
 			// Archive segments must be sorted before getFlagsUiForTrack runs, because hasArchive
@@ -183,7 +185,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 
 			foreach (ITimelineTrackDetectorTriggeringData detector in detectors)
 			{
-				result.Add(BaseTimelineTrackBuilder<IArchiveTimeScale>.CreateSegmentUi(detector.EventGuid, SegmentTypeUI.VmdTriggering, detector.Range.Begin,
+				result.Add(BaseTimelineTrackBuilder<IArchiveTimeScale>.CreateSegmentUi(detector.EventGuid, SegmentTypeUI.DetectorTriggering, detector.Range.Begin,
 					detector.Range.End, detector.TooltipTitle, detector.TooltipText, _scaleRange, _scaleBounds));
 			}
 

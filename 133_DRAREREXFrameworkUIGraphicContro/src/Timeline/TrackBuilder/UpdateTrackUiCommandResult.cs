@@ -11,7 +11,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
     /// </summary>
     public class UpdateTrackUiCommandResult
     {
-        public int TrackId { get; private set; }
+        public global::System.Guid TrackId { get; private set; }
         public IList<IFlagUI> Flags { get; private set; }
         public SynchronizedCollection<ISegmentUI> Segments { get; private set; }
         public SynchronizedCollection<ISegmentUI> SegmentsOptimizedForDrawing { get; private set; }
@@ -20,7 +20,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
         /// Arguments are stored as given, without null checks or copying.
         /// </summary>
         public UpdateTrackUiCommandResult(
-            int trackId, IList<IFlagUI> flags, SynchronizedCollection<ISegmentUI> segments, SynchronizedCollection<ISegmentUI> segmentsOptimizedForDrawing)
+            global::System.Guid trackId, IList<IFlagUI> flags, SynchronizedCollection<ISegmentUI> segments, SynchronizedCollection<ISegmentUI> segmentsOptimizedForDrawing)
         {
             TrackId = trackId;
             Flags = flags;

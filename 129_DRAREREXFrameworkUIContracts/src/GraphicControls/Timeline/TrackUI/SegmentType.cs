@@ -18,6 +18,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         // older contract's names, for their callers (083 TimelineTrackDetectorTriggeringData, TimeSliceTrackData)
         None,
         Time,
+        // older contract's name with no current counterpart, for its caller (133 UpdateTrackUiCommand): an alert of a
+        // detector's zone; nothing in the running client makes one
+        DetectorZoneTriggering = 11,
         // The name 083's temperature and moment-search parts give a detector's segment
         DetectorEvent = CreatedByVideoDetector
     }
@@ -56,6 +59,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         // older contract's name, for its callers (003 HorizontalTimelineRenderer): a viewed area, drawn as a bookmark
         ViewArea = 8,
         // The horizontal timeline's name (133 HorizontalTimeline) for recorded footage with detected motion
-        Motion = DetectorTriggering
+        Motion = DetectorTriggering,
+        // older contract's name with no current counterpart, for its caller (133 UpdateTrackUiCommand): where the
+        // camera's signal was lost; nothing in the running client makes such a segment
+        SignalLost = 9
     }
 }
