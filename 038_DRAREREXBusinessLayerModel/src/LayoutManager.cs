@@ -33,7 +33,7 @@ using EquipmentInfo = DRAREREX.BusinessLayer.Contracts.LogicalObjects.EquipmentI
 
 namespace DRAREREX.BusinessLayer.Model
 {
-    public class LayoutManager : ILayoutManager
+    public partial class LayoutManager : ILayoutManager
     {
         private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<LayoutManager>();
 
@@ -455,6 +455,7 @@ namespace DRAREREX.BusinessLayer.Model
 
                 _isFavoriteLayoutEnabled = value;
                 saveSpecialLayouts();
+                CallHelper.Call(this, FavoriteLayoutEnableChanged);
             }
         }
 

@@ -42,6 +42,9 @@ using DRAREREX.BusinessLayer.Model;
 using Convert = System.Convert;
 using DRAREREX.BusinessLayer.NblServices;
 using ILayout = DRAREREX.BusinessLayer.Contracts.LogicalObjects.ILayout;
+using ToggleButton = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ToggleButton;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.Framework.UI.GraphicControls
 {
@@ -158,7 +161,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
     public void ConfigurationManager_ConfigurationChanged(object sender, DataEventArgs<ConfigurationSettingsGroup> e)
     {
       // Only the General settings group can change the options this panel shows.
-      if (e.Data != ConfigurationSettingsGroup.General)
+      if (e.Data != ConfigurationSettingsGroup.UIOptions)
         return;
       onConfigurationChanged();
     }
@@ -325,14 +328,14 @@ namespace DRAREREX.Framework.UI.GraphicControls
           bool doSearch = !this._textSearch.IsNullOrEmpty();
           switch (this._viewType)
           {
-            case ViewType.DeviceView:
+            case ViewType.Device:
               return await buildDeviceViewTreeItems(textSearch, items, _namingService, doSearch, token)
                 .ConfigureAwait(false);
 
-            case ViewType.Tags:
+            case ViewType.AcfaComponent:
               return await buildAcfaComponentTreeItemsAsync(textSearch, items, token).ConfigureAwait(false);
 
-            case ViewType.GroupView:
+            case ViewType.Group:
               return await buildGroupViewTreeItems(textSearch, items, _namingService, doSearch, token)
                 .ConfigureAwait(false);
 
@@ -340,7 +343,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
               buildLayoutViewTreeItems(textSearch, items, token);
               break;
 
-            case ViewType.ProgrammingView:
+            case ViewType.Programming:
               new TreeBuilder(TreeBuilder.PROGRAMMING, token, 1)
                 .Build(_businessLayerProvider.RootCollection.GetRoot(_folder.Domain), textSearch, items, 0);
               break;
@@ -380,7 +383,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
       this._tree.SetCheck(check, favorite ? "Button.StarCheckBox" : "Button.CheckBox");
       // Items are visited in reverse order so children are handled before their parent, and a
       // parent can then see whether all of its children are already checked.
-      this._tree.AllItems().OfType<TreeItem>().Reverse().ForEach(treeItem =>
+      this._tree.AllItems().OfType<UniversalControls.Views.CheckTreeItem>().Reverse().ForEach(treeItem =>
       {
         treeItem.SetCheck(check, favorite ? "Button.StarCheckBox" : "Button.CheckBox");
         setItemCheckedIfCameraSelected(treeItem);
@@ -393,7 +396,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
       // favourite layout outside map mode, or when it has children that are all checked. An item
       // with no children never becomes checked from its children alone.
       if (this._mode.IsSet(MonitoringModeType.Map) && (this._selectedCameras != null) && this._selectedCameras.Contains(treeItem.Data) || 
-          !_mode.IsSet(MonitoringModeType.Map) && treeItem.Data is ICameraAdapter camera && (_layoutManager.FavoriteLayout?.ContrainsCamera(camera?.Identity) ?? false) || 
+          !_mode.IsSet(MonitoringModeType.Map) && treeItem.Data is ICameraAdapter camera && (_layoutManager.FavoriteLayout?.CameraContains(camera?.Identity) ?? false) || 
           treeItem.Items.Any() && treeItem.Items.OfType<TreeItem>().All(o => o.IsChecked))
       {
         // Unhook the handler while setting the state in code, so that syncing the display does not
@@ -503,7 +506,8 @@ namespace DRAREREX.Framework.UI.GraphicControls
       // Returning null on cancellation is harmless, because initTree drops the result whenever the
       // token is cancelled.
       IRootContainer root = this._businessLayerProvider.RootCollection.GetRoot(this._folder.Domain);
-      IReadOnlyList<IAcfaComponentAdapter> acfaComponents = await root.DomainComponentCollections.SearchAcfaComponentsAsync(textSearch, true, true, token).ConfigureAwait(false);
+      IReadOnlyList<IAcfaComponentAdapter> acfaComponents = (await root.DomainComponentCollections.SearchAcfaComponentsAsync(true, true, token).ConfigureAwait(false))
+          .Where(acfa => TreeBuilder.CheckFilter(acfa.DisplayName, textSearch)).ToList();
       if (token.IsCancellationRequested)
         return null;
       // Do not wait to make tree's view refresh immediately
@@ -513,11 +517,11 @@ namespace DRAREREX.Framework.UI.GraphicControls
       {
         try
         {
-          await root.AcfaService.SetupVisualisationAsync(acfaComponents.Select(c => c.Component), token).ConfigureAwait(false);
+          await root.AcfaService.SetupVisualizationAsync(acfaComponents.Select(c => c.Component), token).ConfigureAwait(false);
         }
         catch (Exception e)
         {
-          base.Log.Error(e, "[ObjectTreePanel]: can't ListVisualizations");
+          DRAREREX.Framework.BaseUtils.Logging.Log.Error(e, "[ObjectTreePanel]: can't ListVisualizations");
         }
       }, token);
       if (token.IsCancellationRequested)
@@ -529,7 +533,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
         Expanded = true
       };
       nodes.Add(domainItem);
-      IEnumerable<string> hostNames = acfaComponents.Select(acfa => acfa.HostName).Distinct();
+      IEnumerable<string> hostNames = acfaComponents.Select(acfa => ((IBaseComponent)acfa).NodeName).Distinct();
       // Every host name is looked up in Nodes and its value is used, so each component's host is
       // expected to be present there.
       hostNames.Select(hostName => root.DomainComponentCollections.Nodes.Lookup(hostName).Value)
@@ -543,7 +547,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
               Expanded = hostNames.Count() == 1
             };
             domainItem.Items.Add(hostItem);
-            addAcfaComponents(hostItem, acfaComponents.Where(acfaComponent => acfaComponent.HostName == host.Name));
+            addAcfaComponents(hostItem, acfaComponents.Where(acfaComponent => ((IBaseComponent)acfaComponent).NodeName == host.Name));
           });
       return nodes;
     }
@@ -633,7 +637,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
     private void buildLayoutViewTreeItems(string textSearch, Contracts.IItemCollection nodes, CancellationToken token)
     {
       var builder = new TreeBuilder(TreeBuilder.LAYOUTS, token, 0);
-      foreach (var layout in _layoutManager.LayoutCollection)
+      foreach (var layout in _layoutManager.SelectLayouts())
       {
         // A backslash in a layout name creates a folder path. For example, "A\B\Cam" is placed
         // under node A, then node B, and the last segment is passed to the builder.
@@ -711,10 +715,10 @@ namespace DRAREREX.Framework.UI.GraphicControls
           folderIdentity = new[] { folder.Id };
         root = _businessLayerProvider.RootCollection.GetRoot(folder.Domain);
       }
-      var searchCameras = await _businessLayerProvider.SearchForCameraAdapterAsync(folderIdentity, textSearch, false, true, root, token)
+      var searchCameras = await _businessLayerProvider.SearchForCameraAdaptersAsync(folderIdentity, textSearch, false, true, root, token)
           .ConfigureAwait(false);
-      var duvsDevices = await _businessLayerProvider.SearchForCommonDeviceAdaptersAsync(textSearch, false, true, root, token)
-          .ConfigureAwait(false);
+      var duvsDevices = (await _businessLayerProvider.SearchForCommonDeviceAdaptersAsync(false, true, root, token)
+          .ConfigureAwait(false)).Where(device => TreeBuilder.CheckFilter(device.DisplayName, textSearch));
       IEnumerable<IComponentAdapter> components = duvsDevices.OfType<IComponentAdapter>().Concat(searchCameras.OfType<IComponentAdapter>());
       if (skipHosts)
       {
@@ -723,13 +727,13 @@ namespace DRAREREX.Framework.UI.GraphicControls
       else
       {
         // Grouping by host looks each name up in root, so this branch needs a non-null folder.
-        components.Select(component => component.HostName)
+        components.Select(component => ((IBaseComponent)component).NodeName)
             .Distinct()
             .Select(hostName => root.DomainComponentCollections.Nodes.Lookup(hostName).Value)
             .OrderBy(host => host.DisplayName)
             .ForEach(host =>
             {
-              var componentsByHost = components.Where(component => component.HostName == host.Name);
+              var componentsByHost = components.Where(component => ((IBaseComponent)component).NodeName == host.Name);
               var hostItem = new TreeItemDescription
               {
                 Text = host.DisplayName,
@@ -1005,14 +1009,14 @@ namespace DRAREREX.Framework.UI.GraphicControls
     private void tree_ItemDragBegin(object sender, EventArgs e)
     {
       var item = sender as UniversalControls.TreeItem;
-      if (item == null || !this._layoutManager.IsEditingMode && !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.LAYOUT_MODIFYING))
+      if (item == null || !this._layoutManager.IsEditingMode && !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(EFeatureAccess.LAYOUT_EDIT))
         return;
       // Dragging onto an empty layout first creates a dynamic layout and switches to editing mode,
       // so the camera has a place to land. A non-empty dynamic layout only switches into editing
       // mode.
       if (this._layoutManager.CurrentLayout.Cells.All(o => (o.BoardSettings == null) && (o.CameraAdapter.Camera == null)) && !this._layoutManager.IsEditingMode)
       {
-        this._layoutManager.CreateDynamicLayout(this._layoutManager.DynamicLayoutGuid, new List<ICameraAdapter>());
+        this._layoutManager.CreateDynamicLayout(StandardLayoutId.DYNAMIC_GUID, new List<ICameraAdapter>());
         this._layoutManager.SwitchToOnEditingMode(this._layoutManager.CurrentLayout);
       }
       else if (this._layoutManager.CurrentLayout.IsDynamic && (this._layoutManager.CurrentLayout.Cells.Any(o => (o.BoardSettings != null) || (o.CameraAdapter.Camera != null))
@@ -1050,7 +1054,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
       }
     }
 
-    public class ComponentTreeItem : UniversalControls.TreeItem
+    public class ComponentTreeItem : UniversalControls.Views.CheckTreeItem
     {
       private readonly IComponentAdapter _component;
 
@@ -1061,7 +1065,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
       private bool _isComponentChanged;
 
       public ComponentTreeItem(Contracts.IItem item, bool isChild, bool check, string? checkBoxIcon)
-        : base(item, isChild, check, checkBoxIcon)
+        : base(isChild, check, checkBoxIcon, "Button.ItemsBackground", true)
       {
         if (!(item.Data is IComponentAdapter data))
           return;
@@ -1100,7 +1104,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
       protected override UniversalControls.ItemTree CreateItem(bool isChild)
       {
-        return new ComponentsTree(isChild, this.Check, this.CheckIcon);
+        return new ComponentsTree(isChild, this.Checkable, this.CheckIcon);
       }
     }
 

@@ -45,6 +45,9 @@ namespace DRAREREX.Framework.UI.Contracts.LayoutManager
         ControlCenter = 0x400,
         // another generation's modes, for their caller (133 ObjectTreeTabPanel); nothing enters them here
         Extended = 0x800,
-        VMS = 0x1000
+        VMS = 0x1000,
+        // another generation's mode, for its caller (133 ObjectTreePanel, which shows check boxes for the map's cameras
+        // in it); nothing enters it here
+        Map = 0x2000
     }
 }

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
     /// toggled by a checkable expand button, with link images drawn toward the parent and the
     /// children.
     /// </summary>
-    public class TreeItem : ListItem
+    public partial class TreeItem : ListItem
     {
         private IRectangularArea _horizontalLink;
         private IRectangularArea _verticalLink;

@@ -16,7 +16,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// Central store of layouts: favorite, alarm, dynamic and search layouts, editing mode, sharing
 	/// and saving.
 	/// </summary>
-	public interface ILayoutManager : IDisposable
+	public partial interface ILayoutManager : IDisposable
 	{
 		List<Slideshow> SlideshowLayouts { get; }
 		ILayoutStrippedInfo[] Layouts { get; }
