@@ -639,5 +639,6 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI {
         AuxFlag1 = 46,
         AuxFlag2 = 47,
         AuxFlag3 = 48,
+        CameraStartStop = 49,
     }
 }

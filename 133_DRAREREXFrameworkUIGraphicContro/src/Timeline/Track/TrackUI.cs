@@ -13,7 +13,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Track
   /// One camera's row on the timeline. It is exposed to UI Automation through its own fragment
   /// provider.
   /// </summary>
-  public class TrackUI : UIAProviderSupport, ITrackUI
+  public partial class TrackUI : UIAProviderSupport, ITrackUI
   {
     protected TrackUI(IEnumerable<ISegmentUI> segments, Guid trackId, ICameraAdapter camera, IEnumerable<IArchiveDataSource> archives)
     {

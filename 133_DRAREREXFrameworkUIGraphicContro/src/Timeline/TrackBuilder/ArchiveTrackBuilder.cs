@@ -155,7 +155,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
             // it.
             var whiteSegment = createSegmentUi(
                 Guid.NewGuid(),
-                SegmentTypeUI.White,
+                SegmentTypeUI.WithoutArchive,
                 MathHelper.Max(_scale.Range.Begin, data.ArchiveBorders.Begin),
                 getEndTimePoint(_scale.Range),
                 string.Empty,
@@ -222,7 +222,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
             var result = detectors
                 .Select(data => createSegmentUi(
                     data.EventGuid,
-                    SegmentTypeUI.Purple,
+                    SegmentTypeUI.DetectorTriggering,
                     data.Range.Begin,
                     data.Range.End,
                     data.TooltipTitle,
@@ -296,9 +296,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
                         {
                             SegmentType.TuningWarning => SegmentTypeUI.WarningColor,
                             SegmentType.TuningAlarm => SegmentTypeUI.AlarmColor,
-                            _ => SegmentTypeUI.Green
+                            _ => SegmentTypeUI.Alert
                         }
-                        : SegmentTypeUI.Green;
+                        : SegmentTypeUI.Alert;
                 result.Add((
                     archiveEvent.EventGuid,
                     new TimeRange(renderBeginSegment, renderEndSegment),
@@ -368,7 +368,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
                 // Tampering and start/stop alarms can begin outside a recording. They still count
                 // when any part of their range overlaps archive.
                 if (!hasArchiveToDraw &&
-                    alert.Type.In(FlagType.TamperingAlarm, FlagType.CameraStartStop))
+                    alert.Type.In(FlagType.Tampering, FlagType.CameraStartStop))
                 {
                     var endPosition =
                         AbstractTimeScale.GetScaleOffsetForTime(range.End, _scale.Range, _scale.Bounds);

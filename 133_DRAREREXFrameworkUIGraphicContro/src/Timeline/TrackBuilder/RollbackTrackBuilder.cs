@@ -56,7 +56,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 
             foreach (var track in Data)
             {
-                if (track.TrackId == _track.Id)
+                if (track.TrackId == _track.TrackId)
                 {
                     var segmentsOptimizedForDrawing = GetArchiveSegmentsUiForTrack(track, new List<IFlagUI>(), out SynchronizedCollection<ISegmentUI> segments);
                     _track.UpdateSegments(segmentsOptimizedForDrawing, segments);

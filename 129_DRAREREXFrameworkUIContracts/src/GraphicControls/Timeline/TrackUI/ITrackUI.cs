@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
     /// <summary>
     /// Represents UI track.
     /// </summary>
-    public interface ITrackUI : IUIAProviderSupport, IUIAObjectGuidSupport, IUIAHelpTextSupport
+    public partial interface ITrackUI : IUIAProviderSupport, IUIAObjectGuidSupport, IUIAHelpTextSupport
     {
         /// <summary>
         /// Gets source camera.

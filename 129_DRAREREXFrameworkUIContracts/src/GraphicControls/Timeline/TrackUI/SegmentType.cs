@@ -21,6 +21,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         // older contract's name with no current counterpart, for its caller (133 UpdateTrackUiCommand): an alert of a
         // detector's zone; nothing in the running client makes one
         DetectorZoneTriggering = 11,
+        // older contract's names with no current counterpart, for their caller (133 ArchiveTrackBuilder): an alert raised
+        // while a detector is tuned, as a warning or an alarm; nothing in the running client makes one
+        TuningWarning = 12,
+        TuningAlarm = 13,
         // The name 083's temperature and moment-search parts give a detector's segment
         DetectorEvent = CreatedByVideoDetector
     }
@@ -62,6 +66,10 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI
         Motion = DetectorTriggering,
         // older contract's name with no current counterpart, for its caller (133 UpdateTrackUiCommand): where the
         // camera's signal was lost; nothing in the running client makes such a segment
-        SignalLost = 9
+        SignalLost = 9,
+        // older contract's names with no current counterpart, for their caller (133 ArchiveTrackBuilder): the segments of
+        // alerts raised while a detector is tuned; nothing in the running client makes them
+        WarningColor = 10,
+        AlarmColor = 11
     }
 }
