@@ -39,7 +39,7 @@ namespace DRAREREX.BusinessLayer.Model
     /// <see cref="IComponentPropertiesChangedObserver"/>: a component a root's collections report changed is told to
     /// that observer's listeners.
     /// </summary>
-    public class BusinessLayerProvider : IBusinessLayerProvider, IComponentPropertiesChangedObserver
+    public partial class BusinessLayerProvider : IBusinessLayerProvider, IComponentPropertiesChangedObserver
     {
         private readonly CompositeDisposable _cleanup = new CompositeDisposable();
         private readonly ConditionalWeakTable<IRootContainer, SemaphoreSlim> _configSections = new ConditionalWeakTable<IRootContainer, SemaphoreSlim>();
@@ -137,6 +137,11 @@ namespace DRAREREX.BusinessLayer.Model
         public IDialogSettings DialogSettings { get; }
 
         public bool IsDomainAlive => RootCollection.IsDomainAlive;
+
+        /// <summary>The provider works over the gRPC root collection; it holds no CORBA domain.</summary>
+        public garvito.ngp.BusinessLayer.IDomain Domain => throw new NotSupportedException();
+
+        public IEnumerable<garvito.ngp.BusinessLayer.IIpDevice> AvailableIpDeviceWithoutCameraCollection => throw new NotSupportedException();
 
         public bool IsCamerasLoaded { get; private set; }
 

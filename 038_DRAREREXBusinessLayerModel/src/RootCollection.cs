@@ -9,7 +9,7 @@ namespace DRAREREX.BusinessLayer.Model
     /// The main client's roots, one for each domain server it connects to. Roots lists those connected now; with
     /// several domains (or a cloud connection) every domain keeps reconnecting on its own.
     /// </summary>
-    public class RootCollection : BaseRootCollection<IRootContainer>, IRootCollection
+    public partial class RootCollection : BaseRootCollection<IRootContainer>, IRootCollection
     {
         private readonly IObservableList<ConnectionNode> _nodes;
         private readonly EnumerableSourceList<IRootContainer> _aliveRoots = new EnumerableSourceList<IRootContainer>();

@@ -682,7 +682,10 @@ namespace DRAREREX.System.Configuration.Controllers
 
         public void SetChildCreationAvailability(DisplayableObjectType type, bool isAllowed)
         {
+            var changed = !_childCreationAvailability.TryGetValue(type, out var wasAllowed) || wasAllowed != isAllowed;
             _childCreationAvailability[type] = isAllowed;
+            if (changed)
+                ChildCreationAvailabilityChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void UpdateChildCreationAvailability()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using garvito.ngp.Application;
@@ -16,6 +17,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         private readonly garvito.ru.InfraServer.Domain _domain;
         private readonly Container<IHost> _hosts;
         private readonly Container<ICamera> _cameras;
+        private readonly ObservableCollection<IHostStatus> _hostStatuses = new ObservableCollection<IHostStatus>();
 
         public DomainImpl(IContainer container)
         {
@@ -43,10 +45,21 @@ namespace garvito.ngp.BusinessLayer.Impl
             get { return _cameras; }
         }
 
-        /// <summary>Every host the server knows of; one that belongs to no domain is free.</summary>
-        public IEnumerable<IHostStatus> HostStatuses
+        /// <summary>
+        /// Every host the server knows of; one that belongs to no domain is free. Read from the server at each call:
+        /// the statuses gone since the last read are removed and the new ones added.
+        /// </summary>
+        public ObservableCollection<IHostStatus> HostStatuses
         {
-            get { return _domain.EnumerateHostStatuses(false, true).Select(s => (IHostStatus)new HostStatusImpl(s.HostName, string.IsNullOrEmpty(s.DomainName))).ToList(); }
+            get
+            {
+                var current = _domain.EnumerateHostStatuses(false, true).Select(s => (IHostStatus)new HostStatusImpl(s.HostName, string.IsNullOrEmpty(s.DomainName))).ToList();
+                foreach (var gone in _hostStatuses.Where(o => !current.Any(c => c.Host == o.Host && c.IsFree == o.IsFree)).ToList())
+                    _hostStatuses.Remove(gone);
+                foreach (var added in current.Where(c => !_hostStatuses.Any(o => o.Host == c.Host && o.IsFree == c.IsFree)).ToList())
+                    _hostStatuses.Add(added);
+                return _hostStatuses;
+            }
         }
 
         public void AddHostToDomain(string host, string ipAddress, int port)
@@ -160,6 +173,12 @@ namespace garvito.ngp.BusinessLayer.Impl
         public void Delete(T t)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>The host agent finds no components on the network for this root.</summary>
+        public IDiscoveryProvider<T> DiscoveryProvider
+        {
+            get { throw new NotSupportedException(); }
         }
 
         public void Dispose()

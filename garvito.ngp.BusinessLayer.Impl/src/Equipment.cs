@@ -168,6 +168,12 @@ namespace garvito.ngp.BusinessLayer.Impl
             throw new NotSupportedException();
         }
 
+        /// <summary>The host agent finds no components on the network for this root.</summary>
+        public IDiscoveryProvider<T> DiscoveryProvider
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public void Dispose()
         {
         }

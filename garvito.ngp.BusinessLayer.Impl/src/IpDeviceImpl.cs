@@ -209,6 +209,12 @@ namespace garvito.ngp.BusinessLayer.Impl
             raise(CollectionChangeAction.Remove, t);
         }
 
+        /// <summary>The host agent finds no devices on the network for this root.</summary>
+        public IDiscoveryProvider<IIpDevice> DiscoveryProvider
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public void Dispose()
         {
         }

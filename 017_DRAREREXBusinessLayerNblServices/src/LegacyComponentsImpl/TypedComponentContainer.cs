@@ -337,7 +337,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             throw new Exception("The method or operation is not implemented.");
         }
 
-        public virtual IDiscoveryProvider DiscoveryProvider
+        public virtual IDiscoveryProvider<T> DiscoveryProvider
         {
             get { return null; }
         }

@@ -15,7 +15,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
     /// Base for controllers that keep a tree group of devices not attached to the domain.
     /// Subclasses must set UnattachedGroup in their constructor, because Start clears it.
     /// </summary>
-    public class AbstractUnattachedGroupController<T>
+    public partial class AbstractUnattachedGroupController<T>
     {
         protected readonly IBusinessLayerProvider BusinessLayerProvider;
         protected readonly IDeviceConfigurationDialog View;

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.UI.LocalizableResources;
@@ -177,8 +178,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
         {
             // Every event can arrive off the UI thread; this re-posts the whole refill onto it and
             // returns, so tree changes happen only on the UI thread.
-            if ( SyncInvoke.SyncMarshalToUIThreadIfRequired(refillUnattachedIpDevices) )
+            if ( SyncInvoke.InvokeRequired )
             {
+                SyncInvoke.SyncMarshalToUIThreadIfRequired(refillUnattachedIpDevices);
                 return;
             }
 

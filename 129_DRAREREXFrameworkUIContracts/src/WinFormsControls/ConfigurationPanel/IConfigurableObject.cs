@@ -16,7 +16,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
     /// Node in the configuration tree. It wraps a business object, keeps pending edits, and owns
     /// its children keyed by Guid.
     /// </summary>
-    public interface IConfigurableObject : IDisplayableObject, INotifyPropertyChanged, ISupportEditingStatus, ITraversable, ICancelable
+    public partial interface IConfigurableObject : IDisplayableObject, INotifyPropertyChanged, ISupportEditingStatus, ITraversable, ICancelable
     {
         event EventHandler SettingsUpdated;
 

@@ -20,7 +20,7 @@ namespace DRAREREX.BusinessLayer.Contracts;
 /// <summary>
 /// Extends IDisposable, so whoever creates the provider is responsible for disposing it.
 /// </summary>
-public interface IBusinessLayerProvider : IDisposable
+public partial interface IBusinessLayerProvider : IDisposable
 {
     /// <summary>
     /// Dictionary designed for special experimental feature - nested folders.
@@ -77,6 +77,16 @@ public interface IBusinessLayerProvider : IDisposable
     IComponentPropertiesChangedObserver ComponentPropertiesChangedObserver { get; }
 
     bool IsDomainAlive { get; }
+
+    /// <summary>
+    /// The domain of the older (CORBA) business layer: its hosts, cameras and archives (the older journal's names).
+    /// </summary>
+    garvito.ngp.BusinessLayer.IDomain Domain { get; }
+
+    /// <summary>
+    /// The older business layer's IP devices that have no camera.
+    /// </summary>
+    IEnumerable<garvito.ngp.BusinessLayer.IIpDevice> AvailableIpDeviceWithoutCameraCollection { get; }
 
     /// <summary>
     /// Unlike the state queries below, this takes no adapter list, so the provider itself decides

@@ -5,7 +5,7 @@ namespace DRAREREX.BusinessLayer.Contracts
     /// <summary>
     /// Root containers, one per domain.
     /// </summary>
-    public interface IRootCollection : IBaseRootCollection<IRootContainer>
+    public partial interface IRootCollection : IBaseRootCollection<IRootContainer>
     {
         /// <summary>
         /// Raised with the error text when applying the deferred configuration changes fails.

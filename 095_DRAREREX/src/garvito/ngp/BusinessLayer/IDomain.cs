@@ -24,8 +24,8 @@ namespace garvito.ngp.BusinessLayer
         /// <summary>The user on whose behalf alerts are reviewed.</summary>
         string CurrentUser { get; set; }
 
-        /// <summary>The hosts the domain's server sees: its own and those free to join it.</summary>
-        System.Collections.Generic.IEnumerable<IHostStatus> HostStatuses { get; }
+        /// <summary>The hosts the domain's server sees: its own and those free to join it; tells of each change.</summary>
+        System.Collections.ObjectModel.ObservableCollection<IHostStatus> HostStatuses { get; }
 
         /// <summary>A copy of the configuration the domain's hosts share.</summary>
         void GetSharedConfig(out ISharedConfig config);

@@ -33,5 +33,11 @@ namespace garvito.ngp.BusinessLayer
         void Delete(string name);
 
         void Delete(T t);
+
+        /// <summary>
+        /// Finds components of this kind on the network (an older business-layer root's IP-device discovery; 111's
+        /// UnattachedIpDevicesGroupController).
+        /// </summary>
+        IDiscoveryProvider<T> DiscoveryProvider { get; }
     }
 }

@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
     /// <summary>
     /// Main device dialog, with one control for each kind of device.
     /// </summary>
-    public interface IDeviceConfigurationDialog : ICommonConfigurationDialog, IDragDropControl
+    public partial interface IDeviceConfigurationDialog : ICommonConfigurationDialog, IDragDropControl
     {
         event DRAREREX.Framework.Utility.DataEventHandler<object> AddHostToDomainRequest;
 
