@@ -14,7 +14,7 @@ using DRAREREX.Framework.Utility;
 
 namespace DRAREREX.BusinessLayer.NGP
 {
-    public class SystemConfigurationStorage : ISystemConfigurationStorage, IDisposable
+    public partial class SystemConfigurationStorage : ISystemConfigurationStorage, IDisposable
     {
         private const string OBSOLETE_SYSTEM_NAME = "LANRINIX";
         private const string ROOT_NAME = "AppData";

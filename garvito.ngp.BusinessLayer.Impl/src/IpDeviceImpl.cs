@@ -312,6 +312,9 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         public IIpDeviceEquipment Equipment { get; private set; }
 
+        /// <summary>Whether the device holds device nodes: its equipment has none.</summary>
+        public bool IsDeviceNodesSupported { get { return Equipment.DeviceNodes.Any(); } }
+
         public string Name { get; private set; }
 
         /// <summary>The name of the device's configuration in the repository.</summary>
@@ -451,7 +454,7 @@ namespace garvito.ngp.BusinessLayer.Impl
 
     /// <summary>
     /// The equipment of an IP device: a video channel for each of its cameras (named as the camera), its
-    /// microphones, wherever they are bound; it has no IO channels, speakers, PTZ units or storages.
+    /// microphones, wherever they are bound; it has no IO channels, speakers, PTZ units, storages or device nodes.
     /// </summary>
     internal class IpDeviceEquipment : IIpDeviceEquipment
     {
@@ -474,6 +477,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         public IEnumerable<IEmbeddedStorage> EmbeddedStorages { get { return new IEmbeddedStorage[0]; } }
         public IEnumerable<IRay> Rays { get { return new IRay[0]; } }
         public IEnumerable<IRelay> Relays { get { return new IRelay[0]; } }
+        public IEnumerable<IDeviceNode> DeviceNodes { get { return new IDeviceNode[0]; } }
 
         /// <summary>The device's pieces of one kind: its microphones for IMicrophone, none for the other kinds.</summary>
         public ITypedServiceProvider<T> GetProvider<T>() where T : INamedComponent

@@ -27,7 +27,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     public DeviceNodeConfigurableObject(IDeviceNode deviceNode, ICamera parentCamera) :
       base(deviceNode, DisplayableObjectType.DeviceNode, parentCamera)
     {
-      _deviceNodeBuilder = new DeviceNodeBuilder(deviceNode.Nodes);
+      _deviceNodeBuilder = new DeviceNodeBuilder(deviceNode.Nodes.AsProvider());
     }
 
     public ContextMenu BuildContextMenuForChildDeviceNodeCreation()
@@ -61,7 +61,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
           var IpServerConfigurableObject = GetParentOfType(DisplayableObjectType.IpServer, false) as IpServerConfigurableObject;
           if (IpServerConfigurableObject != null)
           {
-            IpServerConfigurableObject.BusinessObject.Equipment.DeviceNodes.Delete(BusinessObject);
+            IpServerConfigurableObject.GetIpDevice().Equipment.DeviceNodes.Delete(BusinessObject);
             CurrentState = ConfigurableObjectState.Removing;
             return;
           }

@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                 _storage.SetMacros(macros => _queue.ForEach(item =>
                 {
                     var doubleMacros = item.CreateMotionDetectorMacro();
-                    macros[doubleMacros.Id] = doubleMacros;
+                    macros[doubleMacros.Guid] = doubleMacros;
                 }));
             }
             catch (OperationCanceledException)

@@ -14,7 +14,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 	/// <summary>
 	/// Конфигурация датчика движения.
 	/// </summary>
-	public class MotionDetectorSetup
+	public partial class MotionDetectorSetup
 	{
 		#region Fields
 

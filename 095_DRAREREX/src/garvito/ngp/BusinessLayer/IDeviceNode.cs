@@ -3,7 +3,7 @@ namespace garvito.ngp.BusinessLayer
     /// <summary>
     /// A device of the domain that is not a camera (an access-control or GPS device and the like).
     /// </summary>
-    public interface IDeviceNode : IComponent
+    public partial interface IDeviceNode : IComponent
     {
     }
 }

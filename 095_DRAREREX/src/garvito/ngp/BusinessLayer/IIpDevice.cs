@@ -3,7 +3,7 @@ namespace garvito.ngp.BusinessLayer
     /// <summary>
     /// A network device (IP camera, encoder or IP server) that holds cameras and other equipment.
     /// </summary>
-    public interface IIpDevice : IComponent, IDeviceComponent, Drarerex.Ngp.BusinessLayer.Configuration.IConfigurable
+    public partial interface IIpDevice : IComponent, IDeviceComponent, Drarerex.Ngp.BusinessLayer.Configuration.IConfigurable
     {
         string Vendor { get; }
 

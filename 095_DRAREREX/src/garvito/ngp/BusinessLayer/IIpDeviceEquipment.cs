@@ -8,7 +8,7 @@ namespace garvito.ngp.BusinessLayer
     /// The equipment of an IP device (older business-layer root): its video channels, each named after the camera
     /// it feeds, its IO channels, and the equipment every holder has.
     /// </summary>
-    public interface IIpDeviceEquipment : IEquipmentHolder
+    public partial interface IIpDeviceEquipment : IEquipmentHolder
     {
         new ITypedContainer<IGrabberChannel> VideoChannels { get; }
 

@@ -8,7 +8,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
     /// <summary>
     /// Defines system configuration storage remote access service.
     /// </summary>
-    public interface ISystemConfigurationStorage : IDisposable
+    public partial interface ISystemConfigurationStorage : IDisposable
     {
         /// <summary>
         /// Gets configuration storage root path.
