@@ -397,6 +397,19 @@ namespace garvito.ngp.BusinessLayer.Impl
             return Cameras;
         }
 
+        /// <summary>The vendor and model its configuration tells, with the firmware it tells (none when it tells none).</summary>
+        public IIpDeviceConnectionInfo ConnectionInfo
+        {
+            get { return new IpDeviceConnectionInfo(Vendor, Model, (string)_main.Attribute("Firmware")); }
+        }
+
+        /// <summary>The host agent's configuration has no blocking of a device's configuration.</summary>
+        public bool BlockingConfiguration
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
+
         /// <summary>The configuration tells no firmware: the request is answered at once as one it cannot serve.</summary>
         public void RequestActualFirmware()
         {
@@ -536,5 +549,21 @@ namespace garvito.ngp.BusinessLayer.Impl
         }
 
         public event EventHandler IsModifiedChanged { add { } remove { } }
+    }
+
+    internal class IpDeviceConnectionInfo : IIpDeviceConnectionInfo
+    {
+        public IpDeviceConnectionInfo(string vendor, string model, string firmware)
+        {
+            Vendor = vendor;
+            Model = model;
+            Firmware = firmware;
+        }
+
+        public string Vendor { get; private set; }
+
+        public string Model { get; private set; }
+
+        public string Firmware { get; private set; }
     }
 }

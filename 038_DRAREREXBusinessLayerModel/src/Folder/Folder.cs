@@ -15,7 +15,7 @@ namespace DRAREREX.BusinessLayer.Model.Folder
     /// Helper class that contains a domain of group, its parent and child folder.<br />
     /// Use to store a specific type of branches in a trees.
     /// </summary>
-    public class Folder : IFolder
+    public partial class Folder : IFolder
     {
         /// <summary>
         /// Children are built on first access, sorted by name, and each keeps this folder as its

@@ -42,6 +42,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			private readonly List<string> _changedBlockingConfiguration;
 			private ISettings _ipDeviceSettings;
 			private IConfigurableObject _selectedObject;
+			private IDisposable _objectPropertyChangedSubscription;
 
 			// переменные состояния - свойства
 			private readonly List<KeyValuePair<PropertyDescriptorWrapper, string>> _changedProperties = new List<KeyValuePair<PropertyDescriptorWrapper, string>>();
@@ -89,7 +90,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				this.unsubscribeFromSelectedObject();
 
 				this._selectedObject = configurableObject;
-				this._selectedObject.ObjectPropertyChanged += this.selectedObject_ObjectPropertyChanged;
+				var selectedObject = this._selectedObject;
+				this._objectPropertyChangedSubscription = selectedObject.ObjectPropertyChanged.Subscribe(e => this.selectedObject_ObjectPropertyChanged(selectedObject, e));
 				this._selectedObject.EditingStatusChanged += this.selectedObject_EditingStatusChanged;
 
 				// Settings are watched only when an IP device can be resolved. Otherwise
@@ -133,7 +135,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 					// BlockingConfiguration goes through the device settings, not the property
 					// grid. It is copied only when a change to it was recorded for the current
 					// object's display text.
-					if(this._ipDeviceSettings != null && this._changedBlockingConfiguration.Contains(this._selectedObject.DisplayText))
+					if(this._ipDeviceSettings != null && this._changedBlockingConfiguration.Contains(this._selectedObject.DisplayName))
 					{
 						var blockingConfiguration = this._ipDeviceSettings.GetPropertyByName("BlockingConfiguration");
 
@@ -179,7 +181,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				if(this._selectedObject != null)
 				{
-					this._selectedObject.ObjectPropertyChanged -= this.selectedObject_ObjectPropertyChanged;
+					this._objectPropertyChangedSubscription?.Dispose();
 				}
 
 				if(this._ipDeviceSettings != null)
@@ -196,7 +198,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			{
 				if(e.PropertyName == "BlockingConfiguration")
 				{
-					var displayText = this._selectedObject.DisplayText;
+					var displayText = this._selectedObject.DisplayName;
 					if(!this._changedBlockingConfiguration.Contains(displayText))
 					{
 						this._changedBlockingConfiguration.Add(displayText);
@@ -422,12 +424,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				searchText.ArgumentNotNull("searchText");
 
 				var sameObjectCameras = sameObjects.OfType<CameraConfigurableObject>();
-				if(!folder.ContainsAny(sameObjectCameras.Select(co => co.Camera)))
+				if(!folder.ContainsAny(sameObjectCameras.Select(co => co.GetCurrentCamera())))
 				{
 					return null;
 				}
 
-				var local = new TreeNode(root ? folder.Domain.GetDisplayName() : folder.Group.Name.Short)
+				var local = new TreeNode(root ? folder.Domain : folder.Name)
 								{
 									Tag = folder
 								};
@@ -438,7 +440,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 				local.Nodes.AddRange(childFoldersNodes);
 
-				var childCamerasNodes = sameObjectCameras.Where(co => folder.Cameras.Any(adapter => adapter.Camera == co.Camera))
+				var childCamerasNodes = sameObjectCameras.Where(co => folder.Cameras.Any(adapter => adapter.Camera == co.GetCurrentCamera()))
 					.Select(co => createTreeNode(co, searchText))
 					.Where(ctn => ctn != null)
 					.ToArray()
@@ -456,7 +458,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 			private TreeNode createTreeNode(IConfigurableObject cameraConfigurableObject, string searchText)
 			{
-				var cameraText = cameraConfigurableObject.DisplayText;
+				var cameraText = cameraConfigurableObject.DisplayName;
 
 				// Case-insensitive substring match. An empty search text matches everything.
 				if(!cameraText.ToLower().Contains(searchText.ToLower()))
@@ -529,7 +531,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			private SimilarityCharacteristics getCharacteristics(IIpDevice device)
 			{
 				var local = new SimilarityCharacteristics();
-				IConnectionInfo connectionInfo = device != null ? device.ConnectionInfo : null;
+				IIpDeviceConnectionInfo connectionInfo = device != null ? device.ConnectionInfo : null;
 				if(connectionInfo != null)
 				{
 					local.Firmware = connectionInfo.Firmware;
@@ -692,7 +694,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 					ICameraConfigurableObject cameraConfigurableObject;
 					if((cameraConfigurableObject = configurableObject as ICameraConfigurableObject) != null)
 					{
-						ipDevice = cameraConfigurableObject.Camera.IpDevice;
+						ipDevice = cameraConfigurableObject.GetCurrentCamera()?.IpDevice;
 					}
 				}
 				return ipDevice;

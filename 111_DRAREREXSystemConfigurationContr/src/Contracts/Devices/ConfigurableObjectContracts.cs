@@ -37,6 +37,11 @@ namespace DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject
         IOverlayTextSettings OverlayTextSettings { get; }
 
         /// <summary>
+        /// The descriptor of the camera's stream settings (111 SameCameraController copies changes made in it).
+        /// </summary>
+        ICameraStreamTypeDescriptor StreamDescriptor { get; }
+
+        /// <summary>
         /// Set by CameraController from its privacy mask and overlay text editors.
         /// </summary>
         new DRAREREX.Framework.UI.Utility.EditingStatus EditingStatus { get; set; }

@@ -132,6 +132,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             }
         }
 
+        public ICameraStreamTypeDescriptor StreamDescriptor => BusinessObject.StreamDescriptor;
+
         public bool IsEditAllowed
         {
             get

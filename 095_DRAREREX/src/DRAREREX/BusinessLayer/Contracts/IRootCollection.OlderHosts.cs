@@ -7,5 +7,10 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// UnattachedHostGroupController).
         /// </summary>
         garvito.ngp.BusinessLayer.IHost SponsorHostForMainDomain { get; }
+
+        /// <summary>
+        /// The domains in the older business layer's model (111 SameCameraController lists their hosts).
+        /// </summary>
+        System.Collections.Generic.IEnumerable<garvito.ngp.BusinessLayer.IDomain> Domains { get; }
     }
 }

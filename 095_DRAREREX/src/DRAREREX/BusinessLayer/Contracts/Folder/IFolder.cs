@@ -9,7 +9,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Folder;
 /// <summary>
 /// A group of devices forming a tree. Equality compares folders, and Dispose releases the folder.
 /// </summary>
-public interface IFolder : IFriendlyNamedObject, IEquatable<IFolder>, IDisposable
+public partial interface IFolder : IFriendlyNamedObject, IEquatable<IFolder>, IDisposable
 {
   /// <summary>
   /// Returns the domain specific group identifier.
