@@ -22,19 +22,19 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
 	{
 		private const string BACKWARD_ITEM_TEXT = "..";
 		internal const string DEFAULT_FILE_FILTER = @"^.*$";//Mono can't match "^." it's incorrect regex. It's 'WORKARROUND'
-		private readonly IFileBrowserView _view;
+		private readonly DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser.Older.IFileBrowserView _view;
 		private RemoteFolder _currentFolder;
 		private readonly IList<FileBrowserEntity> _fileBrowserEntities;
 		private Regex _verifyExpression;
 		private readonly RemoteFolder _rootFolder;
 		private readonly IFileBrowserNavigationStrategy _navigationStrategy;
 
-		public FileBrowserController(IFileBrowserView view, RemoteFolder rootFolder, string fileBrowserItemName, bool canCreateNewFile, IFileBrowserNavigationStrategy navigationStrategy)
+		public FileBrowserController(DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser.Older.IFileBrowserView view, RemoteFolder rootFolder, string fileBrowserItemName, bool canCreateNewFile, IFileBrowserNavigationStrategy navigationStrategy)
 			: this(view, rootFolder, fileBrowserItemName, canCreateNewFile, navigationStrategy, StringResources.FileBrowser_DefaultFIleFilterDescription, DEFAULT_FILE_FILTER)
 		{
 		}
 
-		public FileBrowserController(IFileBrowserView view, RemoteFolder rootFolder,	string fileBrowserItemName, bool canCreateNewFile, IFileBrowserNavigationStrategy navigationStrategy, 
+		public FileBrowserController(DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser.Older.IFileBrowserView view, RemoteFolder rootFolder,	string fileBrowserItemName, bool canCreateNewFile, IFileBrowserNavigationStrategy navigationStrategy, 
 			string filterDescription, string filterExpression)
 		{
 			_view = Guard.ArgumentNotNull(view, "view");

@@ -11,7 +11,7 @@ using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
 {
-    public partial class FileBrowserView : UserControl, IFileBrowserView
+    public partial class FileBrowserView : UserControl, DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser.Older.IFileBrowserView
     {
         #region Constructors
 
@@ -191,7 +191,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
 
             string selectedItemText = this.selectedItemText;
             if (selectedItemType.HasValue && selectedItemText != null &&
-                selectedItemType.Value == FileBrowserEntityType.File)
+                selectedItemType.Value == FileBrowserEntityType.LeafNode)
             {
                 _fileNameText.Text = selectedItemText;
             }
@@ -204,7 +204,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
         {
             string selectedItemText = this.selectedItemText;
             if (selectedItemType.HasValue && selectedItemText != null &&
-                selectedItemType.Value == FileBrowserEntityType.BackNavigation)
+                selectedItemType.Value == FileBrowserEntityType.Backward)
             {
                 onBackwardRequested();
             }
@@ -274,7 +274,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
                     _fileView.Items[indexFileBrowserItem].Selected = true;
                     // Items added by Reinitialize always carry an entity type in Tag, which this
                     // cast relies on.
-                    if ((FileBrowserEntityType)_fileView.Items[indexFileBrowserItem].Tag == FileBrowserEntityType.File)
+                    if ((FileBrowserEntityType)_fileView.Items[indexFileBrowserItem].Tag == FileBrowserEntityType.LeafNode)
                     {
                         _fileNameText.Text = _fileView.Items[indexFileBrowserItem].Text;
                     }
@@ -301,13 +301,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
             {
                 // The back entry shares the folder icon.
                 case FileBrowserEntityType.Folder:
-                case FileBrowserEntityType.BackNavigation:
+                case FileBrowserEntityType.Backward:
                     return FOLDER_IMAGE_KEY;
-                case FileBrowserEntityType.File:
+                case FileBrowserEntityType.LeafNode:
                     return FILE_IMAGE_KEY;
                 default:
                     // Types without an icon are reported through ThrowValueNotSupported.
-                    type.ThrowValueNotSupported("FileBrowserEntityType");
+                    Guard.ThrowValueNotSupported(type, "FileBrowserEntityType");
                     return null;
             }
         }

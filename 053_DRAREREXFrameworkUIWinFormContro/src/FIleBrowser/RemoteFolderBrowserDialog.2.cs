@@ -131,9 +131,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
         private void InitializeComponent()
         {
             this._tableLayoutPanel = new TableLayoutPanel();
-            this._okButton = new Button();
+            this._okButton = new global::System.Windows.Forms.Button();
             this._contentPanel = new Panel();
-            this._cancelButton = new Button();
+            this._cancelButton = new global::System.Windows.Forms.Button();
             this._tableLayoutPanel.SuspendLayout();
             this.SuspendLayout();
 

@@ -108,10 +108,18 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 					return fileSystem;
         }
 
+        /// <summary>
+        /// The folder to browse from: the file system the property's attributes name (an editor browsing elsewhere says where).
+        /// </summary>
+        protected virtual RemoteFolder GetRootFolder(ITypeDescriptorContext context, object fileSystemObject)
+        {
+            return GetFileSystem(context);
+        }
+
         protected virtual RemoteFolder GetRootFolder(ITypeDescriptorContext context, object fileSystemObject, out string itemName)
         {
             itemName = string.Empty;
-            RemoteFolder fileSystem = GetFileSystem(context);
+            RemoteFolder fileSystem = GetRootFolder(context, fileSystemObject);
             if (fileSystem == null) { return null; }
 
             try

@@ -36,7 +36,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                 additionalAttributes.AddRange(new Attribute[]
                                             {
                                                 new FileSystemAttribute(_host.FileSystem),
-                                                new FileBrowserFilterAttribute(_filterDescription, FileFilterExpressions.FilterExpression(_filterExpressions)), 
+                                                new Archives.Descriptors.FileBrowserFilterAttribute(_filterDescription, FileFilterHelper.FileBrowserFilterExpression(_filterExpressions)), 
                                                 new EditorAttribute(typeof (FileBrowserEditor), typeof(UITypeEditor))
                                             });
             }
