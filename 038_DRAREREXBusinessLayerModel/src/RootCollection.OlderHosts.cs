@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace DRAREREX.BusinessLayer.Model
 {
     public partial class RootCollection
@@ -6,6 +8,18 @@ namespace DRAREREX.BusinessLayer.Model
         /// The main root's sponsor host among its domain's nodes; null while no main root is connected.
         /// </summary>
         public garvito.ngp.BusinessLayer.IHost SponsorHostForMainDomain => MainRoot?.DomainComponentCollections.GetSponsorHost();
+
+        /// <summary>
+        /// The first connected domain's node of that name.
+        /// </summary>
+        public garvito.ngp.BusinessLayer.IHost GetHostBy(string name)
+        {
+            return _aliveRoots.Items
+                .Select(root => root.DomainComponentCollections.Nodes.Lookup(name))
+                .Where(host => host.HasValue)
+                .Select(host => host.Value)
+                .FirstOrDefault();
+        }
 
         /// <summary>
         /// The roots here are the gRPC ones, which have no domain of the older business layer's model.

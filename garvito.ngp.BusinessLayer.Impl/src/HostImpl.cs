@@ -17,7 +17,7 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// hosts/&lt;node&gt;/Cameras/EventSupplier and handed to the camera or zone they name. The cameras of its IP devices
     /// join its cameras once the devices are read (IpDevices); their microphones are bound with AddLink/DeleteLink.
     /// </summary>
-    internal class HostImpl : IHost, IDisposable
+    internal partial class HostImpl : IHost, IDisposable
     {
         private readonly Container<ICamera> _cameras;
         private readonly Container<IVmdaDatabase> _vmdaDatabases;
@@ -28,6 +28,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         {
             Name = node;
             DomainName = domain.Name;
+            Domain = domain;
             string prefix = "hosts/" + node + "/";
             Binding[] cameras = Naming.List(container, prefix + "Cameras");
             _cameras = new Container<ICamera>(Naming.Names(cameras, BindingType.ncontext)
@@ -66,9 +67,11 @@ namespace garvito.ngp.BusinessLayer.Impl
 
         public string Name { get; private set; }
 
+        /// <summary>The host agent's hosts are named by their node; they are not renamed.</summary>
         public string DisplayName
         {
             get { return Name; }
+            set { throw new NotSupportedException(); }
         }
 
         public DisplayId DisplayId

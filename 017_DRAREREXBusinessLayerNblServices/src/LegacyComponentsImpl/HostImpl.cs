@@ -12,7 +12,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// Host node view built from a HostStatus snapshot; the time zone and remote file system are
     /// fetched lazily and cached for the object's lifetime.
     /// </summary>
-    public class HostImpl : IHost
+    public partial class HostImpl : IHost
     {
         public event EventHandler DisplayNameChanged;
 
@@ -123,8 +123,12 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         #region ILegacyComponent Members
 
+        /// <summary>
+        /// The node's display name comes with its status; it is not renamed through this older form.
+        /// </summary>
         public string DisplayName
         {
+            set => throw new NotSupportedException();
             get
             {
                 // Whitespace-only display names count as absent, so the node name is shown

@@ -134,6 +134,11 @@ internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 		return GetAllBindingsBy<T>().Where((T b) => b.Name == bindingName);
 	}
 
+	/// <summary>The server's archive keeps no changes made in the client: there is nothing to save.</summary>
+	public bool IsModified => false;
+
+	public void Save() => throw new NotSupportedException();
+
 	protected override void OnActivatedChanged()
 	{
 		base.OnActivatedChanged();

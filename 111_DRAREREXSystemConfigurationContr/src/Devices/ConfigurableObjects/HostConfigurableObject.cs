@@ -17,14 +17,14 @@ using DRAREREX.System.Configuration.Contracts.Devices.ConfigurableObject;
 
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
-using garvito.ngp.Common;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Norvivio.Bl.License;
+using NGPConfiguration = Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration;
 
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 {
-	public class HostConfigurableObject : BaseConfigurableObject<IHost>, IHostConfigurableObject
+	public partial class HostConfigurableObject : BaseConfigurableObject<IHost>, IHostConfigurableObject
 	{
 		#region Types
 
@@ -51,7 +51,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			_host.LicenseServiceClient.LicenseServiceStatusChanged += host_LicenseServiceStatusChanged;
 			LicenseStatus = new AsyncValueContainer<HostLicenseStatus>(
 				getHostLicenseStatus, 
-				new HostLicenseStatus { Status = LicenseServiceStatus.Unknown, IsValid = true } );
+				new HostLicenseStatus { Status = LicenseServiceStatus.LsUnknown, IsValid = true } );
 			LicenseStatus.ValueChanged += licenseStatus_ValueChanged;
 			CheckLicenseStatus();
 			setDomainName();
@@ -78,9 +78,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		public override bool IsStarted
 		{
 			get { 
-				return LicenseStatus.Value.Status == LicenseServiceStatus.Valid || 
-					LicenseStatus.Value.Status == LicenseServiceStatus.Armored ||
-					LicenseStatus.Value.Status == LicenseServiceStatus.Unknown; }
+				return LicenseStatus.Value.Status == LicenseServiceStatus.LsOk || 
+					LicenseStatus.Value.Status == LicenseServiceStatus.LsDemoActive ||
+					LicenseStatus.Value.Status == LicenseServiceStatus.LsUnknown; }
 		}
 
 		public AsyncValueContainer<HostLicenseStatus> LicenseStatus;
@@ -435,9 +435,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			// The value may change on a background thread, so tree reinitialisation and the event
 			// are marshalled to the UI thread.
-			DependencyInjector.ServiceLocator.GetInstance<global::System.ComponentModel.ISynchronizeInvoke>().AsyncMarshalToUIThreadIfRequired(new Action(() =>
+			Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<global::System.ComponentModel.ISynchronizeInvoke>().AsyncMarshalToUIThreadIfRequired(new Action(() =>
 				{
-					OnReinitializeObjectTreeRequested();
+					OnReinitializeObjectTreeRequested(this);
 					HostLicenseStatusChanged.Call(this);
 				}));
 		}
@@ -456,7 +456,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			try
 			{
-				ObvetixDomain = _host.Domain.GetDisplayName();
+				ObvetixDomain = _host.Domain.Name;
 			}
 			catch (Exception exc)
 			{
@@ -501,7 +501,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 		{
 			try
 			{
-				return _host.PlatformInfo;
+				return _host.PlatformInfo.ToKeyValuePairs();
 			}
 			catch (Exception exc)
 			{

@@ -12,5 +12,10 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// The domains in the older business layer's model (111 SameCameraController lists their hosts).
         /// </summary>
         System.Collections.Generic.IEnumerable<garvito.ngp.BusinessLayer.IDomain> Domains { get; }
+
+        /// <summary>
+        /// The host of that name among the connected domains' nodes; null when none has it (111 HostConfigurableObject).
+        /// </summary>
+        garvito.ngp.BusinessLayer.IHost GetHostBy(string name);
     }
 }

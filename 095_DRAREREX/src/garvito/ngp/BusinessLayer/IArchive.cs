@@ -10,7 +10,7 @@ namespace garvito.ngp.BusinessLayer
     /// <summary>
     /// An archive of the domain with the bindings of the sources it records.
     /// </summary>
-    public interface IArchive : IArchiveDataSource, IComponent
+    public partial interface IArchive : IArchiveDataSource, IComponent
     {
         /// <summary>Whether new cameras are bound to this archive.</summary>
         bool IsDefaultBinding { get; }

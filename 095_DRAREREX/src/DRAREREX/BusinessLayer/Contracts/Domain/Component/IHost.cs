@@ -9,7 +9,7 @@ namespace garvito.ngp.BusinessLayer;
 /// <summary>
 /// A host node with a domain, an online status and a remote file system.
 /// </summary>
-public interface IHost : IFriendlyNamedComponent, IDisposable
+public partial interface IHost : IFriendlyNamedComponent, IDisposable
 {
   /// <summary>
   /// Returns the domain name that the component belongs to.
