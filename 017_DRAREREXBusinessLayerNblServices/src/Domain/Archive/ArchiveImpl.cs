@@ -20,7 +20,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive;
 /// Archive component that wraps one server binding and exposes it as a storage binding, a
 /// replication binding or both, chosen by the binding's source kinds.
 /// </summary>
-internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
+internal partial class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 {
 	private readonly List<IArchiveBinding> _wrappedBindings = new List<IArchiveBinding>();
 
@@ -133,11 +133,6 @@ internal class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 	{
 		return GetAllBindingsBy<T>().Where((T b) => b.Name == bindingName);
 	}
-
-	/// <summary>The server's archive keeps no changes made in the client: there is nothing to save.</summary>
-	public bool IsModified => false;
-
-	public void Save() => throw new NotSupportedException();
 
 	protected override void OnActivatedChanged()
 	{
