@@ -123,8 +123,12 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         #region ILegacyComponent Members
 
+        /// <summary>
+        /// The node's display name comes with its status; it is not renamed through this older form.
+        /// </summary>
         public string DisplayName
         {
+            set => throw new NotSupportedException();
             get
             {
                 // Whitespace-only display names count as absent, so the node name is shown
