@@ -624,7 +624,7 @@ namespace DRAREREX.System.Configuration.Controllers
             _children.Edit(updater => configurableObjects.ForEach(child => AddChild(updater, child)));
         }
 
-        public void RemoveChild(IConfigurableObject configurableObject, bool resetParent = true)
+        public virtual void RemoveChild(IConfigurableObject configurableObject, bool resetParent = true)
         {
             _children.Edit(updater => RemoveChild(updater, configurableObject, resetParent));
         }

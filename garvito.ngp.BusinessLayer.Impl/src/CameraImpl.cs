@@ -25,7 +25,7 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// configuration), with the device's equipment bound to it and no zone. What the older root does not read
     /// (archives, settings, access, ...) is not served.
     /// </summary>
-    internal class CameraImpl : ICamera
+    internal partial class CameraImpl : ICamera
     {
         public const string Element = "Camera";
 

@@ -8,7 +8,7 @@ using garvito.ru.ORM;
 namespace garvito.ngp.BusinessLayer.Impl
 {
     /// <summary>A camera's guarded zone on the server (garvito.ru.NVRBL.Zone); alerts are reviewed as the domain's current user.</summary>
-    internal class ZoneImpl : IZone
+    internal partial class ZoneImpl : IZone
     {
         private readonly garvito.ru.NVRBL.Zone _zone;
         private readonly DomainImpl _domain;

@@ -265,7 +265,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
             return _properties.Aggregate(EditingStatus.Unchanged, (status, property) => status | property.EditingStatus);
         }
 
-        protected void UpdateEditingStatus()
+        protected virtual void UpdateEditingStatus()
         {
             EditingStatus = HasChanges();
         }

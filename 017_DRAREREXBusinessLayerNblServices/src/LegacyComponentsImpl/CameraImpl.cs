@@ -28,7 +28,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
     /// A camera of the domain as the server describes it (a Norvivio.Bl.Domain.Camera record): its equipment, archives,
     /// telemetry and arm state. LegacyComponentsFactory makes one for each record its callers hold.
     /// </summary>
-    internal class CameraImpl : BaseArchiveBindableComponent, INblCamera
+    internal partial class CameraImpl : BaseArchiveBindableComponent, INblCamera
     {
         private readonly Camera _camera;
         private readonly CameraEquipmentHolderImpl _equipment;

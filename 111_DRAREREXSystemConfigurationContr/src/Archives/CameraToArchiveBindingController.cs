@@ -13,8 +13,10 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
 
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Domain;
@@ -40,6 +42,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         private IHost _host;
         private IList<Bitmap[]> _dataCollection;
         private readonly ISynchronizeInvoke _syncInvoke;
+        private readonly IList<IDisposable> _objectPropertyChangedSubscriptions = new List<IDisposable>();
 
         public CameraToArchiveBindingController(IBusinessLayerProvider businessLayerProvider, IArchiveConfigurationDialog view) : base(view)
         {
@@ -86,7 +89,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             _host = HostConfigurableObject.BusinessObject as IHost;
             foreach (CameraToArchiveBindingConfigurableObject configurableObject in HostConfigurableObject.Children.Where(o => o is CameraToArchiveBindingConfigurableObject))
             {
-                configurableObject.CameraToArchiveBinding.CameraAdapter.GetArchiveBinding(configurableObject.CameraToArchiveBinding.Archive);
+                configurableObject.CameraToArchiveBinding.GetArchiveBinding();
             }
             Guard.ArgumentNotNull(_host, "HostConfigurableObject.BusinessObject as IHost");
 
@@ -115,7 +118,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             return null;
         }
 
-        public CameraToArchiveBinding GetCameraToArchiveBindingBy(CrossMappingCellLocation objectLocation)
+        public ConfigurableObjects.CameraToArchiveBinding GetCameraToArchiveBindingBy(CrossMappingCellLocation objectLocation)
         {
             CameraToArchiveBindingConfigurableObject configurableObject = GetSelectedConfigurableObject(objectLocation);
             
@@ -149,14 +152,13 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         {
             var writingMode = cameraToArchiveBindingObject.GetCameraToArchiveWritingMode();
             bool isCustomMode = cameraToArchiveBindingObject.IsCustomFpsMode;
-            // Always, OnEventOnly and OnMotionOnly share one icon set. The icon shows only whether
-            // this is the default archive and whether custom FPS is on, not which of the three
-            // modes is set.
+            // The writing modes share one icon set. The icon shows only whether this is the default
+            // archive and whether custom FPS is on, not which of the three modes is set.
             switch (writingMode)
             {
-                case CameraToArchiveWritingMode.Always:
-                case CameraToArchiveWritingMode.OnEventOnly:
-                case CameraToArchiveWritingMode.OnMotionOnly:
+                case CameraToArchiveWritingMode.Full:
+                case CameraToArchiveWritingMode.InsideOfTimeZone:
+                case CameraToArchiveWritingMode.OnDemand:
                     if (cameraToArchiveBindingObject.DefaultArchive)
                     {
                         if (!isCustomMode)
@@ -179,7 +181,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                             return _style.ArchiveWritingScalingIcon;   
                         }
                     }
-                case CameraToArchiveWritingMode.Disabled:
+                case CameraToArchiveWritingMode.None:
                     return _style.ArchiveWritingNoneIcon;
                 // An unrecognised mode gives a null icon.
                 default:
@@ -209,9 +211,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             // activated cameras, which keeps row numbers contiguous with what the view shows. For
             // example, cameras A, B (inactive) and C get rows 1 and 2.
             int cameraIndex = 1;
-            var cameras =
-                _host.Cameras.OrderBy(camera => CameraAdapterComparer.ConvertStringToDecimal(camera.DisplayId))
-                    .ThenBy(camera => camera.DisplayName);
+            var cameras = _host.Cameras.OrderBy(camera => camera, new DRAREREX.BusinessLayer.Contracts.LogicalObjects.CameraAdapterComparer());
             foreach (var camera in cameras)
             {
                 if (camera.IsActivated)
@@ -248,7 +248,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                 {
                     // Each binding placed in the grid is subscribed here. This is undone by
                     // unsubscribeFromCameraToArchiveConfigurableObjects on the next rebuild.
-                    configurableObject.ObjectPropertyChanged += cameraToArchiveBindingConfigurableObject_ObjectPropertyChanged;
+                    var subscribedObject = configurableObject;
+                    _objectPropertyChangedSubscriptions.Add(configurableObject.ObjectPropertyChanged.Subscribe(
+                        e => cameraToArchiveBindingConfigurableObject_ObjectPropertyChanged(subscribedObject, e)));
                     // Dictionary.Add throws on a duplicate key.
                     // findCameraArchiveConfigurableObject skips objects that are already mapped,
                     // so each binding gets exactly one cell.
@@ -270,10 +272,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 
         private void unsubscribeFromCameraToArchiveConfigurableObjects()
         {
-            foreach (var cameraToArchiveBindingConfigurableObject in _cameraToArchiveBindingWithLocationCollection.Keys)
+            foreach (var subscription in _objectPropertyChangedSubscriptions)
             {
-                cameraToArchiveBindingConfigurableObject.ObjectPropertyChanged -= cameraToArchiveBindingConfigurableObject_ObjectPropertyChanged;
+                subscription.Dispose();
             }
+            _objectPropertyChangedSubscriptions.Clear();
         }
 
         private CameraToArchiveBindingConfigurableObject findCameraArchiveConfigurableObject(ICamera camera, IArchive archive)
@@ -340,7 +343,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             return headerImage.ReplaceColor(maskColor, archive.DisplayColor);
         }
 
-        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             var host = HostConfigurableObject.BusinessObject as IHost;
             if (host == null)
@@ -369,8 +372,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         {
             // When called off the UI thread, the call is queued onto the UI thread and this
             // invocation returns. The view is only touched on the UI thread.
-            if(_syncInvoke.AsyncMarshalToUIThreadIfRequired(reinitializeArchivesToCamerasLinking, toPreserveCurrentSelection))
+            if (_syncInvoke.InvokeRequired)
+            {
+                _syncInvoke.AsyncMarshalToUIThreadIfRequired(reinitializeArchivesToCamerasLinking, toPreserveCurrentSelection);
                 return;
+            }
 
             var host = HostConfigurableObject.BusinessObject as IHost;
             if (host == null)
@@ -436,7 +442,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         private bool checkBindingsForResetDefaultArchive(CameraToArchiveBindingConfigurableObject firstBindingConfigurableObject, CameraToArchiveBindingConfigurableObject secondBindingConfigurableObject)
         {
             return checkSameCameraAndDifferentArchive(firstBindingConfigurableObject, secondBindingConfigurableObject) &&
-                    secondBindingConfigurableObject.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.Disabled && secondBindingConfigurableObject.DefaultArchive;
+                    secondBindingConfigurableObject.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.None && secondBindingConfigurableObject.DefaultArchive;
         }
 
         private void updateBindingImages(CrossMappingCellLocation selectedPairArchiveAndCamera, CameraToArchiveBindingConfigurableObject selectedBindingConfigurableObject)

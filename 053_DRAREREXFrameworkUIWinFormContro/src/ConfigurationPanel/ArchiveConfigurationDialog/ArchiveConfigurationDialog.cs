@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 	/// Lists archiving servers and archives in the tree and hosts one editor at a time in MainPanel
 	/// for the selected object.
 	/// </summary>
-	public class ArchiveConfigurationDialog : BaseConfigurationDialogWithDisplayableObjects, IArchiveConfigurationDialog
+	public partial class ArchiveConfigurationDialog : BaseConfigurationDialogWithDisplayableObjects, IArchiveConfigurationDialog
 	{
 	    private readonly IUIControlsFactory _controlsFactory;
         private IBaseObjectEditor _selectedObjectEditor;

@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 	/// Has no members; it only supplies the non-null Style that fillImageList requires.
 	/// </summary>
 	[Serializable]
-	public class ArchiveConfigurationDialogStyle : IArchiveConfigurationDialogStyle
+	public partial class ArchiveConfigurationDialogStyle : IArchiveConfigurationDialogStyle
 	{
 	}
 }

@@ -12,11 +12,13 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
 using DRAREREX.System.Configuration.Controllers.Archives.Descriptors;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.System.Configuration.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Global;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Nbl;
+using DRAREREX.Framework.BaseUtils;
+using LocalizableResources = DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 {
@@ -89,7 +91,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
             // read-only; returns null when the camera has none.
             if (CameraToArchiveBinding.Camera.RegistrationStreamingSettings != null)
             {
-                return SettingsTypeDescriptor.Create(CameraToArchiveBinding.Camera.RegistrationStreamingSettings, null, ReadOnlyAttribute.Yes);
+                return SettingsTypeDescriptor.Create(CameraToArchiveBinding.Camera.RegistrationStreamingSettings, null, ReadOnlyAttribute.Yes, null);
             }
             return null;
         }
@@ -161,12 +163,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         {
             // A binding that started in schedule mode has its old archive rules removed first, so
             // switching to another mode leaves none behind.
-            if (CameraToArchiveBinding.InitialWritingMode == CameraToArchiveWritingMode.TimeZone)
+            if (CameraToArchiveBinding.InitialWritingMode == CameraToArchiveWritingMode.InsideOfTimeZone)
                 CameraToArchiveBinding.Camera.RemoveArchiveRules(CameraToArchiveBinding.Archive);
 
             var writingMode = GetCameraToArchiveWritingMode();
 
-            if (writingMode == CameraToArchiveWritingMode.NoWriting)
+            if (writingMode == CameraToArchiveWritingMode.None)
             {
                 CameraToArchiveBinding.Camera.RemoveArchiveRules(CameraToArchiveBinding.Archive);
                 removeCameraIfLinked();
@@ -185,18 +187,18 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         }
 
         /// <summary>
-        /// Returns the custom "FrameRate" only when CustomFPS is set, otherwise 0; NoWriting yields
+        /// Returns the custom "FrameRate" only when CustomFPS is set, otherwise 0; None yields
         /// null and unknown modes go to Guard.
         /// </summary>
         private uint? getFrameRate(CameraToArchiveWritingMode mode)
         {
             switch (mode)
             {
-                case CameraToArchiveWritingMode.NoWriting:
+                case CameraToArchiveWritingMode.None:
                     break;
-                case CameraToArchiveWritingMode.AllFrames:
-                case CameraToArchiveWritingMode.KeyFrames:
-                case CameraToArchiveWritingMode.TimeZone:
+                case CameraToArchiveWritingMode.Full:
+                case CameraToArchiveWritingMode.OnDemand:
+                case CameraToArchiveWritingMode.InsideOfTimeZone:
                         return (uint?) (IsCustomFpsMode
                                             ? cameraToArchiveBindingTypeDescriptor.GetPropertyValueByName<uint>(
                                                 "FrameRate")
@@ -259,8 +261,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
             var writingMode = GetCameraToArchiveWritingMode();
 
-            // Permanent writing is on only for AllFrames; KeyFrames and TimeZone leave it off.
-            binding.PermanentWrite = writingMode == CameraToArchiveWritingMode.AllFrames;
+            // Permanent writing is on only for Full; OnDemand and InsideOfTimeZone leave it off.
+            binding.PermanentWrite = writingMode == CameraToArchiveWritingMode.Full;
 
             uint bufferingTime = getBufferingTime();
             // Assigned only when different, which avoids marking the binding changed without
@@ -279,7 +281,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
         private void processTimeZoneMode(CameraToArchiveWritingMode writingMode, uint bufferingTime)
         {
-            if (writingMode == CameraToArchiveWritingMode.TimeZone)
+            if (writingMode == CameraToArchiveWritingMode.InsideOfTimeZone)
             {
                 var timeZone = GetTimeZone();
                 if (timeZone != null)
@@ -363,9 +365,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
                     // The valid range is 1 to the camera's maximum archive FPS; for example, with
                     // a maximum of 25, both 0 and 26 are flagged.
-                    if (frameRateValue == 0 || frameRateValue > CameraToArchiveBinding.Camera.GetMaxArchiveFPS())
+                    if (frameRateValue == 0 || frameRateValue > ((INblCamera)CameraToArchiveBinding.Camera).GetMaxFps())
                     {
-                        propertyDescriptor.SetError(LocalizableResources.StringResources.ArchiveConfigurationDialog_FrameRateMustBeInRangeFormat(CameraToArchiveBinding.Camera.GetMaxArchiveFPS()), frameRateValue);
+                        propertyDescriptor.SetError(LocalizableResources.StringResources.ArchiveConfigurationDialog_FrameRateMustBeInRangeFormat(((INblCamera)CameraToArchiveBinding.Camera).GetMaxFps()), frameRateValue);
                     }
                     else
                     {
@@ -387,7 +389,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
                 var mode = GetCameraToArchiveWritingMode();
                 // Schedule mode needs a chosen time zone; this runs on both "Mode" and "TimeZone"
                 // edits so the error clears when either is fixed.
-                if (mode == CameraToArchiveWritingMode.TimeZone && GetTimeZone() == null)
+                if (mode == CameraToArchiveWritingMode.InsideOfTimeZone && GetTimeZone() == null)
                 {
                     propertyDescriptor.SetError(LocalizableResources.StringResources.ArchiveConfigurationDialog_TimeZoneShouldBeChosen, "");
                 }

@@ -3,6 +3,7 @@ using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
+using DRAREREX.Framework.BaseUtils;
 using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
@@ -91,11 +92,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
         /// <summary>
         /// A binding counts as the default only if it is marked default and actually writes.
-        /// NoWrite bindings never qualify.
+        /// Bindings that write nothing (None) never qualify.
         /// </summary>
         private static bool checkDefaultArchiveSelectionFor(CameraToArchiveBindingConfigurableObject configurableObject)
         {
-            return configurableObject.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.NoWrite &&
+            return configurableObject.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.None &&
                    configurableObject.DefaultArchive;
         }
 
@@ -109,7 +110,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
         private void setDefautArchiveAutomaticallyIfAbsentButHaveBinding(ICamera camera)
         {
             var cameraToArchiveList = filterCameraToArchiveConfigurableObjectBy(camera)
-                .Where(co => co.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.NoWrite);
+                .Where(co => co.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.None);
 
             if (cameraToArchiveList.Any() == false)
             {
@@ -121,7 +122,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
             if (cameraToArchiveList.All(co => co.DefaultArchive == false) && camera.DefaultArchive == null)
             {
                 camera.DefaultArchive = filterCameraToArchiveConfigurableObjectBy(camera)
-                    .Where(co => co.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.NoWrite).First().CameraToArchiveBinding.Archive;
+                    .Where(co => co.GetCameraToArchiveWritingMode() != CameraToArchiveWritingMode.None).First().CameraToArchiveBinding.Archive;
 
                 Log.Debug("[DefaultArchiveUpdater]: Automatically setted the archive '{1}' for the camera '{0}' as Default.",
                     camera.Name, camera.DefaultArchive.Name);

@@ -9,6 +9,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.System.Configuration.Controllers.Archives.Descriptors;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
@@ -25,7 +26,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 	public class HostConfigurableObject : BaseConfigurableObject<IHost>, IFileSystemDependentObject
 	{
 		private readonly IHost _host;
-		private IHostSummaryInfoTypeDescriptor _descriptor;
+		private HostDefaultArchivesTypeDescriptor _descriptor;
+		private readonly global::System.Collections.Generic.Dictionary<IConfigurableObject, IDisposable> _childStateWatches =
+			new global::System.Collections.Generic.Dictionary<IConfigurableObject, IDisposable>();
 
 		public HostConfigurableObject( IHost host, string displayId, string displayName )
 			: base( host, displayId, displayName, DisplayableObjectType.Host )
@@ -39,13 +42,18 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 			base.AddChild( configurableObject );
 			// Each child's state is watched so that creating a new archive template is enabled
 			// again once the pending one leaves AddingObject.
-			configurableObject.StateChanged += child_StateChanged;
+			_childStateWatches[configurableObject] = configurableObject.StatusChanged.Subscribe( child => child_StateChanged( child, EventArgs.Empty ) );
 			SetArchiveCreationAvailability();
 		}
 
 		public override void RemoveChild( IConfigurableObject configurableObject, bool resetParent = true )
 		{
-			configurableObject.StateChanged -= child_StateChanged;
+			IDisposable childStateWatch;
+			if ( _childStateWatches.TryGetValue( configurableObject, out childStateWatch ) )
+			{
+				childStateWatch.Dispose();
+				_childStateWatches.Remove( configurableObject );
+			}
 			// The parent is always reset here, whatever resetParent says.
 			base.RemoveChild( configurableObject, true );
 			SetArchiveCreationAvailability();
@@ -64,7 +72,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 
 		protected override IBaseObjectDescriptor CreateDescriptorBy( string name )
 		{
-			return _descriptor = new HostSummaryInfoTypeDescriptor( _host );
+			return _descriptor = new HostDefaultArchivesTypeDescriptor( _host );
 		}
 
 		protected override async Task ProcessApplyChanges(IApplyChangesProgressTracker progressTracker)
@@ -73,7 +81,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 			await base.ProcessApplyChanges( progressTracker );
 		}
 
-		public override void UpdateDescriptors( bool force = false )
+		public override void UpdateDescriptors()
 		{
 			if ( _descriptor != null )
 				_descriptor.Update();
@@ -83,7 +91,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 		{
 			_host.FileSystem.UpdateChildFiles();
 			_host.FileSystem.UpdateChildFolders();
-			Descriptor.RefillObjectProperties();
+			Descriptor.Update( Descriptor.WrappedObject );
 		}
 
 		public void SetArchiveCreationAvailability()

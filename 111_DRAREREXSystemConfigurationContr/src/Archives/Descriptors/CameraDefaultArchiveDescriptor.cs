@@ -8,6 +8,7 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
@@ -21,7 +22,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         public event PropertyChangedEventHandler PropertyChanged;
 
         public CameraDefaultArchiveDescriptor(
-            IHostSummaryInfoTypeDescriptor hostSummaryInfoTypeDescriptor,
+            IBaseObjectDescriptor hostSummaryInfoTypeDescriptor,
             ICameraAdapter camera,
             IArchive[] archives)
             : base(false, hostSummaryInfoTypeDescriptor)

@@ -19,7 +19,7 @@ namespace garvito.ngp.BusinessLayer
     /// A video camera of the domain: its host and device, its equipment, detectors and VMDA
     /// sources, its arming, and the archives it is bound to.
     /// </summary>
-    public interface ICamera : IComponent, IBaseComponent, IDeviceComponent
+    public partial interface ICamera : IComponent, IBaseComponent, IDeviceComponent
     {
         ComponentType Type { get; }
 

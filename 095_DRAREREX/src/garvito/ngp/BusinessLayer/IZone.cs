@@ -6,7 +6,7 @@ namespace garvito.ngp.BusinessLayer
     /// The guarded zone of a camera: armed or disarmed; ArmedStateChanged tells of a change from
     /// any side.
     /// </summary>
-    public interface IZone
+    public partial interface IZone
     {
         event EventHandler ArmedStateChanged;
 

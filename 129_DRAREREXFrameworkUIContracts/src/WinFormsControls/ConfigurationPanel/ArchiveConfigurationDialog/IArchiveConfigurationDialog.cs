@@ -6,7 +6,7 @@ using System.Drawing;
 
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog
 {
-    public interface IArchiveConfigurationDialog : IConfigurationDialogWithDisplayableObjects, IDialogWithSearch, IDisplayableObjectAction
+    public partial interface IArchiveConfigurationDialog : IConfigurationDialogWithDisplayableObjects, IDialogWithSearch, IDisplayableObjectAction
     {
         IArchiveConfigurationDialogStyle Style { get; }
 

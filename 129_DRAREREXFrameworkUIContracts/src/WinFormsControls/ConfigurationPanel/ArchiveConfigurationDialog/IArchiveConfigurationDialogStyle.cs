@@ -3,7 +3,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
 	/// <summary>
 	/// Style of the archive configuration dialog; it carries no settings of its own.
 	/// </summary>
-	public interface IArchiveConfigurationDialogStyle
+	public partial interface IArchiveConfigurationDialogStyle
 	{
 	}
 }
