@@ -27,7 +27,7 @@ namespace DRAREREX.System.Configuration.Controllers
     using BusinessLayer.Contracts.Services;
     using DynamicData;
 
-    public abstract class BaseConfigurationController<T>: BaseController<T>, IConfigurationController
+    public abstract partial class BaseConfigurationController<T>: BaseController<T>, IConfigurationController
         where T: class, IConfigurationDialogWithDisplayableObjects, IDialogWithSearch
     {
         protected readonly CompositeDisposable Cleanup = new CompositeDisposable();

@@ -22,7 +22,7 @@ using DRAREREX.System.Video.Factories.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers
 {
-  public class PreviewController
+  public partial class PreviewController
   {
     public event EventHandler SourceCameraRemoving;
 

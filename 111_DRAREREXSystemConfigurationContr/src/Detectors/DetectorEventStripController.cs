@@ -15,7 +15,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
     /// sensor raises while it stays selected. The strip shows each event's time and state; the video model's
     /// contracts give no picture of the live preview, so no frame is shown with it.
     /// </summary>
-    public sealed class DetectorEventStripController : IDisposable
+    public sealed partial class DetectorEventStripController : IDisposable
     {
         private readonly IDetectorEventsStrip _strip;
         private IDisposable _subscription;
@@ -27,12 +27,12 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
         public void SelectDetector(Detector detector, ICameraAdapter camera, int viewportId)
         {
-            select(camera, detector.AccessPoint);
+            select(camera.Root, detector.AccessPoint);
         }
 
         public void SelectRay(IRay ray, ICameraAdapter camera, int viewportId)
         {
-            select(camera, ray.Name);
+            select(camera.Root, ray.Name);
         }
 
         /// <summary>
@@ -51,10 +51,10 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             _subscription = null;
         }
 
-        private void select(ICameraAdapter camera, string accessPoint)
+        private void select(DRAREREX.BusinessLayer.Contracts.IRootContainer root, string accessPoint)
         {
             Clear();
-            _subscription = camera.Root.NotificationService.DetectorEvent.Connect(new[] { accessPoint })
+            _subscription = root.NotificationService.DetectorEvent.Connect(new[] { accessPoint })
                 .Select(detectorEvent => detectorEvent.ToDetectorEventArgs())
                 .Where(args => args != null)
                 .ObserveOnMain()

@@ -32,7 +32,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
     /// <summary>
     /// Controller of detector unit primitives.
     /// </summary>
-    public class DetectorPrimitiveController
+    public partial class DetectorPrimitiveController
     {
         /// <summary>
         /// Configuration dialog of the detector.

@@ -12,7 +12,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Logging;
-using DRAREREX.Framework.Utility.Pairs;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Configuration.Contracts.Detectors;
 using DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules;
 using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
@@ -27,6 +27,9 @@ using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.MediaSource;
+using IDetector = garvito.ngp.BusinessLayer.IDetector2;
+using DetectorConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.Older.DetectorConfigurableObject;
+using SensorConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.Older.SensorConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {
@@ -40,7 +43,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
         private IDetectorEngine _trackingDetectorEngine;
 
-        private CameraStreamEnum? _trackingDetectorCameraStream;        
+        private VideoStreamType? _trackingDetectorCameraStream;        
 
         private readonly DetectorPrimitiveController _primitiveController;
 
@@ -72,7 +75,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
         {
             _videoMonitorModel = Guard.ArgumentNotNull(videoMonitorModel, "videoMonitorModel");
 
-            _primitiveController = new DetectorPrimitiveController(detectorsConfigurationDialog.PrimitiveView, controlsFactory);
+            _primitiveController = new DetectorPrimitiveController((DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.DetectorsConfigurationDialog)detectorsConfigurationDialog, controlsFactory);
             _eventStripController = new DetectorEventStripController(View.DetectorEventsStrip, SyncInvoke, businessLayerProvider.Domain);
             _previewController = new PreviewController(BusinessLayerProvider, _videoMonitorModel, View, videoControlsFactory);
         }
@@ -165,7 +168,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             // back into the primitive controller.
             if (null != _previewController.VideoFrame)
             {
-                _previewController.VideoFrame.Panomorph.PanomorphWrapper.PanomorphBufferResized -= videoFrame_PTZChanged;
+                _previewController.VideoFrame.Panomorph.PanomorphWrapper.PanomorphVertexDataUpdated -= videoFrame_PTZChanged;
                 _previewController.VideoFrame.Panomorph.PanomorphWrapper.PTZChanged -= videoFrame_PTZChanged;
             }
             _previewController.Stop();
@@ -387,7 +390,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             switch (selectedDisplayableObject.Type)
             {
                 case DisplayableObjectType.DetectorEngine:
-                    View.ShowControlsIfDetectorEngineIsSelected(selectedDisplayableObject.ObjectProperties);
+                    View.ShowControlsIfDetectorEngineIsSelected(selectedDisplayableObject.Descriptor);
                     _primitiveController.SelectDetectorEngine(configurableObject);
                     break;
                 case DisplayableObjectType.Detector:
@@ -395,7 +398,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                     // A detector node's parent is always its engine node, as built by
                     // createDetectorEngineConfigurableObject.
                     var detectorEngine = (IDetectorEngine)configurableObject.Parent.BusinessObject;
-                    View.ShowControlsIfDetectorIsSelected(selectedDisplayableObject.ObjectProperties, detector.IsDeletable(detectorEngine), detector.IsVisualElementCreationAllowed());
+                    View.ShowControlsIfDetectorIsSelected(selectedDisplayableObject.Descriptor, detector.IsDeletable(detectorEngine), detector.IsVisualElementCreationAllowed());
                     _primitiveController.SelectDetector(configurableObject);
                     _eventStripController.SelectDetector(_previewController.VideoFrame, detector, _previewController.Camera);
                     break;
@@ -404,7 +407,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                     if (null != visualElementConfigurableObject)
                     {
                         detector = visualElementConfigurableObject.Detector;
-                        View.ShowControlsIfVisualElementIsSelected(selectedDisplayableObject.ObjectProperties, detector.IsVisualElementDeletable(visualElementConfigurableObject.BusinessObject));
+                        View.ShowControlsIfVisualElementIsSelected(selectedDisplayableObject.Descriptor, detector.IsVisualElementDeletable(visualElementConfigurableObject.BusinessObject));
                         _primitiveController.SelectVisualElement(configurableObject, detector);
                     }
 
@@ -416,7 +419,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                     View.ShowControlsIfSensorGroupIsSelected();
                     break;
                 case DisplayableObjectType.Sensor:
-                    View.ShowControlsIfSensorIsSelected(selectedDisplayableObject.ObjectProperties);
+                    View.ShowControlsIfSensorIsSelected(selectedDisplayableObject.Descriptor);
                     var sensor = businessLayerObject as IRay;
                     if (null != sensor)
                     {
@@ -613,7 +616,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
             // A sensor is shown only when both it and its owner are activated. Otherwise any
             // existing node is removed.
-            if (sensor.IsActivated && null != owner && owner.IsActivated)
+            if (sensor.IsActivated && null != owner && ((IActivatedComponent)owner).IsActivated)
             {
                 if (null != correspondConfigurableObject)
                 {
@@ -686,7 +689,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 var sensorGroup = sensorObject.Parent;
                 sensorObject.RemoveFromParent();
                 // An emptied sensor group is removed so no empty group stays in the tree.
-                if (sensorGroup.ChildCount == 0)
+                if (sensorGroup.ChildrenCount == 0)
                 {
                     sensorGroup.RemoveFromParent();
                 }
@@ -755,14 +758,14 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             ReinitializeView();
         }
 
-        private void view_NewDisplayableObjectRequested(object sender, KeyValueDataEventArgs<IDisplayableObject, DisplayableObjectType> e)
+        private void view_NewDisplayableObjectRequested(object sender, NewDisplayableObjectRequestedEventArgs e)
         {
             Log.Debug("[DetectorsConfigurationController]: Request for creating displayable object with type '{0}'",
-                e.Value);
-            var configurableObject = RootConfigurableObject.TryToGetItemBy(e.Key.Guid);
+                e.Type);
+            var configurableObject = RootConfigurableObject.TryToGetItemBy(e.Parent.Guid);
             if (null == configurableObject)
             {
-                Guard.LogAndFail(string.Format("[DetectorsConfigurationController] Configurable object with guid {0} not found.", e.Key.Guid));
+                Guard.LogAndFail(string.Format("[DetectorsConfigurationController] Configurable object with guid {0} not found.", e.Parent.Guid));
                 return;
             }
 
@@ -1164,25 +1167,21 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 return null;
             }
 
-            // The DISPLAY stream reads the display channel. Any other value falls back to the
-            // archive channel.
-            var videoChannel = detectorEngine.CameraStream == CameraStreamEnum.DISPLAY ?
-                camera.DisplayVideoChannel : camera.ArchiveVideoChannel;
-
-            var vmdaSources = (videoChannel != null) ? videoChannel.VmdaSources : null;
+            // The camera keeps the VMDA sources of both its streams.
+            var vmdaSources = camera.VmdaSources;
 
             if (vmdaSources != null)
             {
                 foreach (var source in vmdaSources)
                 {
                     // if it's correct name then event is sent from detector engine itself
-                    if (source.GetCorrectSupplierName() == detectorEngine.Name)
+                    if (source.UnqualifyName == detectorEngine.Name)
                     {
                         return source;
                     }
                     // otherwise we should check if a detector sends vmda
                     var src = source;
-                    if (detectorEngine.Detectors.Any(detector => src.GetCorrectSupplierName() == detector.Name))
+                    if (detectorEngine.Detectors.Any(detector => src.UnqualifyName == detector.Name))
                     {
                         return source;
                     }
@@ -1218,7 +1217,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 return (IDetectorEngine)configurableObject.BusinessObject;
             }
             var parenrDetectorEngineConfigurableObject =
-                configurableObject.GetParentOf(DisplayableObjectType.DetectorEngine);
+                configurableObject.GetParentOfType(DisplayableObjectType.DetectorEngine);
             if (null != parenrDetectorEngineConfigurableObject)
             {
                 return (IDetectorEngine)parenrDetectorEngineConfigurableObject.BusinessObject;
@@ -1274,7 +1273,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             // The camera node is the selected node or its nearest camera ancestor.
             if (configurableObject.DisplayableObject.Type != DisplayableObjectType.Camera)
             {
-                cameraConfigurableObject = configurableObject.GetParentOf(DisplayableObjectType.Camera);
+                cameraConfigurableObject = configurableObject.GetParentOfType(DisplayableObjectType.Camera);
             }
 
             // The selection is not under a camera (for example a camera-less IP device), so audio,
@@ -1284,7 +1283,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 stopAudio();
                 if (_previewController.VideoFrame != null)
                 {
-                    _previewController.VideoFrame.Panomorph.PanomorphWrapper.PanomorphBufferResized -= videoFrame_PTZChanged;
+                    _previewController.VideoFrame.Panomorph.PanomorphWrapper.PanomorphVertexDataUpdated -= videoFrame_PTZChanged;
                     _previewController.VideoFrame.Panomorph.PanomorphWrapper.PTZChanged -= videoFrame_PTZChanged;
                 }
                 _previewController.RemoveCamera();
@@ -1313,12 +1312,12 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                     detectorEngine = configurableObject.Parent.BusinessObject as IDetectorEngine;
                 }
 
-                VideoStreamType videoStreamType = VideoStreamType.Display;
+                VideoStreamType videoStreamType = VideoStreamType.DisplayStream;
                 // Only an engine, or a detector whose engine runs on the ARCHIVE stream, previews
                 // the archive stream. Everything else uses the display stream.
-                if (detectorEngine != null && detectorEngine.CameraStream == CameraStreamEnum.ARCHIVE)
+                if (detectorEngine != null && detectorEngine.CameraStream == VideoStreamType.RecordStream)
                 {
-                    videoStreamType = VideoStreamType.Archive;
+                    videoStreamType = VideoStreamType.RecordStream;
                 }
 
                 _previewController.SetCamera(camera, videoStreamType);
@@ -1329,7 +1328,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                     // These handlers are unhooked when the preview changes or stops, keeping
                     // primitive overlays in step with panomorph PTZ and buffer size.
                     _previewController.VideoFrame.Panomorph.PanomorphWrapper.PTZChanged += videoFrame_PTZChanged;
-                    _previewController.VideoFrame.Panomorph.PanomorphWrapper.PanomorphBufferResized += videoFrame_PTZChanged;
+                    _previewController.VideoFrame.Panomorph.PanomorphWrapper.PanomorphVertexDataUpdated += videoFrame_PTZChanged;
                 }
 
                 startAudioIfAvailible(configurableObject);
@@ -1356,7 +1355,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             IConfigurableObject deConfigObject = configObject;
             if (configObject.DisplayableObject.Type != DisplayableObjectType.DetectorEngine)
             {
-                deConfigObject = configObject.GetParentOf(DisplayableObjectType.DetectorEngine);
+                deConfigObject = configObject.GetParentOfType(DisplayableObjectType.DetectorEngine);
             }
 
             if (null == deConfigObject)
@@ -1405,7 +1404,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
         /// <summary>
         /// Disconnect detectors tracking from camera viewport.
         /// </summary>
-        private void removeVmdaTrackingIfExist(short cameraPreviewViewportId)
+        private void removeVmdaTrackingIfExist(int cameraPreviewViewportId)
         {
             // -1 means the camera had no viewport, so no tracking exists to disconnect.
             if (cameraPreviewViewportId == -1)

@@ -31,7 +31,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 	/// the strip of its events under the preview; a camera without a detector shows the preview
 	/// alone; a server, a real-time recognizer and a global tracker each have a panel of their own.
 	/// </summary>
-	public class DetectorsConfigurationDialog : BaseConfigurationDialogWithPreview, IDetectorsConfigurationDialog
+	public partial class DetectorsConfigurationDialog : BaseConfigurationDialogWithPreview, IDetectorsConfigurationDialog
 	{
 		public const string PRIMITIVE_VIEW_SKIN_ID = "{FC02BBB1-A9BB-4548-81F1-0A5D072B89D9}";
 

@@ -10,7 +10,7 @@ using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {
-	public class AutoRulesController : IAutoRulesController
+	public partial class AutoRulesController : IAutoRulesController
 	{
         private readonly DetectorsConfigurationDialog _dialog;
         private readonly GuiMacros _macros;
@@ -58,7 +58,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
         public void AttachView()
         {
             // Already attached; a second query would subscribe twice and double every event.
-            if (_macroQuery != null)
+            if (_macroQuery != null || clearOlderRulesView())
                 return;
 
             // The owner's default rule is handed over as a factory, so it is only built when the
@@ -101,7 +101,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
         public void DetachView()
         {
             // Without an attached query there is nothing to undo, so repeated calls are harmless.
-            if (_macroQuery == null)
+            if (clearOlderRulesView() || _macroQuery == null)
                 return;
             unsubscribeFromView();
             _macroQuery.Dispose();
@@ -119,7 +119,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 
         private void unsubscribeFromView()
         {
-            _dialog.MacroPanel.ModifiedChanged -= onModifiedChanged;
+            if (_dialog != null)
+                _dialog.MacroPanel.ModifiedChanged -= onModifiedChanged;
         }
 
         private void onModifiedChanged(object sender, EventArgs e)

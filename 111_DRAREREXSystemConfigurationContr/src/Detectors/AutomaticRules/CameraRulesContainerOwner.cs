@@ -4,7 +4,7 @@ using Norvivio.Bl.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 {
-    public class CameraRulesContainerOwner : RulesContainerOwner
+    public partial class CameraRulesContainerOwner : RulesContainerOwner
     {
         /// <summary>
         /// Passes the camera name as the owner access point, so default rules are bound to the

@@ -10,7 +10,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
     /// Rules container owner for an IP device; the parent, owner name and host all come from the
     /// wrapped device.
     /// </summary>
-    public class IpDeviceRulesContainerOwner : RulesContainerOwner
+    public partial class IpDeviceRulesContainerOwner : RulesContainerOwner
     {
         private readonly IIpDevice _ipDevice;
 

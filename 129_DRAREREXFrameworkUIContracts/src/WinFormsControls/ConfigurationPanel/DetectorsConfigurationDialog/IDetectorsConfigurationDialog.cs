@@ -7,7 +7,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
     /// <summary>
     /// Dialog for detectors; each ShowControlsIf method sets the layout for one kind of selection.
     /// </summary>
-    public interface IDetectorsConfigurationDialog : ICommonConfigurationDialog
+    public partial interface IDetectorsConfigurationDialog : ICommonConfigurationDialog
     {
         IPrimitiveView PrimitiveView { get; }
         

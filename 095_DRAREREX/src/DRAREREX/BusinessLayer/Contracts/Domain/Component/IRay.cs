@@ -5,7 +5,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Component;
 /// <summary>
 /// An infrared ray component whose state can be matched against detector events.
 /// </summary>
-public interface IRay : IEquipmentComponent, IState
+public interface IRay : IEquipmentComponent, IState, garvito.ngp.BusinessLayer.IAutomaticRulesTrigger
 {
   /// <summary>
   /// Check if object is an initiator of the event
