@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Archiv
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
+using DRAREREX.BusinessLayer.Utility;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog
 {
@@ -154,7 +155,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             // The inner TextBox of the NumericUpDown gets the bold font again after a skin is
             // applied, because styling the outer control does not reach it.
-            _archiveSizeValueTextBox.Controls.OfType<TextBox>().First().Font = BoldLabelFont;
+            _archiveSizeValueTextBox.Controls.OfType<System.Windows.Forms.TextBox>().First().Font = BoldLabelFont;
             base.OnSkinApplied();
         }
 
@@ -224,13 +225,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             string volumeError = null;
             string sizeError = null;
-            var summaryMessages = new List<ValidationSummaryPanelMessage>();
+            var summaryMessages = new List<ValidationSummaryMessage>();
             // Each entry pairs a property name (First) with a message (Second); every message goes
             // to the summary, and for "Volume" and "Size" the last matching message also marks the
             // matching control.
             foreach (var validationError in DataSource.ValidationSummary)
             {
-                summaryMessages.Add(new ValidationSummaryPanelMessage
+                summaryMessages.Add(new ValidationSummaryMessage
                     {
                         Message = validationError.Second,
                         MessageType = ValidationSummaryPanelMessageType.Error
@@ -270,10 +271,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             }
             else if (DataSource.FileType == ArchiveFileType.Drive)
             {
-                ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.ArchiveSizeInBytes);
+                ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes((ulong)DataSource.ArchiveSizeInBytes);
             }
-            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.UsedSpace);
-            FreeSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.FreeSpace);
+            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes((ulong)DataSource.UsedSpace);
+            FreeSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes((ulong)DataSource.FreeSpace);
             VolumeSpaceSlider.ArchiveSpacePercent = ArchiveSizeToPercent();
             VolumeSpaceSlider.UsedSpacePercent = UsedSpaceToPercent();
 
@@ -335,7 +336,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             {
                 SizesLayoutPanel.Controls.Remove(_archiveSizeValueTextBox);
                 SizesLayoutPanel.Controls.Add(ArchiveSizeValueLabel, 2, 1);
-                ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.ArchiveSizeInBytes);
+                ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes((ulong)DataSource.ArchiveSizeInBytes);
             }
 
             FreeSpaceTitleLabel.ForeColor = Color.Black;
@@ -392,7 +393,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             // The control holds gigabytes with two decimals, so the byte count has the precision
             // of a hundredth of a gigabyte.
-            long size = UnitsConverter.ConvertGigabytesToBytes(Convert.ToDouble(_archiveSizeValueTextBox.Value));
+            long size = (long)UnitsConverter.ConvertGigabytesToBytes(Convert.ToDouble(_archiveSizeValueTextBox.Value));
 
             return size;
         }
@@ -416,7 +417,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
         void filePicker_ValueChanged(object sender, EventArgs e)
         {
-            DataSource.File = FilePicker.Value;
+            // The picker gives the picked file's path; the volume's file of that name is taken from its folder.
+            DataSource.File = DataSource.File.GetParent().GetFileBy(FilePicker.Value?.Name);
         }
 
         void archiveSizeValueTextBox_KeyPress(object sender, KeyPressEventArgs keyPressEventArgs)

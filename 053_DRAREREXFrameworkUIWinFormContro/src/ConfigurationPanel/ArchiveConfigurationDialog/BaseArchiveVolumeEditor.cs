@@ -11,6 +11,8 @@ using DRAREREX.Framework.UI.WinFormControls.Pickers;
 using DRAREREX.Framework.UI.WinFormControls.Pickers.RemoteFileAppearancce;
 using DRAREREX.Framework.Utility;
 
+using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.Older.IArchiveVolume;
+
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfigurationDialog
 {
     /// <summary>
@@ -141,9 +143,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
             // Total is shown as whole gigabytes in parentheses. Used and free are shown as
             // fractional gigabytes.
-            _totalSpaceLabel.Text = string.Format("({0})", DataSource.TotalSpace.FormatSizeAsIntegerGigabytes());
-            UsedSpaceValueLabel.Text = DataSource.UsedSpace.FormatSizeAsFloatGigabytes();
-            FreeSpaceValueLabel.Text = DataSource.FreeSpace.FormatSizeAsFloatGigabytes();
+            _totalSpaceLabel.Text = string.Format("({0})", UnitsConverter.FormatSizeAsIntegerGigabytes((ulong)DataSource.TotalSpace));
+            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes((ulong)DataSource.UsedSpace);
+            FreeSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes((ulong)DataSource.FreeSpace);
 
             VolumeSpaceSlider.UsedSpacePercent = UsedSpaceToPercent();
             UpdateStateOfControl();
@@ -379,7 +381,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
         protected decimal ArchiveSizeToGb()
         {
-            return Convert.ToDecimal(DataSource.ArchiveSizeInBytes.ConvertBytesToGigabytes());
+            return Convert.ToDecimal(UnitsConverter.ConvertBytesToGigabytes((ulong)DataSource.ArchiveSizeInBytes));
         }
 
         protected virtual void SubscribeToEvents()
@@ -411,7 +413,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
                 // The picker's value is refreshed on every call, even when the picker was already
                 // present.
-                FilePicker.Value = DataSource.File;
+                FilePicker.Value = DataSource.File == null ? null : new Norvivio.Bl.Config.FileInfo { Path = DataSource.File.Path, Name = DataSource.File.Name };
             }
             else if(DataSource.FileType == ArchiveFileType.Partition)
             {

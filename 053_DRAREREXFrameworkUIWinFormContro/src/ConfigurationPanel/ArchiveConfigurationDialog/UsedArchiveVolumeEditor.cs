@@ -25,7 +25,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
     public UsedArchiveVolumeEditor()
     {
       _statusLabel = new Label();
-      _actionButton = new Button();
+      _actionButton = new System.Windows.Forms.Button();
       _removeVolume = new ToolStripMenuItemCustomized();
       _formatVolume = new ToolStripMenuItemCustomized();
       _actionContextMenu = new ContextMenuStrip();
@@ -123,7 +123,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
     	setBackColor();
 
-    	ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes( DataSource.ArchiveSizeInBytes );
+    	ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes( (ulong)DataSource.ArchiveSizeInBytes );
 
 			VolumeSpaceSlider.FreeSpaceColor = DiskSpaceSliderFreeSpaceColor;
 			// The used bar counts only space taken by other data, so the archive's own bytes are

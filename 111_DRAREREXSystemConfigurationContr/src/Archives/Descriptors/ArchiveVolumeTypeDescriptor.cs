@@ -222,7 +222,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
         public override IBaseObjectEditor GetEditor(IWinFormsControlsFactory winFormsControlsFactory)
         {
-            return winFormsControlsFactory.CreateUnusedArchiveBlockVolumeEditor();
+            return winFormsControlsFactory.CreateUnusedArchiveVolumeEditor();
         }
 
         protected override IList<PropertyDescriptor> GetObjectPropertiesCollection()

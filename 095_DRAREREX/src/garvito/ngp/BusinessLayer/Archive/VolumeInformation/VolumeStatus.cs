@@ -11,6 +11,16 @@ namespace garvito.ngp.BusinessLayer.Archive.VolumeInformation
         Formatting,
         Unusable,
         NotExistsInDevice,
-        NeedToMakeDamageControl
+        NeedToMakeDamageControl,
+        // the older volume editors' and descriptors' names (053 UsedArchiveVolumeEditor, 111 UsedArchiveVolumeDescriptor,
+        // ArchiveVolumesStateObserver); Opening and NeedIndexRebuild have no current counterpart and nothing produces them
+        Incomplete = Unknown,
+        Ready = Used,
+        Unloaded = NeedToMount,
+        Error = Unusable,
+        FileError = NotExistsInDevice,
+        Maintenance = NeedToMakeDamageControl,
+        Opening = 7,
+        NeedIndexRebuild = 8
     }
 }
