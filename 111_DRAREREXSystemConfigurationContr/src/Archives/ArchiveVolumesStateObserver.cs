@@ -33,12 +33,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         private global::System.Timers.Timer _updateFormatingVolumesTimer;
 
         private readonly IArchive _archive;
-        private readonly Descriptors.ArchiveTypeDescriptor _descriptor;
+        private readonly ICommonArchiveTypeDescriptor _descriptor;
         private readonly ConcurrentDictionary<string, RemoteFile> _candidateToFormat;
 
         private CancellationTokenSource _cancellationToken;
 
-        public ArchiveVolumesStateObserver(Descriptors.ArchiveTypeDescriptor descriptor, IArchive archive)
+        public ArchiveVolumesStateObserver(ICommonArchiveTypeDescriptor descriptor, IArchive archive)
         {
             _descriptor = descriptor;
             _archive = archive;
@@ -85,7 +85,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                     {
                         if (task.Exception != null)
                         {
-                            Guard.RegisterException(task.Exception);
+                            Guard.RegisterException(task.Exception, "[ArchiveVolumesStateObserver]: RefreshVolumesStatuses");
                         }
                     }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
-using DRAREREX.System.Configuration.Contracts.DescriptionAttributes;
 using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors

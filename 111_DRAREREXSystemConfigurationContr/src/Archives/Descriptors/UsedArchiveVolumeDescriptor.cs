@@ -11,6 +11,8 @@ using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Archive.VolumeInformation;
 
+using IArchiveTypeDescriptor = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog.ICommonArchiveTypeDescriptor;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
   /// <summary>
@@ -27,17 +29,17 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     private UsedArchiveVolumeDescriptor(IArchiveTypeDescriptor archiveDescriptor, string name, RemoteFile archiveFile, ArchiveFileType archiveFileType, bool isFailoverMode)
       : base(String.IsNullOrEmpty(name) ? archiveFile.Path : name, archiveDescriptor, archiveFile, archiveFileType)
     {
-      ArchiveType = (archiveFile.IsShared()) ? EArchiveType.Shared : EArchiveType.Raw;
+      ArchiveType = (archiveFile.IsShared()) ? EArchiveType.RemoteArchive : EArchiveType.Raw;
       ArchiveSizeInBytes = archiveFile.GetSize();
       Status = VolumeStatus.Incomplete;
       // Anything below ReadWrite counts as read-only; HasChanges compares against this same rule
       // to detect an edit.
-      _readOnly = File.UseMode < RemoteFileUseMode.ReadWrite;
+      _readOnly = File.Permissions < FSPermissions.ReadWrite;
       IsFailoverMode = isFailoverMode;
     }
 
     public UsedArchiveVolumeDescriptor(IArchiveTypeDescriptor archiveDescriptor, RemoteFile partition, bool isFailoverMode)
-      : this(archiveDescriptor, partition.GetName(), partition, ArchiveFileType.AsRaw, isFailoverMode)
+      : this(archiveDescriptor, partition.GetName(), partition, ArchiveFileType.Partition, isFailoverMode)
     {
       UsedSpace = partition.GetSize();
       // A raw partition is counted as completely used, so total equals its size and free space is
@@ -47,7 +49,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     }
 
     public UsedArchiveVolumeDescriptor(IArchiveTypeDescriptor archiveDescriptor, RemoteFolder rootFolder, RemoteFile archiveFile, bool isFailoverMode)
-      : this(archiveDescriptor, (rootFolder != null) ? rootFolder.GetName() : archiveFile.Path, archiveFile, ArchiveFileType.AsFolder, isFailoverMode)
+      : this(archiveDescriptor, (rootFolder != null) ? rootFolder.GetName() : archiveFile.Path, archiveFile, ArchiveFileType.File, isFailoverMode)
     {
       _rootFolder = rootFolder;
 
@@ -155,7 +157,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       if (baseResult == EditingStatus.Invalid) { return baseResult; }
       // Changed when a format or delete is pending or the read-only flag differs from the file's
       // current use mode; Invalid from the base always wins.
-      if ( ShouldBeFormatted || ShouldBeDeleted || (ReadOnly != File.UseMode < RemoteFileUseMode.ReadWrite))
+      if ( ShouldBeFormatted || ShouldBeDeleted || (ReadOnly != File.Permissions < FSPermissions.ReadWrite))
       {
 	      return EditingStatus.Changed;
       }
