@@ -4,7 +4,7 @@ using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.Utility
 {
-    public static class UnitsConverter
+    public static partial class UnitsConverter
     {
         #region Double bytes coversation
 

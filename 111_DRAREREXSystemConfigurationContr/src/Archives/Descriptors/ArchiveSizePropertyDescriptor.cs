@@ -41,7 +41,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		{
 			// A read-only size shows as empty unless DontFormatAchive is set; otherwise it shows
 			// gigabytes with two decimals.
-			return IsReadOnly && !DontFormatAchive ? string.Empty : UnitsConverter.FormatNumberWithPrecision(UnitsConverter.ConvertBytesToGigabytes(Size), NUMBER_OF_DIGITS_FOR_ARCHIVE_SIZE);
+			return IsReadOnly && !DontFormatAchive ? string.Empty : UnitsConverter.FormatNumberWithPrecision(UnitsConverter.ConvertBytesToGigabytes((ulong)Size), NUMBER_OF_DIGITS_FOR_ARCHIVE_SIZE);
 		}
 
 		public override void SetValue(object component, object value)
@@ -55,7 +55,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 				// 1.01.
 				gb = Math.Round(gb, 2, MidpointRounding.AwayFromZero);
 
-				arhiveSize = UnitsConverter.ConvertGigabytesToBytes(gb);
+				arhiveSize = (long)UnitsConverter.ConvertGigabytesToBytes(gb);
 			}
 			catch (Exception exception)
 			{
@@ -78,7 +78,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 			get
 			{
 				// FileType.Value throws if the linked descriptor does not hold an ArchiveFileType.
-				return FileType.Value != ArchiveFileType.CustomFile || DontFormatAchive;
+				return FileType.Value != ArchiveFileType.File || DontFormatAchive;
 			}
 		}
 

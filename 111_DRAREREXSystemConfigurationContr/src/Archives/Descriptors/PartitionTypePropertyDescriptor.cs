@@ -19,5 +19,14 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             // The value does not depend on a component, so null is passed.
             get { return (ArchiveFileType)GetValue(null); }
         }
+
+        /// <summary>Raised after the file type is set (111's older VolumePropertyDescriptor follows it).</summary>
+        public event EventHandler PropertyChanged;
+
+        public override void SetValue(object component, object value)
+        {
+            base.SetValue(component, value);
+            PropertyChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

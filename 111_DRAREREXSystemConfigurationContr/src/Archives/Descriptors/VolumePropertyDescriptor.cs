@@ -46,7 +46,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 			{
 				// Only a custom file under a root folder can be edited; a fixed file passed in, or
 				// a full-drive archive, is read-only.
-				if (FileType == ArchiveFileType.CustomFile && _rootFolder != null)
+				if (FileType == ArchiveFileType.File && _rootFolder != null)
 				{
 					return false;
 				}
@@ -67,17 +67,17 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		{
 			// True only for a custom file whose size on disk differs from the requested archive
 			// size in bytes.
-			get { return File != null && FileType == ArchiveFileType.CustomFile && ExistingFileSize != ArchiveSizeInBytes; }
+			get { return File != null && FileType == ArchiveFileType.File && ExistingFileSize != ArchiveSizeInBytes; }
 		}
 
 		public long ExistingFileSize
 		{
-			get { return File == null || FileType != ArchiveFileType.CustomFile ? 0 : File.GetSize(); }
+			get { return File == null || FileType != ArchiveFileType.File ? 0 : File.GetSize(); }
 		}
 
 		public long PartitionSize
 		{
-			get { return File == null || FileType != ArchiveFileType.FullDrive ? 0 : File.GetSize(); }
+			get { return File == null || FileType != ArchiveFileType.Partition ? 0 : File.GetSize(); }
 		}
 
 		public long DiskFreeSpace
@@ -127,7 +127,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 			// Zero means either no file or not a custom file, so the configured size is kept.
 			if (ExistingFileSize > 0)
 			{
-				_archiveSizeProperty.SetValue(component, UnitsConverter.ConvertBytesToGigabytes(ExistingFileSize));
+				_archiveSizeProperty.SetValue(component, UnitsConverter.ConvertBytesToGigabytes((ulong)ExistingFileSize));
 			}
 		}
 
@@ -172,12 +172,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		/// </summary>
 		private void setCurrentFile()
 		{
-			if (FileType == ArchiveFileType.FullDrive && _rootFolder != null)
+			if (FileType == ArchiveFileType.Partition && _rootFolder != null)
 			{
 				File = _rootFolder.RawContent;
 				return;
 			}
-			if (FileType == ArchiveFileType.CustomFile)
+			if (FileType == ArchiveFileType.File)
 			{
 				File = null;
 			}

@@ -78,7 +78,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             // Keeping an unformatted volume means its size cannot differ from the file on disk.
             // For example, 10 GB worth of bytes is shown as 10.
             _archiveSizePropertyDescriptor.DontFormatAchive = true;
-            _archiveSizePropertyDescriptor.SetValue(null, UnitsConverter.ConvertBytesToGigabytes(_volumePropertyDescriptor.ExistingFileSize));
+            _archiveSizePropertyDescriptor.SetValue(null, UnitsConverter.ConvertBytesToGigabytes((ulong)_volumePropertyDescriptor.ExistingFileSize));
         }
 
         private void volumePropertyDescriptor_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -89,7 +89,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             bool value = false;
             _isReadOnly = false;
 
-            if (_volumePropertyDescriptor.FileType == ArchiveFileType.FileSystem)
+            if (_volumePropertyDescriptor.FileType == ArchiveFileType.File)
             {
                 if (_volumePropertyDescriptor.File == null)
                     value = true;

@@ -63,6 +63,9 @@ namespace garvito.ngp.BusinessLayer
 
         FSPermissions DirectAccessPermissions { get; }
 
+        /// <summary>The raw device under the folder's drive, as a file (111's older volume rows take a whole drive).</summary>
+        RemoteFile RawContent { get; }
+
         /// <summary>Throws ArgumentException when the folder has no file of that name.</summary>
         RemoteFile GetFile(string name);
 
