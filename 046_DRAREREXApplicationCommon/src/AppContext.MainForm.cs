@@ -44,7 +44,7 @@ namespace DRAREREX.Application.Common
 		private IVideoWallController _videoWallController;
 		private MainFormController _mainFormController;
 		private TemplateForm _mainForm;
-		private readonly Dictionary<IBaseFormController, TemplateForm> _additionalForms = new Dictionary<IBaseFormController, TemplateForm>();
+		private readonly Dictionary<System.Video.Contracts.Controllers.Monitor.IBaseFormController, TemplateForm> _additionalForms = new Dictionary<System.Video.Contracts.Controllers.Monitor.IBaseFormController, TemplateForm>();
 
 		public event EventHandler CreateFormsCompleted;
 
@@ -52,8 +52,8 @@ namespace DRAREREX.Application.Common
 
 		public bool IsMultiMonitorConfigurationAvailable => SystemMonitor.GetScreens().Length > 1;
 
-		public IEnumerable<IBaseFormController> FormControllers
-			=> _mainFormController == null ? _additionalForms.Keys.ToList() : new IBaseFormController[] { _mainFormController }.Concat(_additionalForms.Keys).ToList();
+		public IEnumerable<System.Video.Contracts.Controllers.Monitor.IBaseFormController> FormControllers
+			=> _mainFormController == null ? _additionalForms.Keys.ToList() : new System.Video.Contracts.Controllers.Monitor.IBaseFormController[] { _mainFormController }.Concat(_additionalForms.Keys).ToList();
 
 		partial void openMainForm()
 		{
@@ -114,7 +114,7 @@ namespace DRAREREX.Application.Common
 			CallHelper.AsyncInvoke(() => _videoWallController.StartAsync());
 		}
 
-		public IBaseFormController CreateAdditionalForm(ScreenEx screen, ILayout layout, int slideshow)
+		public System.Video.Contracts.Controllers.Monitor.IBaseFormController CreateAdditionalForm(ScreenEx screen, ILayout layout, int slideshow)
 		{
 			var controller = createAdditionalForm(screen, slideshow);
 			// Shown on the screen it is made for, maximized (without an arrangement InitForm parks the form above all screens).
@@ -123,7 +123,7 @@ namespace DRAREREX.Application.Common
 			return controller;
 		}
 
-		public IBaseFormController CreateExternalForm(ScreenEx screen, ILayout layout, bool showForm)
+		public System.Video.Contracts.Controllers.Monitor.IBaseFormController CreateExternalForm(ScreenEx screen, ILayout layout, bool showForm)
 		{
 			var form = _appFormFactory.CreateTemplateForm(string.Empty, false);
 			var controller = new ExternalFormController(form, _model, _frameTimer, screen);
@@ -145,7 +145,7 @@ namespace DRAREREX.Application.Common
 			return new DesktopLayout(Environment.MachineName, monitors);
 		}
 
-		public void SetActiveFormController(IBaseFormController formController)
+		public void SetActiveFormController(System.Video.Contracts.Controllers.Monitor.IBaseFormController formController)
 		{
 			foreach (var controller in FormControllers)
 			{
@@ -171,22 +171,22 @@ namespace DRAREREX.Application.Common
 			FormArrangementStorage.SaveFormArrangements(FormControllers);
 		}
 
-		public IBaseFormController GetFormController(ScreenEx screen)
+		public System.Video.Contracts.Controllers.Monitor.IBaseFormController GetFormController(ScreenEx screen)
 		{
 			return FormControllers.FirstOrDefault(controller => Equals(controller.Screen, screen));
 		}
 
-		public IBaseFormController GetFormController(IMonitorForm form)
+		public System.Video.Contracts.Controllers.Monitor.IBaseFormController GetFormController(IMonitorForm form)
 		{
 			return FormControllers.FirstOrDefault(controller => controller.Form == form);
 		}
 
-		public IBaseFormController GetFormController(string screenId)
+		public System.Video.Contracts.Controllers.Monitor.IBaseFormController GetFormController(string screenId)
 		{
 			return FormControllers.FirstOrDefault(controller => controller.Screen?.DeviceName == screenId);
 		}
 
-		private IBaseFormController createAdditionalForm(ScreenEx screen, int slideshow)
+		private System.Video.Contracts.Controllers.Monitor.IBaseFormController createAdditionalForm(ScreenEx screen, int slideshow)
 		{
 			var form = _appFormFactory.CreateTemplateForm(string.Empty, false);
 			var controller = new AdditionalFormController(form, _model, _frameTimer, screen, slideshow);
@@ -194,7 +194,7 @@ namespace DRAREREX.Application.Common
 			return controller;
 		}
 
-		private void addAdditionalForm(IBaseFormController controller, TemplateForm form)
+		private void addAdditionalForm(System.Video.Contracts.Controllers.Monitor.IBaseFormController controller, TemplateForm form)
 		{
 			_additionalForms.Add(controller, form);
 			form.FormClosed += (sender, e) => _additionalForms.Remove(controller);

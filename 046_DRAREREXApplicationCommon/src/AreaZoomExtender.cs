@@ -16,7 +16,7 @@ namespace DRAREREX.Application.Common
     /// Adds a zoom view over the whole root pane of one form and forwards the view's skin applied
     /// event.
     /// </summary>
-    public class AreaZoomExtender : IFormExtender, IDisposable
+    public partial class AreaZoomExtender : IFormExtender, IDisposable
     {
         public const string AREA_ZOOM_VIEW_SKIN_ID = "{D344425A-DF52-4334-990F-1A92E9BF8234}";
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using DRAREREX.Application.Common.Alert;
+using DRAREREX.Application.Common.FormExtenders;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
@@ -52,7 +53,7 @@ using DRAREREX.System.Video.Contracts.Controls.Monitor.Board;
 
 namespace DRAREREX.Application.Common
 {
-    public abstract class BaseFormController : IBaseFormController
+    public abstract partial class BaseFormController : System.Video.Contracts.Controllers.Monitor.IBaseFormController
     {
         protected IFormArrangement InitialFormArrangement;
         private IQueryArchiveAsyncProcessor _queryArchiveProcessor;
@@ -115,7 +116,7 @@ namespace DRAREREX.Application.Common
 
         protected IBoardFactory BoardFactory { get; private set; }
 
-        IMonitorForm IBaseFormController.Form { get { return Form; } }
+        IMonitorForm System.Video.Contracts.Controllers.Monitor.IBaseFormController.Form { get { return Form; } }
 
         protected TemplateForm Form { get; private set; }
 

@@ -45,7 +45,7 @@ namespace DRAREREX.Application.Common
         /// Saves form controller arrangments to persistent storage. Runs aynchronous with non cancellable token;
         /// </summary>
         /// <param name="formControllers">collection of form controllers which arrangements should be saved</param>
-        public static void SaveFormArrangements(IEnumerable<IBaseFormController> formControllers)
+        public static void SaveFormArrangements(IEnumerable<System.Video.Contracts.Controllers.Monitor.IBaseFormController> formControllers)
         {
             // The controllers are read on a background task, so they must stay usable until that
             // task runs.
@@ -57,7 +57,7 @@ namespace DRAREREX.Application.Common
             }
         }
 
-        private static IEnumerable<IFormArrangement> getFormArrangements(IEnumerable<IBaseFormController> controllers)
+        private static IEnumerable<IFormArrangement> getFormArrangements(IEnumerable<System.Video.Contracts.Controllers.Monitor.IBaseFormController> controllers)
         {
             // ToList takes every arrangement at once, before serialization starts.
             return controllers.Select(formController => formController.GetFormArrangement())

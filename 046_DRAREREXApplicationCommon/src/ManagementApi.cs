@@ -177,9 +177,9 @@ namespace DRAREREX.Application.Common
 
                 // The main monitor reuses the existing main form and does not create a window; the
                 // new empty layout is only attached to external forms.
-                IBaseFormController controller = !monitorsSetupParams.MainMonitor
+                System.Video.Contracts.Controllers.Monitor.IBaseFormController controller = !monitorsSetupParams.MainMonitor
                     ? additionalFormCreator.CreateExternalForm(screen, layout, activate)
-                    : (IBaseFormController)ServiceLocator.GetInstanceOrDefault<IMainFormController>();
+                    : (System.Video.Contracts.Controllers.Monitor.IBaseFormController)ServiceLocator.GetInstanceOrDefault<IMainFormController>();
 
                 if (controller != null)
                 {
@@ -587,7 +587,7 @@ namespace DRAREREX.Application.Common
         {
             public string Id { get; set; }
             public Guid LayoutId { get; set; }
-            public IBaseFormController Controller { get; set; }
+            public System.Video.Contracts.Controllers.Monitor.IBaseFormController Controller { get; set; }
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace DRAREREX.Application.Common
     /// Adds a hidden slide button for the map and keeps the video monitor's map padding and the
     /// button's position in step with the monitor's state.
     /// </summary>
-    public class MapButtonExtender : IFormExtender
+    public partial class MapButtonExtender : IFormExtender
     {
         private TemplateForm _form = null;
         private readonly IGraphicControlsFactory _controlsFactory;

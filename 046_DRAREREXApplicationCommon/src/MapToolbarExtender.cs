@@ -18,7 +18,7 @@ namespace DRAREREX.Application.Common
     /// Extends a form with a map toolbar docked below the root pane, and lets other extenders
     /// anchor their widgets above it.
     /// </summary>
-    public class MapToolbarExtender : IFormExtender
+    public partial class MapToolbarExtender : IFormExtender
     {
         public const string MAP_TOOLBAR_SKIN_ID = "{C1AE78DE-6DB7-4D25-87F7-B582CD945AC0}";
 

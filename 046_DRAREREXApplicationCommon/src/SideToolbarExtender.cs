@@ -38,7 +38,7 @@ namespace DRAREREX.Application.Common
     using DRAREREX.System.Video.Factories.Contracts;
     #endregion
 
-    public class SideToolbarExtender : IFormExtender, IDisposable
+    public partial class SideToolbarExtender : IFormExtender, IDisposable
     {
         public const string OBJECT_TREE_PANEL_SKIN = "{996DAB7D-F5E6-4C33-9A4C-7F82365324A8}";
         public const string TELEMETRY_PANEL_SKIN = "{13203996-698A-45e7-84EA-9DC7B3253B30}";

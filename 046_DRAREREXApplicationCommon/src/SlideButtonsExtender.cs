@@ -12,7 +12,7 @@ using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
-using LocalizableResources = DRAREREX.Framework.UI.LocalizableResources.LocalizableResources;
+using LocalizableResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;
 
 namespace DRAREREX.Application.Common
 {
@@ -20,7 +20,7 @@ namespace DRAREREX.Application.Common
     /// Adds the map and layout slide buttons over the video monitor view of a form; meant to extend
     /// one form only.
     /// </summary>
-    public class SlideButtonsExtender : IFormExtender, IDisposable
+    public partial class SlideButtonsExtender : IFormExtender, IDisposable
     {
         #region Fields
 

@@ -65,7 +65,7 @@ using SDKDomain = Norvivio.Bl.Domain;
 
 namespace DRAREREX.Application.Common
 {
-	public class TopPanelExtender : IFormExtender, IDisposable, IUIAHelpTextSupport
+	public partial class TopPanelExtender : IFormExtender, IDisposable, IUIAHelpTextSupport
 	{
 		public int LayoutsTabId { get; private set; }
 
@@ -267,7 +267,7 @@ namespace DRAREREX.Application.Common
 
 		public ISystemToolbarController SystemToolbarController { get; private set; }
 
-		public TopPanelController TopPanelController { get; private set; }
+		public Controllers.TopPanelController TopPanelController { get; private set; }
 		public ITopPanel TopPanel { get; private set; }
 
 		public bool CanMinimizeButtonBeVisible
@@ -317,7 +317,7 @@ namespace DRAREREX.Application.Common
 			var enableAnimation = _businessProvider.MainConfigurationManager.UIOptions.IsSmoothMotionAllowed;
 			var topPanelAnimationTime = _configurationStorage.TopToolbarAnimationTime;
 			var topPanelHideDelay = _configurationStorage.TopToolbarHideDelay;
-			TopPanelController = new TopPanelController(videoMonitorView, ControlsFactory.LayerFactory, TopPanel,
+			TopPanelController = new Controllers.TopPanelController(videoMonitorView, ControlsFactory.LayerFactory, TopPanel,
 				enableAnimation, topPanelAnimationTime, topPanelHideDelay);
 			TopPanelController.AddDependedDropDownPanel(_layoutSelectorController);
 			TopPanelController.AddDependedDropDownPanel(_folderSelectorController);

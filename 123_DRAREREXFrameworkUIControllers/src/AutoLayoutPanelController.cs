@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.Controllers
     /// <summary>
     /// Represents a controller for <see cref="IAutoLayoutPanel"/>.
     /// </summary>
-    public class AutoLayoutPanelController : IAutoLayoutPanelController, IDisposable
+    public partial class AutoLayoutPanelController : IAutoLayoutPanelController, IDisposable
     {
         #region Constants
 

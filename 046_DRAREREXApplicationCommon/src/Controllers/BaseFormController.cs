@@ -53,7 +53,7 @@ namespace DRAREREX.Application.Common.Controllers
     /// <summary>
     /// Represents the base controller for video monitor form.
     /// </summary>
-    public abstract class BaseFormController : IBaseFormController
+    public abstract class BaseFormController : System.Video.Contracts.Controllers.Monitor.IBaseFormController
     {
         #region fields
 
@@ -174,7 +174,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         protected IMapViewController MapController { get; set; }
 
-        IMonitorForm IBaseFormController.Form { get { return Form; } }
+        IMonitorForm System.Video.Contracts.Controllers.Monitor.IBaseFormController.Form { get { return Form; } }
 
         protected TemplateForm Form { get; }
 

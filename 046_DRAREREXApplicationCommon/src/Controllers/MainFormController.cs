@@ -58,7 +58,7 @@ using Norvivio.Bl.Security;
 namespace DRAREREX.Application.Common.Controllers
 {
 
-    public class MainFormController : BaseFormController, IMainFormController, IBaseFormController
+    public class MainFormController : BaseFormController, IMainFormController, System.Video.Contracts.Controllers.Monitor.IBaseFormController
     {
         private readonly DRAREREX.BusinessLayer.Contracts.Map.IMapManager _mapManager;
         private readonly DRAREREX.BusinessLayer.Contracts.ILayoutManager _layoutManager;
