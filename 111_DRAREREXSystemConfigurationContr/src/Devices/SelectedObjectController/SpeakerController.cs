@@ -3,7 +3,6 @@ using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.System.Configuration.Contracts.DeviceConfiguration;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController

@@ -1,13 +1,12 @@
 using System;
 
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
-using DRAREREX.BusinessLayer.LogicalObjects.Domain;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Utility;
-using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.SelectedObjectControllers;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController

@@ -2,13 +2,15 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Video.Contracts.Model;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 {
     public class TestedObjectController : VideoPreviewSupportedController
     {
         public TestedObjectController(IViewTuner viewTuner, IConfigurableObject rootConfigurableObject, IDeviceConfigurationDialog view, IDisplayableObject selectedObject, PreviewController previewController)
-            : base(viewTuner, rootConfigurableObject, view, selectedObject, previewController)
+            : base((IRootConfigurableObject)rootConfigurableObject, view, selectedObject, previewController, view.TestButtonControl, ServiceLocator.GetInstance<IVideoMonitorModelProxy>())
         {
         }
 
@@ -21,7 +23,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // objects without one are never handled.
             base.Start();
             if (SelectedConfigurableObject.BusinessObject != null)
-                View.ObjectTestRequested += view_ObjectTestRequested;
+                View.TestButtonControl.ObjectTestRequested += view_ObjectTestRequested;
         }
 
         public override void Stop()
@@ -32,7 +34,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // The same null check as in Start decides whether to unsubscribe, so the two stay
             // paired only while BusinessObject keeps the same null-ness between Start and Stop.
             if (SelectedConfigurableObject.BusinessObject != null)
-                View.ObjectTestRequested -= view_ObjectTestRequested;
+                View.TestButtonControl.ObjectTestRequested -= view_ObjectTestRequested;
 
             base.Stop();
         }
@@ -42,7 +44,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         /// </summary>
         protected virtual void TestObject() { }
 
-        private void view_ObjectTestRequested(object sender, DataEventArgs<IDisplayableObject> e)
+        private void view_ObjectTestRequested(object sender, global::System.EventArgs e)
         {
             TestObject();
         }
