@@ -14,7 +14,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     /// <summary>
     /// Configurable object representing a single system group
     /// </summary>
-    public sealed class GroupConfigurableObject : NamedConfigurableObject<GroupTypeDescriptor>
+    public sealed partial class GroupConfigurableObject : NamedConfigurableObject<GroupTypeDescriptor>
     {
         public GroupConfigurableObject(GroupTypeDescriptor group)
             : base(group, DisplayableObjectType.Group)
