@@ -2,6 +2,7 @@ using Norvivio.Bl.Primitive;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PrimitiveView.Primitive;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.System.Common;
 using DRAREREX.System.Contracts;
@@ -37,18 +38,18 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
       // zone the movement starts from is forward and the other reverse.
       if (!this.TypedGraphicPrimitive.IsDirectionFromFirstZone.HasValue)
       {
-        zones.FirstPolylineZone.Direction = NormalDirection.BidirectionalCrossing;
-        zones.SecondPolylineZone.Direction = NormalDirection.BidirectionalCrossing;
+        zones.FirstPolylineZone.Direction = NormalDirection.Undefined;
+        zones.SecondPolylineZone.Direction = NormalDirection.Undefined;
       }
       else if (this.TypedGraphicPrimitive.IsDirectionFromFirstZone.Value)
       {
-        zones.FirstPolylineZone.Direction = NormalDirection.ForwardDirection;
-        zones.SecondPolylineZone.Direction = NormalDirection.ReverseDirection;
+        zones.FirstPolylineZone.Direction = NormalDirection.Positive;
+        zones.SecondPolylineZone.Direction = NormalDirection.Negative;
       }
       else
       {
-        zones.FirstPolylineZone.Direction = NormalDirection.ReverseDirection;
-        zones.SecondPolylineZone.Direction = NormalDirection.ForwardDirection;
+        zones.FirstPolylineZone.Direction = NormalDirection.Negative;
+        zones.SecondPolylineZone.Direction = NormalDirection.Positive;
       }
       RelatedZones propertyValue = this.TypedBusinessObject.GetPropertyValue<RelatedZones>(PropertyName.RelatedZones);
       // The property is set only when the value differs, so an unchanged edit does not mark the

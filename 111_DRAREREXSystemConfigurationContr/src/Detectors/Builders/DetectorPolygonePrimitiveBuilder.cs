@@ -10,6 +10,8 @@ using DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController
 using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
 using System.Collections.Generic;
 using System.Drawing;
+using Color = System.Drawing.Color;
+using PrivacyMask = DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectController.PrivacyMask;
 using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
@@ -34,7 +36,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
       int maxVertexCount,
       string detectorTypeName,
       Color insideColor)
-      : base(polyline, factory, drawingArea, style.Clone(), isReadOnly)
+      : base(polyline, factory, drawingArea, polyline.DisplayName, style.Clone(), isReadOnly)
     {
       // The style is cloned in the base call, so setting the fill here does not leak into the
       // shared style; unfilled polylines get a transparent interior.
@@ -50,7 +52,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
       // this builder yields null for it and for a missing object.
       if (this.BusinessObject == null || this.BusinessObject.HasNormalDirection)
         return null;
-      IPolygonPrimitive polygonPrimitive = this.Factory.PrimitiveFactory.CreatePolygonePrimitive(this.DrawingArea, this.Style, (IEnumerable<PointF>) this.BusinessObject.Points, this.BusinessObject.IsClosed, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
+      IPolygonPrimitive polygonPrimitive = this.Factory.PrimitiveFactory.CreatePolygonPrimitive(this.DrawingArea, this.DisplayName, this.Style, (IEnumerable<PointF>) this.BusinessObject.Points, this.BusinessObject.IsClosed, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
       // Only privacy masks get a context menu; their settings travel with the primitive as a JSON
       // string.
       if (!(this.BusinessObject is PrivacyMask businessObject))
@@ -63,6 +65,6 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
     /// <summary>
     /// An empty closed polygon, used as the starting shape when the user begins drawing a new zone.
     /// </summary>
-    public IPolygonPrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreatePolygonePrimitive(this.DrawingArea, this.Style, (IEnumerable<PointF>) new List<PointF>(), true, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
+    public IPolygonPrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreatePolygonPrimitive(this.DrawingArea, this.DisplayName, this.Style, (IEnumerable<PointF>) new List<PointF>(), true, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
   }
 }

@@ -10,6 +10,8 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using garvito.ngp.BusinessLayer;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer.Archive;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects
 {

@@ -517,7 +517,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         }
     }
 
-    public class PrivacyMask : IPolyline
+    public partial class PrivacyMask : IPolyline
     {
         public string Uid { get; }
 

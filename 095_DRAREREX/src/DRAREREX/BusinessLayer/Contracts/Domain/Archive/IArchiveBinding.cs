@@ -37,6 +37,12 @@ namespace DRAREREX.BusinessLayer.Contracts.Domain.Archive
 
         /// <summary>Applies the changed binding settings (older business-layer root).</summary>
         void Save();
+
+        /// <summary>Adds a source the binding records, by its name (older business-layer root).</summary>
+        void AddChannel(string channel);
+
+        /// <summary>Stops recording a source, by its name (older business-layer root).</summary>
+        void RemoveChannel(string channel);
     }
 
     /// <summary>
