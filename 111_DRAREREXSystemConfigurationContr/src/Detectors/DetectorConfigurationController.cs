@@ -50,6 +50,7 @@ using System.Windows.Forms;
 using Unit = Norvivio.Bl.Config.Unit;
 using ObjectName = garvito.ngp.Common.ObjectName;
 using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject;
+using SensorConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.SensorConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {

@@ -16,6 +16,7 @@ using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Detectors.Descriptors;
 using DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects;
 using CameraConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject;
+using SensorConfigurableObject = DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.SensorConfigurableObject;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {

@@ -1,7 +1,6 @@
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
-using DRAREREX.System.Configuration.Contracts.Devices.Descriptors;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using garvito.ngp.BusinessLayer;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
