@@ -17,7 +17,7 @@ namespace DRAREREX.BusinessLayer.Configuration
     /// Holds one configuration manager per server domain. Lookups for a domain with no registered
     /// manager get fresh empty storage instead of failing.
     /// </summary>
-    public class CameraConfigurationRepository : ICameraConfigurationRepository
+    public partial class CameraConfigurationRepository : ICameraConfigurationRepository
     {
         /// <summary>
         /// Keyed by the manager's Domain. Add uses TryAdd, so a second manager for an already

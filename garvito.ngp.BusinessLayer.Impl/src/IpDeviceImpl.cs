@@ -283,7 +283,7 @@ namespace garvito.ngp.BusinessLayer.Impl
     /// Save commits the configuration with the microphones' links as IHost.AddLink/DeleteLink left them, and the
     /// cameras' equipment then tells of each microphone that moved.
     /// </summary>
-    internal class IpDeviceImpl : IIpDevice
+    internal partial class IpDeviceImpl : IIpDevice
     {
         private readonly IpDeviceProvider _provider;
         private XElement _main;

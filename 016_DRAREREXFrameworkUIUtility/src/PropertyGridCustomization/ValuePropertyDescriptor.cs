@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
     /// <summary>
     /// Custom type property descriptor.
     /// </summary>
-    public class ValuePropertyDescriptor : PropertyDescriptor
+    public partial class ValuePropertyDescriptor : PropertyDescriptor
     {
         /// <summary>
         /// The attributes, converter and type are copied at construction, so later changes to the
@@ -191,6 +191,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
             // pair.
             OnValueChanged(component, EventArgs.Empty);
             _valueChanged.OnNext(new ValueChange(_value, previousValue));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(Name));
         }
 
         /// <summary>

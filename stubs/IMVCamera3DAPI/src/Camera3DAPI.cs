@@ -29,6 +29,12 @@ internal unsafe struct IMV_Buffer
     public void* data;
 }
 
+/// <summary>An entry of the lens table (MelteTro's StaticGetLensDescription): the lens's RPL name, an ANSI string.</summary>
+public unsafe struct IMV_LensDescription
+{
+    public sbyte* RPL;
+}
+
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 internal struct Vertex3D
 {

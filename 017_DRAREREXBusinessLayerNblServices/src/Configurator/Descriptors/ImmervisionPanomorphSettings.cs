@@ -10,7 +10,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
     /// The panomorph settings of one camera as its video source unit holds them (VideoSourceUnitTypeDescriptor's
     /// PanomorphSettings); 028's serializable settings of that name are above this part.
     /// </summary>
-    public class ImmervisionPanomorphSettings : IImmervisionPanomorphSettings
+    public partial class ImmervisionPanomorphSettings : IImmervisionPanomorphSettings
     {
         public ImmervisionPanomorphSettings(string cameraName, IVideoSourceUnitTypeDescriptor unit)
         {

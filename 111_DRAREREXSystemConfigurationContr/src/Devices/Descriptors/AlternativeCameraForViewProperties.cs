@@ -11,6 +11,8 @@ using DRAREREX.Framework.Utility;
 
 using Drarerex.Ngp.BusinessLayer.Configuration;
 
+using PropertyOrderAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.PropertyOrderAttribute;
+
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 {

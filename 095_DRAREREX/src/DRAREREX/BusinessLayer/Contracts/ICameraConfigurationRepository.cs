@@ -10,7 +10,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 	/// <summary>
 	/// Keeps camera configuration per domain, with one configuration manager per domain.
 	/// </summary>
-	public interface ICameraConfigurationRepository : IDisposable
+	public partial interface ICameraConfigurationRepository : IDisposable
 	{
 		IEnumerable<ICameraConfigurationManager> CameraConfigurationManagers { get; }
 

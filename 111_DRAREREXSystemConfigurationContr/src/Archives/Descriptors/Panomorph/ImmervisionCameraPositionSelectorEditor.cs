@@ -28,9 +28,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
             var descriptor = context.Instance as HostableTypeDescriptor;
             if (descriptor != null)
             {
-                // A lens whose commercial name is exactly "FISH_EYE_LENS" is not offered the wall
+                // A lens whose RPL name is exactly "FISH_EYE_LENS" is not offered the wall
                 // position; the match is case-sensitive.
-                if (descriptor.PanomorphProperties.PanomorphLensType.CommercialName != "FISH_EYE_LENS")
+                if (descriptor.PanomorphProperties.PanomorphLensType.RPLName != "FISH_EYE_LENS")
                 {
                     selector.AddNode(StringResources.Panomorph_CameraPosition_Wall, PanomorphCameraPosition.Wall,
                                      null);

@@ -16,6 +16,8 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
 using Drarerex.Ngp.BusinessLayer.Configuration;
 
+using PropertyOrderAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.PropertyOrderAttribute;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomorph
 {
     /// <summary>
@@ -90,13 +92,13 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
         protected override void FillTreeWithData(Selector selector, ITypeDescriptorContext context, IServiceProvider provider)
         {
             selector.Clear();
-            // Perimeter is offered only when the selected lens IsPanomprph. If the context is not
+            // Perimeter is offered only when the selected lens IsPanomorph. If the context is not
             // a HostableTypeDescriptor, Perimeter is always listed. PTZ is always listed.
             var cameraDescriptor = context.Instance as global::DRAREREX.System.Configuration.Controllers.Devices.Descriptors.HostableTypeDescriptor;
             
             if (cameraDescriptor != null)
             {
-                if (cameraDescriptor.PanomorphProperties.PanomorphLensType.IsPanomprph)
+                if (cameraDescriptor.PanomorphProperties.PanomorphLensType.IsPanomorph)
                 {
                     selector.AddNode(StringResources.Panomorph_ViewType_Perimeter, PanomorphViewType.Perimeter, null);
                 }
@@ -105,7 +107,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
             {
                 selector.AddNode(StringResources.Panomorph_ViewType_Perimeter, PanomorphViewType.Perimeter, null);
             }
-            selector.AddNode(StringResources.Panomorph_ViewType_PTZ, PanomorphViewType.Ptz, null);
+            selector.AddNode(StringResources.Panomorph_ViewType_PTZ, PanomorphViewType.PTZ, null);
 
         }
     }
@@ -159,7 +161,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
             set { _panomorphFitToFrame.SetValue(null, value); }
         }
         
-        public Dictionary<CameraStreamQuality, FisheyeCircle[]> FisheyeCircleCalibration
+        public IList<FisheyeCircle> FisheyeCircleCalibration
         {
             get; private set;
         }
@@ -292,9 +294,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
             _panomorphFitToFrame = createPanomorphFitToFrameDescriptor(properties.Count, CurrentSettings.FitToFrame);
             properties.Add(_panomorphFitToFrame);
 
-            // A copy of the dictionary is made so that edits do not change CurrentSettings before
-            // the apply comparison. The arrays inside it are still shared.
-            FisheyeCircleCalibration = new Dictionary<CameraStreamQuality, FisheyeCircle[]>(
+            // A copy of the list is made so that edits do not change CurrentSettings before
+            // the apply comparison.
+            FisheyeCircleCalibration = new List<FisheyeCircle>(
                 CurrentSettings.FisheyeCircleCalibration);
 
             return properties;
@@ -410,7 +412,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
                 displayName,
                 description,
                 order,
-                PanomorphViewType.Ptz).ToList();
+                PanomorphViewType.PTZ).ToList();
 
             attributes.Add(new TypeConverterAttribute(typeof(LocalizableEnumTypeConverter)));
 

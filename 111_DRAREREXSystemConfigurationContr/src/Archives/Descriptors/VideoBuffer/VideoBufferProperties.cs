@@ -11,6 +11,8 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 
 using Drarerex.Ngp.BusinessLayer.Configuration;
 
+using PropertyOrderAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.PropertyOrderAttribute;
+
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.VideoBuffer
 {
     /// <summary>

@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
     /// Drives the native lens-correction SDK: feeds it pinned input and output frame descriptors
     /// and turns its meshes and point mappings into the pan/tilt space used by the base controller.
     /// </summary>
-    public class PanomorphImmerVisionWrapper : BaseDewarpController
+    public partial class PanomorphImmerVisionWrapper : BaseDewarpController
     {
         /// <summary>
         /// Fraction of the normalized frame trimmed from every side before an area zoom, so a 0..1

@@ -8,7 +8,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration.Camera
     /// <summary>
     /// Define camera immervision Panomorph settings management.
     /// </summary>
-    public interface IImmervisionPanomorphSettings
+    public partial interface IImmervisionPanomorphSettings
     {
         /// <summary>
         /// Gets or sets current camera name.
