@@ -19,6 +19,8 @@ using garvito.ngp.BusinessLayer.Impl;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Norvivio.Bl.Logic;
+using ISettings = Drarerex.Ngp.BusinessLayer.Configuration.ISettings;
+using MacroActionRule = garvito.ngp.BusinessLayer.MacroActionRule;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors
 {
@@ -92,7 +94,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
 		private void createDetector()
 		{
-			_createDetectorCommand = new CreateDetectorCommand(Camera, new[] { _templateDetector.TypeName });
+			_createDetectorCommand = new CreateDetectorCommand(Camera, new[] { _templateDetector.Unit.GetTypeName() });
 			_createDetectorCommand.Error += (s, e) =>
 			{
 				_error = true;
@@ -133,7 +135,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 			
 			var namingService = ServiceLocator.GetInstance<IObjectNamingService>();
 			ServiceLocator.GetInstance<IBusinessLayerProvider>().AuditJournalServices.
-				 ForDomainOnly(Camera.Host.Domain, o => o.AddEvent(o.AuditEventFactory.CreateDetectorAddEvent(namingService.GetDisplayName(_detector), 
+				 ForDomainOnly(Camera.Host.Domain.Name, o => o.AddEvent(o.AuditEventFactory.CreateDetectorAddEvent(namingService.GetDisplayName(_detector), 
 						namingService.GetDisplayName(Camera), Camera.Host.GetDisplayName())));
 
 			// Releases the first wait only for the matching detector.
@@ -178,6 +180,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 		#region ICommand Members
 
 		public bool EnableTransaction { get { return true; } }
+		public Task ExecuteAsync(CancellationToken token = default) { Execute(); return Task.CompletedTask; }
 		public event EventHandler Completed;
 		public event EventHandler Error;
 
@@ -203,31 +206,31 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 		{
 			var auditServices = ServiceLocator.GetInstance<IBusinessLayerProvider>().AuditJournalServices;
             var objectNamingService = ServiceLocator.GetInstanceOrDefault<IObjectNamingService>();
-			var macroName = EventFilterPropertyView.Combine(objectNamingService.GetDisplayName(Detector.Camera), objectNamingService.GetDisplayName(Detector));
+			var macroName = $"{objectNamingService.GetDisplayName(Detector.Camera)}: {objectNamingService.GetDisplayName(Detector)}";
 			var domain = Detector.Camera.Host.Domain;
-			var storage = ServiceLocator.GetInstance<IBusinessLayerProvider>().ConfigurationStorages.FirstOrDefault(s => s.Domain == domain);
+			var storage = ServiceLocator.GetInstance<IBusinessLayerProvider>().ConfigurationStorages.FirstOrDefault(s => s.Domain == domain.Name);
 			if (storage != null)
 			{
 				storage.SetMacros(macros =>
 					{
 						// Looks up the template camera's automatic rule by its zone and clones it
 						// with a new id for the new camera.
-						var macro = macros.Values.Where(m => m.Mode is IAutoruleMacroMode).FirstOrDefault(m => ((IAutoruleMacroMode)m.Mode).Zone == _template.Camera.Name);
+						var macro = macros.Values.Where(m => m.Mode.IsAutorule).FirstOrDefault(m => m.Mode.Autorule.ZoneAp == _template.Camera.Name);
 						if (macro == null) return;
-						var clonedMacro = macro.As<Macro>().Clone().As<Macro>();
-						clonedMacro.Id = Guid.NewGuid();
-						clonedMacro.Mode.As<IAutoruleMacroMode>().Zone = Detector.Camera.Name;					
+						var clonedMacro = macro.Clone();
+						clonedMacro.Guid = Guid.NewGuid().ToString();
+						clonedMacro.Mode.Autorule.ZoneAp = Detector.Camera.Name;					
 						clonedMacro.Name = macroName;
-						var cond = clonedMacro.Conditions.Values.OfType<DetectorMacroCondition>().FirstOrDefault();
+						var cond = clonedMacro.Conditions.Values.Select(c => c.Detector).FirstOrDefault(d => d != null);
 						if (cond != null)
-							cond.Source = Detector.Events.First().EventSupplierName;
+							cond.SourceAp = Detector.Events.First().EventSupplierName;
 						
-						macros[clonedMacro.Id] = clonedMacro;
+						macros[clonedMacro.Guid] = clonedMacro;
 					});
 			}
 
 			var macroInfo = new AuditEventFactory.MacroInfo { Detector = objectNamingService.GetDisplayName(Detector), Device = objectNamingService.GetDisplayName(Detector.Camera), Host = objectNamingService.GetDisplayName(Detector.Camera.Host) };
-            auditServices.ForDomainOnly(Detector.Camera.Host.Domain, o =>
+            auditServices.ForDomainOnly(Detector.Camera.Host.Domain.Name, o =>
                 {
                     o.AddEvent(auditServices.First().AuditEventFactory.CreateMacroEvent(macroInfo, false));
                 });
@@ -297,7 +300,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
 		#region createMacro
 
-		private DetectorMacroCondition createCondition(IDetector2Event detectorEvent, EAlertState state)
+		private DetectorMacroCondition createCondition(IDetector2Event detectorEvent, Norvivio.Bl.Events.DetectorEvent.Types.AlertState state)
 		{
 			return new DetectorInfo(null, null, detectorEvent).CreateCondition(state);
 		}
@@ -310,7 +313,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 				Action = new RecordMultimediaAction {Camera = cameraName, Archive = archiveName, Fps = 0},
 				CancelConditions = new Dictionary<ushort, object>
 					{
-						{ 0, createCondition(detectorEvent, EAlertState.API_TRIGGER_ACTIVE) }
+						{ 0, createCondition(detectorEvent, Norvivio.Bl.Events.DetectorEvent.Types.AlertState.SignalOn) }
 					}
 			};                      
 			return result;
