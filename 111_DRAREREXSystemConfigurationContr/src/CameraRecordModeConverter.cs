@@ -22,12 +22,9 @@ namespace DRAREREX.System.Configuration.Controllers
             // transaction triggers.
             switch (mode)
             {
-                case CameraRecordMode.Periodic:
+                case CameraRecordMode.Permanently: // the older Periodic
                     return ArchiveWriteMode.ByTimeWithBlocks;
-                case CameraRecordMode.OnAlarm:
-                case CameraRecordMode.OnMotion:
-                case CameraRecordMode.OnTransaction:
-                case CameraRecordMode.OnAlarmAndMotion:
+                case CameraRecordMode.ByMotion: // the older OnAlarm, OnMotion, OnTransaction and OnAlarmAndMotion
                     return ArchiveWriteMode.ByAlarm;
                 default:
                     // Any mode not listed, including one added to the enum later, throws rather
@@ -37,17 +34,16 @@ namespace DRAREREX.System.Configuration.Controllers
         }
 
         /// <summary>
-        /// Replication mode maps the same way: Continuous to time-based writing, both alarm
-        /// variants to ByAlarm.
+        /// Replication mode maps the same way: Always (the older Continuous) to time-based writing,
+        /// OnDemand (the older alarm variants) to ByAlarm.
         /// </summary>
         public static ArchiveWriteMode Convert(ArchiveReplicationMode replicationMode)
         {
             switch (replicationMode)
             {
-                case ArchiveReplicationMode.Continuous:
+                case ArchiveReplicationMode.Always: // the older Continuous
                     return ArchiveWriteMode.ByTimeWithBlocks;
-                case ArchiveReplicationMode.AllAlarms:
-                case ArchiveReplicationMode.OnAlarmAndMotion:
+                case ArchiveReplicationMode.OnDemand: // the older AllAlarms and OnAlarmAndMotion, which are not continuous
                     return ArchiveWriteMode.ByAlarm;
                 default:
                     // Unlisted replication modes throw NotSupportedException.
