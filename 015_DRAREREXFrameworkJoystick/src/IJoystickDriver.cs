@@ -5,7 +5,7 @@ namespace DRAREREX.Framework.Joystick
         /// <summary>
         /// The cbjc argument gives the byte size of the caps structure.
         /// </summary>
-        Driver.JoystickError GetJoystickDeviceCaps(int uJoyID, out Driver.JoyCaps pjc, int cbjc);
+        Driver.JoystickError GetJoystickDeviceCaps(int uJoyID, out Driver.JoyCapsEx pjc, int cbjc);
         Driver.JoystickError GetJoystickPosition(int uJoyID, ref Driver.JoyInfoEx pji);
         int GetSupportedDeviceCount();
     }

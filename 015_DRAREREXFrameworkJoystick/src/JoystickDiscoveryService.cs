@@ -95,7 +95,7 @@ namespace DRAREREX.Framework.Joystick
 
                 // On a failed read, the loop stops here, including for any joysticks after this
                 // one.
-                if (result != JoystickError.Ok)
+                if (result != JoystickError.NoError)
                 {
                     return;
                 }
@@ -120,7 +120,7 @@ namespace DRAREREX.Framework.Joystick
                     {
                         // Bit i of the button mask gives button i. The 32-bit mask covers at most
                         // 32 buttons.
-                        joystick.SetCurrentButtonState(i, (info.Buttons & (1U << i)) != 0);
+                        joystick.SetCurrentButtonState(i, (info.Button & (1U << i)) != 0);
                     }
                 }
                 finally
@@ -203,9 +203,9 @@ namespace DRAREREX.Framework.Joystick
 
         private JoystickDevice<JoystickDetails> detectJoystickDevice(int joystickNumber)
         {
-            JoyCaps joyCaps;
-            var result = _joystickDriver.GetJoystickDeviceCaps(joystickNumber, out joyCaps, JoyCaps.SizeInBytes);
-            if (result != JoystickError.Ok)
+            JoyCapsEx joyCaps;
+            var result = _joystickDriver.GetJoystickDeviceCaps(joystickNumber, out joyCaps, JoyCapsEx.SizeInBytes);
+            if (result != JoystickError.NoError)
             {
                 return null;
             }

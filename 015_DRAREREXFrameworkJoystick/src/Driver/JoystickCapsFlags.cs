@@ -8,6 +8,8 @@ namespace DRAREREX.Framework.Joystick.Driver
     [Flags]
     internal enum JoystickCapsFlags
     {
-        HasPov = 0x10
+        HasPov = 0x10,
+        HasPov4Dir = 0x20,
+        HasPovContinuous = 0x40
     }
 }

@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.Joystick.Driver
 	/// <summary>
 	/// Joystick driver based on the native Windows multimedia joystick API.
 	/// </summary>
-	class JoystickDriverWindowsNative : IJoystickDriver, IDisposable
+	partial class JoystickDriverWindowsNative : IJoystickDriver, IDisposable
 	{
 		#region Constants
 

@@ -43,7 +43,7 @@ namespace DRAREREX.Application.Common.JoysticService
             // unregisters the instance it finds, so this registration and that call stay paired.
             ServiceLocator.RegisterInstance(new HkCommandBuilder());
 
-            _joystickDiscoveryService = new JoystickDiscoveryService(form);
+            _joystickDiscoveryService = new DRAREREX.Framework.Joystick.JoystikDevice.JoystickDiscoveryService(form);
             // Must run before the collection handler is attached, because that handler walks
             // _devices.
             initConfiguredDevices();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Xml.Linq;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Contracts.Joystick;
 using DRAREREX.Framework.Joystick;
 using DRAREREX.Framework.Joystick.Configuration;
@@ -32,7 +33,7 @@ namespace DRAREREX.Application.Common.JoysticService
             _templateForm = Guard.ArgumentNotNull(templateForm, "templateForm");
             // Every newly added device retries creating the service, so joysticks plugged in later
             // are picked up.
-            _templateForm.NewDeviceAdded += mainForm_NewDeviceAdded;
+            _templateForm.DeviceCollectionChanged += mainForm_NewDeviceAdded;
             // create controller for main form
             _formControllers = new List<IBaseFormController>();
             _formControllers.Add(mainFormController);
@@ -76,7 +77,7 @@ namespace DRAREREX.Application.Common.JoysticService
 
         public void Dispose()
         {
-            _templateForm.NewDeviceAdded -= mainForm_NewDeviceAdded;
+            _templateForm.DeviceCollectionChanged -= mainForm_NewDeviceAdded;
             // Cleared first so that the update below passes null to every controller.
             _joystickService = null;
             updateJoysticManagers();
