@@ -82,8 +82,8 @@ namespace DRAREREX.System.Configuration.Controllers
             _isObjectCollectionBuilt = false;
         }
 
-        /// <summary>Redraws the tree and selects the node asked for, if any.</summary>
-        protected void ReinitializeView()
+        /// <summary>Redraws the tree and selects the node asked for, if any (the archives tab's ExternalUtilityLauncher too).</summary>
+        protected internal void ReinitializeView()
         {
             View.UpdateTree();
             var toSelect = DisplayableObjectToSelect;

@@ -25,7 +25,7 @@ using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives
 {
-	public class ArchiveConfigurationController : BaseConfigurationController<IArchiveConfigurationDialog>
+	public partial class ArchiveConfigurationController : BaseConfigurationController<IArchiveConfigurationDialog>
 	{
 		private const int MAX_DISPLAYED_VOLUME_NAMES = 3;
 

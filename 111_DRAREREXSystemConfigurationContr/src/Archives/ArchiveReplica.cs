@@ -6,6 +6,7 @@ using garvito.ngp.BusinessLayer.Archive;
 using System;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives
 {
@@ -38,8 +39,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
       // ReplicationOnly.
       ReplicationMode = replicationArchiveBinding != null && !string.IsNullOrEmpty(replicationArchiveBinding.SourceArchiveName)
         ? (replicationArchiveBinding.WriteMode == ArchiveWriteMode.Reserve
-          ? ArchiveReplicationMode.ReplicationWithReserve
-          : ArchiveReplicationMode.ReplicationOnly)
+          ? ArchiveReplicationMode.OnDemand // the older ReplicationWithReserve
+          : ArchiveReplicationMode.Always) // the older ReplicationOnly
         : ArchiveReplicationMode.None;
     }
 

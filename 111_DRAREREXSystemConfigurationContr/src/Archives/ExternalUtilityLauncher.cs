@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
@@ -136,8 +137,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         {
             // This is called from the worker thread, so it re-invokes itself on the UI thread and
             // returns when marshalled.
-            if (_syncInvoke.SyncMarshalToUIThreadIfRequired(updateViewAfterDiskManagement))
+            if (_syncInvoke.InvokeRequired) // the older bool SyncMarshalToUIThreadIfRequired: marshalled, then done here
+            {
+                _syncInvoke.SyncMarshalToUIThreadIfRequired(updateViewAfterDiskManagement);
                 return;
+            }
 
             // Descriptors are refreshed before the view is rebuilt, so the new view shows the disk
             // changes.
@@ -188,7 +192,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 
             if(currentConfigObject.DisplayableObject.Type == DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.Host)
             {
-                return currentConfigObject.DisplayableObject.DisplayText;
+                return currentConfigObject.DisplayableObject.DisplayName /* the older DisplayText */;
             }
 
             var parentConfObject = currentConfigObject.Parent;
@@ -198,7 +202,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                 return string.Empty;
             }
 
-            return parentConfObject.DisplayableObject.DisplayText;
+            return parentConfObject.DisplayableObject.DisplayName /* the older DisplayText */;
         }
     }
 }

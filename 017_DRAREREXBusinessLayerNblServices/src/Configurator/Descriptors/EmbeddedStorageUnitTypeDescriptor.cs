@@ -15,7 +15,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
     /// <summary>
     /// Storage built into a device, exposing the cameras of that device as a replication source.
     /// </summary>
-    public class EmbeddedStorageUnitTypeDescriptor : DeviceComponentUnitTypeDescriptor, IReplicationSource
+    public partial class EmbeddedStorageUnitTypeDescriptor : DeviceComponentUnitTypeDescriptor, IReplicationSource
     {
         public EmbeddedStorageUnitTypeDescriptor(IConfigUnit configUnit, string domain,
                                       EUnitDisplayMode displayMode, IUnitTypeDescriptor parent) :

@@ -19,7 +19,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
     /// Configuration-panel node for an existing archive; its started state follows the unit's
     /// readiness and its colour is read-only.
     /// </summary>
-    public class ArchiveConfigurableObject : NamedConfigurableObject<IArchiveTypeDescriptor>, IColorable, IAttentionFormattingMessage
+    public partial class ArchiveConfigurableObject : NamedConfigurableObject<IArchiveTypeDescriptor>, IColorable, IAttentionFormattingMessage
     {
         private readonly ArchivePropertyValidator _archiveValidator;
 

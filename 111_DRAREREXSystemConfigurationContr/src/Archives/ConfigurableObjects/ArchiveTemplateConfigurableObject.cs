@@ -24,7 +24,7 @@ using IArchiveVolume = DRAREREX.Framework.UI.Contracts.WinFormsControls.Configur
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects
 {
-	public class ArchiveTemplateConfigurableObject : BaseConfigurableObject<IHost>, IColorable, IAttentionFormattingMessage,
+	public partial class ArchiveTemplateConfigurableObject : BaseConfigurableObject<IHost>, IColorable, IAttentionFormattingMessage,
 		IEnumerable<RemoteFile>, IArchiveTemplateConfigurableObject
 	{
 		private readonly IConfigurableFactoryMethod _archiveFactoryMethod;

@@ -39,7 +39,7 @@ using Unit = System.Reactive.Unit;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
-  public sealed class ArchiveTypeDescriptor : BaseArchiveDescriptor, IArchiveTypeDescriptor, IBaseArchiveTypeDescriptor, IBaseObjectDescriptor, ICustomTypeDescriptor, ISupportEditingStatus, INotifyPropertyChanged, IDisposable, IEditorBindable, IFriendlyNamedObject, IAttentionFormattingMessage, IReplicationSource
+  public sealed partial class ArchiveTypeDescriptor : BaseArchiveDescriptor, IArchiveTypeDescriptor, IBaseArchiveTypeDescriptor, IBaseObjectDescriptor, ICustomTypeDescriptor, ISupportEditingStatus, INotifyPropertyChanged, IDisposable, IEditorBindable, IFriendlyNamedObject, IAttentionFormattingMessage, IReplicationSource
   {
     private const int VOLUME_STATE_UPDATE_INTERVAL_MS = 3000;
     private readonly SourceCache<IArchiveReplicaTypeDescriptor, string> _archiveReplicaTypeDescriptors;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
 using garvito.ngp.BusinessLayer;
+using DRAREREX.Framework.BaseUtils;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
@@ -121,7 +122,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 				if (remoteFolder.IsCdRomDrive())
 					continue;
 
-				propertyDescriptors.AddRange(getFileSystemObjectProperties(remoteFolder, ArchiveFileType.Folder, remoteFolder.GetFreeSpace(), remoteFolder.GetFormattingFolderPermissions(_archiveHost)));
+				propertyDescriptors.AddRange(getFileSystemObjectProperties(remoteFolder, ArchiveFileType.Partition /* the older Folder: a whole disk */, remoteFolder.GetFreeSpace(), remoteFolder.GetFormattingFolderPermissions(_archiveHost)));
 				added++;
 			}
 
@@ -252,7 +253,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		{
 			switch (archiveFileType)
 			{
-				case ArchiveFileType.Folder:
+				case ArchiveFileType.Partition: // the older Folder
 					return archiveVolume != null;
 				case ArchiveFileType.File:
 					return _archive.VolumeFiles.Contains(archiveVolume) && (archiveVolume != null);
@@ -289,7 +290,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 			List<Attribute> attributies = BaseArchiveDescriptor.CreateDefaultAttributes(
 					archiveSizeName, category, archiveSizeDescription, true, archiveSizePropertyOrder);
 			return new ValuePropertyDescriptor(
-				category + archiveSizeName, UnitsConverter.FormatSizeAsGigabytes(archiveVolume.GetSize()), attributies.ToArray());
+				category + archiveSizeName, UnitsConverter.FormatSizeAsGigabytes((ulong)archiveVolume.GetSize()), attributies.ToArray());
 		}
 		
 		private static ReadOnlyVolumePropertyDescriptor getReadOnlyVolumePropertyDescriptor(
@@ -334,7 +335,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
 			// If the status query throws, the exception is registered and the status stays at
 			// VolumeError with progress 0.
-			VolumeStatus volumeStatus = VolumeStatus.VolumeError;
+			VolumeStatus volumeStatus = VolumeStatus.Error;
 			double volumeFormatingProgress = 0;
 			try
 			{
@@ -350,7 +351,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 			// During formatting or opening the progress is shown as a percentage prefix. For
 			// example, 0.375 gives "38% " followed by the status text. NaN or infinite progress is
 			// left out.
-			if ((volumeStatus == VolumeStatus.formatting) || (volumeStatus == VolumeStatus.opening))
+			if ((volumeStatus == VolumeStatus.Formatting) || (volumeStatus == VolumeStatus.Opening))
 			{
 				if (((!Double.IsNaN(volumeFormatingProgress)) && (!Double.IsInfinity(volumeFormatingProgress))))
 				{
@@ -366,12 +367,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		{
 			switch (status)
 			{
-				case VolumeStatus.VolumeError: return StringResources.ArchiveVolume_Status_Error;
-				case VolumeStatus.formatting: return StringResources.ArchiveVolume_Status_Formatting;
-				case VolumeStatus.loaded: return StringResources.ArchiveVolume_Status_Loaded;
-				case VolumeStatus.opening: return StringResources.ArchiveVolume_Status_Opening;
-				case VolumeStatus.ready: return StringResources.ArchiveVolume_Status_Ready;
-				case VolumeStatus.unloaded: return StringResources.ArchiveVolume_Status_Unloaded;
+				case VolumeStatus.Error: return StringResources.ArchiveVolume_Status_Error;
+				case VolumeStatus.Formatting: return StringResources.ArchiveVolume_Status_Formatting;
+				case VolumeStatus.Loaded: return StringResources.ArchiveVolume_Status_Loaded;
+				case VolumeStatus.Opening: return StringResources.ArchiveVolume_Status_Opening;
+				case VolumeStatus.Ready: return StringResources.ArchiveVolume_Status_Ready;
+				case VolumeStatus.Unloaded: return StringResources.ArchiveVolume_Status_Unloaded;
 				default:
 					// Statuses not mapped above fall back to the enum name.
 					return status.ToString();

@@ -39,7 +39,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     using DRAREREX.Framework.Utility.DependencyInjector;
     using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
 
-    public abstract class BaseArchiveDescriptor
+    public abstract partial class BaseArchiveDescriptor
         : BaseObjectDescriptor, IBaseArchiveTypeDescriptor
     {
         private const int VOLUME_SPACE_INFO_UPDATE_INTERVAL_MS = 1000;

@@ -9,7 +9,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
     /// <remarks>
     /// Gives information about a configuration unit that is a stream's replication source.
     /// </remarks>
-    public interface IReplicationSource
+    public partial interface IReplicationSource
     {
         /// <summary>
         /// Gets a configuration unit uid.

@@ -13,7 +13,8 @@ namespace garvito.ngp.BusinessLayer.Archive.VolumeInformation
         NotExistsInDevice,
         NeedToMakeDamageControl,
         // the older volume editors' and descriptors' names (053 UsedArchiveVolumeEditor, 111 UsedArchiveVolumeDescriptor,
-        // ArchiveVolumesStateObserver); Opening and NeedIndexRebuild have no current counterpart and nothing produces them
+        // ArchiveVolumesStateObserver, ArchiveVolumePropertyDescriptorCreator); Opening, NeedIndexRebuild and Loaded have no
+        // current counterpart and nothing produces them
         Incomplete = Unknown,
         Ready = Used,
         Unloaded = NeedToMount,
@@ -21,6 +22,7 @@ namespace garvito.ngp.BusinessLayer.Archive.VolumeInformation
         FileError = NotExistsInDevice,
         Maintenance = NeedToMakeDamageControl,
         Opening = 7,
-        NeedIndexRebuild = 8
+        NeedIndexRebuild = 8,
+        Loaded = 9
     }
 }
