@@ -18,6 +18,30 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     public abstract partial class BaseArchiveDescriptor
     {
         /// <summary>
+        /// The older descriptors over a business object of garvito.ngp.BusinessLayer (HostTypeDescriptor over a host):
+        /// no configuration unit, so no volumes of their own.
+        /// </summary>
+        protected BaseArchiveDescriptor(bool isCreating, object wrappedObject)
+            : base(isCreating, wrappedObject)
+        {
+        }
+
+        /// <summary>
+        /// The name shown, the category, the description and the read-only flag of an older descriptor's row.
+        /// </summary>
+        protected static List<Attribute> GetAttributeListForProperty(string displayName, string category,
+            string description, bool isReadOnly)
+        {
+            return new List<Attribute>
+                {
+                    new DisplayNameAttribute(displayName),
+                    new CategoryAttribute(category),
+                    new DescriptionAttribute(description),
+                    new ReadOnlyAttribute(isReadOnly)
+                };
+        }
+
+        /// <summary>
         /// The name shown, the category, the description, the read-only flag and the order of a grid row.
         /// </summary>
         public static List<Attribute> CreateDefaultAttributes(string displayName, string category, string description,

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
@@ -10,6 +11,7 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Attributes;
 using garvito.ngp.BusinessLayer;
 using Resources = DRAREREX.Framework.UI.LocalizableResources.StringResources;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 {
@@ -17,7 +19,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     /// Property-grid view of a host: name, total disk, archive, free and used sizes, one row per
     /// archive, and one volume row per non-CD drive.
     /// </summary>
-    public class HostTypeDescriptor : BaseArchiveDescriptor
+    public partial class HostTypeDescriptor : BaseArchiveDescriptor
     {
         public const string USED_SIZE_PROPERTY_DESCRIPTOR_NAME = "Used size";
         public const string AVAILABLE_SIZE_PROPERTY_DESCRIPTOR_NAME = "AVAILABLE SIZE";
@@ -91,8 +93,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         private static string getVolumeInformationString(long totalSpace, long freeSpace)
         {
             return StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_VolumeInformationValueFormat(
-                UnitsConverter.FormatSizeAsGigabytes(freeSpace),
-                UnitsConverter.FormatSizeAsGigabytes(totalSpace));
+                UnitsConverter.FormatSizeAsGigabytes((ulong)freeSpace),
+                UnitsConverter.FormatSizeAsGigabytes((ulong)totalSpace));
         }
 
         protected override global::System.Collections.Generic.IList<PropertyDescriptor> GetObjectPropertiesCollection()
@@ -104,7 +106,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 new global::System.Collections.Generic.List<PropertyDescriptor>();
 
             string category = Resources
-                .ArchiveConfigurationDialog_HostTypeDescriptor_BasicInformationGroupTitle;
+                .ArchiveConfigurationDialog_HostTypeDescriptor_Caption; // the older BasicInformationGroupTitle
 
             propertiesList.Add(getHostNamePropertyDescriptor(category));
 
@@ -120,7 +122,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             }
 
             category = StringResources
-                .ArchiveConfigurationDialog_HostTypeDescriptor_VolumeInformationGroupTitle;
+                .ArchiveConfigurationDialog_HostTypeDescriptor_VolumesInformation; // the older VolumeInformationGroupTitle
             
             foreach (RemoteFolder folder in _host.FileSystem.GetFolders())
             {
@@ -216,7 +218,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             attributes.Add(new EditorAttribute(typeof(ArchiveColorTypeEditor), typeof(UITypeEditor)));
             attributes.Add(new ColorAttribute(archive.DisplayColor));
 
-            string archiveSize = UnitsConverter.FormatSizeAsGigabytes(archive.GetSizeInBytes());
+            string archiveSize = UnitsConverter.FormatSizeAsGigabytes((ulong)archive.GetSizeInBytes());
 
             return new ValuePropertyDescriptor(propertyName, archiveSize, attributes.ToArray());
         }
@@ -229,7 +231,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
             var attributes = GetAttributeListForProperty(propertyName, category, propertyDescription, true);
 
-            string usedSpace = UnitsConverter.FormatSizeAsGigabytes(CalculateUsedSpaceInBytesFor(_host));
+            string usedSpace = UnitsConverter.FormatSizeAsGigabytes((ulong)CalculateUsedSpaceInBytesFor(_host));
 
             // The fixed constant names, not the localized labels, identify these rows. Code that
             // looks rows up by these constants depends on this.
@@ -238,40 +240,40 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
         private PropertyDescriptor getAvailableSizePropertyDescriptor(string category)
         {
-            string propertyName = StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_AvailableSizeProperty;
+            string propertyName = StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_AvailableArchivesSize; // the older AvailableSizeProperty
             string propertyDescription = StringResources.
                     ArchiveConfigurationDialog_HostTypeDescriptor_AvailableSizePropertyDescriptor;
 
             var attributes = GetAttributeListForProperty(propertyName, category, propertyDescription, true);
 
-            string freeSpace = UnitsConverter.FormatSizeAsGigabytes(_host.FileSystem.GetFreeSpaceForChildren());
+            string freeSpace = UnitsConverter.FormatSizeAsGigabytes((ulong)_host.FileSystem.GetFreeSpaceForChildren());
 
             return new ValuePropertyDescriptor(AVAILABLE_SIZE_PROPERTY_DESCRIPTOR_NAME, freeSpace, attributes.ToArray());
         }
 
         private PropertyDescriptor getArchivesSizePropertyDescriptor(string category)
         {
-            string propertyName = StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_ArchivesSizeProperty;
+            string propertyName = StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_ArchivesSize; // the older ArchivesSizeProperty
             string propertyDescription = StringResources.
                     ArchiveConfigurationDialog_HostTypeDescriptor_ArchivesSizePropertyDescriptor;
 
             var attributes =
                 GetAttributeListForProperty(propertyName, category, propertyDescription, true);
 
-            string usedSpace = UnitsConverter.FormatSizeAsGigabytes(GetArchivesSizeInBytesFor(_host));
+            string usedSpace = UnitsConverter.FormatSizeAsGigabytes((ulong)GetArchivesSizeInBytesFor(_host));
 
             return new ValuePropertyDescriptor(ARCHIVES_SIZE_PROPERTY_DESCRIPTOR_NAME, usedSpace, attributes.ToArray());
         }
 
         private PropertyDescriptor getDisksSizePropertyDescriptor(string category)
         {
-            string propertyName = StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_DisksSizeProperty;
+            string propertyName = StringResources.ArchiveConfigurationDialog_HostTypeDescriptor_DisksSize; // the older DisksSizeProperty
             string propertyDescription = StringResources.
                     ArchiveConfigurationDialog_HostTypeDescriptor_DisksSizePropertyDescriptor;
 
             var attributes = GetAttributeListForProperty(propertyName, category, propertyDescription, true);
 
-            string diskSpace = UnitsConverter.FormatSizeAsGigabytes(_totalSpaceOfHostFileSystem);
+            string diskSpace = UnitsConverter.FormatSizeAsGigabytes((ulong)_totalSpaceOfHostFileSystem);
 
             return new ValuePropertyDescriptor(DISKS_SIZE_PROPERTY_DESCRIPTOR_NAME, diskSpace, attributes.ToArray()); 
         }
