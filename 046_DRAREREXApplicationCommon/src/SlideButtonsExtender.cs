@@ -10,6 +10,7 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.LocalizableResources;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Contracts.Controls.Monitor;
 using LocalizableResources = DRAREREX.Framework.UI.LocalizableResources.StringResources;

@@ -46,6 +46,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer
             set { _button.Text = _topButton.Text = value; }
         }
 
+        public string TitleText
+        {
+            get { return _button.ToolTipInfo.Title; }
+            set { _button.ToolTipInfo.Title = _topButton.ToolTipInfo.Title = value; }
+        }
+
         /// <summary>
         /// Handlers go onto both main buttons, so one subscription reports clicks from whichever
         /// edge is showing.

@@ -21,6 +21,11 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.Button.SlideButtonCont
 		string ButtonText { get; set; }
 
 		/// <summary>
+		/// Title shown over <see cref="ButtonText"/> (the buttons' tool-tip title)
+		/// </summary>
+		string TitleText { get; set; }
+
+		/// <summary>
 		/// Gets or sets the horizontal/vertical alignment mode for <see cref="ISlideButtonContainer"/>
 		/// </summary>
 		VerticalAlignment Alignment { get; set; }
