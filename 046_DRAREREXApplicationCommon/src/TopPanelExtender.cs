@@ -14,7 +14,6 @@ using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Model;
-using DRAREREX.BusinessLayer.Model.StartupConfiguration;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.BaseUtils.Logging;
@@ -38,6 +37,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.JournalSystemDialog;
 using DRAREREX.Framework.UI.Contracts.Zoom;
 using DRAREREX.Framework.UI.Controllers;
+using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.CustomUIA;
 using DRAREREX.Framework.UI.GraphicControls.TabbedToolbar;
 using DRAREREX.Framework.UI.Layouts;
@@ -158,7 +158,7 @@ namespace DRAREREX.Application.Common
 				var rootAccessLevel = root.SecurityManager.SecurityPolicy.Value.SystemIntegrityAccessLevel;
 				// Administrators are never logged off for integrity reasons. A Prohibited root is
 				// treated as Warning for them, so they see the banner instead.
-				if (isAdmin && rootAccessLevel == SystemIntegrityAccessLevel.Prohibited)
+				if (isAdmin && rootAccessLevel == SystemIntegrityAccessLevel.Block)
 				{
 					rootAccessLevel = SystemIntegrityAccessLevel.Warning;
 				}
@@ -173,7 +173,7 @@ namespace DRAREREX.Application.Common
 				// Nodes with no platform info are skipped, because they have no host state to
 				// judge.
 				untrusted.AddRange(root.DomainComponentCollections.Nodes.Items
-					.Where(node => node.PlatformInfo != null && node.PlatformInfo.HostState.State != SDKDomain.ESystemIntegrityState.PASSED)
+					.Where(node => node.PlatformInfo != null && node.PlatformInfo.HostState.State != SDKDomain.ESystemIntegrityState.EG_HOST_TRUSTED)
 					.Select(node => node.Name));
 			}
 
@@ -184,10 +184,10 @@ namespace DRAREREX.Application.Common
 			if (hasError)
 			{
 				var text = string.Join(",", untrusted);
-				var msg = string.Format(StringResources.ConnectionForm_SystemIntegrityHostStatus, text) + " " + IntegrityInfo.LocalizedName(SDKDomain.ESystemIntegrityState.CHANGED);
+				var msg = string.Format(StringResources.ConnectionForm_SystemIntegrityHostStatus, text) + " " + IntegrityInfo.LocalizedName(SDKDomain.ESystemIntegrityState.EG_HOST_UNTRUSTED);
 				// Only a non-administrator under a Prohibited level is logged off. The banner is
 				// not touched on this path.
-				if (!isAdmin && accessLevel == SystemIntegrityAccessLevel.Prohibited)
+				if (!isAdmin && accessLevel == SystemIntegrityAccessLevel.Block)
 				{
 					Log.Error("Host status check failed: {0}. Logout!", text);
 					CallHelper.Call(LogoffRequested, this, msg);
@@ -197,7 +197,7 @@ namespace DRAREREX.Application.Common
 					// The banner shows for Warning, or for Allowed when the user is an
 					// administrator. A non-administrator with Allowed gets no banner even when
 					// hosts are untrusted.
-					_criticalErrorPanel.IsVisible = (accessLevel == SystemIntegrityAccessLevel.Allowed && isAdmin) || accessLevel == SystemIntegrityAccessLevel.Warning;
+					_criticalErrorPanel.IsVisible = (accessLevel == SystemIntegrityAccessLevel.Allow && isAdmin) || accessLevel == SystemIntegrityAccessLevel.Warning;
 					if (_criticalErrorPanel.IsVisible)
 					{
 						err = false;
@@ -346,7 +346,7 @@ namespace DRAREREX.Application.Common
 				.SubscribeMany((root) => root.DomainComponentCollections.Nodes
 					.Connect()
 					.QueryWhenChanged(query => query.Items
-						.Where(node => node.PlatformInfo != null && node.PlatformInfo.HostState.State != SDKDomain.ESystemIntegrityState.PASSED)
+						.Where(node => node.PlatformInfo != null && node.PlatformInfo.HostState.State != SDKDomain.ESystemIntegrityState.EG_HOST_TRUSTED)
 						.Select(node => node.Name).ToArray())
 					.DistinctUntilChanged(new ExpressionEqualityComparer<string[]>(
 						(x, y) => x.CollectionEqualsWithoutOrder(y)))
@@ -385,8 +385,8 @@ namespace DRAREREX.Application.Common
 			// Exactly one of the first three zoom buttons ends up toggled, matching the stored
 			// zoom step. The fourth is always cleared.
 			LayoutingPanel.Zoom1Button.IsToggleOn = data.ZoomStep == ZoomStep.None;
-			LayoutingPanel.Zoom2Button.IsToggleOn = data.ZoomStep == ZoomStep.First;
-			LayoutingPanel.Zoom3Button.IsToggleOn = data.ZoomStep == ZoomStep.Second;
+			LayoutingPanel.Zoom2Button.IsToggleOn = data.ZoomStep == ZoomStep.ZoomFirst;
+			LayoutingPanel.Zoom3Button.IsToggleOn = data.ZoomStep == ZoomStep.ZoomSecond;
 			LayoutingPanel.Zoom4Button.IsToggleOn = false;
 		}
 
@@ -410,13 +410,13 @@ namespace DRAREREX.Application.Common
 		private bool isRightSidePanel(IWidget widget)
 		{
 			var panel = widget as ISideToolbar;
-			return panel != null && panel.IsPanelAdded(SidePanelsType.Right);
+			return panel != null && panel.IsPanelAdded(SidePanelsType.ArchivePanel);
 		}
 
 		private bool isLeftSidePanel(IWidget widget)
 		{
 			var panel = widget as ISideToolbar;
-			return panel != null && panel.IsPanelAdded(SidePanelsType.Top);
+			return panel != null && panel.IsPanelAdded(SidePanelsType.ObjectTreePanel);
 		}
 
 		private void applyPermissions()
@@ -428,7 +428,7 @@ namespace DRAREREX.Application.Common
 				return;
 			}
 
-			_allowLayoutsTab = SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(SDK.EFeatureAccess.VIEW_MONITOR_LAYOUTS);
+			_allowLayoutsTab = SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(SDK.EFeatureAccess.EFA_EditLayouts);
 
 			showTabsAccordingToPermissions();
 			// Drag and drop is allowed while editing a layout, or with the change-camera
@@ -577,7 +577,7 @@ namespace DRAREREX.Application.Common
 
 		private bool getMinimizeButtonBeVisible()
 		{
-			return SecurityPermissionChecker.CheckFeatureAccessForMainDomain(SDK.EFeatureAccess.SYSTEM_MINIMIZE)
+			return SecurityPermissionChecker.CheckFeatureAccessForMainDomain(SDK.EFeatureAccess.EFA_MainMinimizeClientRight)
 				   && ShellManager.IsUsingNativeShell;
 		}
 
@@ -859,7 +859,7 @@ namespace DRAREREX.Application.Common
 
 		private bool checkCanDragDropCamera()
 		{
-			return (MonitorController?.IsLayoutEditing ?? false) || SecurityPermissionChecker.CheckFeatureAccessForMainDomain(SDK.EFeatureAccess.CAN_CHANGE_CAMERA);
+			return (MonitorController?.IsLayoutEditing ?? false) || SecurityPermissionChecker.CheckFeatureAccessForMainDomain(SDK.EFeatureAccess.FeatureAccessAddCameraToLayoutInMonitoring);
 		}
 
 		private void monitorController_EditingModeChanged(object sender, EventArgs e)
@@ -1017,7 +1017,7 @@ namespace DRAREREX.Application.Common
 			}
 			if (tabSelectedEventArgs.OldIndex == LayoutsTabId)
 			{
-				TopTabbedToolbar.GetRootPane().CloseActiveDialog();
+				TopTabbedToolbar.GetRootPane().CloseDialogs();
 			}
 
 			_selectedTabId = tabSelectedEventArgs.NewIndex;
@@ -1124,7 +1124,7 @@ namespace DRAREREX.Application.Common
 		private TemplateForm _form;
 		private FolderSelectorController _folderSelectorController;
 		private ISaveInfoPanelController _saveInfoPanelController;
-		private IAutoLayoutPanelController _autoLayoutPanelController;
+		private AutoLayoutPanelController _autoLayoutPanelController;
 		private INotificationPanelManager _notificationPanelManager;
 		private IConfigurationManager _configurationManager;
 		private ISecurityManager _securityManager;

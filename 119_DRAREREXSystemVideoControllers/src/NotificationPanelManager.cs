@@ -31,7 +31,7 @@ namespace DRAREREX.System.Video.Controllers
     /// messages come first and high-priority messages stay in a block at the end, so new normal
     /// messages go in just before that block.
     /// </summary>
-    public sealed class NotificationPanelManager : INotificationPanelManager
+    public sealed partial class NotificationPanelManager : INotificationPanelManager
     {
         private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<NotificationPanelManager>();
 

@@ -36,7 +36,7 @@ namespace DRAREREX.System.Video.Factories
     /// Creates video controls; every control shares the one UI controls factory given at
     /// construction.
     /// </summary>
-    public class VideoControlsFactory : IVideoControlsFactory
+    public partial class VideoControlsFactory : IVideoControlsFactory
     {
         #region Properties
 

@@ -4,6 +4,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.LayoutSelector;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PanelSelector;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.TabbedToolbar;
 using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
+using IFolderSelectorView = DRAREREX.System.Video.Contracts.Controls.FolderSelector.IFolderSelectorView;
 
 namespace DRAREREX.System.ControlPanel.Contracts.Controls.LayoutingPanel
 {

@@ -30,6 +30,8 @@ using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.ControlPanel.Contracts.Controls.LayoutingPanel;
 using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
+using IFolderSelectorView = DRAREREX.System.Video.Contracts.Controls.FolderSelector.IFolderSelectorView;
+using ButtonState = DRAREREX.Framework.UI.Contracts.GraphicControls.Button.ButtonState;
 using DRAREREX.System.Video.Factories.Contracts;
 using System;
 using System.Drawing;
@@ -137,7 +139,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
             // between it and BoardSelectorView.
             _currentSelectorView = LayoutSelectorView;
 
-            var isCameraSelectorViewVisible = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAvailable_ArchiveAccess);
+            var isCameraSelectorViewVisible = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessObjectPanelAndCameraSearchPanel);
             // CameraSelectorView is always created - it must invisible if user has no view/edit access right for it.
             CameraSelectorView = _videoControlsFactory.CreateCameraSelectorView(CAMERA_SELECTOR_VIEW, disableByLicense: !isCameraSelectorViewVisible);
 
@@ -211,7 +213,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
             // list rather than editing the old one; ObserveOnMain keeps the control updates on the
             // UI thread.
             _macroSubscriptions = _root.DomainService.Macros
-                .Connect(macro => macro.Filter(needShowInCameraMode: true, needShowInMapMode: true, needShowInLayoutMode: true))
+                .Connect(macro => macro.Filter(true, true, true))
                 .QueryWhenChanged(query => query.Items.Order())
                 .ObserveOnMain()
                 .Subscribe(macros =>
@@ -439,7 +441,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
             }
             else
             {
-                (_objectTreePanel.Parent as ISideToolbar).ShowPanel(SidePanelsType.Left);
+                (_objectTreePanel.Parent as ISideToolbar).ShowPanel(SidePanelsType.ObjectTreePanel);
             }
           
         }
@@ -491,7 +493,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
             // All constraints are dropped and rebuilt from scratch on every call, so each branch
             // must fully place every control it shows.
             var layout = (Framework.UI.Layouts.SpringLayout)Layout;
-            layout.DiscardContstraints();
+            layout.DiscardConstraints();
             // The current selector view is removed first so it can be reattached between whichever
             // neighbours the branches below choose.
             layout.RemoveLayoutControl(_currentSelectorView);
@@ -669,7 +671,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
         private void initializeMacroRunButton()
         {
             MacroDropDownButton = _controlsFactory.CreateDropDownButton(MACRO_RUN_BUTTON);
-            MacroDropDownButton.MenuDropDirection = MenuDropDirection.OpenBottom;
+            MacroDropDownButton.MenuDropDirection = MenuDropDirection.DownLeftCorner;
             // An empty menu is set up front so setConstraints can read DropDownMenu.Items before
             // any macros arrive.
             MacroDropDownButton.DropDownMenu = _controlsFactory.CreateContextMenu(MACRO_RUN_MENU);
@@ -706,7 +708,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
 
             Controls.Add(_modeArch);
 
-            bool isAllCamerasToLive = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAvailable_VideoAccess);
+            bool isAllCamerasToLive = SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.LoginAsSecurityControl);
             LayoutSelectorPresenter
                 = new LayoutSelectorButtonPresenter(
                    _controlsFactory, _saveButton, _cancelButton, _modeLive, _modeArch, ResolutionSelectionPanel, isAllCamerasToLive);
@@ -794,7 +796,7 @@ namespace DRAREREX.System.ControlPanel.Controls.LayoutingPanel
         private void resizeSplitter_MouseMove(object sender, ChainedMouseEventArgs e)
         {
             // Only drags with the splitter pressed resize; plain hover moves are ignored.
-            if ((ResizeSplitter.State & ControlState.Pressed) == ControlState.Pressed)
+            if ((ResizeSplitter.State & ButtonState.Pressed) == ButtonState.Pressed)
             {
                 setNewDesktopLayoutToolbarSize(e.Location);
             }

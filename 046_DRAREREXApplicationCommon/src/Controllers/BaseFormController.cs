@@ -105,7 +105,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         protected SideToolbarExtender SideToolbarExtender;
 
-        protected TopPanelExtender TopPanelExtender;
+        protected FormExtenders.TopPanelExtender TopPanelExtender;
 
         protected readonly IApplicationEnvironment Environment;
 

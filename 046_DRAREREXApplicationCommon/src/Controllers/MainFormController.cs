@@ -100,7 +100,7 @@ namespace DRAREREX.Application.Common.Controllers
             LoadSequence.Register<IVideoControllersFactory>(new VideoControllersFactory(BusinessProvider));
             LoadSequence.Register(FormBuilder.ControlsFactory);
 
-            TopPanelExtender = new TopPanelExtender(FrameTimer, VideoMonitorModel, FormBuilder.ControlsFactory, FormBuilder.VideoControlsFactory);
+            TopPanelExtender = new FormExtenders.TopPanelExtender(FrameTimer, VideoMonitorModel, FormBuilder.ControlsFactory, FormBuilder.VideoControlsFactory);
             LoadSequence.Add(TopPanelExtender);
             BuildForm();
 

@@ -19,7 +19,7 @@ namespace DRAREREX.Application.Common.Controllers
     /// the host control or over the panel. It also stays while a dependent drop-down panel is
     /// open and outside monitoring mode (system page, layout editing).
     /// </summary>
-    public sealed class TopPanelController : IDisposable
+    public sealed partial class TopPanelController : IDisposable
     {
         /// <summary>
         /// Timer period in milliseconds; the panel moves one SLIDE_STEP per tick.

@@ -24,7 +24,7 @@ namespace DRAREREX.Application.Common.JoysticService
         /// Joystick commands are run only while the root pane contains focus; a missing top panel
         /// leaves the executor without a layout selector.
         /// </summary>
-        public JoysticServiceManager(IWidget rootPane, ITelemetryServiceProxy telemetryServiceProxy, IVideoMonitorView view, IArchiveController archiveController, IMonitorController monitorController, TopPanelExtender topPanelExtender, IBusinessLayerProvider businessLayerProvider)
+        public JoysticServiceManager(IWidget rootPane, ITelemetryServiceProxy telemetryServiceProxy, IVideoMonitorView view, IArchiveController archiveController, IMonitorController monitorController, FormExtenders.TopPanelExtender topPanelExtender, IBusinessLayerProvider businessLayerProvider)
         {
             _rootPane = Guard.ArgumentNotNull(rootPane, "rootPane");
             _rootPane.ContainsFocusChanged += rootPane_ContainsFocusChanged;

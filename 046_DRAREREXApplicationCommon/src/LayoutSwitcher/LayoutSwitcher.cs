@@ -35,7 +35,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         private readonly ISystemMonitorController _systemMonitor;
         private readonly IMonitorController _monitorController;
         private readonly ILayoutForCameraStrategy _layoutStrategy;
-        private readonly TopPanelExtender _topPanelExtender;
+        private readonly FormExtenders.TopPanelExtender _topPanelExtender;
         private readonly IList<BaseLayoutSwitcherWatcher> _watchers = new List<BaseLayoutSwitcherWatcher>();
 
         public LayoutSwitcher(
@@ -43,7 +43,7 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             IDesktopLayoutController desktopLayoutController,
             IMonitorController monitorController,
             ILayoutForCameraStrategy layoutStrategy,
-            TopPanelExtender topPanelExtender,
+            FormExtenders.TopPanelExtender topPanelExtender,
             IBusinessLayerProvider blProvider)
             : base(blProvider)
         {

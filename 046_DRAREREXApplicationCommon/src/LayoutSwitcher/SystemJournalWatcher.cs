@@ -22,9 +22,9 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         /// </summary>
         private IJournalsController _journalsController;
 
-        private readonly TopPanelExtender _topPanelExtender;
+        private readonly FormExtenders.TopPanelExtender _topPanelExtender;
 
-        public SystemJournalWatcher(TopPanelExtender topPanelExtender)
+        public SystemJournalWatcher(FormExtenders.TopPanelExtender topPanelExtender)
         {
             _topPanelExtender = Guard.ArgumentNotNull(topPanelExtender, nameof(topPanelExtender));
 

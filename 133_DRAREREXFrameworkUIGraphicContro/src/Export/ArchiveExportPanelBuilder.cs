@@ -85,9 +85,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Export
 
             // Arguments are positional and must match the ExportPanel constructor order; swapping
             // two same-typed buttons would compile but wire the wrong controls.
-            return new ExportPanel(EXPORT_PANEL_SKIN_ID, _factory.CreateGraphicControlRenderer(), _factory.LayerFactory,
-                leftIcon, exportInfoLabel, messageCountLabel, exportInfoButton, cancelExportButton, previuosArchiveMessage, nextArchiveMessage, openFolderButton, 
-                closeArchiveMessageButton, closeAllArchiveMessageButton);
+            // The current ExportPanel makes its own parts (older call shape mapped here).
+            return new ExportPanel(EXPORT_PANEL_SKIN_ID, _factory);
         }
 
         public IImportPanel BuildImport()

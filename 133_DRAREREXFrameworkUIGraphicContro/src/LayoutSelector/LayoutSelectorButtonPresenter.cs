@@ -33,7 +33,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 
 namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
 {
-    public class LayoutSelectorButtonPresenter : ILayoutSelectorButtonPresenter, IDisposable
+    public partial class LayoutSelectorButtonPresenter : ILayoutSelectorButtonPresenter, IDisposable
     {
         public const string DROPDOWN_BUTTON_SKIN_ID = "{F89EF3E8-44BB-4674-9379-730A3A0E1B1A}";
         public const string LAYOUT_MENU_ITEM_SKIN_ID = "{A4654989-2CA8-41b2-865D-9D153DAE72AD}";

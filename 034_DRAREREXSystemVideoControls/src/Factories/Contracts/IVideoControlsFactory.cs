@@ -62,6 +62,13 @@ namespace DRAREREX.System.Video.Factories.Contracts
 
         IFolderSelectorView CreateFolderSelectorView(bool isTopPanel);
 
+        // The older call shapes of 172's LayoutingPanel: a camera selector and the top panel's folder selector,
+        // inert or disabled where the user's rights do not allow them.
+
+        DRAREREX.System.Video.Contracts.Controls.CameraSelector.ICameraSelectorView CreateCameraSelectorView(string skinId, bool disableByLicense);
+
+        IFolderSelectorView CreateFolderSelectorView(bool createVirtualGroupItem, bool disableByLicense);
+
         // The rest of what 128's VideoControlsFactory makes and its callers (128's board builders, 119's
         // board controllers, 046's form builder and alert panel extender) ask for.
 
