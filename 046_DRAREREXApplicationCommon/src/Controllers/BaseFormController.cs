@@ -224,7 +224,7 @@ namespace DRAREREX.Application.Common.Controllers
 
             // The area zoom extender is created in the constructor because BuildForm passes it to
             // FormBuilder.Build among the extenders.
-            _areaZoomExtender = new AreaZoomExtender();
+            _areaZoomExtender = new FormExtenders.AreaZoomExtender();
             LoadSequence.Add(_areaZoomExtender);
 
             LayoutForCameraStrategy = new LayoutForCameraStrategy(BusinessProvider);
@@ -569,7 +569,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         #region AreaZoomController
 
-        private readonly AreaZoomExtender _areaZoomExtender;
+        private readonly FormExtenders.AreaZoomExtender _areaZoomExtender;
 
         private void subscribeOnAreaZoomEvents()
         {
