@@ -108,15 +108,15 @@ namespace DRAREREX.Application.Common
         /// </summary>
         private void updateMapPadding(object sender, EventArgs args) 
         {
-            // The 18-pixel bottom padding is kept only in a plain video layout with a selected
-            // channel, no search or layout editing, default zoom and a visible button; any other
-            // state clears it.
-            if (_videoMonitorView.ViewMode.MapViewMode != MapViewMode.MapVideo && 
-                _videoMonitorView.ViewMode.MapViewMode != MapViewMode.VideoMap && 
+            // The 18-pixel bottom padding is kept only while the map is neither alone nor closed,
+            // with a selected channel, no search or layout editing, default zoom and a visible
+            // button; any other state clears it.
+            if (_videoMonitorView.ViewMode.MapViewMode != MapViewMode.FullscreenMap && 
+                _videoMonitorView.ViewMode.MapViewMode != MapViewMode.CloseMapScreen && 
                 _videoMonitorView.ChannelContainer.SelectedControl != null &&
                 !_videoMonitorView.IsSearchingOn &&
                 !_videoMonitorView.IsLayoutOrImmersionEditingMode &&
-                _videoMonitorView.MonitorZoomController.Step == ZoomStep.DefaultZoomStep &&
+                _videoMonitorView.MonitorZoomController.Step == ZoomStep.ZoomZero &&
                 MapButton.IsVisible)
             {
                 // Assigning only on change avoids setting the property when the value is already

@@ -131,7 +131,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         #region extenders
 
-        protected MapButtonExtender SlideButtonsExtender;
+        protected FormExtenders.MapButtonExtender SlideButtonsExtender;
 
         protected AlertPanelExtender AlertPanelExtender;
 
@@ -276,7 +276,7 @@ namespace DRAREREX.Application.Common.Controllers
                 new IFormExtender[] { SideToolbarExtender });
             LoadSequence.Add(MapToolbarExtender);
 
-            SlideButtonsExtender = new MapButtonExtender(FormBuilder.ControlsFactory);
+            SlideButtonsExtender = new FormExtenders.MapButtonExtender(FormBuilder.ControlsFactory);
             LoadSequence.Add(SlideButtonsExtender);
 
             AlertPanelExtender = new AlertPanelExtender(FormBuilder.VideoControlsFactory, TopPanelExtender, SideToolbarExtender);
