@@ -7,6 +7,7 @@ using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Layouts;
 using DRAREREX.Framework.UI.Layouts.Springs;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map.Contracts;
 using System;
 using System.Collections.Generic;

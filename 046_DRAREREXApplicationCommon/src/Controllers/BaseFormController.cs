@@ -101,7 +101,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         protected readonly FrameTimer FrameTimer;
 
-        protected MapToolbarExtender MapToolbarExtender;
+        protected FormExtenders.MapToolbarExtender MapToolbarExtender;
 
         protected SideToolbarExtender SideToolbarExtender;
 
@@ -270,7 +270,7 @@ namespace DRAREREX.Application.Common.Controllers
                 TopPanelExtender != null ? new IFormExtender[] { TopPanelExtender } : null);
             LoadSequence.Add(SideToolbarExtender);
 
-            MapToolbarExtender = new MapToolbarExtender(
+            MapToolbarExtender = new FormExtenders.MapToolbarExtender(
                 FormBuilder.ControlsFactory,
                 ServiceLocator.GetInstance<IMapSystemFactory>(),
                 new IFormExtender[] { SideToolbarExtender });
