@@ -61,7 +61,7 @@ namespace DRAREREX.Application.Common
 
 
             AlertPanelExtender.ProcessFormLoaded( VideoMonitorModel, controllerManager, MonitorController,
-                FormBuilder.VideoMonitorView );
+                FormBuilder.VideoMonitorView, null );
 
 
             // The saved layout is applied last, after every controller the layout may touch is

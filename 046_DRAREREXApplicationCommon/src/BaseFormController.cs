@@ -226,8 +226,8 @@ namespace DRAREREX.Application.Common
             // MonitorController needs ArchiveController and BoardFactory, so those two are created
             // just before it.
             MonitorController = new MonitorController(VideoMonitorModel, ArchiveController,
-                this.FormBuilder.VideoMonitorView, BoardFactory);
-            _queryArchiveProcessor = new QueryArchiveAsyncProcessor(VideoMonitorModel);
+                this.FormBuilder.VideoMonitorView, ControlsFactory, BoardFactory);
+            _queryArchiveProcessor = new QueryArchiveAsyncProcessor();
             LoadSequence.Add(_queryArchiveProcessor);
             _sliceArchiveAsyncProcessor = new SliceArchiveAsyncProcessor();
             LoadSequence.Add(_sliceArchiveAsyncProcessor);
@@ -415,7 +415,7 @@ namespace DRAREREX.Application.Common
         {
             ITrackDataUpdaterPartBuilder alertTB =
                 new TrackDataUpdaterPartBuilderForAlert(
-                    queryReactedAlertsAsyncProcessor, VideoMonitorModel);
+                    queryReactedAlertsAsyncProcessor);
             ITrackDataUpdaterPartBuilder momentQuestTB =
                 new TrackDataUpdaterPartBuilderForMomentQuest(
                     momentQuestAsyncProcessor);
@@ -563,16 +563,16 @@ namespace DRAREREX.Application.Common
             {
                 return null;
             }
-            else if (BusinessProvider.AlertWorkflowProcessor.ProcessedAlert.Value.Zone == adapter.Zone)
+            else if (BusinessProvider.AlertWorkflowProcessor.ProcessedAlert.Zone == adapter.Zone)
             {
-                return BusinessProvider.AlertWorkflowProcessor.ProcessedAlert.Value;
+                return BusinessProvider.AlertWorkflowProcessor.ProcessedAlert;
             }
 
 
             return adapter.Zone.NextRecentAlertForReview;
         }
 
-        private void areaZoomController_ZoomToAreaRequested(object sender, ZoomToAreaRequestedEventArgs e)
+        private async void areaZoomController_ZoomToAreaRequested(object sender, ZoomToAreaRequestedEventArgs e)
         {
             try
             {
@@ -588,7 +588,7 @@ namespace DRAREREX.Application.Common
                 }
                 else if (TelemetryController != null)
                 {
-                    TelemetryController.ZoomToArea(e.ZoomedArea);
+                    await TelemetryController.ZoomToAreaAsync(e.ZoomedArea);
                 }
             }
             catch (Exception exception)
@@ -597,7 +597,7 @@ namespace DRAREREX.Application.Common
             }
         }
 
-        private void areaZoomController_PointMoveCommandRequested(object sender, DataEventArgs<PointF> e)
+        private async void areaZoomController_PointMoveCommandRequested(object sender, DataEventArgs<PointF> e)
         {
             if (TelemetryController == null)
             {
@@ -606,7 +606,7 @@ namespace DRAREREX.Application.Common
 
             try
             {
-                TelemetryController.PointMove(e.Data);
+                await TelemetryController.PointMoveAsync(e.Data);
             }
             catch (Exception exception)
             {
@@ -716,7 +716,7 @@ namespace DRAREREX.Application.Common
                 ArchiveModel.ReassignTrackToViewport(track.Id, innerViewportId, newViewportId);
                 if (channel != null && channel.VmdaSources.Any())
                 {
-                    VideoMonitorModel.Model.ConnectVmdaTracking(newViewportId, channel.VmdaSources, false);
+                    VideoMonitorModel.Model.ConnectVmdaTracking(newViewportId, channel.VmdaSources);
                 }
             }   
         }
@@ -729,12 +729,12 @@ namespace DRAREREX.Application.Common
             // nothing changes.
             if (tempLayout || (lastAppliedLayout != null && !lastAppliedLayout.Cells.Any(cell => cell.CameraAdapter == cameraAdapter)))
             {
-                ILayout newLayout =  tempLayout ? BusinessProvider.LayoutManager.CreateOneKratorLayoutForCamera(cameraAdapter, false) : LayoutForCameraStrategy.GetSuitableLayout(cameraAdapter);
+                ILayout newLayout =  tempLayout ? BusinessProvider.LayoutManager.CreateOneKratorLayoutForCamera(cameraAdapter) : LayoutForCameraStrategy.GetSuitableLayout(cameraAdapter);
                 // A layout not yet in the collection must be created first, and that needs the
                 // layout editing permission. Without it the request is dropped without notice.
-                if (!BusinessProvider.LayoutManager.LayoutCollection.Contains(newLayout))
+                if (!BusinessProvider.LayoutManager.SelectLayouts().Contains(newLayout))
                 {
-                    if (!SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.LayoutEditing))
+                    if (!SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.Create))
                     {
                         return;
                     }
@@ -812,7 +812,7 @@ namespace DRAREREX.Application.Common
             
             // Zooming past step One hides the side panels and the map. Going back to step One
             // restores what was hidden.
-            if (FormBuilder.VideoMonitorView.MonitorZoomController.Step != ZoomStep.One)
+            if (FormBuilder.VideoMonitorView.MonitorZoomController.Step != ZoomStep.Origin)
             {
                 DataEventHandler<SidePanelsType> onLeftPanelVisibilityChanged =
                     delegate (object ss, DataEventArgs<SidePanelsType> ee) {
@@ -853,7 +853,7 @@ namespace DRAREREX.Application.Common
                     _mapViewMode = MapToolbarExtender.MapSelectorController.MapController.MapViewMode;
                 }
 
-                MapToolbarExtender.MapSelectorController.MapController.ApplyMapViewMode(MapViewMode.Hidden);
+                MapToolbarExtender.MapSelectorController.MapController.ApplyMapViewMode(MapViewMode.LayoutOnly);
 
             }
             else if (_leftSidePanelType != null || _rightSidePanelType != null || _mapViewMode != null)

@@ -72,9 +72,9 @@ namespace DRAREREX.Application.Common.FormExtenders {
         /// <summary> Saver of configuration. </summary>
         private AlertPanelConfigurationSaver _alertPanelConfigurationSaver;
         /// <summary> Top panel for topPanel toolbar. </summary>
-        private readonly TopPanelExtender _topPanelExtender;
+        private readonly IAlertPanelTopPanel _topPanelExtender;
         /// <summary> Panel for sideToolbars (left and right side toolbars). </summary>
-        private readonly SideToolbarExtender _sideToolbarExtender;
+        private readonly IAlertPanelSideToolbars _sideToolbarExtender;
         // Controls
         private IAlertPanel _alertPanel;
         /// <summary>
@@ -113,7 +113,7 @@ namespace DRAREREX.Application.Common.FormExtenders {
         /// <param name="videoControlsFactory">Factory of Video Controls.</param>
         /// <param name="topPanelExtender">Panel for toolbars</param>
         /// <param name="sideToolbarExtender">Panel for sideToolbars (left and right side toolbars)</param>
-        public AlertPanelExtender(IVideoControlsFactory videoControlsFactory, TopPanelExtender topPanelExtender, SideToolbarExtender sideToolbarExtender) {
+        public AlertPanelExtender(IVideoControlsFactory videoControlsFactory, IAlertPanelTopPanel topPanelExtender, IAlertPanelSideToolbars sideToolbarExtender) {
             _videoControlsFactory = Guard.ArgumentNotNull(videoControlsFactory, "videoControlsFactory");
             // Configuration storage and the business provider come from the service locator, not
             // from the constructor arguments.

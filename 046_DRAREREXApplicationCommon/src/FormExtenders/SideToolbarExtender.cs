@@ -42,7 +42,7 @@ namespace DRAREREX.Application.Common.FormExtenders
     /// Adds the left and right side toolbars, the storyboard and its buttons to a template form.
     /// Call ExtendForm before any other member. Every other member reads the controls it creates.
     /// </summary>
-    public class SideToolbarExtender : BaseFormExtender
+    public class SideToolbarExtender : BaseFormExtender, IAlertPanelSideToolbars
     {
         public const string OBJECT_TREE_PANEL_SKIN = "{996DAB7D-F5E6-4C33-9A4C-7F82365324A8}";
         public const string TELEMETRY_PANEL_SKIN = "{13203996-698A-45e7-84EA-9DC7B3253B30}";

@@ -61,7 +61,7 @@ namespace DRAREREX.Application.Common.FormExtenders
     /// controllers and registers several of them in the ServiceLocator. Dispose unregisters them.
     /// It also exposes tab ids and internal state to custom UI Automation through HelpText.
     /// </summary>
-    public sealed class TopPanelExtender : BaseFormExtender, IUIAHelpTextSupport
+    public sealed class TopPanelExtender : BaseFormExtender, IUIAHelpTextSupport, IAlertPanelTopPanel
     {
         #region Not serialized fields
 
