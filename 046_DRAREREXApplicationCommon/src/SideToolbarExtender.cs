@@ -19,16 +19,18 @@ namespace DRAREREX.Application.Common
     using DRAREREX.Framework.UI.Contracts.GraphicControls.SearchToolbar;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.TelemetryPanel;
+    using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.Archive;
     using DRAREREX.Framework.UI.Contracts.GraphicControls.Widget;
     using DRAREREX.Framework.UI.Contracts.LayoutManager;
     using DRAREREX.Framework.UI.Contracts.Zoom;
+    using DRAREREX.Framework.UI.GraphicControls;
     using DRAREREX.Framework.UI.Layouts;
     using DRAREREX.Framework.UI.Layouts.Springs;
     using DRAREREX.Framework.UI.LocalizableResources;
     using DRAREREX.Framework.Utility;
     using DRAREREX.System.Video.Contracts;
     using DRAREREX.System.Video.Contracts.Controllers.Archive;
-    using DRAREREX.System.Video.Contracts.Controls.CameraSelector;
+    using DRAREREX.System.Video.Contracts.Controls.FolderSelector;
     using DRAREREX.System.Video.Contracts.Controls.Monitor;
     using DRAREREX.System.Video.Controllers;
     using DRAREREX.System.Video.Controllers.Archive.SearchFragments;
@@ -220,7 +222,7 @@ namespace DRAREREX.Application.Common
             EventBoardController = new EventBoardBuilder(_videoMonitorView, VideoFactory).Create() as EventBoardController;
             // The event board sits in the right toolbar and may only use the small view state,
             // with a fixed 200 px width and no title.
-            EventBoardController.BoardContainer.SetAllowedViewStates(new List<BoardViewState> { BoardViewState.Small });
+            EventBoardController.BoardContainer.SetAllowedViewStates(new List<BoardViewState> { BoardViewState.LiveVideoMode });
             EventBoardController.BoardContainer.Size = new Size(200, 0);
             EventBoardController.BoardContainer.Board.BoardTitle = "";
 
@@ -237,8 +239,8 @@ namespace DRAREREX.Application.Common
 
             // Auxiliary windows embed the folder selector in the object tree. The main form passes
             // null, so its tree has no selector.
-            FolderSelectorView = VideoFactory.CreateFolderSelectorView(_form.IsMain, !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.CameraSelector));
-            ObjectTreePanel = ControlsFactory.CreateObjectTreePanel(OBJECT_TREE_PANEL_SKIN,
+            FolderSelectorView = VideoFactory.CreateFolderSelectorView(_form.IsMain, !SecurityPermissionChecker.CheckFeatureAccessForMainDomain(Norvivio.Bl.Security.EFeatureAccess.FeatureAccessObjectPanelAndCameraSearchPanel));
+            ObjectTreePanel = ControlsFactory.CreateOlderObjectTreePanel(OBJECT_TREE_PANEL_SKIN,
                 _businessProvider.LayoutManager, _businessProvider, (IGraphicControl)(_form.IsMain ? null : FolderSelectorView));
             // Starting width of the tree. The drag handlers later keep it between 150 px and half
             // the root pane, or 0 when collapsed.
@@ -392,8 +394,8 @@ namespace DRAREREX.Application.Common
         {
             // The right spring pulls widgets SPRING_BUTTON_DEFAULT px left of the right toolbar to
             // make room for the tab buttons. The room is kept only while a button is shown and the
-            // monitor is at ZoomStep.Step0. Otherwise widgets reach the toolbar edge.
-            _rightButtonSpring.SetPreferredValue((_buttonsPanel.IsButtonsVisible() || _toStoryButton.IsVisible) && _videoMonitorView.MonitorZoomController.Step == ZoomStep.Step0 ? -SPRING_BUTTON_DEFAULT : 0);
+            // monitor is unzoomed. Otherwise widgets reach the toolbar edge.
+            _rightButtonSpring.SetPreferredValue((_buttonsPanel.IsButtonsVisible() || _toStoryButton.IsVisible) && _videoMonitorView.MonitorZoomController.Step == ZoomStep.Unzoomed ? -SPRING_BUTTON_DEFAULT : 0);
         }
 
         private void storyBoard_IsAnyThumbnail(object sender, EventArgs e)
@@ -488,9 +490,9 @@ namespace DRAREREX.Application.Common
 
             // Panels are registered after all constraints are set. Dependent extenders then anchor
             // their widgets between both toolbars.
-            LeftSideToolbar.AddPanel(SidePanelsType.Additional, ObjectTreePanel);
+            LeftSideToolbar.AddPanel(SidePanelsType.ObjectTreePanel, ObjectTreePanel);
             RightSideToolbar.AddPanel(SidePanelsType.Archive, ArchivePanel);
-            RightSideToolbar.AddPanel(SidePanelsType.Board, EventBoardController.BoardContainer);
+            RightSideToolbar.AddPanel(SidePanelsType.BoardPanel, EventBoardController.BoardContainer);
             RightSideToolbar.AddPanel(SidePanelsType.Telemetry, TelemetryPanel);
             if (_dependentExtenders != null)
             {

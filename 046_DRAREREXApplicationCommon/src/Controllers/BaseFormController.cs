@@ -103,7 +103,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         protected FormExtenders.MapToolbarExtender MapToolbarExtender;
 
-        protected SideToolbarExtender SideToolbarExtender;
+        protected FormExtenders.SideToolbarExtender SideToolbarExtender;
 
         protected FormExtenders.TopPanelExtender TopPanelExtender;
 
@@ -265,7 +265,7 @@ namespace DRAREREX.Application.Common.Controllers
         {
             // The top panel extender must already be set by a derived class before this is called,
             // or the side toolbar is built without it and AlertPanelExtender gets null.
-            SideToolbarExtender = new SideToolbarExtender(
+            SideToolbarExtender = new FormExtenders.SideToolbarExtender(
                 FormBuilder.ControlsFactory, FormBuilder.VideoControlsFactory, BusinessProvider,
                 TopPanelExtender != null ? new IFormExtender[] { TopPanelExtender } : null);
             LoadSequence.Add(SideToolbarExtender);
