@@ -189,7 +189,7 @@ namespace DRAREREX.Application.Common
 		private System.Video.Contracts.Controllers.Monitor.IBaseFormController createAdditionalForm(ScreenEx screen, int slideshow)
 		{
 			var form = _appFormFactory.CreateTemplateForm(string.Empty, false);
-			var controller = new AdditionalFormController(form, _model, _frameTimer, screen, slideshow);
+			var controller = new Controllers.AdditionalFormController(form, _model, _frameTimer, screen, slideshow);
 			addAdditionalForm(controller, form);
 			return controller;
 		}
