@@ -101,11 +101,11 @@ namespace DRAREREX.Application.Common.Controllers
 
         protected readonly FrameTimer FrameTimer;
 
-        protected MapToolbarExtender MapToolbarExtender;
+        protected FormExtenders.MapToolbarExtender MapToolbarExtender;
 
-        protected SideToolbarExtender SideToolbarExtender;
+        protected FormExtenders.SideToolbarExtender SideToolbarExtender;
 
-        protected TopPanelExtender TopPanelExtender;
+        protected FormExtenders.TopPanelExtender TopPanelExtender;
 
         protected readonly IApplicationEnvironment Environment;
 
@@ -131,7 +131,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         #region extenders
 
-        protected MapButtonExtender SlideButtonsExtender;
+        protected FormExtenders.MapButtonExtender SlideButtonsExtender;
 
         protected AlertPanelExtender AlertPanelExtender;
 
@@ -224,7 +224,7 @@ namespace DRAREREX.Application.Common.Controllers
 
             // The area zoom extender is created in the constructor because BuildForm passes it to
             // FormBuilder.Build among the extenders.
-            _areaZoomExtender = new AreaZoomExtender();
+            _areaZoomExtender = new FormExtenders.AreaZoomExtender();
             LoadSequence.Add(_areaZoomExtender);
 
             LayoutForCameraStrategy = new LayoutForCameraStrategy(BusinessProvider);
@@ -265,18 +265,18 @@ namespace DRAREREX.Application.Common.Controllers
         {
             // The top panel extender must already be set by a derived class before this is called,
             // or the side toolbar is built without it and AlertPanelExtender gets null.
-            SideToolbarExtender = new SideToolbarExtender(
+            SideToolbarExtender = new FormExtenders.SideToolbarExtender(
                 FormBuilder.ControlsFactory, FormBuilder.VideoControlsFactory, BusinessProvider,
                 TopPanelExtender != null ? new IFormExtender[] { TopPanelExtender } : null);
             LoadSequence.Add(SideToolbarExtender);
 
-            MapToolbarExtender = new MapToolbarExtender(
+            MapToolbarExtender = new FormExtenders.MapToolbarExtender(
                 FormBuilder.ControlsFactory,
                 ServiceLocator.GetInstance<IMapSystemFactory>(),
                 new IFormExtender[] { SideToolbarExtender });
             LoadSequence.Add(MapToolbarExtender);
 
-            SlideButtonsExtender = new MapButtonExtender(FormBuilder.ControlsFactory);
+            SlideButtonsExtender = new FormExtenders.MapButtonExtender(FormBuilder.ControlsFactory);
             LoadSequence.Add(SlideButtonsExtender);
 
             AlertPanelExtender = new AlertPanelExtender(FormBuilder.VideoControlsFactory, TopPanelExtender, SideToolbarExtender);
@@ -569,7 +569,7 @@ namespace DRAREREX.Application.Common.Controllers
 
         #region AreaZoomController
 
-        private readonly AreaZoomExtender _areaZoomExtender;
+        private readonly FormExtenders.AreaZoomExtender _areaZoomExtender;
 
         private void subscribeOnAreaZoomEvents()
         {
