@@ -33,7 +33,7 @@ using IPTZTimeoutSettings = DRAREREX.BusinessLayer.Contracts.Configuration.Setti
 
 namespace DRAREREX.BusinessLayer.Configuration
 {
-    public class ConfigurationManager : BaseConfigurationManager, IConfigurationManager
+    public partial class ConfigurationManager : BaseConfigurationManager, IConfigurationManager
     {
         #region Private fields
 

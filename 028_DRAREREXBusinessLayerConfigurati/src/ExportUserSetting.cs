@@ -14,13 +14,14 @@ namespace DRAREREX.BusinessLayer.Configuration
 {
     /// <summary>
     /// Editable copy of the export settings shown to the user; nothing reaches ConfigurationStorage
-    /// until Save is called.
+    /// or the common export settings until Save is called.
     /// </summary>
     public class ExportUserSetting : IExportUserSettings
     {
-        public ExportUserSetting()
+        public ExportUserSetting(IConfigurationManager configurationManager)
         {
             _configurationStorage = ServiceLocator.GetInstance<ConfigurationStorage>();
+            _configurationManager = configurationManager;
 
             refresh();
         }
@@ -100,61 +101,69 @@ namespace DRAREREX.BusinessLayer.Configuration
 
         private void refresh()
         {
-            VideoFormat = _configurationStorage.VideoFormat;
-            SnapshotFormat = _configurationStorage.SnapshotFormat;
-            Fps = _configurationStorage.Fps;
-            Speed = _configurationStorage.Speed;
-            VideoFileSizeInMB = _configurationStorage.VideoFileSizeInMB;
-            FrameFrequency = _configurationStorage.FrameFrequency;
+            var settings = _configurationStorage.ExportUserSettings;
+            var pdfSettings = _configurationManager.CommonExportSettings;
+            VideoFormat = (EOutputFormat)settings.OutputFormat;
+            SnapshotFormat = (EOutputFormat)settings.SnapshotFormat;
+            Fps = settings.Fps;
+            Speed = settings.Speed;
+            VideoFileSizeInMB = settings.MaxFileSizeInMb;
+            FrameFrequency = (EFrameFrequency)settings.FrameFrequency;
             // A new Pair is built on every refresh, so changes to the pair in the editor do not
             // touch storage until Save.
-            AVICodec = new Pair<string, int>(_configurationStorage.AVICodec, _configurationStorage.AVICodecQuality);
+            AVICodec = new Pair<string, int>(settings.VideoCodec, settings.VideoCodecQuality);
             PathToDirectoryOfExportingVideo = _configurationStorage.EntryPathToDirectoryOfExportingVideo;
             PathToDirectoryOfExportingSnapshot = _configurationStorage.EntryPathToDirectoryOfExportingSnapshot;
             IsExportSnapshotOnFreeze = _configurationStorage.ExportSnapshotOnFreeze;
-            IsExportTitles = _configurationStorage.ExportTitles;
-            PDFBackgroundImagePath = _configurationStorage.PDFBackgroundImagePath;
-            PDFCommentPosition = _configurationStorage.PDFCommentPosition;
-            PDFTimestampPosition = _configurationStorage.PDFTimestampPosition;
-            PDFSnapshotPosition = _configurationStorage.PDFSnapshotPosition;
-            // The same Font instance held by the storage is shared here, not copied.
-            PDFTextFont = _configurationStorage.PDFTextFont;
-            PDFTextColor = _configurationStorage.PDFTextColor;
-            PDFLayout = _configurationStorage.PDFLayout;
-            Password = _configurationStorage.ExportPassword;
+            IsExportTitles = settings.ExportTitles;
+            PDFBackgroundImagePath = pdfSettings.PdfBackgroundPath;
+            PDFCommentPosition = pdfSettings.PdfCommentPosition;
+            PDFTimestampPosition = pdfSettings.PdfTimestampPosition;
+            PDFSnapshotPosition = pdfSettings.PdfSnapshotPosition;
+            // The same Font instance held by the common export settings is shared here, not copied.
+            PDFTextFont = pdfSettings.PdfTextFont;
+            PDFTextColor = pdfSettings.PdfTextColor;
+            PDFLayout = pdfSettings.PdfLayout;
+            Password = settings.Password;
         }
 
         /// <summary>
-        /// Every property is written back before the single storage Save, so a save persists all
-        /// fields together.
+        /// Every storage property is written back before the single storage Save, so a save persists
+        /// them together; the PDF entries are then saved with the common export settings.
         /// </summary>
         public void Save()
         {
-            _configurationStorage.VideoFormat = VideoFormat;
-            _configurationStorage.SnapshotFormat = SnapshotFormat;
-            _configurationStorage.VideoFileSizeInMB = VideoFileSizeInMB;
-            _configurationStorage.FrameFrequency = FrameFrequency;
-            _configurationStorage.Fps = Fps;
-            _configurationStorage.Speed = Speed;
+            var settings = _configurationStorage.ExportUserSettings;
+            var pdfSettings = _configurationManager.CommonExportSettings;
+            settings.OutputFormat = (int)VideoFormat;
+            settings.SnapshotFormat = (int)SnapshotFormat;
+            settings.MaxFileSizeInMb = VideoFileSizeInMB;
+            settings.FrameFrequency = (int)FrameFrequency;
+            settings.Fps = Fps;
+            settings.Speed = Speed;
             // A null AVICodec throws NullReferenceException here before anything is saved to disk,
             // though earlier fields are already assigned to storage.
-            _configurationStorage.AVICodec = AVICodec.First;
-            _configurationStorage.AVICodecQuality = AVICodec.Second;
+            settings.VideoCodec = AVICodec.First;
+            settings.VideoCodecQuality = AVICodec.Second;
             _configurationStorage.EntryPathToDirectoryOfExportingVideo = PathToDirectoryOfExportingVideo;
             _configurationStorage.EntryPathToDirectoryOfExportingSnapshot = PathToDirectoryOfExportingSnapshot;
             _configurationStorage.ExportSnapshotOnFreeze = IsExportSnapshotOnFreeze;
-            _configurationStorage.ExportTitles = IsExportTitles;
-            _configurationStorage.PDFBackgroundImagePath = PDFBackgroundImagePath;
-            _configurationStorage.PDFCommentPosition = PDFCommentPosition;
-            _configurationStorage.PDFTimestampPosition = PDFTimestampPosition;
-            _configurationStorage.PDFSnapshotPosition = PDFSnapshotPosition;
-            _configurationStorage.PDFTextFont = PDFTextFont;
-            _configurationStorage.PDFTextColor = PDFTextColor;
-            _configurationStorage.PDFLayout = PDFLayout;
-            _configurationStorage.ExportPassword = Password;
+            settings.ExportTitles = IsExportTitles;
+            settings.Password = Password;
             _configurationStorage.Save();
+            // The PDF entries are the common export settings', which the server keeps.
+            pdfSettings.PdfBackgroundPath = PDFBackgroundImagePath;
+            pdfSettings.LoadPdfBackgroundDataFromFile();
+            pdfSettings.PdfCommentPosition = PDFCommentPosition;
+            pdfSettings.PdfTimestampPosition = PDFTimestampPosition;
+            pdfSettings.PdfSnapshotPosition = PDFSnapshotPosition;
+            pdfSettings.PdfTextFont = PDFTextFont;
+            pdfSettings.PdfTextColor = PDFTextColor;
+            pdfSettings.PdfLayout = PDFLayout;
+            _configurationManager.SaveCommonExportSettings(pdfSettings);
         }
 
         private readonly ConfigurationStorage _configurationStorage;
+        private readonly IConfigurationManager _configurationManager;
     }
 }

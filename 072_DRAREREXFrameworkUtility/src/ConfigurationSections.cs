@@ -59,6 +59,16 @@ namespace DRAREREX.Framework.UI.Utility
 
         [ConfigurationProperty("SubtitleCast")]
         public SubtitleCastElement SubtitleCast { get => (SubtitleCastElement)base["SubtitleCast"]; set => base["SubtitleCast"] = value; }
+
+        // the older export page's entries (028 ExportUserSetting)
+        [ConfigurationProperty("snapshotFormat", DefaultValue = 0)]
+        public int SnapshotFormat { get => (int)base["snapshotFormat"]; set => base["snapshotFormat"] = value; }
+
+        [ConfigurationProperty("exportTitles", DefaultValue = false)]
+        public bool ExportTitles { get => (bool)base["exportTitles"]; set => base["exportTitles"] = value; }
+
+        [ConfigurationProperty("password", DefaultValue = "")]
+        public string Password { get => (string)base["password"]; set => base["password"] = value; }
     }
 
     /// <summary>

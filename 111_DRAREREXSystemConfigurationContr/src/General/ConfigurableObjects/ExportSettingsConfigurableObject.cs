@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
@@ -74,7 +75,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
             _editor.SetExportFormatData(_videoFormatList, ExportFormat.Create(BusinessObject.VideoFormat),
                                         _snapshotFormatList, ExportFormat.Create(BusinessObject.SnapshotFormat));
             _editor.FileSize = BusinessObject.VideoFileSizeInMB;
-            _editor.FrameRate = BusinessObject.FrameFrequency;
+            _editor.FrameRate = (Norvivio.Bl.Mmexport.EFrameFrequency)BusinessObject.FrameFrequency;
             _editor.Fps = BusinessObject.Fps;
             _editor.Speed = BusinessObject.Speed;
             _editor.AVICodec = BusinessObject.AVICodec;
@@ -160,7 +161,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
         {
             BusinessObject.VideoFormat = _editor.SelectedVideoFormat.Format;
             BusinessObject.VideoFileSizeInMB = _editor.FileSize;
-            BusinessObject.FrameFrequency = _editor.FrameRate;
+            BusinessObject.FrameFrequency = (EFrameFrequency)_editor.FrameRate;
             BusinessObject.Fps = _editor.Fps;
             BusinessObject.Speed = _editor.Speed;
             BusinessObject.AVICodec = _editor.AVICodec;

@@ -9,7 +9,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
     /// Holds the current user's settings groups; CancelChanges drops unsaved edits and the Save
     /// methods store one group each.
     /// </summary>
-    public interface IConfigurationManager : IDisposable
+    public partial interface IConfigurationManager : IDisposable
     {
         IUser CurrentUser { get; }
         ISystemConfigurationStorage ApplicationConfiguration { get; }
