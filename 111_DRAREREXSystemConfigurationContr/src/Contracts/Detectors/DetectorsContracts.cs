@@ -16,6 +16,9 @@ namespace DRAREREX.System.Configuration.Contracts.Detectors
         void AttachView();
 
         void DetachView();
+
+        /// <summary>The older automatic rules (IRule) the controller shows now (111 RulesRestrictionController).</summary>
+        IEnumerable<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.IRule> ActiveRules { get; }
     }
 
     /// <summary>

@@ -1,4 +1,7 @@
+using global::System.Collections.Generic;
+using global::System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.Views;
 
@@ -18,6 +21,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 			_ownerObject = Guard.ArgumentNotNull(owner, nameof(owner));
 			_rulesView = rulesView;
 		}
+
+		/// <summary>
+		/// The older rules (IRule) shown: none, in either form (the current form's rules are its macros).
+		/// </summary>
+		public IEnumerable<IRule> ActiveRules => Enumerable.Empty<IRule>();
 
 		/// <summary>True for the older form, which has no dialog and no macros.</summary>
 		private bool clearOlderRulesView()

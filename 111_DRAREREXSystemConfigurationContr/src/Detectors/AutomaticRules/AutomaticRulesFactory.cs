@@ -1,7 +1,7 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
@@ -25,30 +25,30 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
                     // are always left null from this path.
                     rule = CreateRecordToArchiveRule(businessLayerProvider, ownerObject, restrictionController);
                     break;
-                case RuleType.SmsRule:
+                case RuleType.SmsNotificationRule:
                     rule = CreateSmsRule(businessLayerProvider, ownerObject, restrictionController, (SmsNotification?)action);
                     break;
-                case RuleType.EMailRule:
+                case RuleType.EmailNotificationRule:
                     rule = CreateEMailRule(businessLayerProvider, ownerObject, restrictionController, (EmailNotification?)action);
                     break;
-                case RuleType.VoiceRule:
+                case RuleType.VoiceNotificationRule:
                     // Voice and run-program rules are created without ownerObject, and the layout
                     // and run-program rules also get no business layer provider.
                     rule = CreateVoiceRule(businessLayerProvider, restrictionController, (VoiceNotification?)action);
                     break;
-                case RuleType.RelayRule:
+                case RuleType.SwitchRelayRule:
                     rule = CreateRelayRule(businessLayerProvider, ownerObject, restrictionController, (SwitchRelay?)action);
                     break;
-                case RuleType.TelemetryRule:
+                case RuleType.TelemetryDirectionRule:
                     rule = CreateTelemetryRule(businessLayerProvider, ownerObject, restrictionController, (GotoPreset?)action);
                     break;
-                case RuleType.LayoutRule:
+                case RuleType.OpenLayoutRule:
                     // This call takes restrictionController before ownerObject, unlike the other
                     // creation methods, and both layout and run-program rules read action as a
                     // GuiAction.
                     rule = CreateLayoutRule(restrictionController, ownerObject, (GuiAction?)action);
                     break;
-                case RuleType.RunProgramRule:
+                case RuleType.RunProgram:
                     rule = CreateRunProgramRule(restrictionController, (GuiAction?)action);
                     break;
             }

@@ -15,6 +15,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
             : base(new[] { rulesContainer.GetAutomaticRules() })
         {
             _camera = camera;
+            RulesContainer = rulesContainer;
         }
 
         public override IFriendlyNamedComponent Parent => _camera ?? base.Parent;

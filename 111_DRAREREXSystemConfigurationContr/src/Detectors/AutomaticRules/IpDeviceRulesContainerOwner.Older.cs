@@ -10,6 +10,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
         public IpDeviceRulesContainerOwner(IIpDevice ipDevice, RulesContainer rulesContainer)
             : this(ipDevice, new[] { rulesContainer.GetAutomaticRules() })
         {
+            RulesContainer = rulesContainer;
         }
     }
 }

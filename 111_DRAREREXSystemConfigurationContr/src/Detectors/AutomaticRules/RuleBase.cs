@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
-using DRAREREX.Framework.UI.Contracts.Exceptions;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.Views;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 

@@ -19,6 +19,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
         /// <summary>The components whose events trigger the rules (older owners only).</summary>
         protected IEnumerable<IAutomaticRulesTrigger> Triggers { get; }
 
+        /// <summary>The rules container the older owner was made from (older owners only).</summary>
+        public RulesContainer RulesContainer { get; protected set; }
+
         public virtual IFriendlyNamedComponent Parent => null;
 
         public virtual ContainerOwnerType OwnerType => ContainerOwnerType.Camera;

@@ -10,6 +10,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
     using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
     using IRule = DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.IRule;
+    using DRAREREX.Framework.BaseUtils;
     using DRAREREX.Framework.Utility;
     using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
@@ -200,7 +201,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
             var result = from host in _businessLayerProvider.Domain.Hosts
                          from ipDevice in host.IpDevices
                          from ptz in ipDevice.Equipment.PTZs
-                         where ptz.IsActivated && !usedTelemetries.Contains(ptz) && ptz.GetPresets().Any()
+                         where ptz.IsActivated && !usedTelemetries.Contains(ptz) && ptz.GetPresetsInfoAsync().Result.Any()
                          select new { ipDevice, ptz };
 
             return result.Select(c => new KeyValuePair<IIpDevice, ITelemetry>(c.ipDevice, c.ptz));

@@ -6,7 +6,7 @@ namespace garvito.ngp.BusinessLayer
     /// The automatic rules of a detector, a sensor or a zone's schedule (older business layer): the actions (RuleAction
     /// structs) its events start.
     /// </summary>
-    public class DetectorAutoRules
+    public partial class DetectorAutoRules
     {
         public IList<object> Actions { get; set; }
     }

@@ -1,4 +1,5 @@
 using DRAREREX.BusinessLayer.Contracts.Domain;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 
 namespace garvito.ngp.BusinessLayer
 {
@@ -7,5 +8,9 @@ namespace garvito.ngp.BusinessLayer
     /// </summary>
     public interface IDetector2Event : IDetectorEvent
     {
+        /// <summary>The macro the event starts (111 EmptyProxyDetector2Event).</summary>
+        IMacro GetAutomaticRules();
+
+        void SetAutomaticRules(IMacro macro);
     }
 }

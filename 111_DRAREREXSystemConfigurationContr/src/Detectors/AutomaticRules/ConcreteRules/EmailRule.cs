@@ -7,6 +7,7 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Detect
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.UI.LocalizableResources;
 using garvito.ngp.BusinessLayer;
@@ -98,7 +99,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
 		public override RuleType Type
 		{
-			get { return RuleType.Email; }
+			get { return RuleType.EmailNotificationRule; }
 		}
 
 		protected override void ApplyCurrentValuesToRule(IAutomaticRulesCollector collector)
@@ -181,7 +182,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 				Reinitialize();
 		}
 
-		private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+		private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
 		{
 			// Only notifier components matter; activation changes on other components are ignored.
 			if (e.Data is INotifier && !IsDeleted)

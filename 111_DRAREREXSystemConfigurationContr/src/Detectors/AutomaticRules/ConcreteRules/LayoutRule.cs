@@ -8,9 +8,8 @@ using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
 using DRAREREX.Framework.Utility.DependencyInjector;
-using DRAREREX.System.Configuration.Contracts.Detectors.AutomaticRules;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
 using DRAREREX.Framework.Utility;
@@ -117,7 +116,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
         public override RuleType Type
         {
-            get { return RuleType.OpenLayout; }
+            get { return RuleType.OpenLayoutRule; }
         }
 
         protected override void ApplyCurrentValuesToRule(IAutomaticRulesCollector collector)
@@ -214,7 +213,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             Reinitialize();
         }
 
-        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             if (e.Data is ICamera && !IsDeleted)
                 Reinitialize();

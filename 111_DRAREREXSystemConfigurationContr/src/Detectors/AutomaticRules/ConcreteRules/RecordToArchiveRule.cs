@@ -8,9 +8,10 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 
@@ -179,7 +180,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         #region RuleBase implementation
         public override RuleType Type
         {
-            get { return RuleType.RecordToArchive; }
+            get { return RuleType.RecordToArchiveRule; }
         }
 
         protected override void ApplyCurrentValuesToRule(IAutomaticRulesCollector collector)
@@ -284,7 +285,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
             componentPropertiesChangedObserver.IsActivatedChanged += componentPropertiesChangedObserver_IsActivatedChanged;
             componentPropertiesChangedObserver.DisplayNameChanged += componentPropertiesChangedObserver_DisplayNameChanged;
-            componentPropertiesChangedObserver.ArchiveDisplayNameChanged += componentPropertiesChangedObserver_ArchiveDisplayNameChanged;
+            componentPropertiesChangedObserver.DisplayNameChanged += componentPropertiesChangedObserver_ArchiveDisplayNameChanged;
         }
 
         private void unsubscribeFromChangeEvents()
@@ -297,7 +298,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
             componentPropertiesChangedObserver.IsActivatedChanged -= componentPropertiesChangedObserver_IsActivatedChanged;
             componentPropertiesChangedObserver.DisplayNameChanged -= componentPropertiesChangedObserver_DisplayNameChanged;
-            componentPropertiesChangedObserver.ArchiveDisplayNameChanged -= componentPropertiesChangedObserver_ArchiveDisplayNameChanged;
+            componentPropertiesChangedObserver.DisplayNameChanged -= componentPropertiesChangedObserver_ArchiveDisplayNameChanged;
         }
 
         private void collectionChangedEvents_CameraCollectionChanged(object sender, ComponentCollectionChangedEventArgs<ICamera> e)
@@ -329,15 +330,15 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             IList<KeyValuePair<string, ValueContainer<RecordToArchiveMode>>> alertModes = new List<KeyValuePair<string, ValueContainer<RecordToArchiveMode>>>();
 
             alertModes.Add(new KeyValuePair<string, ValueContainer<RecordToArchiveMode>>(StringResources.AutomaticRule_RecordToArchive_RecordToArchiveMode_Record, new ValueContainer<RecordToArchiveMode>(RecordToArchiveMode.RecordOnly)));
-            alertModes.Add(new KeyValuePair<string, ValueContainer<RecordToArchiveMode>>(StringResources.AutomaticRule_RecordToArchive_RecordToArchiveMode_RecordAndAlert, new ValueContainer<RecordToArchiveMode>(RecordToArchiveMode.AlwaysAlert)));
-            alertModes.Add(new KeyValuePair<string, ValueContainer<RecordToArchiveMode>>(StringResources.AutomaticRule_RecordToArchive_RecordToArchiveMode_RecordAndAlertIfNoActive, new ValueContainer<RecordToArchiveMode>(RecordToArchiveMode.AlertIfNoActiveDetectorsInZone)));
+            alertModes.Add(new KeyValuePair<string, ValueContainer<RecordToArchiveMode>>(StringResources.AutomaticRule_RecordToArchive_RecordToArchiveMode_RecordAndAlert, new ValueContainer<RecordToArchiveMode>(RecordToArchiveMode.RecordAndAlert)));
+            alertModes.Add(new KeyValuePair<string, ValueContainer<RecordToArchiveMode>>(StringResources.AutomaticRule_RecordToArchive_RecordToArchiveMode_RecordAndAlertIfNoActive, new ValueContainer<RecordToArchiveMode>(RecordToArchiveMode.RecordAndAlertIfNoActive)));
 
             _alertModeProperty.UpdateList(alertModes); ;
         }
 
         private RaiseAlert.ERaiseMode getRaiseAlertMode()
         {
-            return _alertModeProperty.Value.Value == RecordToArchiveMode.AlwaysAlert ?
+            return _alertModeProperty.Value.Value == RecordToArchiveMode.RecordAndAlert ?
                 RaiseAlert.ERaiseMode.Always : RaiseAlert.ERaiseMode.OnlyIfNotActiveDetectorInZone;
         }
 
@@ -345,7 +346,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         {
             // Every mode other than Always maps to "alert if no active detectors in zone". This
             // must stay consistent with getRaiseAlertMode.
-            return mode != RaiseAlert.ERaiseMode.Always ? RecordToArchiveMode.AlertIfNoActiveDetectorsInZone : RecordToArchiveMode.AlwaysAlert;
+            return mode != RaiseAlert.ERaiseMode.Always ? RecordToArchiveMode.RecordAndAlertIfNoActive : RecordToArchiveMode.RecordAndAlert;
         }
 
         private static TimeSpan invertTimeSpan(TimeSpan timeSpan)
@@ -379,7 +380,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         {
             // The 15-second default applies only when the owner is a LostObject detector of an
             // Iit2Engine engine on the given camera. In every other case, the default is zero.
-            var detector = ownerObject.RulesContainer.GetAutomaticRules() as IDetector;
+            var detector = ownerObject.RulesContainer.GetAutomaticRules() as IDetector2;
             if ((detector != null) && (camera != null) && (camera.DetectorEngines != null))
             {
                 var detectorEngine = camera.DetectorEngines.FirstOrDefault(de => de.Detectors.Any(d => d == detector));
@@ -419,7 +420,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         {
             // This reacts to renames of archives that the current camera writes to, or that are
             // offered in the list.
-            return (archive != null) && (archive.Cameras.Contains(_cameraProperty.Value) || _archiveProperty.Values.Contains(archive));
+            return (archive != null) && ((_cameraProperty.Value != null && _cameraProperty.Value.Archives.Contains(archive)) || _archiveProperty.Values.Contains(archive));
         }
         #endregion Other Members
 
@@ -457,7 +458,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             ProcessRuleChanged();
         }
 
-        void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             // Activating or deactivating a camera changes which cameras can be chosen, so the
             // lists are rebuilt.
@@ -475,9 +476,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             }
         }
 
-        void componentPropertiesChangedObserver_ArchiveDisplayNameChanged(object sender, DataEventArgs<IArchive> e)
+        void componentPropertiesChangedObserver_ArchiveDisplayNameChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
         {
-            if (isArchivePresent(e.Data) && (!IsDeleted))
+            if (isArchivePresent(e.Data as IArchive) && (!IsDeleted))
             {
                 Reinitialize();
             }

@@ -4,9 +4,10 @@ using System.Linq;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
@@ -112,7 +113,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         {
             get
             {
-                return RuleType.RelayRule;
+                return RuleType.SwitchRelayRule;
             }
         }
 
@@ -260,7 +261,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         /// Only relay activation and name changes matter, because those change which relays are
         /// listed or how they are labelled.
         /// </summary>
-        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             if (e.Data is IRelay && !IsDeleted)
             {

@@ -7,9 +7,10 @@ using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Detect
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 
 namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules
@@ -111,7 +112,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         /// </summary>
         public override RuleType Type
         {
-            get { return RuleType.Sms; }
+            get { return RuleType.SmsNotificationRule; }
         }
 
         #endregion
@@ -223,7 +224,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             Reinitialize();
         }
 
-        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             // Activation changes of components other than notifiers are ignored, since only
             // notifiers appear in the list.

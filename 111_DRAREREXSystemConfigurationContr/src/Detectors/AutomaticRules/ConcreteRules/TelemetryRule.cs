@@ -8,9 +8,10 @@ using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 
@@ -110,7 +111,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
         public override RuleType Type
         {
-            get { return RuleType.gotopreset; }
+            get { return RuleType.TelemetryDirectionRule; }
         }
 
         protected override void ApplyCurrentValuesToRule(IAutomaticRulesCollector collector)
@@ -203,7 +204,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         {
             // This queries the telemetry on every call, so validity checks always see the current
             // presets and refresh the cache as a side effect.
-            var presetPairs = telemetry.GetPresets();
+            var presetPairs = telemetry.GetPresetsInfoAsync().Result;
 
             var presets = new List<KeyValuePair<int, string>>();
 
@@ -329,7 +330,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
                 Reinitialize();
         }
 
-        void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             // Only telemetry activation and renames affect this rule's lists. Changes to other
             // components are ignored.

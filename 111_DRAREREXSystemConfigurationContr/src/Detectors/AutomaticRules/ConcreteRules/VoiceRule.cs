@@ -5,10 +5,12 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
 using DRAREREX.Framework.UI.Utility;
+using LocalizableResources = DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog.RuleProperties;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.Utility;
 using garvito.ngp.BusinessLayer;
-using garvito.ngp.BusinessLayer.RuleAction;
+using static garvito.ngp.BusinessLayer.RuleAction;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConfigurationDialog;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
@@ -92,7 +94,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
         public override RuleType Type
         {
-            get { return RuleType.VoiceNotification; }
+            get { return RuleType.VoiceNotificationRule; }
         }
 
         protected override void ApplyCurrentValuesToRule(IAutomaticRulesCollector collector)
@@ -181,7 +183,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
         /// <summary>
         /// Only notifier changes affect the speaker list; other components are ignored.
         /// </summary>
-        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IFriendlyNamedComponent> e)
+        private void componentPropertiesChangedObserver_IsActivatedChanged(object sender, DataEventArgs<IActivatedComponent> e)
         {
             if (e.Data is INotifier && !IsDeleted)
                 Reinitialize();

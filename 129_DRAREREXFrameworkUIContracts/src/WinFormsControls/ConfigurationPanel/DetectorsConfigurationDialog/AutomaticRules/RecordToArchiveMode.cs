@@ -18,6 +18,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
     public enum RecordToArchiveMode
     {
         RecordAndAlertIfNoActive,
-        RecordAndAlert
+        RecordAndAlert,
+
+        /// <summary>
+        /// Records with no alert (the older rules' RecordToArchiveRule only; the macro panel offers the two above).
+        /// </summary>
+        RecordOnly
     }
 }
