@@ -35,7 +35,7 @@ namespace DRAREREX.BusinessLayer.Security
 	/// session token renewed, reloads the security configuration on server notifications and
 	/// answers permission checks for the current user.
 	/// </summary>
-	public abstract class BaseSecurityManager<T> : IBaseSecurityManager where T : IBaseRootContainer
+	public abstract partial class BaseSecurityManager<T> : IBaseSecurityManager where T : IBaseRootContainer
 	{
 		private const int MINIMAL_TOKEN_UPDATE_MINUTES = 3;
 

@@ -93,6 +93,7 @@ namespace garvito.ngp.BusinessLayer.Impl
         public AudioData AudioData { get { throw notServed(); } set { throw notServed(); } }
         public bool IsBusy { get { return false; } }
         public void DisposeAudioSource() { }
+        public void SetRolePermissions(Guid roleId, Guid[] permissionIds, string[] parameters) { throw notServed(); }
         public Task<(GetHistory2Response.Types.EResult, IEnumerable<DRAREREX.Framework.Utility.TimeRange>)> QueryArchive2Async(IArchiveDataSource archive, DRAREREX.Framework.Utility.TimeRange range,
             GetHistory2Request.Types.EScanMode mode, int limit, TimeSpan minimalGap, CancellationToken token) { throw notServed(); }
         public Task<DRAREREX.Framework.Utility.TimeRange> QueryArchiveBorderAsync(IArchiveDataSource archive, CancellationToken token, bool forceRefresh = false) { throw notServed(); }

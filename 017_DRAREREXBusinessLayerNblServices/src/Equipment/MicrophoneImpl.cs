@@ -108,6 +108,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
 
         public bool IsDisposed => _cleanup.IsDisposed;
 
+        /// <summary>The server changes a role's permissions through the security configuration, not through the microphone.</summary>
+        public void SetRolePermissions(Guid roleId, Guid[] permissionIds, string[] parameters) => throw new NotSupportedException();
+
         public void DisposeAudioSource()
         {
             if (_audioData == null)

@@ -154,6 +154,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Equipment
         public event EventHandler? PresetCollectionUpdated;
         public event EventHandler? TrackersChanged;
 
+        /// <summary>The server changes a role's permissions through the security configuration, not through the telemetry.</summary>
+        public void SetRolePermissions(Guid roleId, Guid[] permissionIds, string[] parameters) => throw new NotSupportedException();
+
         public ETagAndTrackMode TagTrackPriority { get; private set; }
 
         /// <summary>

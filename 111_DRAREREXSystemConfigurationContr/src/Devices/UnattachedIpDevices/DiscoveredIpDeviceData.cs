@@ -1,4 +1,6 @@
 using DRAREREX.BusinessLayer.Utility;
+using System.Collections.Generic;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DeviceConfigurationDialog.DiscoveredIpDevicesView;
 using garvito.ngp.BusinessLayer;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
@@ -40,5 +42,20 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
         /// The archive the device's cameras record to.
         /// </summary>
         public IArchive Archive { get; set; }
+
+        /// <summary>
+        /// How the device's cameras record to the archive, and by which timetable.
+        /// </summary>
+        public ICameraToArchiveBindingModeItem CameraToArchiveBindingModeItem { get; set; }
+
+        /// <summary>
+        /// The device's model ("ExternalArchive" for a device whose own storage is replicated to the archive).
+        /// </summary>
+        public string Model { get; set; }
+
+        /// <summary>
+        /// The permissions each role is granted on the device's cameras, telemetry and microphones.
+        /// </summary>
+        public IEnumerable<CommonPermissions> CommonPermissions { get; set; }
     }
 }

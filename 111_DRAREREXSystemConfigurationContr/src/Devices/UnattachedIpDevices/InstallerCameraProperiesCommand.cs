@@ -20,6 +20,9 @@ using garvito.ngp.BusinessLayer.Impl;
 using garvito.ru.NVRBL;
 using DRAREREX.BusinessLayer.Contracts.Domain;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls;
+using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 {
@@ -59,7 +62,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
 			_securityManager =
 				_blProvider.SecurityManagers.FirstOrDefault(
-					o => o.Domain == _camera.Host.Domain);
+					o => o.Domain == _camera.Host.Domain.Name);
 		}
 
 		#region Implementation of ICommand
@@ -89,7 +92,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
 				// The return values are combined with |= so that one true result from any group
 				// makes Execute save the camera settings once at the end.
-				isAnyParameterChanged = setParametersFromTepmlate(_templateCamera.GetSettingsSafely(), _camera.GetSettingsSafely());
+				isAnyParameterChanged = setParametersFromTepmlate(_templateCamera.As<IConfigurable>().GetSettingsSafely(), _camera.As<IConfigurable>().GetSettingsSafely());
 				isAnyParameterChanged |= setParametersFromTepmlate(_templateCamera.RegistrationStreamingSettings, _camera.RegistrationStreamingSettings);
 				isAnyParameterChanged |= setParametersFromTepmlate(_templateCamera.RepresentaionStreamingSettings, _camera.RepresentaionStreamingSettings);
 				// The buffer size is saved through the configuration repository at once, so it is
@@ -108,14 +111,14 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
 				isAnyParameterChanged |= setParametersForCameraEquipment(templateDisplayIdPrefix, _templateCamera.Equipment.EmbeddedStorages, cameraDisplayIdPrefix, _camera.Equipment.EmbeddedStorages);
 
-				isAnyParameterChanged |= setParametersForCameraEquipment(templateDisplayIdPrefix, _templateCamera.Equipment.DeviceNodes, cameraDisplayIdPrefix, _camera.Equipment.DeviceNodes);
+				isAnyParameterChanged |= setParametersForCameraEquipment(templateDisplayIdPrefix, _templateCamera.IpDevice.Equipment.DeviceNodes, cameraDisplayIdPrefix, _camera.IpDevice.Equipment.DeviceNodes);
 			}
 
 			isAnyParameterChanged |= setVirtualPath(_camera);
 
 			if (isAnyParameterChanged)
 			{
-				_camera.GetSettings().Save();
+				_camera.As<IConfigurable>().GetSettings().Save();
 			}
 			addCameraPermissions();
 		}
@@ -130,7 +133,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 			var micList = _camera.Equipment.Microphones.ToArray();
 
 			// Roles with unrestricted permissions already have full access, so they are skipped.
-			foreach (var role in _securityManager.Roles.Where(role => !role.PermissionCollection.IsUnrestricted))
+			foreach (var role in _securityManager.Roles.Where(role => !role.IsUnrestricted))
 			{
 				var actualPermission = _data.CommonPermissions.FirstOrDefault(p => p.RoleId == role.Sid);
 				if (actualPermission == null) continue;
@@ -173,7 +176,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 				// Components are paired by display id with the owning camera's id removed, so a
 				// template item "T1.mic0" matches camera item "C7.mic0" when the prefixes are "T1"
 				// and "C7". Only the first match is used.
-				var foundComponent = targetEquipment.FirstOrDefault(m => m.DisplayId.Replace(targetId, "") == component.DisplayId.Replace(templateId, ""));
+				var foundComponent = targetEquipment.FirstOrDefault(m => m.DisplayId.Value.Replace(targetId, "") == component.DisplayId.Value.Replace(templateId, ""));
 				if (foundComponent != null)
 				{
 					// Only the result of the last matched component is returned, because this
@@ -210,7 +213,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 			if (archive == null || _data.CameraToArchiveBindingModeItem == null) return false;
 
 			var factory = archive.CreateFactory();
-			var dataSource = externalStorage as garvito.ngp.BusinessLayer.Archive.IArchiveDataSource;
+			var dataSource = externalStorage as IArchiveDataSource;
 			// A storage that is not an archive data source offers no channels, so the intersection
 			// is empty and the method falls back to binding the camera itself.
 			var allChannels = dataSource != null ? dataSource.GetAllChannels() : Enumerable.Empty<string>();
@@ -238,7 +241,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
         /// </summary>
         private void enableExternalStorage(IEmbeddedStorage storage)
 		{
-			var settings = storage.GetSettings();
+			var settings = storage.As<IConfigurable>().GetSettings();
 			var enabledProperty = settings.GetPropertyByName("Enabled");
 			settings.PropertiesValue[enabledProperty].Value = true;
 			settings.Save();
@@ -277,16 +280,16 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
 		private void setBufferedSize(ICamera camera)
 		{
-			var templateAdapter = _blProvider.GetCameraAdapter(_templateCamera);
+			var templateAdapter = _blProvider.GetCameraAdapter(_templateCamera.Name);
 			var templateStorage = _cameraConfigurationRepository.GetVideoBufferSettings(templateAdapter);
 
-			var cameraAdapter = _blProvider.GetCameraAdapter(camera);
+			var cameraAdapter = _blProvider.GetCameraAdapter(camera.Name);
 			var cameraVideoBufferSettings = _cameraConfigurationRepository.GetVideoBufferSettings(cameraAdapter);
             
 			if (cameraVideoBufferSettings.BufferSize != templateStorage.BufferSize)
 			{
 				cameraVideoBufferSettings.BufferSize = templateStorage.BufferSize;
-				_cameraConfigurationRepository.SaveCameraStorage(cameraAdapter.Domain.Name);
+				_cameraConfigurationRepository.SaveCameraStorageAsync(cameraAdapter.Domain);
 			}
 
 		}
@@ -333,7 +336,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 			// Replica binding is tried only for the "ExternalArchive" model and only when the
 			// license allows archive replicas. If it binds nothing, the camera itself is bound
 			// instead.
-			if (_data.Model == "ExternalArchive" && ServiceLocator.GetInstance<ILicenseTypeService>().IsArchiveReplicasAvailable)
+			if (_data.Model == "ExternalArchive" && ServiceLocator.GetInstance<ILicenseTypeService>().IsArchiveReplicationAvailable)
 			{
                 if (bindExternalStorageReplicaToArchive()) return;
 			}
@@ -350,18 +353,18 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
             // With no archive or no binding mode selected, nothing is bound and no schedule rule
             // is created.
-            if (archive.IsNull() || _data.CameraToArchiveBindingModeItem.IsNull())
+            if (archive == null || _data.CameraToArchiveBindingModeItem == null)
             {
                 return;
             }
 
             IArchiveBindingFactory factory = archive.CreateFactory();
-            IEnumerable<string> channelsToArchive = _camera.GetChannelsForArchive(_camera.DefaultVideoChannel.ChannelAccessPoint.ToEnumerable());
+            IEnumerable<string> channelsToArchive = _camera.GetChannelsForArchive(_camera.DefaultVideoChannel.ChannelAccessPoint.Yield());
 
             IArchiveBinding archiveBinding = factory.CreateStorageArchiveBinding(
                 _camera.Name, 
                 channelsToArchive,
-                CameraRecordModeConverter.Convert(_data.CameraToArchiveBindingModeItem.Mode));
+                CameraRecordModeConverter.Convert((CameraRecordMode)_data.CameraToArchiveBindingModeItem.Mode));
 
             // Buffering time is in milliseconds, so 3000 means a 3-second buffer.
             archiveBinding.BufferingTime = DEFAULT_ARCHIVE_BINDING_BUFFERING_TIME_MS;
@@ -394,7 +397,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
                         CancelConditions = new Dictionary<ushort, object> { {0,  new TimezoneMacroCondition
                                                 {
                                                     TimezoneId = timezone.Id,
-                                                    BoundaryCase = TimezonesBoundary.StartUp
+                                                    BoundaryCase = TimezonesBoundary.Ending
                                                 }}}
                     };
         }
@@ -438,7 +441,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
             macro.Conditions.Add(0, new TimezoneMacroCondition
             {
                 TimezoneId = timezone.Id,
-                BoundaryCase = TimezonesBoundary.EnterZone
+                BoundaryCase = TimezonesBoundary.Beginning
             });
 
             macro.EventRules.Add(0, newRule);

@@ -17,6 +17,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
       public object Mode { get; }
 
       public string DisplayName { get; }
+
+      public garvito.ngp.BusinessLayer.Global.Timezone Timezone { get; set; }
         
       public override bool Equals(object other)
       {
@@ -48,7 +50,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
       /// </summary>
       public ICameraToArchiveBindingModeItem Clone()
       {
-         return new CameraToArchiveBindingModeItem(Mode, DisplayName);
+         return new CameraToArchiveBindingModeItem(Mode, DisplayName) { Timezone = Timezone };
       }
    }
 }

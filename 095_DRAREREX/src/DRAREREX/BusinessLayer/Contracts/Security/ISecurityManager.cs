@@ -14,5 +14,9 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         /// Raised once the security configuration (roles, users, rights) is reloaded after the server reported a change.
         /// </summary>
         event EventHandler SecurityConfigurationChanged;
+        /// <summary>
+        /// Asks for the security configuration to be reloaded once the changes of the moment are over (older set-up command).
+        /// </summary>
+        void UpdateSecurityConfigurationDelayed();
     }
 }

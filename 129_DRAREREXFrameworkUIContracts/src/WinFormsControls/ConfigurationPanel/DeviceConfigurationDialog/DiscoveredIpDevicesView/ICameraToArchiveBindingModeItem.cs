@@ -9,6 +9,11 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.De
 
         string DisplayName { get; }
 
+        /// <summary>
+        /// The timetable the camera records by; null records always (older set-up command).
+        /// </summary>
+        garvito.ngp.BusinessLayer.Global.Timezone Timezone { get; }
+
         ICameraToArchiveBindingModeItem Clone();
     }
 }

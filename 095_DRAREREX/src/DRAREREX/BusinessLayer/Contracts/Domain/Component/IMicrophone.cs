@@ -36,4 +36,9 @@ public interface IMicrophone : IEquipmentComponent, IMediaSource, IMediaArchive,
   /// Disposes audio grabber instance if it was created in ValvaRio mode.
   /// </summary>
   void DisposeAudioSource();
+
+  /// <summary>
+  /// Grants the role the permissions (by id, each with its parameter) on the microphone (older set-up command).
+  /// </summary>
+  void SetRolePermissions(Guid roleId, Guid[] permissionIds, string[] parameters);
 }

@@ -68,4 +68,9 @@ public interface ITelemetry : IEquipmentComponent, INamedComponent
   event EventHandler PresetCollectionUpdated;
 
   event EventHandler TrackersChanged;
+
+  /// <summary>
+  /// Grants the role the permissions (by id, each with its parameter) on the telemetry (older set-up command).
+  /// </summary>
+  void SetRolePermissions(Guid roleId, Guid[] permissionIds, string[] parameters);
 }
