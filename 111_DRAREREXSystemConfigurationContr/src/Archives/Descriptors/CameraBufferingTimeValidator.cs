@@ -2,6 +2,7 @@ using System;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.Contracts;
 
 namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors

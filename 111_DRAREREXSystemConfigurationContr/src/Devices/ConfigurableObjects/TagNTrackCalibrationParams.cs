@@ -36,7 +36,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             _points.Clear();
             Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>();
 
-            _camera.Telemetries.SelectMany(t => t.TagTrackTrackers).ToList().ForEach(tracker =>
+            _camera.Telemetries.SelectMany(t => t.GetTagTrackTrackersAsync().Result).ToList().ForEach(tracker =>
             {
             });
         }
