@@ -71,7 +71,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         {
           DataRow row = table.NewRow();
           row[0] = o.Name;
-          row[1] = o.ListId;
+          row[1] = o.Id;
           // Scores appear as percentages, e.g. a minimal score of 0.75 shows as 75.
           row[2] = string.Format("{0}", o.MinimalScore * 100);
           table.Rows.Add(row);
@@ -126,7 +126,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         {
             DataRow row = table.NewRow();
             row[0] = o.Name;
-            row[1] = o.ListId;
+            row[1] = o.Id;
             table.Rows.Add(row);
         });
         return table;
@@ -136,7 +136,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
     {
       DataTable table = new DataTable();
       createColumnsFor(table);
-      this._adapterList = _businessLayerProvider.MainScene.GetAdaptersFor(_hostObject.BusinessObject).ToList();
+      this._adapterList = _businessLayerProvider.GetAvailableCameraAdapters().Where(o => o.Host == _hostObject.BusinessObject).ToList();
         
 
       foreach (var adapter in this._adapterList.OrderBy(o => o, new CameraAdapterComparer()))
@@ -156,7 +156,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
           // the fields that were not reached stay empty.
           try
           {
-            ISettings settings = adapter.Camera.GetSettings();
+            ISettings settings = adapter.Camera.As<IConfigurable>().GetSettings();
             var prop = settings.SettingsDescriptor.Properties["GeoLocationLatitude"];
             var lat = (double)settings.PropertiesValue[prop].Value;
             prop = settings.SettingsDescriptor.Properties["GeoLocationLongitude"];

@@ -5,6 +5,7 @@ using System.Reflection;
 
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Utility;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
@@ -15,6 +16,7 @@ using DRAREREX.Framework.Utility.Logging;
 using JetBrains.Annotations;
 
 using garvito.ngp.BusinessLayer;
+using PropertyOrderAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.PropertyOrderAttribute;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 {
@@ -108,7 +110,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             // A failure to read the friendly name leaves the row empty rather than dropping it.
             try
             {
-                licenseNumber = _domain.FriendlyName;
+                licenseNumber = _domain.Name;
             }
             catch (Exception exception)
             {
@@ -198,7 +200,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 
             try
             {
-                return _host.PlatformInfo;
+                return _host.PlatformInfo.ToKeyValuePairs();
             }
             catch (Exception exp)
             {
@@ -245,7 +247,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 
             if (string.IsNullOrEmpty(localizedName))
             {
-                Log.Warn("[HostTypeDescriptor] Unable to get localized string for platform info key '{0}'.", key);
+                DRAREREX.Framework.Utility.Logging.Log.Warn("[HostTypeDescriptor] Unable to get localized string for platform info key '{0}'.", key);
                 return false;
             }
 

@@ -4,12 +4,14 @@ using System.ComponentModel;
 using System.Linq;
 using System.Drawing.Design;
 using DRAREREX.BusinessLayer.Contracts.Folder;
+using DRAREREX.Framework.BaseUtils;
 using DRAREREX.Framework.UI.LocalizableResources;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Attributes;
 using garvito.ngp.BusinessLayer;
 using garvito.ngp.BusinessLayer.Global;
+using PropertyOrderAttribute = DRAREREX.Framework.UI.Utility.PropertyGridCustomization.PropertyOrderAttribute;
 
 namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 {

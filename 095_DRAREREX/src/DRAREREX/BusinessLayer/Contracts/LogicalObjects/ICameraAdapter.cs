@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 /// The camera as seen by the client. It gathers equipment, archives, analytics, Tag&amp;Track and
 /// arming.
 /// </summary>
-public interface ICameraAdapter : IComponentAdapter, IFriendlyNamedComponent
+public partial interface ICameraAdapter : IComponentAdapter, IFriendlyNamedComponent
 {
   /// <summary>
   /// Gets a value indicating whether the camera is virtual.

@@ -37,7 +37,7 @@ public interface ILicenseServiceClient
 }
 
 /// <summary>
-/// One list of a host's recognizer: its id and name.
+/// One list of a host's recognizer: its id and name, and the score a face must reach on it.
 /// </summary>
 public class SearcherList
 {
@@ -50,6 +50,8 @@ public class SearcherList
   public Guid Id { get; }
 
   public string Name { get; }
+
+  public float MinimalScore { get; set; }
 }
 
 /// <summary>
