@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Drarerex.Ngp.BusinessLayer.Configuration;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
 
@@ -17,14 +16,7 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public static IEnumerable<UnitTypeWrapper> GetDetectorTypeCollection(this ISettings createParameters)
         {
-            if (createParameters == null)
-                return Enumerable.Empty<UnitTypeWrapper>();
-
-            var typeAttribute = (VariableValueEnumAttribute)createParameters.GetPropertyByName("DetectorType").Attributes.GetCustomAttribute(typeof(VariableValueEnumAttribute));
-            var property = createParameters.SettingsDescriptor.Properties[typeAttribute.PropertyName];
-            ISettingsPropertyValue types = createParameters.PropertiesValue[property];
-
-            return types == null || !(types.Value is ICollection<UnitTypeWrapper>) ? Enumerable.Empty<UnitTypeWrapper>() : types.Value as ICollection<UnitTypeWrapper>;
+            return DeviceNodeExtensions.GetTypeCollection(createParameters, "DetectorType");
         }
     }
 }

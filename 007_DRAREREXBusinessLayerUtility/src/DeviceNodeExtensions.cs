@@ -15,14 +15,23 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public static IEnumerable<UnitTypeWrapper> GetDeviceNodeTypeCollection(this ISettings createParameters)
         {
+            return GetTypeCollection(createParameters, "DeviceNodeType");
+        }
+
+        /// <summary>
+        /// The types that the given type property of the creation parameters offers (DetectorFactoryParametersExtensions
+        /// reads a detector factory's through it).
+        /// </summary>
+        internal static IEnumerable<UnitTypeWrapper> GetTypeCollection(ISettings createParameters, string typePropertyName)
+        {
             // Null parameters yield an empty sequence instead of an exception.
             if (createParameters == null)
                 return Enumerable.Empty<UnitTypeWrapper>();
 
-            // The node types are found indirectly: the DeviceNodeType property carries a
+            // The types are found indirectly: the type property carries a
             // VariableValueEnumAttribute whose PropertyName names the property that holds the
             // actual values.
-            var nodeTypeAttribute = (VariableValueEnumAttribute)createParameters.GetPropertyByName("DeviceNodeType").Attributes.GetCustomAttribute(typeof(VariableValueEnumAttribute));
+            var nodeTypeAttribute = (VariableValueEnumAttribute)createParameters.GetPropertyByName(typePropertyName).Attributes.GetCustomAttribute(typeof(VariableValueEnumAttribute));
             var property = createParameters.SettingsDescriptor.Properties[nodeTypeAttribute.PropertyName];
             ISettingsPropertyValue nodeTypes = createParameters.PropertiesValue[property];
 
