@@ -80,7 +80,10 @@ namespace DRAREREX.Application.Common
 			// The command queue that the save processors (038) run their commands on.
 			_mainFormSequence.Register(new AsyncCommandProcessor());
 			_mainFormSequence.Register<ISaveChangesProcessor>(new SaveChangesProcessor());
-			_mainFormSequence.Register(new ExportToFileProcessor());
+			var exportToFileProcessor = new ExportToFileProcessor();
+			_mainFormSequence.Register(exportToFileProcessor);
+			// MainFormController asks for the running export under its interface (the unload drops both names).
+			ServiceLocator.RegisterInstance<DRAREREX.Framework.UI.Contracts.ExportStatus.IExportStatusSubscriber>(exportToFileProcessor);
 			_mainFormSequence.Register(new ReplicationProcessor(businessLayerProvider.RootCollection.MainRoot));
 			_mainFormSequence.Register<IAdditionalFormCreator>(this);
 			// The keyboard input that each window's message router (079) joins.

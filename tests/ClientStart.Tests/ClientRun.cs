@@ -72,6 +72,7 @@ namespace ClientStart.Tests
                             timer.Stop();
                             Console.WriteLine("MainWindow");
                             Console.WriteLine(main.Text);
+                            Console.WriteLine("ExportStatusSubscriber " + (ServiceLocator.GetInstanceOrDefault<DRAREREX.Framework.UI.Contracts.ExportStatus.IExportStatusSubscriber>() != null));
                             return;
                         }
 

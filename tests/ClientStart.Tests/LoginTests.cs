@@ -70,15 +70,18 @@ namespace ClientStart.Tests
                 start.EnvironmentVariables["NGP_SERVER_ROOT_CERTIFICATE_PATH"] = server.CertificatePath;
                 using (var client = Process.Start(start))
                 {
+                    // Jobs 1.2/1.11: the main form's export processor is also found under IExportStatusSubscriber, which
+                    // MainFormController's close question asks for the running export.
                     var shown = System.Threading.Tasks.Task.Run(() =>
                     {
                         string line;
-                        while ((line = client.StandardOutput.ReadLine()) != null && line != "MainWindow") { }
-                        return line != null;
+                        while ((line = client.StandardOutput.ReadLine()) != null && !line.StartsWith("ExportStatusSubscriber ")) { }
+                        return line;
                     });
                     try
                     {
-                        Assert.That(shown.Wait(120000) && shown.Result, "the main window did not show");
+                        Assert.That(shown.Wait(120000) && shown.Result != null, "the main window did not show");
+                        Assert.AreEqual("ExportStatusSubscriber True", shown.Result);
                     }
                     finally
                     {
