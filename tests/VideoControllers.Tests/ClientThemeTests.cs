@@ -293,6 +293,29 @@ namespace VideoControllers.Tests
             Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
         }
 
+        // Job 1.8: a channel with an alert left for review shows the alert's archive in its preview (133 AlertPreview's
+        // bordered frame); its video data has an empty tracking set (119 AlertPreviewFiller binds no VMDA source), so 003's
+        // frame renderer makes its tracking drawer from the frame style's detector-object images, which only the theme gives; without
+        // them every frame of the preview threw and the channel was not drawn.
+        [Test]
+        public void ClientThemeGivesTheAlertPreviewFrameItsDetectorObjectImages()
+        {
+            ServiceLocator.RegisterInstance(Mock.Of<ITextureManager>());
+            try
+            {
+                var preview = new UIControlsFactory().CreateAlertPreview(AlertButtonVisibilityController.ALERT_PREVIEW_SKIN_ID,
+                    AlertButtonVisibilityController.VIDEO_FRAME_SKIN_ID, 1, 1);
+                var frame = (BorderedVideoFrame)preview.Frame;
+                frame.ApplySkin();
+
+                Assert.DoesNotThrow(() => frame.Renderer.GetObjectLabel(frame, new Rectangle(10, 10, 20, 20)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<ITextureManager>();
+            }
+        }
+
         // Jobs 1.5, 1.11 and 1.12: the right side toolbar's archive panel (133 ArchivePanel) stacks its play control, the
         // events register's caption and the timeline; the play control, its buttons and the caption take their sizes only
         // from the theme, so without these skins they are laid out with no height and the panel shows blank.
