@@ -147,7 +147,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.PositionSearch
         protected FragmentPosition GetPreviousArchiveFragmentPosition(DateTime startTime, DateTime endTime)
         {
             var record = getRecords(new TimeRange(startTime, endTime)).Where(r => r.Begin < endTime).OrderByDescending(r => r.Begin).FirstOrDefault();
-            return record == null || HasHolesInRange(new TimeRange(record.Begin.AddMilliseconds(-1), record.Begin)) ? null : new FragmentPosition(record, SeekPosition.Begin);
+            return record == default(TimeRange) || HasHolesInRange(new TimeRange(record.Begin.AddMilliseconds(-1), record.Begin)) ? null : new FragmentPosition(record, SeekPosition.Begin);
         }
 
         private bool selectTrack(Guid trackId)

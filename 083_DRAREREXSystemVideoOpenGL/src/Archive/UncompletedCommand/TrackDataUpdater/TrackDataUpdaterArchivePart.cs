@@ -96,17 +96,18 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.TrackDataUpdat
 				return;
 			}
 
-			// The fragment spans from the earliest begin to the latest end of the returned ranges,
-			// e.g. [10:00–10:05] and [10:20–10:30] give 10:00–10:30, gaps included.
+			// The returned ranges span from the earliest begin to the latest end, e.g. [10:00–10:05]
+			// and [10:20–10:30] give 10:00–10:30, gaps included; the fragment (the loaded data) starts
+			// at the request's begin, as the archive answered for the time before the first range too.
 			var rangeBegin = e.Value.Min(fragmentRange => fragmentRange.Begin);
 			var rangeEnd = e.Value.Max(fragmentRange => fragmentRange.End);
 			var range = new TimeRange(rangeBegin, rangeEnd);
 
-			var fragment = new ArchiveFragment(range, e.Value);
+			var fragment = new ArchiveFragment(new TimeRange(e.Key.Range.Begin, rangeEnd), e.Value);
 
-			// Old data in the span is cleared before adding, so ranges that vanished from the
+			// Old data in the returned span is cleared before adding, so ranges that vanished from the
 			// archive don't stay on the timeline.
-			Track.ArchiveFragments.ClearDataInRange(fragment.Range);
+			Track.ArchiveFragments.ClearDataInRange(range);
 			Track.ArchiveFragments.AddFragment(fragment, TimeSpan.Zero);
 
 			OnFragmentDownloaded(fragment.Range, archiveTrackParams);
