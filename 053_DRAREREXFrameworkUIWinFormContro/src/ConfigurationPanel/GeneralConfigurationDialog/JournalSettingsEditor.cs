@@ -1,4 +1,7 @@
+using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Windows.Forms;
 using DRAREREX.Framework.UI.LocalizableResources;
 
 namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfigurationDialog
@@ -29,6 +32,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			_substratePanel.Size = size;
 			this.Size = size;
 			_vmdaMetadataCaptionLabel.Visible = _vmdaMetadataSettingsPanel.Visible = true;
+			_depthOfStoringSystemJournalNumeric.Validating += numeric_Validating;
+			_depthOfStoringVmdaMetadataNumeric.Validating += numeric_Validating;
+			_cleanupPeriodNumeric.Validating += numeric_Validating;
 			setLocalizedTexts();
 			WinFormControlAppearanceSetter.SetAppearance(this);
 		}
@@ -58,6 +64,22 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			_vmdaMetadataPathTextBox.DataBindings.Clear();
 			_vmdaMetadataPathUsernameTextBox.DataBindings.Clear();
 			_vmdaMetadataPathPasswordTextBox.DataBindings.Clear();
+		}
+
+		/// <summary>
+		/// Mono's NumericUpDown takes a one-key edit that follows a value it has just taken (the clamp of 5000 to
+		/// 1000, or an earlier edit) for its own text change and leaves it unparsed: the field shows the typed
+		/// number while Value, which the binding saves, keeps the old one. The shown number is taken here when the
+		/// field is left, within the designer's limits.
+		/// </summary>
+		private static void numeric_Validating(object sender, CancelEventArgs e)
+		{
+			var numeric = (NumericUpDown)sender;
+			if (decimal.TryParse(numeric.Text, out decimal typed) && typed != numeric.Value)
+			{
+				numeric.Value = Math.Max(numeric.Minimum, Math.Min(numeric.Maximum, typed));
+				numeric.Text = numeric.Value.ToString();
+			}
 		}
 
 		private void setLocalizedTexts()
