@@ -225,6 +225,12 @@ namespace DRAREREX.System.Configuration.Controllers
                     old.Dispose();
                 }
             }
+            else
+            {
+                // The kept descriptor's applied edits are the object's data now (its callers reset after a save).
+                _descriptor?.Properties.Where(property => property.EditingStatus == EditingStatus.Changed).ToList()
+                    .ForEach(property => property.EditingStatus = EditingStatus.Unchanged);
+            }
             UpdateEditingStatus();
         }
 

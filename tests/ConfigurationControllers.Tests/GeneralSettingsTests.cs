@@ -111,6 +111,57 @@ namespace ConfigurationControllers.Tests
         }
 
         [Test]
+        public void JournalDepthTypedAfterTheClampIsSavedOnApply()
+        {
+            // Job 1.15: 5000 typed shows 1000 (the designer's limit), then 6 typed; Apply saves what the field shows.
+            Settings.IJournalSettings saved = null;
+            var page = createJournalPage(s => saved = s);
+            using (var host = new Form())
+            {
+                host.Controls.Add(page.GetEditor());
+                host.Show();
+                var depth = (NumericUpDown)host.Controls.Find("_depthOfStoringSystemJournalNumeric", true).Single();
+                var cleanup = (NumericUpDown)host.Controls.Find("_cleanupPeriodNumeric", true).Single();
+                var typing = depth.Controls.OfType<TextBox>().Single();
+                foreach (var typed in new[] { "5000", "6" })
+                {
+                    depth.Focus();
+                    typing.Text = typed;
+                    cleanup.Focus();
+                }
+                page.ApplyChanges(null).GetAwaiter().GetResult();
+            }
+
+            Assert.That(saved.SystemJournalRetentionPeriodDays, Is.EqualTo(6));
+        }
+
+        [Test]
+        public void AppliedJournalPageHasNothingUnsaved()
+        {
+            var page = createJournalPage(s => { });
+            using (var host = new Form())
+            {
+                host.Controls.Add(page.GetEditor());
+                host.Show();
+                ((NumericUpDown)host.Controls.Find("_depthOfStoringSystemJournalNumeric", true).Single()).Value = 7;
+                page.ApplyChanges(null).GetAwaiter().GetResult();
+            }
+
+            // The tab's Apply caption and the question on Exit both read the pages' status.
+            Assert.That(page.EditingStatus, Is.EqualTo(EditingStatus.Unchanged));
+        }
+
+        private static JournalSettingsConfigurableObject createJournalPage(Action<Settings.IJournalSettings> onSave)
+        {
+            var manager = new Mock<IConfigurationManager>();
+            manager.SetupGet(m => m.JournalSettings).Returns(new JournalSettings());
+            manager.Setup(m => m.SaveJournalSettings(It.IsAny<Settings.IJournalSettings>())).Callback(onSave);
+            var page = JournalSettingsConfigurableObject.Create(manager.Object);
+            page.Descriptor.AcquireProperties();
+            return page;
+        }
+
+        [Test]
         public void GeneralDialogShownWithItsSkinSizesItsTreeIcons()
         {
             // The client settings page (1.15) puts the general dialog on the form, which applies its skin.
