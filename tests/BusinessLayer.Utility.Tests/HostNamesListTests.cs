@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using DRAREREX.BusinessLayer.Utility;
@@ -10,24 +12,37 @@ using NUnit.Framework;
 namespace BusinessLayer.Utility.Tests
 {
     /// <summary>
-    /// Host discovery, as the connection windows start it: the native querier is polled and finds no other hosts.
+    /// Host discovery, as the connection windows start it: the native querier is polled and finds the server stand-in
+    /// running on this machine, which announces its node over multicast DNS.
     /// </summary>
     public class HostNamesListTests
     {
         [Test]
-        public void DiscoveryPollsTheQuerierWithoutErrors()
+        public void DiscoveryFindsTheRunningServerWithItsEndpoint()
         {
             Log.ConfigureWithLogger(typeof(Log4NetLoggerFactoryAdapter));
             var logged = new MemoryAppender();
             log4net.Config.BasicConfigurator.Configure(logged);
-            using (var hostNames = new HostNamesList())
+            var server = NgpServer.Program.Start(0, 0, Path.Combine(TestContext.CurrentContext.TestDirectory, "seed"),
+                Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            var endpoint = "127.0.0.1:" + server.Port;
+            try
             {
-                EventHandler updated = (sender, e) => { };
-                hostNames.DiscoverHostsUpdated += updated;
-                Thread.Sleep(1500);
-                hostNames.DiscoverHostsUpdated -= updated;
+                using (var hostNames = new HostNamesList())
+                {
+                    EventHandler updated = (sender, e) => { };
+                    hostNames.DiscoverHostsUpdated += updated;
+                    var clock = Stopwatch.StartNew();
+                    while (!hostNames.ConnectionNodes.Any(n => n.Url == endpoint) && clock.Elapsed < TimeSpan.FromSeconds(20))
+                        Thread.Sleep(100);
+                    hostNames.DiscoverHostsUpdated -= updated;
 
-                Assert.That(hostNames.ConnectionNodes, Is.Empty);
+                    Assert.That(hostNames.ConnectionNodes.Select(n => n.HostName + " " + n.Url), Does.Contain("Node1 " + endpoint));
+                }
+            }
+            finally
+            {
+                server.StopAsync().Wait();
             }
             Log.Shutdown();
 

@@ -1,6 +1,7 @@
 // Stand-in for the server's TLS identity: a self-signed certificate made at every start, for the common name the
-// stand-in of the media engine reports (stubs/MMClient, SslAuthentication_GetServerCommonName), for localhost and for
-// 127.0.0.1; the client trusts it as root certificate through NGP_SERVER_ROOT_CERTIFICATE_PATH.
+// stand-in of the media engine reports (stubs/MMClient, SslAuthentication_GetServerCommonName), for its node's name (the
+// client also tries the node name it connects to as the name to check), for localhost and for 127.0.0.1; the client
+// trusts it as root certificate through NGP_SERVER_ROOT_CERTIFICATE_PATH.
 using System;
 using System.IO;
 using Org.BouncyCastle.Asn1.X509;
@@ -19,7 +20,7 @@ namespace NgpServer
         public const string COMMON_NAME = "ngp-server";
 
         /// <summary>Writes server.crt and server.key (PEM) into folder and returns their texts.</summary>
-        public static (string certificate, string key) Make(string folder)
+        public static (string certificate, string key) Make(string folder, string nodeName)
         {
             var random = new SecureRandom();
             var keys = new RsaKeyPairGenerator();
@@ -38,6 +39,7 @@ namespace NgpServer
             generator.AddExtension(X509Extensions.SubjectAlternativeName, false, new GeneralNames(new[]
             {
                 new GeneralName(GeneralName.DnsName, COMMON_NAME),
+                new GeneralName(GeneralName.DnsName, nodeName),
                 new GeneralName(GeneralName.DnsName, "localhost"),
                 new GeneralName(GeneralName.IPAddress, "127.0.0.1")
             }));

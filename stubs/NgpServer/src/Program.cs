@@ -1,7 +1,9 @@
 // Stand-in for the video-management server that the desktop client logs in to (a host these machines lack): serves the
 // gRPC services of the client's calls over TLS on 127.0.0.1, with a certificate it makes at start, and answers the
-// cluster discovery (HTTP GET /cluster/nodes) with its one node; HTTP GET /alerts/raise?camera=<access point>[&initiator=<login>]
-// raises an alert on that camera, as an operator's elsewhere would (it answers the alert's id, 404 for an unknown camera).
+// cluster discovery (HTTP GET /cluster/nodes) with its one node, which it also announces over multicast DNS (service
+// _ngp._tcp, TXT node=, domain=, bl-endpoints=, endpoints=, as 007's HostNamesList reads them);
+// HTTP GET /alerts/raise?camera=<access point>[&initiator=<login>] raises an alert on that camera, as an operator's
+// elsewhere would (it answers the alert's id, 404 for an unknown camera).
 // mono NgpServer.exe [port [http-port [seed folder [certificate folder]]]]
 using System;
 using System.IO;
@@ -14,6 +16,7 @@ using Grpc.Core;
 using Grpc.Core.Interceptors;
 using Grpc.Health.V1;
 using Grpc.HealthCheck;
+using Makaretu.Dns;
 using Newtonsoft.Json;
 
 namespace NgpServer
@@ -35,7 +38,7 @@ namespace NgpServer
         public static Running Start(int port, int httpPort, string seedFolder, string certificateFolder)
         {
             var state = new State(seedFolder);
-            var (certificate, key) = Certificate.Make(certificateFolder);
+            var (certificate, key) = Certificate.Make(certificateFolder, state.Node.Status.NodeName);
             var health = new HealthServiceImpl();
             health.SetStatus(string.Empty, HealthCheckResponse.Types.ServingStatus.Serving);
             var sessions = new SessionInterceptor(state);
@@ -76,7 +79,22 @@ namespace NgpServer
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));
             server.Start();
-            return new Running(server, bound, Path.Combine(certificateFolder, "server.crt"), discovery(state, httpPort, bound, logic));
+            return new Running(server, bound, Path.Combine(certificateFolder, "server.crt"), discovery(state, httpPort, bound, logic), announce(state, server.Ports.Single()));
+        }
+
+        /// <summary>Announces the node over multicast DNS: an instance of _ngp._tcp named after it, with its name, domain and
+        /// gRPC endpoint (the address it listens on) in TXT strings; it serves no CORBA endpoints.</summary>
+        private static ServiceDiscovery announce(State state, ServerPort port)
+        {
+            var node = state.Node.Status;
+            var profile = new ServiceProfile(node.NodeName, "_ngp._tcp", (ushort)port.BoundPort);
+            profile.AddProperty("node", node.NodeName);
+            profile.AddProperty("domain", node.Domain);
+            profile.AddProperty("bl-endpoints", port.Host + ":" + port.BoundPort);
+            profile.AddProperty("endpoints", "");
+            var announcing = new ServiceDiscovery();
+            announcing.Advertise(profile);
+            return announcing;
         }
 
         /// <summary>Answers GET /cluster/nodes with the node and its gRPC endpoint (port 0: none), and GET /alerts/raise.</summary>
@@ -111,13 +129,15 @@ namespace NgpServer
         {
             private readonly Server _server;
             private readonly HttpListener _discovery;
+            private readonly ServiceDiscovery _announcing;
 
-            public Running(Server server, int port, string certificatePath, HttpListener discovery)
+            public Running(Server server, int port, string certificatePath, HttpListener discovery, ServiceDiscovery announcing)
             {
                 _server = server;
                 Port = port;
                 CertificatePath = certificatePath;
                 _discovery = discovery;
+                _announcing = announcing;
             }
 
             public int Port { get; }
@@ -126,6 +146,7 @@ namespace NgpServer
             public Task StopAsync()
             {
                 _discovery?.Close();
+                _announcing.Dispose();
                 return _server.ShutdownAsync();
             }
         }
