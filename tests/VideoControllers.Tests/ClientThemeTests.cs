@@ -316,6 +316,30 @@ namespace VideoControllers.Tests
             }
         }
 
+        // The channel menu's DetectorDataShow (a camera whose detector records object tracks) makes 003's frame renderer
+        // draw the tracking set on the channel's own frame (034 VideoMonitorView's {31BFA797-...}), whose tracking drawer
+        // takes its detector-object images from that skin's style; without their names every frame threw.
+        [Test]
+        public void ClientThemeGivesTheChannelFrameItsDetectorObjectImages()
+        {
+            ServiceLocator.RegisterInstance(Mock.Of<ITextureManager>());
+            ServiceLocator.RegisterInstance(Mock.Of<IConfigurationStorage>());
+            ServiceLocator.RegisterInstance(Mock.Of<IFrameTimer>());
+            try
+            {
+                var frame = (MonitorVideoFrame)new UIControlsFactory().CreateMonitorVideoFrame(VideoMonitorView.MONITOR_VIDEO_FRAME_SKIN_ID, null);
+                frame.ApplySkin();
+
+                Assert.DoesNotThrow(() => frame.Renderer.GetObjectLabel(frame, new Rectangle(10, 10, 20, 20)));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<ITextureManager>();
+                ServiceLocator.UnregisterInstance<IConfigurationStorage>();
+                ServiceLocator.UnregisterInstance<IFrameTimer>();
+            }
+        }
+
         // Jobs 1.5, 1.11 and 1.12: the right side toolbar's archive panel (133 ArchivePanel) stacks its play control, the
         // events register's caption and the timeline; the play control, its buttons and the caption take their sizes only
         // from the theme, so without these skins they are laid out with no height and the panel shows blank.
