@@ -292,6 +292,16 @@ namespace NgpServer.Tests
             }
         }
 
+        /// <summary>A channel put into archive (119 ControllerManager) is journaled as the user's audit event, which the journal lists.</summary>
+        [Test]
+        public async Task AnArchiveViewed_IsJournaledAsTheUsersAuditEvent()
+        {
+            await _camera.Root.AuditJournalService.AddArchiveViewingEventAsync(_camera.Name, _camera.DefaultOrFirstArchive.Name);
+            var audited = (await _provider.SystemEventsHistoryManager.RequestEventsAsync(_camera.Root, _start, DateTime.Now.AddMinutes(1),
+                new SearchFilterArray(), CancellationToken.None)).OfType<AuditSystemEvent>().Single();
+            Assert.That((audited.LocalizationText, audited.CameraName), Is.EqualTo(("Archive AliceBlue of Entrance viewed by root", Entrance)));
+        }
+
         /// <summary>The events of the type on the camera, found by the client's event history between the local times.</summary>
         private Task<IEnumerable<ISystemEvent>> search(string camera, EEventType type, DateTime begin, DateTime end)
         {
