@@ -109,9 +109,10 @@ namespace DRAREREX.BusinessLayer.Model
         }
 
         /// <summary>
-        /// The zone can be reviewed (switched to the alert's recording) while it has an active alert.
+        /// The zone's channels show the alert's recording while the current user reviews one of its alerts (the
+        /// channel's review state is that alert's, 133 VideoChannel); after the verdict they go back to live.
         /// </summary>
-        public bool IsRollbackStateEnabled() => HasActiveAlert;
+        public bool IsRollbackStateEnabled() => ProcessedByCurrentUserAlert != null;
 
         public Task CompleteAlertWithoutReviewAsync(IAlert alert, AlertState.Types.ESeverity severity, string comment = "")
             => _alertManager.CompleteAlertReviewAsync(alert.Id, severity, comment);
