@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DynamicData;
+using DynamicData.Kernel;
 using Moq;
 using NUnit.Framework;
 using Norvivio.Bl.Bookmarks;
@@ -300,6 +301,22 @@ namespace NgpServer.Tests
             var audited = (await _provider.SystemEventsHistoryManager.RequestEventsAsync(_camera.Root, _start, DateTime.Now.AddMinutes(1),
                 new SearchFilterArray(), CancellationToken.None)).OfType<AuditSystemEvent>().Single();
             Assert.That((audited.LocalizationText, audited.CameraName), Is.EqualTo(("Archive AliceBlue of Entrance viewed by root", Entrance)));
+        }
+
+        /// <summary>
+        /// A time zone (a weekly schedule) added on the domain's scheduled recording page (111) and the NTP server set on its
+        /// page are kept by the server: the next login's time zones (017) list the zone, and the NTP page reads the server back.
+        /// </summary>
+        [Test]
+        public async Task ATimeZoneAdded_IsListedAtTheNextLogin_AndTheNtpServerSetIsReadBack()
+        {
+            var night = new Norvivio.Bl.Tz.TimeZone { Id = Guid.NewGuid().ToString(), Name = "Night", Intervals = { new Norvivio.Bl.Tz.TZInterval { Id = Guid.NewGuid().ToString(),
+                Start = new Norvivio.Bl.Tz.TZStartPoint { Year = -1, Month = -1, DayOfMonth = -1, Hour = 22, DayOfWeek = 1 }, LengthSeconds = 8 * 3600 } } };
+            await _camera.Root.TimeZoneManager.ChangeTimeZonesAsync(new Norvivio.Bl.Tz.ChangeTimeZonesRequest { AddedZones = { night } });
+            using var next = new TimeZoneManagerProxy(_camera.Root);
+            Assert.That(waitFor(() => next.TimeZones.Lookup(night.Id).ValueOrDefault()), Is.EqualTo(night));
+            next.SetNTP(new Norvivio.Bl.Tz.NTP { NtpUrl = "127.0.0.1", SyncIpDevices = true });
+            Assert.That(_camera.Root.TimeZoneManager.GetNTP().NtpUrl, Is.EqualTo("127.0.0.1"));
         }
 
         /// <summary>The events of the type on the camera, found by the client's event history between the local times.</summary>
