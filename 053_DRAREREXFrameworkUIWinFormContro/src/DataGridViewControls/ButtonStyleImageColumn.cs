@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -46,6 +47,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.DataGridViewControls
     public class ButtonStyleImageCell : DataGridViewCell
     {
         private ButtonStyleImageColumn column => OwningColumn as ButtonStyleImageColumn;
+
+        // The grid formats each cell's value before painting it, to the cell's formatted type.
+        public override Type FormattedValueType => typeof(Image);
 
         protected override void OnMouseDown(DataGridViewCellMouseEventArgs e)
         {
