@@ -80,6 +80,7 @@ namespace BusinessLayer.Model.Tests
                 manager.SaveJournalSettings(journal);
 
                 var alerts = manager.AlertTimeoutSettings;
+                Assert.That(alerts.IsCommentRequiredForWarningAlert, Is.False, "the server's configuration, not the client's default");
                 alerts.AlertPendingMaxTimeInSeconds = 90;
                 alerts.IsCommentRequiredForFalseAlert = true;
                 manager.SaveAlertTimeoutSettings(alerts);

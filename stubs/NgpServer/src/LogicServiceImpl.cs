@@ -168,7 +168,16 @@ namespace NgpServer
             return Task.FromResult(new LaunchMacroResponse());
         }
 
-        private readonly GetConfigResponse _config = new GetConfigResponse();
+        /// <summary>A server answers with its whole configuration, the alert time-outs and required comments too (028
+        /// ConfigurationManager reads them all): it starts with the client's own defaults for the time-outs (028
+        /// AlertTimeoutSettings, 300 s pending, 60 s idle) and no comment required, as its raised alerts had.</summary>
+        private readonly GetConfigResponse _config = new GetConfigResponse
+        {
+            RuleAlertTtl = new Norvivio.Bl.Logic.Duration { Seconds = 300 },
+            UserAlertTtl = new Norvivio.Bl.Logic.Duration { Seconds = 300 },
+            ConditionalTtl = new Norvivio.Bl.Logic.Duration { Seconds = 60 },
+            RequiredComment = new Norvivio.Bl.Logic.MandatoryComment()
+        };
 
         public override Task<GetConfigResponse> GetConfig(GetConfigRequest request, ServerCallContext context)
         {
