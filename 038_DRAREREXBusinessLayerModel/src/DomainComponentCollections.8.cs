@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DynamicData;
-using Grpc.Core;
 using Norvivio.Bl.Groups;
 using DRAREREX.BusinessLayer.Contracts.Components;
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
@@ -50,8 +49,8 @@ namespace DRAREREX.BusinessLayer.Model
         }
 
         /// <summary>
-        /// Reads the domain's group tree into <see cref="RootGroup"/>, a root folder named after the domain; a server
-        /// without the call gives a root with no groups.
+        /// Reads the domain's group tree into <see cref="RootGroup"/>, a root folder named after the domain; a failed
+        /// read gives a root with no groups, unless a tree was read before.
         /// </summary>
         private async Task listGroupsAsync(CancellationToken token)
         {
@@ -62,10 +61,6 @@ namespace DRAREREX.BusinessLayer.Model
                     client.ListGroupsAsync(new ListGroupsRequest { View = EViewMode.ViewModeTree }, null, _root.DeadlineService.Deadline(client), token))
                     .ConfigureAwait(false);
                 root = response.Groups.Count == 1 ? response.Groups[0] : new Group { Groups = { response.Groups } };
-            }
-            catch (RpcException exception) when (exception.StatusCode == StatusCode.Unimplemented)
-            {
-                Log.Warn("The server does not list groups.");
             }
             catch (Exception exception)
             {

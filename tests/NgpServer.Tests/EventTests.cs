@@ -319,6 +319,27 @@ namespace NgpServer.Tests
             Assert.That(_camera.Root.TimeZoneManager.GetNTP().NtpUrl, Is.EqualTo("127.0.0.1"));
         }
 
+        /// <summary>
+        /// A group added under the domain's root group and joined by a camera, as the configuration's groups page (111
+        /// ChangeGroupsTransaction) sends them, is kept by the server: the membership's event makes the client (038) read
+        /// the group tree again, and its root folder, the domain's, holds the new folder.
+        /// </summary>
+        [Test]
+        public async Task AGroupAddedAndJoinedByACamera_IsAFolderUnderTheDomainsRootFolder()
+        {
+            var collections = _camera.Root.DomainComponentCollections;
+            var root = waitFor(() => collections.RootGroup.Value);
+            // The collections' membership filter reaches the server's subscription after the proxy's 500 ms throttle.
+            await Task.Delay(TimeSpan.FromSeconds(2));
+            var lobby = new Norvivio.Bl.Groups.Group { GroupId = Guid.NewGuid().ToString(), Name = "Lobby", Parent = root.Id };
+            await _camera.Root.Grpc.ExecuteAsync<Norvivio.Bl.Groups.GroupManager.GroupManagerClient, Norvivio.Bl.Groups.ChangeGroupsResponse>(client =>
+                client.ChangeGroupsAsync(new Norvivio.Bl.Groups.ChangeGroupsRequest { AddedGroups = { lobby } }));
+            await _camera.Root.Grpc.ExecuteAsync<Norvivio.Bl.Groups.GroupManager.GroupManagerClient, Norvivio.Bl.Groups.SetObjectsMembershipResponse>(client =>
+                client.SetObjectsMembershipAsync(new Norvivio.Bl.Groups.SetObjectsMembershipRequest { AddedObjects = { new Norvivio.Bl.Groups.Membership { GroupId = lobby.GroupId, Object = Entrance } } }));
+            var folder = waitFor(() => collections.RootGroup.Value.Folders.FirstOrDefault(f => f.Id == lobby.GroupId));
+            Assert.That((folder.Name, folder.Parent.Value.Id, folder.Parent.Value.Name), Is.EqualTo(("Lobby", root.Id, "Main domain")));
+        }
+
         /// <summary>The events of the type on the camera, found by the client's event history between the local times.</summary>
         private Task<IEnumerable<ISystemEvent>> search(string camera, EEventType type, DateTime begin, DateTime end)
         {

@@ -76,7 +76,8 @@ namespace NgpServer
                     Norvivio.Bl.Notifications.EMailNotifier.BindService(new EMailNotifierImpl()).Intercept(sessions),
                     Norvivio.Bl.Statistics.StatisticService.BindService(new StatisticServiceImpl()).Intercept(sessions),
                     Norvivio.Bl.Audit.AuditEventInjector.BindService(new AuditEventInjectorImpl(state, events)).Intercept(sessions),
-                    Norvivio.Bl.Tz.TimeZoneManager.BindService(new TimeZoneManagerImpl()).Intercept(sessions)
+                    Norvivio.Bl.Tz.TimeZoneManager.BindService(new TimeZoneManagerImpl()).Intercept(sessions),
+                    Norvivio.Bl.Groups.GroupManager.BindService(new GroupManagerImpl(state, events)).Intercept(sessions)
                 }
             };
             int bound = server.Ports.Add("127.0.0.1", port, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));
