@@ -244,7 +244,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
                 var token = createNewRollbackToken();
 
-                // Every camera on a connected, non-empty channel, plus the target channel's camera
+                // Every camera on a non-empty channel that is not disconnected, plus the target channel's camera
                 // and the alert camera, is asked to cancel its current alert review. Distinct
                 // keeps one request per camera. If any of them refuses, the new review does not
                 // start.
@@ -252,7 +252,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                     .Where(c =>
                     {
                         var ca = c.Camera;
-                        return ca != null && !ca.IsEmpty && c.State == DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.VideoChannelStateType.Connected;
+                        return ca != null && !ca.IsEmpty && c.State != DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel.VideoChannelStateType.Disconnected;
                     })
                     .Select(c => c.Camera)
                     .Concat(new[] { channel.Camera, alertCamera })
