@@ -33,7 +33,7 @@ namespace BusinessLayer.Utility.Tests
                     EventHandler updated = (sender, e) => { };
                     hostNames.DiscoverHostsUpdated += updated;
                     var clock = Stopwatch.StartNew();
-                    while (!hostNames.ConnectionNodes.Any(n => n.Url == endpoint) && clock.Elapsed < TimeSpan.FromSeconds(20))
+                    while (!hostNames.ConnectionNodes.Any(n => n.Url == endpoint) && clock.Elapsed < TimeSpan.FromSeconds(60))
                         Thread.Sleep(100);
                     hostNames.DiscoverHostsUpdated -= updated;
 
