@@ -62,5 +62,24 @@ namespace VideoControls.Tests
             Assert.That(panel.IsAnyActiveAlert, Is.False);
             Assert.That(countChanges, Is.EqualTo(3));
         }
+
+        [Test]
+        public void OneLine_ShowsAsManyThumbnailsAsFit_WithALayoutsOneControlInLine()
+        {
+            var factory = new Mock<IUIControlsFactory>();
+            factory.Setup(f => f.LayerFactory).Returns(new Mock<IGraphicControlLayerFactory>().Object);
+            var panel = new AlertPanel(string.Empty, factory.Object, new Mock<IGraphicControlRenderer>().Object);
+            panel.Size = new System.Drawing.Size(1280, 150);
+            panel.ControlCountInLine = 1; // a layout's AlertPanelViewConfiguration default; the panel is single-line below 200
+            var alerts = new SourceCache<IAlertThumbnail, Guid>(t => t.AlertId);
+            panel.Bind(alerts.Connect());
+            var entrance = thumbnail(AlertState.Types.EState.StWantReaction);
+            var hall = thumbnail(AlertState.Types.EState.StWantReaction);
+            alerts.AddOrUpdate(new[] { entrance.Object, hall.Object });
+
+            panel.ValidateLayout();
+
+            Assert.That(entrance.Object.IsVisible && hall.Object.IsVisible, Is.True, "both alerts' thumbnails show");
+        }
     }
 }

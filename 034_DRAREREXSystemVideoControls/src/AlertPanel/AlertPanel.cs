@@ -17,8 +17,9 @@ namespace DRAREREX.System.Video.Controls.AlertPanel
     /// <summary>
     /// The main window's strip of alert thumbnails (declared nowhere; written from its callers: 128's
     /// VideoControlsFactory, 119's AlertPanelController, 133's AlertPanelContainer, 046's AlertPanelExtender).
-    /// It shows the thumbnails of the bound change set in their order, ControlCountInLine to a line, on one
-    /// line or, in multiline mode, on as many lines as fit; thumbnails that do not fit are hidden.
+    /// It shows the thumbnails of the bound change set in their order: on one line as many as fit at the panel's
+    /// height or, in multiline mode, ControlCountInLine to a line on as many lines as fit; thumbnails that do not fit
+    /// are hidden.
     /// </summary>
     public partial class AlertPanel : Widget, IAlertPanel
     {
@@ -72,7 +73,8 @@ namespace DRAREREX.System.Video.Controls.AlertPanel
         protected override void PerformLayout()
         {
             base.PerformLayout();
-            int inLine = Math.Max(1, _controlCountInLine);
+            // ControlCountInLine is the multiline mode's (IAlertPanel); a single line holds as many 4:3 thumbnails as fit.
+            int inLine = _isMultiline ? Math.Max(1, _controlCountInLine) : Math.Max(1, Width / Math.Max(1, Height * 4 / 3));
             int width = Width / inLine;
             if (width <= 0 || Height <= 0)
             {
