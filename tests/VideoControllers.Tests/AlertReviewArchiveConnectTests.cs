@@ -1,7 +1,11 @@
+using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
 using DRAREREX.System.Video.Contracts.Controllers.Monitor;
@@ -51,7 +55,37 @@ namespace VideoControllers.Tests
             }
         }
 
-        private static void set(object target, System.Type type, string field, object value)
+        // An alert opened on a channel hidden by another cell's expansion: the channel is selected (the expansion
+        // then shows it) before its archive connects at the alert time; a hidden channel's connect was skipped and
+        // the review showed live video.
+        [Test]
+        public void AlertOnAHiddenChannel_SelectsItAndConnectsItsArchive()
+        {
+            var controller = (MonitorController)FormatterServices.GetUninitializedObject(typeof(MonitorController));
+            var visible = false;
+            var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            channel.SetupGet(c => c.ChannelId).Returns(1);
+            channel.SetupGet(c => c.IsVisible).Returns(() => visible);
+            var view = new Mock<IVideoMonitorView> { DefaultValue = DefaultValue.Mock };
+            view.Setup(v => v.ChannelCollection.GetVideoChannel(1)).Returns(channel.Object);
+            view.Setup(v => v.ChannelContainer.SelectControl(channel.Object.View)).Callback(() => visible = true);
+            var archive = new Mock<IArchiveController> { DefaultValue = DefaultValue.Mock };
+            archive.Setup(a => a.ArchiveModel.GetArchives()).Returns(new Dictionary<ICameraAdapter, IEnumerable<IArchiveDataSource>>());
+            set(controller, typeof(LayoutMonitorController), "<View>k__BackingField", view.Object);
+            set(controller, typeof(LayoutMonitorController), "<InnerViewportToChannelMapping>k__BackingField", new ConcurrentDictionary<int, int>());
+            set(controller, typeof(MonitorController), "_archiveController", archive.Object);
+            var connected = 0;
+            controller.ArchiveConnectRequested += (s, e) => connected++;
+            var raisedAt = new DateTime(2026, 1, 2, 3, 4, 5);
+            var alert = Mock.Of<IAlert>(a => a.RaisedAt == raisedAt);
+
+            typeof(MonitorController).GetMethod("setAlertToChannel", Any).Invoke(controller, new object[] { channel.Object, -1, alert });
+
+            Assert.That(connected, Is.EqualTo(1));
+            archive.Verify(a => a.ChangeArchivePosition(raisedAt, null, true, false));
+        }
+
+        private static void set(object target, Type type, string field, object value)
             => type.GetField(field, Any).SetValue(target, value);
     }
 }

@@ -221,6 +221,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
         private void setAlertToChannel(IVideoChannel channel, int viewportId, IAlert alert)
         {
+            // A channel hidden by another's expansion is selected first, so it is shown and its archive connects.
+            if (!channel.IsVisible)
+                View.ChannelContainer.SelectControl(channel.View);
             channel.GoToAlertTime = alert.RaisedAt;
             reconnectToArchive(channel.ChannelId, channel.SelectedArchives, TrackParams.TrackParamsCommonState(), alert.RaisedAt);
         }
