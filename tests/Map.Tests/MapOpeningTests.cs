@@ -77,7 +77,7 @@ namespace Map.Tests
                 Assert.That(openMap(map), Is.Null);
 
                 // (with no UI thread here the provider's start completes on a worker thread and may add the same tile twice)
-                var image = _scene.MapSurface.MapProvider.SurfaceTiles.First().Layers.Single().Image;
+                var image = firstTile().Layers.Single().Image;
                 Assert.That(image.Size, Is.EqualTo(new Size(256, 256)));
                 Assert.That(image.GetPixel(128, 128).ToArgb(), Is.EqualTo(Color.Olive.ToArgb()));
             }
@@ -102,9 +102,19 @@ namespace Map.Tests
 
             Assert.That(openMap(map), Is.Null);
 
-            var image = _scene.MapSurface.MapProvider.SurfaceTiles.First().Layers.Single().Image;
+            var image = firstTile().Layers.Single().Image;
             Assert.That(image.Size, Is.EqualTo(_resources.GetResourceSize("DefaultMap")));
             Assert.That(image.Size.IsEmpty, Is.False);
+        }
+
+        /// <summary>The surface's first tile, once the provider's start (completing on a worker thread here, after the map
+        /// is reported set) has added it.</summary>
+        private ITile firstTile()
+        {
+            ITile tile = null;
+            Assert.That(SpinWait.SpinUntil(() => (tile = _scene.MapSurface.MapProvider.SurfaceTiles.FirstOrDefault()) != null,
+                TimeSpan.FromSeconds(20)), Is.True, "The map's surface has no tile.");
+            return tile;
         }
 
         /// <summary>Sets the map to the scene's surface and starts its providers; the error if it failed.</summary>
