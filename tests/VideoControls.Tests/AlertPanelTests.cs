@@ -81,5 +81,37 @@ namespace VideoControls.Tests
 
             Assert.That(entrance.Object.IsVisible && hall.Object.IsVisible, Is.True, "both alerts' thumbnails show");
         }
+
+        [Test]
+        public void AnAlertRaisedLater_ComesFirst_ThoughTheTransformedChangeCarriesNoIndex()
+        {
+            var factory = new Mock<IUIControlsFactory>();
+            factory.Setup(f => f.LayerFactory).Returns(new Mock<IGraphicControlLayerFactory>().Object);
+            var panel = new AlertPanel(string.Empty, factory.Object, new Mock<IGraphicControlRenderer>().Object);
+            panel.Size = new System.Drawing.Size(1280, 150);
+            var alerts = new SourceCache<IAlertThumbnail, Guid>(t => t.AlertId);
+            panel.Bind(alerts.Connect()); // as 119's transforms give it: every change's index is -1
+            Func<int, IAlertThumbnail> raisedAt = second =>
+            {
+                var info = new DRAREREX.System.Video.Controls.AlertSelector.AlertInfo(Guid.NewGuid(),
+                    new Mock<DRAREREX.BusinessLayer.Contracts.LogicalObjects.ICameraAdapter>().Object,
+                    new DRAREREX.BusinessLayer.Contracts.Domain.Archive.IArchiveDataSource[0], null,
+                    new DateTime(2026, 1, 1, 12, 0, second), EAlertPriority.ApMedium, new AlertState(),
+                    default(DRAREREX.BusinessLayer.Contracts.DetectorEventDetails.DetectorType), null, "root", string.Empty);
+                var thumbnail = new Mock<IAlertThumbnail>();
+                thumbnail.Setup(t => t.AlertId).Returns(info.AlertId);
+                thumbnail.Setup(t => t.AlertInfo).Returns(info);
+                thumbnail.SetupProperty(t => t.Location);
+                return thumbnail.Object;
+            };
+            // loaded at login newest first (Entrance, Hall, Entrance), then Parking raised
+            alerts.AddOrUpdate(new[] { raisedAt(5), raisedAt(3), raisedAt(1) });
+            var parking = raisedAt(9);
+            alerts.AddOrUpdate(parking);
+
+            panel.ValidateLayout();
+
+            Assert.That(parking.Location.X, Is.EqualTo(0), "the newest alert's thumbnail comes first");
+        }
     }
 }

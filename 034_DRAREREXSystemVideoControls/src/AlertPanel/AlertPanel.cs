@@ -112,7 +112,10 @@ namespace DRAREREX.System.Video.Controls.AlertPanel
                 switch (change.Reason)
                 {
                     case ChangeReason.Add:
-                        attach(change.Current, change.CurrentIndex);
+                        // 119's transforms carry no index (-1): an added thumbnail goes before the first it sorts after
+                        // (IAlertInfo's order reversed: the highest priority, then the newest first, as 038's OrderedByTime).
+                        attach(change.Current, change.CurrentIndex >= 0 ? change.CurrentIndex
+                            : _thumbnails.FindIndex(t => change.Current.AlertInfo?.CompareTo(t.AlertInfo) > 0));
                         break;
                     case ChangeReason.Update:
                         if (!ReferenceEquals(change.Previous.Value, change.Current))
