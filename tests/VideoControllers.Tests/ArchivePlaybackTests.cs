@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.ArchivePanel;
@@ -112,6 +115,51 @@ namespace VideoControllers.Tests
             }
             finally
             {
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(globalEvents);
+            }
+        }
+
+        // A UI context whose posts wait until the test runs them, then (Posted null) run at once.
+        private sealed class UiQueue : SynchronizationContext
+        {
+            public ConcurrentQueue<Action> Posted { get; set; } = new ConcurrentQueue<Action>();
+            public override void Post(SendOrPostCallback d, object state) { if (Posted == null) d(state); else Posted.Enqueue(() => d(state)); }
+            public void RunPosted() { while (Posted.TryDequeue(out var action)) action(); }
+        }
+
+        // "Previous fragment" across an unrecorded gap completes after a download, on a worker thread: the model's
+        // position change there still scrolls the archive panel's timeline (133) to the new cursor.
+        [Test]
+        public void APositionChangedOnAWorkerThreadScrollsThePanelsTimeline()
+        {
+            var ui = new UiQueue();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            CallHelper.InitializeMainTaskScheduler();
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(globalEvents);
+            try
+            {
+                var panel = new UIControlsFactory().CreateArchivePanel(string.Empty);
+                var controller = new ArchiveController(panel, null, Mock.Of<IVideoChannelCollection>());
+                _model.Setup(m => m.ContainsTrack(1)).Returns(true);
+                controller.Start(_model.Object);
+                var position = new DateTime(2026, 12, 1, 10, 0, 0);
+                controller.SetTrackToDefaultStateAsync(1, position, new PlaySpeed(1));
+                ui.RunPosted();
+                var previous = position.AddHours(-1.5);
+
+                Task.Run(() => _model.Raise(m => m.ArchivePositionUpdated += null, _model.Object,
+                    new DataEventArgs<ArchivePositionUpdate>(new ArchivePositionUpdate { Position = previous }))).Wait();
+                ui.RunPosted();
+
+                Assert.That(panel.Timeline.Range.IsInRange(previous), panel.Timeline.Range.ToString());
+            }
+            finally
+            {
+                ui.Posted = null;
                 ServiceLocator.UnregisterInstance(themes);
                 ServiceLocator.UnregisterInstance(globalEvents);
             }

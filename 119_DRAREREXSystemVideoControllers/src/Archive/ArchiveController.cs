@@ -497,7 +497,9 @@ namespace DRAREREX.System.Video.Controllers.Archive
 			if (_isSuspended)
 				return;
 
-			ArchivePanel.Timeline.SetCursorTime(e.Data.Position, e.Data.IsFinal);
+			// A fragment step that waited for a download completes on a worker thread; the timeline scrolls to the
+			// cursor only on the UI thread, where its cursor is set at once.
+			CallHelper.AsyncMarshalToUiIfRequired(() => ArchivePanel.Timeline.SetCursorTime(e.Data.Position, e.Data.IsFinal));
 			CallHelper.Call(ArchivePositionUpdated, this, e.Data.Position);
 		}
 
