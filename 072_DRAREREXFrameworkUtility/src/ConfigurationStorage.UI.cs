@@ -126,11 +126,11 @@ namespace DRAREREX.Framework.UI.Utility
 
         public RememberMeSection AutoLogon => getSection<RememberMeSection>(AUTO_LOGON_SECTION);
 
-        public ExportUserSettingsSection ExportUserSettings => getSection<ExportUserSettingsSection>(EXPORT_USER_SETTINGS_SECTION);
+        public ExportUserSettingsSection ExportUserSettings => getSection<ExportUserSettingsSection>(EXPORT_USER_SETTINGS_SECTION, section => section.OutputPath = EntryPathToDirectoryOfExportingVideo);
 
-        public QuickExportSettingsSection QuickExportSettings => getSection<QuickExportSettingsSection>(QUICK_EXPORT_SETTINGS_SECTION);
+        public QuickExportSettingsSection QuickExportSettings => getSection<QuickExportSettingsSection>(QUICK_EXPORT_SETTINGS_SECTION, section => section.OutputPath = EntryPathToDirectoryOfExportingVideo);
 
-        public LiveExportSettingsSection LiveExportSettings => getSection<LiveExportSettingsSection>(LIVE_EXPORT_SETTINGS_SECTION);
+        public LiveExportSettingsSection LiveExportSettings => getSection<LiveExportSettingsSection>(LIVE_EXPORT_SETTINGS_SECTION, section => section.OutputPath = EntryPathToDirectoryOfExportingVideo);
 
         public DialogSettingsSection DialogSettings => getSection<DialogSettingsSection>(DIALOG_SETTINGS_SECTION);
 
@@ -328,16 +328,17 @@ namespace DRAREREX.Framework.UI.Utility
         }
 
         /// <summary>
-        /// The section of the current configuration, added empty (writable in the user file) when
-        /// the file has none yet.
+        /// The section of the current configuration, added (writable in the user file) when the file
+        /// has none yet, with its defaults and what initialize sets (the export sections start in the default export folder).
         /// </summary>
-        private T getSection<T>(string sectionName) where T : ConfigurationSection, new()
+        private T getSection<T>(string sectionName, Action<T> initialize = null) where T : ConfigurationSection, new()
         {
             if (_configuration.Sections[sectionName] is T section)
             {
                 return section;
             }
             section = new T();
+            initialize?.Invoke(section);
             section.SectionInformation.AllowExeDefinition = ConfigurationAllowExeDefinition.MachineToLocalUser;
             _configuration.Sections.Add(sectionName, section);
             return section;

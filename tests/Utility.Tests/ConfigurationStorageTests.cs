@@ -76,6 +76,21 @@ namespace Utility.Tests
             }
         }
 
+        // Job 1.11: a fresh user's export settings start in the default export folder the storage seeds, so the
+        // export dialog opens with a folder (was: empty, and the dialog's path check threw).
+        [Test]
+        public void AFreshUsersExportSettingsStartInTheDefaultExportFolder()
+        {
+            using (var storage = new ConfigurationStorage(false))
+            {
+                var folder = storage.EntryPathToDirectoryOfExportingVideo;
+                Assert.That(folder, Is.Not.Empty);
+                Assert.That(storage.ExportUserSettings.OutputPath, Is.EqualTo(folder));
+                Assert.That(storage.QuickExportSettings.OutputPath, Is.EqualTo(folder));
+                Assert.That(storage.LiveExportSettings.OutputPath, Is.EqualTo(folder));
+            }
+        }
+
         [Test]
         public void MonitoringStorageSeesWhatAnotherProcessSaved()
         {
