@@ -92,5 +92,38 @@ namespace MainWindow.Tests
             Assert.That(panel.Object.IsVisible, Is.False, "pointer away");
             controller.Dispose();
         }
+
+        // The system menu's button sits at the shown panel's right end, past the host view (the side panel is beside
+        // it): the panel stays while the pointer goes there.
+        [Test]
+        public void ShownPanelStaysWithThePointerOverItsRightEndPastTheHost()
+        {
+            var globalEvents = new Mock<IGlobalEvents>();
+            ServiceLocator.RegisterInstance(globalEvents.Object);
+            var host = new Mock<IWidget>();
+            host.Setup(h => h.ClientPointToScreen(Point.Empty)).Returns(new Point(0, 35));
+            host.Setup(h => h.Width).Returns(1000);
+            var parent = new Mock<IWidget>();
+            parent.Setup(p => p.ClientPointToScreen(Point.Empty)).Returns(Point.Empty);
+            var panel = new Mock<ITopPanel>();
+            panel.SetupAllProperties();
+            panel.Setup(p => p.PinButton).Returns(Mock.Of<ISimpleButton>());
+            panel.Setup(p => p.UnPinButton).Returns(Mock.Of<ISimpleButton>());
+            panel.Setup(p => p.Parent).Returns(parent.Object);
+            panel.Setup(p => p.ClientPointToScreen(Point.Empty)).Returns(Point.Empty);
+            panel.Setup(p => p.Width).Returns(1030);
+            panel.Setup(p => p.Height).Returns(35);
+
+            var controller = new TopPanelController(host.Object, panel.Object, false);
+            controller.IsMonitoringMode = true;
+            Cursor.Position = new Point(100, 1);
+            globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.None, 0, 100, 1, 0));
+            Assert.That(panel.Object.IsVisible, Is.True, "pointer at the top");
+
+            Cursor.Position = new Point(1015, 20);
+            globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.None, 0, 1015, 20, 0));
+            Assert.That(panel.Object.IsVisible, Is.True, "pointer over the system menu's button");
+            controller.Dispose();
+        }
     }
 }

@@ -180,7 +180,8 @@ namespace DRAREREX.Application.Common.Controllers
         }
 
         /// <summary>
-        /// The pointer counts as over the panel while it is across the host control and inside the top strip of the
+        /// The pointer counts as over the panel while it is across the host control (across the shown panel, whose
+        /// right end with the system menu reaches past the host) and inside the top strip of the
         /// panel's parent of the shown panel's height, or of ACTIVATION_ZONE when the panel is hidden (the host starts
         /// below the panel, so the strip is counted from the parent's top).
         /// </summary>
@@ -192,7 +193,9 @@ namespace DRAREREX.Application.Common.Controllers
             var hostLocation = _hostControl.ClientPointToScreen(Point.Empty);
             var top = _topPanel.Parent?.ClientPointToScreen(Point.Empty).Y ?? hostLocation.Y;
             var zone = _topPanel.IsVisible ? Math.Max(ACTIVATION_ZONE, _topPanel.Height - _offset) : ACTIVATION_ZONE;
-            var isPointerOver = position.X >= hostLocation.X && position.X < hostLocation.X + _hostControl.Width &&
+            var across = _topPanel.IsVisible ? (IWidget)_topPanel : _hostControl;
+            var left = across.ClientPointToScreen(Point.Empty).X;
+            var isPointerOver = position.X >= left && position.X < left + across.Width &&
                                 position.Y >= top && position.Y < top + zone;
 
             if (isPointerOver == _isPointerOver) return;
