@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Windows.Forms;
 using DRAREREX.Application.Common;
 using DRAREREX.Application.Common.CommandLine;
@@ -10,6 +12,7 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Application.Common.Controllers;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.WinFormControls;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
 
@@ -19,9 +22,24 @@ namespace ClientStart.Tests
     // LoginTests as a process of its own, as the client reads its entry assembly. It continues past the licence notice,
     // and once the main window shows it writes "MainWindow" (its gRPC channels still open, the process is then ended by
     // the test), then the window's title; it ends with 2 when that did not happen within a minute. With CLIENT_RUN_RELOGIN
-    // set it first logs off and in again (LoginTests).
+    // set it first logs off and in again (LoginTests). With CLIENT_RUN_DISCOVERY set the host list reports discovered
+    // hosts on a worker thread, as HostNamesList does, once the connection window shows; it writes on which thread the
+    // connection window's host list was filled.
     public static class ClientRun
     {
+        private sealed class WorkerThreadHostNamesList : IHostNamesList
+        {
+            public event EventHandler DiscoverHostsUpdated;
+            public int? ReadingThreadId;
+            public IEnumerable<ConnectionNode> ConnectionNodes
+            {
+                get { ReadingThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId; return new ConnectionNode[0]; }
+            }
+            public void Refresh() { }
+            public IObservable<ConnectionNode> Watch(string hostname) => Observable.Empty<ConnectionNode>();
+            public void Discover() => System.Threading.Tasks.Task.Run(() => DiscoverHostsUpdated?.Invoke(this, EventArgs.Empty));
+        }
+
         [STAThread]
         public static int Main(string[] args)
         {
@@ -32,7 +50,8 @@ namespace ClientStart.Tests
                 using (var hostNamesList = new HostNamesList())
                 using (var timer = new Timer { Interval = 200 })
                 {
-                    ServiceLocator.RegisterInstance<IHostNamesList>(hostNamesList);
+                    var discovery = Environment.GetEnvironmentVariable("CLIENT_RUN_DISCOVERY") != null ? new WorkerThreadHostNamesList() : null;
+                    ServiceLocator.RegisterInstance<IHostNamesList>(discovery ?? (IHostNamesList)hostNamesList);
                     var appContext = new DRAREREX.Application.Common.AppContext(appFormFactory, storage);
                     var deadline = DateTime.Now.AddMinutes(1);
                     // CLIENT_RUN_RELOGIN: the first main window is logged off and the connection window's Connect
@@ -41,8 +60,26 @@ namespace ClientStart.Tests
                     TemplateForm firstMain = null;
                     ITexture firstTexture = null;
                     var connectClicked = false;
+                    var discovered = false;
                     timer.Tick += (s, e) =>
                     {
+                        if (discovery != null && Application.OpenForms.OfType<ConnectionForm>().Any(f => f.Visible))
+                        {
+                            if (!discovered)
+                            {
+                                discovered = true;
+                                discovery.ReadingThreadId = null;
+                                discovery.Discover();
+                            }
+                            else if (discovery.ReadingThreadId != null)
+                            {
+                                Console.WriteLine("HostsFilledOn " + (discovery.ReadingThreadId == System.Threading.Thread.CurrentThread.ManagedThreadId ? "ui" : "worker"));
+                                timer.Stop();
+                                appContext.ExitThread();
+                            }
+                            return;
+                        }
+
                         var main = Application.OpenForms.OfType<TemplateForm>().FirstOrDefault(f => f.IsMain && f.Visible && f != firstMain);
                         if (main != null && relogin)
                         {

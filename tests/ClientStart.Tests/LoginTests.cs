@@ -54,6 +54,40 @@ namespace ClientStart.Tests
             }
         }
 
+        // Job 1.2: hosts discovered on the network are reported on a worker thread (HostNamesList); the connection
+        // window's host list is filled from them on the user interface thread (046 ConnectionController), as Mono's
+        // text box drew the host box, filled from the worker thread, as an empty red-crossed box after a log-off.
+        [Test]
+        public void DiscoveredHostsFillTheConnectionWindowOnTheUiThread()
+        {
+            var start = new ProcessStartInfo("mono", $"\"{Assembly.GetExecutingAssembly().Location}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = TestContext.CurrentContext.TestDirectory
+            };
+            start.EnvironmentVariables["CLIENT_RUN_DISCOVERY"] = "1";
+            using (var client = Process.Start(start))
+            {
+                var filled = System.Threading.Tasks.Task.Run(() =>
+                {
+                    string line;
+                    while ((line = client.StandardOutput.ReadLine()) != null && !line.StartsWith("HostsFilledOn ")) { }
+                    return line;
+                });
+                try
+                {
+                    Assert.That(filled.Wait(120000), "the connection window did not show");
+                    Assert.AreEqual("HostsFilledOn ui", filled.Result);
+                }
+                finally
+                {
+                    if (!client.HasExited)
+                        client.Kill();
+                }
+            }
+        }
+
         [Test]
         public void LoginOpensTheMainWindow()
         {

@@ -2024,7 +2024,7 @@ namespace DRAREREX.Application.Common.Controllers
 
 		private void hostNamesList_DiscoverHostsUpdated(object sender, EventArgs e)
 		{
-			_connectionView?.AddHostCollection(_hostNamesList.ConnectionNodes);
+			CallHelper.AsyncMarshalToUiIfRequired(() => _connectionView?.AddHostCollection(_hostNamesList.ConnectionNodes));
 		}
 
 		private async void connectionView_FormShown(object sender, EventArgs e)
