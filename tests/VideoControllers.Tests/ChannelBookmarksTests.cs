@@ -1,14 +1,24 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Bookmarks;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.Factories;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Contracts.ToolTipProcessor;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
+using DRAREREX.Framework.UI.Factories;
+using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.Dialog;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark;
+using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Moq;
@@ -69,6 +79,46 @@ namespace VideoControllers.Tests
             {
                 ServiceLocator.UnregisterInstance(observer.Object);
                 ServiceLocator.UnregisterInstance(businessLayer.Object);
+            }
+        }
+
+        // Job 1.12 (delete): a press on the remove dialog's Delete button (133 RemoveBookmarkDialog, a BaseContextDialog)
+        // does not close it as a click away while the window is away from the screen's corner: the global mouse location
+        // is on the screen, the dialog's bounds in its root pane.
+        [Test]
+        public void APressInsideTheRemoveDialogOfAWindowAwayFromTheScreensCornerKeepsItOpen()
+        {
+            var globalEvents = Mock.Of<IGlobalEvents>();
+            var textures = Mock.Of<ITextureManager>();
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            ServiceLocator.RegisterInstance(globalEvents);
+            ServiceLocator.RegisterInstance(textures);
+            var resources = new ResourceManager(themes);
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(resources);
+            try
+            {
+                using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(200, 150), ClientSize = new Size(800, 600) })
+                {
+                    form.Show();
+                    var rootPane = new RootPane(form, Mock.Of<IToolTipProcessor>(), null, null, new GraphicControlLayerFactory());
+                    var dialog = (RemoveBookmarkDialog)new UIControlsFactory().CreateRemoveBookmarkDialog(new Bookmark { Id = "b1" });
+                    rootPane.ShowDialog(dialog);
+                    dialog.Bounds = new Rectangle(100, 100, 300, 200);
+
+                    var press = form.PointToScreen(new Point(150, 290));
+                    typeof(BaseContextDialog).GetMethod("globalEvents_GlobalMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(dialog, new object[] { globalEvents, new GlobalMouseEventArgs(dialog, MouseButtons.Left, 1, press.X, press.Y, 0) });
+
+                    Assert.That(dialog.DialogResult, Is.EqualTo(DialogResult.None));
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(globalEvents);
+                ServiceLocator.UnregisterInstance(textures);
+                ServiceLocator.UnregisterInstance(themes);
+                ServiceLocator.UnregisterInstance(resources);
             }
         }
     }

@@ -208,8 +208,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         {
             if (AllowAutoClosing && IsVisible)
             {
-                // Clicks inside the dialog bounds never close it.
-                if (!Bounds.Contains(e.Location))
+                // Clicks inside the dialog bounds never close it. The global location is on the
+                // screen, the bounds are in the root pane.
+                if (!Bounds.Contains((GetRootPane() as IRootPane).ScreenPointToRoot(e.Location)))
                 {
                     // Clicks inside a popup menu are ignored, so menus opened from the dialog do
                     // not close it.
