@@ -340,6 +340,19 @@ namespace NgpServer.Tests
             Assert.That((folder.Name, folder.Parent.Value.Id, folder.Parent.Value.Name), Is.EqualTo(("Lobby", root.Id, "Main domain")));
         }
 
+        /// <summary>
+        /// The Boards layout's event board (1.9) comes to the client as its editor saves a board of all events, one empty query
+        /// (the any filter, which takes live events too): a board without queries took none while the client ran.
+        /// </summary>
+        [Test]
+        public async Task TheBoardsLayoutsEventBoard_IsABoardOfAllEvents_AsTheEditorSavesIt()
+        {
+            var snapshot = await new LayoutConfigurationProvider(_provider, _camera.Root).LoadLayoutsSnapshotAsync();
+            var boards = snapshot.UserLayouts.Single(l => l.DisplayName == "Boards");
+            var events = boards.Cells.Select(c => c.BoardSettings?.BoardParams).OfType<DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams.IEventBoardParams>().Single();
+            Assert.That(events.EventQueries.Select(q => q.IsEmpty), Is.EqualTo(new[] { true }));
+        }
+
         /// <summary>The events of the type on the camera, found by the client's event history between the local times.</summary>
         private Task<IEnumerable<ISystemEvent>> search(string camera, EEventType type, DateTime begin, DateTime end)
         {
