@@ -698,5 +698,18 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance(textures);
             }
         }
+
+        // Job 1.4: in the layout menu's delete mode each layout of the top panel's layouts tab shows its delete button
+        // (133 LayoutThumbnail, GlobalConsts.CLOSE_BUTTON_SKIN_ID), which takes its picture only from its skin; without
+        // it the button drew nothing and no layout could be deleted.
+        [Test]
+        public void ClientThemeGivesTheLayoutsDeleteButtonItsPicture()
+        {
+            // 133 LayoutThumbnail's delete button
+            var delete = (SimpleButton)new UIControlsFactory().CreateSimpleButton("{E0EB6D1A-7778-4560-81B3-F144414E2F97}");
+            delete.ApplySkin();
+
+            Assert.That(delete.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
+        }
     }
 }
