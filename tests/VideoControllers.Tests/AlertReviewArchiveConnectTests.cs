@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Domain.Archive;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
@@ -16,7 +18,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.8: reviewing an alert connects its channel to the archive at the alert time inside the review's update;
+    // Job 1.8, alert review (119 MonitorController). Reviewing an alert connects its channel to the archive at the alert time inside the review's update;
     // that connect must not start the delayed cancel of the operator's alert processing, which a plain archive
     // connect of a camera under the operator's review does start.
     public class AlertReviewArchiveConnectTests
@@ -83,6 +85,47 @@ namespace VideoControllers.Tests
 
             Assert.That(connected, Is.EqualTo(1));
             archive.Verify(a => a.ChangeArchivePosition(raisedAt, null, true, false));
+        }
+
+        // A new alert review first cancels the operator's review on every channel that shows a camera, also on a
+        // channel still in rollback for an earlier alert.
+        [Test]
+        public void ReviewCancelsTheEarlierReviewOfAChannelInRollback()
+        {
+            var controller = (MonitorController)FormatterServices.GetUninitializedObject(typeof(MonitorController));
+            var earlierZone = refusingZone();
+            var earlierChannel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            earlierChannel.SetupGet(c => c.State).Returns(VideoChannelStateType.Rollback);
+            earlierChannel.SetupGet(c => c.Camera).Returns(Mock.Of<ICameraAdapter>(a => a.Zone == earlierZone.Object));
+            // Both refuse, so the review stops after its cancel requests.
+            var alertCamera = Mock.Of<ICameraAdapter>(a => a.Zone == refusingZone().Object);
+            var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            channel.SetupGet(c => c.Camera).Returns(alertCamera);
+            var view = new Mock<IVideoMonitorView> { DefaultValue = DefaultValue.Mock };
+            view.SetupGet(v => v.ChannelCollection.Channels).Returns(new[] { earlierChannel.Object, channel.Object });
+            var timer = new System.Windows.Forms.Timer();
+            set(controller, typeof(LayoutMonitorController), "<View>k__BackingField", view.Object);
+            set(controller, typeof(MonitorController), "_cancelCurrentAlertProcessingTimer", timer);
+            try
+            {
+                var review = (Task)typeof(MonitorController).GetMethod("reviewAlertAsync", Any)
+                    .Invoke(controller, new object[] { channel.Object, alertCamera, Mock.Of<IAlert>() });
+                review.Wait();
+
+                earlierZone.Verify(z => z.TryCancelCurrentAlertProcessingAsync(It.IsAny<CancellationToken>()), Times.Once);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        private static Mock<ISecuredZoneProxy> refusingZone()
+        {
+            var zone = new Mock<ISecuredZoneProxy>();
+            zone.SetupGet(z => z.ProcessedByCurrentUserAlert).Returns(Mock.Of<IAlert>());
+            zone.Setup(z => z.TryCancelCurrentAlertProcessingAsync(It.IsAny<CancellationToken>())).Returns(Task.FromResult(false));
+            return zone;
         }
 
         private static void set(object target, Type type, string field, object value)
