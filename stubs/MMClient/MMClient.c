@@ -879,6 +879,9 @@ void Monitor_Render_QueryResults(void *monitor, int *countVideo, VideoRenderingR
         {
             video[n].texTarget = drawFrame(p, (long)p->group->frame, p->group->startUs != 0 || !p->group->archive ? video[n].timestamp : 0);
             video[n].texId = p->texture;
+            /* The texture's size, which 083's VideoData gives its texture: a copy (a search thumbnail's) takes that many pixels. */
+            video[n].texAtlasW = FRAME_W;
+            video[n].texAtlasH = FRAME_H;
         }
         n++;
     }

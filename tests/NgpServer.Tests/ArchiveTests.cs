@@ -12,7 +12,9 @@ using Moq;
 using NUnit.Framework;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.MediaSource;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
 using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.NblServices.MonitorContainer;
@@ -20,19 +22,23 @@ using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.Contracts;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.System.Video.Contracts.Export;
 using DRAREREX.System.Video.Contracts.Model;
+using DRAREREX.System.Video.OpenGL.ArchiveIterator;
 using DRAREREX.System.Video.OpenGL.Export;
+using DRAREREX.System.Video.OpenGL.Model;
 using Monitor = DRAREREX.BusinessLayer.Contracts.MonitorContainer.Monitor;
+using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 using EScanMode = Norvivio.Bl.Archive.GetHistory2Request.Types.EScanMode;
 
 namespace NgpServer.Tests
 {
     /// <summary>
-    /// Jobs 1.5 (archive playback) and 1.11 (export) over the stand-ins, logged in as the client logs in: the server's
-    /// cameras have recorded the three hours before its start but for the half hour from two hours to an hour and a
-    /// half before it, and since the start.
+    /// Jobs 1.5 (archive playback), 1.6 (search thumbnails) and 1.11 (export) over the stand-ins, logged in as the
+    /// client logs in: the server's cameras have recorded the three hours before its start but for the half hour from
+    /// two hours to an hour and a half before it, and since the start.
     /// </summary>
     public class ArchiveTests
     {
@@ -131,6 +137,30 @@ namespace NgpServer.Tests
             _monitor.WaitForAllCommandsCompletion();
             container.Render();
             Assert.That(container.ResultsVideo.Select(r => r.Width).Single(), Is.EqualTo(0));
+        }
+
+        /// <summary>Job 1.6: a viewport that 083's ArchiveImagesReceiver connects to the archive for a search thumbnail
+        /// gets its frame's texture set up with the texture's size, the size its copy (the thumbnail's picture) takes;
+        /// with none told, the copy held no pixels and the thumbnails stayed white.</summary>
+        [Test]
+        public void AnArchiveViewportsTexture_IsSetUpWithItsFramesSize_ForTheThumbnailsCopy()
+        {
+            var texture = new Mock<IVideoTexture> { DefaultValue = DefaultValue.Mock };
+            texture.SetupGet(t => t.IsInitialized).Returns(true);
+            texture.SetupGet(t => t.Id).Returns(9);
+            ServiceLocator.RegisterInstance(Mock.Of<ITextureManager>(m => m.CreateVideoTexture(It.IsAny<IComponentIdentity>()) == texture.Object));
+            var timer = new Mock<IFrameTimer>();
+            using var model = new VideoMonitorModel(timer.Object, _roots.MainRoot.Root.Monitor);
+            model.Start();
+            var viewport = model.RegisterSource(_camera, new Size(32767, 32767), out _, false);
+            var adapter = new ArchiveIteratorAdapter(model);
+            adapter.ConnectViewportToSingleArchive(viewport, _archives, new IVmdaSource[0], Entrance);
+            adapter.ChangeArchivePosition(viewport, _start.AddHours(-1), SeekPosition.FrameBack);
+            _monitor.WaitForAllCommandsCompletion();
+            timer.Raise(t => t.Elapsed += null, EventArgs.Empty);
+            ServiceLocator.UnregisterInstance<ITextureManager>();
+
+            texture.Verify(t => t.Setup(It.IsAny<OpenTK.Graphics.OpenGL.TextureTarget>(), new Size(320, 240), new Size(320, 240), It.IsAny<bool>()));
         }
 
         [Test]
