@@ -38,7 +38,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button
 			_style = new SimpleButtonStyle();
 
 			_textLabel = factory.CreateLabel(textSkinId);
-			_textLabel.MouseClick += textLabel_MouseClick;
+			// The caption takes no mouse of its own (as the text labels of 133's Textbox, PickerControl and
+			// MenuSlider): a press on it is the button's, and global mouse listeners see the button under the mouse.
+			_textLabel.IsEnabled = false;
 			Controls.Add(_textLabel);
 
 			Layout = new SpringLayout();
@@ -224,6 +226,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button
 
 		protected override void OnMouseClick(ChainedMouseEventArgs e)
 		{
+			// A click over the caption is the text label's first; one its handler traps is not the button's click.
+			if (_textLabel.IsVisible && _textLabel.ContainsPoint(e.Location))
+			{
+				CallHelper.Call(TextLabelMouseClick, this, e);
+				if (e.Trapped)
+					return;
+			}
 			base.OnMouseClick(e);
 			if (e.Button == MouseButtons.Left && canClick())
 				OnClick();
@@ -390,11 +399,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button
 			labelStyle = labelStyle ?? _style.NormalLabelStyle;
 			if (labelStyle != null)
 				_textLabel.Style = labelStyle;
-		}
-
-		private void textLabel_MouseClick(object sender, ChainedMouseEventArgs e)
-		{
-			CallHelper.Call(TextLabelMouseClick, this, e);
 		}
 
 		#endregion
