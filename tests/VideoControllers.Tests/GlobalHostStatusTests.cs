@@ -43,7 +43,8 @@ namespace VideoControllers.Tests
                 using (var observer = new GlobalHostStatusObserver(bl.Object))
                 {
                     var reported = new List<HostStatusInfo>();
-                    observer.HostStatusChanged += (s, e) => reported.Add(e.Data);
+                    // The host's camera list is published from the thread pool while this thread publishes the CPU load.
+                    observer.HostStatusChanged += (s, e) => { lock (reported) reported.Add(e.Data); };
 
                     Assert.That(observer.TryGetCurrentHostStatusInfo("ghost", out _), Is.False);
                     Assert.That(observer.TryGetCurrentHostStatusInfo("srv1", out var status), Is.True);
@@ -51,7 +52,7 @@ namespace VideoControllers.Tests
 
                     statistics.OnNext(new StatPoint { Key = new StatPointKey { Name = "srv1", Type = StatPointType.Machine_CPU_Utilization }, ValueDouble = 42 });
 
-                    Assert.That(reported.Any(r => r.CpuUsagePercent == 42 && r.IsRealData), Is.True);
+                    lock (reported) Assert.That(reported.Any(r => r.CpuUsagePercent == 42 && r.IsRealData), Is.True);
                     Assert.That(observer.TryGetCurrentHostStatusInfo("SRV1", out status) && status.CpuUsagePercent == 42, Is.True);
                 }
             }
