@@ -32,11 +32,9 @@ namespace VideoControllers.Tests
         [SetUp]
         public void SetUp()
         {
-            if (CallHelper.UiSynchronizationContext == null)
-            {
-                SynchronizationContext.SetSynchronizationContext(new InlineContext());
-                CallHelper.InitializeMainTaskScheduler();
-            }
+            // Always its own: an earlier fixture's thread-pool context would bind the page changes out of order.
+            SynchronizationContext.SetSynchronizationContext(new InlineContext());
+            CallHelper.InitializeMainTaskScheduler();
             _observer = new Mock<IBookmarkObserver>();
             ServiceLocator.RegisterInstance(_observer.Object);
             ServiceLocator.RegisterInstance(Mock.Of<IBusinessLayerProvider>(p => p.RootCollection == Mock.Of<IRootCollection>()));
