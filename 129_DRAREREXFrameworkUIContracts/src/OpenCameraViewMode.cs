@@ -37,9 +37,9 @@ namespace DRAREREX.Framework.UI.Contracts
         OnlineSearch = SEARCH,
         IncidentView = 17,
         // The substrate toolbars' names (119 SubstrateToolBarsController) for the camera reopened live or in archive
-        // while the monitor is in search mode
-        LiveAsSearch = OpenSearch,
-        ArchiveAsSearch = ArchiveSearch
+        // while the monitor is in search mode (the layout switcher opens its layout, leaving search)
+        LiveAsSearch = LIVE,
+        ArchiveAsSearch = Archive
 	}
 }
 #pragma warning restore 1591

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 {
     /// <summary>
     /// Search overlay that stretches a bottom container under the video frame and a right-hand
-    /// panel above it. Both are resized whenever the frame or the substrate moves or resizes.
+    /// panel to the frame's right. Both are resized whenever the frame or the substrate moves or resizes.
     /// </summary>
     public class SearchModeSubstrate : BaseSubstrateWithBottomToolbar, ISearchSubstrate
     {
@@ -204,14 +204,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
 
         private void setConstraintsToCustomControls()
         {
-            SpringLayout.SetConstraint(Edge.Left, _rightControl, 0, Edge.Left, this);
+            SpringLayout.SetConstraint(Edge.Left, _rightControl, 0, Edge.Right, _bottomControl);
 
             SpringLayout.SetConstraint(Edge.Right, _rightControl, 0, Edge.Right, this);
 
             SpringLayout.SetConstraint(Edge.Top, _rightControl, 0, Edge.Top, this);
 
-            // The right panel fills everything above the bottom container, so it shrinks when the
-            // search panel expands.
+            // The right panel stands beside the video frame and the bottom container (as wide as the
+            // frame), down to the bottom container's top, so it shrinks when the search panel expands.
             SpringLayout.SetConstraint(Edge.Bottom, _rightControl, 0, Edge.Top, _bottomControl);
 
             SpringLayout.SetConstraint(Edge.Left, LiveButton, 43, Edge.Right, _bottomControl);
