@@ -77,13 +77,14 @@ namespace DRAREREX.Framework.UI.Layouts
                 double padding = itemsToProcess.Count > 0 ? VertexPadding[mainDimension]: 0.0;
                 validateItemChain(itemsToProcess, itemRect, padding, mainDimension);
                 // The cursor ends one padding past the last item. Three vertical cells of 20 with
-                // padding 5 from top 0 end at 75, giving height 70. The cross size is kept.
+                // padding 5 from top 0 end at 75, giving height 70. The cross size is kept. The
+                // extent is taken in double, so cells that fill a size given in float sum back to it.
                 this.BoundsF = new RectangleF
                     {
                         X = BoundsF.Left,
                         Y = BoundsF.Top,
-                        Width = isVertical ? BoundsF.Width : (float) itemRect.First.X - BoundsF.Left - (float)padding,
-                        Height = isVertical ? (float) itemRect.First.Y - BoundsF.Top - (float) padding : BoundsF.Height,
+                        Width = isVertical ? BoundsF.Width : (float) (itemRect.First.X - BoundsF.Left - padding),
+                        Height = isVertical ? (float) (itemRect.First.Y - BoundsF.Top - padding) : BoundsF.Height,
                     };
                 IsLayoutDirty = false;
             }

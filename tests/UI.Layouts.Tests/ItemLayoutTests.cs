@@ -28,6 +28,22 @@ namespace UI.Layouts.Tests
             Assert.That(box.BoundsF.Height, Is.EqualTo(70));
         }
 
+        // The search panel's saved-queries box (a label over a row) in its vertical layout: a third of 380
+        // is no float, and the nested box came back a float step short of it, so the outer box spun forever.
+        [Test, Timeout(10000)]
+        public void NestedBoxGivenAThirdOfTheHeightKeepsItAndTheOuterBoxSettles()
+        {
+            var nested = BoxLayout.Vertical;
+            nested.Items.AddRange(new[] { Item(100, 14), new Separator() });
+            var box = BoxLayout.Vertical;
+            box.Items.AddRange(new ILayoutItem[] { nested, new Separator(), new Separator() });
+
+            box.BoundsF = new RectangleF(5, 5, 582, 380);
+            box.ValidateLayout();
+
+            Assert.That(nested.BoundsF.Height, Is.EqualTo((float)(380 / 3.0)));
+        }
+
         [Test]
         public void TableItemSpanningColumnsAlsoGetsThePaddingBetweenThem()
         {
