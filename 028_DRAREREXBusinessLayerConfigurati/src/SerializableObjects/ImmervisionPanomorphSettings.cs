@@ -98,7 +98,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
                 // Wraps each older single circle in a one-element array so both formats load into
                 // the same shape.
                 circles = info.TryGetValue<IDictionary<CameraStreamQuality, FisheyeCircle>>(ENTRY_FISHEYE_CIRCLE)
-                              .ToDictionary(pair => pair.Key, pair => new[] { pair.Value });
+                              ?.ToDictionary(pair => pair.Key, pair => new[] { pair.Value });
             }
             initializeSettings(
                 info.TryGetValue<string>(ENTRY_CAMERA_NAME),
