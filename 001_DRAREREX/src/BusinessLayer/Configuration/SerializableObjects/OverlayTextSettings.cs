@@ -85,9 +85,12 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
         /// <param name="settings">Source settings.</param>
         public OverlayTextSettings(IOverlayTextSettings settings)
         {
-            // The clone refers to the same three dictionaries as the source rather than to copies,
-            // so a change made through either one is seen by both.
-            initializeSettings(settings.CameraName, settings.Rectangles, settings.Colors, settings.Texts);
+            // The clone gets its own copies of the three dictionaries, so a change made through
+            // one is not seen by the other.
+            initializeSettings(settings.CameraName,
+                settings.Rectangles == null ? null : new Dictionary<String, RectangleF>(settings.Rectangles, settings.Rectangles.Comparer),
+                settings.Colors == null ? null : new Dictionary<String, Color>(settings.Colors, settings.Colors.Comparer),
+                settings.Texts == null ? null : new Dictionary<String, String>(settings.Texts, settings.Texts.Comparer));
         }
 
         /// <summary>
