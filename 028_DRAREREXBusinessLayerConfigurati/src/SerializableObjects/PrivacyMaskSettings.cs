@@ -3,6 +3,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Linq;
     using System.Runtime.Serialization;
     using Contracts.Configuration.Camera;
     using Contracts;
@@ -61,9 +62,10 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
         /// <param name="settings">The settings to copy from.</param>
         public PrivacyMaskSettings(IPrivacyMaskSettings settings)
         {
-            // The copy shares the source's Masks dictionary rather than duplicating it, so Clone
-            // returns an object whose masks change with the original's.
-            initializeSettings(settings.CameraName, settings.Masks);
+            // The copy gets its own Masks dictionary and point lists, so Clone returns an object
+            // whose masks do not change with the original's.
+            initializeSettings(settings.CameraName,
+                settings.Masks?.ToDictionary(kv => kv.Key, kv => kv.Value?.ToList(), settings.Masks.Comparer));
         }
         protected override int GetSerializationVersion()
         {

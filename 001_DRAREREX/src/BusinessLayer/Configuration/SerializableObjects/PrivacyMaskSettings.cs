@@ -75,9 +75,11 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
         /// <param name="settings">Source settings.</param>
         public PrivacyMaskSettings(IPrivacyMaskSettings settings)
         {
-            // The clone refers to the source's dictionaries. MaskTypes is replaced only when
+            // The clone gets its own copies of the source's dictionaries and point lists. MaskTypes is replaced only when
             // initializeSettings finds that its count differs from Masks.
-            initializeSettings(settings.CameraName, settings.Masks, settings.MaskTypes);
+            initializeSettings(settings.CameraName,
+                settings.Masks.ToDictionary(kvp => kvp.Key, kvp => kvp.Value == null ? null : new List<PointF>(kvp.Value), settings.Masks.Comparer),
+                new Dictionary<string, int>(settings.MaskTypes, settings.MaskTypes.Comparer));
         }
 
         /// <summary>
