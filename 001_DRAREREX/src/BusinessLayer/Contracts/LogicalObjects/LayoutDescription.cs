@@ -102,9 +102,10 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
             // empty timezone Guid.
             if (_version <= 2)
             {
+                SharedRolesPrivileges = new Dictionary<Guid, SharedRolesSettings>();
                 var value = info.TryGetValue<List<Guid>>(ENTRY_LAYOUT_SHARED_ROLES);
-                // When the list is absent the dictionary keeps the empty one made by the field
-                // default path, never null.
+                // When the list is absent the dictionary keeps the empty one made just above,
+                // never null.
                 if (value != null)
                 {
                     // ToDictionary throws on a duplicate role Guid in the stored list.
@@ -200,7 +201,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
             // Written under the version 3+ key as an array of pairs so the version 4 branch of the
             // constructor can read it back.
             info.AddValue(ENTRY_LAYOUT_SHARED_ROLES_PRIVILEGES, SharedRolesPrivileges.ToArray(),
-                          typeof(KeyValuePair<Guid, Tuple<SharedRolePrivilege, Guid>>[]));
+                          typeof(KeyValuePair<Guid, SharedRolesSettings>[]));
         }
 
         /// <summary>
