@@ -102,7 +102,7 @@ namespace DRAREREX.Framework.Utility
         public static string ToKeyValueString<TKey, TValue>(this IDictionary<TKey, TValue> dict)
         {
             // For {a:1, b:2} this gives "a='1'; b='2'".
-            return string.Join("; ", dict.Select(x => string.Format("{0}='{1}'", x.Key.ToString(), x.Value.ToString())));
+            return string.Join("; ", dict.Select(x => string.Format("{0}='{1}'", x.Key.ToString(), x.Value)));
         }
 
         /// <summary>
