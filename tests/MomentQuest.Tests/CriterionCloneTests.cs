@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using DRAREREX.System.MomentQuest.Model.Criterion.Builder;
@@ -28,6 +29,21 @@ namespace MomentQuest.Tests
             Assert.That(clonedZone.Vertices, Is.EqualTo(zone.Vertices));
             Assert.That(clonedZone.Enabled && clonedZone.IsVisible, Is.True);
             Assert.That(clone.Parameters.Select(p => p.GetType()), Is.EqualTo(criterion.Parameters.Select(p => p.GetType())));
+        }
+
+        [Test]
+        public void CloneOfTemperatureCriterionKeepsTheTimeFilter()
+        {
+            var criterion = new TemperatureCriterion();
+            var filter = criterion.Parameters.OfType<TimeFilterParameter>().Single();
+            filter.AllArchive = false;
+            filter.Start = new DateTime(2024, 3, 1, 8, 0, 0);
+            filter.End = new DateTime(2024, 3, 1, 18, 0, 0);
+
+            var clonedFilter = criterion.Clone().Parameters.OfType<TimeFilterParameter>().Single();
+
+            Assert.That(clonedFilter.AllArchive, Is.False);
+            Assert.That(new[] { clonedFilter.Start, clonedFilter.End }, Is.EqualTo(new[] { filter.Start, filter.End }));
         }
     }
 }

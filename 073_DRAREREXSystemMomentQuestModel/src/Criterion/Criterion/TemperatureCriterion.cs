@@ -6,13 +6,13 @@ using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion
 {
     /// <summary>
-    /// Criterion for a temperature range; version 0 is the first format, so every field is always
-    /// expected in saved data.
+    /// Criterion for a temperature range. Its version is at least the base's time filter version (1),
+    /// so the time filter is read back; the temperature is in every version's data.
     /// </summary>
     [Serializable]
     public class TemperatureCriterion : SerializableCriterion
     {
-        protected const int CURRENT_VERSION = 0;
+        protected const int CURRENT_VERSION = 1;
 
         [Serialize("Temperature", MinVersion = 0)]
         private readonly TemperatureSpanParameter _temperature;

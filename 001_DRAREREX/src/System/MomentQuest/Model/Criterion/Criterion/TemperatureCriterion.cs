@@ -7,11 +7,11 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
 public class TemperatureCriterion : SerializableCriterion
 {
     /// <summary>
-    /// With version zero, any later entry will need both this and the version to be raised.
+    /// With version one, any later entry will need both this and the version to be raised.
     /// </summary>
-    protected const int CURRENT_VERSION = 0;
+    protected const int CURRENT_VERSION = 1;
 
-    [Framework.Utility.Serialize("Temperature", MinVersion = CURRENT_VERSION)]
+    [Framework.Utility.Serialize("Temperature", MinVersion = 0)]
     private readonly TemperatureSpanParameter _temperature;
 
     protected override int GetSerializationVersion() => CURRENT_VERSION;
