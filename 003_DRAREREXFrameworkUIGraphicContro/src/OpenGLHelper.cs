@@ -133,9 +133,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 				// second starts on the top edge one step right and moves along the top, then down
 				// the right edge. Each pass joins them with one diagonal stroke.
 				int currentHotizontalCoord = areaOfHatching.Left;
-				int currentVerticalCoord = areaOfHatching.Top + stepOfHatching;
+				int currentVerticalCoord = Math.Min(areaOfHatching.Top + stepOfHatching, areaOfHatching.Bottom);
 
-				int applicableHotizontalCoord = areaOfHatching.Left + stepOfHatching;
+				int applicableHotizontalCoord = Math.Min(areaOfHatching.Left + stepOfHatching, areaOfHatching.Right);
 				int applicableVerticalCoord = areaOfHatching.Top;
 
 				GL.Begin(PrimitiveType.Lines);
