@@ -236,6 +236,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Chart
 
                 GL.Rect(x, y, x + _chart.Style.NodePointWidth, y + _chart.Style.NodePointWidth);
                 counter--;
+                if (counter < 0)
+                {
+                    break;
+                }
             }
 
             GL.Enable(EnableCap.Texture2D);
