@@ -34,12 +34,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Comment
 
 		protected bool SetColors(IPrimitiveStyle style, byte alpha, bool highlighting)
 		{
-			// Colours are recomputed only when alpha or highlighting changes, so a style whose
-			// colours differ but with the same alpha keeps the previous colours.
-			if (Alpha != alpha || Highlighting != highlighting)
+			// Colours are updated when alpha, highlighting or the style's colours change.
+			Color firstColor = Color.FromArgb(alpha, style.FirstColor);
+			Color secondColor = Color.FromArgb(alpha, style.SecondColor);
+			if (Alpha != alpha || Highlighting != highlighting || FirstColor != firstColor || SecondColor != secondColor)
 			{
-				FirstColor = Color.FromArgb(alpha, style.FirstColor);
-				SecondColor = Color.FromArgb(alpha, style.SecondColor);
+				FirstColor = firstColor;
+				SecondColor = secondColor;
 				Alpha = alpha;
 				Highlighting = highlighting;
 				return true;
