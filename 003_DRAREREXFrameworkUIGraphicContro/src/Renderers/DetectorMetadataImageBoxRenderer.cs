@@ -227,7 +227,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
         private void drawBookmark()
         {
-            if (_bookmark == null)
+            if (_bookmark == null || _metadata == null)
             {
                 return;
             }
@@ -240,8 +240,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
                     _metadataDrawer.DrawingArea);
                 _builder.BuildPrivacyMaskRenderer(_imageBox);
 
-                // Reads _metadata.Camera, so a bookmark set without detector metadata reaches this
-                // line with _metadata null.
+                // Reads _metadata.Camera; a bookmark set without detector metadata returns before
+                // this line.
                 _metadataDrawer.InitializeBookmark(_builder, _metadata.Camera, _bookmark);
             }
 
