@@ -230,7 +230,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
                     return;
                 }
 
-                new RectangleMaskRenderer().Draw(videoScreenRectangle, mosaicRenderer, drawingArea, freezeTexture);
+                new RectangleMaskRenderer().Draw(
+                    new MaskElement<RectangleF>(videoScreenRectangle, relativeRect.Value),
+                    mosaicRenderer, drawingArea, freezeTexture);
             });
         }
 
@@ -353,9 +355,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
                         //гранится левый-верхний пиксел прямоугольника
                         if ((leftTopCorner.IsEmpty) && !privacyRects.Any(rect => rect.Contains(p)))
                         {
-                            // PointF.Empty doubles as the "no open rectangle" marker, so a run
-                            // whose first cell is (0,0) still looks closed.
-                            leftTopCorner = p;
+                            // PointF.Empty doubles as the "no open rectangle" marker, so the corner
+                            // is stored shifted by one cell and a run starting at (0,0) stays open.
+                            leftTopCorner = new PointF(x + 1, y + 1);
                         }
                         else if (!leftTopCorner.IsEmpty)
                         {
@@ -409,7 +411,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
         /// </summary>
         private static void addAndClean(List<RectangleF> privacyRects, ref PointF leftTopCorner, ref SizeF sizeOfRect)
         {
-            privacyRects.Add(new RectangleF(leftTopCorner, sizeOfRect));
+            privacyRects.Add(new RectangleF(new PointF(leftTopCorner.X - 1, leftTopCorner.Y - 1), sizeOfRect));
             leftTopCorner = PointF.Empty;
             sizeOfRect = new SizeF(1, 0);
         }
