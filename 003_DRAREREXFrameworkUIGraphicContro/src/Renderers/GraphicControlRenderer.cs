@@ -279,6 +279,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
                     bool isTiled = control.CompositeBackgroundImage.ImageLayout == ImageLayoutType.Tile;
                     var texture = CreateTextureFromResource(filePath, isTiled);
 
+                    if (texture == null)
+                    {
+                        continue;
+                    }
+
                     if (isTiled)
                     {
                         texture.DrawTiled(resultingRectangle);
