@@ -246,10 +246,12 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 					pointList.Add(point);
 				}
 			}
-			// A zone needs at least three mapped points to form a polygon.
+			// A zone needs at least three mapped points to form a polygon. The front edge index
+			// refers to all the zone's points, so it is marked only when none was left out.
 			if (pointList.Count >= 3)
 			{
-				PolygonPrimitiveRenderer.DrawZone(pointList, true, getZonePrimaryColor(detectorZone), getZoneSecondaryColor(detectorZone), _drawParams.LineDashMask, _drawParams.LineWidth, true, getFillColor(detectorZone), detectorZone.FrontEdge);
+				var frontEdge = pointList.Count == detectorZone.Points.Count() ? detectorZone.FrontEdge : -1;
+				PolygonPrimitiveRenderer.DrawZone(pointList, true, getZonePrimaryColor(detectorZone), getZoneSecondaryColor(detectorZone), _drawParams.LineDashMask, _drawParams.LineWidth, true, getFillColor(detectorZone), frontEdge);
 			}
 		}
 	}

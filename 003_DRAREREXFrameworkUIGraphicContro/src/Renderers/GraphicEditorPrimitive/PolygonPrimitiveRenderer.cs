@@ -23,6 +23,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
 
             var points = graphicPrimitive.VertexArray;
             var newPoints = new List<Point>();
+            var hasHiddenVertices = false;
             foreach (var point in points)
             {
                 bool isInDrawingArea;
@@ -32,6 +33,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
                 if (isInDrawingArea)
                 {
                     newPoints.Add(newPoint);
+                }
+                else
+                {
+                    hasHiddenVertices = true;
                 }
             }
 
@@ -59,10 +64,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
             var isClosed = graphicPrimitive.IsCompleted && (graphicPrimitive is IPolygonPrimitive { IsClosed: true });
             DrawZone(newPoints, isClosed, drawingColor, secondaryColor, dashMask, Style.LineWidth, Style.IsLineDashed, fillColor);
 
-            if (graphicPrimitive is IPolygonWithFrontEdgePrimitive polygonWithFrontEdge && graphicPrimitive.IsCompleted)
+            if (graphicPrimitive is IPolygonWithFrontEdgePrimitive polygonWithFrontEdge && graphicPrimitive.IsCompleted && !hasHiddenVertices)
             {
-                // The front edge index refers to the original vertices, but newPoints may have
-                // fewer entries once hidden vertices are removed.
+                // The front edge index refers to the original vertices, so the marker is drawn
+                // only when no hidden vertices were removed from newPoints.
                 drawArrowToFrontEdge(polygonWithFrontEdge.FrontEdge, newPoints, drawingColor, secondaryColor, dashMask, Style.LineWidth);
             }
         }
