@@ -20,8 +20,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
         private static readonly Color _sectorNumBackground = Color.FromArgb(90, 75, 75, 75);
 
         /// <summary>
-        /// Number textures are cached per sector index. The array is sized once from the first
-        /// primitive drawn, so a later primitive with more sectors would index past it.
+        /// Number textures are cached per sector index. The array grows to fit the primitive
+        /// with the most sectors drawn so far.
         /// </summary>
         private ITexture[] _textTextures;
         public RectangleWithSectorsPrimitiveRenderer(IPrimitiveViewStyle style) : base(style)
@@ -42,9 +42,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
             var zoneLineStyle = Style.InclusionLineSecondaryColor;
             var lineDashMask = GetDashMaskAccordingToPrimitiveState(primitive);
             
-            if (_textTextures == null)
+            if (_textTextures == null || _textTextures.Length < graphicPrimitive.SectorPoints.Length)
             {
-                _textTextures = new ITexture[graphicPrimitive.SectorPoints.Length];
+                global::System.Array.Resize(ref _textTextures, graphicPrimitive.SectorPoints.Length);
             }
 
             for (int i = 0; i < graphicPrimitive.SectorPoints.Length ; i++)
