@@ -230,13 +230,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
                 // Each cell's text is rendered once to a bitmap sized to the column minus its
                 // padding, then only drawn afterwards.
-                var bitmapWrapper = TextureManager.CreateTextImage(row[columnIndex - additionalIndent],
+                using (var bitmapWrapper = TextureManager.CreateTextImage(row[columnIndex - additionalIndent],
                                                                      new Size(visibleWidth, visibleHeight),
                                                                      viewBody.RowFont,
                                                                      viewBody.RowTextFormatFlags,
-                                                                     false);
-                var index = _rowsSubItemsCache.Add(bitmapWrapper.Bitmap);
-                _rowsSubItemsCacheMap[rowIndex].Add(index);
+                                                                     false))
+                {
+                    var index = _rowsSubItemsCache.Add(bitmapWrapper.Bitmap);
+                    _rowsSubItemsCacheMap[rowIndex].Add(index);
+                }
             }
         }
 
