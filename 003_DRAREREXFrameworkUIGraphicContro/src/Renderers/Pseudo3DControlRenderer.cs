@@ -15,8 +15,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
         #region Fields
         /// <summary>
-        /// Starts at (0,0), so if the first slice requested is (0,0) it matches this value and no
-        /// image is loaded.
+        /// Starts at (0,0); the first draw always loads an image because no texture exists yet.
         /// </summary>
         private Point _currentLoadedSlice;
         private ITexture _textureForCurrentSlice;
@@ -58,7 +57,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
                 // A new image is loaded only when the slice changes; redrawing the same slice
                 // reuses the loaded texture.
-                if (_currentLoadedSlice != pseudo3DControl.CurrentSlice.Value)
+                if (_textureForCurrentSlice == null || _currentLoadedSlice != pseudo3DControl.CurrentSlice.Value)
                 {
                     _currentLoadedSlice = pseudo3DControl.CurrentSlice.Value;
                     textureForCurrentSlice.LoadImage(ResourceManager.GetResource(pseudo3DControl.ImageMatrix[sliceXAxisPosition, sliceYAxisPosition]));
