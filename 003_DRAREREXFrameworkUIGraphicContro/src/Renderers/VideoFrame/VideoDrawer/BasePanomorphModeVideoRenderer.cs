@@ -92,6 +92,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
         private bool checkContext()
         {
+            if (_context == null)
+                return false;
             if (!_context.IsCurrent)
             {
                 Trace.TraceError("BasePanomorphModeVideoRenderer::checkContext : invalid openGL context!");
