@@ -222,6 +222,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
                 return;
             }
 
+            IPanomorphModeVideoRenderer previousRenderer = _panomorphRenderer;
             switch (_wrapper.Dewarp.ViewType)
             {
                 case PanomorphViewType.PTZ:
@@ -230,6 +231,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
                 case PanomorphViewType.SurroundView:
                     _panomorphRenderer = new PanomorphPerimetricVideoRenderer(_wrapper);
                     break;
+            }
+            if (previousRenderer != null && !ReferenceEquals(previousRenderer, _panomorphRenderer))
+            {
+                previousRenderer.Dispose();
             }
             if (_panomorphRenderer != null)
             {
