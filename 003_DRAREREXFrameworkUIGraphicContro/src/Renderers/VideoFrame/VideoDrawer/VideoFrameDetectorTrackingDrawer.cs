@@ -311,7 +311,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 			// object's bottom edge.
 			if (locationInPlayer.Y < 0)// exceeding vertical client area
 			{
-				locationInPlayer.Y = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentBottom, 1), out var _, false, false).Y;
+				locationInPlayer.Y = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentLeft, (float)obj.CurrentBottom), out var _, false, false).Y;
 			}
 
 			var units = obj.CurrentTemperature.Unit.ToLocalizedString();
