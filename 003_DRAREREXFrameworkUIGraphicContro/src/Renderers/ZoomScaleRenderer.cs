@@ -93,6 +93,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 
 		private void drawScale(IZoomScale zoomScale)
 		{
+			if (zoomScale.Style == null)
+			{
+				return;
+			}
+
 			// Texturing is turned off for plain lines and restored only if it was on before.
 			bool texEnabled = GL.IsEnabled(EnableCap.Texture2D);
 			if (texEnabled)
