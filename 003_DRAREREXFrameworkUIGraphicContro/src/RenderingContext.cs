@@ -96,9 +96,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
         {
             if (!IsContextCreated) return;
 
-            // The context is dropped, but the window info stays set, so IsContextCreated remains
-            // true and the later draw calls still run.
+            // The context and the window info are dropped, so IsContextCreated becomes false and
+            // the later draw calls do nothing until SetContext is called again.
             _context = null;
+            _windowInfo = null;
 
             if (Buffer != null)
                 Buffer.Dispose();
@@ -577,10 +578,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 
         public override void Draw(IGraphics graphics)
         {
-            // With no text the bitmap is not rebuilt, even after property changes, and the base
-            // draws whatever it already holds.
+            // With no text the bitmap is not rebuilt, even after property changes, and nothing
+            // is drawn.
             if (string.IsNullOrEmpty(_text))
+            {
                 IsDirty = false;
+                return;
+            }
 
             base.Draw(graphics);
         }

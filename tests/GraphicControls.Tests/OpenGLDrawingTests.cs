@@ -13,6 +13,29 @@ namespace GraphicControls.Tests
     public class OpenGLDrawingTests
     {
         [Test]
+        public void FrameAfterTheContextIsClearedDrawsNothing()
+        {
+            using (var form = new Form { ClientSize = new Size(320, 240) })
+            using (var control = new GLControl(GraphicsMode.Default) { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(control);
+                form.Show();
+                var context = new RenderingContext(false, null);
+                context.SetContext(control.Context, control.WindowInfo);
+                context.SetRenderingAreaBounds(form.ClientRectangle);
+
+                // As when the pane's window handle is destroyed and the frame timer still ticks.
+                context.ClearContext();
+
+                Assert.DoesNotThrow(() =>
+                {
+                    context.BeginDraw();
+                    context.EndDraw();
+                });
+            }
+        }
+
+        [Test]
         public void HatchingAnAreaLowerOrNarrowerThanTheStepEnds()
         {
             using (var form = new Form { ClientSize = new Size(320, 240) })
