@@ -289,7 +289,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
             {
                 ptr = WglGetProcAddress(name);
             }
-            catch (EntryPointNotFoundException ex)
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
             {
                 // On Unix opengl32.dll is absent, so the missing entry point is expected and not
                 // logged.
