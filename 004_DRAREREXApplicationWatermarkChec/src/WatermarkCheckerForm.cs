@@ -20,8 +20,9 @@ namespace DRAREREX.Application.WatermarkCheck
     {
         private const int TIMEOUT_MS = 30000;
         private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext(typeof (WatermarkCheckerForm));
-        private static readonly string[] _availableForPreviewExtensions = {"jpg", "pdf"};
-        private static readonly string[] _notAvailableForPreviewExtensions = {"mkv", "mp4", "avi", "exe"};
+        private static readonly string[] _availableForPreviewExtensions = {"jpg"};
+        private static readonly string[] _notAvailableForPreviewExtensions = {"pdf", "mkv", "mp4", "avi", "exe"};
+        private int _checkGeneration;
         /// <summary>
         /// Built once from both lists, so the dialog offers only extensions that the preview branch
         /// handles.
@@ -82,7 +83,10 @@ namespace DRAREREX.Application.WatermarkCheck
                 _filepathTextBox.Text = openFileDialog.FileName;
                 // Runs after the preview and path are set, so they show while the check is
                 // pending.
+                var generation = ++_checkGeneration;
                 var success = await verifySignAsync(openFileDialog.FileName);
+                if (generation != _checkGeneration)
+                    return;
                 _resultLabel.Text = success ?  StringResources.WatermarkChecker_CheckResult_OK :  StringResources.WatermarkChecker_CheckResult_Wrong;
                 if (!success)
                 {
