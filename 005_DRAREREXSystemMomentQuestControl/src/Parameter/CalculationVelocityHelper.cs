@@ -284,8 +284,9 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
             var beginY = beginPoint.Y;
             var endY = endPoint.Y;
             var xCenter = Math.Min(beginX, endX) + Math.Abs(endX - beginX) / 2;
-            beginX = xCenter - velocity / 2;
-            endX = xCenter + velocity / 2;
+            var xHalf = beginX > endX ? -velocity / 2 : velocity / 2;
+            beginX = xCenter - xHalf;
+            endX = xCenter + xHalf;
             correctCoordinate(velocity, ref beginX, ref endX);
             correctCoordinate(velocity, ref beginY, ref endY);
             return new KeyValuePair<PointF, PointF>(new PointF(beginX, beginY), new PointF(endX, endY));
@@ -344,8 +345,9 @@ namespace DRAREREX.System.MomentQuest.Controllers.Parameter
             var beginY = beginPoint.Y;
             var endY = endPoint.Y;
             var yCenter = Math.Min(beginY, endY) + Math.Abs(endY - beginY) / 2;
-            beginY = yCenter - velocity / 2;
-            endY = yCenter + velocity / 2;
+            var yHalf = beginY > endY ? -velocity / 2 : velocity / 2;
+            beginY = yCenter - yHalf;
+            endY = yCenter + yHalf;
             correctCoordinate(velocity, ref begintX, ref endX);
             correctCoordinate(velocity, ref beginY, ref endY);
             return new KeyValuePair<PointF, PointF>(new PointF(begintX, beginY), new PointF(endX, endY));
