@@ -81,9 +81,19 @@ namespace garvito.ngp.Application {
             byte[] res = new byte[a_nLength];
             if (stream != null) {
                 stream.Position = a_nOffset;
-                // A single Read may return fewer bytes than asked; the rest of the array stays
-                // zero.
-                stream.Read(res, 0, (int)a_nLength);
+                // A single Read may return fewer bytes than asked, so reading repeats until the
+                // chunk is filled or the stream ends; the result is cut to the bytes read.
+                int read = 0;
+                while (read < a_nLength) {
+                    int n = stream.Read(res, read, (int)a_nLength - read);
+                    if (n <= 0) {
+                        break;
+                    }
+                    read += n;
+                }
+                if (read < a_nLength) {
+                    Array.Resize(ref res, read);
+                }
             }
             else {
                 // A request for the whole buffer returns the array itself without copying.
