@@ -84,6 +84,7 @@ namespace DRAREREX.BusinessLayer.Utility
         /// the next start makes a new one.
         /// </summary>
         private IntPtr _querier = IntPtr.Zero;
+        private readonly object _querierLock = new object();
         private readonly Subject<Unit> _manualRefresh = new Subject<Unit>();
         /// <summary>
         /// Current delay between automatic polls, adjusted after each poll in the range
@@ -206,9 +207,12 @@ namespace DRAREREX.BusinessLayer.Utility
             _discoverSubscription?.Dispose();
             _discoverSubscription = null;
 
-            if (IntPtr.Zero != _querier)
-                Querier_Destroy(_querier);
-            _querier = IntPtr.Zero;
+            lock (_querierLock)
+            {
+                if (IntPtr.Zero != _querier)
+                    Querier_Destroy(_querier);
+                _querier = IntPtr.Zero;
+            }
             Log.Info("Stop discover nodes");
         }
 
@@ -231,7 +235,9 @@ namespace DRAREREX.BusinessLayer.Utility
 
                 return await Task.Run(() =>
                 {
-                    if (token.IsCancellationRequested)
+                  lock (_querierLock)
+                  {
+                    if (token.IsCancellationRequested || IntPtr.Zero == _querier)
                         return false;
 
                     // The native call fills in strCount, and the finally block passes that count
@@ -262,8 +268,10 @@ namespace DRAREREX.BusinessLayer.Utility
                                     node.IsService, node.ConnectToCloud, node.IsOnline));
                             });
 
-                            // AddOrUpdate only adds or replaces. Nodes missing from the new list
-                            // stay in the cache.
+                            // Nodes missing from the new list are removed, then the rest are
+                            // added or replaced.
+                            var staleKeys = _connectionNodes.Keys.Except(list.Select(n => n.HostName)).ToList();
+                            _connectionNodes.RemoveKeys(staleKeys);
                             _connectionNodes.AddOrUpdate(list);
 
                             CallHelper.AsyncCall(this, _discoverHostsUpdated);
@@ -280,6 +288,7 @@ namespace DRAREREX.BusinessLayer.Utility
                         if (unmanagedStrArray != IntPtr.Zero)
                             Querier_FreeResults(unmanagedStrArray, strCount);
                     }
+                  }
                 }, token);
             }
             catch (Exception ex)
