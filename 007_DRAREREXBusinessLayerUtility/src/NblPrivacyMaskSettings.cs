@@ -32,8 +32,8 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public IPrivacyMaskSettings Clone()
         {
-            // The copy shares the same Masks dictionary and point lists as the source, so changes
-            // to either show in both.
+            // The copy gets its own Masks dictionary and point lists, so changes to either do not
+            // show in the other.
             return new NblPrivacyMaskSettings(this);
         }
 
@@ -77,7 +77,9 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public NblPrivacyMaskSettings(INblPrivacyMaskSettings settings)
         {
-            initializeSettings(settings.CameraName, settings.Masks, settings.PrivacyMaskType);
+            initializeSettings(settings.CameraName,
+                settings.Masks?.ToDictionary(kv => kv.Key, kv => kv.Value?.ToList(), settings.Masks.Comparer),
+                settings.PrivacyMaskType);
         }
 
         /// <summary>
@@ -88,13 +90,13 @@ namespace DRAREREX.BusinessLayer.Utility
             if (!(obj is NblPrivacyMaskSettings settings))
                 return false;
 
-            // Equals on the dictionaries compares references, so copies with separate dictionaries
-            // are not equal. The per-value loop then relies on both dictionaries listing their
+            // The dictionaries are compared by keys and point lists, so copies with separate
+            // dictionaries can be equal. The per-value loop relies on both dictionaries listing their
             // values in the same order. PrivacyMaskType is not compared, although GetHashCode
             // includes it.
-            bool result = Equals(settings.CameraName, CameraName) && Equals(settings.Masks, Masks)
-                && settings.Masks.Keys.CollectionEquals(Masks.Keys);
-            if (result)
+            bool result = Equals(settings.CameraName, CameraName) && (ReferenceEquals(settings.Masks, Masks)
+                || settings.Masks != null && Masks != null && settings.Masks.Keys.CollectionEquals(Masks.Keys));
+            if (result && !ReferenceEquals(settings.Masks, Masks))
             {
                 var dictionariesIterator = settings.Masks.Values.GetEnumerator();
                 var collectionsIterator = Masks.Values.GetEnumerator();
@@ -114,8 +116,8 @@ namespace DRAREREX.BusinessLayer.Utility
         /// </summary>
         public override int GetHashCode()
         {
-            // The seed 23 is hashed with the name, then the mask type, then the Masks reference.
-            return HashCodeUtility.Hash(HashCodeUtility.Hash(HashCodeUtility.Hash(23, CameraName), PrivacyMaskType), Masks);
+            // The seed 23 is hashed with the name, then the mask type.
+            return HashCodeUtility.Hash(HashCodeUtility.Hash(23, CameraName), PrivacyMaskType);
         }
 
         /// <summary>
