@@ -395,13 +395,13 @@ namespace DRAREREX.BusinessLayer.Utility
 						return FSPermissions.None;
 					}
 
-					// The cast to the base type reads Name from RemoteFileSystemObject. Name is
+					// The cast to the base type reads Path from RemoteFileSystemObject. Path is
 					// used as the cache key.
-					var folderPath = ((RemoteFileSystemObject)folder).Name;
+					var folderPath = ((RemoteFileSystemObject)folder).Path;
 					FSPermissions permissions = FSPermissions.None;
 
-					// The cache key is the folder's Name and never expires, so later permission
-					// changes on the same name are not picked up. An empty name skips the cache
+					// The cache key is the folder's Path and never expires, so later permission
+					// changes on the same path are not picked up. An empty path skips the cache
 					// and returns None.
 					if (!string.IsNullOrEmpty(folderPath) && !_directAccessPermissionCache.TryGetValue(folderPath, out permissions))
 					{
