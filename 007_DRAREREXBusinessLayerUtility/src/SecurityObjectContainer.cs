@@ -148,14 +148,16 @@ public abstract class SecurityObjectContainer<TObject> :
                 {
                     // The old name is removed first so that a rename frees it. Renaming onto a
                     // name held by another item is ignored by TryAdd.
-                    _storage.TryRemove(ch.Previous.Value.Name, out _);
+                    ((ICollection<KeyValuePair<string, TObject>>)_storage).Remove(
+                        new KeyValuePair<string, TObject>(ch.Previous.Value.Name, ch.Previous.Value));
                     ValidateName(ch.Current.Name);
                     _storage.TryAdd(ch.Current.Name, ch.Current);
                 }
                 break;
 
             case ChangeReason.Remove:
-                _storage.TryRemove(ch.Current.Name, out _);
+                ((ICollection<KeyValuePair<string, TObject>>)_storage).Remove(
+                    new KeyValuePair<string, TObject>(ch.Current.Name, ch.Current));
                 break;
         }
     }
