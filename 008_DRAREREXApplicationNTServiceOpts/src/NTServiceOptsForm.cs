@@ -98,7 +98,14 @@ namespace DRAREREX.Application.NTServiceOpts
                 runCommand("net.exe", "stop DRAREREX_Host_Service /y");
                 _labelMessage.Text = StringResources.TrayTool_Starting;
                 Log.Info("[Form]: Starting the server");
-                runCommand("net.exe", "start DRAREREX_Host_Service");
+                // Only the start decides the outcome: a stop fails too when the service was not
+                // running.
+                if (!runCommand("net.exe", "start DRAREREX_Host_Service"))
+                {
+                    _labelMessage.Text = StringResources.SaveInfoPanel_ErrorInSaveProcess;
+                    Log.Error("[Form]: Server start failed");
+                    return;
+                }
                 _labelMessage.Text = StringResources.SaveInfoPanel_SaveProcessCompleted;
                 Log.Info("[Form]: Server started");
             }
@@ -174,7 +181,7 @@ namespace DRAREREX.Application.NTServiceOpts
             {
                 var process = Process.Start(processStartInfo);
                 process.WaitForExit();
-                return true;
+                return process.ExitCode == 0;
             }
             catch (Exception ex)
             {

@@ -53,6 +53,33 @@ namespace Tools.Tests
         }
 
         [Test]
+        public void SaveReportsAServiceThatFailsToStart()
+        {
+            // A net.exe that fails, as it does when the service cannot start, comes first on the path.
+            var failing = Path.Combine(Path.GetTempPath(), "net-fails-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(failing);
+            File.WriteAllText(Path.Combine(failing, "net.exe"), "#!/bin/sh\nexit 2\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(failing, "net.exe") + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", failing + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+            RegistryHelper.SetNGPNTServiceOpts("--ngp-port-base=5000 --ngp-iface-whitelist=eth0");
+            try
+            {
+                using (var form = new NTServiceOptsForm())
+                {
+                    form.Show();
+                    var messages = Windows.Click(Windows.Field<Button>(form, "_btnSave"), window => window.Close());
+
+                    Assert.That(messages, Is.EqualTo(0));
+                    Assert.That(Windows.Field<Label>(form, "_labelMessage").Text, Is.EqualTo(StringResources.SaveInfoPanel_ErrorInSaveProcess));
+                }
+            }
+            finally
+            {
+                Directory.Delete(failing, true);
+            }
+        }
+
+        [Test]
         public void SaveRefusesEmptyWhitelistAndValuesWithDashesOrSpaces()
         {
             const string stored = "--ngp-port-base=5000 --ngp-iface-whitelist=eth0";
