@@ -90,10 +90,9 @@ namespace DRAREREX.BusinessLayer.NGP
                     deleted.Add(new RecordInfo { Key = record.Key, Revision = record.Revision });
                     // Every key reaching here starts with some old prefix, because all root names
                     // come from splitting these same keys.
-                    var oldPrefix = droOldPrefixes.First(name => record.Key.StartsWith(name));
-                    // Replace swaps every occurrence of the old prefix in the key, not just the
-                    // leading one.
-                    record.Key = record.Key.Replace(oldPrefix, ROOT_NAME);
+                    var oldPrefix = droOldPrefixes.OrderByDescending(name => name.Length).First(name => record.Key.StartsWith(name));
+                    // Only the leading old prefix is swapped; later occurrences in the key are kept.
+                    record.Key = ROOT_NAME + record.Key.Substring(oldPrefix.Length);
                     // When the target key already exists its revision is reused so the commit
                     // overwrites it; an empty revision otherwise marks a new record.
                     record.Revision = newDroRecords.TryGetValue(record.Key, out var newDroRecord)

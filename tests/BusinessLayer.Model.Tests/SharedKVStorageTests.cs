@@ -89,5 +89,17 @@ namespace BusinessLayer.Model.Tests
             Assert.That(all.Get().Select(r => r.Key), Is.EquivalentTo(new[] { "AppData/Layouts", "NgpServicesSettings/x" }));
             Assert.That(all.Get(new[] { "AppData/Layouts" }).Single().Value, Is.EqualTo(new byte[] { 7 }));
         }
+
+        [Test]
+        public void ConfigurationStorageRenamesOnlyTheLeadingLegacyRoot()
+        {
+            var all = new SharedKVStorage(_root, "");
+            all.Commit(new[] { new Record { Key = "LANRINIX/Layouts/LANRINIX", Revision = "", Value = new byte[] { 7 } } },
+                       new RecordInfo[0]);
+
+            new SystemConfigurationStorage(_root);
+
+            Assert.That(all.Get().Select(r => r.Key), Is.EquivalentTo(new[] { "AppData/Layouts/LANRINIX" }));
+        }
     }
 }
