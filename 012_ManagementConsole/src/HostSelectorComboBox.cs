@@ -158,6 +158,7 @@ namespace ManagementConsole
 						Text = SelectDomainFromHost(value);
 						// SelectHostFromDomain returns this host only while m_domainSelected
 						// matches the domain.
+						m_domainSelected = SelectDomainFromHost(value);
 						m_hostSelected = value;
 					}break;
 					default:
@@ -285,7 +286,10 @@ namespace ManagementConsole
 							}
 							break;
 					}
-					Items.Insert(insertionIndex, item);
+					if (item != null)
+					{
+						Items.Insert(insertionIndex, item);
+					}
 				}
 			}
 		}
