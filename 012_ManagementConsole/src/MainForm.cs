@@ -571,7 +571,7 @@ namespace ManagementConsole
                     // Events older than the newest one already accepted for this host are dropped,
                     // so a late-arriving stale state cannot overwrite a newer one in the tree.
                     if (!IsActualEvent(hostName, Utils.ParsePosixTime(st.Timestamp)))
-                        return;
+                        continue;
                     // The order of the checks matters. The console's own host is matched first,
                     // whatever domain it reports. Then come hosts of the current domain, then
                     // hosts of another named domain, and last hosts whose domain name is empty.
@@ -1033,12 +1033,12 @@ namespace ManagementConsole
 
         /// <summary>
         /// The menu is suppressed for hosts without a domain. For other hosts, Create Object is
-        /// enabled only while the host is started (Tag true). The host is taken from the selected
-        /// node.
+        /// enabled only while the host is started (Tag true). The host is taken from the menu's
+        /// Create Object item.
         /// </summary>
         public void hostContextMenu_Opening(object sender, CancelEventArgs e)
         {
-            string hostName = theTreeView.SelectedNode.Text;
+            string hostName = ((ContextMenuStrip)sender).Items[0].Name;
             bool IsHomelessContextMenu = IsHomelessHost(hostName);
             e.Cancel = IsHomelessContextMenu;
             if(!IsHomelessContextMenu)
@@ -1053,7 +1053,7 @@ namespace ManagementConsole
                 }
                 lock (_lockHostsTree)
                 {
-                    createObjectItem.Enabled = IsHostStarted(theTreeView.SelectedNode);
+                    createObjectItem.Enabled = IsHostStarted(FindHostNode(hostName));
                }
             }
         }
@@ -1069,7 +1069,7 @@ namespace ManagementConsole
             if (confirmResult == DialogResult.No)
                 return;
 
-            TreeNode hostTN = theTreeView.SelectedNode;
+            TreeNode hostTN = FindHostNode(((ToolStripMenuItem)sender).Owner.Items[0].Name);
             string hostName = hostTN.Text;
             string DomainName;
             lock (_lockHostsTree)
@@ -1419,7 +1419,10 @@ namespace ManagementConsole
             miStart = this.startMenuItem;
             miStop = this.stopMenuItem;
 
-            TreeNode tn = theTreeView.SelectedNode;
+            TreeNode tn = theTreeView.GetNodeAt(theTreeView.PointToClient(Cursor.Position));
+            if (tn == null || tn.ContextMenuStrip != objectContextMenu)
+                tn = theTreeView.SelectedNode;
+            theTreeView.SelectedNode = tn;
             IObjectInfo obj = tn.Tag as IObjectInfo;
 
             switch( obj.status )
