@@ -162,7 +162,16 @@ namespace DRAREREX.Application.LogRotate
         {
             showPleaseWaitMessage();
 
-            await saveConfig();
+            try
+            {
+                await saveConfig();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogErrorAndShowMessageBox(ex, "LogRotate_MessageBox_BadConfiguration");
+                changeWaitMessageVisibility(false);
+                return;
+            }
             showClientRebootMessageIfNeeded();
 
             closePleaseWaitMessage();
