@@ -329,14 +329,14 @@ namespace DRAREREX.Framework.Joystick.Driver
                     // A name not in Axes gives index -1; repeated names keep only their first
                     // analog value.
                     index = Axes.IndexOf(info.name);
-                    // Only analogs is checked, so a repeated discrete index throws in Add.
+                    // Repeated discrete indices likewise keep only their first value.
                     if (!analogs.ContainsKey(index))
                     {
                         if (info.type == "analogType")
                         {
                             analogs.Add(index, info.value);
                         }
-                        else if (info.type == "discreteType")
+                        else if (info.type == "discreteType" && !discretes.ContainsKey(index))
                         {
                             discretes.Add(index, info.value);
                         }
