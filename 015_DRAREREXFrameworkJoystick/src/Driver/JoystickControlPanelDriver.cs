@@ -43,10 +43,9 @@ namespace DRAREREX.Framework.Joystick.Driver
 			var discreteAxes = new Dictionary<int, float>();
 			if(controlPanelState.Axes != null)
 			{
-				// Axis names not found in _axes map to -1; two such names in one event make
-				// ToDictionary throw on the duplicate key.
-				analogAxes = controlPanelState.Axes.Where(a => a.Type == Norvivio.Bl.Events.AxisState.Types.EAxisType.Analog).Select(axisState => new Tuple<float, int> (axisState.Value, _axes.IndexOf(axisState.Name))).ToDictionary(tuple => tuple.Item2, tuple => tuple.Item1);
-				discreteAxes = controlPanelState.Axes.Where(a => a.Type == Norvivio.Bl.Events.AxisState.Types.EAxisType.Discrete).Select(axisState => new Tuple<float, int> (axisState.Value, _axes.IndexOf(axisState.Name))).ToDictionary(tuple => tuple.Item2, tuple => tuple.Item1);
+				// Axis names not found in _axes map to -1 and are skipped.
+				analogAxes = controlPanelState.Axes.Where(a => a.Type == Norvivio.Bl.Events.AxisState.Types.EAxisType.Analog).Select(axisState => new Tuple<float, int> (axisState.Value, _axes.IndexOf(axisState.Name))).Where(tuple => tuple.Item2 >= 0).ToDictionary(tuple => tuple.Item2, tuple => tuple.Item1);
+				discreteAxes = controlPanelState.Axes.Where(a => a.Type == Norvivio.Bl.Events.AxisState.Types.EAxisType.Discrete).Select(axisState => new Tuple<float, int> (axisState.Value, _axes.IndexOf(axisState.Name))).Where(tuple => tuple.Item2 >= 0).ToDictionary(tuple => tuple.Item2, tuple => tuple.Item1);
 			}
 			// The source is identified by ObjectId here, whereas caps are named with
 			// getControlPanelName.

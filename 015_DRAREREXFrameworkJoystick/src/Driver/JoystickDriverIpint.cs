@@ -161,11 +161,10 @@ namespace DRAREREX.Framework.Joystick.Driver
             {
                 // Axis and button indices are positions in the channel's key order, e.g. keys
                 // [pan, tilt, zoom] map a "tilt" axis to 1. A name missing from the keys maps to
-                // -1, and two missing absolute or relative axes would collide on -1 and make
-                // ToDictionary throw.
+                // -1 and is skipped.
                 List<string> axesKeys = joystick.Axes.Keys.ToList();
-                absoluteAxis = args.Axes.Where(a => a.Type == EAxisTypes.Absolute).ToDictionary(a => axesKeys.IndexOf(a.Name), a => a.Value);
-                relativeAxis = args.Axes.Where(a => a.Type == EAxisTypes.Relative).ToDictionary(a => axesKeys.IndexOf(a.Name), a => a.Value);
+                absoluteAxis = args.Axes.Where(a => a.Type == EAxisTypes.Absolute && axesKeys.IndexOf(a.Name) >= 0).ToDictionary(a => axesKeys.IndexOf(a.Name), a => a.Value);
+                relativeAxis = args.Axes.Where(a => a.Type == EAxisTypes.Relative && axesKeys.IndexOf(a.Name) >= 0).ToDictionary(a => axesKeys.IndexOf(a.Name), a => a.Value);
             }
 
             List<int> buttonKeys = joystick.Buttons.Keys.ToList();
