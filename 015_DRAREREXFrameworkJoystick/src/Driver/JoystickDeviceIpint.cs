@@ -309,17 +309,16 @@ namespace DRAREREX.Framework.Joystick.Driver
 				{
 					var info = (AxisInfo)Marshal.PtrToStructure(ptr, typeof(AxisInfo));
 					// Axis names the device reports but not found in Axes map to index -1; a
-					// second such axis will make Add throw.
+					// second such axis of the same type is skipped.
 					var index = Array.IndexOf(Axes, info.name);
-					// The check looks only at analogAxes, so a repeated discrete axis name throws
-					// on Add.
+					// A repeated axis name keeps the first value reported for it.
 					if(analogAxes.ContainsKey(index) == false)
 					{
 						if(info.type == "analogType")
 						{
 							analogAxes.Add(index, info.value);
 						}
-						else if(info.type == "discreteType")
+						else if(info.type == "discreteType" && discreteAxes.ContainsKey(index) == false)
 						{
 							discreteAxes.Add(index, info.value);
 						}
