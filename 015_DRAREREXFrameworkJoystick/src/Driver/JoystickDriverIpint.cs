@@ -105,7 +105,10 @@ namespace DRAREREX.Framework.Joystick.Driver
             // throwing.
             _joystickDevices[device.Name] = device;
             device.IsActivatedChanged += onIsActivatedChanged;
-            subscribeJoystick(device);
+            if (device.IsActivated)
+            {
+                subscribeJoystick(device);
+            }
         }
 
         private void subscribeJoystick(IIpDevice device)
