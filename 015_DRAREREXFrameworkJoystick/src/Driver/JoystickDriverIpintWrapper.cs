@@ -159,8 +159,8 @@ namespace DRAREREX.Framework.Joystick.Driver
         private void onDeviceFound(string brand, string model, string firmware, string driverName, uint driverVersion,
                                    string lanAddress, string wanAddress, string mac, uint port)
         {
-            // Work leaves the native callback thread at once. Tasks may run concurrently and
-            // _joysticks is not locked, so the contains check and Add can race.
+            // Work leaves the native callback thread at once. Tasks may run concurrently, so the
+            // contains check and Add run under a lock on _joysticks.
             Task.Factory.StartNew(() =>
                 {
                     // Every panel is advertised with the same fixed eight axes and 100 buttons.
@@ -171,21 +171,29 @@ namespace DRAREREX.Framework.Joystick.Driver
                     // The existence check uses the name from brand, model and LAN address, while
                     // the entry is stored under jd.ProductName; these keys must match for
                     // duplicates to be skipped.
-                    if (!_joysticks.ContainsKey(deviceName))
+                    bool added = false;
+                    lock (_joysticks)
                     {
-                        var jd = new JoyDeviceIpint(axesNames, numberOfButtons, brand, model, firmware, driverName, driverVersion, lanAddress, wanAddress, mac, port);
-                        jd.OnStateChanged += onJoystickStateChanged;
-                        jd.Start();
+                        if (!_joysticks.ContainsKey(deviceName))
+                        {
+                            var jd = new JoyDeviceIpint(axesNames, numberOfButtons, brand, model, firmware, driverName, driverVersion, lanAddress, wanAddress, mac, port);
+                            jd.OnStateChanged += onJoystickStateChanged;
+                            jd.Start();
 
-                        _joysticks.Add(jd.ProductName, jd);
+                            _joysticks.Add(jd.ProductName, jd);
+                            added = true;
 
-                        Log.Debug("[JoystickDriverIpintWrapper]: onDeviceFound: {0} added.", deviceName);
-
-                        CallHelper.Call(this, CollectionChanged);
+                            Log.Debug("[JoystickDriverIpintWrapper]: onDeviceFound: {0} added.", deviceName);
+                        }
+                        else
+                        {
+                            Log.Debug("[JoystickDriverIpintWrapper]: onDeviceFound: {0} already known device.", deviceName);
+                        }
                     }
-                    else
+
+                    if (added)
                     {
-                        Log.Debug("[JoystickDriverIpintWrapper]: onDeviceFound: {0} already known device.", deviceName);
+                        CallHelper.Call(this, CollectionChanged);
                     }
                 });
         }
@@ -208,7 +216,10 @@ namespace DRAREREX.Framework.Joystick.Driver
         {
             // Unlike the other driver, every found panel is reported; there is no activation
             // filter.
-            return _joysticks.ToDictionary(p => p.Key.ToString(), p => p.Value as IJoyCaps);
+            lock (_joysticks)
+            {
+                return _joysticks.ToDictionary(p => p.Key.ToString(), p => p.Value as IJoyCaps);
+            }
         }
 
         #endregion

@@ -108,14 +108,18 @@ namespace DRAREREX.Framework.Joystick.Driver
 			string lanAddress, string wanAddress, string mac, uint port)
 		{
 			// Leaves the native callback thread at once; a panel found again is skipped by its name.
+			// Tasks may run concurrently, so the lookup and add run under a lock.
 			Task.Factory.StartNew(() =>
 			{
-				if (_devices.Lookup(JoystickDeviceIpint.GetDeviceName(brand, model, lanAddress)).HasValue)
-					return;
-				var device = new JoystickDeviceIpint(_axes, NumberOfButtons, brand, model, firmware, driverName, driverVersion, lanAddress, wanAddress, mac, port);
-				_deviceStates.OnNext(device.StateChanged);
-				device.Start();
-				_devices.AddOrUpdate(device);
+				lock (_devices)
+				{
+					if (_devices.Lookup(JoystickDeviceIpint.GetDeviceName(brand, model, lanAddress)).HasValue)
+						return;
+					var device = new JoystickDeviceIpint(_axes, NumberOfButtons, brand, model, firmware, driverName, driverVersion, lanAddress, wanAddress, mac, port);
+					_deviceStates.OnNext(device.StateChanged);
+					device.Start();
+					_devices.AddOrUpdate(device);
+				}
 			});
 		}
 
