@@ -112,8 +112,12 @@ namespace DRAREREX.Framework.Joystick.Driver
 					tryGetJoystickPosition(i, out info))
 				{
 					JoyDevice device = new JoyDevice(i, caps);
-					// Add throws on a duplicate key, so two attached devices reporting the same
-					// product name end the scan with an exception and this pass reports nothing.
+					// The set is keyed by product name, so a further attached device reporting
+					// the same product name as one already found is skipped.
+					if (joysticks.ContainsKey(device.ProductName))
+					{
+						continue;
+					}
 					joysticks.Add(device.ProductName, device);
 					// Seeds the position from the probe so the first poll raises OnStateChanged
 					// only if the state actually moved.
