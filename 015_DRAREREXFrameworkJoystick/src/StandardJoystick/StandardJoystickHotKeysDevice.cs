@@ -417,15 +417,25 @@ namespace DRAREREX.Framework.Joystick.StandardJoystick
                 // Digits 2 to 8 are not looked up; they are assumed to lie on consecutive buttons
                 // between Digit1 and Digit9, in either direction. With Digit1 on 4 and Digit9 on
                 // 12, button 7 gives "4".
-                if (_digit1 < _digit9 && number >= _digit1 && number <= _digit9)
+                if (_digit1 != UNDEFINED_ID && _digit9 != UNDEFINED_ID &&
+                    _digit1 < _digit9 && number >= _digit1 && number <= _digit9)
                 {
                     digit = (number - _digit1 + 1).ToString();
                     break;
                 }
 
-                if (_digit9 < _digit1 && number >= _digit9 && number <= _digit1)
+                if (_digit1 != UNDEFINED_ID && _digit9 != UNDEFINED_ID &&
+                    _digit9 < _digit1 && number >= _digit9 && number <= _digit1)
                 {
                     digit = (_digit1 - number + 1).ToString();
+                    break;
+                }
+
+                // With only one of Digit1 and Digit9 bound there is no range, but its own button
+                // still gives its digit.
+                if (_digit1 == number || _digit9 == number)
+                {
+                    digit = (_digit1 == number ? 1 : 9).ToString();
                     break;
                 }
             }
