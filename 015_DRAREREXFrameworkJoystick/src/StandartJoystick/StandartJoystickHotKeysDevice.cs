@@ -395,14 +395,21 @@ namespace DRAREREX.Framework.Joystick.StandartJoystick
                     digit = 0.ToString();
                     break;
                 }
-                else if (_digit1 < _digit9 && bn >= _digit1 && bn <= _digit9)
+                else if (_digit1 != UNDEFINED_ID && _digit9 != UNDEFINED_ID && _digit1 < _digit9 && bn >= _digit1 && bn <= _digit9)
                 {
                     digit = (bn - _digit1 + 1).ToString();
                     break;
                 }
-                else if (_digit9 < _digit1 && bn >= _digit9 && bn <= _digit1)
+                else if (_digit1 != UNDEFINED_ID && _digit9 != UNDEFINED_ID && _digit9 < _digit1 && bn >= _digit9 && bn <= _digit1)
                 {
                     digit = (_digit1 - bn + 1).ToString();
+                    break;
+                }
+                else if (_digit1 == bn || _digit9 == bn)
+                {
+                    // With only one of Digit1 and Digit9 bound there is no range, but its own
+                    // button still gives its digit.
+                    digit = (_digit1 == bn ? 1 : 9).ToString();
                     break;
                 }
             }
