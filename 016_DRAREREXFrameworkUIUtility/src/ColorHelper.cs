@@ -130,8 +130,10 @@ namespace DRAREREX.Framework.UI.Utility
             try
             {
                 KnownColor knownColor;
+                int numericValue;
                 //Try to parse directly from Enum.
-                if (Enum.TryParse<KnownColor>(value, out knownColor))
+                if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out numericValue)
+                    && Enum.TryParse<KnownColor>(value, out knownColor))
                 {
                     parsedColor = Color.FromKnownColor(knownColor);
                 }
