@@ -59,14 +59,13 @@ namespace DRAREREX.Framework.UI.Utility
 
         public static bool operator == (ExportFormat eFormat1, ExportFormat eFormat2)
         {
-            // A null left operand makes both == and != return false, even when both sides are
-            // null.
-            return !ReferenceEquals(eFormat1, null) && eFormat1.Equals(eFormat2);
+            // A null left operand equals only a null right operand.
+            return ReferenceEquals(eFormat1, null) ? ReferenceEquals(eFormat2, null) : eFormat1.Equals(eFormat2);
         }
 
         public static bool operator != (ExportFormat eFormat1, ExportFormat eFormat2)
         {
-            return ReferenceEquals(eFormat1, null) ? false : !eFormat1.Equals(eFormat2);
+            return !(eFormat1 == eFormat2);
         }
 
 		public override bool Equals(object obj)
