@@ -128,6 +128,10 @@ namespace DRAREREX.Framework.UI.Utility
             // Integer division by 8, so formats under 8 bits per pixel yield 0 and copy no bytes.
             int pixelByteSizeSrc = Image.GetPixelFormatSize(bmpDataSrc.PixelFormat) / 8;
             int pixelByteSizeDst = Image.GetPixelFormatSize(bmpDataDst.PixelFormat) / 8;
+            if (pixelByteSizeSrc != pixelByteSizeDst)
+            {
+                throw new ArgumentException("Source and destination must have the same bytes per pixel.");
+            }
 
             // The cache is keyed only by the rectangle, not by pixel content, so changes to the
             // source after the first copy of a given rectangle are not seen by later copies of
