@@ -25,13 +25,13 @@ namespace DRAREREX.Framework.UI.Utility
             // The border is moved down by half the text height so the caption sits across its top
             // edge.
             Size textSize = TextRenderer.MeasureText(Text, this.Font);
-            // Based on the clip rectangle, so a partial repaint draws the border around the
-            // invalidated area, not the whole control.
-            Rectangle borderRect = e.ClipRectangle;
+            // Based on the client rectangle, so a partial repaint still draws the border around
+            // the whole control.
+            Rectangle borderRect = this.ClientRectangle;
             borderRect.Y = (borderRect.Y + (textSize.Height / 2));
             borderRect.Height = (borderRect.Height - (textSize.Height / 2));
             ControlPaint.DrawBorder(e.Graphics, borderRect, BorderColor, ButtonBorderStyle.Solid);
-            Rectangle textRect = e.ClipRectangle;
+            Rectangle textRect = this.ClientRectangle;
             textRect.X = (textRect.X + 6);
             textRect.Width = textSize.Width;
             textRect.Height = textSize.Height;
