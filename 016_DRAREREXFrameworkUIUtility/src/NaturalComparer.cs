@@ -25,12 +25,15 @@ namespace DRAREREX.Framework.UI.Utility
 			for (int i = 0; i < x1.Length && i < y1.Length; i++)
 			{
 				if (x1[i] != y1[i])
-					return compareSubstrings(x1[i], y1[i]);
+				{
+					int result = compareSubstrings(x1[i], y1[i]);
+					if (result != 0) return result;
+				}
 			}
 
 			// When all shared parts match, the shorter string sorts first.
-			if (x.Length <= y.Length) return -1;
-			return 1;
+			if (x.Length != y.Length) return x.Length < y.Length ? -1 : 1;
+			return string.CompareOrdinal(x, y);
 		}
 
 		private string[] split(string s)
