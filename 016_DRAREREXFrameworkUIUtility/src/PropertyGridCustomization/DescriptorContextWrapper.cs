@@ -20,8 +20,8 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         public bool OnComponentChanging()
         {
-            // Returning false tells callers the change was not allowed, and they go ahead anyway.
-            return false;
+            // Returning true tells callers the change is allowed; the notification itself is swallowed.
+            return true;
         }
       
         public void OnComponentChanged()
