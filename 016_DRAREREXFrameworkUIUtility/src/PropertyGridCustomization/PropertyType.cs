@@ -47,7 +47,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         public bool Equals(PropertyType other)
         {
-            return _value.Equals(other._value, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase);
         }
 
         public override bool Equals(object obj)
