@@ -110,10 +110,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         public void Dispose()
         {
             _isDisposed = true;
-            if (string.IsNullOrEmpty(_visibilityControlPropertyName))
-            {
-                Settings.PropertyValueChanged -= settings_PropertyValueChanged;
-            }
+            Settings.PropertyValueChanged -= settings_PropertyValueChanged;
         }
 
         #region Overrides
