@@ -524,8 +524,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 
         private void setExpandableSettingsTypeDescriptor(VariableExpandedPropertiesAttribute variableExpandedPropertiesAttribute)
         {
-            var innerSettingsProperty = SettingsProperty.SettingsDescriptor.Properties[variableExpandedPropertiesAttribute.PropertyName];
-            var innerSettingsPropertyValue = Settings.PropertiesValue[innerSettingsProperty];
+            // A missing setting or value entry leaves ExpandableSettingsTypeDescriptor null.
+            ISettingsProperty innerSettingsProperty;
+            ISettingsPropertyValue innerSettingsPropertyValue;
+            if (!SettingsProperty.SettingsDescriptor.Properties.TryGetValue(variableExpandedPropertiesAttribute.PropertyName, out innerSettingsProperty) ||
+                !Settings.PropertiesValue.TryGetValue(innerSettingsProperty, out innerSettingsPropertyValue))
+            {
+                return;
+            }
 
             ISettings valueSettings = null;
             try

@@ -169,9 +169,12 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
                 {
                     // The attribute's PropertyName selects a sibling setting of the same Settings
                     // object; its current value supplies the child properties.
-                    var prop = descriptor.SettingsProperty.SettingsDescriptor.Properties[varProperties.PropertyName];
-                    var value2 = descriptor.Settings.PropertiesValue[prop];
-                    var settings = value2.Value as ISettings;
+                    // A missing setting or value entry leaves settings null (the indexers throw).
+                    ISettingsProperty prop;
+                    ISettingsPropertyValue value2;
+                    var settings = descriptor.SettingsProperty.SettingsDescriptor.Properties.TryGetValue(varProperties.PropertyName, out prop)
+                                   && descriptor.Settings.PropertiesValue.TryGetValue(prop, out value2)
+                                   ? value2.Value as ISettings : null;
                     // When the referenced setting does not currently hold an ISettings value, the
                     // default properties are used, so the expansion follows whatever that setting
                     // holds at the time.
