@@ -155,8 +155,8 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
         {
             var defaultValueAttr = Attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
             // A null current value is compared with Equals on the default. A DefaultValueAttribute
-            // whose own value is null would throw here.
-            return defaultValueAttr != null && !defaultValueAttr.Value.Equals(GetValue(component));
+            // whose own value is null is compared the same way.
+            return defaultValueAttr != null && !Equals(defaultValueAttr.Value, GetValue(component));
         }
 
         /// <summary>
