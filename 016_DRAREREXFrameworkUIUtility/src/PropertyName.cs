@@ -3,8 +3,8 @@ using System;
 namespace DRAREREX.Framework.UI.Utility
 {
     /// <summary>
-    /// Case-insensitive key for a setting or property. Equality ignores case ordinally and the hash
-    /// comes from the lower-cased text, so "Host" and "host" are the same key in dictionaries and
+    /// Case-insensitive key for a setting or property. Equality and the hash both ignore case
+    /// ordinally, so "Host" and "host" are the same key in dictionaries and
     /// in comparisons with == or Equals. Null text becomes an empty name, so a
     /// default(PropertyName) holds a null _value and is not the same as one built from null.
     /// </summary>
@@ -256,7 +256,7 @@ namespace DRAREREX.Framework.UI.Utility
         #region Fields
         /// <summary>
         /// Never null for a value made through the constructor; only default(PropertyName) leaves
-        /// it null, and then Equals and ToLower throw.
+        /// it null, and then ToLower throws.
         /// </summary>
         private readonly string _value;
         /// <summary>
@@ -269,10 +269,9 @@ namespace DRAREREX.Framework.UI.Utility
         private PropertyName(string value)
         {
             _value = value ?? string.Empty;
-            // ToLower uses the current culture while Equals compares ordinally ignoring case. For
-            // some characters in some cultures the two can disagree, so equal names could end up
-            // with different hashes.
-            _hashCode = _value.ToLower().GetHashCode();
+            // Hashed with the same ordinal case-insensitive rule that Equals uses, so equal names
+            // always get the same hash.
+            _hashCode = StringComparer.OrdinalIgnoreCase.GetHashCode(_value);
         }
         #endregion
         #region Operators
@@ -307,7 +306,7 @@ namespace DRAREREX.Framework.UI.Utility
         public bool Equals(PropertyName other)
         {
             // Ordinal comparison that ignores case, so "Port" equals "PORT".
-            return _value.Equals(other._value, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase);
         }
         #endregion
         #region System.Object
@@ -341,7 +340,7 @@ namespace DRAREREX.Framework.UI.Utility
         #endregion
         #region Methods
         /// <summary>
-        /// Culture-sensitive lower-casing, the same as the hash uses.
+        /// Culture-sensitive lower-casing.
         /// </summary>
         public string ToLower()
         {

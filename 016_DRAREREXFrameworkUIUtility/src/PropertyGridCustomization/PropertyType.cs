@@ -3,8 +3,8 @@ using System;
 namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
 {
     /// <summary>
-    /// String-backed property kind that compares without regard to case. The hash is taken from the
-    /// lower-cased text so that it stays consistent with Equals.
+    /// String-backed property kind that compares without regard to case. The hash ignores case by
+    /// the same ordinal rule as Equals, so that it stays consistent with Equals.
     /// </summary>
     public readonly struct PropertyType : IEquatable<PropertyType>
     {
@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
             // A null string becomes empty, so two nulls are equal and the comparison never meets a
             // null value.
             _value = value ?? "";
-            _hashCode = _value.ToLower().GetHashCode();
+            _hashCode = StringComparer.OrdinalIgnoreCase.GetHashCode(_value);
         }
 
         public static implicit operator PropertyType(string value)
