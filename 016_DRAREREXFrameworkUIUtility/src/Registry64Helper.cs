@@ -44,7 +44,7 @@ namespace DRAREREX.Framework.UI.Utility
             string lpSubKey,
             uint ulOptions,
             int samDesired,
-            out int phkResult
+            out IntPtr phkResult
         );
 
         //FUNCTION RegCloseKey: LONG RegCloseKey(
@@ -54,7 +54,7 @@ namespace DRAREREX.Framework.UI.Utility
         static extern uint
         RegCloseKey
         (
-            int hKey
+            IntPtr hKey
         );
 
         //FUNCTION RegQueryValueEx: LONG RegQueryValueEx(
@@ -68,7 +68,7 @@ namespace DRAREREX.Framework.UI.Utility
         static extern int
         RegQueryValueEx
         (
-            int hKey,
+            IntPtr hKey,
             string lpValueName,
             int lpReserved,
             ref RegistryValueKind lpType,
@@ -83,7 +83,7 @@ namespace DRAREREX.Framework.UI.Utility
         static extern int
         RegQueryValueEx
         (
-            int key,
+            IntPtr key,
             string valueName,
             int reserved,
             ref RegistryValueKind type,
@@ -102,7 +102,7 @@ namespace DRAREREX.Framework.UI.Utility
         static extern int
         RegSetValueEx
         (
-            int hKey,
+            IntPtr hKey,
             string valueName,
             int reserved,
             RegistryValueKind type,
@@ -117,7 +117,7 @@ namespace DRAREREX.Framework.UI.Utility
         static extern int
         RegSetValueEx
         (
-            int hKey,
+            IntPtr hKey,
             string valueName,
             int reserved,
             RegistryValueKind type,
@@ -255,7 +255,7 @@ namespace DRAREREX.Framework.UI.Utility
 
         private static object getRegKey64(UIntPtr hive, string keyName, int m32or64key, string propertyName, RegistryValueKind valueKind)
         {
-            int hkResult = 0;
+            IntPtr hkResult = IntPtr.Zero;
             try
             {
                 // Read-only access plus the chosen view flag; a missing key or denied access
@@ -289,7 +289,7 @@ namespace DRAREREX.Framework.UI.Utility
             finally
             {
                 // hkResult stays 0 when opening fails, so only an opened handle is closed.
-                if (hkResult != 0)
+                if (hkResult != IntPtr.Zero)
                 {
                     RegCloseKey(hkResult);
                 }
@@ -302,7 +302,7 @@ namespace DRAREREX.Framework.UI.Utility
         /// </summary>
         private static int setRegKey64(UIntPtr hive, string keyName, int m32or64key, string propertyName, object value)
         {
-            int hkResult = 0;
+            IntPtr hkResult = IntPtr.Zero;
             try
             {
                 // Query and set rights together; open failure returns -1 without throwing.
@@ -350,7 +350,7 @@ namespace DRAREREX.Framework.UI.Utility
             }
             finally
             {
-                if (hkResult != 0)
+                if (hkResult != IntPtr.Zero)
                 {
                     RegCloseKey(hkResult);
                 }
