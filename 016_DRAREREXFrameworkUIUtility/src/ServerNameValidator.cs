@@ -9,7 +9,7 @@ namespace DRAREREX.Framework.UI.Utility
         {
             // Total length 1 to 128 chars of letters, digits and hyphens, with no leading or
             // trailing hyphen; dots are not accepted.
-            const string pattern = @"^(?=.{1,128}$)([a-zA-Z0-9]([a-zA-Z0-9\-]{0,61}[a-zA-Z0-9])?)*[a-zA-Z0-9]([a-zA-Z0-9\-]{0,61}[a-zA-Z0-9])?$";
+            const string pattern = @"^(?=.{1,128}$)[a-zA-Z0-9](-{0,61}[a-zA-Z0-9])*$";
 
             bool match = Regex.Match(value, pattern).Success;
             if (!match)

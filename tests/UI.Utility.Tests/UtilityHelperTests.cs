@@ -13,6 +13,23 @@ namespace UI.Utility.Tests
     [TestFixture]
     public class UtilityHelperTests
     {
+        [Test, Timeout(10000)]
+        public void NameValidators_AnswerAtOnceAndTakeDottedDomainNames()
+        {
+            const string error = "error";
+            var domainValidator = new DomainNameValidator();
+            var serverValidator = new ServerNameValidator();
+
+            // A long name with one character that is not allowed, typed at the end.
+            var name = new string('a', 40) + "_";
+            Assert.That(serverValidator.Validate(name), Is.Not.Empty);
+            Assert.That(domainValidator.Validate(name, error), Is.EqualTo(error));
+
+            Assert.That(serverValidator.Validate("Server-1"), Is.Empty);
+            Assert.That(domainValidator.Validate("Domain-1", error), Is.Empty);
+            Assert.That(domainValidator.Validate("video.example.com", error), Is.Empty);
+        }
+
         [Test]
         public void NaturalComparer_SortsNumbersByValueAndAnswersBothOrdersAlike()
         {
