@@ -66,7 +66,7 @@ namespace DRAREREX.Framework.UI.Utility
             }
             set
             {
-                if (value)
+                if (value && (Path.GetFileName(getOSNativeShellValue()) != APP_EXE_NAME))
                 {
                     // Before replacing the shell, the current Shell and SeparateProcess values are
                     // saved so they can be restored when the setter gets false.
@@ -76,9 +76,10 @@ namespace DRAREREX.Framework.UI.Utility
 
                 try
                 {
-                    // Restoring uses the saved value; if none was saved it is an empty string,
-                    // which is then written as Shell.
-                    var newShellValue = value ? Assembly.GetEntryAssembly().Location : getOldNativeShellValue(true);
+                    // Restoring uses the saved value; if none was saved the current Shell value
+                    // is kept.
+                    var oldShellValue = value ? string.Empty : getOldNativeShellValue(true);
+                    var newShellValue = value ? Assembly.GetEntryAssembly().Location : (oldShellValue != string.Empty ? oldShellValue : getOSNativeShellValue());
                     // 0 is written while the application is the shell; on restore the saved value
                     // is used, 0 if absent.
                     var newSeparateProcessValue = value ? 0 : getOldExplorerSeparateProcessValue();
