@@ -16,9 +16,18 @@ namespace DRAREREX.Framework.UI.Utility
             }
 
             memoryStream.SetLength(inputStream.Length);
-            // A single Read call, whose return value is not checked; the stream is assumed to hand
-            // over all Length bytes in one call. The cast limits the length to int.
-            inputStream.Read(memoryStream.GetBuffer(), 0, (int)inputStream.Length);
+            // The whole stream is read from the start, calling Read until all Length bytes have
+            // arrived or the stream ends. The cast limits the length to int.
+            inputStream.Position = 0;
+            var buffer = memoryStream.GetBuffer();
+            var count = (int)inputStream.Length;
+            var offset = 0;
+            int read;
+            while (offset < count && (read = inputStream.Read(buffer, offset, count - offset)) > 0)
+            {
+                offset += read;
+            }
+            memoryStream.SetLength(offset);
             memoryStream.Position = 0;
 
             return memoryStream;

@@ -13,6 +13,31 @@ namespace UI.Utility.Tests
     [TestFixture]
     public class UtilityHelperTests
     {
+        /// <summary>
+        /// Hands over at most three bytes per Read, as network and decoder streams may.
+        /// </summary>
+        private class ChunkedStream : MemoryStream
+        {
+            public ChunkedStream(byte[] data) : base(data) { }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 3));
+            }
+        }
+
+        [Test]
+        public void ReadIntoMemory_CopiesTheWholeStreamWhereverItStandsAndHoweverItReads()
+        {
+            var data = Encoding.ASCII.GetBytes("map image bytes");
+
+            var written = new MemoryStream();
+            written.Write(data, 0, data.Length);
+            Assert.That(written.ReadIntoMemory().ToArray(), Is.EqualTo(data), "a stream just written to stands at its end");
+
+            Assert.That(new ChunkedStream(data).ReadIntoMemory().ToArray(), Is.EqualTo(data));
+        }
+
         [Test, Timeout(10000)]
         public void NameValidators_AnswerAtOnceAndTakeDottedDomainNames()
         {
