@@ -46,9 +46,9 @@ namespace DRAREREX.BusinessLayer.NblServices
 			Connect(IObservable<string> filterChanged, IObservable<Unit> nextPageRequired = null,
 				Func<IBaseComponent, bool> predicate = null, IObservable<Unit> reapplyFilter = null)
 		{
-			// The caller's predicate is not passed on. Each source applies only its own filtering.
+			// The caller's predicate is passed on to each source.
 			return _sources
-				.Select(source => source.Connect(filterChanged, nextPageRequired, null, reapplyFilter))
+				.Select(source => source.Connect(filterChanged, nextPageRequired, predicate, reapplyFilter))
 				.Merge();
 		}
 
