@@ -54,8 +54,8 @@ namespace DRAREREX.BusinessLayer.NblServices
 
 		public void Dispose()
 		{
-			// Disposes the shared interceptor.
-			_errorInterceptor.Dispose();
+			// Disposes the wrapped stream reader; the shared interceptor stays alive for other calls.
+			(_streamReader as global::System.IDisposable)?.Dispose();
 		}
 
 		public AsyncStreamReaderWrapper(ChannelErrorInterceptor errorInterceptor, IAsyncStreamReader<TResponse> streamReader, ClientInterceptorContext<TRequest, TResponse> context, CancellationToken token)
