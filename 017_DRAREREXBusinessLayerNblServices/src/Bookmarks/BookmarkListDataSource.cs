@@ -225,10 +225,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
             }
             catch (Grpc.Core.RpcException e)
             {
-                // Only Unimplemented is absorbed, as a warning; any other RPC failure is rethrown
-                // to the caller.
+                // Only Unimplemented is logged as a warning; any other RPC failure is logged as an
+                // error.
                 if (e.StatusCode != Grpc.Core.StatusCode.Unimplemented)
-                    throw;
+                {
+                    Log.Error(e, "");
+                    return;
+                }
 
                 Log.Warn("BookmarkService is not implemented by server");
             }
