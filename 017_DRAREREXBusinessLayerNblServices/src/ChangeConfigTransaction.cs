@@ -28,7 +28,11 @@ namespace DRAREREX.BusinessLayer.NblServices
             _root = root;
             _request = new Norvivio.Bl.Config.ChangeConfigRequest();
             // The cleanup runs once, when the primary and all handles from AddRef are disposed.
-            _refCountDisposable = new RefCountDisposable(cleanup);
+            _refCountDisposable = new RefCountDisposable(Disposable.Create(() =>
+            {
+                cleanup.Dispose();
+                _tcs.TrySetResult(true);
+            }));
             _tcs = new TaskCompletionSource<bool>();
             _addFirst = addFirst;
         }

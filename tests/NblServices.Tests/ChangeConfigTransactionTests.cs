@@ -22,5 +22,24 @@ namespace NblServices.Tests
 
             Assert.That(await transaction.CommitAsync(CancellationToken.None), Is.Null);
         }
+
+        /// <summary>
+        /// The owner may dispose the transaction before a holder of an AddRef handle does; the transaction then
+        /// completes when that holder disposes, and its cleanup runs once.
+        /// </summary>
+        [Test]
+        public void Task_CompletesWhenTheLastHandleIsDisposedAfterTheOwner()
+        {
+            var cleanups = 0;
+            var transaction = new ChangeConfigTransaction(new Mock<IRootContainer>().Object, Disposable.Create(() => cleanups++));
+            var handle = transaction.AddRef();
+
+            transaction.Dispose();
+            Assert.That(transaction.Task.IsCompleted, Is.False, "a handle is still held");
+
+            handle.Dispose();
+            Assert.That(transaction.Task.Wait(1000), Is.True);
+            Assert.That(cleanups, Is.EqualTo(1));
+        }
     }
 }
