@@ -13,7 +13,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
         protected override bool Match(string unitId, Contracts.Configurator.UnitType unitType)
         {
             // Matches on the given type only; the uid is not consulted.
-            return unitType == UnitType.RealtimeRecognizer;
+            return unitType == UnitType.RealtimeRecognizerExternal;
         }
 
         public override IUnitTypeDescriptor Transform(UnitDescriptor unitDescriptor, string domain,
