@@ -41,7 +41,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
         /// </summary>
         public IConfigUnit Clone()
         {
-            // PropertyCategory is not copied here, so it is null in the clone.
+            // PropertyCategory is copied by reference, so both copies share it.
             var result          = new ConfigUnit
                                       {
                                           Uid            = Uid,
@@ -54,6 +54,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                                           Stripped       = Stripped,
                                           NotFound       = NotFound,
                                           ConfigEtag     = ConfigEtag,
+                                          PropertyCategory = PropertyCategory,
                                           FactoryTypes   = FactoryTypes?.ToList(),
                                           Units          = Units?.ToList(),
                                           Properties     = Properties?.ToList(),
