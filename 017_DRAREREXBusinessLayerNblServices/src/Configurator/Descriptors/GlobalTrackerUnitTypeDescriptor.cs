@@ -66,7 +66,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			if (addSource)
 			{
 				IGlobalTrackerSourceUnitTypeDescriptor standardSource = Units.OfType<IGlobalTrackerSourceUnitTypeDescriptor>()
-					.FirstOrDefault(s => { return gtSource.Source.Contains(s.Source); });
+					.FirstOrDefault(s => { return !string.IsNullOrEmpty(s.Source) && gtSource.Source.Contains(s.Source); });
 				if (standardSource == null)
 				{
 					UpdateChildren(updater =>
