@@ -220,7 +220,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                             };
 
                         // If vendor or model changes while its partner is absent from Properties,
-                        // a null entry is added here.
+                        // nothing is captured for it.
+                        if (unitSubVersion == null)
+                            return;
                         unit.Properties.Add(unitSubVersion);
 
                         // The cached config property takes the value just captured so later
@@ -228,7 +230,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                         var propDescriptor = ConfigProperties
                             .FirstOrDefault(p => p.Id == property.Name);
                         if (propDescriptor != null)
-                            propDescriptor.Value = unitSubVersion.Value;
+                            propDescriptor.Value = (PropertyName)property.Name == PropertyName.Model
+                                ? unitSubVersion.Properties.First().Value
+                                : unitSubVersion.Value;
                     });
 
                 if (IsCreating)
