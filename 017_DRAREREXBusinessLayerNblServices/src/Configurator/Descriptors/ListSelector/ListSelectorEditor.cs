@@ -53,7 +53,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors.ListSelect
                 });
 
                 // Whatever item is selected when the drop-down closes becomes the new value.
-                return selectionControl.SelectedValue!;
+                return selectionControl.SelectedValue ?? value;
             }
             else
             {
