@@ -111,6 +111,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			{
 				_cameraSubscription.Dispose();
 				_cameraSubscription = null;
+				_camera.OnNext(null);
 				lazyGetCamera();
 			}
 		}
