@@ -112,5 +112,16 @@ namespace NblServices.Tests
             var added = new ShownUnit(camera("hosts/Server1/DeviceIpint.2/SourceEndpoint.video:0:0", "New")) { IsCreating = true, IsRemoving = true };
             Assert.That(saved(added), Is.Empty);
         }
+    
+        [Test]
+        public void DisplayId_WithoutAValue_FallsBackToTheUnitsDisplayId()
+        {
+            var unitWithEmptyDisplayId = camera("hosts/Server1/DeviceIpint.1/SourceEndpoint.video:0:0", "Camera");
+            unitWithEmptyDisplayId.Properties.Add(new PropertyDescriptor { Id = PropertyName.DisplayId });
+
+            var unit = new ShownUnit(unitWithEmptyDisplayId);
+
+            Assert.That(unit.DisplayId.ToString(), Is.EqualTo("1"));
+        }
     }
 }

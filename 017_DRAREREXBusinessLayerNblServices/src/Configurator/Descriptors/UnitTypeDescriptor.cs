@@ -354,11 +354,11 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			object sourceValue = sourceProperty.GetValue(null);
 			if (!object.Equals(value, sourceValue))
 			{
-				// Single throws when the target has no matching config property or more than one.
-				PropertyDescriptor propertyDescriptor = ConfigProperties.Single((PropertyDescriptor p) => p.Id == ((MemberDescriptor)targetProperty).Name);
+				// Null when the target has no matching config property, such as an extender-built one.
+				PropertyDescriptor propertyDescriptor = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == ((MemberDescriptor)targetProperty).Name);
 				// For an enum property the value is copied only when it matches one of the
 				// target's allowed items; other values are skipped.
-				if (propertyDescriptor.ConstraintsCase != PropertyDescriptor.ConstraintsOneofCase.EnumConstraint || (propertyDescriptor != null && propertyDescriptor.EnumConstraint.Items.Any((EnumerationConstraintsItem item) => sourceValue.Equals((object)item.Value))))
+				if (propertyDescriptor?.ConstraintsCase != PropertyDescriptor.ConstraintsOneofCase.EnumConstraint || (propertyDescriptor != null && propertyDescriptor.EnumConstraint.Items.Any((EnumerationConstraintsItem item) => sourceValue.Equals((object)item.Value))))
 				{
 					targetProperty.SetValue(null, sourceValue);
 				}
@@ -1296,6 +1296,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 					PropertyDescriptor.ValueOneofCase.ValueInt64 => property.ValueInt64.ToString(), 
 					PropertyDescriptor.ValueOneofCase.ValueUint64 => property.ValueUint64.ToString(), 
 					PropertyDescriptor.ValueOneofCase.ValueString => property.ValueString, 
+					PropertyDescriptor.ValueOneofCase.None => null, 
 					_ => throw new InvalidOperationException(), 
 				};
 			}
