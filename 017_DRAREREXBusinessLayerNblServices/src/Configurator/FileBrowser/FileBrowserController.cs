@@ -221,10 +221,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser
                     var currentExtension = Path.GetExtension(_itemName);
                     if (!string.IsNullOrEmpty(currentExtension))
                     {
-                        // Matches the extension case-insensitively as a substring. First throws if
-                        // no expression contains the extension.
-                        var currentFilter = filterExpressions.First(
-                            o => o.ToUpper().Contains(currentExtension.ToUpper()));
+                        // Matches the extension case-insensitively as a substring. The first filter
+                        // is used if no expression contains the extension.
+                        var currentFilter = filterExpressions.FirstOrDefault(
+                            o => o.ToUpper().Contains(currentExtension.ToUpper())) ?? filterExpressions.First();
                         _verifyExpression = currentFilter;
                         _view.CurrentFilter = Array.IndexOf(filterExpressions, currentFilter);
                     }
@@ -353,7 +353,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.FileBrowser
                 _fileSystem.ListDirectoryAsync(CurrentFolder.Path, SmbShare?.UserIdentity, SmbShare?.Password, EFileType.Ftdirectory, ""),
                 _fileSystem.ListDirectoryAsync(CurrentFolder.Path, SmbShare?.UserIdentity, SmbShare?.Password, EFileType.Ftfile, _verifyExpression),
             }
-            .Select(listDirectory => listDirectory.ForEachAsync(files => fileList.AddRange(files))))
+            .Select(listDirectory => listDirectory.ForEachAsync(files => { lock (fileList) { fileList.AddRange(files); } })))
             .ConfigureAwait(false);
 
             return fileList;
