@@ -24,6 +24,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 		/// recent call.
 		/// </summary>
 		private AsyncUnaryCall<TResponse> _call;
+		private Task<TResponse> _responseTask;
 
 		/// <summary>
 		/// Gets the asynchronous separated headers.
@@ -56,7 +57,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 		/// <value>
 		/// The response asynchronous.
 		/// </value>
-		public Task<TResponse> ResponseAsync => handleResponse();
+		public Task<TResponse> ResponseAsync => _responseTask ?? (_responseTask = handleResponse());
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="AsyncUnaryCallWrapper{TRequest, TResponse}"/> class.
