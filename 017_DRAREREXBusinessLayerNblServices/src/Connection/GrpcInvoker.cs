@@ -710,6 +710,10 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
                 onConnectionFailed();
             }
         }
+        catch (OperationCanceledException) when (token.IsCancellationRequested)
+        {
+            //ignored
+        }
         catch (Exception exception)
         {
             Log.Error(exception, $"{_traceId} HealthCheck renew failed, channel={grpcChannel.Id}");
@@ -798,7 +802,7 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
             {
                 //ignore
             }
-        }, token);
+        });
     }
 
     /// <summary>
@@ -938,10 +942,9 @@ public partial class GrpcInvoker : IGrpcInvoker, IAsyncDisposable
         if (grpcChannel == null)
         {
             // onConnectionFailed disposes _cleanup, so after this point checkStarted throws
-            // ObjectDisposedException on every call. The null returned here reaches getClient,
-            // which reads grpcChannel.Invoker.
+            // ObjectDisposedException on every call. This call throws the same exception.
             onConnectionFailed();
-            return null;
+            throw new ObjectDisposedException(nameof(GrpcInvoker));
         }
 
         grpcChannel.Metrics.IncrementRequest();
