@@ -129,8 +129,8 @@ namespace DRAREREX.BusinessLayer.NblServices
             /// </summary>
             public void RetryIfFailed()
             {
-                // Skipped while a request is in flight, since then there is no delay to cut short.
-                if (_status != AcquireDeviceAdditionalDataResponse.Types.EStatus.Error || _unit.IsAcquiringDynamicProperties)
+                // Skipped when the current delay has already been cut short.
+                if (_status != AcquireDeviceAdditionalDataResponse.Types.EStatus.Error || _delayToken.IsDisposed)
                 {
                     return;
                 }
