@@ -61,7 +61,7 @@ internal partial class ArchiveImpl : ArchiveDataSourceImpl, IArchive
 		{
 			_wrappedBindings.Add(new ReplicationArchiveBindingImpl(this, binding, root, replicaSource));
 		}
-		else if (binding.Sources.First().OriginStorage == string.Empty)
+		else if (binding.Sources.FirstOrDefault()?.OriginStorage == string.Empty)
 		{
 			_wrappedBindings.Add(new StorageArchiveBindingImpl(this, binding, root));
 		}
