@@ -48,7 +48,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
             {
                 checkDisposed();
 
-                updateLastRenderedTime();
+                if (_monitorContainer != null)
+                {
+                    updateLastRenderedTime();
+                }
                 return _sourceReaderBeginTime;
             }
         }
@@ -74,6 +77,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
             _sources = new List<string>(sources);
 
             _range = range;
+            IsEmbedded = isEmbedded;
 
             // Playback starts at the beginning of the range until a seek or a rendered frame moves
             // it.
@@ -248,6 +252,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
             // The state is saved before Pause overwrites it, so playback resumes only if it was
             // playing.
             var state = _state;
+            var velocityMul = _velocityMul;
+            var velocityDiv = _velocityDiv;
             Pause();
             ResetPlayback(_isRevers, seekPosition, timeSpan, frameStartPosition);
 
@@ -255,7 +261,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
             {
                 return;
             }
-            Play(_velocityMul, _velocityDiv);
+            Play(velocityMul, velocityDiv);
         }
 
         public bool IsDisposed
@@ -582,6 +588,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Domain.Archive
             {
                 _sourceReaderBeginTime = _seekPositionTime;
             }
+            _seekPositionTime = DateTime.MinValue;
 
             var frameSettings = new EndpointParams {BeginTime = _sourceReaderBeginTime, Reverse = _isRevers, FrameStartPosition = frameStartPosition };
 
