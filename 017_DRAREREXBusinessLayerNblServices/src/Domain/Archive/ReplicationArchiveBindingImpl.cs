@@ -74,7 +74,8 @@ internal class ReplicationArchiveBindingImpl : ArchiveBindingImpl, IReplicationA
 		// Cancels any running replication before a new token is created, so only one stream runs
 		// at a time.
 		stopNewApiReplication();
-		_taskCancellation = new CancellationDisposable();
+		CancellationDisposable taskCancellation = new CancellationDisposable();
+		_taskCancellation = taskCancellation;
 		// Seeds progress with the full span, e.g. one hour gives 3,600,000 ms until the first
 		// report arrives.
 		_remainderMs = (ulong)(endTime - beginTime).TotalMilliseconds;
@@ -86,20 +87,20 @@ internal class ReplicationArchiveBindingImpl : ArchiveBindingImpl, IReplicationA
 				request.AccessPoints.AddRange(SourceAccessPoints);
 				request.Intervals.Add(createInterval(beginTime, endTime));
 				request.ReportTimeoutSec = 1u;
-				using IStreamCall<BundleBackupResponse> call = ((IBaseRootContainer)Root).Grpc.GetStreamingCall((IGrpcClient<BackupSourceService.BackupSourceServiceClient> grpc) => grpc.Client.BundleBackup(request, null, grpc.Deadline, _taskCancellation.Token), ((IBaseRootContainer)Root).DeadlineService, _taskCancellation.Token, out var channelId);
+				using IStreamCall<BundleBackupResponse> call = ((IBaseRootContainer)Root).Grpc.GetStreamingCall((IGrpcClient<BackupSourceService.BackupSourceServiceClient> grpc) => grpc.Client.BundleBackup(request, null, grpc.Deadline, taskCancellation.Token), ((IBaseRootContainer)Root).DeadlineService, taskCancellation.Token, out var channelId);
 				BundleBackupResponse.Types.EStatus status = BundleBackupResponse.Types.EStatus.Busy;
 				try
 				{
 					// Stops on cancellation, end of stream, or a Completed status; the report
 					// timeout and the delay are both one second.
-					while (!_taskCancellation.Token.IsCancellationRequested && await ((IBaseRootContainer)Root).Grpc.MoveNext(channelId, call).ConfigureAwait(continueOnCapturedContext: false) && status != BundleBackupResponse.Types.EStatus.Completed)
+					while (!taskCancellation.Token.IsCancellationRequested && await ((IBaseRootContainer)Root).Grpc.MoveNext(channelId, call).ConfigureAwait(continueOnCapturedContext: false) && status != BundleBackupResponse.Types.EStatus.Completed)
 					{
 						BundleBackupResponse current = call.ResponseStream.Current;
 						_remainderMs = current.RemainderMs;
 						status = current.Status;
 						if (status != BundleBackupResponse.Types.EStatus.Completed)
 						{
-							await Task.Delay(1000, _taskCancellation.Token).ConfigureAwait(continueOnCapturedContext: false);
+							await Task.Delay(1000, taskCancellation.Token).ConfigureAwait(continueOnCapturedContext: false);
 						}
 					}
 				}
@@ -107,7 +108,8 @@ internal class ReplicationArchiveBindingImpl : ArchiveBindingImpl, IReplicationA
 				{
 					// Disposing the token here makes IsReplicationInProgressAsync report false
 					// once the stream ends.
-					stopNewApiReplication();
+					taskCancellation.Dispose();
+					global::System.Threading.Interlocked.CompareExchange(ref _taskCancellation, null, taskCancellation);
 				}
 			}
 			catch (TaskCanceledException)
