@@ -83,6 +83,7 @@ namespace DRAREREX.BusinessLayer.NblServices
       private readonly CancellationDisposable _requestToken;
       private readonly IUnitTypeDescriptor _unit;
       private CancellationDisposable _delayToken;
+      private volatile bool _requestInFlight;
       private Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus _status;
 
       public BuilderTask(IRootContainer root, IUnitTypeDescriptor unit, CancellationToken unitToken)
@@ -107,7 +108,7 @@ namespace DRAREREX.BusinessLayer.NblServices
       {
         // A manual retry only applies after an error and when no request is in flight; it works by
         // cancelling the current back-off delay.
-        if (_status != Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus.Error || _unit.IsAcquiringDynamicProperties)
+        if (_status != Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus.Error || _requestInFlight)
           return;
 
         _delayToken.Dispose();
@@ -127,7 +128,15 @@ namespace DRAREREX.BusinessLayer.NblServices
           {
             try
             {
-              _status = await acquireDynamicPropertiesAsync().ConfigureAwait(false);
+              _requestInFlight = true;
+              try
+              {
+                _status = await acquireDynamicPropertiesAsync().ConfigureAwait(false);
+              }
+              finally
+              {
+                _requestInFlight = false;
+              }
               // A status that is neither Success nor Error, such as Retry, waits the fixed 500 ms
               // step.
               if (_status == Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus.Success || _cleanup.IsDisposed)
