@@ -72,7 +72,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Iterators
 				{
 					// DisplayId drops everything up to the first slash, so "hosts/srv1" gives
 					// "srv1". With no slash, IndexOf returns -1 and the whole string is kept.
-					items.AddRange(Response.UnreachableObjects.Select(unit =>
+					items.AddRange(Response.UnreachableObjects.Where(o => _hostRegex.IsMatch(o)).Select(unit =>
 						new UnitDescriptor
 						{
 							Uid = unit,
