@@ -114,9 +114,9 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
 
         /// <summary>
         /// Opened once for the type's lifetime and shared by all calls. The fonts registry exists
-        /// only on Windows.
+        /// only on Windows, so elsewhere this stays null.
         /// </summary>
-        private static Microsoft.Win32.RegistryKey FONTS_REG_KEY = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Fonts");
+        private static Microsoft.Win32.RegistryKey FONTS_REG_KEY = Environment.OSVersion.Platform == PlatformID.Win32NT ? Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Fonts") : null;
         static FontInfo MakeLinuxFontInfo(global::System.Drawing.Font font)
         {
             // These defaults are returned unchanged when no installed font matches the requested
