@@ -47,7 +47,10 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             {
                 // Returns a copy so callers can enumerate while bindings are added or removed
                 // under the lock.
-                return _sourceList.ToList();
+                lock (_lock)
+                {
+                    return _sourceList.ToList();
+                }
             }
         }
 
