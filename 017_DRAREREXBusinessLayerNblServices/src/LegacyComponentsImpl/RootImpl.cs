@@ -181,10 +181,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 // no limit is available the comparison is false.
                 var f = new FileInfo(_logFilePath);
                 var len = f.Length;
-                var limit = _logAppender?.MaxFileSize;
+                var appender = _logAppender ??= Log.Logger.As<Framework.BaseUtils.Logging.Log4NetLogger>()?.Appenders.OfType<UserHomeRollingFileAppender>().FirstOrDefault();
+                var limit = appender?.MaxFileSize;
                 if (len > limit)
                 {
-                    _logAppender!.RollOverRenameExternalFile(_logFilePath);
+                    appender!.RollOverRenameExternalFile(_logFilePath);
                 }
             }
             // ReSharper disable once EmptyGeneralCatchClause
