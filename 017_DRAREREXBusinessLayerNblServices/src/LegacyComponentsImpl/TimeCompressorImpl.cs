@@ -169,10 +169,11 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 catch (Exception ex)
                 {
                     Log.Error(ex, "CompressByAccessPointAsync: can't create compress access point");
+                    return;
                 }
 
-                // Set even when ConnectTimeCompressor threw, so after a failed connect, later
-                // calls only update port parameters and Dispose still disconnects.
+                // Set only after ConnectTimeCompressor succeeded, so later calls only update port
+                // parameters and Dispose disconnects.
                 _addedToMonitor = true;
             }
         }
@@ -188,6 +189,12 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 // effect.
                 if (videoPort == vmdaPort)
                     throw new ArgumentException("The video port must differ from the VMDA port.");
+
+                if (_addedToMonitor && (videoPort != _portVideo || vmdaPort != _portVmda))
+                {
+                    _monitor.DisconnectTimeCompressor(_connectionId, _portVideo, _portVmda, _storageAccessPoint);
+                    _addedToMonitor = false;
+                }
 
                 _portVideo = videoPort;
                 _portVmda = vmdaPort;
