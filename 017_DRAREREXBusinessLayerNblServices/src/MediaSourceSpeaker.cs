@@ -131,9 +131,9 @@ namespace DRAREREX.BusinessLayer.NblServices
             }
             finally
             {
-                // The state is switched Off with the caller's token, so an already-cancelled token
-                // can make this step end early, before the disconnect runs.
-                await stateControl.SetStateAsync(StateControlSwitch.Off, token).ConfigureAwait(false);
+                // The state is switched Off without the caller's token, so an already-cancelled token
+                // cannot make this step end early, before the disconnect runs.
+                await stateControl.SetStateAsync(StateControlSwitch.Off, default).ConfigureAwait(false);
                 await disconnectAudioAsync().ConfigureAwait(false);
             }
         }
@@ -293,11 +293,13 @@ namespace DRAREREX.BusinessLayer.NblServices
 
                     await _call.RequestStream.CompleteAsync().ConfigureAwait(false);
                     await _readTask.ConfigureAwait(false);
-
+                }
+                catch (TaskCanceledException) { }
+                finally
+                {
                     _call.Dispose();
                     _call = null;
                 }
-                catch (TaskCanceledException) { }
             }
 
             /// <summary>
