@@ -35,6 +35,7 @@ namespace DRAREREX.BusinessLayer.NblServices.MonitorContainer
         private readonly Subject<Unit> _resetPlayback = new Subject<Unit>();
         private readonly Subject<DateTime> _setArchivePosition = new Subject<DateTime>();
         private readonly object _positionLock = new object();
+        private readonly object _sendLock = new object();
 
         private readonly CompositeDisposable _cleanup = new CompositeDisposable();
         private readonly bool _isPrecise;
@@ -99,7 +100,10 @@ namespace DRAREREX.BusinessLayer.NblServices.MonitorContainer
                 return;
             }
 
-            _videoViewports.Add(viewport);
+            lock (_sendLock)
+            {
+                _videoViewports.Add(viewport);
+            }
             _archives = archives.ToList();
             Monitor.ConnectArchive(ConnectionId,
                 viewport,
@@ -120,7 +124,12 @@ namespace DRAREREX.BusinessLayer.NblServices.MonitorContainer
         /// <inheritdoc/>
         public void Disconnect(int viewport)
         {
-            if (!_videoViewports.Remove(viewport))
+            bool removed;
+            lock (_sendLock)
+            {
+                removed = _videoViewports.Remove(viewport);
+            }
+            if (!removed)
             {
                 return;
             }
@@ -185,7 +194,7 @@ namespace DRAREREX.BusinessLayer.NblServices.MonitorContainer
             // queued during the wait is sent, and earlier ones are overwritten.
             lock (_positionLock)
             {
-                _waitingForResponse = false;
+                _waitingForResponse = _pendingPosition.HasValue;
                 if (_pendingPosition.HasValue)
                 {
                     toSend = _pendingPosition.Value;
@@ -234,7 +243,7 @@ namespace DRAREREX.BusinessLayer.NblServices.MonitorContainer
                     return;
                 }
 
-                _waitingForResponse = false;
+                _waitingForResponse = _pendingPosition.HasValue;
                 if (_pendingPosition.HasValue)
                 {
                     toSend = _pendingPosition.Value;
@@ -252,13 +261,16 @@ namespace DRAREREX.BusinessLayer.NblServices.MonitorContainer
         {
             // Every send gets a new request id, which is included in the endpoint settings built
             // below.
-            Interlocked.Increment(ref _requestId);
-            raiseRequestIdChanged();
+            lock (_sendLock)
+            {
+                Interlocked.Increment(ref _requestId);
+                raiseRequestIdChanged();
 
-            Monitor.SetArchivePosition(ConnectionId,
-                getArchivePositionMode(),
-                buildPortEndpointSettings(position),
-                _requestId);
+                Monitor.SetArchivePosition(ConnectionId,
+                    getArchivePositionMode(),
+                    buildPortEndpointSettings(position),
+                    _requestId);
+            }
 
             // Speed is sent again after a seek while playing, since the seek is followed by a
             // speed command.
