@@ -103,7 +103,7 @@ namespace DRAREREX.BusinessLayer.NblServices
 
            // One subject per access point is shared by all watchers; a later call's initActivated
            // is ignored once the stream exists.
-           return _watchStreams.GetOrAdd(accessPoint, key => 
+           var subject = _watchStreams.GetOrAdd(accessPoint, key => 
            {
                bool activatedStateValue;
 
@@ -124,7 +124,19 @@ namespace DRAREREX.BusinessLayer.NblServices
 
                return new BehaviorSubject<bool>(activatedStateValue); 
 
-           }).AsObservable();
+           });
+
+           // Align the stream with the cache in case a batch ran while the stream was being created.
+           Cache.Edit(updater =>
+           {
+               var current = updater.Lookup(accessPoint).ValueOrDefault();
+               if (current is not null && current.IsActivated != subject.Value)
+               {
+                   subject.OnNext(current.IsActivated);
+               }
+           });
+
+           return subject.AsObservable();
         }
 
         public bool IsActivated(string accessPoint)
