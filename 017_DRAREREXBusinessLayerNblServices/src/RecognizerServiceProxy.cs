@@ -129,6 +129,7 @@ namespace DRAREREX.BusinessLayer.NblServices
                 hasNewLists = true;
             }
 
+            var loadFullType = hasNewLists;
             var listIdsForLoad = new List<string>();
             if (!listIds.IsNullOrEmpty())
             {
@@ -140,7 +141,7 @@ namespace DRAREREX.BusinessLayer.NblServices
             if (hasNewLists)
             {
                 var request = new GetListsRequest {Type = type, NodeName = nodeName};
-                if (!listIdsForLoad.IsNullOrEmpty())
+                if (!loadFullType && !listIdsForLoad.IsNullOrEmpty())
                 {
                     // When any id is missing, the request names every id in listIds, not only the
                     // missing ones; TryAdd below keeps entries already cached.
