@@ -83,7 +83,7 @@ namespace DRAREREX.Framework.StatisticsServer
                     File.WriteAllText($"{dataDir}{separator}prometheus.yml", YML.Replace("XXXXX", scrapePort.ToString()));
                     _prometheusProcess = new ConsoleSubprocess(PathUtility.GetUtilityPath("prometheus.exe"),
                         $"--config.file={dataDir}{separator}prometheus.yml --storage.tsdb.path={dataDir}{separator}statistics " +
-                        $"--web.listen-address=0.0.0.0:{WebPort} --web.enable-lifecycle --log.level=info " +
+                        $"--web.listen-address=127.0.0.1:{WebPort} --web.enable-lifecycle --log.level=info " +
                         $"--storage.tsdb.retention.time=7d --storage.tsdb.retention.size=512MB --storage.tsdb.wal-compression");
                     _prometheusProcess.Execute();
                 }, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
@@ -244,7 +244,10 @@ namespace DRAREREX.Framework.StatisticsServer
             counter = labels == null
                 ? Metrics.CreateCounter(key, hint)
                 : Metrics.CreateCounter(key, hint, labels.Keys.ToArray());
-            counter.IncTo(val);
+            if (labels == null)
+                counter.IncTo(val);
+            else
+                counter.WithLabels(labels.Values.ToArray()).IncTo(val);
             _counters.Add(key, counter);
         }
     }
