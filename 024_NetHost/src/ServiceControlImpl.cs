@@ -71,6 +71,7 @@ namespace NetHost {
 
                 appDomain = dom;
                 init_event = new AutoResetEvent(false);
+                Exception startExc = null;
                 dom.SetData("INITIALIZED_EVENT", init_event);
 
                 thread = new Thread(delegate() {
@@ -81,6 +82,7 @@ namespace NetHost {
                             new string[] { assemblePath, applicationName, applicationInstanceId, configuration });
                     } catch (Exception ex) {
                         Utils.Log(ex);
+                        startExc = ex;
                         init_event.Set();
                     }
 
@@ -94,7 +96,7 @@ namespace NetHost {
                 thread.Start();
                 init_event.WaitOne();
 
-                Exception exc = (Exception)dom.GetData("EXCEPTION");
+                Exception exc = startExc != null ? startExc : (Exception)dom.GetData("EXCEPTION");
                 if (exc != null) {
 
                     if (appDomain != null) {
