@@ -214,7 +214,15 @@ namespace Drarerex.Analytics.DataAccess.BL
                 };
 
                 _storage.HeatMapDetectorSamples.Add(sample);
-                _storage.SaveChanges();
+                try
+                {
+                    _storage.SaveChanges();
+                }
+                catch
+                {
+                    _storage.Detach(sample);
+                    throw;
+                }
 
                 // The sample is detached after saving so tracked entities do not pile up in the
                 // shared context.
@@ -291,7 +299,15 @@ namespace Drarerex.Analytics.DataAccess.BL
                 };
 
                 _storage.HeatMapZoneSamples.Add(sample);
-                _storage.SaveChanges();
+                try
+                {
+                    _storage.SaveChanges();
+                }
+                catch
+                {
+                    _storage.Detach(sample);
+                    throw;
+                }
 
                 _storage.Detach(sample);
 
