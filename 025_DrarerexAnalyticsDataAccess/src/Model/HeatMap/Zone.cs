@@ -66,9 +66,9 @@ namespace Drarerex.Analytics.DataAccess.Model.HeatMap
                     {
                         if (null == _polygonPoints)
                         {
-                            _polygonPoints = JsonConvert.DeserializeObject<IEnumerable<Point>>(_polygon);
-                            v = _polygonPoints;
+                            _polygonPoints = null == _polygon ? null : JsonConvert.DeserializeObject<IEnumerable<Point>>(_polygon);
                         }
+                        v = _polygonPoints;
                     }
                 }
                 return v;
