@@ -70,17 +70,17 @@ namespace Drarerex.Analytics.DataAccess.Model
                 .WithOptional(_ => _.Parent)
                 .WillCascadeOnDelete(false);
 
-            // Sources is configured twice here, once against Server and once against Region. The
-            // registration order matters if this mapping is edited.
+            // Sources is the inverse of Server only; Region is mapped without an inverse
+            // collection on Directory.
             modelBuilder.Entity<Directory>()
                .HasMany(_ => _.Sources)
                .WithOptional(_ => _.Server)
                .HasForeignKey(_ => _.Server_Uid)
                .WillCascadeOnDelete(false);
 
-            modelBuilder.Entity<Directory>()
-                .HasMany(_ => _.Sources)
-                .WithOptional(_ => _.Region)
+            modelBuilder.Entity<Source>()
+                .HasOptional(_ => _.Region)
+                .WithMany()
                 .HasForeignKey(_ => _.Region_Uid)
                 .WillCascadeOnDelete(false);
 
