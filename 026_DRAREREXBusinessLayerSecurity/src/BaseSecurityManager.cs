@@ -45,6 +45,7 @@ namespace DRAREREX.BusinessLayer.Security
 
 		private readonly CompositeDisposable _cleanUp;
 		private readonly SerialDisposable _updateAuthTokenDisposable = new SerialDisposable();
+		private readonly SerialDisposable _permissionChangedDisposable = new SerialDisposable();
 		private readonly Subject<TaskCompletionSource<bool>> _reloadConfigRequested = new Subject<TaskCompletionSource<bool>>();
 
 		private IDisposable _currentUserRemoved;
@@ -63,7 +64,7 @@ namespace DRAREREX.BusinessLayer.Security
 			Root = root;
 
 			var cancellation = new CancellationDisposable();
-			_cleanUp = new CompositeDisposable(_updateAuthTokenDisposable, cancellation);
+			_cleanUp = new CompositeDisposable(_updateAuthTokenDisposable, _permissionChangedDisposable, cancellation);
 
 			// Notification subscriptions are set up again on every transition to connected, so
 			// they follow the current connection.
@@ -361,7 +362,9 @@ namespace DRAREREX.BusinessLayer.Security
 		{
 			// The restricted-config filter runs before Throttle. Bursts of changes within 250 ms
 			// collapse into one reload.
-			_cleanUp.Add(
+			var subscriptions = new CompositeDisposable();
+			_permissionChangedDisposable.Disposable = subscriptions;
+			subscriptions.Add(
 				Root.NotificationService.ItemStatus.Connect(new []{"security/SecurityManager.0"})
 					.Where(_ => _isRestrictedConfig == false)
 					.Throttle(TimeSpan.FromMilliseconds(250))
@@ -381,14 +384,14 @@ namespace DRAREREX.BusinessLayer.Security
 
 			// Concat runs privacy reloads one after another. Failures are logged inside the
 			// handler, so the stream keeps running.
-			_cleanUp.Add(Root.NotificationService.GDPRSettingsChanged.Connect()
+			subscriptions.Add(Root.NotificationService.GDPRSettingsChanged.Connect()
 				.ObserveOnDefault()
 				.Select(_ => Observable.FromAsync(onPrivacySettingsChanged).ObserveOnDefault())
 				.Concat()
 				.Subscribe()
 			);
 
-			_cleanUp.Add(Root.NotificationService.WatermarkActivePresetChanged.Connect()
+			subscriptions.Add(Root.NotificationService.WatermarkActivePresetChanged.Connect()
 				.ObserveOnDefault()
 				.Select(_ => Observable.FromAsync(onWatermarkSettingsChanged).ObserveOnDefault())
 				.Concat()
@@ -462,6 +465,9 @@ namespace DRAREREX.BusinessLayer.Security
 
 			_currentUserRemoved?.Dispose();
 			_currentUserRemoved = null;
+
+			_updateAuthTokenDisposable.Disposable = null;
+			_password = null;
 
 			Root.Connection.AuthToken = null;
 
@@ -629,6 +635,7 @@ namespace DRAREREX.BusinessLayer.Security
 		{
 			await NblSecurityConfigurationProvider.ChangeUsernameAsync(username, token);
 			_username = username;
+			UserLogin = username;
 		}
 
 		public bool CheckPreviousPasswordMatching(Guid userSid, string password)
