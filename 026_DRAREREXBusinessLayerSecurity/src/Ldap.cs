@@ -74,7 +74,7 @@ namespace DRAREREX.BusinessLayer.Security
 		/// A hash code for the current <see cref="T:System.Object"/>.
 		/// </returns>
 		/// <filterpriority>2</filterpriority>
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => _name == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(_name);
 
 		/// <summary>
 		/// Determines whether the specified object is equal to the current object.
