@@ -19,6 +19,7 @@ namespace DRAREREX.BusinessLayer.Security
 
         private Exception _lastResultIsError;
         private readonly IUserTypeDescriptor _user;
+        private int _searchVersion;
 
         #region designer Fields
 
@@ -146,6 +147,7 @@ namespace DRAREREX.BusinessLayer.Security
         private async void txtBoxSearch_TextChanged(object sender, EventArgs e)
         {
             setState(true);
+            var version = ++_searchVersion;
             
             DataTable entriesDataTable = null;
             Exception ex = null;
@@ -179,6 +181,10 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 ex = exception;
             }
+
+            // A newer search has started; its outcome replaces this one.
+            if (version != _searchVersion)
+                return;
 
             attachTableToGrid(ex == null
                                   ? entriesDataTable
