@@ -41,6 +41,7 @@ namespace DRAREREX.BusinessLayer.Security
             {
                 throw new Exception("incorrect name");
             }
+            ((Ldap)_ldap).Name = (String)value;
         }
 
         public override void ResetValue(object component)
