@@ -107,12 +107,6 @@ namespace DRAREREX.BusinessLayer.Security
                 value = ((macroModePropertyWrapper.WrappedProperty as MacroModePropertyDescriptor).Descriptor as MacroModeTypeDescriptor).Value;
                 if (first)
                 {
-                    // If the first group is NoAccess, the loop stops and NoAccess is returned even
-                    // when later groups differ.
-                    if (value == MacroDomainAccess.NoAccess)
-                    {
-                        break;
-                    }
                     beforeValue = value;
                     first = false;
                 }
