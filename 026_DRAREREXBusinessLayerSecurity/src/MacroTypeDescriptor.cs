@@ -201,6 +201,7 @@ namespace DRAREREX.BusinessLayer.Security
 			// not been disposed.
 			EntityPermissions = new SourceCache<IEntityPermission, ISecuredEntity>(p => p.Entity);
 			_macroPermissionProperties = new SourceCache<MacroPropertyDescriptor, string>(p => p.Name);
+			_entityPermissionsLoaded = false;
 
 			var result = base.CreatePropertyCache();
 
