@@ -354,7 +354,7 @@ namespace DRAREREX.BusinessLayer.Security
 			// The first caller receives the RefCountDisposable itself, which counts as the primary
 			// reference; later callers take dependent references, so the populate subscriptions
 			// stop when all of them are disposed.
-			if (_populateEntitiesCache is null)
+			if (_populateEntitiesCache is null || _populateEntitiesCache.IsDisposed)
 			{
 				var subscription = new CompositeDisposable(
 					populateUnitEntities(),
@@ -1013,6 +1013,7 @@ namespace DRAREREX.BusinessLayer.Security
 			catch (Exception ex)
 			{
 				Log.Error(ex, "Failed to fetch entity permissions from gRPC iterator");
+				throw;
 			}
 
 			return result;
