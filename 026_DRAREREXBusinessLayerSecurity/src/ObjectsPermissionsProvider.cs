@@ -1634,7 +1634,19 @@ public class ObjectsPermissionsProvider : BaseEntityPermissionsProvider, IEntity
 
 
 
+				var result = task.Run(CancellationToken.None);
+
 				_objectPermissionsRequestQueue.OnNext(task);
+
+				_ = result.ContinueWith(t =>
+				{
+					lock (_currentUserObjectsPermissions)
+					{
+						var current = _currentUserObjectsPermissions.Value;
+
+						_currentUserObjectsPermissions.OnNext(current is null ? t.Result : merge(current, t.Result));
+					}
+				}, TaskContinuationOptions.OnlyOnRanToCompletion);
 
 			});
 
