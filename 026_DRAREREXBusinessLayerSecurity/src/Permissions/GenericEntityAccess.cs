@@ -30,7 +30,7 @@ namespace DRAREREX.BusinessLayer.Security.Permissions
 
 		public virtual IEntityAccess Clone()
 		{
-			return new GenericEntityAccess<T>(_access);
+			return (IEntityAccess) MemberwiseClone();
 		}
 
 		public T Access
