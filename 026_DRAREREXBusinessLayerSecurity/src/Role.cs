@@ -119,6 +119,11 @@ namespace DRAREREX.BusinessLayer.Security
 			SupervisorForExport = role.SupervisorForExport;
 			TimeZone = role.TimeZone;
 			Comment = role.Comment;
+			MapAccess = role.MapAccess;
+			BookmarkAccess = role.BookmarkAccess;
+			AlertAccess = role.AlertAccess;
+			UserRightsSetupAccess = role.UserRightsSetupAccess;
+			FeatureAccess = role.FeatureAccess;
 			// Permissions are cloned so edits on the copy do not change the source role; the
 			// Supervisor references are shared with the source role, not copied.
 			GlobalPermissions = role.GlobalPermissions.Clone();
