@@ -105,7 +105,7 @@ namespace DRAREREX.BusinessLayer.Security
                 new ComplexAccess {
                     Camera = DRAREREX.BusinessLayer.Contracts.Security.Permissions.CameraAccess.All,
                     Microphone = DRAREREX.BusinessLayer.Contracts.Security.Permissions.MicrophoneAccess.Full,
-                    Telemetry = ETelemetryPriority.NeverUseTelemetrySource, 
+                    Telemetry = ETelemetryPriority.Normal, 
                     Archive = ArchiveAccess.View
                 }
             },
