@@ -679,7 +679,8 @@ namespace DRAREREX.BusinessLayer.Security
                 });
 
                 var changedLdapSynchronization = configRequest.ModifiedLdapSynchronization;
-                _ldapSynchronization.Edit(updater =>
+                if (changedLdapSynchronization != null)
+                    _ldapSynchronization.Edit(updater =>
                 {
                     var ldapSynchronization = createLdapSynchronizationFromInfo(changedLdapSynchronization);
                     updater.AddOrUpdate(ldapSynchronization);
