@@ -30,6 +30,7 @@ namespace DRAREREX.BusinessLayer.Security
         private readonly RoleTypeConverter _roleTypeConverter;
 
         private List<PropertyDescriptorWrapper> _hiddenProperties;
+        private List<PropertyDescriptorWrapper> _hiddenConnectionLimits = new List<PropertyDescriptorWrapper>();
         private readonly DynamicData.SourceList<Guid> _roles = new DynamicData.SourceList<Guid>();
 		/// <summary>
 		/// _addedRoles and _removedRoles hold only net changes against the saved user; a role id is
@@ -217,6 +218,7 @@ namespace DRAREREX.BusinessLayer.Security
             cache.Edit(updater =>
             {
                 _hiddenProperties = new List<PropertyDescriptorWrapper>();
+                _hiddenConnectionLimits = new List<PropertyDescriptorWrapper>();
 
                 foreach (PropertyDescriptor property in getProperties())
                 {
@@ -250,7 +252,11 @@ namespace DRAREREX.BusinessLayer.Security
                             if (User.CloudId == 0)
                                 AddObjectProperty(updater, property);
                             else
-                                _hiddenProperties.Add(new PropertyDescriptorWrapper(property));
+                            {
+                                var hiddenLimit = new PropertyDescriptorWrapper(property);
+                                _hiddenProperties.Add(hiddenLimit);
+                                _hiddenConnectionLimits.Add(hiddenLimit);
+                            }
                             break;
                         default:
 
@@ -311,9 +317,9 @@ namespace DRAREREX.BusinessLayer.Security
                     {
                         // The hidden fields are restored first, and only then is the list replaced
                         // with the fields being hidden now.
-                        _hiddenProperties.ForEach(updater.AddOrUpdate);
+                        _hiddenProperties.Except(_hiddenConnectionLimits).ForEach(p => updater.AddOrUpdate(p));
 
-                        _hiddenProperties = new List<PropertyDescriptorWrapper> { ldapLogin.Value };
+                        _hiddenProperties = new List<PropertyDescriptorWrapper>(_hiddenConnectionLimits) { ldapLogin.Value };
 
                         RemoveObjectProperty(updater, ldapLogin.Value);
                     });
@@ -322,7 +328,7 @@ namespace DRAREREX.BusinessLayer.Security
                 {
                     PropertiesCache.Edit(updater =>
                     {
-                        _hiddenProperties.ForEach(updater.AddOrUpdate);
+                        _hiddenProperties.Except(_hiddenConnectionLimits).ForEach(p => updater.AddOrUpdate(p));
 
                         // Value throws if either password property is missing; this branch assumes
                         // both were added because the user had no directory server when the
@@ -330,7 +336,7 @@ namespace DRAREREX.BusinessLayer.Security
                         PropertyDescriptorWrapper mustChangePassword = this[nameof(MustChangePassword)].Value;
                         PropertyDescriptorWrapper password = this[nameof(Password)].Value;
 
-                        _hiddenProperties = new List<PropertyDescriptorWrapper> { mustChangePassword, password };
+                        _hiddenProperties = new List<PropertyDescriptorWrapper>(_hiddenConnectionLimits) { mustChangePassword, password };
 
                         RemoveObjectProperty(updater, mustChangePassword);
                         RemoveObjectProperty(updater, password);

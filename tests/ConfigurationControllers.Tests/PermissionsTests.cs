@@ -91,6 +91,23 @@ namespace ConfigurationControllers.Tests
         }
 
         [Test]
+        public void CloudUserConnectionLimitsStayHiddenWhenDirectoryIsSwitched()
+        {
+            var user = new User(Guid.NewGuid(), "operator", "secret", DateTime.UtcNow, stripped: false) { CloudId = 7 };
+            var descriptor = new UserTypeDescriptor(false, user, false, null,
+                new LdapTypeConverter(new SourceCache<ILdapTypeDescriptor, Guid>(l => l.Sid).AsObservableCache()),
+                new RoleTypeConverter(new SourceCache<IRoleTypeDescriptor, Guid>(r => r.Sid).AsObservableCache()));
+            descriptor.AcquireProperties();
+
+            descriptor.Ldap = new Ldap(Guid.NewGuid(), "corp");
+            Assert.That(descriptor[nameof(IUser.MaxWebConnections)].HasValue, Is.False, "directory on");
+
+            descriptor.Ldap = null;
+            Assert.That(descriptor[nameof(IUser.MaxWebConnections)].HasValue, Is.False, "directory off");
+            Assert.That(descriptor[nameof(IUser.MaxMobileConnections)].HasValue, Is.False);
+        }
+
+        [Test]
         public void NewDirectoryConnectionIsSentOnApply()
         {
             var ldap = new Ldap(Guid.NewGuid(), "corp");
