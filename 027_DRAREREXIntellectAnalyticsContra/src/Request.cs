@@ -30,8 +30,8 @@ namespace DRAREREX.Intellect.Analytics.Contract
 			    return false;
 		    }
 
-		    // Resampling may be null on both sides, but null Criteria throws in SequenceEqual.
-		    return object.Equals(this.Resampling, p.Resampling) && this.Criteria.SequenceEqual(p.Criteria);
+		    // Resampling and Criteria may be null on both sides.
+		    return object.Equals(this.Resampling, p.Resampling) && (this.Criteria == null ? p.Criteria == null : p.Criteria != null && this.Criteria.SequenceEqual(p.Criteria));
 	    }
 
 	    public override int GetHashCode()
