@@ -28,7 +28,12 @@ namespace DRAREREX.Intellect.Analytics.Contract.RequestCriteria
 				return false;
 			}
 
-			// SequenceEqual throws if either Protocols is null, and [a,b] differs from [b,a].
+			// A null Protocols equals only another null, and [a,b] differs from [b,a].
+			if (Protocols == null || p.Protocols == null)
+			{
+				return Protocols == null && p.Protocols == null;
+			}
+
 			return Protocols.SequenceEqual(p.Protocols);
 		}
 
