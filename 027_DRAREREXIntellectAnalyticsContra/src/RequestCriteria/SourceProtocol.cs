@@ -36,8 +36,8 @@ namespace DRAREREX.Intellect.Analytics.Contract.RequestCriteria
 
         public override int GetHashCode()
         {
-            // Throws when any field is null, even though Equals accepts null fields.
-            return Action.GetHashCode() ^ SourceId.GetHashCode() ^ SourceType.GetHashCode();
+            // Null fields hash as zero, since Equals accepts null fields.
+            return (Action == null ? 0 : Action.GetHashCode()) ^ (SourceId == null ? 0 : SourceId.GetHashCode()) ^ (SourceType == null ? 0 : SourceType.GetHashCode());
         }
     }
 }
