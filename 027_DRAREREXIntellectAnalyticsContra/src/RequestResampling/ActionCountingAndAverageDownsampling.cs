@@ -38,8 +38,8 @@ namespace DRAREREX.Intellect.Analytics.Contract.RequestResampling
 
 	    public override int GetHashCode()
 	    {
-		    // Throws when Action is null, while Equals treats two null actions as equal.
-		    return base.GetHashCode() ^ Action.GetHashCode();
+		    // A null Action hashes to zero, as Equals treats two null actions as equal.
+		    return base.GetHashCode() ^ (Action == null ? 0 : Action.GetHashCode());
 	    }
     }
 }
