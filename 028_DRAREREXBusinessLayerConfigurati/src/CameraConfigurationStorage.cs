@@ -213,7 +213,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                 if (_source.TryRemove(map.Key, out configuration))
                 {
                     configuration.CameraName = map.Value;
-                    _source.TryAdd(configuration.CameraName, configuration);
+                    _source[configuration.CameraName] = configuration;
                 }
             });
         }

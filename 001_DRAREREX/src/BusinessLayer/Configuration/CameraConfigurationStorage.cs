@@ -267,8 +267,7 @@ namespace DRAREREX.BusinessLayer.Configuration
         }
 
         /// <summary>
-        /// Renames cameras by key; a target name already in use keeps its existing entry and the
-        /// renamed configuration is dropped.
+        /// Renames cameras by key; the renamed configuration replaces any entry under the target name.
         /// </summary>
         public void Replace(IDictionary<string,string> cameraNameMap)
         {
@@ -280,7 +279,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                     camera.CameraName = map.Value;
                     // IsModified is not set here, so a rename alone does not flag the storage for
                     // saving.
-                    _source.TryAdd(camera.CameraName, camera);
+                    _source[camera.CameraName] = camera;
                 }
             });
         }
