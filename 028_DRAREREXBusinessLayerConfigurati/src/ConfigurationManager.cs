@@ -51,6 +51,7 @@ namespace DRAREREX.BusinessLayer.Configuration
 
         private readonly IRootContainer _root;
         private PrivateFontCollection _fontCollection;
+        private IntPtr _fontMemoryData = IntPtr.Zero;
 
         #endregion //Private fields
 
@@ -211,6 +212,7 @@ namespace DRAREREX.BusinessLayer.Configuration
 
         public void SaveAlertTimeoutSettings(IAlertTimeoutSettings alertTimeoutSettings)
         {
+            _alertTimeoutSettings = alertTimeoutSettings;
             try
             {
                 SaveNodeValue(ALERT_SETTINGS, null, alertTimeoutSettings);
@@ -243,7 +245,7 @@ namespace DRAREREX.BusinessLayer.Configuration
             AddDisposable((_root.NotificationService.BookmarkSettingsChanged.Connect().Subscribe(onBookmarkSettingsChanged)));
             // Disposing the manager also releases the private font collection and the export
             // settings, including their temp files and images.
-            AddDisposable(Disposable.Create(() => _fontCollection?.Dispose()));
+            AddDisposable(Disposable.Create(() => { _fontCollection?.Dispose(); releaseFontMemory(); }));
             AddDisposable(Disposable.Create(() => _commonExportSettings?.Dispose()));
         }
 
@@ -376,6 +378,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                 // embedded font is really used.
                 _fontCollection?.Dispose();
                 _fontCollection = null;
+                releaseFontMemory();
 
                 // A missing font file or an empty body clears both the font and its data, so the
                 // PDF falls back to no custom font.
@@ -403,14 +406,14 @@ namespace DRAREREX.BusinessLayer.Configuration
                     if (settings.Options.PdfFontFace.IsNullOrEmpty() || _commonExportSettings.PdfTextFont?.Name != settings.Options.PdfFontFace)
                     {
                         // AddMemoryFont takes a pointer, so the bytes are copied to unmanaged
-                        // memory first. The block is freed right after the font is added, and only
-                        // the collection is kept.
+                        // memory first. The block is kept as long as the collection and is freed
+                        // together with it.
                         IntPtr fontMemoryData = Marshal.AllocCoTaskMem(fntData.Length);
+                        _fontMemoryData = fontMemoryData;
                         Marshal.Copy(fntData, 0, fontMemoryData, fntData.Length);
 
                         _fontCollection = new PrivateFontCollection();
                         _fontCollection.AddMemoryFont(fontMemoryData, fntData.Length);
-                        Marshal.FreeCoTaskMem(fontMemoryData);
                         // fntIndex must lie within the families held in the font data. An index
                         // out of range throws into the outer catch, which keeps the settings built
                         // so far, including PdfFontData.
@@ -528,6 +531,15 @@ namespace DRAREREX.BusinessLayer.Configuration
                 {
                     Log.Error(ex, "Error occurred while getting common export settings from BL. Default values will be used.");
                 }
+            }
+        }
+
+        private void releaseFontMemory()
+        {
+            if (_fontMemoryData != IntPtr.Zero)
+            {
+                Marshal.FreeCoTaskMem(_fontMemoryData);
+                _fontMemoryData = IntPtr.Zero;
             }
         }
 
