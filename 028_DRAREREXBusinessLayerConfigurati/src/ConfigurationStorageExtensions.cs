@@ -45,7 +45,7 @@ namespace DRAREREX.BusinessLayer.Configuration
     {
       storage.UIOptions = uiOptions;
       using (var stream = SerializeHelper.SerializeObject(uiOptions, SerializationFormat.Json))
-        storage.SerializedUIOptions = Convert.ToBase64String(stream.GetBuffer());
+        storage.SerializedUIOptions = Convert.ToBase64String(stream.GetBuffer(), 0, (int)stream.Length);
 
       storage.Save();
     }
