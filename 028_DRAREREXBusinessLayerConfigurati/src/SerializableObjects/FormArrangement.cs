@@ -150,18 +150,26 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
             WindowState = info.GetValue<FormWindowState>(ENTRY_WINDOW_STATE);
 
             ScreenId = info.TryGetValue(ENTRY_SCREEN_ID, string.Empty);
-            // An empty or absent ScreenId marks data whose Bounds was stored as an absolute
-            // integer Rectangle. That rectangle is turned into a screen device name plus bounds
+            // An empty or absent ScreenId with Bounds stored as a RectangleF is read as is. Otherwise
+            // Bounds was stored as an absolute integer Rectangle, which is turned into a screen device name plus bounds
             // relative to that screen. If no screen matches, ScreenId stays empty and Bounds keeps
             // its default empty rectangle.
             if (string.IsNullOrEmpty(ScreenId))
             {
-                var absoluteBounds = info.GetValue<Rectangle>(ENTRY_BOUNDS);
-                var screen = systemMonitor.FindScreenForBounds(absoluteBounds);
-                if (screen != null)
+                var storedBounds = info.GetValue(ENTRY_BOUNDS, typeof(object));
+                if (storedBounds is RectangleF)
                 {
-                    ScreenId = screen.DeviceName;
-                    Bounds = systemMonitor.GetRelativeBounds(screen.Bounds, absoluteBounds);
+                    Bounds = (RectangleF)storedBounds;
+                }
+                else
+                {
+                    var absoluteBounds = info.GetValue<Rectangle>(ENTRY_BOUNDS);
+                    var screen = systemMonitor.FindScreenForBounds(absoluteBounds);
+                    if (screen != null)
+                    {
+                        ScreenId = screen.DeviceName;
+                        Bounds = systemMonitor.GetRelativeBounds(screen.Bounds, absoluteBounds);
+                    }
                 }
             }
             else
