@@ -3,13 +3,15 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using NUnit.Framework;
+using DRAREREX.BusinessLayer.Configuration;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts;
 
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// 028's settings objects as the client keeps them: a window arrangement saved without a screen is read back.
+    /// 028's settings objects as the client keeps them: a window arrangement saved without a screen is read back, and
+    /// overlay texts edited on the copy a getter gives are kept apart from the stored ones until they are set.
     /// </summary>
     public class ConfigurationObjectsTests
     {
@@ -25,6 +27,21 @@ namespace BusinessLayer.Model.Tests
             var read = (FormArrangement)new BinaryFormatter().Deserialize(stream);
 
             Assert.That(read.Bounds, Is.EqualTo(arrangement.Bounds));
+        }
+
+        [Test]
+        public void OverlayTextEditedOnACopyIsStoredOnlyWhenSet()
+        {
+            var storage = new CameraConfigurationStorage();
+            var edited = storage.GetOverlayTextSettings("Camera1");
+            edited.Texts["t1"] = "Entrance";
+
+            Assert.That(storage.GetOverlayTextSettings("Camera1").Texts, Is.Empty);
+
+            storage.SetOverlayTextSettings("Camera1", edited);
+            edited.Texts["t1"] = "Exit";
+
+            Assert.That(storage.GetOverlayTextSettings("Camera1").Texts["t1"], Is.EqualTo("Entrance"));
         }
     }
 }

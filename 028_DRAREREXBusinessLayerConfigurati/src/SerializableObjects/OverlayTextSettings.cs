@@ -89,9 +89,11 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
         /// <param name="settings">The settings to copy from.</param>
         public OverlayTextSettings(IOverlayTextSettings settings)
         {
-            // The three dictionaries are shared with the source, not copied, so Clone does not
-            // give an independent instance.
-            initializeSettings(settings.CameraName, settings.Rectangles, settings.Colors, settings.Texts);
+            // The three dictionaries are copied from the source, so Clone gives an independent instance.
+            initializeSettings(settings.CameraName,
+                settings.Rectangles == null ? null : new Dictionary<string, RectangleF>(settings.Rectangles, settings.Rectangles.Comparer),
+                settings.Colors == null ? null : new Dictionary<string, Color>(settings.Colors, settings.Colors.Comparer),
+                settings.Texts == null ? null : new Dictionary<string, string>(settings.Texts, settings.Texts.Comparer));
         }
         public IOverlayTextSettings Clone()
         {
