@@ -84,8 +84,8 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
                 // ExportWatermarkPath always points at a readable file after loading, even if the
                 // saved path no longer exists on this machine.
                 ExportWatermarkPath = Path.GetTempFileName().Replace(".tmp", ".png");
-                var image = new Bitmap(new MemoryStream(ExportWatermarkImage));
-                image.Save(ExportWatermarkPath, System.Drawing.Imaging.ImageFormat.Png);
+                using (var image = new Bitmap(new MemoryStream(ExportWatermarkImage)))
+                    image.Save(ExportWatermarkPath, System.Drawing.Imaging.ImageFormat.Png);
             }
 
         }
@@ -119,10 +119,12 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
             // follow the file's current content rather than what was loaded earlier.
             try
             {
-                var image = new Bitmap(ExportWatermarkPath);
-                var mem = new MemoryStream();
-                image.Save(mem, System.Drawing.Imaging.ImageFormat.Png);
-                ExportWatermarkImage = mem.ToArray();
+                using (var image = new Bitmap(ExportWatermarkPath))
+                using (var mem = new MemoryStream())
+                {
+                    image.Save(mem, System.Drawing.Imaging.ImageFormat.Png);
+                    ExportWatermarkImage = mem.ToArray();
+                }
             }
             catch (Exception)
             {
