@@ -190,7 +190,7 @@ namespace DRAREREX.Application.LogRotateService
       ForEachArgvInItemNode(config, (argvNode) =>
       {
         var logLevel = GetLogLevelFromString(argvNode.InnerText);
-        if( logLevel != ELogLevel.Unknown )
+        if( logLevel != ELogLevel.Unsupported )
         {
           logLevels.Add(logLevel);
         }

@@ -50,6 +50,20 @@ namespace Tools2.Tests
         }
 
         [Test]
+        public void ServerDictionaryEntryWithoutALevelLeavesTheSharedLevel()
+        {
+            using (var run = new ToolRun())
+            {
+                string dictionary = Path.Combine(Directory.CreateDirectory(Path.Combine(run.Dir, "Dictionary.local")).FullName, "infra.dictionary");
+                File.WriteAllText(dictionary, "<boost_serialization><dictionary><hostprocesses>"
+                    + "<item><argv>-a --debug-level=INFO</argv></item><item><argv>-b</argv></item></hostprocesses>"
+                    + "<coreservices><item><argv>--debug-level=INFO</argv></item></coreservices></dictionary></boost_serialization>");
+
+                Assert.That(new InfraDictLocalLogConfigurator(run.Dir).GetLogLevel(), Is.EqualTo(ELogLevel.Info));
+            }
+        }
+
+        [Test]
         public void RollingSettingsWriteOnlyWhatChanged()
         {
             using (var run = new ToolRun())
