@@ -113,5 +113,55 @@ namespace VideoControls.Tests
                 ServiceLocator.UnregisterInstance<IResourceManager>();
             }
         }
+
+        [Test]
+        public void StripSitsBelowTheButtonAndTakesVideoForCamerasNotYetShown()
+        {
+            ServiceLocator.RegisterInstance(new Mock<IHotKeysInputManager>().Object);
+            var font = new ThemeFontName("DejaVu Sans");
+            var themes = new ThemeManager();
+            themes.AddNewThemeAndMakeItCurrent("Test", font, font, font, new ThemeFontRatio(1f), new ThemeParameter<System.Drawing.Size>(new System.Drawing.Size(75, 23)));
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance(Mock.Of<IResourceManager>());
+            try
+            {
+                var layers = new Mock<IGraphicControlLayerFactory> { DefaultValue = DefaultValue.Mock }.Object;
+                var shown = new List<IGraphicControl>();
+                var panel = control<IScrollPanel>(layers);
+                panel.Setup(p => p.AddRange(It.IsAny<IEnumerable<IGraphicControl>>()))
+                    .Callback<IEnumerable<IGraphicControl>>(controls => shown.AddRange(controls));
+                panel.Setup(p => p.Count).Returns(() => shown.Count);
+                panel.Setup(p => p.ScrollableControls).Returns(shown);
+                var button = control<ICompositeBackgroundButton>(layers);
+                var factory = new Mock<IUIControlsFactory> { DefaultValue = DefaultValue.Mock };
+                factory.Setup(f => f.LayerFactory).Returns(layers);
+                factory.Setup(f => f.CreateScrollPanelWithBar(It.IsAny<string>())).Returns(panel.Object);
+                factory.Setup(f => f.CreateCompositeBackgroundButton(It.IsAny<string>())).Returns(button.Object);
+                factory.Setup(f => f.CreateLabel(It.IsAny<string>())).Returns(() => control<ILabel>(layers).Object);
+                factory.Setup(f => f.CreateVideoFrame(It.IsAny<string>(), It.IsAny<IVideoData>(), It.IsAny<IWatermarkRenderer>()))
+                    .Returns(() => control<IVideoFrame>(layers).SetupProperty(f => f.VideoData, null).Object);
+                factory.Setup(f => f.CreateSimpleToggleButton(It.IsAny<string>())).Returns(() => control<IToggleButton>(layers).Object);
+                var view = new CameraSelectorView(string.Empty, factory.Object, new Mock<IGraphicControlRenderer>().Object);
+                var cameras = Enumerable.Range(1, 20).Select(id => camera(id, null)).ToList();
+                view.InitCameraThumbnails(cameras, false);
+
+                // The 20th camera has no thumbnail yet: its video is kept for when it is shown.
+                Assert.DoesNotThrow(() => view.UpdateThumbnailVideoData(cameras[19], new Mock<IVideoData>().Object));
+
+                ((Widget)(object)button.Object).Size = new System.Drawing.Size(30, 20);
+                view.Size = new System.Drawing.Size(300, 120);
+                view.Layout.LayoutContainer(view);
+                var strip = ((Widget)(object)panel.Object).Bounds;
+                Assert.That(strip.Top, Is.EqualTo(((Widget)(object)button.Object).Bounds.Bottom));
+                Assert.That(strip.Bottom, Is.EqualTo(120));
+                Assert.That(strip.Height, Is.GreaterThan(0));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
+                ServiceLocator.UnregisterInstance<IThemeManager>();
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+            }
+        }
     }
 }

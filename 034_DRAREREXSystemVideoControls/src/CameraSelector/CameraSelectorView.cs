@@ -126,7 +126,8 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
             // createThumbnail picks it up from info.Data. Cameras whose key is not registered are
             // ignored.
             camera.Data = videoData;
-            cameraThumbnail.VideoData = camera.Data;
+            if (cameraThumbnail != null)
+                cameraThumbnail.VideoData = camera.Data;
         }
 
         public void InitCameraThumbnails(IEnumerable<ICameraInfo> cameras, bool check)
@@ -273,11 +274,10 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
             _springLayout.SetConstraint(Edge.Bottom, _scrollPanel, 0, Edge.Bottom, this);
             _springLayout.SetConstraint(Edge.Left, _scrollPanel, 0, Edge.Left, this);
 
-            // The top edge of the scroll panel is tied to the left edge of the button.
-            _springLayout.SetConstraint(Edge.Top, _scrollPanel, 0, Edge.Left, _toObjectTreeButton);
+            // The top edge of the scroll panel is tied to the bottom edge of the button.
+            _springLayout.SetConstraint(Edge.Top, _scrollPanel, 0, Edge.Bottom, _toObjectTreeButton);
 
             _springLayout.SetConstraint(Edge.Right, _toObjectTreeButton, 0, Edge.Right, this);
-            _springLayout.SetConstraint(Edge.Bottom, _toObjectTreeButton, 0, Edge.Bottom, this);
             // The button is kept 2 pixels below the top edge of the widget.
             _springLayout.SetConstraint(Edge.Top, _toObjectTreeButton, 2, Edge.Top, this);
         }
