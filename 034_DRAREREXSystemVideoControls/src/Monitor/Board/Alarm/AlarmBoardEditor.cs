@@ -105,7 +105,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.Alarm
                                {
                                    applyFilter(filterQueries, matchQueries);
                                },
-                               _setFilterQueriesToken.Token);
+                               _setFilterQueriesToken.Token,
+                               TaskContinuationOptions.None,
+                               TaskScheduler.FromCurrentSynchronizationContext());
 
                 await CallHelper.AddTaskExceptionLogging(task);
             }
