@@ -23,6 +23,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
+using System.Threading;
 using System.Timers;
 using System.Windows.Forms.VisualStyles;
 using Timer = System.Timers.Timer;
@@ -56,6 +57,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.Alarm
 
         private readonly SpringLayout _springLayout;
         private Timer _timer;
+        private SynchronizationContext _uiContext;
         private long _elapsed;
 
         private readonly bool _onReviewLayout;
@@ -372,10 +374,19 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.Alarm
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread from System.Timers, not on the UI thread.
+        /// Raised on a thread-pool thread from System.Timers; the tick is passed on to the UI
+        /// context captured when blinking started.
         /// </summary>
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            if (e != null && _uiContext != null)
+            {
+                _uiContext.Post(_ => timer_Elapsed(sender, null), null);
+                return;
+            }
+
+            if (sender != _timer)
+                return;
             // Each tick adds 500 ms. After 4000 ms, about eight ticks, blinking stops and the
             // normal background comes back.
             if ((_elapsed += 500) > 4000)
@@ -405,6 +416,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.Alarm
             disposeTimer();
 
             _elapsed = 0;
+            _uiContext = SynchronizationContext.Current;
             _timer = new Timer { Enabled = true, Interval = 500d };
             _timer.Elapsed += timer_Elapsed;
         }
