@@ -379,11 +379,19 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
 			// With the toggles shown, the name starts 4 px right of the rightmost toggle;
 			// otherwise it starts 11 px from the panel edge. Hidden toggles keep their
-			// constraints, so this check is the only thing that stops the label leaving a gap for
+			// constraints, so these checks are the only thing that stops the label leaving a gap for
 			// them.
 			if (_switchToTextModeButton.IsVisible)
 			{
 				nameLayout.SetConstraint(Edge.Left, _boardNameLabel, 4, Edge.Right, _switchToTextModeButton);
+			}
+			else if (_switchToImageAndTextModeButton.IsVisible)
+			{
+				nameLayout.SetConstraint(Edge.Left, _boardNameLabel, 4, Edge.Right, _switchToImageAndTextModeButton);
+			}
+			else if (_switchToImageModeButton.IsVisible)
+			{
+				nameLayout.SetConstraint(Edge.Left, _boardNameLabel, 4, Edge.Right, _switchToImageModeButton);
 			}
 			else
 			{
