@@ -506,12 +506,11 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
         private bool isDeviceVisible(IEquipmentBoardItem device, Rectangle visibleCells, out int deviceIndex)
         {
             // Row 0 is the header band, so a device's table row is its list position plus one; a
-            // device not in the list gets index 0, which is treated as visible only when the
-            // visible area starts at the header row.
+            // device not in the list gets index 0, which is never treated as visible.
             deviceIndex = _displayDevices.IndexOf(device) + 1;
             // Visibility is a half-open range over rows: Top is included and Bottom is excluded,
             // so with Top 1 and Bottom 11 rows 1 through 10 count as visible.
-            return deviceIndex >= visibleCells.Top && deviceIndex < visibleCells.Bottom;
+            return deviceIndex > 0 && deviceIndex >= visibleCells.Top && deviceIndex < visibleCells.Bottom;
         }
 
         private void mapManager_MapCollectionUpdated(object sender, EventArgs e)
@@ -561,6 +560,8 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
         private void rebindMapFilters(string[] mapFilters)
         {
+            _mapsFilter.Items.Clear();
+            _mapsFilter.Items.Add(StringResources.EquipmentPanel_NoFilter, null);
             bindMapFilters();
             setMapFilter(mapFilters);
         }
@@ -1125,8 +1126,8 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
             {
                 var maps = _mapsFilter.Items.MultipleSelectedData;
                 var shouldBeOnMap = true;
-                // Only the first selected value decides the mode; when it is a map, every selected
-                // entry is passed to IsOnMap as a map.
+                // Only the first selected value decides the mode; when it is a map, the selected
+                // maps are passed to IsOnMap.
                 if (maps.First() is IMap)
                 {
                     // Нужно отобразить все устройства, входящие в выбранные карты
@@ -1146,7 +1147,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
                 filters.Add(new DeviceNodeFilter
                 {
-                    IsOk = device => device.IsOnMap(maps?.Cast<IMap>()) == shouldBeOnMap
+                    IsOk = device => device.IsOnMap(maps?.OfType<IMap>()) == shouldBeOnMap
                 });
             }
 
