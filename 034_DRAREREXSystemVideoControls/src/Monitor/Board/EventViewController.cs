@@ -114,7 +114,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
         public void SetEventList(IEnumerable<ISystemEvent> events)
         {
             // A null sequence clears the board and disposes every tile, the same as an empty list.
-            // The trailing loop below does that too, but without the dispose.
+            // The trailing loop below does that too.
             if (events == null)
             {
                 _eventBoard.RemoveAndDisposeAll();
@@ -153,12 +153,16 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 ++i;
             }
             // Trailing elements past the last supplied event are dropped by always removing at
-            // index i, since each removal shifts the next one into that slot. The bound is read
-            // from the live list each pass, so for 5 events and 8 tiles it stops after 2 removals,
-            // because j rises while Count falls.
-            for (int j = i; j < eventViews.Count(); j++)
+            // index i, since each removal shifts the next one into that slot. The board's count, new
+            // tiles included, is read once before the loop, and each removed tile is disposed.
+            for (int j = _eventBoard.Count; j > i; j--)
             {
+                var removed = _eventBoard.GetControlByIndex(i) as IDisposable;
                 _eventBoard.RemoveElementByIndex(i);
+                if (removed != null)
+                {
+                    removed.Dispose();
+                }
             }
         }
 

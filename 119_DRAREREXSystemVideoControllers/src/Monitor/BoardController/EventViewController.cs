@@ -128,13 +128,14 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 				index++;
 			}
 
-			for (var i = index; i < currentEventViewList.Count; i++)
+			for (var i = _eventBoard.Count; i > index; i--)
 			{
 				// Removes at the fixed position `index`, not `i`: each removal shifts the next
-				// stale view into that slot. `currentEventViewList` is the board's live list, so
-				// its `Count` drops as views go; the loop therefore stops early when several stale
-				// views trail the list.
+				// stale view into that slot. The board's count, new views included, is read once
+				// before the loop, and each removed view is disposed.
+				var removed = _eventBoard.GetControlByIndex(index) as IDisposable;
 				_eventBoard.RemoveElementByIndex(index);
+				removed?.Dispose();
 			}
 		}
 
