@@ -270,14 +270,13 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                 Edge.Top,
                 this);
 
-            // This bottom edge is tied to the right edge of the total label, unlike the other
-            // bottom constraints, which are tied to the panel.
+            // This bottom edge is tied to the panel, like the other bottom constraints.
             _layout.SetConstraint(
                 Edge.Bottom,
                 _problemHostCountLabel,
                 10,
-                Edge.Right,
-                _allHostCountLabel);
+                Edge.Bottom,
+                this);
 
             _layout.SetConstraint(
                 Edge.Right,
