@@ -173,6 +173,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.StatusView
             if (_statuses.Count != infos.Count())
             {
                 clear();
+                _overallStatus.Status = status;
 
                 //Создание контролов
                 var i = 0;
