@@ -51,7 +51,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.StatusView
 
         public string Text
         {
-            get { return _label.VisibleText; }
+            get { return _label.Text; }
             set { _label.Text = value; }
         }
 
