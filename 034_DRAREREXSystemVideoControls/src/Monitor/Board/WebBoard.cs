@@ -142,9 +142,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
                         {
                             _browser.Url = new Uri("http://" + value);
                         }
-                        // Shows the browser straight away, even if a later visibility update would
-                        // hide it.
-                        _webControlAdapter.IsVisible = true;
+                        // Shows the browser only when the visibility rules allow it. The monitor
+                        // area is set only when a zoom finishes, so until then it is not checked.
+                        if (_monitorRect.IsEmpty && !_isVisibilityUpdateSuspended)
+                            _webControlAdapter.IsVisible = _isAllowContentVisible && !_isAnyDropDownVisible;
+                        else
+                            updateVisibility();
                         _message.IsVisible = false;
 
                     }
