@@ -210,11 +210,17 @@ namespace DRAREREX.System.Video.Controls.Monitor
 			// rebuilt when the new cell passes the checks below. A cell that is hidden by the
 			// current layout is never selected, and neither is one that is not a child of this
 			// container.
+			var previousControl = SelectedControl;
 			DeselectControl(true);
             if (control == null 
                 || !Controls.Contains(control) 
                 || _xkLayout.GetCurrentHiddenIndexes().Contains(GetIndex(control)))
             {
+                if (previousControl != null && SelectedControl == null)
+                {
+                    onSelectedControlChanged();
+                }
+
                 return;
             }
 
@@ -552,6 +558,10 @@ namespace DRAREREX.System.Video.Controls.Monitor
 
         private void swapControls(ISelectableControl firstControl, ISelectableControl secondControl)
         {
+            if (firstControl == secondControl)
+            {
+                return;
+            }
             if (!_controls.Contains(firstControl) || !_controls.Contains(secondControl))
             {
                 Log.Error("Trying swap controls not in collection.");
@@ -666,6 +676,11 @@ namespace DRAREREX.System.Video.Controls.Monitor
                 // control is found at the other's index.
                 var oldIndex = GetIndex(drag);
                 var newIndex = GetIndex(control);
+
+                if (oldIndex < 0 || newIndex < 0)
+                {
+                    return;
+                }
 
                 swapControls(drag, control);
 
