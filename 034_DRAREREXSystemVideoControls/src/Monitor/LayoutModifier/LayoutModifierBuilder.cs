@@ -18,8 +18,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.LayoutModifier
 		}
 
 		/// <summary>
-		/// Every call makes a new modifier, but that modifier's ratio and proportion are static.
-		/// The latest call therefore resets the ratio for all instances.
+		/// Every call makes a new modifier with its own ratio and proportion.
 		/// </summary>
 		public ISearchFragmentLayoutModifier CreateSearchFragmentLayoutModifier(float ratio)
 		{

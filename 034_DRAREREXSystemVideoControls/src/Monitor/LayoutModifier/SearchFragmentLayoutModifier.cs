@@ -19,12 +19,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.LayoutModifier
 		private const float THIRD_PROPORTION = 0.85f;
 		private readonly IVideoMonitorView _view;
 		/// <summary>
-		/// Both fields are static, so every instance shares one current step and ratio. A new
-		/// instance keeps the step left by the previous one.
+		/// Each instance keeps its own current step and ratio. A new instance starts with no
+		/// step chosen.
 		/// </summary>
-		private static float _ratio;
+		private float _ratio;
 
-		private static float _currentProportion = -1;
+		private float _currentProportion = -1;
 
 		public SearchFragmentLayoutModifier(IVideoMonitorView view, float ratio)
 		{
