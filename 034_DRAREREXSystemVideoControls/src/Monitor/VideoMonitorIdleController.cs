@@ -93,13 +93,16 @@ namespace DRAREREX.System.Video.Controls.Monitor
 		}
 		
 		/// <summary>
-		/// Releasing the button cancels a pending request, so only a press that is still held and
-		/// has not moved leaves it pending.
+		/// Releasing the button after a press that has not moved turns a pending request into idle
+		/// mode.
 		/// </summary>
 		private void globalEvents_MouseUp(object sender, GlobalMouseEventArgs e)
 		{
 			if(_setIdlePending)
+			{
 				_setIdlePending = false;
+				IsMouseIdle = true;
+			}
 		}
 
 		private void onBeforeSetIdleMode(ChainedMouseEventArgs eventArgs)
@@ -115,7 +118,10 @@ namespace DRAREREX.System.Video.Controls.Monitor
 		{
 			_setIdlePending = false;
 
-			return IsMouseIdle && (mouseEventArgs == null || !isIdleModePossible(mouseEventArgs));
+			var exit = IsMouseIdle && (mouseEventArgs == null || !isIdleModePossible(mouseEventArgs));
+			if (exit)
+				IsMouseIdle = false;
+			return exit;
 		}
 
 		private void trySetIdleMode(GlobalMouseEventArgs mouseEventArgs = null)
