@@ -248,7 +248,7 @@ namespace DRAREREX.System.Video.Controls.Monitor
             {
                 if (_contextMenu.Parent != null)
                 {
-                    Parent.Controls.Remove(_contextMenu);
+                    _contextMenu.Parent.Controls.Remove(_contextMenu);
                 }
                 _contextMenu.Dispose();
             }
