@@ -295,6 +295,9 @@ namespace DRAREREX.System.Video.Controls.Monitor.Zoom.Controllers
                 //Доступность кнопки зума
                 selectedChannel.View.Elements.ZoomInButton.IsEnabled = isZoomInAvailable;
 				selectedChannel.View.Elements.ZoomOutButton.IsEnabled = isZoomOutAvailable;
+				bool isZoomButtonVisible = selectedChannel.View.Elements.View.ButtonDockStyle.In(VideoFrameButtonDockStyle.VisibleForChannel, VideoFrameButtonDockStyle.VisibleAll);
+				selectedChannel.View.Elements.ZoomInButton.IsVisible = isZoomButtonVisible;
+				selectedChannel.View.Elements.ZoomOutButton.IsVisible = isZoomButtonVisible;
 			}
 
 			//Доступность кнопок зума окна
