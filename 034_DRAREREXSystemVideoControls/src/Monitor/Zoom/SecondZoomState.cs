@@ -36,7 +36,8 @@ namespace DRAREREX.System.Video.Controls.Monitor.Zoom
             {
                 var padding = GetPadding();
                 // Padding values are whole pixels, so this is true only when no side is positive.
-                return padding.All <= 0.02f;
+                return padding.Left <= 0.02f && padding.Top <= 0.02f
+                    && padding.Right <= 0.02f && padding.Bottom <= 0.02f;
             }
             return true;
         }
