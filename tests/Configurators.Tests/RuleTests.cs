@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using ConfiguratorInterface;
+using DETECTOR_CONFIGURATOR;
 using garvito.ngp.Common.Config;
 using garvito.ru.MMSS;
 using MMSTORAGE_CONFIGURATOR;
@@ -109,6 +111,24 @@ namespace Configurators.Tests
                 Assert.AreEqual("a@x,b@y", result.Recipients);
                 Assert.IsInstanceOf<Offers.EMailModule>(offers[0]);
             }
+        }
+    }
+
+    /// <summary>A detector parameter of the storage and detector configurators, saved and read back.</summary>
+    [TestFixture]
+    public class DetectorParameterTests
+    {
+        [TestCase(DetectorParams.typeEnum.POLYLINE)]
+        [TestCase(DetectorParams.typeEnum.IMAGEMASK)]
+        [TestCase(DetectorParams.typeEnum.RECTANGLE)]
+        public void ParameterKeepsItsTypeWhenSavedAndReadBack(DetectorParams.typeEnum type)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(DetectorParams));
+            StringWriter saved = new StringWriter();
+            serializer.Serialize(saved, new DetectorParams("zone", type, "0,0;10,10"));
+            DetectorParams read = (DetectorParams)serializer.Deserialize(new StringReader(saved.ToString()));
+            Assert.AreEqual(type, read.Type);
+            Assert.AreEqual("0,0;10,10", read.Value);
         }
     }
 }

@@ -179,18 +179,18 @@ namespace DETECTOR_CONFIGURATOR {
         }
 
         /// <summary>
-        /// Reading accepts "polylines", "mask" and "rectangles" in any case, while the Type setter
-        /// writes "polyline", "imagemask" and "rectangle"; those written names fall through to
-        /// STRING on read. A null t throws at ToLowerInvariant unless an earlier test matches.
+        /// Reading accepts "polylines", "mask" and "rectangles" in any case, as well as "polyline",
+        /// "imagemask" and "rectangle" that the Type setter writes. A null t throws at
+        /// ToLowerInvariant unless an earlier test matches.
         /// </summary>
         public static typeEnum ConvertToEnum(string t) {
             if (t == "bool") return typeEnum.BOOL;
             if (t == "int") return typeEnum.INT;
             if (t == "double") return typeEnum.DOUBLE;
             if ( t == "string") return typeEnum.STRING;
-            if ( t.ToLowerInvariant() == "polylines") return typeEnum.POLYLINE;
-            if ( t.ToLowerInvariant() == "mask") return typeEnum.IMAGEMASK;
-            if ( t.ToLowerInvariant() == "rectangles") return typeEnum.RECTANGLE;
+            if ( t.ToLowerInvariant() == "polylines" || t.ToLowerInvariant() == "polyline") return typeEnum.POLYLINE;
+            if ( t.ToLowerInvariant() == "mask" || t.ToLowerInvariant() == "imagemask") return typeEnum.IMAGEMASK;
+            if ( t.ToLowerInvariant() == "rectangles" || t.ToLowerInvariant() == "rectangle") return typeEnum.RECTANGLE;
             return DetectorParams.typeEnum.STRING;
         }
         [XmlIgnore]
