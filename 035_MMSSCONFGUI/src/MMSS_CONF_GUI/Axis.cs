@@ -22,15 +22,15 @@ namespace MMSS_CONF_GUI
         }
 
         /// <summary>
-        /// The parameterless constructor passes a null manager; in design mode setup stops before
-        /// the manager is used.
+        /// The parameterless constructor passes a null manager; without a manager, or in design
+        /// mode, setup stops before the manager is used.
         /// </summary>
         public Axis(IManager manager, string uid)
         {
             _manager = manager;
             _uid = uid;
             InitializeComponent();
-            if(DesignMode) return;
+            if(DesignMode || manager == null) return;
             DataGridViewImageColumn column = (DataGridViewImageColumn)discoveredDevices.Columns[0];
             column.ValuesAreIcons = true;
             column.Icon = MMSS_CONF_GUI.Properties.Resources.blank;
