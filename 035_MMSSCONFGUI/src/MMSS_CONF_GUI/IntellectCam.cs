@@ -55,9 +55,9 @@ namespace MMSS_CONF_GUI
             // When checked, the combo box text must parse as a UInt16.
             conf.Compressed = (checkCompressed.Checked) ? UInt16.Parse(compressionComboBox.Text) : -1;
             conf.EventChannel = eventChannelCtrl.SelectedServiceId;
-            // The raw video offer is flagged as compressed for every value except 0, so -1
-            // (compression off) also sets the flag.
-            Offers.VideoSource videoOffer = new Offers.VideoSource("video/raw", (conf.Compressed == 0 ? false : true), String.Empty);
+            // The raw video offer is flagged as compressed for every value except -1
+            // (compression off).
+            Offers.VideoSource videoOffer = new Offers.VideoSource("video/raw", (conf.Compressed == -1 ? false : true), String.Empty);
             offers.Add(videoOffer);
             return conf;
         }
