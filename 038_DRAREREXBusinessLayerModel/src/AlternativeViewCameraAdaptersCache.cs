@@ -105,9 +105,9 @@ namespace DRAREREX.BusinessLayer.Model
 
             lock ( _locker )
             {
-                // The filter is lazy and runs after the lock is released, while the completion
-                // handler may clear or refill the list.
-                return _cache.Where(kvp => kvp.Key != exceptedAdapterName);
+                // The filter is applied to a copy taken under the lock, so the completion
+                // handler may clear or refill the list afterwards.
+                return _cache.Where(kvp => kvp.Key != exceptedAdapterName).ToList();
             }
         }
 
@@ -159,7 +159,7 @@ namespace DRAREREX.BusinessLayer.Model
 
         private void backgroundWorker_RunWorkerCompleted( object sender, RunWorkerCompletedEventArgs e )
         {
-            var result = e.Result as IEnumerable<KeyValuePair<string, string>> ?? Enumerable.Empty<KeyValuePair<string, string>>();
+            var result = ( e.Error == null && !e.Cancelled ? e.Result as IEnumerable<KeyValuePair<string, string>> : null ) ?? Enumerable.Empty<KeyValuePair<string, string>>();
 
             Log.Debug("[AlternativeViewCameraAdaptersCache]: backgroundWorker_RunWorkerCompleted - ResultCount<{0}>", result.Count());
 
@@ -231,6 +231,8 @@ namespace DRAREREX.BusinessLayer.Model
                 }
             }
             while ( restart > 0 && !_backgroundWorker.CancellationPending );
+
+            e.Cancel = _backgroundWorker.CancellationPending;
         }
     }
 }
