@@ -283,7 +283,7 @@ namespace DRAREREX.BusinessLayer.Model
             {
                 try
                 {
-                    if (TryGetDomainInfo())
+                    if (tryGetDomainInfo(true))
                     {
                         break;
                     }
@@ -432,6 +432,15 @@ namespace DRAREREX.BusinessLayer.Model
 
         public bool TryGetDomainInfo()
         {
+            return tryGetDomainInfo(false);
+        }
+
+        /// <summary>
+        /// With throwUnauthenticated set, an Unauthenticated status is thrown instead of giving
+        /// false, so the domain poll after a token renewal can wait for the session.
+        /// </summary>
+        private bool tryGetDomainInfo(bool throwUnauthenticated)
+        {
             try
             {
                 var response = Grpc.Execute<NgpNodeService.NgpNodeServiceClient, GetSelfInfoResponse>(client =>
@@ -461,6 +470,10 @@ namespace DRAREREX.BusinessLayer.Model
                 }
 
                 return true;
+            }
+            catch (RpcException e) when (throwUnauthenticated && e.StatusCode == StatusCode.Unauthenticated)
+            {
+                throw;
             }
             catch
             {
