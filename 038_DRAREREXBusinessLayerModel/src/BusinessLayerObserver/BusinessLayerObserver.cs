@@ -30,6 +30,7 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
         private LoadCamerasCommand _loadCamerasCommand;
 
         private bool _isStarted;
+        private readonly object _startLock = new object();
         private CancellationTokenSource _cancellationToken;
         private BusinessLayerProvider _bl;
 
@@ -106,6 +107,7 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
             // Dispose cancels this source. It stays null until Start runs, which is why Dispose
             // checks for null.
             _cancellationToken = new CancellationTokenSource();
+            var token = _cancellationToken.Token;
             CallHelper.AsyncInvoke(() =>
                {
                    // Execute runs on the background task and raises CamerasLoaded from there,
@@ -117,9 +119,16 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
                    // CameraLoadFinished is raised asynchronously, so listeners may still be
                    // handling it when the observers below start.
                    CallHelper.AsyncCall(this, CameraLoadFinished);
-                   foreach (var observer in observerCollection)
+                   lock (_startLock)
                    {
-                       observer.Start();
+                       if (token.IsCancellationRequested)
+                       {
+                           return;
+                       }
+                       foreach (var observer in observerCollection)
+                       {
+                           observer.Start();
+                       }
                    }
 
                },
@@ -182,7 +191,10 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
             // disposed.
             if (_cancellationToken != null)
             {
-                _cancellationToken.Cancel();
+                lock (_startLock)
+                {
+                    _cancellationToken.Cancel();
+                }
                 _cancellationToken.Dispose();
             }
             //call unsubscribe from any event to avoid possible exceptions
