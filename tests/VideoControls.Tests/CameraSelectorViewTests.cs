@@ -53,8 +53,14 @@ namespace VideoControls.Tests
             return widget.As<T>();
         }
 
-        [Test]
-        public void ShowsTheFirstCamerasInIdOrderAndReportsTheOneClickedOrMarked()
+        private IGraphicControlLayerFactory _layers;
+        private List<IGraphicControl> _shown;
+        private Mock<IScrollPanel> _panel;
+        private Mock<IUIControlsFactory> _factory;
+
+        // The services a selector reads, and a factory whose strip records the thumbnails it is given.
+        [SetUp]
+        public void SetUp()
         {
             ServiceLocator.RegisterInstance(new Mock<IHotKeysInputManager>().Object);
             var font = new ThemeFontName("DejaVu Sans");
@@ -62,106 +68,83 @@ namespace VideoControls.Tests
             themes.AddNewThemeAndMakeItCurrent("Test", font, font, font, new ThemeFontRatio(1f), new ThemeParameter<System.Drawing.Size>(new System.Drawing.Size(75, 23)));
             ServiceLocator.RegisterInstance<IThemeManager>(themes);
             ServiceLocator.RegisterInstance(Mock.Of<IResourceManager>());
-            try
+
+            _layers = new Mock<IGraphicControlLayerFactory> { DefaultValue = DefaultValue.Mock }.Object;
+            _shown = new List<IGraphicControl>();
+            _panel = control<IScrollPanel>(_layers);
+            _panel.Setup(p => p.AddRange(It.IsAny<IEnumerable<IGraphicControl>>()))
+                .Callback<IEnumerable<IGraphicControl>>(controls => _shown.AddRange(controls));
+            _panel.Setup(p => p.Count).Returns(() => _shown.Count);
+            _panel.Setup(p => p.ScrollableControls).Returns(_shown);
+            _factory = new Mock<IUIControlsFactory> { DefaultValue = DefaultValue.Mock };
+            _factory.Setup(f => f.LayerFactory).Returns(_layers);
+            _factory.Setup(f => f.CreateScrollPanelWithBar(It.IsAny<string>())).Returns(_panel.Object);
+            _factory.Setup(f => f.CreateCompositeBackgroundButton(It.IsAny<string>()))
+                .Returns(() => control<ICompositeBackgroundButton>(_layers).Object);
+            _factory.Setup(f => f.CreateLabel(It.IsAny<string>())).Returns(() => control<ILabel>(_layers).Object);
+            _factory.Setup(f => f.CreateVideoFrame(It.IsAny<string>(), It.IsAny<IVideoData>(), It.IsAny<IWatermarkRenderer>()))
+                .Returns(() => control<IVideoFrame>(_layers).SetupProperty(f => f.VideoData, null).Object);
+            _factory.Setup(f => f.CreateSimpleToggleButton(It.IsAny<string>())).Returns(() => control<IToggleButton>(_layers).Object);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
+            ServiceLocator.UnregisterInstance<IThemeManager>();
+            ServiceLocator.UnregisterInstance<IResourceManager>();
+        }
+
+        [Test]
+        public void ShowsTheFirstCamerasInIdOrderAndReportsTheOneClickedOrMarked()
+        {
+            var stars = new List<Mock<IToggleButton>>();
+            _factory.Setup(f => f.CreateSimpleToggleButton(It.IsAny<string>())).Returns(() =>
             {
-                var layers = new Mock<IGraphicControlLayerFactory> { DefaultValue = DefaultValue.Mock }.Object;
-                var shown = new List<IGraphicControl>();
-                var panel = control<IScrollPanel>(layers);
-                panel.Setup(p => p.AddRange(It.IsAny<IEnumerable<IGraphicControl>>()))
-                    .Callback<IEnumerable<IGraphicControl>>(controls => shown.AddRange(controls));
-                panel.Setup(p => p.Count).Returns(() => shown.Count);
-                panel.Setup(p => p.ScrollableControls).Returns(shown);
-                var stars = new List<Mock<IToggleButton>>();
-                var factory = new Mock<IUIControlsFactory> { DefaultValue = DefaultValue.Mock };
-                factory.Setup(f => f.LayerFactory).Returns(layers);
-                factory.Setup(f => f.CreateScrollPanelWithBar(It.IsAny<string>())).Returns(panel.Object);
-                factory.Setup(f => f.CreateCompositeBackgroundButton(It.IsAny<string>()))
-                    .Returns(() => control<ICompositeBackgroundButton>(layers).Object);
-                factory.Setup(f => f.CreateLabel(It.IsAny<string>())).Returns(() => control<ILabel>(layers).Object);
-                factory.Setup(f => f.CreateVideoFrame(It.IsAny<string>(), It.IsAny<IVideoData>(), It.IsAny<IWatermarkRenderer>()))
-                    .Returns(() => control<IVideoFrame>(layers).SetupProperty(f => f.VideoData, null).Object);
-                factory.Setup(f => f.CreateSimpleToggleButton(It.IsAny<string>())).Returns(() =>
-                {
-                    var star = control<IToggleButton>(layers);
-                    stars.Add(star);
-                    return star.Object;
-                });
-                var view = new CameraSelectorView(string.Empty, factory.Object, new Mock<IGraphicControlRenderer>().Object);
-                ICameraInfo selected = null, marked = null;
-                view.CameraSelected += (s, e) => selected = e.Data;
-                view.FavoriteButtonClicked += (s, e) => marked = e.Data;
+                var star = control<IToggleButton>(_layers);
+                stars.Add(star);
+                return star.Object;
+            });
+            var view = new CameraSelectorView(string.Empty, _factory.Object, new Mock<IGraphicControlRenderer>().Object);
+            ICameraInfo selected = null, marked = null;
+            view.CameraSelected += (s, e) => selected = e.Data;
+            view.FavoriteButtonClicked += (s, e) => marked = e.Data;
 
-                var cameras = Enumerable.Range(1, 20).Reverse().Select(id => camera(id, id == 3 ? true : (bool?)null)).ToList();
-                view.InitCameraThumbnails(cameras, false);
+            var cameras = Enumerable.Range(1, 20).Reverse().Select(id => camera(id, id == 3 ? true : (bool?)null)).ToList();
+            view.InitCameraThumbnails(cameras, false);
 
-                var thumbnails = shown.Cast<CameraThumbnail>().ToList();
-                Assert.That(view.GetDisplayedCamerasCount, Is.EqualTo(15), "the rest wait until the strip scrolls");
-                Assert.That(thumbnails.Select(t => t.CameraInfo.CameraIdentity.DisplayId.ToString()),
-                    Is.EqualTo(Enumerable.Range(1, 15).Select(id => id.ToString())));
+            var thumbnails = _shown.Cast<CameraThumbnail>().ToList();
+            Assert.That(view.GetDisplayedCamerasCount, Is.EqualTo(15), "the rest wait until the strip scrolls");
+            Assert.That(thumbnails.Select(t => t.CameraInfo.CameraIdentity.DisplayId.ToString()),
+                Is.EqualTo(Enumerable.Range(1, 15).Select(id => id.ToString())));
 
-                thumbnails[4].PerformClick();
-                Assert.That(selected, Is.SameAs(thumbnails[4].CameraInfo));
+            thumbnails[4].PerformClick();
+            Assert.That(selected, Is.SameAs(thumbnails[4].CameraInfo));
 
-                Assert.That(stars, Has.Count.EqualTo(1), "only the camera with a favourite flag shows the star");
-                stars[0].Raise(b => b.Click += null, stars[0].Object, System.EventArgs.Empty);
-                Assert.That(marked, Is.SameAs(thumbnails[2].CameraInfo));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
-                ServiceLocator.UnregisterInstance<IThemeManager>();
-                ServiceLocator.UnregisterInstance<IResourceManager>();
-            }
+            Assert.That(stars, Has.Count.EqualTo(1), "only the camera with a favourite flag shows the star");
+            stars[0].Raise(b => b.Click += null, stars[0].Object, System.EventArgs.Empty);
+            Assert.That(marked, Is.SameAs(thumbnails[2].CameraInfo));
         }
 
         [Test]
         public void StripSitsBelowTheButtonAndTakesVideoForCamerasNotYetShown()
         {
-            ServiceLocator.RegisterInstance(new Mock<IHotKeysInputManager>().Object);
-            var font = new ThemeFontName("DejaVu Sans");
-            var themes = new ThemeManager();
-            themes.AddNewThemeAndMakeItCurrent("Test", font, font, font, new ThemeFontRatio(1f), new ThemeParameter<System.Drawing.Size>(new System.Drawing.Size(75, 23)));
-            ServiceLocator.RegisterInstance<IThemeManager>(themes);
-            ServiceLocator.RegisterInstance(Mock.Of<IResourceManager>());
-            try
-            {
-                var layers = new Mock<IGraphicControlLayerFactory> { DefaultValue = DefaultValue.Mock }.Object;
-                var shown = new List<IGraphicControl>();
-                var panel = control<IScrollPanel>(layers);
-                panel.Setup(p => p.AddRange(It.IsAny<IEnumerable<IGraphicControl>>()))
-                    .Callback<IEnumerable<IGraphicControl>>(controls => shown.AddRange(controls));
-                panel.Setup(p => p.Count).Returns(() => shown.Count);
-                panel.Setup(p => p.ScrollableControls).Returns(shown);
-                var button = control<ICompositeBackgroundButton>(layers);
-                var factory = new Mock<IUIControlsFactory> { DefaultValue = DefaultValue.Mock };
-                factory.Setup(f => f.LayerFactory).Returns(layers);
-                factory.Setup(f => f.CreateScrollPanelWithBar(It.IsAny<string>())).Returns(panel.Object);
-                factory.Setup(f => f.CreateCompositeBackgroundButton(It.IsAny<string>())).Returns(button.Object);
-                factory.Setup(f => f.CreateLabel(It.IsAny<string>())).Returns(() => control<ILabel>(layers).Object);
-                factory.Setup(f => f.CreateVideoFrame(It.IsAny<string>(), It.IsAny<IVideoData>(), It.IsAny<IWatermarkRenderer>()))
-                    .Returns(() => control<IVideoFrame>(layers).SetupProperty(f => f.VideoData, null).Object);
-                factory.Setup(f => f.CreateSimpleToggleButton(It.IsAny<string>())).Returns(() => control<IToggleButton>(layers).Object);
-                var view = new CameraSelectorView(string.Empty, factory.Object, new Mock<IGraphicControlRenderer>().Object);
-                var cameras = Enumerable.Range(1, 20).Select(id => camera(id, null)).ToList();
-                view.InitCameraThumbnails(cameras, false);
+            var button = control<ICompositeBackgroundButton>(_layers);
+            _factory.Setup(f => f.CreateCompositeBackgroundButton(It.IsAny<string>())).Returns(button.Object);
+            var view = new CameraSelectorView(string.Empty, _factory.Object, new Mock<IGraphicControlRenderer>().Object);
+            var cameras = Enumerable.Range(1, 20).Select(id => camera(id, null)).ToList();
+            view.InitCameraThumbnails(cameras, false);
 
-                // The 20th camera has no thumbnail yet: its video is kept for when it is shown.
-                Assert.DoesNotThrow(() => view.UpdateThumbnailVideoData(cameras[19], new Mock<IVideoData>().Object));
+            // The 20th camera has no thumbnail yet: its video is kept for when it is shown.
+            Assert.DoesNotThrow(() => view.UpdateThumbnailVideoData(cameras[19], new Mock<IVideoData>().Object));
 
-                ((Widget)(object)button.Object).Size = new System.Drawing.Size(30, 20);
-                view.Size = new System.Drawing.Size(300, 120);
-                view.Layout.LayoutContainer(view);
-                var strip = ((Widget)(object)panel.Object).Bounds;
-                Assert.That(strip.Top, Is.EqualTo(((Widget)(object)button.Object).Bounds.Bottom));
-                Assert.That(strip.Bottom, Is.EqualTo(120));
-                Assert.That(strip.Height, Is.GreaterThan(0));
-            }
-            finally
-            {
-                ServiceLocator.UnregisterInstance<IHotKeysInputManager>();
-                ServiceLocator.UnregisterInstance<IThemeManager>();
-                ServiceLocator.UnregisterInstance<IResourceManager>();
-            }
+            ((Widget)(object)button.Object).Size = new System.Drawing.Size(30, 20);
+            view.Size = new System.Drawing.Size(300, 120);
+            view.Layout.LayoutContainer(view);
+            var strip = ((Widget)(object)_panel.Object).Bounds;
+            Assert.That(strip.Top, Is.EqualTo(((Widget)(object)button.Object).Bounds.Bottom));
+            Assert.That(strip.Bottom, Is.EqualTo(120));
+            Assert.That(strip.Height, Is.GreaterThan(0));
         }
     }
 }
