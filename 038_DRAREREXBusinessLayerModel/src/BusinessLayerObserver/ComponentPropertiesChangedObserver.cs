@@ -98,7 +98,6 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
                     _collectionChangedObserver.EmailNotifierCollectionChanged += component_CollectionChanged;
                     _collectionChangedObserver.HostSpeakerCollectionChanged += component_CollectionChanged;
                     _collectionChangedObserver.ExportAgentCollectionChanged += component_CollectionChanged;
-                    _collectionChangedObserver.EmbeddedStorageCollectionChanged += component_CollectionChanged;
                     _collectionChangedObserver.DetectorCollectionChanged += collectionChangedObserver_DetectorCollectionChanged;
                 }
             });
@@ -111,6 +110,7 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
             // Cleanup is queued behind any pending subscription work and awaited, so everything
             // queued earlier has run when Stop returns.
             _subscriptions.Add(() => { _cleanupHandler.Cleanup(); }).Wait();
+            _isStarted = false;
         }
 
         public event DataEventHandler<object> ConfigurationChanged;
