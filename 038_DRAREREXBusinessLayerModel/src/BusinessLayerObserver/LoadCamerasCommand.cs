@@ -58,10 +58,18 @@ namespace DRAREREX.BusinessLayer.Model.BusinessLayerObserver
 
 				IEnumerator<KeyValuePair<string, IList<string>>> priorityEnumerator;
 
-				priorityEnumerator = _priorityServerAndCamerasToLoad != null ? _priorityServerAndCamerasToLoad.GetEnumerator() : null;
+				priorityEnumerator = _priorityServerAndCamerasToLoad != null
+					? _priorityServerAndCamerasToLoad
+						.Where(entry => _hosts.Any(host => String.Equals(host.Name, entry.Key, StringComparison.InvariantCultureIgnoreCase)))
+						.GroupBy(entry => entry.Key, StringComparer.InvariantCultureIgnoreCase)
+						.Select(group => new KeyValuePair<string, IList<string>>(group.Key,
+							group.Where(entry => entry.Value != null).SelectMany(entry => entry.Value).ToList()))
+						.ToList().GetEnumerator()
+					: null;
 
 				// The priority enumerator moves in step with sortedHosts, so entry N is paired
-				// with the Nth host; this holds only while every priority entry matches a host.
+				// with the Nth host; entries without a matching host are dropped and entries
+				// naming the same host are merged, so each entry matches exactly one host.
 				var endOfPriorities = priorityEnumerator == null || !priorityEnumerator.MoveNext();
 
 				foreach (var host in sortedHosts)
