@@ -83,7 +83,19 @@ namespace DRAREREX.BusinessLayer.Model
                     .Subscribe(processAlertStateChanges));
 
                 composite.Add(notificationService.Alert.Connect()
-                    .Select(transformAlert)
+                    .Select(originalAlert =>
+                    {
+                        try
+                        {
+                            return transformAlert(originalAlert);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Error(ex, "Failed to transform new alert.");
+                            return null;
+                        }
+                    })
+                    .Where(alert => alert != null)
                     .Subscribe(processNewAlertEvent, onError));
             }
 
@@ -256,8 +268,17 @@ namespace DRAREREX.BusinessLayer.Model
 
                             Log.Debug($"Active alerts to update: {alertsToUpdate.Count}.");
 
-                            // EditDiff compares by Id only, so alerts absent from the list are
-                            // removed and present ones are added or updated.
+                            // A cached alert takes a newer polled state in place, as a pushed state
+                            // does, so its review mode is kept. EditDiff compares by Id only, so
+                            // alerts absent from the list are removed and new ones are added.
+                            alertsToUpdate.ForEach(alert => updater.Lookup(alert.Id).IfHasValue(cached =>
+                            {
+                                var state = cached.State;
+                                if (!ReferenceEquals(cached, alert))
+                                    updateAlertState(cached, alert.State);
+                                if (!ReferenceEquals(state, cached.State))
+                                    updateOrRemoveAlert(updater, cached);
+                            }));
                             _alerts.EditDiff(alertsToUpdate, _alertsComparator);
 
                             Log.Debug($"Active alerts updated ({_alerts.Count}).");
