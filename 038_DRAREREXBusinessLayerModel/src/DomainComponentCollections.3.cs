@@ -247,7 +247,14 @@ namespace DRAREREX.BusinessLayer.Model
                     // without waiting for the filter calls to finish.
                     removedIds.ToList().ForEach(async id =>
                     {
-                        await _root.NotificationService.Filter(new[] { id }).ConfigureAwait(false);
+                        try
+                        {
+                            await _root.NotificationService.Filter(new[] { id }).ConfigureAwait(false);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Error(ex, "Filter of removed acfa component failed.");
+                        }
                     });
                     removeAcfaComponents(removedIds);
                 }
