@@ -370,9 +370,10 @@ namespace DRAREREX.BusinessLayer.Model.Folder
                 }
                 catch (Exception ex)
                 {
-                    // Errors are logged and swallowed; the caller gets no signal of a partial
+                    // Errors are logged and rethrown so the caller learns of a partial
                     // binding.
                     Log.Error(ex, "[GroupManagerAdapter.AddCameraRange] : Can not modify binding camera list.");
+                    throw;
                 }
             }
         }
@@ -424,6 +425,7 @@ namespace DRAREREX.BusinessLayer.Model.Folder
                 catch (Exception ex)
                 {
                     Log.Error(ex, "[GroupManagerAdapter.UpdateCameraRange] : Can not modify binding camera list.");
+                    throw;
                 }
             }
         }
