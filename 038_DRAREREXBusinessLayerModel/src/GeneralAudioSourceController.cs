@@ -93,6 +93,8 @@ namespace DRAREREX.BusinessLayer.Model
 
         public void Dispose()
         {
+            _layoutManager.CurrentLayoutChanged -= layoutManager_CurrentLayoutChanged;
+
             if (_frameTimer != null)
             {
                 _frameTimer.Elapsed -= frameTimer_Elapsed;
