@@ -73,7 +73,7 @@ namespace DRAREREX.BusinessLayer.Model
 
             // An existing archive.afs on the partition means an archive is already there, and its
             // size counts as recorded space.
-            RemoteFile temp = folder.GetFileBy( Path.Combine( folder.GetName(), Path.DirectorySeparatorChar + "archive.afs" ) );
+            RemoteFile temp = folder.GetFileBy( folder.GetName().TrimEnd( Path.DirectorySeparatorChar ) + Path.DirectorySeparatorChar + "archive.afs" );
             if ( temp == null )
             {
                 // With no archive on a system disk a quarter of the free space is proposed, for

@@ -26,7 +26,7 @@ namespace DRAREREX.BusinessLayer.Model
         public override RemoteFile Create()
         {
             // The same path HostDiskInformationCollector looks the existing archive up by.
-            RemoteFile file = _diskPartition.GetFileBy( Path.Combine( _diskPartition.GetName(), Path.DirectorySeparatorChar + ARCHIVE_FILE_NAME ) )
+            RemoteFile file = _diskPartition.GetFileBy( _diskPartition.GetName().TrimEnd( Path.DirectorySeparatorChar ) + Path.DirectorySeparatorChar + ARCHIVE_FILE_NAME )
                 ?? _diskPartition.Files.Create( ARCHIVE_FILE_NAME );
 
             if ( file.Size != DiskInformation.ArchiveSizeInBytes )
