@@ -186,7 +186,7 @@ namespace DRAREREX.BusinessLayer.Model
                   layout.AddCell(20, 19, 21, 14, 26, new SizeF(0.16666667f, 0.16666667f));
                   layout.AddCell(21, 20, 22, 15, 27, new SizeF(0.16666667f, 0.16666667f));
                   layout.AddCell(22, 21, 23, 16, 28, new SizeF(0.16666667f, 0.16666667f));
-                  layout.AddCell(23, 22, 24, 17, 29, new SizeF(0.16666667f, 0.16666667f));
+                  layout.AddCell(23, 22, -1, 17, 29, new SizeF(0.16666667f, 0.16666667f));
                   layout.AddCell(24, -1, 25, 18, 30, new SizeF(0.16666667f, 0.16666667f));
                   layout.AddCell(25, 24, 26, 19, 31, new SizeF(0.16666667f, 0.16666667f));
                   layout.AddCell(26, 25, 27, 20, 32, new SizeF(0.16666667f, 0.16666667f));
