@@ -241,9 +241,9 @@ namespace DRAREREX.BusinessLayer.Model
             var alarmCell = layout.AddCell(alarmCameraPosition, -1, boardPosition, -1, -1, new SizeF(0.3f, 1), 0, 0);
             var boardCell = layout.AddCell(boardPosition, alarmCameraPosition, -1, -1, -1, new SizeF(0.7f, 1), 0, 0);
             alarmCell.LinkedSiblingsPositions.Add(boardCell.Position);
-            alarmCell.BoardSettings = alarmBoardSettings;
-            boardCell.CameraAdapter = camera;
-            boardCell.CameraAdapterNameForResolve = ((INamedComponent)camera).Name;
+            boardCell.BoardSettings = alarmBoardSettings;
+            alarmCell.CameraAdapter = camera;
+            alarmCell.CameraAdapterNameForResolve = ((INamedComponent)camera).Name;
 
             _alarmBoardLayout = layout;
             return layout;
