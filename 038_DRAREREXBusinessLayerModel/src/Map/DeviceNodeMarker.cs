@@ -23,9 +23,9 @@ namespace DRAREREX.BusinessLayer.Model.Map
             get { return _visualKeys; }
             set
             {
-                // Requires both the current keys and the new value to be non-null; the update
-                // event fires only on a real change.
-                if (!_visualKeys.SequenceEqual(value))
+                // Requires the new value to be non-null; the update event fires on the first
+                // assignment or on a real change.
+                if (_visualKeys == null || !_visualKeys.SequenceEqual(value))
                 {
                     _visualKeys = value.ToArray();
                     OnUpdated(true);
