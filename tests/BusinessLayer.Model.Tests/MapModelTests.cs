@@ -92,6 +92,20 @@ namespace BusinessLayer.Model.Tests
             }
         }
 
+        // Job 1.10: removing a map drops the other maps' transition markers to it (MapManager on MapRemoved); the
+        // removal changed the marker list it was walking and threw.
+        [Test]
+        public void RemovingALinkedMapDropsItsTransitionMarker()
+        {
+            var linked = Guid.NewGuid();
+            var map = new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Floor 1" };
+            map.AddMarker(new TransitionToLinkedMapMarker("Stairs", linked, new Vector3(1, 2, 0)));
+
+            map.ProcessMapRemoved(linked);
+
+            Assert.That(map.Markers, Is.Empty);
+        }
+
         [Test]
         public void UserSeesPublicOwnAndRoleSharedMapsOnly()
         {

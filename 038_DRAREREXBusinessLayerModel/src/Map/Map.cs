@@ -762,6 +762,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         {
             // remove transition markers to removed child maps
             _markers.Where(m => m is TransitionToLinkedMapMarker marker && marker.LinkedMap == removedMapId)
+                .ToList()
                 .ForEach(m => RemoveMarker(m));
         }
 
