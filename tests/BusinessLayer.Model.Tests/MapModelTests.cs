@@ -92,6 +92,38 @@ namespace BusinessLayer.Model.Tests
             }
         }
 
+        // Job 1.10: a reorder of the map tabs alone (101 MapSelectorController through SetOrder) is sent at save;
+        // the collection was marked modified but collected nothing.
+        [Test]
+        public void AReorderAloneIsCollected()
+        {
+            var first = new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "First" };
+            var second = new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Second" };
+            var collection = new MapCollection();
+            collection.SubstituteBy(new[] { first, second });
+
+            collection.SetOrder(new[] { second.Id, first.Id });
+
+            var changes = collection.CollectChanges(new Dictionary<string, Stream>());
+            Assert.That(changes?.UpdatedOrders.Select(o => o.MapId), Is.EqualTo(new[] { second.Id.ToString(), first.Id.ToString() }));
+        }
+
+        // Job 1.10: a map the user created and has not saved yet is still sent as created after another client's
+        // map change reaches this one (MapManager through MapCollection.Update).
+        [Test]
+        public void AMapCreatedBeforeAServerUpdateIsStillCollectedAsCreated()
+        {
+            var collection = new MapCollection();
+            collection.SubstituteBy(new[] { new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Kept" } });
+            var created = new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Floor 2" };
+            collection.Add(created);
+
+            collection.Update(new IMap[] { new Map(Guid.NewGuid(), "de565032-bc02-4f6c-acd0-fc7beb453e45", "raster") { Name = "Theirs" } }, new Guid[0]);
+
+            var changes = collection.CollectChanges(new Dictionary<string, Stream>());
+            Assert.That(changes?.Created.Select(c => c.Id), Is.EqualTo(new[] { created.Id.ToString() }));
+        }
+
         // Job 1.10: removing a map drops the other maps' transition markers to it (MapManager on MapRemoved); the
         // removal changed the marker list it was walking and threw.
         [Test]

@@ -230,7 +230,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
             // Only named, non-default image resources are kept, so default images are never
             // reported by GetRemovedMapImageNames.
             _initialImageResources = maps.Select(map => map.ImageResource).Where(r => r?.IsDefault == false).Select(r => r.Name).ToList();
-            _initialMapOrder = Order.ToArray();
+            _initialMapOrder = maps.Select(m => m.Id).ToArray();
         }
 
         public void Revert(Action<IEnumerable<IMap>> onLoaded) 
@@ -337,7 +337,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 return false;
             });
  
-            // Also sets the baseline order from the live list, so the order is treated as saved.
+            // Also sets the baseline order from the rebuilt baseline maps.
             setInitialMaps(maps);
             onCollectionRefreshed(changedMaps);
         }
@@ -357,11 +357,12 @@ namespace DRAREREX.BusinessLayer.Model.Map
                                 .Where(map => map.EditingStatus == EditingStatus.Changed)
                                 .ToList();
 
-            // Null means nothing to send; an order change alone does not count, so a reorder with
-            // no other change is not sent.
+            // Null means nothing to send; an order change alone counts, so a reorder with
+            // no other change is still sent.
             if 
             (
                 mapImagesToSave.IsNullOrEmpty() && 
+                Order.SequenceEqual(_initialMapOrder) && 
                 !removedIds.Any() && 
                 !createdMaps.Any() && 
                 !updatedMaps.Any()
