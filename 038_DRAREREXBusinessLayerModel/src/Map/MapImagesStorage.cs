@@ -56,7 +56,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
                 image = null;
                 // Any read or decode failure counts as a miss, so a corrupt file makes the caller
                 // rebuild the raster.
-                Log.Error(ex, "Error checking for existing tile image with key: " + getMapImageFilename(mapResource));
+                Log.Error(ex, "Error checking for existing tile image with key: " + mapResource?.MapId);
             }
 
             return false;
