@@ -694,7 +694,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
 		{
 			MapCollection.Maps.ForEach(map => map.ProcessMapRemoved(e.Key.Id));
 
-			_mapArrangementCollection.RemoveItemsBy(e.Key.Id);
+			_mapArrangementCollection?.RemoveItemsBy(e.Key.Id);
 			onMapCollectionRefreshed(e.Value);
 
 			var resource = e.Key.ImageResource;
@@ -840,6 +840,8 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
 		private void subscribeMapUpdates()
 		{
+			_cleanup.Clear();
+
 			_cleanup.Add(
 					CurrentDomain.NotificationService.MapsChanged
 						.Connect()
