@@ -24,8 +24,7 @@ namespace DRAREREX.BusinessLayer.Model.Save
         private static readonly UpdateRequest _emptyRequest = new UpdateRequest();
 
         /// <summary>
-        /// Holds the cancellation registration made in ExecuteAsync; disposing it unregisters the
-        /// callback, and IsDisposed reports its state.
+        /// Holds nothing; disposing it marks the command disposed, which IsDisposed reports.
         /// </summary>
         private readonly SingleAssignmentDisposable _cleanup = new SingleAssignmentDisposable();
         protected readonly ILayoutManager LayoutManager;
@@ -120,8 +119,8 @@ namespace DRAREREX.BusinessLayer.Model.Save
             ErrorOccurred = false;
             LayoutManager.BeginSaveTransaction();
             // Cancelling the token cancels the manager's open save transaction; the registration
-            // lives in _cleanup, and a second assignment to a SingleAssignmentDisposable throws.
-            _cleanup.Disposable = token.Register(() => LayoutManager.CancelSaveTransaction());
+            // lasts only for this run and is disposed before the transaction ends.
+            var registration = token.Register(() => LayoutManager.CancelSaveTransaction());
 
             try
             {
@@ -136,6 +135,7 @@ namespace DRAREREX.BusinessLayer.Model.Save
             }
             finally
             {
+                registration.Dispose();
                 // EndSaveTransaction always runs after BeginSaveTransaction, even when the save
                 // failed, and its own failure is only logged.
                 try
