@@ -297,7 +297,7 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
 
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.GetHashForObjects(Id);
+			return HashCodeUtility.GetHashForObjects(EventType);
 		}
 
 		public override bool Equals(object obj)
