@@ -190,8 +190,16 @@ namespace DRAREREX.Framework.UI.ThemeManagement
         {
             string resourceName = getResourceName(componentName, name);
 
-            // Replacing an existing name drops the old stream without disposing it, and any bitmap
-            // already decoded from the old stream stays cached under the same key.
+            // Replacing an existing name disposes the old stream and drops anything already
+            // decoded and cached under the same key.
+            RemoveDecompressedResource(resourceName);
+
+            Resource oldResource;
+            if (_resources.TryGetValue(resourceName, out oldResource) && oldResource.Stream != stream)
+            {
+                oldResource.Stream?.Dispose();
+            }
+
             _resources[resourceName] = new Resource(stream, imageSize);
 
             if (componentName != BASE_COMPONENT_NAME)
