@@ -170,7 +170,13 @@ namespace DRAREREX.Framework.UI.ThemeManagement
                 {
                     //was not load theme
                     //try to load theme
-                    _currentThemeName = loadTheme(value);
+                    var loadedThemeName = loadTheme(value);
+                    if (loadedThemeName == null)
+                    {
+                        Log.Warn($"Theme not loaded: '{value}'");
+                        return;
+                    }
+                    _currentThemeName = loadedThemeName;
                 }
                 FontHelper.GlobalFontRatio = CurrentTheme.GlobalFontRatio;
             }
