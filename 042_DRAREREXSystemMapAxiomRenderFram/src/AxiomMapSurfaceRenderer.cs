@@ -134,11 +134,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         }
 
         /// <summary>
-        /// Only the material is destroyed here; the layer textures stay registered with
-        /// TextureManager.
+        /// The layer textures are removed from TextureManager and released, then the material
+        /// is destroyed.
         /// </summary>
         public void Dispose()
         {
+            destroyLayers();
             destroyMaterial();
         }
 

@@ -1,4 +1,7 @@
 using System.Drawing;
+using System.Linq;
+using Axiom.Core;
+using Axiom.Graphics;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.BusinessLayer.Contracts.Map;
 using DRAREREX.Framework.UI.Contracts.Map;
@@ -30,6 +33,24 @@ namespace Map.Tests
 
                 Assert.DoesNotThrow(() => new AxiomMapSurfaceRenderer().RenderToTexture(surface.Object));
             }
+        }
+
+        // A renderer disposed (its map surface closed) releases its layer textures from the texture manager.
+        [Test]
+        public void DisposeReleasesTheLayerTextures()
+        {
+            var surface = new Mock<IMapSurface>();
+            surface.SetupGet(s => s.Size).Returns(new Size(64, 64));
+            surface.SetupGet(s => s.LayerCount).Returns(2);
+            surface.SetupGet(s => s.Tiles).Returns(new ITile[0]);
+            var renderer = new AxiomMapSurfaceRenderer();
+            renderer.RenderToTexture(surface.Object);
+            var pass = ((Material)MaterialManager.Instance[renderer.Layers.Single()]).GetTechnique(0).GetPass(0);
+            var textureNames = Enumerable.Range(0, pass.TextureUnitStatesCount).Select(i => pass.GetTextureUnitState(i).TextureName).ToList();
+
+            renderer.Dispose();
+
+            Assert.That(textureNames, Has.Count.EqualTo(2).And.None.Matches<string>(TextureManager.Instance.ResourceExists));
         }
     }
 }
