@@ -60,7 +60,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         protected override bool Drag(Point mouseLocation)
         {
-            var newAbsolutePosition = _useSphere ? TryGetNewButtonRelativePositionForSphere(mouseLocation) : TryGetNewAbsolutePosition(mouseLocation);
+            var newAbsolutePosition = _useSphere ? tryGetNewAbsolutePositionForSphere(mouseLocation) : TryGetNewAbsolutePosition(mouseLocation);
             // Points below the map plane are ignored.
             if (newAbsolutePosition.HasValue && newAbsolutePosition.Value.z >= 0)
             {
@@ -85,6 +85,16 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             var intersectResult = ray.Intersects(_dragSphere);
             return intersectResult.Hit
                 ? Draggable.Parent.ToRelativePosition(ray.GetPoint(intersectResult.Distance))
+                : default(Vector3?);
+        }
+
+        private Vector3? tryGetNewAbsolutePositionForSphere(Point mouseLocation)
+        {
+            mouseLocation.Offset(MouseOffset);
+            var ray = Scene.GetCameraToViewportRay(mouseLocation);
+            var intersectResult = ray.Intersects(_dragSphere);
+            return intersectResult.Hit
+                ? ray.GetPoint(intersectResult.Distance)
                 : default(Vector3?);
         }
 
