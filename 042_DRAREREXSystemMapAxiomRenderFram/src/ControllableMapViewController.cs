@@ -1518,7 +1518,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
 			// For a temporary layout in map-and-layout mode, Layout is updated but its stored map
 			// settings are not applied.
-			if (Layout.IsTemporary && Layout.MapViewMode == MapViewMode.MapAndLayout)
+			if (Layout != null && Layout.IsTemporary && Layout.MapViewMode == MapViewMode.MapAndLayout)
 				return;
 
 			//Применяем настойки макета, без загрузки карты
