@@ -76,15 +76,15 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         }
 
         /// <summary>
-        /// Unsubscribes using the saved previous keys, not the current _operations, because the
-        /// handlers were attached under the earlier set.
+        /// Unsubscribes using both the saved previous keys and the current _operations keys, because
+        /// handlers may have been attached under either set.
         /// </summary>
         protected override void UnsubscribeFromMenuItems()
         {
             base.UnsubscribeFromMenuItems();
 
             // Проверка необходима, если обработчик подписался предыдущим значением _operations.
-            foreach (string operationKey in _previewOperationKeys)
+            foreach (string operationKey in _previewOperationKeys.Union(_operations.Keys))
             {
                 UnsubscribeMenuItemClickEvent(operationKey, operationMenuItem_Click);
             }
