@@ -170,6 +170,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             {
                 // Each event icon is registered under the same name that createMarkerSegmentStyle
                 // later gives to that event's segment.
+                if (visual.Value == null)
+                {
+                    continue;
+                }
                 visual.Value.Form.applyDynamicResources(getIconName(deviceNode,form.Name,visual.Key), eventSize);
             }
         }
