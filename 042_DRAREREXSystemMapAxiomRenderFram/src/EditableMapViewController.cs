@@ -494,6 +494,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
          addOrUpdateImageResourceForRasterMap(newMap);
          addVideoCameraMarkerToSpecifiedMapIfCurrentMapIsNull(newMap);
 
+         MapManager.MapCollection.Add(newMap);
+
          if (!(newMap is GeoMap))
          {
             // The child is searched among available maps rather than by id in the whole
