@@ -468,6 +468,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             destroyVideoMaterial();
 
             recreateSectorMesh();
+            setLocalTransform();
             setColorMaterial();
         }
 
@@ -481,6 +482,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             PanomorphSectorState.DewarpController.InitializationCompleted -= dewarpController_InitializationCompleted;
             PanomorphSectorState.Dispose();
             PanomorphSectorState = null;
+            if (_isPanomorphViewEnabled)
+                setPanomorphImmersiveViewEnabled(false);
             this.Call(PanomorphDeactivated);
         }
 
