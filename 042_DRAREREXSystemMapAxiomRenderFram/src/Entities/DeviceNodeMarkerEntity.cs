@@ -338,12 +338,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             {
                 _segments.ForEach(s => s.Dispose());
 
-                // _segments becomes null here if _deviceStates is null.
+                // _segments becomes empty here if _deviceStates is null.
                 _segments = _deviceStates?
                     .Select(createSegment)
                     .Where(segment => segment != null)
                     .OrderByDescending(s => s.Info.ProcessingType).ThenBy(s => s.Info.Name)
-                    .ToArray();
+                    .ToArray() ?? new DeviceNodeMarkerSegmentEntity[0];
             }
             else
             {
