@@ -1,6 +1,12 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using System.Linq;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
+using DRAREREX.Framework.UI.ThemeManagement;
+using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map;
+using DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets;
 using Moq;
 using NUnit.Framework;
 
@@ -26,6 +32,28 @@ namespace Map.Tests
             Assert.That(onDevice.IsArmed, Is.True);
             Assert.That(onCamera.IsTriggered, Is.True);
             Assert.That(onCamera.IsInactive, Is.True);
+        }
+
+        // A macro marker set up at first with its buttons hidden (not continuous, disabled) hides its Run button and
+        // check box.
+        [Test]
+        public void MacroMarkerFirstSetUpWithoutButtonsHidesThem()
+        {
+            var themes = new ThemeManager { CurrentThemeName = "Client" };
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            ServiceLocator.RegisterInstance<IResourceManager>(new ResourceManager(themes));
+            try
+            {
+                var widget = new MacroWidget();
+                widget.Setup(false, false, false);
+
+                Assert.That(widget.Controls.OfType<ContainerWidget>().Single().IsVisible, Is.False);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+                ServiceLocator.UnregisterInstance<IThemeManager>();
+            }
         }
     }
 }

@@ -21,6 +21,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		private bool _showButtons;
 		private bool _continuous;
 		private bool _macroEnabled;
+		private bool _isSetUp;
 		/// <summary>
 		/// Inner container that Setup hides as a whole when buttons are not to be shown.
 		/// </summary>
@@ -72,8 +73,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		{
 			// Skipping unchanged input avoids resetting the check box while the user is toggling
 			// it.
-			if (showButtons != _showButtons || continuous != _continuous || macroEnabled != _macroEnabled)
+			if (!_isSetUp || showButtons != _showButtons || continuous != _continuous || macroEnabled != _macroEnabled)
 			{
+				_isSetUp = true;
 				_showButtons = showButtons;
 				_continuous = continuous;
 				_macroEnabled = macroEnabled;
