@@ -940,9 +940,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 				}
 				else
 				{
-					if (distance < minBottom)
+					if (-distance < minBottom)
 					{
-						minBottom = distance;
+						minBottom = -distance;
 						equipmentOnTop = equipment;
 					}
 				}
@@ -966,7 +966,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
 			if (!PinnedState.GetOppositeEdge(equipment.Marker.PinnedState.PinnedToEdge).Equals(edge))
 			{
 				if (equipmentList.Where(eqp => !eqp.DragBehavior.IsDragStarted)
-					.Where(eqp => eqp.Marker.PinnedState.PinnedToEdge == edge).Any())
+					.Where(eqp => eqp.Marker.PinnedState.PinnedTo == equipment.Marker.ComponentName &&
+						eqp.Marker.PinnedState.PinnedToEdge == edge).Any())
 				{
 					// the selected edge is not free
 					return false;
