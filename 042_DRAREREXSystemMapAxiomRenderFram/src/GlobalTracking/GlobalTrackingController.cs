@@ -341,12 +341,20 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.GlobalTracking
 
             try
             {
+                var map = _currentMap;
+                var root = _currentRoot;
+
                 // A reload is not cancellable; populateGlobalTrackers checks for disposal
                 // afterwards so a late result is discarded.
-                var items = await listGlobalTrackersAsync(_currentMap, _currentRoot, CancellationToken.None)
+                var items = await listGlobalTrackersAsync(map, root, CancellationToken.None)
                     .ConfigureAwait(false);
 
-                populateGlobalTrackers(items, _currentRoot);
+                if (!ReferenceEquals(map, _currentMap) || !ReferenceEquals(root, _currentRoot))
+                {
+                    return;
+                }
+
+                populateGlobalTrackers(items, root);
             }
             catch (Exception ex)
             {
@@ -415,9 +423,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.GlobalTracking
                     // Completing the request stream first tells the server no more requests
                     // follow; cancellation during that step is expected when the token was already
                     // cancelled.
-                    await _call.RequestStream.CompleteAsync().ConfigureAwait(false);
+                    await (_call?.RequestStream.CompleteAsync() ?? Task.CompletedTask).ConfigureAwait(false);
                 }
                 catch (TaskCanceledException) { }
+                catch (Exception ex)
+                {
+                    Log.Warn(ex, "Failed to complete metadata request stream");
+                }
 
                 _cleanup.Dispose();
                 // Completing the subject lets SubscribeMany-managed subscribers release their
@@ -536,9 +548,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.GlobalTracking
                             }
                         }
 
-                        // A normal end of the response stream completes this attempt without
-                        // reconnecting; only errors go through the retry path.
-                        observer.OnCompleted();
+                        // A normal end of the response stream is reported as an error so the
+                        // retry path reconnects.
+                        observer.OnError(new InvalidOperationException("Metadata stream ended"));
                     }
                     catch (Exception ex)
                     {
