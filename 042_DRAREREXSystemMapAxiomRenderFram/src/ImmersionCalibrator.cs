@@ -261,7 +261,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework {
         /// </summary>
         private bool areAllMapPointsInFrontOfCamera(IEnumerable<Vector3> mapPoints) {
             return mapPoints
-                .Select(mapPoint => Context.Scene.Camera.ViewMatrix.TransformAffine(mapPoint))
+                .Select(mapPoint => Context.Scene.Camera.ViewMatrix.TransformAffine(Context.SelectedCamera.ToAbsolutePosition(mapPoint)))
                 .All(eyePosition => eyePosition.z < 0);
         }
 
@@ -274,8 +274,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework {
             var frameSize = frame.DigitalZoomPresenter.ZoomedVideoSize;
             var framePosition = frame.DigitalZoomPresenter.ZoomedWindowPosition;
             var zoomedFrameLocation = new Point(
-                frame.Location.X + framePosition.X,
-                frame.Location.Y + framePosition.Y);
+                framePosition.X,
+                framePosition.Y);
             var zoomedFramePositionInVideoMonitor = frame.ClientPointToRoot(zoomedFrameLocation);
             var frameLocationInVideoMonitor = Context.VideoMonitorView.RootPointToClient(zoomedFramePositionInVideoMonitor);
             var frameRect = new Rectangle(frameLocationInVideoMonitor, frameSize);
@@ -329,8 +329,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework {
         protected IEnumerable<PointF> GetPoints2D(
             IList<ImmersionModePointsLink> links, string linkId, Point point) {
             var points = Context.SelectedChannel.View.VideoFrame.IsContentReceived
-                ? links.Where(link => link.Id != linkId && link.VideoPoint != null)
-                    .Select(link => (PointF) Context.ToVideoMonitorPoint(link.VideoPoint)).ToList()
+                ? links.Where(link => link.Id != linkId)
+                    .Select(link => link.VideoPoint != null
+                        ? (PointF) Context.ToVideoMonitorPoint(link.VideoPoint)
+                        : new PointF(
+                            (int) (link.VideoMonitorViewPoint.X * Context.VideoMonitorView.Width),
+                            (int) (link.VideoMonitorViewPoint.Y * Context.VideoMonitorView.Height))).ToList()
                 : links.Where(link => link.Id != linkId)
                     .Select(link => new PointF(
                         (int) (link.VideoMonitorViewPoint.X * Context.VideoMonitorView.Width),
