@@ -299,12 +299,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.ImmersionMode
 
             if (!lastZoomedPoint.HasValue)
             {
-                // At a new location the point is stored for later wheel steps, but this zoom still
-                // keeps the current centre.
+                // At a new location the point is stored and used for this and later wheel steps.
                 _zoomedPoint = panomorphWrapper.GetRelativeInputPointByOutput(zoomPoint);
             }
 
-            var p = lastZoomedPoint.HasValue ? lastZoomedPoint.Value : _zoomParameters.Value.ZoomPoint;
+            var p = lastZoomedPoint.HasValue ? lastZoomedPoint.Value : _zoomedPoint;
             moveTo(new DigitalZoomParameters(p, zoomValue));
         }
 
