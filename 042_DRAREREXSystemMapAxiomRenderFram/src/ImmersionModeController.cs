@@ -326,10 +326,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             VideoMonitorView.QueryDropAcceptance -= videoMonitorView_QueryDropAcceptance;
             VideoMonitorView.DragOver -= videoMonitorView_DragOver;
             VideoMonitorView.DragDrop -= videoMonitorView_DragDrop;
-            SelectedChannel.View.VideoFrame.MouseClick -= SelectedChannel_MouseClick;
-
             if (SelectedChannel != null)
             {
+                SelectedChannel.View.VideoFrame.MouseClick -= SelectedChannel_MouseClick;
                 SelectedChannel.View.Elements.View.IsVisible = true;
                 SelectedChannel.View.IsEnabled = true;
 				updateCanSpecifyImmersionVideoPoint(false);
@@ -985,9 +984,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         private void immersionState_ImmersionExit(object sender, EventArgs e)
         {
-            // The exit event ends the session: the state is released, then markers, camera,
-            // subscriptions, channel alpha and map plane are restored before IsActivated becomes
-            // false.
+            // The exit event ends the session: link editing is stopped, the state is released,
+            // then markers, camera, subscriptions, channel alpha and map plane are restored before
+            // IsActivated becomes false.
+            StopEditingImmersionLinkPoints();
             _immersionState.ImmersionExit -= immersionState_ImmersionExit;
             _immersionState.NextState -= immersionState_NextState;
             _immersionState.Dispose();
