@@ -299,8 +299,16 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             var outputRvec = new double[9];
             var outputTvec = new double[3];
 
-            // errorCode is never turned into a status, so this method always returns NoError.
+            // The native error code maps straight onto CameraCalibrationStatus.
             solvePnpWrapper(points2dArr, points3dArr, count, outputIntristicMatrix, outputRvec, outputTvec, out errorCode);
+            status = (CameraCalibrationStatus)errorCode;
+            if (status != CameraCalibrationStatus.NoError)
+            {
+                Log.Error("Solve PnP error: {0}", status);
+                orientation = Quaternion.Identity;
+                position = Vector3.Zero;
+                return status;
+            }
             var modelViewMatrix = new Matrix4(
                 (Real)outputRvec[0], (Real)outputRvec[1], (Real)outputRvec[2], (Real)outputTvec[0], 
                 (Real)outputRvec[3], (Real)outputRvec[4], (Real)outputRvec[5], (Real)outputTvec[1],
