@@ -46,7 +46,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			// releases it in Dispose.
 			using (Stream fileStream = ResourceGroupManager.Instance.OpenResource("VideoCamera/dot_yellow.png"))
 			{
-				_dashImage = new Bitmap(fileStream);
+				using (Bitmap sourceImage = new Bitmap(fileStream))
+				{
+					_dashImage = new Bitmap(sourceImage);
+				}
 			}
 		}
 
