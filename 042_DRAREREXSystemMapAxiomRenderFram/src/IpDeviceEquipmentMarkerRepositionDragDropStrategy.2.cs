@@ -39,12 +39,17 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         {
             base.RestoreMarker();
             
-            // Only a state that was pinned at the start is re-applied. A marker that started
-            // unpinned keeps whatever the base restore left.
+            // A state that was pinned at the start is re-applied. A marker that started
+            // unpinned and got pinned during the drag is unpinned again.
             if (_initialMarkerPinnedState.IsPinned)
             {
                 MarkerEntity.Marker.PinnedState = _initialMarkerPinnedState;
                 pinMarkerEntity();
+            }
+            else if (MarkerEntity.Marker.PinnedState.IsPinned)
+            {
+                unpinMarkerEntity();
+                MarkerEntity.Marker.PinnedState = _initialMarkerPinnedState;
             }
         }
 

@@ -34,6 +34,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 				MarkerEntity.TypedMarker.PinnedState = _initialMarkerPinnedState;
 				pinMarkerEntity();
 			}
+			else if (MarkerEntity.TypedMarker.PinnedState.IsPinned)
+			{
+				// A marker pinned only during the drag goes back, unpinned, to where it was.
+				GetVideoCamera()?.UnpinEquipment(MarkerEntity);
+				MarkerEntity.SetRelativePosition(InitialMarkerPosition);
+			}
 		}
 
 		protected override void DropMarker(IMarker marker)
