@@ -154,7 +154,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
 				// The parent item appears only if some existing map accepts the current map as its
 				// child.
-				if (_mapManager.MapCollection.Maps.Any(map => _mapManager.CurrentMap.IsEligibleAsChildFor(map)))
+				if (isCurrentMapExist() && _mapManager.MapCollection.Maps.Any(map => _mapManager.CurrentMap.IsEligibleAsChildFor(map)))
 				{
 					menuItems.Add(CreateMenuItem(StringResources.AddParentMapButton, addMapParentMenuItem_Click));
 				}
