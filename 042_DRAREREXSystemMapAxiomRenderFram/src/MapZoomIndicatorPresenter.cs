@@ -207,9 +207,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         private int getNearestZoomValue(int inputZoomValue)
         {
             var zoomValueDelta = _mapScene.MapZoomDelta;
-            // Takes the first step closer than one delta to the request; with no match,
+            // Takes the step nearest the request among those closer than one delta; with no match,
             // FirstOrDefault gives 0.
-            return (int)_zoomSteps.FirstOrDefault(zoomStep => Math.Abs(zoomStep - inputZoomValue) < zoomValueDelta);
+            return (int)_zoomSteps.OrderBy(zoomStep => Math.Abs(zoomStep - inputZoomValue)).FirstOrDefault(zoomStep => Math.Abs(zoomStep - inputZoomValue) < zoomValueDelta);
         }
 
         #endregion Event handlers
