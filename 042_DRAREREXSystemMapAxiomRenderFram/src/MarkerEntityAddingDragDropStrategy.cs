@@ -49,6 +49,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
         private Point _lastMousePosition;
 
         /// <summary>
+        /// Changes whenever the current drag ends by leave or drop, so preview markers added after
+        /// that are not tracked.
+        /// </summary>
+        private int _dragSession;
+
+        /// <summary>
         /// Вычисляет компонентные имена для добавляемых <see cref="MarkerEntity"/>,
         /// при необходимости, добавляет компоненты в модель.
         /// </summary>
@@ -139,6 +145,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
                 OnDragLeave(e);
             }
 
+            int session = _dragSession;
             MapImagePlane plane = Scene.TryGetMapRelativePositionForMouseLocation(OffsetToMarkerNode(e.Location), out var markerPosition);
 
             if (plane != null)
@@ -167,7 +174,15 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
                     if (markerEntity != null)
                     {
-                        MarkerEntities.Add(markerEntity);
+                        // A preview whose drag has already ended is removed instead of tracked.
+                        if (session != _dragSession)
+                        {
+                            Controller.RemoveMarker(markerEntity.Name);
+                        }
+                        else
+                        {
+                            MarkerEntities.Add(markerEntity);
+                        }
                     }
                 });
             }
@@ -183,6 +198,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             });
 
             MarkerEntities.Clear();
+            _dragSession++;
         }
 
         private void videoMonitorView_DragOver(object sender, DragEventArgs e)
@@ -221,6 +237,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             // The list is cleared so that Deactivate and later leave events do not remove markers
             // that have now been committed.
             MarkerEntities.Clear();
+            _dragSession++;
         }
 
         private void videoMonitorView_DrawFinished(object sender, EventArgs e)
