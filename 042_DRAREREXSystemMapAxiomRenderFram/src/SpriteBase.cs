@@ -426,7 +426,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 			base.CreateEntity(renderGroup);
 			SetMaterial(materialName);
 			// An empty size means the preferred size is used.
-			Resize(size.IsEmpty ? PreferredSize : size);
+			Resize(size.IsEmpty ? PreferredSize : size, true);
 		}
 
 		#endregion
