@@ -113,11 +113,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 
         private static Bitmap LoadBitmap(string fileName)
         {
-            // The stream is disposed once the Bitmap is built; GDI+ expects the stream to stay
-            // open for the bitmap's lifetime.
+            // The Bitmap is copied before the stream is disposed, because GDI+ expects the stream
+            // to stay open for the lifetime of a bitmap built from it.
             using (var stream = ResourceGroupManager.Instance.OpenResource(fileName, "DefaultThemeResourceGroup"))
+            using (var source = new Bitmap(stream))
             {
-                return new Bitmap(stream);
+                return new Bitmap(source);
             }
         }
     }
