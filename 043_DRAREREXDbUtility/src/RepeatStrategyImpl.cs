@@ -580,7 +580,7 @@ namespace DRAREREX.DbUtility
                 DateTime theStartOfYear = startDate.GetStartOfYear();
                 // определить, не начался ли уже указанный день и месяц в этом году,
                 // если прошёл - перейти на следующий.
-                if (startDate.Month > (int)Month)
+                if (startDate.Month > (int)Month || (startDate.Month == (int)Month && startDate.Day > DayNumber))
                 {
                     theStartOfYear = theStartOfYear.AddYears(1);
                 }
@@ -651,7 +651,8 @@ namespace DRAREREX.DbUtility
                 DateTime theStartOfYear = startDate.GetStartOfYear();
                 // определить, не начался ли уже указанный день и месяц в этом году,
                 // если прошёл - перейти на следующий.
-                if (startDate.Month > (int)Month)
+                if (startDate.Month > (int)Month ||
+                    (startDate.Month == (int)Month && startDate.Day > startDate.GetActiveDayNumberInMonth(WeekNumber, ActiveDay)))
                 {
                     theStartOfYear = theStartOfYear.AddYears(1);
                 }

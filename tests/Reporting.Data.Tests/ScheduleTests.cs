@@ -30,5 +30,16 @@ namespace Reporting.Data.Tests
             task.LastRunTime = new DateTime(2020, 3, 16, 8, 30, 0);
             Assert.AreEqual(new DateTime(2020, 3, 18, 8, 30, 0), DRAREREX.DbUtility.Entities.Task.Helper.StartDateTime(task));
         }
+
+        // Yearly rules started in their month after their day first run a year later, not on a past date.
+        [Test]
+        public void YearlyTaskStartedAfterItsDayInTheMonthFirstRunsNextYear()
+        {
+            var start = new DateTime(2020, 3, 20, 8, 30, 0);
+            Assert.AreEqual(new DateTime(2021, 3, 5, 8, 30, 0),
+                new RepeatEveryNthDayOfMonthInYear { Month = Month.March, DayNumber = 5 }.GetNextActivationDate(start, null));
+            Assert.AreEqual(new DateTime(2021, 3, 1, 8, 30, 0),
+                new RepeatEveryNthWeekDayInYear { Month = Month.March, WeekNumber = 1, ActiveDay = DayOfWeek.Monday }.GetNextActivationDate(start, null));
+        }
     }
 }

@@ -610,9 +610,8 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
             if (!prev.HasValue)
             {
                 nextOccur = startDate.GetStartOfYear();
-                // Only compares months: a start later in the target month itself still schedules
-                // this year, even if that date is already past.
-                if (startDate.Month > (int)Month)
+                // A start later in the target month than the chosen day moves to next year.
+                if (startDate.Month > (int)Month || (startDate.Month == (int)Month && startDate.Day > DayNumber))
                 {
                     nextOccur = nextOccur.AddYears(1);
                 }
@@ -666,7 +665,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
 
         /// <summary>
         /// Yearly version of the nth-weekday rule: the day is recomputed for Month in the chosen
-        /// year. As with the rule above, a start later in Month itself stays in the current year.
+        /// year. As with the rule above, a start in Month after that day moves to the next year.
         /// </summary>
         public override DateTime GetNextActivationDate(DateTime startDate, DateTime? prev)
         {
@@ -675,7 +674,8 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
             if (!prev.HasValue)
             {
                 nextOccur = startDate.GetStartOfYear();
-                if (startDate.Month > (int)Month)
+                if (startDate.Month > (int)Month ||
+                    (startDate.Month == (int)Month && startDate.Day > DateTimeHelper.GetActiveDayNumberInMonth(startDate, WeekNumber, ActiveDay)))
                 {
                     nextOccur = nextOccur.AddYears(1);
                 }
