@@ -451,10 +451,10 @@ namespace DRAREREX.DbUtility
             // old style reports worked under rs user
             using (var db = _factory.Create())
             {
-                // With isAdmin true the user filter lets every rule through. Only rules whose
+                // Every stored rule is read, whatever its user or template. Only rules whose
                 // template parses as a GUID are converted, so rules already in the new format are
                 // left alone.
-                var rules = GetRules("rs", true).ToList().Where(rule => rule.ReportTemplate.IsValidGuid());
+                var rules = db.Rules.Include(_ => _.TemplateProperyValues).ToList().Where(rule => rule.ReportTemplate.IsValidGuid()).ToList();
                 Log.Info("Converter: start...");
                 foreach (var rule in rules)
                 {

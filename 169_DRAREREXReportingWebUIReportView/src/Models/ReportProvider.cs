@@ -92,9 +92,9 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
                 // it.
                 var templateProperyValues = context.TemplateProperyValues.Where(p => p.RuleId == rule.RuleId);
                 context.TemplateProperyValues.DeleteAllOnSubmit(templateProperyValues);
-                // Only rules with an installed template are found here, so the rule being updated
-                // must pass the same filter as GetRules.
-                var ruleToUpdate = getRules(context).SingleOrDefault(r => r.RuleId == rule.RuleId);
+                // Every stored rule is found here, so the converter can rewrite a rule whose
+                // template is still an old GUID.
+                var ruleToUpdate = context.Rules.SingleOrDefault(r => r.RuleId == rule.RuleId);
                 ruleToUpdate.Name = rule.Name;
                 ruleToUpdate.Description = rule.Description;
                 ruleToUpdate.ReportTemplate = rule.ReportTemplate;
@@ -157,7 +157,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
         {
             using (var context = new ReportSystemDataContext(ConnectionString))
             {
-                var allRules = GetRules().ToList();
+                var allRules = context.Rules.ToList();
                 // Only rules whose ReportTemplate is a GUID string are in the old format.
                 // Converted rules store the report name instead, so running the converter again
                 // skips them.
