@@ -51,12 +51,15 @@ namespace DRAREREX.Application.Common.Alert.AlertCache
             }
 
             // An alert already stored is not added or announced again.
-            if (_alertCollection.GetAlertDataBy(alert.Id) != null)
+            lock (_locker)
             {
-                return;
-            }
+                if (_alertCollection.GetAlertDataBy(alert.Id) != null)
+                {
+                    return;
+                }
 
-            _alertCollection.AddAlert(alert, zoneProxy.CameraAdapter);
+                _alertCollection.AddAlert(alert, zoneProxy.CameraAdapter);
+            }
 
             this.OnAddAlert(alert.Id);
         }
@@ -106,7 +109,7 @@ namespace DRAREREX.Application.Common.Alert.AlertCache
 
             // Trims to maxCount by dropping the earliest-raised alert each pass; with 12 alerts
             // and maxCount 10, the two oldest go. A negative maxCount empties the list.
-            while (alerts.Count > maxCount)
+            while (alerts.Count > Math.Max(maxCount, 0))
             {
                 var alertDelete = alerts.FirstOrDefault(aInfo => aInfo.LocalTimeRiseAt == alerts.Min(ai => ai.LocalTimeRiseAt));
 
