@@ -752,7 +752,7 @@ namespace DRAREREX.Application.Common
                 }
                 else
                 {
-                    BusinessProvider.LayoutManager.CurrentLayout = newLayout;
+                    BusinessProvider.LayoutManager.CurrentLayout = BusinessProvider.LayoutManager.SelectLayouts(l => l.Equals(newLayout)).First();
                 }
             }
         }

@@ -806,7 +806,10 @@ namespace DRAREREX.Application.Common.Controllers
             // the form is first shown.
             Form.WindowState = FormWindowState.Normal;
             Form.StartPosition = FormStartPosition.Manual;
-            ShowForm();
+            if (showForm)
+            {
+                ShowForm();
+            }
         }
 
         #endregion
@@ -921,7 +924,7 @@ namespace DRAREREX.Application.Common.Controllers
                 }
                 else
                 {
-                    BusinessProvider.LayoutManager.CurrentLayout = suitableLayout;
+                    BusinessProvider.LayoutManager.CurrentLayout = existingLayout;
                 }
             }
         }
