@@ -453,11 +453,10 @@ namespace DRAREREX.Application.Common.FormExtenders
             var accessLevel = SystemIntegrityAccessLevel.Allow;
             var untrusted = new List<string>();
 
-            // Any stops at the first root that yields untrusted nodes. So accessLevel reflects
-            // only the roots visited up to and including that one, and untrusted holds the names
-            // gathered from those roots. If no root has untrusted nodes, critical is false and
-            // every root's level is still read.
-            var critical = _businessProvider.RootCollection.Roots.Any(root =>
+            // Every root is visited. So accessLevel reflects the strictest level of all roots, and
+            // untrusted holds the names gathered from all roots. If no root has untrusted nodes,
+            // critical is false and every root's level is still read.
+            var critical = _businessProvider.RootCollection.Roots.Count(root =>
             {
                 var currentRootAccessLevel = root.SecurityManager.SecurityPolicy.Value.SystemIntegrityAccessLevel;
 
@@ -476,7 +475,7 @@ namespace DRAREREX.Application.Common.FormExtenders
                     .Select(node => node.Name));
 
                 return untrusted.Any();
-            });
+            }) > 0;
 
             // This flag stays true unless the panel was made visible with a fresh message in this
             // pass. The block at the end uses it to hide a panel left over from an earlier check
