@@ -71,5 +71,52 @@ namespace MainWindow.Tests
                 Directory.Delete(home, true);
             }
         }
+
+        // Job 1.13: the manager disposed with its window (a log off) disposes its configured devices, so the keyboard
+        // no longer raises commands into it.
+        [Test]
+        public void ADisposedManagersKeyboardRaisesNoCommand()
+        {
+            DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
+            var home = Path.Combine(Path.GetTempPath(), "hk-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            var previousDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = TestContext.CurrentContext.TestDirectory;
+            ServiceLocator.RegisterInstance(Mock.Of<IApplicationEnvironment>());
+            var provider = new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock };
+            provider.Setup(p => p.RootCollection.Roots).Returns(new EnumerableSourceList<IRootContainer>());
+            ServiceLocator.RegisterInstance(provider.Object);
+            var keys = new Mock<IGlobalEvents>();
+            ServiceLocator.RegisterInstance(keys.Object);
+            var settings = new ConfigurationStorage(false);
+            ServiceLocator.RegisterInstance<IConfigurationStorage>(settings);
+            var form = new TemplateForm("Client", SystemIcons.Application, false);
+            try
+            {
+                var hotKeys = new HotKeysInputManager(form);
+                Assert.IsInstanceOf<NativeKeyboardHotKeysDevice>(hotKeys.ConfiguredDevices.Single());
+                IHotKeyCommand raised = null;
+                hotKeys.CommandExecuteRequest += (s, e) => raised = e.Command;
+                hotKeys.Dispose();
+
+                keys.Raise(k => k.GlobalKeyDown += null, keys.Object, new GlobalKeyEventArgs(new KeyEventArgs(Keys.F8)));
+
+                Assert.IsNull(raised);
+            }
+            finally
+            {
+                form.Dispose();
+                settings.Dispose();
+                ServiceLocator.UnregisterInstance<IConfigurationStorage>();
+                ServiceLocator.UnregisterInstance<IGlobalEvents>();
+                ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
+                ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
+                Environment.CurrentDirectory = previousDirectory;
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
+                Directory.Delete(home, true);
+            }
+        }
     }
 }

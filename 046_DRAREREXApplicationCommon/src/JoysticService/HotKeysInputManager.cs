@@ -71,6 +71,7 @@ namespace DRAREREX.Application.Common.JoysticService
             ServiceLocator.UnregisterInstance(ServiceLocator.GetInstance<HkCommandBuilder>());
 
             _joystickDiscoveryService.JoystickCollectionChanged -= joystickDiscoveryService_JoystickCollectionChanged;
+            clearDevices();
             _joystickDiscoveryService.Dispose();
         }
 
