@@ -143,16 +143,15 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
                 return false;
             }
 
-            // A group name takes priority: the passed cameras are only used for the access check
-            // and are then replaced by the cameras found in the group.
+            // A group name takes priority: the passed cameras are replaced by the cameras found in
+            // the group.
             if (!String.IsNullOrEmpty(groupName))
             {
                 var camerasFromGroup = CallHelper.RunSynchronously(() => BlProvider.SearchForCameraAdaptersAsync(new[] { groupName }, "", true, true));
 
-                // Access is checked against the cameras passed in, not the ones found in the
-                // group; with an empty passed list All returns true, so only the layouts-tab right
-                // is checked.
-                if (!CheckAccessForLayoutsTab() || !cameras.All(CheckCameraAccessForArchive))
+                // Access is checked against the cameras found in the group; with an empty group
+                // All returns true, so only the layouts-tab right is checked.
+                if (!CheckAccessForLayoutsTab() || !camerasFromGroup.All(CheckCameraAccessForArchive))
                 {
                     Log.Info("Open camera request rejected: no access rights");
                     return false;
