@@ -260,7 +260,8 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
             {
                 // All cameras are moved to the start of the bookmark's local time range once the
                 // layout is shown.
-                await monitorController.SwitchAllCamerasToArchiveAsync(bookmark.LocalTimeRange.Begin);
+                if (monitorController != null)
+                    await monitorController.SwitchAllCamerasToArchiveAsync(bookmark.LocalTimeRange.Begin);
                 return true;
             }
 
@@ -294,10 +295,8 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
                 layout.MapArrangement = mapArrangement;
             }
 
-            // previous is read without a null check here, so this line expects the monitor to have
-            // a controller with a current layout. The monitorController null test comes after that
-            // read.
-            if(monitor.IsActive && !previous.IsTemporary && monitorController != null && previous != layout)
+            // The state is remembered only when the monitor has a controller with a current layout.
+            if(monitor.IsActive && monitorController != null && previous != null && !previous.IsTemporary && previous != layout)
             {
                 // Only one saved slot is kept across all monitors. It is cleared before the new
                 // one is stored, so restoring always refers to the most recent switch.
@@ -356,7 +355,9 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
                 rememberPreviousLayoutState(monitorController, bookmarkListOpened, false);
             }
 
-            return _desktopLayoutController.SelectLocalMonitor(monitor, layout, false);
+            var selected = _desktopLayoutController.SelectLocalMonitor(monitor, layout, false);
+            if (selected) monitorController = getMonitorController(monitor);
+            return selected;
         }
 
         private bool openCameraInternal(
