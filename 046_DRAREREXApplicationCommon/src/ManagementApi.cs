@@ -201,6 +201,7 @@ namespace DRAREREX.Application.Common
                 else
                 {
                     Log.Error("Controller can not create monitorId=" + monitorsSetupParams.Id);
+                    return;
                 }
             }
 
@@ -211,16 +212,19 @@ namespace DRAREREX.Application.Common
                 return;
             }
 
-            monitor.Controller.Form.UpdateBounds(newBounds);
+            synchronizeInvoke.SyncMarshalToUIThreadIfRequired(() =>
+            {
+                monitor.Controller.Form.UpdateBounds(newBounds);
 
-            if (activate)
-            {
-                showForm(monitor);
-            }
-            else
-            {
-                hideForm(monitor);
-            }
+                if (activate)
+                {
+                    showForm(monitor);
+                }
+                else
+                {
+                    hideForm(monitor);
+                }
+            });
         }
 
         public void MonitorActivate(MonitorActivateParams monitorsActivateParams) 
@@ -519,7 +523,7 @@ namespace DRAREREX.Application.Common
             await changeLayout(monitor, layout =>
                 {
                     ((ILayoutMonitorController)monitor.Controller.MonitorController).ApplyLayout(layout);
-                }, monitor.Controller.MonitorController.CurrentLayout?.ContainedCameras.Where(cam => !(cameras?.Contains(cam.Name) ?? false)).Select(cam => cam.Name)
+                }, monitor.Controller.MonitorController.CurrentLayout?.ContainedCameras.Where(cam => !(cameras?.Contains(cam.Name) ?? false)).Select(cam => cam.Name) ?? new List<string>()
             );
         }
 
