@@ -79,8 +79,8 @@ namespace DRAREREX.Application.Common
 
             Guard.LogAndAssert(rootPaneContent != null, "[LayoutViewButtonExtender] Can not find VideoMonitorView in rootPane controls");
 
-            // Layout button sits at the bottom-left corner, same bottom edge as the map button.
-            _form.RootLayout.SetConstraint(Edge.Bottom, LayoutButton, 0, Edge.Bottom, rootPaneContent);
+            // Layout button sits at the top-left corner of the monitor view.
+            _form.RootLayout.SetConstraint(Edge.Top, LayoutButton, 0, Edge.Top, rootPaneContent);
             _form.RootLayout.SetConstraint(Edge.Left, LayoutButton, 0, Edge.Left, rootPaneContent);
 
             _form.AddControls(LayoutButton);
