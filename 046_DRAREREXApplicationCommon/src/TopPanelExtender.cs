@@ -483,6 +483,8 @@ namespace DRAREREX.Application.Common
 			ServiceLocator.UnregisterAndDispose(ExportPanelController);
 			ExportPanelController.Dispose();
 
+			ServiceLocator.UnregisterAndDispose(ImportPanelController);
+
 			TopPanelController.RemoveDependedDropDownPanel(_layoutSelectorController);
 			TopPanelController.RemoveDependedDropDownPanel(_folderSelectorController);
 			TopPanelController.RemoveDependedDropDownPanel(_cameraSelectorController);
