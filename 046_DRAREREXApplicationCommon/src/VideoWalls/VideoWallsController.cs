@@ -250,6 +250,7 @@ namespace DRAREREX.Application.Common.VideoWalls
 
             Log.Debug($"{nameof(StopAsync)}.{nameof(_cleanup)}");
             _cleanup.Dispose();
+            _isStarted = false;
 
             _businessLayerProvider.RootCollection.MainRootChanged -= rootCollection_OnMainRootChanged;
         }
@@ -795,6 +796,7 @@ namespace DRAREREX.Application.Common.VideoWalls
         {
             Log.Debug("Controller started.");
 
+            _businessLayerProvider.RootCollection.MainRootChanged -= rootCollection_OnMainRootChanged;
             _businessLayerProvider.RootCollection.MainRootChanged += rootCollection_OnMainRootChanged;
 
             foreach (var remoteDesktopLayout in RemoteDesktopLayouts)
