@@ -559,7 +559,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
             }
             finally
             {
-                setUptodateStatus(currentUptodateStatus);
+                bool wasModified = IsModified;
+                _uptodate = currentUptodateStatus;
+                if (wasModified != IsModified)
+                {
+                    this.OnPropertyChanged("IsModified");
+                    onIsModifiedChanged();
+                }
             }
         }
 
