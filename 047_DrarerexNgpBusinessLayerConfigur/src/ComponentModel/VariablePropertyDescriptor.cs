@@ -104,16 +104,15 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ComponentModel
             if (!Equals(oldValue, value))
             {
                 // Conversion is tried from the value's converter, then the property type's
-                // converter, else the value is stored as given; a null value that differs from the
-                // old one reaches value.GetType() and throws.
-                var tc = TypeDescriptor.GetConverter(value);
+                // converter, else the value is stored as given; a null value is stored as given.
+                var tc = value == null ? null : TypeDescriptor.GetConverter(value);
                 object newValue;
 
                 if (tc != null && tc.CanConvertTo(PropertyType))
                 {
                     newValue = tc.ConvertTo(null, null, value, PropertyType);
                 }
-                else if (TypeDescriptor.GetConverter(PropertyType).CanConvertFrom(value.GetType()))
+                else if (value != null && TypeDescriptor.GetConverter(PropertyType).CanConvertFrom(value.GetType()))
                 {
                     newValue = TypeDescriptor.GetConverter(PropertyType).ConvertFrom(value);
                 }
