@@ -229,9 +229,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// <param name="metaOffers">В старой версии конфигуратора не используется</param>
         internal override void LoadFinished(BoostConfig data, SMetaConfig metaConfig, IEnumerable<SOffer> metaOffers)
         {
-            // Only the path is taken from the server. Other fields of the config, Decode among
-            // them, keep their local values.
+            // The path and the decode mode are taken from the server.
             _config.Path = ((AviPlayerConfig)data).Path;
+            _config.Decode = ((AviPlayerConfig)data).Decode;
         }
     }
 }
