@@ -950,7 +950,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             var temperatureMatrixOffers =
                 from offerInfo in metaOffers
                 where offerInfo.Name == "ApplicationDataSource" &&
-                offerInfo.Properties.Any(p => p.name == "mimetype" && p.value.Value as string == "TemperatureMatrix")
+                offerInfo.Properties.Any(p => p.name == "mimetype" && (p.value.Value as string).ToLower().Contains("temperaturematrix"))
                 from prop in offerInfo.Properties
                 select new { offerInfo, prop };
 
@@ -967,7 +967,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             var depthMaskOffers =
                 from offerInfo in metaOffers
                 where offerInfo.Name == "ApplicationDataSource" &&
-                offerInfo.Properties.Any(p => p.name == "mimetype" && p.value.Value as string == "DepthMask")
+                offerInfo.Properties.Any(p => p.name == "mimetype" && (p.value.Value as string).ToLower().Contains("depthmask"))
                 from prop in offerInfo.Properties
                 select new { offerInfo, prop };
 
