@@ -90,9 +90,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 if (!ReferenceEquals(_detectorEngineType, value))
                 {
                     _detectorEngineType = value;
-                    // The event reports "DetectorEngineName", not "TypeDisplayName", so listeners
-                    // bound to the property name itself are not notified.
-                    onPropertyChanged("DetectorEngineName");
+                    // The event reports "TypeDisplayName", so listeners bound to the property
+                    // name itself are notified.
+                    onPropertyChanged("TypeDisplayName");
                 }
             }
         }
