@@ -164,6 +164,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 			
 			// Every previously saved detector is first marked for removal, and the loop below
 			// unmarks each one still present, leaving only the deleted ones.
+			_detectorsForRemove.Clear();
 			foreach(var uniqueName in _data.special.detectors.Data)
 				_detectorsForRemove.Add(string.Format("{0}.{1}", uniqueName.Name, uniqueName.ID), null);
 
