@@ -63,7 +63,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         /// </summary>
         private static EDeviceConfigurationStatus getStatusByCount<T>(BoostVector<T> configVector, List<UnitType> repoUnits)
         {
-            if (configVector.Data.Count() > repoUnits.Count)
+            int configCount = configVector != null ? configVector.Data.Count() : 0;
+            int repoCount = repoUnits != null ? repoUnits.Count : 0;
+            if (configCount > repoCount)
                 return EDeviceConfigurationStatus.NewObjectsInConfiguration;
             return EDeviceConfigurationStatus.NewObjectsInRepository;
         }
@@ -174,7 +176,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 if (configDevice.rays.count != repoRayCount)
                 {
                     Log.Warn(string.Format("Rays count in driver repository differs from configuration. See {0}",
-                        prop.Name));
+                        prop != null ? prop.Name : "rayCount"));
                     // More rays in the config than stored means the config is ahead; fewer means
                     // the repository is ahead.
                     return configDevice.rays.count > repoRayCount ? EDeviceConfigurationStatus.NewObjectsInConfiguration : EDeviceConfigurationStatus.NewObjectsInRepository;
@@ -185,7 +187,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 int repoRelayCount = prop != null ? Int32.Parse(prop.DefaultValue.ToString()) : 0;
                 if (configDevice.relays.count != repoRelayCount)
                 {
-                    Log.Warn(string.Format("Relays count in driver repository differs from configuration. See {0}", prop.Name));
+                    Log.Warn(string.Format("Relays count in driver repository differs from configuration. See {0}", prop != null ? prop.Name : "relayCount"));
                     return configDevice.relays.count > repoRelayCount ? EDeviceConfigurationStatus.NewObjectsInConfiguration : EDeviceConfigurationStatus.NewObjectsInRepository;
                 }
             }
@@ -592,7 +594,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             var number = 0;
             foreach (TextEventSourceConfigLatest textEventSource in deviceConfig.textEventSources.Data)
             {
-                var repoTextEventSourceType = number < repoTextEventSources.Count ? repoTextEventSources[number] : null;
+                var repoTextEventSourceType = repoTextEventSources != null && number < repoTextEventSources.Count ? repoTextEventSources[number] : null;
                 var id = generateTypeId("textEventSource", number);
                 UnitType textEventSourceType = new UnitType(
                     deviceType.Driver,
