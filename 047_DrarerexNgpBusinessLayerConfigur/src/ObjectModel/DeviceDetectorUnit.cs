@@ -138,7 +138,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 					{
 						_isHumanBoneDetector = true;
 					}
-					else if (property.EventId.ToLower().Contains("mask"))
+					else if (property.EventId.ToLower().Contains("mask") && property.EventId != "DepthMask")
 					{
 						_isMaskDetector = true;
 					}
