@@ -1382,6 +1382,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             EmbeddedStorages.Clear();
             Speakers.Clear();
             IoDevices.Clear();
+            DeviceNodes.Clear();
             initialize(getDeviceType(deviceDescription), true);
             _links.Clear();
             createDefaultLinks();

@@ -68,6 +68,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         public void ResetGrpcDevice()
         {
             Log.Info("Device {0} is going to be reset to repository configuration.", DisplayName);
+            GrpcNodes.Clear();
             doRefreshEquipment(string.Empty);
         }
 
