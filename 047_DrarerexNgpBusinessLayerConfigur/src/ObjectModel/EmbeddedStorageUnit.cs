@@ -87,9 +87,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 offers.Add(videoOffer);
 
                 //audio
-                if (microphones.Count > id && supportsAudio)
+                if (microphones.Count > videoChannel.ChannelId && supportsAudio)
                 {
-                    var microphone = microphones[id];
+                    var microphone = microphones[videoChannel.ChannelId];
                     var audioOffer = new Offers.StorageSource(
                         false,
                         microphone.GetUid(),
