@@ -153,9 +153,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                                 }
                                 break;
                             case Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration.DetectorParams.typeEnum.DOUBLE:
-                                if (setting["valueDouble"].Value<double>() != double.Parse(pp.Value))
+                                if (setting["valueDouble"].Value<double>() != double.Parse(pp.Value, System.Globalization.CultureInfo.InvariantCulture))
                                 {
-                                    setting["valueDouble"] = double.Parse(pp.Value);
+                                    setting["valueDouble"] = double.Parse(pp.Value, System.Globalization.CultureInfo.InvariantCulture);
                                     changed.Add(setting);
                                 }
                                 break;
