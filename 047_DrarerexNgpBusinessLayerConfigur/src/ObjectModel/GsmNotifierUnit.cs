@@ -98,7 +98,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 lock (_lock)
                 {
                     // A saved port that is no longer present shows as empty rather than failing.
-                    return _modemFromPort.ContainsKey(_config.Serial.PortName) 
+                    return _config.Serial.PortName != null && _modemFromPort.ContainsKey(_config.Serial.PortName) 
                         ? _modemFromPort[_config.Serial.PortName] 
                         : string.Empty;
                 }
