@@ -231,7 +231,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
         [LocalizedCategory("Category_ObjectSettings")]
         [LocalizedDisplayName("TelemetryUnit_PatrolSpeed")]
         [LocalizedDescription("TelemetryUnit_PatrolSpeedDescription")]
-        [DefaultValue(1)]
+        [DefaultValue(DEFAULT_PATROL_SPEED)]
         [ValueRange(0, 100)]
         [MetaParameter("partolSpeed")]
         public int PatrolSpeed
@@ -376,9 +376,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
                 {
                     _discreteOverContinous = value;
                     OnPropertyChanged(nameof(DiscreteOverContinous));
-                    // This setter assigns false to the restart flag instead of true, so it can
-                    // clear a restart request left by an earlier change.
-                    NgpApplication.IsRestartRequired = false;
+                    // This setter requests an application restart, like the other restart-requiring
+                    // settings.
+                    NgpApplication.IsRestartRequired = true;
                     SetDirty();
                 }
             }
