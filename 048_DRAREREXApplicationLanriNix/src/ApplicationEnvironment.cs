@@ -199,7 +199,8 @@ namespace DRAREREX.Application.LanriNix
                     }
                 }
             }
-            return errorCode == ApplicationReqirementsErrorCode.Ok;
+            return errorCode == ApplicationReqirementsErrorCode.Ok
+                || errorCode == ApplicationReqirementsErrorCode.PoorVideoAdapter;
         }
         #endregion Public Members
 

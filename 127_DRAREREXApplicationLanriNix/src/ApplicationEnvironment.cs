@@ -117,7 +117,7 @@ namespace DRAREREX.Application.LanriNix
 		}
 
 		/// <summary>
-		/// Returns true only when the check passes or the user accepts a non-texture,
+		/// Returns true only when the check passes, reports only the tolerated driver deficiency, or the user accepts a non-texture,
 		/// non-software-rendering shortfall; after launching safe mode it still returns false, so
 		/// this instance stops.
 		/// </summary>
@@ -145,7 +145,8 @@ namespace DRAREREX.Application.LanriNix
 					}
 				}
 			}
-			return applicationReqirementsErrorCode == ApplicationReqirementsErrorCode.None;
+			return applicationReqirementsErrorCode == ApplicationReqirementsErrorCode.None
+				|| applicationReqirementsErrorCode == ApplicationReqirementsErrorCode.OpenGLDriversDeiciencyButOpenGLGuiEnabled;
 		}
 
 		private void StartSafeMode()
