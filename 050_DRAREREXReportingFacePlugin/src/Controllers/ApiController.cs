@@ -68,7 +68,14 @@ namespace DRAREREX.Reporting.FacePlugin.Controllers
         {
             try
             {
-                var request = System.Net.WebRequest.Create(url) as System.Net.HttpWebRequest;
+                Uri uri;
+                if (!Uri.TryCreate(url, UriKind.Absolute, out uri)
+                    || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)
+                    || !isPublicHost(uri.DnsSafeHost))
+                    throw new ArgumentException("url");
+
+                var request = System.Net.WebRequest.Create(uri) as System.Net.HttpWebRequest;
+                request.AllowAutoRedirect = false;
                 request.AllowWriteStreamBuffering = true;
                 request.Timeout = 10000;
 
@@ -99,6 +106,32 @@ namespace DRAREREX.Reporting.FacePlugin.Controllers
                 };
                 return new FileUploadJsonResult { Data = result, JsonRequestBehavior = JsonRequestBehavior.DenyGet };
             }
+        }
+
+        private static bool isPublicHost(string host)
+        {
+            var addresses = System.Net.Dns.GetHostAddresses(host);
+            if (addresses.Length == 0)
+                return false;
+            foreach (var address in addresses)
+            {
+                var b = address.GetAddressBytes();
+                if (address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
+                {
+                    bool mapped = b[10] == 0xFF && b[11] == 0xFF;
+                    for (int i = 0; i < 10 && mapped; i++)
+                        mapped = b[i] == 0;
+                    if (mapped)
+                        b = new[] { b[12], b[13], b[14], b[15] };
+                    else if (System.Net.IPAddress.IsLoopback(address) || address.IsIPv6LinkLocal || address.IsIPv6SiteLocal
+                             || address.Equals(System.Net.IPAddress.IPv6Any) || (b[0] & 0xFE) == 0xFC)
+                        return false;
+                }
+                if (b.Length == 4 && (b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 169 && b[1] == 254)
+                                      || (b[0] == 172 && b[1] >= 16 && b[1] <= 31) || (b[0] == 192 && b[1] == 168)))
+                    return false;
+            }
+            return true;
         }
 
         private System.IO.Stream cropPhoto(System.IO.Stream imgstream, int x, int y, int w, int h, int screenWidth, int screenHeight)
