@@ -104,7 +104,16 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
             Guard.ArgumentNotNull(service, "server");
 
             List<Guid> uids = photosForServer(service.Name);
-            FacePhoto[] photos = service.GetPhotos(uids.ToArray());
+            FacePhoto[] photos;
+            try
+            {
+                photos = service.GetPhotos(uids.ToArray()) ?? new FacePhoto[0];
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Failed to get photos from server '{0}': {1}", service.Name, ex.Message);
+                photos = new FacePhoto[0];
+            }
             foreach (FacePhoto photo in photos)
             {
                 uids.Remove(photo.Uid);
@@ -142,7 +151,7 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                 FacePhoto photo = _cache.GetPhoto(face.PhotoId);
                 // A cached entry without an Image is known but not loaded; unknown uids are
                 // skipped.
-                if (photo != null && photo.Image == null)
+                if (photo != null && photo.Image == null && _faceServicesProvider.Services.Any(s => s.Name == photo.Server))
                     addInProgress(photo);
             }
 
@@ -177,8 +186,9 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                     if (photo == null || photo.Image != null)
                         return photo;
 
-                    addInProgress(photo);
                     IFaceServiceProxy service = _faceServicesProvider.Services.SingleOrDefault(s => s.Name == photo.Server);
+                    Guard.ArgumentNotNull(service, "service");
+                    addInProgress(photo);
                     runPhotoCachingFor(service);
                 }
             }
