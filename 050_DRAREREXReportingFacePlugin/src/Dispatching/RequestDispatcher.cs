@@ -372,7 +372,7 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                 }
 
                 Log.Debug("task.Service.GetRequests: {0} {1}  sort={2}",
-                    page.Requests == null ? "<null>" : page.Requests.Count().ToString(),
+                    page == null || page.Requests == null ? "<null>" : page.Requests.Count().ToString(),
                     task.Service.Name,
                     task.Sort);
 
@@ -627,7 +627,7 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                     }
 
                     Log.Debug("task.Service.GetFaces: {0} {1}  sort={2}",
-                        page.Faces == null ? "<null>" : page.Faces.Count().ToString(),
+                        page == null || page.Faces == null ? "<null>" : page.Faces.Count().ToString(),
                         task.Service.Name,
                         task.Sort.ToString());
 
