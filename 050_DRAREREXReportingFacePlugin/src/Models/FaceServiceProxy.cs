@@ -167,6 +167,11 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 				setNotAvailable(ex2);
 				return default(TResult);
 			}
+			catch (TimeoutException ex_timeout)
+			{
+				setNotAvailable(ex_timeout);
+				return default(TResult);
+			}
 			catch (InvalidOperationException e)
 			{
 				setNotAvailable(e);
