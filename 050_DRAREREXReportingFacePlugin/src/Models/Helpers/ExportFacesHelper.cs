@@ -48,7 +48,10 @@ namespace DRAREREX.Reporting.FacePlugin.Models.Helpers
             {
                 using (var loadedStream = _impl.GetPhoto(request.Request.PhotoId))
                 {
-                    image = Image.FromStream(loadedStream);
+                    using (var loadedImage = Image.FromStream(loadedStream))
+                    {
+                        image = new Bitmap(loadedImage);
+                    }
                 }
             }
             catch (Exception ex)
@@ -64,7 +67,10 @@ namespace DRAREREX.Reporting.FacePlugin.Models.Helpers
             {
                 using (var videostream = new MemoryStream(Convert.FromBase64String(snapshot)))
                 {
-                    videoImage = Image.FromStream(videostream);
+                    using (var loadedVideoImage = Image.FromStream(videostream))
+                    {
+                        videoImage = new Bitmap(loadedVideoImage);
+                    }
                 }
             }
             catch (Exception ex)
