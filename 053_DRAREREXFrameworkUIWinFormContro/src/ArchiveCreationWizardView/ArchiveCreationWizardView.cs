@@ -31,6 +31,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView
             appearanceSetter.ArgumentNotNull("appearanceSetter");
             _diskInformations = new List<DiskSpaceSelector.DiskSpaceSelector>();
             InitializeComponent();
+            setAccessibilityOfApplyButton();
             setLocalization();
             _controlsBinder = new ControlsVerticalBinder(_controlContainer);
             appearanceSetter.SetAppearance(this);
@@ -49,9 +50,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView
             var spaceSelectorControl = new DiskSpaceSelector.DiskSpaceSelector(diskInformation);
             _controlsBinder.AddControlToContainer(spaceSelectorControl);
             _diskInformations.Add(spaceSelectorControl);
-            // Apply is not re-evaluated when a selector is added, so it keeps its current state
-            // until some selector raises ValueChanged.
+            // Apply is re-evaluated when a selector is added and again whenever a selector raises
+            // ValueChanged.
             spaceSelectorControl.ValueChanged += newSpaceSelector_ValueChanged;
+            setAccessibilityOfApplyButton();
         }
 
         public bool AskUserConfirmationForFormattingDrives(string warningMessage)
@@ -184,6 +186,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView
             }
             _diskInformations.Clear();
             _controlsBinder.ClearContainer();
+            setAccessibilityOfApplyButton();
 
         }
 
