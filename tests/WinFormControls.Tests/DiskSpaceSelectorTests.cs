@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSpaceSelector;
 using Moq;
@@ -27,6 +28,19 @@ namespace WinFormControls.Tests
 
             using (new DiskSpaceSelector(disk.Object))
                 Assert.That(disk.Object.SelectedForArchiveCreation, Is.EqualTo(selected));
+        }
+
+        [Test]
+        public void ThePercentOfDiskFieldShowsTheArchiveSizeTheSliderShows()
+        {
+            var disk = new Mock<IDiskInformation>();
+            disk.SetupGet(d => d.Name).Returns("D:");
+            disk.SetupGet(d => d.TotalSpace).Returns(100 * GB);
+            disk.SetupGet(d => d.FreeSpace).Returns(60 * GB);
+            disk.SetupProperty(d => d.ArchiveSizeInBytes, 30 * GB);
+
+            using (var selector = new DiskSpaceSelector(disk.Object))
+                Assert.That(((NumericUpDown)selector.Controls.Find("_spaceSelectorUpDown", true)[0]).Value, Is.EqualTo(selector.PercentOfArchiveSpace).And.EqualTo(30));
         }
     }
 }

@@ -100,6 +100,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.DiskSp
 			else
 			{
 				_diskSpaceSlider.SelectedSpaceInPercent = calculatePercentage(DiskInformation.ArchiveSizeInBytes, DiskInformation.TotalSpace);
+				_spaceSelectorUpDown.Value = _diskSpaceSlider.SelectedSpaceInPercent;
 				// Only an existing volume shows the reuse panel; without one it is collapsed.
 				if (DiskInformation.ArchiveVolumeExists)
 				{
