@@ -210,7 +210,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
-            SelectionDrawer = new FullSelectionDrawer(Bounds);
+            SelectionDrawer = Width > 0 && Height > 0 ? new FullSelectionDrawer(Bounds) : null;
         }
 
         public override Size GetPreferredSize(Size proposedSize)

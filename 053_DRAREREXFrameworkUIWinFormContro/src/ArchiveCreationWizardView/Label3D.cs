@@ -172,7 +172,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView
             base.OnSizeChanged(e);
             // Resizing always replaces the drawer, even one assigned from outside, so a custom
             // SelectionDrawer is kept only until the next size change.
-            SelectionDrawer = new FullSelectionDrawer(Bounds);
+            SelectionDrawer = Width > 0 && Height > 0 ? new FullSelectionDrawer(Bounds) : null;
         }
         #endregion
 
