@@ -62,8 +62,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Select
                 if (IsVerticalOrientation)
                 {
                     var verticalPosition = Convert.ToInt32(Math.Floor(_rightWidthFactor * ControlBounds.Height));
-                    var verticalHeight = ControlBounds.Height - verticalPosition;
-                    DrawSelection(graphics, new Rectangle(0, verticalPosition, ControlBounds.Width, verticalHeight), gradientColors);
+                    var verticalTop = ControlBounds.Height - verticalPosition;
+                    DrawSelection(graphics, new Rectangle(0, verticalTop, ControlBounds.Width, verticalPosition), gradientColors);
                 }
                 else
                 {
