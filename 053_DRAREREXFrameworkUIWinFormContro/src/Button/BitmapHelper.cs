@@ -103,6 +103,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.Button
                 Guard.LogAndFail("[BitmapHelper] CreateCompositeBitmap, can't create bitmap, {0}", exception);
                 return null;
             }
+            finally
+            {
+                if (middleImageResized != null)
+                {
+                    middleImageResized.Dispose();
+                }
+            }
         }
 
         /// <summary>
