@@ -134,7 +134,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             get
             {
                 // Address is parsed into a new Uri on every read.
-                return new Uri(this.Address);
+                return this.Address == null ? null : new Uri(this.Address);
             }
 
             set
@@ -162,7 +162,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         {
             set
             {
-                this.LoadHtml(value, IPAddress.Loopback.ToString());
+                this.LoadHtml(value, "http://" + IPAddress.Loopback.ToString() + "/");
             }
         }
 

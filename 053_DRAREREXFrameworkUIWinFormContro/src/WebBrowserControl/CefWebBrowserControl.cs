@@ -165,9 +165,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.WebBrowserControl
 		Control IWinFormsControl.Control { get { return this; } }
     public bool IsEmpty { get { return false; } }
     /// <summary>
-    /// new Uri throws when Address is null or not an absolute URI.
+    /// Null while Address is null; new Uri throws when Address is not an absolute URI.
     /// </summary>
-    public Uri Url { get { return new Uri(Address); } set { Load(value.ToString()); } }
+    public Uri Url { get { return Address == null ? null : new Uri(Address); } set { Load(value.ToString()); } }
     public void NavigateBack()
     {
       // Navigation is skipped silently when the history has no entry in that direction.
@@ -186,7 +186,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.WebBrowserControl
     /// <summary>
     /// The loopback address string becomes the URL the HTML is loaded under.
     /// </summary>
-    public string Html { set { this.LoadHtml(value, IPAddress.Loopback.ToString()); } }
+    public string Html { set { this.LoadHtml(value, "http://" + IPAddress.Loopback.ToString() + "/"); } }
     public string ScriptPath { get; set; }
     public bool CanActiveHtmlElementEditText() { return false; }
     #endregion
