@@ -221,7 +221,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         this._tableLayoutPanel.RowStyles.Add(new RowStyle());
         this._tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 50F));
         this._tableLayoutPanel.Controls.Add(this._userNameLabel, 0, 1);
-        this._tableLayoutPanel.Controls.Add(this._userNameTextBox, 1, 1);
+        this._tableLayoutPanel.Controls.Add(this._userNameTextBox, 2, 1);
         this._tableLayoutPanel.Controls.Add(this._passwordLabel, 0, 3);
         this._tableLayoutPanel.Controls.Add(this._incorrectPassword, 1, 3);
         this._tableLayoutPanel.Controls.Add(this._passwordTextBox, 2, 3);
