@@ -581,8 +581,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             _archiveStateTableLayoutPanel.Controls.Add(_recordingInfoValueLabel, 2, 1);
             _archiveStateTableLayoutPanel.Controls.Add(separatorControl = CreateSeparatorControl(), 3, 0);
             _archiveStateTableLayoutPanel.SetRowSpan(separatorControl, 2);
-            _archiveStateTableLayoutPanel.Controls.Add(_archiveStateLabel, 4, 0);
-            _archiveStateTableLayoutPanel.Controls.Add(_archiveStateValueLabel, 4, 1);
+            _archiveStateTableLayoutPanel.Controls.Add(_protectedSizeLabel, 4, 0);
+            _archiveStateTableLayoutPanel.Controls.Add(_protectedSizeValueLabel, 4, 1);
+            _archiveStateTableLayoutPanel.Controls.Add(separatorControl = CreateSeparatorControl(), 5, 0);
+            _archiveStateTableLayoutPanel.SetRowSpan(separatorControl, 2);
+            _archiveStateTableLayoutPanel.Controls.Add(_archiveStateLabel, 6, 0);
+            _archiveStateTableLayoutPanel.Controls.Add(_archiveStateValueLabel, 6, 1);
 
 
             _bindingGroupEditor.ApplySkin();
