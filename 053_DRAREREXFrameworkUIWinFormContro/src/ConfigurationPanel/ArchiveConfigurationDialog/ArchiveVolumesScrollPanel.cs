@@ -104,6 +104,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             if (_layoutPanel.Controls.Count == 0 || difference <= 0)
             {
                 _scrollBar.Visible = false;
+                _scrollBar.Value = 0;
+                _layoutPanel.Location = new Point(0, _layoutPanel.Location.Y);
                 return;
             }
 
