@@ -710,6 +710,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
                     }
                     break;
                 case ArchiveFileType.File:
+                    ContentLayoutPanel.Controls.Remove(_partitionLabel);
                     if (!ContentLayoutPanel.Controls.Contains(FilePicker))
                     {
                         ContentLayoutPanel.Controls.Add(FilePicker, 0, 0);
