@@ -131,10 +131,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
 		protected override void OnVisibleChanged(EventArgs e)
 		{
-			// Hiding the editor skips the base handler and the init pair, so only becoming visible
+			// Hiding the editor skips the init pair, so only becoming visible
 			// triggers the suspended relayout.
 			if (!Visible)
 			{
+				base.OnVisibleChanged(e);
 				return;
 			}
 
