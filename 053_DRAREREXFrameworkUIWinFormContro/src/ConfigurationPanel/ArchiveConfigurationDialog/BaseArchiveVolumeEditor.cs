@@ -406,6 +406,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             if(DataSource.FileType == ArchiveFileType.File)
             {
+                MainLayoutPanel.Controls.Remove(PartitionLabel);
+
                 if (!MainLayoutPanel.Controls.Contains(FilePicker))
                 {
                     MainLayoutPanel.Controls.Add(FilePicker, 0, 2);
