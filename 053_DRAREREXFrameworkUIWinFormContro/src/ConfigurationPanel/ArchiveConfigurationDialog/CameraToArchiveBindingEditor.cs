@@ -150,6 +150,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 				_bindDetectorStoryboardsCombo.SelectedValue = DataSource.BindDetectorStoryboards;
 				// Each new set of record-mode values rebinds the combo. The subscription is
 				// disposed in ClearBindings before another DataSource is bound.
+				_recordModeValuesSubscription?.Dispose();
 				_recordModeValuesSubscription = DataSource.RecordModeValues
 					.ObserveOnMain()
 					.Subscribe(values => {
