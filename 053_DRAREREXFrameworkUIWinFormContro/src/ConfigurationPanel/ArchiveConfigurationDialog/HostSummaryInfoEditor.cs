@@ -202,10 +202,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             }
 
             var cell = _cameraDefaultArchiveDataGridView[e.ColumnIndex, e.RowIndex];
-            // Column 0 holds the camera name, so archive column N maps to _archives[N - 1]. This
-            // only holds while the grid columns were built from the current _archives list; for
-            // example, with three archives, column 2 is the second archive.
-            var archive = _archives[cell.ColumnIndex - 1];
+            // Each archive column's header cell carries its archive in Tag, so the archive is taken
+            // from the clicked column itself.
+            var archive = _cameraDefaultArchiveDataGridView.Columns[e.ColumnIndex].HeaderCell.Tag
+                .As<IArchiveUnitTypeDescriptor>();
             // The row's Tag was set to its camera when the grid was built. If the clicked cell is
             // not a radio button cell, camera stays null and the click is ignored.
             var camera = (cell as CameraDefaultArchiveRadioButtonCell)?.OwningRow.Tag as IVideoSourceUnitTypeDescriptor;
@@ -264,12 +264,16 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         protected override void OnVisibleChanged(EventArgs e)
         {
             // Layout is suspended around the base handling only when the panel becomes visible.
-            // Hiding it skips the base call altogether.
+            // Hiding it calls the base handler without suspending layout.
             if (Visible)
             {
                 BeginInit();
                 base.OnVisibleChanged(e);
                 EndInit();
+            }
+            else
+            {
+                base.OnVisibleChanged(e);
             }
         }
 
@@ -364,7 +368,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             for (var i = 1; i < row.Cells.Count; i++)
             {
                 var cell = row.Cells[i];
-                var archive = _archives[i - 1];
+                var archive = _cameraDefaultArchiveDataGridView.Columns[i].HeaderCell.Tag.As<IArchiveUnitTypeDescriptor>();
 
                 cell.Value = getRadioButtonState(camera, archive);
                 cell.Style.ForeColor = archive.Color;
