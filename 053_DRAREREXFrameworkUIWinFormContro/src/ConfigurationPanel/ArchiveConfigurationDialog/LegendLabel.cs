@@ -72,15 +72,17 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         }
 
         /// <summary>
-        /// Only the tooltip is released here, and base.Dispose is never called.
+        /// Releases the tooltip when disposing, then lets the base control release its resources.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (!disposing)
             {
+                base.Dispose(disposing);
                 return;
             }
             _toolTip.Dispose();
+            base.Dispose(disposing);
         }
 
         public override Size GetPreferredSize(Size proposedSize)
