@@ -75,12 +75,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         }
 
         /// <summary>
-        /// The handler is removed from the data source here, so DataSource must not be null when
-        /// this runs.
+        /// The handler is removed from the data source here, when a data source has been
+        /// assigned.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            DataSource.StoragePropertiesChanged -= dataSource_OnStoragePropertiesChanged;
+            if (!ReferenceEquals(DataSource, null))
+                DataSource.StoragePropertiesChanged -= dataSource_OnStoragePropertiesChanged;
             base.Dispose(disposing);
         }
 
