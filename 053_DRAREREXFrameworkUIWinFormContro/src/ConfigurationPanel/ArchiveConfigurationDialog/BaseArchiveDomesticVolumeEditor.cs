@@ -159,6 +159,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// </returns>
         protected abstract ulong GetAvailableSpaceForArchive();
 
+        /// <summary>
+        /// The used disk space shown beside the slider, the same space as its used part.
+        /// </summary>
+        protected virtual ulong GetShownUsedSpace() => DataSource.UsedSpace;
+
         #endregion
 
         #region Properties
@@ -922,7 +927,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             ArchiveSizeValueTextBox.Value = ArchiveSizeToGb();
             ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.CapacityBytes);
 
-            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.UsedSpace);
+            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(GetShownUsedSpace());
 
             FreeSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.FreeSpace);
             VolumeSpaceSlider.ArchiveSpacePercent = ArchiveSizeToPercent();

@@ -121,6 +121,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             return DataSource.FreeSpace + DataSource.Unit.UsedBytes;
         }
 
+        protected override ulong GetShownUsedSpace() => DataSource.UsedSpace - DataSource.Unit.UsedBytes;
+
         protected override void SubscribeToEvents()
         {
             base.SubscribeToEvents();
@@ -152,7 +154,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
                 SizesLayoutPanel.Controls.Add(ArchiveSizeValueLabel, 2, 1);
                 ArchiveSizeValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.CapacityBytes);
             }
-            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.UsedSpace);
+            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(GetShownUsedSpace());
             FreeSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.FreeSpace);
             VolumeSpaceSlider.FreeSpaceColor = DiskSpaceSliderFreeSpaceColor;
             VolumeSpaceSlider.UsedSpacePercent = UsedSpaceToPercent();
