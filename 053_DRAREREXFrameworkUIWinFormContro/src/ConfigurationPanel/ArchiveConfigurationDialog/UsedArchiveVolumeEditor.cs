@@ -213,7 +213,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 				return;
     	}
 
-    	// NeedIndexRebuild has no case here and falls to the default guard.
+    	// Any status without a case here falls to the default guard.
     	switch( DataSource.Status )
     	{
     		case VolumeStatus.Ready:
@@ -250,6 +250,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
     			_statusLabel.Text = StringResources.ArchiveVolume_Status_Unloaded;
     			_statusLabel.Font = BoldLabelFont;
     			_statusLabel.ForeColor = Color.Red;
+    			break;
+
+    		case VolumeStatus.NeedIndexRebuild:
+    			_statusLabel.Text = DataSource.Status.ToString();
+    			_statusLabel.Font = WinFormControlAppearanceSetter.Style.LabelFont.GetFont();
+    			_statusLabel.ForeColor = WinFormControlAppearanceSetter.Style.LabelForeColor;
     			break;
 
     		case VolumeStatus.Maintenance:
