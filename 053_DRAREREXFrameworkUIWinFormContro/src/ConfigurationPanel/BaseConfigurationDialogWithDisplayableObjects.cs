@@ -101,10 +101,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
                 }
             }
 
-            // This runs even when the tree feature is off, so LeftSideTreeView must exist for
-            // every dialog built on this class.
-            _treeNodeComposer = new TreeNodeComposer(LeftSideTreeView.TreeView);
-            _treeNodeComposer.NodesUpdated += treeNodeComposer_NodesUpdated;
+            // The composer needs LeftSideTreeView, so it exists only when the tree feature is on.
+            if (isTreeViewFeatureEnabled())
+            {
+                _treeNodeComposer = new TreeNodeComposer(LeftSideTreeView.TreeView);
+                _treeNodeComposer.NodesUpdated += treeNodeComposer_NodesUpdated;
+            }
         }
 
         public event EventHandler<ItemDragEventArgs> ItemDrag;

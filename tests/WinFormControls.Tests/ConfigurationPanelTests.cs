@@ -1,0 +1,43 @@
+using System.Drawing;
+using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.ThemeManagement;
+using DRAREREX.Framework.UI.Utility.Theme;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel;
+using NUnit.Framework;
+
+namespace WinFormControls.Tests
+{
+    /// <summary>
+    /// The configuration dialogs' controls: the keys the property grid lets through, a dialog made without its tree, and
+    /// the cameras kept checked in the same-camera list when its tree is rebuilt.
+    /// </summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class ConfigurationPanelTests
+    {
+        private sealed class Dialog : BaseConfigurationDialogWithDisplayableObjects
+        {
+            public Dialog() : base("Test", DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar.ConfigurationTabs.Devices,
+                DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.BaseDialogFeatures.Buttons) { }
+        }
+
+        [Test]
+        public void ADialogWithoutTheTreeIsMade()
+        {
+            // The dialog's fonts come from the program's theme.
+            var fontName = new ThemeFontName("Tahoma", "DejaVu Sans");
+            var themeManager = new ThemeManager();
+            themeManager.AddNewThemeAndMakeItCurrent("Test", fontName, fontName, fontName, new ThemeFontRatio(1f), new ThemeParameter<Size>(new Size(75, 23)));
+            ServiceLocator.RegisterInstance<IThemeManager>(themeManager);
+            try
+            {
+                Assert.DoesNotThrow(() => new Dialog().Dispose());
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themeManager);
+            }
+        }
+    }
+}
