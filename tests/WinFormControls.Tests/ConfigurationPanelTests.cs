@@ -16,6 +16,23 @@ namespace WinFormControls.Tests
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ConfigurationPanelTests
     {
+        private sealed class Grid : ConfigurationPropertyGrid
+        {
+            public bool Handles(Keys keys)
+            {
+                var message = new Message();
+                return ProcessCmdKey(ref message, keys);
+            }
+        }
+
+        [Test]
+        public void OnlyCtrlCIsSwallowedByThePropertyGrid()
+        {
+            var grid = new Grid();
+            Assert.That(grid.Handles(Keys.Control | Keys.C), Is.True);
+            Assert.That(grid.Handles(Keys.Control | Keys.S), Is.False);
+        }
+
         private sealed class Dialog : BaseConfigurationDialogWithDisplayableObjects
         {
             public Dialog() : base("Test", DRAREREX.Framework.UI.Contracts.GraphicControls.SystemToolbar.ConfigurationTabs.Devices,

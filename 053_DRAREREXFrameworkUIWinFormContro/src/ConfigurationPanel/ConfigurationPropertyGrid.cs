@@ -144,7 +144,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
-            bool isCtlC = (keyData & (Keys.C | Keys.Control)) == (Keys.C | Keys.Control);
+            bool isCtlC = (keyData & Keys.KeyCode) == Keys.C && (keyData & Keys.Control) == Keys.Control;
             bool isAlt = (keyData & (Keys.Alt)) == (Keys.Alt);
             // Ctrl+C without Alt is reported as handled and never reaches the base grid.
             if (isCtlC && !isAlt)
@@ -194,6 +194,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
                   && gridItems[--index].PropertyDescriptor.IsReadOnly)
                 {
                 }
+            if (index < 0)
+                return;
             SelectedGridItem = gridItems[index];
         }
 
