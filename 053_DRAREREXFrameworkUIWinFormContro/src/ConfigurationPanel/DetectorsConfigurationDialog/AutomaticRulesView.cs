@@ -279,7 +279,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 
        private void clearRules()
         {
-            _rules.Clear();
+            _rules = new List<RuleDescription>();
             _contextMenu.MenuItems.Clear();
         }
 
