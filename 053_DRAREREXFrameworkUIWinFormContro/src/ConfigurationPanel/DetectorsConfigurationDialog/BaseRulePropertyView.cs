@@ -310,7 +310,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		{
 			// The null check is needed because size events can fire inside InitializeComponent,
 			// before _style is assigned.
-			_removeButton.Location = new Point(Right - (_style == null ? 0 : _style.RemoveButtonOffset) - _removeButton.Width,
+			_removeButton.Location = new Point(Width - (_style == null ? 0 : _style.RemoveButtonOffset) - _removeButton.Width,
 					Height / 2 - _removeButton.Height / 2);
 			// The label stops at the remove button when the button is visible. Otherwise it spans
 			// the full width.
