@@ -296,6 +296,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 
         private void selectedMapsGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             var row = _selectedMapsGridView.Rows[e.RowIndex];
             GlobalTrackerSourceStatus status;
             var value = row.Cells[_statusColumn.Index].Tag;
