@@ -48,9 +48,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
     public void ShowSnapshot(Bitmap snapshot)
     {
       // A null snapshot clears the picture but still hides the loading status.
+      var oldImage = _pictureBox.Image;
       _pictureBox.Image = snapshot == null
                             ? null
                             : getFrameFragment(snapshot, EventInfo.ObjectsBounds);
+      if (oldImage != null)
+        oldImage.Dispose();
       _labelStatus.Text = string.Empty;
       _labelStatus.Visible = false;
     }
@@ -135,6 +138,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
       // after the control is disposed.
       if (disposing && EventInfo.FrameImage != null)
         EventInfo.FrameImage.Dispose();
+
+      if (disposing && _pictureBox != null && _pictureBox.Image != null)
+      {
+        var image = _pictureBox.Image;
+        _pictureBox.Image = null;
+        image.Dispose();
+      }
 
       base.Dispose(disposing);
     }

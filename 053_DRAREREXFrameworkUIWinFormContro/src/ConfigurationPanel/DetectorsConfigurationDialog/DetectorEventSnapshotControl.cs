@@ -47,7 +47,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 
 		public void ShowSnapshot(Bitmap snapshot)
 		{
+			var oldImage = _pictureBox.Image;
 			_pictureBox.Image = snapshot != null ? getFrameFragment(snapshot, EventSnapshot.GetObjectsBounds()) : null;
+			oldImage?.Dispose();
 			// The loading status is hidden only while the event is still running; for an ended
 			// event the status line stays visible.
 			if (!EventSnapshot.IsEnded)
@@ -131,6 +133,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 				// subscription, so the snapshot must not be used after the control is disposed.
 				EventSnapshot.FrameImage?.Dispose();
 				EventSnapshot.ImageSubscription?.Dispose();
+				_pictureBox.Image?.Dispose();
 			}
 			base.Dispose(disposing);
 		}
