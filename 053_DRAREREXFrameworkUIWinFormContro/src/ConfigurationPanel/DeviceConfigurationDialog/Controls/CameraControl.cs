@@ -510,8 +510,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             _overlayTextButton.IsCheckable = true;
             TableLayout tableLayout = new TableLayout();
             tableLayout.Add(_pauseButton, row: 0, column: 0, alignment: null);
-            tableLayout.Add(_privacyMaskButton, row: 0, column: 1, alignment: null);
-            tableLayout.Add(_overlayTextButton, row: 0, column: 2, alignment: null);
+            tableLayout.Add(_privacyMaskButton, row: 1, column: 0, alignment: null);
+            tableLayout.Add(_overlayTextButton, row: 2, column: 0, alignment: null);
             _controlPanel.Layout = tableLayout;
             _maskButtonsHolder = new WidgetHolder(_controlPanel, null);
             _maskButtonsHolder.Margin = Padding.Empty;
