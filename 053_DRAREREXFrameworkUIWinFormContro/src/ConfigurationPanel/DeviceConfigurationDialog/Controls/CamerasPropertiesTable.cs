@@ -84,6 +84,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                                                                                                            new
                                                                                                              CameraAdapterComparer())
               .CopyToDataTable();
+            _gridView.Columns[StringResources.CameraTableBuilder_Camera].SortMode = DataGridViewColumnSortMode.Programmatic;
+            _gridView.Columns[CameraNameOrder].Visible = false;
             _gridView.Columns[StringResources.CameraTableBuilder_Camera].HeaderCell.SortGlyphDirection =
               SortOrder.Descending;
             break;
@@ -96,6 +98,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                                                                                        new
                                                                                          CameraAdapterComparer())
 .CopyToDataTable();
+            _gridView.Columns[StringResources.CameraTableBuilder_Camera].SortMode = DataGridViewColumnSortMode.Programmatic;
+            _gridView.Columns[CameraNameOrder].Visible = false;
             _gridView.Columns[StringResources.CameraTableBuilder_Camera].HeaderCell.SortGlyphDirection =
               SortOrder.Ascending;
             break;
