@@ -54,6 +54,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
             _gridView.DataSource = data;
             data.ListChanged += data_ListChanged;
+            updateTitle();
+            _gridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
 
             // Under Korean, the columns generated for the new source get their headers wrapped and
             // the header row sized right away. After that, rewrapping happens only when a column
