@@ -39,9 +39,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         public bool StopTestComponentEnabled
         {
             get { return _stopTestButton.Enabled; }
-            // This only enables the button. It stays hidden, because it is created with Visible
-            // set to false.
-            set { _stopTestButton.Enabled = value; }
+            // This enables and shows the button, or disables and hides it. It is created with
+            // Visible set to false.
+            set { _stopTestButton.Enabled = value; _stopTestButton.Visible = value; }
         }
 
         /// <summary>
@@ -55,6 +55,18 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // This replaces the localized caption and tooltip that were set when the button was
             // created.
             ToolTip.SetToolTip(_stopTestButton, tooltip);
+        }
+
+        protected override void RealignControls()
+        {
+            base.RealignControls();
+            // The stop button, of the test button's size, sits right of it, and the info label
+            // follows it.
+            if (_stopTestButton != null)
+            {
+                PlaceControlOnTheMainPanel(_stopTestButton, TestButton.Size, TestButton.Padding, TestButton, PropertiesGroupBox);
+                ObjectTestingInfoLabel.Location = new System.Drawing.Point(_stopTestButton.Right + 10, TestButton.Top + 7);
+            }
         }
 
         private void stopTestButton_Click(object sender, EventArgs e)
