@@ -55,6 +55,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 base.Style = value;
                 ObjectTestingInfoLabel.Size = value.ObjectTestingInfoLabelSize;
                 TestButton.Size = value.TestButtonSize;
+                RealignControls();
             }
             get { return base.Style; }
         }

@@ -56,6 +56,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 base.Style = value;
                 _objectTestingInfoLabel.Size = value.ObjectTestingInfoLabelSize;
                 TestButton.Size = value.TestButtonSize;
+                RealignControls();
             }
             get { return base.Style; }
         }
