@@ -178,7 +178,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 _modelValues.Items.Clear();
                 _modelValues.Items.AddRange(_data.Devices.Select(d => new ComboBoxItem(d.Model, d)).Cast<object>().ToArray());
                 _modelValues.EndUpdate();
-                _modelValues.SelectedItem = _data.Devices.Contains(_data.Device) ? _data.Device : _data.Devices.FirstOrDefault();
+                var selectedDevice = _data.Devices.Contains(_data.Device) ? _data.Device : _data.Devices.FirstOrDefault();
+                _modelValues.SelectedItem = _modelValues.Items.OfType<ComboBoxItem>().FirstOrDefault(i => Equals(i.Value, selectedDevice));
                 _modelValues.SelectedIndexChanged += modelValues_SelectedIndexChanged;
             }
             else
