@@ -1,10 +1,14 @@
 using System.Drawing;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility.Theme;
+using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel;
+using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog;
 using NUnit.Framework;
 
 namespace WinFormControls.Tests
@@ -16,6 +20,23 @@ namespace WinFormControls.Tests
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ConfigurationPanelTests
     {
+        private sealed class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => d(state);
+            public override void Send(SendOrPostCallback d, object state) => d(state);
+        }
+
+        [SetUp]
+        public void SetUp()
+        {
+            // The trees observe on the UI context, which the client sets at its start.
+            if (CallHelper.UiSynchronizationContext == null)
+            {
+                SynchronizationContext.SetSynchronizationContext(new InlineContext());
+                CallHelper.InitializeMainTaskScheduler();
+            }
+        }
+
         private sealed class Grid : ConfigurationPropertyGrid
         {
             public bool Handles(Keys keys)
@@ -54,6 +75,28 @@ namespace WinFormControls.Tests
             finally
             {
                 ServiceLocator.UnregisterInstance(themeManager);
+            }
+        }
+
+        [Test]
+        public void ACameraUncheckedUnderACheckedServerStaysUncheckedWhenTheListIsRebuilt()
+        {
+            object server = new object(), first = new object(), second = new object();
+            TreeNode Tree() => new TreeNode("all", new[] { new TreeNode("server", new[] { new TreeNode("1") { Tag = first }, new TreeNode("2") { Tag = second } }) { Tag = server } });
+
+            using (var dialog = new SameCameraCollectionDialog())
+            {
+                var tree = Tree();
+                dialog.Initialize(tree);
+                tree.Nodes[0].Checked = true;
+                tree.Nodes[0].Nodes[0].Checked = false;
+
+                var rebuilt = Tree();
+                dialog.Initialize(rebuilt);
+
+                Assert.That(rebuilt.Nodes[0].Nodes[0].Checked, Is.False);
+                Assert.That(rebuilt.Nodes[0].Nodes[1].Checked, Is.True);
+                Assert.That(dialog.SelectedNodes.Select(n => n.Tag), Has.No.Member(first).And.Member(second));
             }
         }
     }

@@ -150,6 +150,14 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             node.Parent.Checked = parentChecked ? checkedValue : false;
             _treeView.AfterCheck += treeView_AfterCheck;
 
+            // An unchecked parent leaves the list, so a rebuilt tree does not check all its children
+            // again. One checked through its children is not added: a rebuilt tree would check
+            // children the user never checked (e.g. those a search had hidden).
+            if (!node.Parent.Checked)
+            {
+                _selectedNodes = _selectedNodes.Where(o => o.Tag != node.Parent.Tag).ToList();
+            }
+
             updateParent(node.Parent, checkedValue);
         }
 
