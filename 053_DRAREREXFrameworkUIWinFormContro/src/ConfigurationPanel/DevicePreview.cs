@@ -92,9 +92,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 
 			_topControl = topControl;
 
+			if (_topControl != null)
+				_topControl.BeforeMouseEvent += topControl_BeforeMouseEvent;
+
 			if (_topControl != null && _previewControl != null)
 			{
-				_topControl.BeforeMouseEvent += topControl_BeforeMouseEvent;
 				// Re-adding the preview is what places the new top control in the layout.
 				SetPreviewSource(_previewControl);
 			}
@@ -592,12 +594,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
 			if (!zoomOperationsAvailable())
 				return;
 
-			// The drag flag is cleared here only while zoomed. When not zoomed it stays set until
-			// the next mouse-down, leave or enter.
-			if (_previewControl.ZoomStrategy.IsZoomed())
-			{
-				stopMouseDrag();
-			}
+			// The drag flag is cleared on every button release, zoomed or not.
+			stopMouseDrag();
 		}
 
 		private void previewControl_MouseDown(object sender, MouseEventArgs e)
