@@ -30,7 +30,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         {
             if (ReferenceEquals(dockStyle1, null))
             {
-                return false;
+                return ReferenceEquals(dockStyle2, null);
             }
 
             return dockStyle1.Equals(dockStyle2);
@@ -93,7 +93,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         {
             if (ReferenceEquals(sortMode1, null))
             {
-                return false;
+                return ReferenceEquals(sortMode2, null);
             }
 
             return sortMode1.Equals(sortMode2);
