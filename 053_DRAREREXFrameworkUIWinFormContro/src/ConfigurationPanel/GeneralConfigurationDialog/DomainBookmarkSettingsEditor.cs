@@ -923,6 +923,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             this.BorderStyle = BorderStyle.FixedSingle;
             this.Controls.Add(this._categoriesLayoutPanel);
             this.Controls.Add(this._categoriesHeaderLabel);
+            this.Controls.Add(this._substrateLayoutPanel);
+            this.Controls.Add(this._generalParametersLabel);
             this.MinimumSize = new Size(SETTING_PANEL_DEFAULT_WIDTH, 2);
             this.Name = "DomainBookmarkSettingsEditor";
             this.Size = new Size(548, 429);
