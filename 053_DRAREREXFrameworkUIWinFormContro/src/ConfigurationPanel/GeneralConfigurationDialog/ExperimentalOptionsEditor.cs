@@ -306,6 +306,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			SetBinding(_monitorMainThreadCheckBox.DataBindings, "Checked", DataSource, BIND_PROPERTY_MONITOR_MAIN_THREAD);
 			SetBinding(_showPARSearchCheckBox.DataBindings, "Checked", DataSource, BIND_PROPERTY_SHOW_PAR_SEARCH);
 			SetBinding(DataBindings, BIND_PROPERTY_MAX_EVENTS_COUNT, DataSource, BIND_PROPERTY_MAX_EVENTS_COUNT);
+			SetBinding(DataBindings, BIND_PROPERTY_GREEN_STREAM_SCALE_RATIO, DataSource, BIND_PROPERTY_GREEN_STREAM_SCALE_RATIO);
 			SetBinding(_preserveTimelineRangeAfterActionsCheckBox.DataBindings, "Checked", DataSource, BIND_PROPERTY_PRESERVE_TIMELINE_RANGE_AFTER_ACTIONS);
 			SetBinding(_liveSnapshotExportFromArchiveCheckBox.DataBindings, "Checked", DataSource, BIND_PROPERTY_LIVE_SNAPSHOT_EXPORT_FROM_ARCHIVE);
 
