@@ -152,9 +152,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
                 // Moving the left edge shifts X and changes Width by the opposite amount, so the
                 // right edge stays put.
                 if ((_dragType & DragType.WIDTH_LEFT) == DragType.WIDTH_LEFT) bounds = new Rectangle(_startBounds.X + e.Location.X - _mouseDownLocation.X, _movingArea.Bounds.Y, _startBounds.Width - e.Location.X + _mouseDownLocation.X, _movingArea.Bounds.Height);
-                if ((_dragType & DragType.HEIGHT_TOP) == DragType.HEIGHT_TOP) bounds = new Rectangle(_movingArea.Bounds.X, _startBounds.Y + e.Location.Y - _mouseDownLocation.Y, _movingArea.Bounds.Width, _startBounds.Height - e.Location.Y + _mouseDownLocation.Y);
-                if ((_dragType & DragType.WIDTH_RIGHT) == DragType.WIDTH_RIGHT) bounds = new Rectangle(_movingArea.Bounds.X, _movingArea.Bounds.Y, _startBounds.Width + e.Location.X - _mouseDownLocation.X, _movingArea.Bounds.Height);
-                if ((_dragType & DragType.HEIGHT_BOTTOM) == DragType.HEIGHT_BOTTOM) bounds = new Rectangle(_movingArea.Bounds.X, _movingArea.Bounds.Y, _movingArea.Bounds.Width, _startBounds.Height + e.Location.Y - _mouseDownLocation.Y);
+                if ((_dragType & DragType.HEIGHT_TOP) == DragType.HEIGHT_TOP) bounds = new Rectangle(bounds.X, _startBounds.Y + e.Location.Y - _mouseDownLocation.Y, bounds.Width, _startBounds.Height - e.Location.Y + _mouseDownLocation.Y);
+                if ((_dragType & DragType.WIDTH_RIGHT) == DragType.WIDTH_RIGHT) bounds = new Rectangle(bounds.X, bounds.Y, _startBounds.Width + e.Location.X - _mouseDownLocation.X, bounds.Height);
+                if ((_dragType & DragType.HEIGHT_BOTTOM) == DragType.HEIGHT_BOTTOM) bounds = new Rectangle(bounds.X, bounds.Y, bounds.Width, _startBounds.Height + e.Location.Y - _mouseDownLocation.Y);
                 // Clips the box to the editor's own Bounds. These are in parent coordinates, so
                 // the clip is exact only when the editor sits at 0,0.
                 bounds = Rectangle.Intersect(Bounds, bounds);
