@@ -49,6 +49,22 @@ namespace WinFormControls.Tests
             }
         }
 
+        [Test]
+        public void OnlyTheSelectedDeviceIsHighlighted()
+        {
+            var keyboard = Device("Keyboard");
+            var joystick = Device("Joystick");
+            using (var list = new HkDevicesListControl { Devices = new List<IHotKeyDevice> { keyboard, joystick }, NewDevices = new List<IHotKeyDevice>() })
+            {
+                var buttons = list.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<HkDeviceButton>().ToList();
+                list.SelectedItem = keyboard;
+                list.SelectedItem = joystick;
+                var highlight = DRAREREX.Framework.UI.OEM.OemUiTuning.LightBlueSteelColor;
+                Assert.That(buttons.Single(b => b.HkDevice == joystick).Controls[0].BackColor, Is.EqualTo(highlight));
+                Assert.That(buttons.Single(b => b.HkDevice == keyboard).Controls[0].BackColor, Is.Not.EqualTo(highlight));
+            }
+        }
+
         private static IHotKeyDevice Device(string name) =>
             Mock.Of<IHotKeyDevice>(d => d.LocalizedName == name && d.IsDeviceBinded && d.IsDeletable);
     }

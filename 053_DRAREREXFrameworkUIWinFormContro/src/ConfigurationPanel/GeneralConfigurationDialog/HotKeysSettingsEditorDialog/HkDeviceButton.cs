@@ -23,6 +23,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         public const string DIALOG_SKIN = "{7613F5A5-1013-4964-93D3-B6D65732B577}";
 
         private bool _isColorSet = false;
+        private Color _defaultPanelColor;
 
         public HkDeviceButton(IHotKeyDevice hkDevice)
         {
@@ -92,12 +93,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         {
             if (!_isColorSet)
             {
-
+                _defaultPanelColor = firstLayoutPanel.BackColor;
                 _isColorSet = true;
 
             }
 
-            firstLayoutPanel.BackColor = OemUiTuning.LightBlueSteelColor;
+            firstLayoutPanel.BackColor = isSelected ? OemUiTuning.LightBlueSteelColor : _defaultPanelColor;
         }
         #endregion
     
