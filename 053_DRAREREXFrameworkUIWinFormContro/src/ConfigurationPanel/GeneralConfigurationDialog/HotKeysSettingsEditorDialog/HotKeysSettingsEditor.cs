@@ -156,7 +156,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			// Restored after SetBindings, when handlers are attached again, so each assignment
 			// refreshes the grid for the restored device and command type.
 			SelectedDevice = _lastSelectedDevice;
-			SelectedCommandType = _lastSelectedCommandType;
+			if( _lastSelectedCommandType != null )
+				SelectedCommandType = _lastSelectedCommandType;
 			Refresh();
 		}
 
