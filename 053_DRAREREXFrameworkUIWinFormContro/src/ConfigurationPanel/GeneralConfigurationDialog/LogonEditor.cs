@@ -128,9 +128,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
 			// When the option is unavailable the box stays enabled only if it is already checked
 			// and the user is admin, so an admin under UAC can still clear it.
-			if (!_useAsShellCheckBox.Checked || !isCurrentUserAdmin) {
-				_useAsShellCheckBox.Enabled = false;
-			}
+			_useAsShellCheckBox.Enabled = _useAsShellCheckBox.Checked && isCurrentUserAdmin;
 		}
 
 		private void setLocalization()
