@@ -722,7 +722,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             _addMapProviderComboBox.Location = new Point(3, 3);
             _addMapProviderComboBox.Margin = new Padding(0);
             _addMapProviderComboBox.Name = "_addMapProviderComboBox";
-            _addMapProviderComboBox.Sorted = true;
+            _addMapProviderComboBox.Sorted = false;
             _addMapProviderComboBox.TabIndex = 0;
             // 
             // _addMapProviderPanel
