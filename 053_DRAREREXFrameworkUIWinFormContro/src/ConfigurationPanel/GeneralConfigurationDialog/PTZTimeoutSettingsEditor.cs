@@ -75,9 +75,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             SetBinding(_joystickDeviceSensitivity.DataBindings, "Value", DataSource, BIND_PROPERTY_JOYSTICK_DEVICE_SENSITIVITY);
             _ptzMaxIdleTimeInSecondsNumeric.ValueChanged += ptzMaxIdleTimeInSecondsNumeric_ValueChanged;
             _isShowControllingUserInfo.CheckedChanged += isShowControllingUserInfo_ValueChanged;
-            // Text changes fire while the user types, before the numeric value commits, so
-            // observers hear about edits early.
-            _joystickDeviceSensitivity.TextChanged += deviceSensitivity_TextChanged;
+            // Value changes fire once the numeric value commits, so observers see the
+            // new value.
+            _joystickDeviceSensitivity.ValueChanged += deviceSensitivity_TextChanged;
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         /// </summary>
         protected override void ClearBindings()
         {
-            _joystickDeviceSensitivity.TextChanged -= deviceSensitivity_TextChanged;
+            _joystickDeviceSensitivity.ValueChanged -= deviceSensitivity_TextChanged;
             _ptzMaxIdleTimeInSecondsNumeric.ValueChanged -= ptzMaxIdleTimeInSecondsNumeric_ValueChanged;
             _isShowControllingUserInfo.CheckedChanged -= isShowControllingUserInfo_ValueChanged;
             _joystickDeviceSensitivity.DataBindings.Clear();
