@@ -876,6 +876,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 			((System.ComponentModel.ISupportInitialize)(_dataGridView)).EndInit();
 			_tableLayoutPanel2.ResumeLayout(false);
 			_tableLayoutPanel2.PerformLayout();
+			_tableLayoutPanel3.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this)).EndInit();
 			ResumeLayout(false);
 			PerformLayout();
