@@ -6,8 +6,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
     public class PortTypeConvertor : StringConverter
     {
         /// <summary>
-        /// Only the int-to-string direction is overridden. Converting text back into a port is left
-        /// entirely to StringConverter.
+        /// Converts a port between its int value and its text form. Empty text stands for port 0.
         /// </summary>
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value,
             System.Type destinationType)
@@ -18,6 +17,18 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
             // Otherwise pass to base conversion...
             return base.ConvertTo(context, culture, value, destinationType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            // Convert text back to an int port value...
+            if (value is string)
+            {
+                string text = ((string)value).Trim();
+                return text.Length == 0 ? 0 : int.Parse(text, NumberStyles.Integer, culture);
+            }
+
+            return base.ConvertFrom(context, culture, value);
         }
     }
 }
