@@ -134,6 +134,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
                                 var row = _zoneListDataGrid.Rows[change.CurrentIndex];
                                 row.Cells[_zoneNameColumn.Name].Value = timeZone.DisplayName;
                                 row.Tag = timeZone;
+                                updateStatus(timeZone, row);
                                 timeZone.EditingStatusChanged += timeZone_EditingStatusChanged;
                                 // The first Add that arrives after the add button is clicked
                                 // becomes the current row, whichever zone it carries. The flag is
@@ -166,6 +167,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
                                 if (change.Current.Id == selectedItemId)
                                     _zoneListDataGrid.CurrentCell = _zoneListDataGrid.Rows[change.CurrentIndex].Cells[1];
+                                change.Current.EditingStatusChanged -= timeZone_EditingStatusChanged;
                                 change.Current.EditingStatusChanged += timeZone_EditingStatusChanged;
                                 break;
                             }
