@@ -507,7 +507,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             {
                 _endColumn.CellValueChanged(getIntervalLength(_startColumn, _endColumn, e), e.RowIndex, editedInterval);
                 onTimeRangeUpdated();
-                onTimeRangeSelected(new DateTime(1, 1, 1, editedInterval.Start.Hour, 0, 0), editedInterval.Start);
+                var endTime = editedInterval.Start + editedInterval.Length;
+                onTimeRangeSelected(new DateTime(1, 1, 1, endTime.Hour, 0, 0), endTime);
                 return;
             }
 
@@ -712,6 +713,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
 
         private void addNewRangeButton_Click(object sender, EventArgs e)
         {
+            if (_scheduledRecordingZone == null)
+            {
+                return;
+            }
             createInterval();
         }
 
