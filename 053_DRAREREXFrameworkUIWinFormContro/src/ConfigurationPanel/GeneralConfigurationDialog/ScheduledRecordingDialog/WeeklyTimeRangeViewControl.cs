@@ -228,7 +228,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             if (finishTime.Day != startTime.Day)
             {
                 setSelectedRange(new ScheduledRecordingRangeItem(interval.Id, dayOfWeekID, startTime, ScheduledRecordingRangeItem.MaxTime), dayOfWeek);
-                setSelectedRange(new ScheduledRecordingRangeItem(interval.Id, dayOfWeekID, ScheduledRecordingRangeItem.MinTime, finishTime), Week.GetNextDay(dayOfWeek));
+                setSelectedRange(new ScheduledRecordingRangeItem(interval.Id, dayOfWeekID, ScheduledRecordingRangeItem.MinTime, finishTime.AddDays(-1)), Week.GetNextDay(dayOfWeek));
             }
             else if (interval.Length.Hours > 0 || interval.Length.Minutes > 0 || interval.Length == TimeSpan.FromDays(1))
             {
