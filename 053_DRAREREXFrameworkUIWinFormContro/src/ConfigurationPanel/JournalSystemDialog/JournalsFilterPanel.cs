@@ -440,6 +440,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
                 TabIndex = 1,
                 ShowTime = true
             };
+            ((PersianDateTimePicker) _dtpFrom).ValueChanged += this.datetime_ValueChanged;
             _grpFilterParameters.InnerPanel.Controls.Add(_dtpFrom);
 
             _dtpTo = new PersianDateTimePicker
@@ -450,6 +451,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
                 TabIndex = 1,
                 ShowTime = true
             };
+            ((PersianDateTimePicker) _dtpTo).ValueChanged += this.datetime_ValueChanged;
             _grpFilterParameters.InnerPanel.Controls.Add(_dtpTo);
         }
 
