@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
         public new JournalsDialogBindingSource DataSource
         {
             get => (JournalsDialogBindingSource)base.DataSource;
-            // Hides the base property so every assignment also resizes non-fill columns; fill
+            // Hides the base property so every assignment also resizes auto-sized non-fill columns; fill
             // columns are skipped because their width comes from remaining space.
             protected set
             {
@@ -26,9 +26,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
                 for (int i = Columns.Count - 1; i >= 0; i--)
                 {
                     var column = Columns[i];
-                    if (column.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill)
+                    var mode = column.InheritedAutoSizeMode;
+                    if (mode == DataGridViewAutoSizeColumnMode.Fill || mode == DataGridViewAutoSizeColumnMode.None)
                         continue;
-                    AutoResizeColumn(i, column.AutoSizeMode);
+                    AutoResizeColumn(i, mode);
                 }
             }
         }
