@@ -520,10 +520,18 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
 
         private void setFilter(SystemJournalFilter filter)
         {
-            // A missing bound becomes the edge of the current culture's calendar range, so an open
-            // filter reads back as the widest span the pickers accept.
-            setDateTimeValue(_dtpFrom, filter.StartDate ?? CultureInfo.CurrentCulture.DateTimeFormat.Calendar.MinSupportedDateTime);
-            setDateTimeValue(_dtpTo, filter.EndDate ?? CultureInfo.CurrentCulture.DateTimeFormat.Calendar.MaxSupportedDateTime);
+            // A missing bound becomes the edge of the current culture's calendar range, kept within
+            // the default picker's own range, so an open filter reads back as the widest span the
+            // pickers accept.
+            var minDate = CultureInfo.CurrentCulture.DateTimeFormat.Calendar.MinSupportedDateTime;
+            var maxDate = CultureInfo.CurrentCulture.DateTimeFormat.Calendar.MaxSupportedDateTime;
+            if (_calendarType != CalendarType.Persian)
+            {
+                minDate = minDate < DateTimePicker.MinimumDateTime ? DateTimePicker.MinimumDateTime : minDate;
+                maxDate = maxDate > DateTimePicker.MaximumDateTime ? DateTimePicker.MaximumDateTime : maxDate;
+            }
+            setDateTimeValue(_dtpFrom, filter.StartDate ?? minDate);
+            setDateTimeValue(_dtpTo, filter.EndDate ?? maxDate);
             _cbToAddNewEventsIntoSearchResults.Checked = filter.ShouldProcessNewEvents;
             _txtSearchKeyword.Text = filter.SearchKeyword;
 
