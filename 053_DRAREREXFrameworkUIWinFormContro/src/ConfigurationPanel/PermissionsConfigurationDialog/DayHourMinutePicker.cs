@@ -112,8 +112,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 				if (isOutOfRange(totalMinutes))
 				{
 					clampAndUpdateControls(totalMinutes);
+					totalMinutes = clampValue(totalMinutes);
 				}
-				else if (totalMinutes != _value)
+				if (totalMinutes != _value)
 				{
 					// Set directly rather than through Value so the fields being edited are not
 					// rewritten.
@@ -183,12 +184,16 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 			// hour change can carry on into days.
 			if (_minutesUpDown.Value >= _minutesUpDown.Maximum)
 			{
+				_isUpdatingControls = true;
 				_minutesUpDown.Value = 0;
+				_isUpdatingControls = false;
 				_hoursUpDown.Value++;
 			}
 			else if (_minutesUpDown.Value < 0)
 			{
+				_isUpdatingControls = true;
 				_minutesUpDown.Value = _minutesUpDown.Maximum - 1;
+				_isUpdatingControls = false;
 				_hoursUpDown.Value--;
 			}
 		}
@@ -200,24 +205,28 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 		{
 			if (_hoursUpDown.Value >= _hoursUpDown.Maximum)
 			{
+				_isUpdatingControls = true;
 				_hoursUpDown.Value = 0;
+				_isUpdatingControls = false;
 				_daysUpDown.Value++;
 			}
 			else if (_hoursUpDown.Value < 0 && _daysUpDown.Value > 0)
 			{
+				_isUpdatingControls = true;
 				_hoursUpDown.Value = _hoursUpDown.Maximum - 1;
+				_isUpdatingControls = false;
 				_daysUpDown.Value--;
 			}
 		}
 
 		private void handleDaysUnderflow()
 		{
-			// With no days or hours, minutes below the minimum are lifted to it.
+			// With no days or hours, minutes below the minimum lift the fields to the minimum.
 			if (_daysUpDown.Value <= 0 &&
 				_hoursUpDown.Value <= 0 &&
 				_minutesUpDown.Value < MinValueInMinutes)
 			{
-				_minutesUpDown.Value = MinValueInMinutes;
+				clampAndUpdateControls(MinValueInMinutes);
 			}
 		}
 
