@@ -132,12 +132,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
             _textBoxLoginAttribute.Text = DataSource?.UserNameAttribute ?? string.Empty;
             _textBoxDnAttribute.Text = DataSource?.DnAttribute ?? string.Empty;
 
-            // setSearchModeValues reads DataSource.SearchModeValues directly, so this call needs a
-            // non-null DataSource.
+            // setSearchModeValues reads DataSource.SearchModeValues, which is null when no
+            // DataSource is bound.
             setSearchModeValues();
             _comboBoxSearchMode.SelectedValue = DataSource?.SearchMode;
             
             setRolesValues();
+            if (_availableRoles != null) setGroupRoles();
             // Setting the template selection here, before its handler is attached, keeps the
             // stored login and DN attributes from being replaced with the template defaults.
             setLdapTemplates();
@@ -156,7 +157,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
             _textBoxLoginAttribute.TextChanged += textBoxLoginAttribute_TextChanged;
             _textBoxDnAttribute.TextChanged += textBoxDnAttribute_TextChanged;
             _comboBoxSearchMode.SelectedIndexChanged += comboBoxSearchMode_SelectedIndexChanged;
-            DataSource.PropertyChanged += DataSource_PropertyChanged;
+            if (DataSource != null) DataSource.PropertyChanged += DataSource_PropertyChanged;
             _groupLdapSynchronizationSettingsControl.GroupsChanged += groupLdapSynchronizationSettingsControlGroupsChanged;
             _comboBoxLdapTemplates.SelectedIndexChanged += comboBoxLdapTemplates_SelectedIndexChanged;
         }
@@ -388,7 +389,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
         {
             _comboBoxSearchMode.DisplayMember = "First";
             _comboBoxSearchMode.ValueMember = "Second";
-            _comboBoxSearchMode.DataSource = DataSource.SearchModeValues;
+            _comboBoxSearchMode.DataSource = DataSource?.SearchModeValues;
             
             setSearchFilterEnabled();
             setGroupLdapSyncSettingsVisible();
