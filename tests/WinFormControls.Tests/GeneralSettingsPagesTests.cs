@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts;
@@ -19,8 +17,7 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// Pages of the client's settings (111's general tab): the domain's bookmark page, the regional page and the
-    /// connection list's port.
+    /// Pages of the client's settings (111's general tab): the domain's bookmark page and the regional page.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class GeneralSettingsPagesTests
@@ -56,6 +53,18 @@ namespace WinFormControls.Tests
             using (var editor = new DomainBookmarkSettingsEditor())
             {
                 Assert.That(all(editor).Select(c => c.Name), Is.SupersetOf(new[] { "_generalParametersLabel", "_maxDurationHoursNumeric" }));
+            }
+        }
+
+        [Test]
+        public void TheRegionalPageOpensWithAStoredPersianCalendar()
+        {
+            _settings.SetupGet(s => s.CultureName).Returns("en-US");
+            _settings.SetupGet(s => s.CalendarType).Returns(CalendarType.Persian);
+            using (var editor = new RegionalSettingsEditor())
+            {
+                var calendar = all(editor).OfType<ComboBox>().Single(c => c.Name == "_calendarComboBox");
+                Assert.That(((CalendarTypeWrapper)calendar.SelectedItem).CurrentType, Is.EqualTo(CalendarType.Persian));
             }
         }
 

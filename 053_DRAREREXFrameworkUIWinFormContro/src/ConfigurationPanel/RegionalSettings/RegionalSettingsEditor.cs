@@ -153,7 +153,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSetti
             // the "First" member, which is the culture name.
             _languageComboBox.SelectedValue = currentCulture.Name;
             
-            _calendarComboBox.DataSource = getCalendarTypes();
+            var storedCalendarType = new CalendarTypeWrapper(_configStorage.CalendarType).CurrentType;
+            _calendarComboBox.DataSource = storedCalendarType == CalendarType.Persian
+                ? getCalendarTypes().Concat(new[] { new CalendarTypeWrapper(storedCalendarType) }).ToList()
+                : getCalendarTypes();
             _calendarComboBox.DisplayMember = "DisplayName";
             _calendarComboBox.ValueMember = "CurrentType";
             // The calendar list is bound with CurrentType as its value, so the stored calendar
@@ -180,8 +183,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSetti
         }
 
         /// <summary>
-        /// Persian is left out of the choices, so it can still be in storage yet never offered in
-        /// the list.
+        /// Persian is left out of the choices; InitializeSettings adds it only when it is the
+        /// stored type.
         /// </summary>
         private static IEnumerable<CalendarTypeWrapper> getCalendarTypes()
         {
