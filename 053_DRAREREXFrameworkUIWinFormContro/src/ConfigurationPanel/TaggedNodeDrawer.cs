@@ -107,6 +107,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
             {
                 drawTaggedBackground(e);
             }
+            else
+            {
+                e.DrawDefault = true;
+            }
         }
 
         private void drawUnderline(DrawTreeNodeEventArgs e)
