@@ -55,9 +55,10 @@ namespace DRAREREX.Framework.UI.WinFormControls
         {
             control.Enabled = false;
 
-            // Enabled is forced back to false only when visibility changes, not when Enabled
+            // Enabled is forced back to false when visibility changes and when Enabled
             // itself is changed.
             control.VisibleChanged += SetNotEnabledPermanently_control_VisibleChanged;
+            control.EnabledChanged += SetNotEnabledPermanently_control_VisibleChanged;
         }
 
         private static void SetNotEnabledPermanently_control_VisibleChanged(object sender, System.EventArgs e)
