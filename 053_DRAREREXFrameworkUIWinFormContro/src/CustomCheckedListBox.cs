@@ -41,6 +41,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 base.OnDrawItem(e);
                 return;
             }
+            e.DrawBackground();
             // A null CheckedImage with a checked item makes btn null and DrawImage fails.
             Bitmap btn = GetItemChecked(e.Index) ? CheckedImage : NormalImage;
             e.Graphics.DrawImage(btn, new Rectangle(e.Bounds.X, e.Bounds.Y, btn.Width, btn.Height));
