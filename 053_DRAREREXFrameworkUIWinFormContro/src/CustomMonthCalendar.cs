@@ -349,7 +349,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
                         weekNumber = timeSpan.Days / 7;
                         dayNumber = timeSpan.Days % 7;
 
-                        var r = new Rectangle(dayNumber * dayDimension + LEFT_RIGHT_MONTH_OFFSET, top + weekNumber * weekDimension, dayDimension, weekDimension);
+                        var r = new Rectangle((ShowWeekNumbers ? dayNumber + 1 : dayNumber) * dayDimension + LEFT_RIGHT_MONTH_OFFSET, top + weekNumber * weekDimension, dayDimension, weekDimension);
                         g.DrawRectangle(_rectanglePen, r);
                     }                
                 }
