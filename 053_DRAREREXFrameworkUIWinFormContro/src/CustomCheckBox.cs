@@ -73,12 +73,13 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
             StringFormat stringFormat = getStringFormat();
             // Checked wins, then indeterminate, then pressed, then hovered. A null bitmap for the
-            // chosen state makes the btn.Width calls below throw.
+            // chosen state falls back to NormalImage.
             Bitmap btn = CheckState == CheckState.Checked ? CheckedImage :
                                             CheckState == CheckState.Indeterminate ? IndeterminateImage :
                                                 _pressed ? PressedImage :
                                                     _hovered ? HoverImage :
                                                                 NormalImage;
+            btn = btn ?? NormalImage;
 
             // The parent background has to come first, or it would overdraw the glyph and text.
             paintParentBackground(e);

@@ -42,8 +42,9 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 return;
             }
             e.DrawBackground();
-            // A null CheckedImage with a checked item makes btn null and DrawImage fails.
+            // A null CheckedImage with a checked item falls back to NormalImage.
             Bitmap btn = GetItemChecked(e.Index) ? CheckedImage : NormalImage;
+            btn = btn ?? NormalImage;
             e.Graphics.DrawImage(btn, new Rectangle(e.Bounds.X, e.Bounds.Y, btn.Width, btn.Height));
             // draw text
             Rectangle textBound = new Rectangle((e.Bounds.X + btn.Width + 3), e.Bounds.Y, (Width - btn.Width - 3), Height);

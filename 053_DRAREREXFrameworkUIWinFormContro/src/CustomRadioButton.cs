@@ -69,11 +69,12 @@ namespace DRAREREX.Framework.UI.WinFormControls
             using (StringFormat stringFormat = getStringFormat())
             {
                 // Priority is checked, then pressed, then hovered, then normal. A state whose
-                // bitmap is null makes btn null, and btn.Width then throws.
+                // bitmap is null falls back to NormalImage.
                 Bitmap btn = Checked ? CheckedImage :
                                             _pressed ? PressedImage :
                                                 _hovered ? HoverImage :
                                                             NormalImage;
+                btn = btn ?? NormalImage;
 
                 // The background must be painted before the bitmap and text, or it would cover
                 // them.
