@@ -215,8 +215,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.DeviceActivationWizardView
 			{
 				// These are disposed only on the components branch; the designer always creates
 				// components, so the branch is taken on normal disposal.
-				_headerInfoFont.Dispose();
-				_headerInfoBrush.Dispose();
+				if (_headerInfoFont != null) _headerInfoFont.Dispose();
+				if (_headerInfoBrush != null) _headerInfoBrush.Dispose();
 				components.Dispose();
 			}
 
