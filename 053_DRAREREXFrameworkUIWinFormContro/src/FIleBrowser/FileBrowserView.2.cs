@@ -181,7 +181,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
 
         private void cmbFileFilters_SelectedIndexChanged(object sender, EventArgs e)
         {
-            onCurrentFilterChanged(_cmbFileFilters.SelectedValue.ToString());
+            if (_cmbFileFilters.SelectedValue != null)
+                onCurrentFilterChanged(_cmbFileFilters.SelectedValue.ToString());
         }
 
         private void fileView_MouseClick(object sender, MouseEventArgs e)

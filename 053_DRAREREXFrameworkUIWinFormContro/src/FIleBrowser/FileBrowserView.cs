@@ -219,7 +219,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.FIleBrowser
 
 		private void cmbFileFilters_SelectedIndexChanged(Object sender, EventArgs e)
 		{
-			onCurrentFilterChanged(_cmbFileFilters.SelectedValue.ToString());
+			if (_cmbFileFilters.SelectedValue != null)
+				onCurrentFilterChanged(_cmbFileFilters.SelectedValue.ToString());
 		}
 
 		private void fileView_SelectedIndexChanged(Object sender, EventArgs e)
