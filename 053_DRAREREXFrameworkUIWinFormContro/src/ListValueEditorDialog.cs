@@ -46,7 +46,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             // Items are sorted by display text and null pairs are skipped; an entry starts ticked
             // when its value equals one of the starting values.
             if (lookup != null)
-                lookup.OrderBy(x => x.Second).ForEach(pair =>
+                lookup.Where(x => x != null).OrderBy(x => x.Second).ForEach(pair =>
                 {
                     if (pair != null)
                         _items.Add(new CheckedListBoxItem(pair.First, pair.Second, _originalValues.Any(x => x.Equals(pair.First)), true));
