@@ -50,9 +50,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ListView
 
         private void dataSource_CollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Replace is not mapped, so replacing an item raises no ListChanged.
+            // Replace is reported as ItemChanged at the new starting index.
             switch (e.Action)
             {
+                case NotifyCollectionChangedAction.Replace:
+                    CallHelper.Call(this, ListChanged, new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged, e.NewStartingIndex));
+                    break;
                 case NotifyCollectionChangedAction.Add:
                     CallHelper.Call(this, ListChanged, new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemAdded, e.NewStartingIndex));
                     break;
