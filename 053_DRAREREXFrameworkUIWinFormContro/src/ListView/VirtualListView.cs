@@ -303,10 +303,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ListView
                     invalidLast = e.OldStartingIndex;
                     break;
                 case NotifyCollectionChangedAction.Move:
-                    // First the moved item itself is shifted straight to its new index. The rows
-                    // in between are then shifted by one towards the gap. For example, moving row
-                    // 2 to row 5 shifts rows 3..5 by -1.
-                    invalidateExistingItems(e.OldStartingIndex, e.OldStartingIndex, e.NewStartingIndex - e.OldStartingIndex, invalidFirst, invalidLast);
+                    // First the moved item's own panel is marked invalid, so it is recycled and
+                    // bound again at its new index. The rows in between are then shifted by one
+                    // towards the gap. For example, moving row 2 to row 5 shifts rows 3..5 by -1.
+                    invalidFirst = e.OldStartingIndex;
+                    invalidLast = e.OldStartingIndex;
                     first = Math.Min(e.OldStartingIndex + 1, e.NewStartingIndex);
                     last = Math.Max(e.OldStartingIndex - 1, e.NewStartingIndex);
                     indexChange = Math.Sign(e.OldStartingIndex - e.NewStartingIndex);
