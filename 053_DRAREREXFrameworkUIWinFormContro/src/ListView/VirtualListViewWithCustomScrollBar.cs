@@ -21,6 +21,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ListView
         #endregion
         public VirtualListViewWithCustomScrollBar()
         {
+            InitializeComponent();
+            ParentChanged += parent_Changed;
         }
         
         /// <summary>
@@ -50,6 +52,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ListView
         /// </summary>
         private void parent_Updated(object sender, EventArgs e)
         {
+            if (Parent == null) return;
             _vertical.Height = Parent.Height;
         }
 

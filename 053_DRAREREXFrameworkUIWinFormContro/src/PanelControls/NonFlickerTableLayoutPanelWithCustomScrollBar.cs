@@ -24,6 +24,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.PanelControls
 
         public NonFlickerTableLayoutPanelWithCustomScrollBar()
         {
+            InitializeComponent();
+            ParentChanged += parent_Changed;
         }
 
         /// <summary>
@@ -51,6 +53,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.PanelControls
         /// </summary>
         private void parent_Updated(object sender, EventArgs e)
         {
+            if (Parent == null) return;
             _vertical.Height = Parent.Height;
         }
 
