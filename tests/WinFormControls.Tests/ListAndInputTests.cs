@@ -1,9 +1,12 @@
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.NumericControl;
 using DRAREREX.Framework.UI.WinFormControls.ListView;
+using DRAREREX.Framework.UI.WinFormControls.NumericControl;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Moq;
 using NUnit.Framework;
@@ -11,7 +14,7 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// Editing in the configuration lists and fields: a row moved in a list.
+    /// Editing in the configuration lists and fields: a row moved in a list and a number typed into a numeric field.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ListAndInputTests
@@ -41,6 +44,19 @@ namespace WinFormControls.Tests
             finally
             {
                 ServiceLocator.UnregisterInstance<IGlobalEvents>();
+            }
+        }
+
+        [Test]
+        public void ANumberTooLongForADecimalIsRefusedLikeAnyOtherBadInput()
+        {
+            using (var container = new Container())
+            {
+                var field = new InputNumberComponent(container) { LegitimateValues = new NumericLegitimateValues(0, 1000) };
+                field.Text = "5";
+
+                Assert.That(() => field.Text = new string('9', 30), Throws.Nothing);
+                Assert.That(field.Text, Is.EqualTo("5"));
             }
         }
     }

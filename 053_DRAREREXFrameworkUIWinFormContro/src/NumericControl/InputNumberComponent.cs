@@ -117,9 +117,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.NumericControl
                     return;                    
                 }
 
-                if (Regex.IsMatch(Text, _context.RegularExpression))
+                decimal parsed;
+                if (Regex.IsMatch(Text, _context.RegularExpression) && decimal.TryParse(Text, out parsed))
                 {
-                    _context.NumericValue = Convert.ToDecimal(Text);
+                    _context.NumericValue = parsed;
                     if (_context.CheckLegitimateValue() == false)
                     {
                         // An out-of-range value is replaced by the bound it crossed, and the caret
