@@ -87,11 +87,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
         }
 
         /// <summary>
-        /// Anything other than a Norvivio.Bl.Config.FileInfo is stored as null.
+        /// The value is stored as given, whatever its type.
         /// </summary>
         void IDropDownUI.SetSelectedValue(object value)
         {
-            _selectedValue = value as Norvivio.Bl.Config.FileInfo;
+            _selectedValue = value;
         }
 
         event global::System.ComponentModel.CancelEventHandler IDropDownUI.Validating
