@@ -7,6 +7,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.NumericControl;
 using DRAREREX.Framework.UI.WinFormControls.ListView;
 using DRAREREX.Framework.UI.WinFormControls.NumericControl;
+using DRAREREX.Framework.UI.WinFormControls.Pickers;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Moq;
 using NUnit.Framework;
@@ -14,7 +15,8 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// Editing in the configuration lists and fields: a row moved in a list and a number typed into a numeric field.
+    /// Editing in the configuration lists and fields: a row moved in a list, a number typed into a numeric field, and
+    /// Enter in a drop-down whose OK is disabled.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ListAndInputTests
@@ -57,6 +59,32 @@ namespace WinFormControls.Tests
 
                 Assert.That(() => field.Text = new string('9', 30), Throws.Nothing);
                 Assert.That(field.Text, Is.EqualTo("5"));
+            }
+        }
+
+        [Test]
+        public void EnterDoesNotCloseADropDownWhoseOkIsDisabled()
+        {
+            using (var dialog = new EnterDialog())
+            {
+                var closed = false;
+                dialog.Closed += (s, e) => closed = true;
+
+                dialog.PressEnter();
+
+                Assert.That(closed, Is.False);
+            }
+        }
+
+        private class EnterDialog : DropDownDialogControl
+        {
+            public EnterDialog() : base(new Control())
+            {
+            }
+
+            public void PressEnter()
+            {
+                ProcessDialogKey(Keys.Enter);
             }
         }
     }

@@ -65,7 +65,9 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization {
         protected override void OnKeyDown(KeyEventArgs e) {
             if (e.KeyCode == Keys.Return) {
                 e.Handled = true;
-                processDialogResult(DialogResult.OK);
+                if (_okButton.Enabled) {
+                    processDialogResult(DialogResult.OK);
+                }
             } else if (e.KeyCode == Keys.Escape) {
                 e.Handled = true;
                 processDialogResult(DialogResult.Cancel);
@@ -78,7 +80,9 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization {
             // Return and Escape are caught here as well as in OnKeyDown because dialog keys reach
             // ProcessDialogKey first when a child control has focus.
             if ((keyData & Keys.KeyCode) == Keys.Return) {
-                processDialogResult(DialogResult.OK);
+                if (_okButton.Enabled) {
+                    processDialogResult(DialogResult.OK);
+                }
                 return true;
             }
 

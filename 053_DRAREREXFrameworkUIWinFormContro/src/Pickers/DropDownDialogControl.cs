@@ -68,7 +68,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
             if (e.KeyCode == Keys.Enter)
             {
                 e.Handled = true;
-                processDialogResult(DialogResult.OK);
+                if (_okButton.Enabled)
+                {
+                    processDialogResult(DialogResult.OK);
+                }
             }
             else if (e.KeyCode == Keys.Escape)
             {
@@ -85,7 +88,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
         {
             if ((keyData & Keys.KeyCode) == Keys.Enter)
             {
-                processDialogResult(DialogResult.OK);
+                if (_okButton.Enabled)
+                {
+                    processDialogResult(DialogResult.OK);
+                }
                 return true;
             }
             if ((keyData & Keys.KeyCode) == Keys.Escape)
