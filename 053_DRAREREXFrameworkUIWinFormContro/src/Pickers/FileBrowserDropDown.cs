@@ -92,7 +92,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
 		protected virtual FileBrowserController CreateFileBrowserController(IFileBrowserView view)
 		{
             // Credentials are passed only when the selected value lies on an SMB share.
-            var smbShare = SelectedValue.IsSmbShare ? new SmbShare {User = SelectedValue.UserName, Password = SelectedValue.Password} : null;
+            var smbShare = SelectedValue != null && SelectedValue.IsSmbShare ? new SmbShare {User = SelectedValue.UserName, Password = SelectedValue.Password} : null;
             
             return new FileBrowserController(view, SelectedValue, FileSystem, FilterDescription, FilterExpression)
 			{
@@ -134,6 +134,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.Pickers
 				return;
 
 			_dialog.Closed -= dialog_Closed;
+			Controls.Remove(_dialog);
+			_dialog.Dispose();
 			_dialog = null;
 		}
 
