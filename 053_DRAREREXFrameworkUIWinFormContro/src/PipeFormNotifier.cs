@@ -182,11 +182,11 @@ namespace DRAREREX.Framework.UI.WinFormControls
         }
         private void SendMessage(string pipeName, Message msg)
         {
-            // "." targets the local machine. Connect without a timeout waits until the server
-            // exists.
+            // "." targets the local machine. Connect waits a bounded time for the server and
+            // throws TimeoutException if it does not appear.
             using (var client = new NamedPipeClientStream(".", pipeName, PipeDirection.Out))
             {
-                client.Connect();
+                client.Connect(1000);
                 var serializer = GetSerializer();
                 using (var sr = new StreamWriter(client))
                 {
