@@ -54,7 +54,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             _selectAllItem.CheckedChanged += selectAllItem_CheckedChanged;
             if (lookup != null)
             {
-                lookup.OrderBy(x => x.Second).
+                lookup.OrderBy(x => x == null ? null : x.Second).
                     ForEach(pair =>
                     {
                         if (pair != null)

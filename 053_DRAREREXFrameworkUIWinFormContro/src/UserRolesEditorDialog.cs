@@ -44,7 +44,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
             if (lookup != null)
             {
-                lookup.OrderBy(x => x.Second)
+                lookup.OrderBy(x => x == null ? null : x.Second)
                     .ForEach(pair =>
                         {
                             if (pair != null)
