@@ -35,9 +35,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.SelectionDrawer
 
         protected void DrawSelection(Graphics graphics, Rectangle drawRect, DrawerColors gradientColors)
         {
-            // A width of zero or less draws nothing. LinearGradientBrush throws for a rectangle
-            // with zero width.
-            if (drawRect.Width > 0)
+            // A width or height of zero or less draws nothing. LinearGradientBrush throws for a rectangle
+            // with zero width or height.
+            if (drawRect.Width > 0 && drawRect.Height > 0)
             {
                 using (var brush = new LinearGradientBrush(drawRect, gradientColors.GradientColorFrom, gradientColors.GradientColorTo, gradientColors.Gradient))
                 {

@@ -57,9 +57,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ArchiveCreationWizardView.Select
         /// </summary>
         protected void DrawSelection(Graphics graphics, Rectangle drawRect, DrawerColors gradientColors)
         {
-            // A zero or negative width is skipped, because a gradient brush cannot be built from
+            // A zero or negative width or height is skipped, because a gradient brush cannot be built from
             // such a rectangle.
-            if (drawRect.Width > 0)
+            if (drawRect.Width > 0 && drawRect.Height > 0)
             {
                 // The brush spans drawRect itself, so the full color range fits within each
                 // painted part.
