@@ -69,6 +69,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.SliceChartControl
             if (drawnPercent < MAX_PERCENT_VALUE)
                 drawSlice(e.Graphics, _freeSpaceColor, MAX_PERCENT_VALUE - drawnPercent, drawnPercent, radius, pointOfCenter);
 
+            base.OnPaint(e);
         }
 
         /// <summary>
@@ -76,6 +77,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.SliceChartControl
         /// </summary>
         protected override void OnSizeChanged(EventArgs e)
         {
+            base.OnSizeChanged(e);
             Invalidate();
         }
 
