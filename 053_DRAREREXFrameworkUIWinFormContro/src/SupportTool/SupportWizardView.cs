@@ -100,6 +100,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.SupportTool
 
         private void applyStyle()
         {
+            if (Style == null)
+            {
+                return;
+            }
             _backButton.FlatStyle =
             _cancelButton.FlatStyle =
             _nextButton.FlatStyle = Style.ButtonsFlatStyle;

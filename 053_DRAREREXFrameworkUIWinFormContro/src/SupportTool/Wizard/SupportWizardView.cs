@@ -77,6 +77,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.SupportTool.Wizard
 
 		private void applyStyle()
 		{
+			if (Style == null)
+			{
+				return;
+			}
 			_backButton.FlatStyle = _cancelButton.FlatStyle = _nextButton.FlatStyle = Style.ButtonsFlatStyle;
 		}
 
