@@ -330,7 +330,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             base.SetBindings();
 
             FilePicker.FileSystem = DataSource.FileSystem;
-            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.UsedSpace);
+            UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(GetShownUsedSpace());
             FreeSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes(DataSource.FreeSpace);
 
             VolumeSpaceSlider.UsedSpacePercent = UsedSpaceToPercent();

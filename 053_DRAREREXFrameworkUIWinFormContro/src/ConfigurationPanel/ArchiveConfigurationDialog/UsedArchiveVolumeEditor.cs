@@ -129,8 +129,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 			// The used bar counts only space taken by other data, so the archive's own bytes are
 			// taken out of UsedSpace. Example: total 1000, used 600, archive 200 gives 400/1000 =
 			// 40%.
-			VolumeSpaceSlider.UsedSpacePercent = CalculatePercentage( DataSource.UsedSpace - DataSource.ArchiveSizeInBytes, DataSource.TotalSpace );
-			UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes( (ulong)( DataSource.UsedSpace - DataSource.ArchiveSizeInBytes ) );
+			long usedByOtherData = DataSource.UsedSpace - DataSource.ArchiveSizeInBytes;
+			VolumeSpaceSlider.UsedSpacePercent = CalculatePercentage( usedByOtherData, DataSource.TotalSpace );
+			UsedSpaceValueLabel.Text = UnitsConverter.FormatSizeAsFloatGigabytes( (ulong)usedByOtherData );
 			// Space this archive could grow into: free space plus what it already holds. With
 			// total 1000, used 600 and archive 200 this is 600, so the archive share shown is
 			// 200/600.
