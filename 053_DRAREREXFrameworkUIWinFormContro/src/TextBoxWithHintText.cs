@@ -18,7 +18,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
         private Font _hintFont;
         private Font _inputFont;
-        private readonly Color _inputColor;
+        private Color _inputColor;
         private String _hintText;
         /// <summary>
         /// Set while a view is being applied, so the Text, Font and ForeColor changes made there do
@@ -37,8 +37,12 @@ namespace DRAREREX.Framework.UI.WinFormControls
             get { return _hintText; }
             set
             {
+                Boolean isEmpty = EditText.Length == 0;
                 _hintText = value;
-                setHintView();
+                if (isEmpty)
+                {
+                    setHintView();
+                }
             }
         }
 
@@ -58,8 +62,8 @@ namespace DRAREREX.Framework.UI.WinFormControls
         {
             _cleanup = new CompositeDisposable();
 
-            // Captured once at construction. OnGotFocus restores this colour when the hint is
-            // cleared.
+            // Captured at construction and updated when ForeColor is set. OnGotFocus restores this
+            // colour when the hint is cleared.
             _inputColor = ForeColor;
 
             createHintFont();
@@ -106,8 +110,15 @@ namespace DRAREREX.Framework.UI.WinFormControls
         {
             set
             {
+                if (!_isSuspend)
+                {
+                    _inputColor = value;
+                }
                 base.ForeColor = value;
-                setHintView();
+                if (Text == HintText)
+                {
+                    setHintView();
+                }
             }
         }
 
@@ -123,7 +134,10 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
             createHintFont();
             createInputFont();
-            setHintView();
+            if (Text == HintText)
+            {
+                setHintView();
+            }
 
             base.OnFontChanged(e);
         }
@@ -173,6 +187,8 @@ namespace DRAREREX.Framework.UI.WinFormControls
             {
                 setHintView();
             }
+
+            base.OnLostFocus(e);
         }
 
         #endregion

@@ -87,5 +87,20 @@ namespace WinFormControls.Tests
                 ProcessDialogKey(Keys.Enter);
             }
         }
+
+        // 053 TextBoxWithHintText (the bookmark settings' new category, the list filters).
+        [Test]
+        public void TextTypedIntoAHintBoxStaysWhenItsColourOrHintChanges()
+        {
+            using (var box = new DRAREREX.Framework.UI.WinFormControls.TextBoxWithHintText { HintText = "<name>" })
+            {
+                box.Text = "Entrance";
+                box.ForeColor = Color.Blue;
+                box.HintText = "<category>";
+
+                Assert.AreEqual("Entrance", box.EditText);
+                Assert.AreEqual(Color.Blue, box.ForeColor);
+            }
+        }
     }
 }

@@ -842,7 +842,6 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             // 
             this._categoryTextBox.Dock = DockStyle.Top;
             this._categoryTextBox.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Italic);
-            this._categoryTextBox.ForeColor = Color.Gray;
             this._categoryTextBox.HintText = "<Enter a name for the new category>";
             this._categoryTextBox.Location = new Point(3, 4);
             this._categoryTextBox.Margin = new Padding(3, 4, 3, 3);
