@@ -40,8 +40,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.TextEditorControl
             get { return _textBox.SelectionLength; }
             set
             {
-                // Only 0 to Length - 1 is applied. Other values are silently ignored.
-                if(value >= 0 && value < _textBox.Text.Length)
+                // Only 0 to Length is applied. Other values are silently ignored.
+                if(value >= 0 && value <= _textBox.Text.Length)
                     _textBox.SelectionLength = value;
             }
         }
