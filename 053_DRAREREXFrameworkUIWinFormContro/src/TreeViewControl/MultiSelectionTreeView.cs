@@ -396,11 +396,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
-			if ((e.KeyCode & Keys.ControlKey) == Keys.ControlKey)
+			if (e.KeyCode == Keys.ControlKey)
 			{
 				_currentKeyProcessor = getKeyProcessor(Keys.ControlKey);
 			}
-			else if ((e.KeyCode & Keys.ShiftKey) == Keys.ShiftKey)
+			else if (e.KeyCode == Keys.ShiftKey)
 			{
 				_currentKeyProcessor = getKeyProcessor(Keys.ShiftKey);
 			}
@@ -535,13 +535,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
 		}
 
 		/// <summary>
-		/// The collection is emptied before BeforeSelectedNodeClear is raised, so handlers already
-		/// see SelectedNodes as empty.
+		/// BeforeSelectedNodeClear is raised before the collection is emptied, so handlers still
+		/// see the nodes in SelectedNodes.
 		/// </summary>
 		public void ClearSelectedNodes()
 		{
-			this._selectedNodes.Clear();
 			this.onBeforeSelectedNodeClear();
+			this._selectedNodes.Clear();
 			base.SelectedNode = null;
 			Invalidate();
 		}
@@ -759,8 +759,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
 				// A node is accepted only if it has the same parent as the first node, or a parent
 				// whose object has the same Type. Parents without an IDisplayableObject tag both
 				// give null types and count as matching.
-				var nextType = (node.Parent.Tag as IDisplayableObject)?.Type;
-				var previousType = (this.ParentNode.Tag as IDisplayableObject)?.Type;
+				var nextType = (node.Parent?.Tag as IDisplayableObject)?.Type;
+				var previousType = (this.ParentNode?.Tag as IDisplayableObject)?.Type;
 				if (nextType != previousType && node.Parent != this.ParentNode)
 				{
 					return;
