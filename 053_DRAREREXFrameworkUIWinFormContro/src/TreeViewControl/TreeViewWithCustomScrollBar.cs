@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.WinFormControls.CustomScrollBar.CustomScrollBarController;
+using DRAREREX.Framework.Utility.Portability;
 
 
 namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
@@ -26,6 +27,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.TreeViewControl
 		/// </summary>
 		public TreeViewWithCustomScrollBar() : base()
 		{
+			InitializeComponent();
+			// The bar reads and sets the tree's native scroll state through user32, which Unix lacks:
+			// there the tree keeps its own scroll bar.
+			if (!PortabilityUtils.IsRunUnderUnix)
+			{
+				ParentChanged += new EventHandler(parent_Changed);
+			}
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
 			// Applies the new styles to the window even if its handle already exists.
 			UpdateStyles();
