@@ -22,5 +22,25 @@ namespace Base.Tests
 
             Assert.That(File.ReadAllText(logFile), Does.Contain("INFO  LogTests - " + marker));
         }
+
+        [Test]
+        public void LogLevelOffTurnsTheLogOff()
+        {
+            // As the client's --log_level off does.
+            Log.ConfigureWithLogger(typeof(Log4NetLoggerFactoryAdapter));
+            var level = Log.CurrentLogLevel;
+            try
+            {
+                Log.SetCurrentLogLevel(LogLevel.OFF);
+
+                Assert.That(Log.WithContext(typeof(LogTests)).IsDebugEnabled, Is.False);
+                Assert.That(Log.CurrentLogLevel, Is.EqualTo(LogLevel.OFF));
+            }
+            finally
+            {
+                Log.SetCurrentLogLevel(level);
+                Log.Shutdown();
+            }
+        }
     }
 }

@@ -52,8 +52,11 @@ namespace DRAREREX.Framework.BaseUtils.Logging
                 {
                     return LogLevel.DEBUG;
                 }
-                // Any root level other than these four, including Off or All, is reported as
-                // TRACE.
+                if (logger.Hierarchy.Root.Level == log4net.Core.Level.Off)
+                {
+                    return LogLevel.OFF;
+                }
+                // Any root level other than these five, including All, is reported as TRACE.
                 return LogLevel.TRACE;
             }
             set
@@ -77,7 +80,10 @@ namespace DRAREREX.Framework.BaseUtils.Logging
                     case LogLevel.DEBUG:
                         logger.Hierarchy.Root.Level = log4net.Core.Level.Debug;
                         break;
-                    // TRACE and every other value, including MAX and OFF, set the root to Trace.
+                    case LogLevel.OFF:
+                        logger.Hierarchy.Root.Level = log4net.Core.Level.Off;
+                        break;
+                    // TRACE and every other value, including MAX, set the root to Trace.
                     default:
                         logger.Hierarchy.Root.Level = log4net.Core.Level.Trace;
                         break;
