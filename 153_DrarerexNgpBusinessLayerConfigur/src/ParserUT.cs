@@ -401,6 +401,22 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
                 recalculateUnitTypeItems( detectorType, 0, ref counter );
         }
 
+        [Test]
+        public void EmptyVideoSourceRefKeepsTheNextReference()
+        {
+            string text = File.ReadAllText( "../../rep/Ipint.Axis.rep" ).Replace( "\"Axis\" version", "\"AxisEmptyRef\" version" )
+                .Replace( "<videoSourceRef id=\"video_source_p1346\">", "<videoSourceRef id=\"video_source_p1346\" /><videoSourceRef id=\"video_source_p1346\">" );
+            var repository = new DeviceInfoRepository();
+            using ( var stream = new MemoryStream( System.Text.Encoding.UTF8.GetBytes( text ) ) )
+                repository.RegisterDeviceInfo( stream );
+            int sources = 0;
+            foreach ( DeviceType deviceType in repository.DeviceTypes )
+                foreach ( var group in ( (RootUnitType)deviceType ).GetGroups )
+                    foreach ( UnitType unitType in ( (RootUnitType)deviceType ).GetGroup( group ) )
+                        sources += unitType is VideoSourceType ? 1 : 0;
+            Assert.AreEqual( 2, sources );
+        }
+
         private void countDevices( FileStream stream, ref PropertyCounter counter )
         {
             var repository = new DeviceInfoRepository();

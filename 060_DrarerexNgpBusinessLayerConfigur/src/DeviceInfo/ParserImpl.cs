@@ -754,7 +754,8 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
             // references. Commits on either side of parseReferences separate runs of
             // videoStreamingRef from runs of detectorRef. The final commit handles the last run
             // when the loop ends on another node.
-            while (reader.Read() && reader.IsStartElement() && (reader.Name == "videoStreamingRef" || reader.Name == "detectorRef"))
+            var isEmptyElement = reader.IsEmptyElement;
+            while (!isEmptyElement && reader.Read() && reader.IsStartElement() && (reader.Name == "videoStreamingRef" || reader.Name == "detectorRef"))
             {
                 if (isCommitCondition(_enumeratedUnitProperty, reader))
                 {
@@ -849,7 +850,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
             getMinMaxDefaultAttributes(reader, ref minCount, ref maxCount, ref defCount);
 
             result.MinCount = minCount;
-            result.DefaultCount = defCount;
+            result.DefaultCount = reader.GetAttribute("defCount") != null ? defCount : minCount;
             result.MaxCount = maxCount;
 
             if (!reader.IsEmptyElement)
@@ -1374,9 +1375,10 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
 
             var dimension = new Size(width, height);
             var displayName = readName(reader);
-            // Moves past the start tag. When the element is empty this lands on the following
-            // node, and the HasValue check then keeps the text empty.
-            reader.Read();
+            // Moves past the start tag. When the element is empty the reader stays on it, and the
+            // HasValue check then keeps the text empty.
+            if (!reader.IsEmptyElement)
+                reader.Read();
 
             var val = string.Empty;
             if (reader.HasValue)
