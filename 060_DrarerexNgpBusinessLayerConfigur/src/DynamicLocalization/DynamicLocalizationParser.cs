@@ -61,9 +61,9 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DynamicLocalization
                         var description = string.Empty;
                         if (!reader.IsEmptyElement)
                         {
-                            // ReadToFollowing is not limited to this element. If this element has
-                            // no description, it can take the description of a later element.
-                            if (reader.ReadToFollowing(descriptionTagName, nsURL))
+                            // ReadToDescendant is limited to this element. If this element has
+                            // no description, the reader stops on its end tag.
+                            if (reader.ReadToDescendant(descriptionTagName, nsURL))
                             {
                                 description = reader.ReadElementString(descriptionTagName, nsURL);
                             }

@@ -44,5 +44,18 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser_UnitTest.DynamicLocali
             // than null.
             Assert.AreEqual(string.Empty, dynamicLocalizationEntity.GetTranslatedDescription("supportsContinuousZoom"), "Wrong translated description");
         }
+
+        [Test]
+        public void TranslateWithoutDescriptionKeepsTheNextEntry()
+        {
+            const string xml = "<localization xmlns=\"http://www.norvivio.com/3.0.0/types\" name=\"Axis\" version=\"3.0.0\" lang=\"ru\">" +
+                               "<translate source=\"a\" translation=\"A\"></translate>" +
+                               "<translate source=\"b\" translation=\"B\"><description>b description</description></translate></localization>";
+            DynamicLocalizationEntity entity;
+            new DynamicLocalizationParser().TryParse(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)), "ru", out entity);
+            Assert.AreEqual(string.Empty, entity.GetTranslatedDescription("a"));
+            Assert.AreEqual("B", entity.GetTranslatedText("b"));
+            Assert.AreEqual("b description", entity.GetTranslatedDescription("b"));
+        }
     }
 }
