@@ -66,8 +66,11 @@ namespace NotificationManager {
             try {
                 ConnectPort();
             }
-            catch (System.IO.IOException) {
+            catch (Exception) {
                 Utils.Log("Can't open port {0} to initialize GSM Module {1}", port.PortName, this.id);
+                if (port.IsOpen) {
+                    port.Close();
+                }
             }
             timer = new Timer((x) => DoCheckPort());
             timer.Change(CHECK_INCOMING_TIMEOUT, Timeout.Infinite);
@@ -398,6 +401,10 @@ namespace NotificationManager {
             // Drops unsolicited output, such as new-message indications, so it is not taken as the
             // CMGL reply.
             port.ReadExisting();
+            port.WriteLine("AT+CMGF=1\r\n");
+            if (!IsOK()) {
+                return;
+            }
             port.WriteLine("AT+CMGL=\"REC UNREAD\"\r\n");
             string[] lines;
             ReadToResult(out lines, true);
@@ -509,15 +516,18 @@ namespace NotificationManager {
             if (timezonePos >= 0) {
                 p = p.Substring(0, timezonePos);
             }
-            // Needs exactly year/month/day,hour:min:sec. A two-digit year parses as years 1–99,
-            // not 20xx.
+            // Needs exactly year/month/day,hour:min:sec. A two-digit year is taken as 20xx.
             var fields = p.Split('/', ',', ':');
             time = DateTime.MinValue;
             if (fields.Length != 6) {
                 return false;
             }
             try {
-                time = new DateTime(int.Parse(fields[0])
+                var year = int.Parse(fields[0]);
+                if (year < 100) {
+                    year += 2000;
+                }
+                time = new DateTime(year
                     , int.Parse(fields[1])
                     , int.Parse(fields[2])
                     , int.Parse(fields[3])
