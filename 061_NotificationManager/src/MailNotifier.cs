@@ -26,7 +26,7 @@ namespace NotificationManager {
 			toDefault = configuration.sTo;
 			
 			try {
-				ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;
+				ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
 				ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
 
 				message = new MailMessage();
