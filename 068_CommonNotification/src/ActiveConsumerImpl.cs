@@ -523,7 +523,12 @@ namespace CommonNotification
             {
                 // The count drops under the lock, so a Start that runs at the same time cannot get
                 // an impl that is being disposed.
-                var val = --g_counters[impl];
+                int val;
+                if (!g_counters.TryGetValue(impl, out val))
+                {
+                    return;
+                }
+                g_counters[impl] = --val;
                 if (val == 0)
                 {
                     g_consumers.Remove(impl.Supplier);
