@@ -78,7 +78,7 @@ namespace CommonNotification
                     if (keys.ContainsKey(tc.id()))
                     {
                         type = typeof(int);
-                        isUnique = true;
+                        isUnique = name.ToLower() == "id";
                         isReadonly = true;
                     }
                     else
@@ -246,8 +246,8 @@ namespace CommonNotification
                     }
                 }
 
-                // Runs over every known type each call, so a relation already added in an earlier
-                // call is added again.
+                // Runs over every known type each call; a relation already added in an earlier
+                // call is skipped.
                 foreach (TypeCode tc in this.typeList)
                 {
                     for (int i = 0; i < tc.member_count(); i++)
@@ -256,9 +256,12 @@ namespace CommonNotification
                         
                         // The table's own "id" is its primary key, not a reference to another
                         // table.
-                        if (mt.kind() == TCKind.tk_alias && this.keys.ContainsKey(mt.id()) && tc.member_name(i).ToLower() != "id")
+                        string relName = tc.id() + "/" + tc.member_name(i);
+                        if (mt.kind() == TCKind.tk_alias && this.keys.ContainsKey(mt.id()) && tc.member_name(i).ToLower() != "id"
+                            && !this.Relations.Contains(relName))
                         {
                             this.Relations.Add(
+                                relName,
                                 this.Tables[this.keys[mt.id()]].PrimaryKey[0],
                                 this.Tables[this.tables[tc.id()]].Columns[tc.member_name(i)]
                                 );
