@@ -311,6 +311,8 @@ namespace CommonNotification
             {
                 this._threadCount--;
             }
+            // A job added before the decrement above may have found this thread still counted.
+            this.createThreadsIfNeeded();
             Log.Info("Thread <{0}> finished", Thread.CurrentThread.Name);
         }
 
