@@ -42,6 +42,7 @@ namespace CommonNotification
 		private StateControlSwitch _currentState;
 		private readonly object _lockThis = new object();
 		private IDisposable _eventsSubscription;
+		private bool _disposed;
 
 		public StateControlClient(IContainer cont, string uid, SubscribeToEvents subscribeMethod, 
             string controllerId, EPriority priority, bool syncDesiredState)
@@ -226,6 +227,10 @@ namespace CommonNotification
 			var newTime = activate ? TimeSpan.FromSeconds(5) : Infinity;
 			lock (_lockThis)
 			{
+				if (_disposed)
+				{
+					return;
+				}
 				_timer.Change(newTime, Infinity);
 			}
 		}
@@ -272,6 +277,7 @@ namespace CommonNotification
 				// Disarms the timer before disposing it.
 				heartbeat(false);
 				_timer.Dispose();
+				_disposed = true;
 			}
 		}
 	}
