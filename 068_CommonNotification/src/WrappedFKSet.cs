@@ -306,7 +306,7 @@ namespace CommonNotification
 
 		public WrappedComplexArray(TypeCode parentTc, TypeCode tc, string name, FieldInfo field):
 			base(parentTc, name, field)
-			{ wrappedType = WrappedComplexField.GetComplexType(tc.content_type()); }
+			{ TypeCode et = tc.content_type(); if( et.kind() == TCKind.tk_alias ) et = et.content_type(); wrappedType = WrappedComplexField.GetComplexType(et); }
 
 		public override string WrappedTypeName { get { return wrappedType.FullName + "[]"; } }
 
@@ -320,14 +320,14 @@ namespace CommonNotification
 
 		public override void WriteFromEvent(TextWriter tw, bool useHibernate)
 		{
-			// The loop fills F_ in place and does not reallocate it, so it relies on F_ already
-			// having the event array's length.
+			// F_ is first sized to the event array's length, then the loop fills it.
+			tw.WriteLine("F_{0} = new {1}[obj.{2}.Length];", guid, wrappedType.FullName, field.Name);
 			tw.WriteLine("for(int i=0; i<F_{0}.Length; ++i) F_{0}[i] = DTConverter.Describe(obj.{1}[i]);", guid, field.Name);
 		}
 
 		public override void WriteToEvent(TextWriter tw, bool useHibernate)
 		{
-			tw.WriteLine("obj.{2} = new {1}[F_{0}.Length];", guid, field.FieldType.FullName, field.Name);
+			tw.WriteLine("obj.{2} = new {1}[F_{0}.Length];", guid, field.FieldType.GetElementType().FullName, field.Name);
 			tw.WriteLine("for(int i=0; i<F_{0}.Length; ++i) obj.{1}[i] = DTConverter.Undescribe(F_{0}[i]);", guid, field.Name);
 		}
 	}
@@ -503,7 +503,7 @@ namespace CommonNotification
 							{
 								// хардкод внешнего ключа, ссылающегося на IDL:garvito.ru/Notification/Guid:1.0
 								if( memberTc.content_type().kind() == TCKind.tk_struct )
-									return new WrappedComplexField(tc, memberTc, memberName, field, true);
+									return new WrappedComplexField(tc, memberTc.content_type(), memberName, field, true);
 								return new WrappedSimpleField(tc, memberTc, memberName, field, true);
 							}
 							return new WrappedFK(tc, memberTc, memberName, field, refname);
