@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.UI.FocusManagement
         /// </summary>
         public IGraphicControl GetLastControl(IWidget widget)
         {
-            if (!widget.IsVisible && !widget.IsDisplayable)
+            if (!widget.IsVisible || !widget.IsDisplayable)
             {
                 return null;
             }

@@ -48,9 +48,9 @@ namespace DRAREREX.Framework.UI.FocusManagement
 
         public IGraphicControl GetFirstControl(IWidget widget)
         {
-            // Gives up only when the widget is both invisible and not displayable; either one
-            // alone lets the search go on.
-            if (!widget.IsVisible && !widget.IsDisplayable)
+            // Gives up when the widget is invisible or not displayable; either one
+            // alone stops the search.
+            if (!widget.IsVisible || !widget.IsDisplayable)
             {
                 return null;
             }

@@ -16,8 +16,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.FocusManager
 
         private IGraphicControl getFirstControl(IWidget widget)
         {
-            // A widget is skipped only when it is both invisible and not displayable.
-            if (!widget.IsVisible && !widget.IsDisplayable)
+            // A widget is skipped when it is invisible or not displayable.
+            if (!widget.IsVisible || !widget.IsDisplayable)
             {
                 return null;
             }
