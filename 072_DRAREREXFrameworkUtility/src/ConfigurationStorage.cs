@@ -438,8 +438,8 @@ namespace DRAREREX.Framework.UI.Utility
             {
                 startMonitoringChanges();
             }
-            // The retry budget is set last, so Save calls made during upgrade above see the field
-            // as zero and write nothing.
+            // The retry budget is set last, so Save does not write before the constructor ends;
+            // the upgrade above writes its imported values through trySave.
             _lastsTriesToReloadConfig = TRIES_TO_RELOAD_CONFIG_FILE;
         }
 
@@ -994,9 +994,9 @@ namespace DRAREREX.Framework.UI.Utility
                 {
                     var configDoc = new XmlDocument();
                     configDoc.Load(previousVersionConfigFile.FullName);
-                    // Matches only sections named exactly "UserSettings". Sections with an
-                    // application suffix are not imported.
-                    var configSections = configDoc.DocumentElement.GetElementsByTagName(USER_SECTION_NAME);
+                    // Matches only the section named for the current application, including its
+                    // suffix.
+                    var configSections = configDoc.DocumentElement.GetElementsByTagName(_currentUserSectionName);
                     foreach (XmlNode configSection in configSections)
                     {
                         var section = getUserSection(_configuration, configSection.LocalName);
@@ -1009,10 +1009,12 @@ namespace DRAREREX.Framework.UI.Utility
                         }
                     }
 
-                    // Called from the constructor, where _lastsTriesToReloadConfig is still zero,
-                    // so Save does not write here. The imported values reach disk on the first
-                    // later Save.
-                    Save();
+                    // The imported values are written directly here. If that write fails, the
+                    // older version folders are kept.
+                    if (!trySave())
+                    {
+                        return;
+                    }
                     ConfigurationManager.RefreshSection(_currentUserSectionName);
                 }
 
@@ -1138,6 +1140,9 @@ namespace DRAREREX.Framework.UI.Utility
             {
                 _configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal);
                 _userSection = getUserSection(_configuration, _currentUserSectionName);
+                var exportSettingsCreated = IsExportSettingsCreatedAtThisRun;
+                checkUserSectionAndSetFirstlyCreatedFlags(_userSection);
+                IsExportSettingsCreatedAtThisRun = exportSettingsCreated;
             }
             catch (Exception e)
             {
