@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 
 namespace DRAREREX.Framework.Utility
@@ -19,9 +20,16 @@ namespace DRAREREX.Framework.Utility
         /// </summary>
         public static string FormatRow(IEnumerable<string> values)
         {
-            // Values are joined as is, with no quoting or escaping, so a value holding the
-            // separator or a line break shifts columns.
-            return string.Join(ColumnSeparator, values);
+            // A value holding the separator, a quote or a line break is quoted, with inner quotes doubled.
+            return string.Join(ColumnSeparator, values.Select(v => EscapeValue(v, ColumnSeparator)));
+        }
+
+        public static string EscapeValue(string value, string separator)
+        {
+            if (string.IsNullOrEmpty(value)) return value;
+            if (value.Contains(separator) || value.Contains("\"") || value.Contains("\r") || value.Contains("\n"))
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            return value;
         }
 
         /// <summary>

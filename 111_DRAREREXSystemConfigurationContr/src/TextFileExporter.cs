@@ -10,7 +10,8 @@ namespace DRAREREX.System.Configuration.Controllers
 {
     /// <summary>
     /// Collects rows in memory and writes them to a text file, joining cells with ColumnSeparator
-    /// and ending each row with the platform newline.
+    /// (a cell holding it, a quote or a line break is quoted, as in CSV) and ending each row with
+    /// the platform newline.
     /// </summary>
     public class TextFileExporter : ILogExporter
     {
@@ -105,7 +106,7 @@ namespace DRAREREX.System.Configuration.Controllers
                     {
                         for (int i = 0; i < row.Count; i++)
                         {
-                            textWriter.Write(row[i]);
+                            textWriter.Write(DRAREREX.Framework.Utility.CsvExportHelper.EscapeValue(row[i], ColumnSeparator));
                             // No separator after the last cell, e.g. ["a","b"] with ";" gives
                             // "a;b".
                             if (i < (row.Count - 1))
