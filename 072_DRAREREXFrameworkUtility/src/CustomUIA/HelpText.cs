@@ -88,7 +88,7 @@ namespace DRAREREX.Framework.Utility.CustomUIA
 
 			foreach (var pair in ht.helpObject)
 			{
-				helpObject.Add(pair.Key, pair.Value);
+				helpObject[pair.Key] = pair.Value;
 			}
 		}
 
