@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.Utility.Geometry
         /// </summary>
         public bool Merge(ref Mask currentMask, Mask applyedMask)
         {
-            // Only the total cell counts are compared, so 2x3 and 3x2 both pass. The loops run
+            // Both dimensions must match. The loops run
             // over currentMask's dimensions.
             if (!checkSameLength(currentMask, applyedMask))
             {
@@ -42,7 +42,7 @@ namespace DRAREREX.Framework.Utility.Geometry
                     {
                         if (filter.Check(applyedMask.Data[y, x]))
                         {
-                            bool filteredResult = filter.Apply();
+                            var filteredResult = filter.Apply();
                             // Once a change has been seen, the flag stays true; later cells cannot
                             // reset it.
                             if (!isHistoryAfterMerge)
@@ -61,7 +61,8 @@ namespace DRAREREX.Framework.Utility.Geometry
 
         private static bool checkSameLength(Mask currentMask, Mask applyedMask)
         {
-            return currentMask.Data.Length == applyedMask.Data.Length;
+            return currentMask.Data.GetLength(Mask.Y_AXIS) == applyedMask.Data.GetLength(Mask.Y_AXIS)
+                && currentMask.Data.GetLength(Mask.X_AXIS) == applyedMask.Data.GetLength(Mask.X_AXIS);
         }
     }
 }
