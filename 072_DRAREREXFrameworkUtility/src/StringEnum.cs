@@ -35,12 +35,12 @@ namespace DRAREREX.Framework.Utility
 		}
 
 		/// <summary>
-		/// Equality ignores case (ordinal), but GetHashCode below is case-sensitive, so equal
-		/// values may hash differently.
+		/// Equality ignores case (ordinal), and GetHashCode below ignores case likewise, so equal
+		/// values hash the same.
 		/// </summary>
 		public bool Equals(StringEnum other)
 		{
-			return _value.Equals(other._value, StringComparison.OrdinalIgnoreCase);
+			return string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase);
 		}
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace DRAREREX.Framework.Utility
 
 		public override int GetHashCode()
 		{
-			return _value.GetHashCode();
+			return _value == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(_value);
 		}
 
 		public override string ToString()

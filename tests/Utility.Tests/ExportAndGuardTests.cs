@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using DRAREREX.Framework.Utility;
 using NUnit.Framework;
+using Guard = DRAREREX.Utility.Guard;
 
 namespace Utility.Tests
 {
@@ -12,6 +15,22 @@ namespace Utility.Tests
             var s = CsvExportHelper.ColumnSeparator;
             Assert.That(CsvExportHelper.FormatRow(new[] { "a" + s + "b", "say \"hi\"", "x" }),
                 Is.EqualTo("\"a" + s + "b\"" + s + "\"say \"\"hi\"\"\"" + s + "x"));
+        }
+
+        [Test]
+        public void GuardAcceptsIteratorsAndLogsArgumentsHoldingBraces()
+        {
+            IEnumerable<int> one() { yield return 1; }
+            Assert.That(Guard.ArgumentNotNullOrEmpty(one(), "values").Single(), Is.EqualTo(1));
+            Assert.DoesNotThrow(() => Guard.LogAndFailWithTimeout("Bad value {0}", "{x}"));
+        }
+
+        [Test]
+        public void StringEnumsDifferingInCaseAreOneKey()
+        {
+            var set = new HashSet<StringEnum> { "Camera" };
+            Assert.That(set.Contains("CAMERA"), Is.True);
+            Assert.That(default(StringEnum) == "x", Is.False);
         }
     }
 }
