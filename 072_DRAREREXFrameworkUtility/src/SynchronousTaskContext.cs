@@ -36,6 +36,7 @@ namespace DRAREREX.Framework.Utility
                 {
                     await taskFactory();
                     observer.OnNext(Unit.Default);
+                    observer.OnCompleted();
                 }, observer));
 
         public IObservable<T> Run<T>(Func<Task<T>> taskFactory)
@@ -43,6 +44,7 @@ namespace DRAREREX.Framework.Utility
             {
                 var result = await taskFactory();
                 observer.OnNext(result);
+                observer.OnCompleted();
             }, observer));
 
         /// <summary>
