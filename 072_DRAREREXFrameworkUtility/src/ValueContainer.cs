@@ -95,10 +95,9 @@ namespace DRAREREX.Framework.Utility
         /// <returns>Returns true if containers are equal; otherwise false.</returns>
         public bool Equals(ValueContainer<T> other)
         {
-            // Throws NullReferenceException when other is null, for example from a typed call. The
-            // operators avoid this because they go through object.Equals, which handles nulls
-            // before calling this method.
-            return Equals(other.Value, Value);
+            // Returns false when other is null, for example from a typed call. The operators go
+            // through object.Equals, which handles nulls before calling this method.
+            return !ReferenceEquals(other, null) && Equals(other.Value, Value);
         }
 
         /// <summary>
