@@ -51,8 +51,8 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
             set
             {
                 _selectedQuery = value;
-                // Setting a query whose Criterion is null leaves the current criterion controller
-                // in place; a null query throws here.
+                // Setting a query whose Criterion is null removes the current criterion controller;
+                // a null query throws here.
                 createCriterionController(_selectedQuery.Criterion, 
                                           _selectedQuery.IsReadOnly);
             }
@@ -136,7 +136,10 @@ namespace DRAREREX.System.MomentQuest.Model.Controller
         private void createCriterionController(ICriterion criterion, bool isReadOnly)
         {
             if (criterion == null)
+            {
+                setCriterionController(null);
                 return;
+            }
 
             var controller = _criterionControllerBuilder.Build(criterion);
 
