@@ -46,6 +46,8 @@ namespace DRAREREX.System.MomentQuest.Model.Controller.Parameters.Primitives
 
         protected override void PrimitivePropertyChanged()
         {
+            if (TypedGraphicPrimitive.Line.First.Count < 2)
+                return;
             setDataToParameter();
             // Correction follows the point copy so it sees the edited line.
             _corrector.Correct(TypedBusinessObject);
