@@ -59,7 +59,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_similarity != value)
                 {
                     _similarity = value;
-                    OnPropertyChanged(() => _similarity);
+                    OnPropertyChanged(() => Similarity);
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_prompt != value)
                 {
                     _prompt = value;
-                    OnPropertyChanged(() => _prompt);
+                    OnPropertyChanged(() => Prompt);
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_sortBySimilarity != value)
                 {
                     _sortBySimilarity = value;
-                    OnPropertyChanged(() => _sortBySimilarity);
+                    OnPropertyChanged(() => SortBySimilarity);
                 }
             }
         }
