@@ -91,7 +91,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
 
         public override int GetHashCode()
         {
-            return HashCodeUtility.GetHashForObjects(base.GetHashCode(), Sectors);
+            int sectorsHash = Sectors.Distinct().Aggregate(0, (hash, sector) => hash ^ sector.GetHashCode());
+            return HashCodeUtility.GetHashForObjects(base.GetHashCode(), sectorsHash);
         }
     }
 }
