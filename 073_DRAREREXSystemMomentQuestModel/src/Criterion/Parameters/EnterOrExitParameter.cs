@@ -53,7 +53,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_isEnter != value)
                 {
                     _isEnter = value;
-                    OnPropertyChanged(() => _isEnter);
+                    OnPropertyChanged(() => IsEnter);
                 }
             }
         }
@@ -69,7 +69,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_isExit != value)
                 {
                     _isExit = value;
-                    OnPropertyChanged(() => _isExit);
+                    OnPropertyChanged(() => IsExit);
                 }
             }
         }
