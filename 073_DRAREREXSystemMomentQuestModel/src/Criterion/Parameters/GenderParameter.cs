@@ -57,8 +57,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_isMale != value)
                 {
                     _isMale = value;
-                    // The notification names the backing field, not the property.
-                    OnPropertyChanged(() => _isMale);
+                    // The notification names the property.
+                    OnPropertyChanged(() => IsMale);
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_isFemale != value)
                 {
                     _isFemale = value;
-                    OnPropertyChanged(() => _isFemale);
+                    OnPropertyChanged(() => IsFemale);
                 }
             }
         }
