@@ -57,8 +57,8 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 }
 
                 _objectType = value;
-                // The notification names the backing field rather than the property.
-                OnPropertyChanged(() => _objectType);
+                // The notification names the property.
+                OnPropertyChanged(() => ObjectType);
             }
         }
 
