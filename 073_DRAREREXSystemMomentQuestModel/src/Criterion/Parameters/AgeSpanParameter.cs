@@ -34,7 +34,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_from != value)
                 {
                     _from = value;
-                    OnPropertyChanged(() => _from);
+                    OnPropertyChanged(() => From);
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_to != value)
                 {
                     _to = value;
-                    OnPropertyChanged(() => _to);
+                    OnPropertyChanged(() => To);
                 }
             }
         }

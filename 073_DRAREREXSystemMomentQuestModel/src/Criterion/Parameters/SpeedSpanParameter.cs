@@ -64,7 +64,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_from != value)
                 {
                     _from = value;
-                    OnPropertyChanged(() => _from);
+                    OnPropertyChanged(() => From);
                 }
             }
         }
@@ -80,7 +80,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_to != value)
                 {
                     _to = value;
-                    OnPropertyChanged(() => _to);
+                    OnPropertyChanged(() => To);
                 }
             }
         }
