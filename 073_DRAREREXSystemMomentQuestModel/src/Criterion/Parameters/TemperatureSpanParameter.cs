@@ -61,7 +61,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_from != value)
                 {
                     _from = value;
-                    OnPropertyChanged(() => _from);
+                    OnPropertyChanged(() => From);
                 }
             }
         }
@@ -77,7 +77,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_to != value)
                 {
                     _to = value;
-                    OnPropertyChanged(() => _to);
+                    OnPropertyChanged(() => To);
                 }
             }
         }
@@ -94,7 +94,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
                 if (_unit != value)
                 {
                     _unit = value;
-                    OnPropertyChanged(() => _unit);
+                    OnPropertyChanged(() => Unit);
                 }
             }
         }
