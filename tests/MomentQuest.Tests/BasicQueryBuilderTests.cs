@@ -84,5 +84,17 @@ namespace MomentQuest.Tests
             Assert.That(query.MoveBetweenZones.BothWays, Is.False);
             Assert.That(query.AdditionalFilters.ObjectTypes, Is.EquivalentTo(new[] { ObjectType.Human, ObjectType.Vehicle }));
         }
+
+        [Test]
+        public void LongStayQueryWithoutItsZoneNamesNoUndefinedZone()
+        {
+            var criterion = new LongStayInZoneCriterionBuilder().Build();
+            criterion.Parameters.OfType<PolygonParameter>().Single().Enabled = false;
+
+            var text = new BasicQueryBuilderProvider().GetBuilder(criterion).GetTextQuery();
+
+            Assert.That(text, Does.Not.Contain("fZone"));
+            Assert.That(text, Does.Contain("global.dtSpec"));
+        }
     }
 }

@@ -82,7 +82,7 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
                 ? _durationFormatter.GetConditionText()
                 : 10.ToString();
 
-            // dtSpec is always defined because the zone condition below always refers to it.
+            // dtSpec is always defined because the zone condition below may refer to it.
             definitions.Add($"const dtSpec = {duration};");
 
             if (_polygonFormatter.IsActivated)
@@ -101,9 +101,13 @@ namespace DRAREREX.System.MomentQuest.Model.QueryBuilders.Basic
 
         protected override string GetQueryForConstraintsSection()
         {
-            // The in-zone condition is always added and names fZone even when the polygon is
-            // inactive and fZone is therefore not defined.
-            var constraints = new List<string> { GetConditionForObjectInZone("fZone", "0:global.dtSpec", "and") };
+            // The in-zone condition names fZone, so it is added only when the polygon is
+            // active and fZone is therefore defined.
+            var constraints = new List<string>();
+            if (_polygonFormatter.IsActivated)
+            {
+                constraints.Add(GetConditionForObjectInZone("fZone", "0:global.dtSpec", "and"));
+            }
 
             if (_minObjectSizeFormatter.IsActivated)
             {
