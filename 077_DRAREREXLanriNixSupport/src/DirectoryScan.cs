@@ -140,7 +140,7 @@ namespace DRAREREX.LanriNix.Support
             {
                 try
                 {
-                    File.Copy(item.FullName, dirDest + item.Name, true);
+                    File.Copy(item.FullName, Path.Combine(dirDest, item.Name), true);
                 }
                 catch (Exception e)
                 {

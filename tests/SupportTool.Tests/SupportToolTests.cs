@@ -45,6 +45,24 @@ namespace SupportTool.Tests
             Assert.That(list, Does.Contain("<Version>" + FileVersionInfo.GetVersionInfo(file).FileVersion + "</Version>"));
         }
 
+        [Test]
+        public void ConfigFilesOfTheClientGoIntoTheReportFolder()
+        {
+            string data = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(_dir, "DRAREREX")).FullName, "client.config"), "<configuration/>");
+                string report = Directory.CreateDirectory(Path.Combine(_dir, "SupportTemp", "Report")).FullName;
+                new DRAREREX.LanriNix.Support.Operations.CopyConfigFileOperation().Execute();
+                Assert.That(File.Exists(Path.Combine(report, "client.config")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            }
+        }
+
         [Test, Apartment(ApartmentState.STA)]
         public void WizardCollectsEachStepAndArchivesWhatItGathered()
         {
