@@ -35,7 +35,7 @@ namespace DRAREREX.LanriNix.Support.Operations
                 var processStartInfo = new ProcessStartInfo
                 {
                     WorkingDirectory = Locations.ReportFolder,
-                    Arguments = string.Format(PROCESS_PARAMS, Path.Combine(Locations.ReportFolder, "cpu_info")),
+                    Arguments = string.Format(PROCESS_PARAMS, DecoratePathByQuoteIfNeeded(Path.Combine(Locations.ReportFolder, "cpu_info"))),
                     FileName = file
                 };
 
