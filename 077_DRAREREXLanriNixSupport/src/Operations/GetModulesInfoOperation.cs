@@ -237,7 +237,7 @@ namespace DRAREREX.LanriNix.Support.Operations
             // order lines are added in; the header goes in after, so it stays first.
             fileEntries.Sort();
             fileEntries.Insert(0, "File;Version;Product name;Full path;Size;Created;Modified");
-            using (var fs = new FileStream(Path.Combine(Locations.ReportFolder, "modules_version.csv"), FileMode.OpenOrCreate))
+            using (var fs = new FileStream(Path.Combine(Locations.ReportFolder, "modules_version.csv"), FileMode.Create))
             using (var sw = new StreamWriter(fs, new UTF8Encoding(true)))
             {
                 foreach (string fe in fileEntries)
