@@ -52,19 +52,18 @@ namespace DRAREREX.LanriNix.Support.Operations
 
         private void copyPrometheusConfig()
         {
-            // The server and supervisor configs both go into the same Prometheus folder, each
-            // under its own last path part. Both source paths end in "config", so the second copy
-            // lands in the same place as the first.
+            // The server and supervisor configs go into their own subfolders of the Prometheus
+            // folder, each under its own last path part.
             string destPath = Path.Combine(Locations.ReportFolder, "Prometheus");
-            copyDirectory(Path.Combine(Locations.ServerConfigPath, PROMETHEUS_CONF), destPath);
-            copyDirectory(Path.Combine(Locations.SupervisorConfigPath, PROMETHEUS_CONF), destPath);
+            copyDirectory(Path.Combine(Locations.ServerConfigPath, PROMETHEUS_CONF), Path.Combine(destPath, "Server"));
+            copyDirectory(Path.Combine(Locations.SupervisorConfigPath, PROMETHEUS_CONF), Path.Combine(destPath, "Supervisor"));
         }
 
         private void copyPrometheusDataBase()
         {
             string destPath = Path.Combine(Locations.ReportFolder, "Prometheus");
-            copyDirectory(Path.Combine(Locations.ServerConfigPath, PROMETHEUS_DB), destPath);
-            copyDirectory(Path.Combine(Locations.SupervisorConfigPath, PROMETHEUS_DB), destPath);
+            copyDirectory(Path.Combine(Locations.ServerConfigPath, PROMETHEUS_DB), Path.Combine(destPath, "Server"));
+            copyDirectory(Path.Combine(Locations.SupervisorConfigPath, PROMETHEUS_DB), Path.Combine(destPath, "Supervisor"));
         }
 
         private void copyDrMonkeyData()
