@@ -135,7 +135,7 @@
               }
               finally
               {
-                  Interlocked.Exchange(ref _updateCount, 0);
+                  Interlocked.Decrement(ref _updateCount);
               }
           }
   
