@@ -73,12 +73,15 @@ namespace DRAREREX.LanriNix.Support {
         }
 
         /// <summary>
-        /// Closing only hides the window, so the same instance can be shown again. It stays alive
+        /// Closing by the user only hides the window, so the same instance can be shown again. It stays alive
         /// until its owner disposes it.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e) {
-            e.Cancel = true;
-            Hide();
+            FormClosingEventArgs closingArgs = e as FormClosingEventArgs;
+            if (closingArgs == null || closingArgs.CloseReason == CloseReason.UserClosing) {
+                e.Cancel = true;
+                Hide();
+            }
             base.OnClosing(e);
         }
 
