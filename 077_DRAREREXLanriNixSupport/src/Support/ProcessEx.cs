@@ -100,11 +100,11 @@ namespace Support {
         private struct ProcessBasicInformation {
 // ReSharper disable InconsistentNaming
             public int ExitStatus;
-            public int PebBaseAddress;
-            public int AffinityMask;
+            public IntPtr PebBaseAddress;
+            public IntPtr AffinityMask;
             public int BasePriority;
-            public UInt32 UniqueProcessId;
-            public UInt32 InheritedFromUniqueProcessId;
+            public IntPtr UniqueProcessId;
+            public IntPtr InheritedFromUniqueProcessId;
 // ReSharper restore InconsistentNaming
         }
 
@@ -126,9 +126,9 @@ namespace Support {
                     NtQueryInformationProcess(process.Handle, 0, ref pbi,
                         (uint)Marshal.SizeOf(pbi), out bytesWritten);
 
-                    if (pbi.InheritedFromUniqueProcessId != processId) continue; // not a child process
+                    if ((uint)pbi.InheritedFromUniqueProcessId.ToInt64() != processId) continue; // not a child process
                     // The same exitCode is passed to every process in the tree.
-                    terminateProcessTree(process.Handle, pbi.UniqueProcessId, exitCode);
+                    terminateProcessTree(process.Handle, (uint)pbi.UniqueProcessId.ToInt64(), exitCode);
                 }
                 catch (Exception ex) {
                     Log.Warn(ex, "Can not terminate process tree.");
