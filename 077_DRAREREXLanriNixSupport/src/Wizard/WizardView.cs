@@ -138,6 +138,8 @@ namespace DRAREREX.LanriNix.Support.Wizard
         {
             unsubscribeButtonsEvent();
             Close();
+            if (!IsDisposed && DialogResult == DialogResult.None)
+                subscribeButtonsEvent();
         }
 
         private void nextButton_Click(object sender, EventArgs e)
