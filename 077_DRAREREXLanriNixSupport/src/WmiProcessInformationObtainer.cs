@@ -134,8 +134,12 @@ namespace DRAREREX.LanriNix.Support
                 if (id_idx > 0)
                 {
                     var substr = commandLine.Remove(0, id_idx);
+                    int dot_idx = substr.IndexOf('.');
+                    int space_idx = substr.IndexOf(' ');
+                    if (space_idx < 0)
+                        space_idx = substr.Length;
                     return "OBVETIX." +
-                        substr.Substring(substr.IndexOf('.') + 1, substr.IndexOf(' ') - substr.IndexOf('.'));
+                        substr.Substring(dot_idx + 1, space_idx - dot_idx - 1);
                 }
                 else
                 {
