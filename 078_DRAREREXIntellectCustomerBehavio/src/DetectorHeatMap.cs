@@ -47,9 +47,9 @@ namespace DRAREREX.Intellect.CustomerBehavior.Models
                         {
                             var figuresData = DeserializeXMLFileToObject<FiguresData>(Polygon);
                             // When Polygon is empty or fails to parse, figuresData is null and
-                            // this throws; with zero figures the cache stays null, so every later
+                            // nothing is cached; with zero figures the cache stays null too, so every later
                             // read parses again.
-                            if (figuresData.Figures.Count > 0)
+                            if (figuresData != null && figuresData.Figures.Count > 0)
                                 _polygonPoints = figuresData.Figures.SelectMany(s => s.Points);
                         }
                         points = _polygonPoints;
