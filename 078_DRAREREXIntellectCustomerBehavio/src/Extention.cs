@@ -103,25 +103,25 @@ namespace DRAREREX.Intellect.CustomerBehavior.Models
             switch (options.DiffFunction)
             {
                 case DiffFunction.UseDiffMinutes:
-                    // These keys are AlignmentDate minus the sample time, so they grow as samples
-                    // get earlier. That is the opposite sign to the keys the query overload
+                    // These keys are the sample time minus AlignmentDate, so they grow as samples
+                    // get later. That is the same sign as the keys the query overload
                     // builds.
                     return samples
-                        .Select(sample => new { sample, stepKey = (int)(options.AlignmentDate - sample.DateTime).TotalMinutes / options.AveregeDivisor })
+                        .Select(sample => new { sample, stepKey = (int)(sample.DateTime - options.AlignmentDate).TotalMinutes / options.AveregeDivisor })
                         .GroupBy(d => d.stepKey, d => d.sample)
                         .Select(gsample => gsample)
                         .ToList();
 
                 case DiffFunction.UseDiffHours:
                     return samples
-                        .Select(sample => new { sample, stepKey = (int)(options.AlignmentDate - sample.DateTime).TotalHours / options.AveregeDivisor })
+                        .Select(sample => new { sample, stepKey = (int)(sample.DateTime - options.AlignmentDate).TotalHours / options.AveregeDivisor })
                         .GroupBy(d => d.stepKey, d => d.sample)
                         .Select(gsample => gsample)
                         .ToList();
 
                 case DiffFunction.UseDiffDays:
                     return samples
-                        .Select(sample => new { sample, stepKey = (int)(options.AlignmentDate - sample.DateTime).TotalDays / options.AveregeDivisor })
+                        .Select(sample => new { sample, stepKey = (int)(sample.DateTime - options.AlignmentDate).TotalDays / options.AveregeDivisor })
                         .GroupBy(d => d.stepKey, d => d.sample)
                         .Select(gsample => gsample)
                         .ToList();
@@ -131,14 +131,14 @@ namespace DRAREREX.Intellect.CustomerBehavior.Models
                     // calendar months and years. For example, 45 days gives month count 1, so with
                     // divisor 1 the key is 1.
                     return samples
-                        .Select(sample => new { sample, stepKey = (int)((options.AlignmentDate - sample.DateTime).TotalDays / 30d) / options.AveregeDivisor })
+                        .Select(sample => new { sample, stepKey = (int)((sample.DateTime - options.AlignmentDate).TotalDays / 30d) / options.AveregeDivisor })
                         .GroupBy(d => d.stepKey, d => d.sample)
                         .Select(gsample => gsample)
                         .ToList();
 
                 case DiffFunction.UseDiffYears:
                     return samples
-                        .Select(sample => new { sample, stepKey = (int)((options.AlignmentDate - sample.DateTime).TotalDays / 365d) / options.AveregeDivisor })
+                        .Select(sample => new { sample, stepKey = (int)((sample.DateTime - options.AlignmentDate).TotalDays / 365d) / options.AveregeDivisor })
                         .GroupBy(d => d.stepKey, d => d.sample)
                         .Select(gsample => gsample)
                         .ToList();
