@@ -29,6 +29,7 @@ namespace DRAREREX.Framework.UI.Component
         private readonly ICustomCursors _cursors = ServiceLocator.GetInstance<IResourceManager>().Cursors;
         private IGlobalEvents _globalEvents;
         private IGraphicControl _currentDestination;
+        private IBaseRootPane _currentDestinationPane;
 
         private IGlobalEvents GlobalEvents
         {
@@ -181,6 +182,17 @@ namespace DRAREREX.Framework.UI.Component
             }
 
             // No pane under the cursor accepted the drop, so the plain drag cursor is shown.
+            if (_currentDestination != null && _currentDestinationPane != null)
+            {
+                var previousDestination = _currentDestination;
+                var relativePoint = _currentDestinationPane.PeerContainer.PointToClient(currentMousePosition);
+                _currentDestination = null;
+                previousDestination.ProcessDragLeave(new DragEventArgs(previousDestination.RootPointToClient(relativePoint), DragData, Source));
+
+                if (!IsDragActive)
+                    return;
+            }
+
             Cursor.Current = _cursors.DragHand;
         }
 
@@ -207,6 +219,7 @@ namespace DRAREREX.Framework.UI.Component
             {
                 _currentDestination?.ProcessDragLeave(new DragEventArgs(_currentDestination.RootPointToClient(relativePoint), DragData, Source));
                 _currentDestination = acceptableControl;
+                _currentDestinationPane = rootPane;
                 _currentDestination?.ProcessDragEnter(new DragEventArgs(_currentDestination.RootPointToClient(relativePoint), DragData, Source));
             }
 

@@ -118,5 +118,33 @@ namespace MainWindow.Tests
             Assert.IsFalse(_manager.IsDragActive);
             Assert.AreEqual(1, stopped);
         }
+
+        [Test]
+        public void DropAfterLeavingEveryPaneCancelsTheDrag()
+        {
+            using (var form = new Form { ClientSize = new Size(300, 200), StartPosition = FormStartPosition.Manual, Location = new Point(50, 50) })
+            {
+                form.Show();
+                var target = new Mock<IGraphicControl>();
+                target.Setup(t => t.AllowDrop).Returns(true);
+                target.Setup(t => t.CheckDropAcceptance(It.IsAny<QueryDropAcceptanceEventArgs>())).Callback<QueryDropAcceptanceEventArgs>(e => e.IsDropAcceptable = true);
+                var rootPane = new Mock<IRootPane>();
+                rootPane.Setup(p => p.PeerContainer).Returns(form);
+                rootPane.Setup(p => p.Bounds).Returns(form.ClientRectangle);
+                rootPane.Setup(p => p.GetTargetControls(It.IsAny<Point>(), It.IsAny<Func<IGraphicControl, bool>>())).Returns(new IMouseSupport[] { target.Object });
+                _manager.RegisterDragDrop(rootPane.Object);
+
+                _manager.StartDrag("camera", _source.Object);
+                Cursor.Position = form.PointToScreen(new Point(100, 100));
+                _globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.None, 0, 100, 100, 0));
+                Cursor.Position = form.PointToScreen(new Point(600, 600));
+                _globalEvents.Raise(g => g.GlobalMouseMove += null, new GlobalMouseEventArgs(null, MouseButtons.None, 0, 600, 600, 0));
+                _globalEvents.Raise(g => g.GlobalMouseUp += null, new GlobalMouseEventArgs(null, MouseButtons.Left, 1, 600, 600, 0));
+
+                target.Verify(t => t.ProcessDragLeave(It.IsAny<DragEventArgs>()), Times.Once);
+                target.Verify(t => t.ProcessDragDrop(It.IsAny<DragEventArgs>()), Times.Never);
+                _source.Verify(s => s.ProcessDragDropCanceled(), Times.Once);
+            }
+        }
     }
 }
