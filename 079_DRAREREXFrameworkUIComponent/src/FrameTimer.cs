@@ -245,13 +245,16 @@ namespace DRAREREX.Framework.UI.Component
             {
                 // On a stall the restart is sent to the main thread instead of stopping, so Stop
                 // and restart run where the context was captured.
-                if (_timeoutSignalCounter >= TIMEOUT_SIGNAL_COUNT)
+                if (!cancellationToken.IsCancellationRequested)
                 {
-                    _onMessageLoopTimeout.OnNext(Unit.Default);
-                }
-                else
-                {
-                    Stop();
+                    if (_timeoutSignalCounter >= TIMEOUT_SIGNAL_COUNT)
+                    {
+                        _onMessageLoopTimeout.OnNext(Unit.Default);
+                    }
+                    else
+                    {
+                        Stop();
+                    }
                 }
             }
         }
