@@ -633,7 +633,10 @@ namespace DRAREREX.Framework.UI.Component.Map
             _zoom = value;
             // CurrentMap mirrors the surface zoom so the map object keeps the last zoom. The same
             // applies to Position in setPosition.
-            CurrentMap.Zoom = _zoom;
+            if (CurrentMap != null)
+            {
+                CurrentMap.Zoom = _zoom;
+            }
 
             onZoomChanged();
         }
@@ -658,7 +661,10 @@ namespace DRAREREX.Framework.UI.Component.Map
             }
 
             _position = value;
-            CurrentMap.Position = _position;
+            if (CurrentMap != null)
+            {
+                CurrentMap.Position = _position;
+            }
             onPositionChanged();
         }
 
