@@ -398,11 +398,19 @@ namespace DRAREREX.Framework.UI.Component
 					// Skia's RowBytes and the GDI+ Stride can both include padding, so each row is
 					// addressed by its own stride and only Width*4 bytes are copied. Both formats
 					// store BGRA in memory with 8 bits per channel, so bytes are copied without
-					// reordering; the premultiplied Skia pixels are written into a straight-alpha
-					// Format32bppArgb bitmap.
+					// reordering; the premultiplied Skia colour channels are divided by alpha so
+					// they suit the straight-alpha Format32bppArgb bitmap.
 					var sourceRow = new IntPtr(sourcePixels.ToInt64() + y * sourceRowBytes);
 					var destRow = new IntPtr(bitmapData.Scan0.ToInt64() + y * bitmapData.Stride);
 					Marshal.Copy(sourceRow, rowBuffer, 0, destRowBytes);
+					for (var i = 0; i < destRowBytes; i += BYTES_PER_PIXEL)
+					{
+						var alpha = rowBuffer[i + 3];
+						if (alpha == 0 || alpha == byte.MaxValue)
+							continue;
+						for (var c = 0; c < 3; c++)
+							rowBuffer[i + c] = (byte)Math.Min(byte.MaxValue, (rowBuffer[i + c] * byte.MaxValue + alpha / 2) / alpha);
+					}
 					Marshal.Copy(rowBuffer, 0, destRow, destRowBytes);
 				}
 			}
