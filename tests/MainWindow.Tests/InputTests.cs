@@ -115,5 +115,25 @@ namespace MainWindow.Tests
                 System.Threading.Thread.Sleep(20);
             }
         }
+
+        // The client's hints option off (133 SystemToolbar's TabOpened, 046 TemplateForm) disables 079's ToolTipProcessor.
+        [Test]
+        public void NoTooltipComesUpWhileTheProcessorIsDisabled()
+        {
+            var tip = new Mock<DRAREREX.Framework.UI.Contracts.GraphicControls.ToolTipControl.IToolTipControl>();
+            tip.SetupProperty(t => t.IsVisible);
+            var factory = new Mock<IGraphicControlsFactory>();
+            factory.Setup(f => f.CreateToolTipControl(It.IsAny<string>())).Returns(tip.Object);
+            var pane = new Mock<IBaseRootPane>();
+            pane.Setup(p => p.Controls).Returns(Mock.Of<DRAREREX.Framework.UI.Contracts.GraphicControls.Widget.IGraphicControlCollection>());
+            var sender = new Mock<IMouseSupport>();
+            sender.Setup(s => s.ToolTipInfo).Returns(new ToolTipInfo { Title = "Entrance", InitialDelay = 0 });
+            var processor = new DRAREREX.Framework.UI.Component.ToolTipProcessor.ToolTipProcessor(factory.Object) { IsEnabled = false };
+            processor.SetRootPane(pane.Object);
+
+            processor.ProcessMouseMove(sender.Object, new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+
+            Assert.IsFalse(tip.Object.IsVisible);
+        }
     }
 }

@@ -52,7 +52,7 @@ namespace DRAREREX.Framework.UI.Component.ToolTipProcessor
                 return;
             }
 
-            if (isTooltipEnableForControl(sender))
+            if (_isEnabled && isTooltipEnableForControl(sender))
             {
                 // MouseLeave is attached only when the control changes. Repeated moves over the
                 // same control do not add duplicate handlers.
@@ -362,6 +362,7 @@ namespace DRAREREX.Framework.UI.Component.ToolTipProcessor
         {
             // Subscribing here lets title and text refresh while the tooltip is shown. The
             // subscription is removed in unsubscribeFromCurrentControlEvents.
+            _currentControl.ToolTipInfo.ToolTipChanged -= currentControl_ToolTipChanged;
             _currentControl.ToolTipInfo.ToolTipChanged += currentControl_ToolTipChanged;
             updateContent();
             _toolTipControl.Location = GetToolTipLocation(_rootPane, _toolTipControl, _lastMouseLocation);
