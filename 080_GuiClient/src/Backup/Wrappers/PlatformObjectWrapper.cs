@@ -29,10 +29,22 @@ namespace GuiClient.Backup.Wrappers
         private const string KEY_ADD_INFO = "AdditionalInfo";
 
         /// <summary>
-        /// Reads each field, but never assigns Value, so after loading Value is null.
+        /// Reads each field and restores Value; when no keys were written, Value stays null.
         /// </summary>
         public PlatformObjectWrapper(SerializationInfo info, StreamingContext context)
         {
+            bool hasDetails = false;
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == KEY_OS_NAME)
+                {
+                    hasDetails = true;
+                    break;
+                }
+            }
+            if (!hasDetails)
+                return;
+
             string sysName = info.GetString(KEY_OS_NAME);
             string release = info.GetString(KEY_OS_RELEASE);
             string version = info.GetString(KEY_OS_VERSION);
@@ -41,6 +53,17 @@ namespace GuiClient.Backup.Wrappers
             string ngpVersion = info.GetString(KEY_NGP_VERSION);
 
             NameValuePair[] addInfo = info.GetValue(KEY_ADD_INFO, typeof(NameValuePair[])) as NameValuePair[];
+
+            Value = new PlatformInfo
+            {
+                OsSysName = sysName,
+                OsRelease = release,
+                OsVersion = version,
+                OsMachine = machine,
+                ComputerName = computerName,
+                NgpVersion = ngpVersion,
+                AdditionalInfo = addInfo
+            };
         }
 
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
