@@ -136,8 +136,6 @@ namespace GuiClient
 							cs.Created = new SConfigPacket[0];
 							if (metaConfig.eStartupType == StartupType.ST_DELETED)
 							{
-								configDocument.Destroy();
-								configDocument = null;
 								cs.Modified = new SConfigPacket[0];
 								cs.Removed = new SConfigPacket[1]{configPacket};
 							}
@@ -161,7 +159,8 @@ namespace GuiClient
 				}
 				catch
 				{
-					configDocument.Destroy();
+					if (configDocument != null)
+						configDocument.Destroy();
 					throw;
 				}
 			}
