@@ -155,9 +155,8 @@ namespace GuiClient
             Dictionary<string, string> hosts;
             lock (_lockThis)
             {
-                // The live dictionary is returned, not a copy, so callers read it outside the
-                // lock.
-                hosts = _hosts;
+                // A copy is returned, so callers may read it outside the lock.
+                hosts = new Dictionary<string, string>(_hosts);
             }
             return hosts;
         }
