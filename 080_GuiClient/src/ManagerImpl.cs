@@ -388,7 +388,7 @@ namespace GuiClient
         public ConfiguratorInterface.IObjectInfo[] GetObjectsForRole(string role)
         {
             ArrayList result = new ArrayList();
-            NameComponent[][] names = null;
+            NameComponent[][] names = new NameComponent[0][];
             m_helper.GuiManager.ExecuteMethod(
                 (manager) => { names = manager.GetConfigRepository(role).GetConfigNames(); }
             );
