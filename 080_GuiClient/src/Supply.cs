@@ -134,7 +134,13 @@ namespace GuiClient
 			_timer = new Timer((object state) =>
 			{
 				int count;
-				var rawData = Querier_GetResults(_querier, out count);
+				IntPtr rawData;
+				lock (_lockThis)
+				{
+					if (_destroyed)
+						return;
+					rawData = Querier_GetResults(_querier, out count);
+				}
 				Process(rawData, count);
 			});
 
@@ -181,6 +187,8 @@ namespace GuiClient
 				{
 					Node node;
 					Parse(txt, out node);
+					if (node.Name == null)
+						continue;
 
 					missing.Remove(node.Name);
 
@@ -232,6 +240,8 @@ namespace GuiClient
 			foreach (var tok in txt.Split())
 			{
 				var kv = tok.Split('=');
+				if (kv.Length < 2)
+					continue;
 				values[kv[0]] = kv[1];
 			}
 
