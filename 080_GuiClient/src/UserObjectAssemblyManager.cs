@@ -55,14 +55,16 @@ namespace GuiClient
 
             // собираем список библиотек
             List<string> files = new List<string>();
-            // One missing or unreadable folder ends the whole scan, so files from later folders in
-            // the list are not collected.
-            try
+            // A missing or unreadable folder is skipped, and files from later folders in the list
+            // are still collected.
+            foreach (string path in paths)
             {
-                foreach (string path in paths)
+                try
+                {
                     files.AddRange(Directory.GetFiles(path, "*.dll"));
+                }
+                catch { }
             }
-            catch { }
 
             foreach (string file in files)
             {
