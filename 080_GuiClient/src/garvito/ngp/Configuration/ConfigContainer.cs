@@ -128,12 +128,29 @@ namespace garvito.ngp.Configuration
                 String pkey = GetAssemblyPackageKey(host, typeName);
                 hostData.Type2Package.Add(typeName, pkey);
 
+                PackageData existingData;
                 lock (packages)
                 {
-                    if (packages.ContainsKey(pkey))
+                    packages.TryGetValue(pkey, out existingData);
+                }
+
+                if (existingData != null)
+                {
+                    // В другом потоке был инициализирован такой пакет.
+                    Monitor.Exit(hostData);
+                    lock (existingData)
                     {
-                        // В другом потоке был инициализирован такой пакет.
-                        return packages[pkey];
+                        Monitor.Enter(hostData);
+                        lock (packages)
+                        {
+                            if (!packages.ContainsKey(pkey))
+                            {
+                                hostData.Type2Package.Remove(typeName);
+                                return null;
+                            }
+                        }
+
+                        return existingData;
                     }
                 }
 
@@ -147,13 +164,72 @@ namespace garvito.ngp.Configuration
                 lock (packageData)
                 {
                     Monitor.Exit(hostData);
-                    packageData.Assemblies = LoadPackageDir(pkey, host, typeName);
-                    packageData.Viewers = new Dictionary<Type, List<Type>>();
-                    packageData.Editors = new Dictionary<Type, List<Type>>();
-
-                    if (packageData.Assemblies == null)
+                    List<ComponentData> components = new List<ComponentData>();
+                    try
                     {
-                        // Пакет не получен.
+                        packageData.Assemblies = LoadPackageDir(pkey, host, typeName);
+                        packageData.Viewers = new Dictionary<Type, List<Type>>();
+                        packageData.Editors = new Dictionary<Type, List<Type>>();
+
+                        if (packageData.Assemblies == null)
+                        {
+                            // Пакет не получен.
+                            Monitor.Enter(hostData);
+                            hostData.Type2Package.Remove(typeName);
+                            lock (packages)
+                            {
+                                packages.Remove(pkey);
+                            }
+
+                            return null;
+                        }
+
+                        foreach (Assembly asm in packageData.Assemblies)
+                        {
+                            foreach (Type type in asm.GetTypes())
+                            {
+                                object[] nca = type.GetCustomAttributes(typeof(NgpComponentAttribute), true);
+                                object[] nsas = type.GetCustomAttributes(typeof(NgpServiceAttribute), true);
+                                if (nca.Length == 1)
+                                {
+                                    ComponentData cd = new ComponentData();
+                                    cd.ComponentType = type;
+                                    cd.Factory = ComponentFactory.CreateFactory(type);
+                                    cd.Name = ((NgpComponentAttribute)nca[0]).ObjectTypeName;
+                                    cd.ServiceTypes = new Type[nsas.Length];
+                                    for (int i = 0; i < nsas.Length; i++)
+                                        cd.ServiceTypes[i] = ((NgpServiceAttribute)nsas[i]).ServiceType;
+
+                                    components.Add(cd);
+                                }
+                                else if (nsas.Length > 0 && typeof(IComponentViewer).IsAssignableFrom(type))
+                                {
+                                    if (typeof(IComponentEditor).IsAssignableFrom(type))
+                                    {
+                                        foreach (NgpServiceAttribute nsa in nsas)
+                                        {
+                                            if(!packageData.Editors.ContainsKey(nsa.ServiceType))
+                                                packageData.Editors.Add(nsa.ServiceType, new List<Type>());
+
+                                            packageData.Editors[nsa.ServiceType].Add(type);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        foreach (NgpServiceAttribute nsa in nsas)
+                                        {
+                                            if (!packageData.Viewers.ContainsKey(nsa.ServiceType))
+                                                packageData.Viewers.Add(nsa.ServiceType, new List<Type>());
+
+                                            packageData.Viewers[nsa.ServiceType].Add(type);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    catch
+                    {
                         Monitor.Enter(hostData);
                         hostData.Type2Package.Remove(typeName);
                         lock (packages)
@@ -161,52 +237,7 @@ namespace garvito.ngp.Configuration
                             packages.Remove(pkey);
                         }
 
-                        return null;
-                    }
-
-                    List<ComponentData> components = new List<ComponentData>();
-                    foreach (Assembly asm in packageData.Assemblies)
-                    {
-                        foreach (Type type in asm.GetTypes())
-                        {
-                            object[] nca = type.GetCustomAttributes(typeof(NgpComponentAttribute), true);
-                            object[] nsas = type.GetCustomAttributes(typeof(NgpServiceAttribute), true);
-                            if (nca.Length == 1)
-                            {
-                                ComponentData cd = new ComponentData();
-                                cd.ComponentType = type;
-                                cd.Factory = ComponentFactory.CreateFactory(type);
-                                cd.Name = ((NgpComponentAttribute)nca[0]).ObjectTypeName;
-                                cd.ServiceTypes = new Type[nsas.Length];
-                                for (int i = 0; i < nsas.Length; i++)
-                                    cd.ServiceTypes[i] = ((NgpServiceAttribute)nsas[i]).ServiceType;
-
-                                components.Add(cd);
-                            }
-                            else if (nsas.Length > 0 && type.IsSubclassOf(typeof(IComponentViewer)))
-                            {
-                                if (type.IsSubclassOf(typeof(IComponentEditor)))
-                                {
-                                    foreach (NgpServiceAttribute nsa in nsas)
-                                    {
-                                        if(!packageData.Editors.ContainsKey(nsa.ServiceType))
-                                            packageData.Editors.Add(nsa.ServiceType, new List<Type>());
-
-                                        packageData.Editors[nsa.ServiceType].Add(type);
-                                    }
-                                }
-                                else
-                                {
-                                    foreach (NgpServiceAttribute nsa in nsas)
-                                    {
-                                        if (!packageData.Viewers.ContainsKey(nsa.ServiceType))
-                                            packageData.Viewers.Add(nsa.ServiceType, new List<Type>());
-
-                                        packageData.Viewers[nsa.ServiceType].Add(type);
-                                    }
-                                }
-                            }
-                        }
+                        throw;
                     }
 
                     packageData.ComponentTypes = components.ToArray();
@@ -263,10 +294,12 @@ namespace garvito.ngp.Configuration
                             else if (zipEntry.IsFile)
                             {
                                 string entryPath = GetEntryPath(pdir, zipEntry.Name);
-                                byte[] buf = new byte[zipStream.Length];
+                                byte[] buf = new byte[4096];
                                 using (FileStream outStream = new FileStream(entryPath, FileMode.Create))
                                 {
-                                    outStream.Write(buf, 0, zipStream.Read(buf, 0, buf.Length));
+                                    int read;
+                                    while ((read = zipStream.Read(buf, 0, buf.Length)) > 0)
+                                        outStream.Write(buf, 0, read);
                                 }
                             }
                         }
@@ -435,8 +468,11 @@ namespace garvito.ngp.Configuration
                 foreach (KeyValuePair<string, HostData> sHost in hosts) // sHost: (host, HostData)
                 {
                     ComponentBase cb;
-                    if (sHost.Value.ObjectComponents.TryGetValue(objectId, out cb))
-                        return cb;
+                    lock (sHost.Value)
+                    {
+                        if (sHost.Value.ObjectComponents.TryGetValue(objectId, out cb))
+                            return cb;
+                    }
 
                     foreach (ObjectInfo info in sHost.Value.Objects) // objects of host
                     {
@@ -448,7 +484,7 @@ namespace garvito.ngp.Configuration
 
                             lock (objHost)
                             {
-                                pkey = objHost.Type2Package[info.ObjectType]; // name of package where configurable managed
+                                objHost.Type2Package.TryGetValue(info.ObjectType, out pkey); // name of package where configurable managed
                             }
 
                             if (pkey == null)
@@ -456,7 +492,7 @@ namespace garvito.ngp.Configuration
 
                             lock (packages)
                             {
-                                packageData = packages[pkey];
+                                packages.TryGetValue(pkey, out packageData);
                             }
 
                             if (packageData == null)
