@@ -278,7 +278,7 @@ namespace DRAREREX.Intellect.PeopleCounter
             {
                 // The camera id is taken from param2. Rows with an empty param2 are still fetched,
                 // so the camera can be recovered from param1 below.
-                const string query = @"select objtype as Source, param2 as SourceId, param1 as Param1, action as Action, date as Date from PROTOCOL 
+                const string query = @"select objtype as Source, LTRIM(RTRIM(param2)) as SourceId, param1 as Param1, action as Action, date as Date from PROTOCOL 
                                           where [objtype] = N'FIRSERVER' and [action] in ('PERSON_NOT_FOUND','FIND_PERSON') and 
                                           (LTRIM(RTRIM([param2])) in ({0}) or param2 = '') and 
                                          (CONVERT(date, [date]) >= @startDate and CONVERT(date, [date]) <= @endDate) and (CONVERT(time, [date]) >= @timeBegin and CONVERT(time, [date]) <= @timeEnd)";
@@ -296,7 +296,7 @@ namespace DRAREREX.Intellect.PeopleCounter
                 {
                     if (string.IsNullOrEmpty(info.SourceId))
                     {
-                        Match match = Regex.Match(info.Param1, camPattern, RegexOptions.IgnoreCase);
+                        Match match = Regex.Match(info.Param1 ?? string.Empty, camPattern, RegexOptions.IgnoreCase);
                         if (match.Success)
                         {
                             info.SourceId = match.Value.Split('=')[1].Trim();
