@@ -50,5 +50,29 @@ namespace VideoControllers.Tests
                 ServiceLocator.UnregisterInstance<IVideoMonitorModelProxy>();
             }
         }
+
+        // Job 1.6: Clear in the search results keeps the favourite events in the track's cache and drops the rest.
+        [Test]
+        public void ClearingTheResultsKeepsTheFavouritesInTheTrack()
+        {
+            var trackId = Guid.NewGuid();
+            var favourites = new[] { Guid.NewGuid() };
+            var model = new Mock<IArchiveModel>();
+            ServiceLocator.RegisterInstance(new Mock<IVideoMonitorModelProxy> { DefaultValue = DefaultValue.Mock }.Object);
+            try
+            {
+                using (var search = new ArchiveSearchFragmentController())
+                {
+                    search.Start(model.Object, trackId, 1);
+                    search.Stop(favourites);
+
+                    model.Verify(m => m.RemoveFromExtendedCacheData(trackId, favourites));
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IVideoMonitorModelProxy>();
+            }
+        }
     }
 }

@@ -487,6 +487,12 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             disposeMultiArchiveGroupParams();
 
             tryConnectViewportToArchive(newViewportId, track.Archives);
+            foreach (var mapping in _viewportToTrackMapping.ToList())
+            {
+                Track mappedTrack;
+                if (mapping.Key != newViewportId && _trackCollection.TryGetValue(mapping.Value, out mappedTrack))
+                    tryConnectViewportToArchive(mapping.Key, mappedTrack.Archives);
+            }
         }
 
         /// <summary>
@@ -708,11 +714,11 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             Track track;
             if (!_trackCollection.TryGetValue(trackId, out track))
                 return;
-            // GetContent gets a filter that drops kept events, and the loop keeps only listed
+            // GetContent returns all events, and the loop keeps only listed
             // ones. Content is replaced only when an event is removed.
             track.ExtendedAlertEventFragments.All().ForEach((f) =>
             {
-                IList<ITimelineTrackAlertEventData> content = f.GetContent(c => !listToLeave.Contains(c.EventGuid));
+                IList<ITimelineTrackAlertEventData> content = f.GetContent(c => true);
 
                 bool wasAny = false;
                 var newContent = new List<ITimelineTrackAlertEventData>();

@@ -80,7 +80,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
             CancelSearch();
             var removed = _foundFragments.Select(f => f.EventId).Except(keptEventIds).ToList();
             _foundFragments.RemoveAll(f => removed.Contains(f.EventId));
-            _model?.RemoveFromExtendedCacheData(TrackId, removed);
+            _model?.RemoveFromExtendedCacheData(TrackId, keptEventIds);
         }
 
         public void CancelSearch()
