@@ -36,8 +36,9 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             // CameraAdapter is compared by reference. Archives match when counts agree and every
             // entry of the other key occurs here, regardless of order.
             return key.CameraAdapter == CameraAdapter &&
-                   key.Archives.Count() == Archives.Count() &&
-                   !key.Archives.Except(Archives).Any() &&
+                   (key.Archives == null || Archives == null
+                       ? key.Archives == null && Archives == null
+                       : key.Archives.Count() == Archives.Count() && !key.Archives.Except(Archives).Any()) &&
                    key.RequestedPosition == RequestedPosition &&
                    key.Id == Id;
         }
