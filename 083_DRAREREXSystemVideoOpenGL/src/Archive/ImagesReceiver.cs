@@ -484,8 +484,14 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 							currentCount + 1, _viewPortSize, _isPrecise, true);
 
 					subscribeReceiver(newReceiver);
-					currentReceivers.Add(newReceiver);
-					Log.Info($"Scale UP: videoChannel={videoChannel}, receivers={currentCount} -> {currentReceivers.Count}, queueSize={queueSize}");
+					var updatedReceivers = new List<ArchiveImagesReceiver>(currentReceivers) { newReceiver };
+					if (!_receivers.TryUpdate(videoChannel, updatedReceivers, currentReceivers))
+					{
+						unsubscribeReceiver(newReceiver);
+						newReceiver.Dispose();
+						return;
+					}
+					Log.Info($"Scale UP: videoChannel={videoChannel}, receivers={currentCount} -> {updatedReceivers.Count}, queueSize={queueSize}");
 				}
 			});
 		}
