@@ -50,9 +50,15 @@ namespace DRAREREX.System.Video.OpenGL.Archive
         /// <returns>Задача асинхронного выполнения</returns>
         public async Task ExecuteAsync(CancellationToken token = default(CancellationToken))
         {
-            // There is no await, so loading runs synchronously on the calling thread and the token
-            // is not observed.
-            onCompleted(loadImage(RequestPath));
+            // Loading runs on a pool thread; the token is checked before and after loading.
+            Bitmap bitmap = await Task.Run(() => loadImage(RequestPath), token);
+            if (token.IsCancellationRequested)
+            {
+                if (bitmap != null)
+                    bitmap.Dispose();
+                token.ThrowIfCancellationRequested();
+            }
+            onCompleted(bitmap);
         }
 
 
@@ -60,7 +66,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
         {
             ISynchronizeInvoke veryDangerous = DependencyInjector.ServiceLocator.GetInstance<ISynchronizeInvoke>();
             // Completed is raised on the UI thread, because subscribers may touch controls; it
-            // always fires, whether or not an image was loaded.
+            // fires unless the command was cancelled, whether or not an image was loaded.
             veryDangerous.SyncMarshalToUIThreadIfRequired(() => CallHelper.Call(Completed, this, RequestDateTime, bitmap));
         }
 
