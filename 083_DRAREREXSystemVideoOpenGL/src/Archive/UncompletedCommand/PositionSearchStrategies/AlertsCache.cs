@@ -73,13 +73,17 @@ namespace DRAREREX.System.Video.OpenGL.Archive.UncompletedCommand.PositionSearch
 
         /// <summary>
         /// Applies every intersecting archive range in turn, so a later range clips the result of
-        /// an earlier one. The alert can become null partway through the loop.
+        /// an earlier one. Once the alert becomes null the loop stops.
         /// </summary>
         private void correctArchiveWithTrackArchive(ref ITimelineTrackAlertEventData alertForCorrect)
         {
             foreach(TimeRange archiveRange in _trackArchive.Where(_queriedTimeRange.IsIntersectWith))
             {
                 correctAlert(ref alertForCorrect, archiveRange);
+                if(alertForCorrect == null)
+                {
+                    break;
+                }
             }
         }
 
