@@ -100,7 +100,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 {
                     bookData = getVideoDataBookmarks(viewportId);
                 }
-                updateVideoDataBookmarks(bookData, trackCache);
+                if (bookData != null)
+                {
+                    updateVideoDataBookmarks(bookData, trackCache);
+                }
             }
         }
 
@@ -163,9 +166,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 }
             });
 
-            if (updated)
+            var bookData = updated ? getVideoDataBookmarks(viewportId) : null;
+            if (bookData != null)
             {
-                updateVideoDataBookmarks(getVideoDataBookmarks(viewportId), trackCache);
+                updateVideoDataBookmarks(bookData, trackCache);
             }
         }
 
