@@ -72,7 +72,7 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
 					var requestCanceled = false;
 					// Polls every LOOP_INTERVAL rather than awaiting the event, so timeouts and
 					// replaced requests are noticed within about 50 ms.
-					while (!_finished && !token.IsCancellationRequested && !_commandToken.IsDisposed &&
+					while ((!_finished || (Data.Texture?.IsEmpty ?? true)) && !token.IsCancellationRequested && !_commandToken.IsDisposed &&
 					       attempts <= _maxAttempts)
 					{
 						requestCanceled = isArchiveRequestCanceled();
@@ -90,6 +90,7 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
 							LogWarn(string.Format("Received texture=EMPTY, attempt={0} of {1}", attempts, _maxAttempts));
 							// A frame that arrives empty counts as a failed attempt and triggers a
 							// new seek.
+							_finished = false;
 							if (++attempts >= _maxAttempts)
 								break;
 							requestCanceled = !TrySeekExecute();
@@ -153,6 +154,8 @@ namespace DRAREREX.System.Video.OpenGL.ArchiveIterator
 		{
 			_finished = true;
 			// The event can fire on another thread, which is why _finished is volatile.
+			if (Data.Texture?.IsEmpty ?? true)
+				return;
 			stopWaitingResult();
 		}
 
