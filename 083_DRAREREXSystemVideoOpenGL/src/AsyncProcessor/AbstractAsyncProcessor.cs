@@ -191,6 +191,7 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
 
             // Stops the queue trigger before the requests are cancelled, so no new pass starts
             // while the maps are emptied.
+            _cancellationToken.Cancel();
             _cleanUp.Dispose();
 
             // Each active request is cancelled and raises Canceled before the collections are
@@ -307,11 +308,18 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
             // LIFO stack that is served first.
             if (isSmallRequest(request))
             {
-                List<T> requestList = _smallRequests.GetOrAdd(request.TrackId, _ => new List<T>());
-
-                lock (requestList)
+                while (true)
                 {
-                    requestList.Add(request);
+                    List<T> requestList = _smallRequests.GetOrAdd(request.TrackId, _ => new List<T>());
+
+                    lock (requestList)
+                    {
+                        if (!_smallRequests.TryGetValue(request.TrackId, out var currentList) || currentList != requestList)
+                            continue;
+
+                        requestList.Add(request);
+                        break;
+                    }
                 }
 
                 LogDebug(request.TraceId,
