@@ -247,18 +247,18 @@ namespace DRAREREX.System.Video.OpenGL.AsyncProcessor
         }
 
         /// <summary>
-        /// All three event types are treated as the start of a gap.
+        /// Both event types are treated as the start of a gap.
         /// </summary>
         private static bool isSignalLost(ISystemMessage message)
         {
             return message.EventType == SystemEventType.IpDeviceVideoStreamBroken ||
-                    message.EventType == SystemEventType.VideoStreamCorrupted ||
-                    message.EventType == SystemEventType.IpDeviceRestored;
+                    message.EventType == SystemEventType.VideoStreamCorrupted;
         }
 
         private static bool isSignalRestored(ISystemMessage message)
         {
-            return message.EventType == SystemEventType.IpDeviceVideoStreamRestored;
+            return message.EventType == SystemEventType.IpDeviceVideoStreamRestored ||
+                    message.EventType == SystemEventType.IpDeviceRestored;
         }
 
         /// <summary>
