@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
@@ -73,7 +75,15 @@ namespace DRAREREX.System.Video.OpenGL.Export
                         CurrentSelection.Begin, CurrentSelection.End);
                     // The image format follows from the path's extension; the file must exist
                     // before it can be signed.
-                    _imageToSave.Save(ExportFilePath);
+                    ImageFormat imageFormat = getImageFormat(ExportFilePath);
+                    if (imageFormat != null)
+                    {
+                        _imageToSave.Save(ExportFilePath, imageFormat);
+                    }
+                    else
+                    {
+                        _imageToSave.Save(ExportFilePath);
+                    }
                     if (_isNeedSignature)
                     {
                         WatermarkSignature.SignFile(ExportFilePath);
@@ -110,6 +120,21 @@ namespace DRAREREX.System.Video.OpenGL.Export
         /// </summary>
         public bool IsExportFinish { get { return (Percent >= EXPORT_SIGNING_COMPLETED_VALUE); } }
         public bool IsMatchRequestedFrame { get { return true; } }
+
+        private static ImageFormat getImageFormat(string path)
+        {
+            switch (Path.GetExtension(path).ToLowerInvariant())
+            {
+                case ".png": return ImageFormat.Png;
+                case ".jpg":
+                case ".jpeg": return ImageFormat.Jpeg;
+                case ".bmp": return ImageFormat.Bmp;
+                case ".gif": return ImageFormat.Gif;
+                case ".tif":
+                case ".tiff": return ImageFormat.Tiff;
+                default: return null;
+            }
+        }
 
         private void onExportCompleted()
         {
