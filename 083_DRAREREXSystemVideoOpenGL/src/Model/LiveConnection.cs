@@ -121,11 +121,21 @@ namespace DRAREREX.System.Video.OpenGL.Model
 
             _isDisposed = true;
 
-            Texture?.Dispose();
+            var texture = Texture;
             Texture = null;
 
             Log.Debug("Add command to release connection ngpViewport=#" + NgpViewportId);
-            Processor.Enqueue(releaseConnection);
+            Processor.Enqueue(() =>
+            {
+                try
+                {
+                    releaseConnection();
+                }
+                finally
+                {
+                    texture?.Dispose();
+                }
+            });
         }
     }
 }
