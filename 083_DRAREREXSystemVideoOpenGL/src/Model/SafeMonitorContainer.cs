@@ -95,9 +95,14 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 // The flag is set under the lock before the inner container is disposed, so any
                 // call that checks after this point throws instead of reaching the disposed
                 // container.
+                if (_isDisposed)
+                {
+                    return;
+                }
                 _isDisposed = true;
             }
             ((IDisposable)_ngpContainer).Dispose();
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
