@@ -71,7 +71,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
                     var textFormat = getTitleTextFormat(_collector.Object.CommonFormat);
                     // Fragments are copied to an array so the saved title does not change when the
                     // collector is next updated.
-                    var sample = new TitleObject(accessPoint, beginTime, endTime, _collector.Object.Fragments.ToArray(), textFormat);
+                    var sample = new TitleObject(accessPoint, beginTime, endTime, toArrayOrEmpty(_collector.Object.Fragments), textFormat);
                     // Overwrites the previous title for this access point and mode, so only the
                     // latest is kept, even when it has no fragments.
                     _savedTitleObjects[(accessPoint, isLiveMode)] = sample;
@@ -104,6 +104,11 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 }).ToArray() ?? new Norvivio.Bl.Primitive.KeyWords.Types.KeyWord[0]
             };
         }
+        private static T[] toArrayOrEmpty<T>(IEnumerable<T> items)
+        {
+            return items?.ToArray() ?? new T[0];
+        }
+
         private void onNextTitleObject(TitleObject sample)
         {
             CallHelper.Call(TextEventSourceDataChanged, this, new TextEventSourceDataChangedEventArgs(sample));
@@ -125,12 +130,12 @@ namespace DRAREREX.System.Video.OpenGL.Model
 
         private bool removeSourceBinding(ITextSource textSource, out IVideoMetadata metadata)
         {
-            // Single throws if no binding or more than one binding holds this source, so the null
-            // branch below is reached only when the stored metadata itself is null.
+            // Takes the first binding that holds this source; metadata is null when none is left,
+            // so the null branch below reports that nothing was removed.
             metadata = _bindingToTextSourceDataTuples
                 .Where(o => o.Value.Item1 == textSource)
                 .Select(o => o.Value.Item2)
-                .Single();
+                .FirstOrDefault();
             if (metadata != null)
             {
                 _bindingToTextSourceDataTuples.Remove(metadata.ViewportId);
@@ -152,7 +157,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
             var outdatedSources = textSources.GetDifference(newTextSources);
             foreach (var textSource in outdatedSources)
             {
-                if (removeSourceBinding(textSource, out var metadata))
+                while (removeSourceBinding(textSource, out var metadata))
                     result.Add(metadata);
             }
 
