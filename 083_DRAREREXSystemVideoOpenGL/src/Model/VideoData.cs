@@ -403,8 +403,8 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 // instead of being kept.
                 if (_texture?.IsEmpty == false)
                 {
-                    // If a delayed texture is already held, it is overwritten here without being
-                    // released.
+                    // If a delayed texture is already held, it is released before being replaced.
+                    _delayedTexture?.ReleaseTexture(nameof(VideoData));
                     _delayedTexture = _texture;
                 }
                 else
