@@ -239,7 +239,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
             // point. Otherwise the adapter name is used.
             if (resolution == CameraStreamResolution.Default)
             {
-                if (data.CameraAdapter.DefaultVideoChannel?.ChannelAccessPoint?.IsNullOrEmpty() != true)
+                if (data.CameraAdapter.DefaultVideoChannel?.ChannelAccessPoint?.IsNullOrEmpty() == false)
                 {
                     accessPoint = data.CameraAdapter.DefaultVideoChannel?.ChannelAccessPoint;
                 }
@@ -390,9 +390,6 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 // adapter also disables it.
                 var allowScaling = data.CameraAdapter?.PanomorphSettings.IsPanomorphOn == false && AllowScaling;
                 setViewportSize(ngpViewportId, newSize, data, allowScaling, screenSize, scaleRatio);
-                // The size is recorded only after the request, so the next comparison uses what
-                // was actually sent.
-                data.LastRequestedVideoSourceSize = newSize;
             }
         }
 
@@ -436,6 +433,9 @@ namespace DRAREREX.System.Video.OpenGL.Model
                         }
 
                         data.CurrentConnection?.SetVideoSize(ngpViewportId, renderParams);
+                        // The size is recorded only after the request, so the next comparison uses
+                        // what was actually sent.
+                        data.LastRequestedVideoSourceSize = newSize;
                     }
                 }
             }
