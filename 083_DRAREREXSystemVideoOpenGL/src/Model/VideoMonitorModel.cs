@@ -264,7 +264,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
 
             // A busy microphone that is stopped is playing without video. Its standalone channel
             // is released and re-bound to this viewport before the volume is applied.
-            if (microphone.IsBusy && microphone.PlayState == PlayState.Stopped)
+            if (data != null && data.AudioData == null && microphone.IsBusy && microphone.PlayState == PlayState.Stopped)
             {
                 DisconnectAudioWithoutVideo(microphone.AudioData);
                 connectAudio(data, microphone, volume);
