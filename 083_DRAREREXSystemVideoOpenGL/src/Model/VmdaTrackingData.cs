@@ -526,7 +526,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
                     isExpiringLifetime = false;
 
                     _trackingObjects.Values
-                        .Where(o => o.Detector.Name == detector.Name && o.MaskType == maskObjectInfo.MaskType)
+                        .Where(o => o.Detector?.Name == detector.Name && o.MaskType == maskObjectInfo.MaskType)
                         .ToList().ForEach(e => tryRemoveTrackingObject(e.UniqueId));
                 }
             }
@@ -671,7 +671,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
             // Tracks whose detector has been deactivated are removed. Then tracks that report
             // themselves as orphans are removed. Removing these tracks also drops their cached
             // alerts. The event is raised once at the end, and only if something was removed.
-            var orphanByDisabledDetector = _trackingObjects.Values.Where(o => !o.Detector.IsActivated);
+            var orphanByDisabledDetector = _trackingObjects.Values.Where(o => o.Detector != null && !o.Detector.IsActivated);
 
             if (orphanByDisabledDetector.Any())
             {
