@@ -84,6 +84,10 @@ namespace DRAREREX.System.Video.OpenGL.Rollback
 
         public void Dispose()
         {
+            _timeUpdateTimer.Stop();
+            _timeUpdateTimer.Tick -= timeUpdateTimer_Tick;
+            _timeUpdateTimer.Dispose();
+            _asyncProcessor.RequestPartiallyCompleted -= asyncProcessor_RequestPartiallyCompleted;
             _asyncCommandProcessor.Dispose();
         }
 
@@ -119,8 +123,9 @@ namespace DRAREREX.System.Video.OpenGL.Rollback
                 Log.Debug("[RollbackModel]: AddTrack, trackId - {0}, leave", trackId);
                 return;
             }
-            // This subscribes again for every added track but unsubscribes only once, when the
+            // The handler is attached once, however many tracks are added, and detached when the
             // last track is removed.
+            _asyncProcessor.RequestPartiallyCompleted -= asyncProcessor_RequestPartiallyCompleted;
             _asyncProcessor.RequestPartiallyCompleted += asyncProcessor_RequestPartiallyCompleted;
 
             // The track opens paused, so the operator starts from a still frame before the alert.
