@@ -117,7 +117,7 @@ namespace DRAREREX.System.Video.OpenGL
                     return alertEventData.AlertFlag.Alert.DetectorEvent is { } eventArgs && isSearcherOfEvent(i, eventArgs);
 
                 if (i.Ray != null)
-                    return i.Ray.IsInitiatorOfEvent(alertEventData.AlertFlag.Alert.DetectorEvent);
+                    return alertEventData.AlertFlag.Alert != null && i.Ray.IsInitiatorOfEvent(alertEventData.AlertFlag.Alert.DetectorEvent);
 
                 // Initiators with no specific detector, searcher or ray fall back to the
                 // segment-type flags.

@@ -1,5 +1,6 @@
 using System;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Timeline.TrackUI;
 using DRAREREX.Framework.Utility;
@@ -55,6 +56,16 @@ namespace VideoOpenGL.Tests
             Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.CreatedByOperator, FlagType.Warning)), Is.False);
             Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.CreatedByVideoDetector, FlagType.Alarm)), Is.False);
             Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.WithArchiveRecord, null)), Is.False);
+        }
+
+        /// <summary>Job 1.6: a search for a ray's alerts passes over an operator's flag, which has no alert.</summary>
+        [Test]
+        public void ARaySearchPassesOverAFlagWithoutAnAlert()
+        {
+            var request = new SearchFragmentEventFilter();
+            request.Initiators.Add(new SearchFragmentEventFilter.Initiator { AlertFlagType = EventFilter.AlarmFlag, Ray = Mock.Of<IRay>() });
+
+            Assert.That(new SearchFragmentDataFilter(request).ShouldAlertEventBeDisplayed(segment(SegmentType.CreatedByOperator, FlagType.Alarm)), Is.False);
         }
     }
 }
