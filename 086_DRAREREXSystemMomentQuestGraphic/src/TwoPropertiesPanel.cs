@@ -46,7 +46,7 @@ namespace DRAREREX.System.MomentQuest.GraphicControls.ControlPanel
             _firstLabel = Guard.ArgumentNotNull(firstLabel, "firstLabel");
             _secondLabel = Guard.ArgumentNotNull(secondLabel, "secondLabel");
             
-            // The constraints depend on the wider label's width, so they are rebuilt whenever
+            // The constraints depend on the taller label's height, so they are rebuilt whenever
             // either label's size changes.
             _firstLabel.SizeChanged += label_SizeChanged;
             _secondLabel.SizeChanged += label_SizeChanged;
@@ -169,10 +169,10 @@ namespace DRAREREX.System.MomentQuest.GraphicControls.ControlPanel
             SpringLayout.SetConstraint(Edge.Left, _firstLabel, 0, Edge.Left, this);
             SpringLayout.SetConstraint(Edge.Bottom, _firstLabel, 0, Edge.Bottom, this);
             SpringLayout.SetConstraint(Edge.Left, _firstValueControl, 0, Edge.Left, this);
-            // The picker's bottom is placed above the panel's bottom by the wider label's width,
-            // so both pickers line up whatever the label text is. Example: label widths 30 and 45
+            // The picker's bottom is placed above the panel's bottom by the taller label's height,
+            // so both pickers line up whatever the label text is. Example: label heights 30 and 45
             // give an offset of -45.
-            SpringLayout.SetConstraint(Edge.Bottom, _firstValueControl, -Math.Max(_firstLabel.Width, _secondLabel.Width), Edge.Bottom, this);
+            SpringLayout.SetConstraint(Edge.Bottom, _firstValueControl, -Math.Max(_firstLabel.Height, _secondLabel.Height), Edge.Bottom, this);
         }
         
         private void setSecondPropertyControlConstraints()
@@ -184,7 +184,7 @@ namespace DRAREREX.System.MomentQuest.GraphicControls.ControlPanel
             SpringLayout.SetConstraint(Edge.Right, _secondLabel, 0, Edge.Right, this);
             SpringLayout.SetConstraint(Edge.Bottom, _secondLabel, 0, Edge.Bottom, this);
             SpringLayout.SetConstraint(Edge.Right, _secondValueControl, 0, Edge.Right, this);
-            SpringLayout.SetConstraint(Edge.Bottom, _secondValueControl, -Math.Max(_firstLabel.Width, _secondLabel.Width), Edge.Bottom, this);
+            SpringLayout.SetConstraint(Edge.Bottom, _secondValueControl, -Math.Max(_firstLabel.Height, _secondLabel.Height), Edge.Bottom, this);
         }
         
         private void onSecondPropertyChanged()
