@@ -14,12 +14,13 @@ namespace Drarerex.FaceService.Contract.Options
         #region IEquatable implementation
 
         /// <summary>
-        /// Compares filters as sets regardless of order; null Filters on either side throws.
+        /// Compares filters as sets regardless of order; null Filters equal only null Filters.
         /// </summary>
         public bool Equals(RequestFilterOptions other)
         {
             if (ReferenceEquals(null, other)) return false;
             if (ReferenceEquals(this, other)) return true;
+            if (Filters == null || other.Filters == null) return ReferenceEquals(Filters, other.Filters);
             // Length check plus two-way Except means duplicates count only through the length.
             return other.Filters.Length == Filters.Length
                    && !other.Filters.Except(Filters).Any()
