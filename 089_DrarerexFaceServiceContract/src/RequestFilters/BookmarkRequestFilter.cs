@@ -26,12 +26,14 @@ namespace Drarerex.FaceService.Contract.RequestFilters
         }
 
         /// <summary>
-        /// Hashes SearchText as given, so two filters differing only in case may hash differently.
+        /// Hashes SearchText without regard to case, so filters differing only in case hash alike;
+        /// lowered again after upper-casing, a lower-case text keeps the hash the face cache stores
+        /// as its key (050's CacheProvider).
         /// </summary>
         public override int GetHashCode()
         {
             var hash = Utils.HashCodeUtility.SEED;
-            return Utils.HashCodeUtility.Hash(hash, SearchText);
+            return Utils.HashCodeUtility.Hash(hash, SearchText?.ToUpperInvariant().ToLowerInvariant());
         }
 
         /// <summary>
