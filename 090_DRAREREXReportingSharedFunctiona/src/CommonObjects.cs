@@ -16,7 +16,10 @@ namespace DRAREREX.Reporting.SharedFunctionality
     {
         private CommonObjects() 
         {
-            init();
+            if (!init())
+            {
+                throw new InvalidOperationException("Common objects could not be loaded from the database.");
+            }
         }
 
         //Package

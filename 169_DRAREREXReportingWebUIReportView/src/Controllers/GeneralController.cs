@@ -124,8 +124,15 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
 
             result = PersonsAndDepartments.GetInstance().Update();
             // With short-circuit &&, CommonObjects is initialised only after the person cache
-            // update succeeds.
-            result = result && CommonObjects.GetInstance().init();
+            // update succeeds. A first load that fails throws, and is reported as a failed update.
+            try
+            {
+                result = result && CommonObjects.GetInstance().init();
+            }
+            catch (InvalidOperationException)
+            {
+                result = false;
+            }
 
             // The error text is always sent; the client has to look at Result to tell whether it
             // applies.
