@@ -245,7 +245,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
                     if (parent != null && parent.PointsArray != null)
                     {
                         parent.PointsArray =
-                            parent.PointsArray.Where(ch => ch.Id != reader.ReaderId && ch.Type != reader.ReaderType).ToList();
+                            parent.PointsArray.Where(ch => ch.Id != reader.ReaderId || ch.Type != reader.ReaderType).ToList();
                     }
                 }
             }
@@ -786,14 +786,14 @@ namespace DRAREREX.Reporting.SharedFunctionality
 
         public Plugin GetSection(PluginType type)
         {
-            if (Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
+            if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
                 return Operatorses[CurrentOperator.Login][type];
             return null;
         }
 
         public List<PersonData> GetPersons(PluginType type)
         {
-            if (Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
+            if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
                 return Operatorses[CurrentOperator.Login][type].GetCopyPersons();
             return new List<PersonData>();
         }
@@ -808,7 +808,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
         {
             // Returns the section's own list, not a copy. For "rs" and "anonymous" it is the same
             // list object as AllDepartments.
-            if (Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
+            if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
                 return Operatorses[CurrentOperator.Login][type].Departments;
             return new List<Department>();
         }
