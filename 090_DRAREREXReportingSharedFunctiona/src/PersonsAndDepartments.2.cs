@@ -649,9 +649,13 @@ namespace DRAREREX.Reporting.SharedFunctionality
                         var sections = ctx.Database.SqlQuery<AccesSection>(string.Format(query2, CurrentOperator)).ToList();
                         foreach (var ss in sections)
                         {
-                            // Names parse case-insensitively. An unknown name throws, and the
-                            // outer catch sets IsInSuccessState to false.
-                            var pl = (PluginType)Enum.Parse(typeof(PluginType), ss.Plugin, true);
+                            // Names parse case-insensitively. A row with an unknown name is
+                            // skipped and the remaining rows are still applied.
+                            PluginType pl;
+                            if (!Enum.TryParse(ss.Plugin, true, out pl))
+                            {
+                                continue;
+                            }
                             var opls = Operatorses[ss.Login];
                             if (opls != null)
                             {
@@ -777,9 +781,12 @@ namespace DRAREREX.Reporting.SharedFunctionality
         /// </summary>
         public static PersonsAndDepartments GetInstance()
         {
-            if (_instance == null)
+            lock (locker)
             {
-                _instance = new PersonsAndDepartments();
+                if (_instance == null)
+                {
+                    _instance = new PersonsAndDepartments();
+                }
             }
             return _instance;
         }

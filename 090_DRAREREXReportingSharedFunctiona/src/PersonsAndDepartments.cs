@@ -63,15 +63,15 @@ namespace DRAREREX.Reporting.SharedFunctionality
 
                 // The HTTP reader list is the base. The rest of the method edits this same list in
                 // place and returns it.
-                this.AllPointPassWithLevelAccess = IntellectCoreHttp.Instance.GetReaders().ToList();
-                Log.Info($"DRAREREX.Reporting.SharedFunctionality.PersonsAndDepartments.getReaders() load parent readers: {this.AllPointPassWithLevelAccess.Count}");
+                var allPointPassWithLevelAccess = IntellectCoreHttp.Instance.GetReaders().ToList();
+                Log.Info($"DRAREREX.Reporting.SharedFunctionality.PersonsAndDepartments.getReaders() load parent readers: {allPointPassWithLevelAccess.Count}");
 
                 // The hierarchy is rebuilt from the database only when no reader from the HTTP
                 // source came with its own PointsArray.
-                var exist_state = this.AllPointPassWithLevelAccess.Any(e => e.PointsArray != null);
+                var exist_state = allPointPassWithLevelAccess.Any(e => e.PointsArray != null);
                 if (!exist_state)
                 {
-                    var readers = this.AllPointPassWithLevelAccess.Select(p => p.ReaderType).Distinct();
+                    var readers = allPointPassWithLevelAccess.Select(p => p.ReaderType).Distinct();
 
                     // All distinct reader types go to the procedure as one comma-separated string.
                     string query = "exec [dbo].[wt2_get_child_readers] @readers_list";
@@ -102,7 +102,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
                     // Parent is compared against the "id:type" key of the loaded readers. Readers
                     // whose parent is not loaded are cleared to become roots before database
                     // children are added.
-                    this.AllPointPassWithLevelAccess.Where(p => !this.AllPointPassWithLevelAccess.Any(p2 => p.Parent == (p2.ReaderId + ":" + p2.ReaderType))).ForEach(p =>
+                    allPointPassWithLevelAccess.Where(p => !allPointPassWithLevelAccess.Any(p2 => p.Parent == (p2.ReaderId + ":" + p2.ReaderType))).ForEach(p =>
                     {
                         p.ParentId = null;
                         p.ParentType = null;
@@ -130,21 +130,21 @@ namespace DRAREREX.Reporting.SharedFunctionality
                             // child "10203" looks for parent "102". If the offset exceeds the id
                             // length, Substring throws and the catch in _init abandons the whole
                             // reload.
-                            var parent = this.AllPointPassWithLevelAccess.FirstOrDefault(p => p.ReaderType == current.objtype && p.ReaderId == item.ReaderId.Substring(0, item.ReaderId.Length - offset));
+                            var parent = allPointPassWithLevelAccess.FirstOrDefault(p => p.ReaderType == current.objtype && p.ReaderId == item.ReaderId.Substring(0, item.ReaderId.Length - offset));
                             item.ParentId = parent == null ? null : parent.ReaderId;
                         }
                     }
 
-                    this.AllPointPassWithLevelAccess.AddRange(parentReaders);
+                    allPointPassWithLevelAccess.AddRange(parentReaders);
 
                     // Database readers not yet known are appended. Known ones only take the parent
                     // from the database, and only when the database row has one.
                     foreach (var dbReader in dbReaders)
                     {
-                        var reader = this.AllPointPassWithLevelAccess.FirstOrDefault(r => r.ReaderId == dbReader.ReaderId && r.ReaderType == dbReader.ReaderType);
+                        var reader = allPointPassWithLevelAccess.FirstOrDefault(r => r.ReaderId == dbReader.ReaderId && r.ReaderType == dbReader.ReaderType);
                         if (reader == null)
                         {
-                            this.AllPointPassWithLevelAccess.Add(dbReader);
+                            allPointPassWithLevelAccess.Add(dbReader);
                         }
                         else
                         {
@@ -160,23 +160,23 @@ namespace DRAREREX.Reporting.SharedFunctionality
                 // Second pass after children and database readers were added. Any reader pointing
                 // at a parent outside the list becomes a root, so the recursion below starts from
                 // every top-level reader.
-                foreach (var item in this.AllPointPassWithLevelAccess)
+                foreach (var item in allPointPassWithLevelAccess)
                 {
-                    if (!this.AllPointPassWithLevelAccess.Any(r => r.ReaderId + ":" + r.ReaderType == item.Parent))
+                    if (!allPointPassWithLevelAccess.Any(r => r.ReaderId + ":" + r.ReaderType == item.Parent))
                     {
                         item.ParentId = null;
                         item.ParentType = null;
                     }
                 }
 
-                foreach (var reader in this.AllPointPassWithLevelAccess.Where(r => r.Parent == null))
+                foreach (var reader in allPointPassWithLevelAccess.Where(r => r.Parent == null))
                 {
-                    removeExtraChildrenFromPointPass(this.AllPointPassWithLevelAccess, reader);
+                    removeExtraChildrenFromPointPass(allPointPassWithLevelAccess, reader);
                 }
 
                 // Readers listing a point that is not itself a loaded reader. Each such point
                 // becomes its own entry, with the listing reader as parent.
-                var readersWithPoints = this.AllPointPassWithLevelAccess.Where(r => r.PointsArray != null && r.PointsArray.Any(ch => !this.AllPointPassWithLevelAccess.Any(pr => pr.ReaderId == ch.Id && pr.ReaderType == ch.Type)));
+                var readersWithPoints = allPointPassWithLevelAccess.Where(r => r.PointsArray != null && r.PointsArray.Any(ch => !allPointPassWithLevelAccess.Any(pr => pr.ReaderId == ch.Id && pr.ReaderType == ch.Type)));
 
                 List<PointPassAndAccessLevels> pointsAndParent = new List<PointPassAndAccessLevels>();
 
@@ -187,19 +187,19 @@ namespace DRAREREX.Reporting.SharedFunctionality
                         // The check runs only against the loaded list, not against
                         // pointsAndParent, so a point listed under two readers is added once per
                         // reader.
-                        if (!this.AllPointPassWithLevelAccess.Any(r => r.ReaderId == child.Id && r.ReaderType == child.Type))
+                        if (!allPointPassWithLevelAccess.Any(r => r.ReaderId == child.Id && r.ReaderType == child.Type))
                         {
                             pointsAndParent.Add(new PointPassAndAccessLevels() { ReaderId = child.Id, ReaderName = child.Name, ReaderType = child.Type, ParentId = parent.ReaderId, ParentType = parent.ReaderType });
                         }
                     }
                 }
-                this.AllPointPassWithLevelAccess.AddRange(pointsAndParent);
+                allPointPassWithLevelAccess.AddRange(pointsAndParent);
 
-                foreach (var result in this.AllPointPassWithLevelAccess)
+                foreach (var result in allPointPassWithLevelAccess)
                 {
                     var ids = readersAccession.Where(a => result.ReaderId == a.reader_id && result.ReaderType == a.reader_type).Select(a => a.main_id).ToList();
 
-                    if (ids == null && !string.IsNullOrEmpty(result.Parent))
+                    if ((ids == null || !ids.Any()) && !string.IsNullOrEmpty(result.Parent))
                     {
                         ids = readersAccession.Where(a => result.ParentId == a.reader_id && result.ParentType == a.reader_type).Select(a => a.main_id).ToList();
                     }
@@ -228,7 +228,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
                     }
                 }
 
-                return this.AllPointPassWithLevelAccess;
+                return allPointPassWithLevelAccess;
             }
         }
 
@@ -244,13 +244,13 @@ namespace DRAREREX.Reporting.SharedFunctionality
             List<PointPass> points = new List<PointPass>();
             if (allChildren.Count() == 0)
             {
-                return currentReader.PointsArray;
+                return currentReader.PointsArray ?? new List<PointPass>();
             }
             foreach (var child in allChildren)
             {
                 points.AddRange(removeExtraChildrenFromPointPass(readers, child));
             }
-            currentReader.PointsArray.RemoveAll(p => points.Any(c => c.Id == p.Id && c.Type == p.Type));
+            currentReader.PointsArray?.RemoveAll(p => points.Any(c => c.Id == p.Id && c.Type == p.Type));
             return points;
         }
 
@@ -513,10 +513,13 @@ namespace DRAREREX.Reporting.SharedFunctionality
 
                         foreach (var section in accesSections)
                         {
-                            // Enum.Parse throws on an unknown plugin name. The catch in _init then
-                            // ends the reload with the remaining sections unapplied and operators
-                            // left with empty plugins.
-                            var type = (PluginType)Enum.Parse(typeof(PluginType), section.Plugin, true);
+                            // A section with an unknown plugin name is skipped and the remaining
+                            // sections are still applied.
+                            PluginType type;
+                            if (!Enum.TryParse(section.Plugin, true, out type))
+                            {
+                                continue;
+                            }
                             var op = Operatorses[section.Login];
 
                             if (op != null)
@@ -646,14 +649,17 @@ namespace DRAREREX.Reporting.SharedFunctionality
         /// </summary>
         public static PersonsAndDepartments GetInstance()
 		{
-			if (_instance == null)
-				_instance = new PersonsAndDepartments();
+			lock (locker)
+			{
+				if (_instance == null)
+					_instance = new PersonsAndDepartments();
+			}
 			return _instance;
 		}
 
 		public Plugin GetSection(PluginType type)
 		{
-			if (Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
+			if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
 			{
 				return Operatorses[CurrentOperator.Login][type];
 			}
@@ -662,7 +668,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
 		}
 		public List<PersonData> GetPersons(PluginType type)
 		{
-			if (Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
+			if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
 			{
 				return Operatorses[CurrentOperator.Login][type].GetCopyPersons();
 			}
@@ -683,7 +689,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
 		/// </summary>
 		public List<Department> GetDepartments(PluginType type)
 		{
-			if (Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
+			if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
 			{
 				return Operatorses[CurrentOperator.Login][type].Departments;
 			}
