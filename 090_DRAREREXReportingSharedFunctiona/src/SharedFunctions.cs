@@ -54,9 +54,12 @@ namespace DRAREREX.Reporting.SharedFunctionality
                 {
                     using (Stream stream = webResponse.GetResponseStream())
                     {
-                        // Decoding finishes before the stream is disposed, since the image is
-                        // built from the stream's data.
-                        image = Image.FromStream(stream);
+                        // The data is copied into a memory stream that stays open for the image's
+                        // lifetime, since the image keeps reading from its source stream.
+                        var memoryStream = new MemoryStream();
+                        stream.CopyTo(memoryStream);
+                        memoryStream.Position = 0;
+                        image = Image.FromStream(memoryStream);
                     }
                 }
 
