@@ -61,11 +61,10 @@ namespace DRAREREX.Framework.UI.Layouts
             foreach (var cell in layout.Cells)
             {
                 bool removingRequired = false;
-                // The loop stops at the first cell whose position is at or beyond the old index
-                // count, so no later cell is checked either, even if it would need its links
-                // removed.
+                // A cell whose position is at or beyond the old index count is skipped, and the
+                // later cells are still checked.
                 if (cell.Position >= oldCellIndexCollection.Count)
-                    return;
+                    continue;
                 if (!oldCellIndexCollection.Contains(cell.Position))
                 {
                     // The cell no longer maps to any old cell, so links pointing at it would refer
@@ -380,7 +379,7 @@ namespace DRAREREX.Framework.UI.Layouts
                     if (edgeCell != null)
                         if (_cellSpringChanging.First().Dimensions.Height + _cellSpringChanging.First().BottomSpring < 80 / yRatio)
                         {
-                            _cellSpringChanging.First().BottomSpring = 0;
+                            _cellSpringChanging.ForEach(o => o.BottomSpring = 0);
                             _videoMonitorView.XKratorLayout.FixZoomedCell(CellFixingDirection.UnfixBottom, _videoMonitorView.ChannelContainer.ClientSize, edgeCell.Position);
                         }
                     break;
