@@ -88,6 +88,7 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
                     info.TryToHide();
                 }
             }
+            startMoveTimer();
         }
 
         private void panel_CanCollapseChanged(object sender, EventArgs e)
@@ -124,16 +125,17 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
             {
                 tryToCollapseOnMouseStop();
             }
+            _needStopTimer = _canBeHidden && cuttentTime - _lastMouseMoveTime > ToolbarHideDelay;
             foreach (SmartPanelInfo info in _mouseRelatedPanelCollection)
             {
                 if (_canBeHidden && cuttentTime - _lastMouseMoveTime > ToolbarHideDelay)
                 {
-                    // Any pinned, hidden or non-hideable panel, or configuration mode, stops the
-                    // timer for all panels this tick.
-                    if (info.State == SmartPanelState.Hidden || info.Panel.IsFixed
-                        || IsConfigurationMode || !info.CanHide)
+                    // The timer stops only when every panel is pinned, hidden or non-hideable, or
+                    // in configuration mode.
+                    if (!(info.State == SmartPanelState.Hidden || info.Panel.IsFixed
+                        || IsConfigurationMode || !info.CanHide))
                     {
-                        _needStopTimer = true;
+                        _needStopTimer = false;
                     }
                     if (info.State != SmartPanelState.CollapsedToHidden)
                     {
@@ -153,8 +155,8 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
 
         private void process()
         {
-            // Holds how far the hidden position lies beyond the collapsed one, used as the end
-            // value when hiding.
+            // Holds the opened value plus how far the hidden position lies beyond the collapsed
+            // one, used as the end value when hiding.
             int hiddenSpringValueToCollapsedState;
             foreach (SmartPanelInfo info in _mouseRelatedPanelCollection)
             {
@@ -174,7 +176,7 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
                         {
                             info.ConstantSpring.SetPreferredValue(info.OpenedSpringValue);
                         }
-                        hiddenSpringValueToCollapsedState = info.HiddenSpringValue - info.CollapsedSpringValue;
+                        hiddenSpringValueToCollapsedState = info.OpenedSpringValue + info.HiddenSpringValue - info.CollapsedSpringValue;
                         // The panel is marked collapsed before it moves, so it slides out in its
                         // small form.
                         info.Panel.IsCollapsed = true;
@@ -199,9 +201,9 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
                     case SmartPanelState.Collapsed:
                     case SmartPanelState.Expanded:
                     case SmartPanelState.Hidden:
-                        // This return ends the whole pass, so panels listed after a settled one
-                        // are not moved or invalidated this tick.
-                        return;
+                        // A settled panel is skipped without invalidation; the pass goes on to the
+                        // next panel.
+                        continue;
 
                     default:
                         Guard.ThrowValueNotSupported(info.State, "smartInfo.State");
