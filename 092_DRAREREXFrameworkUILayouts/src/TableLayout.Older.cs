@@ -11,7 +11,7 @@ namespace DRAREREX.Framework.UI.Layouts
     public partial class TableLayout
     {
         /// <summary>
-        /// Sets the number of columns (X) and rows (Y); as with RemoveLastRow, cells outside the new size are dropped
+        /// Sets the number of columns (X) and rows (Y); unlike RemoveLastRow, cells outside the new size are dropped
         /// from the grid without removing their items from the child list.
         /// </summary>
         public void SetSize(Point size)

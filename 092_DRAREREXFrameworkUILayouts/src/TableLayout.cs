@@ -218,8 +218,8 @@ namespace DRAREREX.Framework.UI.Layouts
         /// </summary>
         public void RemoveLastRow()
         {
-            // Cells in the removed row are dropped from the grid without removing their items from
-            // the child list.
+            // Items in the removed row are also removed from the child list.
+            _items.ClearCells(0, Rows - 1, Columns, 1).ForEach(x => { Items.Remove(x.Item); });
             _items.SetSize(Columns, Rows - 1);
             InvalidateLayout();
         }

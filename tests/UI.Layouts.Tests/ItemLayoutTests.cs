@@ -71,5 +71,33 @@ namespace UI.Layouts.Tests
             Assert.That(fit, Is.EqualTo(new Rectangle(50, 0, 100, 100)));
             Assert.That(unfit, Is.EqualTo(new Rectangle(-50, 0, 200, 200)));
         }
+
+        // 133's archive search colour swatches lay out in a WrapLayout with padding.
+        [Test]
+        public void WrapLayoutFillsARowUpToItsRightPadding()
+        {
+            var items = new[] { Item(40, 20), Item(40, 20) };
+            var wrap = new WrapLayout { Padding = new Padding(10, 0, 0, 0) };
+            wrap.Items.AddRange(items);
+
+            wrap.BoundsF = new RectangleF(0, 0, 100, 100);
+            wrap.ValidateLayout();
+
+            Assert.That(items[1].BoundsF.Location, Is.EqualTo(new PointF(60, 0)));
+        }
+
+        // 133's rule views drop their parameter rows with RemoveLastRow and lay out new ones.
+        [Test]
+        public void RemovingATablesLastRowRemovesItsItems()
+        {
+            var kept = Item(10, 10);
+            var table = new TableLayout();
+            table.Add(kept, 0, 0);
+            table.Add(Item(10, 10), 0, 1);
+
+            table.RemoveLastRow();
+
+            Assert.That(table.Items, Is.EqualTo(new[] { kept }));
+        }
     }
 }
