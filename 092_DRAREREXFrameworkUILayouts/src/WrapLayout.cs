@@ -73,7 +73,7 @@ namespace DRAREREX.Framework.UI.Layouts
 
                 // The first item of a row is placed even when it is wider than the row, because x
                 // is still at the start and the wrap would not move it.
-                if (x + width > BoundsF.X + networkWidth)
+                if (x + width > startX + networkWidth)
                 {
                     x = BoundsF.X + Padding.Left;
                     y += maxH + (float)VertexPadding.Y;
