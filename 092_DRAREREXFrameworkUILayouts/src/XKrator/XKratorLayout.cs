@@ -195,7 +195,7 @@ namespace DRAREREX.Framework.UI.Layouts.XKrator
         {
 			_hiddenCellsIndexes.Clear();
 			var index = 0;
-            foreach (var graphicControl in _controls.Cast<ISelectableControl>())
+            foreach (var graphicControl in _controls.Select(c => c as ISelectableControl))
             {
                 // A control that is not an ISelectableControl casts to null and counts as visible;
                 // the index still advances so indexes keep matching control order.
