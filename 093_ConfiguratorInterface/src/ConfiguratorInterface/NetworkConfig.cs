@@ -346,10 +346,7 @@ namespace ConfiguratorInterface
 			if (pos == 0)
 			{
 				btnUp.Enabled = false;
-				if (!btnDown.Enabled)
-				{
-					btnDown.Enabled = true;
-				}
+				btnDown.Enabled = lbAllow.Items.Count > 1;
 			}
 			else if (lbAllow.Items.Count-1 == pos)
 			{
