@@ -168,8 +168,8 @@ namespace ConfiguratorInterface
             OfferAttribute offerAtrribute = GetOfferAttribute(offerType);
 
             // The offer name falls back to the class name when the attribute gives none.
-            info.offerName = offerAtrribute.Name != string.Empty ? offerAtrribute.Name : offerType.Name;
-            info.offerInterface = offerAtrribute.InterfaceRepositoryId;
+            info.offerName = offerAtrribute != null && offerAtrribute.Name != string.Empty ? offerAtrribute.Name : offerType.Name;
+            info.offerInterface = offerAtrribute != null ? offerAtrribute.InterfaceRepositoryId : string.Empty;
 
             // The passed offer is modified here. access_point is set before GetProperties so that
             // it is emitted, and so that getters falling back to it (origin, Source) see the final
@@ -203,8 +203,8 @@ namespace ConfiguratorInterface
             Type offerType = offer.GetType();
             OfferAttribute offerAtrribute = GetOfferAttribute(offerType);
 
-            info.Name = offerAtrribute.Name != string.Empty ? offerAtrribute.Name : offerType.Name;
-            info.InterfaceName = offerAtrribute.InterfaceRepositoryId;
+            info.Name = offerAtrribute != null && offerAtrribute.Name != string.Empty ? offerAtrribute.Name : offerType.Name;
+            info.InterfaceName = offerAtrribute != null ? offerAtrribute.InterfaceRepositoryId : string.Empty;
 
             // The same construction as ConvertToOfferInfo, but references in the result are then
             // made relative to objectName.
