@@ -99,7 +99,6 @@ namespace DRAREREX.Framework.UI.WinFormControls.LicenseTool
         public LicenseWizardView()
             : this(null, string.Empty, null)
         {
-            InitializeComponent();
         }
 
         /// <summary>
