@@ -53,6 +53,7 @@ namespace DRAREREX.Application.LicenseTool.Pages
 
                 updateControlsVisibility();
                 updateRequirementsDescription();
+                updateButtonState();
             }
         }
 
@@ -69,6 +70,7 @@ namespace DRAREREX.Application.LicenseTool.Pages
 
                 updateControlsVisibility();
                 updateRequirementsDescription();
+                updateButtonState();
             }
         }
 

@@ -75,6 +75,7 @@ namespace DRAREREX.Application.BackupTool.Pages
 
 				updateControlsVisibility();
 				updateRequirementsDescription();
+				updateButtonState();
 			}
 		}
 
@@ -92,6 +93,7 @@ namespace DRAREREX.Application.BackupTool.Pages
 
 				updateControlsVisibility();
 				updateRequirementsDescription();
+				updateButtonState();
 			}
 		}
 
