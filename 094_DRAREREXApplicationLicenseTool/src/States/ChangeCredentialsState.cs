@@ -60,12 +60,15 @@ namespace DRAREREX.Application.LicenseTool.States
 
     private async Task<bool> changeCredentialsAsync()
     {
+      bool usernameChanged = false;
+
       try
       {
         // Each part is sent only when the page flags it as changed and the new value is not blank.
         if (TypedPage.UsernameMustBeChanged && !string.IsNullOrWhiteSpace(TypedPage.Username))
         {
           await BusinessLayerProvider.MainSecurityManager.ChangeUsernameAsync(TypedPage.Username);
+          usernameChanged = true;
         }
 
         if (TypedPage.PasswordMustBeChanged && !string.IsNullOrWhiteSpace(TypedPage.Password))
@@ -75,8 +78,15 @@ namespace DRAREREX.Application.LicenseTool.States
 
         return true;
       }
-      catch
+      catch (System.Exception ex)
       {
+        Log.Error("changeCredentialsAsync: " + ex.Message);
+
+        // The server already accepted the new name, so the config file must hold it.
+        if (usernameChanged)
+          saveViewFieldsToConfigFile();
+
+        ExtendedMessageBox.ShowWarning(TypedPage, ex.Message);
         return false;
       }
     }

@@ -45,7 +45,7 @@ namespace DRAREREX.Application.BackupTool.States
                 // user.
                 if (await changeCredentialsAsync())
                 {
-                    // Saving runs only after both server-side changes succeed, so the stored
+                    // The username is saved only once the server accepted it, so the stored
                     // username never gets ahead of the server.
                     saveViewFieldsToConfigFile();
                     return StatesFactory.GetChooseLicenseUtilityModeState(null);
@@ -61,6 +61,8 @@ namespace DRAREREX.Application.BackupTool.States
 
         private async Task<bool> changeCredentialsAsync()
         {
+            bool usernameChanged = false;
+
             try
             {
                 // The username change runs before the password change; if it throws, the password
@@ -68,6 +70,7 @@ namespace DRAREREX.Application.BackupTool.States
                 if (TypedPage.UsernameMustBeChanged)
                 {
                     await BusinessLayerProvider.MainSecurityManager.ChangeUsernameAsync(TypedPage.Username);
+                    usernameChanged = true;
                 }
 
                 if (TypedPage.PasswordMustBeChanged)
@@ -80,6 +83,10 @@ namespace DRAREREX.Application.BackupTool.States
             catch (Exception ex)
             {
                 Log.Error(ex, "Change credentials error");
+
+                // The server already accepted the new name, so the config file must hold it.
+                if (usernameChanged)
+                    saveViewFieldsToConfigFile();
 
                 // Any exception is reported with its raw message and turned into false, so Next
                 // never fails with an exception.
