@@ -179,7 +179,7 @@ namespace DRAREREX.Application.LicenseTool.States
 
             // Hosts are ordered by ascending configured count. Springs and values are built in
             // this order and written back by the same index.
-            var ordered = restrictions.OrderBy(restriction => restriction.ModuleCount[moduleType]).ToArray();
+            var ordered = restrictions.OrderBy(restriction => { restriction.ModuleCount.TryGetValue(moduleType, out int count); return count; }).ToArray();
 
             var springs = ordered.Select(domainRestriction =>
             {
