@@ -57,6 +57,15 @@ namespace DRAREREX.BusinessLayer.Contracts.Bookmarks
         }
 
         /// <inheritdoc />
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return (IsPartial.GetHashCode() * 397) ^ Status.GetHashCode();
+            }
+        }
+
+        /// <inheritdoc />
         public int CompareTo(object obj)
         {
             if (obj == null)
