@@ -56,17 +56,17 @@ namespace DRAREREX.BusinessLayer.Contracts
         public string Text { get; }
 
         /// <summary>
-        /// A null left side always gives false, for == and for != alike, so null == null is false.
+        /// A null left side equals only a null right side, so null == null is true.
         /// </summary>
         public static bool operator ==(CodecQuality eFormat1, CodecQuality eFormat2)
         {
-            if (ReferenceEquals(eFormat1, null)) return false;
+            if (ReferenceEquals(eFormat1, null)) return ReferenceEquals(eFormat2, null);
             return eFormat1.Equals(eFormat2);
         }
 
         public static bool operator !=(CodecQuality eFormat1, CodecQuality eFormat2)
         {
-            if (ReferenceEquals(eFormat1, null)) return false;
+            if (ReferenceEquals(eFormat1, null)) return !ReferenceEquals(eFormat2, null);
             return !eFormat1.Equals(eFormat2);
         }
 
