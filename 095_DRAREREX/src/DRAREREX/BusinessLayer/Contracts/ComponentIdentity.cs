@@ -98,12 +98,12 @@ namespace DRAREREX.BusinessLayer.Contracts
         }
 
         /// <summary>
-        /// Uses Name only, matching Equals, but without ignoring case, so names that differ only in
-        /// case may hash differently.
+        /// Uses Name only, matching Equals, ignoring case, so names that differ only in
+        /// case hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return HashCodeUtility.GetHashForObjects(Name);
+            return HashCodeUtility.GetHashForObjects(Name?.ToUpperInvariant());
         }
     }
 }
