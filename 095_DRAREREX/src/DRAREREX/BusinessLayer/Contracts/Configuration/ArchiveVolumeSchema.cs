@@ -42,7 +42,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
 
         public bool Equals(ArchiveVolumeSchema other)
         {
-            return _value.Equals(other._value, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase);
         }
 
         public override bool Equals(object obj)
