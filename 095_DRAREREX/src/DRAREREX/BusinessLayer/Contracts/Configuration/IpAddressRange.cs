@@ -33,7 +33,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Configuration
         /// IPv4 netmask as a number; for length 24, 0xffffffff &lt;&lt; 8 gives 0xFFFFFF00.
         /// </summary>
         [Browsable(false)]
-        public Int64 Mask => unchecked((UInt32)(0xffffffff << (32 - MaskLength)));
+        public Int64 Mask => unchecked((UInt32)(0xffffffffUL << (32 - MaskLength)));
 
         [Browsable(false)]
         public IPAddress Begin { get; private set; }
