@@ -47,17 +47,17 @@ namespace DRAREREX.BusinessLayer.Contracts
         public string Text { get; }
 
         /// <summary>
-        /// A null left side always gives false, for == and for != alike.
+        /// Two nulls are equal; a null and a non-null value differ.
         /// </summary>
         public static bool operator ==(FrameFrequency eFormat1, FrameFrequency eFormat2)
         {
-            if (ReferenceEquals(eFormat1, null)) return false;
+            if (ReferenceEquals(eFormat1, null)) return ReferenceEquals(eFormat2, null);
             return eFormat1.Equals(eFormat2);
         }
 
         public static bool operator !=(FrameFrequency eFormat1, FrameFrequency eFormat2)
         {
-            if (ReferenceEquals(eFormat1, null)) return false;
+            if (ReferenceEquals(eFormat1, null)) return !ReferenceEquals(eFormat2, null);
             return !eFormat1.Equals(eFormat2);
         }
 
