@@ -119,7 +119,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams
             unchecked
             {
                 return HashCodeUtility.GetHashForObjects(
-                    SourceAp,
+                    SourceAp == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(SourceAp),
                     Initiator,
                     InitiatorType);
             }
