@@ -16,15 +16,15 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 
     public HsvBitmap(float hue, float sat, float minValue, float maxValue, int width, int height)
     {
-      // Brightness strip: column 0 gets value width*step = maxValue-minValue, the last column one
-      // step; minValue itself is never added. Example: 0..1 over 100 px gives 1.0 down to 0.01.
+      // Brightness strip: column 0 gets value minValue + width*step = maxValue, the last column
+      // minValue plus one step. Example: 0..1 over 100 px gives 1.0 down to 0.01.
       float step = (maxValue - minValue) / width;
       Bitmap = new Bitmap(width, height);
       for (int i = 0; i < Bitmap.Width; i++)
       {
         for (int j = 0; j < Bitmap.Height; j++)
         {
-          var hsv = new HsvColor(hue, sat, (width - i) * step);
+          var hsv = new HsvColor(hue, sat, minValue + (width - i) * step);
           Bitmap.SetPixel(i, j, hsv.ToColor(255));
         }
       }
