@@ -56,11 +56,11 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
         /// <summary>
         /// Привязка завершена?
         /// </summary>
-        public bool IsComplete => !IsEmpty;
+        public bool IsComplete => VideoPoint.HasValue && (MapRelativePosition.HasValue || MapPoint.HasValue);
 
         /// <summary>
-        /// Empty only when both values are missing, so IsComplete is already true once either one
-        /// is set.
+        /// Empty only when both values are missing, while IsComplete needs the video point and a
+        /// map position: the relative one, or the map point that data older than version 3 holds.
         /// </summary>
         public bool IsEmpty => !MapRelativePosition.HasValue && !VideoPoint.HasValue;
 
