@@ -62,14 +62,14 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
                 }
                 else
                     _items.Add(resourceName, new TileImageCacheItem(image));
-            }
 
-            // The first Add starts the worker. Later adds only wake it, so the memory check runs
-            // right after new data arrives.
-            if (!_cleanUpThread.IsBusy && !_cleanUpThread.CancellationPending)
-                _cleanUpThread.RunWorkerAsync();
-            else
-                _cleanUpEvent.Set();
+                // The first Add starts the worker. Later adds only wake it, so the memory check runs
+                // right after new data arrives.
+                if (!_cleanUpThread.IsBusy && !_cleanUpThread.CancellationPending)
+                    _cleanUpThread.RunWorkerAsync();
+                else
+                    _cleanUpEvent.Set();
+            }
         }
 
         /// <summary>
@@ -181,8 +181,8 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
                 {
                     if (_items.ContainsKey(itemKey))
                     {
-                        totalReduceMemory += _items[itemKey].Image.SizeInBytes;
-                        _items[itemKey].Image.Dispose();
+                        totalReduceMemory += _items[itemKey].Image?.SizeInBytes ?? 0;
+                        _items[itemKey].Image?.Dispose();
                         _items.Remove(itemKey);
                     }
 
@@ -205,7 +205,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
                 return 1;
             if (firstItem.Generation < secondItem.Generation)
                 return -1;
-            return firstItem.Image.SizeInBytes.CompareTo(secondItem.Image.SizeInBytes);
+            return (firstItem.Image?.SizeInBytes ?? 0).CompareTo(secondItem.Image?.SizeInBytes ?? 0);
         }
 
         #endregion
