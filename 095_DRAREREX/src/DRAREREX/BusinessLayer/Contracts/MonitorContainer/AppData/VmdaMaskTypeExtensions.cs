@@ -40,14 +40,13 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.AppData
     {
         /// <summary>
         /// Returns (channels, metadata bytes) read from the attributes on the enum field. A value
-        /// with no named field gives a null name, so GetField is worth checking before relying on a
-        /// result for such values.
+        /// with no named field gives a null name and reads as the defaults.
         /// </summary>
         public static (int, int) GetBufferFormat(this VmdaMaskType enumValue)
         {
             var enumType = enumValue.GetType();
             var enumName = enumType.GetEnumName(enumValue);
-            var enumMemberInfo = enumType.GetField(enumName);
+            var enumMemberInfo = enumName == null ? null : enumType.GetField(enumName);
 
             // Missing attributes fall back to the defaults, so an unmarked type reads as (1, 0).
             return (enumMemberInfo?.GetCustomAttribute<Channels>()?.Value ?? Channels.DefaultValue,
