@@ -77,6 +77,20 @@ namespace Contracts.Tests
         }
 
         [Test]
+        public void SkeletonJoinsEachEyeToTheEarOfItsSide()
+        {
+            var collector = new HumanBoneCollector();
+            var values = new Dictionary<string, object>
+            {
+                { "objectId", 1 }, { "leftEye_X", 1f }, { "leftEye_Y", 0f }, { "leftEar_X", 2f }, { "leftEar_Y", 0f },
+                { "rightEye_X", -1f }, { "rightEye_Y", 0f }, { "rightEar_X", -2f }, { "rightEar_Y", 0f }
+            };
+            collector.Load(new Reader(AppDataFrameType.KeyFrame, new AppDataObject { ClassName = "human_bone_object", Values = values }));
+
+            Assert.That(collector.Objects.Single().Segments.Select(s => s.End.X - s.Start.X), Is.EqualTo(new[] { 1f, -1f }));
+        }
+
+        [Test]
         public void TileFactoryMakesTileImagesAndFailedLoadImageKeepsItsBitmap()
         {
             var png = new MemoryStream();

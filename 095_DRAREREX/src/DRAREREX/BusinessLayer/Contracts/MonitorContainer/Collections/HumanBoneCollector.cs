@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
             "nose", "neck", "rightShoulder", "rightElbow", "rightWrist",
             "leftShoulder", "leftElbow", "leftWrist", "rightHip", "rightKnee",
             "rightAnkle", "leftHip", "leftKnee", "leftAnkle", "leftEye",
-            "rightEye", "rightEar", "leftEar"
+            "rightEye", "leftEar", "rightEar"
         ];
 
         /// <summary>
