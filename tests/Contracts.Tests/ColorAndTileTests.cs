@@ -91,6 +91,16 @@ namespace Contracts.Tests
         }
 
         [Test]
+        public void MaskWithoutBufferIsSkippedAndTheFrameGoesOn()
+        {
+            var collector = new MaskCollector();
+            var noBuffer = new AppDataObject { ClassName = "mask_object", Values = new Dictionary<string, object> { { "mask_type", (int)VmdaMaskType.MotionMask } } };
+
+            Assert.DoesNotThrow(() => collector.Load(new Reader(AppDataFrameType.KeyFrame, noBuffer)));
+            Assert.IsEmpty(collector.Objects);
+        }
+
+        [Test]
         public void TileFactoryMakesTileImagesAndFailedLoadImageKeepsItsBitmap()
         {
             var png = new MemoryStream();

@@ -50,7 +50,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
             if (obj.Values.TryGetValue("height", out var heightVal))
                 maskObject.Height = Convert.ToInt32(heightVal);
 
-            // A missing "buf" leaves Mask null, which the length check below does not allow for.
+            // A missing "buf" leaves Mask null, which the length check below rejects.
             if (obj.Values.TryGetValue("buf", out var bufVal))
                 maskObject.Mask = (byte[])bufVal;
 
@@ -73,10 +73,10 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
             // each with 2 trailers means 14 bytes.
             long expectedUnitsCount = (long)maskObject.Width * maskObject.Height * bufferFormat.Item1;
             long expectedBuffTotalLen = expectedUnitsCount + bufferFormat.Item2;
-            if (maskObject.Width < 0 || maskObject.Height < 0 || maskObject.Mask.Length != expectedBuffTotalLen)
+            if (maskObject.Width < 0 || maskObject.Height < 0 || maskObject.Mask == null || maskObject.Mask.Length != expectedBuffTotalLen)
             {
                 Log.Error(
-                    $"Wrong mask buffer: maskObject.Type={maskObject.Type}, maskObject.Mask.Length={maskObject.Mask.Length}, expectedBuffTotalLen={expectedBuffTotalLen}");
+                    $"Wrong mask buffer: maskObject.Type={maskObject.Type}, maskObject.Mask.Length={maskObject.Mask?.Length}, expectedBuffTotalLen={expectedBuffTotalLen}");
                 return;
             }
 
