@@ -68,7 +68,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
             {
                 Position = new RectangleF((float)format.Position.X, (float)format.Position.Y, (float)format.Position.W, (float)format.Position.H),
                 Opacity = format.Opacity,
-                Color = getColor(format.Font.Color),
+                Color = format.Font == null ? new Color() : getColor(format.Font.Color),
                 Font = GetFont(format.Font),
                 KeyWords = new List<KeyWord>(),
             };
