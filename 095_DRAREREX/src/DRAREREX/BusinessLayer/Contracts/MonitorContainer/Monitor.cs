@@ -176,8 +176,9 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer
 		}
 
 		/// <summary>
-		/// Runs immediately rather than queued, so commands already queued for this root find no
-		/// entry and return early. Removing the entry first makes a second release of the same root
+		/// The entry is removed immediately, so commands already queued for this root find no
+		/// entry and return early. The native release itself is queued behind any running command
+		/// and then waited for. Removing the entry first makes a second release of the same root
 		/// a no-op.
 		/// </summary>
 		public void ReleaseRoot(Guid root)
@@ -185,7 +186,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer
 			if (!_roots.TryRemove(root, out var rootPtr))
 				return;
 
-			rootContainerRelease(rootPtr);
+			CreateMonitorCommand(() => rootContainerRelease(rootPtr));
+			WaitForAllCommandsCompletion();
 		}
 		/// <summary>
 		/// The pending commands are drained before the handle is taken out of the map. A queued
