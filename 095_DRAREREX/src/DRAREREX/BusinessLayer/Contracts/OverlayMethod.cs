@@ -63,17 +63,17 @@ namespace DRAREREX.BusinessLayer.Contracts
         public string Text { get; }
 
         /// <summary>
-        /// A null left side always gives false, for == and for != alike.
+        /// A null left side equals only a null right side, for == and != alike.
         /// </summary>
         public static bool operator ==(OverlayMethod first, OverlayMethod second)
         {
-            if (ReferenceEquals(first, null)) return false;
+            if (ReferenceEquals(first, null)) return ReferenceEquals(second, null);
             return first.Equals(second);
         }
 
         public static bool operator !=(OverlayMethod first, OverlayMethod second)
         {
-            if (ReferenceEquals(first, null)) return false;
+            if (ReferenceEquals(first, null)) return !ReferenceEquals(second, null);
             return !first.Equals(second);
         }
 
