@@ -44,7 +44,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Security
         [Description("PropertyDescription_LdapDn")]
         [Category("PropertyCategory_Main")]
         [UpdateSourceTrigger(EUpdateSourceTrigger.PropertyChanged)]
-        [Validation(ValidationExpression = @"[^\\/""[\]:;|=,+*@?<>]+", ValidationMessage = "UserNameMustNotContainSpecialChars", ControlValidationRequired = true)]
+        [Validation(ValidationExpression = @"[^\\/""[\]:;|+*@?<>]+", ValidationMessage = "UserNameMustNotContainSpecialChars", ControlValidationRequired = true)]
         [RequiredRule(ObjectValidationRequired = true, MessageToken = "LoginMustBeSpecified")]
         [MaxLengthRule(ObjectValidationRequired = true, MessageToken = "MaxLengthRule", MaxLength = Defs.MaxLoginLength)]
         new string LdapDn { get; }
