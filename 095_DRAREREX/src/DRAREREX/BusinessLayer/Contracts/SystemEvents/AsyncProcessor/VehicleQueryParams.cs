@@ -130,6 +130,8 @@ namespace DRAREREX.BusinessLayer.Contracts.SystemEvents.AsyncProcessor
                    && Country == other.Country
                    && (Colors == other.Colors || (Colors != null && other.Colors != null && Colors.SequenceEqual(other.Colors)))
                    && HeadlightsStatus == other.HeadlightsStatus
+                   && VehicleClass == other.VehicleClass
+                   && VehiclePurpose == other.VehiclePurpose
                    && VehicleSpeed == other.VehicleSpeed
                    && VehicleDirection == other.VehicleDirection
                    && VehicleAxleCount == other.VehicleAxleCount;
