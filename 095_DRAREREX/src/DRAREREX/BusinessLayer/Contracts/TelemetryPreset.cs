@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.Contracts
 		public string Name { get; }
 
 		/// <summary>
-		/// "Home" and "HOME" with the same number are equal. GetHashCode is not overridden.
+		/// "Home" and "HOME" with the same number are equal. GetHashCode is consistent with this.
 		/// </summary>
 		public bool Equals(TelemetryPreset other)
 		{
@@ -29,6 +29,19 @@ namespace DRAREREX.BusinessLayer.Contracts
 			}
 
 			return String.Compare(other.Name, this.Name, true) == 0 && other.Number == this.Number;
+		}
+
+		public override bool Equals(object obj)
+		{
+			return Equals(obj as TelemetryPreset);
+		}
+
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				return (StringComparer.CurrentCultureIgnoreCase.GetHashCode(this.Name) * 397) ^ this.Number;
+			}
 		}
 
 		public override string ToString()
