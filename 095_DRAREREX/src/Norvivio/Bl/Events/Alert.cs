@@ -170,6 +170,7 @@ namespace Norvivio.Bl.Events {
       get { return timestamp_; }
       set {
         timestamp_ = pb::ProtoPreconditions.CheckNotNull(value, "value");
+        _localTime = null;
       }
     }
 

@@ -148,7 +148,7 @@ namespace Norvivio.Bl.Events
         public string Timestamp
         {
             get { return timestamp_; }
-            set { timestamp_ = pb::ProtoPreconditions.CheckNotNull(value, "value"); }
+            set { timestamp_ = pb::ProtoPreconditions.CheckNotNull(value, "value"); _timeUtc = _localTime = null; }
         }
 
         [System.Diagnostics.DebuggerNonUserCode]
