@@ -47,5 +47,14 @@ namespace Contracts.Tests
                 Is.EqualTo(DetectorEvent.Types.ListedItemDetectedInfo.Types.EGender.Female));
             StringAssert.Contains("\"listId\": \"L\"", received.ToString());
         }
+
+        [Test]
+        public void DetectorEventWithoutOriginOrDetectorRefStillConverts()
+        {
+            var args = new DetectorEvent { Guid = "0b5c1d3e-2f4a-4b6c-8d7e-9f0a1b2c3d4e", Timestamp = "20240301T140509.120000", EventType = "motion" }.ToDetectorEventArgs();
+
+            Assert.That(args.Origin, Is.Null);
+            Assert.That(args.Detector, Is.Null);
+        }
     }
 }

@@ -339,7 +339,7 @@ public sealed partial class DetectorEvent : pb::IMessage<DetectorEvent>
         return new DetectorEventDetails.DetectorEventArgs(Guid.ToGuid(), Timestamp.ParseTimestamp(),
                getAlertState(State),
                detailList,
-               OriginExt.AccessPoint, DetectorExt.AccessPoint, detectorType, MultiPhaseId.ToGuid(),
+               OriginExt?.AccessPoint, DetectorExt?.AccessPoint, detectorType, MultiPhaseId.ToGuid(),
                detectorType == DetectorEventDetails.DetectorType.Embedded ? EventType : null, uniqueVmdaObjectId
                );
     }
