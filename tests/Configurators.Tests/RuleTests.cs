@@ -112,6 +112,27 @@ namespace Configurators.Tests
                 Assert.IsInstanceOf<Offers.EMailModule>(offers[0]);
             }
         }
+
+        [Test]
+        public void PortAtTheBoxMaximumIsSaved()
+        {
+            MemoryStream stored = new MemoryStream();
+            new EMailModuleConfig().Serialize(stored);
+            stored.Position = 0;
+            using (IConfigurator configurator = new MailNotifierConfigurator(null, "hosts/H/EMailModule.1"))
+            {
+                configurator.LoadConfiguration(stored);
+                NumericUpDown port = (NumericUpDown)((Control)configurator).Controls.Find("Port", true)[0];
+                port.Value = port.Maximum;
+                MemoryStream saved = new MemoryStream();
+                string[] dependencies;
+                OfferBase[] offers;
+                Dictionary<string, int> features;
+                configurator.SaveConfiguration(saved, out dependencies, out offers, out features);
+                saved.Position = 0;
+                Assert.AreEqual(65535, BoostConfig.Deserialize<EMailModuleConfig>(saved).Port);
+            }
+        }
     }
 
     /// <summary>A detector parameter of the storage and detector configurators, saved and read back.</summary>

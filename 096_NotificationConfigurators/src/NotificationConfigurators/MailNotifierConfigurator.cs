@@ -280,7 +280,7 @@ namespace NotificationConfigurators
             // 
             this.Port.Location = new System.Drawing.Point(297, 26);
             this.Port.Maximum = new decimal(new int[] {
-            65536,
+            65535,
             0,
             0,
             0});
