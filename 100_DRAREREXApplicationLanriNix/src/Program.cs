@@ -147,6 +147,7 @@ namespace DRAREREX.Application.LanriNix
 	        catch (Exception ex)
 	        {
                 Guard.RegisterException(ex, @"[Program]: verifyExportedFile. Cannot verify file using watermark utility.");
+                System.Environment.ExitCode = 1;
                 // Failing to start or run the tool is reported with the same message as a failed
                 // check.
                 showErrorMessage();
