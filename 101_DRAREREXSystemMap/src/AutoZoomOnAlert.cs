@@ -103,9 +103,12 @@ namespace DRAREREX.System.Map
 
             if (!autoZoomImmediately)
             {
-                // Resume from the timer passes true and skips this call, so that path re-zooms
-                // only on the next sampled alert change.
+                // Resume from the timer passes true and re-zooms at once instead of after the delay.
                 CallHelper.Delay(AFTER_RESUME_DELAY_MS, tryAdjustZoomAndPositionForAlertCameras);
+            }
+            else
+            {
+                tryAdjustZoomAndPositionForAlertCameras();
             }
         }
 
