@@ -1886,8 +1886,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		private void setMapArrangement()
 		{
 			// An empty layout or map id gives a fresh arrangement. Otherwise a stored arrangement
-			// for the pair wins. Failing that, the current arrangement takes the map's default
-			// zoom and position.
+			// for the pair wins. Failing that, a copy of the current arrangement (which may be the
+			// stored one of the previous map) takes the map's default zoom and position.
 			if (CurrentLayoutId != Guid.Empty && SpecifiedMapId != Guid.Empty)
 			{
 				if (MapManager.MapArrangementCollection.TryGetValue(CurrentLayoutId, SpecifiedMapId, out var arrangement))
@@ -1896,6 +1896,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 					return;
 				}
 
+				MapArrangement = MapArrangement.Clone();
 				MapArrangement.Zoom = SpecifiedMap.Zoom;
 				MapArrangement.Position = SpecifiedMap.Position;
 			}

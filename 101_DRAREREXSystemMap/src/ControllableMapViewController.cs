@@ -2644,7 +2644,7 @@ namespace DRAREREX.System.Map
         private void videoCameraContextMenuProcessor_RequestToShowLayout(object sender, DataEventArgs<string> e)
         {
             BusinessLayerProvider.LayoutManager.CurrentLayout = BusinessLayerProvider.LayoutManager.CreateLayout(
-                Scene.GetEntities<IVideoCamera>().Where(o => o.IsSelected).Select(oo => oo.VideoFrameData.CameraAdapter));
+                Scene.GetEntities<IVideoCamera>().Where(o => o.IsSelected).Select(oo => (oo.VideoFrameData ?? oo.PanomorphVideoData).CameraAdapter));
 
             // After creating a layout from the selected cameras, the view is switched to
             // map-with-layout immediately, without animation.
@@ -3014,9 +3014,10 @@ namespace DRAREREX.System.Map
                 }
                 else
                 {
-                    // When no stored arrangement exists, the current instance is kept and only
-                    // reset to the map's default zoom and position. Transparency and toolbar flags
-                    // carry over.
+                    // When no stored arrangement exists, a copy of the current instance is used and
+                    // only reset to the map's default zoom and position. Transparency and toolbar
+                    // flags carry over.
+                    MapArrangement = MapArrangement.Clone();
                     MapArrangement.Zoom = SpecifiedMap.Zoom;
                     MapArrangement.Position = SpecifiedMap.Position;
                 }
