@@ -219,7 +219,7 @@ namespace DRAREREX.System.Map
             var match = re.Match(name);
             if (match.Success)
             {
-                if (double.TryParse(match.Groups["first"].Value, out latitude) && double.TryParse(match.Groups["second"].Value, out longitude))
+                if (double.TryParse(match.Groups["first"].Value, global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out latitude) && double.TryParse(match.Groups["second"].Value, global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out longitude))
                 {
                     marker.Position = new PointF((float)longitude, (float)latitude);
                     marker.ResetImmersionData();
