@@ -105,9 +105,9 @@ namespace DRAREREX.System.Map
 
         public override int GetHashCode()
         {
-            // The hash combines the camera name as written, so names differing only in case can be
-            // equal yet hash differently.
-            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), CameraName), PinnedState);
+            // The hash combines the camera name in upper case, matching the case-insensitive comparison in Equals.
+            string cameraNameKey = CameraName == null ? null : CameraName.ToUpperInvariant();
+            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), cameraNameKey), PinnedState);
         }
 
         public override void Revert()

@@ -99,8 +99,8 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
         public override int GetHashCode()
         {
-            // The hash includes the parent name with its case unchanged.
-            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), ParentComponentName), PinnedState);
+            // The hash includes the parent name in upper case, matching the case-insensitive comparison in Equals.
+            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), ParentComponentName?.ToUpperInvariant()), PinnedState);
         }
 
         private void onPinnedStateChanged()
