@@ -102,11 +102,12 @@ namespace DRAREREX.System.Map
 			}
 
 			// The setter runs here, so a restored marker is also marked Changed until
-			// SetAsBaseState is called. DisplayTitle is written but not read back, so it returns
-			// to true.
+			// SetAsBaseState is called. DisplayTitle falls back to true when the entry is
+			// missing.
 			Position = (PointF)info.GetValue(ENTRY_POSITION, typeof(PointF));
 			ComponentName = info.GetString(ENTRY_COMPONENT_NAME);
 			ComponentType = info.GetString(ENTRY_COMPONENT_TYPE);
+			_displayTitle = info.TryGetValue<bool>(ENTRY_DISPLAY_TITLE, true);
 		}
 
 		public virtual void SetAsBaseState()
