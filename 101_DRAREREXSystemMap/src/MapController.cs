@@ -351,8 +351,12 @@ namespace DRAREREX.System.Map
 
         private void componentAdapter_ComponentChanged(object sender, EventArgs e)
         {
-            // Component is replaced at once, but the IsActivatedChanged subscription moves only
-            // when the throttled OnComponentChanged runs updateComponent.
+            // Component is replaced at once and the old one detached, but the new IsActivatedChanged
+            // subscription is made only when the throttled OnComponentChanged runs updateComponent.
+            if (Component != null)
+            {
+                Component.IsActivatedChanged -= component_IsActivatedChanged;
+            }
             Component = GetComponent(Marker.ComponentName);
             _onComponentChanged.OnNext(Unit.Default);
         }
