@@ -85,10 +85,7 @@ namespace DRAREREX.Utility
             ArgumentNotNull(argumentValue, argumentName);
 
             IEnumerator enumerator = argumentValue.GetEnumerator();
-            // Reset is called on a fresh enumerator. Enumerators of C# iterator methods throw
-            // NotSupportedException from Reset, so such sequences fail here before any emptiness
-            // check.
-            enumerator.Reset();
+            // A fresh enumerator already sits before the first element, so no Reset is needed.
             if (!enumerator.MoveNext())
             {
                 processException(new ArgumentException(ENUMERABLE_IS_EMPTY, argumentName));
@@ -172,7 +169,7 @@ namespace DRAREREX.Utility
         {
             const string messageWithFormatMarks = "Value {0} is not supported. Parameter name - '{1}'.";
 
-            LogAndFail(String.Format(messageWithFormatMarks, argumentValue, argumentName));
+            LogAndFail(messageWithFormatMarks, argumentValue, argumentName);
         }
 
         public static void ThrowException(
@@ -249,7 +246,7 @@ namespace DRAREREX.Utility
             // it ends, the next call logs and opens a new window.
             if (!checkIfMessageIsBlackListed(message, timeoutForFutureMessages))
             {
-                LogAndFail(message);
+                LogAndFail("{0}", message);
             }
         }
 

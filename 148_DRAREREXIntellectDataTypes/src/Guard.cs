@@ -58,7 +58,6 @@ namespace DRAREREX.Intellect.DataTypes
             ArgumentNotNull(argumentValue, argumentName);
 
             var enumerator = argumentValue.GetEnumerator();
-            enumerator.Reset();
 
             if (!enumerator.MoveNext())
             {
@@ -119,7 +118,7 @@ namespace DRAREREX.Intellect.DataTypes
         public static void LogAndFailValueNotSupported<T>(T argumentValue, string argumentName)
         {
             string message = string.Format("Value {0} is not supported. Parameter name - '{1}'.", argumentValue, argumentName);
-            LogAndFail(message);
+            LogAndFail("{0}", message);
         }
 
         public static void ThrowException(Exception exception)
@@ -179,7 +178,7 @@ namespace DRAREREX.Intellect.DataTypes
 		
             if (!checkIfMessageIsBlackListed(message, timeoutForFutureMessages))
             {
-                LogAndFail(message);
+                LogAndFail("{0}", message);
             }
         }
 
