@@ -32,5 +32,23 @@ namespace Utility.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Test]
+        public void AutoCategoriesLoadPastACommentAmongTheItems()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "cat-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            var file = folder + "\\carmen_category.xml"; // as the class composes it
+            File.WriteAllText(file, "<root><items><!-- cars --><item type=\"car\" category=\"Vehicle\"/></items></root>");
+            try
+            {
+                Assert.That(AutoCategoryMultiLanguage.GetInstance(folder).GetCategory("car"), Is.EqualTo("Vehicle"));
+            }
+            finally
+            {
+                File.Delete(file);
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

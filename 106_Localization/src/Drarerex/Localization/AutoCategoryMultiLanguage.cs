@@ -73,6 +73,10 @@ namespace DRAREREX.Localization
                         XmlNode itemsNode = items[0];
                         foreach (XmlNode child in itemsNode.ChildNodes)
                         {
+                            if (child.Attributes == null)
+                            {
+                                continue;
+                            }
                             // Each child of the first "items" element needs both a "type" and a
                             // "category" attribute; children missing either are skipped.
                             XmlNode attr = child.Attributes.GetNamedItem("type");
