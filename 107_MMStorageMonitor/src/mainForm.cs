@@ -682,7 +682,7 @@ namespace MMStorageMonitor
                 // 3".
                 ulong b = 1;
                 ulong idx = 1;
-                ulong src = (ulong)sources;
+                ulong src = (ulong)(uint)sources;
                 string r = "";
                 while (b <= src)
                 {

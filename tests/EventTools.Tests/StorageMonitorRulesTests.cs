@@ -43,6 +43,12 @@ namespace EventTools.Tests
             return ((Bitmap)Find<PictureBox>(_form).Image).GetPixel(block % 64 * 8 + 4, block / 64 * 8 + 4);
         }
 
+        [Test, Timeout(10000)]
+        public void ABlockOfAllThirtyTwoSourcesListsThemAll()
+        {
+            Assert.AreEqual(string.Join(", ", Enumerable.Range(1, 32)), new BlockInfo { sources = -1 }.Sources);
+        }
+
         [Test]
         public void SelectedSourceOrContextHighlightsItsBlocksAndAClickedBlockShowsItsFields()
         {
