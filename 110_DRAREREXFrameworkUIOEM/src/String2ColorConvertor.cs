@@ -27,9 +27,9 @@ namespace DRAREREX.Framework.UI.OEM {
             }
             try {
                 // Known color names are tried first, so "Red" never reaches the number parsing
-                // below. Enum.TryParse also accepts a plain number as an enum value, so input such
-                // as "5" is taken as a known color here.
-                if (System.Enum.TryParse(value, out KnownColor knownColor)) {
+                // below. Only text made of letters is tried as a name, so input such as "5" or
+                // "1,2,3" goes on to the number parsing.
+                if (value.Trim().All(char.IsLetter) && System.Enum.TryParse(value, out KnownColor knownColor)) {
                     return Color.FromKnownColor(knownColor);
                 }
                 // parse ints and Hex'es from string

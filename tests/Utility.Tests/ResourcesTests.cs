@@ -20,5 +20,13 @@ namespace Utility.Tests
             Assert.That(StringResources.AddChildMapButton, Is.EqualTo("AddChildMapButton"));
             Assert.That(StringResources.AlertController_AlerIsProcessedFormat("x"), Is.Not.Empty);
         }
+
+        // 110 OemUiTuning's colours: one decimal number is a packed ARGB value, as ToColor(int) reads it.
+        [Test]
+        public void OemColoursWrittenAsNumbersAreReadAsNumbers()
+        {
+            Assert.That(DRAREREX.Framework.UI.OEM.String2ColorConvertor.ToColor("-16744448").ToArgb(), Is.EqualTo(System.Drawing.Color.Green.ToArgb()));
+            Assert.That(DRAREREX.Framework.UI.OEM.String2ColorConvertor.ToColor("Red"), Is.EqualTo(System.Drawing.Color.Red));
+        }
     }
 }
