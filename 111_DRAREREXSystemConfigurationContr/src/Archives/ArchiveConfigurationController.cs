@@ -402,14 +402,15 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 			// late result cannot replace the menu the user asked for most recently.
 			_buildMenuCancellation?.Dispose();
 			_buildMenuCancellation = new CancellationDisposable();
+			var token = _buildMenuCancellation.Token;
 
 			await _progressTracker.Run(async () =>
 			{
 				try
 				{
-					// The field is read when the lambda runs, not when it is queued. If a newer
-					// request has already replaced it, this build uses the newer token.
-					var menu = await configurableObject.BuildCreationMenuAsync(_buildMenuCancellation.Token);
+					// The token is taken when the request is queued, so a newer request that
+					// replaces the field still cancels this build.
+					var menu = await configurableObject.BuildCreationMenuAsync(token);
 
 					View.SetContextMenu(menu);
 				}

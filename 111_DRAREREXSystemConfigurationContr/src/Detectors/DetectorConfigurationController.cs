@@ -721,12 +721,13 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 			// newer one.
 			_buildMenuCancellation?.Dispose();
 			_buildMenuCancellation = new CancellationDisposable();
+			var token = _buildMenuCancellation.Token;
 
 			await _progressTracker.Run(async () =>
 			{
 				try
 				{
-					var menu = await configurableObject.BuildCreationMenuAsync(_buildMenuCancellation.Token);
+					var menu = await configurableObject.BuildCreationMenuAsync(token);
 					View.SetContextMenu(menu);
 				}
 				catch (Exception ex)
