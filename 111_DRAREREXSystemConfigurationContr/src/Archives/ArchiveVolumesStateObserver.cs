@@ -183,7 +183,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                 case VolumeStatus.NotExistsInDevice:
                 case VolumeStatus.NeedToMakeDamageControl:
                     //start formatting
-                    _candidateToFormat.TryRemove(statusInfo.RemoteFile.Path, out file);
+                    if (!_candidateToFormat.TryRemove(statusInfo.RemoteFile.Path, out file))
+                    {
+                        break;
+                    }
                     try
                     {
                         _archive.FormatVolume(statusInfo.RemoteFile);
