@@ -289,6 +289,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                                return;
                             }
 
+                            disconnectViewport(preview);
                             var viewportId = _videoMonitorModel.Model.RegisterPreviewSource(camera, GlobalConsts.DEFAULT_VIEW_PORT_SIZE, out var videoData);
                             preview.VideoData = videoData;
                             preview.ViewportId = viewportId;
