@@ -235,9 +235,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         this.Unit.IsRemoving = value;
         this._cameraBindingTypeDescriptors.Items.ForEach<ICameraToArchiveBindingTypeDescriptor>((Action<ICameraToArchiveBindingTypeDescriptor>) (item => item.IsRemoving = value));
         this._archiveReplicaTypeDescriptors.Items.ForEach<IArchiveReplicaTypeDescriptor>((Action<IArchiveReplicaTypeDescriptor>) (item => item.IsRemoving = value));
-        // Every volume is marked for removal even when value is false, so clearing IsRemoving does
-        // not unmark the volumes.
-        this.VolumeCollection.ForEach<IArchiveVolume>((Action<IArchiveVolume>) (volume => volume.IsRemoving = true));
+        // Every volume follows the archive's removal flag, so clearing IsRemoving also unmarks the
+        // volumes.
+        this.VolumeCollection.ForEach<IArchiveVolume>((Action<IArchiveVolume>) (volume => volume.IsRemoving = value));
         // Volume files are erased only when the archive is being removed and the erase option is
         // on.
         if (!value || !this._removeVolumeFiles)
