@@ -97,7 +97,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         public override EArchiveType ArchiveType
         {
             // Reads _rootFolder, which is only set by the folder constructor.
-            get { return _rootFolder.IsShared() ? EArchiveType.RemoteArchive : EArchiveType.LocalArchive; }
+            get { return (_rootFolder != null) && _rootFolder.IsShared() ? EArchiveType.RemoteArchive : EArchiveType.LocalArchive; }
         }
 
         public bool IsSelected
