@@ -53,7 +53,6 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         private readonly AsyncLazy _initVolumesTask;
         private IObservable<Unit> _volumesUpdater;
         private FreeRootFoldersDataSource _freeRootFolders;
-        private CancellationDisposable _freeRootFolderCancellation;
         protected IArchiveVolumeUnitFactory VolumeFactory;
 
         protected BaseArchiveDescriptor(bool isCreating, object wrappedObject, IUnitTypeDescriptor nodeUnit)
@@ -152,15 +151,15 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         {
             get
             {
-                // The data source is created once and reused. Its cancellation token is cancelled
-                // when the subscription's CompositeDisposable is disposed, which also stops
-                // pending space-info requests.
+                // The data source is created once and reused. Each subscription has its own cancellation
+                // token, cancelled when that subscription's CompositeDisposable is disposed, which also
+                // stops its pending space-info requests.
                 if (this._freeRootFolders == null)
                 {
-                    this._freeRootFolderCancellation = new CancellationDisposable();
                     var dataObservable = Observable.Create<IChangeSet<IRootFolder, string>>(
                             async observer =>
                                 {
+                                    var cancellation = new CancellationDisposable();
                                     await this._initVolumesTask;
                                     var volumesChanges = this.VolumesList.Connect(v => v is IArchiveDomesticVolume)
                                         .Select(_ => Unit.Default);
@@ -180,12 +179,12 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                                             .Select(updates => Observable.FromAsync(
                                                 () => this.updateSpaceInfoAsync(
                                                     updates,
-                                                    this._freeRootFolderCancellation.Token)))
+                                                    cancellation.Token)))
                                             .Concat().Subscribe();
 
                                     var serverProjection = this._freeRootFoldersCache.Connect().Subscribe(observer);
 
-                                    return new CompositeDisposable(orderedFoldersUpdater, serverProjection, spaceInfoUpdater, this._freeRootFolderCancellation);
+                                    return new CompositeDisposable(orderedFoldersUpdater, serverProjection, spaceInfoUpdater, cancellation);
                                 });
                     this._freeRootFolders = new FreeRootFoldersDataSource(dataObservable);
                 }
@@ -687,7 +686,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                             // Only local schemas watch the node's root folders. For the others,
                             // updateRootFolders stays Never and updates come only from
                             // VolumesUpdateTrigger.
-                            if (schema.IsLocal)
+                            if (schema.IsLocal && this.FileSystem != null)
                             {
                                 updateRootFolders = this.FileSystem.RootFolders.Select(
                                         rootFolders =>
