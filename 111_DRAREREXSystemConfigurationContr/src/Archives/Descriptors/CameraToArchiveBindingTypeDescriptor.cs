@@ -441,10 +441,15 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         private async global::System.Threading.Tasks.Task<bool> linkCameraToArchiveAsync()
         {
             var streamingUnit = getVideoStreamingUnit();
+            if (streamingUnit == null)
+            {
+                Log.Error($"No video stream with index {StreamingId} for camera '{Camera.AccessPoint}'");
+                return false;
+            }
             var cameraBinding = await _root.ConfigurationService
                 .GetUnitFactoryAsync<IArchiveContextUnitFactory>(UnitType.ArchiveContext, Archive).ConfigureAwait(false);
-            // streamingUnit is null when no stream has the selected index, and that null is
-            // dereferenced here. ConstantRecord is the only mode that sets the constant flag.
+            // No link is created when no stream has the selected index. ConstantRecord is the
+            // only mode that sets the constant flag.
             var unit = cameraBinding.Create(Archive.AccessPoint, streamingUnit.AccessPoint, Camera.AccessPoint,
                 Equals(RecordMode, Framework.UI.Contracts.WinFormsControls.CameraRecordMode.Permanently), BufferingTime,
                 DayDepth, SpecificFps, BindDetectorStoryboards);
