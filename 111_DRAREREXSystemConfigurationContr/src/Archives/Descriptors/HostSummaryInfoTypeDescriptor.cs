@@ -210,10 +210,17 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                 Cleanup.Add(
                     unitsChanged
                         .Where(unit => unit.Type == UnitType.DeviceIpint)
-                        .SubscribeMany(c => c.WhenUnitsChanged().Where(unit => unit.Type == UnitType.VideoChannel)
-                            .Transform(cameraUnit => (IVideoSourceUnitTypeDescriptor) cameraUnit)
-                            .SubscribeMany(watchDefaultArchivePropertyEditingStatusChange)
-                            .PopulateInto(_cameraUnits))
+                        .SubscribeMany(c =>
+                        {
+                            IObservableCache<IVideoSourceUnitTypeDescriptor, string> channels = c.WhenUnitsChanged().Where(unit => unit.Type == UnitType.VideoChannel)
+                                .Transform(cameraUnit => (IVideoSourceUnitTypeDescriptor) cameraUnit)
+                                .SubscribeMany(watchDefaultArchivePropertyEditingStatusChange)
+                                .AsObservableCache();
+                            return new CompositeDisposable(
+                                channels.Connect().PopulateInto(_cameraUnits),
+                                Disposable.Create(() => _cameraUnits.Remove(channels.Keys)),
+                                channels);
+                        })
                         .Subscribe());
             });
         }
