@@ -77,5 +77,25 @@ namespace ConfigurationControllers.Tests
             Assert.That(sent.Single(p => p.Name == PropertyName.Format).Value, Is.EqualTo(true));
             Assert.That(archive.VolumeCollection, Is.Empty);
         }
+
+        [Test]
+        public void FirstColorPickedKeepsTheZerosOfTheArchiveName()
+        {
+            var node = new Mock<IUnitTypeDescriptor> { DefaultValue = DefaultValue.Mock };
+            node.SetupGet(n => n.Domain).Returns("domain");
+            node.SetupGet(n => n.DisplayId).Returns((DRAREREX.Framework.Utility.DisplayId)"Server1");
+            var archiveFactory = new Mock<IArchiveUnitFactory> { DefaultValue = DefaultValue.Mock };
+            archiveFactory.SetupGet(f => f.Properties).Returns(new[]
+            {
+                new PropertyDescriptor { Id = PropertyName.Color }, new PropertyDescriptor { Id = PropertyName.DisplayName, ValueString = "Archive 10" }
+            });
+            var archive = new NewArchiveTypeDescriptor(archiveFactory.Object, Mock.Of<IArchiveVolumeUnitFactory>(), node.Object,
+                                                       EArchiveFileSystemType.Block, false, ArchiveVolumeSchema.Local);
+            archive.AcquireProperties();
+
+            archive.ArchiveColor = System.Drawing.Color.Red;
+
+            Assert.That(archive.DisplayName, Is.EqualTo("Archive 10"));
+        }
     }
 }

@@ -139,6 +139,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             // An empty name gets a generated default. Otherwise the old color name inside the
             // display name is replaced by the new one, so a name built from the color follows it.
             DisplayName = DisplayName.IsNullOrEmpty() ? ObjectNamingService.GetNewArchiveDisplayName(string.Empty, ArchiveName)
+                                                      : ((Color)change.Previous).IsEmpty ? DisplayName
                                                       : DisplayName.Replace(((Color)change.Previous).Name, ((Color)change.Current).Name);
         }
 
