@@ -46,7 +46,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     #region IEquatable impl
 
     public bool Equals(ObjectStorageSchema other) =>
-      _value.Equals(other._value, StringComparison.OrdinalIgnoreCase);
+      string.Equals(_value, other._value, StringComparison.OrdinalIgnoreCase);
 
     public override bool Equals(object obj)
     {
