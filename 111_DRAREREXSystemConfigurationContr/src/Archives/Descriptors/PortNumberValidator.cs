@@ -10,9 +10,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
   {
     public void Validate(object value)
     {
-      // Anything that is not an int, or any int above short.MaxValue (32767), is rejected,
-      // although the message states a range of 0 to ushort.MaxValue.
-      if (!(value is int) || (int)value > short.MaxValue)
+      // Anything that is not an int, or any int outside 0 to ushort.MaxValue, is rejected,
+      // matching the range stated in the message.
+      if (!(value is int) || (int)value < 0 || (int)value > ushort.MaxValue)
         Guard.ThrowException(new ArgumentException(StringResources.SettingsPropertyDescriptor_ValueShouldBeInRangeWithParametersFormat(0, ushort.MaxValue)));
     }
   }
