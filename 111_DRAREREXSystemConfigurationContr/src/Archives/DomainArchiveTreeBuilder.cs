@@ -76,7 +76,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 								}))
 					.Concat()
 					.Subscribe();
-			_cleanup = new CompositeDisposable { resultConfigurationUnitChangeSink };
+			_cleanup = new CompositeDisposable { resultConfigurationUnitChangeSink, _videoSources };
 			// Disposal detaches the domain subtree from the root; the null check covers a builder
 			// that never received a domain.
 			_cleanup.Add(Disposable.Create(() =>
