@@ -77,15 +77,12 @@ namespace DRAREREX.Framework.UI.WinFormControls
         }
 
         /// <summary>
-        /// base.Dispose is queued with BeginInvoke, so it runs on the control's thread after this
-        /// call returns, not inside it.
+        /// base.Dispose runs at once, so the browser's native resources are released even when
+        /// the handle is destroyed right after this call.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (this.Handle != IntPtr.Zero)
-            {
-                this.BeginInvoke((Action)( () => base.Dispose(disposing) ));
-            }
+            base.Dispose(disposing);
         }
 
         private void cefWebBrowserControl_JavascriptMessageReceived(object sender, JavascriptMessageReceivedEventArgs e)

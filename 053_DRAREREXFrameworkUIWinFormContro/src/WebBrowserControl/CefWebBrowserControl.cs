@@ -90,13 +90,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.WebBrowserControl
 			LoadError -= cefWebBrowserControl_LoadError;
 			JavascriptMessageReceived -= cefWebBrowserControl_JavascriptMessageReceived;
 
-			// необходимо иметь Handle, чтобы выполнился BeginInvoke.
-			if (Handle != IntPtr.Zero)
-			{
-        // The base dispose is queued on the UI thread, so it runs after the current message has
-        // been handled.
-        BeginInvoke(new Action(() => base.Dispose(disposing)));
-			}
+			// The base dispose runs at once, so the browser's native resources are released even
+			// when the handle is destroyed right after this call.
+			base.Dispose(disposing);
 		}
     #endregion
 
