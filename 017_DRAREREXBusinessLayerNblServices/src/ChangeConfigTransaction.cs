@@ -53,13 +53,9 @@ namespace DRAREREX.BusinessLayer.NblServices
 
         public void Dispose()
         {
+            // The wrapped cleanup completes the task once the last outstanding reference is
+            // released. Until then, awaiting this object keeps waiting.
             _refCountDisposable.Dispose();
-            // IsDisposed turns true only after the last outstanding reference is released. Until
-            // then, awaiting this object keeps waiting.
-            if (_refCountDisposable.IsDisposed)
-            {
-                _tcs.TrySetResult(true);
-            }
         }
 
         public async Task<Norvivio.Bl.Config.ChangeConfigRequest> CommitAsync(CancellationToken token)
