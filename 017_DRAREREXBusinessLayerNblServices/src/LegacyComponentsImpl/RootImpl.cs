@@ -36,7 +36,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         private ICorbaRoot? _corbaRoot;
         private Timer? _logTimer;
         /// <summary>
-        /// Static, so all instances share it and disposing any instance clears it for the rest.
+        /// Static, so all instances share it; Dispose leaves it set for the instances still running.
         /// </summary>
         private static UserHomeRollingFileAppender? _logAppender;
         private readonly string _logFilePath;
@@ -164,7 +164,6 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
             _cleanup.Dispose();
             _corbaRoot = null;
             _logTimer = null;
-            _logAppender = null;
             _audioInputDevices = null;
             _connection = null;
         }
@@ -181,11 +180,10 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
                 // no limit is available the comparison is false.
                 var f = new FileInfo(_logFilePath);
                 var len = f.Length;
-                var appender = _logAppender ??= Log.Logger.As<Framework.BaseUtils.Logging.Log4NetLogger>()?.Appenders.OfType<UserHomeRollingFileAppender>().FirstOrDefault();
-                var limit = appender?.MaxFileSize;
+                var limit = _logAppender?.MaxFileSize;
                 if (len > limit)
                 {
-                    appender!.RollOverRenameExternalFile(_logFilePath);
+                    _logAppender!.RollOverRenameExternalFile(_logFilePath);
                 }
             }
             // ReSharper disable once EmptyGeneralCatchClause
