@@ -83,7 +83,6 @@ namespace DRAREREX.BusinessLayer.NblServices
       private readonly CancellationDisposable _requestToken;
       private readonly IUnitTypeDescriptor _unit;
       private CancellationDisposable _delayToken;
-      private volatile bool _requestInFlight;
       private Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus _status;
 
       public BuilderTask(IRootContainer root, IUnitTypeDescriptor unit, CancellationToken unitToken)
@@ -106,9 +105,9 @@ namespace DRAREREX.BusinessLayer.NblServices
 
       public void RetryIfFailed()
       {
-        // A manual retry only applies after an error and when no request is in flight; it works by
-        // cancelling the current back-off delay.
-        if (_status != Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus.Error || _requestInFlight)
+        // A manual retry only applies after an error and when the current delay has not already
+        // been cut short; it works by cancelling the current back-off delay.
+        if (_status != Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus.Error || _delayToken.IsDisposed)
           return;
 
         _delayToken.Dispose();
@@ -128,15 +127,7 @@ namespace DRAREREX.BusinessLayer.NblServices
           {
             try
             {
-              _requestInFlight = true;
-              try
-              {
-                _status = await acquireDynamicPropertiesAsync().ConfigureAwait(false);
-              }
-              finally
-              {
-                _requestInFlight = false;
-              }
+              _status = await acquireDynamicPropertiesAsync().ConfigureAwait(false);
               // A status that is neither Success nor Error, such as Retry, waits the fixed 500 ms
               // step.
               if (_status == Norvivio.Bl.Config.AcquireDynamicParametersResponse.Types.EStatus.Success || _cleanup.IsDisposed)
