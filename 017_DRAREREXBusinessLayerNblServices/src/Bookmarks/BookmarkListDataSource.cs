@@ -223,16 +223,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Bookmarks
             {
                 // This exception is expected
             }
-            catch (Grpc.Core.RpcException e)
+            catch (Grpc.Core.RpcException e) when (e.StatusCode == Grpc.Core.StatusCode.Unimplemented)
             {
-                // Only Unimplemented is logged as a warning; any other RPC failure is logged as an
-                // error.
-                if (e.StatusCode != Grpc.Core.StatusCode.Unimplemented)
-                {
-                    Log.Error(e, "");
-                    return;
-                }
-
+                // Only Unimplemented is logged as a warning; any other RPC failure falls through to
+                // the general catch below and is logged as an error.
                 Log.Warn("BookmarkService is not implemented by server");
             }
             catch (Exception e)
