@@ -214,19 +214,16 @@ namespace Drarerex.Analytics.DataAccess.BL
                 };
 
                 _storage.HeatMapDetectorSamples.Add(sample);
+                // The sample is detached after saving, failed or not, so tracked entities do not
+                // pile up in the shared context.
                 try
                 {
                     _storage.SaveChanges();
                 }
-                catch
+                finally
                 {
                     _storage.Detach(sample);
-                    throw;
                 }
-
-                // The sample is detached after saving so tracked entities do not pile up in the
-                // shared context.
-                _storage.Detach(sample);
 
                 // This stores the local time that was written, matching the local times read from
                 // the samples table.
@@ -303,13 +300,10 @@ namespace Drarerex.Analytics.DataAccess.BL
                 {
                     _storage.SaveChanges();
                 }
-                catch
+                finally
                 {
                     _storage.Detach(sample);
-                    throw;
                 }
-
-                _storage.Detach(sample);
 
                 _sourceUid2LastMessageMap[s.SourceUid] = sample.Time;
             }
