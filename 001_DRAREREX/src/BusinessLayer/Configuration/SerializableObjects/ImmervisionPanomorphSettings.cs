@@ -151,13 +151,8 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
             // The array form under ENTRY_FISHEYE_CIRCLES is tried first. The older single-circle
             // entry is read only when that yields null. Each old circle is wrapped in a
             // one-element array, so {High: c} becomes {High: [c]}.
-            var fisheyeCircles = info.TryGetValue<IDictionary<CameraStreamQuality, FisheyeCircle[]>>(ENTRY_FISHEYE_CIRCLES);
-            if (fisheyeCircles == null)
-            {
-                var oldCircles = info.TryGetValue<IDictionary<CameraStreamQuality, FisheyeCircle>>(ENTRY_FISHEYE_CIRCLE);
-                if (oldCircles != null)
-                    fisheyeCircles = oldCircles.ToDictionary(pair => pair.Key, pair => new [] { pair.Value });
-            }
+            var fisheyeCircles = info.TryGetValue<IDictionary<CameraStreamQuality, FisheyeCircle[]>>(ENTRY_FISHEYE_CIRCLES) ??
+                info.TryGetValue<IDictionary<CameraStreamQuality, FisheyeCircle>>(ENTRY_FISHEYE_CIRCLE)?.ToDictionary(pair => pair.Key, pair => new [] { pair.Value });
             initializeSettings(
                 info.TryGetValue<String>(ENTRY_CAMERA_NAME),
                 info.TryGetValue<PanomorphCameraPosition>(ENTRY_PANOMORPH_CAMERA_POSITION),
