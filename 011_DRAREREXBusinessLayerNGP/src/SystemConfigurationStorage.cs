@@ -72,7 +72,9 @@ namespace DRAREREX.BusinessLayer.NGP
             {
                 var storage = getSharedStorage("");
                 var roots = storage.GetNames(true).ToList();
-                var droOldPrefixes = roots.Except(new[] { NGP_SERVICES_SETTINGS, ROOT_NAME }).ToList();
+                // Longest first, so the lookup below matches the longest old prefix of a key.
+                var droOldPrefixes = roots.Except(new[] { NGP_SERVICES_SETTINGS, ROOT_NAME })
+                    .OrderByDescending(name => name.Length).ToList();
 
                 if (!droOldPrefixes.Any())
                     return true;
@@ -90,7 +92,7 @@ namespace DRAREREX.BusinessLayer.NGP
                     deleted.Add(new RecordInfo { Key = record.Key, Revision = record.Revision });
                     // Every key reaching here starts with some old prefix, because all root names
                     // come from splitting these same keys.
-                    var oldPrefix = droOldPrefixes.OrderByDescending(name => name.Length).First(name => record.Key.StartsWith(name));
+                    var oldPrefix = droOldPrefixes.First(name => record.Key.StartsWith(name));
                     // Only the leading old prefix is swapped; later occurrences in the key are kept.
                     record.Key = ROOT_NAME + record.Key.Substring(oldPrefix.Length);
                     // When the target key already exists its revision is reused so the commit
