@@ -66,12 +66,16 @@ namespace DRAREREX.Framework.UI.Utility
             }
             set
             {
-                if (value && (Path.GetFileName(getOSNativeShellValue()) != APP_EXE_NAME))
+                if (value)
                 {
-                    // Before replacing the shell, the current Shell and SeparateProcess values are
-                    // saved so they can be restored when the setter gets false.
-                    RegistryHelper.LocalMachineAsipKey.SetValue(NATIVE_APP_VALUE_NAME, getOSNativeShellValue(), RegistryValueKind.String);
-                    RegistryHelper.LocalMachineAsipKey.SetValue(NATIVE_EXPLORER_SEPARATE_PROCESS_VALUE_NAME, getOSNativeExplorerAdvancedValue(), RegistryValueKind.DWord);
+                    var nativeShellValue = getOSNativeShellValue();
+                    if (Path.GetFileName(nativeShellValue) != APP_EXE_NAME)
+                    {
+                        // Before replacing the shell, the current Shell and SeparateProcess values
+                        // are saved so they can be restored when the setter gets false.
+                        RegistryHelper.LocalMachineAsipKey.SetValue(NATIVE_APP_VALUE_NAME, nativeShellValue, RegistryValueKind.String);
+                        RegistryHelper.LocalMachineAsipKey.SetValue(NATIVE_EXPLORER_SEPARATE_PROCESS_VALUE_NAME, getOSNativeExplorerAdvancedValue(), RegistryValueKind.DWord);
+                    }
                 }
 
                 try
