@@ -65,9 +65,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization {
         protected override void OnKeyDown(KeyEventArgs e) {
             if (e.KeyCode == Keys.Return) {
                 e.Handled = true;
-                if (_okButton.Enabled) {
-                    processDialogResult(DialogResult.OK);
-                }
+                processDialogResult(DialogResult.OK);
             } else if (e.KeyCode == Keys.Escape) {
                 e.Handled = true;
                 processDialogResult(DialogResult.Cancel);
@@ -80,9 +78,7 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization {
             // Return and Escape are caught here as well as in OnKeyDown because dialog keys reach
             // ProcessDialogKey first when a child control has focus.
             if ((keyData & Keys.KeyCode) == Keys.Return) {
-                if (_okButton.Enabled) {
-                    processDialogResult(DialogResult.OK);
-                }
+                processDialogResult(DialogResult.OK);
                 return true;
             }
 
@@ -119,10 +115,14 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization {
         }
 
         /// <summary>
-        /// An IDialogResultObserver may change the result; None keeps the form open, e.g. while
-        /// input is invalid.
+        /// OK is ignored while the OK button is disabled. An IDialogResultObserver may change the
+        /// result; None keeps the form open, e.g. while input is invalid.
         /// </summary>
         private void processDialogResult(DialogResult dialogResult) {
+            if (dialogResult == DialogResult.OK && !_okButton.Enabled) {
+                return;
+            }
+
             if (_control is IDialogResultObserver) {
                 dialogResult = ((IDialogResultObserver)_control).ProcessDialogResult(dialogResult);
 
