@@ -155,10 +155,11 @@ namespace ManagementConsole
 					}break;
 					case ESelectionMode.E_BY_DOMAIN:
 					{
-						Text = SelectDomainFromHost(value);
+						var domain = SelectDomainFromHost(value);
+						Text = domain;
 						// SelectHostFromDomain returns this host only while m_domainSelected
 						// matches the domain.
-						m_domainSelected = SelectDomainFromHost(value);
+						m_domainSelected = domain;
 						m_hostSelected = value;
 					}break;
 					default:
