@@ -6,6 +6,7 @@ using Norvivio.Bl;
 using garvito.ru.MMSS.Export;
 
 using DRAREREX.Framework.UI.Utility;
+using DRAREREX.Framework.Utility.Portability;
 using DRAREREX.BusinessLayer.NblServices.Helpers;
 using System.Reflection;
 using garvito.ngp.BusinessLayer.Archive;
@@ -116,7 +117,7 @@ namespace DRAREREX.BusinessLayer.NblServices.LegacyComponentsImpl
         /// Opened once for the type's lifetime and shared by all calls. The fonts registry exists
         /// only on Windows, so elsewhere this stays null.
         /// </summary>
-        private static Microsoft.Win32.RegistryKey FONTS_REG_KEY = Environment.OSVersion.Platform == PlatformID.Win32NT ? Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Fonts") : null;
+        private static Microsoft.Win32.RegistryKey FONTS_REG_KEY = !PortabilityUtils.IsRunUnderUnix ? Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion\\Fonts") : null;
         static FontInfo MakeLinuxFontInfo(global::System.Drawing.Font font)
         {
             // These defaults are returned unchanged when no installed font matches the requested
