@@ -269,10 +269,12 @@ namespace DRAREREX.BusinessLayer.Utility
                             });
 
                             // Nodes missing from the new list are removed, then the rest are
-                            // added or replaced.
-                            var staleKeys = _connectionNodes.Keys.Except(list.Select(n => n.HostName)).ToList();
-                            _connectionNodes.RemoveKeys(staleKeys);
-                            _connectionNodes.AddOrUpdate(list);
+                            // added or replaced, in one edit so subscribers get one change set.
+                            _connectionNodes.Edit(updater =>
+                            {
+                                updater.RemoveKeys(updater.Keys.Except(list.Select(n => n.HostName)).ToList());
+                                updater.AddOrUpdate(list);
+                            });
 
                             CallHelper.AsyncCall(this, _discoverHostsUpdated);
                         }
