@@ -102,15 +102,11 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
             // empty timezone Guid.
             if (_version <= 2)
             {
-                SharedRolesPrivileges = new Dictionary<Guid, SharedRolesSettings>();
                 var value = info.TryGetValue<List<Guid>>(ENTRY_LAYOUT_SHARED_ROLES);
-                // When the list is absent the dictionary keeps the empty one made just above,
-                // never null.
-                if (value != null)
-                {
-                    // ToDictionary throws on a duplicate role Guid in the stored list.
-                    SharedRolesPrivileges = value.ToDictionary(v => v, v => new SharedRolesSettings(SharedRolePrivilege.Read, Guid.Empty));
-                }
+                // When the list is absent the dictionary is empty, never null. ToDictionary throws
+                // on a duplicate role Guid in the stored list.
+                SharedRolesPrivileges = value?.ToDictionary(v => v, v => new SharedRolesSettings(SharedRolePrivilege.Read, Guid.Empty))
+                    ?? new Dictionary<Guid, SharedRolesSettings>();
             }
             else if (_version <= 3)
             {
