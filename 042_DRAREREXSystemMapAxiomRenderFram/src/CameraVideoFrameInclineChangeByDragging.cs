@@ -78,16 +78,6 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
             return false;
         }
 
-        protected Vector3? TryGetNewButtonRelativePositionForSphere(Point mouseLocation)
-        {
-            mouseLocation.Offset(MouseOffset);
-            var ray = Scene.GetCameraToViewportRay(mouseLocation);
-            var intersectResult = ray.Intersects(_dragSphere);
-            return intersectResult.Hit
-                ? Draggable.Parent.ToRelativePosition(ray.GetPoint(intersectResult.Distance))
-                : default(Vector3?);
-        }
-
         private Vector3? tryGetNewAbsolutePositionForSphere(Point mouseLocation)
         {
             mouseLocation.Offset(MouseOffset);
