@@ -345,10 +345,11 @@ namespace DRAREREX.BusinessLayer.Model.Map
         public ChangeMapsRequest CollectChanges(IDictionary<string, Stream> mapImagesToSave) 
         {
             var mapIdComparer = new MapIdEqualityComparer();
+            var order = Order;
 
             // Ids in the baseline order but no longer present; for baseline {A,B,C} and current
             // {B,C,D}, A is removed and D is created.
-            var removedIds = _initialMapOrder.Except(Order);
+            var removedIds = _initialMapOrder.Except(order);
 
             var createdMaps = _internalMapList.Where(map => !_initialMapOrder.Contains(map.Id));
 
@@ -358,13 +359,12 @@ namespace DRAREREX.BusinessLayer.Model.Map
                                 .ToList();
 
             // Null means nothing to send; an order change alone counts, so a reorder with
-            // no other change is still sent.
+            // no other change is still sent. An unchanged order also means no map was removed
+            // or created.
             if 
             (
                 mapImagesToSave.IsNullOrEmpty() && 
-                Order.SequenceEqual(_initialMapOrder) && 
-                !removedIds.Any() && 
-                !createdMaps.Any() && 
+                order.SequenceEqual(_initialMapOrder) && 
                 !updatedMaps.Any()
             )
             {
@@ -374,7 +374,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
             var changes = new ChangeMapsRequest();
 
             // The whole current order is always sent, each id with its zero-based position.
-            var updatedOrder = Order.Select((id, pos) => new UpdateMapsOrder { MapId = id.ToString(), Position = pos });
+            var updatedOrder = order.Select((id, pos) => new UpdateMapsOrder { MapId = id.ToString(), Position = pos });
             changes.UpdatedOrders.Add(updatedOrder);
 
             changes.Created.Add(createdMaps.Select(map => new CreateMap { Id = map.Id.ToString(), Map = new Norvivio.Bl.Maps.Map(map), Sharing = new Sharing(map.Sharing) }));
