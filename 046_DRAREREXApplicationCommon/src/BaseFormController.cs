@@ -732,7 +732,8 @@ namespace DRAREREX.Application.Common
                 ILayout newLayout =  tempLayout ? BusinessProvider.LayoutManager.CreateOneKratorLayoutForCamera(cameraAdapter) : LayoutForCameraStrategy.GetSuitableLayout(cameraAdapter);
                 // A layout not yet in the collection must be created first, and that needs the
                 // layout editing permission. Without it the request is dropped without notice.
-                if (!BusinessProvider.LayoutManager.SelectLayouts().Contains(newLayout))
+                ILayout existingLayout = BusinessProvider.LayoutManager.SelectLayouts(l => l.Equals(newLayout)).FirstOrDefault();
+                if (existingLayout == null)
                 {
                     if (!SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.Create))
                     {
@@ -752,7 +753,7 @@ namespace DRAREREX.Application.Common
                 }
                 else
                 {
-                    BusinessProvider.LayoutManager.CurrentLayout = BusinessProvider.LayoutManager.SelectLayouts(l => l.Equals(newLayout)).First();
+                    BusinessProvider.LayoutManager.CurrentLayout = existingLayout;
                 }
             }
         }
