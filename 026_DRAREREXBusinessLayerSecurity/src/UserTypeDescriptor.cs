@@ -30,7 +30,6 @@ namespace DRAREREX.BusinessLayer.Security
         private readonly RoleTypeConverter _roleTypeConverter;
 
         private List<PropertyDescriptorWrapper> _hiddenProperties;
-        private List<PropertyDescriptorWrapper> _hiddenConnectionLimits = new List<PropertyDescriptorWrapper>();
         private readonly DynamicData.SourceList<Guid> _roles = new DynamicData.SourceList<Guid>();
 		/// <summary>
 		/// _addedRoles and _removedRoles hold only net changes against the saved user; a role id is
@@ -218,7 +217,6 @@ namespace DRAREREX.BusinessLayer.Security
             cache.Edit(updater =>
             {
                 _hiddenProperties = new List<PropertyDescriptorWrapper>();
-                _hiddenConnectionLimits = new List<PropertyDescriptorWrapper>();
 
                 foreach (PropertyDescriptor property in getProperties())
                 {
@@ -248,15 +246,10 @@ namespace DRAREREX.BusinessLayer.Security
                         case nameof(IUser.MaxWebConnections):
                         case nameof(IUser.MaxMobileConnections):
                             // Connection limits can be edited only when CloudId is 0; for other
-                            // users Save sends the stored limits unchanged.
+                            // users they are never shown (not even kept with the hidden fields that
+                            // a directory switch restores) and Save sends the stored limits unchanged.
                             if (User.CloudId == 0)
                                 AddObjectProperty(updater, property);
-                            else
-                            {
-                                var hiddenLimit = new PropertyDescriptorWrapper(property);
-                                _hiddenProperties.Add(hiddenLimit);
-                                _hiddenConnectionLimits.Add(hiddenLimit);
-                            }
                             break;
                         default:
 
@@ -317,9 +310,9 @@ namespace DRAREREX.BusinessLayer.Security
                     {
                         // The hidden fields are restored first, and only then is the list replaced
                         // with the fields being hidden now.
-                        _hiddenProperties.Except(_hiddenConnectionLimits).ForEach(p => updater.AddOrUpdate(p));
+                        _hiddenProperties.ForEach(updater.AddOrUpdate);
 
-                        _hiddenProperties = new List<PropertyDescriptorWrapper>(_hiddenConnectionLimits) { ldapLogin.Value };
+                        _hiddenProperties = new List<PropertyDescriptorWrapper> { ldapLogin.Value };
 
                         RemoveObjectProperty(updater, ldapLogin.Value);
                     });
@@ -328,7 +321,7 @@ namespace DRAREREX.BusinessLayer.Security
                 {
                     PropertiesCache.Edit(updater =>
                     {
-                        _hiddenProperties.Except(_hiddenConnectionLimits).ForEach(p => updater.AddOrUpdate(p));
+                        _hiddenProperties.ForEach(updater.AddOrUpdate);
 
                         // Value throws if either password property is missing; this branch assumes
                         // both were added because the user had no directory server when the
@@ -336,7 +329,7 @@ namespace DRAREREX.BusinessLayer.Security
                         PropertyDescriptorWrapper mustChangePassword = this[nameof(MustChangePassword)].Value;
                         PropertyDescriptorWrapper password = this[nameof(Password)].Value;
 
-                        _hiddenProperties = new List<PropertyDescriptorWrapper>(_hiddenConnectionLimits) { mustChangePassword, password };
+                        _hiddenProperties = new List<PropertyDescriptorWrapper> { mustChangePassword, password };
 
                         RemoveObjectProperty(updater, mustChangePassword);
                         RemoveObjectProperty(updater, password);
