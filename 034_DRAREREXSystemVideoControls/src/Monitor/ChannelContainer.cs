@@ -206,21 +206,16 @@ namespace DRAREREX.System.Video.Controls.Monitor
         /// <param name="control">Выбираемый контрол.</param>
         public void SelectControl(ISelectableControl control)
         {
-			// The old selection and its link buttons are cleared first. Buttons are then only
+			// The old selection and its link buttons are cleared in any case. Buttons are then only
 			// rebuilt when the new cell passes the checks below. A cell that is hidden by the
 			// current layout is never selected, and neither is one that is not a child of this
-			// container.
-			var previousControl = SelectedControl;
-			DeselectControl(true);
-            if (control == null 
-                || !Controls.Contains(control) 
-                || _xkLayout.GetCurrentHiddenIndexes().Contains(GetIndex(control)))
+			// container; then the deselection itself raises SelectedControlChanged.
+			bool canSelect = control != null
+			                 && Controls.Contains(control)
+			                 && !_xkLayout.GetCurrentHiddenIndexes().Contains(GetIndex(control));
+			DeselectControl(canSelect);
+            if (!canSelect)
             {
-                if (previousControl != null && SelectedControl == null)
-                {
-                    onSelectedControlChanged();
-                }
-
                 return;
             }
 
