@@ -455,8 +455,8 @@ namespace DRAREREX.Application.Common.FormExtenders
 
             // Every root is visited. So accessLevel reflects the strictest level of all roots, and
             // untrusted holds the names gathered from all roots. If no root has untrusted nodes,
-            // critical is false and every root's level is still read.
-            var critical = _businessProvider.RootCollection.Roots.Count(root =>
+            // critical is false.
+            foreach (var root in _businessProvider.RootCollection.Roots)
             {
                 var currentRootAccessLevel = root.SecurityManager.SecurityPolicy.Value.SystemIntegrityAccessLevel;
 
@@ -473,9 +473,9 @@ namespace DRAREREX.Application.Common.FormExtenders
                 untrusted.AddRange(root.DomainComponentCollections.Nodes.Items
                     .Where(node => node.PlatformInfo != null && node.PlatformInfo.HostState.State != ESystemIntegrityState.EG_HOST_TRUSTED)
                     .Select(node => node.Name));
+            }
 
-                return untrusted.Any();
-            }) > 0;
+            var critical = untrusted.Any();
 
             // This flag stays true unless the panel was made visible with a fresh message in this
             // pass. The block at the end uses it to hide a panel left over from an earlier check
