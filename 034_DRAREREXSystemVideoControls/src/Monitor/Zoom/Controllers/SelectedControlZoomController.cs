@@ -285,19 +285,19 @@ namespace DRAREREX.System.Video.Controls.Monitor.Zoom.Controllers
             if (selectedChannel != null)
 			{
 				bool isImmersionAvailable = _videoMonitorView.Substrate.IsImmersionAvailable;
+				bool areChannelButtonsDocked = selectedChannel.View.Elements.View.ButtonDockStyle.In(VideoFrameButtonDockStyle.VisibleForChannel, VideoFrameButtonDockStyle.VisibleAll);
 				
 				//Доступность кнопки иммерсии
                 selectedChannel.View.Elements.ImmersionButton.IsEnabled = isCameraOnMap;
 				selectedChannel.View.Elements.ImmersionButton.IsVisible = selectedControlHasCamera && isImmersionAvailable
                                                                           && !_videoMonitorView.MonitoringMode.IsLayoutEditing
-                                                                          && selectedChannel.View.Elements.View.ButtonDockStyle.In(VideoFrameButtonDockStyle.VisibleForChannel, VideoFrameButtonDockStyle.VisibleAll);
+                                                                          && areChannelButtonsDocked;
 
                 //Доступность кнопки зума
                 selectedChannel.View.Elements.ZoomInButton.IsEnabled = isZoomInAvailable;
 				selectedChannel.View.Elements.ZoomOutButton.IsEnabled = isZoomOutAvailable;
-				bool isZoomButtonVisible = selectedChannel.View.Elements.View.ButtonDockStyle.In(VideoFrameButtonDockStyle.VisibleForChannel, VideoFrameButtonDockStyle.VisibleAll);
-				selectedChannel.View.Elements.ZoomInButton.IsVisible = isZoomButtonVisible;
-				selectedChannel.View.Elements.ZoomOutButton.IsVisible = isZoomButtonVisible;
+				selectedChannel.View.Elements.ZoomInButton.IsVisible = areChannelButtonsDocked;
+				selectedChannel.View.Elements.ZoomOutButton.IsVisible = areChannelButtonsDocked;
 			}
 
 			//Доступность кнопок зума окна
