@@ -163,7 +163,7 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
                 }
                 else
                 {
-                    var absoluteBounds = info.GetValue<Rectangle>(ENTRY_BOUNDS);
+                    var absoluteBounds = (Rectangle)storedBounds;
                     var screen = systemMonitor.FindScreenForBounds(absoluteBounds);
                     if (screen != null)
                     {
