@@ -82,20 +82,9 @@ namespace DRAREREX.BusinessLayer.Model
                     .Where(items => items.Count > 0)
                     .Subscribe(processAlertStateChanges));
 
+                // processNewAlertEvent catches its own failures, transform included, so one bad
+                // alert does not end the subscription.
                 composite.Add(notificationService.Alert.Connect()
-                    .Select(originalAlert =>
-                    {
-                        try
-                        {
-                            return transformAlert(originalAlert);
-                        }
-                        catch (Exception ex)
-                        {
-                            Log.Error(ex, "Failed to transform new alert.");
-                            return null;
-                        }
-                    })
-                    .Where(alert => alert != null)
                     .Subscribe(processNewAlertEvent, onError));
             }
 
@@ -168,11 +157,11 @@ namespace DRAREREX.BusinessLayer.Model
             }
         }
 
-        private void processNewAlertEvent(IAlert alert)
+        private void processNewAlertEvent(Norvivio.Bl.Events.Alert originalAlert)
         {
             try
             {
-                AddOrUpdateAlert(alert);
+                AddOrUpdateAlert(transformAlert(originalAlert));
             }
             catch (Exception ex)
             {
