@@ -188,9 +188,10 @@ namespace DETECTOR_CONFIGURATOR {
             if (t == "int") return typeEnum.INT;
             if (t == "double") return typeEnum.DOUBLE;
             if ( t == "string") return typeEnum.STRING;
-            if ( t.ToLowerInvariant() == "polylines" || t.ToLowerInvariant() == "polyline") return typeEnum.POLYLINE;
-            if ( t.ToLowerInvariant() == "mask" || t.ToLowerInvariant() == "imagemask") return typeEnum.IMAGEMASK;
-            if ( t.ToLowerInvariant() == "rectangles" || t.ToLowerInvariant() == "rectangle") return typeEnum.RECTANGLE;
+            var lower = t.ToLowerInvariant();
+            if ( lower == "polylines" || lower == "polyline") return typeEnum.POLYLINE;
+            if ( lower == "mask" || lower == "imagemask") return typeEnum.IMAGEMASK;
+            if ( lower == "rectangles" || lower == "rectangle") return typeEnum.RECTANGLE;
             return DetectorParams.typeEnum.STRING;
         }
         [XmlIgnore]
