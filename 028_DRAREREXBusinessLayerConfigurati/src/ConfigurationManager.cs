@@ -245,7 +245,7 @@ namespace DRAREREX.BusinessLayer.Configuration
             AddDisposable((_root.NotificationService.BookmarkSettingsChanged.Connect().Subscribe(onBookmarkSettingsChanged)));
             // Disposing the manager also releases the private font collection and the export
             // settings, including their temp files and images.
-            AddDisposable(Disposable.Create(() => { _fontCollection?.Dispose(); releaseFontMemory(); }));
+            AddDisposable(Disposable.Create(releaseFontCollection));
             AddDisposable(Disposable.Create(() => _commonExportSettings?.Dispose()));
         }
 
@@ -376,9 +376,7 @@ namespace DRAREREX.BusinessLayer.Configuration
                 // The old collection is released before each reload, and the disposable from
                 // SubscribeOnChanges releases the last one. A collection is kept only when the
                 // embedded font is really used.
-                _fontCollection?.Dispose();
-                _fontCollection = null;
-                releaseFontMemory();
+                releaseFontCollection();
 
                 // A missing font file or an empty body clears both the font and its data, so the
                 // PDF falls back to no custom font.
@@ -534,8 +532,14 @@ namespace DRAREREX.BusinessLayer.Configuration
             }
         }
 
-        private void releaseFontMemory()
+        /// <summary>
+        /// Disposes the private font collection, then frees the unmanaged font data it was built on.
+        /// </summary>
+        private void releaseFontCollection()
         {
+            _fontCollection?.Dispose();
+            _fontCollection = null;
+
             if (_fontMemoryData != IntPtr.Zero)
             {
                 Marshal.FreeCoTaskMem(_fontMemoryData);
