@@ -718,7 +718,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             // ones. Content is replaced only when an event is removed.
             track.ExtendedAlertEventFragments.All().ForEach((f) =>
             {
-                IList<ITimelineTrackAlertEventData> content = f.GetContent(c => true);
+                IList<ITimelineTrackAlertEventData> content = f.GetContent();
 
                 bool wasAny = false;
                 var newContent = new List<ITimelineTrackAlertEventData>();

@@ -77,10 +77,11 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         /// </summary>
         public void Stop(IEnumerable<Guid> keptEventIds)
         {
+            var kept = keptEventIds.ToList();
             CancelSearch();
-            var removed = _foundFragments.Select(f => f.EventId).Except(keptEventIds).ToList();
+            var removed = _foundFragments.Select(f => f.EventId).Except(kept).ToList();
             _foundFragments.RemoveAll(f => removed.Contains(f.EventId));
-            _model?.RemoveFromExtendedCacheData(TrackId, keptEventIds);
+            _model?.RemoveFromExtendedCacheData(TrackId, kept);
         }
 
         public void CancelSearch()
