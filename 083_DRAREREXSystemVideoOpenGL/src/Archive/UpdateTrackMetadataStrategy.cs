@@ -100,10 +100,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 {
                     bookData = getVideoDataBookmarks(viewportId);
                 }
-                if (bookData != null)
-                {
-                    updateVideoDataBookmarks(bookData, trackCache);
-                }
+                updateVideoDataBookmarks(bookData, trackCache);
             }
         }
 
@@ -166,10 +163,9 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 }
             });
 
-            var bookData = updated ? getVideoDataBookmarks(viewportId) : null;
-            if (bookData != null)
+            if (updated)
             {
-                updateVideoDataBookmarks(bookData, trackCache);
+                updateVideoDataBookmarks(getVideoDataBookmarks(viewportId), trackCache);
             }
         }
 
@@ -276,6 +272,12 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 
         private void updateVideoDataBookmarks(IVideoDataBookmarks bookmarks, TrackShowEventCache trackCache)
         {
+            // A viewport without a bookmark object has nothing to write to.
+            if (bookmarks == null)
+            {
+                return;
+            }
+
             // Every shown key must exist in CurrentBookmarks or the indexer throws; the removal
             // paths drop from both dictionaries to keep that.
             bookmarks.Bookmarks = trackCache.ShowBookmarks.Keys
