@@ -659,20 +659,13 @@ namespace DRAREREX.Reporting.SharedFunctionality
 
 		public Plugin GetSection(PluginType type)
 		{
-			if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
-			{
-				return Operatorses[CurrentOperator.Login][type];
-			}
-
-			return null;
+			// Operatorses[CurrentOperator.Login] is CurrentOperator itself (the first login match),
+			// so the operator is read once.
+			return CurrentOperator?[type];
 		}
 		public List<PersonData> GetPersons(PluginType type)
 		{
-			if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
-			{
-				return Operatorses[CurrentOperator.Login][type].GetCopyPersons();
-			}
-			return new List<PersonData>();
+			return GetSection(type)?.GetCopyPersons() ?? new List<PersonData>();
 		}
 
         /// <summary>
@@ -689,12 +682,8 @@ namespace DRAREREX.Reporting.SharedFunctionality
 		/// </summary>
 		public List<Department> GetDepartments(PluginType type)
 		{
-			if (CurrentOperator != null && Operatorses[CurrentOperator.Login] != null && Operatorses[CurrentOperator.Login][type] != null)
-			{
-				return Operatorses[CurrentOperator.Login][type].Departments;
-			}
-
-			return new List<Department>();
+			var section = GetSection(type);
+			return section != null ? section.Departments : new List<Department>();
 		}
 
 		public string GetUserName(string id)
