@@ -117,7 +117,6 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
 
         private void moveTimer_Tick(object sender, EventArgs e)
         {
-            _needStopTimer = false;
             DateTime cuttentTime = DateTime.Now;
             // One second without input collapses expanded panels; hiding waits for
             // ToolbarHideDelay on top of this.
@@ -125,10 +124,12 @@ namespace DRAREREX.Framework.UI.Layouts.SmartPanel
             {
                 tryToCollapseOnMouseStop();
             }
-            _needStopTimer = _canBeHidden && cuttentTime - _lastMouseMoveTime > ToolbarHideDelay;
+            // Read after tryToCollapseOnMouseStop, which sets _canBeHidden.
+            bool hideDue = _canBeHidden && cuttentTime - _lastMouseMoveTime > ToolbarHideDelay;
+            _needStopTimer = hideDue;
             foreach (SmartPanelInfo info in _mouseRelatedPanelCollection)
             {
-                if (_canBeHidden && cuttentTime - _lastMouseMoveTime > ToolbarHideDelay)
+                if (hideDue)
                 {
                     // The timer stops only when every panel is pinned, hidden or non-hideable, or
                     // in configuration mode.
