@@ -294,13 +294,8 @@ namespace garvito.ngp.Configuration
                             else if (zipEntry.IsFile)
                             {
                                 string entryPath = GetEntryPath(pdir, zipEntry.Name);
-                                byte[] buf = new byte[4096];
                                 using (FileStream outStream = new FileStream(entryPath, FileMode.Create))
-                                {
-                                    int read;
-                                    while ((read = zipStream.Read(buf, 0, buf.Length)) > 0)
-                                        outStream.Write(buf, 0, read);
-                                }
+                                    zipStream.CopyTo(outStream);
                             }
                         }
                     }
