@@ -105,9 +105,9 @@ namespace DRAREREX.System.Map
 
         public override int GetHashCode()
         {
-            // The hash combines the camera name in upper case, matching the case-insensitive comparison in Equals.
-            string cameraNameKey = CameraName == null ? null : CameraName.ToUpperInvariant();
-            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), cameraNameKey), PinnedState);
+            // The camera name is hashed with the OrdinalIgnoreCase comparison Equals uses.
+            int cameraNameHash = CameraName == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(CameraName);
+            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), cameraNameHash), PinnedState);
         }
 
         public override void Revert()

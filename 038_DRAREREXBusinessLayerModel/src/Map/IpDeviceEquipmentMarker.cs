@@ -99,8 +99,9 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
         public override int GetHashCode()
         {
-            // The hash includes the parent name in upper case, matching the case-insensitive comparison in Equals.
-            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), ParentComponentName?.ToUpperInvariant()), PinnedState);
+            // The parent name is hashed with the OrdinalIgnoreCase comparison Equals uses.
+            int parentNameHash = ParentComponentName == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(ParentComponentName);
+            return HashCodeUtility.Hash(HashCodeUtility.Hash(base.GetHashCode(), parentNameHash), PinnedState);
         }
 
         private void onPinnedStateChanged()

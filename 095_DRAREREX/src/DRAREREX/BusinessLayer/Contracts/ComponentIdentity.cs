@@ -98,12 +98,12 @@ namespace DRAREREX.BusinessLayer.Contracts
         }
 
         /// <summary>
-        /// Uses Name only, matching Equals, ignoring case, so names that differ only in
-        /// case hash the same.
+        /// Uses Name only, with the OrdinalIgnoreCase comparison Equals uses, so names that differ
+        /// only in case hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return HashCodeUtility.GetHashForObjects(Name?.ToUpperInvariant());
+            return Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
 }
