@@ -117,8 +117,7 @@ namespace DRAREREX.Intellect.DataTypes
 
         public static void LogAndFailValueNotSupported<T>(T argumentValue, string argumentName)
         {
-            string message = string.Format("Value {0} is not supported. Parameter name - '{1}'.", argumentValue, argumentName);
-            LogAndFail("{0}", message);
+            LogAndFail("Value {0} is not supported. Parameter name - '{1}'.", argumentValue, argumentName);
         }
 
         public static void ThrowException(Exception exception)
