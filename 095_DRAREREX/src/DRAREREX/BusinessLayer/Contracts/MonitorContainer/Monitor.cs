@@ -870,9 +870,9 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer
 		}
 
 		/// <summary>
-		/// Every public operation except ReleaseRoot, DestroyMonitor and RenderQueryResults is
-		/// routed through here, so native calls run in queue order on the processor rather than on
-		/// the caller's thread. The first call creates the processor.
+		/// Every public operation except DestroyMonitor and RenderQueryResults is routed through
+		/// here, so native calls run in queue order on the processor rather than on the caller's
+		/// thread. The first call creates the processor.
 		/// </summary>
 		void CreateMonitorCommand(Action action)
 		{
