@@ -71,7 +71,7 @@ namespace DRAREREX.System.Video.OpenGL.Model
                     var textFormat = getTitleTextFormat(_collector.Object.CommonFormat);
                     // Fragments are copied to an array so the saved title does not change when the
                     // collector is next updated.
-                    var sample = new TitleObject(accessPoint, beginTime, endTime, toArrayOrEmpty(_collector.Object.Fragments), textFormat);
+                    var sample = new TitleObject(accessPoint, beginTime, endTime, _collector.Object.Fragments?.ToArray() ?? new TextBlock[0], textFormat);
                     // Overwrites the previous title for this access point and mode, so only the
                     // latest is kept, even when it has no fragments.
                     _savedTitleObjects[(accessPoint, isLiveMode)] = sample;
@@ -104,11 +104,6 @@ namespace DRAREREX.System.Video.OpenGL.Model
                 }).ToArray() ?? new Norvivio.Bl.Primitive.KeyWords.Types.KeyWord[0]
             };
         }
-        private static T[] toArrayOrEmpty<T>(IEnumerable<T> items)
-        {
-            return items?.ToArray() ?? new T[0];
-        }
-
         private void onNextTitleObject(TitleObject sample)
         {
             CallHelper.Call(TextEventSourceDataChanged, this, new TextEventSourceDataChangedEventArgs(sample));
