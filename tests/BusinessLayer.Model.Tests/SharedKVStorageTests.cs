@@ -80,26 +80,17 @@ namespace BusinessLayer.Model.Tests
         {
             var all = new SharedKVStorage(_root, "");
             all.Commit(new[] { new Record { Key = "LANRINIX/Layouts", Revision = "", Value = new byte[] { 7 } },
+                               new Record { Key = "LANRINIX/Layouts/LANRINIX", Revision = "", Value = new byte[] { 7 } },
                                new Record { Key = "NgpServicesSettings/x", Revision = "", Value = new byte[] { 8 } } },
                        new RecordInfo[0]);
 
             var configuration = new SystemConfigurationStorage(_root);
 
             Assert.That(configuration.RootPath, Is.EqualTo("roles/AppData"));
-            Assert.That(all.Get().Select(r => r.Key), Is.EquivalentTo(new[] { "AppData/Layouts", "NgpServicesSettings/x" }));
+            // only the leading legacy root is renamed, not a later segment that happens to carry its name
+            Assert.That(all.Get().Select(r => r.Key),
+                        Is.EquivalentTo(new[] { "AppData/Layouts", "AppData/Layouts/LANRINIX", "NgpServicesSettings/x" }));
             Assert.That(all.Get(new[] { "AppData/Layouts" }).Single().Value, Is.EqualTo(new byte[] { 7 }));
-        }
-
-        [Test]
-        public void ConfigurationStorageRenamesOnlyTheLeadingLegacyRoot()
-        {
-            var all = new SharedKVStorage(_root, "");
-            all.Commit(new[] { new Record { Key = "LANRINIX/Layouts/LANRINIX", Revision = "", Value = new byte[] { 7 } } },
-                       new RecordInfo[0]);
-
-            new SystemConfigurationStorage(_root);
-
-            Assert.That(all.Get().Select(r => r.Key), Is.EquivalentTo(new[] { "AppData/Layouts/LANRINIX" }));
         }
     }
 }
