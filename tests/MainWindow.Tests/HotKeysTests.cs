@@ -26,49 +26,61 @@ namespace MainWindow.Tests
     [TestFixture]
     public class HotKeysTests
     {
-        [Test]
-        public void OnAFirstStartTheKeyboardsDefaultKeyRaisesItsCommand()
+        private string _home;
+        private string _previousDataHome;
+        private string _previousDirectory;
+        private Mock<IGlobalEvents> _keys;
+        private ConfigurationStorage _settings;
+        private TemplateForm _form;
+
+        [SetUp]
+        public void SetUp()
         {
             DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
-            var home = Path.Combine(Path.GetTempPath(), "hk-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
-            var previousDirectory = Environment.CurrentDirectory;
+            _home = Path.Combine(Path.GetTempPath(), "hk-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_home);
+            _previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _home);
+            _previousDirectory = Environment.CurrentDirectory;
             // The client runs in its own folder, where its key map is.
             Environment.CurrentDirectory = TestContext.CurrentContext.TestDirectory;
             ServiceLocator.RegisterInstance(Mock.Of<IApplicationEnvironment>());
             var provider = new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock };
             provider.Setup(p => p.RootCollection.Roots).Returns(new EnumerableSourceList<IRootContainer>());
             ServiceLocator.RegisterInstance(provider.Object);
-            var keys = new Mock<IGlobalEvents>();
-            ServiceLocator.RegisterInstance(keys.Object);
-            var settings = new ConfigurationStorage(false);
-            ServiceLocator.RegisterInstance<IConfigurationStorage>(settings);
-            var form = new TemplateForm("Client", SystemIcons.Application, false);
-            var hotKeys = new HotKeysInputManager(form);
-            try
+            _keys = new Mock<IGlobalEvents>();
+            ServiceLocator.RegisterInstance(_keys.Object);
+            _settings = new ConfigurationStorage(false);
+            ServiceLocator.RegisterInstance<IConfigurationStorage>(_settings);
+            _form = new TemplateForm("Client", SystemIcons.Application, false);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            _form.Dispose();
+            _settings.Dispose();
+            ServiceLocator.UnregisterInstance<IConfigurationStorage>();
+            ServiceLocator.UnregisterInstance<IGlobalEvents>();
+            ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
+            ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
+            Environment.CurrentDirectory = _previousDirectory;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _previousDataHome);
+            Directory.Delete(_home, true);
+        }
+
+        [Test]
+        public void OnAFirstStartTheKeyboardsDefaultKeyRaisesItsCommand()
+        {
+            using (var hotKeys = new HotKeysInputManager(_form))
             {
                 Assert.IsInstanceOf<NativeKeyboardHotKeysDevice>(hotKeys.ConfiguredDevices.Single());
                 IHotKeyCommand raised = null;
                 hotKeys.CommandExecuteRequest += (s, e) => raised = e.Command;
 
-                keys.Raise(k => k.GlobalKeyDown += null, keys.Object, new GlobalKeyEventArgs(new KeyEventArgs(Keys.F8)));
+                _keys.Raise(k => k.GlobalKeyDown += null, _keys.Object, new GlobalKeyEventArgs(new KeyEventArgs(Keys.F8)));
 
                 Assert.IsInstanceOf<SelectNextCamera>(raised);
-            }
-            finally
-            {
-                hotKeys.Dispose();
-                form.Dispose();
-                settings.Dispose();
-                ServiceLocator.UnregisterInstance<IConfigurationStorage>();
-                ServiceLocator.UnregisterInstance<IGlobalEvents>();
-                ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
-                ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
-                Environment.CurrentDirectory = previousDirectory;
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-                Directory.Delete(home, true);
             }
         }
 
@@ -77,46 +89,15 @@ namespace MainWindow.Tests
         [Test]
         public void ADisposedManagersKeyboardRaisesNoCommand()
         {
-            DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
-            var home = Path.Combine(Path.GetTempPath(), "hk-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
-            var previousDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = TestContext.CurrentContext.TestDirectory;
-            ServiceLocator.RegisterInstance(Mock.Of<IApplicationEnvironment>());
-            var provider = new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock };
-            provider.Setup(p => p.RootCollection.Roots).Returns(new EnumerableSourceList<IRootContainer>());
-            ServiceLocator.RegisterInstance(provider.Object);
-            var keys = new Mock<IGlobalEvents>();
-            ServiceLocator.RegisterInstance(keys.Object);
-            var settings = new ConfigurationStorage(false);
-            ServiceLocator.RegisterInstance<IConfigurationStorage>(settings);
-            var form = new TemplateForm("Client", SystemIcons.Application, false);
-            try
-            {
-                var hotKeys = new HotKeysInputManager(form);
-                Assert.IsInstanceOf<NativeKeyboardHotKeysDevice>(hotKeys.ConfiguredDevices.Single());
-                IHotKeyCommand raised = null;
-                hotKeys.CommandExecuteRequest += (s, e) => raised = e.Command;
-                hotKeys.Dispose();
+            var hotKeys = new HotKeysInputManager(_form);
+            Assert.IsInstanceOf<NativeKeyboardHotKeysDevice>(hotKeys.ConfiguredDevices.Single());
+            IHotKeyCommand raised = null;
+            hotKeys.CommandExecuteRequest += (s, e) => raised = e.Command;
+            hotKeys.Dispose();
 
-                keys.Raise(k => k.GlobalKeyDown += null, keys.Object, new GlobalKeyEventArgs(new KeyEventArgs(Keys.F8)));
+            _keys.Raise(k => k.GlobalKeyDown += null, _keys.Object, new GlobalKeyEventArgs(new KeyEventArgs(Keys.F8)));
 
-                Assert.IsNull(raised);
-            }
-            finally
-            {
-                form.Dispose();
-                settings.Dispose();
-                ServiceLocator.UnregisterInstance<IConfigurationStorage>();
-                ServiceLocator.UnregisterInstance<IGlobalEvents>();
-                ServiceLocator.UnregisterInstance<IBusinessLayerProvider>();
-                ServiceLocator.UnregisterInstance<IApplicationEnvironment>();
-                Environment.CurrentDirectory = previousDirectory;
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-                Directory.Delete(home, true);
-            }
+            Assert.IsNull(raised);
         }
     }
 }
