@@ -1,11 +1,9 @@
 using System.Drawing;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility.Theme;
-using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog;
@@ -20,22 +18,9 @@ namespace WinFormControls.Tests
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ConfigurationPanelTests
     {
-        private sealed class InlineContext : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback d, object state) => d(state);
-            public override void Send(SendOrPostCallback d, object state) => d(state);
-        }
-
+        // The trees observe on the UI context, which the client sets at its start.
         [SetUp]
-        public void SetUp()
-        {
-            // The trees observe on the UI context, which the client sets at its start.
-            if (CallHelper.UiSynchronizationContext == null)
-            {
-                SynchronizationContext.SetSynchronizationContext(new InlineContext());
-                CallHelper.InitializeMainTaskScheduler();
-            }
-        }
+        public void SetUp() => TreeNodeComposerTests.SetUpUiContext();
 
         private sealed class Grid : ConfigurationPropertyGrid
         {

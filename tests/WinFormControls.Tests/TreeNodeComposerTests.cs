@@ -23,16 +23,21 @@ namespace WinFormControls.Tests
             public override void Send(SendOrPostCallback d, object state) => d(state);
         }
 
-        [SetUp]
-        public void SetUp()
+        /// <summary>
+        /// The configuration trees observe on the UI context, which the client sets at its start: sets one that runs
+        /// the work inline, unless it is set already (also used by <see cref="ConfigurationPanelTests"/>).
+        /// </summary>
+        internal static void SetUpUiContext()
         {
-            // The tree observes on the UI context, which the client sets at its start.
             if (CallHelper.UiSynchronizationContext == null)
             {
                 SynchronizationContext.SetSynchronizationContext(new InlineContext());
                 CallHelper.InitializeMainTaskScheduler();
             }
         }
+
+        [SetUp]
+        public void SetUp() => SetUpUiContext();
 
         private static IDisplayableObject item(string name)
         {
