@@ -93,44 +93,46 @@ namespace Configurators.Tests
         [Test]
         public void UnknownModeIsSavedAsSmtpAnySslAsOnAndRecipientsCommaSeparated()
         {
-            MemoryStream stored = new MemoryStream();
-            new EMailModuleConfig { Mode = 5, Ssl = 2, Recipients = "a@x;b@y" }.Serialize(stored);
-            stored.Position = 0;
-            using (IConfigurator configurator = new MailNotifierConfigurator(null, "hosts/H/EMailModule.1"))
-            {
-                configurator.LoadConfiguration(stored);
-                MemoryStream saved = new MemoryStream();
-                string[] dependencies;
-                OfferBase[] offers;
-                Dictionary<string, int> features;
-                configurator.SaveConfiguration(saved, out dependencies, out offers, out features);
-                saved.Position = 0;
-                EMailModuleConfig result = BoostConfig.Deserialize<EMailModuleConfig>(saved);
-                Assert.AreEqual(0, result.Mode);
-                Assert.AreEqual(1, result.Ssl);
-                Assert.AreEqual("a@x,b@y", result.Recipients);
-                Assert.IsInstanceOf<Offers.EMailModule>(offers[0]);
-            }
+            OfferBase[] offers;
+            EMailModuleConfig result = Save(new EMailModuleConfig { Mode = 5, Ssl = 2, Recipients = "a@x;b@y" }, null, out offers);
+            Assert.AreEqual(0, result.Mode);
+            Assert.AreEqual(1, result.Ssl);
+            Assert.AreEqual("a@x,b@y", result.Recipients);
+            Assert.IsInstanceOf<Offers.EMailModule>(offers[0]);
         }
 
         [Test]
         public void PortAtTheBoxMaximumIsSaved()
         {
+            OfferBase[] offers;
+            EMailModuleConfig result = Save(new EMailModuleConfig(), configurator =>
+            {
+                NumericUpDown port = (NumericUpDown)configurator.Controls.Find("Port", true)[0];
+                port.Value = port.Maximum;
+            }, out offers);
+            Assert.AreEqual(65535, result.Port);
+        }
+
+        /// <summary>
+        /// Loads <paramref name="loaded"/> into the configurator, lets <paramref name="edit"/> (if any) change its
+        /// controls, saves it and reads the saved configuration back.
+        /// </summary>
+        private static EMailModuleConfig Save(EMailModuleConfig loaded, Action<Control> edit, out OfferBase[] offers)
+        {
             MemoryStream stored = new MemoryStream();
-            new EMailModuleConfig().Serialize(stored);
+            loaded.Serialize(stored);
             stored.Position = 0;
             using (IConfigurator configurator = new MailNotifierConfigurator(null, "hosts/H/EMailModule.1"))
             {
                 configurator.LoadConfiguration(stored);
-                NumericUpDown port = (NumericUpDown)((Control)configurator).Controls.Find("Port", true)[0];
-                port.Value = port.Maximum;
+                if (edit != null)
+                    edit((Control)configurator);
                 MemoryStream saved = new MemoryStream();
                 string[] dependencies;
-                OfferBase[] offers;
                 Dictionary<string, int> features;
                 configurator.SaveConfiguration(saved, out dependencies, out offers, out features);
                 saved.Position = 0;
-                Assert.AreEqual(65535, BoostConfig.Deserialize<EMailModuleConfig>(saved).Port);
+                return BoostConfig.Deserialize<EMailModuleConfig>(saved);
             }
         }
     }
