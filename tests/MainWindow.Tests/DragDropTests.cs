@@ -42,21 +42,29 @@ namespace MainWindow.Tests
             _manager = new DragDropManager();
         }
 
+        // Registers with the manager a root pane over the whole of the form whose target, under any point, accepts a
+        // dragged camera.
+        private Mock<IGraphicControl> RegisterPaneWithTarget(Form form)
+        {
+            var target = new Mock<IGraphicControl>();
+            target.Setup(t => t.AllowDrop).Returns(true);
+            target.Setup(t => t.CheckDropAcceptance(It.IsAny<QueryDropAcceptanceEventArgs>()))
+                .Callback<QueryDropAcceptanceEventArgs>(e => e.IsDropAcceptable = "camera".Equals(e.Data));
+            var rootPane = new Mock<IRootPane>();
+            rootPane.Setup(p => p.PeerContainer).Returns(form);
+            rootPane.Setup(p => p.Bounds).Returns(form.ClientRectangle);
+            rootPane.Setup(p => p.GetTargetControls(It.IsAny<Point>(), It.IsAny<Func<IGraphicControl, bool>>())).Returns(new IMouseSupport[] { target.Object });
+            _manager.RegisterDragDrop(rootPane.Object);
+            return target;
+        }
+
         [Test]
         public void DropOnAControlThatAcceptsTheDataDeliversItAndCompletesTheSource()
         {
             using (var form = new Form { ClientSize = new Size(300, 200), StartPosition = FormStartPosition.Manual, Location = new Point(50, 50) })
             {
                 form.Show();
-                var target = new Mock<IGraphicControl>();
-                target.Setup(t => t.AllowDrop).Returns(true);
-                target.Setup(t => t.CheckDropAcceptance(It.IsAny<QueryDropAcceptanceEventArgs>()))
-                    .Callback<QueryDropAcceptanceEventArgs>(e => e.IsDropAcceptable = "camera".Equals(e.Data));
-                var rootPane = new Mock<IRootPane>();
-                rootPane.Setup(p => p.PeerContainer).Returns(form);
-                rootPane.Setup(p => p.Bounds).Returns(form.ClientRectangle);
-                rootPane.Setup(p => p.GetTargetControls(It.IsAny<Point>(), It.IsAny<Func<IGraphicControl, bool>>())).Returns(new IMouseSupport[] { target.Object });
-                _manager.RegisterDragDrop(rootPane.Object);
+                var target = RegisterPaneWithTarget(form);
 
                 _manager.StartDrag("camera", _source.Object);
                 Assert.IsTrue(_manager.IsDragActive);
@@ -125,14 +133,7 @@ namespace MainWindow.Tests
             using (var form = new Form { ClientSize = new Size(300, 200), StartPosition = FormStartPosition.Manual, Location = new Point(50, 50) })
             {
                 form.Show();
-                var target = new Mock<IGraphicControl>();
-                target.Setup(t => t.AllowDrop).Returns(true);
-                target.Setup(t => t.CheckDropAcceptance(It.IsAny<QueryDropAcceptanceEventArgs>())).Callback<QueryDropAcceptanceEventArgs>(e => e.IsDropAcceptable = true);
-                var rootPane = new Mock<IRootPane>();
-                rootPane.Setup(p => p.PeerContainer).Returns(form);
-                rootPane.Setup(p => p.Bounds).Returns(form.ClientRectangle);
-                rootPane.Setup(p => p.GetTargetControls(It.IsAny<Point>(), It.IsAny<Func<IGraphicControl, bool>>())).Returns(new IMouseSupport[] { target.Object });
-                _manager.RegisterDragDrop(rootPane.Object);
+                var target = RegisterPaneWithTarget(form);
 
                 _manager.StartDrag("camera", _source.Object);
                 Cursor.Position = form.PointToScreen(new Point(100, 100));
