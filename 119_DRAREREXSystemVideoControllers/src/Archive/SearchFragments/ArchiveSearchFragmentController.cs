@@ -77,8 +77,8 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
         /// </summary>
         public void Stop(IEnumerable<Guid> keptEventIds)
         {
-            var kept = keptEventIds.ToList();
             CancelSearch();
+            var kept = keptEventIds.ToList();
             var removed = _foundFragments.Select(f => f.EventId).Except(kept).ToList();
             _foundFragments.RemoveAll(f => removed.Contains(f.EventId));
             _model?.RemoveFromExtendedCacheData(TrackId, kept);
