@@ -99,11 +99,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
                     LeftSideTreeView.TreeView.DragOver += leftSideTreeView_DragOver;
                     LeftSideTreeView.TreeView.DragDrop += leftSideTreeView_DragDrop;
                 }
-            }
 
-            // The composer needs LeftSideTreeView, so it exists only when the tree feature is on.
-            if (isTreeViewFeatureEnabled())
-            {
+                // The composer needs LeftSideTreeView, so it exists only when the tree feature is on.
                 _treeNodeComposer = new TreeNodeComposer(LeftSideTreeView.TreeView);
                 _treeNodeComposer.NodesUpdated += treeNodeComposer_NodesUpdated;
             }
