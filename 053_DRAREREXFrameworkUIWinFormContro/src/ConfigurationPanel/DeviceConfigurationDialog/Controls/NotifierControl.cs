@@ -52,10 +52,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         {
             set
             {
-                base.Style = value;
+                // Sizes first, so the realign done by the base setter already uses them.
                 ObjectTestingInfoLabel.Size = value.ObjectTestingInfoLabelSize;
                 TestButton.Size = value.TestButtonSize;
-                RealignControls();
+                base.Style = value;
             }
             get { return base.Style; }
         }

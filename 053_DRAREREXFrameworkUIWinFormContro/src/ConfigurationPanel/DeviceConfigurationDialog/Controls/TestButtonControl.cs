@@ -51,12 +51,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         {
             set
             {
-                // The base setter realigns first, and the button and label sizes are applied
-                // afterwards. The value must not be null because its members are read.
-                base.Style = value;
+                // The button and label sizes are applied first, so the realign done by the base
+                // setter already uses them. The value must not be null because its members are read.
                 _objectTestingInfoLabel.Size = value.ObjectTestingInfoLabelSize;
                 TestButton.Size = value.TestButtonSize;
-                RealignControls();
+                base.Style = value;
             }
             get { return base.Style; }
         }
