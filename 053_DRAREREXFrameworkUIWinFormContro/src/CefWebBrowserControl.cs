@@ -76,15 +76,6 @@ namespace DRAREREX.Framework.UI.WinFormControls
             get { return false; }
         }
 
-        /// <summary>
-        /// base.Dispose runs at once, so the browser's native resources are released even when
-        /// the handle is destroyed right after this call.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            base.Dispose(disposing);
-        }
-
         private void cefWebBrowserControl_JavascriptMessageReceived(object sender, JavascriptMessageReceivedEventArgs e)
         {
             Log.Debug("[CefWebBrowserControl]: JS message: {0}", e.Message);
