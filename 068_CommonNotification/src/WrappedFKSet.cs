@@ -211,11 +211,12 @@ namespace CommonNotification
 		public override string WrappedTypeName { get { return wrappedType.FullName; } }
 
 		/// <summary>
-		/// This returns null for any struct id other than the three listed. Callers use that null
-		/// to fall back to a struct reference.
+		/// Aliases are looked through to the type they name. This returns null for any struct id
+		/// other than the three listed. Callers use that null to fall back to a struct reference.
 		/// </summary>
 		public static System.Type GetComplexType(TypeCode tc)
 		{
+			while( tc.kind() == TCKind.tk_alias ) tc = tc.content_type();
 			switch(tc.id())
 			{
 				case "IDL:garvito.ru/Notification/DateTime:1.0": return typeof(DateTime);
@@ -306,7 +307,7 @@ namespace CommonNotification
 
 		public WrappedComplexArray(TypeCode parentTc, TypeCode tc, string name, FieldInfo field):
 			base(parentTc, name, field)
-			{ TypeCode et = tc.content_type(); if( et.kind() == TCKind.tk_alias ) et = et.content_type(); wrappedType = WrappedComplexField.GetComplexType(et); }
+			{ wrappedType = WrappedComplexField.GetComplexType(tc.content_type()); }
 
 		public override string WrappedTypeName { get { return wrappedType.FullName + "[]"; } }
 
@@ -503,7 +504,7 @@ namespace CommonNotification
 							{
 								// хардкод внешнего ключа, ссылающегося на IDL:garvito.ru/Notification/Guid:1.0
 								if( memberTc.content_type().kind() == TCKind.tk_struct )
-									return new WrappedComplexField(tc, memberTc.content_type(), memberName, field, true);
+									return new WrappedComplexField(tc, memberTc, memberName, field, true);
 								return new WrappedSimpleField(tc, memberTc, memberName, field, true);
 							}
 							return new WrappedFK(tc, memberTc, memberName, field, refname);
