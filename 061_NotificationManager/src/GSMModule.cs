@@ -401,6 +401,7 @@ namespace NotificationManager {
             // Drops unsolicited output, such as new-message indications, so it is not taken as the
             // CMGL reply.
             port.ReadExisting();
+            // Text mode, for the CMGL listing and the CMGR reads below alike.
             port.WriteLine("AT+CMGF=1\r\n");
             if (!IsOK()) {
                 return;
@@ -420,12 +421,6 @@ namespace NotificationManager {
                 int n = 0;
                 if (fields.Length > 0 && int.TryParse(fields[0], out n)) {
                     indexes.Add(n);
-                }
-            }
-            if (indexes.Count > 0) {
-                port.WriteLine(String.Format("AT+CMGF=1\r\n"));
-                if (!IsOK()) {
-                    return;
                 }
             }
             foreach(var messageIndex in indexes) {
