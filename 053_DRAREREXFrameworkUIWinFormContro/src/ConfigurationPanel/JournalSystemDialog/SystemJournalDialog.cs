@@ -527,8 +527,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
             var maxDate = CultureInfo.CurrentCulture.DateTimeFormat.Calendar.MaxSupportedDateTime;
             if (_calendarType != CalendarType.Persian)
             {
-                minDate = minDate < DateTimePicker.MinimumDateTime ? DateTimePicker.MinimumDateTime : minDate;
-                maxDate = maxDate > DateTimePicker.MaximumDateTime ? DateTimePicker.MaximumDateTime : maxDate;
+                minDate = MathHelper.FitToInterval(minDate, DateTimePicker.MinimumDateTime, DateTimePicker.MaximumDateTime);
+                maxDate = MathHelper.FitToInterval(maxDate, DateTimePicker.MinimumDateTime, DateTimePicker.MaximumDateTime);
             }
             setDateTimeValue(_dtpFrom, filter.StartDate ?? minDate);
             setDateTimeValue(_dtpTo, filter.EndDate ?? maxDate);
