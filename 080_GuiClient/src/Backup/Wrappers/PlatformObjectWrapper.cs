@@ -33,16 +33,8 @@ namespace GuiClient.Backup.Wrappers
         /// </summary>
         public PlatformObjectWrapper(SerializationInfo info, StreamingContext context)
         {
-            bool hasDetails = false;
-            foreach (SerializationEntry entry in info)
-            {
-                if (entry.Name == KEY_OS_NAME)
-                {
-                    hasDetails = true;
-                    break;
-                }
-            }
-            if (!hasDetails)
+            // GetObjectData writes either all the keys or none.
+            if (info.MemberCount == 0)
                 return;
 
             string sysName = info.GetString(KEY_OS_NAME);
