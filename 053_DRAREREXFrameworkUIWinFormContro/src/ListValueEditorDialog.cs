@@ -47,10 +47,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             // when its value equals one of the starting values.
             if (lookup != null)
                 lookup.Where(x => x != null).OrderBy(x => x.Second).ForEach(pair =>
-                {
-                    if (pair != null)
-                        _items.Add(new CheckedListBoxItem(pair.First, pair.Second, _originalValues.Any(x => x.Equals(pair.First)), true));
-                });
+                    _items.Add(new CheckedListBoxItem(pair.First, pair.Second, _originalValues.Any(x => x.Equals(pair.First)), true)));
 
             populateCheckedListBox();
             updateOkButton();
