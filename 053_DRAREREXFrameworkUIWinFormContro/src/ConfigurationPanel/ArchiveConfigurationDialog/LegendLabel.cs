@@ -76,12 +76,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (!disposing)
-            {
-                base.Dispose(disposing);
-                return;
-            }
-            _toolTip.Dispose();
+            if (disposing)
+                _toolTip.Dispose();
             base.Dispose(disposing);
         }
 
