@@ -54,8 +54,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
             _gridView.DataSource = data;
             data.ListChanged += data_ListChanged;
-            updateTitle();
-            _gridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+            refreshTitleAndColumns();
 
             // Under Korean, the columns generated for the new source get their headers wrapped and
             // the header row sized right away. After that, rewrapping happens only when a column
@@ -108,6 +107,14 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         {
             _title.Text = string.Format("{0}: {1}", StringResources.DeviceConfigurationDialog_ConnectedDevices, _gridView.RowCount);
         }
+
+        private void refreshTitleAndColumns()
+        {
+            updateTitle();
+            // Any width change made here raises ColumnWidthChanged, so under Korean the headers
+            // are rewrapped as well.
+            _gridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+        }
         #endregion
 
         #region Event handlers
@@ -120,10 +127,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
         private void data_ListChanged(object sender, ListChangedEventArgs e)
         {
-            updateTitle();
-            // Any width change made here raises ColumnWidthChanged, so under Korean the headers
-            // are rewrapped as well.
-            _gridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+            refreshTitleAndColumns();
         }
 
         private void findCameras_Click(object sender, EventArgs e)
