@@ -76,30 +76,27 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         {
           case SortOrder.Ascending:
             // The rows are copied into a new DataTable with the same schema, which replaces the
-            // bound one. CameraAdapterComparer decides the order of the adapters.
-            _gridView.DataSource = ((DataTable) _gridView.DataSource).Rows.Cast<DataRow>().ToList().OrderBy(row =>
+            // bound one through SetData, which sets the column modes up again. CameraAdapterComparer
+            // decides the order of the adapters.
+            SetData(((DataTable) _gridView.DataSource).Rows.Cast<DataRow>().ToList().OrderBy(row =>
                                                                                                            row.Field<
                                                                                                              ICameraAdapter>(
                                                                                                              CameraNameOrder),
                                                                                                            new
                                                                                                              CameraAdapterComparer())
-              .CopyToDataTable();
-            _gridView.Columns[StringResources.CameraTableBuilder_Camera].SortMode = DataGridViewColumnSortMode.Programmatic;
-            _gridView.Columns[CameraNameOrder].Visible = false;
+              .CopyToDataTable());
             _gridView.Columns[StringResources.CameraTableBuilder_Camera].HeaderCell.SortGlyphDirection =
               SortOrder.Descending;
             break;
           case SortOrder.None:
           case SortOrder.Descending:
-            _gridView.DataSource = ((DataTable)_gridView.DataSource).Rows.Cast<DataRow>().ToList().OrderByDescending(row =>
+            SetData(((DataTable)_gridView.DataSource).Rows.Cast<DataRow>().ToList().OrderByDescending(row =>
                                                                                        row.Field<
                                                                                          ICameraAdapter>(
                                                                                          CameraNameOrder),
                                                                                        new
                                                                                          CameraAdapterComparer())
-.CopyToDataTable();
-            _gridView.Columns[StringResources.CameraTableBuilder_Camera].SortMode = DataGridViewColumnSortMode.Programmatic;
-            _gridView.Columns[CameraNameOrder].Visible = false;
+.CopyToDataTable());
             _gridView.Columns[StringResources.CameraTableBuilder_Camera].HeaderCell.SortGlyphDirection =
               SortOrder.Ascending;
             break;
