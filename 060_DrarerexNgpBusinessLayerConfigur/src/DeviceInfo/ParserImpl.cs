@@ -850,7 +850,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
             getMinMaxDefaultAttributes(reader, ref minCount, ref maxCount, ref defCount);
 
             result.MinCount = minCount;
-            result.DefaultCount = reader.GetAttribute("defCount") != null ? defCount : minCount;
+            result.DefaultCount = defCount;
             result.MaxCount = maxCount;
 
             if (!reader.IsEmptyElement)
@@ -1815,6 +1815,8 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
 
             getMinMaxAttributes(reader, ref minCount, ref maxCount);
 
+            // Without a defCount attribute the default equals the minimum just read.
+            defCount = minCount;
             if (reader.MoveToAttribute("defCount"))
             {
                 defCount = (uint)reader.ReadContentAsInt();
