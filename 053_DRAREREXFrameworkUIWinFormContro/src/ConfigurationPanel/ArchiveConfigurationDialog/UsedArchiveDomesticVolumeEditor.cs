@@ -111,7 +111,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             // Takes this archive's own bytes out of the disk's used space, so the slider shows
             // them as archive space. E.g. 1000 GB total, 600 GB used, 400 GB of it this archive →
             // 200 of 1000, 20%.
-            return CalculatePercentage(DataSource.UsedSpace - DataSource.Unit.UsedBytes, DataSource.TotalSpace);
+            return CalculatePercentage(GetShownUsedSpace(), DataSource.TotalSpace);
         }
 
         protected override ulong GetAvailableSpaceForArchive()
