@@ -161,7 +161,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.RegionalSetti
             _calendarComboBox.ValueMember = "CurrentType";
             // The calendar list is bound with CurrentType as its value, so the stored calendar
             // type is selected by matching that member.
-            _calendarComboBox.SelectedValue = new CalendarTypeWrapper(_configStorage.CalendarType).CurrentType;
+            _calendarComboBox.SelectedValue = storedCalendarType;
             
             // устанавливаем тестовые даты и время
             setDateTimeSamples();
