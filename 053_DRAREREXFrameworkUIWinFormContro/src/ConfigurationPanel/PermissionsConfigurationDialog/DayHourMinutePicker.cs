@@ -111,8 +111,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 
 				if (isOutOfRange(totalMinutes))
 				{
-					clampAndUpdateControls(totalMinutes);
-					totalMinutes = clampValue(totalMinutes);
+					totalMinutes = clampAndUpdateControls(totalMinutes);
 				}
 				if (totalMinutes != _value)
 				{
@@ -142,7 +141,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 			return minutes < MinValueInMinutes || minutes > MaxValueInMinutes;
 		}
 
-		private void clampAndUpdateControls(int totalMinutes)
+		/// <summary>
+		/// Shows the clamped total in the fields and returns it.
+		/// </summary>
+		private int clampAndUpdateControls(int totalMinutes)
 		{
 			_isUpdatingControls = true;
 			try
@@ -155,6 +157,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.PermissionsCo
 				_minutesUpDown.Value = timeSpan.Minutes;
 
 				updateLocalizedTexts();
+				return clampedMinutes;
 			}
 			finally
 			{
