@@ -40,6 +40,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         private Process _process;
         private Thread _workingThread;
         private string _externalDiskUtilityName;
+        private string _externalDiskUtilityArguments;
         private ThreadCanceller _canceler;
         private readonly ISynchronizeInvoke _syncInvoke;
 
@@ -62,6 +63,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             // Host names are compared case-sensitively, so a display text that differs from
             // Environment.MachineName only in case selects the remote tool.
             _externalDiskUtilityName = selectedHostName == localMachineName ? LOCAL_DISK_UTILITY_NAME : REMOTE_DISK_UTILITY_NAME;
+            _externalDiskUtilityArguments = _externalDiskUtilityName == REMOTE_DISK_UTILITY_NAME && !string.IsNullOrEmpty(selectedHostName)
+                ? "/computer=" + selectedHostName
+                : string.Empty;
 
             // A fresh canceller per run, so a cancel from an earlier run does not stop the new
             // one.
@@ -121,7 +125,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
             {
                 // Only file-not-found and Win32 errors are caught; other exceptions escape on the
                 // worker thread.
-                _process = Process.Start(_externalDiskUtilityName);
+                _process = Process.Start(_externalDiskUtilityName, _externalDiskUtilityArguments);
             }
             catch (global::System.IO.FileNotFoundException fnfe)
             {
