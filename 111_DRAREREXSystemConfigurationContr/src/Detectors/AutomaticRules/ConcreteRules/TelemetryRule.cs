@@ -148,9 +148,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
 
             if (_telemetryProperty.Value != null)
             {
-                // _currentPresentNumber is taken from the combo before base.Reinitialize. This
-                // assumes a preset was selected whenever a telemetry is selected.
-                _presetProperty.Value = isValidPreset(_currentPresentNumber.Value)
+                // _currentPresentNumber is taken from the combo before base.Reinitialize. When no
+                // preset was selected, the default preset is used.
+                _presetProperty.Value = _currentPresentNumber != null && isValidPreset(_currentPresentNumber.Value)
                                             ? _currentPresentNumber
                                             : new ValueContainer<int>(getDefaultPresetNumber());
             }
