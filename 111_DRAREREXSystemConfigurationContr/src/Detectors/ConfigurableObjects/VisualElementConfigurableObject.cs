@@ -112,6 +112,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
         public void UpdateBusinessObject(IVisualElement visualElement, IUnitCollection<IVisualElement> visualElements)
         {
             BusinessObject = visualElement;
+            VisualElement = visualElement;
             _descriptor.UpdateVisualElement(visualElement, visualElements);
         }
 
