@@ -34,7 +34,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 			_detector = detector;
 			_camera = (ICamera) detector.Camera;
 			// Takes the first database on the host; when the host has none this is null and every
-			// save or cancel call on it fails.
+			// save call on it fails.
 			_vmdaDatabase = _camera.Host.VmdaDatabases.FirstOrDefault();
 		}
 
@@ -107,10 +107,10 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 
 		public void CancelChanges()
 		{
-			var settings = _vmdaDatabase.GetSettings();
+			var settings = _vmdaDatabase != null ? _vmdaDatabase.GetSettings() : null;
 			// Reloads only settings that exist in storage and have unsaved edits; new settings
 			// have nothing to reload.
-			if (settings.IsModified && settings.IsPersistent)
+			if (settings != null && settings.IsModified && settings.IsPersistent)
 			{
 				settings.Update();
 			}
