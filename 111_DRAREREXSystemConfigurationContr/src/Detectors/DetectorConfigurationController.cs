@@ -252,7 +252,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 		{
 			// A detector outside any camera gets no subscription, so nothing on the preview or
 			// controls is updated for it.
-			var obs = getCamera(detector).Camera;
+			var obs = getCamera(detector)?.Camera;
 			if (obs == null)
 				return null;
 
@@ -342,7 +342,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
 		private IDisposable processSensorSelection(SensorConfigurableObject sensor)
 		{
-			IObservable<ICameraAdapter> obs = getCamera(sensor).Camera;
+			IObservable<ICameraAdapter> obs = getCamera(sensor)?.Camera;
 			var belongsToCamera = obs != null;
 			// A sensor without a camera still runs the handler once with a null adapter so its
 			// controls and rules are shown.
