@@ -406,7 +406,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
             var minCountProp = visualElementUnit.Properties.FirstOrDefault(property => (PropertyName)property.Name == PropertyName.MinimumCount);
 
-            if (minCountProp != null)
+            if (minCountProp?.Value != null)
                 minCount = (int)minCountProp.Value;
 
             // Without a MaximumCount property the maximum defaults to 1, the same default
@@ -415,7 +415,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
             var maxCountProp = visualElementUnit.Properties.FirstOrDefault(property => (PropertyName)property.Name == PropertyName.MaximumCount);
 
-            if (maxCountProp != null)
+            if (maxCountProp?.Value != null)
                 maxCount = (int)maxCountProp.Value;
 
             return !(minCount == 1 && maxCount == 1);
