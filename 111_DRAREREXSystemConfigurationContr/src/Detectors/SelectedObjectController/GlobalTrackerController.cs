@@ -70,6 +70,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
         private IMap[] _allMaps = Array.Empty<IMap>();
 
         /// <summary>
+        /// Value indicating whether the map load has completed since the last start.
+        /// </summary>
+        private bool _isMapsLoaded;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="GlobalTrackerController"/> class.
         /// All you need for the correct operation(<see cref="IController.Start"/>)
         /// </summary>
@@ -101,8 +106,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
             _updateRowsSubject = new Subject<Unit>();
             _token = new CancellationTokenSource();
 
-            // The descriptor reports that maps are not loaded until the load completes or a grid
-            // rebuild sets the flag again.
+            // The descriptor reports that maps are not loaded until the load completes.
+            _isMapsLoaded = false;
             _globalTrackerUnitTypeDescriptor.IsAvailableMapsLoaded = false;
 
             // The continuation uses the synchronization context captured here, so Start must be
@@ -231,9 +236,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
         /// <returns>The maps to show.</returns>
         private IEnumerable<IMap> getRelevantMaps()
         {
-            // Any grid rebuild or map change also marks maps as loaded, even before the load
-            // finishes.
-            _globalTrackerUnitTypeDescriptor.IsAvailableMapsLoaded = true;
+            // Any grid rebuild or map change reports maps as loaded only once the load finishes.
+            _globalTrackerUnitTypeDescriptor.IsAvailableMapsLoaded = _isMapsLoaded;
             // MapsIds holds map ids as strings, so the Guid is converted to a string before
             // comparing.
             return _allMaps.Where(map => _globalTrackerUnitTypeDescriptor.MapsIds.Contains(map.Id.ToString()));
@@ -455,6 +459,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
         {
             // ToDictionary throws if two maps share an Id.
             _globalTrackerUnitTypeDescriptor.AvailableMaps = _allMaps.ToDictionary(m => m.Id, m => m.Name);
+            _isMapsLoaded = true;
             _globalTrackerUnitTypeDescriptor.IsAvailableMapsLoaded = true;
         }
 
@@ -521,6 +526,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.SelectedObjectCont
         /// </summary>
         private void removeSourcesNotOnRemainingMaps()
         {
+            if (!_isMapsLoaded)
+            {
+                return;
+            }
+
             var remainingMaps = getRelevantMaps().ToList();
             var sourcesOnRemainingMaps = collectSourcesFromMaps(remainingMaps);
 
