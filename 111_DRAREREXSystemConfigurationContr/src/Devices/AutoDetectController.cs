@@ -176,8 +176,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             Log.Debug("[AutoDetectController]: Auto detect finished.");
             if (autoDetect != null)
             {
-                // Throws KeyNotFoundException if the autodetect is not in the collection.
-                IConfigurableObject finishedAutoDetectObj = _startedAutoDetectCollection[autoDetect];
+                // A finish for an autodetect no longer in the collection is ignored.
+                IConfigurableObject finishedAutoDetectObj;
+                if (!_startedAutoDetectCollection.TryGetValue(autoDetect, out finishedAutoDetectObj))
+                {
+                    return;
+                }
                 _startedAutoDetectCollection.Remove(autoDetect);
                 autoDetect.AutodetectFinished -= autoDetect_AutodetectFinished;
                 onAutoDetectFinished(finishedAutoDetectObj);
