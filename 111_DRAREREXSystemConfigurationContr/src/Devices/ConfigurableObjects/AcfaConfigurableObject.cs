@@ -203,7 +203,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
             {
                 var root = ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(BusinessObject.Domain);
                 var displayName = BusinessObject.AccessPoint;
-                var adapter = await root.DomainComponentCollections.GetAcfaComponentAsync(displayName).ConfigureAwait(false);
+                var adapter = await root.DomainComponentCollections.GetAcfaComponentAsync(displayName);
                 updateEditAllowed(adapter);
             }
             catch (Exception e)
