@@ -168,8 +168,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
               string accessPoint = BusinessObject.AccessPoint;
 
-              // ConfigureAwait(false) means IsEditAllowed can be set off the UI thread from here.
-              var adapter = await root.DomainComponentCollections.GetAcfaComponentAsync(accessPoint).ConfigureAwait(false);
+              // The await resumes on the captured context, so IsEditAllowed is set on the calling thread.
+              var adapter = await root.DomainComponentCollections.GetAcfaComponentAsync(accessPoint);
 
               updateEditAllowed(adapter);
           }
