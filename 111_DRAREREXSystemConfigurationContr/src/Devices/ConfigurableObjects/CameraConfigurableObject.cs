@@ -266,7 +266,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
                     catch (Exception ex)
                     {
                         Log.Error(ex, "Unable to save configuration.");
-                        return;
+                        throw;
                     }
 
                 }
