@@ -220,6 +220,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
           
         }
       }
+      this._adapterList = table.Rows.Cast<DataRow>().Select(r => (ICameraAdapter)r[0]).ToList();
       return table;
     }
     //-----------------------------------------------------------------------------
