@@ -22,6 +22,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         private readonly ITypedServiceProvider<IDeviceNode> _serviceProvider;
         private IConfigurableFactoryMethod _factoryMethod;
         private ISettings _createParameters;
+        private readonly object _createdDeviceNodesLock = new object();
 
         #endregion
 
@@ -55,7 +56,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
         public void Clear()
         {
-            CreatedDeviceNodes.Clear();
+            lock (_createdDeviceNodesLock)
+                CreatedDeviceNodes.Clear();
         }
 
         #endregion
@@ -112,7 +114,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         {
             // Empty or null Uids are not recorded. The list is written from the creation thread.
             if (!String.IsNullOrEmpty(creationParameters.Uid))
-                CreatedDeviceNodes.Add(creationParameters.Uid);
+                lock (_createdDeviceNodesLock)
+                    CreatedDeviceNodes.Add(creationParameters.Uid);
         }
 
         #endregion
