@@ -195,13 +195,16 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 											var settings = r.GetSettings();
 											return settings.PropertiesValue[settings.GetPropertyByName("ListId")].Value as string == id;
 										});
-									var parameters = recognizer.GetSettings();
-									setExternalRecognizerSettings(parameters, name, curl, score);
-									parameters.Save();
-									// Whatever is still left in these two lists after the loop had
-									// no matching row and is deleted below, so every kept list
-									// must be removed from them here.
-									existingExternalFaceRecognizers.Remove(recognizer);
+									if (recognizer != null)
+									{
+										var parameters = recognizer.GetSettings();
+										setExternalRecognizerSettings(parameters, name, curl, score);
+										parameters.Save();
+										// Whatever is still left in these two lists after the loop had
+										// no matching row and is deleted below, so every kept list
+										// must be removed from them here.
+										existingExternalFaceRecognizers.Remove(recognizer);
+									}
 								}
 							}
 							else
