@@ -259,7 +259,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         public string AccessPoint { get; }
         public bool Stripped { get; }
         public (string, string) UniqueKey { get; }
-        public IEnumerable<IUnitTypeDescriptor> Units { get; }
+        public IEnumerable<IUnitTypeDescriptor> Units { get; } = Enumerable.Empty<IUnitTypeDescriptor>();
 
         public IEnumerable<ResetConfigurationOperation> ResetOperations => new ResetConfigurationOperation[0];
 
