@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using Moq;
@@ -60,6 +61,18 @@ namespace ConfigurationControllers.Tests
 
             device.Verify(d => d.Save(), Times.Once);
             channel.Verify(c => c.Save(), Times.Never);
+        }
+
+        [Test]
+        public void ResettingTheDeviceMarksTheCameraChanged()
+        {
+            var device = new Mock<IIpDeviceUnitTypeDescriptor>();
+            device.SetupGet(d => d.EditingStatus).Returns(EditingStatus.Changed);
+            var camera = new CameraTypeDescriptor(new Mock<IVideoSourceUnitTypeDescriptor>().Object, device.Object);
+
+            camera.ResetUnit(new string[0]);
+
+            Assert.That(camera.EditingStatus, Is.EqualTo(EditingStatus.Changed));
         }
     }
 }

@@ -218,11 +218,12 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             var hasChanges = base.HasChanges();
             // Invalid is final, so it is returned without consulting the streams or unit; before
             // the stream descriptor exists there are no stream edits to merge in.
-            if (hasChanges == EditingStatus.Invalid || _streamDescriptor == null)
+            if (hasChanges == EditingStatus.Invalid)
                 return hasChanges;
             // Statuses are combined with bitwise OR, so a change in any part marks the whole
             // camera as changed.
-            hasChanges |= _streamDescriptor.EditingStatus;
+            if (_streamDescriptor != null)
+                hasChanges |= _streamDescriptor.EditingStatus;
             if (hasChanges == EditingStatus.Invalid)
                 return hasChanges;
             hasChanges |= Unit.EditingStatus;
