@@ -164,7 +164,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
                 // The converter supplies the drop-down of host names only while the property is
                 // editable.
                 list.Add(new TypeConverterAttribute(typeof (HostTypeConverter)));
-                list.Add(new DescriptionAttribute("DiscoveredIpDeviceHostPropertyDescriptor_Description"));
+                list.Add(new DescriptionAttribute(Framework.UI.LocalizableResources.StringResources.DiscoveredIpDeviceHostPropertyDescriptor_Description));
                 list.Add(new BusinessLayer.NGP.NeedManualAdjustmentAttribute(Framework.UI.LocalizableResources.StringResources.DiscoveredIpDeviceHostPropertyDescriptor_NeedAdjustmentReason));
             }
             else
@@ -173,16 +173,16 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
                 // hosts to choose from.
                 if (!_canBeCreated)
                 {
-                    list.Add(new DescriptionAttribute("DiscoveredIpDeviceHostPropertyDescriptor_DescriptionForUnsupportedDevice"));
+                    list.Add(new DescriptionAttribute(Framework.UI.LocalizableResources.StringResources.DiscoveredIpDeviceHostPropertyDescriptor_DescriptionForUnsupportedDevice));
                 }
                 else if (_hostNameCollection.Count <= 0)
                 {
-                    list.Add(new DescriptionAttribute("DiscoveredIpDeviceHostPropertyDescriptor_DeviceCanNotCreate_Description"));
+                    list.Add(new DescriptionAttribute(Framework.UI.LocalizableResources.StringResources.DiscoveredIpDeviceHostPropertyDescriptor_DeviceCanNotCreate_Description));
                 }
             }
 
             // Added in every case, so the property always has a display name.
-            list.Add(new DisplayNameAttribute("DiscoveredIpDeviceHostPropertyDescriptor_DisplayName"));
+            list.Add(new DisplayNameAttribute(Framework.UI.LocalizableResources.StringResources.DiscoveredIpDeviceHostPropertyDescriptor_DisplayName));
 
             _attributes = new AttributeCollection(list.ToArray());
         }
