@@ -52,9 +52,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
                 try
                 {
                     var root = fileSystem.GetFolder(fileSystemObject.ToString());
-                    // Once a lookup has been made, a null result is returned as is rather than the
-                    // root.
-                    fileSystem = root;
+                    // A null result leaves the file-system root in place as the fallback.
+                    fileSystem = root ?? fileSystem;
                     if (root != null)
                     {
                         itemName = root.GetName();
