@@ -30,8 +30,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 
         /// <summary>
         /// camera must not be null, since camera.Host is read before the body runs. The three
-        /// property groups are optional here, but ResetToDefault calls all three without a null
-        /// check.
+        /// property groups are optional here; ResetToDefault skips any group that is null.
         /// </summary>
         protected HostableTypeDescriptor(
             ISettings settingsObject,
@@ -119,9 +118,9 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 
             // Non-short-circuit | makes every group reset even after an earlier one reports a
             // change.
-            _isReset |= VideoBufferProperties.ResetToDefault() |
-                        PanomorphProperties.ResetToDefault() |
-                        AlternativeCameraForViewProperties.ResetToDefault() |
+            _isReset |= (VideoBufferProperties != null && VideoBufferProperties.ResetToDefault()) |
+                        (PanomorphProperties != null && PanomorphProperties.ResetToDefault()) |
+                        (AlternativeCameraForViewProperties != null && AlternativeCameraForViewProperties.ResetToDefault()) |
                         SettingsObject.IsModified;
 
             UpdateEditingStatus();
