@@ -32,15 +32,15 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
             if (args.PropertyName == "AudioFiles")
             {
                 var audioFilePathCollection = args.Value as string[];
-                // audioFilePathCollection is null when the value is not a string[]. Each path
-                // overwrites the previous one's error state, so only the last path decides whether
-                // an error stays.
-                foreach (var audioFilePath in audioFilePathCollection)
+                // audioFilePathCollection is null when the value is not a string[]. The first path
+                // that is not rooted sets the error and ends the check, so later paths cannot clear it.
+                foreach (var audioFilePath in audioFilePathCollection ?? new string[0])
                 {
                     if (!Path.IsPathRooted(audioFilePath))
                     {
                         args.PropertyDescriptor.SetError(string.Format(StringResources.Global_IncorrectFilePath, audioFilePath),
                             audioFilePathCollection);
+                        break;
                     }
                     else
                     {
