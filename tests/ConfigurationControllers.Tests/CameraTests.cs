@@ -2,6 +2,7 @@ using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using Moq;
 using NUnit.Framework;
@@ -73,6 +74,18 @@ namespace ConfigurationControllers.Tests
             camera.ResetUnit(new string[0]);
 
             Assert.That(camera.EditingStatus, Is.EqualTo(EditingStatus.Changed));
+        }
+
+        [Test]
+        public void StreamSlotTakesTheStreamIdItIsGiven()
+        {
+            var stream = new Mock<IVideoStreamingUnitTypeDescriptor>();
+            stream.SetupGet(s => s.StreamingId).Returns(2);
+            var owner = new Mock<ICameraStreamTypeDescriptor> { DefaultValue = DefaultValue.Mock };
+
+            var slot = new VideoStreamingPropertyDescriptor("1", false, stream.Object, null, owner.Object, new System.Attribute[0]);
+
+            Assert.That(slot.Value, Is.EqualTo(2));
         }
     }
 }

@@ -36,7 +36,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         private void setValue(object value)
         {
             int streamingId = Convert.ToInt32(value);
-            Value = streamingId;
+            base.Value = streamingId;
           // Stays null if the video source has no streaming unit with this id.
           ExpandableTypeDescriptor = _owner.VideoSource.GetUnitsOfType(UnitType.VideoStreaming).OfType<IVideoStreamingUnitTypeDescriptor>().FirstOrDefault(vs => vs.StreamingId == streamingId);
         }
