@@ -629,7 +629,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                                 addOrUpdateVideoSource(updater, videoSource, ipDevice);
                             break;
                         case ChangeReason.Remove:
-                            updater.RemoveKey(change.Current.Uid);
+                            removeUnitFromTree(change.Current.Uid);
                             break;
                     }
                 }
