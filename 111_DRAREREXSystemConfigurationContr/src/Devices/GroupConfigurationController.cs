@@ -34,6 +34,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 		private DragDropPresenter _dragDropPresenter;
 		private IpDeviceToGroupDraggableStrategy _draggableStrategy;
 		private GroupTreeBuilder _treeBuilder;
+		private bool _isLoading;
 
 		public GroupConfigurationController(
 			IBusinessLayerProvider businessLayerProvider,
@@ -69,7 +70,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 		/// </summary>
 		public override async void Start()
 		{
-			if (IsStarted)
+			if (IsStarted || _isLoading)
 			{
 				return;
 			}
@@ -80,7 +81,15 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 
 			if (!IsLoadInitialized)
 			{
-				await this.loadConfigurationAsync();
+				_isLoading = true;
+				try
+				{
+					await this.loadConfigurationAsync();
+				}
+				finally
+				{
+					_isLoading = false;
+				}
 				// Must come after loading, because the drag strategy captures _treeBuilder, which
 				// is null until loadConfigurationAsync has finished.
 				createDraggablePresenter();
