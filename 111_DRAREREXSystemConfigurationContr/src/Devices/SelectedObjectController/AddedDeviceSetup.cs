@@ -75,8 +75,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _finishTask = new Task(finish, CancellationToken.None);
             if (token.CanBeCanceled)
             {
-                // Cancelling runs the pending step, which sees the cancelled token and returns, or
-                // finishes directly when no step is pending.
+                // Cancelling runs the pending step, which sees the cancelled token and returns, and
+                // then finishes; with no step pending it finishes directly.
                 _cancellationTokenRegistration = _token.Register(state => cancel(), null, false);
             }
             Task.Factory.StartNew(createInstallerCameraPropertiesCommand, token, TaskCreationOptions.None, TaskScheduler.Default);
@@ -110,6 +110,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                 if (_nextAction != null)
                 {
                     _nextAction();
+                    complete();
                 }
                 else
                 {
@@ -274,7 +275,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         {
             // The flag is set before the cancellation check so that finish() still reports a
             // failure after a cancel.
-            _error = !success;
+            _error = _error || !success;
             if (_token.IsCancellationRequested)
             {
                 return; //if canceled, please call finish
