@@ -56,9 +56,17 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         private async Task processCommandsAsync(IList<MotionDetectorSetup> commands)
         {
             // One lookup covers every camera in the batch instead of one call per request.
-            var cameraAdapters = await _root
+            var cameraAdapters = await lookupOrDefaultAsync(() => _root
                 .DomainComponentCollections
-                .GetCameraAdaptersAsync(commands.Select(c => c.CameraName));
+                .GetCameraAdaptersAsync(commands.Select(c => c.CameraName)));
+
+            if (cameraAdapters == null)
+            {
+                foreach (var command in commands)
+                    command.SetResult(false);
+
+                return;
+            }
 
             var macros = new Dictionary<MacroConfig, MotionDetectorSetup>();
 
@@ -109,6 +117,19 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             foreach (var valuePair in macros)
                 valuePair.Value.SetResult(true);
+        }
+
+        private static async Task<T> lookupOrDefaultAsync<T>(Func<Task<T>> lookup) where T : class
+        {
+            try
+            {
+                return await lookup();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Cannot load cameras.");
+                return null;
+            }
         }
 
         public void OnNext(MotionDetectorSetup command)
