@@ -225,6 +225,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _cameraOverlayTextSubscription.Dispose();
 
             _cameraConfigurableObject.SettingsUpdated -= cameraConfigurableObject_SettingsUpdated;
+            _cameraConfigurableObjectPropertyChanged?.Dispose();
+            _cameraConfigurableObject.OverlayTextSettingsChanged -= cameraConfigurableObject_OverlayTextSettingsChanged;
             _cameraControl.PauseButtonCheckedChanged -= cameraControl_PauseButtonCheckedChanged;
             _cameraControl.PrivacyMaskButtonCheckedChanged -= cameraControl_MaskButtonCheckedChanged;
             _cameraControl.OverlayTextButtonCheckedChanged -= cameraControl_OverlayTextCheckedChanged;
@@ -323,6 +325,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _cameraConfigurableObject.IsOverlayTextActive = _cameraControl.IsOverlayTextActive;
 
             _cameraConfigurableObjectPropertyChanged?.Dispose();
+            _cameraConfigurableObject.OverlayTextSettingsChanged -= cameraConfigurableObject_OverlayTextSettingsChanged;
             _privacyMaskController.Stop();
             _overlayTextController.Stop();
         }
