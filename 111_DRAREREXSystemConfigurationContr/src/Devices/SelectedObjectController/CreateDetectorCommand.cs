@@ -84,10 +84,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             }
             private UnitTypeWrapper getDetectorTypeWrapper(IEnumerable<UnitTypeWrapper> typeWrappers)
             {
-                // Each candidate maps to the first supported type whose id matches, or that
-                // belongs to the "MotionDetector" group, so any motion-group type can stand in for
-                // any requested id. Candidates are tried in array order.
-                var detectorTypes = _possibleDetectorTypes.Select(detectorType => typeWrappers.FirstOrDefault(wrapper => wrapper.Value.Id == detectorType || wrapper.Value.Properties.Any(prp =>
+                // Each candidate maps to the supported type whose id matches, or else to the first
+                // that belongs to the "MotionDetector" group, so any motion-group type can stand in for
+                // any requested id without an exact match. Candidates are tried in array order.
+                var detectorTypes = _possibleDetectorTypes.Select(detectorType => typeWrappers.FirstOrDefault(wrapper => wrapper.Value.Id == detectorType) ?? typeWrappers.FirstOrDefault(wrapper => wrapper.Value.Properties.Any(prp =>
                     prp.Value.LocalizationKey.Equals("detectorsGroup") &&
                     prp.Value.DefaultValue.Equals("MotionDetector")))).ToList();
                 // Null entries mark unsupported candidates; an all-null list means nothing is
