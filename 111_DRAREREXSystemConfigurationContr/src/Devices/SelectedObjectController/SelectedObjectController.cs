@@ -26,7 +26,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         protected readonly IConfigurationStorage ConfigurationStorage = ServiceLocator.GetInstance<IConfigurationStorage>();
 
         /// <summary>
-        /// Holds the subscriptions made in Start; it is disposed only in Dispose, not in Stop.
+        /// Holds the subscriptions made in Start; it is cleared in Stop and disposed in Dispose.
         /// </summary>
         protected readonly CompositeDisposable Cleanup = new();
         protected readonly Subject<global::System.Reactive.Unit> ProcessDeviceSelectionRequested = new();
@@ -105,9 +105,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         {
             if (!IsStarted) { return; }
 
-            // Stop re-enables the editor controls but keeps subscriptions alive; Start after Stop
-            // subscribes again, on top of the ones still held.
+            // Stop re-enables the editor controls and releases the subscriptions; Start after Stop
+            // subscribes again.
             View.SetEditorControlAvailability(true);
+            Cleanup.Clear();
            
             IsStarted = false;
         }
