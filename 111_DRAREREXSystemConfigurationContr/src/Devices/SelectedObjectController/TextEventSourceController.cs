@@ -177,6 +177,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _textEventSourceControl.Preview.PreviewSizeChanged -= view_PreviewSizeChanged;
 
             _videoMonitorModel.Model.ViewportUpdated -= videoMonitorModel_ViewportUpdated;
+
+            removeCamera();
         }
 
         protected override void OnDescriptorUpdated(IBaseObjectDescriptor descriptor)
@@ -293,6 +295,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             _videoMonitorModel.Model.RemoveSource(_cameraPreviewViewportId, true);
             _cameraPreviewViewportId = -1;
+            _videoFrame = null;
         }
 
         private void cameraAdapter_IsConnectionBrokenChanged(object sender, EventArgs e)
