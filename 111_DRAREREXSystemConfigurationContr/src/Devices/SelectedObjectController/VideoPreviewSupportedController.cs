@@ -91,6 +91,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             _control.RemovePreview();
             PreviewController.RemoveCamera();
+            Camera = null;
             base.Stop();
         }
 
@@ -139,7 +140,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             var vmdaSources = getVmdaSources();
             // Tracking is connected only when at least one motion-detection source exists.
-            if (vmdaSources.Any())
+            if (vmdaSources.Any() && VideoMonitorModel.Model != null)
             {
                 VideoMonitorModel.Model.ConnectVmdaTracking(PreviewController.CameraPreviewViewportId, vmdaSources);
             }
