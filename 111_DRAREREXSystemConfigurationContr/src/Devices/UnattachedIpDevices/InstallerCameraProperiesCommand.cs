@@ -417,9 +417,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.UnattachedIpDevices
 
             if(macro != null) {
 				// The new rule gets the next key after the highest existing one, so keys 0,1,4
-				// give 5. This assumes the existing macro has at least one event rule, since Max
-				// throws on an empty collection.
-				var key = (ushort)(macro.EventRules.Keys.Max() + 1);
+				// give 5. A macro with no event rules yet gives key 0.
+				var key = (ushort)(macro.EventRules.Keys.Any() ? macro.EventRules.Keys.Max() + 1 : 0);
 				macro.EventRules.Add(key, newRule);
 				_camera.Zone.AutoRules.SetRulesForTimezone(timezone, macro);
 				return;
