@@ -54,6 +54,13 @@ namespace DRAREREX.System.Configuration.Controllers
 		/// <returns></returns>
 		public int Compare(IDisplayableObject x, IDisplayableObject y)
 		{
+			if (ReferenceEquals(x, y))
+				return 0;
+			if (x == null)
+				return -1;
+			if (y == null)
+				return 1;
+
 			//first of all sort by supported objectType
 			int result = x.Type.CompareTo(y.Type);
 			// A difference in type decides the order before any id or text is looked at.
