@@ -13,7 +13,9 @@ using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects;
+using DRAREREX.System.Configuration.Controllers.General.Descriptors;
 using DynamicData;
+using Google.Protobuf.WellKnownTypes;
 using Moq;
 using Norvivio.Bl.Maps;
 using NUnit.Framework;
@@ -84,6 +86,39 @@ namespace ConfigurationControllers.Tests
 
             Assert.That(sent.Removed, Is.EqualTo(new[] { google.Id }));
             Assert.That(sent.Changed, Is.Empty);
+        }
+
+        [Test]
+        public void SavedProviderKeepsCustomDataOfAMapTypeWithoutItsGeocoder()
+        {
+            var geocoding = new Struct { Fields = { { "name", Value.ForString("Yandex") }, { "geocoding_key", Value.ForString("k1") } } };
+            var yandex = new MapProvider { Id = "3C3F1B4E-4B55-4C4A-9C55-8F1D2A6B7E01", Name = "Yandex", Etag = "1" };
+            yandex.MapTypes.Add("map", new MapType { Name = "Map", Enabled = true, DefaultCenter = new Norvivio.Bl.Primitive.Point(), CustomData = new Struct { Fields = { { "geocoding", Value.ForStruct(geocoding) } } } });
+            yandex.MapTypes.Add("tiles", new MapType { Name = "Tiles", Enabled = true, DefaultCenter = new Norvivio.Bl.Primitive.Point(), CustomData = new Struct { Fields = { { "tile_url", Value.ForString("http://tiles/{z}/{x}/{y}") } } } });
+            var serverProviders = new SourceCache<MapProvider, string>(p => p.Id);
+            serverProviders.AddOrUpdate(new[] { MapProvider.Default, yandex });
+            ConfigureMapProvidersRequest sent = null;
+            var collections = new Mock<IDomainComponentCollections>();
+            collections.SetupGet(c => c.MapProviders).Returns(serverProviders.AsObservableCache());
+            collections.Setup(c => c.ConfigureMapProvidersAsync(It.IsAny<ConfigureMapProvidersRequest>()))
+                       .Callback<ConfigureMapProvidersRequest>(r => sent = r)
+                       .Returns(Task.CompletedTask);
+            var root = new Mock<IRootContainer>();
+            root.SetupGet(r => r.DomainComponentCollections).Returns(collections.Object);
+
+            var page = MapProvidersConfigurableObject.Create(root.Object);
+            var grid = (DataGridView)page.GetEditor().Controls.Find("_providerListDataGrid", true).Single();
+
+            // The operator renames the provider and applies.
+            var descriptor = grid.Rows.Cast<DataGridViewRow>().Select(r => (MapProviderTypeDescriptor)r.Tag).Single(d => d.Id == yandex.Id);
+            descriptor.AcquireProperties();
+            descriptor.Name = "Yandex maps";
+            page.ApplyChanges(null).GetAwaiter().GetResult();
+
+            var saved = sent.Changed.Single(p => p.Id == yandex.Id);
+            Assert.That(saved.MapTypes["tiles"].CustomData.Fields["tile_url"].StringValue, Is.EqualTo("http://tiles/{z}/{x}/{y}"));
+            Assert.That(saved.MapTypes["tiles"].CustomData.Fields.ContainsKey("geocoding"), Is.False);
+            Assert.That(saved.MapTypes["map"].CustomData.Fields["geocoding"].StructValue.Fields["geocoding_key"].StringValue, Is.EqualTo("k1"));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Norvivio.Bl.Maps;
 using DynamicData;
 using Google.Protobuf.WellKnownTypes;
@@ -125,32 +126,27 @@ namespace DRAREREX.System.Configuration.Controllers.General.Descriptors
                 else if (prop.Name.StartsWith(PropertyName.SuggestionsBaseUrl))
                     geoSuggestUrl = (string)prop.GetValue(null) ?? "";
             }
-            // The whole custom data is replaced, not merged: keys that are not listed here are
-            // dropped. The geocoding name is always written as "Dadata", even when no geocoding
-            // properties were shown.
-            mapType.CustomData = new Struct
-            {
-                Fields =
+            // Only the entries whose properties were shown are replaced; other custom data entries,
+            // and another geocoder's settings, are kept.
+            var customData = mapType.CustomData?.Clone() ?? new Struct();
+            if (properties.Any(prop => prop.Name.StartsWith(PropertyName.TileUrl)))
+                customData.Fields[PropertyName.TileUrl] = new Value { StringValue = tileUrl };
+            if (properties.Any(prop => prop.Name.StartsWith(PropertyName.Token)))
+                customData.Fields[PropertyName.Geocoding] = new Value
                 {
-                    { PropertyName.TileUrl, new Value { StringValue = tileUrl } },
+                    StructValue = new Struct
                     {
-                        PropertyName.Geocoding, new Value
+                        Fields =
                         {
-                            StructValue = new Struct
-                            {
-                                Fields =
-                                {
-                                    {PropertyName.Name, new Value { StringValue = "Dadata" }},
-                                    {PropertyName.Token, new Value { StringValue = geoToken }},
-                                    {PropertyName.Secret, new Value { StringValue = geoSecret }},
-                                    {PropertyName.GeocodingBaseUrl, new Value { StringValue = geoBaseUrl }},
-                                    {PropertyName.SuggestionsBaseUrl, new Value { StringValue = geoSuggestUrl }}
-                                }
-                            }
+                            {PropertyName.Name, new Value { StringValue = "Dadata" }},
+                            {PropertyName.Token, new Value { StringValue = geoToken }},
+                            {PropertyName.Secret, new Value { StringValue = geoSecret }},
+                            {PropertyName.GeocodingBaseUrl, new Value { StringValue = geoBaseUrl }},
+                            {PropertyName.SuggestionsBaseUrl, new Value { StringValue = geoSuggestUrl }}
                         }
                     }
-                }
-            };
+                };
+            mapType.CustomData = customData;
         }
     }
 
@@ -236,29 +232,26 @@ namespace DRAREREX.System.Configuration.Controllers.General.Descriptors
                 else if (prop.Name.StartsWith(PropertyName.SuggestionsBaseUrl))
                     geoSuggestUrl = (string)prop.GetValue(null) ?? "";
             }
-            // Replaces the custom data completely. The name is written from the current localized
+            // Only the geocoding entry is replaced, and only when its properties were shown; other
+            // custom data entries are kept. The name is written from the current localized
             // resource, so the stored value follows the UI language at save time.
-            mapType.CustomData = new Struct
+            if (!properties.Any(prop => prop.Name.StartsWith(PropertyName.Key)))
+                return;
+            var customData = mapType.CustomData?.Clone() ?? new Struct();
+            customData.Fields[PropertyName.Geocoding] = new Value
             {
-                Fields =
+                StructValue = new Struct
                 {
+                    Fields =
                     {
-                        PropertyName.Geocoding, new Value
-                        {
-                            StructValue = new Struct
-                            {
-                                Fields =
-                                {
-                                    {PropertyName.Name, new Value { StringValue = StringResources.MapProviderDescriptor_2Gis }},
-                                    {PropertyName.Key, new Value { StringValue = key }},
-                                    {PropertyName.GeocodingBaseUrl, new Value { StringValue = geoBaseUrl }},
-                                    {PropertyName.SuggestionsBaseUrl, new Value { StringValue = geoSuggestUrl }}
-                                }
-                            }
-                        }
+                        {PropertyName.Name, new Value { StringValue = StringResources.MapProviderDescriptor_2Gis }},
+                        {PropertyName.Key, new Value { StringValue = key }},
+                        {PropertyName.GeocodingBaseUrl, new Value { StringValue = geoBaseUrl }},
+                        {PropertyName.SuggestionsBaseUrl, new Value { StringValue = geoSuggestUrl }}
                     }
                 }
             };
+            mapType.CustomData = customData;
         }
     }
 }

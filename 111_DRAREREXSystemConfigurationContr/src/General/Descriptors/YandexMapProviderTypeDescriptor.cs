@@ -100,6 +100,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.Descriptors
             var suggestKey = "";
             var geocodingBaseUrl = "";
             var suggesBaseUrl = "";
+            var hasGeocoderProperties = false;
             foreach (var property in properties)
             {
                 if (property.Name.StartsWith(PropertyName.GeocodingKey))
@@ -107,52 +108,53 @@ namespace DRAREREX.System.Configuration.Controllers.General.Descriptors
                     // Protobuf string setters reject null, so a null value becomes an empty
                     // string.
                     geocodingKey = (string)property.GetValue(null) ?? "";
+                    hasGeocoderProperties = true;
                     continue;
                 }
 
                 if (property.Name.StartsWith(PropertyName.SuggestKey))
                 {
                     suggestKey = (string)property.GetValue(null) ?? "";
+                    hasGeocoderProperties = true;
                     continue;
                 }
 
                 if (property.Name.StartsWith(PropertyName.GeocodingBaseUrl))
                 {
                     geocodingBaseUrl = (string)property.GetValue(null) ?? "";
+                    hasGeocoderProperties = true;
                     continue;
                 }
 
                 if (property.Name.StartsWith(PropertyName.SuggestionsBaseUrl))
                 {
                     suggesBaseUrl = (string)property.GetValue(null) ?? "";
+                    hasGeocoderProperties = true;
                     continue;
                 }
             }
-            // Replaces CustomData whole, so only the Geocoding entry built here is kept. It is
-            // written even when no geocoder properties were shown, with all strings empty.
-            mapType.CustomData = new Struct
+            // Only the Geocoding entry is replaced; other CustomData entries are kept. Nothing is
+            // written when no geocoder properties were shown.
+            if (!hasGeocoderProperties)
             {
-                Fields =
-                {
+                return;
+            }
+            var customData = mapType.CustomData?.Clone() ?? new Struct();
+            customData.Fields[PropertyName.Geocoding] = new Value
+            {
+                StructValue = new Struct {
+                    Fields =
                     {
-                        PropertyName.Geocoding,
-                        new Value
-                        {
-                            StructValue = new Struct {
-                                Fields =
-                                {
-                                    { PropertyName.Name, new Value { StringValue =  "Yandex" } },
-                                    { PropertyName.GeocodingKey, new Value { StringValue = geocodingKey } },
-                                    { PropertyName.SuggestKey, new Value { StringValue = suggestKey } },
-                                    { PropertyName.GeocodingBaseUrl, new Value { StringValue = geocodingBaseUrl } },
-                                    { PropertyName.SuggestionsBaseUrl, new Value { StringValue = suggesBaseUrl} }
-                                }
-
-                            }
-                        }
+                        { PropertyName.Name, new Value { StringValue =  "Yandex" } },
+                        { PropertyName.GeocodingKey, new Value { StringValue = geocodingKey } },
+                        { PropertyName.SuggestKey, new Value { StringValue = suggestKey } },
+                        { PropertyName.GeocodingBaseUrl, new Value { StringValue = geocodingBaseUrl } },
+                        { PropertyName.SuggestionsBaseUrl, new Value { StringValue = suggesBaseUrl} }
                     }
+
                 }
             };
+            mapType.CustomData = customData;
         }
     }
 }
