@@ -189,12 +189,12 @@ namespace DRAREREX.System.Configuration.Controllers.General
                 {
                     if (zone.IsNew)
                         updater.Remove(zone);
-                    else if (zone.IsDeleted)
-                        zone.IsDeleted = false;
-                    else if (zone.IsModified())
+                    else if (zone.IsDeleted || zone.IsModified())
                     {
-                        // A modified zone is rebuilt from the manager's cached copy; if that copy
-                        // is gone the zone keeps its local edits.
+                        if (zone.IsDeleted)
+                            zone.IsDeleted = false;
+                        // A deleted or modified zone is rebuilt from the manager's cached copy; if
+                        // that copy is gone the zone keeps its local edits.
                         var tzOptional = _timeZoneManager.TimeZones.Lookup(zone.Id);
                         tzOptional.IfHasValue(value =>
                         {
