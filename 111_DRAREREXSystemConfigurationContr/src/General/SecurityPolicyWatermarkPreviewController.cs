@@ -212,7 +212,10 @@ namespace DRAREREX.System.Configuration.Controllers.General
             // A panel that still has a parent is already shown, so the side panel is not opened a
             // second time.
             if (_previewPanel.Parent != null)
+            {
+                connectSelectedPreview();
                 return;
+            }
 
             showPreviewPanel();
         }
