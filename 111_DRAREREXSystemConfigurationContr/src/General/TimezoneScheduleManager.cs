@@ -109,6 +109,7 @@ namespace DRAREREX.System.Configuration.Controllers.General
 				{
 					Log.Error(ex, "[TimezoneManagerAdapter]: save zone threw exception.");
 					transaction.Rollback();
+					throw;
 				} // catch
 			} // using (ITransaction<Timezone> transaction = _timeZoneManager.GetTransaction())
 		}
