@@ -59,7 +59,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
         private IConfigurableObject _ldapsRootObject;
 
         private IConfigurableObject _rolesRootObject;
-        private CompositeDisposable _cleanup;
+        private CompositeDisposable _cleanup = new CompositeDisposable();
         
         private readonly IBusinessLayerProvider _businessLayerProvider;
         private readonly IRootConfigurableObject _rooConfigurableObject;
@@ -96,10 +96,11 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                 CallHelper.SyncMarshalToUiIfRequired(createRootGroups);
                 // Stripped roles and users are filtered out here, so they never get descriptors or
                 // tree nodes.
-                _root.SecurityManager.Roles.Connect(r => !r.Stripped).Subscribe(updateRoles);
-                _root.SecurityManager.Users.Connect(u => !u.Stripped).Subscribe(updateUsers);
-                _root.SecurityManager.Ldaps.Connect().Subscribe(updateLdaps);
-                _root.SecurityManager.LdapSynchronization.Connect().Subscribe(updateLdapSynchronization);
+                _cleanup.Add(new CompositeDisposable(
+                        _root.SecurityManager.Roles.Connect(r => !r.Stripped).Subscribe(updateRoles),
+                        _root.SecurityManager.Users.Connect(u => !u.Stripped).Subscribe(updateUsers),
+                        _root.SecurityManager.Ldaps.Connect().Subscribe(updateLdaps),
+                        _root.SecurityManager.LdapSynchronization.Connect().Subscribe(updateLdapSynchronization)));
 
                 // The local caches are disposed together with the subscriptions that read from
                 // them.
@@ -112,9 +113,9 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                         _users,
                         _ldaps,
                         _ldapSynchronization);
-                // Dispose depends on this field, which is set only when the background setup gets
-                // this far; calling Dispose before then hits a null field.
-                _cleanup = new CompositeDisposable(subscriptions,
+                // Dispose may run before the background setup gets this far; anything added to the
+                // field after that is disposed at once.
+                _cleanup.Add(new CompositeDisposable(subscriptions,
                         Disposable.Create(() =>
                         {
                             // In single-domain mode no domain node exists and there is nothing to
@@ -123,7 +124,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
                             _rooConfigurableObject.RemoveChild(_domainObject, true);
                             _domainObject = null;
-                        }));
+                        })));
 
                 // The full configuration load is awaited only after every subscription is in
                 // place, so the loaded items arrive as change sets and are not missed.
@@ -1064,14 +1065,9 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                         MessageBoxIcon.Warning,
                         buttons: MessageBoxButtons.YesNo);
 
-                // On Yes, the conflicting users are re-bound to the connection and DN. Taking them
-                // out of the list also lets a directory entry that matches one only by name be
-                // created again below.
+                // On Yes, the conflicting users are re-bound to the connection and DN.
                 if (confirmation == DialogResult.Yes)
                 {
-                    users = users.Except(
-                            invalidSyncedUsers.Select(u => u.First.BusinessObject)).ToArray();
-
                     invalidSyncedUsers.ForEach(o =>
                     {
                         var userDescriptor = o.First.Descriptor;
