@@ -280,7 +280,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
             foreach (var domainGroup in groupedByDomain)
             {
-                if (_builders.TryGetValue(domainGroup.Key, out DomainPermissionsTreeBuilder builder))
+                if (domainGroup.Key != null && _builders.TryGetValue(domainGroup.Key, out DomainPermissionsTreeBuilder builder))
                     builder.RemoveObjects(domainGroup);
             }
         }
