@@ -410,6 +410,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 			// The display text is "parent:device", e.g. "Cameras:Entrance"; the parent is looked
 			// up in the unfiltered cache so it resolves even when filtered out.
 			var propertyPath = new[] { _properties.Lookup(parentKey).ValueOrDefault(), property }
+				.Where(u => u != null)
 				.Select(u => u.DisplayName)
 				.JoinToString(":");
 
