@@ -42,6 +42,8 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
         private IConfigurableObject _domainObject;
 
         private readonly CompositeDisposable _cleanup = new();
+        private readonly GuiMacros _macros;
+        private readonly SerialDisposable _macrosSubscription = new();
 
         private readonly Dictionary<GuiMacro.MacroType, IConfigurableObject> _rules = new();
         #endregion
@@ -50,16 +52,16 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
         public DomainMacrosBuilder(IRootContainer root, IConfigurableObject rootConfigurableObject, GuiMacros macros) {
             _root = root;
             _rootConfigurableObject = rootConfigurableObject;
+            _macros = macros;
 
             // Concat runs the async handlers one at a time in arrival order, so a later change set
             // never runs before the domain group from an earlier one has been built.
             _cleanup.Add(root.ConfigurationService.Connect().
                 Select(changes => Observable.FromAsync(() => doUpdatesAsync(changes))).Concat().
                 Subscribe());
-            // Macro changes can arrive before the domain groups exist; doMacrosUpdates then fails
-            // on the lookup in _rules.
-            _cleanup.Add(macros.Macros.Connect().
-                Subscribe(doMacrosUpdates));
+            // Macro changes are connected once the domain groups exist, since doMacrosUpdates
+            // looks them up in _rules.
+            _cleanup.Add(_macrosSubscription);
 
             // Registered last so it runs after both subscriptions are disposed, and no update can
             // re-add the domain node once it has been removed.
@@ -164,6 +166,10 @@ namespace DRAREREX.System.Configuration.Controllers.Programming {
                     _domainObject.Update(domainUnit);
                 }
             });
+
+            if (_macrosSubscription.Disposable is null) {
+                _macrosSubscription.Disposable = _macros.Macros.Connect().Subscribe(doMacrosUpdates);
+            }
 
             return true;
         }
