@@ -109,13 +109,13 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
 
         if (parent is NodeConfigurableObject hco)
         {
+            // Selecting a node offers the script menu instead of creating a macro. The event is
+            // marked handled before the first await, so the view does no default creation.
+            e.Processed = true;
             var menu = await buildMenuItems(hco);
 
             View.SetContextMenu(menu);
-            // Selecting a node offers the script menu instead of creating a macro, and marks the
-            // event handled so the view does no default creation.
             hco.IsSelected = true;
-            e.Processed = true;
             return;
         }
 
