@@ -170,7 +170,7 @@ namespace DRAREREX.System.Configuration.Controllers
 
         public IConfigurableObject GetItemByUid(IConfigurableObject parent, string unitUid)
         {
-            return GetItemCollectionByUid(parent, unitUid)
+            return GetItemCollectionByUid(parent, unitUid)?
                 .FirstOrDefault();
         }
 
