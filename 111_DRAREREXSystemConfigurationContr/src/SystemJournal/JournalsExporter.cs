@@ -145,10 +145,15 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A cancelled export fires Canceled and adds no audit entry. Only a normal finish is
-            // recorded.
-            var completeEvent = e.Cancelled ? Canceled : Finished;
-            if (completeEvent == Finished)
+            // A cancelled or failed export fires Canceled and adds no audit entry. Only a normal
+            // finish is recorded.
+            if (e.Error != null)
+            {
+                Log.Error(e.Error, "Journal export failed");
+            }
+            var notFinished = e.Cancelled || e.Error != null;
+            var completeEvent = notFinished ? Canceled : Finished;
+            if (!notFinished)
             {
                 _onInjectEvent.OnNext(Unit.Default);
             }
