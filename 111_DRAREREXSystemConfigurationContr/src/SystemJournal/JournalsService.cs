@@ -161,6 +161,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
             _eventFilter = filter;
 
+            setShouldProcessNewEvents(false);
             setShouldProcessNewEvents(shouldProcessNewEvents);
 
             // Live events queued under the previous filter are discarded.
@@ -172,8 +173,8 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
         /// <summary>
         /// Subscribing to live events depends on _eventFilter.Domain: with no filter or no domain,
         /// every root is subscribed. Search sets the filter before calling this so the right
-        /// domains are chosen. If the flag is already set, nothing is resubscribed, even when the
-        /// domain changed.
+        /// domains are chosen. If the flag is already set, nothing is resubscribed, so Search clears
+        /// it first and a changed domain is subscribed anew.
         /// </summary>
         private void setShouldProcessNewEvents(Boolean value)
         {
@@ -517,7 +518,10 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
                     // The start of the last slice is remembered so the next page request continues
                     // further back in time instead of reloading the same range.
-                    _batchStartTime = batchStartTime;
+                    if (!token.IsCancellationRequested)
+                    {
+                        _batchStartTime = batchStartTime;
+                    }
                     if (!token.IsCancellationRequested && messagesToAdd.Count > 0)
                     {
                         addNewPortionToCache(messagesToAdd);
@@ -598,8 +602,8 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
         }
 
         /// <summary>
-        /// The cache is copied and sorted outside the lock, then swapped back in. Messages added in
-        /// between by a loader or the timer are lost when the cache is cleared.
+        /// The cache is copied, sorted and swapped back in under the cache lock, so messages added
+        /// by a loader or the timer are kept.
         /// </summary>
         private void applySorting(String sortColumn, Boolean isAscending)
         {
@@ -607,21 +611,18 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             lock (_cache.SyncRoot)
             {
                 messages = new List<IJournalMessage>(_cache);
-            }
 
-            Func<IJournalMessage, IComparable> sortField = sortColumn switch
-            {
-                nameof(JournalMessage.EventSeverityLocalizedName) => m => m.EventSeverityLocalizedName,
-                nameof(JournalMessage.EventLocalizedDescription) => m => m.EventLocalizedDescription,
-                _ => m => m.EventLocalDateTime
-            };
+                Func<IJournalMessage, IComparable> sortField = sortColumn switch
+                {
+                    nameof(JournalMessage.EventSeverityLocalizedName) => m => m.EventSeverityLocalizedName,
+                    nameof(JournalMessage.EventLocalizedDescription) => m => m.EventLocalizedDescription,
+                    _ => m => m.EventLocalDateTime
+                };
 
-            var sortedMessages = isAscending
-                ? messages.OrderBy(sortField).ToList()
-                : messages.OrderByDescending(sortField).ToList();
+                var sortedMessages = isAscending
+                    ? messages.OrderBy(sortField).ToList()
+                    : messages.OrderByDescending(sortField).ToList();
 
-            lock (_cache.SyncRoot)
-            {
                 _cache.Clear();
                 _cache.AddRange(sortedMessages);
             }
