@@ -154,6 +154,8 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
         public override void Stop()
         {
+            // Removes a subscription left by a Start that waited on camera loading.
+            _businessLayerProvider.AvailableCameraAdapterCollectionChanged -= businessLayerProvider_CameraLoadFinished;
             if (!IsStarted)
                 return;
 
@@ -166,12 +168,6 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             View.SearchRequested -= view_SearchRequested;
             View.MaxCountOfDisplayedMessagesChanged -= view_MaxCountOfDisplayedMessagesChanged;
             View.MessageActionRequested -= view_MessageActionRequested;
-
-            // Removes a subscription left by a Start that waited on camera loading.
-            if (!_businessLayerProvider.IsCamerasLoaded)
-            {
-                _businessLayerProvider.AvailableCameraAdapterCollectionChanged -= businessLayerProvider_CameraLoadFinished;
-            }
 
             base.Stop();
         }
