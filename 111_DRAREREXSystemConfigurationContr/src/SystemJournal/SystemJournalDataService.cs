@@ -27,6 +27,8 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
 		private IAsyncResult _asyncResult;
 
+		private int _requestGeneration;
+
 		private readonly ISystemMessageService _systemMessageService;
 
 		private readonly IList<ISystemJournalMessage> _cache;
@@ -148,6 +150,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 				_asyncResult.AsyncWaitHandle.WaitOne();
 				_asyncResult = null;
 			}
+			Interlocked.Increment(ref _requestGeneration);
 			_cache.Clear();
 			_currentPageFirstMessageIndex = 0;
 			_pageSize = pageSize;
@@ -354,6 +357,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
 		private void getNextSystemJournalMessagesPortion(CultureInfo cultureInfo)
 		{
+			int requestGeneration = Thread.VolatileRead(ref _requestGeneration);
 			if (cultureInfo != null)
 			{
 				LocalizedInvoker.SetUICulture(cultureInfo);
@@ -384,7 +388,18 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 				}
 			}
 			IEnumerable<ISystemJournalMessage> journalMessages = filterMessages(_messageConverter.ConvertServerMessagesIntoGuiMessages(filterBySeverity(systemMessages)));
-			addNextPortionToCache(journalMessages, true);
+			addNextPortionToCacheIfCurrent(journalMessages, requestGeneration);
+		}
+
+		private void addNextPortionToCacheIfCurrent(IEnumerable<ISystemJournalMessage> journalMessages, int requestGeneration)
+		{
+			if (!syncInvoke.AsyncMarshalToUIThreadIfRequired<IEnumerable<ISystemJournalMessage>, int>(addNextPortionToCacheIfCurrent, journalMessages, requestGeneration))
+			{
+				if (requestGeneration == _requestGeneration)
+				{
+					addNextPortionToCache(journalMessages, true);
+				}
+			}
 		}
 
 		private IEnumerable<ISystemMessage> filterBySeverity(IEnumerable<ISystemMessage> systemMessages)
