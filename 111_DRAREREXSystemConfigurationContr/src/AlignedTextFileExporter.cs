@@ -66,8 +66,9 @@ namespace DRAREREX.System.Configuration.Controllers
             {
                 using (TextWriter writer = new StreamWriter(PathToExportedFile, append, FileEncoding))
                 {
-                    foreach (IList<string> row in Rows)
+                    foreach (IEnumerable<string> rowItems in Rows)
                     {
+                        IList<string> row = new List<string>(rowItems);
                         // Write row's cells with calculated widths plus one space symbol for all cells exept last one.
                         for (int i = 0; i < row.Count; i++)
                         {

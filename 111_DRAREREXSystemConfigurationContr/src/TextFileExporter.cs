@@ -91,9 +91,8 @@ namespace DRAREREX.System.Configuration.Controllers
         }
 
         /// <summary>
-        /// Writes every collected row; append keeps existing file content. Any failure, including a
-        /// row that is not an IList&lt;string&gt;, is logged instead of thrown, and the rows are
-        /// kept.
+        /// Writes every collected row; append keeps existing file content. Any failure is logged
+        /// instead of thrown, and the rows are kept.
         /// </summary>
         public virtual void Export(bool append = false)
         {
@@ -101,9 +100,10 @@ namespace DRAREREX.System.Configuration.Controllers
             {
                 using (TextWriter textWriter = new StreamWriter(PathToExportedFile, append, FileEncoding))
                 {
-                    // Each row must be an IList<string>; the cast fails for other enumerables.
-                    foreach (IList<string> row in Rows)
+                    // Each row is copied into a list so any enumerable can be written.
+                    foreach (IEnumerable<string> rowItems in Rows)
                     {
+                        IList<string> row = new List<string>(rowItems);
                         for (int i = 0; i < row.Count; i++)
                         {
                             textWriter.Write(DRAREREX.Framework.Utility.CsvExportHelper.EscapeValue(row[i], ColumnSeparator));
