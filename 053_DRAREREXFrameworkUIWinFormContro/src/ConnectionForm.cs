@@ -515,7 +515,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
                     foundNode = _clusterNodes.FirstOrDefault(o => string.Equals(o.ClusterNodeName, selectedNode, StringComparison.OrdinalIgnoreCase));
 
                 if (foundNode != null)
-                    _comboBoxClusterNodes.SelectedItem = selectedNode;
+                    _comboBoxClusterNodes.SelectedItem = ((ConnectionNode)foundNode).ClusterNodeName;
                 else if (_clusterNodes.Any())
                     _comboBoxClusterNodes.SelectedIndex = 0;
 

@@ -212,7 +212,7 @@ namespace DRAREREX.Application.LicenseTool.Pages
 
 			if (host != null)
 			{
-				_comboClusterNodes.SelectedItem = selectedNode;
+				_comboClusterNodes.SelectedItem = host.ClusterNodeName;
 			}
 			else if (hostCollections.Any())
 			{

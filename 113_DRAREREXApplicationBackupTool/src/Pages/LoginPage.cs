@@ -181,7 +181,7 @@ namespace DRAREREX.Application.BackupTool.Pages
 
             if (currentSelectedNode != null)
             {
-                _comboClusterNodes.SelectedItem = selectedNode;
+                _comboClusterNodes.SelectedItem = currentSelectedNode.ClusterNodeName;
             }
             else if (hostCollections.Any())
             {
