@@ -79,9 +79,12 @@ namespace DRAREREX.Application.BackupTool.States
                             DeleteShared = true
                         });
 
-                    // Overwritten on each host, so only the last host's result is reported; an
-                    // earlier failure followed by a success shows as success.
-                    error = processor.DoWork();
+                    // Each host's error is appended, so a failure on any host is reported.
+                    var hostError = processor.DoWork();
+                    if (!string.IsNullOrEmpty(hostError))
+                    {
+                        error = string.IsNullOrEmpty(error) ? hostError : error + "\n" + hostError;
+                    }
                 });
 
             var configFile = ServiceLocator.GetInstance<IConfigurationStorage>().FileName;
