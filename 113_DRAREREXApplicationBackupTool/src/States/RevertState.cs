@@ -144,7 +144,7 @@ namespace DRAREREX.Application.BackupTool.States
         /// Expects whitespace-separated fields with "--&gt;" ignored: first a token containing ':'
         /// whose second part is the revision id, then the time in seconds since the epoch. For
         /// "r:42 1700000000 ..." the id is "42". The comment text is taken from column 40 onward,
-        /// so shorter lines throw.
+        /// so shorter lines get an empty comment.
         /// </summary>
         private static Pair<string, string> getRevision(string line, bool emptyConfiguration)
         {
@@ -159,7 +159,7 @@ namespace DRAREREX.Application.BackupTool.States
                 {
                     var epoch = MathHelper.ToLocalTime(seconds);
                     return new Pair<string, string>(str1.Split(':').ToArray()[1],
-                        $"{epoch.ToShortDateString()} {epoch.ToLongTimeString()}      {(emptyConfiguration ? "Empty configuration" : line.Substring(40).Trim())}");
+                        $"{epoch.ToShortDateString()} {epoch.ToLongTimeString()}      {(emptyConfiguration ? "Empty configuration" : (line.Length > 40 ? line.Substring(40).Trim() : string.Empty))}");
                 }
             }
             return null;
@@ -171,8 +171,8 @@ namespace DRAREREX.Application.BackupTool.States
 
             // Trimmed output of the revert command; empty output means success, anything else is
             // shown after the failure text.
-            var result = (await DoAsync(() => doRevert(rev), StringResources.BackupTool_Revert_InProgress)).Trim();
-            return StatesFactory.GetOperationResultState(StringResources.BackupTool_Revert_PageDescription, result.IsNullOrEmpty() ? StringResources.BackupTool_Revert_OperationResult_Ok : StringResources.BackupTool_Revert_OperationResult_Failed + "\n" + result, BusinessLayerProvider, true);
+            var result = (await DoAsync(() => doRevert(rev), StringResources.BackupTool_Revert_InProgress))?.Trim();
+            return StatesFactory.GetOperationResultState(StringResources.BackupTool_Revert_PageDescription, result != null && result.IsNullOrEmpty() ? StringResources.BackupTool_Revert_OperationResult_Ok : StringResources.BackupTool_Revert_OperationResult_Failed + "\n" + result, BusinessLayerProvider, true);
         }
 
         private string doRevert(string rev)
