@@ -36,9 +36,9 @@ namespace VMDA_UI
 			vmdaCode.Height = container.Height;
 			vmdaCode.Multiline = false;
 			vmdaCode.ReadOnly = true;
-			// The box is positioned below the container's own bottom edge, measured with the
-			// container's location, while it is added as the container's child.
-			vmdaCode.Location = new Point(0, container.Location.Y + container.Size.Height + 5);
+			// The box is positioned at the top-left of the container's client area, as it is
+			// added as the container's child.
+			vmdaCode.Location = new Point(0, 0);
 			
 			container.Controls.Add(vmdaCode);
 
