@@ -18,7 +18,7 @@ namespace VMDA_UI
 		{
 			// Backward search negates the time. Example: Time 30, forward false gives "... -30)".
 			return "(loiter " + GetClassCode(classes) + ' ' + Activity.GetRectCode(Rects) + ' ' +
-				(forward ? Time : -Time).ToString() + ')';
+				(forward ? Time : -Time).ToString(System.Globalization.CultureInfo.InvariantCulture) + ')';
 		}
 		#endregion
 
