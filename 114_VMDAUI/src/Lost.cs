@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.Resources;
+using System.Globalization;
 
 namespace VMDA_UI
 {
@@ -19,8 +20,8 @@ namespace VMDA_UI
 			// Backward search negates the time; the threshold is twice the scale k. Example: Time
 			// 30, forward false, k 1.5 gives "-30 3 2" at the end.
 			return "(lost " + GetClassCode(classes) + ' ' + Activity.GetRectCode(Rects) + ' ' +
-				(forward ? Time : -Time).ToString() + ' ' +
-				(2 * k).ToString() + " 2)";
+				(forward ? Time : -Time).ToString(CultureInfo.InvariantCulture) + ' ' +
+				(2 * k).ToString(CultureInfo.InvariantCulture) + " 2)";
 		}
 		#endregion
 

@@ -32,5 +32,23 @@ namespace UiObjects.Tests
             Assert.IsFalse(nested.Check(classes));
             Assert.IsFalse(new Activity { ClassName = "dog" }.Check(classes));
         }
+
+        /// <summary>
+        /// Issue 52: under a comma-decimal culture the criteria still write their numbers with a point.
+        /// </summary>
+        [Test]
+        public void CriterionNumbersKeepThePointUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.AreEqual("(lost car (polyrect 25 25 75 75) 1.5 2.5 2)", new Lost { ClassName = "car", Time = 1.5 }.Build(new[] { "car" }, true, 1.25));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
