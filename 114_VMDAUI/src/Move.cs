@@ -17,7 +17,7 @@ namespace VMDA_UI
 		public override string Build(string[] classes, bool forward, double k)
 		{
 			// Backward search swaps the start and end regions, so the move is matched in reverse.
-			return "(move " + Time.ToString() + ' ' + GetClassCode(classes) + ' '
+			return "(move " + Time.ToString(System.Globalization.CultureInfo.InvariantCulture) + ' ' + GetClassCode(classes) + ' '
 				+ Activity.GetRectCode(forward ? Rects : Rect2) + ' '
 				+ Activity.GetRectCode(forward ? Rect2 : Rects) + ')';
 		}
