@@ -252,10 +252,22 @@ namespace EventTools
             {
                 return;
             }
-            using (Stream s = saveTypeDialog.OpenFile())
+            try
             {
-                // Only the checked types are written.
-                tc_serializer.Serialize(s, TypeCodeContainer);
+                using (Stream s = saveTypeDialog.OpenFile())
+                {
+                    // Only the checked types are written.
+                    tc_serializer.Serialize(s, TypeCodeContainer);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(
+                    this,
+                    ex.Message,
+                    "Type save error",
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
             }
         }
 
