@@ -115,9 +115,9 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel
             addAlertDataTo(_undeterminedAlerts, collection.UndeterminedAlerts);
             addAlertDataTo(_warnindAlerts, collection.WarningAlerts);
 
-            // The combined list gets every incoming alert, including ones the trimming above
-            // dropped from their severity lists.
-            _allAlerts.AddRange(collection.AllAlerts);
+            // The combined list is rebuilt from the severity lists after trimming.
+            _allAlerts.Clear();
+            _allAlerts.AddRange(_alarmAlerts.Concat(_falseAlerts).Concat(_undeterminedAlerts).Concat(_warnindAlerts));
         }
 
         public void Clear()
@@ -134,13 +134,13 @@ namespace DRAREREX.System.Video.Controllers.AlertPanel
         #region Private methods
 
         /// <summary>
-        /// Appends all items, then drops the earliest alert one at a time until the list is back at
+        /// Appends items not already held, then drops the earliest alert one at a time until the list is back at
         /// the cap, so the latest ones are kept; ties go to the first match.
         /// </summary>
         private void addAlertDataTo(List<AlertData> collection, IEnumerable<AlertData> dataToAdd)
         {
             //Добавляем все данные и сортируем.
-            collection.AddRange(dataToAdd);
+            collection.AddRange(dataToAdd.Except(collection).ToList());
 
             while (collection.Count > MAX_ALERT_COUNT)
             {
