@@ -412,6 +412,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             removeClosedAlerts();
 
             removeDisplayedAlert(alertsToRemove);
+            removeAlertSource(alertsToRemove);
         }
 
         private void removeClosedAlerts()
@@ -700,6 +701,10 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
                     removeAlerts(existingAlertInfo);
                     updateAlertSelectorView();
                     findAlertThatNeedAttention();
+                }
+                else
+                {
+                    _alertInfoCollection.Remove(receivedAlertInfo.AlertId);
                 }
                 Log.Debug("[AlertSelectorController]: Zone alert changed event handler finish.");
                 return;
