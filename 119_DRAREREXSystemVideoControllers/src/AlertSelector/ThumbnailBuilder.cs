@@ -49,7 +49,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         public IAlertThumbnail UpdateThumbnail(IAlertThumbnail thumbnail, IAlertInfo alertInfo)
         {
             thumbnail.SetToolTip(alertInfo.Caption, alertInfo.Description);
-            setBorderColorBySeverity(thumbnail);
+            setBorderColorBySeverity(thumbnail, alertInfo);
 
             return thumbnail;
         }
@@ -92,7 +92,12 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
         /// </summary>
         private void setBorderColorBySeverity(IAlertThumbnail thumbnail)
         {
-            if (!thumbnail.AlertInfo.State.Closed)
+            setBorderColorBySeverity(thumbnail, thumbnail.AlertInfo);
+        }
+
+        private void setBorderColorBySeverity(IAlertThumbnail thumbnail, IAlertInfo alertInfo)
+        {
+            if (!alertInfo.State.Closed)
             {
                 return;
             }
@@ -100,7 +105,7 @@ namespace DRAREREX.System.Video.Controllers.AlertSelector
             // Dark gray is the fallback for any severity not listed below.
             global::System.Drawing.Color borderColor = global::System.Drawing.Color.DarkGray;
 
-            switch (thumbnail.AlertInfo.Severity)
+            switch (alertInfo.Severity)
             {
                 case Norvivio.Bl.Events.AlertState.Types.ESeverity.Warning:
                     borderColor = global::System.Drawing.Color.Orange;
