@@ -85,6 +85,12 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
             _videoMonitorView.ChannelCollection.SelectedChannelChanged -= channelCollection_SelectedChannelChanged;
             _videoMonitorView.Substrate.TimelineRequested -= substrate_TimelineRequested;
             _videoMonitorView.Substrate.TimeCompressorRequested -= substrate_TimeCompressorRequested;
+            if (_lastChannel != null)
+            {
+                _lastChannel.VideoSourceChanged -= selectedChannel_VideoSourceChanged;
+                _lastChannel.SearchModeChangeRequested -= channel_SearchModeChangeRequested;
+            }
+            unsubscribeFromQueryManager();
 
             // The timeline and time compressor controllers passed in are owned here and disposed
             // together with this controller.
