@@ -145,7 +145,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 			_onUpdateWholeRange = new Subject<Tuple<bool, bool>>();
 			// The timeline view is owned by this controller and is disposed with the subscriptions
 			// when Dispose runs.
-			_cleanup = new CompositeDisposable(Timeline);
+			_cleanup = new CompositeDisposable();
 			// Redraw path. Requests are batched over 50 ms and collapsed into one call. The cursor
 			// time is updated if any request in the batch asked for it (Item2).
 			_cleanup.Add(_onUpdateWholeRange
@@ -180,11 +180,12 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 				_imagesReceiver = new ImagesReceiver("TML", 1, HorizontalTimeline.THUMBNAIL_SIZE, true);
 				_imagesReceiver.Images += imagesReceiver_ImagesReceived;
 
-				_cleanup.Add(_imagesReceiver);
-
 				// Releases the captured thumbnail textures when the controller is disposed.
 				_cleanup.Add(Disposable.Create(cleanupThumbnailCache));
+
+				_cleanup.Add(_imagesReceiver);
 			}
+			_cleanup.Add(Timeline);
 		}
 		#endregion
 
@@ -293,7 +294,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
 				// Seeks only while the channel is in Archive or Paused state.
 				_archiveController.ChangeArchivePosition(cursorTime, null, true, e.Value);
 			}
-			else if (_videoChannel.State == VideoChannelStateType.Live)
+			else if (_videoChannel?.State == VideoChannelStateType.Live)
 			{
 				// A click while live switches the channel to archive. It seeks and starts normal
 				// playback only when the camera is recording; otherwise the channel is left in
