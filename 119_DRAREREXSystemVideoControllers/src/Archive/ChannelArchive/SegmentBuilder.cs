@@ -220,7 +220,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
                     {
                         // The compressed gap is placed so that it ends exactly where the archive
                         // segment to its right begins.
-                        begin = leftSegmentEnd - _timeline.GetWithoutArchiveFragmentImageWidth(range.End - previousArchiveRangeBegin);
+                        begin = leftSegmentEnd - _timeline.GetWithoutArchiveFragmentImageWidth(previousArchiveRangeBegin - range.End);
                         addWithoutArchiveSegment(withoutArchiveSegments, range.End, previousArchiveRangeBegin, begin, end);
                     }
                 }
