@@ -301,7 +301,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.ChannelArchive
                     {
                         // A wide gap becomes a fixed-width image placed to the left of the later
                         // recording's left edge.
-                        left = previousRangeLeftOffset - timeline.GetWithoutArchiveFragmentImageWidth(range.End - previousRangeEnd);
+                        left = previousRangeLeftOffset - timeline.GetWithoutArchiveFragmentImageWidth(previousRangeEnd - range.End);
                         addWithoutArchiveSegment(withoutArchiveSegments, range.End, previousRangeEnd, left, previousRangeLeftOffset);
                     }
                 }
