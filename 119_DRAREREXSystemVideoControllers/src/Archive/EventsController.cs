@@ -88,6 +88,8 @@ namespace DRAREREX.System.Video.Controllers.Archive
                 return;
             }
 
+            _cachedAlerts = null;
+
             // Fill list of flags
             List<ITimelineTrackAlertEventData> alerts = new List<ITimelineTrackAlertEventData>();
             foreach (ITimelineTrackData rawData in tracksData)
