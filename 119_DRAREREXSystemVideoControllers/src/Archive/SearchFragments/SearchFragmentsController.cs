@@ -603,9 +603,6 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 
 		private void performsSearch(bool force = false, IEnumerable<ICameraAdapter> cameras = null)
 		{
-			// Any previous run is torn down first, so its controllers and SearchFinished handlers
-			// cannot keep reporting into the new result set.
-			clearSearchResult();
 			var searchCameras = cameras ?? getSearchCameras();
 			// With force off and an empty result view, no search runs. The request is only flagged
 			// in _isSearchRequested, and searchResultController_ItemCountChanged picks it up once
@@ -617,6 +614,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
 				return;
 			}
 
+			// Any previous run is torn down before starting, so its controllers and SearchFinished
+			// handlers cannot keep reporting into the new result set.
+			clearSearchResult();
 			_searchWhenReady = false;
 			_isSearchRequested = false;
 
