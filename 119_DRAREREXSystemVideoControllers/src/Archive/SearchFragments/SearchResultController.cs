@@ -193,9 +193,9 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchFragments
                 // DateTime.MaxValue marks the placeholder thumbnail for the next result portion,
                 // so it is left out of the maximum. If every loaded fragment lies before the
                 // playback position, the next portion is requested instead of selecting anything.
-                // When the placeholder is the only thumbnail, Max runs on an empty sequence and
-                // throws.
-                if (_thumbnails.Keys.Select(key => key.FragmentPosition).Except(new[] {DateTime.MaxValue}).Max() < date) // любой из найденных роликов еще не загружен
+                // When the placeholder is the only thumbnail, the next portion is requested as
+                // well.
+                if (_thumbnails.Keys.Select(key => key.FragmentPosition).Except(new[] {DateTime.MaxValue}).DefaultIfEmpty(DateTime.MinValue).Max() < date) // любой из найденных роликов еще не загружен
                 {
                     NextResultPortionRequested();
                     return;
