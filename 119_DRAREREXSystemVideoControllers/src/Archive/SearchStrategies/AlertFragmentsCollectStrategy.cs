@@ -87,6 +87,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             // injects the updater. Without it, _dataUpdaterAlertPart stays null and SearchAction
             // returns without searching.
             setQueryForUpdater();
+            Model.ArchiveChanged -= model_ArchiveChanged;
             Model.ArchiveChanged += model_ArchiveChanged;
         }
 
