@@ -176,7 +176,8 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             // running.
             StopSearch();
 
-            _searchToken = new CancellationTokenSource();
+            var searchToken = new CancellationTokenSource();
+            _searchToken = searchToken;
 
            Task.Factory.StartNew(async () =>
             {
@@ -189,7 +190,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
                     Log.Debug(_traceId + " Start search action for timeRange=" + Range.ToShortString());
 
                     // Cancellation can be requested before the task even starts.
-                    if (_searchToken.IsCancellationRequested)
+                    if (searchToken.IsCancellationRequested)
                     {
                         return;
                     }
@@ -197,13 +198,13 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
                     if (WaitForTracksUpdating)
                     {
                         // Polls until the model stops updating tracks or the search is cancelled.
-                        while (Model.IsTracksUpdating && !_searchToken.IsCancellationRequested)
+                        while (Model.IsTracksUpdating && !searchToken.IsCancellationRequested)
                         {
                             await Task.Delay(MAX_RESULT_PORTION_SIZE);
                         }
                     }
 
-                    if (_searchToken.IsCancellationRequested)
+                    if (searchToken.IsCancellationRequested)
                     {
                         return;
                     }
@@ -211,7 +212,10 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
                     BeforeSearchAction();
 
                     SearchAction();
-                    OnSearchFinished(Range);
+                    if (ReferenceEquals(_searchToken, searchToken))
+                    {
+                        OnSearchFinished(Range);
+                    }
                 }
                 catch (TaskCanceledException)
                 {
@@ -233,7 +237,7 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
                 {
                     _archiveController.EndSearch();
                 }
-            }, _searchToken.Token, TaskCreationOptions.None, TaskScheduler.Default);
+            }, searchToken.Token, TaskCreationOptions.None, TaskScheduler.Default);
         }
 
         protected virtual void StopSearch()
