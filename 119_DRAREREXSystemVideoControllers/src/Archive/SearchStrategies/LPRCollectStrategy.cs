@@ -33,8 +33,8 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
         {
             TrackParamsFilter = new TrackParams(true, false, false, false, false, false, null);
             _dataUpdaterPart = Model.CreateUpdater<TrackDataUpdaterLPRPart>(ViewportId);
-            // When no updater can be created, the query is never stored, and SearchAction would
-            // then fail.
+            // When no updater can be created, the query is never stored, and SearchAction then
+            // finishes at once without results.
             if (_dataUpdaterPart == null) return;
             // A leftover updater for the viewport is removed before this strategy injects its own.
             removeUpdater();
@@ -62,6 +62,11 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
         {
             _isRequestCompleted = false;
             _obtainedEventsCount = 0;
+            if (_dataUpdaterPart == null)
+            {
+                _isRequestCompleted = true;
+                return;
+            }
 
             // The query is trimmed and normalized before it is sent.
             _dataUpdaterPart.SetQuery(normalizeQuery(_requestedQuery.Trim()), getCorrectedQueryRange());
