@@ -99,6 +99,12 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
             _isSearchFinished = false;
             _obtainedEventsCount = 0;
 
+            if (_dataUpdaterPart == null)
+            {
+                _isRequestCompleted = true;
+                return;
+            }
+
             var correctQueryRange = getCorrectedQueryRange();
             _dataUpdaterPart.SetCountAndInterval(_count, _interval, correctQueryRange);
 
