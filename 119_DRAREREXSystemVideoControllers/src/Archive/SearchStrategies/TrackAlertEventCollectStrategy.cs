@@ -116,6 +116,8 @@ namespace DRAREREX.System.Video.Controllers.Archive.SearchStrategies
 
             // Handlers are attached after the query is set and before injection, so events raised
             // once the updater is injected are not missed.
+            Updater.FragmentDownloaded -= dataUpdaterPart_FragmentDownloaded;
+            Updater.RequestCompleted -= dataUpdaterPart_RequestCompleted;
             Updater.FragmentDownloaded += dataUpdaterPart_FragmentDownloaded;
             Updater.RequestCompleted += dataUpdaterPart_RequestCompleted;
 
