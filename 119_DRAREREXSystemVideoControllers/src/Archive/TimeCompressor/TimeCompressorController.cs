@@ -71,6 +71,7 @@ public class TimeCompressorController : ITimeCompressorController, IViewportUpda
     private bool _needRestart;
     private bool _continueFromCursor;
     private Subject<ITimeCompressor> _onTimeCompressorCreated;
+    private ITimeCompressor _pendingTimeCompressor;
     private CompositeDisposable _cleanup;
 
     public DateTime LastUpdateViewportTime { get; private set; }
@@ -284,6 +285,10 @@ public class TimeCompressorController : ITimeCompressorController, IViewportUpda
         Log.Debug("Beginning of the method stop()");
 
         _cleanup?.Dispose();
+        // A compressor created but not yet delivered is released here, since its delivery is dropped.
+        _pendingTimeCompressor?.Dispose();
+        _pendingTimeCompressor = null;
+        _isTCCreatingInProgress = false;
         // Dropped so that the next start() doesn't restore the range of a session that was torn
         // down.
         _storedTCSettings = null;
@@ -439,6 +444,7 @@ public class TimeCompressorController : ITimeCompressorController, IViewportUpda
                 archiveDataSource,
                 vmdaSource,
                 _trackIds);
+        _pendingTimeCompressor = timeCompressor;
         _onTimeCompressorCreated.OnNext(timeCompressor);
     }
 
@@ -446,6 +452,7 @@ public class TimeCompressorController : ITimeCompressorController, IViewportUpda
     {
         try
         {
+            _pendingTimeCompressor = null;
             _timeCompressor = compressor;
             _isTCConnectNeeded = true;
             timeCompressorAfterCreateInitialization();
@@ -740,6 +747,7 @@ public class TimeCompressorController : ITimeCompressorController, IViewportUpda
         {
             if (_archiveToolbar.IsTimeCompressorActive)
             {
+                stop();
                 start();
             }
         }
