@@ -136,15 +136,16 @@ namespace DRAREREX.System.Video.Controllers
 			// disposal.
 			this._cleanup.Add(this._onInjectEvent);
 			// Audit events are sampled every WAIT_MILLISECONDS (500 ms): of a burst of archive
-			// connects only the latest one per window is journaled, and connects with an empty or
+			// connects only the latest one per camera per window is journaled, and connects with an empty or
 			// null camera or no archives are dropped before any journal call.
 			this._cleanup.Add(
 				this._onInjectEvent
-				.Sample(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
 				.Where
 				(
 					args => args.camera?.IsEmpty == false && args.archives.Any()
 				)
+				.GroupBy(args => args.camera.Name)
+				.SelectMany(group => group.Sample(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS)))
 				.Subscribe
 				(
 					async args => await this.injectEventAsync(args).ConfigureAwait(false)
