@@ -182,13 +182,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 		{
 			// Skips all but the last `amount` views, which are the oldest given newest-first
 			// order. If `amount` exceeds the count, the skip is negative and every view is taken.
-			var toRemove = _eventBoard.ScrollableElements.OfType<EventView>().Skip(_eventBoard.ScrollableElements.Count - amount);
+			var toRemove = _eventBoard.ScrollableElements.OfType<EventView>().Skip(_eventBoard.ScrollableElements.Count - amount).ToList();
 			if (!toRemove.Any())
 				return Array.Empty<IEventView>();
 
 			_eventBoard.RemoveElements(toRemove);
-			// `toRemove` is a deferred query over the board. It is enumerated again here and again
-			// at the return, after the views have already been taken off the board.
+			// `toRemove` is a list taken before the views were removed, so it still holds them
+			// here and at the return.
 			toRemove.ForEach(eventView =>
 			{
 				if (ReferenceEquals(eventView, _clickSelected))

@@ -140,10 +140,12 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 			}
 
 			// Any views left past the last placed index belong to events that are no longer in the
-			// list.
-			for (int i = index; i < views.Count(); i++)
+			// list. The board's count is read once, and each removed view is disposed.
+			for (int i = _eventBoard.Count; i > index; i--)
 			{
+				var staleView = _eventBoard.GetControlByIndex(index) as IDisposable;
 				_eventBoard.RemoveElementByIndex(index);
+				staleView?.Dispose();
 			}
 		}
 
@@ -191,7 +193,7 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 		{
 			// Since the newest events are at the top, the oldest are at the end. With 10 views and
 			// amount 3, the first 7 are skipped.
-			var views = _eventBoard.ScrolableElements.OfType<EventView>().Skip(_eventBoard.ScrolableElements.Count - amount);
+			var views = _eventBoard.ScrolableElements.OfType<EventView>().Skip(_eventBoard.ScrolableElements.Count - amount).ToList();
 			if (!views.Any())
 			{
 				return Enumerable.Empty<Guid>();
