@@ -472,7 +472,9 @@ namespace DRAREREX.System.Video.Controllers
                     request.FisheyeZoomInfo = getFisheyeZoomInfo(view);
                     request.StitchingInfo = getStitchingInfo(view);
 
-                    request.Archives = channel.SelectedArchives.AsArray();
+                    var selectedArchives = channel.SelectedArchives;
+                    if (selectedArchives != null && selectedArchives.Any())
+                        request.Archives = selectedArchives.AsArray();
                     request.Microphone = channel.SoundController?.CurrentMicrophone;
                 }
 

@@ -9,6 +9,7 @@ using DRAREREX.Framework.UI.Contracts.GraphicControls.Button;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.Export;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.GraphicControls.VideoChannel;
+using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Video.Contracts.Controllers.Archive;
@@ -81,6 +82,47 @@ namespace VideoControllers.Tests
                 && !requests.Single().IsLiveChannel && requests.Single().CurrentSelection == selection
                 && requests.Single().Archives.SequenceEqual(archives)), false, false));
             executor.Dispose();
+        }
+
+        // A camera added in the export dialog whose channel has no selected archives is exported from its default
+        // archive, not from an empty list.
+        [Test]
+        public void ACameraAddedInTheDialogWithoutSelectedArchivesKeepsItsDefaultArchive()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var archive = Mock.Of<IArchiveDataSource>();
+            var camera = new Mock<ICameraAdapter> { DefaultValue = DefaultValue.Mock };
+            camera.SetupGet(c => c.DefaultOrFirstArchive).Returns(archive);
+            camera.SetupGet(c => c.Identity.DisplayId).Returns(new DisplayId("1"));
+            camera.SetupGet(c => c.Host.TimeZone).Returns(TimeSpan.Zero);
+            var channel = new Mock<IVideoChannel> { DefaultValue = DefaultValue.Mock };
+            channel.SetupGet(c => c.Camera).Returns(camera.Object);
+            channel.SetupGet(c => c.SelectedArchives).Returns(new IArchiveDataSource[0]);
+            var channels = new VideoChannelCollection();
+            channels.AddChannel(channel.Object);
+            var view = new Mock<IVideoMonitorView> { DefaultValue = DefaultValue.Mock };
+            view.SetupGet(v => v.ChannelCollection).Returns(channels);
+            var panel = new Mock<IExportPanelController>();
+            panel.SetupGet(p => p.Requests).Returns(new IExportToFileRequest[0]);
+            var queued = new List<IExportToFileRequest>();
+            panel.Setup(p => p.AddRequestAsync(It.IsAny<IEnumerable<IExportToFileRequest>>(), It.IsAny<bool>()))
+                .Callback<IEnumerable<IExportToFileRequest>, bool>((r, _) => queued.AddRange(r)).Returns(Task.CompletedTask);
+            var dialog = new Mock<IExportParamsController>();
+            var executor = new ExportExecutor(new Mock<IArchiveController> { DefaultValue = DefaultValue.Mock }.Object,
+                new Mock<IBusinessLayerProvider> { DefaultValue = DefaultValue.Mock }.Object, panel.Object, dialog.Object, view.Object);
+            try
+            {
+                dialog.Raise(d => d.DoExport += null, new DataEventArgs<ExportParams>(new ExportParams
+                    { Cameras = new[] { camera.Object }, Path = folder, TimeRange = TimeRange.Empty, Format = EOutputFormat.MP4 }));
+
+                Assert.That(queued.Single().Archives, Is.EqualTo(new[] { archive }));
+            }
+            finally
+            {
+                executor.Dispose();
+                if (System.IO.Directory.Exists(folder))
+                    System.IO.Directory.Delete(folder, true);
+            }
         }
 
         // Job 1.11: the export panel, a widget visible as it is made, starts hidden under its controller, so the first
