@@ -139,6 +139,7 @@ namespace DRAREREX.System.Video.Controllers
         .Transform<TreeItemDescription, IFolder, string>(getTreeNodeFor)
         .DisposeMany()
         .AsObservableCache();
+      _cleanup.Add(obsCache);
 
       _cleanup.Add(
                    obsCache
