@@ -83,8 +83,11 @@ namespace DRAREREX.System.Video.Controllers
             CallHelper.AsyncMarshalToUiIfRequired(() =>
             {
                 // Progress can still arrive after the tracker has been removed by closing its
-                // message. In that case the dictionary indexer throws, because the handler assumes
-                // the sender is still tracked.
+                // message. In that case the update is skipped, because the sender is no longer
+                // tracked.
+                if (!_trackers.ContainsKey(sender as IReplicationProgressTracker))
+                    return;
+
                 _trackers[sender as IReplicationProgressTracker].Second = e.Percent;
 
                 setPanelInfo(sender as IReplicationProgressTracker);
@@ -95,6 +98,9 @@ namespace DRAREREX.System.Video.Controllers
         {
             CallHelper.AsyncMarshalToUiIfRequired(() =>
             {
+                if (!_trackers.ContainsKey(sender as IReplicationProgressTracker))
+                    return;
+
                 _trackers[sender as IReplicationProgressTracker].Second = -1;
 
                 setPanelInfo(sender as IReplicationProgressTracker);
