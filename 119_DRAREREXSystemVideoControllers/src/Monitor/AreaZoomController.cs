@@ -92,6 +92,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             // detaches.
             setZoomCenter(Point.Empty);
             unsubscribeFromChannelCollectionEvents();
+            unsubscribeFromChannelEvents();
+            _channelsViews.Clear();
+            _channel = null;
             setChannel(null);
             _videoMonitorView = null;
         }
