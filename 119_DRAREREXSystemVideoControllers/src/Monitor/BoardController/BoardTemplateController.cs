@@ -58,7 +58,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
                 {
                     // Cells whose template name was cleared by RemoveTemplate are skipped, so they
                     // stay detached.
-                    if (cell.BoardSettings?.BoardParams != null && cell.BoardSettings.BoardParams.Name != string.Empty)
+                    if (cell.BoardSettings?.BoardParams != null && !string.IsNullOrEmpty(cell.BoardSettings.BoardParams.Name))
                     {
                         // This only replaces templates that are already known. A template name
                         // that appears only in a new root is not added here.
