@@ -160,13 +160,16 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard
         /// </summary>
         public List<IntervalData> GetMessagesFor(TimeRange range)
         {
-            var messages = getRangeContains(range);
-
-            if (messages != TimeRange.Empty)
+            lock (Locker)
             {
-                return Cache[messages].Where(intervalData => range.IsWiderOrEqual(intervalData.Range, PRECISION)).ToList();
+                var messages = getRangeContains(range);
+
+                if (messages != TimeRange.Empty)
+                {
+                    return Cache[messages].Where(intervalData => range.IsWiderOrEqual(intervalData.Range, PRECISION)).ToList();
+                }
+                return null;
             }
-            return null;
         }
 
         /// <summary>
