@@ -8,6 +8,7 @@ using NUnit.Framework;
 namespace VideoControllers.Tests
 {
     // Job 1.9: a counter board counts events in day slots; an event on a slot boundary belongs to the earlier slot.
+    // Month points a factor apart stay that far apart across a new year.
     public class CounterBoardTests
     {
         private sealed class EventMeta : IEventMeta
@@ -32,6 +33,17 @@ namespace VideoControllers.Tests
 
             Assert.That(slots.Select(s => s.EventCount), Is.EqualTo(new[] { 0, 1, 1 }));
             Assert.That(points.Select(p => p.Count), Is.EqualTo(new int?[] { 2 }));
+        }
+
+        [Test]
+        public void MonthPointsEveryTwoMonthsKeepTheirStepOverNewYear()
+        {
+            var range = new TimeRange(new DateTime(2025, 6, 1), new DateTime(2026, 3, 15));
+
+            var points = new MonthPointBuilder().BuildPointForHistory(range, null, 2, new DateTime(2026, 3, 15));
+
+            Assert.That(points.Select(p => p.Time), Is.EqualTo(new[]
+                { new DateTime(2025, 9, 1), new DateTime(2025, 11, 1), new DateTime(2026, 1, 1), new DateTime(2026, 3, 1) }));
         }
     }
 }

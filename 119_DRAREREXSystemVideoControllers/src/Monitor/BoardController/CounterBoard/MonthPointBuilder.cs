@@ -29,9 +29,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard
         public override TimeRange GetIntervalRangeFor(DateTime dateTime)
         {
             var start = GetIntervalTimeFor(dateTime);
-            // Slot length is a fixed 30 days, not the calendar month length, e.g. January 1 gives
-            // a slot ending January 31.
-            var end = start + TimeSpan.FromDays(30);
+            // Slot length is the calendar month length, e.g. January 1 gives
+            // a slot ending February 1.
+            var end = start.AddMonths(1);
 
             return new TimeRange(start, end);
         }
@@ -51,12 +51,12 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard
             while (time >= range.Begin)
             {
                 month -= factor;
-                // On wrapping the month is set to December whatever the factor, so for factor
-                // above one the steps across a year boundary are uneven.
-                if (month < 1)
+                // On wrapping the month is carried into the previous year, so the steps
+                // across a year boundary stay even for any factor.
+                while (month < 1)
                 {
                     year -= 1;
-                    month = 12;
+                    month += 12;
                 }
 
                 time = new DateTime(year, month, 1, 0, 0, 0, 0);
