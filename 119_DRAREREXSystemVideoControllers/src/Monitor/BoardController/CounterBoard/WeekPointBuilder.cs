@@ -12,8 +12,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard
     {
         public override bool CheckTimeIntervalElapsed(DateTime time, DateTime lastEventTime)
         {
-            // Elapsed after more than one day, not one week.
-            return lastEventTime - time > TimeSpan.FromDays(1);
+            // Elapsed after more than one week.
+            return lastEventTime - time > TimeSpan.FromDays(7);
         }
 
         public override bool IsSupported(AveragingIntervalType interval)
@@ -23,9 +23,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.CounterBoard
 
         public override DateTime GetIntervalTimeFor(DateTime dateTime)
         {
-            // Moves back to Sunday keeping the time of day, so week starts are not aligned to
+            // Moves back to Sunday at midnight, so week starts are aligned to
             // midnight.
-            return dateTime - TimeSpan.FromDays((int) dateTime.DayOfWeek);
+            return dateTime.Date - TimeSpan.FromDays((int) dateTime.DayOfWeek);
         }
 
         public override TimeRange GetIntervalRangeFor(DateTime dateTime)
