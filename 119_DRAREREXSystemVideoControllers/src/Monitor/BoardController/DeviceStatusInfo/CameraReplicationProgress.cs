@@ -154,7 +154,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
         #region Event handlers
         /// <summary>
         /// Acts only for a known binding whose tracker is still null, and creates it now. The
-        /// binding's entry keeps its null value.
+        /// binding's entry is updated to the created tracker.
         /// </summary>
         private void replicationArchiveBinding_StateChanged(object sender, ArchiveStateEventArgs e)
         {
@@ -163,6 +163,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.DeviceStatus
             if (bindings == null || !bindings.TryGetValue(sender.As<IReplicationArchiveBinding>(), out tracker) || tracker != null) return;
             tracker = sender.As<IOfflineAnaliticsSupported>().CreateReplicationTracker();
             if (tracker == null) return;
+            if (!bindings.TryUpdate(sender.As<IReplicationArchiveBinding>(), tracker, null))
+            {
+                tracker.Dispose();
+                return;
+            }
             addTracker(tracker);
             calcReplicationFinishEstimation();
         }
