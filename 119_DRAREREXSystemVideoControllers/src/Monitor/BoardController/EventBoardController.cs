@@ -467,8 +467,32 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
                     { return; /*Cancelled.  Normal state. */}
 
                     Log.Error(ex, "queryHistory error");
+                    onHistoryRequestFailed(token);
+                }
+                catch(Exception ex)
+                {
+                    if(token.IsCancellationRequested)
+                        return;
+
+                    Log.Error(ex, "queryHistory error");
+                    onHistoryRequestFailed(token);
                 }
             }, token);
+        }
+
+        private void onHistoryRequestFailed(CancellationToken token)
+        {
+            if(BoardContainer == null || IsDisposed)
+                return;
+
+            CallHelper.AsyncMarshalToUiIfRequired(() =>
+            {
+                if(token.IsCancellationRequested)
+                    return;
+
+                _board.IsLoadingInProgress = false;
+                updateMoreEventsButtonVisibility();
+            });
         }
 
         private void setLoadingFinished()
@@ -629,6 +653,12 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
                 unsubscribeFromSelectedChannel();
                 // Pending thumbnail work is dropped while the board is hidden.
                 _imagesReceiver.Clear();
+            }
+            else if(_lastSelectedChannel != null)
+            {
+                unsubscribeFromSelectedChannel();
+                _lastSelectedChannel.StateController.StateChanged += selectedChannel_StateChanged;
+                updateArchiveMode();
             }
 
             onVisibilityChanged();
