@@ -66,7 +66,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
 		///<inheritdoc cref="IEventFilter"/>
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.GetHashForObjects(Name);
+			return Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
 		}
 
 		///<inheritdoc cref="IEventFilter"/>
@@ -80,7 +80,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
 			// Every keyword must occur, ignoring case; empty or null text never matches. An empty
 			// keyword array accepts any non-empty text.
 			return !string.IsNullOrEmpty(description) &&
-			       Keywords.All(keyword => description.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0);
+			       (Keywords == null || Keywords.All(keyword => description.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0));
 		}
 
 		/// <summary>
