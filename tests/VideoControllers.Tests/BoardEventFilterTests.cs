@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Model.SystemEvents;
 using DRAREREX.Framework.Utility;
 using DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters;
@@ -9,7 +10,7 @@ using NUnit.Framework;
 namespace VideoControllers.Tests
 {
     // Job 1.9: an event board's archive-integrity filter has no subject: it takes events of its state from any
-    // storage, and no others.
+    // storage, and no others. A filter named after an object keeps that name.
     public class BoardEventFilterTests
     {
         private static IntegritySystemEvent integrityEvent(IntegrityEvent.Types.EState state, string storage)
@@ -31,6 +32,17 @@ namespace VideoControllers.Tests
             Assert.That(filter.Accept(integrityEvent(IntegrityEvent.Types.EState.SiCompromised, "hosts/A/MultimediaStorage.A")), Is.True);
             Assert.That(filter.Accept(integrityEvent(IntegrityEvent.Types.EState.SiCompromised, "hosts/B/MultimediaStorage.B")), Is.True);
             Assert.That(filter.Accept(integrityEvent(IntegrityEvent.Types.EState.SiTrusted, "hosts/A/MultimediaStorage.A")), Is.False);
+        }
+
+        [Test]
+        public void FilterNamedAfterAnObjectWithAnOpenBraceKeepsThatName()
+        {
+            var filter = new PredefinedEventFilter(new ComponentRef { AccessPoint = "hosts/N1/DeviceIpint.1/SourceEndpoint.video:0:0", FriendlyName = "Gate {north" });
+
+            var name = Task.Run(() => filter.Name);
+
+            Assert.That(name.Wait(TimeSpan.FromSeconds(10)), Is.True, "reading the name never ends");
+            Assert.That(name.Result, Is.EqualTo("Gate {north"));
         }
     }
 }

@@ -107,12 +107,15 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.EventFilters
         {
             var modifiedName = name;
             // Each pass removes every copy of the first "{...}" token. A '{' with no closing '}'
-            // after it is never removed, so this loop does not end.
+            // after it is left in place and ends the loop.
             while (modifiedName.Contains('{'))
             {
                 //Полагаем, что в строке только один параметр, который не задан. Но потенциально их может быть несколько!
                 var paramToRemove = modifiedName.Split('{')[1].Split('}').First();
-                modifiedName = modifiedName.Replace("{" + paramToRemove + "}", string.Empty);
+                var paramToken = "{" + paramToRemove + "}";
+                if (!modifiedName.Contains(paramToken))
+                    break;
+                modifiedName = modifiedName.Replace(paramToken, string.Empty);
             }
 
             return modifiedName;
