@@ -163,7 +163,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
 
          removeLinkedCameraAdapter();
          _linkedCameraAdapter = adapter;
-         if (adapter != null)
+         if (adapter?.Zone != null)
             _zoneSubscription = _linkedCameraAdapter
                ?.Zone.ActiveAlerts.Preview(alert => alert.CameraName == adapter.Name).ObserveOnMain().Subscribe(_ => updateAlertInBoardIfNeed(false));
 
@@ -369,10 +369,19 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
                try
                {
                   // LaunchMacroAsync is started on every root's domain service; the async lambda
-                  // is not awaited, so the catch only covers exceptions thrown while the calls are
-                  // being started.
+                  // is not awaited, so each call catches its own failure.
                   _businessLayerProvider.RootCollection.Roots.Select(r => r.DomainService).
-                     ForEach(async s => { await s.LaunchMacroAsync(buttonParams.Macro); });
+                     ForEach(async s =>
+                     {
+                        try
+                        {
+                           await s.LaunchMacroAsync(buttonParams.Macro);
+                        }
+                        catch (Exception)
+                        {
+                           //ignore
+                        }
+                     });
                }
                catch (Exception)
                {
@@ -434,7 +443,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
                {
                   _events.RemoveAt(_currentPosition);
                }
-               if (_events.Count > 0)
+               if (_events.Count > 0 && _currentPosition != -1)
                {
                   // When the removed event was the last one, _currentPosition now equals Count, so
                   // the board steps back one; otherwise the same index now shows the event that
@@ -482,7 +491,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController
             // The board jumps to the newest event when it follows the latest event or when nothing
             // has been shown yet; otherwise the current position is kept and only the counter
             // changes.
-            if (_board.IsShowLastEvent || _currentPosition == -1)
+            if ((_board.IsShowLastEvent || _currentPosition == -1) && _events.Count > 0)
             {
                setEventToBoard(_events.Count - 1);
                return;
