@@ -96,8 +96,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard
 
             // Leftover width is spread over every column except the first, capped at 30 each. With
             // 80 left over and 5 columns, each of columns 1..4 gains 20. A board with a single
-            // column divides by zero here.
-            int additionalWidth = Math.Min((totalWidth - occupiedWidth) / (columnCount - 1), MAX_ADDITIONAL_WIDTH);
+            // column gains nothing here.
+            int additionalWidth = columnCount > 1 ? Math.Min((totalWidth - occupiedWidth) / (columnCount - 1), MAX_ADDITIONAL_WIDTH) : 0;
             // ReSharper disable once InvertIf
             if (additionalWidth > 0)
             {
