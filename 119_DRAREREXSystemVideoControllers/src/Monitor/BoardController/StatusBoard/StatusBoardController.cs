@@ -288,7 +288,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor.BoardController.StatusBoard
                 
                 // && binds tighter than ||. The host is shown if it just left a normal state while
                 // nothing was displayed, or if it is now the worst selected host.
-                if (StatusSeverityComparer.IsNormalState(oldHostState) && currentProblemHost == null || worsestHost.HostContainer.Equals(hostStatus.HostContainer) )
+                if (StatusSeverityComparer.IsNormalState(oldHostState) && currentProblemHost == null || worsestHost != null && worsestHost.HostContainer.Equals(hostStatus.HostContainer) )
                 {
                     _board.FooterPanel.ShowHostWarning(hostStatus);
                 }
