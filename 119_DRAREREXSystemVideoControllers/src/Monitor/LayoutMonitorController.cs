@@ -668,18 +668,19 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             // at index 0.
             var currentIndex = pagingLayouts.IndexOf(CurrentLayout.LayoutGuid.ToString());
             var nextIndex = currentIndex;
+            var steps = 0;
             // The loop moves forward in a circle and skips ids that the layout manager no longer
-            // contains. If it returns to the start index, no switch happens.
+            // contains. If it returns to the start index, or finds no existing layout, no switch happens.
             do
             {
                 ++nextIndex;
                 if (nextIndex >= pagingLayouts.Count)
                     nextIndex = 0;
             }
-            while (nextIndex != currentIndex && !BusinessLayerProvider.LayoutManager.ContainsLayout(Guid.Parse(pagingLayouts[nextIndex])));
+            while (++steps < pagingLayouts.Count && nextIndex != currentIndex && !BusinessLayerProvider.LayoutManager.ContainsLayout(Guid.Parse(pagingLayouts[nextIndex])));
 
             Log.Debug($"processLayoutPaging: currentIndex={currentIndex}, nextIndex={nextIndex}, pagingLayouts.Count={pagingLayouts.Count}");
-            if (currentIndex == nextIndex) return;
+            if (currentIndex == nextIndex || !BusinessLayerProvider.LayoutManager.ContainsLayout(Guid.Parse(pagingLayouts[nextIndex]))) return;
 
             // This flag is set only while the switch request is raised, so handlers can let the
             // switch go ahead even when a cell is selected.
