@@ -295,8 +295,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
         }
 
         /// <summary>
-        /// Returns true once the cell value is seen in a second slot. The last column is not
-        /// scanned.
+        /// Returns true once the cell value is seen in a second slot.
         /// </summary>
         private static bool isCellConstituent(int[,] map, int cellIndex)
         {
@@ -304,7 +303,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
             for (var i = 0; i < map.GetLength(0); i++)
             {
-                for (var j = 0; j < map.GetLength(1) - 1; j++)
+                for (var j = 0; j < map.GetLength(1); j++)
                 {
                     if (cellIndex == map[i, j])
                     {
