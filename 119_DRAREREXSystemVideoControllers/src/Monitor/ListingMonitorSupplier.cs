@@ -132,13 +132,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
         private void layoutManager_PreselectedLayoutChanged(object sender, DataEventArgs<ILayout> e)
         {
-            _preselectedLayout = e.Data;
-            // Only a null layout releases the reserved streams; a new non-null layout keeps the
+            // A null or different layout releases the reserved streams; the same layout keeps the
             // existing queue until the next reservation.
-            if (_preselectedLayout == null)
+            if (e.Data == null || !ReferenceEquals(e.Data, _preselectedLayout))
             {
                 clearPreselectedCameras();
             }
+            _preselectedLayout = e.Data;
         }
 
         //Used when preselected layout was removed.
