@@ -177,9 +177,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 var currentCameras = CurrentLayout.Cells
                     .Where(c => !c.CameraAdapter.IsEmpty)
                     .Select(c => c.CameraAdapter);
-                // Union returns a new sequence and its result is discarded, so cameras is left
-                // unchanged here.
-                cameras.Union(currentCameras);
+                // Cameras already shown are merged into the dropped cameras without duplicates.
+                cameras = cameras.Union(currentCameras).ToList();
                 cameras.Sort(new CameraAdapterComparer());
                 // The new layout holds at most 64 cameras after sorting; with 100 dropped cameras
                 // only the first 64 in sort order are used.
