@@ -506,21 +506,8 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             // StreamResolution is kept.
             if (channel.Camera.IsSeparateStreamSupported && IsEditingMode == false)
             {
-                if (channel.ManualStreamResolution != CameraStreamResolution.HighResolution)
-                {
-                    // force manual stream resolution (causes delayed image appearance second time)
-                    channel.StreamResolution = channel.ManualStreamResolution;
-                }
-                else if (channel.View.IsSelected)
-                {
-                    // With HighResolution set manually, the selected view gets the low stream and
-                    // unselected views get the high one.
-                    channel.StreamResolution=CameraStreamResolution.LowResolution;
-                }
-                else
-                {
-                    channel.StreamResolution = CameraStreamResolution.HighResolution;
-                }
+                // force manual stream resolution (causes delayed image appearance second time)
+                channel.StreamResolution = channel.ManualStreamResolution;
             }
 
             CameraStreamResolution previousConnectionStreamResolution;
