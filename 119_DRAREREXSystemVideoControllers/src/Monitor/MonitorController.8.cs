@@ -275,7 +275,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			// The PTZ panel opens only from search state, and the channel is set back to live
 			// first.
-			if (View.ChannelCollection.SelectedChannel.State == VideoChannelStateType.Search)
+			if (View.ChannelCollection.SelectedChannel?.State == VideoChannelStateType.Search)
 			{
 				View.ChannelCollection.SelectedChannel.SetState(VideoChannelStateType.Live, "");
 				View.MonitorZoomController.SideToolbarManager.Show(SidePanelsType.RightPTZPanel);
@@ -296,9 +296,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				View.MonitorZoomController.SideToolbarManager.HideRight();
 			}
 
-			// The first show creates the view and subscribes its events once. Those handlers are
+			// The first show creates the view and subscribes its events. Those handlers are
 			// removed in hideBookmarkListViewIfVisible, so a repeat show after hiding reuses the
-			// view without resubscribing.
+			// view and subscribes them again.
 			if (View.BookmarkListView == null)
 			{
 				// The data source is created once and kept, even across hide and show.
@@ -322,6 +322,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 				setSelectedCamerasForCurrentLayout();
 				View.ShowBookmarkListView();
+
+				View.BookmarkListView.ShowArchive -= bookmarkListView_ShowArchive;
+				View.BookmarkListView.SwitchObjectTreePanelVisibility -= bookmarkListView_SwitchObjectTreePanelVisibility;
+				View.BookmarkListView.Close -= bookmarkListView_Close;
+				View.BookmarkListView.ShowArchive += bookmarkListView_ShowArchive;
+				View.BookmarkListView.SwitchObjectTreePanelVisibility += bookmarkListView_SwitchObjectTreePanelVisibility;
+				View.BookmarkListView.Close += bookmarkListView_Close;
 			}
 
 			View.MonitorZoomController.SideToolbarManager.Show(SidePanelsType.LeftPanel);
@@ -472,9 +479,15 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			{
 				SearchFragmentsController.SelectedCameras.Clear();
 
-				LayoutSwitcher.OpenCamera(
-					View.ChannelCollection.SelectedChannel.Camera,
-					null);
+				var liveChannel = View.ChannelCollection.SelectedChannel
+					?? View.ChannelCollection.Channels.FirstOrDefault(c => c?.Camera != null);
+
+				if (liveChannel != null)
+				{
+					LayoutSwitcher.OpenCamera(
+						liveChannel.Camera,
+						null);
+				}
 				return;
 			}
 
