@@ -235,7 +235,7 @@ public partial class MonitorController : LayoutMonitorController, IMonitorContro
     // the current layout. Cameras without a cell go last, through int.MaxValue.
     var cameras = View.ChannelCollection.Channels
       .Where(channel =>
-        archiveCameras.Contains(channel.Camera.Name)).OrderBy(channel =>
+        channel.Camera != null && archiveCameras.Contains(channel.Camera.Name)).OrderBy(channel =>
       {
         if (channel.Camera == selectedCamera) return -1;
 
@@ -273,7 +273,7 @@ public partial class MonitorController : LayoutMonitorController, IMonitorContro
     // Only active channels without sound can carry the bookmark. The same filter builds the camera
     // list offered in the dialog, so the chosen channel is always in it.
     var channel = View.ChannelCollection.Channels.FirstOrDefault(c =>
-      c.Camera.Name == selectedCamera.Name && c.State
+      c.Camera != null && c.Camera.Name == selectedCamera.Name && c.State
         .In(VideoChannelStateType.ActiveMotionWithoutSound, VideoChannelStateType.ActiveNoMotionWithoutSound));
     var cameras = View.ChannelCollection.Channels
       .Where(c => c.Camera != null && c.State
