@@ -197,6 +197,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
         private void videoMonitorView_MonitoringModeChanged(object sender, EventArgs e)
         {
+            setZoomButtonsVisibility();
             updateButtonsState();
         }
 
