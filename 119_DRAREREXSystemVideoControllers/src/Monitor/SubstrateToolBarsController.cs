@@ -229,9 +229,9 @@ namespace DRAREREX.System.Video.Controllers.Monitor
         .Select(camera => (camera, _videoMonitorView.ChannelCollection.GetChannelBy(camera)?.EquipmentMonitorController.GetEquipmentInfo()))
         .ToList();
 
-      // The selected channel's camera is always part of the opened search, and it is added only
+      // The selected channel's camera, if any, is part of the opened search, and it is added only
       // when the search selection does not already contain it, so it never appears twice.
-      if (!selectedCameras.Select(camera => camera.Item1).Contains(_channel.Camera))
+      if (_channel != null && !selectedCameras.Select(camera => camera.Item1).Contains(_channel.Camera))
       {
         selectedCameras.Add((_channel.Camera, _channel.EquipmentMonitorController.GetEquipmentInfo()));
       }

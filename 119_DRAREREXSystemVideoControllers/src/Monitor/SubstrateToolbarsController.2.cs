@@ -266,7 +266,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             )).ToList();
 
             // Adds the current camera only when absent, so it never appears twice in the list.
-            if (!cameraEquipmentInfos.Select(camera => camera.Item1).Contains(_channel.Camera))
+            if (_channel != null && !cameraEquipmentInfos.Select(camera => camera.Item1).Contains(_channel.Camera))
                 cameraEquipmentInfos.Add((_channel.Camera, _channel.EquipmentMonitorController.GetEquipmentInfo()));
 
             ServiceLocator.GetInstanceOrDefault<ILayoutSwitcher>()
