@@ -163,7 +163,7 @@ namespace DRAREREX.System.Video.Controllers
 
       subscribeToGlobalEvents();
 
-      _cleanup.Add(_nodesChangesSubscription);
+      _cleanup.Add(Disposable.Create(() => { _nodesChangesSubscription.Disposable = null; _currentRoot = null; }));
       // Every root's component collection is watched. Throttle makes a burst of changes within one
       // second cause a single tree refresh, and that refresh runs on the UI thread.
       _cleanup.Add(
