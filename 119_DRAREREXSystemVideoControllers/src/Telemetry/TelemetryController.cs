@@ -1029,9 +1029,9 @@ namespace DRAREREX.System.Video.Controllers.Telemetry
         {
             var rootPane = _telemetryPanel.GetRootPane();
             if (rootPane == null || rootPane.PeerContainer.FindForm() != global::System.Windows.Forms.Form.ActiveForm) return;
-            // The command runs on a pool thread, so the hotkey handler returns at once. Failures
+            // The command is queued on the UI thread, so the hotkey handler returns at once. Failures
             // are logged inside executeHotKeyCommand.
-            Task.Factory.StartNew(() => executeHotKeyCommand(dataEventArgs), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
+            Task.Factory.StartNew(() => executeHotKeyCommand(dataEventArgs), CancellationToken.None, TaskCreationOptions.None, CallHelper.MainTaskScheduler);
         }
 
         public void RecallPreset(int number)
