@@ -113,9 +113,15 @@ namespace DRAREREX.System.Video.Controllers.Telemetry
                 // The switcher is enabled only while the camera's telemetry is available.
                 _isAvailable = value;
 
-                if (_videoFramePTZControlsSwitcher != null)
+                var switcher = _videoFramePTZControlsSwitcher;
+                if (switcher != null)
                 {
-                    _videoFramePTZControlsSwitcher.IsEnabled = IsAvailable;
+                    var isAvailable = value;
+                    CallHelper.AsyncMarshalToUiIfRequired(
+                        () =>
+                        {
+                            switcher.IsEnabled = isAvailable;
+                        });
                 }
             }
         }
@@ -370,14 +376,13 @@ namespace DRAREREX.System.Video.Controllers.Telemetry
 
         Task updateTelemetrySession(CancellationToken token)
         {
-            // This returns Task<Task>. The continuations in Start observe the outer task, which
-            // finishes as soon as updateTelemetrySessionAsync hits its first await. They do not
-            // wait for the whole update.
+            // The inner task is unwrapped, so the continuations in Start observe the whole
+            // updateTelemetrySessionAsync run, including a fault it rethrows.
             return Task.Factory.StartNew(
                         () => updateTelemetrySessionAsync(),
                         token,
                         TaskCreationOptions.None,
-                        TaskScheduler.Default);
+                        TaskScheduler.Default).Unwrap();
         }
 
         async Task checkTelemetryAvailabilityAndUpdateSessionAsync(bool force = false)
