@@ -54,12 +54,15 @@ namespace DRAREREX.Reporting.SchedulerService
 
             // The section is created only when missing. ForceSave with Full mode writes every
             // property, including defaults.
-            if (config.Sections[StarterServiceConfigSection.SectionName] == null)
+            StarterServiceConfigSection section = (StarterServiceConfigSection)config.Sections[StarterServiceConfigSection.SectionName];
+            if (section == null)
             {
-                StarterServiceConfigSection section = new StarterServiceConfigSection();
+                section = new StarterServiceConfigSection();
                 config.Sections.Add(StarterServiceConfigSection.SectionName, section);
-                section.SectionInformation.ForceSave = true;
             }
+            section.RepeatInterval = this.RepeatInterval;
+            section.Url = this.Url;
+            section.SectionInformation.ForceSave = true;
             config.Save(ConfigurationSaveMode.Full);
         }
     }
