@@ -785,11 +785,16 @@ namespace DRAREREX.Framework.UI.Controllers
 				LayoutManager.SetLayoutShare(LayoutManager.CurrentLayout, _layoutShares.Values, command);
 			}
 			// Dynamic layouts and empty commands are never sent for saving. Only a queued command
-			// subscribes to completion, and completion is what lifts the domain block.
+			// subscribes to completion, which then lifts the domain block; otherwise it is lifted
+			// at once.
 			if (!LayoutManager.CurrentLayout.IsDynamic && !command.IsEmpty)
 			{
 				_saveChangesProcessor.SaveProcessCompleted += saveChangesProcessor_SaveProcessCompleted;
 				_saveChangesProcessor.AddCommand(command);
+			}
+			else
+			{
+				PreventDomainChange = false;
 			}
 			_isNewLayout = false;
 			UpdateLayoutMenu();
