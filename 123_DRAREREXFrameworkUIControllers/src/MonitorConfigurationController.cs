@@ -205,6 +205,7 @@ namespace DRAREREX.Framework.UI.Controllers
             {
                 _layoutSelectorController.StopEditing();
             }
+            bool wasMainActive = !isAdditionalMonitorActive();
             if (!isEmptyLayout)
             {
                 _activeLayoutMonitorController = layoutController;
@@ -216,10 +217,13 @@ namespace DRAREREX.Framework.UI.Controllers
                 }
                 else
                 {
-                    // Save the main screen's layout before switching away, so selecting the main
-                    // screen again restores it through _lastLayout. Cloning keeps later edits on
-                    // the main form out of the saved copy.
-                    _lastLayout = _mainFormMonitorController.GetLastAppliedLayout().Clone();
+                    // Save the main screen's layout when switching away from it, so selecting the
+                    // main screen again restores it through _lastLayout. Cloning keeps later edits
+                    // on the main form out of the saved copy.
+                    if (wasMainActive)
+                    {
+                        _lastLayout = _mainFormMonitorController.GetLastAppliedLayout().Clone();
+                    }
                     _formCreator.SetCurrentLayout(layoutController.GetLastAppliedLayout());
                 }
             }
@@ -229,7 +233,10 @@ namespace DRAREREX.Framework.UI.Controllers
                 // for this screen.
                 _formCreator.CreateAdditionalForm(e.Data.Screen);
                 _activeLayoutMonitorController = _formCreator.SetActiveMonitorController(e.Data.Screen);
-                _lastLayout = _mainFormMonitorController.GetLastAppliedLayout().Clone();
+                if (wasMainActive)
+                {
+                    _lastLayout = _mainFormMonitorController.GetLastAppliedLayout().Clone();
+                }
                 _formCreator.SetCurrentLayout(_activeLayoutMonitorController.GetLastAppliedLayout());
             }
 
