@@ -23,8 +23,12 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.DeviceInfo
 
         public bool Equals(ArchiveAverageRecordTime other)
         {
+            if (ReferenceEquals(null, other))
+                return false;
+
             return string.Equals(ArchiveName, other.ArchiveName) && Equals(ArchiveColor, other.ArchiveColor) &&
-                   Equals(ArchiveDepth, other.ArchiveDepth) && Equals(RecordTime, other.RecordTime) && string.Equals(ArchiveDisplayName, other.ArchiveDisplayName);
+                   Equals(ArchiveDepth, other.ArchiveDepth) && Equals(RecordTime, other.RecordTime) && Equals(ArchiveBorder, other.ArchiveBorder) &&
+                   string.Equals(ArchiveDisplayName, other.ArchiveDisplayName);
         }
 
         public override bool Equals(object obj)
