@@ -52,7 +52,8 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl
         {
             // This mutates the struct in place, so calling it on a copy, such as a property result
             // or readonly field, has no lasting effect.
-            if (invert)
+            // A zero speed has no inverse and is copied as it is.
+            if (invert && playSpeed._velocityMultiplier != 0)
             {
                 _velocityMultiplier = (int)((playSpeed.IsPositive ? playSpeed._velocityDivider : uint.MaxValue * playSpeed._velocityDivider));
                 _velocityDivider = (uint)(playSpeed._velocityMultiplier * (playSpeed.IsPositive ? 1 : -1));
