@@ -92,7 +92,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
 			get
 			{
 				// A registered handler counts as enabling even if it leaves the request empty.
-				return ForceCatch || ToolTipRequested != null || !string.IsNullOrEmpty(Title);
+				return ForceCatch || ToolTipRequested != null || !string.IsNullOrEmpty(Title) || !string.IsNullOrEmpty(Text);
 			}
 		}
         public ToolTipInfo() {
