@@ -74,8 +74,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
 		public override bool Equals(object obj)
 		{
 			var other = obj as VideoRenderingStatistics;
-			// The cast to object gives a reference comparison. The overloaded operator calls
-			// Equals on its left operand and would fail when that is null.
+			// The cast to object gives a reference comparison.
 			return (object)other != null && Equals(other);
 		}
 
@@ -85,7 +84,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
 				HashCodeUtility.Hash(
 					HashCodeUtility.Hash(
 						HashCodeUtility.Hash(
-							HashCodeUtility.Hash(base.GetHashCode(), Bitrate),
+							HashCodeUtility.Hash(0, Bitrate),
 							ClientFps),
 						ServerFps),
 					ClientFrameSize),
@@ -94,12 +93,13 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame
 
 		public static bool operator == (VideoRenderingStatistics left, VideoRenderingStatistics right)
 		{
-			return left.Equals(right);
+			return ReferenceEquals(left, right) ||
+				((object)left != null && (object)right != null && left.Equals(right));
 		}
 
 		public static bool operator != (VideoRenderingStatistics left, VideoRenderingStatistics right)
 		{
-			return !left.Equals(right);
+			return !(left == right);
 		}
 
 		#endregion
