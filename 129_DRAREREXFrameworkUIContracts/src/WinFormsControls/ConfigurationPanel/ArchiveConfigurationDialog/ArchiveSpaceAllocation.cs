@@ -36,7 +36,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.Ar
 
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.GetHashForObjects(NodeSpaceInfo, Archives);
+			return NodeSpaceInfo == null ? 0 : NodeSpaceInfo.GetHashCode();
 		}
 	}
 }
