@@ -26,8 +26,9 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
             }
 
             // A macro, or two device groups, compare by a DisplayId parsed from the display name.
-            // When x is a macro this branch applies whatever y's type.
-            if (x.Type == DisplayableObjectType.Macro || (y.Type == DisplayableObjectType.DeviceGroup && 
+            // This branch applies only when both objects have the same one of these types.
+            if ((y.Type == DisplayableObjectType.Macro && x.Type == DisplayableObjectType.Macro) ||
+                (y.Type == DisplayableObjectType.DeviceGroup && 
                 x.Type == DisplayableObjectType.DeviceGroup))
             {
                 var idOfX = new DisplayId(x.DisplayName);
