@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel
 
 		public override int GetHashCode()
 		{
-			return HashCodeUtility.GetHashForObjects(Message, MessageType);
+			return HashCodeUtility.GetHashForObjects(Message == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(Message), MessageType);
 		}
 	}
 }
