@@ -416,10 +416,9 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
                     .ThenBy(acfaEvent => acfaEvent.Phase).ForEach(acfaEvent =>
                     {
                         Log.Trace($"State changed with for device {Identity.Name}. State args: id={acfaEvent.State.Id}, type={acfaEvent.State.Type}, phase={acfaEvent.Phase}, ts={acfaEvent.Timestamp}");
-                        // The cache is keyed by state Name (see SetState), yet the lookup uses the
-                        // event's state Id, so an existing entry is found only when a state's Id
-                        // and Name are equal.
-                        var existentState = _states.Lookup(acfaEvent.State.Id);
+                        // The cache is keyed by state Name (see SetState), so the lookup uses the
+                        // event's state Name.
+                        var existentState = _states.Lookup(acfaEvent.State.Name);
                         existentState
                             .IfHasValue(existent =>
                             {
