@@ -34,10 +34,9 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
         public async Task<Stream> GetIconAsync(CancellationToken token)
         {
-            // A cached stream is handed out as is to every caller, so all callers share the same
-            // stream and its position.
+            // The cached data is kept privately; every caller gets its own stream over a copy.
             if (_data != null)
-                return _data;
+                return new MemoryStream(((MemoryStream)_data).ToArray(), false);
 
             try
             {
@@ -50,7 +49,9 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
                 // the next call downloads again.
                 if (!token.IsCancellationRequested && icons.TryGetValue(_iconId, out var icon))
                 {
-                    _data = icon;
+                    var copy = new MemoryStream();
+                    await icon.CopyToAsync(copy).ConfigureAwait(false);
+                    _data = copy;
                 }
             }
             catch (Exception ex)
@@ -60,7 +61,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
                 Log.Error(ex, $"[AcfaDevice]: download icon for component = {_acfaComponent.Type}, InternalType = {_acfaComponent.InternalType.Name}");
             }
 
-            return _data;
+            return _data == null ? null : new MemoryStream(((MemoryStream)_data).ToArray(), false);
         }
 
         #endregion

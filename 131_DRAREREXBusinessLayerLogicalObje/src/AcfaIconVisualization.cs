@@ -36,14 +36,14 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
         }
 
 		/// <summary>
-		/// Downloads the icon once and keeps the stream, so later calls return the same instance.
+		/// Downloads the icon once and keeps its data; every call gets its own stream over a copy.
 		/// On failure, cancellation or a missing entry the result is null, and the next call
 		/// downloads again.
 		/// </summary>
 		public async Task<Stream> GetIconAsync(CancellationToken token)
 		{
 			if (_data is not null)
-				return _data;
+				return new MemoryStream(_data.ToArray(), false);
 
 			try
 			{
@@ -51,14 +51,18 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 				// A result that arrives after cancellation is not kept, so a cancelled call never
 				// fixes the icon for later callers.
 				if (!token.IsCancellationRequested && streams.TryGetValue(_image, out var data)) 
-					_data = data;
+				{
+					var copy = new MemoryStream();
+					await data.CopyToAsync(copy).ConfigureAwait(false);
+					_data = copy;
+				}
 			}
 			catch (Exception ex)
 			{
 				Log.Error(ex, $"Download icon for component={_acfaComponent.ComponentType}, InternalType={_acfaComponent.InternalType.Name}");
 			}
 
-			return _data;
+			return _data is null ? null : new MemoryStream(_data.ToArray(), false);
 		}
 
 		private readonly IRootContainer _root;
@@ -66,7 +70,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 		private readonly string _visualizationId;
 		private readonly string _image;
 		private readonly AcfaComponent _acfaComponent;
-		private Stream _data;
+		private MemoryStream _data;
 
 		private static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<AcfaIconVisualization>();
 	}
