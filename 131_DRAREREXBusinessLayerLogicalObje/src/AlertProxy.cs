@@ -40,7 +40,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
                 Initiator = InitiatorType switch
                 {
                     Alert.Types.EInitiatorType.AccessPoint => originalAlert.Initiator,
-                    Alert.Types.EInitiatorType.Macro => originalAlert.Macro.Macro?.FriendlyName ?? "",
+                    Alert.Types.EInitiatorType.Macro => originalAlert.Macro?.Macro?.FriendlyName ?? "",
                     _ => ""
                 };
                 ReasonMask = (AlertReasonMask)originalAlert.ReasonMask;
@@ -84,7 +84,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
         public Guid Id { get; }
         public string SourceAp => _originalAlert.Camera.AccessPoint;
-        public string SourceInitiator => _originalAlert.InitiatorType != Alert.Types.EInitiatorType.AccessPoint ? _originalAlert.Macro.Macro.Guid : _originalAlert.Camera.AccessPoint + "_" + Alert.Types.EInitiatorType.AccessPoint;
+        public string SourceInitiator => _originalAlert.InitiatorType != Alert.Types.EInitiatorType.AccessPoint ? _originalAlert.Macro?.Macro?.Guid : _originalAlert.Camera.AccessPoint + "_" + Alert.Types.EInitiatorType.AccessPoint;
         public EAlertPriority Priority => State.Priority;
         public AlertState State { get; private set; }
 
