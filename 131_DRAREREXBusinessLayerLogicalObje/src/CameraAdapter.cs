@@ -42,6 +42,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     private IAudioSourceAdapter _audioSourceAdapter;
     private readonly Lazy<ISecuredZoneProxy> _zone;
     private EventHandler _archiveRecordingStatusChanged;
+    private EventHandler _armStateChanged;
     private ulong? _archiveViewRestrictionsDepthHours;
 
     public CameraAdapter(ICamera camera, IRootContainer root)
@@ -68,8 +69,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
     public override event EventHandler ArmStateChanged
     {
-      add => Camera.ArmStateChanged += value;
-      remove => Camera.ArmStateChanged -= value;
+      add => _armStateChanged += value;
+      remove => _armStateChanged -= value;
     }
 
     protected override void OnArchiveRecordingStatusChanged()
@@ -85,6 +86,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
       Camera = Guard.ArgumentNotNull(camera, nameof (camera));
       Camera.IsActivatedChanged += camera_IsActivatedChanged;
       Camera.ArchiveChanged += camera_ArchiveChanged;
+      Camera.ArmStateChanged += camera_ArmStateChanged;
       // Moment-quest availability is recomputed on the next CanAccessToMomentQuest read.
       _canAccessToMomentQuest = false;
       // Remember whether an observer had already been started for the old camera. Only then are
@@ -105,11 +107,14 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
     private void camera_ArchiveChanged(object sender, EventArgs e) => OnArchiveChanged();
 
+    private void camera_ArmStateChanged(object sender, EventArgs e) => _armStateChanged?.Invoke(sender, e);
+
     private void unsubscribeFromCamera()
     {
       if (Camera == null)
         return;
       Camera.IsActivatedChanged -= camera_IsActivatedChanged;
+      Camera.ArmStateChanged -= camera_ArmStateChanged;
       _archiveBorders.Clear();
       Camera.Dispose();
     }

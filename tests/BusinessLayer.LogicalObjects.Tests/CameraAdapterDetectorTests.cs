@@ -45,5 +45,20 @@ namespace BusinessLayer.LogicalObjects.Tests
 
             Assert.That(adapter.HasSensorDetector(), Is.EqualTo(hasSensor));
         }
+
+        // Issue 52: a subscriber to the arm state hears the camera that replaced the first one.
+        [Test]
+        public void ArmStateChangeOfReplacingCameraReachesSubscriber()
+        {
+            var adapter = new CameraAdapter(new Mock<ICamera>().Object, new Mock<IRootContainer>().Object);
+            var heard = 0;
+            adapter.ArmStateChanged += (s, e) => heard++;
+            var camera = new Mock<ICamera>();
+            adapter.SetCamera(camera.Object);
+
+            camera.Raise(c => c.ArmStateChanged += null, System.EventArgs.Empty);
+
+            Assert.That(heard, Is.EqualTo(1));
+        }
     }
 }
