@@ -31,6 +31,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 		private readonly ICameraAdapter _cameraAdapter;
 		private readonly IBusinessLayerProvider _businessLayerProvider;
 		private string _telemetryName;
+		private bool _reloadRequested;
 
 		public TelemetryCapabilityCachingService(ICameraAdapter cameraAdapter)
 		{
@@ -175,8 +176,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 		{
 			bool isSupported;
 
-			// Modes are tried in this order and a later supported mode overwrites an earlier one
-			// for the same key.
+			// Modes are tried in this order and the first supported mode is kept for each key.
 			foreach (var mode in new[] { TelemetryParamMode.AbsoluteMode, TelemetryParamMode.RelMode, TelemetryParamMode.VecMode })
 			{
 				// Keys are copied so entries can be written while iterating.
@@ -189,7 +189,8 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 					{
 						lock (lock_object)
 						{
-							_supportedCapabilities[capability] = mode;
+							if (!_supportedCapabilities[capability].HasValue)
+								_supportedCapabilities[capability] = mode;
 						}
 					}
 				}
@@ -224,15 +225,24 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 				RunWorkerCompletedEventHandler workerCompleted = null;
 				workerCompleted = (s, e) =>
 				{
+					bool reload;
 					lock (lock_object)
 					{
 						// Set on completion whether the work finished, returned early or stopped
 						// on an error.
-						IsCapabilitiesLoaded = true;
+						reload = _reloadRequested;
+						_reloadRequested = false;
+						IsCapabilitiesLoaded = !reload;
 						IsCapabilitiesLoading = false;
 					}
 
-					onRaiseSupportedCapabilitiesChecked();
+					if (reload)
+					{
+						_activeTelemetry = null;
+						FillActiveTelemetry();
+					}
+					else
+						onRaiseSupportedCapabilitiesChecked();
 					((BackgroundWorker)s).RunWorkerCompleted -= workerCompleted;
 				};
 				workerThread.RunWorkerCompleted += workerCompleted;
@@ -305,13 +315,19 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 			var telemetry = e.Data as ITelemetry;
 			if (telemetry != null && _cameraAdapter.IsTelemetryExist(telemetry.Name))
 			{
+				bool isLoading;
 				lock (lock_object)
 				{
-					// Clears both flags so FillActiveTelemetry is not skipped and queries wait for
-					// a new load.
-					IsCapabilitiesLoading = false;
+					isLoading = IsCapabilitiesLoading;
+					if (isLoading)
+						_reloadRequested = true;
+					// Clears the loaded flag so queries wait for a new load; a load still running
+					// is started again when its worker completes.
 					IsCapabilitiesLoaded = false;
 				}
+
+				if (isLoading)
+					return;
 
 				_activeTelemetry = null;
 				FillActiveTelemetry();
