@@ -29,7 +29,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
         private bool _isDisposed;
         private readonly ISynchronizeInvoke _syncInvoke;
-        public static volatile int _loadingPresetsCommandId;
+        public volatile int _loadingPresetsCommandId;
         private readonly SimpleAsyncCommandSender<int> _recallPresetCommandSender;
 
         private readonly ICamera _camera;
