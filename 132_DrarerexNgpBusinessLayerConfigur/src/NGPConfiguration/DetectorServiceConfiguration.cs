@@ -66,6 +66,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
 
     public DetectorServiceConfigurationLatest(DetectorServiceConfigSettingsLatest settingsBaseCfg)
     {
+      version = VERSION;
       DetectorBaseCfg = settingsBaseCfg;
     }
   }
@@ -119,7 +120,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
     }
 
     /// <summary>
-    /// Period is not carried over by ToLatest, so after conversion it falls back to 0.
+    /// Period is carried over by ToLatest.
     /// </summary>
     private int _period = 0;
 
@@ -267,7 +268,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
   public class DetectorServiceConfigSettings_v14 : DetectorServiceConfigSettings_base
   {
     /// <summary>
-    /// Copies every field but Period and sets AdditionalSource to "-"; the parameter and visual
+    /// Copies every field and sets AdditionalSource to "-"; the parameter and visual
     /// element arrays are assigned, not cloned.
     /// </summary>
     public DetectorServiceConfigSettingsLatest ToLatest()
@@ -276,6 +277,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
       settingsLatest.Source = Source;
       settingsLatest.MediaOrigin = MediaOrigin;
       settingsLatest.EventChannel = EventChannel;
+      settingsLatest.Period = Period;
       settingsLatest.KeyframesOnly = KeyframesOnly;
       settingsLatest.Name = Name;
       settingsLatest.Enabled = Enabled;
@@ -479,7 +481,16 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.NGPConfiguration
       }
       // "" and "[]" are both saved as the "-" placeholder, so an empty array and an empty string
       // are stored the same way.
-      set { _value = (value == string.Empty || value == "[]") ? "-" : value; }
+      set
+      {
+        if (Type == typeEnum.BOOL && value != null &&
+            (string.Equals(value, bool.TrueString, StringComparison.OrdinalIgnoreCase) ||
+             string.Equals(value, bool.FalseString, StringComparison.OrdinalIgnoreCase)))
+        {
+          value = string.Equals(value, bool.TrueString, StringComparison.OrdinalIgnoreCase) ? "1" : "0";
+        }
+        _value = (value == string.Empty || value == "[]") ? "-" : value;
+      }
     }
 
 
