@@ -586,7 +586,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel
 			// The filter view is hosted on the root pane rather than this panel, so it can extend
 			// beyond the panel's bounds. hideEventFilterView removes it again.
 			GetRootPane().Controls.Add(_eventFilterView);
-			Point filterButtonPoint = this._filterButton.ClientPointToRoot(Location);
+			Point filterButtonPoint = this._filterButton.ClientPointToRoot(Point.Empty);
 			int maxLabelWith = _eventFilterView.MaxLabelWidth;
 			// The view opens to the left of the filter button. Its width is the widest label plus
 			// 30 pixels, and it is offset left by that same width.
