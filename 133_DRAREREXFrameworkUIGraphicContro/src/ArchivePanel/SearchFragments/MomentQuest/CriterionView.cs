@@ -196,6 +196,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ArchivePanel.SearchFragments.Mom
             set
             {
                 _addParameterButton.IsVisible = value;
+                updateHeight();
             }
         }
 
