@@ -103,7 +103,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.AreaZoomView
 
         private bool checkAreaBounds(Rectangle area)
         {
-            return area.Width >= MIN_AREA_WIDTH || !(area.Height < MIN_AREA_WIDTH);
+            return area.Width >= MIN_AREA_WIDTH && !(area.Height < MIN_AREA_WIDTH);
         }
 
         protected override void OnDraw(IGraphics graphics, ILayerSelector selector)
