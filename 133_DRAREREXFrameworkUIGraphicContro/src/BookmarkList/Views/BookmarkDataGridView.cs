@@ -64,6 +64,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 		private int _sortColumn = -1;
 		private readonly Dictionary<int, SortDirection> _sortDirections = new Dictionary<int, SortDirection>();
 		private readonly SerialDisposable _protectionDetailsDisposable = new SerialDisposable();
+		private readonly Dictionary<BookmarkProxy, SerialDisposable> _actionsSubscriptions = new Dictionary<BookmarkProxy, SerialDisposable>();
 
 		private readonly IGraphicControlsFactory _controlsFactory;
 		private readonly IBusinessLayerProvider _blProvider;
@@ -626,9 +627,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.BookmarkList.Views
 				buttons.Add(exportButton);
 			}
 
-			// Buttons are disabled while the bookmark is suspended. Each cell render adds a
-			// subscription to _cleanup, and it stays there until the widget is disposed.
-			_cleanup.Add(bookmark.Origin.IsSuspend.Subscribe(isSuspend => buttons.ForEach(b => b.IsEnabled = !isSuspend)));
+			// Buttons are disabled while the bookmark is suspended. Each cell render replaces the
+			// bookmark's previous subscription, and the last one is released with the widget.
+			if(!_actionsSubscriptions.TryGetValue(bookmark, out var subscription))
+			{
+				subscription = new SerialDisposable();
+				_actionsSubscriptions[bookmark] = subscription;
+				_cleanup.Add(subscription);
+			}
+			subscription.Disposable = bookmark.Origin.IsSuspend.Subscribe(isSuspend => buttons.ForEach(b => b.IsEnabled = !isSuspend));
 
 			cell.SetContent(buttons, isHeader);
 		}
