@@ -69,7 +69,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.DiscreteLever
             if (CheckIfPositionChangeEventIsRequired(e.Location))
             {
                 IsAnimationActive = true;
-                _lastPositionChangeTimeWatch.Start();
+                _lastPositionChangeTimeWatch.Restart();
             }
 
             UpdateCurrentDirectionByMouseLocation(e.Location);
