@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.ImageButton
 		{
 		}
 
-		protected override void OnMouseDoubleClick(ChainedMouseEventArgs e)
+		protected override void OnMouseClick(ChainedMouseEventArgs e)
 		{
 			// A disabled button raises nothing and leaves the event untouched.
 			if(!IsEnabled) return;
@@ -48,7 +48,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.ImageButton
 				}
 			}
 
-			base.OnMouseDoubleClick(e);
+			base.OnMouseClick(e);
 		}
 
 		public event EventHandler<ChainedMouseEventArgs> ImageMouseClick;
