@@ -26,9 +26,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer
             get { return _alignment; }
             set
             {
-                // Returning early when nothing changes also means a container built with Top keeps
-                // the bottom pair showing until Alignment is changed, because the constructor only
-                // sets the field.
+                // Returning early when nothing changes is safe because the constructor already
+                // shows the pair matching the initial alignment.
                 if (_alignment == value)
                     return;
                 _alignment = value;
@@ -118,6 +117,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Button.SlideButtonContainer
             _topButton = factory.CreateCompositeBackgroundButton(topButtonSkinId);
             _topButton.Layer = Layer;
             _topButton.IsVisible = false;
+            bool topAligned = (alignment == global::System.Windows.Forms.VisualStyles.VerticalAlignment.Top);
+            _button.IsVisible = _buttonMax.IsVisible = !topAligned;
+            _topButton.IsVisible = _topButtonMin.IsVisible = topAligned;
 
             Controls.Add(_buttonMax);
             Controls.Add(_button);
