@@ -403,7 +403,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
             }
             else
             {
-                _currentValue = time < MinValue ? 0 : time;
+                // While a single digit is still being typed (addZero false) it is kept as typed,
+                // so a leading zero can be entered; otherwise the value is held at MinValue.
+                _currentValue = time < MinValue && addZero ? MinValue : time;
             }
 
             // Pads to two digits unless addZero is false, e.g. 7 becomes "07".
