@@ -127,9 +127,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
                 return;
             }
 
-            // Only X is compared, and the increase half is tested first. A point that meets both
+            // Only Y is compared, and the increase half is tested first. A point that meets both
             // checks counts as increase; a point that meets neither changes nothing.
-            if (mouseLocation.X > _increaseImage.Bounds.Left)
+            if (mouseLocation.Y < _increaseImage.Bounds.Bottom)
             {// cursor points at up part of button
                 IsDirectionPositive = true;
                 // Shows the pressed image on mouse down and on moves while State has Hovered.
@@ -138,7 +138,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
                 // The other half goes back to normal, so only one half is highlighted.
                 _decreaseImage.Image = Style.DecreaseImageNormal;
             }
-            else if (mouseLocation.X < _decreaseImage.Bounds.Right)
+            else if (mouseLocation.Y > _decreaseImage.Bounds.Top)
             {//cursor points at bottom part of button
                 IsDirectionPositive = false;
                 _decreaseImage.Image = mousePressed || (!mouseReleased && (State & ButtonState.Hovered) == ButtonState.Hovered) ? Style.DecreaseImagePressed : Style.DecreaseImageHovered;
@@ -183,14 +183,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Calendar
         {
             // setImages uses the resulting image bounds to decide which half the pointer is over.
             _layout.SetConstraint(Edge.Left, _decreaseImage, 0, Edge.Left, this);
-            _layout.SetConstraint(Edge.Top, _decreaseImage, 0, Edge.Top, this);
-            _layout.SetConstraint(Edge.Bottom, _decreaseImage, 0, Edge.Vertical, this);
+            _layout.SetConstraint(Edge.Top, _decreaseImage, 0, Edge.Vertical, this);
+            _layout.SetConstraint(Edge.Bottom, _decreaseImage, 0, Edge.Bottom, this);
             _layout.SetConstraint(Edge.Right, _decreaseImage, 0, Edge.Right, this);
 
             _layout.SetConstraint(Edge.Left, _increaseImage, 0, Edge.Left, this);
             _layout.SetConstraint(Edge.Top, _increaseImage, 0, Edge.Top, this);
-            _layout.SetConstraint(Edge.Bottom, _increaseImage, 0, Edge.Bottom, this);
-            _layout.SetConstraint(Edge.Right, _increaseImage, 0, Edge.Vertical, this);
+            _layout.SetConstraint(Edge.Bottom, _increaseImage, 0, Edge.Vertical, this);
+            _layout.SetConstraint(Edge.Right, _increaseImage, 0, Edge.Right, this);
 
         }
 
