@@ -155,6 +155,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Container
 
         private void onContentHeigthChanged()
         {
+            if (_content == null)
+            {
+                return;
+            }
+
             // Width follows the panel's container width and height follows the content's preferred
             // height; only the height is driven by the content.
             Size newScrollPanelControlSize = new Size(_scrollPanel.ContainerWidth, _content.PrefferedHeight);
