@@ -47,8 +47,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
             new ConcurrentDictionary<int, IList<(TableCell cell, IGraphicControl control)>>();
 
         /// <summary>
-        /// Set by control add, remove and resize; the next GetTable call discards every cached
-        /// width.
+        /// Set by control add, remove and resize and by MaximumColumnCount; the next GetTable call
+        /// discards every cached width.
         /// </summary>
         private bool _isTableLayoutInvalidate = false;
 
@@ -125,6 +125,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
             {
                 Guard.ArgumentInRangeInclusive(value, "MaximumColumnCount", 1, int.MaxValue);
                 _maximumColumnCount = value;
+                _isTableLayoutInvalidate = true;
                 InvalidateLayout();
             }
         }
