@@ -651,6 +651,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
 			}
 
 			ScrollTo(0);
+			updateControlPanelSizeAndLocation();
 		}
 
 		protected void ScrollOnce(bool isScrollUp)
