@@ -184,7 +184,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 						size.Width = (int)Math.Round(aspectRatio * size.Height);
 					}
 				}
-				Rectangle imageBounds = LayoutUtils.CalculateImageRectangle(DesktopLayoutImageBounds, size, ImageLayoutType.Stretch, true);
+				Rectangle imageBounds = LayoutUtils.CalculateImageRectangle(new Rectangle(Point.Empty, DesktopLayoutImageBounds.Size), size, ImageLayoutType.Stretch, true);
 				drawBitmap(graphics, imageBounds);
 			}
 

@@ -127,7 +127,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
                 // is drawn in the resulting rectangle.
                 var resizedImagedSize = VideoHelper.CorrectVideoSize(VideoWallImageBounds.Size,
                     VideoHelper.GetAspectRatio(totalVideoWallBounds.Size));
-                var imageDrawingRectangle = LayoutUtils.CalculateImageRectangle(VideoWallImageBounds, resizedImagedSize,
+                var imageDrawingRectangle = LayoutUtils.CalculateImageRectangle(new Rectangle(Point.Empty, VideoWallImageBounds.Size), resizedImagedSize,
                     ImageLayoutType.Stretch, true);
 
                 drawBitmap(graphics, imageDrawingRectangle, totalVideoWallBounds);
