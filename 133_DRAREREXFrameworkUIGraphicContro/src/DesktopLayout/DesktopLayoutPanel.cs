@@ -117,6 +117,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
             // Disposes the old buttons before new ones are created, so repeated Set calls do not
             // pile up controls.
             clearWorkingArea();
+            SetFocus(_focusedButtonId != UndefinedSelectedButtonId);
             if (_videoWallDesktop != null)
             {
                 createVideoWallDesktopMonitorControls();
@@ -325,9 +326,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
             //Place Copy button onto a monitor control
             layout.SetConstraint(Edge.Left, copyButton, 3, Edge.Left, monitorControl);
             layout.SetConstraint(Edge.Right, copyButton, -3, Edge.Right, monitorControl);
-            // The vertical constraints are measured against the monitor's Left and Right edges.
-            layout.SetConstraint(Edge.Top, copyButton, 30, Edge.Left, monitorControl);
-            layout.SetConstraint(Edge.Bottom, copyButton, -30, Edge.Right, monitorControl);
+            // The vertical constraints are measured against the monitor's Top and Bottom edges.
+            layout.SetConstraint(Edge.Top, copyButton, 30, Edge.Top, monitorControl);
+            layout.SetConstraint(Edge.Bottom, copyButton, -30, Edge.Bottom, monitorControl);
 
             monitorControl.Layout = layout;
             monitorControl.Controls.Add(copyButton);
@@ -402,8 +403,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
         private ISimpleButton getFocusedButton()
         {
-            // Throws if the index is past the end of the list, for example after the buttons were
-            // rebuilt with fewer monitors.
+            // Throws if the index is past the end of the list, for example when focus is set while
+            // there are no buttons; a rebuild moves the focus back to the first button.
             return _focusedButtonId != UndefinedSelectedButtonId ? _monitorControls[_focusedButtonId] : null;
         }
 
