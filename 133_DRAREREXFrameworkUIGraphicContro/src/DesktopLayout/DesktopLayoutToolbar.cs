@@ -180,6 +180,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
                 return;
             }
 
+            if (_videoWallButton == SelectedButton)
+            {
+                SelectedButton = null;
+            }
+
             // The container, which is the button's parent, is removed, so that no empty widget
             // remains.
             Controls.Remove(_videoWallButton.Parent);
