@@ -149,14 +149,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				_springLayout.SetConstraint(Edge.Left, _availableDesktopLayoutsPanel, 0, Edge.Left, this);
 				_springLayout.SetConstraint(Edge.Bottom, _availableDesktopLayoutsPanel, 0, Edge.Bottom, this);
 				_springLayout.SetConstraint(Edge.Right, _availableDesktopLayoutsPanel, 0, Edge.Right, this);
-				// When the available panel is shown, the monitors panel's left edge is tied to the
+				// When the available panel is shown, the monitors panel's bottom edge is tied to the
 				// available panel's top.
-				_springLayout.SetConstraint(Edge.Left, _monitorsPanel, 0, Edge.Top, _availableDesktopLayoutsPanel);
+				_springLayout.SetConstraint(Edge.Left, _monitorsPanel, 0, Edge.Left, this);
+				_springLayout.SetConstraint(Edge.Bottom, _monitorsPanel, 0, Edge.Top, _availableDesktopLayoutsPanel);
 			}
 			else
 			{
 				base.Controls.Remove(_availableDesktopLayoutsPanel);
 				_springLayout.SetConstraint(Edge.Left, _monitorsPanel, 0, Edge.Left, this);
+				_springLayout.SetConstraint(Edge.Bottom, _monitorsPanel, 0, Edge.Bottom, this);
 			}
 			InvalidateLayout();
 		}
