@@ -21,8 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialer
 
         private Size _buttonsSize;
         /// <summary>
-        /// Never set in the constructor, so it stays Size.Empty, and Dialer.ExpandedHeight reports
-        /// 0 until DialerSize is assigned.
+        /// Set to DEFAULT_DIALER_SIZE in the constructor until DialerSize is assigned.
         /// </summary>
         private Size _dialerSize;
 
@@ -38,6 +37,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialer
             _horizontalButtonMargin = DEFAULT_HORIZONTAL_MARGIN;
             _verticalMargin = DEFAULT_VERTICAL_MARGIN;
             _buttonsSize = DEFAULT_BUTTONS_SIZE;
+            _dialerSize = DEFAULT_DIALER_SIZE;
         }
 
         public Size ButtonsSize
