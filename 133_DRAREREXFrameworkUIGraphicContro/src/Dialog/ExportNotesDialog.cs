@@ -340,6 +340,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             _supervisorLogin.Text = string.Empty;
             _supervisorPassword.Text = string.Empty;
             Notes = string.Empty;
+            IsPrintRequested = false;
             // The supervisor fields are visible only when confirmation by a supervisor was
             // requested at construction, and they are cleared on every show.
             _supervisorLogin.IsVisible = _supervisorPassword.IsVisible = _labelSupervisorLogin.IsVisible = _labelSupervisorPassword.IsVisible
