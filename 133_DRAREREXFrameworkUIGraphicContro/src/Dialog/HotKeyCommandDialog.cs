@@ -35,6 +35,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         private readonly Subject<UnitType> _focusRequested = new Subject<UnitType>();
 
         private CancellationTokenSource _cts;
+        private bool _isShown;
 
         public HotKeyCommandDialog(
             string skinId,
@@ -98,6 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
         public override void Show(IBaseRootPane rootPane, ContentAlignment alignment, Point location)
         {
             base.Show(rootPane, alignment, location);
+            _isShown = true;
             _focusRequested.OnNext(UnitType.Default);
         }
 
@@ -163,7 +165,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
                 _notes.ReleaseFocus();
 
                 // Each press creates a fresh source, replacing the earlier one without disposing
-                // it; Close and Dispose act only on the latest.
+                // it; OK stays disabled while the wait runs, so Close cancels this one.
                 _cts = new CancellationTokenSource();
 
                 await WaitForAsyncCompletion(_cts.Token);
@@ -175,6 +177,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             // Cancelling before the base close lets the awaited wait end with
             // OperationCanceledException, which ApplyButtonClicked swallows.
             _cts?.Cancel();
+            _isShown = false;
             base.Close();
         }
 
@@ -234,15 +237,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 
         /// <summary>
         /// This handler receives commands for the whole application while the dialog exists,
-        /// including when it is hidden. Select behaves like OK and Cancel closes it; other commands
-        /// are ignored.
+        /// including when it is hidden. Select behaves like OK while the dialog is shown and OK is
+        /// enabled, and Cancel closes it; other commands are ignored.
         /// </summary>
         private void hotKeysInputManagerOnCommandExecuteRequest(object sender, HotKeyCommandEventArgs e)
         {
             var command = e.Command;
             switch (command)
             {
-                case SelectGlobal _:
+                case SelectGlobal _ when _isShown && ApplyButton.IsEnabled:
                     ApplyButtonClicked();
                     break;
                 case CancelGlobal _:
