@@ -226,6 +226,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
         /// </summary>
         protected override void OnMouseClick(ChainedMouseEventArgs e)
         {
+            _mouseDragIndex = CurrentValue;
             processMouseActivity(e.Location);
             e.Trapped = true;
             base.OnMouseClick(e);
@@ -236,6 +237,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DigitalZoom
             if (e.Button == MouseButtons.Left)
             {
                 _lastMouseDown = _slider.ClientPointToParent(e.Location);
+                _mouseDragIndex = CurrentValue;
                 _slider.Capture = true;
             }
         }
