@@ -308,10 +308,6 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				var bookmarkListView = View.ShowBookmarkListView();
 
 				bookmarkListView.Bind(_bookmarkListDataSource);
-
-				bookmarkListView.ShowArchive += bookmarkListView_ShowArchive;
-				bookmarkListView.SwitchObjectTreePanelVisibility += bookmarkListView_SwitchObjectTreePanelVisibility;
-				bookmarkListView.Close += bookmarkListView_Close;
 			}
 			else
 			{
@@ -322,14 +318,14 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 				setSelectedCamerasForCurrentLayout();
 				View.ShowBookmarkListView();
-
-				View.BookmarkListView.ShowArchive -= bookmarkListView_ShowArchive;
-				View.BookmarkListView.SwitchObjectTreePanelVisibility -= bookmarkListView_SwitchObjectTreePanelVisibility;
-				View.BookmarkListView.Close -= bookmarkListView_Close;
-				View.BookmarkListView.ShowArchive += bookmarkListView_ShowArchive;
-				View.BookmarkListView.SwitchObjectTreePanelVisibility += bookmarkListView_SwitchObjectTreePanelVisibility;
-				View.BookmarkListView.Close += bookmarkListView_Close;
 			}
+
+			View.BookmarkListView.ShowArchive -= bookmarkListView_ShowArchive;
+			View.BookmarkListView.SwitchObjectTreePanelVisibility -= bookmarkListView_SwitchObjectTreePanelVisibility;
+			View.BookmarkListView.Close -= bookmarkListView_Close;
+			View.BookmarkListView.ShowArchive += bookmarkListView_ShowArchive;
+			View.BookmarkListView.SwitchObjectTreePanelVisibility += bookmarkListView_SwitchObjectTreePanelVisibility;
+			View.BookmarkListView.Close += bookmarkListView_Close;
 
 			View.MonitorZoomController.SideToolbarManager.Show(SidePanelsType.LeftPanel);
 		}
