@@ -85,7 +85,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.DropDownMenu
 
         public void Clear()
         {
+            var items = Items;
             Controls.Clear();
+            foreach (IMenuItem item in items)
+            {
+                item.Dispose();
+            }
             _layout.DiscardConstraints();
         }
 
