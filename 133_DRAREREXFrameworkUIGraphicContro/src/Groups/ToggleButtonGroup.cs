@@ -61,6 +61,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Groups
                 // buttons.
                 if (_selectedButton != value)
                 {
+                    _selectedButton = value;
                     if (value != null)
                     {
                         // The new button is switched on before the others are cleared; each change
@@ -75,7 +76,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.Groups
                         .Where(b => b != value)
                         .ForEach(b => b.IsToggleOn = false);
 
-                    _selectedButton = value;
                     onSelectedChanged();
                     // The tag event is also raised here, so a change through SelectedTag raises it
                     // twice.
@@ -97,9 +97,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Groups
             get { return Selected == null ? null : Selected.Tag; }
             set
             {
-                // Tags are compared by reference, so a boxed value type never equals the stored
+                // Tags are compared by value equality, so a boxed value type matches an equal stored
                 // tag.
-                if (SelectedTag != value)
+                if (!Equals(SelectedTag, value))
                 {
                     if (value == null)
                     {
@@ -111,7 +111,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Groups
                         // instead of leaving the old one.
                         Selected = Items
                             .OfType<IToggleButton>()                            
-                            .FirstOrDefault(b => b.Tag == value);
+                            .FirstOrDefault(b => Equals(b.Tag, value));
                     }
 
                     onSelectedTagChanged();
