@@ -102,6 +102,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ImageBox
 
             // The bitmap is copied because LoadImage registers it as owned and it may be released
             // later, while the returned wrapper may be shared.
+            _resourceName = null;
             LoadImage(new Bitmap(bitmapWrapper.Bitmap), getUniqueKey(resourceName, size, color));
         }
 
@@ -129,7 +130,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ImageBox
         {
             base.OnSizeChanged();
             // Only SVGs loaded through the client-size overload are reloaded here; the
-            // explicit-size overload never sets _resourceName.
+            // explicit-size overload clears _resourceName.
             if (!_resourceName.IsNullOrEmpty())
             {
                 LoadImage(_resourceName, _svgColor);
