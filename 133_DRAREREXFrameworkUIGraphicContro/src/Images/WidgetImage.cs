@@ -21,7 +21,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Images
 
         protected WidgetImageWrapper Wrapper { get; set; }
 
-        protected IReadOnlyList<ICompositeImage> Images => Wrapper.Images;
+        protected IReadOnlyList<ICompositeImage> Images => Wrapper?.Images ?? global::System.Array.Empty<CompositeImage>();
 
         private Color _color = Color.White;
 
