@@ -394,12 +394,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Label
 
         private string fitLongWordToMultilineString(string longWord, string destinationText)
         {
-            // With zero width no split point can be found, so the word is appended whole.
-            if (Width == 0)
+            // Lines run along the height when turned 90 or 270 degrees, as in getTextFor.
+            int containerSize = RotateType == RotateType.Rotate90 || RotateType == RotateType.Rotate270 ? Height : Width;
+            // With zero line length no split point can be found, so the word is appended whole.
+            if (containerSize == 0)
                 return destinationText + longWord;
 
             int requiredWidth = GetRequiredWidth(destinationText + longWord);
-            if (requiredWidth <= Width)
+            if (requiredWidth <= containerSize)
                 return destinationText + longWord;
 
             int requiredWidthForWord = 0;
@@ -407,7 +409,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Label
             // Characters are counted from the end until the remaining line fits. Example: width
             // 50, "abcdef" measuring 70 and each character 10: two characters come off, so "abcd"
             // stays and "ef" moves to the next line.
-            while (requiredWidth - requiredWidthForWord >= Width)
+            while (requiredWidth - requiredWidthForWord >= containerSize)
             {
                 requiredWidthForWord += GetRequiredWidth(longWord[longWord.Length - 1 - position].ToString());
                 position++;
