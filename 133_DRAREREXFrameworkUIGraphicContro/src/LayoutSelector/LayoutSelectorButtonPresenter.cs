@@ -289,13 +289,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
             // live and archive.
             _modeLive.SetCheck(!live && !bookmarkList);
             _modeArch.SetCheck(!arch && !bookmarkList);
-            // Unlike search, the bookmark button is not null-checked here or in the hotkey
-            // handler, although the constructor allows a null one.
-            _modeBookmarkList.SetCheck(bookmarkList);
+            // Like search, the bookmark button may be null, because the constructor allows a
+            // null one.
+            _modeBookmarkList?.SetCheck(bookmarkList);
 
             // The live, archive and bookmark buttons share one visibility rule: they appear only
             // when archive switching is allowed at all and the view is live or archive.
-            _modeLive.IsVisible = _modeArch.IsVisible = _modeBookmarkList.IsVisible = archiveSwitchLimit > 0 && (live || arch);
+            var topButtonsVisible = archiveSwitchLimit > 0 && (live || arch);
+            _modeLive.IsVisible = _modeArch.IsVisible = topButtonsVisible;
+            if (_modeBookmarkList != null)
+            {
+                _modeBookmarkList.IsVisible = topButtonsVisible;
+            }
             if (_modeSearch != null)
             {
                 _modeSearch.SetCheck(!search && !bookmarkList);
@@ -593,7 +598,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
                                     && _isChangingLayoutsAllowed && !_isLayoutEditing && !_isMapEditing && !_isDeleteMode;
             _createMapItem.IsVisible = _isMapEditing && !_isDeleteMode;
             _deleteMapItem.IsVisible = _isMapEditing && _isDeleteMapItemVisible && !_isDeleteMode;
-            _layoutPagingItem.ForEach(o => o.IsVisible = _isMoreThanOneLayoutExist && !_isLayoutEditing);
             // The create-listing item is shown only in delete mode, where slideshows are edited
             // together with layouts.
             _createLayoutPagingItem.IsVisible = _isDeleteMode;
@@ -610,6 +614,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
                 fillSlideShowPopupMenu();
                 _slideShowNeedUpdate = false;
             }
+            _layoutPagingItem.ForEach(o => o.IsVisible = _isMoreThanOneLayoutExist && !_isLayoutEditing);
 
             // The alarm template layout cannot be shared, started for alarm, switched to alarm
             // mode or have its cells freed.
@@ -1152,7 +1157,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
             }
             else if (hotKey is Framework.Joystick.HotKeyComands.GlobalCommands.Common.OpenBookmarksList)
             {
-                _modeBookmarkList.PerformClick();
+                _modeBookmarkList?.PerformClick();
             }
         }
 
