@@ -275,10 +275,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
 
         public void InitLayoutThumbnails(IList<KeyValuePair<ILayout, bool /*isShared*/>> layouts, bool onlyCamerasUpdated)
         {
-            // The backing field is reset directly, not through the setter. No thumbnail gets
-            // IsSelected = false here, and the full rebuild below disposes the old thumbnails
-            // anyway.
-            _selectedLayoutId = UNDEFINED_SELECTED_LAYOUT_ID;
+            // The selection is reset through the setter, so the previously selected thumbnail
+            // gets IsSelected = false even when the thumbnails are kept.
+            SelectedLayoutId = UNDEFINED_SELECTED_LAYOUT_ID;
 
             var plainLayouts = layouts.Select(o => o.Key).ToList();
 
