@@ -25,9 +25,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
             if (other == null)
                 return false;
 
-            // TextEditorMargin is not part of the comparison, so two styles that differ only in
-            // that margin count as equal.
+            // TextEditorMargin is part of the comparison, so two styles that differ only in
+            // that margin count as different.
             if (other.GridLineColor != GridLineColor ||
+                other.TextEditorMargin != TextEditorMargin ||
                 other.LayoutGridBounds != LayoutGridBounds ||
                 other.LayoutImage != LayoutImage ||
                 other.MapAndLayoutViewModeImage != MapAndLayoutViewModeImage)
