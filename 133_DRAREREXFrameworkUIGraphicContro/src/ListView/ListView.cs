@@ -466,12 +466,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ListView
             {
                 return 0;
             }
-            // When all rows fit, topOffsetMinValue is positive, so the first check has already
-            // returned 0 for any positive value. In that case only values between
-            // topOffsetMinValue and 0 can come out here.
+            // When all rows fit, topOffsetMinValue is positive, so any value below it is clamped
+            // to 0 rather than to that positive minimum.
             if (scrollLimit < topOffsetMinValue)
             {
-                return topOffsetMinValue;
+                return Math.Min(topOffsetMinValue, 0);
             }
             return scrollLimit;
         }
