@@ -300,9 +300,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.ListView
     protected override void OnClientSizeChanged()
     {
       base.OnClientSizeChanged();
-      // Span of the visible index range in pixels; when it falls short of Height the offset is
+      // Height covered by rows from the top edge down; when it falls short of Height the offset is
       // moved toward 0, and the TopOffset setter caps it there.
-      var totalRowsIsNotFilled = (BottomVisibleRowIndex - TopVisibleRowIndex) * RowHeight;
+      var totalRowsIsNotFilled = TotalRowsHeight + TopOffset;
       if (totalRowsIsNotFilled < Height)
       {
         var topInvisibleOffset = Height - totalRowsIsNotFilled;
