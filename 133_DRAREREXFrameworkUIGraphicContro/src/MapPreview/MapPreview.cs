@@ -361,7 +361,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapPreview
 		private IReadOnlyCollection<float> createZoomSteps()
 		{
 			// Equal min and max give no steps.
-			if (MinZoom == MaxZoom || MinZoom == int.MinValue && MinZoom == int.MaxValue)
+			if (MinZoom == MaxZoom || MinZoom == int.MinValue && MaxZoom == int.MaxValue)
 			{
 				return Array.Empty<float>();
 			}
