@@ -502,7 +502,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
                         break;
                     }
 
-                    ++applied;
+                    --applied;
                 }
             }
 
