@@ -203,8 +203,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
             {
                 return _tabPanel.GetVisibleIndexes().Last();
             }
-            // If no width range contains the position, i ends at the tab count and offset at the
-            // total width; callers must handle an index one past the end.
+            // If no width range contains the position, the last index is returned with offset at
+            // the left edge of the last tab.
             int i;
             for (i = 0; i < _tabsWidth.Count; i++)
             {
@@ -213,6 +213,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.MapToolbar
                     break;
                 }
                 offset += _tabsWidth[i];
+            }
+
+            if (i == _tabsWidth.Count && i > 0)
+            {
+                i--;
+                offset -= _tabsWidth[i];
             }
 
             return i;
