@@ -107,7 +107,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.MonitorConfiguration
         {
             // A resize rebuilds the bitmap from the stored configuration, because the bitmap is
             // sized to the client area and would otherwise keep its old dimensions.
-            SetMonitorConfiguration(_configuration, _totalAspectRatio);
+            if (_configuration != null)
+            {
+                SetMonitorConfiguration(_configuration, _totalAspectRatio);
+            }
 
             base.OnClientSizeChanged();
         }
