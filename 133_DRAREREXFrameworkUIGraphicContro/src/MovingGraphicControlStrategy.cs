@@ -74,6 +74,11 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		public void RemoveElement(IMovableGraphicControl control)
 		{
 			_elements.Remove(control);
+			if (isDockedControl(control))
+			{
+				_dockContainer.RemoveControl(control);
+				onDockContainerResizeRequested();
+			}
 			_view.Controls.Remove(control);
 		}
 
