@@ -13,6 +13,7 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Threading;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 
@@ -166,6 +167,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 		private void initComponent(IComponentAdapter component)
 		{
 			this.Component = component;
+			var uiContext = SynchronizationContext.Current;
 			_onComponentChanged = new Subject<Unit>();
 			Cleanup.Add(_onComponentChanged);
 			// Throttle collapses bursts of change events into one refresh 500 ms after the last
@@ -173,7 +175,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
 			Cleanup.Add(_onComponentChanged.Throttle(TimeSpan.FromMilliseconds(WAIT_MILLISECONDS))
 				.Subscribe(_ =>
 				{
-					onComponentChanged();
+					if (uiContext != null)
+					{
+						uiContext.Post(__ => onComponentChanged(), null);
+					}
+					else
+					{
+						onComponentChanged();
+					}
 				}));
 			this.Component.IsActivatedChanged += component_IsComponentChanged;
 			this.Component.ComponentChanged += component_IsComponentChanged;
