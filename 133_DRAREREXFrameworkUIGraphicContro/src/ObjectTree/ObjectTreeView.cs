@@ -1629,9 +1629,18 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             _editingTreeItem = null;
 
             // Empty or unchanged names are ignored.
-            if (!string.IsNullOrEmpty(e.Data) && e.Data != layout.DisplayName)
+            var newName = e.Data;
+            var nameParts = LayoutSorter.GetHierarchyParts(layout.DisplayName);
+            if (!string.IsNullOrEmpty(e.Data) && nameParts.Length > 1)
             {
-                _layoutManager.RenameLayout(layout.LayoutGuid, e.Data);
+                var leafIndex = layout.DisplayName.LastIndexOf(nameParts.Last(), StringComparison.Ordinal);
+                if (leafIndex >= 0)
+                    newName = layout.DisplayName.Substring(0, leafIndex) + e.Data;
+            }
+
+            if (!string.IsNullOrEmpty(e.Data) && newName != layout.DisplayName)
+            {
+                _layoutManager.RenameLayout(layout.LayoutGuid, newName);
                 treeItem.Text = e.Data;
             }
         }
