@@ -81,9 +81,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
             if (hasChildren)
                 build(children, match ? null : filter, node.Items, level + 1);
 
-            // Visible if it matches or has children; a description marked ChildrenRequired also
+            // Visible if it matches or has visible children; a description marked ChildrenRequired also
             // stays hidden when it has no children, so empty groups vanish.
-            node.IsVisible = (match || node.Items.Any()) && (hasChildren || !description.ChildrenRequired);
+            node.IsVisible = (match || node.Items.OfType<TreeItemDescription>().Any(item => item.IsVisible)) && (hasChildren || !description.ChildrenRequired);
 
             nodes.Add(node);
         }
