@@ -62,7 +62,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
     private readonly IObjectTreeTabPanel _tabPanel;
     private readonly ItemTree _tree;
     private readonly ToggleButton.IToggleButton _openCameraOnTempLayoutOnClickButton;
-    private readonly IUIOptions _uiOptions;
+    private IUIOptions _uiOptions;
     private IConfigurationManager _configurationManager;
     private IFolder _folder;
     private UniversalControls.TreeItem _prevSelected;
@@ -1130,6 +1130,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
       // otherwise changes from the new root would be missed.
       _configurationManager.ConfigurationChanged -= ConfigurationManager_ConfigurationChanged;
       _configurationManager = _businessLayerProvider.MainConfigurationManager;
+      _uiOptions = _configurationManager.UIOptions;
       _configurationManager.ConfigurationChanged += ConfigurationManager_ConfigurationChanged;
       onConfigurationChanged();
     }
