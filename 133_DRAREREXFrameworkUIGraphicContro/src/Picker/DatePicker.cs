@@ -14,6 +14,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 	/// </summary>
 	public class DatePicker : AbstractPicker<DateTime>, IDatePicker
 	{
+		private bool partsAdded;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="DatePicker"/> class.
 		/// </summary>
@@ -69,6 +71,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 		/// </summary>
 		protected override void OnSkinApplied()
 		{
+			if (partsAdded)
+			{
+				base.OnSkinApplied();
+				return;
+			}
+
+			partsAdded = true;
+
 			// Parts are added in the order the localized format lists them, so the picker layout
 			// follows the culture's day, month and year order.
 			var formattingParsingResult = DateTimeFormatParser.Parse(StringResources.Global_DateFormat);

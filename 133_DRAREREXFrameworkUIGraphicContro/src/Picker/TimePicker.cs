@@ -19,6 +19,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 		private int _hourWidth;
 		private int _minuteWidth;
 		private int _secondWidth;
+		private bool _partsAdded;
 
 		#endregion
 
@@ -57,6 +58,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 
 		protected override void OnSkinApplied()
 		{
+			if (_partsAdded)
+			{
+				base.OnSkinApplied();
+				return;
+			}
+
+			_partsAdded = true;
+
 			// Parts are added in pattern order, so a culture whose pattern lists hours first gets
 			// the hour part first.
 			var formattingList = DateTimeFormatParser.Parse(CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern);
