@@ -57,8 +57,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker.PickerParts
         public const string DIGIT_FORMAT = "00";
         /// <summary>
         /// Holds the value being edited. The ValueContainer setter also subscribes to its
-        /// ValueChanged event, but the constructor assigns this field directly, so changes to the
-        /// initial container do not refresh the label on their own.
+        /// ValueChanged event, and the constructor subscribes to the initial container itself.
         /// </summary>
         private ValueContainer<T> _valueContainer;
         private ILabel _valueLabel;
@@ -83,8 +82,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker.PickerParts
         /// <param name="valueLabel">Value label.</param>
         protected AbstractPickerPart(ValueContainer<T> valueContainer, string skinId, IGraphicControlRenderer controlRenderer, IGraphicControlsFactory controlsFactory, ICompositeBackgroundButton increaseButton, ICompositeBackgroundButton decreaseButton, ILabel valueLabel) : base(skinId, controlRenderer, controlsFactory.LayerFactory)
         {
-            // This assignment bypasses the ValueContainer setter, so no ValueChanged handler is
-            // attached for the container passed in here.
+            // This assignment bypasses the ValueContainer setter, so the ValueChanged handler for
+            // the container passed in here is attached below, once the label exists.
             _valueContainer = Guard.ArgumentNotNull(valueContainer, "valueContainer");
             _scroller = new Scroller();
             _scroller.IncreaseOrDecreaseCurrentValue += scroller_IncreaseOrDecreaseCurrentValue;
@@ -100,6 +99,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker.PickerParts
             // This shows the initial value. It calls the abstract GetStringValue before any
             // derived constructor body has run.
             updateValueText();
+            _valueContainer.ValueChanged += value_ValueChanged;
             // This subscription is held until Dispose. Without the removal there, the global event
             // source would keep the part alive.
             _globalEvents = ServiceLocator.GetInstance<IGlobalEvents>();
