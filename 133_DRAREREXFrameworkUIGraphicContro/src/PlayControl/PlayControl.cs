@@ -355,12 +355,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.PlayControl
         [SuppressMessage("Microsoft.Design", "CA1062")]
         public override bool ProcessKeyDown(KeyEventArgs e)
         {
-            // Returning true even when invisible or unfocused tells the caller the key was
-            // handled, so the key is not passed on from here.
+            // Returning false when invisible or unfocused tells the caller the key was not
+            // handled, so the key is passed on from here.
             if (!IsVisible || !GetRootPane().ContainsFocus)
             {
                 // ignore handling keys if we are invisible or not focused with popup window.
-                return true;
+                return false;
             }
             switch (e.KeyCode)
             {
@@ -421,7 +421,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PlayControl
                     }
                 default:
                     {
-                        return true;
+                        return false;
                     }
             }
 
@@ -534,8 +534,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.PlayControl
             var x = _state.GetPosition(_playPosition) - Style.PlayButtonSize.Width / 2;
             var y = SliderImage.Location.Y + (SliderImage.Height - Style.PlayButtonSize.Height) / 2;
 
-            // The button is moved only when its X changes. A Y change alone does not relocate it.
-            if (x != PlayButton.Location.X)
+            // The button is moved only when its X or Y changes.
+            if (x != PlayButton.Location.X || y != PlayButton.Location.Y)
             {
                 PlayButton.Location = new Point(x, y);
             }
@@ -582,7 +582,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PlayControl
             // Stepping a frame first forces pause, so the step is not mixed with ongoing playback.
             if (!_currentSpeed.IsPause)
             {
-                _currentSpeed.SwitchPause();
+                switchToPauseCurrentSpeed();
             }
             onNextFrameRequested();
         }
@@ -591,7 +591,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PlayControl
         {
             if (!_currentSpeed.IsPause)
             {
-                _currentSpeed.SwitchPause();
+                switchToPauseCurrentSpeed();
             }
             onPreviousFrameRequested();
         }
