@@ -61,7 +61,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
         public void AddNewPreset(int minPresetValue, int maxPresetValue, int defaultPresetNumber)
         {
             // Set before the body opens its editor, so the later save is reported as an addition.
-            _isNewPresetEditing = true;
+            _isNewPresetEditing = _listViewBody.ViewMode == PresetListViewMode.ListOfPreset;
             _listViewBody.AddNewPreset(minPresetValue, maxPresetValue, defaultPresetNumber);
         }
 
