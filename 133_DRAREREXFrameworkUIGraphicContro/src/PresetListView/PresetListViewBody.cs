@@ -133,6 +133,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
         {
             if (!IsDisposed)
             {
+                _globalEvents.GlobalMouseDown -= globalEvent_GlobalMouseDown;
                 if (_editControl != null)
                 {
                     _editControl.Dispose();
