@@ -26,6 +26,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PresetListView
             _tourTimeTextBox.AutoSize = true;
             // KeyUp is used, so save or cancel fires when the key is released.
             _tourTimeTextBox.KeyUp += textBox_KeyUp;
+            _tourSpeedTextBox.KeyUp += textBox_KeyUp;
 
             _presetNameComboBox.AutoSize = true;
             _presetNameComboBox.KeyUp += textBox_KeyUp;
