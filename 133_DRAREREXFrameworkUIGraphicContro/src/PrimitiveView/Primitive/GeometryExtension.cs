@@ -38,18 +38,27 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 
         private static bool pointBelongToSegmentRectangle(Segment segment, IVideoFrameDrawingArea drawingArea, PointF point, float precision)
         {
-            // In simple drawing mode the rectangle test works on the raw relative coordinates, so
-            // precision is compared against relative units here, not against pixels.
+            // In simple drawing mode the rectangle test works on the raw relative coordinates,
+            // scaled to video pixels so that precision is compared against pixels.
             if (drawingArea.IsSimpleDetectorsDrawing)
             {
-                return pointBelongToRectangleSimple(point, segment.First, segment.Second, precision);
+                var size = drawingArea.GetVideoSize();
+                return pointBelongToRectangleSimple(
+                    new PointF(point.X * size.Width, point.Y * size.Height),
+                    new PointF(segment.First.X * size.Width, segment.First.Y * size.Height),
+                    new PointF(segment.Second.X * size.Width, segment.Second.Y * size.Height),
+                    precision);
             }
             //first, second and point should be checked in delta zoom
             var videoSize = drawingArea.GetVideoSize();
             var absolutePoint = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, point);
             var absoluteFirst = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, segment.First);
             var absoluteSecond = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, segment.Second);
-            return pointBelongToRectangleSimple(absolutePoint, absoluteFirst, absoluteSecond, precision);
+            return pointBelongToRectangleSimple(
+                new PointF(absolutePoint.X * videoSize.Width, absolutePoint.Y * videoSize.Height),
+                new PointF(absoluteFirst.X * videoSize.Width, absoluteFirst.Y * videoSize.Height),
+                new PointF(absoluteSecond.X * videoSize.Width, absoluteSecond.Y * videoSize.Height),
+                precision);
         }
 
         /// <summary>
