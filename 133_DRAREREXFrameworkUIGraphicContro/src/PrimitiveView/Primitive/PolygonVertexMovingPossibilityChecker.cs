@@ -48,9 +48,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 
             var allSegmentVertexIndexes = getAllSegmentVertexIndexes(vertexArray, isCompleted);
 
-            // The comparison is between index pairs and a PointF, so it never matches; for the
-            // last vertex this always returns true before the intersection test.
-            if (nextSegmentIndex == 0 && !allSegmentVertexIndexes.Any(seg => seg.Second.Equals(points[0])))
+            // For the last vertex of an open outline there is no closing edge, so no replacing
+            // segment is created and nothing needs testing.
+            if (nextSegmentIndex == 0 && !allSegmentVertexIndexes.Any(seg => seg.First == 0 && seg.Second == removedVertexIndex))
                 return true;
             
             var tempSegment = createSegment(getVertexBy(prevSegmentIndex, vertexArray), getVertexBy(nextSegmentIndex, vertexArray));
@@ -103,9 +103,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
          */
         public bool CanCreateVertexTo(int selectedVertexIndex, PointF newVertexPosition, PointF[] vertexArray, bool isCompleted)
         {
-            // The count here is the one before insertion, so an array at exactly the maximum still
-            // accepts one more vertex.
-            if (vertexArray.Length > _maxVertexCount)
+            // The count here is the one before insertion, so an array already at the maximum
+            // accepts no more vertices.
+            if (vertexArray.Length >= _maxVertexCount)
                 return false;
 
             // Only the edge from the previous vertex to the new point is tested; the edge to the
