@@ -179,7 +179,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.Pseudo3DControl
         {
             if (Capture)
             {
-                _currentMousePositioningError = calculateMousePositioningError(e);
                 setSliceIndex(e);
             }
 
