@@ -108,6 +108,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.RollupPanel
 
             _globalEvents.GlobalMouseUp -= globalEvents_GlobalMouseUp;
             _globalEvents.GlobalMouseMove -= globalEvents_GlobalMouseMove;
+            unsubscribeFromGlobalEvents();
         }
 
         #endregion
