@@ -229,9 +229,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollContainer
 
         private void setScrollingButtonEnable()
         {
-            // Compares with the full Width rather than innerSpace, so content a little wider than
-            // innerSpace but not wider than Width gets no scrolling and its offset is reset to 0.
-            if (_content.Width <= Width)
+            // Content that fits between the buttons needs no scrolling, so its offset is reset to 0.
+            if (_content.Width <= innerSpace)
             {
                 _contentSpring.SetPreferredValue(0);
                 _leftButton.IsEnabled = false;
