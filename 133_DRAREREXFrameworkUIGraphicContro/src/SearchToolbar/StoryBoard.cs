@@ -270,6 +270,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchToolbar
         thumbnail.DeleteButtonClicked -= searchFragmentThumbnail_DeleteButtonClicked;
         _panelResult.Remove(thumbnail);
         ResultCameras.Remove(thumbnail);
+        if (thumbnail.Texture != null)
+        {
+          TextureManager.Remove(thumbnail.Texture);
+        }
+        thumbnail.Dispose();
         ResultCamerasChanged.Call(this);
         // IsAnyThumbnailChanged is raised only when the last saved clip is gone; a selection
         // preview may still be present then.
