@@ -72,7 +72,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ShareLayoutDialog
 			// Disposing the previous token makes any Bind still looping inside DoEvents stop after
 			// its current item.
 			_cancellation?.Dispose();
-			_cancellation = new CancellationDisposable();
+			var cancellation = new CancellationDisposable();
+			_cancellation = cancellation;
 
 			int i = 0;
 			// All of the shared roles.
@@ -100,7 +101,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ShareLayoutDialog
 
 				// Checked after each item, so at least one item is added before cancellation is
 				// noticed.
-				if (_cancellation.IsDisposed)
+				if (cancellation.IsDisposed)
 				{
 					break;
 				}
