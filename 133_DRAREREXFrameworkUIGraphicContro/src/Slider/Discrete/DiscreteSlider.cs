@@ -229,8 +229,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.Discrete
 
         private void updateZoomButton()
         {
-            _zoomOutButton.IsEnabled =  DiscreteValue < MinValue;
-            _zoomInButton.IsEnabled = DiscreteValue > MaxValue;
+            _zoomOutButton.IsEnabled =  DiscreteValue < Math.Max(MinValue, MaxValue);
+            _zoomInButton.IsEnabled = DiscreteValue > Math.Min(MinValue, MaxValue);
         }
 
         private bool isReverse
