@@ -185,6 +185,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
             this.MinimumValue = min;
             this.MaximumValue = max;
             this.DefaultValue = defaultValue;
+            _currentValue = defaultValue;
         }
 
         /// <summary>
@@ -233,9 +234,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
             // values are copied.
             SetLayoutConstraints();
 
-            // Resetting after sizing places the knob using the new work-part width; a reset before
+            // Updating after sizing places the knob using the new work-part width; an update before
             // would use stale geometry.
-            Reset();
+            UpdateView();
 
             base.OnSkinApplied();
         }
