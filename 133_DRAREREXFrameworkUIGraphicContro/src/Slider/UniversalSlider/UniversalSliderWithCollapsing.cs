@@ -72,9 +72,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
                 {
                     SliderImage.Image = ExpandingStyle.SliderImageForMinimumValue;
                 }
-                else if (SliderImage.Image == ExpandingStyle.SliderImageForMinimumValue)
+                else if (Value.CompareTo(MinimumValue) != 0 && SliderImage.Image == ExpandingStyle.SliderImageForMinimumValue)
                 {
-                    SliderImage.Image = SliderStyle.SliderImage;
+                    SliderImage.Image = ExpandingStyle.SliderImage;
                 }
             }
 
