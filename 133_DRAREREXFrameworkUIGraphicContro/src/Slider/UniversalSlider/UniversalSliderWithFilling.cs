@@ -151,7 +151,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
                 {
                     SliderImage.Image = FillingStyle.SliderImageForMinimumValue;
                 }
-                else
+                else if (Value.CompareTo(MinimumValue) != 0)
                 {
                     if (SliderImage.Image == FillingStyle.SliderImageForMinimumValue)
                     {
