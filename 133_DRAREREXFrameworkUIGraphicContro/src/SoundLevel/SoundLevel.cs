@@ -124,9 +124,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.SoundLevel
 
                 _audioLevel = value;
                 // For example, with the thumb at 120 and the bar starting at 10, the length is
-                // 130, and level 50 gives a spring of 50 * 130 / 100 = 65 pixels; integer division
+                // 110, and level 50 gives a spring of 50 * 110 / 100 = 55 pixels; integer division
                 // rounds down.
-                int indicatorBarLength = ControlButton.Location.X + _audioLevelFillingImage.Location.X;
+                int indicatorBarLength = ControlButton.Location.X - _audioLevelFillingImage.Location.X;
                 // x * 100% = value * indicatorBarLength;
                 _audioLevelSpring.SetPreferredValue(value * indicatorBarLength / 100);
             }
