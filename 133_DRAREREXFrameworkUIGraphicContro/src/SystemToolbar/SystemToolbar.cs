@@ -263,7 +263,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.SystemToolbar
 	    /// </summary>
 	    protected override void ProcessPrepareScene()
 		{
-			setButtonsContainerSpringValue();
+			if (IsAnimationActive)
+			{
+				setButtonsContainerSpringValue();
+			}
 			base.ProcessPrepareScene();
 		}
 
