@@ -346,7 +346,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
                 return;
             
             ITab tab = sender as ITab;
-            if (tab != null && _tabs.Contains(tab)) 
+            if (tab != null && tab != _openedTab && _tabs.Contains(tab)) 
             {
                 startTabOpening(tab);
             }
