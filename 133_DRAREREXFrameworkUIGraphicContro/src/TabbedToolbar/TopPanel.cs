@@ -300,10 +300,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.TabbedToolbar
 		private void removeCurrentTabbedToolbarIfIsNecessary(ITabbedToolbar value)
 		{
 			// The old toolbar is removed only when a different one is given; passing null removes
-			// it from the controls but the field keeps the old reference.
+			// it from the controls and clears the field.
 			if (value != _tabbedToolbar && _tabbedToolbar != null)
 			{
 				Controls.Remove(_tabbedToolbar);
+				_tabbedToolbar = null;
 			}
 		}
 
