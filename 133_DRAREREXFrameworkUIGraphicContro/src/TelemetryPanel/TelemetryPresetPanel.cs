@@ -423,9 +423,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.TelemetryPanel
             int presetIndex;
             if (!tryGetPresetIndex(presetNumber, out presetIndex))
             {
-                // The result is false when the number has no row, but PresetRecalled is still
-                // raised with that number.
-                CallHelper.Call(PresetRecalled, this, presetNumber);
+                // The result is false when the number has no row. PresetRecalled is still raised
+                // with that number unless the select is silent.
+                if (recallPreset)
+                {
+                    CallHelper.Call(PresetRecalled, this, presetNumber);
+                }
                 return false;
             }
 
@@ -483,8 +486,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.TelemetryPanel
             if (!_modePresets)
                 return;
 
-            // The index must refer to an existing row. The value -1, meaning no selection, fails
-            // this check.
+            // The value -1, meaning no selection, selects no preset.
+            if (selectedItemIndex < 0)
+                return;
+
+            // The index must refer to an existing row.
             Guard.ArgumentInRangeInclusive(selectedItemIndex, "itemIndex", 0, _presetListView.Rows.Count - 1);
 
             setSelectedPreset((TelemetryPreset) _presetListView.Rows[selectedItemIndex].Tag);
@@ -520,6 +526,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.TelemetryPanel
                 // In tour modes, the selected row is removed from the view directly. TourRemoved
                 // is raised only for saved tours (Tours view), not for steps of a tour being
                 // edited.
+                if (_presetListView.SelectedItemIndex < 0)
+                {
+                    return;
+                }
                 string tour = _presetListView.Rows[_presetListView.SelectedItemIndex].Tag as string;
                 _presetListView.RemoveRow(_presetListView.SelectedItemIndex);
                 if (_presetListView.ViewMode == PresetListViewMode.Tours)
