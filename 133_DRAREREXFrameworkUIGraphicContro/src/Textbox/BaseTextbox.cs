@@ -816,7 +816,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
         {
             // Losing focus counts as finishing entry, the same as Enter or Escape.
             OnEnterFinished();
-            CompositeBackgroundImage = Style.NormalBackgroundImage;
+            if (Style != null)
+            {
+                CompositeBackgroundImage = Style.NormalBackgroundImage;
+            }
             base.ProcessLostFocus();
         }
 
@@ -830,7 +833,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             if (!IsFocusOwner)
             {
                 RequestFocus();
-                CompositeBackgroundImage = Style.FocusedBackgroundImage;
+                if (Style != null)
+                {
+                    CompositeBackgroundImage = Style.FocusedBackgroundImage;
+                }
             }
 
             if (TextLabel.Bounds.Contains(e.Location) && e.Button == MouseButtons.Left)
