@@ -100,7 +100,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
                 // click on the right half of a glyph places the caret after it.
                 for (caretPos = totalLength; caretPos < Text.Length; caretPos++)
                 {
-                    if (mouseX < XCaretPosition + _charWidth[caretPos]/2)
+                    if (_charWidth[caretPos] == 0 || mouseX < XCaretPosition + _charWidth[caretPos]/2)
                     {
                         break;
                     }
