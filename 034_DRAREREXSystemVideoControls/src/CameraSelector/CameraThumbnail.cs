@@ -256,10 +256,12 @@ namespace DRAREREX.System.Video.Controls.CameraSelector
 			// rendered frame to learn the real ratio.
 			if (VideoData?.Texture?.IsEmpty ?? true)
 			{
-				// Each call without a texture adds another subscription; the handler removes only
-				// one per event.
+				// The handler is removed before it is added, so repeated calls keep one subscription.
 				if (VideoData != null)
+				{
+					VideoData.LastRenderedFrameTimeChanged -= videoData_LastRenderedFrameTimeChanged;
 					VideoData.LastRenderedFrameTimeChanged += videoData_LastRenderedFrameTimeChanged;
+				}
 				return 16f / 9f;
 			}
 

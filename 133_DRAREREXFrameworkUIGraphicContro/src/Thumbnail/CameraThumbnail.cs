@@ -152,6 +152,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Thumbnail
             {
                 if (VideoData != null)
                 {
+                    VideoData.LastRenderedFrameTimeChanged -= videoData_LastRenderedFrameTimeChanged;
                     VideoData.LastRenderedFrameTimeChanged += videoData_LastRenderedFrameTimeChanged;
                 }
 
