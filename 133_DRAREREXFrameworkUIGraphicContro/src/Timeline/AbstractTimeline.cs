@@ -66,6 +66,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline
             get { return Scale.CursorTime; }
             protected set
             {
+                Scale.CursorTime = value;
                 Slider.SetDateTime(CursorTime);
                 UpdateSliderLocationAndVisibility();
             }
