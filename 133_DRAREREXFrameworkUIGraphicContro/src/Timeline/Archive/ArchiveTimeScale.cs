@@ -337,8 +337,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
         private TimeSpan getTimeScaleShiftByMouseShift(int mouseShift)
         {
             // Converts pixels to time through the current pixels per point: with 60 px per 1 h
-            // point, 30 px gives 30 min. Divides by _pointInterval, which stays zero until time
-            // points have been built.
+            // point, 30 px gives 30 min. Divides by _pointInterval; while it is zero, before time
+            // points have been built, no shift is produced.
+            if (_pointInterval == 0)
+            {
+                return TimeSpan.Zero;
+            }
+
             return new TimeSpan((long)(PointIntervalTime.Ticks * (float)mouseShift / _pointInterval));
         }
 
