@@ -706,7 +706,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			}
 			springLayout.DiscardConstraints();
 			springLayout.SetConstraint(Edge.Bottom, base.Slider, 0, Edge.Bottom, this);
-			springLayout.SetConstraint(Edge.Left, Scale, 0, Edge.Left, this);
 			springLayout.SetConstraint(Edge.Right, Scale, 0, Edge.Right, this);
 			springLayout.SetConstraint(Edge.Top, Scale, 0, Edge.Top, this);
 			springLayout.SetConstraint(Edge.Bottom, Scale, 0, Edge.Bottom, this);
