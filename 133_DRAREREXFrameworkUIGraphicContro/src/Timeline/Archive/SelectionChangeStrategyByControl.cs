@@ -124,6 +124,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
         {
             base.Dispose();
 
+            removeControlsFromTimeline();
+            _topBorderButton.Click -= topBorderButton_Click;
+            _bottomBorderButton.Click -= bottomBorderButton_Click;
+            _removeSelectionButton.Click -= removeSelectionButton_Click;
+
             // Event handlers are detached so the timeline and selection manager do not keep
             // calling into this disposed strategy.
             SelectionManager.SelectionChanged -= selectionManager_SelectionChanged;
@@ -145,8 +150,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
             {
                 // Ctrl+Space sets whichever border keeps the range ordered. With both borders set,
                 // a cursor before the bottom border moves the top one, otherwise the bottom one.
-                // With only the top set it fills in the bottom, and with neither set it starts
-                // with the top.
+                // With only the top set it fills in the bottom when the cursor is after the top and
+                // otherwise moves the top, and with neither set it starts with the top.
                 case Keys.Space | Keys.Control:
                     if (_topBorder != null && _bottomBorder != null)
                     {
@@ -155,7 +160,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
                         else
                             _bottomBorder = Timeline.CursorTime;
                     }
-                    else if (_topBorder != null)
+                    else if (_topBorder != null && Timeline.CursorTime > _topBorder.Value)
                         _bottomBorder = Timeline.CursorTime;
                     else
                         _topBorder = Timeline.CursorTime;
