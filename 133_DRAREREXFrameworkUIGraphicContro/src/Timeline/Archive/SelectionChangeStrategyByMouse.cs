@@ -70,6 +70,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
             if(WasSelectionChangeStarted)
             {
                 var offsetTime = Timeline.Scale.GetTimeForOffset(e.Y);
+                var fixedTime = _isTopBorderActive ? Timeline.Selection.End : Timeline.Selection.Begin;
 
                 // When the dragged edge passes the opposite edge the roles swap: dragging Begin
                 // below End makes End the active edge, and the reverse. Without this the selection
@@ -91,11 +92,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
                 }
 
                 var timeBegin = offsetTime;
-                var timeEnd = Timeline.Selection.End;
+                var timeEnd = fixedTime;
 
                 if(!_isTopBorderActive)
                 {
-                    timeBegin = Timeline.Selection.Begin;
+                    timeBegin = fixedTime;
                     timeEnd = offsetTime;
                 }
 
