@@ -177,7 +177,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Rollback
             }
 
             // Pixels per major tick; e.g. 300 px showing 60 s with 10 s ticks gives 50 px.
-            _pointInterval = ScaleBounds.Height / (int)(Range.Span.Ticks / PointIntervalTime.Ticks);
+            _pointInterval = ScaleBounds.Height / Math.Max(1, (int)(Range.Span.Ticks / PointIntervalTime.Ticks));
 
             TimePoints.Clear();
             // With NumberOfSmallTimePoints 2 and 10 s ticks, minor ticks fall every 5 s; zero here
