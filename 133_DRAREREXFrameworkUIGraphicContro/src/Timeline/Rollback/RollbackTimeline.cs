@@ -51,7 +51,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Rollback
 			Controls.Add(Scale);
 			Controls.Add(Slider);
 
-			layout.SetConstraint(Edge.Left, Scale, 0, Edge.Left, this);
+			layout.SetConstraint(Edge.Left, Scale, -SCALE_WIDTH, Edge.Right, this);
 			layout.SetConstraint(Edge.Right, Scale, 0, Edge.Right, this);
 			layout.SetConstraint(Edge.Top, Scale, 0, Edge.Top, this);
 
