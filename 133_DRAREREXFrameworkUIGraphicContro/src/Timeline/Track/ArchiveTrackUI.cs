@@ -50,7 +50,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Track
         {
             IsSelected = isSelected;
             // The track and its title widget get the same selection state.
-            _trackTitle.IsSelected = isSelected;
+            if (_trackTitle != null)
+            {
+                _trackTitle.IsSelected = isSelected;
+            }
         }
 
         public void Dispose()
