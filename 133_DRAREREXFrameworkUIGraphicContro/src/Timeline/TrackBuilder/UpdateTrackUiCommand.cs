@@ -90,8 +90,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 			result.AddRange(segmentsWithArchiveRecords.Where(segment => segment.Type != SegmentTypeUI.Archive));
 			segmentsOptimizedForDrawing.AddRange(result);
 
-			// Archive segments must be sorted before getFlagsUiForTrack runs, because hasArchive
-			// binary-searches this list by Bottom.
+			// Archive segments must be sorted, and are merged, before getFlagsUiForTrack runs,
+			// because hasArchive binary-searches the list by Bottom.
 			alertSegments.Sort(new SegmentComparer());
 
 			segmentsOptimizedForDrawing.AddRange(OptimizeSegmentsToDraw(alertSegments));
@@ -110,7 +110,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 			segmentsOptimizedForDrawing.AddRange(optimizedDetectorSegments);
 
 			bool isSearchResult;
-			flagsUi = getFlagsUiForTrack(data, alertSegments, out isSearchResult);
+			flagsUi = getFlagsUiForTrack(data, ArchiveTrackBuilder.mergeSortedSegments(alertSegments), out isSearchResult);
 
 			if (!isSearchResult)
 			{
