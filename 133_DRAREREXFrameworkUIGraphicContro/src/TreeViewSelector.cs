@@ -293,7 +293,10 @@ namespace DRAREREX.Framework.UI.GraphicControls
             if (_treeViewControlAdapter.IsVisible)
             {
                 // Any other mouse-down outside the tree's screen bounds closes the pop-up.
-                bool isClickFromControl = _treeView.RectangleToScreen(_treeView.Bounds).Contains(e.Location);
+                Rectangle treeScreenBounds = _treeView.Parent != null
+                    ? _treeView.Parent.RectangleToScreen(_treeView.Bounds)
+                    : _treeView.RectangleToScreen(_treeView.ClientRectangle);
+                bool isClickFromControl = treeScreenBounds.Contains(e.Location);
                 return !isDownFromSeveralTabs && !isClickFromControl;
             }
 
