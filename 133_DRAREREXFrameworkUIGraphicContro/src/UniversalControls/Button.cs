@@ -105,6 +105,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 			// CheckAreas pass.
 			ClearAreas();
 			_icon = null;
+			_labels?.Where(l => l != null).ForEach(l => l.TextArea = null);
 			IconImage = iconImage;
 			// With no intrinsic size, a square the current height reserves icon space, e.g. height
 			// 24 gives 24x24.
@@ -228,13 +229,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				{
 					if (_isChecked)
 					{
+						getLabel(0).DefaultTextStyle = getLabel(0).DefaultTextStyle;
 						SetTextStyle(new TextStyle(Fonts.LABEL_TEXT), defaultStyle: null);
 					}
 
 					if (prevIsChecked)
 					{
 						// Restores the style the label had before checking, taken from
-						// DefaultTextStyle, which the first TextStyle assignment records.
+						// DefaultTextStyle, which is recorded no later than the first check.
 						SetTextStyle(getLabel(0).DefaultTextStyle, defaultStyle: null);
 					}
 				}
@@ -441,7 +443,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 			_labels?.ForEach(label =>
 			{
-				if (label.TextArea == null)
+				if (label != null && label.TextArea == null)
 				{
 					label.TextArea = graphics.CreateArea<ITextArea>();
 					label.TextArea.FontParams = label.TextStyle.FontParams;
@@ -486,9 +488,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 				if ((IconAlignment == Layouts.Alignment.CENTER) && (_labels != null))
 				{
-					if (_labels.All(l => l.TextStyle.Alignment == Layouts.Alignment.CENTER))
+					if (_labels.All(l => l == null || l.TextStyle.Alignment == Layouts.Alignment.CENTER))
 					{
-						IEnumerable<RectangleF> textRects = _labels.Where(l => l.TextArea != null).Select(l => l.TextArea.Bounds);
+						IEnumerable<RectangleF> textRects = _labels.Where(l => l?.TextArea != null).Select(l => l.TextArea.Bounds);
 						// With centred text and icon, the icon is shifted to the left edge of the
 						// union of the text bounds, so it sits just before the centred text.
 						float x = textRects.Any() ? textRects.Aggregate(RectangleF.Union).X : 0;
@@ -511,7 +513,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 		private void updateBounds(LabelParams label)
 		{
-			if (label.TextArea != null)
+			if (label?.TextArea != null)
 			{
 				//26526
 				Vertex textSize = _isMultiline
