@@ -49,10 +49,17 @@ public class ClusterTotalCountWidget : SvgWidget {
             return null;
         }
 
-        // A template without the count element is used unchanged.
+        var colour = new SvgColourServer(_isAlert ? ColorTranslator.FromHtml(ALERT_FILL) : ColorTranslator.FromHtml(NORMAL_FILL));
+        if (document.GetElementById(CIRCLE_ELEMENT_ID) is SvgCircle circle) {
+            circle.Stroke = colour;
+        }
+
+        // A template without the count element gets only the circle colour.
         if (!(document.GetElementById(TOTAL_COUNT_TEXT_ELEMENT_ID) is SvgText text)) {
             return document;
         }
+
+        text.Fill = colour;
 
         try {
             // 9999 shows as 10k, 1234 as 1.2k, and 999 as 999.
