@@ -93,11 +93,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             get
             {
                 // When an empty value is allowed and either no value is set or the combo shows
-                // text, validity depends only on Value being non-null. Otherwise a real selection
+                // text, the view is valid. Otherwise a real selection
                 // other than the empty item is required.
                 if (IsEmptyValueAllowed && (Value.IsNullOrEmpty() || !_comboBox.Text.IsNullOrEmpty()))
                 {
-                    return Value != null;
+                    return true;
                 }
 
                 return _comboBox.SelectedData != null &&
