@@ -38,7 +38,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 					componentProperty.Value = Rule.Component != null ? new[] { Rule.Component } : null;
 				}
 				PropertyControls<AcfaActionPropertyView>().First().IsEmptyValueAllowed = false;
-				await updateOperationsAsync();
+				try
+				{
+					await updateOperationsAsync();
+				}
+				catch (Exception)
+				{
+					// updateOperationsAsync has already logged the error.
+				}
 			}
 		}
 
