@@ -532,6 +532,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 		/// Fields are nulled after disposal so that disposed controls are no longer referenced.
 		/// </summary>
 		public override void Dispose() {
+			if (_source?.EditorController != null)
+				_source.EditorController.PrimitiveChanged -= onPrimitiveChanged;
+
 			_rulesView.Dispose();
 			_rulesView = null;
 
@@ -547,14 +550,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 		public object? DataSource {
 			set {
 				var source = value as ArchiveDataSource;
+				if (source == _source)
+					return;
+
 				// Detaches from the previous editor controller, so that two sources never both
 				// drive onPrimitiveChanged.
 				if (_source != null &&
 					_source.EditorController != null)
 					_source.EditorController.PrimitiveChanged -= onPrimitiveChanged;
-
-				if (source == _source)
-					return;
 
 				_source = source;
 				// Queries and the combo are loaded only when a channel exists. Otherwise the combo
