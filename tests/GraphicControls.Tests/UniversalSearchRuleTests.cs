@@ -99,6 +99,17 @@ namespace GraphicControls.Tests
             Assert.That(() => source.Filter.Initiators.Select(i => i.AlertFlagType).ToArray(), Is.EqualTo(new[] { EventFilter.DetectorEvents }).After(5000, 50));
         }
 
+        // Before a camera is bound the panel offers only the time rule; its add button adds it.
+        [Test]
+        public void TimeRuleIsAddedToThePanelWithNoCameraBound()
+        {
+            var view = new ArchiveSearchRulesView();
+            var add = (DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)view.Controls.Single(c => c.Name == "AddPropertyButton");
+
+            Assert.DoesNotThrow(() => add.ProcessMouseClick(new DRAREREX.Framework.Utility.ChainedMouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 5, 5, 0)));
+            Assert.AreEqual(1, view.PropertyControls<TimeSearchRuleView>().Count());
+        }
+
         [TestCase(true, false, GenderType.Male)]
         [TestCase(false, true, GenderType.Female)]
         [TestCase(true, true, GenderType.Unknown)] // both genders filter nothing

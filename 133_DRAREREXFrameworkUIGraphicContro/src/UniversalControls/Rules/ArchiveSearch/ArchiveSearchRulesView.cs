@@ -191,6 +191,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         protected override void OnAddParameter(object sender, EventArgs e)
         {
             base.OnAddParameter(sender, e);
+            if (_source == null) return;
 
             // sender is the menu item; its Data holds the rule view type.
             var type = (sender as IItem).Data as Type;
@@ -221,6 +222,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         protected override void OnRemoveParameter(object sender, EventArgs e)
         {
             base.OnRemoveParameter(sender, e);
+            if (_source == null) return;
             // Tracking display stays on while any face, LPR or vehicle rule remains, and is turned
             // off when the last one goes.
             if (!hasFaceSearch && !hasLprOrVehicleSearch)
