@@ -48,6 +48,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
             // Converts the stored sectors into a selector orientation; onDirectionChanged does the
             // reverse conversion.
             _selector.Direction = DirectionConverter.ConvertAnglesToOrientation(Parameter.Sectors);
+            _advancedCheckBox.IsChecked = Parameter.Advanced;
         }
 
         private void onDirectionChanged(object sender, global::System.EventArgs e)
