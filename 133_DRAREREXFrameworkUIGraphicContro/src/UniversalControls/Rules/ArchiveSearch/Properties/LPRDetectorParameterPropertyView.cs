@@ -56,10 +56,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
         protected override void FillData()
         {
-            // Pushes the selected detector type into the parameter and filter before AccessPoint
-            // is overwritten with the combo box text on the next line.
+            // Pushes the selected detector type into the parameter and filter, then stores the
+            // selected item data as AccessPoint on the next line.
             setSourceValue();
-            Parameter.AccessPoint = _sources.Text;
+            Parameter.AccessPoint = _sources.SelectedData as string ?? string.Empty;
         }
 
         protected override void Create()
