@@ -118,7 +118,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         private string getNotificationText(IDetector detector)
         {
             // Embedded storages and null entries do not count as an archive for this search.
-            if (!Source.Channel.SelectedArchives.Any(archive => archive != null && !(archive is IEmbeddedStorage)))
+            if (Source.Channel?.SelectedArchives?.Any(archive => archive != null && !(archive is IEmbeddedStorage)) != true)
             {
                 return StringResources.MqControlPanel_NotificationMessageNoArchive;
             }
