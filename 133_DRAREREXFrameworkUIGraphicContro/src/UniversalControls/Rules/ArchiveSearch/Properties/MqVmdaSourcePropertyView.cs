@@ -71,9 +71,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
         protected override void FillData()
         {
-            // Stores the displayed text, which is the detector display name rather than the
-            // archive Name compared against in FillControls.
-            Parameter.VmdaSourceName = _sources.Text;
+            // Stores the archive Name of the selected source, the same value compared against in FillControls.
+            var selected = _sources.SelectedData as Tuple<IVmdaSource, IDetector>;
+            var archive = selected != null ? selected.Item1 as IMediaArchive : null;
+            Parameter.VmdaSourceName = archive != null ? archive.Name : _sources.Text;
         }
 
         protected override void Create()
