@@ -33,7 +33,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
         }
 
         /// <summary>
-        /// Rebuilds the list, which selects the first detector type. The stored access point then
+        /// Rebuilds the list, which selects the stored detector type or else the first one. The stored access point then
         /// applies only if no selection survived the rebuild.
         /// </summary>
         protected override async Task FillControls()
@@ -48,7 +48,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
         protected override void FillData()
         {
-            Parameter.AccessPoint = _sources.Text;
+            Parameter.AccessPoint = _sources.SelectedData as string;
             Source.Filter.IsVehicle = true;
         }
 
@@ -90,7 +90,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
                 .DistinctBy(item => item.Type)
                 .OrderBy(item => item.TypeName)
                 .Select(item => new ItemDescription(item.TypeName, item.Type)));
-            _sources.Items.Selected = _sources.Items.FirstOrDefault();
+            _sources.Items.Selected = _sources.Items.FirstOrDefault(o => o.Data as string == Parameter.AccessPoint)
+                ?? _sources.Items.FirstOrDefault();
             setSourceValue();
             _sources.ItemSelected += sources_ItemSelected;
         }
