@@ -131,11 +131,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
 		protected override Task FillControls()
 		{
-			_spinFrom.Value = Parameter.From;
-			_spinTo.Value = Parameter.To;
+			var from = Parameter.From;
+			var to = Parameter.To;
 			// Selecting the unit here raises units_ItemSelected, which resets the spin limits and
 			// calls RefillData.
 			_units.SelectedData = (ETemperatureUnit) Parameter.Unit;
+			_spinFrom.Value = from;
+			_spinTo.Value = to;
 
 			setFilter();
 
