@@ -118,9 +118,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			if (isCameraChanged)
 				archive.Value = await GetCameraDefaultArchiveAsync(camera);
 			
-			// Unlike setup, this tests the length of the camera string itself, not the number of
-			// selected cameras.
-			archive.IsEnabled = camera?.Length == 1 && camera.Count(c => c == '/') > 1;
+			// As in setup, this tests the number of selected cameras.
+			archive.IsEnabled = this.PropertyControls<SingleCameraPropertyView>().First().Value?.Length == 1 && camera.Count(c => c == '/') > 1;
 
 			// A disabled archive is stored as empty rather than keeping a stale value.
 			Rule.Archive = archive.IsEnabled ? archive.Value : string.Empty;
