@@ -64,7 +64,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			{
 				// With no saved camera, the view's current choice becomes the rule's camera.
 				if (cameraPropertyView.Value != null)
-					Rule.Camera = cameraPropertyView.Name;
+					Rule.Camera = cameraPropertyView.Value.FirstOrDefault();
 			}
 		}
 
