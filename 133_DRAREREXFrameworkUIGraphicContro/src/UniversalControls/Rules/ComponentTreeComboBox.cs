@@ -374,9 +374,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         private void onDropDownClosed(object sender, EventArgs e)
         {
-            // Drops the live source subscription so changes arriving while the popup is closed do
-            // not rebuild the tree.
+            // Swaps the live source subscription back to the one from onSetSource, so changes
+            // arriving while the popup is closed refresh the selection rather than rebuild the tree.
             _connectedSource.Disposable = null;
+            onSetSource();
             // Clears the search before the open branches are captured, so the next drop-down
             // starts unfiltered.
             SearchText = string.Empty;
