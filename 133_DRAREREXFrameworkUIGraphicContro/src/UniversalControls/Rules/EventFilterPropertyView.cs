@@ -551,18 +551,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 return;
 
             // Replacing the token source cancels a fill still running from FillControls or an
-            // earlier selection; the load below uses the view-wide _cancellation, which is
-            // cancelled only on dispose.
+            // earlier selection; the load below uses the new token, which is cancelled by the
+            // next selection or on dispose.
             _fillControlsCancellation.Dispose();
             _fillControlsCancellation = new CancellationDisposable();
+            var token = _fillControlsCancellation.Token;
 
             _onLoadingUpdate.OnNext(true);
             try
             {
-                var eventSourceItems = await loadEventSourceItemsAsync(_cancellation.Token).ConfigureAwait(true);
+                var eventSourceItems = await loadEventSourceItemsAsync(token).ConfigureAwait(true);
                 // The view may have been disposed while awaiting; throwing here lands in the empty
                 // catch and skips touching controls.
-                _cancellation.Token.ThrowIfCancellationRequested();
+                token.ThrowIfCancellationRequested();
 
                 _eventSourceComboBox.CreateItems(eventSourceItems);
 
@@ -571,8 +572,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 autoSelectDeviceFromConditionItem();
                 _eventSourceComboBox.UpdateCheckedItemsText();
 
-                await updateParametersAsync(true, _cancellation.Token).ConfigureAwait(true);
-                _cancellation.Token.ThrowIfCancellationRequested();
+                await updateParametersAsync(true, token).ConfigureAwait(true);
+                token.ThrowIfCancellationRequested();
 
                 RefillData();
                 UpdateValidationState();
@@ -1488,7 +1489,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         protected override bool IsThisValid
         {
-            get { return isEventSourceValid() &&
+            get { return isEventTypeValid() && isEventSourceValid() &&
                          isTextFilterValid() && isMainParametersValid() && isAdditionalParametersValid(); }
         }
 
@@ -1737,7 +1738,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                             Point = statisticsCondition.Point,
                             Trend = (StatisticsCondition.Types.Trend)(_comboTrend.SelectedData ?? StatisticsCondition.Types.Trend.EtNone),
                             Value = double.TryParse(_textValue.Text.Trim(), out var value) ? value : 0,
-                            Delta = double.TryParse(_textDelta.Text, out var delta) ? delta : 0,
+                            Delta = double.TryParse(_textDelta.Text, out var delta) ? value - delta : 0,
                             Item = statisticsCondition.Point == "disk_space_usage" && _conditionToUpdate.IsGroupCondition ? _textItem.Text : string.Empty
                         };
                     }
