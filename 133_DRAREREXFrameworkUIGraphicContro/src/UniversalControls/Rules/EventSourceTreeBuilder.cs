@@ -60,7 +60,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         private readonly ConcurrentDictionary<EventSourceCacheKey, IEnumerable<IItem>> _eventSourceCache;
         /// <summary>
         /// Type trees are keyed only by the macro's condition count and the ending-condition flag.
-        /// Two macros with the same count share one cached tree.
+        /// Two macros with the same count share one cached tree, except single-condition macros
+        /// with the ending flag, whose trees are not cached.
         /// </summary>
         private readonly ConcurrentDictionary<EventTypeCacheKey, IEnumerable<IItem>> _eventTypeCache;
         /// <summary>
@@ -200,8 +201,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             bool addEndingCondition,
             CancellationToken token)
         {
-            // For example, a macro with one condition and addEndingCondition true gets key (1,
-            // true), and any later macro with one condition and true reuses that tree.
+            // A macro with one condition and addEndingCondition true gets a closing counterpart
+            // taken from that condition, so its tree is built each time and not cached.
+            if (addEndingCondition && macro?.Conditions?.Count == 1)
+            {
+                return await BuildEventTypeTreeAsync(macro, addEndingCondition, token).ConfigureAwait(false);
+            }
+
             var cacheKey = new EventTypeCacheKey(macro?.Conditions?.Count ?? 0, addEndingCondition);
 
             if (_eventTypeCache.TryGetValue(cacheKey, out IEnumerable<IItem> cached))
