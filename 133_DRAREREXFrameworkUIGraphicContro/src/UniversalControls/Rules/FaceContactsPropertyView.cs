@@ -44,7 +44,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         protected override async Task FillControls()
         {
             _contactSpin.Duration = Parameter.ContactDuration;
-            base.FillControls();
+            await base.FillControls();
         }
 
         private void contactSpin_valueChanged(object sender, EventArgs e)
