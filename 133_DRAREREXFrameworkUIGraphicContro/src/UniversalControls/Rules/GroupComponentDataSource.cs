@@ -424,7 +424,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                         item = createTreeItemFor(nodeItem);
                     }
 
-                    return true;
+                    return item != null;
                 }
             }
 
@@ -645,7 +645,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             }
             try
             {
-                (await Root.DomainService.GetComponentsAsync(ComponentType.CommonDevice, default(EViewMode), token).ConfigureAwait(false))
+                (await Root.DomainService.GetComponentsAsync(ComponentType.Analytics, default(EViewMode), token).ConfigureAwait(false))
                     .Select(c => new ComponentIdentity(ComponentType.Analytics, c.AccessPoint, c.DisplayId, c.DisplayName))
                     .Select(c => new TreeNodeItem(c, c.Name, c.DisplayIdWithName, isSelectableData(c), _nodeItems.TryGetValue(ObjectName.Parse(c.Name).ObjectParent, out var parentNodeItem) ? parentNodeItem : _domainItem))
                     .ForEach(i => i.Parent.Value.Update(updater => updater.AddOrUpdate(i)));
