@@ -115,7 +115,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			var res = new TreeItemDescription(name, DisableSelectGroups ? null : root);
 			foreach (Group gr in manager.GetGroupsFor(root))
 			{
-				res.Items.Add(addItemsFrom(manager, gr, cameras, gr.Name.Short));
+				res.Items.Add(addItemsFrom(manager, gr, cameras.Where(o => !(o is IIpDevice)).ToList(), gr.Name.Short));
 			}
 			foreach (ICameraAdapter a in manager.GetCamerasFor(root))
 			{
@@ -127,7 +127,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				}
 			}
 			var naming = ServiceLocator.GetInstance<IObjectNamingService>();
-			// Every IP device in the list is appended at each group level, not only at the root.
+			// IP devices are appended only at the root, since nested groups receive a list without them.
 			foreach (var device in cameras.Where(o => o is IIpDevice))
 			{
 				var cam = (IIpDevice)(object)device;
