@@ -109,6 +109,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         protected override void OnMouseDown(ChainedMouseEventArgs e)
         {
             Capture = true;
+            _second = HsvColor.GetHSVFromCoords(e.Location, HsvCircleBitmap.CENTER, 80d);
             setFirstColor(e.Location);
             e.Trapped = true;
             base.OnMouseDown(e);
