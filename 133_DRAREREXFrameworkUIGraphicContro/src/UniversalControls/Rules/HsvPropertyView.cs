@@ -43,8 +43,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         public HsvColor MaxColor
         {
             get { return _hsvControl.Max; }
-            // Setting one colour as both ends collapses the range to a single value.
-            set { _hsvControl.SetColors(value, value); }
+            // Keeps the current minimum and replaces only the maximum.
+            set { _hsvControl.SetColors(_hsvControl.Min, value); }
 
         }
 
