@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Reactive;
 using System.Reactive.Linq;
@@ -45,6 +46,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
         private Lazy<IObservable<TreeItemsChangeSet>> _changes;
         private BehaviorSubject<bool> _searchingInProgress;
         private SearchFilter _filter;
+        private SearchFilter _loadFilter;
+        private readonly SemaphoreSlim _loadLock = new SemaphoreSlim(1, 1);
         private ConcurrentDictionary<string, TreeNodeItem> _folderItems = new ConcurrentDictionary<string, TreeNodeItem>();
         private ConcurrentDictionary<string, TreeNodeItem> _nodeItems = new ConcurrentDictionary<string, TreeNodeItem>();
         private List<HostStatus> _nodes = new List<HostStatus>();
@@ -132,9 +135,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
             _searchRequests.Subscribe(
                 async (filter) =>
                 {
+                    await _loadLock.WaitAsync().ConfigureAwait(false);
                     try
                     {
                         _searchingInProgress.OnNext(true);
+                        _loadFilter = filter;
                         // The domain item is recreated on every request and the parent is always
                         // _rootItem. Folder, node, camera and device items created afterwards
                         // attach to this new item.
@@ -177,6 +182,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
                     catch (Exception ex)
                     {
                         Log.Error(ex, "[GroupComponentDataSource]: list items");
+                    }
+                    finally
+                    {
+                        _loadLock.Release();
                     }
                 });
             return createChildrenChangesObservable(_rootItem);
@@ -456,8 +465,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
         {
             var item = new TreeNodeItem(camera, camera.Name, camera.DisplayIdWithName, isSelectableData(camera), parentFolder);
             // Child components are added only when the current filter asks for them. This reads
-            // _filter, which Search sets before it publishes the request.
-            if (_filter.WithChildComponents || _filter.WithRelayOnly)
+            // the filter of the request being loaded.
+            if (_loadFilter.WithChildComponents || _loadFilter.WithRelayOnly)
             {
                 addChildComponents(item);
             }
@@ -467,7 +476,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
         private TreeNodeItem createCommonDeviceItem(INblCommonDevice device, TreeNodeItem parentFolder)
         {
             var item = new TreeNodeItem(device, device.Name, device.DisplayIdWithName, isSelectableData(device), parentFolder);
-            if (_filter.WithChildComponents || _filter.WithRelayOnly)
+            if (_loadFilter.WithChildComponents || _loadFilter.WithRelayOnly)
             {
                 addChildComponents(item);
             }
@@ -521,7 +530,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.Macro
             {
                 // With WithRelayOnly, only relays are listed. Otherwise rays, relays, PTZs,
                 // microphones and embedded storages are listed in that order.
-                var children = _filter.WithRelayOnly
+                var children = _loadFilter.WithRelayOnly
                     ? equipmentHolder.Relays.OfType<IBaseComponent>()
                     : equipmentHolder.Rays.OfType<IBaseComponent>()
                                      .Concat(equipmentHolder.Relays.OfType<IBaseComponent>())
