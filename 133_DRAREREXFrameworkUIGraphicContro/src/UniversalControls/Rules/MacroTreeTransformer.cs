@@ -2015,6 +2015,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             private ClientLayoutActionData parserClientLayoutActionData(string data, string id)
             {
                 var parts = data.Split('|');
+                id = id?.ToLower(); // for non actual version any symbol in lower case
                 if (id == LAYOUT_RULE_ID)
                 {
                     return new ClientLayoutActionData
