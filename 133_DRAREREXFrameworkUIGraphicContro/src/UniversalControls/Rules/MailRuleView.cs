@@ -111,8 +111,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 Properties.RemoveAt(Properties.FindIndex(o => o.Type == typeof(CameraPropertyView)));
 				Properties.RemoveAt(Properties.FindIndex(o => o.Type == typeof(ArchivePropertyView)));
 				Properties.RemoveAt(Properties.FindIndex(o => o.Type == typeof(DurationPropertyView)));
-				Properties.RemoveAt(Properties.FindIndex(o => o.Type == typeof(OffsetPropertyView)));
-                Properties.RemoveAt(Properties.FindIndex(o => o.Type == typeof(AllInOnePropertyView)));
+				Properties.RemoveAll(o => o.Type == typeof(OffsetPropertyView));
+                Properties.RemoveAll(o => o.Type == typeof(AllInOnePropertyView));
 
                 Rule.Camera = new[] { string.Empty };
 				Rule.Archive = string.Empty;
