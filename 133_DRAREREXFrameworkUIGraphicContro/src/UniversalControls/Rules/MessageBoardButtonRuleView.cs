@@ -159,7 +159,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 var source = new MessageBoardButtonParams
                 {
                     Text = PropertyControls<TextPropertyView>().First().Value,
-                    Macro = PropertyControls<ComboPropertyView<string>>().First().Value
+                    Macro = _pendingMacroValue ?? PropertyControls<ComboPropertyView<string>>().First().Value
                 };
 
                 PropertyControls<MessageBoardButtonPropertyView>().ForEach(p =>
