@@ -94,6 +94,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     MemoryStream stream = new MemoryStream();
                     this.image.BackgroundImage.CurrentImage[0, 0].Bitmap
                         .Save(stream, global::System.Drawing.Imaging.ImageFormat.Png);
+                    stream.Position = 0;
                     return stream;
                 }
                 return null;
