@@ -88,8 +88,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 RemoveParametersControls();
                 var rulesParams = DataSourceObject as MessageBoardRulesParams;
                 // A message rule is created only when there is text or an event option is on; a
-                // null message is different from empty text, so it also creates one.
-                if (rulesParams.Message != string.Empty || rulesParams.IsShowLastEvent || rulesParams.IsShowEvents)
+                // null message counts as no text, like empty text.
+                if (!string.IsNullOrEmpty(rulesParams.Message) || rulesParams.IsShowLastEvent || rulesParams.IsShowEvents)
                 {
                     var messageView = new MessageBoardMessageRuleView();
                     messageView.DataSource = new MessageBoardMessageParams
