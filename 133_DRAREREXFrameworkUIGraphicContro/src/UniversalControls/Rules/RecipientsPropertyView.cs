@@ -55,7 +55,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                 var rootItem = new TreeItemDescription(
                     macroSource.Root.DomainDisplayName,
                     getReceipient(macroSource.Root), true);
-                foreach (var role in macroSource.Provider.MainSecurityManager.Roles)
+                foreach (var role in macroSource.Root.SecurityManager.Roles)
                 {
                     var roleItem = new TreeItemDescription(
                         role.Name,
@@ -63,7 +63,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                     // A user in several roles appears once under each of them, each time with a
                     // different value.
                     roleItem.Items
-                        .AddRange(macroSource.Provider.MainSecurityManager.Users
+                        .AddRange(macroSource.Root.SecurityManager.Users
                             .Where(user => user.Roles.Contains(role))
                             .Select(user =>
                             {
