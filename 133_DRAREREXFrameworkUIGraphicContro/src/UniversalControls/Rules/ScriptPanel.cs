@@ -152,6 +152,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         private void fillData()
         {
+            if (DataSource == null)
+            {
+                return;
+            }
             // NameChanged is raised only when the name actually differs.
             if(DataSource.Name != _boxName.Text)
             {
