@@ -93,7 +93,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
 		protected virtual void Create()
 		{
-			CreateFloatingAddButton();
+			FloatingAddButton ??= CreateFloatingAddButton();
 			if (FloatingAddButton != null)
 			{
 				FloatingAddButton.IsVisible = false;
@@ -265,6 +265,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             parameter.ParentView = null;
             parameter.DataSource = null;
             Controls.Remove(parameter);
+            PropertiesLayout?.Items.Remove(parameter);
             parameter.Dispose();
             UpdateControls();
             // Only a user removal counts as an edit; removals during reset do not.
