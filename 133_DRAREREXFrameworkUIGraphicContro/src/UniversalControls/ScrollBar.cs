@@ -347,7 +347,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             {
                 var pos = ((Vertex)_sliderField.BoundsF.Location)[dimension] + correctNormalizedValue(NormalizedValue) * scrollRange;
                 var i = Dimensions.Other(dimension);
-                var s = _variableSliderSize ? ((Vertex)ButtonMinus.Size)[i] : ((Vertex)_buttonSlider.Size)[i];
+                var s = _variableSliderSize ? ((Vertex)ButtonPlus.Size)[i] : ((Vertex)_buttonSlider.Size)[i];
                 _buttonSlider.BoundsF = (RectangleF)Box.FromPointAndSize(new Vertex(0, pos, _horizontal), new Vertex(s, sliderSize, _horizontal));
             }
         }
