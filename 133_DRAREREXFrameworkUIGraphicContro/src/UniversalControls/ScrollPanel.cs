@@ -100,7 +100,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 		protected override void ProcessAutoSize()
 		{
-			if (Layout == null)
+			if (_contentWidget.Layout == null)
 				return;
 			// Only the width is taken from the content; the height stays as set, since extra
 			// height is scrolled.
