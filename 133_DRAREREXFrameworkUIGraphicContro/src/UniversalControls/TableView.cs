@@ -114,7 +114,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
             SetHeader(dimension, index, header);
             updateTableOrigin();
 
-            BandWidthChanged?.Invoke(dimension, index, width);
+            BandWidthChanged?.Invoke(dimension, index, header.Width ?? width);
         }
 
         public Func<Int2, Task<IEnumerable<IItem>>> GetCellMenuAsync { get; set; }
