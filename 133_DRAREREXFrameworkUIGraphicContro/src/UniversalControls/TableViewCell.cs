@@ -60,7 +60,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 		{
 			base.OnVisibleChanged();
 			if (!IsVisible)
+			{
 				clearContent();
+				InvalidContent = true;
+			}
 		}
 
 		private void clearContent()
@@ -93,6 +96,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 					Controls.Add(widget);
 					var widgetMargin = (Height - widget.Height) / 2;
 					widget.Margin = new Padding(SPACING, widgetMargin, SPACING, widgetMargin);
+					_widgets.Add(widget);
 					addWidget(widget);
 					break;
 
