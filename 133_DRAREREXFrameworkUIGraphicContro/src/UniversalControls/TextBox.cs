@@ -438,7 +438,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 								char c = word[j];
 								var charWidth = characterSizes[c].Width;
 
-								if (lineWidth + charWidth <= size.Width)
+								if (lineWidth + charWidth <= size.Width || j == 0)
 								{
 									line.Append(c);
 									lineWidth += charWidth;
@@ -451,6 +451,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 									prefix = word.Substring(j, word.Length - j);
 									break;
 								}
+							}
+
+							if (prefix == null)
+							{
+								++i;
 							}
 						}
 
@@ -1072,9 +1077,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 					string text = Replace(_text, range, "");
 					// SetText clears _composingText, so it must run before _composingText is
 					// assigned.
-					SetText(text, CaretPos);
+					SetText(text, range.Begin);
 					_composingText = e.Text;
-					text = Replace(_text, range, e.Text);
+					text = Replace(_text, new NumberRange(range.Begin, range.Begin), e.Text);
 					setTextToShow(text);
 
 					CallHelper.Call(this, TextChanged);
@@ -1213,7 +1218,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 		private bool copy(bool clearSelection = false)
 		{
-			if (!string.IsNullOrEmpty(selectedText))
+			if (!UseSystemPasswordChar && !string.IsNullOrEmpty(selectedText))
 			{
 				try
 				{
