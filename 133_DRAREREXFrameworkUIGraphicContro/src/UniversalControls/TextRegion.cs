@@ -72,6 +72,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
                 return;
 
             Text = text;
+            _width = 0;
             _invalidRegions = true;
         }
 
@@ -207,7 +208,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
         {
             CheckRegions();
             coord = localCoord(coord, measure);
-            if (Regions != null)
+            if ((Regions != null) && (Regions.Count > 0))
             {
                 int x = 0;
                 for (int i = 0; i < Regions.Count; i++)
