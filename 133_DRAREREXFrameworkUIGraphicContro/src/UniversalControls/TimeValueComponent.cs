@@ -44,8 +44,9 @@ public class TimeValueComponent : BaseIntComponent
     {
         var oldTime = (DateTime)value;
         // Kind is appended last so the rebuilt value keeps Local, Utc or Unspecified; milliseconds
-        // are dropped. A day too large for the month makes the constructor throw.
+        // are dropped. A day too large for the month is clamped to the month's last day.
         var args = COMPONENTS.Select(c => c == _component ? subValue : c.Property.GetValue(oldTime, null)).Concat(oldTime.Kind).ToArray();
+        args[2] = Math.Min((int)args[2], DateTime.DaysInMonth((int)args[0], (int)args[1]));
 
         value = Activator.CreateInstance(TYPE, args);
     }
