@@ -6,7 +6,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 {
 	/// <summary>
 	/// Keeps the user's raw text so partial input like "1." shows as typed until a numeric set
-	/// replaces it.
+	/// or another value replaces it.
 	/// </summary>
 	public class DoubleValueComponent : ValueComponent
 	{
@@ -16,6 +16,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 		}
 
 		string _strValue;
+		object _strValueFor;
 
 		public override void SetValue(ref object value, double newComponentValue)
 		{
@@ -30,6 +31,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				value = newValue;
 			// Text is stored even when unparsable, keeping what the user sees.
 			_strValue = newComponentValue;
+			_strValueFor = value;
 		}
 
 		public override bool IsValid(string newComponentValue)
@@ -57,7 +59,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 
 		public override string ValueToString(object value)
 		{
-			if (_strValue != null)
+			if (_strValue != null && Equals(value, _strValueFor))
 				return _strValue;
 			double doubleValue;
 			if (value is double)
