@@ -162,7 +162,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.ArchiveQueries
             // The running query is passed only while a search is requested or its results are
             // shown. Otherwise null is passed, so no query is marked as current.
             _view.UpdateQueryTabs(_channel.GetSearchPatternsEnabled(),
-                _channel.State == VideoChannelStateType.SearchRequested || _channel.State == VideoChannelStateType.ResultDisplayVisible
+                _queryManager != null && (_channel.State == VideoChannelStateType.SearchRequested || _channel.State == VideoChannelStateType.ResultDisplayVisible)
                     ? _queryManager.SelectedQuery.Value
                     : null);
         }
