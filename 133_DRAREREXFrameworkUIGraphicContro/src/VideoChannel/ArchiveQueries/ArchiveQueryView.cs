@@ -438,9 +438,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.ArchiveQueries
       {
         _dropDownButton.State = ButtonState.Pressed;
 
-        // Menu items are keyed by the tab buttons themselves, and the visible interval tells the
+        // Menu items are keyed by the tabs' query ids, and the visible interval tells the
         // menu which tabs are already on the strip.
-        var itemMap = _queryButtons.ToDictionary(button => (Object) button, button => button.Text);
+        var itemMap = _queryButtons.ToDictionary(button => (Object) button.Tag, button => button.Text);
         var visibleTabsInterval = getTabsVisibleInterval();
         _comboboxMenu.UpdateItems(itemMap, visibleTabsInterval.First, visibleTabsInterval.Second);
       }
