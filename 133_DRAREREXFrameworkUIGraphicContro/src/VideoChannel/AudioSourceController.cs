@@ -65,15 +65,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			{
 				audioSourceAdapter = _channel.Camera.AudioSourceAdapter;
 			}
-			// Unsubscribes from the old adapter before replacing it.
-			if (!ReferenceEquals(_audioSourceAdapter, audioSourceAdapter))
-			{
-				resetCurrentAudioSourceAdapter();
-			}
+			// Unsubscribes from the current adapter before replacing or resubscribing it.
+			resetCurrentAudioSourceAdapter();
 			_audioSourceAdapter = audioSourceAdapter;
 			if (_audioSourceAdapter == null) return;
-            // Subscribes here without first unsubscribing when the adapter is unchanged, so each
-            // call on the same adapter adds another handler.
+            // Subscribes here after unsubscribing above, so each adapter holds one set of handlers.
             _audioSourceAdapter.WorkStarted += audioSourceAdapter_WorkStarted;
             _audioSourceAdapter.WorkStopped += audioSourceAdapter_WorkStopped;
             _audioSourceAdapter.AudioSourceAvailabilityChanged += audioSourceAdapter_AudioSourceAvailabilityChanged;
@@ -117,7 +113,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		private void view_PrepareSceneExecuted(object sender, EventArgs e)
         {
             // Skipped when the camera has no audio adapter or its source is unavailable.
-            if (_channel.Camera.AudioSourceAdapter == null ||
+            if (_audioSourceAdapter == null ||
                 !_audioSourceAdapter.IsAudioSourceAvailable)
 				return;
 
