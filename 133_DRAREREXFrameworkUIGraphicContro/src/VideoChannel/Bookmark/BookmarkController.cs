@@ -238,6 +238,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
 
         private void bookmarkObserver_BookmarkRemoved(object sender, DataEventArgs<string> e)
         {
+            if (_videoData == null)
+            {
+                return;
+            }
+
             List<Norvivio.Bl.Bookmarks.Bookmark> bookmarks = new List<Norvivio.Bl.Bookmarks.Bookmark>(_videoData.BookmarkData.Bookmarks ?? Enumerable.Empty<Norvivio.Bl.Bookmarks.Bookmark>());
             // An Id not in the current list is ignored and nothing is republished.
             Norvivio.Bl.Bookmarks.Bookmark bookmarkForRemove = bookmarks.FirstOrDefault(b => b.Id == e.Data);
