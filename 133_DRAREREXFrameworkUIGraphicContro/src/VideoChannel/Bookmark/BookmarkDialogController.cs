@@ -792,6 +792,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 _preview.Primitive = _prevPrimitive;
                 _preview.Primitive.IsVisible = true;
             }
+            _prevPrimitive = null;
 
             // Without release, the preview stays in the editor only while its bookmark is visible
             // at the current channel time.
