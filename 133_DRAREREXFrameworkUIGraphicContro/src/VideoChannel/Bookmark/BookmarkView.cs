@@ -254,8 +254,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark
                 // the parent's right or bottom edge. The primitive is then moved to follow the new
                 // bounds.
                 Location = new Point(
-                    Math.Min(Math.Max(0, _mouseDownLocation.X + offsetX), Parent.Bounds.Right - Size.Width),
-                    Math.Min(Math.Max(0, _mouseDownLocation.Y + offsetY), Parent.Bounds.Bottom - Size.Height)
+                    Math.Min(Math.Max(0, _mouseDownLocation.X + offsetX), Parent.Size.Width - Size.Width),
+                    Math.Min(Math.Max(0, _mouseDownLocation.Y + offsetY), Parent.Size.Height - Size.Height)
                     );
                 Primitive?.UpdateElementsLocations(Bounds);
             }

@@ -170,11 +170,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
                 // drag and would shift client coordinates.
                 int offsetX = ClientPointToParent(e.Location).X - _mouseDownPosition.X;
                 int offsetY = ClientPointToParent(e.Location).Y - _mouseDownPosition.Y;
-                // Keeps the panel inside the parent. E.g. parent right 800, width 200 gives X in
+                // Keeps the panel inside the parent. E.g. parent width 800, width 200 gives X in
                 // 0..600. If the panel is wider than the parent, Min wins and X can go negative.
                 Location = new Point(Math.Min(Math.Max(0, _mouseDownLocation.X + offsetX), 
-                    Parent.Bounds.Right - Size.Width),Math.Min(Math.Max(0, _mouseDownLocation.Y + offsetY), 
-                    Parent.Bounds.Bottom - Size.Height));
+                    Parent.Size.Width - Size.Width),Math.Min(Math.Max(0, _mouseDownLocation.Y + offsetY), 
+                    Parent.Size.Height - Size.Height));
                
                 if (Primitive != null)
                 {
