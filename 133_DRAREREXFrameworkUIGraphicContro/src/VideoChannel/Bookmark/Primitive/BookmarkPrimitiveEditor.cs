@@ -223,7 +223,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive
 
         private void updateEditablePrimitiveLocation()
         {
-            _primitive?.UpdateElementsLocations(_preview.Bounds);
+            if (_preview != null)
+                _primitive?.UpdateElementsLocations(_preview.Bounds);
         }
 
         private void updateViewPrimitiveLocation(IBookmarkView bookmarkView)
