@@ -248,13 +248,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Bookmark.Primitive.
                 _rectangle = absRectangle;
 
                 // The key position for the current frame time is stored before the relative
-                // rectangle is recomputed. Vertexes are placed from the relative rectangle that
-                // was current before this change.
+                // rectangle is recomputed. Vertexes are placed from the recomputed relative
+                // rectangle.
                 _primitivePoints.Update(FrameTime, absRectangle);
 
-                SetVertexLocation();
-
                 setRelativeRectangle();
+
+                SetVertexLocation();
 
                 PrimitiveToDrawChanged = true;
             }

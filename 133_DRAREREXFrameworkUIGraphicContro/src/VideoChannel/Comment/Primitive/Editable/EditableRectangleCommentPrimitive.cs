@@ -178,10 +178,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 				}
 
 				_rectangle = rectangleToDraw;
-				// Vertices are placed before the relative rectangle is updated, so on this step
-				// they can use the previous relative rectangle.
-				SetVertexLocation();
+				// Vertices are placed after the relative rectangle is updated, so they follow the
+				// new rectangle.
 				setRelativeRectangle();
+				SetVertexLocation();
 				PrimitiveToDrawChanged = true;
 			}
 		}
