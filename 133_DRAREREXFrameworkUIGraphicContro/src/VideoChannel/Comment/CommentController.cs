@@ -376,15 +376,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
             {
                 var newComments = _playPresenter.GetNewComments().ToList();
 
-                // If any comment targets only the selected recordings, only the non-IsAll ones are
-                // saved, once per selected archive. In that case the IsAll comments in the same
-                // batch are not raised through AddCommentToAllArchivesRequested, and the clear
-                // below drops them.
+                // Comments that target only the selected recordings are saved once per selected
+                // archive. IsAll comments in the same batch are raised through
+                // AddCommentToAllArchivesRequested.
                 if (newComments.Any(o => !o.IsAll))
                 {
                     _videoChannel.SelectedArchives.OfType<garvito.ngp.BusinessLayer.IArchive>().ForEach(archive =>
                         _userCommentObserver.AddUserComments(_videoChannel.Camera, archive.Name, newComments.Where(o => !o.IsAll)));
-                } else if (newComments.Any(o => o.IsAll))
+                }
+
+                if (newComments.Any(o => o.IsAll))
                 {
                     CallHelper.Call(this, AddCommentToAllArchivesRequested, newComments.Where(ooo => ooo.IsAll));
                 }
