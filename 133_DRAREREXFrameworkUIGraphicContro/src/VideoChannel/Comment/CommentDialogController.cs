@@ -687,6 +687,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
         {
             _mouseLocation = Point.Empty;
 
+            if (_dialog == null)
+                return;
+
             _dialog.PointPrimitiveButton.Capture = false;
             _dialog.EllipsPrimitiveButton.Capture = false;
             _dialog.RectanglePrimitiveButton.Capture = false;
