@@ -257,9 +257,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment
         private int calculateCollapsedTitleWidth()
         {
             int titleWidth = Style.DeafultWidth;
-            // Titles under five characters use DeafultWidth. Longer ones are measured as their
+            // Titles under five visible characters use DeafultWidth. Longer ones are measured as their
             // first five visible characters plus "...".
-            if (_titleLabel.Text.Length >= 5)
+            if (_titleLabel.VisibleText.Length >= 5)
             {
                 titleWidth = _titleLabel.GetRequiredWidth(_titleLabel.VisibleText.Substring(0, 5) + "...");
             }
