@@ -40,6 +40,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
 				if (steps == 0)
 				{
 					_maskPath.Add(nextTime, _absoluteCollection[nextTime]);
+					keyTime = nextTime;
 				}
 				else
 				{
@@ -55,10 +56,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                         deltaTime = new TimeSpan(deltaTimeTicks);
                     }
 
-					// A single step adds only the target, and keyTime does not advance here.
+					// A single step adds only the target.
 					if(steps == 1)
                     {
                         _maskPath.Add(nextTime, _absoluteCollection[nextTime]);
+                        keyTime = nextTime;
                     }
 					else
                     {

@@ -44,6 +44,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                 if (steps == 0)
                 {
                     _maskPath.Add(nextTime, _absoluteCollection[nextTime]);
+                    keyTime = nextTime;
                 }
                 else
                 {
@@ -63,6 +64,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Comment.Primitive.E
                     if (steps == 1)
                     {
                         _maskPath.Add(nextTime, _absoluteCollection[nextTime]);
+                        keyTime = nextTime;
                     }
                     else
                     {
