@@ -698,8 +698,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 			}
 
 			// Exactly one panel exceeds the half. The small one gets its full height and the large
-			// one the rest of the current view height, capped at its own maximum. This uses
-			// Height, not MaximumSize, so the result depends on the size set by the previous pass.
+			// one the rest of the usable height, capped at its own maximum.
 			if (sensorsMaxHeight <= halfHeightContainer)
 			{
 				// обе панели не помещаются но сенсоры меньше половины высоты вью, поэтому ставим равным максимальному
@@ -709,7 +708,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 				_relayContainer.Size =
 					new Size(
 						widthContainer,
-						Math.Min(_equipmentMonitorView.Height - sensorsMaxHeight, relaysMaxHeight));
+						Math.Min(_equipmentMonitorView.MaximumSize.Height - _equipmentMonitorView.Padding.Vertical - sensorsMaxHeight, relaysMaxHeight));
 
 				return;
 			}
@@ -720,7 +719,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
 				_sensorContainer.Size =
 					new Size(
 						widthContainer,
-						Math.Min(_equipmentMonitorView.Height - relaysMaxHeight, sensorsMaxHeight));
+						Math.Min(_equipmentMonitorView.MaximumSize.Height - _equipmentMonitorView.Padding.Vertical - relaysMaxHeight, sensorsMaxHeight));
 
 				// а высоту реле ставим равной максимальной
 				_relayContainer.Size = new Size(widthContainer, relaysMaxHeight);
