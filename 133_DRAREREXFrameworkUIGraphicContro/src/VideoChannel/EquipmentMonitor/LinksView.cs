@@ -450,6 +450,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.EquipmentMonitor
                 LinkInfo.Direction = LinkInfo.Title != string.Empty ? -1 : 0;
             if(LinkInfo.Direction >= 0)
                 Buttons[LinkInfo.Direction].IsVisible = true;
+            UpdateButtonsSize();
             calcLabelLocation();
         }
 
