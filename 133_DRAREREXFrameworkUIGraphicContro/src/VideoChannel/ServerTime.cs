@@ -81,7 +81,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
             _currentTime = time;
 
-            var timeFormat = TimeBox.GetTimeFormat(true);
+            var timeFormat = TimeBox.GetTimeFormat(withMilliseconds);
 
             var text = _currentTime.ToString(timeFormat);
             if (_serverTimeLabel.Text != text)
