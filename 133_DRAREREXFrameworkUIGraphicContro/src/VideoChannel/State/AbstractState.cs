@@ -343,6 +343,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
         {
             CallHelper.AsyncMarshalToUiIfRequired(() =>
             {
+                if (Channel == null)
+                    return;
                 UpdateTimeBoxIcon();
                 OnConnectionBrockenChanged();
             });
