@@ -293,6 +293,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.State
         {
             CallHelper.AsyncMarshalToUiIfRequired(() =>
             {
+                if (Channel == null)
+                    return;
                 UpdateTimeBoxIcon();
                 OnConnectionBrokenChanged();
             });
