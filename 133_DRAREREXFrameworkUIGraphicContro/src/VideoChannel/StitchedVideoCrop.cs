@@ -89,6 +89,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
                 _channelContainer.Controls.Remove(h);
                 h.Dispose();
             });
+
+            _stitchedVideoView.ClientSizeChanged -= stitchedVideoView_ClientSizeChanged;
+
+            base.Dispose();
         }
 
         public void RecalculateLocationOfHotspots()
