@@ -60,12 +60,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
         /// <summary>
         /// The crop overlay exists only while editing a valid model. Entering that state again
-        /// builds a fresh crop without removing any earlier one.
+        /// replaces any earlier crop with a fresh one.
         /// </summary>
         private void videoStitching_StitchingStatusChanged(object sender, EventArgs e)
         {
             if (VideoStitching.IsEditing && !VideoStitching.IsInvalidated)
             {
+                if (_stitchedVideoCrop != null)
+                {
+                    _springLayout.RemoveLayoutControl(_stitchedVideoCrop);
+                    Controls.Remove(_stitchedVideoCrop);
+                    _stitchedVideoCrop.Dispose();
+                }
+
                 _stitchedVideoCrop = _factory.CreateStitchedVideoCrop(_stitchedVideoView);
                 Controls.Add(_stitchedVideoCrop);
                 // Pins all four edges of the crop to the stitched view, so the crop always covers
