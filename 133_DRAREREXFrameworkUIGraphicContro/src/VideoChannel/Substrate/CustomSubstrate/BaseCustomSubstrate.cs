@@ -149,6 +149,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.Substrate.CustomSub
                     Controls.Remove(MinimizedVideoStateSwitcher);
                 }
             }
+
+            selectedObject_SizeChanged(SelectedControl, EventArgs.Empty);
         }
 
         public virtual void Deactivate()
