@@ -98,7 +98,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
             {
                 // The picker is captured in a local so the marshalled update targets the same
                 // instance even if the view's picker changes before the UI thread runs it.
-                ServiceLocator.GetInstance<ISynchronizeInvoke>().AsyncMarshalToUIThreadIfRequired(() => timePicker.Time = _videoChannel.ChannelTime);
+                ServiceLocator.GetInstance<ISynchronizeInvoke>().AsyncMarshalToUIThreadIfRequired(() =>
+                {
+                    timePicker.TimeChanged -= timePicker_TimeChanged;
+                    timePicker.Time = _videoChannel.ChannelTime;
+                    if (timePicker == _view.TimePicker)
+                        timePicker.TimeChanged += timePicker_TimeChanged;
+                });
             }
         }
 
