@@ -2042,7 +2042,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			if (!_cleanup.IsDisposed)
 			{
 				// A null adapter, or one with a null Camera, reports not activated.
-				View.VideoFrame.IsActivated = Camera?.Camera.IsActivated == true;
+				View.VideoFrame.IsActivated = Camera?.Camera?.IsActivated == true;
 			}
 		}
 
