@@ -105,7 +105,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             var limitTS = current.Timestamp - TimeSpan.FromMilliseconds(MIN_OBJECT_LIFE_TIME);
             // Finds the first sample at or after 400 ms before the newest one; the sample just
             // before it serves as the reference point.
-            var lowerIndex = trackingHistory.LowerBound(x => (x.Timestamp - limitTS).Milliseconds);
+            var lowerIndex = trackingHistory.LowerBound(x => x.Timestamp.CompareTo(limitTS));
             // Null when no sample is older than the window, so objects tracked for under 400 ms
             // are ignored.
             if (lowerIndex <= 0)
