@@ -118,7 +118,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         private Vector4 project(Vector4 objPos, Matrix4 projection, Matrix4 view, Size viewport)
         {
             Vector4 result = objPos;
-            result = Vector4.Transform(result, Matrix4.Mult(projection, view));
+            result = Vector4.Transform(result, Matrix4.Mult(view, projection));
 
             // Maps the -1..1 range to pixels: X = 0 gives half the viewport width. There is no
             // divide by W.
