@@ -93,6 +93,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                 if (_frame.VideoData.PreviousFragmentVideoData.Value != null)
                 {
                     _frame.VideoData.PreviousFragmentVideoData.Value.LastRenderedFrameTime.ValueChanged += frame_PreviousNextFragmentChanged;
+                    _frame.VideoData.PreviousFragmentVideoData.ValueChanged += previousFragmentVideoData_ValueChanged;
                 }
                 else
                 {
@@ -105,6 +106,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                 if (_frame.VideoData.NextFragmentVideoData.Value != null)
                 {
                     _frame.VideoData.NextFragmentVideoData.Value.LastRenderedFrameTime.ValueChanged += frame_PreviousNextFragmentChanged;
+                    _frame.VideoData.NextFragmentVideoData.ValueChanged += nextFragmentVideoData_ValueChanged;
                 }
                 else
                 {
