@@ -123,9 +123,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             float panomorphMaxZoom = GetZoomSteps().Last();
             float digitalMinZoom = DigitalZoomStrategy.GetZoomSteps().First();
             float digitalMaxZoom = DigitalZoomStrategy.GetZoomSteps().Last();
-            // Maps the full digital range linearly onto the lens range; this does not apply the
-            // reduce multiplier, so the two conversions are not exact inverses.
-            float percent = (digitalZoom - digitalMinZoom) / (digitalMaxZoom - digitalMinZoom);
+            // Maps the reduced digital range linearly back onto the lens range; this applies the
+            // reduce multiplier, so the two conversions are inverses.
+            float percent = (digitalZoom - digitalMinZoom) / (PANOMORPH_ZOOM_TO_DIGITAL_REDUCE_MULTIPLIER * (digitalMaxZoom - digitalMinZoom));
             float reversePercent = 1f - percent;
             float result = reversePercent * (panomorphMinZoom - panomorphMaxZoom) + panomorphMaxZoom;
             return result;
