@@ -27,7 +27,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             // panomorph lens alone.
             if (oldLocation.Y != newLocation.Y)
             {
-                var point = new Point(oldLocation.X, oldLocation.Y);
+                var point = new Point(newLocation.X, oldLocation.Y);
                 DigitalZoomStrategy.ExecuteDrag(newLocation, point);
                 ApplyZoomedVideoOffset();   
             }
