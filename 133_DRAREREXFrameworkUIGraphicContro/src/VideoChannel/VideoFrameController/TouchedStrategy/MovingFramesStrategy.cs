@@ -139,9 +139,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
 
         private void setAnimationSpeed()
         {
-            // Rounded to a whole number; a velocity below 0.5 gives speed 0 and the frame does not
-            // move, since acceleration only multiplies it.
-            _animationSpeed = (float)Math.Round(_velocityStrategy.Velocity);
+            // Rounded to a whole number; a velocity that rounds to 0 keeps the default speed of 1,
+            // since acceleration only multiplies it.
+            float speed = (float)Math.Round(_velocityStrategy.Velocity);
+            _animationSpeed = speed != 0f ? speed : 1f;
         }
 
         private void increaseAnimationSpeed()
