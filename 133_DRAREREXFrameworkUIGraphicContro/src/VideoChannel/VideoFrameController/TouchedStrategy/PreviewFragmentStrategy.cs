@@ -341,7 +341,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
         {
             // The center must be set first, because the left and right rectangles are placed from
             // its new X.
-            _frame.TouchedPresenter.CenterFrameRectangle = getRectangle(getCenterLocationX(_frame.ClientRectangle.X - delta,canChangeFragment));
+            _frame.TouchedPresenter.CenterFrameRectangle = getRectangle(getCenterLocationX(-delta,canChangeFragment));
             _frame.TouchedPresenter.LeftFrameRectangle = getRectangle(getPreviousLocationX());
             _frame.TouchedPresenter.RightFrameRectangle = getRectangle(getNextLocationX());
             
