@@ -348,9 +348,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                     clearDefaultZoomInfo(true);
 
                 isAutoFitWorking = value;
-                // Throws if called before Start has set the slider, unlike the other slider
-                // accesses here, which check for null.
-                _digitalZoom.IsAutoFitEnabled = value;
+                // Skipped while no slider is set, like the other slider accesses here; Start
+                // passes the current value to the slider.
+                if (_digitalZoom != null) _digitalZoom.IsAutoFitEnabled = value;
             }
         }
 
@@ -458,6 +458,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             // Steps are set before subscribing and updating, so the first updateZoom already works
             // on valid steps.
             _digitalZoom.InitZoomSteps(_zoomStrategy.GetZoomSteps());
+            _digitalZoom.IsAutoFitEnabled = AutoFitEnabled;
 
             subscribeOnDigitalZoomSlider();
             updateZoom();
