@@ -85,6 +85,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             _elementsView.MouseWheel += elementsView_MouseWheel;
             _elementsView.VisibleChanged += elementsView_VisibleChanged;
 
+            if (IsChannelActive)
+            {
+                startMouseSingleClickObserver();
+            }
+
             // Source size, panomorph, location and size changes all drop any selection rectangle
             // in progress.
             _frame.VideoSourceSizeChanged += viewOrFramePanomorphSettingsChanged;
@@ -117,6 +122,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
             _elementsView.MouseUp -= elementsView_MouseUp;
             _elementsView.MouseDown -= elementsView_MouseDown;
             _elementsView.MouseWheel -= elementsView_MouseWheel;
+            _elementsView.VisibleChanged -= elementsView_VisibleChanged;
+
+            if (IsChannelActive)
+            {
+                stopMouseSingleClickObserver();
+            }
 
             _frame.VideoSourceSizeChanged -= viewOrFramePanomorphSettingsChanged;
 
