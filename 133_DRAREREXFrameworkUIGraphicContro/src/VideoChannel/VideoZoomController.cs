@@ -116,9 +116,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
       if (isDigitalZoomControlVisibile)
         return true;
 
-      // Without telemetry, or outside monitoring, digital zoom is offered. This reads
-      // _cameraAdapter, so it is only meaningful once an adapter is set.
-      if (!_cameraAdapter.IsTelemetrySupported ||
+      // Without an adapter, without telemetry, or outside monitoring, digital zoom is offered.
+      // Having no adapter is treated the same as having no telemetry.
+      if (_cameraAdapter == null || !_cameraAdapter.IsTelemetrySupported ||
           !_channel.IsMonitoringState())
         return true;
 
