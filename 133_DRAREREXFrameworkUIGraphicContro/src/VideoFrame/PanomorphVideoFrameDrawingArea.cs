@@ -103,10 +103,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
                     // off-image points land on the edge.
                     relCoord = new PointF(relCoord.X.FitToInterval(0, 1), relCoord.Y.FitToInterval(0, 1));
                 }
-                var coords = _sdk.GetOutputVideoPointByInputVideoPoint(relCoord)+Offset;
+                var coords = _sdk.GetOutputVideoPointByInputVideoPoint(relCoord);
                 // An empty result point is treated as a failed mapping.
                 success = !coords.IsEmpty;
-                return Point.Round(coords);
+                return Point.Round(coords+Offset);
             }
             return base.GetZoomedAbsoluteCoord(relCoord, out success, fit, useCameraTransform)+Offset;
         }
