@@ -734,6 +734,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
                 _statisticsLabel.IsVisible = true;
                 // The handler is attached each time the label becomes visible and detached when it
                 // is hidden. It is also detached before the label is removed.
+                _videoData.VideoRenderingStatistics.ValueChanged -= videoData_VideoRenderingStatisticsChanged;
                 _videoData.VideoRenderingStatistics.ValueChanged += videoData_VideoRenderingStatisticsChanged;
                 updateVideoRenderingStatisticsDisplay(_videoData.VideoRenderingStatistics.Value);
             }
