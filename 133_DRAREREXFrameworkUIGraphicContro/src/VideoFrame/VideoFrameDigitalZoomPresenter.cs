@@ -144,7 +144,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
 
             if (newZoomPoint.X - eqW < 0)
             {
-                newZoomPoint.X = 0;
+                newZoomPoint.X = eqW;
             }
             else if ((newZoomPoint.X + eqW) > 1)
             {
@@ -153,7 +153,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
 
             if (newZoomPoint.Y - eqH < 0)
             {
-                newZoomPoint.Y = 0;
+                newZoomPoint.Y = eqH;
             }
             else if ((newZoomPoint.Y + eqH) > 1)
             {
@@ -320,7 +320,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
                 return;
 
 
-            ExecuteZoomParameters(DigitalZoomParameters.DefaultZoom(_zoomSteps[0]), true);
+            ExecuteZoomParameters(DigitalZoomParameters.DefaultZoom(newZoom), true);
         }
 
         public void ExecuteAreaZoom(RectangleF maxBounds)
@@ -578,7 +578,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
             if (viewAspectSize.Width < viewMaxSize.Width)
                 width = getEquilibratedWidth(width);
 
-            if (viewAspectSize.Height >= viewMaxSize.Height)
+            if (viewAspectSize.Height < viewMaxSize.Height)
                 height = getEquilibratedHeight(height);
 
             // relative cursor position inside zoomed image
