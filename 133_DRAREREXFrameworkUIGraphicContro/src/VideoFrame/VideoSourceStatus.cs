@@ -436,6 +436,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoFrame
         {
             // An empty skin id leaves the logo null; showLogoControl then skips that state without
             // showing anything.
+            if (logo != null)
+            {
+                logo.IsVisible = false;
+                _layoutManager.RemoveLayoutControl(logo);
+                _videoFrameBackgroundControl.Controls.Remove(logo);
+                if (ReferenceEquals(_currentLogo, logo)) _currentLogo = null;
+                logo = null;
+            }
             if (String.IsNullOrEmpty(skinId)) return;
             logo = _controlFactory.CreateImageBox(skinId);
             logo.Name = name;
