@@ -85,11 +85,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VisualFormSelector
         protected override void ArrangePanelControls()
         {
             base.ArrangePanelControls();
-            // The toggle's bottom sits ControlMargin above the top of ItemCollection, and its left
-            // and right edges match ItemCollection, so it spans the list's width directly above
-            // it.
+            // The toggle's top sits ControlMargin below the bottom of ItemCollection, and its left
+            // and right edges match ItemCollection, so it spans the list's width directly below
+            // it, in the room GetControlsHeight reserves.
             ContentPanelLayout.SetConstraint(
-                Edge.Bottom, _autoOpenedButton, ControlMargin, Edge.Top, ItemCollection); //place Marker
+                Edge.Top, _autoOpenedButton, ControlMargin, Edge.Bottom, ItemCollection); //place Marker
             ContentPanelLayout.SetConstraint(
                 Edge.Left, _autoOpenedButton, 0, Edge.Left, ItemCollection);
             ContentPanelLayout.SetConstraint(
