@@ -99,6 +99,14 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
         public override void Dispose()
         {
+            foreach (var control in _parents)
+            {
+                control.LocationChanged -= winFormsControlAdapter_LocationChanged;
+                control.PaddingChanged -= winFormsControlAdapter_PaddingChanged;
+                control.ParentChanged -= winFormsControlAdapter_ParentChanged;
+            }
+            _parents.Clear();
+
             // The adapter owns the native control and disposes it with itself.
             _adaptee.Control.Dispose();
 
