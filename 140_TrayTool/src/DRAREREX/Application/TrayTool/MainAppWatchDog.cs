@@ -34,12 +34,12 @@ namespace DRAREREX.Application.TrayTool
 			_mainProgramDetector = Observable
 				.Timer(period, period)
 				.Select(_ => Observable.FromAsync(getMainProgramProcessAsync))
-				.RetryWithBackOff<IObservable<Process?>, Exception>((exception, failureCount) =>
+				.Concat()
+				.RetryWithBackOff<Process?, Exception>((exception, failureCount) =>
 				{
 					Log.Error(exception, "");
 					return period;
 				})
-				.Concat()
 				.Where(value => value != null)
 				.Subscribe(startMainProgramCrashMonitoring, exception => Log.Error(exception, ""));
 
