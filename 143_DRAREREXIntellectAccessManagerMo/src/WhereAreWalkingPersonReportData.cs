@@ -69,9 +69,9 @@ namespace DRAREREX.Intellect.AccessManager.Models
             get
             {
                 // When param3 starts with a bracketed prefix, the text after the first ')' is
-                // returned trimmed, for example "(X) 12345" gives "12345". A null param3 throws
-                // here.
-                if (!param3.StartsWith("("))
+                // returned trimmed, for example "(X) 12345" gives "12345". A null param3 is
+                // returned as is.
+                if (param3 == null || !param3.StartsWith("("))
                 {
                     return param3;
                 }
@@ -101,11 +101,11 @@ namespace DRAREREX.Intellect.AccessManager.Models
                     if (pstr.Length == 2)
                     {
                         // The pattern also matches decimals and text that merely contains a
-                        // number, so int.Parse below can throw on such input.
+                        // number, so such input is rejected by int.TryParse below.
                         Regex regex = new Regex(@"-?\d+(?:\.\d+)?");
-                        if (regex.IsMatch(pstr[1]))
+                        int eva;
+                        if (regex.IsMatch(pstr[1]) && int.TryParse(pstr[1], out eva))
                         {
-                            int eva = int.Parse(pstr[1]);
                             if (eva >0 && eva <7) { 
                             return ((Evasion)eva).DisplayName("PeopleCounter");
                             }
@@ -150,11 +150,12 @@ namespace DRAREREX.Intellect.AccessManager.Models
                 }
                 else if (!string.IsNullOrEmpty(param0))
                 {
-                    // Takes 7 characters after the first comma. If param0 has no comma this starts
-                    // at index 0, and a shorter string makes Substring throw.
+                    // Takes up to 7 characters after the first comma. If param0 has no comma this
+                    // starts at index 0, and a shorter string gives fewer characters.
                     if (param0.IndexOf('°') > 0)
                     {
-                        string temp = param0.Substring(Math.Abs(param0.IndexOf(',') + 1), 7);
+                        int start = Math.Abs(param0.IndexOf(',') + 1);
+                        string temp = param0.Substring(start, Math.Min(7, param0.Length - start));
                         return $"{temp}";
                     }
                 }

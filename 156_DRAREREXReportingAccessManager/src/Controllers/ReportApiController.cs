@@ -133,7 +133,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                         Time = (s.DateTime.Value).ToString("s"),
                         Action = s.Direction == "0" ? "in" : "out",
                         Temperature = s.Temperature.IndexOf('°') > 0
-                            ? s.Temperature.Substring(Math.Abs(s.Temperature.IndexOf(',') + 1), 7)
+                            ? s.Temperature.Substring(Math.Abs(s.Temperature.IndexOf(',') + 1), Math.Min(7, s.Temperature.Length - Math.Abs(s.Temperature.IndexOf(',') + 1)))
                             : "-"
                     };
                 }).ToList();
