@@ -29,14 +29,14 @@ namespace DRAREREX.Intellect.Analytics.Contract.Mock
 			var result = new List<Sample>();
 			foreach (var sample in Samples)
 			{
-				if (sample.DateTime > accStartDateTime + interval)
+				if (sample.DateTime >= accStartDateTime + interval)
 				{
 					// A bucket is emitted only when a later sample passes its end, so the last
 					// open bucket is never returned.
 					result.Add(new Sample { DateTime = accStartDateTime, Value = sum / sumCount });
 					sum = 0;
 					sumCount = 0;
-					accStartDateTime += interval;
+					accStartDateTime = accStartDateTime.AddTicks(interval.Ticks * ((sample.DateTime - accStartDateTime).Ticks / interval.Ticks));
 				}
 				// Samples before the first aligned bucket start are not averaged.
 				if (sample.DateTime >= accStartDateTime)
