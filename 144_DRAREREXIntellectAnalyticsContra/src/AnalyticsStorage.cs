@@ -49,7 +49,6 @@ namespace DRAREREX.Intellect.Analytics.Contract.Mock
 
 		public double GetMaxValue(IEnumerable<Request> requests)
 		{
-			// Max throws InvalidOperationException when no reading matches any request.
 			return (from r in requests
 					let rangeCriterion = r.GetCriterion<TimeRange>()
 					let downsampling = (AverageDownsampling)r.Resampling
@@ -60,7 +59,7 @@ namespace DRAREREX.Intellect.Analytics.Contract.Mock
 					let downsampledData = downsampling == null ? d.Samples : d.Downsampling(downsampling.Interval)
 					from s in downsampledData
 					where rangeCriterion == null || (s.DateTime >= rangeCriterion.From && s.DateTime <= rangeCriterion.To)
-					select s).Max(s => s.Value);
+					select s.Value).DefaultIfEmpty(0).Max();
 		}
 
 		private IEnumerable<Sample> generateData(DateTime From, DateTime To, int sampleCount)

@@ -129,7 +129,7 @@ SELECT COALESCE( CAST((NULL) as nvarchar(max)), N''CAM_FACECAPTURE'') as [objtyp
         public double GetMaxValue( IEnumerable<Request> requests)
         {
             using (var container = new EFOccupancyContainer(_connectionString) { CommandTimeout = _commandTimeout })
-                return requests.SelectMany(r => prepareRequest(container, r), (r, s) => s).Max(s => s.Value);
+                return requests.SelectMany(r => prepareRequest(container, r), (r, s) => s).Select(s => s.Value).DefaultIfEmpty(0).Max();
         }        
 
         private Expression<Func<V_PROTOCOL_CAM_FACECAPTURE_PERSON_NOT_FOUND, bool>> aggregateSourceProtocol(Expression<Func<V_PROTOCOL_CAM_FACECAPTURE_PERSON_NOT_FOUND, bool>> expression, RequestCriteria.SourceProtocol sourceProtocol)

@@ -186,8 +186,7 @@ WHERE
         {
             using (var container = new EFOccupancyContainer(_connectionString) { CommandTimeout = _commandTimeout })
             {
-                // Max throws when no request produces a sample.
-                return requests.SelectMany(r => prepareRequest(container, r), (r, s) => s).Max(s => s.Value);
+                return requests.SelectMany(r => prepareRequest(container, r), (r, s) => s).Select(s => s.Value).DefaultIfEmpty(0).Max();
             }
         }
 
