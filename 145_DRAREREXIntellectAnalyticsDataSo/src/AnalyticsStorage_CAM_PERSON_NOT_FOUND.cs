@@ -171,7 +171,7 @@ namespace DRAREREX.Intellect.Analytics.DataSource
       using (var container = new EFOccupancyContainer(_connectionString) { CommandTimeout = _commandTimeout })
       {
         var samples = requests.SelectMany(r => prepareRequest(container, r), (r, s) => s);
-        return samples.Max(s => s.Value);
+        return samples.Select(s => s.Value).DefaultIfEmpty().Max();
       }
     }
 
