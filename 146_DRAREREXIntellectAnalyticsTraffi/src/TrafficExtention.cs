@@ -175,6 +175,7 @@ namespace DRAREREX.Intellect.Analytics.Traffic
                     d.j
                      .DefaultIfEmpty(new TrafficSample
                      {
+                         RoadZoneId = d.id,
                          DateTime = time,
                          Speed = 60,
                          Count = 0,
