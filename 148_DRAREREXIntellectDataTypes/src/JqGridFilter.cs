@@ -75,7 +75,7 @@ namespace DRAREREX.Intellect.DataTypes
                     double differenceDouble=0;
                     double.TryParse(rule.data, out differenceDouble);
 
-                    if ((pinfo.PropertyType == typeof(DateTime)) || (rule.data.ToLower() == "null"))
+                    if ((pinfo.PropertyType == typeof(DateTime)) || (pinfo.PropertyType == typeof(DateTime?)) || (rule.data.ToLower() == "null"))
                         continue;
 
                     switch (rule.op)
@@ -179,6 +179,39 @@ namespace DRAREREX.Intellect.DataTypes
                             break;
                         case "nn":
                             data=(data.AsQueryable().Where(parsingConfig, "!string.IsNullOrEmpty(" + rule.field + ")")).ToList();
+                            break;
+
+                        case "lt":
+                            if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType.IsNumeric())
+                            {
+                                data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value < @0", differenceDouble)).ToList();
+                            }
+                            else
+                                if (pinfo.PropertyType.IsNumeric())
+                                {
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " < @0", differenceDouble)).ToList();
+                                }
+                                else
+                                {
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " < @0", rule.data)).ToList();
+                                }
+
+                            break;
+                        case "gt":
+                            if (Nullable.GetUnderlyingType(pinfo.PropertyType) != null && pinfo.PropertyType.IsNumeric())
+                            {
+                                data = (data.AsQueryable().Where(parsingConfig, rule.field + ".HasValue && " + rule.field + ".Value > @0", differenceDouble)).ToList();
+                            }
+                            else
+                                if (pinfo.PropertyType.IsNumeric())
+                                {
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " > @0", differenceDouble)).ToList();
+                                }
+                                else
+                                {
+                                    data = (data.AsQueryable().Where(parsingConfig, rule.field + " > @0", rule.data)).ToList();
+                                }
+
                             break;
 
                         default:

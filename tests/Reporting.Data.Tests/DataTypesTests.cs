@@ -56,5 +56,14 @@ namespace Reporting.Data.Tests
 
             Assert.AreEqual(new[] { "A123BC" }, result.ConvertAll(r => r.Number));
         }
+
+        [Test]
+        public void GridFilterLessThanKeepsOnlySmallerValues()
+        {
+            var rows = new List<Recognition> { new Recognition { Number = "A123BC", Speed = 90 }, new Recognition { Number = "a777bc", Speed = 40 } };
+            var filter = new JqGridFilter { rules = new[] { new JqGridFilterRule { field = "Speed", op = "lt", data = "90" } } };
+
+            Assert.AreEqual(new[] { "a777bc" }, filter.FilterData(rows).ConvertAll(r => r.Number));
+        }
     }
 }
