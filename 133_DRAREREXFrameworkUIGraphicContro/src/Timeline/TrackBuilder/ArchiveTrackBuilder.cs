@@ -178,7 +178,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 
             resultSegments.Add(whiteSegment);
             // OptimizeSegmentsToDraw receives the list sorted by SegmentComparer. Flag placement
-            // binary-searches a merged copy of the sorted list.
+            // binary-searches the merged list it returns.
             var archiveSegments = _trackUiUpdater.OptimizeSegmentsToDraw(listAllSegment);
 
             var sortedDetectors = createDetectorSegments(data.DetectorTriggeringCollection);
@@ -186,7 +186,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
             var detectorSegments = _trackUiUpdater.OptimizeSegmentsToDraw(sortedDetectors);
             detectorSegments =
                 _trackUiUpdater.RemoveSegmentsWithoutArchive(detectorSegments, archiveSegments);
-            var flags = getFlagsUiForTrack(data, mergeSortedSegments(listAllSegment), out var hasSearchResult);
+            var flags = getFlagsUiForTrack(data, archiveSegments, out var hasSearchResult);
             // When flags come from extended-search results, only archive and detector segments are
             // drawn. Alert and event segments are skipped.
             if (hasSearchResult)
@@ -214,26 +214,6 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
             resultSegments.AddRange(segmentsToDraw);
 
             return (resultSegments, flags);
-        }
-
-        internal static List<ISegmentUI> mergeSortedSegments(List<ISegmentUI> sortedSegments)
-        {
-            var merged = new List<ISegmentUI>();
-            foreach (var segment in sortedSegments)
-            {
-                var last = merged.Count > 0 ? merged[merged.Count - 1] : null;
-                if (last != null && segment.Top <= last.Bottom)
-                {
-                    if (segment.Bottom > last.Bottom)
-                        merged[merged.Count - 1] = new SegmentUi(last.EventGuid, last.Type, last.Top,
-                            segment.Bottom, last.ToolTipTitle, last.ToolTipText);
-                }
-                else
-                {
-                    merged.Add(segment);
-                }
-            }
-            return merged;
         }
 
         private IList<ISegmentUI> createDetectorSegments(

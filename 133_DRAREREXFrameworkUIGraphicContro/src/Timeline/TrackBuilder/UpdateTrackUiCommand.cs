@@ -94,7 +94,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 			// because hasArchive binary-searches the list by Bottom.
 			alertSegments.Sort(new SegmentComparer());
 
-			segmentsOptimizedForDrawing.AddRange(OptimizeSegmentsToDraw(alertSegments));
+			var archiveSegments = OptimizeSegmentsToDraw(alertSegments);
+			segmentsOptimizedForDrawing.AddRange(archiveSegments);
 
 			IEnumerable<ISegmentUI> signalLostSegments = createSignalLostSegments(data.SignalLostCollection);
 			IList<ISegmentUI> detectorSegments = createDetectorSegments(data.DetectorTriggeringCollection);
@@ -110,7 +111,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.TrackBuilder
 			segmentsOptimizedForDrawing.AddRange(optimizedDetectorSegments);
 
 			bool isSearchResult;
-			flagsUi = getFlagsUiForTrack(data, ArchiveTrackBuilder.mergeSortedSegments(alertSegments), out isSearchResult);
+			flagsUi = getFlagsUiForTrack(data, archiveSegments, out isSearchResult);
 
 			if (!isSearchResult)
 			{
