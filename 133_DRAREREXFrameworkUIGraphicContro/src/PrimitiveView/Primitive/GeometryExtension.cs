@@ -38,26 +38,22 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
 
         private static bool pointBelongToSegmentRectangle(Segment segment, IVideoFrameDrawingArea drawingArea, PointF point, float precision)
         {
-            // In simple drawing mode the rectangle test works on the raw relative coordinates,
-            // scaled to video pixels so that precision is compared against pixels.
-            if (drawingArea.IsSimpleDetectorsDrawing)
-            {
-                var size = drawingArea.GetVideoSize();
-                return pointBelongToRectangleSimple(
-                    new PointF(point.X * size.Width, point.Y * size.Height),
-                    new PointF(segment.First.X * size.Width, segment.First.Y * size.Height),
-                    new PointF(segment.Second.X * size.Width, segment.Second.Y * size.Height),
-                    precision);
-            }
-            //first, second and point should be checked in delta zoom
             var videoSize = drawingArea.GetVideoSize();
-            var absolutePoint = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, point);
-            var absoluteFirst = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, segment.First);
-            var absoluteSecond = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, segment.Second);
+            PointF first = segment.First;
+            PointF second = segment.Second;
+            // In simple drawing mode the rectangle test works on the raw relative coordinates;
+            // otherwise first, second and point are checked in delta zoom. Either way they are
+            // scaled to video pixels so that precision is compared against pixels.
+            if (!drawingArea.IsSimpleDetectorsDrawing)
+            {
+                point = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, point);
+                first = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, first);
+                second = getRelativeOutputCoordByRelativeIntput(drawingArea, videoSize, second);
+            }
             return pointBelongToRectangleSimple(
-                new PointF(absolutePoint.X * videoSize.Width, absolutePoint.Y * videoSize.Height),
-                new PointF(absoluteFirst.X * videoSize.Width, absoluteFirst.Y * videoSize.Height),
-                new PointF(absoluteSecond.X * videoSize.Width, absoluteSecond.Y * videoSize.Height),
+                new PointF(point.X * videoSize.Width, point.Y * videoSize.Height),
+                new PointF(first.X * videoSize.Width, first.Y * videoSize.Height),
+                new PointF(second.X * videoSize.Width, second.Y * videoSize.Height),
                 precision);
         }
 
