@@ -125,6 +125,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                     var object_name = objectsNames.FirstOrDefault(q => q.objid == s.ObjId && q.objtype == s.Objtype).name;
                     // DateTime.Value throws for a row with no time, which fails the whole request.
                     var dt = s.DateTime.Value;
+                    var start = Math.Abs(s.Temperature.IndexOf(',') + 1);
 
                     return (object)new
                     {
@@ -133,7 +134,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
                         Time = (s.DateTime.Value).ToString("s"),
                         Action = s.Direction == "0" ? "in" : "out",
                         Temperature = s.Temperature.IndexOf('°') > 0
-                            ? s.Temperature.Substring(Math.Abs(s.Temperature.IndexOf(',') + 1), Math.Min(7, s.Temperature.Length - Math.Abs(s.Temperature.IndexOf(',') + 1)))
+                            ? s.Temperature.Substring(start, Math.Min(7, s.Temperature.Length - start))
                             : "-"
                     };
                 }).ToList();
