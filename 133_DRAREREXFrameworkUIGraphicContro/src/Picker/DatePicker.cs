@@ -14,7 +14,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 	/// </summary>
 	public class DatePicker : AbstractPicker<DateTime>, IDatePicker
 	{
-		private bool partsAdded;
+		private bool _partsAdded;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="DatePicker"/> class.
@@ -71,13 +71,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.Picker
 		/// </summary>
 		protected override void OnSkinApplied()
 		{
-			if (partsAdded)
+			if (_partsAdded)
 			{
 				base.OnSkinApplied();
 				return;
 			}
 
-			partsAdded = true;
+			_partsAdded = true;
 
 			// Parts are added in the order the localized format lists them, so the picker layout
 			// follows the culture's day, month and year order.
