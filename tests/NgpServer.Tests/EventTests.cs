@@ -177,7 +177,8 @@ namespace NgpServer.Tests
             Assert.That(await alerts.EscalateAlertAsync(alert.Id, EAlertPriority.ApMedium, ""), Is.True);
             state = await serverState();
             Assert.That((state.State, state.Priority), Is.EqualTo((EState.Pending, EAlertPriority.ApMedium)));
-            waitFor(() => alert.Priority == EAlertPriority.ApMedium ? alert : null);
+            // Read back from the live list: an alert the 10 s poll listed first is replaced there when its pushed event comes.
+            waitFor(() => alerts.Live.Items.SingleOrDefault(a => a.Id == alert.Id && a.Priority == EAlertPriority.ApMedium));
 
             Assert.That(await alerts.CompleteAlertReviewAsync(alert.Id, AlertState.Types.ESeverity.SvAlarm, "Intruder"), Is.True);
             state = await serverState();
