@@ -171,7 +171,7 @@ namespace DRAREREX.Intellect.Analytics.DataSource
       using (var container = new EFOccupancyContainer(_connectionString) { CommandTimeout = _commandTimeout })
       {
         var samples = requests.SelectMany(r => prepareRequest(container, r), (r, s) => s);
-        return samples.Select(s => s.Value).DefaultIfEmpty().Max();
+        return samples.Select(s => s.Value).DefaultIfEmpty(0).Max();
       }
     }
 

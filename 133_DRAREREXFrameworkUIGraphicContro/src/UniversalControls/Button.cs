@@ -229,6 +229,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 				{
 					if (_isChecked)
 					{
+						// Pins the current style as the default when none is recorded yet, so the
+						// bold style set next is not taken as the default.
 						getLabel(0).DefaultTextStyle = getLabel(0).DefaultTextStyle;
 						SetTextStyle(new TextStyle(Fonts.LABEL_TEXT), defaultStyle: null);
 					}

@@ -95,7 +95,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		{
 			await base.OnModifiedChanged();
 
-			var camera = this.PropertyControls<SingleCameraPropertyView>().First().Value?.FirstOrDefault();
+			var cameras = this.PropertyControls<SingleCameraPropertyView>().First();
+			var camera = cameras.Value?.FirstOrDefault();
 			
 			// Compared before the assignment so a default archive is picked only when the camera
 			// really changed.
@@ -119,7 +120,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				archive.Value = await GetCameraDefaultArchiveAsync(camera);
 			
 			// As in setup, this tests the number of selected cameras.
-			archive.IsEnabled = this.PropertyControls<SingleCameraPropertyView>().First().Value?.Length == 1 && camera.Count(c => c == '/') > 1;
+			archive.IsEnabled = cameras.Value?.Length == 1 && camera.Count(c => c == '/') > 1;
 
 			// A disabled archive is stored as empty rather than keeping a stale value.
 			Rule.Archive = archive.IsEnabled ? archive.Value : string.Empty;

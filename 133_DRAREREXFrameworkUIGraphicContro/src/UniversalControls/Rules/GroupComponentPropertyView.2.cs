@@ -113,9 +113,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		private TreeItemDescription addItemsFrom(IGroupManagerAdapter manager, Group root, IEnumerable<T> cameras, string name)
 		{
 			var res = new TreeItemDescription(name, DisableSelectGroups ? null : root);
+			var groupCameras = cameras.Where(o => !(o is IIpDevice)).ToList();
 			foreach (Group gr in manager.GetGroupsFor(root))
 			{
-				res.Items.Add(addItemsFrom(manager, gr, cameras.Where(o => !(o is IIpDevice)).ToList(), gr.Name.Short));
+				res.Items.Add(addItemsFrom(manager, gr, groupCameras, gr.Name.Short));
 			}
 			foreach (ICameraAdapter a in manager.GetCamerasFor(root))
 			{

@@ -90,27 +90,19 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
                 // Before the neighbour fragment is replaced, its frame-time handler is detached so
                 // the old fragment no longer updates the buttons.
                 _frame.VideoData.PreviousFragmentVideoData.ValueChanging += previousFragmentVideoData_ValueChanging;
+                // A neighbour that appears later is attached to its frame time then; the
+                // ValueChanged handler attaches only once the value is non-null.
+                _frame.VideoData.PreviousFragmentVideoData.ValueChanged += previousFragmentVideoData_ValueChanged;
                 if (_frame.VideoData.PreviousFragmentVideoData.Value != null)
                 {
                     _frame.VideoData.PreviousFragmentVideoData.Value.LastRenderedFrameTime.ValueChanged += frame_PreviousNextFragmentChanged;
-                    _frame.VideoData.PreviousFragmentVideoData.ValueChanged += previousFragmentVideoData_ValueChanged;
-                }
-                else
-                {
-                    // With no neighbour yet, wait for one to appear and attach to its frame time
-                    // then; the ValueChanged handler attaches only once the value is non-null.
-                    _frame.VideoData.PreviousFragmentVideoData.ValueChanged += previousFragmentVideoData_ValueChanged;
                 }
 
                 _frame.VideoData.NextFragmentVideoData.ValueChanging += nextFragmentVideoData_ValueChanging;
+                _frame.VideoData.NextFragmentVideoData.ValueChanged += nextFragmentVideoData_ValueChanged;
                 if (_frame.VideoData.NextFragmentVideoData.Value != null)
                 {
                     _frame.VideoData.NextFragmentVideoData.Value.LastRenderedFrameTime.ValueChanged += frame_PreviousNextFragmentChanged;
-                    _frame.VideoData.NextFragmentVideoData.ValueChanged += nextFragmentVideoData_ValueChanged;
-                }
-                else
-                {
-                    _frame.VideoData.NextFragmentVideoData.ValueChanged += nextFragmentVideoData_ValueChanged;
                 }
             }
             // Runs even without video data, so the buttons reflect a broken connection or unlinked
