@@ -146,12 +146,12 @@ namespace DRAREREX.Intellect.Pos
             {
                 const string qSql = "sp_PosCashierTimeListDetailEx2 @CashierListGUID, @PosListGUID, @OperatorListGUID, @functionNumberList, @from, @to, @withTime, @statusFilter";
 
-                var paramCasNumList = new SqlParameter { Value = cashierNumList, DbType = DbType.String, ParameterName = "CashierListGUID" };
-                var paramPosNumList = new SqlParameter { Value = posNumList, DbType = DbType.String, ParameterName = "PosListGUID" };
+                var paramCasNumList = new SqlParameter { Value = cashierNumList == null ? (SqlString)SqlString.Null : (SqlString)cashierNumList, DbType = DbType.String, ParameterName = "CashierListGUID" };
+                var paramPosNumList = new SqlParameter { Value = posNumList == null ? (SqlString)SqlString.Null : (SqlString)posNumList, DbType = DbType.String, ParameterName = "PosListGUID" };
                 // Unlike the other lists, this operator list also sends an empty string as SQL
-                // NULL. The cashier, till and function values are passed exactly as given.
+                // NULL. The cashier, till and function values send only null as SQL NULL.
                 var paramOperList = new SqlParameter { Value = string.IsNullOrEmpty(operatorNumList) ? SqlString.Null : (SqlString)operatorNumList, DbType = DbType.String, ParameterName = "OperatorListGUID" };
-                var paramFunctList = new SqlParameter { Value = functionNumber, DbType = DbType.String, ParameterName = "functionNumberList" };
+                var paramFunctList = new SqlParameter { Value = functionNumber == null ? (SqlString)SqlString.Null : (SqlString)functionNumber, DbType = DbType.String, ParameterName = "functionNumberList" };
                 var paramFrom = new SqlParameter { Value = from, DbType = DbType.DateTime, ParameterName = "from" };
                 var paramTo = new SqlParameter { Value = to, DbType = DbType.DateTime, ParameterName = "to" };
                 var paramWithTime = new SqlParameter { Value = 1, DbType = DbType.Int32, ParameterName = "withTime" };
