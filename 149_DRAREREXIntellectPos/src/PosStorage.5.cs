@@ -262,10 +262,10 @@ namespace DRAREREX.Intellect.Pos
                     // into the text. {3} is only referenced when a status is given. The fourth
                     // argument is still always supplied, as the empty Guid when status is null.
                     // The LEFT JOINs to status tables can repeat an event once per matching status
-                    // row, so counts may include duplicates when no filter is applied.
+                    // row, so distinct event ids are counted.
                     var sql =
                     @"
-                      SELECT c.CashierNumber, COUNT(*) as [Count]
+                      SELECT c.CashierNumber, COUNT(DISTINCT e.id) as [Count]
 	                    FROM dbo.Events e
 	                    INNER JOIN dbo.CashierDic AS c ON e.Cashier_id = c.id
 	                    INNER JOIN dbo.[FuncDic] AS f ON e.Funct_id = f.id
@@ -305,11 +305,9 @@ namespace DRAREREX.Intellect.Pos
 	                    INNER JOIN dbo.CashierDic AS c ON e.Cashier_id = c.id
 	                    INNER JOIN dbo.[FuncDic] AS f ON e.Funct_id = f.id
                         INNER JOIN dbo.[POS_LOG_MASTER] AS m ON e.pos_log_master_id = m._id
-                        LEFT JOIN dbo.[StatusLog] AS s ON s.EventID = e.id
-                        LEFT JOIN dbo.[StatusFilterStatusDic] AS fs ON fs.StatusID = s.StatusID
 	                    WHERE [TimeStamp] >= {0} AND [TimeStamp] <= {1}
 		                    AND (f.FunctionNumber = {2})" +
-                            (status.HasValue ? " and fs.StatusFilterID = {3} " : "") +
+                            (status.HasValue ? " and EXISTS (SELECT 1 FROM dbo.[StatusLog] AS s INNER JOIN dbo.[StatusFilterStatusDic] AS fs ON fs.StatusID = s.StatusID WHERE s.EventID = e.id AND fs.StatusFilterID = {3}) " : "") +
                     @"GROUP BY c.CashierNumber
                         ORDER by c.CashierNumber
                     ";
