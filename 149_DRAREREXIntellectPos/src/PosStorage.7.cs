@@ -461,9 +461,9 @@ namespace DRAREREX.Intellect.Pos
                     sql = "INSERT INTO PosFunctions (FunctionName,FunctionNumber) VALUES(@codWord," + number + ")";
                 }
                 val = dbСontext.Database.ExecuteSqlCommand(sql, new SqlParameter("@codWord", codWord ?? string.Empty));
-                // Success is taken to be -1. Both the UPDATE and the INSERT normally report
-                // affected rows, so the value shows only whether ExecuteSqlCommand returned -1.
-                result = val == -1;
+                // Success is taken to be at least one affected row. Both the UPDATE and the
+                // INSERT report affected rows when they succeed.
+                result = val > 0;
             }
             return result;
         }
