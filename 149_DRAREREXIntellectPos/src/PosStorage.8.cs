@@ -42,10 +42,10 @@ namespace DRAREREX.Intellect.Pos
                 var listReport = new List<CancelProductByTimeTotal>();
                 foreach (var item in cashiersNumbers)
                 {
-                    // Events whose number is literally 2002 are dropped here; add and cancel
-                    // events are told apart later by the replacement numbers.
+                    // Only add and cancel events are kept here; they are told apart later by the
+                    // replacement numbers.
                     var records = (from i in rec
-                                   where i.CashierNumber == item && i.FunctionNumber != 2002
+                                   where i.CashierNumber == item && (i.FunctionNumber == FunctionCancel || i.FunctionNumber == FunctionAddProduct)
                                    select i).ToList();
 
                     var groupByChkId = records.GroupBy(g => g.check_id).ToList();
@@ -70,11 +70,10 @@ namespace DRAREREX.Intellect.Pos
                             {
                                 if (recordsOrder[i].FunctionNumber == FunctionAddProduct)
                                 {
-                                    // The cancel is searched across the whole receipt, not only
-                                    // after the add, so a matching cancel counts whatever its
-                                    // position in time. Only the first cancel with that item_code
-                                    // is taken.
-                                    var record = recordsOrder.FirstOrDefault(f => f.FunctionNumber == FunctionCancel && f.item_code == recordsOrder[i].item_code); //находим операции удаления
+                                    // Only a cancel with the same item_code that follows the add
+                                    // within the given seconds counts; the first such cancel is
+                                    // taken.
+                                    var record = recordsOrder.FirstOrDefault(f => f.FunctionNumber == FunctionCancel && f.item_code == recordsOrder[i].item_code && f.TimeStamp >= recordsOrder[i].TimeStamp && (f.TimeStamp - recordsOrder[i].TimeStamp).TotalSeconds <= seconds); //находим операции удаления
                                     if (record != null)
                                         eventsByName.Add(record);
                                 }
@@ -129,15 +128,14 @@ namespace DRAREREX.Intellect.Pos
                     {
                         var recordsOrder = g.OrderBy(o => o.TimeStamp).ToArray();
                         var countRec = recordsOrder.Count();
-                        // The loop starts at 1, so the earliest event of a receipt is never taken
-                        // as the add side of a pair.
-                        for (int i = 1; i < countRec; i++)
+                        // The loop starts at 0, so every add event of a receipt is checked.
+                        for (int i = 0; i < countRec; i++)
                         {
                             if (recordsOrder[i].FunctionNumber == FunctionAddProduct)
                             {
-                                // As above, the cancel may lie before or after the add in time.
+                                // As above, the cancel must follow the add within the given seconds.
                                 // Each pair is stored as cancel, then add.
-                                var prevRecord = recordsOrder.FirstOrDefault(f => f.FunctionNumber == FunctionCancel && f.item_code == recordsOrder[i].item_code);
+                                var prevRecord = recordsOrder.FirstOrDefault(f => f.FunctionNumber == FunctionCancel && f.item_code == recordsOrder[i].item_code && f.TimeStamp >= recordsOrder[i].TimeStamp && (f.TimeStamp - recordsOrder[i].TimeStamp).TotalSeconds <= seconds);
                                 if (prevRecord != null)
                                 {
                                     recordsByTime.Add(prevRecord);
@@ -285,6 +283,8 @@ namespace DRAREREX.Intellect.Pos
                             if (value.item_price.HasValue) record.item_total = record.item_total + value.item_total; 
                             list.Remove(value);
                         }
+                        record.item_count = item.item_count;
+                        record.item_total = item.item_total;
                         
                     }
                     
