@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using System.Xml.Linq;
 using DRAREREX.Intellect.Analytics.Traffic;
 using DRAREREX.Intellect.Auto.Models;
@@ -11,6 +14,7 @@ using DRAREREX.Intellect.DataTypes;
 using DRAREREX.Intellect.Pos.Templates;
 using DRAREREX.Intellect.QueueLength.Models;
 using DRAREREX.Intellect.TrafficDetectorDataSource;
+using DRAREREX.Intellect.TrafficDetectorDataSource.Data;
 using DRAREREX.Intellect.WorkTimeManagement.ReportTemplates;
 using NUnit.Framework;
 using TimeRange = DRAREREX.Intellect.Analytics.Contract.RequestCriteria.TimeRange;
@@ -99,6 +103,24 @@ namespace Reporting.Storage.Tests
 
             // Text that is no classification gives no classes.
             Assert.That(storage.TransportClasses(Convert.ToBase64String(Encoding.Unicode.GetBytes("<Classification>"))), Is.Empty);
+        }
+
+        [Test]
+        public void LprexLinksAreReadThroughTheRowsOwnKeyColumns()
+        {
+            // The model as LprexContext builds it (attributes only), for SQL Server, without a connection.
+            var builder = new DbModelBuilder();
+            foreach (var set in typeof(LprexContext).GetProperties().Where(p => p.PropertyType.IsGenericType))
+                builder.RegisterEntityType(set.PropertyType.GetGenericArguments()[0]);
+            var edmx = new StringBuilder();
+            using (var writer = XmlWriter.Create(edmx))
+                EdmxWriter.WriteEdmx(builder.Build(new DbProviderInfo("System.Data.SqlClient", "2008")), writer);
+            XNamespace ssdl = "http://schemas.microsoft.com/ado/2009/11/edm/ssdl";
+            Func<string, IEnumerable<string>> columns = table => XDocument.Parse(edmx.ToString()).Descendants(ssdl + "EntityType")
+                .Single(e => (string)e.Attribute("Name") == table).Elements(ssdl + "Property").Select(p => (string)p.Attribute("Name"));
+
+            Assert.That(columns("Radar_Settings"), Is.EquivalentTo(new[] { "radar_id", "date", "settings" }));
+            Assert.That(columns("ServersIps"), Is.EquivalentTo(new[] { "id", "dst", "src", "ip_address" }));
         }
 
         [Test]

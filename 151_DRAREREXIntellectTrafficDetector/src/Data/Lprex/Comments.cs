@@ -16,8 +16,10 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
         [Column(TypeName = "ntext")]
         public string comment { get; set; }
 
+        [ForeignKey("detection_events_id")]
         public virtual Detection_events Detection_events { get; set; }
         public virtual Frames Frames { get; set; }
+        [ForeignKey("plate_numbers_id")]
         public virtual Plate_Numbers Plate_Numbers { get; set; }
     }
 }

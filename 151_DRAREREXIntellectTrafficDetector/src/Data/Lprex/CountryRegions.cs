@@ -21,6 +21,7 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
         [StringLength(255)]
         public string region_name { get; set; }
 
+        [ForeignKey("country_id")]
         public virtual Countries Countries { get; set; }
     }
 }

@@ -39,9 +39,12 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
         public Nullable<int> red_light_on_period { get; set; }
 
         public virtual Ext_DBs Ext_DBs { get; set; }
+        [ForeignKey("Operator")]
         public virtual Users Users { get; set; }
+        [ForeignKey("plate_numbers_id")]
         public virtual Plate_Numbers Plate_Numbers { get; set; }
         public virtual Event_Types Event_Types { get; set; }
+        [ForeignKey("marked_operator")]
         public virtual Users Users1 { get; set; }
     }
 }

@@ -15,6 +15,7 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
         public System.DateTime time { get; set; }
         public string tag { get; set; }
 
+        [ForeignKey("frames_id")]
         public virtual Frames Frames { get; set; }
     }
 }

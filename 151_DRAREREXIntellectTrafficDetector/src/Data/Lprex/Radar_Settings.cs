@@ -17,6 +17,7 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
         [Required]
         public string settings { get; set; }
 
+        [ForeignKey("radar_id")]
         public virtual Radars Radars { get; set; }
     }
 }
