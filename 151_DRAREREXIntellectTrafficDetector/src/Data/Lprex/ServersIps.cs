@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
 {
@@ -15,7 +16,9 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource.Data.Lprex
         [StringLength(255)]
         public string ip_address { get; set; }
 
+        [ForeignKey("dst")]
         public virtual Servers Servers { get; set; }
+        [ForeignKey("src")]
         public virtual Servers Servers1 { get; set; }
     }
 }
