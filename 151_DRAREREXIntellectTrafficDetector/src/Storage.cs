@@ -146,6 +146,7 @@ namespace DRAREREX.Intellect.TrafficDetectorDataSource
                                 categoryCount = groupStats.Sum(c => c.Count)
                             }).ToList().Select(c => new CategoryStatistic
                             {
+                                Category = c.groupStats.First().Category,
                                 CategoryName = c.groupStats.Key,
                                 Count = c.categoryCount,
                                 AverageSpeed = c.categoryCount == 0
