@@ -146,6 +146,32 @@ namespace Reporting.Storage.Tests
             Assert.That(prepared.Tables["Data1"].Rows[0].GetParentRow("Person2Data1")["PersonID"], Is.EqualTo("p1"));
         }
 
+        // T-13 timesheets: a day without a timesheet code is left out of the absence summary instead of failing
+        // the whole report.
+        [Test]
+        public void T13TimesheetSkipsADayWithoutACodeInTheAbsences()
+        {
+            var data = new DataSet();
+            var persons = data.Tables.Add("Table");
+            persons.Columns.Add("PersonID", typeof(string));
+            persons.Rows.Add("p1");
+            var days = data.Tables.Add("Table1");
+            days.Columns.Add("person_id", typeof(string));
+            days.Columns.Add("Day", typeof(int));
+            days.Columns.Add("WorkedTime", typeof(int));
+            days.Columns.Add("WorkedTimeCode", typeof(string));
+            days.Columns.Add("AbsenceTime", typeof(int));
+            days.Rows.Add("p1", 1, 0, "\u0411", 8);
+            days.Rows.Add("p1", 2, DBNull.Value, DBNull.Value, DBNull.Value);
+
+            foreach (var template in new DRAREREX.Intellect.WorkTimeManagement.ReportTemplates.ReportTemplate[] { new T13_SimplifiedReportTemplate(Guid.Empty, "t13"), new T13ReportTemplate(Guid.Empty, "t13") })
+            {
+                var absences = template.PrepareData(data).Tables["Absences"].Rows[0];
+                Assert.That(new[] { absences["CodeHalf1"], absences["TimeReason1"], absences["DaysAbsences1"], absences["CodeHalf2"] },
+                    Is.EqualTo(new object[] { "\u0411", 8, 1, DBNull.Value }));
+            }
+        }
+
         [Test]
         public void PosCashierReportPivotsCountsIntoOneColumnPerCashier()
         {

@@ -149,6 +149,8 @@ namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
 
                 foreach (DataRow row in dataTable.Select(string.Format("person_id = '{0}'", person["PersonID"])))
                 {
+                    if (row["WorkedTimeCode"] == System.DBNull.Value)
+                        continue;
                     string code = (string)row["WorkedTimeCode"];
                     // Codes Я and В are never tallied. Every other code counts as an absence.
                     if (code != "Я" && code != "В")

@@ -127,6 +127,7 @@ namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
                 //отсутствия
                 foreach (System.Data.DataRow data in timesheet.Select(string.Format("person_id = '{0}'", person["PersonID"].ToString().Replace("'", "''"))))
                 {
+                    if (data["WorkedTimeCode"] == DBNull.Value) continue;
                     string workedTimeCode = (string) data["WorkedTimeCode"];
                     //пропускаем коды явки и выходных, они не входят в коды отсутствия/неявки
                     if (workedTimeCode == "Я" || workedTimeCode == "В") continue;

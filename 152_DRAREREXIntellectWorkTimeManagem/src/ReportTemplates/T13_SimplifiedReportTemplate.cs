@@ -127,10 +127,12 @@ namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
                 while (en.MoveNext())
                 {
                     DataRow wtRow = (DataRow)en.Current;
+                    if (wtRow["WorkedTimeCode"] == System.DBNull.Value)
+                        continue;
                     string code = (string)wtRow["WorkedTimeCode"];
-                    // Codes "Я" and "В" are left out of the absence summary. A DBNull
-                    // WorkedTimeCode or AbsenceTime throws on the casts, and rows with a null Day
-                    // still count here.
+                    // Codes "Я" and "В" are left out of the absence summary. Rows with a DBNull
+                    // WorkedTimeCode are skipped, a DBNull AbsenceTime throws on the cast, and rows
+                    // with a null Day still count here.
                     if (code != "Я" && code != "В")
                     {
                         if (resultTable.ContainsKey(code))
