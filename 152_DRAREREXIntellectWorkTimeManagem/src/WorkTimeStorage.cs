@@ -649,7 +649,7 @@ namespace DRAREREX.Intellect.WorkTimeManagement
                 catch (Exception e)
                 {
                     Log.Error(e, "GetDepartments");
-                    return (from d in db.Departments orderby d.Name select d).Cast<IDepartment>().ToList();
+                    return new List<IDepartment>();
                 }
             }
         }
@@ -800,7 +800,7 @@ namespace DRAREREX.Intellect.WorkTimeManagement
                 catch (Exception e)
                 {
                     Log.Error(e, "GetDepartments");
-                    return (from d in db.Departments orderby d.Name select d).Cast<IDepartment>().ToList();
+                    return new List<IDepartment>();
                 }
             }
         }
@@ -1225,8 +1225,8 @@ namespace DRAREREX.Intellect.WorkTimeManagement
                                   new SqlParameter {Value = timeStartEnd.ToString(),DbType = DbType.String, ParameterName = "date_start_end"},
                                   new SqlParameter {Value = timeEndBegin.ToString(),DbType = DbType.String,ParameterName = "date_end_begin"},
                                   new SqlParameter {Value = timeEndEnd.ToString(),DbType = DbType.String, ParameterName = "date_end_end"},
-                                  new SqlParameter {Value = seconds, DbType = DbType.Int32, ParameterName = "seconds"},
-                                  new SqlParameter {Value = condition, DbType = DbType.String, ParameterName = "condition"}
+                                  new SqlParameter {Value = (object)seconds ?? DBNull.Value, DbType = DbType.Int32, ParameterName = "seconds"},
+                                  new SqlParameter {Value = (object)condition ?? DBNull.Value, DbType = DbType.String, ParameterName = "condition"}
                               };
 
                 List<PresenceReportData> result =
