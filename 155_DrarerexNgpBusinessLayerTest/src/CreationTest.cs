@@ -109,7 +109,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
             if (camFrom != null && camTo != null)
             {
                 int cntVideoBefore = getDetectorCount(camFrom, DetectorMediaType.Video);
-                Commands.RebindCameraEquipment<IMicrophone> cmdRebind = new Commands.RebindCameraEquipment<IMicrophone>(_host, camFrom, camTo, mic);
+                Commands.RebindCameraEquipment<IMicrophone> cmdRebind = new Commands.RebindCameraEquipment<IMicrophone>(_host, camFrom, camTo, mic, 0);
                 cmdRebind.Invoke();
                 // The video detector count is expected to follow the microphone: one fewer on the
                 // source camera and exactly one on the target.
