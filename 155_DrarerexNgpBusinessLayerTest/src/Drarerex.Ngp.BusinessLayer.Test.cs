@@ -248,7 +248,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
 		[Test]
 		public void RaysActivation()
 		{
-			equipmentActivation<ITelemetry>();
+			equipmentActivation<IRay>();
 		}
 
 		[Test]
@@ -492,7 +492,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
 			}
 			else
 			{
-				prevCount = currentCount;
+				prevCount = currentCount - 1;
 				createIpDeviceCommand = new CreateIpDeviceCommand(
 					_host, vendor, model,
 					null, 0,
