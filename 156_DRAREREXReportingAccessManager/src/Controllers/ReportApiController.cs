@@ -116,7 +116,7 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
             var objIds = objectsNames.Select(s => s.objid).ToArray();
             // Objects with no name entry get "-" as their name, so the FirstOrDefault lookups
             // below always find a match for every row's objid and objtype pair.
-            objectsNames.AddRange(data.Where(q => !objIds.Contains(q.ObjId)).Select(s => new ObjectInfo { objid = s.ObjId, name = "-", objtype = s.Objtype }));
+            objectsNames.AddRange(data.Where(q => !objIds.Contains(q.ObjId) || !objectsNames.Any(o => o.objid == q.ObjId && o.objtype == q.Objtype)).Select(s => new ObjectInfo { objid = s.ObjId, name = "-", objtype = s.Objtype }).ToList());
 
             if (withTemperature)
                 return data.Select(s =>
