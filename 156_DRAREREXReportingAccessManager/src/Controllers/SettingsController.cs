@@ -70,10 +70,8 @@ namespace DRAREREX.Reporting.AccessManager.Controllers
         [HttpPost]
         public ActionResult SaveReportsForUser(string username, string[] reports)
         {
-            if (reports.Any())
-            {
-                AccessManagerStorage.GetInstance().SaveReportsForUser(username, reports);
-            }
+            reports = reports ?? new string[0];
+            AccessManagerStorage.GetInstance().SaveReportsForUser(username, reports);
 
             return Json(true);
         }

@@ -45,13 +45,9 @@ namespace DRAREREX.Reporting.IncidentManager.Controllers
         [HttpPost]
         public ActionResult SaveReportsForUser(string username, string[] reports)
         {
-            // A null or empty selection returns true without saving, so the stored rights stay
-            // unchanged rather than being cleared.
-            if (reports != null && reports.Any())
-            {
-                return Json(IncidentManagerStorage.GetInstance().SaveReportsForUser(username, reports));
-            }
-            return Json(true);
+            // A null or empty selection is saved as an empty list, so the stored rights are
+            // cleared.
+            return Json(IncidentManagerStorage.GetInstance().SaveReportsForUser(username, reports ?? new string[0]));
         }
 
     }
