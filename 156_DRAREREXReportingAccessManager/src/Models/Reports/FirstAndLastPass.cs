@@ -45,6 +45,11 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         bool _isSimpleExportExcel = false;
 
+        /// <summary>
+        /// Serialises access to the shared "FistAndLastPassReport.*" cache entries.
+        /// </summary>
+        private static readonly object _cacheLock = new object();
+
         [PropertyEditor(TemplateName = "Int32Parameter", ViewDataKey = "hours")]
         [LocalizedDisplayName(REPORT_NAME, "Nhours")]
         public int Nhours { get; set; }
@@ -94,6 +99,8 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         {
             List<ProtocolData> protocolData = null;
             personData = null;
+            lock (_cacheLock)
+            {
             // The three cache entries form one snapshot. Param records the period and persons the
             // data was loaded for, and cached data is reused only when all of them match.
             FirstAndLastPassViewModel cachenParam = Plugin.Cache.Cache.getCashe<FirstAndLastPassViewModel>("FistAndLastPassReport.Param");
@@ -163,6 +170,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                 cachenParam.EndDate = endDate;
                 cachenParam.PersonIds = personsIds;
                 Plugin.Cache.Cache.addCashe("FistAndLastPassReport.Param", cachenParam, 60);
+            }
             }
             return protocolData;
         }
