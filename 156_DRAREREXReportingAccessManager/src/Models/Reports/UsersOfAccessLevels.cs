@@ -455,7 +455,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                 }
             }
             // Groups with no persons are dropped here, so every branch may add empty groups
-            // freely; an empty result then reaches the template with NoData false and ItemsCount
+            // freely; an empty result then reaches the template with NoData true and ItemsCount
             // 0.
             dataToDto = dataToDto.Where(q => q.Persons.Count() > 0).ToList();
             return dataToDto;
@@ -474,7 +474,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                     {
                         Period = SharpShooterMultiLanguage.GetInstance().GetString("Shared", "CurrentMoment"),
                         ReportName = SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME),
-                        NoData = dataToDto.Count > 0,
+                        NoData = dataToDto.Count == 0,
                         Groupfield_DisplayName = T("GridColumn", GroupField)
                     }
                 }
