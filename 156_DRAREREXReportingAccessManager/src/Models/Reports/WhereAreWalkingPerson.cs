@@ -62,6 +62,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         protected IEnumerable<PointPassAndAccessLevels> _readers;
         private bool _operatorHasAccessToAllReaders;
+        private string _casheKey;
 
         public WhereAreWalkingPerson(IWorkTimeStorage storage, string browser = "IE")
             : base(PluginType.AccessManager, browser)
@@ -310,16 +311,37 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             DateTime start = Period.GetFrom(generateDate);
             DateTime end = Period.GetTo(generateDate);
 
-            int count = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportDataCount(start, end, _readers.Count() == Readers.Count() && _operatorHasAccessToAllReaders || Readers.Count() == 0 ? null : Readers.ToArray(),
+            int count = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportDataCount(start, end, getReadersFilter(),
                 persons.ToArray(), ShowLastPass, ShowFirstPass);
 
             return count;
         }
 
+        private string[] getReadersFilter()
+        {
+            if (_operatorHasAccessToAllReaders)
+            {
+                return _readers.Count() == Readers.Count() || Readers.Count() == 0 ? null : Readers.ToArray();
+            }
+
+            var allowed = new HashSet<string>(_readers.Select(q => q.ReaderType + ":" + q.ReaderId));
+            var selected = Readers.Where(r => allowed.Contains(r)).ToArray();
+            return selected.Length > 0 ? selected : allowed.ToArray();
+        }
+
+        private string getCasheKey(DateTime generateDate)
+        {
+            var op = PersonsAndDepartments.GetInstance().CurrentOperator;
+            var filter = getReadersFilter();
+            return REPORT_NAME + "." + (op != null ? op.Login : string.Empty) + "." + Period.GetFrom(generateDate).Ticks + "." + Period.GetTo(generateDate).Ticks + "." +
+                (filter == null ? "*" : string.Join(",", filter)) + "." + string.Join(",", GetListSelectedPersons()) + "." + ShowLastPass + "." + ShowFirstPass + "." + (int)Sorts;
+        }
+
         public List<WhereAreWalkingPersonReportData> GetCasheData(DateTime generateDate, int page, int rows, out int total)
         {
             page--;
-            total = this.getCashe<int>(REPORT_NAME + ".TotalRows");
+            _casheKey = getCasheKey(generateDate);
+            total = this.getCashe<int>(_casheKey + ".TotalRows");
 
             if (total == 0)
             {
@@ -327,14 +349,14 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                 DateTime start = Period.GetFrom(generateDate);
                 DateTime end = Period.GetTo(generateDate);
 
-                var cnt = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportDataCount(start, end, _readers.Count() == Readers.Count() && _operatorHasAccessToAllReaders || Readers.Count() == 0 ? null : Readers.ToArray(),
+                var cnt = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportDataCount(start, end, getReadersFilter(),
                     persons.ToArray(), ShowLastPass, ShowFirstPass);
 
-                addCashe(REPORT_NAME + ".TotalRows", cnt);
+                addCashe(_casheKey + ".TotalRows", cnt);
                 total = cnt;
             }
 
-            var items = this.getCashe<List<WhereAreWalkingPersonReportData>>(REPORT_NAME + page + "_" + rows);
+            var items = this.getCashe<List<WhereAreWalkingPersonReportData>>(_casheKey + "." + page + "_" + rows);
             if (items == null)
             {
                 items = loadCasheData(generateDate, page, rows);
@@ -369,10 +391,10 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                 var data = items.Skip((i % CHUNK_SIZE) * pageSize).Take(pageSize).ToList();
                 if (data.Count == 0)
                     break;
-                addCashe(REPORT_NAME + i + "_" + pageSize, data);
+                addCashe(_casheKey + "." + i + "_" + pageSize, data);
 
             }
-            return this.getCashe<List<WhereAreWalkingPersonReportData>>(REPORT_NAME + page + "_" + pageSize);
+            return this.getCashe<List<WhereAreWalkingPersonReportData>>(_casheKey + "." + page + "_" + pageSize);
         }
 
         protected List<WhereAreWalkingPersonReportData> getReportData(DateTime generateDate, int page = 0, int pageSize = 1000)
@@ -381,7 +403,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             DateTime start = Period.GetFrom(generateDate);
             DateTime end = Period.GetTo(generateDate);
 
-            var data = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportData(start, end, _readers.Count() == Readers.Count() && _operatorHasAccessToAllReaders || Readers.Count() == 0 ? null : Readers.ToArray(),
+            var data = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportData(start, end, getReadersFilter(),
                 persons.ToArray(), ShowLastPass, ShowFirstPass, page, pageSize, (int)Sorts).ToList();
 
             Stopwatch timer = Stopwatch.StartNew();
@@ -708,13 +730,13 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                     {
                         var format = column[i].Format;
                         DateTime dt;
-                        if (DateTime.TryParse(d[column[i].Name].ToString(), out dt))
+                        if (DateTime.TryParse(Convert.ToString(d[column[i].Name]), out dt))
                         {
-                            sb.Append((format != null ? string.Format("{0:" + format + "}", dt) : d[column[i].Name].ToString()));
+                            sb.Append((format != null ? string.Format("{0:" + format + "}", dt) : Convert.ToString(d[column[i].Name])));
                         }
                         else
                         {
-                            sb.Append((format != null ? string.Format("{0:" + format + "}", d[column[i].Name]) : d[column[i].Name].ToString()));
+                            sb.Append((format != null ? string.Format("{0:" + format + "}", d[column[i].Name]) : Convert.ToString(d[column[i].Name])));
                         }
                     }
 
