@@ -11,7 +11,7 @@ namespace DRAREREX.Reporting.AccessManager
     {
         private static string configVirtualPath
         {
-            get { return System.Web.HttpRuntime.AppDomainAppVirtualPath + "/App_Data/AccessManager/"; }
+            get { return System.Web.HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/App_Data/AccessManager/"; }
         }
 
         private static string WHERE_ARE_WALKING_REPORT_PAGE_COUNT = "WhereAreWalkingReportPageCount";

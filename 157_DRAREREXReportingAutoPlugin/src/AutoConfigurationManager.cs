@@ -14,7 +14,7 @@ namespace DRAREREX.Reporting.AutoPlugin
             {
                 // The plugin's own configuration folder, e.g. an app at "/Reports" gives
                 // "/Reports/App_Data/Auto/".
-                return System.Web.HttpRuntime.AppDomainAppVirtualPath + "/App_Data/Auto/";
+                return System.Web.HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/App_Data/Auto/";
             }
         }
 

@@ -13,7 +13,7 @@ namespace DRAREREX.Reporting.CommonPlugin
     {
         private static string configVirtualPath
         {
-            get { return System.Web.HttpRuntime.AppDomainAppVirtualPath + "/App_Data/Common/"; }
+            get { return System.Web.HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/App_Data/Common/"; }
         }
 
         private readonly Configuration _configurationFile;

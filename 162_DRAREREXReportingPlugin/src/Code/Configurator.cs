@@ -44,7 +44,7 @@ namespace DRAREREX.Reporting.Plugin.Code
 
         private static string configVirtualPath
         {
-            get { return System.Web.HttpRuntime.AppDomainAppVirtualPath + "/App_Data/General/"; }
+            get { return System.Web.HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/App_Data/General/"; }
         }
 
 

@@ -75,7 +75,7 @@ namespace DRAREREX.Reporting.Pos.Code
         {
             get
             {
-                return HttpRuntime.AppDomainAppVirtualPath + @"/App_Data/Pos/";
+                return HttpRuntime.AppDomainAppVirtualPath?.TrimEnd('/') + @"/App_Data/Pos/";
             }
         }
 

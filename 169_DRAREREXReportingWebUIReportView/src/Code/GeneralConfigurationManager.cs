@@ -49,7 +49,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Code
             {
                 // The settings file lives under App_Data/General of the running application,
                 // whatever virtual folder the site is mounted in.
-                return HttpRuntime.AppDomainAppVirtualPath + "/App_Data/General/";
+                return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/App_Data/General/";
             }
         }
 

@@ -41,7 +41,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Code
         /// </summary>
         static string ConfigVirtualPath
         {
-            get { return HttpRuntime.AppDomainAppVirtualPath + "/App_Data/Mail/"; }
+            get { return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/App_Data/Mail/"; }
         }
 
         /// <summary>
