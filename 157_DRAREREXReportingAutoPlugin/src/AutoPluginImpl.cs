@@ -195,6 +195,7 @@ namespace DRAREREX.Reporting.AutoPlugin
         /// </summary>
         public override void RefreshPlugin()
         {
+            _reportActivators = new Dictionary<Type, Func<IReport>>();
             getPages(_storage);
         }
     }

@@ -208,8 +208,9 @@ namespace DRAREREX.Reporting.CommonPlugin
 
         public override void RefreshPlugin()
         {
-            // Reruns the page build with the current user's rights and replaces the root page;
-            // activators already added stay in the table.
+            // Reruns the page build with the current user's rights and replaces the root page
+            // and the activator table.
+            _reportActivators = new Dictionary<Type, Func<IReport>>();
             getPages(_storage);
         }
     }

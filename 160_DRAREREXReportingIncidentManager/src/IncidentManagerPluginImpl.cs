@@ -124,6 +124,7 @@ namespace DRAREREX.Reporting.IncidentManager
 
         public override void RefreshPlugin()
         {
+            _reportActivators.Clear();
             getPages();
         }
     }
