@@ -64,9 +64,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Controllers
         [HttpPost]
         public ActionResult SaveReportsForUser(string username, string [] reports)
         {
-            if (reports != null && reports.Any())
-                return Json(TrafficStorage.GetInstance().SaveReportsForUser(username, reports));
-            return Json(true);
+            if (reports == null)
+                reports = new string[0];
+            return Json(TrafficStorage.GetInstance().SaveReportsForUser(username, reports));
         }
     }
 }
