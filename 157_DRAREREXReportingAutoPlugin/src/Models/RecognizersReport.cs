@@ -192,9 +192,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         }
 
         /// <summary>
-        /// Any stored value other than this exact reference causes "AutoReport.Data" to be removed,
-        /// whichever key is being added. MemoryCache.Add does not replace an existing key, so
-        /// without that removal a new data list could not be stored under "AutoReport.Data".
+        /// Any stored value other than this exact reference causes "AutoReport.Data" and the key's
+        /// own entry to be removed, whichever key is being added. MemoryCache.Add does not replace
+        /// an existing key, so without that removal the new value could not be stored.
         /// Entries expire 60 minutes after being added.
         /// </summary>
         protected void addCashe(string key, object data)
@@ -205,6 +205,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             if (cacheItem != data)
             {
                 deleteCashe("AutoReport.Data");
+                deleteCashe(key);
             }
             cash.Add(key, data, DateTime.Now.AddMinutes(60));
         }
