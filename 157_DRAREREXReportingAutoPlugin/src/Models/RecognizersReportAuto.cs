@@ -421,10 +421,8 @@ using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
                 string base64Image = _useOriginalPhoto ? Convert.ToBase64String(streamNumber.ToArray()) : ImageHelper.CompressImageAndConvertToBase64(streamNumber.ToArray(), _photoWidth, _photoHeight, 10);
                 var imageBytes = Convert.FromBase64String(base64Image);
 
-                using (var ms = new MemoryStream(imageBytes, 0, imageBytes.Length))
-                {
-                    item.PhotoNumberImage = Image.FromStream(ms);
-                }
+                var ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
+                item.PhotoNumberImage = Image.FromStream(ms);
 
             }
             else if (!string.IsNullOrEmpty(item.PhotoNumberPath) && File.Exists(item.PhotoNumberPath))
@@ -439,10 +437,8 @@ using DateTimeFormat = DRAREREX.Reporting.Plugin.Code.DateTimeFormat;
 
                     var imageBytes = Convert.FromBase64String(base64Image);
 
-                    using (var ms = new MemoryStream(imageBytes, 0, imageBytes.Length))
-                    {
-                        item.PhotoNumberImage = Image.FromStream(ms, true);
-                    }
+                    var ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
+                    item.PhotoNumberImage = Image.FromStream(ms, true);
                 }
             }
 
