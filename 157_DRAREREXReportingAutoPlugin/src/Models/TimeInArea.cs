@@ -145,15 +145,15 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // Add is called for each.
             base.InitializeAdditionalViewData(data);
             
-            // Items take Id from the localized resource text and Name from the enum value; exactly
-            // the two states the bool can hold.
+            // Items take Id from the localized resource text and Name from the enum value; the enum
+            // value is posted and the text shown. Exactly the two states the bool can hold.
             data.Add(TimeSearchType_VIEWDATA_KEY, new SelectList(
                 new[]
                 {
                     new { Id = Resources.TimeInZoneMoreThanThreshold, Name = Constants.TimeSearchType.TimeInZoneMoreThanThreshold},
                     new { Id = Resources.TimeInZoneLessThanThreshold, Name = Constants.TimeSearchType.TimeInZoneLessThanThreshold}
                 },
-            "Id", "Name", this.TimeSearchType));
+            "Name", "Id", this.TimeSearchType));
 
             // Three sort choices, one item for each value offered on the form.
             data.Add(SortOrder_VIEWDATA_KEY, new SelectList(
@@ -163,7 +163,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                     new {Id = Resources.ExitTime, Name = Constants.SortResultsBy.ExitTime},
                     new {Id = Resources.TimeInArea, Name = Constants.SortResultsBy.TimeInArea}
                 },
-            "Id", "Name", this.SortResultsBy));
+            "Name", "Id", this.SortResultsBy));
 
             // The flag set itself is stored, not a list; the Period editor reads it through its
             // ViewDataKey.

@@ -56,9 +56,9 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
             // The base entries are added first so this key sits alongside them in the same view
             // data the controller receives.
             base.InitializeAdditionalViewData(data);
-            // Each option takes its value from Id (the localized resource) and its shown text from
-            // Name, with "IN" passed as the selected value; whatever value is posted becomes
-            // Action.
+            // Each option takes its value from Name ("IN" or "OUT") and its shown text from Id (the
+            // localized resource), with "IN" passed as the selected value; whatever value is posted
+            // becomes Action.
             data.Add(
                 ACTION_VIEWDATA_KEY, 
                 new System.Web.Mvc.SelectList(
@@ -67,8 +67,8 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
                             new { Id = Resources.ActionIn, Name = "IN" },
                             new { Id = Resources.ActionOut, Name = "OUT" }
                         },
-                     "Id",
                      "Name",
+                     "Id",
                      "IN"));
         }
 
