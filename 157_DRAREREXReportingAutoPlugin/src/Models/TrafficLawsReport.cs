@@ -82,13 +82,14 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 		/// <summary>
 		/// Deserialization constructor: it reads back the same four members written in
 		/// GetObjectData, and the names must stay in step with that method. The recognizer list and
-		/// storage are reloaded rather than serialized. Config and Warning are not restored, so a
-		/// report rebuilt this way has null config and fails inside the map and address lookups.
+		/// storage are reloaded rather than serialized. Config is created afresh and Warning is not
+		/// restored.
 		/// </summary>
 		public TrafficLawsReport(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
 			_storage = TrafficStorage.GetInstance();
+			config = new AutoConfigurationManager();
 			VehicleTypes = ((IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => VehicleTypes), typeof(IEnumerable<string>)));
 			Violations = ((IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Violations), typeof(IEnumerable<string>)));
             Period = ((DateTimePeriod)info.GetValue(ReflectionUtility.GetMemberName(() => Period), typeof(DateTimePeriod)));
@@ -169,9 +170,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
 		protected List<TrafficViolations> getReportData(DateTime generateDate)
 		{
-            // VehicleTypes and Violations must be non-null here, or ToArray throws. A fresh
-            // instance leaves both null until the form sets them.
-            var items = _storage.GetTrafficViolations(Period.GetFrom(generateDate),Period.GetTo(generateDate), VehicleTypes.ToArray(), Violations.ToArray(), SourceDescriptor);
+            // A fresh instance leaves VehicleTypes and Violations null until the form sets them;
+            // null is passed on as an empty selection.
+            var items = _storage.GetTrafficViolations(Period.GetFrom(generateDate),Period.GetTo(generateDate), (VehicleTypes ?? Enumerable.Empty<string>()).ToArray(), (Violations ?? Enumerable.Empty<string>()).ToArray(), SourceDescriptor);
             var camerasMapPath = new List<CameraInfo>();
             var valLprDB = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\DRAREREX\INTELLECT\URMLPR", @"LprDB.Use", 0);
 		    var valLprDbPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\DRAREREX\INTELLECT\URMLPR", @"LprDB.Path", "");
@@ -197,12 +198,14 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                     // appears without that image.
                     if (System.IO.File.Exists(plateNumberName))
                     {
-                        // The file stream is disposed as soon as the image is built, and GDI+ may
-                        // need the stream to stay open for the image's lifetime. Any later read of
-                        // the pixels depends on this behaving.
+                        // The file is copied into a memory stream that stays alive for the image's
+                        // lifetime, since GDI+ may need the stream to stay open.
                         using (var fs = new FileStream(plateNumberName, FileMode.Open, FileAccess.Read))
                         {
-                            item.PlateNumberPhoto = System.Drawing.Image.FromStream(fs);
+                            var ms = new MemoryStream();
+                            fs.CopyTo(ms);
+                            ms.Position = 0;
+                            item.PlateNumberPhoto = System.Drawing.Image.FromStream(ms);
                         }
                     }
                     if (System.IO.File.Exists(frameName))
@@ -210,7 +213,10 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
                         using (var fs2 = new FileStream(frameName, FileMode.Open, FileAccess.Read))
                         {
-                            item.FramePhoto = System.Drawing.Image.FromStream(fs2);
+                            var ms2 = new MemoryStream();
+                            fs2.CopyTo(ms2);
+                            ms2.Position = 0;
+                            item.FramePhoto = System.Drawing.Image.FromStream(ms2);
                         }
                     }
                 }
