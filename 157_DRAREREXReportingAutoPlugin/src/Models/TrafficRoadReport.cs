@@ -352,7 +352,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                         end.ToString(DRAREREX.Reporting.Plugin.Code.DateTimeFormat.DateAndTime)), 9, 13);
                 creator.CloseRow();
                 creator.OpenRow();
-                creator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault(s => s.IntellectDeviceID.ToString() == SourceDescriptor).name), 9, 13);
+                creator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.Where(s => s.IntellectDeviceID.ToString() == SourceDescriptor).Select(s => s.name).SingleOrDefault()), 9, 13);
                 creator.CloseRow();
                 creator.OpenRow();
                 creator.CloseRow();

@@ -289,7 +289,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 						DataTable = data,
                         Lanes = Lanes,
                         countVariableCells = Lanes.Count(),
-                        DetectorDescription = _sourceDescriptorsDictionary.SingleOrDefault(s => s.Id == SourceDescriptor).Name,
+                        DetectorDescription = _sourceDescriptorsDictionary.Where(s => s.Id == SourceDescriptor).Select(s => s.Name).SingleOrDefault(),
                         NoData = data.Tables[0].Rows.Count == 0,
 					}
 				},
@@ -378,7 +378,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                 xls.CloseRow();
 
                 xls.OpenRow();
-                xls.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault(s => s.Id == SourceDescriptor).Name), 9, 13);
+                xls.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.Where(s => s.Id == SourceDescriptor).Select(s => s.Name).SingleOrDefault()), 9, 13);
                 xls.CloseRow();
 
                 xls.OpenRow();

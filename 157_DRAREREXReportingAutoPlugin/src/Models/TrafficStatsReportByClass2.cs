@@ -251,7 +251,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			{
 				{
 					"MainData",
-					new { DisplayName = reportDescriptor.DisplayName, ContainsDtCaptures = SourceDescriptor.Contains("DTS"), AreFloors = true, Data = list, DetectorName = _sourceDescriptorsDictionary.SingleOrDefault((TsModule s) => s.Id == SourceDescriptor).Name, Images = list2, IsEmpty = list.Count == 0 }
+					new { DisplayName = reportDescriptor.DisplayName, ContainsDtCaptures = SourceDescriptor.Contains("DTS"), AreFloors = true, Data = list, DetectorName = _sourceDescriptorsDictionary.Where((TsModule s) => s.Id == SourceDescriptor).Select((TsModule s) => s.Name).SingleOrDefault(), Images = list2, IsEmpty = list.Count == 0 }
 				},
 				{
 					"VersionData",
@@ -347,7 +347,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 				openXmlCreator.AddCell(string.Format(Resources.DateIntervalFromTo, dateTime.ToString(DateTimeFormat.DateAndTime), dateTime2.ToString(DateTimeFormat.DateAndTime)), 9, 13);
 				openXmlCreator.CloseRow();
 				openXmlCreator.OpenRow();
-				openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault((TsModule s) => s.Id == SourceDescriptor).Name), 9, 13);
+				openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.Where((TsModule s) => s.Id == SourceDescriptor).Select((TsModule s) => s.Name).SingleOrDefault()), 9, 13);
 				openXmlCreator.CloseRow();
 				openXmlCreator.OpenRow();
 				// An empty row separates the heading block from the column headers.

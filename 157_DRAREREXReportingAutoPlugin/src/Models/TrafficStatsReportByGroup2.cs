@@ -170,7 +170,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                                                                                 ContainsDtCaptures = SourceDescriptor.Contains("DTS"),
                                                                                 AreFloors = false,
                                                                                 Data = getReportData(generateDate),
-                                                                                DetectorName = _sourceDescriptorsDictionary.SingleOrDefault(s=>s.Id == SourceDescriptor).Name,
+                                                                                DetectorName = _sourceDescriptorsDictionary.Where(s=>s.Id == SourceDescriptor).Select(s => s.Name).SingleOrDefault(),
                                                                                 Images = new List<System.Web.UI.WebControls.Image>(),
                                                                                 IsEmpty = data.Count == 0
                                                                    } },
@@ -267,7 +267,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                 openXmlCreator.CloseRow();
                 openXmlCreator.OpenRow();
                 // This uses the same single-match lookup as the template path.
-                openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.SingleOrDefault(s => s.Id == SourceDescriptor).Name), 9, 13);
+                openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.Where(s => s.Id == SourceDescriptor).Select(s => s.Name).SingleOrDefault()), 9, 13);
                 openXmlCreator.CloseRow();
                 openXmlCreator.OpenRow();
                 // This empty row separates the header block from the table.
