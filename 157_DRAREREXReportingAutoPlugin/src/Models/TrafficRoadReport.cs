@@ -263,11 +263,12 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             chart.Legends["Legend1"].MaximumAutoSize = 40;
 
             createSeries(violation, statistic, ref chart);
-            using (var stream = new MemoryStream())
-            {
-                chart.SaveImage(stream, ChartImageFormat.Png);
-                return Image.FromStream(stream);
-            }
+            // The image reads from this stream for as long as it lives, so the stream is not
+            // disposed here.
+            var stream = new MemoryStream();
+            chart.SaveImage(stream, ChartImageFormat.Png);
+            stream.Position = 0;
+            return Image.FromStream(stream);
         }
 
         private DataPoint createPoint(DateTime x, double y)

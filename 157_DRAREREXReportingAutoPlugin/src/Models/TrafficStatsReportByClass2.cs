@@ -214,11 +214,12 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 				// labels. A class with only jams still yields a one-slice pie.
 				point.IsEmpty = !point.YValues.Any((double s) => s > 0.0);
 			}
-			using (MemoryStream stream = new MemoryStream())
-			{
-				chart.SaveImage(stream, ChartImageFormat.Png);
-				return System.Drawing.Image.FromStream(stream);
-			}
+			// The image reads from this stream for as long as it lives, so the stream is not
+			// disposed here.
+			MemoryStream stream = new MemoryStream();
+			chart.SaveImage(stream, ChartImageFormat.Png);
+			stream.Position = 0;
+			return System.Drawing.Image.FromStream(stream);
 		}
 
 		public virtual IReportSource GetReportSource(DateTime generateDate)
