@@ -150,8 +150,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 		{
 			// Every selected lane id must parse as an int, or int.Parse throws before any data is
 			// fetched. The period bounds are resolved against generateDate, so a relative period
-			// such as "current day" moves with the generation time.
-			List<InternalStatistic> list = _trafficDetectorDataSource.GetDetectorStaticticDT(Period.GetFrom(generateDate), Period.GetTo(generateDate), SourceDescriptor, Lanes.Select((string s) => int.Parse(s)).ToArray());
+			// such as "current day" moves with the generation time. No lane chosen (null) is an
+			// empty selection, which gives no rows.
+			List<InternalStatistic> list = _trafficDetectorDataSource.GetDetectorStaticticDT(Period.GetFrom(generateDate), Period.GetTo(generateDate), SourceDescriptor, (Lanes ?? Enumerable.Empty<string>()).Select((string s) => int.Parse(s)).ToArray());
 			foreach (InternalStatistic item in list)
 			{
 				item.LaneName = string.Format("{0} {1}", Resources.LanePrefix, item.LaneId);
@@ -375,8 +376,8 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 					// down. For example, 60, 0 and 40 give 50, not 33.3. If all are zero, the cell
 					// is 0.
 					openXmlCreator.AddCell((double)(group.Any((InternalStatistic v) => v.AverageSpeed > 0L) ? group.Where((InternalStatistic c) => c.AverageSpeed != 0L).Average((InternalStatistic s) => s.AverageSpeed) : 0L), 10, 1);
-					// The lane row's violation count is overspeed plus opposite traffic only. The
-					// class rows below add stops and jams as well.
+					// The violation count is overspeed plus opposite traffic, in the lane row and
+					// in the class rows below.
 					openXmlCreator.AddCell(group.Sum((InternalStatistic c) => c.OverspeedCount) + group.Sum((InternalStatistic c) => c.OppositeTrafficCount), 10, 1);
 					openXmlCreator.AddCell(group.Sum((InternalStatistic c) => c.OverspeedCount), 10, 1);
 					openXmlCreator.AddCell(group.Sum((InternalStatistic c) => c.OppositeTrafficCount), 10, 1);
@@ -397,7 +398,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 						openXmlCreator.AddCell(item.ClassName, 11, 1);
 						openXmlCreator.AddCell(item.Count, 11, 1);
 						openXmlCreator.AddCell((double)item.AverageSpeed, 11, 1);
-						openXmlCreator.AddCell(item.OverspeedCount + item.StopsCount + item.OppositeTrafficCount + item.JamCount, 11, 1);
+						openXmlCreator.AddCell(item.OverspeedCount + item.OppositeTrafficCount, 11, 1);
 						openXmlCreator.AddCell(item.OverspeedCount, 11, 1);
 						openXmlCreator.AddCell(item.OppositeTrafficCount, 11, 1);
 						openXmlCreator.AddCell(item.StopsCount, 11, 1);

@@ -140,8 +140,8 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         protected List<InternalStatistic> getReportData(DateTime generateDate)
         {
             // Every selected lane id must parse as an int, or int.Parse throws FormatException.
-            // Lanes must also be set, since Select on a null sequence throws.
-            var data = _trafficDetectorDataSource.GetDetectorStaticticDT(Period.GetFrom(generateDate), Period.GetTo(generateDate), SourceDescriptor, Lanes.Select(s => int.Parse(s)).ToArray());
+            // No lane chosen (null) is an empty selection, which gives no rows.
+            var data = _trafficDetectorDataSource.GetDetectorStaticticDT(Period.GetFrom(generateDate), Period.GetTo(generateDate), SourceDescriptor, (Lanes ?? Enumerable.Empty<string>()).Select(s => int.Parse(s)).ToArray());
 
             foreach (var item in data)
             {
@@ -321,7 +321,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                         openXmlCreator.AddCell(item2.First().GroupName, 11, 1);
                         openXmlCreator.AddCell(item2.Sum(s => s.Count), 11, 1);
                         openXmlCreator.AddCell(item2.Any(v => v.AverageSpeed > 0) ? item2.Where(c => c.AverageSpeed != 0).Average(s => s.AverageSpeed) : 0, 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(c => c.OverspeedCount) + item2.Sum(c => c.OppositeTrafficCount) + item2.Sum(c => c.StopsCount) + item2.Sum(c => c.JamCount), 11, 1);
+                        openXmlCreator.AddCell(item2.Sum(c => c.OverspeedCount) + item2.Sum(c => c.OppositeTrafficCount), 11, 1);
                         openXmlCreator.AddCell(item2.Sum(s => s.OverspeedCount), 11, 1);
                         openXmlCreator.AddCell(item2.Sum(s => s.OppositeTrafficCount), 11, 1);
                         openXmlCreator.AddCell(item2.Sum(s => s.StopsCount), 11, 1);
