@@ -83,9 +83,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Controllers
 		[HttpPost]
 		public ActionResult SaveReportsForUser(string username, string[] reports)
 		{
-			return reports.Any() ? 
-				Json(_storage.SaveReportsForUser(username, reports)) :
-				Json(true);
+			return Json(_storage.SaveReportsForUser(username, reports ?? new string[0]));
 		}
 
 		public ActionResult ConfigurationSettings()
