@@ -23,9 +23,10 @@ namespace DRAREREX.Reporting.CommonPlugin.Models
 		protected IStorage _storage;
 
 		/// <summary>
-		/// Static caches shared by every report instance; the first constructor to run fills them,
-		/// later ones reuse them.
+		/// Static caches shared by every report instance; they are filled for one TypeObjects value
+		/// and rebuilt when a report needs the other one.
 		/// </summary>
+		private static TypeObjects cachedObjType;
 		protected static IEnumerable<IIntellectObjectType> objectTypes;
 		protected static IEnumerable<IIntellectObject> objectNames;
 		protected static IEnumerable<IEvent> events;
@@ -47,11 +48,13 @@ namespace DRAREREX.Reporting.CommonPlugin.Models
 			Period = new DateTimePeriod();
 			Period.CurrentPeriodType = DatePeriodType.CurrentMonth;
 
-			if (objectTypes == null)
+			if (objectTypes == null || cachedObjType != type)
 			{
-                // The first report constructed decides the cached type list, so a later report
-                // with the other TypeObjects value gets the same list.
+                // The cached lists are rebuilt when a report needs the other TypeObjects value.
                 objectTypes = type == TypeObjects.AllObjects? _storage.GetObjectTypes() : _storage.GetObjectTypesWhithStates();
+                cachedObjType = type;
+                objectNames = null;
+                events = null;
 			}
 
 			if (objectNames == null)
@@ -78,12 +81,15 @@ namespace DRAREREX.Reporting.CommonPlugin.Models
 			Guard.Verify(_storage != null, "context.Context value should has reference to IStorage instance.");
 
 			Period = (DateTimePeriod)info.GetValue(ReflectionUtility.GetMemberName<DateTimePeriod>(() => Period), typeof(DateTimePeriod));
+			typeObj = (TypeObjects)info.GetValue(ReflectionUtility.GetMemberName<TypeObjects>(() => typeObj), typeof(TypeObjects));
 
-			if (objectTypes == null)
+			if (objectTypes == null || cachedObjType != typeObj)
 			{
-				// typeObj is not read back from info here, so at this point it holds its default
-				// value.
+				// typeObj is read back from info above, so the list matches the saved report.
 				objectTypes = typeObj == TypeObjects.AllObjects ? _storage.GetObjectTypes() : _storage.GetObjectTypesWhithStates();
+				cachedObjType = typeObj;
+				objectNames = null;
+				events = null;
 			}
 
 			if (objectNames == null)
