@@ -99,7 +99,8 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 item.CameraID = cam;
                 var intCamera = new IntellectCamera(cam, dnsSafeHost);
                 item.CameraIP = intCamera.IpAddress;
-                item.CameraName = _cameras.Single(s => s.Id == cam).Name;
+                var camObject = _cameras.FirstOrDefault(s => s.Id == cam);
+                item.CameraName = camObject != null ? camObject.Name : cam;
 
                 var webURL = string.Format("{0}/web2/secure/video/image.jpg?cam.id={1}&height=300&width=400", VideoPlayerSettings.Host + ":" + VideoPlayerSettings.Port, cam);
                 if (Period.CurrentPeriodType == DatePeriodType.SpecificDateAndTime)
