@@ -27,7 +27,11 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 			using (var stream = new MemoryStream())
 			{
 				chart.SaveImage(stream, ChartImageFormat.Png);
-				return System.Drawing.Image.FromStream(stream);
+				stream.Position = 0;
+				using (var image = System.Drawing.Image.FromStream(stream))
+				{
+					return new Bitmap(image);
+				}
 			}
 		}
 
