@@ -341,7 +341,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                     objects1.Add(new SelectTreeItem2
                     {
                         text = obj.Name,
-                        id = (obj.ObjectType + "|" + obj.Id),
+                        id = (obj.ObjectType + ":" + obj.Id),
                         children = SharedFunctionality.CommonObjects.GetInstance().Events.Where(q => q.ObjectType == obj.ObjectType).Select(s => new SelectTreeItem2
                         {
                             id = (obj.ObjectType + ":" + obj.Id + "|" + s.Action),
