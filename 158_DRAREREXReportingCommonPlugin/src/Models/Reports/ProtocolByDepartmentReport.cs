@@ -206,9 +206,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             for (int i = 0; i < data.Count; i++)
             {
                 // Matches on the raw event code still in data[i].Event, so this must run before
-                // that field is overwritten below. Single throws when no node, or more than one
-                // node, has the same type, id and action.
-                Node node = nodeList.Single(q => q.ObjectType == data[i].ObjType && q.ObjectId == data[i].ObjId && q.Action == data[i].Event);
+                // that field is overwritten below. First throws when no node has the same type,
+                // id and action; with several matches the first one is used.
+                Node node = nodeList.First(q => q.ObjectType == data[i].ObjType && q.ObjectId == data[i].ObjId && q.Action == data[i].Event);
                 data[i].Source = node.ObjectName;
                 data[i].ObjTypeName = node.ObjectTypeName;
                 // Replaces the event code with its display name.

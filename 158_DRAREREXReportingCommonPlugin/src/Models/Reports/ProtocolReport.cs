@@ -229,10 +229,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             var data = _storage.GetProtocolReportData(start, end, objects, Filter, StringFilter ?? "", MaxRowsCount);
             for (int i = 0; i < data.Count; i++)
             {
-                // Single throws if no node matches a returned row or if several do. DistinctBy
-                // above only dedups the query objects, so duplicate nodes with the same ObjectId,
-                // ObjectType and Action in Events would make this fail.
-                Node currentNode = nodes.Single(q => q.ObjectType == data[i].ObjType && q.ObjectId == data[i].ObjId && q.Action == data[i].Event);
+                // First throws if no node matches a returned row; with several matches (DistinctBy
+                // above only dedups the query objects) the first one is used.
+                Node currentNode = nodes.First(q => q.ObjectType == data[i].ObjType && q.ObjectId == data[i].ObjId && q.Action == data[i].Event);
                 data[i].Source = currentNode.ObjectName;
                 data[i].ObjTypeName = currentNode.ObjectTypeName;
                 // Event is overwritten with the display name. The match above must therefore run
