@@ -154,7 +154,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             data.Add("ReportId", ReportId);
             data.Add(OBJECT_EVENTS_VIEWDATA_KEY, Events);
             data.Add("WithTheScreen", ReportWithTheScreen);
-            data.Add("StrFilter", Filter);
+            data.Add("StrFilter", StringFilter);
             data.Add("Max", MaxRowsCount);
             data.Add("GetFirstDependantsFunction", "GetObject");
             data.Add("GetSecondDependantsFunction", "GetEventsByType");

@@ -180,9 +180,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             data.Add("ReportId", ReportId);
             data.Add(OBJECT_EVENTS_VIEWDATA_KEY, Events);
             data.Add("WithTheScreen", ReportWithTheScreen);
-            // The filter mode is passed under the "StrFilter" key, which is the key the string
+            // The filter string is passed under the "StrFilter" key, which is the key the string
             // filter editor is bound to.
-            data.Add("StrFilter", Filter);
+            data.Add("StrFilter", StringFilter);
             data.Add("Max", MaxRowsCount);
             data.Add("GetFirstDependantsFunction", "GetObject");
             data.Add("GetSecondDependantsFunction", "GetEventsByType");
