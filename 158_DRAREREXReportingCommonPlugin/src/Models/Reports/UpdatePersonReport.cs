@@ -66,10 +66,8 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
 
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
-            // The selected columns are read from the posted form of the current HTTP request
-            // rather than from the Columns property. Serialization therefore needs a live request
-            // that carries a "Columns" field.
-            var columns = HttpContext.Current.Request.Form["Columns"];
+            // The selected columns are read from the Columns property.
+            var columns = Columns;
             base.GetObjectData(si, context);
             si.AddValue(ReflectionUtility.GetMemberName(() => Columns), columns);
             si.AddValue(ReflectionUtility.GetMemberName(() => Operators), Operators);
@@ -146,7 +144,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                                      {
                                          Name = s.Name,
                                          Description = s.Description,
-                                         IsEnabled = columns == null ? false : columns.Select(c => c.Name).Contains(s.Name),
+                                         IsEnabled = columns == null ? false : columns.Any(c => c.Name == s.Name && c.IsEnabled),
                                          IsChanged = false
                                      }));
         }
@@ -188,9 +186,9 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             IReportSource reportSource;
             // Multi-valued cells are joined with a newline here and in the spreadsheet export.
             var reportDate = _getReportData(generateDate, "\n");
-            // This takes every entry in Columns, not only the enabled ones. Its length picks the
+            // This takes only the enabled entries in Columns. Its length picks the
             // template, so the number of entries must match an embedded template.
-            var enabledColumns = JsonConvert.DeserializeObject<List<CheckListWithDescriptionData>>(Columns).ToArray();
+            var enabledColumns = JsonConvert.DeserializeObject<List<CheckListWithDescriptionData>>(Columns).Where(c => c.IsEnabled).ToArray();
             // A column with an empty description is labelled by its name.
             var columnsDescription = enabledColumns.Select(e => e.Description == "" ? e.Name : e.Description).ToList();
 
@@ -303,7 +301,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                 writer.AddHeaderCell(SharpShooterMultiLanguage.GetInstance(null).GetString("DRAREREX.Reporting.CommonPlugin", "Event"), 9, 1);
                 writer.AddHeaderCell(SharpShooterMultiLanguage.GetInstance(null).GetString("DRAREREX.Reporting.CommonPlugin", "DateTime"), 9, 1);
 
-                var enabledColumns = JsonConvert.DeserializeObject<List<CheckListWithDescriptionData>>(Columns).ToArray();
+                var enabledColumns = JsonConvert.DeserializeObject<List<CheckListWithDescriptionData>>(Columns).Where(c => c.IsEnabled).ToArray();
                 var columnsDescription = enabledColumns.Select(e => e.Description == "" ? e.Name : e.Description).ToList();
                 var oldCell = SharpShooterMultiLanguage.GetInstance(null).GetString("DRAREREX.Reporting.CommonPlugin", "OldPersonChange");
                 var newCell = SharpShooterMultiLanguage.GetInstance(null).GetString("DRAREREX.Reporting.CommonPlugin", "NewPersonChange");
@@ -336,7 +334,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
                     foreach(CheckListWithDescriptionData c in enabledColumns)
                     {
                         // The result table must contain "<name>_old" and "<name>_new" columns for
-                        // every entry in Columns, or this indexer throws.
+                        // every enabled entry in Columns, or this indexer throws.
                         writer.AddInlineCell(row[c.Name + "_old"].ToString(), i, 1);
                         writer.AddInlineCell(row[c.Name + "_new"].ToString(), i, 1);
                     }
