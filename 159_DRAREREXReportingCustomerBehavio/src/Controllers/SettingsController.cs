@@ -54,13 +54,13 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
         [HttpPost]
         public ActionResult SaveReportsForUser(string username, string[] reports)
         {
-            // A null or empty selection returns true without saving, so the stored rights stay
-            // unchanged rather than being cleared.
+            // A null or empty selection is saved as an empty list, so the stored rights are
+            // cleared.
             if (reports != null && reports.Any())
             {
                 return Json(CustomerBehaviorStorage.GetInstance().SaveReportsForUser(username, reports));
             }
-            return Json(true);
+            return Json(CustomerBehaviorStorage.GetInstance().SaveReportsForUser(username, new string[0]));
         }
 
     }
