@@ -101,9 +101,9 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 
             var sources = new SelectSourceDescriptorList(ReflectionUtility.GetMemberName(() => SourceDescriptors), _sourceDescriptorsDictionary, SourceDescriptors);
             
-            // The list offers one entry; its Name is the sentinel MaxValueByAllPeriod, which is
+            // The list offers one entry; its Id is the sentinel MaxValueByAllPeriod, which is
             // also preselected, and the property stays editable so a number may be typed instead.
-            data.Add(MAXVALUE_VIEWDATA_KEY, new SelectList(new[] {new {Id = Resources.MaxValueByAllPeriod, Name = MaxValueByAllPeriod}}, "Id", "Name", MaxValueByAllPeriod));
+            data.Add(MAXVALUE_VIEWDATA_KEY, new SelectList(new[] {new {Id = MaxValueByAllPeriod, Name = Resources.MaxValueByAllPeriod}}, "Id", "Name", MaxValueByAllPeriod));
             data.Add(SOURCEDESCRIPTORS_DICTIONARY_VIEWDATA_KEY, sources);
             // Restricts the period picker to year, month, day and hour.
             data.Add(AVAILABLEPERIODTYPES_VIEWDATA_KEY, AVAILABLE_PERIOD_TYPES);
@@ -135,6 +135,8 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
 
             Period = (DateTimePeriod)info.GetValue(ReflectionUtility.GetMemberName(() => Period), typeof(DateTimePeriod));
             Interval = (int)info.GetValue(ReflectionUtility.GetMemberName(() => Interval), typeof(int));
+            try { MaxValue = info.GetString(ReflectionUtility.GetMemberName(() => MaxValue)); }
+            catch (SerializationException) { }
             var sourceDescriptors = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => SourceDescriptors), typeof(IEnumerable<string>));
             // Restored sensor ids are intersected with the sensors the storage reports now, so ids
             // of sensors that no longer exist are dropped instead of reaching the report query.
@@ -150,6 +152,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
             // identical to those read in the deserialization constructor.
             si.AddValue(ReflectionUtility.GetMemberName(() => Period), Period);
             si.AddValue(ReflectionUtility.GetMemberName(() => Interval), Interval);
+            si.AddValue(ReflectionUtility.GetMemberName(() => MaxValue), MaxValue);
             si.AddValue(ReflectionUtility.GetMemberName(() => SourceDescriptors), SourceDescriptors);
             si.AddValue(ReflectionUtility.GetMemberName(() => ChartView), ChartView);
         }
