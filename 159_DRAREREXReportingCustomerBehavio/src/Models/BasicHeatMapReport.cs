@@ -73,8 +73,8 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
     protected IEnumerable<DetectorConfig> getSelectedDetectors()
     {
       // Matches by source Uid string, the key the tree returns; zone ids chosen in the tree never
-      // match here. Throws if no detectors were selected, since SourceDescriptors is then null.
-      return _zoneDictionary.Where(zone => SourceDescriptors.Contains(zone.Source.Uid.ToString())).ToList();
+      // match here. Yields an empty list if no detectors were selected.
+      return _zoneDictionary.Where(zone => SourceDescriptors != null && SourceDescriptors.Contains(zone.Source.Uid.ToString())).ToList();
     }
 
     [PropertyEditor(ViewDataKey = AVAILABLEPERIODTYPES_VIEWDATA_KEY)]
