@@ -32,12 +32,12 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin
                     .GroupBy(areaZone => areaZone.GetRegionName())
                     .Select(regionGroup => new SelectTreeItem2
                     {
-                        state = new Dictionary<string, bool> { { "selected", true } },
+                        state = new Dictionary<string, bool> { { "selected", isSelected(regionGroup, selectedIds) } },
                         text = regionGroup.Key,
                         children = regionGroup
                             .Select(regionZone => new SelectTreeItem2
                             {
-                                state = new Dictionary<string, bool> { { "selected", isSelected(regionGroup, selectedIds) } },
+                                state = new Dictionary<string, bool> { { "selected", isSelected(regionZone, selectedIds) } },
                                 text = regionZone.GetName(),
                                 id = regionZone.Id.ToString()
                             })

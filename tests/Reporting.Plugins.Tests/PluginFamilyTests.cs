@@ -147,6 +147,27 @@ namespace Reporting.Plugins.Tests
             Assert.AreEqual("UnknownDirectory", ((IEnumerable<DRAREREX.Reporting.Plugin.Templating.SelectTreeItem2>)tree[1].children).Single().text);
         }
 
+        // CustomerBehavior (159): only the picked zones of a region are ticked, and a region none of whose
+        // zones is picked is not.
+        [Test]
+        public void CustomerBehaviorZoneTreeTicksOnlyThePickedZones()
+        {
+            var area = new Directory { Name = "Moscow" };
+            var shop = new Detector { Id = 10, Name = "Shop", Region = new Directory { Name = "Centre", Parent = area } };
+            var mall = new Detector { Id = 11, Name = "Mall", Region = new Directory { Name = "North", Parent = area } };
+            var zones = new[]
+            {
+                new Zone { Id = 1, Name = "Entrance", HeatMapDetector = shop },
+                new Zone { Id = 2, Name = "Exit", HeatMapDetector = shop },
+                new Zone { Id = 3, Name = "Hall", HeatMapDetector = mall },
+            };
+
+            var regions = ((IEnumerable<DRAREREX.Reporting.Plugin.Templating.SelectTreeItem2>)new DRAREREX.Reporting.CustomerBehaviorPlugin.SelectHeatMapSourceList("Zone", zones, new[] { 1 }).Single().children).ToList();
+
+            Assert.AreEqual(new[] { true, false }, regions.Select(r => r.state["selected"]));
+            Assert.AreEqual(new[] { true, false }, ((IEnumerable<DRAREREX.Reporting.Plugin.Templating.SelectTreeItem2>)regions[0].children).Select(z => z.state["selected"]));
+        }
+
         // PeopleCounter (161): the counters' samples summed into one row a time: each value is rounded before the
         // sum (1.4 + 1.4 gives 2), the row is named by the counters in the storage's order, and a time that only
         // one counter has sums what there is. The report's constructor reads the database, so the test makes it
