@@ -197,6 +197,32 @@ namespace Reporting.Plugins.Tests
             Assert.AreEqual(new[] { "Door A + Door B|" + at10 + "|2", "Door A + Door B|" + at10.AddHours(1) + "|3" }, rows);
         }
 
+        // PeopleCounter (161): the action counter's day totals: each day's total holds that day's samples only, the
+        // first sample of the next day included in its own day's total.
+        [Test]
+        public void ActionCounterDayTotalsHoldTheirOwnDaysSamples()
+        {
+            var at10 = new DateTime(2024, 3, 5, 10, 0, 0);
+            var samples = new[] { new Sample { DateTime = at10, Value = 2 }, new Sample { DateTime = at10.AddHours(1), Value = 3 }, new Sample { DateTime = at10.AddDays(1), Value = 5 } };
+            var storage = Fake<IAnalyticsStorage>.Make((method, args) => method == "MakeRequests"
+                ? ((IEnumerable<Request>)args[0]).Select(r => new Response { Request = r, Data = samples }).ToList()
+                : throw new NotSupportedException(method));
+#pragma warning disable 612
+            var type = typeof(DRAREREX.Reporting.PeopleCounterPlugin.Models.ActionCounterReport);
+            var report = (DRAREREX.Reporting.PeopleCounterPlugin.Models.ActionCounterReport)FormatterServices.GetUninitializedObject(type);
+#pragma warning restore 612
+            type.BaseType.GetField("_storage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(report, storage);
+            type.GetField("_sourceDescriptorsDictionary", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(report, new ISourceDescriptor[] { new Source("a", "Door A", "Doors") });
+            type.GetField("_actionSdDictionary", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(report, new[] { new DRAREREX.Reporting.PeopleCounterPlugin.Models.Action { Id = "aIn", Name = "In", Value = "IN", SourceDescriptorId = "a" } });
+            type.GetField("_selectedActionSdIds", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(report, new[] { "aIn" });
+            report.Period = new DRAREREX.Intellect.DataTypes.DateTimePeriod();
+            report.ShowTotal = true;
+
+            var rows = report.GetTableData(at10.Date.AddDays(2)).Rows.Cast<System.Data.DataRow>().Select(r => (string)r[1] == "" ? "total " + r[2] : (string)r[2]).ToList();
+
+            Assert.AreEqual(new[] { "2", "3", "total 5", "5", "total 5" }, rows);
+        }
+
         // QueueLength (164): the time window of the queue-length report: a sample counts when its time of day
         // lies within the window, ends included; the window's last second and its length in minutes; with no
         // window the whole day. The report's constructor reads the windows from the database, so the test

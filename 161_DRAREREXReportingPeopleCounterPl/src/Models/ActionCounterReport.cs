@@ -288,9 +288,9 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
                         .GroupBy(a => a.DateTime)
                         .Select(a => new { DateTime = a.Key, val = a.Sum(s => Math.Round(s.Value)) })
                         .Where(a => IsAllowedByTimeZone(a.DateTime))
-                        .ToList()
-                        .First()
-                        .DateTime;
+                        .Select(a => a.DateTime)
+                        .DefaultIfEmpty()
+                        .First();
 
                     // Each sample is rounded before summing and the sum is rounded again. The
                     // table therefore shows whole counts.
@@ -301,7 +301,6 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
                         .ToList()
                         .ForEach(s =>
                         {
-                            dailySum += Math.Round(s.val);
                             var sampleDate = s.DateTime;
                             // When the calendar day changes, the total gathered so far is written
                             // out, then the running sum starts again for the new day.
@@ -328,6 +327,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
                                 day = s.DateTime.Date;
                                 dailySum = 0;
                             }
+                            dailySum += Math.Round(s.val);
                             if (!ShowOnlyTotal)
                             {
                                 table.Rows.Add(
@@ -406,7 +406,6 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
                             var day = s.First().DateTime.Date;
                             s.ForEach(sa =>
                             {
-                                dailySum += Math.Round(sa.Value);
                                 if (sa.DateTime.Date > day)
                                 {
                                     if (ShowTotal && !ShowOnlyTotal)
@@ -422,6 +421,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
                                     day = sa.DateTime.Date;
                                     dailySum = 0;
                                 }
+                                dailySum += Math.Round(sa.Value);
                                 if (!ShowOnlyTotal)
                                 {
                                     table.Rows.Add(detectorCaption, sa.DateTime, Math.Round(sa.Value));
