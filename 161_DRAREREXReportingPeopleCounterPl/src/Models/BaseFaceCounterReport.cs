@@ -198,9 +198,9 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Models
                 var detectorNames = string.Join(" + ", _sourceDescriptorsDictionary.Where(a => detectors.Contains(a.Id)).Select(a => a.Name).ToArray());
 
                 List<IEnumerable<Sample>> samples = responses.Select(r => r.Data).ToList();
-                // With no samples at all, the table keeps only its three columns. This also keeps
+                // With no allowed samples at all, the table keeps only its three columns. This also keeps
                 // First() in the next statement from running on an empty sequence.
-                if (samples.SelectMany(a => a).Count() > 0)
+                if (samples.SelectMany(a => a).Any(a => IsAllowedByTimeZone(a.DateTime)))
                 {
                     double dailySum = 0;
                     // The anchor day is the first sample's full timestamp, not its date, so a
