@@ -90,7 +90,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
             // The PNG is written to memory and read back, giving the caller an Image that holds no
             // file.
-            using (var ms = new MemoryStream())
+            var ms = new MemoryStream();
             {
                 webChart.SaveImage(ms, ChartImageFormat.Png);
                 return System.Drawing.Image.FromStream(ms);
@@ -134,7 +134,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 				webChart.Series.Add(series);
 			}
 
-			using (var ms = new MemoryStream())
+			var ms = new MemoryStream();
 			{
 				webChart.SaveImage(ms, ChartImageFormat.Png);
 				// The cast holds because an image decoded from PNG data is a Bitmap.
@@ -224,7 +224,8 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         }
 
 	    /// <summary>
-	    /// For Hour the sample's own start is the X value. Other steps use the midpoint of the two
+	    /// For Hour the sample's own start is the X value. Minute1, Minute5, Minute15, Hour2 and Hour6 use the
+	    /// midpoint of the two times. Other steps use the midpoint of the two
 	    /// calendar dates. For example, 1st to 3rd gives the 2nd at 00:00, and 1st to 2nd gives the
 	    /// 1st at 12:00.
 	    /// </summary>
@@ -233,6 +234,12 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 			if (step == AveragingStep.Hour)
 			{
 				return startDate;
+			}
+
+			if (step == AveragingStep.Minute1 || step == AveragingStep.Minute5 || step == AveragingStep.Minute15 ||
+				step == AveragingStep.Hour2 || step == AveragingStep.Hour6)
+			{
+				return new DateTime(startDate.Ticks / 2 + endDate.Ticks / 2);
 			}
 
 		    startDate = startDate.Date;
