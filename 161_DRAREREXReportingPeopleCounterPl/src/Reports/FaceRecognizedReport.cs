@@ -233,6 +233,15 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         private string _textFilters = "";
 
         /// <summary>
+        /// The user's own cache key: each page request makes a new report, so the key must
+        /// outlive the instance, and users must not share one slot.
+        /// </summary>
+        private string _cacheKey
+        {
+            get { return @"PeopleCounter.Data." + (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.User != null ? System.Web.HttpContext.Current.User.Identity.Name : "anonymous"); }
+        }
+
+        /// <summary>
         /// The default period is the current week. SimType -1 matches the first similarity option
         /// in the drop-down.
         /// </summary>
@@ -330,7 +339,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 if (Columns != null) {
                     // Duplicate column names are removed so each column appears once in the
                     // exports.
-                    Columns = Columns.Distinct();
+                    Columns = Columns.Distinct().ToList();
                 }
             }
         }
@@ -1178,7 +1187,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
 
             var columnsPage = new List<Column>();
             if (Columns != null) {
-                Columns = Columns.Distinct();
+                Columns = Columns.Distinct().ToList();
                 foreach (var n in Columns)
                 {
                     columnsPage.Add(_getColumn(n));
@@ -1358,8 +1367,8 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
             return res;
         }
         /// <summary>
-        /// All instances share MemoryCache.Default, and entries expire after 60 minutes. The key
-        /// used here is the fixed "PeopleCounter.Data", so concurrent exports share one slot.
+        /// All instances share MemoryCache.Default, and entries expire after 60 minutes. Each
+        /// user has a key of their own, so exports of different users do not share one slot.
         /// </summary>
         protected void addCache(string key, object data)
         {
@@ -1390,17 +1399,17 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         }
         public void ClearCache()
         {
-            deleteCache(@"PeopleCounter.Data");
+            deleteCache(_cacheKey);
         }
 
         /// <summary>
-        /// Loads the page after the one in the cache into the shared cache key. The resume point is
+        /// Loads the page after the one in the cache into the user's cache key. The resume point is
         /// the last cached row's server, server page and id, so page &gt; 0 needs a non-empty
         /// cached list. Returns false when the loaded page is the last.
         /// </summary>
         public bool LoadNewPageInCache(int page, int pageSize, DateTime from, DateTime to)
         {
-            var data = getCache<List<ProtocolWithFir>>(@"PeopleCounter.Data");
+            var data = getCache<List<ProtocolWithFir>>(_cacheKey);
             string error;
             var button = "next";
             var lastFirId = "";
@@ -1417,7 +1426,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 rowId = data[data.Count - 1].id;
             }
             var dataNext = GetReportData(from, to, out error, firPage, lastFirId, rowId, out bool isLastPage, pageSize, button);
-            addCache(@"PeopleCounter.Data", dataNext);
+            addCache(_cacheKey, dataNext);
             if (isLastPage)
             {
                 return false;
@@ -1442,11 +1451,11 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 button = "";
                 rowId = Guid.Empty;
                 data = GetReportData(from, to, out error, 1, "" ,rowId, out dataIsEmpty, pageSize, button);
-                addCache(@"PeopleCounter.Data", data);
+                addCache(_cacheKey, data);
             }
             else
             {
-                data = getCache<List<ProtocolWithFir>>(@"PeopleCounter.Data");
+                data = getCache<List<ProtocolWithFir>>(_cacheKey);
             }
 
             var stream = new MemoryStream();
@@ -1469,7 +1478,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         {
             var columnsPage = new List<Column>();
             if (Columns != null) {
-                Columns = Columns.Distinct();
+                Columns = Columns.Distinct().ToList();
                 foreach (var n in Columns)
                 {
                     columnsPage.Add(_getColumn(n));
@@ -1518,7 +1527,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
             StringBuilder csv = new StringBuilder();
             var columnsPage = new List<Column>();
             if (Columns != null) {
-                Columns = Columns.Distinct();
+                Columns = Columns.Distinct().ToList();
                 foreach (var n in Columns)
                 {
                     columnsPage.Add(_getColumn(n));
@@ -1586,7 +1595,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 oxc.CloseRow();
                 var columnsPage = new List<Column>();
                 if (Columns != null) {
-                    Columns = Columns.Distinct();
+                    Columns = Columns.Distinct().ToList();
                     foreach (var n in Columns)
                     {
                         columnsPage.Add(_getColumn(n));

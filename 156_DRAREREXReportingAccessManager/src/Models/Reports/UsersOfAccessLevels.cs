@@ -489,7 +489,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             {
                 // Duplicates are removed from the saved selection itself, not just for this
                 // render.
-                Columns = Columns.Distinct();
+                Columns = Columns.Distinct().ToList();
                 foreach (var column in Columns)
                 {
                     columnsToDto.Add(_getColumn(column));
@@ -611,7 +611,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             List<Column> columnsToDto = new List<Column>();
             if (Columns != null)
             {
-                Columns = Columns.Distinct();
+                Columns = Columns.Distinct().ToList();
                 foreach (var column in Columns)
                 {
                     columnsToDto.Add(_getColumn(column));
