@@ -258,13 +258,17 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 chart.Series.Add(serie);
             }
 
-            // The PNG is written to memory and read back as a Bitmap. The stream is disposed when
-            // the using block ends, after Image.FromStream has already been called on it.
+            // The PNG is written to memory and read back from its start into a Bitmap copy, which
+            // does not need the stream disposed when the using block ends.
             using (Stream stream = new MemoryStream())
             {
                 //збереження Chart у вигляді зображення
                 chart.SaveImage(stream, ChartImageFormat.Png);
-                return (Bitmap)System.Drawing.Image.FromStream(stream);
+                stream.Position = 0;
+                using (var image = System.Drawing.Image.FromStream(stream))
+                {
+                    return new Bitmap(image);
+                }
             }
         }
 
