@@ -216,7 +216,10 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 // The chart is rendered to PNG in memory, and the bitmap is read back from that
                 // stream.
                 chart.SaveImage(ms, ChartImageFormat.Png);
-                return (Bitmap)Image.FromStream(ms);
+                using (Image img = Image.FromStream(ms))
+                {
+                    return new Bitmap(img);
+                }
             }
         }
     }
