@@ -396,8 +396,8 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 }
 
                 item.LineNumber = lineNumber;
-                // FirstOrDefault(...).Name requires every item.Reader to be present in readers.
-                item.PassagePoint = readers.FirstOrDefault(s => s.Type + ":" + s.Id == item.Reader).Name;
+                // A reader that is not present in readers is shown by its own identifier.
+                item.PassagePoint = readers.FirstOrDefault(s => s.Type + ":" + s.Id == item.Reader)?.Name ?? item.Reader;
                 lineNumber++;
             }
 
