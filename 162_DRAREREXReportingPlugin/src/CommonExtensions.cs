@@ -105,7 +105,9 @@ namespace DRAREREX.Reporting.Plugin
                 {
                     if (m1.Success && m2.Success)
                     {
-                        return Convert.ToInt32(m1.Value) - Convert.ToInt32(m2.Value);
+                        var d1 = m1.Value.TrimStart('0');
+                        var d2 = m2.Value.TrimStart('0');
+                        return d1.Length != d2.Length ? d1.Length.CompareTo(d2.Length) : String.CompareOrdinal(d1, d2);
                     }
                     if (m1.Success)
                     {
