@@ -84,12 +84,12 @@ namespace DRAREREX.Reporting.Plugin.Helpers
                 string sqlString;
 
                 sqlString = _settings.ContainsKey("Host")
-                                ? "UPDATE VideoPlayerSettings SET  PropertyValuesString = @value where PropertyNames=@name"
+                                ? "IF EXISTS (SELECT * FROM VideoPlayerSettings WHERE PropertyNames=@name) UPDATE VideoPlayerSettings SET  PropertyValuesString = @value where PropertyNames=@name ELSE INSERT INTO VideoPlayerSettings (PropertyNames, PropertyValuesString) VALUES(@name,@value)"
                                 : "INSERT INTO VideoPlayerSettings (PropertyNames, PropertyValuesString) VALUES(@name,@value)";
                 Report_DB.Database.ExecuteSqlCommand(sqlString, new SqlParameter("@name", "Host"), new SqlParameter("@value", host ?? string.Empty));
 
                 sqlString = _settings.ContainsKey("Port")
-                                ? "UPDATE VideoPlayerSettings SET  PropertyValuesString = @value where PropertyNames=@name"
+                                ? "IF EXISTS (SELECT * FROM VideoPlayerSettings WHERE PropertyNames=@name) UPDATE VideoPlayerSettings SET  PropertyValuesString = @value where PropertyNames=@name ELSE INSERT INTO VideoPlayerSettings (PropertyNames, PropertyValuesString) VALUES(@name,@value)"
                                 : "INSERT INTO VideoPlayerSettings (PropertyNames, PropertyValuesString) VALUES(@name,@value)";
                 Report_DB.Database.ExecuteSqlCommand(sqlString, new SqlParameter("@name", "Port"), new SqlParameter("@value", port ?? string.Empty));
 
