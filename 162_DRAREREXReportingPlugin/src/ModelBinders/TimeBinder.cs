@@ -29,13 +29,22 @@ namespace DRAREREX.Reporting.Plugin.ModelBinders
             // allowed.
             string val = "Time";
             string time = this.getValue<string>(val, bindingContext);
+            if (time != null && time.Length == 3)
+            {
+                time = "0" + time;
+            }
             // Formats are tried with the invariant culture, so "0930", "930" and "09:30" are
             // accepted; text that fits none of them is rejected.
-            var formats = new[] { "hhmm", "hmm", @"hh\:mm", @"h\:mm\:ss", @"h:mm", @"h:mm tt" };
+            var formats = new[] { "hhmm", "hmm", @"hh\:mm", @"h\:mm\:ss", @"h\:mm", @"h:mm tt" };
             TimeSpan timeSpan;
+            DateTime clock;
             if (TimeSpan.TryParseExact(time, formats, CultureInfo.InvariantCulture, out timeSpan))
             {
                 range.TimeOclock = timeSpan;
+            }
+            else if (DateTime.TryParseExact(time, "h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out clock))
+            {
+                range.TimeOclock = clock.TimeOfDay;
             }
             else
             {
