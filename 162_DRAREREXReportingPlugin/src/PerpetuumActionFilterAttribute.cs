@@ -29,14 +29,21 @@ namespace DRAREREX.Reporting.Plugin
 
             public override void Write(byte[] buffer, int offset, int count)
             {
+                base.Write(buffer, offset, count);
+            }
+
+            public override void Close()
+            {
                 string toAppend = HttpUtility.HtmlEncode(_context.Request.Headers["Host"]);
                 string toFind = _context.Request.Url.Authority;
 
-                string data = _context.Request.ContentEncoding.GetString(buffer, offset, count);
+                string data = _context.Response.ContentEncoding.GetString(ToArray());
                 data = data.Replace(toFind, toAppend);
 
-                byte[] bytes = _context.Request.ContentEncoding.GetBytes(data);
+                byte[] bytes = _context.Response.ContentEncoding.GetBytes(data);
                 _filter.Write(bytes, 0, bytes.Length);
+                _filter.Close();
+                base.Close();
             }
         }
 

@@ -152,6 +152,50 @@ namespace Reporting.Data.Tests
             Assert.That(report.Period.NDaysAgo, Is.EqualTo(3));
         }
 
+        // The page filter of the report pages puts the Host header in place of the server's own address in the
+        // whole page, however the page reaches it in pieces (here a byte at a time), and keeps its other text.
+        [Test]
+        public void ReportPageFilterReplacesTheAddressInAPageWrittenInPieces()
+        {
+            var response = new PageResponse();
+            var context = new PageContext(response);
+            new PerpetuumActionFilterAttribute().OnActionExecuting(new ActionExecutingContext { HttpContext = context });
+
+            var page = System.Text.Encoding.UTF8.GetBytes("<a href=\"http://127.0.0.1:8085/r\">\u041e\u0442\u0447\u0451\u0442</a>");
+            foreach (var b in page)
+                response.Filter.Write(new[] { b }, 0, 1);
+            response.Filter.Close();
+
+            Assert.That(System.Text.Encoding.UTF8.GetString(response.Sink.ToArray()),
+                Is.EqualTo("<a href=\"http://reports.local:8085/r\">\u041e\u0442\u0447\u0451\u0442</a>"));
+        }
+
+        private class PageContext : System.Web.HttpContextBase
+        {
+            private readonly System.Web.HttpResponseBase _response;
+            private readonly PageRequest _request = new PageRequest();
+            public PageContext(System.Web.HttpResponseBase response) { _response = response; }
+            public override System.Web.HttpRequestBase Request { get { return _request; } }
+            public override System.Web.HttpResponseBase Response { get { return _response; } }
+        }
+
+        private class PageRequest : System.Web.HttpRequestBase
+        {
+            public override string[] AcceptTypes { get { return new[] { "text/html" }; } }
+            public override NameValueCollection QueryString { get { return new NameValueCollection(); } }
+            public override NameValueCollection Headers { get { return new NameValueCollection { { "Host", "reports.local:8085" } }; } }
+            public override Uri Url { get { return new Uri("http://127.0.0.1:8085/r"); } }
+            public override System.Text.Encoding ContentEncoding { get { return System.Text.Encoding.UTF8; } set { } }
+        }
+
+        private class PageResponse : System.Web.HttpResponseBase
+        {
+            public readonly MemoryStream Sink = new MemoryStream();
+            private Stream _filter;
+            public override Stream Filter { get { return _filter ?? Sink; } set { _filter = value; } }
+            public override System.Text.Encoding ContentEncoding { get { return System.Text.Encoding.UTF8; } set { } }
+        }
+
         private static ModelBindingContext bindingContext(Type modelType, NameValueCollection form)
         {
             return new ModelBindingContext
