@@ -249,12 +249,13 @@ namespace DRAREREX.Reporting.Plugin
         }
 
         /// <summary>
-        /// Only the first set is cleared; the second keeps its entries and is not rebuilt until it
-        /// is null.
+        /// The first set is cleared and the second is replaced with an empty set, so both are
+        /// filled again on the next read of the first set.
         /// </summary>
         protected void InvalidateAdditionalViewData()
         {
             _additionalViewData = null;
+            _additionalViewData2 = new AdditionalViewData();
         }
 
         protected void DeleteFilter(string viewDataKey)
