@@ -318,7 +318,8 @@ namespace DRAREREX.Reporting.Plugin
                 ids.AddRange(GetParentsDepartments(p.DepartmentId).Select(s => "DEP:" + s));
                 persIds.Add(p.Id);
             }
-            List<Department> rootDepartments = PersonsAndDepartments.GetInstance().GetDepartments(this.sectionReport).Where(d => string.IsNullOrEmpty(d.Owner_id)).ToList();
+            List<Department> sectionDepartments = PersonsAndDepartments.GetInstance().GetDepartments(this.sectionReport);
+            List<Department> rootDepartments = sectionDepartments.Where(d => string.IsNullOrEmpty(d.Owner_id) || d.Owner_id == "0" || !sectionDepartments.Any(ad => ad.Id == d.Owner_id)).ToList();
             foreach (Department d in rootDepartments)
             {
                 List<SelectTreeItem2> chails = getChaildsForSearch(d.Id, ids, persIds);
@@ -380,7 +381,7 @@ namespace DRAREREX.Reporting.Plugin
                     text = d.Name,
                     type = "folder",
                     state = new Dictionary<string, bool>() { { "selected", _isSelect("DEP:" + d.Id) } },
-                    children = noChildren && PersonsOrDepartments == null ? true : (PersonsOrDepartments.Contains("DEP:" + d.Id) || parents.Contains(d.Id) ? getChailds(d.Id, parents, false) : true as object)
+                    children = PersonsOrDepartments == null ? true : (PersonsOrDepartments.Contains("DEP:" + d.Id) || parents.Contains(d.Id) ? getChailds(d.Id, parents, false) : true as object)
                 });
         }
         protected List<SelectTreeItem2> getChaildsForSearch(string depId, List<string> depForSearch, List<string> persForSearch)

@@ -414,7 +414,7 @@ namespace DRAREREX.Reporting.BaseURV.Models.Reports
                 text = d.Name,
                 type = "folder",
                 state = new Dictionary<string, bool> { { "selected", _isSelect(d.Id) } },//Если список пустой то нет выделенных пункто и не нужно формировать список 
-                children = noChildren && PersonsOrDepartments == null ? (object)true : (PersonsOrDepartments.Contains("DEP:" + d.Id) || parents.Contains(d.Id)) ? getChailds(d.Id, parents, false) : (object)true
+                children = PersonsOrDepartments == null ? (object)true : (PersonsOrDepartments.Contains("DEP:" + d.Id) || parents.Contains(d.Id)) ? getChailds(d.Id, parents, false) : (object)true
             });
         }
 
