@@ -200,7 +200,7 @@ namespace DRAREREX.Reporting.Plugin
             if (!new RouteValueDictionary(report.AdditionalViewData).TryGetValue(metadata.ViewDataKey, out funcObj))
             {
                 Log.Error("Possible value selector \"{0}\" for {1}.{2} not found in AdditionalViewData.", metadata.ViewDataKey, report.GetType().ToString(), metadata.PropertyName);
-                return corVal.ToString();
+                return corVal == null ? string.Empty : corVal.ToString();
             }
 
             IEnumerable<SelectListItem> vals = new List<SelectListItem>();
@@ -223,13 +223,13 @@ namespace DRAREREX.Reporting.Plugin
                 if (func == null)
                 {
                     Log.Error("Possible value selector \"{0}\" for {1}.{2} should has type Func<string, IEnumerable<SelectListItem>>.", metadata.ViewDataKey, report.GetType().ToString(), metadata.PropertyName);
-                    return corVal.ToString();
+                    return corVal == null ? string.Empty : corVal.ToString();
                 }
 
                 vals = func(proper);
                 if (vals == null)
                 {
-                    return corVal.ToString();
+                    return corVal == null ? string.Empty : corVal.ToString();
                 }
             }
             else
