@@ -47,7 +47,7 @@ namespace DRAREREX.Reporting.Plugin
                 // and the core library; otherwise it returns null and the error below is logged.
                 var type = Type.GetType(reportType);
                 var model = bindingContext.ModelMetadata.Model;
-                if (type != null)
+                if (type != null && typeof(IReport).IsAssignableFrom(type))
                 {
                     // Swaps the metadata so binding proceeds against the concrete type while
                     // keeping any existing model.
