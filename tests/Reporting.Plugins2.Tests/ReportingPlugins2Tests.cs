@@ -38,6 +38,15 @@ namespace Reporting.Plugins2.Tests
             }
         }
 
+        // POS (163): the layout settings page's number is taken even when the settings file has no entry for it yet.
+        [Test]
+        public void PosLayoutNumberIsAddedWhenTheSettingIsAbsent()
+        {
+            var manager = new DRAREREX.Reporting.Pos.Code.PosConfigurationManager();
+            manager.LayoutNumber = 2;
+            Assert.AreEqual(2, manager.LayoutNumber);
+        }
+
         // WorkTime (170): a report gated by an access key (the zone reports by EnableZoneReports) is offered only
         // when that setting is true; a report without a key is always offered.
         [Test]

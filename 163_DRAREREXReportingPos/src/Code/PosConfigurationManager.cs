@@ -99,9 +99,12 @@ namespace DRAREREX.Reporting.Pos.Code
             }
             set
             {
-                // Changes only an existing setting; when the key is absent the indexer returns
-                // null and this throws. Nothing is persisted until Save is called.
-                _configurationFile.AppSettings.Settings[LAYOUT_NUMBER].Value = value.ToString();
+                // Changes the existing setting, or adds it when the key is absent.
+                // Nothing is persisted until Save is called.
+                if (_configurationFile.AppSettings.Settings[LAYOUT_NUMBER] == null)
+                    _configurationFile.AppSettings.Settings.Add(LAYOUT_NUMBER, value.ToString());
+                else
+                    _configurationFile.AppSettings.Settings[LAYOUT_NUMBER].Value = value.ToString();
             }
         }
     }
