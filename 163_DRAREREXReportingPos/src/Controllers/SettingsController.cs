@@ -911,9 +911,9 @@ namespace DRAREREX.Reporting.Pos.Controllers
         [HttpPost]
         public ActionResult SaveReportsForUser(string username, string[] reports)
         {
-            // An empty selection skips storage and reports success, so it never clears reports
-            // already granted. A null array throws here.
-            return reports.Any() ? Json(_storage.SaveReportsForUser(username, reports)) : Json(true);
+            // A missing array is treated as an empty selection, so storage always receives the
+            // full list of reports to keep.
+            return Json(_storage.SaveReportsForUser(username, reports ?? new string[] {}));
         }
         #endregion ManageReports
     }
