@@ -36,7 +36,7 @@ namespace DRAREREX.Reporting.Pos.Models.CashierByEvents
             // The function list is loaded before Functions is read from the serialized data.
             var functions = gi.GetFunctions().ToList();
 			Functions = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Functions), typeof(IEnumerable<string>));
-		    if (functions != null)
+		    if (functions != null && Functions != null)
 		        Functions = Functions.Intersect(functions.Select(c => c.FunctionNumber.ToString())).ToArray();
 		}
 
