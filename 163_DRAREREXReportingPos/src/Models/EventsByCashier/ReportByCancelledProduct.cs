@@ -85,7 +85,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
 
 			var databaseData =
 				posStorage.GetCancelProductByCheck(
-					Cashiers.ToArray(), Product, FunctionCancel, CountCancel, from, to);
+					(Cashiers ?? Enumerable.Empty<string>()).ToArray(), Product, FunctionCancel, CountCancel, from, to);
 
 			// Builds one detail entry per cashier, keeping the first row's name, with all of that
 			// cashier's receipt ids.
@@ -109,7 +109,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
 
 			// Sum entries follow the order of the selected cashiers. Cashiers with no matching
 			// rows are skipped.
-			foreach (var cashierNum in Cashiers)
+			foreach (var cashierNum in Cashiers ?? Enumerable.Empty<string>())
 			{
 				var cash = databaseData.FirstOrDefault(q => q.CashierNumber == cashierNum);
 				if (cash != null)
