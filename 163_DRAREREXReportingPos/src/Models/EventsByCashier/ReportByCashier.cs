@@ -25,7 +25,8 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
 			// cashiers are dropped, and Intersect also removes duplicate ids.
 			IEnumerable<ICashier> allCashiers = gi.GetCashiers().Where(c => c.Fired == null).ToList();
 			Cashiers = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Cashiers), typeof(IEnumerable<string>));
-			Cashiers = Cashiers.Intersect(allCashiers.Select(cashier => cashier.Id)).ToArray();
+			if (Cashiers != null)
+				Cashiers = Cashiers.Intersect(allCashiers.Select(cashier => cashier.Id)).ToArray();
 		}
 
 		internal ReportByCashier(IPosStorage storage)
