@@ -88,16 +88,16 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByCashier
             // selection order and skips cashiers with no cancels.
             foreach (string cashierNum in Cashiers)
             {
-                // Takes only the first cancel record for each selected cashier, so a cashier's
-                // entry in data holds that record's Summ, not a total of all that cashier's
-                // cancels.
+                // Takes the first cancel record for each selected cashier to check that the
+                // cashier has cancels; the cashier's entry in data holds the total of all that
+                // cashier's cancels.
                 var cash = cancels.FirstOrDefault(q => q.CashierNumber == cashierNum);
                 if (cash != null)
                 {
                     // Cashier numbers are used as keys in the same dictionary as FunctionName,
                     // FunctionNumber and TotalSumm, so a cashier numbered like one of those keys,
                     // or listed twice in Cashiers, makes Add throw.
-                    data.Add(cash.CashierNumber, cash.Summ);
+                    data.Add(cash.CashierNumber, cancels.Where(q => q.CashierNumber == cashierNum).Sum(q => q.Summ));
                     cashierNumberList.Add(cashierNum);
                 }
             }
