@@ -47,7 +47,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
 
             // Only saved ids that still match a terminal are kept, without repeats: saved
             // {"t1","t7"} with t7 gone restores {"t1"}.
-            PosTerminals = posTerminals.Intersect(_posDictionary.Select(p=>p.Id)).ToArray();            
+            PosTerminals = posTerminals == null ? null : posTerminals.Intersect(_posDictionary.Select(p=>p.Id)).ToArray();            
         }
         
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]

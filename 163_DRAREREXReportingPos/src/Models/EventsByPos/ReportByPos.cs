@@ -56,7 +56,10 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPos
 			_posDictionary = gi.GetPosTerminals(null);
 			IEnumerable<string> posTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof (IEnumerable<string>));
 			// Ids of terminals that no longer exist are dropped, and duplicates are removed.
-			PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+			if (posTerminals != null)
+			{
+				PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+			}
 		}
 
 		#endregion

@@ -36,7 +36,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPosOperator
 
             // Ids are compared as strings. Ids of operators that no longer exist are dropped, and
             // so are repeats: saved {"3","9","3"} with operator 9 removed restores {"3"}.
-            PosOperators = operators.Intersect(_operatorsDictionary.Select(op=>op.PosOperatorID.ToString())).ToArray();
+            PosOperators = operators == null ? null : operators.Intersect(_operatorsDictionary.Select(op=>op.PosOperatorID.ToString())).ToArray();
         }
         
         internal EventsByPosOperatorReport(IPosStorage storage)
