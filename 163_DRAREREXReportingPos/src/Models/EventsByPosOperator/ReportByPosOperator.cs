@@ -43,7 +43,10 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByPosOperator
 			IEnumerable<string> posOperators = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosOperators), typeof(IEnumerable<string>));
 			// Ids are compared as the string form of PosOperatorID. Ids of operators that are gone
 			// are dropped, and duplicates are removed.
-			PosOperators = posOperators.Intersect(_operatorsDictionary.Select(op => op.PosOperatorID.ToString())).ToArray();
+			if (posOperators != null)
+			{
+				PosOperators = posOperators.Intersect(_operatorsDictionary.Select(op => op.PosOperatorID.ToString())).ToArray();
+			}
 		}
 
 		internal ReportByPosOperator(IPosStorage storage)
