@@ -62,7 +62,7 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByScenario
 
             // Saved cashiers are intersected with the current active cashiers, so cashiers who
             // were fired or removed since saving drop out of the selection.
-            Cashiers = dictionary.Intersect(_cashiersDictionary.Select(cashier => cashier.Id)).ToArray();
+            Cashiers = dictionary == null ? null : dictionary.Intersect(_cashiersDictionary.Select(cashier => cashier.Id)).ToArray();
             ShowElapsedSeconds = (bool)info.GetValue(ReflectionUtility.GetMemberName(() => ShowElapsedSeconds), typeof(bool));
         }
 
