@@ -196,6 +196,9 @@ namespace DRAREREX.Reporting.Pos.Models
                         // stored again.
                         CheckSweathertingEvent(terminal, somePosEvents, false);
                     }
+                    // The stored checks have had their retry, so the list is emptied; the row is kept.
+                    if (checkIds.Length > 0)
+                        _storage.UpdateValidatedCheck(terminal.Name, string.Empty);
                 }
             }
         }
