@@ -77,9 +77,11 @@ namespace DRAREREX.Reporting.Pos.Reports
             Functions = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Functions), typeof(IEnumerable<string>));
             // The comparison is made on the function number as text, because the stored values are
             // strings.
-            Functions = Functions.Intersect(funcs.Select(a => a.FunctionNumber.ToString())).ToArray();
+            if (Functions != null)
+                Functions = Functions.Intersect(funcs.Select(a => a.FunctionNumber.ToString())).ToArray();
             PosTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof(IEnumerable<string>));
-            PosTerminals = PosTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+            if (PosTerminals != null && _posDictionary != null)
+                PosTerminals = PosTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
             Cashiers = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Cashiers), typeof(IEnumerable<string>));
             StatusFilter = (string)info.GetValue(ReflectionUtility.GetMemberName(() => StatusFilter), typeof(string));
         }

@@ -61,7 +61,7 @@ namespace DRAREREX.Reporting.Pos.Reports {
             // loading.
             var rawFunctions = ((IEnumerable<string>) info.GetValue(ReflectionUtility.GetMemberName(() => Functions), typeof (IEnumerable<string>)));
             Functions = rawFunctions;
-            if (functions != null) {
+            if (functions != null && rawFunctions != null) {
                 // Matching is by string, so a saved value must equal FunctionNumber.ToString()
                 // exactly to be kept.
                 Functions = rawFunctions.Intersect(functions.Select(a => a.FunctionNumber.ToString())).ToArray();
