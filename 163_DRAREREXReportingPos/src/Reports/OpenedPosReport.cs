@@ -311,7 +311,11 @@ namespace DRAREREX.Reporting.Pos.Reports
             using (var stream = new MemoryStream())
             {
                 chart1.SaveImage(stream, ChartImageFormat.Png);
-                return Image.FromStream(stream);
+                stream.Position = 0;
+                using (var image = Image.FromStream(stream))
+                {
+                    return new Bitmap(image);
+                }
             }
         }
 
@@ -336,7 +340,7 @@ namespace DRAREREX.Reporting.Pos.Reports
 
             var funcOpen = _storage.KnownFunctions("login");
             var funcClose = _storage.KnownFunctions("logout");
-            var lastEvents = _storage.GetPosLastEventsFiltered(endTime, funcOpen, funcClose);
+            var lastEvents = _storage.GetPosLastEventsFiltered(startTime, funcOpen, funcClose);
             var openedPosTerminalEvents = _storage.GetPosEventsFiltered(funcOpen, startTime, endTime);
             var closedPosTerminalEvents = _storage.GetPosEventsFiltered(funcClose, startTime, endTime);
 
@@ -358,9 +362,9 @@ namespace DRAREREX.Reporting.Pos.Reports
             var totalIntevalsCount = (int)Math.Round(span.TotalMinutes / Interval, MidpointRounding.AwayFromZero);
             var stores = _posDictionary.Select(p => p.Store).Distinct();
             var groupedResult = stores.ToDictionary(s => s.Id, s => new List<Sample>());
-            // Terminals whose latest login/logout event before endTime is a login count as open.
+            // Selected terminals whose latest login/logout event before startTime is a login count as open.
             // This is the starting set before the in-period events are replayed.
-            var openedTerminals = new HashSet<string>(lastEvents.GroupBy(e => e.PosGUID).Where(gg => gg.Any() && gg.OrderByDescending(e => e.TimeStamp).First().FunctionNumber == funcOpen).Select(e => e.Key));
+            var openedTerminals = new HashSet<string>(lastEvents.Where(e => PosTerminals.Contains(e.PosGUID)).GroupBy(e => e.PosGUID).Where(gg => gg.Any() && gg.OrderByDescending(e => e.TimeStamp).First().FunctionNumber == funcOpen).Select(e => e.Key));
             int fromIndex = 0;
             foreach (var handledEvent in posOpenCloseEventsToHandle)
             {
