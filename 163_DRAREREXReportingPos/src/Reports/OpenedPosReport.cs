@@ -73,8 +73,9 @@ namespace DRAREREX.Reporting.Pos.Reports
             _posDictionary = _storage.GetPosTerminals(null);
             var posTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof(IEnumerable<string>));
             // Drops saved terminal Ids that are no longer in storage, so a restored report never
-            // asks for a removed terminal.
-            PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+            // asks for a removed terminal. A null saved value or dictionary leaves it unset.
+            if (posTerminals != null && _posDictionary != null)
+                PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
             Period = (DateTimePeriod)info.GetValue(ReflectionUtility.GetMemberName(() => Period), typeof(DateTimePeriod));
             Interval = (int)info.GetValue(ReflectionUtility.GetMemberName(() => Interval), typeof(int));
             ChartView = (bool)info.GetValue(ReflectionUtility.GetMemberName(() => ChartView), typeof(bool));

@@ -72,9 +72,12 @@ namespace DRAREREX.Reporting.Pos.Reports
                 typeof(IEnumerable<string>));
 
             // Saved terminal ids are intersected with the current dictionary, so ids of terminals
-            // that no longer exist are dropped. The dictionary is not null-checked here as it is
-            // in the parameterless constructor.
-            PosTerminals = savedPostTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+            // that no longer exist are dropped. As in the parameterless constructor, PosTerminals
+            // is left unset when the dictionary or the saved value is null.
+            if (savedPostTerminals != null && _posDictionary != null)
+            {
+                PosTerminals = savedPostTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+            }
         }
 
         public override void GetObjectData(SerializationInfo si, StreamingContext context)

@@ -82,7 +82,8 @@ namespace DRAREREX.Reporting.Pos.Reports
             _posDictionary = posStorage.GetPosTerminals(null);
             RangeWeight = (DoubleRange)info.GetValue(ReflectionUtility.GetMemberName(() => RangeWeight), typeof(DoubleRange));
             var posTerminals = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => PosTerminals), typeof(IEnumerable<string>));
-            PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
+            if (posTerminals != null && _posDictionary != null)
+                PosTerminals = posTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
         }
 
         /// <summary>
