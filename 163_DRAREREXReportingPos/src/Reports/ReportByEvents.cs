@@ -66,17 +66,24 @@ namespace DRAREREX.Reporting.Pos.Reports {
                 // exactly to be kept.
                 Functions = rawFunctions.Intersect(functions.Select(a => a.FunctionNumber.ToString())).ToArray();
             }
+            foreach (SerializationEntry entry in info) {
+                if (entry.Name == ReflectionUtility.GetMemberName(() => FunctionFilter))
+                    FunctionFilter = entry.Value as string;
+                else if (entry.Name == ReflectionUtility.GetMemberName(() => StatusFilter))
+                    StatusFilter = entry.Value as string;
+            }
         }
 
         internal ReportByEvents() {}
 
         /// <summary>
-        /// Only Functions is written here; FunctionFilter and StatusFilter are not written, so
-        /// whether they survive depends on the base class.
+        /// Functions, FunctionFilter and StatusFilter are written here.
         /// </summary>
         public override void GetObjectData(SerializationInfo si, StreamingContext context) {
             base.GetObjectData(si, context);
             si.AddValue(ReflectionUtility.GetMemberName(() => Functions), Functions);
+            si.AddValue(ReflectionUtility.GetMemberName(() => FunctionFilter), FunctionFilter);
+            si.AddValue(ReflectionUtility.GetMemberName(() => StatusFilter), StatusFilter);
         }
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data) {

@@ -78,15 +78,24 @@ namespace DRAREREX.Reporting.Pos.Reports
             {
                 PosTerminals = savedPostTerminals.Intersect(_posDictionary.Select(p => p.Id)).ToArray();
             }
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == ReflectionUtility.GetMemberName(() => FunctionFilter))
+                    FunctionFilter = entry.Value as string;
+                else if (entry.Name == ReflectionUtility.GetMemberName(() => StatusFilter))
+                    StatusFilter = entry.Value as string;
+            }
         }
 
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
             base.GetObjectData(si, context);
 
-            // Only PosTerminals is written here. The deserializing constructor reads it back under
-            // the same member name, so the two must stay in step.
+            // PosTerminals, FunctionFilter and StatusFilter are written here. The deserializing
+            // constructor reads them back under the same member names, so the two must stay in step.
             si.AddValue(ReflectionUtility.GetMemberName(() => PosTerminals), PosTerminals);
+            si.AddValue(ReflectionUtility.GetMemberName(() => FunctionFilter), FunctionFilter);
+            si.AddValue(ReflectionUtility.GetMemberName(() => StatusFilter), StatusFilter);
         }
         #endregion
 

@@ -52,8 +52,15 @@ namespace DRAREREX.Reporting.Pos.Reports
             // ids are dropped when the report loads.
             _operatorsDictionary = posStorage.GetPosOperators();
             var selectedpp = info.GetValue(ReflectionUtility.GetMemberName<IEnumerable<string>>(() => PosOperators), typeof(IEnumerable<string>)) as IEnumerable<string>;
-            // This throws if the stored value is null.
-            PosOperators = selectedpp.Intersect(_operatorsDictionary.Select(op => op.PosOperatorID.ToString())).ToArray();
+            // A null stored value stays null.
+            PosOperators = selectedpp == null ? null : selectedpp.Intersect(_operatorsDictionary.Select(op => op.PosOperatorID.ToString())).ToArray();
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == ReflectionUtility.GetMemberName<string>(() => FunctionFilter))
+                    FunctionFilter = entry.Value as string;
+                else if (entry.Name == ReflectionUtility.GetMemberName<string>(() => StatusFilter))
+                    StatusFilter = entry.Value as string;
+            }
         }
 
         internal ReportByPosOperator()
@@ -70,9 +77,10 @@ namespace DRAREREX.Reporting.Pos.Reports
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
             base.GetObjectData(si, context);
-            // Only operators are saved here. FunctionFilter and StatusFilter are not written, so
-            // they come back empty after a reload.
+            // Operators, FunctionFilter and StatusFilter are saved here.
             si.AddValue(ReflectionUtility.GetMemberName<IEnumerable<string>>(() => PosOperators), PosOperators);
+            si.AddValue(ReflectionUtility.GetMemberName<string>(() => FunctionFilter), FunctionFilter);
+            si.AddValue(ReflectionUtility.GetMemberName<string>(() => StatusFilter), StatusFilter);
         }
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data)
