@@ -53,8 +53,8 @@ namespace DRAREREX.Reporting.Pos
                 Listreports.Remove("PosConsolidatedReport");
                 // Added by a fixed key with a title from the localized menu strings, not from
                 // report metadata; if a report type named Sweathearting also passed the filter,
-                // Add throws on the duplicate key.
-                Listreports.Add("Sweathearting", SharpShooterMultiLanguage.GetInstance().GetString("Menu", "Pos/Sweathearting"));
+                // its entry is replaced.
+                Listreports["Sweathearting"] = SharpShooterMultiLanguage.GetInstance().GetString("Menu", "Pos/Sweathearting");
 
                 return Listreports;
             }
@@ -104,11 +104,11 @@ namespace DRAREREX.Reporting.Pos
 
             }
 
-            // If the Sweathearting type was already added in the loop, this second Add throws an
-            // ArgumentException for the duplicate key.
+            // If the Sweathearting type was already added in the loop, its entry is replaced with
+            // the localized menu title.
             if (reports.Contains("Sweathearting"))
             {
-                Listreports.Add("Sweathearting", SharpShooterMultiLanguage.GetInstance().GetString("Menu", "Pos/Sweathearting"));
+                Listreports["Sweathearting"] = SharpShooterMultiLanguage.GetInstance().GetString("Menu", "Pos/Sweathearting");
             }
 
             // Removal happens after filtering, so a requested base type name is never returned.
