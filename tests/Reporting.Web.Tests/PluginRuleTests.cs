@@ -42,6 +42,20 @@ namespace Reporting.Web.Tests
             Assert.AreEqual("VersionData", lines[Array.IndexOf(lines, "MainData") + 1]);
         }
 
+        // QueueLength (164): a saved average queue-length report (a rule's state) comes back with its step.
+        [Test]
+        public void AverageQueueLengthReportKeepsItsStepWhenSaved()
+        {
+            var report = (AverageQueueLengthReport)Activator.CreateInstance(typeof(AverageQueueLengthReport), true);
+            report.Step = DRAREREX.Intellect.QueueLength.Models.StepType.Hour;
+            var stream = new MemoryStream();
+
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, report);
+            stream.Position = 0;
+
+            Assert.AreEqual(DRAREREX.Intellect.QueueLength.Models.StepType.Hour, ((AverageQueueLengthReport)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream)).Step);
+        }
+
         // AccessManager (156): report rights that cannot be read grant no report: the settings list each report
         // unticked.
         [Test]

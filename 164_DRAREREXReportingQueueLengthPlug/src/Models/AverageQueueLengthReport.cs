@@ -157,6 +157,12 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             Interval = (int)info.GetValue(ReflectionUtility.GetMemberName<int>(() => Interval), typeof(int));
             ChartView = (bool)info.GetValue(ReflectionUtility.GetMemberName<bool>(() => ChartView), typeof(bool));
             TimeZone = (string)info.GetValue(ReflectionUtility.GetMemberName<string>(() => TimeZone), typeof(string));
+            var stepName = ReflectionUtility.GetMemberName<StepType>(() => Step);
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == stepName)
+                    Step = (StepType)info.GetValue(stepName, typeof(StepType));
+            }
         }
 
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
@@ -165,6 +171,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             si.AddValue(ReflectionUtility.GetMemberName<int>(() => Interval), Interval);
             si.AddValue(ReflectionUtility.GetMemberName<bool>(() => ChartView), ChartView);
             si.AddValue(ReflectionUtility.GetMemberName<string>(() => TimeZone), TimeZone);
+            si.AddValue(ReflectionUtility.GetMemberName<StepType>(() => Step), Step);
         }
 
         public override void Generate(System.IO.Stream stream, IReportFormat reportFormat, DateTime generateDate)
@@ -177,7 +184,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             }
             else
             {
-                generateReportXlsxTable(stream);
+                generateReportXlsxTable(stream, generateDate);
             }
         }
 
@@ -263,10 +270,15 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
 
         public void generateReportXlsxTable(Stream stream)
         {
-            var periodFrom = Period.GetFrom(DateTime.Now);
-            var periodTo = Period.GetTo(DateTime.Now);
+            generateReportXlsxTable(stream, DateTime.Now);
+        }
 
-            var reportData = GetReportData(DateTime.Now, StepType.Minute);
+        private void generateReportXlsxTable(Stream stream, DateTime generateDate)
+        {
+            var periodFrom = Period.GetFrom(generateDate);
+            var periodTo = Period.GetTo(generateDate);
+
+            var reportData = GetReportData(generateDate, StepType.Minute);
 
             using (OpenXmlCreator reportGrid = new OpenXmlCreator(stream, DRAREREX.Localization.SharpShooterMultiLanguage.GetInstance(null).GetString("GridColumn", "Data"), _getColumnWidth()))
             {
