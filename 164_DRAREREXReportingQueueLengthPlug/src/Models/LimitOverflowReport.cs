@@ -101,7 +101,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
 
             // This builds the counter tree from every available counter. Each item is marked
             // selected when its id is in the current selection.
-            List<SelectTreeItem2> sourceDescriptorsDictionary = _sourceDescriptorsDictionary.Select(item =>
+            List<SelectTreeItem2> sourceDescriptorsDictionary = (_sourceDescriptorsDictionary ?? Enumerable.Empty<Source>()).Select(item =>
                                                                 new SelectTreeItem2
                                                                 {
                                                                     text = item.Name,
@@ -212,18 +212,23 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             Period.MaxCountDays = 31;
             Threshold = (int)info.GetValue(ReflectionUtility.GetMemberName(() => Threshold), typeof(int));
             Interval = (int)info.GetValue(ReflectionUtility.GetMemberName(() => Interval), typeof(int));
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == ReflectionUtility.GetMemberName(() => Step))
+                    Step = (StepType)info.GetValue(entry.Name, typeof(StepType));
+            }
             var collection = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => SourceDescriptors), typeof(IEnumerable<string>));
 
             // Only ids that the storage still lists as occupancy counters are kept. A counter
             // removed since the report was saved drops out of the selection instead of being
             // passed on to the data query.
-            SourceDescriptors = collection.Intersect(_sourceDescriptorsDictionary.Select(item => item.Id)).ToArray();
+            SourceDescriptors = collection.Intersect((_sourceDescriptorsDictionary ?? Enumerable.Empty<Source>()).Select(item => item.Id)).ToArray();
         }
 
         /// <summary>
         /// These keys are built from member names, so they must stay in step with the reads in the
-        /// serialization constructor. Step is not written here, so a restored report starts with
-        /// the default step value.
+        /// serialization constructor. Step is read only when present, so a report saved without it
+        /// starts with the default step value.
         /// </summary>
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
@@ -232,6 +237,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             si.AddValue(ReflectionUtility.GetMemberName(() => Threshold), Threshold);
             si.AddValue(ReflectionUtility.GetMemberName(() => Interval), Interval);
             si.AddValue(ReflectionUtility.GetMemberName(() => SourceDescriptors), SourceDescriptors);
+            si.AddValue(ReflectionUtility.GetMemberName(() => Step), Step);
         }
 
         public override void Generate(Stream stream, IReportFormat reportFormat, DateTime generateDate)
@@ -394,7 +400,10 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
                 // The chart is rendered to PNG in memory and then loaded back as an Image, which
                 // the report template embeds.
                 chart.SaveImage(memoryStream, ChartImageFormat.Png);
-                return Image.FromStream(memoryStream);
+                using (var image = Image.FromStream(memoryStream))
+                {
+                    return new Bitmap(image);
+                }
             }
         }
 
@@ -444,7 +453,10 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             using (var memoryStream = new MemoryStream())
             {
                 chart.SaveImage(memoryStream, ChartImageFormat.Png);
-                return Image.FromStream(memoryStream);
+                using (var image = Image.FromStream(memoryStream))
+                {
+                    return new Bitmap(image);
+                }
             }
         }
 
