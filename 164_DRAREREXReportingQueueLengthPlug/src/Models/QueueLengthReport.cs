@@ -220,7 +220,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             }
             else
             {
-                generateReportXlsxTable(stream);
+                generateReportXlsxTable(stream, generateDate);
             }
         }
 
@@ -394,11 +394,16 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
 
         public void generateReportXlsxTable(Stream stream)
         {
-            // Uses DateTime.Now, not the generateDate passed to Generate, so this export can cover
-            // a different period from the PDF.
-            var data = GetReportData(DateTime.Now, GetStepSize());
-            DateTime from = Period.GetFrom(DateTime.Now);
-            DateTime to = Period.GetTo(DateTime.Now);
+            generateReportXlsxTable(stream, DateTime.Now);
+        }
+
+        private void generateReportXlsxTable(Stream stream, DateTime generateDate)
+        {
+            // Uses the generateDate passed to Generate, so this export covers the same period as
+            // the PDF.
+            var data = GetReportData(generateDate, GetStepSize());
+            DateTime from = Period.GetFrom(generateDate);
+            DateTime to = Period.GetTo(generateDate);
 
             using (var helper = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance(null).GetString("GridColumn", "Data"), _getColumnWidth()))
             {
