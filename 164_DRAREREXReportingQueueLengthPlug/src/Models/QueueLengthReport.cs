@@ -324,11 +324,15 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
                 }
                 result.Series.Add(series);
             }
-            // The chart is saved as PNG and read back as an Image.
+            // The chart is saved as PNG and read back as an Image, copied so that it outlives the
+            // stream.
             using (MemoryStream imageStream = new MemoryStream())
             {
                 result.SaveImage(imageStream, ChartImageFormat.Png);
-                return Image.FromStream(imageStream);
+                using (var image = Image.FromStream(imageStream))
+                {
+                    return new Bitmap(image);
+                }
             }
 
         }

@@ -120,7 +120,9 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             // Keep only the saved ids that still exist among the current occupancy counters, so
             // counters removed since saving drop out of the selection. This relies on the
             // dictionary being loaded above, before this line runs.
-            SourceDescriptors = query.Intersect(_sourceDescriptorsDictionary.Select(item => item.Id)).ToArray();
+            SourceDescriptors = query == null || _sourceDescriptorsDictionary == null
+                ? null
+                : query.Intersect(_sourceDescriptorsDictionary.Select(item => item.Id)).ToArray();
         }
 
         public override void GetObjectData(SerializationInfo si,
@@ -223,7 +225,10 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             using (var ms = new System.IO.MemoryStream())
             {
                 chart.SaveImage(ms, ChartImageFormat.Png);
-                return new System.Drawing.Bitmap(ms);
+                using (var image = new System.Drawing.Bitmap(ms))
+                {
+                    return new System.Drawing.Bitmap(image);
+                }
             }
         }
 
@@ -287,7 +292,10 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             using (var ms = new System.IO.MemoryStream())
             {
                 chart.SaveImage(ms, ChartImageFormat.Png);
-                return System.Drawing.Image.FromStream(ms);
+                using (var image = System.Drawing.Image.FromStream(ms))
+                {
+                    return new System.Drawing.Bitmap(image);
+                }
             }
         }
 
