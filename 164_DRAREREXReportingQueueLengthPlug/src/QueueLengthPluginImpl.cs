@@ -37,12 +37,13 @@ namespace DRAREREX.Reporting.QueueLengthPlugin
 
         /// <summary>
         /// A report gets a menu page and an activator only when its key is in
-        /// QueueLengthReportList. The activator dictionary is never cleared, so a refresh adds
-        /// entries but does not remove reports that have left the list.
+        /// QueueLengthReportList. The activator dictionary is rebuilt on each call, so a refresh
+        /// removes reports that have left the list.
         /// </summary>
         private void getPages()
         {
             List<Page> childPages = new List<Page>();
+            _reportActivators = new Dictionary<Type, Func<IReport>>();
 
             var userRoles = ReportsList.QueueLengthReportList.Select(r => r.Key).ToList();
 
