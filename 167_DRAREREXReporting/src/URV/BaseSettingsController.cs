@@ -54,7 +54,7 @@ namespace DRAREREX.Reporting.URV
             {
                 return Json(new { success = SharpShooterMultiLanguage.GetInstance().GetString("Shared", "Error:1") });
             }
-            if (departments != null && departments.Any())
+            departments = departments ?? new string[0];
             {
                 if (sectionReport == PluginType.AccessManager)
                 { 
