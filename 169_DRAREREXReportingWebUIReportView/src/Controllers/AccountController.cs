@@ -150,7 +150,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
 
 		private HttpCookie getAuthCookieWithTimeout(string name, string password, bool rememberTicket, double timeout)
 		{
-			var ticket = new FormsAuthenticationTicket(1, name, DateTime.Now, DateTime.Now.AddMinutes(timeout), rememberTicket, password,
+			var ticket = new FormsAuthenticationTicket(1, name, DateTime.Now, DateTime.Now.AddMinutes(timeout), rememberTicket, string.Empty,
                                                                                         FormsAuthentication.FormsCookiePath);
             var hashCookies = FormsAuthentication.Encrypt(ticket);
 			var authCookie = new HttpCookie(FormsAuthentication.FormsCookieName, hashCookies); 
