@@ -142,6 +142,10 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             try
             {
+                if (!_reportProvider.GetRules(userName, isAdmin()).Any(r => r.RuleId == id))
+                {
+                    return Json(new {result = false, id = id});
+                }
                 rule.RuleId = id;
                 _reportProvider.UpdateRule(rule);
 
@@ -158,6 +162,10 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         [AcceptVerbs(HttpVerbs.Get)]
         public ActionResult Delete(Int32 id)
         {
+            if (!_reportProvider.GetRules(userName, isAdmin()).Any(r => r.RuleId == id))
+            {
+                return Json(new { result = false, id = id }, JsonRequestBehavior.AllowGet);
+            }
             _reportProvider.DeleteRule(id);
 
             return Json(new { result = true, id = id }, JsonRequestBehavior.AllowGet);
