@@ -27,6 +27,16 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
             return Roles.IsUserInRole("Administrator".ToString());
         }
 
+        private bool canAccessSchedule(int id)
+        {
+            if (isAdmin()) return true;
+            foreach (ScheduleItem item in _reportProvider.GetScheduleItems(userName, false))
+            {
+                if (item.ScheduleItemId == id) return true;
+            }
+            return false;
+        }
+
         [AcceptVerbs(HttpVerbs.Get)]
         public ActionResult Index()
         {
@@ -80,6 +90,8 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             try
             {
+                if (!canAccessSchedule(id))
+                    return Json(new { success = false, scheduleId = id });
                 schedule.ScheduleItemId = id;
                 _reportProvider.UpdateScheduleItem(schedule);
                 Log.Debug(String.Format("Schedule Edit complete {0}", schedule.ToString()));
@@ -96,6 +108,8 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         [AcceptVerbs(HttpVerbs.Get)]
         public ActionResult Delete(int id)
         {
+            if (!canAccessSchedule(id))
+                return Json(new { success = false, scheduleId = id }, JsonRequestBehavior.AllowGet);
             var schedule = _reportProvider.GetScheduleItem(id);
             _reportProvider.DeleteScheduleItem(id);
             Log.Debug(String.Format("Schedule delete {0}", schedule));

@@ -280,6 +280,10 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             try
             {
+                if (!_reportProvider.GetTasks(userName, isAdmin()).Any(t => t.TaskId == id))
+                {
+                    return Json(new { success = false, id = id });
+                }
                 _reportProvider.UpdateTask(newTask);
                 return Json(new { success = true, id = id });
             }
@@ -316,7 +320,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         [AcceptVerbs(HttpVerbs.Get)]
         public JsonResult Delete(int id)
         {
-            if (tryDelete(id))
+            if (_reportProvider.GetTasks(userName, isAdmin()).Any(t => t.TaskId == id) && tryDelete(id))
             {
                 Log.Debug(string.Format("Deleted task {0}", id));
                 return Json(new { success = true, id = id }, JsonRequestBehavior.AllowGet);
