@@ -60,7 +60,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.ModelBinders
             // Only the value "on" counts as checked.
             bool isActive = collection.AllKeys.Contains("Active") ? collection["Active"] == "on" : false;
             // Rule holds comma-separated ids; any non-numeric entry makes int.Parse throw.
-            var ruleIdStrings = collection["Rule"].Split(',');
+            var ruleIdStrings = (collection["Rule"] ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             
             var ruleIds = ruleIdStrings.Select(s => int.Parse(s)).ToList();
             
