@@ -112,6 +112,32 @@ namespace Reporting.Web.Tests
         }
 
         [Test]
+        public void TaskMailsARulesReportUnderThatRulesNameWhenAnEarlierRuleFails()
+        {
+            var browser = Browser.SignedIn();
+            using (var smtp = new SmtpSink())
+            {
+                browser.Post("Mail/EmailSettings", "Email", "reports@example.org", "Host", "127.0.0.1", "Port", smtp.Port.ToString(),
+                    "UserName", "mailer", "UserPassword", "secret", "EnableSSL", "false", "AddMailBody", "false");
+                // The first rule's report lacks the database and fails; the second one's is mailed.
+                Scheduling.CreateTask(browser, "Failing counts", 1, "", "", false, "Counts");
+                Scheduling.CreateTask(browser, "Mailed visits", 3, "", "", false);
+                var rules = browser.Get("Rule/Rules");
+                var scheduleId = browser.Get("Schedule/Index").Last("/Schedule/Edit/(\\d+)");
+                StringAssert.Contains("\"success\":true", browser.Post("Task/Create", "ScheduleItemId", scheduleId, "Rule", rules.Last("Failing counts</td>.*?/Rule/Edit/(\\d+)"),
+                    "Rule", rules.Last("Mailed visits</td>.*?/Rule/Edit/(\\d+)"), "emails", "boss@example.org", "folders", "").Text);
+
+                browser.Get("Task/Execute/" + browser.Get("Task/Tasks").Last("/Task/Execute/(\\d+)"));
+
+                Assert.IsTrue(smtp.Message.Wait(TimeSpan.FromSeconds(30)), "No mail came.");
+                var subject = System.Text.RegularExpressions.Regex.Replace(smtp.Message.Result, "=\\?utf-8\\?B\\?([^?]*)\\?=\\s*",
+                    m => Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[1].Value)), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                StringAssert.Contains("Subject: Mailed visits ", subject);
+                StringAssert.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes("Visits of 3 days")), smtp.Message.Result);
+            }
+        }
+
+        [Test]
         public void ScheduledTaskWhoseReportLacksTheDatabaseIsLoggedAndScheduledAgain()
         {
             var browser = Browser.SignedIn();

@@ -92,6 +92,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
             setCultureForThread();
 
             List<List<string>> generatedReports = new List<List<string>>();
+            List<Rule> generatedRules = new List<Rule>();
 
             var task = _reportProvider.GetTask(ID);
             // Stamps the scheduled and actual run time before generating; the store is updated
@@ -105,6 +106,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
                 {
                     // A rule that fails is logged and adds no entry, so later rules still run.
                     generatedReports.Add(generateReport(rule));
+                    generatedRules.Add(rule);
                 }
                 catch (Exception ex)
                 {
@@ -125,11 +127,10 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
                 if (emailAddresses.Any())
                 {
                     var emailSender = new EmailSender();
-                    using (var ruleEnumerator = task.Rules.GetEnumerator())
+                    using (var ruleEnumerator = generatedRules.GetEnumerator())
                     using (var reportEnumerator = generatedReports.GetEnumerator())
                     {
-                        // Pairs rules with generated file lists by position; this only lines up
-                        // when no earlier rule has failed generation.
+                        // Pairs successfully generated rules with their file lists by position.
                         while (ruleEnumerator.MoveNext() && reportEnumerator.MoveNext())
                         {
                             emailSender.Send(
