@@ -205,7 +205,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 		{
 			using (var context = _factory.Create())
 			{
-				var userInRoleGroups = context.UserInRoleGroups.FirstOrDefault(x => x.UserName == username);
+				var userInRoleGroups = context.UserInRoleGroups.FirstOrDefault(x => x.UserName == username && x.RoleGroupName == Resources.AdministratorRoleGroup);
                 if (userInRoleGroups != null)
 				{
 				    context.UserInRoleGroups.Remove(userInRoleGroups);
