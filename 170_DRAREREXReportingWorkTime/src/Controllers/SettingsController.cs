@@ -113,10 +113,11 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
         [HttpPost]
         public ActionResult SaveReportsForUser(string username, string[] reports)
         {
-            if (reports.Any())
+            if (reports == null)
             {
-                WorkTimeStorageNew.GetInstance().SaveReportsForUser(username, reports);
+                reports = new string[0];
             }
+            WorkTimeStorageNew.GetInstance().SaveReportsForUser(username, reports);
             
             return Json(true);
         }
@@ -143,7 +144,7 @@ namespace DRAREREX.Reporting.WorkTime.Controllers
         
         public ActionResult SaveExternalRegions(String[] regions)
         {
-            SharedFunctions.WriteExternalRegions(regions.ToList());
+            SharedFunctions.WriteExternalRegions((regions ?? new String[0]).ToList());
             return Json(true);
         }
 
