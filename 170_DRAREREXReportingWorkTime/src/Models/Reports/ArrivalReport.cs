@@ -118,11 +118,12 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                     WorkWeek wW = new WorkWeek();
                     wW.PersonId = person.Id;
 
-                    // The day index starts at the weekday number of currentDt and runs up to 7. A
-                    // WorkWeek therefore holds the days from currentDt to the end of its week.
+                    // The day index starts at the weekday number of currentDt (Sunday as 7) and runs
+                    // up to 7. A WorkWeek therefore holds the days from currentDt to the end of its
+                    // week.
                     day = currentDt.Date.DayOfWeek;                    
                     prevLateSeconds = 0;
-                    for (int i = (int)day; i <= 7; i++)
+                    for (int i = (day == DayOfWeek.Sunday) ? 7 : (int)day; i <= 7; i++)
                     {
                         // This is the tail of an overnight shift that started on the last slot of
                         // the previous week. Only the end time is filled here, with no lateness.
@@ -147,7 +148,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                         }                       
 
                         // A shift whose end falls on a later date is split. The start day gets
-                        // only the start time, and the following day gets only the end time.
+                        // only the start time, and the following day, when it has no record of
+                        // its own, gets only the end time.
                         if (persoData != null && persoData.End != null && persoData.Start.Date != persoData.End.Value.Date)
                         {
                             wW.FillDay(i, currentDt, persoData.Start.TimeOfDay, null, prevLateSeconds);
@@ -155,14 +157,16 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                             // and both the date and the index are advanced. This keeps the end day
                             // from being processed again.
                             if (currentDt.AddDays(1) <= to && i + 1 <= 7 &&
-                                persoData.End.Value.Date == currentDt.AddDays(1).Date)
+                                persoData.End.Value.Date == currentDt.AddDays(1).Date &&
+                                !protocolData.Any(x => x.PersonId == person.Id && x.Day == currentDt.AddDays(1).Date))
                             {
                                 wW.FillDay(i + 1, currentDt.AddDays(1), null, persoData.End.Value.TimeOfDay, prevLateSeconds);
                                 currentDt = currentDt.AddDays(1);
                                 i++;
                             }
                             else if (currentDt.AddDays(1) <= to &&
-                                persoData.End.Value.Date == currentDt.AddDays(1).Date)
+                                persoData.End.Value.Date == currentDt.AddDays(1).Date &&
+                                !protocolData.Any(x => x.PersonId == person.Id && x.Day == currentDt.AddDays(1).Date))
                             {
                                 nextDay = true;
                                 endtime = persoData.End.Value.TimeOfDay;
@@ -231,15 +235,18 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 
                     if (persoData != null && persoData.End != null && persoData.Start.Date != persoData.End.Value.Date)
                     {
-                        // An overnight shift adds two entries, the start on this date and the end
-                        // on the next date. The extra AddDays below skips that next date so it is
-                        // not read again.
+                        // An overnight shift adds the start on this date and, when the next date
+                        // has no record of its own, the end on the next date. The extra AddDays
+                        // below then skips that next date so it is not read again.
                         var day = new WorkDay(person.Id, currentDt.Date, persoData.Start.TimeOfDay, null, lateSeconds);
                         var nextDay = new WorkDay(person.Id, currentDt.AddDays(1), null, persoData.End.Value.TimeOfDay);
                         fullData.Add(day);
-                        fullData.Add(nextDay);
+                        if (!protocolData.Any(x => x.PersonId == person.Id && x.Day == currentDt.AddDays(1).Date))
+                        {
+                            fullData.Add(nextDay);
 
-                        currentDt = currentDt.AddDays(1);
+                            currentDt = currentDt.AddDays(1);
+                        }
                     }
                     else if (persoData != null)
                     {
