@@ -455,19 +455,20 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 				// All rows start at the same date, so the first row's day slots decide which total
 				// columns exist.
 				var firstItem = reportData.First();
-				doc.AddCell(reportData.Sum(s => s.CountPersons1), 14, (uint)1);
+				var totalRows = reportData.Where(s => s.Order < 2).ToList();
+				doc.AddCell(totalRows.Sum(s => s.CountPersons1), 14, (uint)1);
 				if (firstItem.Day2 <= to)
-					doc.AddCell(reportData.Sum(s => s.CountPersons2), 14, (uint)1);
+					doc.AddCell(totalRows.Sum(s => s.CountPersons2), 14, (uint)1);
 				if (firstItem.Day3 <= to)
-					doc.AddCell(reportData.Sum(s => s.CountPersons3), 14, (uint)1);
+					doc.AddCell(totalRows.Sum(s => s.CountPersons3), 14, (uint)1);
 				if (firstItem.Day4 <= to)
-					doc.AddCell(reportData.Sum(s => s.CountPersons4), 14, (uint)1);
+					doc.AddCell(totalRows.Sum(s => s.CountPersons4), 14, (uint)1);
 				if (firstItem.Day5 <= to)
-					doc.AddCell(reportData.Sum(s => s.CountPersons5), 14, (uint)1);
+					doc.AddCell(totalRows.Sum(s => s.CountPersons5), 14, (uint)1);
 				if (firstItem.Day6 <= to)
-					doc.AddCell(reportData.Sum(s => s.CountPersons6), 14, (uint)1);
+					doc.AddCell(totalRows.Sum(s => s.CountPersons6), 14, (uint)1);
 				if (firstItem.Day7 <= to)
-					doc.AddCell(reportData.Sum(s => s.CountPersons7), 14, (uint)1);
+					doc.AddCell(totalRows.Sum(s => s.CountPersons7), 14, (uint)1);
 
 				doc.CloseRow();
 			}
