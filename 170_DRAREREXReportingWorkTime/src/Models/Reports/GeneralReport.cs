@@ -152,6 +152,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 			model.Values.Add("CommentUse", CommentUse);
 			model.Values.Add("Count", Count);
 			model.Values.Add("ShortView", ShortView);
+			model.Values.Add("CountByField", CountByField);
 			model.Values.Add("PersonsOrDepartments", string.Join(",", PersonsOrDepartments));
 			// Dates use the sortable "s" pattern, for example 2024-03-05T00:00:00, which
 			// DateTime.Parse reads back regardless of culture.
@@ -176,6 +177,8 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
 			CommentUse = (bool)model.Values["CommentUse"];
 			Count = Int32.Parse(model.Values["Count"].ToString());
 			ShortView = (bool)model.Values["ShortView"];
+			object countByField;
+			CountByField = model.Values.TryGetValue("CountByField", out countByField) && (bool)countByField;
 			PersonsOrDepartments = model.Values["PersonsOrDepartments"].ToString().Split(',');
 			Period.SetFrom(DateTime.Parse(model.Values["From"].ToString()));
 			Period.SetTo(DateTime.Parse(model.Values["To"].ToString()));
