@@ -186,7 +186,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
                         foreach (var child in ((DataRow)row).GetChildRows("Person2Data1"))
                         {
                             // Style 3 marks a day with any non-zero late value; 2 is plain.
-                            var cellStyle = (int)child.ItemArray[3] != 0 || (int)child.ItemArray[4] != 0 ? 3 : 2;
+                            var cellStyle = (child.ItemArray[3] != DBNull.Value && (int)child.ItemArray[3] != 0) || (child.ItemArray[4] != DBNull.Value && (int)child.ItemArray[4] != 0) ? 3 : 2;
                             switch ((int)child.ItemArray[2])
                             {
                                 // Child row columns: 1 date, 2 kind of day, 3 and 4 the two values
@@ -270,7 +270,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             writer.AddCell("", 0, 1);
             foreach (var child in row)
             {
-                var cellStyle = (int)child.ItemArray[3] != 0 || (int)child.ItemArray[4] != 0 ? 3 : 2;
+                var cellStyle = (child.ItemArray[3] != DBNull.Value && (int)child.ItemArray[3] != 0) || (child.ItemArray[4] != DBNull.Value && (int)child.ItemArray[4] != 0) ? 3 : 2;
                 switch ((int)child.ItemArray[2])
                 {
                     case (int)DataTypeWithMetaInfo.Period:
