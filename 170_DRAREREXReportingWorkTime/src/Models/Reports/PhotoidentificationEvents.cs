@@ -122,6 +122,15 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected PhotoidentificationEvents(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            foreach (SerializationEntry entry in info)
+            {
+                switch (entry.Name)
+                {
+                    case "Operators": Operators = entry.Value as IEnumerable<string>; break;
+                    case "Slaves": Slaves = entry.Value as IEnumerable<string>; break;
+                    case "Events": Events = entry.Value as IEnumerable<string>; break;
+                }
+            }
         }
 
         #endregion Конструктор
@@ -249,9 +258,11 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// <param name="context">Контекст.</param>
         public override void GetObjectData(SerializationInfo si, StreamingContext context)
         {
-            // Only base state is written; the operator, slave and event selections are not added
-            // to the serialization data.
+            // Base state is written first, then the operator, slave and event selections.
             base.GetObjectData(si, context);
+            si.AddValue("Operators", Operators == null ? null : Operators.ToArray(), typeof(string[]));
+            si.AddValue("Slaves", Slaves == null ? null : Slaves.ToArray(), typeof(string[]));
+            si.AddValue("Events", Events == null ? null : Events.ToArray(), typeof(string[]));
         }
 
         /// <summary>
