@@ -639,7 +639,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 
 			string[] persistentColumns = Columns.ToArray();
 			// Walks the array from the end and strips the "Column" suffix so each name can index a
-			// PresenceReportData row. Photo is kept here and skipped only in the header row.
+			// PresenceReportData row. Photo is kept here and skipped in the header and data rows.
 			for (int i = persistentColumns.Length, len = 0; i > len; i--)
 			{
 				persistentColumns[i - 1] = persistentColumns[i - 1].Replace("Column", "");
@@ -696,8 +696,9 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports {
 							oxmlc.OpenRow();
 							foreach (string column in distinct)
 							{
-								// Unlike the header, this loop does not skip "Photo", so a photo
-								// selection adds a data cell with no matching header.
+								// Like the header, this loop skips "Photo", so each data cell
+								// sits under its header.
+								if (column == "Photo") continue;
 								oxmlc.AddCell(datacell[column], styleEvenOdd, 1);
 							}
 							oxmlc.CloseRow();
