@@ -152,7 +152,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             viewModel.Values.Add("Department", Department);
             // Person is joined into one comma-separated string, and SetReportViewModel splits it
             // on commas. An id that contains a comma would not survive the round trip.
-            viewModel.Values.Add("Person", string.Join(",", Person));
+            viewModel.Values.Add("Person", string.Join(",", Person ?? new[] { "-1" }));
             // The "s" format is sortable and round-trips through DateTime.Parse in
             // SetReportViewModel without depending on culture.
             viewModel.Values.Add("From", Period.GetFrom(generateDate).ToString("s"));
@@ -205,7 +205,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             // A "-1" entry stands for every person in the department. It replaces Person with the
             // department's ids before the query, so the property no longer holds "-1" after this
             // call.
-            if (Person.Contains("-1"))//all
+            if (Person == null || Person.Contains("-1"))//all
             {
                 Person = persons.Where(q=>q.DepartmentId == Department).Select(s=>s.Id);
             }
@@ -263,7 +263,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
             {
                 // The same expansion as in GetReportSource is needed here because this branch
                 // queries the storage directly without going through GetReportSource.
-                if (Person.Contains("-1"))//all
+                if (Person == null || Person.Contains("-1"))//all
                 {
                     Person = persons.Where(q => q.DepartmentId == Department).Select(s => s.Id);
                 }
