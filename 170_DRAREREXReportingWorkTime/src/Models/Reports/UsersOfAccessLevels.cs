@@ -93,6 +93,10 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         protected UsersOfAccessLevels(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            _readers = _storage.GetReaders();
+            _access = _storage.GetAccessLevels();
+            Access = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Access), typeof(IEnumerable<string>));
+            Readers = (IEnumerable<string>)info.GetValue(ReflectionUtility.GetMemberName(() => Readers), typeof(IEnumerable<string>));
         }
 
         #endregion Конструктор
