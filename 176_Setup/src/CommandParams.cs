@@ -249,7 +249,7 @@ namespace Setup
         internal static string Get()
         {
             var strCommand =
-                System.Windows.Forms.Application.ExecutablePath
+                "\"" + System.Windows.Forms.Application.ExecutablePath + "\""
                 + " " + ParamNames.Lang + "\"" + Program.CurrentLanguage + "\""
                 + " " + ParamNames.Installtype + "\"" + Program.CurrentInstallType + "\"";
 
