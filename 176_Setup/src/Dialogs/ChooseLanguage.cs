@@ -39,8 +39,8 @@ namespace Setup.Dialogs
                     ccs.Show();
                     break;
                 case Constants.InstallationAction.UpgradeOldVersion:
-                    // If the key or its InstallType value is missing, value is null, and
-                    // Enum.Parse below throws ArgumentNullException.
+                    // If the key or its InstallType value is missing, value is null, and the
+                    // type chosen in the dialog is kept.
                     var reigstry = Registry.LocalMachine.OpenSubKey(Constants.propRegKey, true);
                     var value = reigstry?.GetValue("InstallType")?.ToString();
                     var valueRaft = reigstry?.GetValue("RaftFeature")?.ToString();
@@ -49,7 +49,8 @@ namespace Setup.Dialogs
                     // Modal, with the type buttons locked. After it closes, the type is set again
                     // from the registry, replacing whatever the dialog set.
                     clientServer.ShowDialog(this);
-                    Program.CurrentInstallType = (Constants.InstallType)Enum.Parse(typeof(Constants.InstallType), value);
+                    if (value != null)
+                        Program.CurrentInstallType = (Constants.InstallType)Enum.Parse(typeof(Constants.InstallType), value);
                     // Here only "1" maps to RaftServer. The dialog checks Raft for any value other
                     // than "0".
                     if ( Program.CurrentInstallType == Constants.InstallType.ServerClient && valueRaft == "1")
