@@ -576,13 +576,14 @@ namespace Setup
 
         /// <summary>
         /// Absent and Oldversion use the install command line and Installed uses the repair one.
-        /// Any other status runs with an empty command line. This method always returns an empty
-        /// string.
+        /// Any other status runs with an empty command line. Returns the ID of the first required
+        /// component whose repair failed, else an empty string; the rest are repaired all the same.
         /// </summary>
         public string RepairComponents(WaitDialog dlg)
         {
             Log.Info("");
             Log.Info("START COMPONENTS REPAIR");
+            string failedId = "";
             foreach (DataRow dataRow in InstallationTbl.Rows)
             {
                 IPrerequisite data = _componentsInfoTbl.GetDataById(dataRow["ID"].ToString());
@@ -596,10 +597,12 @@ namespace Setup
                         cmdLine = data.RepairCommandLine;
                     Constants.InstallResult result = data.Install(data.StartExecutablePath, cmdLine);
                     dataRow["InstallResult"] = result;
+                    if (result == Constants.InstallResult.Failure && (bool)dataRow["Need"] && failedId == "")
+                        failedId = dataRow["ID"].ToString();
                 }
             }
             Log.Info("STOP COMPONENTS REPAIR");
-            return "";
+            return failedId;
         }
         /// <summary>
         /// Only the first row whose ID matches exactly, case included, is changed. With

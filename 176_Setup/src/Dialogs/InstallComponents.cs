@@ -300,9 +300,11 @@ namespace Setup.Dialogs
             else
             if (Program.InstallationAction == Constants.InstallationAction.Repair)
             {
-                // The repair result is ignored, and success is always reported.
-                ShowWaitDialog(new InstallProcessDelegate(Program.MainWorkingTable.RepairComponents));
-                TitleDescriptionText.Text = Program.GetString("InstallSuccess");
+                // The repair result decides whether success or failure is reported.
+                string repairResult = ShowWaitDialog(new InstallProcessDelegate(Program.MainWorkingTable.RepairComponents));
+                TitleDescriptionText.Text = String.IsNullOrEmpty(repairResult)
+                    ? Program.GetString("InstallSuccess")
+                    : Program.GetString("InstallFailed") + "\n" + Program.GetString(repairResult);
             }
             // Rebuild the tree from freshly checked install state, so it shows the statuses after
             // the action.
