@@ -64,9 +64,12 @@ namespace Setup
                     ? Constants.ProductUninstallNextRegKey : Constants.ProductUninstallRegKey).GetValue("UninstallString").ToString();
                 if (!string.IsNullOrEmpty(uninstallString))
                 {
-                    // TrimStart strips any of these characters from the start, not the exact
-                    // prefix, so the remaining arguments must not begin with one of them.
-                    InstallFunctions.InstallSingleProcess("msiexec.exe", uninstallString.TrimStart("msiexec.exe ".ToCharArray()) + " " + cmdLineUninstall);
+                    // The program name is removed from the start, in any letter case, so only
+                    // the remaining arguments are passed on.
+                    string uninstallArgs = uninstallString.StartsWith("msiexec.exe", StringComparison.OrdinalIgnoreCase)
+                        ? uninstallString.Substring("msiexec.exe".Length).TrimStart()
+                        : uninstallString;
+                    InstallFunctions.InstallSingleProcess("msiexec.exe", uninstallArgs + " " + cmdLineUninstall);
                 }
             }
             catch (Exception ex)

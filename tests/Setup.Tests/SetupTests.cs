@@ -61,6 +61,17 @@ namespace Setup.Tests
         }
 
         [Test]
+        public void UninstallDropsTheProgramNameInAnyLetterCase()
+        {
+            using (var setup = new SetupRun())
+            {
+                setup.SetInstalled("4.0.0", "MsiExec.exe /X{5E1A2C3B-7D4F-4A0B-9C8D-1F2E3A4B5C6D}", "ServerClient");
+                setup.Run(new[] { "/x" }, "MessageBoxForm", "No");
+                Assert.That(setup.MsiexecCalls, Is.EqualTo(new[] { "/X{5E1A2C3B-7D4F-4A0B-9C8D-1F2E3A4B5C6D} REMOVEALL=no REMOVE=ALL /norestart /passive" }));
+            }
+        }
+
+        [Test]
         public void RepairReinstallsTheProductOfTheInstalledType()
         {
             using (var setup = new SetupRun())
