@@ -62,10 +62,10 @@ namespace PostgresCustomActions
                             //постgres сервис выключен, все равно он есть:
                             postgresParams.Dir = GetDefaultPathToPostgres();
                             // ToString on a missing value throws NullReferenceException, which the
-                            // catch turns into Error. Only SuperUser tolerates a missing value.
+                            // catch turns into Error. Only SuperUser and RaftFeature tolerate a missing value.
                             postgresParams.DataDir = postgresService.GetValue("Data Directory").ToString();
                             postgresParams.SuperUser = postgresService.GetValue("Database Superuser")?.ToString();
-                            postgresParams.RaftFeature = postgresService.GetValue("RaftFeature").ToString();
+                            postgresParams.RaftFeature = postgresService.GetValue("RaftFeature")?.ToString();
                             postgresParams.ProductVersion = postgresService.GetValue("Version").ToString();
                             // If Dir is null, Path.Combine throws and the result becomes Error,
                             // even though the service key itself exists.
