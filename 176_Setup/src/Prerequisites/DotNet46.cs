@@ -53,14 +53,16 @@ namespace Setup.Prerequisites
 		public Constants.InstallStatus IsInstalled(string pathToExe)
 		{
             // The "Install" value is read under the v4\Full key in the view of the current OS
-            // platform. Only the exact string "1" counts as installed.
+            // platform. Only "1" together with a "Release" of at least 393295 (4.6) counts as installed.
             string dotnetInstalled = RegistryHelper.GetRegStringValue(Dotnet46InstallRegKey, "Install", Program.CurrentOsInfo.CurrentPlatform);
-			if (dotnetInstalled == "1")
+            string dotnetRelease = RegistryHelper.GetRegStringValue(Dotnet46InstallRegKey, "Release", Program.CurrentOsInfo.CurrentPlatform);
+            int release;
+			if (dotnetInstalled == "1" && int.TryParse(dotnetRelease, out release) && release >= 393295)
 			{
 				return Constants.InstallStatus.Installed;
 			}
 
-			// A missing key or any value other than "1" falls back to the file-based check.
+			// A missing key, a value other than "1" or an older release falls back to the file-based check.
 			return IsInstalledFunctions.IsInstalledFunc(pathToExe);
 		}
 
