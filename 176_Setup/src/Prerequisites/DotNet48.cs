@@ -31,9 +31,12 @@ namespace Setup.Prerequisites
                     Dotnet48InstallRegKey, "Install",
                     Program.CurrentOsInfo.CurrentPlatform);
 
-            // Only the exact string "1" counts as installed; a missing value or any other value
-            // falls through to the fallback check.
-            if (installValue == "1")
+            object releaseValue = Registry.GetValue(
+                    @"HKEY_LOCAL_MACHINE\" + Dotnet48InstallRegKey, "Release", null);
+
+            // Installed only when the flag is the exact string "1" and the Release value is that
+            // of 4.8 (528040) or later; anything else falls through to the fallback check.
+            if (installValue == "1" && releaseValue is int && (int)releaseValue >= 528040)
             {
                 return Constants.InstallStatus.Installed;
             }
