@@ -29,6 +29,7 @@ namespace Setup.Prerequisites
         #endregion
         private Constants.InstallStatus _installStatus = Constants.InstallStatus.Absent;
         private string _installedPostgresServiceName = "";
+        private string _installedPostgresPort = "";
         private string _postgrePath;
         private bool _noSpace;
 
@@ -122,7 +123,7 @@ namespace Setup.Prerequisites
 
             // The existing server's folder is adopted so that repair and upgrade target the same
             // place.
-            if (!String.IsNullOrEmpty(oldPostgresParams.Dir))
+            if (!String.IsNullOrEmpty(oldPostgresParams.Dir) && oldPostgresParams.Dir.Contains(_ngpPostgreFolder))
             {
                 _ngpPostgreFolder = new DirectoryInfo(oldPostgresParams.Dir).Name;
                 _postgrePath = oldPostgresParams.Dir;
@@ -131,9 +132,10 @@ namespace Setup.Prerequisites
             if (_installStatus == Constants.InstallStatus.Installed ||
                _installStatus == Constants.InstallStatus.Newerversion)
             {
-                // Otherwise the default port stays, both for the new server and for pg_dump.
+                // Otherwise the default port stays for the new server.
                 PgBdport = string.IsNullOrEmpty(oldPostgresParams.Port) ? PgBdport : oldPostgresParams.Port;
             }
+            _installedPostgresPort = oldPostgresParams.Port;
 
             return _installStatus;
         }
@@ -247,7 +249,7 @@ namespace Setup.Prerequisites
                         // here and below are logged and installing goes on.
                         if (Directory.Exists(oldDatabasesPath) && Directory.Exists(databaseFolderPath))
                         {
-                            Directory.Delete(oldDatabasesPath);
+                            Directory.Delete(oldDatabasesPath, true);
                         }
                     }
                     catch (Exception fail)
@@ -265,9 +267,9 @@ namespace Setup.Prerequisites
                 }
             }
 
-            // Only a fresh install picks a new folder. Upgrades and repairs keep the one found by
-            // IsInstalled.
-            if (_installStatus == Constants.InstallStatus.Absent)
+            // A fresh install, or one beside a server in another folder, picks a new folder.
+            // Upgrades and repairs keep the one found by IsInstalled.
+            if (_installStatus == Constants.InstallStatus.Absent || String.IsNullOrEmpty(_postgrePath))
             {
                 // A folder passed on the command line wins over the default under Common Files.
                 string postgreInstallLocation = Program.CmdParams.PostgresInstallDir;
@@ -334,7 +336,7 @@ namespace Setup.Prerequisites
                     string pgDumpArgumetns = "-U " +
                                              PgAdminBdUser +
                                              " -p " +
-                                             PgBdport +
+                                             (string.IsNullOrEmpty(_installedPostgresPort) ? PgBdport : _installedPostgresPort) +
                                              " -Fc -Z 5 -f \"" +
                                              Path.GetTempPath() + "DatabaseBackup_3.X.bak" +
                                              "\" ngp";
