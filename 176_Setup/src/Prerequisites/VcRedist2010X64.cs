@@ -40,7 +40,7 @@ namespace Setup.Prerequisites
         public string UninstallCommandLine { get { return ""; } }
         public SetupOSInfo.Platform Platform
         {
-            get { return SetupOSInfo.Platform.x86; }
+            get { return SetupOSInfo.Platform.amd64; }
         }
 
         public Constants.InstallStatus IsInstalled(string pathToExe)
