@@ -404,7 +404,8 @@ namespace Setup
         }
 
         /// <summary>
-        /// A restart counts as pending if either registry location holds any value. Both are read
+        /// A restart counts as pending if the PendingFileRenameOperations value exists or the RunOnce
+        /// key holds any value. Both are read
         /// in the 32-bit view. A key that cannot be opened, or is absent, ends in the catch and
         /// counts as no pending restart.
         /// </summary>
@@ -414,9 +415,9 @@ namespace Setup
             {
                 using (RegistryKey cuk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
                 {
-                    using (RegistryKey key = cuk.OpenSubKey(@"System\CurrentControlSet\Control\Session Manager\PendingFileRenameOperations", false))
+                    using (RegistryKey key = cuk.OpenSubKey(@"System\CurrentControlSet\Control\Session Manager", false))
                     {
-                        if (key.GetValueNames().Length != 0)
+                        if (key.GetValue("PendingFileRenameOperations") != null)
                             return true;
                     }
                 }
