@@ -137,7 +137,7 @@ namespace Setup
                     // from repeated spaces are skipped.
                     foreach (string key in Setup.Program.CurrentInstallCommandLine.Split(' '))
                     {
-                        string keyName = string.IsNullOrEmpty(key) ? "" : key.Substring(0, key.IndexOf('='));
+                        string keyName = string.IsNullOrEmpty(key) || key.IndexOf('=') < 0 ? "" : key.Substring(0, key.IndexOf('='));
 
                         if (!string.IsNullOrEmpty(keyName))
                         {
