@@ -309,32 +309,37 @@ namespace RemoteProtocolConnector
                 }
                 messages += getResourcesString("TriggerDeactivate");
 
-                using (SqlConnection conn = new SqlConnection())
+                try
                 {
-                    conn.ConnectionString = intellect_CS.ConnectionString;
-                    conn.Open();
-                    //Небольшой запрос на перенос эвентов
-                    //Шаблон запроса
-                    string multiRec = @"insert into Protocol ({0}) select {0} from Protocol_old";
-                    //Столбцы
-                    string columns = "[objtype], [objid], [action], [region_id], [param0],[param1], [param2], [param3], [user_param_double], [date], [time], [time2], [owner], [pk]";
-                    SqlCommand command = new SqlCommand(string.Format(multiRec, columns), conn)
+                    using (SqlConnection conn = new SqlConnection())
                     {
-                        CommandTimeout = timeout
-                    };
-                    command.ExecuteNonQuery();
-                    conn.Close();
+                        conn.ConnectionString = intellect_CS.ConnectionString;
+                        conn.Open();
+                        //Небольшой запрос на перенос эвентов
+                        //Шаблон запроса
+                        string multiRec = @"insert into Protocol ({0}) select {0} from Protocol_old";
+                        //Столбцы
+                        string columns = "[objtype], [objid], [action], [region_id], [param0],[param1], [param2], [param3], [user_param_double], [date], [time], [time2], [owner], [pk]";
+                        SqlCommand command = new SqlCommand(string.Format(multiRec, columns), conn)
+                        {
+                            CommandTimeout = timeout
+                        };
+                        command.ExecuteNonQuery();
+                        conn.Close();
+                    }
+                    messages += getResourcesString("MovieEvents");
                 }
-                messages += getResourcesString("MovieEvents");
-
-                using (SqlConnection conn = new SqlConnection())
+                finally
                 {
-                    conn.ConnectionString = protocol_CS.ConnectionString;
-                    conn.Open();
-                    SqlCommand command = new SqlCommand("ENABLE TRIGGER all on Protocol", conn);
-                    command.ExecuteNonQuery();
+                    using (SqlConnection conn = new SqlConnection())
+                    {
+                        conn.ConnectionString = protocol_CS.ConnectionString;
+                        conn.Open();
+                        SqlCommand command = new SqlCommand("ENABLE TRIGGER all on Protocol", conn);
+                        command.ExecuteNonQuery();
+                    }
+                    messages += getResourcesString("TriggerActivate");
                 }
-                messages += getResourcesString("TriggerActivate");
             }
             catch (Exception ex)
             {
