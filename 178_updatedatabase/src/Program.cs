@@ -139,10 +139,10 @@ namespace update_database
                     }
 					if (!string.IsNullOrEmpty(dbname))
 					{
-						// Prepended without a trailing GO, so the USE runs as part of the first
-						// batch; the script then executes in that database while the connection
+						// Prepended as its own batch followed by GO; the USE switches the session,
+						// so the script then executes in that database while the connection
 						// itself has no catalog.
-						sqlcode = string.Format("USE [{0}]{1}", dbname.Replace("]", "]]"), Environment.NewLine) + sqlcode;
+						sqlcode = string.Format("USE [{0}]{1}GO{1}", dbname.Replace("]", "]]"), Environment.NewLine) + sqlcode;
 					}
 					isCreateOperation = true;
 				}
@@ -211,10 +211,10 @@ namespace update_database
                             cmd.ExecuteNonQuery();
 						}
 					}
-					// Batches are split only on "GO" immediately followed by a newline; a GO with
+					// Batches are split only on a line that holds "GO" alone (after any spaces or tabs) and a newline; a GO with
 					// trailing spaces, a comment or at end of file without a newline stays inside
 					// the batch and is sent to the server as text.
-					string[] sqlcodes = sqlcode.Split(new string[] { "GO" + Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+					string[] sqlcodes = Array.FindAll(Regex.Split(sqlcode, "^[ \t]*GO" + Environment.NewLine, RegexOptions.Multiline), s => s != string.Empty);
 					foreach (string txt in sqlcodes)
 					{
 						using (OleDbCommand cmd = new OleDbCommand(txt, conn))
