@@ -68,4 +68,13 @@ namespace WixBuilderT4Lib.Tests
             Assert.That(() => Add("DIR_X_Product", ""), Throws.Exception.With.Message.Contains("Wrong baseDirId"));
         }
     }
+
+    public class WxsIdTests
+    {
+        [Test]
+        public void PathElementToWxsId_KeepsAVariableThatADigitFollows()
+        {
+            Assert.That(Helpers.PathElementToWxsId("setup-$(var.Major)1.exe"), Is.EqualTo("setup_$(var.Major)1_exe"));
+        }
+    }
 }

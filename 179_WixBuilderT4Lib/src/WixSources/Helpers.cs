@@ -31,7 +31,7 @@ namespace WixBuilderT4Lib.WixSources
             RegexOptions.Compiled);
 
         private static readonly Regex WixPreprocVarPlaceholderRegex = new Regex(
-            @"\$(?<PlaceholderId>\d+)",
+            @"\$(?<PlaceholderId>\d+)_",
             RegexOptions.Compiled);
 
         private const char Underscore = '_';
@@ -213,7 +213,7 @@ namespace WixBuilderT4Lib.WixSources
             outStr = WixPreprocVarRegex.Replace(inStr, match =>
             {
                 ps.Add(match.Value);
-                return $"${ (ps.Count - 1) }";
+                return $"${ (ps.Count - 1) }_";
             });
             placeholderSubstitutions = ps.ToArray();
         }
