@@ -279,8 +279,6 @@ namespace DRAREREX.Intellect.Pos
                         for (int i = 1; i < nextrecords.Count; i++)
                         {
                             var value = nextrecords.ElementAt(i);
-                            record.item_count = record.item_count + value.item_count;
-                            if (value.item_price.HasValue) record.item_total = record.item_total + value.item_total; 
                             list.Remove(value);
                         }
                         record.item_count = item.item_count;

@@ -56,11 +56,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Controllers
         {
             // A null or empty selection is saved as an empty list, so the stored rights are
             // cleared.
-            if (reports != null && reports.Any())
-            {
-                return Json(CustomerBehaviorStorage.GetInstance().SaveReportsForUser(username, reports));
-            }
-            return Json(CustomerBehaviorStorage.GetInstance().SaveReportsForUser(username, new string[0]));
+            return Json(CustomerBehaviorStorage.GetInstance().SaveReportsForUser(username, reports ?? new string[0]));
         }
 
     }

@@ -34,8 +34,8 @@ namespace DRAREREX.Reporting.Plugin.ModelBinders
                 time = "0" + time;
             }
             // Formats are tried with the invariant culture, so "0930", "930" and "09:30" are
-            // accepted; text that fits none of them is rejected.
-            var formats = new[] { "hhmm", "hmm", @"hh\:mm", @"h\:mm\:ss", @"h\:mm", @"h:mm tt" };
+            // accepted, and "9:30 PM" as a clock time; text that fits none of them is rejected.
+            var formats = new[] { "hhmm", "hmm", @"hh\:mm", @"h\:mm\:ss", @"h\:mm" };
             TimeSpan timeSpan;
             DateTime clock;
             if (TimeSpan.TryParseExact(time, formats, CultureInfo.InvariantCulture, out timeSpan))

@@ -345,12 +345,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
             if (total == 0)
             {
-                var persons = GetListSelectedPersons();
-                DateTime start = Period.GetFrom(generateDate);
-                DateTime end = Period.GetTo(generateDate);
-
-                var cnt = AccessManagerStorage.GetInstance().GetWhereAreWalkingPersonReportDataCount(start, end, getReadersFilter(),
-                    persons.ToArray(), ShowLastPass, ShowFirstPass);
+                var cnt = GetTotalRowsCount(generateDate);
 
                 addCashe(_casheKey + ".TotalRows", cnt);
                 total = cnt;
