@@ -15,7 +15,7 @@ using NUnit.Framework;
 namespace BackupTool.Tests
 {
     /// <summary>
-    /// Job 2.8 through the backup tool's business layer against the server stand-in: root logs in, backs the node up to
+    /// Backup and restore through the backup tool's business layer against the server stand-in: root logs in, backs the node up to
     /// a file and restores it from that file; operator, without the configuration right, is refused that right.
     /// </summary>
     public class BackupToolTests

@@ -11,7 +11,7 @@ using NUnit.Framework;
 
 namespace BusinessLayer.LogicalObjects.Tests
 {
-    // Job 1.14 (talkback from the client microphone): a broadcast cut by a broken connection
+    // Talkback from the client microphone: a broadcast cut by a broken connection
     // resumes once the connection is back; one stopped by the user does not.
     [TestFixture]
     public class AudioSourceAdapterTests

@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace BusinessLayer.LogicalObjects.Tests
 {
-    // Job 1.3 (live video): a video channel asks for the sensor sources of its camera only when the camera
+    // Live video: a video channel asks for the sensor sources of its camera only when the camera
     // has an activated sensor detector, found at any depth of its detector tree; a motion detector is none.
     [TestFixture]
     public class CameraAdapterDetectorTests
@@ -46,7 +46,7 @@ namespace BusinessLayer.LogicalObjects.Tests
             Assert.That(adapter.HasSensorDetector(), Is.EqualTo(hasSensor));
         }
 
-        // Issue 52: a subscriber to the arm state hears the camera that replaced the first one.
+        // A subscriber to the arm state hears the camera that replaced the first one.
         [Test]
         public void ArmStateChangeOfReplacingCameraReachesSubscriber()
         {

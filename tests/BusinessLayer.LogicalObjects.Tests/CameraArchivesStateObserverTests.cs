@@ -8,7 +8,7 @@ using NUnit.Framework;
 
 namespace BusinessLayer.LogicalObjects.Tests
 {
-    // Job 1.5 (archive playback): a camera counts as recording once its archive state is Ok,
+    // Archive playback: a camera counts as recording once its archive state is Ok,
     // the state a recording binding reports as Enabled; a disabled one does not.
     [TestFixture]
     public class CameraArchivesStateObserverTests

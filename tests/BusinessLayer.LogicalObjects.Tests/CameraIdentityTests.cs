@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace BusinessLayer.LogicalObjects.Tests
 {
-    // The main window's channels (issue 11): a camera is shown by the naming service's forms of its id and name; a
+    // The main window's channels: a camera is shown by the naming service's forms of its id and name; a
     // camera whose name is still its access point keeps the "no content" placeholder until the real name arrives.
     [TestFixture]
     public class CameraIdentityTests

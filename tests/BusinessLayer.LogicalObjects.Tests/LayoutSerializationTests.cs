@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace BusinessLayer.LogicalObjects.Tests
 {
-    // The client's start (issue 13): the saved window arrangement (098's FormArrangementStorage, binary) gives back each
+    // The client's start: the saved window arrangement (098's FormArrangementStorage, binary) gives back each
     // window's layout with its cells.
     [TestFixture]
     public class LayoutSerializationTests

@@ -18,7 +18,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// Job 1.8: an alert the server already holds when the client connects (its domain's event channel gives it at
+    /// An alert the server already holds when the client connects (its domain's event channel gives it at
     /// once) reaches the alert manager's live alerts, in its camera's zone.
     /// </summary>
     public class AlertManagerTests
@@ -49,7 +49,7 @@ namespace BusinessLayer.Model.Tests
         }
 
         /// <summary>
-        /// Job 1.8: the camera's channels stay in alert review (the zone's rollback state) only while the current user
+        /// The camera's channels stay in alert review (the zone's rollback state) only while the current user
         /// reviews one of its alerts: after the verdict on the first of two alerts the zone leaves it, though the
         /// second still waits (the channel kept the closed alert, its review buttons acting on no alert).
         /// </summary>

@@ -18,7 +18,7 @@ using DRAREREX.Framework.UI.Utility;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The client's business layer after login (issue 11, the main window's cameras): the provider made over the
+    /// The client's business layer after login (the main window's cameras): the provider made over the
     /// connected root collection finds the server stand-in's cameras through the main root's component collections.
     /// </summary>
     public class BusinessLayerProviderTests

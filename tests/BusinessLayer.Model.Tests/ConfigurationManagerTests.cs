@@ -21,7 +21,7 @@ using DRAREREX.Framework.UI.Utility;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The client settings (issue 14, job 1.15) through 028's ConfigurationManager: the journal and alert settings it
+    /// The client settings through 028's ConfigurationManager: the journal and alert settings it
     /// saves to the server stand-in are there when a new manager reads them over a new connection, and the UI options
     /// it saves to the local settings file are there at the next start.
     /// </summary>

@@ -19,7 +19,7 @@ using Layout = DRAREREX.BusinessLayer.LogicalObjects.Layout;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The main window's layouts (issue 11), against the server stand-in: a layout the layout manager's store saves is
+    /// The main window's layouts, against the server stand-in: a layout the layout manager's store saves is
     /// there, with its cells and camera, when the layouts are loaded again, and a change to it is kept under a new Etag.
     /// </summary>
     public class LayoutConfigurationProviderTests

@@ -19,7 +19,7 @@ using DRAREREX.Framework.UI.Utility;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// Job 1.4 through the layout manager: a new layout saved as the layouts tab saves it (a map-and-layout command
+    /// Layout saving through the layout manager: a new layout saved as the layouts tab saves it (a map-and-layout command
     /// after <see cref="ILayoutManager.AddOrUpdateLayout"/>) is there, with its camera, after logging in again.
     /// </summary>
     public class LayoutManagerTests

@@ -76,7 +76,7 @@ namespace BusinessLayer.Model.Tests
             Assert.That(read.ProviderId, Is.EqualTo("DE565032-BC02-4F6C-ACD0-FC7BEB453E45"));
         }
 
-        // Job 1.4: each Cancel of a layout edit reverts the maps (LayoutSelectorController through MapManager.CancelChanges)
+        // Each Cancel of a layout edit reverts the maps (LayoutSelectorController through MapManager.CancelChanges)
         // from the one snapshot the collection keeps; the second Cancel read it from its end and threw.
         [Test]
         public void EachCancelRevertsTheMapsFromTheKeptSnapshot()
@@ -92,7 +92,7 @@ namespace BusinessLayer.Model.Tests
             }
         }
 
-        // Job 1.10: a reorder of the map tabs alone (101 MapSelectorController through SetOrder) is sent at save;
+        // A reorder of the map tabs alone (101 MapSelectorController through SetOrder) is sent at save;
         // the collection was marked modified but collected nothing.
         [Test]
         public void AReorderAloneIsCollected()
@@ -108,7 +108,7 @@ namespace BusinessLayer.Model.Tests
             Assert.That(changes?.UpdatedOrders.Select(o => o.MapId), Is.EqualTo(new[] { second.Id.ToString(), first.Id.ToString() }));
         }
 
-        // Job 1.10: a map the user created and has not saved yet is still sent as created after another client's
+        // A map the user created and has not saved yet is still sent as created after another client's
         // map change reaches this one (MapManager through MapCollection.Update).
         [Test]
         public void AMapCreatedBeforeAServerUpdateIsStillCollectedAsCreated()
@@ -124,7 +124,7 @@ namespace BusinessLayer.Model.Tests
             Assert.That(changes?.Created.Select(c => c.Id), Is.EqualTo(new[] { created.Id.ToString() }));
         }
 
-        // Job 1.10: removing a map drops the other maps' transition markers to it (MapManager on MapRemoved); the
+        // Removing a map drops the other maps' transition markers to it (MapManager on MapRemoved); the
         // removal changed the marker list it was walking and threw.
         [Test]
         public void RemovingALinkedMapDropsItsTransitionMarker()

@@ -16,7 +16,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The client's login path (job 1.2) through the root collection against the server stand-in: a wrong password is
+    /// The client's login path through the root collection against the server stand-in: a wrong password is
     /// refused, the right one connects the main root, which then knows its domain and opens its settings storage; the
     /// stand-in's refusing licence allows no licensed feature.
     /// </summary>
@@ -62,7 +62,7 @@ namespace BusinessLayer.Model.Tests
             }
         }
 
-        // Job 1.18's Shutdown and the log off unload the root collection: its connected root is disposed with it, so
+        // The REST API's Shutdown and the log off unload the root collection: its connected root is disposed with it, so
         // its gRPC channels and event stream close (the process could not end while they were open).
         [Test]
         public async Task ConnectedRootIsDisposedWithTheCollection()
@@ -96,7 +96,7 @@ namespace BusinessLayer.Model.Tests
             }
         }
 
-        // Job 1.2: a password changed through the root collection is the one the server stand-in takes at the next login.
+        // A password changed through the root collection is the one the server stand-in takes at the next login.
         [Test]
         public async Task ChangedPasswordIsTheOneTheServerTakesNext()
         {

@@ -11,7 +11,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The queue that saves layout and configuration changes to the server (job 1.4): commands run
+    /// The queue that saves layout and configuration changes to the server: commands run
     /// one after another on the shared command processor, and the run reports failure if any failed.
     /// </summary>
     public class SaveChangesProcessorTests

@@ -12,7 +12,7 @@ using DRAREREX.Framework.Utility;
 namespace BusinessLayer.Model.Tests
 {
     /// <summary>
-    /// The paged reader under the archive's event search (job 1.6): a range is read in slices,
+    /// The paged reader under the archive's event search: a range is read in slices,
     /// oldest first, each slice is reported when done (even an empty one), and an event seen in
     /// an earlier slice is not handed out again.
     /// </summary>

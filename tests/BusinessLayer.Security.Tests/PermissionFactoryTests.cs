@@ -10,7 +10,7 @@ using NUnit.Framework;
 namespace BusinessLayer.Security.Tests
 {
     /// <summary>
-    /// Job 1.2 (the role's rights after log-in): the permission factory's translation between the server's access
+    /// The role's rights after log-in: the permission factory's translation between the server's access
     /// values and the client's, folder presets and their fallback, and the folder rights sent back.
     /// </summary>
     public class PermissionFactoryTests

@@ -7,7 +7,7 @@ using NUnit.Framework;
 namespace BusinessLayer.Security.Tests
 {
     /// <summary>
-    /// Job 1.2 (change password): the enforced policy's name and password rules.
+    /// Change password: the enforced policy's name and password rules.
     /// </summary>
     public class UserAccountPolicyTests
     {

@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace BusinessLayerRoot.Tests
 {
-    /// <summary>Job 4.7: the business-layer test console (173) against the stand-ins.</summary>
+    /// <summary>The business-layer test console (173) against the stand-ins.</summary>
     [TestFixture]
     public class ConsoleTests
     {

@@ -13,7 +13,7 @@ using NVMP;
 
 namespace BusinessLayerRoot.Tests
 {
-    /// <summary>Job 2.12: NVMP's main window against the stand-ins (the monitor draws the stand-in engine's test pictures).</summary>
+    /// <summary>NVMP's main window against the stand-ins (the monitor draws the stand-in engine's test pictures).</summary>
     [TestFixture]
     public class NvmpTests
     {

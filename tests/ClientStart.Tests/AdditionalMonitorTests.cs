@@ -5,7 +5,7 @@ using NUnit.Framework;
 
 namespace ClientStart.Tests
 {
-    // Job 1.17: started with --monitor 1, the client takes that monitor's instance lock and screen (046's
+    // Started with --monitor 1, the client takes that monitor's instance lock and screen (046's
     // ApplicationRequirements over 098's MultiMonitorController), logs in and opens its main window titled with the
     // monitor's number (098's ApplicationEnvironment).
     public class AdditionalMonitorTests

@@ -4,7 +4,7 @@ using NUnit.Framework;
 
 namespace ClientStart.Tests
 {
-    // Job 1.1: the client's command line, read by 046's Helpers into 098's UiCmdOptions.
+    // The client's command line, read by 046's Helpers into 098's UiCmdOptions.
     public class CommandLineTests
     {
         [Test]

@@ -6,12 +6,12 @@ using NUnit.Framework;
 
 namespace ClientStart.Tests
 {
-    // Jobs 1.1/1.2: started with --server/--login/--password, the client logs in to the server stand-in through
+    // Started with --server/--login/--password, the client logs in to the server stand-in through
     // AppContext's ConnectionController without the connection window; the stand-in's licence answer brings the licence
     // notice, and its Continue completes the connection (ClientRun), after which the main window opens.
     public class LoginTests
     {
-        // Job 1.2: logged off and in again in the same process (ClientRun with CLIENT_RUN_RELOGIN), the second main
+        // Logged off and in again in the same process (ClientRun with CLIENT_RUN_RELOGIN), the second main
         // window's texture registry (046 AppContext's main form sequence) hands it no texture of the first session's GL
         // context, which was destroyed with the first main window (its theme images drew as blank white boxes).
         [Test]
@@ -54,7 +54,7 @@ namespace ClientStart.Tests
             }
         }
 
-        // Job 1.2: hosts discovered on the network are reported on a worker thread (HostNamesList); the connection
+        // Hosts discovered on the network are reported on a worker thread (HostNamesList); the connection
         // window's host list is filled from them on the user interface thread (046 ConnectionController), as Mono's
         // text box drew the host box, filled from the worker thread, as an empty red-crossed box after a log-off.
         [Test]
@@ -104,7 +104,7 @@ namespace ClientStart.Tests
                 start.EnvironmentVariables["NGP_SERVER_ROOT_CERTIFICATE_PATH"] = server.CertificatePath;
                 using (var client = Process.Start(start))
                 {
-                    // Jobs 1.2/1.11: the main form's export processor is also found under IExportStatusSubscriber, which
+                    // The main form's export processor is also found under IExportStatusSubscriber, which
                     // MainFormController's close question asks for the running export.
                     var shown = System.Threading.Tasks.Task.Run(() =>
                     {

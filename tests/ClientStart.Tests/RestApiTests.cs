@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace ClientStart.Tests
 {
-    // Job 1.18: 046's HttpApi and HttApiV2 hosted as 098's Program.startHttpApiService hosts them (root and root/v2 on
+    // 046's HttpApi and HttApiV2 hosted as 098's Program.startHttpApiService hosts them (root and root/v2 on
     // --rest_api_port), answering for the external-setup control (IManagementApi; its ManagementApi still waits).
     public class RestApiTests
     {

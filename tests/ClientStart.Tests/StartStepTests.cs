@@ -11,7 +11,7 @@ using NUnit.Framework;
 
 namespace ClientStart.Tests
 {
-    // Job 1: the start step as Program joins it: the command line is read, then AppRunInitializer.DecorateRun
+    // The start step as Program joins it: the command line is read, then AppRunInitializer.DecorateRun
     // sets up the shared services and hands the run its configuration storage.
     public class StartStepTests
     {

@@ -16,7 +16,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The archives tab (1.16, create an archive): a new archive with a new volume in a free root folder of its node is
+    /// The archives tab (create an archive): a new archive with a new volume in a free root folder of its node is
     /// added first, then the volume is made under it from the node's volume factory properties, formatted.
     /// </summary>
     [TestFixture]

@@ -8,7 +8,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The devices tab's camera groups (1.16): a new group, once named, is sent as an added group on apply and as a
+    /// The devices tab's camera groups: a new group, once named, is sent as an added group on apply and as a
     /// changed one on the next; the root group's name cannot be edited.
     /// </summary>
     [TestFixture]

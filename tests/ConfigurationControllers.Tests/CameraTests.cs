@@ -10,7 +10,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The devices tab's camera (1.16, change a property and apply): a camera is its IP device and video channel shown
+    /// The devices tab's camera (change a property and apply): a camera is its IP device and video channel shown
     /// as one node, and applying it saves the parts it merged.
     /// </summary>
     [TestFixture]

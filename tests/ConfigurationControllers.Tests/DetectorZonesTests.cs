@@ -17,7 +17,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The detectors tab (1.16, a detector's zones): the direction drawn between a pair of related zones is saved on
+    /// The detectors tab (a detector's zones): the direction drawn between a pair of related zones is saved on
     /// the detector and drawn again from what was saved.
     /// </summary>
     [TestFixture]

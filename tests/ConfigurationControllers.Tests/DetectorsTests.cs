@@ -20,7 +20,7 @@ using ICameraTypeDescriptor = DRAREREX.System.Configuration.Contracts.Detectors.
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The detectors tab (1.16, add a detector): a detector type chosen from a camera's add menu is created under the
+    /// The detectors tab (add a detector): a detector type chosen from a camera's add menu is created under the
     /// camera's video channel on the server, only for a user with full access to the camera.
     /// </summary>
     [TestFixture]

@@ -13,7 +13,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The devices and archives tabs' server node (1.16): a child the node is allowed to create is offered only while
+    /// The devices and archives tabs' server node: a child the node is allowed to create is offered only while
     /// the server's unit is active.
     /// </summary>
     [TestFixture]

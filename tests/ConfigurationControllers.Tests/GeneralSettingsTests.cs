@@ -19,7 +19,7 @@ using Settings = DRAREREX.BusinessLayer.Contracts.Configuration.Settings;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The general tab's settings pages (1.16): an edit in the page's editor marks the page changed, and applying
+    /// The general tab's settings pages: an edit in the page's editor marks the page changed, and applying
     /// it saves the edited value through the configuration manager and leaves the page unchanged.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
@@ -78,7 +78,7 @@ namespace ConfigurationControllers.Tests
         [Test]
         public void LogonLockTimeEditIsSavedOnApply()
         {
-            // The application options' logon page (1.2) sets the idle lock time the idle tracking reads.
+            // The application options' logon page sets the idle lock time the idle tracking reads.
             IUIOptions saved = null;
             var manager = new Mock<IConfigurationManager>();
             manager.SetupGet(m => m.UIOptions).Returns(new UIOptions());
@@ -113,7 +113,7 @@ namespace ConfigurationControllers.Tests
         [Test]
         public void JournalDepthTypedAfterTheClampIsSavedOnApply()
         {
-            // Job 1.15: 5000 typed shows 1000 (the designer's limit), then 6 typed; Apply saves what the field shows.
+            // 5000 typed shows 1000 (the designer's limit), then 6 typed; Apply saves what the field shows.
             Settings.IJournalSettings saved = null;
             var page = createJournalPage(s => saved = s);
             using (var host = new Form())
@@ -164,7 +164,7 @@ namespace ConfigurationControllers.Tests
         [Test]
         public void GeneralDialogShownWithItsSkinSizesItsTreeIcons()
         {
-            // The client settings page (1.15) puts the general dialog on the form, which applies its skin.
+            // The client settings page puts the general dialog on the form, which applies its skin.
             // The dialog's tree observes on the UI context, which the client sets at its start.
             if (DRAREREX.Framework.Utility.CallHelper.UiSynchronizationContext == null)
             {
@@ -200,7 +200,7 @@ namespace ConfigurationControllers.Tests
         [Test]
         public void CommonExportPageShowsTheDomainsPdfAreas()
         {
-            // The export page (1.15) puts the domain's PDF areas on its preview panel's area editor.
+            // The export page puts the domain's PDF areas on its preview panel's area editor.
             var loaded = new DRAREREX.BusinessLayer.Configuration.Settings.CommonExportSettings { PdfCommentPosition = new RectangleF(0.1f, 0.6f, 0.8f, 0.3f) };
             var manager = new Mock<IConfigurationManager>();
             manager.SetupGet(m => m.CommonExportSettings).Returns(loaded);

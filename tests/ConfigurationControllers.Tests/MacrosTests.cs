@@ -21,7 +21,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The macros tab (1.16): the domain's macros from its macro service are listed under the domain, each in the group
+    /// The macros tab: the domain's macros from its macro service are listed under the domain, each in the group
     /// of its kind (event macros, cyclic macros).
     /// </summary>
     [TestFixture]

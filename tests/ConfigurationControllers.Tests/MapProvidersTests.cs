@@ -23,7 +23,7 @@ using NUnit.Framework;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The general tab's map providers page (1.16 general): a provider removed in the list leaves it and is sent to
+    /// The general tab's map providers page: a provider removed in the list leaves it and is sent to
     /// the server as removed on apply; the default provider stays and nothing else is sent.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]

@@ -14,7 +14,7 @@ using ChangeConfigRequest = Norvivio.Bl.Security.ChangeConfigRequest;
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
-    /// The permissions tab (1.16): a user created in a role is saved, on apply, as one change request that adds the
+    /// The permissions tab: a user created in a role is saved, on apply, as one change request that adds the
     /// user (its login is its name), sets its password and assigns it to the role; a user without a name is refused; a
     /// saved user marked for removal is removed on apply; a new directory (LDAP) connection is added on apply.
     /// </summary>

@@ -22,7 +22,7 @@ using static Norvivio.Bl.Events.AlertState.Types;
 
 namespace GraphicControls.Tests
 {
-    // Job 1.8: an alert under review shows the substrate's bottom toolbar (confirm, suspicious, false, escalate) at the
+    // An alert under review shows the substrate's bottom toolbar (confirm, suspicious, false, escalate) at the
     // channel's bottom, over the channel's elements, which take every press (as VideoChannelElementsView does). The
     // substrate hands its own layer (video elements) on to what it holds; the toolbar stays on the top layer.
     [TestFixture]

@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace GraphicControls.Tests
 {
-    // The layouts tab's menu (job 1.4: its "edit layout" item): a press on the open menu stops there, so the
+    // The layouts tab's menu (its "edit layout" item): a press on the open menu stops there, so the
     // video channel beneath does not take the mouse and the item gets its click.
     [TestFixture]
     public class DropDownMenuTests

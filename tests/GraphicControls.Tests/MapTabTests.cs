@@ -18,7 +18,7 @@ namespace GraphicControls.Tests
     [TestFixture]
     public class MapTabTests
     {
-        // Job 1.10: the map toolbar's selected tab keeps its selection (the checked state its skin highlights) when the
+        // The map toolbar's selected tab keeps its selection (the checked state its skin highlights) when the
         // pointer leaves it, and the tab panel finds it again by IsSelected.
         [Test]
         public void SelectedTabStaysSelectedWhenThePointerLeaves()

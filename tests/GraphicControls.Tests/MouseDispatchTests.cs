@@ -22,7 +22,7 @@ using NUnit.Framework;
 
 namespace GraphicControls.Tests
 {
-    // Jobs 1.4 and 1.13 select a channel by a click: the press lands on the channel's elements, which take the mouse
+    // Layout editing and the hot keys select a channel by a click: the press lands on the channel's elements, which take the mouse
     // capture and trap it (as VideoChannelElementsView does); the press still gives the focus to the channel, whose
     // focus selects it.
     [TestFixture]
@@ -57,7 +57,7 @@ namespace GraphicControls.Tests
             focus.Verify(f => f.RequestFocus(channel));
         }
 
-        // Job 1.13: the preset list keeps an edit on a press only on the control named TelemetryPresetToolbar's
+        // The preset list keeps an edit on a press only on the control named TelemetryPresetToolbar's
         // OK_BUTTON_NAME, so that the OK button can save it; a press on the button's caption is a press on the button.
         [Test]
         public void PressOnThePresetToolbarsOkCaptionReachesTheGlobalListenersAsTheOkButton()

@@ -21,7 +21,7 @@ using NUnit.Framework;
 
 namespace GraphicControls.Tests
 {
-    // Job 1.5: the channel timeline's play buttons (play, pause, frame and fragment steps) lie over the channel's
+    // The channel timeline's play buttons (play, pause, frame and fragment steps) lie over the channel's
     // elements view, which traps every press on the video-elements layer. The substrate hands its own layer on to
     // what it holds; the timeline and its buttons stay on the top layer, whose controls take the mouse first.
     [TestFixture]

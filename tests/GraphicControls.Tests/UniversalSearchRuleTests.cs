@@ -79,7 +79,7 @@ namespace GraphicControls.Tests
             Assert.AreEqual(EventFilter.All, initiator.Initiators);
         }
 
-        // Job 1.6: a new period re-enters the search, which builds the rule again for the query; its detector-event
+        // A new period re-enters the search, which builds the rule again for the query; its detector-event
         // filter is shown again and goes into the search filter.
         [Test]
         public void AnEventRuleBuiltAgainShowsItsShownFilterAndSearchesItsEventType()

@@ -22,7 +22,7 @@ using NUnit.Framework;
 namespace LicenseTool.Tests
 {
     /// <summary>
-    /// Job 2.7 through the wizard as the tool's start builds it, against the server stand-in: root logs in and reaches
+    /// Licence activation through the wizard as the tool's start builds it, against the server stand-in: root logs in and reaches
     /// the mode choice; activation with a key file is refused by the stand-in's licence service and the result page
     /// shows the refusal.
     /// </summary>

@@ -29,7 +29,7 @@ namespace MainWindow.Tests
 {
     // 123's DesktopLayoutController: a desktop layout of two monitors shows in the desktop-layout toolbar, its button
     // opens the panel with its monitors and picking the second monitor opens a window there with the current layout
-    // (job 1.4); a keyboard hot key bound to "next camera" selects the next channel of the active window (job 1.13).
+    // (a layout switch); a keyboard hot key bound to "next camera" selects the next channel of the active window.
     [TestFixture]
     public class DesktopLayoutTests
     {

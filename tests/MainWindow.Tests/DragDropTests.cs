@@ -79,7 +79,7 @@ namespace MainWindow.Tests
             }
         }
 
-        // Job 1.4: the main window's graphic pane (053 GraphicPane, which 046 TemplateForm makes with the manager) is the
+        // The main window's graphic pane (053 GraphicPane, which 046 TemplateForm makes with the manager) is the
         // manager's drop surface, so a camera dragged from the object tree lands on the cell under the pointer.
         [Test]
         public void TheGraphicPaneMadeWithTheManagerIsItsDropSurface()

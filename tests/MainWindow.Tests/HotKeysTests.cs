@@ -84,7 +84,7 @@ namespace MainWindow.Tests
             }
         }
 
-        // Job 1.13: the manager disposed with its window (a log off) disposes its configured devices, so the keyboard
+        // The manager disposed with its window (a log off) disposes its configured devices, so the keyboard
         // no longer raises commands into it.
         [Test]
         public void ADisposedManagersKeyboardRaisesNoCommand()

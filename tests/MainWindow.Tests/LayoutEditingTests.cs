@@ -14,7 +14,7 @@ using NUnit.Framework;
 
 namespace MainWindow.Tests
 {
-    // Job 1.4 (edit a layout and save it): in the layout editing mode a drag of the selected cell's right edge button
+    // Edit a layout and save it: in the layout editing mode a drag of the selected cell's right edge button
     // (133 EditingModeSubstrate: a press names the edge, each move the distance) moves the spring between that cell
     // and its right neighbour (092 LayoutLinkedControls), and the copy of the layout that is saved keeps it.
     [TestFixture]

@@ -14,7 +14,7 @@ using NUnit.Framework;
 
 namespace Map.Tests
 {
-    // Job 1.10's first step, the map button: it stands over a video channel, which takes the mouse capture on a
+    // The first step to the maps, the map button: it stands over a video channel, which takes the mouse capture on a
     // press as VideoChannelElementsView does; the button traps the press, so the channel takes no capture and the
     // button gets the release and its click.
     [TestFixture]

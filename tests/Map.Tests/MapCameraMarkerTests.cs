@@ -84,7 +84,7 @@ namespace Map.Tests
             }
         }
 
-        // Job 1.10: in the client the camera markers' pictures come from its theme (098 Client.thm, whose ResourceManager
+        // In the client the camera markers' pictures come from its theme (098 Client.thm, whose ResourceManager
         // skin holds the Map.Entities.VideoCamera SVGs); a marker drawn from them has a size the pointer can grab.
         [Test]
         public void CameraMarkerTakesItsSizeFromTheClientTheme()
@@ -127,7 +127,7 @@ namespace Map.Tests
             }
         }
 
-        // Job 1.10: with the map in edit mode, a camera marker dragged by its picture moves on the plan (the press meets
+        // With the map in edit mode, a camera marker dragged by its picture moves on the plan (the press meets
         // the marker's billboard first and goes on along the chain to the marker, whose drag takes it).
         [Test]
         public void CameraMarkerDraggedInEditModeMovesOnThePlan()

@@ -21,7 +21,7 @@ using Norvivio.Bl.Maps;
 namespace Map.Tests
 {
     /// <summary>
-    /// Job 1.10: the geo map and the map with no image, opened on the client's map scene as the map view opens them
+    /// The geo map and the map with no image, opened on the client's map scene as the map view opens them
     /// (the surface set to the map, its providers started), with the client's theme.
     /// </summary>
     [TestFixture]

@@ -14,7 +14,7 @@ namespace Map.Tests
     [TestFixture]
     public class MapSelectorTests
     {
-        // Job 1.10: the map toolbar's selector is made at the window's start (046's MapToolbarExtender), before the
+        // The map toolbar's selector is made at the window's start (046's MapToolbarExtender), before the
         // manager loads the maps into its collection (SubstituteBy); the loaded maps then become the selector's tabs.
         [Test]
         public void MapsLoadedAfterTheSelectorIsMadeBecomeItsTabs()

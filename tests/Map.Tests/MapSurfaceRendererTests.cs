@@ -14,7 +14,7 @@ namespace Map.Tests
     [TestFixture]
     public class MapSurfaceRendererTests
     {
-        // 1.10 geo map: the providers' tiles carry a decoded bitmap (TileImage); the renderer draws them into its
+        // The geo map: the providers' tiles carry a decoded bitmap (TileImage); the renderer draws them into its
         // layer textures, cropping a tile whose image rectangle is part of it.
         [TestCase(0, 0, 256, 256)]
         [TestCase(10, 20, 100, 50)]

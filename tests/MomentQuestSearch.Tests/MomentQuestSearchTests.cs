@@ -24,7 +24,7 @@ using NUnit.Framework;
 namespace MomentQuestSearch.Tests
 {
     /// <summary>
-    /// The MomentQuest search (job 1.7): a zone or line criterion is drawn on the video through the client's MomentQuest
+    /// The MomentQuest search: a zone or line criterion is drawn on the video through the client's MomentQuest
     /// factory, and a query over an interval lists the fragments the VMDA service finds.
     /// </summary>
     public class MomentQuestSearchTests

@@ -36,7 +36,7 @@ using EScanMode = Norvivio.Bl.Archive.GetHistory2Request.Types.EScanMode;
 namespace NgpServer.Tests
 {
     /// <summary>
-    /// Jobs 1.5 (archive playback), 1.6 (search thumbnails) and 1.11 (export) over the stand-ins, logged in as the
+    /// Archive playback, search thumbnails and export over the stand-ins, logged in as the
     /// client logs in: the server's cameras have recorded the three hours before its start but for the half hour from
     /// two hours to an hour and a half before it, and since the start.
     /// </summary>
@@ -139,7 +139,7 @@ namespace NgpServer.Tests
             Assert.That(container.ResultsVideo.Select(r => r.Width).Single(), Is.EqualTo(0));
         }
 
-        /// <summary>Job 1.6: a viewport that 083's ArchiveImagesReceiver connects to the archive for a search thumbnail
+        /// <summary>A viewport that 083's ArchiveImagesReceiver connects to the archive for a search thumbnail
         /// gets its frame's texture set up with the texture's size, the size its copy (the thumbnail's picture) takes;
         /// with none told, the copy held no pixels and the thumbnails stayed white.</summary>
         [Test]

@@ -38,7 +38,7 @@ using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
 namespace NgpServer.Tests
 {
     /// <summary>
-    /// Jobs 1.6 (event search), 1.8 (alerts), 1.12 (bookmarks), the PTZ half of 1.13 and the recording state of the archive
+    /// Event search, alerts, bookmarks, PTZ and the recording state of the archive
     /// over the server stand-in, logged
     /// in as the client logs in: each camera's motion detector has triggered every twenty minutes of the three hours
     /// before the stand-in's start, at ten minutes past.
@@ -117,7 +117,7 @@ namespace NgpServer.Tests
             Assert.That(await search(Entrance, EEventType.Detector, _start.AddHours(-4), _start.AddMinutes(-190)), Is.Empty);
         }
 
-        /// <summary>The system journal's words filter (1.15) lists only the events whose text holds each word, each with its description.</summary>
+        /// <summary>The system journal's words filter lists only the events whose text holds each word, each with its description.</summary>
         [Test]
         public async Task AJournalSearchForWords_ListsTheEventsHoldingThem_EachWithItsDescription()
         {
@@ -342,7 +342,7 @@ namespace NgpServer.Tests
         }
 
         /// <summary>
-        /// The Boards layout's event board (1.9) comes to the client as its editor saves a board of all events, one empty query
+        /// The Boards layout's event board comes to the client as its editor saves a board of all events, one empty query
         /// (the any filter, which takes live events too): a board without queries took none while the client ran.
         /// </summary>
         [Test]

@@ -12,7 +12,7 @@ using DRAREREX.BusinessLayer.Model.Map;
 namespace NgpServer.Tests
 {
     /// <summary>
-    /// The maps of job 1.10 and the map providers page of 1.16 over the server stand-in, in the logged-in client of
+    /// The maps and the configuration's map providers page over the server stand-in, in the logged-in client of
     /// EventTests: its plan map (an image, the three cameras placed on it) beside a geo map and a map with no image, and its
     /// raster provider beside a tiles provider.
     /// </summary>

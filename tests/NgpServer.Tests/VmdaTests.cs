@@ -14,7 +14,7 @@ using TimeRange = DRAREREX.Framework.Utility.TimeRange;
 namespace NgpServer.Tests
 {
     /// <summary>
-    /// The MomentQuest search of job 1.7 over the server stand-in's VMDA service, as the client's archive search panel
+    /// The MomentQuest search over the server stand-in's VMDA service, as the client's archive search panel
     /// builds the query from the criterion drawn (073) and its MomentQuest processor (013) sends it: at each of the
     /// motion detector's triggerings a person crosses the frame from left to right or a vehicle drives down its middle.
     /// </summary>

@@ -31,7 +31,7 @@ namespace Reporting.Plugins.Tests
             DRAREREX.Localization.SharpShooterMultiLanguage.GetInstance(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Reporting.Plugins.Tests")).FullName);
         }
 
-        // 3.7 CustomerBehavior: outside a request (no user) the plug-in offers both heat-map reports, each at its
+        // CustomerBehavior: outside a request (no user) the plug-in offers both heat-map reports, each at its
         // query page, with its settings pages beside them.
         [Test]
         public void CustomerBehaviorPluginOffersItsHeatMapReports()
@@ -95,7 +95,7 @@ namespace Reporting.Plugins.Tests
             Assert.AreEqual("HeatMapReportErrorDataNotFound", validate(new AverageDetectorSample { Value = new byte[0] }, monday, monday, WeekDaysFilter.Workdays));
         }
 
-        // 3.7 IncidentManager: outside a request the plug-in offers both incident reports at its query pages and its
+        // IncidentManager: outside a request the plug-in offers both incident reports at its query pages and its
         // settings page.
         [Test]
         public void IncidentManagerPluginOffersItsReports()
@@ -149,7 +149,7 @@ namespace Reporting.Plugins.Tests
             }
         }
 
-        // 3.7 Common: the events chart is offered with the other common reports; its chosen tree nodes give the
+        // Common: the events chart is offered with the other common reports; its chosen tree nodes give the
         // scheduler each checked node's ancestors once (an event leaf "TYPE:ID|ACTION" gives its type and object).
         [Test]
         public void CommonEventsChartIsOfferedAndListsTheChosenNodesAncestors()

@@ -12,7 +12,7 @@ using NUnit.Framework;
 namespace Reporting.Web.Tests
 {
     /// <summary>
-    /// One test a job of the reporting site (3.1 - 3.6), each through the running site.
+    /// One test a task of the reporting site (log on, users and roles, mail and general settings, rules, schedules and tasks, the scheduler's keep-alive), each through the running site.
     /// </summary>
     [TestFixture]
     public class JobTests

@@ -34,7 +34,7 @@ namespace UiObjects.Tests
         }
 
         /// <summary>
-        /// Issue 52: under a comma-decimal culture the criteria still write their numbers with a point.
+        /// Under a comma-decimal culture the criteria still write their numbers with a point.
         /// </summary>
         [Test]
         public void CriterionNumbersKeepThePointUnderACommaCulture()

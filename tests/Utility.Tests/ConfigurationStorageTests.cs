@@ -32,7 +32,7 @@ namespace Utility.Tests
             Directory.Delete(_home, true);
         }
 
-        // Job 1.1: the client's start sets --full_screen on the cached UI options; the connection window's refresh of
+        // The client's start sets --full_screen on the cached UI options; the connection window's refresh of
         // the user settings keeps it while the stored copy is unchanged.
         [Test]
         public void RefreshKeepsTheCachedUIOptionsWhileTheStoredCopyIsUnchanged()
@@ -76,7 +76,7 @@ namespace Utility.Tests
             }
         }
 
-        // Job 1.11: a fresh user's export settings start in the default export folder the storage seeds, so the
+        // A fresh user's export settings start in the default export folder the storage seeds, so the
         // export dialog opens with a folder (was: empty, and the dialog's path check threw).
         [Test]
         public void AFreshUsersExportSettingsStartInTheDefaultExportFolder()

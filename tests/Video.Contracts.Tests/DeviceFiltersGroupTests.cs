@@ -4,7 +4,7 @@ using NUnit.Framework;
 
 namespace Video.Contracts.Tests
 {
-    // Job 1.9: the device groups of the event filters a board offers.
+    // The device groups of the event filters a board offers.
     public class DeviceFiltersGroupTests
     {
         [Test]

@@ -6,7 +6,7 @@ using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace Video.Contracts.Tests
 {
-    // Job 1.6: the found fragments of an archive event search.
+    // The found fragments of an archive event search.
     public class SearchFragmentTests
     {
         private static readonly DateTime Start = new DateTime(2020, 1, 1, 10, 0, 0);

@@ -26,7 +26,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.8/1.9 (alerts on the alarm board): the board lists the live alerts its filters match, and only those.
+    // Alerts on the alarm board: the board lists the live alerts its filters match, and only those.
     public class AlarmBoardTests
     {
         [Test]

@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.8: the alert panel's center button opens the hidden panel to its share of the window and hides it again;
+    // The alert panel's center button opens the hidden panel to its share of the window and hides it again;
     // the full-screen button gives it the whole window.
     public class AlertPanelStateTests
     {

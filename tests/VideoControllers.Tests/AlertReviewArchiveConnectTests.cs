@@ -18,7 +18,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.8, alert review (119 MonitorController). Reviewing an alert connects its channel to the archive at the alert time inside the review's update;
+    // Alert review (119 MonitorController). Reviewing an alert connects its channel to the archive at the alert time inside the review's update;
     // that connect must not start the delayed cancel of the operator's alert processing, which a plain archive
     // connect of a camera under the operator's review does start.
     public class AlertReviewArchiveConnectTests

@@ -13,7 +13,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.8: the alert panel's archive loading asks each camera's zone for the last day's alerts, six hours at a
+    // The alert panel's archive loading asks each camera's zone for the last day's alerts, six hours at a
     // time, and sorts them by their review severity; an adapter without a camera is not asked.
     public class ArchiveAlertLoadingTests
     {

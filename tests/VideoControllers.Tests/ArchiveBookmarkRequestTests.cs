@@ -13,7 +13,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.12: the archive panel's bookmark button (133 ArchiveTimeline, raised through 119 ArchiveController) reaches
+    // The archive panel's bookmark button (133 ArchiveTimeline, raised through 119 ArchiveController) reaches
     // 119 MonitorController, which opens the bookmark dialog of the selected camera's channel when it plays the archive.
     public class ArchiveBookmarkRequestTests
     {

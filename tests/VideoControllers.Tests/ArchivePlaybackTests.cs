@@ -20,7 +20,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.5: the archive panel's play control and timeline drive the archive model: play at 2x, pause, step a
+    // The archive panel's play control and timeline drive the archive model: play at 2x, pause, step a
     // frame, seek; a suspended controller resumes at the speed it paused.
     public class ArchivePlaybackTests
     {

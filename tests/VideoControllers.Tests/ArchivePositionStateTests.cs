@@ -23,7 +23,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.18 (REST GoArch, 046 ManagementApi) and 119 ControllerManager.SwitchArchiveFor put a channel into the state
+    // The REST API's GoArch (046 ManagementApi) and 119 ControllerManager.SwitchArchiveFor put a channel into the state
     // they name Splash and Loading before they set the archive position: the channel's state controller (133) enters
     // the archive and asks for its video.
     [TestFixture]

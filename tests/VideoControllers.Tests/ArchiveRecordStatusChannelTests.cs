@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.5: the archive model's record status (a time with no recording) reaches 119 MonitorController, which hands
+    // The archive model's record status (a time with no recording) reaches 119 MonitorController, which hands
     // it to the channel playing that viewport's archive, whose frame then shows its 'no archive' state.
     public class ArchiveRecordStatusChannelTests
     {

@@ -12,7 +12,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Archive mode (the way to job 1.12's bookmarks): the started archive controller gives the archive panel's timeline
+    // Archive mode (the way to the bookmarks): the started archive controller gives the archive panel's timeline
     // its selection strategy, which the timeline reads as soon as it is shown.
     public class ArchiveTimelineSelectionTests
     {

@@ -14,7 +14,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.13: a rectangle drawn on a live PTZ channel asks its camera to zoom to that area, given as fractions
+    // A rectangle drawn on a live PTZ channel asks its camera to zoom to that area, given as fractions
     // of the picture; a rectangle under 20 pixels asks nothing.
     public class AreaZoomTests
     {

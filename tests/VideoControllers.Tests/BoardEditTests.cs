@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9: a board's editor cancel goes back to the last applied settings; apply makes the edit the new baseline.
+    // A board's editor cancel goes back to the last applied settings; apply makes the edit the new baseline.
     public class BoardEditTests
     {
         [Test]

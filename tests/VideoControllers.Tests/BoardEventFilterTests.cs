@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9: an event board's archive-integrity filter has no subject: it takes events of its state from any
+    // An event board's archive-integrity filter has no subject: it takes events of its state from any
     // storage, and no others. A filter named after an object keeps that name.
     public class BoardEventFilterTests
     {

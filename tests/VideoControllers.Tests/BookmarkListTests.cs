@@ -17,7 +17,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.12 (the list): bookmarks the server announces fill the monitor's bookmark list, newest first, a page at a
+    // The bookmark list: bookmarks the server announces fill the monitor's bookmark list, newest first, a page at a
     // time, and the page parameters tell the total.
     public class BookmarkListTests
     {

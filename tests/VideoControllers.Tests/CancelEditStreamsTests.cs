@@ -26,7 +26,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Jobs 1.4 and 1.3: editing cancelled after the layout menu's FreeAllCells lays the kept layout out again in channels
+    // Editing cancelled after the layout menu's FreeAllCells lays the kept layout out again in channels
     // made anew (no edited cell still showed its cameras); the monitor controller (119 SwitchOffEditingMode) asked for
     // no stream for them, as ApplyLayout does, so they stayed black.
     [TestFixture]

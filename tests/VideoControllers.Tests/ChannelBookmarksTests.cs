@@ -27,7 +27,7 @@ using Bookmark = Norvivio.Bl.Bookmarks.Bookmark;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.12 (list, delete): the channel's bookmark controller (133 BookmarkController, now made by the channel) puts a
+    // Bookmark list and delete: the channel's bookmark controller (133 BookmarkController, now made by the channel) puts a
     // bookmark the observer (017) announces for the channel's camera at the archive time it plays into the channel's
     // video data, from which its card is drawn, and takes it out again when its removal is announced.
     public class ChannelBookmarksTests
@@ -82,7 +82,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.12 (delete): a press on the remove dialog's Delete button (133 RemoveBookmarkDialog, a BaseContextDialog)
+        // Bookmark delete: a press on the remove dialog's Delete button (133 RemoveBookmarkDialog, a BaseContextDialog)
         // does not close it as a click away while the window is away from the screen's corner: the global mouse location
         // is on the screen, the dialog's bounds in its root pane.
         [Test]

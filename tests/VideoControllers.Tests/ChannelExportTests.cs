@@ -23,7 +23,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.11: the export button of a live channel asks the monitor's export executor for its camera's export, which
+    // The export button of a live channel asks the monitor's export executor for its camera's export, which
     // opens the export dialog with a live request for the channel's moment.
     public class ChannelExportTests
     {
@@ -53,7 +53,7 @@ namespace VideoControllers.Tests
             executor.Dispose();
         }
 
-        // Job 1.11: the Export of the archive panel's timeline (133 ArchiveTimeline's ExportToFileRequest, to which the
+        // The Export of the archive panel's timeline (133 ArchiveTimeline's ExportToFileRequest, to which the
         // executor subscribes) opens the export dialog for the panel's selection with the archive channel's camera and
         // archives.
         [Test]
@@ -125,7 +125,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.11: the export panel, a widget visible as it is made, starts hidden under its controller, so the first
+        // The export panel, a widget visible as it is made, starts hidden under its controller, so the first
         // export opens it at its PanelHeight (119 ArchiveActionPanelController.TryOpenPanel sizes only a hidden panel);
         // left visible it stayed 0 px high, its progress and open-folder button unseen.
         [Test]

@@ -11,7 +11,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.14: the monitor hands a live channel its camera's microphones; with one the channel's sound control shows,
+    // The monitor hands a live channel its camera's microphones; with one the channel's sound control shows,
     // and switching the sound on (unmuting the control) selects that microphone, which the monitor's audio switcher
     // connects. A camera without a microphone shows no sound control.
     public class ChannelSoundTests

@@ -49,7 +49,7 @@ using DRAREREX.Framework.UI.GraphicControls.Timeline.Archive;
 
 namespace VideoControllers.Tests
 {
-    // Jobs 1.8 and 1.9: the client's theme (098 Client.thm) sizes the button that opens the alert panel (046
+    // The client's theme (098 Client.thm) sizes the button that opens the alert panel (046
     // AlertPanelExtender's centre button) and gives the event and status boards their row heights; without these
     // skins the button and every board row are laid out with no size and nothing of them is drawn.
     public class ClientThemeTests
@@ -95,7 +95,7 @@ namespace VideoControllers.Tests
             Assert.That(statusBoard.Style.TextModeElementHeight, Is.GreaterThan(0));
         }
 
-        // Job 1.9: the status board's host tile in its default image mode (034 HostStatusViewImage) has its big host button
+        // The status board's host tile in its default image mode (034 HostStatusViewImage) has its big host button
         // (133 BigHostStatusButton; its renderer draws nothing without a style) and readable labels for the values and
         // the host's name; without these skins only the name showed, in the label's own black.
         [Test]
@@ -117,7 +117,7 @@ namespace VideoControllers.Tests
             Assert.That(name.Style.FontParams.Color, Is.Not.EqualTo(Color.Black));
         }
 
-        // Jobs 1.3 and 1.5: a channel's overlay (133 VideoChannelElementsView, VideoSourceStatus, 003
+        // A channel's overlay (133 VideoChannelElementsView, VideoSourceStatus, 003
         // HorizontalTimelineRenderer) takes its size, colours and style only from the theme; without these skins the
         // title is drawn with no colour, the top-panel buttons with no size, the time box, status label and logos not
         // at all, and the timeline throws on every frame for want of a font.
@@ -170,7 +170,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Jobs 1.3 and 1.5: the substrate's video-state switchers (133 BaseCustomSubstrate) stand in the column it keeps
+        // The substrate's video-state switchers (133 BaseCustomSubstrate) stand in the column it keeps
         // beside the selected channel (ToolbarButtonsWidth); 034's ChannelContainer puts the channel in front of the
         // substrate, so a switcher wider than the column lies under the channel and its Archive button takes no click.
         [Test]
@@ -197,7 +197,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.5: a channel's archive timeline (133 HorizontalTimeline) shows its play, pause, speed, frame, fragment and
+        // A channel's archive timeline (133 HorizontalTimeline) shows its play, pause, speed, frame, fragment and
         // time-span buttons and its cursor background only as the theme sizes them; without their skins the buttons have
         // no size and the archive can't be played, paused or stepped from the channel.
         [Test]
@@ -220,7 +220,7 @@ namespace VideoControllers.Tests
             Assert.That(cursor.Image, Is.Not.Null);
         }
 
-        // Job 1.3: the channel title's camera button opens the channel's menu (034 VideoMonitorView's context menu, its
+        // The channel title's camera button opens the channel's menu (034 VideoMonitorView's context menu, its
         // items from 133's menu builders); the menu takes its item heights only from the theme and throws on opening
         // without them, and the menu's slider takes the font of its item's label style.
         [Test]
@@ -238,7 +238,7 @@ namespace VideoControllers.Tests
             Assert.That(item.SimpleButtonStyle.NormalLabelStyle?.FontParams?.Font, Is.Not.Null);
         }
 
-        // Job 1.4: in the layout editing mode the selected cell's substrate (133 EditingModeSubstrate) has edge and
+        // In the layout editing mode the selected cell's substrate (133 EditingModeSubstrate) has edge and
         // corner buttons, sized by the theme, over its swap area; a press on the right edge button reaches that
         // button (whose drag resizes the cell), not the swap area under it (whose press drags the camera away).
         [Test]
@@ -256,7 +256,7 @@ namespace VideoControllers.Tests
             Assert.That(pressed.Tag, Is.EqualTo(CellFixingDirection.Right));
         }
 
-        // Job 1.4: the object tree in the left side toolbar opens with the layouts tab's tree toggle (046 LayoutPanel), which
+        // The object tree in the left side toolbar opens with the layouts tab's tree toggle (046 LayoutPanel), which
         // 133's SimpleToggleButton sizes to its skin's ToggleImageSize alone; a host's cameras open with its tree item's
         // expand button (133 TreeItem), drawn from the theme's TreeView.Expand images. Without them both have no size,
         // so neither the tree nor any camera in it can be reached.
@@ -275,7 +275,7 @@ namespace VideoControllers.Tests
             Assert.That(expand.Size.Height, Is.GreaterThan(0));
         }
 
-        // Job 1.8: the alert review's escalate button opens 133 AlertEscalateDialog (a BaseDialog); its Apply and Cancel
+        // The alert review's escalate button opens 133 AlertEscalateDialog (a BaseDialog); its Apply and Cancel
         // buttons take their size from the dialog button skin and its caption close button from its skin's image, so
         // without these skins the dialog can be neither applied nor closed.
         [Test]
@@ -293,7 +293,7 @@ namespace VideoControllers.Tests
             Assert.That(close.SimpleButtonStyle.NormalBackgroundImage, Is.Not.Null);
         }
 
-        // Job 1.8: a channel with an alert left for review shows the alert's archive in its preview (133 AlertPreview's
+        // A channel with an alert left for review shows the alert's archive in its preview (133 AlertPreview's
         // bordered frame); its video data has an empty tracking set (119 AlertPreviewFiller binds no VMDA source), so 003's
         // frame renderer makes its tracking drawer from the frame style's detector-object images, which only the theme gives; without
         // them every frame of the preview threw and the channel was not drawn.
@@ -340,7 +340,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Jobs 1.5, 1.11 and 1.12: the right side toolbar's archive panel (133 ArchivePanel) stacks its play control, the
+        // The right side toolbar's archive panel (133 ArchivePanel) stacks its play control, the
         // events register's caption and the timeline; the play control, its buttons and the caption take their sizes only
         // from the theme, so without these skins they are laid out with no height and the panel shows blank.
         [Test]
@@ -365,7 +365,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.6: the fragment search's rules (133 RulesView, ArchiveSearchRulesView) are added from their add button,
+        // The fragment search's rules (133 RulesView, ArchiveSearchRulesView) are added from their add button,
         // drawn from the theme's Rules.Empty2 images; without them it has no size and no rule can be added.
         [Test]
         public void ClientThemeSizesTheSearchRulesAddButton()
@@ -375,7 +375,7 @@ namespace VideoControllers.Tests
             Assert.That(rules.MinimumSize, Is.EqualTo(new Size(24, 24)));
         }
 
-        // Job 1.8: the escalate dialog (133 AlertEscalateDialog) lays its role and priority combo boxes out at their
+        // The escalate dialog (133 AlertEscalateDialog) lays its role and priority combo boxes out at their
         // preferred size, taken from the box and drop-down button images; their lists draw on the list background with
         // the item images; the dialog's skin keeps it as wide as its Apply and Cancel buttons, which otherwise stick out
         // of it, where a click closes the dialog as cancelled.
@@ -416,7 +416,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.6: a severity that shows the event search rule's Comment box (133 EventPropertyView) leaves its Severity and
+        // A severity that shows the event search rule's Comment box (133 EventPropertyView) leaves its Severity and
         // Initiators lists as high as their boxes: a combo (133 BaseCombo) takes its height from its box and button, so
         // the rule grows instead of squeezing the lists to nothing.
         [Test]
@@ -443,7 +443,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.11: the export dialog (133 ExportNotesDialog) picks an interval with its period's calendar and confirm
+        // The export dialog (133 ExportNotesDialog) picks an interval with its period's calendar and confirm
         // buttons and time edits (a text box between spin buttons, sized from their images), its format combo is laid
         // out at its images' size, and its skin keeps it as wide as its Print, Export and Cancel buttons.
         [Test]
@@ -488,7 +488,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Jobs 1.5 and 1.11: the date/time picker (133 ArchivePositionSelectorDialog, opened by the export dialog's
+        // The date/time picker (133 ArchivePositionSelectorDialog, opened by the export dialog's
         // calendar buttons and by the archive panel's date) has its background only from its skin, and its time picker's
         // hour, minute and second fields (133 Picker) their size, text place and up/down button's images, and its AM/PM
         // button its image; without them the dialog was drawn without a background and each field at 0x0.
@@ -525,7 +525,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.13: the right side toolbar's strip (133 RightSideButtonsPanel, 18 px wide) holds the PTZ, archive and
+        // The right side toolbar's strip (133 RightSideButtonsPanel, 18 px wide) holds the PTZ, archive and
         // event tabs with turned text; they take their size from their skins, without which the PTZ tab that opens and
         // closes the telemetry panel has no size and can't be clicked.
         [Test]
@@ -540,7 +540,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Jobs 1.11 and 1.12: the archive panel's timeline (133 ArchiveTimeline) and its time scale draw only from their
+        // The archive panel's timeline (133 ArchiveTimeline) and its time scale draw only from their
         // skins' styles (their renderers take every image from them and draw nothing without), the events register's
         // list takes its row images from the panel's style, and the more-action button and the bookmark and export
         // buttons it opens take their size only from the theme; the scale spans the timeline's height.
@@ -580,7 +580,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.13: the selected PTZ camera's in-picture switcher turns mouse PTZ on (119 VideoFramePTZController
+        // The selected PTZ camera's in-picture switcher turns mouse PTZ on (119 VideoFramePTZController
         // subscribes to the frame's mouse only while it is checked), the position cross shows a drag's direction and
         // reads its CrossResourceSet on every mouse down, the zoom control takes its normal image's size, and the
         // strip's archive-max button sits in the 18 px strip; without their skins they have no size or no images.
@@ -603,7 +603,7 @@ namespace VideoControllers.Tests
             Assert.DoesNotThrow(() => position.ShowDirection(PointF.Empty));
         }
 
-        // Job 1.13: the area zoom's rectangle (the PTZ area zoom of 046 AreaZoomExtender, the channel's digital area zoom)
+        // The area zoom's rectangle (the PTZ area zoom of 046 AreaZoomExtender, the channel's digital area zoom)
         // is drawn by 003 AreaZoomViewRenderer in its view's style's colours, which only the theme gives.
         [Test]
         public void ClientThemeStylesTheAreaZoomViews()
@@ -619,7 +619,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.13: the telemetry panel's continuous joystick and levers (133 AbstractPseudo3DControl) take their size,
+        // The telemetry panel's continuous joystick and levers (133 AbstractPseudo3DControl) take their size,
         // normal image and slice images (a component folder of the theme's resources) only from their skins, and the
         // levers panel its height; without them the joystick and levers have no size and can't be dragged.
         [Test]
@@ -642,7 +642,7 @@ namespace VideoControllers.Tests
             Assert.That(levers.Height, Is.GreaterThanOrEqualTo(lever.Height));
         }
 
-        // Job 1.12: a bookmark's card on the channel (133 BookmarkView) is placed by its style's margins, which only the
+        // A bookmark's card on the channel (133 BookmarkView) is placed by its style's margins, which only the
         // theme gives (without them placing a new bookmark's card threw, before the observer sent it to the server), and
         // the remove dialog reads its warning image's name from the theme when its skin is applied.
         [Test]
@@ -671,7 +671,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.11: the top panel's export and notification panels (046 TopPanelExtender; 119 ArchiveActionPanelController
+        // The top panel's export and notification panels (046 TopPanelExtender; 119 ArchiveActionPanelController
         // and NotificationPanelManager open them at their PanelHeight) take their height only from their skins; without
         // them an export's result and an export refused for an empty interval open a panel 0 px high.
         [Test]
@@ -699,7 +699,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.4: in the layout menu's delete mode each layout of the top panel's layouts tab shows its delete button
+        // In the layout menu's delete mode each layout of the top panel's layouts tab shows its delete button
         // (133 LayoutThumbnail, GlobalConsts.CLOSE_BUTTON_SKIN_ID), which takes its picture only from its skin; without
         // it the button drew nothing and no layout could be deleted.
         [Test]

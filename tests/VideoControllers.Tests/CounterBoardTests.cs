@@ -7,7 +7,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9: a counter board counts events in day slots; an event on a slot boundary belongs to the earlier slot.
+    // A counter board counts events in day slots; an event on a slot boundary belongs to the earlier slot.
     // Month points a factor apart stay that far apart across a new year.
     public class CounterBoardTests
     {

@@ -14,7 +14,7 @@ using static Norvivio.Bl.Events.AlertState.Types;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.8: the control desk's resolution buttons resolve the alert of the selected channel under review with the
+    // The control desk's resolution buttons resolve the alert of the selected channel under review with the
     // severity the alert toolbar's buttons give (alarm, warning, false); a channel not under review is left alone.
     public class DeskAlertResolutionTests
     {

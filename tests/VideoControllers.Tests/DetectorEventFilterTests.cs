@@ -10,7 +10,7 @@ using AlertState = Norvivio.Bl.Events.DetectorEvent.Types.AlertState;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9: an event board's detector filter takes its detector's events of its state; a filter for a
+    // An event board's detector filter takes its detector's events of its state; a filter for a
     // signal that began also takes a user-specified event, and no other state.
     public class DetectorEventFilterTests
     {

@@ -12,7 +12,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.6: an archive search for detector events reads the triggerings its track has loaded and then finishes
+    // An archive search for detector events reads the triggerings its track has loaded and then finishes
     // (the search panel's button goes back from Stop to Search), as the other searches do.
     public class DetectorEventSearchTests
     {
@@ -51,7 +51,7 @@ namespace VideoControllers.Tests
             }
         }
 
-        // Job 1.6: Clear in the search results keeps the favourite events in the track's cache and drops the rest.
+        // Clear in the search results keeps the favourite events in the track's cache and drops the rest.
         [Test]
         public void ClearingTheResultsKeepsTheFavouritesInTheTrack()
         {

@@ -21,7 +21,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.4: a camera dragged from the object tree is dropped on an empty cell of the layout being edited. The cell's
+    // A camera dragged from the object tree is dropped on an empty cell of the layout being edited. The cell's
     // channel (133 VideoChannel) lets its view take drops and the focus from the start; an empty cell's access (none)
     // never differs from the initial one, so the access setter alone left its view neither a drop target nor selectable.
     [TestFixture]

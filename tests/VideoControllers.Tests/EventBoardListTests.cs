@@ -13,7 +13,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9: an event board given a new list shows exactly that list; the tiles of events no longer in it go,
+    // An event board given a new list shows exactly that list; the tiles of events no longer in it go,
     // and are disposed.
     public class EventBoardListTests
     {

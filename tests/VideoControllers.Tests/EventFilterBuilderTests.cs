@@ -11,7 +11,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9: an event board's filter tree has one group per camera and access-control device of each root;
+    // An event board's filter tree has one group per camera and access-control device of each root;
     // a camera that has no configuration yet gets none, and a rebuild that is cancelled gives nothing.
     public class EventFilterBuilderTests
     {

@@ -28,7 +28,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.6: the selected channel's search request (its substrate's search button, through SetSearchMode) puts it
+    // The selected channel's search request (its substrate's search button, through SetSearchMode) puts it
     // into fragment search: the search panel and results take the channel's archive toolbar, the archive controller
     // starts the fragment search and the search controller gets the channel; the channel leaving its state ends it.
     public class FragmentSearchModeTests

@@ -25,7 +25,7 @@ using DragEventArgs = DRAREREX.Framework.UI.Contracts.GraphicControls.DragEventA
 
 namespace VideoControllers.Tests
 {
-    // Job 1.4: a cell freed in the layout (the channel menu's Free cell, the layout menu's FreeAllCells: 034
+    // A cell freed in the layout (the channel menu's Free cell, the layout menu's FreeAllCells: 034
     // ChannelContainer asks to replace its camera by the empty one) is saved empty. The cell kept the name of the
     // camera it held (131 Cell keeps it for an empty adapter), so Save wrote that camera back into it.
     [TestFixture]

@@ -16,7 +16,7 @@ using IHost = garvito.ngp.BusinessLayer.IHost;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.9 (status board): a host's status comes from its connected domain's statistics; a host no domain lists has none.
+    // Status board: a host's status comes from its connected domain's statistics; a host no domain lists has none.
     public class GlobalHostStatusTests
     {
         [Test]

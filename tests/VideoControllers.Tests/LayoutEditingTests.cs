@@ -12,7 +12,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.4 (edit a layout), as the monitor controller edits one with its layout transformer: editing rings the
+    // Edit a layout, as the monitor controller edits one with its layout transformer: editing rings the
     // layout with empty cells, a camera put into one of them rings that cell too and stays as a new cell when editing ends, a cell whose camera
     // is cleared goes with its emptied column, and new cell bounds (a cell fixed over its neighbour) resize the cells.
     public class LayoutEditingTests

@@ -12,7 +12,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.4 (slideshow): the monitor pages through the slideshow's layouts; one whose layouts are all gone
+    // Slideshow: the monitor pages through the slideshow's layouts; one whose layouts are all gone
     // switches to none, and the monitor goes on.
     public class LayoutSlideshowTests
     {

@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job: the notification bar lists the client's error messages; high-priority ones stay last and a repeat is merged.
+    // The notification bar lists the client's error messages; high-priority ones stay last and a repeat is merged.
     public class NotificationPanelTests
     {
         [Test]

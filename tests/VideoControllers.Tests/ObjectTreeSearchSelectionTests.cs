@@ -12,7 +12,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.6 (the cameras searched): in search mode a camera checked in the object tree joins the cameras the archive
+    // The cameras searched: in search mode a camera checked in the object tree joins the cameras the archive
     // search covers and an unchecked one leaves them; outside search the check is the camera's favorite button.
     public class ObjectTreeSearchSelectionTests
     {

@@ -17,7 +17,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job 1.11: a quick export (no dialog) of a channel's interval queues it on the export panel with a file in the
+    // A quick export (no dialog) of a channel's interval queues it on the export panel with a file in the
     // quick-export folder named after the camera, its local start and the duration; an empty interval of a video
     // format becomes a ten-minute clip named without a duration.
     public class QuickExportTests

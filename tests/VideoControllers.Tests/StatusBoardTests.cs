@@ -22,7 +22,7 @@ using NUnit.Framework;
 
 namespace VideoControllers.Tests
 {
-    // Job: the status board shows the servers chosen in its editor; the editor's filter text adds the matching ones.
+    // The status board shows the servers chosen in its editor; the editor's filter text adds the matching ones.
     public class StatusBoardTests
     {
         [Test]

@@ -13,7 +13,7 @@ using NUnit.Framework;
 namespace VideoControls.Tests
 {
     /// <summary>
-    /// Job 1.8 (alerts): the alerts 119's AlertPanelController binds appear in the main window's alert panel,
+    /// Alerts: the alerts 119's AlertPanelController binds appear in the main window's alert panel,
     /// which counts them, tells whether one still wants a reaction and reports the one clicked.
     /// </summary>
     [TestFixture]

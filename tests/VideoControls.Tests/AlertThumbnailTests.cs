@@ -14,7 +14,7 @@ using NUnit.Framework;
 namespace VideoControls.Tests
 {
     /// <summary>
-    /// Job 1.8 (alerts): the alert panel shows each alert as a thumbnail (119's ThumbnailBuilder makes it), its
+    /// Alerts: the alert panel shows each alert as a thumbnail (119's ThumbnailBuilder makes it), its
     /// video frame inside the thumbnail.
     /// </summary>
     [TestFixture]

@@ -12,7 +12,7 @@ using NUnit.Framework;
 namespace VideoControls.Tests
 {
     /// <summary>
-    /// Job 1.8 (alerts): how a channel's alert button and processing panel look for its zone, by the
+    /// Alerts: how a channel's alert button and processing panel look for its zone, by the
     /// operator's alert right and the zone's alerts (034 VideoChannelAppearanceTuner).
     /// </summary>
     [TestFixture]

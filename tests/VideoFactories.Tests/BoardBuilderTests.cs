@@ -8,7 +8,7 @@ using NUnit.Framework;
 
 namespace VideoFactories.Tests
 {
-    // Job 1.9 (boards): a board added to a layout by its kind, or loaded with its saved settings, goes to the builder of that kind.
+    // Boards: a board added to a layout by its kind, or loaded with its saved settings, goes to the builder of that kind.
     public class BoardBuilderTests
     {
         [Test]

@@ -8,7 +8,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: which frame a seek or a frame step in archive playback asks the engine for.</summary>
+    /// <summary>Which frame a seek or a frame step in archive playback asks the engine for.</summary>
     public class ArchiveIterationTests
     {
         private class Iterator : IArchiveIterator

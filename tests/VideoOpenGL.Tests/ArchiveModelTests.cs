@@ -23,7 +23,7 @@ using AlertState = Norvivio.Bl.Events.AlertState;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Jobs 1.5 and 1.6: the archive model's tracks of several viewports and the found events of a search.</summary>
+    /// <summary>The archive model's tracks of several viewports and the found events of a search.</summary>
     public class ArchiveModelTests
     {
         private Mock<IVideoMonitorModelProxy> _videoModel;

@@ -13,7 +13,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: the frame shows its 'no archive' state only while its video data is in archive mode; the archive
+    /// <summary>The frame shows its 'no archive' state only while its video data is in archive mode; the archive
     /// panel's playback (083 ArchiveModel) connects the viewport through the multi-archive path.</summary>
     public class ArchivePlaybackModeTests
     {

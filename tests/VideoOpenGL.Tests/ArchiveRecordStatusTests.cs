@@ -17,7 +17,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: a time outside the recorded intervals shows the channel's 'no archive' state: an archive
+    /// <summary>A time outside the recorded intervals shows the channel's 'no archive' state: an archive
     /// viewport's update with no frame at the position reports its record absent to the channels.</summary>
     public class ArchiveRecordStatusTests
     {

@@ -16,7 +16,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: a channel switched to archive by its timeline or mode button hands no track parameters; its
+    /// <summary>A channel switched to archive by its timeline or mode button hands no track parameters; its
     /// viewport still gets its track, with the timeline's data parts (the alerts among them).</summary>
     public class ArchiveViewportTrackTests
     {

@@ -11,7 +11,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.11: a snapshot exported from a channel is written to the chosen file.</summary>
+    /// <summary>A snapshot exported from a channel is written to the chosen file.</summary>
     public class ExportTests
     {
         [Test]

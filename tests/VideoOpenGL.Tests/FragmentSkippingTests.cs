@@ -7,7 +7,7 @@ using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: where archive playback seeks when the user skips to the next fragment while paused.</summary>
+    /// <summary>Where archive playback seeks when the user skips to the next fragment while paused.</summary>
     public class FragmentSkippingTests
     {
         private static readonly DateTime Begin = new DateTime(2026, 1, 1, 12, 0, 0);

@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.6: which person-attribute events a track search keeps for its query.</summary>
+    /// <summary>Which person-attribute events a track search keeps for its query.</summary>
     public class PARFilterTests
     {
         private class Processor : PARAsyncProcessor

@@ -17,7 +17,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: "previous fragment" inside a record whose loaded part begins after the record does asks for the
+    /// <summary>"previous fragment" inside a record whose loaded part begins after the record does asks for the
     /// earlier archive data, and once it is loaded finds the record's own beginning (not the loaded part's edge).</summary>
     public class PreviousFragmentTests
     {

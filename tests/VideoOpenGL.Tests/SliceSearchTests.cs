@@ -14,7 +14,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.6: the archive slice search marks a point every interval, at most the asked count, where there is a recording.</summary>
+    /// <summary>The archive slice search marks a point every interval, at most the asked count, where there is a recording.</summary>
     public class SliceSearchTests
     {
         [Test]

@@ -6,7 +6,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.9: the state a status board shows for a server from the status the server sends.</summary>
+    /// <summary>The state a status board shows for a server from the status the server sends.</summary>
     public class StatusBoardHostTests
     {
         private static HostStatusInfoPresenter present(bool isRealData, bool isAbsent, bool isActive, int cpu = 0, int net = 0) =>

@@ -12,7 +12,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: which alert segments the archive timeline shows under the operator's event filter.</summary>
+    /// <summary>Which alert segments the archive timeline shows under the operator's event filter.</summary>
     public class TimelineFilterTests
     {
         private static readonly ICameraAdapter Camera = Mock.Of<ICameraAdapter>(camera => camera.DisplayId == "1");
@@ -43,7 +43,7 @@ namespace VideoOpenGL.Tests
             Assert.That(filter.ShouldAlertEventBeDisplayed(record), Is.True);
         }
 
-        /// <summary>Job 1.6: an archive search for the operator's alarms finds them and no other alert.</summary>
+        /// <summary>An archive search for the operator's alarms finds them and no other alert.</summary>
         [Test]
         public void ASearchFindsOnlyTheAlertsOfItsClassAndInitiator()
         {
@@ -58,7 +58,7 @@ namespace VideoOpenGL.Tests
             Assert.That(search.ShouldAlertEventBeDisplayed(segment(SegmentType.WithArchiveRecord, null)), Is.False);
         }
 
-        /// <summary>Job 1.6: a search for a ray's alerts passes over an operator's flag, which has no alert.</summary>
+        /// <summary>A search for a ray's alerts passes over an operator's flag, which has no alert.</summary>
         [Test]
         public void ARaySearchPassesOverAFlagWithoutAnAlert()
         {

@@ -7,7 +7,7 @@ using NUnit.Framework;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Job 1.5: a fragment move waiting for track data is dropped by the next move and ends when it completes.</summary>
+    /// <summary>A fragment move waiting for track data is dropped by the next move and ends when it completes.</summary>
     public class UncompletedCommandStrategyTests
     {
         private class PendingMove : IUncompletedCommand

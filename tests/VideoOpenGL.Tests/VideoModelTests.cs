@@ -19,7 +19,7 @@ using SeekPosition = garvito.ngp.BusinessLayer.SeekPosition;
 
 namespace VideoOpenGL.Tests
 {
-    /// <summary>Jobs 1.3 and 1.5: the video model connects a channel's viewport to its camera live, and archive playback
+    /// <summary>The video model connects a channel's viewport to its camera live, and archive playback
     /// commands reach the viewport's archive connection.</summary>
     public class VideoModelTests
     {

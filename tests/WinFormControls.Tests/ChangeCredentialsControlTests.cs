@@ -7,7 +7,7 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// Job 1.2 (change password; also the change-credentials pages of the backup and licence
+    /// Change password (also the change-credentials pages of the backup and licence
     /// tools): the new password must be typed twice alike.
     /// </summary>
     [TestFixture]

@@ -6,7 +6,7 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// The date picker's calendar (job 1.11's export periods, 133 DateTimeSelectorDialog) turns its visual style off as
+    /// The date picker's calendar (for the export periods, 133 DateTimeSelectorDialog) turns its visual style off as
     /// its window is made, through uxtheme.dll's SetWindowTheme (under Mono the stand-in built beside 053).
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]

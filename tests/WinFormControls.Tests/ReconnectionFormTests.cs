@@ -13,7 +13,7 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// Job 1.2: the form the client shows while it reconnects to the server.
+    /// The form the client shows while it reconnects to the server.
     /// </summary>
     [TestFixture]
     public class ReconnectionFormTests

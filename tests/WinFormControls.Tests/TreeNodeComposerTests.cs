@@ -11,7 +11,7 @@ using NUnit.Framework;
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// Job 1.16 (configuration tabs): the tabs' trees are built from the change sets of the root
+    /// Configuration tabs: the tabs' trees are built from the change sets of the root
     /// configurable object, each set carrying the children of one parent.
     /// </summary>
     [TestFixture]
