@@ -32,7 +32,7 @@ namespace Contracts.Tests
         [Test]
         public void DetectorEventRoundTripsThroughItsPartialFiles()
         {
-            // Details (DetectorEvent.4.cs), ListedItemDetectedInfo (DetectorEvent.2.cs) and the generated rest.
+            // Details (DetectorEvent.Details.cs), ListedItemDetectedInfo (DetectorEvent.ListedItemDetectedInfo.cs) and the generated rest.
             var sent = new DetectorEvent { Guid = "e1", Timestamp = "20240301T140509.120000", EventType = "listed" };
             sent.Details.Add(new DetectorEvent.Types.Details
             {

@@ -1,289 +1,343 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
+using System.Reactive.Linq;
+using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 
-using DRAREREX.Framework.BaseUtils.Logging;
 using DRAREREX.Framework.Utility;
+using DependencyInjector = DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.Framework.BaseUtils.Logging;
 
 namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer {
-
 	/// <summary>
-	/// Represents an array that pinned.
-	/// Memory pinning is required when array created in native code, but will be processed in managed code.
-	/// 
-	/// Returned array is <see cref="Array"/>
+	/// Corba monitors container.
+	/// The Dispose must be called to clean up all allocated memory.
 	/// </summary>
-	/// <typeparam name="T"></typeparam>
-	internal sealed class PinnedArray<T> : IDisposable where T : struct {
-		GCHandle _handle;
-		public T[] Array { get; private set; }
+	public class MonitorContainer : IMonitorContainer
+    {
+		/// <summary>
+		/// Area-overlap ratio sent to the native time compressor together with the track timing
+		/// settings below.
+		/// </summary>
+		const float AREA_INTERSECT = 0.6f;
+		public const int APP_DATA_BUFFER_LENGTH = 1048576;
+		/// <summary>
+		/// Results may exceed one per viewport because rendering runs asynchronously; 256 is the
+		/// hard cap for each result buffer.
+		/// </summary>
+		const int MAX_APP_DATA_RESULTS = 256; //обычно 1, но может иногда несколько из-за асинхронности
+		const int MAX_TEXT_RESULTS    = 256; //обычно до 4, иногда n
+		const int MAX_VIDEO_RESULTS   = 256; //до 64, иногда больше
+
+		static readonly ILogger Log = DRAREREX.Framework.BaseUtils.Logging.Log.WithContext<MonitorContainer>();
+
+		private IMonitor _monitor;
+		private ICorbaRoot _corbaRoot;
+		private bool _disposed = false;
+
+		private RenderingResults<SVideoRenderingResults> _resultsVideo;
+		private RenderingResults<SAppDataRenderingResults> _resultsAppData;
+		private RenderingResults<STextRenderingResults> _resultsText;
 
 		/// <summary>
-		/// The length arrives as a native-sized integer and is narrowed to int, so lengths above
-		/// int.MaxValue wrap around.
+		/// Thread-safe pool of available viewport IDs.
+		/// Ensures each slot gets a unique ID at any point in time.
 		/// </summary>
-		public IntPtr CreateArray(IntPtr length) {
-			return createArray((int)length);
+		private readonly FreeNgpViewportIdPool _viewportIdPool;
+
+		private static readonly TimeSpan TIME_DIFF_BETWEEN_TRACKS = TimeSpan.FromSeconds(0); // time difference between two adjacent video tracks
+		private static readonly TimeSpan SEARCHING_TIME_INTERVAL = TimeSpan.FromSeconds(120); //size of time interval in which we are looking for the tracks
+		private static readonly TimeSpan TIME_STEP = TimeSpan.FromMilliseconds(500);
+
+		public RenderingResults<SVideoRenderingResults> ResultsVideo {
+            get { return _resultsVideo; }
+        }
+
+        public RenderingResults<SAppDataRenderingResults> ResultsAppData {
+            get { return _resultsAppData; }
+        }
+
+        public RenderingResults<STextRenderingResults> ResultsTextData {
+			get { return _resultsText; }
+        }
+
+		public IObservable<PortMediaStatistics[]> Statistics
+			=> _monitor.Statistics;
+
+		public MonitorContainer(ICorbaRoot corbaRoot) {
+			_viewportIdPool = new FreeNgpViewportIdPool();
+			doCreate(corbaRoot);
 		}
 
+		/// <summary>
+		/// Result buffers are disposed before the native monitor is destroyed, and the shared root
+		/// itself is left for its owner to release.
+		/// </summary>
 		public void Dispose() {
-			freeHandle();
-		}
-
-		IntPtr createArray(int length) {
-			// A new call unpins the previous array first, so only the latest array stays pinned,
-			// and any pointer returned earlier becomes invalid.
-			freeHandle();
-
-			Array = new T[length];
-			_handle = GCHandle.Alloc(Array, GCHandleType.Pinned);
-			return _handle.AddrOfPinnedObject();
-		}
-
-		void freeHandle() {
-			if (_handle.IsAllocated)
-				_handle.Free();
-		}
-	}
-
-	/// <summary>
-	/// Contains monitor rendering results, automatically resizes when capacity limit is reached.
-	/// Results are less than or equal to the capacity. Enumeration skips invalid results (in case of multithreaded rendering).
-	/// </summary>
-	public class RenderingResults<T> : IEnumerable<T>, IDisposable {
-		/// <summary>
-		/// Holds a buffer that native rendering writes into; _count is how many leading slots hold
-		/// current results.
-		/// </summary>
-		readonly ILogger _log;
-		/// <summary>
-		/// The array is handed straight to native code, so its Length is the capacity the native
-		/// side may fill.
-		/// </summary>
-		internal T[] _results = Array.Empty<T>();
-		int _count;
-		readonly int? _maxCapacity;
-		readonly RefFunc _initializer;
-		readonly RefFunc _deinitializer;
-		readonly ValidationFunc _validator;
-
-		internal RenderingResults(RefFunc initializer, RefFunc deinitializer, int? maxCapacity, ValidationFunc validator) {
-			_log = Log.WithContext(typeof(T).Name ?? "");
-
-			_initializer = initializer;
-			_deinitializer = deinitializer;
-			_maxCapacity = maxCapacity;
-			_validator = validator;
-
-			resize(16);
-			_log.Info("Initialized with maxCapacity: " + (maxCapacity?.ToString() ?? "unlimited"));
-		}
-
-
-		public delegate void RefFunc(ref T item);
-		public delegate bool ValidationFunc(ref T item);
-
-		public IEnumerator<T> GetEnumerator() {
-			// Slots whose viewport ID is no longer valid are skipped, so the number enumerated can
-			// be smaller than _count.
-			for (int i = 0; i < _count; i++)
-				if (_validator(ref _results[i]))
-					yield return _results[i];
-		}
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
-			return GetEnumerator();
-		}
-
-		public bool Empty() { return !this.Any(); }
-
-		public void EnsureCount(int count) {
-			if (count < 0) {
-				_log.Warn($"EnsureCount called with negative count: {count}");
+			if (_disposed)
 				return;
-			}
+			_disposed = true;
 
-			var originalCount = count;
-			// A null maxCapacity compares as false here, so no cap is applied when the capacity is
-			// unlimited.
-			if (count > _maxCapacity) {
-				count = _maxCapacity.Value;
-				_log.Warn($"EnsureCount: count exceeded maxCapacity, capped from {originalCount} to {count}");
-			}
+			if (_resultsVideo != null)
+            {
+                _resultsVideo.Dispose();
+                _resultsVideo = null;
+            }
 
-			if (count > 0) {
-				// count valid elements in the range [0; count)
-				var validCount = 0;
-				for (var i = 0; i < count; i++)
-					if (_validator(ref _results[i]))
-						validCount++;
-				
-				// double the buffer if all the elements are valid
+            if (_resultsAppData != null)
+            {
+                _resultsAppData.Dispose();
+                _resultsAppData = null;
+            }
 
-				if (validCount == _results.Length) {
-					var newSize = _results.Length * 2;
-					if (_maxCapacity.HasValue)
-						newSize = Math.Min(newSize, _maxCapacity.Value);
-				
-					if (newSize > _results.Length) {
-						_log.Info($"Valid elements fill capacity, expanding: validCount={validCount}, capacity={_results.Length}");
-						resize(newSize);
-					}
-					else {
-						_log.Warn($"Cannot expand: reached maxCapacity={_maxCapacity}, validCount={validCount}");
-					}
+            if (_resultsText != null)
+            {
+                _resultsText.Dispose();
+                _resultsText = null;
+            }
+
+			// Fields are not null-checked, so any method called after Dispose, other than Render,
+			// will throw on the null _monitor.
+			_monitor.DestroyMonitor(_corbaRoot.Id);
+			_monitor = null;
+		}
+
+		/// <summary>
+		/// Native code writes straight into the three arrays, sized by their current lengths; the
+		/// counts it returns then set how many slots are valid and may trigger growth.
+		/// </summary>
+		public void Render() {
+			if (_disposed)
+				return;
+
+			try
+			{
+				var ( videoCount, appDataCount, textCount ) =
+					_monitor.RenderQueryResults(
+						rootHandle(), 
+						_resultsVideo._results.Length,  _resultsVideo._results,
+						_resultsAppData._results.Length, _resultsAppData._results,
+						_resultsText._results.Length, _resultsText._results);
+
+				try
+				{
+					// Growing a buffer here only takes effect on the next Render, because this
+					// frame was already written into the old array.
+					_resultsVideo.EnsureCount(videoCount);
+					_resultsAppData.EnsureCount(appDataCount);
+					_resultsText.EnsureCount(textCount);
 				}
+				catch (Exception e) { Log.Error(e, "Failed to apply rendering results count"); }
 			}
+			catch (Exception e)
+			{
+				#region exception handling
 
-			_count = count;
-		}
+				Log.Error(e, "Render failed");
 
-		/// <summary>
-		/// Marks data as invalid, while keeping buffer
-		/// </summary>
-		public void Clear() { _count = 0; }
+				//we don't know what exactly failed and where :(
+				_resultsVideo.Clear();
+				_resultsAppData.Clear();
+				_resultsText.Clear();
 
-		void resize(int newLength) {
-			if (newLength > _maxCapacity) {
-				newLength = _maxCapacity.Value;
-				_log.Warn($"Resize requested size exceeds maxCapacity, capped to {newLength}");
+				#endregion
 			}
-
-			if (newLength == _results.Length)
-				return;
-
-			var prevLength = _results.Length;
-			var oldRes = _results;
-			_results = new T[newLength];
-			// Only the first _count items are copied; slots from _count onward are freed in the
-			// old array and re-created in the new one, so native buffers stay allocated.
-			Array.Copy(oldRes, _results, Math.Min(_count, newLength));
-
-			// This frees each slot from _count up to the end of the old array, so resize must run
-			// while _count still holds the old value.
-			deinitializeRange(oldRes, _count, oldRes.Length);
-			initializeRange(_results, _count, _results.Length);
-
-			if (_count > newLength) {
-				_log.Warn($"Resize truncated count from {_count} to {newLength}");
-				_count = newLength;
-			}
-
-			_log.Info($"Resized: {prevLength} -> {newLength} (count: {_count})");
-		}
-
-		void deinitializeRange(T[] array, int startIndex, int endIndex) {
-			if (_deinitializer == null)
-				return;
-
-			for (var i = startIndex; i < endIndex; i++)
-				_deinitializer(ref array[i]);
-		}
-
-		void initializeRange(T[] array, int startIndex, int endIndex) {
-			if (_initializer == null)
-				return;
-
-			for (var i = startIndex; i < endIndex; i++)
-				_initializer(ref array[i]);
 		}
 
 		/// <summary>
-		/// Frees the native buffers of every slot, valid or not; the array is kept, so a second
-		/// call would free them again.
+		/// Creates a monitor channel for viewing live.
 		/// </summary>
-		public void Dispose() {
-			_log.Debug($"Disposing: final capacity={_results.Length}, count={_count}");
-			deinitializeRange(_results, 0, _results.Length);
-		}
-	}
-
-	/// <summary>
-	/// The explicit offsets must match the native struct layout byte for byte. Handle at offset 36
-	/// is packed, so it is unaligned on 64-bit.
-	/// </summary>
-	[StructLayout(LayoutKind.Explicit, Pack = 1)]
-	public struct PortMediaStatistics
-	{
-		[FieldOffset(0)]  public int Width;
-		[FieldOffset(4)]  public int Height;
-		[FieldOffset(8)]  public long Bitrate;
-		[FieldOffset(16)] public float MediaFps;
-		[FieldOffset(20)] public float ReceiveFps;
-		[FieldOffset(24)] public float ExpectedReceiveFps;
-		[FieldOffset(28)] short _lowBandwidth;
-		[FieldOffset(30)] short _lowConsumption;
-		[FieldOffset(32)] public int PortIndex;
-		[FieldOffset(36)] public IntPtr Handle;
+		public void ConnectLive(Guid connectionId, int viewport, string sourceEndpoint, int msLowerBound, int msUpperBound, VideoRenderToTextureParams param) {
+            _monitor.ConnectLive(_corbaRoot.Id, connectionId, msLowerBound, msUpperBound, viewport, sourceEndpoint, param);
+        }
 
 		/// <summary>
-		/// The native side sends these flags as 16-bit values; only exactly 1 reads as true.
+		/// Removes the safe box from streaming and removes the decoder from that URL
 		/// </summary>
-		public bool LowBandwidth => _lowBandwidth == 1;
-		public bool LowConsumption => _lowConsumption == 1;
-	}
-
-	[StructLayout(LayoutKind.Explicit, Pack = 1)]
-	public struct PortEndpointSetting {
-		[FieldOffset(0)]
-		public int PortIndex;
-		[FieldOffset(4)]
-		public int Cookie;
+		public void DisconnectLive(Guid connectionId, int[] viewports) {
+            _monitor.DisconnectLive(_corbaRoot.Id, connectionId, viewports);
+        }
 
 		/// <summary>
-		/// The start time is stored as a 64-bit native timestamp and converted to and from a POSIX
-		/// time string by the property below.
+		/// Means that nothing can be added to the poste and the playback mode is not set.
 		/// </summary>
-		[FieldOffset(8)] //Real startTime offset in the structure "vconn_port_endpoint_setting_t", see cpp interface
-		ulong _startTimeInternal;
-		[FieldOffset(16)]
-		int _startPosInternal;
+		public void AddMetadataLive(Guid connectionId, int viewport, string sourceEndpoint, Params portParams) {
+            _monitor.AddViewportToLive(_corbaRoot.Id, connectionId, viewport, sourceEndpoint, portParams);
+        }
 
-		public string StartTime {
-			get => DateTimeExtensions.FromTimestampQword(_startTimeInternal).ToPosixString();
-			set => _startTimeInternal = DateTimeExtensions.ParsePosixTime(value).ToTimestampQword();
+		/// <summary>
+		/// Removes a box for streaming from an already connected port.
+		/// After the last one is deleted - Live playback stops.
+		/// The box starts to receive data again by calling AddMetadataLive
+		/// </summary>
+		public void RemoveMetadataLive(int viewport) {
+            _monitor.RemoveViewportFromLive(_corbaRoot.Id, viewport);
+        }
+
+		/// <summary>
+		/// Sets the parameters for the port's streaming box (so far only width, height and texture)
+		/// </summary>
+		public void SetPortParams(int viewport, Params param) {
+            _monitor.SetPortParams(_corbaRoot.Id, viewport, param);
+        }
+
+		/// <summary>
+		/// Audio without video connection
+		/// </summary>
+		public void ConnectAudioWithoutVideo(int viewport, string source, AudioParams param) {
+			_monitor.ConnectAudioWithoutVideo(_corbaRoot.Id, viewport, source, param);
 		}
 
-		public EStartPosition StartPos {
-			get => (EStartPosition)_startPosInternal;
-			set => _startPosInternal = (int)value;
+		/// <summary>
+		/// Audio without video connection
+		/// </summary>
+		public void DisconnectAudioWithoutVideo(int viewport) {
+			_monitor.DisconnectAudioWithoutVideo(_corbaRoot.Id, viewport);
 		}
 
-		public PortEndpointSetting(int portIndex, int cookie, string startTime, EStartPosition startPos) {
-			PortIndex = portIndex;
-			Cookie = cookie;
-			_startTimeInternal = DateTimeExtensions.ParsePosixTime(startTime).ToTimestampQword();
-			_startPosInternal = (int)startPos;
+		/// <summary>
+		/// Creates a monitor channel for archive playback.
+		/// cookie increments with each new server request
+		/// </summary>
+		public void ConnectArchive(Guid connectionId, int viewport, string beginTime, EStartPosition position, int cookie, string[] sourceEndpoints, PortEndpointSetting[] portSettings, VideoRenderToTextureParams param) {
+			_monitor.ConnectArchive(_corbaRoot.Id, connectionId, viewport, beginTime, position, cookie, sourceEndpoints, portSettings, param);
+        }
+
+		/// <summary>
+		/// Removes the safe box from the server and removes the decoder from that URL
+		/// </summary>
+		public void DisconnectArchive(Guid connectionId) {
+            _monitor.DisconnectArchive(connectionId);
+        }
+
+        public void AddViewportToArchive(Guid connectionId, int viewport, int cookie, string[] sourceEndpoint, Params portParams) {
+            _monitor.AddViewportToArchive(_corbaRoot.Id, connectionId, viewport, cookie, sourceEndpoint, portParams);
+        }
+
+		/// <summary>
+		/// Removes a box from the archive repository from an already connected port.
+		/// After the last one is deleted - the archive player stops.
+		/// The box starts to receive data again by calling AddViewportToArchive
+		/// </summary>
+        public void RemoveViewportFromArchive(Guid connectionId, int viewport) {
+            _monitor.RemoveViewportFromArchive(_corbaRoot.Id, connectionId, viewport);
+        }
+
+		public void RemoveViewportFromArchive(Guid connectionId, int[] viewports) {
+			_monitor.RemoveViewportFromArchive(_corbaRoot.Id, connectionId, viewports);
 		}
-	}
 
-	/// <summary>
-	/// WARNING: These are almost simple data classes, however they can't be serialized via regular serializers.
-	/// </summary>
-	public abstract class Params {
-		protected Params() { }
-	}
+		/// <summary>
+		/// According to <see cref="DRAREREX.BusinessLayer.Contracts.Domain.PortStorageChange"/> cookie==requestId so we can set requestId in settings
+		/// </summary>
+		public void SetArchivePosition(Guid connectionId, Domain.Archive.EPlayModeFlags mode, [In, Out] PortEndpointSetting[] settings, int requestId) {
+            _monitor.SetArchivePosition(connectionId, mode, settings, requestId);
+        }
 
-	public class VideoRenderToTextureParams : Params {
-		public int Width { get; }
-		public int Height { get; }
-		public int ScreenWidth { get; }
-		public int ScreenHeight { get; }
-		public int Texture { get; }
-		public bool AllowScaling { get; }
-		public EStream Stream { get; }
-		public float GreenStreamRatio { get; }
-
-		public VideoRenderToTextureParams(int width, int height, int texture, bool allowScaling, EStream stream, int screenWidth = 0, int screenHeight = 0, float greenStreamRatio = 1.0f) {
-			Width = width;
-			Height = height;
-			Texture = texture;
-			AllowScaling = allowScaling;
-			Stream = stream;
-
-			ScreenWidth = screenWidth;
-			ScreenHeight = screenHeight;
-			GreenStreamRatio = greenStreamRatio;
+		public void SetArchivePlaySpeed(Guid connectionId, Int16 speedMul, Int16 speedDiv) {
+			_monitor.SetArchivePlaySpeed(connectionId, speedMul, speedDiv);
 		}
+
+		public void AdvanceArchiveFrame(Guid connectionId) {
+			_monitor.ArchiveAdvanceFrame(connectionId);
+		}
+
+		/// <summary>
+		/// Request statistics for all ports within the monitor.
+		/// </summary>
+		public void RequestStatistics() => _monitor.RequestStatistics(_corbaRoot.Id);
+
+        public void ConnectTimeCompressor(
+                             Guid connectionId,
+                            int viewport,
+                            int vmdaViewport,
+                            string source,
+                            string vmdaSource,
+                            uint maxObj,
+                            DateTime startTime,
+                            DateTime stopTime,
+                            TrackData[] trackData,
+                            Params videoParam, Params vmdaParam) {
+            
+            // Timings are passed as TimeSpan strings, so the default "hh:mm:ss" format must match
+            // what the native side parses, e.g. "00:02:00" for 120 s.
+            _monitor.ConnectTimeCompressor(_corbaRoot.Id, connectionId, viewport, vmdaViewport, source, vmdaSource, AREA_INTERSECT, TIME_DIFF_BETWEEN_TRACKS.ToString(), maxObj, SEARCHING_TIME_INTERVAL.ToString(), TIME_STEP.ToString(), startTime.ToPosixString(),
+					  stopTime.ToPosixString(), trackData, videoParam, vmdaParam);
+        }
+        public void DisconnectTimeCompressor(Guid connectionId, int viewport, int vmdaViewport, string source)
+        {
+            _monitor.DisconnectTimeCompressor(_corbaRoot.Id, connectionId, viewport, vmdaViewport, source);
+        }
+
+        public void GetTrackHistoryByAccessPoints(string[] vmdaSources, int sourcesCount, uint trackId, DateTime startTime, ref TrackFrame[] frames)
+        {
+            throw new NotSupportedException();
+        }
+
+        void doCreate(ICorbaRoot corbaRoot) {
+			_monitor = DependencyInjector.ServiceLocator.GetInstance<IMonitor>();
+			
+			_corbaRoot = corbaRoot;
+
+			_resultsVideo = new RenderingResults<SVideoRenderingResults>(null, null, MAX_VIDEO_RESULTS, doValidationVideoResults);
+
+            // Each app-data slot owns a 1 MiB unmanaged buffer, so 256 slots can hold up to 256
+            // MiB.
+            _resultsAppData = new RenderingResults<SAppDataRenderingResults>(
+                (ref SAppDataRenderingResults item) => item.DataPtr = Marshal.AllocHGlobal(APP_DATA_BUFFER_LENGTH),
+                (ref SAppDataRenderingResults item) => Marshal.FreeHGlobal(item.DataPtr),
+                MAX_APP_DATA_RESULTS, doValidationAppDataResults);
+
+            // Each text slot owns a 64 KiB unmanaged buffer, freed when the slot is dropped or
+            // disposed.
+            _resultsText = new RenderingResults<STextRenderingResults>(
+                (ref STextRenderingResults item) => item.DataPtr = Marshal.AllocHGlobal(64 * 1024),
+                (ref STextRenderingResults item) => Marshal.FreeHGlobal(item.DataPtr),
+                MAX_TEXT_RESULTS, doValidationTextResults);
+		}
+
+		private Guid rootHandle() {
+			return _corbaRoot.Id;
+		}
+
+		#region IMonitorContainer viewport management methods
+
+		/// <summary>Gets the next available viewport ID from the thread-safe pool.</summary>
+		public int GetNextViewportId()
+		{
+			return _viewportIdPool.GetNextId();
+		}
+
+        /// <summary> Validation of data (tracks) transferred from CORBA for video, so that only actual data is rendered </summary>
+        bool doValidationVideoResults(ref SVideoRenderingResults item)
+        {
+            // A result counts as current only while its viewport ID is still handed out by the
+            // pool, so IDs that were returned make stale native results invisible.
+            return _viewportIdPool.IsValidViewportId(item.Viewport);
+        }
+
+        /// <summary> Validation of data (tracks) transferred from CORBA for apps, so that only actual data is rendered </summary>
+        bool doValidationAppDataResults(ref SAppDataRenderingResults item)
+        {
+            return _viewportIdPool.IsValidViewportId(item.Viewport);
+        }
+
+		/// <summary> Validation of data (tracks) transferred from CORBA for textes, so that only actual data is rendered </summary>
+        bool doValidationTextResults(ref STextRenderingResults item)
+        {
+            return _viewportIdPool.IsValidViewportId(item.Viewport);
+        }
+
+		/// <summary>Returns an unused viewport ID to the pool after processing.</summary>
+		public void ReturnViewportId(int viewportId)
+		{
+			_viewportIdPool.ReturnId(viewportId);
+		}
+
+		/// <summary>Refills the viewport ID pool with all available IDs.</summary>
+		public void RefillViewportIdPool()
+		{
+			_viewportIdPool.RefillPool();
+		}
+		#endregion
 	}
 }
