@@ -63,10 +63,10 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// <returns>true if obj is an instance of <see cref="FaceId"/> and equals the value of this instance; otherwise, false.</returns>
         public override bool Equals(object obj)
         {
-            FaceId obj1;
-            if (obj is FaceId) obj1 = (FaceId)obj;
+            FaceId other;
+            if (obj is FaceId) other = (FaceId)obj;
             else return false;
-            return this == obj1;
+            return this == other;
         }
 
         /// <summary>

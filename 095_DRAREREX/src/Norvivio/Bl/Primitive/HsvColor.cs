@@ -49,7 +49,7 @@ namespace Norvivio.Bl.Primitive
             double g = 0.0;
             double b = 0.0;
             // Maps 360 to 0 so the sector index stays 0 to 5; sector 6 would match no case and give black.
-            double num = Hue % 360.0;
+            double hue = Hue % MAX_HUE;
             if (Saturation == 0.0)
             {
                 r = Value;
@@ -58,20 +58,20 @@ namespace Norvivio.Bl.Primitive
             }
             else
             {
-                double num2 = num / 60.0;
-                int num3 = (int)Math.Floor(num2);
-                double num4 = num2 - num3;
-                double num5 = Value * (1.0 - Saturation);
-                double num6 = Value * (1.0 - (Saturation * num4));
-                double num7 = Value * (1.0 - (Saturation * (1.0 - num4)));
-                switch (num3)
+                double sector = hue / 60.0;
+                int sectorIndex = (int)Math.Floor(sector);
+                double fraction = sector - sectorIndex;
+                double low = Value * (1.0 - Saturation);
+                double falling = Value * (1.0 - (Saturation * fraction));
+                double rising = Value * (1.0 - (Saturation * (1.0 - fraction)));
+                switch (sectorIndex)
                 {
-                case 0: r = Value; g = num7; b = num5; break;
-                case 1: r = num6; g = Value; b = num5; break;
-                case 2: r = num5; g = Value; b = num7; break;
-                case 3: r = num5; g = num6; b = Value; break;
-                case 4: r = num7; g = num5; b = Value; break;
-                case 5: r = Value; g = num5; b = num6; break;
+                case 0: r = Value; g = rising; b = low; break;
+                case 1: r = falling; g = Value; b = low; break;
+                case 2: r = low; g = Value; b = rising; break;
+                case 3: r = low; g = falling; b = Value; break;
+                case 4: r = rising; g = low; b = Value; break;
+                case 5: r = Value; g = low; b = falling; break;
                 }
             }
             return new RgbColor(toChannel(r), toChannel(g), toChannel(b));
@@ -100,12 +100,12 @@ namespace Norvivio.Bl.Primitive
         public static HsvColor GetHSVFromCoords(PointF coords, PointF center, double radius)
         {
             // Atan2 returns -pi to pi; adding a full turn below zero keeps the hue within 0 to 360.
-            double num = Math.Atan2(coords.Y - center.Y, coords.X - center.X);
-            if (num < 0.0)
+            double angle = Math.Atan2(coords.Y - center.Y, coords.X - center.X);
+            if (angle < 0.0)
             {
-                num = 2 * Math.PI + num;
+                angle = 2 * Math.PI + angle;
             }
-            double hue = MathHelper.ConvertRadiansToDegrees(num);
+            double hue = MathHelper.ConvertRadiansToDegrees(angle);
             // Points outside the wheel clamp to full saturation; brightness is always 1.
             double saturation = MathHelper.FitToInterval(VideoHelper.DistanceBetweenTwoPoints(coords, center) / radius, 0.0, 1.0);
             return new HsvColor(hue, saturation, 1.0);
@@ -116,9 +116,9 @@ namespace Norvivio.Bl.Primitive
         /// </summary>
         public static PointF GetCoordsForHSV(HsvColor color, PointF center, double radius)
         {
-            double num = MathHelper.ConvertDegreesToRadians(color.Hue);
-            double num2 = color.Saturation * radius;
-            return new PointF(center.X + (float)(Math.Cos(num) * num2), center.Y + (float)(Math.Sin(num) * num2));
+            double angle = MathHelper.ConvertDegreesToRadians(color.Hue);
+            double distance = color.Saturation * radius;
+            return new PointF(center.X + (float)(Math.Cos(angle) * distance), center.Y + (float)(Math.Sin(angle) * distance));
         }
 
         /// <summary>
