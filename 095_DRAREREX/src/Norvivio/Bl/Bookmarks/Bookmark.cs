@@ -66,7 +66,7 @@ namespace Norvivio.Bl.Bookmarks
         /// <summary>
         /// Whole days left until ExpiresDate; null when it has none.
         /// </summary>
-        public int? ExpiresDays => ExpiresDate == DateTime.MinValue ? (int?)null : (ExpiresDate - DateTime.Now).Days;
+        public int? ExpiresDays => ExpiresDate == DateTime.MinValue ? null : (ExpiresDate - DateTime.Now).Days;
 
         /// <summary>
         /// Whether the bookmark was made on the camera (its access point is the camera's name).

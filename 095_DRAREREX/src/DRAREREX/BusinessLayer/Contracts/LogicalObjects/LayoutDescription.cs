@@ -125,7 +125,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         bool IEquatable<ILayoutDescription>.Equals(ILayoutDescription other)
         {
             // Goes through object Equals, so only a LayoutDescription can match.
-            return Equals((object)other);
+            return Equals(other);
         }
 
         public bool Equals(LayoutDescription other)

@@ -111,7 +111,7 @@ namespace DRAREREX.BusinessLayer.Contracts.Map
                 }
                 else
                 {
-                    Zoom = (int?)info.TryGetValue<int?>(ENTRY_ZOOM_VALUE);
+                    Zoom = info.TryGetValue<int?>(ENTRY_ZOOM_VALUE);
                 }
 
                 Position = info.TryGetValue<PointF?>(ENTRY_ZOOM_POSITION);

@@ -134,7 +134,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer.Collections
 
         private static void parseUniqueObjectId(ref VmdaObject obj, IDictionary<string, object> values)
         {
-            obj.UniqueObjectId = values.TryGetValue("uniqueObjectId", out var id) ? (int?)(int)id : null;
+            obj.UniqueObjectId = values.TryGetValue("uniqueObjectId", out var id) ? (int)id : null;
         }
 
         private static void parseTimestamp(ref VmdaObject obj, IDictionary<string, object> values)
