@@ -220,8 +220,7 @@ namespace DRAREREX.BusinessLayer.Contracts
         {
             var result = new AppDataObject { Id = reader.ReadUInt32() };
             var classId = reader.ReadUInt32();
-            classes.TryGetValue(classId, out var classInfo);
-            if (!classes.TryGetValue(classId, out classInfo))
+            if (!classes.TryGetValue(classId, out var classInfo))
                 throw new System.Exception($"ClassId={classId} not found in scheme '{schemaName}'");
             result.ClassName = classInfo.Name;
             result.Values = new Dictionary<string, object>();

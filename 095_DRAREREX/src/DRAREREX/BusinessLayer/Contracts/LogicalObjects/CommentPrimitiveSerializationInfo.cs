@@ -199,7 +199,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
         {
             // Each frame takes five fields (time, x, y, width, height), so at least one full frame
             // must follow the header.
-            if (splits.Length - offset < 5)
+            if (splits.Length - offset < RECTANGLEMASK_ARG_COUNT)
             {
                 Log.Debug("[CommentPrimitiveSerializationInfo]: Insufficient parameters for rectangle primitive {0} in string \"{1}\".", Type, serializationString);
                 Type = CommentPrimitiveType.None;
@@ -231,7 +231,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 
         private void tryParseEllipses(string[] splits, string serializationString, int offset)
         {
-            if (splits.Length - offset < 5)
+            if (splits.Length - offset < ELLIPSEMASK_ARG_COUNT)
             {
                 Log.Debug("[CommentPrimitiveSerializationInfo]: Insufficient parameters for ellipse mask primitive {0} in string \"{1}\".", Type, serializationString);
                 Type = CommentPrimitiveType.None;
