@@ -58,16 +58,16 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// <summary>
         /// A null left side equals only a null right side, so null == null is true.
         /// </summary>
-        public static bool operator ==(CodecQuality eFormat1, CodecQuality eFormat2)
+        public static bool operator ==(CodecQuality left, CodecQuality right)
         {
-            if (ReferenceEquals(eFormat1, null)) return ReferenceEquals(eFormat2, null);
-            return eFormat1.Equals(eFormat2);
+            if (ReferenceEquals(left, null)) return ReferenceEquals(right, null);
+            return left.Equals(right);
         }
 
-        public static bool operator !=(CodecQuality eFormat1, CodecQuality eFormat2)
+        public static bool operator !=(CodecQuality left, CodecQuality right)
         {
-            if (ReferenceEquals(eFormat1, null)) return !ReferenceEquals(eFormat2, null);
-            return !eFormat1.Equals(eFormat2);
+            if (ReferenceEquals(left, null)) return !ReferenceEquals(right, null);
+            return !left.Equals(right);
         }
 
         public override bool Equals(object obj)

@@ -49,16 +49,16 @@ namespace DRAREREX.BusinessLayer.Contracts
         /// <summary>
         /// Two nulls are equal; a null and a non-null value differ.
         /// </summary>
-        public static bool operator ==(FrameFrequency eFormat1, FrameFrequency eFormat2)
+        public static bool operator ==(FrameFrequency left, FrameFrequency right)
         {
-            if (ReferenceEquals(eFormat1, null)) return ReferenceEquals(eFormat2, null);
-            return eFormat1.Equals(eFormat2);
+            if (ReferenceEquals(left, null)) return ReferenceEquals(right, null);
+            return left.Equals(right);
         }
 
-        public static bool operator !=(FrameFrequency eFormat1, FrameFrequency eFormat2)
+        public static bool operator !=(FrameFrequency left, FrameFrequency right)
         {
-            if (ReferenceEquals(eFormat1, null)) return !ReferenceEquals(eFormat2, null);
-            return !eFormat1.Equals(eFormat2);
+            if (ReferenceEquals(left, null)) return !ReferenceEquals(right, null);
+            return !left.Equals(right);
         }
 
         /// <summary>

@@ -67,8 +67,8 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 		{
 			if (ReferenceEquals(this, obj)) return true;
 			// Any other type or null gives false.
-			var st2 = obj as VideoStitchingTransform;
-			return st2 != null && Equals(st2);
+			var other = obj as VideoStitchingTransform;
+			return other != null && Equals(other);
 		}
 
 		public override int GetHashCode()
