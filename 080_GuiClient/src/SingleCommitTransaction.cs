@@ -152,7 +152,7 @@ namespace GuiClient
         {
             lock (_stateGuard)
             {
-                // We add additional logging here for issue 146097
+                // Additional logging for changes that arrive with a null revision
                 if (changeset.Modified.Any(p => string.IsNullOrEmpty(p.Version.Id)))
                 {
                     Log.Info("Detected change with null revision");
