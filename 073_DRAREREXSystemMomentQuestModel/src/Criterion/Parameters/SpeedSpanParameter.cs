@@ -31,7 +31,7 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
         public SpeedSpanParameter(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // Hack #5434 v2 Есть отличия в настройках поиска по скоростям
+            // Hack v2: Есть отличия в настройках поиска по скоростям
             NormalizeSpeedRange();
         }
 
