@@ -41,8 +41,8 @@ namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
         {
             if (obj is BarcodeQueryParams)
             {
-                var obj2 = (BarcodeQueryParams)obj;
-                return this == obj2;
+                var other = (BarcodeQueryParams)obj;
+                return this == other;
             }
 
             return false;

@@ -83,8 +83,8 @@ namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
         {
             if (obj is FaceQueryParams)
             {
-                var obj2 = (FaceQueryParams)obj;
-                return this == obj2;
+                var other = (FaceQueryParams)obj;
+                return this == other;
             }
 
             return false;

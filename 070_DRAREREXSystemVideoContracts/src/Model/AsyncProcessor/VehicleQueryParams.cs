@@ -141,8 +141,8 @@ namespace DRAREREX.System.Video.Contracts.Model.AsyncProcessor
         {
             if (obj is VehicleQueryParams)
             {
-                var obj2 = (VehicleQueryParams)obj;
-                return this == obj2;
+                var other = (VehicleQueryParams)obj;
+                return this == other;
             }
 
             return false;
