@@ -64,7 +64,7 @@ public struct HsvColor
 		double b = 0.0;
 		// Maps 360 to 0 so the sector index stays 0 to 5; sector 6 would match no case and give
 		// black.
-		double num = Hue % 360.0;
+		double hue = Hue % 360.0;
 		double saturation = Saturation;
 		double value = Value;
 		if (saturation == 0.0)
@@ -75,43 +75,43 @@ public struct HsvColor
 		}
 		else
 		{
-			double num2 = num / 60.0;
-			int num3 = (int)Math.Floor(num2);
-			double num4 = num2 - (double)num3;
-			double num5 = value * (1.0 - saturation);
-			double num6 = value * (1.0 - (saturation * num4));
-			double num7 = value * (1.0 - (saturation * (1.0 - num4)));
-			switch (num3)
+			double sectorPosition = hue / 60.0;
+			int sector = (int)Math.Floor(sectorPosition);
+			double fraction = sectorPosition - sector;
+			double p = value * (1.0 - saturation);
+			double q = value * (1.0 - (saturation * fraction));
+			double t = value * (1.0 - (saturation * (1.0 - fraction)));
+			switch (sector)
 			{
 			case 0:
 				r = value;
-				g = num7;
-				b = num5;
+				g = t;
+				b = p;
 				break;
 			case 1:
-				r = num6;
+				r = q;
 				g = value;
-				b = num5;
+				b = p;
 				break;
 			case 2:
-				r = num5;
+				r = p;
 				g = value;
-				b = num7;
+				b = t;
 				break;
 			case 3:
-				r = num5;
-				g = num6;
+				r = p;
+				g = q;
 				b = value;
 				break;
 			case 4:
-				r = num7;
-				g = num5;
+				r = t;
+				g = p;
 				b = value;
 				break;
 			case 5:
 				r = value;
-				g = num5;
-				b = num6;
+				g = p;
+				b = q;
 				break;
 			}
 		}
@@ -122,16 +122,16 @@ public struct HsvColor
 	private static RgbColor getRgbColor(double r, double g, double b)
 	{
 		// Truncates rather than rounds: 0.999 gives 254.
-		int val = (int)(r * 255.0);
-		Guard.LogAndAssert(val <= 255, "[HsvColor]: ToRgb - conversion error");
-		val = MathHelper.FitToInterval(val, 0, 255);
-		int val2 = (int)(g * 255.0);
-		Guard.LogAndAssert(val2 <= 255, "[HsvColor]: ToRgb - conversion error");
-		val2 = MathHelper.FitToInterval(val2, 0, 255);
-		int val3 = (int)(b * 255.0);
-		Guard.LogAndAssert(val3 <= 255, "[HsvColor]: ToRgb - conversion error");
-		val3 = MathHelper.FitToInterval(val3, 0, 255);
-		return new RgbColor(val, val2, val3);
+		int red = (int)(r * 255.0);
+		Guard.LogAndAssert(red <= 255, "[HsvColor]: ToRgb - conversion error");
+		red = MathHelper.FitToInterval(red, 0, 255);
+		int green = (int)(g * 255.0);
+		Guard.LogAndAssert(green <= 255, "[HsvColor]: ToRgb - conversion error");
+		green = MathHelper.FitToInterval(green, 0, 255);
+		int blue = (int)(b * 255.0);
+		Guard.LogAndAssert(blue <= 255, "[HsvColor]: ToRgb - conversion error");
+		blue = MathHelper.FitToInterval(blue, 0, 255);
+		return new RgbColor(red, green, blue);
 	}
 
 	public override string ToString()
@@ -154,12 +154,12 @@ public struct HsvColor
 	public static HsvColor GetHSVFromCoords(PointF coords, PointF center, double radius)
 	{
 		// Atan2 returns -pi to pi; adding a full turn below zero keeps the hue within 0 to 360.
-		double num = Math.Atan2(coords.Y - center.Y, coords.X - center.X);
-		if (num < 0.0)
+		double angle = Math.Atan2(coords.Y - center.Y, coords.X - center.X);
+		if (angle < 0.0)
 		{
-			num = 6.283185307179586 + num;
+			angle = 6.283185307179586 + angle;
 		}
-		double value = MathHelper.ConvertRadiansToDegrees(num);
+		double value = MathHelper.ConvertRadiansToDegrees(angle);
 		// Points outside the wheel clamp to full saturation; brightness is always 1.
 		double saturation = MathHelper.FitToInterval(VideoHelper.DistanceBetweenTwoPoints(coords, center) / radius, 0.0, 1.0);
 		return new HsvColor((float)value, (float)saturation, 1f);
@@ -170,9 +170,9 @@ public struct HsvColor
 	/// </summary>
 	public static PointF GetCoordsForHSV(HsvColor color, PointF center, double radius)
 	{
-		double num = MathHelper.ConvertDegreesToRadians(color.Hue);
-		float num2 = color.Saturation * (float)radius;
-		return new PointF(center.X + (float)Math.Cos(num) * num2, center.Y + (float)Math.Sin(num) * num2);
+		double angle = MathHelper.ConvertDegreesToRadians(color.Hue);
+		float distance = color.Saturation * (float)radius;
+		return new PointF(center.X + (float)Math.Cos(angle) * distance, center.Y + (float)Math.Sin(angle) * distance);
 	}
 
 	/// <summary>
@@ -185,9 +185,8 @@ public struct HsvColor
 		{
 			MathHelper.Swap(ref minHue, ref maxHue);
 		}
-		float num = MAX_HUE - maxHue;
-		float num2 = minHue;
-		if (num + num2 < 180f)
+		float arcAboveMax = MAX_HUE - maxHue;
+		if (arcAboveMax + minHue < 180f)
 		{
 			MathHelper.Swap(ref minHue, ref maxHue);
 			maxHue = MAX_HUE + maxHue;
