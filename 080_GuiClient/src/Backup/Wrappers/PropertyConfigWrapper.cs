@@ -69,11 +69,11 @@ namespace GuiClient.Backup.Wrappers
             var value = Value.value.Value;
             if (codeKinds.Any() && codeKinds.Last().Kind == TCKind.tk_alias)
             {
-                var value2 = value as string;
+                var text = value as string;
                 var list = value as IEnumerable<string>;
-                if (!string.IsNullOrEmpty(value2))
+                if (!string.IsNullOrEmpty(text))
                 {
-                    value = TryUnqualify(value2);
+                    value = TryUnqualify(text);
                 }
                 else if (list != null && list.Any())
                 {
