@@ -238,9 +238,9 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 		/// </summary>
 		private bool tryGetWaitTimeout(ArchiveImageRequest request, out int timeout)
 		{
-			bool flag = DateTime.Now - request.Position <= REQUEST_NEED_TIMEOUT_INTERVAL;
+			bool isRecentPosition = DateTime.Now - request.Position <= REQUEST_NEED_TIMEOUT_INTERVAL;
 			timeout = 0;
-			if (HasPrivacyVideo && flag)
+			if (HasPrivacyVideo && isRecentPosition)
 			{
 				timeout = REQUEST_TIMEOUT_INTERVAL_MS;
 			}
@@ -356,8 +356,8 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 						{
 							// Widths are capped at 32767. The flag passed is false only when the
 							// cap is hit.
-							int num = Math.Min(_viewPortSize.Width, 32767);
-							_videoData.ArchiveConnection.SetVideoSize(NgpViewportId, new VideoRenderToTextureParams(num, 0, (int)((ITextureHolder)_videoData).Texture.Id, num != 32767, EStream.Custom, 0, 0, 1f));
+							int width = Math.Min(_viewPortSize.Width, 32767);
+							_videoData.ArchiveConnection.SetVideoSize(NgpViewportId, new VideoRenderToTextureParams(width, 0, (int)((ITextureHolder)_videoData).Texture.Id, width != 32767, EStream.Custom, 0, 0, 1f));
 							_updatePortParams = false;
 						}
 					}
@@ -409,13 +409,13 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 				return;
 			}
 			// When the texture is empty, an update with e.Data false is ignored, not retried.
-			bool num = isEmpty(_videoData);
-			if (num && !e.Data)
+			bool isTextureEmpty = isEmpty(_videoData);
+			if (isTextureEmpty && !e.Data)
 			{
 				return;
 			}
 			ArchiveImageRequest request = _request;
-			bool flag = _videoData.Texture.CheckTexture();
+			bool isChecked = _videoData.Texture.CheckTexture();
 			DateTime dateTime = _videoData.LastRenderedFrameTime.ToLocalTime();
 			TimeSpan timeSpan = dateTime - request.Position;
 			// The privacy flag is only ever set here, never cleared. Once true, it stops
@@ -425,10 +425,10 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 				ICollection<IDetectorTrackingObject> trackingObjects = _videoData.GetTrackingObjects();
 				if (trackingObjects != null)
 				{
-					bool flag2 = trackingObjects.Any((IDetectorTrackingObject obj) => obj.ShouldBeMasked(_allowShowPrivacyVideoInArchive, _privacyRestrictions));
-					if (HasPrivacyVideo != flag2)
+					bool shouldBeMasked = trackingObjects.Any((IDetectorTrackingObject obj) => obj.ShouldBeMasked(_allowShowPrivacyVideoInArchive, _privacyRestrictions));
+					if (HasPrivacyVideo != shouldBeMasked)
 					{
-						HasPrivacyVideo = flag2;
+						HasPrivacyVideo = shouldBeMasked;
 						CallHelper.Call(this, this.HasPrivacyVideoChanged);
 					}
 				}
@@ -436,26 +436,20 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 			// Accepted only when the texture is non-empty and checked, and the rendered local time
 			// is within ±_frameThreshold of the position. For example, with a 1 s threshold, a
 			// frame 0.8 s early passes and one 1.2 s early is retried.
-			if (!num && flag && timeSpan >= -_frameThreshold && timeSpan <= _frameThreshold)
+			if (!isTextureEmpty && isChecked && timeSpan >= -_frameThreshold && timeSpan <= _frameThreshold)
 			{
-				TimeSpan timeSpan2 = DateTime.UtcNow - request.SentTime;
-				ILogger log = Log;
-				Guid id = request.Id;
-				Size textureSize = _videoData.Texture.TextureSize;
-				log.Debug(getLogMessage(id, $"received width={textureSize.Width}, duration={(int)timeSpan2.TotalMilliseconds}ms"));
+				TimeSpan duration = DateTime.UtcNow - request.SentTime;
+				Log.Debug(getLogMessage(request.Id, $"received width={_videoData.Texture.TextureSize.Width}, duration={(int)duration.TotalMilliseconds}ms"));
 				onRequestCompleted(request.Id, request, dateTime, isEmpty: false, releaseReceiver: true);
 			}
-			else if (num || !flag)
+			else if (isTextureEmpty || !isChecked)
 			{
-				Log.Warn(getLogMessage(request.Id, $"received isEmpty={num}, isChecked={flag}"));
+				Log.Warn(getLogMessage(request.Id, $"received isEmpty={isTextureEmpty}, isChecked={isChecked}"));
 				tryUpdateArchivePosition(request);
 			}
 			else
 			{
-				ILogger log2 = Log;
-				Guid id2 = request.Id;
-				Size textureSize2 = _videoData.Texture.TextureSize;
-				log2.Warn(getLogMessage(id2, $"received width={textureSize2.Width}, time={dateTime.ToShortString()} is different on the INVALID delta {timeSpan}"));
+				Log.Warn(getLogMessage(request.Id, $"received width={_videoData.Texture.TextureSize.Width}, time={dateTime.ToShortString()} is different on the INVALID delta {timeSpan}"));
 				tryUpdateArchivePosition(request);
 			}
 		}
@@ -508,8 +502,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 		private bool isEmpty(IVideoData? data)
 		{
 			// A missing data object, holder or texture counts as empty.
-			bool? flag = (data as ITextureHolder)?.Texture?.IsEmpty;
-			return flag ?? true;
+			return (data as ITextureHolder)?.Texture?.IsEmpty ?? true;
 		}
 
 		private ArchiveIteratorAdapter getArchiveIterator(Guid requestId)
