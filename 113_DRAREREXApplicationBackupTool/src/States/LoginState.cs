@@ -121,12 +121,12 @@ namespace DRAREREX.Application.BackupTool.States
                 return this;
             }
 
-            IState result1;
+            IState nextState;
             if (_authenticationResult.CredentialTraits.PasswordMustBeChanged ||
                 _authenticationResult.CredentialTraits.UsernameMustBeChanged)
             {
                 var stateMessage = _authenticationResult.GetForceChangeUserCredentialsDescription();
-                result1 = StatesFactory.GetChangeCredentialsState(this, _authenticationResult.CredentialTraits,
+                nextState = StatesFactory.GetChangeCredentialsState(this, _authenticationResult.CredentialTraits,
                     stateMessage);
             }
             else if (_authenticationResult.CredentialTraits.PasswordExpiresSoon &&
@@ -135,20 +135,20 @@ namespace DRAREREX.Application.BackupTool.States
             {
                 var credentialTraits = new CredentialTraits { PasswordMustBeChanged = true };
 
-                result1 = StatesFactory.GetChangeCredentialsState(this, credentialTraits, "");
+                nextState = StatesFactory.GetChangeCredentialsState(this, credentialTraits, "");
             }
             else
             {
-                result1 = result;
+                nextState = result;
             }
 
             // The password is cleared on every path that gets this far, whether the login moved on
             // or not.
             TypedPage.Password = string.Empty;
-            if (result1 != this)
+            if (nextState != this)
                 saveViewFieldsToConfigFile();
 
-            return result1;
+            return nextState;
         }
 
         private void discoverCluster(string ip, string node)

@@ -149,16 +149,16 @@ namespace DRAREREX.Application.BackupTool.States
         private static Pair<string, string> getRevision(string line, bool emptyConfiguration)
         {
             var sList = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            var str1 = sList.FirstOrDefault(o => o != "-->");
-            // Skips any token equal to str1 as well, so a time field identical to the id token is
+            var idToken = sList.FirstOrDefault(o => o != "-->");
+            // Skips any token equal to idToken as well, so a time field identical to the id token is
             // passed over.
-            var str2 = sList.FirstOrDefault(o => o != "-->" && o != str1);
-            if (str1 != null && str2 != null)
+            var timeToken = sList.FirstOrDefault(o => o != "-->" && o != idToken);
+            if (idToken != null && timeToken != null)
             {
-                if (double.TryParse(str2, out var seconds))
+                if (double.TryParse(timeToken, out var seconds))
                 {
                     var epoch = MathHelper.ToLocalTime(seconds);
-                    return new Pair<string, string>(str1.Split(':').ToArray()[1],
+                    return new Pair<string, string>(idToken.Split(':').ToArray()[1],
                         $"{epoch.ToShortDateString()} {epoch.ToLongTimeString()}      {(emptyConfiguration ? "Empty configuration" : (line.Length > 40 ? line.Substring(40).Trim() : string.Empty))}");
                 }
             }
