@@ -14,25 +14,25 @@ namespace DRAREREX.Application.LanriNix
 
 		protected override Screen[] GetSystemScreens()
 		{
-			Screen[] array = Screen.AllScreens;
+			Screen[] screens = Screen.AllScreens;
 			// When running as the shell, monitors may still be coming up at start, so poll until
 			// all reported monitors are visible.
 			if (ShellManager.UseAsShell)
 			{
-				int num = 0;
-				while (array.Length < SystemInformation.MonitorCount && num < 30)
+				int waitCount = 0;
+				while (screens.Length < SystemInformation.MonitorCount && waitCount < GET_ALL_SCREENS_TIMEOUT)
 				{
 					Thread.Sleep(1000);
-					array = Screen.AllScreens;
-					num++;
+					screens = Screen.AllScreens;
+					waitCount++;
 				}
 			}
 			// Returns whatever screens are visible even if the count never matched.
-			if (array.Length != SystemInformation.MonitorCount)
+			if (screens.Length != SystemInformation.MonitorCount)
 			{
-				base.Log.Warn($"Screen.AllScreens.Length={array.Length} SystemInformation.MonitorCount={SystemInformation.MonitorCount} after {30} iteration of waiting loop");
+				base.Log.Warn($"Screen.AllScreens.Length={screens.Length} SystemInformation.MonitorCount={SystemInformation.MonitorCount} after {GET_ALL_SCREENS_TIMEOUT} iteration of waiting loop");
 			}
-			return array;
+			return screens;
 		}
 	}
 }

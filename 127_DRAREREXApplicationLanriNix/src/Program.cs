@@ -95,24 +95,23 @@ namespace DRAREREX.Application.LanriNix
 				"1",
 				"true"
 			}.Contains(text.ToLower());
-			int num = opts.StatisticsPort;
+			int statisticsPort = opts.StatisticsPort;
 			// An explicit statistics_port wins over the environment variable.
-			if (enabled && num == 0)
+			if (enabled && statisticsPort == 0)
 			{
-				string text2 = Environment.GetEnvironmentVariable("NGP_CLIENT_STATISTICS_PORT") ?? "0";
-				ContextLog.Info("NGP_CLIENT_STATISTICS_PORT=" + text2);
-				// On parse failure num is 0, so statistics stay registered but are not started.
-				if (!int.TryParse(text2, out num))
+				string portText = Environment.GetEnvironmentVariable("NGP_CLIENT_STATISTICS_PORT") ?? "0";
+				ContextLog.Info("NGP_CLIENT_STATISTICS_PORT=" + portText);
+				// On parse failure the port is 0, so statistics stay registered but are not started.
+				if (!int.TryParse(portText, out statisticsPort))
 				{
 					ContextLog.Error("Failed to parse statistics port");
 				}
 			}
 			stats.Enabled = enabled;
 			ServiceLocator.RegisterInstance(stats);
-			if (enabled && num != 0)
+			if (enabled && statisticsPort != 0)
 			{
-				Log4NetLogger obj = Log.Logger.As<Log4NetLogger>();
-				stats.Start(num, obj.CurrentLogDirectory);
+				stats.Start(statisticsPort, Log.Logger.As<Log4NetLogger>().CurrentLogDirectory);
 			}
 		}
 
