@@ -92,15 +92,15 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
       // Remember whether an observer had already been started for the old camera. Only then are
       // subscribers told that the recording status may have changed. A lazy observer that was
       // never created has nothing to stop and nothing to report.
-      bool flag = _archiveStateObserver != null && _archiveStateObserver.IsValueCreated;
-      if (flag)
+      bool wasObserverStarted = _archiveStateObserver != null && _archiveStateObserver.IsValueCreated;
+      if (wasObserverStarted)
         stopArchiveStateObserver();
       // The observer is created lazily, on the first read of IsRecordingActive, so setting a
       // camera does not start archive polling.
       _archiveStateObserver = new Lazy<CameraArchivesStateObserver>(createArchiveStateObserver);
       setupCameraConfigurationRepository();
       OnComponentChanged();
-      if (!flag)
+      if (!wasObserverStarted)
         return;
       OnArchiveRecordingStatusChanged();
     }
