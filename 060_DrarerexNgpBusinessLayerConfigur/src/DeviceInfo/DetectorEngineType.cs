@@ -23,7 +23,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
             // guard.
             if (property.IsArray)
             {
-                GuardBl.Verify(!_visualElements.ContainsKey(property.Name), "!_properties.ContainsKey({0})", (object)property.Name);
+                GuardBl.Verify(!_visualElements.ContainsKey(property.Name), "!_properties.ContainsKey({0})", property.Name);
                 _visualElements.Add(property.Name, property);
                 return;
             }

@@ -51,7 +51,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
 			if (property.IsArray)
 			{
 				// Visual element names must be unique within one detector.
-				GuardBl.Verify(!_visualElements.ContainsKey(property.Name), "!_properties.ContainsKey({0})", (object)property.Name);
+				GuardBl.Verify(!_visualElements.ContainsKey(property.Name), "!_properties.ContainsKey({0})", property.Name);
 				_visualElements.Add(property.Name, property);
 				return;
 			}

@@ -31,7 +31,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
             GuardBl.ArgumentNotNull(type, "type");
 
             if (type == typeof(int))
-                return (int)0;
+                return 0;
 
             if (type == typeof(bool))
                 return false;
