@@ -49,7 +49,7 @@ namespace DRAREREX.Application.SafeMode
             uiArgs.SafeMode = true;
             uiArgs.AnimationTimerInterval = animationTimerInterval;
 
-            string uiCmdArgs = Helpers.ToString((object)uiArgs);
+            string uiCmdArgs = Helpers.ToString(uiArgs);
 
             ContextLog.Debug("uiCmdArgs = '" + uiCmdArgs + "'");
 
