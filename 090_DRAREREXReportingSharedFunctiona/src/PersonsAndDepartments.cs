@@ -728,8 +728,8 @@ namespace DRAREREX.Reporting.SharedFunctionality
                     // The row index keeps parameter names unique, e.g. the first row uses @name0
                     // and @description0.
                     var index = rows.Count;
-                    parameters.Add(new SqlParameter("name" + index, (object)c.Name ?? string.Empty));
-                    parameters.Add(new SqlParameter("description" + index, (object)c.Description ?? string.Empty));
+                    parameters.Add(new SqlParameter("name" + index, c.Name ?? string.Empty));
+                    parameters.Add(new SqlParameter("description" + index, c.Description ?? string.Empty));
                     rows.Add(string.Format("(@name{0},@description{0})", index));
                 }
                 var values = string.Join(",", rows);
