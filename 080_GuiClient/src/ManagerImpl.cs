@@ -501,8 +501,7 @@ namespace GuiClient
                 ConstructorInfo cInfo = t.GetConstructor(new Type[0]);
                 ConfiguratorInterface.IUserObjectFactory factory = cInfo.Invoke(new object[0]) as ConfiguratorInterface.IUserObjectFactory;
                 string humanReadableName = m_helper.GetHumanReadableName(objName);
-                ConfiguratorInterface.IUserObject result = factory.CreateUserObject(this, stream, objectName);
-                return result;
+                return factory.CreateUserObject(this, stream, objectName);
             }
             catch (Exception e)
             {
