@@ -38,8 +38,7 @@ namespace DRAREREX.Reporting.SharedFunctionality
         /// </summary>
         public List<PersonData> GetCopyPersons()
         {
-            List<PersonData> result = new List<PersonData>(this.Persons);
-            return result;
+            return new List<PersonData>(this.Persons);
         }
 
     }
