@@ -473,8 +473,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
                 return;
 
             Guid trackIdInOldViewport;
-            bool tryRemove = _viewportToTrackMapping.TryRemove(oldViewportId, out trackIdInOldViewport);
-            if (!tryRemove)
+            if (!_viewportToTrackMapping.TryRemove(oldViewportId, out trackIdInOldViewport))
                 return;
 
             _viewportToTrackMapping.TryAdd(newViewportId, trackId);
