@@ -524,8 +524,8 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 
 		private string getLogMessage(ArchiveImageRequest request, string message)
 		{
-			string text = ((request.Attempt > 1) ? $", attempt={request.Attempt}" : "");
-			return _logTag + " texId=" + getTextureIdStr() + ", requestId=" + request.Id.ToHexString() + ", position=" + request.Position.ToShortString() + text + ", message: " + message;
+			string attemptText = ((request.Attempt > 1) ? $", attempt={request.Attempt}" : "");
+			return _logTag + " texId=" + getTextureIdStr() + ", requestId=" + request.Id.ToHexString() + ", position=" + request.Position.ToShortString() + attemptText + ", message: " + message;
 		}
 
 		private string getTextureIdStr()
