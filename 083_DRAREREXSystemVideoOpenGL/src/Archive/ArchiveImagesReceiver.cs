@@ -124,7 +124,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 				// A suspended connection is idle at once, without waiting for the 30 second limit.
 				if (!_isConnectionSuspend)
 				{
-					return idleTimeInSeconds > 30.0;
+					return idleTimeInSeconds > MAX_IDLE_TIME_IN_SECONDS;
 				}
 				return true;
 			}
@@ -390,7 +390,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 			}
 			// Attempt starts at 1, so the request is sent at most 3 times in all before an empty
 			// result is reported.
-			if (request.Attempt < 3)
+			if (request.Attempt < MAX_REQUEST_ATTEMPTS)
 			{
 				request.Attempt++;
 				_updatePortParams = true;
