@@ -40,7 +40,7 @@ namespace DRAREREX.Application.LanriNix
 				webServiceHost.AddServiceEndpoint(serviceContractType, new WebHttpBinding
 				{
 					MaxBufferSize = int.MaxValue,
-					MaxReceivedMessageSize = 2147483647L
+					MaxReceivedMessageSize = int.MaxValue
 				}, "");
 				// Disables the WCF help page for the endpoint.
 				webServiceHost.Description.Behaviors.Find<ServiceDebugBehavior>().HttpHelpPageEnabled = false;
@@ -86,15 +86,15 @@ namespace DRAREREX.Application.LanriNix
 
 		private static void initializeClientStatistics(StatisticsServer stats, CommandLine.UiCmdOptions opts)
 		{
-			string text = Environment.GetEnvironmentVariable("NGP_CLIENT_STATISTICS_ENABLED") ?? string.Empty;
-			ContextLog.Info("NGP_CLIENT_STATISTICS_ENABLED=" + text);
+			string enabledText = Environment.GetEnvironmentVariable("NGP_CLIENT_STATISTICS_ENABLED") ?? string.Empty;
+			ContextLog.Info("NGP_CLIENT_STATISTICS_ENABLED=" + enabledText);
 			// Only "1" or "true" in any case enable statistics; unset reads as empty and disables
 			// them.
 			bool enabled = new string[2]
 			{
 				"1",
 				"true"
-			}.Contains(text.ToLower());
+			}.Contains(enabledText.ToLower());
 			int statisticsPort = opts.StatisticsPort;
 			// An explicit statistics_port wins over the environment variable.
 			if (enabled && statisticsPort == 0)
