@@ -37,9 +37,7 @@ namespace DRAREREX.Application.LanriNix
 
 		public IConnectionForm CreateConnectionForm(Bitmap overridedBackground)
 		{
-			// Same value as CONNECTION_FORM_SKIN_ID; the literals below also mirror their
-			// constants.
-			return new ConnectionForm("{A3858029-965E-430d-A702-548B9C2BEE94}", overridedBackground);
+			return new ConnectionForm(CONNECTION_FORM_SKIN_ID, overridedBackground);
 		}
 
 		public Form CreateDemoModeNoticeForm(Bitmap overridedBackground)
@@ -49,7 +47,7 @@ namespace DRAREREX.Application.LanriNix
 
 		public Form CreateReconnectionForm(Bitmap overridedBackground)
 		{
-			return new ReconnectionForm("{AB7E2362-2E68-4857-BE26-AAF01A6772F4}", overridedBackground);
+			return new ReconnectionForm(RECONNECTION_FORM_SKIN_ID, overridedBackground);
 		}
 
 		public Form CreateLogoffForm()
@@ -59,7 +57,7 @@ namespace DRAREREX.Application.LanriNix
 
 		public AppLockForm CreateAppLockForm()
 		{
-			return new AppLockForm("{CBB2E606-0E92-40C6-9388-EE41835CF942}");
+			return new AppLockForm(APP_LOCK_FORM_SKIN_ID);
 		}
 	}
 }
