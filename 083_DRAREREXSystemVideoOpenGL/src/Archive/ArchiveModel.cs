@@ -1239,7 +1239,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 
             var now = DateTime.Now;
             var defaultRange = new TimeRange(now.AddHours(-2), now);
-            ArchiveParams = new ArchiveParams(now, defaultRange, new TimeRange(now, now), PlaySpeed.DefaultPositivePlaySpeed.ToPause(), 700,
+            ArchiveParams = new ArchiveParams(now, defaultRange, new TimeRange(now, now), PlaySpeed.DefaultPositivePlaySpeed.ToPause(), DEFAULT_LIMIT,
                 _defaultPrecision);
             ArchiveParams.CantMoveFeather += archiveParams_CantMoveFeather;
 
@@ -1345,7 +1345,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
             // Metadata is refreshed at most once every 500 ms (UPDATE_METADATA_INTERVAL) unless
             // forced. A rendered-time jump of 500 ms or more also triggers a refresh for that
             // viewport.
-            var needUpdateTracksMetadataByTime = (now - _lastUpdateMetadataCall).TotalMilliseconds >= 500;
+            var needUpdateTracksMetadataByTime = (now - _lastUpdateMetadataCall).TotalMilliseconds >= UPDATE_METADATA_INTERVAL;
 
             var viewportIds = viewportIdCollection.ToList();
 
