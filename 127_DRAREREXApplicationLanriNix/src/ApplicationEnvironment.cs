@@ -38,8 +38,7 @@ namespace DRAREREX.Application.LanriNix
 					{
 						return string.Empty;
 					}
-					// Same text as EXTERNAL_SETUP_SUFFIX; change both together.
-					return "Ext";
+					return EXTERNAL_SETUP_SUFFIX;
 				}
 				return StartMonitorIndex.ToString();
 			}
@@ -65,7 +64,7 @@ namespace DRAREREX.Application.LanriNix
 				{
 					// Zero is the option's unset value, so an omitted port falls back to
 					// DEFAULT_REST_API_PORT.
-					return 8888;
+					return DEFAULT_REST_API_PORT;
 				}
 				return UiCmdOptions.RestApiPort;
 			}
