@@ -34,12 +34,9 @@ namespace DRAREREX.System.MomentQuest.Model.Criterion.Parameters
 
         #region Serializable fields
 
-        /// <summary>
-        /// Unused; the attribute below repeats the same literal.
-        /// </summary>
         private const string ENTRY_SHOW_HEATMAP = "show_heatmap";
 
-        [Serialize("show_heatmap")]
+        [Serialize(ENTRY_SHOW_HEATMAP)]
         private bool _showHeatmap;
 
         #endregion // /Serializable fields
