@@ -267,7 +267,7 @@ namespace DRAREREX.Framework.UI.Component
 
                             var sizeOut = graphics.MeasureString(text, font, maxSize, currentFormat).ToSize();
 
-                            // Issue -80060: new Gdi+ versions do not respect sizes of Hebrew/Arabic text e.g. "test\r\n" - causes an difference in measured text sizes
+                            // New Gdi+ versions do not respect sizes of Hebrew/Arabic text e.g. "test\r\n" - causes an difference in measured text sizes
                             // Gdi+ will be very soon supported only under Unix and in the past, it worked well under Windows
                             // The problem with size measuring is concerning only "\r\n" texts
                             // If we detect, it's multi-line text (<>include new lines<>), than override measurements with the assumption that size depends on fonts height
