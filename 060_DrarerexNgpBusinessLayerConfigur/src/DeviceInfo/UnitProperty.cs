@@ -291,7 +291,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
 
         public static bool IsEqualsName(string first, string second)
         {
-            // NGP-10492 You cannot write pass by pass volumes with feed value 0,19(found in WFM8 firmware)
+            // You cannot write pass by pass volumes with feed value 0,19(found in WFM8 firmware)
             // There is a slider elementwith the calibration property autoCalibration/zoomStep/offsetPercent/offsetPercent
             // Since there are two different properties - offsetPercent and autoCalibration/zoomStep/offsetPercent/offsetPercent
             // both with the same name offsetPercent the lower one was not displayed on GUI and the upper one was shown anyway.

@@ -61,7 +61,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo
             {
                 Log.Debug("[UnitType]: try to add duplicated property - {0}", property.Name);
 
-                //NGP-9161 We took out the assert because in a few occasions we receive two properties with the same name in BL
+                //We took out the assert because in a few occasions we receive two properties with the same name in BL
                 // which in case of continuing the workflow we will be able to parse the configuration, otherwise, it will fail
                 return;
             }
