@@ -20,8 +20,8 @@ namespace DRAREREX.System.Video.OpenGL.Archive
     /// </summary>
     public static class FragmentSkippingCalculator
     {
-        public const int POSITIONING_ERROR_INTERVAL_IN_MILLISECONDS = 100;//Настроено в ходе выполнения задачи 15981
-        public const int USER_REACTION_TIME_FOR_SKIPPING_FRAGMENT = 50; //Задержка реакции пользователя, настроено в ходе выполнения задачи 15981
+        public const int POSITIONING_ERROR_INTERVAL_IN_MILLISECONDS = 100;//Значение подобрано на практике
+        public const int USER_REACTION_TIME_FOR_SKIPPING_FRAGMENT = 50; //Задержка реакции пользователя, значение подобрано на практике
 
         /// <summary>
         /// Pause, negative and positive speed each decide differently where inside a fragment to
