@@ -15,7 +15,7 @@ namespace DRAREREX.Framework.UI.Layouts
         /// <summary>
         /// Stands for "no limit". It is kept finite so that sums of sizes do not overflow int.
         /// </summary>
-        public static readonly Size MaxSize = new Size(1000000, 1000000);
+        public static readonly Size MaxSize = new Size(MAX_VALUE, MAX_VALUE);
         public static readonly Size InvalidSize = new Size(int.MinValue, int.MinValue);
 
         /// <summary>
