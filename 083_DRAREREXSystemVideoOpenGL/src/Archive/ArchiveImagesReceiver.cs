@@ -251,7 +251,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 		{
 			// KeepAlive ends a request that has been busy for at least 60 s since the last
 			// completion, with an empty result, so the receiver is not stuck busy.
-			if (!_cleanup.IsDisposed && _isBusy && _request != null && !(idleTimeInSeconds < 60.0))
+			if (!_cleanup.IsDisposed && _isBusy && _request != null && idleTimeInSeconds >= 60.0)
 			{
 				Guid id = _request.Id;
 				Log.Warn(getLogMessage(id, $"request image timeout. IdleTime={(int)idleTimeInSeconds}sec"));
@@ -269,7 +269,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 			// Request equality compares camera name and position, so an equal but different
 			// instance also cancels the current one. The receiver stays busy because
 			// releaseReceiver is false.
-			if (!_cleanup.IsDisposed && request.Camera == _camera && !(_request != request))
+			if (!_cleanup.IsDisposed && request.Camera == _camera && _request == request)
 			{
 				onRequestCompleted(request.Id, request, DateTime.MinValue, isEmpty: true, releaseReceiver: false, forceCancel: true);
 			}
@@ -277,7 +277,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 
 		public void Cancel(Guid requestId)
 		{
-			if (!_cleanup.IsDisposed && !(_request == null) && _request.Id == requestId)
+			if (!_cleanup.IsDisposed && _request != null && _request.Id == requestId)
 			{
 				onRequestCompleted(requestId, _request, DateTime.MinValue, isEmpty: true, releaseReceiver: false, forceCancel: true);
 			}
@@ -300,7 +300,7 @@ namespace DRAREREX.System.Video.OpenGL.Archive
 		{
 			// A newer RequestImage may have replaced this request while it was queued. A stale
 			// request is dropped without a result.
-			if (_cleanup.IsDisposed || _request == null || !(_request == request))
+			if (_cleanup.IsDisposed || _request == null || _request != request)
 			{
 				return;
 			}
