@@ -289,10 +289,10 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
       IEnumerable<IVmdaSource> vmdaSources = GetAvailableVmdaSources().Where(source => source.Type == VmdaSourceType.VmdAndStreamingServices);
       // The list is ordered by rating, so the returned pairs run from the highest-rated detector
       // down. Detectors without a matching VMDA-and-streaming source are skipped.
-      IDetector[] array = Camera.Detectors.Traverse().OrderByDescending(getDetectorRating).ToArray();
-      for (int index = 0; index < array.Length; ++index)
+      IDetector[] detectorsByRating = Camera.Detectors.Traverse().OrderByDescending(getDetectorRating).ToArray();
+      for (int index = 0; index < detectorsByRating.Length; ++index)
       {
-        IDetector detector = array[index];
+        IDetector detector = detectorsByRating[index];
         IVmdaSource vmdaSource = vmdaSources.FirstOrDefault(src => src.IsSourceFor(detector));
         if (vmdaSource != null)
           sourcesForAnalytics.Add(Tuple.Create(vmdaSource, detector));
@@ -423,27 +423,27 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
     /// </summary>
     private IList<TimeRange> toDrarerexIntervals(IEnumerable<TimeRange> intervals)
     {
-      List<TimeRange> source = new List<TimeRange>();
-      foreach (TimeRange x in intervals.Where(i => !i.IsEmpty()))
+      List<TimeRange> merged = new List<TimeRange>();
+      foreach (TimeRange interval in intervals.Where(i => !i.IsEmpty()))
       {
-        TimeRange item = x;
-        List<TimeRange> timeRangeList = new List<TimeRange>();
-        foreach (TimeRange timeRange in source)
+        TimeRange range = interval;
+        List<TimeRange> nextMerged = new List<TimeRange>();
+        foreach (TimeRange timeRange in merged)
         {
-          if (item.Intersects(timeRange))
-            item = TimeRange.Merge(item, timeRange);
+          if (range.Intersects(timeRange))
+            range = TimeRange.Merge(range, timeRange);
           else
-            timeRangeList.Add(timeRange);
+            nextMerged.Add(timeRange);
         }
-        timeRangeList.Add(item);
-        source = timeRangeList;
+        nextMerged.Add(range);
+        merged = nextMerged;
       }
       // Sorting happens after merging, so the input may arrive in any order. Comparing raw ticks
       // ignores DateTimeKind, which is sound here only because every range is still in UTC at this
       // point.
-      source.Sort((lhs, rhs) => lhs.Begin.Ticks < rhs.Begin.Ticks ? -1 : (lhs.Begin.Ticks > rhs.Begin.Ticks ? 1 : 0));
+      merged.Sort((lhs, rhs) => lhs.Begin.Ticks < rhs.Begin.Ticks ? -1 : (lhs.Begin.Ticks > rhs.Begin.Ticks ? 1 : 0));
       // Any range whose End is earlier than its Begin is dropped rather than returned inverted.
-      return source.Where(r => r.End >= r.Begin).Select(r => r.ToLocalTime()).ToList();
+      return merged.Where(r => r.End >= r.Begin).Select(r => r.ToLocalTime()).ToList();
     }
 
     public override bool TryGetLastArchiveBorder(IEnumerable<IArchiveDataSource> archives, out TimeRange archiveBorder)
@@ -573,13 +573,13 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
     private void setMomentQuestAvailability(bool suppressEvent)
     {
-      bool momentQuestAvailability = _canAccessToMomentQuest;
+      bool wasAvailable = _canAccessToMomentQuest;
       // Moment quest requires an enabled situation detector, object-tracking recording, and a
       // VMDA-and-streaming source.
       this._canAccessToMomentQuest = IsSituationDetectorEnabled() && Camera.IsRecordingObjectsTrackingEnabled() && CheckVmdaRecordingAvailable();
       // The CanAccessToMomentQuest getter suppresses the event, so the change event can only come
       // from a caller that passes false.
-      if (suppressEvent || momentQuestAvailability == _canAccessToMomentQuest)
+      if (suppressEvent || wasAvailable == _canAccessToMomentQuest)
         return;
       OnMomentQuestAvailabilityChanged();
     }
