@@ -12,7 +12,7 @@ namespace DRAREREX.Framework.UI.Contracts
 		Empty = Default,
 		// The monitor's name (119 MonitorController) for no chosen period.
 		None = Default,
-		// older contract's name, for its callers (119 MonitorController.8.cs)
+		// older contract's name, for its callers (119 MonitorController.SearchAndBookmarks.cs)
 		Today = 3,
 		// The monitor's name (119 MonitorController) for a search within the selected archive range
 		OnlyWithinArchive = SelectedTimelineRange,

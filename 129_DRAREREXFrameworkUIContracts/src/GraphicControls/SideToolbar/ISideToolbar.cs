@@ -45,7 +45,7 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar
         RightPTZPanel = TelemetryPanel,
         LeftPanel = ObjectTreePanel,
         Browser = ObjectTreePanel,
-        // older contract's names, for its callers (119 MonitorController.6.cs, .7.cs)
+        // older contract's names, for its callers (119 MonitorController.ArchiveConnectionAndAlarmMode.cs, .LayoutTransformationAndStreams.cs)
         UserInfoPanel = 5,
         PresetAlarmsPanel = 6,
         ZoneDevelopmentPanel = 7,
