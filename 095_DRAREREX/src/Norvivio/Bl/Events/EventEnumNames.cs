@@ -205,7 +205,7 @@ namespace Norvivio.Bl.Events
         // older contract's name, for its callers (111 Devices/DomainDeviceTreeBuilder.cs: the signal on which the
         // devices tab reloads the domain's unattached hosts)
         [pbr::OriginalName("HOST_SIGNAL")] Signal = 6,
-        // 017 ConfigurationServiceProxy.2.cs: a node that has started (alias), and one still starting (older contract's name)
+        // 017 ConfigurationServiceProxy.ChangeProcessing.cs: a node that has started (alias), and one still starting (older contract's name)
         [pbr::OriginalName("HOST_STARTED", PreferredAlias = false)] Started = 0,
         [pbr::OriginalName("HOST_STARTING")] Starting = 7,
       }
