@@ -82,7 +82,7 @@ namespace Norvivio.Bl.Events
         [pbr::OriginalName("ORDER", PreferredAlias = false)] Reorder = 3,
         [pbr::OriginalName("SHARING_STOPPED", PreferredAlias = false)] Unshare = 6,
         [pbr::OriginalName("REMOVED", PreferredAlias = false)] LayoutRemoved = 2,
-        // older contract's name, for its callers (038 DomainComponentCollections.4.cs)
+        // older contract's name, for its callers (038 DomainComponentCollections.ComponentChangesLayoutsAndMaps.cs)
         [pbr::OriginalName("RESET_ALL")] Resetall = 7,
       }
     }

@@ -85,7 +85,7 @@ namespace Norvivio.Bl.Layout {
     /// Advanced mode with camera resources details.
     /// </summary>
     [pbr::OriginalName("VIEW_MODE_FULL")] ViewModeFull = 1,
-    // older contract's name, for its callers (038 DomainComponentCollections.4.cs)
+    // older contract's name, for its callers (038 DomainComponentCollections.ComponentChangesLayoutsAndMaps.cs)
     [pbr::OriginalName("VIEW_MODE_FLAT")] Flat = 2,
   }
 

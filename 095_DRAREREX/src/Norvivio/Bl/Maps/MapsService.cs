@@ -31,7 +31,7 @@ namespace Norvivio.Bl.Maps {
     [pbr::OriginalName("VIEW_MODE_FULL")] ViewModeFull = 1,
     [pbr::OriginalName("VIEW_MODE_ONLY_META", PreferredAlias = false)] PropsOnly = 0,
     [pbr::OriginalName("VIEW_MODE_FULL", PreferredAlias = false)] MapFull = 1,
-    // older contract's name, for its callers (038 DomainComponentCollections.4.cs)
+    // older contract's name, for its callers (038 DomainComponentCollections.ComponentChangesLayoutsAndMaps.cs)
     [pbr::OriginalName("VIEW_MODE_FLAT")] Flat = 2,
   }
 }
