@@ -295,7 +295,7 @@ namespace DRAREREX.BusinessLayer.Model
 
                                 if (domainWentOffline)
                                 {
-                                    // AUDIT-1732, AUDIT-1724 Restart connection if domain went offline.
+                                    // Restart connection if domain went offline.
                                     Log.Error($"[{replacingRoot.ConnectionNode.QualifiedNodeName}] Domain status changed to offline.");
                                     replacingRoot.BreakConnection();
                                 }
