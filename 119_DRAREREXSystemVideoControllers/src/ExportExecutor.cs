@@ -83,7 +83,7 @@ namespace DRAREREX.System.Video.Controllers
             // ChannelCollectionController.SelectionController.Selection will be set to
             // the default one; if there was at least archive to select from then SelectedArchives
             // in every channel corresponded to the selection: depending on the archives sets,
-            // selection could be cut differently for every camera. On the other hand, according to QQQQ-13940,
+            // selection could be cut differently for every camera. On the other hand,
             // all cameras have to start from the same point in time.
 
             var requestsData = new Dictionary<ICameraAdapter, ExportChannelRequestData>();

@@ -381,7 +381,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                         }
                         else
                         {
-                            //origin comment: SVV-568: Используем ранее сконфигурированный Channel, если CameraAdapter в alreadyExisting
+                            //origin comment: Используем ранее сконфигурированный Channel, если CameraAdapter в alreadyExisting
                             var channelToReuse = alreadyExisting.Keys
                                 .FirstOrDefault(o => o.Camera != null && o.Camera == cell.CameraAdapter);
                             if (channelToReuse != null)
@@ -393,7 +393,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                                 if (IsNewLayoutCreating)
                                 {
                                     videoParams = videoParams.Clone();
-                                    videoParams.StreamResolution = CameraStreamResolution.Auto; //APPSERVER-6337
+                                    videoParams.StreamResolution = CameraStreamResolution.Auto;
                                 }
 
                                 // CurrentLayout is already the new layout here, so a reused

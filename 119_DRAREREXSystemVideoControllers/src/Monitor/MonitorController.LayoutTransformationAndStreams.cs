@@ -420,7 +420,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 _layoutZoomed = true;
             }
 
-            // hides all channels except of selected one (views), VMR-25061
+            // hides all channels except of selected one (views)
             var selectedChannel = View.ChannelCollection.SelectedChannel;
             var monitoringMode = View.MonitorZoomController.Step == ZoomStep.PreviewMonitoring
                 || View.MonitorZoomController.Step == ZoomStep.Monitoring
@@ -514,7 +514,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             IGrabberChannel grabberChannel = VideoModel.Model.GetGrabberChannelByViewportId(internalViewportId, out previousConnectionStreamResolution);
 
             bool isManualResolutionSet = channel.StreamResolution == CameraStreamResolution.Manual;
-            // NOTE: Use connection to particular stream, based on "previousConnectionStreamResolution". Clarify this with VMR-25252
+            // NOTE: Use connection to particular stream, based on "previousConnectionStreamResolution".
             if ((previousConnectionStreamResolution != channel.StreamResolution || grabberChannel == null) || isManualResolutionSet)
             {
                 var videoStreamParams = new VideoStreamParams()
