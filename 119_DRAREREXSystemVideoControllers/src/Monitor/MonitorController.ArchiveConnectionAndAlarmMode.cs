@@ -354,7 +354,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
             var showChannel = alertButtonAppearance == AlertButtonAppearance.RedAlert;
 
-            var cameraName = ((BusinessLayer.Contracts.Domain.INamedComponent)channel.Camera)?.Name;
+            var cameraName = channel.Camera?.Name;
 
             if (showChannel)
             {
@@ -477,7 +477,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                         // 10:01:50.
                         _alarmModeVisibleSince[entry.Key] = lostAlert.RaisedAt;
                         var reShowChannel = View.ChannelCollection.Channels
-                            .FirstOrDefault(o => ((BusinessLayer.Contracts.Domain.INamedComponent)o.Camera)?.Name == entry.Key);
+                            .FirstOrDefault(o => o.Camera?.Name == entry.Key);
                         if (reShowChannel != null && !reShowChannel.View.IsVisible)
                         {
                             reShowChannel.View.IsVisible = true;
@@ -489,7 +489,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                         // With no newer pending alert the entry stays in the dictionary, so every
                         // later tick checks it again and can re-show the cell if an alert arrives.
                         var hideChannel = View.ChannelCollection.Channels
-                            .FirstOrDefault(o => ((BusinessLayer.Contracts.Domain.INamedComponent)o.Camera)?.Name == entry.Key);
+                            .FirstOrDefault(o => o.Camera?.Name == entry.Key);
                         if (hideChannel != null && hideChannel.View.IsVisible)
                         {
                             hideChannel.View.IsVisible = false;
@@ -551,7 +551,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 return false;
             }
 
-            var cameraName = ((BusinessLayer.Contracts.Domain.INamedComponent)channel.Camera)?.Name;
+            var cameraName = channel.Camera?.Name;
             // Cells whose camera has no name, or that are not tracked, never count as expired.
             if (cameraName == null || !_alarmModeVisibleSince.TryGetValue(cameraName, out var visibleSinceLocal))
             {

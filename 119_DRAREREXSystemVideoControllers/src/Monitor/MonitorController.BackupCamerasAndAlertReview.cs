@@ -196,7 +196,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             string cameraName = alert.CameraName;
             // Prefers a linked channel that already shows the alert's camera and falls back to the
             // first linked channel. channels is non-empty at this point.
-            VideoChannel.IVideoChannel videoChannel = channels.FirstOrDefault((VideoChannel.IVideoChannel channel) => (channel.Camera).Name == cameraName) ?? channels.FirstOrDefault();
+            VideoChannel.IVideoChannel videoChannel = channels.FirstOrDefault((VideoChannel.IVideoChannel channel) => channel.Camera.Name == cameraName) ?? channels.FirstOrDefault();
             await reviewAlertAsync(videoChannel, alertCamera, alert)
                 .ConfigureAwait(true);
         }

@@ -69,13 +69,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor
         /// </summary>
         private void archiveController_ReplicateRequest(object sender, DataEventArgs<Point> e)
         {
-            var dictionary = _archiveController.ArchiveModel.GetArchives();
-            if (dictionary.IsNullOrEmpty())
+            var archives = _archiveController.ArchiveModel.GetArchives();
+            if (archives.IsNullOrEmpty())
             {
                 return;
             }
 
-            var actualArchiveBindings = dictionary
+            var actualArchiveBindings = archives
                 .SelectMany(item =>
                             item.Key.GetOnDemandReplications(item.Value.Select(ar => ar.Name).ToArray())
                                             .Select(replica => (replica, item.Key))

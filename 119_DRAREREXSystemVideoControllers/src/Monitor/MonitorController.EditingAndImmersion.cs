@@ -38,19 +38,19 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			removeCameraAdapterFromPosition(channel);
 			// The returned viewport id keys the mapping, the stream choice and metadata filling
 			// below. Availability is checked at registration.
-			int num = VideoModel.Model.RegisterSource(channelCamera, channel.ViewportSize, out var buffer);
-			AddOrUpdateViewportMapping(num, channel.ChannelId);
+			int viewportId = VideoModel.Model.RegisterSource(channelCamera, channel.ViewportSize, out var buffer);
+			AddOrUpdateViewportMapping(viewportId, channel.ChannelId);
 			base.View.UpdateChannel(channel.ChannelId, channelCamera, buffer);
-			selectCameraStream(num, channel);
+			selectCameraStream(viewportId, channel);
 			if (channelCamera.Zone != null && channelCamera.Zone.IsRollbackStateEnabled())
 			{
-				AlertController.FillVideoDataWithDetectorMetadataIfAvailable(num, channelCamera);
+				AlertController.FillVideoDataWithDetectorMetadataIfAvailable(viewportId, channelCamera);
 			}
 			// A camera placed into the tile that is already selected does not raise a selection
 			// change by itself, so it is notified here with the new viewport id.
 			if (base.View.ChannelCollection.SelectedChannelId == channel.ChannelId)
 			{
-				onSelectedViewportChanged(num);
+				onSelectedViewportChanged(viewportId);
 			}
 		}
 
@@ -97,10 +97,10 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		/// </summary>
 		public void TryToSetSnapshotExportAvailabilityToChannel(int viewportId, bool isAvailable)
 		{
-			bool flag = false;
+			bool outputFolderExists = false;
 			if (base.BusinessLayerProvider != null)
 			{
-				flag = Directory.Exists(base.BusinessLayerProvider.ArchiveExportSettings.OutputPath);
+				outputFolderExists = Directory.Exists(base.BusinessLayerProvider.ArchiveExportSettings.OutputPath);
 			}
 			foreach (IVideoChannel channel in base.View.ChannelCollection.Channels)
 			{
@@ -108,23 +108,23 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				// updated, not just the first.
 				if (GetInnerViewportId(channel.ChannelId) == viewportId)
 				{
-					channel.IsExportToSnapshotAvailable = flag & isAvailable;
+					channel.IsExportToSnapshotAvailable = outputFolderExists & isAvailable;
 				}
 			}
 		}
 
 		public void TryToSetAviExportAvailabilityToChannel(int viewportId, bool isAvailable)
 		{
-			bool flag = false;
+			bool outputFolderExists = false;
 			if (base.BusinessLayerProvider != null)
 			{
-				flag = Directory.Exists(base.BusinessLayerProvider.ArchiveExportSettings.OutputPath);
+				outputFolderExists = Directory.Exists(base.BusinessLayerProvider.ArchiveExportSettings.OutputPath);
 			}
 			foreach (IVideoChannel channel in base.View.ChannelCollection.Channels)
 			{
 				if (GetInnerViewportId(channel.ChannelId) == viewportId)
 				{
-					channel.IsExportToAviAvailable = flag & isAvailable;
+					channel.IsExportToAviAvailable = outputFolderExists & isAvailable;
 				}
 			}
 		}
@@ -285,8 +285,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			// While immersed, the layout before immersion counts as the applied one, not the
 			// single-cell layout.
-			ILayout beforeImmersionLayout = _beforeImmersionLayout ?? ((ILayout)CurrentLayout);
-			return beforeImmersionLayout;
+			return _beforeImmersionLayout ?? CurrentLayout;
 		}
 
 		private void resetAutoTrackingAvailableForChannelsInImmersionMode()
@@ -306,10 +305,10 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			{
 				return;
 			}
-			ISelectableControl controlBy = base.View.ChannelContainer.GetControlBy(oldIndex);
-			if (controlBy != null)
+			ISelectableControl control = base.View.ChannelContainer.GetControlBy(oldIndex);
+			if (control != null)
 			{
-				base.View.ChannelContainer.SelectControl(controlBy);
+				base.View.ChannelContainer.SelectControl(control);
 			}
 		}
 
@@ -329,7 +328,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			if (_beforeImmersionLayout != null)
 			{
 				immersionLayout = CurrentLayout;
-				_beforeImmersionLayoutSelectedCell = _beforeImmersionLayout.Cells.FirstOrDefault((ICell cell) => ((INamedComponent)cell.CameraAdapter).Name == selectedCameraName);
+				_beforeImmersionLayoutSelectedCell = _beforeImmersionLayout.Cells.FirstOrDefault((ICell cell) => cell.CameraAdapter.Name == selectedCameraName);
 				return immersionLayout;
 			}
 			// The first entry keeps the original layout and shows a transformed clone.
@@ -339,7 +338,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			IVideoChannel videoChannel = base.View.ChannelCollection.SelectedChannel;
 			// The selected tile is preferred. Another tile of that camera is used only when the
 			// selection is empty, has no camera, or shows a different one.
-			if (videoChannel == null || videoChannel.Camera.Camera == null || ((INamedComponent)videoChannel.Camera).Name != selectedCameraName)
+			if (videoChannel == null || videoChannel.Camera.Camera == null || videoChannel.Camera.Name != selectedCameraName)
 			{
 				videoChannel = base.View.ChannelCollection.GetVideoChannelsByCameraName(selectedCameraName).FirstOrDefault();
 			}
@@ -449,7 +448,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			// Enabled tiles with a camera are captured before base.Stop clears the view. Their
 			// alert reviews are cancelled afterwards.
-			List<ICameraAdapter> list = (from channel in base.View.ChannelCollection.Channels
+			List<ICameraAdapter> enabledCameras = (from channel in base.View.ChannelCollection.Channels
 				where channel.Camera != null && !channel.Camera.IsEmpty && channel.State == VideoChannelStateType.Enabled
 				select channel).Select((IVideoChannel channel) => channel.Camera).ToList();
 			base.Stop();
@@ -475,7 +474,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// end the process.
 			try
 			{
-				await Task.WhenAll(from camera in list
+				await Task.WhenAll(from camera in enabledCameras
 					select cancelAlertReviewAsync(camera)).ConfigureAwait(continueOnCapturedContext: false);
 			}
 			catch (Exception ex)
@@ -526,9 +525,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// logged, not rethrown, so one failing root does not end the whole subscription.
 			_rootsSubscription = BusinessLayerProvider.RootCollection.Roots.Connect().ObserveOnMain().SubscribeMany(delegate(IRootContainer root)
 			{
-				IConnectableCache<ICameraAdapter, string> cameras = root.DomainComponentCollections.Cameras;
-				Func<ICameraAdapter, bool> predicate = null;
-				return cameras.Connect(predicate).ObserveOnMain().Subscribe(onCameraChanged, delegate(Exception ex)
+				return root.DomainComponentCollections.Cameras.Connect().ObserveOnMain().Subscribe(onCameraChanged, delegate(Exception ex)
 				{
 					Log.Error(ex);
 				});

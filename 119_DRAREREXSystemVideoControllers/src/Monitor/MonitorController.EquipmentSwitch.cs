@@ -39,14 +39,14 @@ namespace DRAREREX.System.Video.Controllers.Monitor
             // The drop payload comes from the drag event; anything that is not a DragEventArgs or
             // carries no data is ignored.
             var data = e.Data.Second as DragEventArgs;
-            var obj = data?.Data;
+            var droppedObject = data?.Data;
 
-            if (obj == null)
+            if (droppedObject == null)
             {
                 return;
             }
 
-            var selectedCamera = obj as ICameraAdapter;
+            var selectedCamera = droppedObject as ICameraAdapter;
             int position = e.Data.First;
             List<ICameraAdapter> cameraList = null;
 
@@ -60,10 +60,10 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                     !positionChannel.Camera.IsEmpty &&
                     selectedCamera.Name != positionChannel.Camera.Name)
                 {
-                    var videoFrameDraeingArea = positionChannel.View.VideoFrame.DrawingArea;
+                    var videoFrameDrawingArea = positionChannel.View.VideoFrame.DrawingArea;
                     // The drop location is converted to coordinates relative to the video frame;
                     // the link is added only when the point falls inside the drawing area.
-                    var pointF = videoFrameDraeingArea.GetInputRelativeCoord(data.Location.X, data.Location.Y, out isCellLinkCoordsValid);
+                    var pointF = videoFrameDrawingArea.GetInputRelativeCoord(data.Location.X, data.Location.Y, out isCellLinkCoordsValid);
                     if (isCellLinkCoordsValid)
                     {
                         positionChannel.EquipmentMonitorController.AddLink(selectedCamera.Name, pointF);
@@ -125,13 +125,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                     }
                 }
             }
-            else if (obj is BoardType boardType)
+            else if (droppedObject is BoardType boardType)
             {
                 assignBoardToPosition(boardType, position);
             }
             else
             {
-                var host = obj as IHost;
+                var host = droppedObject as IHost;
 
                 // For a server, all cameras of its domain are searched and only those whose parent
                 // is this server are kept.
@@ -144,14 +144,14 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
                 if (cameraList == null)
                 {
-                    var root = obj as IRootContainer;
+                    var root = droppedObject as IRootContainer;
                     if (root != null)
                     {
                         cameraList = (await root.DomainComponentCollections.SearchForCameraAdaptersAsync(null)).ToList();
                     }
                     else
                     {
-                        var folder = obj as IFolder;
+                        var folder = droppedObject as IFolder;
                         if (folder != null)
                         {
                             // For a folder, cameras are searched in the folder and all its nested
@@ -166,7 +166,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                         {
                             // Any other payload is taken as a camera list directly, or null when
                             // it is of another type.
-                            cameraList = obj as List<ICameraAdapter>;
+                            cameraList = droppedObject as List<ICameraAdapter>;
                         }
                     }
                 }

@@ -261,8 +261,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		private void processNavigateCamRight()
 		{
-			int oldIndex = _view.ChannelContainer.GetSelectedControlIndex();
-			int curIndex = oldIndex;
+			int curIndex = _view.ChannelContainer.GetSelectedControlIndex();
 
 			ISelectableControl newSelectedControl = null;
 
@@ -295,8 +294,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		private void processNavigateCamLeft()
 		{
-			int oldIndex = _view.ChannelContainer.GetSelectedControlIndex();
-			int curIndex = oldIndex;
+			int curIndex = _view.ChannelContainer.GetSelectedControlIndex();
 
 			ISelectableControl newSelectedControl = null;
 
@@ -328,8 +326,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		private void processNavigateCamUp()
 		{
-			int oldIndex = _view.ChannelContainer.GetSelectedControlIndex();
-			int curIndex = oldIndex;
+			int curIndex = _view.ChannelContainer.GetSelectedControlIndex();
 
 			ISelectableControl newSelectedControl = null;
 
@@ -360,8 +357,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		private void processNavigateCamDown()
 		{
-			int oldIndex = _view.ChannelContainer.GetSelectedControlIndex();
-			int curIndex = oldIndex;
+			int curIndex = _view.ChannelContainer.GetSelectedControlIndex();
 
 			ISelectableControl newSelectedControl = null;
 

@@ -55,7 +55,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
     {
         private void view_ChannelStateChanged(object sender, DRAREREX.Framework.Utility.KeyValueDataEventArgs<int, VideoChannelStateType> e)
         {
-            ((IGraphicControl)View).GetRootPane()?.CloseDialogs();
+            View.GetRootPane()?.CloseDialogs();
 
             var videoChannel = View.ChannelCollection.GetVideoChannel(e.Key);
             updateAvailableMicrophonesForVideoChannelsAsync(new List<IVideoChannel> { videoChannel });
