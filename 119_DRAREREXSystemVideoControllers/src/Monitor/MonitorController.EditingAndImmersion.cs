@@ -432,7 +432,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				// thread, so bursts cause a single pass.
 				_streamsSubscription = new CompositeDisposable
 				{
-					_updateCameraStreamsWithTimeout.Throttle(TimeSpan.FromMilliseconds(250.0)).ObserveOnMain().Subscribe(delegate
+					_updateCameraStreamsWithTimeout.Throttle(TimeSpan.FromMilliseconds(SELECT_CAMERA_STREAM_TIMEOUT_MS)).ObserveOnMain().Subscribe(delegate
 					{
 						selectCameraStreamsForChannels();
 					})

@@ -4,6 +4,7 @@ using IHost = garvito.ngp.BusinessLayer.IHost;
 using DRAREREX.BusinessLayer.Contracts.Folder;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects.BoardParams;
+using DRAREREX.BusinessLayer.Model;
 using DRAREREX.BusinessLayer.Utility;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.PlayControl;
@@ -182,7 +183,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
                 cameras.Sort(new CameraAdapterComparer());
                 // The new layout holds at most 64 cameras after sorting; with 100 dropped cameras
                 // only the first 64 in sort order are used.
-                cameras = cameras.Take(64).ToList();
+                cameras = cameras.Take(PredefinedLayoutBuilder.MAX_LAYOUT_SIZE).ToList();
 
                 // The layout is rebuilt only when the sorted list differs from the cameras already
                 // shown, keeping the current name, guid and etag.
