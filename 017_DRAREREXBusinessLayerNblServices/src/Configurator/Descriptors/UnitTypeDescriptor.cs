@@ -382,8 +382,8 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			// When dynamic properties or device data arrived before the full set, the full set is
 			// merged over them and its order leads; otherwise the incoming list replaces
 			// ConfigProperties outright.
-			bool flag = _isDynamicPropertiesAcquired || _isDeviceAdditionalDataAcquired;
-			setProperties(properties, flag, flag);
+			bool partialPropertiesAcquired = _isDynamicPropertiesAcquired || _isDeviceAdditionalDataAcquired;
+			setProperties(properties, partialPropertiesAcquired, partialPropertiesAcquired);
 		}
 
 		/// <summary>
@@ -451,15 +451,15 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			List<PropertyDescriptor> list = ConfigProperties.ToList();
 			foreach (PropertyDescriptor sourceProperty in properties)
 			{
-				int num = list.FindIndex((PropertyDescriptor p) => string.Equals(p.Id, sourceProperty.Id, StringComparison.OrdinalIgnoreCase));
-				if (num != -1)
+				int index = list.FindIndex((PropertyDescriptor p) => string.Equals(p.Id, sourceProperty.Id, StringComparison.OrdinalIgnoreCase));
+				if (index != -1)
 				{
 					// The entries are the same objects that ConfigProperties held, so the value
 					// changes in place before the list is reassigned.
-					list[num].Value = sourceProperty.Value;
+					list[index].Value = sourceProperty.Value;
 					if (sourceProperty.DisplayValue != null)
 					{
-						list[num].DisplayValue = sourceProperty.DisplayValue;
+						list[index].DisplayValue = sourceProperty.DisplayValue;
 					}
 				}
 				else
@@ -543,9 +543,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			set
 			{
 				// Only a change from false to true starts the load; setting true again does not.
-				bool num = !_shouldLoadChildren && value;
+				bool startsLoading = !_shouldLoadChildren && value;
 				SetAndRaise(ref _shouldLoadChildren, value, "ShouldLoadChildren");
-				if (num)
+				if (startsLoading)
 				{
 					EnsureChildrenLoaded();
 				}
@@ -1119,9 +1119,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			// Countries with a reference gives a linked list editor; countries alone gives a
 			// string list editor, with the country editor only for the Countries property; a
 			// reference alone gives a single linked editor.
-			bool flag = property.Attributes.Any((PropertyAttribute a) => a.AttributeCase == PropertyAttribute.AttributeOneofCase.Countries);
+			bool hasCountries = property.Attributes.Any((PropertyAttribute a) => a.AttributeCase == PropertyAttribute.AttributeOneofCase.Countries);
 			PropertyAttribute propertyAttribute = property.Attributes.FirstOrDefault((PropertyAttribute a) => a.AttributeCase == PropertyAttribute.AttributeOneofCase.Reference);
-			if (flag && propertyAttribute != null)
+			if (hasCountries && propertyAttribute != null)
 			{
 				attributes.Add(new TypeConverterAttribute(typeof(LinkedAcfaListConverter)));
 				attributes.Add(new EditorAttribute(typeof(LinkedAcfaListEditor), typeof(UITypeEditor)));
@@ -1129,7 +1129,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 				// An empty list is set so the list editor never receives a null value.
 				property.StringListValue = property.StringListValue ?? new StringListValue();
 			}
-			else if (flag)
+			else if (hasCountries)
 			{
 				attributes.Add(new TypeConverterAttribute(typeof(StringListValueConverter)));
 				attributes.Add(new EditorAttribute(((PropertyName)property.Id != PropertyName.Countries) ? typeof(StringListValueEditor) : typeof(CountryListValueEditor), typeof(UITypeEditor)));
@@ -1471,10 +1471,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 					ExpressionEqualityComparer<PropertyDescriptor> comparer = new ExpressionEqualityComparer<PropertyDescriptor>((PropertyDescriptor x, PropertyDescriptor y) => string.Equals(x.Id, y.Id, StringComparison.OrdinalIgnoreCase));
 					foreach (PropertyDescriptor prop in properties)
 					{
-						int num = list.IndexOf(prop, comparer);
-						if (num != -1)
+						int index = list.IndexOf(prop, comparer);
+						if (index != -1)
 						{
-							list[num] = prop;
+							list[index] = prop;
 						}
 						else
 						{
@@ -1583,27 +1583,15 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			{
 				if (unit != null)
 				{
-					ConfigUnitSurrogate obj = new ConfigUnitSurrogate
+					ConfigUnitSurrogate surrogate = new ConfigUnitSurrogate
 					{
 						Uid = unit.Uid,
 						Type = unit.Type,
 						DisplayId = unit.DisplayId,
 						Stripped = unit.Stripped
 					};
-					ConfigUnitSurrogate configUnitSurrogate = obj;
-					IList<IConfigUnit> units = unit.Units;
-					List<IConfigUnit> obj2;
-					if (units == null)
-					{
-						obj2 = null;
-					}
-					else
-					{
-						obj2 = (from u in units
-							select Transform(u)).ToList();
-					}
-					configUnitSurrogate.Units = obj2 ?? new List<IConfigUnit>();
-					return obj;
+					surrogate.Units = unit.Units?.Select(u => Transform(u)).ToList() ?? new List<IConfigUnit>();
+					return surrogate;
 				}
 				return null;
 			}
