@@ -108,8 +108,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
                 
             if((UnitType)configUnit.Type == UnitType.ArchiveContext)
             {
-                IUnitFactory factory = new ArchiveContextUnitFactory(configUnit);                
-                return factory;
+                return new ArchiveContextUnitFactory(configUnit);
             }
             
             // Any other type falls back to a generic UnitFactory.

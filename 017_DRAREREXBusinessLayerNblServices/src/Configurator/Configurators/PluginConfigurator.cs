@@ -52,8 +52,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
             if ((UnitType)configUnit.Type == UnitType.Plugin)
             {
                 // Plugin units use the discovered-device factory, the same one the Acfa unit uses.
-                var f = new DiscoveredDeviceUnitFactory(configUnit);
-                return f;
+                return new DiscoveredDeviceUnitFactory(configUnit);
             }
             return base.TransformFactory(configUnit, parent);
         }

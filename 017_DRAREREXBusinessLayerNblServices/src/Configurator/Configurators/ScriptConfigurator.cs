@@ -39,8 +39,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Configurators
 
             if ((UnitType)configUnit.Type == UnitType.Script)
             {
-                var f = new ScriptUnitFactory(configUnit);
-                return f;
+                return new ScriptUnitFactory(configUnit);
             }
             // Non-Script units go to the base class.
             return base.TransformFactory(configUnit, parent);

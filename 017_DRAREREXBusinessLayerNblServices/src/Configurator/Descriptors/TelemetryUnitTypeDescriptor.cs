@@ -89,7 +89,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			// Creation fails when the camera has no analytics source.
 			if (dataSource is null)
 			{
-				throw new InvalidOperationException($"Cannot create tracker for camera {((INamedComponent)camera).Name}. There are no any available vmda source.");
+				throw new InvalidOperationException($"Cannot create tracker for camera {camera.Name}. There are no any available vmda source.");
 			}
 
 			dataSource = root.Unqualify(dataSource).ToString();
@@ -106,7 +106,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
 			var tracker = root.ConfigurationService.CreateUnit(configUnit, this).As<ITrackerUnitTypeDescriptor>();
 
-			tracker.SetCamera(((INamedComponent)camera).Name);
+			tracker.SetCamera(camera.Name);
 
 			// The tracker is added as a child first so the rebuild that follows finds it in Units.
 			UpdateChildren(updater => updater.AddOrUpdate(tracker));
