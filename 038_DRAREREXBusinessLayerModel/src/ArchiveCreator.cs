@@ -117,8 +117,7 @@ namespace DRAREREX.BusinessLayer.Model
                 Log.Info("[ArchiveCreator]: Create default archive");
                 var factory = (IConfigurableFactoryMethod<IArchive>)_host.Archives.CreateFactoryMethod();
                 checkArchiveCreateParameters(factory.CreateParameters);
-                var result = factory.Create();
-                return result;
+                return factory.Create();
             }
             catch (Exception e)
             {

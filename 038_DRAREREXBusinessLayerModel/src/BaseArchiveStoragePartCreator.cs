@@ -19,9 +19,7 @@ namespace DRAREREX.BusinessLayer.Model
             Guard.ArgumentNotNull( diskInformation, "diskInformation" );
             Guard.ArgumentNotNull( partitionFile, "partitionFile" );
 
-            var fileCreator = new FilePartCreator( diskInformation, partitionFile );
-
-            return fileCreator;
+            return new FilePartCreator( diskInformation, partitionFile );
         }
 
         public static IArchiveStoragePartCreator CreatePartitionCreator( IDiskInformation diskInformation, RemoteFolder diskPartition )
@@ -29,9 +27,7 @@ namespace DRAREREX.BusinessLayer.Model
             Guard.ArgumentNotNull( diskInformation, "diskInformation" );
             Guard.ArgumentNotNull( diskPartition, "diskPartition" );
 
-            var partitionCreator = new PartitionPartCreator( diskInformation, diskPartition );
-
-            return partitionCreator;
+            return new PartitionPartCreator( diskInformation, diskPartition );
         }
         
         protected BaseArchiveStoragePartCreator( IDiskInformation diskInformation )

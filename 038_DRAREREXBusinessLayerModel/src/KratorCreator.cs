@@ -339,8 +339,7 @@ namespace DRAREREX.BusinessLayer.Model
         private static Layout createLayout(int layoutId, Guid guid, string displayName)
         {
             string layoutName = $"Layout.{layoutId}";
-            Layout result = Layout.CreateNormalLayout(guid, layoutName, displayName);
-            return result;
+            return Layout.CreateNormalLayout(guid, layoutName, displayName);
         }
     }
 }

@@ -243,7 +243,7 @@ namespace DRAREREX.BusinessLayer.Model
             alarmCell.LinkedSiblingsPositions.Add(boardCell.Position);
             boardCell.BoardSettings = alarmBoardSettings;
             alarmCell.CameraAdapter = camera;
-            alarmCell.CameraAdapterNameForResolve = ((INamedComponent)camera).Name;
+            alarmCell.CameraAdapterNameForResolve = camera.Name;
 
             _alarmBoardLayout = layout;
             return layout;
@@ -304,7 +304,7 @@ namespace DRAREREX.BusinessLayer.Model
             layout.IsTemporary = true;
             var cell = layout.GetCellAtPosition(0);
             cell.CameraAdapter = camera ?? _businessLayerProvider.CreateCameraAdapterWithoutCamera();
-            cell.CameraAdapterNameForResolve = ((INamedComponent)cell.CameraAdapter).Name;
+            cell.CameraAdapterNameForResolve = cell.CameraAdapter.Name;
             return layout;
         }
 
