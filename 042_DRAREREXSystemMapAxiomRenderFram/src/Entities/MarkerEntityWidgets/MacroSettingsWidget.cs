@@ -21,18 +21,18 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 			_marker = entity.TypedMarker;
 			base.BackgroundImage = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Dialog.CreateBackgroundImage();
 			DRAREREX.Framework.UI.Layouts.BoxLayout layout = DRAREREX.Framework.UI.Layouts.BoxLayout.Vertical;
-			((DRAREREX.Framework.UI.Layouts.Separator)layout).Padding = new global::System.Windows.Forms.Padding(1);
-			((DRAREREX.Framework.UI.Layouts.Separator)layout).Margin = new global::System.Windows.Forms.Padding(5, 5, 12, 5);
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_showButtonsCheck).Text = StringResources.ShowButtons;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_showButtonsCheck).CheckedChanged += new global::System.EventHandler((object sender, global::System.EventArgs e) => {
+			layout.Padding = new global::System.Windows.Forms.Padding(1);
+			layout.Margin = new global::System.Windows.Forms.Padding(5, 5, 12, 5);
+			_showButtonsCheck.Text = StringResources.ShowButtons;
+			_showButtonsCheck.CheckedChanged += new global::System.EventHandler((object sender, global::System.EventArgs e) => {
 				// Routed through OnChanged so that a check change made by UpdateData does not echo
 				// back into the marker.
 				OnChanged(sender);
 			});
-			((DRAREREX.Framework.UI.Layouts.Layout)layout).Items.Add((ILayoutItem)(object)_showButtonsCheck);
+			layout.Items.Add(_showButtonsCheck);
 			// Replaces the base layout, but the hide button added by the base constructor stays in
 			// Controls.
-			base.Layout = (ILayoutItem)(object)layout;
+			base.Layout = layout;
 		}
 
 		/// <summary>
@@ -41,14 +41,14 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		/// </summary>
 		protected override void DoUpdateData()
 		{
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_showButtonsCheck).IsChecked = _marker.ShowButtons;
+			_showButtonsCheck.IsChecked = _marker.ShowButtons;
 		}
 
 		protected override void DoOnChanged(object sender)
 		{
 			// Write-back only; the marker is not reread, so UpdateData must be called to show
 			// outside changes.
-			_marker.ShowButtons = ((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_showButtonsCheck).IsChecked;
+			_marker.ShowButtons = _showButtonsCheck.IsChecked;
 		}
 	}
 }

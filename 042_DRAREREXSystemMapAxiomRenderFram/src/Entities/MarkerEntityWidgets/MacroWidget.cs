@@ -37,33 +37,33 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		public MacroWidget()
 		{
 			DRAREREX.Framework.UI.GraphicControls.UniversalControls.ContainerWidget containerWidget = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.ContainerWidget();
-			((DRAREREX.Framework.UI.GraphicControls.GraphicControl)containerWidget).AutoSize = true;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.UniversalWidget)containerWidget).BackgroundImage = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Dialog.CreateBackgroundImage();
+			containerWidget.AutoSize = true;
+			containerWidget.BackgroundImage = DRAREREX.Framework.UI.GraphicControls.UniversalControls.Dialog.CreateBackgroundImage();
 			_controls = containerWidget;
-			((DRAREREX.Framework.UI.GraphicControls.GraphicControl)this).AutoSize = true;
+			AutoSize = true;
 			// The icon sits in row 0 and the controls in row 1 of the table layout.
 			DRAREREX.Framework.UI.GraphicControls.UniversalControls.ImageWidget iconImage = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.ImageWidget("Map.Entities.Macro.Icon", true);
 			CheckBox checkBox = new CheckBox("Button.CheckBox", (FontParams)null, false);
-			((DRAREREX.Framework.UI.GraphicControls.GraphicControl)checkBox).AutoSize = true;
-			((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)checkBox).Location = new Point(1, 1);
+			checkBox.AutoSize = true;
+			checkBox.Location = new Point(1, 1);
 			// Both the check box and the button are placed at (1, 1), matching the 1-pixel
 			// padding; only one is visible at a time.
 			_box = checkBox;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_box).Text = StringResources.Rules_RelayOn;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_box).CheckedChanged += onRunMacro;
+			_box.Text = StringResources.Rules_RelayOn;
+			_box.CheckedChanged += onRunMacro;
 			DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button button = new DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button("Button.Color.blueBTN", false, false, false, true);
-			((DRAREREX.Framework.UI.GraphicControls.GraphicControl)button).AutoSize = true;
-			((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)button).Location = new Point(1, 1);
+			button.AutoSize = true;
+			button.Location = new Point(1, 1);
 			_button = button;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_button).Text = StringResources.Global_Run;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_button).Click += onRunMacro;
-			((global::System.Collections.Generic.ICollection<IGraphicControl>)((DRAREREX.Framework.UI.GraphicControls.Widget.Widget)_controls).Controls).Add((IGraphicControl)(object)_box);
-			((global::System.Collections.Generic.ICollection<IGraphicControl>)((DRAREREX.Framework.UI.GraphicControls.Widget.Widget)_controls).Controls).Add((IGraphicControl)(object)_button);
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.UniversalWidget)_controls).Padding = new global::System.Windows.Forms.Padding(1);
+			_button.Text = StringResources.Global_Run;
+			_button.Click += onRunMacro;
+			_controls.Controls.Add(_box);
+			_controls.Controls.Add(_button);
+			_controls.Padding = new global::System.Windows.Forms.Padding(1);
 			TableLayout layout = new TableLayout();
-			((TableLayout)layout).Add((ILayoutItem)(object)iconImage, 0, 0, (Alignment)null);
-			((TableLayout)layout).Add((ILayoutItem)(object)_controls, 0, 1, (Alignment)null);
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.UniversalWidget)this).Layout = (ILayoutItem)(object)layout;
+			layout.Add(iconImage, 0, 0, (Alignment)null);
+			layout.Add(_controls, 0, 1, (Alignment)null);
+			Layout = layout;
 		}
 
 		/// <summary>
@@ -83,11 +83,11 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 				// is suppressed, so a state refresh never runs the macro.
 				_guard.Exec((global::System.Action)delegate
 				{
-					((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)_box).IsChecked = _macroEnabled;
+					_box.IsChecked = _macroEnabled;
 				});
-				((DRAREREX.Framework.UI.GraphicControls.GraphicControl)_box).IsVisible = _continuous;
-				((DRAREREX.Framework.UI.GraphicControls.GraphicControl)_button).IsVisible = !_continuous;
-				((DRAREREX.Framework.UI.GraphicControls.GraphicControl)_controls).IsVisible = _showButtons;
+				_box.IsVisible = _continuous;
+				_button.IsVisible = !_continuous;
+				_controls.IsVisible = _showButtons;
 			}
 		}
 

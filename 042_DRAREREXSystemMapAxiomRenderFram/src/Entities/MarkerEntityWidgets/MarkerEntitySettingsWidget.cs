@@ -31,12 +31,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		{
 			_entity = entity;
 			HideButton = new CheckBox("Button.Open", (FontParams)null, false);
-			((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)HideButton).Name = "HideButton";
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)HideButton).IsChecked = true;
-			((DRAREREX.Framework.UI.GraphicControls.GraphicControl)HideButton).AutoSize = true;
-			((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)HideButton).CheckedChanged += new global::System.EventHandler(OnHideChanged);
-			((global::System.Collections.Generic.ICollection<IGraphicControl>)base.Controls).Add((IGraphicControl)(object)HideButton);
-			((DRAREREX.Framework.UI.GraphicControls.GraphicControl)this).AutoSize = true;
+			HideButton.Name = "HideButton";
+			HideButton.IsChecked = true;
+			HideButton.AutoSize = true;
+			HideButton.CheckedChanged += new global::System.EventHandler(OnHideChanged);
+			base.Controls.Add(HideButton);
+			AutoSize = true;
 		}
 
 		public void UpdateData()
@@ -69,13 +69,13 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		{
 			// Every control except the toggle itself follows the check state, so the toggle stays
 			// reachable when collapsed.
-			bool isChecked = ((DRAREREX.Framework.UI.GraphicControls.UniversalControls.Button)HideButton).IsChecked;
+			bool isChecked = HideButton.IsChecked;
 			global::DRAREREX.Framework.Utility.CollectionExtensions.ForEach<IGraphicControl>(global::System.Linq.Enumerable.Where<IGraphicControl>((global::System.Collections.Generic.IEnumerable<IGraphicControl>)((DRAREREX.Framework.UI.GraphicControls.Widget.Widget)this).Controls, (Func<IGraphicControl, Boolean>)((IGraphicControl c) => {
 				return c != (IGraphicControl)HideButton;
 			})), (Action<IGraphicControl>)delegate (IGraphicControl c) {
 				c.IsVisible = isChecked;
 			});
-			((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)this).InvalidateLayout();
+			InvalidateLayout();
 		}
 
 		protected override void ProcessAutoSize()
@@ -83,8 +83,8 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 			base.ProcessAutoSize();
 			// The panel is never allowed narrower or shorter than the toggle, even when all
 			// content is hidden.
-			MinimumSize = LayoutUtils.UnionSizes(((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)HideButton).MinimumSize, MinimumSize);
-			((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)HideButton).Location = new Point(((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)this).Width - ((DRAREREX.Framework.UI.GraphicControls.BaseLayoutableControl)HideButton).Width, 0);
+			MinimumSize = LayoutUtils.UnionSizes(HideButton.MinimumSize, MinimumSize);
+			HideButton.Location = new Point(Width - HideButton.Width, 0);
 		}
 
 		protected override void PerformLayout()

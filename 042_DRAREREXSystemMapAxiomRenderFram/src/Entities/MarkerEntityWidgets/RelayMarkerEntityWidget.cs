@@ -68,7 +68,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 				Scale.SetValue(BaseMarkerEntityWidget<RelayMarkerEntity>.NORMAL_SCALE * Entity.Scene.MapPlane.MapImage.Map.IconScale, LastSelected != Entity.IsSelected, (AnimationCompletedDelegate)null);
 				LastSelected = Entity.IsSelected;
 				Marker.Image = GetImageName(getMarkerState());
-				((DRAREREX.Framework.UI.GraphicControls.GraphicControl)this).Invalidate();
+				Invalidate();
 			});
 		}
 	}

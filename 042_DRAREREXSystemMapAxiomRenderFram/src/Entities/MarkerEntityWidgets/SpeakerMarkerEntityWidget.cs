@@ -52,7 +52,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 				Scale.SetValue(iconScale * Entity.Scene.MapPlane.MapImage.Map.IconScale, LastSelected != Entity.IsSelected, (AnimationCompletedDelegate)null);
 				LastSelected = Entity.IsSelected;
 				Marker.Image = GetImageName(getMarkerState());
-				((DRAREREX.Framework.UI.GraphicControls.GraphicControl)this).Invalidate();
+				Invalidate();
 			});
 		}
 	}

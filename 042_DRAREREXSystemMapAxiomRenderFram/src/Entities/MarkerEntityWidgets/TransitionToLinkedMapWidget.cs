@@ -21,7 +21,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 				Scale.SetValue(iconScale * Entity.Scene.MapPlane.MapImage.Map.IconScale, LastSelected != Entity.IsSelected, (AnimationCompletedDelegate)null);
 				LastSelected = Entity.IsSelected;
 				Marker.Image = GetImageName(checkHover());
-				((DRAREREX.Framework.UI.GraphicControls.GraphicControl)this).Invalidate();
+				Invalidate();
 			});
 		}
 
