@@ -195,12 +195,12 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		{
 			// The item's Tag holds the equipment identifier, passed on as a string together with
 			// the clicked position.
-			CallHelper.Call(RequestToAddSensor, this, ((object)item.Tag).ToString(), _mouseClickMapRelativePosition);
+			CallHelper.Call(RequestToAddSensor, this, item.Tag.ToString(), _mouseClickMapRelativePosition);
 		}
 
 		private void relayMenuItem_Click(IMenuItem item)
 		{
-			CallHelper.Call(RequestToAddRelay, this, ((object)item.Tag).ToString(), _mouseClickMapRelativePosition);
+			CallHelper.Call(RequestToAddRelay, this, item.Tag.ToString(), _mouseClickMapRelativePosition);
 		}
 
 		private void removeMapMenuItem_Click(IMenuItem item)
@@ -255,7 +255,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework
 		{
 			// Tag is turned to text and back into a Guid; a Tag that is not a Guid throws a
 			// FormatException.
-			CallHelper.Call(RequestToAddTransitionToMap, this, new Guid(((object)item.Tag).ToString()), _mouseClickMapRelativePosition);
+			CallHelper.Call(RequestToAddTransitionToMap, this, new Guid(item.Tag.ToString()), _mouseClickMapRelativePosition);
 		}
 
 		#endregion // Private Methods

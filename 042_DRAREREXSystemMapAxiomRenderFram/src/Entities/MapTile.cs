@@ -60,8 +60,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             // Visible bounds are normalized against the map surface, so a tile covering half the
             // surface width gets half the plane width.
             var rectangleF = _tile.VisibleBounds.Normalize(Scene.MapSurface.Size);
-            var s = (SizeF)Vertex.MultiplyCoords((Vertex)_imagePlane.Size, (Vertex)rectangleF.Size);
-            return s;
+            return (SizeF)Vertex.MultiplyCoords((Vertex)_imagePlane.Size, (Vertex)rectangleF.Size);
         }
 
         public float Transparency

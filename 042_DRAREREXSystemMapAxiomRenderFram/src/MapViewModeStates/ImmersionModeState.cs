@@ -70,7 +70,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.MapViewModeStates
                 // MarkerControllers; any other selection switches it off.
                 if (selectedChannel.Camera.Camera != null)
                 {
-                    sceneEntityName = ((INamedComponent)selectedChannel.Camera).Name;
+                    sceneEntityName = selectedChannel.Camera.Name;
                     selectedChannelOnMap = MapViewController.MarkerControllers.ContainsKey(sceneEntityName);
                 }
 
