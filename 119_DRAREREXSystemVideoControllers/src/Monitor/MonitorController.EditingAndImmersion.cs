@@ -40,7 +40,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// below. Availability is checked at registration.
 			int viewportId = VideoModel.Model.RegisterSource(channelCamera, channel.ViewportSize, out var buffer);
 			AddOrUpdateViewportMapping(viewportId, channel.ChannelId);
-			base.View.UpdateChannel(channel.ChannelId, channelCamera, buffer);
+			View.UpdateChannel(channel.ChannelId, channelCamera, buffer);
 			selectCameraStream(viewportId, channel);
 			if (channelCamera.Zone != null && channelCamera.Zone.IsRollbackStateEnabled())
 			{
@@ -48,7 +48,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			}
 			// A camera placed into the tile that is already selected does not raise a selection
 			// change by itself, so it is notified here with the new viewport id.
-			if (base.View.ChannelCollection.SelectedChannelId == channel.ChannelId)
+			if (View.ChannelCollection.SelectedChannelId == channel.ChannelId)
 			{
 				onSelectedViewportChanged(viewportId);
 			}
@@ -66,19 +66,19 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			// Ignored until started, without a layout manager, or while search mode is active. The
 			// selection would otherwise fight the search view.
-			if (!base.IsStarted || layout == null || base.BusinessLayerProvider.LayoutManager == null || base.View.MonitoringMode.IsSearching)
+			if (!IsStarted || layout == null || BusinessLayerProvider.LayoutManager == null || View.MonitoringMode.IsSearching)
 			{
 				return;
 			}
 			// Layouts are only reassigned when different, which avoids rebuilding an unchanged
 			// screen.
-			if (!layout.Equals(base.BusinessLayerProvider.LayoutManager.CurrentLayout))
+			if (!layout.Equals(BusinessLayerProvider.LayoutManager.CurrentLayout))
 			{
-				base.BusinessLayerProvider.LayoutManager.CurrentLayout = layout;
+				BusinessLayerProvider.LayoutManager.CurrentLayout = layout;
 			}
 			if (cameraAdapter == null)
 			{
-				base.View.MonitorZoomController.ZoomOutRequest();
+				View.MonitorZoomController.ZoomOutRequest();
 			}
 			else
 			{
@@ -98,11 +98,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		public void TryToSetSnapshotExportAvailabilityToChannel(int viewportId, bool isAvailable)
 		{
 			bool outputFolderExists = false;
-			if (base.BusinessLayerProvider != null)
+			if (BusinessLayerProvider != null)
 			{
-				outputFolderExists = Directory.Exists(base.BusinessLayerProvider.ArchiveExportSettings.OutputPath);
+				outputFolderExists = Directory.Exists(BusinessLayerProvider.ArchiveExportSettings.OutputPath);
 			}
-			foreach (IVideoChannel channel in base.View.ChannelCollection.Channels)
+			foreach (IVideoChannel channel in View.ChannelCollection.Channels)
 			{
 				// Several tiles can show the same inner viewport, so every matching tile is
 				// updated, not just the first.
@@ -116,11 +116,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		public void TryToSetAviExportAvailabilityToChannel(int viewportId, bool isAvailable)
 		{
 			bool outputFolderExists = false;
-			if (base.BusinessLayerProvider != null)
+			if (BusinessLayerProvider != null)
 			{
-				outputFolderExists = Directory.Exists(base.BusinessLayerProvider.ArchiveExportSettings.OutputPath);
+				outputFolderExists = Directory.Exists(BusinessLayerProvider.ArchiveExportSettings.OutputPath);
 			}
-			foreach (IVideoChannel channel in base.View.ChannelCollection.Channels)
+			foreach (IVideoChannel channel in View.ChannelCollection.Channels)
 			{
 				if (GetInnerViewportId(channel.ChannelId) == viewportId)
 				{
@@ -135,7 +135,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// against every such tile.
 			statuses.ForEach(delegate(ArchiveRecordStatus status)
 			{
-				base.View.ChannelCollection.Channels.Where((IVideoChannel videoChannel) => videoChannel.State.In(VideoChannelStateType.Fatal, VideoChannelStateType.Enabled)).ForEach(delegate(IVideoChannel videoChannel)
+				View.ChannelCollection.Channels.Where((IVideoChannel videoChannel) => videoChannel.State.In(VideoChannelStateType.Fatal, VideoChannelStateType.Enabled)).ForEach(delegate(IVideoChannel videoChannel)
 				{
 					if (GetInnerViewportId(videoChannel.ChannelId) == status.ViewportId)
 					{
@@ -159,7 +159,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			foreach (IVideoChannel channel in channels.ToList())
 			{
 				removeCameraAdapterFromPosition(channel);
-				base.View.RemoveChannel(channel);
+				View.RemoveChannel(channel);
 			}
 		}
 
@@ -219,11 +219,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			{
 				return;
 			}
-			base.View.MonitorZoomController.SideToolbarManager.HideRight();
-			IVideoChannel selectedChannel = base.View.ChannelCollection.SelectedChannel;
+			View.MonitorZoomController.SideToolbarManager.HideRight();
+			IVideoChannel selectedChannel = View.ChannelCollection.SelectedChannel;
 			if (selectedChannel != null && selectedChannel.IsSearchMode)
 			{
-				base.View.ChannelCollection.SelectedChannel.SetSearchMode(false);
+				View.ChannelCollection.SelectedChannel.SetSearchMode(false);
 			}
 			LastSavedLayout = lastSavedLayout;
 			if (_beforeImmersionLayout != null)
@@ -238,7 +238,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// view starts from what was on screen.
 			if (CurrentLayout.IsDynamic)
 			{
-				base.View.ChannelCollection.Channels.ForEach(delegate(IVideoChannel c)
+				View.ChannelCollection.Channels.ForEach(delegate(IVideoChannel c)
 				{
 					c.DefaultState = c.State;
 					c.DefaultPlaySpeed = c.CurrentPlaySpeed;
@@ -250,7 +250,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			setLayoutEditingState(isEditingOn, false, newLayout);
 			// The selected index is read before the layout is reapplied. The finally block
 			// reselects it by mapped index even if applying throws.
-			int selectedControlIndex = base.View.ChannelContainer.GetSelectedControlIndex();
+			int selectedControlIndex = View.ChannelContainer.GetSelectedControlIndex();
 			try
 			{
 				applyLayoutWithoutTransformation(CurrentLayout);
@@ -263,7 +263,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		public void SwitchOffImmersion()
 		{
-			base.View.SwitchImmersion(false);
+			View.SwitchImmersion(false);
 			restoreBeforeImmersionModeLayout();
 		}
 
@@ -272,13 +272,13 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			// The layout must be switched before the view enters immersion and applies it.
 			// Otherwise the single-cell layout would be drawn with stale cells.
 			switchLayoutToImmersionMode(selectedCameraName);
-			base.View.SwitchImmersion(true);
+			View.SwitchImmersion(true);
 			applyLayoutWithoutTransformation(CurrentLayout);
 			resetAutoTrackingAvailableForChannelsInImmersionMode();
 			trySelectLastSelectedControl(0);
 			// In immersion the only tile is index 0. It is selected and then connected to its
 			// stream.
-			connectToVideoStream(base.View.ChannelCollection.SelectedChannelId);
+			connectToVideoStream(View.ChannelCollection.SelectedChannelId);
 		}
 
 		public override ILayout GetLastAppliedLayout()
@@ -290,7 +290,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		private void resetAutoTrackingAvailableForChannelsInImmersionMode()
 		{
-			foreach (IVideoChannel channel in base.View.ChannelCollection.Channels)
+			foreach (IVideoChannel channel in View.ChannelCollection.Channels)
 			{
 				channel.IsAutoTrackingAvailable = false;
 			}
@@ -301,14 +301,14 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			int oldIndex = oldSelectedControlIndex;
 			// Outside immersion with a map, an index missing from the map means the old tile no
 			// longer exists, so nothing is selected.
-			if (!base.View.IsImmersionOn && indexes != null && !indexes.TryGetValue(oldSelectedControlIndex, out oldIndex))
+			if (!View.IsImmersionOn && indexes != null && !indexes.TryGetValue(oldSelectedControlIndex, out oldIndex))
 			{
 				return;
 			}
-			ISelectableControl control = base.View.ChannelContainer.GetControlBy(oldIndex);
+			ISelectableControl control = View.ChannelContainer.GetControlBy(oldIndex);
 			if (control != null)
 			{
-				base.View.ChannelContainer.SelectControl(control);
+				View.ChannelContainer.SelectControl(control);
 			}
 		}
 
@@ -335,16 +335,16 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 			_beforeImmersionLayout = CurrentLayout;
 			immersionLayout = CurrentLayout.Clone();
 			_layoutTransformer.ChangeToImmersionLayout(immersionLayout);
-			IVideoChannel videoChannel = base.View.ChannelCollection.SelectedChannel;
+			IVideoChannel videoChannel = View.ChannelCollection.SelectedChannel;
 			// The selected tile is preferred. Another tile of that camera is used only when the
 			// selection is empty, has no camera, or shows a different one.
 			if (videoChannel == null || videoChannel.Camera.Camera == null || videoChannel.Camera.Name != selectedCameraName)
 			{
-				videoChannel = base.View.ChannelCollection.GetVideoChannelsByCameraName(selectedCameraName).FirstOrDefault();
+				videoChannel = View.ChannelCollection.GetVideoChannelsByCameraName(selectedCameraName).FirstOrDefault();
 			}
 			if (videoChannel != null)
 			{
-				_beforeImmersionLayout.TryGetCellAtPosition(base.View.GetChannelPosition(videoChannel.ChannelId), out _beforeImmersionLayoutSelectedCell);
+				_beforeImmersionLayout.TryGetCellAtPosition(View.GetChannelPosition(videoChannel.ChannelId), out _beforeImmersionLayoutSelectedCell);
 			}
 			return immersionLayout;
 		}
@@ -361,11 +361,11 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 				cell.VideoParameters = _beforeImmersionLayoutSelectedCell.VideoParameters;
 				return;
 			}
-			ICameraAdapter cameraAdapter = base.BusinessLayerProvider.GetCameraAdapter(selectedCameraName);
+			ICameraAdapter cameraAdapter = BusinessLayerProvider.GetCameraAdapter(selectedCameraName);
 			Guard.LogAndAssert(cameraAdapter != null, "An attempt of immersion while selected camera is not available.");
 			// When the lookup fails, a camera-less adapter is used after logging, so the cell
 			// never holds null.
-			cell.CameraAdapter = cameraAdapter ?? base.BusinessLayerProvider.CreateCameraAdapterWithoutCamera();
+			cell.CameraAdapter = cameraAdapter ?? BusinessLayerProvider.CreateCameraAdapterWithoutCamera();
 			cell.VideoParameters = CellVideoParameters.Empty;
 		}
 
@@ -420,7 +420,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
 		public override void Start(IBusinessLayerProvider businessLayerProvider)
 		{
-			if (!base.IsStarted)
+			if (!IsStarted)
 			{
 				subscribeToGlobalEvents();
 				_archiveController.SwitchToSearchMode += archiveController_SwitchToSearchMode;
@@ -448,7 +448,7 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 		{
 			// Enabled tiles with a camera are captured before base.Stop clears the view. Their
 			// alert reviews are cancelled afterwards.
-			List<ICameraAdapter> enabledCameras = (from channel in base.View.ChannelCollection.Channels
+			List<ICameraAdapter> enabledCameras = (from channel in View.ChannelCollection.Channels
 				where channel.Camera != null && !channel.Camera.IsEmpty && channel.State == VideoChannelStateType.Enabled
 				select channel).Select((IVideoChannel channel) => channel.Camera).ToList();
 			base.Stop();

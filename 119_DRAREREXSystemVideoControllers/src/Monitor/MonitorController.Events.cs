@@ -31,31 +31,31 @@ namespace DRAREREX.System.Video.Controllers.Monitor
 
             try
             {
-                IVideoChannel selectedChannel = base.View.ChannelCollection.SelectedChannel;
+                IVideoChannel selectedChannel = View.ChannelCollection.SelectedChannel;
                 // The channel is reselected only when it shows a different camera; if no channel
                 // shows the event's camera, the selection is left as it was.
                 if (selectedChannel == null || selectedChannel.Camera?.Name != systemEvent.CameraName)
                 {
-                    IVideoChannel videoChannel = base.View.ChannelCollection.Channels.FirstOrDefault((IVideoChannel ch) => ch.Camera?.Name == systemEvent.CameraName);
+                    IVideoChannel videoChannel = View.ChannelCollection.Channels.FirstOrDefault((IVideoChannel ch) => ch.Camera?.Name == systemEvent.CameraName);
                     if (videoChannel != null)
                     {
-                        base.View.SelectVideoChannel(videoChannel);
+                        View.SelectVideoChannel(videoChannel);
                     }
                 }
 
-                IVideoChannel currentChannel = base.View.ChannelCollection.SelectedChannel;
+                IVideoChannel currentChannel = View.ChannelCollection.SelectedChannel;
                 // The selected channel counts here, which may be the one just chosen above.
                 // Playback switches to archive mode when that channel is not empty or when no
                 // empty channel exists.
-                if ((currentChannel != null && currentChannel.State != VideoChannelStateType.Empty) || !base.View.ChannelCollection.Channels.Any((IVideoChannel o) => o.State == VideoChannelStateType.Empty))
+                if ((currentChannel != null && currentChannel.State != VideoChannelStateType.Empty) || !View.ChannelCollection.Channels.Any((IVideoChannel o) => o.State == VideoChannelStateType.Empty))
                 {
                     await processSwitchToArchiveModeAsync(systemEvent.ArchiveTime).ConfigureAwait(false);
                 }
-                else if (base.View.ChannelCollection?.SelectedChannel?.Camera != null)
+                else if (View.ChannelCollection?.SelectedChannel?.Camera != null)
                 {
                     // Otherwise the archive position moves only if the selected channel shows the
                     // event's camera.
-                    if (base.View.ChannelCollection?.SelectedChannel?.Camera.Name == systemEvent.CameraName)
+                    if (View.ChannelCollection?.SelectedChannel?.Camera.Name == systemEvent.CameraName)
                     {
                         _archiveController.ChangeArchivePosition(systemEvent.ArchiveTime, null, true, false);
                     }
