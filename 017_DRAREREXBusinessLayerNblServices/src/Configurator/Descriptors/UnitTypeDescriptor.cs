@@ -336,7 +336,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			}
 			foreach (PropertyDescriptorWrapper propertyDescriptorWrapper in ((ICustomTypeDescriptor)source).GetProperties())
 			{
-				if (!((MemberDescriptor)propertyDescriptorWrapper).Name.In(EXCLUDED_COPY_PROPERTY_NAMES))
+				if (!propertyDescriptorWrapper.Name.In(EXCLUDED_COPY_PROPERTY_NAMES))
 				{
 					CopyPropertyValue(propertyDescriptorWrapper);
 				}
@@ -345,7 +345,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 
 		public void CopyPropertyValue(ComponentPropertyDescriptor sourceProperty)
 		{
-			PropertyDescriptorWrapper targetProperty = base.Properties.FirstOrDefault((PropertyDescriptorWrapper a) => ((MemberDescriptor)a).Name == ((MemberDescriptor)sourceProperty).Name);
+			PropertyDescriptorWrapper targetProperty = base.Properties.FirstOrDefault((PropertyDescriptorWrapper a) => a.Name == sourceProperty.Name);
 			if (targetProperty == null)
 			{
 				return;
@@ -355,7 +355,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			if (!object.Equals(value, sourceValue))
 			{
 				// Null when the target has no matching config property, such as an extender-built one.
-				PropertyDescriptor propertyDescriptor = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == ((MemberDescriptor)targetProperty).Name);
+				PropertyDescriptor propertyDescriptor = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == targetProperty.Name);
 				// For an enum property the value is copied only when it matches one of the
 				// target's allowed items; other values are skipped.
 				if (propertyDescriptor?.ConstraintsCase != PropertyDescriptor.ConstraintsOneofCase.EnumConstraint || (propertyDescriptor != null && propertyDescriptor.EnumConstraint.Items.Any((EnumerationConstraintsItem item) => sourceValue.Equals((object)item.Value))))
@@ -630,7 +630,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 					if (property.IsModified() || IsCreating || (supportEditingStatus != null && supportEditingStatus.IsModified()))
 					{
 						Property property2 = CreateUnitProperty(property);
-						PropertyDescriptor unitProperty = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == ((MemberDescriptor)property).Name);
+						PropertyDescriptor unitProperty = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == property.Name);
 						if (unitProperty != null)
 						{
 							// The stored config value follows the edit so a later reset shows the
@@ -644,7 +644,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 							property2.ValueProperties = new PropertyGroup();
 						}
 						unit.Properties.Add(property2);
-						if ((PropertyName)((MemberDescriptor)property).Name == PropertyName.DisplayName)
+						if ((PropertyName)property.Name == PropertyName.DisplayName)
 						{
 							// A saved name replaces the cached default.
 							DefaultDisplayName = null;
@@ -654,7 +654,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 							property2.ValueProperties.Properties.AddRange(supportEditingStatus.Properties.Where((PropertyDescriptorWrapper p) => p.IsModified()).Select(delegate(PropertyDescriptorWrapper childProperty)
 							{
 								Property childUnitProperty = CreateUnitProperty(childProperty);
-								PropertyDescriptor childConfigProperty = unitProperty?.ValueProperties?.Properties.FirstOrDefault((PropertyDescriptor p) => p.Id == ((MemberDescriptor)childProperty).Name);
+								PropertyDescriptor childConfigProperty = unitProperty?.ValueProperties?.Properties.FirstOrDefault((PropertyDescriptor p) => p.Id == childProperty.Name);
 								if (childConfigProperty != null)
 								{
 									childConfigProperty.Value = childProperty.Value;
@@ -704,10 +704,9 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 			{
 				return;
 			}
-			IEnumerable<PropertyDescriptorWrapper> enumerable = base.Properties.Where((PropertyDescriptorWrapper p) => p.IsModified());
-			foreach (PropertyDescriptorWrapper childProperty in enumerable)
+			foreach (PropertyDescriptorWrapper childProperty in base.Properties.Where((PropertyDescriptorWrapper p) => p.IsModified()))
 			{
-				PropertyDescriptor propertyDescriptor = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == ((MemberDescriptor)childProperty).Name);
+				PropertyDescriptor propertyDescriptor = ConfigProperties.FirstOrDefault((PropertyDescriptor p) => p.Id == childProperty.Name);
 				if (propertyDescriptor != null)
 				{
 					propertyDescriptor.Value = childProperty.Value;
@@ -724,7 +723,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
 		{
 			return new Property
 			{
-				Id = ((MemberDescriptor)property).Name,
+				Id = property.Name,
 				Value = property.Value
 			};
 		}
