@@ -81,7 +81,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 				_macroEnabled = macroEnabled;
 				// Setting IsChecked raises CheckedChanged; inside the guard, onRunMacro's own Exec
 				// is suppressed, so a state refresh never runs the macro.
-				_guard.Exec((global::System.Action)delegate
+				_guard.Exec(delegate
 				{
 					_box.IsChecked = _macroEnabled;
 				});
@@ -98,7 +98,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		private void onRunMacro(object o, global::System.EventArgs e)
 		{
 			// A RunMacro handler that calls Setup cannot re-enter here and raise RunMacro again.
-			_guard.Exec((global::System.Action)delegate
+			_guard.Exec(delegate
 			{
 				this.RunMacro?.Invoke(o, e);
 			});

@@ -43,7 +43,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		{
 			// While DoUpdateData pushes model values into controls, any OnChanged they raise is
 			// dropped.
-			_guard.Exec((global::System.Action)DoUpdateData);
+			_guard.Exec(DoUpdateData);
 		}
 
 		protected virtual void DoUpdateData()
@@ -55,7 +55,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 		/// </summary>
 		protected void OnChanged(global::System.Object sender)
 		{
-			_guard.Exec((global::System.Action)delegate
+			_guard.Exec(delegate
 			{
 				DoOnChanged(sender);
 			});

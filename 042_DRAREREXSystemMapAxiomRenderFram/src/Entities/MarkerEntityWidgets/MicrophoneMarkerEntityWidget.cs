@@ -43,7 +43,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 
 		public override void Update()
 		{
-			Guard.Exec((global::System.Action)delegate
+			Guard.Exec(delegate
 			{
 				double iconScale = (Entity.IsSelected || Entity.IsHovered) ? 1.0 : NORMAL_SCALE;
 				// Selected or hovered icons use full scale, others NORMAL_SCALE; both are

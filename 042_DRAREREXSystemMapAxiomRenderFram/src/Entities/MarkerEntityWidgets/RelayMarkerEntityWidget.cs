@@ -61,7 +61,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 
 		public override void Update()
 		{
-			Guard.Exec((global::System.Action)delegate
+			Guard.Exec(delegate
 			{
 				// Scale stays NORMAL_SCALE times IconScale; unlike the microphone, hover and
 				// selection do not enlarge the icon.

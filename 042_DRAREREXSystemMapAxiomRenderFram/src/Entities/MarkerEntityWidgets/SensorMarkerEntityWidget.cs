@@ -75,7 +75,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 
 		public override void Update()
 		{
-			Guard.Exec((global::System.Action)delegate
+			Guard.Exec(delegate
 			{
 				// The constant scale means selection only swaps the image; animation still depends
 				// on whether selection changed.

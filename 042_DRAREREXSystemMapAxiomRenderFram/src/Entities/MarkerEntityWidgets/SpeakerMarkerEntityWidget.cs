@@ -44,7 +44,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 
 		public override void Update()
 		{
-			Guard.Exec((global::System.Action)delegate
+			Guard.Exec(delegate
 			{
 				// Enlarged to 1.0 when selected or hovered, otherwise NORMAL_SCALE, both times the
 				// map's IconScale.

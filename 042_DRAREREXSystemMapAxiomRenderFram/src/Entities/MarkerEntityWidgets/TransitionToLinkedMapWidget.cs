@@ -13,7 +13,7 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets
 
 		public override void Update()
 		{
-			Guard.Exec((global::System.Action)delegate
+			Guard.Exec(delegate
 			{
 				// Full scale on hover or selection, otherwise NORMAL_SCALE, both multiplied by the
 				// map's IconScale.
