@@ -48,15 +48,15 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
 		private TrafficStorage _trafficDetectorDataSource;
 
-		[DropDownListView(ViewDataKey = "SourceDescriptorPossibleValues", IsRequired = true)]
+		[DropDownListView(ViewDataKey = SOURCEDESCRIPTOR_POSSIBLEVALUES_VIEWDATA_KEY, IsRequired = true)]
 		[LocalizedDisplayName("Auto", "VehicleDetector")]
 		public string SourceDescriptor { get; set; }
 
 		[LocalizedDisplayName("Lanes")]
-		[TreeView("LanesPossibleValues", DependOn = "SourceDescriptor", EnableSaveState = false)]
+		[TreeView(LINES_POSSIBLEVALUES_VIEWDATA_KEY, DependOn = "SourceDescriptor", EnableSaveState = false)]
 		public IEnumerable<string> Lanes { get; set; }
 
-		[PropertyEditor(ViewDataKey = "AvailablePeriodTypes")]
+		[PropertyEditor(ViewDataKey = AVAILABLEPERIODTYPES_VIEWDATA_KEY)]
 		[LocalizedDisplayName("Period")]
 		public DateTimePeriod Period { get; set; }
 
@@ -105,7 +105,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
 		protected IEnumerable<SelectTreeItem2> getLanesValues(string detector)
 		{
-			List<SelectTreeItem2> list = _lanesDictionary
+			return _lanesDictionary
 				.Where((Source q) => q.DetectorId == detector)
 				.Select((Source s, int i) => new SelectTreeItem2
 				{
@@ -119,19 +119,17 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 						}
 					}
 				}).ToList();
-			return list;
 		}
 
 		private IEnumerable getSourceDescriptorValues()
 		{
-			List<TsModule> list = _trafficDetectorDataSource.GetTrafficDetectors();
+			List<TsModule> detectors = _trafficDetectorDataSource.GetTrafficDetectors();
 			// Detectors are sorted by name, and those with blank names are left out of the
 			// drop-down.
-			var list2 = (from d in list.OrderBy((TsModule d) => d.Name)
+			return (from d in detectors.OrderBy((TsModule d) => d.Name)
 			where !string.IsNullOrWhiteSpace(d.Name)
 			select d into d
 			select new { d.Id, d.Name }).ToList();
-			return list2;
 		}
 
 		protected override void InitializeAdditionalViewData(AdditionalViewData data)
@@ -152,8 +150,8 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			// fetched. The period bounds are resolved against generateDate, so a relative period
 			// such as "current day" moves with the generation time. No lane chosen (null) is an
 			// empty selection, which gives no rows.
-			List<InternalStatistic> list = _trafficDetectorDataSource.GetDetectorStaticticDT(Period.GetFrom(generateDate), Period.GetTo(generateDate), SourceDescriptor, (Lanes ?? Enumerable.Empty<string>()).Select((string s) => int.Parse(s)).ToArray());
-			foreach (InternalStatistic item in list)
+			List<InternalStatistic> statistics = _trafficDetectorDataSource.GetDetectorStaticticDT(Period.GetFrom(generateDate), Period.GetTo(generateDate), SourceDescriptor, (Lanes ?? Enumerable.Empty<string>()).Select((string s) => int.Parse(s)).ToArray());
+			foreach (InternalStatistic item in statistics)
 			{
 				item.LaneName = string.Format("{0} {1}", Resources.LanePrefix, item.LaneId);
 				item.GroupName = VehicleGroupType.GetDisplayName(item.GroupType);
@@ -161,20 +159,20 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			}
 			// Rows are ordered by localized class display name. The spreadsheet's per-lane class
 			// rows follow that order, and it can vary with the UI language.
-			return list.OrderBy((InternalStatistic o) => o.ClassName).ToList();
+			return statistics.OrderBy((InternalStatistic o) => o.ClassName).ToList();
 		}
 
 		private System.Drawing.Image GetImageChart(VehicleClass auto, Statistic statistic)
 		{
-			string @string = SharpShooterMultiLanguage.GetInstance(null).GetString("Auto", "CountViolations");
+			string countViolationsText = SharpShooterMultiLanguage.GetInstance(null).GetString("Auto", "CountViolations");
 			// The title total includes jams and stops together with the two violation kinds, e.g.
 			// 2 jams + 3 overspeed + 0 opposite + 1 stop gives 6.
-			int num = statistic.JamCount + statistic.OverspeedCount + statistic.OppositeTrafficCount + statistic.StopsCount;
+			int violationsTotal = statistic.JamCount + statistic.OverspeedCount + statistic.OppositeTrafficCount + statistic.StopsCount;
 			System.Web.UI.DataVisualization.Charting.Chart chart = new System.Web.UI.DataVisualization.Charting.Chart();
 			chart.Width = 620;
 			chart.Height = 440;
 			chart.Titles.Add("Title1");
-			chart.Titles["Title1"].Text = $"{VehicleType.GetDisplayName(auto)}\n{@string}:{num}";
+			chart.Titles["Title1"].Text = $"{VehicleType.GetDisplayName(auto)}\n{countViolationsText}:{violationsTotal}";
 			chart.Titles["Title1"].Docking = Docking.Top;
 			chart.Titles["Title1"].Font = new Font("Times New Roman", 14f);
 			ChartArea chartArea = new ChartArea();
@@ -228,13 +226,13 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			ReportDescriptor reportDescriptor = new ReportDescriptor(GetType());
 			// Rows whose Class is not a defined VehicleClass value are dropped for the PDF/CSV
 			// output only. generateXLS calls getReportData directly and keeps them.
-			List<InternalStatistic> list = (from q in getReportData(generateDate)
+			List<InternalStatistic> rows = (from q in getReportData(generateDate)
 			where Enum.IsDefined(typeof(VehicleClass), q.Class)
 			select q).ToList();
-			List<System.Drawing.Image> list2 = new List<System.Drawing.Image>();
-			List<IGrouping<VehicleClass, InternalStatistic>> list3 = (from k in list
+			List<System.Drawing.Image> images = new List<System.Drawing.Image>();
+			List<IGrouping<VehicleClass, InternalStatistic>> classGroups = (from k in rows
 			group k by k.Class).ToList();
-			foreach (IGrouping<VehicleClass, InternalStatistic> group in list3)
+			foreach (IGrouping<VehicleClass, InternalStatistic> group in classGroups)
 			{
 				InternalStatistic internalStatistic = new InternalStatistic();
 				internalStatistic.Class = group.Key;
@@ -242,18 +240,18 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 				internalStatistic.OverspeedCount = group.Sum((InternalStatistic s) => s.OverspeedCount);
 				internalStatistic.StopsCount = group.Sum((InternalStatistic s) => s.StopsCount);
 				internalStatistic.JamCount = group.Sum((InternalStatistic s) => s.JamCount);
-				// A pie is rendered only for classes with at least one counted violation, so list2
+				// A pie is rendered only for classes with at least one counted violation, so images
 				// may be empty even when the table has rows.
 				if (internalStatistic.OppositeTrafficCount > 0 || internalStatistic.OverspeedCount > 0 || internalStatistic.StopsCount > 0 || internalStatistic.JamCount > 0)
 				{
-					list2.Add(GetImageChart(group.Key, internalStatistic));
+					images.Add(GetImageChart(group.Key, internalStatistic));
 				}
 			}
 			IDictionary<string, object> data = new Dictionary<string, object>
 			{
 				{
 					"MainData",
-					new { DisplayName = reportDescriptor.DisplayName, ContainsDtCaptures = SourceDescriptor.Contains("DTS"), AreFloors = true, Data = list, DetectorName = _sourceDescriptorsDictionary.Where((TsModule s) => s.Id == SourceDescriptor).Select((TsModule s) => s.Name).SingleOrDefault(), Images = list2, IsEmpty = list.Count == 0 }
+					new { DisplayName = reportDescriptor.DisplayName, ContainsDtCaptures = SourceDescriptor.Contains("DTS"), AreFloors = true, Data = rows, DetectorName = _sourceDescriptorsDictionary.Where((TsModule s) => s.Id == SourceDescriptor).Select((TsModule s) => s.Name).SingleOrDefault(), Images = images, IsEmpty = rows.Count == 0 }
 				},
 				{
 					"VersionData",
@@ -270,7 +268,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			};
 			using (ReportDocumentRenderer reportDocumentRenderer = new ReportDocumentRenderer())
 			{
-				string templateContent = getTemplateContent("Templates.TrafficStatsReport2.rst");
+				string templateContent = getTemplateContent(TEMPLATE_FILE_PATH);
 				IReportSource reportSource = reportDocumentRenderer.RenderDocument(templateContent, data);
 				// REPORT_NAME contains '/', which cannot appear in an exported file name.
 				reportSource.Document.Name = base.DisplayName.Replace('/', '-');
@@ -285,8 +283,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 			string name = "DRAREREX.Reporting.AutoPlugin." + templateKey;
 			System.Reflection.Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 			Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(name);
-			string result = new StreamReader(manifestResourceStream).ReadToEnd();
-			return result;
+			return new StreamReader(manifestResourceStream).ReadToEnd();
 		}
 
 		protected override IEnumerable<IReportFormat> GetAvailableFormats()
@@ -336,8 +333,8 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
 		protected void generateXLS(Stream stream, DateTime generateDate)
 		{
-			DateTime dateTime = Period.GetFrom(generateDate);
-			DateTime dateTime2 = Period.GetTo(generateDate);
+			DateTime periodStart = Period.GetFrom(generateDate);
+			DateTime periodEnd = Period.GetTo(generateDate);
 			List<InternalStatistic> reportData = getReportData(generateDate);
 			using (OpenXmlCreator openXmlCreator = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance(null).GetString("GridColumn", "Data"), getColumnWidth()))
 			{
@@ -346,7 +343,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 				openXmlCreator.AddHeaderCell(SharpShooterMultiLanguage.GetInstance(null).GetString("Menu", "Auto/TrafficStatsReportByClass"), 9, 12);
 				openXmlCreator.CloseRow();
 				openXmlCreator.OpenRow();
-				openXmlCreator.AddCell(string.Format(Resources.DateIntervalFromTo, dateTime.ToString(DateTimeFormat.DateAndTime), dateTime2.ToString(DateTimeFormat.DateAndTime)), 9, 13);
+				openXmlCreator.AddCell(string.Format(Resources.DateIntervalFromTo, periodStart.ToString(DateTimeFormat.DateAndTime), periodEnd.ToString(DateTimeFormat.DateAndTime)), 9, 13);
 				openXmlCreator.CloseRow();
 				openXmlCreator.OpenRow();
 				openXmlCreator.AddCell(string.Format("{0}: {1}", Resources.Source, _sourceDescriptorsDictionary.Where((TsModule s) => s.Id == SourceDescriptor).Select((TsModule s) => s.Name).SingleOrDefault()), 9, 13);
@@ -365,9 +362,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 				openXmlCreator.AddHeaderCell(Resources.TrafficStatsVisibleData_AverageOccupancy, 1, 1);
 				openXmlCreator.AddHeaderCell(Resources.TrafficStatsVisibleData_TrafficJam, 1, 1);
 				openXmlCreator.CloseRow();
-				List<IGrouping<int, InternalStatistic>> list = (from g in reportData
+				List<IGrouping<int, InternalStatistic>> laneGroups = (from g in reportData
 				group g by g.LaneId).ToList();
-				foreach (IGrouping<int, InternalStatistic> group in list)
+				foreach (IGrouping<int, InternalStatistic> group in laneGroups)
 				{
 					openXmlCreator.OpenRow();
 					openXmlCreator.AddCell(group.First().LaneName, 10, 1);
@@ -390,9 +387,9 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 					// DistinctBy keeps only the first row for each class within this lane. Any
 					// further rows of that class are not written, though the lane totals above
 					// include them.
-					IEnumerable<InternalStatistic> enumerable = (from g in @group
+					IEnumerable<InternalStatistic> classRows = (from g in @group
 					select g).DistinctBy((InternalStatistic d) => d.Class);
-					foreach (InternalStatistic item in enumerable)
+					foreach (InternalStatistic item in classRows)
 					{
 						openXmlCreator.OpenRow();
 						openXmlCreator.AddCell(item.ClassName, 11, 1);
