@@ -119,8 +119,7 @@ namespace DRAREREX.Reporting.Plugin
                     }
                 }
 
-                var flag = String.Compare(s1, s2, true); // true => ignore case
-                return flag;
+                return String.Compare(s1, s2, true); // true => ignore case
             }
             /// <summary>
             /// Determines whether a string is an integer and returns the parsed value.

@@ -59,8 +59,7 @@ namespace DRAREREX.Reporting.Plugin.Attributes
                 {
                     // Throws if the resource property is not a string, since no type check is
                     // made.
-                    string k = (string)_nameProperty.GetValue(null, null);
-                    return k;
+                    return (string)_nameProperty.GetValue(null, null);
                 }
                 return SharpShooterMultiLanguage.GetInstance().GetString(_section, _value);
             }
