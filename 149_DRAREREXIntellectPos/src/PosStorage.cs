@@ -148,8 +148,7 @@ namespace DRAREREX.Intellect.Pos
                 {
                     using (StreamReader sr = new StreamReader(stream))
                     {
-                        string x = sr.ReadToEnd();
-                        return x;
+                        return sr.ReadToEnd();
                     }
                 }
                 catch (Exception exx)

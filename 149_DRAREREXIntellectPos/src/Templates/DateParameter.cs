@@ -28,7 +28,7 @@ namespace DRAREREX.Intellect.Pos.Templates
                 {
                     dbParams.Add(command.CreateParameter());
                     dbParams[i].ParameterName = DbParameterNames[i];
-                    dbParams[i].Value = (object)dates[i];
+                    dbParams[i].Value = dates[i];
                 }
                 return dbParams.ToArray();
             }
