@@ -335,11 +335,10 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
         {
             // The resource name is the assembly's default namespace plus the template key. If the
             // resource is missing, the stream is null and creating the StreamReader throws.
-            string str = "DRAREREX.Reporting.CommonPlugin." + templateKey;
+            string resourceName = "DRAREREX.Reporting.CommonPlugin." + templateKey;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(str);
-            string str1 = new StreamReader(manifestResourceStream).ReadToEnd();
-            return str1;
+            Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(resourceName);
+            return new StreamReader(manifestResourceStream).ReadToEnd();
         } 
 
         #endregion
