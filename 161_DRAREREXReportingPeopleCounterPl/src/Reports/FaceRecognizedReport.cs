@@ -1239,9 +1239,8 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
             var pathTemplate = "DRAREREX.Reporting.PeopleCounterPlugin." + templateKey;
 
             var assem = System.Reflection.Assembly.GetExecutingAssembly();
-            var str = assem.GetManifestResourceStream(pathTemplate);
-            var sr = new StreamReader(str).ReadToEnd();
-            return sr;
+            var templateStream = assem.GetManifestResourceStream(pathTemplate);
+            return new StreamReader(templateStream).ReadToEnd();
         }
 
         protected override IEnumerable<IReportFormat> GetAvailableFormats()
