@@ -10,29 +10,29 @@ namespace MelteTro
 		public unsafe Camera3DAPIInterface()
 		{
 			// The 8-byte block is owned here until it is stored in _cameraInterface. If the call
-			// on it throws, flag stays false and the finally block frees it, so a failed
+			// on it throws, constructed stays false and the finally block frees it, so a failed
 			// construction leaks nothing.
 			IMV_Camera3DAPIInterface* ptr = (IMV_Camera3DAPIInterface*)Module1.@new(8ul);
-			bool flag = false;
+			bool constructed = false;
 			IMV_Camera3DAPIInterface* @out;
 			try
 			{
 				if (ptr != null)
 				{
 					@out = Module1.he(ptr);
-					flag = true;
+					constructed = true;
 				}
 				else
 				{
 					// When allocation yields null, _cameraInterface stays null and nothing is
 					// freed.
 					@out = null;
-					flag = true;
+					constructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag)
+				if (!constructed)
 				{
 					Module1.delete((void*)ptr);
 				}
@@ -42,13 +42,11 @@ namespace MelteTro
 
 		private unsafe void ReleaseInterface()
 		{
-			IMV_Camera3DAPIInterface* ptr;
-			IMV_Camera3DAPIInterface* ptr2 = _cameraInterface;
+			IMV_Camera3DAPIInterface* ptr = _cameraInterface;
 			// The null check together with clearing the field below makes a repeated release, such
 			// as Dispose called twice, do nothing.
-			if (ptr2 != null)
+			if (ptr != null)
 			{
-				ptr = ptr2;
 				// The same pointer is passed as IMV_CameraInterface* here and in most calls below.
 				// Only the 3D model and real-position calls take the IMV_Camera3DAPIInterface*
 				// type directly.
