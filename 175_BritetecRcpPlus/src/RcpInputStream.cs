@@ -13,11 +13,11 @@ public partial class RcpInputStream : System.IDisposable {
 	/// copy and the array can be reused at once.
 	/// </summary>
 	public unsafe RcpInputStream(byte[] buffer) { 
-		int num = buffer.Length ;
+		int length = buffer.Length ;
 		rcpplus.RcpInputStream *p = rcpplus.RcpInputStream.Create() ;
 		pNative = pOwnNative = p ;
-		System.IntPtr b = new System.IntPtr(p->rm(num)) ;
-		System.Runtime.InteropServices.Marshal.Copy(buffer,0,b,num) ;
+		System.IntPtr b = new System.IntPtr(p->rm(length)) ;
+		System.Runtime.InteropServices.Marshal.Copy(buffer,0,b,length) ;
 	} 
 
 
