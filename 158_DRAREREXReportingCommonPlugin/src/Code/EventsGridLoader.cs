@@ -43,7 +43,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Code
 
         public JqPage GetSelectedNodes(string reportId, int pageNumber, string sidx, string sord, string filters)
         {
-            JqPage result2;
+            JqPage result;
 
 
             lock (_locker)
@@ -64,7 +64,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Code
                 List<Node> nodesToSend =
                     nodes.Skip((Math.Min(totalPages, pageNumber) - 1) * PAGE_SIZE).Take(PAGE_SIZE).ToList();
 
-                result2 = new JqPage
+                result = new JqPage
                 {
                     total = totalPages,
                     page = Math.Min(totalPages, pageNumber),
@@ -74,7 +74,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Code
             }
 
 
-            return result2;
+            return result;
         }
 
         /// <summary>
