@@ -239,7 +239,7 @@ WHERE
                 // were negative.
                 var last = DateTime.MinValue;
                 var timespan = TimeSpan.FromMinutes(threshold);
-                var result2 = new List<Sample>();
+                var spacedSamples = new List<Sample>();
 
                 query.ForEach(
                     s =>
@@ -250,10 +250,10 @@ WHERE
                         }
 
                         last = s.DateTime;
-                        result2.Add(s);
+                        spacedSamples.Add(s);
                     });
 
-                return result2.Take(maxResultCount);
+                return spacedSamples.Take(maxResultCount);
             }
         }
         
