@@ -154,8 +154,7 @@ namespace Drarerex.Ngp.BusinessLayer.Test
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             sb.AppendFormat("{0} : ", System.DateTime.Now.ToString());
             sb.AppendFormat(format + "\n", args);
-            string str = sb.ToString();
-            _results.Append(str);
+            _results.Append(sb.ToString());
         }
 
         protected System.Text.StringBuilder _results = new System.Text.StringBuilder();

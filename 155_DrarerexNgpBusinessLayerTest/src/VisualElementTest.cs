@@ -62,9 +62,9 @@ namespace Drarerex.Ngp.BusinessLayer.Test
 					// SetUp.
 					TearDown();
 				}
-				catch (Exception ex2)
+				catch (Exception tearDownException)
 				{
-					GuardBl.RegisterException(ex2, "TearDown()");
+					GuardBl.RegisterException(tearDownException, "TearDown()");
 				}
 				// Rethrows the original setup exception so the test reports it, not the cleanup
 				// error.
