@@ -219,22 +219,22 @@ namespace DRAREREX.Reporting.Plugin
                         continue;
 
                     object value = p.GetValue(this, null);
-                    object value2 = null;
+                    object methodValue = null;
 
                     if (!string.IsNullOrEmpty(f.MethodGetValue))
                     {                        
                         // The method is found by name on the concrete type and invoked with no
                         // arguments; a missing name makes GetMethod return null and the call
                         // fails.
-                        value2 = GetType().GetMethod(f.MethodGetValue).Invoke(this, null);
+                        methodValue = GetType().GetMethod(f.MethodGetValue).Invoke(this, null);
                     }
                     if (Filters.Contains(p.Name) && value == null)
                     {
-                        _additionalViewData2.Add(f.ViewDataKey, value2 ?? value);
+                        _additionalViewData2.Add(f.ViewDataKey, methodValue ?? value);
                     }
                     else
                     {
-                        _additionalViewData.Add(f.ViewDataKey, value2 ?? value);
+                        _additionalViewData.Add(f.ViewDataKey, methodValue ?? value);
                     }
                 }
                 
