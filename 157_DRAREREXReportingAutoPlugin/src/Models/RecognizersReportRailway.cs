@@ -168,13 +168,12 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                 // object itself, so a second call converts text that is already converted.
                 if (SettingsConfig.IsPersianLanguageUse || SettingsConfig.IsArabicLanguageUse)
                 {
-                    string array = "";
-                    string str = fNumber.data;
-                    foreach (char s in str)
+                    string converted = "";
+                    foreach (char s in fNumber.data)
                     {
-                        array += TextConverter.toArabic(s);
+                        converted += TextConverter.toArabic(s);
                     }
-                    fNumber.data = array;
+                    fNumber.data = converted;
                 }
             }
             // FilterData still applies every rule, the Number rule included, to the list already
