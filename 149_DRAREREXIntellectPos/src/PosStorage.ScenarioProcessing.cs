@@ -354,8 +354,8 @@ namespace DRAREREX.Intellect.Pos
                         Log.Info("Current scenario: {0} @pos_log_master_id = {1}", info, pos);
                     }
 
-                    string str = exc.Message + "\n" + (exc.InnerException != null ? exc.InnerException.Message : "");
-                    Log.Error("PosStorage RegenerateDataForPosTerminal: {0}", str);
+                    string message = exc.Message + "\n" + (exc.InnerException != null ? exc.InnerException.Message : "");
+                    Log.Error("PosStorage RegenerateDataForPosTerminal: {0}", message);
                 }
             }
         }
