@@ -205,8 +205,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             string strNamespace = "DRAREREX.Reporting.QueueLengthPlugin." + templateKey;
             System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
             Stream stream = assembly.GetManifestResourceStream(strNamespace);
-            string txt = new StreamReader(stream).ReadToEnd();
-            return txt;
+            return new StreamReader(stream).ReadToEnd();
         }
 
         internal IReportSource GetReportSource(DateTime generateDate)

@@ -272,11 +272,10 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             // The manifest resource name is the plugin namespace followed by the dotted template
             // path, for example
             // "DRAREREX.Reporting.QueueLengthPlugin.Templates.threshold_crossing_table.rst".
-            string folderName = string.Format("DRAREREX.Reporting.QueueLengthPlugin.{0}", templateKey);
+            string resourceName = string.Format("DRAREREX.Reporting.QueueLengthPlugin.{0}", templateKey);
             Assembly assembly = Assembly.GetExecutingAssembly();
-            Stream redirectFileStream = assembly.GetManifestResourceStream(folderName);
-            string reader = new StreamReader(redirectFileStream).ReadToEnd();
-             return reader;            
+            Stream templateStream = assembly.GetManifestResourceStream(resourceName);
+            return new StreamReader(templateStream).ReadToEnd();
         }
 
         internal IReportSource GetTableReportSource(DateTime generateDate)
