@@ -18,26 +18,23 @@ namespace DRAREREX.Reporting.WorkTime
         public static string GetTemplateContent(string templateKey)
         {
             
-            string rt = "DRAREREX.Reporting.WorkTime." + templateKey;
+            string resourceName = "DRAREREX.Reporting.WorkTime." + templateKey;
 
             Assembly asm = Assembly.GetExecutingAssembly();
-            Stream stream = asm.GetManifestResourceStream(rt);
-            string text = new StreamReader(stream).ReadToEnd();
-            return text; 
+            Stream stream = asm.GetManifestResourceStream(resourceName);
+            return new StreamReader(stream).ReadToEnd();
         }
 
         public static String LocalizedDayOfWeek(DayOfWeek x)
         {
             var ci = Resources.Culture ?? Thread.CurrentThread.CurrentCulture;
-            var res = ci.DateTimeFormat.GetDayName(x);
-            return res;
+            return ci.DateTimeFormat.GetDayName(x);
         }
 
         public static String LocalizedMonth(Int32 month)
         {
             var ci = Resources.Culture ?? Thread.CurrentThread.CurrentCulture;
-            var res = ci.DateTimeFormat.GetMonthName(month);
-            return res;
+            return ci.DateTimeFormat.GetMonthName(month);
         }
     }
 }
