@@ -28,15 +28,13 @@ namespace DRAREREX.Reporting.AccessManager
         public static string LocalizedDayOfWeek(DayOfWeek x)
         {
             var culture = Resources.Culture ?? System.Threading.Thread.CurrentThread.CurrentCulture;
-            var day = culture.DateTimeFormat.GetDayName(x);
-            return day;
+            return culture.DateTimeFormat.GetDayName(x);
         }
 
         public static string LocalizedMonth(int month)
         {
             var culture = Resources.Culture ?? System.Threading.Thread.CurrentThread.CurrentCulture;
-            var m = culture.DateTimeFormat.GetMonthName(month);
-            return m;
+            return culture.DateTimeFormat.GetMonthName(month);
         }
     }
 }

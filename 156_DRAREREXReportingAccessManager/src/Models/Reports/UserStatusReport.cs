@@ -186,8 +186,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
       /// </summary>
       public List<int> getColumnWidth()
       {
-        var res = new List<int>() { 25, 35, 35 };
-        return res;
+        return new List<int>() { 25, 35, 35 };
       }
 
       protected void generateReportXlsxTable(System.IO.Stream stream, DateTime generateDate)
