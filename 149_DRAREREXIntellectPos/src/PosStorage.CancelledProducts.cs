@@ -218,8 +218,7 @@ namespace DRAREREX.Intellect.Pos
                     new SqlParameter() { Value = from, DbType = DbType.DateTime, ParameterName = "DateFrom"},
                     new SqlParameter() { Value = to, DbType = DbType.DateTime, ParameterName = "DateTo"},
                 };
-                var res = dbContext.Database.SqlQuery<PosEvent>(sql, parametrs).ToList();
-                return res;
+                return dbContext.Database.SqlQuery<PosEvent>(sql, parametrs).ToList();
             }
         }
 
@@ -237,8 +236,7 @@ namespace DRAREREX.Intellect.Pos
                     new SqlParameter() { Value = from, DbType = DbType.DateTime, ParameterName = "DateFrom"},
                     new SqlParameter() { Value = to, DbType = DbType.DateTime, ParameterName = "DateTo"},
                 };
-                var res = dbContext.Database.SqlQuery<PosEvent>(sql, parametrs).ToList();
-                return res;
+                return dbContext.Database.SqlQuery<PosEvent>(sql, parametrs).ToList();
             }
         }
 
