@@ -128,8 +128,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
             // ToList forces the storage call to run now, so the results are not fetched again each
             // time they are enumerated.
-            var res = _storage.MakeRequests(requests).ToList();
-            return res;
+            return _storage.MakeRequests(requests).ToList();
         }
         protected abstract Request newRequest(DateTime generateDate, string action);
     }
