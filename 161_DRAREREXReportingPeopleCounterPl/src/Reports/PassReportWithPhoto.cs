@@ -444,7 +444,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 overflowException = true;
             }
 
-            Dictionary<string, object> dictionary = new Dictionary<string, object>
+            Dictionary<string, object> templateData = new Dictionary<string, object>
             {
                 { "MainData", overflowException ? new List<WhereAreWalkingPersonReportData>() : dataArray },
                 { "Columns", columns },
@@ -467,7 +467,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
             // source is used after this block.
             using (ReportDocumentRenderer reportRenderer = new ReportDocumentRenderer())
             {
-                IReportSource result = reportRenderer.RenderDocument(template, dictionary);
+                IReportSource result = reportRenderer.RenderDocument(template, templateData);
                 result.Document.Name = getDocumentTitle();
                 return result;
             }
