@@ -44,7 +44,7 @@ namespace DRAREREX.Reporting.Pos.Code
                 // counting from where the last one stopped instead of restarting at 0.
                 var index = 0;
 
-                var ret = TypeDescriptor
+                return TypeDescriptor
                     .GetProperties(type)
                     .Cast<PropertyDescriptor>()
                     .Select(p => new PosEventTypeProperty
@@ -53,7 +53,6 @@ namespace DRAREREX.Reporting.Pos.Code
                         Order = index++,
                         IsHidden = Models.PosEventsGrid.Helper.IsHiddenColumn(p.Name),
                     });
-                return ret;
             }
 
         }
