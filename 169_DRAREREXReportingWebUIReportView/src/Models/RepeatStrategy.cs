@@ -57,8 +57,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Models
         {
             get
             {
-                NameValueCollection p = new NameValueCollection();
-                return p;
+                return new NameValueCollection();
             }
         }
 
