@@ -164,8 +164,7 @@ namespace DRAREREX.Framework.UI.Factories
         {
             // The collection initializer sets properties on the existing ToolTipInfo object
             // instead of replacing it.
-            var hotspot = new Hotspot(skinId, _uiFactory, _uiFactory.CreateGraphicControlRenderer()) { ToolTipInfo = { Title = title, Text = text } };
-            return hotspot;
+            return new Hotspot(skinId, _uiFactory, _uiFactory.CreateGraphicControlRenderer()) { ToolTipInfo = { Title = title, Text = text } };
         }
 
         /// <summary>
@@ -174,8 +173,7 @@ namespace DRAREREX.Framework.UI.Factories
         public IMovableHotspot CreateMovableHotspot(String skinId, String title, String text)
         {
             // Built the same way as CreateHotspot, but as the movable type.
-            var hotspot = new MovableHotspot(skinId, _uiFactory, _uiFactory.CreateGraphicControlRenderer()) { ToolTipInfo = { Title = title, Text = text } };
-            return hotspot;
+            return new MovableHotspot(skinId, _uiFactory, _uiFactory.CreateGraphicControlRenderer()) { ToolTipInfo = { Title = title, Text = text } };
         }
 
         /// <summary>
@@ -196,8 +194,7 @@ namespace DRAREREX.Framework.UI.Factories
             // This changes the original primitive itself, so it stays read-only even if used
             // without the decorator.
             primitive.IsReadOnly = true;
-            var decorator = new BasePrimitiveDecorator(primitive, _uiFactory);
-            return decorator;
+            return new BasePrimitiveDecorator(primitive, _uiFactory);
         }
     }
 }
