@@ -67,8 +67,7 @@ namespace DRAREREX.Intellect.AccessManager
             using (var ctx = new DbContext(DBSettings.IntellectDB))
             {
                 string sql = "SELECT id as Id, name, Owner_id FROM obj_department";
-                var departments = ctx.Database.SqlQuery<Department>(sql).ToList();
-                return departments;
+                return ctx.Database.SqlQuery<Department>(sql).ToList();
             }
         }
 
@@ -80,8 +79,7 @@ namespace DRAREREX.Intellect.AccessManager
                 // finish date. COUNT(*) always returns exactly one row, so SingleOrDefault never
                 // yields the default.
                 string sql = "SELECT COUNT(*) FROM obj_person where cast (finished_at as date) is null";
-                var counts = ctx.Database.SqlQuery<int>(sql).SingleOrDefault();
-                return counts;
+                return ctx.Database.SqlQuery<int>(sql).SingleOrDefault();
             }
         }
 
@@ -307,8 +305,7 @@ namespace DRAREREX.Intellect.AccessManager
                     new SqlParameter { Value = noReaders, DbType = DbType.Boolean, ParameterName = "no_readers" }
                     };
                 var qResult = ctx.Database.SqlQuery<AccessLevelsUsersData>(q, parameters);
-                var list = qResult.ToList();
-                return list;
+                return qResult.ToList();
             }
         }
 
@@ -379,8 +376,7 @@ namespace DRAREREX.Intellect.AccessManager
                     new SqlParameter { Value = string.Join(",", persons), DbType = DbType.String, ParameterName = "person_list" },
                     };
                 var qResult = ctx.Database.SqlQuery<UsersOfReadersData>(q, parameters);
-                var list = qResult.ToList();
-                return list;
+                return qResult.ToList();
             }
         }
         // old
@@ -394,8 +390,7 @@ namespace DRAREREX.Intellect.AccessManager
                     new SqlParameter { Value = string.Join(",", persons), DbType = DbType.String, ParameterName = "person_list" },
                     };
                 var qResult = ctx.Database.SqlQuery<UsersOfReadersData_old>(q, parameters);
-                var list = qResult.ToList();
-                return list;
+                return qResult.ToList();
             }
         }
 
@@ -421,8 +416,7 @@ namespace DRAREREX.Intellect.AccessManager
                     new SqlParameter { Value = end, DbType = DbType.DateTime, ParameterName = "date_end" },
                     };
                 var qResult = ctx.Database.SqlQuery<PasskindReportData>(q, parameters);
-                var list = qResult.ToList();
-                return list;
+                return qResult.ToList();
             }
         }
         #region Отчёт о перемещении объектов СКУД по точкам прохода
@@ -431,8 +425,7 @@ namespace DRAREREX.Intellect.AccessManager
             using (var ctx = new DRAREREX_DBContext(DBSettings.IntellectDB))
             {
                 string q = @"exec wt2_get_pointpass";
-                var list = ctx.Database.SqlQuery<PointPass>(q).ToList();
-                return list;
+                return ctx.Database.SqlQuery<PointPass>(q).ToList();
             }
         }
 
@@ -452,8 +445,7 @@ namespace DRAREREX.Intellect.AccessManager
                                          rp.date_pass between '" + start.ToString("yyyy-MM-dd") + "' and '" + end.ToString("yyyy-MM-dd") + @"'
                                           and rp.person_id in ('" + JoinForSql(personIds) + "')";
 
-                var list = ctx.Database.SqlQuery<PointPassReportData>(q).ToList();
-                return list;
+                return ctx.Database.SqlQuery<PointPassReportData>(q).ToList();
             }
         }
         #endregion
@@ -466,8 +458,7 @@ namespace DRAREREX.Intellect.AccessManager
                 // produce many rows.
                 string q = @" select objtype as objectType, ObjId, main_id as LinkId from [dbo].[OBJ_LINK_OBJECTS]
                                            where objtype in ('" + JoinForSql(objects) + @"')";
-                var list = ctx.Database.SqlQuery<ObjectLink>(q).ToList();
-                return list;
+                return ctx.Database.SqlQuery<ObjectLink>(q).ToList();
             }
         }
         public List<ShortObjectLink> GetShortObjectLink(string[] objects)
@@ -478,8 +469,7 @@ namespace DRAREREX.Intellect.AccessManager
                 // objectType so callers can match results back to their inputs.
                 string q = @" select  (objtype + ':' + ObjId) as  objectType, main_id as LinkId from [dbo].[OBJ_LINK_OBJECTS]
                                            where (objtype + ':' + ObjId) in ('" + JoinForSql(objects) + @"')";
-                var list = ctx.Database.SqlQuery<ShortObjectLink>(q).ToList();
-                return list;
+                return ctx.Database.SqlQuery<ShortObjectLink>(q).ToList();
             }
         }
         #endregion
@@ -500,8 +490,7 @@ namespace DRAREREX.Intellect.AccessManager
                     new SqlParameter {Value = current, DbType = DbType.DateTime, ParameterName = "date"},
                     };
                 var qResult = ctx.Database.SqlQuery<StatusUser>(q, parameters);
-                var list = qResult.ToList();
-                return list;
+                return qResult.ToList();
             }
         }
 
@@ -520,8 +509,7 @@ namespace DRAREREX.Intellect.AccessManager
                                         group by prot.param1
                                         having max(prot.date) <= '" + date.AddDays(-countDays).ToString("s") + "') table1";
 
-                var list = ctx.Database.SqlQuery<NoCommeEmployees>(q).ToList();
-                return list;
+                return ctx.Database.SqlQuery<NoCommeEmployees>(q).ToList();
             }
         }
         #endregion
