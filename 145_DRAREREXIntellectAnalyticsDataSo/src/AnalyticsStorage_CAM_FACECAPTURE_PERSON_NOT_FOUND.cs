@@ -280,15 +280,13 @@ SELECT COALESCE( CAST((NULL) as nvarchar(max)), N''CAM_FACECAPTURE'') as [objtyp
                           ((int) algorithm.Interval.TotalMilliseconds)), protocol.time)
                 });
 
-            var grouped =
-                dailyCounters.GroupBy(r => r.Timestamp)
+            return dailyCounters.GroupBy(r => r.Timestamp)
                     .OrderBy(gr => gr.Key)
                     .Select(gr => new Sample
                                       {
                                           DateTime = gr.Key ?? DateTime.MinValue,
                                           Value = gr.Average(avg => avg.Param),
                                       });
-            return grouped;
         }
 
         private IQueryable<Sample> prepareRequest(IQueryable<V_PROTOCOL_CAM_FACECAPTURE_PERSON_NOT_FOUND> protocols,
