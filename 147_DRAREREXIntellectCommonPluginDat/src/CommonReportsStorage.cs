@@ -287,8 +287,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
                     new SqlParameter { Value = dateEnd, DbType = DbType.DateTime, ParameterName = "dateEnd" },
                 };
 
-                var result = db.Database.SqlQuery<ProtocolEventGrid>(query, @params).ToList();
-                return result;
+                return db.Database.SqlQuery<ProtocolEventGrid>(query, @params).ToList();
             }
         }
 
@@ -429,8 +428,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
         {
             using (var db = createDataContext())
             {
-                var result = db.sp_common_web_report_get_object_events(String.Join(",", events), dateStart, dateEnd, filter).ToList();
-                return result;
+                return db.sp_common_web_report_get_object_events(String.Join(",", events), dateStart, dateEnd, filter).ToList();
             }
         }
 
@@ -441,8 +439,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
         {
             using (var db = createDataContext())
             {
-                var ds = createDataSet(db.sp_common_web_report_get_object_events(String.Join(",", events), dateStart, dateEnd, filter).ToList());
-                return ds;
+                return createDataSet(db.sp_common_web_report_get_object_events(String.Join(",", events), dateStart, dateEnd, filter).ToList());
             }
         }
 
@@ -1188,8 +1185,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
                 };
 
                 // ToList runs the procedure first, so the ordering by date happens in memory.
-                var result = db.Database.SqlQuery<UpdateProtocolData>(query, @params).ToList().OrderBy(x => x.date).ToList();
-                return result;
+                return db.Database.SqlQuery<UpdateProtocolData>(query, @params).ToList().OrderBy(x => x.date).ToList();
             }
         }
         /// <summary>
@@ -1218,8 +1214,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
         {
             // Person reports always request both deleted and created records.
             var personUpdateProtocol = getUpdateData(dateStart, dateEnd, persons, operators, true, true);
-            var ds = GetPersonChange(columns, personUpdateProtocol, settings, splitter);
-            return ds;
+            return GetPersonChange(columns, personUpdateProtocol, settings, splitter);
         }
 
         #endregion
@@ -1243,8 +1238,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
                 };
 
                 // The object list is passed to the procedure unchanged, as one string.
-                var result = db.Database.SqlQuery<ObjStateData>(query, @params).ToList();
-                return result;
+                return db.Database.SqlQuery<ObjStateData>(query, @params).ToList();
             }
         }
         #endregion
@@ -1275,8 +1269,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
             {
                 // The procedure result is materialized before the context is disposed. The pseudo
                 // user "*" named "Admin" is added, and Union runs lazily over the in-memory list.
-                var union = (from e in db.wt2_get_intellect_users() orderby e.Name select e).ToList().Union(new List<IPerson> {new Person {Id="*",Name="Admin"}});
-	            return union;
+                return (from e in db.wt2_get_intellect_users() orderby e.Name select e).ToList().Union(new List<IPerson> {new Person {Id="*",Name="Admin"}});
             }
         }
         #endregion
@@ -1432,8 +1425,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
                         ParameterName = "operators_list"
                     }
                 };
-                var result = db.Database.SqlQuery<EventsByOperator>(query, sqlParameters).ToList();
-                return result;
+                return db.Database.SqlQuery<EventsByOperator>(query, sqlParameters).ToList();
             }
         }
 
@@ -1452,8 +1444,7 @@ namespace DRAREREX.Intellect.CommonPluginDataSource
                         ParameterName = "objtype_list"
                     }
                 };
-                var result = db.Database.SqlQuery<ObjectInfo>(query, sqlParameters).ToList();
-                return result;
+                return db.Database.SqlQuery<ObjectInfo>(query, sqlParameters).ToList();
             }
         }
         #endregion
