@@ -129,8 +129,7 @@ namespace DRAREREX.Intellect.Pos
                     posIdNames, range.StartValue.ToString().Replace(',', '.'), 
                     range.EndValue.ToString().Replace(',', '.'), addition);
 
-                var result = db.Database.SqlQuery<ReportByWeightData>(query, parameters.ToArray()).ToList();
-                return result;
+                return db.Database.SqlQuery<ReportByWeightData>(query, parameters.ToArray()).ToList();
             }
 
         }
@@ -156,8 +155,7 @@ namespace DRAREREX.Intellect.Pos
 
                 query = String.Format(query, start.ToString("s"), end.ToString("s"));
 
-                var result = db.Database.SqlQuery<ReplicationData>(query).ToList();
-                return result;
+                return db.Database.SqlQuery<ReplicationData>(query).ToList();
             }
         }
 
@@ -192,8 +190,7 @@ namespace DRAREREX.Intellect.Pos
                     query = String.Format(query, "");
                 }
 
-                var result = db.Database.SqlQuery<HistoryAnalyzeData>(query, parameters.ToArray()).ToList();
-                return result;
+                return db.Database.SqlQuery<HistoryAnalyzeData>(query, parameters.ToArray()).ToList();
             }
         }
 
@@ -246,8 +243,7 @@ namespace DRAREREX.Intellect.Pos
 
                 query = String.Format(query, where);
 
-                var result = db.Database.SqlQuery<HistoryAnalyzeDataFull>(query, parameters.ToArray()).ToList();
-                return result;
+                return db.Database.SqlQuery<HistoryAnalyzeDataFull>(query, parameters.ToArray()).ToList();
             }
         }
 
@@ -260,10 +256,9 @@ namespace DRAREREX.Intellect.Pos
             using (var db = new DRAREREX_DBContext(_posDBConnectionString))
             {
                 String query = @"SELECT Max(date_begin) FROM [analyze_protocol] WHERE [pos_name]=@posNum and [store_name]=@storeNum";
-                var result = db.Database.SqlQuery<DateTime?>(query,
+                return db.Database.SqlQuery<DateTime?>(query,
                     new SqlParameter("@posNum", posNum ?? String.Empty),
-                    new SqlParameter("@storeNum", storeNum ?? String.Empty)).SingleOrDefault();                
-                return result;
+                    new SqlParameter("@storeNum", storeNum ?? String.Empty)).SingleOrDefault();
             }
         }
 

@@ -30,7 +30,7 @@ namespace DRAREREX.Intellect.Pos
                 // each group. Null elapsed seconds count as 0 in the sum, and Count is the number
                 // of events in the group.
                 var cashierGroups = posEvents.Select(d => new { d.EventID, d.CashierNumber, d.CashierName, d.ElapsedSeconds }).GroupBy(d => d.CashierNumber);
-                var result = cashierGroups.Select(d => new CashierScenarioEventCount
+                return cashierGroups.Select(d => new CashierScenarioEventCount
                 {
                     ScenarioId = scenario.Id,
                     ScenarioName = scenario.Name,
@@ -39,7 +39,6 @@ namespace DRAREREX.Intellect.Pos
                     ElapsedSeconds = d.Select(_ => _.ElapsedSeconds.HasValue ? _.ElapsedSeconds.Value : 0.0).Sum(),
                     Count = d.Count(),
                 }).ToList();
-                return result;
             }
         }
 
@@ -49,8 +48,7 @@ namespace DRAREREX.Intellect.Pos
             {
                 // The result is returned without ToList while the context is disposed on return.
                 // The enumeration happens after this method exits.
-                var result = sp_scenario(scenario.Number, cashierNumList, posNumList, from, to, statusFilter);
-                return result;
+                return sp_scenario(scenario.Number, cashierNumList, posNumList, from, to, statusFilter);
             }
         }
 
@@ -64,8 +62,7 @@ namespace DRAREREX.Intellect.Pos
             {
                 // Rows without an item code are dropped. ToList runs the query before the context
                 // is disposed.
-                var result = db.sp_getPosItemSelectedList().Where(x => x.item_code != null).ToList();
-                return result;
+                return db.sp_getPosItemSelectedList().Where(x => x.item_code != null).ToList();
             }
         }
 

@@ -21,7 +21,7 @@ namespace DRAREREX.Intellect.Pos
             // binds to "from" and the second to "to". Only this template fills the obsolete Type
             // and IsMandatory properties. InputParameter and DateParameter ignore them when
             // binding.
-            var templ = new PosEventsDetailTemplate("pos_events_detail")
+            return new PosEventsDetailTemplate("pos_events_detail")
             {
                 ParameterDictionary = new System.Collections.Generic.Dictionary<string, ReportParameter>
                 {
@@ -83,7 +83,6 @@ namespace DRAREREX.Intellect.Pos
                 TemplateFilePath = "pos_events_file_path",
                 IsSubReport=true
             };
-            return templ;
         }
         /// <summary>
         /// The POS tree binds to "PosListID", while the other tree filters bind to names ending in
@@ -92,7 +91,7 @@ namespace DRAREREX.Intellect.Pos
         /// </summary>
         public ReportTemplate CreateEventsByPosTemplate()
         {
-            var templ = new PosTemplate("events_by_pos")
+            return new PosTemplate("events_by_pos")
             {
                 ParameterDictionary = new System.Collections.Generic.Dictionary<string, ReportParameter>
                 {
@@ -122,7 +121,6 @@ namespace DRAREREX.Intellect.Pos
                 TemplateFilePath = "pos_events_file_path",
                 StoredProc = "sp_getPosEventList"
             };
-            return templ;
         }
         /// <summary>
         /// This report has the same shape as the POS list report but filters by cashier. The
@@ -131,7 +129,7 @@ namespace DRAREREX.Intellect.Pos
         /// </summary>
         public ReportTemplate CreateEventsByCashierTemplate()
         {
-            var templ = new CashierTemplate("events_by_cashier")
+            return new CashierTemplate("events_by_cashier")
             {
                 ParameterDictionary = new System.Collections.Generic.Dictionary<string, ReportParameter>
                 {
@@ -161,7 +159,6 @@ namespace DRAREREX.Intellect.Pos
                 TemplateFilePath = "pos_events_file_path",
                 StoredProc = "sp_getCashierEventList"
             };
-            return templ;
         }
         /// <summary>
         /// Filters by a function list and has no FunctionFilter input. EventsTemplate.PrepareData
@@ -170,7 +167,7 @@ namespace DRAREREX.Intellect.Pos
         /// </summary>
         public ReportTemplate CreateCashierByEventsTemplate()
         {
-            var templ = new EventsTemplate("cashier_by_events")
+            return new EventsTemplate("cashier_by_events")
             {
                 ParameterDictionary = new System.Collections.Generic.Dictionary<string, ReportParameter>
                 {
@@ -195,7 +192,6 @@ namespace DRAREREX.Intellect.Pos
                 TemplateFilePath = "pos_events_file_path",
                 StoredProc = "sp_getFunctionEventList"
             };
-            return templ;
         }
         /// <summary>
         /// Operator variant of the event lists. Only the list parameter name "OperatorListNum" and
@@ -203,7 +199,7 @@ namespace DRAREREX.Intellect.Pos
         /// </summary>
         public ReportTemplate CreateEventsByPosOperatorTemplate()
         {
-            var templ = new OperatorPosTemplate("events_by_operator")
+            return new OperatorPosTemplate("events_by_operator")
             {
                 ParameterDictionary = new System.Collections.Generic.Dictionary<string, ReportParameter>
                 {
@@ -233,7 +229,6 @@ namespace DRAREREX.Intellect.Pos
                 TemplateFilePath = "pos_events_file_path",
                 StoredProc = "sp_getPosOperatorEventList"
             };
-            return templ;
         }
     }
 }
