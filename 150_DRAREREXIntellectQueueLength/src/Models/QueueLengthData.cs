@@ -49,8 +49,7 @@ namespace DRAREREX.Intellect.QueueLength.Models
                 minutes = minutes > 0 ? minutes : 1;
 
                 // Rounded up: 25 over a 10-minute range gives 2.5, reported as 3.
-                var avgCount = Math.Ceiling(LengthQueue / minutes);
-                return avgCount;
+                return Math.Ceiling(LengthQueue / minutes);
             }
         }
     }
