@@ -90,8 +90,7 @@ namespace DRAREREX.Intellect.WorkTimeManagement.ReportTemplates
         public DataSet GetPreparedData(DbConnection connection, DbDataAdapter dataAdapter)
         {
             var data = GetData(connection, dataAdapter);
-            var result = PrepareData(data);
-            return result;
+            return PrepareData(data);
         }
         [Obsolete]
         public virtual bool CanCauseMemoryOverflow(DataSet dataSet)
