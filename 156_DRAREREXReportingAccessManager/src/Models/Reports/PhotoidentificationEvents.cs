@@ -141,7 +141,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         {
             // Builds a two-level tree: one group for events and one for operator reactions, with
             // children from the storage.
-            var items = new List<SelectTreeItem2>
+            return new List<SelectTreeItem2>
                 {
                     new SelectTreeItem2 
                     {
@@ -188,7 +188,6 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                             ).ToList()
                     }
                 };
-            return items;
         }
 
         private List<PhotoidentificationEventsData> _getReportData(DateTime generateDate)
