@@ -68,7 +68,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
         private IEnumerable<SelectTreeItem2> getRecognizersValues()
         {
-            var recognizers = _storage.GetRecognizers().Select(i => new SelectTreeItem2
+            return _storage.GetRecognizers().Select(i => new SelectTreeItem2
             {
                 text = i.Name,
                 id = i.Id,
@@ -77,7 +77,6 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
                       { "selected", Recognizers!=null && Recognizers.Any(x => x == i.Id )}
                  }
             }).ToList();
-            return recognizers;
         }
 
         /// <summary>
@@ -265,8 +264,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             var assembly = Assembly.GetExecutingAssembly();
             Stream stream = assembly.GetManifestResourceStream(resourceName);
             StreamReader reader = new StreamReader(stream);
-            var content = reader.ReadToEnd();
-            return content;
+            return reader.ReadToEnd();
         }
     }
 }

@@ -138,8 +138,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 		private IEnumerable<SelectTreeItem2> getViolations()
 		{
 			var typs = _storage.GetViolationTypes();
-		    var items =
-		        typs.Select(
+		    return typs.Select(
 		            i => new SelectTreeItem2
 		                     {
 		                         text = SharpShooterMultiLanguage.GetInstance().GetString("Auto", ((EventType) i).ToString()),
@@ -154,7 +153,6 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 		                                         }
 		                                 }
 		                     }).ToList();
-		    return items;
 		}
 
 		protected override void InitializeAdditionalViewData(AdditionalViewData data)

@@ -89,13 +89,12 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // Id is the device ID as text, the same form SourceDescriptor holds and generateXLS
             // compares against. Unnamed zones get the localized "Detector" plus their 1-based
             // position in the list, e.g. the third zone becomes "Detector 3".
-            var descriptors = _sourceDescriptorsDictionary.Select(
+            return _sourceDescriptorsDictionary.Select(
                      (s, i) => new Source()
                      {
                          Id = s.IntellectDeviceID.ToString(),
                          Name = string.IsNullOrWhiteSpace(s.name) ? SharpShooterMultiLanguage.GetInstance().GetString("Shared", "Detector") + " " + (i + 1) : s.name
                      }).ToList();
-            return descriptors;
         }
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data)
@@ -119,8 +118,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // depend on when the report is run.
             var start = Period.GetFrom(generateDate);
             var end = Period.GetTo(generateDate);
-            var result = TrafficStorage.GetInstance().GetTrafficRoadData(start, end, SourceDescriptor);
-            return result;
+            return TrafficStorage.GetInstance().GetTrafficRoadData(start, end, SourceDescriptor);
         }
         /// <summary>
         /// Returns the data aggregation step in seconds for the chosen period type. Fixed types map
@@ -288,8 +286,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             var templatePath = "DRAREREX.Reporting.AutoPlugin." + templateKey;
             var asm = Assembly.GetExecutingAssembly();
             var manifestResourceStream = asm.GetManifestResourceStream(templatePath);
-            var templateContent = new StreamReader(manifestResourceStream).ReadToEnd();
-            return templateContent;
+            return new StreamReader(manifestResourceStream).ReadToEnd();
         }
         protected override IEnumerable<IReportFormat> GetAvailableFormats()
         {

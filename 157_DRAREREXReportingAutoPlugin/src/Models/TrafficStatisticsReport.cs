@@ -141,8 +141,7 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
         {
             List<TsModule> detectors = _trafficDetectorDataSource.GetTrafficDetectors();
             // Detectors with blank names are dropped, so they can never be chosen as the source.
-            var result = detectors.OrderBy(d => d.Name).Where(d => !string.IsNullOrWhiteSpace(d.Name)).Select(d => new { Id = d.Id, Name = d.Name }).ToList();
-            return result;
+            return detectors.OrderBy(d => d.Name).Where(d => !string.IsNullOrWhiteSpace(d.Name)).Select(d => new { Id = d.Id, Name = d.Name }).ToList();
         }
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data)
