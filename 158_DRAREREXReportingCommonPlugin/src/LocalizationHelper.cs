@@ -13,8 +13,7 @@ namespace DRAREREX.Reporting.CommonPlugin
         {
             string templateName = "DRAREREX.Reporting.CommonPlugin." + templateKey;
             var myStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(templateName);
-            var input = new StreamReader(myStream).ReadToEnd();
-            return input;
+            return new StreamReader(myStream).ReadToEnd();
         }
     }
 }

@@ -151,8 +151,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             var resName = "DRAREREX.Reporting.CommonPlugin." + templateKey;
             var assembly = Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(resName);
-            var templateContent = new StreamReader(stream).ReadToEnd();
-            return templateContent;
+            return new StreamReader(stream).ReadToEnd();
         }
 
         protected override IEnumerable<IReportFormat> GetAvailableFormats()

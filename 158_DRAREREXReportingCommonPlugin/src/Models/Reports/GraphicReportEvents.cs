@@ -641,8 +641,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             var prefix = string.Format("DRAREREX.Reporting.PeopleCounterPlugin.{0}", templateKey);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var stream = assembly.GetManifestResourceStream(prefix);
-            var result = new StreamReader(stream).ReadToEnd();
-            return result;
+            return new StreamReader(stream).ReadToEnd();
         }
 
         private static void generate(Stream stream, IReportSource reportSource,

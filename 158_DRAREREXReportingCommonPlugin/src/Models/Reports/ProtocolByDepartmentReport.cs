@@ -284,8 +284,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             String resourceName = "DRAREREX.Reporting.CommonPlugin." + templateKey;
             System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
             Stream stream = assembly.GetManifestResourceStream(resourceName);
-            var resulText = new StreamReader(stream).ReadToEnd();
-            return resulText;
+            return new StreamReader(stream).ReadToEnd();
         }
 
         private static IEnumerable<SelectedEvent> parseEvents(IEnumerable<String> values)

@@ -233,8 +233,7 @@ namespace DRAREREX.Reporting.CommonPlugin.Models.Reports
             var resourcePath = "DRAREREX.Reporting.CommonPlugin." + templateKey;
             var currentAssembly = Assembly.GetExecutingAssembly();
             var reportTemplateStream = currentAssembly.GetManifestResourceStream(resourcePath);
-            var reportTemplate = new StreamReader(reportTemplateStream).ReadToEnd();
-            return reportTemplate;
+            return new StreamReader(reportTemplateStream).ReadToEnd();
         }
 
         /// <summary>
