@@ -302,8 +302,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
             {
                 var reportTemplateContent = getTemplateContent(LOAD_REPORT_RSS_TEMPLATE_FILE_PATH).ToString();
 
-                var reportSource = renderer.RenderDocument(reportTemplateContent, parameters);
-                return reportSource;
+                return renderer.RenderDocument(reportTemplateContent, parameters);
             }
 
         }
@@ -325,8 +324,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
             {
                 var reportTemplateContent = getTemplateContent(LOAD_REPORT_TABLE_RSS_TEMPLATE_FILE_PATH).ToString();
 
-                var reportSource = renderer.RenderDocument(reportTemplateContent, parameters);
-                return reportSource;
+                return renderer.RenderDocument(reportTemplateContent, parameters);
             }
         }
 

@@ -151,8 +151,7 @@ namespace DRAREREX.Reporting.CustomerBehaviorPlugin.Models
                                             WeekDaysFilter.Workdays,
                                             WeekDaysFilter.Weekend
                                           };
-      var result = EnumExtension.ToSelectList(availableWeekDayTypes, this.WeekDaysFilter);
-      return result;
+      return EnumExtension.ToSelectList(availableWeekDayTypes, this.WeekDaysFilter);
     }
 
   }
