@@ -87,7 +87,7 @@ namespace DRAREREX.Reporting.IncidentManager.Reports
         /// </summary>
         public IEnumerable<SelectListItem> getObjectsList()
         {
-            var list = CommonObjects.GetInstance().ObjectTypes
+            return CommonObjects.GetInstance().ObjectTypes
                        .Select(s => new SelectListItem
                     {
                         Value = s.Objtype,
@@ -95,7 +95,6 @@ namespace DRAREREX.Reporting.IncidentManager.Reports
                         Selected = Objects != null ? Objects.Contains(s.Objtype) : false
 
                     }).ToList();
-            return list;
         }
         
         /// <summary>
@@ -103,7 +102,7 @@ namespace DRAREREX.Reporting.IncidentManager.Reports
         /// </summary>
         public IEnumerable<SelectListItem> getActionssList(String objtype)
         {
-            var list = CommonObjects.GetInstance().Events.Where(s=>s.ObjectType==objtype)
+            return CommonObjects.GetInstance().Events.Where(s=>s.ObjectType==objtype)
                        .Select(s => new SelectListItem
                     {
                         Value = s.Action,
@@ -111,7 +110,6 @@ namespace DRAREREX.Reporting.IncidentManager.Reports
                         Selected = Actions != null ? Actions.Contains(s.Action) : false
 
                     }).ToList();
-            return list;
         }
 
         protected override void InitializeAdditionalViewData(AdditionalViewData data)
