@@ -114,7 +114,7 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
         {
             // Legend must equal the name of the legend added in GetImageLineChart, or the series
             // will not find its legend.
-            var s = new Series
+            return new Series
             {
                 ChartType = SeriesChartType.StackedColumn, // У графика Bar странное поведение при считывание из битмапа
                 XValueType = ChartValueType.String,
@@ -125,7 +125,6 @@ namespace DRAREREX.Reporting.PeopleCounterPlugin.Reports
                 LegendText = name,
                 Color = color,
             };
-            return s;
         }
 
         DataPoint _createPoint(string x, int y, Color color)
