@@ -36,8 +36,7 @@ namespace DRAREREX.Reporting.Pos
 
             // A key that matches no embedded resource gives a null stream, and the StreamReader
             // constructor then throws.
-            var content = new StreamReader(myStream).ReadToEnd();
-            return content;
+            return new StreamReader(myStream).ReadToEnd();
 
         }
         public static string LocalizedDayOfWeek(DayOfWeek x)

@@ -219,14 +219,13 @@ namespace DRAREREX.Reporting.Pos.Code
 
         private static Cell CreateCell(string cellValue, uint rowNumber, int columnNumber, CellValues dataType, uint styleId)
         {
-            var cell = new Cell
+            return new Cell
             {
                 CellValue = new CellValue(cellValue),
                 DataType = dataType,
                 CellReference = GetCellReference(rowNumber, columnNumber),
                 StyleIndex = styleId
             };
-            return cell;
         }
         #endregion
 

@@ -156,7 +156,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         {
             var json = new JavaScriptSerializer();
             var statuses = StatusFilter == "-1" ? posStorage.GetEventStatusList() : posStorage.GetEventStatusList(new Guid(StatusFilter));
-            var viewData = new DetailViewModel(Functions.ToList(), Cashiers.ToList(), PosTerminals.ToList())
+            return new DetailViewModel(Functions.ToList(), Cashiers.ToList(), PosTerminals.ToList())
             {
                 CashiersString = string.Join(",", Cashiers),
                 PosTerminalsString = string.Join(",", PosTerminals),
@@ -168,7 +168,6 @@ namespace DRAREREX.Reporting.Pos.Reports
                 DateTo = Period.GetTo(generateDate),
                 UrlExport = url.Action("ReportByDetailExport", "Home")
             };
-            return viewData;
         }
     }
 }

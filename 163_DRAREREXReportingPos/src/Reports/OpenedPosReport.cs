@@ -328,8 +328,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             var resourceStream = assembly.GetManifestResourceStream(fullResourcePath);
             // The template is looked up as an embedded resource under the "DRAREREX.Reporting.Pos."
             // prefix plus the relative key, such as "Templates.chart.rst".
-            var contents = new StreamReader(resourceStream).ReadToEnd();
-            return contents;
+            return new StreamReader(resourceStream).ReadToEnd();
         }
 
         private Dictionary<string, List<Sample>> getReportData(DateTime generateDate)

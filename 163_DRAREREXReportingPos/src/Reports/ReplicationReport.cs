@@ -249,8 +249,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// </summary>
         public List<int> getColumnWidth()
         {
-            var columnWidths = new List<int>() { 25, 35, 35 };
-            return columnWidths;
+            return new List<int>() { 25, 35, 35 };
         }
 
         protected void generateReportXlsxTable(Stream stream, DateTime generateDate)

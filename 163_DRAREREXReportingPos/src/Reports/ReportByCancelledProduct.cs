@@ -212,7 +212,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             var @from = Period.GetFrom(generateDate);
             var to = Period.GetTo(generateDate);
             var reportData = _getReportData(generateDate);
-            var model = new ReportByCancelledProductViewModel(url.Action("ReportByCancelProductDetail", "Home"))
+            return new ReportByCancelledProductViewModel(url.Action("ReportByCancelProductDetail", "Home"))
                             {
                                 TablesJson =
                                     JsonConvert.SerializeObject(new
@@ -231,8 +231,7 @@ namespace DRAREREX.Reporting.Pos.Reports
                                 IsRange = RangeMoney.StartValue > 0,
                                 Count = Count,
                                 RangeMoney = RangeMoney                    
-                            };        
-            return model;
+                            };
         }
 
         /// <summary>

@@ -140,7 +140,7 @@ namespace DRAREREX.Reporting.Pos.Reports
             // Duplicate cashier ids are removed before the query; Cashiers must not be null here.
             var data = posStorage.GetCancelProductTime(Cashiers.Distinct().ToArray(), PosTerminals.ToArray(), Interval, from, to);
 
-            var result = new ReportByCancelledProductTimeViewModel(url.Action("ReportByCancelProductByTimeDetail", "Home"))
+            return new ReportByCancelledProductTimeViewModel(url.Action("ReportByCancelProductByTimeDetail", "Home"))
             {
                 TablesJson = JsonConvert.SerializeObject(new { Data = data }, Formatting.Indented),
                 From = from,
@@ -149,7 +149,6 @@ namespace DRAREREX.Reporting.Pos.Reports
                 Minutes = Interval,
                 PosTerminals = PosTerminals.ToArray()
             };
-            return result;
         }
 
         #endregion

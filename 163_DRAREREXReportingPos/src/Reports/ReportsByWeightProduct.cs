@@ -111,8 +111,7 @@ namespace DRAREREX.Reporting.Pos.Reports
         /// </summary>
         public List<ReportByWeightData> GetData(DateTime from, DateTime to)
         {
-            var data = posStorage.GetDataByWeightProduct(RangeWeight, PosTerminals.ToArray(), from, to);
-            return data;
+            return posStorage.GetDataByWeightProduct(RangeWeight, PosTerminals.ToArray(), from, to);
         }
 
         /// <summary>

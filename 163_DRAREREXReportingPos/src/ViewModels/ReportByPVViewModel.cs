@@ -55,8 +55,7 @@ namespace DRAREREX.Reporting.Pos.ViewModels
         /// </summary>
         public IEnumerable<SelectListItem> GetStatusFilterListItems()
         {
-            var result =
-                new[] { new SelectListItem 
+            return new[] { new SelectListItem 
                     {
                         Value = String.Empty,
                         Text = Resources.AllListItems,
@@ -71,7 +70,6 @@ namespace DRAREREX.Reporting.Pos.ViewModels
                                Value = i.Key,
                                Selected = String.Equals(i.Key.ToString(), StatusFilter, StringComparison.OrdinalIgnoreCase)
                            }).ToArray();
-            return result;
         }
 
         /// <summary>

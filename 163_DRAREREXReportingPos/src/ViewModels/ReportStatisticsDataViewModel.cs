@@ -72,8 +72,7 @@ namespace DRAREREX.Reporting.Pos.ViewModels
         /// </summary>
         public IEnumerable<SelectListItem> GetStatusFilterListItems()
         {
-            var result =
-                new[] { new SelectListItem 
+            return new[] { new SelectListItem 
                     {
                         Value = String.Empty,
                         Text = Resources.AllListItems,
@@ -88,7 +87,6 @@ namespace DRAREREX.Reporting.Pos.ViewModels
                                Value = i.Key,
                                Selected = String.Equals(i.Key.ToString(), StatusFilter, StringComparison.OrdinalIgnoreCase)
                            }).ToArray();
-            return result;
         }
 
         public string FunctionFilter { get; set; }
@@ -100,8 +98,7 @@ namespace DRAREREX.Reporting.Pos.ViewModels
         /// </summary>
         public IEnumerable<SelectListItem> GetFunctionFilterListItems()
         {
-            var result =
-                new[] { new SelectListItem 
+            return new[] { new SelectListItem 
                     {
                         Value = String.Empty,
                         Text = Resources.AllListItems,
@@ -116,7 +113,6 @@ namespace DRAREREX.Reporting.Pos.ViewModels
                             Value = i.Key,
                             Selected = String.Equals(i.Key.ToString(), FunctionFilter, StringComparison.OrdinalIgnoreCase)
                         }).ToArray();
-            return result;
         }
 
         /// <summary>

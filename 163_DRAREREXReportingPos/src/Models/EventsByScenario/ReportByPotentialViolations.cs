@@ -480,13 +480,12 @@ namespace DRAREREX.Reporting.Pos.Models.EventsByScenario
         /// </summary>
         internal IEnumerable<ICashierScenarioEventCount> GetReportData2(DateTime generateDate)
         {
-            var data = gi.GetEventsByScenarioReportData(
+            return gi.GetEventsByScenarioReportData(
                                                         Period.GetFrom(generateDate),
                                                         Period.GetTo(generateDate),
                                                         Cashiers,
                                                         GetStatusFilterGuid(),
                                                         GetScenarioFilterGuid());
-            return data;
         }
 
         /// <summary>
