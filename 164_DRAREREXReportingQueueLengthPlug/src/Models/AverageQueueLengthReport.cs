@@ -195,8 +195,7 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
             var periodFrom = Period.GetFrom(generateDate);
             var periodTo = Period.GetTo(generateDate);
 
-            var result = QLStorage.GetInstance().GetAverageQueueLengthReportData(periodFrom, periodTo, SourceDescriptors, Step, Interval);
-            return result;
+            return QLStorage.GetInstance().GetAverageQueueLengthReportData(periodFrom, periodTo, SourceDescriptors, Step, Interval);
         }
 
         public static string getTemplateContent(string templateKey)
