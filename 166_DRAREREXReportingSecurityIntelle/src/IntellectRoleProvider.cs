@@ -106,11 +106,10 @@ namespace DRAREREX.Reporting.Security.Intellect
 						.ToList();
 					// Ids mapping to null or empty names are dropped, and duplicates are removed
 					// across all persons.
-					var rights = ids.Select(r => IntellectRights.IdToName(r))
+					return ids.Select(r => IntellectRights.IdToName(r))
 						.Distinct()
 						.Where(s => !String.IsNullOrEmpty(s))
 						.ToList();
-					return rights;
 				}
 			}
 		}
