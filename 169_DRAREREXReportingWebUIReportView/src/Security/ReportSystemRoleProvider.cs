@@ -42,8 +42,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 			}
 
 			// Return the connection string name.
-			var connectionStringName = config["connectionStringName"];
-			return connectionStringName;
+			return config["connectionStringName"];
 		}
 
 		public override void Initialize(string name, System.Collections.Specialized.NameValueCollection config)
@@ -88,8 +87,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Security
 					.SelectMany(_ => _.RoleInRoleGroups)
 					.Select(_ => _.RoleName)
 					.ToArray();
-				var resultRoles = pluginRoles.Where(c => roleNames.Contains(c.Name)).ToList();
-				return resultRoles;
+				return pluginRoles.Where(c => roleNames.Contains(c.Name)).ToList();
 			}
 		}
 
