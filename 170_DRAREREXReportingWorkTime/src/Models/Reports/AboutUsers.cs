@@ -178,8 +178,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// <returns></returns>
         private string _getDocumentTitle()
         {
-            var result = string.Format("{0} {1}", SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME), DateTime.Now.ToString(DateTimeFormat.DateTimeInFileName));
-            return result;
+            return string.Format("{0} {1}", SharpShooterMultiLanguage.GetInstance().GetString("Menu", REPORT_NAME), DateTime.Now.ToString(DateTimeFormat.DateTimeInFileName));
         }
 
         public void generateReportXlsxTable(Stream stream, List<string> ids, DateTime from, DateTime to)

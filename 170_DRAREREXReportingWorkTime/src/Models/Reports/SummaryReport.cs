@@ -248,8 +248,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         {
             // The first width is for the full-name column. The compressed layout uses only the
             // first five widths.
-            var widthCol = new List<int> { 25, 15, 15, 15, 15, 15, 15, 15, 15, 15 };
-            return widthCol;
+            return new List<int> { 25, 15, 15, 15, 15, 15, 15, 15, 15, 15 };
         }
 
         public override void Generate(System.IO.Stream stream, IReportFormat reportFormat, DateTime generateDate)
