@@ -219,8 +219,7 @@ namespace DRAREREX.System.ControlPanel.Controllers.SystemToolbar
         public bool CheckForUnsavedChangesAndErrors()
         {
             // True only when no controller reports modifications. With no controllers it is true.
-            var modified = _controllers.Values.All(controller => !controller.IsModified());
-            return modified;
+            return _controllers.Values.All(controller => !controller.IsModified());
         }
 
         public void UnselectTab()
