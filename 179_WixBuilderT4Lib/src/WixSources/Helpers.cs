@@ -50,8 +50,7 @@ namespace WixBuilderT4Lib.WixSources
         {
             WixVariablesToPlaceholders(fsName, out var outStr, out var placeholderSubstitutions);
             var underscoreName = FileSystemNameCharsToUnderscoreRegex.Replace(outStr, Underscore.ToString());
-            var resStr = PlaceholdersToWixVariables(underscoreName, placeholderSubstitutions);
-            return resStr;
+            return PlaceholdersToWixVariables(underscoreName, placeholderSubstitutions);
         }
 
         /// <summary>

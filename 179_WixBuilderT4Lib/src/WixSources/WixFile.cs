@@ -76,9 +76,8 @@ namespace WixBuilderT4Lib.WixSources
           new XAttribute("Id", ComponentGroupId),
           ToWxsInterbalComponentRef())
         : null;
-      var xFragment = MakeXElementWithAdditionalText("Fragment", FragmentId,
+      return MakeXElementWithAdditionalText("Fragment", FragmentId,
         new XAttribute("Id", FragmentId), xCompGroup, Directory.ToWxsFileDirectoryRef(xComp));
-      return xFragment;
     }
 
     /// <summary>

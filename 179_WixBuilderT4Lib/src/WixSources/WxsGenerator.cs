@@ -145,8 +145,7 @@ namespace WixBuilderT4Lib.WixSources
       // Union removes duplicate node references as well as joining the lists.
       var xNodes = additionalTextBefore.Union(targetContent).Union(additionalTextAfter).InsertEmptyLines();
       
-      var docStr = new WxsDocument(xNodes).ToString();
-      return docStr;
+      return new WxsDocument(xNodes).ToString();
     }
 
     /// <summary>
