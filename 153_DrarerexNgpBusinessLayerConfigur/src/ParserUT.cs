@@ -67,7 +67,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
             /// </summary>
             public static bool IsProperty( string name )
             {
-                if ( name.IndexOf( "property" ) != -1 )
+                if ( name.IndexOf( Property_keyword ) != -1 )
                     return true;
 
                 return false;
@@ -75,7 +75,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
 
             public static bool IsRef( string name )
             {
-                if ( name.EndsWith( "Ref" ) )
+                if ( name.EndsWith( Ref_keyword ) )
                     return true;
 
                 return false;
@@ -127,13 +127,13 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl_UnitTest
                 string[] par = key.Split( new char[] { '.' } );
                 Assert.IsTrue( par.Length == 2 );
                 string type = par[ 0 ];
-                Assert.IsTrue( type == "property" );
+                Assert.IsTrue( type == PropertyCounter.Property_keyword );
                 string targetProperty = par[ 1 ];
 
                 string query;
-                if ( targetProperty == "fps" )
+                if ( targetProperty == PropertyCounter.Property_fps )
                     query = String.Format( "//{0}/parent::*", PropertyCounter.Property_fps );
-                else if ( targetProperty == "resolution" )
+                else if ( targetProperty == PropertyCounter.Property_resolution )
                     query = String.Format( "//{0}/parent::*", PropertyCounter.Property_resolution );
                 else
                     query = String.Format( "//{0}[@id='{1}']", PropertyCounter.Property_keyword, targetProperty );
