@@ -97,7 +97,7 @@ namespace DRAREREX.Reporting.Pos
             // ContainsReport know only the reports allowed for the user who built the pages.
             if (reports.Contains("StatisticsByCashierReport"))
             {
-                pages.Add(createPage1<StatisticsByCashierReport>());
+                pages.Add(createReportPage<StatisticsByCashierReport>());
                 // Activators are only ever added here, never removed, so a report allowed earlier
                 // stays registered after a rebuild with fewer rights.
                 _reportActivators[typeof(StatisticsByCashierReport)] = () => { return new StatisticsByCashierReport(); };
@@ -105,67 +105,67 @@ namespace DRAREREX.Reporting.Pos
 
             if (reports.Contains("ReportByCashier"))
             {
-                pages.Add(createPage1<ReportByCashier>());
+                pages.Add(createReportPage<ReportByCashier>());
                 _reportActivators[typeof(ReportByCashier)] = () => { return new ReportByCashier(); };
             }
 
             if (reports.Contains("ReportByEvents"))
             {
-                pages.Add(createPage1<ReportByEvents>());
+                pages.Add(createReportPage<ReportByEvents>());
                 _reportActivators[typeof(ReportByEvents)] = () => { return new ReportByEvents(); };
             }
 
             if (reports.Contains("ReportByCancelledProduct"))
             {
-                pages.Add(createPage1<ReportByCancelledProduct>());
+                pages.Add(createReportPage<ReportByCancelledProduct>());
                 _reportActivators[typeof(ReportByCancelledProduct)] = () => { return new ReportByCancelledProduct(); };
             }
 
             if (reports.Contains("ReportsByWeightProduct"))
             {
-                pages.Add(createPage1<ReportsByWeightProduct>());
+                pages.Add(createReportPage<ReportsByWeightProduct>());
                 _reportActivators[typeof(ReportsByWeightProduct)] = () => { return new ReportsByWeightProduct(); };
             }
 
             if (reports.Contains("ReportsByCancelProductSum"))
             {
-                pages.Add(createPage1<ReportsByCancelProductSum>());
+                pages.Add(createReportPage<ReportsByCancelProductSum>());
                 _reportActivators[typeof(ReportsByCancelProductSum)] = () => { return new ReportsByCancelProductSum(); };
             }
 
             if (reports.Contains("ReportByCancelledProductTime"))
             {
-                pages.Add(createPage1<ReportByCancelledProductTime>());
+                pages.Add(createReportPage<ReportByCancelledProductTime>());
                 _reportActivators[typeof(ReportByCancelledProductTime)] = () => { return new ReportByCancelledProductTime(); };
             }
 
             if (reports.Contains("ReportByPos"))
             {
-                pages.Add(createPage1<ReportByPos>());
+                pages.Add(createReportPage<ReportByPos>());
                 _reportActivators[typeof(ReportByPos)] = () => { return new ReportByPos(); };
             }
 
             if (reports.Contains("ReportByPosOperator"))
             {
-                pages.Add(createPage1<ReportByPosOperator>());
+                pages.Add(createReportPage<ReportByPosOperator>());
                 _reportActivators[typeof(ReportByPosOperator)] = () => { return new ReportByPosOperator(); };
             }
 
             if (reports.Contains("OpenedPosReport"))
             {
-                pages.Add(createPage1<OpenedPosReport>());
+                pages.Add(createReportPage<OpenedPosReport>());
                 _reportActivators[typeof(OpenedPosReport)] = () => { return new OpenedPosReport(); };
             }
 
             if (reports.Contains("DetailReport"))
             {
-                pages.Add(createPage1<DetailReport>());
+                pages.Add(createReportPage<DetailReport>());
                 _reportActivators[typeof(DetailReport)] = () => { return new DetailReport(); };
             }
 
             if (reports.Contains("ReplicationReport"))
             {
-                pages.Add(createPage1<ReplicationReport>());
+                pages.Add(createReportPage<ReplicationReport>());
                 _reportActivators[typeof(ReplicationReport)] = () => { return new ReplicationReport(); };
             }
 
@@ -195,7 +195,7 @@ namespace DRAREREX.Reporting.Pos
                 if (reports.Contains("ReportByPotentialViolations"))
                 {
                     _reportActivators[typeof(ReportByPotentialViolations)] = () => { return new ReportByPotentialViolations(); };
-                    pages.Add(createPage1<ReportByPotentialViolations>());
+                    pages.Add(createReportPage<ReportByPotentialViolations>());
                     pages.Add(new Page("Items", "Pos", "Items", "~/Pos/Settings/Items", PageType.Settings));
                     pages.Add(new Page("ScenarioParams", "Pos", "ScenarioParams", "~/Pos/Settings/ScenarioParams", PageType.Settings));
                 }
@@ -326,7 +326,7 @@ namespace DRAREREX.Reporting.Pos
         }
 
         /// <summary>
-        /// Same as createPage1 but only for consolidated reports.
+        /// Same as createReportPage but only for consolidated reports.
         /// </summary>
         private static Page createPage<T>()
             where T : Reports.PosConsolidatedReportBase
@@ -335,7 +335,7 @@ namespace DRAREREX.Reporting.Pos
             return new Page(attribute.Name, "Menu", attribute.DisplayName, GetReportUrl(attribute.Name));
         }
 
-        private static Page createPage1<T>()
+        private static Page createReportPage<T>()
             where T : ReportBase
         {
             var attribute = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
