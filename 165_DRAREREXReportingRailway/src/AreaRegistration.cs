@@ -49,7 +49,7 @@ namespace DRAREREX.Reporting.Railway
             var reportMetadataAttribute = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
             return new Page(reportMetadataAttribute.Name, "Menu", reportMetadataAttribute.DisplayName, GetReportUrl(reportMetadataAttribute.Name));
         }
-        static private Page createPage2<T>() where T : DRAREREX.Reporting.BaseURV.Models.Reports.BaseURVReport
+        static private Page createUrvPage<T>() where T : DRAREREX.Reporting.BaseURV.Models.Reports.BaseURVReport
         {
             var reportMetadataAttribute = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
             return new Page(reportMetadataAttribute.Name, "Menu", reportMetadataAttribute.DisplayName, GetReportUrl(reportMetadataAttribute.Name));
@@ -84,14 +84,14 @@ namespace DRAREREX.Reporting.Railway
                 {
                     if (isExistWT)
                     {
-                        pages.Add(createPage2<GeneralDetailedReport>());
+                        pages.Add(createUrvPage<GeneralDetailedReport>());
 
                         _reportActivators.Add(typeof(GeneralDetailedReport), () => new GeneralDetailedReport(storage));
 
-                        pages.Add(createPage2<GeneralReport>());
+                        pages.Add(createUrvPage<GeneralReport>());
                         _reportActivators.Add(typeof(GeneralReport), () => new GeneralReport(storage));
 
-                        pages.Add(createPage2<DirectionReport>());
+                        pages.Add(createUrvPage<DirectionReport>());
                         _reportActivators.Add(typeof(DirectionReport), () => new DirectionReport(storage));
                     }
                 }
