@@ -38,7 +38,7 @@ namespace DRAREREX.Reporting.WorkTime
 		#region Static methods
 
         /// <summary>
-        /// createPage, createPage2 and createPage1 differ only in their generic constraint. Each
+        /// createPage, createUrvPage and createReportPage differ only in their generic constraint. Each
         /// uses the report's metadata Name as the page id and in the URL, with "Menu" as the
         /// parent.
         /// </summary>
@@ -47,12 +47,12 @@ namespace DRAREREX.Reporting.WorkTime
             var att = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
             return new Page(att.Name, "Menu", att.DisplayName, GetReportUrl(att.Name));
         }
-        static Page createPage2<T>() where T : BaseURVReport
+        static Page createUrvPage<T>() where T : BaseURVReport
         {
             var att = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
             return new Page(att.Name, "Menu", att.DisplayName, GetReportUrl(att.Name));
         }
-        static Page createPage1<T>() where T : ReportBase
+        static Page createReportPage<T>() where T : ReportBase
         {
             var att = ReportDescriptor.GetReportMetadataAttribute(typeof(T));
             return new Page(att.Name, "Menu", att.DisplayName, GetReportUrl(att.Name));
@@ -110,7 +110,7 @@ namespace DRAREREX.Reporting.WorkTime
             _reportActivators = new Dictionary<Type, Func<IReport>>();
 	        if (rights.Contains("GeneralDetailedReport"))
 	        {
-	            pages.Add(createPage2<GeneralDetailedReport>());
+	            pages.Add(createUrvPage<GeneralDetailedReport>());
                 // The lambda captures the storage passed to getPages, and each call to
                 // CreateReport returns a new report instance.
                 _reportActivators[typeof(GeneralDetailedReport)] = () => new GeneralDetailedReport(storage);
@@ -118,79 +118,79 @@ namespace DRAREREX.Reporting.WorkTime
 
 	        if (rights.Contains("GeneralReport"))
 	        {
-	            pages.Add(createPage2<GeneralReport>());
+	            pages.Add(createUrvPage<GeneralReport>());
                 _reportActivators[typeof(GeneralReport)] = () => new GeneralReport(storage);
 	        }
 
 	        if (rights.Contains("CountPersonReport"))
 	        {
-	            pages.Add(createPage2<CountPersonReport>());
+	            pages.Add(createUrvPage<CountPersonReport>());
                 _reportActivators[typeof(CountPersonReport)] = () => new CountPersonReport(storage);
 	        }
 
 	        if (rights.Contains("RegViolationsReport"))
 	        {
-	            pages.Add(createPage2<RegViolationsReport>());
+	            pages.Add(createUrvPage<RegViolationsReport>());
                 _reportActivators[typeof(RegViolationsReport)] = () => new RegViolationsReport(storage);
 	        }
 
 	        if (rights.Contains("HoursWorkedReport"))
 	        {
-	            pages.Add(createPage2<HoursWorkedReport>());
+	            pages.Add(createUrvPage<HoursWorkedReport>());
                 _reportActivators[typeof(HoursWorkedReport)] = () => new HoursWorkedReport(storage);
 	        }
 
 	        if (rights.Contains("ArrivalLeavingWithScheduleReport"))
 	        {
-	            pages.Add(createPage2<ArrivalLeavingWithScheduleReport>());
+	            pages.Add(createUrvPage<ArrivalLeavingWithScheduleReport>());
                 _reportActivators[typeof(ArrivalLeavingWithScheduleReport)] = () => new ArrivalLeavingWithScheduleReport(storage);
 	        }
 
 	        if (rights.Contains("DocumentsReport"))
 	        {
-	            pages.Add(createPage2<DocumentsReport>());
+	            pages.Add(createUrvPage<DocumentsReport>());
                 _reportActivators[typeof(DocumentsReport)] = () => new DocumentsReport(storage);
 	        }
 
 	        if (rights.Contains("ErrorsReport"))
 	        {
-	            pages.Add(createPage2<ErrorsReport>());
+	            pages.Add(createUrvPage<ErrorsReport>());
                 _reportActivators[typeof(ErrorsReport)] = () => new ErrorsReport(storage);
 	        }
 
             if (rights.Contains("PresenceReportExtended"))
             {
-                pages.Add(createPage2<PresenceReportExtended>());
+                pages.Add(createUrvPage<PresenceReportExtended>());
                 _reportActivators[typeof(PresenceReportExtended)] = () => new PresenceReportExtended(storage);
             }
 
 	        if (rights.Contains("ArrivalReport"))
 	        {
-	            pages.Add(createPage2<ArrivalReport>());
+	            pages.Add(createUrvPage<ArrivalReport>());
                 _reportActivators[typeof(ArrivalReport)] = () => new ArrivalReport(storage);
 	        }
 
             if (rights.Contains("SummaryReport"))
             {
-                pages.Add(createPage1<SummaryReport>());
+                pages.Add(createReportPage<SummaryReport>());
                 _reportActivators[typeof(SummaryReport)] = () => new SummaryReport(storage);
             }
 
             if (rights.Contains("DisciplineOvertimeReport"))
             {
-                pages.Add(createPage2<DisciplineOvertimeReport>());
+                pages.Add(createUrvPage<DisciplineOvertimeReport>());
                 _reportActivators[typeof(DisciplineOvertimeReport)] = () => new DisciplineOvertimeReport(storage);
             }
 
             if (rights.Contains("SummarySimplifiedReport"))
             {
-                pages.Add(createPage2<SummarySimplifiedReport>());
+                pages.Add(createUrvPage<SummarySimplifiedReport>());
                 _reportActivators[typeof(SummarySimplifiedReport)] = () => new SummarySimplifiedReport(storage);
             }
 
             if (rights.Contains("AboutUsers"))
             {
-                pages.Add(createPage1<AboutUsers>());
+                pages.Add(createReportPage<AboutUsers>());
                 _reportActivators[typeof(AboutUsers)] = () => new AboutUsers(storage);
             }
 
@@ -198,7 +198,7 @@ namespace DRAREREX.Reporting.WorkTime
             {
                 if (zoneReportsFlag)
                 {
-                    pages.Add(createPage2<GeneralOperativeByHMReport>());
+                    pages.Add(createUrvPage<GeneralOperativeByHMReport>());
                     _reportActivators[typeof(GeneralOperativeByHMReport)] = () => new GeneralOperativeByHMReport(storage);
                 }
             }
@@ -206,13 +206,13 @@ namespace DRAREREX.Reporting.WorkTime
             {
                 if (zoneReportsFlag)
                 {
-                    pages.Add(createPage1<GeneralOperativeByPersonReport>());
+                    pages.Add(createReportPage<GeneralOperativeByPersonReport>());
                     _reportActivators[typeof(GeneralOperativeByPersonReport)] = () => new GeneralOperativeByPersonReport(storage);
                 }
             }
             if (rights.Contains("LateReport"))
             {
-                pages.Add(createPage2<LateReport>());
+                pages.Add(createUrvPage<LateReport>());
                 _reportActivators[typeof(LateReport)] = () => new LateReport(storage);
             }
             if (rights.Contains("T12Report"))
@@ -229,7 +229,7 @@ namespace DRAREREX.Reporting.WorkTime
             {
                 if (zoneReportsFlag)
                 {
-                    pages.Add(createPage1<CardByDateReport>());
+                    pages.Add(createReportPage<CardByDateReport>());
                     _reportActivators[typeof(CardByDateReport)] = () => new CardByDateReport(storage);
                 }
             }
@@ -237,7 +237,7 @@ namespace DRAREREX.Reporting.WorkTime
             {
                 if (zoneReportsFlag)
                 {
-                    pages.Add(createPage2<CardByPersonAndPeriodReport>());
+                    pages.Add(createUrvPage<CardByPersonAndPeriodReport>());
                     _reportActivators[typeof(CardByPersonAndPeriodReport)] = () => new CardByPersonAndPeriodReport(storage);
                 }
             }
@@ -245,7 +245,7 @@ namespace DRAREREX.Reporting.WorkTime
             {
                 if (zoneReportsFlag)
                 {
-                    pages.Add(createPage1<GeneralOperativeByAccessPointReport>());
+                    pages.Add(createReportPage<GeneralOperativeByAccessPointReport>());
                     _reportActivators[typeof(GeneralOperativeByAccessPointReport)] = () => new GeneralOperativeByAccessPointReport(storage);
                 }
             }
@@ -253,29 +253,29 @@ namespace DRAREREX.Reporting.WorkTime
             {
                 if (zoneReportsFlag)
                 {
-                    pages.Add(createPage1<ErrorsInZoneReport>());
+                    pages.Add(createReportPage<ErrorsInZoneReport>());
                     _reportActivators[typeof(ErrorsInZoneReport)] = () => new ErrorsInZoneReport(storage);
                 }
             }
             if (rights.Contains("PersonPresenceReport"))
             {
-                pages.Add(createPage2<PersonPresenceReport>());
+                pages.Add(createUrvPage<PersonPresenceReport>());
                 _reportActivators[typeof(PersonPresenceReport)] = () => new PersonPresenceReport(storage);
             }
             // The local flag ArrivalExtendedReport hides the type's simple name here.
             if (rights.Contains("ArrivalExtendedReport") && ArrivalExtendedReport)
             {
-                pages.Add(createPage2<Models.Reports.ArrivalExtendedReport>());
+                pages.Add(createUrvPage<Models.Reports.ArrivalExtendedReport>());
                 _reportActivators[typeof(Models.Reports.ArrivalExtendedReport)] = () => new Models.Reports.ArrivalExtendedReport(storage);
             }
             if (rights.Contains("ArrivalPresenceWithZoneReport") && ArrivalPersenceWithZoneReport)
             {
-                pages.Add(createPage2<ArrivalPresenceWithZoneReport>());
+                pages.Add(createUrvPage<ArrivalPresenceWithZoneReport>());
                 _reportActivators[typeof(ArrivalPresenceWithZoneReport)] = () => new ArrivalPresenceWithZoneReport(storage);
             }
             if (rights.Contains("AboutUsersFull") && aboutUsersFlag)
             {
-                pages.Add(createPage2<AboutUsersFull>());
+                pages.Add(createUrvPage<AboutUsersFull>());
                 _reportActivators[typeof(AboutUsersFull)] = () => new AboutUsersFull(storage);
             }
 		    // The settings pages are added whatever rights the user has. They come after the
