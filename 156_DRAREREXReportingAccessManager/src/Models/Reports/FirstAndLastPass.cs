@@ -236,7 +236,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         /// <param name="personsIds"></param>
         /// <param name="personData"></param>
         /// <returns></returns>
-        private List<WorkDay> _getReportData2(DateTime startDate, DateTime endDate, List<string> personsIds, out List<PersonData> personData)
+        private List<WorkDay> _getWorkDays(DateTime startDate, DateTime endDate, List<string> personsIds, out List<PersonData> personData)
         {
             List<ProtocolData> protocolData = _getData(startDate, endDate, personsIds, out personData);
             personData = personData.Where(x => protocolData.Any(s => s.Param1 == x.Id.ToString())).ToList();
@@ -269,7 +269,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
         private List<PersonWorkDays> _getReportDataAlternative(DateTime startDate, DateTime endDate, List<string> personsIds, out List<PersonData> personData)
         {
-            List<WorkDay> workDays = _getReportData2(startDate, endDate, personsIds, out personData);
+            List<WorkDay> workDays = _getWorkDays(startDate, endDate, personsIds, out personData);
             var personDayGroups = workDays.GroupBy(r => r.PersonId).ToList();
             var personWorkDaysList = new List<PersonWorkDays>();
             foreach (var pgroup in personDayGroups)
@@ -436,7 +436,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
             List<PersonData> _personData = null;
             // The report reads GetListSelectedPersons() again rather than the personsIds argument,
             // and nhours is not used in this layout.
-            var _fleordata = _getReportData2(from, to, GetListSelectedPersons(), out _personData);
+            var _fleordata = _getWorkDays(from, to, GetListSelectedPersons(), out _personData);
             _personData = _personData.OrderBy(o => o.DepartmentName).ThenBy(o => o.FullName).ToList();
 
             using (OpenXmlCreator cr = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance().GetString("GridColumn", "Data"), getColumnWidth()))
@@ -498,7 +498,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
         public void generateReportXlsxTable(Stream stream, List<string> personsIds, int nhours, DateTime from, DateTime to)
         {
             List<PersonData> _personData = null;
-            var _fleordata = _getReportData2(from, to, GetListSelectedPersons(), out _personData);
+            var _fleordata = _getWorkDays(from, to, GetListSelectedPersons(), out _personData);
             _personData = _personData.OrderBy(o => o.DepartmentName).ThenBy(o => o.FullName).ToList();
             var depName = "";
             using (OpenXmlCreator cr = new OpenXmlCreator(stream, SharpShooterMultiLanguage.GetInstance().GetString("GridColumn", "Data"), getColumnWidth()))
@@ -536,7 +536,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
                     var dataItemss = _fleordata.Where(q => q.PersonId == row.Id).ToList();
                     // Each person here has at least one WorkDay, because of the filter in
-                    // _getReportData2, so Min never runs over an empty sequence.
+                    // _getWorkDays, so Min never runs over an empty sequence.
                     DateTime firstMinDay = dataItemss.Min(m => m.Day.Value);
                     DateTime musterStartData = firstMinDay.GetStartOfWeek();
                     DateTime musterEndData = firstMinDay.GetEndOfWeek();
