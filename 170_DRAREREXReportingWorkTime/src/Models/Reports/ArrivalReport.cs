@@ -204,7 +204,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// This is a flat list of WorkDay items for the spreadsheet, sorted by full name. Unlike
         /// the weekly list, days without records produce no entry.
         /// </summary>
-        private List<WorkDay> _getReportData2(DateTime startDate, DateTime endDate, List<string> personsIds)
+        private List<WorkDay> _getWorkDays(DateTime startDate, DateTime endDate, List<string> personsIds)
         {
             var protocolData =
                 WorkTimeStorageNew.GetInstance().GetArrivalReportData(startDate, endDate, personsIds.ToArray());
@@ -408,7 +408,7 @@ namespace DRAREREX.Reporting.WorkTime.Models.Reports
         /// </summary>
         public void generateReportXlsxTable(Stream stream, List<string> personsIds, DateTime from, DateTime to)
         {
-            List<WorkDay> days = _getReportData2(from, to, GetListSelectedPersons());
+            List<WorkDay> days = _getWorkDays(from, to, GetListSelectedPersons());
             var sortedPerson = ReportBase.PD.GetPersons(PluginType.WorkTime).Where(x => days.Any(s => s.PersonId == x.Id.ToString())).ToList();
            sortedPerson = sortedPerson.OrderBy(o => o.FullName).ToList();
 
