@@ -249,14 +249,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
     {
       // Before the skin is applied the button may still be zero wide, so the style's button width
       // stands in; with no style either, zero is used.
-      int num1 = _subMenuIndicatorButton.Width > 0 ? _subMenuIndicatorButton.Width : (Style?.BackButtonSize.Width ?? 0);
+      int buttonWidth = _subMenuIndicatorButton.Width > 0 ? _subMenuIndicatorButton.Width : (Style?.BackButtonSize.Width ?? 0);
       Size imageSize = _subMenuIndicatorArrow.ImageSize;
-      int num2 = imageSize.Width;
+      int arrowWidth = imageSize.Width;
       // An arrow whose image has not loaded reports a zero image width, so the box's current width
       // is used instead.
-      if (num2 <= 0)
-        num2 = _subMenuIndicatorArrow.Width;
-      return MenuItem.CalcSubMenuArrowEastOffset(_subMenuIndicatorEastInset, num1, num2);
+      if (arrowWidth <= 0)
+        arrowWidth = _subMenuIndicatorArrow.Width;
+      return MenuItem.CalcSubMenuArrowEastOffset(_subMenuIndicatorEastInset, buttonWidth, arrowWidth);
     }
 
     private void updateSubMenuArrowSize()
