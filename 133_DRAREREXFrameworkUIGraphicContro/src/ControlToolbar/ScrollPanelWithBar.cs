@@ -99,15 +99,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
         _scrollBar.MaximumScrollRange = MaxScrollPosition;
         // Scroll positions are zero or negative; for example a position of -40 with height 200 and
         // vertical padding 10 gives a visible range from 40 to 230.
-        int val = -CurrentScrollPosition.FitToInterval(int.MinValue, 0);
-        int num = val + Height - Padding.Vertical;
-        if (num > 0)
+        int topVisiblePosition = -CurrentScrollPosition.FitToInterval(int.MinValue, 0);
+        int bottomVisiblePosition = topVisiblePosition + Height - Padding.Vertical;
+        if (bottomVisiblePosition > 0)
         {
           int position = _scrollBar.Position;
-          _scrollBar.SetVisibleRangeHeight(val, num);
+          _scrollBar.SetVisibleRangeHeight(topVisiblePosition, bottomVisiblePosition);
           // When the visible range already covers the maximum at the top, there is nothing to
           // scroll and the bar stays disabled.
-          if (num == MaxScrollPosition && CurrentScrollPosition == 0)
+          if (bottomVisiblePosition == MaxScrollPosition && CurrentScrollPosition == 0)
             _scrollBar.IsEnabled = false;
           // Setting the range can move the thumb, so a scroll notification is raised only when the
           // position actually changed.
@@ -124,11 +124,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.ControlToolbar
         return;
       // The bar shows only when scrolling is allowed, and also when disabled unless it is set to
       // be hidden in that state.
-      bool flag = (!IsHideScrollBarWhenDisabled || _scrollBar.IsEnabled) && CanShowScrollBar;
-      _scrollBar.IsVisible = flag;
-      ScrollUpButton.IsVisible = flag;
-      ScrollDownButton.IsVisible = flag;
-      ScrollBarContainer.Size = flag ? new Size(_scrollContainerWidth, ScrollBarContainer.Height) : new Size(0, ScrollBarContainer.Height);
+      bool scrollBarVisible = (!IsHideScrollBarWhenDisabled || _scrollBar.IsEnabled) && CanShowScrollBar;
+      _scrollBar.IsVisible = scrollBarVisible;
+      ScrollUpButton.IsVisible = scrollBarVisible;
+      ScrollDownButton.IsVisible = scrollBarVisible;
+      ScrollBarContainer.Size = scrollBarVisible ? new Size(_scrollContainerWidth, ScrollBarContainer.Height) : new Size(0, ScrollBarContainer.Height);
     }
 
     protected override void SetConstraints()
