@@ -141,9 +141,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
       RectangleF desktopBounds = this.calcTotalDesktopBounds();
       // The scaled desktop is centred in the client area and rounded to whole pixels. A 200 px
       // client holding a 160 px desktop gives a 20 px margin on each side.
-      int num1 = (int) Math.Round((double) (((float) this.ClientSize.Width - desktopBounds.Width) / 2f));
-      int num2 = (int) Math.Round((double) (((float) this.ClientSize.Height - desktopBounds.Height) / 2f));
-      this._offset = new PointF(-desktopBounds.X + (float) num1, -desktopBounds.Y + (float) num2);
+      int horizontalMargin = (int) Math.Round((this.ClientSize.Width - desktopBounds.Width) / 2f);
+      int verticalMargin = (int) Math.Round((this.ClientSize.Height - desktopBounds.Height) / 2f);
+      this._offset = new PointF(-desktopBounds.X + horizontalMargin, -desktopBounds.Y + verticalMargin);
     }
 
     /// <summary>
