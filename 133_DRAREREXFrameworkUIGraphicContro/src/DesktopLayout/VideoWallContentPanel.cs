@@ -347,9 +347,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			Size size = list.Aggregate(Rectangle.Union).Size;
 			// Half the widest monitor, scaled, is kept as a margin on each side so a monitor can
 			// hang halfway past the wall edge while dragging.
-			int value = (int)Math.Round((float)list.Max((Rectangle bounds) => bounds.Width) / 2f * _scale.Width);
-			int value2 = (int)Math.Round((float)list.Max((Rectangle bounds) => bounds.Height) / 2f * _scale.Height);
-			RectangleF rectangleF = new RectangleF(value, value2, _scale.Width * (float)size.Width, _scale.Height * (float)size.Height);
+			int value = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Width) / 2f * _scale.Width);
+			int value2 = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Height) / 2f * _scale.Height);
+			RectangleF rectangleF = new RectangleF(value, value2, _scale.Width * size.Width, _scale.Height * size.Height);
 			_workingArea = rectangleF.ToRectangle();
 			// Panel minimum is working area plus both margins; at the default scale a single
 			// 1920x1080 wall gives 160x90 plus 80x45 on each side, 320x180.
@@ -363,8 +363,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				IDesktopLayout desktopLayout = _desktopLayouts.FirstOrDefault((IDesktopLayout d) => string.Equals(d.HostName, m.HostName, StringComparison.OrdinalIgnoreCase));
 				// Monitors whose host has no layout, or whose host layout no longer lists them,
 				// are drawn inactive.
-				bool flag = desktopLayout == null || !desktopLayout.Monitors.Any((Monitor available) => available.Same(m));
-				createMonitorControl(m, flag);
+				bool inactive = desktopLayout == null || !desktopLayout.Monitors.Any((Monitor available) => available.Same(m));
+				createMonitorControl(m, inactive);
 			});
 			InvalidateLayout();
 		}
@@ -513,13 +513,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				list2.Sort((Vertex v1, Vertex v2) => v1.Length2.CompareTo(v2.Length2));
 			}
 			Vertex vertex2 = Vertex.ZERO;
-			double num = double.MaxValue;
+			double nearestDistance = double.MaxValue;
 			foreach (KeyValuePair<Vertex, List<Vertex>> item in dictionary)
 			{
 				List<Vertex> value = item.Value;
-				if (value.Count != 0 && !(value[0].Length > num))
+				if (value.Count != 0 && !(value[0].Length > nearestDistance))
 				{
-					num = value[0].Length;
+					nearestDistance = value[0].Length;
 					vertex2 = value[0];
 					// If the two nearest pulls are perpendicular (dot product zero), both are
 					// applied so the control snaps to a corner on both axes.
@@ -534,11 +534,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				controlBounds.Offset(vertex2);
 			}
 			controlBounds.Inflate(-2f, -2f);
-			float num2 = (float)button.Width / 2f;
-			float num3 = (float)button.Height / 2f;
+			float halfWidth = button.Width / 2f;
+			float halfHeight = button.Height / 2f;
 			// Clamp allows the control to leave the panel by up to half its own size on the left
 			// and top.
-			RectangleF rectangleF = new RectangleF(0f - num2, 0f - num3, _monitorsPanel.Width, _monitorsPanel.Height);
+			RectangleF rectangleF = new RectangleF(0f - halfWidth, 0f - halfHeight, _monitorsPanel.Width, _monitorsPanel.Height);
 			float x = MathHelper.FitToInterval(controlBounds.Left, rectangleF.Left, rectangleF.Right);
 			float y = MathHelper.FitToInterval(controlBounds.Top, rectangleF.Top, rectangleF.Bottom);
 			return new PointF(x, y).ToPoint();
@@ -644,7 +644,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 		{
 			// Repeats until no group of touching monitors has to move; each pass rebuilds geometry
 			// from the current control bounds.
-			bool flag;
+			bool groupMoved;
 			do
 			{
 				Dictionary<IGraphicControl, MonitorGeometry> dictionary = _monitorsPanel.Controls.ToDictionary((IGraphicControl c) => c, (IGraphicControl c) => new MonitorGeometry(c));
@@ -673,7 +673,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				foreach (KeyValuePair<IGraphicControl, MonitorGeometry> entry in dictionary)
 				{
 					List<MonitorGeometry> siblings = entry.Value.Siblings;
-					bool flag2 = false;
+					bool joinedGroup = false;
 					foreach (List<MonitorGeometry> item2 in list)
 					{
 						if (item2.Any((MonitorGeometry item) => siblings.Any((MonitorGeometry s) => s == item)))
@@ -685,11 +685,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 								entry.Value
 							}).Concat(list2)
 								.Distinct());
-							flag2 = true;
+							joinedGroup = true;
 							break;
 						}
 					}
-					if (!flag2)
+					if (!joinedGroup)
 					{
 						List<MonitorGeometry> list3 = new List<MonitorGeometry>();
 						list3.AddRange(siblings.Concat(new MonitorGeometry[1]
@@ -699,7 +699,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 						list.Add(list3);
 					}
 				}
-				flag = false;
+				groupMoved = false;
 				// With one group or none the loop ends; only separate groups get moved.
 				if (list.Count <= 1)
 				{
@@ -727,17 +727,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 							item4.MonitorControl.Location = controlBounds.Location.ToPoint();
 							item4.UpdateBounds(item4.MonitorControl.BoundsF);
 						}
-						flag = true;
+						groupMoved = true;
 					}
 				}
 			}
-			while (flag);
+			while (groupMoved);
 		}
 
 		private static PointF getRequiredOffset(RectangleEdge[] edges, List<Vertex> buttonContour)
 		{
 			PointF result = PointF.Empty;
-			double num = double.MaxValue;
+			double minDistance = double.MaxValue;
 			RectangleEdge[] array = edges;
 			foreach (RectangleEdge rectangleEdge in array)
 			{
@@ -745,11 +745,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				{
 					Vertex vertex = VertexHelper.ProjectToLine(rectangleEdge.First, rectangleEdge.Second, item);
 					Vertex vertex2;
-					double num2;
+					double distance;
 					if (VertexHelper.Between(rectangleEdge.First, rectangleEdge.Second, vertex))
 					{
 						vertex2 = vertex - item;
-						num2 = vertex2.Length;
+						distance = vertex2.Length;
 					}
 					else
 					{
@@ -758,11 +758,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 						double length = vertex3.Length2;
 						double length2 = vertex4.Length2;
 						vertex2 = ((length < length2) ? vertex3 : vertex4);
-						num2 = vertex2.Length;
+						distance = vertex2.Length;
 					}
-					if (!(num < num2))
+					if (!(minDistance < distance))
 					{
-						num = num2;
+						minDistance = distance;
 						result = vertex2;
 					}
 				}
@@ -830,9 +830,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				}
 				// Picks the axis where the overlap is relatively smaller (min over max of the two
 				// push distances) and pushes along it by the shorter vector.
-				double num = list.Min((Vertex v) => v.Length) / list.Max((Vertex v) => v.Length);
-				double num2 = list2.Min((Vertex v) => v.Length) / list2.Max((Vertex v) => v.Length);
-				vertex = ((!(num < num2)) ? ((list2[0].Length2 < list2[1].Length2) ? list2[0] : list2[1]) : ((list[0].Length2 < list[1].Length2) ? list[0] : list[1]));
+				double horizontalRatio = list.Min((Vertex v) => v.Length) / list.Max((Vertex v) => v.Length);
+				double verticalRatio = list2.Min((Vertex v) => v.Length) / list2.Max((Vertex v) => v.Length);
+				vertex = ((!(horizontalRatio < verticalRatio)) ? ((list2[0].Length2 < list2[1].Length2) ? list2[0] : list2[1]) : ((list[0].Length2 < list[1].Length2) ? list[0] : list[1]));
 				if (vertex != Vertex.ZERO)
 				{
 					box.Translate(vertex);
