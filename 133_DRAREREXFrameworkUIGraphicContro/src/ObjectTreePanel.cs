@@ -866,22 +866,22 @@ namespace DRAREREX.Framework.UI.GraphicControls
         // which happens when they have different parents, the selection is cleared instead.
         if (_prevSelected != null)
         {
-          bool flag = false;
+          bool inSelectedRange = false;
           foreach (Framework.UI.Contracts.GraphicControls.IGraphicControl control in (IEnumerable<Framework.UI.Contracts.GraphicControls.IGraphicControl>)_prevSelected.Parent.Controls)
           {
             if (control == (Framework.UI.Contracts.GraphicControls.IGraphicControl) _prevSelected || control == (Framework.UI.Contracts.GraphicControls.IGraphicControl) item)
             {
-              if (flag)
+              if (inSelectedRange)
               {
-                flag = false;
+                inSelectedRange = false;
                 break;
               }
-              flag = true;
+              inSelectedRange = true;
             }
-            if (flag && control is UniversalControls.TreeItem control1)
+            if (inSelectedRange && control is UniversalControls.TreeItem control1)
               this.ChangeSelectedStatus(control1);
           }
-          if (flag)
+          if (inSelectedRange)
             this._selectedItems.Clear();
         }
         this.ChangeSelectedStatus(item);
@@ -1000,10 +1000,10 @@ namespace DRAREREX.Framework.UI.GraphicControls
 
     private void recursiveSetCheck(UniversalControls.TreeItem item)
     {
-      bool flag = item.IsChecked;
+      bool isChecked = item.IsChecked;
       // Checking a non-camera node sets all of its direct children to the same state. Each child
       // change raises the event again, which cascades down to the cameras.
-      item.Items.ForEach(o => (o as UniversalControls.TreeItem).IsChecked = flag);
+      item.Items.ForEach(o => (o as UniversalControls.TreeItem).IsChecked = isChecked);
     }
 
     private void tree_ItemDragBegin(object sender, EventArgs e)
