@@ -116,34 +116,34 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			_renderer = Guard.ArgumentNotNull(renderer, "renderer");
 			SpringLayout springLayout = (SpringLayout)(Layout = new SpringLayout());
 			_tracks = new ConcurrentDictionary<Guid, IArchiveTrackUi>();
-			base.Slider = ((IGraphicControlsFactory)(object)controlsFactory).CreateSlider(ARCHIVE_TIMELINE_SLIDER_SKIN_ID, true, DATE_SLIDER_LABEL_SKIN_ID, TIME_SLIDER_LABEL_SKIN_ID);
-			((ILayoutableControl)(object)base.Slider).SizeChanged += slider_SizeChanged;
-			Scale = ((IGraphicControlsFactory)(object)controlsFactory).CreateArchiveTimeScale("");
+			base.Slider = ((IGraphicControlsFactory)controlsFactory).CreateSlider(ARCHIVE_TIMELINE_SLIDER_SKIN_ID, true, DATE_SLIDER_LABEL_SKIN_ID, TIME_SLIDER_LABEL_SKIN_ID);
+			((ILayoutableControl)base.Slider).SizeChanged += slider_SizeChanged;
+			Scale = ((IGraphicControlsFactory)controlsFactory).CreateArchiveTimeScale("");
 			Scale.ScaleBoundsChanged += scale_ScaleBoundsChanged;
-			_moreActionButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateSimpleToggleButton("{6590D0CF-FC30-44DA-8F49-61D243BAB424}");
-			((IMouseSupport)(object)_moreActionButton).ToolTipInfo.Title = StringResources.HorizontalTimelinePanel_MoreAction_ToolTipTitle;
+			_moreActionButton = ((IGraphicControlsFactory)controlsFactory).CreateSimpleToggleButton("{6590D0CF-FC30-44DA-8F49-61D243BAB424}");
+			((IMouseSupport)_moreActionButton).ToolTipInfo.Title = StringResources.HorizontalTimelinePanel_MoreAction_ToolTipTitle;
 			_moreActionButton.CheckedChanged += moreActionButton_CheckedChanged;
 			Controls.Add(_moreActionButton);
-			_moreActionPopup = ((IGraphicControlsFactory)(object)controlsFactory).CreateVerticalPopupContainer("{8E75F2E2-2740-4CAF-800C-411BD3607A46}");
-			((IGraphicControl)(object)_moreActionPopup).Layer = ((IGraphicControlsFactory)(object)_factory).LayerFactory.GetDialogLayer();
+			_moreActionPopup = ((IGraphicControlsFactory)controlsFactory).CreateVerticalPopupContainer("{8E75F2E2-2740-4CAF-800C-411BD3607A46}");
+			((IGraphicControl)_moreActionPopup).Layer = ((IGraphicControlsFactory)_factory).LayerFactory.GetDialogLayer();
 			_moreActionPopup.StateChanged += moreActionContainer_StateChanged;
-			((IVerticalContainer)(object)_moreActionPopup).WidthConstraint = true;
-			_bookmarkButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateCompositeBackgroundButton("{8D1E0DD8-F2C6-4F63-B71B-135B9712E3BA}");
+			((IVerticalContainer)_moreActionPopup).WidthConstraint = true;
+			_bookmarkButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{8D1E0DD8-F2C6-4F63-B71B-135B9712E3BA}");
 			_bookmarkButton.Text = StringResources.TimelinePanel_BookmarkButton_Text;
 			_bookmarkButton.Click += bookmarkButton_Click;
-			_exportButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateCompositeBackgroundButton("{F283F527-571B-40B3-B80B-23A4FE6039CD}");
+			_exportButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{F283F527-571B-40B3-B80B-23A4FE6039CD}");
 			_exportButton.Text = StringResources.TimelinePanel_ExportButton_Text;
 			_exportButton.Click += exportButton_Click;
-			_replicateButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateCompositeBackgroundButton("{D61AB03E-EF00-4BF0-B099-F4BB374FDE50}");
+			_replicateButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{D61AB03E-EF00-4BF0-B099-F4BB374FDE50}");
 			_replicateButton.Text = StringResources.TimelinePanel_ReplicationButton_Text;
 			_replicateButton.Click += replicateButton_Click;
-			_searchButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateCompositeBackgroundButton("{349C6CC4-BDD4-48C0-97ED-1486A71B1A34}");
+			_searchButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{349C6CC4-BDD4-48C0-97ED-1486A71B1A34}");
 			_searchButton.Text = StringResources.Global_ArchiveSearch_Title;
 			_searchButton.Click += searchButton_Click;
-			_moreActionSplitter = ((IGraphicControlsFactory)(object)controlsFactory).CreateImageBox("{FD92D249-D280-4B7A-AEF5-8CD3F4A85469}");
-			_additionalButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateCompositeBackgroundButton("{49681950-59BB-4AFA-BC41-CD5FDED5F397}");
+			_moreActionSplitter = ((IGraphicControlsFactory)controlsFactory).CreateImageBox("{FD92D249-D280-4B7A-AEF5-8CD3F4A85469}");
+			_additionalButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{49681950-59BB-4AFA-BC41-CD5FDED5F397}");
 			_additionalButton.Click += expandButton_Click;
-			_removeButton = ((IGraphicControlsFactory)(object)controlsFactory).CreateCompositeBackgroundButton("{1FD3858C-265F-4EB9-B451-417DD341DE2C}");
+			_removeButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{1FD3858C-265F-4EB9-B451-417DD341DE2C}");
 			_removeButton.Text = StringResources.TimelinePanel_DeleteButton_Text;
 			_removeButton.Click += removeButton_Click;
 			Controls.Add(Scale);
@@ -161,7 +161,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		{
 			// Must be called before any input, drawing or Dispose, since those use the strategy
 			// without a null check.
-			_selectionChangeStrategy = strategyBuilder.Build(this, (IGraphicControlsFactory)(object)_factory);
+			_selectionChangeStrategy = strategyBuilder.Build(this, (IGraphicControlsFactory)_factory);
 		}
 
 		public IArchiveTimelineStyle Style
@@ -309,7 +309,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		{
 			if (IsVisible)
 			{
-				((IGraphicControl)(object)_moreActionButton).IsVisible = IsEnabled && Range.IsInRange(CursorTime) && _selectionChangeStrategy.HasPermissionToSelectRange;
+				((IGraphicControl)_moreActionButton).IsVisible = IsEnabled && Range.IsInRange(CursorTime) && _selectionChangeStrategy.HasPermissionToSelectRange;
 			}
 		}
 
@@ -347,7 +347,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 				// SetTrackUICollection must be used to add them.
 				if (_tracks.TryGetValue(track.TrackId, out var value))
 				{
-					((ITrackUI)(object)value).UpdateSegments(((ITrackUI)(object)track).Segments);
+					((ITrackUI)value).UpdateSegments(((ITrackUI)track).Segments);
 					value.UpdateFlags(track.Flags);
 				}
 			}
@@ -411,11 +411,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		private void updateMoreActionState()
 		{
 			bool isImmersionEditing = _monitorViewMode.IsImmersionEditing;
-			bool num = _monitorViewMode.IsLayoutEditing || isImmersionEditing;
+			bool isEditing = _monitorViewMode.IsLayoutEditing || isImmersionEditing;
 			// The popup is rebuilt on every expand, so permissions, selection and view mode are
 			// read fresh each time it opens. It never opens while a layout or immersion is being
 			// edited.
-			if (_moreActionPopup.PopupState == PopupPanelState.Collapsed && _moreActionButton.IsToggleOn && !num)
+			if (_moreActionPopup.PopupState == PopupPanelState.Collapsed && _moreActionButton.IsToggleOn && !isEditing)
 			{
 				List<IGraphicControl> list = new List<IGraphicControl>();
 				if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.eBookmarkAccess_manage))
@@ -429,7 +429,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 					// least one of the archives the current tracks read from.
 					string[] sourceArchives = (from ar in Tracks.SelectMany((IArchiveTrackUi o) => o.Archives)
 						select ar.Name).Distinct().ToArray();
-					if (Tracks.SelectMany((IArchiveTrackUi track) => ((ITrackUI)(object)track).Camera.GetOnDemandReplications(sourceArchives)).Any())
+					if (Tracks.SelectMany((IArchiveTrackUi track) => ((ITrackUI)track).Camera.GetOnDemandReplications(sourceArchives)).Any())
 					{
 						list.Add(_replicateButton);
 					}
@@ -519,7 +519,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 
 		protected override void OnSkinApplied()
 		{
-			((IGraphicControlRenderer)(object)_renderer).InvalidateStyle();
+			((IGraphicControlRenderer)_renderer).InvalidateStyle();
 			InvalidateControl();
 			base.OnSkinApplied();
 		}
@@ -688,7 +688,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 
 		private Point getMoreActionButtonLocation()
 		{
-			return ((IMouseSupport)(object)this).ClientPointToRoot(new Point(_moreActionButton.Bounds.Right, _moreActionButton.Bounds.Bottom));
+			return ((IMouseSupport)this).ClientPointToRoot(new Point(_moreActionButton.Bounds.Right, _moreActionButton.Bounds.Bottom));
 		}
 
 		private void hideExpandButton()
@@ -724,7 +724,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		private void updateTracksLocation()
 		{
 			IArchiveTrackUi[] array = (from o in _tracks.Values
-				orderby ((IFriendlyNamedComponent)((ITrackUI)(object)o).Camera).DisplayId descending
+				orderby ((IFriendlyNamedComponent)((ITrackUI)o).Camera).DisplayId descending
 				select o).ToArray();
 			// With no tracks there is nothing to place, and returning here also avoids dividing by
 			// a zero track count below.
@@ -747,28 +747,28 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			// Track width is capped at 10 and the per-track step at 22, shrinking when the area is
 			// too narrow. Example: area width 60 with 4 tracks gives width 10 and step 15; with 1
 			// track it gives width 10 and step 22.
-			int num = ((array.Length != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 10) : 10);
-			int num2 = ((tracksToDraw.Count != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 22) : 22);
+			int trackWidth = ((array.Length != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 10) : 10);
+			int trackStep = ((tracksToDraw.Count != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 22) : 22);
 			// Tracks are laid out right to left, ordered by camera DisplayId descending, so the
 			// first track sits nearest the right edge and each next one is one step further left.
-			int num3 = TracksAreaBounds.Right - num - num2 / 2;
+			int trackLocation = TracksAreaBounds.Right - trackWidth - trackStep / 2;
 			foreach (IArchiveTrackUi item2 in tracksToDraw)
 			{
-				((ITrackUI)(object)item2).Location = num3;
-				((ITrackUI)(object)item2).Width = num;
-				num3 -= num2;
-				((IGraphicControl)(object)item2.Title).IsVisible = item2.IsSelected || num2 >= ((ILayoutableControl)(object)item2.Title).Width;
-				int x = ((ITrackUI)(object)item2).Location - (Style.TrackTitleSize.Width / 2 - num / 2);
-				((ILayoutableControl)(object)item2.Title).Location = new Point(x, 0);
+				item2.Location = trackLocation;
+				item2.Width = trackWidth;
+				trackLocation -= trackStep;
+				item2.Title.IsVisible = item2.IsSelected || trackStep >= item2.Title.Width;
+				int x = item2.Location - (Style.TrackTitleSize.Width / 2 - trackWidth / 2);
+				item2.Title.Location = new Point(x, 0);
 			}
 			// Tracks left out of the drawing set are zeroed rather than removed, so they stay in
 			// the collection and come back on the next layout pass.
 			foreach (IArchiveTrackUi item3 in array.Where((IArchiveTrackUi t) => !tracksToDraw.Contains(t)))
 			{
 				ITrackUI trackUI = item3;
-				((ITrackUI)(object)item3).Location = (((ITrackUI)(object)trackUI).Width = 0);
-				((IGraphicControl)(object)item3.Title).IsVisible = false;
-				((ILayoutableControl)(object)item3.Title).Location = Point.Empty;
+				((ITrackUI)item3).Location = (((ITrackUI)trackUI).Width = 0);
+				((IGraphicControl)item3.Title).IsVisible = false;
+				((ILayoutableControl)item3.Title).Location = Point.Empty;
 			}
 		}
 
@@ -788,23 +788,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			// Tracks are matched by TrackId. Removed tracks drop their title from the layout and
 			// controls and are disposed; existing tracks are kept as they are, not replaced, so
 			// their state survives.
-			Dictionary<Guid, bool> oldTracks = _tracks.Values.ToDictionary((IArchiveTrackUi key) => ((ITrackUI)(object)key).TrackId, (IArchiveTrackUi value) => true);
-			oldTracks.Keys.Where((Guid oldTrackId) => !update.Any((IArchiveTrackUi newTrack) => ((ITrackUI)(object)newTrack).TrackId == oldTrackId)).ForEach(delegate(Guid oldTrackId)
+			Dictionary<Guid, bool> oldTracks = _tracks.Values.ToDictionary((IArchiveTrackUi key) => ((ITrackUI)key).TrackId, (IArchiveTrackUi value) => true);
+			oldTracks.Keys.Where((Guid oldTrackId) => !update.Any((IArchiveTrackUi newTrack) => ((ITrackUI)newTrack).TrackId == oldTrackId)).ForEach(delegate(Guid oldTrackId)
 			{
 				if (_tracks.TryRemove(oldTrackId, out var value))
 				{
-					((SpringLayout)(object)Layout).RemoveLayoutControl(value.Title);
+					((SpringLayout)Layout).RemoveLayoutControl(value.Title);
 					Controls.Remove(value.Title);
 					value.Dispose();
 				}
 			});
 			(from newTrack in update
-				where !oldTracks.ContainsKey(((ITrackUI)(object)newTrack).TrackId)
+				where !oldTracks.ContainsKey(((ITrackUI)newTrack).TrackId)
 				select newTrack).ForEach(delegate(IArchiveTrackUi newTrack)
 			{
 				// A TrackId repeated within the update is added once; TryAdd ignores the later
 				// duplicates.
-				_tracks.TryAdd(((ITrackUI)(object)newTrack).TrackId, newTrack);
+				_tracks.TryAdd(((ITrackUI)newTrack).TrackId, newTrack);
 			});
 		}
 
@@ -830,12 +830,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		private void updateTracksAreaBounds()
 		{
 			// The tracks area is whatever width the scale leaves over, never negative.
-			int num = ClientSize.Width - Scale.Width;
-			if (num < 0)
+			int tracksAreaWidth = ClientSize.Width - Scale.Width;
+			if (tracksAreaWidth < 0)
 			{
-				num = 0;
+				tracksAreaWidth = 0;
 			}
-			TracksAreaBounds = new Rectangle(0, Scale.ScaleBounds.Top, num, Scale.ScaleBounds.Height);
+			TracksAreaBounds = new Rectangle(0, Scale.ScaleBounds.Top, tracksAreaWidth, Scale.ScaleBounds.Height);
 			InvalidateControl();
 		}
 
@@ -878,9 +878,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			{
 				HelpText helpText = base.HelpText;
 				helpText.AddValue("Range", Range);
-				helpText.AddValue("CurrentDateTimeOffset", (object)CurrentDateTimeOffset);
+				helpText.AddValue("CurrentDateTimeOffset", CurrentDateTimeOffset);
 				helpText.AddValue("CursorOffset", CursorOffset);
-				helpText.AddValue("TimeScalePrecision", (object)TimeScalePrecision);
+				helpText.AddValue("TimeScalePrecision", TimeScalePrecision);
 				helpText.AddValue("SelectedTrackId", SelectedTrackId);
 				helpText.AddValue("Selection", Selection);
 				return helpText;
