@@ -1142,7 +1142,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			// Decided before Camera is replaced, because it compares the outgoing adapter with the
 			// incoming one. Parameters deferred while a temporary adapter was shown are applied
 			// only when a real adapter arrives.
-			bool flag = isTemporaryCameraAdapter(Camera) && !isTemporaryCameraAdapter(cameraAdapter) && _parametersToApply != null;
+			bool applyDeferredParameters = isTemporaryCameraAdapter(Camera) && !isTemporaryCameraAdapter(cameraAdapter) && _parametersToApply != null;
 			unsubscribeFromCameraAdapterEvents();
 			// Also read from the outgoing adapter: the previous default zoom info is reset only
 			// when leaving a non-temporary camera.
@@ -1174,7 +1174,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			CallHelper.Call(this.VideoSourceChanged, this);
 			// Runs after VideoSourceChanged so that the deferred parameters are applied to the new
 			// camera with its subscriptions already in place.
-			if (flag)
+			if (applyDeferredParameters)
 			{
 				SetParameters(_parametersToApply, null);
 				_parametersToApply = null;
@@ -1303,12 +1303,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			{
 				// The change is computed before the view flags are overwritten. Otherwise it would
 				// always be false and ArchiveRecordingStatusChanged would never fire.
-				bool num = View.Elements.IsRecordingAvailable != Camera.HasActivatedArchive || View.Elements.IsRecordingActive != Camera.IsRecordingActive;
+				bool recordingStatusChanged = View.Elements.IsRecordingAvailable != Camera.HasActivatedArchive || View.Elements.IsRecordingActive != Camera.IsRecordingActive;
 				View.Elements.HasAccessToArchiveBindings = Camera.HasAccessToArchiveBindings;
 				View.Elements.IsRecordingAvailable = Camera.HasActivatedArchive;
 				View.Elements.IsRecordingActive = Camera.IsRecordingActive;
 				SearchController.UpdateAppearance();
-				if (num)
+				if (recordingStatusChanged)
 				{
 					CallHelper.Call(this, this.ArchiveRecordingStatusChanged);
 					Log.Debug($"Camera recording status set to: IsRecordingActive: {View.Elements.IsRecordingActive}, IsRecordingAvailable: {View.Elements.IsRecordingAvailable}, Camera: {Camera.Name}");
@@ -1364,11 +1364,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 		{
 			// Search mode always counts as selected for zoom purposes. When auto tracking is on it
 			// is suspended while selected and resumes when deselected.
-			bool flag = (View.IsSelected && !IsIdleMode) || MonitoringModeType == MonitoringModeType.Search;
-			View.ZoomController.UpdateChannelSelectingAndIdleState(flag);
+			bool isActive = (View.IsSelected && !IsIdleMode) || MonitoringModeType == MonitoringModeType.Search;
+			View.ZoomController.UpdateChannelSelectingAndIdleState(isActive);
 			if (IsAutoTrackingEnabled)
 			{
-				View.ZoomController.SetAutoTrackingEnabled(!flag, false);
+				View.ZoomController.SetAutoTrackingEnabled(!isActive, false);
 			}
 		}
 
@@ -1857,8 +1857,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			IImmervisionPanomorphSettings panomorphSettings = panomorph.PanomorphSettings;
 			// Navigation is shown only in split-screen panomorph with a non-zero camera position
 			// or more than one lens sphere.
-			bool flag = panomorph.IsPanomorphModeActive && panomorphSettings.ViewType == PanomorphViewType.SplitScreen && (panomorphSettings.PanomorphCameraPosition != 0 || panomorphSettings.PanomorphCameraLensType.SphereCount > 1);
-			View.Elements.PerimeterNavigationController.SetNavigationVisibility(flag);
+			bool navigationVisible = panomorph.IsPanomorphModeActive && panomorphSettings.ViewType == PanomorphViewType.SplitScreen && (panomorphSettings.PanomorphCameraPosition != 0 || panomorphSettings.PanomorphCameraLensType.SphereCount > 1);
+			View.Elements.PerimeterNavigationController.SetNavigationVisibility(navigationVisible);
 			View.Elements.PerimeterNavigationController.SetDewarpController(panomorph.PanomorphWrapper);
 		}
 
@@ -2075,10 +2075,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			}
 			IDetectorTrackingObject trackingObjectByPoint = View.VideoFrame.GetTrackingObjectByPoint(e.Location - new Size(View.VideoFrame.Location));
 			bool timeCompressorMode = View.VideoFrame.VideoData.TimeCompressorMode;
-			bool flag = trackingObjectByPoint?.IsTrack == true;
+			bool clickedOnTrack = trackingObjectByPoint?.IsTrack == true;
 			// Clicks on a track during export masking only toggle masking and never reach the
 			// follow or click handlers.
-			if (flag)
+			if (clickedOnTrack)
 			{
 				if (View.VideoFrame.ExportMaskingActive)
 				{
@@ -2093,7 +2093,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			tryFollowTrackingObject(trackingObjectByPoint, e.Location - new Size(View.VideoFrame.Location));
 			// Plain clicks are forwarded only outside time-compressor mode and when no track was
 			// hit.
-			if (!timeCompressorMode && !flag)
+			if (!timeCompressorMode && !clickedOnTrack)
 			{
 				CallHelper.Call(this.ElementsViewMouseClick, this, e);
 			}
@@ -2146,30 +2146,30 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 					{
 						// A zero BoundsF width or height makes these float ratios infinite or NaN,
 						// so every range check below fails and no move is sent.
-						float num = View.VideoFrame.ActualVideoSourceSize.Width / View.VideoFrame.BoundsF.Width;
-						float num2 = View.VideoFrame.ActualVideoSourceSize.Height / View.VideoFrame.BoundsF.Height;
+						float widthRatio = View.VideoFrame.ActualVideoSourceSize.Width / View.VideoFrame.BoundsF.Width;
+						float heightRatio = View.VideoFrame.ActualVideoSourceSize.Height / View.VideoFrame.BoundsF.Height;
 						PointF pointF = new PointF
 						{
 							X = (float)point.X / View.VideoFrame.BoundsF.Width,
 							Y = (float)point.Y / View.VideoFrame.BoundsF.Height
 						};
 						// The click is used only if it falls inside the centred video rectangle;
-						// num and num2 are the source-to-frame size ratios. Example: num = 0.8
+						// widthRatio and heightRatio are the source-to-frame size ratios. Example: widthRatio = 0.8
 						// gives a horizontal band from 0.1 to 0.9 of the frame width.
-						if (pointF.X > (1f - num) / 2f && pointF.X < (1f - num) / 2f + num && pointF.Y > (1f - num2) / 2f && pointF.Y < (1f - num2) / 2f + num2)
+						if (pointF.X > (1f - widthRatio) / 2f && pointF.X < (1f - widthRatio) / 2f + widthRatio && pointF.Y > (1f - heightRatio) / 2f && pointF.Y < (1f - heightRatio) / 2f + heightRatio)
 						{
 							// Converts the click into the coordinate passed to MoveToCoords by
-							// subtracting half the letterbox margin. With num = 0.8 the offset is
+							// subtracting half the letterbox margin. With widthRatio = 0.8 the offset is
 							// 0.5 * (1.25 - 1) = 0.125.
-							float cursorXcoordinateWaitingForVmda = (float)point.X / (float)View.VideoFrame.ActualVideoSourceSize.Width - 0.5f * (1f / num - 1f);
-							float cursorYcoordinateWaitingForVmda = (float)point.Y / (float)View.VideoFrame.ActualVideoSourceSize.Height - 0.5f * (1f / num2 - 1f);
+							float cursorXcoordinateWaitingForVmda = (float)point.X / View.VideoFrame.ActualVideoSourceSize.Width - 0.5f * (1f / widthRatio - 1f);
+							float cursorYcoordinateWaitingForVmda = (float)point.Y / View.VideoFrame.ActualVideoSourceSize.Height - 0.5f * (1f / heightRatio - 1f);
 							telemetry.MoveToCoords(Camera.GetVmdaSourceForAnalytics().Name, cursorXcoordinateWaitingForVmda, cursorYcoordinateWaitingForVmda);
 						}
 						return;
 					}
-					string text = Camera.GetVmdaSourceForAnalytics()?.Name;
-					Log.Debug($"tagTrack - follow track {trackingObject.ObjectId}. vmda={text}");
-					telemetry.FollowTrack(text, trackingObject.ObjectId);
+					string vmdaSourceName = Camera.GetVmdaSourceForAnalytics()?.Name;
+					Log.Debug($"tagTrack - follow track {trackingObject.ObjectId}. vmda={vmdaSourceName}");
+					telemetry.FollowTrack(vmdaSourceName, trackingObject.ObjectId);
 				}
 				if (trackingObject != null)
 				{
@@ -2286,9 +2286,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		private void setTrackingParameters(bool showTracking, string[] tracks, bool autoTracking)
 		{
-			bool flag = Camera.GetAvailableVmdaSources().Any();
+			bool hasVmdaSource = Camera.GetAvailableVmdaSources().Any();
 			// Auto tracking is restored only if the camera has at least one VMDA source.
-			IsAutoTrackingEnabled = (autoTracking && flag);
+			IsAutoTrackingEnabled = (autoTracking && hasVmdaSource);
 			SetShowTracksEnabled(tracks, showTracking);
 		}
 
@@ -2365,14 +2365,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		private void updateStreamQualityText()
 		{
-			bool flag = Camera?.Camera == null;
+			bool noCamera = Camera?.Camera == null;
 			// With editing off on a stream-capable camera, neither branch runs and the quality
 			// text is left as it was.
-			if (!flag && Camera.IsSeparateStreamSupported && _isEditingOn)
+			if (!noCamera && Camera.IsSeparateStreamSupported && _isEditingOn)
 			{
 				View.Elements.View.StreamQuality.SetQuality(_streamResolution);
 			}
-			else if (flag || !Camera.IsSeparateStreamSupported)
+			else if (noCamera || !Camera.IsSeparateStreamSupported)
 			{
 				View.Elements.View.StreamQuality.Clear();
 			}
