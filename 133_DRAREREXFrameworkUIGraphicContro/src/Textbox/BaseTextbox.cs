@@ -618,54 +618,54 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             positionNum = 0;
             string[] visibleTextList = TextLabel.VisibleText.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
-            int num = 0;
+            int charIndex = 0;
             // The caret is compared as caretPosition+1 because it indexes the character before it;
             // positionNum is the character count on its row to the left of the caret.
-            while (visibleTextList.Length > rowNum && (num + visibleTextList[rowNum].Length) < (caretPosition + 1))
+            while (visibleTextList.Length > rowNum && (charIndex + visibleTextList[rowNum].Length) < (caretPosition + 1))
             {
-                num += visibleTextList[rowNum].Length;
+                charIndex += visibleTextList[rowNum].Length;
                 rowNum = rowNum + 1;
                 // Rows come from splitting on Environment.NewLine, which drops the two separator
-                // characters, so a zero-width entry at the row boundary means num has to skip them
+                // characters, so a zero-width entry at the row boundary means charIndex has to skip them
                 // to stay aligned with _text.
-                if (_charWidth[num] == 0)
+                if (_charWidth[charIndex] == 0)
                 {
-                    num += 2;
+                    charIndex += 2;
                 }
             }
 
-            positionNum = (caretPosition + 1) - num;
+            positionNum = (caretPosition + 1) - charIndex;
         }
 
         protected Point GetPixelCaretPositionFor(int caretPosition)
         {
             string[] visibleTextList = TextLabel.VisibleText.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
-            int num = 0;
+            int charIndex = 0;
             int rowNum = 0;
             int width = 0;
             int height = 0;
 
             // Unlike GetCaretPositionFor, caretPosition here is a character count from the start,
             // so a value of 3 places the point after the third character.
-            while (visibleTextList.Length > rowNum && (num + visibleTextList[rowNum].Length) < caretPosition)
+            while (visibleTextList.Length > rowNum && (charIndex + visibleTextList[rowNum].Length) < caretPosition)
             {
-                num += visibleTextList[rowNum].Length;
+                charIndex += visibleTextList[rowNum].Length;
                 height += TextRowHeight;
                 rowNum++;
 
-                if (_charWidth[num] == 0)
+                if (_charWidth[charIndex] == 0)
                 {
-                    num += 2;
+                    charIndex += 2;
                 }
             }
 
             // X is the sum of the per-character widths in front of the position on its row; with
             // widths 7, 8, 6 and position 3 the X is 21.
-            while (num < caretPosition)
+            while (charIndex < caretPosition)
             {
-                width += _charWidth[num];
-                num++;
+                width += _charWidth[charIndex];
+                charIndex++;
             }
             return new Point(width, height);
         }
@@ -713,23 +713,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
         protected void SetCaretLocation(int rowNumber, int symbolPosition)
         {
             int rowNum = 0;
-            int num = 0;
+            int charIndex = 0;
             string[] visibleTextList = TextLabel.VisibleText.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
             // The rowNum+1 bound keeps the index on an existing row, so a position past the text
             // ends on the last row.
-            while (visibleTextList.Length > rowNum + 1 && (num + visibleTextList[rowNum].Length) < symbolPosition)
+            while (visibleTextList.Length > rowNum + 1 && (charIndex + visibleTextList[rowNum].Length) < symbolPosition)
             {
-                num += visibleTextList[rowNum].Length;
+                charIndex += visibleTextList[rowNum].Length;
                 rowNum++;
 
-                if (_charWidth[num] == 0)
+                if (_charWidth[charIndex] == 0)
                 {
-                    num += 2;
+                    charIndex += 2;
                 }
             }
 
-            int positionNum = symbolPosition - num;
+            int positionNum = symbolPosition - charIndex;
 
             if (positionNum > visibleTextList[rowNum].Length)
             {
@@ -739,7 +739,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Textbox
             int pixelWidth = 0;
             for (int i = 0; i < positionNum; i++)
             {
-                pixelWidth += _charWidth[num + i];
+                pixelWidth += _charWidth[charIndex + i];
             }
 
             // Define top point for the caret
