@@ -165,21 +165,21 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         public IProgrammingObject ToModel(GuiMacro macro)
         {
-            var obj = new MacroConfig {Guid = macro.Id.ToString(), Name = macro.Name, Mode = getMacroMode(macro)};
-            obj.Conditions.Add(
+            var config = new MacroConfig {Guid = macro.Id.ToString(), Name = macro.Name, Mode = getMacroMode(macro)};
+            config.Conditions.Add(
                 toDictionary(
                     from c in macro.Conditions
                     where c != null
                     select (c as MacroCondition).Clone()));
 
-            obj.Rules.Add(toDictionary(convert(macro.EventRules)));
+            config.Rules.Add(toDictionary(convert(macro.EventRules)));
 
             if (macro.CameraBindings != null)
             {
-                obj.CameraBindings.AddRange(macro.CameraBindings);
+                config.CameraBindings.AddRange(macro.CameraBindings);
             }
 
-            return obj;
+            return config;
         }
 
         private GuiAction createRunProgramAction(GuiProgramRule r)

@@ -217,7 +217,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 				ComboBox comboBox = new ComboBox() { ReadOnly=true, NeedSelection = true };
 				var strings = parameter.EnumConstraint.Items.Select(item =>
 				{
-					var obj =
+					var enumValue =
 						item.ValueCase == Norvivio.Bl.Acfa.EnumerationConstraintsItem.ValueOneofCase.ValueInt32 ? (object)item.ValueInt32 :
 						item.ValueCase == Norvivio.Bl.Acfa.EnumerationConstraintsItem.ValueOneofCase.ValueInt64 ? item.ValueInt64 :
 						item.ValueCase == Norvivio.Bl.Acfa.EnumerationConstraintsItem.ValueOneofCase.ValueDouble ? item.ValueDouble :
@@ -226,7 +226,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
 						item.ValueCase == Norvivio.Bl.Acfa.EnumerationConstraintsItem.ValueOneofCase.ValueString ? item.ValueString : "";
 					// Every enum value becomes its string form. An unset oneof gives "", so the
 					// combo data is always a string.
-					return new ItemDescription(item.Name, obj.ToString());
+					return new ItemDescription(item.Name, enumValue.ToString());
 				});
 				comboBox.CreateItems(strings);
 				comboBox.SelectedData = OperationsParametersCache.GetValue(parameter) as string;
