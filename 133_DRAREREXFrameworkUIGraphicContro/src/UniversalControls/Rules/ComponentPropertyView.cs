@@ -48,7 +48,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 				var first = list.FirstOrDefault();
 				if (first != null && first is ICamera)
 				{
-					list = list.OrderBy(o => new DisplayId(((ICamera)(object)o).DisplayId));
+					list = list.OrderBy(o => new DisplayId(((ICamera)o).DisplayId));
 				}
 				IEnumerable<ItemDescription> res =
 					list.Select(o => new ItemDescription { Text = getName(o, naming), Data = o });
