@@ -324,14 +324,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			// taken; then the lowest free number from 1 upward is used.
 			if (_videoWallDesktop.Monitors.Any((Monitor m) => m.VideoWallAssignment.Number == monitor.Index))
 			{
-				index = Enumerable.Range(1, 2147483647).First((int newNumber) => !_videoWallDesktop.Monitors.Any((Monitor m) => m.VideoWallAssignment.Number == newNumber));
+				index = Enumerable.Range(1, int.MaxValue).First((int newNumber) => !_videoWallDesktop.Monitors.Any((Monitor m) => m.VideoWallAssignment.Number == newNumber));
 			}
 			// The dragged monitor is cloned so the entry in the available layouts is left
 			// unchanged; only the clone gets the wall assignment.
-			Monitor monitor2 = (Monitor)monitor.Clone();
-			monitor2.VideoWallAssignment = new MonitorVideoWallAssignment(index, videoWallBounds.Location);
-			_videoWallDesktop[index] = monitor2;
-			IGraphicControl dropControl = createMonitorControl(monitor2, false);
+			Monitor wallMonitor = (Monitor)monitor.Clone();
+			wallMonitor.VideoWallAssignment = new MonitorVideoWallAssignment(index, videoWallBounds.Location);
+			_videoWallDesktop[index] = wallMonitor;
+			IGraphicControl dropControl = createMonitorControl(wallMonitor, false);
 			dropMonitorControl(dropControl);
 		}
 
@@ -347,13 +347,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			Size size = list.Aggregate(Rectangle.Union).Size;
 			// Half the widest monitor, scaled, is kept as a margin on each side so a monitor can
 			// hang halfway past the wall edge while dragging.
-			int value = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Width) / 2f * _scale.Width);
-			int value2 = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Height) / 2f * _scale.Height);
-			RectangleF rectangleF = new RectangleF(value, value2, _scale.Width * size.Width, _scale.Height * size.Height);
+			int horizontalMargin = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Width) / 2f * _scale.Width);
+			int verticalMargin = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Height) / 2f * _scale.Height);
+			RectangleF rectangleF = new RectangleF(horizontalMargin, verticalMargin, _scale.Width * size.Width, _scale.Height * size.Height);
 			_workingArea = rectangleF.ToRectangle();
 			// Panel minimum is working area plus both margins; at the default scale a single
 			// 1920x1080 wall gives 160x90 plus 80x45 on each side, 320x180.
-			_monitorsPanel.MinimumSize = _workingArea.Size + new Size(value * 2, value2 * 2);
+			_monitorsPanel.MinimumSize = _workingArea.Size + new Size(horizontalMargin * 2, verticalMargin * 2);
 			_monitorsPanel.Size = _monitorsPanel.MinimumSize;
 			// Every existing button is disposed and rebuilt, so references to old monitor controls
 			// do not survive this call.
@@ -429,9 +429,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 				ISimpleButton simpleButton = (ISimpleButton)sender;
 				Point point = e.Location;
 				point.Offset(_mouseOffset);
-				Point point2 = simpleButton.ClientPointToAnsector(point, this);
-				point2 = _monitorsPanel.AnsectorPointToClient(point2, this);
-				updateCursorAccordingToMousePosition(point2);
+				Point panelPoint = simpleButton.ClientPointToAnsector(point, this);
+				panelPoint = _monitorsPanel.AnsectorPointToClient(panelPoint, this);
+				updateCursorAccordingToMousePosition(panelPoint);
 				Point location = simpleButton.Location;
 				location.Offset(point);
 				RectangleF bounds = new RectangleF(location, simpleButton.Size);
@@ -486,61 +486,60 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			// Works on 2-pixel inflated bounds, matching the inflated edges of other monitors, so
 			// snapped buttons end with their visible edges 4 pixels apart.
 			controlBounds.Inflate(2f, 2f);
-			List<Vertex> list = VertexHelper.RectangleContour(controlBounds);
-			RectangleEdge[] array = _monitorsPanel.Controls.Except(new IWidget[1]
+			List<Vertex> controlContour = VertexHelper.RectangleContour(controlBounds);
+			RectangleEdge[] otherEdges = _monitorsPanel.Controls.Except(new IWidget[1]
 			{
 				button
 			}).ToArray().SelectMany(getMonitorControlRectangleEdges)
 				.ToArray();
-			Dictionary<Vertex, List<Vertex>> dictionary = new Dictionary<Vertex, List<Vertex>>();
-			foreach (Vertex controlVertex in list)
+			Dictionary<Vertex, List<Vertex>> pullsByCorner = new Dictionary<Vertex, List<Vertex>>();
+			foreach (Vertex controlVertex in controlContour)
 			{
-				List<Vertex> list2 = new List<Vertex>();
-				dictionary[controlVertex] = list2;
-				RectangleEdge[] array2 = array;
-				for (int j = 0; j < array2.Length; j++)
+				List<Vertex> cornerPulls = new List<Vertex>();
+				pullsByCorner[controlVertex] = cornerPulls;
+				for (int j = 0; j < otherEdges.Length; j++)
 				{
-					RectangleEdge edge = array2[j];
-					Vertex vertex = VertexHelper.ProjectToLine(edge.First, edge.Second, controlVertex) - controlVertex;
+					RectangleEdge edge = otherEdges[j];
+					Vertex pull = VertexHelper.ProjectToLine(edge.First, edge.Second, controlVertex) - controlVertex;
 					// Only edges whose projection lies within 10 pixels attract the corner.
-					if (!(vertex.Length > 10.0))
+					if (!(pull.Length > 10.0))
 					{
-						list2.Add(vertex);
+						cornerPulls.Add(pull);
 					}
 				}
 				// Per corner the closest candidate comes first; ties resolve to the last corner
 				// checked since the compare uses "not greater".
-				list2.Sort((Vertex v1, Vertex v2) => v1.Length2.CompareTo(v2.Length2));
+				cornerPulls.Sort((Vertex v1, Vertex v2) => v1.Length2.CompareTo(v2.Length2));
 			}
-			Vertex vertex2 = Vertex.ZERO;
+			Vertex snapOffset = Vertex.ZERO;
 			double nearestDistance = double.MaxValue;
-			foreach (KeyValuePair<Vertex, List<Vertex>> item in dictionary)
+			foreach (KeyValuePair<Vertex, List<Vertex>> item in pullsByCorner)
 			{
-				List<Vertex> value = item.Value;
-				if (value.Count != 0 && !(value[0].Length > nearestDistance))
+				List<Vertex> cornerPulls = item.Value;
+				if (cornerPulls.Count != 0 && !(cornerPulls[0].Length > nearestDistance))
 				{
-					nearestDistance = value[0].Length;
-					vertex2 = value[0];
+					nearestDistance = cornerPulls[0].Length;
+					snapOffset = cornerPulls[0];
 					// If the two nearest pulls are perpendicular (dot product zero), both are
 					// applied so the control snaps to a corner on both axes.
-					if (value.Count > 1 && value[0] * value[1] == 0.0)
+					if (cornerPulls.Count > 1 && cornerPulls[0] * cornerPulls[1] == 0.0)
 					{
-						vertex2 += value[1];
+						snapOffset += cornerPulls[1];
 					}
 				}
 			}
-			if (vertex2 != Vertex.ZERO)
+			if (snapOffset != Vertex.ZERO)
 			{
-				controlBounds.Offset(vertex2);
+				controlBounds.Offset(snapOffset);
 			}
 			controlBounds.Inflate(-2f, -2f);
 			float halfWidth = button.Width / 2f;
 			float halfHeight = button.Height / 2f;
 			// Clamp allows the control to leave the panel by up to half its own size on the left
 			// and top.
-			RectangleF rectangleF = new RectangleF(0f - halfWidth, 0f - halfHeight, _monitorsPanel.Width, _monitorsPanel.Height);
-			float x = MathHelper.FitToInterval(controlBounds.Left, rectangleF.Left, rectangleF.Right);
-			float y = MathHelper.FitToInterval(controlBounds.Top, rectangleF.Top, rectangleF.Bottom);
+			RectangleF allowedArea = new RectangleF(0f - halfWidth, 0f - halfHeight, _monitorsPanel.Width, _monitorsPanel.Height);
+			float x = MathHelper.FitToInterval(controlBounds.Left, allowedArea.Left, allowedArea.Right);
+			float y = MathHelper.FitToInterval(controlBounds.Top, allowedArea.Top, allowedArea.Bottom);
 			return new PointF(x, y).ToPoint();
 		}
 
@@ -647,16 +646,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			bool groupMoved;
 			do
 			{
-				Dictionary<IGraphicControl, MonitorGeometry> dictionary = _monitorsPanel.Controls.ToDictionary((IGraphicControl c) => c, (IGraphicControl c) => new MonitorGeometry(c));
-				foreach (KeyValuePair<IGraphicControl, MonitorGeometry> monitorGeometry in dictionary)
+				Dictionary<IGraphicControl, MonitorGeometry> geometries = _monitorsPanel.Controls.ToDictionary((IGraphicControl c) => c, (IGraphicControl c) => new MonitorGeometry(c));
+				foreach (KeyValuePair<IGraphicControl, MonitorGeometry> monitorGeometry in geometries)
 				{
-					MonitorGeometry[] array = dictionary.Values.Except(new MonitorGeometry[1]
+					MonitorGeometry[] others = geometries.Values.Except(new MonitorGeometry[1]
 					{
 						monitorGeometry.Value
 					}).ToArray();
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < others.Length; i++)
 					{
-						MonitorGeometry other = array[i];
+						MonitorGeometry other = others[i];
 						// Two monitors are siblings when a corner of one lies on an edge of the
 						// other, using 2-pixel inflated bounds, so buttons drawn with the gap
 						// still count as touching.
@@ -667,23 +666,23 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 						monitorGeometry.Value.Siblings.Add(other);
 					}
 				}
-				List<List<MonitorGeometry>> list = new List<List<MonitorGeometry>>();
+				List<List<MonitorGeometry>> groups = new List<List<MonitorGeometry>>();
 				// Merges sibling lists into groups; a monitor joins the first group sharing any
 				// sibling, and a monitor with no siblings forms its own group.
-				foreach (KeyValuePair<IGraphicControl, MonitorGeometry> entry in dictionary)
+				foreach (KeyValuePair<IGraphicControl, MonitorGeometry> entry in geometries)
 				{
 					List<MonitorGeometry> siblings = entry.Value.Siblings;
 					bool joinedGroup = false;
-					foreach (List<MonitorGeometry> item2 in list)
+					foreach (List<MonitorGeometry> group in groups)
 					{
-						if (item2.Any((MonitorGeometry item) => siblings.Any((MonitorGeometry s) => s == item)))
+						if (group.Any((MonitorGeometry item) => siblings.Any((MonitorGeometry s) => s == item)))
 						{
-							List<MonitorGeometry> list2 = item2.ToList();
-							item2.Clear();
-							item2.AddRange(siblings.Concat(new MonitorGeometry[1]
+							List<MonitorGeometry> groupMembers = group.ToList();
+							group.Clear();
+							group.AddRange(siblings.Concat(new MonitorGeometry[1]
 							{
 								entry.Value
-							}).Concat(list2)
+							}).Concat(groupMembers)
 								.Distinct());
 							joinedGroup = true;
 							break;
@@ -691,41 +690,41 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 					}
 					if (!joinedGroup)
 					{
-						List<MonitorGeometry> list3 = new List<MonitorGeometry>();
-						list3.AddRange(siblings.Concat(new MonitorGeometry[1]
+						List<MonitorGeometry> newGroup = new List<MonitorGeometry>();
+						newGroup.AddRange(siblings.Concat(new MonitorGeometry[1]
 						{
 							entry.Value
 						}));
-						list.Add(list3);
+						groups.Add(newGroup);
 					}
 				}
 				groupMoved = false;
 				// With one group or none the loop ends; only separate groups get moved.
-				if (list.Count <= 1)
+				if (groups.Count <= 1)
 				{
 					continue;
 				}
-				foreach (List<MonitorGeometry> item3 in list)
+				foreach (List<MonitorGeometry> group in groups)
 				{
-					List<Vertex> buttonContour = item3.SelectMany((MonitorGeometry item) => item.Vertices).Distinct().ToList();
-					PointF requiredOffset = getRequiredOffset(list.Except(new List<MonitorGeometry>[1]
+					List<Vertex> buttonContour = group.SelectMany((MonitorGeometry item) => item.Vertices).Distinct().ToList();
+					PointF requiredOffset = getRequiredOffset(groups.Except(new List<MonitorGeometry>[1]
 					{
-						item3
+						group
 					}).ToArray().SelectMany((List<MonitorGeometry> l) => l.SelectMany((MonitorGeometry item) => item.Edges))
 						.ToArray(), buttonContour);
 					// Each group moves by the shortest vector from its corners to the edges of all
 					// other groups, which brings it into contact.
 					if (!(requiredOffset.ToPoint() == Point.Empty))
 					{
-						foreach (MonitorGeometry item4 in item3)
+						foreach (MonitorGeometry geometry in group)
 						{
-							RectangleF controlBounds = item4.ControlBounds;
+							RectangleF controlBounds = geometry.ControlBounds;
 							controlBounds.Offset(requiredOffset);
 							// The stored bounds are inflated, so they are deflated before being
 							// written to the control.
 							controlBounds.Inflate(-2f, -2f);
-							item4.MonitorControl.Location = controlBounds.Location.ToPoint();
-							item4.UpdateBounds(item4.MonitorControl.BoundsF);
+							geometry.MonitorControl.Location = controlBounds.Location.ToPoint();
+							geometry.UpdateBounds(geometry.MonitorControl.BoundsF);
 						}
 						groupMoved = true;
 					}
@@ -738,32 +737,31 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 		{
 			PointF result = PointF.Empty;
 			double minDistance = double.MaxValue;
-			RectangleEdge[] array = edges;
-			foreach (RectangleEdge rectangleEdge in array)
+			foreach (RectangleEdge rectangleEdge in edges)
 			{
 				foreach (Vertex item in buttonContour)
 				{
-					Vertex vertex = VertexHelper.ProjectToLine(rectangleEdge.First, rectangleEdge.Second, item);
-					Vertex vertex2;
+					Vertex projection = VertexHelper.ProjectToLine(rectangleEdge.First, rectangleEdge.Second, item);
+					Vertex offset;
 					double distance;
-					if (VertexHelper.Between(rectangleEdge.First, rectangleEdge.Second, vertex))
+					if (VertexHelper.Between(rectangleEdge.First, rectangleEdge.Second, projection))
 					{
-						vertex2 = vertex - item;
-						distance = vertex2.Length;
+						offset = projection - item;
+						distance = offset.Length;
 					}
 					else
 					{
-						Vertex vertex3 = rectangleEdge.First - item;
-						Vertex vertex4 = rectangleEdge.Second - item;
-						double length = vertex3.Length2;
-						double length2 = vertex4.Length2;
-						vertex2 = ((length < length2) ? vertex3 : vertex4);
-						distance = vertex2.Length;
+						Vertex toFirst = rectangleEdge.First - item;
+						Vertex toSecond = rectangleEdge.Second - item;
+						double firstLength2 = toFirst.Length2;
+						double secondLength2 = toSecond.Length2;
+						offset = ((firstLength2 < secondLength2) ? toFirst : toSecond);
+						distance = offset.Length;
 					}
 					if (!(minDistance < distance))
 					{
 						minDistance = distance;
-						result = vertex2;
+						result = offset;
 					}
 				}
 			}
@@ -782,60 +780,59 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
 		private static void moveOverlappedSiblings(IGraphicControl dropMonitorControl, List<IGraphicControl> controls)
 		{
-			IGraphicControl[] array = (from other in controls.Except(new IGraphicControl[1]
+			IGraphicControl[] overlapped = (from other in controls.Except(new IGraphicControl[1]
 				{
 					dropMonitorControl
 				})
 				where other.BoundsF.IntersectsWith(dropMonitorControl.BoundsF)
 				select other).ToArray();
 			List<RectangleEdge> controlEdges = VertexHelper.RectangleEdges(dropMonitorControl.BoundsF);
-			IGraphicControl[] array2 = array;
-			foreach (IGraphicControl graphicControl in array2)
+			foreach (IGraphicControl graphicControl in overlapped)
 			{
-				Vertex vertex = Vertex.ZERO;
+				Vertex push = Vertex.ZERO;
 				Box box = (Box)graphicControl.BoundsF;
-				Vertex vertex2 = box.First;
-				Vertex vertex3 = box.Second;
-				List<Vertex> list = new List<Vertex>();
-				List<Vertex> list2 = new List<Vertex>();
+				Vertex firstCorner = box.First;
+				Vertex secondCorner = box.Second;
+				List<Vertex> horizontalPushes = new List<Vertex>();
+				List<Vertex> verticalPushes = new List<Vertex>();
 				foreach (RectangleEdge item in controlEdges)
 				{
 					switch (item.Edge)
 					{
 					case Edges.Left:
 					{
-						Vertex vertex5 = VertexHelper.ProjectToLine(item.First, item.Second, vertex3) - vertex3;
-						list.Add(vertex5);
+						Vertex toEdge = VertexHelper.ProjectToLine(item.First, item.Second, secondCorner) - secondCorner;
+						horizontalPushes.Add(toEdge);
 						break;
 					}
 					case Edges.Top:
 					{
-						Vertex vertex4 = VertexHelper.ProjectToLine(item.First, item.Second, vertex3) - vertex3;
-						list2.Add(vertex4);
+						Vertex toEdge = VertexHelper.ProjectToLine(item.First, item.Second, secondCorner) - secondCorner;
+						verticalPushes.Add(toEdge);
 						break;
 					}
 					case Edges.Right:
 					{
-						Vertex vertex5 = VertexHelper.ProjectToLine(item.First, item.Second, vertex2) - vertex2;
-						list.Add(vertex5);
+						Vertex toEdge = VertexHelper.ProjectToLine(item.First, item.Second, firstCorner) - firstCorner;
+						horizontalPushes.Add(toEdge);
 						break;
 					}
 					case Edges.Bottom:
 					{
-						Vertex vertex4 = VertexHelper.ProjectToLine(item.First, item.Second, vertex2) - vertex2;
-						list2.Add(vertex4);
+						Vertex toEdge = VertexHelper.ProjectToLine(item.First, item.Second, firstCorner) - firstCorner;
+						verticalPushes.Add(toEdge);
 						break;
 					}
 					}
 				}
 				// Picks the axis where the overlap is relatively smaller (min over max of the two
 				// push distances) and pushes along it by the shorter vector.
-				double horizontalRatio = list.Min((Vertex v) => v.Length) / list.Max((Vertex v) => v.Length);
-				double verticalRatio = list2.Min((Vertex v) => v.Length) / list2.Max((Vertex v) => v.Length);
-				vertex = ((!(horizontalRatio < verticalRatio)) ? ((list2[0].Length2 < list2[1].Length2) ? list2[0] : list2[1]) : ((list[0].Length2 < list[1].Length2) ? list[0] : list[1]));
-				if (vertex != Vertex.ZERO)
+				double horizontalRatio = horizontalPushes.Min((Vertex v) => v.Length) / horizontalPushes.Max((Vertex v) => v.Length);
+				double verticalRatio = verticalPushes.Min((Vertex v) => v.Length) / verticalPushes.Max((Vertex v) => v.Length);
+				push = ((!(horizontalRatio < verticalRatio)) ? ((verticalPushes[0].Length2 < verticalPushes[1].Length2) ? verticalPushes[0] : verticalPushes[1]) : ((horizontalPushes[0].Length2 < horizontalPushes[1].Length2) ? horizontalPushes[0] : horizontalPushes[1]));
+				if (push != Vertex.ZERO)
 				{
-					box.Translate(vertex);
+					box.Translate(push);
 					graphicControl.BoundsF = (RectangleF)box;
 					// A pushed control may now overlap others, so it is treated as a new dropped
 					// control; the same list is reused for the recursion.
@@ -848,8 +845,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 		{
 			// Centres the working area in the panel; all buttons are then repositioned from their
 			// monitors' wall bounds.
-			float x = (float)(_monitorsPanel.Width - _workingArea.Width) / 2f;
-			float y = (float)(_monitorsPanel.Height - _workingArea.Height) / 2f;
+			float x = (_monitorsPanel.Width - _workingArea.Width) / 2f;
+			float y = (_monitorsPanel.Height - _workingArea.Height) / 2f;
 			_workingArea.Location = new PointF(x, y).ToPoint();
 			_monitorsPanel.Controls.ForEach(delegate(IGraphicControl control)
 			{
