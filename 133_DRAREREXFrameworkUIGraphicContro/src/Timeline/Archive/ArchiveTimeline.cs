@@ -347,7 +347,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 				// SetTrackUICollection must be used to add them.
 				if (_tracks.TryGetValue(track.TrackId, out var value))
 				{
-					((ITrackUI)value).UpdateSegments(((ITrackUI)track).Segments);
+					value.UpdateSegments(track.Segments);
 					value.UpdateFlags(track.Flags);
 				}
 			}
@@ -429,7 +429,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 					// least one of the archives the current tracks read from.
 					string[] sourceArchives = (from ar in Tracks.SelectMany((IArchiveTrackUi o) => o.Archives)
 						select ar.Name).Distinct().ToArray();
-					if (Tracks.SelectMany((IArchiveTrackUi track) => ((ITrackUI)track).Camera.GetOnDemandReplications(sourceArchives)).Any())
+					if (Tracks.SelectMany((IArchiveTrackUi track) => track.Camera.GetOnDemandReplications(sourceArchives)).Any())
 					{
 						list.Add(_replicateButton);
 					}
@@ -723,52 +723,51 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 
 		private void updateTracksLocation()
 		{
-			IArchiveTrackUi[] array = (from o in _tracks.Values
-				orderby ((IFriendlyNamedComponent)((ITrackUI)o).Camera).DisplayId descending
+			IArchiveTrackUi[] orderedTracks = (from o in _tracks.Values
+				orderby ((IFriendlyNamedComponent)o.Camera).DisplayId descending
 				select o).ToArray();
 			// With no tracks there is nothing to place, and returning here also avoids dividing by
 			// a zero track count below.
-			if (array.Length == 0)
+			if (orderedTracks.Length == 0)
 			{
 				return;
 			}
 			List<IArchiveTrackUi> tracksToDraw = new List<IArchiveTrackUi>();
-			IArchiveTrackUi item = array.FirstOrDefault((IArchiveTrackUi t) => t.IsSelected) ?? array.Last();
+			IArchiveTrackUi selectedTrack = orderedTracks.FirstOrDefault((IArchiveTrackUi t) => t.IsSelected) ?? orderedTracks.Last();
 			// While the monitor view is searching, only the selected track (or the last one in
 			// order if none is selected) is drawn; the others are collapsed to zero width below.
 			if (Parent?.GetRootPane().Controls.OfType<IVideoMonitorView>().FirstOrDefault() is IVideoMonitorView { IsSearchingOn: not false })
 			{
-				tracksToDraw.Add(item);
+				tracksToDraw.Add(selectedTrack);
 			}
 			else
 			{
-				tracksToDraw.AddRange(array);
+				tracksToDraw.AddRange(orderedTracks);
 			}
 			// Track width is capped at 10 and the per-track step at 22, shrinking when the area is
 			// too narrow. Example: area width 60 with 4 tracks gives width 10 and step 15; with 1
 			// track it gives width 10 and step 22.
-			int trackWidth = ((array.Length != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 10) : 10);
+			int trackWidth = ((orderedTracks.Length != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 10) : 10);
 			int trackStep = ((tracksToDraw.Count != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 22) : 22);
 			// Tracks are laid out right to left, ordered by camera DisplayId descending, so the
 			// first track sits nearest the right edge and each next one is one step further left.
 			int trackLocation = TracksAreaBounds.Right - trackWidth - trackStep / 2;
-			foreach (IArchiveTrackUi item2 in tracksToDraw)
+			foreach (IArchiveTrackUi track in tracksToDraw)
 			{
-				item2.Location = trackLocation;
-				item2.Width = trackWidth;
+				track.Location = trackLocation;
+				track.Width = trackWidth;
 				trackLocation -= trackStep;
-				item2.Title.IsVisible = item2.IsSelected || trackStep >= item2.Title.Width;
-				int x = item2.Location - (Style.TrackTitleSize.Width / 2 - trackWidth / 2);
-				item2.Title.Location = new Point(x, 0);
+				track.Title.IsVisible = track.IsSelected || trackStep >= track.Title.Width;
+				int x = track.Location - (Style.TrackTitleSize.Width / 2 - trackWidth / 2);
+				track.Title.Location = new Point(x, 0);
 			}
 			// Tracks left out of the drawing set are zeroed rather than removed, so they stay in
 			// the collection and come back on the next layout pass.
-			foreach (IArchiveTrackUi item3 in array.Where((IArchiveTrackUi t) => !tracksToDraw.Contains(t)))
+			foreach (IArchiveTrackUi hiddenTrack in orderedTracks.Where((IArchiveTrackUi t) => !tracksToDraw.Contains(t)))
 			{
-				ITrackUI trackUI = item3;
-				((ITrackUI)item3).Location = (((ITrackUI)trackUI).Width = 0);
-				((IGraphicControl)item3.Title).IsVisible = false;
-				((ILayoutableControl)item3.Title).Location = Point.Empty;
+				hiddenTrack.Location = (hiddenTrack.Width = 0);
+				hiddenTrack.Title.IsVisible = false;
+				hiddenTrack.Title.Location = Point.Empty;
 			}
 		}
 
@@ -788,8 +787,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			// Tracks are matched by TrackId. Removed tracks drop their title from the layout and
 			// controls and are disposed; existing tracks are kept as they are, not replaced, so
 			// their state survives.
-			Dictionary<Guid, bool> oldTracks = _tracks.Values.ToDictionary((IArchiveTrackUi key) => ((ITrackUI)key).TrackId, (IArchiveTrackUi value) => true);
-			oldTracks.Keys.Where((Guid oldTrackId) => !update.Any((IArchiveTrackUi newTrack) => ((ITrackUI)newTrack).TrackId == oldTrackId)).ForEach(delegate(Guid oldTrackId)
+			Dictionary<Guid, bool> oldTracks = _tracks.Values.ToDictionary((IArchiveTrackUi key) => key.TrackId, (IArchiveTrackUi value) => true);
+			oldTracks.Keys.Where((Guid oldTrackId) => !update.Any((IArchiveTrackUi newTrack) => newTrack.TrackId == oldTrackId)).ForEach(delegate(Guid oldTrackId)
 			{
 				if (_tracks.TryRemove(oldTrackId, out var value))
 				{
@@ -799,12 +798,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 				}
 			});
 			(from newTrack in update
-				where !oldTracks.ContainsKey(((ITrackUI)newTrack).TrackId)
+				where !oldTracks.ContainsKey(newTrack.TrackId)
 				select newTrack).ForEach(delegate(IArchiveTrackUi newTrack)
 			{
 				// A TrackId repeated within the update is added once; TryAdd ignores the later
 				// duplicates.
-				_tracks.TryAdd(((ITrackUI)newTrack).TrackId, newTrack);
+				_tracks.TryAdd(newTrack.TrackId, newTrack);
 			});
 		}
 
@@ -819,11 +818,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 		{
 			// Selection edges are clamped to the tracks area, so a selection partly off screen
 			// still draws only inside it; height is end minus begin offset.
-			int val = (int)Math.Round(Scale.GetScaleOffsetForTime(Selection.End));
-			int val2 = (int)Math.Round(Scale.GetScaleOffsetForTime(Selection.Begin));
-			val = MathHelper.FitToInterval(val, TracksAreaBounds.Top, TracksAreaBounds.Bottom);
-			val2 = MathHelper.FitToInterval(val2, TracksAreaBounds.Top, TracksAreaBounds.Bottom);
-			_selectionBounds = new Rectangle(0, val2, ClientSize.Width, val - val2);
+			int endOffset = (int)Math.Round(Scale.GetScaleOffsetForTime(Selection.End));
+			int beginOffset = (int)Math.Round(Scale.GetScaleOffsetForTime(Selection.Begin));
+			endOffset = MathHelper.FitToInterval(endOffset, TracksAreaBounds.Top, TracksAreaBounds.Bottom);
+			beginOffset = MathHelper.FitToInterval(beginOffset, TracksAreaBounds.Top, TracksAreaBounds.Bottom);
+			_selectionBounds = new Rectangle(0, beginOffset, ClientSize.Width, endOffset - beginOffset);
 			InvalidateControl();
 		}
 
