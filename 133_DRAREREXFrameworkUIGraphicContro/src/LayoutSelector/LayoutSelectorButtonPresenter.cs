@@ -481,11 +481,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
             popupMenu.Items.ShouldScrollSelection = false;
             popupMenu.SetItemConstructor(o =>
             {
-                var item1 = new ListItem(false);
-                item1.Panel.SetBackgroundImage("Menu.MenuItem3", true, false);
-                item1.Panel.FixedSize = new Size(0, 40);
-                item1.Panel.Padding = new global::System.Windows.Forms.Padding(20, 0, 0, 0);
-                return item1;
+                var listItem = new ListItem(false);
+                listItem.Panel.SetBackgroundImage("Menu.MenuItem3", true, false);
+                listItem.Panel.FixedSize = new Size(0, 40);
+                listItem.Panel.Padding = new global::System.Windows.Forms.Padding(20, 0, 0, 0);
+                return listItem;
             });
 
             fillQualitySelectionMenu(popupMenu);
@@ -665,13 +665,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
                 popupMenu.Items.ShouldScrollSelection = false;
                 popupMenu.SetItemConstructor(o =>
                                              {
-                                                 var item1 = _isDeleteMode ? new CheckListItem(true) : new ListItem(false);
+                                                 var listItem = _isDeleteMode ? new CheckListItem(true) : new ListItem(false);
                                                  // The background image is set on the panel of each
                                                  // created item. Item height is fixed at 40 and width
                                                  // is left to the menu.
-                                                 item1.Panel.SetBackgroundImage("Menu.MenuItem3", true, false);
-                                                 item1.Panel.FixedSize = new Size(0, 40);
-                                                 return item1;
+                                                 listItem.Panel.SetBackgroundImage("Menu.MenuItem3", true, false);
+                                                 listItem.Panel.FixedSize = new Size(0, 40);
+                                                 return listItem;
                                              });
 
                 if (_isDeleteMode)
@@ -769,10 +769,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.LayoutSelector
             popupMenu.Items.ShouldScrollSelection = false;
             popupMenu.SetItemConstructor(o =>
             {
-                var item1 = new CheckListItem(true);
-                item1.Panel.SetBackgroundImage("Menu.MenuItem3", true, false);
-                item1.Panel.FixedSize = new Size(0, 40);
-                return item1;
+                var listItem = new CheckListItem(true);
+                listItem.Panel.SetBackgroundImage("Menu.MenuItem3", true, false);
+                listItem.Panel.FixedSize = new Size(0, 40);
+                return listItem;
             });
             var layouts = _layoutManager.Layouts;
             // A new slideshow starts with every current layout checked, and its LayoutsIds is

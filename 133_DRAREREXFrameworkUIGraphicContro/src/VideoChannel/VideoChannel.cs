@@ -1226,9 +1226,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 				if (telemetry.TagTrackPriority != Norvivio.Bl.Ptz.ETagAndTrackMode.None)
 				{
 					Log.Info("Subscribe to the track changed event for camera " + Camera.Name);
-					foreach (Norvivio.Bl.Ptz.TnTTracker item2 in trackers)
+					foreach (Norvivio.Bl.Ptz.TnTTracker tracker in trackers)
 					{
-						string vmdaName = item2.Id;
+						string vmdaName = tracker.Id;
 						ICameraAdapter cameraAdapter = businessLayerProvider.GetAvailableCameraAdapters().FirstOrDefault((ICameraAdapter adapter) => adapter.ContainsVmdaSource(vmdaName));
 						if (cameraAdapter != null)
 						{

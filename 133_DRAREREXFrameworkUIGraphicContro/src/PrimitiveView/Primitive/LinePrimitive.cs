@@ -226,9 +226,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
                     {
                         // Integer midpoint in zoomed screen pixels; for example, ends at (10,20)
                         // and (31,40) give (20,30).
-                        Point point1 = new Point((centerPoint1.X + centerPoint2.X) / 2, (centerPoint1.Y + centerPoint2.Y) / 2);
+                        Point midPoint = new Point((centerPoint1.X + centerPoint2.X) / 2, (centerPoint1.Y + centerPoint2.Y) / 2);
                         
-                        SetHotspotLocationByCenterPoint(_vectorArrowEnablingHotspot, point1, DrawingArea);
+                        SetHotspotLocationByCenterPoint(_vectorArrowEnablingHotspot, midPoint, DrawingArea);
                     }
                     else
                     {
