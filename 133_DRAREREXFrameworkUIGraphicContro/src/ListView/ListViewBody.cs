@@ -319,7 +319,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ListView
       var mouseYPosition = (-TopOffset + e.Y);
       // Cursor position within the full row stack: e.Y 15 with TopOffset -30 is 45, which is row 2
       // at RowHeight 20. Positions past the last row return -1.
-      var rowIndex = (int)Math.Floor((float)mouseYPosition / (float)RowHeight);
+      var rowIndex = (int)Math.Floor((float)mouseYPosition / RowHeight);
       if (rowIndex >= Rows.Count)
         return -1;
       return rowIndex;
