@@ -204,8 +204,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.SearchFragmentEventDataDialog {
         /// does not include any padding.
         /// </summary>
         private int calculateHeight() {
-            int result = _alertTypeSelector.Height + _otherFilterView.Height + _eventInitiatorSelector.Height;
-            return result;
+            return _alertTypeSelector.Height + _otherFilterView.Height + _eventInitiatorSelector.Height;
         }
 
         private void eventInitiatorSelector_SizeChanged(object sender, EventArgs e) {

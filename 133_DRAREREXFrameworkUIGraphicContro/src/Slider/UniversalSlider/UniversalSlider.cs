@@ -337,8 +337,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider
             }
 
             // Inverse of the position mapping: pixel 50 of width 101 over range 0..10 gives 5.
-            float value = position * interval / (SliderWorkPartWidth - 1) + MinimumValue;
-            return value;
+            return position * interval / (SliderWorkPartWidth - 1) + MinimumValue;
         }
 
         private void controlButton_MouseMove(object sender, global::System.Windows.Forms.MouseEventArgs e)

@@ -27,8 +27,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Utility
         }
         public static async Task<IEnumerable<IItem>> GetPopupMenu(this CounterConfig counter, GraphicControl control)
         {
-            var result = new List<IItem>();
-            return result;
+            return new List<IItem>();
         }
 
         #region Event Configuration

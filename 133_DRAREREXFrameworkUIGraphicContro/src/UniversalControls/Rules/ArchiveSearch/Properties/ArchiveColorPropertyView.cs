@@ -246,8 +246,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules.ArchiveS
 
                 bool ColorRangeContainsParam(HsvRangeSet cr)
                 {
-                    var result = param.IsCoveredBy(cr, isAchromatic);
-                    return result;
+                    return param.IsCoveredBy(cr, isAchromatic);
                 }
 
                 if (colorRanges.Any(ColorRangeContainsParam))
