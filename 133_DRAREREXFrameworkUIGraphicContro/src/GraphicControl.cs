@@ -1129,20 +1129,20 @@ namespace DRAREREX.Framework.UI.GraphicControls
 				helpText.AddValue("BackgroundAlpha", BackgroundAlpha);
 				helpText.AddValue("IsEnabled", IsEnabled);
 				helpText.AddValue("IsVisible", IsVisible);
-				HelpText helpText2 = null;
+				HelpText compositeHelpText = null;
 				if (CompositeBackgroundImage != null)
 				{
-					helpText2 = new HelpText();
+					compositeHelpText = new HelpText();
 					// Queries the composite image once for each ContentAlignment name to list
 					// every slot.
 					string[] names = Enum.GetNames(typeof(ContentAlignment));
-					foreach (string text in names)
+					foreach (string alignmentName in names)
 					{
-						CompositeBackgroundImage.GetImageAt((ContentAlignment)Enum.Parse(typeof(ContentAlignment), text), out string image);
-						helpText2.AddValue(text, image);
+						CompositeBackgroundImage.GetImageAt((ContentAlignment)Enum.Parse(typeof(ContentAlignment), alignmentName), out string image);
+						compositeHelpText.AddValue(alignmentName, image);
 					}
 				}
-				helpText.AddValue("CompositeBackgroundImage", helpText2);
+				helpText.AddValue("CompositeBackgroundImage", compositeHelpText);
 				helpText.AddValue("ToolTipText", ToolTipInfo.Text);
 				helpText.AddValue("ToolTipTitle", ToolTipInfo.Title);
 				return helpText;
