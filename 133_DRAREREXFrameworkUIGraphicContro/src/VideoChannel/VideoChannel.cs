@@ -978,13 +978,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 			{
 				SetShowTrackEnabled(trackKey, enabled);
 			});
-			string[] array = (from item in _tracks
+			string[] shownTrackKeys = (from item in _tracks
 							  where item.Value
 							  select item.Key).ToArray();
 			// Tracking counts as shown only while at least one stored key is true, whichever route
 			// set them.
-			_isShowTrackingEnabled = array.Any();
-			View.VideoFrame.UpdateTracking(array, _isShowTrackingEnabled);
+			_isShowTrackingEnabled = shownTrackKeys.Any();
+			View.VideoFrame.UpdateTracking(shownTrackKeys, _isShowTrackingEnabled);
 			onVmdaSourcesConnectRequested();
 		}
 
@@ -1257,9 +1257,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 
 		private void initializeSelectedArchives()
 		{
-			ILayoutManager serviceOrDefault = DependencyInjector.ServiceLocator.GetInstanceOrDefault<ILayoutManager>();
-			ISelectedArchivesCollection selectedArchivesCollection = serviceOrDefault.ArgumentNotNull("LayoutManager").SelectedArchives;
-			List<IArchiveDataSource> list = new List<IArchiveDataSource>();
+			ILayoutManager layoutManager = DependencyInjector.ServiceLocator.GetInstanceOrDefault<ILayoutManager>();
+			ISelectedArchivesCollection selectedArchivesCollection = layoutManager.ArgumentNotNull("LayoutManager").SelectedArchives;
+			List<IArchiveDataSource> selectedArchiveSources = new List<IArchiveDataSource>();
 			if (Camera.Camera != null)
 			{
 				if (selectedArchivesCollection != null && selectedArchivesCollection.TryGetValue(Camera.Name, out var selectedArchives))
@@ -1272,7 +1272,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 							IArchiveDataSource archiveDataSource = availableArchiveDataSources.FirstOrDefault((IArchiveDataSource arch) => arch.Name == archiveName);
 							if (archiveDataSource != null)
 							{
-								list.Add(archiveDataSource);
+								selectedArchiveSources.Add(archiveDataSource);
 							}
 						}
 					}
@@ -1282,11 +1282,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel
 					IArchiveDataSource defaultOrFirstArchive = Camera.DefaultOrFirstArchive;
 					if (defaultOrFirstArchive != null)
 					{
-						list.Add(defaultOrFirstArchive);
+						selectedArchiveSources.Add(defaultOrFirstArchive);
 					}
 				}
 			}
-			SelectedArchives = list;
+			SelectedArchives = selectedArchiveSources;
 		}
 
 		private void updateArchiveRecordingStatus()
