@@ -337,20 +337,20 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
 		private void arrangeMonitorsOnWorkingArea()
 		{
-			List<Rectangle> list = _videoWallDesktop.Monitors.Select((Monitor m) => m.VideoWallBounds).ToList();
-			if (list.Count == 0)
+			List<Rectangle> wallBounds = _videoWallDesktop.Monitors.Select((Monitor m) => m.VideoWallBounds).ToList();
+			if (wallBounds.Count == 0)
 			{
 				// With an empty wall, one 1920x1080 monitor sets the working area so the panel
 				// still has a usable size.
-				list.Add(new Rectangle(0, 0, 1920, 1080));
+				wallBounds.Add(new Rectangle(0, 0, 1920, 1080));
 			}
-			Size size = list.Aggregate(Rectangle.Union).Size;
+			Size size = wallBounds.Aggregate(Rectangle.Union).Size;
 			// Half the widest monitor, scaled, is kept as a margin on each side so a monitor can
 			// hang halfway past the wall edge while dragging.
-			int horizontalMargin = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Width) / 2f * _scale.Width);
-			int verticalMargin = (int)Math.Round(list.Max((Rectangle bounds) => bounds.Height) / 2f * _scale.Height);
-			RectangleF rectangleF = new RectangleF(horizontalMargin, verticalMargin, _scale.Width * size.Width, _scale.Height * size.Height);
-			_workingArea = rectangleF.ToRectangle();
+			int horizontalMargin = (int)Math.Round(wallBounds.Max((Rectangle bounds) => bounds.Width) / 2f * _scale.Width);
+			int verticalMargin = (int)Math.Round(wallBounds.Max((Rectangle bounds) => bounds.Height) / 2f * _scale.Height);
+			RectangleF scaledArea = new RectangleF(horizontalMargin, verticalMargin, _scale.Width * size.Width, _scale.Height * size.Height);
+			_workingArea = scaledArea.ToRectangle();
 			// Panel minimum is working area plus both margins; at the default scale a single
 			// 1920x1080 wall gives 160x90 plus 80x45 on each side, 320x180.
 			_monitorsPanel.MinimumSize = _workingArea.Size + new Size(horizontalMargin * 2, verticalMargin * 2);
@@ -463,12 +463,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			{
 				// Control positions are written back into the monitors before the union is taken,
 				// so the new union reflects this drag.
-				List<Monitor> list = _monitorsPanel.Controls.Select(updateMonitorPlacement).ToList();
-				Rectangle rectangle = list.Select((Monitor m) => m.VideoWallBounds).Aggregate(Rectangle.Union);
+				List<Monitor> monitors = _monitorsPanel.Controls.Select(updateMonitorPlacement).ToList();
+				Rectangle union = monitors.Select((Monitor m) => m.VideoWallBounds).Aggregate(Rectangle.Union);
 				// Moves the arrangement so its union starts at 0,0; wall coordinates are never
 				// negative after a placement.
-				Point offset = new Point(-rectangle.X, -rectangle.Y);
-				list.ForEach(delegate(Monitor m)
+				Point offset = new Point(-union.X, -union.Y);
+				monitors.ForEach(delegate(Monitor m)
 				{
 					Point location = m.VideoWallAssignment.Location;
 					location.Offset(offset);
@@ -621,13 +621,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 
 		private RectangleF fromMonitorBoundsToControlBounds(Rectangle monitorBounds)
 		{
-			RectangleF rectangleF = scaleBounds(monitorBounds, _scale);
-			rectangleF.Offset(_workingArea.Location);
+			RectangleF controlBounds = scaleBounds(monitorBounds, _scale);
+			controlBounds.Offset(_workingArea.Location);
 			// Controls are 2 pixels smaller on each side than the scaled monitor, leaving a
 			// visible gap between adjacent monitors; fromControlBoundsToMonitorBounds undoes this
 			// inflation first.
-			rectangleF.Inflate(-2f, -2f);
-			return rectangleF;
+			controlBounds.Inflate(-2f, -2f);
+			return controlBounds;
 		}
 
 		private Rectangle fromControlBoundsToMonitorBounds(RectangleF controlBounds)

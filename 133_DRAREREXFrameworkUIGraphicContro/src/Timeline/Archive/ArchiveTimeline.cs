@@ -417,43 +417,43 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			// edited.
 			if (_moreActionPopup.PopupState == PopupPanelState.Collapsed && _moreActionButton.IsToggleOn && !isEditing)
 			{
-				List<IGraphicControl> list = new List<IGraphicControl>();
+				List<IGraphicControl> popupButtons = new List<IGraphicControl>();
 				if (SecurityPermissionChecker.CheckBookmarkAccess(EBookmarkAccess.eBookmarkAccess_manage))
 				{
-					list.Add(_bookmarkButton);
+					popupButtons.Add(_bookmarkButton);
 				}
 				if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.eFeatureAccess_exportVideo))
 				{
-					list.Add(_exportButton);
+					popupButtons.Add(_exportButton);
 					// Replication is offered only if some camera has on-demand replication from at
 					// least one of the archives the current tracks read from.
 					string[] sourceArchives = (from ar in Tracks.SelectMany((IArchiveTrackUi o) => o.Archives)
 						select ar.Name).Distinct().ToArray();
 					if (Tracks.SelectMany((IArchiveTrackUi track) => track.Camera.GetOnDemandReplications(sourceArchives)).Any())
 					{
-						list.Add(_replicateButton);
+						popupButtons.Add(_replicateButton);
 					}
 				}
 				if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.eFeatureAccess_ArchiveSearch) && !_monitorViewMode.IsSearching)
 				{
-					list.Add(_searchButton);
+					popupButtons.Add(_searchButton);
 				}
 				// Delete is offered only for a non-empty selection. If other actions are already
 				// listed, it stays hidden behind a splitter and an extra button, which swaps
 				// itself for the delete button when clicked; otherwise delete is shown directly.
 				if (SecurityPermissionChecker.CheckFeatureAccessForAnyDomain(EFeatureAccess.eFeatureAccess_updateArchive) && selectionRangeNotEmpty())
 				{
-					if (list.Any())
+					if (popupButtons.Any())
 					{
-						list.AddRange(new IGraphicControl[2] { _moreActionSplitter, _additionalButton });
+						popupButtons.AddRange(new IGraphicControl[2] { _moreActionSplitter, _additionalButton });
 					}
 					else
 					{
-						list.Add(_removeButton);
+						popupButtons.Add(_removeButton);
 					}
 				}
 				_moreActionPopup.RemoveAllControls();
-				_moreActionPopup.AddControls(list);
+				_moreActionPopup.AddControls(popupButtons);
 				_moreActionPopup.Expand(this, _moreActionButton);
 			}
 			else if (_moreActionPopup.PopupState == PopupPanelState.Expanded && !_moreActionButton.IsToggleOn)
