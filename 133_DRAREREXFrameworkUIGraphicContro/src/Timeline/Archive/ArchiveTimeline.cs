@@ -120,37 +120,37 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			((ILayoutableControl)base.Slider).SizeChanged += slider_SizeChanged;
 			Scale = ((IGraphicControlsFactory)controlsFactory).CreateArchiveTimeScale("");
 			Scale.ScaleBoundsChanged += scale_ScaleBoundsChanged;
-			_moreActionButton = ((IGraphicControlsFactory)controlsFactory).CreateSimpleToggleButton("{6590D0CF-FC30-44DA-8F49-61D243BAB424}");
+			_moreActionButton = ((IGraphicControlsFactory)controlsFactory).CreateSimpleToggleButton(MORE_ACTION_BUTTON_SKIN_ID);
 			((IMouseSupport)_moreActionButton).ToolTipInfo.Title = StringResources.HorizontalTimelinePanel_MoreAction_ToolTipTitle;
 			_moreActionButton.CheckedChanged += moreActionButton_CheckedChanged;
 			Controls.Add(_moreActionButton);
-			_moreActionPopup = ((IGraphicControlsFactory)controlsFactory).CreateVerticalPopupContainer("{8E75F2E2-2740-4CAF-800C-411BD3607A46}");
+			_moreActionPopup = ((IGraphicControlsFactory)controlsFactory).CreateVerticalPopupContainer(MORE_ACTION_CONTAINER_SKIN_ID);
 			((IGraphicControl)_moreActionPopup).Layer = ((IGraphicControlsFactory)_factory).LayerFactory.GetDialogLayer();
 			_moreActionPopup.StateChanged += moreActionContainer_StateChanged;
 			((IVerticalContainer)_moreActionPopup).WidthConstraint = true;
-			_bookmarkButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{8D1E0DD8-F2C6-4F63-B71B-135B9712E3BA}");
+			_bookmarkButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton(BOOKMARK_BUTTON_SKIN_ID);
 			_bookmarkButton.Text = StringResources.TimelinePanel_BookmarkButton_Text;
 			_bookmarkButton.Click += bookmarkButton_Click;
-			_exportButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{F283F527-571B-40B3-B80B-23A4FE6039CD}");
+			_exportButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton(EXPORT_BUTTON_SKIN_ID);
 			_exportButton.Text = StringResources.TimelinePanel_ExportButton_Text;
 			_exportButton.Click += exportButton_Click;
-			_replicateButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{D61AB03E-EF00-4BF0-B099-F4BB374FDE50}");
+			_replicateButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton(REPLICATE_BUTTON_SKIN_ID);
 			_replicateButton.Text = StringResources.TimelinePanel_ReplicationButton_Text;
 			_replicateButton.Click += replicateButton_Click;
-			_searchButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{349C6CC4-BDD4-48C0-97ED-1486A71B1A34}");
+			_searchButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton(SEARCH_BUTTON_SKIN_ID);
 			_searchButton.Text = StringResources.Global_ArchiveSearch_Title;
 			_searchButton.Click += searchButton_Click;
-			_moreActionSplitter = ((IGraphicControlsFactory)controlsFactory).CreateImageBox("{FD92D249-D280-4B7A-AEF5-8CD3F4A85469}");
-			_additionalButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{49681950-59BB-4AFA-BC41-CD5FDED5F397}");
+			_moreActionSplitter = ((IGraphicControlsFactory)controlsFactory).CreateImageBox(MORE_ACTION_SPLITTER_SKIN_ID);
+			_additionalButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton(ADDITIONAL_BUTTON_SKIN_ID);
 			_additionalButton.Click += expandButton_Click;
-			_removeButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton("{1FD3858C-265F-4EB9-B451-417DD341DE2C}");
+			_removeButton = ((IGraphicControlsFactory)controlsFactory).CreateCompositeBackgroundButton(REMOVE_BUTTON_SKIN_ID);
 			_removeButton.Text = StringResources.TimelinePanel_DeleteButton_Text;
 			_removeButton.Click += removeButton_Click;
 			Controls.Add(Scale);
 			Controls.Add(base.Slider);
 			IsFocusable = true;
-			DefaultPanelWidth = 180;
-			Size = new Size(180, 0);
+			DefaultPanelWidth = DEFAULT_TIMELINE_WIDTH;
+			Size = new Size(DEFAULT_TIMELINE_WIDTH, 0);
 			_toolTipManager = new ToolTipManager(this);
 			base.Name = "ArchiveTimeline";
 			BringToFrontMoreActionButton();
@@ -748,7 +748,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Timeline.Archive
 			// too narrow. Example: area width 60 with 4 tracks gives width 10 and step 15; with 1
 			// track it gives width 10 and step 22.
 			int trackWidth = ((orderedTracks.Length != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 10) : 10);
-			int trackStep = ((tracksToDraw.Count != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, 22) : 22);
+			int trackStep = ((tracksToDraw.Count != 0) ? Math.Min(TracksAreaBounds.Width / tracksToDraw.Count, TRACK_INTERVAL) : TRACK_INTERVAL);
 			// Tracks are laid out right to left, ordered by camera DisplayId descending, so the
 			// first track sits nearest the right edge and each next one is one step further left.
 			int trackLocation = TracksAreaBounds.Right - trackWidth - trackStep / 2;
