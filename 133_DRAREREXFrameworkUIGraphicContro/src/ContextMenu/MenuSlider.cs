@@ -120,7 +120,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
       Guard.ArgumentNotNull(factory, nameof (factory));
       ZOrder = 1;
       Layout = new SpringLayout();
-      _backButton = factory.CreateSimpleButton("9058DE01-E694-4ee6-8C18-7EC3F91B6762");
+      _backButton = factory.CreateSimpleButton(BACK_SIMPLE_BUTTON_SKIN_ID);
       _backButton.IsVisible = false;
       _backButton.ZOrder = 2;
       Controls.Add(_backButton);
@@ -137,7 +137,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.ContextMenu
       _subMenuIndicatorArrow.IsEnabled = false;
       _subMenuIndicatorArrow.ZOrder = 2;
       Controls.Add(_subMenuIndicatorArrow);
-      _textLabel = factory.CreateLabel("966BA947-CB17-4c49-8745-9C6B2979359C");
+      _textLabel = factory.CreateLabel(SLIDER_TEXT_LABEL_SKIN_ID);
       _textLabel.IsEnabled = false;
       Controls.Add(_textLabel);
     }
