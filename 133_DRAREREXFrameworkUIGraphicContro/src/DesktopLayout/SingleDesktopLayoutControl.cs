@@ -256,7 +256,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
     {
       RectangleF bounds = this.scaleBounds((RectangleF) monitorBounds, this._scale);
       // Each side shrinks by 2, so neighbouring monitors show a 4 px gap between their buttons.
-      bounds.Inflate(-2f, -2f);
+      bounds.Inflate(-BUTTON_PADDING, -BUTTON_PADDING);
       bounds.Offset(this._offset);
       return bounds;
     }

@@ -485,7 +485,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 		{
 			// Works on 2-pixel inflated bounds, matching the inflated edges of other monitors, so
 			// snapped buttons end with their visible edges 4 pixels apart.
-			controlBounds.Inflate(2f, 2f);
+			controlBounds.Inflate(BUTTON_PADDING, BUTTON_PADDING);
 			List<Vertex> controlContour = VertexHelper.RectangleContour(controlBounds);
 			RectangleEdge[] otherEdges = _monitorsPanel.Controls.Except(new IWidget[1]
 			{
@@ -532,7 +532,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			{
 				controlBounds.Offset(snapOffset);
 			}
-			controlBounds.Inflate(-2f, -2f);
+			controlBounds.Inflate(-BUTTON_PADDING, -BUTTON_PADDING);
 			float halfWidth = button.Width / 2f;
 			float halfHeight = button.Height / 2f;
 			// Clamp allows the control to leave the panel by up to half its own size on the left
@@ -546,21 +546,21 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 		private static List<RectangleEdge> getMonitorControlRectangleEdges(IGraphicControl button)
 		{
 			RectangleF boundsF = button.BoundsF;
-			boundsF.Inflate(2f, 2f);
+			boundsF.Inflate(BUTTON_PADDING, BUTTON_PADDING);
 			return VertexHelper.RectangleEdges(boundsF);
 		}
 
 		private static void inflateMonitorControlBounds(IGraphicControl monitorControl)
 		{
 			RectangleF boundsF = monitorControl.BoundsF;
-			boundsF.Inflate(2f, 2f);
+			boundsF.Inflate(BUTTON_PADDING, BUTTON_PADDING);
 			monitorControl.BoundsF = boundsF;
 		}
 
 		private static void deflateMonitorControlBounds(IGraphicControl monitorControl)
 		{
 			RectangleF boundsF = monitorControl.BoundsF;
-			boundsF.Inflate(-2f, -2f);
+			boundsF.Inflate(-BUTTON_PADDING, -BUTTON_PADDING);
 			monitorControl.BoundsF = boundsF;
 		}
 
@@ -626,13 +626,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 			// Controls are 2 pixels smaller on each side than the scaled monitor, leaving a
 			// visible gap between adjacent monitors; fromControlBoundsToMonitorBounds undoes this
 			// inflation first.
-			controlBounds.Inflate(-2f, -2f);
+			controlBounds.Inflate(-BUTTON_PADDING, -BUTTON_PADDING);
 			return controlBounds;
 		}
 
 		private Rectangle fromControlBoundsToMonitorBounds(RectangleF controlBounds)
 		{
-			controlBounds.Inflate(2f, 2f);
+			controlBounds.Inflate(BUTTON_PADDING, BUTTON_PADDING);
 			controlBounds.Offset(-_workingArea.Location.X, -_workingArea.Location.Y);
 			// The inverse of fromMonitorBoundsToControlBounds; rounding through ToRectangle can
 			// shift a monitor by a wall unit after repeated round trips.
@@ -722,7 +722,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
 							controlBounds.Offset(requiredOffset);
 							// The stored bounds are inflated, so they are deflated before being
 							// written to the control.
-							controlBounds.Inflate(-2f, -2f);
+							controlBounds.Inflate(-BUTTON_PADDING, -BUTTON_PADDING);
 							geometry.MonitorControl.Location = controlBounds.Location.ToPoint();
 							geometry.UpdateBounds(geometry.MonitorControl.BoundsF);
 						}
