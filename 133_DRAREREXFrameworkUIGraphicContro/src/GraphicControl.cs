@@ -845,7 +845,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 				return;
 			}
 			bool isEnabled = IsEnabled;
-			IWidget parent2 = Parent;
+			IWidget prevParent = Parent;
 			Parent = parent;
 			if (Parent != null)
 			{
@@ -855,7 +855,7 @@ namespace DRAREREX.Framework.UI.GraphicControls
 			}
 			// The whole subtree receives the new root pane, or null when the control is detached.
 			SetRootPaneForControls(((IGraphicControl)Parent)?.GetRootPane());
-			OnParentChanged(parent2);
+			OnParentChanged(prevParent);
 			if (isEnabled != IsEnabled)
 			{
 				OnEnabledChanged();
