@@ -88,8 +88,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             {
                 if (!IsMaskVisible)
                 {
-                    IEnumerable<PointF[]> a = new List<PointF[]>();
-                    return a;
+                    return new List<PointF[]>();
                 }
                 // Hidden masks yield an empty sequence. Only completed shapes are exported, so a
                 // shape still being drawn is left out.

@@ -383,8 +383,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive.Decorato
         public virtual IEnumerable<IGraphicControl> GetHotspots()
         {
             if (!Primitive.IsReadOnly) return Primitive.GetHotspots();
-            var list = new List<IGraphicControl>();
-            return list;
+            return new List<IGraphicControl>();
         }
 
         /// <summary>
@@ -394,8 +393,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive.Decorato
         public virtual IEnumerable<IMovableHotspot> GetMovableHotspots()
         {
             if (!Primitive.IsReadOnly) return Primitive.GetMovableHotspots();
-            var list = new List<IMovableHotspot>();
-            return list;
+            return new List<IMovableHotspot>();
         }
 
         public virtual IGraphicPrimitive GetAtomicPrimitiveFor(PointF point, float precision)
