@@ -18,8 +18,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
     {
         #region Fields
 
-        readonly CheckBox check = new CheckBox("Button.CheckBox");
-        readonly CheckBox check2 = new CheckBox("Button.CheckBox");
+        readonly CheckBox showLastEventCheck = new CheckBox("Button.CheckBox");
+        readonly CheckBox showEventsCheck = new CheckBox("Button.CheckBox");
         readonly TextBox box = new TextBox(true, true) { MultiLine = true };
         readonly Button font = new Button("Button.Color.grayBTN", false);
         readonly Button color = new Button("Button.Color.grayBTN", false);
@@ -28,8 +28,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         public MessageBoardMessagePropertyView()
         {
-            check.Text = StringResources.MessageBoardMessagePropertyView_ShowLastEvent;
-            check2.Text = StringResources.MessageBoardMessagePropertyView_ShowEventsHistory;
+            showLastEventCheck.Text = StringResources.MessageBoardMessagePropertyView_ShowLastEvent;
+            showEventsCheck.Text = StringResources.MessageBoardMessagePropertyView_ShowEventsHistory;
 
             BoxLayout layout = new BoxLayout();
 
@@ -38,8 +38,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             // sideways.
             box.MaximumSize = new Size(0, 80);
 
-            layout.Items.Add(check);
-            layout.Items.Add(check2);
+            layout.Items.Add(showLastEventCheck);
+            layout.Items.Add(showEventsCheck);
             layout.Items.Add(font);
             layout.Items.Add(color);
             layout.Items.Add(box);
@@ -79,14 +79,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         public bool IsShowLastEvent
         {
-            get { return check.IsChecked; }
-            set { check.IsChecked = value; }
+            get { return showLastEventCheck.IsChecked; }
+            set { showLastEventCheck.IsChecked = value; }
         }
 
         public bool IsShowEvents
         {
-            get { return check2.IsChecked; }
-            set { check2.IsChecked = value; }
+            get { return showEventsCheck.IsChecked; }
+            set { showEventsCheck.IsChecked = value; }
         }
 
         public string Message
