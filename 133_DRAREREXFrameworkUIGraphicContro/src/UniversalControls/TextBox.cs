@@ -598,9 +598,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls
 								// Selection highlights are clipped to the visible line range. The
 								// highlight rectangle spans from Y - height up to the line's
 								// bottom Y.
-								int l1 = Math.Max(getLineIndex(selection.Begin), startLine);
-								int l2 = Math.Min(getLineIndex(selection.End), endLine);
-								for (int ln = l1; ln <= l2; ++ln)
+								int firstLn = Math.Max(getLineIndex(selection.Begin), startLine);
+								int lastLn = Math.Min(getLineIndex(selection.End), endLine);
+								for (int ln = firstLn; ln <= lastLn; ++ln)
 								{
 									Point p1 = charPosToCoordinate(ln == startLn ? selection.Begin : lineStartPos(ln));
 									// Passing endOfLine for lines before the last selected one
