@@ -172,9 +172,9 @@ namespace DRAREREX.Framework.UI.Contracts.GraphicControls
 		/// Converts through root coordinates, so the result is meaningful only when both controls
 		/// share one root.
 		/// </summary>
-		public static Point ClientPointToClient(this IMouseSupport control, IMouseSupport control2, Point point)
+		public static Point ClientPointToClient(this IMouseSupport control, IMouseSupport targetControl, Point point)
 		{
-			return RootPointToClient(control2, control.ClientPointToRoot(point));
+			return RootPointToClient(targetControl, control.ClientPointToRoot(point));
 		}
 	}
 }
