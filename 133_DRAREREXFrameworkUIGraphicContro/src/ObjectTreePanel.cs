@@ -878,8 +878,8 @@ namespace DRAREREX.Framework.UI.GraphicControls
               }
               inSelectedRange = true;
             }
-            if (inSelectedRange && control is UniversalControls.TreeItem control1)
-              this.ChangeSelectedStatus(control1);
+            if (inSelectedRange && control is UniversalControls.TreeItem siblingItem)
+              this.ChangeSelectedStatus(siblingItem);
           }
           if (inSelectedRange)
             this._selectedItems.Clear();
