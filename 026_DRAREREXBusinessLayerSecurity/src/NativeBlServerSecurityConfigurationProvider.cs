@@ -317,7 +317,7 @@ namespace DRAREREX.BusinessLayer.Security
                 await commitChangesPassword.Task;
             }
 
-            // [WRK-3729]. Try to get roles list with page. 1000000 per one page. When page token is empty, that means that there no more roles.
+            // Try to get roles list with page. 1000000 per one page. When page token is empty, that means that there no more roles.
             var listRolesRequest = new ListRolesRequest
             {
                 PageSize = 1000000,
