@@ -71,8 +71,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 		{
 			Color black = Color.Black;
 			Point point = new Point(hsvControl.Size.Width / 2, hsvControl.Size.Height / 2);
-			double num = hsvControl.Size.Width / 2;
-			HsvDataForRange hsvDataForRange = new HsvDataForRange(new HsvColor(hsvControl.HueMin, hsvControl.SatMin, 1.0), new HsvColor(hsvControl.HueMax, hsvControl.SatMax, 1.0), (PointF)point, num);
+			double radius = hsvControl.Size.Width / 2;
+			HsvDataForRange hsvDataForRange = new HsvDataForRange(new HsvColor(hsvControl.HueMin, hsvControl.SatMin, 1.0), new HsvColor(hsvControl.HueMax, hsvControl.SatMax, 1.0), (PointF)point, radius);
 			OpenGLHelper.DrawArc(point.X, point.Y, hsvDataForRange.InternalRect.Width / 2f, (float)MathHelper.ConvertDegreesToRadians(hsvDataForRange.StartAngle), (float)MathHelper.ConvertDegreesToRadians(hsvDataForRange.SweepAngle), black, false);
 			OpenGLHelper.DrawArc(point.X, point.Y, hsvDataForRange.ExternalRect.Width / 2f, (float)MathHelper.ConvertDegreesToRadians(hsvDataForRange.StartAngle), (float)MathHelper.ConvertDegreesToRadians(hsvDataForRange.SweepAngle), black, false);
 			OpenGLHelper.DrawLine(Point.Round(hsvDataForRange.StartMin), Point.Round(hsvDataForRange.StartMax), black, 1);

@@ -26,8 +26,8 @@ public class RollupPanelRenderer : GraphicControlRenderer, IRollupPanelRenderer,
 			int x = cellBound.X;
 			// Centring offset; a 20 px cell with an 8 px image at Y 100 gives 100 + (20 - 8) / 2 =
 			// 106. Integer division rounds the offset down.
-			int num = cellBound.Y + (cellBound.Height - texture.OriginalImageSize.Height) / 2;
-			RectangleF rectangle = new RectangleF(x, num, texture.OriginalImageSize.Width, texture.OriginalImageSize.Height);
+			int y = cellBound.Y + (cellBound.Height - texture.OriginalImageSize.Height) / 2;
+			RectangleF rectangle = new RectangleF(x, y, texture.OriginalImageSize.Width, texture.OriginalImageSize.Height);
 			texture.Draw(rectangle);
 		});
 	}

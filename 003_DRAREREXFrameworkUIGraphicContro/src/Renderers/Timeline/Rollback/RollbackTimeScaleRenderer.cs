@@ -72,15 +72,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 				// a short unlabelled one (5 px).
 				foreach (KeyValuePair<float, KeyValuePair<bool, string>> timePoint in scale.TimePoints)
 				{
-					int num = (int)Math.Round((double)timePoint.Key);
+					int timePointY = (int)Math.Round(timePoint.Key);
 					if (timePoint.Value.Key)
 					{
-						DrawTimePointLine(num, 10);
+						DrawTimePointLine(timePointY, 10);
 						DrawTimePointText(scale, timePoint);
 					}
 					else
 					{
-						DrawTimePointLine(num, 5);
+						DrawTimePointLine(timePointY, 5);
 					}
 				}
 				GL.Color3(Color.White);
@@ -88,12 +88,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 				{
 					return;
 				}
-				int num2 = (int)Math.Round((double)scale.CurrentAlertTimeOffset);
+				int alertTimeY = (int)Math.Round(scale.CurrentAlertTimeOffset);
 				// The bell is drawn only when its offset lies strictly inside the scale, with its
 				// bottom edge resting on the alarm time.
-				if (num2 > 0 && num2 < scale.Height)
+				if (alertTimeY > 0 && alertTimeY < scale.Height)
 				{
-					_alarmBellTexture.Draw(new Rectangle(new Point(10, num2 - scale.Style.AlertImage.Height), scale.Style.AlertImage.Size));
+					_alarmBellTexture.Draw(new Rectangle(new Point(10, alertTimeY - scale.Style.AlertImage.Height), scale.Style.AlertImage.Size));
 				}
 			}
 		}
