@@ -384,8 +384,7 @@ namespace DRAREREX.BusinessLayer.Utility
                 return null;
 
             // Аутентификация не ожидается, будет установлена позже, ретранслируется от домена.
-            var n = new ConnectionNode(nodeName, endpointsBl, 0) { Domain = domain, CorbaEndpoints = endpoints };
-            return n;
+            return new ConnectionNode(nodeName, endpointsBl, 0) { Domain = domain, CorbaEndpoints = endpoints };
         }
 
         private bool nodesChanged(IList<ConnectionNode> y)
