@@ -121,10 +121,10 @@ namespace DRAREREX.System.MomentQuest.Factory
                 parameters.Add(newParam);   
             }
                         
-            var num = 1;
+            var orderNumber = 1;
             foreach (var parameter in parameters)
             {
-                parameter.OrderNumber = num++;
+                parameter.OrderNumber = orderNumber++;
             }
             // Builder order decides which one wins when several accept the same parameter set.
             var builder = _criteriaBuilder.Builders.FirstOrDefault(bldr => bldr.IsParametersSupported(parameters));
