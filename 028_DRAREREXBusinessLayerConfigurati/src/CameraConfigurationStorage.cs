@@ -152,8 +152,7 @@ namespace DRAREREX.BusinessLayer.Configuration
             CameraConfiguration configuration;
 
             tryGetOrAddConfiguration(cameraName, out configuration);
-            var result = configuration.Queries ?? (configuration.Queries = new List<IQuery>());
-            return result;
+            return configuration.Queries ?? (configuration.Queries = new List<IQuery>());
         }
 
         /// <summary>
