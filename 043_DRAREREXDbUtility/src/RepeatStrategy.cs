@@ -50,8 +50,7 @@ namespace DRAREREX.DbUtility
             {
                 // The base returns no keys, and Create must read back exactly the keys each
                 // override writes.
-                var result = new NameValueCollection();
-                return result;
+                return new NameValueCollection();
             }
         }
 
