@@ -726,10 +726,9 @@ namespace DRAREREX.Application.Common.Controllers
 
 		private ConnectionNode getPreferredNode()
 		{
-			var result = _connectionView.ClusterNodes.FirstOrDefault(n => n.IsService && n.IsOnline)
+			return _connectionView.ClusterNodes.FirstOrDefault(n => n.IsService && n.IsOnline)
 					?? _connectionView.ClusterNodes.FirstOrDefault(n => n.IsOnline)
 					?? _connectionView.ClusterNodes.First();
-			return result;
 		}
 
 		private async Task connectToDomainBySupervisorApprovalAsync(string supervisorUserName, string supervisorPassword, int deadlineSeconds, CancellationToken token)

@@ -85,12 +85,12 @@ namespace DRAREREX.Application.Common.LayoutSwitcher
         {
             foreach (var server in servers)
             {
-                bool flag;
-                if (layoutServers.TryGetValue(server, out flag))
+                bool existingOpenFlag;
+                if (layoutServers.TryGetValue(server, out existingOpenFlag))
                 {
                     // OR-combines flags, so one board with the open flag wins over other boards on
                     // the same layout.
-                    layoutServers[server] = flag | openLayoutFlag;
+                    layoutServers[server] = existingOpenFlag | openLayoutFlag;
                 }
                 else
                 {
