@@ -81,9 +81,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 			get
 			{
 				// Controls whether EnableRealtimeRecognition is shown in the property grid.
-				bool result = IsFaceRecognitionDetector || IsLprDetector || IsNeuroObjectExtractor;
-
-				return result;
+				return IsFaceRecognitionDetector || IsLprDetector || IsNeuroObjectExtractor;
 			}
 		}
 
