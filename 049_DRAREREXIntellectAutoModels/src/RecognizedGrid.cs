@@ -80,8 +80,7 @@ namespace DRAREREX.Intellect.Auto.Models
                 {
                     // Category codes are translated through the category resources; a null
                     // Category gives an empty string without a lookup.
-                    var s = AutoCategoryMultiLanguage.GetInstance().GetCategory(Category);
-                    return s;
+                    return AutoCategoryMultiLanguage.GetInstance().GetCategory(Category);
                 }
 
                 return "";

@@ -215,8 +215,7 @@ namespace DRAREREX.Intellect.Auto
                 // a class of its own.
                 string query = "SELECT distinct isNull(vehicle_type, '_') FROM [dbo].Plate_Numbers";
 
-                List<string> list = storage.Database.SqlQuery<string>(query).ToList();
-                return list;
+                return storage.Database.SqlQuery<string>(query).ToList();
             }
         }
 
@@ -389,8 +388,7 @@ namespace DRAREREX.Intellect.Auto
                 // above. Only detectors with state 1 are listed.
                 string query = "select name as Name,  cast(detector_id as nvarchar(100)) as Id from Detectors where state=1";
 
-                List<Detector> list = storage.Database.SqlQuery<Detector>(query).ToList();
-                return list;
+                return storage.Database.SqlQuery<Detector>(query).ToList();
             }
         }
 

@@ -31,7 +31,7 @@ namespace DRAREREX.Intellect.Auto
                 // branch is taken. This lets the text mention DT_LINES.is_deleted on schemas that
                 // lack that column without failing. Lane ids are cast to nvarchar to fill the
                 // string Id.
-                var result = context.Database.SqlQuery<Source>(@"IF EXISTS(SELECT 1 FROM sys.columns 
+                return context.Database.SqlQuery<Source>(@"IF EXISTS(SELECT 1 FROM sys.columns 
                                                                   WHERE Name = N'is_deleted'
                                                                   AND Object_ID = Object_ID(N'dbo.DT_LINES'))
                                                         EXEC sp_executesql N'select distinct cast(dl.line_id as nvarchar) as Id, ds.id as DetectorId from DT_LINES dl
@@ -39,7 +39,6 @@ namespace DRAREREX.Intellect.Auto
                                                         ELSE
                                                         EXEC sp_executesql N'select distinct cast(dl.line_id as nvarchar) as Id, ds.id as DetectorId from DT_LINES dl
                                                                              inner join dt_servers ds on ds.GUID = dt_id'").ToList();
-                return result;
             }
         }
     }
