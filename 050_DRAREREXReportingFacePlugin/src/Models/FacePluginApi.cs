@@ -124,8 +124,7 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 
         public FaceServersList GetFaceServers()
         {
-            var list = new FaceServersList { Servers = _faceServices.Services.Select(f => new Server { Id = f.Name, Name = f.Name }).ToArray() };
-            return list;
+            return new FaceServersList { Servers = _faceServices.Services.Select(f => new Server { Id = f.Name, Name = f.Name }).ToArray() };
         }
 
         public CamerasList GetCamerasCache()
@@ -319,8 +318,7 @@ namespace DRAREREX.Reporting.FacePlugin.Models
 
         public RequestSortCriteriaList GetRequestSortCriterias()
         {
-            var res = Mapper.GetRequestSort();
-            return res;
+            return Mapper.GetRequestSort();
         }
 
         public RequestFilterCriteriaList GetRequestFilterCriterias()
