@@ -180,11 +180,11 @@ namespace DRAREREX.BusinessLayer.Configuration
                 // null or a default.
                 if (Panomorph != null)
                 {
-                    info.AddValue(ENTRY_PANOMORPH, (object) Panomorph);
+                    info.AddValue(ENTRY_PANOMORPH, Panomorph);
                 }
                 if (VideoBuffer != null)
                 {
-                    info.AddValue(ENTRY_VIDEO_BUFFER, (object)VideoBuffer);
+                    info.AddValue(ENTRY_VIDEO_BUFFER, VideoBuffer);
                 }
                 if (Queries != null)
                 {
@@ -193,15 +193,15 @@ namespace DRAREREX.BusinessLayer.Configuration
                 }
                 if (AlternativeView != null)
                 {
-                    info.AddValue(ENTRY_ALTERNATIVE_VIEW, (object)AlternativeView);
+                    info.AddValue(ENTRY_ALTERNATIVE_VIEW, AlternativeView);
                 }
                 if (PrivacyMaskSettings != null)
                 {
-                    info.AddValue(ENTRY_PRIVACY_MASK, (object)PrivacyMaskSettings);
+                    info.AddValue(ENTRY_PRIVACY_MASK, PrivacyMaskSettings);
                 }
                 if (OverlayTextSettings != null)
                 {
-                    info.AddValue(ENTRY_OVERLAY_TEXT, (object)OverlayTextSettings);
+                    info.AddValue(ENTRY_OVERLAY_TEXT, OverlayTextSettings);
                 }
             }
 
