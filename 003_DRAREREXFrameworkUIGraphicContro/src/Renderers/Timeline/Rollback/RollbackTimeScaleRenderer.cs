@@ -106,22 +106,22 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 			}
 			GL.Color3(Color.White);
 			string value = timePoint.Value.Value;
-			ITexture value2;
+			ITexture texture;
 			// Textures are cached by label text, so equal labels share one texture regardless of
 			// position.
-			if (!_textCache.TryGetValue(value, out value2))
+			if (!_textCache.TryGetValue(value, out texture))
 			{
 				Font font = scale.Style.TimePointFont.GetFont();
 				using (var bitmapWrapper = TextToBitmapConverter.Convert(value, value, TextToBitmapConverter.Measure(value, font, global::System.Windows.Forms.TextFormatFlags.Default), font, Color.White, Color.Transparent))
 				{
-					value2 = new Texture(false);
-					value2.LoadImage(bitmapWrapper.Bitmap, false);
-					_textCache.Add(value, value2);
+					texture = new Texture(false);
+					texture.LoadImage(bitmapWrapper.Bitmap, false);
+					_textCache.Add(value, texture);
 				}
 			}
 			// The text's bottom sits on the tick line, e.g. a 12 px tall label at y=100 is drawn
 			// from y=88.
-			value2.Draw(new Rectangle(new Point(0, (int)Math.Round((double)(timePoint.Key - (float)value2.OriginalImageSize.Height))), value2.OriginalImageSize));
+			texture.Draw(new Rectangle(new Point(0, (int)Math.Round(timePoint.Key - texture.OriginalImageSize.Height)), texture.OriginalImageSize));
 		}
 
 		private static void DrawTimePointLine(int timePointY, int timePointWidth)

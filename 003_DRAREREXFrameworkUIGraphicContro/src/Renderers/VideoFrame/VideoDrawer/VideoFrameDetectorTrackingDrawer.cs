@@ -269,22 +269,22 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 			trackingInfoLocation.X += IMAGE_OFFSET;
 
 			trackingObjects(obj, trackingInfoLocation, drawingWidth);
-			void trackingObjects(IDetectorTrackingObject obj1, Point point, int drawingWidth1)
+			void trackingObjects(IDetectorTrackingObject trackedObject, Point point, int frameWidth)
 			{
 				// If the panel would run past the right edge, it is moved to the left of the
 				// object's left side instead.
-				if (point.X + _maxSizeImageCommonWidth > drawingWidth1)
+				if (point.X + _maxSizeImageCommonWidth > frameWidth)
 				{
-					var leftTopPoint = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj1.CurrentLeft, 1), out var _, false, false);
+					var leftTopPoint = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)trackedObject.CurrentLeft, 1), out var _, false, false);
 					point.X = leftTopPoint.X - _maxSizeImageCommonWidth;
 				}
 
-				var objectSize = new SizeF((float)(obj1.CurrentRight - obj1.CurrentLeft), (float)(obj1.CurrentBottom - obj1.CurrentTop));
+				var objectSize = new SizeF((float)(trackedObject.CurrentRight - trackedObject.CurrentLeft), (float)(trackedObject.CurrentBottom - trackedObject.CurrentTop));
 				// Coordinates are normalised 0..1, so multiplying by 100 gives percent of the
 				// frame; a width of 0.257 becomes 26.
 				var widthInPercents = MathHelper.Round(objectSize.Width * 100f);
 				var heightInPercents = MathHelper.Round(objectSize.Height * 100f);
-				drawTrackingOptions(point, new Size(widthInPercents, heightInPercents), obj1.CurrentColor);
+				drawTrackingOptions(point, new Size(widthInPercents, heightInPercents), trackedObject.CurrentColor);
 			}
 		}
 		
