@@ -273,11 +273,11 @@ namespace garvito.ngp.Application
             }
 
             //Something
-            TextReader str1 = new StreamReader(blob, Encoding.GetEncoding(charset));
+            TextReader reader = new StreamReader(blob, Encoding.GetEncoding(charset));
             if (configType == typeof (TextReader))
             {
                 //TextReader
-                return str1;
+                return reader;
             }
             else
             {
@@ -293,7 +293,7 @@ namespace garvito.ngp.Application
                     else /* usual */
                     {
                         XmlSerializer serializer = new XmlSerializer(configType);
-                        return serializer.Deserialize(str1);
+                        return serializer.Deserialize(reader);
                     }
                 }
                 catch (Exception ex)
@@ -307,7 +307,7 @@ namespace garvito.ngp.Application
                 {
                     // The reader and stream are disposed only for deserialized types; the Stream
                     // and TextReader results are handed to the caller open.
-                    str1.Dispose();
+                    reader.Dispose();
                     blob.Dispose();
                 }
             }
