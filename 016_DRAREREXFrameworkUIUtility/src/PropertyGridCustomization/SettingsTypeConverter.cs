@@ -171,10 +171,10 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
                     // object; its current value supplies the child properties.
                     // A missing setting or value entry leaves settings null (the indexers throw).
                     ISettingsProperty prop;
-                    ISettingsPropertyValue value2;
+                    ISettingsPropertyValue propertyValue;
                     var settings = descriptor.SettingsProperty.SettingsDescriptor.Properties.TryGetValue(varProperties.PropertyName, out prop)
-                                   && descriptor.Settings.PropertiesValue.TryGetValue(prop, out value2)
-                                   ? value2.Value as ISettings : null;
+                                   && descriptor.Settings.PropertiesValue.TryGetValue(prop, out propertyValue)
+                                   ? propertyValue.Value as ISettings : null;
                     // When the referenced setting does not currently hold an ISettings value, the
                     // default properties are used, so the expansion follows whatever that setting
                     // holds at the time.
@@ -232,12 +232,12 @@ namespace DRAREREX.Framework.UI.Utility.PropertyGridCustomization
                 var prop = descriptor.SettingsProperty.SettingsDescriptor.Properties[enumAttr.PropertyName];
                 if (prop != null)
                 {
-                    var value2 = descriptor.Settings.PropertiesValue[prop];
+                    var propertyValue = descriptor.Settings.PropertiesValue[prop];
                     // The named setting must hold a collection; a missing setting, a null entry or
                     // a non-collection value falls back to the default, which may be null.
-                    if (value2 != null && value2.Value is ICollection)
+                    if (propertyValue != null && propertyValue.Value is ICollection)
                     {
-                        return new StandardValuesCollection((ICollection)value2.Value);
+                        return new StandardValuesCollection((ICollection)propertyValue.Value);
                     }
                 }
             }
