@@ -6,7 +6,7 @@ namespace garvito.ru.InfraServer.SecurityManager {
     /// IDL constant with the same value on every peer; treat as a bit flag that callers combine
     /// with other flags, so changing it breaks agreement with servers built from the same IDL.
     /// </summary>
-    public const int ConstVal = (int) 8;
+    public const int ConstVal = 8;
     
     /// <summary>
     /// Private constructor: the class only carries the constant and is never instantiated.
