@@ -299,8 +299,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 			var textThemeFont = FontFactory.MakeShortSpaceThemeFont(textSize, FontStyle.Regular, GraphicsUnit.Pixel, (byte)FallbackFontType.Tahoma);
 			var textHeight = TextureManager.MeasureText("100", textThemeFont, TextFormatFlags.Default).Height + _imagePadding.Vertical + IMAGE_OFFSET;
 
-			var locationInPlayer = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentLeft, (float)obj.CurrentTop), out var breached1, false, false);
-			if (!breached1)
+			var locationInPlayer = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentLeft, (float)obj.CurrentTop), out var breached, false, false);
+			if (!breached)
 			{
 				return;
 			}
@@ -458,8 +458,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 				return;
 			}
 
-			var trackingInfoLocation = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentRight, (float)obj.CurrentTop), out var breached1, false, false);
-			if (!breached1)
+			var trackingInfoLocation = DrawingArea.GetZoomedAbsoluteCoord(new PointF((float)obj.CurrentRight, (float)obj.CurrentTop), out var breached, false, false);
+			if (!breached)
 			{
 				return;
 			}
