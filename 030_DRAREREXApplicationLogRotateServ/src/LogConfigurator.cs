@@ -78,24 +78,24 @@ namespace DRAREREX.Application.LogRotateService
 
     public LogRollingSettingsEquality PropetyWiseEquals(LogRollingSettings other)
     {
-      bool b1, b2;
+      bool backupFilesCountEqual, maxFileSizeEqual;
       // Null or empty on either side makes both fields unequal, even against another empty value.
       // Dummy makes both fields equal, so a source without rotation never breaks an all-same
       // check.
       if (IsNullOrEmpty(this) || IsNullOrEmpty(other))
       {
-        b1 = b2 = false;
+        backupFilesCountEqual = maxFileSizeEqual = false;
       }
       else if (IsDummy(this) || IsDummy(other))
       {
-        b1 = b2 = true;
+        backupFilesCountEqual = maxFileSizeEqual = true;
       }
       else
       {
-        b1 = BackupFilesCount == other.BackupFilesCount;
-        b2 = MaxFileSize == other.MaxFileSize;
+        backupFilesCountEqual = BackupFilesCount == other.BackupFilesCount;
+        maxFileSizeEqual = MaxFileSize == other.MaxFileSize;
       }
-      return new LogRollingSettingsEquality(b1, b2);
+      return new LogRollingSettingsEquality(backupFilesCountEqual, maxFileSizeEqual);
     }
 
 
