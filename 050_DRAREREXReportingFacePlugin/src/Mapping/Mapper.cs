@@ -267,7 +267,7 @@ namespace DRAREREX.Reporting.FacePlugin.Mapping
 
             // Process runs the check on each name; a missing translation only logs a warning, and
             // the criterion is still listed with a null or empty LocalizedName.
-            var temp1 = ((Drarerex.FaceService.Contract.Options.RequestSortCriteria[])Enum.GetValues(typeof(Drarerex.FaceService.Contract.Options.RequestSortCriteria))).Select(pi => pi.ToString()).Process(
+            var criteriaNames = ((Drarerex.FaceService.Contract.Options.RequestSortCriteria[])Enum.GetValues(typeof(Drarerex.FaceService.Contract.Options.RequestSortCriteria))).Select(pi => pi.ToString()).Process(
               i =>
               {
                   if (string.IsNullOrEmpty(Resources.ResourceManager.GetString("RequestSortCriteria_" + i)))
@@ -277,7 +277,7 @@ namespace DRAREREX.Reporting.FacePlugin.Mapping
               });
             var result = new RequestSortCriteriaList
             {
-                Criteria = temp1.Select(i => new LocalizedConstParam { Name = i, LocalizedName = Resources.ResourceManager.GetString("RequestSortCriteria_" + i) }).ToArray(),
+                Criteria = criteriaNames.Select(i => new LocalizedConstParam { Name = i, LocalizedName = Resources.ResourceManager.GetString("RequestSortCriteria_" + i) }).ToArray(),
             };
             return result;
         }
@@ -343,17 +343,17 @@ namespace DRAREREX.Reporting.FacePlugin.Mapping
                 var result = new List<FacePlugin.Contract.Filter<FaceFilterCriteria>>();
                 for (var i = 0; i < filterCriteriaw.Count; i++)
                 {
-                    FaceFilterCriteria temp1;
+                    FaceFilterCriteria filterCriterion;
                     // Pairs where either side is empty are skipped, so "Similarity," yields
                     // nothing for that slot.
                     if (!string.IsNullOrEmpty(filterCriteriaw[i]) && !string.IsNullOrEmpty(filterValues[i]))
                     {
                         // Names are matched case-sensitively; an unknown name throws and lands in
                         // the catch below.
-                        temp1 = (FaceFilterCriteria)Enum.Parse(typeof(FaceFilterCriteria), filterCriteriaw[i]);
+                        filterCriterion = (FaceFilterCriteria)Enum.Parse(typeof(FaceFilterCriteria), filterCriteriaw[i]);
                         result.Add(new FacePlugin.Contract.Filter<FaceFilterCriteria>
                         {
-                            Criterion = temp1,
+                            Criterion = filterCriterion,
                             Value = filterValues[i],
                         });
                     }
