@@ -968,7 +968,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             return;
 
         var properties = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic.DeviceTypeJsonFactory.ParseProperties(BaseUnitType.Driver, jsonData);
-        var properties2 = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic.DeviceTypeJsonFactory.ParseVideoStreamingProperties(BaseUnitType.Driver, jsonData);
+        var videoStreamingProperties = Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Generic.DeviceTypeJsonFactory.ParseVideoStreamingProperties(BaseUnitType.Driver, jsonData);
 
         var videoSourceType = getVideoSourceType();
 
@@ -993,7 +993,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
             if (streamingPv.DependentUnitType != null)
             {
               streamingPv.DependentUnitType.Properties.Clear();
-              foreach (var property in properties2)
+              foreach (var property in videoStreamingProperties)
                 streamingPv.DependentUnitType.AddProperty(property);
             }
           }
