@@ -54,9 +54,9 @@ namespace DRAREREX.BusinessLayer.Security
 			}
 			else
 			{
-				var array = (IPermission[])info.GetValue(ENTRY_PERMISSIONS, typeof(IPermission[]));
+				var permissions = (IPermission[])info.GetValue(ENTRY_PERMISSIONS, typeof(IPermission[]));
 
-				initialize(new HashSet<IPermission>(array), false);
+				initialize(new HashSet<IPermission>(permissions), false);
 			}
 		}
 
@@ -73,8 +73,8 @@ namespace DRAREREX.BusinessLayer.Security
 			// empty set restored on load.
 			if (!_isUnrestricted)
 			{
-				var array = _internalList.ToArray();
-				info.AddValue(ENTRY_PERMISSIONS, array, typeof(IPermission[]));
+				var permissions = _internalList.ToArray();
+				info.AddValue(ENTRY_PERMISSIONS, permissions, typeof(IPermission[]));
 			}
 		}
 
