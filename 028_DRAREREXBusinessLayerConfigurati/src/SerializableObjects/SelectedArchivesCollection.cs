@@ -52,9 +52,9 @@ namespace DRAREREX.BusinessLayer.Configuration.SerializableObjects
       {
          // Stored as a KeyValuePair array, not as the dictionary. OnDeserialization expects
          // exactly this array type.
-         var array =  new KeyValuePair< string, ICollection< string > >[ _collection.Count ];
-         _collection.CopyTo( array, 0 );
-         info.AddValue( ENTRY_SELECTED_ARCHIVES, array, array.GetType() );
+         var entries =  new KeyValuePair< string, ICollection< string > >[ _collection.Count ];
+         _collection.CopyTo( entries, 0 );
+         info.AddValue( ENTRY_SELECTED_ARCHIVES, entries, entries.GetType() );
       }
 
       //Вызывается после завершения десериализации
