@@ -81,13 +81,13 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board.StatusView
         /// </summary>
         public void SetWidth(IEnumerable<int> widthCollection)
         {
-            var array = widthCollection.ToArray();
+            var widths = widthCollection.ToArray();
 
-            _overallStatus.Size = new global::System.Drawing.Size(array[0], _overallStatus.Size.Height);
+            _overallStatus.Size = new global::System.Drawing.Size(widths[0], _overallStatus.Size.Height);
             
             for (int i = 0; i < _statuses.Count; i++)
 	        {
-                _statuses[i].Size = new global::System.Drawing.Size(array[i + 1], _statuses[i].Height);
+                _statuses[i].Size = new global::System.Drawing.Size(widths[i + 1], _statuses[i].Height);
 	        }
         }
 
