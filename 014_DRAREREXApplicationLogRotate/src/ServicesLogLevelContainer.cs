@@ -47,9 +47,8 @@ namespace DRAREREX.Application.LogRotate
 			Dictionary<string, ELogLevel> dictionary = new Dictionary<string, ELogLevel>();
 			if (this._container != null)
 			{
-				foreach (object obj in this._container.GetProperties())
+				foreach (PropertyDescriptor prop in this._container.GetProperties())
                 {
-					PropertyDescriptor prop = (PropertyDescriptor)obj;
 					KeyValuePair<string, ELogLevel> keyValuePair = this.PropDescriptorToServiceNameAndLogLevelValue(prop);
 					// Add throws if two services share a ProgrammaticName.
 					dictionary.Add(keyValuePair.Key, keyValuePair.Value);
