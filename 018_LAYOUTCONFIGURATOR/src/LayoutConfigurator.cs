@@ -51,8 +51,7 @@ namespace LAYOUT_CONFIGURATOR {
             {
                 // If users cannot be read, the failure is only logged and the combo holds just
                 // defaultUser.
-                object obj = ((IClientHelper)manager).RootContainer.FindExternalObject("SharedDatabaseManagement/Manager");
-                SharedDatabaseManager sharedDBManager = obj as SharedDatabaseManager;
+                SharedDatabaseManager sharedDBManager = ((IClientHelper)manager).RootContainer.FindExternalObject("SharedDatabaseManagement/Manager") as SharedDatabaseManager;
                 if (sharedDBManager != null)
                 {
                     users = sharedDBManager.GetGuiManager().EnumerateUsersForRole(roleName);
