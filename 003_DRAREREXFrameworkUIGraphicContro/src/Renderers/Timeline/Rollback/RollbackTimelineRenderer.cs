@@ -42,8 +42,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 					OpenGLHelper.DisableTexture2D();
 					GL.Color3(Color.Black);
 					GL.Begin(PrimitiveType.Lines);
-					GL.Vertex2(timeline.TracksAreaBounds.Left, (int)Math.Round((double)timeline.CursorOffset));
-					GL.Vertex2(timeline.TracksAreaBounds.Width, (int)Math.Round((double)timeline.CursorOffset));
+					GL.Vertex2(timeline.TracksAreaBounds.Left, (int)Math.Round(timeline.CursorOffset));
+					GL.Vertex2(timeline.TracksAreaBounds.Width, (int)Math.Round(timeline.CursorOffset));
 					GL.End();
 					OpenGLHelper.EnableTexture2D();
 				}
@@ -66,7 +66,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 					GL.NewList(_glListId, ListMode.CompileAndExecute);
 					ImageCache.Bind();
 					DrawTimelineBackground(timeline);
-					int cursorOffset = (int)Math.Round((double)timeline.CurrentDateTimeOffset);
+					int cursorOffset = (int)Math.Round(timeline.CurrentDateTimeOffset);
 					DrawTrack(timeline.Style, timeline.Track, false, cursorOffset);
 					GL.EndList();
 					// Recording the size lets the next call tell whether a resize needs a
