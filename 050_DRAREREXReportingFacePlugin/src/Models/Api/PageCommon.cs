@@ -26,7 +26,7 @@ namespace DRAREREX.Reporting.FacePlugin.Models.Api
             {
                 return 0;
             }
-            return (int)Math.Ceiling((double)TotalFaces / (double)pageSize);
+            return (int)Math.Ceiling((double)TotalFaces / pageSize);
         }
     }
     public class Face
