@@ -314,8 +314,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 		foreach (PointF[] maskPart in mask)
 		{
 			List<Point> pointList = new List<Point>();
-			PointF[] array = maskPart;
-			foreach (PointF point in array)
+			foreach (PointF point in maskPart)
 			{
 				bool succses;
 				Point zoomedPoint = DrawingArea.GetZoomedAbsoluteCoord(point, out succses);

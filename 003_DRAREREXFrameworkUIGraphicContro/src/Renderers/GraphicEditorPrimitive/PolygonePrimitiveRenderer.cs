@@ -19,10 +19,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
 			base.Draw(graphicPrimitive);
 			PointF[] vertexArray = graphicPrimitive.VertexArray;
 			List<Point> list = new List<Point>();
-			PointF[] array = vertexArray;
 			// Vertices that map outside the drawing area are dropped, so the drawn outline joins
 			// only the visible points.
-			foreach (PointF graphicPoint in array)
+			foreach (PointF graphicPoint in vertexArray)
 			{
 				bool isInside;
 				Point zoomedAbsoluteCoord = graphicPrimitive.DrawingArea.GetZoomedAbsoluteCoord(graphicPoint, out isInside, true, true);
