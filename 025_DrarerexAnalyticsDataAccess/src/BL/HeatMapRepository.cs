@@ -36,12 +36,10 @@ namespace Drarerex.Analytics.DataAccess.BL
 
                 // Each zone's detector is loaded together with its region, its server and their
                 // parents.
-                var result = storage.HeatMapZones.OrderBy(_ => _.Name)
+                return storage.HeatMapZones.OrderBy(_ => _.Name)
                     .Include(_ => _.HeatMapDetector.Region.Parent)
                     .Include(_ => _.HeatMapDetector.Server.Parent)
                     .ToList();
-
-                return result;
             }
         }
 
