@@ -268,12 +268,11 @@ namespace DRAREREX.Intellect.Auto
                     ParameterName = "DateTo"
                 };
 
-                List<RecognizedGrid> list = storage.Database.SqlQuery<RecognizedGrid>(query, sqlParamRecognizers,
+                return storage.Database.SqlQuery<RecognizedGrid>(query, sqlParamRecognizers,
                                                                                        sqlParamClassesAuto,
                                                                                        sqlParamFindNumber,
                                                                                        sqlParamDateFrom,
                                                                                        sqlParamDateTo).ToList();
-                return list;
             }
         }
 
@@ -315,12 +314,11 @@ namespace DRAREREX.Intellect.Auto
                     ParameterName = "DateTo"
                 };
 
-                List<RecognizedGrid> list = storage.Database.SqlQuery<RecognizedGrid>(query, 
+                return storage.Database.SqlQuery<RecognizedGrid>(query, 
                                                                                        sqlParamRecognizers,
                                                                                        sqlParamFindNumber,
                                                                                        sqlParamDateFrom,
                                                                                        sqlParamDateTo).ToList();
-                return list;
             }
         }
 
