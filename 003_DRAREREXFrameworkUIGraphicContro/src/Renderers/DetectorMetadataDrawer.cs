@@ -156,21 +156,21 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 		Point point2 = new Point(absoluteRect.Right, absoluteRect.Bottom);
 		if (point.Y == 0)
 		{
-			point.Y = 4;
+			point.Y = METADATA_LINE_WIDTH;
 		}
 		if (point.X == 0)
 		{
-			point.X = 4;
+			point.X = METADATA_LINE_WIDTH;
 		}
 		if (point2.Y == videoRectangle.Bottom)
 		{
-			point2.Y -= 4;
+			point2.Y -= METADATA_LINE_WIDTH;
 		}
 		if (point2.X == videoRectangle.Right)
 		{
-			point2.X -= 4;
+			point2.X -= METADATA_LINE_WIDTH;
 		}
-		DetectorObjectDrawer.DrawVmdaRectangle(base.TextureManager, videoRectangle, point, point2, _metadataColor, _metadataSecondaryColor, 4, objectType, false, eventArgs);
+		DetectorObjectDrawer.DrawVmdaRectangle(base.TextureManager, videoRectangle, point, point2, _metadataColor, _metadataSecondaryColor, METADATA_LINE_WIDTH, objectType, false, eventArgs);
 	}
 
 	private void drawDetectorLines(IEnumerable<LineMetadata> detectorLineCollection)

@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers
 				// More than 0.8 updates per second over a window longer than five seconds, e.g. 5
 				// updates in 5.5 s, switches to the base caching path until the next window is
 				// measured.
-				_isUpdatedTooOften = ((double)_updateCount / timeSpan.TotalSeconds > 0.8);
+				_isUpdatedTooOften = ((double)_updateCount / timeSpan.TotalSeconds > THRESHOLD);
 				_startTime = DateTimeOffset.UtcNow;
 				_updateCount = 0;
 			}

@@ -75,12 +75,12 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 					int timePointY = (int)Math.Round(timePoint.Key);
 					if (timePoint.Value.Key)
 					{
-						DrawTimePointLine(timePointY, 10);
+						DrawTimePointLine(timePointY, TIMEPOINT_WIDTH);
 						DrawTimePointText(scale, timePoint);
 					}
 					else
 					{
-						DrawTimePointLine(timePointY, 5);
+						DrawTimePointLine(timePointY, TIMEPOINT_WIDTH_SMALL);
 					}
 				}
 				GL.Color3(Color.White);
@@ -129,7 +129,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 			OpenGLHelper.DisableTexture2D();
 			GL.Color3(Color.Black);
 			GL.Begin(PrimitiveType.Lines);
-			GL.Vertex2(0, timePointY);
+			GL.Vertex2(TIMEPOINT_X, timePointY);
 			GL.Vertex2(timePointWidth, timePointY);
 			GL.End();
 			OpenGLHelper.EnableTexture2D();
