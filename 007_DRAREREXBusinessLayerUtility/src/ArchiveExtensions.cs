@@ -19,7 +19,7 @@ namespace DRAREREX.BusinessLayer.Utility
             {
                 return formatValue(span.TotalMinutes, useShortestVariant) + " " + (useShortestVariant ? StringResources.Picker_MinuteShortPostfix_Shortest : StringResources.Picker_MinuteShortPostfix);
             }
-            else if (span.TotalHours < 24)
+            else if (span.TotalHours < HOURS_PER_DAY)
             {
                 return formatValue(span.TotalHours, useShortestVariant) + " " + (useShortestVariant ? StringResources.Picker_HourShortPostfix_Shortest : StringResources.Picker_HourShortPostfix);
             }
