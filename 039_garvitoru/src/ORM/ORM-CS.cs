@@ -13,19 +13,19 @@ namespace garvito.ru.ORM
   [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
   public struct ServiceLifeEvent : Ch.Elca.Iiop.Idl.IIdlEntity
   {
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     public garvito.ru.Notification.Guid Id;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public garvito.ru.Notification.DateTime Timestamp;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(2)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(2)]
     [Ch.Elca.Iiop.Idl.WideCharAttribute(false)]
     [Ch.Elca.Iiop.Idl.StringValueAttribute()]
     public string ObjectId;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(3)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(3)]
     [Ch.Elca.Iiop.Idl.WideCharAttribute(false)]
     [Ch.Elca.Iiop.Idl.StringValueAttribute()]
     public string Camera;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(4)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(4)]
     public bool State;
     /// <summary>
     /// A default(ServiceLifeEvent) leaves both strings null. Supply them through this constructor
@@ -52,17 +52,17 @@ namespace garvito.ru.ORM
     /// Members are sent in numbered order 0..5. Keep new members at the end with the next number,
     /// and mirror the change in the IDL.
     /// </summary>
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     public garvito.ru.Notification.Guid Id;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public bool More;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(2)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(2)]
     public bool ResultIsReady;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(3)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(3)]
     public int PortionSize;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(4)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(4)]
     public int Position;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(5)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(5)]
     public int SizeEstimate;
     public JE_QuerySession(garvito.ru.Notification.Guid Id, bool More, bool ResultIsReady, int PortionSize, int Position, int SizeEstimate)
     {
@@ -82,16 +82,16 @@ namespace garvito.ru.ORM
   [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
   public struct ObjectVector : Ch.Elca.Iiop.Idl.IIdlEntity
   {
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     [Ch.Elca.Iiop.Idl.IdlSequenceAttribute(((long)(0)))]
     public byte[] VectorData;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public int Type;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(2)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(2)]
     [Ch.Elca.Iiop.Idl.WideCharAttribute(false)]
     [Ch.Elca.Iiop.Idl.StringValueAttribute()]
     public string Subtype;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(3)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(3)]
     public int Version;
     public ObjectVector(byte[] VectorData, int Type, string Subtype, int Version)
     {
@@ -109,11 +109,11 @@ namespace garvito.ru.ORM
   [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
   public struct SimilarObject : Ch.Elca.Iiop.Idl.IIdlEntity
   {
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     [Ch.Elca.Iiop.Idl.WideCharAttribute(true)]
     [Ch.Elca.Iiop.Idl.StringValueAttribute()]
     public string _event;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public float Score;
     public SimilarObject(string _event, float Score)
     {
@@ -133,17 +133,17 @@ namespace garvito.ru.ORM
   [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
   public struct AlertFull : Ch.Elca.Iiop.Idl.IIdlEntity
   {
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     public bool Initial;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public JsonEvent Alert;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(2)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(2)]
     public JsonEvent State;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(3)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(3)]
     public JsonEvent UserComment;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(4)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(4)]
     public JsonEvent Macro;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(5)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(5)]
     public JsonEvent Detector;
     public AlertFull(bool Initial, JsonEvent Alert, JsonEvent State, JsonEvent UserComment, JsonEvent Macro, JsonEvent Detector)
     {
@@ -722,11 +722,11 @@ namespace garvito.ru.ORM
   [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
   public struct Data : Ch.Elca.Iiop.Idl.IIdlEntity
   {
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     public garvito.ru.Notification.Guid Id;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public garvito.ru.Notification.Guid ItemId;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(2)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(2)]
     public garvito.ru.ORM.DataValue DataValue;
     public Data(garvito.ru.Notification.Guid Id, garvito.ru.Notification.Guid ItemId, garvito.ru.ORM.DataValue DataValue)
     {
@@ -747,9 +747,9 @@ namespace garvito.ru.ORM
     /// ParentId goes on the wire first and DependantId second. Swapping the order numbers would
     /// silently reverse the direction of every link.
     /// </summary>
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     public garvito.ru.Notification.Guid ParentId;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public garvito.ru.Notification.Guid DependantId;
     public Link(garvito.ru.Notification.Guid ParentId, garvito.ru.Notification.Guid DependantId)
     {
@@ -769,13 +769,13 @@ namespace garvito.ru.ORM
     /// The four doubles travel in the order Left, Top, Width, Height. The struct itself does no
     /// validation, so negative or zero sizes pass through unchanged.
     /// </summary>
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(0)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(0)]
     public double Left;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(1)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(1)]
     public double Top;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(2)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(2)]
     public double Width;
-    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(((int)(3)))]
+    [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNrAttribute(3)]
     public double Height;
     public Rectangle(double Left, double Top, double Width, double Height)
     {
