@@ -267,15 +267,15 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                     }
                     // The task resumes from the page after the cached requests; with 130 cached
                     // and pageSize 50 it starts at page 2. pageSize must not be zero here.
-                    var pageIndex1 = historyCacheStatus.RequestCount / pageSize;
+                    var resumePageIndex = historyCacheStatus.RequestCount / pageSize;
                     
                     task = new HistoryTask
                     {
                         Service = service,
                         Sort = sort,
                         Filter = filter,
-                        PageIndex = pageIndex1,
-                        MaxPageIndex = pageIndex1 + 20,        // Фикс, пока не убрали пейджинг - тянем с запасом.
+                        PageIndex = resumePageIndex,
+                        MaxPageIndex = resumePageIndex + 20,        // Фикс, пока не убрали пейджинг - тянем с запасом.
                         PageSize = pageSize
                     };
                     _historyQueue.Add(task);
@@ -490,7 +490,7 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                     // The fetch resumes at the page holding the first uncached face; with 45 faces
                     // cached and pageSize 20 it starts at page 2. A zero pageSize starts at 0 and
                     // performRequest then fetches no pages.
-                    var pageIndex1 = (pageSize != 0) ? requestCacheStatus.FaceCount / pageSize : 0;
+                    var resumePageIndex = (pageSize != 0) ? requestCacheStatus.FaceCount / pageSize : 0;
                     task = new RequestTask
                     {
                         RequestId = requestUid,
@@ -498,7 +498,7 @@ namespace DRAREREX.Reporting.FacePlugin.Dispatching
                         Request = request.Request,
                         Sort = sort,
                         Filter = filter,
-                        PageIndex = pageIndex1,
+                        PageIndex = resumePageIndex,
                         MaxPageIndex = maxPageIndex,
                         PageSize = pageSize
                     };
