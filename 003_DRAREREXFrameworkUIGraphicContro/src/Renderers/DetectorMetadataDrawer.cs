@@ -71,9 +71,9 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 		}
 		// All rectangles are converted first, then drawn against one video rectangle.
 		Rectangle videoRectangle = DrawingArea.GetVideoRectangle();
-		foreach (var (absoluteRect2, eventArgs2) in metadataObjects)
+		foreach (var (absoluteRect, eventArgs) in metadataObjects)
 		{
-			drawMetadataObject(videoRectangle, absoluteRect2, VmdaObjectType.LicensePlateCollection, eventArgs2);
+			drawMetadataObject(videoRectangle, absoluteRect, VmdaObjectType.LicensePlateCollection, eventArgs);
 		}
 	}
 
@@ -112,12 +112,12 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 			}
 		}
 		Rectangle videoRectangle = DrawingArea.GetVideoRectangle();
-		foreach (var (absoluteRect2, eventArgs2) in metadataObjects)
+		foreach (var (absoluteRect, eventArgs) in metadataObjects)
 		{
 			// -1 is outside the named values and stays when no detail sets a type; when several
 			// details match, the last one wins.
 			VmdaObjectType objectType = (VmdaObjectType)(-1);
-			eventArgs2?.Details.ForEach(delegate(DetectorEventDetail detail)
+			eventArgs?.Details.ForEach(delegate(DetectorEventDetail detail)
 			{
 				switch (detail)
 				{
@@ -141,7 +141,7 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 					break;
 				}
 			});
-			drawMetadataObject(videoRectangle, absoluteRect2, objectType, eventArgs2);
+			drawMetadataObject(videoRectangle, absoluteRect, objectType, eventArgs);
 		}
 	}
 
@@ -152,25 +152,25 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 	/// </summary>
 	private void drawMetadataObject(Rectangle videoRectangle, Rectangle absoluteRect, VmdaObjectType objectType, DetectorEventArgs eventArgs)
 	{
-		Point point = new Point(absoluteRect.Left, absoluteRect.Top);
-		Point point2 = new Point(absoluteRect.Right, absoluteRect.Bottom);
-		if (point.Y == 0)
+		Point leftTop = new Point(absoluteRect.Left, absoluteRect.Top);
+		Point rightBottom = new Point(absoluteRect.Right, absoluteRect.Bottom);
+		if (leftTop.Y == 0)
 		{
-			point.Y = METADATA_LINE_WIDTH;
+			leftTop.Y = METADATA_LINE_WIDTH;
 		}
-		if (point.X == 0)
+		if (leftTop.X == 0)
 		{
-			point.X = METADATA_LINE_WIDTH;
+			leftTop.X = METADATA_LINE_WIDTH;
 		}
-		if (point2.Y == videoRectangle.Bottom)
+		if (rightBottom.Y == videoRectangle.Bottom)
 		{
-			point2.Y -= METADATA_LINE_WIDTH;
+			rightBottom.Y -= METADATA_LINE_WIDTH;
 		}
-		if (point2.X == videoRectangle.Right)
+		if (rightBottom.X == videoRectangle.Right)
 		{
-			point2.X -= METADATA_LINE_WIDTH;
+			rightBottom.X -= METADATA_LINE_WIDTH;
 		}
-		DetectorObjectDrawer.DrawVmdaRectangle(base.TextureManager, videoRectangle, point, point2, _metadataColor, _metadataSecondaryColor, METADATA_LINE_WIDTH, objectType, false, eventArgs);
+		DetectorObjectDrawer.DrawVmdaRectangle(base.TextureManager, videoRectangle, leftTop, rightBottom, _metadataColor, _metadataSecondaryColor, METADATA_LINE_WIDTH, objectType, false, eventArgs);
 	}
 
 	private void drawDetectorLines(IEnumerable<LineMetadata> detectorLineCollection)
