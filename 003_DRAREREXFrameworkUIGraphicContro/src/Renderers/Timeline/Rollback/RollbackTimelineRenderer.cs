@@ -82,31 +82,31 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.Timeline.Rollba
 		/// </summary>
 		private static void DrawTimelineBackground(IRollbackTimeline timeline)
 		{
-			RectangleF rectangle = new RectangleF(0f, 0f, 0f, 0f);
-			RectangleF rectangle2 = new RectangleF(0f, 0f, 0f, 0f);
+			RectangleF beforeCurrentTimeArea = new RectangleF(0f, 0f, 0f, 0f);
+			RectangleF afterCurrentTimeArea = new RectangleF(0f, 0f, 0f, 0f);
 			float currentDateTimeOffset = timeline.CurrentDateTimeOffset;
 			// An offset at or above the top paints everything as after the current time, and one
 			// at or below the bottom paints everything as before it.
 			if (currentDateTimeOffset <= 0f)
 			{
-				rectangle2 = new RectangleF(0f, 0f, timeline.Width, timeline.Height);
+				afterCurrentTimeArea = new RectangleF(0f, 0f, timeline.Width, timeline.Height);
 			}
 			else if (currentDateTimeOffset >= (float)timeline.Height)
 			{
-				rectangle = new RectangleF(0f, 0f, timeline.Width, timeline.Height);
+				beforeCurrentTimeArea = new RectangleF(0f, 0f, timeline.Width, timeline.Height);
 			}
 			else
 			{
-				rectangle = new RectangleF(0f, 0f, timeline.Width, currentDateTimeOffset);
-				rectangle2 = new RectangleF(0f, currentDateTimeOffset, timeline.Width, timeline.Height);
+				beforeCurrentTimeArea = new RectangleF(0f, 0f, timeline.Width, currentDateTimeOffset);
+				afterCurrentTimeArea = new RectangleF(0f, currentDateTimeOffset, timeline.Width, timeline.Height);
 			}
-			if (rectangle2.Height > 0f)
+			if (afterCurrentTimeArea.Height > 0f)
 			{
-				OpenGLHelper.DrawFilledRectangle(rectangle2, timeline.Style.BackgroundColorAfterCurrentTime);
+				OpenGLHelper.DrawFilledRectangle(afterCurrentTimeArea, timeline.Style.BackgroundColorAfterCurrentTime);
 			}
-			if (rectangle.Height > 0f)
+			if (beforeCurrentTimeArea.Height > 0f)
 			{
-				OpenGLHelper.DrawFilledRectangle(rectangle, timeline.Style.BackgroundColorBeforeCurrentTime);
+				OpenGLHelper.DrawFilledRectangle(beforeCurrentTimeArea, timeline.Style.BackgroundColorBeforeCurrentTime);
 			}
 		}
 
