@@ -131,8 +131,7 @@ namespace garvito.ngp.Application {
         /// is not registered here. Disposal happens outside the lock.
         /// </summary>
         public void Remove(IContainer subcontainer) {
-            object o = _lock;
-            lock (o) {
+            lock (_lock) {
                 if (subcontainer is IContainerTrans)
                 {
                     if (_transContainers != null) {
@@ -175,8 +174,7 @@ namespace garvito.ngp.Application {
             }
             // A path like "a" with name "b" gives "a/b".
             IContainerNamed subcont = new ContainerNamed(pathName == null ? null : pathName + "/" + name, nameService, isAdvertise ? currentNameContext : null, name);
-            object o = _lock;
-            lock (o) {
+            lock (_lock) {
                 _namedContainers.Add(name, subcont);
             }
             return subcont;
@@ -184,8 +182,7 @@ namespace garvito.ngp.Application {
 
         public IContainerTrans CreateContainer() {
             IContainerTrans subcont = new ContainerTrans(nameService);
-            object o = _lock;
-            lock (o) {
+            lock (_lock) {
                 _transContainers.Add(subcont);
             }
             return subcont;
@@ -212,8 +209,7 @@ namespace garvito.ngp.Application {
         public virtual void Clear() {
             List<IContainerTrans> transs1;
             Dictionary<string, IContainerNamed> namedses1;
-            object o = _lock;
-            lock (o) {
+            lock (_lock) {
                 transs1 = _transContainers;
                 _transContainers = new List<IContainerTrans>();
                 namedses1 = _namedContainers;
@@ -232,8 +228,7 @@ namespace garvito.ngp.Application {
         /// null.
         /// </summary>
         public void AddResourceToDispose(IDisposable resource) {
-            object o = _lock;
-            lock (o) {
+            lock (_lock) {
                 if (_resources == null) {
                     throw new ObjectDisposedException("ContainerBase");
                 }
@@ -251,8 +246,7 @@ namespace garvito.ngp.Application {
         /// </summary>
         private void DoDisposeResources() {
             List<IDisposable> resources;
-            object o = _lock;
-            lock (o) {
+            lock (_lock) {
                 resources = _resources;
                 _resources = null;
             }
