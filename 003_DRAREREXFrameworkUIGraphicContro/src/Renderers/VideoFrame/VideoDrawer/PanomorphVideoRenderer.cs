@@ -63,11 +63,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.VideoFrame.Vide
 
             if (!_wrapper.IsInitialized)
             {
-                bool res = tryInitialize(texture, _wrapper.Dewarp.GetZoomedVideoSize(_frame.ClientSize));
+                bool initialized = tryInitialize(texture, _wrapper.Dewarp.GetZoomedVideoSize(_frame.ClientSize));
                 // A failed initialization marks the frame unsupported, so later frames take the
                 // plain path in the first check.
-                _frame.IsPanomorphUnsupported = !res;
-                if (!res)
+                _frame.IsPanomorphUnsupported = !initialized;
+                if (!initialized)
                 {
                     base.DrawVideoTexture(videoRectangle, texture);
                     return;
