@@ -5,7 +5,7 @@ using DRAREREX.Framework.Utility;
 namespace DRAREREX.Framework.UI.Contracts.WinFormsControls.FileBrowser.Older
 {
 	/// <summary>
-	/// The older browser view of a remote folder (053's older FileBrowserController and FileBrowserView.2): items and
+	/// The older browser view of a remote folder (053's older FileBrowserController and FileBrowserView.Older): items and
 	/// folders by name, the typed file name, a filter list.
 	/// </summary>
 	public interface IFileBrowserView
