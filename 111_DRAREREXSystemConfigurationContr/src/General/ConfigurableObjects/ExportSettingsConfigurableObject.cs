@@ -37,7 +37,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
                                        ExportFormat.Create(EOutputFormat.MKV)
                                    };
 
-            // #4485 - MP4 video format is not supported for unix
+            // MP4 video format is not supported for unix
             if (!PortabilityUtils.IsRunUnderUnix)
                 _videoFormatList.Add(ExportFormat.Create(EOutputFormat.Mp4));
 
