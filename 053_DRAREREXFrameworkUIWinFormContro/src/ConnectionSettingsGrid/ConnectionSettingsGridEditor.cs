@@ -339,12 +339,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConnectionSettingsGrid
             var isSelected = false;
             var value = e.Value;
 
-            if (value is bool flag)
+            if (value is bool boolValue)
             {
-                isSelected = flag;
+                isSelected = boolValue;
             }
             // Null or non-bool cell values are drawn unchecked.
-            bool value2 = isSelected && value != null;
+            bool isChecked = isSelected && value != null;
 
             //Draw CheckBox
             var size = CheckBoxRenderer.GetGlyphSize(e.Graphics, CheckBoxState.CheckedNormal);
@@ -355,7 +355,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConnectionSettingsGrid
             var point = new Point(x, y);
 
 
-            CheckBoxState state = value2 ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
+            CheckBoxState state = isChecked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
 
             CheckBoxRenderer.DrawCheckBox(e.Graphics, point, state);
             e.Handled = true;
