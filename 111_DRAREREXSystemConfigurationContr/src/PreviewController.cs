@@ -175,10 +175,10 @@ namespace DRAREREX.System.Configuration.Controllers
     {
       if (_view.VideoFramePtzControlsSwitcher.IsToggleOn)
       {
-        bool flag = false;
+        bool startedForThisCall = false;
         if (_telemetryController == null)
         {
-          flag = true;
+          startedForThisCall = true;
           startPtzController();
         }
         if (_telemetryController != null)
@@ -192,7 +192,7 @@ namespace DRAREREX.System.Configuration.Controllers
             PreviewController.Log.Error("CallTelemetryController failed.");
           }
         }
-        if (flag)
+        if (startedForThisCall)
         {
           stopPtzController();
         }

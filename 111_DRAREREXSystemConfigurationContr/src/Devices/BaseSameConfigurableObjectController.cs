@@ -411,8 +411,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			bool anyDevicePropertyChanged;
 			// Even when similar units exist, the button is shown only if the selected unit still
 			// has changes to copy.
-			bool flag = SelectedUnitHasChangesForCopy(out anyDevicePropertyChanged) && anySameObject;
-			_dialog.SetSameButtonVisibility(flag);
+			_dialog.SetSameButtonVisibility(SelectedUnitHasChangesForCopy(out anyDevicePropertyChanged) && anySameObject);
 		}
 
 		private bool isPropertyChanged(PropertyDescriptorWrapper property)

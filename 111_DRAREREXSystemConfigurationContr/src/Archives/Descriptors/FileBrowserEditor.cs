@@ -104,8 +104,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 					FileSystemAttribute fileSystemAttribute = descriptor.WrappedProperty.Attributes.OfType<FileSystemAttribute>().FirstOrDefault();
 					if (fileSystemAttribute == null) return null;
 
-					RemoteFolder fileSystem = fileSystemAttribute.FileSystem;
-					return fileSystem;
+					return fileSystemAttribute.FileSystem;
         }
 
         /// <summary>

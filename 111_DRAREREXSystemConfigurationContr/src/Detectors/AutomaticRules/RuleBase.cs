@@ -51,8 +51,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
         var allProps = Properties.Where(prop => prop != null && prop.IsUsed).Select(component => component.TextValue);
         // Joins the texts with " | ", e.g. "A", "B", "C" gives "A | B | C"; with no used property
         // the summary is empty.
-        string description = (allProps.Any() ? allProps.Aggregate((desc1, desc2) => string.Format("{0} | {1}", desc1, desc2)) : string.Empty);
-        return description;
+        return allProps.Any() ? allProps.Aggregate((desc1, desc2) => string.Format("{0} | {1}", desc1, desc2)) : string.Empty;
       }
     }
 

@@ -180,10 +180,10 @@ public class DetectorBuilder : IDisposable
         {
             return int.MaxValue;
         }
-        int num = Array.IndexOf(_groupsOrder, orderingValue);
-        if (num != -1)
+        int index = Array.IndexOf(_groupsOrder, orderingValue);
+        if (index != -1)
         {
-            return num;
+            return index;
         }
         return int.MaxValue - 1;
     }
@@ -327,10 +327,10 @@ public class DetectorBuilder : IDisposable
         // Availability is raised only when it changes, though the public stream filters repeats
         // too.
         _loadedFactories = factories;
-        bool flag = _loadedFactories.Any();
-        if (_creationAvailableChanged.Value != flag)
+        bool creationAvailable = _loadedFactories.Any();
+        if (_creationAvailableChanged.Value != creationAvailable)
         {
-            _creationAvailableChanged.OnNext(flag);
+            _creationAvailableChanged.OnNext(creationAvailable);
         }
     }
 

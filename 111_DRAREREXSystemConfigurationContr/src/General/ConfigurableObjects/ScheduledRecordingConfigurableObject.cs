@@ -33,8 +33,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 
 		public static ScheduledRecordingConfigurableObject Create(ITimeZoneManager timeZoneManager, IUser currentUser)
 		{
-			var scheduledRecordingConfigurableObject = new ScheduledRecordingConfigurableObject(timeZoneManager, currentUser);
-			return scheduledRecordingConfigurableObject;
+			return new ScheduledRecordingConfigurableObject(timeZoneManager, currentUser);
 		}
 
 		protected override EditingStatus HasChanges()

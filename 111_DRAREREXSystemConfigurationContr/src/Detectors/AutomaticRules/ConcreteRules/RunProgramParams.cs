@@ -33,8 +33,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             try
             {
                 var serializer = new XmlSerializer(typeof(RunProgramParams));
-                var result = (RunProgramParams)serializer.Deserialize(new StringReader(source));
-                return result;
+                return (RunProgramParams)serializer.Deserialize(new StringReader(source));
             }
             catch(Exception exp)
             {
@@ -52,8 +51,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             {
                 var serializer = new XmlSerializer(typeof (RunProgramParams));
                 serializer.Serialize(stringWriter, this);
-                var serializedObject = stringWriter.ToString();
-                return serializedObject;
+                return stringWriter.ToString();
             }
         }
     }
