@@ -106,11 +106,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.Button
 
                 try
                 {
-                    using (PaintEventArgs e2 = new PaintEventArgs(e.Graphics, rect))
+                    using (PaintEventArgs parentPaintArgs = new PaintEventArgs(e.Graphics, rect))
                     {
-                        e2.Graphics.SetClip(rect);
-                        InvokePaintBackground(Parent, e2);
-                        InvokePaint(Parent, e2);
+                        parentPaintArgs.Graphics.SetClip(rect);
+                        InvokePaintBackground(Parent, parentPaintArgs);
+                        InvokePaint(Parent, parentPaintArgs);
                     }
                 }
                 finally

@@ -450,12 +450,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         private void combo_MouseWheel(object sender, MouseEventArgs e)
         {
             var combo = sender as ComboBox;
-            var e2 = e as HandledMouseEventArgs;
+            var wheelArgs = e as HandledMouseEventArgs;
             // A wheel turn over a closed combo or numeric field is marked handled, so scrolling
             // past it never changes a value. An open drop-down still scrolls its list.
-            if (e2 != null && combo?.DroppedDown != true)
+            if (wheelArgs != null && combo?.DroppedDown != true)
             {
-                e2.Handled = true;
+                wheelArgs.Handled = true;
             }
         }
 
@@ -699,7 +699,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             var newIsBound = _bindToArchiveCheckBox.Checked;
             if (descriptor.IsBound != newIsBound)
             {
-                descriptor.IsBound = (bool)_bindToArchiveCheckBox.Checked;
+                descriptor.IsBound = _bindToArchiveCheckBox.Checked;
             }
         }
 
