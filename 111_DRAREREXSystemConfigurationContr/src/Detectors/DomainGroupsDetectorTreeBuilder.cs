@@ -135,11 +135,11 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                         DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects.GroupConfigurableObject parentGroup = _rootGroupConfigurableObject?.GetItemByUid(Group.Key).As<DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects.GroupConfigurableObject>();
                         parentGroup?.UpdateChildren(delegate (DynamicData.ISourceUpdater<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject, global::System.Guid> updater)
                         {
-                            using (global::System.Collections.Generic.IEnumerator<DynamicData.Change<DRAREREX.System.Configuration.Controllers.Devices.Descriptors.GroupTypeDescriptor, string>> enumerator2 = Group.GetEnumerator())
+                            using (global::System.Collections.Generic.IEnumerator<DynamicData.Change<DRAREREX.System.Configuration.Controllers.Devices.Descriptors.GroupTypeDescriptor, string>> changeEnumerator = Group.GetEnumerator())
                             {
-                                while (enumerator2.MoveNext())
+                                while (changeEnumerator.MoveNext())
                                 {
-                                    DynamicData.Change<DRAREREX.System.Configuration.Controllers.Devices.Descriptors.GroupTypeDescriptor, string> change = enumerator2.Current;
+                                    DynamicData.Change<DRAREREX.System.Configuration.Controllers.Devices.Descriptors.GroupTypeDescriptor, string> change = changeEnumerator.Current;
                                     switch (change.Reason)
                                     {
                                         default:

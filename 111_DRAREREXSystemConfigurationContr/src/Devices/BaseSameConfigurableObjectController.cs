@@ -267,18 +267,18 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				ComponentIdentityComparer baseComparer = new ComponentIdentityComparer();
 				ExpressionComparer<TreeNode> objectsComparer = new ExpressionComparer<TreeNode>(delegate(TreeNode x, TreeNode y)
 				{
-					if (x.Tag is SimilarUnit similarUnit && y.Tag is SimilarUnit similarUnit2)
+					if (x.Tag is SimilarUnit similarUnit && y.Tag is SimilarUnit otherSimilarUnit)
 					{
-						return baseComparer.Compare(similarUnit.Identity, similarUnit2.Identity);
+						return baseComparer.Compare(similarUnit.Identity, otherSimilarUnit.Identity);
 					}
 					return string.Compare(x.Text, y.Text, StringComparison.Ordinal);
 				});
-				IObservable<IChangeSet<SimilarUnit, string>> cache2 = cache.Connect();
+				IObservable<IChangeSet<SimilarUnit, string>> unitChanges = cache.Connect();
 				if (filter != null)
 				{
-					cache2 = cache2.Filter(filter);
+					unitChanges = unitChanges.Filter(filter);
 				}
-				IDisposable d = cache2.Subscribe(delegate(IChangeSet<SimilarUnit, string> changes)
+				IDisposable unitsSubscription = unitChanges.Subscribe(delegate(IChangeSet<SimilarUnit, string> changes)
 				{
 					foreach (Change<SimilarUnit, string> change in changes)
 					{
@@ -294,8 +294,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 						}
 					}
 				});
-				IDisposable d2 = createChildrenChangesObservable(treeNodeItem, objectsComparer).Subscribe(observer);
-				return new CompositeDisposable(d, d2);
+				IDisposable childrenSubscription = createChildrenChangesObservable(treeNodeItem, objectsComparer).Subscribe(observer);
+				return new CompositeDisposable(unitsSubscription, childrenSubscription);
 			});
 		}
 

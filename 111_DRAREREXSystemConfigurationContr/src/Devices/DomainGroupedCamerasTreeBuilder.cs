@@ -884,10 +884,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                     mustAdd = true;
                     break;
                 case ITextEventSourceTypeDescriptor _ when _rootGroupConfigurableObject.Equals(directParentGroup):
-                    var kind2 = ((IUnitTypeDescriptor)groupMember).Parent.Value;
-                    parent = kind2.Type == UnitType.Node
+                    var textEventSourceKind = ((IUnitTypeDescriptor)groupMember).Parent.Value;
+                    parent = textEventSourceKind.Type == UnitType.Node
                         ? _textEventSourceRootObject
-                        : _textEventSourceRootObject.GetItemByUid(kind2.Uid) ?? _textEventSourceRootObject;
+                        : _textEventSourceRootObject.GetItemByUid(textEventSourceKind.Uid) ?? _textEventSourceRootObject;
                     mustAdd = true;
                     break;
             }

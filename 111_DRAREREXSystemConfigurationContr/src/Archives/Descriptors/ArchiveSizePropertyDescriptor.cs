@@ -13,7 +13,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		private readonly ValuePropertyDescriptor _archiveFileTypeProperty;
 		private readonly long _maxSize;
 
-		public ArchiveSizePropertyDescriptor(string name, long defaultSize, long maxSize, Attribute[] attributes, ValuePropertyDescriptor archiveFileTypeProperty) : base(name, (object)defaultSize, attributes)
+		public ArchiveSizePropertyDescriptor(string name, long defaultSize, long maxSize, Attribute[] attributes, ValuePropertyDescriptor archiveFileTypeProperty) : base(name, defaultSize, attributes)
 		{
 			_archiveFileTypeProperty = Guard.ArgumentNotNull(archiveFileTypeProperty, "archiveFileTypeProperty");
 			// defaultSize must lie in [0, maxSize], so the size starts inside the range that

@@ -363,10 +363,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             else
             {
                 res = changeCameraBindingIfLinked();
-                var res1 = await linkCameraToArchiveAndUpdateTimeZoneRecordRuleIfNeeded().ConfigureAwait(false);
+                var linkResult = await linkCameraToArchiveAndUpdateTimeZoneRecordRuleIfNeeded().ConfigureAwait(false);
                 // Both calls must run, so the second result is captured before it is combined with
                 // the first.
-                res = res || res1;
+                res = res || linkResult;
             }
 
             if (!res)
