@@ -64,7 +64,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 if (this.Image.GetImageAt(contentAlignment, out skinId) && this.Image.GetImageRect(contentAlignment, out rectangle))
                 {
                     // The cast throws if the resource for this skin id is not a Bitmap.
-                    var image = (Bitmap)ResourceManager.GetResource(skinId);
+                    var image = ResourceManager.GetResource(skinId);
 
                     using (var attr = new ImageAttributes())
                     {

@@ -685,7 +685,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             _buttonCancel.FlatStyle = Style.ButtonFlatStyle;
 
             _buttonRestartChoice.Size = Style.RestartChoiceButtonSize;
-            _buttonRestartChoice.Image = (Image)ServiceLocator.GetInstance<IResourceManager>().GetResource(Style.RestartChoiceButtonBitmap);
+            _buttonRestartChoice.Image = ServiceLocator.GetInstance<IResourceManager>().GetResource(Style.RestartChoiceButtonBitmap);
             _buttonRestartChoice.BackColor = Style.ButtonBackColor;
             _buttonRestartChoice.ForeColor = Style.ButtonForeColor;
             _buttonRestartChoice.FlatStyle = Style.ButtonFlatStyle;

@@ -36,7 +36,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             {
                 if (CompositeBackgroundImage.GetImageAt(alignment, out string skinId) && CompositeBackgroundImage.GetImageRect(alignment, out Rectangle rectangle))
                 {
-                    var image = (Bitmap)resourceManager.GetResource(skinId);
+                    var image = resourceManager.GetResource(skinId);
                     using (var attributes = new ImageAttributes())
                     {
                         attributes.SetWrapMode(WrapMode.Tile);

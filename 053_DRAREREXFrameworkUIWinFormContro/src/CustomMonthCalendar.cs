@@ -258,7 +258,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         {
             // Hands out the custom UIA provider instead of the default accessibility object.
             if (m.Msg == WM_GETOBJECT && IsUIAProviderExists)
-                m.Result = AutomationInteropProvider.ReturnRawElementProvider(m.HWnd, m.WParam, m.LParam, (IRawElementProviderSimple)UIAProvider);
+                m.Result = AutomationInteropProvider.ReturnRawElementProvider(m.HWnd, m.WParam, m.LParam, UIAProvider);
             else
             {
                 base.WndProc(ref m);

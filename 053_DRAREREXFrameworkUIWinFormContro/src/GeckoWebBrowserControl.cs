@@ -88,12 +88,12 @@ namespace DRAREREX.Framework.UI.WinFormControls
 
             // Only these NSS codes prompt the user. Any other code is just logged and left
             // unhandled.
-            if ((int)e.ErrorCode == -8179 ||
-                (int)e.ErrorCode == -8172 ||
-                (int)e.ErrorCode == -8077 ||
-                (int)e.ErrorCode == -8171 ||
-                (int)e.ErrorCode == -8181 ||
-                (int)e.ErrorCode == -8162)
+            if (e.ErrorCode == -8179 ||
+                e.ErrorCode == -8172 ||
+                e.ErrorCode == -8077 ||
+                e.ErrorCode == -8171 ||
+                e.ErrorCode == -8181 ||
+                e.ErrorCode == -8162)
             {
                 if (DialogResult.Yes == ExtendedMessageBox.Show(this.FindForm(),
                     StringResources.WebBrowser_CertificateError_DescriptionFormat(e.Uri, e.ErrorCode, e.StatusCode),
@@ -102,7 +102,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
                 {
                     // On Yes, mismatch, untrusted and time errors are overridden for this
                     // certificate and URI, and the page is requested again.
-                    CertOverrideService.GetService().RememberValidityOverride(e.Uri, e.Certificate, (CertOverride)(CertOverride.MISMATCH | CertOverride.UNTRUSTED | CertOverride.TIME), true);
+                    CertOverrideService.GetService().RememberValidityOverride(e.Uri, e.Certificate, CertOverride.MISMATCH | CertOverride.UNTRUSTED | CertOverride.TIME, true);
                     this.Navigate(e.Uri.AbsoluteUri);
                 }
 

@@ -114,7 +114,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
         private void frameTimer_Elapsed(object sender, EventArgs e)
         {
             if (InvokeRequired)
-                BeginInvoke((Action)(() => draw(false)));
+                BeginInvoke(() => draw(false));
             else
                 draw(false);
         }

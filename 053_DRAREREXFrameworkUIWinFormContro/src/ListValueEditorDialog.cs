@@ -205,7 +205,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             string filter = _filterTextBox.Text == StringResources.ObjectiveTreeViewWithSearch_DefaultSearchString ? string.Empty : _filterTextBox.Text.Trim();
             // Matching is a case-insensitive substring search on the display text; a blank filter
             // shows every item.
-            var collection = string.IsNullOrWhiteSpace(filter) ? (IEnumerable<CheckedListBoxItem>)_items : _items.Where(x => (x.Text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0));
+            var collection = string.IsNullOrWhiteSpace(filter) ? _items : _items.Where(x => (x.Text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0));
             _isItemsPopulating = true;
             _checkedListBox.Items.Clear();
             // With no visible rows the select-all row is left out, so index 0 is never used when

@@ -131,7 +131,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
             // case-insensitive substring of the display text.
             string filter = _filterTextBox.Text == StringResources.ObjectiveTreeViewWithSearch_DefaultSearchString ? string.Empty : _filterTextBox.Text.Trim();
             IEnumerable<CheckedListBoxItem> filteredItems = string.IsNullOrWhiteSpace(filter) ?
-                                                                (IEnumerable<CheckedListBoxItem>)_items :
+                                                                _items :
                                                                 _items.Where(x => x.Text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0);
             isItemsPopulating = true;
             _checkedListBox.Items.Clear();

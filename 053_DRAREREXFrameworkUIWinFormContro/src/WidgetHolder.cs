@@ -58,9 +58,9 @@ namespace DRAREREX.Framework.UI.WinFormControls
             // it.
             _widget.Invalidated += onInvalidated;
 
-            ((BaseRootPane)_widget).SetPeerContainer(this);
+            _widget.SetPeerContainer(this);
             _toolTipProcessor = new WinFormsToolTipProcessor(this);
-            ((BaseRootPane)_widget).SetToolTipProcessor(_toolTipProcessor);
+            _widget.SetToolTipProcessor(_toolTipProcessor);
         
             // The holder takes over the widget's position, and the widget is moved to the origin
             // because it now draws in the holder's client coordinates.

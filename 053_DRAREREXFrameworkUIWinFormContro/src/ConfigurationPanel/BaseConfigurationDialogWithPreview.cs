@@ -34,7 +34,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
             // The factory is cast to the WinForms-specific interface because only that interface
             // can create the preview, so passing any other factory throws InvalidCastException.
             // The preview is built once here and is exposed unchanged through DevicePreview.
-            DevicePreview = ((IWinFormsControlsFactory)controlsFactory).CreateDevicePreview(frameTimer, true);
+            DevicePreview = controlsFactory.CreateDevicePreview(frameTimer, true);
         }
         
         #endregion

@@ -115,9 +115,9 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel
             var imageKey = node.TreeView?.ImageList != null && !node.TreeView.ImageList.Images.ContainsKey(displayableObject.ImageKey)
                 ? displayableObject.DefaultImageKey
                 : displayableObject.ImageKey;
-            if (((TreeNode)node).ImageKey != imageKey)
+            if (node.ImageKey != imageKey)
             {
-                ((TreeNode)node).ImageKey = imageKey;
+                node.ImageKey = imageKey;
                 node.SelectedImageKey = imageKey;
             }
             node.StateImageKey = displayableObject.StateImageKey;

@@ -73,12 +73,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.CustomComboBox
         private void onCheckedChanged()
         {
             // The sender is this item. CustomCheckedListBox relies on that to find its index.
-            CallHelper.Call(CheckedChanged, (object)this);
+            CallHelper.Call(CheckedChanged, this);
         }
 
         private void onEnableChanged()
         {
-            CallHelper.Call(EnableChanged, (object)this);
+            CallHelper.Call(EnableChanged, this);
         }
     }
 }

@@ -199,7 +199,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.BackupTool.Pages
                     // Indeterminate, 3 gives Checked, 0 gives Unchecked. With only item 0 present,
                     // 0 equals Count - 1, so item 0 becomes Checked.
                     var checkCount = listServers.CheckedItems.Count - (listServers.GetItemChecked(0) ? 1 : 0);
-                    var state = (CheckState)(checkCount == listServers.Items.Count - 1 ? CheckState.Checked : checkCount == 0 ? CheckState.Unchecked : CheckState.Indeterminate);
+                    var state = checkCount == listServers.Items.Count - 1 ? CheckState.Checked : checkCount == 0 ? CheckState.Unchecked : CheckState.Indeterminate;
                     listServers.SetItemCheckState(0, state);
                     if (action != null)
                         action(listServers);

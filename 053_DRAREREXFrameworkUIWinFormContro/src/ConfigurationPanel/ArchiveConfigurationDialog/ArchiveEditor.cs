@@ -669,8 +669,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             _replicasToggleButton.TextAlign = ContentAlignment.MiddleLeft;
             // The toggle images are loaded here, so updateReplicasCollapsedView shows the right
             // image only once the skin has been applied.
-            _replicasToggleOff = (Image)ResourceManager.GetResource("CollapsiblePanel_ToggleOff_Big");
-            _replicasToggleOn = (Image)ResourceManager.GetResource("CollapsiblePanel_ToggleOn_Big");
+            _replicasToggleOff = ResourceManager.GetResource("CollapsiblePanel_ToggleOff_Big");
+            _replicasToggleOn = ResourceManager.GetResource("CollapsiblePanel_ToggleOn_Big");
             _replicasHeaderPanel.BackColor = WinFormControlAppearanceSetter.Style.BorderColor;
             _splitContainer.Panel1.BackColor = OemUiTuning.RootLevelColor;
             _splitContainer.Panel2.BackColor = OemUiTuning.RootLevelColor;

@@ -95,8 +95,8 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 
             DataSource.AcquireProperties();
 
-            _archiveReplicaCheckBox.Text = ((IFriendlyNamedObject) DataSource).DisplayName + " (" +
-                                           ((IFriendlyNamedObject) DataSource.Source.Node).DisplayName + ")";
+            _archiveReplicaCheckBox.Text = DataSource.DisplayName + " (" +
+                                           DataSource.Source.Node.DisplayName + ")";
             setReplicaSourceIcon();
 
             // When the property collection is not initialized the editor shows only the name and
@@ -442,7 +442,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             // creates a new one.
             _replicaSourceIcon.BackgroundImage?.Dispose();
 
-            var mask = new Bitmap((Image) ResourceManager.GetResource(ReplicaSourceColorMaskImage));
+            var mask = new Bitmap(ResourceManager.GetResource(ReplicaSourceColorMaskImage));
             // The centre pixel of the mask is taken as the key colour to swap for the archive
             // colour. When the source is not an IArchiveTypeDescriptor, Color.Empty is used
             // instead.
@@ -454,7 +454,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             // disposed but the bitmap is not.
             using (var graphics = Graphics.FromImage(mask.ReplaceColor(maskColor, replaceColor)))
             {
-                graphics.DrawImage((Image) ResourceManager.GetResource(ReplicaSourceOverlayImage), Point.Empty);
+                graphics.DrawImage(ResourceManager.GetResource(ReplicaSourceOverlayImage), Point.Empty);
                 _replicaSourceIcon.BackgroundImage = mask;
             }
         }

@@ -632,7 +632,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// </summary>
         protected virtual void SubscribeToEvents()
         {
-            ((INotifyPropertyChanged)DataSource).PropertyChanged += dataSource_PropertyChanged;
+            DataSource.PropertyChanged += dataSource_PropertyChanged;
             _removeButton.Click += removeButton_Click;
             // Handlers are attached only after the controls have been filled from DataSource, so
             // the initial population does not write the capacity back through
@@ -654,7 +654,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             // still detached in that case, and the remove button is detached as well.
             if (DataSource != null)
             {
-                ((INotifyPropertyChanged)DataSource).PropertyChanged -= dataSource_PropertyChanged;
+                DataSource.PropertyChanged -= dataSource_PropertyChanged;
             }
             _removeButton.Click -= removeButton_Click;
         }

@@ -22,7 +22,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         /// </summary>
         protected override string GetFreeSpaceLegendImage()
         {
-            return ReferenceEquals(DataSource, null) ? (string) VolumeSpaceLegendFreeUnselectedImage : (string) VolumeSpaceLegendFreeImage;
+            return ReferenceEquals(DataSource, null) ? VolumeSpaceLegendFreeUnselectedImage : VolumeSpaceLegendFreeImage;
         }
 
         protected override string GetArchiveSpaceLegendImage()

@@ -299,7 +299,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
             }
             // Pending removal or formatting replaces the state text; removal wins. The font and
             // colour of the state stay.
-            if (((IBaseObjectDescriptor)DataSource).IsRemoving)
+            if (DataSource.IsRemoving)
             {
                 _statusLabel.Text = LocalizableResources.StringResources.ArchiveVolume_Status_WillBeDeleted;
             }
@@ -373,7 +373,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
         {
             base.OnRemoveVolumeRequested();
             // The status text changes only if the request left the volume marked as removing.
-            if (((IBaseObjectDescriptor)DataSource).IsRemoving)
+            if (DataSource.IsRemoving)
             {
                 setVolumeStatusText();
             }

@@ -77,7 +77,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 			_actionButton.Text = string.Empty;
 			// ActionButtonImage must be set before Initialize runs; the button is sized to fit the
 			// loaded image.
-			_actionButton.Image = (Image) ResourceManager.GetResource( ActionButtonImage );
+			_actionButton.Image = ResourceManager.GetResource( ActionButtonImage );
 			_actionButton.Size = _actionButton.Image.Size;
 			_actionButton.TextImageRelation = TextImageRelation.Overlay;
 			_actionButton.TextAlign = ContentAlignment.MiddleCenter;

@@ -66,7 +66,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 			InitializeButtons();
 			Style = new DetectorsConfigurationDialogStyle();
 
-			var preview = ((IWinFormsControl)DevicePreview).Control;
+			var preview = DevicePreview.Control;
 			preview.Dock = DockStyle.Fill;
 			_eventsStrip.Dock = DockStyle.Bottom;
 			_previewPanel.Dock = DockStyle.Fill;

@@ -97,7 +97,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
                 // The preview control is disposed here only when it has no parent; while parented,
                 // it is disposed along with its parent's controls.
                 if (_videoPreview.Parent == null)
-                    ((IWinFormsControl)DevicePreview).Control.Dispose();
+                    DevicePreview.Control.Dispose();
             }
             base.Dispose(disposing);
         }

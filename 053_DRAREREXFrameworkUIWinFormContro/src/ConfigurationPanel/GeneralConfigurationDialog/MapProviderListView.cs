@@ -195,7 +195,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
                             // the status column.
                             previous.IfHasValue(prev =>
                             {
-                                ((ISupportEditingStatus)prev).EditingStatusChanged -= mapProvider_EditingStatusChanged;
+                                prev.EditingStatusChanged -= mapProvider_EditingStatusChanged;
                             });
                         
                             // For Update and Moved the old row at PreviousIndex is dropped and a
@@ -205,7 +205,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
                             addRow(change);
                             break;
                         case ChangeReason.Remove:
-                            ((ISupportEditingStatus)change.Current).EditingStatusChanged -= mapProvider_EditingStatusChanged;
+                            change.Current.EditingStatusChanged -= mapProvider_EditingStatusChanged;
                             _providerListDataGrid.Rows.RemoveAt(change.CurrentIndex);
                             break;
                     }
@@ -256,7 +256,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             row.Cells[_removeColumn.Name].ReadOnly = !mapProvider.CanRemove;
             row.Tag = mapProvider;
 
-            ((ISupportEditingStatus)mapProvider).EditingStatusChanged += mapProvider_EditingStatusChanged;
+            mapProvider.EditingStatusChanged += mapProvider_EditingStatusChanged;
         }
 
         private void setAddMapProviderComboBoxItems(IKeyValueCollection<IMapProviderTypeDescriptor, string> currentItems = null)
@@ -379,10 +379,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         {
             // Invalid takes precedence over Changed; any other status clears the icon. The row is
             // invalidated because its cells are custom-painted.
-            if (((ISupportEditingStatus)provider).EditingStatus == EditingStatus.Invalid)
+            if (provider.EditingStatus == EditingStatus.Invalid)
                 row.Cells[_statusColumn.Name].Value = InvalidStateImage;
 
-            else if (((ISupportEditingStatus)provider).EditingStatus == EditingStatus.Changed)
+            else if (provider.EditingStatus == EditingStatus.Changed)
                 row.Cells[_statusColumn.Name].Value = ModifiedStateImage;
 
             else
@@ -413,7 +413,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         /// </summary>
         private void removeMapProvider(IMapProviderTypeDescriptor provider)
         {
-            ((IBaseObjectDescriptor)provider).IsRemoving = true;
+            provider.IsRemoving = true;
             updateGridSize();
         }
 

@@ -28,7 +28,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
         }
 
         [System.ComponentModel.Browsable(false)]
-        [DefaultValue((string)null)]
+        [DefaultValue(null)]
         public BusinessLayer.Contracts.Security.IUser CurrentUser
         {
             get => _zoneListControl.CurrentUser;

@@ -284,7 +284,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
                 _switcherColumn.InheritedStyle.ForeColor,
                 null,
                 false);
-            _switcherColumn.Image = (Image)bitmapWrapper.Bitmap;
+            _switcherColumn.Image = bitmapWrapper.Bitmap;
             _switcherColumn.HeaderCell = new ImageHeaderCell(bitmapWrapper.Bitmap);
         }
 

@@ -74,7 +74,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
             this._btnPrevious.Text           = StringResources.SystemJournal_Button_Previous;
 
             _grpFilterParameters.HeaderTextFont =
-                new Font(((ThemeParameter<string>) ServiceLocator.GetInstance<IThemeManager>().CurrentTheme.ShortSpaceFontName).GetValue(), 8.25f,
+                new Font(ServiceLocator.GetInstance<IThemeManager>().CurrentTheme.ShortSpaceFontName.GetValue(), 8.25f,
 	                    FontStyle.Regular, GraphicsUnit.Point);
 
             this._cmbUsersBox.AutoCompleteSource = AutoCompleteSource.ListItems;

@@ -17,7 +17,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.JournalSystem
 
         public new JournalsDialogBindingSource DataSource
         {
-            get => (JournalsDialogBindingSource)base.DataSource;
+            get => base.DataSource;
             // Hides the base property so every assignment also resizes auto-sized non-fill columns; fill
             // columns are skipped because their width comes from remaining space.
             protected set

@@ -283,7 +283,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
 
             // The link goes below the test button when there is one, otherwise below the
             // properties box.
-            Control bottomControl = TestButton == null ? ((Control)PropertiesGroupBox) : TestButton;
+            Control bottomControl = TestButton == null ? PropertiesGroupBox : TestButton;
             PlaceControlOnTheMainPanel(_telemetryToCameraLink, null, bottomControl);
 
             if (_validationSummaryPanel.Visible)

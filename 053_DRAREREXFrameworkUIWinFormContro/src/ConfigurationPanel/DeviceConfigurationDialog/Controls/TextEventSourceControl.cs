@@ -60,11 +60,11 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             
             // Created after InitializeComponent, since it is hosted in the output area group box
             // built there.
-            Preview = ((IWinFormsControlsFactory)controlsFactory).CreateTextSourcePreview(frameTimer);
+            Preview = controlsFactory.CreateTextSourcePreview(frameTimer);
 
-            ((IWinFormsControl)Preview).Control.BackColor = WinFormControlAppearanceSetter.Style.GridPrimaryBackColor;
+            Preview.Control.BackColor = WinFormControlAppearanceSetter.Style.GridPrimaryBackColor;
 
-            _groupBoxAreaOutput.InnerPanel.Controls.Add(((IWinFormsControl)Preview).Control);
+            _groupBoxAreaOutput.InnerPanel.Controls.Add(Preview.Control);
 
             Preview.PreviewSizeChanged += preview_PreviewSizeChanged;
             // Preview events are forwarded through this control's own events.
@@ -204,7 +204,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             // Layout reads paddings from BaseStyle, so nothing is sized until a style is set.
             if(BaseStyle == null){ return; }
 
-            var previewControl = ((IWinFormsControl)Preview).Control;
+            var previewControl = Preview.Control;
 
             // The height limit subtracts the header because the maximum height applies to the
             // whole group box.
