@@ -299,7 +299,7 @@ namespace DRAREREX.System.Configuration.Controllers
             // Counts modified objects so the progress tracker can report progress against the
             // total, for example 3 of 12.
             var count  = 0;
-            ((IConfigurableObject)RootConfigurableObject).CountModifiedObjects(ref count);
+            RootConfigurableObject.CountModifiedObjects(ref count);
 
             await ApplyChangesForRootObject(new ApplyChangesProgressTracker(count, View)).ConfigureAwait(false);
 
@@ -308,7 +308,7 @@ namespace DRAREREX.System.Configuration.Controllers
 
         protected virtual async Task ApplyChangesForRootObject(IApplyChangesProgressTracker progressTracker)
         {
-            await ((IConfigurableObject) RootConfigurableObject).ApplyChanges(progressTracker)
+            await RootConfigurableObject.ApplyChanges(progressTracker)
                 .ConfigureAwait(false);
         }
 

@@ -94,7 +94,7 @@ namespace DRAREREX.System.Configuration.Controllers
 		{
 			// Nodes whose Tag is not an IConfigurableObject yield a null key, which the comparer
 			// receives as is.
-			return nodes.OrderBy(childNode => (IDisplayableObject)(childNode.Tag as IConfigurableObject), new DisplayableObjectComparer());
+			return nodes.OrderBy(childNode => childNode.Tag as IConfigurableObject, new DisplayableObjectComparer());
 		}
 	} // class ExtensionTreeNodes
 } // namespace DRAREREX.System.Configuration.Controllers

@@ -418,7 +418,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                 selectedBindingConfigurableObject.DefaultArchive))
             {
                 // The filter is lazy: the query runs while the loop clears the flags.
-                var defaultArchiveBindingObjectCollection = getBindingForResetDefaultArchive(selectedBindingConfigurableObject as CameraToArchiveBindingConfigurableObject);
+                var defaultArchiveBindingObjectCollection = getBindingForResetDefaultArchive(selectedBindingConfigurableObject);
                 foreach (var defaultArchiveBindingObject in defaultArchiveBindingObjectCollection)
                 {
                     defaultArchiveBindingObject.DefaultArchive = false;
@@ -429,7 +429,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                 e.PropertyName == "DefaultArchive" ||
                 e.PropertyName == "CustomFPS")
             {
-                updateBindingImages(objectLocation, selectedBindingConfigurableObject as CameraToArchiveBindingConfigurableObject);
+                updateBindingImages(objectLocation, selectedBindingConfigurableObject);
             }
         }
 

@@ -309,7 +309,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 			// archive leaves the cache untouched.
 			if (archiveDescriptor != null)
 			{
-				_archiveReplicaSources.AddOrUpdate((IReplicationSource)archiveDescriptor);
+				_archiveReplicaSources.AddOrUpdate(archiveDescriptor);
 			}
 		}
 

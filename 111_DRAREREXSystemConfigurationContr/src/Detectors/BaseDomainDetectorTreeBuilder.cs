@@ -135,7 +135,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 var detectorConfigurableObject = detectorUnit.TypeName != DetectorTypes.LostObject ||
                                                  !(detectorUnit.Parent.Value is BaseObjectDescriptor parentDescriptor && parentDescriptor.HasProperty(PropertyName.DetectUnattendedObjects))
                                                      ? new DetectorConfigurableObject(detectorUnit)
-                                                     : (DetectorConfigurableObject)new SceneDescriptionLostObjectDetectorConfigurableObject(detectorUnit);
+                                                     : new SceneDescriptionLostObjectDetectorConfigurableObject(detectorUnit);
 
                 parent.AddChild(updater, detectorConfigurableObject);
 

@@ -736,14 +736,14 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 var detectorOwner = toRemove.Parent as DetectorConfigurableObject;
                 if (null != detectorOwner)
                 {
-                    var detector = detectorOwner.BusinessObject as IDetector;
+                    var detector = detectorOwner.BusinessObject;
                     if (null != detector)
                     {
                         // A visual element is removed from the unit at once and the detector is
                         // marked modified. The node itself is only flagged Deleted below.
                         detector.Unit.VisualElements.Remove(((VisualElementConfigurableObject)toRemove).VisualElement.GetUid());
                         detectorOwner.SetChildCreationAvailability(DisplayableObjectType.Detector, detector.IsVisualElementCreationAllowed());
-                        ((DetectorConfigurableObject)detectorOwner).IsChildCollectionModified = true;
+                        detectorOwner.IsChildCollectionModified = true;
                     }
                 }
             }

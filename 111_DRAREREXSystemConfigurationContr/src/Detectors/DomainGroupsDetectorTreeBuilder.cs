@@ -36,12 +36,12 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             // Each group descriptor's Updated stream is subscribed while it is in the cache, so
             // moves between parents are tracked for the descriptor's lifetime.
             global::System.IDisposable groupDescriptorsSubscription = _groupDescriptors.Connect(null, true).SubscribeMany(subscribeGroupDescriptorUpdated).Subscribe(onGroupDescriptorsChanged);
-            global::System.IDisposable rootGroupSubscription = ((global::System.IObservable<DRAREREX.BusinessLayer.Contracts.Folder.IFolder>)Root.DomainComponentCollections.RootGroup).Subscribe(onRootGroupChanged);
+            global::System.IDisposable rootGroupSubscription = Root.DomainComponentCollections.RootGroup.Subscribe(onRootGroupChanged);
             global::System.IDisposable unitsSubscription = Root.ConfigurationService.Connect().Subscribe(processUnitsChangeSet);
             // Membership events are buffered for 500 ms and resolved in one search per batch; the
             // result is not used here, the search itself refreshes the camera adapters.
             global::System.IDisposable membershipSubscription = DRAREREX.Framework.Utility.ObservableExtensions.BufferAsync<Norvivio.Bl.Events.GroupMembershipChangedEvent, global::System.Collections.Generic.IReadOnlyCollection<DRAREREX.BusinessLayer.Contracts.LogicalObjects.ICameraAdapter>>(
-                ((DRAREREX.BusinessLayer.Contracts.IBaseRootContainer)Root).NotificationService.GroupMembershipChanged.Connect((global::System.Collections.Generic.IList<string>)null, false), delegate (global::System.Collections.Generic.IList<Norvivio.Bl.Events.GroupMembershipChangedEvent> groups, global::System.Threading.CancellationToken token)
+                Root.NotificationService.GroupMembershipChanged.Connect(null, false), delegate (global::System.Collections.Generic.IList<Norvivio.Bl.Events.GroupMembershipChangedEvent> groups, global::System.Threading.CancellationToken token)
                 {
                     return Root.DomainComponentCollections.SearchForCameraAdaptersAsync(from g in groups
                                                                                         select g.GroupId, "", true, true, token);
@@ -300,7 +300,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
             {
                 parentTreeObjects.ForEach(delegate (DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject parentTreeObject)
                 {
-                    switch (((DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IDisplayableObject)parentTreeObject).Type)
+                    switch (parentTreeObject.Type)
                     {
                         case DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DisplayableObjectType.Camera:
                             ProcessIpDeviceChildrenChanges(parentTreeObject, updates);
@@ -459,7 +459,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                 // The same camera can sit under several groups, so matching nodes are grouped by
                 // parent and removed per parent in one call.
                 global::System.Collections.Generic.IEnumerable<global::System.Linq.IGrouping<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject, DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject>> camerasByParent = from cam in _rootGroupConfigurableObject.GetAllItemCollection().OfType<DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject>()
-                                                                                                                                                                                                                                                 where removed.Contains(((DRAREREX.BusinessLayer.Contracts.Configuration.IUnitTypeDescriptor)cam.BusinessObject).Uid)
+                                                                                                                                                                                                                                                 where removed.Contains(cam.BusinessObject.Uid)
                                                                                                                                                                                                                                                  group cam by cam.Parent;
                 foreach (global::System.Linq.IGrouping<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject, DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.CameraConfigurableObject> cameraGroup in camerasByParent)
                 {
@@ -570,7 +570,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                                 // A lost-object detector gets the scene-description node type only
                                 // when its parent has the unattended-objects property; every other
                                 // detector uses the plain node.
-                                DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject detectorConfigurableObject = (((DRAREREX.Framework.Utility.DetectorTypes)detectorDescriptor.TypeName != DRAREREX.Framework.Utility.DetectorTypes.LostObject || !((DRAREREX.Framework.UI.Utility.PropertyGridCustomization.BaseObjectDescriptor)detectorDescriptor.Parent.Value).HasProperty((string)DRAREREX.Framework.UI.Utility.PropertyName.DetectUnattendedObjects)) ? new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject(detectorDescriptor) : ((DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject)new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.SceneDescriptionLostObjectDetectorConfigurableObject(detectorDescriptor)));
+                                DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject detectorConfigurableObject = (((DRAREREX.Framework.Utility.DetectorTypes)detectorDescriptor.TypeName != DRAREREX.Framework.Utility.DetectorTypes.LostObject || !((DRAREREX.Framework.UI.Utility.PropertyGridCustomization.BaseObjectDescriptor)detectorDescriptor.Parent.Value).HasProperty((string)DRAREREX.Framework.UI.Utility.PropertyName.DetectUnattendedObjects)) ? new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.DetectorConfigurableObject(detectorDescriptor) : new DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects.SceneDescriptionLostObjectDetectorConfigurableObject(detectorDescriptor));
                                 cameraObject.AddChild(childUpdater, detectorConfigurableObject);
                                 detectorConfigurableObject.ShouldLoadChildren = false;
                             }

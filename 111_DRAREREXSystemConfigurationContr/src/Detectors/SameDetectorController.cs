@@ -137,7 +137,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
                         // A nested detector can only be created where the camera already has its
                         // parent detector type; a top-level detector is allowed on any camera
                         // lacking it.
-                        if (((IUnitTypeDescriptor)detectorUnit).Parent.Value is IDetectorUnitTypeDescriptor parentDetectorUnit)
+                        if (detectorUnit.Parent.Value is IDetectorUnitTypeDescriptor parentDetectorUnit)
                         {
                             return cameraToCheck.NblDetectors.Any(d => d.Type == parentDetectorUnit.TypeName);
                         }

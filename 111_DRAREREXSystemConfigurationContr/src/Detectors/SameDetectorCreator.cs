@@ -259,7 +259,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors
 
 		private void registerVmdaSourceIfRequired(ISettings detectorSettings)
 		{
-			var camera = (ICamera) Detector.Camera;
+			var camera = Detector.Camera;
 			var vmdaArchive = camera.Host.VmdaDatabases.FirstOrDefault();
 			// Only the host's first analytics database gets the source, and only when the copied
 			// settings ask for writing.

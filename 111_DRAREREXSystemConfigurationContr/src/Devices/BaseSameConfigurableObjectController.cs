@@ -221,7 +221,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				})
 				.ToUnit()
 				.DefaultIfEmpty()
-				.TakeUntil((IObservable<Unit>)node.Updated)
+				.TakeUntil(node.Updated)
 				.Subscribe()).OnItemRemoved(delegate(IHost node)
 			{
 				Cache.Edit(delegate(ISourceUpdater<SimilarUnit, string> updater)

@@ -653,7 +653,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 			return draggingItems.Cast<IConfigurableObject>()
 				.All(item => item.Parent is CameraConfigurableObject camera
 				             && camera.BelongsToIpServer
-				             && ((IUnitTypeDescriptor)camera.BusinessObject).Domain == _root.DomainName);
+				             && camera.BusinessObject.Domain == _root.DomainName);
 		}
 
 		public bool IsDropAvailable(IEnumerable<IDisplayableObject> draggingItems, IDisplayableObject hoveringItem, DragEventArgs eventArgs)
@@ -662,7 +662,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				return false;
 
 			var hoveringCamera = hoveringItem as CameraConfigurableObject;
-			if (hoveringCamera is not { BelongsToIpServer: true } || ((IUnitTypeDescriptor)hoveringCamera.BusinessObject).Domain != _root.DomainName)
+			if (hoveringCamera is not { BelongsToIpServer: true } || hoveringCamera.BusinessObject.Domain != _root.DomainName)
 				return false;
 
 			// Each dragged item's parent must itself sit under a camera that shares the hovered

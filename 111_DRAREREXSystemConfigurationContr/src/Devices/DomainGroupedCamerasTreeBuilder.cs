@@ -874,7 +874,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                     break;
                 case IAcfaUnitTypeDescriptor _ or IAcfaDeviceUnitTypeDescriptor
                     when _rootGroupConfigurableObject.Equals(directParentGroup):
-                    var kind = ((IUnitTypeDescriptor)groupMember).Parent.Value;
+                    var kind = groupMember.Parent.Value;
                     // An ACFA item or text event source whose parent unit is a node goes straight
                     // into its root folder; otherwise it goes under its parent unit's object, or
                     // the root folder when that object is not found.
@@ -884,7 +884,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
                     mustAdd = true;
                     break;
                 case ITextEventSourceTypeDescriptor _ when _rootGroupConfigurableObject.Equals(directParentGroup):
-                    var textEventSourceKind = ((IUnitTypeDescriptor)groupMember).Parent.Value;
+                    var textEventSourceKind = groupMember.Parent.Value;
                     parent = textEventSourceKind.Type == UnitType.Node
                         ? _textEventSourceRootObject
                         : _textEventSourceRootObject.GetItemByUid(textEventSourceKind.Uid) ?? _textEventSourceRootObject;

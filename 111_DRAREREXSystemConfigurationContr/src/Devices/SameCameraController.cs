@@ -646,7 +646,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 					var settings = property.WrappedProperty as SettingsPropertyDescriptor;
 					if(settings?.ExpandableSettingsTypeDescriptor != null)
 					{
-						var anySettingsChanged = ((PropertyDescriptorCollection)settings.ExpandableSettingsTypeDescriptor.GetProperties()).Cast<PropertyDescriptorWrapper>().Any(this.isPropertyChanged);
+						var anySettingsChanged = settings.ExpandableSettingsTypeDescriptor.GetProperties().Cast<PropertyDescriptorWrapper>().Any(this.isPropertyChanged);
 						if(anySettingsChanged)
 						{
 							return true;
@@ -671,7 +671,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 					var settings = property.WrappedProperty as SettingsPropertyDescriptor;
 					if(settings != null && settings.ExpandableSettingsTypeDescriptor != null)
 					{
-						var changedProperties = ((PropertyDescriptorCollection)settings.ExpandableSettingsTypeDescriptor.GetProperties()).Cast<PropertyDescriptorWrapper>()
+						var changedProperties = settings.ExpandableSettingsTypeDescriptor.GetProperties().Cast<PropertyDescriptorWrapper>()
 							.Where(this.isPropertyChanged);
 
 						foreach(var property1 in changedProperties)

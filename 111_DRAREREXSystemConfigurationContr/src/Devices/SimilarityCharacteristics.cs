@@ -52,7 +52,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
             SimilarityCharacteristics target = obj as SimilarityCharacteristics;
             // The cast to the class type makes this use the overloaded operator, which returns
             // false for null via object.Equals.
-            if (target == (SimilarityCharacteristics)null)
+            if (target == null)
                 return false;
 
             return this.Equals(target);

@@ -497,7 +497,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
                     // settings into the new one.
                     if (selectedObject is LdapConfigurableObject ldapConfigurableObject)
                         ldapDescriptor.CopyProperties(
-                                (ILdapTypeDescriptor)(ldapConfigurableObject.Descriptor as LdapTypeDescriptor));
+                                ldapConfigurableObject.Descriptor as LdapTypeDescriptor);
 
                     _ldaps.AddOrUpdate(ldapDescriptor);
                     // The cache update above has already added the node synchronously through

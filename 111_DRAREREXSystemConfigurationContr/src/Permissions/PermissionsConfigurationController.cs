@@ -259,7 +259,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
             // New objects go to the builder of the enclosing domain. Without a domain node, the
             // main root's domain is used.
             var domain = configurableParent.Type != DisplayableObjectType.Domain ?
-                configurableParent.GetParentOfType(DisplayableObjectType.Domain) as IConfigurableObject :
+                configurableParent.GetParentOfType(DisplayableObjectType.Domain) :
                 configurableParent;
 
             var domainKey = domain?.BusinessObject as string ??

@@ -33,7 +33,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
 		public override void Update()
 		{
-			View.ShowControlsIfLdapSelected(((IDisplayableObject)SelectedObject).Descriptor as ILdapTypeDescriptor, getAvailableRoles());
+			View.ShowControlsIfLdapSelected(SelectedObject.Descriptor as ILdapTypeDescriptor, getAvailableRoles());
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 					.ObserveOnMain()
 					.Subscribe(_ =>
 					{
-						View.UpdateUserPropertiesGrid(((IDisplayableObject)SelectedObject).Descriptor);
+						View.UpdateUserPropertiesGrid(SelectedObject.Descriptor);
 					})
 				);
 			updateCommandsAvailability();
@@ -47,7 +47,7 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 
 		public override void Update()
 		{
-			View.UpdateUserPropertiesGrid(((IDisplayableObject)SelectedObject).Descriptor);
+			View.UpdateUserPropertiesGrid(SelectedObject.Descriptor);
 		}
 
 		private void updateCommandsAvailability()
@@ -66,12 +66,12 @@ namespace DRAREREX.System.Configuration.Controllers.Permissions
 			// The administrators role is the first unrestricted role under the first UserGroup
 			// collection; if none is found, adminSid stays Guid.Empty and the last-admin rule
 			// never applies.
-			var administratorsGroup = ((IConfigurableObject)RootConfigurableObject).GetItemCollectionBy(DisplayableObjectType.UserGroup).FirstOrDefault();
+			var administratorsGroup = RootConfigurableObject.GetItemCollectionBy(DisplayableObjectType.UserGroup).FirstOrDefault();
 			var adminSid = administratorsGroup?.Children.OfType<RoleConfigurableObject>().FirstOrDefault(r => r.BusinessObject.Role.IsUnrestricted)?.BusinessObject.Sid ?? Guid.Empty;
 
 			// Users marked Removed are left out, so with two users where one is pending removal,
 			// the remaining one counts as last (count 1).
-			var lastUsersCount = ((IConfigurableObject)RootConfigurableObject).GetItemCollectionBy(DisplayableObjectType.User).FirstOrDefault()?.Children.Count(ch => ch.CurrentState != ConfigurableObjectState.Removing) ?? 0;
+			var lastUsersCount = RootConfigurableObject.GetItemCollectionBy(DisplayableObjectType.User).FirstOrDefault()?.Children.Count(ch => ch.CurrentState != ConfigurableObjectState.Removing) ?? 0;
 
 			// The last-admin rule holds only if there is exactly one non-removed user, and that
 			// user is in the unrestricted role.

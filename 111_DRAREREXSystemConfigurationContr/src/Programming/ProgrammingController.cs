@@ -84,7 +84,7 @@ public class ProgrammingController : BaseConfigurationController<ProgrammingDial
 
     private string getNewScriptName(IBaseHostConfigurableObject root, string baseName)
     {
-        var names = (root as IConfigurableObject).GetAllItemCollection().ToArray();
+        var names = root.GetAllItemCollection().ToArray();
         var i = 1;
         while (true)
         {

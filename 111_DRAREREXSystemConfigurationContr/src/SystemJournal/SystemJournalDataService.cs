@@ -349,7 +349,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
 
 		private void finishCurrentPageDataUpdate()
 		{
-			if (!syncInvoke.AsyncMarshalToUIThreadIfRequired((Action)finishCurrentPageDataUpdate))
+			if (!syncInvoke.AsyncMarshalToUIThreadIfRequired(finishCurrentPageDataUpdate))
 			{
 				onCurrentPageDataUpdated(getMessagesForCurrentPage());
 			}

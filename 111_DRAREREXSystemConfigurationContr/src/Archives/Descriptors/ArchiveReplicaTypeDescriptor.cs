@@ -88,7 +88,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
                         // directly to the archive, so only other archives' bound cameras are
                         // excluded; any other storage type excludes both those and the other
                         // replicas' selections.
-                        if (((IBaseArchiveTypeDescriptor) Archive).StorageType != STORAGE_TYPE_OBJECT) usedCameraKeys.AddRange(boundCameras.Keys);
+                        if (Archive.StorageType != STORAGE_TYPE_OBJECT) usedCameraKeys.AddRange(boundCameras.Keys);
                         return new Func<IVideoSourceUnitTypeDescriptor, bool>(camera => !usedCameraKeys.Contains(camera.Uid));
                     });
                 var availableCamerasDisposable = Source.BoundCameras.Filter(allCamerasFilter).Subscribe(observer);
@@ -247,7 +247,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         {
             foreach (var replica in _archiveReplicas)
             {
-                var replicaTimeZone = await _root.DomainService.GetArchiveBindingTimeZoneAsync(replica.Camera, ((IReplicationSource) Archive).AccessPoint);
+                var replicaTimeZone = await _root.DomainService.GetArchiveBindingTimeZoneAsync(replica.Camera, Archive.AccessPoint);
                 if (!replicaTimeZone.IsNullOrEmpty()) return replicaTimeZone;
             }
 

@@ -61,16 +61,16 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       IArchiveUnitTypeDescriptor archiveUnit,
       IObservable<IChangeSet<IVideoSourceUnitTypeDescriptor, string>> cameras,
       IObservable<IChangeSet<IReplicationSource, string>> archiveReplicaSources)
-      : base(false, (IUnitTypeDescriptor) archiveUnit, archiveUnit.Parent.Value)
+      : base(false, archiveUnit, archiveUnit.Parent.Value)
     {
       this.Unit = Guard.ArgumentNotNull<IArchiveUnitTypeDescriptor>(archiveUnit, nameof (archiveUnit));
       this.FileSystemType = this.Unit.FileSystemType;
       this._cameras = cameras;
       this._archiveReplicaSources = archiveReplicaSources;
       this.IsArchiveReplicationAvailable = Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<ILicenseTypeService>().IsArchiveReplicationAvailable;
-      this._volumeUnits = new SourceCache<IArchiveVolumeUnitTypeDescriptor, string>((Func<IArchiveVolumeUnitTypeDescriptor, string>) (v => v.Uid));
-      this._archiveReplicaTypeDescriptors = new SourceCache<IArchiveReplicaTypeDescriptor, string>((Func<IArchiveReplicaTypeDescriptor, string>) (a => a.Source.Uid));
-      this._cameraBindingTypeDescriptors = new SourceCache<ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, string>) (c => c.Camera.Uid));
+      this._volumeUnits = new SourceCache<IArchiveVolumeUnitTypeDescriptor, string>(v => v.Uid);
+      this._archiveReplicaTypeDescriptors = new SourceCache<IArchiveReplicaTypeDescriptor, string>(a => a.Source.Uid);
+      this._cameraBindingTypeDescriptors = new SourceCache<ICameraToArchiveBindingTypeDescriptor, string>(c => c.Camera.Uid);
       this._timezones = this.Root.TimeZoneManager.TimeZones;
       this._populateBindingsTask = new AsyncLazy(new Func<Task>(this.populateCameraBindingsCacheAsync));
       this._populateReplicasTask = new AsyncLazy(new Func<Task>(this.populateReplicasCacheAsync));
@@ -85,15 +85,15 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         unitUpdated.Dispose();
       })));
       // The volume cache mirrors the unit's child ArchiveVolume units.
-      this.Cleanup.Add(this.Unit.WhenUnitsChanged((Func<IUnitTypeDescriptor, bool>) (u => u.Type == UnitType.ArchiveVolume)).Transform<IArchiveVolumeUnitTypeDescriptor, IUnitTypeDescriptor, string>((Func<IUnitTypeDescriptor, IArchiveVolumeUnitTypeDescriptor>) (unit => (IArchiveVolumeUnitTypeDescriptor) unit), (IObservable<Func<IUnitTypeDescriptor, bool>>) null).PopulateInto<IArchiveVolumeUnitTypeDescriptor, string>((ISourceCache<IArchiveVolumeUnitTypeDescriptor, string>) this._volumeUnits));
+      this.Cleanup.Add(this.Unit.WhenUnitsChanged(u => u.Type == UnitType.ArchiveVolume).Transform<IArchiveVolumeUnitTypeDescriptor, IUnitTypeDescriptor, string>(unit => (IArchiveVolumeUnitTypeDescriptor)unit, (IObservable<Func<IUnitTypeDescriptor, bool>>) null).PopulateInto<IArchiveVolumeUnitTypeDescriptor, string>((ISourceCache<IArchiveVolumeUnitTypeDescriptor, string>) this._volumeUnits));
       // With no volumes yet, the schema defaults to File for cloud archives and Local for all
       // others.
       if (this._volumeUnits.Items.IsNullOrEmpty<IArchiveVolumeUnitTypeDescriptor>())
         this.Schema = this.FileSystemType == EArchiveFileSystemType.Object ? ArchiveVolumeSchema.File : ArchiveVolumeSchema.Local;
       // After the first volume is added, the schema follows that first volume. The subscription
       // takes one change set, so the schema is never updated again after that.
-      this.Cleanup.Add(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true).WhereReasonsAre<IArchiveVolumeUnitTypeDescriptor, string>(ChangeReason.Add).Take<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>(1).Subscribe<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>((Action<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>) (_ => this.Schema = this._volumeUnits.Items.FirstOrDefault<IArchiveVolumeUnitTypeDescriptor>()?.Schema ?? ArchiveVolumeSchema.Undefined)));
-      IObservable<Unit> observable = Observable.Select<long, Unit>(Observable.Interval(TimeSpan.FromMilliseconds(3000.0)), (Func<long, Unit>) (_ => default (Unit)));
+      this.Cleanup.Add(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true).WhereReasonsAre<IArchiveVolumeUnitTypeDescriptor, string>(ChangeReason.Add).Take<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>(1).Subscribe<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>>(_ => this.Schema = this._volumeUnits.Items.FirstOrDefault<IArchiveVolumeUnitTypeDescriptor>()?.Schema ?? ArchiveVolumeSchema.Undefined));
+      IObservable<Unit> observable = Observable.Select<long, Unit>(Observable.Interval(TimeSpan.FromMilliseconds(3000.0)), _ => default(Unit));
       // Volume states are reloaded on every 3-second tick and on every change to the volume cache,
       // but never while SuspendVolumesUpdate is set, so a save in progress does not race with a
       // refresh. Concat runs one load at a time: a tick that arrives during a slow load waits
@@ -103,7 +103,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       this.SubscribeToEditingStatusChangedOf((ISupportEditingStatus) this.Unit);
       this.initRecordPeriodValues();
       this.initReplicationPeriodValues();
-      this.DetectorStoryboardsValues = (IList<Pair<string, bool>>) new List<Pair<string, bool>>()
+      this.DetectorStoryboardsValues = new List<Pair<string, bool>>()
       {
         new Pair<string, bool>(StringResources.LocalizableBooleanTypeConverter_False, false),
         new Pair<string, bool>(StringResources.LocalizableBooleanTypeConverter_True, true)
@@ -124,7 +124,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
     public IUnitTypeDescriptor Node => this.Unit.GetParentOfType(UnitType.Node);
 
-    public IObservable<IChangeSet<IVideoSourceUnitTypeDescriptor, string>> BoundCameras => this.CameraBindings.Connect((Func<ICameraToArchiveBindingTypeDescriptor, bool>) null, true).AutoRefresh<ICameraToArchiveBindingTypeDescriptor, string, bool>((Expression<Func<ICameraToArchiveBindingTypeDescriptor, bool>>) (b => b.IsBound), new TimeSpan?(), new TimeSpan?(), (IScheduler) null).Filter<ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, bool>) (b => b.IsBound), true).Select<IVideoSourceUnitTypeDescriptor, ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, IVideoSourceUnitTypeDescriptor>) (b => b.Camera), (IObservable<Func<ICameraToArchiveBindingTypeDescriptor, bool>>) null);
+    public IObservable<IChangeSet<IVideoSourceUnitTypeDescriptor, string>> BoundCameras => this.CameraBindings.Connect((Func<ICameraToArchiveBindingTypeDescriptor, bool>) null, true).AutoRefresh<ICameraToArchiveBindingTypeDescriptor, string, bool>((Expression<Func<ICameraToArchiveBindingTypeDescriptor, bool>>) (b => b.IsBound), new TimeSpan?(), new TimeSpan?(), null).Filter<ICameraToArchiveBindingTypeDescriptor, string>(b => b.IsBound, true).Select<IVideoSourceUnitTypeDescriptor, ICameraToArchiveBindingTypeDescriptor, string>(b => b.Camera, (IObservable<Func<ICameraToArchiveBindingTypeDescriptor, bool>>) null);
 
     public override Color ArchiveColor
     {
@@ -140,7 +140,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     /// Unit updates are handled on the main thread and reset only this descriptor's view, without
     /// calling ResetProperties on the unit.
     /// </summary>
-    private IDisposable subscribeUnitUpdated() => this.Unit.Updated.ObserveOnMain<Unit>().Subscribe<Unit>((Action<Unit>) (_ => this.resetProperties(false)));
+    private IDisposable subscribeUnitUpdated() => this.Unit.Updated.ObserveOnMain<Unit>().Subscribe<Unit>(_ => this.resetProperties(false));
 
     public IObservableCache<ICameraToArchiveBindingTypeDescriptor, string> CameraBindings
     {
@@ -222,8 +222,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         this.Unit.EraseVolumeData = value;
         // The erase choice is also passed down to child volumes already marked for removal,
         // whether they are block or object volumes.
-        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).Where<IUnitTypeDescriptor>((Func<IUnitTypeDescriptor, bool>) (u => u.IsRemoving)).OfType<IArchiveBlockVolumeUnitTypeDescriptor>().ForEach<IArchiveBlockVolumeUnitTypeDescriptor>((Action<IArchiveBlockVolumeUnitTypeDescriptor>) (u => u.RemoveVolumeFile = value));
-        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).Where<IUnitTypeDescriptor>((Func<IUnitTypeDescriptor, bool>) (u => u.IsRemoving)).OfType<IArchiveObjectVolumeUnitTypeDescriptor>().ForEach<IArchiveObjectVolumeUnitTypeDescriptor>((Action<IArchiveObjectVolumeUnitTypeDescriptor>) (u => u.EraseVolumeData = value));
+        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).Where<IUnitTypeDescriptor>(u => u.IsRemoving).OfType<IArchiveBlockVolumeUnitTypeDescriptor>().ForEach<IArchiveBlockVolumeUnitTypeDescriptor>(u => u.RemoveVolumeFile = value);
+        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).Where<IUnitTypeDescriptor>(u => u.IsRemoving).OfType<IArchiveObjectVolumeUnitTypeDescriptor>().ForEach<IArchiveObjectVolumeUnitTypeDescriptor>(u => u.EraseVolumeData = value);
       }
     }
 
@@ -233,17 +233,17 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       set
       {
         this.Unit.IsRemoving = value;
-        this._cameraBindingTypeDescriptors.Items.ForEach<ICameraToArchiveBindingTypeDescriptor>((Action<ICameraToArchiveBindingTypeDescriptor>) (item => item.IsRemoving = value));
-        this._archiveReplicaTypeDescriptors.Items.ForEach<IArchiveReplicaTypeDescriptor>((Action<IArchiveReplicaTypeDescriptor>) (item => item.IsRemoving = value));
+        this._cameraBindingTypeDescriptors.Items.ForEach<ICameraToArchiveBindingTypeDescriptor>(item => item.IsRemoving = value);
+        this._archiveReplicaTypeDescriptors.Items.ForEach<IArchiveReplicaTypeDescriptor>(item => item.IsRemoving = value);
         // Every volume follows the archive's removal flag, so clearing IsRemoving also unmarks the
         // volumes.
-        this.VolumeCollection.ForEach<IArchiveVolume>((Action<IArchiveVolume>) (volume => volume.IsRemoving = value));
+        this.VolumeCollection.ForEach<IArchiveVolume>(volume => volume.IsRemoving = value);
         // Volume files are erased only when the archive is being removed and the erase option is
         // on.
         if (!value || !this._removeVolumeFiles)
           return;
-        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).OfType<IArchiveBlockVolumeUnitTypeDescriptor>().ForEach<IArchiveBlockVolumeUnitTypeDescriptor>((Action<IArchiveBlockVolumeUnitTypeDescriptor>) (u => u.RemoveVolumeFile = true));
-        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).OfType<IArchiveObjectVolumeUnitTypeDescriptor>().ForEach<IArchiveObjectVolumeUnitTypeDescriptor>((Action<IArchiveObjectVolumeUnitTypeDescriptor>) (u => u.EraseVolumeData = true));
+        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).OfType<IArchiveBlockVolumeUnitTypeDescriptor>().ForEach<IArchiveBlockVolumeUnitTypeDescriptor>(u => u.RemoveVolumeFile = true);
+        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).OfType<IArchiveObjectVolumeUnitTypeDescriptor>().ForEach<IArchiveObjectVolumeUnitTypeDescriptor>(u => u.EraseVolumeData = true);
       }
     }
 
@@ -257,7 +257,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     /// Setting the SerialDisposable to null disposes the current polling subscription; calling this
     /// when nothing is running has no effect.
     /// </summary>
-    public void StopUpdateVolumeStates() => this._volumeStatesUpdated.Disposable = (IDisposable) null;
+    public void StopUpdateVolumeStates() => this._volumeStatesUpdated.Disposable = null;
 
     public async Task Save(CancellationToken token = default (CancellationToken))
     {
@@ -268,7 +268,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // On removal, volume units are saved one by one only when the user asked for their files to
       // be erased.
       if (this.IsRemoving && this._removeVolumeFiles)
-        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).ForEach<IUnitTypeDescriptor>((Action<IUnitTypeDescriptor>) (u => u.Save()));
+        this.Unit.GetUnitsOfType(UnitType.ArchiveVolume).ForEach<IUnitTypeDescriptor>(u => u.Save());
       this.Unit.Save();
       // This resets the erase flag after every save, which also clears EraseVolumeData on the
       // unit.
@@ -286,7 +286,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         // New volumes are created first, so the resize and format passes below work on volumes
         // that already have units. A cloud volume is created only while it is still creating and
         // not marked for removal.
-        await Task.WhenAll(this.VolumeCollection.Where<IArchiveVolume>((Func<IArchiveVolume, bool>) (v => v is IUnusedArchiveDomesticVolume || v is IArchiveCloudVolume && v.IsCreating && !v.IsRemoving)).Select<IArchiveVolume, Task>((Func<IArchiveVolume, Task>) (volume => this.AddArchiveVolumeUnitAsync(volume, this.Unit, token))));
+        await Task.WhenAll(this.VolumeCollection.Where<IArchiveVolume>(v => v is IUnusedArchiveDomesticVolume || v is IArchiveCloudVolume && v.IsCreating && !v.IsRemoving).Select<IArchiveVolume, Task>(volume => this.AddArchiveVolumeUnitAsync(volume, this.Unit, token)));
         List<IArchiveVolume> volumesToFormat = new List<IArchiveVolume>();
         List<IArchiveVolume> volumesToResize = new List<IArchiveVolume>();
         foreach (IArchiveVolume volume in this.VolumeCollection)
@@ -360,7 +360,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     /// The resizes run in parallel. WhenAll waits for every one of them and then rethrows, so one
     /// failure does not cancel the others.
     /// </summary>
-    private async Task resizeVolumesAsync(IEnumerable<IArchiveVolume> volumes, CancellationToken token) => await Task.WhenAll(volumes.Select<IArchiveVolume, Task>((Func<IArchiveVolume, Task>) (v => this.resizeObjectStorageAsync(v, token))));
+    private async Task resizeVolumesAsync(IEnumerable<IArchiveVolume> volumes, CancellationToken token) => await Task.WhenAll(volumes.Select<IArchiveVolume, Task>(v => this.resizeObjectStorageAsync(v, token)));
 
     private async Task resizeObjectStorageAsync(IArchiveVolume volume, CancellationToken token)
     {
@@ -375,7 +375,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // code not listed below gives an empty message.
       if (statusCode != ResizeResponse.Types.EStatusCode.Done)
       {
-        this.Log.Error(string.Format("Volume resize operation failed with status code {0} (volume_id: {1})", (object) statusCode, (object) volume.VolumeId));
+        this.Log.Error(string.Format("Volume resize operation failed with status code {0} (volume_id: {1})", statusCode, volume.VolumeId));
         string error;
         switch (statusCode)
         {
@@ -396,7 +396,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             break;
         }
         Optional<PropertyDescriptorWrapper> sizeProperty = volume[(string) PropertyName.VolumeSize];
-        sizeProperty.IfHasValue<PropertyDescriptorWrapper>((Action<PropertyDescriptorWrapper>) (property => property.SetError(error, property.Value)));
+        sizeProperty.IfHasValue<PropertyDescriptorWrapper>(property => property.SetError(error, property.Value));
         throw new Exception(error);
       }
       // The new capacity is copied to the volume's unit only after a successful resize, so a
@@ -416,27 +416,27 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // collected into these lists.
       using (CompositeDisposable cleanup = new CompositeDisposable())
       {
-        IEnumerable<ICameraToArchiveBindingTypeDescriptor> bindings = this.CameraBindings.Items.Where<ICameraToArchiveBindingTypeDescriptor>((Func<ICameraToArchiveBindingTypeDescriptor, bool>) (binding => binding.IsModified()));
+        IEnumerable<ICameraToArchiveBindingTypeDescriptor> bindings = this.CameraBindings.Items.Where<ICameraToArchiveBindingTypeDescriptor>(binding => binding.IsModified());
         foreach (ICameraToArchiveBindingTypeDescriptor binding in bindings)
         {
-          cleanup.Add(binding.BindCameraToArchiveRequired.Subscribe<(ConfigUnit, IVideoStreamingUnitTypeDescriptor)>((Action<(ConfigUnit, IVideoStreamingUnitTypeDescriptor)>) (tuple => units[(IUnitTypeDescriptor) tuple.Item2] = (IList<ConfigUnit>) new ConfigUnit[1]
+          cleanup.Add(binding.BindCameraToArchiveRequired.Subscribe<(ConfigUnit, IVideoStreamingUnitTypeDescriptor)>(tuple => units[tuple.Item2] = new ConfigUnit[1]
           {
             tuple.Item1
-          })));
-          cleanup.Add(binding.SetWriteArchiveAutomaticRuleRequired.Subscribe<SetWriteArchiveAutomaticRuleEventArgs>((Action<SetWriteArchiveAutomaticRuleEventArgs>) (args => writeArchiveRules.Add(args))));
+          }));
+          cleanup.Add(binding.SetWriteArchiveAutomaticRuleRequired.Subscribe<SetWriteArchiveAutomaticRuleEventArgs>(args => writeArchiveRules.Add(args)));
           // Bindings are saved one at a time, so each binding's events are collected before the
           // next binding starts.
           await binding.SaveAsync().ConfigureAwait(false);
         }
       }
       if (units.Any<KeyValuePair<IUnitTypeDescriptor, IList<ConfigUnit>>>())
-        await this.Root.ConfigurationService.AddUnitsAsync((IDictionary<IUnitTypeDescriptor, IList<ConfigUnit>>) units, token).ConfigureAwait(false);
+        await this.Root.ConfigurationService.AddUnitsAsync(units, token).ConfigureAwait(false);
       if (writeArchiveRules.Any<SetWriteArchiveAutomaticRuleEventArgs>())
       {
         // Time-zone rules collected from every binding are merged into a single call to the access
         // point.
-        IEnumerable<(IVideoSourceUnitTypeDescriptor, string)> enabled = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, (IVideoSourceUnitTypeDescriptor, string)>((Func<SetWriteArchiveAutomaticRuleEventArgs, IEnumerable<(IVideoSourceUnitTypeDescriptor, string)>>) (args => args.Selected));
-        IEnumerable<string> removed = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, string>((Func<SetWriteArchiveAutomaticRuleEventArgs, IEnumerable<string>>) (args => args.Removed));
+        IEnumerable<(IVideoSourceUnitTypeDescriptor, string)> enabled = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, (IVideoSourceUnitTypeDescriptor, string)>(args => args.Selected);
+        IEnumerable<string> removed = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, string>(args => args.Removed);
         await this.Root.DomainService.SetWriteArchiveTimeZoneAutomaticRuleAsync(enabled, removed, this.Unit.AccessPoint).ConfigureAwait(false);
       }
     }
@@ -449,11 +449,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       {
         // Reading ReplicaSources starts loading the replica cache but does not wait for it, so
         // replicas that have not loaded yet are not saved.
-        IEnumerable<IArchiveReplicaTypeDescriptor> bindings = this.ReplicaSources.Items.Where<IArchiveReplicaTypeDescriptor>((Func<IArchiveReplicaTypeDescriptor, bool>) (binding => binding.IsModified()));
+        IEnumerable<IArchiveReplicaTypeDescriptor> bindings = this.ReplicaSources.Items.Where<IArchiveReplicaTypeDescriptor>(binding => binding.IsModified());
         foreach (IArchiveReplicaTypeDescriptor binding in bindings)
         {
-          cleanup.Add(binding.BindReplicasToArchiveRequired.Subscribe<IList<ConfigUnit>>((Action<IList<ConfigUnit>>) (replicas => units.AddRange((IEnumerable<ConfigUnit>) replicas))));
-          cleanup.Add(binding.SetWriteArchiveAutomaticRuleRequired.Subscribe<SetWriteArchiveAutomaticRuleEventArgs>((Action<SetWriteArchiveAutomaticRuleEventArgs>) (args => writeArchiveRules.Add(args))));
+          cleanup.Add(binding.BindReplicasToArchiveRequired.Subscribe<IList<ConfigUnit>>(replicas => units.AddRange(replicas)));
+          cleanup.Add(binding.SetWriteArchiveAutomaticRuleRequired.Subscribe<SetWriteArchiveAutomaticRuleEventArgs>(args => writeArchiveRules.Add(args)));
           await binding.SaveAsync().ConfigureAwait(false);
         }
       }
@@ -462,8 +462,8 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         await this.Root.ConfigurationService.AddUnitsAsync((IList<ConfigUnit>) units, (IUnitTypeDescriptor) this.Unit, true, false, token).ConfigureAwait(false);
       if (!writeArchiveRules.Any<SetWriteArchiveAutomaticRuleEventArgs>())
         return;
-      IEnumerable<(IVideoSourceUnitTypeDescriptor, string)> enabled = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, (IVideoSourceUnitTypeDescriptor, string)>((Func<SetWriteArchiveAutomaticRuleEventArgs, IEnumerable<(IVideoSourceUnitTypeDescriptor, string)>>) (args => args.Selected));
-      IEnumerable<string> removed = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, string>((Func<SetWriteArchiveAutomaticRuleEventArgs, IEnumerable<string>>) (args => args.Removed));
+      IEnumerable<(IVideoSourceUnitTypeDescriptor, string)> enabled = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, (IVideoSourceUnitTypeDescriptor, string)>(args => args.Selected);
+      IEnumerable<string> removed = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, string>(args => args.Removed);
       await this.Root.DomainService.SetWriteArchiveTimeZoneAutomaticRuleAsync(enabled, removed, this.Unit.AccessPoint).ConfigureAwait(false);
     }
 
@@ -487,10 +487,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       {
         // Volumes that were only being created are dropped before the remaining volumes are reset,
         // so they do not come back after a reset.
-        this.VolumesList.RemoveMany<IArchiveVolume>((IEnumerable<IArchiveVolume>) this.VolumeCollection.Where<IArchiveVolume>((Func<IArchiveVolume, bool>) (v => v.IsCreating)));
-        this._cameraBindingTypeDescriptors.Items.ForEach<ICameraToArchiveBindingTypeDescriptor>((Action<ICameraToArchiveBindingTypeDescriptor>) (b => b.ResetProperties()));
-        this._archiveReplicaTypeDescriptors.Items.ForEach<IArchiveReplicaTypeDescriptor>((Action<IArchiveReplicaTypeDescriptor>) (b => b.ResetProperties()));
-        this.VolumeCollection.ForEach<IArchiveVolume>((Action<IArchiveVolume>) (v => v.ResetProperties()));
+        this.VolumesList.RemoveMany<IArchiveVolume>(this.VolumeCollection.Where<IArchiveVolume>(v => v.IsCreating));
+        this._cameraBindingTypeDescriptors.Items.ForEach<ICameraToArchiveBindingTypeDescriptor>(b => b.ResetProperties());
+        this._archiveReplicaTypeDescriptors.Items.ForEach<IArchiveReplicaTypeDescriptor>(b => b.ResetProperties());
+        this.VolumeCollection.ForEach<IArchiveVolume>(v => v.ResetProperties());
         if (resetUnit)
           this.Unit.ResetProperties();
         base.ResetProperties();
@@ -501,11 +501,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     {
       Pair<string, object>[] recordModes = new Pair<string, object>[2]
       {
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_No, (object) CameraRecordMode.None),
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_Permanently, (object) CameraRecordMode.Permanently)
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_No, CameraRecordMode.None),
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ContinuousRecordEnum_Permanently, CameraRecordMode.Permanently)
       };
       Pair<string, object>[] initialItems = recordModes;
-      this._recordModeValues = new ObservableValue<IList<Pair<string, object>>>((IList<Pair<string, object>>) initialItems);
+      this._recordModeValues = new ObservableValue<IList<Pair<string, object>>>(initialItems);
       // The list always starts with the fixed modes, followed by every time zone as name and id,
       // and it is rebuilt whenever the time zones change.
       this._timezones.Connect((Func<TimeZone, bool>) null, true).QueryWhenChanged<TimeZone, string, List<Pair<string, object>>>((Func<IQuery<TimeZone, string>, List<Pair<string, object>>>) (query => ((IEnumerable<Pair<string, object>>) recordModes).Concat<Pair<string, object>>(query.Items.Select<TimeZone, Pair<string, object>>((Func<TimeZone, Pair<string, object>>) (zone => new Pair<string, object>(zone.Name, (object) zone.Id)))).ToList<Pair<string, object>>())).Subscribe((IObserver<List<Pair<string, object>>>) this._recordModeValues);
@@ -515,11 +515,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     {
       Pair<string, object>[] replicationModes = new Pair<string, object>[2]
       {
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_Always, (object) ArchiveReplicationMode.Always),
-        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_OnDemand, (object) ArchiveReplicationMode.OnDemand)
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_Always, ArchiveReplicationMode.Always),
+        new Pair<string, object>(StringResources.ArchiveConfigurationDialog_ReplicationModeEnum_OnDemand, ArchiveReplicationMode.OnDemand)
       };
       Pair<string, object>[] initialItems = replicationModes;
-      this._replicationModeValues = new ObservableValue<IList<Pair<string, object>>>((IList<Pair<string, object>>) initialItems);
+      this._replicationModeValues = new ObservableValue<IList<Pair<string, object>>>(initialItems);
       this._timezones.Connect((Func<TimeZone, bool>) null, true).QueryWhenChanged<TimeZone, string, List<Pair<string, object>>>((Func<IQuery<TimeZone, string>, List<Pair<string, object>>>) (query => ((IEnumerable<Pair<string, object>>) replicationModes).Concat<Pair<string, object>>(query.Items.Select<TimeZone, Pair<string, object>>((Func<TimeZone, Pair<string, object>>) (zone => new Pair<string, object>(zone.Name, (object) zone.Id)))).ToList<Pair<string, object>>())).Subscribe((IObserver<List<Pair<string, object>>>) this._replicationModeValues);
     }
 
@@ -535,7 +535,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       return (IDisposable) new CompositeDisposable(new IDisposable[2]
       {
         propertyChanged,
-        Disposable.Create((Action) (() => this.UnsubscribeFromEditingStatusChangedOf((ISupportEditingStatus) binding)))
+        Disposable.Create(() => this.UnsubscribeFromEditingStatusChangedOf(binding))
       });
     })).DisposeMany<ICameraToArchiveBindingTypeDescriptor, string>().PopulateInto<ICameraToArchiveBindingTypeDescriptor, string>((ISourceCache<ICameraToArchiveBindingTypeDescriptor, string>) this._cameraBindingTypeDescriptors))));
 
@@ -549,7 +549,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         return (IDisposable) new CompositeDisposable(new IDisposable[2]
         {
           propertyChanged,
-          Disposable.Create((Action) (() => this.UnsubscribeFromEditingStatusChangedOf((ISupportEditingStatus) replica)))
+          Disposable.Create(() => this.UnsubscribeFromEditingStatusChangedOf(replica))
         });
       })).DisposeMany<IArchiveReplicaTypeDescriptor, string>().PopulateInto<IArchiveReplicaTypeDescriptor, string>((ISourceCache<IArchiveReplicaTypeDescriptor, string>) this._archiveReplicaTypeDescriptors)))) : Task.CompletedTask;
     }
@@ -594,7 +594,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       EditingStatus editingStatus1 = base.HasChanges();
       // For example, an archive with two volumes that are both marked for removal has no remaining
       // volume, so a change gives Invalid.
-      if (editingStatus1 == EditingStatus.Invalid || editingStatus1 == EditingStatus.Changed && !this.VolumeCollection.Any<IArchiveVolume>((Func<IArchiveVolume, bool>) (v => !v.IsRemoving)))
+      if (editingStatus1 == EditingStatus.Invalid || editingStatus1 == EditingStatus.Changed && !this.VolumeCollection.Any<IArchiveVolume>(v => !v.IsRemoving))
         return EditingStatus.Invalid;
       foreach (IArchiveReplicaTypeDescriptor replicaSource in (IEnumerable<IArchiveReplicaTypeDescriptor>) this.ReplicaSources.Items)
       {
@@ -637,14 +637,14 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       StringComparer volumeIdComparer = StringComparer.OrdinalIgnoreCase;
       // Volume ids are matched case-insensitively. ToDictionary throws if two units share a
       // VolumeId.
-      ConcurrentDictionary<string, IArchiveVolumeUnitTypeDescriptor> volumeUnits = new ConcurrentDictionary<string, IArchiveVolumeUnitTypeDescriptor>((IEnumerable<KeyValuePair<string, IArchiveVolumeUnitTypeDescriptor>>) this._volumeUnits.Items.ToDictionary<IArchiveVolumeUnitTypeDescriptor, string>((Func<IArchiveVolumeUnitTypeDescriptor, string>) (item => item.VolumeId)), (IEqualityComparer<string>) volumeIdComparer);
-      await Task.WhenAll(volumeUnits.Values.Select<IArchiveVolumeUnitTypeDescriptor, Task>((Func<IArchiveVolumeUnitTypeDescriptor, Task>) (unit => unit.AcquirePropertiesAsync())));
-      await Task.WhenAll(volumeUnits.Values.Select<IArchiveVolumeUnitTypeDescriptor, Task>((Func<IArchiveVolumeUnitTypeDescriptor, Task>) (unit => unit.UpdateVolumeFileAsync())));
+      ConcurrentDictionary<string, IArchiveVolumeUnitTypeDescriptor> volumeUnits = new ConcurrentDictionary<string, IArchiveVolumeUnitTypeDescriptor>(this._volumeUnits.Items.ToDictionary<IArchiveVolumeUnitTypeDescriptor, string>(item => item.VolumeId), volumeIdComparer);
+      await Task.WhenAll(volumeUnits.Values.Select<IArchiveVolumeUnitTypeDescriptor, Task>(unit => unit.AcquirePropertiesAsync()));
+      await Task.WhenAll(volumeUnits.Values.Select<IArchiveVolumeUnitTypeDescriptor, Task>(unit => unit.UpdateVolumeFileAsync()));
       // Volumes that are no longer backed by a unit are removed, except ones still being created.
-      IArchiveVolume[] array = this.VolumeCollection.Where<IArchiveVolume>((Func<IArchiveVolume, bool>) (volume => !volume.IsCreating && !volumeUnits.ContainsKey(volume.VolumeId))).ToArray<IArchiveVolume>();
+      IArchiveVolume[] array = this.VolumeCollection.Where<IArchiveVolume>(volume => !volume.IsCreating && !volumeUnits.ContainsKey(volume.VolumeId)).ToArray<IArchiveVolume>();
       if (array.Length != 0)
         this.VolumesList.RemoveMany<IArchiveVolume>((IEnumerable<IArchiveVolume>) array);
-      Dictionary<string, IArchiveVolume> currentUsedVolumes = this.VolumeCollection.Where<IArchiveVolume>((Func<IArchiveVolume, bool>) (volume => !volume.IsCreating)).ToDictionary<IArchiveVolume, string>((Func<IArchiveVolume, string>) (v => v.VolumeId), (IEqualityComparer<string>) volumeIdComparer);
+      Dictionary<string, IArchiveVolume> currentUsedVolumes = this.VolumeCollection.Where<IArchiveVolume>(volume => !volume.IsCreating).ToDictionary<IArchiveVolume, string>(v => v.VolumeId, volumeIdComparer);
       List<IArchiveVolume> added = new List<IArchiveVolume>();
       foreach (KeyValuePair<string, IArchiveVolumeUnitTypeDescriptor> keyValuePair in volumeUnits)
       {
@@ -663,14 +663,14 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
             // The deepest matching root folder wins, because the root paths are sorted in
             // descending order. For an SMB share with no matching root, the parent folder is
             // looked up with the file's own credentials.
-            FileInfo rootFolderInfo = this.RootFolders.OrderByDescending<FileInfo, string>((Func<FileInfo, string>) (root => root.Path)).FirstOrDefault<FileInfo>((Func<FileInfo, bool>) (root => file.Path.IsSubPathOf(root.Path)));
+            FileInfo rootFolderInfo = this.RootFolders.OrderByDescending<FileInfo, string>(root => root.Path).FirstOrDefault<FileInfo>(root => file.Path.IsSubPathOf(root.Path));
             if (rootFolderInfo == null && file.IsSmbShare && !file.ParentPath.IsNullOrEmpty())
               rootFolderInfo = await this.FileSystem.GetFileSafeAsync(file.ParentPath, file.UserName, file.Password, token);
-            added.Add((IArchiveVolume) new UsedArchiveDomesticVolumeDescriptor(this, unit, rootFolderInfo, this.Unit.IsFailoverMode, file));
+            added.Add(new UsedArchiveDomesticVolumeDescriptor(this, unit, rootFolderInfo, this.Unit.IsFailoverMode, file));
           }
         }
         else if (unit is IArchiveObjectVolumeUnitTypeDescriptor objectVolumeUnit && !currentUsedVolumes.ContainsKey(id))
-          added.Add((IArchiveVolume) new ArchiveCloudVolumeDescriptor(objectVolumeUnit.Label, this, null, objectVolumeUnit));
+          added.Add(new ArchiveCloudVolumeDescriptor(objectVolumeUnit.Label, this, null, objectVolumeUnit));
       }
       if (added.Count <= 0)
         return;
@@ -683,13 +683,13 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     {
       this.Unit.IsFailoverMode = response.IsFailoverMode;
       // In failover mode the archive counts as ready even when no volume is ready.
-      this.Unit.IsReady = this.IsFailoverMode || volumes.Any<IArchiveVolumeUnitTypeDescriptor>((Func<IArchiveVolumeUnitTypeDescriptor, bool>) (volume => volume.IsReady));
+      this.Unit.IsReady = this.IsFailoverMode || volumes.Any<IArchiveVolumeUnitTypeDescriptor>(volume => volume.IsReady);
       // Capacity and usage are sums over all volumes. For example, volumes of 100 and 250 bytes
       // give a capacity of 350. ulong addition is unchecked by default, so a very large total
       // wraps around instead of throwing.
-      this.Unit.CapacityBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (global::System.Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.CapacityBytes));
-      this.Unit.UsedBytesProtected = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (global::System.Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.UsedBytesProtected));
-      this.Unit.UsedBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (global::System.Func<ulong, IArchiveVolumeUnitTypeDescriptor, ulong>) ((s, v) => s + v.UsedBytes));
+      this.Unit.CapacityBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (s, v) => s + v.CapacityBytes);
+      this.Unit.UsedBytesProtected = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (s, v) => s + v.UsedBytesProtected);
+      this.Unit.UsedBytes = volumes.Aggregate<IArchiveVolumeUnitTypeDescriptor, ulong>(0UL, (s, v) => s + v.UsedBytes);
     }
 
     /// <summary>

@@ -104,7 +104,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 		{		
 			// When no file is set, the root folder is returned instead, so the grid still has a
 			// value to show.
-			return File == null ? _rootFolder : (object)File;
+			return File == null ? _rootFolder : File;
 		}
 
 		public override void SetValue(object component, object value)

@@ -32,8 +32,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
         FirstPolylineZone = new Polyline(),
         SecondPolylineZone = new Polyline()
       };
-      zones.FirstPolylineZone.Points.AddRange(this.TypedGraphicPrimitive.FirstZone.ToList<PointF>().Select<PointF, Point>((global::System.Func<PointF, Point>) (point => new Point(point))));
-      zones.SecondPolylineZone.Points.AddRange(this.TypedGraphicPrimitive.SecondZone.ToList<PointF>().Select<PointF, Point>((global::System.Func<PointF, Point>) (point => new Point(point))));
+      zones.FirstPolylineZone.Points.AddRange(this.TypedGraphicPrimitive.FirstZone.ToList<PointF>().Select<PointF, Point>(point => new Point(point)));
+      zones.SecondPolylineZone.Points.AddRange(this.TypedGraphicPrimitive.SecondZone.ToList<PointF>().Select<PointF, Point>(point => new Point(point)));
       // No direction means crossing either way, so both zones are bidirectional; otherwise the
       // zone the movement starts from is forward and the other reverse.
       if (!this.TypedGraphicPrimitive.IsDirectionFromFirstZone.HasValue)
@@ -56,7 +56,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
       // configuration as modified.
       if (zones.Equals(propertyValue))
         return;
-      this.TypedBusinessObject.SetPropertyValue(PropertyName.RelatedZones, (object) zones);
+      this.TypedBusinessObject.SetPropertyValue(PropertyName.RelatedZones, zones);
     }
   }
 }

@@ -127,14 +127,14 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 
         private IPrimitiveController createPolyline(IVisualElementUnitTypeDescriptor visualElementUnit, Polyline polyline)
         {
-            Color color = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
-            return new DetectorPolylinePrimitiveController(visualElementUnit, new DetectorPolylinePrimitiveBuilder(polyline, Builder.Factory, Builder.PrimitiveView.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
+            Color color = GetCustomPrimaryColor(visualElementUnit.Details);
+            return new DetectorPolylinePrimitiveController(visualElementUnit, new DetectorPolylinePrimitiveBuilder(polyline, Builder.Factory, Builder.PrimitiveView.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
         }
 
         private IPrimitiveController createLineSegment(IVisualElementUnitTypeDescriptor visualElementUnit, LineSegment lineSegment)
         {
-            Color color = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
-            return new DetectorLineSegmentPrimitiveController(visualElementUnit, new DetectorLineSegmentPrimitiveBuilder(lineSegment, Builder.Factory, Builder.PrimitiveView.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
+            Color color = GetCustomPrimaryColor(visualElementUnit.Details);
+            return new DetectorLineSegmentPrimitiveController(visualElementUnit, new DetectorLineSegmentPrimitiveBuilder(lineSegment, Builder.Factory, Builder.PrimitiveView.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
         }
 
         private IPrimitiveController createLineString(IVisualElementUnitTypeDescriptor visualElementUnit, LineString lineString)
@@ -148,15 +148,15 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                 direction = LineDirection.Vector;
             }
 
-            Color primaryColor = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
+            Color primaryColor = GetCustomPrimaryColor(visualElementUnit.Details);
 
-            return new DetectorLineStringPrimitiveController(visualElementUnit, new DetectorLineStringPrimitiveBuilder(lineString, Builder.Factory, Builder.PrimitiveView.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, direction, primaryColor), Builder.PrimitiveView);
+            return new DetectorLineStringPrimitiveController(visualElementUnit, new DetectorLineStringPrimitiveBuilder(lineString, Builder.Factory, Builder.PrimitiveView.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, direction, primaryColor), Builder.PrimitiveView);
         }
 
         private IPrimitiveController createLineStringWithNormal(IVisualElementUnitTypeDescriptor visualElementUnit, LineStringWithNormal lineStringWithNormal)
         {
-            Color color = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
-            return new DetectorLineStringWithNormalPrimitiveController(visualElementUnit, new DetectorLineStringWithNormalPrimitiveBuilder(lineStringWithNormal, Builder.Factory, Builder.PrimitiveView.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
+            Color color = GetCustomPrimaryColor(visualElementUnit.Details);
+            return new DetectorLineStringWithNormalPrimitiveController(visualElementUnit, new DetectorLineStringWithNormalPrimitiveBuilder(lineStringWithNormal, Builder.Factory, Builder.PrimitiveView.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
         }
 
         private IPrimitiveController createSimplePolygon(IVisualElementUnitTypeDescriptor visualElementUnit, SimplePolygon simplePolygon)
@@ -164,7 +164,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
             /*
              * Получаем значения задействованных переменных.
              */
-            string displayName = ((IFriendlyNamedObject)visualElementUnit).DisplayName;
+            string displayName = visualElementUnit.DisplayName;
 
             // A filled polygon keeps the export-mask colour and is shown under the ignore-area
             // name; an unfilled one is drawn with a transparent inside and keeps its own name.
@@ -228,7 +228,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
             }
 
             // Color.Empty here means no custom colour was configured.
-            Color primaryColor = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
+            Color primaryColor = GetCustomPrimaryColor(visualElementUnit.Details);
 
             /*
              * Создаем полигон.
@@ -242,16 +242,16 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 
         private IPrimitiveController createSimplePolygonWithNormal(IVisualElementUnitTypeDescriptor visualElementUnit, SimplePolygonWithNormal simplePolygonWithNormal)
         {
-            Color color = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
-            return new DetectorSimplePolygonWithNormalPrimitiveController(visualElementUnit, new DetectorSimplePolygonWithNormalPrimitiveBuilder(simplePolygonWithNormal, Builder.Factory, Builder.PrimitiveView.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
+            Color color = GetCustomPrimaryColor(visualElementUnit.Details);
+            return new DetectorSimplePolygonWithNormalPrimitiveController(visualElementUnit, new DetectorSimplePolygonWithNormalPrimitiveBuilder(simplePolygonWithNormal, Builder.Factory, Builder.PrimitiveView.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly, color), Builder.PrimitiveView);
         }
 
         private IPrimitiveController createVerticalLineSegment(IVisualElementUnitTypeDescriptor visualElementUnit, VerticalLineSegment verticalLineSegment)
         {
-            Color color = GetCustomPrimaryColor((IDictionary<string, object>)visualElementUnit.Details);
+            Color color = GetCustomPrimaryColor(visualElementUnit.Details);
             // Unlike the other shapes, vertical segments are built on the 3D view, taking its
             // drawing area and style.
-            return new DetectorVerticalLineSegmentPrimitiveController(visualElementUnit, new DetectorVerticalLineSegmentPrimitiveBuilder(verticalLineSegment, Builder.Factory, Builder.PrimitiveView3D.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView3D.Style, Builder.IsReadonly, color), Builder.PrimitiveView3D);
+            return new DetectorVerticalLineSegmentPrimitiveController(visualElementUnit, new DetectorVerticalLineSegmentPrimitiveBuilder(verticalLineSegment, Builder.Factory, Builder.PrimitiveView3D.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView3D.Style, Builder.IsReadonly, color), Builder.PrimitiveView3D);
         }
     }
 }

@@ -20,13 +20,13 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
 
         protected override void Create(IVisualElementUnitTypeDescriptor visualElementUnit, List<IPrimitiveController> primitives)
         {
-            Mask maskValue = ((IBaseObjectDescriptor)visualElementUnit).GetPropertyValue<Mask>((string)PropertyName.Mask);
+            Mask maskValue = visualElementUnit.GetPropertyValue<Mask>((string)PropertyName.Mask);
             // Elements without a mask get no editor; this is not an error.
             if (maskValue == null)
             {
                 return;
             }
-            primitives.Add(new DetectorMaskPrimitiveController(visualElementUnit, new DetectorMaskPrimitiveBuilder(maskValue, Builder.Factory, Builder.PrimitiveView.DrawingArea, ((IFriendlyNamedObject)visualElementUnit).DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly), Builder.PrimitiveView));
+            primitives.Add(new DetectorMaskPrimitiveController(visualElementUnit, new DetectorMaskPrimitiveBuilder(maskValue, Builder.Factory, Builder.PrimitiveView.DrawingArea, visualElementUnit.DisplayName, Builder.PrimitiveView.Style, Builder.IsReadonly), Builder.PrimitiveView));
         }
     }
 }

@@ -29,7 +29,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
             // Units marked for removal are skipped, so they get no editor while a deletion is
             // pending.
             foreach (IVisualElementUnitTypeDescriptor item in Builder.Detector.GetUnitsOfType(UnitType.VisualElement)
-                                                              .Where(unit => !((IBaseObjectDescriptor)unit).IsRemoving)
+                                                              .Where(unit => !unit.IsRemoving)
                                                               .Cast<IVisualElementUnitTypeDescriptor>())
             {
                 Create(item, primitives);

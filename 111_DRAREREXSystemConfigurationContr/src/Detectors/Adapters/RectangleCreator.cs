@@ -74,7 +74,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                 try
                 {
                     IBusinessLayerProvider businessLayerProvider = DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>();
-                    ICameraTypeDescriptor cameraTypeDescriptor = (Builder.ConfigurableObject.GetParentOfType(DisplayableObjectType.Camera, false) as DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurableObject)?.BusinessObject as ICameraTypeDescriptor;
+                    ICameraTypeDescriptor cameraTypeDescriptor = Builder.ConfigurableObject.GetParentOfType(DisplayableObjectType.Camera, false)?.BusinessObject as ICameraTypeDescriptor;
                     ICameraAdapter cameraAdapter = businessLayerProvider.GetCameraAdapter(cameraTypeDescriptor?.AccessPoint);
                     if (cameraAdapter != null)
                     {

@@ -223,12 +223,12 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules
 
             var speakersOfHosts = from host in _businessLayerProvider.Domain.Hosts
                                   from speaker in host.AudioNotifiers
-                                  where speaker.IsActivated && !usedNotifiers.Contains((INotifier)speaker)
+                                  where speaker.IsActivated && !usedNotifiers.Contains(speaker)
                                   select new { host, speaker };
 
             // Union drops pairs that compare equal, so a speaker reached both through a host and
             // through one of its cameras is listed once. Host speakers come first in the result.
-            result = speakersOfHosts.Select(c => new KeyValuePair<IHost, INotifier>(c.host, (INotifier)c.speaker)).Union(result);
+            result = speakersOfHosts.Select(c => new KeyValuePair<IHost, INotifier>(c.host, c.speaker)).Union(result);
 
            return result;
         }

@@ -32,12 +32,12 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
     public ILinePrimitive Build()
     {
       // Null points become an empty list so the factory always receives a list.
-      IList<PointF> points = this.BusinessObject.Points ?? (IList<PointF>) new List<PointF>();
+      IList<PointF> points = this.BusinessObject.Points ?? new List<PointF>();
       LineDirection lineDirectionBy = DetectorLinePrimitiveBuilder.getLineDirectionBy(this.BusinessObject.NormalDirection, this.BusinessObject.IsVertical, this.BusinessObject.IsSegment);
-      return this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, this.DisplayName, points, lineDirectionBy, this.Style, this.PrimaryColor) as ILinePrimitive;
+      return this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, this.DisplayName, points, lineDirectionBy, this.Style, this.PrimaryColor);
     }
 
-    public ILinePrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, this.DisplayName, (IList<PointF>) new List<PointF>(), LineDirection.None, this.Style, this.PrimaryColor) as ILinePrimitive;
+    public ILinePrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreateLinePrimitive(this.DrawingArea, this.DisplayName, new List<PointF>(), LineDirection.None, this.Style, this.PrimaryColor);
 
     /// <summary>
     /// Vertical wins over segment, and both win over the normal direction; e.g. a vertical forward

@@ -65,6 +65,6 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
     /// <summary>
     /// An empty closed polygon, used as the starting shape when the user begins drawing a new zone.
     /// </summary>
-    public IPolygonPrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreatePolygonPrimitive(this.DrawingArea, this.DisplayName, this.Style, (IEnumerable<PointF>) new List<PointF>(), true, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
+    public IPolygonPrimitive BuildEmpty() => this.Factory.PrimitiveFactory.CreatePolygonPrimitive(this.DrawingArea, this.DisplayName, this.Style, new List<PointF>(), true, this._minVertexCount, this._maxVertexCount, this._detectorTypeName);
   }
 }

@@ -37,7 +37,7 @@ public abstract class BaseConfigurableObjectWithAutomaticRule<T> : BaseUnitConfi
     protected BaseConfigurableObjectWithAutomaticRule(T unit, DisplayableObjectType displayableObjectType) : base(unit, displayableObjectType)
 	{
 		// The descriptor is created lazily on the first edit of the unit, only if none exists yet.
-		Cleanup.Add(global::System.Reactive.Linq.Observable.Where(unit.WhenPropertyChanged((T d) => ((ISupportEditingStatus)d).EditingStatus), (PropertyValue<T, EditingStatus> p) => p.Value != EditingStatus.Unchanged && !HasDescriptor).Subscribe(delegate
+		Cleanup.Add(global::System.Reactive.Linq.Observable.Where(unit.WhenPropertyChanged((T d) => d.EditingStatus), (PropertyValue<T, EditingStatus> p) => p.Value != EditingStatus.Unchanged && !HasDescriptor).Subscribe(delegate
 		{
 			CreateAndSetDescriptor();
 			UpdateEditingStatus();

@@ -94,7 +94,7 @@ public class DetectorBuilder : IDisposable
         CompositeDisposable compositeDisposable = new CompositeDisposable();
         compositeDisposable.Add(_cancellation);
         // Any change to the parent unit discards the cache and schedules a reload.
-        compositeDisposable.Add(((global::DRAREREX.Framework.UI.Utility.PropertyGridCustomization.IBaseObjectDescriptor)_parentUnit).Updated.Subscribe(delegate
+        compositeDisposable.Add(_parentUnit.Updated.Subscribe(delegate
         {
             Update();
         }));
@@ -146,7 +146,7 @@ public class DetectorBuilder : IDisposable
                                                               Tag = factory
                                                           }).Select(delegate (ToolStripMenuItemCustomized item)
                                                           {
-                                                              ((ToolStripItem)item).Click += new EventHandler(item_ClickAsync);
+                                                              item.Click += new EventHandler(item_ClickAsync);
                                                               return item;
                                                           })
                                          select (ToolStripItem)factory).ToArray();
@@ -250,7 +250,7 @@ public class DetectorBuilder : IDisposable
                 IConfigurableObject itemByUid = _parent.GetItemByUid(unitTypeDescriptor.Uid);
                 if (itemByUid != null)
                 {
-                    ((IDisplayableObject)itemByUid).IsSelected = true;
+                    itemByUid.IsSelected = true;
                 }
             }
         }
@@ -341,9 +341,9 @@ public class DetectorBuilder : IDisposable
     private async Task<bool> editAllowed(IRootContainer root)
     {
         ECameraAccess access = DefaultCameraAccess;
-        if (_parent.GetItemOrParentOfType(((IDisplayableObject)_parent).Guid, DisplayableObjectType.Camera) is CameraConfigurableObject camera)
+        if (_parent.GetItemOrParentOfType(_parent.Guid, DisplayableObjectType.Camera) is CameraConfigurableObject camera)
         {
-            string accessPoint = ((IUnitTypeDescriptor)camera.BusinessObject).AccessPoint;
+            string accessPoint = camera.BusinessObject.AccessPoint;
             access = (await root.DomainComponentCollections.GetCameraAdapterAsync(accessPoint, _cancellation.Token))?.Camera.Access ?? DefaultCameraAccess;
         }
         if (access == EditCameraAccess)

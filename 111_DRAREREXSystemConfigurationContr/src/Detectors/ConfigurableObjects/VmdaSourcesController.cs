@@ -32,7 +32,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
 		public VmdaSourcesController(IDetector2 detector)
 		{
 			_detector = detector;
-			_camera = (ICamera) detector.Camera;
+			_camera = detector.Camera;
 			// Takes the first database on the host; when the host has none this is null and every
 			// save call on it fails.
 			_vmdaDatabase = _camera.Host.VmdaDatabases.FirstOrDefault();

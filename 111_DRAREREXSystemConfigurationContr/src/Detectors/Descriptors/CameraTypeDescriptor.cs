@@ -130,7 +130,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
             VideoSourceUnit = videoSourceUnit.ArgumentNotNull(nameof(videoSourceUnit));
             // For an IP server the device is shared, so this node stands for its video channel.
             // Otherwise the device itself is the node.
-            _unit = IpDeviceUnit.IsIpServer ? VideoSourceUnit : (IUnitTypeDescriptor) IpDeviceUnit;
+            _unit = IpDeviceUnit.IsIpServer ? VideoSourceUnit : IpDeviceUnit;
             _root = ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
 
             // Pending stays true while the video channel still holds stripped detector children
@@ -141,7 +141,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
                     ChildrenLoadPending = VideoSourceUnit.HasUnits(unit => unit.Stripped && !unit.NotFound && ((UnitType)unit.Type).In(UnitType.Detectors));
                 }));
 
-            ((INotifyPropertyChanged)_unit).PropertyChanged += (s, e) => OnPropertyChanged(e.PropertyName);
+            _unit.PropertyChanged += (s, e) => OnPropertyChanged(e.PropertyName);
         }
 
         public IObservable<LoadStrippedUnitsTask> LoadUnitsRequested { get; }
@@ -228,8 +228,8 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Descriptors
         /// </summary>
         public override bool IsRemoving
         {
-            get => ((IBaseObjectDescriptor)_unit).IsRemoving;
-            set => (((IBaseObjectDescriptor)_unit)).IsRemoving = value;
+            get => _unit.IsRemoving;
+            set => _unit.IsRemoving = value;
         }
 
         IEnumerable<ITraversable> ITraversable.GetChildren() =>  Units;

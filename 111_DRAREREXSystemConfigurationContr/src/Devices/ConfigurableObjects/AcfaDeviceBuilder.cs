@@ -74,7 +74,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 
             var cleanup = new CompositeDisposable();
             cleanup.Add(_cancellation);
-            cleanup.Add(((IBaseObjectDescriptor)_parentUnit).Updated.Subscribe(_ =>
+            cleanup.Add(_parentUnit.Updated.Subscribe(_ =>
             {
                 Update();
             }));

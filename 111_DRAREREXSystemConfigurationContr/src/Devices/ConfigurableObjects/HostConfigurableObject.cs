@@ -212,14 +212,14 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 								if (string.IsNullOrEmpty(id))
 								{
 									// local new
-									BusinessObject.FaceSearcher.SetOnlineMinimalScore(BusinessObject.FaceSearcher.CreateFaceList(name), (float)score / 100.0f);
+									BusinessObject.FaceSearcher.SetOnlineMinimalScore(BusinessObject.FaceSearcher.CreateFaceList(name), score / 100.0f);
 								}
 								else
 								{
 									// local update
 									var faceListId = new Guid(id);
 									BusinessObject.FaceSearcher.RenameFaceList(faceListId, name);
-									BusinessObject.FaceSearcher.SetOnlineMinimalScore(faceListId, (float)score / 100.0f);
+									BusinessObject.FaceSearcher.SetOnlineMinimalScore(faceListId, score / 100.0f);
 									existingFaceListIds.Remove(faceListId);
 
 								}
@@ -297,7 +297,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
 			parameters.PropertiesValue[parameters.GetPropertyByName("Address")].Value = url.Host;
 			parameters.PropertiesValue[parameters.GetPropertyByName("Port")].Value = url.Port.ToString();
 			// The percent score goes in as a float fraction, e.g. 75 becomes 0.75.
-			parameters.PropertiesValue[parameters.GetPropertyByName("ListMinimalScore")].Value = (float)score / 100.0f;
+			parameters.PropertiesValue[parameters.GetPropertyByName("ListMinimalScore")].Value = score / 100.0f;
 			
 			NGPConfiguration.RecognizerExternalType recognizerType;
 			// The recognizer type comes from the URI path with all slashes removed, so "/Name/"

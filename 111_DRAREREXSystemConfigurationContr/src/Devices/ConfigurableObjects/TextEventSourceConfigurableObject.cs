@@ -37,7 +37,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ConfigurableObjects
         /// </summary>
         public override void Update(ITextEventSourceTypeDescriptor businessObject)
         {
-            if (_ownsBusinessObject && (object)BusinessObject != (object)businessObject)
+            if (_ownsBusinessObject && BusinessObject != businessObject)
             {
                 BusinessObject?.Dispose();
             }

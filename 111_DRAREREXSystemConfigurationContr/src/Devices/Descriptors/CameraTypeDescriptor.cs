@@ -47,7 +47,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         {
             IpDeviceUnit = ipDeviceUnit.ArgumentNotNull(nameof(ipDeviceUnit));
             VideoSourceUnit = videoSourceUnit.ArgumentNotNull(nameof(videoSourceUnit));
-            Unit = IpDeviceUnit.IsIpServer ? VideoSourceUnit : (IUnitTypeDescriptor)IpDeviceUnit;
+            Unit = IpDeviceUnit.IsIpServer ? VideoSourceUnit : IpDeviceUnit;
             _root = DRAREREX.Framework.Utility.DependencyInjector.ServiceLocator.GetInstance<IBusinessLayerProvider>().RootCollection.GetRoot(IpDeviceUnit.Domain);
             _membershipManager = new MembershipManager(AccessPoint,
                 global::System.Reactive.Linq.Observable.Select(_root.DomainComponentCollections.WatchCameraGroups(AccessPoint), c => c.GroupIds));

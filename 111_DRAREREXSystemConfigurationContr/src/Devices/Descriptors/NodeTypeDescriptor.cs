@@ -381,7 +381,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
         /// <summary>
         /// Compares the wrapped unit with the other descriptor, not this wrapper.
         /// </summary>
-        public bool Equals(IUnitTypeDescriptor other) => Unit.Equals((object)other);
+        public bool Equals(IUnitTypeDescriptor other) => Unit.Equals(other);
 
         private void unit_AcquiringDynamicPropertiesStarted(object sender, EventArgs e)
         {

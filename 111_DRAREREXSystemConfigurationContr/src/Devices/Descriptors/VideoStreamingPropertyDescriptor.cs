@@ -57,7 +57,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
                 object oldValue = Value;
                 // Must be looked up before setValue, while the other slot still holds the
                 // requested id. SingleOrDefault throws if two slots already share that id.
-                global::System.ComponentModel.PropertyDescriptor oldPropertyDescriptor = (global::System.ComponentModel.PropertyDescriptor)_owner.Properties.SingleOrDefault(p =>
+                global::System.ComponentModel.PropertyDescriptor oldPropertyDescriptor = _owner.Properties.SingleOrDefault(p =>
                     p.WrappedProperty is VideoStreamingPropertyDescriptor a && a.Value != null && a.Value.Equals(value));
 
                 setValue(value);

@@ -94,7 +94,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             PreviewController.SourceCameraSet += PreviewController_SourceCameraSet;
             PreviewController.SourceCameraRemoving += PreviewController_SourceCameraRemoving;
 
-            _primitiveView = (IPrimitiveView)_primitiveFactory.CreatePrimitiveView(PRIMITIVE_VIEW_SKIN_ID);
+            _primitiveView = _primitiveFactory.CreatePrimitiveView(PRIMITIVE_VIEW_SKIN_ID);
 
             IVideoSourceUnitTypeDescriptor videoSourceUnit = _cameraConfigurableObject.VideoSourceUnit;
             _privacyMaskController = new PrivacyMaskController(_primitiveView, factory, videoSourceUnit);
@@ -113,7 +113,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
             // The stream settings check box is shown only for business objects that implement
             // IBlockingConfiguration and report it as supported.
-            IBlockingConfiguration? blockingConfiguration = ((IConfigurableObject)_cameraConfigurableObject).BusinessObject as IBlockingConfiguration;
+            IBlockingConfiguration? blockingConfiguration = _cameraConfigurableObject.BusinessObject as IBlockingConfiguration;
             SetStreamSettingsCheckBoxVisible(blockingConfiguration != null && blockingConfiguration.BlockingConfigurationSupported);
 
             setDeviceConfigurationStatusAndStreamSettingsCheckBox();
@@ -422,7 +422,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                             removeFisheyeCalibrationView();
                         }
 
-                        _fisheyeCalibrationView = (IPrimitiveView)_primitiveFactory.CreatePrimitiveView("75C1B0F3-E2E3-43c4-BB38-230179DC8975");
+                        _fisheyeCalibrationView = _primitiveFactory.CreatePrimitiveView("75C1B0F3-E2E3-43c4-BB38-230179DC8975");
 
                         // Drawing is not restricted to the area bounds, so calibration circles may
                         // extend past the frame edges.

@@ -163,7 +163,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
         protected override void ProcessDeviceSelection() {
             base.ProcessDeviceSelection();
-            ((IConfigurationDialogWithDisplayableObjects)View).SetObjectRemoveEnabled(true);
+            View.SetObjectRemoveEnabled(true);
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _cleanup.Add(this._tableBuilder);
             // A service main root serves every node; otherwise the root for the node's domain is
             // used. A null root disables the log controls.
-            _root = ((DRAREREX.BusinessLayer.Contracts.IBaseRootContainer)(businessLayerProvider.RootCollection).MainRoot).IsService ? (businessLayerProvider.RootCollection).MainRoot : businessLayerProvider.RootCollection.GetRoot(_hostConfigurableObject.Domain);
+            _root = (businessLayerProvider.RootCollection).MainRoot.IsService ? (businessLayerProvider.RootCollection).MainRoot : businessLayerProvider.RootCollection.GetRoot(_hostConfigurableObject.Domain);
         }
 
         public override void Update() {
@@ -80,7 +80,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
         protected override void ProcessDeviceSelection()
         {
             bool hasPermissionToDeleteServer = SecurityPermissionChecker.CheckFeatureAccess(Norvivio.Bl.Security.EFeatureAccess.remove_server, _hostConfigurableObject.Domain);
-            ((DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurationDialogWithDisplayableObjects)View).SetObjectRemoveEnabled(hasPermissionToDeleteServer);
+            View.SetObjectRemoveEnabled(hasPermissionToDeleteServer);
             // The returned task is not awaited; selection carries on while the level is fetched.
             setServerLogLevelAsync();
         }

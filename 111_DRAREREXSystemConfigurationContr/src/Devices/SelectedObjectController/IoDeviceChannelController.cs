@@ -23,7 +23,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // this channel belongs to an IP server; otherwise it stays as the view left it.
             if (ConfigurationStorage.AllowIpServerChannelRemove && CheckBelongsToIpServer())
             {
-                ((DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurationDialogWithDisplayableObjects)View).SetObjectRemoveEnabled(true);
+                View.SetObjectRemoveEnabled(true);
             }
         }
     }

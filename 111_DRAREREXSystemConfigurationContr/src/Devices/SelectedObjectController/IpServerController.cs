@@ -38,8 +38,8 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
 
         protected override void ProcessDeviceSelection()
         {
-            ((DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurationDialogWithDisplayableObjects)View).SetObjectRemoveEnabled(this._configurableObject.IsEditAllowed);
-            ((DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IConfigurationDialogWithDisplayableObjects)View).SetObjectResetEnabled(this._configurableObject.IsEditAllowed);
+            View.SetObjectRemoveEnabled(this._configurableObject.IsEditAllowed);
+            View.SetObjectResetEnabled(this._configurableObject.IsEditAllowed);
         }
 
         private void cameraConfigurableObject_SettingsUpdated(object sender, EventArgs e)

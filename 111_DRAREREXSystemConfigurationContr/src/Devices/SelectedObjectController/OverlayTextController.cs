@@ -111,7 +111,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             foreach (var text in CurrentElementCollection.Values.OfType<OverlayText>())
             {
                 var builder = new DetectorRectanglePrimitiveBuilder(text, _controlsFactory,
-                    ((ITopControlForDevicePreview)_view).DrawingArea, _view.Style, false);
+                    _view.DrawingArea, _view.Style, false);
                 var controller = new OverlayTextPolygonPrimitiveController(text, builder, _view);
                 controller.PrimitiveChanged += primitiveController_PrimitiveChanged;
                 controller.PrimitiveRemoved += primitiveController_PrimitiveRemoved;

@@ -168,7 +168,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                     // units, so a reload will not bring a removed mask back.
                     if (privacyMaskUnit != null)
                     {
-                        ((IBaseObjectDescriptor)privacyMaskUnit).IsRemoving = true;
+                        privacyMaskUnit.IsRemoving = true;
                     }
                 }
 
@@ -335,7 +335,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // that LoadPrivacyMasks accepts.
             var builder = new DetectorPolygonPrimitiveBuilder(businessObject,
                 _controlsFactory,
-                ((ITopControlForDevicePreview)_view).DrawingArea,
+                _view.DrawingArea,
                 _view.Style,
                 isReadOnly,
                 3,
@@ -476,7 +476,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             try
             {
                 var units = _videoSourceUnit.GetUnitsOfType(UnitType.PrivacyMask)
-                    .Where(u => !((IBaseObjectDescriptor)u).IsRemoving)
+                    .Where(u => !u.IsRemoving)
                     .OfType<IPrivacyMaskUnitTypeDescriptor>();
 
                 var visualElements = new List<IVisualElement>();

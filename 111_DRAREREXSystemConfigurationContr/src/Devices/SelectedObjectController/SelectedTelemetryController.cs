@@ -115,7 +115,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             // The overview preview is created once per start and its control is disposed only in
             // Dispose, not in Stop.
             _overviewCameraPreview =
-                ((IWinFormsControlsFactory) _videoControlsFactory.ControlsFactory).CreateDevicePreview(
+                _videoControlsFactory.ControlsFactory.CreateDevicePreview(
                     VideoMonitorModel.FrameTimer, true);
             _overviewCameraPreview.ShowTrackingParams = true;
             _overviewCameraController = new PreviewController(VideoMonitorModel, _overviewCameraPreview, _videoControlsFactory, false);
@@ -140,7 +140,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
             _cameraLinkView.LinkedCameraAdded += cameraLinkView_LinkedCameraAdded;
             _cameraLinkView.LinkedCameraRemoved += cameraLinkView_LinkedCameraRemoved;
 
-            _calibrationView = ((IGraphicControlsFactory)_videoControlsFactory.ControlsFactory).CreateTagNTrackCalibrationView();
+            _calibrationView = _videoControlsFactory.ControlsFactory.CreateTagNTrackCalibrationView();
             _calibrationView.CalibrationEditing = _telemetryControl.CalibrationEditing;
             _calibrationView.PointCreated += calibrationView_PointCreated;
             _calibrationView.PointSelected += calibrationView_PointSelected;

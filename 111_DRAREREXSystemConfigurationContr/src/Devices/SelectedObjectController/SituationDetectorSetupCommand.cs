@@ -45,7 +45,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.SelectedObjectContro
                 return; 
             }
 
-            var camera = (ICamera)_detector.Camera;
+            var camera = _detector.Camera;
             // Only the first VMDA database of the host is used; when there is none, the flag is
             // still set.
             var vmdaDatabase = camera.Host.VmdaDatabases.FirstOrDefault();

@@ -26,7 +26,7 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.ViewTuner
         /// </summary>
         public override void ProcessDeviceSelection()
         {
-            var selectedObject = GetSelectedObject(SelectedDisplayableObject) as IConfigurableObject;
+            var selectedObject = GetSelectedObject(SelectedDisplayableObject);
             if (selectedObject == null)
             {
                 // Without a selected configurable object the view is left as it was.
