@@ -394,8 +394,7 @@ namespace DRAREREX.System.Configuration.Controllers.SystemJournal
             var alertState = systemMessage.EventParameters.Where(param => param.Key == SystemEventParameterType.AlertState).FirstOrDefault().Value;
             // Registered-alert messages must carry an AlertState parameter naming an AlertState
             // member. Enum.Parse throws otherwise, and this method does not catch it.
-            var state = (AlertState)Enum.Parse(typeof(AlertState), alertState);
-            return state;
+            return (AlertState)Enum.Parse(typeof(AlertState), alertState);
         }
 
         private static string getLocalizedResolution(string alertResolution)
