@@ -77,7 +77,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       Optional<IHost> node = this.Root.DomainComponentCollections.Nodes.Lookup((string) this.NodeUnit.DisplayId);
       this.FileSystem = node.ValueOrDefault()?.RemoteFileSystem;
       this._unitUpdated = this.subscribeUnitUpdated();
-      this.Cleanup.Add((IDisposable) Disposable.Create((Action) (() =>
+      this.Cleanup.Add(Disposable.Create((Action) (() =>
       {
         IDisposable unitUpdated = this._unitUpdated;
         if (unitUpdated == null)
@@ -98,9 +98,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       // but never while SuspendVolumesUpdate is set, so a save in progress does not race with a
       // refresh. Concat runs one load at a time: a tick that arrives during a slow load waits
       // rather than starting a second, overlapping request.
-      this._volumeStatesUpdater = Observable.Concat<Unit>(Observable.Select<Unit, IObservable<Unit>>((IObservable<Unit>) Observable.Where<Unit>(Observable.Merge<Unit>((IObservable<Unit>) observable, Observable.Select<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true), (Func<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>) (_ => default (Unit)))), (Func<Unit, bool>) (_ => !this.SuspendVolumesUpdate)), (Func<Unit, IObservable<Unit>>) (_ => Observable.FromAsync((Func<CancellationToken, Task>) (token => this.LoadVolumeStatesAsync(this.AccessPoint, ((IEnumerable<IArchiveVolumeUnitTypeDescriptor>) this._volumeUnits.Items).AsArray<IArchiveVolumeUnitTypeDescriptor>(), token))))));
-      this.Cleanup.Add((IDisposable) this._volumeStatesUpdated);
-      this.SubscribeToEditingStatusChangedOf((ISupportEditingStatus) this.Unit);
+      this._volumeStatesUpdater = Observable.Concat<Unit>(Observable.Select<Unit, IObservable<Unit>>(Observable.Where<Unit>(Observable.Merge<Unit>(observable, Observable.Select<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true), (Func<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>) (_ => default (Unit)))), (Func<Unit, bool>) (_ => !this.SuspendVolumesUpdate)), (Func<Unit, IObservable<Unit>>) (_ => Observable.FromAsync((Func<CancellationToken, Task>) (token => this.LoadVolumeStatesAsync(this.AccessPoint, ((IEnumerable<IArchiveVolumeUnitTypeDescriptor>) this._volumeUnits.Items).AsArray<IArchiveVolumeUnitTypeDescriptor>(), token))))));
+      this.Cleanup.Add(this._volumeStatesUpdated);
+      this.SubscribeToEditingStatusChangedOf(this.Unit);
       this.initRecordPeriodValues();
       this.initReplicationPeriodValues();
       this.DetectorStoryboardsValues = new List<Pair<string, bool>>()
@@ -149,7 +149,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         // Loading starts lazily the first time the property is read, and the cache is returned at
         // once; callers may see it empty until loading fills it.
         this.ensureBindingsLoaded();
-        return (IObservableCache<ICameraToArchiveBindingTypeDescriptor, string>) this._cameraBindingTypeDescriptors;
+        return this._cameraBindingTypeDescriptors;
       }
     }
 
@@ -158,7 +158,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       get
       {
         this.ensureReplicasLoaded();
-        return (IObservableCache<IArchiveReplicaTypeDescriptor, string>) this._archiveReplicaTypeDescriptors;
+        return this._archiveReplicaTypeDescriptors;
       }
     }
 
@@ -170,9 +170,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
 
     private async Task ensureReplicasLoaded() => await this._populateReplicasTask;
 
-    public IObservableValue<IList<Pair<string, object>>> RecordModeValues => (IObservableValue<IList<Pair<string, object>>>) this._recordModeValues;
+    public IObservableValue<IList<Pair<string, object>>> RecordModeValues => this._recordModeValues;
 
-    public IObservableValue<IList<Pair<string, object>>> ReplicationModeValues => (IObservableValue<IList<Pair<string, object>>>) this._replicationModeValues;
+    public IObservableValue<IList<Pair<string, object>>> ReplicationModeValues => this._replicationModeValues;
 
     public IList<Pair<string, double>> FpsValues
     {
@@ -181,7 +181,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         EnumerationConstraints constraints;
         // When the service defines no SpecificFps list, a single "off" entry with value 0 is used.
         // The values are rounded to 6 decimal places, so 24.9999999 becomes 25.
-        return !this.Root.ConfigurationService.TryGetExternEnumerations(UnitType.ArchiveContext, PropertyName.SpecificFps, out constraints) ? (IList<Pair<string, double>>) new Pair<string, double>[1]{ new Pair<string, double>(StringResources.LocalizableBooleanTypeConverter_False, 0.0) } : (IList<Pair<string, double>>) ((IEnumerable<EnumerationConstraintsItem>) constraints.Items).Select<EnumerationConstraintsItem, Pair<string, double>>((Func<EnumerationConstraintsItem, Pair<string, double>>) (item => new Pair<string, double>(item.Name, Math.Round(item.ValueDouble, 6)))).ToArray<Pair<string, double>>();
+        return !this.Root.ConfigurationService.TryGetExternEnumerations(UnitType.ArchiveContext, PropertyName.SpecificFps, out constraints) ? new Pair<string, double>[1]{ new Pair<string, double>(StringResources.LocalizableBooleanTypeConverter_False, 0.0) } : (IList<Pair<string, double>>) ((IEnumerable<EnumerationConstraintsItem>) constraints.Items).Select<EnumerationConstraintsItem, Pair<string, double>>((Func<EnumerationConstraintsItem, Pair<string, double>>) (item => new Pair<string, double>(item.Name, Math.Round(item.ValueDouble, 6)))).ToArray<Pair<string, double>>();
       }
     }
 
@@ -353,7 +353,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
         Id = v.VolumeId
       })));
       CancellationToken cancellationToken = token;
-      return serviceClient.FormatVolumesAsync(request, (Metadata) null, new DateTime?(), cancellationToken);
+      return serviceClient.FormatVolumesAsync(request, null, new DateTime?(), cancellationToken);
     }));
 
     /// <summary>
@@ -459,7 +459,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       }
       // All replica units are added under this archive in one call.
       if (units.Any<ConfigUnit>())
-        await this.Root.ConfigurationService.AddUnitsAsync((IList<ConfigUnit>) units, (IUnitTypeDescriptor) this.Unit, true, false, token).ConfigureAwait(false);
+        await this.Root.ConfigurationService.AddUnitsAsync(units, this.Unit, true, false, token).ConfigureAwait(false);
       if (!writeArchiveRules.Any<SetWriteArchiveAutomaticRuleEventArgs>())
         return;
       IEnumerable<(IVideoSourceUnitTypeDescriptor, string)> enabled = writeArchiveRules.SelectMany<SetWriteArchiveAutomaticRuleEventArgs, (IVideoSourceUnitTypeDescriptor, string)>(args => args.Selected);
@@ -508,7 +508,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       this._recordModeValues = new ObservableValue<IList<Pair<string, object>>>(initialItems);
       // The list always starts with the fixed modes, followed by every time zone as name and id,
       // and it is rebuilt whenever the time zones change.
-      this._timezones.Connect((Func<TimeZone, bool>) null, true).QueryWhenChanged<TimeZone, string, List<Pair<string, object>>>((Func<IQuery<TimeZone, string>, List<Pair<string, object>>>) (query => ((IEnumerable<Pair<string, object>>) recordModes).Concat<Pair<string, object>>(query.Items.Select<TimeZone, Pair<string, object>>((Func<TimeZone, Pair<string, object>>) (zone => new Pair<string, object>(zone.Name, (object) zone.Id)))).ToList<Pair<string, object>>())).Subscribe((IObserver<List<Pair<string, object>>>) this._recordModeValues);
+      this._timezones.Connect((Func<TimeZone, bool>) null, true).QueryWhenChanged<TimeZone, string, List<Pair<string, object>>>((Func<IQuery<TimeZone, string>, List<Pair<string, object>>>) (query => ((IEnumerable<Pair<string, object>>) recordModes).Concat<Pair<string, object>>(query.Items.Select<TimeZone, Pair<string, object>>((Func<TimeZone, Pair<string, object>>) (zone => new Pair<string, object>(zone.Name, zone.Id)))).ToList<Pair<string, object>>())).Subscribe(this._recordModeValues);
     }
 
     private void initReplicationPeriodValues()
@@ -520,7 +520,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
       };
       Pair<string, object>[] initialItems = replicationModes;
       this._replicationModeValues = new ObservableValue<IList<Pair<string, object>>>(initialItems);
-      this._timezones.Connect((Func<TimeZone, bool>) null, true).QueryWhenChanged<TimeZone, string, List<Pair<string, object>>>((Func<IQuery<TimeZone, string>, List<Pair<string, object>>>) (query => ((IEnumerable<Pair<string, object>>) replicationModes).Concat<Pair<string, object>>(query.Items.Select<TimeZone, Pair<string, object>>((Func<TimeZone, Pair<string, object>>) (zone => new Pair<string, object>(zone.Name, (object) zone.Id)))).ToList<Pair<string, object>>())).Subscribe((IObserver<List<Pair<string, object>>>) this._replicationModeValues);
+      this._timezones.Connect((Func<TimeZone, bool>) null, true).QueryWhenChanged<TimeZone, string, List<Pair<string, object>>>((Func<IQuery<TimeZone, string>, List<Pair<string, object>>>) (query => ((IEnumerable<Pair<string, object>>) replicationModes).Concat<Pair<string, object>>(query.Items.Select<TimeZone, Pair<string, object>>((Func<TimeZone, Pair<string, object>>) (zone => new Pair<string, object>(zone.Name, zone.Id)))).ToList<Pair<string, object>>())).Subscribe(this._replicationModeValues);
     }
 
     /// <summary>
@@ -528,11 +528,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     /// property and editing-status changes to this archive, and DisposeMany disposes a descriptor
     /// when its camera is removed.
     /// </summary>
-    private Task populateCameraBindingsCacheAsync() => Task.Run((Action) (() => this.Cleanup.Add(this._cameras.WhereReasonsAre<IVideoSourceUnitTypeDescriptor, string>(ChangeReason.Add, ChangeReason.Remove).Transform<ICameraToArchiveBindingTypeDescriptor, IVideoSourceUnitTypeDescriptor, string>((Func<IVideoSourceUnitTypeDescriptor, ICameraToArchiveBindingTypeDescriptor>) (camera => (ICameraToArchiveBindingTypeDescriptor) new CameraToArchiveBindingTypeDescriptor(camera, this)), (IObservable<Func<IVideoSourceUnitTypeDescriptor, bool>>) null).SubscribeMany<ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, IDisposable>) (binding =>
+    private Task populateCameraBindingsCacheAsync() => Task.Run((Action) (() => this.Cleanup.Add(this._cameras.WhereReasonsAre<IVideoSourceUnitTypeDescriptor, string>(ChangeReason.Add, ChangeReason.Remove).Transform<ICameraToArchiveBindingTypeDescriptor, IVideoSourceUnitTypeDescriptor, string>((Func<IVideoSourceUnitTypeDescriptor, ICameraToArchiveBindingTypeDescriptor>) (camera => new CameraToArchiveBindingTypeDescriptor(camera, this)), (IObservable<Func<IVideoSourceUnitTypeDescriptor, bool>>) null).SubscribeMany<ICameraToArchiveBindingTypeDescriptor, string>((Func<ICameraToArchiveBindingTypeDescriptor, IDisposable>) (binding =>
     {
       IDisposable propertyChanged = Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(h => binding.ObjectPropertyChanged += h, h => binding.ObjectPropertyChanged -= h).Subscribe(e => this.OnChildObjectPropertyChanged(binding, e.EventArgs));
-      this.SubscribeToEditingStatusChangedOf((ISupportEditingStatus) binding);
-      return (IDisposable) new CompositeDisposable(new IDisposable[2]
+      this.SubscribeToEditingStatusChangedOf(binding);
+      return new CompositeDisposable(new IDisposable[2]
       {
         propertyChanged,
         Disposable.Create(() => this.UnsubscribeFromEditingStatusChangedOf(binding))
@@ -542,11 +542,11 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     private Task populateReplicasCacheAsync()
     {
       // Without a replication license the replica cache stays empty.
-      return this.IsArchiveReplicationAvailable ? Task.Run((Action) (() => this.Cleanup.Add(this._archiveReplicaSources.Transform<IArchiveReplicaTypeDescriptor, IReplicationSource, string>((Func<IReplicationSource, IArchiveReplicaTypeDescriptor>) (storage => (IArchiveReplicaTypeDescriptor) new ArchiveReplicaTypeDescriptor(this, storage)), (IObservable<Func<IReplicationSource, bool>>) null).SubscribeMany<IArchiveReplicaTypeDescriptor, string>((Func<IArchiveReplicaTypeDescriptor, IDisposable>) (replica =>
+      return this.IsArchiveReplicationAvailable ? Task.Run((Action) (() => this.Cleanup.Add(this._archiveReplicaSources.Transform<IArchiveReplicaTypeDescriptor, IReplicationSource, string>((Func<IReplicationSource, IArchiveReplicaTypeDescriptor>) (storage => new ArchiveReplicaTypeDescriptor(this, storage)), (IObservable<Func<IReplicationSource, bool>>) null).SubscribeMany<IArchiveReplicaTypeDescriptor, string>((Func<IArchiveReplicaTypeDescriptor, IDisposable>) (replica =>
       {
         IDisposable propertyChanged = Observable.FromEventPattern<ObjectPropertyChangedEventArgs>(h => replica.ObjectPropertyChanged += h, h => replica.ObjectPropertyChanged -= h).Subscribe(e => this.OnChildObjectPropertyChanged(replica, e.EventArgs));
-        this.SubscribeToEditingStatusChangedOf((ISupportEditingStatus) replica);
-        return (IDisposable) new CompositeDisposable(new IDisposable[2]
+        this.SubscribeToEditingStatusChangedOf(replica);
+        return new CompositeDisposable(new IDisposable[2]
         {
           propertyChanged,
           Disposable.Create(() => this.UnsubscribeFromEditingStatusChangedOf(replica))
@@ -580,7 +580,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     protected override void SetupVolumesUpdateTrigger(CompositeDisposable cleanup)
     {
       base.SetupVolumesUpdateTrigger(cleanup);
-      cleanup.Add(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true).Select<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>((Func<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>) (_ => default (Unit))).Subscribe((IObserver<Unit>) this.VolumesUpdateTrigger));
+      cleanup.Add(this._volumeUnits.Connect((Func<IArchiveVolumeUnitTypeDescriptor, bool>) null, true).Select<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>((Func<IChangeSet<IArchiveVolumeUnitTypeDescriptor, string>, Unit>) (_ => default (Unit))).Subscribe(this.VolumesUpdateTrigger));
     }
 
     /// <summary>
@@ -700,7 +700,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     {
       try
       {
-        IArchiveVolumeUnitFactory unitFactory = await this.Root.ConfigurationService.GetUnitFactoryAsync<IArchiveVolumeUnitFactory>(UnitType.ArchiveVolume, (IUnitTypeDescriptor) this.Unit).ConfigureAwait(false);
+        IArchiveVolumeUnitFactory unitFactory = await this.Root.ConfigurationService.GetUnitFactoryAsync<IArchiveVolumeUnitFactory>(UnitType.ArchiveVolume, this.Unit).ConfigureAwait(false);
         this.VolumeFactory = unitFactory;
       }
       catch (Exception ex)

@@ -52,7 +52,7 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Builders
       // this builder yields null for it and for a missing object.
       if (this.BusinessObject == null || this.BusinessObject.HasNormalDirection)
         return null;
-      IPolygonPrimitive polygonPrimitive = this.Factory.PrimitiveFactory.CreatePolygonPrimitive(this.DrawingArea, this.DisplayName, this.Style, (IEnumerable<PointF>) this.BusinessObject.Points, this.BusinessObject.IsClosed, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
+      IPolygonPrimitive polygonPrimitive = this.Factory.PrimitiveFactory.CreatePolygonPrimitive(this.DrawingArea, this.DisplayName, this.Style, this.BusinessObject.Points, this.BusinessObject.IsClosed, this._minVertexCount, this._maxVertexCount, this._detectorTypeName) as IPolygonPrimitive;
       // Only privacy masks get a context menu; their settings travel with the primitive as a JSON
       // string.
       if (!(this.BusinessObject is PrivacyMask businessObject))
