@@ -63,7 +63,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 			setFreeSpace();
 			setUsedSpace();
 
-			((INotifyPropertyChanged)DataSource).PropertyChanged += dataSource_PropertyChanged;
+			DataSource.PropertyChanged += dataSource_PropertyChanged;
 		}
 
 		protected override void ClearBindings()
@@ -71,7 +71,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.ArchiveConfig
 			// DataSource can be null here, so the handler is only detached when a source is bound.
 			if (DataSource != null)
 			{
-				((INotifyPropertyChanged)DataSource).PropertyChanged -= dataSource_PropertyChanged;
+				DataSource.PropertyChanged -= dataSource_PropertyChanged;
 			}
 
 			base.ClearBindings();

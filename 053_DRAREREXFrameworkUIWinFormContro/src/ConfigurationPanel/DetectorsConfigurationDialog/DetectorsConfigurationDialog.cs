@@ -237,12 +237,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DetectorsConf
 		/// </summary>
 		public void RemoveDevicePreview()
 		{
-			((IWinFormsControl)DevicePreview).Control.Visible = _buttonsHolder.Visible = false;
+			DevicePreview.Control.Visible = _buttonsHolder.Visible = false;
 		}
 
 		public void AddDevicePreview()
 		{
-			((IWinFormsControl)DevicePreview).Control.Visible = _buttonsHolder.Visible = true;
+			DevicePreview.Control.Visible = _buttonsHolder.Visible = true;
 		}
 
 		public void ShowControlsIfSensorIsSelected(object configurationObject, bool editAllowed, bool autoRuleView, bool eventStrip)
