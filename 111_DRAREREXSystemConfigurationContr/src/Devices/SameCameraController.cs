@@ -519,10 +519,10 @@ namespace DRAREREX.System.Configuration.Controllers.Devices
 				var local = this.getCharacteristics(configurableObject.GetIpDevice());
 				if(local.IsEmpty())
 				{
-					var configurableObject2 = configurableObject.Parent;
-					if(configurableObject2 != null)
+					var parentObject = configurableObject.Parent;
+					if(parentObject != null)
 					{
-						local = this.getCharacteristics(configurableObject2);
+						local = this.getCharacteristics(parentObject);
 					}
 				}
 				return local;

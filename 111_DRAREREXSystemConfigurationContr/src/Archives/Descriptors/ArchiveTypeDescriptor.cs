@@ -591,24 +591,24 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors
     {
       if (this.IsRemoving)
         return EditingStatus.Changed;
-      EditingStatus editingStatus1 = base.HasChanges();
+      EditingStatus editingStatus = base.HasChanges();
       // For example, an archive with two volumes that are both marked for removal has no remaining
       // volume, so a change gives Invalid.
-      if (editingStatus1 == EditingStatus.Invalid || editingStatus1 == EditingStatus.Changed && !this.VolumeCollection.Any<IArchiveVolume>(v => !v.IsRemoving))
+      if (editingStatus == EditingStatus.Invalid || editingStatus == EditingStatus.Changed && !this.VolumeCollection.Any<IArchiveVolume>(v => !v.IsRemoving))
         return EditingStatus.Invalid;
       foreach (IArchiveReplicaTypeDescriptor replicaSource in (IEnumerable<IArchiveReplicaTypeDescriptor>) this.ReplicaSources.Items)
       {
-        editingStatus1 |= replicaSource.EditingStatus;
-        if (editingStatus1 == EditingStatus.Invalid)
-          return editingStatus1;
+        editingStatus |= replicaSource.EditingStatus;
+        if (editingStatus == EditingStatus.Invalid)
+          return editingStatus;
       }
       foreach (ICameraToArchiveBindingTypeDescriptor binding in (IEnumerable<ICameraToArchiveBindingTypeDescriptor>) this.CameraBindings.Items)
       {
-        editingStatus1 |= binding.EditingStatus;
-        if (editingStatus1 == EditingStatus.Invalid)
-          return editingStatus1;
+        editingStatus |= binding.EditingStatus;
+        if (editingStatus == EditingStatus.Invalid)
+          return editingStatus;
       }
-      return editingStatus1;
+      return editingStatus;
     }
 
     protected override async Task UpdateVolumesAsync(CancellationToken token)

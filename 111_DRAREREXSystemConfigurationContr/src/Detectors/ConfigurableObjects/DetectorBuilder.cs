@@ -301,11 +301,11 @@ public class DetectorBuilder : IDisposable
                     // visual-group trait picks the submenu, empty if none.
                     propertyDescriptor.EnumConstraint.Items.ForEach(delegate (EnumerationConstraintsItem enumItem)
                     {
-                        PropertyDescriptor propertyDescriptor2 = enumItem.Traits.FirstOrDefault((PropertyDescriptor trait) => (PropertyName)trait.Id == PropertyName.DetectorsVisualGroup);
+                        PropertyDescriptor groupTrait = enumItem.Traits.FirstOrDefault((PropertyDescriptor trait) => (PropertyName)trait.Id == PropertyName.DetectorsVisualGroup);
                         factories.Add(new FactoryWrapper
                         {
-                            GroupDisplayName = (propertyDescriptor2?.DisplayValue ?? ""),
-                            GroupValue = (propertyDescriptor2?.ValueString ?? ""),
+                            GroupDisplayName = (groupTrait?.DisplayValue ?? ""),
+                            GroupValue = (groupTrait?.ValueString ?? ""),
                             DisplayName = enumItem.Name,
                             TypeValue = enumItem.ValueString,
                             FactoryType = (UnitType)factory.Type
