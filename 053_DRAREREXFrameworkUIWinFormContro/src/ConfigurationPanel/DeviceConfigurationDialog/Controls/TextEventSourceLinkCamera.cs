@@ -111,13 +111,13 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
         table.Columns.Add(DELETE_FIELD, typeof(bool));
         value.ForEach(o => 
           {
-            var row1 = table.NewRow(); 
-            row1[0] = o.Key; 
-            row1[1] = o.Value;
+            var row = table.NewRow(); 
+            row[0] = o.Key; 
+            row[1] = o.Value;
             // Starting unticked keeps the delete field from being DBNull, which Field<bool> in
             // DataToDelete needs.
-            row1[2] = false;
-            table.Rows.Add(row1);
+            row[2] = false;
+            table.Rows.Add(row);
           }
           );
          _dataGridView.DataSource = table;
