@@ -86,15 +86,14 @@ namespace DRAREREX.DbUtility
 				// Splits on GO batch separators, which SQL Server does not accept inside a single
 				// command. GO needs whitespace on both sides, so one at the very start or end of
 				// the script is not matched.
-				string[] array = Regex.Split(fromResources, "\\s[Gg][Oo]\\s");
-				string[] array2 = array;
-				foreach (string text in array2)
+				string[] batches = Regex.Split(fromResources, "\\s[Gg][Oo]\\s");
+				foreach (string batch in batches)
 				{
-					if (!string.IsNullOrWhiteSpace(text))
+					if (!string.IsNullOrWhiteSpace(batch))
 					{
 						// Each batch runs on its own; batches already run stay applied when a
 						// later one fails.
-						Database.ExecuteSqlCommand(text);
+						Database.ExecuteSqlCommand(batch);
 					}
 				}
 			}
