@@ -51,10 +51,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                             {
                                 // A stored value with no matching constraint item, or an item with
                                 // an empty name, is left out of the text.
-                                var item1 = propertyDescriptor.EnumConstraint.Items.FirstOrDefault( x => item.Equals( x.Value ) );
-                                if ( item1?.Name.IsNullOrEmpty() == false )
+                                var constraintItem = propertyDescriptor.EnumConstraint.Items.FirstOrDefault( x => item.Equals( x.Value ) );
+                                if ( constraintItem?.Name.IsNullOrEmpty() == false )
                                 {
-                                    resultConstraintString.Add( item1.Name );
+                                    resultConstraintString.Add( constraintItem.Name );
                                 }
                             }
 
