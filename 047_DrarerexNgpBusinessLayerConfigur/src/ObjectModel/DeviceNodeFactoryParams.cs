@@ -40,7 +40,7 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ObjectModel
 					foreach (DeviceNodeType item in nodes)
 					{
 						// Duplicates in typesOfAlreadyCreated each count toward MaxCount.
-						if (typesOfAlreadyCreated.FindAll(item2 => item2 == item.Id).Count < item.MaxCount)
+						if (typesOfAlreadyCreated.FindAll(createdTypeId => createdTypeId == item.Id).Count < item.MaxCount)
 						{
 							// Checked before the Add, so the first allowed type is selected.
 							// Through the setter, that also fills DisplayName.
