@@ -90,14 +90,14 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL
 
         public static bool AnisotropicFilterSupported => checkExtension(ref _anisotropicFilterSupported, EXTENSION_ANISOTROPIC_FILTER);
 
-        private static bool checkExtension(ref bool? flag, string name)
+        private static bool checkExtension(ref bool? cached, string name)
         {
-            if (!flag.HasValue)
+            if (!cached.HasValue)
             {
-                flag = OpenTKHelpers.Extensions.Contains(name);
+                cached = OpenTKHelpers.Extensions.Contains(name);
             }
 
-            return flag.Value;
+            return cached.Value;
         }
 
         /// <summary>

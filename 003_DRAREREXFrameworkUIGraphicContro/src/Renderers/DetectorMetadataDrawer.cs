@@ -187,12 +187,12 @@ public class DetectorMetadataDrawer : BaseGraphicRenderer
 			Color color = (detectorLine.PrimaryColor.IsEmpty ? _drawParams.InclusionZoneLineColor : detectorLine.PrimaryColor);
 			LineDirection lineDirection = detectorLine.LineDirection;
 			List<PointF> dashLine = new List<PointF>();
-			foreach (PointF point2 in detectorLine.Points)
+			foreach (PointF linePoint in detectorLine.Points)
 			{
 				bool succses;
 				// Points outside the area are allowed here so a line can reach past the visible
 				// frame; only failed mappings are dropped.
-				Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(point2, out succses);
+				Point zoomedLinePointPosition = DrawingArea.GetZoomedAbsoluteCoord(linePoint, out succses);
 				if (succses)
 				{
 					dashLine.Add(zoomedLinePointPosition);

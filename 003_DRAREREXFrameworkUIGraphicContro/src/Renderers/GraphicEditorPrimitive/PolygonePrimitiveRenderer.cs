@@ -79,15 +79,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.OpenGL.Renderers.GraphicEditorPr
 			}
 			if (isLineClosed)
 			{
-				Point point3 = points[points.Count - 1];
-				Point point4 = points[0];
+				Point lastPoint = points[points.Count - 1];
+				Point firstPoint = points[0];
 				if (isMaskDashed)
 				{
-					OpenGLHelper.DrawDashedLine(dashMask, point3, point4, primaryColor, secondaryColor, lineWidth);
+					OpenGLHelper.DrawDashedLine(dashMask, lastPoint, firstPoint, primaryColor, secondaryColor, lineWidth);
 				}
 				else
 				{
-					OpenGLHelper.DrawLine(point3, point4, primaryColor, lineWidth);
+					OpenGLHelper.DrawLine(lastPoint, firstPoint, primaryColor, lineWidth);
 				}
 			}
 		}
