@@ -72,7 +72,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.PrimitiveView.Primitive
         private void updateGeometry()
         {
             _zonePoints = new[] { (PointF)_rectangle.Min, (PointF)_rectangle.Max };
-            _sectorPoints = Enumerable.Range(0, 2).ToDictionary(num => num, num => _rectangle.GetSectorPoints(num).ConvertAll(v => (PointF)v));
+            _sectorPoints = Enumerable.Range(0, 2).ToDictionary(sector => sector, sector => _rectangle.GetSectorPoints(sector).ConvertAll(v => (PointF)v));
         }
 
         /// <summary>

@@ -1532,7 +1532,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 return (!_textItem.IsVisible || !_textItem.Text.IsNullOrEmpty()) &&
                        (!_textValue.IsVisible || int.TryParse(_textValue.Text, out int _)) &&
-                       (!_textDelta.IsVisible || int.TryParse(_textDelta.Text, out int value1) && int.TryParse(_textValue.Text, out int value2) && (value2 - value1) > 0);
+                       (!_textDelta.IsVisible || int.TryParse(_textDelta.Text, out int delta) && int.TryParse(_textValue.Text, out int value) && (value - delta) > 0);
             }
 
             // For other types the value box only needs to be non-empty when shown.
