@@ -39,10 +39,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
                 return setDirection(ref Forward);
             }
 
-            private bool setDirection(ref bool flag)
+            private bool setDirection(ref bool recorded)
             {
-                if (!flag)
-                    return flag = true;
+                if (!recorded)
+                    return recorded = true;
 
                 return false;
             }
