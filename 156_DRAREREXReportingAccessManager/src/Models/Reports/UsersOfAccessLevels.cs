@@ -266,7 +266,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
 
             foreach (var item in parents)
             {
-                SelectTreeItem2 item2 = new SelectTreeItem2
+                SelectTreeItem2 readerItem = new SelectTreeItem2
                 {
                     id = item.ReaderType + ":" + item.ReaderId,
                     text = item.ReaderName,
@@ -277,7 +277,7 @@ namespace DRAREREX.Reporting.AccessManager.Models.Reports
                       },
                     children = this.getChildReaders(item)
                 };
-                list.Add(item2);
+                list.Add(readerItem);
             }
             return list;
         }
