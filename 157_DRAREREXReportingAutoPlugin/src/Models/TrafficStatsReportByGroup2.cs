@@ -129,12 +129,10 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
             // than by Id. A lane is pre-selected only when the tree is built for the detector
             // already saved in SourceDescriptor, so picking another detector starts with nothing
             // selected.
-            var result = _lanesDictionary.Where(q => q.DetectorId == detector).Select((s, i) => new SelectTreeItem2
+            return _lanesDictionary.Where(q => q.DetectorId == detector).Select((s, i) => new SelectTreeItem2
             {
                 text = SharpShooterMultiLanguage.GetInstance().GetString("Shared", "LanePrefix") + (i + 1).ToString(), id = s.Id, state = new Dictionary<string, bool> { { "selected", Lanes != null && SourceDescriptor == detector && Lanes.Any(x => x.ToString() == s.Id) } }
             }).ToList<SelectTreeItem2>();
-
-            return result;
         }
 
         protected List<InternalStatistic> getReportData(DateTime generateDate)
@@ -312,21 +310,20 @@ namespace DRAREREX.Reporting.AutoPlugin.Models
 
                     // Groups are nested inside the lane, so the same group type appears once under
                     // every lane that has it.
-                    var groupped2 = item.GroupBy(g => g.GroupType).ToList();
-                    var groupped2Select = groupped2.Select(g => g);
+                    var byGroupType = item.GroupBy(g => g.GroupType).ToList();
 
-                    foreach (var item2 in groupped2Select)
+                    foreach (var groupEntries in byGroupType)
                     {
                         openXmlCreator.OpenRow();
-                        openXmlCreator.AddCell(item2.First().GroupName, 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(s => s.Count), 11, 1);
-                        openXmlCreator.AddCell(item2.Any(v => v.AverageSpeed > 0) ? item2.Where(c => c.AverageSpeed != 0).Average(s => s.AverageSpeed) : 0, 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(c => c.OverspeedCount) + item2.Sum(c => c.OppositeTrafficCount), 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(s => s.OverspeedCount), 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(s => s.OppositeTrafficCount), 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(s => s.StopsCount), 11, 1);
-                        openXmlCreator.AddCell(item2.Any(v => v.AverageOccupancy > 0) ? item2.Where(c => c.AverageOccupancy != 0).Average(s => s.AverageOccupancy) : 0, 11, 1);
-                        openXmlCreator.AddCell(item2.Sum(s => s.JamCount), 11, 1);
+                        openXmlCreator.AddCell(groupEntries.First().GroupName, 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Sum(s => s.Count), 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Any(v => v.AverageSpeed > 0) ? groupEntries.Where(c => c.AverageSpeed != 0).Average(s => s.AverageSpeed) : 0, 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Sum(c => c.OverspeedCount) + groupEntries.Sum(c => c.OppositeTrafficCount), 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Sum(s => s.OverspeedCount), 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Sum(s => s.OppositeTrafficCount), 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Sum(s => s.StopsCount), 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Any(v => v.AverageOccupancy > 0) ? groupEntries.Where(c => c.AverageOccupancy != 0).Average(s => s.AverageOccupancy) : 0, 11, 1);
+                        openXmlCreator.AddCell(groupEntries.Sum(s => s.JamCount), 11, 1);
                         openXmlCreator.CloseRow();
                     }
                 }
