@@ -318,9 +318,9 @@ namespace DRAREREX.Reporting.QueueLengthPlugin.Models
                     BorderWidth = 4
                 };
 
-                foreach (var item1 in item)
+                foreach (var entry in item)
                 {
-                    series.Points.AddXY(item1.DateStart, item1.LengthQueue);
+                    series.Points.AddXY(entry.DateStart, entry.LengthQueue);
                 }
                 result.Series.Add(series);
             }
