@@ -237,6 +237,10 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
         {
             _zoomRect = rect;
 
+            // The camera goes first: a change of camera tears down the board's stitching, so the
+            // new stitching is set only after it.
+            SetCameraParams(cameraAdapter, true, alert);
+
             // The handler moves from the old stitching container to the new one, so only one
             // container drives content updates.
             if (_videoStitching != null)
@@ -253,7 +257,6 @@ namespace DRAREREX.System.Video.Controls.Monitor.Board
 
             // The title is set after SetCameraParams because SetCameraParams may return early
             // without updating it.
-            SetCameraParams(cameraAdapter, true, alert);
             setBoardTitle();
 
             _stitchedVideoAreaZoomRenderer.SetVideoStitching(videoStitching);
