@@ -220,7 +220,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "We want to catch any error here.")]
         public ActionResult Execute(int id)
         {
-            ITask task = _taskProvider.GetTask(id);
+            ITask task = _reportProvider.GetTasks(userName, isAdmin()).Any(t => t.TaskId == id) ? _taskProvider.GetTask(id) : null;
             if (task == null)
             {
                 Log.Error("Requested task not found. taskId = {0}", id);
