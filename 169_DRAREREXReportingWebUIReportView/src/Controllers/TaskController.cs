@@ -345,7 +345,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
         {
             try
             {
-                Task task = _reportProvider.GetTask(id);
+                Task task = _reportProvider.GetTasks(userName, isAdmin()).SingleOrDefault(i => i.TaskId == id);
                 task.Active = !task.Active;
                 if (task.Active)
                 {
