@@ -366,7 +366,7 @@ namespace DRAREREX.Reporting.WebUI.ReportViewer.Controllers
 
         public JsonResult ValidateFoldersAndEmails(int id)
         {
-            Task task = _reportProvider.GetTask(id);
+            Task task = _reportProvider.GetTasks(userName, isAdmin()).SingleOrDefault(i => i.TaskId == id);
             if (task != null)
             {
                 if (!string.IsNullOrEmpty(task.Folders.Trim(ScheduleTask.SPLITTERS)))
