@@ -58,5 +58,28 @@ namespace Reporting.Plugins.Tests
             Assert.IsNull(Mapper.GetFaceFilterCriteria("Category,Similarity", "75"));
             Assert.IsNull(Mapper.GetFaceFilterCriteria("Colour", "red"));
         }
+
+        [Test]
+        public void FrameIsGrabbedOnlyFromTheServerOfAListedCamera()
+        {
+            // The face servers list one camera, camera 3 of the video server 10.0.0.5.
+            var grabbedFrom = new System.Collections.Generic.List<string>();
+            var face = PluginFamilyTests.Fake<DRAREREX.Reporting.FacePlugin.IFacePluginApi>.Make((name, args) =>
+            {
+                if (name == "GetCamerasCache")
+                    return new CamerasList { Cameras = new[] { new Camera { Id = "1", Name = "Entrance", ConnectionString = "10.0.0.5:3" } } };
+                grabbedFrom.Add((string)args[0]);
+                return new UploadInfo { PhotoId = Guid.NewGuid() };
+            });
+            var api = new DRAREREX.Reporting.FacePlugin.Controllers.ApiController(face);
+            var time = new DateTime(2024, 1, 1, 12, 0, 0);
+
+            var listed = (ApiResult<UploadInfo>)((System.Web.Mvc.JsonResult)api.GrabAndUploadFrame("10.0.0.5", "3", time)).Data;
+            var otherServer = (ApiResult<UploadInfo>)((System.Web.Mvc.JsonResult)api.GrabAndUploadFrame("10.0.0.6", "3", time)).Data;
+
+            Assert.IsTrue(listed.Success);
+            Assert.IsFalse(otherServer.Success);
+            Assert.AreEqual(new[] { "10.0.0.5" }, grabbedFrom);
+        }
     }
 }

@@ -273,9 +273,9 @@ namespace Reporting.Plugins.Tests
         }
 
         /// <summary>
-        /// A storage of the tests: answers the calls the rule makes, by method name.
+        /// A storage (or plug-in API) of the tests: answers the calls the rule or controller makes, by method name.
         /// </summary>
-        private class Fake<T> : RealProxy
+        internal class Fake<T> : RealProxy
         {
             private readonly Func<string, object[], object> _answer;
 

@@ -249,6 +249,11 @@ namespace DRAREREX.Reporting.FacePlugin.Controllers
         {
             try
             {
+                // The stored login goes only to the video server of a listed camera, named "host:camera" in its connection string.
+                if (!CamerasList.withReplace(_impl.GetCamerasCache(), _faceReplaceCameraIpFrom, _faceReplaceCameraIpTo).Cameras
+                        .Select(c => c.ConnectionString.Split(':')).Any(s => s.Length >= 2 && s[0] == host && s[1] == camera))
+                    throw new ArgumentException("host");
+
                 var result = new ApiResult<UploadInfo>
                 {
                     Success = true,
