@@ -83,6 +83,37 @@ namespace Reporting.Plugins.Tests
             Assert.IsFalse(lanesOnly.state["selected"]);
         }
 
+        // Auto (157): a secondary frame is a file of the recognizer's frame storage, the folder LprDB.Path of its
+        // registry key; a file elsewhere is not served.
+        [Test]
+        public void AutoSecondaryFrameIsServedOnlyFromTheFrameStorage()
+        {
+            const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\DRAREREX\INTELLECT\URMLPR";
+            var saved = Microsoft.Win32.Registry.GetValue(key, "LprDB.Path", null);
+            var folder = System.IO.Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Microsoft.Win32.Registry.SetValue(key, "LprDB.Path", Path.Combine(folder, "frames"));
+                var controller = new DRAREREX.Reporting.AutoPlugin.Controllers.HomeController(
+                    Fake<DRAREREX.Intellect.Pos.Contracts.IBaseStorage>.Make((name, args) => null),
+                    Fake<DRAREREX.Intellect.CommonPluginDataSource.Contracts.IStorage>.Make((name, args) => null));
+
+                var stored = controller.GetSecondaryFrame(Path.Combine(folder, "frames", "2024", "01", "02", "03", "04", "7_FramesSecondary.jpg"));
+                var beside = controller.GetSecondaryFrame(Path.Combine(folder, "notes.txt"));
+
+                Assert.IsInstanceOf<System.Web.Mvc.FilePathResult>(stored);
+                Assert.IsInstanceOf<System.Web.Mvc.HttpNotFoundResult>(beside);
+            }
+            finally
+            {
+                if (saved == null)
+                    Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\DRAREREX\INTELLECT\URMLPR", true).DeleteValue("LprDB.Path");
+                else
+                    Microsoft.Win32.Registry.SetValue(key, "LprDB.Path", saved);
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
         // Common (158): the events grid of the protocol settings filters its rows by the grid's JSON rules
         // (both terms must be contained, sorted by object name), keeps a row once however often it is added,
         // and shows every row again when the rules go.

@@ -272,6 +272,10 @@ namespace DRAREREX.Reporting.AutoPlugin.Controllers
         [HttpGet]
         public ActionResult GetSecondaryFrame(string path)
         {
+            // Only a file of the recognizer's frame storage (LprDB.Path), where the reports find the frames, is served.
+            var storage = Path.GetFullPath(Path.Combine((Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\DRAREREX\INTELLECT\URMLPR", "LprDB.Path", "") ?? "").ToString(), "."));
+            if (!Path.GetFullPath(path).StartsWith(storage.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                return HttpNotFound();
             return File(path, "image/jpg");
         }
 
