@@ -10,7 +10,7 @@ using omg.org.CosNaming.NamingContext_package;
 
 namespace Corba.Tests
 {
-    /// <summary>The rules of garvito.ngp.Common that the CORBA jobs rest on.</summary>
+    /// <summary>The rules of garvito.ngp.Common, and the IDL types, that the CORBA jobs rest on.</summary>
     [TestFixture]
     public class CommonTests
     {
@@ -89,6 +89,15 @@ namespace Corba.Tests
             robust.ExecuteMethod(o => { throw new NotEmpty(); }, e => reported = e);
             Assert.IsInstanceOf<NotEmpty>(reported);
             Assert.AreEqual(1, acquired, "an IDL user exception is the object's answer and keeps it");
+        }
+
+        // A double property's limits go out in PropertyDesc.value_limits, an any: the interval's bounds are IDL doubles.
+        [Test]
+        public void DoubleIntervalLimitsGoOutWithDoubleBounds()
+        {
+            Any limits = new Any(new garvito.ru.InfraServer.StructuredConfig.Limits.IntervalDouble { low = 1, high = 10 });
+            Assert.AreEqual(TCKind.tk_double, limits.Type.member_type(0).kind());
+            Assert.AreEqual(TCKind.tk_double, limits.Type.member_type(1).kind());
         }
     }
 }

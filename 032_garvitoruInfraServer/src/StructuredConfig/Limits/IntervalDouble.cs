@@ -10,15 +10,15 @@ namespace garvito.ru.InfraServer.StructuredConfig.Limits {
   [Ch.Elca.Iiop.Idl.ExplicitSerializationOrdered()]
   public struct IntervalDouble : Ch.Elca.Iiop.Idl.IIdlEntity {
     
-    public IntervalDouble(int low, int high) {
+    public IntervalDouble(double low, double high) {
       this.low = low;
       this.high = high;
     }
     
     [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNr(0)]
-    public int low;
+    public double low;
     
     [Ch.Elca.Iiop.Idl.ExplicitSerializationOrderNr(1)]
-    public int high;
+    public double high;
   }
 }
