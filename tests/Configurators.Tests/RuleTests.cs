@@ -154,4 +154,29 @@ namespace Configurators.Tests
             Assert.AreEqual("0,0;10,10", read.Value);
         }
     }
+
+    /// <summary>The drop-down list of a video channel's string property in the media server's configurator.</summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class StringsetEditorTests
+    {
+        [Test]
+        public void UnlistedValueIsKeptWhenTheListClosesWithoutAPick()
+        {
+            var closedWithoutAPick = new EditorService();
+            Assert.AreEqual("SECAM", new MMSS_CONF_GUI.TvStandardEditor().EditValue(closedWithoutAPick, closedWithoutAPick, "SECAM"));
+        }
+
+        private class EditorService : System.Windows.Forms.Design.IWindowsFormsEditorService, System.ComponentModel.ITypeDescriptorContext
+        {
+            public object GetService(Type serviceType) => serviceType == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+            public void DropDownControl(Control control) { }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public System.ComponentModel.IContainer Container => null;
+            public object Instance => null;
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor => null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { }
+        }
+    }
 }

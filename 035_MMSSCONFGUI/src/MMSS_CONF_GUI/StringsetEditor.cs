@@ -64,10 +64,10 @@ namespace MMSS_CONF_GUI
             edSvc.DropDownControl(lb);
 
             // FindString gives -1 when nothing matches, and closing the list without picking keeps
-            // that index, so the result becomes "*".
+            // that index, so the current value is kept.
             if (lb.SelectedIndex < 0)
             {
-                return "*";
+                return value;
             }
             else
             {
