@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Axiom.Math;
 using Moq;
 using NUnit.Framework;
@@ -39,6 +40,27 @@ namespace BusinessLayer.Model.Tests
             Assert.That(back.Position, Is.EqualTo(new PointF(0.25f, 0.75f)));
             Assert.That(back.RelativePosition, Is.EqualTo(new Vector3(1, 2, 0)));
             Assert.That(back.FieldOfView, Is.EqualTo(marker.FieldOfView));
+        }
+
+        // A cluster of markers (042 SuperCluster) read back from its serialized form is the same cluster.
+        [Test]
+        public void ClusterMarkerReadsBackWithItsMarkers()
+        {
+            var marker = new ClusterMarker(7, new PointF(0.25f, 0.75f), new[] { "1.Camera", "2.Camera" });
+
+            var back = (ClusterMarker)readBack(marker);
+            Assert.That(back.ClusterId, Is.EqualTo(7));
+            Assert.That(back.TotalCount, Is.EqualTo(2));
+            Assert.That(back.ContainsMarker("1.camera"), Is.True);
+            Assert.That(back.Equals(marker), Is.True);
+        }
+
+        private static object readBack(object marker)
+        {
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, marker);
+            stream.Position = 0;
+            return new BinaryFormatter().Deserialize(stream);
         }
 
         [Test]

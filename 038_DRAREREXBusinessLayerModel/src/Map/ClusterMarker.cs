@@ -19,10 +19,13 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// </summary>
         public const string MARKER_TYPE_NAME = "MarkerCluster";
 
+        private const string ENTRY_CLUSTER_ID = "cluster_id";
+        private const string ENTRY_MARKERS = "markers";
+
         /// <summary>
         /// Names are compared ignoring case, so names that differ only in case count once.
         /// </summary>
-        private readonly HashSet<string> _markers;
+        private HashSet<string> _markers;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ClusterMarker"/> class.
@@ -54,7 +57,7 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// <summary>
         /// Gets the cluster id.
         /// </summary>
-        public int ClusterId { get; }
+        public int ClusterId { get; private set; }
 
         /// <summary>
         /// Counts distinct names ignoring case, for example {"A","a","B"} gives 2.
@@ -87,6 +90,18 @@ namespace DRAREREX.BusinessLayer.Model.Map
             return ClusterId == other.ClusterId
                 && TotalCount == other.TotalCount
                 && !_markers.Except(other._markers, StringComparer.OrdinalIgnoreCase).Any();
+        }
+
+        protected override void Serialize(StreamingInfo info)
+        {
+            base.Serialize(info);
+            ClusterId = info.SerializeProperty(ENTRY_CLUSTER_ID, ClusterId);
+            // The names are stored as an array; on load the set is built again with its
+            // case-insensitive comparer.
+            var markers = _markers?.ToArray();
+            info.Serialize(ENTRY_MARKERS, ref markers, () => new string[] { });
+            if (!info.IsSaving)
+                _markers = new HashSet<string>(markers, StringComparer.OrdinalIgnoreCase);
         }
 
         private static string composeName(int clusterId, IEnumerable<string> markers)
