@@ -55,6 +55,21 @@ namespace BusinessLayer.Model.Tests
             Assert.That(back.Equals(marker), Is.True);
         }
 
+        // A tracked object's marker (042 GlobalTrackingController) read back from its serialized form is the same marker.
+        [Test]
+        public void TrackingObjectMarkerReadsBackWithItsObject()
+        {
+            var mapId = Guid.NewGuid();
+            var marker = new TrackingObjectMarker("42", Norvivio.Bl.Metadata.ObjectType.Human, 3, mapId, new PointF(0.25f, 0.75f));
+
+            var back = (TrackingObjectMarker)readBack(marker);
+            Assert.That(back.ObjectId, Is.EqualTo("42"));
+            Assert.That(back.ObjectType, Is.EqualTo(Norvivio.Bl.Metadata.ObjectType.Human));
+            Assert.That(back.Num, Is.EqualTo(3));
+            Assert.That(back.MapId, Is.EqualTo(mapId));
+            Assert.That(back.Equals(marker), Is.True);
+        }
+
         private static object readBack(object marker)
         {
             var stream = new MemoryStream();

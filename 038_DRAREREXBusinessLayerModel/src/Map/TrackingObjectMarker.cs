@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.Serialization;
 using DRAREREX.BusinessLayer.Contracts.Map;
+using DRAREREX.Framework.Utility;
 using Norvivio.Bl.Metadata;
 
 namespace DRAREREX.BusinessLayer.Model.Map
@@ -16,6 +17,11 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// Map marker type name prefix.
         /// </summary>
         public const string MARKER_TYPE_NAME = "TrackingObject";
+
+        private const string ENTRY_OBJECT_ID = "object_id";
+        private const string ENTRY_OBJECT_TYPE = "object_type";
+        private const string ENTRY_NUM = "num";
+        private const string ENTRY_MAP_ID = "map_id";
 
         /// <summary>
         /// ComponentName is built from MapId and ObjectId, so two markers for the same object on
@@ -43,22 +49,22 @@ namespace DRAREREX.BusinessLayer.Model.Map
         /// <summary>
         /// Gets the tracking object id.
         /// </summary>
-        public string ObjectId { get; }
+        public string ObjectId { get; private set; }
 
         /// <summary>
         /// Gets the object type of marker.
         /// </summary>
-        public ObjectType ObjectType { get; }
+        public ObjectType ObjectType { get; private set; }
 
         /// <summary>
         /// Gets the tracking object number.
         /// </summary>
-        public int Num { get; }
+        public int Num { get; private set; }
 
         /// <summary>
         /// Gets the map id the marker belongs to.
         /// </summary>
-        public Guid MapId { get; }
+        public Guid MapId { get; private set; }
         
         public override bool DisplayTitle
         {
@@ -81,6 +87,15 @@ namespace DRAREREX.BusinessLayer.Model.Map
 
             return ObjectId == other.ObjectId
                 && MapId == other.MapId;
+        }
+
+        protected override void Serialize(StreamingInfo info)
+        {
+            base.Serialize(info);
+            ObjectId = info.SerializeProperty(ENTRY_OBJECT_ID, ObjectId);
+            ObjectType = info.SerializeProperty(ENTRY_OBJECT_TYPE, ObjectType);
+            Num = info.SerializeProperty(ENTRY_NUM, Num);
+            MapId = info.SerializeProperty(ENTRY_MAP_ID, MapId);
         }
 
         private string composeName()
