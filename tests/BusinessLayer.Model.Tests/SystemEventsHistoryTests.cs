@@ -13,7 +13,7 @@ namespace BusinessLayer.Model.Tests
 {
     /// <summary>
     /// The paged reader under the archive's event search: a range is read in slices,
-    /// oldest first, each slice is reported when done (even an empty one), and an event seen in
+    /// newest first, each slice is reported when done (even an empty one), and an event seen in
     /// an earlier slice is not handed out again.
     /// </summary>
     public class SystemEventsHistoryTests
@@ -39,7 +39,7 @@ namespace BusinessLayer.Model.Tests
         }
 
         [Test]
-        public async Task SlicesAreReadOldestFirstCommittedAndDeduplicated()
+        public async Task SlicesAreReadNewestFirstCommittedAndDeduplicated()
         {
             var root = new Mock<IRootContainer>();
             root.Setup(r => r.DomainName).Returns("d");
@@ -56,7 +56,7 @@ namespace BusinessLayer.Model.Tests
             }
 
             Assert.That(read, Is.EqualTo(new[] { "d:a", "d:dup", "d:c" }));
-            Assert.That(committed.Select(r => r.Begin), Is.EqualTo(new[] { from, from.AddHours(1), from.AddHours(2) }));
+            Assert.That(committed.Select(r => r.Begin), Is.EqualTo(new[] { from.AddHours(2), from.AddHours(1), from }));
         }
     }
 }

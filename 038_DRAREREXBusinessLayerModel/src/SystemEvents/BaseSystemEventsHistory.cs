@@ -58,10 +58,10 @@ namespace DRAREREX.BusinessLayer.Model.SystemEvents
             Root = root;
             var timeRangeSeparator = rangeSeparator ?? getDefaultTimeRangeSeparator();
             _filterRange = new TimeRange(from, to);
-            // Slices are stacked newest-first, so TryPop hands them out oldest-first. For example,
-            // a 3-hour range with a 60-minute separator yields 3 slices, and the earliest is read
-            // first.
-            _filterRangeStack = new ConcurrentStack<TimeRange>(_filterRange.Split(timeRangeSeparator).OrderByDescending(r => r.Begin));
+            // Slices are stacked oldest-first, so TryPop hands them out newest-first, as each slice's
+            // events are read newest-first. For example, a 3-hour range with a 60-minute separator
+            // yields 3 slices, and the latest is read first.
+            _filterRangeStack = new ConcurrentStack<TimeRange>(_filterRange.Split(timeRangeSeparator).OrderBy(r => r.Begin));
             // Counted before any pop, so this is the number of slices planned, not the number
             // still left.
             _pageTotals = _filterRangeStack.Count;
