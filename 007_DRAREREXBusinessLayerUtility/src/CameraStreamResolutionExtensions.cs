@@ -10,9 +10,9 @@ public static class CameraStreamResolutionExtensions
         switch (streamResolution)
         {
             case CameraStreamResolution.High:
-                return EStream.Low;
-            case CameraStreamResolution.Low:
                 return EStream.High;
+            case CameraStreamResolution.Low:
+                return EStream.Low;
             default:
                 // Any value other than High and Low maps to Auto.
                 return EStream.Auto;
