@@ -3,6 +3,7 @@ using System.Xml.Linq;
 using DRAREREX.Application.Common.JoysticService;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects.Joystic;
 using DRAREREX.Framework.Contracts.Joystick;
 using DRAREREX.Framework.Contracts.Joystick.ComponentState;
 using DRAREREX.Framework.Joystick.Configuration;
@@ -19,7 +20,7 @@ namespace MainWindow.Tests
     // The joystick service manager each form controller makes (046, on an additional form without a top panel): with no
     // joystick found it has no service and stays inactive; a service (015) over a discovery that reports one joystick
     // starts with the form's executor only once the form's root pane holds focus, and a mapped button then reaches the
-    // form's telemetry.
+    // form's telemetry. A service whose start found no joystick starts with the same executor once one is plugged in.
     [TestFixture]
     public class JoystickServiceTests
     {
@@ -51,6 +52,30 @@ namespace MainWindow.Tests
             discovery.Verify(d => d.Start(), Times.Once);
             telemetry.Verify(t => t.RecallPreset(5), Times.Once);
             manager.Dispose();
+        }
+
+        [Test]
+        public void AStartThatFoundNoJoystickCanBeRepeatedWithTheSameExecutorOnceOneIsPluggedIn()
+        {
+            var telemetry = new Mock<ITelemetryServiceProxy>();
+            var executor = new Mock<IJoysticCommandExecutor>();
+            executor.SetupGet(e => e.TelemetryServiceProxy).Returns(telemetry.Object);
+            var joysticks = new IJoystickDevice[0];
+            var discovery = new Mock<IJoystickDiscoveryService>();
+            discovery.SetupGet(d => d.Joysticks).Returns(() => joysticks);
+            var mapping = new JoystickConfigurationParser().Parse(XDocument.Parse(
+                "<telemetryJoystickMapping><command name='RecallPreset'><param name='Button' value='2'/><param name='Preset' value='5'/></command></telemetryJoystickMapping>"));
+            var service = new JoystickService(discovery.Object, mapping);
+
+            Assert.That(() => service.Start(executor.Object), Throws.ArgumentException);
+            var joystick = new Mock<IJoystickDevice>();
+            joysticks = new[] { joystick.Object };
+            service.Start(executor.Object);
+            joystick.Raise(j => j.StateChanged += null, joystick.Object, new DataEventArgs<JoystickState>(new JoystickState(0,
+                new[] { new JoystickButtonState(0, false, false), new JoystickButtonState(1, true, true) }, new JoystickAxisState[0])));
+
+            telemetry.Verify(t => t.RecallPreset(5), Times.Once);
+            service.Dispose();
         }
     }
 }

@@ -49,7 +49,8 @@ namespace DRAREREX.Framework.Joystick.Configuration
             if (_joystickDiscoveryService.Joysticks == null || _joystickDiscoveryService.Joysticks.Count() == 0)
             {
                 // Throws when no joystick is attached. At that point discovery has already been
-                // started.
+                // started; the executor is forgotten, so a later start with it subscribes again.
+                _joysticCommandExecutor = null;
                 Guard.ThrowValueNotSupported(_joystickDiscoveryService.Joysticks, "JoystickDriver: There are no joystick plugged to computer.");
             }
 
