@@ -93,11 +93,10 @@ namespace DRAREREX.Framework.Joystick
                 JoyInfoEx info = new JoyInfoEx { Size = JoyInfoEx.SizeInBytes, Flags = JoystickFlags.All };
                 JoystickError result = _joystickDriver.GetJoystickPosition(joystick.Id, ref info);
 
-                // On a failed read, the loop stops here, including for any joysticks after this
-                // one.
+                // On a failed read this joystick is skipped; the joysticks after it are still read.
                 if (result != JoystickError.NoError)
                 {
-                    return;
+                    continue;
                 }
 
                 // Begin and EndUpdate bracket all axis and button writes. EndUpdate sits in

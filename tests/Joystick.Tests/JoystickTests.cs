@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.Contracts.Joystick;
 using DRAREREX.Framework.Contracts.Joystick.ComponentState;
 using DRAREREX.Framework.Joystick;
 using DRAREREX.Framework.Joystick.Configuration;
+using DRAREREX.Framework.Joystick.Driver;
 using DRAREREX.Framework.Joystick.HkConfiguration;
 using DRAREREX.Framework.Joystick.HotKeyComands;
 using DRAREREX.Framework.Joystick.HotKeyComands.LiveVideoCommands.Telemetry;
@@ -69,6 +72,46 @@ namespace Joystick.Tests
 
             proxy.Verify(p => p.RecallPreset(It.IsAny<int>()), Times.Once);
             proxy.Verify(p => p.RecallPreset(5), Times.Once);
+        }
+
+        /// <summary>Two joysticks, of which the first (id 0) is unplugged and the second has its first button pressed.</summary>
+        private class FirstOfTwoJoysticksUnplugged : IJoystickDriver
+        {
+            public JoystickError GetJoystickDeviceCaps(int uJoyID, out JoyCapsEx pjc, int cbjc)
+            {
+                pjc = new JoyCapsEx { NumButtons = 1 };
+                return JoystickError.NoError;
+            }
+
+            public JoystickError GetJoystickPosition(int uJoyID, ref JoyInfoEx pji)
+            {
+                // 167: the native API's answer for an unplugged joystick
+                if (uJoyID == 0)
+                    return (JoystickError)167;
+                pji.Button = 1;
+                return JoystickError.NoError;
+            }
+
+            public int GetSupportedDeviceCount() => 2;
+        }
+
+        [Test]
+        public void AJoystickThatFailsToReadLeavesTheOthersUpdated()
+        {
+            var discovery = new JoystickDiscoveryService();
+            typeof(JoystickDiscoveryService).GetField("_joystickDriver", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(discovery, new FirstOfTwoJoysticksUnplugged());
+            try
+            {
+                discovery.Start();
+
+                Assert.That(discovery.Joysticks.Select(j => j.Id), Is.EqualTo(new[] { 0, 1 }));
+                Assert.That(discovery.Joysticks.Single(j => j.Id == 1).Button[0], Is.True);
+            }
+            finally
+            {
+                discovery.Stop();
+            }
         }
 
         [Test]
