@@ -39,13 +39,12 @@ namespace DRAREREX.Framework.UI.Utility
             // Цветной всегда после серого
             if (isAGray)
             {
-                // Returning 1 puts a gray after a coloured colour, which contradicts the summary
-                // and the comment above: as written, coloured colours sort before grays.
-                return 1;
+                // A gray comes before a coloured colour.
+                return -1;
             }
             if (isBGray)
             {
-                return -1;
+                return 1;
             }
 
             // Оба цветные --- сравниваем по HSV

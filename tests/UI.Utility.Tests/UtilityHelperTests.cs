@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -66,6 +67,15 @@ namespace UI.Utility.Tests
 
             var names = new[] { "Camera 10", "Camera 2", "Camera 01 b", "Camera 1 a" };
             Assert.That(names.OrderBy(n => n, comparer), Is.EqualTo(new[] { "Camera 1 a", "Camera 01 b", "Camera 2", "Camera 10" }));
+        }
+
+        [Test]
+        public void SpectrumColorComparer_PutsGraysFromWhiteToBlackBeforeTheColours()
+        {
+            var colors = new[] { Color.Red, Color.Black, Color.Blue, Color.White, Color.Gray };
+
+            Assert.That(colors.OrderBy(c => c, new SpectrumColorComparer()).Select(c => c.Name),
+                Is.EqualTo(new[] { "White", "Gray", "Black", "Red", "Blue" }));
         }
     }
 }
