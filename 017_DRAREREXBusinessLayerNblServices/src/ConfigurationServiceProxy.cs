@@ -229,12 +229,11 @@ namespace DRAREREX.BusinessLayer.NblServices
             if (addUnitTask.MultiParent)
             {
                 var parents = addUnitTask.Parents.Select(unit => unit.ConfigName).Distinct();
-                // The parents are loaded before the lookup, so that the new units have a chance to
-                // reach _allUnits.
-                await LoadUnitsByConfigNamesAsync(parents).ConfigureAwait(false);
-
                 try
                 {
+                    // The parents are loaded before the lookup, so that the new units have a chance to
+                    // reach _allUnits.
+                    await LoadUnitsByConfigNamesAsync(parents).ConfigureAwait(false);
                     var unit = await lookupCreatedUnitsAsync(addUnitTask.Added).ConfigureAwait(false);
                     addUnitTask.SetResult(unit.ToList());
                 }
