@@ -191,11 +191,12 @@ namespace DRAREREX.BusinessLayer.Security
 
         /// <summary>
         /// The editing statuses are combined with a bitwise OR, so a change in the archive or group
-        /// descriptor marks the whole descriptor as changed.
+        /// descriptor marks the whole descriptor as changed. While the constructor has not made
+        /// them yet, they count as unchanged.
         /// </summary>
         protected override EditingStatus HasChanges() => base.HasChanges()
-            | _archiveEntitiesTypeDescriptor.EditingStatus
-            | _groupEntitiesTypeDescriptor.EditingStatus;
+            | (_archiveEntitiesTypeDescriptor?.EditingStatus ?? EditingStatus.Unchanged)
+            | (_groupEntitiesTypeDescriptor?.EditingStatus ?? EditingStatus.Unchanged);
 
         /// <summary>
         /// Only server entries appear directly in this descriptor. Other devices are reached

@@ -274,8 +274,9 @@ namespace DRAREREX.BusinessLayer.Security
 				UnsubscribeFromEditingStatusChangedOf(_defaultVideoWallAccessProperty);
 			});
 
-			// Must run before getProperties is enumerated and before HasChanges is consulted,
-			// because both read _defaultVideoWallAccessProperty without a null check.
+			// Must run before the global permissions are read, because they read
+			// _defaultVideoWallAccessProperty without a null check. Until then HasChanges counts
+			// it as unchanged.
 			createDefaultVideowallAccessProperty();
 
 			// getProperties is lazy, so the role, its global permissions and the feature flags are
@@ -428,7 +429,7 @@ namespace DRAREREX.BusinessLayer.Security
 		{
 			// Editing status is OR-combined across this grid, the default video wall property and
 			// both child descriptors, so any one modified part marks the role as modified.
-			var result = base.HasChanges() | _defaultVideoWallAccessProperty.EditingStatus;
+			var result = base.HasChanges() | (_defaultVideoWallAccessProperty?.EditingStatus ?? EditingStatus.Unchanged);
 			
 			if (_entityPermissionDescriptor != null)
 				result |= _entityPermissionDescriptor.EditingStatus;

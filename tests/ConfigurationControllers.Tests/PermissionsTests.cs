@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Reactive.Linq;
+using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Security;
 using DRAREREX.BusinessLayer.Security.Converters;
@@ -16,7 +19,8 @@ namespace ConfigurationControllers.Tests
     /// <summary>
     /// The permissions tab: a user created in a role is saved, on apply, as one change request that adds the
     /// user (its login is its name), sets its password and assigns it to the role; a user without a name is refused; a
-    /// saved user marked for removal is removed on apply; a new directory (LDAP) connection is added on apply.
+    /// saved user marked for removal is removed on apply; a role opens with its permissions loaded; a new directory (LDAP)
+    /// connection is added on apply.
     /// </summary>
     [TestFixture]
     public class PermissionsTests
@@ -105,6 +109,27 @@ namespace ConfigurationControllers.Tests
             descriptor.Ldap = null;
             Assert.That(descriptor[nameof(IUser.MaxWebConnections)].HasValue, Is.False, "directory off");
             Assert.That(descriptor[nameof(IUser.MaxMobileConnections)].HasValue, Is.False);
+        }
+
+        [Test]
+        public void RoleOpensWithItsPermissionsLoaded()
+        {
+            var role = new Role(Guid.NewGuid(), "operators") { Comment = "day shift" };
+            var descriptor = newRoleDescriptor(role);
+            var node = new RoleConfigurableObject(descriptor) { ShouldLoadChildren = true };
+
+            node.Descriptor.AcquireProperties();
+
+            Assert.That(descriptor.Comment, Is.EqualTo("day shift"));
+        }
+
+        private static RoleTypeDescriptor newRoleDescriptor(Role role)
+        {
+            var root = new Mock<IRootContainer> { DefaultValue = DefaultValue.Mock };
+            root.Setup(r => r.SecurityManager.EntityPermissions.Connect(It.IsAny<IRole>(), It.IsAny<Func<ISecuredEntity, bool>>()))
+                .Returns(Observable.Never<IChangeSet<IEntityPermission, ISecuredEntity>>());
+            return new RoleTypeDescriptor(true, role, false, root.Object,
+                new RoleTypeConverter(new SourceCache<IRoleTypeDescriptor, Guid>(r => r.Sid).AsObservableCache()));
         }
 
         [Test]
