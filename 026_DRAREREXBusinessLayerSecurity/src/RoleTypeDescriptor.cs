@@ -494,8 +494,8 @@ namespace DRAREREX.BusinessLayer.Security
 
 			var permissionFactory = PermissionFactory.Instance;
 			
-			// UnrestrictedAccess is always set to True here, whatever the role.
-			globalPermissions.UnrestrictedAccess = EUnrestrictedAccess.UnrestrictedAccessYes;
+			// UnrestrictedAccess follows the role, so a restricted role stays restricted.
+			globalPermissions.UnrestrictedAccess = Role.IsUnrestricted ? EUnrestrictedAccess.UnrestrictedAccessYes : EUnrestrictedAccess.UnrestrictedAccessNo;
 			var prohibitFaceRecognitionDescriptor = globalRestrictions.FirstOrDefault(p =>
 			{
 				var accessible = p.WrappedProperty;

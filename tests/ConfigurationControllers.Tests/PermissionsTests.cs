@@ -13,14 +13,16 @@ using DynamicData;
 using Moq;
 using NUnit.Framework;
 using ChangeConfigRequest = Norvivio.Bl.Security.ChangeConfigRequest;
+using EUnrestrictedAccess = Norvivio.Bl.Security.EUnrestrictedAccess;
+using GlobalPermissions = Norvivio.Bl.Security.GlobalPermissions;
 
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
     /// The permissions tab: a user created in a role is saved, on apply, as one change request that adds the
     /// user (its login is its name), sets its password and assigns it to the role; a user without a name is refused; a
-    /// saved user marked for removal is removed on apply; a role opens with its permissions loaded; a new directory (LDAP)
-    /// connection is added on apply.
+    /// saved user marked for removal is removed on apply; a role opens with its permissions loaded, and a new role's global
+    /// permissions keep it restricted; a new directory (LDAP) connection is added on apply.
     /// </summary>
     [TestFixture]
     public class PermissionsTests
@@ -121,6 +123,22 @@ namespace ConfigurationControllers.Tests
             node.Descriptor.AcquireProperties();
 
             Assert.That(descriptor.Comment, Is.EqualTo("day shift"));
+        }
+
+        [Test]
+        public void NewRoleIsSentAsRestrictedOnApply()
+        {
+            var descriptor = newRoleDescriptor(new Role(Guid.NewGuid(), "operators"));
+            GlobalPermissions sent = null;
+            descriptor.SaveGlobalPermissionsRequested.Subscribe(p => sent = p);
+            var node = new RoleConfigurableObject(descriptor) { ShouldLoadChildren = true };
+            node.Descriptor.AcquireProperties();
+            descriptor.Comment = "day shift";
+
+            node.ApplyChanges(null).GetAwaiter().GetResult();
+
+            Assert.That(sent, Is.Not.Null);
+            Assert.That(sent.UnrestrictedAccess, Is.EqualTo(EUnrestrictedAccess.UnrestrictedAccessNo));
         }
 
         private static RoleTypeDescriptor newRoleDescriptor(Role role)
