@@ -31,7 +31,7 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 		/// <summary>
 		/// Разрешение удаления
 		/// </summary>
-		Remove = EditCells | ReShare,
+		Remove = 8,
 
 		/// <summary>
 		/// Зарезервировано					
@@ -56,6 +56,6 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 		/// <summary>
 		/// Все права
 		/// </summary>
-		All = Read | EditCells | ReShare | RESERVED1 | RESERVED2 | RESERVED3 | RESERVED4
+		All = Read | EditCells | ReShare | Remove | RESERVED1 | RESERVED2 | RESERVED3 | RESERVED4
 	}
 }
