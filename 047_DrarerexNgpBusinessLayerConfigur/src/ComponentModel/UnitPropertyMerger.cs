@@ -42,19 +42,19 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ComponentModel
         {
             checkAppendedProperty(property);
 
+            // Differences are found by reference, so equal but separate objects still count as
+            // different; each comparison uses the default declaration as it stands before the
+            // replacement below.
+            _needVariableDefaultValue |= DefaultValue != (object)property.DefaultValue;
+            _needVariableReadOnly |= IsReadOnly != property.IsReadOnly;
+            _needVariableValueEnum |= ValueEnum != property.ValueEnum;
+            _needVariableValueRange |= Range != property.Range;
+
             if (defaultBranch)
             {
                 _defaultProperty = GuardBl.ArgumentNotNull(property, "property");
                 _isDefaultEnabled = true;
             }
-
-            // Differences are found by reference, so equal but separate objects still count as
-            // different; each comparison uses the default declaration as it stands after the
-            // replacement above.
-            _needVariableDefaultValue |= DefaultValue != (object)property.DefaultValue;
-            _needVariableReadOnly |= IsReadOnly != property.IsReadOnly;
-            _needVariableValueEnum |= ValueEnum != property.ValueEnum;
-            _needVariableValueRange |= Range != property.Range;
 
             _isRequiredReboot |= property.IsRequiredReboot;
 

@@ -1,0 +1,32 @@
+using System;
+using System.Reflection;
+using NUnit.Framework;
+using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
+using Drarerex.Ngp.BusinessLayer.Configuration.Parser;
+using Drarerex.Ngp.BusinessLayer.Configuration.Parser.DeviceInfo;
+
+namespace NblServices.Tests
+{
+    /// <summary>
+    /// The configuration layer's unit types (047, reached through 007), read from .rep packs and merged per property.
+    /// </summary>
+    public class IpintImplTests
+    {
+        private static readonly Assembly Ipint = typeof(RepositoryManager).Assembly;
+
+        private static object make(string type, params object[] args)
+        {
+            return Activator.CreateInstance(Ipint.GetType(type, true), BindingFlags.Instance | BindingFlags.Public, null, args, null);
+        }
+
+        [Test]
+        public void PropertyMerger_FlagsADefaultBranchDeclarationThatDiffersFromAnEarlierOne()
+        {
+            var merger = make("Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.ComponentModel.UnitPropertyMerger",
+                new UnitProperty("fps", typeof(int), "fps", null, false), false);
+            merger.GetType().GetMethod("Add").Invoke(merger, new object[] { new UnitProperty("fps", typeof(int), "fps", null, true), true });
+
+            Assert.That(merger.GetType().GetProperty("NeedVariableReadOnly").GetValue(merger), Is.True);
+        }
+    }
+}
