@@ -28,5 +28,15 @@ namespace NblServices.Tests
 
             Assert.That(merger.GetType().GetProperty("NeedVariableReadOnly").GetValue(merger), Is.True);
         }
+
+        [Test]
+        public void RelatedZones_KeepTheSavedZonesTheyAreMadeWith()
+        {
+            const string saved = "L 0.1,0.2 0.3,0.4-R 0.5,0.6 0.7,0.8";
+            var unitType = new VisualElementType(new Driver("drv", "1.0"), "group", "relatedZones", "relatedZones", false, "relatedzones", 1, 1);
+            var zones = make("Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain.RelatedZonesElementUnit", null, unitType, saved);
+
+            Assert.That(zones.GetType().GetProperty("State").GetValue(zones), Is.EqualTo(saved));
+        }
     }
 }

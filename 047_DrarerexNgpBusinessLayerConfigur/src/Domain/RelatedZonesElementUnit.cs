@@ -86,13 +86,11 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain
             ((BaseUnit)FirstZone).PropertyChanged += zonesChanged;
             ((BaseUnit)SecondZone).PropertyChanged += zonesChanged;
             _isZonesInitialized = true;
-            // A deferred state is applied now, then SetToDefault runs and overwrites the zone
-            // points. The direction taken from that state is kept.
+            // A deferred state is applied now.
             if (this._initialStateValue != string.Empty)
             {
                 SetState(_initialStateValue);
                 _initialStateValue = string.Empty;
-                SetToDefault();
             }
         }
 
