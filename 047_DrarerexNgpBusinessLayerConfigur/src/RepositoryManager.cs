@@ -150,18 +150,18 @@ namespace Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl
                 // called from several threads at once.
                 Parallel.ForEach(fileNames, fileName =>
                 {
-                    using (FileStream file = File.OpenRead(fileName))
+                    try
                     {
-                        try
+                        using (FileStream file = File.OpenRead(fileName))
                         {
                             deviceInfoRepository.RegisterDeviceInfo(file);
                         }
-                        catch (Exception e)
-                        {
-                            // A failing file is logged and skipped, and the remaining files still
-                            // load.
-                            Log.Error(e, "Device repository {0} skipped.", fileName);
-                        }
+                    }
+                    catch (Exception e)
+                    {
+                        // A failing file is logged and skipped, and the remaining files still
+                        // load.
+                        Log.Error(e, "Device repository {0} skipped.", fileName);
                     }
                 });
                 watch.Stop();

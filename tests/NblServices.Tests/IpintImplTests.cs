@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using NUnit.Framework;
 using Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl;
@@ -37,6 +38,20 @@ namespace NblServices.Tests
             var zones = make("Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.Domain.RelatedZonesElementUnit", null, unitType, saved);
 
             Assert.That(zones.GetType().GetProperty("State").GetValue(zones), Is.EqualTo(saved));
+        }
+
+        [Test]
+        public void RepositoryManager_SkipsAPackFileThatCannotBeOpened()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string locked = Path.Combine(dir, "locked.rep");
+            File.WriteAllText(locked, "<x/>");
+            var load = typeof(RepositoryManager).GetMethod("loadPackMetadata", BindingFlags.Static | BindingFlags.NonPublic);
+
+            using (new FileStream(locked, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.DoesNotThrow(() => load.Invoke(null, new object[] { new DeviceInfoRepository(), dir }));
+            Directory.Delete(dir, true);
         }
     }
 }
