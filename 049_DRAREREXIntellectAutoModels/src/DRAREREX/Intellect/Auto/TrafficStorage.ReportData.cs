@@ -125,15 +125,15 @@ namespace DRAREREX.Intellect.Auto
                                                    new SqlParameter("start", start.ToUniversalTime().ToString("s")),
                                                    new SqlParameter("end", end.ToUniversalTime().ToString("s"))).ToList();
 
-                // Only rows that carry vehicle type XML have DataTime turned to local time and
-                // VehicleTypesList filled. Rows without it keep UTC DataTime and a null list, so
-                // callers must handle both.
+                // Every row has DataTime turned to local time. Only rows that carry vehicle type
+                // XML have VehicleTypesList filled. Rows without it keep a null list, so callers
+                // must handle it.
                 foreach (var traffic in trafficList)
                 {
+                    traffic.DataTime = traffic.DataTime.ToLocalTime();
+
                     if (!string.IsNullOrEmpty(traffic.VehicleTypesData))
                     {
-                        traffic.DataTime = traffic.DataTime.ToLocalTime();
-
                         traffic.VehicleTypesList = new List<TrafficDataByVehicleType>();
 
                         // Expects a root element whose VehicleTypes children hold VehicleTypeData
