@@ -126,16 +126,15 @@ namespace DRAREREX.Intellect.Auto
                                                    new SqlParameter("end", end.ToUniversalTime().ToString("s"))).ToList();
 
                 // Every row has DataTime turned to local time. Only rows that carry vehicle type
-                // XML have VehicleTypesList filled. Rows without it keep a null list, so callers
-                // must handle it.
+                // XML have VehicleTypesList filled; rows without it get an empty list.
                 foreach (var traffic in trafficList)
                 {
                     traffic.DataTime = traffic.DataTime.ToLocalTime();
 
+                    traffic.VehicleTypesList = new List<TrafficDataByVehicleType>();
+
                     if (!string.IsNullOrEmpty(traffic.VehicleTypesData))
                     {
-                        traffic.VehicleTypesList = new List<TrafficDataByVehicleType>();
-
                         // Expects a root element whose VehicleTypes children hold VehicleTypeData
                         // elements. Malformed XML throws and aborts the whole call.
                         var data = XDocument.Parse(traffic.VehicleTypesData).Root.Elements("VehicleTypes").Elements("VehicleTypeData").ToList();
