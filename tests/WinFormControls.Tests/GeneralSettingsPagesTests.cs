@@ -68,6 +68,13 @@ namespace WinFormControls.Tests
             }
         }
 
+        [Test]
+        public void AServerEntryKeepsTheUrlItsNodeWasMadeWith()
+        {
+            var node = new ConnectionNode("server", "10.0.0.1:8000", 8000) { Endpoints = "10.0.0.2:8000" };
+            Assert.That(new ServerForConnection(node).Url, Is.EqualTo("10.0.0.1:8000"));
+        }
+
         private static IEnumerable<Control> all(Control control) =>
             control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
     }

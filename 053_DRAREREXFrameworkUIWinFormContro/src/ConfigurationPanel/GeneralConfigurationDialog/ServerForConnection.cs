@@ -39,7 +39,7 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.GeneralConfig
             ServerName = node.HostName;
             Port = node.Port;
             Main = main;
-            Url = node.Endpoints;
+            Url = node.Url;
             // The cluster flag is derived here only from whether the node has a name. Setting
             // either property later does not update the other.
             DiscoveryCluster = !string.IsNullOrEmpty(node.ClusterNodeName);
