@@ -220,23 +220,23 @@ namespace DRAREREX.Framework.UI.WinFormControls.FileBrowser
 			if (folder.Files != null)
 			{
 				// Files are matched by name against the current regex, sorted by name and given
-				// their size in kilobytes. ToArray runs the query here, so the try below guards
-				// only the adding.
-				var filteredEntities = (from @file in folder.GetFiles(true)
-				                        let fileName = getFileName(@file)
-				                        where !string.IsNullOrEmpty(fileName) && _verifyExpression.IsMatch(fileName)
-				                        orderby fileName
-				                        select new {@file, fileName}
-					                       into a
-					                       let filteredFiles = new {a.file, a.fileName}
-					                       let fileSizeInKylobyte = filteredFiles.file.GetSizeInKilobytes(false)
-					                       select new {filteredFiles, fileSizeInKylobyte}
-					                       into a
-					                       select new FileBrowserEntity(a.filteredFiles.fileName, a.fileSizeInKylobyte, FileBrowserEntityType.LeafNode)).ToArray
-					();
-
+				// their size in kilobytes. ToArray runs the query inside the try, so a failing
+				// listing adds no files.
 				try
 				{
+					var filteredEntities = (from @file in folder.GetFiles(true)
+					                        let fileName = getFileName(@file)
+					                        where !string.IsNullOrEmpty(fileName) && _verifyExpression.IsMatch(fileName)
+					                        orderby fileName
+					                        select new {@file, fileName}
+						                       into a
+						                       let filteredFiles = new {a.file, a.fileName}
+						                       let fileSizeInKylobyte = filteredFiles.file.GetSizeInKilobytes(false)
+						                       select new {filteredFiles, fileSizeInKylobyte}
+						                       into a
+						                       select new FileBrowserEntity(a.filteredFiles.fileName, a.fileSizeInKylobyte, FileBrowserEntityType.LeafNode)).ToArray
+						();
+
 					foreach (var entity in filteredEntities)
 						_fileBrowserEntities.Add(entity);
 				}
