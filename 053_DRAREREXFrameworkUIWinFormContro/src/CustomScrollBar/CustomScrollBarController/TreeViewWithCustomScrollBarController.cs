@@ -142,10 +142,10 @@ namespace DRAREREX.Framework.UI.WinFormControls.CustomScrollBar.CustomScrollBarC
                 // The finally block always ends the ignore state, even if a property set throws.
                 BeginIgnoreScrollbarChangeEvents();
                 _vScrollbar = getVerticalScrollPosition(Control.Handle);
-                ScrollBar.Value = _vScrollbar.nPos;
                 // Example: nMax 99, nPage 20 gives 99 - 20 + 11 = 90.
                 ScrollBar.Maximum = (_vScrollbar.nMax - _vScrollbar.nPage) + SIZE_ADJUSTMENT;
                 ScrollBar.Minimum = _vScrollbar.nMin;
+                ScrollBar.Value = _vScrollbar.nPos;
                 ScrollBar.Visible = checkScrollBarVisibility(Control.Handle);
                 ScrollBar.Height = Control.Height;
                 // The bar sits on the control's right edge, inside its width.
