@@ -277,17 +277,16 @@ namespace DRAREREX.Framework.Utility
         }
 
         /// <summary>
-        /// Determines whether the given time range touches the current time range
-        /// at a boundary (the end of one equals the begin of the other).
+        /// Determines whether the given time range overlaps the current time range
+        /// by more than a shared boundary.
         /// </summary>
         /// <param name="other">The interval to check for intersection.</param>
-        /// <returns>Returns true if the time ranges touch at a boundary,
+        /// <returns>Returns true if the time ranges overlap,
         /// otherwise returns false.</returns>
         public bool IsIntersectWithoutOverlap(TimeRange other)
         {
-            // Only exact boundary equality counts. Ranges that overlap without sharing a boundary
-            // value return false.
-            return End == other.Begin || Begin == other.End;
+            // Both ends are exclusive, so ranges that only touch at a boundary return false.
+            return End > other.Begin && Begin < other.End;
         }
         
         /// <summary>
@@ -401,12 +400,10 @@ namespace DRAREREX.Framework.Utility
         {
             if (!IsIntersectWithoutOverlap(otherRange))
             {
-                // This passes only when the ranges touch at a boundary, not when they overlap.
+                // This passes only when the ranges overlap, not when they only touch.
                 Guard.ThrowValueNotSupported(otherRange, "GetIntersectWithoutOverlap", "Cannot find intersection between disjoint ranges");
             }
 
-            // For touching ranges the result collapses to the shared point, or is reversed when
-            // the touch is End == other.Begin with Begin < other.Begin.
             var intersectionBegin = Begin > otherRange.Begin ? Begin : otherRange.Begin;
             var intersectionEnd = End < otherRange.End ? End : otherRange.End;
 
@@ -560,12 +557,11 @@ namespace DRAREREX.Framework.Utility
         /// <summary>
         /// Gets the remainder of intersection with the specified time range.
         /// </summary>
-        /// <returns>If the ranges do not touch at a boundary then <see cref="TimeRange.Empty"/>,
+        /// <returns>If the ranges do not overlap then <see cref="TimeRange.Empty"/>,
         /// otherwise a time range that identifies the real part of the current instance outside the given time range.</returns>
         public TimeRange GetRemainderOfIntersectionWith(TimeRange otherRange)
         {
-            // Ranges that merely overlap return Empty. Only ranges touching at a boundary produce
-            // a remainder.
+            // Ranges that only touch at a boundary, or not at all, return Empty.
             if (!IsIntersectWithoutOverlap(otherRange))
             {
                 return Empty;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.Framework.Utility;
@@ -31,6 +32,17 @@ namespace Utility.Tests
             var set = new HashSet<StringEnum> { "Camera" };
             Assert.That(set.Contains("CAMERA"), Is.True);
             Assert.That(default(StringEnum) == "x", Is.False);
+        }
+
+        [Test]
+        public void OverlappingTimeRangesGiveTheirIntersectionAndRemainder()
+        {
+            var day = new DateTime(2024, 3, 1);
+            var first = new TimeRange(day.AddHours(10), day.AddHours(12));
+            var second = new TimeRange(day.AddHours(11), day.AddHours(13));
+            Assert.That(first.GetIntersectWithoutOverlap(second), Is.EqualTo(new TimeRange(day.AddHours(11), day.AddHours(12))));
+            Assert.That(first.GetRemainderOfIntersectionWith(second), Is.EqualTo(new TimeRange(day.AddHours(10), day.AddHours(11))));
+            Assert.That(second.IsIntersectWithoutOverlap(new TimeRange(day.AddHours(13), day.AddHours(14))), Is.False);
         }
     }
 }
