@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using DRAREREX.BusinessLayer.Contracts.Bookmarks;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
@@ -56,6 +57,23 @@ namespace Contracts.Tests
             Assert.That(copy.Type, Is.EqualTo(CommentPrimitiveType.Rectangle));
             Assert.That(copy.Alpha, Is.EqualTo((byte)128));
             Assert.That(copy.Rectangles[frameTime], Is.EqualTo(info.Rectangles[frameTime]));
+        }
+
+        [Test]
+        public void ARectangleAtTheOriginSurvivesTheSerializationString()
+        {
+            var frameTime = new DateTime(2024, 3, 1, 14, 5, 9, DateTimeKind.Utc).ToLocalTime();
+            var info = new CommentPrimitiveSerializationInfo
+            {
+                Guid = Guid.NewGuid(),
+                Type = CommentPrimitiveType.Rectangle,
+                Rectangles = new Dictionary<DateTime, RectangleF> { [frameTime] = new RectangleF(0, 0, 0.5f, 0.25f) }
+            };
+
+            var copy = new CommentPrimitiveSerializationInfo(info.GetSerializationString());
+
+            Assert.That(copy.Type, Is.EqualTo(CommentPrimitiveType.Rectangle));
+            Assert.That(copy.Rectangles[frameTime], Is.EqualTo(new RectangleF(0, 0, 0.5f, 0.25f)));
         }
 
         [Test]

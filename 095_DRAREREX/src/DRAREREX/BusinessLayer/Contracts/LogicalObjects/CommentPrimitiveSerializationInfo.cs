@@ -351,10 +351,6 @@ namespace DRAREREX.BusinessLayer.Contracts.LogicalObjects
 
         private void addPoint(StringBuilder serialization, PointF point, int precision = 3)
         {
-            // An origin point writes no coordinates, so a rectangle at (0,0) loses its two
-            // location fields. That would shift every field after it out of the five-field layout.
-            if (point.IsEmpty)
-                return;
             addFloatValue(serialization, point.X, precision);
             addFloatValue(serialization, point.Y, precision);
         }
