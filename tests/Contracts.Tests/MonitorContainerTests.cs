@@ -1,11 +1,16 @@
+using System;
 using DRAREREX.BusinessLayer.Contracts.MonitorContainer;
+using DRAREREX.Framework.BaseUtils.Logging;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using Moq;
 using NUnit.Framework;
 
 namespace Contracts.Tests
 {
     /// <summary>
     /// The archive start time handed to the native monitor: PortEndpointSetting keeps the posix time text as the
-    /// native timestamp (microseconds since 1970-01-01 UTC) and gives it back unchanged.
+    /// native timestamp (microseconds since 1970-01-01 UTC) and gives it back unchanged. The native root that the
+    /// CorbaRoot instances share is released with the last one initialized.
     /// </summary>
     [TestFixture]
     public class MonitorContainerTests
@@ -20,6 +25,28 @@ namespace Contracts.Tests
             Assert.That(setting.StartTime, Is.EqualTo(startTime));
             setting.StartTime = startTime;
             Assert.That(setting.StartTime, Is.EqualTo(startTime));
+        }
+
+        [Test]
+        public void TheRootIsReleasedWhenTheLastInitializedInstanceIsDisposed()
+        {
+            var monitor = new Mock<IMonitor>();
+            ServiceLocator.RegisterInstance(monitor.Object);
+            try
+            {
+                var used = new CorbaRoot(string.Empty, LogLevel.INFO);
+                used.Initialize();
+                new CorbaRoot(string.Empty, LogLevel.INFO).Dispose();
+                used.Initialize();
+                monitor.Verify(m => m.ReleaseRoot(It.IsAny<Guid>()), Times.Never);
+
+                used.Dispose();
+                monitor.Verify(m => m.ReleaseRoot(used.Id), Times.Once);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IMonitor>();
+            }
         }
     }
 }

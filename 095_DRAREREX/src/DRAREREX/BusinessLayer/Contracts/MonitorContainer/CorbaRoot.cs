@@ -25,6 +25,7 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer {
 		private readonly string _logFilePath;
 		private readonly LogLevel _logLevel;
 		private bool _disposed;
+		private bool _initialized;
 
 		public CorbaRoot(string logFilePath, LogLevel logLevel) {
 			_monitor = DependencyInjector.ServiceLocator.GetInstance<IMonitor>()
@@ -33,6 +34,11 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer {
 			_logLevel = logLevel;
 		}
 		public void Initialize() {
+			// An instance counts once, however often it initializes.
+			if (_initialized)
+				return;
+			_initialized = true;
+
 			// Only the first Initialize creates the native root; later instances reuse it with
 			// whatever log path and level the first one passed.
 			if (Interlocked.Increment(ref _rootCount) == 1) {
@@ -71,8 +77,8 @@ namespace DRAREREX.BusinessLayer.Contracts.MonitorContainer {
 			_disposed = true;
 
 			// The native root is released only when the last initialized instance goes away;
-			// disposing an instance that never called Initialize still decrements the count.
-			if (Interlocked.Decrement(ref _rootCount) == 0) {
+			// disposing an instance that never called Initialize leaves the count alone.
+			if (_initialized && Interlocked.Decrement(ref _rootCount) == 0) {
 				_monitor.ReleaseRoot(Id);
 				Log.Debug("Root container disposed.");
 			}
