@@ -1,12 +1,18 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using System;
+using System.ComponentModel;
 using System.Linq;
+using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Map;
+using DRAREREX.System.Map.AxiomRenderFramework;
+using DRAREREX.System.Map.AxiomRenderFramework.Entities;
 using DRAREREX.System.Map.AxiomRenderFramework.Entities.MarkerEntityWidgets;
+using DRAREREX.System.Map.Contracts;
 using Moq;
 using NUnit.Framework;
 
@@ -54,6 +60,48 @@ namespace Map.Tests
                 ServiceLocator.UnregisterInstance<IResourceManager>();
                 ServiceLocator.UnregisterInstance<IThemeManager>();
             }
+        }
+
+        // An entity that gives its own style, with none assigned to its billboard, has the billboard take its
+        // material from that style on an update.
+        [Test]
+        public void BillboardUpdateTakesTheEntitysOwnStyle()
+        {
+            WithScene(scene =>
+            {
+                var link = new EntityWithBillboard(new StyledEntity(scene), null);
+                link.CreateEntity("TransparentBackground");
+                link.Update();
+
+                Assert.That(link.Billboard.Material, Is.EqualTo("Styled"));
+            });
+        }
+
+        private static void WithScene(Action<MapScene> body)
+        {
+            var resources = new Mock<IResourceManager> { DefaultValue = DefaultValue.Mock };
+            resources.Setup(r => r.GetListOfResourcesNames()).Returns(new string[0]);
+            ServiceLocator.RegisterInstance(resources.Object);
+            ServiceLocator.RegisterInstance(Mock.Of<ISynchronizeInvoke>());
+            var engine = new AxiomMapRenderEngine(new MapSystemFactory(), Mock.Of<IRenderingContext>(), Mock.Of<IMapAnimationSettings>());
+            try
+            {
+                engine.Initialize();
+                body((MapScene)engine.Scene);
+            }
+            finally
+            {
+                engine.Dispose();
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+                ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
+            }
+        }
+
+        private class StyledEntity : SceneEntityBase, IHasStyle
+        {
+            public StyledEntity(MapScene scene) : base(scene) { }
+
+            public IBillboardStyle GetStyle() => Mock.Of<IBillboardStyle>(s => s.GetMaterialName(It.IsAny<DRAREREX.System.Map.Contracts.Entities.ISceneEntity>()) == "Styled");
         }
     }
 }

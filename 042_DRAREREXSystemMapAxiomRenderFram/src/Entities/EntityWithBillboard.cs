@@ -66,9 +66,9 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             if (Billboard == null)
                 return;
 
-            // This tests the assigned style only, not an entity-provided one; without an assigned
-            // style the billboard redraws itself unchanged.
-            if (_style != null)
+            // The entity's own style counts as well as the assigned one; without either the
+            // billboard redraws itself unchanged.
+            if (Style != null)
             {
                 Billboard.SetMaterial(SelectMaterial());
                 Billboard.Resize(GetPreferredSize());
