@@ -1,5 +1,6 @@
 using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.Map;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -77,6 +78,33 @@ namespace Map.Tests
             });
         }
 
+        // A repeating action unset without stopping the shared timer no longer fires on its ticks.
+        [Test]
+        public void UnsetRepeatingActionStopsFiringWhileTheTimerRuns()
+        {
+            var frames = new Mock<IFrameTimer>();
+            frames.SetupGet(f => f.IntervalMilliseconds).Returns(1000);
+            ServiceLocator.RegisterInstance(frames.Object);
+            try
+            {
+                WithScene(scene =>
+                {
+                    var entity = new PlainMarkerEntity(scene, Mock.Of<IMarker>());
+                    var fired = 0;
+                    Action<int> action = n => fired++;
+                    entity.SetTimer(action, TimeSpan.FromSeconds(1));
+                    entity.SetTimer(action, TimeSpan.FromSeconds(1), false, false);
+                    frames.Raise(f => f.Elapsed += null, EventArgs.Empty);
+
+                    Assert.That(fired, Is.Zero);
+                });
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance<IFrameTimer>();
+            }
+        }
+
         private static void WithScene(Action<MapScene> body)
         {
             var resources = new Mock<IResourceManager> { DefaultValue = DefaultValue.Mock };
@@ -95,6 +123,11 @@ namespace Map.Tests
                 ServiceLocator.UnregisterInstance<IResourceManager>();
                 ServiceLocator.UnregisterInstance<ISynchronizeInvoke>();
             }
+        }
+
+        private class PlainMarkerEntity : MarkerEntity
+        {
+            public PlainMarkerEntity(MapScene scene, IMarker marker) : base(scene, marker) { }
         }
 
         private class StyledEntity : SceneEntityBase, IHasStyle

@@ -668,11 +668,10 @@ namespace DRAREREX.System.Map.AxiomRenderFramework.Entities
             }
             else
             {
-                // With stopTimer false a request to unset does nothing and the action keeps
-                // running.
+                // With stopTimer false the action is removed but the shared timer keeps running.
+                _repeaters.RemoveAll(r => r.Action == action);
                 if (stopTimer)
                 {
-                    _repeaters.RemoveAll(r => r.Action == action);
                     SetTimer(false);
                 }
             }
