@@ -8,7 +8,13 @@ using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Utility.PropertyGridCustomization;
 using DRAREREX.Framework.Utility.DependencyInjector;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ArchiveConfigurationDialog;
+using DRAREREX.System.Configuration.Controllers.Archives;
+using DRAREREX.System.Configuration.Controllers.Archives.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Archives.Descriptors;
+using garvito.ngp.BusinessLayer;
 using Moq;
 using Norvivio.Bl.Config;
 using NUnit.Framework;
@@ -96,6 +102,31 @@ namespace ConfigurationControllers.Tests
             archive.ArchiveColor = System.Drawing.Color.Red;
 
             Assert.That(archive.DisplayName, Is.EqualTo("Archive 10"));
+        }
+
+        [TestCase(1)]
+        public void GridShowsEachBindingUnderItsArchive(int archiveCount)
+        {
+            ServiceLocator.RegisterInstance(Mock.Of<System.ComponentModel.ISynchronizeInvoke>());
+            ServiceLocator.RegisterInstance(Mock.Of<IObjectNamingService>());
+            var archives = Enumerable.Range(0, archiveCount).Select(i => Mock.Of<IArchive>()).ToList();
+            var camera = new Mock<ICamera> { DefaultValue = DefaultValue.Mock };
+            camera.SetupGet(c => c.IsActivated).Returns(true);
+            camera.Setup(c => c.GetArchiveBinding(It.IsAny<IArchive>()).PermanentWrite).Returns(true);
+            var binding = new CameraToArchiveBindingConfigurableObject(new(
+                Mock.Of<ICameraAdapter>(a => a.Camera == camera.Object), archives.Last()), "1", "Camera 1");
+            var host = new Mock<IHost> { DefaultValue = DefaultValue.Mock };
+            host.SetupGet(h => h.Archives.Count).Returns(archiveCount);
+            host.Setup(h => h.Archives.GetEnumerator()).Returns(() => archives.GetEnumerator());
+            host.Setup(h => h.Cameras.GetEnumerator()).Returns(() => new List<ICamera> { camera.Object }.GetEnumerator());
+            var node = Mock.Of<IConfigurableObject>(o => o.BusinessObject == host.Object && o.Children == new[] { binding });
+            var style = Mock.Of<IArchiveConfigurationDialogStyle>(s => s.CameraIcon == new System.Drawing.Bitmap(1, 1) &&
+                s.ArchiveMappingHeaderMaskIcon == new System.Drawing.Bitmap(1, 1) && s.ArchiveToCameraMappingTitleFont == System.Drawing.SystemFonts.DefaultFont);
+            var controller = new CameraToArchiveBindingController(_provider, Mock.Of<IArchiveConfigurationDialog>());
+
+            controller.Reinitialize(node, style, false);
+
+            Assert.That(controller.GetSelectedConfigurableObject(CrossMappingCellLocation.CreateSpecifiedCellIndex(1, archiveCount)), Is.SameAs(binding));
         }
     }
 }

@@ -283,9 +283,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
         {
             foreach (CameraToArchiveBindingConfigurableObject configurableObject in HostConfigurableObject.Children.Where(o => o is CameraToArchiveBindingConfigurableObject))
             {
-                // Only StreamSource children are considered. Objects already placed in the map are
+                // Only ArchiveBinding children are considered. Objects already placed in the map are
                 // skipped so that one binding is never assigned to two cells.
-                if (configurableObject.DisplayableObject.Type != DisplayableObjectType.StreamSource ||
+                if (configurableObject.DisplayableObject.Type != DisplayableObjectType.ArchiveBinding ||
                     _cameraToArchiveBindingWithLocationCollection.ContainsKey(configurableObject))
                     continue;
 
@@ -462,9 +462,9 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
 
         private IEnumerable<CameraToArchiveBindingConfigurableObject> getAllBindingConfigurableObjectsExceptSelected(CameraToArchiveBindingConfigurableObject cameraToArchiveBindingObject)
         {
-            // Cast assumes every StreamSource child is a CameraToArchiveBindingConfigurableObject.
+            // Cast assumes every ArchiveBinding child is a CameraToArchiveBindingConfigurableObject.
             // Any other type would throw during enumeration.
-            return HostConfigurableObject.Children.Where(co => co.DisplayableObject.Type == DisplayableObjectType.StreamSource &&
+            return HostConfigurableObject.Children.Where(co => co.DisplayableObject.Type == DisplayableObjectType.ArchiveBinding &&
                 !ReferenceEquals(co, cameraToArchiveBindingObject)).Cast<CameraToArchiveBindingConfigurableObject>();
         }
 
