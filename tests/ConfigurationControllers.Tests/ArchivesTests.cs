@@ -105,6 +105,7 @@ namespace ConfigurationControllers.Tests
         }
 
         [TestCase(1)]
+        [TestCase(2, Description = "a camera with no binding to the first archive keeps the second's column")]
         public void GridShowsEachBindingUnderItsArchive(int archiveCount)
         {
             ServiceLocator.RegisterInstance(Mock.Of<System.ComponentModel.ISynchronizeInvoke>());

@@ -258,7 +258,6 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                                                                       CrossMappingCellLocation.CreateSpecifiedCellIndex(
                                                                           cameraIndex, dataMatrixColumnIndex));
                     rowData[dataMatrixColumnIndex] = getBitmapForCameraToArchiveWritingMode(configurableObject);
-                    dataMatrixColumnIndex++;
                 }
                 else
                 {
@@ -266,6 +265,7 @@ namespace DRAREREX.System.Configuration.Controllers.Archives
                         "[CameraToArchiveBindingController].renderCameraToArchiveWritingModeFor: configurableObject is null. ICamera = {0}, IArchive = {1}",
                         camera, archive);
                 }
+                dataMatrixColumnIndex++;
             }
             return rowData;
         }
