@@ -1,8 +1,11 @@
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
+using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Contracts.Devices;
+using DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomorph;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
 using Moq;
 using NUnit.Framework;
@@ -86,6 +89,19 @@ namespace ConfigurationControllers.Tests
             var slot = new VideoStreamingPropertyDescriptor("1", false, stream.Object, null, owner.Object, new System.Attribute[0]);
 
             Assert.That(slot.Value, Is.EqualTo(2));
+        }
+
+        [Test]
+        public void EditAppliedBeforeTheCameraStorageIsReadyIsSavedByTheNextApply()
+        {
+            var repository = new Mock<ICameraConfigurationRepository>();
+            repository.Setup(r => r.GetPanomorphSettings(It.IsAny<ICameraAdapter>())).Returns(new ImmervisionPanomorphSettings("Camera 1"));
+            var panomorph = new PanomorphProperties(repository.Object, Mock.Of<ICameraAdapter>()) { IsPanomorphOn = true };
+
+            var savedEarly = panomorph.ApplyChangesForCamera();
+            repository.Setup(r => r.WaitCameraStorageInitialize(It.IsAny<string>())).Returns(true);
+
+            Assert.That(new[] { savedEarly, panomorph.ApplyChangesForCamera() }, Is.EqualTo(new[] { false, true }));
         }
     }
 }

@@ -217,16 +217,16 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
 
             // Only a difference in at least one field causes a write. The calibration is compared
             // by FisheyeCircleCalibrationEquals, not by reference.
-            if (CurrentSettings.IsPanomorphOn != IsPanomorphOn ||
+            if ((CurrentSettings.IsPanomorphOn != IsPanomorphOn ||
                 !CurrentSettings.PanomorphCameraLensType.Equals(PanomorphLensType) ||
                 CurrentSettings.PanomorphCameraPosition != PanomorphCameraPosition ||
                 CurrentSettings.ViewType != ViewType ||
                 CurrentSettings.FitToFrame != FitToFrame ||
                 !CurrentSettings.FisheyeCircleCalibrationEquals(FisheyeCircleCalibration))
+                && _configurationRepository.WaitCameraStorageInitialize(Camera.Domain))
             {
-                // CurrentSettings is updated before the storage wait. If the wait fails, the
-                // in-memory settings already match the UI, so the next apply will see no change
-                // and will not retry.
+                // CurrentSettings is updated only once the storage is ready. If the wait fails,
+                // nothing changes, so the next apply sees the difference and tries again.
                 CurrentSettings.IsPanomorphOn = IsPanomorphOn;
                 CurrentSettings.PanomorphCameraLensType = PanomorphLensType;
                 CurrentSettings.PanomorphCameraPosition = PanomorphCameraPosition;
@@ -234,13 +234,10 @@ namespace DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomor
                 CurrentSettings.FitToFrame = FitToFrame;
                 CurrentSettings.FisheyeCircleCalibration = FisheyeCircleCalibration;
 
-                if (_configurationRepository.WaitCameraStorageInitialize(Camera.Domain))
-                {
-                    // A clone is saved so that the repository does not share the object this panel
-                    // keeps changing.
-                    _configurationRepository.SetPanomorphSettings(Camera, CurrentSettings.Clone());
-                    isSet = true;
-                }
+                // A clone is saved so that the repository does not share the object this panel
+                // keeps changing.
+                _configurationRepository.SetPanomorphSettings(Camera, CurrentSettings.Clone());
+                isSet = true;
             }
 
             return isSet;
