@@ -1,3 +1,4 @@
+using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
@@ -96,12 +97,14 @@ namespace ConfigurationControllers.Tests
         {
             var repository = new Mock<ICameraConfigurationRepository>();
             repository.Setup(r => r.GetPanomorphSettings(It.IsAny<ICameraAdapter>())).Returns(new ImmervisionPanomorphSettings("Camera 1"));
+            repository.Setup(r => r.GetAlternativeViewSettings(It.IsAny<ICameraAdapter>())).Returns(new AlternativeViewSettings("Camera 1"));
             var panomorph = new PanomorphProperties(repository.Object, Mock.Of<ICameraAdapter>()) { IsPanomorphOn = true };
+            var alternative = new AlternativeCameraForViewProperties(repository.Object, Mock.Of<ICameraAdapter>(), _provider) { AlternativeCameraName = "Camera 2" };
 
-            var savedEarly = panomorph.ApplyChangesForCamera();
+            var savedEarly = new[] { panomorph.ApplyChangesForCamera(), alternative.ApplyChangesForCamera() };
             repository.Setup(r => r.WaitCameraStorageInitialize(It.IsAny<string>())).Returns(true);
 
-            Assert.That(new[] { savedEarly, panomorph.ApplyChangesForCamera() }, Is.EqualTo(new[] { false, true }));
+            Assert.That(savedEarly.Concat(new[] { panomorph.ApplyChangesForCamera(), alternative.ApplyChangesForCamera() }), Is.EqualTo(new[] { false, false, true, true }));
         }
     }
 }

@@ -109,22 +109,20 @@ namespace DRAREREX.System.Configuration.Controllers.Devices.Descriptors
 
         /// <summary>
         /// Copies the edited names into the loaded settings object and saves it only when either
-        /// name differs. If storage is not ready, the settings object is already changed but
-        /// nothing is saved and false is returned.
+        /// name differs. If storage is not ready, nothing is changed or saved and false is
+        /// returned.
         /// </summary>
         public bool ApplyChangesForCamera()
         {
-            if(_currentSettings.AlternativeCameraName != AlternativeCameraName ||
+            if((_currentSettings.AlternativeCameraName != AlternativeCameraName ||
                 _currentSettings.SecondAlternativeCameraName != SecondAlternativeCameraName)
+                && _configurationRepository.WaitCameraStorageInitialize(Camera.Domain))
             {
                 _currentSettings.AlternativeCameraName = AlternativeCameraName;
                 _currentSettings.SecondAlternativeCameraName = SecondAlternativeCameraName;
 
-                if (_configurationRepository.WaitCameraStorageInitialize(Camera.Domain))
-                {
-                    _configurationRepository.SetAlternativeViewSettings(Camera, _currentSettings);
-                    return true;
-                }
+                _configurationRepository.SetAlternativeViewSettings(Camera, _currentSettings);
+                return true;
             }
             return false;
         }
