@@ -59,8 +59,13 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                     .ToList()
                     .FirstOrDefault(element => element[PropertyName.SectoredRectangle].HasValue);
                 var countingZoneSecArea = countingZone?.GetPropertyValue<SectoredRectangle>(PropertyName.SectoredRectangle);
-                // Starts as a fresh rectangle, so the fisheye adjustment below always has an
-                // object to write into, even when no counting zone exists.
+                // This check runs before the fisheye step, so an empty stored rectangle returns
+                // here and is neither drawn nor filled in by the fitting.
+                if (countingZoneSecArea == null || countingZoneSecArea.Rectangle.IsEmpty)
+                {
+                    return;
+                }
+                // Starts as a fresh rectangle; the stored one replaces it below.
                 Norvivio.Bl.Primitive.Rectangle rectangle = new Norvivio.Bl.Primitive.Rectangle();
                 if (countingZone != null && countingZoneSecArea != null)
                 {
@@ -90,13 +95,6 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                     Log.Debug("Exception adjusting fisheye circle.");
                 }
 
-                // This check runs after the fisheye step, so an empty stored rectangle still
-                // returns here and is not drawn. This holds even if the fitting above filled it
-                // in.
-                if (countingZoneSecArea == null || countingZoneSecArea.Rectangle.IsEmpty)
-                {
-                    return;
-                }
                 var detectorPrimaryColor = GetCustomPrimaryColor(countingZone.Details);
                 var detectorRectangleWithSectorsPrimitiveController = new DetectorRectangleWithSectorsPrimitiveController(countingZone, new DetectorRectangleWithSectorsBuilder(countingZoneSecArea, Builder.Factory, Builder.PrimitiveView.DrawingArea, countingZone.DisplayName, Builder.PrimitiveView.Style, fishEyeArea, Builder.IsReadonly, detectorPrimaryColor), Builder.PrimitiveView);
                 primitives.Add(detectorRectangleWithSectorsPrimitiveController);
