@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using System.Threading;
@@ -7,21 +8,29 @@ using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.Configurator;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Services;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.DetectorsConfigurationDialog.AutomaticRules.ConcreteRules;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Controllers;
+using DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules;
+using DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.ConcreteRules;
 using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
+using garvito.ngp.BusinessLayer;
 using Moq;
 using Norvivio.Bl.Config;
 using Norvivio.Bl.Security;
 using NUnit.Framework;
+using ICamera = garvito.ngp.BusinessLayer.ICamera;
 using ICameraTypeDescriptor = DRAREREX.System.Configuration.Contracts.Detectors.ICameraTypeDescriptor;
 
 namespace ConfigurationControllers.Tests
 {
     /// <summary>
     /// The detectors tab (add a detector): a detector type chosen from a camera's add menu is created under the
-    /// camera's video channel on the server, only for a user with full access to the camera.
+    /// camera's video channel on the server, only for a user with full access to the camera; a new record-to-archive
+    /// rule of a lost-objects detector records on after the event for the detector's default time.
     /// </summary>
     [TestFixture]
     public class DetectorsTests
@@ -95,6 +104,39 @@ namespace ConfigurationControllers.Tests
 
             configuration.Verify(c => c.AddUnitAsync(detector, channel.Object, It.IsAny<bool>(), It.IsAny<CancellationToken>()),
                                  added ? Times.Once() : Times.Never());
+        }
+
+        [Test]
+        public void NewRecordRuleOfLostObjectsDetectorTakesItsPostRecordDefault()
+        {
+            var detector = new Mock<IAutomaticRulesTrigger>();
+            detector.As<IDetector2>().Setup(d => d.Unit.GetTypeName()).Returns("LostObject");
+            var detectors = new Mock<ITypedServiceProvider<IDetector2>>();
+            detectors.Setup(d => d.GetEnumerator()).Returns(() => new List<IDetector2> { (IDetector2)detector.Object }.GetEnumerator());
+            var engine = Mock.Of<IDetectorEngine>(e => e.TypeName == "Iit2Engine" && e.Detectors == detectors.Object);
+            var archive = Mock.Of<IArchive>(a => a.DisplayName == "Archive");
+            var camera = Mock.Of<ICamera>(c => c.DisplayName == "Camera" && c.DefaultArchive == archive && c.DetectorEngines == new[] { engine });
+            var restrictions = new Mock<IRulesRestrictionController>();
+            // The list preselects its first camera; the detector's own camera comes second.
+            restrictions.Setup(r => r.GetAvailableCamerasWithArchives(It.IsAny<IHost>(), It.IsAny<IRecordToArchiveRule>()))
+                        .Returns(new[] { Mock.Of<ICamera>(c => c.DisplayName == "Other camera"), camera });
+            restrictions.Setup(r => r.GetAvailableArchiveForCamera(camera, It.IsAny<IRecordToArchiveRule>())).Returns(new[] { archive });
+            var collector = new Mock<IAutomaticRulesCollector>();
+            var themeManager = Mock.Of<IThemeManager>();
+            ServiceLocator.RegisterInstance(themeManager);
+            try
+            {
+                var rule = new RecordToArchiveRule(_provider.Object, restrictions.Object, null, null,
+                                                   new CameraRulesContainerOwner(camera, new RulesContainer(detector.Object)));
+                rule.UpdateEditingStatus(true);
+                rule.ApplyRule(collector.Object);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themeManager);
+            }
+
+            collector.Verify(c => c.CollectWriteArchiveRule(archive, camera, TimeSpan.FromSeconds(15)));
         }
     }
 }

@@ -120,10 +120,10 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.AutomaticRules.Con
             }
             else
             {
-                // New rule: the default is worked out before the owner's camera is selected, so
-                // the lost-objects default cannot apply here either.
-                _postRecordDurationProperty.Value = getDefaultPostRecordDurationForOwnerObject(_cameraProperty.Value, _ownerObject);
+                // New rule: the default is worked out after the owner's camera is selected, so
+                // the lost-objects default applies to that camera.
                 selectDefaultCamera();
+                _postRecordDurationProperty.Value = getDefaultPostRecordDurationForOwnerObject(_cameraProperty.Value, _ownerObject);
             }
 
             if (_raiseAlert.HasValue)
