@@ -1,13 +1,18 @@
+using System.Collections.Generic;
 using System.Linq;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.Configuration.Contracts.Devices;
 using DRAREREX.System.Configuration.Controllers.Archives.Descriptors.Panomorph;
+using DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObjects;
 using DRAREREX.System.Configuration.Controllers.Devices.Descriptors;
+using Drarerex.Ngp.BusinessLayer.Configuration.Domain;
+using garvito.ngp.BusinessLayer;
 using Moq;
 using NUnit.Framework;
 
@@ -105,6 +110,22 @@ namespace ConfigurationControllers.Tests
             repository.Setup(r => r.WaitCameraStorageInitialize(It.IsAny<string>())).Returns(true);
 
             Assert.That(savedEarly.Concat(new[] { panomorph.ApplyChangesForCamera(), alternative.ApplyChangesForCamera() }), Is.EqualTo(new[] { false, false, true, true }));
+        }
+
+        [Test]
+        public void CancelOfAZoneMarkedForRemovalRestoresItWithoutADeletionFailure()
+        {
+            var element = new Mock<IVisualElement>();
+            element.As<Drarerex.Ngp.BusinessLayer.Configuration.IpintImpl.IPersistent>();
+            var zone = new VisualElementConfigurableObject(element.Object, new Mock<IDetector2> { DefaultValue = DefaultValue.Mock }.Object);
+            zone.CurrentState = ConfigurableObjectState.Removing;
+            var states = new List<ConfigurableObjectState>();
+            zone.PropertyChanged += (sender, e) => states.Add(zone.CurrentState);
+
+            zone.CancelChanges();
+
+            Assert.That(states, Has.None.EqualTo(ConfigurableObjectState.DeletingException));
+            Assert.That(zone.CurrentState, Is.EqualTo(ConfigurableObjectState.Normal));
         }
     }
 }

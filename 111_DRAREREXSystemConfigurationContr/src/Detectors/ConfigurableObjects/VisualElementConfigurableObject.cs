@@ -89,9 +89,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.ConfigurableObject
         /// </summary>
         public override void CancelChanges()
         {
-            // Cancel sets this state whatever the current state is, and reloads the common
+            // Cancel restores the normal state whatever the current state is, and reloads the common
             // settings before the flag is cleared so that HasChanges sees the restored values.
-            CurrentState = ConfigurableObjectState.DeletingException;
+            CurrentState = ConfigurableObjectState.Normal;
             _descriptor.Settings.Update();
             setVisualElementModifyingStatus(false);
             base.CancelChanges();
