@@ -367,7 +367,7 @@ namespace DRAREREX.BusinessLayer.LogicalObjects
 
 		public override string ToString()
 		{
-			return string.Format($"Cell: position - {_position}, dimensions - {_dimensions}, camera adapter - {CameraAdapter?.Name}");
+			return string.Format("Cell: position - {0}, dimensions - {1}, camera adapter - {2}", _position, _dimensions, CameraAdapter?.Name);
 		}
 
 		#endregion //Misc

@@ -28,5 +28,14 @@ namespace BusinessLayer.LogicalObjects.Tests
 
             Assert.That(read.Cells.Select(cell => cell.Position), Is.EqualTo(new[] { 0, 1 }));
         }
+
+        [Test]
+        public void Cell_ToString_NamesItsPositionAndDimensions()
+        {
+            var layout = Layout.CreateNormalLayout(Guid.NewGuid(), "Overview", "Overview");
+            layout.AddCell(0, -1, -1, -1, -1, new SizeF(1, 1));
+
+            Assert.That(layout.Cells.Single().ToString(), Does.StartWith("Cell: position - 0, dimensions - {Width=1, Height=1}"));
+        }
     }
 }
