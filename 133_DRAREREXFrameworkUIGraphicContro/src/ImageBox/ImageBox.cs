@@ -103,11 +103,10 @@ namespace DRAREREX.Framework.UI.GraphicControls.ImageBox
             {
                 if (_image != value)
                 {
-                    _image = value;
-                    // Removes the cache using the old key while _image is still the new value; the
-                    // flag is cleared there, so an owned old key is released only through
-                    // LoadImage's own call.
+                    // An owned image is released under its own key before the key changes; the
+                    // flag is cleared there, so the key set here is not owned.
                     removeImageCacheIfOwner();
+                    _image = value;
                     _renderer.InvalidateImageCache();
                     Invalidate();
                 }
