@@ -361,9 +361,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
             int visibleRange = _bottomVisiblePosition - _topVisiblePosition;
 
             // Converts the dragged pixel offset back into a top index while keeping the visible
-            // window length unchanged. This scales by the whole scroll range, whereas Position
-            // scales by the range minus the visible part, so the two can disagree after a drag.
-            _topVisiblePosition = scrollWorkingArea == 0 ? 0 : (int)(_slider.Location.Y * (scrollRange / scrollWorkingArea));
+            // window length unchanged. Like Position it scales by the range minus the visible
+            // part, so the two agree after a drag.
+            _topVisiblePosition = scrollWorkingArea == 0 ? 0 : (int)(_slider.Location.Y * ((scrollRange - visibleRange) / scrollWorkingArea));
             _bottomVisiblePosition = _topVisiblePosition + visibleRange;
         }
 
