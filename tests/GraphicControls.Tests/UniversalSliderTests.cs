@@ -1,11 +1,14 @@
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.FocusManagement;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.ImageBox;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Factories;
+using DRAREREX.Framework.UI.GraphicControls.Indicator;
 using DRAREREX.Framework.UI.GraphicControls.Slider.UniversalSlider;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility.Theme;
@@ -13,12 +16,13 @@ using DRAREREX.Framework.Utility;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using Moq;
 using NUnit.Framework;
+using ImageBoxControl = DRAREREX.Framework.UI.GraphicControls.ImageBox.ImageBox;
 using ScrollBarControl = DRAREREX.Framework.UI.GraphicControls.ScrollBar.ScrollBar;
 
 namespace GraphicControls.Tests
 {
     // A slider (a channel's sound level, the map's transparency) set before it is first shown keeps that value
-    // when its skin is applied; a scroll bar's slider follows what it is given.
+    // when its skin is applied; a scroll bar's slider and a sound meter's boxes follow what they are given.
     [TestFixture]
     public class UniversalSliderTests
     {
@@ -83,6 +87,41 @@ namespace GraphicControls.Tests
             }
             finally
             {
+                ServiceLocator.UnregisterInstance(themes);
+            }
+        }
+
+        // A channel's sound meter emptied after a second without sound shows the sound again when the level it
+        // showed before comes back.
+        [Test]
+        public void TheLevelShownBeforeASilenceShowsAgain()
+        {
+            var themes = registerTheme();
+            var resources = Mock.Of<IResourceManager>();
+            ServiceLocator.RegisterInstance(resources);
+            try
+            {
+                var factory = new Mock<IGraphicControlsFactory> { DefaultValue = DefaultValue.Mock };
+                factory.Setup(f => f.CreateImageBox(It.IsAny<string>()))
+                    .Returns(() => new ImageBoxControl(Mock.Of<IImageBoxRenderer>(), Mock.Of<IGraphicControlLayerFactory>()));
+                var meter = new Indicator(string.Empty, factory.Object, Mock.Of<IGraphicControlRenderer>())
+                {
+                    LevelImageCollection = new[] { "low.png", "high.png" }, MinValue = 0, MaxValue = 100
+                };
+                meter.ApplySkin();
+                meter.Level = 100;
+                meter.Level = 0;
+                Thread.Sleep(1100);
+                meter.PrepareScene();
+                Assert.IsFalse(meter.Controls.Any(box => box.IsVisible));
+
+                meter.Level = 100;
+
+                Assert.IsTrue(meter.Controls.All(box => box.IsVisible));
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(resources);
                 ServiceLocator.UnregisterInstance(themes);
             }
         }

@@ -151,6 +151,9 @@ namespace DRAREREX.Framework.UI.GraphicControls.Indicator
         // so the reset happens within one frame after the second elapses.
         if (Math.Abs((DateTime.Now - _lastThrottleValueTime).TotalSeconds) >= 1)
         {
+          // The emptied meter stands for the minimum level, so a later level equal to the one
+          // shown before is set again.
+          _level = _minValue;
           _currentDisplayedBoxCount = 0;
           setVisibilityOfLevelBoxes();
         }
