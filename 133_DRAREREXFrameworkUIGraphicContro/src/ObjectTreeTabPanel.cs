@@ -79,13 +79,13 @@ namespace DRAREREX.Framework.UI.GraphicControls
             layout.SetConstraint(Edge.Top, _tabs[ViewType.UIOptions], 0, Edge.Bottom, _tabs[ViewType.Layout]);
             layout.SetConstraint(Edge.Top, _tabs[ViewType.Programming], 0, Edge.Bottom, _tabs[ViewType.Layout]);
 
-            // Each tab's height is set by _tabSpring measured from the top of the tab above it, so
-            // both rows take the spring's value.
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Device], _tabSpring, Edge.Top, this);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.AcfaComponent], _tabSpring, Edge.Bottom, _tabs[ViewType.Device]);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Layout], _tabSpring, Edge.Top, this);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.UIOptions], _tabSpring, Edge.Bottom, _tabs[ViewType.Layout]);
-            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Programming], _tabSpring, Edge.Bottom, _tabs[ViewType.Layout]);
+            // The left column's tabs end _tabSpring from the panel's left edge, so the columns split
+            // the width; each right tab ends with the left tab of its row, which keeps its own height.
+            layout.SetConstraint(Edge.Right, _tabs[ViewType.Device], _tabSpring, Edge.Left, this);
+            layout.SetConstraint(Edge.Right, _tabs[ViewType.AcfaComponent], _tabSpring, Edge.Left, this);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Layout], 0, Edge.Bottom, _tabs[ViewType.Device]);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.UIOptions], 0, Edge.Bottom, _tabs[ViewType.AcfaComponent]);
+            layout.SetConstraint(Edge.Bottom, _tabs[ViewType.Programming], 0, Edge.Bottom, _tabs[ViewType.AcfaComponent]);
         }
 
         /// <summary>
@@ -118,8 +118,8 @@ namespace DRAREREX.Framework.UI.GraphicControls
         protected override void OnSizeChanged()
         {
             base.OnSizeChanged();
-            // Each column gets half the width rounded up plus one pixel, so the two columns
-            // overlap rather than leave a gap. For example, a width of 201 gives 102.
+            // The left column gets half the width rounded up plus one pixel and the right column
+            // the rest. For example, a width of 201 gives 102.
             _tabSpring.SetPreferredValue((int)Math.Ceiling(Width / _tabCount) + 1);
         }
 

@@ -1,8 +1,17 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar;
+using DRAREREX.Framework.UI.Contracts.ThemeManagement;
+using DRAREREX.Framework.UI.Factories;
+using DRAREREX.Framework.UI.GraphicControls;
 using DRAREREX.Framework.UI.GraphicControls.SideToolbar;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
+using DRAREREX.Framework.UI.ThemeManagement;
+using DRAREREX.Framework.UI.Utility.Theme;
+using DRAREREX.Framework.Utility.DependencyInjector;
+using Moq;
 using NUnit.Framework;
 
 namespace GraphicControls.Tests
@@ -44,6 +53,34 @@ namespace GraphicControls.Tests
             toolbar.Hide();
             Assert.IsFalse(toolbar.IsAnyPanelVisible());
             CollectionAssert.AreEqual(new[] { SidePanelsType.ArchivePanel, SidePanelsType.TelemetryPanel }, hidden);
+        }
+
+        // The object tree's view tabs under the side panel: two columns, each half the panel wide, the tabs at
+        // their own height.
+        [Test]
+        public void ObjectTreeTabsSplitThePanelInTwoColumns()
+        {
+            var fontName = new ThemeFontName("DejaVu Sans");
+            var themes = new ThemeManager();
+            themes.AddNewThemeAndMakeItCurrent("Test", fontName, fontName, fontName, new ThemeFontRatio(1f), new ThemeParameter<Size>(new Size(75, 23)));
+            ServiceLocator.RegisterInstance<IThemeManager>(themes);
+            try
+            {
+                var panel = new ObjectTreeTabPanel(string.Empty, new UIControlsFactory(), Mock.Of<IGraphicControlRenderer>()) { Bounds = new Rectangle(0, 0, 200, 100) };
+                // Servers, ACFA components, layouts, UI options, programming, each at the size its skin gives.
+                var tabs = panel.Controls.Cast<IGraphicControl>().ToArray();
+                tabs.ToList().ForEach(tab => tab.Size = new Size(50, 24));
+
+                panel.ValidateLayout();
+
+                Assert.AreEqual(new Rectangle(0, 0, 101, 24), tabs[0].Bounds);
+                Assert.AreEqual(new Rectangle(0, 24, 101, 24), tabs[1].Bounds);
+                Assert.AreEqual(new Rectangle(101, 0, 99, 24), tabs[2].Bounds);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+            }
         }
     }
 }
