@@ -1,6 +1,13 @@
+using System.Collections.Generic;
+using System.Drawing;
+using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoFrame;
 using DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures;
 using DRAREREX.Framework.Utility.Geometry;
+using Moq;
 using NUnit.Framework;
+using KeyWord = Norvivio.Bl.Primitive.KeyWords.Types.KeyWord;
+using TitleColor = Norvivio.Bl.Primitive.Color;
+using TitleFont = Norvivio.Bl.Primitive.Font;
 
 namespace GraphicControls.Tests
 {
@@ -36,6 +43,32 @@ namespace GraphicControls.Tests
             figure.Change(new Vertex(0.5, 0.4));
             figure.EndChange(false);
             Assert.AreEqual(new Vertex(0.8, 0.6), figure.State.Second);
+        }
+
+        // A title shown over the video and then given a coloured keyword is drawn as a new title area draws it.
+        [Test]
+        public void AKeywordGivenToShownTitlesColoursThem()
+        {
+            var editor = Mock.Of<ITitleColorizerEditor>(e => e.BackColorOpacity == Color.Black && e.SearchTextBackColorOpacity == Color.Blue);
+            var font = new TitleFont { Name = "DejaVu Sans", Size = 12, Color = new TitleColor(Color.White) };
+            var plain = new TitleTextFormat { Font = font, KeyWords = new List<KeyWord>() };
+            var keyed = new TitleTextFormat { Font = font, KeyWords = new List<KeyWord> { new KeyWord { Text = "alarm", Color = new TitleColor(Color.Red) } } };
+            string[] titles = { "door alarm" };
+            using (var colorizer = new TitleColorizer(new Size(120, 40), editor))
+            using (var expected = new TitleColorizer(new Size(120, 40), editor))
+            {
+                colorizer.SetTitles(titles, plain);
+                Assert.IsNotNull(colorizer.Bitmap);
+                colorizer.SetTitles(titles, keyed);
+                expected.SetTitles(titles, keyed);
+
+                int differing = 0;
+                for (int x = 0; x < 120; x++)
+                    for (int y = 0; y < 40; y++)
+                        if (expected.Bitmap.GetPixel(x, y) != colorizer.Bitmap.GetPixel(x, y))
+                            differing++;
+                Assert.AreEqual(0, differing);
+            }
         }
     }
 }

@@ -51,6 +51,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
 
         private int _lastVisibleRowCount;
         private ITitleColorizerEditor _editor;
+        private string _searchText;
 
         public TitleColorizer(Size size, ITitleColorizerEditor editor)
         {
@@ -71,7 +72,22 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
             _shadowFontBackgroundBrush = new SolidBrush(Color.Black);
         }
 
-        public string SearchText { get; set; }
+        /// <summary>
+        /// Cached rows have the search highlight baked in, so a new search text drops them.
+        /// </summary>
+        public string SearchText
+        {
+            get => _searchText;
+            set
+            {
+                if (_searchText != value)
+                {
+                    _searchText = value;
+                    _rowBitmapCache.Values.ForEach(o => o.Dispose());
+                    _rowBitmapCache.Clear();
+                }
+            }
+        }
 
         private void fillBackground()
         {
@@ -171,6 +187,13 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
             if (_titles.SequenceEqual(values) && _textFormat == textFormat)
             {
                 return false;
+            }
+
+            // Cached rows have the old font and keyword colours baked in.
+            if (_textFormat != textFormat)
+            {
+                _rowBitmapCache.Values.ForEach(o => o.Dispose());
+                _rowBitmapCache.Clear();
             }
 
             _titles = values;
@@ -278,8 +301,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Figures
         private FastBitmap getRowBitmap(string str, Pair<Color, SolidBrush>[] colors)
         {
             FastBitmap fastRowBitmap;
-            // Rows are cached by text alone, not by colours. A row already cached keeps its old
-            // colouring when keywords or search text change but the background does not.
+            // Rows are cached by text alone; a change of colours (background, text format or
+            // search text) drops the cache first.
             if (!_rowBitmapCache.TryGetValue(str, out fastRowBitmap))
             {
                 List<FastBitmap> charBitmaps = new List<FastBitmap>();
