@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
+using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.UI.Contracts;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.VideoChannel;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
@@ -17,12 +19,14 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using Moq;
+using Norvivio.Bl.Logic;
 using NUnit.Framework;
 
 namespace GraphicControls.Tests
 {
     // The archive search panel's rules (the main window's fragment search): a rule's view bound to the camera's
-    // selected query edits that query's parameter and puts it into the search filter. (Named to run after
+    // selected query edits that query's parameter and puts it into the search filter; and the macro editor's
+    // rule views, built on the same theme. (Named to run after
     // SkinImageTests, which must give WidgetImageResourceManager its resource manager first.)
     [TestFixture]
     public class UniversalSearchRuleTests
@@ -124,6 +128,40 @@ namespace GraphicControls.Tests
             new GenderPropertyView { DataSource = source };
 
             Assert.AreEqual(expected, source.Filter.Gender);
+        }
+
+        // The macro editor's rules: a rule view edits the rule at its place in its parent's list.
+        private class MacroRuleList : ViewWithProperties, IMacroRules
+        {
+            public List<GuiMacroRule> Rules { get; } = new List<GuiMacroRule>();
+            public int StartIndex => 0;
+            protected override void OnInsertPropertyView(ViewWithProperties view, int index) => Controls.Add(view);
+        }
+
+        private static MacroDataSource macroSource(IDomainServiceProxy domain)
+        {
+            return new MacroDataSource(null, null, null) { Root = Mock.Of<IRootContainer>(r => r.DomainService == domain) };
+        }
+
+        // An existing counter rule opened in the editor keeps its operation when another property is edited.
+        [Test]
+        public void CounterRuleKeepsItsStoredOperationWhenEdited()
+        {
+            var domain = new Mock<IDomainServiceProxy>();
+            domain.Setup(d => d.GetCountersAsync(It.IsAny<CancellationToken>()))
+                .ReturnsAsync(new[] { new CounterConfig { Guid = "c1", Name = "Entrance" } });
+            var list = new MacroRuleList { DataSource = macroSource(domain.Object) };
+            var rule = new GuiCounterActionRule { CounterId = "c1", Action = CounterAction.Types.EOperation.Stop };
+            list.Rules.Add(rule);
+
+            var view = (CounterActionRuleView)list.AddPropertyView(typeof(CounterActionRuleView), false);
+            var counter = view.PropertyControls<CounterPropertyView>().Single();
+            // the operation is loaded right after the counter, once the counters have come
+            Assert.That(() => counter.Value, Is.EqualTo("c1").After(5000, 50));
+            Thread.Sleep(200);
+            view.IsModified = true;
+
+            Assert.AreEqual(CounterAction.Types.EOperation.Stop, rule.Action);
         }
     }
 }

@@ -44,6 +44,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
                                 new ItemDescription(StringResources.CounterStopAndClear,
                                     CounterAction.Types.EOperation.StoptWithCleanup, ""),
                 });
+                actionView.SetValue(ref Rule.Action);
             }
         }
 

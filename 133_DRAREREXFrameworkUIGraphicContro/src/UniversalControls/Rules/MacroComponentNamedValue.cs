@@ -20,7 +20,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 		public DisplayId DisplayId
 		{
 			// A null id reads as an empty one, so callers never see a null value.
-			get => (DisplayId)(_displayId.Value ?? "");
+			get => (DisplayId)(_displayId?.Value ?? "");
 			set => _displayId = value;
 		}
 
