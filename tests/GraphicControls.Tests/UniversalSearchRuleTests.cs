@@ -21,6 +21,7 @@ using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using Moq;
 using Norvivio.Bl.Logic;
 using NUnit.Framework;
+using AlertState = Norvivio.Bl.Events.AlertState;
 
 namespace GraphicControls.Tests
 {
@@ -141,6 +142,17 @@ namespace GraphicControls.Tests
         private static MacroDataSource macroSource(IDomainServiceProxy domain)
         {
             return new MacroDataSource(null, null, null) { Root = Mock.Of<IRootContainer>(r => r.DomainService == domain) };
+        }
+
+        // A rule that requires a comment for a confirmed alarm keeps it when its view is filled and read back.
+        [Test]
+        public void AlertRuleKeepsTheConfirmedAlarmThatRequiresAComment()
+        {
+            var view = new AlertRequiredCommentPropertyView();
+
+            view.RequiredComment = new List<AlertState.Types.ESeverity> { AlertState.Types.ESeverity.SvAlarm, AlertState.Types.ESeverity.SvFalse };
+
+            CollectionAssert.AreEquivalent(new[] { AlertState.Types.ESeverity.SvAlarm, AlertState.Types.ESeverity.SvFalse }, view.RequiredComment);
         }
 
         // An existing counter rule opened in the editor keeps its operation when another property is edited.

@@ -20,8 +20,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
             {
                 new ItemDescription
                 {
-                    Data = AlertState.Types.ESeverity.Alarm,
-                    Text = AlertState.Types.ESeverity.Alarm.GetLocalizedSeverityText(),
+                    Data = AlertState.Types.ESeverity.SvAlarm,
+                    Text = AlertState.Types.ESeverity.SvAlarm.GetLocalizedSeverityText(),
                     Checkable = true
                 },
                 new ItemDescription
