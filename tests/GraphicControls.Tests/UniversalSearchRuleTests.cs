@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.ArchiveSearchQueryManager;
 using DRAREREX.BusinessLayer.Contracts.DetectorEventDetails;
+using DRAREREX.BusinessLayer.Contracts.Domain.Component;
 using DRAREREX.BusinessLayer.Contracts.LogicalObjects;
 using DRAREREX.BusinessLayer.Contracts.Services;
 using DRAREREX.Framework.UI.Contracts;
@@ -19,6 +21,7 @@ using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.System.MomentQuest.Model.Criterion.Criterion;
 using DRAREREX.System.MomentQuest.Model.Criterion.Parameters;
 using Moq;
+using Norvivio.Bl.Domain;
 using Norvivio.Bl.Logic;
 using NUnit.Framework;
 using AlertState = Norvivio.Bl.Events.AlertState;
@@ -139,6 +142,11 @@ namespace GraphicControls.Tests
             protected override void OnInsertPropertyView(ViewWithProperties view, int index) => Controls.Add(view);
         }
 
+        private class SpeakerRuleView : MacroObjectRuleView<GuiMacroRule>
+        {
+            public Task<IEnumerable<MacroComponentNamedValue<string>>> Speakers(bool deviceSpeakers) => GetSpeakersAsync(deviceSpeakers);
+        }
+
         private static MacroDataSource macroSource(IDomainServiceProxy domain)
         {
             return new MacroDataSource(null, null, null) { Root = Mock.Of<IRootContainer>(r => r.DomainService == domain) };
@@ -174,6 +182,22 @@ namespace GraphicControls.Tests
             view.IsModified = true;
 
             Assert.AreEqual(CounterAction.Types.EOperation.Stop, rule.Action);
+        }
+
+        // A voice rule that offers device speakers lists the domain's device speakers beside its host speakers.
+        [Test]
+        public async Task SpeakerChoiceWithDeviceSpeakersListsTheDeviceSpeakers()
+        {
+            var domain = new Mock<IDomainServiceProxy>();
+            domain.Setup(d => d.GetComponentsAsync(It.IsAny<ComponentType>(), It.IsAny<EViewMode>(), It.IsAny<CancellationToken>()))
+                .ReturnsAsync(new List<Component>());
+            domain.Setup(d => d.GetComponentsAsync(ComponentType.Speaker, It.IsAny<EViewMode>(), It.IsAny<CancellationToken>()))
+                .ReturnsAsync(new List<Component> { new Component { AccessPoint = "hosts/Server1/DeviceIpint.1/SourceEndpoint.speaker:0", DisplayName = "Hall speaker" } });
+            var view = new SpeakerRuleView { DataSource = macroSource(domain.Object) };
+
+            var speakers = await view.Speakers(true);
+
+            CollectionAssert.AreEqual(new[] { "Hall speaker" }, speakers.Select(s => s.DisplayName).ToArray());
         }
     }
 }

@@ -379,7 +379,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 			var tasks = new List<Task<IEnumerable<MacroComponentNamedValue<string>>>> { getHostSpeakersAsync(playMode, token) };
 			if (selectDeviceSpeakers)
 			{
-				tasks.Add(getComponentsAsync(ComponentType.HostSpeaker, token: token));
+				tasks.Add(getComponentsAsync(ComponentType.Speaker, token: token));
 			}
 
 			if (token.IsCancellationRequested)
