@@ -1222,12 +1222,13 @@ namespace DRAREREX.Framework.UI.GraphicControls
 		}
 
 		/// <summary>
-		/// The check compares the resulting bounds with the requested values after the base call.
+		/// The check compares the bounds before the base call with the requested values.
 		/// </summary>
 		public override void SetBounds(int x, int y, int width, int height)
 		{
+			bool changed = Location.X != x || Location.Y != y || Width != width || Height != height;
 			base.SetBounds(x, y, width, height);
-			if (Location.X != x || Location.Y != y || Width != width || Height != height)
+			if (changed)
 			{
 				Invalidate();
 			}

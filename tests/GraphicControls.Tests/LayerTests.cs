@@ -35,5 +35,22 @@ namespace GraphicControls.Tests
             Assert.AreSame(status, overVideo.Single().Control);
             Assert.AreEqual(new Point(200, 960), overVideo.Single().AbsoluteOffset);
         }
+
+        // A dialog on the top layer, moved (as its caption is dragged) without a change of size: its own layer, which
+        // its parent's layout does not touch, is drawn again.
+        [Test]
+        public void MovingAControlRedrawsItsLayer()
+        {
+            var layers = new GraphicControlLayerFactory();
+            var desktop = new Widget(string.Empty, null, layers) { Bounds = new Rectangle(0, 0, 1280, 1024) };
+            var dialog = new Widget(string.Empty, null, layers) { Bounds = new Rectangle(100, 100, 300, 200) };
+            desktop.Controls.Add(dialog);
+            dialog.Layer = layers.GetTopLayer();
+            layers.GetTopLayer().Validate();
+
+            dialog.Location = new Point(150, 120);
+
+            Assert.IsTrue(layers.GetTopLayer().IsInvalidated);
+        }
     }
 }
