@@ -178,8 +178,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
                     _points.Add(_lastPoint);
                 }
 
-                setYAdditionalAxisBackgroundWidth();
                 setMaxPointValue();
+                setYAdditionalAxisBackgroundWidth();
                 InvalidateLayout();
             }
         }
@@ -221,8 +221,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Chart
                     _points.Add(_lastPoint);
                 }
 
-                setYAdditionalAxisBackgroundWidth();
                 setMaxPointValue();
+                setYAdditionalAxisBackgroundWidth();
                 InvalidateLayout();
             }
         }
