@@ -143,11 +143,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.DesktopLayout
                 oldButton.IsSelected = false;
             }
 
+            button.IsSelected = true;
             // Only a different button updates the shown layout and the minimum size. The layout is
             // invalidated in every case.
             if (oldButton != button)
             {
-                button.IsSelected = true;
                 _selectedButton = button;
                 _selectedControl.SetDesktopLayout(_selectedButton.DesktopLayout, _videoWallVirtualDesktop);
 
