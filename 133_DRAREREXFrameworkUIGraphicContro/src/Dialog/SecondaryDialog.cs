@@ -12,7 +12,7 @@ using DRAREREX.Framework.Utility;
 namespace DRAREREX.Framework.UI.GraphicControls.Dialog
 {
     /// <summary>
-    /// Dialog attached to the right of its owner widget, top-aligned, in the owner's parent
+    /// Dialog attached to the left of its owner widget, top-aligned, in the owner's parent
     /// container.
     /// </summary>
     public abstract class SecondaryDialog : BaseDialog, ISecondaryDialog
@@ -59,8 +59,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.Dialog
             // The container's layout must be a SpringLayout; otherwise the constraint calls fail
             // on null.
             SpringLayout layout = ((ILayoutableContainer)container).Layout.As<SpringLayout>();
-            // Left edge of the dialog is pinned to the owner's right edge with zero gap.
-            layout.SetConstraint(Edge.Left, this, 0, Edge.Right, owner);
+            // Right edge of the dialog is pinned to the owner's left edge with zero gap.
+            layout.SetConstraint(Edge.Right, this, 0, Edge.Left, owner);
             layout.SetConstraint(Edge.Top, this, 0, Edge.Top, owner);
             UpdateConstraint();
 
