@@ -65,14 +65,9 @@ namespace DRAREREX.System.Configuration.Controllers.Detectors.Adapters
                 {
                     return;
                 }
-                // Starts as a fresh rectangle; the stored one replaces it below.
-                Norvivio.Bl.Primitive.Rectangle rectangle = new Norvivio.Bl.Primitive.Rectangle();
-                if (countingZone != null && countingZoneSecArea != null)
-                {
-                    // The stored rectangle object itself is used here, so the adjustment below
-                    // changes the zone's own rectangle in place.
-                    rectangle = countingZoneSecArea.Rectangle;
-                }
+                // The stored rectangle object itself is used here, so the adjustment below
+                // changes the zone's own rectangle in place.
+                Norvivio.Bl.Primitive.Rectangle rectangle = countingZoneSecArea.Rectangle;
                 RectangleF? fishEyeArea = null;
                 // A failure here only loses the fisheye fitting. fishEyeArea stays null and the
                 // zone is still built from its stored rectangle.
