@@ -184,6 +184,29 @@ namespace GraphicControls.Tests
             Assert.AreEqual(CounterAction.Types.EOperation.Stop, rule.Action);
         }
 
+        private static garvito.ngp.BusinessLayer.ITypedContainer<T> container<T>(params T[] items) where T : class, DRAREREX.BusinessLayer.Contracts.Domain.INamedComponent
+        {
+            var container = new Mock<garvito.ngp.BusinessLayer.ITypedContainer<T>>();
+            container.Setup(c => c.GetEnumerator()).Returns(() => ((IEnumerable<T>)items).GetEnumerator());
+            return container.Object;
+        }
+
+        // A condition saved for a detector's second event is found as that event, not as the detector's first.
+        [Test]
+        public void DetectorConditionIsFoundAsItsOwnEventOfTheDetector()
+        {
+            const string supplier = "hosts/Server1/AVDetector.1/EventSupplier";
+            var motion = Mock.Of<DRAREREX.BusinessLayer.Contracts.Domain.IDetectorEvent>(e => e.Name == "Motion" && e.EventSupplierName == supplier);
+            var tamper = Mock.Of<DRAREREX.BusinessLayer.Contracts.Domain.IDetectorEvent>(e => e.Name == "Tamper" && e.EventSupplierName == supplier);
+            var detector = Mock.Of<IDetector>(d => d.Events == new[] { motion, tamper });
+            var camera = Mock.Of<garvito.ngp.BusinessLayer.ICamera>(c => c.Detectors == container(detector));
+            var domain = Mock.Of<garvito.ngp.BusinessLayer.IDomain>(d => d.Cameras == container(camera));
+
+            var info = DetectorInfo.FromCondition(domain, new DetectorInfo(camera, detector, tamper).CreateCondition(default));
+
+            Assert.AreSame(tamper, info.Event);
+        }
+
         // A voice rule that offers device speakers lists the domain's device speakers beside its host speakers.
         [Test]
         public async Task SpeakerChoiceWithDeviceSpeakersListsTheDeviceSpeakers()

@@ -55,8 +55,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
 
         /// <summary>
         /// For rays this is the ray name, for events the event supplier name; FromCondition matches
-        /// on this value, so two candidates with the same source resolve to the first one
-        /// enumerated.
+        /// on this value together with ConditionEventType, so each event of one supplier resolves
+        /// to itself.
         /// </summary>
         public string ConditionSource
         {
@@ -100,12 +100,11 @@ namespace DRAREREX.Framework.UI.GraphicControls.UniversalControls.Rules
         }
 
         /// <summary>
-        /// Returns null when no candidate has a matching source. The event type of the condition is
-        /// not compared.
+        /// Returns null when no candidate has a matching source and event type.
         /// </summary>
         public static DetectorInfo FromCondition(IDomain domain, DetectorMacroCondition condition)
         {
-            return Enum(domain).FirstOrDefault(info => info.ConditionSource == condition.SourceAp);
+            return Enum(domain).FirstOrDefault(info => info.ConditionSource == condition.SourceAp && info.ConditionEventType == condition.EventType);
         }
     }
 
