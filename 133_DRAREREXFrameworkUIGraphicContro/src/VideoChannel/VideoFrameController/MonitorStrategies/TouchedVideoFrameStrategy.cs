@@ -293,15 +293,15 @@ namespace DRAREREX.Framework.UI.GraphicControls.VideoChannel.VideoFrameControlle
 
         private MovingDirection getDirection()
         {
-            // A centre frame shifted left of the client area needs to move left to settle, and
-            // right when shifted right; 0 offset means nothing to animate.
+            // A centre frame shifted left of the client area needs to move right to settle, and
+            // left when shifted right; 0 offset means nothing to animate.
             if (_touchedPresenter.CenterFrameRectangle.X < _frame.ClientRectangle.X)
             {
-                return MovingDirection.Left;
+                return MovingDirection.Right;
             }
             if (_touchedPresenter.CenterFrameRectangle.X > _frame.ClientRectangle.X)
             {
-                return MovingDirection.Right;
+                return MovingDirection.Left;
             }
             return MovingDirection.None;
         }
