@@ -32,6 +32,24 @@ namespace GraphicControls.Tests
             Assert.AreEqual(new Rectangle(0, 0, 200, 100), child.Bounds);
         }
 
+        // A row anchored to its right edge (the video channel's time-box row) lines its children up to that edge,
+        // the last one rightmost, each the spacing apart.
+        [Test]
+        public void RowAnchoredRightStacksItsChildrenSpacedUpToItsRightEdge()
+        {
+            var row = new HorizontalWidget(string.Empty, null, null, 5) { Bounds = new Rectangle(0, 0, 100, 10) };
+            row.InnerAnchorAlongMainDirection = Edge.Right;
+            row.OrthogonalInnerAligment = Edge.Top;
+            var first = NewWidget(0, 0, 20, 10);
+            var second = NewWidget(0, 0, 20, 10);
+            row.AddChildCollection(new[] { first, second });
+
+            row.ValidateLayout();
+
+            Assert.AreEqual(new Rectangle(55, 0, 20, 10), first.Bounds);
+            Assert.AreEqual(new Rectangle(80, 0, 20, 10), second.Bounds);
+        }
+
         [Test]
         public void HiddenParentHidesItsChildrenAndHitTestsSkipHiddenOnes()
         {

@@ -172,7 +172,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Widget
 			switch (mainDirection)
 			{
 				case Edge.Top:
-				case Edge.Right:
+				case Edge.Left:
 					// Pairs are (next, previous): each child after the first is pinned to the one
 					// before it, and the first child is the one held to this widget's edge.
 					pairs = presentedControls
@@ -181,7 +181,7 @@ namespace DRAREREX.Framework.UI.GraphicControls.Widget
 					edgeControl = presentedControls.First();
 					space = _space;
 					break;
-				case Edge.Left:
+				case Edge.Right:
 				case Edge.Bottom:
 					// Pairs are (previous, next) with a negated gap: each child is pinned to the
 					// one after it, and the last child is the one held to this widget's edge.
