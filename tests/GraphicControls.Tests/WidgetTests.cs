@@ -50,6 +50,21 @@ namespace GraphicControls.Tests
             Assert.AreEqual(new Rectangle(80, 0, 20, 10), second.Bounds);
         }
 
+        // A column (the video channel's north-east on-screen area) stacks its children top to bottom.
+        [Test]
+        public void ColumnStacksItsChildrenSpacedDownFromItsTop()
+        {
+            var column = new VerticalWidget(string.Empty, null, null, 5) { Bounds = new Rectangle(0, 0, 20, 100) };
+            var first = NewWidget(0, 0, 20, 10);
+            var second = NewWidget(0, 0, 20, 10);
+            column.AddChildCollection(new[] { first, second });
+
+            column.ValidateLayout();
+
+            Assert.AreEqual(new Rectangle(0, 0, 20, 10), first.Bounds);
+            Assert.AreEqual(new Rectangle(0, 15, 20, 10), second.Bounds);
+        }
+
         [Test]
         public void HiddenParentHidesItsChildrenAndHitTestsSkipHiddenOnes()
         {

@@ -9,14 +9,14 @@ using static DRAREREX.Framework.UI.Contracts.LayoutManager.Edge;
 namespace DRAREREX.Framework.UI.GraphicControls.Widget
 {
     /// <summary>
-    /// Stacks children left to right with the given spacing, anchoring them to the top and bottom
-    /// edges.
+    /// Stacks children left to right from the left edge with the given spacing, aligning them to
+    /// the bottom edge.
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1063:ImplementIDisposableCorrectly")]
     public class HorizontalWidget : ResizableWidget, IHorizontalWidget
     {
         public HorizontalWidget(string skinId, IGraphicControlRenderer renderer, IGraphicControlLayerFactory layerFactory, int space) : 
-            base(skinId, renderer, layerFactory, Direction.Horizontal, space, Top, Bottom)
+            base(skinId, renderer, layerFactory, Direction.Horizontal, space, Left, Bottom)
         {
         }
     }

@@ -9,14 +9,14 @@ using static DRAREREX.Framework.UI.Contracts.LayoutManager.Edge;
 namespace DRAREREX.Framework.UI.GraphicControls.Widget
 {
     /// <summary>
-    /// Stacks children top to bottom with the given spacing, anchoring them to the left and right
-    /// edges.
+    /// Stacks children top to bottom from the top edge with the given spacing, aligning them to the
+    /// right edge.
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1063:ImplementIDisposableCorrectly")]
     public class VerticalWidget : ResizableWidget, IVerticalWidget
     {
         public VerticalWidget(string skinId,IGraphicControlRenderer renderer, IGraphicControlLayerFactory layerFactory,int space):
-            base(skinId,renderer, layerFactory, Direction.Vertical, space, Left, Right)
+            base(skinId,renderer, layerFactory, Direction.Vertical, space, Top, Right)
         {
         }
     }
