@@ -272,11 +272,12 @@ namespace DRAREREX.Framework.UI.GraphicControls
 			}
 			set
 			{
-				// Compares the effective value. Setting true under a disabled parent stores
-				// nothing, because the effective value is already false.
-				if (IsEnabled != value)
+				// The own flag is always stored; the change is raised only when the effective
+				// value changes.
+				bool isEnabled = IsEnabled;
+				SetStateValue(ControlState.Enabled, value);
+				if (isEnabled != IsEnabled)
 				{
-					SetStateValue(ControlState.Enabled, value);
 					OnEnabledChanged();
 					Invalidate();
 				}

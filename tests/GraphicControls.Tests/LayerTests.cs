@@ -52,5 +52,21 @@ namespace GraphicControls.Tests
 
             Assert.IsTrue(layers.GetTopLayer().IsInvalidated);
         }
+
+        // A button disabled while its toolbar is disabled stays disabled when the toolbar is enabled again.
+        [Test]
+        public void AChildDisabledUnderADisabledParentStaysDisabled()
+        {
+            var layers = new GraphicControlLayerFactory();
+            var toolbar = new Widget(string.Empty, null, layers);
+            var button = new Widget(string.Empty, null, layers);
+            toolbar.Controls.Add(button);
+            toolbar.IsEnabled = false;
+            button.IsEnabled = false;
+
+            toolbar.IsEnabled = true;
+
+            Assert.IsFalse(button.IsEnabled);
+        }
     }
 }
