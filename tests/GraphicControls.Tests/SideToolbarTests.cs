@@ -1,11 +1,15 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using DRAREREX.Framework.UI.Contracts.GraphicControls;
 using DRAREREX.Framework.UI.Contracts.GraphicControls.SideToolbar;
+using DRAREREX.Framework.UI.Contracts.LayoutManager;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.Factories;
 using DRAREREX.Framework.UI.GraphicControls;
+using DRAREREX.Framework.UI.GraphicControls.ObjectTree;
 using DRAREREX.Framework.UI.GraphicControls.SideToolbar;
 using DRAREREX.Framework.UI.GraphicControls.Widget;
 using DRAREREX.Framework.UI.ThemeManagement;
@@ -81,6 +85,23 @@ namespace GraphicControls.Tests
             {
                 ServiceLocator.UnregisterInstance(themes);
             }
+        }
+
+        // The object tree side panel in Control Center mode shows its Control Center tab (the tab control's
+        // Programming tab) in the Layouts tab's place. (Only the panel's tabs and tree are given: building its
+        // tree view would fix the process's skin image source before SkinImageTests gives its own.)
+        [Test]
+        public void ControlCenterModeShowsTheControlCenterTab()
+        {
+            var panel = (ObjectTreeSidePanel)FormatterServices.GetUninitializedObject(typeof(ObjectTreeSidePanel));
+            var tabs = new Mock<IObjectTreeTabControl>();
+            typeof(ObjectTreeSidePanel).GetField("_tabControl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, tabs.Object);
+            typeof(ObjectTreeSidePanel).GetField("_treeView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, Mock.Of<IObjectTreeView>());
+
+            panel.SetMonitoringMode(MonitoringModeType.ControlCenter, false);
+
+            tabs.Verify(t => t.SetTabVisibility(ViewType.Programming, true));
+            tabs.Verify(t => t.SetTabVisibility(ViewType.Layout, false));
         }
     }
 }

@@ -455,18 +455,17 @@ namespace DRAREREX.Framework.UI.GraphicControls.ObjectTree
         }
 
         /// <summary>
-        /// Layouts and Control Center tabs are mutually exclusive: live monitoring shows Control
+        /// Layouts and Control Center tabs are mutually exclusive: Control Center mode shows Control
         /// Center, every other mode shows Layouts. Search is hidden only in Control Center mode.
         /// These checks use exact equality, unlike the IsSet flag tests elsewhere. The Control Center
         /// tab is the tab control's Programming tab, which takes the Layout tab's place.
         /// </summary>
         private void setViewTabsVisibility()
         {
-            var liveMode = _mode == MonitoringModeType.LiveMonitoring;
             var controlCenterMode = _mode == MonitoringModeType.ControlCenter;
 
-            _tabControl.SetTabVisibility(ViewType.Layout, !liveMode);
-            _tabControl.SetTabVisibility(ViewType.Programming, liveMode);
+            _tabControl.SetTabVisibility(ViewType.Layout, !controlCenterMode);
+            _tabControl.SetTabVisibility(ViewType.Programming, controlCenterMode);
             _tabControl.SetTabVisibility(ViewType.SearchView, !controlCenterMode);
         }
 
