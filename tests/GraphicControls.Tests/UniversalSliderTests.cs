@@ -91,6 +91,32 @@ namespace GraphicControls.Tests
             }
         }
 
+        // Rows 0..500, 300 of them visible, pages of 150: the second page down stops at the last row, so the view
+        // shows the last 300 rows, not fewer.
+        [Test]
+        public void APageDownStopsAtTheLastRowWithoutShrinkingTheView()
+        {
+            var themes = registerTheme();
+            try
+            {
+                var bar = new ScrollBarControl(string.Empty, new UIControlsFactory(), Mock.Of<IGraphicControlRenderer>())
+                {
+                    Bounds = new Rectangle(0, 0, 10, 200), MaximumScrollRange = 500, LargeChange = 150
+                };
+                bar.SetVisibleRangeHeight(0, 300);
+
+                bar.ProcessMouseClick(new ChainedMouseEventArgs(MouseButtons.Left, 1, 5, 190, 0));
+                bar.ProcessMouseClick(new ChainedMouseEventArgs(MouseButtons.Left, 1, 5, 190, 0));
+
+                Assert.AreEqual(200, bar.Position);
+                Assert.AreEqual(120, ((IGraphicControl)bar.Controls.Single()).Height);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themes);
+            }
+        }
+
         // A channel's sound meter emptied after a second without sound shows the sound again when the level it
         // showed before comes back.
         [Test]

@@ -268,8 +268,8 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
 
         private void setVisualRangeHeight(int topVisualPosition, int bottomVisualPosition)
         {
-            // Clamps each end independently, so a page step past either limit shrinks the visible
-            // window instead of shifting it.
+            // Clamps each end independently; the page steps stop at the limits, so they shift the
+            // visible window without shrinking it.
             if (_minimumScrollRange > topVisualPosition)
             {
                 topVisualPosition = _minimumScrollRange;
@@ -369,14 +369,16 @@ namespace DRAREREX.Framework.UI.GraphicControls.ScrollBar
 
         private void processBottomClick()
         {
-            setVisualRangeHeight(_topVisiblePosition + LargeChange, _bottomVisiblePosition + LargeChange);
+            int step = Math.Min(LargeChange, _maximumScrollRange - _bottomVisiblePosition);
+            setVisualRangeHeight(_topVisiblePosition + step, _bottomVisiblePosition + step);
 
             onPositionChanged();
         }
 
         private void processTopClick()
         {
-            setVisualRangeHeight(_topVisiblePosition - LargeChange, _bottomVisiblePosition - LargeChange);
+            int step = Math.Min(LargeChange, _topVisiblePosition - _minimumScrollRange);
+            setVisualRangeHeight(_topVisiblePosition - step, _bottomVisiblePosition - step);
 
             onPositionChanged();
         }
