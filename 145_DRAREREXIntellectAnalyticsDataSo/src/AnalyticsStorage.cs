@@ -511,6 +511,7 @@ WHERE
             foreach (var p in protocols)
             {
                 processPoint(p);
+                integrateAndProcessZeroPoint(p.time.Value, false);
 
                 switch (p.action)
                 {
@@ -531,8 +532,6 @@ WHERE
 
                         break;
                 }
-
-                integrateAndProcessZeroPoint(p.time.Value, false);
             }
 
             // The synthetic row at range.To flushes the intervals left over after the last event.
