@@ -11,6 +11,7 @@ using DRAREREX.Intellect.Analytics.Traffic;
 using DRAREREX.Intellect.Auto.Models;
 using DRAREREX.Intellect.CustomerBehavior.Models;
 using DRAREREX.Intellect.DataTypes;
+using DRAREREX.Intellect.Pos.Data.MsSql;
 using DRAREREX.Intellect.Pos.Templates;
 using DRAREREX.Intellect.QueueLength.Models;
 using DRAREREX.Intellect.TrafficDetectorDataSource;
@@ -200,6 +201,29 @@ namespace Reporting.Storage.Tests
             var pivot = prepared.Tables["CashierTable"];
             Assert.That(pivot.Rows[0].ItemArray, Is.EqualTo(new object[] { 7, "Cancel", 7, "2", "5" }));
             Assert.That(pivot.Rows[1]["01"], Is.EqualTo(DBNull.Value));
+        }
+
+        [Test]
+        public void ScenarioRowWithoutATimeStampIsStillRead()
+        {
+            var table = new DataTable();
+            table.Columns.Add("N", typeof(int));
+            table.Columns.Add("TimeStamp", typeof(DateTime));
+            table.Rows.Add(1, DBNull.Value);
+
+            using (var context = new SqlServerPosDataContext())
+            {
+                var rows = context.Translate<sp_scenarioResult>(table.CreateDataReader()).ToList();
+
+                Assert.That(rows.Single().N, Is.EqualTo(1));
+            }
+        }
+
+        /// <summary>The POS context for a known server version over any data reader, so rows are read without a server.</summary>
+        [System.Data.Linq.Mapping.Provider(typeof(System.Data.Linq.SqlClient.Sql2008Provider))]
+        private class SqlServerPosDataContext : PosDataContext
+        {
+            public SqlServerPosDataContext() : base(new System.Data.Odbc.OdbcConnection()) { }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace DRAREREX.Intellect.Pos.Data.MsSql
 		
 		private string _Comment;
 		
-		private System.DateTime _TimeStamp;
+		private System.Nullable<System.DateTime> _TimeStamp;
 		
 		private int _Fraction;
 		
@@ -255,7 +255,7 @@ namespace DRAREREX.Intellect.Pos.Data.MsSql
 		}
 		
 		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_TimeStamp", DbType="DateTime")]
-		public System.DateTime TimeStamp
+		public System.Nullable<System.DateTime> TimeStamp
 		{
 			get
 			{
