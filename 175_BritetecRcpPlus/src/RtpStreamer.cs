@@ -8,8 +8,8 @@ public class RtpStreamer : RcpClient {
 
 
 /// <summary>
-/// This class never sets pStreamer, so disconnectVideo needs it set by other code first.
+/// The native streamer is the client set by setClient, so it is read from pClient.
 /// </summary>
-unsafe void  *pStreamer;
+unsafe void  *pStreamer { get { return pClient ; } }
 } // class RtpStreamer
 } // namespace Britetec.RcpPlus
