@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DRAREREX.BusinessLayer.Configuration.SerializableObjects;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Configuration;
 using DRAREREX.Framework.UI.Utility;
 using DRAREREX.Framework.UI.Contracts;
@@ -242,6 +243,43 @@ namespace ConfigurationControllers.Tests
 
             Assert.That(published, Does.Contain(EditingStatus.Changed));
             host.Dispose();
+        }
+
+        [Test]
+        public void DisposedHotKeysPageStopsFollowingTheDomainsMacros()
+        {
+            // The page's macro list observes on the UI context, which the client sets at its start.
+            if (DRAREREX.Framework.Utility.CallHelper.UiSynchronizationContext == null)
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
+            }
+            var followers = 0;
+            var roots = new Mock<IExtendedObservableList<IRootContainer>>();
+            roots.Setup(r => r.Connect(It.IsAny<Func<IRootContainer, bool>>()))
+                 .Returns(System.Reactive.Linq.Observable.Create<DynamicData.IChangeSet<IRootContainer>>(o => { followers++; return () => followers--; }));
+            var provider = new Mock<IBusinessLayerProvider>();
+            provider.SetupGet(p => p.RootCollection.Roots).Returns(roots.Object);
+            var keys = new Mock<DRAREREX.Framework.UI.Contracts.Joystick.IHotKeysInputManager> { DefaultValue = DefaultValue.Mock };
+            var builder = new DRAREREX.Framework.Joystick.HkCommandBuilder();
+            ServiceLocator.RegisterInstance(provider.Object);
+            ServiceLocator.RegisterInstance(keys.Object);
+            ServiceLocator.RegisterInstance(builder);
+            try
+            {
+                var page = HotKeysSettingsConfigurableObject.Create();
+                Assert.That(followers, Is.EqualTo(1));
+
+                page.Dispose();
+
+                Assert.That(followers, Is.Zero);
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(provider.Object);
+                ServiceLocator.UnregisterInstance(keys.Object);
+                ServiceLocator.UnregisterInstance(builder);
+            }
         }
     }
 }

@@ -47,12 +47,12 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 			var descriptor = (HotKeySettingsDescriptor)Descriptor;
 			_hotKeysInputManager.JoystickCollectionChanged += hotKeysInputManager_JoystickCollectionChanged;
 
-			createMacroCommandsObservable()
+			Cleanup.Add(createMacroCommandsObservable()
 				.Subscribe(changes =>
 				{
 					descriptor.UpdateMacroCommands(changes);
 					this.Editor?.Refresh();
-				});
+				}));
 		}
 		
 		private IObservable<Change<IHotKeyUiCommandType, string>> createMacroCommandsObservable()
@@ -94,6 +94,7 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
 				return onMacrosChanged(roots)
 					.Throttle(TimeSpan.FromMilliseconds(500))
 					.ObserveOnMain()
+					.Finally(roots.Dispose)
 					.Subscribe(_ => updateMacroCommandsLayout(observer, roots.Items));
 			});
 		}
