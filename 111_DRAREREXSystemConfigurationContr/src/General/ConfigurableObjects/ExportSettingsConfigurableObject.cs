@@ -103,12 +103,18 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
         }
 
         /// <summary>
-        /// Saves both the export settings and the watermark settings, because the editor writes to
-        /// both.
+        /// Saves both the export settings and the watermark settings. The editor's watermark values
+        /// reach the shared watermark settings only here, so a cancel leaves them as saved.
         /// </summary>
         public async override Task SaveChanges()
         {
             ConfigurationManager.ExportSettings.Save();
+            ConfigurationManager.WatermarkSettings.ExportWatermarkPath = _editor.WatermarkPath;
+            ConfigurationManager.WatermarkSettings.ExportWatermarkOpacity = _editor.WatermarkOpacity;
+            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderBottom = _editor.WatermarkBorderBottom;
+            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderLeft = _editor.WatermarkBorderLeft;
+            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderRight = _editor.WatermarkBorderRight;
+            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderTop = _editor.WatermarkBorderTop;
             ConfigurationManager.SaveWatermarkSettings(ConfigurationManager.WatermarkSettings);
             EditingStatus = EditingStatus.Unchanged;
         }
@@ -154,8 +160,8 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
         }
 
         /// <summary>
-        /// Every change copies all editor fields back, not just the changed one, and marks the
-        /// object Changed.
+        /// Every change copies all export fields of the editor back, not just the changed one, and
+        /// marks the object Changed; the watermark fields are copied on save.
         /// </summary>
         private void editor_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -172,13 +178,6 @@ namespace DRAREREX.System.Configuration.Controllers.General.ConfigurableObjects
             BusinessObject.PDFTextFont = _editor.PDFTextFont;
             BusinessObject.PDFTextColor = _editor.PDFTextColor;
             BusinessObject.PDFLayout = _editor.PDFLayout;
-
-            ConfigurationManager.WatermarkSettings.ExportWatermarkPath = _editor.WatermarkPath;
-            ConfigurationManager.WatermarkSettings.ExportWatermarkOpacity = _editor.WatermarkOpacity;
-            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderBottom = _editor.WatermarkBorderBottom;
-            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderLeft = _editor.WatermarkBorderLeft;
-            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderRight = _editor.WatermarkBorderRight;
-            ConfigurationManager.WatermarkSettings.ExportWatermarkBorderTop = _editor.WatermarkBorderTop;
 
             EditingStatus = EditingStatus.Changed;
         }
