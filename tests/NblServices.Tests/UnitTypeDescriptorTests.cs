@@ -114,6 +114,26 @@ namespace NblServices.Tests
         }
     
         [Test]
+        public void VisualElementRow_ShowsTheErrorOfAnElementThatTurnsInvalid()
+        {
+            var detector = new DetectorUnitTypeDescriptor(new ConfigUnit { Uid = "hosts/Server1/AVDetector.1", Type = "AVDetector" }, "domain", EUnitDisplayMode.VmFull, null);
+            detector.AcquireProperties();
+            var elementUnit = new ConfigUnit { Uid = "hosts/Server1/AVDetector.1/VisualElement.1", Type = "VisualElement" };
+            elementUnit.Properties.Add(new PropertyDescriptor { Id = PropertyName.ElementName, ValueString = "Zone" });
+            var element = new VisualElementUnitTypeDescriptor(elementUnit, "domain", EUnitDisplayMode.VmFull, detector);
+            element.AcquireProperties();
+            element.Extend(new StringEmptyPropertyValidator(PropertyName.ElementName));
+            detector.AddVisualElement(element);
+
+            // The operator clears the element's name.
+            property(element, PropertyName.ElementName).SetValue(element, "");
+
+            var row = detector.GetProperties().Cast<PropertyDescriptorWrapper>().Single(p => p.WrappedProperty is VisualElementPropertyDescriptor);
+            Assert.That(row.EditingStatus, Is.EqualTo(EditingStatus.Invalid));
+            Assert.That(row.ErrorMessage, Is.Not.Null.And.Not.Empty);
+        }
+
+        [Test]
         public void DisplayId_WithoutAValue_FallsBackToTheUnitsDisplayId()
         {
             var unitWithEmptyDisplayId = camera("hosts/Server1/DeviceIpint.1/SourceEndpoint.video:0:0", "Camera");

@@ -129,8 +129,13 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                 return;
 
             var wrappedVisualElementProperty = ( VisualElementPropertyDescriptor )property.WrappedProperty;
+            // The row takes the element's editing status; other values keep the row's current
+            // status. The error follows that new status.
+            var editingStatus = wrappedVisualElementProperty.Value is VisualElementUnitTypeDescriptor visualElementTypeDecriptor
+                                    ? visualElementTypeDecriptor.EditingStatus
+                                    : property.EditingStatus;
 
-            if ( property.EditingStatus == EditingStatus.Invalid )
+            if ( editingStatus == EditingStatus.Invalid )
             {
                 property.SetError( StringResources.VisualElementConfigurableObject_ErrorText, property.GetValue( null ) );
             }
@@ -139,11 +144,7 @@ namespace DRAREREX.BusinessLayer.NblServices.Configurator.Descriptors
                 property.ResetError();
             }
 
-            // The row takes the element's editing status; other values keep the row's current
-            // status.
-            property.EditingStatus = wrappedVisualElementProperty.Value is VisualElementUnitTypeDescriptor visualElementTypeDecriptor
-                                         ? visualElementTypeDecriptor.EditingStatus
-                                         : property.EditingStatus;
+            property.EditingStatus = editingStatus;
         }
 
         private bool hasLocalUnsavedDraft( string incomingEtag )
