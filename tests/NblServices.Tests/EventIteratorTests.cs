@@ -11,6 +11,7 @@ using Moq;
 using NUnit.Framework;
 using Norvivio.Bl.Events;
 using DRAREREX.BusinessLayer.Contracts;
+using DRAREREX.BusinessLayer.Contracts.DeadlineService;
 using DRAREREX.BusinessLayer.NblServices;
 using DRAREREX.BusinessLayer.NblServices.Connection;
 using DRAREREX.Framework.Utility;
@@ -28,6 +29,58 @@ namespace NblServices.Tests
             {
                 await responseStream.WriteAsync(new Events { Items = { new Event { Body = Any.Pack(new CacheableEvent()) }, new Event { Body = Any.Pack(new Alert()) } } });
                 await responseStream.WriteAsync(new Events { Items = { new Event { Body = Any.Pack(new CacheableEvent()) } } });
+            }
+        }
+
+        private class StartingNotifierServer : DomainNotifier.DomainNotifierBase
+        {
+            public int Calls;
+
+            public override async Task PullDetailedEvents(PullEventsRequest request, IServerStreamWriter<Events> responseStream, ServerCallContext context)
+            {
+                // The first call finds the notifier still starting.
+                if (++Calls == 1)
+                    throw new RpcException(new Status(StatusCode.Unavailable, "starting"));
+                await responseStream.WriteAsync(new Events { Items = { new Event { Body = Any.Pack(new Alert()) } } });
+            }
+        }
+
+        [Test]
+        public async Task StreamRead_AfterAnUnavailableStart_RetriesWithANewCall()
+        {
+            System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("en-US");
+            var certificate = File.ReadAllText(Path.Combine(TestContext.CurrentContext.TestDirectory, "server.crt"));
+            var key = File.ReadAllText(Path.Combine(TestContext.CurrentContext.TestDirectory, "server.key"));
+            var health = new HealthServiceImpl();
+            health.SetStatus(string.Empty, HealthCheckResponse.Types.ServingStatus.Serving);
+            var notifier = new StartingNotifierServer();
+            var server = new Server { Services = { DomainNotifier.BindService(notifier), Health.BindService(health) } };
+            var port = server.Ports.Add("127.0.0.1", 0, new SslServerCredentials(new[] { new KeyCertificatePair(certificate, key) }));
+            server.Start();
+            try
+            {
+                var node = new ConnectionNode("127.0.0.1", null, port);
+                var connection = await ConnectionManager.CreateServerConnection(node, 5, "localhost", certificate, CancellationToken.None);
+                try
+                {
+                    await connection.Invoker.StartAsync();
+                    var deadlines = Mock.Of<IDeadlineService>(d => d.Timeout(It.IsAny<object>(), It.IsAny<EServiceOpertions>()) == 30000
+                                                                && d.Deadline(It.IsAny<object>(), It.IsAny<EServiceOpertions>()) == System.DateTime.UtcNow.AddSeconds(30));
+                    using var call = connection.Invoker.GetStreamingCall<DomainNotifier.DomainNotifierClient, Events>(
+                        grpc => grpc.Client.PullDetailedEvents(new PullEventsRequest(), deadline: grpc.Deadline), deadlines, CancellationToken.None, out var channel);
+
+                    Assert.That(await connection.Invoker.MoveNext(channel, call), Is.True);
+                    Assert.That(call.ResponseStream.Current.Items.Single().Body.Is(Alert.Descriptor));
+                    Assert.That(notifier.Calls, Is.EqualTo(2));
+                }
+                finally
+                {
+                    await connection.DisposeAsync();
+                }
+            }
+            finally
+            {
+                await server.ShutdownAsync();
             }
         }
 

@@ -1,5 +1,6 @@
 using Grpc.Core;
 using Grpc.Core.Interceptors;
+using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
@@ -15,7 +16,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 	public class AsyncStreamReaderWrapper<TRequest, TResponse> : IAsyncStreamReader<TResponse> where TRequest : class where TResponse : class
 	{
 		private readonly GrpcChannelInterceptor _errorInterceptor;
-		private readonly IAsyncStreamReader<TResponse> _streamReader;
+		private IAsyncStreamReader<TResponse> _streamReader;
+		private readonly Func<AsyncServerStreamingCall<TResponse>> _startCall;
+		private AsyncServerStreamingCall<TResponse> _restartedCall;
+		private bool _received;
 		private readonly CancellationToken _token;
 		private readonly ClientInterceptorContext<TRequest, TResponse> _context;
 		private readonly string _requestId;
@@ -39,16 +43,23 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 			try
 			{
 				// The caller's token governs the read itself.
-				return await _streamReader.MoveNext(token).ConfigureAwait(false);
+				var moved = await _streamReader.MoveNext(token).ConfigureAwait(false);
+				_received |= moved;
+				return moved;
 			}
 			catch (RpcException ex)
 			{
 				// Retry eligibility is checked against the stream's own token, not the per-read
 				// token, so cancelling the stream stops retries.
-				if (await _errorInterceptor.ProcessRpcExceptionErrorAsync(_context, ex.StatusCode, _requestId, attempt, _token).ConfigureAwait(false))
+				// Once a response has been read, a new call would repeat it, so only a stream that
+				// has read nothing yet is retried.
+				if (!_received && await _errorInterceptor.ProcessRpcExceptionErrorAsync(_context, ex.StatusCode, _requestId, attempt, _token).ConfigureAwait(false))
 				{
 					attempt += 1;
-					// The retry reads again from the same underlying reader; no new call is made.
+					// A failed reader only repeats its error, so the retry reads from a new call.
+					_restartedCall?.Dispose();
+					_restartedCall = _startCall();
+					_streamReader = _restartedCall.ResponseStream;
 					return await moveNext(token, attempt).ConfigureAwait(false);
 				}
 
@@ -56,6 +67,14 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 				_errorInterceptor.ProcessError(ex, _context.Method, _requestId, watch.ElapsedMilliseconds);
 				throw;
 			}
+		}
+
+		/// <summary>
+		/// Disposes the call a retry started; the first call is disposed with the streaming call.
+		/// </summary>
+		public void Dispose()
+		{
+			_restartedCall?.Dispose();
 		}
 
 		/// <summary>
@@ -67,10 +86,12 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 		/// <param name="streamReader">The stream reader.</param>
 		/// <param name="context">Grpc interceptor context.</param>
 		/// <param name="token">Cancellation token.</param>
-		public AsyncStreamReaderWrapper(GrpcChannelInterceptor errorInterceptor, IAsyncStreamReader<TResponse> streamReader, ClientInterceptorContext<TRequest, TResponse> context, CancellationToken token)
+		/// <param name="startCall">Starts the call anew for a retry.</param>
+		public AsyncStreamReaderWrapper(GrpcChannelInterceptor errorInterceptor, IAsyncStreamReader<TResponse> streamReader, ClientInterceptorContext<TRequest, TResponse> context, CancellationToken token, Func<AsyncServerStreamingCall<TResponse>> startCall)
 		{
 			_errorInterceptor = errorInterceptor;
 			_streamReader = streamReader;
+			_startCall = startCall;
 			_context = context;
 			_token = token;
 

@@ -190,9 +190,10 @@ namespace DRAREREX.BusinessLayer.NblServices.Connection
 
 			var call = continuation(request, context);
 
-			// Only the response stream is wrapped; headers, status, trailers and disposal pass
-			// through to the original call.
-			return new AsyncServerStreamingCall<TResponse>(new AsyncStreamReaderWrapper<TRequest, TResponse>(this, call.ResponseStream, context, _token), call.ResponseHeadersAsync, call.GetStatus, call.GetTrailers, call.Dispose);
+			// Only the response stream is wrapped; headers, status and trailers pass through to the
+			// original call, and disposal disposes it with any call a retry started.
+			var reader = new AsyncStreamReaderWrapper<TRequest, TResponse>(this, call.ResponseStream, context, _token, () => continuation(request, context));
+			return new AsyncServerStreamingCall<TResponse>(reader, call.ResponseHeadersAsync, call.GetStatus, call.GetTrailers, () => { call.Dispose(); reader.Dispose(); });
 		}
 
 		/// <summary>
