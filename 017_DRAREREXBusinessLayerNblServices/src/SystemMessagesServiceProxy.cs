@@ -45,14 +45,23 @@ namespace DRAREREX.BusinessLayer.NblServices
 		}
 
 		/// <summary>
-		/// searchText, accessPoint and originIds are accepted but never put into the request; only
-		/// the range and the limit are sent.
+		/// The access point and the origin ids are sent as the filter's subjects, and the search
+		/// text as its text.
 		/// </summary>
 		public IObservable<ReadTextEventsResponse> QueryTextEvents(string accessPoint, TimeRange range, IEnumerable<string> originIds,
 			string searchText)
 		{
+			var filter = new SearchTextFilter();
+			if (!string.IsNullOrEmpty(accessPoint))
+				filter.Subjects.Add(accessPoint);
+			if (originIds != null)
+				filter.Subjects.AddRange(originIds);
+			if (!string.IsNullOrEmpty(searchText))
+				filter.Texts.Add(searchText);
+
 			var queryRequest = new ReadTextEventsRequest()
 			{
+				Filters = new SearchTextFilterArray { Filters = { filter } },
 				Range = new Norvivio.Bl.Primitive.TimeRange()
 				{
 					BeginTime = range.Begin.ToUtcTimestamp(),
