@@ -163,8 +163,8 @@ namespace DRAREREX.Framework.UI.WinFormControls
     }
 
     /// <summary>
-    /// With _changeUserName the layout has 7 rows and a user name row. Otherwise it has 9 rows,
-    /// with a current password row instead.
+    /// With _changeUserName the layout has 7 rows and a user name row, 9 when the current password
+    /// row is added above it. Otherwise it has 9 rows, with a current password row instead.
     /// </summary>
     private void InitializeComponent()
     {
@@ -189,6 +189,9 @@ namespace DRAREREX.Framework.UI.WinFormControls
       this._panel.SuspendLayout();
       this._tableLayoutPanel.SuspendLayout();
       this.SuspendLayout();
+      // With a user name change, the current password, when asked for, takes two more rows (its
+      // row and a gap) above the user name, and the dialog grows by their 40 pixels.
+      var extraRows = _changeUserName && _isAuthenticated ? 2 : 0;
       // 
       // _panel
       // 
@@ -198,7 +201,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
       this._panel.Margin = new Padding(0);
       this._panel.Padding = new Padding(15, 0, 15, 0);
       this._panel.Name = "_panel";
-      this._panel.Size = new Size(386, 110);
+      this._panel.Size = new Size(386, 110 + extraRows * 20);
       this._panel.TabIndex = 0;
       // 
       // _tableLayoutPanel
@@ -212,22 +215,29 @@ namespace DRAREREX.Framework.UI.WinFormControls
       this._tableLayoutPanel.Name = "tableLayoutPanel1";
       if (_changeUserName)
       {
-        this._tableLayoutPanel.RowCount = 7;
+        this._tableLayoutPanel.RowCount = 7 + extraRows;
         this._tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 50F));
+        if (extraRows > 0)
+        {
+          this._tableLayoutPanel.RowStyles.Add(new RowStyle());
+          this._tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 10F));
+          this._tableLayoutPanel.Controls.Add(this._currentPasswordLabel, 0, 1);
+          this._tableLayoutPanel.Controls.Add(this._currentPasswordTextBox, 2, 1);
+        }
         this._tableLayoutPanel.RowStyles.Add(new RowStyle());
         this._tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 10F));
         this._tableLayoutPanel.RowStyles.Add(new RowStyle());
         this._tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 10F));
         this._tableLayoutPanel.RowStyles.Add(new RowStyle());
         this._tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 50F));
-        this._tableLayoutPanel.Controls.Add(this._userNameLabel, 0, 1);
-        this._tableLayoutPanel.Controls.Add(this._userNameTextBox, 2, 1);
-        this._tableLayoutPanel.Controls.Add(this._passwordLabel, 0, 3);
-        this._tableLayoutPanel.Controls.Add(this._incorrectPassword, 1, 3);
-        this._tableLayoutPanel.Controls.Add(this._passwordTextBox, 2, 3);
-        this._tableLayoutPanel.Controls.Add(this._confirmationLabel, 0, 5);
-        this._tableLayoutPanel.Controls.Add(this._incorrectConfirmation, 1, 5);
-        this._tableLayoutPanel.Controls.Add(this._confirmationTextBox, 2, 5);
+        this._tableLayoutPanel.Controls.Add(this._userNameLabel, 0, extraRows + 1);
+        this._tableLayoutPanel.Controls.Add(this._userNameTextBox, 2, extraRows + 1);
+        this._tableLayoutPanel.Controls.Add(this._passwordLabel, 0, extraRows + 3);
+        this._tableLayoutPanel.Controls.Add(this._incorrectPassword, 1, extraRows + 3);
+        this._tableLayoutPanel.Controls.Add(this._passwordTextBox, 2, extraRows + 3);
+        this._tableLayoutPanel.Controls.Add(this._confirmationLabel, 0, extraRows + 5);
+        this._tableLayoutPanel.Controls.Add(this._incorrectConfirmation, 1, extraRows + 5);
+        this._tableLayoutPanel.Controls.Add(this._confirmationTextBox, 2, extraRows + 5);
       }
       else
       {
@@ -330,7 +340,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
       // _okButton
       // 
       this._okButton.DialogResult = DialogResult.OK;
-      this._okButton.Location = new Point(64, 205);
+      this._okButton.Location = new Point(64, 205 + extraRows * 20);
       this._okButton.Name = "_okButton";
       this._okButton.Size = new Size(126, 29);
       this._okButton.TabIndex = 2;
@@ -341,7 +351,7 @@ namespace DRAREREX.Framework.UI.WinFormControls
       // _cancelButton
       // 
       this._cancelButton.DialogResult = DialogResult.Cancel;
-      this._cancelButton.Location = new Point(196, 205);
+      this._cancelButton.Location = new Point(196, 205 + extraRows * 20);
       this._cancelButton.Name = "_cancelButton";
       this._cancelButton.Size = new Size(126, 29);
       this._cancelButton.TabIndex = 3;
@@ -375,14 +385,14 @@ namespace DRAREREX.Framework.UI.WinFormControls
       this.AcceptButton = this._okButton;
       this.BackColor = Color.White;
       this.CancelButton = this._cancelButton;
-      this.ClientSize = new Size(386, 259);
+      this.ClientSize = new Size(386, 259 + extraRows * 20);
       this.Controls.Add(this._descriptionTextBox);
       this.Controls.Add(this._cancelButton);
       this.Controls.Add(this._okButton);
       this.Controls.Add(this._panel);
       this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
       this.MinimizeBox = false;
-      this.MinimumSize = new Size(392, 283);
+      this.MinimumSize = new Size(392, 283 + extraRows * 20);
       this.Name = "ChangePasswordDialog";
       this.ShowIcon = false;
       this.ShowInTaskbar = false;
