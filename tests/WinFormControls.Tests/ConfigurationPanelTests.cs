@@ -1,19 +1,22 @@
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DRAREREX.Framework.UI.Contracts;
+using DRAREREX.Framework.UI.Contracts.Factories;
 using DRAREREX.Framework.UI.Contracts.ThemeManagement;
 using DRAREREX.Framework.UI.ThemeManagement;
 using DRAREREX.Framework.UI.Utility.Theme;
 using DRAREREX.Framework.Utility.DependencyInjector;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel;
 using DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigurationDialog;
+using Moq;
 using NUnit.Framework;
 
 namespace WinFormControls.Tests
 {
     /// <summary>
-    /// The configuration dialogs' controls: the keys the property grid lets through, a dialog made without its tree, and
-    /// the cameras kept checked in the same-camera list when its tree is rebuilt.
+    /// The configuration dialogs' controls: the keys the property grid lets through, a dialog made without its tree, the
+    /// devices dialog's delete keys, and the cameras kept checked in the same-camera list when its tree is rebuilt.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ConfigurationPanelTests
@@ -60,6 +63,64 @@ namespace WinFormControls.Tests
             finally
             {
                 ServiceLocator.UnregisterInstance(themeManager);
+            }
+        }
+
+        private sealed class Devices : DeviceConfigurationDialog
+        {
+            public Devices() : base("Test", Factory(), new Mock<IFrameTimer>().Object) { }
+
+            // The previews are the video engine's; here they are plain controls.
+            private static IUIControlsFactory Factory()
+            {
+                var factory = new Mock<IUIControlsFactory> { DefaultValue = DefaultValue.Mock };
+                factory.Setup(f => f.CreateDevicePreview(It.IsAny<IFrameTimer>(), It.IsAny<bool>()))
+                    .Returns(() => Mock.Of<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.IDevicePreview>(p => p.Control == new Control()));
+                factory.Setup(f => f.CreateTextSourcePreview(It.IsAny<IFrameTimer>()))
+                    .Returns(() => Mock.Of<DRAREREX.Framework.UI.Contracts.WinFormsControls.ConfigurationPanel.ITextSourcePreview>(p => p.Control == new Control()));
+                return factory.Object;
+            }
+
+            public void Press(Keys keys) => OnTreeViewKeyDown(new KeyEventArgs(keys));
+        }
+
+        [Test]
+        public void ShiftDeleteInTheFolderViewCutsAndDeletesNothing()
+        {
+            // The dialog's graphic controls are made on the UI thread: this one becomes it, with the same UI context.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(DRAREREX.Framework.Utility.CallHelper.UiSynchronizationContext);
+            DRAREREX.Framework.Utility.CallHelper.InitializeMainTaskScheduler();
+            var fontName = new ThemeFontName("Tahoma", "DejaVu Sans");
+            var themeManager = new ThemeManager();
+            themeManager.AddNewThemeAndMakeItCurrent("Test", fontName, fontName, fontName, new ThemeFontRatio(1f), new ThemeParameter<Size>(new Size(75, 23)));
+            ServiceLocator.RegisterInstance<IThemeManager>(themeManager);
+            var resources = new Mock<IResourceManager> { DefaultValue = DefaultValue.Mock };
+            resources.Setup(r => r.GetResource(It.IsAny<string>())).Returns(() => new Bitmap(16, 16));
+            ServiceLocator.RegisterInstance(resources.Object);
+            ServiceLocator.RegisterInstance(Mock.Of<IWinFormControlAppearanceSetter>(a => a.Style == new WinFormControlStyle()));
+            try
+            {
+                using (var dialog = new Devices())
+                {
+                    dialog.SetObjectRemoveEnabled(true);
+                    // The user clicks the folders tab under the tree.
+                    System.Collections.Generic.IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+                    var folders = All(dialog).OfType<DeviceOrFolderSwitcher>().Single().Labels.Last();
+                    typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(folders, new object[] { System.EventArgs.Empty });
+                    var deletes = 0;
+                    dialog.DisplayableObjectsCollectionDeleted += (sender, e) => deletes++;
+
+                    dialog.Press(Keys.Delete | Keys.Shift);
+                    Assert.That(deletes, Is.EqualTo(0));
+                    dialog.Press(Keys.Delete);
+                    Assert.That(deletes, Is.EqualTo(1));
+                }
+            }
+            finally
+            {
+                ServiceLocator.UnregisterInstance(themeManager);
+                ServiceLocator.UnregisterInstance<IResourceManager>();
+                ServiceLocator.UnregisterInstance<IWinFormControlAppearanceSetter>();
             }
         }
 

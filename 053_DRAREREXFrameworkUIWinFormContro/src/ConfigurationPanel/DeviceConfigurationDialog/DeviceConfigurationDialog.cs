@@ -549,13 +549,12 @@ namespace DRAREREX.Framework.UI.WinFormControls.ConfigurationPanel.DeviceConfigu
             switch (e.KeyCode)
             {
                 case Keys.Delete:
-                    // Shift+Delete cuts first and then falls through to the delete check below, so
-                    // it can both cut and delete.
+                    // Shift+Delete only cuts; a plain Delete goes to the delete check below.
                     if (e.Shift)
                         onCutGroupRequested();
                     // && binds tighter than ||, so a visible remove button alone is enough;
                     // otherwise folder view with delete enabled is needed.
-                    if (ButtonRemove.Visible || ShowMode == ConfigurationDialogShowMode.MonitoringView && _deleteButton.Enabled)
+                    else if (ButtonRemove.Visible || ShowMode == ConfigurationDialogShowMode.MonitoringView && _deleteButton.Enabled)
                         OnDisplayableObjectCollectionDeleted();
                     break;
 
