@@ -514,16 +514,15 @@ namespace DRAREREX.BusinessLayer.Security
 					var featurePermission = featurePermissionProp?.FeaturePermission;
 					if (featurePermission != null)
 					{
-						// A set bit follows the prohibit value itself, so prohibiting turns
-						// AllowShowFacesInLive on. That is the reverse of how the flag is read in
-						// getProperties.
+						// The bit is the inverse of the prohibit value, as getProperties reads it,
+						// so prohibiting turns AllowShowFacesInLive off.
 						if (pr)
 						{
-							featurePermission.Access |= FeatureAccess.AllowShowFacesInLive;
+							featurePermission.Access &= ~FeatureAccess.AllowShowFacesInLive;
 						}
 						else
 						{
-							featurePermission.Access &= ~FeatureAccess.AllowShowFacesInLive;
+							featurePermission.Access |= FeatureAccess.AllowShowFacesInLive;
 						}
 					}
 				}

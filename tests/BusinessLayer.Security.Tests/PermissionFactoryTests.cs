@@ -1,9 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using DRAREREX.BusinessLayer.Contracts;
 using DRAREREX.BusinessLayer.Contracts.Security;
 using DRAREREX.BusinessLayer.Contracts.Security.Permissions;
 using DRAREREX.BusinessLayer.Security;
+using DRAREREX.BusinessLayer.Security.Converters;
 using DRAREREX.BusinessLayer.Security.Permissions;
+using Moq;
 using Norvivio.Bl.Security;
 using NUnit.Framework;
 
@@ -11,7 +16,8 @@ namespace BusinessLayer.Security.Tests
 {
     /// <summary>
     /// The role's rights after log-in: the permission factory's translation between the server's access
-    /// values and the client's, folder presets and their fallback, and the folder rights sent back.
+    /// values and the client's, folder presets and their fallback, the folder rights sent back, and the feature
+    /// rights a role's edited restrictions give.
     /// </summary>
     public class PermissionFactoryTests
     {
@@ -63,6 +69,23 @@ namespace BusinessLayer.Security.Tests
                 Is.EqualTo(new[] { EFeatureAccess.FeatureAccessDevicesSetup, EFeatureAccess.FeatureAccessExport }));
             Assert.That(mapper.GetFeatureAccess(new FeaturePermission(FeatureAccess.None)),
                 Is.EqualTo(new[] { EFeatureAccess.FeatureAccessForbidAll }));
+        }
+
+        [Test]
+        public void ProhibitingFaceRecognitionInARoleTakesAwayShowingFacesInLive()
+        {
+            var role = new DRAREREX.BusinessLayer.Security.Role(Guid.NewGuid(), "Operators");
+            role.GlobalPermissions.FeatureAccess.Add(EFeatureAccess.FeatureAccessAllowShowFacesInLive);
+            var descriptor = new RoleTypeDescriptor(false, role, false, new Mock<IRootContainer> { DefaultValue = DefaultValue.Mock }.Object, new RoleTypeConverter(null));
+            // The selected role's screen takes the entity permissions first, then fills the grid.
+            var entities = descriptor.EntityPermissionDescriptor;
+            descriptor.AcquireProperties();
+            var prohibit = descriptor.GetProperties().Cast<PropertyDescriptor>().Single(p => p.Name == "ProhibitFaceRecognition");
+
+            prohibit.SetValue(descriptor, true);
+            Assert.That(descriptor.GetGlobalPermissions().FeatureAccess, Has.No.Member(EFeatureAccess.FeatureAccessAllowShowFacesInLive));
+            prohibit.SetValue(descriptor, false);
+            Assert.That(descriptor.GetGlobalPermissions().FeatureAccess, Has.Member(EFeatureAccess.FeatureAccessAllowShowFacesInLive));
         }
 
         [Test]
