@@ -111,7 +111,7 @@ namespace DRAREREX.System.Video.Controllers
 
     private void folderSelector_DropDownVisibleChanged(object sender, EventArgs e)
     {
-      onDropDownPanelVisibleChanged(false);
+      onDropDownPanelVisibleChanged(View.IsFolderSelectorDroppedDown);
     }
 
     private void onDropDownPanelVisibleChanged(bool isVisible)

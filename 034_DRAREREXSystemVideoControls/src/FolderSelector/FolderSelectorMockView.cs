@@ -28,6 +28,8 @@ namespace DRAREREX.System.Video.Controls.FolderSelector
 
 		public IItemCollection Items { get { return new ItemListView(false, "Button.ItemsBackground"); } }
 
+		public bool IsFolderSelectorDroppedDown { get { return false; } }
+
 		/// <summary>
 		/// These events are never raised by this view.
 		/// </summary>

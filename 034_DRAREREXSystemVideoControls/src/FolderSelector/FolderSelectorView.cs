@@ -63,6 +63,8 @@ namespace DRAREREX.System.Video.Controls.FolderSelector
 		public event EventHandler DropDownVisibleChanged;
 
 		public IFolder SelectedFolder { get { return FolderSelector.SelectedData as IFolder; } }
+
+		public bool IsFolderSelectorDroppedDown { get { return FolderSelector.IsDroppedDown; } }
 		
 		private bool _isFolderSelectorAvailable = true;
 		

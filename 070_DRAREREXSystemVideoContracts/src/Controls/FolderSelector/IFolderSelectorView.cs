@@ -22,6 +22,11 @@ namespace DRAREREX.System.Video.Contracts.Controls.FolderSelector {
         IItemCollection Items { get; }
 
         /// <summary>
+        /// Whether the drop-down list is shown now.
+        /// </summary>
+        bool IsFolderSelectorDroppedDown { get; }
+
+        /// <summary>
         /// Availability can be set from outside, so callers should check it before relying on the
         /// selector.
         /// </summary>
