@@ -373,16 +373,15 @@ namespace GuiClient
 		{
 			if (dependencies!=null)
 			{
-				// Null keeps the stored dependencies. Otherwise the whole array is replaced. The
-				// launcher ID is copied from the edit box only inside this branch.
+				// Null keeps the stored dependencies. Otherwise the whole array is replaced.
 				_metaConfig.theDependencies = new NameComponent[dependencies.Length][];
 				for (uint i = 0; i<dependencies.Length; ++i)
 				{
 					_metaConfig.theDependencies[i] = CorbaHelpers.GetServiceName(CorbaHelpers.StringToCosName(dependencies[i]));
 				}
-				
-				_metaConfig.sLauncherID = editLauncherID.Text;
 			}
+
+			_metaConfig.sLauncherID = editLauncherID.Text;
 
 			if (licensedFeatures!=null)
 			{

@@ -88,6 +88,16 @@ namespace Configurators.Tests
         }
 
         [Test]
+        public void LauncherIdOfAnObjectWithoutPluginIsSaved()
+        {
+            TreeView tree = HostTree();
+            OpenEditSave(tree, "hosts/" + Platform.Node + "/Other.1", "editLauncherID", "launcher2");
+            Open(tree, "hosts/" + Platform.Node + "/MONITOR.1");
+            Control configurator = Open(tree, "hosts/" + Platform.Node + "/Other.1");
+            Assert.AreEqual("launcher2", configurator.Controls.Find("editLauncherID", true).Single().Text);
+        }
+
+        [Test]
         public void LayoutOfARoleKeepsTheObjectsChosenForIt()
         {
             TreeView roles = (TreeView)_form.Controls.Find("treeRoles", true).Single();

@@ -32,6 +32,8 @@ namespace Configurators.Tests
             new[] { "V4L2Grabber.1", "<config />" },
             new[] { "MultimediaStorage.1", "<config />" },
             new[] { "RelayControl.1", "<RelayControlConfig />" },
+            // A type no plug-in edits: the console shows its configuration as text.
+            new[] { "Other.1", "<config />" },
             // A card with its relay contact 0 switched on.
             new[] { "SAA7134.2", "<config><relay><count>1</count><item_version>0</item_version><item><contact>0</contact><enabled>1</enabled><default_state>0</default_state></item></relay></config>" },
         };
